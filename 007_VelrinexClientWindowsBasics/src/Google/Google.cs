@@ -1,0 +1,133 @@
+using Velrinex.Client.Common.Logging;
+using System;
+using System.Diagnostics;
+
+namespace Velrinex.Client.Windows.Basics.Google
+{
+    /// <summary>
+    /// Opens Google pages in the default browser; every method logs a failure to start the browser
+    /// instead of throwing it.
+    /// </summary>
+    public abstract class Google
+    {
+        public static void SearchGoogle(string searchQuery)
+        {
+            string url;
+            string searchOpinions;
+            char c;
+            string ziel = string.Empty;
+
+            searchOpinions = searchQuery;
+            // This loop runs outside the try, so a null query throws here. Characters above U+00FF
+            // also make Uri.HexEscape throw, and neither case is logged.
+            for (int j = 0; j < searchOpinions.Length; j++)
+            {
+                c = searchOpinions[j];
+                // Letters and digits are copied as they are, and each space becomes a comma.
+                // Anything else becomes %XX, so "a&b c" gives "a%26b,c".
+                if (char.IsLetterOrDigit(c))
+                {
+                    ziel += c.ToString();
+                }
+                else if (c == ' ')
+                {
+                    ziel += ",";
+                }
+                else
+                {
+                    ziel += Uri.HexEscape(c);
+                }
+            }
+
+            url = "https://www.google.com/search?q=" + ziel;
+
+            try
+            {
+                Process.Start(url);
+            }
+            catch (Exception ex)
+            {
+                ApplicationLogging.Exception(typeof(Google), ex, "Google search could not be opened");
+            }
+        }
+
+        public static void SearchGoogleNews(string searchQuery)
+        {
+            string searchQuery2;
+            string ziel;
+            char c;
+            string arg;
+
+            ziel = string.Empty;
+            searchQuery2 = searchQuery;
+            // Uses the same character rules as SearchGoogle, and a null query or a character above
+            // U+00FF also throws before the try.
+            for (int i = 0; i < searchQuery2.Length; i++)
+            {
+                c = searchQuery2[i];
+                if (char.IsLetterOrDigit(c))
+                {
+                    ziel += c.ToString();
+                }
+                else if (c == ' ')
+                {
+                    ziel += ",";
+                }
+                else
+                {
+                    ziel += Uri.HexEscape(c);
+                }
+            }
+
+            arg = "https://news.google.com/search?q=" + ziel;
+
+            try
+            {
+                Process.Start(arg);
+            }
+            catch (Exception ex)
+            {
+                ApplicationLogging.Exception(typeof(Google), ex, "Google News search could not be opened");
+            }
+        }
+
+        public static void SearchDestination(string startIsoCode, string pStartAnschrift, string pStartPlz, string pStartOrt, string zielIsoCode, string pZielAnschrift, string pZielPlz, string pZielOrt)
+        {
+            try
+            {
+                // A null part is joined as empty, leaving its spaces in place.
+                // Uri.EscapeDataString encodes spaces and slashes, so each address stays a single
+                // path segment of the route URL.
+                string startAnschrift = Uri.EscapeDataString(string.Concat(new string[]
+                {
+                    pStartAnschrift,
+                    " ",
+                    startIsoCode,
+                    " ",
+                    pStartPlz,
+                    " ",
+                    pStartOrt
+                }));
+
+                string zielAnschrift = Uri.EscapeDataString(string.Concat(new string[]
+                {
+                    pZielAnschrift,
+                    " ",
+                    zielIsoCode,
+                    " ",
+                    pZielPlz,
+                    " ",
+                    pZielOrt
+                }));
+
+                string address = string.Format("https://www.google.com/maps/dir/{0}/{1}", startAnschrift, zielAnschrift);
+
+                Process.Start(address);
+            }
+            catch (Exception ex)
+            {
+                ApplicationLogging.Exception(typeof(Google), ex, "Google Maps route could not be opened");
+            }
+        }
+    }
+}

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using DevExpress.Xpf.Core;
+using Velrinex.Client.Client.ServerConnector.data.Database;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Windows.Wpf.Localizing;
+
+namespace Velrinex.Client.Windows.Basics.Mail
+{
+    public partial class EMail
+    {
+        #region private methods
+
+        /// <summary>
+        /// Sends one mail through the given connector and returns true once the send step has run,
+        /// even if SendMail itself threw. Returns false only when building the address lists, the
+        /// message or the dialog failed.
+        /// </summary>
+        private async Task<bool> send(
+            munduino connector,
+            string subject,
+            string body,
+            string plainBody,
+            bool isHtml,
+            List<VelrinexMailReceipent> receipentsTo,
+            List<VelrinexMailReceipent> receipentsCc,
+            List<VelrinexMailReceipent> receipentsBcc,
+            List<MailAttachment> attachments,
+            bool showError
+        )
+        {
+            serverConnector = connector;
+
+            try
+            {
+                MailTo = string.Empty;
+                if (receipentsTo != null)
+                {
+                    foreach (VelrinexMailReceipent receitent in receipentsTo)
+                    {
+                        // Appending ";" then trimming both ends keeps the list free of a leading
+                        // separator. For example, "" plus "a@x" gives ";a@x", which trims to
+                        // "a@x".
+                        MailTo = MailTo + ";" + receitent.Email;
+                        MailTo = MailTo.Trim(';');
+
+                        // The address is appended before this check, so an empty or blank address
+                        // aborts the whole send. The check does not skip that address.
+                        if (!(receitent.Email.Trim().Length > 0))
+                        {
+                            throw new Exception(Program.Localized("Mailaddress is Missing in Receipent: {0}", receitent.Email));
+                        }
+                    }
+
+                    MailTo = MailTo.Trim(';');
+                }
+
+                string cc = string.Empty;
+                if (receipentsCc != null)
+                {
+                    foreach (VelrinexMailReceipent receitent in receipentsCc)
+                    {
+                        cc = cc + ";" + receitent.Email;
+                        cc = cc.Trim(';');
+
+                        if (!(receitent.Email.Trim().Length > 0))
+                        {
+                            throw new Exception(Program.Localized("Mailaddress is Missing in Receipent: {0}", receitent.Email));
+                        }
+                    }
+                }
+
+                string bcc = string.Empty;
+                if (receipentsBcc != null)
+                {
+                    foreach (VelrinexMailReceipent receitent in receipentsBcc)
+                    {
+                        bcc = bcc + ";" + receitent.Email;
+                        bcc = bcc.Trim(';');
+
+                        if (!(receitent.Email.Trim().Length > 0))
+                        {
+                            throw new Exception(Program.Localized("Mailaddress is Missing in Receipent: {0}", receitent.Email));
+                        }
+                    }
+                }
+
+                // copyAddress holds the subject here, not an address.
+                copyAddress = subject;
+
+                IActiveClientInfo clientInfo = connector.GetActiveClientInfo();
+
+                List<string> bodyLines = BuildBody(body, isHtml);
+
+                await CreateMailMessage(
+                        clientInfo.MailSender,
+                        MailTo, //TO
+                        cc, // CC
+                        bcc, // BCC
+                        subject,
+                        body,
+                        plainBody,
+                        bodyLines,
+                        isHtml,
+                        attachments,
+                        clientInfo.Channel,
+                        clientInfo.Tenant,
+                        clientInfo.ClientType,
+                        clientInfo.BrandingId,
+                        clientInfo.UserId,
+                        false);
+
+                // A failure in SendMail is only logged here and does not reach the outer catch.
+                // The result is reported through bodyText below.
+                try
+                {
+                    await SendMail(serverConnector, subject, receipentsTo, receipentsCc, receipentsBcc, CurrentMessage);
+                }
+                catch (Exception ex)
+                {
+                    cLogger.LogError(this, ex, nameof(send));
+                    Console.WriteLine(ex.Message);
+                }
+
+                string message;
+                // A non-empty bodyText is read as the error text of the send. Empty means success.
+                if (bodyText != string.Empty)
+                {
+                    message = Program.Localized("Error sending Mail {0}", bodyText);
+                }
+                else
+                {
+                    message = Program.Localized("Mail sent");
+                }
+
+                MessageHelper.ShowDialog(message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+
+                // attachments is dereferenced without a null check, so a null list ends in the
+                // outer catch and returns false after the dialog was already shown.
+                foreach (MailAttachment attachment in attachments.Where(attachment => attachment.IsInline))
+                {
+                    // Only inline files inside either temp attachment folder are deleted. Inline
+                    // files elsewhere belong to the caller and are left in place.
+                    if (attachment.FilePath.StartsWith(MailHelper.GetAttachmentFolder(Path.GetTempPath(), null))
+                        || attachment.FilePath.StartsWith(MailHelper.GetAttachmentFolder(Path.GetTempPath(), null, false)))
+                    {
+                        File.Delete(attachment.FilePath);
+                    }
+                }
+
+                return true;
+            }
+            catch (Exception e)
+            {
+                // MailTo may be partly built here if a later list or step failed, so the message
+                // can name only some of the recipients.
+                cLogger.LogError(this, e, nameof(send));
+                if (showError)
+                {
+                    MessageHelper.Show(
+                        Program.Localized("Error sending Mail to {0}: {1}", MailTo, e.Message),
+                        MessageBoxButton.OK,
+                        MessageBoxImage.Information,
+                        null,
+                        true);
+                }
+                return false;
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,75 @@
+using System.Net.Mail;
+
+namespace Velrinex.Client.Windows.Basics.Mail
+{
+    /// <summary>
+    /// Plain data holder for one recipient; no field is checked, so any of them may be null.
+    /// </summary>
+    public class VelrinexMailReceipent
+    {
+
+        private string _ObjectName;
+        private string _GUID;
+        private string _FirstName;
+        private string _LastName;
+        private string _EMail;
+        private string _CompanyName;
+        private string _Adress;
+        private string _City;
+
+        public string ObjectName
+        {
+            get { return _ObjectName; }
+            set { _ObjectName = value; }
+        }
+
+        /// <summary>
+        /// Held as a string; its format is not checked here.
+        /// </summary>
+        public string GUID
+        {
+            get { return _GUID; }
+            set { _GUID = value; }
+        }
+
+        public string FirstName
+        {
+            get { return _FirstName; }
+            set { _FirstName = value; }
+        }
+
+        public string LastName
+        {
+            get { return _LastName; }
+            set { _LastName = value; }
+        }
+
+        /// <summary>
+        /// Not checked for a valid address format.
+        /// </summary>
+        public string EMail
+        {
+            get { return _EMail; }
+            set { _EMail = value; }
+        }
+
+        public string CompanyName
+        {
+            get { return _CompanyName; }
+            set { _CompanyName = value; }
+        }
+
+        public string Adress
+        {
+            get { return _Adress; }
+            set { _Adress = value; }
+        }
+
+        public string City
+        {
+            get { return _City; }
+            set { _City = value; }
+        }
+
+    }
+}

@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using evrilix.Reporting;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using global::Velrinex.DataBinding;
+using global::Velrinex.Database;
+using global::Velrinex.Functions;
+
+namespace Velrinex.Client.Windows.Basics.Printing
+{
+    public partial class VelrinexListLabel
+    {
+        /// <summary>
+        /// Returns false only when a ListLabelException is thrown during binding or export.
+        /// Exceptions from the server event, from adding variables or of any other type reach the
+        /// caller.
+        /// </summary>
+        public async Task<bool> ExportPdfBI(string objectName, string guid, cLabel bLabel, IServerConnectorDataTable table, cDashboardVariables dashBoardVariables, cFields cFields, string pdfFilename, bool encryptFile, bool PrintPreview)
+        {
+            string labelFile = GetLabelFileName(objectName, guid, bLabel);
+
+            DataTableProvider dataTableProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, table, $"k_{guid}", false, null, dashBoardVariables)
+            {
+                ForLable = bLabel
+            };
+
+            cFields databaseFields = new cFields();
+            EventListLabelGetAdditionalFields additionalFields = new EventListLabelGetAdditionalFields(objectName, bLabel, true, databaseFields);
+            // The server event fills databaseFields. It has to finish before the loop below reads
+            // the collection.
+            await serverConnector.RunEventAsync(this, additionalFields, "GetAdditionalFields");
+
+            foreach (KeyValuePair<string, cField> field in databaseFields)
+            {
+                AddFieldVariable(field);
+            }
+
+            // A null or empty cFields adds no caller-supplied variables.
+            if (cFields != null && cFields.Count > 0)
+            {
+                foreach (KeyValuePair<string, cField> field in cFields)
+                {
+                    // A field with a value is added with its typed value. A null value gets a
+                    // type-matched placeholder under both the bare key and the
+                    // objectName-qualified key, so layout references of either form still resolve.
+                    if (field.Value.Value != null)
+                    {
+                        AddFieldVariable(field);
+                        continue;
+                    }
+
+                    string qualifiedName = objectName + "." + field.Key;
+                    switch (field.Value.FieldType)
+                    {
+                        case Types.eFieldType.Bool:
+                            // Bool gets false under the bare key but 0 under the qualified name.
+                            ListLabel2.Variables.Add(field.Key, false);
+                            ListLabel2.Variables.Add(qualifiedName, 0);
+                            break;
+                        case Types.eFieldType.INT32:
+                        case Types.eFieldType.UInt32:
+                        case Types.eFieldType.Amount:
+                            ListLabel2.Variables.Add(field.Key, 0);
+                            ListLabel2.Variables.Add(qualifiedName, 0);
+                            break;
+                        default:
+                            ListLabel2.Variables.Add(field.Key, string.Empty);
+                            ListLabel2.Variables.Add(qualifiedName, string.Empty);
+                            break;
+                    }
+                }
+            }
+
+            try
+            {
+                ListLabel2.SetDataBinding(dataTableProvider, objectName);
+
+                // ShowResult opens the finished PDF only when PrintPreview is true.
+                ExportConfiguration export = new ExportConfiguration(LlExportTarget.Pdf, pdfFilename, labelFile)
+                {
+                    ShowResult = PrintPreview
+                };
+
+                string title = serverConnector.GetObjectCaption(objectName);
+
+                // Quiet export, so no export dialogs are shown.
+                ListLabel2.ExportOptions.Add(LlExportOption.ExportQuiet, "1");
+                ListLabel2.ExportOptions.Add(LlExportOption.PdfAuthor, "Example Author");
+                ListLabel2.ExportOptions.Add(LlExportOption.PdfTitle, title);
+
+                if (encryptFile)
+                {
+                    // The encrypted PDF allows printing and copying but not changing.
+                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionFile, "1");
+                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionEnablePrinting, "1");
+                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionEnableChanging, "0");
+                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionEnableCopying, "1");
+                }
+
+                ListLabel2.Export(export);
+            }
+            catch (ListLabelException ex)
+            {
+                LogError(ex, "Error import data in Velrinex.Client.Windows.Basics.Printing.VelrinexListLabel.Load");
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Adds one variable typed by FieldType. String and unlisted types both pass the raw Value.
+        /// </summary>
+        private void AddFieldVariable(KeyValuePair<string, cField> field)
+        {
+            switch (field.Value.FieldType)
+            {
+                case Types.eFieldType.Bool:
+                    ListLabel2.Variables.Add(field.Key, field.Value.BoolValue);
+                    break;
+                case Types.eFieldType.String:
+                    ListLabel2.Variables.Add(field.Key, field.Value.Value);
+                    break;
+                case Types.eFieldType.INT32:
+                case Types.eFieldType.UInt32:
+                    ListLabel2.Variables.Add(field.Key, field.Value.IntValue);
+                    break;
+                case Types.eFieldType.Amount:
+                    ListLabel2.Variables.Add(field.Key, field.Value.DecimalValue);
+                    break;
+                default:
+                    ListLabel2.Variables.Add(field.Key, field.Value.Value);
+                    break;
+            }
+        }
+    }
+}

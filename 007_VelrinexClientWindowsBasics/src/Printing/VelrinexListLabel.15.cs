@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using evrilix.Reporting;
+using Common.Logging;
+using LoadingControl;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.DataBinding;
+using Velrinex.Database;
+using Velrinex.Types;
+
+namespace Velrinex.Client.Windows.Basics.Printing {
+
+    public partial class VelrinexListLabel : IDisposable {
+
+        /// <summary>
+        /// Builds the report or label, exports it and returns the export path; on any failure it
+        /// logs, shows an error (except on user abort) and returns an empty string.
+        /// </summary>
+        public async Task<string> CreateReport(string objectName, string guid, bool bLabel, ServerConnectorDataTable table, IEnumerable<Tuple<string, string>> dashBoardVariables, Dictionary<string, object> additionalVariables, cFields cFields) {
+            string name = null;
+            string fileName = null;
+
+            try {
+                // create report
+                fileName = objectName + "_" + guid + (bLabel ? Constants.cLABEL_EXTENSION : Constants.cREPORT_EXTENSION);
+                string exportName = GetExportName(objectName);
+                if (exportName == string.Empty)
+                    exportName = objectName;
+                name = FileHelper.GetTempFilePath(exportName + "");
+
+                // show waitingdialog
+                waitingDialog = new WaitingDialog();
+                waitingDialog.Show();
+
+                // If the layout uses any aliased identifier, the object name is cleared so the
+                // data source and binding below run without the object prefix.
+                if (ListLabel2.ListLabel.GetUsedIdentifiers(fileName).Any(identifier => IsAliasedIdentifier(identifier)))
+                    objectName = "";
+
+                DataTableProvider ldsc = new(objectName, serverConnector, ListLabel2, table, Path.Combine(Path.GetTempPath(), guid), false, null, dashBoardVariables);
+                ldsc.ForLable = bLabel;
+
+                // set dynamic variables
+                if (additionalVariables != null) {
+                    // Extra variables get a leading underscore, so the key "Total" becomes
+                    // "_Total".
+                    foreach (KeyValuePair<string, object> vpair in additionalVariables)
+                        ListLabel2.ListLabel.Variables.Add("_" + vpair.Key, vpair.Value);
+                }
+
+                // Get additional fields
+                cFields additionalFields = new cFields();
+                EventListLabelGetAdditionalFields eventGetAdditionalFields = new EventListLabelGetAdditionalFields(objectName, bLabel, true, additionalFields);
+                // The server fills additionalFields during this event; they are set before the
+                // caller's fields, so the caller's values are added after them.
+                await serverConnector.SendEventAsync(this, eventGetAdditionalFields, $"ListLabelsUtils.rao.SendEventAsync({nameof(EventListLabelGetAdditionalFields)})");
+                foreach (KeyValuePair<string, cField> additionalField in additionalFields)
+                    SetFieldVariable(additionalField);
+
+                // set variables
+                if (cFields != null && cFields.Count > 0) {
+                    foreach (KeyValuePair<string, cField> field in cFields) {
+                        // Fields with a value go through SetFieldVariable; fields without one
+                        // still get declared so the layout finds every variable, both bare and
+                        // prefixed with the object name.
+                        if (field.Value.CurrentValue != null) {
+                            SetFieldVariable(field);
+                            continue;
+                        }
+
+                        eFieldType eFieldType = field.Value.FieldType;
+                        switch (eFieldType) {
+                            case eFieldType.Bool:
+                                ListLabel2.ListLabel.Variables.Add(field.Key, false);
+                                // The prefixed bool variable is declared as 0, not false, unlike
+                                // the bare one.
+                                ListLabel2.ListLabel.Variables.Add(objectName + "_" + field.Key, 0);
+                                break;
+                            case eFieldType.Int:
+                            case eFieldType.Double:
+                            case eFieldType.DateTime:
+                                ListLabel2.ListLabel.Variables.Add(field.Key, 0);
+                                ListLabel2.ListLabel.Variables.Add(objectName + "_" + field.Key, 0);
+                                break;
+                            default:
+                                ListLabel2.ListLabel.Variables.Add(field.Key, string.Empty);
+                                ListLabel2.ListLabel.Variables.Add(objectName + "_" + field.Key, string.Empty);
+                                break;
+                        }
+                    }
+                }
+
+                // Set datasources
+                ListLabel2.SetDataBinding(ldsc, objectName);
+
+                // The export writes to the temp path in name, using fileName as the layout; the
+                // target is passed as a raw enum value.
+                ExportConfiguration ec = new ExportConfiguration((LlExportTarget)12, name, fileName);
+                ec.ShowResult = false;
+                ListLabel2.Export(ec);
+            } catch (Exception ex) {
+                this.LogException(ex, "Fehler beim Erstellen des Reports");
+                // A user abort is only logged; the user sees no error for it.
+                if (!(ex is LL_User_Aborted_Exception)) {
+                    string message = string.Format(Texts.ErrorCreatingReport, ex.Message);
+                    this.ShowException(ex, message, false, LogLevel.Error, "Fehler beim Erstellen des Reports");
+                }
+                return string.Empty;
+            } finally {
+                // close waiting dialog
+                waitingDialog?.Close();
+            }
+            // Only reached when the export finished without an exception.
+            return name;
+        }
+    }
+}

@@ -1,0 +1,116 @@
+using evrilix.Reporting;
+using Common.Logging;
+using Velrinex.Client.Common.CommonServiceInterface;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utils.Types;
+using Velrinex.Client.Windows.Basics.VelrinexServices;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Windows.Wpf.Localization;
+using Velrinex.Database;
+using Velrinex.DataBinding;
+using Velrinex.Enum;
+using Velrinex.Types;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+using Velrinex.Client.Common.PluginAttribute;
+
+namespace Velrinex.Client.Windows.Basics.Printing
+{
+    [UsedByPlugins]
+    public partial class VelrinexListLabel : IDisposable
+    {
+        /// <summary>
+        /// Exports the design to a PDF file and returns true only when the export call finishes
+        /// without a ListLabelException.
+        /// </summary>
+        public async Task<bool> ExportFromDesignFile(string objectName, string designGuid, bool bLabel, bool p, bool p2, bool ShowPreview, bool EncryptOutput, List<UniqueFieldValues> list, cOrderBy cOrderBy, IEnumerable<Tuple<string,string>> dashBoardVariables, string pdfFilename)
+        {
+            bool bResult = false;
+            // Key of the form object_guid_module, where the module is Label or List depending on
+            // bLabel.
+            string strFileName = objectName + "_" + designGuid + "_" + (bLabel ? eDesignModul.Label : eDesignModul.List).ToStringWithoutSpaces();
+
+            cFilter cFilter = new ();
+            // With an empty list the filter has no conditions, so the data is loaded unfiltered.
+            if (list.Count > 0)
+            {
+                foreach (var value in list)
+                {
+                    // Only the first field/value pair of each entry is used, and all conditions
+                    // are joined with And, so every entry narrows the result further.
+                    cFilter.Fields.Add(new cFilterComparison(eFieldConjunction.And, value[0].Field, eFieldComparison.eEqual, value[0].Value));
+                }
+            }
+
+            //Daten holen
+            var DataTable = new DataTableProvider
+                (objectName, serverConnector, ListLabel2, cFilter
+                , Path.Combine(Path.GetTempPath(), designGuid), false, cOrderBy, dashBoardVariables);
+            // The data must be fully loaded before it is bound to the report.
+            await DataTable.LoadAsync();
+
+            var colFields = new cFields();
+            var evLLGetAdditionalFields = new EventListLabelGetAdditionalFields(objectName, bLabel, true, colFields);
+            // The callback fills colFields, which is read right after this await.
+            await serverConnector.GetDataFieldsUnfiltered(this, evLLGetAdditionalFields, nameof(EventListLabelGetAdditionalFields.LIstLabel_GetAdditionalFields));
+            foreach (var field in colFields)
+            {
+                var type=field.Value.Type;
+                switch (type)
+                {
+                    case eFieldType.Bool:
+                        ListLabel2.Variables.Add(field.Key, field.Value.BoolValue);
+                        break;
+                    case eFieldType.Int:
+                    case eFieldType.Long:
+                        ListLabel2.Variables.Add(field.Key, field.Value.LongValue);
+                        break;
+                    case eFieldType.Decimal:
+                        ListLabel2.Variables.Add(field.Key, field.Value.DecimalValue);
+                        break;
+                    case eFieldType.String:
+                    // Types without their own case are passed as their plain string value.
+                    default:
+                        ListLabel2.Variables.Add(field.Key, field.Value.Value);
+                        break;
+                }
+            }
+
+            try
+            {
+                ListLabel2.SetDataBinding(DataTable, objectName);
+                ExportConfiguration ec = new ExportConfiguration(LlExportTarget.Pdf, pdfFilename, strFileName);
+                ec.ShowResult = EncryptOutput;
+                string title = serverConnector.GetObjectDisplayName(objectName);
+                // Quiet mode keeps the export from asking the user for options.
+                ListLabel2.ExportOptions.Add(LlExportOption.ExportQuiet, "1");
+                ListLabel2.ExportOptions.Add(LlExportOption.PdfAuthor, "Example Software");
+                ListLabel2.ExportOptions.Add(LlExportOption.PdfTitle, title);
+                if (ShowPreview)
+                {
+                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionEncryptFile, "1");
+                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionEnablePrinting, "1");
+                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionEnableChanging, "0");
+                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionEnableCopying, "1");
+                }
+                // Only ListLabelException is caught here; any other exception leaves the method.
+                ListLabel2.Export(ec);
+                bResult = true;
+            }
+            catch (ListLabelException exLL)
+            {
+                bResult = false;
+                LL_HandleError(exLL, exLL.Message, true, LogLevel.Error, ApplicationStringConstants.ListLabel_ExportError_DetailAfterLog);
+            }
+            return bResult;
+        }
+
+        public async Task<bool> DoPrint(string objectName, string guid, ServerConnectorDataTable table, bool p, bool encryptFile, bool bLabel, cFields cFields, string pdfFilename)
+        {
+            // Passes null for the final argument of the fuller overload.
+            return await DoPrint(objectName, guid, table, p, encryptFile, bLabel, cFields, pdfFilename, null);
+        }
+    }
+}

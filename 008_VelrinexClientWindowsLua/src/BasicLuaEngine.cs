@@ -1,0 +1,40 @@
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.Controls.Lua;
+
+using System;
+
+namespace Velrinex.Client.Windows.Lua
+{
+    public class BasicLuaEngine : LuaEngine
+    {
+        protected BasicLuaEngine(LuaFactory luaFactory, IWpfParent?     desktop       = null,
+                                                        String          desktopHeader = "")
+                : base(luaFactory, (IParent?)desktop, desktopHeader)
+        {
+        }
+
+        /// <summary>
+        /// A factory hook for derived types. The constructor is protected, so instances are only
+        /// made through this hook or a subclass.
+        /// </summary>
+        protected static BasicLuaEngine CreateInstance(LuaFactory      luaFactory,
+                                                       IWpfParent?     desktop = null,
+                                                       String          desktopHeader = "")
+        {
+            return new BasicLuaEngine(luaFactory, desktop, desktopHeader);
+        }
+
+        public IWpfParent? Desktop
+        {
+            // A hard cast, so it throws if the parent desktop is not an IWpfParent.
+            get { return (IWpfParent?)ParentDesktop; }
+        }
+
+        public IWpfParent? LuaDesktop
+        {
+            get { return (IWpfParent?)LuaParentDesktop; }
+            set { LuaParentDesktop = value; }
+        }
+    }
+}

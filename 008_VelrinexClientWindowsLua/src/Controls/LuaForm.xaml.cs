@@ -1,0 +1,215 @@
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Lua;
+using Velrinex.Client.Common.Lua.UserInterface;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Windows.Controls.LuaContainer;
+using Velrinex.Client.Windows.Helpers;
+using System;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace Velrinex.Client.Windows.Lua.Controls
+{
+    public partial class LuaForm : UserControl, IForm, IClosableControl
+    {
+        private bool _noScroll;
+        private RoutedEventHandler _closed;
+        private RoutedEventHandler _clicked;
+        private RoutedEventHandler _contentLoaded;
+        /// <summary>
+        /// Hides UserControl.Content, so Content here holds the script element and not the visual
+        /// content.
+        /// </summary>
+        public static readonly new DependencyProperty ContentProperty = DependencyProperty.Register(nameof(Content), typeof(IUserInterfaceElement), typeof(LuaForm));
+        public static readonly DependencyProperty EngineProperty = DependencyProperty.Register(nameof(Engine),
+            typeof(Velrinex.Client.Windows.Controls.Lua.LuaEngine), typeof(LuaForm));
+        private LuaColor _backColor;
+
+        public Velrinex.Client.Windows.Controls.Lua.LuaEngine Engine
+        {
+            get => (Velrinex.Client.Windows.Controls.Lua.LuaEngine)GetValue(EngineProperty);
+            set => SetValue(EngineProperty, value);
+        }
+        /// <summary>
+        /// All three engine properties share one dependency property. BasicEngine and DesktopEngine
+        /// return null when the stored engine is of another type.
+        /// </summary>
+        public BasicLuaEngine BasicEngine
+        {
+            get => GetValue(EngineProperty) as BasicLuaEngine;
+            set => SetValue(EngineProperty, value);
+        }
+        public DesktopLuaEngine DesktopEngine
+        {
+            get => GetValue(EngineProperty) as DesktopLuaEngine;
+            set => SetValue(EngineProperty, value);
+        }
+        public LuaColor BackgroundColor
+        {
+            get => _backColor;
+            set
+            {
+                Background = value.ToWindowsBrush();
+                _backColor = value;
+            }
+        }
+        public string Caption
+        {
+            get
+            {
+                var engine = Engine;
+                if (engine == null)
+                    return null;
+                return engine.Name;
+            }
+            set
+            {
+                this.LogFatalError("Implementation Error: It is not possible to set the caption of a LuaForm", new ForStackTraceException());
+            }
+        }
+        public bool NoScroll
+        {
+            get => _noScroll;
+            set
+            {
+                // Disabled on both axes hands the child the viewport size instead of unlimited
+                // space.
+                _noScroll = value;
+                ScrollViewer.HorizontalScrollBarVisibility = value
+                    ? ScrollBarVisibility.Disabled
+                    : ScrollBarVisibility.Auto;
+                ScrollViewer.VerticalScrollBarVisibility = value
+                    ? ScrollBarVisibility.Disabled
+                    : ScrollBarVisibility.Auto;
+            }
+        }
+        public bool IsVerticalScrollViewVisible => ScrollViewer.Visibility == Visibility.Visible;
+        public Velrinex.Client.Common.Lua.UserInterface.IUserInterfaceElement Content
+        {
+            get => (Velrinex.Client.Common.Lua.UserInterface.IUserInterfaceElement)GetValue(ContentProperty);
+            set => SetValue(ContentProperty, value);
+        }
+        public LuaForm()
+        {
+            InitializeComponent();
+            Focusable = true;
+            GridRootForm.RegisterChildForLua(this);
+        }
+        public LuaForm(Velrinex.Client.Common.Lua.ILuaEngine engine)
+        {
+            InitializeComponent();
+            Focusable = true;
+            GridRootForm.RegisterChildForLua(this);
+            // An engine that is not a LuaEngine leaves Engine null, and Show then logs an error
+            // and does nothing.
+            Engine = engine as Velrinex.Client.Windows.Controls.Lua.LuaEngine;
+        }
+        void IClosableControl.Close() => _closed?.Invoke(this, new RoutedEventArgs());
+        private void OnContentPresenterLoaded(object sender, RoutedEventArgs e) => _contentLoaded?.Invoke(this, new RoutedEventArgs());
+        public void Close()
+        {
+            // Only desktop engines can close a form. Other engines log and return before any close
+            // handler runs.
+            if (DesktopEngine == null)
+            {
+                this.LogNotSupported();
+                return;
+            }
+            // Close handlers run before the view is torn down, so a script handler still sees the
+            // form in its container. The Escape key and IClosableControl.Close both raise this
+            // too.
+            _closed?.Invoke(this, new RoutedEventArgs());
+            var container = DesktopEngine.RootLuaObject.Container as LuaContainer;
+            if (container == null)
+                return;
+            // A closable container runs its own close path, and this method returns without
+            // stopping the script here.
+            if (container.ViewIsClosable) //LuaForms can be closed through user actions (x button of the window, ...)
+            {
+                container.Close();
+                return;
+            }
+            DesktopEngine.Script.Stop();
+            // Blocks the calling thread until the container is removed from the root object. The
+            // script is stopped first, so no script code runs while the view closes.
+            DesktopEngine.RootLuaObject.CloseView(container, false, true).Wait();
+        }
+        public void Show(bool noLoadingIndicator = false, string caption = null)
+        {
+            if (Engine == null)
+            {
+                this.LogFatalError("Implementation Error: A LuaForm cannot be shown without an engine", new ForStackTraceException());
+                return;
+            }
+            if (DesktopEngine == null)
+            {
+                this.LogNotSupported();
+                return;
+            }
+            if (DesktopEngine.RootLuaObject == null)
+            {
+                var engine = DesktopEngine;
+                var desktop = DesktopEngine.Desktop;
+                var title = string.IsNullOrEmpty(caption) ? DesktopEngine.Title : caption;
+                // With no root object yet, the first Show opens a child desktop and blocks on it.
+                // An empty or null caption falls back to the engine title.
+                engine.RootLuaObject = desktop.OpenChildDesktopAsync(title, null).ResultOnUi();
+                // The new container takes this form as its view. Later calls go through the
+                // existing-container branch below.
+                DesktopEngine.RootLuaObject.LoadContainerAsync().ResultOnUi().SetView(this);
+                return;
+            }
+            var container = DesktopEngine.RootLuaObject.Container as LuaContainer;
+            if (container == null)
+                return;
+            // A form already in the container is only scrolled into view and is never added a
+            // second time.
+            if (container.ContainsView(this))
+                BringIntoView();
+            else
+                container.SetView(this);
+        }
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            // If a child control already handled the key, the Escape close is skipped, so the form
+            // only closes on an unhandled Escape.
+            if (e.Handled)
+                return;
+
+            if (e.Key == Key.Escape)
+            {
+                Close();
+                e.Handled = true;
+            }
+        }
+        public void AddEvent(string eventName, string luaFunctionName)
+        {
+            // Event names are matched after trimming and are case-sensitive. An unknown name
+            // registers nothing, and a null name throws.
+            string e = eventName.Trim();
+            if(e == "Close")
+            {
+                // Each call adds another handler, so registering the same function twice calls it
+                // twice per event.
+                _closed += (sender, args) => { Engine.CallFunction(luaFunctionName, new object[] { this }); };
+            }
+            else if(e == "VisibilityChanged")
+            {
+                // These handlers go on _clicked, which nothing in this class raises.
+                _clicked += (sender, args) => { Engine.CallFunction(luaFunctionName, new object[] { this }); };
+            }
+            else if(e == "UnknownEvent")
+            {
+                _clicked += (sender, args) => { Engine.CallFunction(luaFunctionName, new object[] { this }); };
+            }
+            else if(e == "Show")
+            {
+                // "Show" fires each time the content presenter raises Loaded, which can happen
+                // more than once.
+                _contentLoaded += (sender, args) => { Engine.CallFunction(luaFunctionName, new object[] { this }); };
+            }
+        }
+    }
+}

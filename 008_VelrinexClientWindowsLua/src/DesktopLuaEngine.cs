@@ -1,0 +1,82 @@
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Lua;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.Controls.Lua;
+
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Velrinex.Client.Windows.Lua
+{
+    public class DesktopLuaEngine : BasicLuaEngine
+    {
+        private static readonly Type ownType = typeof(DesktopLuaEngine);
+
+        protected DesktopLuaEngine(LuaFactory luaFactory, VelrinexDesktop? desktop = null, String desktopHeader = "")
+                : base(luaFactory, desktop, desktopHeader)
+        {
+        }
+
+        public static LuaEngine CreateInstance(IParent? parentDesktop, String caption, LuaFactory luaFactory)
+        {
+            VelrinexDesktop? velrinexDesktop = parentDesktop as VelrinexDesktop;
+
+            // Only a VelrinexDesktop gets a DesktopLuaEngine. Other hosts fall back to the
+            // factory's own engine.
+            if (velrinexDesktop != null)
+                return new DesktopLuaEngine(luaFactory, velrinexDesktop, caption);
+            if (parentDesktop is IWpfParent iwpfParent)
+                return luaFactory.CreateInstance(iwpfParent, caption);
+            // A host that is not WPF is still served, but it is logged with a stack trace so the
+            // caller can be found.
+            if (parentDesktop != null)
+            {
+                Log.Error(ownType, "Parent desktop did not implement IWpfParent\n", new ForStackTraceException());
+                return luaFactory.CreateInstance(parentDesktop, caption);
+            }
+            else
+                return luaFactory.CreateInstance((IWpfParent?)null, caption);
+        }
+
+        public new VelrinexDesktop? Desktop
+        {
+            // Throws InvalidCastException if the base desktop is an IWpfParent that is not a
+            // VelrinexDesktop.
+            get { return (VelrinexDesktop?)((BasicLuaEngine)this).Desktop; }
+        }
+
+        public new VelrinexDesktop? LuaDesktop
+        {
+            get { return (VelrinexDesktop?)((BasicLuaEngine)this).LuaDesktop; }
+            set { ((BasicLuaEngine)this).LuaDesktop = value; }
+        }
+
+        /// <summary>
+        /// The order matters: the engine attaches first, then mirrors the running state onto the
+        /// desktop, subscribes to closing so it can detach, and only then starts the script.
+        /// </summary>
+        protected override void OnLuaDesktopSet()
+        {
+            AttachToDesktop();
+            // The base is assumed to raise this only after LuaDesktop holds a non-null
+            // VelrinexDesktop.
+            LuaDesktop!.IsScriptRunning = IsRunning;
+            LuaDesktop.CloseDesktop += LuaDesktop_CloseDesktop;
+            StartDesktopScript();
+        }
+
+        private void LuaDesktop_CloseDesktop(object sender, CloseDesktopEventArgs e)
+        {
+            DetachFromDesktop();
+        }
+
+        public static void LogWrongEngine(object sender, ILuaEngine? engine, [CallerMemberName] String? callerMemberName = null)
+        {
+            // A null engine is logged with an empty type name.
+            String engineType = engine?.GetType().ToString() ?? "";
+            Log.Error(sender, "Sender tries to execute sctipt engine " + engineType + $" expected engine of type {typeof(DesktopLuaEngine)}", new ForStackTraceException(), callerMemberName: callerMemberName);
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+
+namespace Velrinex.Types
+{
+
+    public abstract class cBAS_AccountAssignmentKeys
+    {
+
+        private static List<cBAS_AccountAssignmentKey> VirtualItems;
+        public const string MaterialStockAccount = "e72347ed-ba94-4056-abe4-c49f8fcf8990";
+        public const string ImpersonalAccountPhysicalInventory = "f7ddd287-d67c-4f1e-9a90-ea44009637bb";
+
+        static cBAS_AccountAssignmentKeys()
+        {
+            VirtualItems = new List<cBAS_AccountAssignmentKey>();
+            // The registered identifiers differ from the public constants, so
+            // Item(MaterialStockAccount) or Item(ImpersonalAccountPhysicalInventory) finds no
+            // entry.
+            VirtualItems.Add(new cBAS_AccountAssignmentKey("e9cad04c-ec37-4369-900a-142345187084", "", ""));
+            VirtualItems.Add(new cBAS_AccountAssignmentKey("fc9af5e4-5dc5-454d-aa59-0619eae84d43", "KBSTAU", ""));
+        }
+
+        public static cBAS_AccountAssignmentKey Item(string Guid)
+        {
+            // Matching is exact and case-sensitive; no match returns null.
+            return VirtualItems.Find(Field => Field.GUID == Guid);
+        }
+
+        /// <summary>
+        /// Returns the shared list itself, so a caller's change is seen by every later lookup.
+        /// </summary>
+        public static List<cBAS_AccountAssignmentKey> Items
+        {
+            get
+            {
+                return VirtualItems;
+            }
+        }
+
+    }
+
+}

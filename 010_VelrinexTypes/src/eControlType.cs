@@ -1,0 +1,43 @@
+using System;
+
+namespace Velrinex.Types
+{
+    /// <summary>
+    /// Numbering starts at 1, so 0 is not a valid control type. Members after Text take consecutive
+    /// values, so add new ones only at the end.
+    /// </summary>
+    public enum eControlType
+    {
+        Text = 1,
+        Memo,
+        Number,
+        DateTime,
+        Date,
+        Time,
+        Phonenumber,
+        File,
+        Picture,
+        TimeSpan,
+        Password,
+        EMail,
+        Filefolder,
+        URL,
+        Selectionbox,
+        Checkbox,
+        Document,
+        RTF,
+        HTML,
+        TextAutomatic,
+        WebBrowser,
+        Json,
+        Lua,
+        Xml,
+        Yaml,
+        /// <summary>
+        /// Values follow declaration order; for example Sql is 27.
+        /// </summary>
+        JavaScript,
+        Sql
+
+    }
+}

@@ -1,0 +1,6 @@
+using System.Windows;
+namespace Velrinex.Client;
+public partial class
+MainWindow:Window
+{
+}

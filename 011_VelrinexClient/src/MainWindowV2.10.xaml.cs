@@ -1,0 +1,231 @@
+#nullable disable
+namespace Velrinex.Client
+{
+	public partial class MainWindowV2 : System.Windows.Window, Velrinex.Client.Windows.Controls.Desktop.IMainWindowV2, System.ComponentModel.INotifyPropertyChanged
+	{
+		private void HandleLoginMouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+		{
+			HideSettingsPanel();
+			// Marking the event handled stops the mouse-down from reaching parent elements.
+			e.Handled = true;
+		}
+
+		void HideSettingsPanel()
+		{
+			GridSettings.Visibility = System.Windows.Visibility.Collapsed;
+			SettingsGridSplitter.Visibility = System.Windows.Visibility.Collapsed;
+			// Shifting by minus the current left margin brings the login form's left margin back
+			// to zero, undoing every drag adjustment made while the panel was open.
+			AdjustLoginMargin(-loginWindow.Margin.Left);
+			dragOffset = 0;
+			// Column 2 goes back to Auto so it sizes to its content again and no longer keeps a
+			// width set by dragging the splitter.
+			GridMainNew.ColumnDefinitions[2].Width = new System.Windows.GridLength(1, System.Windows.GridUnitType.Auto);
+		}
+
+		private void SyncLoginCredentials(object sender, System.Windows.RoutedEventArgs e)
+		{
+			loginWindow.TextBoxUsername.Text = TextBoxUsernameSettings.Text;
+			loginWindow.TextBoxPassword.Password = TextBoxPasswordSettings.Password;
+			// The credentials are copied into the login form before saving, then the panel is
+			// hidden.
+			SaveSettings();
+			HideSettingsPanel();
+		}
+
+		private void SelectTextBoxOnFocus(object sender, System.Windows.RoutedEventArgs e)
+		{
+			(sender as System.Windows.Controls.TextBox).SelectAll();
+		}
+
+		private void NoOpHandler(object sender, System.Windows.RoutedEventArgs e)
+		{
+		}
+
+		private void SelectPasswordOnFocus(object sender, System.Windows.RoutedEventArgs e)
+		{
+			(sender as System.Windows.Controls.PasswordBox).SelectAll();
+		}
+
+		private void ApplyLanguageSelection(object sender, System.Windows.RoutedEventArgs e)
+		{
+			// A negative index means nothing is selected. The current language is then left as it
+			// is, rather than falling back to the first one.
+			if (ComboBoxLanguage.SelectedIndex < 0)
+			{
+				return;
+			}
+			Velrinex.Client.Common.Utils.Types.Language language = GetSelectedLanguage();
+			Velrinex.Client.AddRemote.ServerConnector.Instance.Settings.Language = language;
+			ViewModel.Globals.LanguageName = language.ToString();
+			RefreshLocalization();
+		}
+
+		private void ApplyAuthenticationSelection(object sender, System.Windows.RoutedEventArgs e)
+		{
+			Velrinex.Client.Version_2.Login.AuthModeWrapper authMode = ComboBoxAuthentication.SelectedItem as Velrinex.Client.Version_2.Login.AuthModeWrapper;
+			if (authMode == null)
+			{
+				return;
+			}
+			LoginInfoHandler.LoginInfo.AuthMode = authMode.AuthMode;
+			LoginInfoHandler.Save();
+			// Windows AD sign-in takes no typed credentials, so the settings username and password
+			// boxes are turned off for that mode only.
+			bool credentialsEnabled = authMode.AuthMode != Velrinex.Client.Version_2.Login.AuthModeWrapper.AuthModeAdWindows;
+			TextBoxUsernameSettings.IsEnabled = credentialsEnabled;
+			TextBoxPasswordSettings.IsEnabled = credentialsEnabled;
+			// The login form may not exist yet when the selection first changes. The saved mode
+			// and the settings boxes are updated before this check.
+			if (loginWindow == null)
+			{
+				return;
+			}
+			loginWindow.CredentialsEnabled = credentialsEnabled;
+		}
+
+		private void SelectTextBoxOnKeyFocus(object sender, System.Windows.RoutedEventArgs e)
+		{
+			(sender as System.Windows.Controls.TextBox).SelectAll();
+		}
+
+		internal void AfterSuccessfullyLogin()
+		{
+			Title = string.Format("{0} - {1}",
+				ViewModel.Globals.ServerName.Replace("<server-prefix>", string.Empty).Replace("<server-suffix>", string.Empty),
+				ViewModel.Globals.UserName);
+			hasSavedLayout = true;
+
+			try
+			{
+				// If the first command call throws, a notice box is shown and the same command is
+				// sent again with the value 1.
+				int startupState = 1;
+				ViewModel.CommandInvoker.ExecuteCommand("MarkStartupComplete", startupState);
+			}
+			catch (System.Exception)
+			{
+				Velrinex.Client.Version_2.WPF.Common.VelrinexMessageBoxHelper.ShowWindow(this, "Logindaten werden im Klartext in einer Datei (unverschlüsselt) gespeichert.", null, "Sicherheitshinweis");
+				ViewModel.CommandInvoker.ExecuteCommand("MarkStartupComplete", 1);
+			}
+		}
+
+		protected virtual void OnBackgroundChanged(System.Windows.RoutedEventArgs e)
+		{
+			System.Windows.RoutedEventHandler handler = backgroundChangedHandler;
+			if (handler != null)
+			{
+				handler(this, e);
+			}
+			if (infoTextBlock == null)
+			{
+				return;
+			}
+			infoTextBlock.Foreground = this.IsDefaultBackgroundColor() ? System.Windows.Media.Brushes.Black : System.Windows.Media.Brushes.White;
+		}
+
+		Velrinex.Client.Common.Utils.Types.Language GetSelectedLanguage()
+		{
+			if (ComboBoxLanguage.SelectedIndex < 0)
+			{
+				return languages[0];
+			}
+			return languages[ComboBoxLanguage.SelectedIndex];
+		}
+
+		public bool LogViewerEnabled
+		{
+			get
+			{
+				// The log viewer is on when either this switch is passed or the saved setting is
+				// set. The switch is matched without regard to case.
+				if (System.Linq.Enumerable.Any(Velrinex.Client.Version_2.AppConfig.Startup.StartupHelper.Arguments, a => a.ToLower() == "--log_viewer"))
+				{
+					return true;
+				}
+				return Velrinex.Client.AddRemote.DockManagerView.Instance.Settings.LogViewerEnabled;
+			}
+		}
+
+		public bool HideCaretEnabled
+		{
+			get
+			{
+				// The switch name has no leading dashes and is matched without regard to case.
+				return System.Linq.Enumerable.Any(Velrinex.Client.Version_2.AppConfig.Startup.StartupHelper.Arguments, a => a.ToLower() == "disable_caret");
+			}
+		}
+
+		public bool UseLocalPluginConfigEnabled
+		{
+			get
+			{
+				// Unlike the other switches, this one is matched with exact case.
+				return System.Linq.Enumerable.Any(Velrinex.Client.Version_2.AppConfig.Startup.StartupHelper.Arguments, a => a == "--use_local_plugin_config");
+			}
+		}
+
+		public bool UseLocalPluginsEnabled
+		{
+			get
+			{
+				return System.Linq.Enumerable.Any(Velrinex.Client.Version_2.AppConfig.Startup.StartupHelper.Arguments, a => a.ToLower() == "--use_local_plugins");
+			}
+		}
+
+		void DisableTabControlMenu(object sender, System.Windows.RoutedEventArgs e)
+		{
+			TabControlContextMenuEnabled = false;
+		}
+
+		public DevExpress.Xpf.Bars.PopupMenu TabControlContextMenu
+		{
+			get
+			{
+				return popupMenu;
+			}
+			set
+			{
+				popupMenu = value;
+			}
+		}
+
+		void AdjustLoginMargin(double ChangeX)
+		{
+			VelrinexLogin login = loginWindow;
+			login.Margin = new System.Windows.Thickness(login.Margin.Left + ChangeX, login.Margin.Top, login.Margin.Right, login.Margin.Bottom);
+		}
+
+		void OnTabResizeDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
+		{
+			// dragOffset adds up every horizontal drag step. The login form moves the opposite way
+			// by the same amount, so its left margin always stays at minus dragOffset.
+			dragOffset += e.HorizontalChange;
+			AdjustLoginMargin(-e.HorizontalChange);
+		}
+
+		public double TabWidth
+		{
+			get
+			{
+				return Velrinex.Client.AddRemote.DockManagerView.Instance.Settings.TabWidth;
+			}
+			set
+			{
+				Velrinex.Client.AddRemote.DockManagerView.Instance.Settings.TabWidth = value;
+				Velrinex.Client.AddRemote.DockManagerView.Instance.ApplyTabWidth();
+				// Listeners receive the name "ChangeTabWidth", not "TabWidth".
+				OnPropertyChanged("ChangeTabWidth");
+			}
+		}
+
+		private void OnLoginTextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
+		{
+			if (loginWindow == null)
+			{
+				return;
+			}
+			loginWindow.FolderNameText_TextChanged(sender, e);
+		}
+	}
+}

@@ -1,0 +1,211 @@
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using DevExpress.Xpf.Docking;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.Login.Desktop;
+using Velrinex.Client.Common.Parsing.ConcreteParsers.ClientSettingsXml.Settings;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Helpers;
+using Velrinex.Client.Logging;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.Controls.Version_2.UserAccount;
+using Velrinex.Helpers;
+using Velrinex.Types;
+using System;
+using System.IO;
+using System.Linq;
+using System.Timers;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+
+namespace Velrinex.Client
+{
+    public partial class MainWindowV2 : Window, INotifyPropertyChanged, IMainWindowV2
+    {
+        /// <summary>
+        /// Shows a randomly chosen login background and starts or stops the slideshow.
+        /// </summary>
+        private void StartBackgroundSlideshow()
+        {
+            var rndnr = new Random();
+            int bgsIndex = 0;
+            if (ClientSettings.Current.Design.Login.Backgrounds.Count > 1)
+            {
+                // With two or more backgrounds, redraw until the index differs from the last one
+                // shown, so the same image never appears twice in a row. With exactly one, the
+                // index stays 0 and lastPlayedIndex is left unchanged.
+                do
+                {
+                    bgsIndex = rndnr.Next(0, ClientSettings.Current.Design.Login.Backgrounds.Count);
+                } while (bgsIndex == lastPlayedIndex);
+                lastPlayedIndex = bgsIndex;
+            }
+
+            // The index is 0 whenever there are fewer than two backgrounds, so the Count check
+            // must come first; with an empty list, indexing would throw.
+            if (ClientSettings.Current.Design.Login.Backgrounds.Count > 0
+                && !string.IsNullOrEmpty(ClientSettings.Current.Design.Login.Backgrounds[bgsIndex])
+                && File.Exists(ClientSettings.Current.Design.Login.Backgrounds[bgsIndex]))
+            {
+                Border canvas = (Border)Window.Template.FindName("CanvasLoginWindow", Window);
+                var bgImage = new BitmapImage();
+                bgImage.BeginInit();
+                // OnLoad reads the whole file during EndInit and releases it, so the image file is
+                // not held open while it is displayed.
+                bgImage.CacheOption = BitmapCacheOption.OnLoad;
+                bgImage.UriSource = new Uri(ClientSettings.Current.Design.Login.Backgrounds[bgsIndex]);
+                bgImage.EndInit();
+                var sampleBrush = new ImageBrush();
+                sampleBrush.ImageSource = bgImage;
+                sampleBrush.Stretch = Stretch.UniformToFill;
+                this.Background = sampleBrush;
+                // The gradient goes on the login border while the photo fills the window behind
+                // it.
+                canvas.Background = LoginGradientBrush;
+            }
+            else
+            {
+                ((Border)Window.Template.FindName("CanvasLoginWindow", Window)).Background = Brushes.Transparent;
+                this.Background = Brushes.Transparent;
+            }
+
+            // Raised on both paths, including the transparent fallback, so listeners see every
+            // change.
+            OnLoginBackgroundChanged(new RoutedEventArgs());
+
+            // Without a timer, only the background is set and nothing further happens.
+            if (SlideshowTimer == null) return;
+            // The slideshow runs only while the window is visible, so a hidden window does not
+            // keep cycling images.
+            if (IsVisible)
+                SlideshowTimer.Start();
+            else
+                SlideshowTimer.Stop();
+        }
+
+        private async void ChangeExpiredPasswordAsync(ExpiredPasswordChangeControl expiredPwControl, string password)
+        {
+            // Async void, so an exception thrown after the await is not observed by any caller.
+            // The old password comes from the parameter, the new one and its repetition from the
+            // control.
+            await LoginManager.ChangeUserPasswordTaskAsync(password, expiredPwControl.txtNewPassword.Password.ToString(), expiredPwControl.txtReenter.Password.ToString());
+        }
+
+        /// <summary>
+        /// Handles the Loaded event of the main grid.
+        /// </summary>
+        /// <param name="sender">The source of the event.</param>
+        /// <param name="e">The <see cref="RoutedEventArgs" /> instance containing the event data.</param>
+        private void OnMainGridLoaded(object sender, RoutedEventArgs e)
+        {
+            // Clearing first ensures the layout manager is the grid's only child, even if Loaded
+            // fires more than once.
+            GridMain.Children.Clear();
+            GridMain.Children.Add(dockControl.LayoutManager);
+        }
+
+        /// <summary>
+        /// Hides the window and pauses the dashboard when it is shown.
+        /// </summary>
+        private void ShowIfReady()
+        {
+            // Despite the name, this hides the window and pauses the dashboard.
+            Visibility = Visibility.Hidden;
+            if (isDashboardVisible) PauseDashboard();
+        }
+
+        /// <summary>
+        /// Shows the window and resumes the dashboard when it is shown.
+        /// </summary>
+        private void HideIfNotReady()
+        {
+            // Despite the name, this shows the window and resumes the dashboard.
+            Visibility = Visibility.Visible;
+            if (isDashboardVisible) ResumeDashboard();
+        }
+
+        /// <summary>
+        /// Determines whether the setting belongs to the logged in user.
+        /// </summary>
+        /// <param name="setting">The setting.</param>
+        private bool IsSettingMatchingLogin(SettingXml setting)
+        {
+            // Ordinal, case-sensitive comparison; two nulls count as a match.
+            return string.Equals(setting.Login, LoginInfoHandler.LoginInfo.LoginName);
+        }
+
+        /// <summary>
+        /// Clears the garbage memory.
+        /// </summary>
+        private void CollectGarbageSafely()
+        {
+            try
+            {
+                // Forced collection of all generations blocks the calling thread until it
+                // finishes.
+                GC.Collect(GC.MaxGeneration, GCCollectionMode.Forced);
+                LogHelper.WriteLog(this, "Memory has been released", null, "Memory cleanup");
+            }
+            catch (Exception exc)
+            {
+                SearchFormCommunicatorException(this, exc, "Memory cleanup");
+            }
+        }
+
+        private void RunPendingAction()
+        {
+            Activate();
+        }
+
+        private void RunPendingActionOnce()
+        {
+            Activate();
+        }
+
+        /// <summary>
+        /// Processes the timer.
+        /// </summary>
+        /// <param name="source">The source.</param>
+        /// <param name="e">The <see cref="ElapsedEventArgs" /> instance containing the event data.</param>
+        private void OnRefreshTimerElapsed(object source, ElapsedEventArgs e)
+        {
+            KillWaitHandle();
+        }
+
+        private void RebuildDesktopPanels()
+        {
+            try
+            {
+                // Clear the cached client first, then reset every docked desktop, the dashboard's
+                // client and the menu, so no panel keeps the previous client.
+                activeClientInfo = null;
+
+                // Panels whose content is not a VelrinexDesktop are skipped.
+                foreach (var velrinexView in dockControl.Items.OfType<DocumentPanel>()
+                             .Select(itm => itm.Content as VelrinexDesktop).Where(x_obj => x_obj != null))
+                {
+                    velrinexView.Reset();
+                }
+
+                var dashboardSource = (dashboard.DockHost.DocumentPanel?.Content as VelrinexDesktop)?.DesktopElement;
+                if (dashboardSource is VelrinexDashboard dashboardView)
+                {
+                    dashboardView.ViewModel.ClientInfo = null;
+                }
+
+                var menuSource = desktopMenu.DockHost.DocumentPanel?.Content;
+                if (menuSource is VelrinexDesktop smenu && smenu.MenuItem != null)
+                {
+                    (smenu.MenuItem as DesktopMenu).Refresh();
+                }
+            }
+            catch (Exception exc)
+            {
+                SearchFormCommunicatorException(this, exc, "Error while loading panels");
+            }
+        }
+    }
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Windows;
+using Velrinex.Types;
+using System.Threading.Tasks;
+using DevExpress.Xpf.Docking;
+using Velrinex.Client.Common.Git;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Windows.Git;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls;
+using DevExpress.Xpf.WindowsUI.Base;
+using Velrinex.Client.Windows.Helpers;
+using DevExpress.Data.Helpers;
+using System.ComponentModel;
+using DevExpress.Xpf.Docking.Base;
+using System.Collections.ObjectModel;
+using DevExpress.Xpf.Utils.Helpers;
+using DevExpress.Xpf.Layout.Core;
+using System.Runtime.CompilerServices;
+using Velrinex.Client.Common.Localization.Resources;
+using Velrinex.Client.Common.ServerConnector.AllCasesDecoder.Base;
+using Velrinex.Client.Windows.Helpers.Xpf;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.DataLayer.TypedIndexing.Base;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Windows.ServerCommunicator.Base;
+using Velrinex.Client.Common.Json.Base;
+using Newtonsoft.Json;
+using Velrinex.Database;
+using Velrinex.Client.Windows.Logging;
+
+namespace Velrinex.Client
+{
+    public partial class MainWindowV2 : Window, Velrinex.Client.Windows.Controls.Desktop.IMainWindowV2, INotifyPropertyChanged
+    {
+        private async Task AuthenticateClientByGUID(string clientGUID, VelrinexDesktop desktop)
+        {
+            var fields = new cFields();
+            fields[""].Value = clientGUID;
+            // Re-authenticates the current session token for the chosen client; user info,
+            // subscriptions, caches and the desktop are then reloaded in that order, after the
+            // request finishes.
+            await this.ServerConnector.Request("", this.ServerConnector.Session.Token, fields);
+            await this.ServerConnector.GetActiveUserInfo(true);
+            this.ServerConnector.RefreshSubscriptions();
+            App.ClearCaches();
+            desktop.Reload();
+        }
+
+        internal async Task RefreshDashboard()
+        {
+            if (this.dashboard != null)
+            {
+                // A shared dashboard, or one hosted here, is reloaded in place; any other is
+                // detached.
+                if (this.dashboard.Host.Settings.IsShared || this.dashboard.Host == this.DashboardHost)
+                    await this.dashboard.ReloadAsync();
+                else
+                    this.dashboard.Detach();
+            }
+        }
+
+        internal async Task<bool> CloseAllDocuments()
+        {
+            // Walks from the last document down to the first, because each closed panel is removed
+            // from its group; counting up would skip panels as the collection shrinks.
+            for (int index = this.dockControl.DocumentCount; index > 0; index--)
+            {
+                DocumentPanel panel = (DocumentPanel)this.dockControl.Documents[index - 1];
+                // A close that returns false, for example one the user cancels, stops at once; the
+                // panels already closed stay closed, and the dock control and desktop are kept as
+                // they are.
+                if (!await this.CloseDocument(panel))
+                    return false;
+                ((Collection<BaseLayoutItem>)(panel.Parent as DocumentGroup).Items).Remove(panel);
+            }
+            // Runs only after every document closed; the layout manager leaves the grid and the
+            // dashboard, dock control and desktop references are cleared together.
+            this.GridMain.Children.Remove(this.dockControl.LayoutManager);
+            this.dashboard = null;
+            this.dockControl = null;
+            this.CurrentDesktop = null;
+            return true;
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using System.Threading.Tasks;
+using System.Windows;
+using DevExpress.Xpf.Docking;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.Controls.Desktop;
+
+namespace Velrinex.Client
+{
+    public partial class MainWindowV2 : Window, IMainWindowV2
+    {
+        private async Task<bool> CleanupTabPanel(DocumentPanel item)
+        {
+            Log("Cleaning up tab panel", null, "CleanupTabPanel");
+            // A null panel or one holding something other than a desktop counts as cleaned, so
+            // closing goes ahead.
+            var content = item?.Content as VelrinexDesktop;
+            if (content == null)
+            {
+                Log("Tab panel holds no desktop", null, "CleanupTabPanel");
+                return true;
+            }
+            // If the desktop refuses to close, the panel keeps its content, handlers and caption,
+            // and false tells the caller to keep the tab.
+            if (!await content.Close())
+            {
+                Log("Desktop of the tab panel could not be closed", null, "CleanupTabPanel");
+                return false;
+            }
+            DetachDesktop(content);
+            item.Content = null;
+            item.MouseEnter -= OnDocumentMouseEnter;
+            item.MouseLeave -= OnDocumentMouseDown;
+            item.Caption = string.Empty;
+            Log("Tab panel cleaned up", null, "CleanupTabPanel");
+            return true;
+        }
+
+        private async Task ShowSettings()
+        {
+            // The flag is set before the dialog is awaited, so it reads true while the dialog
+            // shows. It is cleared only when the dialog reports failure and stays set after
+            // ApplySettings.
+            isSettingsOpen = true;
+            if (!await ShowSettingsDialog())
+            {
+                isSettingsOpen = false;
+                return;
+            }
+            ApplySettings();
+        }
+
+        private async Task<bool> CloseTabItem(DocumentPanel panel)
+        {
+            Log("Closing tab item", null, "CloseTabItem");
+            if (!await CleanupTabPanel(panel))
+            {
+                Log("Tab item could not be cleaned up", null, "CloseTabItem");
+                return false;
+            }
+            if (dashboard.Host.DockPanel == panel || desktopMenu.Host.DockPanel == panel)
+            {
+                Log("Fixed tab item cannot be closed", null, "CloseTabItem");
+                return false;
+            }
+            // Removal happens only after cleanup succeeded and the panel is neither fixed tab.
+            dockControl.LayoutRoot.Items.Remove(panel);
+            Log("Tab item closed", null, "CloseTabItem");
+            return true;
+        }
+    }
+}

@@ -1,0 +1,93 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using xmlui.dialogs;
+using com.dev.controls;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.Util;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Exceptions;
+using DevExpress.Xpf.Docking.Base;
+using System.Diagnostics;
+using Velrinex.Client.Windows.Controls.ListControl;
+using DevExpress.Xpf.Docking;
+using Common.Logging;
+using Velrinex.Client.Windows.Controls.Desktop;
+using System.Windows.Threading;
+using Velrinex.Client.Common.Localization;
+using System.Windows.Interop;
+using Velrinex.Client.Common.Utils;
+using DevExpress.Data.Mvvm.Native;
+using System.Timers;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Common.Types;
+using VelrinexDesktop = Velrinex.Client.Windows.Controls.VelrinexDesktop;
+
+namespace Velrinex.Client
+{
+    /// <summary>
+    /// Interaktionslogik für MainWindowV2.xaml
+    /// </summary>
+    public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChanged
+    {
+        async public Task<DevExpress.Xpf.Docking.DocumentPanel> ShowControl(bool allowHide, bool bShowMenu, DocumentGroup documentGroup = null, bool activateTab = true)
+        {
+            DocumentDragState dragState = new DocumentDragState();
+            dragState.OwnerWindow = this;
+            dragState.IsClosable = allowHide;
+            dragState.IsDocked = bShowMenu;
+            dragState.TargetGroup = documentGroup;
+            dragState.IsFloating = activateTab;
+
+            try
+            {
+                // Panel starts as null here, so whatever GetDesktop and the return see comes only
+                // from ConfigureTabHeaders.
+                dragState.Panel = null;
+                // Invoke blocks until ConfigureTabHeaders has run on the UI thread at Render
+                // priority, so dragState.Panel is read below only after that call finishes.
+                this.Dispatcher.Invoke(new Action(dragState.ConfigureTabHeaders), DispatcherPriority.Render);
+                this.activeDesktop = this.GetDesktop(dragState.Panel, dragState.IsDocked);
+                return dragState.Panel;
+            }
+            catch (NoNetworkAvailableException no)
+            {
+                this.ShowError(StringResources.GetString(18700, StringResources.Slot1), no, StringResources.GetString(18672, StringResources.Slot1));
+                // The error is shown first, then the session is closed out because the network is
+                // unavailable.
+                await this.HandleNoNetworkAsync();
+            }
+            catch (Exception e)
+            {
+                this.ShowError(StringResources.GetString(18610, StringResources.Slot1), e, StringResources.GetString(18672, StringResources.Slot1));
+                // Other failures get a second, larger dialog that includes the exception message
+                // and stack trace.
+                MessageBoxDialog.ShowLargeDialog(String.Format(StringTable.MSG_UNEXPECTED_ERROR, e.Message, e.StackTrace), DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            }
+            // Both error paths end here, so callers get null instead of a panel and must check for
+            // it.
+            return null;
+        }
+
+        private async Task ShowDockLayoutStart(bool allowHide)
+        {
+            this.dockControl = new DockControl();
+
+            // Handlers are attached before the first ShowControl call, so panels it opens already
+            // raise closing, docking and activation events to this window.
+            this.dockControl.DockItemClosing += this.DockLayoutManager_DockItemClosing;
+            this.dockControl.DockOperationStarting += this.OnDockOperationStarting;
+            this.dockControl.DockItemActivated += this.OnDockItemActivated;
+            DevExpress.Xpf.Core.ThemeManager.SetTheme(this.dockControl, DevExpress.Xpf.Core.Theme.FindTheme(StringResources.GetString(404, StringResources.Slot1)));
+
+            // The first panel opens undocked (bShowMenu false), in no given group, with
+            // activateTab true.
+            await this.ShowControl(allowHide, false, null, true);
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System.Threading.Tasks;
+
+using System.Windows;
+
+using DevExpress.Xpf.Docking;
+using DevExpress.Xpf.Docking.Platform;
+
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Windows.Controls;
+
+namespace Velrinex.Client
+{
+	/// <summary>
+	/// Interaction logic for MainWindowV2.xaml
+	/// </summary>
+	public partial class MainWindowV2 : Window
+	{
+		/// <summary>
+		/// Returns the active desktop after the panel is added, not a desktop read from the panel
+		/// itself.
+		/// </summary>
+		private async Task<VelrinexDesktop> CreateDocumentPanel(bool bShowMenu, EditOptions editOptions)
+		{
+			DocumentPanel panel;
+
+			if(editOptions != null && editOptions.Mode == EditModes.Docked)
+			{
+				var groupPanel = this.ActiveDesktop.HostPanel.Parent as DocumentGroup;
+
+				panel = await this.AddDocumentPanel(true, bShowMenu, groupPanel, editOptions.IsMinimized);
+			}
+			else if(editOptions != null && editOptions.Mode == EditModes.Floating)
+			{
+				panel = await this.CreateFloatingDocumentPanel(bShowMenu, editOptions);
+			}
+			else
+			{
+				panel = await this.AddDocumentPanel(true, bShowMenu, null, true);
+			}
+
+			// Activation is skipped only for docked mode, so a docked tab opens beside the current
+			// one without taking focus. A null editOptions still counts as not docked, so the new
+			// tab gets activated.
+			if(editOptions?.Mode != EditModes.Docked)
+				this.dockControl.ActivatePanel(panel);
+
+			return this.ActiveDesktop;
+		}
+
+		private async Task<DocumentPanel> CreateFloatingDocumentPanel(bool bShowMenu, EditOptions editOptions)
+		{
+			FloatGroup group;
+
+			var desktop = this.ActiveDesktop;
+
+			if(editOptions.Context is VelrinexDesktop contextDesktop)
+				desktop = contextDesktop;
+
+			// The floating pane is looked up before the new panel is added, so the lookup only
+			// sees panes that already exist.
+			var floatingPane = this.FindFloatingPaneWindow(desktop);
+
+			var panel = await this.AddDocumentPanel(true, bShowMenu, null, false);
+
+			// Reuses the desktop's existing floating window when there is one, and otherwise
+			// floats the panel from this window.
+			if(floatingPane != null)
+				group = this.dockControl.FloatPanel(panel, floatingPane);
+			else
+				group = this.dockControl.FloatPanel(panel, this);
+
+			this.InitializeFloatGroup(group);
+
+			return panel;
+		}
+	}
+}

@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Forms;
+using Client.Windows.Helpers.Extensions;
+using Common.Logging;
+using ControlServer;
+using Velrinex.Client.Common.Localization;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.Controls.Tooltips;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Windows.Helpers.Configuration;
+using Velrinex.Client.Windows.Indexing.Fts;
+using Velrinex.Client.Windows.ServerCommunicator;
+using WDescriptionEx = Velrinex.Client.Common.Localization.ClientResources;
+using System.Threading;
+using System.Windows.Media;
+using System.Timers;
+
+namespace Velrinex.Client {
+    /// <summary>
+    /// Interaction logic for MainWindowV2.xaml
+    /// </summary>
+    public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChanged
+    {
+        public bool IsCustomBackground
+        {
+            get => customBackgroundEnabled;
+            set
+            {
+                customBackgroundEnabled = value;
+            }
+        }
+
+        public void RefreshBackground()
+        {
+            var backgroundSettings = LocalXmlSettings.Instance.InterfaceBackground;
+
+            // With fewer than two images there is nothing to rotate, so the slideshow position is
+            // reset to -1.
+            if (backgroundSettings.ImagePaths.Count() < 2)
+            {
+                lastPlayedIndex = -1;
+            }
+
+            if (backgroundSettings.ImagePaths.Count() > 0)
+            {
+                IsCustomBackground = true;
+
+                // The timer is created only once, while refreshTimer is null. Later calls with a
+                // new interval leave the running timer as it is, and one image alone never starts
+                // rotation.
+                if (backgroundSettings.Interval > 0
+                    && backgroundSettings.ImagePaths.Count() > 1
+                    && refreshTimer == null)
+                {
+                    // Interval is taken in minutes and the timer wants milliseconds, so 5 becomes
+                    // 5 * 1000 * 60 = 300000 ms. The int product overflows once Interval passes
+                    // about 35791.
+                    refreshTimer = new System.Timers.Timer(backgroundSettings.Interval * 1000 * 60);
+                    refreshTimer.Elapsed += OnTimerElapsed;
+                    refreshTimer.Start();
+                }
+            }
+            else
+            {
+                IsCustomBackground = false;
+            }
+
+            // The slideshow start runs through the dispatcher, so this method can be called from
+            // the timer thread as well as from the UI thread.
+            this.InvokeOnUiThread();
+        }
+
+        public System.Windows.Media.Brush BackgroundBrush
+        {
+            get => FUThma8nuD;
+            set
+            {
+                FUThma8nuD = value;
+                this.RaisePropertyChanged(ClientResources.ApplicationInterfaceBackgroundTitle);
+            }
+        }
+
+        private void InitializeResourceManager()
+        {
+            var field = typeof(ClientResources).GetField(
+                "resourceMan",
+                BindingFlags.Static | BindingFlags.NonPublic);
+
+            // The manager is set only when the static field exists and is still empty, so a
+            // manager that is already loaded is never replaced.
+            if (field != null && field.GetValue(null) == null)
+            {
+                field.SetValue(
+                    null,
+                    new ResourceManagerEx(
+                        typeof(ClientResources),
+                        typeof(ClientResources).Assembly));
+            }
+        }
+
+        private async Task ConnectToDesktopAsync(VelrinexDesktop desktop, string clientGUID)
+        {
+            this.clientGUID = clientGUID;
+
+            // Both error handlers are attached here on every call, so connecting twice reports
+            // each error twice.
+            AppDomain.CurrentDomain.UnhandledException += CurrentDomainOnUnhandledException;
+            // The scheduler is captured here, so this must run on the UI thread.
+            // OnWindowLoadedAsync guarantees that.
+            _taskScheduler = TaskScheduler.FromCurrentSynchronizationContext();
+
+            TaskScheduler.UnobservedTaskException
+                += TaskScheduler_UnobservedTaskException;
+
+            await desktop.ShowVelrinexDesktop(
+                new List<string>(),
+                string.Empty,
+                this.clientGUID);
+        }
+
+        private void InvokeOnUiThread()
+        {
+            // Dispatcher.Invoke is synchronous, so the caller blocks until
+            // StartBackgroundSlideshow has finished on the UI thread.
+            System.Windows.Application.Current.Dispatcher.Invoke(
+                new Action(StartBackgroundSlideshow),
+                Array.Empty<object>());
+        }
+
+        private async void OnWindowLoadedAsync(object sender, EventArgs e)
+        {
+            await this.ConnectToDesktopAsync(this.desktop, this.clientGUID);
+        }
+
+        /// <summary>
+        /// Handles unobserved task exceptions.
+        /// </summary>
+        /// <param name="sender">The object that sent the event.</param>
+        /// <param name="e">Data with exception.</param>
+        private void TaskScheduler_UnobservedTaskException(
+            object sender,
+            UnobservedTaskExceptionEventArgs e)
+        {
+            this.ShowErrorMessage(
+                ClientResources.HandlingIssue,
+                e.Exception,
+                ClientResources.MainWindowView600);
+
+            var error = string.Format(
+                        ClientResources.FatalUnobservedTaskErrorContextNew,
+                        e.Exception.GetBaseException().Message,
+                        Environment.NewLine,
+                        e.Exception.GetBaseException().StackTrace);
+
+            // The error is logged only when a command-line argument matches MatchesCommandCode.
+            // The message box above is shown either way.
+            if (Environment.GetCommandLineArgs().Any(MatchesCommandCode))
+            {
+                Logger.Error(error);
+            }
+        }
+
+        private async void CurrentDomainOnUnhandledException(object sender, UnhandledExceptionEventArgs unhandledExceptionEventArgs)
+        {
+            if (this.languageChanged)
+            {
+                // After a language change, this waits in steps of 100 ms until shownMessageBox is
+                // set. If the flag is never set, the loop never ends.
+                while (!this.shownMessageBox)
+                {
+                    // wait until message box is shown
+                    await Task.Delay(100);
+                }
+            }
+
+            GarbageCollector.Collect();
+        }
+
+        /// <summary>
+        /// Minimize Window.
+        /// </summary>
+        public void MinimizeWindow()
+        {
+            this.WindowState = WindowState.Minimized;
+        }
+
+        /// <summary>
+        /// Normalize Window to the last saved window bounds
+        /// </summary>
+        public void NormalizeWindow()
+        {
+            this.WindowState = WindowState.Normal;
+
+            // Without saved bounds the window only leaves the maximized state and keeps whatever
+            // position and size WPF gives it.
+            if (LocalXmlSettings.Instance.NormalizedWindowSettings == null)
+            {
+                return;
+            }
+
+            this.Left = LocalXmlSettings.Instance.NormalizedWindowSettings.WindowX;
+            this.Top = LocalXmlSettings.Instance.NormalizedWindowSettings.WindowY;
+            this.Height = LocalXmlSettings.Instance.NormalizedWindowSettings.WindowHeight;
+            this.Width = LocalXmlSettings.Instance.NormalizedWindowSettings.WindowWidth;
+        }
+
+        /// <summary>
+        /// Maximize Window to Fill entire available screen.
+        /// </summary>
+        /// <param name="startup">Indicates startup when true</param>
+        public void MaximizeWindow(bool startup = false)
+        {
+            // At startup RestoreBounds does not yet hold bounds the user chose, so saving them is
+            // skipped.
+            if (!startup)
+            {
+                // RestoreBounds is read before the state changes, so the saved values are the
+                // normal bounds, not the maximized ones.
+                var resolution = new Velrinex.Client.Windows.Basics.NormalizedWindowSettings
+                {
+                    WindowX = this.RestoreBounds.Left,
+                    WindowY = this.RestoreBounds.Top,
+                    WindowHeight = this.RestoreBounds.Height,
+                    WindowWidth = this.RestoreBounds.Width,
+                };
+
+                LocalXmlSettings.Instance.NormalizedWindowSettings = resolution;
+            }
+
+            this.WindowState = WindowState.Maximized;
+
+            // The window is sized to the working area of the screen holding its handle, which
+            // leaves the taskbar uncovered on multi-monitor setups.
+            Screen scr = Screen.FromHandle(new System.Windows.Interop.WindowInteropHelper(this).Handle);
+
+            Rectangle workingArea = scr.WorkingArea;
+            this.Top = workingArea.Top;
+            this.Left = workingArea.Left;
+            this.Height = workingArea.Height;
+            this.Width = workingArea.Width;
+        }
+
+        /// <summary>
+        /// Called when [apply template].
+        /// </summary>
+        public override void OnApplyTemplate()
+        {
+            // The result is null if the template has no TextBlock named WelcomeText.
+            statusTextBlock = this.GetTemplateChild("WelcomeText") as TextBlock;
+        }
+    }
+}

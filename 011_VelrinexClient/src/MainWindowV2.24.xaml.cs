@@ -1,0 +1,76 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.Security.Policy;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using DevExpress.Xpf.Core;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.Controls.Version_2.ServerSettings;
+
+namespace Velrinex.Client;
+
+/// <summary>
+/// Interaction logic for MainWindowV2.xaml
+/// </summary>
+public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChanged
+{
+    private async void MainWindowV2_Closing(object sender, CancelEventArgs e)
+    {
+        if (await CanCloseAsync())
+        {
+            CleanUpOnClose();
+        }
+        else
+        {
+            e.Cancel = true;
+        }
+    }
+
+    /// <summary>
+    /// Without a saved layout the page is not opened now; the uri is kept in currentUri and the
+    /// window is marked as logged in.
+    /// </summary>
+    private async void NavigateToUri(string uri)
+    {
+        if (hasSavedLayout)
+        {
+            await NavigateAsync(uri);
+        }
+        else
+        {
+            isLoggedIn = true;
+            currentUri = uri;
+        }
+    }
+
+    private async Task ShowServerSettingsAsync()
+    {
+        GridSettings.Visibility = Visibility.Collapsed;
+        IsServerSettingsOpen = true;
+        // The control is placed in the presenter only after InitializeAsync completes, while the
+        // grid settings stay hidden.
+        var serverSettingsControl = new ServerSettingsControl(ServerConnector, CurrentDesktop);
+        await serverSettingsControl.InitializeAsync();
+        DesktopSettingsContentPresenter.Content = serverSettingsControl;
+    }
+
+    private async void ReloadCurrentDesktop()
+    {
+        // Without a server connector nothing is reloaded.
+        if (ServerConnector == null)
+        {
+            return;
+        }
+
+        // With no current desktop the null-conditional yields a null task, so it is checked before
+        // awaiting.
+        Task reloadTask = CurrentDesktop?.ReloadAsync();
+        if (reloadTask != null)
+        {
+            await reloadTask;
+        }
+    }
+}

@@ -1,0 +1,173 @@
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using DevExpress.Xpf.Docking;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.ControlsV2;
+using Velrinex.Client.Windows.Controls.Version_2.UserAccount;
+using Velrinex.Types;
+
+namespace Velrinex.Client;
+
+public partial class MainWindowV2 : Window, IMainWindowV2
+{
+    private void OnWindowLoaded2(object sender, RoutedEventArgs e)
+    {
+        // With no saved layout the window opens maximized and skips the position restore and
+        // screen check entirely.
+        var windowSettings = ClientSettings.Current.Layout.MainWindow;
+        if (windowSettings == null)
+        {
+            IsMaximized = true;
+            return;
+        }
+
+        Top = GetAppliedWindowDimension(windowSettings.Top, nameof(Top));
+        Left = GetAppliedWindowDimension(windowSettings.Left, nameof(Left));
+        Width = GetAppliedWindowDimension(windowSettings.Width, nameof(Width));
+        Height = GetAppliedWindowDimension(windowSettings.Height, nameof(Height));
+        PositionOnScreen();
+
+        // The size check uses the saved values, not the clamped ones, so a saved 350x250 window
+        // opens maximized even though it was restored first.
+        if (windowSettings.IsMaximized || windowSettings.Width < 400 || windowSettings.Height < 300)
+        {
+            IsMaximized = true;
+        }
+    }
+
+    /// <summary>
+    /// Negative saved values are logged and clamped to 0; any other value, however large, passes
+    /// through unchanged.
+    /// </summary>
+    private double GetAppliedWindowDimension(double value, string propertyName)
+    {
+        if (value < 0)
+        {
+            this.LogError($"The dimension {propertyName} has the value {value} but cannot be negative. Set to {0}");
+            return 0;
+        }
+        return value;
+    }
+
+    internal async Task HandleExpiredPassword(string userName)
+    {
+        // The form is shown through the dispatcher so it runs on the UI thread even when called
+        // from a background login task.
+        await Dispatcher.Invoke(async () => await ShowPasswordForm(userName));
+    }
+
+    internal void BackToLoginScreen(ExpiredPasswordChangeControl expiredPwControl)
+    {
+        GridMain.Children.Remove(expiredPwControl);
+        this.CloseLoadingAnimation();
+    }
+
+    internal async Task LoginWithChangedPassword(ExpiredPasswordChangeControl expiredPwControl, string password)
+    {
+        await expiredPwControl.Login(password);
+    }
+
+    /// <summary>
+    /// Only corrects a single-screen setup; with several screens a saved left edge past the first
+    /// screen may be valid.
+    /// </summary>
+    private void PositionOnScreen()
+    {
+        if (System.Windows.Forms.Screen.AllScreens.Count() != 1)
+        {
+            return;
+        }
+
+        System.Windows.Forms.Screen screen = System.Windows.Forms.Screen.FromHandle(new System.Windows.Interop.WindowInteropHelper(this).Handle);
+        // A window whose left edge starts beyond the screen width is pulled back so its right edge
+        // lines up with the screen's right edge, e.g. width 1920 and ActualWidth 800 gives Left
+        // 1120.
+        if (Left >= screen.Bounds.Width)
+        {
+            Left = screen.Bounds.Width - ActualWidth;
+        }
+    }
+    
+    #region Hot keys
+
+    private void HandleTreeKeyDown(object sender, KeyEventArgs e)
+    {
+        if (e.Handled)
+        {
+            return;
+        }
+
+        if (e.Key != Key.F12)
+        {
+            return;
+        }
+
+        // On a grid or detail view, F12 shows the selected details and leaves the event unhandled
+        // so other handlers still see it.
+        if (TabPane.SelectedContent is VelrinexGrid || TabPane.SelectedContent is VelrinexDetailViewEx)
+        {
+            TabPane.ShowSelectedDetails();
+            return;
+        }
+
+        if (TabPane.ActionsApp == null)
+        {
+            return;
+        }
+
+        TabPane.ActionsApp.Invoke(this, new StartAppEventArgs("AppInfo"));
+        e.Handled = true;
+    }
+    
+    private void HandleShortcutKeyDown(object sender, KeyEventArgs e) {
+        switch (e.Key)
+        {
+          case Key.Return:
+            if (GridSettings.Visibility == Visibility.Visible
+                && !string.IsNullOrEmpty(TextBoxUsernameSettings.Text)
+                && !string.IsNullOrEmpty(TextBoxPasswordSettings.Password))
+            {
+                BtnSave_Click(null, new RoutedEventArgs());
+            }
+            break;
+          case Key.D1:
+            // Ctrl+1 and Ctrl+2 are skipped while Alt is down, so AltGr combinations, which report
+            // Ctrl and Alt, still reach the focused control.
+            if (Keyboard.IsKeyDown(Key.LeftCtrl) && !Keyboard.IsKeyDown(Key.LeftAlt) && !Keyboard.IsKeyDown(Key.RightAlt))
+            {
+                e.Handled = true;
+                SelectFirstDesktop();
+            }
+            break;
+          case Key.D2:
+            if (Keyboard.IsKeyDown(Key.LeftCtrl) && !Keyboard.IsKeyDown(Key.LeftAlt) && !Keyboard.IsKeyDown(Key.RightAlt))
+            {
+                e.Handled = true;
+                SelectSecondDesktop();
+            }
+            break;
+          case Key.F11:
+            e.Handled = true;
+            IsFullScreen = !IsFullScreen;
+            break;
+        }
+    }
+
+    #endregion
+    
+    private void InitializeLoginView()
+    {
+        // The window stays disabled until the login view enables it.
+        this.IsEnabled = false;
+        this.loginWindow = new VelrinexLogin(this);
+
+        GridMain.Children.Add(this.loginWindow);
+        this.Title = "Login";
+        this.CloseLoadingAnimation();
+    }
+}

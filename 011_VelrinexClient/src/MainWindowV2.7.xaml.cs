@@ -1,0 +1,204 @@
+using System;
+using System.Threading;
+using System.Windows;
+using DevExpress.Xpf.Docking;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Timer = System.Timers.Timer;
+using LogLevel = Common.Logging.LogLevel;
+
+namespace Velrinex.Client
+{
+    /// <summary>
+    ///     Interaktionslogik für MainWindowV2.xaml
+    /// </summary>
+    public partial class MainWindowV2 : IMainWindowV2
+    {
+        #region Memebers To MainWindow
+
+        /// <summary>
+        /// Builds a desktop for the given tab, wires its events and mode, and makes it the tab's
+        /// content. Returns null if any step throws; the failure is reported and logged, and the
+        /// panel keeps whatever content it had.
+        /// </summary>
+        private VelrinexDesktop CreateDesktopOnTab(DocumentPanel panel, bool bShowMenu = false)
+        {
+            try
+            {
+                var @object = new VelrinexDesktop(this, panel, DisplayClientByAssignedWorkstation(), bShowMenu);
+                @object.LuaFactory = new Windows.Controls.Lua.LuaFactory();
+                @object.ServerName = m_Server;
+                @object.StartApp += OnStartApp;
+                this.SubscribeDesktopEvents(@object);
+
+                if (m_IsOnline == true)
+                {
+                    @object.SetOnlineMode();
+                }
+                else
+                {
+                    @object.SetOfflineMode();
+                }
+
+                // Content types other than menu and dashboard leave the caption unchanged.
+                if (@object.Content is DesktopMenu)
+                {
+                    panel.Caption = DesktopCaptions.Menu;
+                }
+                else if (@object.Content is VelrinexDashboard)
+                {
+                    panel.Caption = DesktopCaptions.Dashboard;
+                }
+
+                if (bShowMenu)
+                {
+                    // Only a desktop created with the menu shown replaces the stored menu
+                    // reference.
+                    desktopMenu = @object.Menu;
+
+                    if (isDashboardVisible)
+                    {
+                        @object.Menu?.OpenDashboard();
+                        @object.Menu?.RefreshAsync();
+                    }
+                }
+
+                // Assigned only after setup has succeeded, so a failed build never leaves a
+                // half-wired desktop on the tab.
+                panel.Content = @object;
+                return @object;
+            }
+            catch (Exception ex)
+            {
+                ExceptionReporter.Report(ex, null, false, null, LogLevel.Error, StringResources.GetString(8238, StringResources.Slot1));
+                this.Error(ex, StringResources.GetString(8238, StringResources.Slot1));
+            }
+
+            return null;
+        }
+
+        private void OnWindowLoaded(object e, RoutedEventArgs i)
+        {
+            this.Info(StringResources.GetString(8278, StringResources.Slot1));
+        }
+
+        private void SubscribeDesktopEventsFull(VelrinexDesktop e)
+        {
+            e.DoSearchAll += RemoveTabHeaders;
+            e.DoShowThread += OnShowThread;
+            e.DoSearchResult += OnCloseRequested;
+            e.NewTabRequested += OnRootClosed;
+            e.CloseDesktop += HandleCloseDesktop;
+            e.ChangeTabItemHeader += OnTabItemHeaderClicked;
+            e.LockScreen += OnDesktopChanged;
+            e.SaveLayout += ManageRefreshTimer;
+            e.ConfirmAction += AcquireBusyState;
+            e.EnterPasswordClosed += ReleaseBusyState;
+            e.Loaded += OnWindowLoaded;
+            e.DoChangeClient += _ActiveDesktop_DoChangeClient;
+        }
+
+        /// <summary>
+        /// Restarts or stops the refresh timer whenever the desktop saves its layout, using the
+        /// current unused-minute count as the interval.
+        /// </summary>
+        private void ManageRefreshTimer(object e, RoutedEventArgs i)
+        {
+            if (this.refreshTimer != null)
+            {
+                if (LicenseMinutesCounter.GetUnusedMinutesCount() > 0)
+                {
+                    // The interval is in milliseconds, so 5 unused minutes gives 5 * 1000 * 60 =
+                    // 300000.
+                    this.refreshTimer.Interval = LicenseMinutesCounter.GetUnusedMinutesCount() * 1000 * 60;
+                    this.refreshTimer.Start();
+                }
+                else
+                {
+                    // With no unused minutes left the existing timer is stopped, not disposed, so
+                    // a later positive count can restart it.
+                    this.refreshTimer.Stop();
+                }
+            }
+            else if (LicenseMinutesCounter.GetUnusedMinutesCount() > 0)
+            {
+                this.refreshTimer = new Timer((double) (LicenseMinutesCounter.GetUnusedMinutesCount() * 1000 * 60));
+                this.refreshTimer.Elapsed += this.OnRefreshTimerElapsed;
+                this.refreshTimer.Start();
+            }
+        }
+
+        private void SubscribeDesktopEvents(VelrinexDesktop e)
+        {
+            e.DoSearchAll += RemoveTabHeaders;
+            e.DoShowThread += OnShowThread;
+            e.DoSearchResult += OnCloseRequested;
+            e.NewTabRequested += OnRootClosed;
+            e.CloseDesktop += HandleCloseDesktop;
+            e.ChangeTabItemHeader += OnTabItemHeaderClicked;
+            e.LockScreen += OnDesktopChanged;
+            e.SaveLayout += ManageRefreshTimer;
+            e.ConfirmAction += AcquireBusyState;
+            e.EnterPasswordClosed += ReleaseBusyState;
+            e.Loaded += OnWindowLoaded;
+            e.DoChangeClient += _ActiveDesktop_DoChangeClient;
+        }
+
+
+        /// <summary>
+        /// Busy states nest: the indicator appears only on the transition from 0 to 1, so each
+        /// acquire must be matched by exactly one release.
+        /// </summary>
+        private void AcquireBusyState(object e, RoutedEventArgs i)
+        {
+            object obj = syncLock;
+            bool flag = false;
+            try
+            {
+                // Enter with a flag lets the finally block exit only when the lock was actually
+                // taken.
+                Monitor.Enter(obj, ref flag);
+                busyCount++;
+                if (busyCount == 1)
+                {
+                    this.ShowBusyIndicator();
+                }
+            }
+            finally
+            {
+                if (flag)
+                {
+                    Monitor.Exit(obj);
+                }
+            }
+        }
+
+        private void ReleaseBusyState(object e, RoutedEventArgs i)
+        {
+            object obj = syncLock;
+            bool flag = false;
+            try
+            {
+                Monitor.Enter(obj, ref flag);
+                busyCount--;
+                // The indicator is hidden only when the count returns exactly to 0. An extra
+                // release drives it negative, and the indicator then stays up through the next
+                // acquire.
+                if (busyCount == 0)
+                {
+                    this.HideBusyIndicator();
+                }
+            }
+            finally
+            {
+                if (flag)
+                {
+                    Monitor.Exit(obj);
+                }
+            }
+        }
+
+        #endregion
+    }
+}

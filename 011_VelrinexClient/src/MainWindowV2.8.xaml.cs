@@ -1,0 +1,149 @@
+using System;
+using System.Linq;
+using System.Windows;
+using System.Threading.Tasks;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Types;
+using Common.Logging;
+using System.Windows.Controls;
+using Velrinex.Client.Windows.Controls;
+using DevExpress.Xpf.Docking;
+using Velrinex.Client.Basics;
+using Logger = Velrinex.Client.Windows.Logging.Logger;
+using System.ComponentModel;
+
+namespace Velrinex.Client {
+    /// <summary>
+    /// Interaction logic for MainWindowV2.xaml
+    /// </summary>
+    public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChanged {
+
+        private void AddTabHeaders(object e, RoutedEventArgs i) {
+            // SingleOrDefault throws if more than one document panel hosts the same content; no
+            // match means the sender is not a tab and nothing changes.
+            DocumentPanel o = dockControl.GetAllPanels().OfType<DocumentPanel>().SingleOrDefault((eTab) => eTab.Content == e);
+            if (o == null) {
+                return;
+            }
+            lock (SyncLock) {
+                TabHeaderViewModel vm = o.Header as TabHeaderViewModel;
+                if (vm != null) {
+                    // A new header object is assigned rather than changing Closable on the old
+                    // one, and the existing title is kept.
+                    o.Header = new TabHeaderViewModel() { Closable = true, Title = vm.Title };
+                } else {
+                    o.Header = new TabHeaderViewModel() { Closable = true };
+                }
+            }
+        }
+        private void RemoveTabHeaders(object e, RoutedEventArgs i) {
+            DocumentPanel o = dockControl.GetAllPanels().OfType<DocumentPanel>().SingleOrDefault((eTab) => eTab.Content == e);
+            if (o == null) {
+                return;
+            }
+            lock (SyncLock) {
+                TabHeaderViewModel vm = o.Header as TabHeaderViewModel;
+                if (vm != null) {
+                    o.Header = new TabHeaderViewModel() { Title = vm.Title, Closable = false };
+                } else {
+                    o.Header = new TabHeaderViewModel() { Closable = false };
+                }
+            }
+        }
+
+        private void OnRootClosed(object e, RoutedEventArgs i) {
+            SetSettingsPanelVisible(false);
+        }
+
+        /// <summary>
+        /// Hiding sets MinWidth to 0 before Width, since a column cannot shrink below its MinWidth;
+        /// showing restores a 400 pixel column.
+        /// </summary>
+        private void SetSettingsPanelVisible(bool e) {
+            if (!e) {
+                DesktopSettings.Visibility = Visibility.Collapsed;
+                colSettings.MinWidth = 0;
+                colSettings.Width = new GridLength(0);
+                SettingsGridSplitter.Visibility = Visibility.Collapsed;
+                return;
+            }
+
+            DesktopSettings.Visibility = Visibility.Visible;
+            colSettings.MinWidth = 400;
+            colSettings.Width = new GridLength(400);
+            SettingsGridSplitter.Visibility = Visibility.Visible;
+        }
+
+        private void OnCloseRequested(object e, RoutedEventArgs i) {
+            Close();
+        }
+
+        private void OnTabItemHeaderClicked(object e, TabItemHeaderEventArgs i) {
+            ActiveDesktop.Panel.Caption = i.Title;
+        }
+
+        public void GoToDashboard() {
+            DocumentPanel panel = dashboard.Desktop.Panel;
+            this.dockControl.ActiveDockItem = panel;
+            ActiveDesktop = dashboard.Desktop;
+        }
+
+        public void GoToMenu() {
+            DocumentPanel panel = desktopMenu.Desktop.Panel;
+            this.dockControl.ActiveDockItem = panel;
+        }
+
+        public void GoToDesktop(VelrinexDesktop eDesktop) {
+            this.dockControl.ActiveDockItem = eDesktop.Panel;
+        }
+
+        void IMainWindowV2.Activate() {
+            this.Activate();
+        }
+
+        /// <summary>
+        /// The client change may be raised off the UI thread, so the rebuild is marshalled to the
+        /// dispatcher.
+        /// </summary>
+        private void _ActiveDesktop_DoChangeClient(object sender, EventArgs args) {
+            Dispatcher.Invoke(new Action(RebuildDesktopPanels));
+        }
+
+        private async void HandleCloseDesktop(object sender, CloseDesktopEventArgs args) {
+            // The returned task is not awaited, so a close refused by the content's validator or
+            // an exception from it is not observed here; if no panel holds args.Client, null is
+            // passed on.
+            Dispatcher.Invoke(() => CloseTabItem(dockControl.GetAllPanels().OfType<DocumentPanel>().FirstOrDefault(e => e.Content == args.Client)));
+        }
+
+        private async Task<bool> CloseTabItem(DocumentPanel panel, bool jumpToParent = false) {
+            bool result = await CleanupTabPanel(panel);
+            if (!result) return result;
+
+            if (panel != null) {
+                // Detach the handler before removing the panel so ContentPanel_Closed does not run
+                // for this programmatic removal.
+                panel.Closed -= ContentPanel_Closed;
+                this.dockControl.Items.Remove(panel);
+                // Single throws unless exactly one LayoutPanel has the ID "DashboardPanel", so
+                // that panel must stay in the layout.
+                this.dockControl.ActiveDockItem = this.dockControl.GetAllPanels().OfType<LayoutPanel>().Single((e) => e.ItemIDInternal == "DashboardPanel");
+
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Asks the tab content whether it may close; content without ITabCloseValidator always
+        /// may. item must not be null, since Content is read before any check.
+        /// </summary>
+        private async Task<bool> CleanupTabPanel(DocumentPanel item) {
+            ITabCloseValidator validator = item.Content as ITabCloseValidator;
+            if (!(validator is null)) {
+                return await validator.ValidForClose();
+            }
+
+            return true;
+        }
+    }
+}

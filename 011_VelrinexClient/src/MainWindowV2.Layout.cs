@@ -1,0 +1,62 @@
+using System;
+using System.Linq;
+using System.Windows;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Docking;
+using DevExpress.Xpf.Docking.Base;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.Controls.UserNotification;
+using VelrinexDesktop = Velrinex.Client.Windows.Controls.VelrinexDesktop;
+
+namespace Velrinex.Client
+{
+    public partial class MainWindowV2 : Window, IMainWindowV2
+    {
+        /// <summary>
+        /// Async void handler: e.Cancel is only read synchronously by the docking manager, so a
+        /// cancel set after the first await may arrive after the close has already been decided.
+        /// </summary>
+        private async void DockingManager_OnDockItemClosing(object sender, ItemCancelEventArgs e)
+        {
+            LogTrace("Dock item closing started.", null, "Docking");
+
+            if (e.Item is DocumentPanel documentPanel)
+            {
+                if (documentPanel.Content is VelrinexDesktop desktop)
+                {
+                    if (!await desktop.CanCloseAsync())
+                    {
+                        e.Cancel = true;
+                    }
+                    else
+                    {
+                        // Content is detached before the desktop closes so the panel no longer
+                        // references it while it shuts down.
+                        documentPanel.Content = null;
+                        await desktop.CloseAsync(true, false, false);
+                        await CloseDocumentPanel(documentPanel);
+                        GC.Collect();
+                    }
+                }
+            }
+            else if (e.Item is FloatGroup)
+            {
+                // Assumes a float group wraps one layout group whose first item is a document
+                // group; any other shape throws here.
+                var documentGroup = ((e.Item as FloatGroup)!.Items[0] as LayoutGroup)!.Items[0] as DocumentGroup;
+                var rois          = documentGroup!.Items.Count;
+                var confirmed = UserMessageBox.Show($"In dieser Gruppe sind noch {rois} Dokumente, kann die Gruppe trotzdem " +
+                                                    "geschlossen werden? Die Dokumente würden dabei geschlossen werden.",
+                                                    DialogButtons.YesNo, null, MessageBoxImage.None, null, null, null, null,
+                                                    null, false) == MessageBoxResult.Yes;
+                // Non-short-circuit & means the panels are closed even when the user answered No;
+                // the result only decides whether closing the group is cancelled.
+                var disbleEditValidate =
+                    await CloseDocumentPanels(documentGroup.Items.OfType<DocumentPanel>().ToList()) & confirmed;
+                e.Cancel = !disbleEditValidate;
+            }
+
+            LogTrace("Dock item closing finished.", null, "Docking");
+        }
+    }
+}

@@ -1,0 +1,463 @@
+using DevExpress.Xpf.Bars;
+using DevExpress.Xpf.Docking;
+using Velrinex.Client.Common.Client.Addons.Logging.Interfaces;
+using Velrinex.Client.Common.DataLayer.Interfaces;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Login.Desktop;
+using Velrinex.Client.Models;
+using Velrinex.Client.Server;
+using Velrinex.Client.Version_2;
+using Velrinex.Client.Version_2.Controls;
+using Velrinex.Client.Version_2.HelperClasses;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.DataLayer.Interfaces;
+using Velrinex.Client.Windows.DiskIO;
+using Velrinex.Client.Windows.Indexing.ClientIndex;
+using Velrinex.Client.Windows.Indexing.Options;
+using Velrinex.Client.Windows.IO;
+using Velrinex.Client.Windows.Logging.ViewModels;
+using Velrinex.Client.Windows.MessageCenter.ViewModels;
+using Velrinex.Client.Windows.Version_2.Desktop.Controls;
+using Velrinex.Client.Windows.Version_2.Desktop.Controls.CustomerDetails;
+using Velrinex.Client.Windows.Version_2.Desktop.Controls.Graphs.ViewModels;
+using Velrinex.Client.Windows.Version_2.DesktopUI;
+using Velrinex.Client.Windows.Version_2.TelephonyIntegration.ViewModels;
+using Velrinex.Database;
+using Velrinex.Types.Version_2.Indexing.Demands;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Linq.Expressions;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Security.Permissions;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Timers;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Interop;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+using System.Windows.Threading;
+using Thread = System.Threading.Thread;
+using Timer = System.Timers.Timer;
+
+namespace Velrinex.Client
+{
+    public partial class MainWindowV2 : Window, Velrinex.Client.Windows.Controls.Desktop.IMainWindowV2, INotifyPropertyChanged
+    {
+        private RoutedEventHandler backgroundChangedHandler;
+
+        private PropertyChangedEventHandler propertyChanged;
+
+        public static readonly double GridWindowBarHeight;
+
+        private IActiveUserInfo activeUserInfo;
+
+        private IServerConnector serverConnector;
+
+        private bool isActive;
+
+        private bool isFullscreenMode;
+
+        private object savedGridContent;
+
+        private bool isSettingsOpen;
+
+        private bool isLoggedIn;
+
+        private string currentUri;
+
+        public LoginInfoHandlerDesktop LoginInfoHandler;
+
+        private readonly FormatConvertedBitmap formatBitmap;
+
+        private readonly object instanceLock;
+
+        private DispatcherTimer refreshTimer2;
+
+        private List<Velrinex.Client.Common.Utils.Types.Language> languages;
+
+        private bool customBackgroundEnabled;
+
+        private Timer refreshTimer;
+
+        private int lastPlayedIndex;
+
+        private Brush CaretBrushHostname;
+
+        private TextBlock statusTextBlock;
+
+        private VelrinexLogin loginWindow;
+
+        private bool isAuthenticated;
+
+        private Stopwatch startupStopwatch;
+
+        private bool isDashboardVisible;
+
+        internal Grid GridSetting;
+
+        private VelrinexDashboard dashboard;
+
+        private WaitIndicatorDialogBox.WaitDialogBox waitDialog;
+
+        private DesktopMenu desktopMenu;
+
+        private DockControl dockControl;
+
+        private bool WasMaximized;
+
+        private bool isClosing;
+
+        private static readonly object syncLock;
+
+        private int busyCount;
+
+        private static readonly object SyncLock;
+
+        private bool hasSavedLayout;
+
+        private TextBlock infoTextBlock;
+
+        private IActiveClientInfo activeClientInfo;
+
+        private bool closingStarted;
+
+        private PopupMenu popupMenu;
+
+        private double dragOffset;
+
+        private VelrinexDesktop activeDesktop;
+
+        private ClientPluginLoader pluginLoader;
+
+        private NetworkErrorHandler networkErrorHandler;
+
+        internal MainWindowV2 Window;
+
+        internal Grid GridMainNew;
+
+        internal ColumnDefinition colSettings;
+
+        internal GridSplitter SettingsGridSplitter;
+
+        internal Grid GridSettings;
+
+        internal StackPanel StackPanelLogin;
+
+        internal TextBlock TextBlockLoginSettings;
+
+        internal ComboBox ComboBoxServer;
+
+        internal TextBox TextBoxPort;
+
+        internal TextBlock TextBlockLanguage;
+
+        internal DevExpress.Xpf.Editors.ComboBoxEdit ComboBoxLanguage;
+
+        internal TextBlock TextBlockAuthentication;
+
+        internal DevExpress.Xpf.Editors.ComboBoxEdit ComboBoxAuthentication;
+
+        internal TextBlock TextBlockUsername;
+
+        internal TextBox TextBoxUsernameSettings;
+
+        internal TextBlock TextBlockPassword;
+
+        internal PasswordBox TextBoxPasswordSettings;
+
+        internal Velrinex.Client.Windows.Controls.VelrinexButton ButtonPasswordManagerSettings;
+
+        internal Velrinex.Client.Windows.Controls.VelrinexButton ButtonAccept;
+
+        internal Grid DesktopSettings;
+
+        internal System.Windows.Controls.Button ButtonCloseSettings;
+
+        internal System.Windows.Controls.ContentPresenter DesktopSettingsContentPresenter;
+
+        internal Grid GridMain;
+
+        internal Grid GridChat;
+
+        internal Grid GridSpreadSheet;
+
+        internal Grid GridDataContext;
+
+        private bool contentLoaded;
+
+        private static MainWindowV2 currentInstance;
+
+        [DllImport("user32.dll")]
+        private static extern int SetWindowText(IntPtr hWnd, string text);
+
+        [SecurityPermission(SecurityAction.Demand, Flags = SecurityPermissionFlag.ControlAppDomain)]
+        public static void StartAppDomainHandler()
+        {
+            // Subscribing twice adds the logging handler twice, so each unhandled exception would
+            // be logged once per call.
+            AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
+        }
+
+        private static void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)
+        {
+            // The cast assumes the thrown object is an Exception; a non-Exception object would
+            // make this cast throw inside the handler.
+            Exception ex = (Exception)e.ExceptionObject;
+            Velrinex.Client.Logging.Logging.Error("#V2_MAIN#", ex.ToString());
+        }
+
+        private void ApplyPasswordStyles()
+        {
+            // Caret styles are applied only while the window is marked active; otherwise the
+            // existing resources stay untouched.
+            if (!this.Active)
+                return;
+
+            Brush atype = Theming.Theming.TextBoxCaretActive;
+
+            // Replacing the implicit styles keyed by type affects every PasswordBox and TextBox
+            // under this window that has no explicit style, and drops any earlier implicit style
+            // stored under those keys.
+            Style tstyle = new Style(typeof(PasswordBox));
+            tstyle.Setters.Add(new Setter(PasswordBox.CaretBrushProperty, atype));
+            this.Resources[typeof(PasswordBox)] = tstyle;
+
+            System.Windows.Style tstyle2 = new System.Windows.Style(typeof(TextBox));
+            tstyle2.Setters.Add(new Setter(TextBoxBase.CaretBrushProperty, atype));
+            this.Resources[typeof(TextBox)] = tstyle2;
+        }
+
+        public IServerConnector Connector
+        {
+            get
+            {
+                return this.serverConnector;
+            }
+            set
+            {
+                this.serverConnector = value;
+            }
+        }
+
+        public bool Active
+        {
+            get
+            {
+                return this.isActive;
+            }
+            set
+            {
+                this.isActive = value;
+            }
+        }
+
+        public bool FullscreenMode
+        {
+            get
+            {
+                return this.isFullscreenMode;
+            }
+            set
+            {
+                try
+                {
+                    this.isFullscreenMode = value;
+                    // The desktop is told about the mode change before the content moves, so it
+                    // sees the new mode even if a later step throws and is caught below.
+                    this.Desktop.FullscreenMode = value;
+
+                    if (value)
+                    {
+                        // The docked content is saved here so the exit branch can return it to the
+                        // dock panel; it stays in this field for the whole fullscreen period.
+                        this.savedGridContent = this.dockControl.ContentPanel.Content;
+
+                        // The lookup goes through the window template, so it yields null when the
+                        // template has no part of that name, and the height change is then
+                        // skipped.
+                        Grid wo = this.Template.FindName("GridMain", this) as Grid;
+
+                        if (wo != null)
+                        {
+                            wo.Height = 0.0;
+                        }
+
+                        // The content must be detached from the dock panel before it is added to
+                        // GridMain, because a WPF element can have only one logical parent and
+                        // adding it while still docked throws.
+                        this.dockControl.ContentPanel.Content = null;
+                        this.dockControl.Visibility = Visibility.Collapsed;
+
+                        // If the dock panel was empty, nothing is moved and GridMain stays as it
+                        // was; the exit branch then removes null and restores a null content.
+                        if (this.savedGridContent != null)
+                        {
+                            this.GridMain.Children.Add(this.savedGridContent as UIElement);
+                        }
+                    }
+                    else
+                    {
+                        // Removal comes before the content is handed back to the dock panel, for
+                        // the same single-parent rule as on entry.
+                        this.GridMain.Children.Remove(this.savedGridContent as UIElement);
+                        this.dockControl.Visibility = Visibility.Visible;
+                        this.dockControl.ContentPanel.Content = this.savedGridContent;
+                        // Clearing the saved reference means a second exit without a new entry
+                        // puts null into the dock panel.
+                        this.savedGridContent = null;
+
+                        Grid wo = this.Template.FindName("GridMain", this) as Grid;
+
+                        if (wo != null)
+                        {
+                            // With a saved layout the bar row stays collapsed at zero height;
+                            // without one it gets the fixed GridWindowBarHeight.
+                            if (this.hasSavedLayout)
+                            {
+                                wo.Height = 0.0;
+                            }
+                            else
+                            {
+                                wo.Height = GridWindowBarHeight;
+                            }
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    // Any failure during the switch is shown to the user instead of being
+                    // rethrown, so the mode flags may already be changed while the panels are only
+                    // partly moved.
+                    MessageDialog.Show(this, "DockControlExceptions", ex, "");
+                }
+            }
+        }
+
+        internal string GetLoadedAssemblies()
+        {
+            // An empty string means no plugin loader has been set yet.
+            if (pluginLoader != null)
+            {
+                return pluginLoader.GetLoadedAssemblies();
+            }
+            else
+            {
+                return String.Empty;
+            }
+        }
+
+        private async void OpenUriAsync(string uri)
+        {
+            // When a WPF application exists, navigation is marshalled onto its dispatcher thread
+            // synchronously; the returned task is not awaited there, so this call returns as soon
+            // as the method reaches its first await.
+            if (System.Windows.Application.Current != null)
+            {
+                System.Windows.Application.Current.Dispatcher.Invoke(delegate () { NavigateToUriAsync(uri); });
+            }
+            else
+            {
+                // Without an application object there is no dispatcher, so the navigation runs on
+                // the calling thread.
+                await NavigateToUriAsync(uri);
+            }
+        }
+
+        private async Task NavigateToUriAsync(string uri)
+        {
+            Velrinex.Client.Logging.Logging.Debug("#Main", $"ChangingWindow uri:{uri ?? "null"}");
+
+            if (uri != null)
+            {
+                // The uri is read as relative to the application package; LoadComponent throws if
+                // no resource exists at that path.
+                Window window = System.Windows.Application.LoadComponent(new Uri(uri, UriKind.Relative)) as Window;
+            }
+        }
+
+        private void SetStatusText(string e)
+        {
+            // This sets the title of the application's main window, which is not necessarily this
+            // instance.
+            System.Windows.Application.Current.MainWindow.Title = e;
+        }
+
+        private IActiveUserInfo GetActiveUserInfo()
+        {
+            return this.activeUserInfo;
+        }
+
+        private void SetActiveUserInfo(IActiveUserInfo value)
+        {
+            this.activeUserInfo = value;
+        }
+
+        public event RoutedEventHandler BackgroundChanged
+        {
+            add
+            {
+                // The add and remove accessors swap the delegate with a compare-and-exchange loop:
+                // if another thread changed the handler between the read and the swap,
+                // CompareExchange returns the newer value and the combine is retried on it, so no
+                // subscription is lost without taking a lock.
+                RoutedEventHandler routedEventHandler = this.backgroundChangedHandler;
+                RoutedEventHandler routedEventHandler2;
+                do
+                {
+                    routedEventHandler2 = routedEventHandler;
+                    RoutedEventHandler value2 = (RoutedEventHandler)Delegate.Combine(routedEventHandler2, value);
+                    routedEventHandler = Interlocked.CompareExchange(ref this.backgroundChangedHandler, value2, routedEventHandler2);
+                }
+                while (routedEventHandler != routedEventHandler2);
+            }
+            remove
+            {
+                RoutedEventHandler routedEventHandler = this.backgroundChangedHandler;
+                RoutedEventHandler routedEventHandler2;
+                do
+                {
+                    routedEventHandler2 = routedEventHandler;
+                    RoutedEventHandler value2 = (RoutedEventHandler)Delegate.Remove(routedEventHandler2, value);
+                    routedEventHandler = Interlocked.CompareExchange(ref this.backgroundChangedHandler, value2, routedEventHandler2);
+                }
+                while (routedEventHandler != routedEventHandler2);
+            }
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged
+        {
+            add
+            {
+                // Same lock-free retry loop as for BackgroundChanged; the loop ends only once the
+                // field still held the value that was combined.
+                PropertyChangedEventHandler propertyChangedEventHandler = this.propertyChanged;
+                PropertyChangedEventHandler propertyChangedEventHandler2;
+                do
+                {
+                    propertyChangedEventHandler2 = propertyChangedEventHandler;
+                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(propertyChangedEventHandler2, value);
+                    propertyChangedEventHandler = Interlocked.CompareExchange(ref this.propertyChanged, value2, propertyChangedEventHandler2);
+                }
+                while (propertyChangedEventHandler != propertyChangedEventHandler2);
+            }
+            remove
+            {
+                PropertyChangedEventHandler propertyChangedEventHandler = this.propertyChanged;
+                PropertyChangedEventHandler propertyChangedEventHandler2;
+                do
+                {
+                    propertyChangedEventHandler2 = propertyChangedEventHandler;
+                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(propertyChangedEventHandler2, value);
+                    propertyChangedEventHandler = Interlocked.CompareExchange(ref this.propertyChanged, value2, propertyChangedEventHandler2);
+                }
+                while (propertyChangedEventHandler != propertyChangedEventHandler2);
+            }
+        }
+    }
+}

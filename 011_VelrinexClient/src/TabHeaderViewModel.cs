@@ -1,0 +1,41 @@
+using Velrinex.Client.Windows.ControlsV2.Common;
+using Velrinex.Client.Windows.Lua;
+
+namespace Velrinex.Client
+{
+    public class TabHeaderViewModel
+     : ViewModelBase
+    {
+        private string _Text;
+
+        public string Text
+        {
+            get
+            {
+                return _Text;
+            }
+            set
+            {
+                _Text = value;
+                // Raised on every set, even when the value is unchanged, so bindings re-read the
+                // header title.
+                NotifyPropertyChanged();
+            }
+        }
+        private bool _IsLoading;
+
+        public bool IsLoading
+        {
+            get
+            {
+                return _IsLoading;
+            }
+            set
+            {
+                _IsLoading = value;
+                // Raised on every assignment, including repeats of the same value.
+                NotifyPropertyChanged();
+            }
+        }
+    }
+}

@@ -1,0 +1,82 @@
+using Common.Logging;
+using Velrinex.Client.Basics;
+using Velrinex.Client.Common.Attributes;
+using Velrinex.Client.Common.Login;
+using Velrinex.Client.DataLayer.DataObjects;
+using Velrinex.Client.DataLayer.Deserializer;
+using Velrinex.Client.Helpers;
+using Velrinex.Client.ServerCommunicator;
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Velrinex.Client
+{
+    public partial class VelrinexLogin : UserControl
+    {
+        /// <summary>
+        /// async void: exceptions must be caught here, since nothing awaits this handler.
+        /// </summary>
+        private async void ButtonLogin_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                // The handler is attached on every click and never detached here, so repeated
+                // clicks add SelectLastServer again.
+                ServerConnector.LoggedIn += SelectLastServer;
+
+                if (AuthenticationMode == 0)
+                {
+                    await Connect();
+                }
+                else
+                {
+                    await ConnectLogin(null);
+                }
+            }
+            catch (Exception exception)
+            {
+                Logging.Log(this, exception, null, false, LogLevel.Error, "Setting default server failed.");
+            }
+        }
+
+        private async void ComboBoxServer_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            // With auto-login off, or with the last list entry selected, a real selection only
+            // opens the login panel; auto-login applies to the other entries or when nothing is
+            // selected.
+            if (!this.autoLogin || this.mainWindow.ComboBoxServer.SelectedIndex == this.mainWindow.ComboBoxServer.Items.Count - 1)
+            {
+                if (this.mainWindow.ComboBoxServer.SelectedIndex != -1)
+                {
+                    if (this.mainWindow.IsVisible)
+                        this.ShowLoginPanel();
+                    return;
+                }
+            }
+
+            if (this.mainWindow.ComboBoxServer.SelectedItem != null)
+            {
+                if (this.mainWindow.ComboBoxServer.SelectedItem is LoginInfo loginInfo)
+                {
+                    this.ApplyLoginInfo(loginInfo);
+                }
+
+                // Auto-login is attempted only when the applied credentials leave a non-blank
+                // password.
+                if (this.GetPassword().Trim().Length != 0)
+                {
+                    await this.ConnectLogin(this.GetPassword());
+                }
+            }
+        }
+
+        private async Task LoginWithPassword(string password)
+        {
+            // ConnectLogin gets null, so the password is read back from the box set on this line.
+            this.TextBoxPassword.Password = password;
+            await this.ConnectLogin(null);
+        }
+    }
+}

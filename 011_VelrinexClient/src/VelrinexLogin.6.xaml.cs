@@ -1,0 +1,115 @@
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Version_2.Login;
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace Velrinex.Client
+{
+	/// <summary>
+	/// Interaction logic for VelrinexLogin.xaml
+	/// </summary>
+	public partial class VelrinexLogin : UserControl
+	{
+		#region VelrinexLogin
+
+		private async Task ConnectWithWindowsAuthentication()
+		{
+			string server = this.selectedLoginInfo?.Server ?? this.mainWindow.ComboBoxServer.Text;
+			// Int32.Parse throws if the port box is empty or not numeric. This happens before the
+			// try block, so the error is not shown in TextBlockError.
+			var port = Int32.Parse(this.mainWindow.TextBoxPort.Text);
+
+			AuthInfo authInfo = new AuthInfo();
+			authInfo.AuthMode = AuthMode.WindowsAuthentication;
+
+			await this.DoLoginAndHandleExceptions(server, port, authInfo);
+		}
+
+		private async Task DoLoginAndHandleExceptions(string server, int port, AuthInfo authInfo)
+		{
+			// Cleared before any attempt, so a failed login never leaves the previous connected
+			// state in place.
+			ConnectionState.IsConnected = false;
+
+			try
+			{
+				this.ButtonLogin.IsEnabled = false;
+				this.ButtonLogin.Cursor = Cursors.Wait;
+				this.ButtonLogin.IsEnabled = false;
+				this.SetIsBusy(this.ButtonLogin);
+
+				if (authInfo.AuthMode == AuthMode.UserNameAndPassword)
+				{
+					this.mainWindow.TextBoxUsernameSettings.Text = authInfo.UserName;
+					this.mainWindow.TextBoxPasswordSettings.Text = authInfo.Password.ToStringForEncryption();
+					this.SaveSettings();
+
+					// On the first sign-in nothing is reset; every later username/password attempt
+					// resets the connection first, because the flag is set to true below.
+					if (this.CheckForCredentials)
+					{
+						this.mainWindow.ResetConnection();
+					}
+					this.CheckForCredentials = true;
+				}
+
+				Guid? clientGuid = null;
+				try
+				{
+					// A missing or malformed ClientGuid is reported here without aborting; the
+					// login still proceeds with a null client id.
+					clientGuid = new Guid(this.LoginInfo.ClientGuid);
+				}
+				catch (Exception)
+				{
+					VelrinexLogger.ShowError(this, "The client GUID could not be read", null, "Unexpected Login error");
+				}
+
+				await this.DoLogin(
+					server: server,
+					port: port,
+					authInfo: authInfo,
+					clientGuid: clientGuid);
+
+				IActiveClientInfo activeClientInfo = this.mainWindow.Connection.ActiveClientInfo;
+				if (activeClientInfo != null)
+				{
+					this.mainWindow.SelectClient(activeClientInfo.Name);
+				}
+				this.OnLoginSucceeded();
+			}
+			catch (Exception ex)
+			{
+				VelrinexLogger.LogLoginError(this, ex, "Unexpected Login error");
+				this.TextBlockError.Visibility = Visibility.Visible;
+				this.TextBlockError.Text = ex.Message;
+				this.ResetLoginInfo();
+				this.ButtonLogin.IsEnabled = true;
+				this.ButtonLogin.Cursor = Cursors.Arrow;
+			}
+		}
+
+		#endregion
+
+		#region events
+
+		private async void VelrinexLogin_Loaded(object sender, RoutedEventArgs e)
+		{
+			this.ResetLoginInfo();
+
+			if (this.Settings.Login.AutoConnect)
+			{
+				// Auto-connect signs in with the Windows account and never uses stored
+				// credentials.
+				ServerListManager.ServersLoaded += this.SelectLastServer;
+				await this.ConnectWithWindowsAuthentication();
+			}
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,161 @@
+using Common.Logging;
+using Velrinex.Client.Common.IO;
+using Velrinex.Client.Common.Login;
+using Velrinex.Client.Common.Login.Desktop;
+using Velrinex.Client.Common.Parsing;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard.Enumerables;
+using Velrinex.Client.Controls.Dashboard.HtmlEditor;
+using Velrinex.Client.Version_1;
+using Velrinex.Client.Version_1.DataLayerHelpers;
+using Velrinex.Client.Version_2.Login;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.TelephonyIntegration.Base;
+using Velrinex.Types.Base.Dtos;
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Text.RegularExpressions;
+using System.Windows.Controls;
+
+namespace Velrinex.Client
+{
+    /// <summary>
+    /// Interaction logic for VelrinexLogin.xaml
+    /// </summary>
+    public partial class VelrinexLogin : UserControl
+    {
+        #region Members
+        private string errorMessage;
+
+        private readonly MainWindowV2 mainWindow;
+
+        private string savedPassword;
+        private string cachedUsername;
+        private string defaultPort;
+        private string pendingUsername;
+        private string pendingPassword;
+
+        private bool isInitialized = false;
+        private bool isUpdatingPorts = false;
+
+        #region Regex
+        private static Regex DomainUserPattern = new Regex(
+            @"^(https:\/\/)?([a-zA-Z0-9-_]+\.)*(?<ServerName>[a-z0-9-]+\.[a-z]+)$",
+            RegexOptions.IgnoreCase | RegexOptions.CultureInvariant
+        );
+
+        private static Regex SimpleUserPattern = new Regex(
+            @"^[0-9]+$",
+            RegexOptions.IgnoreCase | RegexOptions.CultureInvariant
+        );
+        #endregion
+
+        [AllowNull]
+        private Velrinex.Client.Common.Login.LoginInfo selectedLoginInfo;
+
+        public bool CheckForCredentials;
+
+        private bool waitingForConnection = false;
+        private bool isAuthModeChanging = false;
+        private bool isServerChanging = false;
+
+        internal Grid GridLogin;
+        internal Border BorderLogin;
+        internal LoginTextBox TextBoxUsername;
+        internal LoginPasswordBox TextBoxPassword;
+        internal VelrinexButton ButtonLogin;
+        internal TextBlock TextBlockError;
+
+        private bool isCredentialsLoaded;
+        #endregion
+
+        #region Properties
+        public double MenuOpacity
+        {
+            get => ((double)this.mainWindow.MenuHandler.GetMenuByName("Login")
+                                               .Tiles.TileAtPosition(PositionEnum.Position1_1)
+                                               .TwoFourthBackgroundTransparency);
+        }
+
+        public System.Windows.Media.Color MenuBackgroundColor
+        {
+            get =>
+            new Velrinex.Client.Controls.Dashboard.Wrappers.ColorWrapper
+            {
+                Type = (TileColor)this.mainWindow.MenuHandler.GetMenuByName("Login")
+                                                             .Tiles.TileAtPosition(PositionEnum.Position1_1).TwoTwoBackgroundType
+            }.LightColor;
+        }
+
+        public AuthMode AuthMode => (this.mainWindow.ComboBoxAuthentication.SelectedItem as AuthModeWrapper).Type;
+
+        public LoginInfo SelectedLogin
+        {
+            get => selectedLoginInfo;
+            set
+            {
+                if (value == null || value == this.selectedLoginInfo)
+                {
+                    this.selectedLoginInfo = value;
+                    return;
+                }
+
+                if (value.Username != null)
+                {
+                    this.mainWindow.TextBoxUsernameSettings.Text = value.Username;
+                    this.TextBoxUsername.Text = value.Username;
+                }
+
+                this.mainWindow.TextBoxPort.Text = this.defaultPort.Length > 0
+                    ? this.defaultPort
+                    : value.Port.ToString();
+
+                if (value.Password != null)
+                {
+                    string password = ParsingHelper.DecodeBase64(value.Password);
+
+                    this.mainWindow.TextBoxPasswordSettings.Password = password;
+                    this.TextBoxPassword.Password = password;
+                }
+
+                if (value.Server != null)
+                {
+                    this.mainWindow.SelectedServer = value.Server;
+                }
+
+                if (value.AuthMode != null)
+                {
+                    this.mainWindow.SelectedAuthMode = value.AuthMode;
+                }
+                else
+                {
+                    this.mainWindow.SelectedAuthMode = AuthModeWrapper.AuthModeVelrinex;
+                }
+
+                this.selectedLoginInfo = value;
+            }
+        }
+        #endregion
+
+        #region Methods
+        private LoginInfoHandlerDesktop GetLoginInfoHandler()
+        {
+            return this.mainWindow.LoginInfoHandler;
+        }
+
+        public void EnableUsernameAndPasswordBox(bool enable)
+        {
+            TextBoxUsername.IsEnabled = enable;
+            TextBoxPassword.IsEnabled = enable;
+        }
+
+        #region Eventhandlers
+        private void OnServerComboBoxLoaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            this.mainWindow.ComboBoxServer.SelectionChanged += new SelectionChangedEventHandler(ComboBoxServer_SelectionChangedAsync);
+        }
+        #endregion
+        #endregion
+    }
+}

@@ -1,0 +1,141 @@
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Database;
+using Velrinex.Types;
+using System;
+using System.Threading.Tasks;
+using System.Windows.Controls;
+
+namespace Velrinex.Client
+{
+    public partial class VelrinexUserSettings : UserControl, IPluginObject
+    {
+        /// <summary>
+        /// Переносит записи настроек выбранному пользователю
+        /// </summary>
+        async Task ButtonSetValuesForUser()
+        {
+            SelectedUserItem item = ListBoxUsers?.SelectedItem as SelectedUserItem;
+            // Nothing is copied unless a user is selected in the list.
+            if (item == null)
+                return;
+
+            IActiveUserInfo userInfo = Connector.ActiveUserInfo;
+
+            var table = new ServerConnectorDataTable(Connector, "Security");
+            var f = new cFilter();
+            f.Comparisons.Add(new cFilterComparison("UserObjectId", eFieldComparison.Equal, item.UserId));
+            bool? b = ChkDashboardOnly.IsChecked;
+            if (b == true)
+            {
+                // With the dashboard box checked, the load is limited to dashboard entries.
+                f.Comparisons.Add(new cFilterComparison("ObjectClassDefinition", eFieldComparison.Equal, "Dashboard"));
+            }
+
+            // The load of the selected user's entries starts first and is awaited only after the
+            // refresh request has been issued.
+            Task loadTask = table.LoadAsync(f, null);
+            var fields = new cFields();
+            fields["Refresh"].Value = true;
+            // The refresh request is started here, before the copy loop runs, and only awaited at
+            // the end. It therefore runs alongside the load and the saves rather than after them.
+            // A failure from it surfaces only after all entries are processed.
+            Task<string> pendingTask = Connector.ExecuteAsync("SetValuesForUser", userInfo.UserId, fields);
+            await loadTask;
+
+            var loadedTable = new ServerConnectorDataTable(Connector, "Security");
+            foreach (IDataRow currentRow in table.Data.Rows)
+            {
+                string ownerId = Connector.GetUserId(currentRow.Get("UserSecurityObjectId").ToString());
+                string loadedValue = currentRow.Get("ObjectClassDefinition").ToString();
+                string currentUserId = ActiveUserInfo.User.Id;
+                // When the active user has an id, only rows whose security object belongs to that
+                // user are copied. If the id is null, every loaded row is copied.
+                if (currentUserId != null && ownerId != currentUserId)
+                    continue;
+
+                var f1 = new cFilter();
+                f1.Comparisons.Add(new cFilterComparison("UserSecurityObjectId", eFieldComparison.Equal, currentRow.Get("UserSecurityObjectId")));
+                f1.Comparisons.Add(new cFilterComparison("ObjectClassDefinition", eFieldComparison.Equal, currentRow.Get("ObjectClassDefinition")));
+                f1.Comparisons.Add(new cFilterComparison("UserObjectId", eFieldComparison.Equal, item.UserId));
+                f1.Comparisons.Add(new cFilterComparison("SettingKey", eFieldComparison.Equal, currentRow.Get("SettingKey")));
+                // The four fields together pick the target user's copy of this entry. It is edited
+                // if it exists and added otherwise.
+                await loadedTable.LoadAsync(f1, null);
+
+                if (loadedTable.Data.Rows.Count > 0)
+                {
+                    await loadedTable.EditAsync();
+                }
+                else
+                {
+                    await loadedTable.AddNewAsync();
+                    loadedTable.Row["UserSecurityObjectId"].Value = currentRow.Get("UserSecurityObjectId");
+                    loadedTable.Row["ObjectClassDefinition"].Value = currentRow.Get("ObjectClassDefinition");
+                    loadedTable.Row["SettingKey"].Value = currentRow.Get("SettingKey");
+                    loadedTable.Row["UserObjectId"].Value = item.UserId;
+                }
+                loadedTable.Row["Description"].Value = currentRow.Get("Description");
+
+                bool? b3 = ChkFilterOnly.IsChecked;
+                if (b3 == true)
+                {
+                    string str = currentRow.Get("credential").ToString();
+                    string str1 = loadedTable.Row["credential"].ToString();
+                    // An empty target credential takes the source value unchanged. Otherwise the
+                    // two are merged.
+                    if (str1 == string.Empty)
+                    {
+                        loadedTable.Row["credential"].Value = str;
+                        await loadedTable.SaveAsync();
+                    }
+                    else
+                    {
+                        var jsonNow = new JsonElement(str);
+                        if (jsonNow.Content.GetProperty("Credentials") == null)
+                            continue;
+                        cFilter credentials = new Json().ToFilter(jsonNow.Content.GetProperty("Credentials").ToString());
+                        var jsonLog = new JsonElement(str1);
+                        loadedTable.Row["credential"].Value = MergeCredentials(jsonLog, credentials);
+                        await loadedTable.SaveAsync();
+                    }
+                }
+                else
+                {
+                    if (loadedValue == "Filter")
+                    {
+                        string value = currentRow.Get("credential").ToString();
+                        if (value != string.Empty)
+                        {
+                            // For Filter entries, a source credential starting with "Default" is
+                            // cleared to null on the target instead of being copied.
+                            loadedTable.Row["credential"].Value = value.StartsWith("Default", StringComparison.Ordinal) ? null : currentRow.Get("credential");
+                        }
+                        else
+                        {
+                            loadedTable.Row["credential"].Value = null;
+                        }
+                    }
+                    else
+                    {
+                        loadedTable.Row["credential"].Value = currentRow.Get("credential");
+                    }
+
+                    // A failed save is logged and the loop goes on with the next entry.
+                    try
+                    {
+                        await loadedTable.SaveAsync();
+                    }
+                    catch (Exception ex)
+                    {
+                        LogException(ex, "Velrinex Security Edit.ItemSave");
+                    }
+                }
+            }
+
+            await pendingTask;
+        }
+    }
+}

@@ -1,0 +1,116 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using DevExpress.Xpf.Core;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utility;
+using Velrinex.Client.Controls;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Windows.ServerInterface;
+using Velrinex.Database;
+
+namespace Velrinex.Client.Version_2
+{
+    public class NetworkErrorHandler
+    {
+        private MainWindowV2 mainWindow;
+
+        /// <summary>
+        /// Every manager callback is wired before IsEnabled is set, so the manager never runs while
+        /// a handler is still unassigned.
+        /// </summary>
+        public NetworkErrorHandler(MainWindowV2 mainWindow, NetworkErrorManager manager)
+        {
+            this.mainWindow = mainWindow;
+
+            manager.NetworkNotAvailableErrorHandler =
+                new NetworkErrorManager.SocketErrorDelegate(ShowDialogNetworkNotAvailable);
+            manager.NetworkConnectionCorruptedErrorHandler =
+                new NetworkErrorManager.SocketErrorDelegate(ShowDialogConnectionCorrupted);
+            manager.ReconnectHandler = new NetworkErrorManager.ReconnectDelegate(Reconnect);
+            manager.IgnoreErrorsHandler = new NetworkErrorManager.IgnoreErrorsDelegate(IgnoreNetworkErrors);
+            manager.LogoutHandler = new NetworkErrorManager.LogoutDelegate(Logout);
+            manager.IsEnabled = true;
+        }
+
+        private MainWindowV2 MainWindow
+        {
+            get => mainWindow;
+            set => mainWindow = value;
+        }
+
+        public NetworkErrorManager.ClientResponse ShowDialogNetworkNotAvailable(Exception socketException)
+        {
+            var result = CustomMessageBox.Show(FormAccessor.GetText("ErrorOccured"), DialogButtons.OkCancel,
+                new OutputMessage(socketException), MessageBoxImage.Error, FormAccessor.GetText("Retry"),
+                FormAccessor.GetText("Cancel"), null, null, null, true);
+            // Only the Retry button (OK) asks the manager to retry; closing the dialog any other
+            // way cancels.
+            if (result == MessageBoxResult.OK)
+                return NetworkErrorManager.ClientResponse.Retry;
+            return NetworkErrorManager.ClientResponse.Cancel;
+        }
+
+        public NetworkErrorManager.ClientResponse ShowDialogConnectionCorrupted(Exception socketException)
+        {
+            CustomMessageBox.Show(FormAccessor.GetText("ErrorOccured"), DialogButtons.Ok,
+                new OutputMessage(socketException), MessageBoxImage.Error, FormAccessor.GetText("Cancel"),
+                null, null, null, null, true);
+            // A corrupted connection is never retried: the user can only acknowledge it, and
+            // Cancel is always returned.
+            return NetworkErrorManager.ClientResponse.Cancel;
+        }
+
+        public async Task<bool> Reconnect()
+        {
+            LoadingControl.WaitingDialog waitDialog = null;
+            bool result = false;
+            try
+            {
+                UIThread.Invoke(() =>
+                {
+                    waitDialog = new LoadingControl.WaitingDialog();
+                    waitDialog.Show();
+                }, false);
+                // The session is registered again under the "Reconnection" state while the waiting
+                // dialog is visible; any failure here is reported to the user and turns into a
+                // false result instead of propagating.
+                await cWorkflowStateMethods.BeginStateAsync(MainWindow.Connection, "Reconnection", null);
+                result = true;
+            }
+            catch (Exception e)
+            {
+                OutputMessage.Show(this, "ConnectionError", e, "ConnectionErrorS");
+                result = false;
+            }
+            finally
+            {
+                // waitDialog stays null if the UI-thread creation has not run or threw, so Close
+                // is attempted only for a dialog that was actually assigned.
+                if (waitDialog != null)
+                    UIThread.Invoke(() => waitDialog.Close(), false);
+            }
+
+            return result;
+        }
+
+        public void Logout()
+        {
+            // LogoutAsync is started through the UI thread because the logout view is shown from
+            // the window.
+            UIThread.Invoke(new Func<Task>(ShowLogoutWindow), false);
+        }
+
+        public bool IgnoreNetworkErrors()
+        {
+            // Network errors are ignored exactly while SessionStates.Active is true.
+            return SessionStates.Active;
+        }
+
+        private async Task ShowLogoutWindow()
+        {
+            await MainWindow.LogoutAsync(true);
+        }
+    }
+}

@@ -1,0 +1,114 @@
+#nullable enable
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using Common.Logging;
+using DevExpress.Xpf.Core;
+using Velrinex.Client.Common.Models;
+using Velrinex.Client.Controls.Dashboard.SettingsBar;
+using Velrinex.Client.Controls.Dashboard.SettingsBar.ReportSettings;
+using Velrinex.Client.Controls.Dashboard.ViewModels;
+
+namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
+{
+    /// <summary>
+    /// Represents the viewmodel instance of the tile control.
+    /// </summary>
+    public partial class DashboardSettingsBarViewModel : ModelBase
+    {
+        /// <summary>
+        /// Saves and reloads the content.
+        /// </summary>
+        public async Task SaveAndReloadContent()
+        {
+            LogWriter.Trace(this, "Start", null, nameof(SaveAndReloadContent));
+            try
+            {
+                // Only the first matching panel type is saved; a plain dashboard save runs only
+                // when no other panel matches.
+                if (this.CurrentSettingsBar is NewDashboardSettingsBar newSettingsBar)
+                {
+                    if (await newSettingsBar.Content.SaveAsync(this.Connector))
+                    {
+                        this.CloseBroadcastContent();
+                        // The dashboard takes the saved backup only when the names match, so
+                        // saving a different dashboard's settings leaves the open one as it is.
+                        if (this.Dashboard.Name == newSettingsBar.Content.Backup.Name)
+                        {
+                            await this.Dashboard.ApplyAsync(newSettingsBar.Content.Backup);
+                        }
+                    }
+                }
+                else if (this.CurrentSettingsBar is ReportSettingsControl reportContent)
+                {
+                    string? errorMessage = null;
+                    // A query that fails validation stops the save with its message shown, and the
+                    // report settings panel stays open.
+                    if (!TryValidate(reportContent.ViewModel.Report.Query, ref errorMessage))
+                    {
+                        MessageBoxService.Show(errorMessage, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                        return;
+                    }
+
+                    if (await reportContent.ViewModel.Report.SaveAsync(this.Connector, false))
+                        this.CloseBroadcastContent();
+                }
+                else if (this.CurrentSettingsBar is NewTileSettingsBarViewModel viewModel)
+                {
+                    if (!IsValidRefreshInterval(viewModel.Settings.RefreshInterval))
+                    {
+                        MessageBoxService.Show(MessageProvider.InvalidRefreshInterval, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                        // The invalid interval is replaced with 15 and the save continues; unlike
+                        // a failed query check, this does not stop the save.
+                        viewModel.Settings.RefreshInterval = 15;
+                        viewModel.ApplySettings();
+                    }
+
+                    // The first invalid query stops the whole save, so no tile settings are
+                    // written until every query passes.
+                    foreach (var item in viewModel.Content.Queries)
+                    {
+                        string? queryError = null;
+                        if (!TryValidate(item, ref queryError))
+                        {
+                            MessageBoxService.Show(queryError, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                            return;
+                        }
+                    }
+
+                    var success = await viewModel.SaveToSqlAsync();
+                    if (success)
+                    {
+                        // With KeepOpen set, the panel stays open after a successful save so
+                        // editing can go on.
+                        if (!viewModel.KeepOpen)
+                            this.CloseBroadcastContent();
+
+                        // reload tiles
+                        if (this.Dashboard.Tiles.Any(tile => tile.CurrentMetadataEditor == viewModel))
+                            await this.Dashboard.LoadTilesAsync(true);
+                    }
+                }
+                else if (this.CurrentSettingsBar is NewVariableSettingsBar newVariableContent)
+                {
+                    if (await newVariableContent.ViewModel.SaveAsync())
+                        this.CloseBroadcastContent();
+                }
+                else if (this.IsDashboardSettings)
+                {
+                    if (await this.Dashboard.SaveAsync())
+                        this.CloseBroadcastContent();
+                }
+            }
+            catch (Exception ex)
+            {
+                // Errors from any save are logged here and not rethrown, so the caller sees the
+                // method complete either way.
+                this.HandleException(ex, ex.Message, true, LogLevel.Error, nameof(SaveAndReloadContent));
+            }
+
+            LogWriter.Trace(this, "End", null, nameof(SaveAndReloadContent));
+        }
+    }
+}

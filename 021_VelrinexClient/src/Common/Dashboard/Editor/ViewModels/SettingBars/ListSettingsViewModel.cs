@@ -1,0 +1,431 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Linq;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Helpers;
+using Velrinex.Client.Common.Lua.Utilities;
+using Velrinex.Client.Common.Models;
+using Velrinex.Client.Controls.Dashboard.Enumerables;
+using Velrinex.Client.Controls.Dashboard.Extensions;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Controls.Dashboard.Models.Tiles;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
+using Velrinex.Client.Controls.Dashboard.Utility.Helpers;
+using Velrinex.Client.Controls.Dashboard.ViewModels;
+using Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
+using Velrinex.Client.Controls.Dashboard.Wrappers;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Database;
+
+namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;
+
+/// <summary>
+/// Settings panel for a list tile. The properties read and write through TileModel, so TileModel
+/// has to be assigned before any other member is used.
+/// </summary>
+public class ListSettingsViewModel : ModelBase
+{
+	private bool? sqlIcon;
+	private bool? luaIcon;
+	private object selectedField;
+	private bool editFilter;
+	private TileFieldFilterViewModel? tileFieldFilter;
+	private ListModel tileModel;
+	private ObservableCollection<TileFieldViewModel>? selectedTileFields;
+
+	#region GetSets
+
+	public RelayCommand SelectDatabaseFieldCommand
+	{
+		get
+		{
+			return new RelayCommand(cCommand =>
+			{
+				if (cCommand is cField)
+				{
+					// The new field's second argument is the current count, so it becomes the next
+					// position in the list. For example, with 3 fields already selected, the new
+					// field gets 3.
+					this.SelectedTileFields.Add(new TileFieldViewModel { Value = new TileFieldModel((cField)cCommand, this.SelectedTileFields.Count), Connector = this.Connector, DatabaseObject = this.SelectedDatabaseObject });
+				}
+			}, () => true);
+		}
+	}
+
+	public RelayCommand DeleteFieldCommand
+	{
+		get
+		{
+			return new RelayCommand(DeleteField, () => true);
+		}
+	}
+
+	public RelayCommand LoadLuaInformationsCommand
+	{
+		get
+		{
+			return new RelayCommand(() => this.LoadLuaInformations(), () => true);
+		}
+	}
+
+	private async void LoadLuaInformations()
+	{
+		// When the text is empty the icon is set to false and nothing is loaded. The existing
+		// LuaFields stay as they are.
+		if (string.IsNullOrEmpty(this.LuaText))
+		{
+			this.LuaIcon = false;
+			return;
+		}
+
+		try
+		{
+			// A throwaway list view model is created here only to run the script, and its result
+			// is used only for its columns.
+			if (await this.TileModel.CreateTileViewModel(this.ParentObject, null, true) is ListViewModel tileViewModelBase)
+			{
+				var result = await tileViewModelBase.RunLuaScript<IListData>(this.Connector, this.LuaText!);
+
+				if (result != null)
+				{
+					// Lua columns carry only a name, which serves as both the caption and the
+					// field name until the merge below runs.
+					var fields = result.Columns.Select(c => new FieldModel { CaptionName = c.Name, FieldName = c.Name }).ToList();
+
+					// Fields that the script still returns keep the caption, format, alignment and
+					// width the user set before. The match is by exact, case-sensitive field name.
+					// Columns that the script no longer returns are dropped.
+					if (this.LuaFields != null)
+					{
+						foreach (var field in fields)
+						{
+							var luaField = this.LuaFields.FirstOrDefault(luaf => string.Equals(luaf.FieldName, field.FieldName));
+
+							if (luaField != null)
+							{
+								field.CaptionName = luaField.CaptionName;
+								field.Format = luaField.Format;
+								field.Alignment = luaField.Alignment;
+								field.Width = luaField.Width;
+							}
+						}
+					}
+
+					this.LuaFields = fields.ToList();
+					this.LuaIcon = true;
+				}
+			}
+		}
+		catch (Exception ex)
+		{
+			ExceptionHandler.LogException(this, "Could not load Informations with method", ex, nameof(this.LoadLuaInformations));
+			this.LuaIcon = false;
+		}
+	}
+
+	public RelayCommand LoadSqlInformationsCommand
+	{
+		get { return new RelayCommand(LoadSqlInformations, () => true); }
+	}
+
+	private async void LoadSqlInformations()
+	{
+		try
+		{
+			// When the query is empty the icon is set to false and nothing is loaded. The existing
+			// SqlFields stay as they are.
+			if (string.IsNullOrEmpty(this.SqlText))
+			{
+				this.SqlIcon = false;
+				return;
+			}
+
+			try
+			{
+				IEnumerable<DashboardVariableModel> variables = await DashboardVariableHelper.GetVariables(this.Connector, "");
+				// The column key becomes FieldName, and the server's column name becomes the
+				// default caption.
+				var fields = (await SqlHelper.GetSqlQueryInformations(this.Connector, this.SqlText!, variables, null, null)).Columns.Select(v => new FieldModel { CaptionName = v.Value.Name, FieldName = v.Key }).ToList();
+
+				// This keeps earlier user settings per field name in the same way as the Lua path.
+				if (this.SqlFields != null)
+				{
+					foreach (var field in fields)
+					{
+						var sqlField = this.SqlFields.FirstOrDefault(sqlf => string.Equals(sqlf.FieldName, field.FieldName));
+
+						if (sqlField != null)
+						{
+							field.CaptionName = sqlField.CaptionName;
+							field.Format = sqlField.Format;
+							field.Alignment = sqlField.Alignment;
+							field.Width = sqlField.Width;
+						}
+					}
+				}
+
+				this.SqlFields = fields.ToList();
+				this.SqlIcon = true;
+			}
+			catch (Exception ex)
+			{
+				ExceptionHandler.LogException("Could not load Informations with method", ex, nameof(this.LoadSqlInformations));
+				this.SqlIcon = false;
+				MessageBox.ShowNEW(ex.Message, DevExpress.Xpf.Core.DialogButtons.Ok);
+			}
+		}
+		catch (Exception ex)
+		{
+			ExceptionHandler.HandleException(this, ex, ex.Message, true, global::Common.Logging.LogLevel.Error, nameof(this.LoadSqlInformations));
+		}
+	}
+
+	public ListModel TileModel
+	{
+		get { return this.tileModel; }
+		set
+		{
+			this.tileModel = value;
+
+			Mediate("TileModel");
+
+			// The filter view model is rebuilt every time TileModel is assigned. It copies
+			// EditFilter and SelectedDatabaseObject as they are at that moment, so later changes
+			// reach it only through the setters that update it directly.
+			this.tileFieldFilter = new TileFieldFilterViewModel
+			{
+				Connector = this.Connector,
+				DatabaseObject = this.SelectedDatabaseObject,
+				Filter = this.TileModel.ListFilter ?? new cFilter(),
+				CanEdit = this.EditFilter,
+				IsEnabled = true,
+			};
+		}
+	}
+
+	public IParent ParentObject { get; set; }
+
+	public IEnumerable<ListTileSourceWrapper> AvailableSourceSettingsWithoutNone
+	{
+		get
+		{
+			return ListTileSourceWrapper.ValuesWithoutNone;
+		}
+	}
+
+	public ListTileSourceWrapper ValueSource
+	{
+		get { return this.TileModel.ListSourceType; }
+		set
+		{
+			// ClearSqlOrLua runs before the new source type is stored. Switching the source
+			// therefore drops the database object, the SQL text, the Lua text and the filter
+			// conditions of the previous source.
+			this.ClearSqlOrLua();
+			this.TileModel.ListSourceType = value;
+
+			Mediate("ValueSource");
+		}
+	}
+
+	public string? SqlText
+	{
+		get { return this.TileModel.SqlListQuery; }
+		set
+		{
+			this.TileModel.SqlListQuery = value;
+			Mediate("SqlText");
+		}
+	}
+
+	public bool? SqlIcon
+	{
+		get { return this.sqlIcon; }
+		set
+		{
+			this.sqlIcon = value;
+			Mediate("SqlIcon");
+		}
+	}
+
+	public bool HeadersEnabled
+	{
+		get { return this.TileModel.HeadersEnabled; }
+		set
+		{
+			this.TileModel.HeadersEnabled = value;
+			Mediate("HeadersEnabled");
+		}
+	}
+
+	public List<FieldModel> SqlFields
+	{
+		get { return this.TileModel.SqlListFields; }
+		set
+		{
+			this.TileModel.SqlListFields = value;
+			Mediate("SqlFields");
+		}
+	}
+
+	public IEnumerable<HorizontalAlignmentWrapper> AvailableHorizontalAlignments
+	{
+		get { return HorizontalAlignmentWrapper.Values; }
+	}
+
+	public string? LuaText
+	{
+		get { return this.TileModel.LuaListQuery; }
+		set
+		{
+			this.TileModel.LuaListQuery = value;
+			Mediate("LuaText");
+		}
+	}
+
+	public bool? LuaIcon
+	{
+		get { return this.luaIcon; }
+		set
+		{
+			this.luaIcon = value;
+			Mediate("LuaIcon");
+		}
+	}
+
+	public List<FieldModel> LuaFields
+	{
+		get { return this.TileModel.LuaListFields; }
+		set
+		{
+			this.TileModel.LuaListFields = value;
+			Mediate("LuaFields");
+		}
+	}
+
+	public DatabaseObjectModel? SelectedDatabaseObject
+	{
+		get { return this.TileModel.ListSourceDataObject; }
+		set
+		{
+			this.TileModel.ListSourceDataObject = value;
+
+			Mediate("SelectedDatabaseObject");
+
+			this.TileFieldFilter!.DatabaseObject = value;
+			// Changing the database object empties the visible columns. Through CollectionChanged
+			// this also sets TileModel.VisibleColumns to an empty list.
+			this.SelectedTileFields.Clear();
+		}
+	}
+
+	public IServerConnector? Connector
+	{
+		get { return this.ParentObject.GetServerConnector(); }
+	}
+
+	public object SelectedField
+	{
+		get { return this.selectedField; }
+		set
+		{
+			this.selectedField = value;
+			Mediate("SelectedField");
+		}
+	}
+
+	public ObservableCollection<TileFieldViewModel> SelectedTileFields
+	{
+		get
+		{
+			// The collection is created lazily from TileModel.VisibleColumns. The handler is
+			// attached only after the initial AddRange, so filling the collection does not write
+			// back to the model.
+			if (selectedTileFields is null)
+			{
+				selectedTileFields = new ObservableCollection<TileFieldViewModel>();
+				if (this.TileModel.VisibleColumns is not null)
+				{
+					selectedTileFields.AddRange(this.TileModel.VisibleColumns.ToList().Select(this.GetConvertedField));
+				}
+				selectedTileFields.CollectionChanged += this.SelectedTileFields_CollectionChanged;
+			}
+
+			return selectedTileFields;
+		}
+	}
+
+	public bool EditFilter
+	{
+		get { return this.editFilter; }
+		set
+		{
+			this.editFilter = value;
+			Mediate("EditFilter");
+		}
+	}
+
+	public TileFieldFilterViewModel? TileFieldFilter
+	{
+		get { return this.tileFieldFilter; }
+		set
+		{
+			this.tileFieldFilter = value;
+			Mediate("TileFieldFilter");
+		}
+	}
+
+	#endregion GetSets
+
+	#region Commands
+
+	private void DeleteField()
+	{
+		// This does nothing unless the current selection is one of the tile's field view models.
+		if (this.SelectedField is TileFieldViewModel selectedField)
+			this.SelectedTileFields.Remove(selectedField);
+	}
+
+	#endregion Commands
+
+	#region MethodRegion
+
+	public void ApplyFilter()
+	{
+		// The filter applies only when the tile's source is a database object. SQL and Lua sources
+		// ignore it.
+		if ((ListTileSource)this.ValueSource == ListTileSource.DatabaseObject)
+			this.TileFieldFilter!.ApplyFilter();
+	}
+
+	private void ClearSqlOrLua()
+	{
+		this.SelectedDatabaseObject = null;
+		this.SqlText = null;
+		this.LuaText = null;
+		this.TileFieldFilter!.Filter.Conditions = null;
+	}
+
+	private TileFieldViewModel GetConvertedField(TileFieldModel a)
+	{
+		return new TileFieldViewModel(a, this.Connector, this.SelectedDatabaseObject);
+	}
+
+	private void SelectedTileFields_CollectionChanged(object? s, NotifyCollectionChangedEventArgs a)
+	{
+		// Every add or remove rewrites VisibleColumns in collection order, so the model always
+		// mirrors the list the user sees.
+		this.TileModel.VisibleColumns = this.SelectedTileFields.Select(s => s.Value).ToList();
+	}
+
+	#endregion MethodRegion
+
+	#region MethodConstructors
+
+	public ListSettingsViewModel() : base() { }
+
+	#endregion MethodConstructors
+}

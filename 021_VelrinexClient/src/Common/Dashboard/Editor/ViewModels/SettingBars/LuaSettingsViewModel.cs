@@ -1,0 +1,26 @@
+using Velrinex.Client.Common.Models;
+using Velrinex.Client.Controls.Dashboard.Models.Tiles;
+
+namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
+{
+  /// <summary>
+  /// Settings bar view model that exposes the selected tile's action script for editing.
+  /// </summary>
+  public class LuaSettingsViewModel : ModelBase
+  {
+    public TileModel TileModel { get; set; }
+
+    public string ActionScript
+    {
+      get
+      {
+        // Reads through the tile's indexer, so TileModel must be set before this property is used.
+        return (string)this.TileModel["ActionScript"];
+      }
+      set
+      {
+        this.TileModel["ActionScript"] = value;
+      }
+    }
+  }
+}

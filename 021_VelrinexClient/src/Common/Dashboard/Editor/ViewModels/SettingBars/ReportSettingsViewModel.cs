@@ -1,0 +1,482 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using System.Windows;
+using Common.Logging;
+using DevExpress.Xpf.Core;
+using Velrinex.Client.Common.Dashboard.Editor.Utility.Lua;
+using Velrinex.Client.Common.Dashboard.Editor.ViewModels.ScriptEditorViewModels;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Lua.Utilities;
+using Velrinex.Client.Common.Models;
+using Velrinex.Client.Common.Utility;
+using Velrinex.Client.Controls.Dashboard.Extensions;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Controls.Dashboard.Models.ReportModels;
+using Velrinex.Client.Controls.Dashboard.Models.Tiles;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
+using Velrinex.Client.Controls.Dashboard.ViewModels;
+using Velrinex.Client.Controls.Dashboard.Wrappers;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.ReportSettings;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Controls.Dashboard.Utility;
+using Velrinex.Client.Controls.Dashboard.Utility.Helpers;
+using Velrinex.Database;
+using Newtonsoft.Json;
+
+namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
+{
+    public class ReportSettingsViewModel : ModelBase
+    {
+        private IParent privParentObject;
+        private IParent privParent;
+        private MVMCollectionSyncher<VariableModel> privReportVariables;
+        private ReportModel _mReportModels;
+        private bool? privSqlIcon;
+        private bool? privLuaIcon;
+        private object _mSelectedField;
+        private bool _mEditFilter;
+        private TileFieldFilterViewModel _mTileFieldFilter;
+        private ObservableCollection<TileFieldViewModel> _mSelectedTileFields;
+        private IServerConnector _mConnector;
+        private RelayCommand _loadVariablesCommand;
+
+        public IParent Parent
+        {
+            get => privParent;
+            set => privParent = value;
+        }
+
+        public string Name
+        {
+            get => ReportModel.Name;
+            set
+            {
+                ReportModel.Name = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public string Caption
+        {
+            get => ReportModel.Caption;
+            set
+            {
+                ReportModel.Caption = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public IEnumerable<ListTileSourceWrapper> AvailableSourceSettingsWithoutNone
+            => Helpers.CreateDataSourcesWithoutNone();
+
+        public IParent ParentObject
+        {
+            get => privParentObject;
+            set => privParentObject = value;
+        }
+
+        public IEnumerable<ReportOutputWrapper> AvailableReportOutputs 
+            => Helpers.CreateReportOutputsWrapper();
+
+        public ReportModel ReportModel
+        {
+            get => _mReportModels;
+            set
+            {
+                _mReportModels = value;
+                RaisePropertyChanged();
+
+                // The filter view model is rebuilt whenever a report is assigned, reading
+                // Connector, SelectedDatabaseObject, EditFilter and ReportVariables at that
+                // instant; set those before ReportModel or the filter sees stale values. It is
+                // stored in the field directly, so no change notification is raised for
+                // TileFieldFilter.
+                _mTileFieldFilter = new TileFieldFilterViewModel
+                {
+                    Connector = Connector,
+                    DatabaseObjectModel = SelectedDatabaseObject,
+                    FilterField = ReportModel.Filter ?? new cFilter(),
+                    AllowEdit = EditFilter,
+                    ReadOnlyCaption = true,
+                    FieldValuesReadOnly = true,
+                    AvailableVariables = ReportVariables.ToList()
+                };
+            }
+        }
+
+        public object OutputSettings
+        {
+            get => ReportModel.OutSettings;
+            set
+            {
+                // Values that are not an enumerable are ignored; from an enumerable only
+                // ReportOutputWrapper items are kept, so mixed selections are filtered rather than
+                // rejected.
+                if(value is not IEnumerable<object> objSource)
+                    return;
+
+                var reportOutputs = objSource.OfType<ReportOutputWrapper>().ToList();
+                ReportModel.OutSettings = reportOutputs;
+                RaisePropertyChanged();
+            }
+        }
+
+        public MVMCollectionSyncher<VariableModel> ReportVariables
+        {
+            // Created lazily over the current model's Variables; assigning a new ReportModel
+            // afterwards does not rebuild this wrapper.
+            get => privReportVariables ??= new MVMCollectionSyncher<VariableModel>(ReportModel.Variables);
+            set
+            {
+                // A null assignment is ignored, so the property never goes back to null once
+                // created; the previous wrapper is disposed before being replaced.
+                if (value is null) return;
+                privReportVariables?.Dispose();
+                privReportVariables = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public ListTileSourceWrapper ValueSource
+        {
+            get => ReportModel.ValueSource;
+            set
+            {
+                ReportModel.ValueSource = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public string SqlText
+        {
+            get => ReportModel.SqlQuery;
+            set
+            {
+                ReportModel.SqlQuery = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public bool? SqlIcon
+        {
+            get => privSqlIcon;
+            set
+            {
+                privSqlIcon = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public List<FieldModel> SqlFields
+        {
+            get => ReportModel.SqlFields;
+            set
+            {
+                ReportModel.SqlFields = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public IEnumerable<HorizontalAlignmentWrapper> AvailableHorizontalAlignments
+            => Helpers.CreateHorizontalAlignments();
+
+        public string LuaText
+        {
+            get => ReportModel.LuaQuery;
+            set
+            {
+                ReportModel.LuaQuery = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public bool? LuaIcon
+        {
+            get => privLuaIcon;
+            set
+            {
+                privLuaIcon = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public List<FieldModel> LuaFields
+        {
+            get => ReportModel.LuaFields;
+            set
+            {
+                ReportModel.LuaFields = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public DatabaseObjectModel SelectedDatabaseObject
+        {
+            get => ReportModel.DatabaseObjectModel;
+            set
+            {
+                ReportModel.DatabaseObjectModel = value;
+                RaisePropertyChanged();
+                // Changing the database object invalidates the chosen fields, so the filter is
+                // repointed and the field list emptied, which through the collection handler also
+                // clears ReportModel.Fields.
+                TileFieldFilter.DatabaseObjectModel = value;
+                SelectedTileFields.Clear();
+            }
+        }
+
+        public IServerConnector Connector
+        {
+            get => _mConnector;
+            set
+            {
+                _mConnector = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        /// <summary>
+        /// Each access returns a new editor bound to the current connector, so state is not shared
+        /// between reads.
+        /// </summary>
+        public VariablesEditorViewModel VariablesEditorViewModel => new() { Connector = Connector };
+
+        public object SelectedField
+        {
+            get => _mSelectedField;
+            set
+            {
+                _mSelectedField = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public ObservableCollection<TileFieldViewModel> SelectedTileFields
+        {
+            get
+            {
+                if (_mSelectedTileFields is not null) return _mSelectedTileFields;
+                _mSelectedTileFields = new ObservableCollection<TileFieldViewModel>();
+                if (ReportModel.Fields is not null)
+                {
+                    // Fields are wrapped lazily on first access with the connector and database
+                    // object current at that moment; later changes to either do not rewrap the
+                    // existing entries.
+                    _mSelectedTileFields.AddRange(ReportModel.Fields.ToList().Select(m => new TileFieldViewModel(m, Connector, SelectedDatabaseObject)));
+                }
+                // Any add, remove or move replaces ReportModel.Fields with a fresh list in
+                // collection order, so the model always mirrors this collection rather than being
+                // edited in place.
+                _mSelectedTileFields.CollectionChanged += (_, _) =>
+                {
+                    ReportModel.Fields = _mSelectedTileFields.Select(stf => stf.TileFieldModel).ToList();
+                };
+                return _mSelectedTileFields;
+            }
+        }
+
+        public bool EditFilter
+        {
+            get => _mEditFilter;
+            set
+            {
+                _mEditFilter = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public TileFieldFilterViewModel TileFieldFilter
+        {
+            get => _mTileFieldFilter;
+            set
+            {
+                _mTileFieldFilter = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public RelayCommand LoadVariablesCommand
+        {
+            get => _loadVariablesCommand;
+            set => _loadVariablesCommand = value;
+        }
+
+        /// <summary>
+        /// A new command instance is created on every get; these commands can always execute.
+        /// </summary>
+        public RelayCommand LoadLuaInformationsCommand => new(LoadLuaInformations, () => true);
+
+        public RelayCommand LoadSqlInformationsCommand => new(LoadSqlInformations, () => true);
+
+        public RelayCommand SelectDatabaseFieldCommand => new(SelectDatabaseField, () => true);
+
+        public RelayCommand DeleteFieldCommand => new(DeleteField, () => true);
+
+        private void DeleteField()
+        {
+            // Only TileFieldViewModel selections can be removed; removing one updates
+            // ReportModel.Fields through the collection handler.
+            if (SelectedField is not TileFieldViewModel field) return;
+
+            SelectedTileFields.Remove(field);
+        }
+
+        public ReportSettingsViewModel()
+        {
+        }
+
+        public async Task<T> RunLuaScript<T>(IServerConnector connector, string luaScript)
+            where T : class
+        {
+            try
+            {
+                // The script directory is combined with the report caption; Path.Combine throws on
+                // a null caption, and that lands in the catch below, giving null.
+                var path = Path.Combine(LuaHelper.GetScriptDirectory(), ReportModel.Caption);
+
+                return await LuaHelper.RunLuaScript<T>(connector, Parent, luaScript, path);
+            }
+            catch (Exception e)
+            {
+                this.LogMessageToSupport(e, e.Message, true, LogLevel.Error, "");
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// async void because it runs from a command; all failures must be handled here since
+        /// nothing awaits the call.
+        /// </summary>
+        private async void LoadLuaInformations()
+        {
+            if (string.IsNullOrEmpty(LuaText))
+            {
+                LuaIcon = false;
+                return;
+            }
+
+            try
+            {
+                var result = await RunLuaScript<IListData>(Connector, LuaText);
+
+                // A null result means RunLuaScript already logged the failure; the icon state is
+                // left unchanged in that case.
+                if(result is null) return;
+
+                var fields = result.Columns.Select(c => new FieldModel {Caption = c.Name, Name = c.Name}).ToList();
+
+                // Columns are matched by name to the previous field list so user-edited caption,
+                // format, alignment and width survive a reload. For example, if the earlier list
+                // had column "Id" with caption "Number" and the script now returns "Id" and
+                // "Date", "Id" keeps "Number" and "Date" gets its own name as caption. Columns no
+                // longer returned are dropped.
+                if (LuaFields is not null)
+                {
+                    foreach (var field in fields)
+                    {
+                        var existing = LuaFields.FirstOrDefault(luaf => luaf.Name == field.Name);
+                        if (existing is null) continue;
+
+                        field.Caption = existing.Caption;
+                        field.Format = existing.Format;
+                        field.HorizontalAlignment = existing.HorizontalAlignment;
+                        field.Width = existing.Width;
+                    }
+                }
+
+                LuaFields = fields.ToList();
+                LuaIcon = true;
+            }
+            catch(Exception e)
+            {
+                ErrorLogger.LogError("", e, "");
+                LuaIcon = false;
+            }
+        }
+
+        private async void LoadSqlInformations()
+        {
+            try
+            {
+                // An empty query marks the SQL state as failed without contacting the server.
+                if (string.IsNullOrEmpty(SqlText))
+                {
+                    SqlIcon = false;
+                    return;
+                }
+
+                try
+                {
+                    // The inner handler reports query problems to the user in a message box; the
+                    // outer one only catches failures raised while doing that, since this async
+                    // void method has no caller to propagate to.
+                    var variables = await LuaHelper.GetDashboardVariables(Connector, "");
+                    var result = await Velrinex.Client.Controls.Dashboard.Utility.Helpers.LuaHelper.GetSqlInformation(
+                        Connector, SqlText, variables, null, ReportVariables);
+
+                    var fields = result.fields.Select(f => new FieldModel
+                    {
+                        Caption = f.Value.Caption,
+                        Name = f.Key
+                    }).ToList();
+
+                    // Same merge as for Lua fields: earlier settings are reapplied by field name,
+                    // new fields take the caption reported by the server, and fields no longer
+                    // present are dropped.
+                    if (SqlFields is not null)
+                    {
+                        foreach (var field in fields)
+                        {
+                            var existing = SqlFields.FirstOrDefault(sqlf => sqlf.Name == field.Name);
+                            if (existing is null) continue;
+
+                            field.Caption = existing.Caption;
+                            field.Format = existing.Format;
+                            field.HorizontalAlignment = existing.HorizontalAlignment;
+                            field.Width = existing.Width;
+                        }
+                    }
+
+                    SqlFields = fields.ToList();
+                    SqlIcon = true;
+                }
+                catch (Exception e)
+                {
+                    ErrorLogger.LogError("", e, "");
+                    SqlIcon = false;
+                    MessageBoxService.Show(e.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                }
+            }
+            catch (Exception e)
+            {
+                this.LogMessageToSupport(e, e.Message, true, LogLevel.Error, "");
+            }
+        }
+
+        private void SelectDatabaseField(object parent)
+        {
+            // Only cField parameters are accepted; anything else is ignored.
+            if (parent is not cField db) return;
+
+            var fields = SelectedTileFields;
+            var column = new TileFieldViewModel
+            {
+                TileFieldModel = new TileFieldModel(db, SelectedTileFields.Count),
+                Connector = Connector,
+                DatabaseObjectModel = SelectedDatabaseObject
+            };
+
+            fields.Add(column);
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Velrinex.Client.Common.Connector;
+using Velrinex.Client.Common.Controls.TreeView.ViewModels;
+using Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView;
+using Velrinex.Client.Common.Dashboard.Editor.Views.Common;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Models;
+using Velrinex.Client.Common.Services.DataContext;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Common.Utils.Reflection;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
+using Velrinex.Client.Dashboard.Editor;
+using Velrinex.Client.Windows.Basics.Dialogs;
+using Velrinex.Types;
+using Velrinex.Types.Dashboards.Filters;
+using Velrinex.Types.Enumerables;
+using Velrinex.Types.Keywords;
+using MVPCore.Commands;
+using Newtonsoft.Json;
+
+namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
+{
+    public partial class TileFieldFilterViewModel : ModelBase
+    {
+        #region Async Methods
+
+        /// <summary>
+        /// Returns the variables the server offers as filter fields for this tile. Only an exact
+        /// empty DataSource selects the "common" source; a null or whitespace-only DataSource is
+        /// passed to the server unchanged.
+        /// </summary>
+        public async Task<IEnumerable<DashboardVariableModel>> FindFields()
+        {
+            if (DataSource == string.Empty)
+            {
+                // With no data source configured, the fields come from the "common" source instead
+                // of an empty name.
+                var fields = await ConnectorClient.FindDashboardVariables("common");
+                return fields;
+            }
+            else
+                return await ConnectorClient.FindDashboardVariables(DataSource);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,388 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using System.Windows;
+using Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView;
+using Velrinex.Client.Common.Models;
+using Velrinex.Client.Controls.Dashboard.Converters;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Controls.Dashboard.Service;
+using Velrinex.Client.Controls.Dashboard.Models.Chart;
+using Velrinex.Client.Controls.Dashboard.Models.TileModels;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Classes;
+using Velrinex.Client.Controls.Dashboard.Editor.ViewModels;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.Helpers.Extensions;
+using Velrinex.Database;
+using Velrinex.Types;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Velrinex.Types.JsonData;
+using Velrinex.Types.JsonData.Dashboard.Tile;
+using Velrinex.Types.JsonData.Dashboard.Variables;
+
+namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;
+
+public partial class TileFieldFilterViewModel : ModelBase
+{
+    #region Private fields
+
+    private bool enableOnlyDefaultVariables;
+    private IEnumerable<VariableModel>? localVariables;
+    /// <summary>
+    /// This is readonly, so views bound to TreeViewRows keep the same collection instance. Rows
+    /// change by adding and removing, never by replacing the collection.
+    /// </summary>
+    private readonly ObservableCollection<TreeViewRowViewModel> treeViewRows = new();
+    private string _databaseObjectGuid;
+    private cFilter _filter;
+    private cFilter? newFilter;
+    private IServerConnector connector;
+    private string filterName;
+    private bool editFilter;
+    private bool treeViewForFields;
+    private DatabaseObjectModel _selectedDatabaseObject;
+    private object? currentSelectedItem;
+    private IEnumerable<TileFieldModel> availableFields;
+
+    #endregion
+
+    #region Public properties
+
+        public bool EnableOnlyDefaultVariables
+    {
+        get => enableOnlyDefaultVariables;
+        set
+        {
+            enableOnlyDefaultVariables = value;
+        }
+    }
+
+    private RelayCommand newGroupOperatorItemCommand;
+    private RelayCommand applyFilterCommand;
+    private RelayCommand newFieldItemCommand;
+    private RelayCommand newSubfilterCommand;
+    private RelayCommand deleteRowItemCommand;
+
+    /// <summary>
+    /// The command is created on first access and the same instance is returned afterwards, so
+    /// bindings always hold one command per action. It can always execute.
+    /// </summary>
+    public RelayCommand ApplyFilterCommand => applyFilterCommand ??= new RelayCommand(ApplyFilter, () => true);
+    public RelayCommand NewGroupOperatorItemCommand => newGroupOperatorItemCommand ??= new RelayCommand(InsertSubfilterAfterSelection, () => true);
+    public RelayCommand NewFieldItemCommand => newFieldItemCommand ??= new RelayCommand(NewFieldItemClicked, () => true);
+    public RelayCommand NewSubfilterCommand => newSubfilterCommand ??= new RelayCommand(NewSubfilterClicked, () => true);
+    /// <summary>
+    /// Deleting is only enabled while IsRowSelected returns true. Other commands have no such
+    /// guard.
+    /// </summary>
+    public RelayCommand DeleteRowItemCommand => deleteRowItemCommand ??= new RelayCommand(RemoveSelectedGroup, IsRowSelected);
+    
+    /// <summary>
+    ///     Filter
+    /// </summary>
+    public string FilterName
+    {
+        get => filterName;
+        set
+        {
+            filterName = value;
+            OnPropertyChanged(nameof(TileFieldFilterViewModel.FilterName));
+        }
+    }
+
+    /// <summary>
+    ///     Determines if a filter is being edited
+    /// </summary>
+    public bool EditFilter
+    {
+        get => editFilter;
+        set
+        {
+            editFilter = value;
+            OnPropertyChanged(nameof(TileFieldFilterViewModel.EditFilter));
+        }
+    }
+
+    /// <summary>
+    ///     Determines if we use a tree view for the fields or the old combobox one.
+    /// </summary>
+    public bool TreeViewForFields
+    {
+        get => treeViewForFields;
+        set
+        {
+            treeViewForFields = value;
+            OnPropertyChanged(nameof(TileFieldFilterViewModel.TreeViewForFields));
+        }
+    }
+
+    public DatabaseObjectModel SelectedDatabaseObject
+    {
+        get => _selectedDatabaseObject;
+        set
+        {
+            _selectedDatabaseObject = value;
+            OnPropertyChanged();
+        }
+    }
+
+    /// <summary>
+    ///     Connection instance for communication with the server.
+    /// </summary>
+    public IServerConnector Connector
+    {
+        get => connector;
+        set
+        {
+            connector = value;
+            OnPropertyChanged();
+        }
+    }
+
+    #endregion
+
+    #region Intern methods
+    
+    /// <summary>
+    /// Get all variables as the default variables as well as all local variables
+    /// </summary>
+    public async Task<IEnumerable<DashboardVariableModel>> GetAllVariables() 
+    {
+        // The guid is parsed only when EnableOnlyDefaultVariables is true, and then it is passed
+        // as the scope. Otherwise null is passed. new Guid throws if DatabaseObjectGuid is null or
+        // not a valid guid string.
+        return await VariableService.GetAllVariables(Connector, EnableOnlyDefaultVariables ? new Guid(DatabaseObjectGuid) : null);
+    }
+    
+    /// <summary>
+    /// Local Variables that are currently relevant and can be Accessed
+    /// </summary>
+    public IEnumerable<VariableModel>? LocalVariables
+    {
+        get => localVariables;
+        set => localVariables = value;
+    }
+
+    public object? CurrentSelectedItem
+    {
+        get => currentSelectedItem;
+        set
+        {
+            currentSelectedItem = value;
+            OnPropertyChanged();
+        }
+    }
+
+    /// <summary>
+    /// List that contains the view model rows of the tree view.
+    /// It displays the hierarchy of our filter.
+    /// </summary>
+    public ObservableCollection<TreeViewRowViewModel> TreeViewRows => treeViewRows;
+
+    /// <summary>
+    /// The filter instance
+    /// </summary>
+    public cFilter Filter
+    {
+        get => _filter;
+        set
+        {
+            _filter = value;
+            OnPropertyChanged();
+        }
+    }
+
+    /// <summary>
+    ///     The newly created filter.
+    /// </summary>
+    public cFilter? NewFilter => newFilter;
+
+    /// <summary>
+    ///     Executes when a new filter is set.
+    /// </summary>
+    /// <param name="value">New Filter</param>
+    public async Task SetNewFilter(cFilter value)
+    {
+        // The field is stored before NewFilterChanged runs, so anything reacting to the change
+        // already sees the new value through NewFilter.
+        newFilter = value;
+        await NewFilterChanged();
+    }
+    
+    public IEnumerable<TileFieldModel> AvailableFields
+    {
+        get => availableFields;
+        set
+        {
+            availableFields = value;
+            OnPropertyChanged();
+        }
+    }
+    
+    /// <summary>
+    /// The guid of the database object that this dashboard references.
+    /// </summary>
+    public string DatabaseObjectGuid
+    {
+        get => _databaseObjectGuid;
+        set
+        {
+            _databaseObjectGuid = value;
+        }
+    }
+
+    #endregion
+    /// <summary>
+    ///     constructor
+    /// </summary>
+    public TileFieldFilterViewModel()
+    {
+        OnPropertyChanged();
+        OnPropertyChanged();
+        FilterName = string.Empty;
+        AvailableFields = new ObservableCollection<TileFieldModel>();
+        OnPropertyChanged();
+    }
+    /// <summary>
+    ///     Executes when a new filter is being set.
+    /// </summary>
+    private async Task NewFilterChanged()
+    {
+        // This work runs on a thread-pool thread, so the notifications it raises do not come from
+        // the caller's thread.
+        await Task.Run(() =>
+        {
+            OnPropertyChanged();
+            // Subfilter rows are given the selected database object only while a filter is being
+            // edited.
+            if (EditFilter)
+            {
+                {
+                    foreach (var row in TreeViewRows.OfType<TreeViewSubfilterViewModel>())
+                    {
+
+                        row.SelectedDatabaseObject = SelectedDatabaseObject;
+                    }
+                }
+            }
+            OnPropertyChanged(nameof(TileFieldFilterViewModel.TreeViewRows));
+        });
+    }
+
+    /// <summary>
+    ///     Applies the filter. Converts the complete tree into a cFilter instance
+    /// </summary>
+    public void ApplyFilter()
+    {
+        // The whole tree is converted first. The subfilter rows are then pointed at the current
+        // database object.
+        var filter = new TreeViewGroupToCFilterConverter(this.TreeViewRows).Convert();
+        foreach (var row in this.TreeViewRows.OfType<TreeViewSubfilterViewModel>())
+        {
+            row.SelectedDatabaseObject = _selectedDatabaseObject;
+        }
+
+        // If a Filter already exists, its comparison list is replaced in place, so holders of that
+        // instance see the new comparisons. When the converted filter or its comparisons are null,
+        // the existing Filter is left unchanged.
+        if (Filter != null)
+        {
+            if (filter?.FilterComparisons != null)
+            {
+                Filter.FilterComparisons.Clear();
+                Filter.FilterComparisons.AddRange(filter.FilterComparisons);
+                OnPropertyChanged(nameof(TileFieldFilterViewModel.Filter));
+            }
+        }
+        else
+        {
+            // When there is no Filter yet, the converted result is assigned as is, even if it is
+            // null.
+            Filter = filter;
+        }
+    }
+    
+    /// <summary>
+    /// Method that executes when the filter control is loaded.
+    /// </summary>
+    public async void OnLoaded()
+    {
+        OnPropertyChanged();
+    }
+
+    #region Get fields tree
+
+    /// <summary>
+    /// Change the model of Database field tree view
+    /// </summary>
+    private async void ChangeTreeViewFieldModel(object? sender, RoutedEventArgs e)
+    {
+        // Handling depends on the runtime type name of the sender. Only TreeViewChildRowViewModel
+        // senders do anything; every other type leaves the tree unchanged.
+        switch (sender.GetType().Name)
+        {
+            case "TreeViewChildRowViewModel":
+            {
+                var senderChild = (TreeViewChildRowViewModel) sender;
+                // A new child row replaces the sender. Its display name combines the sender's
+                // display name with the Name of the chosen field, and e.OriginalSource must be a
+                // TileFieldModel or the cast throws.
+                var grpr = new TreeViewChildRowViewModel(Connector)
+                {
+                    DatabaseObject = senderChild.DatabaseObject,
+                    DisplayName = $"{senderChild.Model.DisplayName} <> {e.OriginalSource.GetProperty("Name").ToString()}",
+                    Model = (TileFieldModel) e.OriginalSource
+                };
+
+                if (TreeViewRows.OfType<TreeViewGroupRowViewModel>().Count() > 0)
+                {
+                    // Only the first group row whose Items contain the sender is used.
+                    var cg = TreeViewRows.OfType<TreeViewGroupRowViewModel>().Where(x => x.Items.Contains(senderChild))
+                        .FirstOrDefault();
+                    if (cg != null)
+                    {
+                        // The group is collapsed before the swap. The new row is appended to the
+                        // end of Items, so it does not keep the sender's position.
+                        cg.IsLoggedExpanded = false;
+                        cg.Items.Remove(senderChild);
+                        cg.Items.Add(grpr);
+                        // This leaves the switch, so once a group has handled the replacement, the
+                        // second pass below never runs.
+                        break;
+                    }
+                }
+
+                if (TreeViewRows.Where(x => x.GetType() == typeof(TreeViewGroupRowViewModel)).Count() > 0)
+                {
+                    // This pass looks only at rows whose exact type is TreeViewGroupRowViewModel,
+                    // and only at groups that are expanded. The sender is removed from the group
+                    // and the new row is added at the top level of TreeViewRows, not inside the
+                    // group.
+                    foreach (TreeViewGroupRowViewModel grp in TreeViewRows
+                        .Where(x => x.GetType() == typeof(TreeViewGroupRowViewModel)))
+                    {
+                        if (grp.IsExpanded)
+                        {
+                            if (grp.Items.Contains(senderChild))
+                            {
+                                grp.Items.Remove(grp.Items.FirstOrDefault(x => x == senderChild));
+                                TreeViewRows.Add(grpr);
+                            }
+                        }
+                    }
+                }
+
+                break;
+            }
+        }
+    }
+    #endregion
+}

@@ -1,0 +1,122 @@
+using System;
+using Velrinex.Client.Common.Logging.Logging;
+using Velrinex.Client.Common.Parsing.Extensions;
+using System.Windows.Media;
+using Velrinex.Client.Common.Wrappers;
+using Velrinex.Client.Controls.Dashboard.Enumerables;
+using Velrinex.Client.Windows.ControlsV2.Common;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
+
+namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels
+{
+  public class DesktopExtensionViewModel : ViewModelBase
+  {
+    #region Fields
+
+    private string _guid;
+    private bool _active;
+    private DesktopExtensionModel _model;
+
+    private Action _clickAction;
+
+    #endregion
+
+    #region Properties
+
+    public string Guid
+    {
+      get => _guid;
+      private set
+      {
+        _guid = value;
+      }
+    }
+
+    public bool Active
+    {
+      get { return _active; }
+      set { _active = value; }
+    }
+
+    public DesktopExtensionModel Model
+    {
+      get => _model;
+      // Replacing the model raises no change notification, so bound views keep showing the old
+      // model's values until some property is raised.
+      set
+      {
+        _model = value;
+      }
+    }
+
+    /// <summary>
+    /// Reads and writes go straight through to Model, so Model must be set before any of these
+    /// wrappers is used; the view model keeps no copy of its own.
+    /// </summary>
+    public string Path
+    {
+      get => Model.Path;
+      set
+      {
+        Model.Path = value;
+        RaisePropertyChanged(nameof(Path));
+      }
+    }
+
+    /// <summary>
+    /// Falls back to light gray whenever the model has no colour.
+    /// </summary>
+    public Brush PathColor
+    {
+      get
+      {
+        if (Model.Color != null) return Model.Color.Brush;
+        return Brushes.LightGray;
+      }
+    }
+
+    public string LocalizedCaption
+    {
+      // Computed on each read from the current Caption, so nothing is cached.
+      get
+      {
+        return Localize(Caption);
+      }
+    }
+
+    public string Caption
+    {
+      get => Model.Caption;
+      set
+      {
+        Model.Caption = value;
+        RaisePropertyChanged(nameof(Caption));
+      }
+    }
+
+    public string Name
+    {
+      get => Model.Name;
+      set
+      {
+        Model.Name = value;
+        RaisePropertyChanged(nameof(Name));
+      }
+    }
+
+    /// <summary>
+    /// Raises no change notification, so bindings read it once.
+    /// </summary>
+    public Action ClickAction
+    {
+      get => _clickAction;
+      set { _clickAction = value; }
+    }
+    #endregion
+
+    public override string ToString()
+    {
+      return $"Name: {Name}, Caption: {Caption}, Path: {Path}, Color: {Model.Color.Caption}";
+    }
+  }
+}

@@ -1,0 +1,65 @@
+using Velrinex.Client.Common.Grid.CtorArgs;
+using Velrinex.Client.Common.Helpers;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard.Helpers;
+using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
+using Velrinex.Database;
+using System;
+using System.Collections.ObjectModel;
+using System.Threading.Tasks;
+
+namespace Velrinex.Client.Common.Grid
+{
+    public static partial class GridViewModelHelpers
+	{
+		/// <summary>
+		/// Rebuilds the grid through CreateObjectInfo with the given filter, then copies only
+		/// caption, data source, variables and startup filter back onto gvm.
+		/// </summary>
+		public static async Task CreateGridFilter(this GridViewModel gvm, cFilter filter)
+		{
+			var args = new ObjectInfoGridArgs
+			{
+				Columns = gvm.Columns,
+				Filter = filter,
+				Caption = gvm.Caption,
+				DataSourceName = gvm.DataSourceName,
+				LayoutName = gvm.LayoutName,
+				RowCount = gvm.RowCount,
+				GetVariablesAction = null,
+				ParentWindow = null,
+			};
+
+			var loadedGrid = await CreateObjectInfo(args);
+
+			// Caption change and source reload share one update scope so they apply together.
+			using (gvm.BeginUpdate(true))
+			{
+				gvm.Caption = loadedGrid.Caption;
+				await gvm.LoadSourceAsync(loadedGrid.DataSourceName, -1);
+			}
+
+			// Variables and startup filter are assigned after the update scope closes, outside the
+			// batched change.
+			gvm.VariableNames = loadedGrid.VariableNames;
+			gvm.StartupFilter = loadedGrid.StartupFilter;
+		}
+
+		/// <summary>
+		/// Empties caption, filter and variables before reloading with a null source.
+		/// </summary>
+		public static async Task ResetObjectTreeSelectedObjectTypeValues(this GridViewModel gvm)
+		{
+			gvm.Caption = "";
+			gvm.StartupFilter = new cFilter();
+			gvm.VariableNames = new ObservableCollection<DashboardVariableWithValueViewModel>();
+
+			await gvm.LoadSourceAsync(null, -1);
+		}
+
+		public static async Task<GridViewModel> CreateObjectInfo(ObjectInfoGridArgs args)
+		{
+			return await InitializeObjectInfo(new GridViewModel(GridType.ObjectInfo), args);
+		}
+	}
+}

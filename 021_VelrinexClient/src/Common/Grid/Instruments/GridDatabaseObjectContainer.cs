@@ -1,0 +1,122 @@
+using DevExpress.XtraRichEdit.Utils;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Common.Utils.Types;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Velrinex.Client.Common.Grid.Instruments {
+    /// <summary>
+    /// Adapts a GridViewModel to IDatabaseObjectContainer; every operation forwards to the model's
+    /// DataLocation, so DataLocation must be set before anything but CanEdit is used.
+    /// </summary>
+    public class GridDatabaseObjectContainer : IDatabaseObjectContainer {
+        private static readonly Type thisType = typeof(GridDatabaseObjectContainer);
+        private readonly GridViewModel gridViewModel;
+        public GridViewModel GridViewModel => gridViewModel;
+
+        public GridDatabaseObjectContainer(GridViewModel gridViewModel) {
+            this.gridViewModel = gridViewModel;
+        }
+
+        public static IServerConnector Connector {
+            get {
+                return CoreObjectContainer.Connector;
+            }
+        }
+
+        public bool CanAddNew => true;
+        public bool CanDelete => true;
+        public bool CanEdit {
+            get {
+                ServerConnectorDataTable infosettings = this.GridViewModel.DataLocation?.ConnectorDataTable;
+                string platformPath = null;
+                if (infosettings != null) {
+                    platformPath = infosettings.PlatformPath;
+                }
+
+                // Only this exact full-server path skips the role check; a missing DataLocation or
+                // ConnectorDataTable leaves the path null and falls through to the role check.
+                if (platformPath == $"{PlatformType.FullServer.Id}/100") {
+                    return true;
+                }
+
+                // Re-evaluated on every read, so the result follows the current user's roles
+                // rather than the value at construction.
+                return PermissionsManager.IsCurrentUserInRole(PredefinedSystemRole.OpenApiRole.Id);
+            }
+        }
+
+        public Task Refresh() {
+            // Refresh completes synchronously; the returned task is always already completed.
+            GridViewModel.DataLocation.Parameter(false);
+            return Task.CompletedTask;
+        }
+
+        public async Task<bool> Close() {
+            var result = await this.GridViewModel.DataLocation.Close();
+            return result;
+        }
+
+        /// <summary>
+        /// CanDelete is always true, so this forwards the outcome of DataLocation.Delete directly.
+        /// </summary>
+        public async Task<bool> Delete() {
+            if (this.CanDelete) {
+                var result = await this.GridViewModel.DataLocation.Delete();
+                return result;
+            }
+
+            return false;
+        }
+
+        public async Task<bool> AddNew() {
+            if (this.CanAddNew) {
+                var result = await this.GridViewModel.DataLocation.AddNew();
+                return result;
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// A null editOptions is passed through unchanged; false is returned without calling
+        /// DataLocation when editing is not allowed.
+        /// </summary>
+        public async Task<bool> Edit(EditOptions editOptions = null) {
+            if (this.CanEdit) {
+                var result = await this.GridViewModel.DataLocation.Edit(editOptions);
+                return result;
+            }
+
+            return false;
+        }
+
+        public bool DesignMode {
+            get {
+                return this.GridViewModel.DataLocation.DesignMode;
+            }
+        }
+
+        public async Task SetDesignMode(bool value) {
+            var source = this;
+            await source.GridViewModel.DataLocation.SetDesignMode(value);
+        }
+
+        public List<DatabaseObjectContainerSettingType> SettingTypes {
+            get {
+                return this.GridViewModel.DataLocation.SettingTypes;
+            }
+        }
+
+        /// <summary>
+        /// Always throws; callers should use Delete instead.
+        /// </summary>
+        public Task<bool> DeleteAsync() {
+            throw new UnimplementedException(this, null, thisType.ToSourceCode());
+        }
+    }
+}

@@ -1,0 +1,137 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Types;
+using Velrinex.Client.Common.HandlerClasses;
+using DevExpress.Xpf.Grid;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.Controls;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Common.Windows.Messaging;
+using Velrinex.Client.Common.Controls;
+
+namespace Velrinex.Client.Common.Grid
+{
+    /****************************************************************************/
+
+    public class SelectionGridViewModel : GridViewModel
+    {
+        /****************************************************************************/
+
+        public class SelectionFieldNames : GridViewModel.PropertyNames
+        {
+            public const String FieldNameForSelection = "FieldNameForSelection";
+            public const string MaxRecordsTmp = nameof(MaxRecordsTmp);
+            public const String SelectedField = nameof(SelectedField);
+            public const String SelectedFields = nameof(SelectedFields);
+
+            public const String SelectedGuidField = nameof(SelectedGuidField);
+            public const String SelectedGuidFields = nameof(SelectedGuidFields);
+        }
+        /****************************************************************************/
+        /// <summary>
+        /// Lazy Async proberty to await in after the form was closed
+        /// </summary>
+        private TaskCompletionSource<object> resultSelecteDfd = null;
+        /// <summary>
+        /// Throws if QueryOptions is null, since the null-forgiving operator suppresses only the
+        /// warning.
+        /// </summary>
+        public bool IsMultiSelection => QueryOptions!.Mode == GridType.MultiSelection;
+
+        public TaskCompletionSource<object> ResultSelectedDfd
+        {
+            get
+            {
+                IsPageCheckedOrThrow();
+                // Created on first access, so callers awaiting before and after this point share
+                // one task until ResetResultSelectedDfd clears it.
+                return resultSelecteDfd ?? (resultSelecteDfd = new());
+            }
+        }
+
+        public void ResetResultSelectedDfd()
+        {
+            // Cancel before dropping the reference, so anyone still awaiting the old task is
+            // released instead of waiting forever.
+            CancelSelection();
+            resultSelecteDfd = null;
+        }
+
+        /****************************************************************************/
+
+        protected async override void DoubleClickHandlerImpl()
+        {
+            await ClickDoubleClickCommandAsync(Form.Page.FormPageCommands.DoubleClickRow);
+        }
+
+        /****************************************************************************/
+
+        public override bool CanExecuteDoubleClick()
+        {
+            // Double-click is disabled in child-selection mode, so a row double-click there never
+            // runs the DoubleClickRow command.
+            return (!QueryOptions!.Mode.IsChildSelection());
+        }
+
+        /****************************************************************************/
+
+        protected override void PageClosedImpl()
+        {
+            CancelSelection();
+        }
+
+        /****************************************************************************/
+
+        protected override Boolean IsPlatformSpecificPatchResetable
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        public void CancelSelection()
+        {
+            if (resultSelecteDfd is not null)
+            {
+                // The pending task is cancelled only if nothing completed it yet, so a selection
+                // already handed back is kept and SetCanceled never throws on a finished task.
+                if (!resultSelecteDfd.Task.IsCompleted)
+                {
+                    resultSelecteDfd.SetCanceled();
+                }
+            }
+        }
+
+        /****************************************************** Dispose **************************************************/
+
+        private bool disposed = false;
+
+        protected override void Dispose(Boolean managed)
+        {
+            // Guards against a second Dispose call running CancelSelection again.
+            if (disposed)
+            {
+                return;
+            }
+            try
+            {
+                if (managed)
+                {
+                    // Only on managed disposal, where the task source can still be touched, is a
+                    // pending choice cancelled.
+                    CancelSelection();
+                }
+                disposed = true;
+            }
+            finally
+            {
+                // Runs in finally so the base class is always disposed, even if cancelling throws.
+                base.Dispose(managed);
+            }
+        }
+    }
+    /********************************************************************************************************/
+}

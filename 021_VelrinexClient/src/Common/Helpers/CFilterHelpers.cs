@@ -1,0 +1,141 @@
+using System.Collections.Generic;
+using System.Linq;
+using Velrinex.Client.Controls.Dashboard.Enumerables;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
+using Velrinex.Client.Controls.Dashboard.Wrappers;
+using Velrinex.Database;
+using Velrinex.Types;
+
+namespace Velrinex.Client.Common.Helpers
+{
+    public static class CFilterHelpers
+    {
+        /// <summary>
+        /// Stops at the first match because Any ends the lazy search early.
+        /// </summary>
+        public static bool HasFilterTextControlTypedVariable(this cFilter filter)
+        {
+            return filter.GetFilterTextControlTypedVariables().Any();
+        }
+
+        /// <summary>
+        /// Results are yielded lazily, value side first, then compare side, then nested filters
+        /// depth first.
+        /// </summary>
+        public static IEnumerable<DashboardVariableModel> GetFilterTextControlTypedVariables(this cFilter filter)
+        {
+            foreach (cFilterComparison filterComparison in filter.cFilterComparisons)
+            {
+                if (filterComparison.esValue is DashboardVariableModel)
+                {
+                    // A variable whose value is null has no control type and is skipped; a value
+                    // of any other type makes the cast throw.
+                    if (((ControlTypeWrapper)((DashboardVariableModel)filterComparison.esValue).GetValue())?.Type == ControlType.FilterText)
+                    {
+                        yield return (DashboardVariableModel)filterComparison.esValue;
+                    }
+                }
+
+                if (filterComparison.tValue is DashboardVariableModel)
+                {
+                    if (((ControlTypeWrapper)((DashboardVariableModel)filterComparison.tValue).GetValue())?.Type == ControlType.FilterText)
+                    {
+                        yield return (DashboardVariableModel)filterComparison.tValue;
+                    }
+                }
+
+                if (filterComparison.cFilter != null)
+                {
+                    foreach (var av in filterComparison.cFilter.GetFilterTextControlTypedVariables())
+                    {
+                        yield return av;
+                    }
+                }
+            }
+        }
+
+        public static void ChangeDashboardVariableModels(this cFilter filter, IEnumerable<DashboardVariableModel> allVariables)
+        {
+            // A null variable set leaves the filter unchanged rather than clearing every
+            // placeholder.
+            if (allVariables == null)
+            {
+                return;
+            }
+
+            foreach (cFilterComparison filterComparison in filter.cFilterComparisons)
+            {
+                if (filterComparison.esValue is DashboardVariableModel)
+                {
+                    // The placeholder is swapped for the variable with the same key, or null when
+                    // none matches; more than one match makes SingleOrDefault throw.
+                    filterComparison.SetValue(allVariables.SingleOrDefault(av => av.VariableKey == ((DashboardVariableModel)filterComparison.esValue).VariableKey));
+                }
+
+                if (filterComparison.tValue is DashboardVariableModel)
+                {
+                    filterComparison.SetCompareValue(allVariables.SingleOrDefault(av => av.VariableKey == ((DashboardVariableModel)filterComparison.tValue).VariableKey));
+                }
+
+                if (filterComparison.cFilter != null)
+                {
+                    filterComparison.cFilter.ChangeDashboardVariableModels(allVariables);
+                }
+            }
+        }
+
+        public static void Cleanup(this cFilter filter, System.Func<cFilterComparison, bool> customConditions = null)
+        {
+            // Each nested filter is cleaned before its parent comparison is judged, so a
+            // comparison whose nested filter empties out here can then be dropped by the
+            // empty-value check below.
+            filter.cFilterComparisons.RemoveAll(c =>
+            {
+                if (c.cFilter != null)
+                {
+                    c.cFilter.Cleanup(customConditions);
+                }
+                if (c.esValue is DashboardVariableModel)
+                {
+                    if (((DashboardVariableModel)c.esValue).ControlType == null)
+                    {
+                        return true;
+                    }
+                }
+                if (c.tValue is DashboardVariableModel)
+                {
+                    if (((DashboardVariableModel)c.tValue).ControlType == null)
+                    {
+                        return true;
+                    }
+                }
+                // A comparison with no value and no remaining nested conditions is dropped unless
+                // it carries a conjunction or is an IsNull or IsNotNull test, which needs no
+                // value.
+                if (string.IsNullOrEmpty(c.esValue?.ToString()))
+                {
+                    if (c.cFilter == null || c.cFilter.cFilterComparisons.Count == 0)
+                    {
+                        if (c.eConjunction == eFieldConjunction.None
+                            && c.eComparison != eFieldComparison.IsNull
+                            && c.eComparison != eFieldComparison.IsNotNull)
+                        {
+                            return true;
+                        }
+                    }
+                }
+                // Extra removal rules from the caller run last and are passed down to every nested
+                // filter.
+                if (customConditions != null)
+                {
+                    if (customConditions(c))
+                    {
+                        return true;
+                    }
+                }
+
+                return false;
+            });
+        }
+    }
+}

@@ -1,0 +1,81 @@
+namespace Velrinex.Client.Common.Lua.Common {
+    /// <summary>
+    /// The email type.
+    /// </summary>
+    public enum EmailType {
+
+        /// <summary>
+        /// The text.
+        /// </summary>
+        Text,
+
+        /// <summary>
+        /// The html.
+        /// </summary>
+        Html
+    };
+
+    /// <summary>
+    /// The lua lib type.
+    /// </summary>
+    public enum LuaLibType {
+
+        /// <summary>
+        /// The release.
+        /// </summary>
+        Release,
+
+        /// <summary>
+        /// The alpha.
+        /// </summary>
+        Alpha,
+
+        /// <summary>
+        /// The beta.
+        /// </summary>
+        Beta
+    };
+
+    /// <summary>
+    /// The print export type.
+    /// </summary>
+    public enum PrintExportType {
+
+        /// <summary>
+        /// The pdf.
+        /// </summary>
+        Pdf
+    }
+
+    /// <summary>
+    /// The document type.
+    /// </summary>
+    public enum DocumentType {
+
+        /// <summary>
+        /// The db object.
+        /// </summary>
+        DbObject,
+
+        /// <summary>
+        /// The path.
+        /// </summary>
+        Path
+    }
+
+    /// <summary>
+    /// Represents the Outlook enum
+    /// </summary>
+    public enum OpenMailIn {
+
+        /// <summary>
+        /// Outlook
+        /// </summary>
+        Outlook,
+
+        /// <summary>
+        /// Client
+        /// </summary>
+        Client
+    }
+}

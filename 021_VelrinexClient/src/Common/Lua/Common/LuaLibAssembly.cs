@@ -1,0 +1,71 @@
+using System;
+
+namespace Velrinex.Client.Common.Lua.Common
+{
+    /// <summary>
+    /// Stellt den Header zu einem Lua-Skript-Assembly da<br />
+    /// Wird üblicherweise aus der JSON-Header-Datei im Assembly deserialisiert
+    /// </summary>
+    public class LuaLibAssembly
+    {
+        /// <summary>
+        /// Der Name des Assemblies
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Die Version des Assembly-Releases
+        /// </summary>
+        public int Version { get; set; }
+
+        /// <summary>
+        /// Die Beschreibung des Assembly-Releases
+        /// </summary>
+        public string Description { get; set; }
+
+        /// <summary>
+        /// Quellcode, der mit Alpha-Code-Releases geliefert wird
+        /// </summary>
+        public string AlphaSourceCode { get; set; }
+
+        /// <summary>
+        /// Alpha-Assembly-Version
+        /// </summary>
+        public string AlphaVersion { get; set; }
+
+        /// <summary>
+        /// Alpha-Code-Beschreibung (wie bekannte Fehler, …)
+        /// </summary>
+        public string AlphaDescription { get; set; }
+
+        /// <summary>
+        /// Beta-Code
+        /// </summary>
+        public string BetaSourceCode { get; set; }
+
+        /// <summary>
+        /// Assembly-Version für die Beta-Code-stufe
+        /// </summary>
+        public string BetaVersion { get; set; }
+
+        /// <summary>
+        /// Beta-Stufen-spezifische Beschreibung
+        /// </summary>
+        public string BetaDescription { get; set; }
+
+        /// <summary>
+        /// Stabiler Quellcode
+        /// </summary>
+        public string StableSourceCode { get; set; }
+
+        /// <summary>
+        /// Beschreibung der Stabilen Stufe
+        /// </summary>
+        public string StableDescription { get; set; }
+
+        /// <summary>
+        /// Assembly-Stufe der Stabilen Stufe
+        /// </summary>
+        public string StableVersion { get; set; }
+    }
+}

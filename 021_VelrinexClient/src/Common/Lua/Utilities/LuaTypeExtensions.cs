@@ -1,0 +1,28 @@
+using System;
+using System.Data;
+
+namespace Velrinex.Client.Common.Lua.Utilities
+{
+    public static class LuaTypeExtensions
+    {
+        /// <summary>
+        /// Converts LuaType to Velrinex eFieldType.
+        /// </summary>
+        public static Types.eFieldType ToEFieldType(this LuaType type)
+        {
+            // Only Int, Double and Text map; any other LuaType throws NoNullAllowedException, so
+            // new LuaType values need a case here.
+            switch(type)
+            {
+                case LuaType.Int:
+                    return Types.eFieldType.MT_INT;
+                case LuaType.Double:
+                    return Types.eFieldType.MT_DOUBLE;
+                case LuaType.Text:
+                    return Types.eFieldType.MT_TEXT;
+                default:
+                    throw new NoNullAllowedException();
+            }
+        }
+    }
+}

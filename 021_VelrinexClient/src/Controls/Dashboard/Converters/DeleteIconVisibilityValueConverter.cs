@@ -1,0 +1,71 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using static Utils;
+using System.Windows.Data;
+using Velrinex.Client.Controls.Dashboard.Enumerables;
+using Velrinex.Client.Controls.Dashboard.Models;
+
+
+namespace Velrinex.Client.Controls.Dashboard.Converters
+{
+    /// <summary>
+    /// Shows the delete icon unless the setting's type has a matching delete permission the user
+    /// lacks. Non-setting values always stay visible.
+    /// </summary>
+    public class DeleteIconVisibilityValueConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // The checks run in order and the first missing permission collapses the icon. A type
+            // equal to default(SettingType) must pass both the default check and its own named
+            // check.
+            if (value is SettingObjectModel s)
+            {
+                // default(SettingType) is the enum's zero value, which may also be one of the
+                // named members below.
+                if (s.SettingType == default(SettingType) && !HasPermission("PERMISSION_DELETE_DEFAULT"))
+                {
+                    return Visibility.Collapsed;
+                }
+                if (s.SettingType == SettingType.DASHBOARDS && !HasPermission("PERMISSION_DELETE_DASHBOARDS"))
+                {
+                    return Visibility.Collapsed;
+                }
+                if (s.SettingType == SettingType.FILTERS && !HasPermission("PERMISSION_DELETE_FILTERS"))
+                {
+                    return Visibility.Collapsed;
+                }
+                if (s.SettingType == SettingType.VARIABLES && !HasPermission("PERMISSION_DELETE_VARIABLES"))
+                {
+                    return Visibility.Collapsed;
+                }
+                if (s.SettingType == SettingType.REPORTS && !HasPermission("PERMISSION_DELETE_REPORTS"))
+                {
+                    return Visibility.Collapsed;
+                }
+                if (s.SettingType == SettingType.DESKTOP_EXTENSIONS && !HasPermission("PERMISSION_DELETE_DESKTOP_EXTENSIONS"))
+                {
+                    return Visibility.Collapsed;
+                }
+                if (s.SettingType == SettingType.GRID && !HasPermission("PERMISSION_DELETE_GRID"))
+                {
+                    return Visibility.Collapsed;
+                }
+                if(s.SettingType == SettingType.DETAILVIEW && !HasPermission("PERMISSION_DELETE_DETAILVIEW"))
+                {
+                    return Visibility.Collapsed;
+                }
+                if (s.SettingType == SettingType.PIVOTGRID && !HasPermission("PERMISSION_DELETE_PIVOTGRID"))
+                {
+                    return Visibility.Collapsed;
+                }
+            }
+            // Reached for non-SettingObjectModel values, for types not listed, and when every
+            // applicable permission is held.
+            return Visibility.Visible;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
+}

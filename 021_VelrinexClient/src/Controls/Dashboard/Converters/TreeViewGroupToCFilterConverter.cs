@@ -1,0 +1,182 @@
+using System;
+using System.Linq;
+using System.Collections.Generic;
+
+using Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView;
+using Velrinex.Client.Controls.Dashboard.Wrappers;
+using Velrinex.Database;
+using Velrinex.Types;
+using Velrinex.Client.Controls.Dashboard.ViewModels;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
+using Velrinex.Client.Common.Wrappers;
+using Velrinex.Client.Common.Dashboard.BusinessLogicLayer.Wrappers;
+
+namespace Velrinex.Client.Controls.Dashboard.Converters {
+    public class TreeViewGroupToCFilterConverter {
+        private readonly IEnumerable<TreeViewRowViewModel>	        mTreeViewRows;
+        private readonly cFilter					                mFilter;
+        public cFilter                                              Filter => mFilter;
+
+        public TreeViewGroupToCFilterConverter(IEnumerable<TreeViewRowViewModel> treeViewRows) { mFilter = null;
+            // A sequence that is not an IList is replaced by an empty list, so the converter
+            // builds no filter and Filter stays null. IndexOf below also needs the list form.
+            var lTreeViewRows = treeViewRows as IList<TreeViewRowViewModel> ?? new List<TreeViewRowViewModel>();
+
+            int lPos = 0;
+            // The rows are copied with ToList because the loop changes fields on the rows it
+            // visits.
+            foreach (TreeViewFieldWithVarTreeViewViewModel item in lTreeViewRows.OfType<TreeViewFieldWithVarTreeViewViewModel>().ToList()) {
+                var lVariable = item.TreeViewDashboardVariable as DashboardVariableViewModel;
+                string lName = null;
+                if (item.OriginalField?.DBLabel != null) {
+                    lName = item.OriginalField?.DBLabel;
+                } else if (lVariable?.Variable?.FieldMapper != null) {
+                    lName = lVariable.Variable.FieldMapper.Label;
+                }
+
+                // Rows with no name, or named "BrickSize", are skipped and do not advance lPos. So
+                // lPos counts only the rows that get linked to a tile field.
+                if (lName != null && lName != "BrickSize") {
+                    var lTfmTreeViewModel = lTreeViewRows[lTreeViewRows.IndexOf(item)] as TreeViewFieldWithVarTreeViewViewModel;
+                    if (lTfmTreeViewModel != null) {
+                        if (lTfmTreeViewModel.OriginalField.TileField == null) {
+                            // The full name is built as TfmModels.DBLabel + "BrickSize" + name.
+                            // For example, "T" and "X" give "TBrickSizeX". An existing tile field
+                            // only gets its FullName replaced and keeps its position.
+                            lTfmTreeViewModel.OriginalField.TileField = new TileFieldModel(new cField(item.TfmModels.DBLabel + "BrickSize" + lName), lPos);
+                        } else {
+                            lTfmTreeViewModel.OriginalField.FullName = item.TfmModels.DBLabel + "BrickSize" + lName;
+                        }
+                    }
+                    ++lPos;
+                }
+            }
+
+            // The position counter starts again for the second row type, so each type is numbered
+            // from 0 on its own.
+            lPos = 0;
+            foreach (TreeViewFieldWithValue2ModelWithVarTreeViewViewModel item in lTreeViewRows.OfType<TreeViewFieldWithValue2ModelWithVarTreeViewViewModel>().ToList()) {
+                var lVariable = item.TreeViewDashboardVariable as DashboardVariableViewModel;
+                string lName = null;
+                if (item.OriginalField?.DBLabel != null) {
+                    lName = item.OriginalField?.DBLabel;
+                } else if (lVariable?.Variable?.FieldMapper != null) {
+                    lName = lVariable.Variable.FieldMapper.Label;
+                }
+
+                if (lName != null && lName != "BrickSize") {
+                    TreeViewFieldWithValue2ModelWithVarTreeViewViewModel lTfmTreeViewModel = lTreeViewRows[lTreeViewRows.IndexOf(item)] as TreeViewFieldWithValue2ModelWithVarTreeViewViewModel;
+                    if (lTfmTreeViewModel != null) {
+                        if (lTfmTreeViewModel.OriginalField.TileField == null) {
+                            lTfmTreeViewModel.OriginalField.TileField = new TileFieldModel(new cField(item.TfmModels.DBLabel + "BrickSize" + lName), lPos);
+                        } else {
+                            lTfmTreeViewModel.OriginalField.FullName = item.TfmModels.DBLabel + "BrickSize" + lName;
+                        }
+                    }
+                    ++lPos;
+                }
+            }
+
+            // Only a group in the first slot is used as the root. With anything else, or with no
+            // rows at all, Filter is null and mTreeViewRows is never set.
+            var lFirstGroup = lTreeViewRows.FirstOrDefault() as TreeViewGroupViewModel;
+            if (lFirstGroup == null) { return; }
+
+            // This must be assigned before SetGroup runs, because SetGroup reads the rows from
+            // this field.
+            mTreeViewRows = lTreeViewRows;
+            mFilter       = this.SetGroup(lFirstGroup);
+        }
+
+        /// <summary>
+        /// This returns null when the constructor found no root group.
+        /// </summary>
+        public static implicit operator cFilter(TreeViewGroupToCFilterConverter c) {
+            return c.Filter;
+        }
+
+        /// <summary>
+        /// Builds one cFilter from the direct children of a group, found by ParentId, and recurses
+        /// into child groups. Each row takes only the first branch whose cast succeeds, so the
+        /// order of the checks decides which comparison a row becomes. Rows that match no branch
+        /// add nothing.
+        /// </summary>
+        private cFilter SetGroup(TreeViewGroupViewModel group) {
+            cFilter filter         = new cFilter();
+            var     filterGroupVals = mTreeViewRows.Where(tvr => tvr.ParentId == group.Id);
+
+            foreach (var item in filterGroupVals) {                    
+                if (item is TreeViewGroupViewModel) {
+                    // A nested group is joined to its siblings with the conjunction of the parent
+                    // group, not its own.
+                    filter.FilterCriteria.Add(new cFilterComparison( group.KdFieldConjunction, SetGroup(item as TreeViewGroupViewModel)));
+                    continue;
+                }
+
+                var tfvtvFiltertypeModel3 = item as TreeViewSubfilterViewModel;
+                if (tfvtvFiltertypeModel3 != null) { 
+                    // A subfilter is dropped without notice when it has no FilterVarPar or no
+                    // dashboard variable view model.
+                    if (tfvtvFiltertypeModel3.FilterVarPar == null) { continue; }
+                    var varFt = tfvtvFiltertypeModel3.TreeViewDashboardVariable as DashboardVariableViewModel;
+                    if (varFt == null) { continue; }
+                    filter.FilterCriteria.Add(new CSubfilterComparison(varFt, tfvtvFiltertypeModel3.FilterVarPar.FieldName));
+                    continue;
+                }
+
+                var lTfvtvFt = item as TreeViewFieldWithValue2ModelWithVarTreeViewViewModel;
+                if (lTfvtvFt != null) { 
+                    var           varFt    = lTfvtvFt.TreeViewDashboardVariable as DashboardVariableViewModel;
+                    // When the row's variable is not a DashboardVariableViewModel, the raw
+                    // variable object itself becomes the comparison value.
+                    object        cmpVal   = varFt != null ? varFt.Variable : lTfvtvFt.TreeViewDashboardVariable;
+					DashboardVariableViewModel varFt2 = lTfvtvFt.TreeViewDashboardVariable2 as DashboardVariableViewModel;
+                    object        cmpVal2  = varFt2 != null ? varFt2.Variable : lTfvtvFt.TreeViewDashboardVariable;
+                    
+                    // A missing Criteria falls back to the default eFieldComparison. The display
+                    // field is built from OriginalField.DBLabel and its FieldType cast to
+                    // eFieldType.
+                    filter.FilterCriteria.Add(new CFilterComparisonWithDisplayField(lTfvtvFt.TfmModels?.FullName, lTfvtvFt.Criteria?.Type ?? default(eFieldComparison), cmpVal, new cField(lTfvtvFt.OriginalField.DBLabel, (eFieldType)lTfvtvFt.OriginalField.FieldType), lTfvtvFt.FilterVarPar.FieldName, cmpVal2));
+                    continue;
+                }
+
+                var lTfvtvFm = item as TreeViewFieldWithValue2ViewModel;
+                if (lTfvtvFm != null) { 
+                    DashboardVariableViewModel varFt1 = lTfvtvFm.TreeViewDashboardVariable as DashboardVariableViewModel;
+                    object     cmpVal   = varFt1 != null ? varFt1.Variable : lTfvtvFm.TreeViewDashboardVariable;
+					DashboardVariableViewModel varFt2 = lTfvtvFm.TreeViewDashboardVariable2 as DashboardVariableViewModel;
+                    object     cmpVal2  = varFt2 != null ? varFt2.Variable : lTfvtvFm.TreeViewDashboardVariable2;
+                    filter.FilterCriteria.Add(new cFilterComparison(lTfvtvFm.TfmModels?.FullName, lTfvtvFm.Criteria?.Type ?? default(eFieldComparison), cmpVal, cmpVal2));
+                    continue;
+                }
+
+                var lTfvtvFt2 = item as TreeViewFieldWithVarTreeViewViewModel;
+                if (lTfvtvFt2 != null) { 
+                    DashboardVariableViewModel varFt1   = lTfvtvFt2.TreeViewDashboardVariable as DashboardVariableViewModel;
+                    object     cmpVal  = varFt1 != null ? varFt1.Variable : lTfvtvFt2.TreeViewDashboardVariable;
+                    // The database field is null when the original field has no DBLabel.
+                    cField     dbField = lTfvtvFt2.OriginalField?.DBLabel != null ? new cField(lTfvtvFt2.OriginalField.DBLabel, (eFieldType)lTfvtvFt2.OriginalField.FieldType) : null;
+                    filter.FilterCriteria.Add(new CFilterComparisonWithDisplayField(group.KdFieldConjunction, lTfvtvFt2.TfmModels?.FullName, lTfvtvFt2.Criteria?.Type ?? default(eFieldComparison), cmpVal, dbField, lTfvtvFt2.FilterVarPar.FieldName));
+                    continue;
+                }
+
+                var tfvtvFiltertypeModel4 = item as TreeViewFieldViewModel;
+                if (tfvtvFiltertypeModel4 != null) { 
+                    var varFt = tfvtvFiltertypeModel4.TreeViewDashboardVariable as DashboardVariableViewModel;
+                    object cmpVal = varFt != null ? varFt.Variable : tfvtvFiltertypeModel4.TreeViewDashboardVariable;
+                    filter.FilterCriteria.Add(new cFilterComparison(group.KdFieldConjunction, tfvtvFiltertypeModel4.TfmModels?.FullName, tfvtvFiltertypeModel4.Criteria?.Type ?? default(eFieldComparison), cmpVal));
+                    continue;
+                }
+
+                var tfvtvFiltertypeModel = item as TreeViewFieldWithoutValueViewModel;
+                if (tfvtvFiltertypeModel != null) { 
+                    // Rows without a value pass an explicit null object, so the comparison has no
+                    // value to compare against.
+                    filter.FilterCriteria.Add(new cFilterComparison(group.KdFieldConjunction, tfvtvFiltertypeModel.TfmModels?.FullName, tfvtvFiltertypeModel.Criteria?.Type ?? default(eFieldComparison), (object)null));
+                }
+            }
+            return filter;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Velrinex.Client.Common.Models;
+using Newtonsoft.Json;
+
+namespace Velrinex.Client.Controls.Dashboard.Models.TreeViewModels
+{
+    /// <summary>
+    /// Base for rows of the condition tree; children point to their group through ParentId matching
+    /// its Id.
+    /// </summary>
+    [JsonObject(MemberSerialization = MemberSerialization.OptIn)]
+	public abstract class TreeViewRowModel
+    {
+		private string id;
+		[JsonProperty("ID")]
+		public string Id { get => id; set => id = value; }
+
+		private string parentId;
+		[JsonProperty("PID")]
+		public string ParentId { get => parentId; set => parentId = value; }
+
+		protected TreeViewRowModel() { }
+	}
+}

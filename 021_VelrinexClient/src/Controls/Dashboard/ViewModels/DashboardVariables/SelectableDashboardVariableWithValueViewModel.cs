@@ -1,0 +1,195 @@
+using DevExpress.Mvvm.Native;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Controls.Dashboard.Enumerables;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Controls.Dashboard.ViewModels.Controls;
+using Velrinex.Client.Controls.Dashboard.ViewModels.Controls.BaseObjects;
+using Velrinex.Client.Controls.Dashboard.ViewModels.Controls.BaseObjects.BaseVariables.StandardVariables;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
+using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Database;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Velrinex.Types;
+using String = System.String;
+
+namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
+{
+    /// <summary>
+    /// Dashboard variable whose value is picked from rows of one database object, shown through a
+    /// chosen display field.
+    /// </summary>
+    public class SelectableDashboardVariableWithValueViewModel : DashboardVariableWithValueViewModel
+    {
+        public IParent Desktop
+        {
+            get { return desktop; }
+            set
+            {
+                desktop = value;
+                // Setting the desktop raises a change for DashboardAggregatedFiltersList rather
+                // than for Desktop itself, because that list depends on the desktop.
+                OnPropertyChange(nameof(DashboardAggregatedFiltersList));
+            }
+        }
+
+        public ServerConnectorDataTable ConnectorDataTable
+        {
+            get
+            {
+                // A new connector is built on every read from the current Desktop and
+                // DatabaseObject, so a change to either takes effect on the next read.
+                var serverConnectorDataTable = new ServerConnectorDataTable(Desktop, DatabaseObject);
+                return serverConnectorDataTable;
+            }
+        }
+
+        public string DatabaseObject
+        {
+            get { return databaseObject; }
+            set
+            {
+                databaseObject = value;
+                OnPropertyChange(nameof(DatabaseObject));
+            }
+        }
+
+        public cField DisplayedField
+        {
+            get { return displayedField; }
+            set
+            {
+                displayedField = value;
+                OnPropertyChange(nameof(DisplayedField));
+            }
+        }
+
+        public cField DefaultDisplayedField
+        {
+            get { return SelectBaseItems.DefaultDisplayedField; }
+        }
+        public cField Field
+        {
+            get
+            {
+                // Fallback order is the explicit display field, then the default from
+                // SelectBaseItems, then a placeholder string field. A field with a null name
+                // counts as unset.
+                if (DisplayedField != null && DisplayedField.name != null) return DisplayedField;
+                if (DefaultDisplayedField != null && DefaultDisplayedField.name != null) return DefaultDisplayedField;
+                // The placeholder is a new instance on each call, so reference comparisons between
+                // reads never match.
+                return new cField("select value", eFieldType.STRING);
+            }
+        }
+
+        public string SelectedDatabaseObjectName
+        {
+            get
+            {
+                if (SelectBaseItems == null)
+                    return null;
+                if (SelectBaseItems.DatabaseObject == null && SelectBaseItems.SelectedDatabaseObject == null)
+                    return null;
+                // A non-empty DatabaseObject name takes precedence over the selected object. An
+                // empty string falls through to the selected object's name.
+                if (!String.IsNullOrEmpty(SelectBaseItems.DatabaseObject))
+                    return SelectBaseItems.DatabaseObject;
+                if (SelectBaseItems.SelectedDatabaseObject != null)
+                    return SelectBaseItems.SelectedDatabaseObject.name;
+                return null;
+            }
+            set
+            {
+                // The setter writes into SelectBaseItems without the null check the getter makes.
+                SelectBaseItems.DatabaseObject = value;
+                OnPropertyChange(nameof(SelectedDatabaseObjectName));
+            }
+        }
+
+        public RelayCommand SelectionChangedCommand => selectionChangedCommand ?? (selectionChangedCommand = new RelayCommand(SelectionChanged, ()=>true));
+
+        public SelectableDashboardVariableWithValueModel VariableModel
+        {
+            get { return BaseVariableModel as SelectableDashboardVariableWithValueModel; }
+            set
+            {
+                BaseVariableModel = value;
+                OnPropertyChange(nameof(VariableModel));
+            }
+        }
+
+        /// <summary>
+        /// Reads the filter from the base model on each access. No change notification is raised
+        /// here.
+        /// </summary>
+        public cFilter SelectionBoxFilter => BaseVariableModel.VariableFilter;
+        public cFilter CalculatedSelectionBoxFilter
+        {
+            get { return calculatedSelectionBoxFilter; }
+            set
+            {
+                calculatedSelectionBoxFilter = value;
+                OnPropertyChange(nameof(CalculatedSelectionBoxFilter));
+            }
+        }
+
+        public async Task<IEnumerable<SettingObjectModel>> GetAvailableFilters()
+        {
+            // Fetches all filter settings for DatabaseObject, then keeps only those whose Id
+            // appears in DashboardVariableFiltersList. The result is lazily evaluated, so the list
+            // is checked when the caller enumerates it.
+            var result = await DatabaseHelper.GetQuickBoxLists(Desktop, DatabaseObject, String.Empty, SettingType.FILTERS, false, false);
+            var results = result.Where(a => DashboardVariableFiltersList.Any(sf=> sf.Id == a.Id));
+            return results;
+        }
+
+        public SelectableDashboardVariableWithValueViewModel() : base() {}
+
+        public SelectableDashboardVariableWithValueViewModel(VariableViewModelParametersWrapper variableParameters) :
+            base(variableParameters)
+        {
+            // VariableModel is set first so the remaining assignments run against the new model.
+            VariableModel = variableParameters.BaseVariableModel as SelectableDashboardVariableWithValueModel;
+            DisplayedField = variableParameters.DisplayedField;
+            DatabaseObject = variableParameters.DatabaseObject;
+            optionalObjects = variableParameters.OptionalAssociatedDatabaseObjects;
+            adaptableWithStandardFilter = variableParameters.AdaptableWithStandardFilter;
+        }
+
+        private string databaseObject;
+        private cField displayedField;
+        private Interfaces.IParent desktop;
+
+        public bool EnableMultiSelect
+        {
+            get { return selectionModeIsMulti; }
+            private set { selectionModeIsMulti = value; }
+        }
+
+        private void SelectionChanged(object guid)
+        {
+            // The command parameter is stored as text in OnSelectOfItem. A null parameter throws
+            // here.
+            OnSelectOfItem = guid.ToString();
+        }
+
+        static SelectableDashboardVariableWithValueViewModel()
+        {
+            // Shared by all instances. Because the field is public and static, a change affects
+            // every variable.
+            Separator = ',';
+        }
+
+        private RelayCommand selectionChangedCommand;
+        public static char Separator;
+        private cFilter calculatedSelectionBoxFilter;
+        private bool selectionModeIsMulti;
+
+    }
+}

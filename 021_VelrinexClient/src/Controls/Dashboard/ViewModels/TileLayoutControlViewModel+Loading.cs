@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Models;
+using Velrinex.Client.Common.Utils.Helpers;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Controls.Dashboard.Models.Tiles;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
+using Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
+
+namespace Velrinex.Client.Controls.Dashboard.ViewModels
+{
+    public partial class TileLayoutControlViewModel : ModelBase
+    {
+        public async Task ReloadLayout(bool loadTileData)
+        {
+            Stopwatch stopwatch = new Stopwatch();
+            stopwatch.Start();
+            this.LogDebug(
+                $"{SingletonHolder635.anLZAN2gR(175126, SingletonHolder635.SharedInstance1)}{Title}{SingletonHolder635.anLZAN2gR(175180, SingletonHolder635.SharedInstance1)}{loadTileData}",
+                null, SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
+
+            // With no dashboard there is nothing to rebuild. The handler is still raised so that
+            // completion is always signalled.
+            if (Dashboard == null)
+            {
+                reloadLayoutFinishedHandler?.Invoke(this, new RoutedEventArgs());
+                return;
+            }
+
+            // Item2 of each tile entry is the tile key. With no tile list, an empty key set is
+            // requested.
+            IEnumerable<string> tileKeys = Dashboard.SV_DYN_DASHBOARD_TILES != null
+                ? Dashboard.SV_DYN_DASHBOARD_TILES.Select(a => a.Item2)
+                : new List<string>();
+
+            var tileRequest = ConnectionManager.GetTileModels(tileKeys);
+            var variableRequest =
+                ConnectionManager.GetVariables(SingletonHolder635.anLZAN2gR(21458, SingletonHolder635.SharedInstance1));
+
+            List<IServerMethod> preloadingRequests = new List<IServerMethod>();
+            preloadingRequests.Add(tileRequest);
+            preloadingRequests.Add(variableRequest);
+            if (Dashboard.SV_DYN_DASHBOARD_VARIABLES != null)
+            {
+                foreach (VariableNameWithValueModel variable in Dashboard.SV_DYN_DASHBOARD_VARIABLES)
+                    preloadingRequests.Add(ConnectionManager.GetVariableValue(variable.Name,
+                        SingletonHolder635.anLZAN2gR(21458, SingletonHolder635.SharedInstance1)));
+            }
+
+            // Tiles, the variable list and each saved variable value are fetched in one batched
+            // call. The request objects' Result values are read only after this await.
+            await ConnectionManager.ExecuteMultiple(preloadingRequests.ToArray());
+
+            IEnumerable<TileModel> tileModels = tileRequest.Result;
+            // The result is read and thrown away. The variables themselves are rebuilt below from
+            // the dashboard's saved name/value pairs.
+            _ = variableRequest.Result;
+
+            foreach (var rfTvm in tiles.Select(a => a.TileViewModel).OfType<RefreshableTileViewModel>())
+            {
+                // Each refreshable tile's loading task is taken but never awaited. This runs while
+                // the old tiles are still in the collection, before it is cleared.
+                _ = rfTvm.GetTileLoadingTask();
+            }
+
+            this.LogDebug(SingletonHolder635.anLZAN2gR(175262, SingletonHolder635.SharedInstance1), null,
+                SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
+
+            // The flag stays true while the collections are emptied and refilled, and the finally
+            // block guarantees it is reset.
+            isReloading = true;
+            try
+            {
+                // The variables must be cleared and restored before any tile is created, so the
+                // new tiles see the restored values.
+                Variables.Clear();
+                UsedVariables.Clear();
+                tiles.Clear();
+                VisibleTiles.Clear();
+
+                this.LogDebug(SingletonHolder635.anLZAN2gR(175330, SingletonHolder635.SharedInstance1), null,
+                    SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
+
+                if (Dashboard.SV_DYN_DASHBOARD_VARIABLES != null && Dashboard.SV_DYN_DASHBOARD_VARIABLES.Any())
+                {
+                    foreach (VariableNameWithValueModel variable in Dashboard.SV_DYN_DASHBOARD_VARIABLES)
+                        await AddVariable(variable.Name, variable.Value);
+                }
+
+                // Returning here still runs the finally block, but it skips RefreshTiles and the
+                // timing log. The finished handler is raised so that callers waiting on it still
+                // get the signal.
+                if (Dashboard?.SV_DYN_DASHBOARD_FILTER == null || Dashboard.SV_DYN_DASHBOARD_TILES.Count == 0)
+                {
+                    reloadLayoutFinishedHandler?.Invoke(this, new RoutedEventArgs());
+                    return;
+                }
+
+                this.LogDebug(SingletonHolder635.anLZAN2gR(175366, SingletonHolder635.SharedInstance1), null,
+                    SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
+
+                // The loading flag lasts for tile creation and the optional data load only. It is
+                // disposed before RefreshTiles runs.
+                using (loadingFlag = new GenericFlag<bool>(false, true))
+                {
+                    int tileCount = Dashboard.SV_DYN_DASHBOARD_TILES.Count;
+                    int tileCounter = 0;
+
+                    foreach (Tuple<string, string, bool> tileEntry in Dashboard.SV_DYN_DASHBOARD_TILES)
+                    {
+                        tileCounter++;
+                        // isReloading is cleared just before the last tile is created, so only
+                        // that final CreateTileViewModel call runs with the flag already false.
+                        // The finally block clears it again for the early-return and exception
+                        // paths.
+                        if (tileCounter == tileCount)
+                            isReloading = false;
+
+                        this.LogDebug(
+                            $"{SingletonHolder635.anLZAN2gR(175404, SingletonHolder635.SharedInstance1)}{tileCounter}{SingletonHolder635.anLZAN2gR(16678, SingletonHolder635.SharedInstance1)}{tileCount}{SingletonHolder635.anLZAN2gR(94244, SingletonHolder635.SharedInstance1)}{tileEntry.Item1}",
+                            null, SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
+
+                        // SingleOrDefault throws if the server returns two models with the same
+                        // key. If none matches, null is passed and CreateTileViewModel gets only
+                        // the key.
+                        TileControlViewModel tvm = await CreateTileViewModel(
+                            tileModels.SingleOrDefault(a => a.TileKey == tileEntry.Item2),
+                            tileEntry.Item2, tileEntry.Item3, false);
+
+                        // A tile that cannot be created is logged and skipped. tiles.Count can
+                        // therefore be lower than tileCount, and the final log reports the tiles
+                        // actually added.
+                        if (tvm == null)
+                        {
+                            this.LogWarning(
+                                $"{SingletonHolder635.anLZAN2gR(175436, SingletonHolder635.SharedInstance1)}{tileCounter}{SingletonHolder635.anLZAN2gR(16678, SingletonHolder635.SharedInstance1)}{tileCount}{SingletonHolder635.anLZAN2gR(94244, SingletonHolder635.SharedInstance1)}{tileEntry.Item1}{SingletonHolder635.anLZAN2gR(175492, SingletonHolder635.SharedInstance1)}",
+                                null, SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
+                            continue;
+                        }
+
+                        tiles.Add(tvm);
+                        // Every created tile goes into tiles, but only those passing IsTileVisible
+                        // also go into VisibleTiles.
+                        if (IsTileVisible(tvm))
+                            VisibleTiles.Add(tvm);
+                    }
+
+                    this.LogDebug(SingletonHolder635.anLZAN2gR(175550, SingletonHolder635.SharedInstance1), null,
+                        SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
+
+                    if (loadTileData)
+                    {
+                        this.LogDebug(SingletonHolder635.anLZAN2gR(175598, SingletonHolder635.SharedInstance1), null,
+                            SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
+                        await LoadTileData(true);
+                        this.LogDebug(SingletonHolder635.anLZAN2gR(175642, SingletonHolder635.SharedInstance1), null,
+                            SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
+                    }
+                }
+            }
+            finally
+            {
+                isReloading = false;
+            }
+
+            this.LogDebug(
+                $"{SingletonHolder635.anLZAN2gR(77040, SingletonHolder635.SharedInstance1)}{tiles.Count}{SingletonHolder635.anLZAN2gR(175696, SingletonHolder635.SharedInstance1)}",
+                null, SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
+
+            // RefreshTiles runs whether or not tile data was loaded above.
+            await RefreshTiles();
+
+            reloadLayoutFinishedHandler?.Invoke(this, new RoutedEventArgs());
+
+            this.LogInfo(
+                $"{SingletonHolder635.anLZAN2gR(175714, SingletonHolder635.SharedInstance1)}{Title}{SingletonHolder635.anLZAN2gR(93824, SingletonHolder635.SharedInstance1)}{stopwatch.ElapsedMilliseconds}{SingletonHolder635.anLZAN2gR(78014, SingletonHolder635.SharedInstance1)}",
+                null, SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System.ComponentModel;
+using System.Threading.Tasks;
+using System.Windows;
+using DevExpress.Xpf.Utils;
+using Newtonsoft.Json;
+using Velrinex.Client.Common.IO;
+using Velrinex.Client.Common.Models;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Windows.Controls.Common.Models;
+using Velrinex.Types;
+
+namespace Velrinex.Client.Controls.Dashboard.ViewModels;
+
+public partial class TileLayoutControlViewModel : ModelBase
+{
+    #region Methods
+    
+    private async Task UpdateDashboardTitle(string value)
+    {
+        // Equal titles skip both the notification and the reload.
+        if (dashboardTitle == value) return;
+        dashboardTitle = value;
+        RaisePropertyChanged("DashboardTitle");
+
+        try
+        {
+            // Load:
+            DashboardModel? dashboard = DashboardKey == "Default"
+                ? await Connector.LoadDefaultDashboardAsync()
+                : await Connector.LoadDashboardAsync(DashboardKey);
+            // The default loader may return null; for the default key a second lookup by key is
+            // tried before giving up.
+            if (dashboard == null && DashboardKey == "Default")
+                dashboard = await Connector.LoadDashboardAsync(DashboardKey);
+            // No dashboard found by either path leaves the current one applied and the new title
+            // already set.
+            if (dashboard == null) return;
+
+            // Apply:
+            if (DashboardKey == "Default")
+                dashboard.Name = "Default";
+            await ApplyDashboard(dashboard);
+        }
+        catch (Exception ex)
+        {
+            this.LogOut(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, "UpdateDashboardTitle");
+        }
+    }
+    
+    protected override async void OnPropertyChanged(PropertyChangedEventArgs e)
+    {
+        if (e.PropertyName != nameof(Data)) return;
+        // Blocks the calling thread up to one second waiting for dataLoaded; on timeout the tiles
+        // are not refreshed.
+        if (!dataLoaded.Wait(1000))
+        {
+            WriteLog("Data changed before the dashboard was ready.", null, "Dashboard");
+            return;
+        }
+        WriteLog("Data changed, updating tiles.", null, "Dashboard");
+        // Only the dashboard named "Default" refreshes its tiles here; others stop after logging.
+        if (Data.Name != "Default") return;
+        await UpdateTiles();
+    }
+    
+    #endregion
+}

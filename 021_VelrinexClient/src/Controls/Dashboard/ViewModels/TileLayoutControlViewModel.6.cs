@@ -1,0 +1,93 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using DevExpress.Mvvm;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Models;
+using Velrinex.Client.Controls.Dashboard.Models.ViewModels.Misc;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
+using Velrinex.Client.Controls.Dashboard.Models.Viewmodels.Misc;
+using Velrinex.Client.Controls.Dashboard.Models.Viewmodels.Tiles;
+using Velrinex.Client.Controls.Dashboard.Models.Viewmodels.Variables;
+using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
+using Velrinex.Client.Controls.Models;
+using Velrinex.Client.Controls.Dashboard.Models.NuGet;
+using Velrinex.Client.Controls.Dashboard.Tiles;
+using Velrinex.Client.Controls.Dashboard.Tiles.Tiles;
+using Velrinex.Client.Controls.Dashboard.Utility;
+using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
+using Velrinex.Client.Controls.Events.Messages;
+using Velrinex.Types.DashboardTypes;
+using DateTime = System.DateTime;
+using Exception = System.Exception;
+using LogLevel = Common.Logging.LogLevel;
+
+namespace Velrinex.Client.Controls.Dashboard.ViewModels
+{
+    public partial class TileLayoutControlViewModel : ModelBase
+    {
+        /// <summary>
+        /// Adds a dashboard variable by name, first adding the variables its filter uses, so
+        /// dependencies land in the list before the variable itself.
+        /// </summary>
+        public async Task addVariable(string variableName, object value)
+        {
+            try
+            {
+                // A name already in the list is skipped; this also ends recursion when two filters
+                // name each other's variables once either is loaded.
+                if (_loadedDashboardVariables.Any(x => x.variableName == variableName))
+                {
+                    return;
+                }
+
+                var variable = await DatabaseWrapperRepository.getDashboardVariable(Dashboard, variableName, "");
+                if (variable == null)
+                {
+                    return;
+                }
+
+                if (variable.filter != null)
+                {
+                    var allVariables = await getAllVariables();
+                    // The filter is resolved against every known variable and the ones loaded so
+                    // far, and the result gives the variables it depends on.
+                    var filterWrapper = await FilterService.PrepareFinalFilterWithVariables(variable.filter, allVariables.ToList(), _loadedDashboardVariables.Select(x => x.dashboardVariable).ToList(), Dashboard);
+                    var usedVariableList = filterWrapper.VariablesWrapper;
+                    foreach (var usedVariable in usedVariableList)
+                    {
+                        // Dependencies are added with no value, and each one can bring in its own
+                        // filter dependencies.
+                        await addVariable(usedVariable.parsingId, null);
+                    }
+                }
+
+                var variableWithValueParametersWrapper = new VariableWithValueParametersWrapper();
+                // A null value leaves the wrapper's default in place.
+                if (value != null) variableWithValueParametersWrapper.value = value;
+                var variableWithValue = new DashboardVariableWithValueModel(variable, variableWithValueParametersWrapper);
+
+                if (variableWithValue != null)
+                {
+                    var dashboardVariablesList = _loadedDashboardVariables;
+                    VariableViewModelParametersWrapper parameters = new VariableViewModelParametersWrapper()
+                    {
+                        variableWithValue = variableWithValue,
+                        dashboard = Dashboard,
+                        selectedTile = SelectedTile,
+                    };
+                    var newItem = new DashboardVariableWithValueViewModel(parameters);
+                    // The item is added to the live collection, not a copy.
+                    dashboardVariablesList.Add(newItem);
+                }
+            }
+            catch (Exception e)
+            {
+                // Any failure is logged and not rethrown, so callers never see it; dependencies
+                // added before the failure stay in the list.
+                LogException(e, e.Message, true, LogLevel.Error, "");
+            }
+        }
+    }
+}

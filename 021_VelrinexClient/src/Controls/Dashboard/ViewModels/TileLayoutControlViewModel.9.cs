@@ -1,0 +1,106 @@
+using System;
+using System.Diagnostics;
+using System.Threading.Tasks;
+
+using Common.Logging;
+
+using DevExpress.Mvvm;
+using DevExpress.Mvvm.UI;
+
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Models;
+using Velrinex.Client.Common.Parsing.Expression;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Controls.Dashboard.Models.Tiles;
+using Velrinex.Client.Controls.Dashboard.Models.Tiles.Container;
+using Velrinex.Client.Controls.Dashboard.ViewModels;
+using Velrinex.Client.Controls.Dashboard.ViewModels.Messages;
+using Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
+using Velrinex.Client.Windows.Controls.Helpers;
+
+namespace Velrinex.Client.Controls.Dashboard.ViewModels
+{
+    public partial class TileLayoutControlViewModel : ModelBase
+    {
+        /// <summary>
+        /// Looks up the stored tile by name and builds it with data loading on; returns null when
+        /// no tile of that name is stored, so callers must skip null results.
+        /// </summary>
+        private async Task<TileControlViewModel> FromModelAsync(string tileName, string group, bool groupBreak)
+        {
+            TileControlViewModel result = null;
+            var tileModel = await Connector.GetTileAsync(tileName);
+            if (tileModel != null)
+            {
+                result = await FromModelAsync(tileModel, group, groupBreak, true);
+            }
+            return result;
+        }
+        private async Task<TileControlViewModel> FromModelAsync(TileModel tileModel, string group, bool groupBreak, bool loadData)
+        {
+            TileControlViewModel result = null;
+            if (tileModel != null)
+            {
+                // Parent is set after BuildAsync returns, so nothing inside the build step can
+                // rely on it yet.
+                var tileViewModel = await TileViewModelPackage.BuildAsync(tileModel, Variables, this, loadData);
+                tileViewModel.Parent = this;
+                var tileControlViewModel = new TileControlViewModel
+                {
+                    IsNoShift = groupBreak,
+                    TileViewModel = tileViewModel,
+                    Size = tileViewModel.TileSize
+                };
+                // The group is applied after the view model is fully built, so the group lookup
+                // sees the final size and tile.
+                tileControlViewModel.SetGroup(group, Groups);
+                result = tileControlViewModel;
+            }
+            return result;
+        }
+
+        public async Task LoadAsync()
+        {
+            this.Log("Start loading TileLayout");
+            try
+            {
+                var sw = new Stopwatch();
+                sw.Start();
+                // Clearing the model first keeps a previous dashboard from being used while the
+                // new one loads.
+                DashboardModel = null;
+                try
+                {
+                    if (DashboardLayoutLoading != null)
+                    {
+                        DashboardLayoutLoading();
+                    }
+                    await InitBeforeLoadModelAsync(false);
+                }
+                finally
+                {
+                    if (DashboardLayoutLoaded != null)
+                    {
+                        DashboardLayoutLoaded();
+                    }
+                }
+                // LoadModelAsync is skipped when the init step has already loaded the model.
+                if (!IsDashboardModelLoaded)
+                {
+                    await LoadModelAsync(false);
+                }
+                EnsureCache();
+                if (DashboardModelLoaded != null)
+                {
+                    DashboardModelLoaded();
+                }
+                sw.Stop();
+                this.Log($"Loading of TileLayout took {sw.ElapsedMilliseconds}ms");
+            }
+            catch (Exception e)
+            {
+                this.Log(e, e.Message, true, LogLevel.Error);
+            }
+        }
+    }
+}

@@ -1,0 +1,301 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
+using DevExpress.Xpf.Core;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Helpers;
+using Velrinex.Client.Common.Models;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Common.Utils.Commands;
+using Velrinex.Client.Common.Utils.Helpers;
+using Velrinex.Client.Controls.Dashboard.Commands;
+using Velrinex.Client.Controls.Dashboard.Exceptions;
+using Velrinex.Client.Controls.Dashboard.Helpers;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Controls.Dashboard.Models.DashboardElements;
+using Velrinex.Client.Controls.Dashboard.Models.DashboardVariables;
+using Velrinex.Client.Controls.Dashboard.Models.TileElements;
+using Velrinex.Client.Controls.Dashboard.Models.VariableGenerators;
+using Velrinex.Client.Controls.Dashboard.Models.Wrapper;
+using Velrinex.Client.Controls.Dashboard.Utility;
+using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardElements;
+using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
+using Velrinex.Client.Controls.Dashboard.ViewModels.TileElements;
+using Velrinex.Client.Controls.Dashboard.ViewModels.TileElements.Shared;
+using Newtonsoft.Json;
+
+namespace Velrinex.Client.Controls.Dashboard.ViewModels;
+
+public partial class TileLayoutControlViewModel : ModelBase
+{
+    private static readonly Type ViewModelType = typeof(TileLayoutControlViewModel);
+
+    public const bool IsMac =
+#if MAC
+		true;
+#else
+        false;
+#endif
+
+    private bool manualTileRefreshEnabled;
+    private IParent hostParent;
+    private readonly DelayHelper delayHelper = new DelayHelper();
+    private System.Windows.RoutedEventHandler layoutChangeHandler;
+
+    public Action DashboardNavigationTileClicked;
+    public Action DashboardLayoutLoading;
+    public Action DashboardLayoutLoaded;
+    public Action DashboardModelLoaded;
+
+    private string filterQuery;
+    private IServerConnector serverConnector;
+    private DashboardModel currentDashboard;
+    private string dashboardTitle;
+    private ObservableCollection<TileControlViewModel> tileCollection;
+    private bool showVariableSettings;
+    private ObservableCollectionWithElementChange<DashboardVariableWithValueViewModel> _variables;
+    private ObservableCollection<DashboardVariableWithValueViewModel> visibleVariables;
+    private int tileSpacing;
+    private int layerGap;
+    private bool allowGroupHeaderEdit;
+    private bool allowMoving;
+    private readonly ObservableCollection<TileControlViewModel> tiles;
+    private static readonly object syncRoot = new object();
+    private readonly List<string> excludedNames;
+    private GenericFlag<bool> loadingFlag;
+    private string filterText;
+    private bool isReloading;
+
+    #region Events From xaml.cs
+
+    public event System.Windows.RoutedEventHandler ReloadLayoutFinished;
+
+    #endregion
+
+    #region Fields
+
+    public bool AllowItemMoving
+    {
+        get => allowMoving;
+        set
+        {
+            allowMoving = value;
+            this.OnPropertyChanged(nameof(AllowItemMoving));
+        }
+    }
+
+    public bool AllowGroupHeaderEditing
+    {
+        get => allowGroupHeaderEdit;
+        set
+        {
+            allowGroupHeaderEdit = value;
+
+            this.OnPropertyChanged(nameof(AllowGroupHeaderEditing));
+
+            foreach (var tile in this.Tiles)
+            {
+                tile.AllowGroupHeaderEditing = value;
+            }
+        }
+    }
+
+    public int LayerSpace
+    {
+        get => layerGap;
+        set
+        {
+            this.layerGap = value;
+            this.OnPropertyChanged(nameof(LayerSpace));
+        }
+    }
+
+    public int ItemSpace
+    {
+        get => tileSpacing;
+        set
+        {
+            this.tileSpacing = value;
+            this.OnPropertyChanged(nameof(ItemSpace));
+        }
+    }
+
+
+    public bool ManualTileRefresh
+    {
+        get => manualTileRefreshEnabled;
+        set
+        {
+            manualTileRefreshEnabled = value;
+        }
+    }
+
+    public IParent ParentObject
+    {
+        get => hostParent;
+        set
+        {
+            hostParent = value;
+        }
+    }
+
+    public string FilterText
+    {
+        get => filterQuery;
+        set
+        {
+            filterQuery = value;
+            OnPropertyChanged(nameof(FilterText));
+            FilterModels();
+        }
+    }
+
+    public async Task<IEnumerable<Models.VariableModels.DashboardVariableModel>> GetAllVariables()
+    {
+        var selectedRows = await this.Layout.GetAllSelectedRows(CancellationToken.None);
+
+        // if selectes have variable selections the variables
+        // will create an adjusted filter text with those filters
+        var allOverruledVariables = ClipboardModel.GetAllOverruledVariables(this.DashboardLayoutControls, selectedRows);
+
+        var variables = this.Variables.GetOriginalSource().Select(x=> x.Model.Property.VariableModel);
+
+        return variables;
+    }
+
+    public IServerConnector Connector
+    {
+        get => serverConnector;
+        set
+        {
+            serverConnector = value;
+            this.OnPropertyChanged(nameof(Connector));
+        }
+    }
+
+    public DashboardModel DashboardModel => currentDashboard;
+
+    public async Task SetDashboardModel(DashboardModel? value)
+    {
+        currentDashboard = value;
+
+        if (currentDashboard != null && currentDashboard.Model != null)
+        {
+            this.DashboardJsonSource = DashboardModelJson.FromModel(currentDashboard.Model);
+
+            var variables = currentDashboard.Model.DashboardVariables;
+            await this.LoadVariables(variables, false);
+
+            // work with the filter
+            var filterTextModel = currentDashboard.DashboardFilter;
+            var variableData = new Dictionary<string, string>
+            {
+                {
+                    "@SelectedRows",
+                    ""
+                }
+            };
+            this.FilterText = FilterTextFormulaParser.ParseText(filterTextModel?.GetFilter() ?? "",
+                this.Variables.ToList(), variableData);
+        }
+        else
+        {
+            this.DashboardJsonSource = null;
+        }
+
+        // set rights for tiles
+        foreach (var tileControlViewModel in this.Tiles)
+        {
+            tileControlViewModel.ItemIsMoveable = this.AllowItemMoving;
+        }
+
+        this.DashboardModelLoaded?.Invoke();
+    }
+
+    public string DashboardName
+    {
+        get => dashboardTitle;
+    }
+
+    public async Task SetDashboardName(string? value)
+    {
+        dashboardTitle = value;
+    }
+
+    public ObservableCollection<TileControlViewModel> Tiles
+    {
+        get
+        {
+            return tileCollection;
+        }
+        private set
+        {
+            tileCollection = value;
+            this.OnPropertyChanged(nameof(Tiles));
+        }
+    }
+
+    public bool VariableSettingsVisible
+    {
+        get => showVariableSettings;
+        set
+        {
+            showVariableSettings = value;
+            this.OnPropertyChanged(nameof(VariableSettingsVisible));
+        }
+    }
+
+    public ObservableCollectionWithElementChange<DashboardVariableWithValueViewModel> Variables
+    {
+        get => _variables;
+        private set
+        {
+            _variables = value;
+            this.OnPropertyChanged(nameof(Variables));
+        }
+    }
+
+    public ObservableCollection<DashboardVariableWithValueViewModel> DisplayedVariables
+    {
+        get => visibleVariables;
+        set
+        {
+            visibleVariables = value;
+            this.OnPropertyChanged(nameof(DisplayedVariables));
+        }
+    }
+
+    #endregion
+
+    private DelayHelper GetDelayHelper()
+    {
+        return delayHelper;
+    }
+
+    public TileLayoutControlViewModel()
+    {
+        this.DisplayedVariables = new ObservableCollection<DashboardVariableWithValueViewModel>();
+        this.excludedNames = new List<string>();
+        this.tiles = new ObservableCollection<TileControlViewModel>();
+        this.tiles.CollectionChanged += OnTilesCollectionChanged;
+        this.Variables = new ObservableCollectionWithElementChange<DashboardVariableWithValueViewModel>();
+        this.Variables.CollectionChanged += OnVariablesChanged;
+        this.Variables.ElementChanged += OnVariablesChanged;
+        this.Tiles = new ObservableCollection<TileControlViewModel>();
+        this.Tiles.CollectionChanged += TilesCollectionChanged;
+        this.VariableSettingsVisible = false;
+    }
+
+    #region EventFromTile
+
+    public event System.Windows.RoutedEventHandler TileEdit;
+    public event System.Windows.RoutedEventHandler CollapseBackButton;
+
+    #endregion
+}

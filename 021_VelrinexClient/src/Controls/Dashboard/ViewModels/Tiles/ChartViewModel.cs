@@ -1,0 +1,215 @@
+using Velrinex.Client.Common;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utility;
+using Velrinex.Client.Controls.Dashboard.Enumerables;
+using Velrinex.Client.Controls.Dashboard.Extensions;
+using Velrinex.Client.Controls.Dashboard.Models.TileProperties;
+using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
+using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Types;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using LogLevel = Common.Logging.LogLevel;
+
+namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
+{
+    using Velrinex.Client.Common.Dashboard;
+    using Velrinex.Client.Controls.Dashboard.Models.Tiles;
+    using Velrinex.Database;
+
+    public class ChartViewModel : RefreshableTileViewModel
+    {
+        private string argumentDataMember;
+
+        private object dataSource;
+
+        public string ArgumentDataMember
+        {
+            get
+            {
+                return argumentDataMember;
+            }
+            set
+            {
+                argumentDataMember = value;
+                NotifyPropertyChanged(nameof(ArgumentDataMember));
+            }
+        }
+
+        public object DataSource
+        {
+            get
+            {
+                return dataSource;
+            }
+            set
+            {
+                dataSource = value;
+                NotifyPropertyChanged(nameof(DataSource));
+            }
+        }
+
+        public new ChartModel TileModel
+        {
+            get
+            {
+                return base.TileModel as ChartModel;
+            }
+            set
+            {
+                base.TileModel = value;
+                NotifyPropertyChanged(nameof(TileModel));
+            }
+        }
+
+        private string valueDataMember;
+
+        public string ValueDataMember
+        {
+            get
+            {
+                return valueDataMember;
+            }
+            set
+            {
+                valueDataMember = value;
+                NotifyPropertyChanged(nameof(ValueDataMember));
+            }
+        }
+
+        /// <summary>
+        /// Returns null without querying when no fields are set, when the business model or server
+        /// connector is missing, or when no field is marked as the argument axis or as the value
+        /// axis. Any exception is logged and also yields null, so callers never see a throw from
+        /// the data fetch itself.
+        /// </summary>
+        public override async Task<object> LoadData(bool force = false)
+        {
+            var dataViewModel = this;
+
+            dynamic result = null;
+
+            var cancelationToken = LoginManager.TokenSource.Token;
+            // Throws before the try block, so a cancelled login token propagates to the caller
+            // instead of being logged as a chart failure.
+            cancelationToken.ThrowIfCancellationRequested();
+
+            try
+            {
+                var serverConnector = dataViewModel.ServerConnectior;
+
+                if (TileModel.TileFieldsToUse == null || !TileModel.TileFieldsToUse.Any())
+                    return null;
+
+                if (TileModel.BM == null || serverConnector == null)
+                    return null;
+
+                // A chart needs both an argument field and a value field; without either, no query
+                // is sent.
+                if (!TileModel.TileFieldsToUse.Any(x => x.ChartAxisValues?.Type == ChartAxis.ARGUMENT_DATA_MEMBER))
+                    return null;
+
+                if (!TileModel.TileFieldsToUse.Any(x => x.ChartAxisValues?.Type == ChartAxis.VALUE_DATA_MEMBER))
+                    return null;
+
+                var bmModel = TileModel.BM;
+                var topRows = TileModel.TopRows;
+                var variablesWithValue = dataViewModel.DashboardVariablesWithValue;
+                var tileFilter = TileModel.Filters;
+                var dashboardVariables = await dataViewModel.GetDashboardVariables();
+
+                // Merges the tile's own filter with the dashboard variables and their current
+                // values into one filter for the query.
+                var variables = await FilterModelUnwrapper.GetFilterWithVariables(
+                    dashboardVariables.Select(av => av.DashboardVariableModel).ToList(),
+                    variablesWithValue.Select(dv => dv.DashboardVariableWithValueModel).ToList(),
+                    tileFilter,
+                    serverConnector);
+
+                var filter = variables.Filter;
+
+                // The wrapper is bound to the UI, so it is updated on the UI thread.
+                UIThread.Invoke(() => dataViewModel.UsedVariablesModelWrapper.AddRange(variables.UsedVariables), false);
+
+                cFieldNames cFieldNames = new cFieldNames();
+                cAggregateFields aggregateFields = new cAggregateFields();
+                cOrderBy orderby = new cOrderBy();
+
+                // A field is requested when it has any axis, aggregation or order role. A field
+                // with no role is left out of the query, even if it is in TileFieldsToUse.
+                foreach (var tile in TileModel.TileFieldsToUse)
+                {
+                    if ((tile.ChartAxisValues != null && tile.ChartAxisValues.Type != ChartAxis.NONE)
+                        || (tile.ChartAggregationValues != null && tile.ChartAggregationValues.Type != Aggregation.NONE)
+                        || (tile.ChartOrderValues != null && tile.ChartOrderValues.Type != OrderBy.NONE))
+                    {
+                        cFieldNames.Add(tile.Name);
+                    }
+
+                    if (tile.ChartAggregationValues != null && tile.ChartAggregationValues.Type != Aggregation.NONE)
+                    {
+                        var aggregation = tile.ChartAggregationValues.Type;
+                        // Aggregation values other than SUM, AVG and COUNT add no aggregate,
+                        // though the field is still requested.
+                        switch (aggregation)
+                        {
+                            case Aggregation.SUM:
+                                aggregateFields.Add(tile.Name, eFieldAggregate.SUM);
+                                break;
+                            case (Aggregation.AVG):
+                                aggregateFields.Add(tile.Name, eFieldAggregate.AVG);
+                                break;
+                            case (Aggregation.COUNT):
+                                aggregateFields.Add(tile.Name, eFieldAggregate.COUNT);
+                                break;
+                        }
+                    }
+
+                    if (tile.ChartOrderValues != null && tile.ChartOrderValues.Type != OrderBy.NONE)
+                    {
+                        OrderBy order = tile.ChartOrderValues.Type;
+
+                        // The second cOrderByField argument is true for ascending. Order fields
+                        // are added in the same order as TileFieldsToUse, so that list sets the
+                        // sort priority.
+                        switch (order)
+                        {
+                            case OrderBy.DESC:
+                                orderby.Fields.Add(new cOrderByField(tile.Name, false));
+                                break;
+                            case OrderBy.ASC:
+                                orderby.Fields.Add(new cOrderByField(tile.Name, true));
+                                break;
+                        }
+                    }
+                }
+
+                var data = new ServerConnectorDataTable(serverConnector, bmModel.Table, cFieldNames);
+                // TopRows is set before LoadData so the row limit is part of this query.
+                data.TopRows = topRows;
+
+                await data.LoadData(filter, aggregateFields, orderby, null);
+
+                // Bound properties change on the UI thread. If several fields share an axis role,
+                // only the first of each is used.
+                UIThread.Invoke(() =>
+                {
+                    DataSource = data.Data;
+                    ArgumentDataMember = TileModel?.TileFieldsToUse.Where(x => x.ChartAxisValues?.Type == ChartAxis.ARGUMENT_DATA_MEMBER)?.FirstOrDefault()?.Name;
+                    ValueDataMember = TileModel?.TileFieldsToUse.Where(x => x.ChartAxisValues?.Type == ChartAxis.VALUE_DATA_MEMBER)?.FirstOrDefault()?.Name;
+                }, false);
+
+                result = data.Data;
+            }
+            catch (Exception ex)
+            {
+                Logger.Log(this, ex, Localization.GettingChartData + dataViewModel.Name + ": " + ex.Message, true, LogLevel.Error, LogFileConstants.CLIENT);
+                result = null;
+            }
+            return result;
+        }
+    }
+}

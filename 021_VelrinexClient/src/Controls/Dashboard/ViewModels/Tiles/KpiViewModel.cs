@@ -1,0 +1,571 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Threading.Tasks;
+using Common.Logging;
+using Velrinex.Client.Common;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Lua;
+using Velrinex.Client.Common.Models;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utility;
+using Velrinex.Client.Controls.Dashboard.Enumerables;
+using Velrinex.Client.Controls.Dashboard.Extensions;
+using Velrinex.Client.Controls.Dashboard.Models.Tiles;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
+using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
+using Velrinex.Client.Controls.Dashboard.Wrappers;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Database;
+
+namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
+{
+    public class KpiViewModel : RefreshableTileViewModel
+    {
+        #region Private fields
+
+        private ThresholdModel _actualThreshold;
+        private double _benchmarkValue;
+        private string _benchmarkValueText;
+        private double _calculatedDifference;
+        private bool? _iconPlus;
+        private object _mainValue;
+        
+        private string _mainValueText;
+
+        #endregion
+
+        #region Public properties
+
+        public ThresholdModel ActualThreshold
+        {
+            get => _actualThreshold;
+            set
+            {
+                _actualThreshold = value;
+                RaisePropertyChanged(nameof(ActualThreshold));
+                // Setting a threshold immediately recolours the tile background.
+                UpdateTileColor();
+            }
+        }
+
+        public bool DisplayCalculatedDifference
+        {
+            get => TileModel.DisplayCalculatedDifference;
+            set
+            {
+                TileModel.DisplayCalculatedDifference = value;
+                RaisePropertyChanged(nameof(DisplayCalculatedDifference));
+            }
+        }
+
+        public IEnumerable<ThresholdModel> AvailableThresholds
+        {
+            get => TileModel.Thresholds;
+            set
+            {
+                TileModel.Thresholds = value;
+                RaisePropertyChanged(nameof(AvailableThresholds));
+            }
+        }
+
+        public string BenchmarkTitle
+        {
+            get => Localizer.Current.Translate(TileModel.BenchmarkTitle);
+            set
+            {
+                TileModel.BenchmarkTitle = value;
+                RaisePropertyChanged(nameof(BenchmarkTitle));
+            }
+        }
+
+        public double BenchmarkValue
+        {
+            get => _benchmarkValue;
+            set
+            {
+                _benchmarkValue = value;
+                RaisePropertyChanged(nameof(BenchmarkValue));
+                UpdateBenchmarkValueText();
+            }
+        }
+
+        public string BenchmarkValueText
+        {
+            get => _benchmarkValueText;
+            set
+            {
+                _benchmarkValueText = value;
+                RaisePropertyChanged(nameof(BenchmarkValueText));
+            }
+        }
+
+        public double CalculatedDifference
+        {
+            get => _calculatedDifference;
+            set
+            {
+                _calculatedDifference = value;
+                RaisePropertyChanged(nameof(CalculatedDifference));
+                // Each new difference picks a new colour band.
+                UpdateActualThreshold();
+            }
+        }
+
+        public bool? IconPlus
+        {
+            get => _iconPlus;
+            set
+            {
+                _iconPlus = value;
+                RaisePropertyChanged(nameof(IconPlus));
+            }
+        }
+
+        public string MainTitle
+        {
+            get => Localizer.Current.Translate(TileModel.MainTitle);
+            set
+            {
+                TileModel.MainTitle = value;
+                RaisePropertyChanged(nameof(MainTitle));
+            }
+        }
+        
+        private object MainValue
+        {
+            get => _mainValue;
+            set
+            {
+                _mainValue = value;
+                RaisePropertyChanged(nameof(MainValue));
+                UpdateMainValueText();
+            }
+        }
+
+        public string MainValueText
+        {
+            get => _mainValueText;
+            set
+            {
+                _mainValueText = value;
+                RaisePropertyChanged(nameof(MainValueText));
+            }
+        }
+        
+        public bool ReverseCalculation
+        {
+            get => TileModel.ReverseCalculation;
+            set
+            {
+                TileModel.ReverseCalculation = value;
+                RaisePropertyChanged(nameof(ReverseCalculation));
+            }
+        }
+
+        public KpiModel TileModel
+        {
+            get => Model as KpiModel;
+            set
+            {
+                Model = value;
+                RaisePropertyChanged(nameof(TileModel));
+            }
+        }
+        
+        #endregion
+
+        #region Constructor
+
+        public KpiViewModel()
+        {
+            // NaN marks "not loaded yet", which UpdateCalculatedDifference and
+            // UpdateActualThreshold both check for.
+            _benchmarkValue = double.NaN;
+            _calculatedDifference = double.NaN;
+        }
+
+        #endregion
+
+        #region Private methods
+
+        private void UpdateTileColor()
+        {
+            var color = ActualThreshold?.Color;
+            if (color != null)
+            {
+                UIThread.Invoke(() =>
+                {
+                    TileBackground = ActualThreshold.BackgroundColor.Brush;
+                }, false);
+            }
+        }
+
+        private void UpdateCalculatedDifference()
+        {
+            // Text main values have no difference to calculate. They are still shown through
+            // UpdateMainValueText.
+            if (MainValue == null || !double.TryParse(MainValue.ToString(), out var mainValue))
+            {
+                return;
+            }
+
+            if (double.IsNaN(mainValue))
+            {
+                return;
+            }
+
+            // A missing or zero benchmark would make the division meaningless. The threshold is
+            // still re-evaluated, so a tile with no benchmark can be coloured by its main value
+            // alone.
+            if (double.IsNaN(BenchmarkValue) || !(Math.Abs(BenchmarkValue) > double.Epsilon))
+            {
+                UpdateActualThreshold();
+                return;
+            }
+
+            // The difference is a fraction, not a percent: with reverse off, main 120 and
+            // benchmark 100 give (1 - 1.2) * -1 = 0.2, and main 80 gives -0.2. With reverse on,
+            // the plain ratio is kept, so 120 against 100 gives 1.2.
+            var difference = !ReverseCalculation ? (1d - mainValue / BenchmarkValue) * -1d : mainValue / BenchmarkValue;
+            UIThread.Invoke(() =>
+            {
+                CalculatedDifference = difference;
+            }, false);
+
+            // A positive difference below one millionth counts as no real change, so the trend
+            // icon is hidden by setting it to null. Any other non-zero difference shows the icon,
+            // and an exact zero sets it to false.
+            if (CalculatedDifference < 1E-06 && CalculatedDifference > double.Epsilon)
+            {
+                UIThread.Invoke(() => { IconPlus = null; }, false);
+            }
+            else
+            {
+                UIThread.Invoke(() => { IconPlus = !(Math.Abs(CalculatedDifference) < double.Epsilon); }, false);
+            }
+        }
+
+        private void UpdateMainValueText()
+        {
+            if (MainValue == null)
+            {
+                UIThread.Invoke(() =>
+                {
+                    MainValueText = double.NaN.ToString(CultureInfo.CurrentCulture);
+                }, false);
+                return;
+            }
+
+            // Non-numeric values are formatted as the object itself. Numeric strings are
+            // reformatted as doubles, so that number format strings apply to them.
+            if (!double.TryParse(MainValue.ToString(), out var mainValue))
+            {
+                UIThread.Invoke(() =>
+                {
+                    MainValueText = string.IsNullOrEmpty(TileModel.MainValueFormat)
+                        ? MainValue.ToString()
+                        : string.Format(TileModel.MainValueFormat, MainValue);
+                }, false);
+                return;
+            }
+
+            UIThread.Invoke(() =>
+            {
+                MainValueText = string.Format(!string.IsNullOrEmpty(TileModel.MainValueFormat) ? TileModel.MainValueFormat : "{0}", mainValue);
+            }, false);
+            // The difference is recalculated whenever the main value changes, because the
+            // benchmark may already be known from an earlier load.
+            UpdateCalculatedDifference();
+        }
+
+        private void UpdateBenchmarkValueText()
+        {
+            UIThread.Invoke(() =>
+            {
+                var format = string.IsNullOrEmpty(TileModel.BenchmarkValueFormat) ? "{0}" : TileModel.BenchmarkValueFormat;
+                BenchmarkValueText = string.Format(format, BenchmarkValue);
+            }, false);
+            // Benchmark changes also recalculate, so whichever value arrives last produces the
+            // final difference.
+            UpdateCalculatedDifference();
+        }
+
+        private void UpdateActualThreshold()
+        {
+            if (AvailableThresholds == null)
+            {
+                return;
+            }
+
+            // MainValue must not be null here. This is reached from CalculatedDifference and from
+            // UpdateCalculatedDifference, both of which run only after a main value exists.
+            var isMainValueNumeric = double.TryParse(MainValue.ToString(), out var mainValue);
+            if (double.IsNaN(CalculatedDifference))
+            {
+                var hasNoBenchmark = TileModel != null && (KpiTileSource)TileModel.BenchmarkSource == KpiTileSource.None;
+                // When there is a difference to show, or no numeric main value to fall back on,
+                // the tile is reset to a white, hidden threshold instead of keeping the colour
+                // from the last load.
+                if (!(hasNoBenchmark & isMainValueNumeric))
+                {
+                    ActualThreshold = new ThresholdModel
+                    {
+                        BackgroundColor = (ColorWrapper)TileColor.White,
+                        IsVisible = false
+                    };
+                    return;
+                }
+
+                // Without a benchmark, the bounds are compared against the raw main value rather
+                // than a percentage. An open From or To leaves that side unbounded, and the first
+                // match wins.
+                foreach (var threshold in AvailableThresholds)
+                {
+                    if (!threshold.From.HasValue && threshold.To >= mainValue)
+                    {
+                        ActualThreshold = threshold;
+                        return;
+                    }
+
+                    if (!threshold.To.HasValue && threshold.From <= mainValue)
+                    {
+                        ActualThreshold = threshold;
+                        return;
+                    }
+
+                    if (threshold.From.HasValue && threshold.To.HasValue && threshold.From <= mainValue && threshold.To >= mainValue)
+                    {
+                        ActualThreshold = threshold;
+                        return;
+                    }
+                }
+            }
+            else
+            {
+                // Thresholds are stored as percentages and the difference as a fraction, so each
+                // bound is divided by 100. A To of 20 matches a difference up to 0.2. The first
+                // threshold that matches wins, so the order of AvailableThresholds decides any
+                // overlaps.
+                foreach (var threshold in AvailableThresholds)
+                {
+                    if (!threshold.From.HasValue && threshold.To / 100d >= CalculatedDifference)
+                    {
+                        ActualThreshold = threshold;
+                        return;
+                    }
+
+                    if (!threshold.To.HasValue && threshold.From / 100d <= CalculatedDifference)
+                    {
+                        ActualThreshold = threshold;
+                        return;
+                    }
+
+                    if (threshold.From.HasValue && threshold.To.HasValue && threshold.From / 100d <= CalculatedDifference && threshold.To / 100d >= CalculatedDifference)
+                    {
+                        ActualThreshold = threshold;
+                        return;
+                    }
+                }
+            }
+
+            // No threshold matched, so the default tile colour is used on a white background.
+            ActualThreshold = new ThresholdModel
+            {
+                Color = DefaultTileColor,
+                BackgroundColor = (ColorWrapper)TileColor.White
+            };
+        }
+
+        private async Task SetMainValue(Task<object> task)
+        {
+            if (task == null)
+            {
+                return;
+            }
+
+            var value = await task;
+            UIThread.Invoke(() =>
+            {
+                MainValue = value;
+            }, false);
+        }
+
+        private async Task SetBenchmarkValue(Task<object> task)
+        {
+            if (task == null)
+            {
+                return;
+            }
+
+            // A benchmark that cannot be parsed is ignored, so BenchmarkValue keeps its previous
+            // value, or NaN on first load.
+            if (double.TryParse((await task).ToString(), out var benchmarkValue))
+            {
+                UIThread.Invoke(() =>
+                {
+                    BenchmarkValue = benchmarkValue;
+                }, false);
+            }
+        }
+
+        private async Task<object> ExecuteSqlScript(IServerConnector connector, string sqlText)
+        {
+            if (string.IsNullOrEmpty(sqlText))
+            {
+                // An empty statement yields NaN, which leaves the tile without a value instead of
+                // showing zero.
+                return double.NaN;
+            }
+
+            var dashboardVariables = DashboardVariables;
+            var dataTable = new ServerConnectorDataTable(connector)
+            {
+                Parameters = connector.PrepareSqlStatement(ref sqlText, await connector.GetDashBoardVariables(GVariableSourceNames.Def), dashboardVariables.Select(dv => dv.Model), null)
+            };
+            // The variable list is fetched again here; sqlText has already been rewritten by
+            // PrepareSqlStatement through ref.
+            var usedVariables = sqlText.GetUsedVariablesOfScript(await connector.GetDashBoardVariables(GVariableSourceNames.Def));
+            UIThread.Invoke(() =>
+            {
+                UsedVariables.AddRange(usedVariables);
+            }, false);
+            await dataTable.Read(sqlText);
+            if (dataTable.Rows.Count != 1)
+            {
+                return double.NaN;
+            }
+
+            var value = dataTable.Rows[0][0];
+            // A null or DB null single cell is shown as 0, while a result with zero rows or
+            // several rows becomes NaN.
+            return value == null || value == DBNull.Value || value.Equals(DBNull.Value) ? 0 : value;
+        }
+
+        private async Task<object> ExecuteLuaScript(IServerConnector connector, string luaScript)
+        {
+            // NaN is returned when the script throws, and the error is logged rather than failing
+            // the whole load.
+            object returnValue = double.NaN;
+            ILuaEngine luaEngine = null;
+            try
+            {
+                luaEngine = LuaEngineFactory.CreateLuaEngine(connector, Language, LuaScriptContext);
+                var luaResult = await luaEngine.ExecuteCustomScript(LuaScriptPreprocessor.Instance.Prepare(luaScript), "{60CFDA37-339F-41A6-B819-0D98BAE90C4D}", true);
+                returnValue = luaResult[0];
+            }
+            catch (Exception ex)
+            {
+                var message = string.Format(KpiTileResources.LuaErrorFormat, string.Concat(Title, ": ", ex.Message));
+                LogException(ex, message, true, LogLevel.Error, "ExecuteLuaScript");
+            }
+            finally
+            {
+                // The engine is disposed even when the script fails, because it is created per
+                // call.
+                luaEngine?.Dispose();
+            }
+            return returnValue;
+        }
+
+        private async Task<object> ExecuteDatabaseObjectScript(IServerConnector connector, DatabaseObjectModel selectedDatabaseObject, cField selectedField, cFilter filter, AggregationWrapper aggregation)
+        {
+            if (connector == null || selectedDatabaseObject == null || selectedField == null || aggregation == null)
+            {
+                return double.NaN;
+            }
+
+            var tmpData = new ServerConnectorDataTable(connector, selectedDatabaseObject.Name, new cFieldNames
+            {
+                selectedField.Name
+            });
+            // This clears variables already gathered for the main value when the benchmark is also
+            // a table aggregate. LoadData clears the list at the start of each load anyway.
+            UsedVariables.Clear();
+            var variables = await connector.GetDashBoardVariables(GVariableSourceNames.Def);
+            var finalFilter = await variables.CreateFilterWithVariableList(DashboardVariables.Select(dv => dv.Model).ToList(), filter, connector);
+            UIThread.Invoke(() =>
+            {
+                UsedVariables.AddRange(finalFilter.UsedVariables);
+            }, false);
+            cAggregateFields cAggregateFields = new cAggregateFields
+            {
+                new cAggregateField
+                {
+                    AggregateFunction = aggregation.DatabaseValue,
+                    FieldName = selectedField.Name
+                }
+            };
+            // An empty comparison list is passed on as no filter, so that the aggregate reads over
+            // all rows.
+            var readFilter = finalFilter.Filter != null && finalFilter.Filter.Comparisons.Any() ? finalFilter.Filter : null;
+            await tmpData.Read(readFilter, cAggregateFields, null, null, false, false);
+            object notAvailable = double.NaN;
+            // The aggregate comes back as a string, so that the double parsing in the main value
+            // and benchmark paths handles it in the same way as the other sources.
+            return tmpData.Rows.Count == 1 ? tmpData.Rows[0][0].ToString() : notAvailable;
+        }
+        
+        public override async Task<object> LoadData(bool force = false)
+        {
+            var cancellationToken = LoginManager.TokenSource.Token;
+            cancellationToken.ThrowIfCancellationRequested();
+            if (Connector.IsOffline)
+            {
+                // An offline connector skips loading entirely and keeps the last shown values.
+                return true;
+            }
+
+            // The token is captured before loading. Only the load that is still current schedules
+            // the next auto-refresh, which prevents duplicate schedules when loads overlap.
+            var refreshToken = RefreshToken;
+            try
+            {
+                UsedVariables.Clear();
+                switch (TileModel.MainValueSource.Type)
+                {
+                    case KpiTileSource.Sql:
+                        await SetMainValue(ExecuteSqlScript(Connector, TileModel.MainValueSqlStatement));
+                        break;
+                    case KpiTileSource.Lua:
+                        await SetMainValue(Task.FromResult(await ExecuteLuaScript(Connector, TileModel.MainValueLuaHandle)));
+                        break;
+                    case KpiTileSource.DatabaseObject:
+                        await SetMainValue(ExecuteDatabaseObjectScript(Connector, TileModel.MainValueDatabaseObject, TileModel.MainValueDatabaseObjectField, TileModel.MainValueFilter, TileModel.MainValueAggregation));
+                        break;
+                }
+
+                // The benchmark is loaded after the main value; the difference is complete once
+                // both setters have run.
+                switch (TileModel.BenchmarkSource.Type)
+                {
+                    case KpiTileSource.Sql:
+                        await SetBenchmarkValue(ExecuteSqlScript(Connector, TileModel.BenchmarkSqlStatement));
+                        break;
+                    case KpiTileSource.Lua:
+                        await SetBenchmarkValue(Task.FromResult(await ExecuteLuaScript(Connector, TileModel.BenchmarkLuaHandle)));
+                        break;
+                    case KpiTileSource.DatabaseObject:
+                        await SetBenchmarkValue(ExecuteDatabaseObjectScript(Connector, TileModel.BenchmarkDatabaseObject, TileModel.BenchmarkDatabaseObjectField, TileModel.BenchmarkFilter, TileModel.BenchmarkAggregation));
+                        break;
+                }
+
+                OnDataLoaded();
+            }
+            catch (Exception ex)
+            {
+                OnLoadingException(ex);
+            }
+
+            if (refreshToken != null && RefreshToken == refreshToken && IsAutoRefreshEnabled)
+            {
+                RefreshScheduler.Instance.ScheduleNextRefresh();
+            }
+
+            return true;
+        }
+        #endregion
+    }
+}

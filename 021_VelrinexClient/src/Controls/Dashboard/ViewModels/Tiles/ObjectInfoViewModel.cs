@@ -1,0 +1,515 @@
+using Velrinex.Client.Common.Dashboard;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.Helpers;
+using Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utility;
+using Velrinex.Client.Controls.Dashboard.Converters;
+using Velrinex.Client.Controls.Dashboard.Enumerables;
+using Velrinex.Client.Controls.Dashboard.Extensions;
+using Velrinex.Client.Controls.Dashboard.Helpers;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Controls.Dashboard.Models.Tiles;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
+using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
+using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Database;
+using Velrinex.Types;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading.Tasks;
+using LogLevel = global::Common.Logging.LogLevel;
+namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
+{
+	public class ObjectInfoViewModel : RefreshableTileViewModel
+	{
+		private Velrinex.Database.cFilter _filter;
+		private Velrinex.Database.cFieldNames _fieldNames;
+		private Velrinex.Database.cAggregateFields _aggregateFields;
+		private object _aggregateValue;
+		private bool _aggregateValueEnabled;
+		private string _value;
+		private bool _isLoading;
+		private bool _listDesignLoaded;
+		
+		public object AggregateValue
+		{
+			get
+			{
+				return _aggregateValue;
+			}
+			set
+			{
+				this._aggregateValue = value;
+				RaisePropertiesChanged("AggregateValue");
+			}
+		}
+		public bool AggregateValueEnabled
+		{
+			get
+			{
+				return _aggregateValueEnabled;
+			}
+			set
+			{
+				this._aggregateValueEnabled = value;
+				RaisePropertiesChanged("AggregateValueEnabled");
+			}
+		}
+		public SettingObjectModel SelectedListDesign
+		{
+			get
+			{
+				return TileModel.SelectedListDesign;
+			}
+			set
+			{
+				TileModel.SelectedListDesign = value;
+				RaisePropertiesChanged("SelectedListDesign");
+			}
+		}
+		public bool IsListDesign
+		{
+			get
+			{
+				return TileModel.SelectedListDesign != null;
+			}
+		}
+		public LayoutSettingsXml LayoutSettings
+		{
+			get
+			{
+				// Throws if no list design is selected. Check IsListDesign before reading this.
+				return SelectedListDesign.Settings.tile_ObjectInfo.LayoutSettings;
+			}
+		}
+		public ObjectInfoModel TileModel
+		{
+			get
+			{
+				return base.CurrentTileModel as ObjectInfoModel;
+			}
+			set
+			{
+				base.CurrentTileModel = value;
+				RaisePropertiesChanged("TileModel");
+			}
+		}
+		public string Value
+		{
+			get
+			{
+				return _value;
+			}
+			set
+			{
+				this._value = value;
+				RaisePropertiesChanged("Value");
+			}
+		}
+		public Velrinex.Database.cFilter Filter
+		{
+			get
+			{
+				return _filter;
+			}
+			set
+			{
+				_filter = value;
+			}
+		}
+		public Velrinex.Database.cFieldNames FieldNames
+		{
+			get
+			{
+				return _fieldNames;
+			}
+			private set
+			{
+				_fieldNames = value;
+			}
+		}
+		public Velrinex.Database.cAggregateFields AggregateFields
+		{
+			get
+			{
+				return _aggregateFields;
+			}
+			private set
+			{
+				_aggregateFields = value;
+			}
+		}
+
+		/// <summary>
+		/// Load Data
+		/// </summary>
+		public override async Task<object> LoadData(bool force = false)
+		{
+			var token = LoginManager.TokenSource.Token;
+			token.ThrowIfCancellationRequested();
+			// This only guards against re-entry while an earlier call is still awaiting. It is not
+			// a lock across threads. A call made during a load returns null and does not queue a
+			// reload.
+			if (_isLoading)
+			{
+				LogInfo("Loading " + Title + " is already running", null, nameof(LoadData));
+				return null;
+			}
+			_isLoading = true;
+			Stopwatch st = new Stopwatch();
+			st.Start();
+			LogDebug("Loading " + Title + " started", null, nameof(LoadData));
+			try
+			{
+				try
+				{
+					if (!AggregateValueEnabled)
+					{
+						// Without the count mode, a value-axis field is needed to pick the column
+						// to sum. Without one there is nothing to show, so no request is sent and
+						// Value is left as it was.
+						if (!TileModel.TileFields.Any()
+							|| string.IsNullOrEmpty(TileModel.DataObject.Uuid)
+							|| ApplicationDatabase == null
+							|| !TileModel.TileFields.Any(tfd => tfd.Axis != null && tfd.Axis.Type == ChartAxis.VALUE_DATA_MEMBER))
+						{
+							return null;
+						}
+					}
+					await LoadConfigAsync(force);
+					var dataTable = new ServerConnectorDataTable(ApplicationDatabase, TileModel.DataObject.Uuid, FieldNames);
+					// The filter and field lists must be built by LoadConfigAsync before this
+					// line, because the table reads them here.
+					await dataTable.LoadAsync(Filter, AggregateFields, null, null);
+					var loadedTable = dataTable.Table;
+					// Value raises property changed for the bound view, so the sum is computed and
+					// set on the UI thread.
+					UIThread.Invoke(() =>
+					{
+						ComputeAggregates(loadedTable);
+					}, false);
+				}
+				catch (Exception ex)
+				{
+					st.Stop();
+					var message = string.Concat(Environment.NewLine, Title + ": " + ex.Message);
+					LogException(ex, message, true, LogLevel.Error, nameof(LoadData));
+				}
+				// A failed load is logged and still returns true, so callers cannot tell it apart
+				// from success. The finally block always clears _isLoading, so a later refresh can
+				// run again.
+				return true;
+			}
+			finally
+			{
+				LogDebug($"Loading {Title} finished after {st.ElapsedMilliseconds} ms", null, nameof(LoadData));
+				_isLoading = false;
+			}
+		}
+
+		private void ComputeAggregates(IDataTable dataTable)
+		{
+			long total = 0L;
+			if (AggregateValueEnabled)
+			{
+				if (dataTable?.Rows != null)
+				{
+					for (int i = 0; i < dataTable.Rows.Count; i++)
+					{
+						// Values that do not parse as long, such as decimals or empty cells, are
+						// skipped and add nothing. For example, rows "3", "4.5" and "" give a
+						// total of 3.
+						if (long.TryParse(dataTable.Rows[i]["AggregateValue"].ToString(), out var count))
+						{
+							total += count;
+						}
+					}
+				}
+			}
+			else if (dataTable?.Rows?.Count > 0)
+			{
+				var valueTileField = TileModel.TileFields.Where(tfd => tfd.Axis != null && tfd.Axis.Type == ChartAxis.VALUE_DATA_MEMBER).FirstOrDefault();
+				var columnName = valueTileField?.ColumnName;
+				if (columnName != null)
+				{
+					for (int i = 0; i < dataTable.Rows.Count; i++)
+					{
+						if (long.TryParse(dataTable.Rows[i][columnName].ToString(), out var rowValue))
+						{
+							total += rowValue;
+						}
+					}
+				}
+			}
+			// N0 formats with group separators for the current culture and no decimals. For
+			// example, 12345 is shown as "12,345" in en-US.
+			Value = total.ToString("N0");
+		}
+
+		protected override async Task DoLoadConfigAsync()
+		{
+			var variables = await GetVariablesAsync();
+			var filterWithUsedVariables = await FilterHelper.GetFinalFilterWithVariablesAsync(
+				variables.Select(av => av.Model),
+				VariablesWithValues.Select(dv => dv.Model),
+				TileModel.Filter,
+				ApplicationDatabase);
+			Filter = await ResolveFilterAsync(filterWithUsedVariables);
+			// UsedVariables is changed on the UI thread, probably because the view binds to it.
+			UIThread.Invoke(() =>
+			{
+				UsedVariables.AddRange(filterWithUsedVariables.UsedVariableWrappers);
+			}, false);
+			// Field and aggregate lists are rebuilt on every config load, so values from an
+			// earlier load are not carried over.
+			FieldNames = new cFieldNames();
+			AggregateFields = new cAggregateFields();
+			if (AggregateValueEnabled)
+			{
+				// The list is always empty here because it was just recreated. The count of rows
+				// is returned under the name "AggregateValue", which ComputeAggregates reads back.
+				if (!AggregateFields.Any())
+				{
+					AggregateFields.Add(new cAggregateField() { Mode = Velrinex.Types.eFieldAggregate.Count, name = "AggregateValue" });
+					FieldNames.Add("AggregateValue");
+				}
+			}
+			else
+			{
+				foreach (var tf in TileModel.TileFields)
+				{
+					if (!FieldNames.Contains(tf.ValueString))
+					{
+						FieldNames.Add(tf.ValueString);
+					}
+					if (tf.Axis == null)
+					{
+						continue;
+					}
+					if (tf.Axis.Type != ChartAxis.VALUE_DATA_MEMBER && (tf.Axis.Type != ChartAxis.ARGUMENT_DATA_MEMBER || !UseArgumentFields))
+					{
+						continue;
+					}
+					// Only the first qualifying field becomes an aggregate. Later value or
+					// argument fields are only requested as plain columns.
+					if (AggregateFields.Count != 0)
+					{
+						continue;
+					}
+					// A value-axis field is always counted, whatever its Aggregation setting. Only
+					// argument fields use SUM, AVG or COUNT. Other aggregation types add nothing.
+					if (tf.Axis.Type == ChartAxis.VALUE_DATA_MEMBER)
+					{
+						AggregateFields.Add(new cAggregateField() { Mode = Velrinex.Types.eFieldAggregate.Count, name = tf.ValueString });
+						continue;
+					}
+					switch (tf.Aggregation.Type)
+					{
+						case Aggregation.SUM:
+							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.Sum);
+							break;
+						case Aggregation.AVG:
+							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.Avg);
+							break;
+						case Aggregation.COUNT:
+							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.Count);
+							break;
+					}
+				}
+			}
+			// Optimize is called last, after the filter is resolved.
+			Filter = Filter.Optimize();
+		}
+		public static string GetSelectedFilter(JObject jObj)
+		{
+			// Returns the string form of the first child token under "Filter", or null when there
+			// is no "Filter" key. A "Filter" key that is present but has no children throws.
+			return jObj["Filter"]?.First.ToString();
+		}
+		public async override void ClickTile()
+		{
+			try
+			{
+				// When a target is set, or when there is no list design, the base click behaviour
+				// is used. Only a tile with a list design opens the grid directly.
+				if (!string.IsNullOrEmpty(TileModel.TargetUuid) || SelectedListDesign == null)
+				{
+					base.ClickTile();
+					return;
+				}
+				string objectName = null;
+				string objectCaption = null;
+				string objectTable = null;
+				string objectType = null;
+				ApplicationDatabase.GetDataObjectInfo(DataObject.Uuid, ref objectName, ref objectCaption, ref objectTable, ref objectType);
+				if (ApplicationDatabase.CanOpenDataObject(DataObject.Uuid))
+				{
+					await OpenDesktopAsync();
+				}
+			}
+			catch (Exception ex)
+			{
+				LogException(ex, ex.Message, true, LogLevel.Error, nameof(ClickTile));
+			}
+		}
+
+		private async Task OpenDesktopAsync()
+		{
+			// This only works when the tile is hosted on a VelrinexDesktop. Otherwise the click
+			// does nothing.
+			var hostDesktop = HostControl as VelrinexDesktop;
+			if (hostDesktop == null)
+			{
+				return;
+			}
+			var desktop = await hostDesktop.OpenNewDesktopAsync(null, null);
+			await desktop.RunAsync(async () =>
+			{
+				await desktop.OpenGridAsync(new VelrinexObject(DataObject.Uuid, DataObject.Uuid, Caption, false), true, false, SelectedListDesign, Caption, null, false, false, null);
+			}, true);
+		}
+
+		private async Task<cFilter> ResolveFilterAsync(FinalFilterWithVariablesModel filterWithUsedVariables)
+		{
+			// A list design's own filter and variables take the place of the tile's filter. The
+			// tile filter is still built so that its used variables are recorded.
+			if (SelectedListDesign != null)
+			{
+				return await BuildListDesignFilterAsync();
+			}
+			return filterWithUsedVariables.FilterWithVariable;
+		}
+		private async Task<cFilter> BuildListDesignFilterAsync()
+		{
+			Velrinex.Database.cFilter newFilter = new cFilter();
+			// If the design cannot be found, an empty filter is returned, so the tile shows data
+			// without any filter.
+			if (!await LoadSelectedListDesign())
+			{
+				return newFilter;
+			}
+
+			var dataObject = TileModel.DataObject;
+			cFilter listDesignFilter = null;
+			var settings = JObject.Parse(SelectedListDesign.SettingsJson);
+			var selectedFilter = GetSelectedFilter(settings);
+			JToken variableValues = null;
+			if (settings["Variables"] != null)
+			{
+				variableValues = settings["Variables"];
+			}
+			var variables = await ApplicationDatabase.GetDashboardVariablesAsync(ApplicationDatabase.GetDashboardUuid(TileModel.DataObject.Uuid));
+			var variablesWithValues = new List<DashboardVariableWithValueModel>();
+			if (variableValues != null)
+			{
+				foreach (var variableToken in variableValues.Children().ToList())
+				{
+					// Entries with no saved value are skipped, so their variable never reaches
+					// variablesWithValues.
+					if (string.IsNullOrEmpty(variableToken.Value<string>("Value")))
+					{
+						continue;
+					}
+					var value = variableToken.Value<object>("Value").ToString();
+					// SingleOrDefault throws if two dashboard variables share a name. The
+					// exception is caught and logged by LoadData.
+					var variable = variables.SingleOrDefault(av => av.Name == variableToken.Value<string>("Name"));
+					if (variable == null)
+					{
+						continue;
+					}
+					// A typed value is used as it stands when the variable has no default, or when
+					// it is a string and not empty. Otherwise the converted default value is used
+					// instead.
+					if (variable.DefaultValue == null || (!string.IsNullOrEmpty(value) && variable.FieldType.Type == eFieldType.String))
+					{
+						variablesWithValues.Add(variable.ToVariableWithValue(new VariableWithValueParametersWrapper()
+						{
+							FieldType = (eFieldType)variable.FieldType,
+							Value = value,
+							DataObjectUuid = dataObject.Uuid
+						}));
+					}
+					else
+					{
+						var converter = new DashboardVariableToDefaultValueConverter(ApplicationDatabase);
+						variablesWithValues.Add(variable.ToVariableWithValue(new VariableWithValueParametersWrapper()
+						{
+							FieldType = (eFieldType)variable.FieldType,
+							Value = converter.Convert(variable.DefaultValue, null, null, null),
+							DataObjectUuid = dataObject.Uuid
+						}));
+					}
+				}
+			}
+
+			if (selectedFilter != null)
+			{
+				var loadedFilter = await ApplicationDatabase.GetFilterAsync(dataObject.Uuid, selectedFilter);
+				if (loadedFilter != null)
+				{
+					listDesignFilter = loadedFilter;
+				}
+			}
+
+			if (listDesignFilter != null && listDesignFilter.Comparisons.Count > 0)
+			{
+				var variableList = variables as IList<DashboardVariableModel> ?? variables.ToList();
+				foreach (var usedVariable in listDesignFilter.Comparisons.Select(glf => glf.Variable).OfType<DashboardVariableModel>().ToList())
+				{
+					var matchingVariable = variableList.FirstOrDefault(av => av.Name == usedVariable.Name);
+					if (matchingVariable == null)
+					{
+						continue;
+					}
+					// Find the comparison by reference to the parsed variable, then put the
+					// dashboard's own variable in its place so ApplyVariablesWithReturningList can
+					// match it by instance.
+					var comparison = listDesignFilter.Comparisons.FirstOrDefault(c => c.Variable == (object)usedVariable);
+					listDesignFilter.Comparisons[listDesignFilter.Comparisons.IndexOf(comparison)].Variable = matchingVariable;
+				}
+
+				var filterWithVariables = await FilterHelper.ApplyVariablesWithReturningList(listDesignFilter, variablesWithValues, variableList, ApplicationDatabase);
+				newFilter = filterWithVariables.Item1;
+				newFilter = newFilter.Normalize();
+				newFilter = await ApplicationDatabase.PrepareFilterAsync(newFilter, dataObject.Uuid);
+				// Drop comparisons left with no value after variables are applied, so a blank
+				// variable does not filter on an empty value. Comparisons that test for null or
+				// empty, carry a non-empty subfilter or have a conjunction are kept.
+				newFilter.Comparisons.RemoveAll(c => (c.Value == null || c.Value.ToString() == string.Empty)
+					&& (c.SubFilter == null || c.SubFilter.Comparisons.Count == 0)
+					&& c.Conjunction == eFieldConjunction.NONE
+					&& c.Comparison != eFieldComparison.NULLOREMPTY
+					&& c.Comparison != eFieldComparison.NOTNULLOREMPTY);
+			}
+			return newFilter;
+		}
+
+		private async ValueTask<bool> LoadSelectedListDesign()
+		{
+			// The design is looked up once per view model. A design that was not found stays null,
+			// so later loads skip the list-design filter.
+			if (!_listDesignLoaded && SelectedListDesign != null)
+			{
+				var dbListDesign = await ApplicationDatabase.GetListDesignAsync(TileModel.DataObject.Uuid, SelectedListDesign.Uuid);
+				if (dbListDesign == null)
+				{
+					// Falls back to a name lookup when the saved uuid no longer exists, for
+					// example after the design was recreated.
+					dbListDesign = await ApplicationDatabase.GetListDesignByNameAsync(TileModel.DataObject.Uuid, SelectedListDesign.Name, false);
+					LogInfo($"List design '{SelectedListDesign.Name}' of tile '{Title}' with uuid '{SelectedListDesign.Uuid}' not found, found by name: {dbListDesign != null}", null, nameof(LoadSelectedListDesign));
+				}
+				SelectedListDesign = dbListDesign;
+				_listDesignLoaded = true;
+			}
+			return SelectedListDesign != null;
+		}
+		
+	}
+}

@@ -1,0 +1,126 @@
+using System.Data;
+using Common.Logging;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Models;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Controls.Dashboard.Models.Tiles;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
+using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
+using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Types;
+using Newtonsoft.Json;
+
+namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
+
+public abstract class QueryableTileViewModel : TileViewModelBase
+{
+
+    public abstract Task<object?> LoadData(bool force = false);
+
+    public virtual async Task<object?> LoadData(IServerConnector connector, string sqlText)
+    {
+        // The login cancellation check sits outside the try, so a cancelled session propagates to
+        // the caller instead of being logged.
+        var token = LoginManager.TokenSource.Token;
+        token.ThrowIfCancellationRequested();
+
+        try
+        {
+            var dataTable = new ServerConnectorDataTable(connector);
+
+            await dataTable.GetDataAsync(sqlText);
+            return dataTable.Data;
+        }
+        catch (Exception ex)
+        {
+            LogLogger.LogLine(this, ex, $"Exception caught: {ex.Message}", true, LogLevel.Error);
+        }
+
+        // On failure the result is a boxed false rather than a table or null, so callers must
+        // check the type of what comes back.
+        return false;
+    }
+    public IServerConnector Connector => Parent!.Connector;
+
+    public DatabaseObjectModel? SelectedDatabaseObject
+    {
+        get => TileModel!.SelectedDatabaseObject;
+        set
+        {
+            TileModel!.SelectedDatabaseObject = value;
+            OnPropertyChanged(nameof(SelectedDatabaseObject));
+        }
+    }
+    public QueryableTileModel TileModel
+    {
+        get => Model as QueryableTileModel;
+        set
+        {
+            SetValue(value);
+            OnPropertyChanged(nameof(TileModel));
+        }
+    }
+
+    /// <summary>
+    /// Edit mode makes the tile always clickable; otherwise it needs a selected object, which
+    /// OpenModuleAsync dereferences without a null check.
+    /// </summary>
+    public override bool CanClickTile()
+    {
+        if (IsEditing)
+        {
+            return true;
+        }
+
+        return SelectedDatabaseObject != null;
+
+    }
+
+    /// <summary>
+    /// async void cannot be awaited, so every exception is caught here; one escaping would go
+    /// unobserved by the caller.
+    /// </summary>
+    public override async void ClickTile()
+    {
+        try
+        {
+            if (base.IsEditing)
+            {
+                base.ClickTile();
+                return;
+            }
+
+            await OpenModuleAsync();
+        }
+        catch (Exception ex)
+        {
+            LogLogger.LogLine(this, ex, ex.Message, true, LogLevel.Error);
+        }
+    }
+
+    private async Task OpenModuleAsync()
+    {
+        var variables = (await GetAllRelevantVariables()).Select(v => v.Model as DashboardVariableModel);
+        var values = RelevantVariables.Select(dv => dv.Model as DashboardVariableWithValueModel);
+
+        var filterLoaded = await LoadFilter(variables, values, TileModel!.Filter, Connector);
+
+        // Locals passed by ref must be initialized first; GetModuleInfo fills them.
+        var name = string.Empty;
+        var caption = string.Empty;
+        var table = string.Empty;
+        var key = string.Empty;
+        GetModuleInfo(Connector, SelectedDatabaseObject!.module, ref name, ref caption, ref table, ref key);
+
+        // When the root object is not a VelrinexDesktop, nothing opens and no error is logged.
+        if ((await Parent!.GetRootObject(null)) as VelrinexDesktop is not { } desktop) return;
+
+        var velrinexObject = new VelrinexObject(SelectedDatabaseObject!.module, SelectedDatabaseObject.module, Title, false);
+        // The module opens with the tile's loaded filter applied.
+        velrinexObject.Filter = filterLoaded.DialogFilter;
+
+        await desktop.ShowNormal(velrinexObject, true, false, null, null, null, false, false, null);
+    }
+}

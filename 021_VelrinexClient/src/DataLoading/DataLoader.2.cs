@@ -1,0 +1,38 @@
+using System.Threading.Tasks;
+using System.Windows;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.Controls.MessageBoxes;
+using Velrinex.Database;
+
+#nullable disable
+namespace DataLoading
+{
+    internal partial class DataLoader
+    {
+        public async Task CancelEditAsync()
+        {
+            // Only an explicit Yes proceeds; No, Cancel or closing the box leaves the server data
+            // untouched.
+            if (VelrinexMessageBox.Show(VelrinexLangConstants.CancelEditQuestion, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
+                return;
+
+            cFields fields = new cFields();
+            fields.Add("field1").Value = null;
+            fields.Add("field2").Value = null;
+            fields.Add("field3").Value = null;
+            fields.Add("field4").Value = null;
+            fields.Add("field5").Value = null;
+
+            // The update targets only records matched by the current selection filter, so the grid
+            // refresh and reload must follow it to show the cleared values.
+            await Connector.UpdateFieldsAsync(mainWindow.TableName, mainWindow.GetSelectionFilter(null), fields);
+
+            VelrinexGrid grid = mainWindow.Grid;
+            // A missing grid is skipped rather than failing before the reload.
+            await (grid?.RefreshAsync() ?? Task.CompletedTask);
+
+            await mainWindow.ReloadAsync();
+        }
+    }
+}

@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Microsoft.WindowsAPICodePack.Dialogs;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Database;
+using Velrinex.Types;
+
+namespace DataLoading
+{
+    internal partial class DataLoader
+    {
+        private readonly VelrinexDesktop mainWindow;
+
+        private IServerConnector Connector
+        {
+            get { return this.mainWindow.ServerConnector; }
+        }
+
+        public DataLoader(VelrinexDesktop desktop)
+        {
+            this.mainWindow = desktop;
+        }
+
+        #region OpenDocument
+
+        public partial Task<String> OpenDocument(bool openReadonly, String objectName, String guid);
+
+        public partial Task<String> OpenDocument(DocumentManagement.OpenDocumentDownloadType downloadType, Boolean forceExternalProcess = false, String objName = "", String guid = "");
+
+        private partial Task<string> OpenObjectDocument(string objectName = "", string guid = "");
+
+        private partial Task<ServerConnectorDataTable> LoadDocumentTable(string documentGUID, string objName = "");
+
+        #endregion
+
+        #region SaveAsDocument
+
+        public partial Task SaveAsDocument();
+
+        private partial Task SaveAsToFolder(List<string> guids);
+
+        private partial Task SaveAsIndividual(List<string> guids);
+
+        #endregion
+
+        internal partial Task CheckOutDocument();
+
+        internal partial Task CheckInDocument();
+
+        internal partial Task CancelDocumentEdit();
+
+        internal partial Task ShowDocumentHistory();
+
+        /// <summary>
+        /// Returns the ids selected in the grid of the active detail view; if there is no such
+        /// grid, or it returns null, falls back to the edit controls or the active selection. The
+        /// result may still be null.
+        /// </summary>
+        private List<string> FindGridGuids()
+        {
+            List<string> guids = null;
+
+            var detailView = this.mainWindow.ActiveContent as VelrinexDetailViewEx;
+            // A detail view whose content is not a VelrinexGrid is treated the same as no detail
+            // view.
+            var grid = (detailView == null ? null : detailView.Content) as VelrinexGrid;
+
+            if (grid != null)
+            {
+                guids = grid.GetSelectedGuids();
+            }
+
+            if (guids == null)
+            {
+                guids = this.mainWindow.GetGuidsFromEditControlliesOrActiveSelection();
+            }
+
+            return guids;
+        }
+
+        /// <summary>
+        /// Returns the chosen folder path, or null when the dialog is closed without confirming.
+        /// </summary>
+        private static string PickSaveFolder()
+        {
+            var dlg = new Microsoft.WindowsAPICodePack.Dialogs.CommonOpenFileDialog();
+            dlg.DefaultDirectory = (string)System.Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+            dlg.IsFolderPicker = true;
+            // Only an existing folder can be confirmed, so callers do not need to create it.
+            dlg.EnsurePathExists = true;
+            dlg.Multiselect = false;
+
+            if (dlg.ShowDialog() == CommonFileDialogResult.Ok)
+            {
+                return dlg.FileName;
+            }
+
+            return null;
+        }
+
+        private static bool IsDocumentObjectName(string objectName)
+        {
+            return objectName == "" || objectName == "" || objectName == "";
+        }
+
+        private static string GetFieldCaption(cObject record)
+        {
+            return ((SafeDictionary<string, cField>)record.Fields)[""].Caption;
+        }
+
+        /// <summary>
+        /// Both values are changed only when the active object matches the compared type; otherwise
+        /// the caller's values are left as passed in.
+        /// </summary>
+        private void ResolveDocumentNames(ref string documentGuid, ref string objectName)
+        {
+            if (this.mainWindow.ActiveDetailView != null)
+            {
+                // The type check ignores case, so any casing of the name matches.
+                if (string.Equals(this.Connector.GetObjectType(this.mainWindow.ActiveDetailView.SelectedObject.Objectname), "", StringComparison.OrdinalIgnoreCase))
+                {
+                    List<string> guids = this.mainWindow.ActiveGrid.GetSelectedGuids();
+
+                    // With an empty selection the incoming guid is kept, but the object name is
+                    // still cleared.
+                    if (guids.Count > 0)
+                    {
+                        documentGuid = guids[0];
+                    }
+
+                    objectName = string.Empty;
+                }
+            }
+            else if (this.mainWindow.ActiveGrid != null)
+            {
+                if (string.Equals(this.mainWindow.ActiveGrid.VelrinexObject.Objectname, "", StringComparison.OrdinalIgnoreCase))
+                {
+                    objectName = string.Empty;
+                }
+            }
+        }
+    }
+}

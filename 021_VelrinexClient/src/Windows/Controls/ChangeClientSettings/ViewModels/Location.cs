@@ -1,0 +1,50 @@
+using Velrinex.Client.Windows.Controls.ChangeClientSettings;
+using System;
+
+namespace Velrinex.Client.Windows.Controls.ChangeClientSettings.ViewModels
+{
+    public class Location : Common.Models.ModelBase
+    {
+        public ClientInfoTag ClientInfoTag
+        {
+            get => _ClientInfoTag;
+            set => _ClientInfoTag = value;
+        }
+        private ClientInfoTag _ClientInfoTag;
+
+        public string Guid
+        {
+            get => _Guid;
+            set => _Guid = value;
+        }
+        private string _Guid;
+
+        public string Name
+        {
+            get => _Name;
+            set => _Name = value;
+        }
+        private string _Name;
+
+        #region Overrides
+        /// <summary>
+        /// Equal when both are Location and Guid strings match; Name and ClientInfoTag do not count
+        /// toward equality.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            var other = obj as Location;
+            return (other != null && other.Guid == this.Guid);
+        }
+
+        /// <summary>
+        /// Hashes only Guid to match Equals; null Guid gives 0, and two null Guids compare equal.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            var hashCode = Guid?.GetHashCode() ?? 0;
+            return hashCode;
+        }
+        #endregion // Overrides
+    }
+}

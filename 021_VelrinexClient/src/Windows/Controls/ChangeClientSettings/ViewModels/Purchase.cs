@@ -1,0 +1,52 @@
+using Velrinex.Client.Common.Models;
+using Velrinex.Client.Windows.Controls.ChangeClientSettings;
+using System;
+
+namespace Velrinex.Client.Windows.Controls.ChangeClientSettings.ViewModels
+{
+    public class Purchase : ModelBase
+    {
+        public ClientInfoTag ClientInfoTag
+        {
+            get => _ClientInfoTag;
+            set => _ClientInfoTag = value;
+        }
+        private ClientInfoTag _ClientInfoTag;
+
+        public string Guid
+        {
+            get => _Guid;
+            set => _Guid = value;
+        } 
+        private string _Guid;
+
+        public string Name
+        {
+            get => _Name;
+            set => _Name = value;
+        }
+        private string _Name;
+
+        #region Overrides
+        /// <summary>
+        /// Equal when both are Purchase and Guid strings match; Name and ClientInfoTag are ignored.
+        /// A Sale with the same Guid is not equal.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            var other = obj as Purchase;
+            return (other != null && other.Guid == this.Guid);
+        }
+
+        /// <summary>
+        /// Hashes only Guid to match Equals; null Guid gives 0. Guid must not change while the
+        /// entry sits in a hashed collection.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            var hashCode = Guid?.GetHashCode() ?? 0;
+            return hashCode;
+        }
+        #endregion // Overrides
+    }
+}

@@ -1,0 +1,298 @@
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Common.Utils.Types;
+using Velrinex.Client.Windows.Basics.Printing;
+using Velrinex.Client.Windows.ControlsV2.Former;
+using Velrinex.Client.Windows.Controls.Desktop.DataLayer;
+using Velrinex.Client.Windows.Controls.Properties;
+using Velrinex.Database;
+using Velrinex.Types;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using Microsoft.Win32;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Basics.Mail;
+
+namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
+{
+    public partial class DesktopPrintManager
+    {
+        /// <summary>
+        /// Chooses one output path per call (e-mail as PDF or TIFF, PDF file, preview, or direct
+        /// print), all sharing one design lookup and one set of dashboard variables loaded up
+        /// front.
+        /// </summary>
+        public async Task Print(ITable table, Guid guid, bool bLabel, PrintType printType, bool encryptFile = false)
+        {
+            using (VelrinexListLabel listLabel = new VelrinexListLabel(LoadedDictionary))
+            {
+                string outputName = Grid?.GetDataSourceName() ?? application.TableName;
+
+                string designKey = GetDesignKey(outputName, guid, bLabel);
+
+                IObjectDesignSetting objectDesignSetting = await LoadObjectDesignSetting(guid, outputName, designKey, bLabel);
+
+                List<Tuple<string, string>> fieldPairs = await GetDashboardVariables(objectDesignSetting);
+
+                if (printType == PrintType.EMail || printType == PrintType.EMailTIFF)
+                {
+                    CurrentEMail = new EMail();
+
+                    CurrentUser.WriteStatus(LoadedDictionary, string.Empty);
+
+                    VelrinexBI bi = null;
+
+                    if (BI != null)
+                    {
+                        bi = BI;
+                    }
+
+                    string outputPath = string.Empty;
+
+                    bool created = false;
+
+                    switch (printType)
+                    {
+                        case PrintType.EMail:
+                            outputPath = GetTempFilePath(string.Concat(LoadedDictionary.GetTableCaption(outputName), NameLookup.GetString(17952)));
+
+                            if (bi != null)
+                            {
+                                // The PDF mail export runs only when a BI is present; without one,
+                                // created stays false and the method returns before any mail is
+                                // built.
+                                created = await listLabel.ExportPdf(outputName, guid, table, false, encryptFile, bLabel, bi.CurrentRow, outputPath, fieldPairs);
+                            }
+                            break;
+                        case PrintType.EMailTIFF:
+                            outputPath = GetTempFilePath(string.Concat(LoadedDictionary.GetTableCaption(outputName), NameLookup.GetString(231824)));
+
+                            List<UniqueFieldValues> uniqueFieldValues = application.FieldNames.Select(fieldName => new UniqueFieldValue(fieldName)).Select(fieldValue => new UniqueFieldValues(fieldValue)).ToList();
+
+                            created = await listLabel.ExportTiff(outputName, guid, uniqueFieldValues, null, false, outputPath, bLabel, fieldPairs);
+                            break;
+                    }
+
+                    // Stops here when the export reported failure, so no mail or draft is opened
+                    // with a missing attachment.
+                    if (!created)
+                    {
+                        return;
+                    }
+
+                    // When UseInternalMail is false, the mail goes out directly through SendMail
+                    // with the exported file as the only attachment; otherwise an editable draft
+                    // window is opened.
+                    if (!new EMail().UseInternalMail(LoadedDictionary))
+                    {
+                        List<string> attachments = new List<string>() { outputPath };
+
+                        if (LoadedDictionary.GetTableType(outputName) == NameLookup.GetString(76604))
+                        {
+                            SendMail(string.Format(Resources.MailSubjectFormat, LoadedDictionary.GetSingleCaption(outputName), CurrentUser.FirstName, CurrentUser.LastName), string.Empty, CurrentUser.EMailAddress, attachments, false, true);
+                        }
+                        else
+                        {
+                            SendMail(LoadedDictionary.GetTableCaption(outputName), string.Empty, CurrentUser.EMailAddress, attachments, false, true);
+                        }
+                    }
+                    else
+                    {
+                        emailView = await ShowEMailWindow(new VelrinexEMail(true), Resources.NewMailTitle);
+
+                        emailView.Initialize(application, outputName, null, LoadedDictionary, CurrentUser);
+
+                        // A pending print request takes priority over the table-type subject
+                        // rules, reusing the stored subject and object name.
+                        if (isPrintPending)
+                        {
+                            emailView.Subject = printSubject;
+                            emailView.Body = lastObjectName;
+                        }
+                        else if (LoadedDictionary.GetTableType(outputName) == NameLookup.GetString(76604))
+                        {
+                            emailView.Subject = string.Concat(new string[] { LoadedDictionary.GetSingleCaption(outputName), NameLookup.GetString(5330), CurrentUser.FirstName, NameLookup.GetString(5330), Resources.MailSubjectSeparator, NameLookup.GetString(231836), CurrentUser.LastName });
+                        }
+                        else
+                        {
+                            emailView.Subject = LoadedDictionary.GetTableCaption(outputName);
+                        }
+
+                        emailView.AttachmentPath = outputPath;
+
+                        if (printType == PrintType.EMail)
+                        {
+                            emailView.AddAttachment(outputPath, string.Concat(emailView.TableCaption, NameLookup.GetString(17952)));
+                        }
+                        else
+                        {
+                            emailView.AddAttachment(outputPath, string.Concat(emailView.TableCaption, NameLookup.GetString(231824)));
+                        }
+
+                        emailView.Show();
+                    }
+                }
+                else if (printType == PrintType.PDF)
+                {
+                    // The PDF path works only from PrintRequest, not from the table, guid or
+                    // outputName arguments, so it returns without a dialog when no request is set.
+                    if (PrintRequest == null)
+                    {
+                        return;
+                    }
+
+                    SaveFileDialog fileDialog = new SaveFileDialog();
+
+                    fileDialog.Filter = Resources.PdfFileFilter;
+                    fileDialog.FileName = string.Concat(LoadedDictionary.GetTableCaption(PrintRequest.TableName), NameLookup.GetString(17952));
+
+                    // The data-based file name is used only for one selected record of the
+                    // matching table type; in every other case the caption-based default set above
+                    // stays.
+                    if (LoadedDictionary.GetTableType(PrintRequest.TableName) == NameLookup.GetString(76604) && PrintRequest.SelectedValues.Count == 1)
+                    {
+                        cFieldNames ffn = new cFieldNames();
+
+                        ffn.Add(NameLookup.GetString(77142));
+                        ffn.Add(NameLookup.GetString(79864));
+
+                        ServerConnectorDataTable tableCopy = new ServerConnectorDataTable(LoadedDictionary, PrintRequest.TableName, ffn);
+
+                        cFilter filter = new cFilter();
+
+                        // Filters on the first value of the first selected row, which is why
+                        // exactly one selection is required.
+                        filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, (object)PrintRequest.SelectedValues[0][0].Value.ToString()));
+
+                        await tableCopy.LoadAsync(filter, null);
+
+                        // With no matching row, the caption-based default name is kept.
+                        if (tableCopy.Table.Rows.Count > 0)
+                        {
+                            DateTime date = Convert.ToDateTime(tableCopy.CurrentRow.GetValue(NameLookup.GetString(79864)));
+
+                            // Swaps a character in the short date, since the date becomes part of
+                            // a file name. The short date follows the current culture, so the
+                            // result depends on the user's regional settings.
+                            string dateText = date.ToShortDateString().Replace(NameLookup.GetString(79724), NameLookup.GetString(5336));
+
+                            string fileName = string.Format(Resources.MailSubjectFormat, LoadedDictionary.GetSingleCaption(outputName), tableCopy.CurrentRow.GetValue(NameLookup.GetString(77142)).ToString(), dateText);
+
+                            fileDialog.FileName = fileName;
+                        }
+                    }
+
+                    fileDialog.DefaultExt = NameLookup.GetString(17952);
+                    fileDialog.Title = Resources.SavePdfTitle;
+
+                    bool? dialogResult = fileDialog.ShowDialog();
+
+                    if (dialogResult != true)
+                    {
+                        return;
+                    }
+
+                    try
+                    {
+                        string filename = fileDialog.FileName;
+
+                        // A confirmed dialog can still return an empty name, which is treated as a
+                        // cancel.
+                        if (filename.Length <= 0)
+                        {
+                            return;
+                        }
+
+                        // A separate list label is created here because this export targets
+                        // PrintRequest rather than the outer instance.
+                        VelrinexListLabel pdfLabel = new VelrinexListLabel(LoadedDictionary);
+
+                        // A request with a BI exports that object's current row; otherwise the
+                        // selection export uses the request's selected values and sort order.
+                        if (PrintRequest.BI != null)
+                        {
+                            await pdfLabel.ExportPdf(PrintRequest.TableName, PrintRequest.Guid, PrintRequest.BI.Table, true, PrintRequest.EncryptFile, false, PrintRequest.BI.CurrentRow, filename, fieldPairs);
+                        }
+                        else
+                        {
+                            await pdfLabel.ExportSelectionPdf(PrintRequest.TableName, PrintRequest.Guid, PrintRequest.SelectedValues, PrintRequest.OrderBy, PrintRequest.EncryptFile, true, filename, false, fieldPairs);
+                        }
+
+                        pdfLabel.Dispose();
+                    }
+                    catch (Exception exc)
+                    {
+                        LogException(exc, NameLookup.GetString(231844));
+
+                        DesktopMessageBox.ShowMessage(string.Concat(Resources.PrintErrorMessage, exc.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                    }
+                }
+                else if (printType == PrintType.Preview)
+                {
+                    // Only the plain grid preview passes a sort order to the viewer; the BI and
+                    // report previews leave it null.
+                    cOrderBy orderBy = null;
+
+                    VelrinexBI bi = null;
+
+                    // Field names and selected values are captured before the report branch
+                    // changes application.TableName and application.Table, so the viewer receives
+                    // the values from before the switch.
+                    List<string> fieldNames = application.FieldNames;
+
+                    List<UniqueFieldValues> uniqueValues = application.SelectedValues;
+
+                    if (BI != null)
+                    {
+                        bi = BI;
+                    }
+
+                    string previewFile;
+
+                    if (bi != null)
+                    {
+                        previewFile = await listLabel.CreatePreviewAsync(outputName, guid, table, true, encryptFile, bLabel, bi.CurrentRow, fieldPairs);
+                    }
+                    else if (Grid != null && Grid.GridType == GridType.Report)
+                    {
+                        // Report grids preview their own report table and current row instead of
+                        // the passed table.
+                        previewFile = await listLabel.CreatePreviewAsync(Grid.ReportTableName, guid, Grid.ReportTable, true, encryptFile, bLabel, Grid.ReportTable.CurrentRow, fieldPairs);
+
+                        // Points the application at the report table after its preview is created,
+                        // so later work against application uses the report.
+                        application.TableName = Grid.ReportTableName;
+                        application.Table = Grid.ReportTable;
+                    }
+                    else
+                    {
+                        // This branch creates the preview synchronously and without the dashboard
+                        // variables or the encryption flag.
+                        previewFile = listLabel.CreatePreview(outputName, guid, table, true, bLabel);
+
+                        orderBy = Grid?.OrderBy;
+                    }
+
+                    // An empty preview file name means nothing was produced, so no viewer is
+                    // opened.
+                    if (previewFile != string.Empty)
+                    {
+                        await ShowViewer(previewFile, outputName, guid, fieldNames, uniqueValues, orderBy);
+                    }
+                }
+                else if (BI != null)
+                {
+                    await listLabel.PrintAsync(outputName, guid, table, bLabel, true, null, null, BI.CurrentRow, fieldPairs);
+                }
+                else
+                {
+                    await listLabel.PrintAsync(outputName, guid, table, bLabel, true, null, null, null, fieldPairs);
+                }
+            }
+        }
+    }
+}

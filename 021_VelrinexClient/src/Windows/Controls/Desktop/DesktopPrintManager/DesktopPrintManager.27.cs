@@ -1,0 +1,71 @@
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.Parsing;
+using Velrinex.Client.Common.Utils.Serialization;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls.Utils.PrintControls;
+using Velrinex.Client.Windows.ControlsV2;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Client.Windows.Forms;
+using Velrinex.Forms;
+using Velrinex.Client.Windows.Controls.Utils.PrintControls.Ecosio;
+using Velrinex.Client.Windows.Controls.Utils.PrintControls.Ecosio.Data;
+using Velrinex.Client.Windows.Controls.Utils.PrintControls.Ecosio.Data.Groups;
+using Velrinex.Client.Windows.DataLayer.Data;
+using Velrinex.Window;
+using Velrinex.Database;
+using Velrinex.Database.Data;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using Velrinex.Client.Windows.Controls.Data;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Logging;
+using Common.Logging;
+using Velrinex.Client.Common.DataLayer.Cache;
+
+namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
+{
+    public partial class DesktopPrintManager
+    {
+        /// <summary>
+        /// Builds and shows a print preview for the selected records and returns the viewer, or
+        /// null when any step throws.
+        /// </summary>
+        public async Task<VelrinexXPSViewer> PrintAsync(string objectName, string fileName, string printGuid, List<string> selectedGuids, List<Velrinex.Client.Common.Utils.Types.UniqueFieldValues> listUniqueFieldValues, cOrderBy orderBy)
+        {
+            try
+            {
+                var mainWindow = this.Host.ParentWindow;
+                var offlineViewer = new VelrinexXPSViewer(this.Host, this.CommandQueue, objectName, printGuid, selectedGuids, listUniqueFieldValues, orderBy);
+                // Only an exact VelrinexBI parent window is passed on; a subclass of it gets null
+                // because of the exact type comparison.
+                offlineViewer.SetParentBI(this.Host.ParentWindow != null && mainWindow.GetType() == typeof(VelrinexBI) ? (VelrinexBI)mainWindow : null);
+
+                offlineViewer.SetFileName(fileName);
+                offlineViewer.SetUniqueFieldValues(listUniqueFieldValues);
+
+                // Focus is set only after the viewer has been shown, since focusing a control that
+                // is not yet displayed has no visible effect.
+                await this.Host.ShowAsync(offlineViewer, "", null, true);
+                offlineViewer.Focus();
+                return offlineViewer;
+            }
+            catch (Exception ex)
+            {
+                // Every error is shown to the user; only a server reinitialize error is also
+                // written to the log.
+                this.ShowError(ex, "");
+
+                if (ex is ServerExceptionReinitialize)
+                {
+                    Logger.Log(ex, null, false, null, LogLevel.Error, "");
+                }
+            }
+
+            // Reached only after an exception, so callers must handle a null viewer.
+            return null;
+        }
+    }
+}

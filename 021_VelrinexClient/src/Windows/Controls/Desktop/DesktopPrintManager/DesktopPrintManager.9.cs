@@ -1,0 +1,90 @@
+using System.IO;
+using System.Text;
+using System.Threading.Tasks;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Database;
+using Velrinex.Types;
+
+namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
+{
+    public partial class DesktopPrintManager
+    {
+        /// <summary>
+        /// Returns the layout for guid, either from the in-memory Store (when refresh is false) or
+        /// from the server, in which case the Store entry is updated too. If nothing is found, an
+        /// empty setting is returned.
+        /// </summary>
+        private static async Task<ServerConnector.ObjectDesignSetting> GetPrintSetting(string guid, IServerConnector connector, string fileName, bool refresh = true)
+        {
+            ServerConnector.ObjectDesignSetting setting = new ServerConnector.ObjectDesignSetting();
+            ServerConnectorDataTable? dataTable = null;
+
+            // A cache hit returns a copy holding only Report and Parameters. PrintJourney and
+            // Parameter are not read on this path.
+            if (!refresh)
+            {
+                var lSetting = GetSetting(Store, guid);
+                if (lSetting != null)
+                {
+                    setting.Report = lSetting.Report;
+                    setting.Parameters = lSetting.Parameters;
+                    return setting;
+                }
+            }
+
+            cFieldNames fields = new cFieldNames();
+            fields.Add("Guid");
+            fields.Add("Report");
+            fields.Add("Parameter");
+            fields.Add("PrintJourney");
+            fields.Add("Translation");
+
+            dataTable = new ServerConnectorDataTable(connector, "PrintSetting", fields);
+            var lFilter = new cFilter();
+            // An empty guid adds no filter, so every PrintSetting row is requested.
+            if (!string.IsNullOrEmpty(guid))
+            {
+                lFilter.And.Add(new cFilterComparison("Guid", eFieldComparison.Equal, guid));
+            }
+
+            var getSettingTask =
+                 dataTable.FillAsync(lFilter, null);
+
+            await getSettingTask;
+
+            if (dataTable.Rows.Count > 0)
+            {
+                setting.Report = dataTable.Fields["Report"].Value;
+                // Parameters is taken from the Translation field, not from Parameter. The
+                // Parameter field goes into the Store entry below.
+                setting.Parameters = dataTable.Fields["Translation"].ValueObject;
+
+                var lPrintSetting = GetSetting(Store, guid);
+                if (lPrintSetting == null)
+                {
+                    lPrintSetting = new PrintJobModels.PrintJob();
+                    Store.Add(lPrintSetting);
+                }
+
+                // The Store keeps one entry per guid. An existing entry is overwritten in place,
+                // not duplicated.
+                lPrintSetting.Guid = guid;
+                lPrintSetting.PrintJourney = dataTable.Fields["PrintJourney"].Value;
+                lPrintSetting.Parameter = connector.ResolveParameters(dataTable.Fields["Parameter"].Value);
+                lPrintSetting.Report = setting.Report;
+                lPrintSetting.Parameters = setting.Parameters;
+
+                // An empty fileName skips the file write.
+                if (fileName.Length > 0)
+                {
+                    File.WriteAllText(fileName, lPrintSetting.Report, Encoding.UTF8);
+                }
+            }
+
+            return setting;
+        }
+
+    }
+
+}

@@ -1,0 +1,170 @@
+using Velrinex.Client.Common.Utils;
+using Unity;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using Velrinex.Forms;
+using Velrinex.Types;
+using Velrinex.Types.BasicIO;
+using Velrinex.Client.Common.DataLayer.ServerClasses.Notes;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.Logging;
+using System.Timers;
+using Velrinex.Client.Common.DataLayer.RemoteServices.System;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.DataLayer.Tasks;
+using Velrinex.Client.Common.DataLayer.RemoteServices.Security;
+using Velrinex.Client.Common.DataLayer.ServerClasses.Planning;
+using Velrinex.Client.Logon;
+using Velrinex.Client.Windows.Controls.Planning;
+using System.Windows.Threading;
+using Velrinex.Client.Windows.Controls.Notes;
+using Velrinex.Client.Common.Notes;
+using Velrinex.Client.Windows.Controls.Planning.Tardis;
+using Velrinex.Client.Windows.Controls.Documents;
+using Velrinex.Client.Windows.Controls.Planning.Event;
+using Velrinex.Client.Windows.Controls.Files;
+using Velrinex.Client.Windows.Controls.System;
+using Velrinex.Client.Common.DataLayer.RemoteServices.Offers;
+using Velrinex.Client.Windows.Controls.Offers;
+using Velrinex.Client.Windows.Controls.Partners;
+using Velrinex.Client.Common.DataLayer.RemoteServices.Translation;
+using Velrinex.Client.Common.DataLayer.RemoteServices.Monitoring;
+using Velrinex.Client.Windows.Controls.Categories;
+using Velrinex.Client.Windows.Controls.Msg;
+using Velrinex.Client.Windows.Controls.RomanV2;
+using System.Windows.Controls.Primitives;
+using System.Web;
+using Giraffe;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaction logic for DesktopMenu.xaml
+    /// </summary>
+    public partial class DesktopMenu : UserControl, IDesktop
+    {
+		private async Task FilterGroupsAsync(string filtertext)
+		{
+			try
+			{
+				// Whitespace-only text counts as no filter, so it skips the database search and
+				// restores the recent and favorites groups.
+				isUpdating = filtertext.Trim().Length > 0;
+				HasVisibleGroups = false;
+
+				// Only groups passing IsGroupFiltered are changed; the others keep their current
+				// visibility.
+				foreach (var group in Groups.Where(IsGroupFiltered))
+				{
+					if (group.MatchesFilter(filtertext))
+					{
+						HasVisibleGroups = true;
+						group.Visibility = Visibility.Visible;
+					}
+					else
+						group.Visibility = Visibility.Collapsed;
+				}
+
+				menuTree.Filter(this, filtertext);
+				UpdateFocus();
+
+				if (isUpdating && isReady)
+				{
+					try
+					{
+						if (parentElement != null)
+							BusyIndicator.IsBusy = true;
+
+						// Awaited before the selection is cleared and the special groups are
+						// updated, so those steps run after the results are added.
+						await FilterDatabaseObjectsAsync(filtertext.Trim());
+					}
+					finally
+					{
+						// The busy indicator is cleared even if the search throws.
+						if (parentElement != null)
+							BusyIndicator.IsBusy = false;
+					}
+				}
+
+				if (selectedItem != null)
+				{
+					selectedItem.FilterState = DesktopGroupItemFilterState.Normal;
+					itemPopup.IsOpen = false;
+				}
+
+				// Clear the selection, since the selected item may now be hidden.
+				SelectedGroup = null;
+				SelectedEntry = null;
+
+				if (isUpdating)
+				{
+					if (recentGroup != null)
+						recentGroup.Visibility = Visibility.Collapsed;
+					if (favoritesGroup != null)
+						favoritesGroup.Visibility = Visibility.Collapsed;
+				}
+				else
+				{
+					// With no filter, recent and favorites show only when they have entries.
+					if (recentGroup != null)
+						recentGroup.Visibility = recentGroup.Children.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
+					if (favoritesGroup != null)
+						favoritesGroup.Visibility = favoritesGroup.Children.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
+					if (searchResultsGroup != null)
+						searchResultsGroup.Visibility = Visibility.Collapsed;
+				}
+			}
+			catch (Exception ex)
+            {
+				// Errors are reported to the user and not rethrown, so callers never see an
+				// exception.
+				myevents.OnError(this, ex, $"Fehler beim Aktualisieren der Auswahl!");
+			}
+		}
+		private async Task FilterAsync(string filtertext, bool bFilterDatabaseObjects)
+		{
+			try
+			{
+				// A false argument suppresses the database search for this one pass.
+				isReady = bFilterDatabaseObjects;
+				await FilterDataTableAsync(filtertext, null);
+			}
+			finally
+			{
+				// Always reset to true, even if filtering throws, so later passes search the
+				// database again.
+				isReady = true;
+			}
+		}
+		private async Task FilterDatabaseObjectsAsync(string filtertext)
+		{
+			try
+			{
+				List<IObjectSearchRecord> dsobjects = null;
+
+				isLoading = true;
+				// The name search runs off the UI thread, so the control stays responsive while it
+				// runs.
+				dsobjects = await Task.Run(() => FindObjectsByName(filtertext));
+				isLoading = false;
+
+				// Results only apply if the search field still holds this text. A slower, older
+				// search finishing after the user typed more is discarded.
+				if ((this.SearchField.Text == filtertext) && (dsobjects != null))
+					AddDatasourceObjects(dsobjects);
+			}
+			catch (Exception ex)
+			{
+				myevents.OnError(this, ex, $"Fehler beim Aktualisieren der Auswahl!");
+			}
+		}
+	}
+}

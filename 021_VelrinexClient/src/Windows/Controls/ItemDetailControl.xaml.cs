@@ -1,0 +1,50 @@
+using System;
+using Velrinex.Client.Windows.ControlsV2;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.ServerConnector;
+using System.Threading.Tasks;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public class OrderPositionDesc
+    {
+        public int? PositionNumber { get; set; }
+
+        public string NotDeliverableList { get; set; }
+    }
+
+    public class DummyVelrinexPlugin : PluginObject
+    {
+        public override async Task DoEvent(IEvent @event)
+        {
+            // The base handler runs first, so its work on the event is done before this plugin
+            // supplies a control.
+            await base.DoEvent(@event);
+
+            if (string.Equals(@event.Type, "new_items", StringComparison.OrdinalIgnoreCase))
+            {
+                // Data of any other type gives null, and the event is left untouched.
+                var ev = @event.Data as VelrinexDetailViewEx.EventCreateDetailControl;
+                if (ev != null)
+                {
+                    if (string.Equals(ev.View.GetObjectType(ev.DetailId.TypeId), "", StringComparison.OrdinalIgnoreCase))
+                    {
+                        var propGrid = new VelrinexPropertyGrid(ev.View, ev.ViewController, ev.DetailId);
+                        ev.DetailControl = propGrid;
+                        // Handled is set only after DetailControl is assigned, so an event marked
+                        // handled here always carries the property grid.
+                        ev.Handled = true;
+                    }
+                }
+            }
+        }
+
+        public override void Init(IServerConnector connector)
+        {
+            base.Init(connector);
+            // Raises a "new_items" event once base setup is done; DoEvent matches that type
+            // ignoring case.
+            this.Connector.ProcessEvent(new Event(connector, (IPluginObject)this, "new_items"));
+        }
+    }
+}

@@ -1,0 +1,198 @@
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Lua;
+using Velrinex.Client.Common.Lua.Database;
+using Velrinex.Client.Common.Lua.LuaInterfaces;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Database;
+using Velrinex.Types;
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace Velrinex.Client.Windows.Controls.Lua
+{
+    public partial class LuaDBProvider
+    {
+        public string Insert(string name, object rawFields)
+        {
+            cFields fields = new cFields();
+
+            var fieldsAsTables = LuaEngine.ConvertToILuaTable(rawFields);
+            // Two shapes are accepted: a flat {name, value} pair, or a list of such pairs like
+            // {{"A", 1}, {"B", 2}}. Lua tables are 1-based, so index 1 is the first entry. If the
+            // table is empty, no field is added and the insert is still sent with an empty field
+            // list.
+            if (CountCollectionItems(fieldsAsTables.Values) >= 1)
+            {
+                // 1. Wert ist Name, 2. ist value Paar
+                if (CountCollectionItems(fieldsAsTables.Values) == 2 && fieldsAsTables[1] is string)
+                    fields.Add(fieldsAsTables[1] as string, new cField(fieldsAsTables[1] as string, fieldsAsTables[2]));
+
+                // lua array aus {{}, {}} 
+                if (LuaEngine.IsLuaTable(fieldsAsTables[1]))
+                {
+                    // Only the shape of the first entry decides list mode. Later entries that are
+                    // not tables are skipped instead of failing the whole insert.
+                    foreach (var fieldAsObject in fieldsAsTables.Values)
+                    {
+                        if (!LuaEngine.IsLuaTable(fieldAsObject))
+                            continue;
+                        var fieldAsTable = LuaEngine.ConvertToILuaTable(fieldAsObject);
+                        // A pair needs exactly two values and a string name. Anything else, such
+                        // as {"A"} or {1, 2}, is dropped without an error.
+                        if (fieldAsTable.Values.Count == 2 && fieldAsTable[1] is string fieldNameAsString)
+                            fields.Add(fieldNameAsString, new cField(fieldNameAsString, fieldAsTable[2]));
+                    }
+                }
+            }
+
+            return serverConnector.Insert(name, fields).ResultOnUi<string>();
+        }
+
+        public LuaTask InsertAsync(ILuaEngine engine, string name, object rawFields)
+        {
+            LuaTask runningTask = new LuaTask(engine);
+            cFields fields = new cFields();
+
+            var fieldsAsTables = LuaEngine.ConvertToILuaTable(rawFields);
+            if (fieldsAsTables.Values.Count >= 1)
+            {
+                // 1. Wert ist Name, 2. ist value Paar
+                if (fieldsAsTables.Values.Count == 2 && fieldsAsTables[1] is string)
+                    fields.Add(fieldsAsTables[1] as string, new cField(fieldsAsTables[1] as string, fieldsAsTables[2]));
+
+                // lua array aus {{}, {}} 
+                if (LuaEngine.IsLuaTable(fieldsAsTables[1]))
+                {
+                    // This does the same filtering as Insert, written as a query. Null results
+                    // from the conversion are skipped along with tables that do not hold exactly
+                    // two values.
+                    foreach (var fieldAsTable in fieldsAsTables.Values.Where(LuaEngine.IsLuaTable).Select(LuaEngine.ConvertToILuaTable).Where(x => x != null && x.Values.Count == 2))
+                        fields.Add(fieldAsTable[1] as string, new cField(fieldAsTable[1] as string, fieldAsTable[2]));
+                }
+            }
+
+            // The returned task is not awaited here. The script gets the LuaTask at once, and the
+            // server call runs on the thread pool.
+            runningTask.Run(Task.Run(() => serverConnector.Insert(name, fields)));
+            return runningTask;
+        }
+
+        public string AddDocument(string databaseObjectName, string fileName, string name, object rawFields)
+        {
+            // The awaited server call is wrapped in Task.Run, and its result is then taken
+            // synchronously through ResultOnUi.
+            return Task.Run(async () =>
+            {
+                return await serverConnector.AddDocument(databaseObjectName, fileName, name, rawFields);
+            }).ResultOnUi<string>();
+        }
+
+        public LuaTask AddDocumentAsync(ILuaEngine engine, string databaseObjectName, object fileName, string name, object rawFields)
+        {
+            LuaTask runningTask = new LuaTask(engine);
+            var fieldsAsTable = LuaEngine.ConvertToILuaTable(rawFields);
+            // This runs synchronously before anything is queued, so a failed check never starts an
+            // upload.
+            if (!serverConnector.FieldExists(databaseObjectName, "").ResultOnUi<bool>())
+            {
+                // A separate task is returned already marked as failed, so the script sees the
+                // error through the usual LuaTask error fields.
+                LuaTask failedTask = new LuaTask(engine);
+                failedTask.HasError = true;
+                failedTask.ErrorMessage = "";
+                return failedTask;
+            }
+
+            var result = Task.Run(async () =>
+            {
+                await serverConnector.AddDocument(databaseObjectName, fileName, name, fieldsAsTable);
+            });
+            runningTask.Run(result);
+            return runningTask;
+        }
+
+        public LuaTask UpdateAsync(ILuaEngine engine, string name, string guid, object rawFields)
+        {
+            LuaTask runningTask = new LuaTask(engine);
+            cFields fields = new cFields();
+
+            var fieldsAsTables = LuaEngine.ConvertToILuaTable(rawFields);
+            if (CountCollectionItems(fieldsAsTables.Values) >= 1)
+            {
+                // 1. Wert ist Name, 2. ist value Paar
+                if (CountCollectionItems(fieldsAsTables.Values) == 2 && fieldsAsTables[1] is string)
+                    fields.Add(fieldsAsTables[1] as string, new cField(fieldsAsTables[1] as string, fieldsAsTables[2]));
+
+                // lua array aus {{}, {}} 
+                if (LuaEngine.IsLuaTable(fieldsAsTables[1]))
+                {
+                    // Fields are built the same way as for InsertAsync. Only the guid filter below
+                    // limits which record is changed.
+                    foreach (var fieldAsTable in fieldsAsTables.Values.Where(LuaEngine.IsLuaTable).Select(LuaEngine.ConvertToILuaTable).Where(x => x != null && x.Values.Count == 2))
+                        fields.Add(fieldAsTable[1] as string, new cField(fieldAsTable[1] as string, fieldAsTable[2]));
+                }
+            }
+
+            runningTask.Run(Task.Run(() => serverConnector.Update(name, new cGuidFilterGroup(guid), fields)));
+            return runningTask;
+        }
+        public cField GetCField(string databaseObjectName, string fieldName)
+        {
+            return serverConnector.GetCField(databaseObjectName, fieldName).ResultOnUi<cField>();
+        }
+
+        public object GetDatabaseObjectProperties(string databaseObjectName)
+        {
+            string displayNamesWithoutNumbers = string.Empty;
+            string controlTypeNames = string.Empty;
+            string dbTypes = string.Empty;
+            string definitions = string.Empty;
+            string references = string.Empty;
+            string ui = string.Empty;
+            bool hidden = false;
+            bool required = false;
+            bool isUnique = false;
+            bool isNullable = false;
+            bool isPrimaryKey = false;
+
+            // The out arguments are positional, so their order must match the connector's
+            // signature. Swapping two strings or two bools would compile but mix up the
+            // properties.
+            serverConnector.GetDatabaseObjectProperties(databaseObjectName, out ui, out displayNamesWithoutNumbers, out controlTypeNames, out dbTypes, out isPrimaryKey, out isNullable, out isUnique, out required, out hidden, out definitions, out references);
+            DatabaseProperties databaseProperties = new DatabaseProperties();
+            databaseProperties.TableName = databaseObjectName;
+            databaseProperties.Primary = isPrimaryKey;
+            databaseProperties.Unique = isUnique;
+            databaseProperties.Hidden = hidden;
+            databaseProperties.Nullable = isNullable;
+            databaseProperties.Required = required;
+            databaseProperties.UiAttributes = ui;
+            databaseProperties.NameWithoutNumbers = displayNamesWithoutNumbers;
+            databaseProperties.ControlTypes = controlTypeNames;
+            databaseProperties.DbTypes = dbTypes;
+            databaseProperties.Definitions = definitions;
+            databaseProperties.Refs = references;
+            // The result is returned as object so scripts receive the property bag as is.
+            return databaseProperties;
+        }
+
+        public void Delete(string tableName, string guid)
+        {
+            // A missing table name or guid makes this a silent no-op, and nothing is sent to the
+            // server.
+            if (string.IsNullOrEmpty(tableName) || string.IsNullOrEmpty(guid))
+                return;
+
+            // The caller blocks until the server delete completes. Exceptions from the delete
+            // surface here wrapped by Wait.
+            Task.Run(async () =>
+            {
+                await serverConnector.Delete(tableName, new cGuidFilterGroup(guid));
+            }).Wait();
+        }
+    }
+}

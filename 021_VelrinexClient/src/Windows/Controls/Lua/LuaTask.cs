@@ -1,0 +1,113 @@
+using System;
+using System.Threading.Tasks;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Lua;
+using Velrinex.Client.Common.Lua.Common;
+
+namespace Velrinex.Client.Windows.Controls.Lua
+{
+    public class LuaTask : ILuaTask
+    {
+        public event TaskEventHandler? TaskCompleted;
+        protected virtual void OnTaskCompleted(LuaTaskEventArgs args)
+        {
+            TaskCompleted?.Invoke(this, args);
+        }
+        public object? Result { get; private set; }
+        public bool Complete { get; set; } = false;
+        public bool Failed { get; set; } = false;
+
+        public LuaEngine Engine { get; }
+
+        public string? ExceptionMessage { get; set; }
+        public Task? Task { get; set; }
+
+        public LuaTask(ILuaEngine engine)
+        {
+            // Throws InvalidCastException if the engine is not a LuaEngine.
+            Engine = (LuaEngine)engine;
+        }
+
+        public void AddEvent(string eventName, string luaFunctionName)
+        {
+            // Only the "complete" event name is recognised, in any letter case. Any other name is
+            // ignored.
+            if (eventName.ToLower() == "complete")
+            {
+                // If the work has already finished, the event has already fired, so the callback
+                // runs here with the stored outcome. Its Complete is true only when the run did
+                // not fail.
+                if (this.Complete)
+                {
+                    ExecuteOnLua(luaFunctionName, this, new LuaTaskEventArgs() { Complete = !this.Failed, Result = this.Result, Message = this.ExceptionMessage });
+                }
+                this.TaskCompleted += (sender, args) => ExecuteOnLua(luaFunctionName, sender, args);
+            }
+        }
+
+        private void ExecuteOnLua(string functionName, object? sender, object? args)
+        {
+            // The script function receives the task and the event args as its two arguments.
+            Engine.executeMethod(functionName, new object?[] { sender, args });
+        }
+
+        public async Task Run<T>(Task<T> task)
+        {
+            try
+            {
+                Result = await task;
+                // Complete is set before the event is raised, so handlers, and AddEvent calls made
+                // from them, see the finished state.
+                Complete = true;
+                this.OnTaskCompleted(new LuaTaskEventArgs() { Complete = true, Result = this.Result, Message = string.Empty });
+
+            }
+            catch (Exception ex)
+            {
+                Complete = true;
+                this.Failed = true;
+                this.ExceptionMessage = ex.Message;
+                this.OnTaskCompleted(new LuaTaskEventArgs() { Complete = false, Result = null, Message = this.ExceptionMessage });
+            }
+        }
+
+        public async Task Run(Task task)
+        {
+            this.Task = task;
+            try
+            {
+                await task;
+                Complete = true;
+                this.OnTaskCompleted(new LuaTaskEventArgs() { Complete = true, Result = null, Message = string.Empty });
+            }
+            catch (Exception ex)
+            {
+                this.LogError(ex, "Error while running Lua task.");
+                // A failure still counts as complete. Failed and ExceptionMessage tell it apart,
+                // and the event args report Complete as false.
+                Complete = true;
+                this.Failed = true;
+                this.ExceptionMessage = ex.Message;
+                this.OnTaskCompleted(new LuaTaskEventArgs() { Complete = false, Result = null, Message = this.ExceptionMessage });
+            }
+        }
+
+        /// <summary>
+        /// Starts the run without awaiting it, so the caller gets the wrapper at once. Run catches
+        /// the task's exceptions, so the discarded task does not end faulted because of them.
+        /// </summary>
+        public static LuaTask RunAsLuaTask<T>(Task<T> task, LuaEngine luaEngine)
+        {
+            LuaTask ret = new LuaTask(luaEngine);
+            _ = ret.Run(task);
+            return ret;
+        }
+        public static LuaTask RunAsLuaTask(Task task, LuaEngine luaEngine)
+        {
+            LuaTask ret = new LuaTask(luaEngine);
+            _ = ret.Run(task);
+            return ret;
+        }
+        
+    }
+}

@@ -1,0 +1,172 @@
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Controls.Dialogs;
+using Velrinex.Database;
+using Velrinex.Types;
+using Newtonsoft.Json;
+using System;
+using System.Runtime.Serialization;
+using System.Threading.Tasks;
+using System.Windows;
+
+namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
+{
+    [DataContract]
+    public class DesignSetting
+    {
+        [DataMember]
+        public string Name { get; set; }
+
+        [DataMember]
+        public string Layout { get; set; }
+
+        [IgnoreDataMember]
+        public string ReportName { get; set; }
+
+        [IgnoreDataMember]
+        public string ReportGuid { get; set; }
+
+        [IgnoreDataMember]
+        public string TypeName { get; internal set; }
+
+        /// <summary>
+        /// Inserts a new design or, after confirmation, overwrites the layout of the one with the
+        /// same name; false only after an error.
+        /// </summary>
+        public async Task<bool> Save(IServerConnector connector)
+        {
+            DesignSetting setting = this;
+
+            try
+            {
+                ServerConnectorDataTable entityData = new ServerConnectorDataTable(connector, connector.EntityPrefix + connector.MainEntityPrefix, null);
+
+                cFilter filter = new cFilter();
+                filter.Comparisons.Add(new cFilterComparison(nameof(Types.T_SYS_Report.GUID), eFieldComparison.equal, setting.ReportGuid));
+                // The report name is parsed as a filter expression, not compared as a plain value,
+                // so it must be valid filter syntax.
+                filter.Comparisons.Add(cFilterComparison.Parse(setting.ReportName));
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.and, nameof(setting.Name), eFieldComparison.equal, setting.Name));
+
+                await entityData.LoadAsync(filter, null);
+
+                if (entityData.Data.Rows.Count == 0)
+                {
+                    // Only Name and Layout are DataMembers, so the stored JSON holds these two;
+                    // the report fields are kept in their own columns instead.
+                    string layout = JsonConvert.SerializeObject(setting);
+
+                    cFields fields = new cFields();
+                    fields.Add(nameof(Types.T_SYS_Report.GUID)).Value = setting.ReportGuid;
+                    fields.Add(nameof(setting.ReportName)).Value = setting.ReportName;
+                    fields.Add(nameof(setting.Name)).Value = setting.Name;
+                    fields.Add(nameof(setting.Layout)).Value = layout;
+
+                    await connector.InsertAsync(connector.EntityPrefix + connector.MainEntityPrefix, fields);
+
+                    return true;
+                }
+
+                // Declining the overwrite still returns true, so callers cannot tell a skipped
+                // save from a written one.
+                if (MessageDialog.Show(string.Format(Properties.Resources.DesignAlreadyExists, setting.Name), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes)
+                {
+                    // The JSON wraps the current Layout, so each save nests the previous Layout
+                    // string one level deeper inside the new one.
+                    string layout = JsonConvert.SerializeObject(setting);
+
+                    // Edit and set act on the row matched by the filter above; the stored GUID,
+                    // report name and name are left as they were.
+                    await entityData.EditAsync();
+                    await entityData.SetValueAsync(nameof(setting.Layout), layout);
+                    await entityData.SaveAsync();
+                }
+
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Windows.Helpers.ErrorReporter.Report(setting, ex, "Fehler beim Speichern des Layouts.");
+                MessageDialog.Show(string.Format(Properties.Resources.ErrorMessage, ex.Message), MessageBoxButton.OK, MessageBoxImage.Error, null, true);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Returns null when nothing or more than one row matches, or after an error has been shown
+        /// to the user; reportGuid takes no part in the lookup.
+        /// </summary>
+        public static async Task<DesignSetting> GetDesignByGuid(IServerConnector connector, string reportGuid, string designGuid)
+        {
+            try
+            {
+                ServerConnectorDataTable entityData = new ServerConnectorDataTable(connector, connector.EntityPrefix + connector.MainEntityPrefix, null);
+
+                cFilter filter = new cFilter();
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.and, nameof(T_SYS_Report).ToUpper() + "_GUID", eFieldComparison.equal, designGuid));
+
+                await entityData.LoadAsync(filter, null);
+
+                DesignSetting result = null;
+
+                // Zero or several matching rows both yield null rather than an error.
+                if (entityData.Rows.Count == 1)
+                {
+                    // Only Name and Layout come back from the JSON; ReportName, ReportGuid and
+                    // TypeName stay null on the returned object.
+                    result = JsonConvert.DeserializeObject<DesignSetting>(entityData.Rows[0]["Layout"].ToString());
+                }
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                Windows.Helpers.ErrorReporter.Report(typeof(DesignSetting), ex, "Fehler beim Load des Layouts.");
+                MessageDialog.Show(string.Format(Properties.Resources.ErrorMessage, ex.Message), MessageBoxButton.OK, MessageBoxImage.Error, null, true);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Looks up the current user's design flagged as default for the report, matching on this
+        /// entity's GUID.
+        /// </summary>
+        public static async Task<DesignSetting> GetDefaultDesign(IServerConnector connector, string reportName)
+        {
+            cFilter filter = new cFilter();
+            filter.Comparisons.Add(new cFilterComparison(nameof(Types.T_SYS_Report.GUID), eFieldComparison.equal, connector.GetEntityGuid(connector.EntityPrefix + connector.MainEntityPrefix)));
+            filter.Comparisons.Add(new cFilterComparison("IS_DEFAULT", eFieldComparison.equal, "1"));
+            filter.Comparisons.Add(new cFilterComparison("USER_GUID", eFieldComparison.equal, connector.CurrentUser.Guid));
+            filter.Comparisons.Add(cFilterComparison.Parse(reportName));
+
+            cFieldNames fieldNames = new cFieldNames();
+            fieldNames.Add("Layout");
+            fieldNames.Add(nameof(ReportName));
+
+            ServerConnectorDataTable entityData = new ServerConnectorDataTable(connector, connector.EntityPrefix + connector.MainEntityPrefix, fieldNames);
+
+            // A failed load is only reported, not shown; the method then returns null as if no
+            // default existed.
+            try
+            {
+                await entityData.LoadAsync(filter, null);
+            }
+            catch (Exception ex)
+            {
+                Windows.Helpers.ErrorReporter.Report(typeof(DesignSetting), ex, "Fehler beim Load des Layouts.");
+            }
+
+            DesignSetting result = null;
+
+            if (entityData.Rows.Count > 0)
+            {
+                // With several default rows the last one loaded wins; the order is whatever the
+                // server returns.
+                result = JsonConvert.DeserializeObject<DesignSetting>(entityData.Rows[entityData.Rows.Count - 1]["Layout"].ToString());
+            }
+
+            return result;
+        }
+    }
+}

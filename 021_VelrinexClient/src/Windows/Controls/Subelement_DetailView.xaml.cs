@@ -1,0 +1,316 @@
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Basics.Win32;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.Controls.Extensions;
+using Velrinex.Client.Windows.Controls.Interfaces;
+using Velrinex.Client.Windows.Controls.InternalEvent.Args;
+using Velrinex.Client.Windows.ControlsV2;
+using Velrinex.Database;
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using DevExpress.Xpf.Bars;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json;
+using Velrinex.Client.Common.ValueConverter;
+using Velrinex.Client.Common.Extensions;
+using Velrinex.Client.Common.LuaExtensions;
+using VelrinexLuaHandling;
+using static System.Runtime.CompilerServices.RuntimeHelpers;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Windows.Controls.Fields.BaseClasses;
+using Velrinex.Client.Common.LuaExtensions.Lua;
+using Velrinex.Client.Common.LuaExtensions.Lua.LuaTypes;
+using Newtonsoft.Json.Bson;
+using Velrinex.Client.Controls.Dashboard.BusinessLogic;
+using System.Diagnostics;
+using Newtonsoft.Json.Converters;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer, System.Windows.Markup.IComponentConnector
+    {
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "6.0.10.0")]
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
+        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
+        {
+            switch (connectionId)
+            {
+                case 1:
+                    this.GridMainNew = ((System.Windows.Controls.Grid)(target));
+                    return;
+                case 2:
+                    this.GridMain = ((System.Windows.Controls.Grid)(target));
+                    return;
+                case 3:
+                    this.ColDesignMode = ((System.Windows.Controls.ColumnDefinition)(target));
+                    return;
+                case 4:
+                    this.ColForm = ((System.Windows.Controls.ColumnDefinition)(target));
+                    return;
+                case 5:
+                    this.pnlFullScreenContainer = ((System.Windows.Controls.DockPanel)(target));
+                    return;
+                case 6:
+                    this.headerBarManager = ((DevExpress.Xpf.Bars.BarManager)(target));
+                    return;
+                case 7:
+                    this.bgFont = ((DevExpress.Xpf.Ribbon.BarButtonGroup)(target));
+                    return;
+                case 8:
+                    this.bgFontSizeChange = ((DevExpress.Xpf.Ribbon.BarButtonGroup)(target));
+                    return;
+                case 9:
+                    this.bGrowFont = ((DevExpress.Xpf.Bars.BarButtonItem)(target));
+                    return;
+                case 10:
+                    this.bReduceFont = ((DevExpress.Xpf.Bars.BarButtonItem)(target));
+                    return;
+                case 11:
+                    this.bgFontModifiers = ((DevExpress.Xpf.Ribbon.BarButtonGroup)(target));
+                    return;
+                case 12:
+                    this.bBold = ((DevExpress.Xpf.Bars.BarCheckItem)(target));
+                    return;
+                case 13:
+                    this.bItalic = ((DevExpress.Xpf.Bars.BarCheckItem)(target));
+                    return;
+                case 14:
+                    this.bgRibbonEditPart = ((DevExpress.Xpf.Ribbon.BarButtonGroup)(target));
+                    return;
+                case 15:
+                    this.bsiRibbonWidth = ((DevExpress.Xpf.Bars.BarStaticItem)(target));
+                    return;
+                case 16:
+                    this.bgTools = ((DevExpress.Xpf.Ribbon.BarButtonGroup)(target));
+                    return;
+                case 17:
+                    this.bDisableTabStop = ((DevExpress.Xpf.Bars.BarCheckItem)(target));
+                    return;
+                case 18:
+                    this.bVisible = ((DevExpress.Xpf.Bars.BarCheckItem)(target));
+                    return;
+                case 19:
+                    this.tooltipTools = ((DevExpress.Xpf.Ribbon.BarButtonGroup)(target));
+                    return;
+                case 20:
+                    this.bFontColor = ((DevExpress.Xpf.Office.UI.BarSplitButtonColorEditItem)(target));
+                    return;
+                case 21:
+                    this.bFillColor = ((DevExpress.Xpf.Office.UI.BarSplitButtonColorEditItem)(target));
+                    return;
+                case 22:
+                    this.headerRibbon = ((DevExpress.Xpf.Ribbon.RibbonControl)(target));
+                    return;
+                case 23:
+                    this.GridDetail = ((System.Windows.Controls.Grid)(target));
+                    return;
+                case 24:
+                    this.GridRowDesign = ((System.Windows.Controls.RowDefinition)(target));
+                    return;
+                case 25:
+                    this.GridRowAttachments = ((System.Windows.Controls.RowDefinition)(target));
+                    return;
+                case 26:
+                    this.GridRowInfos = ((System.Windows.Controls.RowDefinition)(target));
+                    return;
+                case 27:
+                    this.GridRowForm = ((System.Windows.Controls.RowDefinition)(target));
+                    return;
+                case 28:
+                    this.GridRowInfos2 = ((System.Windows.Controls.RowDefinition)(target));
+                    return;
+                case 29:
+                    this.GridAttachments = ((System.Windows.Controls.Grid)(target));
+                    return;
+                case 30:
+                    this.wpAttachments = ((System.Windows.Controls.WrapPanel)(target));
+                    return;
+                case 31:
+                    this.GridForm = ((System.Windows.Controls.Grid)(target));
+                    return;
+                case 32:
+                    this.StackPanelButtons = ((System.Windows.Controls.StackPanel)(target));
+                    return;
+                case 33:
+                    this.GridRecordInfo = ((System.Windows.Controls.Grid)(target));
+                    return;
+                case 34:
+                    this.tbRecordInfo = ((System.Windows.Controls.TextBlock)(target));
+                    return;
+                case 35:
+                    this.SettingsGridSplitter = ((Velrinex.Client.Windows.Controls.HideableGridSplitter)(target));
+                    return;
+                case 36:
+                    this.GridSettings = ((System.Windows.Controls.Grid)(target));
+                    return;
+                case 37:
+                    ((System.Windows.Controls.Grid)(target)).MouseEnter += new System.Windows.Input.MouseEventHandler(this.GridDesignModeGridMouseEnter);
+                    ((System.Windows.Controls.Grid)(target)).MouseLeave += new System.Windows.Input.MouseEventHandler(this.GridDesignModeGridMouseLeave);
+                    ((System.Windows.Controls.Grid)(target)).MouseDown += new System.Windows.Input.MouseButtonEventHandler(this.ButtonClose_Click);
+                    return;
+                case 38:
+                    this.spMenu = ((System.Windows.Controls.StackPanel)(target));
+                    return;
+                case 39:
+                    this.btnBackToMainMenu = ((Velrinex.Client.Windows.Controls.VelrinexButton)(target));
+                    return;
+                case 40:
+                    this.SaveButton = ((Velrinex.Client.Windows.Controls.VelrinexButton)(target));
+                    return;
+                case 41:
+                    this.btnSetAsDefaultDesign = ((Velrinex.Client.Windows.Controls.VelrinexButton)(target));
+                    return;
+                case 42:
+                    this.btnAddNewDesktopExtension = ((Velrinex.Client.Windows.Controls.VelrinexButton)(target));
+                    return;
+                case 43:
+                    this.CcGridSettingsContent = ((System.Windows.Controls.ContentControl)(target));
+                    return;
+                case 44:
+                    this.DetailViewExSettingsContent = ((System.Windows.Controls.Grid)(target));
+                    return;
+                case 45:
+                    this.SelectionDetailView = ((Velrinex.Client.Windows.Controls.VelrinexSettingNameSelection)(target));
+                    return;
+                case 46:
+                    this.SwitchToDesignMode = ((Velrinex.Client.Windows.Controls.VelrinexButton)(target));
+                    return;
+                case 47:
+                    this.SelectionDesktopExtensions = ((Velrinex.Client.Windows.Controls.VelrinexSettingNameSelection)(target));
+                    return;
+                case 48:
+                    this.IconsVisibilityTab = ((System.Windows.Controls.Grid)(target));
+                    return;
+                case 49:
+                    this.ButtonsVisibilityTab = ((System.Windows.Controls.Grid)(target));
+                    return;
+                case 50:
+                    this.DesignModeEditor = ((System.Windows.Controls.Grid)(target));
+                    return;
+                case 51:
+                    this.FelderTextBlock = ((System.Windows.Controls.TextBlock)(target));
+                    return;
+                case 52:
+                    this.FieldsTabItem = ((DevExpress.Xpf.Core.DXTabItem)(target));
+                    return;
+                case 53:
+                    this.FieldTreeView = ((Velrinex.Client.Controls.Dashboard.SettingsBar.DatabaseObjectFieldsTreeViewControl)(target));
+                    return;
+                case 54:
+                    this.ObjectsTabItem = ((DevExpress.Xpf.Core.DXTabItem)(target));
+                    return;
+                case 55:
+                    this.ChildObjectsListBox = ((System.Windows.Controls.ListBox)(target));
+                    this.ChildObjectsListBox.MouseDoubleClick += new System.Windows.Input.MouseButtonEventHandler(this.ChildObjectsListBoxMouseDoubleClicked);
+                    return;
+                default:
+                    this.isClosing = true;
+                    return;
+            }
+        }
+        
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "6.0.10.0")]
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        internal System.Delegate CreateEventHandler(System.Type delegateType, string handler) {
+            return System.Delegate.CreateDelegate(delegateType, this, handler);
+        }
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "6.0.10.0")]
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public void InitializeComponent() {
+            if (isClosing) {
+                return;
+            }
+            isClosing = true;
+            System.Uri resourceLocater = new System.Uri("/Velrinex.Client.Common.Windows.Controls;component/windows/controls/munixodetailview" +
+                    ".xaml", System.UriKind.Relative);
+            
+            System.Windows.Application.LoadComponent(this, resourceLocater);
+        }
+
+        private async void BackToMainMenuClicked(object sender, RoutedEventArgs e)
+        {
+            await this.BackToMainMenu(e);
+        }
+
+        private async void SelectionDesktopExtensionsOnOpenEditor(SettingObjectModel? setting)
+        {
+            this.DeactivateExtension();
+
+            if (setting == null)
+                return;
+
+            this.LuaExtensionSetting = setting;
+
+            this.Dispatcher.InvokeIfRequired(() => { this.Cursor = Cursors.Wait; }); 
+
+            await this.InitAndOpenExtension(this.LuaExtensionSetting);
+
+            this.Dispatcher.InvokeIfRequired(() => { this.Cursor = null; });
+        }
+
+        private async Task ApplySettingAsync(SettingObjectModel? setting = null)
+        {
+            this.DeactivateExtension();
+            if (setting == null)
+                return;
+
+            this.LuaExtensionSetting = setting;
+
+            this.Dispatcher.InvokeIfRequired(() => { this.Cursor = Cursors.Wait; });
+
+            await this.InitAndOpenExtension(this.LuaExtensionSetting);
+
+            this.Dispatcher.InvokeIfRequired(() => { this.Cursor = null; });
+        }
+
+        private async Task LoadDataAsync()
+        {
+            await this.BackToMainMenu(new RoutedEventArgs());
+        }
+
+        private async Task UpdateViewAsync()
+        {
+            await this.AddNewDesktopExtension(null);
+        }
+
+        private async Task InitializeAsync2()
+        {
+            await this.AddNewDesktopExtension(null);
+        }
+
+        private async Task SaveChangesAsync()
+        {
+            await this.BackToMainMenu(new RoutedEventArgs());
+        }
+
+        private bool IsButtonAllowed(VelrinexButton button)
+        {
+            return !this.recentKeys.Contains(button.Name);
+        }
+
+        private async void SelectionDesktopExtensionsOnItemSelectionChanged(SettingObjectModel? setting)
+        {
+            this.DeactivateExtension();
+            if (setting == null)
+                return;
+
+            this.LuaExtensionSetting = setting;
+            this.Dispatcher.InvokeIfRequired(() => { this.Cursor = Cursors.Wait; }); 
+
+            await this.InitExtension(this.LuaExtensionSetting);
+
+            this.Dispatcher.InvokeIfRequired(() => { this.Cursor = null; });
+        }
+    }
+}

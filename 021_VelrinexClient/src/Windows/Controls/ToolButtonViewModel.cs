@@ -1,0 +1,79 @@
+using Velrinex.Client.Common.Models;
+using Newtonsoft.Json;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Each setter stores the field before notifying, so bindings read the new value.
+    /// </summary>
+    public class ToolButtonViewModel : ModelBase
+    {
+        Visibility visible;
+
+        string name;
+
+        string caption;
+
+        private string _luaScript;
+
+        public string LuaScript { get => _luaScript;
+            set
+            {
+                _luaScript = value;
+                // Raised on every assignment, even when the value is unchanged. nameof keeps the
+                // notified name matching the bound property.
+                RaisePropertyChanged(nameof(LuaScript));
+            }
+        
+        }
+
+        Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel selectedLuaExtension;
+
+        public Visibility Visible
+        {
+            get => visible;
+            set
+            {
+                visible = value;
+                RaisePropertyChanged(nameof(Visible));
+            }
+        }
+        public string Name
+        {
+            get => name;
+            set
+            {
+                name = value;
+                RaisePropertyChanged(nameof(Name));
+            }
+        }
+        public string Caption
+        {
+            get => caption;
+            set
+            {
+                caption = value;
+                RaisePropertyChanged(nameof(Caption));
+            }
+        }
+
+        /// <summary>
+        /// Newtonsoft.Json reads and writes this property through the named converter instead of
+        /// its default handling, so the saved form of the extension depends on that converter.
+        /// </summary>
+        [JsonConverter(typeof(Windows.Controls.VelrinexGridSettings.Converters.SettingObjectModelToJsonConverter))]
+        public Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel SelectedLuaExtension
+        {
+            get => selectedLuaExtension;
+            set
+            {
+                selectedLuaExtension = value;
+                RaisePropertyChanged(nameof(SelectedLuaExtension));
+            }
+        }
+    }
+
+    
+}

@@ -1,0 +1,230 @@
+using DevExpress.Xpf.Grid;
+using Velrinex.Client.Common;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.IO;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls.VelrinexBIObject;
+using Velrinex.Client.Windows.ControlsV2;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Database;
+using Velrinex.Types;
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Markup;
+
+namespace Velrinex.Client.Windows.Controls;
+
+public partial class VelrinexBI : UserControl, IPluginObject, IPluginObjectBase, IDesktopUserControl, IDisposable, IComponentConnector
+{
+	public cFields GetAdditionalFields()
+	{
+		cFields fields = new cFields();
+		if (dataGrid == null)
+		{
+			return fields;
+		}
+		foreach (GridColumn columns in dataGrid.Columns)
+		{
+			cField field = new cField(columns.Name, eFieldType.String);
+			field.Set(cFields.FCorrespondentColumn, columns);
+			fields.Add(field.MExt.FSource, field);
+		}
+
+		cField field2;
+		foreach (CFilterField xControl in StackPanelFilterFields.GetChildrenOfType<CFilterField>())
+		{
+			field2 = new cField(xControl.MExt.FFilter!.DisplayName, xControl.MExt.FFilter!.FieldType);
+			field2.Set(cFields.FCorrespondentColumn, xControl.XControl);
+			fields.Add(field2.MExt.FSource, field2);
+			field2 = new cField(xControl.MExt.FFilter!.DisplayName, eFieldType.String);
+			field2.Set(cFields.FCorrespondentColumn, xControl.MExt.FFilter);
+			fields.Add(field2.MExt.FSource, field2);
+		}
+
+		return fields;
+	}
+
+	[AsyncStateMachine(typeof(EmptyTaskStateMachine))]
+	private Task RunQuery()
+	{
+		EmptyTaskStateMachine stateMachine = new EmptyTaskStateMachine
+		{
+			builder = AsyncTaskMethodBuilder.Create(),
+			Owner = this,
+			state = -1
+		};
+		stateMachine.builder.Start(ref stateMachine);
+		return stateMachine.builder.Task;
+	}
+
+	private void AttachGridHandlers()
+	{
+		if (dataGrid == null)
+		{
+			return;
+		}
+		dataGrid.GotFocus -= DataGrid_GotFocus;
+		dataGrid.LostFocus -= DataGrid_LostFocus;
+		GridContent.Children.Remove(dataGrid);
+		dataGrid = null;
+	}
+
+	[AsyncStateMachine(typeof(AsyncVoidStateMachine))]
+	private void DataGrid_LostFocus(object sender, RoutedEventArgs e)
+	{
+		AsyncVoidStateMachine stateMachine = new AsyncVoidStateMachine
+		{
+			Builder = AsyncVoidMethodBuilder.Create(),
+			Owner = this,
+			State = -1
+		};
+		stateMachine.Builder.Start(ref stateMachine);
+	}
+
+	[AsyncStateMachine(typeof(EventStateMachine))]
+	private void DataGrid_GotFocus(object sender, RoutedEventArgs e)
+	{
+		EventStateMachine stateMachine = new EventStateMachine
+		{
+			Builder = AsyncVoidMethodBuilder.Create(),
+			Owner = this,
+			sender = sender,
+			State = -1
+		};
+		stateMachine.Builder.Start(ref stateMachine);
+	}
+
+	[AsyncStateMachine(typeof(KeyDownStateMachine))]
+	private void UserControl_KeyDown(object sender, KeyEventArgs e)
+	{
+		KeyDownStateMachine stateMachine = new KeyDownStateMachine
+		{
+			Builder = AsyncVoidMethodBuilder.Create(),
+			Owner = this,
+			KeyArgs = e,
+			state = -1
+		};
+		stateMachine.Builder.Start(ref stateMachine);
+	}
+
+	[AsyncStateMachine(typeof(ErrorLoggingStateMachine))]
+	public Task Start()
+	{
+		ErrorLoggingStateMachine stateMachine = new ErrorLoggingStateMachine
+		{
+			builder = AsyncTaskMethodBuilder.Create(),
+			owner = this,
+			state = -1
+		};
+		stateMachine.builder.Start(ref stateMachine);
+		return stateMachine.builder.Task;
+	}
+
+	[AsyncStateMachine(typeof(BackgroundStateMachine))]
+	private Task RefreshAsync()
+	{
+		BackgroundStateMachine stateMachine = new BackgroundStateMachine
+		{
+			builder = AsyncTaskMethodBuilder.Create(),
+			owner = this,
+			state = -1
+		};
+		stateMachine.builder.Start(ref stateMachine);
+		return stateMachine.builder.Task;
+	}
+
+	private TreeListNode AddRootNode(object item)
+	{
+		TreeListNode treeListNode = new TreeListNode(item);
+		treeListView1.Nodes.Add(treeListNode);
+		return treeListNode;
+	}
+
+	private TreeListNode AddChildNode(TreeListNode root, object item)
+	{
+		TreeListNode treeListNode = new TreeListNode(item);
+		root.Nodes.Add(treeListNode);
+		return treeListNode;
+	}
+
+	[DebuggerNonUserCode]
+	[GeneratedCode("PresentationBuildTasks", "6.0.10.0")]
+	public void InitializeComponent()
+	{
+		if (!contentLoaded)
+		{
+			contentLoaded = true;
+			Uri resourceLocator = new Uri("/Velrinex.Client.Windows.Controls;component/munixobi.xaml", UriKind.Relative);
+			Application.LoadComponent(this, resourceLocator);
+		}
+	}
+
+	[DebuggerNonUserCode]
+	[GeneratedCode("PresentationBuildTasks", "6.0.10.0")]
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	void IComponentConnector.Connect(int connectionId, object target)
+	{
+		switch (connectionId)
+		{
+		case 1:
+			Reports = (DevExpress.Xpf.Grid.TreeListControl)target;
+			break;
+		case 2:
+			treeListView1 = (TreeListView)target;
+			break;
+		case 3:
+			ButtonList = (System.Windows.Controls.Button)target;
+			break;
+		case 4:
+			ButtonPivotGrid = (System.Windows.Controls.Button)target;
+			break;
+		case 5:
+			ButtonPrint2 = (System.Windows.Controls.Button)target;
+			break;
+		case 6:
+			ButtonPreview2 = (System.Windows.Controls.Button)target;
+			break;
+		case 7:
+			GridContent = (System.Windows.Controls.Grid)target;
+			break;
+		case 8:
+			StackPanelFilterFields = (System.Windows.Controls.StackPanel)target;
+			break;
+		case 9:
+			chart = (DevExpress.Xpf.Charts.ChartControl)target;
+			break;
+		default:
+			contentLoaded = true;
+			break;
+		}
+	}
+
+	private partial struct LoadDataStateMachine : IAsyncStateMachine
+	{
+		public int State;
+
+		public AsyncVoidMethodBuilder Builder;
+
+		public CalculateRowEventArgs RowArgs;
+
+		public VelrinexBI Owner;
+
+		private string FilterText;
+
+		private ServerConnectorDataTable Table;
+
+		private TaskAwaiter Awaiter;
+	}
+}

@@ -1,0 +1,63 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Velrinex.Client.Windows.Controls
+{
+	/// <summary>
+	/// Interaktionslogik f√ºr VelrinexButtonBar.xaml
+	/// </summary>
+	public partial class VelrinexButtonBar : UserControl
+	{
+		public delegate void DoMethodHandler(object sender, DoMethodEventArgs e);
+		public delegate void StartAppHandler(object sender, StartAppEventArgs e);
+		public event DoMethodHandler? DoMethod;
+		public event StartAppHandler? StartApp;
+		public UIElementCollection Items
+		{
+			get { return StackPanelApps.Children; }
+		}
+
+		public VelrinexButtonBar()
+		{
+			InitializeComponent();
+		}
+
+		/// <summary>
+		/// Removes every child of the panel, including any element added through Items, not only
+		/// the buttons created by Add.
+		/// </summary>
+		public void ClearApps()
+		{
+			StackPanelApps.Children.Clear();
+		}
+
+		public void Add(VelrinexApp app)
+		{
+			VelrinexCommand Command = new()
+			{
+				ToolTip = app.Tooltip,
+				Header = app.Title,
+				LargeGlyph = app.Icon,
+				App = app.Name,
+				Margin = new Thickness(0, 0, App.Settings.iAppButtonIconSpacing, 0)
+			};
+			Command.Click += VelrinexCommand_Click;
+
+			StackPanelApps.Children.Add(Command);
+		}
+
+		private void VelrinexCommand_Click(object sender, RoutedEventArgs e)
+		{
+			// The handler is only attached to VelrinexCommand buttons; the type check guards
+			// against any other sender.
+			VelrinexCommand? buttonCmd = sender as VelrinexCommand;
+			if (buttonCmd == null)
+				return;
+			if (StartApp == null)
+				return;
+
+			// Listeners receive the application name that Add stored on the button, not its title.
+			StartApp(sender, new StartAppEventArgs(buttonCmd.App));
+		}
+	}
+}

@@ -1,0 +1,346 @@
+#nullable enable
+#pragma warning disable 1591
+
+namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
+{
+	using global::DevExpress.Xpf.Core;
+	using global::DevExpress.Xpf.Core.Native;
+	using global::DevExpress.XtraScheduler;
+	using Velrinex.Client.Common.DataLayer.Json;
+	using Velrinex.Client.Windows.Controls.ApiReferenceV2;
+	using Velrinex.Client.Windows.Controls.VelrinexCalendarV2.DataAccess;
+	using Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models;
+	using Velrinex.Client.Windows.DataLayer;
+	using System;
+	using System.Collections.Generic;
+	using System.Linq;
+	using System.Threading.Tasks;
+	using System.Windows;
+
+	public partial class CalendarViewModel : DependencyObject
+	{
+		internal bool ProcessAppointments()
+		{
+			// Snapshot with ToList first, since each Delete may remove the appointment from
+			// Appointments and would otherwise change the collection while it is being enumerated.
+			foreach (var appointment in this.Appointments.ToList())
+			{
+				appointment.Delete();
+			}
+			return true;
+		}
+
+		private async void ConnectorChanged()
+		{
+			if (this.Connector is null)
+			{
+				return;
+			}
+			await this.LoadAppointmentsAsync();
+		}
+
+		private async Task SelectedUsersChanged(
+			DependencyPropertyChangedEventArgs e)
+		{
+			if (this.Connector is null)
+			{
+				return;
+			}
+			await this.LoadAppointmentsAsync();
+		}
+
+		private async Task SelectedGroupingChanged(
+			DependencyPropertyChangedEventArgs e)
+		{
+			if (this.Connector is null)
+			{
+				return;
+			}
+			await this.LoadAppointmentsAsync();
+		}
+
+		private async Task VisibleResourcesChanged(
+			DependencyPropertyChangedEventArgs e)
+		{
+			if (this.Connector is null)
+			{
+				return;
+			}
+			await this.LoadAppointmentsAsync();
+		}
+
+		private async Task SelectedViewChanged(
+			DependencyPropertyChangedEventArgs e)
+		{
+			if (this.Connector is null)
+			{
+				return;
+			}
+			await this.LoadAppointmentsAsync();
+		}
+
+		private async Task StartDateChanged()
+		{
+			if (this.Connector != null)
+			{
+				var startDate = this.StartDate;
+				if (this.SchedulerControl != null)
+				{
+					switch (this.SchedulerControl.GroupType)
+					{
+						case SchedulerGroupType.None:
+							// Window half-widths depend on grouping: 15 days either side
+							// ungrouped, 50 back and 80 forward when grouped by resource, 30
+							// otherwise.
+							startDate = startDate?.AddDays(-15);
+							break;
+						case SchedulerGroupType.Resource:
+							startDate = startDate?.AddDays(-50);
+							break;
+						default:
+							startDate = startDate?.AddDays(-30);
+							break;
+					}
+				}
+				else
+				{
+					// Without a scheduler control the group type is unknown, so the widest window
+					// of 100 days either side is used.
+					startDate = startDate?.AddDays(-100);
+				}
+
+				var endDate = this.StartDate;
+				if (this.SchedulerControl != null)
+				{
+					switch (this.SchedulerControl.GroupType)
+					{
+						case SchedulerGroupType.None:
+							endDate = endDate?.AddDays(15);
+							break;
+						case SchedulerGroupType.Resource:
+							endDate = endDate?.AddDays(80);
+							break;
+						default:
+							endDate = endDate?.AddDays(30);
+							break;
+					}
+				}
+				else
+				{
+					endDate = endDate?.AddDays(100);
+				}
+
+				// The range is snapped to whole days: a start of 10 March 14:20 with no grouping
+				// loads from 24 February 00:00:00.000 to 25 March 23:59:59.999.
+				await this.LoadAppointmentsAsync(
+					loadStart: startDate is null ?
+						null :
+						new DateTime(
+							startDate.Value.Year,
+							startDate.Value.Month,
+							startDate.Value.Day,
+							0,
+							0,
+							0,
+							0),
+					loadEnd: endDate is null ?
+						null :
+						new DateTime(
+							endDate.Value.Year,
+							endDate.Value.Month,
+							endDate.Value.Day,
+							23,
+							59,
+							59,
+							999));
+			}
+		}
+
+		/// <summary>
+		/// Clears the context to manually load recrods via the reload command.
+		/// </summary>
+		public async Task Clear()
+		{
+			this.Appointments.Clear();
+		}
+
+		internal async Task HandleAppointmentAsync(Appointment appointment)
+		{
+		}
+
+		internal async Task RefreshAppointmentAsync(Appointment appointment)
+		{
+		}
+
+		private async Task InitializeAsync()
+		{
+		}
+
+		private async Task LoadAppointmentsAsync(DateTime? loadStart = null, DateTime? loadEnd = null)
+		{
+			// A null bound falls back to 50 days either side of StartDate, and StartDate.Value
+			// throws when StartDate is null.
+			var loadFrom = loadStart ?? this.StartDate.Value.AddDays(-50);
+			var loadTill = loadEnd ?? this.StartDate.Value.AddDays(50);
+
+			// The fetch runs off the UI thread; only adding to Appointments is marshalled back,
+			// since that collection is bound to the scheduler.
+			await Task.Run(async () =>
+			{
+				var enumerable = this.SelectedUsers.GetEnumerator();
+				var selectedUsers = new List<object?>();
+				var pendingSelectedUsers = true;
+				// Each selected item is cast to UserViewModel, so any other item type throws here.
+				while (pendingSelectedUsers)
+				{
+					if (enumerable.MoveNext())
+					{
+						var selectedUser = (UserViewModel)enumerable.Current;
+						selectedUsers.Add(selectedUser.Id);
+					}
+					else
+					{
+						pendingSelectedUsers = false;
+					}
+				}
+				// No selected users means nothing is fetched and the existing appointments stay as
+				// they are.
+				if (!selectedUsers.Any())
+				{
+					return;
+				}
+
+				var appointments = await this.FetchAppointmentModelsAsync(
+					selectedUsers.ToArray(),
+					loadFrom,
+					loadTill);
+
+				VelrinexWindow.CallOnUiThread(
+					() =>
+					{
+						// New appointments are added to whatever is already loaded; reloading the
+						// same range adds the same appointments again unless Clear or
+						// ProcessAppointments runs first.
+						foreach (var appointment in appointments)
+						{
+							this.Appointments.Add(appointment);
+						}
+					},
+					this);
+			});
+		}
+
+		private async Task<List<AppointmentModel>> FetchAppointmentModelsAsync(
+			object?[] selectedUsersEnumerable,
+			DateTime loadFrom,
+			DateTime loadTill)
+		{
+			var mappedAppointments = new List<AppointmentModel>();
+
+			return mappedAppointments;
+		}
+
+		private DateTime GetLoadStartDate()
+		{
+			var start = new DateTime(
+				this.StartDate.Value.Year,
+				this.StartDate.Value.Month,
+				this.StartDate.Value.Day,
+				0,
+				0,
+				0,
+				0);
+
+			// With no selected view the range covers only StartDate itself, from midnight to
+			// 23:59:59.999.
+			if (this.SelectedView is null)
+			{
+				return start;
+			}
+
+			// Longer views get wider windows so that moving the view slightly does not leave it
+			// outside the loaded range.
+			switch (this.SelectedView.Type)
+			{
+				case SchedulerViewType.Day:
+					return start.AddDays(-15);
+				case SchedulerViewType.Week:
+				case SchedulerViewType.WorkWeek:
+					return start.AddDays(-30);
+				case SchedulerViewType.Month:
+				case SchedulerViewType.Timeline:
+				case SchedulerViewType.Gantt:
+					return start.AddDays(-50);
+				default:
+					return start.AddDays(-100);
+			}
+		}
+
+		private DateTime GetLoadEndDate()
+		{
+			var end = new DateTime(
+				this.StartDate.Value.Year,
+				this.StartDate.Value.Month,
+				this.StartDate.Value.Day,
+				23,
+				59,
+				59,
+				999);
+
+			if (this.SelectedView is null)
+			{
+				return end;
+			}
+
+			switch (this.SelectedView.Type)
+			{
+				case SchedulerViewType.Day:
+					return end.AddDays(15);
+				case SchedulerViewType.Week:
+				case SchedulerViewType.WorkWeek:
+					return end.AddDays(30);
+				case SchedulerViewType.Month:
+				case SchedulerViewType.Timeline:
+				case SchedulerViewType.Gantt:
+					// The forward reach of 80 days is larger than the backward reach of 50 for
+					// these views.
+					return end.AddDays(80);
+				default:
+					return end.AddDays(100);
+			}
+		}
+
+		private async Task ApplyChangesAsync()
+		{
+		}
+
+		private async Task ReleaseResourcesAsync()
+		{
+			await Task.Delay(100);
+		}
+
+		private async void OnLoaded(object sender, RoutedEventArgs e)
+		{
+			await Task.Delay(100);
+		}
+
+		private async void OnUnloaded(object sender, RoutedEventArgs e)
+		{
+			await Task.Delay(100);
+		}
+
+		private bool IsUserSelected(UserViewModel user)
+		{
+			// Users are matched by full name, so two users with the same name both count as
+			// selected.
+			return string.Equals(user.FullName, this.Connector.CurrentUser.FullName);
+		}
+
+		private UserViewModel? FindUser(IJsonElement jsonResponse)
+		{
+			// long.Parse throws when user_id is missing or not numeric; the first user whose Id
+			// matches wins, and null is returned when none matches.
+			return this.Users.FirstOrDefault(user => user.Id == long.Parse(s: jsonResponse.GetKeyValue(key: "user_id")));
+		}
+	}
+}

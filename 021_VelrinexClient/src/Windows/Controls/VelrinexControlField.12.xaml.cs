@@ -1,0 +1,216 @@
+using ActiproSoftware.Text.Implementation;
+using Microsoft.Win32;
+using Velrinex.Client.Common.DataLayer.Enum;
+using Velrinex.Client.Common.DataLayer.Format;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Database;
+using Velrinex.Forms;
+using Velrinex.Types;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Shapes;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaktionslogik für VelrinexControlField.xaml
+    /// </summary>
+    public partial class VelrinexControlField : UserControl, IFormDesignerControl, IFormDesignerControlWithFont, IDisposable, DefaultControls.ITransversableElement, DefaultControls.IFocusableElement
+    {
+        public void Focus()
+        {
+            // Only the first non-null editor in this order receives focus, so the order sets which
+            // editor wins when more than one exists.
+            if (this.SelectionEditor != null)
+            {
+                // Selecting all before focusing lets the first keystroke replace the whole value.
+                this.SelectionEditor.SelectAll();
+                this.SelectionEditor.Focus();
+            }
+            else if (this.checkBox != null) this.checkBox.Focus();
+            else if (this.passwordBox != null) this.passwordBox.Focus();
+            else if (this.rtfBox != null) this.rtfBox.Focus();
+            else if (this.textBoxWithButton != null) this.textBoxWithButton.Focus();
+            else if (this.phoneBox != null) this.phoneBox.Focus();
+            else if (this.ValueEditor != null)
+            {
+                this.ValueEditor.SelectAll();
+                this.ValueEditor.Focus();
+            }
+            else if (this.textBox != null)
+            {
+                this.textBox.SelectAll();
+                this.textBox.Focus();
+            }
+            else if (this.syntaxEditor != null) this.syntaxEditor.Focus();
+            else if (this.dateTimePicker != null) this.dateTimePicker.Focus();
+        }
+
+        private static bool HasMatchingProperty(List<CSetProperty> properties, object propertyName)
+        {
+            // Returns true only when an entry for the name exists and its FieldSetFieldProperty is
+            // set; if several entries share the name, only the first one found decides.
+            return properties.Exists(x => x.FieldProperty1.Equals(propertyName)) && (bool)properties.Find(x => x.FieldProperty1.Equals(propertyName)).FieldSetFieldProperty;
+        }
+
+        private FontFamily GetFontFamily()
+        {
+            bool UseSemiboldFont = string.Equals(this.CaptionFontName, "Segoe UI Semibold");
+            bool UseRegularFont = string.Equals(this.CaptionFontName, "Segoe UI");
+
+            // Transversable fields take their font from the input font name, all others from the
+            // caption font name.
+            if (this.IsTransversable)
+            {
+                UseSemiboldFont = string.Equals(this.InputFontName, "Segoe UI Semibold");
+                UseRegularFont = string.Equals(this.InputFontName, "Segoe UI");
+            }
+
+            // Only the two exact names are recognised: "Segoe UI Semibold" gives Backup, "Segoe
+            // UI" gives Secondary, and any other name, including null, gives Primary.
+            if (UseSemiboldFont)
+            {
+                return UseRegularFont ? FieldFonts.Tertiary : FieldFonts.Backup;
+            }
+
+            return UseRegularFont ? FieldFonts.Secondary : FieldFonts.Primary;
+        }
+
+        internal bool HasValueChanged()
+        {
+            // A null original and a DBNull current value, or the reverse, count as unchanged, so a
+            // database null round-tripping as a CLR null does not mark the field dirty.
+            object OriginalValue = this.ValueSource.OriginalValue;
+            object CurrentValue = this.Value;
+
+            if (OriginalValue != null && object.Equals(OriginalValue, CurrentValue))
+                return false;
+            if (OriginalValue == null && CurrentValue == DBNull.Value)
+                return false;
+            if (OriginalValue == DBNull.Value && CurrentValue == null)
+                return false;
+            return true;
+        }
+
+        private bool IsSameField(VelrinexControlField other)
+        {
+            // Compares the other control's element name with this control's data field name, not
+            // with the other's data field.
+            return string.Equals(other.Name, dataField.FieldName);
+        }
+
+        public void InitializeComponent()
+        {
+            if (ContentLoaded)
+            {
+                return;
+            }
+
+            ContentLoaded = true;
+
+            this.ColCaption = new ColumnDefinition();
+            this.ColText = new ColumnDefinition();
+            this.MyGrid = new Grid();
+            this.MyGrid.ColumnDefinitions.Add(this.ColCaption);
+            this.MyGrid.ColumnDefinitions.Add(this.ColText);
+
+            this.ColLabel = new RowDefinition();
+            this.ColHelpline = new RowDefinition();
+            this.GridLabel = new Grid();
+            this.GridLabel.RowDefinitions.Add(this.ColLabel);
+            this.GridLabel.RowDefinitions.Add(this.ColHelpline);
+            Grid.SetColumn(this.GridLabel, 0);
+
+            this.labelCaption = new TextBlock();
+            this.GridRequired = new TextBlock();
+            this.LabelGrid = new Grid();
+            this.LabelGrid.Children.Add(this.labelCaption);
+            this.LabelGrid.Children.Add(this.GridRequired);
+            this.GridLabel.Children.Add(this.LabelGrid);
+
+            this.rectangle1 = new Rectangle();
+            this.GridLabel.Children.Add(this.rectangle1);
+            this.MyGrid.Children.Add(this.GridLabel);
+
+            this.ColText2 = new ColumnDefinition();
+            this.ColSelectRecord = new ColumnDefinition();
+            this.ColSelectRecordInfo = new ColumnDefinition();
+            this.GridTextBox = new Grid();
+            this.GridTextBox.ColumnDefinitions.Add(this.ColText2);
+            this.GridTextBox.ColumnDefinitions.Add(this.ColSelectRecord);
+            this.GridTextBox.ColumnDefinitions.Add(this.ColSelectRecordInfo);
+
+            this.InputField = new Border();
+            Grid.SetColumn(this.InputField, 0);
+            this.GridTextBox.Children.Add(this.InputField);
+
+            this.ButtonSelectRecord = new Button();
+            Grid.SetColumn(this.ButtonSelectRecord, 1);
+            this.GridTextBox.Children.Add(this.ButtonSelectRecord);
+
+            this.TextBlockSelectRecordInfo = new TextBlock();
+            Grid.SetColumn(this.TextBlockSelectRecordInfo, 2);
+            this.GridTextBox.Children.Add(this.TextBlockSelectRecordInfo);
+
+            this.BorderMain = new Border();
+            this.BorderMain.Child = this.GridTextBox;
+            Grid.SetColumn(this.BorderMain, 1);
+            this.MyGrid.Children.Add(this.BorderMain);
+
+            this.Content = this.MyGrid;
+        }
+
+        /* ||||| WITDH |||||*/
+        #region WIDTH
+
+        double IFormDesignerControl.Width
+        {
+            // These explicit implementations forward the designer's size values straight to the
+            // FrameworkElement layout properties.
+            get => this.Width;
+            set => this.Width = value;
+        }
+
+
+        double IFormDesignerControl.Height
+        {
+            get => this.Height;
+            set => this.Height = value;
+        }
+
+        double IFormDesignerControl.MinWidth
+        {
+            get => this.MinWidth;
+            set => this.MinWidth = value;
+        }
+
+        double IFormDesignerControl.MinHeight
+        {
+            get => this.MinHeight;
+            set => this.MinHeight = value;
+        }
+
+        double IFormDesignerControl.MaxWidth
+        {
+            get => this.MaxWidth;
+            set => this.MaxWidth = value;
+        }
+
+        double IFormDesignerControl.MaxHeight
+        {
+            get => this.MaxHeight;
+            set => this.MaxHeight = value;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,87 @@
+using Velrinex.Client.Common.Core;
+using Velrinex.Client.Common.Json.Compatibility;
+using Velrinex.Client.Common.Logic;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Windows.Basics.Controls;
+using Velrinex.Client.Windows.Wrapper;
+using Velrinex.Database;
+using Velrinex.Forms;
+using Velrinex.Types;
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+using static Velrinex.Client.Windows.Controls.DefaultControls.WPFHelper;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    // Interaction logic for VelrinexControlField.xaml
+    public partial class VelrinexControlField : UserControl, IFormDesignerControl, IFormDesignerControlWithFont
+    {
+        public async Task DateChanged_Sender()
+        {
+            WriteLog(nameof(DateChanged_Sender), null, string.Empty);
+            // Nothing is loaded while FieldDataAdresse is null; the method then only writes the
+            // log entry.
+            if (FieldDataAdresse is not null)
+            {
+                var Filter2 = new cFilter();
+                Filter2.Comparisons.Add(new cFilterComparison("XFELD", eFieldComparison.IsNull, null));
+                Filter2.Comparisons.Add(new cFilterComparison("VIRTUALDELETE", eFieldComparison.IsNull, null));
+                cFilter Filter = new();
+                // The nested filter requires both XFELD and VIRTUALDELETE to be null, and it is
+                // joined with And to the equality checks below on the same two columns.
+                Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, Filter2));
+                Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "VIRTUALDELETE", eFieldComparison.Equal, Connector.User.Identifier));
+                Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "XFELD", eFieldComparison.Equal, Connector.Session.Identifier));
+                // Records from ASSETDOWNLOADS are loaded through the data source with this control
+                // passed as the first argument.
+                await FieldDataAdresse.DataSource.LoadAsync(this, "ASSETDOWNLOADS", Filter, null, false);
+            }
+        }
+
+        public async void EquipcontrolWithClickEvents(object? sender, MouseButtonEventArgs? e, eSupportedMouseEvent args)
+        {
+            WriteLog(nameof(EquipcontrolWithClickEvents), null, string.Empty);
+            // CloseAsync runs through the designer canvas and is awaited before any tab index is
+            // copied.
+            await DesignerCanvas.RunAsync(CloseAsync, false);
+            InputField.BorderBrush = Brushes.Transparent;
+            // The sender's type decides which inner control receives this field's TabIndex; a
+            // CheckBox keeps its own.
+            switch (sender)
+            {
+                case VelrinexSelectionbox:
+                    if (SelectionBoxControl != null)
+                        SelectionBoxControl.InputField.TabIndex = TabIndex;
+                    break;
+                case VelrinexComboBox:
+                    ComboBoxControl.TextBoxInput.TabIndex = TabIndex;
+                    break;
+                case CheckBox:
+                    break;
+                default:
+                    // Only the first non-null control in this chain receives the TabIndex, in the
+                    // order shown.
+                    if (textBoxWithButton != null)
+                    {
+                        textBoxWithButton.TextBoxInput.TabIndex = TabIndex;
+                    }
+                    else if (phoneBox != null)
+                    {
+                        phoneBox.TextBoxInput.TabIndex = TabIndex;
+                    }
+                    else if (passwordBox == null)
+                    {
+                        if (syntaxEditor != null)
+                            syntaxEditor.TabIndex = TabIndex;
+                        else if (textBox != null)
+                            textBox.TabIndex = TabIndex;
+                    }
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,285 @@
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Forms;
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Client.Common.DataLayer.Interfaces;
+
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexControlField : UserControl, IFormDesignerControl, IFormDesignerControlWithFont, IDisposable, ITransversableElement, IFocusableElement
+    {
+        public bool Label_FontBold
+        {
+            get
+            {
+                if (Label == null)
+                    return false;
+                else
+                {
+                    // Bold is reported for both Bold and BoldItalic styles; the setter only acts
+                    // when a caption exists.
+                    if (Label.LabelFontStyle.ToString() == LabelFontStyles.Bold.ToString())
+                        return true;
+                    else
+                        return Label.LabelFontStyle.ToString() == LabelFontStyles.BoldItalic.ToString();
+                }
+            }
+            set
+            {
+                if (Label != null)
+                    CaptionControl.FontBold = value;
+            }
+        }
+
+        public bool Label_FontItalic
+        {
+            get
+            {
+                if (Label == null)
+                    return false;
+                else
+                {
+                    // Italic is reported for both Italic and BoldItalic styles.
+                    if (Label.LabelFontStyle.ToString() == LabelFontStyles.Italic.ToString())
+                        return true;
+                    else
+                        return Label.LabelFontStyle.ToString() == LabelFontStyles.BoldItalic.ToString();
+                }
+            }
+            set
+            {
+                if (Label != null)
+                    CaptionControl.FontItalic = value;
+            }
+        }
+
+        public System.Windows.Media.Brush Label_Foreground
+        {
+            get
+            {
+                // Without a caption the getters return fixed defaults, white foreground and
+                // transparent background, and the setters do nothing.
+                if (Label != null)
+                    return Label.Foreground;
+                else
+                    return Brushes.White;
+            }
+            set
+            {
+                if (Label != null)
+                    Label.Foreground = value;
+            }
+        }
+
+        public System.Windows.Media.Brush Label_Background
+        {
+            get
+            {
+                if (Label != null)
+                    return Label.Background;
+                else
+                    return Brushes.Transparent;
+            }
+            set
+            {
+                if (Label != null)
+                    Label.Background = value;
+            }
+        }
+
+        /// <summary>
+        /// When a checkbox is present the input area is treated as always visible and its
+        /// visibility cannot be changed; with no input field the getter also reports true.
+        /// </summary>
+        public bool Inputfield_Visible
+        {
+            get
+            {
+                if (checkBox != null)
+                    return true;
+                else if (InputField == null)
+                    return true;
+                else
+                    return InputField.Visibility == Visibility.Visible;
+            }
+            set
+            {
+                if (checkBox != null)
+                    return;
+                if (InputField != null)
+                {
+                    if (value)
+                    {
+                        // Converting "*" makes the input column take all space left after the
+                        // caption column once it is shown again.
+                        object width = new GridLengthConverter().ConvertFromString("*");
+                        if (width != null)
+                            ColText.Width = (GridLength)width;
+                        InputField.Visibility = Visibility.Visible;
+                        IsFocusable = CanFocus;
+                        // The caption width depends on both flags, so showing the input re-applies
+                        // the configured caption width only when the caption is visible too.
+                        if (!Label_Visible)
+                            CaptionControl.LabelWidth = "UNREADABLE_STRING_1";
+                        else
+                            ApplyLabelWidth();
+                    }
+                    else
+                    {
+                        // A zero-width column gives the caption the whole row; Hidden keeps the
+                        // input in layout, so the column width is what frees the space.
+                        ColText.Width = new GridLength(0);
+                        InputField.Visibility = Visibility.Hidden;
+                        // A hidden input must not take focus; on showing, focusability comes back
+                        // from CanFocus rather than being forced on.
+                        IsFocusable = false;
+                        // With the input gone, a visible caption stretches to fill the row.
+                        if (Label_Visible)
+                            CaptionControl.LabelWidth = "*";
+                    }
+                }
+            }
+        }
+
+        public string LabelWidth
+        {
+            get
+            {
+                // With no input field and no checkbox the width falls back to "10*", a weighted
+                // star value.
+                if (checkBox != null)
+                    return "UNREADABLE_STRING_1";
+                else if (InputField != null)
+                    return ColCaption.Width.ToString();
+                else
+                    return "10*";
+            }
+            set
+            {
+                // Width changes are ignored for checkbox fields, when there is no input field, and
+                // for an empty string.
+                if (checkBox != null || InputField == null)
+                    return;
+                if (value.Length <= 0)
+                    return;
+                // An unparseable width string is logged instead of thrown, so a bad stored value
+                // leaves the previous width in place.
+                try
+                {
+                    CaptionControl.LabelWidth = value;
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(this, ex, "UNREADABLE_STRING_2");
+                }
+            }
+        }
+
+        public bool Label_Visible
+        {
+            get
+            {
+                // The caption visibility mirrors the input rules: a checkbox or a missing caption
+                // reads as visible and cannot be toggled.
+                if (checkBox != null)
+                    return true;
+                else if (Label == null)
+                    return true;
+                else
+                    return Label.Visibility == Visibility.Visible;
+            }
+            set
+            {
+                if (checkBox != null)
+                    return;
+                else if (Label != null)
+                {
+                    // Collapsed removes the caption grid from layout entirely, unlike the input
+                    // field, which is only hidden.
+                    GridLabel.Visibility = value ? Visibility.Visible : Visibility.Collapsed;
+                    if (value)
+                    {
+                        // If the input is hidden, the caption fills the row with "*"; otherwise
+                        // the configured width is restored.
+                        if (!Inputfield_Visible)
+                            CaptionControl.LabelWidth = "*";
+                        else
+                            ApplyLabelWidth();
+                    }
+                    else
+                        CaptionControl.LabelWidth = "UNREADABLE_STRING_1";
+                }
+            }
+        }
+
+        public List<CSetProperty> SetProperties
+        {
+            get
+            {
+                return EDQNoXPStr;
+            }
+        }
+
+        public bool DesignMode
+        {
+            get
+            {
+                return designMode;
+            }
+            set
+            {
+                designMode = value;
+            }
+        }
+
+        public bool IsInDesignMode
+        {
+            get
+            {
+                return CaptionControl.IsInDesignMode;
+            }
+            set
+            {
+                CaptionControl.IsInDesignMode = value;
+            }
+        }
+
+        public bool IsVisibleInForm
+        {
+            get
+            {
+                return isRequiredChecked;
+            }
+            set
+            {
+                isRequiredChecked = value;
+            }
+        }
+
+        public bool SolveValue
+        {
+            get
+            {
+                return isReadOnly;
+            }
+            set
+            {
+                isReadOnly = value;
+            }
+        }
+
+        public VelrinexSelectionbox SelectionBox
+        {
+            get
+            {
+                return GetSelectionBox();
+            }
+        }
+    }
+}

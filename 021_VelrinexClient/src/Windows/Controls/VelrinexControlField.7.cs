@@ -1,0 +1,24 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.LayoutControl;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.Xml;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Client.Windows.Controls.DefaultControls.Provider;
+using Velrinex.Client.Windows.DataProvider;
+using Velrinex.Definition;
+using Velrinex.Forms;
+using Velrinex.Types;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaction logic for VelrinexControlField.xaml
+    /// </summary>
+    public partial class VelrinexControlField : UserControl, IFormDesignerControl, IFormDesignerControlWithFont, IDisposable, ITransversableElement, IFocusableElement
+    {
+    }
+}

@@ -1,0 +1,199 @@
+using ActiproSoftware.Windows.Controls.SyntaxEditor;
+using Velrinex.Client.Common.ConverterExtensions;
+using Velrinex.Client.Common.Debugging;
+using Velrinex.Client.Common.Event;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.Settings;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Database;
+using Velrinex.Forms;
+using Velrinex.Types;
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexControlField : UserControl, IFormDesignerControl, IFormDesignerControlWithFont
+    {
+        public void CreateRTFBoxRTFContent()
+        {
+            RTFBox rTFBox = rtfBox;
+            if (rTFBox == null)
+            {
+                return;
+            }
+
+            rTFBox.CreateRTFContent();
+        }
+
+        private void ShowDetailView(string viewName)
+        {
+            // Without a detail view as visual parent there is nothing to show, so the call does
+            // nothing.
+            VelrinexDetailViewEx frmVelrinexDetailViewEx = this.GetVisuelleParentFrmVelrinexDetailViewEx() as VelrinexDetailViewEx;
+            if (frmVelrinexDetailViewEx == null)
+            {
+                return;
+            }
+
+            // Surrounding whitespace in the view name is removed before the lookup.
+            frmVelrinexDetailViewEx.ViewModel.ShowDetailView(viewName.Trim());
+        }
+
+        private void InitializeTextBox2(bool subscribeEvents)
+        {
+            textBox = new TextBox();
+            textBox.Foreground = (Brush)(new BrushConverter()).ConvertFromString("#FFA5A57E");
+            textBox.Style = (Style)Application.Current.Resources["BasisVelrinexControleField"];
+            if (subscribeEvents)
+            {
+                textBox.TextChanged += OnTextBoxTextChanged;
+                textBox.LostFocus += TextBoxValue_LostFocus;
+                textBox.GotFocus += TextBoxValue_GotFocus;
+                textBox.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+                textBox.KeyUp += HandleTextKeyInput;
+                textBox.MouseDoubleClick += OnTextBoxFocusChanged;
+                textBox.GotKeyboardFocus += OnTextBoxFocusChanged;
+                textBox.PreviewMouseLeftButtonDown += OnEditorClicked;
+            }
+
+            textBox.Padding = new System.Windows.Thickness(0, 0, 0, 4);
+            textBox.BorderThickness = new System.Windows.Thickness(0);
+            textBox.Margin = new System.Windows.Thickness(0);
+            textBox.VerticalAlignment = VerticalAlignment.Center;
+            // Overrides the foreground set right after construction; the style is applied in
+            // between.
+            textBox.Foreground = Brushes.Black;
+            // Replaces the centred alignment set above; the last assignment wins.
+            textBox.VerticalAlignment = VerticalAlignment.Bottom;
+            textBox.Background = Brushes.Transparent;
+            // The input length follows the bound data field, so dataField must be set before this
+            // runs.
+            textBox.MaxLength = dataField.MaxLength;
+            textBox.FontFamily = SystemFonts.MessageFontFamily;
+            // Replaces whatever editor InputField held before; only one input is shown at a time.
+            InputField.Child = textBox;
+        }
+
+        private void OnEditorClicked(object sender, RoutedEventArgs e)
+        {
+            // A click on an unfocused editor is swallowed and replaced by an explicit focus, so
+            // the caret is not placed by the click and the select-all on keyboard focus is kept.
+            TextBox textBoxSender = sender as TextBox;
+            if (textBoxSender != null && !textBoxSender.IsKeyboardFocusWithin)
+            {
+                e.Handled = true;
+                textBoxSender.Focus();
+            }
+
+            SyntaxEditor syntaxEditorSender = sender as SyntaxEditor;
+            if (syntaxEditorSender != null && !syntaxEditorSender.IsKeyboardFocusWithin)
+            {
+                e.Handled = true;
+                syntaxEditorSender.Focus();
+            }
+        }
+
+        /// <summary>
+        /// Shared by double-click and keyboard-focus events of all three editor kinds; selects the
+        /// whole text so typing replaces the value.
+        /// </summary>
+        private void OnTextBoxFocusChanged(object sender, RoutedEventArgs e)
+        {
+            // Only keyboard focus events carry NewFocus; for a double-click this cast yields null
+            // and the text is selected.
+            KeyboardFocusChangedEventArgs focusArgs = e as KeyboardFocusChangedEventArgs;
+            // Focus moving to a context menu item must not reselect the text, or a menu command
+            // would act on a changed selection.
+            if (focusArgs != null && focusArgs.NewFocus is MenuItem)
+            {
+                return;
+            }
+
+            if (sender is TextBox tb)
+            {
+                tb.SelectAll();
+            }
+        }
+
+        private void ConfigureControls(bool subscribeEvents)
+        {
+            // Editable, so free text is allowed besides the value provider's items.
+            VelrinexComboBox comboBox = new VelrinexComboBox();
+            comboBox.IsEditable = true;
+            comboBox.DataContext = DataContext;
+            comboBox.ItemsSource = ValueProvider.Items;
+            comboBox.Style = (Style)Application.Current.Resources["BasisVelrinexControleField"];
+            ComboBoxControl = comboBox;
+            if (subscribeEvents)
+            {
+                ComboBoxControl.TextChanged += OnTextBoxTextChanged;
+                ComboBoxControl.LostFocus += TextBoxValue_LostFocus;
+                ComboBoxControl.GotFocus += TextBoxValue_GotFocus;
+                ComboBoxControl.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+                ComboBoxControl.SelectionChanged += ComboBoxValue_SelectionChanged;
+                ComboBoxControl.InnerMouseDoubleClick += OnTextBoxFocusChanged;
+                ComboBoxControl.InnerGotKeyboardFocus += OnTextBoxFocusChanged;
+                ComboBoxControl.InnerPreviewMouseLeftButtonDown += OnEditorClicked;
+            }
+
+            ComboBoxControl.BorderThickness = new System.Windows.Thickness(0);
+            ComboBoxControl.BorderBrush = Brushes.Transparent;
+            InputField.Child = ComboBoxControl;
+            ComboBoxControl.MaxLength = dataField.MaxLength;
+            ComboBoxControl.FontFamily = SystemFonts.MessageFontFamily;
+        }
+
+        private async void ComboBoxValue_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // The half-second wait lets the drop-down close and the text settle before the
+            // parameter is applied; during it the control stays enabled.
+            await Task.Delay(500);
+            // Disabled for the duration so no further selection starts a second run; the finally
+            // block always re-enables it.
+            this.IsEnabled = false;
+            try
+            {
+                VelrinexDetailViewEx frmVelrinexDetailViewEx = this.GetVisuelleParentFrmVelrinexDetailViewEx() as VelrinexDetailViewEx;
+                // The parameter name is the control name without its "actrlField_" prefix, e.g.
+                // "actrlField_Kunde" gives "Kunde". A missing detail view ends in the catch and is
+                // only logged.
+                frmVelrinexDetailViewEx!.paramSetzen(null, this.Name.Replace("actrlField_", ""), true);
+            }
+            catch (Exception ex)
+            {
+                IVelrinexLogging.LogError(ex);
+            }
+            finally
+            {
+                this.IsEnabled = true;
+            }
+        }
+
+        private void InitializeButtonTextBox()
+        {
+            TextBoxWithButton tb = new TextBoxWithButton();
+            tb.Style = (Style)Application.Current.Resources["BasisVelrinexControleField"];
+            tb.Background = Brushes.Transparent;
+            textBoxWithButton = tb;
+
+            // Unlike the other two editors, handlers are always attached here.
+            tb.TextChanged += OnTextBoxTextChanged;
+            tb.LostFocus += TextBoxValue_LostFocus;
+            tb.GotFocus += TextBoxValue_GotFocus;
+            tb.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+            tb.KeyDown += OnEditorKeyDown;
+            tb.InnerMouseDoubleClick += OnTextBoxFocusChanged;
+            tb.InnerGotKeyboardFocus += OnTextBoxFocusChanged;
+            tb.InnerPreviewMouseLeftButtonDown += OnEditorClicked;
+
+            InputField.Child = tb;
+            tb.FontFamily = SystemFonts.MessageFontFamily;
+        }
+    }
+}

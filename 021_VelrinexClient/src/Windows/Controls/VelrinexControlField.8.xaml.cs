@@ -1,0 +1,158 @@
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Database;
+using Velrinex.Forms;
+using Velrinex.Logging;
+using Velrinex.Types;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Input;
+using System.Windows.Media;
+
+namespace Velrinex.Client.Windows.Controls;
+
+/// <summary>
+/// Interaction logic for VelrinexControlField.xaml
+/// </summary>
+public partial class VelrinexControlField : UserControl, IFormDesignerControl, IFormDesignerControlWithFont, IDisposable, ITransversableElement, IFocusableElement {
+
+    private void InitializeTextBox(bool attachEvents) {
+        // The last argument is true only when the control has no Name.
+        rtfBox = new(this.DataContext, serverConnector, Name, Name == null);
+
+        // Password and lookup editors always attach these handlers; the text box attaches them
+        // only when asked.
+        if (attachEvents) {
+            rtfBox.TextChanged += OnTextBoxTextChanged;
+            rtfBox.LostFocus += TextBoxValue_LostFocus;
+            rtfBox.GotFocus += TextBoxValue_GotFocus;
+            rtfBox.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+        }
+
+        // Only a bottom border, 4 units thick, is drawn under the editor.
+        rtfBox.BorderThickness = new System.Windows.Thickness(0, 0, 0, 4);
+        rtfBox.FontFamily = new FontFamily(FormFieldConstants.Fonts_Control_Default);
+        rtfBox.Padding = new Thickness(0);
+        rtfBox.Margin = new Thickness(0);
+        // Sets the height of the whole field control, not only the text box.
+        Height = 30;
+
+        InputField.Child = rtfBox;
+    }
+    private void InitializeImageViewer() {
+        imageViewer = new VelrinexImageViewer
+        {
+            CanOpenViewer = false
+        };
+
+        imageViewer.ValueChanged += ImageViewer_ValueChanged;
+
+        InputField.Child = imageViewer;
+    }
+    private void InitializePasswordBox() {
+        passwordBox = new()
+        {
+            Style = (Style)Application.Current.Resources["PasswordBoxWithOutBorder"],
+            Padding = new System.Windows.Thickness(0),
+            Margin = new Thickness(0, 0, 0, 0),
+            Background = Brushes.Transparent,
+            BorderThickness = new System.Windows.Thickness(0, 0, 0, 4),
+            VerticalAlignment = VerticalAlignment.Center
+        };
+
+        passwordBox.PasswordChanged += OnRoutedEvent;
+        passwordBox.LostFocus += TextBoxValue_LostFocus;
+        passwordBox.GotFocus += TextBoxValue_GotFocus;
+        passwordBox.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+        passwordBox.BorderBrush = Brushes.Gray;
+
+        CommandManager.AddPreviewExecutedHandler(passwordBox, HandleExecutedCommand);
+
+        InputField.Child = passwordBox;
+    }
+    /// <summary>
+    /// Cancels Delete and Cut before they execute on the password box, so its content cannot be
+    /// removed or moved to the clipboard through these commands; every other command passes
+    /// through.
+    /// </summary>
+    private void HandleExecutedCommand(object sender, ExecutedRoutedEventArgs e) {
+        if (e.Command == ApplicationCommands.Delete || e.Command == ApplicationCommands.Cut) {
+            e.Handled = true;
+        }
+    }
+    private void InitializeSelectionBox() {
+        SelectionBoxValue = new VelrinexSelectionbox
+        {
+            Keyboard_EnableTabAndUpDownNavigations = true,
+        };
+
+        SelectionBoxValue.ValueChanged += SelectionBoxValue_ValueChanged;
+        SelectionBoxValue.LostFocus += TextBoxValue_LostFocus;
+        SelectionBoxValue.GotFocus += TextBoxValue_GotFocus;
+        SelectionBoxValue.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+        SelectionBoxValue.DataContext = dataField;
+        SelectionBoxValue.Tag = Name;
+        SelectionBoxValue.Loaded += OnControlLoaded;
+        SelectionBoxValue.OpenRecordInDetailView += HandleOpenRecordInDetailView;
+        SelectionBoxValue.ServerConnector = ServerConnector;
+        SelectionBoxValue.Background = Brushes.Transparent;
+        SelectionBoxValue.TextBoxGotFocus += OnTextBoxFocusChanged;
+        SelectionBoxValue.TextBoxLostFocus += OnTextBoxFocusChanged;
+        SelectionBoxValue.EditorClicked += OnEditorClicked;
+        // Opening the lookup popup raises this field to z-index 1 so the popup draws above
+        // neighbouring fields in the same panel; closing it drops the field back to 0.
+        SelectionBoxValue.PopupOpened += OnSelectionDismissed;
+        SelectionBoxValue.PopupClosed += OnValueCommitted;
+
+        InputField.Child = SelectionBoxValue;
+        SelectionBoxValue.FontFamily = SystemFonts.MessageFontFamily;
+        SelectionBoxValue.DisplayFieldName = dataField.Reference_DisplayFieldName;
+    }
+    private void OnValueCommitted(object sender, EventArgs e) {
+        Panel.SetZIndex(this, 0);
+    }
+    private void OnSelectionDismissed(object sender, EventArgs e) {
+        Panel.SetZIndex(this, 1);
+    }
+    /// <summary>
+    /// Handles both requests from the lookup box: creating a new referenced record or opening the
+    /// one the field currently points to.
+    /// </summary>
+    private void HandleOpenRecordInDetailView(object sender, VelrinexSelectionbox.OpenRecordInDetailViewEventArgs e) {
+        cField __field = Field;
+        bool RecordOpened = false;
+
+        // A null field value leaves the load key empty instead of failing on ToString.
+        string LoadKeyValue = string.Empty;
+        if (__field.Value != null) {
+            LoadKeyValue = __field.Value.ToString();
+        }
+
+        // The referenced table name is passed both as the object's name and as its table.
+        VelrinexObject velrinexObject = new(__field.Reference_TableName, __field.Reference_TableName, __field.Reference_KeyFieldName, null, true, LoadKeyValue);
+
+        // A create request always returns here; without insert rights on the referenced table
+        // nothing opens and no message is shown.
+        if (e.CreateNew) {
+            if (ServerConnector.HasInsertRight(velrinexObject.TableName)) {
+                WriteWindows.OpenRecordInDetailView(Name, velrinexObject, true, e.ValueForCreateNew);
+            }
+            return;
+        }
+
+        object currentValue = __field.Value;
+        // Opening needs a non-empty value; null and an empty string both count as no selection.
+        if (currentValue != null && currentValue.ToString().Length > 0) {
+            WriteWindows.OpenRecordInDetailView(Name, velrinexObject, false, e.ValueForCreateNew);
+            RecordOpened = true;
+        }
+
+        // Reached only when there is nothing to open, so the user is told no record is selected.
+        if (!RecordOpened) {
+            VelrinexMessageBox.Show(LocalizedTexts.Selectionbox_NoRecordSelected, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+        }
+    }
+}

@@ -1,0 +1,318 @@
+#region
+
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Database;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Client.Windows.Controls.DefaultControls.ControlFieldHelpers;
+using Velrinex.Forms;
+using Velrinex.Types;
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Shapes;
+
+#endregion
+
+namespace Velrinex.Client.Windows.Controls;
+
+[UsedByPlugins]
+public partial class VelrinexControlField : UserControl, IFormDesignerControl, IFormDesignerControlWithFont, IDisposable,
+    ITransversableElement, IFocusableElement
+{
+    private static readonly DependencyProperty ShowFullPathProperty;
+
+    private static readonly DependencyProperty FullPathProperty;
+
+    private IServerConnector serverConnector;
+
+    private eControlType controlType;
+
+    /// <summary>
+    ///     Definition dieser Spalte
+    /// </summary>
+    private cField dataField;
+
+    private IFocusableElement PrimaryFocusable;
+
+    private string currentText;
+
+    private IFocusableElement SecondaryFocusable;
+
+    private bool isInitialized;
+
+    private CheckBox checkBox;
+
+    private VelrinexDateTimePicker dateTimePicker;
+
+    private VelrinexImageViewer imageViewer;
+
+    private PasswordBox passwordBox;
+
+    private PhoneBox phoneBox;
+
+    private RTFBox rtfBox;
+
+    private VelrinexSyntaxEditor syntaxEditor;
+
+    private int widthValue;
+
+    private int heightValue;
+
+    private TextBox textBox;
+
+    private TextBoxWithButton textBoxWithButton;
+
+    private string labelText;
+
+    private List<CSetProperty> SetProperties2;
+
+    private VelrinexComboBox comboBox;
+
+    private VelrinexSelectionbox selectionBox;
+
+    private string selectedObjectName;
+
+    private string selectedFieldName;
+
+    private string selectedFieldInfo;
+
+    private bool changed;
+
+    private bool isSetupDone;
+
+    private readonly List<CSetProperty> setPropertyList;
+
+    private bool designMode;
+
+    private bool isRequiredChecked;
+
+    private bool isReadOnly;
+
+    private VelrinexDetailViewEx detailView;
+
+    private VelrinexDesktop desktop;
+
+    private string fieldname;
+
+    private ControlFieldTextHelper textHelper;
+
+    private bool anchorBottom;
+
+    private bool anchorLeft;
+
+    private bool anchorRight;
+
+    private bool anchorTop;
+
+    private bool isDirty;
+
+    private FormDesignerControlProperties designerProperties;
+
+    [UsedByPlugins]
+    public ControlFieldValidateFunction ControlFieldValidate;
+
+    private TextChangedEventHandler textChangedHandler;
+
+    internal Grid MyGrid;
+
+    internal ColumnDefinition ColCaption;
+
+    internal ColumnDefinition ColText;
+
+    internal Grid GridLabel;
+
+    internal RowDefinition ColLabel;
+
+    internal RowDefinition ColHelpline;
+
+    internal Grid LabelGrid;
+
+    internal TextBlock labelCaption;
+
+    internal TextBlock GridRequired;
+
+    internal Rectangle rectangle1;
+
+    internal Border BorderMain;
+
+    internal Grid GridTextBox;
+
+    internal ColumnDefinition ColText2;
+
+    internal ColumnDefinition ColSelectRecord;
+
+    internal ColumnDefinition ColSelectRecordInfo;
+
+    internal Border InputField;
+
+    internal Button ButtonSelectRecord;
+
+    internal TextBlock TextBlockSelectRecordInfo;
+
+    static VelrinexControlField()
+    {
+        // ShowFullPath defaults to false; the property is registered once per type in the static
+        // constructor.
+        VelrinexControlField.ShowFullPathProperty =
+            System.Windows.DependencyProperty.Register("ShowFullPath", typeof(bool), typeof(VelrinexControlField),
+                new UIPropertyMetadata(false));
+        // FullPath defaults to an empty string, so the getter never returns null unless null is
+        // set explicitly.
+        VelrinexControlField.FullPathProperty = DependencyProperty.Register("FullPath", typeof(string),
+            typeof(VelrinexControlField), new UIPropertyMetadata(string.Empty));
+    }
+
+    public override string ToString()
+    {
+        // Diagnostic text in the form "Name / control type / content".
+        return $"{Name} / {controlType} / {Content}";
+    }
+
+    /// <summary>
+    /// Depth-first search through the visual descendants of the element for the first Panel with
+    /// IsItemsHost set. Each child is checked itself before its subtree is searched. Returns null
+    /// when no such panel exists. The element must be a DependencyObject or the cast throws.
+    /// </summary>
+    private static Panel FindParentPanel(object element)
+    {
+        for (var index = 0; index < VisualTreeHelper.GetChildrenCount((DependencyObject)element); index++)
+        {
+            var panel = VisualTreeHelper.GetChild((DependencyObject)element, index) as Panel;
+            if (panel != null && panel.IsItemsHost)
+            {
+                return panel;
+            }
+
+            var childPanel = FindParentPanel(VisualTreeHelper.GetChild((DependencyObject)element, index));
+            if (childPanel != null)
+            {
+                return childPanel;
+            }
+        }
+
+        return null;
+    }
+
+    public VelrinexComboBox ComboBoxValue
+    {
+        get => comboBox;
+        set => comboBox = value;
+    }
+
+    public VelrinexSelectionbox SelectionBoxValue
+    {
+        get => selectionBox;
+        set => selectionBox = value;
+    }
+
+    public string SelectDatabaseObjectName
+    {
+        get => selectedObjectName;
+        set => selectedObjectName = value;
+    }
+
+    public string SelectFieldName
+    {
+        get => selectedFieldName;
+        set => selectedFieldName = value;
+    }
+
+    public string SelectFieldNameInfo
+    {
+        get => selectedFieldInfo;
+        set => selectedFieldInfo = value;
+    }
+
+    public bool ShowFullPath
+    {
+        get => (bool)GetValue(VelrinexControlField.ShowFullPathProperty);
+        set => SetValue(VelrinexControlField.ShowFullPathProperty, value);
+    }
+
+    public string FullPath
+    {
+        get => (string)GetValue(VelrinexControlField.FullPathProperty);
+        set => SetValue(VelrinexControlField.FullPathProperty, value);
+    }
+
+    private string BuildFullPath()
+    {
+        // Without a field definition the path is empty rather than null.
+        if (dataField == null)
+        {
+            return string.Empty;
+        }
+
+        // The arguments are listed Caption, ControlType, allowedtype, but the indices put Caption
+        // last. For example, Caption "Name", ControlType Text and allowedtype String give
+        // "ControlType=Text,DataType=String,Caption=Name".
+        return string.Format("ControlType={1},DataType={2},Caption={0}",
+            dataField.Caption, dataField.ControlType, dataField.allowedtype);
+    }
+
+    public bool IsRTF
+    {
+        // True only while an RTF editor instance is held in this field.
+        get { return rtfBox != null; }
+    }
+
+    public bool IsSyntaxEditor
+    {
+        // True only while a syntax editor instance is held in this field.
+        get { return syntaxEditor != null; }
+    }
+
+    public IFocusableElement PreviousControl
+    {
+        get
+        {
+            var control = SecondaryFocusable;
+            // Walks backwards from the stored neighbour, skipping every element whose StoreTabStop
+            // is false; returns null when the chain runs out before a tab stop is found.
+            while (control != null && !control.StoreTabStop)
+            {
+                control = control.PreviousControl;
+            }
+
+            return control;
+        }
+        // The setter stores the direct neighbour as given; skipping of non-tab-stop elements
+        // happens only when the getter is read.
+        set => SecondaryFocusable = value;
+    }
+
+    public IFocusableElement NextControl
+    {
+        get
+        {
+            // Mirror of PreviousControl: follows NextControl links from the stored neighbour until
+            // an element with StoreTabStop set is reached, or null at the end of the chain.
+            var control = PrimaryFocusable;
+            while (control != null && !control.StoreTabStop)
+            {
+                control = control.NextControl;
+            }
+
+            return control;
+        }
+        set => PrimaryFocusable = value;
+    }
+
+    public bool Changed
+    {
+        // Plain flag with no change notification; callers set and clear it themselves.
+        get => changed;
+        set => changed = value;
+    }
+
+    public bool StoreTabStop
+    {
+        // StoreTabStop is backed by isSetupDone, so neighbouring fields skip this field in tab
+        // traversal until the flag is set.
+        get => isSetupDone;
+        set => isSetupDone = value;
+    }
+}

@@ -1,0 +1,218 @@
+using System.Windows;
+
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Database;
+using Velrinex.Types;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexDesktop
+    {
+        private sealed partial class DashboardLoader
+        {
+            /// <summary>
+            /// Routes a menu selection to the open content. Checks run in priority order: dashboard
+            /// content, a dashboard inside the detail view, a non-grid detail view, a dashboard
+            /// panel or pivot grid when no grid is found, and finally the grid.
+            /// </summary>
+            internal async void ApplyMenuSelection()
+            {
+                VelrinexGrid grid = null;
+                // When a detail view exists, only its active control can supply the grid;
+                // ActiveGrid is consulted only when there is no detail view.
+                if (Parent.DetailView != null)
+                {
+                    VelrinexGrid detailGrid = Parent.DetailView.ActiveControl as VelrinexGrid;
+                    if (detailGrid != null)
+                        grid = detailGrid;
+                }
+                else if (Parent.ActiveGrid != null)
+                {
+                    grid = Parent.ActiveGrid;
+                }
+
+                string selection = MenuArgs.SelectedValue;
+
+                VelrinexDashboardOld dashboard = Parent.CurrentContent as VelrinexDashboardOld;
+                if (dashboard != null)
+                {
+                    // An empty selection leaves a dashboard unchanged; the method still returns,
+                    // so no later branch sees it.
+                    if (selection != string.Empty)
+                        await dashboard.ApplyFilterAsync(selection);
+                    return;
+                }
+
+                object detailContent = Parent.DetailView != null ? Parent.DetailView.Content : null;
+                if (detailContent is VelrinexDashboardOld)
+                {
+                    if (selection != string.Empty)
+                        await ((VelrinexDashboardOld)Parent.DetailView.ActiveControl).ApplyFilterAsync(selection);
+                    return;
+                }
+
+                // A detail view whose active control is not a grid is treated as a record form.
+                if (Parent.DetailView != null && !(Parent.DetailView.ActiveControl is VelrinexGrid))
+                {
+                    await ApplyToDetailViewAsync(selection);
+                    return;
+                }
+
+                if (grid == null)
+                {
+                    if (Parent.DashboardPanel != null)
+                    {
+                        // A blank or whitespace selection is ignored here, unlike the empty check
+                        // used for dashboards.
+                        if (string.IsNullOrWhiteSpace(selection))
+                            return;
+
+                        DashboardModel dashboardModel = await Parent.Connector.LoadDashboardAsync(selection);
+                        string definition = dashboardModel.Definition;
+                        await Parent.DashboardPanel.Dashboard.LoadAsync(definition);
+                        return;
+                    }
+
+                    // With no grid and no dashboard panel, only a pivot grid receives the
+                    // selection; any other content leaves it unapplied.
+                    if (Parent.CurrentContent is PivotGrid.PivotGrid)
+                        await ((PivotGrid.PivotGrid)Parent.CurrentContent).ApplyFilterAsync(selection);
+                    return;
+                }
+
+                string filterName = string.Empty;
+                string filterValue = string.Empty;
+                string filterField = string.Empty;
+                string filterCondition = string.Empty;
+
+                // An empty selection restores the stored default layout rather than applying a
+                // named filter.
+                if (selection == string.Empty)
+                {
+                    IObjectDesignSetting setting;
+                    // Detail grids keep their settings under the table name with the parent grid
+                    // name and detail name joined as the key; other grids use the design name.
+                    if (grid.GridType == GridType.Detail)
+                    {
+                        Parent.Connector.ReadFilterSettings(grid.Definition.TableName, ref filterName, ref filterValue, ref filterField, ref filterCondition);
+                        setting = await Parent.Connector.GetDesignSettingAsync(grid.Definition.TableName, true, false, grid.ParentGridName + grid.DetailName);
+                    }
+                    else
+                    {
+                        Parent.Connector.ReadFilterSettings(Parent.DesignName, ref filterName, ref filterValue, ref filterField, ref filterCondition);
+                        setting = await Parent.Connector.GetDesignSettingAsync(Parent.DesignName, true, false, NameLookup.Get(17128));
+                    }
+
+                    string layout = setting.Configuration;
+                    // An empty stored layout skips filtering and refreshing, but the filter text
+                    // is still cleared below.
+                    if (layout.Length > 0)
+                    {
+                        grid.SavedLayout = layout;
+                        await grid.FilterDataAsync(false, null);
+                        await grid.RefreshDataAsync(true, string.Empty, true, false);
+                    }
+
+                    grid.FilterText = string.Empty;
+                    grid.UpdateFilterDisplay();
+                    return;
+                }
+
+                // This fixed entry selects the standard filter by clearing the named filter and
+                // applying an empty filter object.
+                if (object.Equals(selection, NameLookup.Get(170948)))
+                {
+                    Parent.IsStandardFilter = true;
+                    grid.SelectedFilterName = null;
+                    grid.ApplyFilter(new cFilter());
+                    return;
+                }
+
+                // A selection carrying a parameter is applied only when the parameter matches one
+                // fixed string; any other parameter ends the call without a change.
+                if (MenuArgs.Parameter != null)
+                {
+                    if (MenuArgs.Parameter as string != NameLookup.Get(11404))
+                        return;
+
+                    await grid.ApplyFilterAsync(selection);
+                    return;
+                }
+
+                // Because empty selections already returned above, this branch is not reached with
+                // an empty string and only handles null.
+                if (grid.GridType == GridType.Detail && string.IsNullOrEmpty(selection))
+                {
+                    grid.ResetColumns();
+                    await grid.ReloadAsync();
+                    cFieldNames fieldNames = new cFieldNames();
+                    fieldNames = (await grid.LoadFieldNamesAsync(Parent.Connector, grid.Definition.TableName, fieldNames)).Item2;
+                    grid.Definition.Filter = null;
+                    grid.Definition.FieldNames = fieldNames;
+                    await grid.RefreshDataAsync(true, string.Empty, true, false);
+                }
+                else
+                {
+                    Parent.IsStandardFilter = false;
+                    await grid.LoadAsync(selection, null, null, false, null, null);
+                }
+
+                grid.FilterText = selection;
+                grid.UpdateFilterDisplay();
+            }
+
+            private async System.Threading.Tasks.Task ApplyToDetailViewAsync(string selection)
+            {
+                // The cached default state for this design is dropped so a later lookup cannot
+                // return a stale layout.
+                DesktopLayoutHost layoutHost = FindLayoutHost(defaultState, Parent.DesignName);
+                if (layoutHost != null)
+                    defaultState.Remove(layoutHost);
+
+                if (selection == string.Empty)
+                {
+                    IObjectDesignSetting setting = await Parent.Connector.GetDesignSettingAsync(Parent.DesignName, true, false, NameLookup.Get(91126));
+                    string design = setting.Configuration;
+                    Parent.DetailView.ReloadLayout();
+                    // A form in edit mode has its new-record filter cleared before the default
+                    // design loads.
+                    if (Parent.DetailView.EditMode == eDataSetEditMode.eEdit)
+                        Parent.DetailView.NewRecordFilter = string.Empty;
+
+                    await Parent.DetailView.LoadDesignAsync(Parent.DetailView.DesignKey, design, true);
+                    Parent.DetailView.FilterName = string.Empty;
+                    await Parent.DetailView.RefreshAsync();
+                    Parent.designHistory.Update(Parent.DesignName, Parent.DetailView.CurrentRecord);
+                    return;
+                }
+
+                eDataSetEditMode editMode = Parent.DetailView.EditMode;
+                // Unsaved edits must be resolved first: Cancel aborts, Yes aborts if the save
+                // fails, and No discards them through EndEditAsync below.
+                if (editMode == eDataSetEditMode.eInsert || editMode == eDataSetEditMode.eEdit)
+                {
+                    MessageBoxResult answer = DialogHelper.ShowQuestion(DialogHelper.SaveChangesQuestion);
+                    if (answer == MessageBoxResult.Cancel)
+                        return;
+
+                    if (answer == MessageBoxResult.Yes && !await Parent.DetailView.SaveAsync(false))
+                        return;
+                }
+
+                await Parent.DetailView.EndEditAsync(true);
+                Parent.DetailView.ReloadLayout();
+
+                SettingObjectModel settingObject = await Parent.Connector.LoadSettingObjectAsync(Parent.DetailView.Definition.TableName, selection);
+                // An unknown setting leaves the Guid and design null, yet the view is still marked
+                // filtered under the selection name.
+                Parent.DetailView.SettingGuid = settingObject != null ? settingObject.SettingGuid : null;
+                await Parent.DetailView.LoadDesignAsync(Parent.DetailView.DesignKey, settingObject != null ? settingObject.Design : null, false);
+                Parent.DetailView.IsFiltered = true;
+                Parent.DetailView.FilterName = selection;
+                await Parent.DetailView.RefreshAsync();
+                Parent.DetailView.UpdateToolbar(true, false);
+            }
+        }
+    }
+}

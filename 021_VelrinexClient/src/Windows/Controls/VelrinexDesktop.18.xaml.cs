@@ -1,0 +1,181 @@
+using Velrinex.Client.Windows.ControlsV2.TableView;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    using Velrinex.Client.Windows.ControlsV2.BreadCrumb;
+    using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
+    using System;
+    using System.Threading;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Threading.Tasks;
+    using Velrinex.Client.Controls.Dashboard.Enums;
+    using Velrinex.Client.Controls.Dashboard.Interfaces;
+    using Velrinex.Client.Windows.Basics;
+    using Velrinex.Client.Windows.Controls.Desktop;
+    using Velrinex.Client.Windows.Controls.Elements;
+    using System.Windows.Interop;
+    using Velrinex.Client.Common.PluginAttribute;
+
+    /// <summary>
+    /// Interaction logic for VelrinexDesktop.xaml
+    /// </summary>
+    public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
+    {
+        /// <summary>
+        /// Bind to this property to see if you are currently executing the transfer of positions.
+        /// </summary>
+        public bool TransferingPositions
+        {
+            get { return isAttached; }
+            set { isAttached = value; }
+        }
+
+        public void ShowLoadingInTab()
+        {
+            this.ShowLoadingInTab(true);
+        }
+
+        public void ShowLoadingInTab(bool disableButtons)
+        {
+            // The lock keeps the counter and the busy state in step when loading calls overlap;
+            // only the first of nested calls switches the view to busy.
+            lock (SpinningWheelLock)
+            {
+                loadingCount++;
+
+                // A first call with disableButtons false still counts, so the busy state stays off
+                // until the count drops back to zero.
+                if (loadingCount == 1 && disableButtons)
+                {
+                    VelrinexDetailViewEx detailViewEx = this.FindVisualChild<VelrinexDetailViewEx>();
+
+                    if (detailViewEx != null)
+                    {
+                        detailViewEx.MungUI_Loading = true;
+                    }
+
+                    // The handler is copied to a local first so a subscriber removed on another
+                    // thread cannot leave a null between the check and the call.
+                    RoutedEventHandler handler = this.loadedHandler;
+
+                    if (handler != null)
+                    {
+                        handler(this, new RoutedEventArgs());
+                    }
+                }
+            }
+        }
+
+        internal async Task LoadSettingsAsync(string dbObjectName, string currentSetting)
+        {
+            await Task.Run(() =>
+            {
+                // Waits half a second so uploads that finish quickly never show the loading
+                // indicator.
+                Thread.Sleep(500);
+
+                if (!ApplicationHelper.Instance.Navigation.UploadFinished(currentSetting))
+                {
+                    // ShowLoadingInTab touches visual children, so it is marshalled to the UI
+                    // thread from this background task.
+                    System.Windows.Application.Current.Dispatcher.Invoke((Action)delegate
+                    {
+                        this.ShowLoadingInTab();
+                    });
+
+                    ApplicationHelper.Instance.Navigation.UploadFinished(dbObjectName, currentSetting);
+                }
+            });
+        }
+
+        public void CollapseLoadingInTab(UIElement activeElement = null)
+        {
+            lock (SpinningWheelLock)
+            {
+                // Each collapse should pair with one show; extra collapses clamp the count at zero
+                // instead of letting it go negative.
+                loadingCount--;
+
+                if (loadingCount <= 0)
+                {
+                    loadingCount = 0;
+
+                    // A detail view passed as activeElement is cleared directly; any other element
+                    // or null falls back to the first detail view in the visual tree.
+                    VelrinexDetailViewEx detailViewEx = activeElement as VelrinexDetailViewEx;
+
+                    if (detailViewEx == null)
+                    {
+                        VelrinexDetailViewEx detailViewEx2 = this.FindVisualChild<VelrinexDetailViewEx>();
+
+                        if (detailViewEx2 != null)
+                        {
+                            detailViewEx2.MungUI_Loading = false;
+                        }
+                    }
+                    else
+                    {
+                        detailViewEx.MungUI_Loading = false;
+                    }
+
+                    RoutedEventHandler handler = this.hideTabLoadingHandler;
+
+                    if (handler != null)
+                    {
+                        handler(this, new RoutedEventArgs());
+                    }
+                }
+            }
+        }
+
+        public void AddBreadCrumbItem(string itemName, string guid)
+        {
+            // Every entry takes the current breadcrumbCounter value, which this method never
+            // advances.
+            BreadCrumb.Tags.Add(new TagDetailViewModel()
+            {
+                OrderNumber = breadcrumbCounter,
+                Name = itemName,
+                VelrinexTableGuid = guid
+            });
+        }
+
+        /// <summary>
+        /// Sets the focus on the current DetailView inside a TabItemPanel.
+        /// </summary>
+        /// <param name="element"> The element to set the Focus on.</param>
+        public void SetDetailViewActiveControl(UIElement element)
+        {
+            // The visual tree is searched twice, and a view with no detail view ignores the call.
+            if (this.FindVisualChild<VelrinexDetailViewEx>() != null)
+            {
+                this.FindVisualChild<VelrinexDetailViewEx>().SetCorrectActiveControl(element);
+            }
+        }
+
+        public async Task NewMail(string mailAdress)
+        {
+            // A null address raises the plain request, and any other address raises it with
+            // RoutedEventArgsMail carrying that address.
+            if (mailAdress == null)
+            {
+                RoutedEventHandler handler = this.MailFormOpenRequest;
+
+                if (handler != null)
+                {
+                    handler(this, new RoutedEventArgs());
+                }
+            }
+            else
+            {
+                RoutedEventHandler handler = this.MailFormOpenRequest;
+
+                if (handler != null)
+                {
+                    handler(this, new RoutedEventArgsMail(mailAdress));
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,160 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Windows.BasicsApp.LogViewer;
+using Velrinex.Client.Windows.BasicsApp.VelrinexAppStarter;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaktionslogik für VelrinexDesktop.xaml
+    /// Provides a locking mechanism to be used when doing other operations within App dlls
+    /// </summary>
+    public partial class VelrinexDesktop : UserControl, Controls.Desktop.IWpfParent, IParent {
+        public Action<object, StartAppEventArgs> StartAppAction { 
+            get {
+                return startAppHandler;
+            } 
+            set {
+                startAppHandler = value;
+            } 
+        }
+
+        public void CreateApps(bool logViewerEnabled) {
+            // Adds a handler on every call, so calling this twice starts each requested app twice.
+            ButtonBarStatic.StartApp += new VelrinexButtonBar.StartAppHandler(OnStartAppRequested);
+            // Only the actions app is stored in ActionsApp. The log viewer, login and recent apps
+            // are shown but not kept.
+            if (StartVelrinexAppSettings.IsAppEnabled(ActionsAppConstants.SettingName)) {
+                var actionsApp = new VelrinexApp();
+                actionsApp.StartDlls = ActionsAppConstants.Path;
+                actionsApp.StartCommand = ActionsAppConstants.CommandClassName;
+                actionsApp.CommandToDisplays = ActionsAppConstants.DisplayByteStrings;
+                ActionsApp = actionsApp;
+                ButtonBarStatic.ShowAppOf(ActionsApp);
+            }
+            if (logViewerEnabled) {
+                var logApp = new VelrinexApp();
+                logApp.StartDlls = LogViewerAppConstants.Path;
+                logApp.StartCommand = LogViewerAppConstants.CommandClassName;
+                logApp.CommandToDisplays = LogViewerAppConstants.DisplayByteStrings;
+                ButtonBarStatic.ShowAppOf(logApp);
+            }
+            var loginApp = new VelrinexApp();
+            loginApp.StartDlls = LoginAppConstants.Path;
+            loginApp.StartCommand = LoginAppConstants.CommandClassName;
+            loginApp.CommandToDisplays = LoginAppConstants.DisplayByteStrings;
+            ButtonBarStatic.ShowAppOf(loginApp);
+
+            var recentApp = new VelrinexApp();
+            recentApp.StartDlls = StartVelrinexAppSettings.RecentAppDll;
+            recentApp.StartCommand = StartVelrinexAppSettings.StartCommand;
+            recentApp.CommandToDisplays = StartVelrinexAppSettings.LoadByteStrings;
+            ButtonBarStatic.ShowAppOf(recentApp);
+        }
+
+        private void OnStartAppRequested(object sender, StartAppEventArgs e) {
+            // Requests are dropped while no StartAppAction is set.
+            if (StartAppAction == null) { return; }
+            StartAppAction.Invoke(sender, e);
+        }
+
+        private void InputLockRelease() {
+            Cursor = null;
+            // loadLock is dereferenced here before the null-conditional release below, so a null
+            // lock fails at this line.
+            this.LogDebug($"InputLockRelease: {loadLock.CurrentCount}", null, nameof(InputLockRelease));
+            // A release beyond the semaphore's maximum throws SemaphoreFullException, which is
+            // swallowed, so extra releases leave the count unchanged.
+            try {
+                loadLock?.Release();
+            } catch(SemaphoreFullException e) {
+            }
+            this.LogDebug($"MainDesktop.ReleaseInputLock: {loadLock.CurrentCount}", null, nameof(InputLockRelease));
+        }
+
+        static async Task DesktopResumeAsync(object a) {
+            var desktop = (VelrinexDesktop) a;
+            // Completes at once, so the method runs synchronously up to its first real delay.
+            await Task.FromResult(0);
+            desktop.Dispatcher.Invoke(() => { desktop.LockBorder.Visibility = System.Windows.Visibility.Visible; });
+            // Polls IsLocked every SpinningWheelConstants.UpdateTimeInMs and keeps the lock border
+            // shown until the desktop unlocks. Each UI change goes through Dispatcher.Invoke
+            // because this loop may run off the UI thread.
+            while(IsDesktopLocked(desktop)){
+                desktop.Dispatcher.Invoke(() => { desktop.LockBorder.Visibility = System.Windows.Visibility.Visible; });
+                await Task.Delay(SpinningWheelConstants.UpdateTimeInMs);
+            }
+            desktop.Dispatcher.Invoke(() => { desktop.LockBorder.Visibility = System.Windows.Visibility.Collapsed; });
+        }
+        static void ReleaseResource(object a) {
+            if (a == null) { return; }
+            ((VelrinexDesktop) a).InputLockRelease();
+        }
+        /// <summary>
+        /// Check for a lock of the whole Desktop
+        /// </summary>
+        /// <returns>Desktop is locked, App should currently not/cannot be accessed</returns>
+        public static bool IsDesktopLocked(VelrinexDesktop desktop) {
+            // A null desktop counts as unlocked.
+            if (desktop != null) { return desktop.IsLocked; }
+            return false;
+        }
+        /// <summary>
+        /// Calls said func after the Desktop lock is released.
+        /// </summary>
+        public static async Task CallWithLockWait(VelrinexDesktop desktop, Func<Task> func, bool disableButtons = true) {
+            await Task.FromResult(0);
+            // Checks the count and then waits, so another caller can take the lock in between and
+            // the wait still blocks. Buttons are disabled only while waiting; if the lock is free,
+            // or disableButtons is false, func runs at once.
+            if (desktop != null && desktop.loadLock.CurrentCount == 0 && disableButtons) {
+                desktop.Dispatcher.Invoke(() => { desktop.ButtonBarStatic.SetAppsEnabled(false); });
+                await desktop.loadLock.WaitAsync();
+                desktop.Dispatcher.Invoke(() => { desktop.ButtonBarStatic.SetAppsEnabled(true); });
+                // The slot is handed straight back, so this method only waits for the lock to come
+                // free and never holds it while func runs.
+                desktop.loadLock.Release();
+            }
+            await func();
+        }
+        /// <summary>
+        /// Calls given func only for non-locked UI, calls alternative otherwise 
+        /// </summary>
+        public static async Task CallWithLockIfFree(VelrinexDesktop desktop, Func<Task> funcDoWhenUnlocked, Action funcDoWhenLocked) {
+            await Task.FromResult(0);
+            // A count of 1 means free. The lock is not taken here, so two callers that both see 1
+            // can run at the same time.
+            if (desktop != null && desktop.loadLock.CurrentCount == 1) {
+                desktop.Dispatcher.Invoke(() => { desktop.ButtonBarStatic.SetAppsEnabled(false); });
+                // If funcDoWhenUnlocked throws, the re-enable below is skipped and the apps stay
+                // disabled.
+                await funcDoWhenUnlocked();
+                desktop.Dispatcher.Invoke(() => { desktop.ButtonBarStatic.SetAppsEnabled(true); });
+            } else {
+                // Also runs when desktop is null, so a missing desktop is treated as locked.
+                funcDoWhenLocked();
+            }
+        }
+        /// <summary>
+        /// Calls given func only for non-locked UI
+        /// </summary>
+        public static async Task CallWithLockIfFree(VelrinexDesktop desktop, Func<Task> funcDoWhenUnlocked) {
+            await Task.FromResult(0);
+            // Does nothing when desktop is null or the lock is held.
+            if (desktop != null && desktop.loadLock.CurrentCount == 1) {
+                desktop.Dispatcher.Invoke(() => { desktop.ButtonBarStatic.SetAppsEnabled(false); });
+                await funcDoWhenUnlocked();
+                desktop.Dispatcher.Invoke(() => { desktop.ButtonBarStatic.SetAppsEnabled(true); });
+            }
+        }
+        void OnAppsCollectionChanged(object a, System.Collections.Specialized.NotifyCollectionChangedEventArgs b) {
+            RefreshApps();
+        }
+    }
+}

@@ -1,0 +1,94 @@
+using System;
+using System.Windows.Controls;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.WPF.Helpers;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
+using Velrinex.Client.Windows.Mail1.Mail.Sending;
+
+namespace Velrinex.Client.Windows.Controls;
+
+public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
+{
+    #region shared events
+
+    /// <summary>
+    /// shared event create links
+    /// </summary>
+    public partial class EventCreateObjectLink
+    {
+        #region properties
+
+        /// <summary>
+        /// target detail view
+        /// </summary>
+        public VelrinexDetailViewEx DetailView { get; set; }
+
+        /// <summary>
+        /// object guid
+        /// </summary>
+        public string FromGUID { get; set; }
+
+        /// <summary>
+        /// object name
+        /// </summary>
+        public string FromObjectName { get; set; }
+
+        /// <summary>
+        /// target object name
+        /// </summary>
+        public string ObjectName { get; set; }
+
+        /// <summary>
+        /// event was handled
+        /// </summary>
+        public bool Handled { get; set; }
+
+        #endregion
+    }
+
+    #endregion
+
+
+    #region methods (detail view)
+
+    /// <summary>
+    /// activate the detail view of this desktop
+    /// </summary>
+    private void ActivateDetailView()
+    {
+        var detailView = Find.ChildrenRecursively<VelrinexDetailViewEx>(this);
+        // A desktop without a nested detail view is left unchanged.
+        if (detailView is null)
+            return;
+
+        detailView.Activate();
+    }
+
+    #endregion
+
+    private void SendEMail()
+    {
+        // Only a desktop whose Content is a VelrinexEMail can send; the as-cast yields null for
+        // any other content or for no content.
+        var detailView = (Content as VelrinexEMail);
+        // Returning here makes the call a silent no-op, so callers get no signal that nothing was
+        // sent.
+        if (detailView is null)
+            return;
+
+        // The desktop passes itself along with the mail view.
+        Sender.Send(detailView, this);
+    }
+
+    #region BreadCrumb
+
+    private bool IsSelectedTag(TagViewModel carrier)
+    {
+        // A breadcrumb entry counts as selected only when its DetailViewID equals tccipFXM3d.
+        return carrier.DetailViewID == tccipFXM3d;
+    }
+
+    #endregion
+}

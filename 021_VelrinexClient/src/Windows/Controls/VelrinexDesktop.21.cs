@@ -1,0 +1,70 @@
+using System.Windows.Controls;
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using Common.Logging;
+using DevExpress.Xpf.Core;
+using Microsoft.Win32;
+using Velrinex.Client.Common.BasicsInterfaces.DataLayerInterfaces;
+using Velrinex.Client.Common.CodeModelAbstraction;
+using Velrinex.Client.Common.ComponentModelAbstraction;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerInformation;
+using Velrinex.Client.Common.StarterCommon;
+using Velrinex.Client.Controls;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using System.Windows.Markup;
+using System.Xaml;
+using Velrinex.Client.Common.Helpers;
+using Velrinex.Client.Common.ResourceConnector;
+using Velrinex.Client.Common.UserDefinedFunctions;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.ComponentModelAbstraction.DevExpress;
+using Velrinex.Client.Windows.Controls.Desktop;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    using System;
+
+    /// <summary>
+    /// Interaktionslogik für VelrinexDesktop.xaml
+    /// </summary>
+    public partial class VelrinexDesktop : ISpinningWheelContainer, IParent, IWpfParent
+    {
+        /// <summary>
+        /// As an async void event handler, an exception thrown after the await is not returned to
+        /// the caller. It surfaces on the UI dispatcher instead.
+        /// </summary>
+        private async void Menu_OnClick(object sender, DesktopMenuClickEventArgs e)
+        {
+            await this.ObjectSelectedChanged(e.ItemTag, true, false);
+        }
+
+        private async Task<bool> RaiseEventBeforeShowList(string objectName)
+        {
+            bool result;
+            try
+            {
+                // Each call builds a new event object, so a Cancel value from an earlier call
+                // never carries over.
+                EventBeforeShowList eventBeforeList = new EventBeforeShowList(this, objectName);
+                await this.ServerConnector.WaitForSoftwareFinished(this, eventBeforeList, "EventBeforeShowList");
+                // The returned value is the Cancel flag that extensions set while handling the
+                // event, so true means they asked to stop before the list is shown.
+                result = eventBeforeList.Cancel;
+            }
+            catch (Exception ex)
+            {
+                this.DoTraceMessage(ex, null, true, LogLevel.Error,
+                    "schon- und fertig gestartert)\r\n");
+                // Any exception while waiting on the extensions is logged at error level and
+                // yields false, the same value as when no extension set Cancel.
+                result = false;
+            }
+
+            return result;
+        }
+    }
+}

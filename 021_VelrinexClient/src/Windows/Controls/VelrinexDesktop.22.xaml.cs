@@ -1,0 +1,66 @@
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Common.ServerConnector;
+using System.Windows;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Client.Common.PluginAttribute;
+using System.Windows.Controls;
+using Velrinex.Client.Common.DataLayer.Data;
+using Velrinex.Client.Creator;
+using System;
+using Velrinex.Client.Windows.Windows;
+using System.Linq.Expressions;
+using DevExpress.Xpf.Grid;
+using DevExpress.XtraRichEdit;
+using DevExpress.Xpf.RichEdit;
+using Velrinex.Client.Common.DataLayer;
+using Control = System.Windows.Controls.Control;
+using Path = System.IO.Path;
+using File = System.IO.File;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.DataLayer.Types.Types;
+using Velrinex.Client.Logging;
+using Velrinex.Client.Windows.Windows.Query.Classes;
+using DevExpress.Xpf.Grid.HitInfo;
+using Velrinex.Client.Common.Helper;
+using System.Drawing.Printing;
+using System.IO;
+using DevExpress.XtraPrinting;
+using DevExpress.Xpf.Printing;
+using Velrinex.Client.Windows.Helpers;
+using DevExpress.Xpf.Core.Commands;
+using Velrinex.Client.Windows.Controls.Windows;
+using Velrinex.Client.Common.Client;
+using Velrinex.Client.DataLayer.Plugins;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Windows.Controls.DetailCreator;
+using Velrinex.Client.Windows.Controls.Dialogs.DashboardSettings;
+using Velrinex.Client.Windows.Controls.Dialogs.Query;
+using Velrinex.Client.Windows.Controls.Dialogs.TableQuery;
+using Velrinex.Client.Windows.Controls.Dialogs.UiVersions;
+using Velrinex.Client.Windows.Controls.MailTemplates.Server;
+using Velrinex.Client.Brick;
+using VelrinexDesktop_DetailsTabItem = Velrinex.Client.Windows.Controls.VelrinexDesktop_DetailTab;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    [UsedByPlugins("VelrinexConsole")]
+    public partial class VelrinexDesktop : UserControl, Client.Windows.Controls.Desktop.IWpfParent, IParent, IDisposable, ISpinningWheelContainer
+    {
+
+        /// <summary>
+        /// Defers the dashboard's own loading until WPF raises Loaded, so the content is only
+        /// fetched once the dashboard is in the visual tree. The method does nothing else; the
+        /// async modifier has no await at this level, so the call returns as soon as the handler is
+        /// attached.
+        /// </summary>
+        public async void createBricks(VelrinexDashboardOld dashNix)
+        {
+            // The handler is never removed, so calling this twice for the same dashboard runs
+            // Window_Loaded twice per Loaded event, and Loaded can fire again after the control is
+            // re-added to the tree. Exceptions from the async lambda surface on the dispatcher,
+            // not to the caller.
+            dashNix.Loaded += async (sender, args) => await dashNix.Window_Loaded();
+        }
+    }
+}

@@ -1,0 +1,233 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Controls;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexDesktop
+    {
+        /// <summary>
+        /// Shows one child of GridDesktop and hides the rest, then refits the toolbar, search and
+        /// breadcrumb to the type of the new ActiveControl. A null element returns before any state
+        /// changes.
+        /// </summary>
+        private async Task ShowElementAsync(UIElement element, bool bPushBackward, bool cacheActiveElement)
+        {
+            if (element == null) return;
+
+            if (DashboardVariablesPending) DashboardVariablesPending = false;
+
+            if (cacheActiveElement) CacheActiveElement();
+
+            // Activates null before the loop, so if element is not among the children no view
+            // stays active.
+            await ActivateElementAsync(null);
+
+            // Disabling hidden children as well as hiding them keeps them from taking input.
+            foreach (UIElement child in GridDesktop.Children)
+            {
+                if (child.Equals(element))
+                {
+                    child.Visibility = Visibility.Visible;
+                    child.IsEnabled = true;
+                    await ActivateElementAsync(child);
+                }
+                else
+                {
+                    child.IsEnabled = false;
+                    child.Visibility = Visibility.Hidden;
+                }
+            }
+
+            ViewModel.ActiveContent.Content = ActiveControl;
+
+            if (GetDesktopElement(ActiveControl) != null)
+            {
+                var desktopElement = GetDesktopElement(element);
+
+                if (desktopElement?.DashboardVariables != null)
+                {
+                    var variables = desktopElement.DashboardVariables;
+                    velrinexDashboardVariables.Clear();
+                    velrinexDashboardVariables.AddRange(variables);
+
+                    // Only VelrinexGrid and PivotGrid take the carried-over variables here; for
+                    // any other view with at least one variable the list is cleared again and
+                    // DashboardVariablesPending records that they still have to be applied.
+                    if (variables.Count > 0 && !(element is VelrinexGrid) &&
+                        !(element is Velrinex.Client.Windows.Controls.PivotGrid.PivotGrid))
+                    {
+                        DashboardVariablesPending = true;
+                        velrinexDashboardVariables.Clear();
+                    }
+
+                    await UpdateButtonsAsync(false);
+                }
+
+                if (desktopElement?.DesktopExtensions != null && desktopElement.DesktopExtensions.Any())
+                    ShowDesktopExtensions(element);
+            }
+
+            if (ActiveElementChanged != null)
+            {
+                ActiveElementChanged.Invoke(this, EventArgs.Empty);
+                await PluginConnector.InvokeEventAsync(this, this, "");
+            }
+
+            if (IsFilterBarVisible)
+            {
+                ButtonChangeFilterType.Visibility = SearchFilter != null ? Visibility.Visible : Visibility.Collapsed;
+
+                // The main menu and the dashboard cannot be closed, so the close button is hidden
+                // for them.
+                ButtonClose.Visibility =
+                    ActiveControl is DesktopMenu && (ActiveControl as DesktopMenu).IsMainMenu || ActiveControl is VelrinexDashboard
+                        ? Visibility.Collapsed
+                        : Visibility.Visible;
+            }
+
+            // The order of these branches matters: a VelrinexDashboard that also implements
+            // IDesktopUserControlV2 must fall through to the third branch and lose its navigation
+            // buttons.
+            if (ActiveControl is IDesktopUserControl ||
+                ActiveControl is IDesktopUserControlV2 && !(ActiveControl is VelrinexDashboard) ||
+                ActiveControl is VelrinexDetailViewEx || ActiveControl is VelrinexDashboardOld)
+            {
+                ButtonBackV2.Visibility = Visibility.Visible;
+                ButtonForwardV2.Visibility = Visibility.Visible;
+                ButtonHomeV2.Visibility = Visibility.Visible;
+                ButtonClose.Visibility = Visibility.Visible;
+            }
+            else if (ActiveControl is VelrinexEMail)
+            {
+                ButtonClose.Visibility = Visibility.Visible;
+                ViewModel.MailState.Account = (ActiveControl as VelrinexEMail).Account;
+            }
+            else if (ActiveControl is DesktopMenu || ActiveControl is VelrinexDashboard)
+            {
+                ButtonBackV2.Visibility = Visibility.Collapsed;
+                ButtonForwardV2.Visibility = Visibility.Collapsed;
+                ButtonHomeV2.Visibility = Visibility.Collapsed;
+                ButtonClose.Visibility = Visibility.Collapsed;
+            }
+
+            // The tab close button follows ButtonClose as set so far; a grid forces it visible
+            // again further down.
+            ButtonCloseDesktopTab.Visibility = ButtonClose.Visibility;
+            BreadCrumb.Visibility = Visibility.Visible;
+
+            if (ActiveControl is VelrinexEMail)
+            {
+                IsSearchEnabled = false;
+            }
+            else if (ActiveControl is VelrinexDashboard)
+            {
+                IsSearchEnabled = true;
+                ButtonDesign.Visibility = Visibility.Visible;
+                // Runs after the branch above that collapsed ButtonBackV2 for dashboards, so a
+                // dashboard ends up with a back button.
+                ButtonBackV2.Visibility = Visibility.Visible;
+            }
+            else if (ActiveControl is VelrinexLLViewer)
+            {
+                IsSearchEnabled = false;
+            }
+            else if (ActiveControl is VelrinexXPSViewer)
+            {
+                BreadCrumb.Visibility = Visibility.Collapsed;
+                IsSearchEnabled = false;
+            }
+            else if (ActiveControl is IDesktopUserControl)
+            {
+                IsSearchEnabled = false;
+            }
+            else if (ActiveControl is IDesktopUserControlV2)
+            {
+                IsSearchEnabled = false;
+                ButtonDesign.Visibility = Visibility.Collapsed;
+            }
+            else if (ActiveControl is VelrinexDetailViewEx detailView)
+            {
+                IsSearchEnabled = false;
+                ButtonDesign.Visibility = Visibility.Visible;
+                await LoadLayoutAsync(detailView, null);
+                await UpdateDebugInformationAsync(null, false);
+                await (ActiveControl as VelrinexDetailViewEx).RefreshAsync(false);
+            }
+            else
+            {
+                var reportGrid = ActiveControl as VelrinexGrid;
+                if (reportGrid != null && reportGrid.GridType == GridType.Report)
+                {
+                    IsSearchEnabled = false;
+                }
+                else
+                {
+                    // Other views start with an empty search box only when ResetSearchOnChange is
+                    // set.
+                    if (ResetSearchOnChange) SearchBox.EditValue = null;
+                    IsSearchEnabled = true;
+                    ButtonDesign.Visibility = ActiveControl is VelrinexGrid ? Visibility.Visible : Visibility.Collapsed;
+                }
+            }
+
+            var activeGrid = ActiveControl as VelrinexGrid;
+            if (activeGrid != null)
+            {
+                ButtonCloseDesktopTab.Visibility = Visibility.Visible;
+                // The filter state is cleared first and then set again for this grid, so a filter
+                // from the previous view is not left shown as active.
+                SearchFilter.IsFilterActive = false;
+
+                // An empty ObjectName marks a grid that has not been initialized yet; it has to be
+                // initialized before its layout is loaded.
+                if (activeGrid.ObjectName == string.Empty)
+                    await activeGrid.InitializeAsync();
+
+                await LoadLayoutAsync(activeGrid, null);
+                await UpdateDebugInformationAsync(null, false);
+
+                // A saved filter that is already active on the grid is only flagged; otherwise the
+                // current filter text is applied again.
+                if ((ActiveControl as VelrinexGrid).ViewModel.ActiveFilter != null && SearchFilter.HasSavedFilter)
+                    SearchFilter.IsFilterActive = true;
+                else
+                    ApplyFilter(SearchFilter, SearchFilter.FilterText);
+
+                if (!string.IsNullOrEmpty(SearchFilter.OriginalFiltertext))
+                    SearchBox.Text = SearchFilter.OriginalFiltertext;
+            }
+
+            // History is pushed only after the view and its filters are set up, so the entry
+            // matches what is shown.
+            if (bPushBackward) PushToHistory(ActiveControl);
+
+            if (ActiveControl is DesktopMenu && (ActiveControl as DesktopMenu).IsMainMenu)
+                await (ActiveControl as DesktopMenu).LoadAsync();
+
+            // This is overwritten two lines below; the search panel always ends up visible.
+            StackPanelSearchBoxV2.Visibility = SearchBox.Visibility;
+            RowSearchBox.Height = new GridLength(0);
+            StackPanelSearchBoxV2.Visibility = Visibility.Visible;
+            RefreshBreadCrumb();
+
+            var menuCount = GridDesktop.Children.OfType<DesktopMenu>().Count();
+            // UpdateMenuState runs only when this is the only DesktopMenu open and the start menu
+            // is not shown.
+            if (ActiveControl is DesktopMenu && menuCount == 1 && !IsStartMenuShown)
+                UpdateMenuState();
+
+            UpdateTitle();
+            await UpdateToolbarAsync();
+
+            (ActiveControl as HierarchicalObjectManager)?.Refresh();
+
+            // The search field is hidden only for LuaContainer views.
+            GridSearchField.Visibility = ActiveControl is Velrinex.Client.Windows.Controls.LuaContainer.LuaContainer
+                ? Visibility.Collapsed
+                : Visibility.Visible;
+        }
+    }
+}

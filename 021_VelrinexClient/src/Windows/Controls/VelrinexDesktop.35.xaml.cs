@@ -1,0 +1,85 @@
+using System;
+using System.Threading.Tasks;
+using System.Timers;
+using System.Windows;
+using System.Windows.Controls;
+using DevExpress.Xpf.LayoutControl;
+using Microsoft.Win32;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls.Core;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.Controls.Dialogs;
+using Velrinex.Client.Windows.ControlsV2;
+using Velrinex.Database;
+using Velrinex.Types;
+using Velrinex.Client.Windows.Helpers;
+
+namespace Velrinex.Client.Windows.Controls {
+    /// <summary>
+    /// Interaktionslogik für VelrinexDesktop.xaml
+    /// </summary>
+    public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer {
+        /// <summary>
+        /// Dispatches on Content: containers only save, a DesktopMenu may reset the stored login,
+        /// and anything else is left alone.
+        /// </summary>
+        private async Task OnDesktopLoaded() {
+            if (Content == null) return;
+
+            if (Content is IDatabaseObjectContainer container) {
+                await container.SaveChangesAsync();
+                return;
+            }
+
+            // Everything below casts Content to DesktopMenu, so this check must stay before the
+            // cast.
+            if (!(Content is DesktopMenu)) return;
+
+            string loginGuid = GetLoginGuid(null);
+            // An empty login guid means there are no stored server settings to act on.
+            if (loginGuid.Length <= 0) return;
+
+            try {
+                string benutzerkuerzel_kl_in = string.Empty;
+                string benutzerkuerzel      = string.Empty;
+                string benutzer_kennwort    = string.Empty;
+                string benutzer_keyvalue    = string.Empty;
+                ClassHelper.GetValues(DataLayer, CurrentUser, ref benutzerkuerzel_kl_in, ref benutzerkuerzel, ref benutzer_kennwort, ref benutzer_keyvalue);
+
+                // Only an explicit Yes continues; No, Cancel and closing the dialog all leave the
+                // settings untouched.
+                if (MessageDialog.Show(string.Format(Properties.Resources.ResetLoginQuestion, benutzerkuerzel_kl_in),
+                                       MessageBoxButton.YesNoCancel, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes) {
+                    return;
+                }
+
+                ServerConnectorDataTable dt = new(DataLayer, CurrentUser, new() {
+                    nameof(PwoServerIniValue.GuidClient)
+                });
+
+                // Restricts the load to rows whose GuidClient equals this login guid, so the
+                // delete below only sees this session's values.
+                var filter = new cFilter();
+                filter.vergleiche.Add(new(nameof(PwoServerIniValue.GuidClient), eFieldComparison.equal, loginGuid));
+                await dt.LoadAsync(filter, null);
+
+                await dt.DeleteAsync(loginGuid);
+
+                // Refreshing after the delete keeps the current search text, so the menu reflects
+                // the removed settings.
+                await ((DesktopMenu)Content).RefreshAsync(SearchTextBox.Text, true);
+            }
+            catch (Exception ex) {
+                // Failures are both logged and shown to the user; the method never rethrows.
+                ClassHelper.AnzeigeMeldung(this, ex, "SystemInit");
+                MessageDialog.Show(string.Format(Properties.Resources.ResetLoginError, ex.Message),
+                                   MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+            }
+        }
+    }
+}

@@ -1,0 +1,160 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.Controls.Desktop.SimCard;
+using Velrinex.Types;
+using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
+using System.Windows.Controls;
+using Velrinex.Client.Windows.Controls.Gigabase;
+using Velrinex.Client.Windows.Controls.Views;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Database;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Windows.Windows;
+using Velrinex.Client.Windows.Controls.Modules.SpinningWheel;
+using Velrinex.Client.Windows.Controls.Controls.Input;
+using Velrinex.Client.Windows.Controls.Dialogs;
+using System.Windows;
+using Velrinex.Client.Common.Logging;
+using Common.Logging;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Windows.Controls.Desktop.CellCloud;
+using Velrinex.Client.Windows.Controls.Modules.Statistic;
+using Velrinex.Client.Windows.Controls.Modules.SmartToken;
+using Velrinex.Client.Windows.ControlsV2.BreadCrumb;
+using Velrinex.Client.Windows.Controls.Controls;
+using Velrinex.Client.Windows.Basics.Converters;
+using Velrinex.Client.Common.ObjectLock;
+using Velrinex.Client.Windows.Controls.Dialogs.Config;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.DataLayer;
+using Velrinex.Client.Common.ServerConnector.DbConnectClients.ArcGisAddress;
+using Velrinex.Client.Windows.Controls.Controls.ArcGis;
+using Velrinex.Client.Windows.Controls.Controls.ArcGis.DetailViews;
+using Velrinex.Client.Windows.Controls.Controls.ArcGis.ToolBox;
+using Velrinex.Client.Common.PluginAttribute.ShowFunctions;
+using Velrinex.Client.Windows.Controls.Modules.Workforce;
+using Velrinex.Client.Common.Functions.Statistics;
+using Velrinex.Client.Common.ServerConnector.DbConnectClients.CellCloud;
+using Velrinex.Client.Common.Parsing.Parsers.XmlParser.Types;
+using Velrinex.Client.Common.Parsing.Parsers.XmlParser;
+using Velrinex.Client.Common.Parsing.Parsers.XmlParser.Datas;
+using Velrinex.Client.Windows.Controls.Controls.CellCloud;
+using Velrinex.Client.Windows.Controls.Modules.Applications;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Windows.Controls.Controls.RmsGraph;
+using Velrinex.Client.Common.Database;
+using Velrinex.Client.Common.Address;
+using Velrinex.Client.Common.ServerConnector.Types;
+using Velrinex.Client.Windows.Controls.Controls.ManageAuthorizations;
+using Velrinex.Client.Common.JsonWrapper;
+using Velrinex.Client.Common.Parsing.Parsers.JsonParser;
+using Velrinex.Client.Windows.ServerForm;
+using Velrinex.Client.Windows.Dialogs;
+using Velrinex.Client.Common.Hints;
+using Velrinex.Client.Common.List;
+using Velrinex.Client.Windows.DataLayer.Semaphore;
+using Velrinex.Client.Windows.Controls.Modules.Barcode;
+using Velrinex.Client.Windows.Controls.Dialogs.Alarm.ViewModel;
+using Velrinex.Client.Windows.Controls.Modules.WebDav;
+using SOEditorCommon.Template.SecondaryFunctions.Search.Wpf;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, Windows.Basics.ISpinningWheelContainer
+    {
+        /// <summary>
+        /// Reruns the search through the shared search entry point, passing true as its last
+        /// argument; all other parameters pass through unchanged.
+        /// </summary>
+        private async Task ReloadData(object selectRowTag = null, string objectName = null, cFilter filter = null, string filterText = null, bool multiSelect = false)
+        {
+            await SearchAndOpenObject.StartSearchFirst(this, selectRowTag, objectName, filter, filterText, multiSelect, true);
+        }
+
+        /// <summary>
+        /// Syncs state when the shown element changes from uiElement to newElement. A detail view
+        /// takes the detail path; anything else takes the grid path.
+        /// </summary>
+        private async Task OpenNewWindow(UIElement uiElement, UIElement newElement, bool refreshNewElement, bool reloadFilters = false)
+        {
+            this.WriteLogFile("", null, "");
+
+            VelrinexDetailViewEx oldDetailView = uiElement as VelrinexDetailViewEx;
+            VelrinexDetailViewEx newDetailView = newElement as VelrinexDetailViewEx;
+            // Detail path: only runs when the new element is a VelrinexDetailViewEx; an old
+            // element of any other type leaves oldDetailView null.
+            if (newDetailView != null)
+            {
+                VelrinexGrid parentGrid = newDetailView.ParentGrid as VelrinexGrid;
+                // A dirty old detail view has its row reselected in the new view's parent grid,
+                // then its row-changed flag is cleared so the change is acted on only once.
+                if (parentGrid != null && oldDetailView != null && oldDetailView.IsDirty)
+                {
+                    parentGrid.SelectRow(oldDetailView.RowTag);
+                    oldDetailView.SetRowChanged(false);
+                }
+
+                TagDetailViewModel lastDetail = null;
+                if (this.BreadCrumb.Items.Count > 0)
+                    lastDetail = this.BreadCrumb.Items.Last() as TagDetailViewModel;
+
+                bool keepTag = false;
+                // If the last breadcrumb entry points at the same row as the new detail view, the
+                // tag is kept and a refresh is forced. An empty or null tag never matches, so a
+                // fresh view is never pinned to a blank row.
+                if (lastDetail != null)
+                {
+                    string tag = lastDetail.RowTag;
+                    if (!string.IsNullOrEmpty(tag) && tag == newDetailView.RowTag)
+                    {
+                        newDetailView.SetRowTag(tag);
+                        keepTag = true;
+                        refreshNewElement = true;
+                    }
+                }
+
+                // keepTag and the possibly forced refreshNewElement tell the detail view whether
+                // to reuse its row and reload.
+                await newDetailView.LoadDetail(refreshNewElement, keepTag);
+            }
+            else
+            {
+                VelrinexGrid grid = newElement as VelrinexGrid;
+                // Here the old view must be saved, not just dirty, before its row is reselected in
+                // the grid.
+                if (grid != null && oldDetailView != null && oldDetailView.IsSaved)
+                {
+                    grid.SelectRow(oldDetailView.RowTag);
+                    oldDetailView.SetRowChanged(false);
+                }
+
+                // The menu, the applications and the initialized flag depend on the current table.
+                // With zero rows, none of them is touched.
+                if (this.CurrentTable.Rows.Count > 0)
+                {
+                    DesktopMenu desktop_menu = this.DesktopMenu as DesktopMenu;
+                    if (desktop_menu != null)
+                        desktop_menu.FillMenu(this.CurrentTable.Rows, false);
+
+                    this.StartApplications();
+                    this.isInitialized = true;
+                    this.ValidateForm();
+                }
+
+                // The grid is reloaded only when filters are requested and the previous element
+                // was neither missing nor an XPS viewer.
+                bool isEmptyOrViewer = uiElement is VelrinexXPSViewer || uiElement == null;
+                if (!isEmptyOrViewer && grid != null && reloadFilters)
+                    await grid.Reload(false, true);
+
+                // Focus always returns to the search box after a switch to a non-detail view.
+                this.TextBoxSearchV2.Focus();
+            }
+
+            this.WriteLogFile("", null, "");
+        }
+    }
+}

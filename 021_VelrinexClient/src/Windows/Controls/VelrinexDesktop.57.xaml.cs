@@ -1,0 +1,80 @@
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Controls;
+using Velrinex.Client.Controls.Common;
+using Velrinex.Client.Controls.Dashboard;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Controls.EditForms.SearchEditForm;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.ControlsV2.MonacoEditor;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Database;
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexDesktop : UserControl, IWpfParent, ISpinningWheelContainer
+    {
+        /// <summary>
+        /// Callers cannot await this method, so the work may still be running after the call
+        /// returns. Any exception escapes to the UI dispatcher, but the finally block still clears
+        /// the busy state.
+        /// </summary>
+        public async void AddFilter(string name, cFilter filter)
+        {
+            try
+            {
+                WaitCursor.SetWaiting(true);
+                await SetSearchVisibleAsync(false);
+                string caption = string.Empty;
+                string typeName = string.Empty;
+                string title = string.Empty;
+                string description = string.Empty;
+                // The four strings start empty because ref arguments must be assigned before the
+                // call. Only typeName is used below.
+                CMSManager.GetLocalizationKeysVelrinex(Model, name, ref caption, ref typeName, ref title, ref description);
+                VelrinexObject velrinex = new VelrinexObject(name, name, typeName, false);
+                velrinex.SetCFilter(filter);
+                // If a tab for this name is already open, that tab is brought forward and no
+                // second copy is loaded.
+                if (!await ActivateOpenTabAsync(velrinex.Name))
+                    await ShowObjectAsync(velrinex, true, false, null, null, null, false, false, null);
+            }
+            finally
+            {
+                WaitCursor.SetWaiting(false);
+            }
+        }
+
+        public async Task AddViewAsync(string name)
+        {
+            // A null filter opens the stored list unfiltered.
+            await AddFilterAsync(name, null);
+        }
+
+        public async Task AddFilterAsync(string name, cFilter filter)
+        {
+            try
+            {
+                WaitCursor.SetWaiting(true);
+                await SetSearchVisibleAsync(false);
+                string caption = string.Empty;
+                string typeName = string.Empty;
+                string title = string.Empty;
+                string description = string.Empty;
+                CMSManager.GetLocalizationKeysVelrinex(Model, name, ref caption, ref typeName, ref title, ref description);
+                VelrinexObject velrinex = new VelrinexObject(name, name, typeName, false);
+                velrinex.SetCFilter(filter);
+                if (!await ActivateOpenTabAsync(velrinex.Name))
+                    await ShowObjectAsync(velrinex, true, false, null, null, null, false, false, null);
+            }
+            finally
+            {
+                // This runs even when loading throws, so the wait cursor never stays stuck on.
+                WaitCursor.SetWaiting(false);
+            }
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Controls.Dashboard;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Controls.Desktops;
+using Velrinex.Client.Extensions;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.Models;
+using Velrinex.Client.Windows.Chat;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.Controls.Settings;
+using Velrinex.Client.Windows.Controls.V2.InformationWindows.VelrinexNotification;
+using Velrinex.Client.Windows.ControlsV2;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Client.Windows.Dialogues;
+using Velrinex.Client.Windows.Ribbon;
+using Velrinex.Client.Windows.Ribbon.ViewModels;
+using Velrinex.Database;
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using static Velrinex.Client.Common.DataLayer.ServerClasses.ChatClass;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Common.Utils.DataClasses;
+
+using Velrinex.Client.Windows.DataLayer.Managers;
+
+namespace Velrinex.Client.Windows.Controls {
+    /// <summary>
+    /// Interaction logic for VelrinexDesktop.xaml
+    /// </summary>
+    public partial class VelrinexDesktop : UserControl, IWpfParent, IParent  {
+        /// <summary>
+        /// Plugins call this method, so its name, parameter list and return type must stay as they
+        /// are for existing callers.
+        /// </summary>
+        [UsedByPlugins]
+        public async Task<VelrinexDetailViewEx> CreateDetailControlAsync(VelrinexObject @object, Control sender, bool isEmbedded, string parentGuid, string parentGuidFieldName, SettingObjectModel design, bool forceCreateNew = false) {
+            // Only the record and forceCreateNew are forwarded; both string arguments are fixed to
+            // empty and the remaining ones to null or false. When forceCreateNew is true, a fresh
+            // detail view is requested instead of reusing one.
+            var detailView = await CreateDetailViewAsync(@object, string.Empty, string.Empty, null, false, null, forceCreateNew);
+
+            // The view is returned as created, so the caller receives the same instance the
+            // workspace holds.
+            return detailView;
+        }
+    }
+}

@@ -1,0 +1,104 @@
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Controls.Dashboard.Classes;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Common.TypeLibrary.Attributes;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.Helpers;
+using Velrinex.Basics;
+using Velrinex.DataLayer.Common.Extensions;
+using Velrinex.Forms;
+using Velrinex.Types;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using Velrinex.Client.Windows.Controls.Version_2;
+using Velrinex.Client.Windows.Controls.Version_2.Menu;
+using Velrinex.Client.Windows.Controls.Version_2.UserSettings;
+using Velrinex.Database;
+using Velrinex.Forms.Controls;
+using DesktopElement = Velrinex.Client.Controls.Dashboard.Classes.DesktopElement;
+
+namespace Velrinex.Client.Windows.Controls
+{
+  /// <summary>
+  /// Interaktionslogik für VelrinexDesktop.xaml
+  /// </summary>
+  public partial class VelrinexDesktop : UserControl, IWpfParent
+  {      
+    private async Task CloseSelectedEntry(bool doClose)
+    {
+      if (doClose)
+      {
+        // Walks backwards so that closing an element does not shift the positions of elements not
+        // yet visited.
+        int i = elementMap.Count - 1;
+        while (i >= 0)
+        {
+          // The desktop menu is the one element that stays open.
+          if (!(GridDesktop.Children[i] is DesktopMenu))
+          {
+            await CloseElementAsync(GridDesktop.Children[i], null, false, true, false);
+          }
+
+          i--;
+        }
+      }
+
+      // The title is cleared before the home desktop opens, and the tab metadata below is then
+      // updated from whatever title that leaves.
+      DocumentTitle.Text = string.Empty;
+      await OpenDesktopAsync(HomeDesktop, true, true);
+      SetActiveContent(ActiveContent);
+      UpdateToolbar();
+
+      if (ActiveContent is Velrinex.Forms.IDesktop desktop)
+      {
+        await desktop.ChangeTabEntryMetaDataAsync(DocumentTitle.Text, null);
+      }
+
+      UpdateNavigationButtons();
+      UpdateBreadCrumb();
+    }
+
+    /// <summary>
+    /// Baut dynamisches Dokumentmenu auf...
+    /// </summary>
+    public async Task FillDocumentMenu()
+    {
+      popupMenu = new VelrinexPopupMenu();
+      string tableName = TableName;
+      string header = GetDocumentMenuHeader();
+      popupMenu.AddHeader(tableName, header);
+
+      cChildDatabaseObjects subtables = await Connector.GetSubTablesAsync(tableName);
+      if (subtables != null)
+      {
+        // Subtables whose key contains "info", in any letter case, are never offered.
+        foreach (KeyValuePair<string, cChildDatabaseObject> entry in subtables.Where(entry => !entry.Value.Key.ToLower().Contains("info")))
+        {
+          // Tables the user has no access to are left out of the menu.
+          if (!Connector.HasTableAccess(entry.Value.TableName))
+            continue;
+
+          // The caption falls back to the name when it is null or empty.
+          string text = string.IsNullOrEmpty(entry.Value.Caption) ? entry.Value.Name : entry.Value.Caption;
+          // Every entry goes under the first item, the header added above.
+          popupMenu.AddItem(popupMenu.Items[0], entry.Value.TableName, text, string.Empty);
+        }
+      }
+
+      popupMenu.Title = LanguageHelper.GetText(5200);
+      popupMenu.MinWidth = 250d;
+      popupMenu.DoMethod += new DoMethodEventHandler(Subtables_DoMethod);
+      popupMenu.ShowPopup(DocumentTitle, null, PlacementMode.Mouse);
+      popupMenu.Focus();
+      // With StaysOpen off, a click outside the shown popup closes it.
+      popupMenu.StaysOpen = false;
+    }  
+  }
+}

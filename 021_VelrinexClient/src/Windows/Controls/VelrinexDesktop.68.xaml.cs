@@ -1,0 +1,107 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using Common.Logging;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping;
+using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
+
+namespace Velrinex.Client.Windows.Controls;
+
+public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.Controls.Dashboard.Interfaces.IParent
+{
+	[UsedByPlugins]
+	public async Task<IPluginObject> ShowIPluginObjectInTab(IPluginObject userControl, String caption, Boolean disableCache)
+	{
+		var that = this;
+		IPluginObject result = userControl;
+		// Only a UserControl that is also an IDesktopUserControl or IDesktopUserControlV2 can be
+		// shown and activated; any other object gets null back.
+		if (!(userControl is UserControl) || ((userControl is IDesktopUserControl) == false && (userControl is IDesktopUserControlV2) == false))
+			return null;
+
+		var isNewTab = true;
+		try
+		{
+			// DatabaseObjectSelector instances always get a fresh tab, as does any call with
+			// disableCache set.
+			if (!(userControl is DatabaseObjectSelector.DatabaseObjectSelector) && !disableCache)
+			{
+				var cachedUserControl = await that.GetCachedUserControl(userControl) as IPluginObject;
+				if (cachedUserControl != null)
+				{
+					isNewTab = false;
+					// A cached view replaces the passed control, so callers must use the returned
+					// object rather than their own.
+					result = cachedUserControl;
+				}
+			}
+
+			if (isNewTab)
+			{
+				await that.ShowUIElementInTab(result as UIElement, caption, null, true);
+			}
+
+			if (result is IDesktopUserControl desktopUserControl)
+			{
+				desktopUserControl.Activate();
+			}
+			else if (result is IDesktopUserControlV2 desktopUserControlV2)
+			{
+				desktopUserControlV2.Activate();
+			}
+
+			if (isNewTab)
+			{
+				// The breadcrumb name comes from this desktop's ToString(), overwriting the
+				// caption argument.
+				caption = that.ToString();
+				if (caption != null)
+				{
+					that.BreadCrumb.Items.Add(new TagViewModel()
+					{
+						ViewModelTag = that.activeTabItem,
+						Name = caption
+					});
+				}
+			}
+
+			return result;
+		}
+		catch (Exception e)
+		{
+			var message = $"{that.GetType().Name}.ShowIPluginObjectInTab => Exception while creating user control clone";
+			that.ShowError(e, message);
+			// Only ServerExceptionReinitialize is also written to the crash log; every failure is
+			// shown and returns null.
+			if (e is ServerExceptionReinitialize)
+			{
+				CrashLogService.AddExceptionToCrashLog(e, null, false, null, LogLevel.Error, message);
+			}
+			return null;
+		}
+	}
+
+
+	[UsedByPlugins]
+	public async Task OpenServerSettingsAdUserMapping(AdminSettings.ActiveDirectorySettings adSettings)
+	{
+		var headerName = Properties.Resources.ActiveDirectoryUserMapping;
+		var tabItemHeaderEventArgs = new TabItemHeaderEventArgs
+		{
+			HeaderName = headerName
+		};
+		// The header event is raised before the tab exists, and loading starts only after the
+		// control is in its tab.
+		RaiseTabItemHeaderChanged(tabItemHeaderEventArgs);
+		var userMappingControl = new UserMappingControl(this);
+		await ShowUIElementInTab(userMappingControl, headerName, null, true);
+		await userMappingControl.LoadAsync(Connector, adSettings);
+		userMappingControl.Focus();
+	}
+}

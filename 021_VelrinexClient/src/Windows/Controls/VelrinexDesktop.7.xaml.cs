@@ -1,0 +1,281 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Controls.DataDescription;
+using Velrinex.Client.Controls.Extensions;
+using Velrinex.Client.Controls.Log.Extensions;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls.Agents;
+using Velrinex.Client.Windows.Controls.Dataflow;
+using Velrinex.Client.Windows.Controls.Designer;
+using Velrinex.Client.Windows.Controls.Dialogs;
+using Velrinex.Client.Windows.Controls.DataLayer;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.Controls.Dashboard;
+using Velrinex.Client.Windows.Controls.Grid;
+using Velrinex.Client.Windows.Controls.HelpSystem;
+using Velrinex.Client.Windows.Controls.JobMgmt;
+using Velrinex.Client.Windows.Controls.Logging;
+using Velrinex.Client.Windows.Controls.MsgBoxV2;
+using Velrinex.Client.Windows.Controls.RibbonBarBasics;
+using Velrinex.Client.Windows.Controls.Waiter;
+using Velrinex.Client.Windows.Controls.WFC;
+using Velrinex.Client.Windows.ControlsV2.BreadCrumb;
+using Velrinex.Client.Windows.ControlsV2.Desktop;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Database;
+using Velrinex.Database.JoinClasses;
+using Velrinex.Forms;
+using Velrinex.Types;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaktionslogik für VelrinexDesktop.xaml
+    /// </summary>
+    public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
+    {
+        #region public fields
+
+        [UsedByPlugins]
+        public event RoutedEventHandler GoForwardEmbedded
+        {
+            add { changeFilterHandler += value; }
+            remove { changeFilterHandler -= value; }
+        }
+
+        #endregion
+
+        public TextBox FilteringTextBox
+        {
+            get { return TextBoxSearchV2; }
+        }
+
+        public void ShowFilter(VelrinexGrid grid, cFilter filter)
+        {
+            if (filter == null)
+            {
+                IsSearchEnabled = true;
+                return;
+            }
+            // Search stays disabled while a filter is shown; a null filter turns it back on and
+            // returns without touching the grid.
+            IsSearchEnabled = false;
+            // Walks backwards so that RemoveAt never shifts an index that the loop has yet to
+            // visit.
+            for (int ii = filter.Filter.Count - 1; ii >= 0; ii--)
+            {
+                // The last entry is always kept, even when it is an ExternalContextFilter; only
+                // earlier entries of that comparison are removed.
+                if (ii >= filter.Filter.Count - 1)
+                    continue;
+                if (filter.Filter[ii].Comparison == eFieldComparison.ExternalContextFilter)
+                    filter.Filter.RemoveAt(ii);
+            }
+            // An open filter designer is left as it is, but the external context entries above
+            // have already been removed from the filter passed in.
+            if (grid.FilterDesigner != null)
+                return;
+            grid.ShowFilterDesigner(filter);
+        }
+
+        private void DesignMenu_DoDelete(object sender, PopupMenuDoMethodEventArgs e)
+        {
+            try
+            {
+                // An empty tag means no stored design is behind the menu entry, so nothing is
+                // asked and nothing is deleted.
+                if (e.TagString != string.Empty)
+                {
+                    // A failure while showing the question counts as a "no", so the design is only
+                    // deleted after an explicit Yes.
+                    bool doit = true;
+                    try
+                    {
+                        if (MessageBoxV2.Show(string.Format(Properties.Resources.DeleteDesignQuestion, e.Content), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
+                            doit = false;
+                    }
+                    catch (Exception ex)
+                    {
+                        this.ShowExceptionMessage(ex, 76298.GetLanguageText(), MessageBoxImage.Hand);
+                        doit = false;
+                    }
+                    if (doit)
+                        CurrentDatabase.DeleteGridDesign(e.TagString);
+                }
+            }
+            catch (Exception ex)
+            {
+                // Errors from the delete itself reach this handler and are shown twice: once as an
+                // exception and once as a failure message with its text.
+                this.ShowExceptionMessage(ex, 76298.GetLanguageText(), MessageBoxImage.Hand);
+                MessageBoxV2.Show(string.Format(Properties.Resources.DeleteDesignFailed, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+            }
+
+        }
+
+        private async void DesignMenu_DoMethod(object sender, PopupMenuDoMethodEventArgs e)
+        {
+            // Stays -1 when no sub design matches the menu tag; otherwise holds the index of the
+            // first match in the list.
+            int suds_found = -1;
+            try
+            {
+                List<ExtendedClient.ChangeProperty> properties = null;
+                if (e.TagString != string.Empty)
+                {
+                    List<SubdesignInstance> suds = await e.TagString.GetSubDesigns();
+
+                    int i = 0;
+                    foreach (SubdesignInstance sud in suds)
+                    {
+                        if (sud.SubDesign == e.Tag)
+                        {
+                            Logger.Log(MethodBase.GetCurrentMethod(), "Found Subdesign");
+                            properties = sud.Properties;
+                            suds_found = i;
+                            break;
+                        }
+                        i++;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                this.ShowExceptionMessage(ex, 41397.GetLanguageText(), MessageBoxImage.Hand);
+            }
+        }
+
+        public void UpdateCachedDetailGridDesignInDetailView(string gridName, string objectName, string designValue, string designName, string designGuid = null)
+        {
+            if (DetailViewExControl == null)
+                return;
+            DetailViewExControl.UpdateCachedDetailGridDesign(gridName, objectName, designValue, designName, designGuid);
+        }
+
+        public void ClearSearchBoxText(bool disableRefresh = false)
+        {
+            // The flag is cleared only around the text change, so clearing the box does not cause
+            // a refresh; it is set back afterwards in either case.
+            if (disableRefresh)
+                focusing = false;
+            TextBoxSearchV2.Text = string.Empty;
+            if (disableRefresh)
+                focusing = true;
+        }
+
+        /// <summary>
+        /// The template parts exist only once the template is applied, so they are looked up here;
+        /// each null check keeps handlers from being attached twice if this runs again.
+        /// </summary>
+        private void WireControls(object sender, RoutedEventArgs e)
+        {
+            if (inputBox == null)
+            {
+                inputBox = TextBoxInput.Template.FindName("TextBoxInput", TextBoxInput) as TextBox;
+                if (inputBox != null)
+                {
+                    inputBox.KeyDown   += OnKeyDown;
+                    inputBox.LostFocus += OnRefreshRequested;
+                }
+            }
+            if (ButtonClose2 == null)
+            {
+                ButtonClose2 = TextBoxInput.Template.FindName("ButtonClear", TextBoxInput) as Button;
+                if (ButtonClose2 != null)
+                    ButtonClose2.Click += OnUnloadRefresh;
+            }
+            if (ButtonForward2 == null)
+            {
+                ButtonForward2 = TextBoxInput.Template.FindName("ButtonQuick", TextBoxInput) as Button;
+                if (ButtonForward2 != null)
+                    ButtonForward2.Click += OnRefreshNeeded;
+            }
+        }
+
+        private async void ButtonForward_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                Logger.Log(MethodBase.GetCurrentMethod(), "entered.");
+                changeFilterHandler?.Invoke(this, new RoutedEventArgs());
+            }
+            catch (Exception exception)
+            {
+                ParentWindow?.ShowExceptionMessage(exception, 111324.GetLanguageText(), MessageBoxImage.Hand);
+            }
+        }
+
+        public void RefreshBreadCrumbTitle()
+        {
+            // With no items there is no last entry to rename, so it logs a warning and returns.
+            if (BreadCrumb.BreadCrumbItems.Count < 1)
+            {
+                this.LogWarning("No bread crumb items available.", null, "RefreshBreadCrumbTitle");
+                return;
+            }
+            string buttonContent = Controls_Buttons.GetContentOfButtonClose(this);
+            // A null content leaves the current title as it is; only the last breadcrumb item is
+            // renamed.
+            if (buttonContent != null)
+                BreadCrumb.BreadCrumbItems[BreadCrumb.BreadCrumbItems.Count - 1].Title =  buttonContent;
+        }
+
+        private async void ButtonClose_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                Logger.Log(MethodBase.GetCurrentMethod(), "entered.");
+                await CloseActualTab(true, true);
+            }
+            catch (Exception exception)
+            {
+                ParentWindow?.ShowExceptionMessage(exception, 111324.GetLanguageText(), MessageBoxImage.Hand);
+            }
+        }
+
+        #region implementation of "IParent"
+
+        /// <summary>
+        /// jumpToParentTab and closeAllElements are not passed on; the tab is always closed through
+        /// the shared helper with refreshParentData and true.
+        /// </summary>
+        public async Task<bool> CloseActualTab(bool jumpToParentTab, bool closeAllElements, bool refreshParentData = false)
+        {
+            return await this.BasicCloseTabView(refreshParentData, true);
+        }
+        #endregion
+
+        #region viewmodels
+
+        private void LoadIntellisenseItems()
+        {
+            // Offline, the current intellisense list is left as it is, because the master tables
+            // are not read.
+            if (CurrentDatabase.IsOffline)
+                return;
+
+            PopupIntellisenseItems popupIntellisenseItems = new();
+            // Only valid system rows whose display text differs from their key are offered; each
+            // entry shows the display text and inserts the primary key. The second status filter
+            // repeats the first.
+            popupIntellisenseItems.AddRange(CurrentDatabase.MasterTables.MasterObjects.Select(x => x as IDataRow).Where(x => x.Status >= eDataStatus.Valid && x.FullInterpolatedString != x.PrimaryKeyString && (x is ISystemRow)).Where(x => x.Status >= eDataStatus.Valid).Select(x => new PopupIntellisenseItem(x.PrimaryKeyString, x.FullInterpolatedString, string.Empty, x.FullInterpolatedString, x.PrimaryKeyString, x)));
+            // The new list replaces the shared current list as a whole instead of being merged
+            // into it.
+            PopupIntellisenseItems.Current = popupIntellisenseItems;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,89 @@
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.ControlsV2.FilterCriteria;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Database;
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using Velrinex.Client.Windows.Controls.Dashboards;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Controls.Dashboard.Utility;
+using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
+using Velrinex.Client.Windows.Basics;
+
+
+namespace Velrinex.Client.Windows.Controls
+{
+    using Common.PluginAttribute;
+    [UsedByPlugins]
+    public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
+    {
+        /// <summary>
+        /// Reloads the shown content after an element change. It does nothing until the control is
+        /// loaded, and a dropdown grid is never reloaded here.
+        /// </summary>
+        private async Task LoadLayout(UIElement newElement)
+        {
+            if (!IsLoaded)
+                return;
+            Focus();
+
+            // An open detail view takes precedence: it reloads and newElement is ignored.
+            if (Content is VelrinexDetailViewEx detailView)
+            {
+                await detailView.ReloadAsync();
+                return;
+            }
+
+            IDesktopUserControlWithSettings control = newElement as IDesktopUserControlWithSettings;
+            if (control == null)
+            {
+                // Any non-settings element ends the load here, so the spinning wheel is turned off
+                // directly.
+                SpinningWheelVisible = false;
+                return;
+            }
+
+            if (control is VelrinexGrid grid && grid.GridType == GridType.DropDown)
+                return;
+
+            await control.ReloadAsync();
+        }
+
+        bool Resetting = false;
+        private async void Dashboard_ResetRequested(SearchWaiter<VelrinexGrid>.RoutedEventArgsWithNewValue<VelrinexGrid> e)
+        {
+            // Resetting stays true only while the variables reset, so the search below runs after
+            // the flag is cleared.
+            Resetting = true;
+            await VariableList.ResetToDefaultAsync();
+            Resetting = false;
+            await Dashboard_SearchRequested(e);
+        }
+
+        private async Task Dashboard_SearchRequested(SearchWaiter<VelrinexGrid>.RoutedEventArgsWithNewValue<VelrinexGrid> e)
+        {
+            if (Content is VelrinexGrid grid)
+            {
+                // Selection stays locked only for the duration of each refresh.
+                isSelectionLocked = true;
+                await grid.RefreshAsync(null, null, false);
+                isSelectionLocked = false;
+            }
+
+            // The second refresh needs a first variable holding a grid and an open detail view.
+            if (!VariableList.Any())
+                return;
+            if (VariableList.First().Value == null)
+                return;
+            if (!(Content is VelrinexDetailViewEx))
+                return;
+
+            isSelectionLocked = true;
+            await VariableList.First().Value.RefreshAsync(null, null, false);
+            isSelectionLocked = false;
+        }
+    }
+}

@@ -1,0 +1,198 @@
+using Velrinex.Client.Common.Database;
+using Velrinex.Client.Common.Enums;
+using Velrinex.Client.Common.GLOBAL;
+using Velrinex.Client.Common.Helpers;
+using Velrinex.Client.Common.ItemLists;
+using Velrinex.Client.Common.LookupPopup;
+using Velrinex.Client.Common.Parsing;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.UserActions;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Extensions;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.Controls.ObjectI.MasterDetail;
+using Velrinex.Client.Windows.Controls.RecycleBinI;
+using Velrinex.Forms;
+using Velrinex.Language;
+using Velrinex.Types;
+using Velrinex.ViewModels.Desktop;
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    [UsedByPlugins]
+    public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
+    {
+        /// <summary>
+        /// Shows the info bar by giving its grid row a 25 px height; HideInfo collapses the same
+        /// row to 0.
+        /// </summary>
+        private void ShowInfo(string text, bool useRed)
+        {
+            RowDefinitionInfo.Height = new GridLength(25);
+
+            var textBlock = new TextBlock();
+
+            textBlock.Text = text;
+            // Red text is paired with a white label foreground, other text with black, so each
+            // message keeps its own contrast.
+            textBlock.Foreground = useRed ? SolidColorBrushes.Red : SolidColorBrushes.White;
+            LabelInfo.Content = textBlock;
+            LabelInfo.Foreground = useRed ? SolidColorBrushes.White : SolidColorBrushes.Black;
+        }
+
+        public void HideInfo()
+        {
+            RowDefinitionInfo.Height = new GridLength(0);
+        }
+
+        /// <summary>
+        /// itemTag is dynamic, so ObjectName and GUID are resolved at run time; a null tag or a
+        /// missing member throws then.
+        /// </summary>
+        public async Task DoDetailMethod(dynamic? itemTag, bool fromMouse)
+        {
+            var container = await ObjectController.DoObjectMethod(this, itemTag.ObjectName, Constants.DETAIL_ACTION_ID, true, itemTag.GUID);
+
+            var object_ = container.DynamicObject;
+        }
+
+        internal async Task DoKeyEnter(System.Windows.Input.KeyEventArgs e)
+        {
+            var container = await ObjectController.DoObjectMethod(this, Constants.DATABASE_ERROR_OBJECT_NAME, Constants.DETAIL_ACTION_ID, true, e.DoGetStringData("GUID"));
+
+            var object_ = (ErrorLogDetailViewModel)container.DynamicObject;
+        }
+
+        /// <summary>
+        /// Replaces the separated word around the caret with value, then moves the caret after it.
+        /// </summary>
+        private void HighlightMatches(string value)
+        {
+            const string separator = "";
+
+            var textBox = SearchTextBox;
+
+            int start;
+
+            // Below caret index 2 the search starts at the caret itself, so the start index never
+            // goes negative.
+            if (textBox.CaretIndex <= 1)
+            {
+                start = textBox.Text.LastIndexOf(separator, textBox.CaretIndex, StringComparison.Ordinal);
+            }
+            else
+            {
+                start = textBox.Text.LastIndexOf(separator, textBox.CaretIndex - 1, StringComparison.Ordinal);
+            }
+
+            // No separator before the caret means the word begins at the start of the text.
+            if (start == -1)
+            {
+                start = 0;
+            }
+
+            var end = textBox.Text.IndexOf(separator, textBox.CaretIndex, StringComparison.Ordinal);
+
+            // No separator after the caret means the word runs to the end of the text.
+            textBox.Text = end == -1
+                ? textBox.Text.Remove(start, textBox.Text.Length - start)
+                : textBox.Text.Remove(start, end - start);
+
+            // Only a word that does not start the text gets the separator put back in front of it.
+            textBox.Text = start == 0
+                ? textBox.Text.Insert(start, value)
+                : textBox.Text.Insert(start, separator + value);
+
+            textBox.CaretIndex = start + value.Length + 2;
+
+            // When the inserted word ends the text, a trailing separator is added and the caret
+            // moves past it.
+            if (textBox.CaretIndex == textBox.Text.Length)
+            {
+                textBox.Text = textBox.Text + separator;
+                textBox.CaretIndex = textBox.Text.Length;
+            }
+        }
+
+        public async Task DoObject(string objectName, string guid, bool closeParent)
+        {
+            var object_ = await ObjectController.DoObjectsMethod(this, objectName, Constants.DETAIL_ACTION_ID, true, new List<string> { guid });
+
+            // Walks up the whole parent chain and closes the current popup of every popup parent's
+            // desktop, not only the nearest one.
+            if (closeParent)
+            {
+                var parent = parentNoWpf;
+
+                while (parent != null)
+                {
+                    if (parent.IsPopup)
+                    {
+                        if (parent is IParentWpf wpf && wpf.GetParentWpf is VelrinexDesktop desktop)
+                        {
+                            await desktop.CloseActualPopup();
+                        }
+                    }
+
+                    parent = parent.parentNoWpf;
+                }
+            }
+        }
+
+        [UsedByPlugins]
+        public void AddActionMenuMethodGroup(string name, string caption)
+        {
+            zxrit2FOK9.DoAddMenuGroup(name, caption);
+        }
+
+
+        [UsedByPlugins]
+        public void ShowActionMenuMethod(string groupName, string name, string caption, string tag)
+        {
+            zxrit2FOK9.DoAddMenuItem(zxrit2FOK9.DoFindMenu(groupName), name, caption, tag);
+        }
+
+        public async Task ShowObjectMethods(string objectName, UIElement placementTarget, bool fromMouse,
+            bool fromInsert)
+        {
+            // Not called from a detail view.
+            await ShowObjectMethods(objectName, placementTarget, fromMouse, fromInsert, false);
+        }
+
+        public async Task ShowObjectMethods(string objectName, UIElement placementTarget, bool fromMouse, bool fromInsert,
+            bool fromDetailView)
+        {
+            await ObjectController.ShowObjectMethods(this, objectName, placementTarget, fromMouse, fromInsert, fromDetailView);
+        }
+
+        private async Task TransferPositions(string databaseObjectName)
+        {
+            // Runs the desktop object's edit action with the database object name as its only id.
+            await ObjectController.DoObjectMethod(this, Constants.DESKTOP_OBJECT_NAME, Constants.EDIT_ACTION_ID, true, new List<string> { databaseObjectName });
+        }
+
+        /// <summary>
+        /// Invoking an empty delegate at Background priority blocks until higher-priority queued
+        /// work, such as layout and rendering, has run.
+        /// </summary>
+        private static void RunOnDispatcher()
+        {
+            // Application.Current can be null, for example when no WPF application is running;
+            // then there is nothing to wait for.
+            if (Application.Current != null)
+            {
+                Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, new ThreadStart(() => { }));
+            }
+        }
+    }
+}

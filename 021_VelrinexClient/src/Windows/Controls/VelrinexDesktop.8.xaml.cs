@@ -1,0 +1,170 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using Velrinex.Client.Common.CoreInterface;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Parsing;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Common.Helpers;
+using Velrinex.Client.Windows.Controls.Desktop;
+using Velrinex.Client.Windows.Controls.Controls;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Windows.Utils;
+using Velrinex.Types.InterfaceClasses;
+using Type = System.Type;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaction logic for VelrinexDesktop.xaml
+    /// </summary>
+    public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
+    {
+        private async void OnDesktopMenuClick2(object sender, DesktopMenuClickEventArgs e)
+        {
+            // Declining leaves the running application untouched. Accepting restarts with no
+            // arguments and then exits this instance.
+            if (MessageBox.Show("Wollen Sie eine weitere Anwendung von Beispielsoft starten?", "Neu starten",
+                MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+            {
+                App.Restart(Array.Empty<string>());
+                await UiExceptionCatcher.ApplicationExit();
+            }
+        }
+
+        public async Task OpenNavPoints(string[] navPoints)
+        {
+            // Navigation points are passed to the restarted instance before this one exits.
+            App.Restart(navPoints);
+            await UiExceptionCatcher.ApplicationExit();
+        }
+
+        public async Task InvokeObject(object cObj, bool newWindow = true, bool appLink = false) =>
+            await ObjectInvoker.Invoke(cObj, null, newWindow, appLink);
+
+        private async void BackOnDesktop(object sender, DesktopMenuClickEventArgs e)
+        {
+            await CloseActiveObject();
+            MainToolbox.SelectBackOnDesktop();
+        }
+
+        /// <summary>
+        /// Does nothing until the control is loaded or while it is hidden. The focusing flag is
+        /// cleared for the duration and set back in the finally block, on every exit path.
+        /// </summary>
+        public void Focus()
+        {
+            if (!IsLoaded)
+            {
+                return;
+            }
+
+            try
+            {
+                focusing = false;
+                if (!IsVisible)
+                {
+                    return;
+                }
+
+                if (SearchBox is not null && Content is not DesktopMenu)
+                {
+                    var searchState = GetSearchState(Content);
+                    // Saved search text and selection are put back only once the view has loaded
+                    // or when no active element exists.
+                    if (searchState is not null && (hasViewLoaded || ActiveElement is null))
+                    {
+                        SearchBox.Text = searchState.SearchText;
+                        SearchBox.SelectionStart = searchState.SelectionStart;
+                        SearchBox.SelectionLength = searchState.SelectionLength;
+                    }
+
+                    // A pending focus target takes precedence over the search box. A text box
+                    // target also gets its whole text selected.
+                    if (Variables is not null && focusTarget is not null)
+                    {
+                        focusTarget.Focus();
+                        if (focusTarget is TextBox textBox)
+                        {
+                            textBox.SelectAll();
+                        }
+                    }
+                    else if (!focusRequested || hasViewLoaded)
+                    {
+                        SearchBox.Focus();
+                        SearchBox.SelectAll();
+                    }
+                }
+
+                // A dashboard shows its own search text, fully selected. Text length 5 gives start
+                // 0 and length 5.
+                if (SearchBox is not null && Content is VelrinexDashboard dashboardControl)
+                {
+                    SearchBox.Text = dashboardControl.SearchText;
+                    SearchBox.SelectionStart = 0;
+                    SearchBox.SelectionLength = SearchBox.Text.Length;
+                }
+            }
+            finally
+            {
+                focusing = true;
+            }
+        }
+
+        public async Task AddNew()
+        {
+            await Edit(EditOptionsHelper.EditOptionsNew);
+        }
+
+        public async Task DeleteAsync()
+        {
+            await Delete();
+        }
+
+        public async Task Delete()
+        {
+            // Only an explicit No cancels. Any other result closes the active object.
+            if (MessageBox.Show($"Wollen Sie es wirklich löschen?", "Löschen", MessageBoxButton.YesNo) ==
+                MessageBoxResult.No)
+            {
+                return;
+            }
+
+            await CloseActiveObject();
+        }
+
+        /// <summary>
+        /// The active object counts as a document when its name, or its base object name, is
+        /// DocumentID in any letter case.
+        /// </summary>
+        private bool IsActiveObjectDocumentObject =>
+            string.Equals(ActiveObjectName, "DocumentID", StringComparison.OrdinalIgnoreCase) ||
+            string.Equals(Connector.GetBaseObjectName(ActiveObjectName), "DocumentID", StringComparison.OrdinalIgnoreCase);
+
+        public async Task Edit(EditOptions editOptions = null)
+        {
+            // Options are prepared before the access check, so the check sees the final inline
+            // setting.
+            editOptions = await PrepareEdit(editOptions, IsActiveObjectDocumentObject);
+            ApplyForceInline(editOptions);
+            // Only an explicit false stops editing.
+            if (await CheckAccess(AccessFunction.UI, null, AccessRight.Edit, editOptions) == false)
+            {
+                return;
+            }
+
+            await ObjectInvoker.Invoke(null, editOptions);
+        }
+
+        [UsedByPlugins]
+        public string GetActiveObjectName()
+        {
+            return GetActiveObjectName(false);
+        }
+    }
+}

@@ -1,0 +1,190 @@
+using System.Windows;
+using System.Windows.Controls;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Windows.ControlsV2.Xceed.Wpf.AvalonDock.Layout.Serialization;
+using System;
+using Velrinex.Client.Common.PluginSystem;
+using Velrinex.Client.Windows.Controls.Desktop;
+using System.Windows.Markup;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using System.Windows.Automation;
+using Velrinex.Client.Common.DesktopExtensions;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
+using Velrinex.Client.Windows.Basics.Dialogs;
+using System.Threading;
+using Velrinex.Client.Windows.Basics;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
+    {
+        #region Events
+
+        /// <summary>
+        /// Fires when the close of the settings editview is clicked
+        /// </summary>
+        [UsedByPlugins]
+        public event RoutedEventHandler CloseDesktopSettings
+        {
+            // Each accessor pair shares its backing field with no other event, so subscribers of
+            // one event never receive another's raises.
+            add { CombineInto(ref backClickHandler, value); }
+            remove { RemoveFrom(ref backClickHandler, value); }
+        }
+
+        /// <summary>
+        /// Fires when background properties are changed
+        /// </summary>
+        [UsedByPlugins]
+        public event RoutedEventHandler BackgroundPictureChanged
+        {
+            add { CombineInto(ref backgroundPictureChangedHandler, value); }
+            remove { RemoveFrom(ref backgroundPictureChangedHandler, value); }
+        }
+        /// <summary>
+        /// Fires when background properties are changed
+        /// </summary>
+        [UsedByPlugins]
+        public event RoutedEventHandler BackgroundChangeIntervalChanged
+        {
+            add { CombineInto(ref backgroundIntervalChangedHandler, value); }
+            remove { RemoveFrom(ref backgroundIntervalChangedHandler, value); }
+        }
+
+        /// <summary>
+        /// Fires when tab props change
+        /// </summary>
+        [UsedByPlugins]
+        public event RoutedEventHandler TabWidthChanged
+        {
+            // TabWidthChanged is stored in dismissHandler; anything raising tab width changes has
+            // to invoke that field.
+            add { CombineInto(ref dismissHandler, value); }
+            remove { RemoveFrom(ref dismissHandler, value); }
+        }
+
+        /// <summary>
+        /// Occurs when <see cref="ActiveElement"/> has changed
+        /// </summary>
+        [UsedByPlugins]
+        public event EventHandler ActiveElementChanged
+        {
+            add { CombineInto(ref VEJinuW9JA, value); }
+            remove { RemoveFrom(ref VEJinuW9JA, value); }
+        }
+        /// <summary>
+        /// Occurs when <see cref="ActiveControl"/> has changed
+        /// </summary>
+        [UsedByPlugins]
+        public event EventHandler ActiveControlChanged
+        {
+            add { CombineInto(ref activeControlChangedHandler, value); }
+            remove { RemoveFrom(ref activeControlChangedHandler, value); }
+        }
+
+        /// <summary>
+        /// A row in the <see cref="SearchResultsPanel"/> was selected by the user
+        /// </summary>
+        [UsedByPlugins]
+        public event AfterSelectRowEventHandler AfterSelectRow
+        {
+            add { CombineInto(ref afterSelectRowHandler, value); }
+            remove { RemoveFrom(ref afterSelectRowHandler, value); }
+        }
+
+        #endregion
+
+        #region Private methods
+
+        /// <summary>
+        /// Thread-safely adds a handler to an event backing field
+        /// </summary>
+        private static void CombineInto<T>(ref T handlerField, T value) where T : Delegate
+        {
+            // Lock-free add: read the field, combine, and publish only if no other thread replaced
+            // it meanwhile; otherwise retry with the value that won. Delegates are immutable, so a
+            // lost race just rebuilds the list.
+            T current = handlerField;
+            T previous;
+            do
+            {
+                previous = current;
+                T combined = (T)Delegate.Combine(previous, value);
+                // CompareExchange returns the field's value before the swap; it equals previous
+                // only when our combined delegate was stored.
+                current = Interlocked.CompareExchange(ref handlerField, combined, previous);
+            }
+            while (!ReferenceEquals(current, previous));
+        }
+
+        /// <summary>
+        /// Thread-safely removes a handler from an event backing field
+        /// </summary>
+        private static void RemoveFrom<T>(ref T handlerField, T value) where T : Delegate
+        {
+            // Same retry loop as CombineInto. Removing a handler that is not subscribed leaves the
+            // list unchanged, and the last removal stores null.
+            T current = handlerField;
+            T previous;
+            do
+            {
+                previous = current;
+                T reduced = (T)Delegate.Remove(previous, value);
+                current = Interlocked.CompareExchange(ref handlerField, reduced, previous);
+            }
+            while (!ReferenceEquals(current, previous));
+        }
+
+        /// <summary>
+        /// Adds the given <see cref="UIElement"/> to the list of all elements
+        /// </summary>
+        /// <param name="element">the element to add</param>
+        private void RegisterElement(UIElement element, DesktopElement desktopElement = null)
+        {
+            // A missing desktopElement is wrapped from the element itself, so every registered
+            // element has a map entry.
+            if (desktopElement is null) desktopElement = new DesktopElement(element);
+            // Dictionary-style Add: registering the same element twice throws, so each element is
+            // registered only once.
+            elementMap.Add(element, desktopElement);
+        }
+
+        /// <summary>
+        /// Sets the basic btn properties
+        /// </summary>
+        /// <param name="viewModel"></param>
+        /// <param name="Clicked"></param>
+        private void AddExtensionButton(ToolButtonViewModel viewModel, Action Clicked)
+        {
+            // The button's own action runs instead of an extension when the view model has no
+            // name, belongs to no known extension model, or no ILuaExtensionContainer ancestor is
+            // found.
+            if (viewModel.Name == null
+                || extensionModels.All(i => i.Button != viewModel)
+                || this.GetParentOfType<ILuaExtensionContainer>() is not ILuaExtensionContainer parent)
+            {
+                Clicked.Invoke();
+                return;
+            }
+
+            // The check above guarantees a match, so First cannot throw here; if several models
+            // share the button, the first one wins.
+            DesktopExtensionModel extension = extensionModels.First(i => i.Button == viewModel);
+
+            var vm = new DesktopExtensionViewModel(extension);
+            // Callbacks are bound to the container before the click is raised, so the scripted
+            // action can reach it.
+            vm.SetupLuaCallbacksFor(parent, extension);
+
+            // Clicked is not invoked on this path; the extension's action replaces it.
+            vm.ButtonClicked.Invoke();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,238 @@
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.ControlsV2.DataEntry;
+using Velrinex.Database;
+using Velrinex.Types;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+namespace Velrinex.Client.Windows.Controls;
+
+#region Usings
+
+#endregion
+#region VelrinexDetailViewEx Class
+
+/// <summary>
+/// Interaction logic for VelrinexDetailViewEx.xaml
+/// </summary>
+[UsedByPlugins]
+public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings,
+                                          ILuaExtensionContainer
+{
+    #region Miscellaneous
+
+    /// <summary>
+    /// Shows the edit mode.
+    /// </summary>
+    private void ShowEditMode()
+    {
+        // Runs on every edit-mode change; the shown steps rebuild toolbar enablement and, in
+        // browse mode only, append the follow-up and workflow buttons.
+        Log.Debug(this, "ShowEditMode", null, "ShowEditMode: eDataSetEditMode");
+
+        eDataSetEditMode editMode;
+
+        editMode = CurrentDataSetEditMode;
+
+        switch (editMode)
+        {
+            case eDataSetEditMode.NoState:
+
+                ((UIElement)FindName("DataSetButtonPrint")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonAttachments")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonUndo")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonRefresh")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonSave")).IsEnabled = false;
+                ((UIElement)FindName("DataSetButtonCancel")).IsEnabled = false;
+                ((UIElement)FindName("DataSetButtonSaveAndClose")).IsEnabled = false;
+                ((UIElement)FindName("DataSetButtonDelete")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonSaveAndNew")).IsEnabled = false;
+                ((UIElement)FindName("DataSetButtonNew")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonCopy")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonEdit")).IsEnabled = true;
+
+                break;
+
+            case eDataSetEditMode.Insert:
+
+                ((UIElement)FindName("DataSetButtonPrint")).IsEnabled = false;
+                ((UIElement)FindName("DataSetButtonAttachments")).IsEnabled = false;
+                ((UIElement)FindName("DataSetButtonUndo")).IsEnabled = false;
+                ((UIElement)FindName("DataSetButtonRefresh")).IsEnabled = false;
+                ((UIElement)FindName("DataSetButtonSave")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonCancel")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonSaveAndClose")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonDelete")).IsEnabled = false;
+                ((UIElement)FindName("DataSetButtonSaveAndNew")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonNew")).IsEnabled = false;
+                ((UIElement)FindName("DataSetButtonCopy")).IsEnabled = false;
+                ((UIElement)FindName("DataSetButtonEdit")).IsEnabled = false;
+
+                break;
+
+            case eDataSetEditMode.Change:
+
+                ((UIElement)FindName("DataSetButtonPrint")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonAttachments")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonUndo")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonRefresh")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonSave")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonCancel")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonSaveAndClose")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonDelete")).IsEnabled = false;
+                ((UIElement)FindName("DataSetButtonSaveAndNew")).IsEnabled = true;
+                ((UIElement)FindName("DataSetButtonNew")).IsEnabled = false;
+                ((UIElement)FindName("DataSetButtonCopy")).IsEnabled = false;
+                ((UIElement)FindName("DataSetButtonEdit")).IsEnabled = false;
+
+                break;
+        }
+
+        // The list is reused across calls, so it is cleared rather than replaced; entries from the
+        // previous mode would otherwise remain.
+        if (buttons == null)
+        {
+            buttons = new List<VelrinexButton>();
+        }
+        else
+        {
+            buttons.Clear();
+        }
+
+        // This check runs after the mode switch, so a dataset whose parent table differs from its
+        // own table never has Save or Print enabled, whatever the mode.
+        if (Dataset.ParentTableName != Dataset.TableName)
+        {
+            ((UIElement)FindName("DataSetButtonSave")).IsEnabled = false;
+            ((UIElement)FindName("DataSetButtonPrint")).IsEnabled = false;
+        }
+
+        // Likewise overrides the switch: when the parent table equals the table, New is always
+        // disabled, even in NoState.
+        if (Dataset.ParentTableName == Dataset.TableName)
+        {
+            ((UIElement)FindName("DataSetButtonNew")).IsEnabled = false;
+        }
+
+        // Only buttons already in the panel that pass IsButtonEnabled are collected; buttons
+        // appended further down are not in this list on this call.
+        foreach (var button in StackPanelButtons.Children.OfType<VelrinexButton>().Where(IsButtonEnabled))
+        {
+            buttons.Add(button);
+        }
+
+        // When recentKeys is empty, the collected buttons are kept unfiltered.
+        if (recentKeys.Count > 0)
+        {
+            buttons.RemoveAll(IsButtonAllowed);
+        }
+
+        // These run after every enablement change above, so each button's final IsEnabled value is
+        // what gets applied.
+        UpdateButtonState(FindName("DataSetButtonPrint"));
+        UpdateButtonState(FindName("DataSetButtonCancel"));
+        UpdateButtonState(FindName("DataSetButtonSave"));
+        UpdateButtonState(FindName("DataSetButtonSaveAndClose"));
+        UpdateButtonState(FindName("DataSetButtonDelete"));
+        UpdateButtonState(FindName("DataSetButtonAttachments"));
+        UpdateButtonState(FindName("DataSetButtonSaveAndNew"));
+        UpdateButtonState(FindName("DataSetButtonNew"));
+        UpdateButtonState(FindName("DataSetButtonCopy"));
+        UpdateButtonState(FindName("DataSetButtonUndo"));
+        UpdateButtonState(FindName("DataSetButtonRefresh"));
+        UpdateButtonState(FindName("DataSetButtonEdit"));
+
+        UpdateButtonPanel();
+
+        // Follow-up and workflow buttons are only added in browse mode; in Insert or Change the
+        // method stops here.
+        if (CurrentDataSetEditMode != eDataSetEditMode.NoState)
+        {
+            return;
+        }
+
+        // Compares the table name itself to this literal; the same text becomes the button's Tag,
+        // which the desktop menu item copies.
+        if (string.Equals(Dataset.TableName, "Neue Folgeposition anlegen"))
+        {
+            var item = new VelrinexButton();
+
+            // Added to the panel and to the entries list before styling, so both hold the same
+            // instance.
+            StackPanelButtons.Children.Add(item);
+
+            GetEntries().Add(new DesktopExtensionItem { Button = item });
+
+            item.Margin = new Thickness(2);
+            // The transparent brush is overwritten four lines later; only the grey brush remains
+            // visible.
+            item.BorderThickness = new Thickness(0);
+            item.BorderBrush = Brushes.Transparent;
+            item.Height = 30;
+            item.Width = 130;
+            item.BorderBrush = (Brush)new BrushConverter().ConvertFromInvariantString("#FFD7D7D7");
+            item.Tag = "Neue Folgeposition anlegen";
+            // Shows the current record's "Name" field, e.g. "<CreateFollowUpPosition text>
+            // (Smith)".
+            item.Content = Strings.CreateFollowUpPosition.Trim() + " (" +
+                           CurrentRecord.GetFieldValueAsString("Name") + ")";
+
+            item.Click += ButtonCreateLead_Click;
+
+            ContextMenu menu = new ContextMenu();
+
+            // The menu item carries the button's Tag so OnMenuItemClicked can tell which button to
+            // pin to the desktop.
+            var menuItem = new MenuItem
+            {
+                Header = Strings.AddToDesktop,
+                Tag = item.Tag
+            };
+
+            menu.Items.Add(menuItem);
+
+            item.ContextMenu = menu;
+
+            menuItem.Click += OnMenuItemClicked;
+        }
+
+        // One button per allowed method; each call appends new buttons and handlers to the panel
+        // and to GetEntries(), so repeated calls in NoState add them again.
+        foreach (var button in Dataset.AllowedMethods.Select(CreateWorkflowButton))
+        {
+            button.BorderBrush = (Brush)new BrushConverter().ConvertFromInvariantString("#FFD7D7D7");
+
+            StackPanelButtons.Children.Add(button);
+
+            GetEntries().Add(new DesktopExtensionItem { Button = button });
+
+            button.Click += ButtonWorkflowState_Click;
+
+            ContextMenu menu = new ContextMenu();
+
+            // The Tag is copied from the button as CreateWorkflowButton set it; pinning relies on
+            // that value.
+            var menuItem = new MenuItem
+            {
+                Header = Strings.AddToDesktop,
+                Tag = button.Tag
+            };
+
+            menu.Items.Add(menuItem);
+
+            button.ContextMenu = menu;
+
+            menuItem.Click += OnMenuItemClicked;
+        }
+    }
+
+    #endregion
+}
+
+#endregion

@@ -1,0 +1,62 @@
+#nullable disable
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.DesktopExtensions.DataLayer.Entities;
+using Velrinex.Client.Common.DesktopGUI.Interfaces;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.QueryObjects;
+using Velrinex.Client.Common.ServerConnector.QueryObjects.Actions;
+using Velrinex.Client.Windows.Binding;
+using Velrinex.Client.Windows.Extensions;
+using Velrinex.Client.Windows.Factories;
+using Velrinex.Database;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    // Interaction logic for VelrinexDetailViewEx.xaml
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
+    {
+        #region Private Methods
+
+        /// <summary>
+        /// Takes entries whose button Tag marks a workflow state method, either as a
+        /// cWorkflowStateMethod object or as the text "cWorkflowStateMethod" in any casing, out of
+        /// the entry list and shows their buttons in StackPanelButtons instead.
+        /// </summary>
+        private void RebuildStateButtons()
+        {
+            var stateButtonItems = new List<DesktopExtensionItem>();
+
+            foreach (var item in GetEntries())
+            {
+                // Every entry's Content has to be a VelrinexButton; any other content makes the
+                // cast null and the Tag check below throws.
+                var velrinexButton = item.Content as VelrinexButton;
+                if (velrinexButton.Tag is cWorkflowStateMethod ||
+                    (velrinexButton.Tag is string tag && tag.Equals("cWorkflowStateMethod", StringComparison.OrdinalIgnoreCase)))
+                {
+                    stateButtonItems.Add(item);
+                }
+            }
+
+            // Removal happens in a second loop because changing GetEntries() while the first loop
+            // walks it would break that enumeration.
+            foreach (var stateButtonItem in stateButtonItems)
+            {
+                GetEntries().Remove(stateButtonItem);
+                StackPanelButtons.Children.Add(stateButtonItem.Content);
+            }
+        }
+
+        //Created to prevent old projects working after the real solution (this is only for the designer in old projects)
+        private void ButtonCreateLead_Click(object sender, RoutedEventArgs e)
+        {
+        }
+
+        #endregion
+    }
+}

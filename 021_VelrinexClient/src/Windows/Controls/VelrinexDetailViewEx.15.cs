@@ -1,0 +1,219 @@
+using Velrinex.Client.Common.ClientData;
+using Velrinex.Client.Common.DataLayer.Cache;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utils.Assets;
+using Velrinex.Client.Windows.ControlsV2.DetailView.Properties.Data;
+using Velrinex.Database;
+using Velrinex.Database.Objects;
+using Velrinex.Types.Attributes;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using DevExpress.Xpf.LayoutControl;
+using Velrinex.Client.Common.PluginAttribute;
+using DevExpress.Xpf.Ribbon;
+using System.Runtime.CompilerServices;
+using Velrinex.Client.Windows.Controls.Properties;
+using Velrinex.Client.Windows.ControlsV2.Common.Ribbon;
+using Velrinex.Client.Windows.ControlsV2.DetailView.RibbonElements;
+using Velrinex.Client.Windows.Controls;
+using System.Threading.Tasks;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexDetailViewEx : System.Windows.Controls.UserControl, IDatabaseObjectContainer, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer
+    {
+        /// <summary>
+        /// A ribbon class for design-mode. It is used while editing.
+        /// </summary>
+        public partial class DesignModeRibbon : DependencyObject
+        {
+            /// <summary>
+            /// Disables all <see cref="VelrinexControlField"/> editors in a layout group and its child groups.
+            /// </summary>
+            /// <param name="layout">The layout group whose fields shall be disabled.</param>
+            internal void ProcessLayoutGroups(LayoutGroup layout)
+            {
+                // Only direct children are handled here; nested groups are reached by the
+                // recursion below, so fields at any depth are disabled.
+                foreach (VelrinexControlField simpleControlField in layout.Children.OfType<VelrinexControlField>())
+                    simpleControlField.IsEnabled = false;
+
+                foreach (LayoutGroup childLevelGroup in layout.Children.OfType<LayoutGroup>())
+                    ProcessLayoutGroups(childLevelGroup);
+            }
+
+            /// <summary>
+            /// Fills the ribbon with all needed information.
+            /// </summary>
+            /// <returns>A completed task.</returns>
+            private Task Refresh()
+            {
+                // Values are cleared first so that nothing from the previous selection stays shown
+                // when the new host is neither a field nor a grid.
+                ResetRibbonValues();
+
+                // A grid only has AllowEditing, so its read-only state is the inverse of that
+                // flag; font, colour and required values stay at their reset values for a grid.
+                if (designerHost is VelrinexGrid velrinexGrid)
+                    IsReadOnlyChecked = !velrinexGrid.AllowEditing;
+
+                VelrinexControlField simpleControlField = designerHost as VelrinexControlField;
+                if (simpleControlField == null)
+                    return Task.CompletedTask;
+
+                // The editor part decides whether the ribbon shows the label styling or the input
+                // styling of the field; any part other than Label shows the input values.
+                EditPart editPart = DetailView.EditorPart;
+                if (editPart == EditPart.Label)
+                {
+                    SelectedFontFamily = simpleControlField.LabelFontFamily;
+                    SelectedFontSize = simpleControlField.LabelFontSize;
+                    // The colour is shown as its string form, so the ribbon binds to text rather
+                    // than to a Color value.
+                    SelectedColor = simpleControlField.LabelForeColor.ToString();
+                }
+                else
+                {
+                    SelectedFontFamily = simpleControlField.InputFontFamily;
+                    SelectedFontSize = simpleControlField.InputFontSize;
+                    SelectedColor = simpleControlField.InputForeColor.ToString();
+                }
+
+                IsReadOnlyChecked = simpleControlField.IsReadOnly;
+                IsRequiredChecked = simpleControlField.IsRequired;
+
+                return Task.CompletedTask;
+            }
+
+            private void SetFieldValue2(VelrinexControlField velrinexControlField, object propertyValue, string propertyName)
+            {
+                if (velrinexControlField == null)
+                    return;
+                // Fields without XmlSettings are not written to.
+                if (velrinexControlField.XmlSettings == null)
+                    return;
+                velrinexControlField.SetProperty(true, propertyValue, propertyName);
+            }
+
+            /// <summary>
+            /// Updates an existing override in place. The update flag selects XmlDetails when true
+            /// and XmlSettings when false. Returns false when no entry has that property name, so
+            /// the caller can add one instead. The designer host must be a VelrinexControlField, or
+            /// the cast throws.
+            /// </summary>
+            private static bool TrySetPropertyValue(object designerHost, bool update, object propertyValue, object propertyName)
+            {
+                string name = (string)propertyName;
+                List<VelrinexControlField.CSetProperty> xmlProperties;
+                if (update)
+                    xmlProperties = ((VelrinexControlField)designerHost).XmlDetails;
+                else
+                    xmlProperties = ((VelrinexControlField)designerHost).XmlSettings;
+                if (!xmlProperties.Exists(delegate (VelrinexControlField.CSetProperty x) { return x.Property == name; }))
+                    return false;
+                // When several entries share a name, only the first one found is changed.
+                var xmlProperty = xmlProperties.Find(delegate (VelrinexControlField.CSetProperty x) { return x.Property == name; });
+                xmlProperty.PropertyValue = propertyValue;
+                return true;
+            }
+
+            /// <summary>
+            /// Appends a new override without checking for an existing entry of the same name, so a
+            /// duplicate results if it is called for a name already present.
+            /// </summary>
+            private static void AddSetProperty(object designerHost, bool update, object propertyValue, object propertyName)
+            {
+
+                List<VelrinexControlField.CSetProperty> list;
+                if (update)
+                {
+                    list = ((VelrinexControlField)designerHost).XmlDetails;
+                }
+                else
+                {
+                    list = ((VelrinexControlField)designerHost).XmlSettings;
+                }
+                var newProperty = new VelrinexControlField.CSetProperty();
+                newProperty.Property = (string)propertyName;
+                newProperty.PropertyValue = propertyValue;
+                list.Add(newProperty);
+            }
+
+            /// <summary>
+            /// Update-or-insert: adding only when the update fails keeps a single entry per
+            /// property name in the chosen list.
+            /// </summary>
+            private static void ApplyFieldValue(object designerHost, bool update, object propertyValue, object propertyName)
+            {
+                var velrinexControlField = (VelrinexControlField)designerHost;
+                if (!velrinexControlField.TrySetProperty(update, propertyValue, (string)propertyName))
+                    velrinexControlField.AddProperty(update, propertyValue, (string)propertyName);
+            }
+
+            private bool IsControlFieldValid()
+            {
+                VelrinexControlField simpleControlField = designerHost as VelrinexControlField;
+                if (simpleControlField == null)
+                    return false;
+                return string.Equals(simpleControlField.FieldType, "");
+            }
+
+            private bool IsControlField()
+                => (this.designerHost is VelrinexControlField);
+
+            private bool IsControlFieldOrGrid()
+            {
+                return ((this.designerHost is VelrinexControlField) || (this.designerHost is VelrinexGrid));
+            }
+
+            /// <summary>
+            /// Each selected element is flipped on its own, so a mixed selection stays mixed rather
+            /// than being set to one value. A grid is flipped through AllowEditing, which is the
+            /// inverse of read-only.
+            /// </summary>
+            private void ToggleReadOnly()
+            {
+                foreach (FrameworkElement element in SelectedElements)
+                {
+                    if (element is VelrinexControlField simpleControlField)
+                        simpleControlField.IsReadOnly = !simpleControlField.IsReadOnly;
+
+                    VelrinexGrid velrinexGrid = element as VelrinexGrid;
+                    if (velrinexGrid != null)
+                        velrinexGrid.AllowEditing = !velrinexGrid.AllowEditing;
+                }
+            }
+
+            private void ResetChildFields()
+            {
+                foreach (FrameworkElement element in SelectedElements)
+                {
+                    VelrinexControlField simpleControlField = element as VelrinexControlField;
+                    if (simpleControlField == null)
+                        return;
+                    simpleControlField.IsRequired = !simpleControlField.IsRequired;
+                }
+            }
+
+            /// <summary>
+            /// The installed fonts are copied into a list so that the template header font can be
+            /// added to them before sorting. Sorting by display name gives the ribbon an
+            /// alphabetical font list.
+            /// </summary>
+            private static IEnumerable<FontFamily> GetSortedFontFamilies()
+            {
+                List<FontFamily> list = new List<FontFamily>();
+
+                list.AddRange(Fonts.SystemFontFamilies);
+                list.Add(TemplateHeaderFontFamily);
+                return list.OrderBy(item => item.ToString()).ToList();
+            }
+        }
+    }
+}

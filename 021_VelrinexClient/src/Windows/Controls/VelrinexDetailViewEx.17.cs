@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
+using Velrinex.Client.Windows.ControlsV2;
+using DevExpress.Xpf.LayoutControl;
+using VelrinexDBObjects;
+using Velrinex.Client.Common.Utils.Relationship;
+using Velrinex.Types.Relationship;
+using System.Windows.Markup;
+using Velrinex.Forms;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Types;
+using Velrinex.Client.Common.Database;
+using ActiproSoftware.Windows.Shapes;
+using ActiproSoftware.Windows.Controls.Ribbon;
+using ActiproSoftware.Windows.Media;
+using DevExpress.Xpf.Ribbon;
+using Velrinex.Client.Windows.Helpers;
+using System.Windows.Threading;
+using Velrinex.Client.Common.IO;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaction logic for VelrinexDetailViewEx.xaml
+    /// </summary>
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer,IDesktopUserControlWithSettings,ILuaExtensionContainer
+    {
+        #region [Functions]
+        public partial class CSelectedControls : List<UIElement>
+        {
+            public void SetFontItalic(string group, bool italic)
+            {
+                // The cast yields null for controls that do not implement
+                // IFormDesignerControlWithFont, so the null check below skips them rather than
+                // failing.
+                foreach (IFormDesignerControlWithFont element in this.Select(c => { return c as IFormDesignerControlWithFont; }))
+                    if (element != null)
+                        element.SaveSettingsGroupValue(group, italic, "FontItalic");
+            }
+            public bool GetFontItalic(string group)
+            {
+                // Only the first font-capable control is read; with none selected FirstOrDefault
+                // returns false, so a mixed selection reports the first control's value.
+                return this.OfType<IFormDesignerControlWithFont>().Select(delegate (IFormDesignerControlWithFont element)
+                {
+                    return element.GetSettingsGroupValue(group, "FontItalic", false);
+                }).FirstOrDefault();
+            }
+            public bool GetNoTabStop()
+            {
+                // Returns the IsTabStop value of the first designer control, or false when none is
+                // selected, despite the NoTabStop name.
+                return this.OfType<IFormDesignerControl>().Select((IFormDesignerControl element) => element.IsTabStop).FirstOrDefault();
+            }
+            public void SetNoTabStop(bool value)
+            {
+                // The value is written to IsTabStop as given, with no inversion, so callers pass
+                // the tab-stop state itself.
+                foreach (IFormDesignerControl element in this.OfType<IFormDesignerControl>())
+                    element.IsTabStop = value;
+            }
+            public void SetVisible(string group, bool value)
+            {
+                // Controls without font settings are skipped, so visibility is stored only on
+                // IFormDesignerControlWithFont elements.
+                foreach (IFormDesignerControlWithFont element in this.OfType<IFormDesignerControlWithFont>())
+                        element.SaveSettingsGroupValue(group, value, "isVisible");
+            }
+            public bool GetVisible(string group)
+            {
+                // Defaults to false both when the setting is absent and when no font-capable
+                // control is selected.
+                return this.OfType<IFormDesignerControlWithFont>().Select(delegate (IFormDesignerControlWithFont element)
+                {
+                    return element.GetSettingsGroupValue(group, "isVisible", false);
+                }).FirstOrDefault();
+            }
+        }
+        #endregion
+        #region [Structures]
+        public class AttachmentObject
+        {
+            public string DatabaseObjectName { get; set; } = null;
+            public string RecordGUID { get; set; } = null;
+        }
+        public partial class Attachment : Grid
+        {
+            private readonly VelrinexDetailViewEx owner;
+
+            public string DatabaseObjectName { get; set; } = null;
+            public string LinkRecordGUID { get; set; } = null;
+            public string HeaderHeader { get; set; } = null;
+            public string HeaderContent { get; set; } = null;
+            public string HeaderValue { get; set; } = null;
+            public string ContentValue { get; set; } = null;        
+            public string Caption { get; set; } = null;
+
+            private async void L_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+            {
+                // A null path means no local blob storage path; the content is then fetched and
+                // its local file path used instead.
+                string RecordFilePath = await owner.D_Database.GetBlobStoragePath(LinkRecordGUID);
+
+                if (RecordFilePath == null)
+                {
+                    Uri tmp = await owner.D_Database.GetBlobContent(LinkRecordGUID, owner.RecordGUID);
+
+                    RecordFilePath = tmp.LocalPath;
+                }
+
+                // The /select switch opens Explorer on the file's folder with the file highlighted
+                // rather than opening the file.
+                System.Diagnostics.Process.Start("explorer.exe", $"/select,{RecordFilePath}");
+            }
+
+
+            private async Task<bool> ConfirmAsync()
+            {
+                MessageBoxResult res = await owner.ShowMessageAsync(Languages.TranslationVelrinex.Attachments__Delete, Languages.TranslationVelrinex.Attachments__Delete_Message, MessageBoxButton.YesNo);
+                return res == MessageBoxResult.Yes;
+            }
+
+            private async void B_Click(object sender, RoutedEventArgs e)
+            {
+                // Returning here on anything but Yes keeps a dismissed or declined dialog from
+                // going further.
+                if (!await ConfirmAsync())
+                {
+                    return;
+                }
+                await owner.ShowMessageAsync("Attachments Delete", "not supporter");
+            }
+        }
+        #endregion
+    }
+}

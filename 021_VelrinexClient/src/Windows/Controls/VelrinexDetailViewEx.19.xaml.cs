@@ -1,0 +1,395 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using Velrinex.Client.Common.DataClasses.SavedDesign;
+using Velrinex.Client.Common.DataClasses.SavedDesign.Chart;
+using Velrinex.Client.Common.DataClasses.SavedDesign.Detail;
+using Velrinex.Client.Common.DataClasses.SavedDesign.Detail.Selected;
+using Velrinex.Client.Common.DataClasses.SavedDesign.Grid;
+using Velrinex.Client.Common.DataClasses.SavedDesign.Pivot;
+using Velrinex.Client.Common.DataClasses.SavedSetting;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.DesktopExtensions.DataClasses;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Controls.Dashboard.Utility;
+using Velrinex.Client.Windows.Controls.DataClasses.Dialogs;
+using Newtonsoft.Json;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaction logic for VelrinexDetailViewEx.xaml
+    /// </summary>
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer
+    {
+
+        #region SettingsHandling
+
+        private async void FieldsSearchChanged()
+        {
+            await this.OpenLuaExtensionEditor();
+        }
+
+        #endregion
+       #region DesignSettingsHandling
+
+        private async void SettingsEnabledChanged(DependencyPropertyChangedEventArgs e)
+        {
+        }
+
+        public async Task ShowSettings()
+        {
+            this.settingsButton.Enabled = true;
+        }
+
+        private void UpdateDesignModeRibbon(object? sender, DependencyPropertyChangedEventArgs e)
+        {
+
+            // If either lookup comes back null, the ribbon is left untouched rather than failing.
+            if (StateHolder24.anLZAN2gR(StateHolder24.Holder24Slot01) == null)
+                return;
+            var designDock = StaticSelfHolder38.anLZAN2gR(this, StaticSelfHolder38.Instance01);
+            if (designDock == null)
+                return;
+
+            SingletonHolder042.anLZAN2gR(designDock, SingletonHolder042.Instance15);
+        }
+      
+       
+        #endregion
+
+        #region event handling
+
+        private async void ActiveControlChangedSettingsHandler(object? sender, EventArgs? e)
+        {
+            await this.OpenLuaExtensionEditor();
+            return;
+        }
+
+        private void ApplySessionStateClicked(object sender, RoutedEventArgs e)
+        {
+            // Apply stores the value from SessionToken slot 02; Reset stores null in the same
+            // StateHolder532 slot.
+            StateHolder532.anLZAN2gR(SessionToken.anLZAN2gR(SessionToken.Slot02), StateHolder532.T1LZkNGIQjQ);
+        }
+
+        private void ResetSessionStateClicked(object sender, RoutedEventArgs e)
+        {
+            StateHolder532.anLZAN2gR(null, StateHolder532.T1LZkNGIQjQ);
+        }
+
+        private async void ButtonClose_Click(object sender, RoutedEventArgs e)
+        {
+            this.FloatCustomLayoutMenu.IsOpen = false;
+        }
+
+        private async void SwitchToDesignModeClicked(object sender, RoutedEventArgs e)
+        {
+            await this.SwitchToDesignMode(true);
+        }
+
+        private void OnLayoutSelectionChanged2(object? sender, DevExpress.Xpf.LayoutControl.LayoutControlSelectionChangedEventArgs e)
+        {
+            SingletonHolder042.anLZAN2gR(StaticSelfHolder38.anLZAN2gR(this, StaticSelfHolder38.Instance01), SingletonHolder042.Instance16);
+
+            // Returning here skips the closing SingletonHolder042 call below, so the Instance16
+            // call above is left without its Instance17 counterpart when the selection is empty.
+            if (ElementCount(CollectionCaster.anLZAN2gR(e, CollectionCaster.fM1ZJIGe5r5)) == 0)
+                return;
+
+            // The selection is copied into a list so the same snapshot feeds both calls below.
+            // Element 0 is handed over on its own, so this block needs at least one element.
+            renderedElements = ((IEnumerable<FrameworkElement>)CollectionCaster.anLZAN2gR(e, CollectionCaster.fM1ZJIGe5r5)).ToList();
+            if (renderedElements != null && renderedElements.Count > 0)
+            {
+                InstanceHolder145.anLZAN2gR(StaticSelfHolder38.anLZAN2gR(this, StaticSelfHolder38.Instance01), renderedElements, InstanceHolder145.Slot01);
+                SelfInstanceHolderCc.anLZAN2gR(StaticSelfHolder38.anLZAN2gR(this, StaticSelfHolder38.Instance01), renderedElements[0], SelfInstanceHolderCc.SGjZJjSPiL3);
+            }
+
+            SingletonHolder042.anLZAN2gR(StaticSelfHolder38.anLZAN2gR(this, StaticSelfHolder38.Instance01), SingletonHolder042.Instance17);
+        }
+
+
+
+        #endregion
+
+        #region field handling
+
+        private async void FieldTreeViewSelectField(object? sender, SelectFieldEventArgs e)
+        {
+            await this.OpenLuaExtensionEditor();
+        }
+       
+        #endregion
+
+        #region child object handling
+
+        private async  void ChildObjectsListBoxMouseDoubleClicked(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+           
+
+        }
+
+       
+
+        #endregion
+
+
+      
+        #region save
+
+        private async void SaveClicked(object sender, RoutedEventArgs e)
+        {
+
+
+        }
+
+        #endregion
+
+        #region menu operations
+
+        private void SetAsDefaultDesignClicked(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+
+
+                // Any exception from this call shows the second message box instead of the first;
+                // the exception itself is discarded and not logged.
+                SchemaReader.anLZAN2gR(this, false, false, SchemaReader.Backup);
+                MessageBoxService.anLZAN2gR(CommandBinder.anLZAN2gR(CommandBinder.Instance2), DevExpress.Xpf.Core.DialogButtons.Ok, null,
+                    MessageBoxImage.None, null, null, null, null, null, false, MessageBoxService.GNnGvy6QLC);
+
+
+            }
+
+            catch (Exception)
+            {
+                MessageBoxService.anLZAN2gR(CommandBinder.anLZAN2gR(CommandBinder.Instance3), DevExpress.Xpf.Core.DialogButtons.Ok, null,
+                    MessageBoxImage.None, null, null, null, null, null, false, MessageBoxService.GNnGvy6QLC);
+
+            }
+
+        }
+
+
+
+
+        /// <summary>
+        /// Every design lookup goes through LoadDesign.sql with the same three parameters. The
+        /// object type defaults to "FormularV2"; LoadDefaultDesign passes "DetailView4" and an
+        /// empty guid instead.
+        /// </summary>
+        private static async Task<ServerConnectorDataTable> FetchObjectDataTableAsync(IServerConnector connector, string objectName, string guid, string typeName="FormularV2")
+        {
+            var parameters =
+                new Dictionary<string, object>
+                {
+                    ["objectName"] = objectName,
+                    ["objectType"] = typeName,
+                    ["objectGuid"] = guid
+                };
+
+            var retVal = await connector.ExecuteAsync("LoadDesign.sql", parameters);
+            return retVal;
+        }
+
+        public static async Task<string> LoadDesignFromDatabase(IServerConnector connector, string objectName, string guid)
+        {
+            var retVal = await FetchObjectDataTableAsync(connector, objectName, guid);
+            // An empty result gives "" rather than null, so callers have to test for an empty
+            // string, not for null.
+            if (retVal.Count <= 0) return "";
+            // The first row's CustomDesign column is cast straight to a byte array. A DBNull or
+            // any other column type throws here, and this method has no catch block, so the
+            // exception reaches the awaiting caller.
+            var bytes = (byte[])retVal[0]["CustomDesign"];
+            
+            // The stored design is read as UTF-8 text. Bytes that are not valid UTF-8 become
+            // replacement characters instead of raising an error.
+            var myString = Encoding.UTF8.GetString(bytes);
+            return myString;
+        }
+      
+        /// <summary>
+        /// Any failure is logged and turns into an empty SettingObjectModel, so callers cannot tell
+        /// a failed load from a design that does not exist.
+        /// </summary>
+        public static async Task<SettingObjectModel> LoadDesignSettingObjectFromDatabase(IServerConnector connector, string objectName, string guid)
+        {
+            try
+            {
+                var retVal = await FetchObjectDataTableAsync(connector, objectName, guid);
+                if (retVal.Count <= 0) return new SettingObjectModel();
+                var bytes = (byte[])retVal[0]["CustomDesign"];
+                var myString = Encoding.UTF8.GetString(bytes);
+                var settings = JsonHelper.aaaZJSui74Rvfys8L6d<SettingObjectModel>(myString);
+                // The deserializer may return null, for example for JSON text "null", and that
+                // case also falls back to an empty model.
+                return settings ?? new SettingObjectModel();
+            }
+            catch (Exception e)
+            {
+                LogFactory.AA2LCF7tEd().Error(StaticSelfHolder38.anLZAN2gR(StaticSelfHolder38.ZFKZJ6Cx19u), e);
+                return new SettingObjectModel();
+            }
+        }
+
+        /// <summary>
+        /// The detail grid design is looked up by guid alone through its own query, and the text is
+        /// parsed with a different helper than the other loaders.
+        /// </summary>
+        public static async Task<SettingObjectModel> LoadDetailGridDesignSettingObjectModel( IServerConnector connector,  string guid)
+        {
+            try
+            {
+                var parameters =
+                    new Dictionary<string, object>
+                    {
+                        ["objectGuid"] = guid
+                    };
+
+
+                var retVal =
+                    await connector.ExecuteAsync("LoadDesignOfDetailGridByGuid.sql", parameters);
+                if (retVal.Count <= 0) return new SettingObjectModel();
+
+
+                var bytes = (byte[])retVal[0]["CustomDesign"];
+
+                var myString = Encoding.UTF8.GetString(bytes);
+                var settings = uH4wekZsFTuAbJpKDJSD.anLZAN2gR<SettingObjectModel>(myString);
+                return settings ?? new SettingObjectModel();
+            }
+            catch (Exception e)
+            {
+                LogFactory.AA2LCF7tEd().Error(StaticSelfHolder38.anLZAN2gR(StaticSelfHolder38.ZFKZJ6Cx19u), e);
+                return new SettingObjectModel();
+            }
+        }
+
+        /// <summary>
+        /// This does the same as LoadDesignFromDatabase, including throwing to the caller on a bad
+        /// column.
+        /// </summary>
+        public static async Task<string> LoadDesignFromDatabaseAsync(IServerConnector connector, string objectName, string guid)
+        {
+            var retVal = await FetchObjectDataTableAsync(connector, objectName, guid);
+            if (retVal.Count <= 0) return "";
+            var bytes = (byte[])retVal[0]["CustomDesign"];
+            
+            var myString = Encoding.UTF8.GetString(bytes);
+            return myString;
+        }
+
+        /// <summary>
+        /// Unlike LoadDesignSettingObjectFromDatabase, this version has no catch block, so a bad
+        /// column or bad JSON throws to the caller instead of returning an empty model.
+        /// </summary>
+        public static async Task<SettingObjectModel> LoadDesignSettingObjectFromDatabaseAsync(IServerConnector connector, string objectName, string guid)
+        {
+            var retVal = await FetchObjectDataTableAsync(connector, objectName, guid);
+            if (retVal.Count <= 0) return new SettingObjectModel();
+            var bytes = (byte[])retVal[0]["CustomDesign"];
+            
+            var myString = Encoding.UTF8.GetString(bytes);
+            var settings = JsonHelper.aaaZJSui74Rvfys8L6d<SettingObjectModel>(myString);
+            return settings ?? new SettingObjectModel();
+        }
+        public async Task ShowDesignNameAsync()
+        {
+
+          
+        }
+        /// <summary>
+        /// The default design uses an empty guid and type "DetailView4". Errors are logged and give
+        /// an empty model.
+        /// </summary>
+        public static async Task<SettingObjectModel> LoadDefaultDesign(IServerConnector connector, string objectName)
+        {
+            try
+            {
+                var retVal = await FetchObjectDataTableAsync(connector, objectName, string.Empty, typeName:"DetailView4");
+                if (retVal.Count <= 0) return new SettingObjectModel();
+                var bytes = (byte[])retVal[0]["CustomDesign"];
+                var myString = Encoding.UTF8.GetString(bytes);
+                var settings = JsonHelper.aaaZJSui74Rvfys8L6d<SettingObjectModel>(myString);
+                return settings ?? new SettingObjectModel();
+            }
+            catch (Exception e)
+            {
+                LogFactory.AA2LCF7tEd().Error(StaticSelfHolder38.anLZAN2gR(StaticSelfHolder38.ZFKZJ6Cx19u), e);
+                return new SettingObjectModel();
+            }
+        }
+
+        /// <summary>
+        /// This parses the incoming setting, switches into design mode and then returns the setting
+        /// serialized back to JSON. The updateActiveControls flag is not read.
+        /// </summary>
+        public async Task<string> ShowAsync(
+            string activeGuid, string currentSetting, bool updateActiveControls=false )
+        {
+            var currentSettingObject = await rW8AsRZaPGtbFYKukeKx.ipeZJuAnOuK(currentSetting);
+           
+
+            await this.ActivateDesignMode();
+
+            var json = j5lVRGZKwiGIDBvJtwhk.ToJson(currentSettingObject);
+            return json;
+        }
+
+        #endregion
+
+        #region lua handling
+
+        /// <summary>
+        /// Both branches round-trip the setting as JSON through K5aZJudui0n with InitialActiveGuid
+        /// and store the result with aaaZJeWtIMt. With no argument, a new empty model is sent;
+        /// otherwise the currently stored setting is read back and sent. The value passed in as
+        /// setting is never used beyond the null test.
+        /// </summary>
+        public async Task OpenLuaExtensionEditor(SettingObjectModel? setting = null)
+        {
+
+            if (setting == null)
+            {
+                var currentSetting = new SettingObjectModel();
+
+                var currentJson = (string)e3F1rLZS1pdCXYIBVg0i.K5aZJudui0n(this.InitialActiveGuid, currentSetting.ToJson(),false);
+                // If the returned JSON deserializes to null, null is what gets stored.
+                var settings = JsonHelper.aaaZJSui74Rvfys8L6d<SettingObjectModel>(currentJson);
+                TjCvIeZcKn8EQ4YJ7ngs.aaaZJeWtIMt(e3F1rLZS1pdCXYIBVg0i.iodZJg2WpF8(this), settings);
+            }
+            else
+            {
+                var currentSetting = TjCvIeZcKn8EQ4YJ7ngs.T2Gi2BQn1As(e3F1rLZS1pdCXYIBVg0i.iodZJg2WpF8(this));
+
+                var currentJson = (string)e3F1rLZS1pdCXYIBVg0i.K5aZJudui0n(this.InitialActiveGuid, currentSetting.ToJson(), false);
+                var settings = JsonHelper.aaaZJSui74Rvfys8L6d<SettingObjectModel>(currentJson);
+                TjCvIeZcKn8EQ4YJ7ngs.aaaZJeWtIMt(e3F1rLZS1pdCXYIBVg0i.iodZJg2WpF8(this), settings);
+
+
+            }
+          
+        }
+
+        public async void AddNewDesktopExtensionClicked(object sender, RoutedEventArgs eventArgs)
+        {
+           
+        }
+        #endregion
+
+       
+    }
+}

@@ -1,0 +1,157 @@
+using System.Windows.Controls;
+using DevExpress.Mvvm;
+using DevExpress.Xpf.Core;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.Json;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Common.Models.Grid;
+using Velrinex.Client.Controls.Dashboard.Enumerables;
+using Velrinex.Types;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings
+    {
+        private DetailGridSettingObjectModel? FindGridSetting(string objectName, string gridName)
+        {
+            return CachedDetailGridSettings.Find(setting => setting.objectName == objectName && setting.gridName == gridName);
+        }
+
+        /// <summary>
+        /// Rebuilds the cached grid designs from stored JSON. Empty input clears the cache; JSON
+        /// without "layouts" leaves it unchanged. Only "grid" and "detailgrid" layouts are cached.
+        /// </summary>
+        private void ParseGridSettingsJson(string fromJson)
+        {
+            if (string.IsNullOrEmpty(fromJson))
+            {
+                ClearGridSettings(CachedDetailGridSettings);
+                return;
+            }
+
+            var root = new JsonElement(fromJson).Elements;
+            if (!root.Contains("layouts"))
+            {
+                return;
+            }
+
+            var layouts = root["layouts"].Elements;
+            foreach (IJsonElement json in layouts)
+            {
+                // Each layout entry holds its own JSON as a string value, so it is parsed before
+                // its keys are read.
+                json.Parse((string)json.Value);
+
+                var layoutType = json.Elements[GetJsonKey("type")].ToJsonText();
+                if (layoutType != "grid" && layoutType != "detailgrid")
+                {
+                    continue;
+                }
+
+                string? objectName = null;
+                if (json.Elements.Contains("object"))
+                {
+                    objectName = json.Elements[GetJsonKey("object")].ToJsonText();
+                }
+
+                var gridName = json.Elements[GetJsonKey("name")].ToJsonText();
+
+                string? designGuid = null;
+                if (json.Elements.Contains("design"))
+                {
+                    designGuid = json.Elements[GetJsonKey("design")].ToJsonText();
+                }
+
+                // A setting found for this object and grid is updated in place, so a repeated
+                // layout entry overwrites the earlier one rather than adding a second.
+                var setting = FindGridSetting(objectName, gridName);
+                if (setting == null)
+                {
+                    setting = new DetailGridSettingObjectModel();
+                    setting.gridName = gridName;
+                    setting.objectName = objectName;
+                    setting.designGuid = designGuid;
+                    setting.settingType = SettingType.GRID;
+                    CachedDetailGridSettings.Add(setting);
+                    continue;
+                }
+
+                // A changed design GUID makes the cached name and layout value stale, so both are
+                // dropped before the new GUID is stored.
+                if (setting.designGuid != designGuid)
+                {
+                    setting.designName = null;
+                    setting.settingValue = null;
+                }
+
+                // A layout with no design GUID counts as the default design.
+                if (string.IsNullOrEmpty(designGuid))
+                {
+                    setting.designName = "Default";
+                }
+
+                setting.designGuid = designGuid;
+            }
+        }
+
+        /// <summary>
+        /// Adds or updates the cached design for one grid and object. A null designGuid keeps the
+        /// GUID already cached.
+        /// </summary>
+        public void UpdateCachedDetailGridDesign(string gridName, string objectName, string designValue, string designName, string? designGuid = null)
+        {
+            var setting = FindGridSetting(objectName, gridName);
+            if (setting != null)
+            {
+                setting.gridName = gridName;
+                setting.objectName = objectName;
+                setting.settingValue = designValue;
+                setting.designName = designName;
+            }
+            else
+            {
+                var newSetting = new DetailGridSettingObjectModel();
+                newSetting.gridName = gridName;
+                newSetting.objectName = objectName;
+                newSetting.designName = designName;
+                newSetting.settingValue = designValue;
+                newSetting.settingType = SettingType.GRID;
+                setting = newSetting;
+                CachedDetailGridSettings.Add(setting);
+            }
+
+            if (designGuid != null)
+            {
+                setting.designGuid = designGuid;
+            }
+        }
+
+        public void AttachObject(string databaseObjectName, string recordGuid)
+        {
+            // With no edit in progress the record already exists, so the link goes to the server
+            // at once. Otherwise it is queued in AttachedObjects until the record is saved.
+            if (DataSet.EditMode == eDataSetEditMode.None)
+            {
+                Connector.AttachObject(DataSet.DatabaseObjectName, ActiveGuid, Connector.GetDatabaseObjectId(databaseObjectName), recordGuid);
+                return;
+            }
+
+            AttachedObjects.Add(new AttachmentObject { ID = databaseObjectName, Guid = recordGuid });
+        }
+
+        public void ClearAttachments()
+        {
+            ClearAttachments2(AttachedObjects);
+        }
+
+        /// <summary>
+        /// The delimiter is appended after cutting, so the result can be up to delimiter.Length
+        /// longer than maxLen. Example: "abcdef", 3, "..." gives "abc...".
+        /// </summary>
+        private string? TruncateText(string str, int maxLen, string delimiter)
+        {
+            return str.Length <= maxLen ? (str) : (string.Concat(str.Substring(0, maxLen), delimiter));
+        }
+    }
+}

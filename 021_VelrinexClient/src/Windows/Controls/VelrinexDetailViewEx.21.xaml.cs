@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Windows;
+using DevExpress.Xpf.LayoutControl;
+using Velrinex.Forms;
+
+namespace Velrinex.Client.Windows.Controls;
+
+public partial class VelrinexDetailViewEx
+{
+    public partial class DesignModeRibbon : DependencyObject
+    {
+        public enum EditPart
+        {
+            Title,
+            InputField,
+            WholeControl,
+        }
+    }
+
+    public partial class CSelectedControls : List<UIElement>
+    {
+        public void SetSelectedControls(VelrinexDetailViewEx edv,
+            DevExpress.Xpf.LayoutControl.LayoutControl lcDetail)
+        {
+            // Clears first so a selection that no longer exists, or a null controller, leaves the
+            // list empty rather than stale.
+            Clear();
+
+            var controller =
+                lcDetail
+                    .Controller;
+
+            var selectedElements =
+                controller?
+                    .CustomizationController?
+                    .SelectedElements;
+
+            // Either the controller or its customization controller may be missing outside
+            // customization mode; bail out before dereferencing them below.
+            if (selectedElements == null)
+            {
+                return;
+            }
+
+            // Only field controls are tracked; other selected layout items such as groups are
+            // ignored.
+            foreach (var i in
+                     lcDetail.Controller.CustomizationController.SelectedElements
+                    .OfType<VelrinexControlField>())
+            {
+                edv.SetControlSelected(i);
+                Add(i);
+            }
+        }
+
+        public void SetFontName(string group, string fontName)
+        {
+            // Selected controls that do not implement the font interface are skipped silently.
+            foreach (var i in
+                     this.OfType<IFormDesignerControlWithFont>())
+            {
+                i.SetColumnTemplateFontName(group, fontName);
+            }
+        }
+
+        public string GetFontName(string group)
+        {
+            var fontName = string.Empty;
+
+            // The first font-capable control sets the reference value; every later one must match
+            // it exactly.
+            var firstNotFound = true;
+
+            foreach (var i in
+                     this.OfType<IFormDesignerControlWithFont>())
+            {
+                if (firstNotFound)
+                {
+                    fontName = i.GetColumnTemplateFontName(group);
+                    firstNotFound = false;
+                }
+                else
+                {
+                    var newFontName = i.GetColumnTemplateFontName(group);
+
+                    if (fontName != newFontName)
+                    {
+                        return string.Empty;
+                    }
+                }
+            }
+
+            // Returns an empty string when no selected control supports fonts, and also when they
+            // disagree, so callers cannot tell the two cases apart.
+            return fontName;
+        }
+
+        public void SetFontSize(string group, double fontSize)
+        {
+            foreach (var i in
+                     this.OfType<IFormDesignerControlWithFont>())
+            {
+                i.SetColumnTemplateFontSize(group, fontSize);
+            }
+        }
+
+        public string GetFontSize(string group)
+        {
+            var ret = string.Empty;
+
+            var firstNotFound = true;
+
+            foreach (var i in
+                     this.OfType<IFormDesignerControlWithFont>())
+            {
+                var fontSize =
+                    i.GetColumnTemplateFontSize(group);
+
+                if (firstNotFound)
+                {
+                    // Sizes are compared as invariant-culture text, so the result is the same
+                    // under any UI culture; for example, 10.5 is always "10.5", never "10,5".
+                    ret = fontSize.ToString(CultureInfo.InvariantCulture);
+                    firstNotFound = false;
+                }
+                else
+                {
+                    if (ret != fontSize.ToString(CultureInfo.InvariantCulture))
+                    {
+                        return string.Empty;
+                    }
+                }
+            }
+
+            return ret;
+        }
+
+        public void SetFontBold(string group, bool bold)
+        {
+            foreach (var i in
+                     this.OfType<IFormDesignerControlWithFont>())
+            {
+                i.SetColumnTemplateFontBold(group, bold);
+            }
+        }
+
+        public bool GetFontBold(string group)
+        {
+            // Unlike the name and size getters, this reports only the first font-capable control
+            // and does not detect disagreement; it returns false when none is selected.
+            return
+                this
+                    .OfType<IFormDesignerControlWithFont>()
+                    .Select(item => item.GetColumnTemplateFontBold(group))
+                    .FirstOrDefault();
+        }
+    }
+}

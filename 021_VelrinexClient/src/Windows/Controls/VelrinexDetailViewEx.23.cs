@@ -1,0 +1,244 @@
+using Common.Logging;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.LayoutControl;
+using Velrinex.Client.Common.DataLayer.Json;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Database;
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Windows.Controls;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDatabaseObjectContainerBase, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer, ILuaExtensionContainerCore
+    {
+        /// <summary>
+        /// Builds the form from a saved JSON layout. Returns false for an unsupported version or
+        /// any exception, and true otherwise, including when the definition is null or empty.
+        /// </summary>
+        public async Task<bool> InitForm(string fieldsDefinition)
+        {
+            try
+            {
+                if (!String.IsNullOrEmpty(fieldsDefinition))
+                {
+                    // Layouts without a version entry are treated as version 3.
+                    int step = 3;
+                    var jsonElement = new JsonElement(fieldsDefinition);
+
+                    if (jsonElement.Root.ContainsKey(JsonConstants.Version))
+                    {
+                        // A "Version" entry that is not 2 or 3 rejects the whole layout before
+                        // anything is built. Convert.ToInt32 throws on text that is not a number,
+                        // and the catch below turns that into false as well.
+                        step = Convert.ToInt32(jsonElement.Root[JsonConstants.Version].Value);
+                        if (step != 2 && step != 3)
+                        {
+                            return false;
+                        }
+                    }
+
+                    if (jsonElement.Root.ContainsKey(JsonConstants.Caption))
+                        this.Caption = jsonElement.Root[JsonConstants.Caption].ToString();
+
+                    // A name can be registered only once in a WPF name scope. Every control name
+                    // is removed before it is created again, so InitForm can run again on the same
+                    // view.
+                    if (this.layoutControl.FindName(RootGroupName) != null)
+                        this.UnregisterName(RootGroupName);
+
+                    cFields fields = await Velrinex.Client.Common.ServerConnector.DatabaseObjectFieldsLoader.GetFieldsDefinition(this.ServerConnector, this.DatabaseObject.SerialnoType);
+
+                    if (jsonElement.Root.ContainsKey(JsonConstants.Forms))
+                    {
+                        // lay out the controls
+                        foreach (var currentElement in (IEnumerable<IJsonElement>)jsonElement.Root[JsonConstants.Forms].Children)
+                        {
+                            // Each form entry holds its settings as a JSON string, so the string
+                            // is parsed before its children can be read.
+                            currentElement.Parse((string)currentElement.Value);
+
+                            switch (currentElement.Children[this.GetJsonKey(JsonConstants.ControlType)].ToString())
+                            {
+                                case ControlTypes.Dashboard:
+                                case ControlTypes.DashboardPanel:
+                                    {
+                                        var name = currentElement.Children[this.GetJsonKey(JsonConstants.Name)].ToString();
+                                        if (this.layoutControl.FindName(name) != null)
+                                            this.UnregisterName(name);
+
+                                        this.CreateDashboard(name);
+                                        break;
+                                    }
+
+                                case ControlTypes.Field:
+                                    {
+                                        bool showField = true;
+                                        string dataField = currentElement.Children[this.GetJsonKey(JsonConstants.DataField)].ToString();
+                                        // A data field containing the path separator refers to a
+                                        // related object, so it cannot be checked against this
+                                        // record's field list and is always shown. A plain field
+                                        // name is shown only if the record type defines it.
+                                        if (dataField.IndexOf(DataFieldPathSeparator, StringComparison.Ordinal) < 0)
+                                            showField = fields.Contains(dataField);
+
+                                        if (!showField)
+                                            break;
+
+                                        var cell = new VelrinexControlField(this.Desktop, this.DatabaseObject.ServerConnector);
+                                        cell.Locked = true;
+                                        cell.Name = currentElement.Children[this.GetJsonKey(JsonConstants.Name)].ToString();
+                                        cell.DataField = dataField;
+                                        cell.Tag = this;
+                                        cell.SetValue(ThemeManager.ThemeNameProperty, FieldThemeName);
+
+                                        this.InitializeControlField(cell);
+                                        this.AddControlField(cell);
+
+                                        if (this.layoutControl.FindName(cell.Name) != null)
+                                            this.UnregisterName(cell.Name);
+
+                                        this.RegisterName(cell.Name, cell);
+
+                                        //Properties
+                                        foreach (var prop in cell.ControlProperties)
+                                        {
+                                            // Only properties that the control lists in
+                                            // ControlProperties and that the layout also supplies
+                                            // are taken over. Unknown keys in the layout are
+                                            // ignored.
+                                            if (!currentElement.Children.ContainsKey(this.GetJsonKey(prop.key)))
+                                                continue;
+
+                                            PropertyInfo propertyInfo = cell.GetType().GetProperty(prop.key);
+
+                                            var setProp = new VelrinexControlField.CSetProperty();
+                                            setProp.Tag = prop.key;
+                                            setProp.Prop = currentElement.Children[this.GetJsonKey(prop.key)].Value;
+
+                                            cell.AdditionalControlProperties.Add(setProp);
+
+                                            // Every property found in the layout is stored in
+                                            // AdditionalControlProperties, but only the one named
+                                            // by DirectlySetPropertyName is also written straight
+                                            // onto the control through reflection.
+                                            if (prop.key == DirectlySetPropertyName)
+                                                propertyInfo.SetValue(cell, currentElement.Children[this.GetJsonKey(prop.key)].Value, null);
+                                        }
+
+                                        cell.GotFocus += this.OnFieldActivated;
+                                        break;
+                                    }
+
+                                case ControlTypes.ChildGrid:
+                                case ControlTypes.ChildList:
+                                case ControlTypes.ChildTree:
+                                case ControlTypes.ChildCards:
+                                    {
+                                        if (!currentElement.Children.ContainsKey(this.GetJsonKey(JsonConstants.ChildObject)))
+                                            break;
+
+                                        string currentName = currentElement.Children[this.GetJsonKey(JsonConstants.ChildObject)].ToString();
+
+                                        // A child list whose child object is missing, or is not
+                                        // defined for this record type, is left out silently and
+                                        // does not fail the layout.
+                                        cChildDatabaseObjects childObjects = await this.ServerConnector.GetChildDatabaseObjects(this.DatabaseObject.SerialnoType);
+                                        cChildDatabaseObject childObject = childObjects.GetByName(currentName);
+                                        if (childObject == null)
+                                            break;
+
+                                        var name = currentElement.Children[this.GetJsonKey(JsonConstants.Name)].ToString();
+                                        if (this.layoutControl.FindName(name) != null)
+                                            this.UnregisterName(name);
+
+                                        await this.CreateChildObjectControl(currentElement, childObject);
+                                        break;
+                                    }
+
+                                case ControlTypes.Group:
+                                    {
+                                        string groupName = currentElement.Children[this.GetJsonKey(JsonConstants.Name)].ToString();
+                                        // Only the group named by RootGroupName is built. Other
+                                        // groups in the layout are skipped.
+                                        if (!String.Equals(groupName, RootGroupName))
+                                            break;
+
+                                        var groupView = LayoutGroupView.Group;
+                                        // GroupView 0, 1 and 2 map to Group, GroupBox and Tabs.
+                                        // Any other number keeps the default Group view.
+                                        switch (Convert.ToInt64(currentElement.Children[this.GetJsonKey(JsonConstants.GroupView)].Value))
+                                        {
+                                            case 0:
+                                                groupView = LayoutGroupView.Group;
+                                                break;
+                                            case 1:
+                                                groupView = LayoutGroupView.GroupBox;
+                                                break;
+                                            case 2:
+                                                groupView = LayoutGroupView.Tabs;
+                                                break;
+                                        }
+
+                                        if (this.layoutControl.FindName(groupName) != null)
+                                            this.UnregisterName(groupName);
+
+                                        this.CreateLayoutGroup(groupName, currentElement.Children[this.GetJsonKey(JsonConstants.Header)].ToString(), groupView);
+                                        break;
+                                    }
+                            }
+                        }
+
+                        // Tab handlers, customization labels and header translation are applied
+                        // only when the layout has a field filter. A layout without one keeps its
+                        // group headers as stored.
+                        if (jsonElement.Root.ContainsKey(JsonConstants.FieldFilter))
+                        {
+                            this.fieldNameFilter = jsonElement.Root[JsonConstants.FieldFilter].ToString();
+                            // Version 2 layouts keep their field filter in an older form and are
+                            // converted first. Version 3 filters are used as stored.
+                            if (step == 2)
+                                this.fieldNameFilter = this.ConvertFieldNameFilter(this.fieldNameFilter);
+
+                            this.SetFieldNameFilter(this.fieldNameFilter);
+
+                            foreach (LayoutGroup group in this.GetLayoutGroups())
+                            {
+                                if (group.View == LayoutGroupView.Tabs)
+                                    group.SelectedTabChildChanged += this.Lg_SelectedTabChildChanged;
+
+                                // The customization label is set from the header before
+                                // translation, so it keeps the untranslated text.
+                                LayoutControl.SetCustomizationLabel(group, group.Header);
+
+                                if (group.Header != null)
+                                    group.Header = Translator.Instance.Translate(group.Header.ToString());
+                            }
+
+                            this.UpdateButtonStates();
+                        }
+                    }
+                }
+
+                // This line is reached when the definition is empty and when the layout has no
+                // forms entry, so both cases count as success and still mark the view as changed.
+                this.RefreshLayout();
+                this.isDirty = true;
+                return true;
+            }
+            catch (Exception ex)
+            {
+                // Any failure while building, including a missing key in a form entry, is logged
+                // and reported as false. Controls created before the failure remain on the form.
+                Logger.Log(ex, ex.Message, true, this, LogLevel.Error, nameof(InitForm));
+                this.ResetButtonStates();
+                return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,95 @@
+using DevExpress.Mvvm.Native;
+using DevExpress.Xpf.LayoutControl;
+using Velrinex.Client.Common;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces.Core;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Types;
+using Velrinex.Client.Windows.Controls.DesktopLuaExtension.SettingsBar;
+using Velrinex.Client.Windows.Controls.Helper;
+using Velrinex.Client.Windows.Helper;
+using Velrinex.Database;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using Velrinex.Client.Common.Json.BLL.Reconstructors;
+using Velrinex.Client.Common.Json.Common.Containers;
+using Velrinex.Client.Common.Types.Enums;
+using Velrinex.Client.Common.Types.ViewModels.Core;
+using DevExpress.Xpf.Grid.Themes;
+using Velrinex.Client.Common.IO;
+using Velrinex.Client.Windows.Controls.Helpers;
+using Velrinex.Client.Common.Json.BLL.Objects;
+using Velrinex.Client.Common.Utils;
+// ReSharper disable ConstantNullCoalescingCondition
+// ReSharper disable UnusedVariable
+// ReSharper disable ReturnValueOfPureMethodIsNotUsed
+// ReSharper disable PossibleNullReferenceException
+#pragma warning disable CS0168
+#pragma warning disable CS1998
+#pragma warning disable CS4014
+#pragma warning disable CS8600
+#pragma warning disable CS8602
+#pragma warning disable CS8603
+#pragma warning disable CS8604
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaction logic for VelrinexDetailViewEx.xaml
+    /// </summary>
+    [UsedByPlugins]
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings
+    {
+        #region Methods
+
+        /// <summary>
+        /// Refreshes the settings panel. With an extension editor shown, the edited extension is
+        /// saved first. Otherwise the desktop and the detail selection are reloaded.
+        /// </summary>
+        private async Task FillData()
+        {
+            this.LogDebug(string.Empty, null, string.Empty);
+
+            if (CcGridSettingsContent.Content is not DesktopExtensionEditor editor)
+            {
+                // The desktop settings are refreshed before the detail selection reloads, so the
+                // detail view reloads against the refreshed settings.
+                await Desktop.RefreshSettingsAsync(true);
+                await SelectionDetailView.ReloadAsync(true);
+                return;
+            }
+
+            // Saving comes before the reload, so the reloaded selection holds the edited extension
+            // rather than the stored one.
+            await editor.DesktopExtension.SaveAsync();
+            await SelectionDesktopExtensions.ReloadAsync(true);
+
+            // The Desktop value is read once and reused for the settings call below.
+            var desktop = Desktop;
+            var desktopExtensionViewModel = new DesktopExtensionViewModel(editor.DesktopExtension.Type);
+            // The view model is loaded from the first key found for the extension's type.
+            desktopExtensionViewModel.Load(FindFirstKey(editor.DesktopExtension.Type));
+            // This call is not awaited. FillData can complete before the main window has finished
+            // loading the settings, and a failure here does not reach the caller.
+            desktop.LoadSettingsModelAsync(desktopExtensionViewModel);
+        }
+
+        private async Task ValidateAsync()
+        {
+            await ValidateCoreAsync();
+        }
+
+        private async Task<VelrinexControlField> CreateControlFieldAsync(KeyValuePair<string, cField> field)
+        {
+            return await CreateControlFieldAsync(field.Value);
+        }
+
+        #endregion Methods
+    }
+}

@@ -1,0 +1,94 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows.Controls;
+using Common.Logging;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Types;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Controls.Dashboard.Utility;
+
+namespace Velrinex.Client.Windows.Controls;
+
+[UsedByPlugins]
+public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
+{
+    #region Fields
+
+    #endregion Fields
+
+    #region Constructors
+
+    #endregion Constructors
+
+    #region Properties
+
+    #endregion Properties
+
+    #region Methods
+
+    /// <summary>
+    /// Async void, so any exception must be caught here because callers cannot await it.
+    /// </summary>
+    public async void LoadConnectedFields(SelectFieldEventArgs e)
+    {
+        try
+        {
+            VelrinexControlField field = await DataManager.ApplicationWindow.GetControlFieldAsync(e.FieldId.ToString());
+            if (field != null)
+            {
+                Control myControl = LuaManager.FindForm(this, field.ControlName);
+            }
+        }
+        catch (Exception exception)
+        {
+            LogError(exception);
+        }
+    }
+
+    public async Task RefreshControlAsync(Control myControl)
+    {
+        await RefreshControlAsync(myControl, false);
+    }
+
+    public async Task SaveFieldsAsync(bool removeEditFlag = false, Control myControl = null)
+    {
+        LogDebug("Saving fields");
+        // Saving is skipped while the layout is being customized, while a design is loading, or
+        // when the data set is not in Edit mode, so nothing is sent to the server in those states.
+        if (layoutControl.IsCustomization || isLoadingDesign || DataManager.DataSetEditMode != eDataSetEditMode.Edit)
+        {
+            LogInfo("Fields are not saved in the current mode");
+            return;
+        }
+
+        try
+        {
+            await DataManager.UpdateObject(true, removeEditFlag);
+            if (myControl != null)
+            {
+                // Only the given control is reloaded after a successful save.
+                await RefreshControlAsync(myControl, false, true);
+            }
+            else
+            {
+                await RefreshAsync(false, true);
+            }
+        }
+        catch (Exception exception)
+        {
+            // On failure the whole view is reloaded, even when a single control was given, so the
+            // fields show the server state again instead of the values that failed to save.
+            LogError(exception, "Error while saving the fields: " + exception.Message, true, LogLevel.Error);
+            await RefreshAsync(false, true);
+        }
+
+        // This line also runs after a caught error, so it marks the end of the attempt, not a
+        // successful save.
+        LogDebug("Fields saved");
+    }
+
+    #endregion Methods
+}

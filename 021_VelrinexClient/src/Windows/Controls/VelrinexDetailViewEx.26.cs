@@ -1,0 +1,116 @@
+#region Using Directives
+
+using System;
+using System.Data;
+using System.Windows;
+using System.Windows.Controls;
+using Common.Logging;
+using DevExpress.Xpf.Core;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.DragDrop.Core;
+using Velrinex.Client.Common.Logging.Interfaces;
+using Velrinex.Client.Common.Parsing;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Text.Applet;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Common.Utils.Extensions;
+using Velrinex.Client.Controls.Dashboard.Utility;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.Data;
+using Velrinex.Client.Windows.Basics.Helpers;
+using Velrinex.Client.Windows.Basics.Helpers.Helpers;
+using Velrinex.Client.Windows.Basics.Helpers.Helpers.LuaHelpers;
+using Velrinex.Client.Windows.Basics.Mvvm;
+using Velrinex.Client.Windows.Controls.Documents;
+using Velrinex.Client.Windows.Controls.Helpers;
+using Velrinex.Client.Windows.Controls.Locator.GridViews;
+using Velrinex.Client.Windows.Controls.Log.v1;
+using Velrinex.Client.Windows.Controls.Mvvm;
+using Velrinex.Client.Windows.Controls.Mvvm.Expressions;
+using Velrinex.Client.Windows.Controls.Mvvm.Helpers;
+using Velrinex.Client.Windows.DataLayer.DataLayer;
+using Velrinex.Client.Windows.DataLayer.DataLayer.DataRows;
+using Velrinex.Client.Windows.DataLayer.DataLayer.Interfaces;
+using Velrinex.Client.Windows.DataLayer.Reporting;
+using Velrinex.Client.Windows.Dialogs.Helpers;
+using Velrinex.Client.Windows.Helpers.Interfaces;
+using Velrinex.Client.Windows.Helpers.Service;
+using Velrinex.Client.Windows.Providers;
+using Velrinex.Database;
+using Velrinex.Dialogs;
+using Velrinex.Dialogs.Interfaces;
+using Velrinex.Dialogs.MessageBox.V1;
+using Velrinex.Types;
+using DataRow = System.Data.DataRow;
+
+#endregion
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings,
+        ILuaExtensionContainer
+    {
+        /// <summary>
+        ///     Adds a control for the field chosen in the field selection and refreshes the view.
+        /// </summary>
+        private async void FieldSelection_SelectField(object sender, SelectFieldEventArgs e)
+        {
+            // Async void event handler: an exception escaping here would go unobserved or crash
+            // the dispatcher, so every failure, including from the awaited creation, is caught and
+            // logged.
+            try
+            {
+                // A null argument, a missing field or an Unknown field type adds nothing, but the
+                // selection is still refreshed below.
+                if (e?.Field != null && e.Field.FieldType != eFieldType.Unknown)
+                {
+                    var controlField = await CreateControlFieldAsync(e.Field);
+
+                    // Runs after the await, back on the UI thread's context, so the control can be
+                    // added to the visual tree here.
+                    AddControlField(controlField);
+                }
+
+                // Refreshes whether or not a field was added, so the picker always reflects the
+                // current controls.
+                RefreshFieldSelection();
+            }
+            catch (Exception ex)
+            {
+                Logger.LogException(this, ex, verbose: true);
+            }
+        }
+
+        /// <summary>
+        ///     Replaces the field selection with a freshly initialized one.
+        /// </summary>
+        private async void ShowFieldSelection()
+        {
+            try
+            {
+                if (fieldSelection != null)
+                {
+                    // The previous picker is closed before being replaced, so only one field
+                    // selection is kept open at a time.
+                    fieldSelection.Close();
+                }
+
+                fieldSelection = new VelrinexFieldSelection();
+
+                // Layout and header are set only after initialization completes; if it throws, the
+                // new instance is kept without them and the error is logged.
+                await fieldSelection.InitializeAsync(this, DatabaseObject);
+
+                fieldSelection.Padding = new Thickness(0);
+                fieldSelection.Margin = new Thickness(3, 5, 3, 3);
+                fieldSelection.Header = Translator.Translate("FieldSelectionHeader");
+            }
+            catch (Exception ex)
+            {
+                Logger.LogException(this, ex, verbose: true);
+            }
+        }
+    }
+}

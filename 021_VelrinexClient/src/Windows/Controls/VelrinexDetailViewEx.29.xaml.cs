@@ -1,0 +1,65 @@
+using Common.Logging;
+using Velrinex.Client.Common.ContentLoader;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.LuaInterface;
+using Velrinex.Client.Common.Helpers;
+using Velrinex.Client.Common.VelrinexException;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Basics.Managers;
+using Velrinex.Client.Windows.Basics.Managers.GuiManagerDefinition.Definitions;
+using Velrinex.Client.Windows.Basics.UserInterface.Options;
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings
+    {
+        private async void dxLayoutControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            // An async void handler has no caller to observe a fault, so every exception from
+            // binding is caught and logged here.
+            try
+            {
+                await Dispatcher.InvokeTaskAsync(BindAsync, true);
+            }
+            catch (Exception ex)
+            {
+                LogManager.Log(this, ex, null, true, LogLevel.Error);
+            }
+        }
+
+        private async Task<bool> EnsureLayoutLoadedAsync(object sender)
+        {
+            if (isFormLoaded)
+                return true;
+
+            try
+            {
+                LogManager.Log(this, "Lade Layout", null);
+                // Set before the await so a call arriving while this load is still running returns
+                // true at the check above instead of starting a second load.
+                isFormLoaded = true;
+                await Dispatcher.InvokeTaskAsync(() => LoadLayout(sender), true);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                LogManager.Log(this, ex);
+                DialogManager.ShowMessageDialog(string.Format("Fehler beim laden der Felder. Bitte Logs prüfen\n{0}", ex.Message),
+                    DevExpress.Xpf.Core.DialogButtons.Ok);
+            }
+            finally
+            {
+                // Runs on success and failure alike, so the flag is only true while a load is in
+                // progress and a later call loads again.
+                isFormLoaded = false;
+            }
+
+            // Reached only when LoadLayout threw and the message was shown.
+            return false;
+        }
+    }
+}

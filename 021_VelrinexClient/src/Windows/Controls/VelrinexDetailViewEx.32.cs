@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Linq;
+using System.Threading.Tasks;
+using Common.Logging;
+using Velrinex.ApplicationRegistry;
+using Velrinex.Client.Common.ClientConfigs;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.Json;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Common.ObjectLayerCore;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.UIHelpers;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.Interfaces;
+using Velrinex.Core.Common;
+using Velrinex.Types.Action.Attributes;
+using Velrinex.Types.Templates;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings
+    {
+        private async Task UpdateActiveControl(object activeControl)
+        {
+            try
+            {
+                if (activeControl == null)
+                {
+                    return;
+                }
+
+                // A field wraps its editor, so the inner control decides between grid refresh and
+                // full reload.
+                if (activeControl is VelrinexControlField)
+                {
+                    activeControl = ((VelrinexControlField)activeControl).Control;
+                }
+
+                VelrinexGrid grid = activeControl as VelrinexGrid;
+                if (grid != null)
+                {
+                    await grid.RefreshAsync();
+                }
+                else
+                {
+                    // Anything other than a grid triggers a full reload of the view.
+                    await this.ReloadAsync(false);
+                }
+            }
+            catch (Exception ex)
+            {
+                Log(this, ex, null, true, LogLevel.Error, "Exception during startup");
+            }
+        }
+
+        /// <summary>
+        /// Reads extension ids from the view's stored description in caption and registers one view
+        /// model per extension with the desktop. Local extension copies are always cleared first,
+        /// so a description without an "Extensions" key leaves the desktop with none.
+        /// </summary>
+        private async Task InitializeDesktopExtensions(bool notActive)
+        {
+            string json = this.caption;
+            Log(this, "Adding json to the detailview", null, "VelrinexDetailViewEx");
+            Log(this, "Clearing local copies of the desktop extensions", null, "VelrinexDetailViewEx");
+            this.VelrinexDesktop.DesktopExtensions.Clear();
+            JsonElement jsonElement = new JsonElement(json);
+
+            if (!jsonElement.Root.ContainsKey("Extensions"))
+            {
+                return;
+            }
+
+            bool loadedFromServer = false;
+
+            // Query the required extensions from the server when there is no local copy
+            if (this.CurrentExtensionModels == null)
+            {
+                Log(this, "Instance Type has no desktop extensions", null, "VelrinexDetailViewEx");
+                loadedFromServer = true;
+
+                // Each element must be a string. Non-string entries become null ids rather than
+                // being skipped.
+                List<string> requiredPluginIds = ((IEnumerable<IJsonElement>)jsonElement.Root.GetValue("Extensions").Value)
+                    .Select(element => element.Value as string)
+                    .ToList();
+
+                IEnumerable<DesktopExtensionModel> models = await this.Context.Connector.GetDesktopExtensionsAsync(
+                    requiredPluginIds,
+                    this.Context.Connector.GetInstanceType(this.Context.Scope));
+                // Reuses the returned sequence when it is already a list. Otherwise it is
+                // materialized once so later enumerations do not query again.
+                this.CurrentExtensionModels = models as IList<DesktopExtensionModel> ?? models.ToList();
+            }
+
+            // With a cached list, models are reused and nothing is fetched or registered at the
+            // server. An empty list registers nothing.
+            if (this.CurrentExtensionModels != null && this.CurrentExtensionModels.Any())
+            {
+                foreach (DesktopExtensionModel desCore in this.CurrentExtensionModels)
+                {
+                    var desktop = this.VelrinexDesktop;
+                    var desktopExtensionViewModel = new DesktopExtensionViewModel(desCore);
+                    desktopExtensionViewModel.SetObject(this.CreateExtensionObject(desCore));
+                    // An inactive view still gets its extensions, but they are hidden from the
+                    // menu.
+                    desktopExtensionViewModel.ShowFromMenu = !notActive;
+                    desktop.RegisterExtension(desktopExtensionViewModel);
+                }
+            }
+
+            // Only extensions fetched in this call are announced to the server, and only after
+            // every one has been registered with the desktop.
+            if (loadedFromServer)
+            {
+                await this.VelrinexDesktop.DesktopExtensions
+                    .Select(viewModel => viewModel.Title)
+                    .RegisterAtServerAsync(this.Context.Connector);
+            }
+
+            Log(this, "Using the DetailViewExtensions", null, "VelrinexDetailViewEx");
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using System;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using Velrinex.Database;
+using Velrinex.Client.Common.Exceptions;
+using Velrinex.Client.Common.IO;
+using Velrinex.Types;
+using Velrinex.Client.Common.DesktopExtensions;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Client.Common.Csv;
+using Velrinex.Client.Windows.Controls.Classes;
+using DevExpress.Xpf.Core;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaktionslogik für VelrinexDetailViewEx.xaml
+    /// </summary>
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer, ILuaExtensionContainerCore
+    {
+        async Task InitCustomSettings()
+        {
+            await this.Server.LoadCustomSettingsAsync("CustomSettings");
+        }
+
+        public async Task<bool> SendPasswordForOpenCustomSettings(string password)
+        {
+            if (this.Server.FeatureEnabled(Features.CustomSettings))
+            {
+                return await this.Server.CheckAllDesktopWritingPasswords(password);
+            }
+            string username = this.Server.UserKontodata.SchreibSchutzname;
+            cFilter filter = new cFilter();
+            filter.Comparisons.Add(new cFilterComparison("user", eFieldComparison.AllEqual, username));
+            cFieldNames fnset = new cFieldNames();
+            fnset.Add("name");
+            ServerConnectorDataTable datasettings = new ServerConnectorDataTable(this.Server, "velrinex_customsettingname", fnset);
+            await datasettings.GetDatasetAsync(filter, null);
+            bool isCustomSettings = string.Equals(password, datasettings.Rows[0]["name"].ToString());
+            return isCustomSettings;
+        }
+
+        async Task<VelrinexControlField> GetControlField(Velrinex.Database.cField field)
+        {
+
+            string label = this.GetFieldText(field);
+            VelrinexControlField detailViewItem = new VelrinexControlField(this.Server, this.Object.ToString());
+            this.AttachControlFieldEvents(detailViewItem);
+            detailViewItem.Caption = label;
+            detailViewItem.FieldName = field.sName;
+            detailViewItem.Tag = this;
+            await detailViewItem.InitializeAsync(field);
+            detailViewItem.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+            detailViewItem.SetValue(ThemeManager.ThemeNameProperty, "VS2019Light");
+            detailViewItem.FieldGuid = field.Guid;
+            detailViewItem.FontSize = 13;
+            Velrinex.Types.eFieldType fieldTyp = field.tType;
+            if (fieldTyp == eFieldType.String)
+            {
+                detailViewItem.Width = field.iLength > 100 ? 600 : 200 + field.iLength * 4;
+            }
+            else if (fieldTyp == eFieldType.Memo)
+            {
+                detailViewItem.Width = 600;
+            }
+            else
+            {
+                detailViewItem.Width = 400;
+            }
+            this.RegisterControlField(detailViewItem.FieldName, detailViewItem);
+            this.controls.Add(detailViewItem);
+            return detailViewItem;
+        }
+    }
+}

@@ -1,0 +1,108 @@
+using DevExpress.Mvvm.Native;
+using DevExpress.Xpf.Core;
+using Microsoft.Win32;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.Enumerations;
+using Velrinex.Client.Common.DataLayer.Full;
+using Velrinex.Client.Common.DataLayer.Helpers;
+using Velrinex.Client.Common.DataLayer.Json;
+using Velrinex.Client.Common.DataLayer.Lua;
+using Velrinex.Client.Common.DataLayer.Lua.UserControlExtensions;
+using Velrinex.Client.Common.Dependency;
+using Velrinex.Client.Common.Dependency.Events;
+using Velrinex.Client.Common.DesktopExtensions;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.Events;
+using Velrinex.Client.Common.Exceptions;
+using Velrinex.Client.Common.IO;
+using Velrinex.Client.Common.Json.Path;
+using Velrinex.Client.Common.Json.Query;
+using Velrinex.Client.Common.Json.Query.Expressions;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Parsing;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Workspace.Helpers;
+using Velrinex.Database;
+using Velrinex.Database.EntityFramework;
+using Velrinex.Types;
+using Newtonsoft.Json;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Data;
+using Velrinex.Client.Windows.Helpers;
+using System;
+using System.Data;
+using System.Linq.Expressions;
+using System.Net.Mime;
+using System.Security.Cryptography;
+using System.Threading.Tasks;
+using System.Windows.Markup;
+using Velrinex.Client.Windows.Controls;
+using System.Windows.Controls;
+using System.Windows;
+using DevExpress.Xpf;
+using DevExpress.Xpf.Layout.Core;
+using Velrinex.Client.Common.DataLayer.ImportExport.FluentBlockTypes;
+using Velrinex.Client.Common.DataLayer.ImportExport.Helpers;
+using Velrinex.Client.Common.DesktopExtensions.Calculation;
+
+namespace Velrinex.Client.Windows.Controls {
+	public partial class VelrinexDetailViewEx : System.Windows.Controls.UserControl,
+		IDatabaseObjectContainer,
+		IDesktopUserControlWithSettings, ILuaExtensionContainer, IComponentConnector
+	{
+		private async System.Threading.Tasks.Task FinishLoadAsync()
+		{
+			// The two flags are passed as they stand to RefreshDetailsAsync.
+			await RefreshDetailsAsync(false, true);
+		}
+
+		private async System.Threading.Tasks.Task InitializeGridsAsync()
+		{
+			try
+			{
+				// The wait cursor stays on while every child is awaited one after another; the
+				// finally block turns it off even when a grid or property grid throws partway.
+				WaitCursorHelper.SetWaitCursor(true);
+
+				foreach (UIElement element in ControlsTreeWalker.ChildElements(this))
+				{
+					if (element is VelrinexGrid mg)
+					{
+						// Grids that have no server data table, or whose table has not been built
+						// yet, are left untouched, including the refresh below.
+						if (mg.ServerDataTable?.DataTable == null)
+						{
+							continue;
+						}
+
+						if (!string.IsNullOrEmpty(mg.SelectedFilterName))
+						{
+							// Applying the saved filter and then reloading is done in that order,
+							// so the data comes back under that filter; the reload is skipped when
+							// no filter name is set.
+							await mg.ShowFilterAsync(mg.SelectedFilterName, null);
+							await mg.LoadDataAsync(false, false);
+						}
+
+						await mg.RefreshAsync(true);
+					}
+					else if (element is VelrinexPropertyGrid mpg)
+					{
+						await mpg.SetDatabaseObjectAsync(DatabaseObject);
+					}
+					else if (element is IDetailViewDetailControl detailControl)
+					{
+						// Detail controls get the record synchronously, and only when the element
+						// is neither a VelrinexGrid nor a VelrinexPropertyGrid.
+						detailControl.SetDatabaseObject(DatabaseObject);
+					}
+				}
+			}
+			finally
+			{
+				WaitCursorHelper.SetWaitCursor(false);
+			}
+		}
+	}
+}

@@ -1,0 +1,58 @@
+using Velrinex.Client.Common;
+using Velrinex.Client.Common.DataLayer.DatabaseColumns;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Scripting;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Types;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Windows.Basics.UiHelpers.MessageBox;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Windows.Helpers.Extensions;
+using Velrinex.Database;
+using Velrinex.Types;
+using System;
+using System.Threading.Tasks;
+using System.Windows.Controls;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
+    {
+        /// <summary>
+        /// Links every attachment added since the last save to this record on the server, then
+        /// links the separately picked attachment, if any. Awaits are sequential, so a failing call
+        /// leaves later links undone.
+        /// </summary>
+        private async Task SaveAttachmentsAsync()
+        {
+            foreach (var attachment in NewAttachments)
+            {
+                await ServerConnector.CreateLinkAsync(DatabaseObject.TableName, ObjectId, ServerConnector.ResolveTableName(attachment.TableName), attachment.Id);
+            }
+
+            // Cleared only after every link succeeded; if a call throws, the list stays intact for
+            // the next save.
+            NewAttachments.Clear();
+
+            if (PendingAttachmentId != string.Empty)
+            {
+                // Links in the opposite direction from the loop above: from the attachments table
+                // to this record.
+                await ServerConnector.CreateLinkAsync(AttachmentsColumns.AttachmentsTable, PendingAttachmentId, ServerConnector.ResolveTableName(DatabaseObject.TableName), ObjectId);
+
+                var fields = new cFields();
+                fields[AttachmentsColumns.AttachmentsId].Value = PendingAttachmentId;
+                fields[AttachmentsColumns.LinkType].Value = AttachmentsColumns.LinkTypeValue;
+                fields[AttachmentsColumns.TableName].Value = ServerConnector.ResolveTableName(DatabaseObject.TableName);
+                fields[AttachmentsColumns.TableId].Value = ObjectId;
+
+                await ServerConnector.SaveDataAsync(AttachmentsColumns.LinkTableName, fields);
+
+                // Reset only after the link and the data row are both saved, so a failure keeps
+                // the id pending.
+                PendingAttachmentId = string.Empty;
+            }
+        }
+    }
+}

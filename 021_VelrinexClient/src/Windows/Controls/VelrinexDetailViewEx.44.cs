@@ -1,0 +1,67 @@
+using System;
+using System.Globalization;
+using System.Threading.Tasks;
+using System.Windows.Controls;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Database;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer
+    {
+        /// <summary>
+        /// Lets extensions veto an edit, writes the value and refreshes the view, then raises the
+        /// after-event. If the write, refresh or after-event throws, the field is put back to its
+        /// prior value.
+        /// </summary>
+        private async Task AsyncBeforeSetFieldValue(cField field, object value, VelrinexControlField parent)
+        {
+            // Captured before any event runs so the catch block can restore exactly this value.
+            object obj = field.Value;
+            EventBeforeSetFieldValueInRecord eventBeforeSetFieldValueInRecord = new EventBeforeSetFieldValueInRecord(DatabaseObject, field, value);
+            await Connector.RaiseEventAsync(this, eventBeforeSetFieldValueInRecord, NameLookup.GetString(221434, NameLookup.ResourceSet));
+            // A cancelled edit returns before anything is written, so the cache and the view stay
+            // untouched.
+            if (eventBeforeSetFieldValueInRecord.Cancel)
+            {
+                return;
+            }
+            if (field.IsKeyField)
+            {
+                ClearCache();
+            }
+            try
+            {
+                if (await DatabaseObject.SetFieldValueAsync(field, value, true))
+                {
+                    await RefreshBindingsAsync(false, true);
+                }
+                else
+                {
+                    // A false result means the value was not taken, so the field is reloaded
+                    // rather than refreshing every binding.
+                    await ReloadFieldAsync(field);
+                }
+                foreach (VelrinexControlField controlField in ControlFields)
+                {
+                    controlField.UpdateButtonState();
+                }
+                EventAfterSetFieldValueInRecord eventAfterSetFieldValueInRecord = new EventAfterSetFieldValueInRecord(Context, DatabaseObject, field, value);
+                await Connector.RaiseEventAsync(this, eventAfterSetFieldValueInRecord, NameLookup.GetString(221492, NameLookup.ResourceSet));
+            }
+            catch (Exception ex)
+            {
+                field.Value = obj;
+                // Restores the field and its control together so the view does not keep showing
+                // the rejected value.
+                field.Handled = false;
+                if (parent != null)
+                {
+                    parent.FieldValue = obj;
+                }
+                HandleException(ex, string.Format(CultureInfo.InvariantCulture, NameLookup.GetString(11786, NameLookup.ResourceSet), field.Name), true, global::Common.Logging.LogLevel.Error, NameLookup.GetString(221548, NameLookup.ResourceSet));
+            }
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.LayoutControl;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Database;
+using Velrinex.Types;
+
+namespace Velrinex.Client.Windows.Controls;
+
+public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings
+{
+    /// <summary>
+    /// Saves the selected field's current value as the stored default for this record's table,
+    /// keyed by table and field name and also by tenant when the record has that field. Any failure
+    /// is logged and shown to the user instead of being thrown.
+    /// </summary>
+    private async Task SaveFieldAsDefaultValue()
+    {
+        try
+        {
+            if (Content is not VelrinexControlField ctrlField)
+                return;
+
+            // Prefers the record's own copy of the field so the saved value is the one currently
+            // held by the record.
+            cField field = ctrlField.Field.FindIn(DatabaseObject.Fields) ?? ctrlField.Field;
+
+            cFilter filter = new();
+            bool filterByTenant = false;
+            filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(91520), eFieldComparison.Equals, DatabaseObject.TableName));
+            filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(15086), eFieldComparison.Equals, field.Name));
+
+            // The tenant comparison is added only when the record carries that field, so records
+            // without it share one default per table and field.
+            if (DatabaseObject.Fields.Contains(NameLookup.Get(81412)))
+            {
+                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(81412), eFieldComparison.Equals, DatabaseObject.Fields[NameLookup.Get(81412)].Value));
+                filterByTenant = true;
+            }
+
+            ServerConnectorDataTable dataTable = new(Connector, NameLookup.Get(217466));
+            await dataTable.LoadAsync(filter, null);
+
+            // No match means no default exists yet, so a new entry is created with the same key
+            // values used in the filter; otherwise the first loaded entry is edited.
+            if (dataTable.Count == 0)
+            {
+                await dataTable.AddNewAsync();
+                dataTable.Fields[NameLookup.Get(91520)].Value = DatabaseObject.TableName;
+                dataTable.Fields[NameLookup.Get(15086)].Value = field.Name;
+                if (filterByTenant)
+                    dataTable.Fields[NameLookup.Get(81412)].Value = DatabaseObject.Fields[NameLookup.Get(81412)].Value;
+            }
+            else
+            {
+                await dataTable.EditAsync();
+            }
+
+            var type = field.FieldType;
+
+            // Each field type writes to its own value column. A type not listed here sets no
+            // value, so the save keeps the key fields only.
+            switch (type)
+            {
+                case eFieldType.String:
+                case eFieldType.LongString:
+                case eFieldType.Enum:
+                    dataTable.Fields[NameLookup.Get(220948)].Value = field.Value;
+                    break;
+                case eFieldType.Integer:
+                    dataTable.Fields[NameLookup.Get(220984)].Value = field.Value;
+                    break;
+                case eFieldType.DecimalNumber:
+                    dataTable.Fields[NameLookup.Get(221102)].Value = field.Value;
+                    break;
+                case eFieldType.DateTime:
+                case eFieldType.UtcDateTime:
+                    dataTable.Fields[NameLookup.Get(221020)].Value = field.Value;
+                    break;
+                case eFieldType.Guid:
+                case eFieldType.FileLink:
+                    dataTable.Fields[NameLookup.Get(221062)].Value = field.Value;
+                    break;
+                case eFieldType.Boolean:
+                    dataTable.Fields[NameLookup.Get(221146)].Value = field.Value;
+                    break;
+                case eFieldType.Json:
+                    dataTable.Fields[NameLookup.Get(221182)].Value = field.Value;
+                    break;
+            }
+
+            await dataTable.SaveAsync();
+
+            MessageBoxService.Show(MessageTextLookup.DefaultValueSaved, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+        }
+        catch (Exception ex)
+        {
+            this.LogException(ex, NameLookup.Get(221218));
+            MessageBoxService.Show(MessageTextLookup.ErrorOccurred + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+        }
+    }
+}

@@ -1,0 +1,124 @@
+#nullable enable
+
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using DevExpress.Data;
+using DevExpress.Xpf.Bars;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Editors;
+using DevExpress.Xpf.LayoutControl;
+using Velrinex.Client.Common.DataClasses;
+using Velrinex.Client.Common.DataLayer.Interfaces;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Extensions;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.DesktopExtensions.DataLayer.Extensions;
+using Velrinex.Client.Common.Log;
+using Velrinex.Client.Common.MenuControl;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.Security;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Events;
+using Velrinex.Client.Common.ServerConnector.Params;
+using Velrinex.Client.Common.ServerConnector.Templates;
+using Velrinex.Client.Common.Settings;
+using Velrinex.Client.Common.Settings.DTOs;
+using Velrinex.Client.Common.Settings.UserSetting;
+using Velrinex.Client.Common.Settings.Windows;
+using Velrinex.Client.Common.Settings.Windows.DTOs;
+using Velrinex.Client.Common.Static;
+using Velrinex.Client.Common.States;
+using Velrinex.Client.Common.Update;
+using Velrinex.Client.Common.Utils.Interfaces;
+using Velrinex.Client.Windows.Controls.Ancestors.DetailViewControl;
+using Velrinex.Client.Windows.Controls.Common.Popups.MdiWindow;
+using Velrinex.Client.Windows.Controls.Common.Popups.MessageBoxes.BasicMessageBoxes;
+using Velrinex.Client.Windows.Controls.Common.Popups.MessageBoxes.Enums;
+using Velrinex.Client.Windows.Controls.Common.Popups.MessageBoxes.MessageControl;
+using Velrinex.Client.Windows.Controls.Common.TextEditor;
+using Velrinex.Client.Windows.Controls.Desktop.Helpers;
+using Velrinex.Client.Windows.Controls.Proxies;
+using Velrinex.Client.Windows.DataLayer.DataAccess;
+using Velrinex.Client.Windows.Static;
+using Velrinex.Types.Database.LuaExtensions.DataObjects;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
+    {
+        /// <summary>
+        ///     Setup programmatically generated DetailView
+        /// </summary>
+        private async Task SetupMyDetailControl(Control? showNotThisControl = null, bool bWithChildDatabaseObjects = false, bool showAttachedObjects = false)
+        {
+            try
+            {
+                // Every field is checked before any child data is loaded, so a field the user
+                // lacks authority for stops setup before data is fetched.
+                this.detailViewFields.ToList().ForEach(field =>
+                {
+                    DetailViewHelpers.CheckControlFieldsForFocusableControls(field);
+                    DetailViewHelpers.CheckUserFieldAuthority(field,
+                        User.LoggedInManager.CurrentUser.AllowedObjects);
+                });
+
+                // ConfigureAwait(true) resumes on the UI thread, which the control style changes
+                // below require.
+                await DatabaseObject.PopulateChildDataAsync(true, bWithChildDatabaseObjects).ConfigureAwait(true);
+
+                // The excluded control is matched by reference here, but its children are filtered
+                // by type below, so any child of that same type is skipped in every field.
+                foreach (var controlField in this.detailViewFields.Where(fld => fld.Control != showNotThisControl))
+                {
+                    // Controls marked IUniqueControl keep their own styles, both at field level
+                    // and among the logical children.
+                    if (!(controlField.Control is IUniqueControl))
+                    {
+                        controlField.Control?.SetOverridenStyles(DependencyPropertyHelpers.ControlDataContextProperty,
+                            controlField.ColumnName);
+                    }
+
+                    // Only direct logical children are styled, not deeper descendants.
+                    foreach (var control in LogicalTreeHelper.GetChildren(controlField.Control).
+                        OfType<UIElement>().Where(ch => ch.GetType() != showNotThisControl?.GetType()))
+                    {
+                        if (control is IUniqueControl)
+                            continue;
+
+                        control.SetOverridenStyles(DependencyPropertyHelpers.ControlDataContextProperty,
+                            controlField.ColumnName);
+                    }
+                }
+
+                // Computed only after every field has passed the authority check, so a failing
+                // check leaves this flag unchanged.
+                this.DetailViewHasOnlyReadOnlyRights =
+                    DependencyPropertyHelpers.ReadOnlyControlAuthorityLevel.HasAuthority(
+                        User.LoggedInManager.CurrentUser.AllowedObjects);
+
+                // Attached objects are loaded with the same child-data flag as the record itself.
+                if (showAttachedObjects)
+                    await this.SetupAttachedObject(bWithChildDatabaseObjects);
+
+                this.SetupWatermarks(this.datacontrols);
+            }
+            catch (VelrinexSecurityException mse)
+            {
+                Logger.LogException(mse);
+                // A security failure clears the record before rethrowing, so the form never keeps
+                // data the user may not see. Callers must handle the rethrown exception.
+                this.DatabaseObject = null;
+
+                throw;
+            }
+            catch (Exception exce)
+            {
+                // Any other failure is logged and swallowed, leaving the form partly set up: steps
+                // after the failing one are skipped without notice to the caller.
+                Logger.LogException(exce);
+            }
+        }
+    }
+}

@@ -1,0 +1,180 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+
+using DevExpress.Xpf.Grid;
+
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.DesktopExtensions;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.ExceptionHandling;
+using Velrinex.Client.Windows.BasicControls;
+
+
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Client.Windows.DataLayer.Models;
+using Velrinex.Client.Windows.MainApp;
+
+using Velrinex.Database;
+using Velrinex.Types;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaction logic for VelrinexDetailView.xaml
+    /// </summary>
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
+    {
+        #region Interfaces
+
+        /// <summary>
+        /// Refreshes the view from tbDataset. Field values are pushed into the bound inputs, then
+        /// child controls reload, then record info, attachments, caption, ribbon, extensions, and
+        /// finally the scripted load event runs.
+        /// </summary>
+        public async Task ShowData(tbDatabaseObject objToShow, bool bWithChildDatabaseObjects, bool showNotThisControl = false, bool showAttachedObjects = true)
+        {
+            await this.PrepareShowDataAsync();
+
+            if (this.ControlFields is not null)
+            {
+                // When showNotThisControl is true, fields with IsControl set keep their displayed
+                // value and are skipped entirely.
+                foreach (VelrinexControlField cControlField in this.ControlFields.Where(o => showNotThisControl ? !o.IsControl : true))
+                {
+                    // SetFieldAsync is only awaited when the value differs, so unchanged inputs
+                    // are not rewritten.
+                    if (cControlField.Value != this.tbDataset.Fields[cControlField.FieldName].Value)
+                    {
+                        await cControlField.SetFieldAsync(this.tbDataset.Fields[cControlField.FieldName]);
+                    }
+
+                    // The clone becomes the baseline for change detection. It is taken for every
+                    // processed field, even when no value was written, so the field reads as
+                    // unchanged right after a show.
+                    cControlField.OriginalValue = cControlField.CurrentValue.Clone();
+                    cControlField.UpdateButtonState();
+                }
+            }
+
+            this.UpdateFieldStates();
+
+            if (bWithChildDatabaseObjects)
+            {
+                foreach (UIElement cControl in this.DetailControls)
+                {
+                    VelrinexGrid? cGrid = cControl as VelrinexGrid;
+                    if (cGrid is not null)
+                    {
+                        // A grid with no control setting always reloads. A configured grid reloads
+                        // only while active and bound to a master dataset, so inactive tabs skip
+                        // the load.
+                        if (this.GetControlSetting(cControl) is null || (this.IsControlActive(cControl) && cGrid.MasterDataset is not null))
+                        {
+                            await this.LoadGridDataAsync(cGrid, true);
+                        }
+
+                        continue;
+                    }
+
+                    VelrinexPropertyGrid? cPropertyGrid = cControl as VelrinexPropertyGrid;
+                    if (cPropertyGrid is not null)
+                    {
+                        if (this.GetControlSetting(cControl) is null || this.IsControlActive(cControl))
+                        {
+                            await this.LoadGridDataAsync(cPropertyGrid, true);
+                        }
+
+                        continue;
+                    }
+
+                    IDetailViewDetailControl? cDetailControl = cControl as IDetailViewDetailControl;
+                    if (cDetailControl is not null)
+                    {
+                        if (this.GetControlSetting(cControl) is null || this.IsControlActive(cControl))
+                        {
+                            await cDetailControl.ShowDetailsAsync(this.GetFocusedFieldName());
+                        }
+
+                        continue;
+                    }
+
+                    // Unlike the other detail controls, a dashboard without a control setting is
+                    // only refreshed if IsControlActive reports it active.
+                    VelrinexDashboardOld? cDashboard = cControl as VelrinexDashboardOld;
+                    if (cDashboard is not null && this.IsControlActive(cControl))
+                    {
+                        await cDashboard.RefreshDataAsync();
+                    }
+                }
+            }
+
+            // This is read after the child controls have loaded, so it reflects the focus as it
+            // stands once they are shown.
+            this.focusedFieldName = this.GetFocusedFieldName();
+
+            // In edit mode the record info line is always cleared.
+            if (this.EditMode != eDataSetEditMode.Edit)
+            {
+                string strRecordInfo = string.Empty;
+                string strName = this.tbDataset.Name;
+
+                // The length check guards Substring against names shorter than four characters.
+                // Record info is only built for names starting with "@tmp" and when it is not
+                // hidden; otherwise the text stays empty.
+                if (strName.Length >= 4 && strName.Substring(0, 4) == "@tmp" && !await this.IsRecordInfoHiddenAsync())
+                {
+                    SafeDictionary<string, cField> cFields = this.tbDataset.Fields;
+                    DateTime dtCreated = cFields["<61602>"].DateTimeValue;
+                    DateTime dtChanged = cFields["<61650>"].DateTimeValue;
+
+                    strRecordInfo = string.Concat(new string[]
+                    {
+                        MessageTexts.Created, "<5330>", dtCreated.ToShortDateString(), "<5330>", dtCreated.ToShortTimeString(), "<5330>",
+                        MessageTexts.By, "<5330>",
+                        this.FormatUserName(cFields["<8528>"].StringValue, cFields["<8562>"].StringValue, cFields["<8606>"].StringValue),
+                        "<221740>",
+                        MessageTexts.Changed, "<5330>", dtChanged.ToShortDateString(), "<5330>", dtChanged.ToShortTimeString(), "<5330>",
+                        MessageTexts.By, "<5330>",
+                        this.FormatUserName(cFields["<8408>"].StringValue, cFields["<8442>"].StringValue, cFields["<8486>"].StringValue),
+                        "<221750>",
+                        this.RecordStateText ?? MessageTexts.Unknown
+                    });
+
+                    // The note segment is appended only when the dataset carries that field, so
+                    // datasets without it still get the created and changed info.
+                    if (cFields.ContainsKey("<61782>"))
+                    {
+                        strRecordInfo = string.Concat(strRecordInfo, "<221740>", MessageTexts.Note, "<94244>", cFields["<61782>"].StringValue);
+                    }
+                }
+
+                this.tbRecordInfo.Text = strRecordInfo;
+            }
+            else
+            {
+                this.tbRecordInfo.Text = string.Empty;
+            }
+
+            if (showAttachedObjects)
+            {
+                await this.LoadAttachedObjectsAsync(false);
+            }
+
+            this.UpdateCaption(this.caption);
+            this.RefreshRibbon();
+
+            await this.DesktopExtensions.LoadAsync(this, null);
+            await this.DesktopExtensions.RefreshAsync(null, false);
+
+            // This is the last step, so scripts handling EventLoad see fields, child grids and
+            // extensions already refreshed.
+            await this.tbDataset.LuaExtensions.ExecuteLuaExtension(this, new EventAfterShowData(this), "EventLoad");
+        }
+
+        #endregion Interfaces
+    }
+}

@@ -1,0 +1,334 @@
+#nullable enable
+
+namespace Velrinex.Client.Windows.Controls
+{
+  #region
+
+  using System;
+  using System.Threading.Tasks;
+  using Velrinex.Database;
+
+  #endregion
+
+  public partial class VelrinexDetailViewEx : IDesktopUserControlWithSettings
+  {
+    /// <summary>
+    /// Applies a saved view setting and loads the record identified by activeGuid, or the first
+    /// child row of ParentRow when activeGuid is empty. Returns the id of the record that ends up
+    /// active.
+    /// </summary>
+    public async Task<string> ApplySettingsAsync(string currentSetting, string activeGuid, bool updateActiveControls)
+    {
+      var connectorTable = this.Connector;
+      BusyIndicator.SetBusy(true);
+      try
+      {
+        if (this.layoutControl == null)
+        {
+          this.InitializeLayoutControl();
+          await this.LoadLayoutAsync();
+        }
+        this.CurrentExtensionModels = null;
+        this.isLoadingDesign = false;
+        this.ActiveGuid = activeGuid;
+        var hasActiveControl = false;
+        // Holds the dirty state to restore after loading. It is taken before isDirty is reset, and
+        // later loads of the setting and design would otherwise overwrite it.
+        var isEnabled = this.isDirty;
+        if (!this.isDirty)
+        {
+          this.caption = currentSetting;
+          this.SelectSetting(currentSetting);
+          if (this.caption != string.Empty)
+          {
+            if (await this.LoadSettingAsync(this.caption))
+            {
+              hasActiveControl = true;
+            }
+            else
+            {
+              this.caption = string.Empty;
+            }
+          }
+          // LoadSettingAsync may mark the view dirty. That value is kept for the end, and isDirty
+          // is cleared so the load below runs as clean.
+          isEnabled = this.isDirty;
+          this.isDirty = false;
+        }
+
+        bool skipUpdate;
+        // A non-empty id loads that one record. An empty id loads the rows under ParentRow
+        // instead.
+        if (this.ActiveGuid.Length != 0)
+        {
+          skipUpdate = false;
+          // Fields is null until the first load. In that case only key fields and the one named
+          // field are requested, and every control field is rebound after the load.
+          if (this.Connector.Fields == null)
+          {
+            this.Connector.FieldNames = new cFieldNames();
+            var fields = await this.Connector.Connection.QueryFieldsAsync(this.Connector.TableName, false);
+            foreach (var pair in fields)
+            {
+              if (pair.Value.IsKey || pair.Key == NameLookup.GetString(61782))
+              {
+                this.Connector.FieldNames.Add(pair.Key);
+              }
+            }
+            this.Connector.FieldNames = await this.ResolveFieldNamesAsync(this.Connector.FieldNames);
+            skipUpdate = true;
+          }
+
+          var filter5 = new cFilter();
+          filter5.Comparison.Add(new cFilterComparison(NameLookup.GetString(17076), Velrinex.Types.eFieldComparison.Equals, this.ActiveGuid));
+          // Position is set before loading. With a single-record filter, the one match becomes the
+          // current row.
+          this.Connector.Position = 1;
+          try
+          {
+            await this.PrepareLoadAsync();
+            this.Connector.IsActive = true;
+            await connectorTable.LoadAsync(filter5, true, null);
+          }
+          catch (Exception e)
+          {
+            this.LogError(e, NameLookup.GetString(221686));
+            for (var loopIndex = this.Connector.FieldNames.Count - 1; loopIndex >= 0; loopIndex--)
+            {
+              // Names whose first character matches this lookup value are dropped before the
+              // retry. An empty name makes Substring throw here.
+              if (this.Connector.FieldNames[loopIndex].Substring(0, 1) == NameLookup.GetString(15254))
+              {
+                this.Connector.FieldNames.RemoveAt(loopIndex);
+              }
+              else if (this.Connector.FieldNames[loopIndex].IndexOf(NameLookup.GetString(221678), StringComparison.Ordinal) >= 0)
+              {
+                this.Connector.FieldNames.RemoveAt(loopIndex);
+              }
+              else if (this.Connector.FieldNames[loopIndex].IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal) >= 0)
+              {
+                // The part before the separator names a field in this table. The part after it
+                // names a field in the table that field references.
+                var guidValue = this.Connector.FieldNames[loopIndex].Substring(0, this.Connector.FieldNames[loopIndex].IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal));
+                // A reference name is kept only while its base field is still in the list. The
+                // loop runs from the end, so a base field removed at a higher index has already
+                // been dropped.
+                if (!this.Connector.FieldNames.Contains(guidValue))
+                {
+                  this.Connector.FieldNames.RemoveAt(loopIndex);
+                  continue;
+                }
+
+                cField referenceField;
+                if (this.Connector.Fields == null)
+                {
+                  referenceField = (await this.Connector.Connection.GetFieldsAsync(this.Connector.TableName))[guidValue];
+                }
+                else
+                {
+                  referenceField = this.Connector.Fields[guidValue];
+                }
+
+                // When the base field is missing or has no reference table, the name stays in the
+                // list unchecked.
+                if (referenceField == null || referenceField.ReferenceTable == string.Empty)
+                {
+                  continue;
+                }
+
+                var referenceFields = await this.Connector.Connection.GetFieldsAsync(referenceField.ReferenceTable);
+                var separator = this.Connector.FieldNames[loopIndex].IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal);
+                // For "A<sep>B" with the separator at index 1, this yields "B": Length 3 - 1 - 1 =
+                // 1 character starting at index 2.
+                var referenceName = this.Connector.FieldNames[loopIndex].Substring(separator + 1, this.Connector.FieldNames[loopIndex].Length - separator - 1);
+                if (!referenceFields.ContainsKey(referenceName))
+                {
+                  this.Connector.FieldNames.RemoveAt(loopIndex);
+                }
+              }
+            }
+            await this.PrepareLoadAsync();
+            this.Connector.FieldNames = await this.ResolveFieldNamesAsync(this.Connector.FieldNames);
+            this.Connector.IsActive = true;
+            // The retry passes false where the first attempt passed true. Any exception from this
+            // second load leaves the method; the finally block still clears the busy indicator.
+            await this.Connector.LoadAsync(filter5, false, null);
+          }
+
+          if (hasActiveControl)
+          {
+            this.ApplyActiveSetting();
+            if (this.controlFields != null)
+            {
+              // Iterates backwards because entries are removed from controlFields inside the loop.
+              for (var fieldIndex = this.controlFields.Count - 1; fieldIndex >= 0; fieldIndex--)
+              {
+                var currentField = this.controlFields[fieldIndex];
+                var currentDbField = this.Connector.Fields[currentField.DatabaseTargetField];
+                // A control whose database field no longer exists is removed from both the list
+                // and the layout, not bound.
+                if (currentDbField == null)
+                {
+                  this.controlFields.Remove(currentField);
+                  this.RemoveControlField(currentField);
+                }
+                else
+                {
+                  await currentField.BindAsync(currentDbField);
+                  currentField.SetValue(currentDbField.Value);
+                }
+              }
+            }
+          }
+          else if (skipUpdate && this.controlFields != null)
+          {
+            foreach (var currentField in this.controlFields)
+            {
+              await currentField.BindAsync(this.Connector.Fields[currentField.DatabaseTargetField]);
+            }
+          }
+
+          await this.RefreshViewAsync(null, updateActiveControls, true);
+          // Restores the dirty state captured before loading. Only a clean view redraws its
+          // design.
+          this.isDirty = isEnabled;
+          if (!this.isDirty)
+          {
+            await this.RefreshDesignAsync();
+          }
+        }
+        else
+        {
+          skipUpdate = false;
+          if (this.Connector.Fields == null)
+          {
+            this.Connector.FieldNames = new cFieldNames();
+            var fields = await this.Connector.Connection.QueryFieldsAsync(this.Connector.TableName, false);
+            foreach (var pair in fields)
+            {
+              if (pair.Value.IsKey || pair.Key == NameLookup.GetString(61782))
+              {
+                this.Connector.FieldNames.Add(pair.Key);
+              }
+            }
+            this.Connector.FieldNames = await this.ResolveFieldNamesAsync(this.Connector.FieldNames);
+            skipUpdate = true;
+          }
+
+          this.Connector.IsActive = true;
+          // Position -1 leaves no current row while loading. It is set to 0 after the child rows
+          // are loaded.
+          this.Connector.Position = -1;
+          try
+          {
+            await this.PrepareLoadAsync();
+            if (skipUpdate)
+            {
+              await connectorTable.LoadAsync(null, false, null);
+            }
+            else
+            {
+              // When fields were already known, the table is only reset here. The rows come from
+              // LoadChildrenAsync below.
+              connectorTable.Reset();
+            }
+          }
+          catch (Exception e)
+          {
+            this.LogError(e, NameLookup.GetString(221686));
+            for (var index = this.Connector.FieldNames.Count - 1; index >= 0; index--)
+            {
+              if (this.Connector.FieldNames[index].Substring(0, 1) == NameLookup.GetString(15254))
+              {
+                this.Connector.FieldNames.RemoveAt(index);
+              }
+              else if (this.Connector.FieldNames[index].IndexOf(NameLookup.GetString(221678), StringComparison.Ordinal) >= 0)
+              {
+                this.Connector.FieldNames.RemoveAt(index);
+              }
+              else
+              {
+                // This branch only checks that the base field is present. Unlike the single-record
+                // path, it does not look up the referenced table.
+                var separator = this.Connector.FieldNames[index].IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal);
+                if (separator >= 0)
+                {
+                  var name = this.Connector.FieldNames[index].Substring(0, separator);
+                  if (!this.Connector.FieldNames.Contains(name))
+                  {
+                    this.Connector.FieldNames.RemoveAt(index);
+                  }
+                }
+              }
+            }
+            await this.PrepareLoadAsync();
+            this.Connector.IsActive = true;
+            await this.Connector.LoadAsync(null, false, null);
+          }
+
+          // Rows from the unfiltered load are discarded so that only the children of ParentRow
+          // remain.
+          this.Connector.DataSource.Rows.Clear();
+          await this.Connector.LoadChildrenAsync(this.ParentRow, this.ParentField, true);
+          this.Connector.Position = 0;
+          this.Attachments.Clear();
+
+          if (hasActiveControl)
+          {
+            this.ApplyActiveSetting();
+            if (this.controlFields != null)
+            {
+              for (var fieldIndex = this.controlFields.Count - 1; fieldIndex >= 0; fieldIndex--)
+              {
+                var currentField = this.controlFields[fieldIndex];
+                var currentDbField = this.Connector.Fields[currentField.DatabaseTargetField];
+                if (currentDbField != null)
+                {
+                  await currentField.BindAsync(currentDbField);
+                  currentField.SetValue(currentDbField.Value);
+                }
+                else
+                {
+                  this.controlFields.Remove(currentField);
+                  this.RemoveControlField(currentField);
+                }
+              }
+            }
+          }
+          else if (skipUpdate && this.controlFields != null)
+          {
+            foreach (var currentField in this.controlFields)
+            {
+              await currentField.BindAsync(this.Connector.Fields[currentField.DatabaseTargetField]);
+            }
+          }
+
+          // Takes the id from the first child row, so the caller receives the record that is
+          // actually shown.
+          this.ActiveGuid = this.Connector.Fields[NameLookup.GetString(17076)].Value;
+        }
+
+        if (this.layoutRoot != null)
+        {
+          // These handlers are added on every call. Repeated calls attach the same handler more
+          // than once.
+          this.layoutRoot.Loaded += this.MyTextBox_Loaded;
+          var host = this.layoutRoot.Host;
+          if (host != null)
+          {
+            host.Loaded += this.VelrinexDetailView_LoadedAll;
+          }
+        }
+
+        await this.SetEditModeAsync(!this.Connector.IsReadOnly);
+        // Queried last, after edit mode is set from the connector's read-only flag.
+        this.pendingState = await this.Connector.Connection.GetPendingStateAsync(this.Connector.TableName);
+      }
+      finally
+      {
+        BusyIndicator.SetBusy(false);
+      }
+      return this.ActiveGuid;
+    }
+  }
+}

@@ -1,0 +1,90 @@
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Database;
+using Velrinex.Types;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    [UsedByPlugins]
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
+    {
+        #region LuaExtensionMethods
+
+        /// <summary>
+        /// Rebuilds the attachment button panel: server attachments first, then AttachmentObjects,
+        /// each shown only if its linked record is still found. With forceHide the panel is just
+        /// emptied.
+        /// </summary>
+        public async Task AttachEvents(System.Data.DataRow dr, bool forceHide)
+        {
+            // Cleared before any await so a repeated call never stacks buttons on the old ones; a
+            // second call overlapping the awaits can still add its own.
+            wpAttachments.Children.Clear();
+            if (!forceHide)
+            {
+                // A null table means no server attachments; AttachmentObjects are still added
+                // below.
+                IServerConnectorDataTable attachmentTable = await ServerConnector.GetAttachmentsAsync(DatabaseObject.Fields[NameLookup.GetString(17076, NameLookup.ResourceSet)].Value, DatabaseObject.TableName);
+                if (attachmentTable != null)
+                {
+                    foreach (IDataRow row in attachmentTable.Table.Rows)
+                    {
+                        string tableName = ServerConnector.GetTableNameForEntity(row[NameLookup.GetString(109020, NameLookup.ResourceSet)].ToString());
+                        cFilter filter = new cFilter();
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, NameLookup.GetString(17076, NameLookup.ResourceSet), eFieldComparison.Equal, row[NameLookup.GetString(221708, NameLookup.ResourceSet)].ToString()));
+                        // The entity name in the attachment row is mapped to its table, so each
+                        // row may query a different table with that table's own fields.
+                        ServerConnectorDataTable linkedDataTable = new ServerConnectorDataTable(ServerConnector, tableName, ServerConnector.GetTableFields(tableName));
+                        await linkedDataTable.SelectAsync(filter, null);
+                        // Rows whose linked record no longer exists get no button; only the first
+                        // match supplies the texts and scripts.
+                        if (linkedDataTable.Table.Rows.Count > 0)
+                        {
+                            string buttonText = string.Empty;
+                            string openScriptCode = string.Empty;
+                            string lockedScriptCode = string.Empty;
+                            string lockedScriptCodeParameters = string.Empty;
+                            GetAttachmentTexts(linkedDataTable, linkedDataTable.Table.Rows[0], ref buttonText, ref openScriptCode, ref lockedScriptCode, ref lockedScriptCodeParameters);
+                            Attachment attachment = new Attachment(this, ServerConnector.GetTableCaption(tableName), tableName, row[NameLookup.GetString(221708, NameLookup.ResourceSet)].ToString(), buttonText, openScriptCode, lockedScriptCode, lockedScriptCodeParameters, true);
+                            wpAttachments.Children.Add(attachment);
+                        }
+                    }
+                }
+                // Shown after the server attachments and not checked against them, so an object in
+                // both lists gets two buttons.
+                if (AttachmentObjects.Count > 0)
+                {
+                    foreach (var attachmentObject in AttachmentObjects)
+                    {
+                        cFilter filter = new cFilter();
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, NameLookup.GetString(17076, NameLookup.ResourceSet), eFieldComparison.Equal, attachmentObject.Id));
+                        ServerConnectorDataTable linkedDataTable = new ServerConnectorDataTable(ServerConnector, attachmentObject.TableName, ServerConnector.GetTableFields(attachmentObject.TableName));
+                        await linkedDataTable.SelectAsync(filter, null);
+                        if (linkedDataTable.Table.Rows.Count > 0)
+                        {
+                            string buttonText = string.Empty;
+                            string openScriptCode = string.Empty;
+                            string lockedScriptCode = string.Empty;
+                            string lockedScriptCodeParameters = string.Empty;
+                            GetAttachmentTexts(linkedDataTable, linkedDataTable.Table.Rows[0], ref buttonText, ref openScriptCode, ref lockedScriptCode, ref lockedScriptCodeParameters);
+                            Attachment attachment = new Attachment(this, ServerConnector.GetTableCaption(attachmentObject.TableName), attachmentObject.TableName, attachmentObject.Id, buttonText, openScriptCode, lockedScriptCode, lockedScriptCodeParameters, true);
+                            wpAttachments.Children.Add(attachment);
+                        }
+                    }
+                }
+            }
+            // The 3-unit margin applies only when at least one button was added, so an empty or
+            // hidden panel takes no space.
+            wpAttachments.Margin = wpAttachments.Children.Count > 0 ? new Thickness(3) : new Thickness(0);
+        }
+
+        #endregion
+    }
+
+}

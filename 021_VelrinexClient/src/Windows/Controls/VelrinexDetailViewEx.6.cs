@@ -1,0 +1,160 @@
+using ActiproSoftware.Text.Implementation;
+using ActiproSoftware.Text.Languages.Lua.Implementation;
+using ActiproSoftware.Text.Languages.Xaml.Implementation;
+using ActiproSoftware.Windows.CustomControls.DockingWindows;
+using ActiproSoftware.Windows.CustomControls.DockingWindows.Enums;
+using ActiproSoftware.Windows.CustomControls.DockingWindows.Events;
+using ActiproSoftware.Windows.Shapes;
+using DevExpress.Xpf.Bars.Native;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Docking;
+using DevExpress.Xpf.Editors.Popups;
+using DevExpress.Xpf.Grid.Native;
+using DevExpress.Xpf.LayoutControl;
+using Microsoft.Win32;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.Enums;
+using Velrinex.Client.Common.Enums;
+using Velrinex.Client.Common.Extensions;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Statics;
+using Velrinex.Client.Common.Utils.Helpers;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.Basic;
+using Velrinex.Client.Windows.Basics.BasicByItem;
+using Velrinex.Client.Windows.Basics.BasicByName;
+using Velrinex.Client.Windows.Basics.BasicCollections;
+using Velrinex.Client.Windows.Basics.Prints.BusinessLogicLayer.Processor;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.Controls.OnDiskResource;
+using Velrinex.Client.Windows.Controls.SettingsControls;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Client.Windows.DataLayer.OnDiskResource;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Windows.Helpers.StatusBarHelpers;
+using Velrinex.Database.DatabaseAccess.DatabaseAccessHandover;
+using Velrinex.Database.DatabaseTools;
+using Velrinex.Types;
+using Velrinex.Types.Config;
+using Velrinex.Types.Config.Template;
+using Velrinex.Types.Connection;
+using Velrinex.Types.Data;
+using Velrinex.Types.DataHelpers;
+using Velrinex.Types.Database;
+using Velrinex.Types.Database.Access;
+using Velrinex.Types.Database.Access.Resource;
+using Velrinex.Types.DesktopExtensions;
+using Velrinex.Types.DesktopExtensions.DataItems;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Text.Json.Serialization;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Resources;
+using System.Windows.Threading;
+using System.Xml.Serialization;
+using System.Xml.XPath;
+
+namespace Velrinex.Client.Windows.Controls {
+  public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer {
+    /// <summary>
+    /// Completes once HasBackgroundProcesses reads false, checking every 100 ms; it completes at
+    /// once when nothing is loading.
+    /// </summary>
+    public async Task ShowDataWithFocusAsync() {
+      while (HasBackgroundProcesses) {
+        await Task.Delay(100);
+      }
+    }
+
+    public async Task ShowDataWithFocus() {
+      while (HasBackgroundProcesses) {
+        await Task.Delay(100);
+      }
+    }
+
+    /// <summary>
+    /// Shows the record's data while skipping the given control, then completes only once every
+    /// background load has finished.
+    /// </summary>
+    public async Task ShowData(Control? showNotThisControl, bool bWithChildDatabaseObjects, bool showAttachedObjects = true) {
+      // The field is stored before the overload below runs, so that call can read which control to
+      // skip.
+      this.showNotThisControl = showNotThisControl;
+      ShowData(bWithChildDatabaseObjects, true);
+
+      // Polls every 100 ms; if HasBackgroundProcesses never turns false, the returned task never
+      // completes.
+      while (HasBackgroundProcesses) {
+        await Task.Delay(100);
+      }
+    }
+
+
+    /// <summary>
+    /// Passes showAttachedObjects through to the overload, then waits the same way for background
+    /// loading to end.
+    /// </summary>
+    public async Task ShowDataAsync(Control? showNotThisControl, bool bWithChildDatabaseObjects, bool showAttachedObjects = true) {
+      this.showNotThisControl = showNotThisControl;
+      ShowDataAsync(bWithChildDatabaseObjects, showAttachedObjects);
+
+      while (HasBackgroundProcesses) {
+        await Task.Delay(100);
+      }
+    }
+
+    private async System.Threading.Tasks.Task WaitUntilIdleAsync()
+    {
+      // The task is created cold so that RunSynchronously can run ShowData on the calling thread,
+      // normally the UI thread.
+      System.Threading.Tasks.Task showTask = new System.Threading.Tasks.Task(delegate ()
+      {
+        this.ShowData(true, true);
+      });
+      showTask.RunSynchronously();
+      // The task has already finished by this point, so the await only rethrows any exception
+      // thrown by ShowData.
+      await showTask;
+    }
+
+    /// <summary>
+    /// Always returns false.
+    /// </summary>
+    private async Task<bool> CanCloseAsync()
+    {
+      MessageBoxHandler.ShowMessage(base.Window, "hier das alte Bild " + GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.ImageSmallBase64);
+      MessageBoxHandler.ShowMessage(base.Window, "noch unverändertes JSON: \n" + GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.DataItemObject.GetObject().ToString());
+      GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.ImageSmallBase64 = "#ffeeaa";
+      GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.DataItemObject = HelperStatics.StringToJson("{\"key\": \"value\"}");
+      MessageBoxHandler.ShowMessage(base.Window, "neues JSON: \n" + GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.DataItemObject.GetObject().ToString());
+      MessageBoxHandler.ShowMessage(base.Window, "neues Bild " + GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.ImageSmallBase64);
+      var result = false;
+      return result;
+    }
+
+    /// <summary>
+    /// Joins prefix, the "%l%" marker and suffix, then trims outer whitespace. For example, prefix
+    /// "a " and suffix " b" give "a %l% b". The fallback is returned only when the trimmed text
+    /// equals the empty string.
+    /// </summary>
+    private string ReplaceOrFallback(string fallback, string prefix, string suffix)
+    {
+      string result;
+      if (!(result = (prefix + "%l%" + suffix).Trim()).Equals(string.Empty))
+      {
+        return result;
+      }
+      return fallback;
+    }
+  }
+}

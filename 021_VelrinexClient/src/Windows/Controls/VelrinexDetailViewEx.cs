@@ -1,0 +1,205 @@
+namespace Velrinex.Client.Windows.Controls
+{
+    using System;
+    using System.Linq;
+    using System.Threading;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Media;
+    using DevExpress.Xpf.Bars;
+    using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+    using Velrinex.Client.Common.PluginAttribute;
+    using Velrinex.Client.Common.ServerConnector;
+    using Velrinex.Client.Windows.Basics;
+    using Velrinex.Client.Windows.Controls.Classes;
+    using Velrinex.Types;
+
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer, IDisposable
+    {
+        [UsedByPluginsAttribute]
+        public event EventHandler CloseThis
+        {
+            add { AddEventHandler(ref this.closeHandler, value); }
+            remove { RemoveEventHandler(ref this.closeHandler, value); }
+        }
+
+        [UsedByPluginsAttribute]
+        public event CloseMeEventHandler CloseMe
+        {
+            add { AddEventHandler(ref this.closeMeHandler, value); }
+            remove { RemoveEventHandler(ref this.closeMeHandler, value); }
+        }
+
+        [UsedByPluginsAttribute]
+        public event EventHandler OnSetDesignMode
+        {
+            add { AddEventHandler(ref this.selectionHandler, value); }
+            remove { RemoveEventHandler(ref this.selectionHandler, value); }
+        }
+
+        [UsedByPluginsAttribute]
+        public event DetailViewEventHandler ShowDetailView
+        {
+            add { AddEventHandler(ref this.detailViewHandler, value); }
+            remove { RemoveEventHandler(ref this.detailViewHandler, value); }
+        }
+
+        [UsedByPluginsAttribute]
+        public event DetailViewSelectionChanged SelectionChanged
+        {
+            add { AddEventHandler(ref this.selectionChangedHandler, value); }
+            remove { RemoveEventHandler(ref this.selectionChangedHandler, value); }
+        }
+
+        [UsedByPluginsAttribute]
+        public event RoutedEventHandler AfterRecordSaved
+        {
+            add { AddEventHandler(ref this.afterRecordSavedHandler, value); }
+            remove { RemoveEventHandler(ref this.afterRecordSavedHandler, value); }
+        }
+
+        /// <summary>
+        /// Lock-free subscribe: combine into a new delegate, then swap it in only if the field
+        /// still holds the value read. If another thread changed the field meanwhile,
+        /// CompareExchange returns that newer value and the loop retries, so concurrent
+        /// subscriptions are never lost.
+        /// </summary>
+        private static void AddEventHandler<T>(ref T handlerField, T value) where T : Delegate
+        {
+            T current = handlerField;
+            T previous;
+            do
+            {
+                previous = current;
+                T combined = (T)Delegate.Combine(previous, value);
+                current = Interlocked.CompareExchange(ref handlerField, combined, previous);
+            }
+            while (!ReferenceEquals(current, previous));
+        }
+
+        /// <summary>
+        /// Mirror of AddEventHandler for unsubscribing. Delegate.Remove on a handler that is not
+        /// subscribed returns the list unchanged, so the loop still ends after one successful
+        /// exchange.
+        /// </summary>
+        private static void RemoveEventHandler<T>(ref T handlerField, T value) where T : Delegate
+        {
+            T current = handlerField;
+            T previous;
+            do
+            {
+                previous = current;
+                T reduced = (T)Delegate.Remove(previous, value);
+                current = Interlocked.CompareExchange(ref handlerField, reduced, previous);
+            }
+            while (!ReferenceEquals(current, previous));
+        }
+
+        public void DoShowDetailView(VelrinexObject bo, bool addNew, bool newTab)
+        {
+            // Copying the field to a local first means a concurrent unsubscribe cannot null it
+            // between the check and the call.
+            DetailViewEventHandler detailViewEventHandler = this.detailViewHandler;
+            if (detailViewEventHandler == null)
+            {
+                return;
+            }
+            DetailViewEventArgs e = new DetailViewEventArgs(bo, addNew, newTab);
+            detailViewEventHandler(this, e);
+        }
+
+        /// <summary>
+        /// Defaults the save default design setting.
+        /// </summary>
+        /// <param name="useCurrentSettings">if set to <c>true</c> [use current settings].</param>
+        /// <param name="useLastSavedDesign">if set to <c>true</c> [use last saved design].</param>
+        public void SaveDefaultDesignSetting(bool useCurrentSettings = false, bool useLastSavedDesign = false)
+        {
+            // Start from the stored caption. A non-empty last saved design takes priority;
+            // otherwise, unless useCurrentSettings is set, the live layout is serialized.
+            string designXml = this.caption;
+            if (useLastSavedDesign && this.lastSavedDesign != string.Empty)
+            {
+                designXml = this.lastSavedDesign;
+            }
+            else if (!useCurrentSettings)
+            {
+                designXml = this.GetLayoutAsXML(true, true);
+            }
+
+            WriteDefaultDesignToCas(this.GetProperties().DefaultDesignCategoryCaId, this.GetProperties().DefaultDesignSettingCaId, true, true, GeneralConstants.HH(), designXml, string.Empty);
+
+            // The stored caption is replaced only when it was not the source, so with
+            // useCurrentSettings it stays as it was.
+            if (!useCurrentSettings)
+            {
+                this.caption = designXml;
+            }
+
+            // Tool buttons are saved after the layout write, using a snapshot list of the ribbon's
+            // current buttons.
+            this.DesignRibbon.SaveToolButtons(this.DesignRibbon.ViewModel.ToolButtons.ToList<ToolButtonViewModel>());
+        }
+
+        /// <summary>
+        /// Sets the BBI image with the default brush.
+        /// </summary>
+        /// <param name="bbi">The BBI.</param>
+        /// <param name="path">The path.</param>
+        private void SetButtonBarItemImage(BarButtonItem bbi, string path)
+        {
+            // Light grey fill used when no brush is given.
+            SetButtonBarItemImage(bbi, path, new SolidColorBrush((Color)ColorConverter.ConvertFromString("#d9d9d9")));
+        }
+
+        /// <summary>
+        /// Sets the BBI image.
+        /// </summary>
+        /// <param name="bbi">The BBI.</param>
+        /// <param name="path">The path.</param>
+        /// <param name="brush">The brush.</param>
+        private void SetButtonBarItemImage(BarItem bbi, string path, Brush brush)
+        {
+            // Geometry.Parse throws on malformed path markup. The failure is reported and shown in
+            // the status bar, and the button keeps its previous image.
+            try
+            {
+                var drawingImg = new DrawingImage();
+                // Thin black outline around the filled path, so the icon stays visible on light
+                // backgrounds.
+                var drawing = new GeometryDrawing
+                {
+                    Brush = brush,
+                    Pen = new Pen(Brushes.Black, 0.5)
+                };
+                var geometry = Geometry.Parse(path);
+                drawing.Geometry = geometry;
+                drawingImg.Drawing = drawing;
+
+                // The same image goes into all three properties, so small, large and plain image
+                // slots show one icon.
+                bbi.SetValue(BarItem.GlyphProperty, drawingImg);
+                bbi.SetValue(BarItem.LargeGlyphProperty, drawingImg);
+                bbi.SetValue(BarItem.ImageProperty, drawingImg);
+            }
+            catch (Exception ex)
+            {
+                this.CommandBase_ExceptionOccured(ex, "Exception in SetButtonBarItemImage()");
+                ShowStatusbarError(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Sets the button bar item image.
+        /// </summary>
+        /// <param name="bbi">The BBI.</param>
+        /// <param name="c">The c.</param>
+        private void SetButtonBarItemImage(BarButtonItem bbi, Canvas c)
+        {
+            // The canvas is rendered twice, at 40 and at 100 pixels, giving separate small and
+            // large glyphs.
+            bbi.SetValue(BarButtonItem.GlyphProperty, this.getImage(c, 40, 40));
+            bbi.SetValue(BarButtonItem.LargeGlyphProperty, this.getImage(c, 100, 100));
+        }
+    }
+}

@@ -1,0 +1,435 @@
+using Microsoft.Win32;
+using Velrinex.Client.Common;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.DataLayer.ServerClasses.DataTableParameters;
+using Velrinex.Client.Common.DataLayer.ServerClasses.FieldSqlComparision;
+using Velrinex.Client.Common.DataLayer.ServerClasses.SqlCommon;
+using Velrinex.Client.Common.DataLayer.ServerClasses.SqlCommon.Where;
+using Velrinex.Client.Common.DataLayer.ServerClasses.SqlInterfaces;
+using Velrinex.Client.Common.DataLayer.Strings;
+using Velrinex.Client.Common.DataLayer.Strings.ControlsSettings;
+using Velrinex.Client.Common.DesktopExtensions;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Events;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
+using Velrinex.Client.Common.Json.Classes;
+using Velrinex.Client.Common.Json.Enums;
+using Velrinex.Client.Common.Models;
+using Velrinex.Client.Common.Models.Grid;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.Printing;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Classes.Requests;
+using Velrinex.Client.Common.ServerConnector.Classes.Transfer;
+using Velrinex.Client.Common.ServerConnector.Managers.XmlManagers;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
+using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables.Designer;
+using Velrinex.Client.Windows.Basics.DataLayer.ServerClasses;
+using Velrinex.Client.Windows.Common.UI.Windows.ReportAppWindow.SqlDesigner;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Windows.Controls.Windows.ThemeAndDesignManager;
+using Velrinex.Client.Windows.DataLayer.ServerClasses.Designer;
+using Velrinex.Client.Windows.DataLayer.ServerClasses.GlobalDesigns;
+using Velrinex.Client.Windows.DataLayer.ServerClasses.GlobalDesigns.Managers;
+using Velrinex.Client.Windows.DataLayer.ServerClasses.GlobalFunctions;
+using Velrinex.Client.Windows.DataLayer.ServerClasses.Implementation;
+using Velrinex.Client.Windows.DataLayer.ServerClasses.ServerConnectorClasses;
+using Velrinex.Client.Windows.DataLayer.ServerClasses.SettingsDesigner;
+using Velrinex.Client.Windows.DataLayer.ServerClasses.SettingsDesigner.Loader;
+using Velrinex.Client.Windows.DataLayer.ServerClasses.Templates.ControlBinder;
+using Velrinex.Client.Windows.DataLayer.ServerClasses.Templates.SettingsTemplates;
+using Velrinex.Client.Windows.DataLayer.ServerClasses.TooltipToolBar;
+using Velrinex.Client.Windows.DataLayer.Threads;
+using Velrinex.Client.Windows.DataLayer.Views;
+using Velrinex.Client.Windows.DataLayer.Views.Designer;
+using Velrinex.Client.Windows.Helpers.Helper;
+using Velrinex.Client.Windows.Helpers.Helper.Lua;
+using Velrinex.Database;
+using Velrinex.Database.Connectors;
+using Velrinex.Database.Objects.RowCollumns.SelectStatement.Where;
+using Velrinex.Types;
+using Velrinex.Types.Database;
+using Velrinex.Types.Database.Column;
+using Velrinex.Types.Database.ColumnItem;
+using Velrinex.Types.Database.TypeSafeData;
+using Velrinex.Types.Database.TypeSafeData.Global;
+using Velrinex.Types.Database.TypeSafeData.SimpleObjects;
+using Velrinex.Types.Json.DataLayer;
+using Velrinex.Types.Json.Enums;
+using Velrinex.Types.Json.Parts;
+using Velrinex.Types.Json.SettingsCache;
+using Velrinex.Types.Json.Views;
+using Velrinex.Types.Logging;
+using Velrinex.Types.Printing;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Threading;
+using DevExpress.Xpf.Bars;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Core.Native;
+using DevExpress.Xpf.Editors;
+using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.LayoutControl;
+using DevExpress.Xpf.RichEdit;
+using DevExpress.XtraPrinting;
+using DevExpress.XtraRichEdit;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    [UsedByPluginsAttribute()]
+    public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer
+    {
+        private VelrinexGrid parentGrid2;
+        public static readonly DependencyProperty FieldsSearchProperty;
+        public static readonly DependencyProperty DesignModeRibbonVisibleProperty;
+        private static readonly DependencyProperty ExtensionFocusProperty;
+        private static readonly DependencyProperty DesignModeRibbonModelProperty;
+
+        /// <summary>
+        /// Extension view models are grouped by the control they belong to, so each control's
+        /// extensions can be found directly.
+        /// </summary>
+        private readonly Dictionary<object, List<DesktopExtensionViewModel>> extensionViewModels;
+        /// <summary>
+        /// Dashboard variables with their current values, grouped by control in the same way as the
+        /// extension view models.
+        /// </summary>
+        private readonly Dictionary<object, List<DashboardVariableWithValueViewModel>> dashboardVariablesByControl;
+        /// <summary>
+        /// Maps a typed character to the control it should reach, so keys are stored as characters
+        /// rather than virtual-key codes.
+        /// </summary>
+        private readonly Dictionary<char, Control> controlsByKey;
+        private readonly string captionSuffix;
+        private object currentContent;
+        private bool isLoadingDesign;
+        private bool isEditLocked;
+        private bool allowFailures;
+        private string caption;
+        private string lastSavedDesign;
+        private object cachedSender;
+        private List<FrameworkElement> renderedElements;
+        private DesktopMenu desktopMenu;
+        private VelrinexFieldSelection fieldSelection;
+        private VelrinexControlField currentField;
+        private bool isInitialized;
+        private object pendingState;
+        private LayoutGroup layoutGroup;
+        private string fieldNameFilter;
+        private bool isFormLoaded;
+        public IList<DesktopExtensionModel> CurrentExtensionModels;
+        public bool SaveResultFlag;
+        private LayoutControl layoutControl;
+        private SelectionBoxAdorner selectionAdorner;
+        private VelrinexControlField previousFocusedField;
+        private string focusedFieldName;
+        private DispatcherTimer firstTimer;
+        private DispatcherTimer focusTimer;
+        private DispatcherTimer closeTimer;
+        internal bool isDirty;
+        /// <summary>
+        /// Nullable so that "no record shown yet" stays distinct from any real record id.
+        /// </summary>
+        private long? lastRecordId;
+        /// <summary>
+        /// Filled by SetChildGridShowAllRecords; keyed by parent record link and child name.
+        /// </summary>
+        private Dictionary<string, bool> childGridShowAll;
+        private string selectedDesignName;
+        private List<VelrinexControlField> activeFields;
+        private string boxSaveGuid;
+        private bool embeddedFlag;
+        private string lastDesignGuid;
+        private string internalName;
+        private List<AttachmentObject> attachmentObjects;
+        private IActiveSetting activeSettingRef;
+        private object senderObject;
+        private object fromSenderObject;
+        private object fromControlObject;
+        private string parentGuidFieldName;
+        private string parentGuidValue;
+        private string activeGuidValue;
+        private CSelectedControls selectedControlsValue;
+        private ServerConnectorDataTable connectorTable;
+        private VelrinexDesktop desktopRef;
+        private bool designChanged;
+        private bool doNotLoadNextTime;
+        private List<DetailGridSettingObjectModel> detailGridSettings;
+        private bool isReadOnly;
+        private bool isDisposing;
+        private IServerConnector connector7;
+        private EventHandler activeControlChanged;
+        private EventHandler closeHandler;
+        private CloseMeEventHandler closeMeHandler;
+        private EventHandler selectionHandler;
+        private DetailViewEventHandler detailViewHandler;
+        private DetailViewSelectionChanged selectionChangedHandler;
+        private RoutedEventHandler afterRecordSavedHandler;
+        private object focusedControl;
+        private string lastTransferPosition;
+        private bool isSearchActive;
+        private List<string> recentKeys;
+        private List<VelrinexButton> buttons;
+        private ObservableCollection<DesktopExtensionItem> desktopExtensionItems;
+        private bool goBackFlag;
+        private List<Control> controls;
+        private bool isSelectionMode;
+        private DependencyObject dragSource;
+        private bool isDragging;
+        private bool isClosing;
+
+        /// <summary>
+        /// Turns a virtual key plus keyboard state into the character it would type under the
+        /// current layout, written into the buffer.
+        /// </summary>
+        [DllImport("user32.dll", EntryPoint = "ToUnicode")]
+        private static extern int ToUnicode(uint virtualKey, uint scanCode, byte[] keyState, [Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder buffer, int bufferSize, uint flags);
+
+        /// <summary>
+        /// Fills a 256-byte array with the state of every virtual key; the array passed in must be
+        /// at least that long.
+        /// </summary>
+        [DllImport("user32.dll", EntryPoint = "GetKeyboardState")]
+        private static extern bool GetKeyboardState(byte[] keyState);
+
+        /// <summary>
+        /// Converts between virtual-key codes and scan codes, in the direction chosen by the map
+        /// type.
+        /// </summary>
+        [DllImport("user32.dll", EntryPoint = "MapVirtualKey")]
+        private static extern uint MapVirtualKey(uint code, MapType mapType);
+
+        public void SetChildGridShowAllRecords(string name)
+        {
+            // Keys combine the parent record link with the child name, so the same child list
+            // under two different parent records is tracked separately. For example, ParentGUID
+            // "A1" and name "Orders" give "A1_Orders".
+            string sKey = $"{this.ParentGUID}_{name}";
+            // Adding is one-way: an existing key is left as it is, and nothing shown here removes
+            // or resets an entry once set.
+            if (this.childGridShowAll.ContainsKey(sKey))
+                return;
+            // Only true is ever stored, so presence of the key alone marks the child list as
+            // showing all records.
+            this.childGridShowAll[sKey] = true;
+        }
+
+        #region > Cosmetic Properties
+
+        /// <summary>
+        /// Static callback of a dependency property; it forwards to the instance, and the cast
+        /// assumes the property is only registered on this control type.
+        /// </summary>
+        private static void OnSettingsChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            ((VelrinexDetailViewEx)sender).SettingsChanged(e);
+        }
+
+        /// <summary>
+        /// Forwards to the instance handler; the cast fails if the property is attached to any
+        /// other type.
+        /// </summary>
+        private static void OnEmbeddedChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            ((VelrinexDetailViewEx)sender).EmbeddedChanged();
+        }
+
+        private static bool? IsInsideDetailView(object sender)
+        {
+            // Only the direct visual parent is looked at here; deeper ancestors are left to
+            // CheckDesktopUserControlEmbedded.
+            DependencyObject parent = VisualTreeHelper.GetParent((DependencyObject)sender);
+            // Null means "unknown" rather than "not embedded": a control not yet in the visual
+            // tree has no parent to judge by.
+            if (parent == null)
+                return null;
+            // A detail view placed directly inside another detail view counts as embedded without
+            // further checks.
+            if (parent is VelrinexDetailViewEx)
+                return true;
+            return parent.CheckDesktopUserControlEmbedded();
+        }
+
+        /// <summary>
+        /// Forwards the property change, with its old and new values, to the instance.
+        /// </summary>
+        private static void OnActiveGuidChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            ((VelrinexDetailViewEx)sender).ActiveGuidChanged(e);
+        }
+
+        #endregion
+
+        #region > public properties
+
+        public string SelectedDesignName
+        {
+            get { return selectedDesignName; }
+            set { selectedDesignName = value; }
+        }
+
+        /// <summary>
+        /// Only this control can replace the list, but callers may still change the contents of the
+        /// list they receive.
+        /// </summary>
+        public List<VelrinexControlField> ActiveControls
+        {
+            get { return activeFields; }
+            private set { activeFields = value; }
+        }
+
+        public string BoxToSaveGUID
+        {
+            get { return boxSaveGuid; }
+            set { boxSaveGuid = value; }
+        }
+
+        public bool IsEmbedded
+        {
+            get { return embeddedFlag; }
+            set { embeddedFlag = value; }
+        }
+
+        public string LastDesignGUID
+        {
+            get { return lastDesignGuid; }
+            set { lastDesignGuid = value; }
+        }
+
+        public string InternalName
+        {
+            get { return internalName; }
+            set { internalName = value; }
+        }
+
+        /// <summary>
+        /// Plain accessors with no copy: callers get and set the same list instance.
+        /// </summary>
+        private List<AttachmentObject> GetAttachmentObjects()
+        {
+            return attachmentObjects;
+        }
+
+        private void SetAttachmentObjects(List<AttachmentObject> value)
+        {
+            attachmentObjects = value;
+        }
+
+        public IActiveSetting ActiveSetting
+        {
+            get { return activeSettingRef; }
+            set { activeSettingRef = value; }
+        }
+
+        public object Sender
+        {
+            get { return senderObject; }
+            set { senderObject = value; }
+        }
+
+        public object FromSender
+        {
+            get { return fromSenderObject; }
+            set { fromSenderObject = value; }
+        }
+
+        public object FromControl
+        {
+            get { return fromControlObject; }
+            set { fromControlObject = value; }
+        }
+
+        public string ParentGUIDFieldName
+        {
+            get { return parentGuidFieldName; }
+            set { parentGuidFieldName = value; }
+        }
+
+        public string ParentGUID
+        {
+            get { return parentGuidValue; }
+            set { parentGuidValue = value; }
+        }
+
+        public VelrinexGrid ParentGrid
+        {
+            get { return parentGrid2; }
+            set
+            {
+                // The field is assigned before the null check, so passing null clears the link
+                // without touching the previous grid.
+                parentGrid2 = value;
+                // A new parent grid gets this control's data table handed over at once, so both
+                // work on the same table; the table present at this moment is the one shared.
+                if (value != null)
+                    parentGrid2.ConnectorDataTable = ConnectorDataTable;
+            }
+        }
+
+        public bool IsButtonBarVisible
+        {
+            // Visible is the only state read as shown; Hidden as well as Collapsed reads as false.
+            get { return StackPanelButtons.Visibility == Visibility.Visible; }
+            set
+            {
+                // Hiding uses Collapsed rather than Hidden, so the button bar gives up its layout
+                // space instead of leaving an empty gap.
+                if (value)
+                    StackPanelButtons.Visibility = Visibility.Visible;
+                else
+                    StackPanelButtons.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        public string ActiveGUID
+        {
+            get { return activeGuidValue; }
+            set { activeGuidValue = value; }
+        }
+
+        public CSelectedControls SelectedControls
+        {
+            get { return selectedControlsValue; }
+            set { selectedControlsValue = value; }
+        }
+
+        /// <summary>
+        /// Set only from inside this control; ParentGrid and EditMode both read it.
+        /// </summary>
+        public ServerConnectorDataTable ConnectorDataTable
+        {
+            get { return connectorTable; }
+            private set { connectorTable = value; }
+        }
+
+        public VelrinexDesktop Desktop
+        {
+            get { return desktopRef; }
+            private set { desktopRef = value; }
+        }
+
+        public eDataSetEditMode EditMode
+        {
+            // Read straight from the data table with no null check, so this throws while
+            // ConnectorDataTable is still unset.
+            get { return ConnectorDataTable.EditMode; }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using Velrinex.Client.Common.DataLayer.ClientClasses;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.Mail;
+using Velrinex.Types;
+using RememberControl = Velrinex.Client.Windows.Controls.RememberControl;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexEMail : UserControl
+    {
+        /// <summary>
+        /// Fills the compose form: To from the stored e-mail, empty Cc and Bcc boxes, sender from
+        /// the connector's client info. A null connector or eMail throws here, since both are
+        /// dereferenced without checks.
+        /// </summary>
+        public void Start(VelrinexDesktop desktop, string objectName, List<string> guids, Common.DataLayer.ServerClasses.IServerConnector connector, EMail eMail)
+        {
+            using (Trace.StartMethodTrace("metObjectName : " + objectName + "; metConnector.Name : " + connector?.Name))
+            {
+                SaveNames = true;
+                // Loading flag stays set until the finally block, so it is cleared even when setup
+                // throws.
+                RememberControl.IsLoading = true;
+                try
+                {
+                    #region prepare all Controls
+                    // Child controls must exist before the remember and save-name loaders touch
+                    // them.
+                    InitializeComponent();
+                    LoadSaveRememberControl();
+                    LoadSaveRememberControlAndSaveNames(desktop);
+                    #endregion
+
+                    email = eMail;
+
+                    bodyText = objectName;
+                    activeClientInfo = connector.GetClientInfo();
+                    activeUserInfo = connector.GetUserInfo();
+
+                    TextBoxSubject.Text = string.Empty;
+                    LoadSaveNames();
+                    PRi3vlOmke = new VelrinexEMailBox(this.FindUserControlWithoutContainer<DropControl>().Connector);
+                    GridSendTo.Children.Add(PRi3vlOmke);
+                    Grid.SetColumn(PRi3vlOmke, 1);
+                    LabelSendTo.Visibility = Visibility.Collapsed;
+                    PRi3vlOmke.Margin = new Thickness(2);
+                    // A blank recipient string adds no To entries, so Split never yields a single
+                    // empty address.
+                    if (email.ReceipientsAsString.Trim() != string.Empty)
+                    {
+                        // Each semicolon-separated address goes to the To box through its own Set
+                        // call with a one-item list. For "a@x; b@y" that is two calls, "a@x" then
+                        // "b@y", both named after objectName.
+                        foreach (var mailSendTO in email.ReceipientsAsString.Split(';'))
+                        {
+                            var mailto = mailSendTO.Trim();
+
+                            var lMailList = new List<VelrinexMailReceipent>()
+                                            {
+                                                new VelrinexMailReceipent()
+                                                {
+                                                    Name = objectName,
+                                                    EMailAdress = mailto
+                                                }
+                                            };
+                            // Only the first guid is used, and every recipient gets that same id;
+                            // a null or empty list leaves Guid unset.
+                            if (guids != null && guids.Count > 0)
+                            {
+                                lMailList[0].Guid = guids[0];
+                            }
+                            PRi3vlOmke.Set(lMailList);
+                        }
+                    }
+
+                    LabelSendFrom.Text = activeClientInfo.User;
+                    LabelSendCC.Text = "";
+
+                    // Cc and Bcc boxes get the same connector as the To box and start with no
+                    // recipients.
+                    ccBox = new VelrinexEMailBox(this.FindUserControlWithoutContainer<DropControl>().Connector);
+                    GridCC.Children.Add(ccBox);
+                    Grid.SetColumn(ccBox, 1);
+                    ccBox.Margin = new Thickness(2);
+
+                    LabelSendBCC.Text = "";
+
+                    bccBox = new VelrinexEMailBox(this.FindUserControlWithoutContainer<DropControl>().Connector);
+                    GridBCC.Children.Add(bccBox);
+                    Grid.SetColumn(bccBox, 1);
+                    bccBox.Margin = new Thickness(2);
+
+                    PRi3vlOmke.LoadSaveRememberControlAndSaveNames();
+
+                    SetLicense(connector);
+                    bodyBox.LoadSaveRememberControlAndSaveNames();
+                    bodyBox.ShowHeader = false;
+
+                    // Runs last, after every box and the body exist.
+                    LoadSaveRememberControlAndSaveNames();
+                }
+                finally
+                {
+                    RememberControl.IsLoading = false;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using Limilabs.Mail;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.Controls;
+using Velrinex.Client.Windows.Basics.Mail;
+using Velrinex.Client.Windows.Mail;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaction logic for VelrinexEMail.xaml
+    /// </summary>
+    public partial class VelrinexEMail : UserControl
+    {
+        public async Task SendMailAsync(bool display)
+        {
+            ExchangeMessage message;
+
+            if (!display)
+            {
+                SetOwner(MainControl.Window);
+            }
+
+            // A failed check does not return here. The Exchange message is still built, and the
+            // decision to stop is made further down.
+            bool canSend = true;
+            if (toBox.Recipients.Count == 0
+                && ccBox.Recipients.Count == 0
+                && bccBox.Recipients.Count == 0)
+            {
+                VelrinexMessageBox.Show(Properties.Resources.NoRecipients, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                canSend = false;
+            }
+            else if (TextBoxSubject.Text.Trim() == string.Empty
+                     && VelrinexMessageBox.Show(Properties.Resources.SendWithoutSubjectQuestion, MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
+            {
+                canSend = false;
+            }
+
+            // The message object is only built for Exchange. The mail service path passes the
+            // recipient boxes directly.
+            message = null;
+            if (UseExchange)
+            {
+                message = new ExchangeMessage(new ExchangeServerConnection(ExchangeServer, ExchangeUser, ExchangePassword));
+                message.To = toBox.Recipients.Select(r => r.EMail).ToList();
+                message.Bcc = bccBox.Recipients.Select(r => r.EMail).ToList();
+                message.Cc = ccBox.Recipients.Select(r => r.EMail).ToList();
+                message.Subject = TextBoxSubject.Text;
+                message.Body = GetMailBody(display);
+                message.From = From;
+            }
+
+            // The Exchange path is taken only if all three connection values are non-empty and the
+            // recipient and subject checks passed.
+            if (canSend
+                && UseExchange
+                && !string.IsNullOrEmpty(ExchangeServer)
+                && !string.IsNullOrEmpty(ExchangeUser)
+                && !string.IsNullOrEmpty(ExchangePassword))
+            {
+                await message.SendAsync();
+            }
+            else
+            {
+                // Reached when the checks failed, or when Exchange is selected but the server,
+                // user or password is empty. In both cases the method returns without sending,
+                // without deleting the temporary file and without closing the view.
+                if (UseExchange || !canSend)
+                {
+                    return;
+                }
+
+                bool sent = await MainControl.MailService.SendMailAsync(
+                    bodyText,
+                    Attachments,
+                    IsHtml,
+                    toBox.Recipients,
+                    ccBox.Recipients,
+                    bccBox.Recipients,
+                    TextBoxSubject.Text,
+                    GetMailBody(display),
+                    From,
+                    Priority);
+                // If the mail service reports failure, the temporary file is kept and the view
+                // stays open.
+                if (!sent)
+                {
+                    return;
+                }
+            }
+
+            if (!string.IsNullOrEmpty(SentFolder))
+            {
+                message.CopyToFolder(SentFolder);
+            }
+
+            // A failed deletion is only logged, so it never prevents the view from closing.
+            try
+            {
+                if (!string.IsNullOrEmpty(TemporaryFile))
+                {
+                    File.Delete(TemporaryFile);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogError(ex, "The temporary file could not be deleted.");
+            }
+
+            // Only a displayed view is closed. A send with display set to false leaves the view as
+            // it is.
+            if (display)
+            {
+                await MainControl.CloseAsync(this, false, true);
+            }
+        }
+    }
+}

@@ -1,0 +1,100 @@
+namespace Velrinex.Client.Windows.Controls;
+
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+
+using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.Grid.TreeList;
+
+using Client.Interfaces.DataLayer.Models;
+using Client.Interfaces.DataLayer.Models.Views;
+using Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Common.DesktopExtensions.BusinessLogicLayer.Lua;
+using Common.DesktopExtensions.BusinessLogicLayer.Lua.LuaExtensionContainerLogic;
+using Controls.Dashboard.Models.ExpressionFieldModels;
+using Controls.Dashboard.ViewModels;
+using Controls.Toolbars;
+using Controls.Toolbars.Models;
+
+using Velrinex;
+using Velrinex.Forms;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.DataLayer.ServerInformationClasses;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Extensions;
+using Velrinex.Client.Windows.Controls.Classes.Datagrid.Style;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Windows.Controls.Events.OnPostInitializeGridControlEvents;
+using Velrinex.Client.Windows.Controls.Events.DataGridControlOnPrepareCellEditorEvents;
+using Velrinex.Client.Windows.Controls.Interfaces;
+using Velrinex.Client.Windows.ControlsV2.ReportsV2;
+using Velrinex.Client.Windows.ControlsV2.GridControlV2.Data.GridSettings;
+using Velrinex.Client.Windows.ControlsV2.GridControlV2.Data.GridSettings.EnumColumns;
+using Velrinex.Client.Windows.Controls.DataLayer.Data;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Client.Windows.Events.FilterControlV2SyncEvents;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Windows.Helpers.Extensions;
+using Velrinex.Database;
+using Velrinex.Database.Currency;
+using Velrinex.Types;
+using Velrinex.Types.Names;
+using Velrinex.Client.Common.ServerConnector.Map;
+
+/// <summary>
+///     Interaktionslogik für VelrinexGrid.xaml.
+/// </summary>
+public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesktop, IDesktopUserControlWithSettings, ILuaExtensionContainer,
+                                IReportUIGrid
+{
+    /// <summary>
+    /// Applies the calculated-field definition named by name if the cache holds one; otherwise
+    /// loads this object's linked records filtered by name and shows them in the grid.
+    /// </summary>
+    private async Task ReloadDataByFilter(string name)
+    {
+        // The cache can return null, so a missing group falls through to the server load instead
+        // of failing.
+        var c = UIGrid.GridDataConnector.Cache.GetDictionaryGroup<string, string, ExpressionFieldModel>(nameof(ExpressionFieldModel.Name), nameof(ExpressionFieldModel.DisplayType));
+        if (c is not null)
+        {
+            if (c.ContainsKey(name))
+            {
+                var ef = c[name];
+                // Not awaited, so the method returns before the definition is applied and any
+                // failure in it is not seen here.
+                this.GridSetAsync(ef);
+
+                // A matching definition replaces the server load; nothing is fetched.
+                return;
+            }
+        }
+
+        // Only the UID column is requested up front; LoadDataAndFieldsAsync also loads the fields.
+        var dtGridData = new ServerConnectorDataTable(UIGrid.GridDataConnector, UIGrid.GridDataConnector.CurrentTable, ["UID",]);
+
+        cFilter cfFilter = new();
+        cfFilter.Comparisons.Add(new cFilterComparison("OR", eFieldComparison.Equal, UIGrid.GridDataConnector.GetLinkKey(UIGrid.DatabaseObject)));
+        // Two equality tests on LinkUID are joined with AND, one against an empty string and one
+        // against name.
+        cfFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "LinkUID", eFieldComparison.Equal, string.Empty));
+        cfFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "LinkUID", eFieldComparison.Equal, name));
+
+        // This continuation may not run on the UI thread, so the grid is updated through the
+        // dispatcher below.
+        await dtGridData.LoadDataAndFieldsAsync(cfFilter, null);
+
+        // Invoke blocks until the grid has been updated.
+        Application.Current.Dispatcher.Invoke(new Action(() =>
+        {
+            this.GridControlV2.ItemsSource = dtGridData.Data.Rows;
+            this.GridControlV2.RefreshData();
+        }));
+    }
+}

@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using DevExpress.Xpf.Grid;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.DataClasses;
+using Velrinex.Client.Common.DesktopExtensions.UtilClasses;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard.Extensions;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Database;
+using Velrinex.Types;
+using Newtonsoft.Json;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexGrid : UserControl
+    {
+        #region Functions
+        /// <summary>
+        /// Sets the hierarchy type, clears the grid source for flat layouts, adds the footer field
+        /// when columns changed, then reloads in the way the new layout needs.
+        /// </summary>
+        public async Task DoHierarchySettings(GridHierarchyType requestedHierarchyType)
+        {
+            // Stored before the reload calls so they read the new layout.
+            HierarchyType = requestedHierarchyType;
+
+            if (requestedHierarchyType != GridHierarchyType.MasterDetail)
+                m_GridControl.DataSource = null;
+
+            if (columnsChanged && m_ServerConnectorDataTable != null && m_ServerConnectorDataTable.RequestedFields != null)
+            {
+                // The footer tag is added only when the field count differs from the requested
+                // fields and the tag is not already present, so repeated calls never add it twice.
+                if (((Dictionary<string, cField>)m_ServerConnectorDataTable.FieldNames).Count != m_ServerConnectorDataTable.RequestedFields.Count
+                    && m_ServerConnectorDataTable.RequestedFields.Contains(EmbedGridData.cTags.tag_SHOW_FOOTER) == false)
+                {
+                    m_ServerConnectorDataTable.RequestedFields.Add(EmbedGridData.cTags.tag_SHOW_FOOTER);
+                    // Reset only when the tag was added; otherwise the columns stay marked as
+                    // changed for the next call.
+                    columnsChanged = false;
+                }
+            }
+
+            if (requestedHierarchyType == GridHierarchyType.MasterDetail)
+                await DoReloadDataSourceAsync();
+            else
+                await ReloadAsync(null, null, false);
+        }
+
+        #endregion
+
+        #region Searching
+        /// <summary>
+        /// Looks up the saved grid filter whose display name matches, then applies it; with no
+        /// match it falls back to an empty filter.
+        /// </summary>
+        public async Task DoFilterGridAsync(string name, Dictionary<string, object> variables)
+        {
+            if (hasLoaded)
+                m_GridControl.ShowLoadingPanel = true;
+
+            // A separate table reads the saved filter rows, so the grid's own table and its
+            // requested fields are left unchanged.
+            ServerConnectorDataTable table = new(
+                    m_ServerConnectorDataTable.Connector,
+                    ExtensionsDatabase.cTags.Listview,
+                    new()
+                    {
+                        ExtensionsDatabase.cTags.Data
+                    });
+
+            cFilter filter = new();
+            filter.Comparisons.Add(new cFilterComparison(ExtensionsDatabase.cTags.ObjectGuid, eFieldComparison.equal,
+                m_ServerConnectorDataTable.Connector.GetObjectGuid(m_ServerConnectorDataTable.TableName)));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.and, ExtensionsDatabase.cTags.Type, eFieldComparison.equal, ExtensionsDatabase.cTags.TypeGrid));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.and, cTags.tag_DISPLAY_NAME, eFieldComparison.equal, name));
+            await table.WaitReadAsync(filter, null);
+
+            // Stored whether or not a saved filter is found.
+            detailSettings = variables;
+
+            if (table.Count > 0)
+            {
+                FilterWrapper wrapper = JsonConvert.DeserializeObject<FilterWrapper>(table.Rows[0][ExtensionsDatabase.cTags.Data].ToString());
+
+                // The name is set before ActiveFilter, and isHierarchyLoaded is true only while
+                // ActiveFilter is assigned.
+                SelectedFilterName = name;
+                isHierarchyLoaded = true;
+                ActiveFilter = wrapper.Filter;
+                isHierarchyLoaded = false;
+            }
+            else
+            {
+                // With no match, isHierarchyLoaded stays true after the empty filter is set.
+                SelectedFilterName = null;
+                ActiveFilter = new cFilter();
+                isHierarchyLoaded = true;
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,80 @@
+using DevExpress.Printing;
+using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.Printing;
+using DevExpress.Xpf.Ribbon;
+using Microsoft.Win32;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
+using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
+using Velrinex.Client.Controls.Dashboard.Utility;
+using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Client.Windows.Controls.Filter;
+using Velrinex.Client.Windows.ControlsV2.Windows;
+using Velrinex.Database;
+using Velrinex.Forms;
+using Velrinex.Types;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Controls;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaction logic for VelrinexGrid.xaml
+    /// </summary>
+    public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer, ITransversableElement, IFocusableElement, IReportUIGrid
+    {
+        /// <summary>
+        /// Loads rows for the grid from the dashboard variables and typed text. Returns false
+        /// without loading anything when a dashboard variable handler exists but resolving the
+        /// variables leaves no comparisons. Otherwise it loads and returns true.
+        /// </summary>
+        private async Task<bool> GridHandlerDefaultDataLoading(cFilter myCleanFilter, string filterText, ServerConnectorDataTable connectorDataTable)
+        {
+            VelrinexGrid grid = this;
+            cFilter filter = new cFilter();
+            // Without a variable handler, myCleanFilter is not used and the search starts from an
+            // empty filter, so only the text comparison below applies.
+            if (grid.myComponents.DashboardVariableHandler != null)
+            {
+                IEnumerable<DashboardVariableModel> variables = await grid.myComponents.GridCore.GridConnector.LoadDashboardVariables(grid.myComponents.GridCore.GridConnector.GetObjectId(grid.myComponents.GridMetaData.ObjectName));
+                ObservableCollectionWithElementChange<DashboardVariableWithValueViewModel> allVariables = grid.myComponents.DashboardVariableHandler.MyDashboardVariables.Value;
+                FinalFilterWithVariablesModel filterModel = await DashboardFilterSearcher.CreateFinalFilterWithVariablesModel(myCleanFilter, variables, allVariables.Select<DashboardVariableWithValueViewModel, DashboardVariableWithValueModel>((DashboardVariableWithValueViewModel x) => new DashboardVariableWithValueModel(x)), grid.myComponents.GridCore.GridConnector);
+                filterModel.Filter = grid.ApplyActiveFilters(filterModel.Filter);
+                filter = filterModel.Filter;
+                if (filter == null || !filter.Comparison.Any())
+                {
+                    return false;
+                }
+            }
+            // The free-text search is the comparison with an empty field name. Keeping only one of
+            // these means a repeated load replaces the text instead of stacking another AND
+            // condition. Single throws if more than one is present.
+            if (!filter.Comparison.Any((cFilterComparison elem) => string.IsNullOrEmpty(elem.FieldName)))
+            {
+                // The metadata filter text is prefixed to the typed text, so "ab" + "cd" searches
+                // for "abcd" as a case-insensitive contains.
+                filter.Comparison.Add(new cFilterComparison(eFieldConjunction.AND, string.Empty, eFieldComparison.PtrStrICont, grid.myComponents.GridMetaData.FilterText + filterText));
+            }
+            else
+            {
+                filter.Comparison.Single((cFilterComparison elem) => string.IsNullOrEmpty(elem.FieldName)).Value = grid.myComponents.GridMetaData.FilterText + filterText;
+            }
+            ServerConnectorDataTable gridColumns = grid.myComponents.GridCore.GridColumns;
+            cOrderBy orderBy = await grid.GetOrderBy();
+            // At this point filter is never null and always holds the text comparison, so this
+            // always passes it on.
+            cFilter cFilter = filter != null && filter.Comparison.Any() ? filter : null;
+            // Detail grids load with no sort order, even though GetOrderBy was still awaited.
+            cOrderBy cOrderBy = grid.myComponents.GridCore.GridType == GridType.Detail ? null : orderBy;
+            await connectorDataTable.LoadListExtended(cFilter, cOrderBy, gridColumns);
+            return true;
+        }
+    }
+}

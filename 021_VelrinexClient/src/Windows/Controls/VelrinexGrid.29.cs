@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Controls;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.ExtendedClasses;
+using Velrinex.Client.Common.DataLayer.Vault;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.IO.Uxml;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
+using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.AvailableImages;
+using Velrinex.Client.Windows.Controls.BusinessLogicLayer;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Windows.Controls.Classes.EditMenus;
+using Velrinex.Client.Windows.Controls.Classes.FieldCreation;
+using Velrinex.Client.Windows.Controls.Classes.LayoutChange;
+using Velrinex.Client.Windows.Controls.Classes.LuaExtensions;
+using Velrinex.Client.Windows.Controls.Classes.ReportDesigner;
+using Velrinex.Client.Windows.Controls.Classes.TabCreation;
+using Velrinex.Client.Windows.Controls.Classes.Translation;
+using Velrinex.Client.Windows.Controls.Communication;
+using Velrinex.Client.Windows.Controls.Controls.ComplexControls;
+using Velrinex.Client.Windows.Controls.Controls.ComplexControls.Elements.LayoutElements;
+using Velrinex.Client.Windows.Controls.Controls.ComplexControls.Elements.TabElements;
+using Velrinex.Client.Windows.Controls.Controls.InteractipeElements;
+using Velrinex.Client.Windows.Controls.Controls.InteractipeElements.Forms.Buttons;
+using Velrinex.Client.Windows.Controls.Controls.InteractipeElements.Grids.ViewOptions;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Client.Windows.Controls.HelperClasses;
+using Velrinex.Client.Windows.Controls.IoHelpers;
+using Velrinex.Client.Windows.Controls.VelrinexGridClasses;
+using Velrinex.Client.Windows.Controls.Windows.DataExportWindows;
+using Velrinex.Client.Windows.Controls.Windows.ViewOptionsDisplayWindows;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Windows.Helpers.Media;
+using Velrinex.Client.Windows.Helpers.Reports.Print;
+using Velrinex.Client.Windows.Helpers.References;
+using Velrinex.Controls.NumericCalculationForm;
+using Velrinex.Controls.NumericCalculationForm.Models.Classes;
+using Velrinex.Controls.NumericCalculationForm.Models.Classes.Enums;
+using Velrinex.Controls.PivotTable;
+using Velrinex.Controls.PivotTable.Models.Classes;
+using Velrinex.Database;
+using Velrinex.Forms;
+using Velrinex.Types;
+using Velrinex.Types.DataType.Contact;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDatabaseObjectContainerBase, IDesktop, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer, ILuaExtensionContainerCore, ITransversableElement, IFocusableElement, IReportUIGrid
+    {
+        /// <summary>
+        /// Reloads the connected table from the search text. The order matters: prune comparisons,
+        /// combine with the grid filters, apply the dashboard variables, then load. The caller's
+        /// filter is only set on the table after the load.
+        /// </summary>
+        private async Task Format(string filterText, cFilter filter, ServerConnectorDataTable connectorDataTable)
+        {
+            var evaluator = new ComparisonEvaluator { FilterValue = filterText };
+            // The combined filter is built before the pruning below. The later pruning of the
+            // caller's filter is therefore not carried into it, so each filter is pruned
+            // separately.
+            var combinedFilter = GetCombinedFilter(filter);
+
+            // Comparisons are dropped only when at least one comparison matches the search text.
+            // Without a match, the filter is left exactly as it was passed in.
+            if (filter != null && filter.FilterDescriptions.Any(evaluator.IsComparisonMatch))
+            {
+                filter.FilterDescriptions.RemoveAll(DelegateCache.SingletonInstance.IsEmptyComparison);
+            }
+            if (combinedFilter != null && combinedFilter.FilterDescriptions.Any(evaluator.HasComparisonMatch))
+            {
+                combinedFilter.FilterDescriptions.RemoveAll(DelegateCache.SingletonInstance.IsUnsetComparison);
+            }
+
+            // The sort order and the target table are read into locals before the awaits below. A
+            // change to either field while this method waits does not affect this load.
+            var orderBy = _lastOrderByFromLink;
+            var dataTable = _myTable;
+            // A filter with no comparisons left counts as no filter.
+            var activeFilter = combinedFilter != null && combinedFilter.FilterDescriptions.Count != 0 ? combinedFilter : null;
+
+            if (_viewModel != null)
+            {
+                IEnumerable<DashboardVariableModel> variables = await VariableHelper.GetVariablesAsync(ActiveConnector, ActiveConnector.GetReportReference(ReportName));
+                FinalFilterWithVariablesModel finalFilter = await VariableHelper.GetFinalFilterAsync(activeFilter, variables, _viewModel.Variables.Select(DelegateCache.SingletonInstance.ToVariableModel), ActiveConnector);
+                // Variable substitution returns a new filter, so the grid filters are combined
+                // again on top of it.
+                finalFilter.Filter = GetCombinedFilter(finalFilter.Filter);
+                activeFilter = finalFilter.Filter;
+            }
+
+            // Only a non-empty filter is sent to the load. An empty filter is passed as null, so
+            // the load is not restricted by it.
+            await connectorDataTable.LoadAsync(activeFilter != null && activeFilter.FilterDescriptions.Any() ? activeFilter : null, orderBy, dataTable);
+            connectorDataTable.SetFilter(filter);
+        }
+
+    }
+}

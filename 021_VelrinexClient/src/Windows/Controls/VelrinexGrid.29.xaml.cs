@@ -1,0 +1,118 @@
+using Common.Logging;
+using Velrinex.Client.Common.ClientServices;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.ServerClasses.Security;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.ControlsV2;
+using Velrinex.Client.Windows.Data;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Windows.Settings;
+using Velrinex.Database;
+using Velrinex.Types;
+using System;
+using System.Collections.Specialized;
+using System.Data;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Velrinex.Client.Windows.Controls {
+	/// <summary>
+	/// Interaktionslogik für VelrinexGrid.xaml
+	/// </summary>
+	public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, Forms.IDesktop, IDesktopUserControlWithSettings, Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces.ILuaExtensionContainer, Controls.DefaultControls.IFocusableElement, Controls.DefaultControls.ITransversableElement, Controls.Classes.IReportUIGrid {
+		/// <summary>
+		/// Imports each dropped file in turn, and one failing file does not stop the rest. With
+		/// more than one file the user picks Yes, No or Cancel once, and that choice covers the
+		/// whole batch.
+		/// </summary>
+		private async Task ImportFilesAsync(StringCollection files) {
+			LogWriter.Info(this, "", null, "");
+			bool IsWaiting = false;
+			bool IsPersisting = false;
+			// A single file never shows the question, so IsWaiting and IsPersisting both stay
+			// false for it.
+			if (files.Count > 1) {
+				IsWaiting = true;
+				var result = MessageBoxService.Show(Client.Common.Language.LanguageManager.Texts.ROOT_ImportFilesQuestion, DevExpress.Xpf.Core.DialogButtons.YesNoCancel, string.Empty, MessageBoxImage.Question, null, null, Client.Common.Language.LanguageManager.Texts.ROOT_ImportAll, Client.Common.Language.LanguageManager.Texts.ROOT_ImportEach, null, false);
+				// Cancel returns before anything is imported, so no server object is fetched and
+				// no busy state is set.
+				if (result == MessageBoxResult.Cancel) {
+					LogWriter.Info(this, "", null, "");
+					return;
+				}
+				// Yes sets IsPersisting, and No leaves it false while IsWaiting stays true. Both
+				// flags are passed to every ImportHandler call below.
+				IsPersisting = result == MessageBoxResult.Yes;
+			}
+			// The server object is fetched once before the loop, so every file uses the same
+			// storage mode.
+			var ServerObject = await DatabaseObject.Connector.GetServerObjectAsync(DatabaseObject.Tablename);
+			foreach (string CurrentFile in files) {
+				LogWriter.Info(this, "" + CurrentFile + "", null, "");
+				try {
+					// The finally block clears the busy state after each file, including files
+					// that only show a message or throw.
+					BusyIndicator.SetBusy(true);
+					if (ServerObject.IsFileStorage) {
+						if (string.Equals(DatabaseObject.Tablename, "")) {
+							await ImportHandler.ImportFileAsync(DatabaseObject.Connector, DatabaseObject.Tablename, CurrentFile, true, string.Empty, IsWaiting, IsPersisting);
+						}
+						else if (IsChildGrid && ParentDatabaseObject != null && ParentRow != null) {
+							await ImportHandler.ImportFileToParentAsync(DatabaseObject.Connector, ParentDatabaseObject, ParentRow, CurrentFile, DatabaseObject.Tablename, true, true, IsWaiting, IsPersisting);
+						}
+						else if (ParentFilter == null) {
+							await ImportHandler.ImportFileAsync(DatabaseObject.Connector, DatabaseObject.Tablename, CurrentFile, true, string.Empty, IsWaiting, IsPersisting);
+						}
+						else {
+							await ImportHandler.ImportFileWithFilterAsync(DatabaseObject.Connector, ParentDatabaseObject, ParentFilter, CurrentFile, true, IsWaiting, IsPersisting);
+						}
+					}
+					else if (SelectedRowCount > 1) {
+						MessageBoxService.Show(Client.Common.Language.LanguageManager.Texts.ROOT_SelectSingleRecord, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+					}
+					else if (GetSelectedKeyValues(true).Length <= 0) {
+						MessageBoxService.Show(Client.Common.Language.LanguageManager.Texts.ROOT_SelectSingleRecord, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+					}
+					else {
+						var FileName = await DatabaseObject.Connector.GetFileFieldNameAsync(DatabaseObject.Tablename);
+						var FilePath = GetSelectedKeyValues(true);
+						if (FileName.Length > 0) {
+							var children = await DatabaseObject.Connector.GetChildDatabaseObjectsAsync(DatabaseObject.Tablename);
+							var ChildObject = children[FileName];
+							// When the child has a link field, the key values are replaced by that
+							// field's value from the loaded row. If no row loads, the key values
+							// are used as they are.
+							if (ChildObject.LinkField != string.Empty && ChildObject.LinkField != "") {
+								var DataTable = new ServerConnectorDataTable(DatabaseObject.Connector, DatabaseObject.Tablename);
+								var filter = new cFilter();
+								filter.Comparisons.Add(new cFilterComparison("", eFieldComparison.EqualTo, GetSelectedKeyValues(true)));
+								await DataTable.LoadAsync(filter, null);
+								if (DataTable.Rows.Count > 0) {
+									FilePath = Convert.ToString(DataTable.CurrentRow[ChildObject.LinkField]);
+								}
+							}
+							await ImportHandler.ImportChildFileAsync(DatabaseObject.Connector, FilePath, ChildObject, CurrentFile, true);
+						}
+					}
+					LogWriter.Info(this, "" + CurrentFile + "", null, "");
+				}
+				catch (Exception ex) {
+					LogWriter.Error(this, "", ex, "");
+					MessageBoxService.Show(string.Format(Client.Common.Language.LanguageManager.Texts.ROOT_ImportFileFailed, CurrentFile, ex.Message), DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+				}
+				finally {
+					BusyIndicator.SetBusy(false);
+				}
+			}
+			// The grid refreshes only after a Yes choice on several files, never after a
+			// single-file import.
+			if (IsPersisting) {
+				await RefreshAsync(true);
+			}
+			LogWriter.Info(this, "", null, "");
+		}
+	}
+}

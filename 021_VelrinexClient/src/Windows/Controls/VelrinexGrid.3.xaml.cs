@@ -1,0 +1,250 @@
+using System;
+using System.Linq;
+using ActiproSoftware.SyntaxEditor;
+using ActiproSoftware.Text;
+using ActiproSoftware.Text.Languages.DotNet;
+using ActiproSoftware.Text.Languages.DotNet.Reflection;
+using ActiproSoftware.Text.Languages.DotNet.Reflection.Utility;
+using ActiproSoftware.Text.Languages.LuaExtended;
+using ActiproSoftware.Text.Languages.LuaExtended.Implementation;
+using ActiproSoftware.Text.Languages.LuaExtended.Reflection;
+using ActiproSoftware.Text.Languages.LuaExtended.SyntaxAnalysis;
+using DevExpress.Data;
+using DevExpress.Xpf.Charts;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Core.ConditionalFormatting;
+using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.LayoutControl;
+using DevExpress.Xpf.PivotGrid;
+using DevExpress.Xpf.Printing;
+using DevExpress.Xpf.Ribbon;
+using DevExpress.Xpf.Scheduling;
+using DevExpress.Xpf.Scheduling.Common;
+using DevExpress.Xpf.Scheduling.VisualItems;
+using DevExpress.Xpo;
+using DevExpress.XtraScheduler;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.IO;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Common.Xml;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Windows.Controls.Classes.Security;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Client.Windows.Models;
+using Velrinex.Client.Windows.Models.Entities;
+using Velrinex.Client.Windows.Templates;
+using Velrinex.Forms;
+
+using static Velrinex.Client.Windows.Controls.VelrinexControls;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaktionslogik für VelrinexGrid.xaml
+    /// </summary>
+    public partial class VelrinexGrid : System.Windows.Controls.UserControl, IDatabaseObjectContainer, IDatabaseObjectContainerBase, IDesktop, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer, ILuaExtensionContainerCore, ITransversableElement, IFocusableElement, IReportUIGrid
+	{
+        /// <summary>
+        /// Releases the grid once: later calls return at the guard; a run that throws before the
+        /// end leaves disposed false, so a later call starts over from the top.
+        /// </summary>
+        public void Dispose()
+        {
+            // Set only as the last step of the try block, so an exception anywhere in cleanup
+            // keeps this guard open.
+            if (disposed)
+                return;
+
+            try
+            {
+                // Own try block so a failure in OnUnloadedDomain is logged and the rest of the
+                // cleanup still runs.
+                try
+                {
+                    OnUnloadedDomain();
+                }
+                catch (Exception ex)
+                {
+                    LogWriter.Write(this, StringResources.Get(53456), null, StringResources.Get(18650));
+                    ErrorHandler.Handle(this, ex, ex.Message, true, global::Common.Logging.LogLevel.Error, StringResources.Get(18650));
+                }
+
+                // Raised before the state below is nulled, so Closed handlers still see
+                // EditingItem, DetailView and the columns.
+                OnClosed(EventArgs.Empty);
+                EditingItem = null;
+                CurrentServerSetting = null;
+                DetailView = null;
+                FilterVariables = null;
+
+                if (Columns != null)
+                {
+                    Columns.Clear();
+                }
+
+                ChildGrids = null;
+
+                if (columnDefinitions != null)
+                {
+                    columnDefinitions.Clear();
+                }
+                columnDefinitions = null;
+                Desktop = null;
+                columnDefinitions = null;
+
+                // Stopped before the Tick handler is detached and the field is nulled, so no
+                // further tick reaches a half-released grid.
+                if (refreshTimer != null)
+                {
+                    refreshTimer.Stop();
+                    refreshTimer.Tick -= TimerRefreshGrid_Tick;
+                    refreshTimer = null;
+                }
+
+                if (refreshTimer2 != null)
+                {
+                    refreshTimer2.Stop();
+                    refreshTimer2.Tick -= HandleGridLoaded;
+                    refreshTimer2 = null;
+                }
+
+                // Grid events are released before columns, bindings and ItemsSource are torn down,
+                // so no handler fires against partly cleared state.
+                if (MainGrid != null)
+                {
+                    ReleaseGridEvents(MainGrid);
+                }
+
+                // Each column's script name is cleared, and a matching property notifier, if any,
+                // is cleared and taken out of propertyNotifiers; columns with no notifier are
+                // skipped.
+                if (MainGrid != null)
+                {
+                    // Only propertyNotifiers is changed in this loop, not MainGrid.Columns, so the
+                    // enumeration stays valid.
+                    foreach (var column in MainGrid.Columns)
+                    {
+                        var match = new ColumnMatchContext();
+                        match.Column = column;
+                        ScriptName.SetName(match.Column, string.Empty);
+                        var notifier = propertyNotifiers.FirstOrDefault(match.MatchesColumn);
+                        if (notifier == null)
+                            continue;
+
+                        ScriptName.SetName(notifier, string.Empty);
+                        propertyNotifiers.Remove(notifier);
+                    }
+                }
+
+                ClearDictionary(_Attributes);
+
+                // Binding, edit settings and cell template are dropped per column before
+                // ClearColumns and before ItemsSource is set to null.
+                if (MainGrid != null && MainGrid.Columns != null)
+                {
+                    foreach (var column in MainGrid.Columns)
+                    {
+                        column.Binding = null;
+                        column.EditSettings = null;
+                        column.CellTemplate = null;
+                    }
+                }
+
+                // Exact type check: only a view whose runtime type is MyTableView gets Cleanup; a
+                // subclass of it is skipped.
+                if (GridView != null && GridView.GetType() == typeof(MyTableView))
+                {
+                    ((MyTableView)GridView).Cleanup();
+                }
+
+                if (MainGrid != null)
+                {
+                    if (MainGrid.Columns != null)
+                    {
+                        ClearColumns(MainGrid.Columns);
+                    }
+                    MainGrid.ItemsSource = null;
+                    gridDataControl1 = null;
+                }
+
+                // The check goes through DataTable while the work uses Table; rows are emptied
+                // before the table is disposed, then the wrapper is closed and its view dropped.
+                if (ServerDataTable?.DataTable?.Rows != null)
+                {
+                    ServerDataTable.Table.Rows.Clear();
+                    ServerDataTable.Table.Dispose();
+                    ServerDataTable.Close();
+                    ServerDataTable.View = null;
+                }
+
+                // Set to null again further down; both assignments run on every full pass.
+                GridData = null;
+
+                if (recordTable?.DataTable?.Rows != null)
+                {
+                    recordTable.Table.Rows.Clear();
+                    recordTable.Table.Dispose();
+                    recordTable.Close();
+                    recordTable.View = null;
+                }
+                recordTable = null;
+
+                // Close and dropping the view run even when Table is null; the rows are only
+                // cleared and the table disposed when it exists.
+                if (dataTable != null)
+                {
+                    if (dataTable.Table != null)
+                    {
+                        ClearRows(dataTable.Table.Rows);
+                        dataTable.Table.Dispose();
+                    }
+                    dataTable.Close();
+                    dataTable.View = null;
+                    dataTable = null;
+                }
+
+                SearchText = null;
+                FilterExpression = null;
+                DashboardVariables2 = null;
+                DataTablesByName = null;
+                ObjectDescriptor = null;
+                GridData = null;
+                aggregateFields2 = null;
+                queryParameters = null;
+                AvailableGridTypes = null;
+                DetailGrid = null;
+                _filter = null;
+                quickFilter = null;
+                RefreshCompletedHandler = null;
+                RefreshCompletedHandler = null;
+                columnDefinitions = null;
+                ChildGrids = null;
+                CustomizationSettings = null;
+                GridOverGrid = null;
+                GridItem = null;
+                // ReleaseControl takes each field by ref, so it can clear the field itself as well
+                // as release the control.
+                ReleaseControl(ref GridMainNew);
+                grdSettings = null;
+                ReleaseControl(ref GridFulltextFilter);
+                ReleaseControl(ref GridDataGrid);
+                ReleaseControl(ref GridDataGridAll);
+                ReleaseControl(ref GridEMailFolders);
+                ReleaseControl(ref GrdGridInfo);
+                ScriptName.SetName(this, string.Empty);
+                // eventBindings is cleared and nulled without a null check, so a null here ends up
+                // in the outer catch and leaves disposed false.
+                eventBindings.Clear();
+                eventBindings = null;
+                disposed = true;
+            }
+            catch (Exception ex)
+            {
+                ErrorHandler.Handle(this, ex, ex.Message, true, global::Common.Logging.LogLevel.Error, StringResources.Get(18650));
+            }
+        }
+	}
+}

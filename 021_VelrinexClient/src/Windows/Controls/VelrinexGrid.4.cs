@@ -1,0 +1,171 @@
+using DevExpress.Utils.Extensions;
+using DevExpress.Xpf.Grid;
+using Microsoft.Win32;
+using Velrinex.Client.Common.Classes;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.Extensions;
+using Velrinex.Client.Common.IO;
+using Velrinex.Client.Common.Lua;
+using Velrinex.Client.Common.Parsing;
+using Velrinex.Client.Common.Security;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard.Interfaces;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Client.Windows.Controls.Exceptions;
+using Velrinex.Client.Windows.Controls.Grid;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Windows.ControlsV2;
+using Velrinex.Client.Windows.Dialogs;
+using Velrinex.Client.Windows.Extensions;
+using Velrinex.Database;
+using Velrinex.Forms.Dialogs;
+using Velrinex.Types;
+using Velrinex.Types.Document;
+using Velrinex.Types.Grid;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+
+namespace Velrinex.Client.Windows.Controls;
+
+public partial class VelrinexGrid : IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer, ITransversableElement, IReportUIGrid
+{
+    #region Events
+
+    /// <summary>
+    /// Each event forwards to a backing delegate, so subscribers are stored and removed there;
+    /// raising happens through those fields.
+    /// </summary>
+    public event RoutedEventHandler? GridGotFocus
+    {
+        add { gotFocusHandler += value; }
+        remove { gotFocusHandler -= value; }
+    }
+
+    public event RoutedEventHandler? GridLostFocus
+    {
+        add { lostFocusHandler += value; }
+        remove { lostFocusHandler -= value; }
+    }
+
+    public event GridDoubleClickEventHandler? GridDoubleClick
+    {
+        add { doubleClickHandler += value; }
+        remove { doubleClickHandler -= value; }
+    }
+
+    public event GridClickEventHandler? GridClick
+    {
+        add { Wlw1nRieqC += value; }
+        remove { Wlw1nRieqC -= value; }
+    }
+
+    public event AfterRefreshGrid? AfterRefreshGrid
+    {
+        add { afterRefreshHandler += value; }
+        remove { afterRefreshHandler -= value; }
+    }
+
+    public event GridSetConnectorDataTableHandler? GridSetConnectorDataTable
+    {
+        add { setConnectorDataTableHandler += value; }
+        remove { setConnectorDataTableHandler -= value; }
+    }
+
+    public event ShowDetailRecordEventHandler? ShowDetailRecord
+    {
+        add { showDetailRecordHandler += value; }
+        remove { showDetailRecordHandler -= value; }
+    }
+
+    public event NewDetailRecordEventHandler? NewDetailRecord
+    {
+        add { newDetailRecordHandler += value; }
+        remove { newDetailRecordHandler -= value; }
+    }
+
+    #endregion
+
+    #region Properties
+
+    /// <summary>
+    /// Disposes every disposable child before clearing, since Clear only detaches them; the
+    /// caller's variable is then set to null through the ref parameter.
+    /// </summary>
+    private void ReleaseItems(ref System.Windows.Controls.Grid grid)
+    {
+        foreach (var child in grid.Children)
+        {
+            if (child is IDisposable disposable)
+                disposable.Dispose();
+        }
+        grid.Children.Clear();
+        grid = null;
+    }
+
+    public IServerConnector Connector => Control.Connector;
+
+    IServerConnectorDataTable ILuaExtensionContainer.ConnectorDataTable => Control;
+
+    IParent ILuaExtensionContainerCore.Desktop => Desktop;
+
+    public ILuaFactory LuaFactory => Desktop.LuaFactory;
+
+    /// <summary>
+    /// Gives null rather than throwing while no Control is bound.
+    /// </summary>
+    public string ObjectName => Control is null ? null : Control.ObjectName;
+
+    #endregion
+
+    #region Methods
+
+    #region Clonables
+
+    /// <summary>
+    /// Eine Grid mit allen Einstellungen fehlern ist meist nicht vorhanden und wird eigenständig nachgezogen
+    /// </summary>
+    /// <param name="forceRefresh">wenn die Daten auch refreshed werden sollen</param>
+    public async Task Refresh(bool forceRefresh)
+    {
+        // Without a bound Control there is nothing to load, so the refresh returns at once and
+        // raises no events.
+        if (Control is null)
+            return;
+        DateTime time;
+        // With no connector the time falls back to tick zero; the value is read but not used by
+        // the steps below.
+        if (Connector == null)
+            time = new DateTime(0L);
+        else
+            time = await Connector.GetLastUsageOfControlAsync(Control.ObjectGuid);
+
+        // A reload is forced, or happens when metadata or form data is still missing, so a grid
+        // first shown without its settings is loaded on first use.
+        if (forceRefresh || Control.MetaData is null || Control.Form.Data is null)
+        {
+            // Even when a reload is needed, nothing is fetched without a connector, leaving
+            // Control as it was.
+            if (Connector != null)
+                await Connector.GetControlAsync(Control);
+        }
+    }
+
+    #endregion
+
+    /// <summary>
+    /// Built anew by the helper on each read, so keep the list if it is needed more than once.
+    /// </summary>
+    public List<string> SelectedGuids => this.selectedGuids();
+
+    #endregion
+}

@@ -1,0 +1,58 @@
+#nullable enable
+namespace Velrinex.Client.Windows.Controls {
+  using System;
+  using System.Threading.Tasks;
+  using System.Windows;
+  using Common.DataLayer;
+  using DevExpress.Data;
+  using DevExpress.Xpf.Grid;
+  using DevExpress.Xpf.Grid.LookUp;
+  using Velrinex.Client.Windows.Basics;
+  using Velrinex.Client.Windows.ControlsV2;
+  using Velrinex.Client.Common.Json;
+  using Newtonsoft.Json;
+  using Newtonsoft.Json.Linq;
+  using Common;
+  using Common.ServerConnector;
+  using Common.Utils;
+  using Classes;
+  using Forms;
+  using DevExpress.Xpf.Grid.HitInfo;
+
+  /// <summary>
+  ///   Interaction logic for VelrinexGrid.xaml
+  /// </summary>
+  public partial class VelrinexGrid : System.Windows.Controls.UserControl, IDatabaseObjectContainer, IDesktop {
+    /// <summary>
+    /// Releases the previous table before replacing it. The handler fires only after SetDataTable
+    /// has finished, so listeners see the grid already showing the new table. If SetDataTable
+    /// throws, the new wrapper is still stored and the event is skipped.
+    /// </summary>
+    private async Task SetConnectorDataTable(ServerConnectorDataTable dt, bool setFieldNames = true) {
+      this.connectorDataTableV2?.DataTable?.Dispose();
+      this.connectorDataTableV2 = dt;
+      await this.SetDataTable(this.connectorDataTableV2.DataTable, setFieldNames);
+      this.setConnectorDataTableHandler?.Invoke(this, new GridSetConnectorDataTableEventArgs(dt));
+    }
+    /// <summary>
+    /// async void, so callers cannot await this; exceptions from the task or the load are logged
+    /// here instead of being lost.
+    /// </summary>
+    private async void SetConnectorDataTableInternal(Task<ServerConnectorDataTable> dt) {
+      try {
+        await this.SetConnectorDataTable(await dt);
+      } catch (Exception e) {
+        Util.Error(this, e, "The data table could not be loaded.");
+      }
+    }
+
+    /// <summary>
+    /// Unlike the other overload, this one does not release or store the previous table.
+    /// </summary>
+    public async Task SetConnectorDataTable(IDataTable? dt, bool bSetColumns = true) {
+      await this.SetDataTable(dt, bSetColumns);
+      this.GridFulltextFilter.Visibility = Visibility.Collapsed;
+      this.DataControl.Visibility        = Visibility.Visible;
+    }
+  }
+}

@@ -1,0 +1,133 @@
+using System;
+using System.Windows;
+using System.Windows.Media.Effects;
+using System.Windows.Ink;
+using System.Windows.Resources;
+using System.Windows.Automation;
+using System.Windows.Interop;
+using System.Printing;
+using System.Windows.Annotations;
+using System.Windows.Annotations.Storage;
+using System.Windows.Controls;
+using System.Threading.Tasks;
+using Common.Logging;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Core.Serialization;
+using DevExpress.Xpf.LayoutControl;
+using DevExpress.Xpf.Docking;
+using DevExpress.Xpf.Docking.Base;
+using DevExpress.Xpf.Layout.Core;
+using DevExpress.Xpf.Core.Serialization.BaseTypes;
+using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.Editors.Settings;
+using DevExpress.Xpf.Editors;
+using DevExpress.Xpf.Data;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Structure.Repository;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.DataLayer.Forms;
+using Velrinex.Client.Windows.Forms;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Windows.Helpers.Forms;
+using Velrinex.Client.Windows.Helpers.AdminFrameworkLayer;
+using Velrinex.Client.Windows.Helpers.AdminFrameworkLayer.Office;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Common.IO;
+using Velrinex.Client.Common.Parsing;
+using Velrinex.Client.Windows.Helpers.OfficeII;
+using Velrinex.Types;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Database;
+using Velrinex.Forms;
+using Velrinex.Client.Windows.Brokers;
+using Velrinex.Client.Common.DesktopExtensions.Forms.AdminFrameworkLayer.TableMenu;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Windows.Controls.Forms;
+using Velrinex.Client.Common.Database;
+using ActiproSoftware.Text.Implementation;
+using RepKeys = Velrinex.Database.Repository.Keys;
+using DevExpress.RichEdit.Export.Html;
+using DevExpress.XtraRichEdit.API.Native;
+using DevExpress.XtraPrinting;
+using Velrinex.Client.Windows.Controls.Forms.TableViewForm;
+using DevExpress.XtraRichEdit.Utils;
+using System.Collections.Concurrent;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexGrid : UserControl, 
+                            IDatabaseObjectContainer, 
+                            IDesktop,
+                            IDesktopUserControlWithSettings,
+                            ILuaExtensionContainer,
+                            ITransversableElement, 
+                            IFocusableElement, 
+                            IReportUIGrid {
+        /// <summary>
+        /// Switches the grid between edit mode (true) and read-only mode (false). Calling it again
+        /// with the current mode returns before any logging or view change.
+        /// </summary>
+        async Task SetSmallDeviceModeAsync(bool value) {
+
+            TableView tableView = null;
+
+            if(
+                (this._isSmallDevice == value)
+            ) return;
+            // The flag is stored before the first await below, so a second call with the same
+            // value returns at the guard even while LoadDataAsync is still running.
+            this._isSmallDevice = value;
+
+            if(value) {
+                {
+                    WriteLog("" + GridName, null, "");
+                    View.EditorShowMode = EditorShowMode.MouseDown;
+                    // Editing follows the connector's edit right for this object; it is not forced
+                    // on.
+                    View.AllowEditing = DatabaseObject.Connector.CanEdit(DatabaseObject.ObjectName);
+                    tableView = View as TableView;
+                    if(tableView != null) {
+                        {
+                            // The new-item row appears at the bottom only when inserting is
+                            // allowed; otherwise it is hidden.
+                            tableView.NewItemRowPosition = DatabaseObject.Connector.CanInsert(DatabaseObject.ObjectName) ? NewItemRowPosition.Bottom : NewItemRowPosition.None;
+                        }
+                        // This reads AllowEditing as just set from the edit right, so a user
+                        // without that right gets row navigation even in edit mode.
+                        tableView.NavigationStyle = tableView.AllowEditing ? GridViewNavigationStyle.Cell : GridViewNavigationStyle.Row;
+                    } else if(View is TreeListView) {
+                        // A TreeListView always gets cell navigation here, whatever the edit
+                        // right.
+                        View.NavigationStyle = GridViewNavigationStyle.Cell;
+                    }
+                    View.ShowFocusedRectangle = true;
+                    WriteLog("" + GridName + "", null, "");
+                }
+            } else {
+                {
+                    WriteLog("" + GridName, null, "");
+                    // The pending first load runs before the grid is locked, and isFirstLoad is
+                    // cleared only after it completes. If LoadDataAsync throws, the flag stays set
+                    // and the grid stays editable.
+                    if(isFirstLoad) {
+                        await LoadDataAsync();
+                        isFirstLoad = false;
+                    }
+                    tableView = View as TableView;
+                    if(tableView != null) {
+                        // The new-item row is hidden first, so no row can be added while the grid
+                        // is read-only.
+                        tableView.NewItemRowPosition = NewItemRowPosition.None;
+                    }
+                    View.NavigationStyle = GridViewNavigationStyle.Row;
+                    View.AllowEditing = false;
+                    WriteLog("" + GridName + "", null, "");
+                }
+            }
+        }
+    }
+}

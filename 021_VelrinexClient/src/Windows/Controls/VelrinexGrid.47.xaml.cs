@@ -1,0 +1,44 @@
+using ActiproSoftware.Windows.Controls.SyntaxEditor;
+using DevExpress.Xpf.Editors;
+using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.Grid.Printing;
+using DevExpress.Xpf.PivotGrid.Internal;
+using DevExpress.Xpf.Scheduling.Internal;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Controls.Dialogs;
+using Velrinex.Client.Windows.Controls.Helpers;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Types;
+using System;
+using System.Collections.Concurrent;
+using System.Data.Common;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Ribbon.Primitives;
+using System.Windows.Markup;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexGrid : IDatabaseObjectContainer, Velrinex.Forms.IDesktop
+    {
+        /// <summary>
+        /// Plain refresh. When HandleAsFunctionHeader is null it is treated as false, so the grid
+        /// refreshes as a function header only when that flag is explicitly true.
+        /// </summary>
+        public async Task Refresh(bool forceRefresh = false)
+        {
+            await RefreshLogic(forceRefresh, isFunctionHeader: this.HandleAsFunctionHeader ?? false);
+        }
+
+        /// <summary>
+        /// Refresh with options. It goes through RefreshByType rather than RefreshLogic and does
+        /// not consult HandleAsFunctionHeader. Exceptions from the refresh propagate to the
+        /// awaiting caller.
+        /// </summary>
+        public async Task RefreshWithArgs(bool forceRefresh = false, string selectedGuid = default, bool setColumns = false)
+        {
+            await RefreshByType(forceRefresh, selectedGuid, setColumns);
+        }
+    }
+}

@@ -1,0 +1,215 @@
+using DevExpress.Data;
+using DevExpress.Data.Async;
+using DevExpress.Data.Filtering;
+using DevExpress.Mvvm.UI.Interactivity;
+using DevExpress.Utils;
+using DevExpress.Xpf.Charts;
+using DevExpress.Xpf.Docking;
+using DevExpress.Xpf.Editors;
+using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.PivotGrid;
+using DevExpress.XtraPrinting;
+using DevExpress.XtraPrinting.Native;
+using Microsoft.Win32;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Classes;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Parsing.parsing_datastructures;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Classes;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Common.Utils.Types;
+using Velrinex.Client.Forms;
+using Velrinex.Client.Forms.Filter;
+using Velrinex.Client.Forms.Helpers.Interfaces;
+using Velrinex.Client.Layout;
+using Velrinex.Client.Sql_Importer;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Classes;
+using Velrinex.Client.Windows.Controls.Charting;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Client.Windows.Controls.VelrinexForms.Filter;
+using Velrinex.Client.Windows.Controls.Options;
+using Velrinex.Client.Windows.Controls.RibbonControls;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Client.Windows.Forms.Delegates;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Windows.Helpers.UndoOperations;
+using Velrinex.Database;
+using Velrinex.Database.CustomSteering;
+using Velrinex.Database.Database_Handling.Classes;
+using Velrinex.Forms;
+using Velrinex.Forms.Helpers;
+using Velrinex.Forms.Helpers.Interfaces;
+using Velrinex.Forms.Utils.Classes;
+using Velrinex.Forms.Utils.ColorPicker;
+using Velrinex.Statics;
+using Velrinex.Types;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using Windows = System.Windows;
+
+namespace Velrinex.Client.Windows.Controls
+{
+	public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDatabaseObjectContainerBase, IDesktop, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer, ILuaExtensionContainerCore, ITransversableElement, IFocusableElement, IReportUIGrid
+	{
+		public string GetGuidFromActiveRecord(bool resetActiveRow = true)
+		{
+			string result;
+			try
+			{
+				// A stored ActiveRecordGuid takes precedence over the grid; with resetActiveRow
+				// true it is consumed, so a second call falls through to the grid lookup.
+				string activeRecordGuid = this.ActiveRecordGuid;
+				if (!string.IsNullOrEmpty(activeRecordGuid))
+				{
+					if (resetActiveRow)
+					{
+						this.ActiveRecordGuid = null;
+					}
+					result = activeRecordGuid;
+					return result;
+				}
+				if (this.getDatabaseObjectContainerImpl() == null)
+				{
+					result = string.Empty;
+					return result;
+				}
+				// With exactly one record the value comes from Fields rather than from the focused
+				// grid row.
+				if (this.getDatabaseObjectContainerImpl().RecordCount == 1)
+				{
+					if (this.getDatabaseObjectContainerImpl().Fields.ContainsKey("Guid"))
+					{
+						result = this.getDatabaseObjectContainerImpl().Fields["Guid"].ToString();
+					}
+					else
+					{
+						result = string.Empty;
+					}
+					return result;
+				}
+				// With no context or no rows there is no focused row to read, so an empty string
+				// is returned.
+				if (this.getDatabaseObjectContainerImpl().Context == null || GetRowCount(this.getDatabaseObjectContainerImpl().Context.Rows) <= 0)
+				{
+					result = string.Empty;
+					return result;
+				}
+				object obj = this.gridDataControl1.GetFocusedRowCellValue("Guid");
+				// A missing Guid cell gives null here, which is returned as an empty string so
+				// callers never get null.
+				string guid = obj != null ? obj.ToString() : null;
+				if (guid != null)
+				{
+					result = guid;
+				}
+				else
+				{
+					result = string.Empty;
+				}
+			}
+			catch (Exception exceptionMessage)
+			{
+				this.HandleCustomExceptionMessage(exceptionMessage, StaticResources.getTranslationForTerm(55433));
+				result = string.Empty;
+			}
+			return result;
+		}
+		public object GetFocusedRow()
+		{
+			return this.gridDataControl1.GetFocusedRow();
+		}
+		public UniqueFieldValues GetUniqueFieldValuesFromActiveRecord()
+		{
+			UniqueFieldValues uniqueFieldValues;
+			try
+			{
+				// Returns null when there are no rows; otherwise one value per primary key, in the
+				// order getPrimaryKeys returns them.
+				if (GetRowCount(this.getDatabaseObjectContainerImpl().Context.Rows) > 0)
+				{
+					UniqueFieldValues uniqueFieldValues2 = new UniqueFieldValues();
+					uniqueFieldValues2.AddRange(from pk in this.getDatabaseObjectContainerImpl().getPrimaryKeys()
+												select this.GetUniqueFieldValueFromActiveRecord(pk));
+					uniqueFieldValues = uniqueFieldValues2;
+				}
+				else
+				{
+					uniqueFieldValues = null;
+				}
+			}
+			catch (Exception exceptionMessage)
+			{
+				this.HandleCustomExceptionMessage(exceptionMessage, StaticResources.getTranslationForTerm(55483));
+				uniqueFieldValues = null;
+			}
+			return uniqueFieldValues;
+		}
+		public object GetFieldValueFromActiveRecord(string fieldName)
+		{
+			object result;
+			try
+			{
+				// Unknown field names and empty data both give null without reading the grid.
+				if (GetRowCount(this.getDatabaseObjectContainerImpl().Context.Rows) <= 0 || !this.getDatabaseObjectContainerImpl().Fields.ContainsKey(fieldName))
+				{
+					result = null;
+					return result;
+				}
+				// Only DataRowView items are read; any other current item type gives null.
+				DataRowView dataRowView = this.gridDataControl1.CurrentItem as DataRowView;
+				if (dataRowView == null)
+				{
+					result = null;
+					return result;
+				}
+				result = dataRowView.Row.Field<object>(fieldName);
+			}
+			catch (Exception exceptionMessage)
+			{
+				this.HandleCustomExceptionMessage(exceptionMessage, StaticResources.getTranslationForTerm(55573));
+				result = null;
+			}
+			return result;
+		}
+		public void MoveFirstRow()
+		{
+			try
+			{
+				// A failure to enable selection is reported but does not stop the focus move
+				// below.
+				try
+				{
+					this.GridAllowSelection();
+				}
+				catch (Exception exceptionMessage)
+				{
+					this.HandleCustomExceptionMessage(exceptionMessage, StaticResources.getTranslationForTerm(55622));
+				}
+				// BeginInit/EndInit batch the first focus change so the grid applies it once,
+				// before the final move to row 0.
+				this.DataContainerDataControl.View.BeginInit();
+				// Focusing the row at index RecordCount first and then setting 0 forces a real
+				// focus change even when row 0 is already focused, so focus-change handling runs
+				// again; e.g. with 5 records the handle goes to 5 and then back to 0.
+				this.DataContainerDataControl.View.FocusedRowHandle = this.getDatabaseObjectContainerImpl().RecordCount;
+				this.DataContainerDataControl.View.EndInit();
+				this.DataContainerDataControl.View.FocusedRowHandle = 0;
+			}
+			catch (Exception exceptionMessage)
+			{
+				this.HandleCustomExceptionMessage(exceptionMessage, StaticResources.getTranslationForTerm(55622));
+			}
+		}
+	}
+}

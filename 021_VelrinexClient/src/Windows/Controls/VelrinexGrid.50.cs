@@ -1,0 +1,367 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Forms;
+using Velrinex.Database;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Types;
+using Common.Logging;
+using MessageBox = Velrinex.Client.Common.Utils.MessageBox.MessageBox;
+
+namespace Velrinex.Client.Windows.Controls
+{
+	/// <summary>
+	///  UI type
+	/// </summary>
+	public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDatabaseObjectContainerBase, IDesktop, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer, ILuaExtensionContainerCore, ITransversableElement, IFocusableElement, IReportUIGrid
+	{
+		/// <summary>
+		/// Loads one object's rows into this grid: sets captions, preloads related objects,
+		/// resolves the filter, wires drag-and-drop, then runs a design, an extension or a plain
+		/// table load. Errors are logged and handled rather than rethrown.
+		/// </summary>
+		private async Task LoadData(string connector, string objectName, cFieldNames fieldNames, cFilter filter, string filterText, Dictionary<string, object> variables, GridType gridType, cDatabaseObject fromRecord, object element, string tabHeaderText, bool isStartDesktopMenu, bool disableGridListFilterCall, cDesign selectedDesign, bool bOpen)
+		{
+			this.Log(string.Format(LoadStartMessage, objectName), null, LogCategory);
+			// Kept untrimmed and unformatted, because filterText is later wrapped in the fulltext
+			// format or cleared; the saved selection filter lookup needs the text exactly as the
+			// caller passed it.
+			string originalFilterText = filterText;
+			using (new TabLoadingIndicator(this.VelrinexDesktop))
+			{
+				try
+				{
+					try
+					{
+						this.TabHeaderText = tabHeaderText;
+						BusyCursor.Set(true);
+						if (gridType == GridType.Default)
+						{
+							this.ObjectCaption = DatabaseObjectNames.GetCaption(connector, objectName);
+						}
+						this.ObjectDescription = DatabaseObjectNames.GetDescription(connector, objectName);
+
+						if (this.VelrinexDesktop != null)
+						{
+							List<string> childObjectNames = null;
+							if (this.supportedGridTypes.Contains(gridType))
+							{
+								childObjectNames = new List<string>();
+								cChildDatabaseObjects childObjects = await DatabaseObjectNames.GetChildObjectsAsync(connector, objectName);
+								if (childObjects != null)
+								{
+									foreach (KeyValuePair<string, cChildDatabaseObject> childObject in childObjects)
+									{
+										childObjectNames.Add(childObject.Value.objectName);
+									}
+								}
+							}
+							await this.VelrinexDesktop.ObjectCache.PreloadAsync(objectName, false, childObjectNames);
+						}
+
+						bool filterFromVariables = false;
+						bool noFilter = filter == null;
+						bool fieldsLoaded = false;
+
+						if (!string.IsNullOrEmpty(filterText))
+						{
+							if (variables == null)
+							{
+								variables = new Dictionary<string, object>();
+							}
+							// Add throws if the caller's dictionary already holds this key, and
+							// the caller's own dictionary is changed, not a copy.
+							variables.Add("velrinex_quicksearch", filterText);
+						}
+
+						// filterText must not be null here; a null value throws at Trim. A
+						// whitespace-only text still went into the variables above, but it is not
+						// turned into a fulltext filter.
+						if (filterText.Trim() != string.Empty)
+						{
+							this.OriginalFiltertext = filterText.Trim();
+							filterText = string.Format(this.FulltextFilterFormat, filterText);
+						}
+
+						this.IsStartDesktopMenu = isStartDesktopMenu;
+						this.IsDirty = false;
+						this.isGroupedView = true;
+						this.FromRecord = fromRecord;
+
+						VelrinexSelectionbox selectionbox = element as VelrinexSelectionbox;
+						if (selectionbox != null)
+						{
+							this.Selectionbox = selectionbox;
+						}
+						else
+						{
+							VelrinexComboBox comboBox = element as VelrinexComboBox;
+							if (comboBox != null)
+							{
+								this.SelectionComboBox = comboBox;
+							}
+						}
+
+						if (this.GridControl.View != null)
+						{
+							this.GridControl.View.PreviewMouseDown += this.OnGridMouseDown;
+							this.GridControl.View.MouseMove += this.OnGridMouseMove;
+						}
+
+						this.LastQuickFilter = null;
+						// Keeps the caller's filter as passed; later replacements of the local
+						// filter do not change this field, and it is what a selected design is
+						// loaded with.
+						this._filter = filter;
+						this.currentGridType = gridType;
+
+						// Drop handlers are added with +=, so calling this again on the same grid
+						// subscribes them a second time, unless they are removed elsewhere. The
+						// same holds for the mouse handlers above.
+						if (this.supportedGridTypes.Contains(gridType))
+						{
+							if (await this.IsDropAllowedAsync(connector, objectName))
+							{
+								this.GridControl.AllowDrop = true;
+								this.GridControl.DragEnter += this.Grid_DragEnter;
+								this.GridControl.Drop += this.Grid_Drop;
+								this.documentGridFlag = true;
+							}
+						}
+
+						if (gridType == GridType.Detail)
+						{
+							this.GridControl.ShowBorder = false;
+						}
+						else
+						{
+							this.GridFulltextFilter.Visibility = Visibility.Collapsed;
+						}
+
+						if (bOpen)
+						{
+							if (this.DataTable != null)
+							{
+								// Detaches the old source and filter before settings and columns
+								// are reloaded, so the old rows are not shown against the new
+								// layout.
+								this.DataTable.DataSource = null;
+								this.DataTable.Filter = null;
+							}
+							await this.LoadObjectSettingsAsync(connector, objectName);
+
+							Tuple<bool, cFieldNames> fieldResult = await this.LoadFieldNamesAsync(connector, objectName, fieldNames);
+							fieldsLoaded = fieldResult.Item1;
+							fieldNames = fieldResult.Item2;
+							await this.LoadColumnsAsync(true);
+
+							if (gridType == GridType.Default && objectName != ExcludedObjectName1 && objectName != ExcludedObjectName2 && objectName != ExcludedObjectName3)
+							{
+								// A dashboard filter only applies when no filter was passed in and
+								// the field names loaded. It replaces the quick-search text, which
+								// is why filterText is cleared first.
+								if (this.ExtensionScript.Length > 0 && fieldsLoaded && noFilter)
+								{
+									JsonElement dashboardVariables = this.GetDashboardVariables();
+									if (dashboardVariables.Properties.ContainsKey(FilterVariableKey))
+									{
+										try
+										{
+											filterText = string.Empty;
+											filter = new Json().Deserialize<cFilter>(dashboardVariables.Properties[FilterVariableKey].ToString());
+											this.SetQuickFilter(filter);
+											this.VelrinexDesktop.IsFilterPanelOpen = false;
+											this.VelrinexDesktop.ApplyGridFilter(this, false);
+											filterFromVariables = true;
+										}
+										catch (Exception ex)
+										{
+											this.LogError(ex, LogCategory);
+											// A bad dashboard filter is reported and skipped, so
+											// the grid still loads without it.
+											MessageBox.ShowEx(string.Concat(FilterErrorText, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+										}
+									}
+								}
+							}
+							else if (gridType == GridType.MultiSelection || gridType == GridType.Selection)
+							{
+								cFilter savedFilter = await this.LoadSelectionFilterAsync(connector, objectName, originalFilterText);
+								if (savedFilter != null)
+								{
+									filter = savedFilter;
+								}
+							}
+						}
+
+						// The old table is disposed before it is replaced, so each call holds only
+						// one live ServerConnectorDataTable.
+						this.DataTable?.Dispose();
+						this.DataTable = new ServerConnectorDataTable(connector, objectName, fieldNames);
+
+						if (gridType == GridType.Detail)
+						{
+							if (!this.IsNewRecord)
+							{
+								// One more row than the limit is fetched, so the grid can tell
+								// that more rows exist. For example, with RowLimit 100 it asks for
+								// 101 rows. ShowAllRows overrides this with -1.
+								this.DataTable.MaxRows = this.RowLimit + 1;
+							}
+							if (this.ShowAllRows)
+							{
+								this.DataTable.MaxRows = -1;
+							}
+						}
+						// A zero MaxRows on a non-detail grid gets the same limit plus one.
+						if (this.DataTable.MaxRows == 0 && gridType != GridType.Detail)
+						{
+							this.DataTable.MaxRows = this.RowLimit + 1;
+						}
+
+						if (bOpen)
+						{
+							GridLoadContext loadContext = new GridLoadContext(this);
+							this.pageIndex = -1;
+
+							// LastQuickFilter was set to null earlier in this call, so the else
+							// branch runs only if something in between set it again.
+							if (this.LastQuickFilter == null)
+							{
+								loadContext.Filter = filter;
+								loadContext.FilterText = filterText;
+								loadContext.FilterFromVariables = filterFromVariables;
+							}
+							else
+							{
+								loadContext.Filter = this.LastQuickFilter;
+								if (this.defaultFilterName != null)
+								{
+									if (loadContext.Filter == null)
+									{
+										loadContext.Filter = new cFilter();
+									}
+									// The default filter name is added only once; an existing
+									// matching comparison stops a duplicate.
+									bool hasDefaultComparison = loadContext.Filter.Comparisons.Any(DelegateCache.SingletonInstance.GetComparisonMatch);
+									if (!string.IsNullOrEmpty(this.defaultFilterName) && !hasDefaultComparison)
+									{
+										loadContext.Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, string.Empty, eFieldComparison.Contains, this.defaultFilterName));
+									}
+								}
+								loadContext.FilterText = null;
+							}
+							this.filterText2 = loadContext.FilterExpression;
+							this.quickFilter = loadContext.Filter;
+							loadContext.LoadColumns = true;
+							loadContext.LoadRows = true;
+
+							// Only the allowed comparisons of the passed filter are kept. An empty
+							// result is stored as null, so the next load takes the first branch.
+							if (this.KeepQuickFilter)
+							{
+								this.LastQuickFilter = new cFilter();
+								if (filter != null)
+								{
+									foreach (cFilterComparison filterComparison in filter.Comparisons.Where(DelegateCache.SingletonInstance.IsAllowedComparison))
+									{
+										this.LastQuickFilter.Comparisons.Add(filterComparison);
+									}
+								}
+								if (this.LastQuickFilter.Comparisons.Count == 0)
+								{
+									this.LastQuickFilter = null;
+								}
+							}
+
+							if (this.ColumnsChanged)
+							{
+								// Pending column changes are saved before a design or extension
+								// can rebuild the layout, so they are not lost.
+								await this.SaveLayoutAsync();
+							}
+
+							if (selectedDesign != null)
+							{
+								this.Log($"{DesignLogPrefix}{selectedDesign.objectName}{DesignLogMiddle}{this.GridName}{DesignLogSuffix}", null, LogCategory);
+								await this.LoadDesignDataAsync(selectedDesign.connector, selectedDesign.objectName, selectedDesign.designName, false, this._filter, variables);
+							}
+							else
+							{
+								if (this.VelrinexDesktop != null && !string.IsNullOrWhiteSpace(this.ExtensionScript))
+								{
+									this.Log(string.Concat(ExtensionLogPrefix, this.GridName, DesignLogSuffix), null, LogCategory);
+									if (gridType == GridType.Default && this.HasExtension)
+									{
+										await this.VelrinexDesktop.RunExtensionAsync(this, this.GridName);
+										await this.VelrinexDesktop.RefreshAsync(null, true);
+										await this.ApplyLayoutAsync();
+									}
+									// Set before RefreshData so the quick-search text survives the
+									// refresh.
+									this.dontDeleteFilterText = true;
+									await this.RefreshData(true, false, variables, noFilter, disableGridListFilterCall, loadContext.FilterExpression);
+								}
+								else
+								{
+									// Reused here to mean "a design supplied the data"; when it is
+									// false, the plain table load runs.
+									fieldsLoaded = false;
+									if (gridType == GridType.Default || gridType == GridType.Detail)
+									{
+										ServerConnectorDataTable designTable = null;
+										if (string.IsNullOrEmpty(this.ExtensionScript))
+										{
+											// A stored design is looked up only when there is no
+											// extension script. Only the first design row is used.
+											designTable = await this.LoadDesignTableAsync(this.DataTable.DesignObjectName);
+										}
+										if (designTable != null && designTable.Rows.Count > 0)
+										{
+											string designConnector = designTable.Rows[0][ConnectorColumn] as string;
+											string designObjectName = designTable.Rows[0][ObjectNameColumn] as string;
+											string designName = designTable.Rows[0][DesignNameColumn] as string;
+											this.Log($"{DesignLogPrefix}{designObjectName}{DesignLogMiddle}{this.GridName}{DesignLogSuffix}", null, LogCategory);
+											await this.LoadDesignDataAsync(designConnector, designObjectName, designName, false, filter, null);
+											fieldsLoaded = true;
+										}
+									}
+									if (!fieldsLoaded)
+									{
+										this.Log(string.Concat(TableLogPrefix, this.GridName, TableLogSuffix), null, LogCategory);
+										await this.LoadTableData(loadContext, true);
+									}
+								}
+								this.UpdateStatus();
+							}
+						}
+					}
+					catch (Exception ex)
+					{
+						this.HandleException(ex, ex.Message, true, LogLevel.Error, LogCategory);
+					}
+				}
+				finally
+				{
+					// Runs even after a failure, so the busy cursor and grouping flag are always
+					// reset and focus goes back to the main window.
+					this.isGroupedView = false;
+					BusyCursor.Set(false);
+					if (VelrinexDesktop != null)
+					{
+						VelrinexDesktop.MainWindow.Focus();
+					}
+				}
+				this.Log(string.Format(LoadEndMessage, objectName), null, LogCategory);
+			}
+		}
+	}
+}

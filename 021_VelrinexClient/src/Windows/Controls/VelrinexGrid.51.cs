@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using DevExpress.Data;
+using DevExpress.Xpf.Bars;
+using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.LayoutControl;
+using Newtonsoft.Json;
+using Velrinex.Client.Common.Classes;
+using Velrinex.Client.Common.DataLayer.ClientDataLayer;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.EventArguments.ControlEvents;
+using Velrinex.Client.Common.EventHandler.ControlEvents;
+using Velrinex.Client.Common.EventArguments;
+using Velrinex.Client.Common.EventHandler;
+using Velrinex.Client.Common.Extensions;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Database;
+using Velrinex.Types;
+using Velrinex.Forms;
+using Velrinex.Client.Common.Typedefs;
+using Velrinex.Client.Common.Extensions.JSON;
+using Velrinex.Client.Common.AppconfigHelper.NET6;
+using Velrinex.Client.Common.FilterFramework;
+using DevExpress.Xpf.Printing;
+using DevExpress.Xpf.RichEdit;
+using DevExpress.Xpf.Docking;
+using Velrinex.Client.Common.PrintingFramework;
+using Velrinex.Client.Windows.Controls.UIControls;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Windows.Extensions;
+using Velrinex.Client.Common.VelrinexBIConnector;
+using Velrinex.DataStructures;
+using System.Windows.Media.Animation;
+using Velrinex.Client.Common.Connector;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Common.Extensions.DotNet;
+using Velrinex.Client.Common.Desktops.Models;
+using Velrinex.Client.Common.PrintingFramework.Base;
+using Velrinex.Client.Common.BusinessLogic.Interfaces;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesktop, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer, ITransversableElement, IFocusableElement, IReportUIGrid
+    {
+        /// <summary>
+        /// Text-filter overload with defaults: forwards filterText with a null structured filter,
+        /// so the shared routine receives exactly one filter form. The caller's element is passed
+        /// through unchanged, and this is the only variant that lets the caller set
+        /// disableGridListFilterCall.
+        /// </summary>
+        public async Task fillGrid(
+            Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector connector,
+            string objectName,
+            cFieldNames fieldNames,
+            string filterText,
+            GridType gridType = GridType.GridNormal,
+            bool bOpen = false,
+            UIElement element = null,
+            ServerConnectorDataTable fromRecord = null,
+            bool isStartDesktopMenu = false,
+            bool disableGridListFilterCall = false)
+        {
+            // Design, tab header text and variables are passed as null, so the load uses no saved
+            // design and no extra variables.
+            await this.fillGrid(
+                connector,
+                objectName,
+                fieldNames,
+                filterText,
+                null,
+                gridType,
+                bOpen,
+                element,
+                fromRecord,
+                isStartDesktopMenu,
+                null,
+                null,
+                null,
+                disableGridListFilterCall);
+        }
+
+        /// <summary>
+        /// Same text-filter load without defaults. The element argument is derived from
+        /// EditorLayout instead of being supplied, and disableGridListFilterCall is always false.
+        /// </summary>
+        public async Task fillGrid(
+            Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector connector,
+            string objectName,
+            cFieldNames fieldNames,
+            string filterText,
+            GridType gridType,
+            bool bOpen,
+            ServerConnectorDataTable fromRecord,
+            bool isStartDesktopMenu)
+        {
+            // When EditorLayout is null, the element passed on is null instead of throwing.
+            // Otherwise the element is the layout's root element at the time of the call.
+            await this.fillGrid(
+                connector,
+                objectName,
+                fieldNames,
+                filterText,
+                null,
+                gridType,
+                bOpen,
+                EditorLayout == null ? null : EditorLayout.getRootLayoutElement(),
+                fromRecord,
+                isStartDesktopMenu,
+                null,
+                null,
+                null,
+                false);
+        }
+
+        /// <summary>
+        /// Private structured-filter overload: filterText is passed as null so the shared routine
+        /// works from the cFilter alone. Design, tab header and variables stay null, and
+        /// disableGridListFilterCall is false.
+        /// </summary>
+        private async Task fillGrid(
+            Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector connector,
+            string objectName,
+            cFieldNames fieldNames,
+            Velrinex.Database.cFilter filter,
+            GridType gridType = GridType.GridNormal,
+            bool bOpen = false,
+            UIElement element = null,
+            ServerConnectorDataTable fromRecord = null,
+            bool isStartDesktopMenu = false)
+        {
+            await this.fillGrid(
+                connector,
+                objectName,
+                fieldNames,
+                null,
+                filter,
+                gridType,
+                bOpen,
+                element,
+                fromRecord,
+                isStartDesktopMenu,
+                null,
+                null,
+                null,
+                false);
+        }
+
+        /// <summary>
+        /// Only public variant that carries a saved design, a tab header text and variables through
+        /// to the shared routine. The element comes from EditorLayout, and
+        /// disableGridListFilterCall is always false.
+        /// </summary>
+        public async Task fillGrid(
+            Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector connector,
+            string objectName,
+            cFieldNames fieldNames,
+            Velrinex.Database.cFilter filter,
+            GridType gridType,
+            bool bOpen,
+            ServerConnectorDataTable fromRecord,
+            bool isStartDesktopMenu,
+            Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel selectedDesign,
+            string tabHeaderText,
+            Dictionary<string, object> variables)
+        {
+            // filterText is null here, so the cFilter is the sole filter, and the null-safe
+            // EditorLayout lookup gives a null element when no layout exists.
+            await this.fillGrid(
+                connector,
+                objectName,
+                fieldNames,
+                null,
+                filter,
+                gridType,
+                bOpen,
+                EditorLayout == null ? null : EditorLayout.getRootLayoutElement(),
+                fromRecord,
+                isStartDesktopMenu,
+                selectedDesign,
+                tabHeaderText,
+                variables,
+                false);
+        }
+
+    }
+}

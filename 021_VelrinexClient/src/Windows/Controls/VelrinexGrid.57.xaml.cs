@@ -1,0 +1,104 @@
+using DevExpress.Xpf.Core;
+using System;
+using System.Collections.Concurrent;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using System.Windows.Threading;
+using Common.Logging;
+using DevExpress.Xpf.Grid;
+using Velrinex.Client.Common.DataLayer.Utils;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
+using Velrinex.Client.Common.DesktopExtensions.DataAccessLayer;
+using Velrinex.Client.Common.DesktopExtensions.PresentationLayer.Classes.Api;
+using Velrinex.Client.Common.DesktopExtensions.PresentationLayer.Classes.Api.E2_VelrinexGrid;
+using Velrinex.Client.Common.DesktopExtensions.PresentationLayer.Classes.Events;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Windows.Controls.UI;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Client.Windows.Helpers.PresentationLayer;
+using Velrinex.Client.Windows.Window.BusinessLogicLayer;
+using Velrinex.Forms;
+using Velrinex.Windows.BusinessLogic;
+using Newtonsoft.Json;
+using Velrinex.Client.Common.Json;
+using DevExpress.Xpf.Grid.TreeList;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Windows.BusinessLogic.ActionManager;
+using Velrinex.Client.Common.DesktopExtensions;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Classes.Api.V3;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Classes.Events;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Classes.Lua;
+
+namespace Velrinex.Client.Windows.Controls;
+
+/// <summary>
+/// Interaction logic for VelrinexGrid.xaml
+/// </summary>
+public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDatabaseObjectContainerBase, IDesktop, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer, ILuaExtensionContainerCore, ITransversableElement, IFocusableElement, IReportUIGrid
+{
+    /// <summary>
+    /// This is async void, so an exception escaping it would go unobserved by any caller and could
+    /// end the process; the catch below keeps every failure inside the method and only logs it.
+    /// </summary>
+    private async void SaveLayoutInBackground()
+    {
+        try
+        {
+            // The layout save goes through ActionQueue, the same queue that row validation uses
+            // and that the refresh tick checks with IsBusy.
+            await ActionQueue.RunAsync(SaveLayoutAsync, true);
+        }
+        catch (Exception ex)
+        {
+            ErrorLogger2.Log(typeof(VelrinexGrid), ex, null, true, LogLevel.Error, "");
+        }
+    }
+
+    /// <summary>
+    /// The same async void rule applies here: every failure is caught, logged, shown to the user,
+    /// and the row is marked invalid.
+    /// </summary>
+    private async void OnValidateRow(object sender, GridRowValidationEventArgs e)
+    {
+        LogWriter.Info(this, "", null, "");
+        try
+        {
+            await ActionQueue.RunAsync(ExportAsync, true);
+        }
+        catch (Exception ex)
+        {
+            LogWriter.Error(this, "", ex, "");
+            MessageBoxService.Show(string.Format(GridResources.ValidationError, ex.Message), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            e.IsValid = false;
+        }
+        LogWriter.Info(this, "", null, "");
+    }
+
+    private async void OnRefreshTimerTick(object sender, EventArgs e)
+    {
+        // The timer is stopped before any await, so a later tick cannot start a second refresh
+        // while this one is still running.
+        refreshTimer.Stop();
+        // A tick that finds queued work skips the refresh rather than waiting behind it in the
+        // queue.
+        if (ActionQueue.IsBusy)
+        {
+            return;
+        }
+        try
+        {
+            // Refresh errors are reported in a message box, while background layout-save errors
+            // are only logged.
+            await RefreshAsync(true, true);
+        }
+        catch (Exception ex)
+        {
+            LogWriter.Error(this, "", ex, "");
+            MessageBoxService.Show(string.Format(GridResources.RefreshError, ex.Message), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+        }
+    }
+}

@@ -1,0 +1,418 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.PopUps;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Client.Windows.Controls.Tab;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Database;
+using Velrinex.Forms;
+using Velrinex.Types;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Represents the grid UI
+    /// </summary>
+    public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesktop, IDesktopUserControlWithSettings, ILuaExtensionContainer, ITransversableElement, IFocusableElement, IReportUIGrid
+    {
+        /// <summary>
+        /// Do not delete the filter when grid (list data) is refreshed by the filter text
+        /// </summary>
+        public bool DontDeleteFilterText
+        {
+            get
+            {
+                return this.dontDeleteFilterText;
+            }
+            set
+            {
+                this.dontDeleteFilterText = value;
+            }
+        }
+
+        /// <summary>
+        /// Interpretes the given filter and returns a Velrinex filter. Nested filters are converted recursively, comparisons without a value are left out.
+        /// </summary>
+        /// <param name="filter">Filter to convert.</param>
+        /// <returns></returns>
+        private cFilter GetVelrinexFilterFromFilter(cFilter filter)
+        {
+            // A null filter gives null back, not an empty filter, so callers must handle both null
+            // and an empty result.
+            if (filter == null)
+            {
+                return null;
+            }
+
+            cFilter newFilter = new();
+
+            // Comparisons are copied in their given order and keep their Link, so the chaining of
+            // the conditions stays the same.
+            foreach (cFilterComparison comparison in filter.Comparisons)
+            {
+                cFilterComparison newComparison = null;
+                if (comparison.SubFilter != null)
+                {
+                    cFilter comparisonFilter = GetVelrinexFilterFromFilter(comparison.SubFilter);
+                    // A sub filter that ends up with no comparisons after conversion is left out,
+                    // so no empty group is sent to the server.
+                    if (comparisonFilter != null && comparisonFilter.Comparisons.Count > 0)
+                    {
+                        newComparison = new cFilterComparison(comparison.Link, GetVelrinexFilterFromFilter(comparison.SubFilter));
+                    }
+                }
+                else
+                {
+                    // Without a ComparisonFieldname the field is compared with a value; otherwise
+                    // it is compared with another field.
+                    if (comparison.ComparisonFieldname == null)
+                    {
+                        newComparison = new cFilterComparison(comparison.Link, comparison.Fieldname, comparison.Comparison, comparison.Value);
+                    }
+                    else
+                    {
+                        newComparison = new cFilterComparison(comparison.Fieldname, comparison.Comparison, comparison.Value, comparison.ComparisonFieldname);
+                    }
+                    // The field-to-field constructor takes no link, so the link is set afterwards
+                    // for both cases.
+                    newComparison.Link = comparison.Link;
+                }
+
+                // Comparisons whose sub filter was dropped are skipped here.
+                if (newComparison == null)
+                {
+                    continue;
+                }
+
+                if (newComparison.SubFilter != null)
+                {
+                    newFilter.Comparisons.Add(newComparison);
+                }
+                else if (newComparison.Comparison == eFieldComparison.IsEmpty || newComparison.Comparison == eFieldComparison.IsNotEmpty || newComparison.Comparison == eFieldComparison.IsNull)
+                {
+                    //These comparisons need no value
+                    newFilter.Comparisons.Add(newComparison);
+                }
+                else if (newComparison.Value != null && newComparison.Value.ToString() != string.Empty)
+                {
+                    // Comparisons with a null value, or one whose text is empty, are left out, so
+                    // a blank filter cell adds no restriction. A value made only of spaces is
+                    // still kept.
+                    newFilter.Comparisons.Add(newComparison);
+                }
+            }
+
+            // The result can hold zero comparisons when every input comparison was dropped.
+            return newFilter;
+        }
+
+        /// <summary>
+        /// Checks if the grid shows the start desktop menu or one of the specially handled objects.
+        /// </summary>
+        private bool IsSpecialObjectType()
+        {
+            // The start desktop menu counts as special even when no DataTable is set.
+            if (IsStartDesktopMenu)
+            {
+                return true;
+            }
+
+            if (DataTable == null)
+            {
+                return false;
+            }
+
+            string baseObjectName = DataTable.Connector.GetBaseObjectName(DataTable.ObjectName);
+            if (string.Equals(baseObjectName, "", StringComparison.OrdinalIgnoreCase))
+            {
+                return true;
+            }
+
+            if (string.Equals(DataTable.ObjectName, "", StringComparison.OrdinalIgnoreCase))
+            {
+                return true;
+            }
+
+            if (string.Equals(DataTable.ObjectName, "", StringComparison.OrdinalIgnoreCase))
+            {
+                return true;
+            }
+
+            return string.Equals(baseObjectName, "", StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// Shows the given object in the grid.
+        /// </summary>
+        /// <param name="connector">Server connector.</param>
+        /// <param name="objectName">Object name.</param>
+        /// <param name="fieldNames">Fieldnames of the the object to load.</param>
+        /// <param name="filterText">Current filter text.</param>
+        /// <param name="filter">Filter data.</param>
+        /// <param name="gridType">Grid type (list or capacity).</param>
+        /// <param name="bOpen">Instantly opens the grid.</param>
+        /// <param name="element">UI element of an extension.</param>
+        /// <param name="fromRecord">If this is neccessary to load the object from a recordnumber or with a recordname.</param>
+        /// <param name="isStartDesktopMenu">If grid object is the start desktop menu.</param>
+        /// <param name="selectedDesign">Design name and GUID to load after this.</param>
+        /// <param name="tabHeaderText">Name of desktop extension working item tab header.</param>
+        /// <param name="variables">Variable storage that is filled by setting.</param>
+        /// <param name="forDropDownGrid">The content is shown in a dropdown grid.</param>
+        /// <exception cref="Exception">Known exceptions are handled.</exception>
+        private async Task ShowObject(IServerConnector connector, string objectName, cFieldNames fieldNames, string filterText, cFilter filter, GridType gridType, bool bOpen, UIElement element, ServerConnectorDataTable fromRecord, bool isStartDesktopMenu, SettingObjectModel? selectedDesign = null, string tabHeaderText = null, Dictionary<string, object>? variables = null, bool forDropDownGrid = false)
+        {
+            try
+            {
+                GridFulltextFilter.Visibility = Visibility.Collapsed;
+                // The design fix filter is marked active only when a default filter exists, and
+                // that filter is passed as the design filter.
+                ServerConnectorDataTable dt = new(connector, objectName, fieldNames, isDesignFixFilterActive: defaultFilter != null, designFilter: defaultFilter);
+                this.DataTable = dt;
+                // The field is passed by ref, so the load can change isDesignFixFilterActive for
+                // this grid.
+                await DataTable.LoadDataTable(ref isDesignFixFilterActive, fromRecord);
+            }
+            catch (Exception)
+            {
+                // Failures are swallowed without logging; if the assignment above already ran, the
+                // grid keeps the new, possibly unloaded, DataTable.
+                return;
+            }
+        }
+
+        /// <summary>
+        /// Sets the datatable of this grid.
+        /// </summary>
+        /// <param name="connector">Server connector.</param>
+        /// <param name="objectName">Object name.</param>
+        /// <param name="fieldNames">Fieldnames to load.</param>
+        public void SetDataTable(IServerConnector connector, string objectName, cFieldNames fieldNames)
+        {
+            // This only sets the table; no data is loaded here.
+            this.DataTable = new(connector, objectName, fieldNames);
+            GridFulltextFilter.Visibility = Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// Shows the given object in the grid (this function will be startet async).
+        /// </summary>
+        /// <param name="connector">Server connector.</param>
+        /// <param name="objectName">Object name.</param>
+        /// <param name="fieldNames">Fieldnames of the the object to load.</param>
+        /// <param name="filterText">Current filter text.</param>
+        /// <param name="filter">Filter data.</param>
+        /// <param name="gridType">Grid type (list or capacity).</param>
+        /// <param name="bOpen">Instantly opens the grid.</param>
+        /// <param name="element">UI element of an extension.</param>
+        /// <param name="fromRecord">If this is neccessary to load the object from a recordnumber or with a recordname.</param>
+        /// <param name="isStartDesktopMenu">If grid object is the start desktop menu.</param>
+        /// <param name="selectedDesign">Design name and GUID to load after this.</param>
+        /// <param name="tabHeaderText">Name of desktop extension working item tab header.</param>
+        /// <param name="variables">Variable storage that is filled by setting.</param>
+        /// <param name="disableGridListFilterCall">Disables the filter call of the gridlist.</param>
+        /// <exception cref="Exception">Known exceptions are handled.</exception>
+        private async Task ShowObjectAsync(IServerConnector connector, string objectName, cFieldNames fieldNames, string filterText, cFilter filter, GridType gridType, bool bOpen, UIElement element, ServerConnectorDataTable fromRecord, bool isStartDesktopMenu, SettingObjectModel? selectedDesign = null, string tabHeaderText = null, Dictionary<string, object>? variables = null, bool disableGridListFilterCall = false)
+        {
+            try
+            {
+                // The filter text is set before the table is created, so it is already in place
+                // when the load runs.
+                FilterString = filterText;
+
+                ServerConnectorDataTable dt = new(connector, objectName, fieldNames, isDesignFixFilterActive: defaultFilter != null, designFilter: defaultFilter);
+                this.DataTable = dt;
+
+                GridFulltextFilter.Visibility = Visibility.Collapsed;
+            }
+            catch (Exception ex)
+            {
+                // Creating the table is logged on failure, and the load is not attempted.
+                new _Logger().LogClientServerException(Screen.FindScreenFromGridWithResult(this), ex);
+                return;
+            }
+
+            try
+            {
+                await DataTable.LoadDataTable(ref isDesignFixFilterActive, fromRecord);
+            }
+            catch (Exception)
+            {
+                // Load failures end the call silently, without logging.
+                return;
+            }
+        }
+
+        /// <summary>
+        /// Changes the design of the grid list by design GUID.
+        /// </summary>
+        /// <param name="designGUID">Design GUID.</param>
+        /// <param name="designName">Design name</param>
+        /// <param name="designValue">Design value</param>
+        /// <param name="forceChange">Forces to change the design, ignores the current design</param>
+        /// <param name="filter">Filter for selecting the design</param>
+        /// <param name="variables">
+        /// Variable storage that is filled by setting.
+        /// </param>
+        /// <returns></returns>
+        public async Task ChangeDesign(string designGUID, string? designName = null, string? designValue = null, bool forceChange = false, cFilter? filter = null, Dictionary<string, object>? variables = null)
+        {
+            // The grid list filter is cleared before the tooltips of the tab container are cleaned
+            // up.
+            GridListFilter = null;
+
+            if (TableTabContainer != null)
+            {
+                TableTabContainer.CleanupTooltips();
+            }
+        }
+
+        /// <summary>
+        /// Either loads or updates the design data.
+        /// </summary>
+        /// <param name="designName">Design name.</param>
+        /// <param name="designValue">Design value.</param>
+        /// <param name="variables">Variable storage that is filled by setting.</param>
+        /// <exception cref="Exception">Known exceptions are handled.</exception>
+        public async Task LoadDesign(string? designName, string? designValue, Dictionary<string, object>? variables = null)
+        {
+            // Only tables that implement IServerConnectorTable have a design controller; for any
+            // other table currentDesign stays unchanged.
+            if (DataTable is IServerConnectorTable serverConnectorTable)
+            {
+                currentDesign = serverConnectorTable.ConnectedObject.DesignController.LoadDesign(designName, designValue, variables);
+            }
+        }
+
+        /// <summary>
+        /// Runs when the grid has been loaded.
+        /// </summary>
+        private async void HandleGridLoaded(object? s, EventArgs? e)
+        {
+        }
+
+        /// <summary>
+        /// Refreshes grid after loading object from thread
+        /// </summary>
+        private async Task RefreshGridAfterLoadingFromThread(GridLoadContext parameters)
+        {
+            await LoadTableData(parameters);
+        }
+
+        /// <summary>
+        /// Creates the grid from the given datatable (this function will be startet async).
+        /// </summary>
+        /// <param name="parameters">Parameters to use.</param>
+        /// <param name="setColumns">If columns should be set.</param>
+        /// <exception cref="Exception">Known exceptions are handled.</exception>
+        private async Task LoadTableData(GridLoadContext parameters, bool setColumns = true)
+        {
+            // The grid, the parameters and their table must all be present, otherwise nothing is
+            // loaded.
+            if (DataTable == null || parameters == null || parameters.DataTable == null)
+            {
+                return;
+            }
+
+            try
+            {
+                // The data is fetched off the UI thread. The current design GUID is passed as a
+                // string, or null when there is no design or no GUID.
+                DataTableData data = await Task.Run(() => dataLayer.GetDataTableData(parameters, (CurrentDesign != null && CurrentDesign.Guid != null) ? CurrentDesign.Guid.ToString() : null));
+                //Workaround: Better would be a restart of the extension to avoid this parameters are assigned here from scheduling view in reservation
+                if (parameters.DataTable.Columns.Contains("IDSchedulereservation_workers") && DataTable.Columns.Contains("IDSchedulereservation_workers"))
+                {
+                    // When both the parameter table and the current table carry one of these
+                    // reservation columns, the parameters take over the newly loaded table.
+                    parameters.DataTable = data.DataTable;
+                }
+                else if (parameters.DataTable.Columns.Contains("IDSchedulereservation_room") && DataTable.Columns.Contains("IDSchedulereservation_room"))
+                {
+                    parameters.DataTable = data.DataTable;
+                }
+                else if (parameters.DataTable.Columns.Contains("IDSchedulereservation_rooms") && DataTable.Columns.Contains("IDSchedulereservation_rooms"))
+                {
+                    parameters.DataTable = data.DataTable;
+                }
+                else if (parameters.DataTable.Columns.Contains("reservation_room") && DataTable.Columns.Contains("IDSchedulereservation_rooms"))
+                {
+                    parameters.DataTable = data.DataTable;
+                }
+                else if (parameters.DataTable.Columns.Contains("reservation_workers") && DataTable.Columns.Contains("IDSchedulereservation_workers"))
+                {
+                    parameters.DataTable = data.DataTable;
+                }
+
+                //filterText could be set in query parameters
+                if (!string.IsNullOrEmpty(data.FilterText))
+                {
+                    // Filter text from the loaded data overwrites the current text only when it is
+                    // not empty, so an existing filter stays in place otherwise.
+                    FilterString = data.FilterText;
+                }
+
+                // The grid switches to a converted copy of the loaded table, and the columns are
+                // cleared so they can be rebuilt for it.
+                DataTable = DataTableConverter.ConvertToServerConnectorDataTable(data.DataTable);
+                this.Columns.Clear();
+
+                // The last focused cell belongs to the old data, so it is reset, and the displayed
+                // columns are marked for an update.
+                compressedDataLastFocusedCell = null;
+                updateDisplayedColumns = true;
+
+                if (ItemDescription != null && ItemDescription.DataContext != null && ItemDescription.DataContext is DescriptionTextModel)
+                {
+                    DescriptionTextModel uc = (DescriptionTextModel)ItemDescription.DataContext;
+                    // The table Tag is cast to string here; if it holds another type, the cast
+                    // throws and the exception is logged below.
+                    uc.Filter((string)DataTable.Tag);
+                }
+
+                SetPrintButtonEnableDisable();
+            }
+            catch (Exception ex)
+            {
+                // Errors are logged with the screen of this grid and not rethrown, so the grid
+                // keeps whatever state it reached before the error.
+                new _Logger().LogClientServerException(Screen.FindScreenFromGridWithResult(this), ex);
+            }
+        }
+
+        /// <summary>
+        /// Removes the extra row that was loaded to detect a further page and marks that a next page exists.
+        /// </summary>
+        private void UpdatePageButtons()
+        {
+            // The page is loaded with one row more than PageSize, so a count of exactly PageSize +
+            // 1 means a further page exists. With PageSize 50, a RecordCount of 51 goes on; 50 or
+            // 30 leaves the table as it is.
+            if (DataTable.RecordCount != PageSize + 1)
+            {
+                return;
+            }
+
+            // This guards the removal, so a table that already holds PageSize rows or fewer keeps
+            // every row. Calling this a second time on the same data never drops a real record.
+            if (DataTable.DataTable.Rows.Count <= PageSize)
+            {
+                return;
+            }
+
+            // The last row is the extra one loaded only to detect the next page, so it is removed
+            // before it is shown. HasNextPage is only set to true here and is never reset to false
+            // in this method.
+            DataTable.DataTable.Rows.RemoveAt(DataTable.DataTable.Rows.Count - 1);
+            HasNextPage = true;
+        }
+    }
+}

@@ -1,0 +1,456 @@
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls;
+using Velrinex.Client.Controls.Dashboard.Models;
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Threading.Tasks;
+using DevExpress.Xpf.Grid;
+using DevExpress.Data;
+using DevExpress.Xpf.WindowsUI;
+using DevExpress.Xpf.Utils;
+using DevExpress.Xpf.Printing;
+using DevExpress.Xpf.Grid.Printing;
+using DevExpress.Printing;
+
+using Velrinex.Client.Windows.Controls.DefaultControls;
+
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf;
+using System.Windows.Interop;
+using Velrinex.Client.Common.DataLayer.DataMembers;
+using DevExpress.Xpf.NavBar;
+using Velrinex.Client.Common.DataLayer.DataMembers.EnumTexts;
+using DevExpress.Xpf.Editors.Popups;
+using System.Windows.Markup;
+using Velrinex.Client.Windows.Controls.Events;
+using DevExpress.XtraRichEdit;
+using Microsoft.Win32;
+using Velrinex.Client.Common.ServerConnector.ServerSubscriber;
+using Velrinex.Client.Common.DataLayer.DataLogic_SC_AdvancedLogic;
+using Velrinex.Client.Common.DataLayer.ServerClasses.Connector;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.IO;
+using Velrinex.Client.Common.DataLayer.ConfigurationValues.Values;
+using DevExpress.Xpf.Docking;
+using Velrinex.Client.Windows.Controls.ClientFilter;
+using DevExpress.Xpf.Editors;
+using DevExpress.XtraEditors;
+using DevExpress.Xpf.Charts;
+using DevExpress.XtraScheduler;
+using DevExpress.XtraScheduler.Xmpp;
+using DevExpress.Xpf.RichEdit;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Classes;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using HorizontalAlignment = System.Windows.HorizontalAlignment;
+using VerticalAlignment = System.Windows.VerticalAlignment;
+using DevExpress.DataProcessing;
+using DevExpress.Xpf.PivotGrid;
+using DevExpress.Xpf.PivotGrid.QueryMode;
+using DevExpress.Xpf.Core.ConditionalFormatting;
+using static DevExpress.Xpf.Grid.GridColumn;
+using DevExpress.Serialization;
+using DevExpress.Xpf.Printing.Native;
+using System.Windows.Xps;
+using DevExpress.Mvvm.UI;
+using Velrinex.Client.Common.ServerConnector.ServerClasses;
+using System.Windows.Controls.Ribbon;
+using DevExpress.Mvvm;
+using System.Windows.Threading;
+using System.Security.Cryptography;
+using Velrinex.FormsDesigner.Classes;
+using Newtonsoft.Json;
+using Velrinex.Client.Common.ServerConnector.Classes;
+using Velrinex.Client.Common.DataLayer.ServerClasses.Exceptions;
+using Velrinex.Client.Windows.Controls.ReportGenerator;
+using Velrinex.Client.Common.Parsing.MParser;
+using Velrinex.Client.Common.DataLayer.ServerClasses.Exceptions.ExceptionHandlers;
+using Velrinex.Client.Common.DataLayer.ServerClasses.Exceptions.ExceptionHandlerCalls;
+using Velrinex.Client.Common.DataLayer.ServerClasses.Exceptions.EmailLogHandler;
+using System.Xml.Serialization;
+using Velrinex.Client.Common.DataLayer.DataLayerHandler_SC_AdvancedLogic;
+using Velrinex.Client.Controls.SQLCompletion;
+using ActiproSoftware.Text.CodeCompletion;
+using ActiproSoftware.Windows.Controls.SyntaxEditor;
+using ActiproSoftware.Text.Searching;
+using ActiproSoftware.Windows.Controls.SyntaxEditor.Commands;
+using ActiproSoftware.Windows.Controls.SyntaxEditor.Highlighting;
+using ActiproSoftware.Text.Operations;
+using Common.Logging;
+using Velrinex.Client.Controls.SQLCompletion.SQLParser;
+using DevExpress.Xpf.Layout;
+using DevExpress.Xpf.Charts.SwiftPlot;
+using Velrinex.Client.Controls.Dashboard;
+using Velrinex.Client.Common.DataLayer.DataMembers.Velrinex;
+using Velrinex.Client.Common.DataLayer.DataMembers.Velrinex.DesignCmds;
+using Velrinex.Client.Common.DataLayer.DataProviders.Velrinex;
+using Velrinex.Client.Common.DataLayer.DataProviders.Velrinex.DesignCmds;
+using Velrinex.Client.Common.DataLayer.ServerClasses.Events;
+using Velrinex.Client.Common.DataLayer.ServerClasses.Events.EventTypes;
+using Velrinex.Client.Common.DataLayer.ServerClasses.Exceptions.ExceptionHandlers.CustomExceptionHandlers;
+using Velrinex.Client.Common.DesktopExtensions;
+using Velrinex.Client.Common.DesktopExtensions.Classes;
+using Velrinex.Client.Common.DesktopExtensions.Entities;
+using Velrinex.Client.Common.DesktopExtensions.Interfaces;
+using Velrinex.Client.Common.Events;
+using Velrinex.Client.Common.EventsArgs;
+using Velrinex.Client.Common.IO.FilesStorage;
+using Velrinex.Client.Common.IO.Interfaces;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Common.ServerConnector.ServerClasses.Events;
+using Velrinex.Client.Common.ServerConnector.ServerClasses.Queries;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Windows.Controls.ComponentModel;
+using Velrinex.Client.Windows.Controls.ControlBorders;
+using Velrinex.Client.Windows.Controls.CustomUI;
+using Velrinex.Client.Windows.Controls.DefaultControls.Desktop;
+using Velrinex.Client.Windows.Controls.DefaultControls.Resources;
+using Velrinex.Client.Windows.Controls.Dialogs;
+using Velrinex.Client.Windows.Controls.Events.ContextMenuEventArgs;
+using Velrinex.Client.Windows.Controls.Events.WindowsBarEventArgs;
+using Velrinex.Client.Windows.Controls.Extensions;
+using Velrinex.Client.Windows.Controls.FileExplorer;
+using Velrinex.Client.Windows.Controls.GridEditControls;
+using Velrinex.Client.Windows.Controls.Helpers;
+using Velrinex.Client.Windows.Controls.Helpers.Classes;
+using Velrinex.Client.Windows.Controls.Helpers.EncryptionHelper;
+using Velrinex.Client.Windows.Controls.Helpers.FlagCaptureHelper.Views;
+using Velrinex.Client.Windows.Controls.Helpers.GlobalGridState;
+using Velrinex.Client.Windows.Controls.Helpers.GridEditControls;
+using Velrinex.Client.Windows.Controls.Helpers.SelectedGridSettings;
+using Velrinex.Client.Windows.Controls.Helpers.StatusBarEvents;
+using Velrinex.Client.Windows.Controls.Interface;
+using Velrinex.Client.Windows.Controls.Interfaces;
+using Velrinex.Client.Windows.Controls.Messenger;
+using Velrinex.Client.Windows.Controls.VelrinexScorecard;
+using Velrinex.Client.Windows.Controls.VelrinexScorecard.Models;
+using Velrinex.Client.Windows.Controls.QueryChecker;
+using Velrinex.Client.Windows.Controls.Reporting;
+using Velrinex.Client.Windows.Controls.Reporting.Classes.DesignCommands;
+using Velrinex.Client.Windows.Controls.Reporting.Classes.DesignTypes;
+using Velrinex.Client.Windows.Controls.Reporting.Controls;
+using Velrinex.Client.Windows.Controls.Reporting.Controls.Objects;
+using Velrinex.Client.Windows.Controls.Reporting.Controls.Objects.Blocks;
+using Velrinex.Client.Windows.Controls.Reporting.Database;
+using Velrinex.Client.Windows.Controls.Reporting.DesignTypes;
+using Velrinex.Client.Windows.Controls.Reporting.Dialogs;
+using Velrinex.Client.Windows.Controls.Rules;
+using Velrinex.Client.Windows.Controls.Services;
+using Velrinex.Client.Windows.Controls.Setting;
+using Velrinex.Client.Windows.Controls.SQLCompletion;
+using Velrinex.Client.Windows.Controls.SQLCompletion.Classes;
+using Velrinex.Client.Windows.Controls.SQLCompletion.Dialogs;
+using Velrinex.Client.Windows.Controls.SQLCompletion.Models;
+using Velrinex.Client.Windows.Controls.super;
+using Velrinex.Client.Windows.Controls.SyncControls;
+using Velrinex.Client.Windows.Controls.SyncControls.ControlBeats;
+using Velrinex.Client.Windows.Controls.Tools;
+using Velrinex.Client.Windows.Controls.Tools.Classes;
+using Velrinex.Client.Windows.Controls.Tools.Converters;
+using Velrinex.Client.Windows.Controls.Tools.ImportMBP.Classes;
+using Velrinex.Client.Windows.Controls.Tools.ToolBarDataElements;
+using Velrinex.Client.Windows.Controls.ViewModels;
+using Velrinex.Client.Windows.Controls.ViewModels.Reporting;
+using Velrinex.Client.Windows.Controls.Windows;
+using Velrinex.Client.Windows.Controls.Windows.AccountingDialogs;
+using Velrinex.Client.Windows.Controls.Windows.BarcodeLabels;
+using Velrinex.Client.Windows.Controls.Windows.Dialogs;
+using Velrinex.Client.Windows.Controls.Windows.GridViews;
+using Velrinex.Client.Windows.Controls.Windows.GridViews.DefaultGridViews;
+using Velrinex.Client.Windows.Controls.Windows.Workspace;
+using Velrinex.Client.Windows.Controls.Windows.Workspace.DataSetCopy;
+using Velrinex.Client.Windows.Controls.Windows.Workspace.FormDesign;
+using Velrinex.Client.Windows.Controls.Windows.Workspace.ImportGenerator;
+using Velrinex.Client.Windows.Controls.Windows.Workspace.IONMandantSelector;
+using Velrinex.Client.Windows.Controls.Windows.Workspace.Monitor;
+using Velrinex.Client.Windows.Controls.Windows.Workspace.SoftwareUsage;
+using Velrinex.Client.Windows.ControlsV2;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Database;
+using Velrinex.Forms;
+using Velrinex.Shared.Database.IONGlobals;
+using Velrinex.Shared.Json;
+using Velrinex.Types;
+using Newtonsoft.Json.Linq;
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDatabaseObjectContainerBase, IDesktop, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer, ILuaExtensionContainerCore, ITransversableElement, IFocusableElement, IReportUIGrid
+    {
+        /// <summary>
+        /// Stores the open parameters in fields, then builds the form-type caches on a thread-pool
+        /// task. This overload stores filter but not filterText, and it passes true as the last
+        /// cache argument.
+        /// </summary>
+        public async Task ShowObject(IServerConnector connector, string objectName, cFieldNames fieldNames, cFilter filter, GridType gridType, bool bOpen, UIElement element, ServerConnectorDataTable fromRecord, bool isStartDesktopMenu)
+        {
+            this.connector = connector;
+            this.objectName = objectName;
+            this.fieldNames = fieldNames;
+            this.filter = filter;
+            this.gridType = gridType;
+            this.bOpen = bOpen;
+            this.element = element;
+            this.fromRecord = fromRecord;
+            this.isStartDesktopMenu = isStartDesktopMenu;
+
+            // The cache call is synchronous, so it is wrapped in a task to keep the calling thread
+            // free. The fields above are assigned before the await, so they are already set when
+            // the task starts.
+            await Task.Factory.StartNew(() =>
+            {
+                VelrinexGridDBO.CreateCachesForFormtype(connector, objectName, gridType, true);
+            });
+        }
+
+        /// <summary>
+        /// Same field assignments as the filter overload of ShowObject, but it awaits the async
+        /// cache builder directly instead of using a worker task.
+        /// </summary>
+        public async Task ShowObjectAsync(IServerConnector connector, string objectName, cFieldNames fieldNames, cFilter filter, GridType gridType, bool bOpen, UIElement element, ServerConnectorDataTable fromRecord, bool isStartDesktopMenu)
+        {
+            this.connector = connector;
+            this.objectName = objectName;
+            this.fieldNames = fieldNames;
+            this.filter = filter;
+            this.gridType = gridType;
+            this.bOpen = bOpen;
+            this.element = element;
+            this.fromRecord = fromRecord;
+            this.isStartDesktopMenu = isStartDesktopMenu;
+
+            await VelrinexGridDBO.CreateCachesForFormtypeAsync(connector, objectName, gridType, true);
+        }
+
+        /// <summary>
+        /// Text-filter variant: it sets filterText and leaves filter as it was. The cache call
+        /// takes the shorter argument list without the trailing true.
+        /// </summary>
+        public async Task ShowObject(IServerConnector connector, string objectName, cFieldNames fieldNames, string filterText, GridType gridType, bool bOpen, UIElement element, ServerConnectorDataTable fromRecord, bool isStartDesktopMenu)
+        {
+            this.connector = connector;
+            this.objectName = objectName;
+            this.fieldNames = fieldNames;
+            this.filterText = filterText;
+            this.gridType = gridType;
+            this.bOpen = bOpen;
+            this.element = element;
+            this.fromRecord = fromRecord;
+            this.isStartDesktopMenu = isStartDesktopMenu;
+
+            await Task.Factory.StartNew(() =>
+            {
+                VelrinexGridDBO.CreateCachesForFormtype(connector, objectName, gridType);
+            });
+        }
+
+        /// <summary>
+        /// disableGridListFilterCall is stored on every call, so omitting the argument resets it to
+        /// false.
+        /// </summary>
+        public async Task ShowObjectAsync(IServerConnector connector, string objectName, cFieldNames fieldNames, string filterText, GridType gridType, bool bOpen, UIElement element, ServerConnectorDataTable fromRecord, bool isStartDesktopMenu, bool disableGridListFilterCall = false)
+        {
+            this.connector = connector;
+            this.objectName = objectName;
+            this.fieldNames = fieldNames;
+            this.filterText = filterText;
+            this.gridType = gridType;
+            this.bOpen = bOpen;
+            this.element = element;
+            this.fromRecord = fromRecord;
+            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.disableGridListFilterCall = disableGridListFilterCall;
+
+            await VelrinexGridDBO.CreateCachesForFormtypeAsync(connector, objectName, gridType);
+        }
+
+        /// <summary>
+        /// This overload takes no UIElement, so element keeps whatever value it already had. It
+        /// builds caches through the grid-record variant.
+        /// </summary>
+        public async Task ShowObject(IServerConnector connector, string objectName, cFieldNames fieldNames, string filterText, GridType gridType, bool bOpen, ServerConnectorDataTable fromRecord, bool isStartDesktopMenu)
+        {
+            this.connector = connector;
+            this.objectName = objectName;
+            this.fieldNames = fieldNames;
+            this.filterText = filterText;
+            this.gridType = gridType;
+            this.bOpen = bOpen;
+            this.fromRecord = fromRecord;
+            this.isStartDesktopMenu = isStartDesktopMenu;
+
+            await Task.Factory.StartNew(() =>
+            {
+                VelrinexGridDBO.CreateCachesForFormtypeWhenGridRecord(connector, objectName, gridType);
+            });
+        }
+
+        public async Task ShowObjectAsync(IServerConnector connector, string objectName, cFieldNames fieldNames, string filterText, GridType gridType, bool bOpen, ServerConnectorDataTable fromRecord, bool isStartDesktopMenu)
+        {
+            this.connector = connector;
+            this.objectName = objectName;
+            this.fieldNames = fieldNames;
+            this.filterText = filterText;
+            this.gridType = gridType;
+            this.bOpen = bOpen;
+            this.fromRecord = fromRecord;
+            this.isStartDesktopMenu = isStartDesktopMenu;
+
+            await VelrinexGridDBO.CreateCachesForFormtypeWhenGridRecordAsync(connector, objectName, gridType);
+        }
+
+        /// <summary>
+        /// Besides the common fields, this overload overwrites selectedDesign, tabHeaderText,
+        /// variables and forDropDownGrid on every call. Any of them left out becomes null or false,
+        /// and earlier values are not kept.
+        /// </summary>
+        public async Task ShowObject(IServerConnector connector, string objectName, cFieldNames fieldNames, cFilter filter, GridType gridType, bool bOpen, ServerConnectorDataTable fromRecord, bool isStartDesktopMenu, SettingObjectModel selectedDesign = null, string tabHeaderText = null, Dictionary<string, object> variables = null, bool forDropDownGrid = false)
+        {
+            this.connector = connector;
+            this.objectName = objectName;
+            this.fieldNames = fieldNames;
+            this.filter = filter;
+            this.gridType = gridType;
+            this.bOpen = bOpen;
+            this.fromRecord = fromRecord;
+            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.selectedDesign = selectedDesign;
+            this.tabHeaderText = tabHeaderText;
+            this.variables = variables;
+            this.forDropDownGrid = forDropDownGrid;
+
+            // Uses the element-record cache builder with a process indicator, run on a worker
+            // task.
+            await Task.Factory.StartNew(() =>
+            {
+                VelrinexGridDBO.CreateCachesForFormtypeWhenElementRecordWithProcessIndicator(connector, objectName, gridType);
+            });
+        }
+
+        /// <summary>
+        /// Mirrors the overload above but has no forDropDownGrid parameter, so that field keeps its
+        /// previous value.
+        /// </summary>
+        public async Task ShowObjectAsync(IServerConnector connector, string objectName, cFieldNames fieldNames, cFilter filter, GridType gridType, bool bOpen, ServerConnectorDataTable fromRecord, bool isStartDesktopMenu, SettingObjectModel selectedDesign = null, string tabHeaderText = null, Dictionary<string, object> variables = null)
+        {
+            this.connector = connector;
+            this.objectName = objectName;
+            this.fieldNames = fieldNames;
+            this.filter = filter;
+            this.gridType = gridType;
+            this.bOpen = bOpen;
+            this.fromRecord = fromRecord;
+            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.selectedDesign = selectedDesign;
+            this.tabHeaderText = tabHeaderText;
+            this.variables = variables;
+
+            await VelrinexGridDBO.CreateCachesForFormtypeWhenElementRecordWithProcessIndicatorAsync(connector, objectName, gridType);
+        }
+
+        /// <summary>
+        /// The BI variant stores aggregateFields, dynamicQueryParameters and biObject. It does not
+        /// assign gridType, bOpen, element or fromRecord, so those keep the values from any earlier
+        /// call. The bIObjectName and orderBy parameters are not stored here.
+        /// </summary>
+        public async Task ShowObjectBI(VelrinexBIObject biObject, IServerConnector connector, string objectName, string bIObjectName, cFieldNames fieldNames, cFilter filter, cOrderBy orderBy, cAggregateFields aggregateFields, DynamicQueryParameters dynamicQueryParameters)
+        {
+            this.connector = connector;
+            this.fieldNames = fieldNames;
+            this.filter = filter;
+            this.objectName = objectName;
+            this.aggregateFields = aggregateFields;
+            this.dynamicQueryParameters = dynamicQueryParameters;
+            this.biObject = biObject;
+
+            // The BI cache builder takes only the connector and object name, with no grid type.
+            await Task.Factory.StartNew(() =>
+            {
+                VelrinexGridDBO.CreateCachesForFormtypeBI(connector, objectName);
+            });
+        }
+
+        /// <summary>
+        /// Saves the current layout under SettingName, then records it as the last saved layout.
+        /// Both early returns leave LastSavedLayout unchanged.
+        /// </summary>
+        public void SaveSetting()
+        {
+            // The DataTable property is read once into a local so that the null check and the
+            // Connector read use the same instance.
+            ServerConnectorDataTable dataTable = DataTable;
+            IServerConnector dataConnector = dataTable != null ? dataTable.Connector : null;
+            // Without a data table or connector there is no server to save to, so the method does
+            // nothing.
+            if (dataConnector == null)
+            {
+                return;
+            }
+
+            // A data-bound grid is never saved. No server call is made and LastSavedLayout is not
+            // touched.
+            if (isDataBound)
+            {
+                return;
+            }
+
+            string strLayout = GetLayoutXml();
+            DataTable.SettingsConnector.SaveFormSetting(DataTable.ObjectName, true, true, SettingName, strLayout, string.Empty);
+
+            // The local layout cache is updated only when the grid type is below GridType.Element
+            // or above GridType.BI. Types inside that range are saved to the server only. This
+            // comparison depends on the numeric order of the GridType enum, so reordering or
+            // inserting members shifts which types reach the cache.
+            if (currentGridType < GridType.Element || currentGridType > GridType.BI)
+            {
+                Desktop.LayoutCache.SetLayout(DataTable.ObjectName, strLayout);
+            }
+
+            // LastSavedLayout is assigned only after SaveFormSetting has returned. If that call
+            // throws, the stored value still holds the previous layout.
+            LastSavedLayout = strLayout;
+        }
+
+        /// <summary>
+        /// Saves the layout under one of two fixed selection keys instead of SettingName. The local
+        /// layout cache is never updated here.
+        /// </summary>
+        public void SaveSelectionGridSetting()
+        {
+            // The same guard as in SaveSetting. The method returns without saving when there is no
+            // connector or the grid is data-bound.
+            ServerConnectorDataTable dataTable = DataTable;
+            IServerConnector dataConnector = dataTable != null ? dataTable.Connector : null;
+            if (dataConnector == null)
+            {
+                return;
+            }
+
+            if (isDataBound)
+            {
+                return;
+            }
+
+            string strLayout = GetLayoutXml();
+            // A Selection grid that HasKeyLayout saves under KEY_LAYOUT_SETTINGS_KEY. Every other
+            // case, including non-Selection grids, falls through to STANDARD_LAYOUT_SETTINGS_KEY.
+            if (currentGridType == GridType.Selection && HasKeyLayout)
+            {
+                DataTable.SettingsConnector.SaveFormSetting(DataTable.ObjectName, true, true, SelectedFormSetting.KEY_LAYOUT_SETTINGS_KEY, strLayout, string.Empty);
+            }
+            else
+            {
+                DataTable.SettingsConnector.SaveFormSetting(DataTable.ObjectName, true, true, SelectedFormSetting.STANDARD_LAYOUT_SETTINGS_KEY, strLayout, string.Empty);
+            }
+
+            // The value is recorded whichever key was used, so later comparisons cannot tell which
+            // of the two keys holds this layout.
+            LastSavedLayout = strLayout;
+        }
+    }
+}

@@ -1,0 +1,1 @@
+namespace Velrinex.Client.Windows.Controls;

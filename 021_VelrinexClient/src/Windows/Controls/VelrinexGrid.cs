@@ -1,0 +1,486 @@
+using DevExpress.Xpf.Grid;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
+using Velrinex.Client.Common.Exceptions;
+using Velrinex.Client.Common.Helpers;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
+using Velrinex.Client.Controls.Dashboard.ViewModels.Report;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using Velrinex.Client.Windows.Controls.Helper;
+using Velrinex.Client.Windows.Controls.Helpers;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Database;
+using Velrinex.Forms;
+using Velrinex.Types;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Threading;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaktionslogik für VelrinexGrid.xaml
+    /// </summary>
+    public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesktop, IDesktopUserControlWithSettings, ILuaExtensionContainer, ITransversableElement, IFocusableElement, IReportUIGrid
+    {
+        private bool ignoreSaveColumnState = false;
+        private readonly List<FilterVariableWrapper> filterVariables = new List<FilterVariableWrapper>();
+        /// <summary>
+        /// This flag is static, so a clipboard copy request is shared by all grids rather than held
+        /// per instance.
+        /// </summary>
+        private static bool clipboardCopyRequested = false;
+        private EventBindingRegister eventBindings = new EventBindingRegister();
+        /// <summary>
+        /// This property is private, so Desktop can only be set through the CLR property. Its
+        /// default is null until the hosting desktop assigns it.
+        /// </summary>
+        private static readonly DependencyProperty DesktopProperty = DependencyProperty.Register(nameof(Desktop), typeof(VelrinexDesktop), typeof(VelrinexGrid),
+                    new UIPropertyMetadata(null));
+        /// <summary>
+        /// Static list, so the notifiers are shared across every grid instance and are not owned by
+        /// a single one.
+        /// </summary>
+        private static List<PropertyChangeNotifier> propertyNotifiers = new List<PropertyChangeNotifier>();
+        /// <summary>
+        /// Binds two-way by default, so the selected record GUID flows back to whatever the
+        /// property is bound to.
+        /// </summary>
+        public static readonly DependencyProperty SelectedDatabaseObjectGuidProperty = DependencyProperty.Register(nameof(SelectedDatabaseObjectGuid), typeof(string), typeof(VelrinexGrid),
+                    new FrameworkPropertyMetadata(default(string), FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+        private static readonly DependencyProperty CurrentSettingsProperty;
+        /// <summary>
+        /// Binds two-way by default. Every change of value triggers a refresh through
+        /// MasterGuidChanged.
+        /// </summary>
+        public static readonly DependencyProperty MasterGuidProperty = DependencyProperty.Register(nameof(MasterGuid), typeof(string), typeof(VelrinexGrid), 
+                    new FrameworkPropertyMetadata(default(string), FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, MasterGuidChanged));
+        /// <summary>
+        /// Changing the master grid resets MasterGuid through MasterGridChanged.
+        /// </summary>
+        public static readonly DependencyProperty MasterGridProperty = DependencyProperty.Register(nameof(MasterGrid), typeof(VelrinexGrid), typeof(VelrinexGrid),
+                    new FrameworkPropertyMetadata(default(VelrinexGrid), MasterGridChanged));
+        /// <summary>
+        /// Each new value is pushed straight into the grid control as its ItemsSource.
+        /// </summary>
+        public static readonly DependencyProperty DetailItemSourceProperty = DependencyProperty.Register(nameof(DetailItemSource), typeof(IEnumerable<object>), typeof(VelrinexGrid),
+                    new UIPropertyMetadata(null, DetailItemSourceChanged));
+        #region Lokal
+        /// <summary>
+        /// Reloads the filter list when the bound filter property changes. LoadFilter runs
+        /// synchronously; errors are reported through ParseException rather than thrown from this
+        /// async void handler.
+        /// </summary>
+        private async static void GridListFilterChangedEh(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            VelrinexGrid grid = d as VelrinexGrid;
+            // The heartbeat counter is shared across all grids because it is static. Every
+            // increment must be matched by the decrement in finally.
+            SuppressHeartbeat++;
+            try
+            {
+                grid.LoadFilter();
+            }
+            catch (Exception exception)
+            {
+                ui.ParseException(exception);
+            }
+            finally
+            {
+                SuppressHeartbeat--;
+            }
+        }
+        #endregion
+        #region SelectedDatabaseObjectGuid
+        private static readonly object syncRoot = new object();
+        #endregion
+        #region IDesktop
+        /// <summary>
+        /// Der Desktop auf dem das UserControl eingebettet ist.
+        /// </summary>
+        public VelrinexDesktop Desktop
+        {
+            get { return (VelrinexDesktop)GetValue(DesktopProperty); }
+            set { SetValue(DesktopProperty, value); }
+        }
+        #endregion
+
+        #region MasterGuid
+        /// <summary>
+        /// Runs when MasterGuid changes and reloads this detail grid for the new master record. The
+        /// handler is async void, so any exception must be caught here and passed to
+        /// ParseException, or it would escape to the dispatcher.
+        /// </summary>
+        private async static void MasterGuidChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            try
+            {
+                // The heartbeat is suppressed for the whole reload. The finally block gives the
+                // count back even when RefreshAsync throws, so increments and decrements always
+                // stay balanced.
+                SuppressHeartbeat++;
+                VelrinexGrid grid = d as VelrinexGrid;
+                await grid.RefreshAsync();
+            }
+            catch (Exception ex)
+            {
+                ui.ParseException(ex);
+            }
+            finally
+            {
+                SuppressHeartbeat--;
+            }
+        }
+        #endregion
+        #region MasterGrid
+        /// <summary>
+        /// Setzt die Eigenschaft <see cref="MasterGrid"/> auf den neuen Wert.
+        /// </summary>
+        /// <param name="d">Das UserControl an welches dises Event gebunden ist.</param>
+        /// <param name="e">Zusätzliche Informationen über das Event.</param>
+        private async static void MasterGridChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            // There is no try/finally here, unlike the sibling handlers. The decrement only runs
+            // if the assignment does not throw.
+            SuppressHeartbeat++;
+            VelrinexGrid grid = d as VelrinexGrid;
+            // A new master grid invalidates the old master key. Setting "-1" goes through
+            // MasterGuidChanged, which starts a refresh, unless the value was already "-1" and no
+            // change is raised.
+            grid.MasterGuid = "-1";
+            SuppressHeartbeat--;
+        }
+        #endregion
+        #region DetailItemSource
+        /// <summary>
+        /// Setzt die Eigenschaft <see cref="DetailItemSource"/> auf den neuen Wert.
+        /// </summary>
+        /// <param name="d">Das UserControl an welches dises Event gebunden ist.</param>
+        /// <param name="e">Zusätzliche Informationen über das Event.</param>
+        private async static void DetailItemSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            try
+            {
+                SuppressHeartbeat++;
+                VelrinexGrid grid = d as VelrinexGrid;
+                // ItemsSource is cleared first so the grid control drops its current binding.
+                // Assigning the same collection instance again would otherwise not be seen as a
+                // change.
+                grid.gridDataControl1.ItemsSource = null;
+                grid.gridDataControl1.ItemsSource = e.NewValue;
+            }
+            catch (Exception ex)
+            {
+                ui.ParseException(ex);
+            }
+            finally
+            {
+                SuppressHeartbeat--;
+            }
+        }
+        #endregion
+        #region defines
+        private readonly RTFToTextConverter rtfConverter = new RTFToTextConverter();
+        private readonly bool isReadOnly;
+        private readonly string defaultFilterName;
+        private readonly VelrinexGrid.CustomizationSettings stateContainer;
+        #endregion
+        #region properties
+        private Velrinex.Database.cAggregateFields aggregateFields2 = null;
+        public Dictionary<string, object> _Attributes = new Dictionary<string, object>();
+        private bool isLoadingData;
+        private bool isRefreshing;
+        private DynamicQueryParameters queryParameters;
+        private bool autoColumnStatePasteSetting;
+        private bool isSorting;
+        private cFilter _filter;
+        public string _FulltextSearchType;
+        private GridType currentGridType;
+        private bool isGroupedView;
+        public bool _IsFullTextFilter;
+        private object selectedRecord = new object();
+        private cFilter quickFilter;
+        private string filterText2;
+        private Dictionary<string, object> detailSettings;
+        private bool isFirstLoad;
+        private bool isDataBound;
+        private ServerConnectorDataTable dataTable;
+        private bool documentGridFlag;
+        private bool isDirty;
+        private bool isDragActive;
+        private bool isInitializing;
+        private bool isSaving;
+        private bool dontDeleteFilterText;
+        private bool isSelectionChanged;
+        private ServerConnectorDataTable secondaryDataTable;
+        private CGridColumnDefinitions columnDefinitions;
+        private bool hasLoaded;
+        private bool isFilterOpen;
+        internal int pageIndex;
+        public cFilter LastQuickFilter;
+        private Guid designGuid;
+        private ListBox filterListBox;
+        public string OriginalFiltertext;
+        public string SelectedFilterName;
+        public string SelectedDesignName;
+        private string pendingFilterName;
+        private bool dragArmed;
+        private Point dragStartPoint = new Point(0, 0);
+        internal bool isDragging;
+        private DispatcherTimer refreshTimer2;
+        private DispatcherTimer refreshTimer;
+        private List<FormatConditionBase> formatConditions;
+        private int pendingRefreshCount;
+        private int visibleRowCount;
+        private string currentSettingsText;
+        public string CurrentlySavingGuid;
+        public bool DvRefreshingAfterSave;
+        /// <summary>
+        /// Minimale Höhe, die das Data-Grid haben muss, werd es auch angezeigt werden soll
+        /// </summary>
+        public const int GridDataControlMinHeight = 250;
+        private IFocusableElement focusedElement = null;
+        private IFocusableElement previousFocusableElement = null;
+        private string nextRefreshGuid = null;
+        /// <summary>
+        /// A GUID to select after the next refresh. It is only stored here and read elsewhere.
+        /// </summary>
+        public string SelectedGuidOnNextRefresh
+        {
+            get { return nextRefreshGuid; }
+            set { nextRefreshGuid = value; }
+        }
+        /// <summary>
+        /// The grid types this control treats as supported; only Complex and Report are listed.
+        /// </summary>
+        private readonly IReadOnlyCollection<GridType> supportedGridTypes = new List<GridType>() { GridType.Complex, GridType.Report };
+        private bool isColumnsLoaded = false;
+        private bool isSettingsLoaded;
+        private JsonElement settingsJsonElement;
+        public IList<DesktopExtensionModel> CurrentExtensionModels;
+        private bool isAddNewMode = false;
+        private bool isLoadingFilters;
+        private bool isGridReady;
+        private bool isRowSelected;
+        private VelrinexSelectionbox filterSelectionBox;
+        private VelrinexSelectionbox designSelectionBox;
+        private VelrinexComboBox comboBox;
+        private ReportViewModel reportViewModel;
+        private VelrinexGrid.VelrinexGridColumns columns;
+        private string fulltextFilterText;
+        private string detailFilterName;
+        private cFilter defaultFilter;
+        private cChildDatabaseObject childObject;
+        private bool isChildVisible;
+        private string droppedElementOnGuid;
+        private object masterValue;
+        private bool isMasterChanged;
+        private bool canDoQuickfilter;
+        private cFilter filterOverride;
+        private ServerConnectorDataTable connectorDataTable2;
+        private bool isFilterApplied;
+        private string activeSettingName;
+        private IActiveSetting activeSetting;
+        private string biObjectName;
+        private string designKey;
+        private ServerConnectorDataTable detailDataTable;
+        private bool isDetailLoaded;
+        private ServerConnectorDataTable itemSourceTable;
+        private bool isItemSourceLoaded;
+        private bool isGroupExpanded;
+        public bool disposed;
+        private RoutedEventHandler gotFocusHandler;
+        private RoutedEventHandler lostFocusHandler;
+        private GridDoubleClickEventHandler doubleClickHandler;
+        private GridClickEventHandler clickHandler;
+        private AfterRefreshGrid afterRefreshHandler;
+        private GridSetConnectorDataTableHandler setConnectorDataTableHandler;
+        private ShowDetailRecordEventHandler showDetailRecordHandler;
+        private NewDetailRecordEventHandler newDetailRecordHandler;
+        private AfterSelectRowEventHandler afterSelectRowHandler;
+        private EventHandler closeMeHandler;
+        private EventHandler afterDeleteRowsHandler;
+        private EventHandler selectionChangedHandler;
+        private EventHandler afterSetColumnsHandler;
+        private EventHandler breakOutTopHandler;
+        private AfterRefreshEventHandler afterRefreshEventHandler;
+        private EventHandler closedHandler;
+        private Brush backgroundBrush;
+        private string activeRow;
+        /// <summary>
+        /// This lock is static, so a single lock object is shared by every grid instance.
+        /// </summary>
+        public static object _gridColumnDefinitionsLock = new object();
+        private bool isSearchEnabled;
+        private bool columnsChanged;
+        private EventHandler<EventArgs> contentChangedHandler;
+        private GridHierarchyType hierarchyType;
+        private List<string> ExpandedMasterKeys;
+        private bool filterTextUsedInVariable;
+        private bool isHierarchyLoaded;
+        private List<DashboardVariableWithValueViewModel> dashboardVariables;
+        private cChildDatabaseObject childDetailObject;
+        private DataSet dataSet;
+        private ServerConnectorDataTable recordTable;
+        private string recordKey;
+        private bool isRecordSaved;
+        private bool isRecordLocked;
+        private string selectedRecordKey;
+        private VelrinexGrid activeDetailGrid;
+        private List<VelrinexGrid> childGrids;
+        private string lastFilterKey;
+        private Dictionary<string, ServerConnectorDataTable> dataTables;
+        private bool isLayoutRestored;
+        private bool ignoreChangeIsDirty;
+        private bool isSettingsSaved;
+        private List<string> columnOrder;
+        public bool IsKeyboardFocused
+        {
+            get
+            {
+                // Returns true when the grid control itself or any element inside it, such as an
+                // in-place cell editor, holds keyboard focus.
+                if (!gridDataControl1.IsKeyboardFocused)
+                    return gridDataControl1.IsKeyboardFocusWithin;
+                return true;
+            }
+        }
+        /// <summary>
+        /// In der Datenbank gespeicherte Spalten- und Gruppen-Einstellungen für dieses Grid
+        /// </summary>
+        public string CurrentSettings
+        {
+            get
+            {
+                // Never returns null. An unset value yields an empty string, so callers and the
+                // JSON wrapper always get a string.
+                return currentSettingsText ?? String.Empty;
+            }
+            set
+            {
+                // Assigning the same text is a no-op. Otherwise the cached JSON is dropped, and
+                // the save-suppression and dirty-suppression flags are reset for the new settings.
+                if (value == currentSettingsText)
+                    return;
+                ignoreSaveColumnState = false;
+                currentSettingsText = value;
+                // Clears the cached parse so that CurrentSettingsJson rebuilds from the new text
+                // on its next read.
+                settingsJsonElement = null;
+                ignoreChangeIsDirty = false;
+            }
+        }
+        public JsonElement CurrentSettingsJson
+        {
+            get
+            {
+                // Parsed lazily and cached until CurrentSettings changes. Repeated reads then
+                // reuse one JsonElement instead of parsing the text again.
+                if (settingsJsonElement == null)
+                {
+                    settingsJsonElement = new JsonElement(CurrentSettings);
+                }
+                return settingsJsonElement;
+            }
+        }
+        /// <summary>
+        /// Datensätze je Seite (=Bildschirm) bei Mausrad-Bewegung
+        /// </summary>
+        private Int32 GetPageSize()
+        {
+            // Detail grids load 50 rows per page. When ShowAllForDetailGrid is set, the very large
+            // page size effectively loads every row in one page. All other grids use 150.
+            if (GridType == GridType.Detail)
+                return 50;
+            else if (ShowAllForDetailGrid)
+                return 999999999;
+            return 150;
+        }
+        public ServerConnectorDataTable FromRecord { get; set; }
+        /// <summary>
+        /// Legt fest, ob der Detail-Bereich zugekappt oder wieder angezeigt wird.
+        /// </summary>
+        public bool AddNewMode
+        {
+            get
+            {
+                return isAddNewMode;
+            }
+            set
+            {
+                isAddNewMode = value;
+            }
+        }
+        public bool ShowAllForDetailGrid { get; private set; }
+        /// <summary>
+        /// Sets the flag locally. Only when it turns on and putValueToDictionary is true is it also
+        /// recorded in the desktop's detail view under GridObjectKey.
+        /// </summary>
+        public void SetShowAllForDetailGrid(bool value, bool putValueToDictionary = true)
+        {
+            ShowAllForDetailGrid = value;
+            if (value && putValueToDictionary)
+            {
+                VelrinexDesktop desktop = this.FindParentElement<VelrinexDesktop>();
+                // If the grid is not hosted in a VelrinexDesktop, or that desktop has no detail
+                // view, only the local flag is set and nothing is recorded.
+                if (desktop == null)
+                {
+                    return;
+                }
+                VelrinexDetailViewEx detailView1 = desktop.DetailView;
+                if (detailView1 == null)
+                {
+                    return;
+                }
+                detailView1.SetShowAllForDetailGrid(GridObjectKey);
+            }
+        }
+        public bool FirstDetailGrid { get; set; }
+        /// <summary>
+        /// Letzte Design-GUID, die in diesem Grid angezeigt wurde (um beim Speichern zu prüfen, ob eine gespeicherte DesignGUID gelöscht wurde)
+        /// </summary>
+        public string LastDesignGUID { get; set; }
+        /// <summary>
+        /// Wird für die Ablage von Filtern verwendet (wie z.B. dem ChildFilter oder den EmailConrolling-Filtern)
+        /// </summary>
+        public cFilter StoreFilter { get; set; }
+        #endregion
+        #region Layout
+        internal Grid GridMainNew;
+        internal HideableGridSplitter SettingsGridSplitter;
+        internal Grid grdSettings;
+        internal Button ButtonClose;
+        internal ContentControl CcSettingsBar;
+        internal RowDefinition rdFilter;
+        internal Grid GridFulltextFilter;
+        internal Border BorderFulltextFilter;
+        internal TextBox TextBoxFulltextFilter;
+        internal TextBlock LabelFulltextHint;
+        internal Button ButtonFulltextClose;
+        internal Grid GridDataGridAll;
+        internal Grid GridEMailFolders;
+        internal Grid GridDataGrid;
+        internal RowDefinition rdInfo;
+        internal RowDefinition rdGridInfo;
+        internal Grid GridInfo;
+        internal TextBlock LabelInfo;
+        internal Grid GridOverGrid;
+        internal GridControl gridDataControl1;
+        internal ContentDetailDescriptor DetailDescriptor;
+        internal MyTableView myTableView;
+        internal Grid GrdGridInfo;
+        internal TextBlock TextBlockGridInfo;
+        #endregion
+    }
+}

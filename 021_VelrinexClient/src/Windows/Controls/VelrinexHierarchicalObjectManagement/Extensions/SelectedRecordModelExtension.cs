@@ -1,0 +1,32 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Models;
+using Velrinex.Database;
+
+namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Extensions
+{
+   public static class SelectedRecordModelExtension
+   {
+      public static async Task<VelrinexDetailViewEx> CreateControl(this SelectedRecordModel model, IServerConnector connector, VelrinexDesktop desktop, object fromSender, object fromControl)
+      {
+         // The view's title comes from the type's design settings rather than from the record.
+         IObjectDesignSetting setting = await connector.readObjectDesignSettings(model.ObjectTypeName, true, true);
+         var title = setting.Title;
+         var fields = new cFieldNames();
+         var orgfields = await connector.readFields(model.ObjectTypeName, false);
+         // Adds run in parallel under a lock, so the order of names in fields may differ from the
+         // order readFields returned.
+         Parallel.ForEach(orgfields.Select((f) => f.Value.Name),(n) => { lock (fields) fields.Add(n); });
+
+         // The type name is passed for all three name arguments.
+         VelrinexObject genericobject = new VelrinexObject(model.ObjectTypeName, model.ObjectTypeName, model.ObjectTypeName, fields, true, model.ConnectionName);
+
+         var control = await desktop.ShowObject(genericobject, "", "", null, title, true, null, false);
+         return control;
+      }
+
+   }
+}

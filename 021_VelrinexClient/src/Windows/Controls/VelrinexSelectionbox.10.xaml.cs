@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
+using Velrinex.Database;
+using Velrinex.Types;
+using Velrinex.Types.Extensions;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    public partial class VelrinexSelectionbox : UserControl
+    {
+        private const string RecordGuidFilterFieldName = "FILTER_FIELD_PLACEHOLDER";
+        private const string ClearableSourceType = "SOURCE_TYPE_PLACEHOLDER";
+
+        /// <summary>
+        /// Loads the display value for recordGuid through the linked detail view or by a server
+        /// query, then updates selection, filter text, listeners and optionally focus.
+        /// </summary>
+        public async Task WildcardFilterSearchWithParameters(string recordGuid = null, bool focusNextControl = false)
+        {
+            Logger.LogInfo(this, "Selecting record " + recordGuid + " in " + (Caption ?? Name));
+
+            // isEnabledState stays true for the whole call and is reset only at the end, so an
+            // exception in between leaves it true.
+            isEnabledState = true;
+            ValueGuid = recordGuid;
+
+            OldSelectedItems = new List<string>();
+            // In multiple-selection mode the current RecordGuid is remembered before the new
+            // selection replaces it.
+            if (AllowMultipleSelection && RecordGuid != null)
+            {
+                OldSelectedItems.Add(RecordGuid);
+            }
+
+            cFields fields = null;
+            if (detailView != null)
+            {
+                fields = detailView.ParentConnector.Fields;
+            }
+            else if (ParentConnector != null)
+            {
+                fields = ParentConnector.Fields;
+            }
+
+            // Lookup order: reference field of the reference field, then the reference field, then
+            // the provider itself; each goes through the detail view only.
+            cField field = DataProvider.GetReferenceField(fields);
+            bool recordLoaded = false;
+            if (field != null)
+            {
+                cField referenceField = field.GetReferenceField(fields);
+                if (referenceField != null)
+                {
+                    if (detailView != null)
+                    {
+                        recordLoaded = await detailView.SelectRecordAsync(referenceField, recordGuid, true);
+                    }
+                }
+                else if (detailView != null)
+                {
+                    recordLoaded = await detailView.SelectRecordAsync(field, recordGuid, true);
+                }
+            }
+            else if (detailView != null)
+            {
+                recordLoaded = await detailView.SelectRecordAsync(DataProvider, recordGuid, true);
+            }
+            else if (ParentConnector != null)
+            {
+                // Only the last segment of a dotted DisplayField is queried, so "A.B.C" queries
+                // field "C".
+                string fieldName = DataProvider.DisplayField.Split('.', StringSplitOptions.None).Last();
+                cFieldNames fieldNames = new cFieldNames();
+                fieldNames.Add(fieldName);
+                ServerConnectorDataTable dataTable = new ServerConnectorDataTable(ParentConnector.ParentServerConnector, ParentConnector.TableSpaceName, fieldNames);
+
+                cFilter filter = new cFilter();
+                filter.Comparisons.Add(new cFilterComparison(RecordGuidFilterFieldName, eFieldComparison.Equal, recordGuid));
+                await dataTable.LoadAsync(filter, null);
+
+                if (dataTable.DataTable.Rows.Count > 0)
+                {
+                    // With no matching row Text keeps its previous value, yet the record still
+                    // counts as loaded below.
+                    Text = dataTable.Fields[fieldName].ValueText;
+                }
+
+                DashboardVariableWithValueSelectedItemModel selectedItem = new DashboardVariableWithValueSelectedItemModel();
+                selectedItem.RecordGuid = recordGuid;
+                selectedItem.DisplayText = Text;
+                SelectedItemModel = selectedItem;
+                DashboardVariableSelectedItems = new List<DashboardVariableWithValueSelectedItemModel>();
+                // The list stays empty unless multiple selection is on and RecordGuid is set.
+                if (AllowMultipleSelection && RecordGuid != null)
+                {
+                    DashboardVariableSelectedItems.Add(SelectedItemModel);
+                }
+                recordLoaded = true;
+            }
+
+            IsSelectionSet = true;
+            if (ReferenceControl != null && ReferenceControl.CanChangeReference(null))
+            {
+                // SelectedItemModel is set only in the server-query branch; the other branches use
+                // whatever value it already holds.
+                ReferenceControl.SetReference(SelectedItemModel.RecordGuid);
+            }
+
+            selectionChangedHandler?.Invoke(this, EventArgs.Empty);
+            // isLoaded is false while the filter box text is rewritten, and true again straight
+            // after.
+            isLoaded = false;
+
+            if (recordLoaded)
+            {
+                FiltertextBox.Text = Text.ToDisplayString();
+                PendingFilterText = Text;
+            }
+            else
+            {
+                // On failure the text typed before the call is restored instead of a display
+                // value.
+                Text = PendingFilterText;
+                FiltertextBox.Text = PendingFilterText;
+            }
+
+            isLoaded = true;
+            if (!DataProvider.KeepsFocus && focusNextControl)
+            {
+                FocusNext(true);
+            }
+
+            filterChanged = false;
+            SelectedText = null;
+
+            // Clearing is offered only for the matching source type, and only when a record is
+            // selected or the filter box is empty.
+            IsClearButtonVisible = !IsReadOnly
+                && DataProvider.SourceType == ClearableSourceType
+                && (RecordGuid != null || FiltertextBox.Text == string.Empty);
+
+            isEnabledState = false;
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+
+using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.Bars;
+using DevExpress.Xpf.Editors;
+using DevExpress.Xpf.Editors.FilteringUI;
+using DevExpress.Xpf.Editors.Popups;
+using DevExpress.Xpf.Editors.Flyout;
+using DevExpress.Xpf.Editors.Flyout.Native;
+using DevExpress.Data;
+using DevExpress.Data.Filtering;
+using DevExpress.Data.Filtering.Helpers;
+using DevExpress.Mvvm;
+using DevExpress.Xpf.Docking;
+
+
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaction logic for VelrinexSelectionbox.xaml
+    /// </summary>
+    public partial class VelrinexSelectionbox : UserControl, IDisposable
+    {
+        private async Task DisplayDetailViewAsync(bool checkEquality, bool setFocus, bool showAllRecords)
+        {
+            this.SetBusyState(true);
+            if (this.IsDetailViewSelection)
+            {
+                // Stays false when no detail view is open yet, so a first open cannot be cancelled
+                // by listeners.
+                bool isCancelled = false;
+                string tableName = this.DefiningTableName;
+                VelrinexDesktop parentDesktop;
+                if (this.detailView == null)
+                {
+                    parentDesktop = this.GetParentDefiningType<VelrinexDesktop>() as VelrinexDesktop;
+                }
+                else
+                {
+                    parentDesktop = this.detailView.ParentDesktop;
+
+                    // The value passed is the record field named by the part of
+                    // BoundField.FullName before the first '.'; a FullName without '.' makes
+                    // IndexOf return -1 and Substring throw.
+                    VelrinexDetailViewEx.EventBeforeSelectRecord cancelled = new(this.detailView, this.detailView.CurrentRecord, this.detailView.CurrentRecord.Values[this.BoundField.FullName.Substring(0, this.BoundField.FullName.IndexOf('.'))], this.FiltertextBox.Text);
+                    await this.EventContext.EventHandlers.RaiseEventAsync(this, cancelled, NameLookup.GetString(197522));
+                    isCancelled = cancelled.Cancel;
+                }
+
+                if (!isCancelled)
+                {
+                    string selection;
+                    if (checkEquality && !string.IsNullOrEmpty(this.SelectedText))
+                    {
+                        // If the filter text still equals the pending text, an empty selection is
+                        // passed, so the detail view is not filtered by the text already shown.
+                        selection = string.Equals(this.FiltertextBox.Text, this.PendingFilterText ?? string.Empty) ? string.Empty : this.FiltertextBox.Text;
+                    }
+                    else
+                    {
+                        selection = this.FiltertextBox.Text;
+                    }
+
+                    // When no parent desktop is found, nothing is opened and the flags below are
+                    // still reset.
+                    if (parentDesktop != null)
+                    {
+                        await parentDesktop.DisplayDetailViewAsync(this, tableName, null, selection, this.TableRole, setFocus);
+                    }
+                }
+            }
+            else if (!this.isSettingValue && (this.isSearching || this.isSelectionChanged))
+            {
+                this.isFocusWithin = showAllRecords;
+                this.ClosePopup();
+                await this.RefreshRecordsAsync();
+                if (this.FiltertextBox.SelectionLength > 0)
+                {
+                    // Moves the caret to the end so the refreshed list does not leave the typed
+                    // text selected, where the next keystroke would replace it.
+                    this.FiltertextBox.SelectionStart = this.FiltertextBox.Text.Length;
+                }
+            }
+
+            // Runs on every path, cancelled or not, so the dropdown and filter flags never stay
+            // set after one call.
+            this.isDropdownOpen = false;
+            this.isFilterActive = false;
+            this.isSelectionChanged = false;
+            this.SetBusyState(false);
+        }
+        private async Task ShowAllRecordsAsync()
+        {
+            // Sets the flags first so the search branch sees isSelectionChanged and refreshes with
+            // all records.
+            this.isDropdownOpen = true;
+            this.isFilterActive = true;
+            this.isSelectionChanged = true;
+            await this.DisplayDetailViewAsync(false, false, true);
+        }
+    }
+}

@@ -1,0 +1,337 @@
+#pragma warning disable
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Threading;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Threading;
+using System.Windows;
+using Newtonsoft.Json;
+using Velrinex;
+using Velrinex.Types;
+using DevExpress.Data.Filtering;
+using Velrinex.Database;
+using Velrinex.Client.Windows.Controls.Helpers;
+using DevExpress.Utils;
+using Velrinex.Client.Windows.Controls.DefaultControls.SelectionBoxHelpers;
+using DevExpress.Xpf.Grid;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Parsing;
+using Velrinex.Client.Common.DataLayer.Filtering;
+using Velrinex.Client.Windows.DataLayer.Metadata;
+using MathParser.org.mXparser;
+using Velrinex.Client.Common.Json;
+using Monitor = Velrinex.Client.Common.IO.Monitor;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// Interaktionslogik für VelrinexSelectionbox.xaml
+    /// </summary>
+    public partial class VelrinexSelectionbox : UserControl
+    {
+        public ServerConnectorDataTable ConnectorDataTable
+        {
+            get { return (ServerConnectorDataTable)GetValue(ConnectorDataTableProperty); }
+            set { SetValue(ConnectorDataTableProperty, value); }
+        }
+
+        public IServerConnector Connector
+        {
+            get { return (IServerConnector)GetValue(ConnectorProperty); }
+            set { SetValue(ConnectorProperty, value); }
+        }
+
+        public string Value
+        {
+            get
+            {
+                // A null text and an empty text both read as null, so callers never receive an
+                // empty string.
+                if (FiltertextBox.Text == null)
+                {
+                    return null;
+                }
+                if (FiltertextBox.Text.Length == 0)
+                {
+                    return null;
+                }
+                return FiltertextBox.Text;
+            }
+            set
+            {
+                // isSettingValue stays true for the whole assignment and is reset in the finally
+                // block, even if writing the text throws.
+                isSettingValue = true;
+                try
+                {
+                    bool wasLoaded = isLoaded;
+                    try
+                    {
+                        // isLoaded is cleared only while the text is written and the text is
+                        // selected. The previous value is restored afterwards, including on
+                        // failure.
+                        isLoaded = false;
+                        FiltertextBox.Text = value;
+                        this.SelectAll();
+                    }
+                    finally
+                    {
+                        isLoaded = wasLoaded;
+                    }
+                    // filterChanged is cleared after the text is written, so a value set in code
+                    // does not leave the flag raised.
+                    filterChanged = false;
+                }
+                finally
+                {
+                    isSettingValue = false;
+                }
+            }
+        }
+
+        public VelrinexSelectionbox()
+        {
+            isLoaded = true;
+            PendingFilterText = string.Empty;
+            isReady = true;
+            buttonHelper = new SelectionBoxButtonHelper();
+            // The list starts empty, so callers can add captions without a null check.
+            GridControlFieldCaptionsToCleanFromILikeFilters = new List<string>();
+            initial = true;
+            this.InitializeComponent();
+            // Bindings inside MainGrid resolve against this control's own properties.
+            this.MainGrid.DataContext = this;
+            // ValueChanged subscribers are notified once the control has loaded, not only on user
+            // edits.
+            this.Loaded += new RoutedEventHandler(RaiseValueChanged);
+            this.FiltertextBox.PreviewKeyDown += new KeyEventHandler(ComboBox_KeyDown);
+            this.FiltertextBox.KeyDown += new KeyEventHandler(OnFilterKeyDown);
+            this.FiltertextBox.TextChanged += new System.Windows.Controls.TextChangedEventHandler(FiltertextBox_TextChanged);
+            this.FiltertextBox.GotFocus += new RoutedEventHandler(HandleFilterButtonClick);
+            this.FiltertextBox.LostFocus += new RoutedEventHandler(FiltertextBox_LostFocus);
+            this.FilterButton.Click += new RoutedEventHandler(SyncFilterText);
+            // Read-only state is taken from IsEnabled at construction. Later changes arrive
+            // through OnIsEnabledChanged.
+            this.SelectionBoxButtonHelper.IsReadOnly = !IsEnabled;
+            this.FilterButton.Visibility = Visibility.Collapsed;
+            FilterButtonNew.PreviewMouseUp += new MouseButtonEventHandler(FilterButtonNew_PreviewMouseUp);
+            this.FilterButtonNew.Cursor = Cursors.Hand;
+            // Passing true registers the handler for events already marked handled, so presses
+            // outside the captured element still reach HandlePreviewMouseDown.
+            this.AddHandler(Mouse.PreviewMouseDownOutsideCapturedElementEvent, new MouseButtonEventHandler(HandlePreviewMouseDown), true);
+            this.IsEnabledChanged += new DependencyPropertyChangedEventHandler(OnIsEnabledChanged);
+        }
+
+        public bool EnableMultiSelectInFilters
+        {
+            get { return isInitializing; }
+            set { isInitializing = value; }
+        }
+
+        private void PrepareStaticValuesFilter()
+        {
+            string tableName = _ConnectorDataTable.TableName;
+            // Only tables built from a static value list are handled here. Every other table
+            // leaves the content and grid filter unchanged.
+            if (!tableName.Contains(DataLayer.mdStaticSQLValuesSelection.SqlTableName))
+            {
+                return;
+            }
+            // The field name is the table-name prefix before the first ordinal match of the
+            // static-values marker. For a table named "Status" followed by the marker, the field
+            // name is "Status". If the marker starts the name, the field name is empty.
+            string fieldName = tableName.Substring(0, tableName.IndexOf(DataLayer.mdStaticSQLValuesSelection.SqlTableName, StringComparison.Ordinal));
+
+            cField field;
+            // Column metadata comes from the bound data table when one is set, otherwise from
+            // Metadata. Only the Metadata path returns early when no columns exist.
+            if (ConnectorDataTable != null)
+            {
+                field = ((SafeDictionary<string, cField>)ConnectorDataTable.Metadata.Columns)[fieldName];
+            }
+            else
+            {
+                if (Metadata.Columns == null)
+                {
+                    return;
+                }
+                field = ((SafeDictionary<string, cField>)Metadata.Columns)[fieldName];
+            }
+
+            // Filtering on static values runs against the field caption, not the stored value, so
+            // both the combo content and the grid criteria use the caption.
+            string fieldCaption = field.FieldCaption;
+            this.PrepareComboBoxContent(fieldCaption);
+            var ctrl = ContentGrid;
+            if (ctrl != null)
+            {
+                ctrl.SetFilterCriteria(fieldCaption);
+            }
+        }
+
+        public bool IsFiltering
+        {
+            get { return filtering; }
+            set
+            {
+                filtering = value;
+            }
+        }
+
+        public event EventHandler ValueChanged
+        {
+            add
+            {
+                // Lock-free subscribe: read the current delegate, combine, and publish only if the
+                // field is still the one read. Otherwise retry with the newer value, so concurrent
+                // subscriptions are not lost.
+                EventHandler current = selectionChangedHandler;
+                EventHandler previous;
+                do
+                {
+                    previous = current;
+                    EventHandler combined = (EventHandler)Delegate.Combine(previous, value);
+                    current = Interlocked.CompareExchange(ref selectionChangedHandler, combined, previous);
+                }
+                while ((object)current != previous);
+            }
+            remove
+            {
+                // Same compare-and-swap loop for removal. Removing the last handler leaves the
+                // field null.
+                EventHandler current = selectionChangedHandler;
+                EventHandler previous;
+                do
+                {
+                    previous = current;
+                    EventHandler removed = (EventHandler)Delegate.Remove(previous, value);
+                    current = Interlocked.CompareExchange(ref selectionChangedHandler, removed, previous);
+                }
+                while ((object)current != previous);
+            }
+        }
+
+        public event RoutedEventHandler LoadedAll
+        {
+            add
+            {
+                // Same compare-and-swap subscription pattern as ValueChanged, applied to
+                // loadedAll.
+                RoutedEventHandler current = loadedAll;
+                RoutedEventHandler previous;
+                do
+                {
+                    previous = current;
+                    RoutedEventHandler combined = (RoutedEventHandler)Delegate.Combine(previous, value);
+                    current = Interlocked.CompareExchange(ref loadedAll, combined, previous);
+                }
+                while ((object)current != previous);
+            }
+            remove
+            {
+                RoutedEventHandler current = loadedAll;
+                RoutedEventHandler previous;
+                do
+                {
+                    previous = current;
+                    RoutedEventHandler removed = (RoutedEventHandler)Delegate.Remove(previous, value);
+                    current = Interlocked.CompareExchange(ref loadedAll, removed, previous);
+                }
+                while ((object)current != previous);
+            }
+        }
+
+        public event OpenRecordInDetailViewEventHandler OpenRecordInDetailViewClick
+        {
+            add
+            {
+                // Same compare-and-swap subscription pattern, applied to openRecordHandler.
+                OpenRecordInDetailViewEventHandler current = openRecordHandler;
+                OpenRecordInDetailViewEventHandler previous;
+                do
+                {
+                    previous = current;
+                    OpenRecordInDetailViewEventHandler combined = (OpenRecordInDetailViewEventHandler)Delegate.Combine(previous, value);
+                    current = Interlocked.CompareExchange(ref openRecordHandler, combined, previous);
+                }
+                while ((object)current != previous);
+            }
+            remove
+            {
+                OpenRecordInDetailViewEventHandler current = openRecordHandler;
+                OpenRecordInDetailViewEventHandler previous;
+                do
+                {
+                    previous = current;
+                    OpenRecordInDetailViewEventHandler removed = (OpenRecordInDetailViewEventHandler)Delegate.Remove(previous, value);
+                    current = Interlocked.CompareExchange(ref openRecordHandler, removed, previous);
+                }
+                while ((object)current != previous);
+            }
+        }
+
+        public event RoutedEventHandler InfoClick
+        {
+            add
+            {
+                // Same compare-and-swap subscription pattern, applied to clickHandler.
+                RoutedEventHandler current = clickHandler;
+                RoutedEventHandler previous;
+                do
+                {
+                    previous = current;
+                    RoutedEventHandler combined = (RoutedEventHandler)Delegate.Combine(previous, value);
+                    current = Interlocked.CompareExchange(ref clickHandler, combined, previous);
+                }
+                while ((object)current != previous);
+            }
+            remove
+            {
+                RoutedEventHandler current = clickHandler;
+                RoutedEventHandler previous;
+                do
+                {
+                    previous = current;
+                    RoutedEventHandler removed = (RoutedEventHandler)Delegate.Remove(previous, value);
+                    current = Interlocked.CompareExchange(ref clickHandler, removed, previous);
+                }
+                while ((object)current != previous);
+            }
+        }
+
+        public new event RoutedEventHandler MouseDoubleClick
+        {
+            add
+            {
+                // Subscribers to this event are stored in keyDownHandler, not in the base
+                // MouseDoubleClick event, which this member hides.
+                RoutedEventHandler current = keyDownHandler;
+                RoutedEventHandler previous;
+                do
+                {
+                    previous = current;
+                    RoutedEventHandler combined = (RoutedEventHandler)Delegate.Combine(previous, value);
+                    current = Interlocked.CompareExchange(ref keyDownHandler, combined, previous);
+                }
+                while ((object)current != previous);
+            }
+            remove
+            {
+                RoutedEventHandler current = keyDownHandler;
+                RoutedEventHandler previous;
+                do
+                {
+                    previous = current;
+                    RoutedEventHandler removed = (RoutedEventHandler)Delegate.Remove(previous, value);
+                    current = Interlocked.CompareExchange(ref keyDownHandler, removed, previous);
+                }
+                while ((object)current != previous);
+            }
+        }
+    }
+}

@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping.ViewModels;
+
+namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
+{
+    public class DuplicateCheckResult
+    {
+        private Dictionary<string, VelrinexUser> dic;
+        public List<DuplicateCheckResultItem> ResultItems { get; set; } = new List<DuplicateCheckResultItem>();
+
+        public bool IsOK => ResultItems.TrueForAll(r => !r.NeedsResolution);
+
+        public List<UserMapping.ViewModels.UserMapping> GetMappings()
+        {
+            List<UserMapping.ViewModels.UserMapping> ret = new List<ViewModels.UserMapping>();
+
+            foreach (DuplicateCheckResultItem i in ResultItems)
+            {
+
+                UserMapping.ViewModels.UserMapping mapping = null;
+                if (i.Resolution != null)
+                {
+                    switch (i.Resolution.Value)
+                    {
+                        case DuplicateResolutions.Cancel:
+                            //Do nothing
+                            break;
+                        case DuplicateResolutions.Rename:
+                            UserMapping.ViewModels.UserMapping map1 = new ViewModels.UserMapping(MappingType.Import);
+                            map1.VelrinexUser = i.VelrinexUser;
+                            map1.AdUser = i.AdUser;
+                            mapping = map1;
+                            break;
+                        case DuplicateResolutions.MapToExisting:
+                            UserMapping.ViewModels.UserMapping map2 = new ViewModels.UserMapping(MappingType.NewMapping);
+                            map2.VelrinexUser = i.VelrinexUser;
+                            map2.AdUser = i.AdUser;
+                            mapping = map2;
+                            break;
+                        default:
+                            throw new ArgumentException("invalid enum");
+                    }
+                }
+                else
+                {
+                    UserMapping.ViewModels.UserMapping map = new ViewModels.UserMapping(MappingType.Import);
+                    map.VelrinexUser = i.AdUser.VelrinexUser;
+                    map.AdUser = i.AdUser;
+                    mapping = map;
+                }
+
+                if (mapping != null)
+                {
+                    ret.Add(mapping);
+                }
+            }
+
+            return ret;
+        }
+
+        public static DuplicateCheckResult Check(DomainUserViewModel[] adUsers, List<VelrinexUser> velrinexUsers)
+        {
+            DuplicateCheckResult res = new DuplicateCheckResult();
+            res.dic = velrinexUsers.ToDictionary(u => u.Login, u => u);
+
+            foreach ( DomainUserViewModel adUser in adUsers)
+            {
+                res.CheckAdUser(adUser);
+            }
+
+            return res;
+        }
+
+        public bool IsUserNameTaken(string name, out VelrinexUser velrinexUser)
+        {
+            return dic.TryGetValue(name, out velrinexUser );
+        }
+
+        public void RenameItem(DuplicateCheckResultItem item)
+        {
+            item.NeedsResolution = false;
+            item.Resolution = DuplicateResolutions.Rename;
+            item.VelrinexUser = item.AdUser.VelrinexUser;
+            dic.Remove(item.VelrinexUser.Login);
+            item.VelrinexUser.Login = GetMeSomethingdifferent(item.VelrinexUser.Login + "_" + item.AdUser.Domain);
+            dic[item.VelrinexUser.Login] = item.VelrinexUser;
+        }
+
+        private string GetMeSomethingdifferent(string a)
+        {
+            string ret;
+            for (int i = 0; ; i++)
+            {
+                ret = $"{a}{i}";
+                if (!dic.ContainsKey(ret))
+                {
+                    return ret;
+                }
+            }
+        }
+
+        public void CheckAdUser(DomainUserViewModel adUser)
+        {
+            if (!dic.TryGetValue(adUser.Login, out VelrinexUser u))
+            {
+                ResultItems.Add(new DuplicateCheckResultItem { NeedsResolution = false, AdUser = adUser, VelrinexUser = adUser.VelrinexUser });
+                return;
+            }
+
+            ResultItems.Add(new DuplicateCheckResultItem { NeedsResolution = true, AdUser = adUser, VelrinexUser = u });
+        }
+    }
+}

@@ -1,0 +1,54 @@
+namespace DataLoading
+{
+    using Velrinex.Client.Common.DataLayer.ServerClasses;
+    using Velrinex.Client.Common.ServerConnector;
+    using Velrinex.Client.Windows.ControlsV2.Grid.ViewModel;
+    using Velrinex.Database;
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Threading.Tasks;
+
+    internal class DataTableLoader
+    {
+        public async static Task<ServerConnectorDataTable> LoadDataTableAsync(DbGridListViewModel viewModel, IServerConnector connector)
+        {
+            // Callers get null, not an empty table.
+            if (connector == null || viewModel.TableName == null)
+            {
+                return null;
+            }
+
+            string tableName = viewModel.TableName;
+
+            //Fields
+            cFieldNames _selectedFields = viewModel.Fields ?? new cFieldNames();
+
+            //Filter
+            cFilter filter = viewModel.DbGridFilter;
+
+            Int32 limit = viewModel.RowLimit;
+
+            //OrderBy
+            cOrderBy orderby = viewModel.OrderBy;
+
+            // Columns the filter uses are added to the selected set so the query can filter on
+            // them. Contains is checked lazily as each one is added, so a field named twice in the
+            // filter is added once.
+            IEnumerable<string> fields = filter.GetFields().Where(fieldName => !_selectedFields.Contains(fieldName));
+            foreach (string field in fields)
+            {
+                _selectedFields.Add(field);
+            }
+
+            ServerConnectorDataTable table = new ServerConnectorDataTable(connector, tableName, _selectedFields) { RowLimit = limit };
+
+            await table.ExecuteSelect(
+                filter, //filter
+                orderby, //Ordering
+                null); //SelectParameters
+
+            return table;
+        }
+    }
+}
