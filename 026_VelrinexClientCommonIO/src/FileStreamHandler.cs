@@ -28,11 +28,11 @@ namespace Velrinex.Client.Common.IO
             System.IO.FileAccess fAccess;
             System.IO.FileShare fShare;
             
-            // Only Read opens an existing file; every other mode uses Create, which makes or
+            // Only Open opens an existing file; every other mode uses Create, which makes or
             // truncates the file.
             switch (fileMode)
             {
-                case (FileMode.Read):
+                case (FileMode.Open):
                     fMode = System.IO.FileMode.Open;
                     break;
                 default:

@@ -1,0 +1,132 @@
+using Common.Logging;
+using System;
+using System.Runtime.CompilerServices;
+using ExceptionData;
+
+namespace Velrinex.Client.Common.Logging
+{
+    /// <summary>
+    /// Categories the callers pass to tell where a log line comes from.
+    /// </summary>
+    public static class LogSender
+    {
+        public const string TTLog = "TTLog";
+    }
+
+    /// <summary>
+    /// Static entry point of the client's logging. The source (an instance, a type or a class
+    /// name) picks the Common.Logging logger; the calling member and an optional category go
+    /// into the line's tag. Methods given an exception hand it back, so callers can write
+    /// <c>throw Log.Error(this, ex, "...")</c>.
+    /// </summary>
+    public static class Log
+    {
+        public static string GetTag(object instance, string callerMemberName)
+        {
+            return GetTag(SourceName(instance), callerMemberName);
+        }
+
+        public static string GetTag(Type type, string callerMemberName)
+        {
+            return GetTag(type?.Name, callerMemberName);
+        }
+
+        public static string GetTag(string className, string callerMemberName)
+        {
+            return string.IsNullOrEmpty(callerMemberName) ? className ?? string.Empty : $"{className}.{callerMemberName}";
+        }
+
+        public static Exception Trace(object o, string message, Exception ex = null, string category = null, [CallerMemberName] string method = null) => Write(o, LogLevel.Trace, message, ex, category, method);
+        public static Exception Verbose(object o, string message, Exception ex = null, string category = null, [CallerMemberName] string method = null) => Write(o, LogLevel.Trace, message, ex, category, method);
+        public static Exception Debug(object o, string message, Exception ex = null, string category = null, [CallerMemberName] string method = null) => Write(o, LogLevel.Debug, message, ex, category, method);
+        public static Exception Info(object o, string message, Exception ex = null, string category = null, [CallerMemberName] string method = null) => Write(o, LogLevel.Info, message, ex, category, method);
+        public static Exception Warn(object o, string message, Exception ex = null, string category = null, [CallerMemberName] string method = null) => Write(o, LogLevel.Warn, message, ex, category, method);
+        public static Exception Error(object o, string message, Exception ex = null, string category = null, [CallerMemberName] string method = null) => Write(o, LogLevel.Error, message, ex, category, method);
+        public static Exception Fatal(object o, string message, Exception ex = null, string category = null, [CallerMemberName] string method = null) => Write(o, LogLevel.Fatal, message, ex, category, method);
+
+        public static T Debug<T>(object o, T ex, string message = null, string category = null, [CallerMemberName] string method = null) where T : Exception => Write(o, LogLevel.Debug, message, ex, category, method);
+        public static T Info<T>(object o, T ex, string message = null, string category = null, [CallerMemberName] string method = null) where T : Exception => Write(o, LogLevel.Info, message, ex, category, method);
+        public static T Warn<T>(object o, T ex, string message = null, string category = null, [CallerMemberName] string method = null) where T : Exception => Write(o, LogLevel.Warn, message, ex, category, method);
+        public static T Error<T>(object o, T ex, string message = null, string category = null, [CallerMemberName] string method = null) where T : Exception => Write(o, LogLevel.Error, message, ex, category, method);
+        public static T Fatal<T>(object o, T ex, string message = null, string category = null, [CallerMemberName] string method = null) where T : Exception => Write(o, LogLevel.Fatal, message, ex, category, method);
+
+        public static Exception LogAtLevel(object o, string message, LogLevel level, Exception ex = null, [CallerMemberName] string method = null)
+        {
+            return Write(o, level, message, ex, null, method);
+        }
+
+        /// <summary>
+        /// Writes one line at the given level and returns the exception passed in.
+        /// </summary>
+        public static T Write<T>(object o, LogLevel level, string message, T ex, string category, string method) where T : Exception
+        {
+            var logger = o is string name ? LogManager.GetLogger(name) : LogManager.GetLogger(o as Type ?? o?.GetType() ?? typeof(Log));
+            var tag = GetTag(o, method);
+            var text = string.IsNullOrEmpty(category) ? $"[{tag}] {message ?? ex?.Message}" : $"[{tag}|{category}] {message ?? ex?.Message}";
+            switch (level)
+            {
+                case LogLevel.All:
+                case LogLevel.Trace:
+                    logger.Trace(text, ex);
+                    break;
+                case LogLevel.Debug:
+                    logger.Debug(text, ex);
+                    break;
+                case LogLevel.Info:
+                    logger.Info(text, ex);
+                    break;
+                case LogLevel.Warn:
+                    logger.Warn(text, ex);
+                    break;
+                case LogLevel.Error:
+                    logger.Error(text, ex);
+                    break;
+                case LogLevel.Fatal:
+                    logger.Fatal(text, ex);
+                    break;
+            }
+
+            return ex;
+        }
+
+        private static string SourceName(object o)
+        {
+            return o as string ?? (o as Type ?? o?.GetType())?.Name;
+        }
+    }
+
+    /// <summary>
+    /// An exception made only to carry data into a log line.
+    /// </summary>
+    public class ForDataException : Exception
+    {
+        public ForDataException(object data) : base("Data")
+        {
+            if (data != null)
+            {
+                this.AddObjectProperties(data);
+            }
+        }
+    }
+
+    /// <summary>
+    /// An exception made only to carry the current stack trace into a log line.
+    /// </summary>
+    public class ForStackTraceException : Exception
+    {
+        public ForStackTraceException() : base(Environment.StackTrace)
+        {
+        }
+    }
+
+    public static class LogExtensions
+    {
+        /// <summary>
+        /// Logs the exception as fatal for the given source and hands it back.
+        /// </summary>
+        public static T Fatal<T>(this object o, T ex, [CallerMemberName] string method = null) where T : Exception
+        {
+            return Log.Fatal(o, ex, null, null, method);
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Threading;
+using Velrinex.Client.Common.Utils.Helpers;
+using Xunit;
+using Timer = Velrinex.Client.Common.Utils.Timer.Timer;
+
+namespace Velrinex.Tests.Base
+{
+    public class UtilsTests
+    {
+        [Fact]
+        public void OneShotTimerFiresOnceAndDisablesItself()
+        {
+            using var fired = new ManualResetEventSlim();
+            var count = 0;
+            var timer = new Timer(20) { AutoReset = false };
+            timer.Elapsed += (s, e) => { Interlocked.Increment(ref count); fired.Set(); };
+
+            timer.Start();
+
+            Assert.True(fired.Wait(TimeSpan.FromSeconds(5)));
+            Thread.Sleep(100);
+            Assert.Equal(1, count);
+            Assert.False(timer.Enabled);
+        }
+
+        [Fact]
+        public void TimerRefusesAnIntervalOfZero()
+        {
+            var timer = new Timer(50);
+            Assert.Throws<ArgumentException>(() => timer.Interval = 0);
+        }
+
+        [Fact]
+        public void ExceptionDataKeepsEqualValuesOnceAndMovesOthersAside()
+        {
+            var e = new Exception().WithData(new { id = 4 });
+
+            e.AddData("id", 4);
+            e.AddData("id", 5);
+
+            Assert.Equal(2, e.Data.Count);
+            Assert.Equal(4, e.Data["id"]);
+        }
+    }
+}
