@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.Git.Credentials;
+using Velrinex.Client.Windows.Git;
 using Unity;
 
 namespace Velrinex.Client.Common.Git
@@ -22,6 +23,7 @@ namespace Velrinex.Client.Common.Git
                 // lost.
                 if (_unityContainer is not null) return _unityContainer;
                 _unityContainer = new();
+                _unityContainer.RegisterType<IGitRepository, GitRepository>();
                 return _unityContainer;
             }
         }

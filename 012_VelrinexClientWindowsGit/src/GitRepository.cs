@@ -52,10 +52,13 @@ namespace Velrinex.Client.Windows.Git
             {
                 CloneOptions options = new CloneOptions
                 {
-                    CredentialsProvider = (remoteUrl, user, pass) => new UsernamePasswordCredentials
+                    FetchOptions =
                     {
-                        Username = credentials.User,
-                        Password = credentials.Password
+                        CredentialsProvider = (remoteUrl, user, pass) => new UsernamePasswordCredentials
+                        {
+                            Username = credentials.Username,
+                            Password = credentials.Password
+                        }
                     }
                 };
                 Repository.Clone(url, workingDirectory, options);
@@ -96,7 +99,7 @@ namespace Velrinex.Client.Windows.Git
                 // in without being passed them again.
                 _credentialsHandler = (remoteUrl, usernameFromUrl, types) => new UsernamePasswordCredentials
                 {
-                    Username = credentials.User,
+                    Username = credentials.Username,
                     Password = credentials.Password
                 };
 

@@ -25,7 +25,7 @@ namespace Velrinex.Client.Windows.Logging
         /// The path must be initialised first, because both the log level lookup and the log file
         /// name below are read from VelrinexDeskTopLogPath.
         /// </summary>
-        public static void Init(string logRootPath = "", LogLevel? logLevel = null)
+        public static void Initialize(string logRootPath = "", LogLevel? logLevel = null)
         {
             VelrinexDeskTopLogPath.Instance.Init(logRootPath);
 
@@ -36,10 +36,10 @@ namespace Velrinex.Client.Windows.Logging
             // Log einrichten auf Extended oder Log4Net
 
             var logDatei = VelrinexDeskTopLogPath.GetLogDatei();
-            FabLog.Init(new Log4NetLogger(logDatei), new DefaultLogger(100, LogLevel, true, true, false, 30));
+            AggregateLogger.Init(new Log4NetLogger(logDatei), new ConsoleColorOutLogger("100", LogLevel, true, true, false, "30"));
             // The log path is passed as a delegate, so it is read when the adapter asks for it
             // rather than fixed here.
-            ExtendedLog.Init(() => VelrinexDeskTopLogPath.LogPath, new AggregateLoggerFactoryAdapter(LogLevel, true, false, true, 30));
+            Log.Init(() => VelrinexDeskTopLogPath.LogPath, new AggregateLoggerFactoryAdapter(LogLevel, true, false, true, "30"));
         }
     }
 }

@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Logging.CommonLogging
 
         public bool IsLevelEnabled(LogLevel level)
         {
-            return IsLogLevelEnabled(level);
+            return base.IsLevelEnabled(level);
         }
     }
 }

@@ -39,12 +39,12 @@ namespace Velrinex.Client.Windows.Logging.CommonLogging
 
         public void Write(LogLevel logLevel, object message, Exception exception)
         {
-            Log(logLevel, message, exception);
+            if (IsLevelEnabled(logLevel)) WriteInternal(logLevel, message, exception);
         }
 
         public bool IsLevelEnabled(LogLevel level)
         {
-            return IsLogLevelEnabled(level);
+            return base.IsLevelEnabled(level);
         }
 
         protected override void WriteInternal(LogLevel level, object message, Exception e)

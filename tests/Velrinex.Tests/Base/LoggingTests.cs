@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Velrinex.Tests.Base
 {
+    [Collection("Common.Logging adapter")]
     public class LoggingTests
     {
         [Fact]

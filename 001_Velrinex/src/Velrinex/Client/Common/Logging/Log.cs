@@ -21,6 +21,15 @@ namespace Velrinex.Client.Common.Logging
     /// </summary>
     public static class Log
     {
+        /// <summary>
+        /// Hands every later log line to the given adapter. The log path stays with the caller,
+        /// which reads it through the delegate whenever it is needed.
+        /// </summary>
+        public static void Init(Func<string> logPath, ILoggerFactoryAdapter adapter)
+        {
+            LogManager.Adapter = adapter;
+        }
+
         public static string GetTag(object instance, string callerMemberName)
         {
             return GetTag(SourceName(instance), callerMemberName);
