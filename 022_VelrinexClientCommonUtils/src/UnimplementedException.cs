@@ -7,5 +7,12 @@ namespace Velrinex.Client.Common.Utils
     /// </summary>
     public class UnimplementedException : NotImplementedException
     {
+        /// <summary>
+        /// The source (an instance or a type) tells where the missing feature is.
+        /// </summary>
+        public UnimplementedException(object source, Exception innerException = null, string details = null)
+            : base($"Not implemented in {(source as Type ?? source?.GetType())?.FullName}{(details == null ? "" : ": " + details)}", innerException)
+        {
+        }
     }
 }

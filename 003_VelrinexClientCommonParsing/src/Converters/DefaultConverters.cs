@@ -4,6 +4,7 @@ using System.Linq;
 using Velrinex.Client.Common.Parsing.Dependencies;
 using Velrinex.Client.Common.Parsing.Interfaces;
 using Velrinex.Client.Common.Utils.Helpers;
+using Newtonsoft.Json.Linq;
 
 
 namespace Velrinex.Client.Common.Parsing.Converters
@@ -59,6 +60,15 @@ namespace Velrinex.Client.Common.Parsing.Converters
         });
 
         public static Func<object, int> ConvertInt() => (value => int.Parse(value.ToString()));
+
+        public static Func<object, uint> ConvertUint32Safe(uint defaultValue = 0) => (value =>
+        {
+            if (value == null) { return defaultValue; }
+            var converted = UInt32.TryParse(value.ToString(), out uint result);
+            return converted
+                ? result
+                : defaultValue;
+        });
 
         public static Func<object, long> ConvertLongSafe(long defaultValue = 0) => value => (ConvertNullableLongSafe()(value) ?? defaultValue);
 
@@ -144,6 +154,15 @@ namespace Velrinex.Client.Common.Parsing.Converters
         });
 
         public static Func<object, TimeSpan> ConvertTimeSpan() => (value => TimeSpan.Parse(value.ToString()));
+
+        /// <summary>
+        /// A missing value or a JSON null goes to nullConverter, any other value to the converter of
+        /// the plain .NET type.
+        /// </summary>
+        public static Func<object, T?> ConvertNullable<T>(Func<T?> nullConverter, Func<object, T> systemNetTypeConverter) where T : struct => (value =>
+            (value == null || value is JValue { Type: JTokenType.Null })
+                ? nullConverter()
+                : systemNetTypeConverter(value));
 
         /// <summary>
         /// TEnum is only constrained to struct. Enum.TryParse throws ArgumentException when TEnum

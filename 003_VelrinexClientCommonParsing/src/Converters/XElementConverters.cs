@@ -33,7 +33,7 @@ namespace Velrinex.Client.Common.Parsing.Converters
         /// <summary>
         /// T must have a public constructor taking a single XElement; otherwise Activator throws.
         /// </summary>
-        public static T GetInstanceOf<T>(XElement xElement)
+        public static T GetInstanceOf<T>(this XElement xElement)
         {
             return (T) Activator.CreateInstance(typeof(T), xElement);
         }

@@ -27,9 +27,22 @@ namespace Velrinex.Client.Common.Utils.Helpers
         /// <summary>
         /// A sequence holding just the given item.
         /// </summary>
-        public static IEnumerable<T> Yield<T>(T item)
+        public static IEnumerable<T> Yield<T>(this T item)
         {
             yield return item;
+        }
+
+        /// <summary>
+        /// The value stored under key, or defaultValue when the key is absent.
+        /// </summary>
+        public static TValue TryFetchValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue = default)
+        {
+            return dictionary.TryGetValue(key, out var value) ? value : defaultValue;
+        }
+
+        public static TValue? TryFetchValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue? defaultValue) where TValue : struct
+        {
+            return dictionary.TryGetValue(key, out var value) ? value : defaultValue;
         }
 
         /// <summary>

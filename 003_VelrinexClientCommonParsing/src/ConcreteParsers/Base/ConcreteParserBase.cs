@@ -1,9 +1,11 @@
 namespace Velrinex.Client.Common.Parsing.ConcreteParsers.Base
 {
+    using Velrinex.Client.Common.Utils;
+
     /// <summary>
     /// Every wrapper gets a running number at construction, shared across all subclasses.
     /// </summary>
-    public abstract class ConcreteParserBase
+    public abstract class ConcreteParserBase : NotifyPropertyChanged
     {
         private static long instanceCounter;
 

@@ -45,9 +45,8 @@ namespace Velrinex.Client.Common.Parsing.ConcreteParsers.Brushes
                 var decodedString = Encoding.UTF8.GetString(data, 0, data.Length);
                 RootXml = XElement.Parse(decodedString);
 
-                // The path "." selects the root element itself, so its direct children are the
-                // stops.
-                _gradientStopsProperty = new XElementProperty<XElementList<GradientStopXml>>(RootXml, @".", XElementConverters.GetListOfChildren<GradientStopXml>());
+                // The root element itself is the container, so its direct children are the stops.
+                _gradientStopsProperty = new XElementProperty<XElementList<GradientStopXml>>(RootXml, null, XElementConverters.GetListOfChildren<GradientStopXml>()) { UseContainerAsWrapper = true };
                 IsValid = true;
             }
             catch (Exception e)

@@ -5,7 +5,6 @@ using Velrinex.Client.Common.Parsing.Collections;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.Base;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.ClientSettingsXml.Settings;
 using Velrinex.Client.Common.Parsing.Converters;
-using Velrinex.Client.Common.Parsing.Filters;
 using Velrinex.Client.Common.Parsing.PropertyWrappers;
 
 namespace Velrinex.Client.Common.Parsing.ConcreteParsers.ClientSettingsXml

@@ -14,7 +14,15 @@ namespace Velrinex.Client.Common.Parsing.PropertyWrappers.Generic
         {
             PropertyWrapper = new JsonElementProperty<object>(jsonElementContainer, propertyName, new Func<JContainer, object>(ParseObjValuesByWrapper), null);
         }
-        
+
+        /// <summary>
+        /// The type is taken from the kind of the JSON value that is read.
+        /// </summary>
+        public GenericJsonElementProperty(JContainer jsonElementContainer, string propertyName) : base(DeterminePropertyType)
+        {
+            PropertyWrapper = new JsonElementProperty<object>(jsonElementContainer, propertyName, new Func<object, object>(ParseObjValuesByValue), null);
+        }
+
         private static GenericPropertyTypes DeterminePropertyType(object s)
         {
             if (s is JToken jToken)

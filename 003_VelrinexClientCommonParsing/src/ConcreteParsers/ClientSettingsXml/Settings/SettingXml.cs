@@ -36,7 +36,7 @@ namespace Velrinex.Client.Common.Parsing.ConcreteParsers.ClientSettingsXml.Setti
             _persistPassword = true;
             // The profile name is read from the name attribute of the Setting element, not from a
             // child element.
-            _settingsNameProperty = new XElementProperty<string>(RootXml, @"@name", DefaultConverters.ConvertStringSafe(""))
+            _settingsNameProperty = new XElementProperty<string>(RootXml, @"name", DefaultConverters.ConvertStringSafe(""))
             { SearchValueInAttributes = true };
             _serverProperty = new XElementProperty<string>(RootXml, @"Server", DefaultConverters.ConvertStringSafe(""));
             _databaseProperty = new XElementProperty<string>(RootXml, @"Database", DefaultConverters.ConvertStringSafe(""));

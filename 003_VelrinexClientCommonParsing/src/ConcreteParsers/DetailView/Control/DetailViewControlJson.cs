@@ -3,7 +3,6 @@ using Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView.Enums;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView.Layout.Enums;
 using Velrinex.Client.Common.Parsing.Converters;
 using Velrinex.Client.Common.Parsing.PropertyWrappers;
-using Velrinex.Client.Common.Utils.Helper;
 using Newtonsoft.Json.Linq;
 
 namespace Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView.Control

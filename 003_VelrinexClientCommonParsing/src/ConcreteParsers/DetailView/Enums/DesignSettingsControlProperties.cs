@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using Velrinex.Client.Common.Utils.Attributes;
 using Velrinex.Client.Common.Utils.Extensions;
 namespace Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView.Enums;

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using Velrinex.Client.Common.Utils.Attributes;
 using Velrinex.Client.Common.Utils.Extensions;
 namespace Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView.Enums;

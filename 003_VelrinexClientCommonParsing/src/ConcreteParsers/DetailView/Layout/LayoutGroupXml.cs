@@ -2,6 +2,7 @@ namespace Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView.Layout {
    using System.Collections.Generic;
    using System.Linq;
    using System.Xml.Linq;
+   using Base;
    using Collections;
    using Enums;
    using Velrinex.Client.Common.Utils.Helpers;

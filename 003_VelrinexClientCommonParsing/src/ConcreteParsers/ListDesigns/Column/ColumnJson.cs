@@ -1,3 +1,4 @@
+using System;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.Base;
 using Velrinex.Client.Common.Parsing.Converters;
 using Velrinex.Client.Common.Parsing.PropertyWrappers;
@@ -9,7 +10,7 @@ namespace Velrinex.Client.Common.Parsing.ConcreteParsers.ListDesigns.Column
     /// Typed view over one column entry of a list design; every property reads and writes the
     /// wrapped JSON object directly, so there is no separate state to keep in sync with the JSON.
     /// </summary>
-    public class ColumnJson : JsonElementContainerBase
+    public partial class ColumnJson : JsonElementContainerBase
     {
         private readonly JsonElementProperty<bool> alignHorizontalProperty;
         private readonly JsonElementProperty<bool> displayTemplateKeepPlainValue;
@@ -33,7 +34,7 @@ namespace Velrinex.Client.Common.Parsing.ConcreteParsers.ListDesigns.Column
         /// value is null, so a column without a stored width stays distinguishable from a width of
         /// zero.
         /// </summary>
-        private readonly Converter<object, double?> convertNullableDoubleSafeWithNull =
+        private readonly Func<object, double?> convertNullableDoubleSafeWithNull =
             DefaultConverters.ConvertNullable<double>(
                 nullConverter: () => null,
                 systemNetTypeConverter: DefaultConverters.ConvertDoubleSafe());
@@ -42,13 +43,15 @@ namespace Velrinex.Client.Common.Parsing.ConcreteParsers.ListDesigns.Column
         /// Null in the JSON stays null here, so a column with no stored position is not confused
         /// with position zero.
         /// </summary>
-        private readonly Converter<object, uint?> convertNullableUint32SafeWithNull =
+        private readonly Func<object, uint?> convertNullableUint32SafeWithNull =
             DefaultConverters.ConvertNullable<uint>(
                 nullConverter: () => null,
                 systemNetTypeConverter: DefaultConverters.ConvertUint32Safe());
 
         public ColumnJson(JContainer rootJson) : base(rootJson)
         {
+            // To avoid "virtual" fun call in the ctor (https://resharper-support.jetbrains.com/hc/en-us/articles/360001912419)
+            _lazyField = new JsonElementProperty<String>(Root, "fieldName", DefaultConverters.ConvertStringSafe(""), default(String));
             // Every boolean flag falls back to false both when the value cannot be converted and
             // when it is absent, so a sparse or partly broken column entry reads as all flags off.
             this.alignHorizontalProperty = new JsonElementProperty<bool>(Root, JsonPropertyName.AlignHorizontal,

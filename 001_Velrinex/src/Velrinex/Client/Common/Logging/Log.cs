@@ -13,6 +13,11 @@ namespace Velrinex.Client.Common.Logging
         public const string TTLog = "TTLog";
     }
 
+    public static class LoggingConstants
+    {
+        public const string LayoutLoggingCategory = "Layout";
+    }
+
     /// <summary>
     /// Static entry point of the client's logging. The source (an instance, a type or a class
     /// name) picks the Common.Logging logger; the calling member and an optional category go

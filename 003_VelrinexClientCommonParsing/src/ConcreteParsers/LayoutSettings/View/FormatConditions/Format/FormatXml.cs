@@ -83,7 +83,7 @@ namespace Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings.View.For
 
             // TextDecorations goes through the flags converter, unlike the other enums. A stored
             // value may therefore combine several members, and None stands for no decoration.
-            _textDecorations = new LayoutSettingsXmlProperty<TextDecorations>(RootXml, RootXmlTokens.TextDecorations, DefaultConverters.ConvertEnumFlagsSafe<TextDecorations>("feat/4838-adv-layou-sett/devuser", TextDecorations.None), TextDecorations.None);
+            _textDecorations = new LayoutSettingsXmlProperty<TextDecorations>(RootXml, RootXmlTokens.TextDecorations, DefaultConverters.ConvertEnumFlagsSafe<TextDecorations>(",", TextDecorations.None), TextDecorations.None);
 
             _borderBrushNegative = new LayoutSettingsXmlProperty<IParsedSolidColorBrush>(RootXml,
                 RootXmlTokens.BorderBrushNegative, DefaultConverters.ConvertSolidColorBrushSafe());
