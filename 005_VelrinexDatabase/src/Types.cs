@@ -66,7 +66,7 @@ namespace Velrinex.Database
         public cFilterComparison(string fieldName, eFieldComparison comparison, object comparisonValue)
         {
             Filter = null;
-            Conjunction = eFieldConjunction.cAnd;
+            Conjunction = eFieldConjunction.AND;
             FieldName = fieldName;
             Comparison = comparison;
             ComparisonValue = comparisonValue;
@@ -79,7 +79,7 @@ namespace Velrinex.Database
         public cFilterComparison(string fieldName, eFieldComparison comparison, object comparisonValue, object comparisonValue2)
         {
             Filter = null;
-            Conjunction = eFieldConjunction.cAnd;
+            Conjunction = eFieldConjunction.AND;
             FieldName = fieldName;
             Comparison = comparison;
             ComparisonValue = comparisonValue;
@@ -102,7 +102,7 @@ namespace Velrinex.Database
         public cFilterComparison(cFilter filter)
         {
             Filter = filter;
-            Conjunction = eFieldConjunction.cAnd;
+            Conjunction = eFieldConjunction.AND;
         }
 
         public cFilterComparison(eFieldConjunction conjunction, cFilter filter)

@@ -220,8 +220,8 @@ namespace Velrinex.Database
             DateTime DTDateTimeTemp;
             switch (FieldType)
             {
-                case eFieldType.Int32:
-                case eFieldType.Int64:
+                case eFieldType.SmallInt:
+                case eFieldType.Integer:
                     int intlng;
                     // Input that already parses as int is kept as typed; only other text goes to
                     // the expression evaluator, and any failure there leaves the field empty.
@@ -269,12 +269,12 @@ namespace Velrinex.Database
                     }
                     break;
 
-                case eFieldType.String:
+                case eFieldType.Text:
                 case eFieldType.Date:
                 case eFieldType.DateTime:
                     switch (ControlType)
                     {
-                        case eControlType.DateTimeBox:
+                        case eControlType.DateTime:
                             Text = Text.Trim();
                             // Digit expansion runs before the keyword check and the parse, so
                             // short input such as "0102" reaches DateTime.Parse already carrying
@@ -311,7 +311,7 @@ namespace Velrinex.Database
                             }
                             break;
 
-                        case eControlType.DateBox:
+                        case eControlType.Date:
                             Text = Text.Trim();
                             Text = GetDateFromNum(Text);
                             // MinValue marks that no date was recognised; the field is emptied
@@ -348,7 +348,7 @@ namespace Velrinex.Database
                                 Text = string.Empty;
                             break;
 
-                        case eControlType.TimeBox:
+                        case eControlType.Time:
                             Text = Text.Trim();
                             Text = GetTimeFromNum(Text);
                             if (Text.ToUpper() == "JETZT")

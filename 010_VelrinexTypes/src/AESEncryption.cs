@@ -75,7 +75,7 @@ namespace Velrinex.Types
                     using (var cs = new CryptoStream(stream, encryptor, CryptoStreamMode.Read))
                     {
                         var plainTextBytes = new byte[cipherBytes.Length];
-                        var decryptedByteCount = cs.Read(plainTextBytes, 0, plainTextBytes.Length);
+                        var decryptedByteCount = cs.ReadAtLeast(plainTextBytes, plainTextBytes.Length, false);
                         stream.Close();
                         cs.Close();
 

@@ -3,7 +3,7 @@ namespace Velrinex.Types;
 /// <summary>
 ///     Model für LicenseType
 /// </summary>
-public interface ILicenseTypeModel
+public partial interface ILicenseTypeModel
 {
     /// <summary>
     ///     Name

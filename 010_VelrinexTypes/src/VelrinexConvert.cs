@@ -12,7 +12,7 @@ namespace Velrinex.Types {
         /// overload that calls it treats null and database null the same way.
         /// </summary>
         public static Boolean IsDbNull(this Object value) =>
-            value == null || value.GetType().Name == Convert.DBNull;
+            value == null || value.GetType().Name == Convert.DBNull.GetType().Name;
 
         /// <summary>
         /// Returns null rather than a default when the input is null or a database null, even when

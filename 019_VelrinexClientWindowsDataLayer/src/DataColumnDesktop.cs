@@ -14,6 +14,21 @@ namespace Velrinex.Client.Windows.DataLayer
         /// </summary>
         private readonly DataColumn _baseObject;
 
+        public DataColumnDesktop()
+            : this(new DataColumn())
+        {
+        }
+
+        public DataColumnDesktop(string name, Type type)
+            : this(new DataColumn(name, type))
+        {
+        }
+
+        public DataColumnDesktop(DataColumn dataColumn)
+        {
+            _baseObject = dataColumn;
+        }
+
         public bool AllowDBNull { get => _baseObject.AllowDBNull; set => _baseObject.AllowDBNull = value; }
         public object BaseObject => _baseObject;
         public string ColumnName { get => _baseObject.ColumnName; set => _baseObject.ColumnName = value; }

@@ -15,6 +15,10 @@ namespace Velrinex.Client.Windows.DataLayer
         private DataRowCollectionDesktop? rows;
         private DataColumnCollectionDesktop? columns;
 
+        public DataTableDesktop()
+        {
+        }
+
         public DataTableDesktop(string dataTableName)
             : base(dataTableName)
         {
@@ -47,7 +51,7 @@ namespace Velrinex.Client.Windows.DataLayer
             {
                 // Each interface column must wrap a DataColumn; the cast throws
                 // InvalidCastException for any other underlying value.
-                base.PrimaryKey = value.Select(v => v.Value).Cast<DataColumn>().ToArray();
+                base.PrimaryKey = value.Select(v => v.BaseObject).Cast<DataColumn>().ToArray();
             }
         }
 
@@ -68,7 +72,7 @@ namespace Velrinex.Client.Windows.DataLayer
         public void ImportRow(IDataRow row)
         {
             // If the row does not wrap a DataRow, the as-cast passes null to the base ImportRow.
-            base.ImportRow(row.Value as DataRow);
+            base.ImportRow(row.BaseDataRow as DataRow);
         }
 
         public void Merge(IDataTable dataTable)

@@ -31,7 +31,7 @@ namespace Velrinex.Client.Common.Localization {
         /// <param name="text">The input text.</param>
         /// <returns><code>true</code> if the specified text is a place holder text.</returns>
         public static bool IsPlaceHolderText(string text) {
-            return text.StartsWith("{") && text.EndsWith("{");
+            return text.StartsWith("{") && text.EndsWith("}");
         }
 
         /// <summary>
