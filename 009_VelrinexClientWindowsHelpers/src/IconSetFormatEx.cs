@@ -10,6 +10,11 @@ namespace Velrinex.Client.Windows.Helpers {
             set { _name = value; } }
         private string _name;
 
+        /// <summary>
+        /// The icon elements of the format, under the name DrawingImageHelpers reads them by.
+        /// </summary>
+        public IconSetElementCollection IconSet => Elements;
+
         public IconSetFormatEx() {
         }
     }
