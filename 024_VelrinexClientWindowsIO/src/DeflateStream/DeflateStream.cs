@@ -16,12 +16,12 @@ namespace Velrinex.Client.Windows.IO.DeflateStream
 
         public DeflateStream(Stream stream, CompressionMode compression)
         {
-            _stream = new System.IO.Compression.DeflateStream(stream, (compression == CompressionMode.COMPRESS ? System.IO.Compression.CompressionMode.Compress : System.IO.Compression.CompressionMode.Decompress));
+            _stream = new System.IO.Compression.DeflateStream(stream, (compression == CompressionMode.Compress ? System.IO.Compression.CompressionMode.Compress : System.IO.Compression.CompressionMode.Decompress));
         }
 
         public DeflateStream(Stream stream, CompressionMode compression, bool leaveOpen)
         {
-            _stream = new System.IO.Compression.DeflateStream(stream, (compression == CompressionMode.COMPRESS ? System.IO.Compression.CompressionMode.Compress : System.IO.Compression.CompressionMode.Decompress), leaveOpen);
+            _stream = new System.IO.Compression.DeflateStream(stream, (compression == CompressionMode.Compress ? System.IO.Compression.CompressionMode.Compress : System.IO.Compression.CompressionMode.Decompress), leaveOpen);
         }
 
         public IDeflateStream CreateInstance(Stream stream, CompressionMode mode)

@@ -17,10 +17,11 @@ public class EncryptionHelperDesktop : IEncryptionHelper
     public string AESDecrypt(string cipherText, string password)
     {
         byte[] saltStringBytes = Encoding.ASCII.GetBytes("SALT_PLACEHOLDER");
-        byte[] ivStringBytes = Encoding.ASCII.GetBytes("IV_PLACEHOLDER");
+        // Vector and hash name as Velrinex.Types.AESEncryption has them (AES takes a 16-byte vector).
+        byte[] ivStringBytes = Encoding.ASCII.GetBytes("IV_PLACEHOLDER_1");
         byte[] cipherTextBytes = Convert.FromBase64String(cipherText);
 
-        var keyStringGenerator = new PasswordDeriveBytes(password, saltStringBytes, "HASH_NAME_PLACEHOLDER", 1);
+        var keyStringGenerator = new PasswordDeriveBytes(password, saltStringBytes, "SHA1", 1);
         byte[] keyStringBytes = keyStringGenerator.GetBytes(16);
 
         ICryptoTransform decryptor = new RijndaelManaged { Mode = CipherMode.CBC }.CreateDecryptor(keyStringBytes, ivStringBytes);
@@ -51,10 +52,11 @@ public class EncryptionHelperDesktop : IEncryptionHelper
     public string AESEncrypt(string plainText, string password)
     {
         byte[] saltStringBytes = Encoding.ASCII.GetBytes("SALT_PLACEHOLDER");
-        byte[] ivStringBytes = Encoding.ASCII.GetBytes("IV_PLACEHOLDER");
+        // Vector and hash name as Velrinex.Types.AESEncryption has them (AES takes a 16-byte vector).
+        byte[] ivStringBytes = Encoding.ASCII.GetBytes("IV_PLACEHOLDER_1");
         byte[] plainTextBytes = Encoding.UTF8.GetBytes(plainText);
 
-        var keyStringGenerator = new PasswordDeriveBytes(password, saltStringBytes, "HASH_NAME_PLACEHOLDER", 1);
+        var keyStringGenerator = new PasswordDeriveBytes(password, saltStringBytes, "SHA1", 1);
         var keyStringBytes = keyStringGenerator.GetBytes(16);
 
         ICryptoTransform encryptor = new RijndaelManaged { Mode = CipherMode.CBC }.CreateEncryptor(keyStringBytes, ivStringBytes);

@@ -7,6 +7,7 @@ using File = Velrinex.Client.Common.IO.File;
 
 namespace Velrinex.Tests.Base
 {
+    [Collection("IO Factory")]
     public class IOTests
     {
         // The program hands the Factory one handler per job; the ones of later parts stay null here.

@@ -144,3 +144,17 @@ namespace Velrinex.Client.Common.Logging
         }
     }
 }
+
+namespace Velrinex.Client.Common.Logging.Utils
+{
+    public static class ObjectLogExtensions
+    {
+        /// <summary>
+        /// Logs the exception as an error for the given source and hands it back.
+        /// </summary>
+        public static T Log<T>(this object o, T ex, string message = null, [CallerMemberName] string method = null) where T : Exception
+        {
+            return Logging.Log.Error(o, ex, message, null, method);
+        }
+    }
+}
