@@ -1,6 +1,3 @@
-using Velrinex.Types.ClientServerApi;
-using Velrinex.Types.Database;
-using Velrinex.Types.Json;
 using Velrinex.Types.UserMapping;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -12,9 +9,8 @@ namespace Velrinex.Client.Common.Json
     public partial class Json
     {
         /// <summary>
-        /// Builds the save-user-mapping request: the shared properties from
-        /// Write_Object_Properties, then an object whose "saveUserMappingParams" holds the
-        /// parameters.
+        /// Builds the save-user-mapping request: an object whose "saveUserMappingParams" holds the
+        /// parameters, written with the version's writer settings.
         /// </summary>
         public JsonMethod GetMethodSaveUserMapping(
           int version,
@@ -24,10 +20,9 @@ namespace Velrinex.Client.Common.Json
             JsonMethod methodSaveUserMapping;
             using (JsonWriter jsonTextWriter = new JsonTextWriter(stringWriter))
             {
-                // Write_Object_Properties writes to the same writer before the object opens, so
-                // its output always comes first in the body. Moving this call after
-                // WriteStartObject would change where that output lands.
-                this.Write_Object_Properties(version, jsonTextWriter);
+                // The version's writer settings are applied before the object opens, so they
+                // govern everything written below.
+                this.SetJSONWriterSettings(version, jsonTextWriter);
                 jsonTextWriter.WriteStartObject();
                 jsonTextWriter.WritePropertyName("saveUserMappingParams");
                 // The parameters are serialized to a string first, so the body carries them as one
@@ -51,7 +46,7 @@ namespace Velrinex.Client.Common.Json
             JsonMethod jsonMethod;
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                this.Write_Object_Properties(version, jsonWriter);
+                this.SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
                 jsonWriter.WritePropertyName("objectName");
                 jsonWriter.WriteValue(objectName);
@@ -71,7 +66,7 @@ namespace Velrinex.Client.Common.Json
             JsonMethod jsonMethod;
             using (JsonWriter jsonTextWriter = new JsonTextWriter(stringWriter))
             {
-                this.Write_Object_Properties(version, jsonTextWriter);
+                this.SetJSONWriterSettings(version, jsonTextWriter);
                 jsonTextWriter.WriteStartObject();
                 jsonTextWriter.WritePropertyName("objectName");
                 jsonTextWriter.WriteValue(name);
@@ -87,7 +82,7 @@ namespace Velrinex.Client.Common.Json
             JsonMethod jsonMethod;
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                this.Write_Object_Properties(version, jsonWriter);
+                this.SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
                 jsonWriter.WritePropertyName("objectName");
                 jsonWriter.WriteValue(name);
@@ -115,14 +110,14 @@ namespace Velrinex.Client.Common.Json
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                this.Write_Object_Properties(version, jsonWriter);
+                this.SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
                 jsonWriter.WritePropertyName("objectName");
                 jsonWriter.WriteValue(name);
                 jsonWriter.WritePropertyName("fields");
                 jsonWriter.WriteStartArray();
                 foreach (JsonField current in fieldlist)
-                    jsonWriter.WriteValue(this.GetJsonValueType(version, current));
+                    jsonWriter.WriteValue(this.WriteJsonResultObjectField(version, current));
                 // WriteEnd closes the innermost open container, which is the fields array here. It
                 // must run before WriteEndObject so the nesting stays balanced.
                 jsonWriter.WriteEnd();
@@ -144,14 +139,14 @@ namespace Velrinex.Client.Common.Json
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonTextWriter = new JsonTextWriter(stringWriter))
             {
-                this.Write_Object_Properties(version, jsonTextWriter);
+                this.SetJSONWriterSettings(version, jsonTextWriter);
                 jsonTextWriter.WriteStartObject();
                 jsonTextWriter.WritePropertyName("objectName");
                 jsonTextWriter.WriteValue(name);
                 jsonTextWriter.WritePropertyName("fields");
                 jsonTextWriter.WriteStartArray();
                 foreach (JsonField current in fieldlist)
-                    jsonTextWriter.WriteValue(this.GetJsonValueType(version, current));
+                    jsonTextWriter.WriteValue(this.WriteJsonResultObjectField(version, current));
                 jsonTextWriter.WriteEnd();
                 jsonTextWriter.WritePropertyName("createInfo");
                 jsonTextWriter.WriteValue(unique);
@@ -169,14 +164,14 @@ namespace Velrinex.Client.Common.Json
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonTextWriter = new JsonTextWriter(stringWriter))
             {
-                this.Write_Object_Properties(version, jsonTextWriter);
+                this.SetJSONWriterSettings(version, jsonTextWriter);
                 jsonTextWriter.WriteStartObject();
                 jsonTextWriter.WritePropertyName("objectName");
                 jsonTextWriter.WriteValue(name);
                 jsonTextWriter.WritePropertyName("fields");
                 jsonTextWriter.WriteStartArray();
                 foreach (JsonField current in fieldlist)
-                    jsonTextWriter.WriteValue(this.GetJsonValueType(version, current));
+                    jsonTextWriter.WriteValue(this.WriteJsonResultObjectField(version, current));
                 jsonTextWriter.WriteEnd();
                 jsonTextWriter.WriteEndObject();
             }
@@ -188,14 +183,14 @@ namespace Velrinex.Client.Common.Json
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                this.Write_Object_Properties(version, jsonWriter);
+                this.SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
                 jsonWriter.WritePropertyName("objectName");
                 jsonWriter.WriteValue(name);
                 jsonWriter.WritePropertyName("fields");
                 jsonWriter.WriteStartArray();
                 foreach (JsonField current in fieldlist)
-                    jsonWriter.WriteValue(this.GetJsonValueType(version, current));
+                    jsonWriter.WriteValue(this.WriteJsonResultObjectField(version, current));
                 jsonWriter.WriteEnd();
                 jsonWriter.WriteEndObject();
             }
@@ -207,14 +202,14 @@ namespace Velrinex.Client.Common.Json
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                this.Write_Object_Properties(version, jsonWriter);
+                this.SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
                 jsonWriter.WritePropertyName("objectName");
                 jsonWriter.WriteValue(name);
                 jsonWriter.WritePropertyName("fields");
                 jsonWriter.WriteStartArray();
                 foreach (JsonField current in fieldlist)
-                    jsonWriter.WriteValue(this.GetJsonValueType(version, current));
+                    jsonWriter.WriteValue(this.WriteJsonResultObjectField(version, current));
                 jsonWriter.WriteEnd();
                 jsonWriter.WriteEndObject();
             }
@@ -234,16 +229,16 @@ namespace Velrinex.Client.Common.Json
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonTextWriter = new JsonTextWriter(stringWriter))
             {
-                this.Write_Object_Properties(version, jsonTextWriter);
+                this.SetJSONWriterSettings(version, jsonTextWriter);
                 jsonTextWriter.WriteStartObject();
                 jsonTextWriter.WritePropertyName("objectName");
                 jsonTextWriter.WriteValue(name);
                 jsonTextWriter.WritePropertyName("F54F1227D00EB315B791B3F70290C6E6");
                 // The old definition is written first and the new one second; the two property
                 // names are what tell them apart.
-                jsonTextWriter.WriteValue(this.GetJsonValueType(version, fieldOld));
+                jsonTextWriter.WriteValue(this.WriteJsonResultObjectField(version, fieldOld));
                 jsonTextWriter.WritePropertyName("51C39FA0FB3874015C8B10ECA9A88C31");
-                jsonTextWriter.WriteValue(this.GetJsonValueType(version, fieldNew));
+                jsonTextWriter.WriteValue(this.WriteJsonResultObjectField(version, fieldNew));
                 jsonTextWriter.WriteEndObject();
             }
             return new JsonMethod("6F8804D0ED067531FD290A2F8F6E822B", stringWriter.ToString());
@@ -257,7 +252,7 @@ namespace Velrinex.Client.Common.Json
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                this.Write_Object_Properties(version, jsonWriter);
+                this.SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
                 jsonWriter.WritePropertyName("objectName");
                 jsonWriter.WriteValue(name);

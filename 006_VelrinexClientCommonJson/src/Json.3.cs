@@ -21,8 +21,8 @@ namespace Velrinex.Client.Common.Json
 			StringWriter sw = new StringWriter(new StringBuilder());
 			using (JsonWriter writer = new JsonTextWriter(sw))
 			{
-				// The version is written before the root object, so it comes first in the output.
-				WriteVersion(version, writer);
+				// The version's writer settings are applied before the root object is written.
+				SetJSONWriterSettings(version, writer);
 				writer.WriteStartObject();
 				writer.WritePropertyName(Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(734));
 				writer.WriteValue(filter.Conjunction);
@@ -85,7 +85,7 @@ namespace Velrinex.Client.Common.Json
 			StringWriter sw = new StringWriter(new StringBuilder());
 			using (JsonWriter writer = new JsonTextWriter(sw))
 			{
-				WriteVersion(version, writer);
+				SetJSONWriterSettings(version, writer);
 				writer.WriteStartObject();
 				writer.WritePropertyName(Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(774));
 				writer.WriteValue(sQLText);
@@ -101,7 +101,7 @@ namespace Velrinex.Client.Common.Json
 			StringWriter sw = new StringWriter(new StringBuilder());
 			using (JsonWriter writer = new JsonTextWriter(sw))
 			{
-				WriteVersion(version, writer);
+				SetJSONWriterSettings(version, writer);
 				writer.WriteStartObject();
 				writer.WritePropertyName(Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(774));
 				writer.WriteValue(sQLText);
@@ -119,7 +119,7 @@ namespace Velrinex.Client.Common.Json
 			StringWriter sw = new StringWriter(new StringBuilder());
 			using (JsonWriter writer = new JsonTextWriter(sw))
 			{
-				WriteVersion(version, writer);
+				SetJSONWriterSettings(version, writer);
 				writer.WriteStartObject();
 				writer.WritePropertyName(Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(774));
 				writer.WriteValue(sQLText);
@@ -133,7 +133,7 @@ namespace Velrinex.Client.Common.Json
 					{
 						// Each parameter is added as the string WriteSQLParameter returns, not as
 						// a nested object.
-						writer.WriteValue(this.WriteSQLParameter(version, p));
+						writer.WriteValue(this.WriteDynamicWhereParameter(version, p));
 					}
 				}
 				writer.WriteEnd();
@@ -185,11 +185,11 @@ namespace Velrinex.Client.Common.Json
 						// including an unexpected or misspelled value.
 						if (jsonElement2.Elements.Item(Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(734)).Value.ToString() == Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(830))
 						{
-							comparison = eFieldConjunction.eAnd;
+							comparison = eFieldConjunction.AND;
 						}
 						else
 						{
-							comparison = eFieldConjunction.eOr;
+							comparison = eFieldConjunction.OR;
 						}
 						// The recursion returns null when the item has no nested filter array,
 						// which marks it as a leaf comparison rather than a group.
@@ -215,7 +215,7 @@ namespace Velrinex.Client.Common.Json
 			value.CreateFilters(filter);
 			using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
 			{
-				WriteVersion(version, jsonWriter);
+				SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName(Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(742));
 				jsonWriter.WriteStartArray();

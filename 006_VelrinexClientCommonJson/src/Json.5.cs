@@ -15,7 +15,7 @@ namespace Velrinex.Client.Common.Json
 			{
 				// Settings are applied before the first token, so they govern every value written
 				// below, including the dates in the refresh payload.
-				this.SetJSONSettings(version, jsonWriter);
+				this.SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName(StringResources.Table.Get(22));
 				jsonWriter.WriteValue(name);
@@ -35,7 +35,7 @@ namespace Velrinex.Client.Common.Json
 						// Each element is whatever GetFieldJson returns, passed to WriteValue as
 						// one array element. A string result is therefore embedded as an escaped
 						// JSON string, not as a nested object.
-						jsonWriter.WriteValue(this.GetFieldJson(version, keyValuePair.Value));
+						jsonWriter.WriteValue(this.WriteJonResultObjectData(version, keyValuePair.Value));
 					}
 					jsonWriter.WriteEnd();
 				}
@@ -51,7 +51,7 @@ namespace Velrinex.Client.Common.Json
 			StringWriter stringWriter = new StringWriter(new StringBuilder());
 			using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
 			{
-				this.SetJSONSettings(version, jsonWriter);
+				this.SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName(StringResources.Table.Get(22));
 				jsonWriter.WriteValue(name);
@@ -63,7 +63,7 @@ namespace Velrinex.Client.Common.Json
 					jsonWriter.WriteStartArray();
 					foreach (KeyValuePair<string, cField> keyValuePair in (Dictionary<string, cField>)fields)
 					{
-						jsonWriter.WriteValue(this.GetFieldJson(version, keyValuePair.Value));
+						jsonWriter.WriteValue(this.WriteJonResultObjectData(version, keyValuePair.Value));
 					}
 					jsonWriter.WriteEnd();
 				}
@@ -80,7 +80,7 @@ namespace Velrinex.Client.Common.Json
 							// Key and value are combined by GetAttributeJson into one array
 							// element, so the key order follows the dictionary's enumeration
 							// order.
-							jsonWriter.WriteValue(this.GetAttributeJson(version, keyValuePair2.Key, keyValuePair2.Value));
+							jsonWriter.WriteValue(this.WriteNameValueParameter(version, keyValuePair2.Key, keyValuePair2.Value));
 						}
 					}
 					jsonWriter.WriteEnd();
@@ -95,7 +95,7 @@ namespace Velrinex.Client.Common.Json
 			StringWriter stringWriter = new StringWriter(new StringBuilder());
 			using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
 			{
-				this.SetJSONSettings(version, jsonWriter);
+				this.SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName(StringResources.Table.Get(22));
 				jsonWriter.WriteValue(name);
@@ -111,7 +111,7 @@ namespace Velrinex.Client.Common.Json
 					jsonWriter.WriteStartArray();
 					foreach (KeyValuePair<string, cField> keyValuePair in (Dictionary<string, cField>)fields)
 					{
-						jsonWriter.WriteValue(this.GetFieldJson(version, keyValuePair.Value));
+						jsonWriter.WriteValue(this.WriteJonResultObjectData(version, keyValuePair.Value));
 					}
 					jsonWriter.WriteEnd();
 				}
@@ -123,7 +123,7 @@ namespace Velrinex.Client.Common.Json
 					{
 						foreach (KeyValuePair<string, object> keyValuePair2 in attributes)
 						{
-							jsonWriter.WriteValue(this.GetAttributeJson(version, keyValuePair2.Key, keyValuePair2.Value));
+							jsonWriter.WriteValue(this.WriteNameValueParameter(version, keyValuePair2.Key, keyValuePair2.Value));
 						}
 					}
 					jsonWriter.WriteEnd();
@@ -142,7 +142,7 @@ namespace Velrinex.Client.Common.Json
 			StringWriter stringWriter = new StringWriter(new StringBuilder());
 			using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
 			{
-				this.SetJSONSettings(version, jsonWriter);
+				this.SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName(StringResources.Table.Get(1168));
 				jsonWriter.WriteValue(databaseObject);
@@ -166,13 +166,13 @@ namespace Velrinex.Client.Common.Json
 			StringWriter stringWriter = new StringWriter(new StringBuilder());
 			using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
 			{
-				this.SetJSONSettings(version, jsonWriter);
+				this.SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName(StringResources.Table.Get(1168));
 				jsonWriter.WriteValue(databaseObject);
 				jsonWriter.WritePropertyName(StringResources.Table.Get(1220));
 				// DateTime is written through the configured writer, so its format and time-zone
-				// handling come from SetJSONSettings and the writer defaults. The range bounds are
+				// handling come from SetJSONWriterSettings and the writer defaults. The range bounds are
 				// sent as given, with no check that fromDate precedes toDate.
 				jsonWriter.WriteValue(fromDate);
 				jsonWriter.WritePropertyName(StringResources.Table.Get(1228));
@@ -187,7 +187,7 @@ namespace Velrinex.Client.Common.Json
 			StringWriter stringWriter = new StringWriter(new StringBuilder());
 			using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
 			{
-				this.SetJSONSettings(version, jsonWriter);
+				this.SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName(StringResources.Table.Get(1168));
 				jsonWriter.WriteValue(databaseObject);
@@ -215,7 +215,7 @@ namespace Velrinex.Client.Common.Json
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                this.SetJSONSettings(version, jsonWriter);
+                this.SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
                 jsonWriter.WritePropertyName(StringResources.Table.Get(1168));
                 jsonWriter.WriteValue(databaseObject);
@@ -241,7 +241,7 @@ namespace Velrinex.Client.Common.Json
 			StringWriter stringWriter = new StringWriter(new StringBuilder());
 			using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
 			{
-				this.SetJSONSettings(version, jsonWriter);
+				this.SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName(StringResources.Table.Get(48));
 				jsonWriter.WriteValue(gUID);
@@ -255,7 +255,7 @@ namespace Velrinex.Client.Common.Json
 			StringWriter stringWriter = new StringWriter(new StringBuilder());
 			using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
 			{
-				this.SetJSONSettings(version, jsonWriter);
+				this.SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName(StringResources.Table.Get(1168));
 				jsonWriter.WriteValue(databaseObject);
@@ -272,7 +272,7 @@ namespace Velrinex.Client.Common.Json
 
 		/// <summary>
 		/// Methods with no arguments send string.Empty as the payload, not an empty JSON object,
-		/// and SetJSONSettings is never applied.
+		/// and SetJSONWriterSettings is never applied.
 		/// </summary>
 		public JsonMethod GetMethodGetActiveClientData()
 		{
@@ -298,7 +298,7 @@ namespace Velrinex.Client.Common.Json
 			StringWriter stringWriter = new StringWriter(new StringBuilder());
 			using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
 			{
-				this.SetJSONSettings(version, jsonWriter);
+				this.SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WriteEndObject();
 			}
@@ -310,7 +310,7 @@ namespace Velrinex.Client.Common.Json
 			StringWriter stringWriter = new StringWriter(new StringBuilder());
 			using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
 			{
-				this.SetJSONSettings(version, jsonWriter);
+				this.SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName(StringResources.Table.Get(1342));
 				jsonWriter.WriteStartArray();

@@ -14,12 +14,12 @@ namespace Velrinex.Client.Common.Json
 		//----------------------------------------------------------------------------	
 		public JsonMethod GetMethodGetDatabaseObjectProperties(int version, string databaseObject)
 		{
-			// WriteVersion is called before the object is opened, so whatever it writes comes
-			// ahead of the request object in every body this class builds.
+			// The version's writer settings are applied before the object is opened, in every body
+			// this class builds.
 			var jsonText = new StringWriter(new StringBuilder());
 			using (JsonWriter jsonWriter = new JsonTextWriter(jsonText))
 			{
-				WriteVersion(version, jsonWriter);
+				SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName("DatabaseObject");
 				jsonWriter.WriteValue(databaseObject);
@@ -35,7 +35,7 @@ namespace Velrinex.Client.Common.Json
 			var jsonText = new StringWriter(new StringBuilder());
 			using (JsonWriter jsonWriter = new JsonTextWriter(jsonText))
 			{
-				WriteVersion(version, jsonWriter);
+				SetJSONWriterSettings(version, jsonWriter);
 				// An empty object is still written so the body keeps the same layout as requests
 				// that carry parameters.
 				jsonWriter.WriteStartObject();
@@ -49,7 +49,7 @@ namespace Velrinex.Client.Common.Json
 			var jsonText = new StringWriter(new StringBuilder());
 			using (JsonWriter jsonWriter = new JsonTextWriter(jsonText))
 			{
-				WriteVersion(version, jsonWriter);
+				SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName("DatabaseObject");
 				jsonWriter.WriteValue(databaseObject);
@@ -63,7 +63,7 @@ namespace Velrinex.Client.Common.Json
 			var jsonText = new StringWriter(new StringBuilder());
 			using (JsonWriter jsonWriter = new JsonTextWriter(jsonText))
 			{
-				WriteVersion(version, jsonWriter);
+				SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WriteEndObject();
 			}
@@ -76,7 +76,7 @@ namespace Velrinex.Client.Common.Json
 			JsonMethod result;
 			using (var jsonWriter = new JsonTextWriter(jsonText))
 			{
-				WriteVersion(version, jsonWriter);
+				SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName("DatabaseObjects");
 				jsonWriter.WriteStartArray();
@@ -99,7 +99,7 @@ namespace Velrinex.Client.Common.Json
 			var jsonText = new StringWriter();
 			using (var jsonWriter = new JsonTextWriter(jsonText))
 			{
-				WriteVersion(version, jsonWriter);
+				SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName("name");
 				jsonWriter.WriteValue(name);
@@ -133,7 +133,7 @@ namespace Velrinex.Client.Common.Json
 					{
 						foreach (KeyValuePair<string, object> keyValuePair in attributes)
 						{
-							jsonWriter.WriteValue(GetObjectAttributeWithName(version, keyValuePair.Key, keyValuePair.Value));
+							jsonWriter.WriteValue(WriteNameValueParameter(version, keyValuePair.Key, keyValuePair.Value));
 						}
 					}
 					jsonWriter.WriteEnd();
@@ -148,7 +148,7 @@ namespace Velrinex.Client.Common.Json
 			var jsonText = new StringWriter();
 			using (var jsonWriter = new JsonTextWriter(jsonText))
 			{
-				WriteVersion(version, jsonWriter);
+				SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName("name");
 				jsonWriter.WriteValue(name);
@@ -164,7 +164,7 @@ namespace Velrinex.Client.Common.Json
 			var jsonText = new StringWriter();
 			using (var jsonWriter = new JsonTextWriter(jsonText))
 			{
-				WriteVersion(version, jsonWriter);
+				SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName("name");
 				jsonWriter.WriteValue(name);
@@ -179,7 +179,7 @@ namespace Velrinex.Client.Common.Json
 				// throws NullReferenceException in foreach. Every field is sent, changed or not.
 				foreach (KeyValuePair<string, cField> keyValuePair in fields)
 				{
-					jsonWriter.WriteValue(GetObjectAttributeWithName(version, keyValuePair.Value));
+					jsonWriter.WriteValue(WriteJonResultObjectData(version, keyValuePair.Value));
 				}
 				jsonWriter.WriteEnd();
 				jsonWriter.WriteEndObject();
@@ -192,7 +192,7 @@ namespace Velrinex.Client.Common.Json
 			var jsonText = new StringWriter();
 			using (var jsonWriter = new JsonTextWriter(jsonText))
 			{
-				WriteVersion(version, jsonWriter);
+				SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName("name");
 				jsonWriter.WriteValue(name);
@@ -208,7 +208,7 @@ namespace Velrinex.Client.Common.Json
 					// carries an empty "fields" array rather than leaving the key out.
 					if (keyValuePair.Value.Changed)
 					{
-						jsonWriter.WriteValue(GetObjectAttributeWithName(version, keyValuePair.Value));
+						jsonWriter.WriteValue(WriteJonResultObjectData(version, keyValuePair.Value));
 					}
 				}
 				jsonWriter.WriteEnd();
@@ -226,7 +226,7 @@ namespace Velrinex.Client.Common.Json
 			JsonMethod result;
 			using (var jsonWriter = new JsonTextWriter(jsonText))
 			{
-				WriteVersion(version, jsonWriter);
+				SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				// Both passwords are written as plain JSON string values in the body. Key casing
 				// here is PascalCase, unlike the camelCase keys of the dataset requests.
@@ -251,7 +251,7 @@ namespace Velrinex.Client.Common.Json
 			JsonMethod result;
 			using (var jsonWriter = new JsonTextWriter(jsonText))
 			{
-				WriteVersion(version, jsonWriter);
+				SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName("Password");
 				jsonWriter.WriteValue(password);
@@ -269,7 +269,7 @@ namespace Velrinex.Client.Common.Json
 			var jsonText = new StringWriter();
 			using (var jsonWriter = new JsonTextWriter(jsonText))
 			{
-				WriteVersion(version, jsonWriter);
+				SetJSONWriterSettings(version, jsonWriter);
 				jsonWriter.WriteStartObject();
 				jsonWriter.WritePropertyName("name");
 				jsonWriter.WriteValue(name);
@@ -290,7 +290,7 @@ namespace Velrinex.Client.Common.Json
 					if (keyValuePair.Value.Changed)
 					{
 						jsonWriter.WriteValue(
-							GetObjectAttributeWithName(
+							WriteJonResultObjectData(
 								version,
 								keyValuePair.Value
 							)

@@ -18,7 +18,7 @@ namespace Velrinex.Client.Common.Json
             // below.
             using (JsonWriter jw = new JsonTextWriter(sw))
             {
-                Yg1jvndOC(version, jw);
+                SetJSONWriterSettings(version, jw);
                 jw.WriteStartObject();
                 jw.WritePropertyName("version");
                 jw.WriteValue(clientGUID);

@@ -12,7 +12,7 @@ namespace Velrinex.Client.Common.Json
     /// Builds the named calls sent to the server; each method returns a JsonMethod whose Data is a
     /// JSON object written with the writer settings chosen by the version argument.
     /// </summary>
-    public class Json
+    public partial class Json
     {
         private void SetJSONWriterSettings(int version, JsonWriter jsonWriter)
         {

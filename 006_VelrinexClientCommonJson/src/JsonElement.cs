@@ -328,7 +328,7 @@ namespace Velrinex.Client.Common.Json
 									}
 
 									// Sichtbar und Read Only
-									if (jsonField.Elements.Exists("visible") == true && field.Type != eFieldType.String)
+									if (jsonField.Elements.Exists("visible") == true && field.Type != eFieldType.Text)
 									{
 										field.ControlVisible = VelrinexConvert.ToBoolean(jsonField.Elements.Item("visible").Value);
 										// "readonly" is read whenever "visible" exists, so the two

@@ -20,11 +20,11 @@ namespace Velrinex.Client.Common.Json
             JsonMethod methodRaw;
            using (JsonWriter writer = new JsonTextWriter(new StringWriter(new StringBuilder())))
            {
-               // The versioned method header is written before anything else.
-               this.WriteStartStructureForMethod(version, writer);
+               // The version's writer settings are applied before anything is written.
+               this.SetJSONWriterSettings(version, writer);
                // The field-definition request is returned with an empty payload; the text written
                // to the writer above is not passed on.
-               methodRaw = new JsonMethod(JsonMethodNames.GetFieldDefinitionEn, "");
+               methodRaw = new JsonMethod(cJSONMethodNames.GefFieldDefinitions, "");
            }
 
            return methodRaw;
@@ -40,28 +40,28 @@ namespace Velrinex.Client.Common.Json
             StringWriter sw = new StringWriter(new StringBuilder());
             using (JsonWriter writer = new JsonTextWriter(sw))
             {
-                // Each snippet is the method header followed by exactly one JSON object. Writing
-                // the header after WriteStartObject would place it inside the object.
-                this.WriteStartStructureForMethod(version,writer);
+                // Each snippet is exactly one JSON object, written with the version's writer
+                // settings.
+                this.SetJSONWriterSettings(version,writer);
 
                 writer.WriteStartObject();
 
-                writer.WritePropertyName(JsonDataNames.Name);
+                writer.WritePropertyName(cJSONPropertyNames.Name);
                 writer.WriteValue(field.Name);
 
-                writer.WritePropertyName(JsonDataNames.Type);
+                writer.WritePropertyName(cJSONPropertyNames.Type);
                 writer.WriteValue(field.Type);
 
-                writer.WritePropertyName(JsonDataNames.Length);
+                writer.WritePropertyName(cJSONPropertyNames.Length);
                 writer.WriteValue(field.Length);
 
-                writer.WritePropertyName(JsonDataNames.Required);
+                writer.WritePropertyName(cJSONPropertyNames.Required);
                 writer.WriteValue(field.Required);
 
-                writer.WritePropertyName(JsonDataNames.IsIndexed);
+                writer.WritePropertyName(cJSONPropertyNames.IsIndexed);
                 writer.WriteValue(field.IsIndexed);
 
-                writer.WritePropertyName(JsonDataNames.ExistsInDatabase);
+                writer.WritePropertyName(cJSONPropertyNames.ExistsInDatabase);
                 writer.WriteValue(field.ExistsInDatabase);
 
                 writer.WriteEndObject();
@@ -85,14 +85,14 @@ namespace Velrinex.Client.Common.Json
             StringWriter sw = new StringWriter(new StringBuilder());
             using (JsonWriter writer = new JsonTextWriter(sw))
             {
-                this.WriteStartStructureForMethod(version, writer);
+                this.SetJSONWriterSettings(version, writer);
 
                 writer.WriteStartObject();
 
-                writer.WritePropertyName(JsonDataNames.Name);
+                writer.WritePropertyName(cJSONPropertyNames.Name);
                 writer.WriteValue(data.Name);
 
-                writer.WritePropertyName(JsonDataNames.Value);
+                writer.WritePropertyName(cJSONPropertyNames.Value);
 
                 // A null value is written as JSON null before the type is looked at, so the date
                 // parsing never sees null.
@@ -152,16 +152,16 @@ namespace Velrinex.Client.Common.Json
         }
 
         /// <summary>
-        /// Wraps a bare method name in the header plus a single-property object.
+        /// Wraps a bare name in a single-property object.
         /// </summary>
         private string WriteJsonResultObjectMethod(int version, string data)
         {
             StringWriter sw = new StringWriter(new StringBuilder());
             using (JsonWriter writer = new JsonTextWriter(sw))
             {
-                this.WriteStartStructureForMethod(version, writer);
+                this.SetJSONWriterSettings(version, writer);
                 writer.WriteStartObject();
-                writer.WritePropertyName(JsonDataNames.Name);
+                writer.WritePropertyName(cJSONPropertyNames.Name);
                 writer.WriteValue(data);
                 writer.WriteEndObject();
             }
@@ -177,17 +177,17 @@ namespace Velrinex.Client.Common.Json
             StringWriter sw = new StringWriter(new StringBuilder());
             using (JsonWriter writer = new JsonTextWriter(sw))
             {
-                this.WriteStartStructureForMethod(version, writer);
+                this.SetJSONWriterSettings(version, writer);
                 writer.WriteStartObject();
-                writer.WritePropertyName(JsonDataNames.FieldName);
+                writer.WritePropertyName(cJSONPropertyNames.FieldName);
                 writer.WriteValue(aggregate.FieldName);
 
-                writer.WritePropertyName(JsonDataNames.Aggregate);
+                writer.WritePropertyName(cJSONPropertyNames.Aggregate);
                 // Aggregates are sent as string codes, not numbers: Count "0", First "1", Last
                 // "2", Max "3", Min "4". Changing this mapping changes what the service receives.
                 switch (aggregate.Aggregate)
                 {
-                    case eFieldAggregate.Count:
+                    case eFieldAggregate.COUNT:
                         {
                             writer.WriteValue("0");
                             break;
@@ -202,12 +202,12 @@ namespace Velrinex.Client.Common.Json
                             writer.WriteValue("2");
                             break;
                         }
-                    case eFieldAggregate.Max:
+                    case eFieldAggregate.MAX:
                         {
                             writer.WriteValue("3");
                             break;
                         }
-                    case eFieldAggregate.Min:
+                    case eFieldAggregate.MIN:
                         {
                             writer.WriteValue("4");
                             break;
@@ -230,22 +230,22 @@ namespace Velrinex.Client.Common.Json
             StringWriter sw = new StringWriter(new StringBuilder());
             using (JsonWriter writer = new JsonTextWriter(sw))
             {
-                this.WriteStartStructureForMethod(version, writer);
+                this.SetJSONWriterSettings(version, writer);
 
                 writer.WriteStartObject();
 
-                writer.WritePropertyName(JsonDataNames.Name);
+                writer.WritePropertyName(cJSONPropertyNames.Name);
                 writer.WriteValue(parameter.Name);
 
-                writer.WritePropertyName(JsonDataNames.Value);
+                writer.WritePropertyName(cJSONPropertyNames.Value);
                 // The value is passed straight to the writer, with none of the null or
                 // empty-string handling used for record values.
                 writer.WriteValue(parameter.Value);
 
-                writer.WritePropertyName(JsonDataNames.In);
+                writer.WritePropertyName(cJSONPropertyNames.In);
                 writer.WriteValue(parameter.In);
 
-                writer.WritePropertyName(JsonDataNames.Out);
+                writer.WritePropertyName(cJSONPropertyNames.Out);
                 writer.WriteValue(parameter.Out);
 
 
@@ -265,11 +265,11 @@ namespace Velrinex.Client.Common.Json
             StringWriter sw = new StringWriter(new StringBuilder());
             using (JsonWriter writer = new JsonTextWriter(sw))
             {
-                this.WriteStartStructureForMethod(version, writer);
+                this.SetJSONWriterSettings(version, writer);
 
                 writer.WriteStartObject();
 
-                writer.WritePropertyName(JsonDataNames.Name);
+                writer.WritePropertyName(cJSONPropertyNames.Name);
                 writer.WriteValue(parameter.Name);
 
                 object value = parameter.Value;
@@ -288,7 +288,7 @@ namespace Velrinex.Client.Common.Json
                     }
                 }
 
-                writer.WritePropertyName(JsonDataNames.Value);
+                writer.WritePropertyName(cJSONPropertyNames.Value);
                 writer.WriteValue(value);
                 writer.WriteEndObject();
             }
@@ -306,14 +306,14 @@ namespace Velrinex.Client.Common.Json
             StringWriter sw = new StringWriter(new StringBuilder());
             using (JsonWriter writer = new JsonTextWriter(sw))
             {
-                this.WriteStartStructureForMethod(version, writer);
+                this.SetJSONWriterSettings(version, writer);
 
                 writer.WriteStartObject();
 
-                writer.WritePropertyName(JsonDataNames.Name);
+                writer.WritePropertyName(cJSONPropertyNames.Name);
                 writer.WriteValue(name);
 
-                writer.WritePropertyName(JsonDataNames.Value);
+                writer.WritePropertyName(cJSONPropertyNames.Value);
                 // Null, an IDBNull instance, or a value whose runtime type name is empty all come
                 // out as JSON null, so the service sees one null form for all of them.
                 if (value == null || value is IDBNull || value.GetType().Name == "")
@@ -340,14 +340,14 @@ namespace Velrinex.Client.Common.Json
             StringWriter sw = new StringWriter(new StringBuilder());
             using (JsonWriter writer = new JsonTextWriter(sw))
             {
-                this.WriteStartStructureForMethod(version, writer);
+                this.SetJSONWriterSettings(version, writer);
 
                 writer.WriteStartObject();
 
-                writer.WritePropertyName(JsonDataNames.Field);
+                writer.WritePropertyName(cJSONPropertyNames.Field);
                 writer.WriteValue(parameter.Field);
 
-                writer.WritePropertyName(JsonDataNames.Ascending);
+                writer.WritePropertyName(cJSONPropertyNames.Ascending);
                 writer.WriteValue(parameter.Ascending);
 
 

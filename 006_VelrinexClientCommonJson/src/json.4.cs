@@ -41,39 +41,38 @@ namespace Velrinex.Client.Common.Json
 
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                // The header is written ahead of the body object, so its output comes first in the
-                // text handed to JsonMethod.
-                WriteJSONHeader(version, jsonWriter);
+                // The version's writer settings are applied before the body object is opened.
+                SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
 
-                jsonWriter.WritePropertyName(JsonString.name);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.Name);
                 jsonWriter.WriteValue(name);
 
-                jsonWriter.WritePropertyName(JsonString.maxRecords);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.MaxRecords);
                 jsonWriter.WriteValue(maxRecords);
 
-                jsonWriter.WritePropertyName(JsonString.fetchBlockSize);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.FetchBlockSize);
                 jsonWriter.WriteValue(fetchBlockSize);
 
-                jsonWriter.WritePropertyName(JsonString.checkAttachments);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.CheckAttachments);
                 jsonWriter.WriteValue(checkAttachments);
 
-                jsonWriter.WritePropertyName(JsonString.checkComments);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.CheckComments);
                 jsonWriter.WriteValue(checkComments);
 
-                jsonWriter.WritePropertyName(JsonString.withoutAdditonalFilters);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.WithoutAdditonalFilters);
                 jsonWriter.WriteValue(withoutAdditonalFilters);
 
-                jsonWriter.WritePropertyName(JsonString.checkLikes);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.CheckLikes);
                 jsonWriter.WriteValue(checkLikes);
 
-                jsonWriter.WritePropertyName(JsonString.getBlobFieldValue);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.GetBlobFieldValue);
                 jsonWriter.WriteValue(getBlobFieldValue);
 
-                jsonWriter.WritePropertyName(JsonString.setControlState);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.SetControlState);
                 jsonWriter.WriteValue(setControlState);
 
-                jsonWriter.WritePropertyName(JsonString.FieldNames);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.FieldNames);
                 jsonWriter.WriteStartArray();
                 if (fieldNames != null)
                 {
@@ -81,50 +80,50 @@ namespace Velrinex.Client.Common.Json
                     {
                         // Each entry is written as a single JSON value produced by the helper for
                         // the request version, so each element's shape depends on version.
-                        jsonWriter.WriteValue(GetFieldDefinition(version, fieldName));
+                        jsonWriter.WriteValue(WriteJsonResultObjectMethod(version, fieldName));
                     }
                 }
 
                 jsonWriter.WriteEnd();
 
-                jsonWriter.WritePropertyName(JsonString.AggregateFields);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.AggregateFields);
                 jsonWriter.WriteStartArray();
                 if (aggregateFields != null)
                 {
                     foreach (cAggregateField aggregateField in aggregateFields)
                     {
-                        jsonWriter.WriteValue(GetAggregateFieldDefinition(version, aggregateField));
+                        jsonWriter.WriteValue(WriteJsonResultObjectAggregatefield(version, aggregateField));
                     }
                 }
 
                 jsonWriter.WriteEnd();
 
-                jsonWriter.WritePropertyName(JsonString.DynamicQueryParameters);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.DynamicQueryParameters);
                 jsonWriter.WriteStartArray();
                 if (dynamicQueryParameters != null)
                 {
                     foreach (var dynamicQueryParameter in dynamicQueryParameters)
                     {
-                        jsonWriter.WriteValue(GetDynamicQueryParameterDefinition(version, dynamicQueryParameter));
+                        jsonWriter.WriteValue(WriteDynamicWhereParameter(version, dynamicQueryParameter));
                     }
                 }
 
                 jsonWriter.WriteEnd();
 
-                jsonWriter.WritePropertyName(JsonString.Attributes);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.Attributes);
                 jsonWriter.WriteStartArray();
                 if (attributes != null)
                 {
                     foreach (KeyValuePair<string, object?> attribute in attributes)
                     {
-                        jsonWriter.WriteValue(GetAttributeDefinition(version, attribute.Key, attribute.Value));
+                        jsonWriter.WriteValue(WriteNameValueParameter(version, attribute.Key, attribute.Value));
                     }
                 }
                 jsonWriter.WriteEnd();
 
 
                 //Filters
-                jsonWriter.WritePropertyName(JsonString.Filters);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.Filters);
                 jsonWriter.WriteStartArray();
                 // jsonFilters is always assigned above, so this check never skips the loop; an
                 // empty filter yields an empty array.
@@ -139,13 +138,13 @@ namespace Velrinex.Client.Common.Json
                 jsonWriter.WriteEnd();
 
                 //OrderBy
-                jsonWriter.WritePropertyName(JsonString.OrderBy);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.OrderBy);
                 jsonWriter.WriteStartArray();
                 if (orderBy != null)
                 {
                     foreach (JsonOrderByField orderByField in jsonOrderBy)
                     {
-                        jsonWriter.WriteValue(GetOrderByDefinition(version, orderByField));
+                        jsonWriter.WriteValue(WriteOrderByParameter(version, orderByField));
                     }
                 }
 
@@ -157,13 +156,13 @@ namespace Velrinex.Client.Common.Json
                 // JSON null.
                 if (fromRecordFields != null)
                 {
-                    jsonWriter.WritePropertyName(JsonString.fromObjectName);
+                    jsonWriter.WritePropertyName(cJSONPropertyNames.FromObjectName);
                     jsonWriter.WriteValue(fromObjectName);
 
-                    jsonWriter.WritePropertyName(JsonString.fromFieldName);
+                    jsonWriter.WritePropertyName(cJSONPropertyNames.FromFieldName);
                     jsonWriter.WriteValue(fromFieldName);
 
-                    jsonWriter.WritePropertyName(JsonString.fromRecordFields);
+                    jsonWriter.WritePropertyName(cJSONPropertyNames.FromRecordFields);
                     jsonWriter.WriteStartArray();
                     foreach (var fromRecordField in fromRecordFields)
                     {
@@ -172,7 +171,7 @@ namespace Velrinex.Client.Common.Json
                         // the three linked-record properties with an empty array.
                         if (fromRecordField.Key.IndexOf(":", StringComparison.Ordinal) < 0)
                         {
-                            jsonWriter.WriteValue(GetJSONRecordFieldDefinition(version, fromRecordField.Value));
+                            jsonWriter.WriteValue(WriteJonResultObjectData(version, fromRecordField.Value));
                         }
                     }
 
@@ -183,7 +182,7 @@ namespace Velrinex.Client.Common.Json
                 // ToString is taken inside the using block, before the writer is disposed. The
                 // JsonTextWriter writes into stringWriter, which is shared with the JsonMethod
                 // text.
-                return new JsonMethod(ProcedureName.OpenDataSet, stringWriter.ToString());
+                return new JsonMethod(cJSONMethodNames.OpenDataSet, stringWriter.ToString());
             }
         }
 
@@ -208,67 +207,67 @@ namespace Velrinex.Client.Common.Json
 
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                WriteJSONHeader(version, jsonWriter);
+                SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
 
-                jsonWriter.WritePropertyName(JsonString.name);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.Name);
                 jsonWriter.WriteValue(name);
 
-                jsonWriter.WritePropertyName(JsonString.maxRecords);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.MaxRecords);
                 jsonWriter.WriteValue(maxRecords);
 
-                jsonWriter.WritePropertyName(JsonString.fetchBlockSize);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.FetchBlockSize);
                 jsonWriter.WriteValue(fetchBlockSize);
 
-                jsonWriter.WritePropertyName(JsonString.checkAttachments);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.CheckAttachments);
                 jsonWriter.WriteValue(checkAttachments);
 
-                jsonWriter.WritePropertyName(JsonString.checkComments);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.CheckComments);
                 jsonWriter.WriteValue(checkComments);
 
-                jsonWriter.WritePropertyName(JsonString.withoutAdditonalFilters);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.WithoutAdditonalFilters);
                 jsonWriter.WriteValue(withoutAdditonalFilters);
 
-                jsonWriter.WritePropertyName(JsonString.checkLikes);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.CheckLikes);
                 jsonWriter.WriteValue(checkLikes);
 
-                jsonWriter.WritePropertyName(JsonString.getBlobFieldValue);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.GetBlobFieldValue);
                 jsonWriter.WriteValue(getBlobFieldValue);
 
-                jsonWriter.WritePropertyName(JsonString.setControlState);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.SetControlState);
                 jsonWriter.WriteValue(setControlState);
 
-                jsonWriter.WritePropertyName(JsonString.FieldNames);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.FieldNames);
                 jsonWriter.WriteStartArray();
                 if (fieldNames != null)
                 {
                     foreach (var fieldName in fieldNames)
                     {
-                        jsonWriter.WriteValue(GetFieldDefinition(version, fieldName));
+                        jsonWriter.WriteValue(WriteJsonResultObjectMethod(version, fieldName));
                     }
                 }
 
                 jsonWriter.WriteEnd();
 
-                jsonWriter.WritePropertyName(JsonString.AggregateFields);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.AggregateFields);
                 jsonWriter.WriteStartArray();
                 if (aggregateFields != null)
                 {
                     foreach (cAggregateField aggregateField in aggregateFields)
                     {
-                        jsonWriter.WriteValue(GetAggregateFieldDefinition(version, aggregateField));
+                        jsonWriter.WriteValue(WriteJsonResultObjectAggregatefield(version, aggregateField));
                     }
                 }
 
                 jsonWriter.WriteEnd();
 
-                jsonWriter.WritePropertyName(JsonString.DynamicQueryParameters);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.DynamicQueryParameters);
                 jsonWriter.WriteStartArray();
                 if (dynamicQueryParameters != null)
                 {
                     foreach (var dynamicQueryParameter in dynamicQueryParameters)
                     {
-                        jsonWriter.WriteValue(GetDynamicQueryParameterDefinition(version, dynamicQueryParameter));
+                        jsonWriter.WriteValue(WriteDynamicWhereParameter(version, dynamicQueryParameter));
                     }
                 }
 
@@ -280,15 +279,15 @@ namespace Velrinex.Client.Common.Json
                 // filterTextFullText alone never reaches the server.
                 if (filterText != null)
                 {
-                    jsonWriter.WritePropertyName(JsonString.filterText);
+                    jsonWriter.WritePropertyName(cJSONPropertyNames.FilterText);
                     jsonWriter.WriteValue(filterText);
 
-                    jsonWriter.WritePropertyName(JsonString.filterTextFullText);
+                    jsonWriter.WritePropertyName(cJSONPropertyNames.FilterTextFullText);
                     jsonWriter.WriteValue(filterTextFullText);
                 }
 
                 //OrderBy
-                jsonWriter.WritePropertyName(JsonString.OrderBy);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.OrderBy);
                 jsonWriter.WriteStartArray();
                 // When orderBy is null the array stays empty and jsonOrderBy is not enumerated,
                 // even though it was already built.
@@ -296,7 +295,7 @@ namespace Velrinex.Client.Common.Json
                 {
                     foreach (JsonOrderByField orderByField in jsonOrderBy)
                     {
-                        jsonWriter.WriteValue(GetOrderByDefinition(version, orderByField));
+                        jsonWriter.WriteValue(WriteOrderByParameter(version, orderByField));
                     }
                 }
 
@@ -305,19 +304,19 @@ namespace Velrinex.Client.Common.Json
 
                 if (fromRecordFields != null)
                 {
-                    jsonWriter.WritePropertyName(JsonString.fromObjectName);
+                    jsonWriter.WritePropertyName(cJSONPropertyNames.FromObjectName);
                     jsonWriter.WriteValue(fromObjectName);
 
-                    jsonWriter.WritePropertyName(JsonString.fromFieldName);
+                    jsonWriter.WritePropertyName(cJSONPropertyNames.FromFieldName);
                     jsonWriter.WriteValue(fromFieldName);
 
-                    jsonWriter.WritePropertyName(JsonString.fromRecordFields);
+                    jsonWriter.WritePropertyName(cJSONPropertyNames.FromRecordFields);
                     jsonWriter.WriteStartArray();
                     foreach (var fromRecordField in fromRecordFields)
                     {
                         if (fromRecordField.Key.IndexOf(":", StringComparison.Ordinal) < 0)
                         {
-                            jsonWriter.WriteValue(GetJSONRecordFieldDefinition(version, fromRecordField.Value));
+                            jsonWriter.WriteValue(WriteJonResultObjectData(version, fromRecordField.Value));
                         }
                     }
 
@@ -325,7 +324,7 @@ namespace Velrinex.Client.Common.Json
                 }
 
                 jsonWriter.WriteEndObject();
-                return new JsonMethod(ProcedureName.OpenDataSet, stringWriter.ToString());
+                return new JsonMethod(cJSONMethodNames.OpenDataSet, stringWriter.ToString());
             }
         }
 
@@ -338,16 +337,16 @@ namespace Velrinex.Client.Common.Json
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                WriteJSONHeader(version, jsonWriter);
+                SetJSONWriterSettings(version, jsonWriter);
 
                 jsonWriter.WriteStartObject();
-                jsonWriter.WritePropertyName(JsonString.name);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.Name);
                 jsonWriter.WriteValue(objectName);
 
-                jsonWriter.WritePropertyName(JsonString.processName);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.ProcessName);
                 jsonWriter.WriteValue(processName);
 
-                jsonWriter.WritePropertyName(JsonString.processParameters);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.ProcessParameters);
                 if (processParameters == null)
                 {
                     jsonWriter.WriteStartArray();
@@ -358,14 +357,14 @@ namespace Velrinex.Client.Common.Json
                     jsonWriter.WriteStartArray();
                     foreach (var processParameter in processParameters)
                     {
-                        jsonWriter.WriteValue(GetProcessParameterDefinition(version, processParameter));
+                        jsonWriter.WriteValue(WriteJonResultObjectParameter(version, processParameter));
                     }
 
                     jsonWriter.WriteEnd();
                 }
 
                 jsonWriter.WriteEndObject();
-                return new JsonMethod(ProcedureName.DoObjectProcess, stringWriter.ToString());
+                return new JsonMethod(cJSONMethodNames.DoObjectProcess, stringWriter.ToString());
             }
         }
 
@@ -374,12 +373,12 @@ namespace Velrinex.Client.Common.Json
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                WriteJSONHeader(version, jsonWriter);
+                SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
-                jsonWriter.WritePropertyName(JsonString.recordGUID);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.RecordGUID);
                 jsonWriter.WriteValue(recordGUID);
                 jsonWriter.WriteEndObject();
-                return new JsonMethod(ProcedureName.GetAttachmentObjects, stringWriter.ToString());
+                return new JsonMethod(cJSONMethodNames.GetAttachmentObjects, stringWriter.ToString());
             }
         }
 
@@ -388,12 +387,12 @@ namespace Velrinex.Client.Common.Json
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                WriteJSONHeader(version, jsonWriter);
+                SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
-                jsonWriter.WritePropertyName(JsonString.recordGUID);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.RecordGUID);
                 jsonWriter.WriteValue(recordGUID);
                 jsonWriter.WriteEndObject();
-                return new JsonMethod(ProcedureName.GetCommentObjects, stringWriter.ToString());
+                return new JsonMethod(cJSONMethodNames.GetCommentObjects, stringWriter.ToString());
             }
         }
 
@@ -402,12 +401,12 @@ namespace Velrinex.Client.Common.Json
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                WriteJSONHeader(version, jsonWriter);
+                SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
-                jsonWriter.WritePropertyName(JsonString.recordGUID);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.RecordGUID);
                 jsonWriter.WriteValue(recordGUID);
                 jsonWriter.WriteEndObject();
-                return new JsonMethod(ProcedureName.GetLikeObjects, stringWriter.ToString());
+                return new JsonMethod(cJSONMethodNames.GetLikeObjects, stringWriter.ToString());
             }
         }
 
@@ -420,12 +419,12 @@ namespace Velrinex.Client.Common.Json
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                WriteJSONHeader(version, jsonWriter);
+                SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
-                jsonWriter.WritePropertyName(JsonString.filterText);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.FilterText);
                 jsonWriter.WriteValue(filterText);
 
-                jsonWriter.WritePropertyName(JsonString.searchDatabaseObjects);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.SearchDatabaseObjects);
                 jsonWriter.WriteStartArray();
                 foreach (var searchDatabaseObject in searchDatabaseObjects)
                 {
@@ -435,22 +434,22 @@ namespace Velrinex.Client.Common.Json
                 jsonWriter.WriteEndArray();
 
                 jsonWriter.WriteEndObject();
-                return new JsonMethod(ProcedureName.GetFilteredRecordGUIDS, stringWriter.ToString());
+                return new JsonMethod(cJSONMethodNames.GetFilteredRecordGUIDS, stringWriter.ToString());
             }
         }
 
         /// <summary>
-        /// The body is an empty object; only the header carries data for this request.
+        /// The body is an empty object; the method name alone carries the request.
         /// </summary>
         public JsonMethod GetMethodGetWorkflowStates(int version)
         {
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                WriteJSONHeader(version, jsonWriter);
+                SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
                 jsonWriter.WriteEndObject();
-                return new JsonMethod(ProcedureName.GetWorkflowStates, stringWriter.ToString());
+                return new JsonMethod(cJSONMethodNames.GetWorkflowStates, stringWriter.ToString());
             }
         }
 
@@ -459,12 +458,12 @@ namespace Velrinex.Client.Common.Json
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                WriteJSONHeader(version, jsonWriter);
+                SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
-                jsonWriter.WritePropertyName(JsonString.word);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.Word);
                 jsonWriter.WriteValue(word);
                 jsonWriter.WriteEndObject();
-                return new JsonMethod(ProcedureName.GetFirstFilterWords, stringWriter.ToString());
+                return new JsonMethod(cJSONMethodNames.GetFirstFilterWords, stringWriter.ToString());
             }
         }
 
@@ -477,20 +476,20 @@ namespace Velrinex.Client.Common.Json
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             using (JsonWriter jsonWriter = new JsonTextWriter(stringWriter))
             {
-                WriteJSONHeader(version, jsonWriter);
+                SetJSONWriterSettings(version, jsonWriter);
                 jsonWriter.WriteStartObject();
 
-                jsonWriter.WritePropertyName(JsonString.name);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.Name);
                 jsonWriter.WriteValue(name);
 
-                jsonWriter.WritePropertyName(JsonString.rowGUID);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.RowGUID);
                 jsonWriter.WriteValue(rowGUID);
 
-                jsonWriter.WritePropertyName(JsonString.setControlState);
+                jsonWriter.WritePropertyName(cJSONPropertyNames.SetControlState);
                 jsonWriter.WriteValue(setControlState);
 
                 jsonWriter.WriteEndObject();
-                return new JsonMethod(ProcedureName.DataSetCancelEdit, stringWriter.ToString());
+                return new JsonMethod(cJSONMethodNames.DataSetCancelEdit, stringWriter.ToString());
             }
         }
     }

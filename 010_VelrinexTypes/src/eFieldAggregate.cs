@@ -10,6 +10,8 @@ namespace Velrinex.Types
         COUNT,
         MAX,
         MIN,
-        SUM
+        SUM,
+        First,
+        Last
     }
 }

@@ -24,6 +24,7 @@ namespace Velrinex.Types
         Blob,
         Object,
         Image,
-        Filter
+        Filter,
+        Long
     }
 }

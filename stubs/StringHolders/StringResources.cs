@@ -1,0 +1,11 @@
+// Stand-in for a hidden string table (see StringHolders.csproj): decodes nothing, each lookup
+// returns the number it was given as text.
+using System.Globalization;
+
+public static class StringResources
+{
+    public static class Table
+    {
+        public static string Get(int id) => id.ToString(CultureInfo.InvariantCulture);
+    }
+}
