@@ -33,7 +33,7 @@ public static class TextEditExtensions
 
     /// <param name="textBox"></param>
     /// <param name="select">Set to `false` to select empty</param>
-    public static void SelectAll(this TextBox textBox, bool select)
+    public static void SelectAll(this System.Windows.Controls.TextBox textBox, bool select)
     {
         if (select)
         {

@@ -73,7 +73,7 @@ public partial class BreadCrumb
     /// </summary>
     private SelectionChangedEventHandler eventHandlerSelected;
 
-    public event SelectionChangedEventHandler Selected
+    public event SelectionChangedEventHandler SelectionChanged
     {
         add
         {
@@ -133,7 +133,7 @@ public partial class BreadCrumb
         // never clear or move the flag.
         if (TagList.Count == 1)
         {
-            TagList[0].IsFirst = true;
+            TagList[0].IsFirstItem = true;
         }
 
         if (TagList.Any())

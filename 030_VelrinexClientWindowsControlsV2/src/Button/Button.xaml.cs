@@ -58,6 +58,11 @@ namespace Velrinex.Client.Windows.ControlsV2.Button
         /// </summary>
         private static readonly object FramesLock = new object();
 
+        public Button()
+        {
+            InitializeComponent();
+        }
+
         public System.Windows.Input.ICommand Command
         {
             get { return (System.Windows.Input.ICommand)GetValue(CommandProperty); }

@@ -10,6 +10,12 @@ namespace Velrinex.Client.Windows.ControlsV2.ComboBox
     /// </summary>
     public partial class CheckedComboBox : UserControl
     {
+        public CheckedComboBox()
+        {
+            InitializeComponent();
+            GridRoot.DataContext = this;
+        }
+
         /// <summary>
         /// Registered without metadata, so it reads 0 until a caller or binding sets it. Nothing in
         /// this class updates it from SelectedItems.

@@ -99,6 +99,16 @@ namespace Velrinex.Client.Windows.ControlsV2.ComboBox
         }
 
         /// <summary>
+        /// Shows the inner editor's items as radio buttons and binds it to this control's
+        /// properties.
+        /// </summary>
+        private void InitializeCutstomControls()
+        {
+            ComboBoxEdit.StyleSettings = new RadioComboBoxStyleSettings();
+            GridRoot.DataContext = this;
+        }
+
+        /// <summary>
         /// Moves keyboard focus to the inner editor rather than to the UserControl itself.
         /// </summary>
         public void Focus()

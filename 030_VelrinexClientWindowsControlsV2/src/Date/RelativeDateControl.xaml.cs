@@ -109,7 +109,9 @@ namespace Velrinex.Client.Windows.ControlsV2.Date
 
         public RelativeDateControl()
         {
+            possibleMeasurements = new ObservableCollection<DateIntervalMeasurementWrapper>(DateIntervalMeasurementWrapper.GetPossibleDateIntervalMeasurements());
             InitializeComponent();
+            GridRoot.DataContext = this;
         }
     }
 }

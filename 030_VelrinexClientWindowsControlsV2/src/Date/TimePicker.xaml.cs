@@ -82,12 +82,12 @@ namespace Velrinex.Client.Windows.ControlsV2.Date
             {
                 // Runs only for a non-null new wrapper; PossibleTimes is read from the current
                 // Interval, which at this point already holds that new value.
-                var list = Interval.PossibleTimes.ToList();
+                var list = Interval.GetPossibleTimes().ToList();
                 var now = System.DateTime.Now;
                 var time = new Time
                 {
-                    Hours = now.Hour,
-                    Minutes = now.Minute
+                    Hour = now.Hour,
+                    Minute = now.Minute
                 };
                 // The current time is appended even if the interval already contains it, so the
                 // list can hold the same hour and minute twice.
@@ -95,7 +95,7 @@ namespace Velrinex.Client.Windows.ControlsV2.Date
 
                 // The sort is lazy: OrderBy runs again on every enumeration, over the list built
                 // here.
-                PossibleTimes = list.OrderBy(pt => pt.Hours).ThenBy(pt => pt.Minutes);
+                PossibleTimes = list.OrderBy(pt => pt.Hour).ThenBy(pt => pt.Minute);
 
                 // Each interval change resets the selection to the current time, discarding any
                 // earlier choice.

@@ -31,6 +31,11 @@ namespace Velrinex.Client.Windows.ControlsV2.Map
 
         private bool _isUserPosSet;
 
+        public MapControl()
+        {
+            InitializeComponent();
+        }
+
         #region Dependency Properties
 
         private static readonly DependencyProperty MapHeightProperty =
@@ -264,7 +269,7 @@ namespace Velrinex.Client.Windows.ControlsV2.Map
             // straight away.
             foreach (var item in PinList)
             {
-                if (item.Position != point) continue;
+                if (item.Location != point) continue;
                 PinList.Remove(item);
                 PinList.Add(pin);
                 PinStorage.Items.Remove(item);

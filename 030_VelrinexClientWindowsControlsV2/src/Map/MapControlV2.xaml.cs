@@ -18,6 +18,11 @@ public partial class MapControlV2 : UserControl
 	private MapPin _currentLocationPin;
 	private bool isWebBrowserLoaded = false;
 
+	public MapControlV2()
+	{
+		InitializeComponent();
+	}
+
 	/// <summary>
 	/// Location of my current location pin.
 	/// </summary>

@@ -11,6 +11,13 @@ public partial class MapPin : MapPushpin
 	private string _pinLabel;
 	private string _pinDescription;
 
+	public MapPin(GeoPoint point, string label, string description)
+	{
+		Location = point;
+		_pinLabel = label;
+		_pinDescription = description;
+	}
+
 	public string PinLabel
 	{
 		get => _pinLabel;

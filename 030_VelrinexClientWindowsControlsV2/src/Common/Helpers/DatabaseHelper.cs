@@ -13,9 +13,9 @@ public static class DatabaseHelper {
         // Null or empty filters yield an empty sequence, never null.
         if (filter == null || filter.Comparisons.Count == 0) return result;
         foreach (var comparison in filter.Comparisons)
-            if (comparison.OperatorFilter != null)
-                result.AddRange(GetFieldNamesFromFilter(comparison.OperatorFilter));
-            else if (!string.IsNullOrEmpty(comparison.Name)) result.Add(comparison.Name);
+            if (comparison.Filter != null)
+                result.AddRange(GetFieldNamesFromFilter(comparison.Filter));
+            else if (!string.IsNullOrEmpty(comparison.FieldName)) result.Add(comparison.FieldName);
         // Names repeated across nested filters are reported once.
         return result.Distinct();
     }

@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Markup;
+using Velrinex.Client.Common.Logging;
 
 namespace Velrinex.Client.Windows.ControlsV2.Grid.Converters
 {
@@ -53,7 +54,7 @@ namespace Velrinex.Client.Windows.ControlsV2.Grid.Converters
                         }
                         catch (Exception ex)
                         {
-                            ErrorLogger.Log(this, ex, "RTF conversion failed");
+                            Log.Error(this, ex, "RTF conversion failed");
                         }
                     }
                     else
@@ -65,7 +66,7 @@ namespace Velrinex.Client.Windows.ControlsV2.Grid.Converters
                 }
                 catch (Exception e)
                 {
-                    ErrorLogger.Log(this, e, "RTF conversion failed");
+                    Log.Error(this, e, "RTF conversion failed");
                     stringValueOfRichTextBox = rtf;
                 }
             }
@@ -99,7 +100,7 @@ namespace Velrinex.Client.Windows.ControlsV2.Grid.Converters
                                 }
                                 catch (Exception ex)
                                 {
-                                    ErrorLogger.Log(this, ex, "RTF conversion failed");
+                                    Log.Error(this, ex, "RTF conversion failed");
                                 }
                             }
                             else
@@ -138,14 +139,14 @@ namespace Velrinex.Client.Windows.ControlsV2.Grid.Converters
                         }
                         catch (Exception e)
                         {
-                            ErrorLogger.Log(this, e, "RTF conversion failed");
+                            Log.Error(this, e, "RTF conversion failed");
                             stringValueOfRichTextBox = string.Empty;
                         }
                     }
                 }
                 catch (Exception e)
                 {
-                    ErrorLogger.Log(this, e, "RTF conversion failed");
+                    Log.Error(this, e, "RTF conversion failed");
                     stringValueOfRichTextBox = rtf;
                 }
 

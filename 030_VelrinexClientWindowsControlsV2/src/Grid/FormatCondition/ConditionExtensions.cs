@@ -33,7 +33,7 @@ namespace Velrinex.Client.Windows.ControlsV2.Grid.FormatCondition
             // one combined expression.
             conditionDev.Expression = condition.ToString();
             conditionDev.FieldName = style.FieldName;
-            conditionDev.Format = style.Format;
+            conditionDev.Format = style.ToFormat();
 
             return conditionDev;
         }

@@ -38,7 +38,7 @@ public class DbGridListViewModel: ViewModelBase
             if (_HorizontalAlignments == null || !_HorizontalAlignments.SequenceEqual(value))
             {
                 _HorizontalAlignments = value;
-                RaisePropertyChanged(nameof(HorizontalAlignments));
+                OnPropertyChanged(nameof(HorizontalAlignments));
             }
         }
     }
@@ -49,10 +49,10 @@ public class DbGridListViewModel: ViewModelBase
         {
             // The first assignment always notifies, because a null backing field skips the
             // comparison.
-            if (_OrderBy == null || !_OrderBy.SequenceEqual(value))
+            if (_OrderBy == null || !_OrderBy.OrderByFields.SequenceEqual(value.OrderByFields))
             {
                 _OrderBy = value;
-                RaisePropertyChanged(nameof(OrderBy));
+                OnPropertyChanged(nameof(OrderBy));
             }
         }
 
@@ -66,7 +66,7 @@ public class DbGridListViewModel: ViewModelBase
         set
         {
             _MaxRecords = value;
-            RaisePropertyChanged(nameof(MaxRecords));
+            OnPropertyChanged(nameof(MaxRecords));
         }
 
     }
@@ -83,7 +83,7 @@ public class DbGridListViewModel: ViewModelBase
             if(_DatabaseObjectName == null || !_DatabaseObjectName.Equals(value))
             {
                 _DatabaseObjectName = value;
-                RaisePropertyChanged(nameof(DatabaseObjectName));
+                OnPropertyChanged(nameof(DatabaseObjectName));
             }
         }
     }
@@ -95,10 +95,10 @@ public class DbGridListViewModel: ViewModelBase
         {
             // The comparison is by element order, so a filter holding the same items in a
             // different sequence still notifies.
-            if(_Filter ==null || !_Filter.SequenceEqual(value)) 
+            if(_Filter ==null || !_Filter.Comparisons.SequenceEqual(value.Comparisons)) 
             { 
                 _Filter = value; 
-                RaisePropertyChanged(nameof(Filter)); 
+                OnPropertyChanged(nameof(Filter)); 
             }
         }
 
@@ -112,7 +112,7 @@ public class DbGridListViewModel: ViewModelBase
             if (_FieldNames == null || !_FieldNames.SequenceEqual(value))
             {
                 _FieldNames = value;
-                RaisePropertyChanged(nameof(FieldNames));
+                OnPropertyChanged(nameof(FieldNames));
             }
         }
     }
@@ -125,7 +125,7 @@ public class DbGridListViewModel: ViewModelBase
             if(_ColumnsWidth == null || !_ColumnsWidth.SequenceEqual(value))
             {
                 _ColumnsWidth = value;
-                RaisePropertyChanged(nameof(ColumnsWidth));
+                OnPropertyChanged(nameof(ColumnsWidth));
             }
 
         }

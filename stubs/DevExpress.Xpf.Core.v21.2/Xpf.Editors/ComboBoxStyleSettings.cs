@@ -1,0 +1,8 @@
+// Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): a combo box editor
+// showing its items as a plain list.
+namespace DevExpress.Xpf.Editors
+{
+    public class ComboBoxStyleSettings : BaseEditStyleSettings
+    {
+    }
+}
