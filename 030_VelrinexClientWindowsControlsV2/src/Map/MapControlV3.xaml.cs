@@ -96,7 +96,7 @@ namespace Velrinex.Client.Windows.ControlsV2.Map {
           this.JumpToPosition(point.Latitude, point.Longitude);
 
           if (!this.HandleInvoke) {
-            TaskExtension.ResultOnUi(this.InvokeScriptAsync(MapCommand.SetCurrentLatLngAddressAndLabel, new object[] { point.Latitude, point.Longitude, this.CurrentLocationPin.Label, this.CurrentLocationPin.Description }, this.webview));
+            TaskExtension.ResultOnUi(this.InvokeScriptAsync(MapCommand.SetCurrentLatLngAddressAndLabel, new object[] { point.Latitude, point.Longitude, this.CurrentLocationPin.PinLabel, this.CurrentLocationPin.PinDescription }, this.webview));
           }
         }
 
@@ -131,7 +131,7 @@ namespace Velrinex.Client.Windows.ControlsV2.Map {
               this.HandleInvoke = await this.InvokeScriptAsync(MapCommand.JumpToPosition, new object[] { latitude, longitude }, this.webview);
 
               if (!this.HandleInvoke && this.CurrentLocationPin?.Location is GeoPoint point) {
-                await this.InvokeScriptAsync(MapCommand.SetCurrentLatLngAddressAndLabel, new object[] { point.Latitude, point.Longitude, this.CurrentLocationPin.Label, this.CurrentLocationPin.Description }, this.webview);
+                await this.InvokeScriptAsync(MapCommand.SetCurrentLatLngAddressAndLabel, new object[] { point.Latitude, point.Longitude, this.CurrentLocationPin.PinLabel, this.CurrentLocationPin.PinDescription }, this.webview);
               }
             });
         });
@@ -143,7 +143,7 @@ namespace Velrinex.Client.Windows.ControlsV2.Map {
       this.HandleInvoke = TaskExtension.ResultOnUi(this.InvokeScriptAsync(MapCommand.JumpToPosition, new object[] { latitude, longitude }, this.webview));
 
       if (!this.HandleInvoke && this.CurrentLocationPin?.Location is GeoPoint current) {
-        TaskExtension.ResultOnUi(this.InvokeScriptAsync(MapCommand.SetCurrentLatLngAddressAndLabel, new object[] { current.Latitude, current.Longitude, this.CurrentLocationPin.Label, this.CurrentLocationPin.Description }, this.webview));
+        TaskExtension.ResultOnUi(this.InvokeScriptAsync(MapCommand.SetCurrentLatLngAddressAndLabel, new object[] { current.Latitude, current.Longitude, this.CurrentLocationPin.PinLabel, this.CurrentLocationPin.PinDescription }, this.webview));
       }
     }
 
@@ -227,11 +227,11 @@ namespace Velrinex.Client.Windows.ControlsV2.Map {
         this.Log(Cons.M3, $"{method} 300");
         return true;
       } catch (InvalidOperationException ex) {
-        CommonLogger.Warn(typeof(ScriptInvoker), ex);
+        Log.Warn(typeof(ScriptInvoker), ex);
         this.Log(Cons.M3, "arrghhhhhhhhhhhhhhhhhhhhh");
         return false;
       } catch (Exception ex) {
-        CommonLogger.Error(typeof(ScriptInvoker), ex);
+        Log.Error(typeof(ScriptInvoker), ex);
         this.Log(Cons.M3, "arrghhhhhhhhhhhhhhhhhhhhh");
         throw;
       }

@@ -34,7 +34,7 @@ namespace Velrinex.Client.Windows.ControlsV2.TextBox
                         numberBox.FormatValue();
                 } ) ) );
 
-        public static readonly DependencyProperty NumberTypeProeprty =
+        public static readonly DependencyProperty NumberTypeProperty =
             DependencyProperty.Register( nameof(NumberType), typeof( NumberType ), typeof( NumberBox ),
                 new PropertyMetadata( new PropertyChangedCallback( ( d, e ) =>
                 {
@@ -42,11 +42,24 @@ namespace Velrinex.Client.Windows.ControlsV2.TextBox
                         numberBox.FormatValue();
                 } ) ) );
 
+        /// <summary>
+        /// The number shown; it follows the editor's value both ways.
+        /// </summary>
+        public static readonly DependencyProperty ValueProperty =
+            DependencyProperty.Register( nameof(Value), typeof( object ), typeof( NumberBox ),
+                new FrameworkPropertyMetadata( null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, ( d, e ) => ( ( NumberBox )d ).EditValue = e.NewValue ) );
+
         #region Properties
+        public object Value
+        {
+            get => GetValue( ValueProperty );
+            set => SetValue( ValueProperty, value );
+        }
+
         public NumberType NumberType
         {
-            get => ( NumberType )GetValue( NumberTypeProeprty );
-            set => SetValue( NumberTypeProeprty, value );
+            get => ( NumberType )GetValue( NumberTypeProperty );
+            set => SetValue( NumberTypeProperty, value );
         }
         
         public bool ThousandSeparatorEnabled
@@ -60,6 +73,12 @@ namespace Velrinex.Client.Windows.ControlsV2.TextBox
             set => SetValue( DecimalPlacesProperty, value );
         }
         #endregion
+
+        protected override void OnEditValueChanged( EditValueChangedEventArgs e )
+        {
+            Value = e.NewValue;
+            base.OnEditValueChanged( e );
+        }
 
         /// <summary>
         /// MaxLength drives every loop, so the mask has to follow it as well as the three

@@ -11,8 +11,8 @@ namespace Velrinex.Client.Windows.ControlsV2.TextBox {
     public partial class TextBox : Editing.IEditable
     {
         /// <summary>
-        /// Stores the value for binding only; nothing in these files copies it to or from the inner
-        /// TextEdit, so setting it does not change the displayed text.
+        /// Bound two-way to the inner TextEdit, so a value set here is shown and a typed value
+        /// comes back here.
         /// </summary>
         public static readonly DependencyProperty EditValueProperty = DependencyProperty.Register(nameof(EditValue), typeof(object), typeof(TextBox), new PropertyMetadata());
         public event EditValueChangedEventHandler EditValueChanged;
@@ -23,8 +23,8 @@ namespace Velrinex.Client.Windows.ControlsV2.TextBox {
         public static readonly DependencyProperty ShowBorderProperty = DependencyProperty.Register(nameof(ShowBorder), typeof(bool), typeof(TextBox), new PropertyMetadata());
         
         /// <summary>
-        /// Mask and MaskType are registered protected, so only subclasses can set them; nothing in
-        /// these files passes them to the editor.
+        /// Mask and MaskType are registered protected, so only subclasses can set them; the XAML
+        /// passes them to the editor.
         /// </summary>
         protected static readonly DependencyProperty MaskProperty = DependencyProperty.Register(nameof(Mask), typeof(string), typeof(TextBox), new PropertyMetadata());
         protected static readonly DependencyProperty MaskTypeProperty = DependencyProperty.Register(nameof(MaskType), typeof(MaskType), typeof(TextBox), new PropertyMetadata());
@@ -35,9 +35,15 @@ namespace Velrinex.Client.Windows.ControlsV2.TextBox {
         public static readonly DependencyProperty MaxLengthProperty = DependencyProperty.Register(nameof(MaxLength), typeof(int), typeof(TextBox), new PropertyMetadata(new PropertyChangedCallback((d, e) => (d as TextBox)?.MaxLengthChanged(e))));
         public static readonly DependencyProperty PaddingProperty = DependencyProperty.Register(nameof(Padding), typeof(Thickness), typeof(TextBox), new PropertyMetadata());
         public event RoutedEventHandler Completed;
-        public event RoutedEventHandler TextEditGotFocus;
-        public event RoutedEventHandler TextEditLostFocus;
+        public event RoutedEventHandler TextFieldGotFocus;
+        public event RoutedEventHandler TextFieldLostFocus;
         public event RoutedEventHandler EnterPress;
+
+        public TextBox()
+        {
+            InitializeComponent();
+            GridRoot.DataContext = this;
+        }
 
         public Thickness Padding
         {
@@ -121,7 +127,7 @@ namespace Velrinex.Client.Windows.ControlsV2.TextBox {
             // Clearing the brush removes the highlight border; the focus colours below must be
             // reapplied on each focus.
             TextEditBorder.BorderBrush = null;
-            TextEditLostFocus?.Invoke(this, e);
+            TextFieldLostFocus?.Invoke(this, e);
         }
 
         protected virtual void TextEditOnGotFocus(RoutedEventArgs e)
@@ -130,7 +136,7 @@ namespace Velrinex.Client.Windows.ControlsV2.TextBox {
             // override it while focused.
             TextEdit.Background = ColorUtils.ColorFromHex("#293841");
             TextEditBorder.BorderBrush = ColorUtils.ColorFromHex("#12A1FF");
-            TextEditGotFocus?.Invoke(this, e);
+            TextFieldGotFocus?.Invoke(this, e);
         }
 
         protected virtual void OnCompleted(RoutedEventArgs e)

@@ -27,7 +27,12 @@ public partial class WebControl
     /// <summary>
     ///     Semaphore for leightweight thread synchronization
     /// </summary>
-    private SemaphoreSlim _semaphore;
+    private SemaphoreSlim _semaphore = new SemaphoreSlim(0, 1);
+
+    public WebControl()
+    {
+        InitializeComponent();
+    }
 
     public bool NavigateToUrl(string uri,
         Dictionary<string, string>? headers = null)
