@@ -7,13 +7,6 @@ namespace Velrinex.Client.Windows.ControlsV2.Common;
 public abstract class EnumerableWrapper<T> where T : IConvertible {
     [JsonProperty("T")] public T Type { get; set; }
 
-    /// <summary>
-    /// Wrappers of the same kind holding the same value are equal, as their hash codes are.
-    /// </summary>
-    public override bool Equals(object obj) {
-        return obj is EnumerableWrapper<T> other && other.GetType() == GetType() && Equals(other.Type, Type);
-    }
-
     public override int GetHashCode() {
         var type = Type;
         return type.GetHashCode();

@@ -1,6 +1,6 @@
 // Stand-in for the WPF control suite's combo box editor (see DevExpress.Xpf.Core.v21.2.csproj): a
-// text editor that keeps its items and selection; the selected item is its edit value. It opens
-// no drop-down.
+// text editor that keeps its items and selection; the selected item is its edit value. It opens no
+// drop-down.
 using System.Collections;
 using System.Windows;
 

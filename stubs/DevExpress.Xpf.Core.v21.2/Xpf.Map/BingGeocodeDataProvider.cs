@@ -1,5 +1,5 @@
-// Stand-in for the WPF control suite's map (see DevExpress.Xpf.Core.v21.2.csproj): the geocoding web service. A
-// plain stand-in: no service stands behind it, so a request is never answered and
+// Stand-in for the WPF control suite's map (see DevExpress.Xpf.Core.v21.2.csproj): the geocoding
+// web service. A plain stand-in: no service stands behind it, so a request is never answered and
 // LocationInformationReceived is not raised.
 namespace DevExpress.Xpf.Map
 {

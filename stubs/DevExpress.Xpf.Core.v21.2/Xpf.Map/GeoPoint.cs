@@ -1,5 +1,5 @@
-// Stand-in for the WPF control suite's map (see DevExpress.Xpf.Core.v21.2.csproj): a point given by latitude and
-// longitude; two points with the same coordinates are equal.
+// Stand-in for the WPF control suite's map (see DevExpress.Xpf.Core.v21.2.csproj): a point given by
+// latitude and longitude; two points with the same coordinates are equal.
 namespace DevExpress.Xpf.Map
 {
     public class GeoPoint

@@ -1,5 +1,5 @@
-// Stand-in for the WPF control suite's map (see DevExpress.Xpf.Core.v21.2.csproj): a layer of map tiles from a
-// tile provider.
+// Stand-in for the WPF control suite's map (see DevExpress.Xpf.Core.v21.2.csproj): a layer of map
+// tiles from a tile provider.
 namespace DevExpress.Xpf.Map
 {
     public class ImageLayer : LayerBase

@@ -1,4 +1,5 @@
-// Stand-in for the WPF control suite's map (see DevExpress.Xpf.Core.v21.2.csproj): a geocoder's answer.
+// Stand-in for the WPF control suite's map (see DevExpress.Xpf.Core.v21.2.csproj): a geocoder's
+// answer.
 using System;
 
 namespace DevExpress.Xpf.Map

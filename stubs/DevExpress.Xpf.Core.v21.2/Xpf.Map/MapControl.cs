@@ -1,5 +1,5 @@
-// Stand-in for the WPF control suite's map (see DevExpress.Xpf.Core.v21.2.csproj): a map view holding its layers,
-// centre and zoom. A plain stand-in: it draws no map tiles.
+// Stand-in for the WPF control suite's map (see DevExpress.Xpf.Core.v21.2.csproj): a map view
+// holding its layers, centre and zoom. A plain stand-in: it draws no map tiles.
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,5 @@
-// Stand-in for the WPF control suite's map (see DevExpress.Xpf.Core.v21.2.csproj): how a service request ended.
+// Stand-in for the WPF control suite's map (see DevExpress.Xpf.Core.v21.2.csproj): how a service
+// request ended.
 namespace DevExpress.Xpf.Map
 {
     public enum RequestResultCode

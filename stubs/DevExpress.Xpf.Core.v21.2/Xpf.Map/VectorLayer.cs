@@ -1,6 +1,6 @@
-// Stand-in for the WPF control suite's map (see DevExpress.Xpf.Core.v21.2.csproj): a layer of map items (pins).
-// Screen points map to geographic points linearly over the layer's size (the whole world from
-// 180 W / 90 N at the top left to 180 E / 90 S at the bottom right).
+// Stand-in for the WPF control suite's map (see DevExpress.Xpf.Core.v21.2.csproj): a layer of map
+// items (pins). Screen points map to geographic points linearly over the layer's size (the whole
+// world from 180 W / 90 N at the top left to 180 E / 90 S at the bottom right).
 using System.Windows;
 
 namespace DevExpress.Xpf.Map
