@@ -28,12 +28,12 @@ namespace Velrinex.Client.Windows.Basics
                 try
                 {
                     Garvatec.Muni.Rua.Localization.TranslationManager.Instance.UILanguage =
-                        LanguageHelper.Translate(value);
+                        value.GetCulture();
                 }
                 catch(Exception)
                 {
                     Garvatec.Muni.Rua.Localization.TranslationManager.Instance.UILanguage =
-                        LanguageHelper.Translate(value);
+                        value.GetCulture();
                 }
             }
         }

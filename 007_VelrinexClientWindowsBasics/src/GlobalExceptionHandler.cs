@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Basics
                     return true;
             }
 
-            LoggerUtility.Log(typeof(GlobalExceptionHandler), "GlobalExceptionHandler.HandleException", exc, "Console");
+            Log.Warn(typeof(GlobalExceptionHandler), exc, "GlobalExceptionHandler.HandleException", "Console");
             return false;
         }
     }

@@ -50,9 +50,9 @@ public class LocalSettings
 
 			// An existing file without an identifier gets a new GUID and is rewritten at once, so
 			// the identifier stays stable across runs.
-			if (string.IsNullOrEmpty(_xmlSettingsProvider.ClientIdentifier))
+			if (string.IsNullOrEmpty(_xmlSettingsProvider.ComputerIdentifier))
 			{
-				_xmlSettingsProvider.ClientIdentifier = Guid.NewGuid().ToString();
+				_xmlSettingsProvider.ComputerIdentifier = Guid.NewGuid().ToString();
 
 				var serializer = new XmlSerializer(typeof(LocalXmlSettings));
 				using var writer = new StreamWriter(_path);
@@ -62,10 +62,11 @@ public class LocalSettings
 		else
 		{
 			// create empty settings: write to file
+			Directory.CreateDirectory(Path.GetDirectoryName(_path)!);
 			_xmlSettingsProvider = new LocalXmlSettings
 			{
-				ClientIdentifier = Guid.NewGuid().ToString(),
-				ConnectionType = ConnectorType.Default
+				ComputerIdentifier = Guid.NewGuid().ToString(),
+				ConnectorType = ConnectorType.Default
 			};
 
 			var serializer = new XmlSerializer(typeof(LocalXmlSettings));
@@ -90,7 +91,7 @@ public class LocalSettings
 		var elements = root.Elements();
 		var list = elements as IList<XElement> ?? elements.ToList();
 
-		foreach (var setting in Settings.ProtectedPreferences)
+		foreach (var setting in Settings.GetSynchronizeableProperties())
 		{
 			// replace all with current value
 			var remove = list.FirstOrDefault(e => e.Name == setting.Key);
@@ -119,7 +120,7 @@ public class LocalSettings
 		}
 
 		// The file is rewritten only when preferences exist; with none, nothing is touched.
-		if (Settings.ProtectedPreferences.Count > 0)
+		if (Settings.GetSynchronizeableProperties().Count > 0)
 		{
 			root.Save(_path);
 		}

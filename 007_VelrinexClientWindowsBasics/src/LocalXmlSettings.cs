@@ -11,8 +11,8 @@ namespace Velrinex.Client.Windows.Basics{
 	public class LocalXmlSettings 
 	{
 		/// <summary>
-		/// Keys in the change set are fixed strings and do not always match the property name, for
-		/// example ItemSpace is recorded as MenuItemSpace.
+		/// Keys in the change set are fixed strings; LocalSettings.Save writes each under its key,
+		/// so a key must match the property (element) name to be read back.
 		/// </summary>
 		private string pcComputerIdentifier = null;
 		public string ComputerIdentifier{
@@ -36,7 +36,7 @@ namespace Velrinex.Client.Windows.Basics{
 			}
 			set
 			{
-				this.AddOrChange("MenuItemSpace", value);
+				this.AddOrChange("ItemSpace", value);
 				this._iMenuItemSpace = value;
 			}
 		}
@@ -273,7 +273,25 @@ namespace Velrinex.Client.Windows.Basics{
 				 emailSetting= value;
 			}
 		}
-		private RoundedBorderSize _RoundedBorderSize = RoundedBorderSize.Large;
+
+		/// <summary>
+		/// The office program ("Word" or "LibreOffice") that mails go through when the mail
+		/// dialect (EmailSetting) is "Winword Normal".
+		/// </summary>
+		string officeType = "";
+		public string OfficeType
+		{
+			get
+			{
+				return officeType;
+			}
+			set
+			{
+				AddOrChange("OfficeType", value);
+				officeType = value;
+			}
+		}
+		private RoundedBorderSize _RoundedBorderSize = RoundedBorderSize.High;
 		public RoundedBorderSize CornerRounding
 		{
 			get
@@ -303,7 +321,7 @@ namespace Velrinex.Client.Windows.Basics{
 			{
 				if (this._nRoundedBorderSize != null)
 					return (RoundedBorderSize)this._nRoundedBorderSize;
-				return RoundedBorderSize.Large;
+				return RoundedBorderSize.High;
 			}
 		}
 
@@ -359,7 +377,7 @@ namespace Velrinex.Client.Windows.Basics{
 			this._iLayerSpace = 30;
 			this._dMenuOpacity = 0.4;
 			this._iMenuBackgroundColor = 0;
-			this._RoundedBorderSize = RoundedBorderSize.Large;
+			this._RoundedBorderSize = RoundedBorderSize.High;
 		}
 	}
 }

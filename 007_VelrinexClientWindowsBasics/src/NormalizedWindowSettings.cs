@@ -22,14 +22,14 @@ public class NormalizedWindowSettings : PropChangedNotifier, WindowContracts.IBa
       _left = value < 0 ? 0 : value;
       // nameof keeps only the last identifier, so this raises "Left"; every assignment notifies,
       // even an unchanged value.
-      SendPropChanged(this, nameof(Settings.Instance.GridSettingsMainWindow.Left));
+      OnPropertyChanged(nameof(LocalSettings.Instance.Settings.NormalizedWindowSettings.Left));
     }
   }
   public double Top {
     get { return _top; }
     set {
       _top = value;
-      SendPropChanged(this, nameof(Settings.Instance.GridSettingsMainWindow.Top));
+      OnPropertyChanged(nameof(LocalSettings.Instance.Settings.NormalizedWindowSettings.Top));
     }
   }
 
@@ -37,7 +37,7 @@ public class NormalizedWindowSettings : PropChangedNotifier, WindowContracts.IBa
     get { return _width; }
     set {
       _width = value;
-      SendPropChanged(this, nameof(Settings.Instance.GridSettingsMainWindow.Width));
+      OnPropertyChanged(nameof(LocalSettings.Instance.Settings.NormalizedWindowSettings.Width));
     }
   }
 
@@ -45,7 +45,7 @@ public class NormalizedWindowSettings : PropChangedNotifier, WindowContracts.IBa
     get { return _height; }
     set {
       _height = value;
-      SendPropChanged(this, nameof(Settings.Instance.GridSettingsMainWindow.Height));
+      OnPropertyChanged(nameof(LocalSettings.Instance.Settings.NormalizedWindowSettings.Height));
     }
   }
 }

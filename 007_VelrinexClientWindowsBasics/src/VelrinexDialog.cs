@@ -6,7 +6,6 @@ using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.Localization;
 using System.Windows.Controls;
 using Velrinex.Client.Common.Logging;
-using Velrinex.Client.Windows.Helpers;
 
 namespace Velrinex.Client.Windows.Basics;
 
@@ -27,6 +26,9 @@ public partial class VelrinexDialog : DXDialog {
 	public string ButtonYes { get; set; }
 	public string ButtonNo { get; set; }
 	public MessageBoxResult MessageBoxResult { get; set; }
+
+	public VelrinexDialog(DialogButtons button) : base(null, button) {
+	}
 
 	#region Methods
 

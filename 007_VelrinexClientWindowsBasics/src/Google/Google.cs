@@ -47,7 +47,7 @@ namespace Velrinex.Client.Windows.Basics.Google
             }
             catch (Exception ex)
             {
-                ApplicationLogging.Exception(typeof(Google), ex, "Google search could not be opened");
+                Log.Error(typeof(Google), ex, "Google search could not be opened");
             }
         }
 
@@ -87,7 +87,7 @@ namespace Velrinex.Client.Windows.Basics.Google
             }
             catch (Exception ex)
             {
-                ApplicationLogging.Exception(typeof(Google), ex, "Google News search could not be opened");
+                Log.Error(typeof(Google), ex, "Google News search could not be opened");
             }
         }
 
@@ -126,7 +126,7 @@ namespace Velrinex.Client.Windows.Basics.Google
             }
             catch (Exception ex)
             {
-                ApplicationLogging.Exception(typeof(Google), ex, "Google Maps route could not be opened");
+                Log.Error(typeof(Google), ex, "Google Maps route could not be opened");
             }
         }
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net.Mail;
 using DevExpress.Xpf.Core;
+using Velrinex.Client.Common.Utils.Extensions;
 using System.Windows;
 
 namespace Velrinex.Client.Windows.Basics.Mail;
@@ -27,10 +28,10 @@ public partial class EMail
             if(html) mailItem.BodyFormat = 2;
             else mailItem.BodyFormat = 1;
 
-            if (!cc.IsNullOrEmpty())
+            if (!cc.IsEmpty())
                 mailItem.CC = cc;
 
-            if (!bcc.IsNullOrEmpty())
+            if (!bcc.IsEmpty())
                 mailItem.BCC = bcc;
 
             mailItem.Save();
@@ -40,7 +41,7 @@ public partial class EMail
                 mailItem.Display(false);
                 // The body is prepended only after Display, so the signature Outlook inserts while
                 // showing the window stays below it.
-                if(!body.IsNullOrEmpty())
+                if(!body.IsEmpty())
                 {
                     if(html)
                         mailItem.HTMLBody = body + mailItem.HTMLBody;
@@ -49,7 +50,7 @@ public partial class EMail
                 }
             }
 
-            SendAttachemntsOutlook(files, mailItem);
+            AddAttachments(files, mailItem);
 
             // An undisplayed mail never gets Outlook's signature, so it is fetched and appended by
             // hand before sending.
@@ -57,13 +58,13 @@ public partial class EMail
             {
                 if (html)
                 {
-                    var signature = GetSignatureHtml(mailItem);
-                    mailItem.HTMLBody = !body.IsNullOrEmpty() ? body + signature : signature;
+                    var signature = ReadSignatureHTML(mailItem);
+                    mailItem.HTMLBody = !body.IsEmpty() ? body + signature : signature;
                 }
                 else
                 {
-                    var signature = GetSignatureText(mailItem);
-                    mailItem.Body = !body.IsNullOrEmpty() ? body + signature : signature;
+                    var signature = ReadSignaturePlain(mailItem);
+                    mailItem.Body = !body.IsEmpty() ? body + signature : signature;
                 }
 
                 mailItem.Send();

@@ -7,6 +7,7 @@ using Microsoft.Win32;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Windows.Wpf.Localization;
 using Velrinex.Types;
+using Velrinex.Client.Common.App;
 
 namespace Velrinex.Client.Windows.Basics.Mail
 {
@@ -87,10 +88,10 @@ namespace Velrinex.Client.Windows.Basics.Mail
         /// </summary>
         public static void SendMailThunderbird(String subject, String body, string to, List<String> files, bool html = false, bool display = true)
         {
-            var thunderbird = GetThunderbirdPath();
+            var thunderbird = ExtractMailClientCommand();
             if (String.IsNullOrEmpty(thunderbird))
             {
-                Velrinex.Client.Windows.Wpf.MessageBox.Show(App.Instance.Translation.Lookup(Modul.Instance, "Thunderbird ist noch nicht installiert.","MB_NO_SUCH_EMAIL_CLIENT"));
+                VelrinexDialog.Show(App.Instance.GetServerLocalizedText("Thunderbird ist noch nicht installiert."), DevExpress.Xpf.Core.DialogButtons.Ok);
                 return;
             }
 

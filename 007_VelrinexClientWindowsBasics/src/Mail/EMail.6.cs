@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
 					}
 					catch (Exception ex)
 					{
-						Log.For(this).Error(ex, nameof(Disonnect));
+						Log.Error(this, ex, nameof(Disonnect));
 					}
 				}
 				IMap = null;

@@ -8,10 +8,7 @@ using System.Threading.Tasks;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.Utils.Parameters;
 using System.Xml.Serialization;
-using Velrinex.Types.FrontEndTypes.Common;
-using Velrinex.Types.FrontEndTypes.Common.Module.Venture;
 using System.Net;
 
 namespace Velrinex.Client.Windows.Basics.Mail
@@ -158,7 +155,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
 			email.SubjectEncoding = Encoding.GetEncoding("ISO-8859-1");
 
 			foreach (MailAttachment attachment in attachments)
-				email.Attachments.Add(new Attachment(attachment.Content));
+				email.Attachments.Add(new Attachment(attachment.File));
 
 			return await Task.Run(() =>
 			{

@@ -38,7 +38,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
                 }
                 catch (Exception ex)
                 {
-                    Velrinex.Client.Common.Logging.Logging.LogMessageError(Velrinex.Client.Windows.Helpers.WindowsHelpers.GetCurrentClassAndMethodname(typeof(MailMessageExt)), ex);
+                    Velrinex.Client.Common.Logging.Log.Error(typeof(MailMessageExt), ex);
                     try
                     {
                         getSendMethod.Invoke(message, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { mailWriter, true }, null);
@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
                     }
                     catch(Exception ex1)
                     {
-                        Velrinex.Client.Common.Logging.Logging.LogMessageError(Velrinex.Client.Windows.Helpers.WindowsHelpers.GetCurrentClassAndMethodname(typeof(MailMessageExt)), ex1);
+                        Velrinex.Client.Common.Logging.Log.Error(typeof(MailMessageExt), ex1);
                         // Only reached when both Send forms failed; the original exceptions are
                         // logged, not attached to this one.
                         throw new Exception("Fehler beim Stream versenden");

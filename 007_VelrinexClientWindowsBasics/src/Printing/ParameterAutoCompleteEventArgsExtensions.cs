@@ -12,10 +12,10 @@ namespace Velrinex.Client.Windows.Basics.Printing
         {
             var myParamAutoCompleteEventArgs = new ParamAutoCompleteEventArgs();
 
-            myParamAutoCompleteEventArgs.ParamIndex =
+            myParamAutoCompleteEventArgs.ParameterIndex =
                 args.ParamIndex;
 
-            myParamAutoCompleteEventArgs.Source = args.Source;
+            myParamAutoCompleteEventArgs.Values = args.Source;
             return myParamAutoCompleteEventArgs;
         }
     }

@@ -5,7 +5,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
     /// <summary>
     /// One stored design, keyed by PrintDesignGUID, with the fields it uses.
     /// </summary>
-    public class VelrinexListLabelStoredDesign
+    public partial class VelrinexListLabelStoredDesign
     {
         private string _guid;
         private List<string> _usedFields;

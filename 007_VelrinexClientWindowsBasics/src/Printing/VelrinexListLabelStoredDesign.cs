@@ -6,7 +6,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
     /// <summary>
     /// Designs for Print 
     /// </summary>
-    public class VelrinexListLabelStoredDesign : StoredDesign
+    public partial class VelrinexListLabelStoredDesign : StoredDesign
     {
         /// <summary>
         /// Gets or sets stored design since we don't want to depend on listlabel for this class.
@@ -15,11 +15,6 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
         // only save this to design 
         // not in bytearray
-
-        /// <summary>
-        /// Gets or sets usedfields in Labels. used in VelrinexMailMerge
-        /// </summary>
-        public List<string> UsedFields { get; set; }
 
         // only save this to design 
         // not in bytearray

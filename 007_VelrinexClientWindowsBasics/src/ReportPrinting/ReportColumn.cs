@@ -39,12 +39,12 @@ namespace Velrinex.Client.Windows.Basics.ReportPrinting
 		public string ColumnName
 		{
 			// Column names are lower-cased, so lookups by the engine must use the lower-case form.
-			get => source.ToString()!.ToLower();
+			get => source.Name.ToLower();
 		}
 
 		public System.Type DataType
 		{
-			get => source.type.NetUnderlyingType;
+			get => source.Type.NetUnderlyingType;
 		}
 
 		public object? Content
@@ -54,55 +54,55 @@ namespace Velrinex.Client.Windows.Basics.ReportPrinting
 				System.DateTime date;
 
 				// A field with no raw data yields a typed sample value, whatever ForDesign says.
-				if (Source.RAWData == null)
+				if (Source.Value == null)
 				{
-					switch (Source.type)
+					switch (Source.Type)
 					{
-						case eFieldType.BOOL:
+						case eFieldType.Boolean:
 							return true;
-						case eFieldType.SHORT:
-						case eFieldType.INT:
+						case eFieldType.SmallInt:
+						case eFieldType.Integer:
 							return 11;
-						case eFieldType.DOUBLE:
+						case eFieldType.Double:
 							return 11.23;
-						case eFieldType.DATE_TIME:
+						case eFieldType.DateTime:
 							date = System.DateTime.Now;
 							// Dates are handed over as text in the current culture, not as
 							// DateTime, so Content and RealContent differ in type for DATE_TIME.
 							return date.ToString(System.Globalization.CultureInfo.CurrentCulture);
-						case eFieldType.TIME:
+						case eFieldType.Time:
 							date = System.DateTime.Now;
 							return date.TimeOfDay;
-						case eFieldType.BLOB:
+						case eFieldType.Blob:
 							return new System.Drawing.Bitmap(100, 100);
-						case eFieldType.VARBINARY:
-						case eFieldType.XML:
-						case eFieldType.TEXT:
+						case eFieldType.Object:
+						case eFieldType.Memo:
+						case eFieldType.Text:
 						default:
-							return Source.ToString()!;
+							return Source.Name;
 					}
 				}
 
-				switch (Source.type)
+				switch (Source.Type)
 				{
-					case eFieldType.BOOL:
-						return System.Convert.ToBoolean(Source);
-					case eFieldType.SHORT:
-					case eFieldType.INT:
-						return System.Convert.ToInt32(Source);
-					case eFieldType.DOUBLE:
-						return System.Convert.ToDouble(Source);
-					case eFieldType.DATE_TIME:
-						date = System.Convert.ToDateTime(Source);
+					case eFieldType.Boolean:
+						return System.Convert.ToBoolean(Source.Value);
+					case eFieldType.SmallInt:
+					case eFieldType.Integer:
+						return System.Convert.ToInt32(Source.Value);
+					case eFieldType.Double:
+						return System.Convert.ToDouble(Source.Value);
+					case eFieldType.DateTime:
+						date = System.Convert.ToDateTime(Source.Value);
 						// DateTime.MinValue marks an unset date and prints as an empty string.
 						if (date != System.DateTime.MinValue)
 							return date.ToString(System.Globalization.CultureInfo.CurrentCulture);
 						return string.Empty;
-					case eFieldType.TIME:
-						date = System.Convert.ToDateTime(Source);
+					case eFieldType.Time:
+						date = System.Convert.ToDateTime(Source.Value);
 						return date.TimeOfDay;
 					default:
-						return System.Convert.ToString(Source)!;
+						return System.Convert.ToString(Source.Value)!;
 				}
 			}
 		}
@@ -123,55 +123,55 @@ namespace Velrinex.Client.Windows.Basics.ReportPrinting
 
 				// Raw data is passed through unchanged only when its text form is non-blank;
 				// whitespace-only values fall through to the sample or default values.
-				if (Source.RAWData != null && System.Convert.ToString(Source)!.Trim() != string.Empty)
-					return Source.RAWData;
+				if (Source.Value != null && System.Convert.ToString(Source.Value)!.Trim() != string.Empty)
+					return Source.Value;
 
 				if (ForDesign)
 				{
-					switch (Source.type)
+					switch (Source.Type)
 					{
-						case eFieldType.BOOL:
+						case eFieldType.Boolean:
 							return true;
-						case eFieldType.SHORT:
-						case eFieldType.INT:
+						case eFieldType.SmallInt:
+						case eFieldType.Integer:
 							return 11;
-						case eFieldType.DOUBLE:
+						case eFieldType.Double:
 							return 11.23;
-						case eFieldType.DATE_TIME:
+						case eFieldType.DateTime:
 							// Unlike Content, RealContent returns the DateTime itself rather than
 							// a formatted string.
 							return System.DateTime.Now;
-						case eFieldType.TIME:
+						case eFieldType.Time:
 							date = System.DateTime.Now;
 							return date.TimeOfDay;
-						case eFieldType.BLOB:
+						case eFieldType.Blob:
 							return new System.Drawing.Bitmap(100, 100);
 						default:
-							return Source.ToString()!;
+							return Source.Name;
 					}
 				}
 
-				switch (Source.type)
+				switch (Source.Type)
 				{
-					case eFieldType.BOOL:
+					case eFieldType.Boolean:
 						return false;
-					case eFieldType.SHORT:
-					case eFieldType.INT:
+					case eFieldType.SmallInt:
+					case eFieldType.Integer:
 						return 0;
-					case eFieldType.DOUBLE:
+					case eFieldType.Double:
 						// This is a boxed int 0, not 0.0, even though the column's DataType may be
 						// double.
 						return 0;
-					case eFieldType.DATE_TIME:
+					case eFieldType.DateTime:
 						return System.DateTime.MinValue;
-					case eFieldType.TIME:
+					case eFieldType.Time:
 						return new System.TimeSpan(0, 0, 0);
-					case eFieldType.BLOB:
+					case eFieldType.Blob:
 						// An empty 100x100 bitmap keeps image fields non-null in both modes.
 						return new System.Drawing.Bitmap(100, 100);
-					case eFieldType.VARBINARY:
-					case eFieldType.XML:
-					case eFieldType.TEXT:
+					case eFieldType.Object:
+					case eFieldType.Memo:
+					case eFieldType.Text:
 					default:
 						return string.Empty;
 				}

@@ -71,7 +71,7 @@ namespace Velrinex.Client.Windows.Basics.ReportPrinting
 		{
 			// Returns null when no relation matches; duplicate names resolve to the first one
 			// added.
-			return PrintTableRelations.FirstOrDefault(t => t.Name == relationName)!;
+			return PrintTableRelations.FirstOrDefault(t => t.RelationName == relationName)!;
 		}
 
 		public bool SupportsAnyBaseTable

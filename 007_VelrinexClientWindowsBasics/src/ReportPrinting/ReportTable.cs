@@ -49,7 +49,7 @@ namespace Velrinex.Client.Windows.Basics.ReportPrinting
 			_Name = tableName;
 			_rows = new List<ReportRow>();
 
-			var lColumns = baseTable.Columns.Select(f => f.Key).ToList();
+			var lColumns = baseTable.Fields.Select(f => f.Key).ToList();
 
 			foreach (var lRow in baseTable.Rows)
 			{

@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Basics.Texts
         {
             // Only an exact match with Language.German returns the German text. Every other
             // Language value takes the English path.
-            if (Language == Language.German) return german;
+            if (Language == LanguageHelper.German) return german;
             else
             {
                 // An empty English text falls back to the German one. For example,

@@ -1,0 +1,10 @@
+using System;
+
+namespace DuplicateFinder.Hashing;
+
+/// <summary>
+/// The arguments of a HashEventHandler.
+/// </summary>
+public class HashEventArgs : EventArgs
+{
+}

@@ -1,0 +1,11 @@
+// Stand-in for a hidden string table (see StringHolders.csproj): decodes nothing, each lookup
+// returns the number it was given as text.
+using System;
+using System.Globalization;
+
+public static class ResourceLookup
+{
+    public static readonly Func<int, string> Key2 = id => id.ToString(CultureInfo.InvariantCulture);
+
+    public static string yFdJ8mObn(int id, Func<int, string> key) => key(id);
+}
