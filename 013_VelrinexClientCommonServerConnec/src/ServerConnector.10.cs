@@ -12,16 +12,13 @@ using Velrinex.Database;
 using Velrinex.Client.Common.Indexing;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.TypeReference;
-using Velrinex.Client.Common.Enumerations;
-using Velrinex.Client.Common.Exchange;
 using Velrinex.Client.Common.PluginAttribute;
 
 namespace Velrinex.Client.Common.ServerConnector
 {
     public partial class ServerConnector : IServerConnector, IDisposable
     {
-        public async Task<object> SetWorkflowState(string name, string workflowState, string recordGuid, double percentValue, string reason, bool isDigitallySigned)
+        public async Task<object> DatabaseObjectSetWorkflowState(string name, string workflowState, string recordGuid, double percentValue, string reason, bool isDigitallySigned)
         {
             object result = null;
             var method = new Json.Json().GetMethodDatabaseObjectSetWorkflowState(ActiveJSONVersion, name, workflowState, recordGuid, percentValue, reason, isDigitallySigned);
@@ -37,7 +34,7 @@ namespace Velrinex.Client.Common.ServerConnector
             // The result is always null; callers can only rely on the absence of an exception.
             return result;
         }
-        public async Task LinkRemove(string linkRecordGuid, string parentObjectName)
+        public async Task DeleteAttachment(string parentObjectName, string linkRecordGuid)
         {
             var filter = new cFilter();
             filter.Comparisons.Add(new cFilterComparison(Fields.linkRecordGuid, eFieldComparison.isEqual, linkRecordGuid));
@@ -50,13 +47,13 @@ namespace Velrinex.Client.Common.ServerConnector
             if (tblLink.Table.Rows.Count > 0)
                 await tblLink.Delete(tblLink.Fields[Fields.GUID].ValueString);
         }
-        public async Task DatabaseObjectDesignDelete(string guid)
+        public async Task DeleteDatabaseObjectDesign(string guid)
         {
             var method = new Json.Json().GetMethodDeleteDatabaseObjectDesign(ActiveJSONVersion, guid);
             // Any reply from the server is ignored here.
             await DoMethod(SessionGUID, method.Name, method.Data);
         }
-        public async Task UserLinkRemove(string objectName, string typeName)
+        public async Task DeleteDatabaseObjectDesignSetting(string objectName, string typeName)
         {
             try
             {

@@ -21,7 +21,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// <summary>
         /// Deregisters the current session at the server and marks the client as logged out.
         /// </summary>
-        public async Task<string> Logout()
+        public async Task<string> DeregisterSession()
         {
             // The method always returns this empty string.
             string result = string.Empty;

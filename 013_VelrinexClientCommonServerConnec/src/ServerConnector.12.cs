@@ -21,7 +21,7 @@ namespace Velrinex.Client.Common.ServerConnector
 {
     public partial class ServerConnector : IServerConnector, IDisposable
     {
-        private async Task PluginObjectSendEvent(object sender, object tag, string name)
+        public async Task DoPluginEvent(object sender, object tag, string name)
         {
             // Only plugin objects whose infos list this event name are visited. ToList snapshots
             // both sequences, so a handler that changes the plugin or event collections cannot
@@ -61,7 +61,7 @@ namespace Velrinex.Client.Common.ServerConnector
             return await this.EditUpdateRecord(objectName, recordGuid, fields, null, fromSynchronization);
         }
 
-        public async Task<string> DoProcess(string objectName, string processName, cProcessParameters parameters)
+        public async Task<string> DoObjectProcess(string objectName, string processName, cProcessParameters parameters)
         {
             var method = new Json.Json().GetMethodDoObjectProcess(this.ActiveJSONVersion, objectName, processName, parameters);
             // Processes use their own timeout, TimeoutProcess.

@@ -51,11 +51,11 @@ namespace Velrinex.Client.Common.ServerConnector
                 }
                 return a;
             }
-    	public async Task DoMethods(Velrinex.Client.Common.DataLayer.ServerClasses.IServerMethod[] methods)
+    	public async Task ExecuteAsync(params Velrinex.Client.Common.DataLayer.ServerClasses.IServerMethod[] methods)
             {
-                await methodExecutor.ExecuteAsync(methods);
+                await MethodExecutor.ExecuteAsync(methods);
             }
-    	public async Task<string> EditUpdate(string objectName, string recordGuid, Velrinex.Database.cFields fields, bool fromSynchronization, Dictionary<string, object> attributes)
+    	public async Task<string> EditUpdateRecord(string objectName, string recordGuid, Velrinex.Database.cFields fields, Dictionary<string, object> attributes, bool fromSynchronization)
             {
                 var result = string.Empty;
                 ServerConnector sc = this;

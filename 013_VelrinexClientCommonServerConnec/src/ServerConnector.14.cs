@@ -1,28 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Velrinex.Client.Common.ConnectionSettings;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.Singletons;
-using Velrinex.Client.Common.Indexing.Indexer;
-using Velrinex.Client.Common.Indexing.Indexer.Cache.SearchSettingPartner;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Json;
-using Velrinex.Client.Common.Json.Serialization;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector.Cache;
-using Velrinex.Client.Common.ServerConnector.Client;
-using Velrinex.Client.Common.ServerConnector.Preferences;
-using Velrinex.Client.Common.ServerConnector.Utils;
-using Velrinex.Client.Common.Source;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.AdminSettings;
-using Velrinex.Client.Common.Utils.Strings;
-using Velrinex.Client.Common.Utils.Ui.Request;
-using Velrinex.Client.Common.Utils.Updates;
-using Velrinex.Client.Common.Utils.Updates.Updater;
 using Velrinex.Database;
 using Velrinex.Types;
 using Newtonsoft.Json;
@@ -35,7 +22,7 @@ public partial class ServerConnector : IServerConnector, IDisposable
     /// With refresh set, reloads the active client data into this connector's cache before reading
     /// it; otherwise returns whatever the cache already holds, which may not have been loaded yet.
     /// </summary>
-    public async Task<IActiveClientInfo> GetActiveClientInfoAsync(bool refresh)
+    public async Task<IActiveClientInfo> GetActiveClientData(bool refresh)
     {
         var s = this;
         if (refresh)
@@ -46,14 +33,14 @@ public partial class ServerConnector : IServerConnector, IDisposable
         return ServerDataCacheManager.GetCache(s).ActiveClientInfo;
     }
 
-    public async Task<IActiveSetting> GetActiveGlobalSettingByNameAsync(string objectName, string typeName)
+    public async Task<IActiveSetting> GetActiveSettingName(string objectName, string typeName)
         => await CommonServerMethods.GetActiveSettingName(this, objectName, typeName);
 
     /// <summary>
     /// Unlike the client info, a refresh returns the freshly fetched user info directly instead of
     /// reading it back from the cache.
     /// </summary>
-    public async Task<IActiveUserInfo> GetActiveUserInfoAsync(bool refresh)
+    public async Task<IActiveUserInfo> GetActiveUserData(bool refresh)
     {
         var s = this;
         if (refresh)
@@ -67,7 +54,7 @@ public partial class ServerConnector : IServerConnector, IDisposable
     /// <summary>
     /// Any failure is logged and then rethrown, so callers still see the original exception.
     /// </summary>
-    public async Task<AdminSettings> GetAdminSettingsAsync()
+    public async Task<AdminSettings> GetAdminSettings()
     {
         try
         {
@@ -85,7 +72,7 @@ public partial class ServerConnector : IServerConnector, IDisposable
     /// Never throws: on any failure while opening, the error is logged and null is returned, so
     /// callers must check for null.
     /// </summary>
-    public async Task<IServerConnectorDataTable> GetTableAsync(string parentObjectName, string objectGuid)
+    public async Task<IServerConnectorDataTable> GetAttachments(string objectGuid, string parentObjectName)
     {
         ServerConnector serverConnector = this;
         ServerConnectorDataTable serverConnectorDataTable = null;

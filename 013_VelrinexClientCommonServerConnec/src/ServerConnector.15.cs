@@ -2,19 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Velrinex.Client.Common.IO;
-using Velrinex.Client.Common.ServerConnector.DataTableTypes;
 using Newtonsoft.Json;
-using Velrinex.Client.Common.ServerConnector.Connection;
 using Velrinex.Client.Common.ServerConnector.Helpers;
 using Velrinex.Client.Common.DataLayer;
 using System.Threading.Tasks;
-using Velrinex.Client.Common.DataLayer.Objects;
 using Velrinex.Database;
 using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.DataLayer.Authorization;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.Database;
 using Velrinex.Types;
 using Velrinex.Client.Common.DataLayer.Json;
 using Velrinex.Client.Common.Json;
@@ -33,7 +28,7 @@ namespace Velrinex.Client.Common.ServerConnector
 		/// Asks the server which of the given authorizations the current session holds. Returns
 		/// null, not an empty list, when the reply is empty or lacks "AuthorizedGuids".
 		/// </summary>
-		public async Task<List<string>> GetAuthorizations(List<string> authorizationGuids, List<string> authorizationNames)
+		public async Task<List<string>> GetClientAuthorizations(List<string> authorizationGuids, List<string> authorizationNames)
 		{
 			List<string> result = null;
 
@@ -66,7 +61,7 @@ namespace Velrinex.Client.Common.ServerConnector
 		/// Loads the design setting for one type of a database object. Results are cached per
 		/// object name and then per type name, so a second call for the same pair skips the server.
 		/// </summary>
-		public async Task<IObjectDesignSetting?> GetObjectDesignSetting(string databaseObjectName, string typeName, bool forApplicationType = false, bool forUser = false)
+		public async Task<IObjectDesignSetting?> GetDesignSettingDatabaseObject(string databaseObjectName, bool forApplicationType, bool forUser, string typeName)
 		{
 			IObjectDesignSetting result = null;
 

@@ -13,10 +13,9 @@ using System.Runtime.CompilerServices;
 
 namespace Velrinex.Client.Common.ServerConnector;
 
-[UsedByPluginsAttribute]
 public partial class ServerConnector : IServerConnector, IDisposable
 {
-    async Task<string> IServerConnector.GetDatabaseObjectNameFromDatabaseObjectGUID(string databaseObjectName, string field)
+    private async Task<string> GetDatabaseObjectFieldGUIDInternal(string databaseObjectName, string field)
     {
         cFilter filter = new();
         // Both comparisons go into the same filter together with the object GUID derived from the
@@ -30,7 +29,7 @@ public partial class ServerConnector : IServerConnector, IDisposable
         return result;
     }
 
-    async Task<string> IServerConnector.GetFieldNameWithoutParentChain(string fieldName, string baseDatabaseObject)
+    private async Task<string> GetDatabaseObjectNameInternal(string fieldName, string baseDatabaseObject)
     {
         string text = baseDatabaseObject;
         if (fieldName.Contains(Language.Strings.obj60.Replace(Communication.strArr0[17274])))
@@ -46,7 +45,7 @@ public partial class ServerConnector : IServerConnector, IDisposable
         return text;
     }
 
-    async Task<string> IServerConnector.GetRandomCommandLineArguments(string databaseObjectName)
+    private async Task<string> GetDocumentsChildDatabaseObjectInternal(string databaseObjectName)
     {
         string returnArgument = string.Empty;
         Velrinex.Database.cChildDatabaseObjects childObjects = await this.GetObjectChildDatabaseObjects(databaseObjectName);

@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Velrinex.Types.Exceptions;
-using Velrinex.Types.Sessions;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.DataLayer.Json;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.ConstantTypes;
 using Velrinex.Database;
 using Velrinex.Client.Common.Indexing;
 using Velrinex.Client.Common.PluginAttribute;
@@ -22,7 +19,7 @@ namespace Velrinex.Client.Common.ServerConnector
 		/// Clears cached field definitions for this session, then rebuilds one local table per
 		/// "Node" element returned by the server.
 		/// </summary>
-		public async Task UpdateIndexDatabase()
+		public async Task GetFieldDefinitions()
 		{
 			Log.Info(this, "call UpdateIndexDatabase");
 			// Clearing happens before the request, so if the server returns nothing the session

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Velrinex.Client.Common.DataLayer.CatalogCache;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Json;
@@ -25,7 +24,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// Resolves a possibly dotted field path across linked database objects, copying caption,
         /// link, type and control type of the last segment.
         /// </summary>
-        private async Task<MField> GetFieldWithObjectFields(string databaseObjectName, string fieldName, MField field)
+        private async Task<MField> GetFieldInDatabaseObjectInternal(string databaseObjectName, string fieldName, MField field)
         {
             int nPos;
 

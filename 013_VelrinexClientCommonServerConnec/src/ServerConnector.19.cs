@@ -1,7 +1,6 @@
 namespace Velrinex.Client.Common.ServerConnector
 {
 	// Annotations
-	using Velrinex.Client.Common.Annotation;
 	using Velrinex.Client.Common.PluginAttribute;
 	using System.Runtime.CompilerServices;
 	// Conversion
@@ -34,7 +33,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// Looks up the T_CLIENT_RESOURCE row for the key that belongs to the active client or to
         /// no client. Returns its ValueString, or null when no row matches.
         /// </summary>
-        public async Task<string> GetActiveClientIDFromString(String key)
+        public async Task<string> GetGlobalSettingInternal(String key)
         {
             IServerConnector SC = this;
 

@@ -237,16 +237,6 @@ namespace Velrinex.Client.Common.ServerConnector
             });
         }
 
-        public async Task<cField> GetFieldInDatabaseObject(string baseDatabaseObject, string fieldName)
-        {
-            return await AsyncHelperRoutines.ExecuteAsyncWithTimeoutThrowException(5, async () =>
-            {
-                // A new cField is passed as the object the nested overload fills, and each call
-                // here nests two timeout wrappers, each given 5.
-                return await GetFieldInDatabaseObject(baseDatabaseObject, fieldName, new cField());
-            });
-        }
-       
         public async Task<cField> GetFieldInDatabaseObject(string databaseObjectName, string fieldName, cField field)
         {
             return await AsyncHelperRoutines.ExecuteAsyncWithTimeoutThrowException(5, async () =>

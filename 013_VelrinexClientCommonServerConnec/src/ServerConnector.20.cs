@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 
 namespace Velrinex.Client.Common.ServerConnector
 {
-    [UsedByPluginsAttribute]
     public partial class ServerConnector : IServerConnector, IDisposable
     {
         /// <summary>

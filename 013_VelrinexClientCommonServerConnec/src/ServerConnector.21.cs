@@ -7,10 +7,7 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Types;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.DataLayer.TableData;
-using Velrinex.Client.Common.ServerConnector.Transaction;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.DataReadWrite;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.ServerConnector.Methods;
@@ -18,7 +15,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Velrinex.Types.UserMapping;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Indexing.Model;
 
 namespace Velrinex.Client.Common.ServerConnector
 {        
@@ -28,7 +24,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// Queries the server certificate and locked features, builds the client feature set from
         /// them and picks batched or single command sending.
         /// </summary>
-        public async Task FetchServerInfo()
+        public async Task GetServerInfo()
         {
             JsonMethod method = new Velrinex.Client.Common.Json.Json().GetMethodGetServerInfo(ActiveJSONVersion);
             FeatureCompatibility compatibility = null;
@@ -40,11 +36,11 @@ namespace Velrinex.Client.Common.ServerConnector
                     Velrinex.Client.Common.DataLayer.Json.IJsonElement jsonCommon = new Velrinex.Client.Common.Json.JsonElement(jsonAnswer);
                     string serverCertificate = string.Empty;
                     List<int> lockedFeatures = new List<int>();
-                    if (jsonCommon.Elements.Exists(JSONTags.Certificate))
-                        serverCertificate = jsonCommon.Elements[JSONTags.Certificate].ValueString;
-                    if (jsonCommon.Elements.Exists(JSONTags.LockedFeatures))
+                    if (jsonCommon.Elements.Exists(cJSONPropertyNames.FeatureVector))
+                        serverCertificate = jsonCommon.Elements[cJSONPropertyNames.FeatureVector].ValueString;
+                    if (jsonCommon.Elements.Exists(cJSONPropertyNames.LockedFeatures))
                     {
-                        foreach (Velrinex.Client.Common.DataLayer.Json.IJsonElement jsonElement in jsonCommon.Elements[JSONTags.LockedFeatures].Elements)
+                        foreach (Velrinex.Client.Common.DataLayer.Json.IJsonElement jsonElement in jsonCommon.Elements[cJSONPropertyNames.LockedFeatures].Elements)
                         {
                             // Locked feature entries that are not integers are skipped, not
                             // treated as errors.
@@ -54,34 +50,34 @@ namespace Velrinex.Client.Common.ServerConnector
                     }
                     // A missing certificate is passed as an empty string and missing locked
                     // features as an empty array.
-                    compatibility = UpdateCertificateData(serverCertificate, lockedFeatures.ToArray());
+                    compatibility = CheckFeatureCompatibility(serverCertificate, lockedFeatures.ToArray());
                 }
             }
             catch (Exception ex)
             {
                 // On any failure while fetching or parsing, a default feature set is installed so
                 // the logging and executor choice below still have a feature manager.
-                this.mFeatureManager = new FeatureManager();
+                this.features = new FeatureManager();
                 Log.Error(this, ex);
             }
 
             // An incompatible server is rejected only after the try block, so this exception is
             // not swallowed by the catch and reaches the caller.
-            if (compatibility is object && compatibility.CompatibilityMode == ClientServerFeatureCompatibility.Incompatible)
+            if (compatibility is object && compatibility.CompatibilityMode == ClientServerFeatureCompatibility.NotCompatible)
                 throw new Exception("The client is not compatible with the server.");
             // If the answer was empty, compatibility stays null and the feature manager set up
             // before this call is kept.
             if (compatibility is object)
-                this.mFeatureManager = compatibility.FeatureManager;
+                this.features = compatibility.FeatureManager;
 
-            Log.Info(this, "Feature state client: " + this.mFeatureManager.GetFeatureVectorString() + Constants.vbCr + "locked features : " + string.Join(",", this.mFeatureManager.GetLockedFeatures()));
+            Log.Info(this, "Feature state client: " + this.features.GetFeatureVectorString() + Constants.vbCr + "locked features : " + string.Join(",", this.features.GetLockedFeatures()));
 
             // Check for feature BatchedServerCommands -> if supported
             // the client automatically batches all commands together and sends them as a batch.
-            if (mFeatureManager.IsSupported(Features.BatchedServerCommands))
-                this.mTheServerMethodExecutor = new BatchedServerMethodExecutor(this);
+            if (features.IsSupported(Features.BatchedMethodCalls))
+                this.MethodExecutor = new BatchedServerMethodExecutor(this);
             else
-                this.mTheServerMethodExecutor = new BasicServerMethodExecutor(this);
+                this.MethodExecutor = new BasicServerMethodExecutor(this);
         }
         /// <summary>
         /// Returns the client user field name only when a service client exists and the "pers"

@@ -2,7 +2,6 @@
 
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Base;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.Logging;

@@ -14,7 +14,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// <summary>Sets the database objects linked by the given fields as not in list.</summary>
         /// <param name="databaseObjectName">Name of the database object.</param>
         /// <param name="fieldNames">Names of the fields.</param>
-        public async Task SetLinkedDatabaseObjectsNotInList(string databaseObjectName, List<string> fieldNames)
+        public async Task PreloadLinkedChildObjectFields(string databaseObjectName, List<string> fieldNames)
         {
             List<string> linkedDatabaseObjects = new List<string>();
             cFields fields = await GetObjectFieldsWithoutCopy(databaseObjectName);

@@ -1,4 +1,3 @@
-using Velrinex.Client.Common.DataLayer.ObjectModel;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
@@ -8,11 +7,8 @@ using Velrinex.Client.Common.ServerConnector.Exceptions;
 using System;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
-using Velrinex.Client.Common.ServerConnector.SystemRights;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Types;
-using Velrinex.Types.Tables;
-using Velrinex.Types.SystemKeys;
 using System.Diagnostics.CodeAnalysis;
 using Velrinex.Client.Common.Utils.AdminSettings;
 using SessionIdentifier = System.Guid;
@@ -26,7 +22,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// then loads field definitions. Throws on a server error or an expired password, and
         /// IsLoggedIn is not set in either case.
         /// </summary>
-        public async Task RegisterSession(string database, string automaticLogoffAfter, string username, string password, string language, string applicationType, Guid? sspiSessionId, Guid? clientGuid)
+        async Task RegisterSessionInternal(string database, string automaticLogoffAfter, string username, string password, string language, string applicationType, bool bFast = false, Guid? sspiSessionId = null, Guid? clientGuid = null)
         {
 
             ServerConnector serverDataProvider = this;
@@ -97,7 +93,7 @@ namespace Velrinex.Client.Common.ServerConnector
             // so none are reused from an earlier login.
             new JsonElement().ClearFieldDefinitions(serverDataProvider.SessionGUID);
 
-            if (serverDataProvider.IsFeatureSupported(Features.ObjectFieldDefinitions))
+            if (serverDataProvider.IsFeatureSupported(Features.GetFieldDefinitions))
             {
 
                 await serverDataProvider.GetFieldDefinitions();

@@ -3,36 +3,27 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using Velrinex.Client.Common.Audit;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector.Cache;
-using Velrinex.Client.Common.ServerConnector.DataProviders;
 using Velrinex.Client.Common.ServerConnector.Entities;
-using Velrinex.Client.Common.Http;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Json;
-using Velrinex.Client.Common.Licensing;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.Logging;
-using Velrinex.Client.Common.Methote;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.ServerConnector.Apps;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Database;
 using Velrinex.Types;
-using Velrinex.Types.FileStorage;
 using Velrinex.Types.UserMapping;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using DataRow = Velrinex.Database.cDataRow;
-using DataTable = Velrinex.Database.cDataTable;
 
 namespace Velrinex.Client.Common.ServerConnector
 {
     public partial class ServerConnector : IServerConnector, IDisposable
     {
-        public async Task<bool> UpdateFieldsTypeParams(string databaseObjectName, bool forApplicationType, string name, string typeName, string value)
+        public async Task<bool> SaveDatabaseObjectDesignByNameSetting(string databaseObjectName, bool forApplicationType, string name, string typeName, string value)
         {
             var paramsMethod =
                 new Velrinex.Client.Common.Json.Json().GetMethodSaveDatabaseObjectDesignByNameSetting(
@@ -63,7 +54,7 @@ namespace Velrinex.Client.Common.ServerConnector
             return true;
         }
 
-        public async Task SetSettingForTypeParams(string databaseObjectName, bool forApplicationType, bool forUser, string typeName, string value, string reference)
+        public async Task SaveDatabaseObjectDesignSetting(string databaseObjectName, bool forApplicationType, bool forUser, string typeName, string value, string reference)
         {
             Log.Debug(this, $"Saving design setting for database object {databaseObjectName}", null, MyNamespace);
 
@@ -98,7 +89,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// ApplicationType fixed to "Fields"; unlike the overload above, it does not return false
         /// on "not found".
         /// </summary>
-        public async Task UpdateFieldsTypeParams(string name, string typeName, string value)
+        public async Task SaveGlobalDesignByNameSetting(string name, string typeName, string value)
         {
             var data = new cFields();
             data.ItemAdd("DatabaseObjectName").Value = "Fields";
@@ -110,7 +101,7 @@ namespace Velrinex.Client.Common.ServerConnector
             await this.InsertRecord("FieldsTypeParams", data);
         }
 
-        public async Task SaveUserMappingAsync(SaveUserMappingParams saveUserMappingParams)
+        public async Task SaveUserMapping(SaveUserMappingParams saveUserMappingParams)
         {
             try
             {

@@ -1,15 +1,10 @@
-using Velrinex.Client.Common.Abstraction;
-using Velrinex.Client.Common.ApplicationHandler;
-using Velrinex.Client.Common.BusyHandler;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Localization;
-using Velrinex.Client.Common.ProgressIndicator;
 using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.ServerConnector.Entities;
-using Velrinex.Client.Common.ServerService;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Database;
 using Velrinex.Types;

@@ -21,12 +21,12 @@ public partial class ServerConnector : IServerConnector
 		await SetDatabaseObjectFieldsAndChilds(localDatabaseObjects.ToList());
 	}
 
-	public virtual async Task SwitchCompanyClient(string clientGuid, bool updateUsersTable = false)
+	public virtual async Task SwitchClient(string clientGuid, bool updateUsersTable = false)
 	{
 		Log.Info(this, S("08339", "9i62SWqFIRwp") + clientGuid, null, S("19034", ""));
 		// The server-side switch is only requested when the server reports full data-cache
 		// support; otherwise the method goes straight to the user update and the reload.
-		if (this.mytAy4CfOg.IsSupported(Features.ServerDataCashFullSupport))
+		if (this.features.IsSupported(Features.SwitchCompanyClient))
 		{
 			var switchMethod = new Json().GetMethodSwitchCompanyClient(ActiveJSONVersion, clientGuid);
 			string response = await DoMethod(SessionGUID, switchMethod.Name, switchMethod.Data);

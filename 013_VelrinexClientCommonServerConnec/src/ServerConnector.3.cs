@@ -1,18 +1,10 @@
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayer._ETC;
-using Velrinex.Client.Common.DataLayer.DataView;
-using Velrinex.Client.Common.DataLayer.Objects;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Json;
-using Velrinex.Client.Common.Json.Schema.Serialize;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Sat;
 using Velrinex.Client.Common.ServerConnector.Cache;
-using Velrinex.Client.Common.ServerConnector.Cache.Modules;
-using Velrinex.Client.Common.ServerConnector.Connection.Exceptions;
-using Velrinex.Client.Common.Telemetry;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Database;
 using Velrinex.Types;
@@ -25,53 +17,7 @@ using System.Threading.Tasks;
 
 namespace Velrinex.Client.Common.ServerConnector {
     public partial class ServerConnector : IServerConnector, IDisposable {
-        /// <summary>
-        /// Keys are matched by case-insensitive substring, but a value is kept only on a
-        /// case-insensitive exact match with word. Duplicates compare case-sensitively, so values
-        /// that differ only in case are all kept. The method never awaits and finishes
-        /// synchronously.
-        /// </summary>
-        public async Task<List<string>> GetFirstFilterWords(string word) {
-            ServerDataCache serverCache = ServerDataCacheManager.GetCache((IServerConnector) this);
-            List<string> foundWords = new List<string>();
-            foreach (string key in serverCache.IndexesDisk.RecordsFilterWordsFirstLetter()) {
-                if (key.ToLower().Contains(word.ToLower())) {
-                    foreach (string stringsPosition in serverCache.IndexesDisk.RecordsFilterWordsFirst[key].GetStringsPositions()) {
-                        string str = serverCache.IndexesDisk.RecordsFilterWordsFirst[key].GetObjectValue(stringsPosition);
-                        if (str.ToLower() == word.ToLower() && !foundWords.Contains(str))
-                            foundWords.Add(str);
-                    }
-                }
-            }
-            return foundWords;
-        }
 
-        public async Task<object> GetLastChangeDatabaseObject(string databaseObjectName) {
-            DateTime useTime = PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.iafktr9HRq(3280);
-            DataViewBatch dataViewBatch = new DataViewBatch();
-            string nextCommandGuid = dataViewBatch.GetNextCommandGuid();
-            DataViewBatchFieldList fields = new DataViewBatchFieldList();
-            fields.Add(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3326), (JToken) databaseObjectName);
-            DataViewExecuteCommand executeCommand = new DataViewExecuteCommand(DataViewExecuteCommand.ExecuteCommandNames.cmdGetLastChangeDBObject, nextCommandGuid, fields);
-            dataViewBatch.ListExecuteCommands.Add(executeCommand);
-            DataViewBatch dataViewBatch1 = dataViewBatch;
-            bool flag1 = false;
-            bool flag2 = false;
-            DataViewResponse dataViewResponse = await this.Call(dataViewBatch1, flag1, flag2);
-            // The table count is read before the null test, so a null response throws here instead
-            // of reaching the else branch. An empty table set raises an error and the default
-            // useTime is returned.
-            if (dataViewResponse.DataSet.Tables.Count <= 0)
-                this.RaiseError(dataViewResponse, PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3339));
-            else if (dataViewResponse != null) {
-                System.Data.DataTable dataTable = dataViewResponse.DataSet.Tables[0];
-                // The date is read from the first row only when the column exists; with no rows,
-                // Rows[0] throws.
-                if (dataTable.Columns[PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(2483)] != null)
-                    useTime = Convert.ToDateTime(dataTable.Rows[0][PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(2483)]);
-            }
-            return (object) useTime;
-        }
         public async Task<object> GetLastChangeDatabaseObjectAsync(string databaseObjectName) {
             // The plugin event is raised before the lookup, so handlers run even if the lookup
             // then fails.
@@ -268,29 +214,6 @@ namespace Velrinex.Client.Common.ServerConnector {
             bool flag2 = false;
             DataViewResponse dataViewResponse = await this.Call(dataViewBatch2, flag1, flag2);
             this.CheckGenericError(dataViewResponse);
-        }
-        /// <summary>
-        /// These overloads forward to the four-argument InsertRecord, passing null attributes and
-        /// false for fromSynchronization unless given.
-        /// </summary>
-        public async Task<string> InsertRecord(
-          string objectName,
-          cFields fields) {
-            return (string) await this.InsertRecord(objectName, fields, (Dictionary<string, object>) null, false);
-        }
-
-        public async Task<string> InsertRecord(
-          string objectName,
-          cFields fields,
-          Dictionary<string, object> attributes) {
-            return (string) await this.InsertRecord(objectName, fields, attributes, false);
-        }
-
-        public async Task<string> InsertRecord(
-          string objectName,
-          cFields fields,
-          bool fromSynchronization) {
-            return (string) await this.InsertRecord(objectName, fields, (Dictionary<string, object>) null, fromSynchronization);
         }
 
         public bool IsAdmin {

@@ -7,8 +7,6 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Xml;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.DataLayer.Entities.Adressen;
-using Velrinex.Client.Common.DataLayer.Plugin;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.Logging;
@@ -17,13 +15,8 @@ using Velrinex.Client.Common.Utils.Interfaces;
 using Newtonsoft.Json;
 using Formatting = Newtonsoft.Json.Formatting;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayer.Query.Interfaces;
-using Velrinex.Client.Common.DataLayer.Settings;
-using Velrinex.Client.Common.DataLayer.Transport;
 using Velrinex.Client.Common.Indexing;
 using Velrinex.Client.Common.Json;
-using Velrinex.Client.Common.DataLayer.Entities;
-using Velrinex.Client.Common.DataLayer.Enums;
 using Velrinex.Types;
 
 namespace Velrinex.Client.Common.ServerConnector
@@ -174,22 +167,9 @@ namespace Velrinex.Client.Common.ServerConnector
             set { brM886U9px = value; }
         }
         #endregion
-        public async Task RefreshDatabaseObjectIndex(string databaseObjectName, DateTime fromDate, DateTime toDate)
-        {
-            if (IsOffline)
-                return;
-        }
 
 
 
-
-        public async Task GetFieldDefinitions()
-        {
-
-        }
-        public async Task GetServerInfo()
-        {
-        }
 
         public async Task RegisterSession(string database, string automaticLogoffAfter, string username, string password, string language,
             string applicationType, Guid? clientGuid)
@@ -214,25 +194,9 @@ namespace Velrinex.Client.Common.ServerConnector
             // must be set first.
             await RegisterSessionInternal(database, automaticLogoffAfter, null, null, language, applicationType, false, LocalDatabaseConnection.Database.LocalSspiOpenedSession, clientGuid);
         }
-        async Task RegisterSessionInternal(string database, string automaticLogoffAfter, string username, string password, string language,
-            string applicationType, bool bFast = false, Guid? sspiSessionId = null, Guid? clientGuid = null)
-        {
-
-        }
 
         #region SimpleSQLStuff
 
-        public async Task<bool> SaveDatabaseObjectDesignByNameSetting(string databaseObjectName, bool forApplicationType, string name, string typeName, string value)
-        {
-            return true;
-        }
-
-        public async Task SaveDatabaseObjectDesignSetting(string databaseObjectName, bool forApplicationType, bool forUser, string typeName, string value, string reference)
-        {
-        }
-        public async Task SaveGlobalDesignByNameSetting(string name, string typeName, string value)
-        {
-        }
         #endregion
         public void SaveLoginData(ILoginData ld)
         {

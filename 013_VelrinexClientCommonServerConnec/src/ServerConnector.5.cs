@@ -1,4 +1,3 @@
-using Velrinex.Client.Common.Database;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,24 +6,19 @@ using System.Linq;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Threading;
 using Velrinex.Database;
 using cFilterComparison = Velrinex.Database.cFilterComparison;
 using cFilter = Velrinex.Database.cFilter;
-using cTools = Velrinex.Client.Common.Database.cTools;
 using Velrinex.Types;
 using System.Xml.Serialization;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.IO.Interfaces;
 using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.ServerConnector.Entities;
-using Velrinex.Client.Common.ServerConnector.Types;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Interfaces;
 using Velrinex.Client.Common.Utils.Timer;
-using DBNull = Velrinex.Types.DBNull;
 
 namespace Velrinex.Client.Common.ServerConnector
 {
@@ -117,171 +111,7 @@ namespace Velrinex.Client.Common.ServerConnector
             }
         }
 
-        public async Task SwitchClient(string clientGuid, bool updateUsersTable)
-        {
-            // The timezone is only taken over when the scalar comes back as an int; any other
-            // result leaves the current value.
-            var data = await cTools.ExecuteScalar("select max(processtime) from serverte");
-
-            if (data is int timezone)
-                cTools.Timezone = timezone;
-
-            // Without updateUsersTable only the timezone is refreshed.
-            if (updateUsersTable == false)
-                return;
-
-            var dnValue = Velrinex.Client.Common.DataLayer.Factory.DBNull().Value;
-            var cClient = await ServiceClient.FLBSmoZrAoj(clientGuid, true);
-            // If the server returns no client for the guid, nothing is written.
-            if (cClient == null)
-                return;
-
-            try
-            {
-                // The application type keeps this default, and the device type stays empty, unless
-                // the user row exists and has a non-empty value in the checked field.
-                string applicationType = PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9008),
-                    deviceType = string.Empty;
-                {
-                    DatabaseObject dboClient = null,
-                        dboUser = await LoadDatabaseObject(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10746));
-
-                    if (dboUser.MoveFirst())
-                    {
-                        if (dboUser.GetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(6534)) != string.Empty)
-                        {
-                            dboClient = dboUser.GetChildrenListItem(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(7696));
-                            applicationType = dboUser.GetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(6950));
-                            deviceType = dboClient.GetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10778));
-                        }
-                        dboUser.Update();
-                    }
-
-                    // Both objects are destroyed even when no row was found; the client object may
-                    // still be null here.
-                    dboUser.Destroy();
-                    dboClient?.Destroy();
-                }
-
-                cFilter filter = new cFilter();
-                filter.Add(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(5996),
-                    eFieldComparison.Equal,
-                    SessionGUID);
-                DatabaseObject dboClients = await LoadDatabaseObject(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(2090),
-                    filter);
-                // The session's row is written only if it already exists; nothing is inserted when
-                // the filter finds no row.
-                if (dboClients.MoveFirst())
-                {
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10738),
-                        cClient.DeviceId.ToString());
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10770),
-                        DeviceName);
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10394),
-                        Environment.UserName);
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10786),
-                        deviceType);
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10818),
-                        applicationType);
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10442), 0.ToString());
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(1464),
-                        dnValue.ToString());
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(298), SessionGUID);
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(5996), SessionGUID);
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10826),
-                        dnValue.ToString());
-
-                    dboClients.Update();
-                }
-
-                dboClients.Destroy();
-
-                await cTools.GetList(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9962),
-                    PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(2090),
-                    PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9506));
-            }
-            catch (Exception exc)
-            {
-                // Any failure while updating the tables is logged and swallowed, so callers cannot
-                // tell whether the switch wrote anything.
-                Log.Error(this, exc);
-            }
-            return;
-        }
-
         public void Synchronize() { }
-
-        public async Task UpdateDatabaseObjectDesignByNameSetting(string databaseObjectName, bool forApplicationType, string name, string typeName, string value)
-        {
-            var designByNameId = await GetDesignbyNameId(new TableFieldName(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(1672),
-                PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(2090)), databaseObjectName, forApplicationType);
-            // int.MinValue from the lookup means no design entry exists yet, so a new entry is
-            // added instead of an update.
-            if (designByNameId != int.MinValue)
-                await UpdateEntry(new TableFieldName(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9946), PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(1672)),
-                    new Dictionary<string, string>
-                    {
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(1672),
-                            designByNameId.ToString()
-                        },
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9946),
-                            name
-                        }
-                    },
-                    new Dictionary<string, string>
-                    {
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9978),
-                            typeName
-                        },
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10810),
-                            value
-                        }
-                    });
-            else
-                await AddEntry(new TableFieldName(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9946), PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(1672)),
-                    new Dictionary<string, string>
-                    {
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9946),
-                            name
-                        }
-                    },
-                    new Dictionary<string, string>
-                    {
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(1672),
-                            designByNameId.ToString()
-                        },
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9978),
-                            typeName
-                        },
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10810),
-                            value
-                        }
-                    });
-            return;
-        }
-
-        public async Task UpdateUserAccountSettings(string oldPassword, string newPassword)
-        {
-            int userId = await ServiceClient.Z6K7C6sNu9YPQ9glCV6(oldPassword, newPassword);
-            // A user id of -1 is the server's failure signal and is turned into a ServerException.
-            if (userId == -1)
-                throw new ServerException(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(8216));
-        }
-
-        public async Task<bool> ComparePasswords(string password)
-        {
-            var result = await ServiceClient.QEwUNE5uXAlMMobRTrA(password);
-            // Anything that is not a bool, including null, counts as no match.
-            return result as bool? != null && (bool)result;
-        }
 
         public TimeSpan TimeoutProcess => bJnA7YPVll;
 

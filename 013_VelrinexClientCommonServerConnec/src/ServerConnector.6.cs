@@ -9,22 +9,13 @@ using System.Threading.Tasks;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Types;
-using Velrinex.Client.Common.DataLayer.ExceptionMessages;
-using Velrinex.Client.Common.ServerConnector.Methods.GetAdminSettings;
-using Velrinex.Client.Common.ServerConnector.Methods.GetLanguageDictionaries;
-using Velrinex.Client.Common.ServerConnector.Methods.GetLanguageDictionary;
-using Velrinex.Client.Common.ServerConnector.Methods.GetTranslation;
-using Velrinex.Client.Common.ServerConnector.Methods.SaveAdminSettings;
 using Velrinex.Client.Common.ServerConnector.SqlClient;
 using Velrinex.Client.Common.Utils;
-using IVelrinexConnectable = Velrinex.Client.Common.DataLayer.ServerClasses.IVelrinexConnectable;
 using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.Indexing;
 using Velrinex.Client.Common.DataLayer.Json;
 using Velrinex.Types.UserMapping;
 using Velrinex.Client.Common.Utils.AdminSettings;
-using Velrinex.Client.Common.ServerConnector.Methods.GetUserMappingData;
-using Velrinex.Client.Common.ServerConnector.Methods.SaveUserMapping;
 using Velrinex.Client.Common.ServerConnector.Entities;
 using Velrinex.Database;
 
@@ -136,19 +127,7 @@ namespace Velrinex.Client.Common.ServerConnector
 
     #region IServerConnector Members
 
-    public async Task ExecuteAsync(params IServerMethod[] methods)
-    {
-    }
-
     #endregion
-
-    public async Task<UserMappingData> GetUserMappingData()
-    {
-      GetUserMappingDataMethod method = new GetUserMappingDataMethod();
-      // Runs synchronously and casts the result, so the method completes before the returned task
-      // does.
-      return (UserMappingData)ExecuteMethod(method);
-    }
 
     static ServerConnector()
     {

@@ -12,7 +12,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// Creates one comment row in the table "FileComments:" plus the object name, saves it, and
         /// returns the "ObjectGuid" the save leaves in the row.
         /// </summary>
-        public async Task<string> AddCommentAsync(string forObjectName, string recordGuid, string comment)
+        public async Task<string> AddNewComment(string forObjectName, string recordGuid, string comment)
         {
             IActiveUserInfo activeUserInfo = null;
             ServerConnectorDataTable table = null;
@@ -46,7 +46,7 @@ namespace Velrinex.Client.Common.ServerConnector
                 table = null;
             }
         }
-        public async Task<string> AddRecordLinkAsync(string parentObjectName, string recordGuid, string linkObjectGuid, string linkRecordGuid)
+        public async Task<string> AddNewAttachment(string parentObjectName, string recordGuid, string linkObjectGuid, string linkRecordGuid)
         {
             IActiveUserInfo activeUserInfo = null;
             ServerConnectorDataTable table = null;

@@ -8,18 +8,14 @@ using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Localization;
 using Newtonsoft.Json.Linq;
-using Velrinex.Client.Common.Indexing.Implementation;
 using System.Net.Http;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
-using Velrinex.Client.Common.Plugins;
 using Velrinex.Client.Common.PluginAttribute;
 using System.Security.Cryptography;
 using System.Security.Policy;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.ServerConnector_ServerProxies.v5;
-using Velrinex.Client.Common.ServerConnector_ServerProxies;
 
 namespace Velrinex.Client.Common.ServerConnector
 {

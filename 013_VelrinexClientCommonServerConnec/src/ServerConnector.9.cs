@@ -11,9 +11,7 @@ using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Indexing;
 using Velrinex.Database;
-using Velrinex.Server;
 using Velrinex.Types;
-using Velrinex.Types.Logging;
 
 namespace Velrinex.Client.Common.ServerConnector
 {
@@ -86,7 +84,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// <param name="name">Name of data-object.</param>
         /// <param name="recordGuid">The GUID of the record.</param>
         /// <exception cref="Exception"></exception>
-        public async Task<object> DoAction(string action, string name, string recordGuid)
+        public async Task<object> DatabaseObjectDoAction(string name, string action, string recordGuid)
         {
             // The log entry is tagged with this method name so action calls can be traced.
             Log.Debug(this, "Action " + action + " on " + name + ", record " + recordGuid, null, "DoAction");
@@ -172,7 +170,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// <param name="guid">The GUID-string of the record.</param>
         /// <param name="fieldsNew">Changed/new data to sent to server for copying record.</param>
         /// <exception cref="Exception"></exception>
-        public async Task<IServerConnectorDataTable> GetNew(string databaseObjectName, string guid, cFields fieldsNew)
+        public async Task<IServerConnectorDataTable> CopyRecord(string databaseObjectName, string guid, cFields fieldsNew)
         {
             ServerConnectorDataTable dataTableFormStructure = null;
 
@@ -237,7 +235,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// <param name="guid">The GUID-string of the record.</param>
         public async Task<IServerConnectorDataTable> GetNew(string name, string guid)
         {
-            var s = await GetNew(name, guid, null);
+            var s = await CopyRecord(name, guid, null);
             return s;
         }
     }

@@ -127,7 +127,7 @@ namespace Velrinex.Client.Common.ServerConnector
         private Utils.Timer.Timer checkLoginThread;
         private bool checkLoginThreadWorkToDo = true;
         private string LastServerAccessDatabaseName;
-        private AfterDatabaseObjectChangedEventHandler AfterDatabaseObjectChanged = null;
+        private AfterDatabaseObjectChangedEventHandler mm98mElS0F = null;
 
         public ServerConnector()
         {
@@ -170,51 +170,6 @@ namespace Velrinex.Client.Common.ServerConnector
         }
 
         #region Attachments
-        /// <summary>
-        /// Add new attachment for data row
-        /// </summary>
-        /// <param name="parentObjectName"> Parent DatabaseObject name for which attachment will be added</param>
-        /// <param name="recordGuid">Guid of parent DatabaseObject data row</param>
-        /// <param name="linkObjectGuid">Guid of the link database object that manages attachments for the parent database object</param>
-        /// <param name="linkRecordGuid">Guid of the link data row that is internally management link between parent data row and attachement data row.</param>
-        /// <returns>The guid of newly created attachment data row</returns>
-        /// <remarks>linkObjectGuid must reference valid databasebobject that manages attachments for given parent database object.
-        /// Create new DataBaseObject in designer execute this method on server to connect parent database object to created database object. Then data stored in created database object must also contain link row guid. 
-        /// Attachments can be visualized with AttachmentsUserControl</remarks>
-        public async Task<string> AddNewAttachment(string parentObjectName, string recordGuid, string linkObjectGuid, string linkRecordGuid)
-        {
-            // The action is sent to the link object identified by linkObjectGuid, not to the
-            // parent object; the parent name and row guid travel inside the data element.
-            return await DatabaseObjectDoAction(linkObjectGuid, tr.Tables["NewAttachment"], new XmlElement("Data").AddChild("parentObjectName", parentObjectName).AddChild("recordGuid", recordGuid).AddChild("linkRecordGuid", linkRecordGuid));
-        }
-
-        /// <summary>
-        /// Delete attachment for record
-        /// </summary>
-        /// <param name="parentObjectName">Parent DatabaseObject name for which attachment will be deleted</param>
-        /// <param name="linkRecordGuid"> Guid of link DatabaseObject row that is managing link between parent data row and attachement data row</param>
-        /// <remarks>For fully understanding process og attachment creation check <see cref="AddNewAttachment(string,string,string,string)">AddNewAttachment</see> help</remarks>
-        public async Task DeleteAttachment(string parentObjectName, string linkRecordGuid)
-        {
-            // Unlike AddNewAttachment, the action is addressed by the parent object name, and only
-            // the link row guid identifies what to remove.
-            await DatabaseObjectDoAction(parentObjectName, tr.Tables["DeleteAttachment"], new XmlElement("Data").AddChild("linkRecordGuid", linkRecordGuid));
-        }
-
-        /// <summary>
-        /// Add comment to record
-        /// </summary>
-        /// <param name="forObjectName">Parent DatabaseObject name for which comment will be added</param>
-        /// <param name="recordGuid"> Guid of parent DatabaseObject row to which comment belongs</param>
-        /// <param name="comment"> Text of the comment that will be added to given data row</param>
-        /// <returns>The guid of newly created comment data row</returns>
-        /// <remarks>Data is stored in some private database object "ServerCommentsLink"</remarks>
-        public async Task<string> AddNewComment(string forObjectName, string recordGuid, string comment)
-        {
-            // An empty object name is passed because the target object is resolved on the server
-            // from the action itself.
-            return await DatabaseObjectDoAction("", tr.Tables["NewComment"], new XmlElement("Data").AddChild("forObjectName", forObjectName).AddChild("recordGuid", recordGuid).AddChild("comment", comment));
-        }
 
         /// <summary>
         /// Add like to record
@@ -268,37 +223,6 @@ namespace Velrinex.Client.Common.ServerConnector
         #region Metadata operation
 
         /// <summary>
-        /// Sends a request to build the solution
-        /// </summary>
-        /// <remarks>DatabaseObjectSetWorkflowState can be uesed to do it.
-        /// Currently the method is not implemented!
-        /// </remarks>
-        /// <returns>Http response string</returns>
-        public async Task<string> BuildSolution()
-        {
-            // Always completes with an empty string; no request is sent.
-            return await Task.FromResult("");
-        }
-
-        /// <summary>
-        /// Copy one specific row and returns the new row data with the new guid in the result data table
-        /// </summary>
-        /// <param name="databaseObjectName">Internal name of the database object the copied data row belongs to</param>
-        /// <param name="guid">Guid of the data row that should be copied</param>
-        /// <param name="fieldsNew">All or some fields that the new row should get after the new row was created by copying.</param>
-        /// <returns>Raw data table that contains the new data row</returns>
-        public async Task<IServerConnectorDataTable> CopyRecord(string databaseObjectName, string guid, cFields fieldsNew)
-        {
-           // fieldsNew must not be null, because its ToXml result is added as a child of the
-           // request data.
-           string res = await DatabaseObjectDoAction(databaseObjectName, tr.Tables["CopyRecord"], new XmlElement("Data").AddChild("guid", guid).AddChild(fieldsNew.ToXml(false)));
-            // A reply that begins with the server error marker becomes a VelrinexException
-            // carrying the message with every occurrence of the marker removed; any other reply is
-            // parsed as table XML.
-            if (res.StartsWith(tr.Tables["ServerErrorMessage"])) throw new VelrinexException(res.Replace(tr.Tables["ServerErrorMessage"],""));
-            return new TableXml(res);
-        }
-        /// <summary>
         /// Returns the ForeignObjectName element's value when the element exists; otherwise maps a
         /// known Init action to its built-in object name. An unknown action without a foreign name
         /// returns null.
@@ -349,75 +273,10 @@ namespace Velrinex.Client.Common.ServerConnector
         }
 
         #region DatabaseObjects
-        /// <summary>
-        /// Set new workflow status for DatabaseObject, with specified ID, in table that is in Charge of DatabaseObject lifecycle
-        /// </summary>
-        /// <param name="name">Internal name of thred database object for which the workflow state should be changed</param>
-        /// <param name="recordGuid">Guid of parent DatabaseObject row to which comment belongs</param>
-        /// <remarks>Data is stored in some private database object "ServerLifeCycle"</remarks>
-        /// <returns>Object that can be used to identify success or failure of the method.I.E. in Javascript object can be a string with info or a Json array</returns>
-        public async Task<object> DatabaseObjectSetWorkflowState(string name, string workflowState, string recordGuid, double percentValue, string reason="", bool isDigitallySigned = false)
-        {
-            // The digitally signed flag only selects a different server action; the data payload
-            // is identical in both cases.
-            return await DatabaseObjectDoAction(name, isDigitallySigned ? tr.Tables["DatabaseObjectSetWorkflowStateDigitallySign"] : tr.Tables["DatabaseObjectSetWorkflowState"], new XmlElement("Data").AddChild("workflowState", workflowState).AddChild("reason", reason).AddChild("recordGuid", recordGuid).AddChild("percentValue",percentValue));
-        }
 
-        /// <summary>
-        /// Set a specified action on a specific data row.
-        /// </summary>
-        /// <param name="name">Internal name of thred database object for which the workflow state should be changed</param>
-        /// <param name="action">Internal name of the action that should be applied on the specifi data row</param>
-        /// <param name="recordGuid">Guid of parent DatabaseObject row to which comment belongs</param>
-        /// <remarks>Data is stored in some private database object "ServerLifeCycle"</remarks>
-        /// <returns>Object that can be used to identify success or failure of the method.I.E. in Javascript object can be a string with info or a Json array</returns>
-        public async Task<object> DatabaseObjectDoAction(string name, string action, string recordGuid)
-        {
-            // Convenience overload that wraps only the record guid into the data element before
-            // forwarding the request.
-            return await DatabaseObjectDoAction(name, action, new XmlElement("Data").AddChild("recordGuid", recordGuid ));
-        }
-
-        /// <summary>
-        /// Delete database object design
-        /// </summary>
-        /// <param name="guid">Guid of database object for wich caller want to delete design</param>
-        public async Task DeleteDatabaseObjectDesign(string guid)
-        {
-            // Posts directly instead of going through a database object action, using the
-            // design-deletion timeout.
-            await Post(new XmlElement("Data").AddChild("guid", guid).ToString(), tr.Tables["DeleteDoDesign"], DODeleteDatabaseObjectDesignTimeout);
-        }
-
-        /// <summary>
-        /// Delete database object setting
-        /// </summary>
-        /// <param name="objectName">Internal database object name for which setting should be deleted</param>
-        /// <param name="typeName">DatabaseObject type</param>
-        public async Task DeleteDatabaseObjectDesignSetting(string objectName, string typeName)
-        {
-            // Uses the SetDatabaseObjectsDesignSetting action and the set-design timeout, sending
-            // only the object and type names.
-            await Post(new XmlElement("Data").AddChild("objectName", objectName).AddChild("typeName", typeName).ToString(), tr.Tables["SetDatabaseObjectsDesignSetting"], DOSetDatabaseObjectDesignTimeout);
-        }
         #endregion
 
         #region Sessions
-        /// <summary>
-        /// If the logged in session contains alot of configurations this methods frees ram space on the server which is used by the server.
-        /// Internally the method calls DoAfterDatabaseObjectChanged
-        /// </summary>
-        /// <returns>Empty string if everything OK or the corresponding error message</returns>
-        public async Task<string> DeregisterSession()
-        {
-            // No request is sent to the server; the method always returns an empty string after
-            // raising the change notification.
-            string result = string.Empty;
-            // Null is passed as the object name, so handlers receive change arguments that name no
-            // specific database object.
-            DoAfterDatabaseObjectChanged(null);
-            return await Task.FromResult(result);
-        }
 
         /// <summary>
         /// Raises the notification that can be registered to get informations about when a database object (in this case - database) was changed in the solution views for example
@@ -426,7 +285,7 @@ namespace Velrinex.Client.Common.ServerConnector
         {
             // Copying the delegate to a local keeps the null check and the invocation on the same
             // instance even if subscribers change between them.
-            AfterDatabaseObjectChangedEventHandler handler = AfterDatabaseObjectChanged;
+            AfterDatabaseObjectChangedEventHandler handler = mm98mElS0F;
             if (handler == null)
                 return;
             handler(this, new AfterDatabaseObjectChangedEventArgs() { DatabaseObjectName = databaseObjectName });
@@ -467,22 +326,6 @@ namespace Velrinex.Client.Common.ServerConnector
             return res;
         }
 
-        /// <summary>
-        /// Execute object process
-        /// </summary>
-        /// <param name="objectName">Internal name of database object that should be processed</param>
-        /// <param name="processName">Internal name of the process that should be executed for the given database object.</param>
-        /// <param name="parameters">A cSortedStringList instance, that contains all parameters that should be simultaniously pushed to the server. number starts with .[0]</param>
-        /// <returns>Http response string</returns>
-        public async Task<string> DoObjectProcess(string objectName, string processName, cProcessParameters parameters)
-        {
-            // The parameters are serialized as a "parameters" element holding one "Parameter"
-            // child per entry.
-            string data = new XmlElement("Data").AddChild(Xmlable.FromStringValuePair("objectName", objectName)).AddChild(Xmlable.FromStringValuePair("processName", processName)).AddChild(XmlableCollection.Parse("parameters", "Parameter", parameters)).ToString();
-            // A null object guid is passed because the object and process are identified by name
-            // inside the data element.
-            return await DoMethod(null, tr.myCSfM[196], data);
-        }
         #endregion
 
         #endregion

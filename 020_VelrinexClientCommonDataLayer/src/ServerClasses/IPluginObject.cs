@@ -20,6 +20,14 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
     }
 
     /// <summary>
+    /// A plugin object the connector hands its events to (see Event, PluginObject).
+    /// </summary>
+    [UsedByPluginsAttribute]
+    public interface IPluginObject : IPluginObjectBase
+    {
+    }
+
+    /// <summary>
     /// Exists lets callers avoid registering the same plugin twice.
     /// </summary>
     public interface IPluginObjects : IList<IPluginObjectBase>, ICollection<IPluginObjectBase>, IEnumerable<IPluginObjectBase>, System.Collections.IEnumerable
