@@ -16,5 +16,10 @@ namespace Velrinex.Database
             Comparisons = new List<cFilterComparison>();
         }
 
+        public cFilter(params cFilterComparison[] comparisons)
+        {
+            Comparisons = new List<cFilterComparison>(comparisons);
+        }
+
     }
 }

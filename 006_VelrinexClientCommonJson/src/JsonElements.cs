@@ -20,6 +20,9 @@ namespace Velrinex.Client.Common.Json
         {
             return this.Find(element => element.Name == name);
         }
+        [System.Runtime.CompilerServices.IndexerName("Named")]
+        public IJsonElement this[string name] => Item(name);
+
         public bool Exists(string name)
         {
             return base.Exists(element => element.Name == name);

@@ -22,6 +22,13 @@ namespace Velrinex.Types
         /// The vector is stored as given, not copied, so later changes to it by the caller show
         /// through here.
         /// </summary>
+        /// <summary>
+        /// No feature supported until the server's features are known.
+        /// </summary>
+        public FeatureManager() : this(new BitArray(0))
+        {
+        }
+
         public FeatureManager(BitArray featureVector)
         {
             m_features = featureVector;

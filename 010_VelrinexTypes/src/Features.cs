@@ -58,5 +58,20 @@ public enum Features
     /// <summary>
     ///     ImprovedWorkflowStateMethodLogic
     /// </summary>
-    ImprovedWorkflowStateMethodLogic = 21
+    ImprovedWorkflowStateMethodLogic = 21,
+
+    /// <summary>
+    ///     JsonEncode (IN filters sent as JSON lists)
+    /// </summary>
+    JsonEncode = 22,
+
+    /// <summary>
+    ///     ACL (the server filters rows by access lists)
+    /// </summary>
+    ACL = 23,
+
+    /// <summary>
+    ///     Live (record links carry their parent object)
+    /// </summary>
+    Live = 24
 }

@@ -76,7 +76,7 @@ namespace Velrinex.Types {
         /// Null returns false before the string cast is attempted. A string goes to the String
         /// overload, so text such as "True" is parsed instead of passed to IConvertible.
         /// </summary>
-        public static Boolean ToBoolean(Object value)
+        public static Boolean ToBoolean(this Object value)
         {
             if (value == null) return false;
 

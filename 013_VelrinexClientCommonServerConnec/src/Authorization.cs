@@ -151,7 +151,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// </summary>
         public static async Task Set(IServerConnector connector, List<string> checkAuthorizationsGuids)
         {
-            await connector.DoPluginEvent(connector, null, PluginAttributes.AuthorizationChanged);
+            await connector.DoPluginEvent(connector, null, PluginEventsNames.GetAuthorizations);
 
             if (connector.IsOffline)
                 return;

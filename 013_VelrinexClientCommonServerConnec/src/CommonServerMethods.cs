@@ -69,10 +69,10 @@ namespace Velrinex.Client.Common.ServerConnector
                     // the user design applies; this is a valid result, not an error.
                     if (referenceSettingTable.Fields["GUID"].ValueString == string.Empty)
                     {
-                        return new ActiveSetting()
+                        return new ServerConnector.ActiveSetting()
                         {
                             Name = ClientResources.Global__userDesign,
-                            Type = EnumActiveSettingTypeBase.UserDesign
+                            Type = EnumActiveSettingTypeBase.User
                         };
                     }
 
@@ -87,7 +87,7 @@ namespace Velrinex.Client.Common.ServerConnector
                     // does an empty reference table.
                     if (dt.RowCount > 0)
                     {
-                        return new ActiveSetting()
+                        return new ServerConnector.ActiveSetting()
                         {
                             Name = dt.Fields["NAME"].ValueString, 
                             Type = EnumActiveSettingTypeBase.Reference_Valid
@@ -108,7 +108,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// </summary>
         private static IActiveSetting CreateErrorSetting()
         {
-            return new ActiveSetting()
+            return new ServerConnector.ActiveSetting()
             {
                 Name = ClientResources.Global__userDesign, 
                 Type = EnumActiveSettingTypeBase.Reference_InValid
@@ -131,7 +131,7 @@ namespace Velrinex.Client.Common.ServerConnector
             // The DATE column is matched against "1" as a fixed part of the reference row key.
             filter.Comparisons.Add(new cFilterComparison("DATE", eFieldComparison.Equal, "1"));
 
-            return OpenDataSetMethod.CreateWithTableResult("APPSETTINGS", connector.SessionGUID, fields, filter);
+            return OpenDataSetMethod.CreateWithTableResult("APPSETTINGS", connector.SessionGUID, fields, filter, null);
         }
     }
 }

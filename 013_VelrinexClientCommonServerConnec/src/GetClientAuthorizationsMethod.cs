@@ -36,11 +36,11 @@ namespace Velrinex.Client.Common.ServerConnector
             {
                 JsonElement json = new JsonElement( resultJsonString );
                 var retValue = new List<string>();
-                if ( json.Elements.Exists( 6742) )
+                if ( json.Elements.Exists(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(6742)) )
                 {
                     // Each child of element 6742 contributes its ValueString in reply order;
                     // duplicates are kept.
-                    retValue.AddRange( json.Elements[6742].Elements.Select( elementField => elementField.ValueString ) );
+                    retValue.AddRange( json.Elements[PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(6742)].Elements.Select( elementField => elementField.ValueString ) );
                     return retValue;
                 }
             }

@@ -84,12 +84,12 @@ namespace Velrinex.Client.Common.ServerConnector
 		/// </summary>
 		public override IObjectDesignSetting ProcessResult(string returnValue)
 		{
-			ObjectDesignSetting setting = new ObjectDesignSetting();
+			ServerConnector.ObjectDesignSetting setting = new ServerConnector.ObjectDesignSetting();
 			// An empty reply yields a default setting with no fields filled.
 			if (returnValue.Length > 0)
 			{
 				Json.JsonElement rawdata = new Json.JsonElement(returnValue);
-				if (!rawdata.Elements.Exists("value"))
+				if (rawdata.Elements.Exists("value"))
 				{
 					setting.Value = rawdata.Elements.Item("value").Value.ToString();
 					// The flag is optional in the reply and keeps its default when absent.
@@ -110,7 +110,7 @@ namespace Velrinex.Client.Common.ServerConnector
 		/// Sends the name, both scope flags and the type name, all taken from the properties at the
 		/// time of the call.
 		/// </summary>
-		public override MethodCallParams GetMethodCallParams() => new Json.Json().GetMethodGetDatabaseObjectDesignSetting(1u, this.DatabaseObjectName, this.ForApplication, this.ForUser, this.TypeName).ToMethodCallParams();
+		public override MethodCallParams GetMethodCallParams() => new Json.Json().GetMethodGetDatabaseObjectDesignSetting(1, this.DatabaseObjectName, this.ForApplication, this.ForUser, this.TypeName).ToMethodCallParams();
 
 		/// <summary>
 		/// Gets the result of the method which is at the end <see cref="ServerMethodWithResult.ShouldExecute"/> == true,

@@ -90,7 +90,7 @@ namespace Velrinex.Client.Common.ServerConnector
     {
       var json = new Json.Json();
       // Unlike OpenDataSetMethod, this never sends an order, and the record limit is fixed at 0.
-      return json.GetMethodOpenDataSet(1, TableName, FieldNames, null, null, null, Filter, null, 0, 0, false).ToMethodCallParams();
+      return json.GetMethodOpenDataSet(1, TableName, FieldNames, null, null, null, Filter, null, 0, 0, false, null, null, null, false, false, false, false).ToMethodCallParams();
     }
     #endregion
 

@@ -115,7 +115,7 @@ namespace Velrinex.Client.Common.ServerConnector
       var json = new Json.Json();
       // Only the fields, filter, order and record limit vary here. Every other slot of the request
       // is fixed at null, 0 or false.
-      return json.GetMethodOpenDataSet(1, TableName, FieldNames, null, null, null, Filter, OrderBy, MaxRecords, 0, false).ToMethodCallParams();
+      return json.GetMethodOpenDataSet(1, TableName, FieldNames, null, null, null, Filter, OrderBy, MaxRecords, 0, false, null, null, null, false, false, false, false).ToMethodCallParams();
     }
     #endregion
 

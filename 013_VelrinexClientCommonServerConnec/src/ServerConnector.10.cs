@@ -37,10 +37,10 @@ namespace Velrinex.Client.Common.ServerConnector
         public async Task DeleteAttachment(string parentObjectName, string linkRecordGuid)
         {
             var filter = new cFilter();
-            filter.Comparisons.Add(new cFilterComparison(Fields.linkRecordGuid, eFieldComparison.isEqual, linkRecordGuid));
+            filter.Comparisons.Add(new cFilterComparison(Fields.linkRecordGuid, eFieldComparison.Equal, linkRecordGuid));
             // The link rows live in an object named from the parent object, not in the shared Link
             // object used for user links.
-            var tblLink = new ServerConnectorDataTable(this, GetLinkObjectName(parentObjectName));
+            var tblLink = new ServerConnectorDataTable(this, GetRecordLinkTableName(parentObjectName));
             await tblLink.Open(filter, null);
             // Nothing is deleted when no link row matches; only the first matching row's GUID is
             // used.
@@ -60,12 +60,12 @@ namespace Velrinex.Client.Common.ServerConnector
                 var user = GetActiveUserData();
                 var tblLink = new ServerConnectorDataTable(this, ObjectNames.types.Link, new cFieldNames() { Fields.GUID });
                 var filter = new cFilter();
-                filter.Comparisons.Add(new cFilterComparison(Fields.parentGUID, eFieldComparison.isEqual, GetDatabaseObjectGUID(objectName)));
-                filter.Comparisons.Add(new cFilterComparison(Fields.type, eFieldComparison.isEqual, typeName));
-                filter.Comparisons.Add(new cFilterComparison(Fields.createUser, eFieldComparison.isEqual, user.GUID));
+                filter.Comparisons.Add(new cFilterComparison(Fields.parentGUID, eFieldComparison.Equal, GetDatabaseObjectGUID(objectName)));
+                filter.Comparisons.Add(new cFilterComparison(Fields.type, eFieldComparison.Equal, typeName));
+                filter.Comparisons.Add(new cFilterComparison(Fields.createUser, eFieldComparison.Equal, user.GUID));
                 // Restricts the match to links whose relation is "dbo", so other link relations of
                 // this user are left alone.
-                filter.Comparisons.Add(new cFilterComparison(Fields.linkRelation, eFieldComparison.isEqual, "dbo"));
+                filter.Comparisons.Add(new cFilterComparison(Fields.linkRelation, eFieldComparison.Equal, "dbo"));
                 await tblLink.Open(filter, null);
                 // Only the first matching row is deleted; with several of this user's links for
                 // the same object and type, the rest stay until the next call.

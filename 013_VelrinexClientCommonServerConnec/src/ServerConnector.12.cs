@@ -26,7 +26,7 @@ namespace Velrinex.Client.Common.ServerConnector
             // Only plugin objects whose infos list this event name are visited. ToList snapshots
             // both sequences, so a handler that changes the plugin or event collections cannot
             // break the loop.
-            foreach (var pluginobject in this.PluginObjects.Where(p => p.Infos.GetObjects().Contains(name)).ToList())
+            foreach (var pluginobject in this.PluginObjects.Where(p => p.Events.Any(evt => evt.Name == name)).ToList())
                 foreach (var eventItem in pluginobject.Events.Where(evt => evt.Name == name).ToList())
                 {
                     // Sender and Tag are written onto the shared event item before each call, so a

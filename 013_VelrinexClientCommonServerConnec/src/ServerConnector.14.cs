@@ -76,11 +76,11 @@ public partial class ServerConnector : IServerConnector, IDisposable
     {
         ServerConnector serverConnector = this;
         ServerConnectorDataTable serverConnectorDataTable = null;
-        string tableName = serverConnector.f7fAbLUulM(parentObjectName);
+        string tableName = serverConnector.GetRecordLinkTableName(parentObjectName);
         // The filter holds a single comparison against objectGuid, so the table opens restricted
         // to that one record.
         cFilter filter = new cFilter();
-        filter.Comparisons.Add(new cFilterComparison(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(16176), eFieldComparison.UNKNOWN, objectGuid));
+        filter.Comparisons.Add(new cFilterComparison(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(16176), eFieldComparison.Equal, objectGuid));
         try
         {
             // Assigned inside the try so that a failure in the constructor is also caught and

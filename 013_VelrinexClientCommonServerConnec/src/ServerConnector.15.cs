@@ -45,7 +45,7 @@ namespace Velrinex.Client.Common.ServerConnector
 					List<string> authorizedGuids = new();
 					// Only GUIDs come back, so a caller that asked by name has to map the answer
 					// itself.
-					authorizedGuids.AddRange(jsonElement.Elements["AuthorizedGuids"].Elements.Select(x => { return x.AsString; }));
+					authorizedGuids.AddRange(jsonElement.Elements["AuthorizedGuids"].Elements.Select(x => { return x.ValueString; }));
 
 					result = authorizedGuids;
 				}
@@ -73,7 +73,7 @@ namespace Velrinex.Client.Common.ServerConnector
 
 			// The cache key ignores forUser and forApplicationType, so a per-user setting and a
 			// shared setting for the same type share one cache entry.
-			if (cache.DesignSettings.TryGet<Dictionary<string, IObjectDesignSetting>>(databaseObjectName, x => { return x.DesignSettings; }, out designSettings) == true && designSettings.ContainsKey(typeName) == true)
+			if (cache.DesignSettings.TryGet<Dictionary<string, IObjectDesignSetting>>(databaseObjectName, x => { return x.DesignSetting; }, out designSettings) == true && designSettings.ContainsKey(typeName) == true)
 			{
 				result = designSettings[typeName];
 			}
@@ -136,7 +136,7 @@ namespace Velrinex.Client.Common.ServerConnector
 
 				// The cache is read again here, after the awaits, so entries stored for other type
 				// names in the meantime are kept.
-				if (cache.DesignSettings.TryGet<Dictionary<string, IObjectDesignSetting>>(databaseObjectName, x => { return x.DesignSettings; }, out designSettings) == false)
+				if (cache.DesignSettings.TryGet<Dictionary<string, IObjectDesignSetting>>(databaseObjectName, x => { return x.DesignSetting; }, out designSettings) == false)
 				{
 					designSettings = new Dictionary<string, IObjectDesignSetting>();
 				}
@@ -151,7 +151,7 @@ namespace Velrinex.Client.Common.ServerConnector
 				// the server again.
 				designSettings[typeName] = designSetting;
 
-				cache.DesignSettings.Set(databaseObjectName, (x)=> { return x.DesignSettings; }, designSettings);
+				cache.DesignSettings.Set(databaseObjectName, (x)=> { return x.DesignSetting; }, designSettings);
 
 				result = designSetting;
 			}

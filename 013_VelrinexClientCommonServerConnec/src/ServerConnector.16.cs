@@ -20,8 +20,8 @@ public partial class ServerConnector : IServerConnector, IDisposable
         cFilter filter = new();
         // Both comparisons go into the same filter together with the object GUID derived from the
         // given name.
-        filter.Comparisons.Add(new cFilterComparison(Language.Strings.obj60.Replace(Communication.strArr0[7926]), eFieldComparison.eEqual, this.GetDatabaseObjectGUID(databaseObjectName)));
-        filter.Comparisons.Add(new cFilterComparison(Language.Strings.obj60.Replace(Communication.strArr0[6506]), eFieldComparison.eEqual, field));
+        filter.Comparisons.Add(new cFilterComparison(Language.Strings.obj60.Replace(Communication.strArr0[7926]), eFieldComparison.Equal, this.GetDatabaseObjectGUID(databaseObjectName)));
+        filter.Comparisons.Add(new cFilterComparison(Language.Strings.obj60.Replace(Communication.strArr0[6506]), eFieldComparison.Equal, field));
         ServerConnectorDataTable table = new ServerConnectorDataTable(this, Language.Strings.obj60.Replace(Communication.strArr0[17424]));
         await table.Open(filter, null);
         string result = table.Fields.Item(Language.Strings.obj60.Replace(Communication.strArr0[6518])).Value.ToString();

@@ -81,7 +81,7 @@ namespace Velrinex.Client.Common.ServerConnector
 			else
 			{
 				IEnumerable<IServerObject> lIServerObjects = await this.GetObjectsInfoAsync(lCChildDatabaseObjects.Select(kv => kv.Key));
-				KeyValuePair<String, cChildDatabaseObject> lKeyValuePair = lCChildDatabaseObjects.FirstOrDefault(kv => kv.Value.LinkDatabaseObject == databaseObjectName);
+				KeyValuePair<String, cChildDatabaseObject> lKeyValuePair = lCChildDatabaseObjects.FirstOrDefault(kv => kv.Value.DatabaseObjectName == databaseObjectName);
 				// FirstOrDefault returns a default pair when nothing matches, so comparing against
 				// an empty pair detects "not found".
 				if (lKeyValuePair.Equals(new KeyValuePair<String, cChildDatabaseObject>()))

@@ -46,7 +46,7 @@ namespace Velrinex.Client.Common.ServerConnector
                 // the starting point.
                 if (result == null)
                 {
-                    result = new MField(fieldName, eFieldType.eObject);
+                    result = new MField(fieldName, eFieldType.Object);
                 }
 
                 // A leading dot gives nPos 0 and falls through to the whole-name lookup below.
@@ -197,29 +197,5 @@ namespace Velrinex.Client.Common.ServerConnector
         }
 
 
-        public async Task<string> GetGUIDOfDatabaseObjectKey(string key)
-        {
-            ServerConnectorDataTable DataTemp;
-
-            try
-            {
-                DataTemp = CatalogCache.GetObjectKey(key);
-            }
-            catch (Exception)
-            {
-                Log.Debug(this, "Could not get GUID by Key!");
-
-                // A failed cache lookup resynchronizes catalogs and keys once and retries; a
-                // second failure propagates.
-                await InitSyncObjectCatalogsAndKeys();
-
-                DataTemp = CatalogCache.GetObjectKey(key);
-            }
-
-            // A key with no cache entry maps to an empty string.
-            return DataTemp is not null
-                ? DataTemp.Item("e!databaseobject!guid").ToString()
-                : "";
-        }
     }
 }

@@ -50,8 +50,8 @@ namespace Velrinex.Client.Common.ServerConnector
 
             // The grouped filter reads Key = key AND (ClientGuid = active OR ClientGuid IS NULL),
             // so shared rows with no client are matched too.
-            filterComp.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "ClientGuid", eFieldComparison.Equal, l_ClientGuid));
-            filterComp.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, "ClientGuid", eFieldComparison.IsNull, null));
+            filterComp.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "ClientGuid", eFieldComparison.Equal, l_ClientGuid));
+            filterComp.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "ClientGuid", eFieldComparison.IsEmpty, null));
 
             filter.Comparisons.Add(new cFilterComparison(filterComp));
 
@@ -109,7 +109,7 @@ namespace Velrinex.Client.Common.ServerConnector
             return l_Result;
         }
 
-        public virtual async Task<object> getLastChangeDatabaseObject(String databaseObjectName)
+        public virtual async Task<object> GetLastChangeDatabaseObjectAsync(String databaseObjectName)
         {
             object l_Result = null;
 
@@ -119,7 +119,7 @@ namespace Velrinex.Client.Common.ServerConnector
             return l_Result;
         }
 
-        public async Task<cActions> GetActionsInList(string databaseObjectName)
+        public async Task<cActions> GetObjectActions(string databaseObjectName)
         {
             CObjectFields l_Item = GetObjectFieldsAndChildsInList(databaseObjectName);
 
@@ -136,7 +136,7 @@ namespace Velrinex.Client.Common.ServerConnector
             return result;
         }
 
-        public async Task<cChildDatabaseObjects> GetChildsInList(string databaseObjectName)
+        public async Task<cChildDatabaseObjects> GetObjectChildDatabaseObjects(string databaseObjectName)
         {
             CObjectFields l_Item = GetObjectFieldsAndChildsInList(databaseObjectName);
 

@@ -22,7 +22,7 @@ namespace Velrinex.Client.Common.ServerConnector
             // field; without that field every object reports "LIST".
             if (FulltextSearchTypeFieldExists())
             {
-                var row = from r in GetObjectDataRows() where r["NAME"].ToString() == databaseObjectName select r["COMBOBOXTYPE"].ToString();
+                var row = from r in Databases where r["NAME"].ToString() == databaseObjectName select r["COMBOBOXTYPE"].ToString();
 
                 // Only the first row whose NAME matches exactly is used, and an empty value falls
                 // back to "LIST". With no match the result is also "LIST".
@@ -82,7 +82,7 @@ namespace Velrinex.Client.Common.ServerConnector
                 if (IsOffline)
                     return string.Empty;
 
-                var row = from r in GetObjectDataRows() where r["NAME"].ToString() == databaseObjectName select r["FULLTEXTSEARCHTYPE"].ToString();
+                var row = from r in Databases where r["NAME"].ToString() == databaseObjectName select r["FULLTEXTSEARCHTYPE"].ToString();
 
                 foreach (var current in row)
                 {
@@ -103,7 +103,7 @@ namespace Velrinex.Client.Common.ServerConnector
             if (ServerDataCacheManager.GetCache(this).TableNameToGuid.TryGetValue(databaseObjectName, out var databaseObjectGuid))
                 return databaseObjectGuid;
 
-            var row = from r in GetObjectDataRows() where r["NAME"].ToString() == databaseObjectName select r;
+            var row = from r in Databases where r["NAME"].ToString() == databaseObjectName select r;
 
             foreach (var current in row)
                 return current["GUID"].ToString();
@@ -122,7 +122,7 @@ namespace Velrinex.Client.Common.ServerConnector
 
         public string GetDatabaseObjectNameFromGUID(string guid)
         {
-            var row = from r in GetObjectDataRows() where r["GUID"].ToString() == guid select r;
+            var row = from r in Databases where r["GUID"].ToString() == guid select r;
 
             foreach (var current in row)
                 return current["NAME"].ToString();
@@ -148,7 +148,7 @@ namespace Velrinex.Client.Common.ServerConnector
             // Tables are matched by name ignoring case, unlike the NAME row scans elsewhere in
             // this class, which compare exactly.
             var t = ServerDataCacheManager.GetCache(this).Tables.FirstOrDefault(i =>
-                string.Equals(i.Name, databaseObjectName, VelrinexStatic.OrdinalIgnoreCaseComparison));
+                string.Equals(i.Name, databaseObjectName, StringComparison.OrdinalIgnoreCase));
 
             // With no matching table every ref argument keeps the value the caller passed in.
             if (t == null)
@@ -193,7 +193,7 @@ namespace Velrinex.Client.Common.ServerConnector
             ref string groupCaption,
             ref bool allowAddNew, ref bool allowEdit, ref bool allowDelete, ref bool allowShow, ref bool showOnStartScreen)
         {
-            var row = from r in GetObjectDataRows() where r["GUID"].ToString() == databaseObjectGuid select r;
+            var row = from r in Databases where r["GUID"].ToString() == databaseObjectGuid select r;
 
             // Only the first row with a matching GUID is copied into the ref arguments. With no
             // match they keep their incoming values.

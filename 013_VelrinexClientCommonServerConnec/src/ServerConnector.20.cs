@@ -16,7 +16,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// Returns a copy of the fields of one single object as a SafeDictionary of <code>cField</code>
         /// </summary>
         /// <param name="databaseObjectName">The name of the object that should be returned.</param>
-        public async Task<cFields> GetObjectFieldsWithoutChildsAndCopy(string databaseObjectName)
+        public async Task<cFields> GetObjectFields(string databaseObjectName, bool onlyRemote = false)
         {
             var result = new cFields();
 
@@ -48,7 +48,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// Unlike the copying variant, this hands back the cached ObjectFields instance itself, so
         /// changes by the caller reach the cache.
         /// </summary>
-        public async Task<cFields> GetObjectFieldsAndCopy(string databaseObjectName)
+        public async Task<cFields> GetObjectFieldsWithoutCopy(string databaseObjectName)
         {
             CObjectFields objectFieldsAndChilds = this.GetObjectFieldsAndChildsInList(databaseObjectName);
 
@@ -67,15 +67,15 @@ namespace Velrinex.Client.Common.ServerConnector
             return objectFieldsAndChilds.ObjectFields;
         }
 
-        public async Task<IServerObject> GetServerObject(string objectName)
+        public async Task<IServerObject> GetObjectInfo(string objectName)
         {
             // Run only so the object is loaded into the cache before it is looked up by name.
             await this.GetObjectFieldsWithoutCopy(objectName);
 
-            return ServerDataCacheManager.GetCache(this).ServerObjects[objectName];
+            return ServerDataCacheManager.GetCache(this).ServerObjects.Item(objectName);
         }
 
-        public async Task<IEnumerable<IServerObject>> GetServerObjects(IEnumerable<string> objectNames)
+        public async Task<IEnumerable<IServerObject>> GetObjectsInfoAsync(IEnumerable<string> objectNames)
         {
             // Materialized once so the names are not enumerated again for the load and for each
             // Contains check.
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Common.ServerConnector
 
             await this.SetDatabaseObjectFieldsAndChildsNotInList(objectNameList);
 
-            return ((IEnumerable<IServerObject>)ServerDataCacheManager.GetCache(this).ServerObjects).Where(p => objectNameList.Contains(p.Key));
+            return ((IEnumerable<IServerObject>)ServerDataCacheManager.GetCache(this).ServerObjects).Where(p => objectNameList.Contains(p.Name));
         }
     }
 }

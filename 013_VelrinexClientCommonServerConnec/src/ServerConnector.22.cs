@@ -103,7 +103,7 @@ namespace Velrinex.Client.Common.ServerConnector
             }
         }//GetUserMappingData
 
-        public async Task InboxInsertRecordRelateTo(string? inboxGuid, string? toDatabaseObject, string? toRecordGuid, string? toRecordGuidField)
+        public async Task InboxObjectRelateTo(string? inboxGuid, string? toDatabaseObject, string? toRecordGuid, string? toRecordGuidField)
         {
             Json.Json json = new Json.Json();
             JsonMethod jm = json.GetMethodInboxObjectRelateTo(ActiveJSONVersion

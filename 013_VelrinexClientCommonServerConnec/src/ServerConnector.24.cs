@@ -133,7 +133,7 @@ namespace Velrinex.Client.Common.ServerConnector
             }
         }
 
-        public async Task EstablishSspiSession(string database, string automaticLogoffAfter, string language, string applicationType, Guid? clientGuid)
+        public async Task RegisterSessionWithSspi(string database, string automaticLogoffAfter, string language, string applicationType, Guid? clientGuid)
         {
 
             ServerConnector serverDataProvider = this;
@@ -145,7 +145,7 @@ namespace Velrinex.Client.Common.ServerConnector
 
             // The SSPI client drives the token exchange and calls this callback for each round. An
             // "ok" reply returns the server token, decoded from base64, to the client.
-            Guid sspiSessionId = await serverDataProvider.SspiClient.EstablishSspiSession((Func<Guid, byte[], Task<byte[]>>)(async (sessionId, token) =>
+            Guid sspiSessionId = await serverDataProvider.SspiSessionBuilder.EstablishSspiSession((Func<Guid, byte[], Task<byte[]>>)(async (sessionId, token) =>
             {
                 JsonMethod m = new Velrinex.Client.Common.Json.Json().GetMethodEstablishSspiSession(serverDataProvider.ActiveJSONVersion, sessionId, token);
 

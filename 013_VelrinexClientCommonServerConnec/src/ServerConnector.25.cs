@@ -79,7 +79,7 @@ namespace Velrinex.Client.Common.ServerConnector
 
             // Keeps the local design-setting cache in step with what the server accepted, keyed by
             // database object name.
-            ServerDataCacheManager.GetCache(this).DesignSettings.Set(databaseObjectName, p => p.SettingsPerType, dic);
+            ServerDataCacheManager.GetCache(this).DesignSettings.Set(databaseObjectName, p => p.DesignSetting, dic);
 
             Log.Debug(this, $"Saving design setting for database object {databaseObjectName} finished", null, MyNamespace);
         }

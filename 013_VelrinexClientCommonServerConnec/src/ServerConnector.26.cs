@@ -7,6 +7,7 @@ using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.ServerConnector.Entities;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Database;
+using Velrinex.Database.ExtensionMethods;
 using Velrinex.Types;
 using Newtonsoft.Json;
 using System;
@@ -101,9 +102,9 @@ namespace Velrinex.Client.Common.ServerConnector
                                                    type: fieldType,
                                                    length: (short)(long)fieldElement.Elements.Item(Constants.JSON_PARAM_LENGTH).Value,
                                                    controlType: controlType,
-                                                   readOnly: (bool)fieldElement.Elements.Item(Constants.JSON_PARAM_READONLY).Value,
+                                                   Protected: (bool)fieldElement.Elements.Item(Constants.JSON_PARAM_READONLY).Value,
                                                    required: (bool)fieldElement.Elements.Item(Constants.JSON_PARAM_REQUIRED).Value,
-                                                   uniqueIndexField: (bool)fieldElement.Elements.Item(Constants.JSON_PARAM_UNIQUEKEY).Value)
+                                                   events: (bool)fieldElement.Elements.Item(Constants.JSON_PARAM_UNIQUEKEY).Value)
                                 {
                                     LinkDatabaseObject =
                                         fieldElement.Elements.Item(Constants.JSON_PARAM_LINKDATABASEOBJECT).Value.ToString(),

@@ -18,117 +18,6 @@ using System.Threading.Tasks;
 namespace Velrinex.Client.Common.ServerConnector {
     public partial class ServerConnector : IServerConnector, IDisposable {
 
-        public async Task<object> GetLastChangeDatabaseObjectAsync(string databaseObjectName) {
-            // The plugin event is raised before the lookup, so handlers run even if the lookup
-            // then fails.
-            await Globals.Plugins.TriggerEvent(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3343));
-            return await this.GetLastChangeDatabaseObject(databaseObjectName);
-        }
-
-        public async Task<cActions> GetObjectActions(string databaseObjectName) {
-            string cacheKey = databaseObjectName + PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3373);
-            bool lastChange;
-            object value = this.GetMemoryCache().GetValue(cacheKey, out lastChange);
-            cActions cActions;
-            if (value != null) {
-                cActions = (cActions) value;
-            } else {
-                cActions = await this.LoadActions(databaseObjectName);
-                this.GetMemoryCache().SetValue(cacheKey, (object) cActions);
-            }
-            // Callers get a new cActions built from the cached one, so changes they make do not
-            // alter the cached instance.
-            return new cActions(cActions, (ISchemaObject) null);
-        }
-
-        public async Task<cChildDatabaseObjects> GetObjectChildDatabaseObjects(string databaseObjectName) {
-            string cacheKey = databaseObjectName + PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3413);
-            bool lastChange;
-            object value = this.GetMemoryCache().GetValue(cacheKey, out lastChange);
-            cChildDatabaseObjects childDatabaseObjects;
-            if (value != null) {
-                childDatabaseObjects = (cChildDatabaseObjects) value;
-            } else {
-                childDatabaseObjects = await this.LoadChildObjects(databaseObjectName);
-                this.GetMemoryCache().SetValue(cacheKey, (object) childDatabaseObjects);
-            }
-            // Returns a new collection built from the cached one for the same reason as actions.
-            return new cChildDatabaseObjects(childDatabaseObjects, (ISchemaObject) null);
-        }
-
-        /// <summary>
-        /// Unlike the other getters this returns the cached instance itself, and onlyRemote is not
-        /// read. A null load is cached and returned as null.
-        /// </summary>
-        public async Task<cFields> GetObjectFields(string databaseObjectName, bool onlyRemote = false) {
-            string cacheKey = databaseObjectName + PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3461);
-            bool lastChange;
-            object value = this.GetMemoryCache().GetValue(cacheKey, out lastChange);
-            if (value != null) {
-                return (cFields) value;
-            }
-            cFields loadFields = await this.LoadFields(databaseObjectName);
-            this.GetMemoryCache().SetValue(cacheKey, (object) loadFields);
-            return loadFields;
-        }
-
-        /// <summary>
-        /// Uses its own cache key, separate from GetObjectFields. A null load is stored as null,
-        /// but the caller gets an empty cFields.
-        /// </summary>
-        public async Task<cFields> GetObjectFieldsWithoutCopy(string databaseObjectName) {
-            string cacheKey = databaseObjectName + PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3478);
-            bool lastChange;
-            object value = this.GetMemoryCache().GetValue(cacheKey, out lastChange);
-            cFields cFields;
-            if (value != null) {
-                cFields = (cFields) value;
-            } else {
-                cFields = await this.LoadFields(databaseObjectName);
-                this.GetMemoryCache().SetValue(cacheKey, (object) cFields);
-            }
-            return cFields ?? new cFields();
-        }
-
-        public async Task<IEnumerable<IServerObject>> GetObjectsInfoAsync(IEnumerable<string> objectNames) {
-            List<IServerObject> list;
-            // Once every object is synchronized, names not found in the cache are skipped rather
-            // than fetched, so the result may be shorter than objectNames.
-            if (await ServerDataCacheManager.GetCache((IServerConnector) this).Objects.AllSynchronized()) {
-                list = new List<IServerObject>();
-                foreach (string name in objectNames) {
-                    ServerObject serverObject = ServerDataCacheManager.GetCache((IServerConnector) this).Objects.Get(name);
-                    if (serverObject != null)
-                        list.Add((IServerObject) serverObject);
-                }
-            } else {
-                // When the object cache is not fully synchronized the names are fetched directly
-                // and written back, one Put for a single result and a list Put for several, so
-                // later lookups can be served from the cache.
-                list = PJPdvqfTrL(objectNames);
-                if (list != null && list.Count == 1)
-                    ServerDataCacheManager.GetCache((IServerConnector) this).Objects.Put((ServerObject) list[0]);
-                else if (list != null && list.Count > 1)
-                    ServerDataCacheManager.GetCache((IServerConnector) this).Objects.Put(list);
-            }
-            return (IEnumerable<IServerObject>) list;
-        }
-        public async Task<IServerObject> GetObjectInfo(string objectName) {
-            ServerDataCache serverCache = ServerDataCacheManager.GetCache((IServerConnector) this);
-            IServerObject serverObject = (IServerObject) serverCache.Objects.TryGet(objectName);
-            if (serverObject == null) {
-                // A fully synchronized cache is treated as complete: a miss means the object does
-                // not exist, and no server request is made.
-                if (await serverCache.Objects.AllSynchronized()) {
-                    serverObject = (IServerObject) null;
-                } else {
-                    IEnumerable<IServerObject> objectsList = await this.GetObjectsInfoAsync((IEnumerable<string>) new string[] { objectName });
-                    serverObject = objectsList == null ? (IServerObject) null : System.Linq.Enumerable.FirstOrDefault<IServerObject>(objectsList);
-                }
-            }
-            return serverObject;
-        }
-
         public async Task<string> GetParentDatabaseObjectFromObjectName(
           string objectName,
           string baseObjectName) {
@@ -141,7 +30,7 @@ namespace Velrinex.Client.Common.ServerConnector {
                 return baseObjectName;
             // Get is used here, not TryGet, so the name must already be in the object cache; an
             // object with a CreateTime set is its own parent and returns the base name.
-            if (cache.Objects.Get(objectName).CreateTime != null)
+            if (((Entities.CServerObject)cache.ServerObjects.Item(objectName)).CreateTime != null)
                 return baseObjectName;
             if (objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3865)) || objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3902)) || objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3941)) || (objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3978)) || objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(4015))) || (objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(4054)) || objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(4093)) || (objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(4130)) || objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(4167)))))
                 return baseObjectName;
@@ -189,31 +78,6 @@ namespace Velrinex.Client.Common.ServerConnector {
             if (user == null)
                 return null;
             return user.Image;
-        }
-
-        /// <summary>
-        /// Sends a single relate command with four fields and then checks the response for a
-        /// generic error. Nothing is returned on success.
-        /// </summary>
-        public async Task InboxObjectRelateTo(
-          string inboxGuid,
-          string toDatabaseObject,
-          string toRecordGuid,
-          string toRecordGuidField) {
-            DataViewBatch dataViewBatch1 = new DataViewBatch();
-            dataViewBatch1.ListExecuteCommands.Add(new DataViewExecuteCommand(DataViewExecuteCommand.ExecuteCommandNames.cmdInboxObjectRelateTo, dataViewBatch1.GetNextCommandGuid(), new DataViewBatchField[4]
-            {
-        new DataViewBatchField(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(4252), (JToken) toDatabaseObject, DataView.FieldActions.ldfDefault),
-        new DataViewBatchField(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(4289), (JToken) toRecordGuid, DataView.FieldActions.ldfDefault),
-        new DataViewBatchField(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(4310), (JToken) toRecordGuidField, DataView.FieldActions.ldfDefault),
-        new DataViewBatchField(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(4330), (JToken) inboxGuid, DataView.FieldActions.ldfDefault)
-            }
-            ));
-            DataViewBatch dataViewBatch2 = dataViewBatch1;
-            bool flag1 = false;
-            bool flag2 = false;
-            DataViewResponse dataViewResponse = await this.Call(dataViewBatch2, flag1, flag2);
-            this.CheckGenericError(dataViewResponse);
         }
 
         public bool IsAdmin {
@@ -276,7 +140,7 @@ namespace Velrinex.Client.Common.ServerConnector {
         public bool IsSuperuser() {
             if (this.IsOffline)
                 return false;
-            return System.Linq.Enumerable.Any<IDataRow>(this.bxPAeT8shB(), IsSuperuserRow);
+            return System.Linq.Enumerable.Any<IDataRow>(this.Databases, IsSuperuserRow);
         }
     }
 }

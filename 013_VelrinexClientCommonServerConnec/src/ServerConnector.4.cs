@@ -141,13 +141,13 @@ namespace Velrinex.Client.Common.ServerConnector
 
         public ILocalDatabaseConnection LocalDatabaseConnection
         {
-            get { return A4g8Ub2y5m; }
-            set { A4g8Ub2y5m = value; }
+            get { return _lastServerAccessDatabaseObject; }
+            set { _lastServerAccessDatabaseObject = value; }
         }
         public ILoginData LoginData
         {
-            get { return zQv8A8OB5X; }
-            set { zQv8A8OB5X = value; }
+            get { return _loginData; }
+            set { _loginData = value; }
         }
         public bool IsOffline
         {
@@ -163,8 +163,8 @@ namespace Velrinex.Client.Common.ServerConnector
         }
         public IPluginObjects PluginObjects
         {
-            get { return brM886U9px; }
-            set { brM886U9px = value; }
+            get { return _pluginObjects; }
+            set { _pluginObjects = value; }
         }
         #endregion
 
@@ -184,15 +184,6 @@ namespace Velrinex.Client.Common.ServerConnector
             string applicationType, bool bFast = false, Guid? clientGuid = null)
         {
             await RegisterSessionInternal(database, automaticLogoffAfter, username, password, language, applicationType, false, null, clientGuid);
-        }
-        public async Task RegisterSessionWithSspi(string database, string automaticLogoffAfter, string language,
-            string applicationType, Guid? clientGuid)
-        {
-
-            // Username and password are passed as null. The session comes from the SSPI session
-            // already opened on the local database, so LocalDatabaseConnection and its Database
-            // must be set first.
-            await RegisterSessionInternal(database, automaticLogoffAfter, null, null, language, applicationType, false, LocalDatabaseConnection.Database.LocalSspiOpenedSession, clientGuid);
         }
 
         #region SimpleSQLStuff
@@ -255,8 +246,8 @@ namespace Velrinex.Client.Common.ServerConnector
 
         public ITcpConnector Server
         {
-            get { return apm8hU6XCf; }
-            set { apm8hU6XCf = value; }
+            get { return _server; }
+            set { _server = value; }
         }
     }
 }

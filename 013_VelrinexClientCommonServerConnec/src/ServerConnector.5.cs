@@ -26,16 +26,16 @@ namespace Velrinex.Client.Common.ServerConnector
     {
         public IServiceClient ServiceClient
         {
-            get => hvM8tmevQV;
-            set => hvM8tmevQV = value;
+            get => localServiceClient;
+            set => localServiceClient = value;
         }
 
         public async Task<string> GetServerVersion()
         {
             // This call is awaited before the client info is read, and the version comes from that
             // info.
-            await ServiceClient.Jpg6rFnvYCoAN45HIC();
-            var clientInfo = await ServiceClient.DlmhO9F3Ayt();
+            var method = new GetServerVersionMethod();
+            var clientInfo = method.ProcessResult(await DoMethod(SessionGUID, method.GetMethodCallParams().Name, method.GetMethodCallParams().Data));
             return clientInfo.ServerVersion.ToString();
         }
 
@@ -113,19 +113,19 @@ namespace Velrinex.Client.Common.ServerConnector
 
         public void Synchronize() { }
 
-        public TimeSpan TimeoutProcess => bJnA7YPVll;
+        public TimeSpan TimeoutProcess => DOLongRunningPluginTimeout;
 
-        public TimeSpan TimeoutAction => JNwAaO0V8C;
+        public TimeSpan TimeoutAction => DODefaultTimeout;
 
-        public TimeSpan TimeoutDocumentUpload => tibAnV3JVD;
+        public TimeSpan TimeoutDocumentUpload => DOLongTimeout;
 
-        public TimeSpan TimeoutDocumentDownload => BqqAEkaC8g;
+        public TimeSpan TimeoutDocumentDownload => DOLongTimeout;
 
-        public TimeSpan TimeoutDeleteRecord => SalAgBsa8R;
+        public TimeSpan TimeoutDeleteRecord => DODefaultTimeout;
 
-        public TimeSpan TimeoutReports => STtAumsJpT;
+        public TimeSpan TimeoutReports => DOLongTimeout;
 
-        public TimeSpan TimeoutWorkflowStates => qolALVqy8X;
+        public TimeSpan TimeoutWorkflowStates => DODefaultTimeout;
 
         /// <summary>
         /// Convert DbType to bool- value
@@ -182,11 +182,11 @@ namespace Velrinex.Client.Common.ServerConnector
                             newComparison = comparison;
                         }
                     }
-                    else if (comparison.Comparison == eFieldComparison.IsNull)
+                    else if (comparison.Comparison == eFieldComparison.IsEmpty)
                     {
                         newComparison = comparison;
                     }
-                    else if (comparison.Comparison == eFieldComparison.IsNotNull)
+                    else if (comparison.Comparison == eFieldComparison.IsNotEmpty)
                     {
                         newComparison = comparison;
                     }
@@ -333,11 +333,11 @@ namespace Velrinex.Client.Common.ServerConnector
         private void StartUpdateTimer()
         {
             // The timer is created only once; later calls leave the running timer alone.
-            if (Upd8jCjeUW == null)
+            if (checkLoginThread == null)
             {
                 // Fires every second and keeps repeating.
-                Upd8jCjeUW = new Timer(1000) { AutoReset = true, Enabled = true };
-                Upd8jCjeUW.Elapsed += OnUpdateTimerElapsed;
+                checkLoginThread = new Timer(1000) { AutoReset = true, Enabled = true };
+                checkLoginThread.Elapsed += OnUpdateTimerElapsed;
             }
         }
 

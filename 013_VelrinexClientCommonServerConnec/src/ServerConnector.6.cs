@@ -95,19 +95,19 @@ namespace Velrinex.Client.Common.ServerConnector
     public void Dispose()
     {
       // Stop the timer and unhook the handler before disposing it, so no further
-      // UpdateTimer_Elapsed call runs against a connector being torn down.
-      if (Upd8jCjeUW != null)
+      // OnUpdateTimerElapsed call runs against a connector being torn down.
+      if (checkLoginThread != null)
       {
-        Upd8jCjeUW.Stop();
-        Upd8jCjeUW.Elapsed -= UpdateTimer_Elapsed;
+        checkLoginThread.Stop();
+        checkLoginThread.Elapsed -= OnUpdateTimerElapsed;
       }
 
       // Copy the field to a local so the dispose works on one reference even if the field is
       // reassigned meanwhile; the field is nulled afterwards so a second Dispose skips the timer.
-      var timerTmp = Upd8jCjeUW;
+      var timerTmp = checkLoginThread;
       if (timerTmp != null)
         timerTmp.Dispose();
-      Upd8jCjeUW = null;
+      checkLoginThread = null;
 
       // Clear this connector's cached object fields so a later lookup does not see stale entries
       // after shutdown.
@@ -131,8 +131,8 @@ namespace Velrinex.Client.Common.ServerConnector
 
     static ServerConnector()
     {
-      uqXAkSSC8n = DateTime.MinValue;
-      SEYAYpXwRS = new object();
+      IsNetworkAvailableLastServerCheck = DateTime.MinValue;
+      IsNetworkAvailableLockObject = new object();
       serverCalls = 0;
     }
 

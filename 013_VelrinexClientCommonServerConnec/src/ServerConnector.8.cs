@@ -43,7 +43,7 @@ namespace Velrinex.Client.Common.ServerConnector
         {
             string result = string.Empty;
 
-            JsonMethod method = new Json().GetMethodBuildSolution(this.ActiveJSONVersion);
+            JsonMethod method = new Json.Json().GetMethodBuildSolution(this.ActiveJSONVersion);
             string response = await this.DoMethod(this.SessionGUID, method.Name, method.Data, null);
 
             // Cached field definitions for this session are cleared once the server call returns,
@@ -71,7 +71,7 @@ namespace Velrinex.Client.Common.ServerConnector
 
             try
             {
-                JsonMethod method = new Json().GetMethodComparePasswords(this.ActiveJSONVersion, password);
+                JsonMethod method = new Json.Json().GetMethodComparePasswords(this.ActiveJSONVersion, password);
                 // A reply that does not parse as a boolean leaves the result false, so an
                 // unexpected reply counts as a mismatch; transport errors still propagate.
                 bool.TryParse(await DoMethod(this.SessionGUID, method.Name, method.Data, null), out result);
@@ -84,28 +84,5 @@ namespace Velrinex.Client.Common.ServerConnector
             return result;
         }
 
-        public async Task<IServerConnectorDataTable> OpenObjectRecordDataTable(string databaseObjectName, string guid, cFields fieldsNew)
-        {
-            ServerConnectorDataTable dataTable = null;
-            JsonElement jE;
-
-            dataTable = new ServerConnectorDataTable(this, databaseObjectName);
-
-            String result = new JsonElement().ClearFieldDefinitions(SessionGUID);
-            foreach (cField f in fieldsNew)
-            {
-                jE = new JsonElement(result);
-                // Each field's definition is built from a fresh parse of the previous result, so
-                // the order of fieldsNew decides the final definition data.
-                result = f.GetInterpretedFieldDefinition(jE.Elements.Exists("DefintionData"));
-            }
-
-            dataTable.Fields.FieldDefinitionsData = result;
-
-            // Field definitions must be set before the record is loaded, since the load uses them.
-            await dataTable.GetByGUID(guid);
-
-            return dataTable;
-        }
     }
 }

@@ -20,62 +20,6 @@ namespace Velrinex.Client.Common.ServerConnector
     /// </summary>
     public partial class ServerConnector : IServerConnector, IDisposable
     {
-        /// <summary>
-        ///     Changes a workflowstate of a rigistered dataobject on server
-        /// </summary>
-        /// <param name="name">Name of data-object.</param>
-        /// <param name="workflowState">The new workflow-state.</param>
-        /// <param name="recordGuid">The GUID of the record.</param>
-        /// <param name="percentValue">Percentage value reached until changing state.</param>
-        /// <param name="reason">Reason for changing state.</param>
-        /// <param name="isDigitallySigned">Is changing state digitally signed?</param>
-        /// <exception cref="Exception"></exception>
-        public async Task<object> ChangeWorkflowState(string name, string workflowState, string recordGuid,
-            double percentValue, string reason, bool isDigitallySigned)
-        {
-            Json.Json json = new Json.Json();
-            // The method payload is built twice with identical arguments, once for its Name and
-            // once for its Data; unlike DoAction, no action timeout is passed here.
-            var data = await DoMethod(SessionGUID,
-                json.GetMethodDatabaseObjectDoAction(ActiveJSONVersion, name,
-                    Enum.GetName(typeof(ActionTypes), ActionTypes.WorkflowChange), recordGuid).Name,
-                json.GetMethodDatabaseObjectDoAction(ActiveJSONVersion, name,
-                    Enum.GetName(typeof(ActionTypes), ActionTypes.WorkflowChange), recordGuid).Data);
-            JsonElement jsonElement = new JsonElement(data);
-
-            // A server-side failure arrives as an "Error" element in a normal reply, so it is
-            // turned into an exception before any table is built.
-            if (jsonElement.Elements.Exists("Error"))
-            {
-                throw new Exception(jsonElement.Elements.Item("Error").Value.ToString());
-            }
-
-
-            // The name of the object the table is built for comes from the reply, so it can differ
-            // from the requested data-object name.
-            string objectName =
-                GetObjectNameForAction(Enum.GetName(typeof(ActionTypes), ActionTypes.WorkflowChange), jsonElement);
-
-
-            ServerConnectorDataTable resultDataTable = new ServerConnectorDataTable(this)
-                {ObjectName = objectName};
-            resultDataTable.Table = jsonElement.Table;
-
-            resultDataTable.Fields = jsonElement.Fields;
-
-            resultDataTable.Actions = jsonElement.Actions;
-
-            resultDataTable.WorkflowStateMethods = jsonElement.WorkflowStateMethods;
-
-            // The table is created after Fields is assigned, so the last argument is true only
-            // when the reply carried no field definitions.
-            resultDataTable.Table.CreateDataTable(SessionGUID, resultDataTable.ObjectName, resultDataTable.Fields, resultDataTable.Fields == null);
-
-            // Child objects are attached only after the table and fields exist.
-            await resultDataTable.SetChildObject(jsonElement);
-
-            return resultDataTable;
-        }
 
         /// <summary>
         ///     Executes an action on a record of a registered data-object on server

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.ServerConnector.Cache;
+using Velrinex.Client.Common.ServerConnector.Entities;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector.Methods;
 using Velrinex.Client.Common.Logging;
@@ -47,7 +48,7 @@ namespace Velrinex.Client.Common.ServerConnector
         {
             get
             {
-                return ServerDataCacheManager.GetCache(this).Tables.Select(x => (IDataRow)x);
+                return ServerDataCacheManager.GetCache(this).Tables.Select(x => x.DataRow);
             }
         }
 
@@ -128,6 +129,18 @@ namespace Velrinex.Client.Common.ServerConnector
         private bool checkLoginThreadWorkToDo = true;
         private string LastServerAccessDatabaseName;
         private AfterDatabaseObjectChangedEventHandler mm98mElS0F = null;
+        private bool cDP80pUXBP;
+        private string Kwl8O88Hli;
+        private bool yDX8RxFyV1;
+        private int? IXkAzCToMl;
+        private bool G8j8STSsMA;
+        private object iwSAQfbTv9;
+        private string zBa8I7PxOk;
+        private static readonly string BYcAwNvrU2 = "LoginData.xml";
+        private string loginDatabase;
+        private string loginUsername;
+        private string loginLanguage;
+        private const string MyNamespace = "Velrinex.Client.Common.ServerConnector";
 
         public ServerConnector()
         {
@@ -309,26 +322,69 @@ namespace Velrinex.Client.Common.ServerConnector
             // synchronization, so concurrent calls may be undercounted.
             serverCalls++;
             if (enableDoMethodLogging)
-                Log.Debug(this, 2,"started DoMethod. GUID: " + sGuid + ". Method: " + method + ". Data: " + data);
-            var res = await MethodExecutor.DoMethodAsync(sGuid, method, data, timeout);
+                Log.Debug(this, "started DoMethod. GUID: " + sGuid + ". Method: " + method + ". Data: " + data);
+            var res = await ServiceClient.DoMethodAsync(sGuid, method, data, timeout);
             // Failure is detected only by a reply starting with "Exception"; the reply is returned
             // to the caller either way and nothing is thrown here.
             if (res.StartsWith("Exception"))
             {
                 if (enableDoMethodLogging)
-                    Log.Error(this, 2,"ERROR DoMethod " + res);
+                    Log.Error(this, "ERROR DoMethod " + res);
             }
             else
             {
                 if (enableDoMethodLogging)
-                    Log.Debug(this,3, "finished DoMethod. Result: " + res);
+                    Log.Debug(this, "finished DoMethod. Result: " + res);
             }
             return res;
+        }
+
+        /// <summary>
+        /// Sends an action whose data is an XML element (AddNewLike); the reply is returned as it is.
+        /// </summary>
+        private async Task<string> DatabaseObjectDoAction(string name, string action, XmlElement data)
+        {
+            return await DoMethod(SessionGUID, action, data.ToString(), TimeoutAction);
+        }
+
+        /// <summary>
+        /// Loads the fields, child objects and actions of the first object and of the others; the
+        /// first is not asked for again when its entry is already cached.
+        /// </summary>
+        private async Task Utils(string databaseObjectName, IEnumerable<string> others, CObjectFields cached = null)
+        {
+            List<string> names = others.ToList();
+            if (cached == null)
+                names.Insert(0, databaseObjectName);
+            await GetObjectFieldsAsync(names);
         }
 
         #endregion
 
         #endregion
 
+        /// <summary>
+        /// The table that links the records of a parent object to other records (attachments).
+        /// </summary>
+        private string GetRecordLinkTableName(string parentObjectName)
+        {
+            return "RecordLinks:" + parentObjectName;
+        }
+
+        /// <summary>
+        /// The first length characters of the text (all of a shorter text).
+        /// </summary>
+        private string Left(string text, int length)
+        {
+            return text.Length <= length ? text : text.Substring(0, length);
+        }
+
+        /// <summary>
+        /// A database object row marked as a superuser row.
+        /// </summary>
+        private static bool IsSuperuserRow(IDataRow row)
+        {
+            return VelrinexConvert.ToBoolean(row["is_superuser"]);
+        }
     }
 }

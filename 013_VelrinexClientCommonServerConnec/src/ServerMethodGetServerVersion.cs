@@ -59,13 +59,13 @@ namespace Velrinex.Client.Common.ServerConnector
 
                     // A server error does not stop plug-in parsing; plug-in versions may still be
                     // read when ServerVersion stays null.
-                    if ( jsonGetVersion.Elements.Exists( 6752 ) )
+                    if ( jsonGetVersion.Elements.Exists(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(6752)) )
                     {
                         ServerConnector.DoError(ref returnValue, GetMethodCallParams().ToString());
                     }
                     else
                     {
-                        retValue.ServerVersion = new Version(jsonGetVersion.Elements[7050].Value.ToString());
+                        retValue.ServerVersion = new Version(jsonGetVersion.Elements[PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(7050)].Value.ToString());
                     }
 
                     if ( jsonGetVersion.Elements.Exists( PluginInfoKeys.PluginInfo ) )

@@ -57,7 +57,7 @@ namespace Velrinex.Client.Common.ServerConnector
                 // Returns the first child object whose BaseObjectName equals baseObjectName,
                 // compared with ==. A null baseObjectName matches children with no base. Returns
                 // null when nothing matches or the object has no child list.
-                return objectFields.ChildDatabaseObjects.Select(dbo => new { Name = dbo.Key, Base = dbo.Value.BaseObjectName }).Where(nb => nb.Base == baseObjectName).Select(nb => nb.Name).FirstOrDefault<string>();
+                return objectFields.ChildDatabaseObjects.Select(dbo => new { Name = dbo.Key, Base = dbo.Value.DatabaseObjectName }).Where(nb => nb.Base == baseObjectName).Select(nb => nb.Name).FirstOrDefault<string>();
             }
 
             return null;
@@ -67,18 +67,18 @@ namespace Velrinex.Client.Common.ServerConnector
         {
             // Reads the cached tables rather than bxPAeT8shB(). An unknown name gives false
             // through FirstOrDefault.
-            return Velrinex.Client.Common.ServerConnector.Cache.ServerDataCacheManager.GetCache(this).Tables.Select(table => table.Rows).Where(rows => rows.GetValue("name").ConvertValue<string>() == databaseObjectName).Select(rows => rows.GetValue("allow_add_new").ConvertValue<bool>()).FirstOrDefault<bool>();
+            return Velrinex.Client.Common.ServerConnector.Cache.ServerDataCacheManager.GetCache(this).Tables.Select(table => table.DataRow).Where(row => (row["name"] as string) == databaseObjectName).Select(row => Velrinex.Types.VelrinexConvert.ToBoolean(row["allow_add_new"])).FirstOrDefault<bool>();
         }
 
         public bool GetDatabaseObjectAllowDelete(string databaseObjectName)
         {
             // An unknown name gives false, the default of bool.
-            return this.bxPAeT8shB().Where(row => (row["name"] as string) == databaseObjectName).Select(row => Velrinex.Types.VelrinexConvert.ToBoolean((object)row["allow_delete"])).FirstOrDefault<bool>();
+            return this.Databases.Where(row => (row["name"] as string) == databaseObjectName).Select(row => Velrinex.Types.VelrinexConvert.ToBoolean((object)row["allow_delete"])).FirstOrDefault<bool>();
         }
 
         public bool GetDatabaseObjectAllowEdit(string databaseObjectName)
         {
-            return this.bxPAeT8shB().Where(row => (row["name"] as string) == databaseObjectName).Select(row => Velrinex.Types.VelrinexConvert.ToBoolean((object)row["allow_edit"])).FirstOrDefault<bool>();
+            return this.Databases.Where(row => (row["name"] as string) == databaseObjectName).Select(row => Velrinex.Types.VelrinexConvert.ToBoolean((object)row["allow_edit"])).FirstOrDefault<bool>();
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace Velrinex.Client.Common.ServerConnector
 
             // The cast to bool? lets a missing row give null, which then falls back to IsAdmin
             // instead of false. A found row with false still wins over IsAdmin.
-            return this.bxPAeT8shB().Where(row => (row["name"] as string) == databaseObjectName).Select(row => (bool?)Velrinex.Types.VelrinexConvert.ToBoolean((object)row["allow_show"])).FirstOrDefault<bool?>() ?? IsAdmin;
+            return this.Databases.Where(row => (row["name"] as string) == databaseObjectName).Select(row => (bool?)Velrinex.Types.VelrinexConvert.ToBoolean((object)row["allow_show"])).FirstOrDefault<bool?>() ?? IsAdmin;
         }
 
         public bool GetDatabaseObjectAllowShowGUID(string guid)
@@ -106,25 +106,25 @@ namespace Velrinex.Client.Common.ServerConnector
 
             // Matches on guid_for_edit rather than name. With no matching row the result falls
             // back to IsAdmin.
-            return this.bxPAeT8shB().Where(row => (row["guid_for_edit"] as string) == guid).Select(row => (bool?)Velrinex.Types.VelrinexConvert.ToBoolean((object)row["allow_show"])).FirstOrDefault<bool?>() ?? IsAdmin;
+            return this.Databases.Where(row => (row["guid_for_edit"] as string) == guid).Select(row => (bool?)Velrinex.Types.VelrinexConvert.ToBoolean((object)row["allow_show"])).FirstOrDefault<bool?>() ?? IsAdmin;
         }
 
         public string GetDatabaseObjectBaseName(string databaseObjectName)
         {
             // With no matching row the result is string.Empty rather than null. A row whose column
             // is DBNull gives that value's ToString text.
-            return this.bxPAeT8shB().Where(row => (row["name"] as string) == databaseObjectName).Select(row => row["y3R_3RTable2_TO"].ToString())!.FirstOrDefault<string>() ?? string.Empty;
+            return this.Databases.Where(row => (row["name"] as string) == databaseObjectName).Select(row => row["y3R_3RTable2_TO"].ToString())!.FirstOrDefault<string>() ?? string.Empty;
         }
 
         public string GetDatabaseObjectCaptionPlural(string databaseObjectName)
         {
             // Same lookup as the base name; a missing object gives an empty caption.
-            return this.bxPAeT8shB().Where(row => (row["name"] as string) == databaseObjectName).Select(row => row["caption_plural"].ToString())!.FirstOrDefault<string>() ?? string.Empty;
+            return this.Databases.Where(row => (row["name"] as string) == databaseObjectName).Select(row => row["caption_plural"].ToString())!.FirstOrDefault<string>() ?? string.Empty;
         }
 
         public string GetDatabaseObjectCaptionSingular(string databaseObjectName)
         {
-            return this.bxPAeT8shB().Where(row => (row["name"] as string) == databaseObjectName).Select(row => row["caption_singular"].ToString())!.FirstOrDefault<string>() ?? string.Empty;
+            return this.Databases.Where(row => (row["name"] as string) == databaseObjectName).Select(row => row["caption_singular"].ToString())!.FirstOrDefault<string>() ?? string.Empty;
         }
     }
 }

@@ -235,6 +235,12 @@ namespace Velrinex.Client.Common.Localization {
             }
         }
         
+        public static string colMissingValue {
+            get {
+                return ResourceManager.GetString("colMissingValue", YLdnws01f);
+            }
+        }
+        
         public static string Global__msgMissingDBGuid {
             get {
                 return ResourceManager.GetString("Global__msgMissingDBGuid", YLdnws01f);

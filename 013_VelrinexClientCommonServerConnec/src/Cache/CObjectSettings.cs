@@ -109,11 +109,11 @@ namespace Velrinex.Client.Common.ServerConnector.Cache
 
       // A missing map is an ordinary miss and is not logged; only read failures reach the catch
       // below.
-      if (!CMmfHelper.MMFExists(sMMF: sMMFName)) { dwo = null; return false; }
+      if (!CMmfHelper.MMFExists(mmfFile: sMMFName)) { dwo = null; return false; }
 
       try
       {
-        dwo = CMmfHelper.ReadObjectFromMMF(sMMF: sMMFName) as CObjectSetting;
+        dwo = CMmfHelper.ReadObjectFromMMF(mmfFile: sMMFName) as CObjectSetting;
         if (dwo == null) { bRC = false; }
         else
         {
@@ -146,7 +146,7 @@ namespace Velrinex.Client.Common.ServerConnector.Cache
                 , _serverConnector.LoginData.Server.Replace('.', '_'));
         // This only checks that the map exists, so it can return true where TryGetValue returns
         // false for an entry with no detail or list.
-        bRC = CMmfHelper.MMFExists(sMMF: sMMFName);
+        bRC = CMmfHelper.MMFExists(mmfFile: sMMFName);
       }
       catch (Exception ex)
       {
@@ -166,7 +166,7 @@ namespace Velrinex.Client.Common.ServerConnector.Cache
                                     , databaseObjectName
                                     , _serverConnector.LoginData.Username
                                     , _serverConnector.LoginData.Server.Replace('.', '_'));
-      CMmfHelper.WriteObjectToMMF(sMMF: sMMFName, oObj: detailWindowObject);
+      CMmfHelper.WriteObjectToMMF(mmfFile: sMMFName, objectData: detailWindowObject);
     }
 
     /// <summary>
@@ -178,7 +178,7 @@ namespace Velrinex.Client.Common.ServerConnector.Cache
                                     , databaseObjectName
                                     , _serverConnector.LoginData.Username
                                     , _serverConnector.LoginData.Server.Replace('.', '_'));
-      CMmfHelper.WriteObjectToMMF(sMMF: sMMFName, oObj: detailWindowObject);
+      CMmfHelper.WriteObjectToMMF(mmfFile: sMMFName, objectData: detailWindowObject);
     }
   }
 }

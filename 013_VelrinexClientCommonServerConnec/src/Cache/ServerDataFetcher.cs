@@ -161,7 +161,7 @@ public class ServerDataFetcher
             initialCacheData.ServerVersion = serverVersionInfo.ServerVersion;
             initialCacheData.ServerPluginVersions = serverVersionInfo.PluginVersions;
         },
-        ShouldExecute = serverConnector.IsFeatureSupported(Features.ServerVersion),
+        ShouldExecute = serverConnector.IsFeatureSupported(Features.GetServerVersion),
     };
 
     public OpenDataSetMethod LoadTableGuids()
@@ -222,7 +222,7 @@ public class ServerDataFetcher
     public OpenDataSetMethod LoadUserRoles(ServerDataCache initialCacheData)
     {
         Velrinex.Database.cFilter filter = new cFilter();
-        filter.Comparisons.Add(new cFilterComparison(pUserRoleLinks.cUserGUID, eFieldComparison.cIsEqual, initialCacheData.ActiveUserId));
+        filter.Comparisons.Add(new cFilterComparison(pUserRoleLinks.cUserGUID, eFieldComparison.Equal, initialCacheData.ActiveUserId));
 
         Velrinex.Database.cFieldNames fieldList = new cFieldNames()
         {
@@ -243,7 +243,7 @@ public class ServerDataFetcher
         cFieldNames pluginFiles = new cFieldNames();
 
         Velrinex.Database.cFilter filter = new cFilter();
-        filter.Comparisons.Add(new cFilterComparison(pClientPluginLinks.cUserGUID, eFieldComparison.cIsEqual, initialCacheData.ActiveUserId));
+        filter.Comparisons.Add(new cFilterComparison(pClientPluginLinks.cUserGUID, eFieldComparison.Equal, initialCacheData.ActiveUserId));
 
         Velrinex.Database.cFieldNames fieldList = new cFieldNames()
         {
@@ -287,7 +287,7 @@ public class ServerDataFetcher
 
 
         cFilter filter = new cFilter();
-        filter.Comparisons.Add(new cFilterComparison(pUsers.cGUID, eFieldComparison.cIsEqual, initialCacheData.ActiveUserId));
+        filter.Comparisons.Add(new cFilterComparison(pUsers.cGUID, eFieldComparison.Equal, initialCacheData.ActiveUserId));
 
 
         return new OpenDataSetMethod(nameof(pUsers), serverConnector.SessionGUID, _fieldList, filter, null)
@@ -305,9 +305,9 @@ public class ServerDataFetcher
         cFilter filter = new cFilter();
         // A CLIENT entry reads its settings from its Parent; any other type uses its own GUID.
         // ActiveClientInfo must already be set.
-        filter.Comparisons.Add(initialCacheData.ActiveClientInfo.Type == EnumActiveClientInfoTypeBase.CLIENT
-            ? new cFilterComparison(pSettingValues.cGUID, eFieldComparison.cIsEqual, initialCacheData.ActiveClientInfo.Parent)
-            : new cFilterComparison(pSettingValues.cGUID, eFieldComparison.cIsEqual, initialCacheData.ActiveClientInfo.GUID));
+        filter.Comparisons.Add(initialCacheData.ActiveClientInfo.Type == EnumActiveClientInfoTypeBase.EacitClientGroup
+            ? new cFilterComparison(pSettingValues.cGUID, eFieldComparison.Equal, initialCacheData.ActiveClientInfo.Parent)
+            : new cFilterComparison(pSettingValues.cGUID, eFieldComparison.Equal, initialCacheData.ActiveClientInfo.GUID));
 
         return new OpenDataSetMethod(nameof(pSettingValues), serverConnector.SessionGUID, null, filter, null)
         {
@@ -429,7 +429,7 @@ public class ServerDataFetcher
             nameof(pClientPluginLinks.cPluginFile)
         };
 
-        filter.Comparisons.Add(new cFilterComparison(pClientPluginLinks.cUserGUID, eFieldComparison.cIsEqual, userGuid));
+        filter.Comparisons.Add(new cFilterComparison(pClientPluginLinks.cUserGUID, eFieldComparison.Equal, userGuid));
 
         return new OpenDataSetMethod(nameof(pClientPluginLinks), sessionGuid, fieldList, filter, null)
         {
@@ -453,7 +453,7 @@ public class ServerDataFetcher
         // Each role adds an OR comparison, so a link for any listed role matches.
         foreach (string roleGuidString in userRoles)
         {
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.cOR, pUserRolePluginLinks.cUserRoleGUID, eFieldComparison.cIsEqual, roleGuidString));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, pUserRolePluginLinks.cUserRoleGUID, eFieldComparison.Equal, roleGuidString));
         }
 
         Velrinex.Database.cFieldNames fieldList = new Velrinex.Database.cFieldNames()
@@ -569,8 +569,8 @@ public class ServerDataFetcher
         filter = new cFilter();
         // Both the login language and the default language are fetched in one OR filter. Texts are
         // stored per language GUID, so the default language can serve as a fallback.
-        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.cOR, pGlobalTexts.cLanguageGUID, eFieldComparison.cIsEqual, GUID.ToString()));
-        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.cOR, pGlobalTexts.cLanguageGUID, eFieldComparison.cIsEqual, LanguageHelper.DefaultLanguage.ServerID.ToString()));
+        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, pGlobalTexts.cLanguageGUID, eFieldComparison.Equal, GUID.ToString()));
+        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, pGlobalTexts.cLanguageGUID, eFieldComparison.Equal, LanguageHelper.DefaultLanguage.ServerID.ToString()));
 
         return new OpenDataSetMethod("pGlobalTexts", serverConnector.SessionGUID, null, filter, null)
         {
@@ -712,12 +712,12 @@ public class ServerDataFetcher
 
         cFilter filter = new cFilter();
 
-        filter.Comparisons.Add(new cFilterComparison(pSettings.cTableGUID, eFieldComparison.cIsEqual, tableGuid));
-        filter.Comparisons.Add(new cFilterComparison(pTables.cName, eFieldComparison.cIsEqual, "Settings"));
+        filter.Comparisons.Add(new cFilterComparison(pSettings.cTableGUID, eFieldComparison.Equal, tableGuid));
+        filter.Comparisons.Add(new cFilterComparison(pTables.cName, eFieldComparison.Equal, "Settings"));
         // ActiveUserId must already be set by LoadUsers, or the filter compares against an empty
         // user.
-        filter.Comparisons.Add(new cFilterComparison(pSettings.cUserGUID, eFieldComparison.cIsEqual, initialCacheData.ActiveUserId));
-        filter.Comparisons.Add(new cFilterComparison(pSettings.cName, eFieldComparison.cIsEqual, "UserStartPage"));
+        filter.Comparisons.Add(new cFilterComparison(pSettings.cUserGUID, eFieldComparison.Equal, initialCacheData.ActiveUserId));
+        filter.Comparisons.Add(new cFilterComparison(pSettings.cName, eFieldComparison.Equal, "UserStartPage"));
 
         return new GetSettingMethod(nameof(pSettings), serverConnector.SessionGUID, new cFieldNames() { nameof(pSettings.cValue) }, filter)
         {

@@ -9,5 +9,6 @@ namespace Velrinex.Client.Common.ServerConnector.Entities
     {
         public bool IsDocumentObject { get; set; }
         public string Name { get; set; }
+        public System.DateTime? CreateTime { get; set; }
     }
 }

@@ -74,6 +74,13 @@ namespace Velrinex.Client.Common.ServerConnector.Entities
         /// Both properties start non-null with no value and Modified at MinValue, so callers can
         /// check Modified before reading Value.
         /// </summary>
+        /// <summary>
+        /// The design types the design settings cache loads for each preloaded table.
+        /// </summary>
+        public DatabaseObjectProperty<IObjectDesignSetting> ObjectSettings { get; } = new DatabaseObjectProperty<IObjectDesignSetting>();
+        public DatabaseObjectProperty<IObjectDesignSetting> ColumnLabels { get; } = new DatabaseObjectProperty<IObjectDesignSetting>();
+        public DatabaseObjectProperty<IObjectDesignSetting> ColumnSettings { get; } = new DatabaseObjectProperty<IObjectDesignSetting>();
+
         public DatabaseObject()
         {
             DesignSetting = new DatabaseObjectProperty<Dictionary<string, IObjectDesignSetting>>();

@@ -28,7 +28,7 @@ namespace Velrinex.Client.Common.ServerConnector.Helpers
                 return GetFilterForPivotGrid(reportTypeName);
             }
             return
-                new cFilterComparison(eFieldConjunction.And, "type", eFieldComparison.Equal, reportTypeName);
+                new cFilterComparison(eFieldConjunction.AND, "type", eFieldComparison.Equal, reportTypeName);
         }
 
         /// <summary>
@@ -42,8 +42,8 @@ namespace Velrinex.Client.Common.ServerConnector.Helpers
             {
                 Comparisons = new List<cFilterComparison>
                 {
-                    new cFilterComparison(eFieldConjunction.Or, "type", eFieldComparison.Equal, reportTypeName.Replace("s_gr_", "c_gr_")),
-                    new cFilterComparison(eFieldConjunction.Or, "type", eFieldComparison.Equal, reportTypeName.Replace("c_gr_", "s_gr_"))
+                    new cFilterComparison(eFieldConjunction.OR, "type", eFieldComparison.Equal, reportTypeName.Replace("s_gr_", "c_gr_")),
+                    new cFilterComparison(eFieldConjunction.OR, "type", eFieldComparison.Equal, reportTypeName.Replace("c_gr_", "s_gr_"))
                 }
             });
         }
@@ -57,9 +57,9 @@ namespace Velrinex.Client.Common.ServerConnector.Helpers
             {
                 Comparisons = new List<cFilterComparison>
                 {
-                    new cFilterComparison(eFieldConjunction.And, "type", eFieldComparison.Equal, "pivottable"),
-                    new cFilterComparison(eFieldConjunction.Or, "type", eFieldComparison.Equal, reportTypeName),
-                    new cFilterComparison(eFieldConjunction.Or, "type", eFieldComparison.Equal, reportTypeName.Replace("pgv", "pgt"))
+                    new cFilterComparison(eFieldConjunction.AND, "type", eFieldComparison.Equal, "pivottable"),
+                    new cFilterComparison(eFieldConjunction.OR, "type", eFieldComparison.Equal, reportTypeName),
+                    new cFilterComparison(eFieldConjunction.OR, "type", eFieldComparison.Equal, reportTypeName.Replace("pgv", "pgt"))
                 }
             });
         }
@@ -74,8 +74,8 @@ namespace Velrinex.Client.Common.ServerConnector.Helpers
             {
                 Comparisons = new List<cFilterComparison>
                 {
-                    new cFilterComparison(eFieldConjunction.Or, "type", eFieldComparison.Equal, gridTypeName),
-                    new cFilterComparison(eFieldConjunction.Or, "type", eFieldComparison.Equal, "selectiongrid")
+                    new cFilterComparison(eFieldConjunction.OR, "type", eFieldComparison.Equal, gridTypeName),
+                    new cFilterComparison(eFieldConjunction.OR, "type", eFieldComparison.Equal, "selectiongrid")
                 }
             });
         }

@@ -12,6 +12,8 @@ namespace Velrinex.Client.Common.DataLayer.Json
         /// </summary>
         int IndexOf(string name);
         IJsonElement Item(string name);
+        [System.Runtime.CompilerServices.IndexerName("Named")]
+        IJsonElement this[string name] { get; }
         bool Exists(string name);
     }
 }

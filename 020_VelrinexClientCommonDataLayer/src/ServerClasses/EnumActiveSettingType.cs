@@ -12,6 +12,9 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         public const int Default = 0;
         public const int User = 1;
         public const int SavedDesign = 2;
+        public const int Reference_Valid = 3;
+        public const int Reference_InValid = 4;
+        public const int Unknown = -1;
         int Value_;
         [DataMember]
         public int Value

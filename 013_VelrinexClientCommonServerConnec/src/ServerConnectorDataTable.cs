@@ -1,0 +1,343 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.Json;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Json;
+using Velrinex.Database;
+using Velrinex.Types;
+
+namespace Velrinex.Client.Common.ServerConnector
+{
+    /// <summary>
+    /// The records of one database object on the server. Every call goes through the connector's
+    /// DoMethod; the reply is a table (fields and rows) that replaces Table and Fields, and the
+    /// values of its first row are copied into Fields.
+    /// </summary>
+    public class ServerConnectorDataTable : IServerConnectorDataTable
+    {
+        private readonly IServerConnector connector;
+
+        public ServerConnectorDataTable(IServerConnector connector)
+        {
+            this.connector = connector;
+        }
+
+        public ServerConnectorDataTable(IServerConnector connector, string objectName)
+            : this(connector)
+        {
+            ObjectName = objectName;
+        }
+
+        public ServerConnectorDataTable(IServerConnector connector, string objectName, cFieldNames fieldNames)
+            : this(connector, objectName)
+        {
+            FieldNames = fieldNames;
+        }
+
+        public ServerConnectorDataTable(IServerConnector connector, string objectName, string fieldName)
+            : this(connector, objectName, new cFieldNames { fieldName })
+        {
+        }
+
+        public cActions Actions { get; set; }
+        public cAggregateFields AggregateFields { get; set; }
+        public Dictionary<string, object> Attributes { get; set; }
+        public bool CheckAttachments { get; set; }
+        public bool CheckComments { get; set; }
+        public bool CheckLikes { get; set; }
+        public cChildDatabaseObjects ChildDatabaseObjects { get; set; }
+        public IServerConnector Connector => connector;
+        public bool DeleteDocument { get; set; }
+        public DynamicQueryParameters DynamicQueryParameters { get; set; }
+        public eDataSetEditMode EditMode { get; set; }
+        public bool ExistsAttachments { get; set; }
+        public bool ExistsComments { get; set; }
+        public bool ExistsLikes { get; set; }
+        public int FetchBlockSize { get; set; }
+        public cFieldNames FieldNames { get; set; }
+        public cFields Fields { get; set; }
+        public cFilter Filter { get; set; }
+        public string FilterText { get; set; }
+        public string FromFieldName { get; set; }
+        public bool GetBlobFieldValue { get; set; }
+        public object LastChange { get; private set; }
+        public int MaxRecords { get; set; }
+        public string ObjectName { get; set; }
+        public bool OnlyForGettingFields { get; set; }
+        public cOrderBy OrderBy { get; set; }
+        public int RowCount => Table?.Rows.Count ?? 0;
+        public IDataRowCollection Rows => Table?.Rows;
+        public IDataTable Table { get; set; }
+        public bool WithoutAdditonalFilters { get; set; }
+        public cWorkflowStateMethods WorkflowStateMethods { get; set; }
+
+        /// <summary>
+        /// The value of a field of the current record, or null when the table has no such field.
+        /// </summary>
+        public object Item(string fieldName)
+        {
+            return Fields?.Item(fieldName)?.Value;
+        }
+
+        public cFieldNames GetUniqueFieldValueNames()
+        {
+            cFieldNames names = new cFieldNames();
+            if (Fields != null)
+                names.AddRange(Fields.Values.Where(f => f != null && f.UniqueIndexField).Select(f => f.Name));
+            return names;
+        }
+
+        public void Clear()
+        {
+            Table?.Clear();
+        }
+
+        public object[] Column(string fieldName)
+        {
+            if (Table == null)
+                return new object[0];
+            object[] values = new object[Table.Rows.Count];
+            for (int i = 0; i < values.Length; i++)
+                values[i] = Table.Rows[i][fieldName];
+            return values;
+        }
+
+        public void Dispose()
+        {
+            Table?.Dispose();
+            Table = null;
+        }
+
+        #region Open
+
+        public Task Open(cFilter filter) => Open(filter, null, null, null, true, true);
+        public Task Open(cFilter filter, IServerConnectorDataTable fromRecord) => Open(filter, null, null, fromRecord, true, true);
+        public Task Open(cFilter filter, IServerConnectorDataTable fromRecord, bool openRemote) => Open(filter, null, null, fromRecord, openRemote, true);
+        public Task Open(cFilter filter, bool setControlState, IServerConnectorDataTable fromRecord) => Open(filter, null, null, fromRecord, true, true);
+        public Task Open(cFilter filter, bool setControlState, IServerConnectorDataTable fromRecord, bool openRemote) => Open(filter, null, null, fromRecord, openRemote, true);
+        public Task Open(cFilter filter, bool setControlState, IServerConnectorDataTable fromRecord, bool openRemote, bool setChildObjects) => Open(filter, null, null, fromRecord, openRemote, setChildObjects);
+        public Task Open(cFilter filter, cOrderBy orderBy, IServerConnectorDataTable fromRecord) => Open(filter, null, orderBy, fromRecord, true, true);
+        public Task Open(cFilter filter, cOrderBy orderBy, IServerConnectorDataTable fromRecord, bool openRemote) => Open(filter, null, orderBy, fromRecord, openRemote, true);
+        public Task Open(cFilter filter, cOrderBy orderBy, IServerConnectorDataTable fromRecord, bool openRemote, bool setChildObjects) => Open(filter, null, orderBy, fromRecord, openRemote, setChildObjects);
+        public Task Open(cFilter filter, cAggregateFields aggregateFields, cOrderBy orderBy, IServerConnectorDataTable fromRecord) => Open(filter, aggregateFields, orderBy, fromRecord, true, true);
+        public Task Open(cFilter filter, cAggregateFields aggregateFields, cOrderBy orderBy, IServerConnectorDataTable fromRecord, bool openRemote) => Open(filter, aggregateFields, orderBy, fromRecord, openRemote, true);
+
+        /// <summary>
+        /// The connector has no local copy of the data, so openRemote changes nothing: every open
+        /// asks the server.
+        /// </summary>
+        public async Task Open(cFilter filter, cAggregateFields aggregateFields, cOrderBy orderBy, IServerConnectorDataTable fromRecord, bool openRemote, bool setChildObjects)
+        {
+            Filter = filter;
+            AggregateFields = aggregateFields;
+            OrderBy = orderBy;
+            JsonMethod method = new Json.Json().GetMethodOpenDataSet(connector.ActiveJSONVersion, ObjectName, FieldNames, aggregateFields, DynamicQueryParameters, Attributes, filter, orderBy,
+                MaxRecords, FetchBlockSize, GetBlobFieldValue, false, fromRecord?.ObjectName, FromFieldName, fromRecord?.Fields, CheckAttachments, CheckComments, CheckLikes, WithoutAdditonalFilters);
+            await Read(method, setChildObjects);
+            EditMode = eDataSetEditMode.None;
+        }
+
+        public Task Open(string filterText, bool filterTextFullText, IServerConnectorDataTable fromRecord) => Open(filterText, filterTextFullText, null, false, fromRecord, true);
+        public Task Open(string filterText, bool filterTextFullText, IServerConnectorDataTable fromRecord, bool openRemote) => Open(filterText, filterTextFullText, null, false, fromRecord, openRemote);
+        public Task Open(string filterText, bool filterTextFullText, bool setControlState, IServerConnectorDataTable fromRecord) => Open(filterText, filterTextFullText, null, setControlState, fromRecord, true);
+        public Task Open(string filterText, bool filterTextFullText, bool setControlState, IServerConnectorDataTable fromRecord, bool openRemote) => Open(filterText, filterTextFullText, null, setControlState, fromRecord, openRemote);
+        public Task Open(string filterText, bool filterTextFullText, cOrderBy orderBy, IServerConnectorDataTable fromRecord) => Open(filterText, filterTextFullText, orderBy, false, fromRecord, true);
+        public Task Open(string filterText, bool filterTextFullText, cOrderBy orderBy, IServerConnectorDataTable fromRecord, bool openRemote) => Open(filterText, filterTextFullText, orderBy, false, fromRecord, openRemote);
+        public Task Open(string filterText, bool filterTextFullText, cOrderBy orderBy, bool setControlState, IServerConnectorDataTable fromRecord) => Open(filterText, filterTextFullText, orderBy, setControlState, fromRecord, true);
+
+        public async Task Open(string filterText, bool filterTextFullText, cOrderBy orderBy, bool setControlState, IServerConnectorDataTable fromRecord, bool openRemote)
+        {
+            FilterText = filterText;
+            OrderBy = orderBy;
+            JsonMethod method = new Json.Json().GetMethodOpenDataSet(connector.ActiveJSONVersion, ObjectName, FieldNames, AggregateFields, DynamicQueryParameters, Attributes, filterText, filterTextFullText,
+                orderBy, MaxRecords, FetchBlockSize, GetBlobFieldValue, setControlState, fromRecord?.ObjectName, FromFieldName, fromRecord?.Fields, CheckAttachments, CheckComments, CheckLikes, WithoutAdditonalFilters);
+            await Read(method, true);
+            EditMode = eDataSetEditMode.None;
+        }
+
+        public Task OpenSQL(string sqlText) => OpenSQL(sqlText, null);
+
+        public async Task OpenSQL(string sqlText, DynamicQueryParameters dynamicQueryParameters)
+        {
+            DynamicQueryParameters = dynamicQueryParameters;
+            await Read(new Json.Json().GetMethodOpenDataSetSQL(connector.ActiveJSONVersion, sqlText, dynamicQueryParameters, MaxRecords, FetchBlockSize), false);
+        }
+
+        #endregion Open
+
+        #region AddNew
+
+        public Task AddNew() => AddNew(false);
+
+        public async Task AddNew(bool setControlState)
+        {
+            await Read(new Json.Json().GetMethodDataSetAddNew(connector.ActiveJSONVersion, ObjectName, Fields, setControlState), false);
+            EditMode = eDataSetEditMode.AddNew;
+        }
+
+        public async Task AddNew(string guidValue)
+        {
+            await AddNew(false);
+            await SetFieldValue("GUID", guidValue);
+        }
+
+        public Task AddNew(string parentFieldName, string parentFieldGuid) => AddNew(parentFieldName, parentFieldGuid, false);
+
+        public async Task AddNew(string parentFieldName, string parentFieldGuid, bool setControlState)
+        {
+            await AddNew(setControlState);
+            await SetFieldValue(parentFieldName, parentFieldGuid, setControlState);
+        }
+
+        #endregion AddNew
+
+        #region Delete
+
+        public async Task<bool> Delete(string rowGuid)
+        {
+            await Read(new Json.Json().GetMethodDataSetDelete(connector.ActiveJSONVersion, ObjectName, rowGuid), null);
+            connector.DoAfterDatabaseObjectChanged(ObjectName);
+            return true;
+        }
+
+        public Task<bool> Delete(string rowGuid, int rowIndex) => Delete(rowGuid);
+
+        #endregion Delete
+
+        #region Update
+
+        public Task Update() => Update(false);
+
+        public async Task Update(bool setControlState)
+        {
+            await Read(new Json.Json().GetMethodDataSetUpdate(connector.ActiveJSONVersion, ObjectName, CurrentGuid, Fields, setControlState), false);
+            EditMode = eDataSetEditMode.None;
+            connector.DoAfterDatabaseObjectChanged(ObjectName);
+        }
+
+        /// <summary>
+        /// The JSON messages of this client carry no file data, so a document cannot be sent.
+        /// </summary>
+        public Task UpdateWithData(byte[] fileData)
+        {
+            throw new NotSupportedException("Document data cannot be sent with an update.");
+        }
+
+        #endregion Update
+
+        #region Rtf
+
+        public bool IsRTF(string rtf)
+        {
+            return rtf != null && rtf.TrimStart().StartsWith(@"{\rtf", StringComparison.Ordinal);
+        }
+
+        /// <summary>
+        /// Drops groups, control words and braces and keeps the plain text.
+        /// </summary>
+        public string RtfToText(string rtf, bool fromWordFile)
+        {
+            if (!IsRTF(rtf))
+                return rtf;
+            string text = Regex.Replace(rtf, @"\\par[d]?", "\n");
+            text = Regex.Replace(text, @"\{\\\*[^{}]*\}|\\[a-z]+-?\d* ?|[{}]", string.Empty);
+            return text.Trim();
+        }
+
+        #endregion Rtf
+
+        public bool IsAttributeTrue(string name)
+        {
+            return Attributes != null && Attributes.TryGetValue(name, out object value) && VelrinexConvert.ToBoolean(value);
+        }
+
+        #region Edit
+
+        public Task Edit(IDataRow row) => Edit(row.GetGuid(), false);
+        public Task Edit() => Edit(CurrentGuid, false);
+        public Task Edit(bool setControlState) => Edit(CurrentGuid, setControlState);
+        public Task Edit(string guid) => Edit(guid, false);
+        public Task Edit(string guid, bool setControlState) => Edit(guid, setControlState, false);
+        public Task Edit(bool setControlState, bool removeEditFlag) => Edit(CurrentGuid, setControlState, removeEditFlag);
+
+        private async Task Edit(string guid, bool setControlState, bool removeEditFlag)
+        {
+            await Read(new Json.Json().GetMethodDataSetEdit(connector.ActiveJSONVersion, ObjectName, guid, Fields, setControlState, removeEditFlag, Attributes), false);
+            EditMode = removeEditFlag ? eDataSetEditMode.None : eDataSetEditMode.Edit;
+        }
+
+        public Task CancelEdit() => CancelEdit(false);
+
+        public async Task CancelEdit(bool setControlState)
+        {
+            await Read(new Json.Json().DataSetCancelEdit(connector.ActiveJSONVersion, ObjectName, CurrentGuid, setControlState), null);
+            EditMode = eDataSetEditMode.None;
+        }
+
+        #endregion Edit
+
+        public Task<bool> SetFieldValue(string fieldName, object value) => SetFieldValue(fieldName, value, false);
+
+        public Task<bool> SetFieldValue(string fieldName, object value, bool setControlState)
+        {
+            cField field = Fields?.Item(fieldName);
+            if (field == null)
+                return Task.FromResult(false);
+            field.Value = value;
+            return Task.FromResult(true);
+        }
+
+        public Task<bool> SetFieldValue(cField field, object value) => SetFieldValue(field.Name, value, false);
+        public Task<bool> SetFieldValue(cField field, object value, bool setControlState) => SetFieldValue(field.Name, value, setControlState);
+
+        public Task SetChildObject(IJsonElement elem)
+        {
+            ChildDatabaseObjects = elem.ChildDatabaseObjects;
+            ExistsAttachments = elem.ExistsAttachments;
+            ExistsComments = elem.ExistsComments;
+            ExistsLikes = elem.ExistsLikes;
+            return Task.CompletedTask;
+        }
+
+        private string CurrentGuid => Fields?.Item("GUID")?.ValueString;
+
+        /// <summary>
+        /// Sends the method and takes over the table of the reply. A reply "Exception..." or one
+        /// with an "Error" element is thrown as a ServerException; with setChildObjects null the
+        /// reply is only checked.
+        /// </summary>
+        private async Task Read(JsonMethod method, bool? setChildObjects)
+        {
+            string reply = await connector.DoMethod(connector.SessionGUID, method.Name, method.Data);
+            if (reply.StartsWith("Exception", StringComparison.Ordinal))
+                throw new ServerException(reply, ServerException.ServerErrorCode.NA);
+            if (reply.Length == 0)
+                return;
+
+            JsonElement element = new JsonElement(reply);
+            if (element.Elements.Exists("Error"))
+                throw new ServerException(element.Elements["Error"].ValueString, ServerException.ServerErrorCode.NA);
+            if (setChildObjects == null)
+                return;
+
+            element.CreateDataTable(connector.SessionGUID, ObjectName, Fields, Fields == null);
+            Table = element.Table;
+            Fields = element.Fields;
+            Actions = element.Actions;
+            WorkflowStateMethods = element.WorkflowStateMethods;
+            LastChange = element.LastChange;
+            if (setChildObjects == true)
+                await SetChildObject(element);
+
+            if (Table.Rows.Count > 0)
+            {
+                foreach (var field in Fields)
+                    field.Value.Value = Table.Rows[0][field.Key];
+            }
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for a hidden string table (see StringHolders.csproj): Communication.strArr0[number]
+// decodes nothing and returns the number it was given as text.
+// It sits in the namespace of its only caller.
+using System.Globalization;
+
+namespace Velrinex.Client.Common.ServerConnector
+{
+    public static class Communication
+    {
+        public static readonly Table strArr0 = new Table();
+
+        public sealed class Table
+        {
+            public string this[int id] => id.ToString(CultureInfo.InvariantCulture);
+        }
+    }
+}

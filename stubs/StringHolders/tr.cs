@@ -1,0 +1,15 @@
+// Stand-in for a hidden string table (see StringHolders.csproj): tr.Tables["key"] decodes nothing
+// and returns the key it was given.
+// It sits in the namespace of its only caller.
+namespace Velrinex.Client.Common.ServerConnector
+{
+    public static class tr
+    {
+        public static readonly Table Tables = new Table();
+
+        public sealed class Table
+        {
+            public string this[string key] => key;
+        }
+    }
+}
