@@ -4,16 +4,16 @@ using Newtonsoft.Json;
 namespace Velrinex.Client.Windows.ServerCommunicator;
 
 /// <summary>
-/// The date goes under key A, and Title goes under key V.
+/// The reply of GetServerData: last access under key A, session count under C, version under V.
 /// </summary>
 public class GetDataResult
 {
     [JsonProperty("A")]
-    public DateTime Timestamp { get; set; }
+    public DateTime LastAccess { get; set; }
     
     [JsonProperty("C")]
-    public int Count { get; set; }
+    public int SessionCount { get; set; }
     
     [JsonProperty("V")]
-    public string Title { get; set; }
+    public string Version { get; set; }
 }

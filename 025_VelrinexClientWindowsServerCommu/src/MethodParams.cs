@@ -8,16 +8,16 @@ namespace Velrinex.Client.Windows.ServerCommunicator;
 public class MethodParams
 {
     [JsonProperty("M")]
-    public string Method { get; set; }
+    public string MethodName { get; set; }
     
     [JsonProperty("S")]
-    public string Source { get; set; }
+    public string SessionGuid { get; set; }
 }
 
 public class CompressMethodParams : MethodParams
 {
     [JsonProperty("D")]
-    public string Payload { get; set; }
+    public string CompressData { get; set; }
 }
 
 /// <summary>
@@ -32,5 +32,5 @@ public class StringMethodParams : CompressMethodParams
 public class GetServerDataParams
 {
     [JsonProperty("S")]
-    public string ServerKey { get; set; }
+    public string SessionGuid { get; set; }
 }

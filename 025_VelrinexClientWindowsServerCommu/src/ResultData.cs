@@ -3,18 +3,18 @@ using Newtonsoft.Json;
 namespace Velrinex.Client.Windows.ServerCommunicator;
 
 /// <summary>
-/// The keys do not follow the property names. E holds Succeeded, and S holds IsValid.
+/// The reply of a DoMethod call: the data (base64), its length and whether more data follows.
 /// </summary>
 public class ResultData
 {
     [JsonProperty("D")]
-    public string Output { get; set; }
+    public string Data { get; set; }
     
     [JsonProperty("E")]
-    public bool Succeeded { get; set; }
+    public bool ExistsMoreData { get; set; }
     
     [JsonProperty("L")]
-    public int ErrorCode { get; set; }
+    public int Length { get; set; }
     
     [JsonProperty("S")]
     public bool IsValid { get; set; }

@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
-using Velrinex.Client.Common.DataLayer.Utils;
 using Velrinex.Client.Common.Utils.Interfaces;
 
 namespace Velrinex.Client.Windows.ServerCommunicator
@@ -80,7 +79,8 @@ namespace Velrinex.Client.Windows.ServerCommunicator
             var methodParams = new StringMethodParams();
             methodParams.SessionGuid = sessionGuid;
             methodParams.MethodName = method;
-            methodParams.Data = data;
+            methodParams.CompressData = data;
+            methodParams.Enabled = bCompress;
 
             ResultData resultData = JsonConvert.DeserializeObject<ResultData>(SendString(0, JsonConvert.SerializeObject(methodParams)));
 
@@ -178,7 +178,7 @@ namespace Velrinex.Client.Windows.ServerCommunicator
                     }
                     catch (Exception ex)
                     {
-                        Velrinex.Client.Common.Utils.Logger.Error(this, ex, "Fehler beim Senden an den Server");
+                        Velrinex.Client.Common.Logging.Log.Error(this, ex, "Fehler beim Senden an den Server");
                         i++;
                         Console.WriteLine("Verbindungsfehler: " + ex?.ToString());
                         try
@@ -193,7 +193,7 @@ namespace Velrinex.Client.Windows.ServerCommunicator
                         }
                         catch (Exception ex_connect)
                         {
-                            Velrinex.Client.Common.Utils.Logger.Error(this, ex_connect, "Fehler beim Senden an den Server");
+                            Velrinex.Client.Common.Logging.Log.Error(this, ex_connect, "Fehler beim Senden an den Server");
                             Console.WriteLine("Wiederverbindung fehlgeschlagen: " + ex_connect?.ToString());
                             // The one-second pause applies only when reconnecting fails. It spaces
                             // out the next attempt against the same endpoint.

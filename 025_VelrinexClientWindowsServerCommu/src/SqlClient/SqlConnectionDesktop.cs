@@ -17,6 +17,11 @@ public partial class SqlConnectionDesktop : IDisposable, ISqlConnection
 
     public SqlConnectionDesktop() { }
 
+    public SqlConnectionDesktop(string connectionString)
+    {
+        _sqlConnection = new SqlConnection(connectionString);
+    }
+
     public void Dispose()
         => _sqlConnection.Dispose();
 

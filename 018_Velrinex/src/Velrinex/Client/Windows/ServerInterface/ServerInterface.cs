@@ -1,14 +1,9 @@
 using System;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.ServerClasses.Enums;
-using Velrinex.Client.Common.DataLayer.ServerClasses.Exceptions;
-using Velrinex.Client.Common.DataLayer.Wrapper;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.ServerConnector.ServiceClient;
-using Velrinex.Client.Windows.DataLayer.DataLayerClasses.Enums;
-using Velrinex.Client.Windows.ServerInterface.ServerClasses;
 using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Database;
 using Velrinex.Types;
