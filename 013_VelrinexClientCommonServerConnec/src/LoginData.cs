@@ -113,6 +113,15 @@ namespace Velrinex.Client.Common.ServerConnector
       }
     }
 
+    /// <summary>
+    /// Kind of client that signs in (the server interface sets "Desktop").
+    /// </summary>
+    public string ClientType { get; set; }
+
+    public bool IsDesktopClient { get; set; }
+
+    public bool LoginCompleted { get; set; }
+
 
     private static bool IsWindowsSystem()
     {

@@ -66,6 +66,12 @@ namespace Velrinex.Client.Common.ServerConnector
         public bool GetBlobFieldValue { get; set; }
         public object LastChange { get; private set; }
         public int MaxRecords { get; set; }
+
+        /// <summary>
+        /// Read from the server, not from local data; the table keeps no local data, so every open
+        /// goes to the server anyway.
+        /// </summary>
+        public bool OnlineOnly { get; set; }
         public string ObjectName { get; set; }
         public bool OnlyForGettingFields { get; set; }
         public cOrderBy OrderBy { get; set; }

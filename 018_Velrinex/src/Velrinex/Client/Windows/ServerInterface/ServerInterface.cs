@@ -34,16 +34,16 @@ namespace Velrinex.Client.Windows.ServerInterface
             }
             try
             {
-                IActiveUserInfo activeUserInfo = serverConnector.ActiveUserInfo;
+                IActiveUserInfo activeUserInfo = serverConnector.GetActiveUserData();
 
                 cFilter pcFilter = new cFilter();
-                pcFilter.Comparisons.Add(new cFilterComparison("UserName", eFieldComparison.EQUAL, activeUserInfo.Username));
+                pcFilter.Comparisons.Add(new cFilterComparison("UserName", eFieldComparison.Equal, serverConnector.LoginData.Username));
 
                 ServerConnectorDataTable dataTable = new ServerConnectorDataTable(serverConnector, "Users", new cFieldNames { "UserName" });
                 // OnlineOnly is set so the query goes to the server rather than being answered
                 // from local data.
                 dataTable.OnlineOnly = true;
-                await dataTable.FillAsync(pcFilter, null);
+                await dataTable.Open(pcFilter, null);
 
                 return true;
             }
@@ -56,7 +56,7 @@ namespace Velrinex.Client.Windows.ServerInterface
 
         public static bool InitialiseServerConnection(string database, string server, string? port, bool https, string user, string password, out IServerConnector? serverConnector)
         {
-            return InitialiseServerConnection(database, server, port, https, user, password, out serverConnector, LanguageHelper.DefaultLanguage.Code);
+            return InitialiseServerConnection(database, server, port, https, user, password, out serverConnector, LanguageHelper.DefaultLanguage.LanguageCode);
         }
 
         public static bool InitialiseServerConnection(string database, string server, string? port, bool https, string user, string password, out IServerConnector? serverConnector, string languageCode)
@@ -94,7 +94,7 @@ namespace Velrinex.Client.Windows.ServerInterface
                 {
                     return;
                 }
-                serverConnector.DeRegisterSession();
+                serverConnector.DeregisterSession();
             }
             catch (Exception exception)
             {
@@ -116,22 +116,22 @@ namespace Velrinex.Client.Windows.ServerInterface
 
             // The active user info is re-fetched with true before the comparison, and savedUser
             // keeps the pre-change values for the log line below.
-            IActiveUserInfo savedUser = await serverConnector.GetActiveUserInfo(true);
+            IActiveUserInfo savedUser = await serverConnector.GetActiveUserData(true);
 
             // An empty clientGuid never matches here, so switching to the internal database always
             // goes through to ChangeCompanyClient.
-            if (!string.IsNullOrEmpty(clientGuid) && clientGuid == savedUser.ClientGuid)
+            if (!string.IsNullOrEmpty(clientGuid) && clientGuid == savedUser.ActiveClient)
             {
                 // If user already works on same client DB, there is no need for the code to continue.
-                Log.Debug(typeof(ServerInterface), $"CompanyClient has not changed: {savedUser.ClientGuid}");
+                Log.Debug(typeof(ServerInterface), $"CompanyClient has not changed: {savedUser.ActiveClient}");
                 return false;
             }
 
-            await serverConnector.ChangeCompanyClient(clientGuid, updateUsersTable);
+            await serverConnector.SwitchClient(clientGuid, updateUsersTable);
 
-            IActiveUserInfo activeUserInfo = await serverConnector.GetActiveUserInfo(true);
+            IActiveUserInfo activeUserInfo = await serverConnector.GetActiveUserData(true);
 
-            Log.Debug(typeof(ServerInterface), $"CompanyClient has changed: {savedUser.ClientGuid} -> {activeUserInfo.ClientGuid}.");
+            Log.Debug(typeof(ServerInterface), $"CompanyClient has changed: {savedUser.ActiveClient} -> {activeUserInfo.ActiveClient}.");
 
             // result is never assigned after initialisation, so this returns false on both the
             // unchanged and the changed path.
@@ -140,42 +140,58 @@ namespace Velrinex.Client.Windows.ServerInterface
 
         private async Task RegisterSessionOnServer()
         {
-            this.serverConnector.FetchSessionInformation(null);
+            this.serverConnector.LoadLoginData();
             // Convert.ToInt32 returns 0 for a null port and throws FormatException for a
             // non-numeric string; because this runs inside the unawaited task, such a failure
             // never reaches the caller.
             this.serverConnector.ServiceClient = new RestServiceClient(this.server, Convert.ToInt32(this.port), this.https);
-            await this.serverConnector.ConnectAsync();
+            await this.serverConnector.GetServerInfo();
 
             // LoginCompleted starts as false here; the login data stores the raw password
             // alongside the other connection details.
-            this.serverConnector.LastLogin = new LoginData
+            this.serverConnector.LoginData = new LoginData
             {
                 ClientType = "Desktop",
                 IsDesktopClient = true,
                 LoginCompleted = false,
                 Database = this.dataBaseName,
-                User = this.user,
+                Username = this.user,
                 Password = this.password,
                 Server = this.server,
                 Port = this.port,
-                LanguageCode = this.languageCode
+                Language = this.languageCode
             };
 
             Log.Info(this, "ServerConnection");
 
             await this.serverConnector.RegisterSession(
-                this.serverConnector.Workspace.UserName,
-                "Windows",
-                this.serverConnector.Workspace.MachineName,
-                this.serverConnector.Workspace.DomainName,
-                this.serverConnector.Workspace.ClientVersion,
+                this.dataBaseName,
+                this.serverConnector.LoginData.AutomaticLogoffAfter,
+                this.user,
+                this.password,
+                this.languageCode,
                 "Desktop",
                 null);
 
             // The cache update runs only after RegisterSession completes, so it works against a
             // registered session.
-            await new ServerDataFetcher(this.serverConnector).UpdateCacheAsync();
+            await new ServerDataFetcher(this.serverConnector).FetchUserInfosIntoCache();
+        }
+
+        /// <summary>
+        /// Keeps the connection data and makes the connector that RegisterSessionOnServer signs in
+        /// with.
+        /// </summary>
+        private ServerInterface(string database, string server, string? port, bool https, string user, string password, string? languageCode)
+        {
+            this.dataBaseName = database;
+            this.server = server;
+            this.port = port;
+            this.https = https;
+            this.user = user;
+            this.password = password;
+            this.languageCode = languageCode;
+            this.serverConnector = new ServerConnector();
         }
 
         private readonly string server;

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
+using Common.Logging;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Logging;
@@ -159,11 +160,11 @@ public abstract class VelrinexLog
             text = "<tag prefix>" + tag + "<tag suffix>" + text;
         }
 
-        if (ApplicationInfo.Name != ApplicationInfo.DefaultName)
+        if (ServerInterface.ApplicationName != ServerInterface.DefaultApplicationName)
         {
             // Applied after the tag prefix, so the application name ends up outermost, e.g. app
             // prefix, then tag prefix, then message.
-            text = "<application prefix>" + ApplicationInfo.Name + "<application suffix>" + text;
+            text = "<application prefix>" + ServerInterface.ApplicationName + "<application suffix>" + text;
         }
 
         // Runs after text is built, so the exception details never reach the shared logger or
@@ -179,22 +180,22 @@ public abstract class VelrinexLog
         switch (level)
         {
             case LogLevel.Trace:
-                Logger.Trace(type, text, exception, callerFnName);
+                Velrinex.Client.Common.Logging.Log.Trace(type, text, exception, callerFnName);
                 break;
             case LogLevel.Debug:
-                Logger.Debug(type, text, exception, callerFnName);
+                Velrinex.Client.Common.Logging.Log.Debug(type, text, exception, callerFnName);
                 break;
             case LogLevel.Info:
-                Logger.Info(type, text, exception, callerFnName);
+                Velrinex.Client.Common.Logging.Log.Info(type, text, exception, callerFnName);
                 break;
             case LogLevel.Warn:
-                Logger.Warn(type, text, exception, callerFnName);
+                Velrinex.Client.Common.Logging.Log.Warn(type, text, exception, callerFnName);
                 break;
             case LogLevel.Error:
-                Logger.Error(type, text, exception, callerFnName);
+                Velrinex.Client.Common.Logging.Log.Error(type, text, exception, callerFnName);
                 break;
             case LogLevel.Fatal:
-                Logger.Fatal(type, text, exception, callerFnName);
+                Velrinex.Client.Common.Logging.Log.Fatal(type, text, exception, callerFnName);
                 break;
         }
 
@@ -243,7 +244,7 @@ public abstract class VelrinexLog
 
         async Task WriteToServerAsync()
         {
-            await SendLog(Connector!, ApplicationInfo.Name, message, level, additionalInfo);
+            await SendLog(Connector!, ServerInterface.ApplicationName, message, level, additionalInfo);
         }
 
         if (database)
@@ -258,7 +259,7 @@ public abstract class VelrinexLog
             }
             else
             {
-                Logger.Error(type, "<no server connection>", null, callerFnName);
+                Velrinex.Client.Common.Logging.Log.Error(type, "<no server connection>", null, callerFnName);
             }
         }
 
@@ -274,7 +275,7 @@ public abstract class VelrinexLog
         // The default title is applied only on the UI path; the database row carries no title.
         if (title == null)
         {
-            title = ApplicationInfo.Title;
+            title = ServerInterface.ApplicationName;
         }
 
         if (ShowLogOnUi != null)
@@ -287,7 +288,7 @@ public abstract class VelrinexLog
 
         // Requesting UI output with no handler registered is logged as an error instead of being
         // dropped silently.
-        Logger.Error(type, "<no ui handler>", null, callerFnName);
+        Velrinex.Client.Common.Logging.Log.Error(type, "<no ui handler>", null, callerFnName);
 
         #endregion
     }
@@ -297,42 +298,42 @@ public abstract class VelrinexLog
         var tableName = "<debug log table>";
         // If the debug log table lacks this field, nothing is written at all and no error is
         // reported.
-        if (!await connector.FieldExists(tableName, "<required field>"))
+        if (!await connector.ExistsFieldInDatabaseObject(tableName, "<required field>"))
         {
             return;
         }
 
         var fields = new cFields();
-        fields[cDebugLog_Velrinex_Fields.Schanwendungsname].Value = applicationName;
-        fields[cDebugLog_Velrinex_Fields.Schmeldung].Value = message;
+        fields.ItemAdd(cDebugLog_Velrinex_Fields.Schanwendungsname).Value = applicationName;
+        fields.ItemAdd(cDebugLog_Velrinex_Fields.Schmeldung).Value = message;
         // This column is optional; additional info is dropped when the table does not have it.
-        if (await connector.FieldExists(tableName, cDebugLog_Velrinex_Fields.Schzusatzinfos))
+        if (await connector.ExistsFieldInDatabaseObject(tableName, cDebugLog_Velrinex_Fields.Schzusatzinfos))
         {
-            fields[cDebugLog_Velrinex_Fields.Schzusatzinfos].Value = additionalInfo;
+            fields.ItemAdd(cDebugLog_Velrinex_Fields.Schzusatzinfos).Value = additionalInfo;
         }
 
-        var clientInfo = connector.CurrentClientInfo;
-        var userInfo = connector.CurrentUserInfo;
-        fields[cDebugLog_Velrinex_Fields.Enclient].Value = clientInfo?.ClientId;
-        fields[cDebugLog_Velrinex_Fields.Enwarnlevel].Value = debugLevel.ToString();
-        fields[cDebugLog_Velrinex_Fields.Datum].Value = DateTime.Now;
+        var clientInfo = connector.GetActiveClientData();
+        var userInfo = connector.GetActiveUserData();
+        fields.ItemAdd(cDebugLog_Velrinex_Fields.Enclient).Value = clientInfo?.GUID;
+        fields.ItemAdd(cDebugLog_Velrinex_Fields.Enwarnlevel).Value = debugLevel.ToString();
+        fields.ItemAdd(cDebugLog_Velrinex_Fields.Datum).Value = DateTime.Now;
         // The UTC timestamp column is also optional. Datum above always gets local time.
-        if (await connector.FieldExists(tableName, "<utc date field>"))
+        if (await connector.ExistsFieldInDatabaseObject(tableName, "<utc date field>"))
         {
-            fields["<utc date field>"].Value = DateTime.Now.ToUniversalTime();
+            fields.ItemAdd("<utc date field>").Value = DateTime.Now.ToUniversalTime();
         }
 
         // The user column's declared length caps the stored name; see Truncate for how a length of
         // zero or less is treated.
-        var maxUserLength = (await connector.GetFieldDefinitions(tableName, false)).GetField(cDebugLog_Velrinex_Fields.Enuser).MaxLength;
+        var maxUserLength = (await connector.GetObjectFields(tableName, false)).Item(cDebugLog_Velrinex_Fields.Enuser).Length;
         // Tries the user's first and last name first, then the Windows domain and user name, then
         // a fixed placeholder. Trim only strips surrounding whitespace before the emptiness check.
         var userName = NullIfEmpty((userInfo?.FirstName + "<separator>" + userInfo?.LastName).Trim())
                        ?? NullIfEmpty(Environment.UserDomainName + "<domain separator>" + Environment.UserName)
                        ?? "<unknown user>";
-        fields[cDebugLog_Velrinex_Fields.Enuser].Value = Truncate(userName, maxUserLength);
+        fields.ItemAdd(cDebugLog_Velrinex_Fields.Enuser).Value = Truncate(userName, maxUserLength);
 
-        await connector.InsertLastID(tableName, fields);
+        await connector.InsertRecord(tableName, fields);
     }
 
     private static string? NullIfEmpty(string? value)
