@@ -83,7 +83,9 @@ namespace ReplacementServer
         }
 
         /// <summary>
-        /// The feature vector as a string of bits (index 0 first) and the locked feature numbers.
+        /// The feature vector as a string of bits (index 0 first) and the locked feature numbers,
+        /// under the keys the client reads them from (cJSONPropertyNames.FeatureVector and
+        /// cJSONPropertyNames.LockedFeatures).
         /// </summary>
         private string GetServerInfo()
         {
@@ -93,8 +95,8 @@ namespace ReplacementServer
 
             return Json(new JsonObject
             {
-                ["Certificate"] = new string(bits),
-                ["LockedFeatures"] = new JsonArray(settings.LockedFeatures.Select(f => (JsonNode)f).ToArray())
+                ["SFS"] = new string(bits),
+                ["LFS"] = new JsonArray(settings.LockedFeatures.Select(f => (JsonNode)f).ToArray())
             });
         }
 
