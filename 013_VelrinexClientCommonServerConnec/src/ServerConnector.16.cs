@@ -10,6 +10,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.IO;
 using System.Runtime.CompilerServices;
+using StringHolders;
 
 namespace Velrinex.Client.Common.ServerConnector;
 

@@ -12,7 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using static Velrinex.Client.Common.ServerConnector.ServerConnectorStrings;
+using static StringHolders.ServerConnectorStrings;
 
 public partial class ServerConnector : IServerConnector
 {

@@ -14,6 +14,7 @@ using Velrinex.Client.Common.Utils.Interfaces;
 using Velrinex.Database;
 using Velrinex.Types;
 using System.Net.NetworkInformation;
+using StringHolders;
 
 namespace Velrinex.Client.Common.ServerConnector
 {
@@ -380,11 +381,11 @@ namespace Velrinex.Client.Common.ServerConnector
         }
 
         /// <summary>
-        /// A database object row marked as a superuser row.
+        /// A database object row marked as a superuser row; rows without the mark count as not.
         /// </summary>
         private static bool IsSuperuserRow(IDataRow row)
         {
-            return VelrinexConvert.ToBoolean(row["is_superuser"]);
+            return row.Table.Columns.Contains("is_superuser") && VelrinexConvert.ToBoolean(row["is_superuser"]);
         }
     }
 }

@@ -1,9 +1,9 @@
 // Stand-in for a hidden string table (see StringHolders.csproj): Communication.strArr0[number]
 // decodes nothing and returns the number it was given as text.
-// It sits in the namespace of its only caller.
+// Its callers in the server connector import its namespace.
 using System.Globalization;
 
-namespace Velrinex.Client.Common.ServerConnector
+namespace StringHolders
 {
     public static class Communication
     {

@@ -1,8 +1,8 @@
 // Stand-in for a hidden call holder (see StringHolders.csproj): callers write
 // Language.Strings.obj60.Replace(Communication.strArr0[number]). It decodes nothing: Replace hands
 // back what it was given.
-// It sits in the namespace of its only caller.
-namespace Velrinex.Client.Common.ServerConnector
+// Its callers in the server connector import its namespace.
+namespace StringHolders
 {
     public static class Language
     {

@@ -1,7 +1,7 @@
 // Stand-in for a hidden string lookup (see StringHolders.csproj): the server connector calls it as
 // S(number, key). It decodes nothing and returns the number it was given.
-// It sits in the namespace of its only caller.
-namespace Velrinex.Client.Common.ServerConnector
+// Its callers in the server connector import its namespace.
+namespace StringHolders
 {
     public static class ServerConnectorStrings
     {

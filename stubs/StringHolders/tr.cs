@@ -1,7 +1,7 @@
 // Stand-in for a hidden string table (see StringHolders.csproj): tr.Tables["key"] decodes nothing
 // and returns the key it was given.
-// It sits in the namespace of its only caller.
-namespace Velrinex.Client.Common.ServerConnector
+// Its callers in the server connector import its namespace.
+namespace StringHolders
 {
     public static class tr
     {
