@@ -21,12 +21,12 @@ namespace Velrinex.Client.Common.ServerConnector
 {
     public partial class ServerConnector : IServerConnector, IDisposable
     {
-        private async Task PluginObjectSendEvent(object sender, object tag, string name)
+        public async Task DoPluginEvent(object sender, object tag, string name)
         {
             // Only plugin objects whose infos list this event name are visited. ToList snapshots
             // both sequences, so a handler that changes the plugin or event collections cannot
             // break the loop.
-            foreach (var pluginobject in this.PluginObjects.Where(p => p.Infos.GetObjects().Contains(name)).ToList())
+            foreach (var pluginobject in this.PluginObjects.Where(p => p.Events.Any(evt => evt.Name == name)).ToList())
                 foreach (var eventItem in pluginobject.Events.Where(evt => evt.Name == name).ToList())
                 {
                     // Sender and Tag are written onto the shared event item before each call, so a
@@ -61,7 +61,7 @@ namespace Velrinex.Client.Common.ServerConnector
             return await this.EditUpdateRecord(objectName, recordGuid, fields, null, fromSynchronization);
         }
 
-        public async Task<string> DoProcess(string objectName, string processName, cProcessParameters parameters)
+        public async Task<string> DoObjectProcess(string objectName, string processName, cProcessParameters parameters)
         {
             var method = new Json.Json().GetMethodDoObjectProcess(this.ActiveJSONVersion, objectName, processName, parameters);
             // Processes use their own timeout, TimeoutProcess.

@@ -10,19 +10,19 @@ using System.Linq;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.IO;
 using System.Runtime.CompilerServices;
+using StringHolders;
 
 namespace Velrinex.Client.Common.ServerConnector;
 
-[UsedByPluginsAttribute]
 public partial class ServerConnector : IServerConnector, IDisposable
 {
-    async Task<string> IServerConnector.GetDatabaseObjectNameFromDatabaseObjectGUID(string databaseObjectName, string field)
+    private async Task<string> GetDatabaseObjectFieldGUIDInternal(string databaseObjectName, string field)
     {
         cFilter filter = new();
         // Both comparisons go into the same filter together with the object GUID derived from the
         // given name.
-        filter.Comparisons.Add(new cFilterComparison(Language.Strings.obj60.Replace(Communication.strArr0[7926]), eFieldComparison.eEqual, this.GetDatabaseObjectGUID(databaseObjectName)));
-        filter.Comparisons.Add(new cFilterComparison(Language.Strings.obj60.Replace(Communication.strArr0[6506]), eFieldComparison.eEqual, field));
+        filter.Comparisons.Add(new cFilterComparison(Language.Strings.obj60.Replace(Communication.strArr0[7926]), eFieldComparison.Equal, this.GetDatabaseObjectGUID(databaseObjectName)));
+        filter.Comparisons.Add(new cFilterComparison(Language.Strings.obj60.Replace(Communication.strArr0[6506]), eFieldComparison.Equal, field));
         ServerConnectorDataTable table = new ServerConnectorDataTable(this, Language.Strings.obj60.Replace(Communication.strArr0[17424]));
         await table.Open(filter, null);
         string result = table.Fields.Item(Language.Strings.obj60.Replace(Communication.strArr0[6518])).Value.ToString();
@@ -30,7 +30,7 @@ public partial class ServerConnector : IServerConnector, IDisposable
         return result;
     }
 
-    async Task<string> IServerConnector.GetFieldNameWithoutParentChain(string fieldName, string baseDatabaseObject)
+    private async Task<string> GetDatabaseObjectNameInternal(string fieldName, string baseDatabaseObject)
     {
         string text = baseDatabaseObject;
         if (fieldName.Contains(Language.Strings.obj60.Replace(Communication.strArr0[17274])))
@@ -46,7 +46,7 @@ public partial class ServerConnector : IServerConnector, IDisposable
         return text;
     }
 
-    async Task<string> IServerConnector.GetRandomCommandLineArguments(string databaseObjectName)
+    private async Task<string> GetDocumentsChildDatabaseObjectInternal(string databaseObjectName)
     {
         string returnArgument = string.Empty;
         Velrinex.Database.cChildDatabaseObjects childObjects = await this.GetObjectChildDatabaseObjects(databaseObjectName);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Velrinex.Client.Common.DataLayer.CatalogCache;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Json;
@@ -25,7 +24,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// Resolves a possibly dotted field path across linked database objects, copying caption,
         /// link, type and control type of the last segment.
         /// </summary>
-        private async Task<MField> GetFieldWithObjectFields(string databaseObjectName, string fieldName, MField field)
+        private async Task<MField> GetFieldInDatabaseObjectInternal(string databaseObjectName, string fieldName, MField field)
         {
             int nPos;
 
@@ -47,7 +46,7 @@ namespace Velrinex.Client.Common.ServerConnector
                 // the starting point.
                 if (result == null)
                 {
-                    result = new MField(fieldName, eFieldType.eObject);
+                    result = new MField(fieldName, eFieldType.Object);
                 }
 
                 // A leading dot gives nPos 0 and falls through to the whole-name lookup below.
@@ -198,29 +197,5 @@ namespace Velrinex.Client.Common.ServerConnector
         }
 
 
-        public async Task<string> GetGUIDOfDatabaseObjectKey(string key)
-        {
-            ServerConnectorDataTable DataTemp;
-
-            try
-            {
-                DataTemp = CatalogCache.GetObjectKey(key);
-            }
-            catch (Exception)
-            {
-                Log.Debug(this, "Could not get GUID by Key!");
-
-                // A failed cache lookup resynchronizes catalogs and keys once and retries; a
-                // second failure propagates.
-                await InitSyncObjectCatalogsAndKeys();
-
-                DataTemp = CatalogCache.GetObjectKey(key);
-            }
-
-            // A key with no cache entry maps to an empty string.
-            return DataTemp is not null
-                ? DataTemp.Item("e!databaseobject!guid").ToString()
-                : "";
-        }
     }
 }

@@ -2,7 +2,6 @@
 
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Base;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.Logging;
@@ -104,7 +103,7 @@ namespace Velrinex.Client.Common.ServerConnector
             }
         }//GetUserMappingData
 
-        public async Task InboxInsertRecordRelateTo(string? inboxGuid, string? toDatabaseObject, string? toRecordGuid, string? toRecordGuidField)
+        public async Task InboxObjectRelateTo(string? inboxGuid, string? toDatabaseObject, string? toRecordGuid, string? toRecordGuidField)
         {
             Json.Json json = new Json.Json();
             JsonMethod jm = json.GetMethodInboxObjectRelateTo(ActiveJSONVersion

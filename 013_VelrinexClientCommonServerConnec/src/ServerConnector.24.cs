@@ -1,4 +1,3 @@
-using Velrinex.Client.Common.DataLayer.ObjectModel;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
@@ -8,11 +7,8 @@ using Velrinex.Client.Common.ServerConnector.Exceptions;
 using System;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
-using Velrinex.Client.Common.ServerConnector.SystemRights;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Types;
-using Velrinex.Types.Tables;
-using Velrinex.Types.SystemKeys;
 using System.Diagnostics.CodeAnalysis;
 using Velrinex.Client.Common.Utils.AdminSettings;
 using SessionIdentifier = System.Guid;
@@ -26,7 +22,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// then loads field definitions. Throws on a server error or an expired password, and
         /// IsLoggedIn is not set in either case.
         /// </summary>
-        public async Task RegisterSession(string database, string automaticLogoffAfter, string username, string password, string language, string applicationType, Guid? sspiSessionId, Guid? clientGuid)
+        async Task RegisterSessionInternal(string database, string automaticLogoffAfter, string username, string password, string language, string applicationType, bool bFast = false, Guid? sspiSessionId = null, Guid? clientGuid = null)
         {
 
             ServerConnector serverDataProvider = this;
@@ -97,7 +93,7 @@ namespace Velrinex.Client.Common.ServerConnector
             // so none are reused from an earlier login.
             new JsonElement().ClearFieldDefinitions(serverDataProvider.SessionGUID);
 
-            if (serverDataProvider.IsFeatureSupported(Features.ObjectFieldDefinitions))
+            if (serverDataProvider.IsFeatureSupported(Features.GetFieldDefinitions))
             {
 
                 await serverDataProvider.GetFieldDefinitions();
@@ -137,7 +133,7 @@ namespace Velrinex.Client.Common.ServerConnector
             }
         }
 
-        public async Task EstablishSspiSession(string database, string automaticLogoffAfter, string language, string applicationType, Guid? clientGuid)
+        public async Task RegisterSessionWithSspi(string database, string automaticLogoffAfter, string language, string applicationType, Guid? clientGuid)
         {
 
             ServerConnector serverDataProvider = this;
@@ -149,7 +145,7 @@ namespace Velrinex.Client.Common.ServerConnector
 
             // The SSPI client drives the token exchange and calls this callback for each round. An
             // "ok" reply returns the server token, decoded from base64, to the client.
-            Guid sspiSessionId = await serverDataProvider.SspiClient.EstablishSspiSession((Func<Guid, byte[], Task<byte[]>>)(async (sessionId, token) =>
+            Guid sspiSessionId = await serverDataProvider.SspiSessionBuilder.EstablishSspiSession((Func<Guid, byte[], Task<byte[]>>)(async (sessionId, token) =>
             {
                 JsonMethod m = new Velrinex.Client.Common.Json.Json().GetMethodEstablishSspiSession(serverDataProvider.ActiveJSONVersion, sessionId, token);
 

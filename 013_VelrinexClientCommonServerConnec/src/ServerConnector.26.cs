@@ -1,17 +1,13 @@
-using Velrinex.Client.Common.Abstraction;
-using Velrinex.Client.Common.ApplicationHandler;
-using Velrinex.Client.Common.BusyHandler;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Localization;
-using Velrinex.Client.Common.ProgressIndicator;
 using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.ServerConnector.Entities;
-using Velrinex.Client.Common.ServerService;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Database;
+using Velrinex.Database.ExtensionMethods;
 using Velrinex.Types;
 using Newtonsoft.Json;
 using System;
@@ -106,9 +102,9 @@ namespace Velrinex.Client.Common.ServerConnector
                                                    type: fieldType,
                                                    length: (short)(long)fieldElement.Elements.Item(Constants.JSON_PARAM_LENGTH).Value,
                                                    controlType: controlType,
-                                                   readOnly: (bool)fieldElement.Elements.Item(Constants.JSON_PARAM_READONLY).Value,
+                                                   Protected: (bool)fieldElement.Elements.Item(Constants.JSON_PARAM_READONLY).Value,
                                                    required: (bool)fieldElement.Elements.Item(Constants.JSON_PARAM_REQUIRED).Value,
-                                                   uniqueIndexField: (bool)fieldElement.Elements.Item(Constants.JSON_PARAM_UNIQUEKEY).Value)
+                                                   events: (bool)fieldElement.Elements.Item(Constants.JSON_PARAM_UNIQUEKEY).Value)
                                 {
                                     LinkDatabaseObject =
                                         fieldElement.Elements.Item(Constants.JSON_PARAM_LINKDATABASEOBJECT).Value.ToString(),

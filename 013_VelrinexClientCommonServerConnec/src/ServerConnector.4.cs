@@ -7,8 +7,6 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Xml;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.DataLayer.Entities.Adressen;
-using Velrinex.Client.Common.DataLayer.Plugin;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.Logging;
@@ -17,13 +15,8 @@ using Velrinex.Client.Common.Utils.Interfaces;
 using Newtonsoft.Json;
 using Formatting = Newtonsoft.Json.Formatting;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayer.Query.Interfaces;
-using Velrinex.Client.Common.DataLayer.Settings;
-using Velrinex.Client.Common.DataLayer.Transport;
 using Velrinex.Client.Common.Indexing;
 using Velrinex.Client.Common.Json;
-using Velrinex.Client.Common.DataLayer.Entities;
-using Velrinex.Client.Common.DataLayer.Enums;
 using Velrinex.Types;
 
 namespace Velrinex.Client.Common.ServerConnector
@@ -148,13 +141,13 @@ namespace Velrinex.Client.Common.ServerConnector
 
         public ILocalDatabaseConnection LocalDatabaseConnection
         {
-            get { return A4g8Ub2y5m; }
-            set { A4g8Ub2y5m = value; }
+            get { return _lastServerAccessDatabaseObject; }
+            set { _lastServerAccessDatabaseObject = value; }
         }
         public ILoginData LoginData
         {
-            get { return zQv8A8OB5X; }
-            set { zQv8A8OB5X = value; }
+            get { return _loginData; }
+            set { _loginData = value; }
         }
         public bool IsOffline
         {
@@ -170,26 +163,13 @@ namespace Velrinex.Client.Common.ServerConnector
         }
         public IPluginObjects PluginObjects
         {
-            get { return brM886U9px; }
-            set { brM886U9px = value; }
+            get { return _pluginObjects; }
+            set { _pluginObjects = value; }
         }
         #endregion
-        public async Task RefreshDatabaseObjectIndex(string databaseObjectName, DateTime fromDate, DateTime toDate)
-        {
-            if (IsOffline)
-                return;
-        }
 
 
 
-
-        public async Task GetFieldDefinitions()
-        {
-
-        }
-        public async Task GetServerInfo()
-        {
-        }
 
         public async Task RegisterSession(string database, string automaticLogoffAfter, string username, string password, string language,
             string applicationType, Guid? clientGuid)
@@ -205,34 +185,9 @@ namespace Velrinex.Client.Common.ServerConnector
         {
             await RegisterSessionInternal(database, automaticLogoffAfter, username, password, language, applicationType, false, null, clientGuid);
         }
-        public async Task RegisterSessionWithSspi(string database, string automaticLogoffAfter, string language,
-            string applicationType, Guid? clientGuid)
-        {
-
-            // Username and password are passed as null. The session comes from the SSPI session
-            // already opened on the local database, so LocalDatabaseConnection and its Database
-            // must be set first.
-            await RegisterSessionInternal(database, automaticLogoffAfter, null, null, language, applicationType, false, LocalDatabaseConnection.Database.LocalSspiOpenedSession, clientGuid);
-        }
-        async Task RegisterSessionInternal(string database, string automaticLogoffAfter, string username, string password, string language,
-            string applicationType, bool bFast = false, Guid? sspiSessionId = null, Guid? clientGuid = null)
-        {
-
-        }
 
         #region SimpleSQLStuff
 
-        public async Task<bool> SaveDatabaseObjectDesignByNameSetting(string databaseObjectName, bool forApplicationType, string name, string typeName, string value)
-        {
-            return true;
-        }
-
-        public async Task SaveDatabaseObjectDesignSetting(string databaseObjectName, bool forApplicationType, bool forUser, string typeName, string value, string reference)
-        {
-        }
-        public async Task SaveGlobalDesignByNameSetting(string name, string typeName, string value)
-        {
-        }
         #endregion
         public void SaveLoginData(ILoginData ld)
         {
@@ -291,8 +246,8 @@ namespace Velrinex.Client.Common.ServerConnector
 
         public ITcpConnector Server
         {
-            get { return apm8hU6XCf; }
-            set { apm8hU6XCf = value; }
+            get { return _server; }
+            set { _server = value; }
         }
     }
 }

@@ -1,4 +1,3 @@
-using Velrinex.Client.Common.Database;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,24 +6,19 @@ using System.Linq;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Threading;
 using Velrinex.Database;
 using cFilterComparison = Velrinex.Database.cFilterComparison;
 using cFilter = Velrinex.Database.cFilter;
-using cTools = Velrinex.Client.Common.Database.cTools;
 using Velrinex.Types;
 using System.Xml.Serialization;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.IO.Interfaces;
 using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.ServerConnector.Entities;
-using Velrinex.Client.Common.ServerConnector.Types;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Interfaces;
 using Velrinex.Client.Common.Utils.Timer;
-using DBNull = Velrinex.Types.DBNull;
 
 namespace Velrinex.Client.Common.ServerConnector
 {
@@ -32,16 +26,16 @@ namespace Velrinex.Client.Common.ServerConnector
     {
         public IServiceClient ServiceClient
         {
-            get => hvM8tmevQV;
-            set => hvM8tmevQV = value;
+            get => localServiceClient;
+            set => localServiceClient = value;
         }
 
         public async Task<string> GetServerVersion()
         {
             // This call is awaited before the client info is read, and the version comes from that
             // info.
-            await ServiceClient.Jpg6rFnvYCoAN45HIC();
-            var clientInfo = await ServiceClient.DlmhO9F3Ayt();
+            var method = new GetServerVersionMethod();
+            var clientInfo = method.ProcessResult(await DoMethod(SessionGUID, method.GetMethodCallParams().Name, method.GetMethodCallParams().Data));
             return clientInfo.ServerVersion.ToString();
         }
 
@@ -117,185 +111,21 @@ namespace Velrinex.Client.Common.ServerConnector
             }
         }
 
-        public async Task SwitchClient(string clientGuid, bool updateUsersTable)
-        {
-            // The timezone is only taken over when the scalar comes back as an int; any other
-            // result leaves the current value.
-            var data = await cTools.ExecuteScalar("select max(processtime) from serverte");
-
-            if (data is int timezone)
-                cTools.Timezone = timezone;
-
-            // Without updateUsersTable only the timezone is refreshed.
-            if (updateUsersTable == false)
-                return;
-
-            var dnValue = Velrinex.Client.Common.DataLayer.Factory.DBNull().Value;
-            var cClient = await ServiceClient.FLBSmoZrAoj(clientGuid, true);
-            // If the server returns no client for the guid, nothing is written.
-            if (cClient == null)
-                return;
-
-            try
-            {
-                // The application type keeps this default, and the device type stays empty, unless
-                // the user row exists and has a non-empty value in the checked field.
-                string applicationType = PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9008),
-                    deviceType = string.Empty;
-                {
-                    DatabaseObject dboClient = null,
-                        dboUser = await LoadDatabaseObject(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10746));
-
-                    if (dboUser.MoveFirst())
-                    {
-                        if (dboUser.GetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(6534)) != string.Empty)
-                        {
-                            dboClient = dboUser.GetChildrenListItem(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(7696));
-                            applicationType = dboUser.GetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(6950));
-                            deviceType = dboClient.GetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10778));
-                        }
-                        dboUser.Update();
-                    }
-
-                    // Both objects are destroyed even when no row was found; the client object may
-                    // still be null here.
-                    dboUser.Destroy();
-                    dboClient?.Destroy();
-                }
-
-                cFilter filter = new cFilter();
-                filter.Add(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(5996),
-                    eFieldComparison.Equal,
-                    SessionGUID);
-                DatabaseObject dboClients = await LoadDatabaseObject(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(2090),
-                    filter);
-                // The session's row is written only if it already exists; nothing is inserted when
-                // the filter finds no row.
-                if (dboClients.MoveFirst())
-                {
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10738),
-                        cClient.DeviceId.ToString());
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10770),
-                        DeviceName);
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10394),
-                        Environment.UserName);
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10786),
-                        deviceType);
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10818),
-                        applicationType);
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10442), 0.ToString());
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(1464),
-                        dnValue.ToString());
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(298), SessionGUID);
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(5996), SessionGUID);
-                    dboClients.SetString(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10826),
-                        dnValue.ToString());
-
-                    dboClients.Update();
-                }
-
-                dboClients.Destroy();
-
-                await cTools.GetList(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9962),
-                    PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(2090),
-                    PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9506));
-            }
-            catch (Exception exc)
-            {
-                // Any failure while updating the tables is logged and swallowed, so callers cannot
-                // tell whether the switch wrote anything.
-                Log.Error(this, exc);
-            }
-            return;
-        }
-
         public void Synchronize() { }
 
-        public async Task UpdateDatabaseObjectDesignByNameSetting(string databaseObjectName, bool forApplicationType, string name, string typeName, string value)
-        {
-            var designByNameId = await GetDesignbyNameId(new TableFieldName(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(1672),
-                PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(2090)), databaseObjectName, forApplicationType);
-            // int.MinValue from the lookup means no design entry exists yet, so a new entry is
-            // added instead of an update.
-            if (designByNameId != int.MinValue)
-                await UpdateEntry(new TableFieldName(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9946), PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(1672)),
-                    new Dictionary<string, string>
-                    {
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(1672),
-                            designByNameId.ToString()
-                        },
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9946),
-                            name
-                        }
-                    },
-                    new Dictionary<string, string>
-                    {
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9978),
-                            typeName
-                        },
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10810),
-                            value
-                        }
-                    });
-            else
-                await AddEntry(new TableFieldName(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9946), PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(1672)),
-                    new Dictionary<string, string>
-                    {
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9946),
-                            name
-                        }
-                    },
-                    new Dictionary<string, string>
-                    {
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(1672),
-                            designByNameId.ToString()
-                        },
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(9978),
-                            typeName
-                        },
-                        {
-                            PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(10810),
-                            value
-                        }
-                    });
-            return;
-        }
+        public TimeSpan TimeoutProcess => DOLongRunningPluginTimeout;
 
-        public async Task UpdateUserAccountSettings(string oldPassword, string newPassword)
-        {
-            int userId = await ServiceClient.Z6K7C6sNu9YPQ9glCV6(oldPassword, newPassword);
-            // A user id of -1 is the server's failure signal and is turned into a ServerException.
-            if (userId == -1)
-                throw new ServerException(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(8216));
-        }
+        public TimeSpan TimeoutAction => DODefaultTimeout;
 
-        public async Task<bool> ComparePasswords(string password)
-        {
-            var result = await ServiceClient.QEwUNE5uXAlMMobRTrA(password);
-            // Anything that is not a bool, including null, counts as no match.
-            return result as bool? != null && (bool)result;
-        }
+        public TimeSpan TimeoutDocumentUpload => DOLongTimeout;
 
-        public TimeSpan TimeoutProcess => bJnA7YPVll;
+        public TimeSpan TimeoutDocumentDownload => DOLongTimeout;
 
-        public TimeSpan TimeoutAction => JNwAaO0V8C;
+        public TimeSpan TimeoutDeleteRecord => DODefaultTimeout;
 
-        public TimeSpan TimeoutDocumentUpload => tibAnV3JVD;
+        public TimeSpan TimeoutReports => DOLongTimeout;
 
-        public TimeSpan TimeoutDocumentDownload => BqqAEkaC8g;
-
-        public TimeSpan TimeoutDeleteRecord => SalAgBsa8R;
-
-        public TimeSpan TimeoutReports => STtAumsJpT;
-
-        public TimeSpan TimeoutWorkflowStates => qolALVqy8X;
+        public TimeSpan TimeoutWorkflowStates => DODefaultTimeout;
 
         /// <summary>
         /// Convert DbType to bool- value
@@ -352,11 +182,11 @@ namespace Velrinex.Client.Common.ServerConnector
                             newComparison = comparison;
                         }
                     }
-                    else if (comparison.Comparison == eFieldComparison.IsNull)
+                    else if (comparison.Comparison == eFieldComparison.IsEmpty)
                     {
                         newComparison = comparison;
                     }
-                    else if (comparison.Comparison == eFieldComparison.IsNotNull)
+                    else if (comparison.Comparison == eFieldComparison.IsNotEmpty)
                     {
                         newComparison = comparison;
                     }
@@ -503,11 +333,11 @@ namespace Velrinex.Client.Common.ServerConnector
         private void StartUpdateTimer()
         {
             // The timer is created only once; later calls leave the running timer alone.
-            if (Upd8jCjeUW == null)
+            if (checkLoginThread == null)
             {
                 // Fires every second and keeps repeating.
-                Upd8jCjeUW = new Timer(1000) { AutoReset = true, Enabled = true };
-                Upd8jCjeUW.Elapsed += OnUpdateTimerElapsed;
+                checkLoginThread = new Timer(1000) { AutoReset = true, Enabled = true };
+                checkLoginThread.Elapsed += OnUpdateTimerElapsed;
             }
         }
 

@@ -9,22 +9,13 @@ using System.Threading.Tasks;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Types;
-using Velrinex.Client.Common.DataLayer.ExceptionMessages;
-using Velrinex.Client.Common.ServerConnector.Methods.GetAdminSettings;
-using Velrinex.Client.Common.ServerConnector.Methods.GetLanguageDictionaries;
-using Velrinex.Client.Common.ServerConnector.Methods.GetLanguageDictionary;
-using Velrinex.Client.Common.ServerConnector.Methods.GetTranslation;
-using Velrinex.Client.Common.ServerConnector.Methods.SaveAdminSettings;
 using Velrinex.Client.Common.ServerConnector.SqlClient;
 using Velrinex.Client.Common.Utils;
-using IVelrinexConnectable = Velrinex.Client.Common.DataLayer.ServerClasses.IVelrinexConnectable;
 using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.Indexing;
 using Velrinex.Client.Common.DataLayer.Json;
 using Velrinex.Types.UserMapping;
 using Velrinex.Client.Common.Utils.AdminSettings;
-using Velrinex.Client.Common.ServerConnector.Methods.GetUserMappingData;
-using Velrinex.Client.Common.ServerConnector.Methods.SaveUserMapping;
 using Velrinex.Client.Common.ServerConnector.Entities;
 using Velrinex.Database;
 
@@ -104,19 +95,19 @@ namespace Velrinex.Client.Common.ServerConnector
     public void Dispose()
     {
       // Stop the timer and unhook the handler before disposing it, so no further
-      // UpdateTimer_Elapsed call runs against a connector being torn down.
-      if (Upd8jCjeUW != null)
+      // OnUpdateTimerElapsed call runs against a connector being torn down.
+      if (checkLoginThread != null)
       {
-        Upd8jCjeUW.Stop();
-        Upd8jCjeUW.Elapsed -= UpdateTimer_Elapsed;
+        checkLoginThread.Stop();
+        checkLoginThread.Elapsed -= OnUpdateTimerElapsed;
       }
 
       // Copy the field to a local so the dispose works on one reference even if the field is
       // reassigned meanwhile; the field is nulled afterwards so a second Dispose skips the timer.
-      var timerTmp = Upd8jCjeUW;
+      var timerTmp = checkLoginThread;
       if (timerTmp != null)
         timerTmp.Dispose();
-      Upd8jCjeUW = null;
+      checkLoginThread = null;
 
       // Clear this connector's cached object fields so a later lookup does not see stale entries
       // after shutdown.
@@ -136,24 +127,12 @@ namespace Velrinex.Client.Common.ServerConnector
 
     #region IServerConnector Members
 
-    public async Task ExecuteAsync(params IServerMethod[] methods)
-    {
-    }
-
     #endregion
-
-    public async Task<UserMappingData> GetUserMappingData()
-    {
-      GetUserMappingDataMethod method = new GetUserMappingDataMethod();
-      // Runs synchronously and casts the result, so the method completes before the returned task
-      // does.
-      return (UserMappingData)ExecuteMethod(method);
-    }
 
     static ServerConnector()
     {
-      uqXAkSSC8n = DateTime.MinValue;
-      SEYAYpXwRS = new object();
+      IsNetworkAvailableLastServerCheck = DateTime.MinValue;
+      IsNetworkAvailableLockObject = new object();
       serverCalls = 0;
     }
 
