@@ -8,6 +8,10 @@ namespace Velrinex.Types
     /// </summary>
     public enum eFieldType
     {
+        /// <summary>
+        /// No type assigned yet (a column description before its field is known).
+        /// </summary>
+        Invalid = -1,
         GUID = 0,
         Text = 1,
         Memo,

@@ -24,7 +24,7 @@ namespace Velrinex.Client.Common.DetailView
                 RName = $"{FName}{Idx}";
                 Idx++;
             } 
-            while (design.views?.FirstOrDefault(j => string.Equals(RName, j.name, StringComparison.OrdinalIgnoreCase)) != null);
+            while (design.Controls?.FirstOrDefault(j => string.Equals(RName, j.Name, StringComparison.OrdinalIgnoreCase)) != null);
 
             return RName;
         }
@@ -39,7 +39,7 @@ namespace Velrinex.Client.Common.DetailView
                 newControlName = $"{prefix}{iDx}";
                 iDx++;
             } 
-            while (design.views?.FirstOrDefault(json => string.Equals(newControlName, json.name, StringComparison.OrdinalIgnoreCase)) != null);
+            while (design.Controls?.FirstOrDefault(json => string.Equals(newControlName, json.Name, StringComparison.OrdinalIgnoreCase)) != null);
 
             return newControlName;
         }

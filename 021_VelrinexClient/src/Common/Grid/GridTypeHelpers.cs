@@ -18,14 +18,12 @@ namespace Velrinex.Client.Common.Grid
                 case GridType.Tile:
                 case GridType.ObjectInfo:
                     return eGridType.Normal;
-                // The names cross over: GridType.DropDown maps to eGridType.Selection, while
-                // GridType.Selection maps to eGridType.SingleSelection.
                 case GridType.DropDown:
-                    return eGridType.Selection;
+                    return eGridType.DropDown;
                 case GridType.Detail:
                     return eGridType.Detail;
                 case GridType.Selection:
-                    return eGridType.SingleSelection;
+                    return eGridType.Selection;
                 case GridType.MultiSelection:
                     return eGridType.MultiSelection;
                 case GridType.BI:
@@ -44,11 +42,11 @@ namespace Velrinex.Client.Common.Grid
             {
                 case eGridType.Normal:
                     return GridType.Normal;
-                case eGridType.Selection:
+                case eGridType.DropDown:
                     return GridType.DropDown;
                     case eGridType.Detail:
                     return GridType.Detail;
-                case eGridType.SingleSelection:
+                case eGridType.Selection:
                     return GridType.Selection;
                 case eGridType.MultiSelection:
                     return GridType.MultiSelection;

@@ -19,6 +19,7 @@ namespace Velrinex.Client.Common.Login
         private string _languageCode;
         private string _authenticationType;
         private string _companyClient;
+        private string _terminalName;
 
         public virtual string LoginInfoDisplayedName
         {
@@ -149,6 +150,18 @@ namespace Velrinex.Client.Common.Login
             }
         }
 
+        public virtual string TerminalName
+        {
+            get
+            {
+                return this._terminalName;
+            }
+            set
+            {
+                this._terminalName = value;
+            }
+        }
+
         public override string ToString()
         {
             return this.LoginInfoDisplayedName;
@@ -165,7 +178,7 @@ namespace Velrinex.Client.Common.Login
             if (this == obj) return true;
             // An exact type match is required, so a subclass instance never equals a LoginInfo,
             // even when its values match.
-            if (obj.GetType() != typeof(LoginInfo)) return false;
+            if (obj.GetType() != GetType()) return false;
             LoginInfo other = (LoginInfo)obj;
             // This compares the raw field, not the property, so a default name that has not been
             // read yet differs from one already stored. Database, password, language,

@@ -13,6 +13,8 @@ namespace Velrinex.Client.Common.Lua
         /// </summary>
         public const string LUALogPrefix = "[LUA]";
 
+        private static readonly global::Common.Logging.ILog Logger = global::Common.Logging.LogManager.GetLogger(typeof(LuaLogger));
+
         public void Debug(string message)
         {
             Logger.Debug(LUALogPrefix + " " + message);

@@ -47,7 +47,7 @@ namespace Velrinex.Client.Common.Models
         /// <param name="isActive">true if the events should not be fired</param>
         /// <returns>itself</returns>
         public IDisposable WithoutChangeNotifications( bool isActive)
-        { return this.Notifyer.WithoutNotifications(isActive); }
+        { return this.Notifyer.WithoutChangeNotifications(isActive); }
 
         /// <inheritdoc />
         public void AssignEventHandlersFrom(params NotifyPropertyChanged[] anotherInstances)

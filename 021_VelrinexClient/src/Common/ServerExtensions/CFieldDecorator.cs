@@ -80,107 +80,107 @@ namespace Velrinex.Client.Common.ServerExtensions
         {
             if (_core.Caption != _referenceClone.Caption)
             {
-                base.InvokePropertyChanged(nameof(Caption));
+                base.OnPropertyChanged(nameof(Caption));
             }
 
             if (_core.CaptionLong != _referenceClone.CaptionLong)
             {
-                InvokePropertyChanged(nameof(CaptionLong));
+                OnPropertyChanged(nameof(CaptionLong));
             }
 
             if (_core.Changed != _referenceClone.Changed)
             {
-                InvokePropertyChanged(nameof(Changed));
+                OnPropertyChanged(nameof(Changed));
             }
 
             if (_core.ControlReadOnly != _referenceClone.ControlReadOnly)
             {
-                InvokePropertyChanged(nameof(ControlReadOnly));
+                OnPropertyChanged(nameof(ControlReadOnly));
             }
                 
             if (_core.ControlType != _referenceClone.ControlType)
             {
-                InvokePropertyChanged(nameof(ControlType));
+                OnPropertyChanged(nameof(ControlType));
             }
 
             if (_core.ControlVisible != _referenceClone.ControlVisible)
             {
-                InvokePropertyChanged(nameof(ControlVisible));
+                OnPropertyChanged(nameof(ControlVisible));
             }
 
             if (_core.DecimalPlaces != _referenceClone.DecimalPlaces)
             {
-                InvokePropertyChanged(nameof(DecimalPlaces));
+                OnPropertyChanged(nameof(DecimalPlaces));
             }
 
             if (_core.Description !=    _referenceClone.Description)
             {
-                InvokePropertyChanged(nameof(Description));
+                OnPropertyChanged(nameof(Description));
             }
 
             if (_core.Events != _referenceClone.Events)
             {
-                InvokePropertyChanged(nameof(Events));
+                OnPropertyChanged(nameof(Events));
             }
 
             if (_core.ExistsInDatabase != _referenceClone.ExistsInDatabase)
             {
-                InvokePropertyChanged(nameof(ExistsInDatabase));
+                OnPropertyChanged(nameof(ExistsInDatabase));
             }
 
             if (_core.FilterField != _referenceClone.FilterField)
             {
-                InvokePropertyChanged(nameof(FilterField));
+                OnPropertyChanged(nameof(FilterField));
             }
 
             if (_core.IsIndexed != _referenceClone.IsIndexed)
             {
-                InvokePropertyChanged(nameof(IsIndexed));
+                OnPropertyChanged(nameof(IsIndexed));
             }
 
             if (_core.Length != _referenceClone.Length)
             {
-                InvokePropertyChanged(nameof(Length));
+                OnPropertyChanged(nameof(Length));
             }
 
             if (_core.LinkDatabaseObject != _referenceClone.LinkDatabaseObject)
             {
-                InvokePropertyChanged(nameof(LinkDatabaseObject));
+                OnPropertyChanged(nameof(LinkDatabaseObject));
             }
 
             if (_core.Name != _referenceClone.Name)
             {
-                InvokePropertyChanged(nameof(Name));
+                OnPropertyChanged(nameof(Name));
             }
 
             if (_core.Protected != _referenceClone.Protected)
             {
-                InvokePropertyChanged(nameof(Protected));
+                OnPropertyChanged(nameof(Protected));
             }
 
             if (_core.Required != _referenceClone.Required)
             {
-                InvokePropertyChanged(nameof(Required));
+                OnPropertyChanged(nameof(Required));
             }
 
             if (_core.ThousandSeparator != _referenceClone.ThousandSeparator)
             {
-                InvokePropertyChanged(nameof(ThousandSeparator));
+                OnPropertyChanged(nameof(ThousandSeparator));
             }
 
             if (_core.Type != _referenceClone.Type)
             {
-                InvokePropertyChanged(nameof(Type));
+                OnPropertyChanged(nameof(Type));
             }
                 
             if (_core.UniqueIndexField != _referenceClone.UniqueIndexField)
             {
-                InvokePropertyChanged(nameof(UniqueIndexField));
+                OnPropertyChanged(nameof(UniqueIndexField));
             }
                 
             if (_core.Value != _referenceClone.Value)
             {
-                InvokePropertyChanged(nameof(Value));
+                OnPropertyChanged(nameof(Value));
             }
 
             // The new snapshot is taken only after every announcement. Handlers therefore run
@@ -208,7 +208,7 @@ namespace Velrinex.Client.Common.ServerExtensions
         /// </summary>
         public CFieldDecorator GetParentFieldDecorator(IReadOnlyDictionary<string, CFieldDecorator> fieldDecorators)
         {
-            var name = _core.ParentName;
+            var name = _core.GetParentFieldName();
             return name == null ? null : fieldDecorators.TryFetchValueR(name, null);
         }
 

@@ -1,6 +1,5 @@
 using Velrinex.Client.Common.Utility.Helpers;
 using Velrinex.Database;
-using Order;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -15,14 +14,14 @@ namespace Velrinex.Client.Common.ServerExtensions
         /// </summary>
         public static IEnumerable<cField> GetParentFields(this cField field, cFields fields, bool rootLast = true)
         {
-            return GetParentFields(field.FullyQualifiedFieldName, (IReadOnlyDictionary<string, cField>)fields, rootLast);
+            return GetParentFields(field.Name, (IReadOnlyDictionary<string, cField>)fields, rootLast);
         }
         /// <summary>
         /// Splits fully qualified field name into its parents.
         /// </summary>
         public static IEnumerable<CFieldDecorator> GetParentFields(this CFieldDecorator field, IReadOnlyDictionary<string, CFieldDecorator> fields, bool rootLast = true)
         {
-            return GetParentFields(field.FullyQualifiedFieldName, (IReadOnlyDictionary<string, CFieldDecorator>)fields, rootLast);
+            return GetParentFields(field.Name, (IReadOnlyDictionary<string, CFieldDecorator>)fields, rootLast);
         }
         /// <summary>
         /// The object is cast to string, so anything else throws. A null dictionary yields an empty
@@ -42,7 +41,7 @@ namespace Velrinex.Client.Common.ServerExtensions
         /// Assumes fieldName is fully qualified.
         /// </summary>
         public static string GetParentFieldName(this cField field) =>
-            field.FullyQualifiedFieldName.GetParentFieldName();
+            field.Name.GetParentFieldName();
 
         /// <summary>
         /// Assumes fieldName is fully qualified.
@@ -55,7 +54,7 @@ namespace Velrinex.Client.Common.ServerExtensions
         /// </summary>
         public static IEnumerable<string> GetParentFieldNames(this cField field, bool rootLast=true)
         {
-            return field.FullyQualifiedFieldName.GetParentFieldNames(rootLast);
+            return field.Name.GetParentFieldNames(rootLast);
         }
         /// <summary>
         /// Splits fully qualified field name into its parents.
@@ -78,7 +77,7 @@ namespace Velrinex.Client.Common.ServerExtensions
         /// Assumes fieldName is fully qualified.
         /// </summary>
         public static string GetLeafFieldName(this cField field) =>
-            field.FullyQualifiedFieldName.GetLeafFieldName();
+            field.Name.GetLeafFieldName();
 
         /// <summary>
         /// Assumes fieldName is fully qualified.

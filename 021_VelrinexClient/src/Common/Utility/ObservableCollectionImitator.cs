@@ -27,8 +27,7 @@ namespace Velrinex.Client.Common.Utility
     {     
 
         /// <summary>
-        /// Passed as the sender to every handler. Its setter is private and unused here, so
-        /// handlers receive null.
+        /// Passed as the sender to every handler: the collection given to the constructor.
         /// </summary>
         private Object? _sender = null;
         public Object? Sender { 
@@ -50,9 +49,15 @@ namespace Velrinex.Client.Common.Utility
 
 
         /// <summary>
-        /// Starts false, so no notification is raised until a caller sets IsEnabled to true.
+        /// Starts false; the constructor turns it on, and a pause (WithPause) turns it off.
         /// </summary>
         private bool _isEnabled = false;
+
+        public ObservableCollectionImitator(Object? sender)
+        {
+            Sender = sender;
+            IsEnabled = true;
+        }
 
 
         public bool IsEnabled

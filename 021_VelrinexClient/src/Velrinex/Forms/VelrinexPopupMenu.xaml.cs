@@ -117,8 +117,8 @@ namespace Velrinex.Forms
             {
                 var ea = new PopupMenuDoMethodEventArgs
                         {
-                            Header = item.Header,
-                            Tag = item.Tag
+                            MethodHeader = item.Header,
+                            MethodTag = item.Tag
                         };
 
                 dme(this, ea);
@@ -159,9 +159,9 @@ namespace Velrinex.Forms
             {
                 var ea = new PopupMenuDoMethodEventArgs
                         {
-                            Header = item.Header,
-                            Tag = item.Tag,
-                            Name = item.Name
+                            MethodHeader = item.Header,
+                            MethodTag = item.Tag,
+                            MethodName = item.Name
                         };
 
                 dme(this, ea);

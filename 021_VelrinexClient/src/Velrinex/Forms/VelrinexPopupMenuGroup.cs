@@ -7,8 +7,10 @@ namespace Velrinex.Forms
     {
         string name;
         string internalName;
+        string header;
 
         public string Name { get => name; set => name = value; }
         public string InternalName { get => internalName; set => internalName = value; }
+        public string Header { get => header; set => header = value; }
     }
 }

@@ -12,12 +12,17 @@ namespace Velrinex.Forms
         string shortKey;
         object tag;
         string header;
+        string realHeader;
 
         public VelrinexPopupMenuGroup Group { get => group; set => group = value; }
         public string Name { get => name; set => name = value; }
         public string ShortKey { get => shortKey; set => shortKey = value; }
         public object Tag { get => tag; set => tag = value; }
         public string Header { get => header; set => header = value; }
+        /// <summary>
+        /// The shortcut letter of the entry, taken from its header.
+        /// </summary>
+        public string RealHeader { get => realHeader; set => realHeader = value; }
     }
 
     /// <summary>

@@ -26,7 +26,7 @@ namespace Velrinex.Client.Common.Grid.ColumnViewModels
                 if (_displayName != value)
                 {
                     _displayName = value;
-                    RaisePropertyChanged(nameof(DisplayName));
+                    OnPropertyChanged(nameof(DisplayName));
                 }
             }
         }
@@ -44,7 +44,7 @@ namespace Velrinex.Client.Common.Grid.ColumnViewModels
                 if (_fieldName != value)
                 {
                     _fieldName = value;
-                    RaisePropertyChanged(nameof(FieldName));
+                    OnPropertyChanged(nameof(FieldName));
                 }
             }
         }
@@ -65,7 +65,7 @@ namespace Velrinex.Client.Common.Grid.ColumnViewModels
                 if (_fieldType != value)
                 {
                     _fieldType = value;
-                    RaisePropertyChanged(nameof(FieldType));
+                    OnPropertyChanged(nameof(FieldType));
                 }
             }
         }
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Common.Grid.ColumnViewModels
                 if (_formatString != value)
                 {
                     _formatString = value;
-                    RaisePropertyChanged(nameof(FormatString));
+                    OnPropertyChanged(nameof(FormatString));
                 }
             }
         }
@@ -101,7 +101,7 @@ namespace Velrinex.Client.Common.Grid.ColumnViewModels
                 if (_horizontalAlignment != value)
                 {
                     _horizontalAlignment = value;
-                    RaisePropertyChanged(nameof(HorizontalAlignment));
+                    OnPropertyChanged(nameof(HorizontalAlignment));
                 }
             }
         }
@@ -119,7 +119,7 @@ namespace Velrinex.Client.Common.Grid.ColumnViewModels
                 if (_isVisible != value)
                 {
                     _isVisible = value;
-                    RaisePropertyChanged(nameof(IsVisible));
+                    OnPropertyChanged(nameof(IsVisible));
                 }
             }
         }
@@ -140,7 +140,7 @@ namespace Velrinex.Client.Common.Grid.ColumnViewModels
                 if (_visibleIndex != value)
                 {
                     _visibleIndex = value;
-                    RaisePropertyChanged(nameof(VisibleIndex));
+                    OnPropertyChanged(nameof(VisibleIndex));
                 }
             }
         }
@@ -164,7 +164,7 @@ namespace Velrinex.Client.Common.Grid.ColumnViewModels
                 if (Math.Abs(_width - value) > 0.001)
                 {
                     _width = value;
-                    RaisePropertyChanged(nameof(Width));
+                    OnPropertyChanged(nameof(Width));
                 }
             }
         }

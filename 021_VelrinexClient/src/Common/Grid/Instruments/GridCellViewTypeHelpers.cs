@@ -14,12 +14,12 @@ public static class GridCellViewTypeHelpers
         eFieldType.Image => GridCellViewType.ImageView,
 
         eFieldType.Time or eFieldType.DateTime or eFieldType.Date => GridCellViewType.DateTime,
-        eFieldType.Duration => GridCellViewType.TimeSpan,
+        eFieldType.TimeSpan => GridCellViewType.TimeSpan,
 
-        eFieldType.Integer or eFieldType.Float or eFieldType.Money or eFieldType.Percentage or eFieldType.Vat => GridCellViewType.Number,
+        eFieldType.SmallInt or eFieldType.Integer or eFieldType.Long or eFieldType.Double => GridCellViewType.Number,
 
-        eFieldType.Text or eFieldType.NarrowText => GridCellViewType.TextField,
-        eFieldType.LongText or eFieldType.MemoText => GridCellViewType.TextArea,
+        eFieldType.Text => GridCellViewType.TextField,
+        eFieldType.Memo => GridCellViewType.TextArea,
 
         _ => GridCellViewType.None,
     };

@@ -1,4 +1,5 @@
 using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.Grid.Utilities;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Types;
 using System;
@@ -101,7 +102,7 @@ public class GridDataRow : IDataRow
         /// conversion until the field is invalidated.
         /// </summary>
         public object this[IGridFieldDataProvider gridColumn] => Data.TryGetValue(gridColumn.FieldName, out var res) ? res : DoConversion(gridColumn);
-        protected override object DoConversion(IGridFieldDataProvider gridColumn) => Data[gridColumn.FieldName] = DataTypeHelpers.Convert<object>(GridDataRow.Core[gridColumn.FieldName], gridColumn);
+        protected override object DoConversion(IGridFieldDataProvider gridColumn) => Data[gridColumn.FieldName] = GridDataRow.Core[gridColumn.FieldName].ConvertValue(gridColumn);
     }
     public class DisplayValueClass : ValueHelperBase
     {
@@ -111,7 +112,7 @@ public class GridDataRow : IDataRow
         /// Display text is built from the cached converted value, so a miss here may also fill the
         /// converted cache; the result is stored under the same field name.
         /// </summary>
-        protected override object DoConversion(IGridFieldDataProvider gridColumn) => GridDataRow.ConvertedValues[gridColumn].Value2String(gridColumn, null, false).Let(res => Data[gridColumn.FieldName] = res);
+        protected override object DoConversion(IGridFieldDataProvider gridColumn) => GridDataRow.ConvertedValues[gridColumn].ToDisplayValue(gridColumn, null, false).Let(res => Data[gridColumn.FieldName] = res);
     }
     #endregion
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Velrinex.Client.Common.Grid.Instruments;
+using Velrinex.Client.Common.Logging;
 using System.Runtime.CompilerServices;
 using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Types;
@@ -13,12 +14,12 @@ namespace Velrinex.Client.Common.Grid.Utilities
 
 		public static object? ConvertValue(this object? objValue, IGridFieldDataProvider? gridColumn)
 		{
-			return ConvertValueImpl(objValue, gridColumn.CellViewType(), gridColumn.FieldType(), gridColumn);
+			return ConvertValueImpl(objValue, gridColumn.CellViewType, gridColumn.FieldType, gridColumn);
 		}
 
 		public static object? ConvertValue(this object objValue, eFieldType fieldType)
 		{
-			return ConvertValueImpl(objValue, fieldType.ToCellViewType(), fieldType);
+			return ConvertValueImpl(objValue, fieldType.ToGridCellViewType(), fieldType);
 		}
 
 		public static object? ConvertValue(this object objValue, GridCellViewType cellViewType, eFieldType fieldType)
@@ -79,7 +80,7 @@ namespace Velrinex.Client.Common.Grid.Utilities
 
 		private static double ConvertToNumbervalue(object objValue, eFieldType fieldType)
 		{
-			if (fieldType == eFieldType.TypeDouble)
+			if (fieldType == eFieldType.Double)
 			{
 				return Convert.ToDouble(objValue);
 			}
@@ -98,7 +99,7 @@ namespace Velrinex.Client.Common.Grid.Utilities
 				{
 					retVal = (TimeSpan)objValue;
 				}
-				else if (objValue.IsNumeric(null, true))
+				else if (objValue.GetType().IsNumeric(null, true))
 				{
 					// Numeric input is read as milliseconds: 90000 becomes 00:01:30.
 					retVal = TimeSpan.FromMilliseconds(Convert.ToDouble(objValue));
@@ -155,14 +156,14 @@ namespace Velrinex.Client.Common.Grid.Utilities
 			}
 			// A format passed by the caller takes priority; only a null or empty one falls back to
 			// the column's display format.
-			displayFormat = string.IsNullOrEmpty(displayFormat) ? gridColumn.DisplayFormat() : displayFormat;
+			displayFormat = string.IsNullOrEmpty(displayFormat) ? gridColumn.DisplayFormat : displayFormat;
 
 			string retVal = string.Empty;
 			try
 			{
 				if (objValue is not null && !(objValue is string && string.IsNullOrEmpty((string)objValue)))
 				{
-					switch (gridColumn.CellViewType())
+					switch (gridColumn.CellViewType)
 					{
 						case GridCellViewType.TextField:
 						case GridCellViewType.TextArea:
@@ -210,7 +211,7 @@ namespace Velrinex.Client.Common.Grid.Utilities
 				// Only a null format falls back to the field-type formatter; for field types other
 				// than date, time or datetime that formatter is empty, which gives DateTime's
 				// general format.
-				displayFormat = displayFormat ?? GetDateTimeFormatter(gridColumn.FieldType());
+				displayFormat = displayFormat ?? GetDateTimeFormatter(gridColumn.FieldType);
 				// The value must already be a DateTime; other types throw here, are logged, and
 				// yield an empty string.
 				DateTime val = (DateTime)objValue;
@@ -228,7 +229,7 @@ namespace Velrinex.Client.Common.Grid.Utilities
 			string retVal = string.Empty;
 			try
 			{
-				if (gridColumn.FieldType() == eFieldType.TypeDouble)
+				if (gridColumn.FieldType == eFieldType.Double)
 				{
 					double val = Convert.ToDouble(objValue);
 					displayFormat = displayFormat ?? GetFloatFormatter(gridColumn);
@@ -288,11 +289,11 @@ namespace Velrinex.Client.Common.Grid.Utilities
 
 		public static string GetDateTimeFormatter(eFieldType eFieldType)
 		{
-			if (eFieldType == eFieldType.TypeDate)
+			if (eFieldType == eFieldType.Date)
 				return "d.M.yyyy";
-			if (eFieldType == eFieldType.TypeTime)
+			if (eFieldType == eFieldType.Time)
 				return "HH:mm:ss.fff";
-			if (eFieldType == eFieldType.TypeDateTime)
+			if (eFieldType == eFieldType.DateTime)
 				return "d.M.yyyy HH:mm:ss";
 			return string.Empty;
 		}
@@ -301,7 +302,7 @@ namespace Velrinex.Client.Common.Grid.Utilities
 		{
 			// Uses the field's decimal count, or 2 when there is none, so 3 decimals gives "F3"
 			// and 1.5 shows as "1.500".
-			string retVal = "F" + (gridColumn.QField()?.FiDecimals ?? 2);
+			string retVal = "F" + (gridColumn.Field?.DecimalPlaces ?? 2);
 			return retVal;
 		}
 
@@ -314,7 +315,7 @@ namespace Velrinex.Client.Common.Grid.Utilities
 		{
 			// Null and empty string mean "no value" and return null rather than true or false.
 			if (objValue is null || (objValue is string && string.IsNullOrEmpty((string)objValue))) return null;
-			switch (gridColumn.CellViewType())
+			switch (gridColumn.CellViewType)
 			{
 				case GridCellViewType.TextField:
 				case GridCellViewType.TextArea:
@@ -322,15 +323,15 @@ namespace Velrinex.Client.Common.Grid.Utilities
 				case GridCellViewType.DateTime:
 					return objValue is DateTime;
 				case GridCellViewType.Number:
-					return objValue.IsNumeric(null, true);
+					return objValue.GetType().IsNumeric(null, true);
 				case GridCellViewType.TimeSpan:
-					return objValue is TimeSpan || objValue is string || objValue.IsNumeric(null, true);
+					return objValue is TimeSpan || objValue is string || objValue.GetType().IsNumeric(null, true);
 				case GridCellViewType.CheckBox:
 					// Only bool or long are accepted, matching what ConvertToNullableBool can map
 					// to a check state.
 					return objValue is bool || objValue is bool? || objValue is long;
 				default:
-					Log.Error(thisType, $"Unbekannter Wert für Spaltentype {gridColumn.CellViewType()} ({gridColumn.FieldCaption()}: {objValue} ({objValue.GetType()}");
+					Log.Error(thisType, $"Unbekannter Wert für Spaltentype {gridColumn.CellViewType} ({gridColumn.Field?.Caption}: {objValue} ({objValue.GetType()}");
 					return false;
 			}
 		}
@@ -380,7 +381,7 @@ namespace Velrinex.Client.Common.Grid.Utilities
 		{
 			// When a column is given, its field type and cell view type are logged in place of the
 			// explicit arguments.
-			Log.Error(thisType, message, exception.WithData(new Dictionary<string, object?> { { "value", value }, { "type", value?.GetType().FullName }, { "format", format }, { "resultat", result }, { "qfield", gridColumn?.FieldCaption() }, { "fieldType", gridColumn != null ? gridColumn.FieldType() : fieldType }, { "cellViewType", gridColumn != null ? gridColumn.CellViewType() : cellViewType }, { "qfieldCaption", gridColumn?.DisplayFormat() } }), callerFnName);
+			Log.Error(thisType, message, exception.WithData(new Dictionary<string, object?> { { "value", value }, { "type", value?.GetType().FullName }, { "format", format }, { "resultat", result }, { "qfield", gridColumn?.Field?.Caption }, { "fieldType", gridColumn != null ? gridColumn.FieldType : fieldType }, { "cellViewType", gridColumn != null ? gridColumn.CellViewType : cellViewType }, { "qfieldCaption", gridColumn?.DisplayFormat } }), callerFnName);
 		}
 	}
 }

@@ -2,10 +2,8 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
-using Velrinex.Client.Common.Enums;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Utils.Helpers;
-using Velrinex.Client.Common.Utils.MethodExtensions;
 using Velrinex.Types;
 
 namespace Velrinex.Client.Common.Helpers.Instruments
@@ -129,7 +127,7 @@ namespace Velrinex.Client.Common.Helpers.Instruments
             {
                 // Keeps a hash already set from outside; the file is hashed only when none is
                 // known, so the baseline is the content at the moment watching starts.
-                this.OriginalMd5 = this.OriginalMd5 ?? LocalCachedDocument.GetMd5(this.Path);
+                this.OriginalMd5 = this.OriginalMd5 ?? DocumentManager.CalcFormattedFileMD5(this.Path);
                 var directoryName = System.IO.Path.GetDirectoryName(this.Path);
                 var fileName = System.IO.Path.GetFileName(this.Path);
                 // The filter is the bare file name within its directory, and only last-write
@@ -201,7 +199,7 @@ namespace Velrinex.Client.Common.Helpers.Instruments
         {
             try
             {
-                var md5Actual = LocalCachedDocument.GetMd5(this.Path);
+                var md5Actual = DocumentManager.CalcFormattedFileMD5(this.Path);
 
                 Log.Scope(this).Warn("MD5 der lokalen Datei ermittelt");
                 Log.Scope(this).Warn("Vergleiche mit dem ursprünglichen MD5");

@@ -52,7 +52,7 @@ namespace Velrinex.Client.Common.Login.Desktop
         /// "Client". SingleOrDefault throws if more than one element carries it.
         /// </summary>
         public bool IsXmlLegacy =>
-            !ClientSettingsXml.LoginInfosXml.Any() &&
+            !ClientSettingsXml.ClientSettings.Any() &&
             ClientSettingsXml.Root?.DescendantNodes().SingleOrDefault(node =>
                 (node as XElement)?.Attribute("name")?.Value == "Client") != null;
 
@@ -63,6 +63,14 @@ namespace Velrinex.Client.Common.Login.Desktop
             if (fileInfo.Exists && fileInfo.Length != 0) return;
 
             CreateLegacyClientSettingsFile(path);
+        }
+
+        /// <summary>
+        /// Writes the settings file in its legacy form: a single "Client" element and no profiles.
+        /// </summary>
+        private static void CreateLegacyClientSettingsFile(string path)
+        {
+            new XElement("ClientSettings", new XElement("Setting", new XAttribute("name", "Client"))).Save(path);
         }
 
         /// <summary>
@@ -79,7 +87,7 @@ namespace Velrinex.Client.Common.Login.Desktop
         public LoginInfoDesktop GetEquivalent(string serverAddress, int port, string username) =>
             (LoginInfoDesktop)base.GetEquivalent(serverAddress, port, username);
 
-        public LoginInfoDesktop Selected => (LoginInfoDesktop)SelectedLoginInfo;
+        public LoginInfoDesktop Selected => (LoginInfoDesktop)base.Selected;
 
         public override int SelectedIndex
         {
@@ -103,7 +111,7 @@ namespace Velrinex.Client.Common.Login.Desktop
             _selectedIndex = value;
             if (LoginInfoList.Count == 0) return;
 
-            SelectedDisplayedName = LoginInfoList[_selectedIndex].DisplayedName;
+            SelectedDisplayedName = LoginInfoList[_selectedIndex].LoginInfoDisplayedName;
             OnPropertyChanged(nameof(SelectedIndex));
             OnPropertyChanged(nameof(Selected));
         }
@@ -113,19 +121,19 @@ namespace Velrinex.Client.Common.Login.Desktop
         /// </summary>
         public string SelectedDisplayedName
         {
-            get => ClientSettingsXml.SelectedLoginInfo;
+            get => ClientSettingsXml.Selected;
             set
             {
                 // SelectedDisplayedName and SelectedIndex call each other; these equality guards
                 // stop the recursion. Setting a name here sets the index, which writes the same
                 // name back and returns at once.
                 if (SelectedDisplayedName == value) return;
-                int pos = LoginInfoList.FindIndex(li => li.DisplayedName == value);
+                int pos = LoginInfoList.FindIndex(li => li.LoginInfoDisplayedName == value);
                 // A name that no entry carries is ignored, so the stored selection only ever names
                 // an existing entry.
                 if (pos == -1) return;
 
-                ClientSettingsXml.SelectedLoginInfo = value;
+                ClientSettingsXml.Selected = value;
                 SelectedIndex = pos;
                 OnPropertyChanged();
             }
@@ -156,8 +164,8 @@ namespace Velrinex.Client.Common.Login.Desktop
         /// <param name="persistPassword">Default-Wert = true, falls false wird das Passwort nicht in der XML-Datei abgespeichert</param>
         public void Add(LoginInfo loginInfo, SecureString password, bool persistPassword = true)
         {
-            var li = new LoginInfoDesktop(new LoginInfo(loginInfo.ServerAddress, loginInfo.Port, loginInfo.Username, string.Empty, loginInfo.DefaultDatabase, loginInfo.DisplayedName, loginInfo.TerminalName, ""));
-            li.Xml.Persist = persistPassword;
+            var li = new LoginInfoDesktop(new LoginInfo { ServerAddress = loginInfo.ServerAddress, Port = loginInfo.Port, Username = loginInfo.Username, Database = loginInfo.Database, LoginInfoDisplayedName = loginInfo.LoginInfoDisplayedName, TerminalName = loginInfo.TerminalName });
+            li.Xml.PersistPassword = persistPassword;
             li.ParsePassword(password);
             Add(li);
         }
@@ -171,7 +179,7 @@ namespace Velrinex.Client.Common.Login.Desktop
             // Reference comparison: true only when the entry being added is the cached copy
             // itself, as in AddActualCopy.
             var actualIsSelected = (object)ActualCopy == loginInfo;
-            ClientSettingsXml.LoginInfosXml.Add(loginInfo.Xml);
+            ClientSettingsXml.ClientSettings.Add(loginInfo.Xml);
             LoginInfoList.Add(loginInfo);
             // The copy has become a list member, so the cache is dropped before selection moves;
             // the next read of ActualCopy copies the newly selected entry.
@@ -199,13 +207,13 @@ namespace Velrinex.Client.Common.Login.Desktop
                 li = Selected;
                 // The selected entry and the working copy can diverge. In that case the entry
                 // matching the copy's name is removed instead of the selected one.
-                if (li.DisplayedName != ActualCopy.DisplayedName)
+                if (li.LoginInfoDisplayedName != ActualCopy.LoginInfoDisplayedName)
                 {
                     this.Error("Die ausgewählte LoginInfo entspricht nicht der aktuellen Kopie.", new ForStackTraceException());
-                    li = GetByDisplayedName(ActualCopy.DisplayedName);
+                    li = GetByDisplayedName(ActualCopy.LoginInfoDisplayedName);
                     if (li == null)
                     {
-                        this.Error($"Die LoginInfo '{ActualCopy.DisplayedName}' wurde nicht gefunden.", null);
+                        this.Error($"Die LoginInfo '{ActualCopy.LoginInfoDisplayedName}' wurde nicht gefunden.", null);
                         return;
                     }
                 }
@@ -213,20 +221,20 @@ namespace Velrinex.Client.Common.Login.Desktop
                 // The selected name is captured before removal so that the same entry can be
                 // reselected at its shifted index afterwards.
                 var selectedDisplayedName = SelectedDisplayedName;
-                ClientSettingsXml.LoginInfosXml.Remove(li.Xml);
+                ClientSettingsXml.ClientSettings.Remove(li.Xml);
                 LoginInfoList.Remove(li);
                 InvalidateActualCopy();
                 // When the removed entry was the selected one, selection moves to the first entry.
                 // Otherwise it follows the previously selected entry, for example from index 3 to
                 // 2 when index 1 is removed.
-                if (li.DisplayedName == selectedDisplayedName) SetSelected(0, true);
-                else SetSelected(LoginInfoList.FindIndex(a => a.DisplayedName == selectedDisplayedName), true);
+                if (li.LoginInfoDisplayedName == selectedDisplayedName) SetSelected(0, true);
+                else SetSelected(LoginInfoList.FindIndex(a => a.LoginInfoDisplayedName == selectedDisplayedName), true);
 
                 PersistData();
                 OnPropertyChanged(nameof(IsRemovePossible));
                 OnPropertyChanged(nameof(Count));
             }
-            catch (Exception ex) { this.Error($"Fehler bei LoginInfoHandlerDekstop.RemoveSelected().LoginInfo: {li?.DisplayedName}", ex); }
+            catch (Exception ex) { this.Error($"Fehler bei LoginInfoHandlerDekstop.RemoveSelected().LoginInfo: {li?.LoginInfoDisplayedName}", ex); }
         }
 
         /// <summary>
@@ -251,19 +259,19 @@ namespace Velrinex.Client.Common.Login.Desktop
                 // Unlike RemoveActual, this overload does not save, and it clears the working copy
                 // only when the selected entry was removed.
                 var selectedDisplayedName = SelectedDisplayedName;
-                ClientSettingsXml.LoginInfosXml.Remove(loginInfo.Xml);
+                ClientSettingsXml.ClientSettings.Remove(loginInfo.Xml);
                 LoginInfoList.Remove(loginInfo);
-                if (loginInfo.DisplayedName == selectedDisplayedName)
+                if (loginInfo.LoginInfoDisplayedName == selectedDisplayedName)
                 {
                     SetSelected(0, true);
                     InvalidateActualCopy();
                 }
-                else SetSelected(LoginInfoList.FindIndex(a => a.DisplayedName == selectedDisplayedName), true);
+                else SetSelected(LoginInfoList.FindIndex(a => a.LoginInfoDisplayedName == selectedDisplayedName), true);
 
                 OnPropertyChanged(nameof(IsRemovePossible));
                 OnPropertyChanged(nameof(Count));
             }
-            catch (Exception ex) { this.Error($"Fehler bei LoginInfoHandlerDekstop.RemoveSelected().LoginInfo: {loginInfo?.DisplayedName}", ex); }
+            catch (Exception ex) { this.Error($"Fehler bei LoginInfoHandlerDekstop.RemoveSelected().LoginInfo: {loginInfo?.LoginInfoDisplayedName}", ex); }
         }
 
         /// <summary>
@@ -274,8 +282,8 @@ namespace Velrinex.Client.Common.Login.Desktop
             // The selected element is removed and the copy's element is added, so the overwritten
             // entry moves to the end of the XML while keeping its list position. A later ReadData
             // can therefore find a different order.
-            ClientSettingsXml.LoginInfosXml.Remove(Selected.Xml);
-            ClientSettingsXml.LoginInfosXml.Add(ActualCopy.Xml);
+            ClientSettingsXml.ClientSettings.Remove(Selected.Xml);
+            ClientSettingsXml.ClientSettings.Add(ActualCopy.Xml);
             LoginInfoList[SelectedIndex] = ActualCopy;
             InvalidateActualCopy();
             PersistData();
@@ -294,11 +302,11 @@ namespace Velrinex.Client.Common.Login.Desktop
             get
             {
                 // A blank name marks the copy as removed, before any lookup.
-                if (string.IsNullOrWhiteSpace(ActualCopy.DisplayedName)) return LoginInfoStates.Removed;
+                if (string.IsNullOrWhiteSpace(ActualCopy.LoginInfoDisplayedName)) return LoginInfoStates.Removed;
 
                 // Lookup by name comes first. Only when no name matches is an entry with the same
                 // server, port and user accepted as the counterpart.
-                var li = GetByDisplayedName(ActualCopy.DisplayedName)
+                var li = GetByDisplayedName(ActualCopy.LoginInfoDisplayedName)
                          ?? GetEquivalent(ActualCopy.ServerAddress, ActualCopy.Port, ActualCopy.Username);
                 if (li == null) return LoginInfoStates.New;
                 if (!EqualityComparer<LoginInfo>.Default.Equals(li, ActualCopy)) return LoginInfoStates.Modified;
@@ -313,7 +321,7 @@ namespace Velrinex.Client.Common.Login.Desktop
             {
                 // Save failures are logged and swallowed, so callers cannot tell whether the file
                 // was written.
-                ClientSettingsXml.Root.Save(ClientSettingsXml.FilePath);
+                ClientSettingsXml.Root.Save(ClientSettingsXml.ClientSettingsFilePath);
                 this.Info("Die ClientSettings-Datei wurde gespeichert.", null);
             }
             catch (Exception ex)
@@ -363,14 +371,14 @@ namespace Velrinex.Client.Common.Login.Desktop
         {
             // With no profiles, the file is recreated in legacy form and reloaded, replacing
             // whatever the file held before.
-            if (!ClientSettingsXml.LoginInfosXml.Any())
+            if (!ClientSettingsXml.ClientSettings.Any())
             {
-                CreateLegacyClientSettingsFile(ClientSettingsXml.FilePath);
-                ClientSettingsXml = new ClientSettingsXml(ClientSettingsXml.FilePath);
+                CreateLegacyClientSettingsFile(ClientSettingsXml.ClientSettingsFilePath);
+                ClientSettingsXml = new ClientSettingsXml(ClientSettingsXml.ClientSettingsFilePath);
             }
 
-            LoginInfoList = ClientSettingsXml.LoginInfosXml.Select(xml => new LoginInfoDesktop(xml)).Cast<LoginInfo>().ToList();
-            var tempIndex = ClientSettingsXml.LoginInfosXml.FindIndex(BoolActiveLoginInfo);
+            LoginInfoList = ClientSettingsXml.ClientSettings.Select(xml => new LoginInfoDesktop(xml)).Cast<LoginInfo>().ToList();
+            var tempIndex = ClientSettingsXml.ClientSettings.FindIndex(BoolActiveLoginInfo);
             // If the stored selection names no profile, the first one is selected.
             SelectedIndex = tempIndex < 0 ? 0 : tempIndex;
             return LoginInfoList;
@@ -384,11 +392,11 @@ namespace Velrinex.Client.Common.Login.Desktop
         public void TurnOffPasswordManagerFor(string username, string server)
         {
             // A pair that already exists is not added again.
-            if (ClientSettingsXml.PasswordManagerExceptionsXml
-                    .Where(s => s.ServerAddress == server && s.Username == username)
+            if (ClientSettingsXml.PasswordManagerExceptions
+                    .Where(s => s.Server == server && s.Username == username)
                     .FirstOrDefault() != null) return;
-            ClientSettingsXml.PasswordManagerExceptionsXml.Add(
-                new PasswordManagerException(username, server));
+            ClientSettingsXml.PasswordManagerExceptions.Add(
+                PMSettingsXmlHelpers.CreateInstance(username, server));
         }
 
         public bool IsPasswordManagerTurnedOff() => !ClientSettingsXml.UsePasswordManager;
@@ -409,8 +417,8 @@ namespace Velrinex.Client.Common.Login.Desktop
         /// Entries without a server show only the user name; others show "user@server".
         /// RemovePasswordManagerExceptions parses this same format.
         /// </summary>
-        public List<string> PasswordManagerExceptions => ClientSettingsXml.PasswordManagerExceptionsXml
-            .Select(s => string.IsNullOrEmpty(s.ServerAddress) ? s.Username : s.Username + "@" + s.ServerAddress)
+        public List<string> PasswordManagerExceptions => ClientSettingsXml.PasswordManagerExceptions
+            .Select(s => string.IsNullOrEmpty(s.Server) ? s.Username : s.Username + "@" + s.Server)
             .ToList();
 
         #region INotifyPropertyChanged
@@ -428,8 +436,8 @@ namespace Velrinex.Client.Common.Login.Desktop
         #region private Methoden
         private bool PasswordManagerExceptionExists(string username = "", string server = "")
         {
-            return ClientSettingsXml.PasswordManagerExceptionsXml
-                .Where(s => s.ServerAddress == server && s.Username == username)
+            return ClientSettingsXml.PasswordManagerExceptions
+                .Where(s => s.Server == server && s.Username == username)
                 .FirstOrDefault() != null;
         }
 
@@ -442,27 +450,27 @@ namespace Velrinex.Client.Common.Login.Desktop
                     // Only the first two parts are used, so a name containing more than one "@"
                     // cannot match.
                     var constituents = entry.Split(new string[] { "@" }, StringSplitOptions.None);
-                    var existing = ClientSettingsXml.PasswordManagerExceptionsXml
+                    var existing = ClientSettingsXml.PasswordManagerExceptions
                         .Where(s => s.Username == constituents[0])
-                        .FirstOrDefault(s => s.ServerAddress == constituents[1]);
+                        .FirstOrDefault(s => s.Server == constituents[1]);
 
                     if(existing != null)
-                        ClientSettingsXml.PasswordManagerExceptionsXml.Remove(existing);
+                        ClientSettingsXml.PasswordManagerExceptions.Remove(existing);
                 }
                 else
                 {
 
-                    var existing = ClientSettingsXml.PasswordManagerExceptionsXml
+                    var existing = ClientSettingsXml.PasswordManagerExceptions
                         .Where(s => s.Username == entry)
-                        .FirstOrDefault(s => s.ServerAddress == string.Empty);
+                        .FirstOrDefault(s => s.Server == string.Empty);
 
                     if(existing != null)
-                        ClientSettingsXml.PasswordManagerExceptionsXml.Remove(existing);
+                        ClientSettingsXml.PasswordManagerExceptions.Remove(existing);
                 }
             }
         }
 
-        private bool BoolActiveLoginInfo(SettingXml a) => a.KeyAttributeValue == ClientSettingsXml.SelectedLoginInfo;
+        private bool BoolActiveLoginInfo(SettingXml a) => a.SettingsName == ClientSettingsXml.Selected;
         #endregion
 
         public static class PropertyNames

@@ -1,7 +1,7 @@
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Lua.LuaInterfaces;
-using Velrinex.Client.Common.Lua.View;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Controls.Lua;
 
 namespace Velrinex.Client.Common.Lua.Database;
 
@@ -38,7 +38,7 @@ public class And : IDBConjunction
     {
         // Conversion happens eagerly, so a content value that cannot be cast surfaces when the And
         // is created, not when the query is built.
-        _content = content.CastLuaTable();
+        _content = LuaEngine.ConvertToILuaTable(content);
     }
 }
 
@@ -58,6 +58,6 @@ public class Or : IDBConjunction
     {
         // The private setter keeps Content fixed after construction, matching And even though it
         // uses a property rather than a field.
-        Content = content.CastLuaTable();
+        Content = LuaEngine.ConvertToILuaTable(content);
     }
 }

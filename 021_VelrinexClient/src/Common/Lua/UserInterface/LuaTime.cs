@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Velrinex.Client.Common.Utils;
 
 namespace Velrinex.Client.Common.Lua.UserInterface;
 
@@ -39,7 +40,7 @@ public class LuaTime
 
         // Parts that fail to parse are dropped, so a count of two means both hour and minute
         // parsed. No range check follows, so "25:99" is accepted as given.
-        numbers = timeParts.Select(numText => numText.TryParseInt()).Where(nullable => nullable.HasValue).ToList();
+        numbers = timeParts.Select(numText => numText.ToNullableInt32Safe()).Where(nullable => nullable.HasValue).ToList();
         if (numbers.Count == 2)
         {
             var time = new LuaTime();

@@ -15,11 +15,11 @@ namespace Velrinex.Client.Common.Lua.Utilities
             switch(type)
             {
                 case LuaType.Int:
-                    return Types.eFieldType.MT_INT;
+                    return Types.eFieldType.Integer;
                 case LuaType.Double:
-                    return Types.eFieldType.MT_DOUBLE;
+                    return Types.eFieldType.Double;
                 case LuaType.Text:
-                    return Types.eFieldType.MT_TEXT;
+                    return Types.eFieldType.Text;
                 default:
                     throw new NoNullAllowedException();
             }

@@ -3,6 +3,77 @@ using System;
 using System.Runtime.CompilerServices;
 using ExceptionData;
 
+namespace Velrinex.Client.Common
+{
+    /// <summary>
+    /// Logging calls on any source object, for the code under Velrinex.Client.Common.
+    /// </summary>
+    public static class CommonLogExtensions
+    {
+        /// <summary>
+        /// Writes one line at the given level for the given source and category.
+        /// </summary>
+        public static Exception Log(this object o, string category, LogLevel level, Exception ex, string message, [CallerMemberName] string method = null)
+        {
+            return Velrinex.Client.Common.Logging.Log.Write(o, level, message, ex, category, method);
+        }
+
+        /// <summary>
+        /// Logs the exception as an error for the given source and hands it back.
+        /// </summary>
+        public static T LogError<T>(this object o, T ex, string message = null, [CallerMemberName] string method = null) where T : Exception
+        {
+            return Velrinex.Client.Common.Logging.Log.Error(o, ex, message, null, method);
+        }
+
+        /// <summary>
+        /// Logs the exception as an error for the given source and hands it back, for callers that
+        /// throw it.
+        /// </summary>
+        public static T LogException<T>(this object o, T ex, string message = null, [CallerMemberName] string method = null) where T : Exception
+        {
+            return Velrinex.Client.Common.Logging.Log.Error(o, ex, message, null, method);
+        }
+
+        public static Exception Error(this object o, string message, Exception ex = null, [CallerMemberName] string method = null)
+        {
+            return Velrinex.Client.Common.Logging.Log.Error(o, message, ex, null, method);
+        }
+
+        public static Exception Info(this object o, string message, Exception ex = null, [CallerMemberName] string method = null)
+        {
+            return Velrinex.Client.Common.Logging.Log.Info(o, message, ex, null, method);
+        }
+
+        /// <summary>
+        /// Logs a warning about a state the source did not expect.
+        /// </summary>
+        public static void NotifyWarning(this object o, string message, [CallerMemberName] string method = null)
+        {
+            Velrinex.Client.Common.Logging.Log.Warn(o, message, null, null, method);
+        }
+
+        /// <summary>
+        /// Logs the message for the instance at the given level when the step did not succeed.
+        /// </summary>
+        public static void LogTrace(this object o, object instance, LogLevel level, Exception ex, bool success, string message, [CallerMemberName] string method = null)
+        {
+            if (!success)
+            {
+                Velrinex.Client.Common.Logging.Log.Write(instance ?? o, level, message, ex, null, method);
+            }
+        }
+
+        /// <summary>
+        /// Appends the values of the given object (an anonymous object as a rule) to the message.
+        /// </summary>
+        public static string WithData(this string message, object data)
+        {
+            return $"{message} {data}";
+        }
+    }
+}
+
 namespace Velrinex.Client.Common.Logging
 {
     /// <summary>
@@ -101,6 +172,14 @@ namespace Velrinex.Client.Common.Logging
             }
 
             return ex;
+        }
+
+        /// <summary>
+        /// The logger of the given source (an instance or a type).
+        /// </summary>
+        public static ILog Scope(object o)
+        {
+            return LogManager.GetLogger(o as Type ?? o?.GetType() ?? typeof(Log));
         }
 
         private static string SourceName(object o)

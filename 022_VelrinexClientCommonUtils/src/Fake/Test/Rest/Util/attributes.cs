@@ -38,6 +38,19 @@ namespace Velrinex.Client.Common.Util
     {
         public BaseException(string message = "", Exception innerException = null) : base(message, innerException) { }
 
+        /// <summary>
+        /// The message names where the fault was found: the instance (or the type, or the class
+        /// name) and the calling member.
+        /// </summary>
+        public BaseException(object instance, string msg, string callerMemberName)
+            : base(Utils.ExceptionUtils.BuildMessage(instance, msg, callerMemberName)) { }
+
+        public BaseException(Type type, string msg, string callerMemberName)
+            : base(Utils.ExceptionUtils.BuildMessage(type, msg, callerMemberName)) { }
+
+        public BaseException(string className, string msg, string callerMemberName)
+            : base(Utils.ExceptionUtils.BuildMessage(className, msg, callerMemberName)) { }
+
 
     }
 }
