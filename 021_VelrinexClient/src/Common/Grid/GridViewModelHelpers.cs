@@ -206,29 +206,6 @@ namespace Velrinex.Client.Common.Grid
         #region Grid-Functions
 
         /// <summary>
-        /// Grid über Parameter Erzeugen
-        /// </summary>
-        /// <returns></returns>
-        public static async Task<GridViewModel> CreateObjectInfo(ObjectInfoGridArgs args)
-        {
-            // Filter and variables are read from the args before PopulateArgsDictionary changes
-            // args.Parameters, and before the GridViewModel constructor sees the args.
-            var (filter, variables) = await FetchFilterAndVariables(args);
-
-            PopulateArgsDictionary(args);
-
-            var result = new GridViewModel(args, filter, variables);
-
-            return result;
-        }
-
-        ///<inheritdoc cref="CreateObjectInfo(ObjectInfoGridArgs)"/>
-        private static async Task<TViewModel> InitializeObjectInfo<TViewModel>(TViewModel viewModel,
-            ObjectInfoGridArgs args) where TViewModel : GridViewModel =>
-            (TViewModel)(await CreateObjectInfo(args));
-
-
-        /// <summary>
         /// Fetch the <see cref="cFilter"/> and <see cref="List{T1}"/> at designated places
         /// in the provided <see cref="ObjectInfoGridArgs"/>...
         /// </summary>

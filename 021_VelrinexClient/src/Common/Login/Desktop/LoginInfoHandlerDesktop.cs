@@ -143,7 +143,7 @@ namespace Velrinex.Client.Common.Login.Desktop
         /// Property modifizierbare Kopie der ausgewählten LoginInfo
         /// </summary>
         public LoginInfoDesktop ActualCopy =>
-            _actualCopyLoginInfo ?? (_actualCopyLoginInfo = Selected.CopyFromLoginInfo());
+            _actualCopyLoginInfo ?? (_actualCopyLoginInfo = Selected?.CopyFromLoginInfo());
 
         public void InvalidateActualCopy()
         {

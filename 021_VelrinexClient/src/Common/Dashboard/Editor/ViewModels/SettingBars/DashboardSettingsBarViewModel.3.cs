@@ -19,7 +19,6 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 {
     public partial class DashboardSettingsBarViewModel : ModelBase
     {
-        private TileLayoutControlViewModel? tileLayoutViewModel;
 
         void BindSettingToLayout(SettingObjectModel setting)
         {

@@ -294,7 +294,6 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 this.NotifyPropertyChanged(nameof(this.DefaultMenuVisible));
             }    
         }
-        private TileLayoutControlViewModel tileLayoutViewModel;
         private RelayCommand refreshReportsSettingNamesCommand;
         public RelayCommand RefreshReportsSettingNamesCommand
         {
