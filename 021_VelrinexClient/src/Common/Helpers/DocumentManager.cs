@@ -8,7 +8,6 @@ using System.Text;
 using System.Threading.Tasks;
 using Velrinex.Database;
 using Velrinex.Types;
-using Velrinex.Client.Helpers.Constants;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Helpers.Instruments;

@@ -23,7 +23,7 @@ namespace Velrinex.Client.Common.Models
         {
             get
             {
-                return Client.Common.DataLayer.ServerClasses.ServerConnector.Current;
+                return Client.Common.ServerConnector.ServerConnector.CurrentConnector;
             }
         }
 
@@ -31,18 +31,18 @@ namespace Velrinex.Client.Common.Models
 
 
         [JsonProperty("C")]
-        public string? Caption { get => caption ?? (caption = Connector.cGetObjNamePlural(GUID)); set => caption = value; }
+        public string? Caption { get => caption ?? (caption = Connector.GetDatabaseObjectCaptionPlural(Name)); set => caption = value; }
         /// <summary>
         /// With neither guid nor name set, this returns null without calling the server. Otherwise
         /// the name is resolved to a GUID once and kept.
         /// </summary>
         [JsonProperty("G")]
-        public string? GUID { get => guid ?? (name == null ? null : (guid = Connector.GetObjectGUID(name))); set => guid = value; }
+        public string? GUID { get => guid ?? (name == null ? null : (guid = Connector.GetDatabaseObjectGUID(name))); set => guid = value; }
         /// <summary>
         /// None of the lazy getters cache a null result, so every later read asks the server again.
         /// </summary>
         [JsonProperty("N")]
-        public string? Name { get => name ?? (name = Connector.GetObjectName(guid)); set => name = value; }
+        public string? Name { get => name ?? (name = Connector.GetDatabaseObjectNameFromGUID(guid)); set => name = value; }
         #endregion
         #endregion
         #region Methods
@@ -66,7 +66,7 @@ namespace Velrinex.Client.Common.Models
         public async Task<bool> IsView()
         {
             if (isView == null)
-                isView = !(await GetFields(true)).Contains("ID");
+                isView = !(await GetFields(true)).Exists("ID");
             return isView.Value;
         }
 
@@ -102,7 +102,7 @@ namespace Velrinex.Client.Common.Models
                 // Each permission is asked once per instance and then kept, so later permission
                 // changes aren't seen by this instance.
                 if (allowAddNew == null)
-                    allowAddNew = Connector.ObjectPermissionNew(this.GUID);
+                    allowAddNew = Connector.GetDatabaseObjectAllowAddNew(this.Name);
                 return allowAddNew.Value;
             }
         }
@@ -113,7 +113,7 @@ namespace Velrinex.Client.Common.Models
             get
             {
                 if (allowDelete == null)
-                    allowDelete = Connector.ObjectPermissionDelete(this.GUID);
+                    allowDelete = Connector.GetDatabaseObjectAllowDelete(this.Name);
                 return allowDelete ?? true;
             }
         }
@@ -124,7 +124,7 @@ namespace Velrinex.Client.Common.Models
             get
             {
                 if (allowEdit == null)
-                    allowEdit = Connector.ObjectPermissionModify(this.GUID);
+                    allowEdit = Connector.GetDatabaseObjectAllowEdit(this.Name);
                 return allowEdit ?? true;
             }
         }
@@ -135,7 +135,7 @@ namespace Velrinex.Client.Common.Models
             get
             {
                 if (allowShow == null)
-                    allowShow = Connector.ObjectPermissionRead(this.GUID);
+                    allowShow = Connector.GetDatabaseObjectAllowShow(this.Name);
                 return allowShow ?? true;
             }
         }
@@ -146,7 +146,7 @@ namespace Velrinex.Client.Common.Models
             get
             {
                 if (allowShowGUID == null)
-                    allowShowGUID = Connector.ObjectPermissionShowGUID(this.GUID);
+                    allowShowGUID = Connector.GetDatabaseObjectAllowShowGUID(this.GUID);
                 return allowShowGUID ?? true;
             }
         }
@@ -155,7 +155,7 @@ namespace Velrinex.Client.Common.Models
         {
             get
             {
-                return baseName ?? (baseName = Connector.GetBaseObjectName(GUID));
+                return baseName ?? (baseName = Connector.GetDatabaseObjectBaseName(Name));
             }
         }
         [JsonIgnore]
@@ -163,7 +163,7 @@ namespace Velrinex.Client.Common.Models
         {
             get
             {
-                return captionPlural ?? (captionPlural = Connector.cGetObjNamePlural(GUID));
+                return captionPlural ?? (captionPlural = Connector.GetDatabaseObjectCaptionPlural(Name));
             }
         }
         [JsonIgnore]
@@ -171,7 +171,7 @@ namespace Velrinex.Client.Common.Models
         {
             get
             {
-                return captionSingular ?? (captionSingular = Connector.cGetObjNameSingular(GUID));
+                return captionSingular ?? (captionSingular = Connector.GetDatabaseObjectCaptionSingular(Name));
             }
         }
         [JsonIgnore]
@@ -179,7 +179,7 @@ namespace Velrinex.Client.Common.Models
         {
             get
             {
-                return comboBoxType ?? (comboBoxType = Connector.GetObjectComboBoxType(this.GUID));
+                return comboBoxType ?? (comboBoxType = Connector.GetDatabaseObjectComboBoxType(this.Name));
             }
         }
         [JsonIgnore]
@@ -187,12 +187,12 @@ namespace Velrinex.Client.Common.Models
         {
             get
             {
-                return fulltextSearchType ?? (fulltextSearchType = Connector.GetFulltextSearchType(GUID));
+                return fulltextSearchType ?? (fulltextSearchType = Connector.GetDatabaseObjectFulltextSearchType(Name));
             }
         }
         public async Task<IServerObject> GetObjectInfo()
         {
-            return objectInfo ?? (objectInfo = await Connector.GetObjectInfo(this.GUID));
+            return objectInfo ?? (objectInfo = await Connector.GetObjectInfo(this.Name));
         }
 
         public async Task<cFields> GetFields(bool withoutCopy = false)
@@ -204,14 +204,14 @@ namespace Velrinex.Client.Common.Models
             // The two flag values are cached separately, so each is fetched at most once while it
             // stays non-null.
             if (withoutCopy)
-                return fieldsWithoutCopy ?? (fieldsWithoutCopy = await Connector.GetObjectFields(this.GUID));
-            return fields ?? (fields = await Connector.GetObjectFields(this.GUID, false));
+                return fieldsWithoutCopy ?? (fieldsWithoutCopy = await Connector.GetObjectFieldsWithoutCopy(this.Name));
+            return fields ?? (fields = await Connector.GetObjectFields(this.Name, false));
         }
 
         public async Task<string> GetFieldGUID(string field)
         {
             // This is not cached, so every call asks the server.
-            return await Client.Common.DataLayer.ServerClasses.ServerConnector.Current.GetFieldGUID(this.GUID, field);
+            return await Client.Common.ServerConnector.ServerConnector.CurrentConnector.GetDatabaseObjectFieldGUID(this.Name, field);
         }
         #endregion
         string? caption, guid, name;

@@ -10,11 +10,20 @@ namespace Velrinex.Client.Common.Grid.Instruments
 {
     public class SearchTextFilterComparison : cFilterComparison
     {
-        public static IServerConnector Connector => AppFactory.Current.GetConnector();
+        public static IServerConnector Connector => ServerConnector.ServerConnector.CurrentConnector;
+
+        /// <summary>
+        /// A full-text comparison of the search text, with the wildcards of the object's full-text
+        /// search type.
+        /// </summary>
+        public SearchTextFilterComparison(string searchText, string databaseObjectName)
+            : base(string.Empty, Velrinex.Types.eFieldComparison.FullText, GetFilterTextWithDummyForObject(databaseObjectName, searchText))
+        {
+        }
 
         public static string GetFilterTextWithDummyForObject(string databaseObjectName, string filtertext)
         {
-            var i = Connector.getProperty(databaseObjectName);
+            var i = Connector.GetDatabaseObjectFulltextSearchType(databaseObjectName);
             return GetFilterTextWithDummy(i, filtertext);
         }
 
