@@ -203,4 +203,14 @@ namespace Velrinex.Types
     }
 
    
+    /// <summary>
+    /// Field names the client filters on, named FIELD_table_field.
+    /// </summary>
+    public static class cConstants
+    {
+        /// <summary>
+        /// The login name in the user table.
+        /// </summary>
+        public const string FIELD_Tuser_User_Name = "User_Name";
+    }
 }

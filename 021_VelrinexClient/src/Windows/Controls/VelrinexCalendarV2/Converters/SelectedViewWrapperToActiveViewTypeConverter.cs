@@ -21,7 +21,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Converters
             // null.
             if (value is SchedulerViewType viewType)
             {
-                return new ViewWrapper(viewType);
+                return (ViewWrapper)viewType;
             }
 
             return null;

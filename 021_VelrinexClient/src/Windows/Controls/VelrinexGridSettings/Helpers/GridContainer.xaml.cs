@@ -1,4 +1,5 @@
 using System.Windows;
+using DevExpress.Xpf.Core.ConditionalFormattingManager;
 
 namespace Velrinex.Client.Windows.Controls.VelrinexGridSettings.Helpers;
 

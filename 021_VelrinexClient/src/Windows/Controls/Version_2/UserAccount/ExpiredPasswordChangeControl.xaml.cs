@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Windows.Basics;
 using Velrinex.Database;
 using Velrinex.Types;
 
@@ -32,7 +33,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.UserAccount
 			var filter = new cFilter();
 			// The form is loaded for the single user whose name equals the one that failed to sign
 			// in.
-			filter.aPropertyValues.Add(new cFilterComparison(cConstants.FIELD_Tuser_User_Name, eFieldComparison.Equal, userName));
+			filter.Comparisons.Add(new cFilterComparison(cConstants.FIELD_Tuser_User_Name, eFieldComparison.Equal, userName));
 
 			return this.pwChangeControl.ShowAsync(
 				connector,
@@ -51,7 +52,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.UserAccount
 			{
 				// Sign-in happens only when the update reports success; a false result leaves the
 				// form open with nothing shown.
-				if (await this.pwChangeControl.UpdatePasswordAsync())
+				if (await this.pwChangeControl.SaveChangesAsync())
 				{
 					//worked fine
 					//Login with New Password
@@ -60,7 +61,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.UserAccount
 			}
 			catch (Exception ex)
 			{
-				this.showException(ex);
+				ClientMethods.ShowException(this, ex);
 			}
 		}
 

@@ -1,6 +1,5 @@
 using DevExpress.Mvvm;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Windows.Controls.ServerSettings.UserMapping;
 using System;
 using System.Linq;
 

@@ -1,13 +1,7 @@
 using System.Collections.Generic;
 using DevExpress.Mvvm;
-using Velrinex.Client.Common.DataLayer.InternalProtocol;
-using Velrinex.Client.Common.DataLayer.Utils;
-using Velrinex.Client.Windows.Controls.Version_2.ServerConfiguration;
-using Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping.Controllers;
-using Velrinex.Client.Windows.Controls.Version_2.Windows;
 using Velrinex.Types;
 using Velrinex.Types.UserMapping;
-using Velrinex.Types.Utils;
 
 #nullable enable
 namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping.ViewModels

@@ -3,7 +3,6 @@ using System;
 
 namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping.ViewModels
 {
-    using Velrinex.Client.Common.ServerConnector.Objects;
 
     public class VelrinexUser : UserViewModelBase
     {

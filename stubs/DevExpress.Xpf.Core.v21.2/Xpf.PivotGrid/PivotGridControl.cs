@@ -1,0 +1,36 @@
+// Stand-in for the WPF control suite's pivot grid (see DevExpress.Xpf.Core.v21.2.csproj): a WPF
+// control that keeps its fields; it lays out and draws no cells.
+using System;
+using System.Collections.ObjectModel;
+using System.Windows.Controls;
+
+namespace DevExpress.Xpf.PivotGrid
+{
+    public class PivotGridControl : Control
+    {
+        public PivotGridControl()
+        {
+            Fields.CollectionChanged += (sender, e) =>
+            {
+                foreach (PivotGridField field in e.NewItems ?? new PivotGridField[0])
+                {
+                    field.Owner = this;
+                }
+            };
+        }
+
+        public event EventHandler<PivotFieldAreaChangingEventArgs> FieldAreaChanging;
+
+        public ObservableCollection<PivotGridField> Fields { get; } = new ObservableCollection<PivotGridField>();
+
+        /// <summary>A source the layout is taken from; kept, the stand-in reads no layout from it.</summary>
+        public object LayoutSource { get; set; }
+
+        internal bool OnFieldAreaChanging(PivotGridField field, FieldArea newArea)
+        {
+            var args = new PivotFieldAreaChangingEventArgs(field, newArea);
+            FieldAreaChanging?.Invoke(this, args);
+            return args.Allow;
+        }
+    }
+}
