@@ -16,5 +16,11 @@ namespace Velrinex.Types.UserMapping
         public string Domain { get; set; }
 
         public string[] Groups { get; set; }
+
+        public string Email { get; set; }
+
+        public string Id { get; set; }
+
+        public bool ChangedSincePreview { get; set; }
     }
 }

@@ -16,5 +16,16 @@ namespace Velrinex.Types.UserMapping
         public string LastName { get; set; }
 
         public string[] Groups { get; set; }
+
+        /// <summary>
+        /// The directory Sid of a user that came from a directory.
+        /// </summary>
+        public string Sid { get; set; }
+
+        public string Domain { get; set; }
+
+        public string Email { get; set; }
+
+        public bool ChangedSincePreview { get; set; }
     }
 }

@@ -1,10 +1,9 @@
 namespace Velrinex.Types.UserMapping
 {
     /// <summary>
-    /// An application user that also carries the directory Sid it came from.
+    /// An application user taken from a directory; the Sid it came from stands in User.
     /// </summary>
     public class UserFromAd : User
     {
-        public string Sid { get; set; }
     }
 }

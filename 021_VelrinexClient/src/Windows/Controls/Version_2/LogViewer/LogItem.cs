@@ -11,6 +11,14 @@ namespace Velrinex.Client.Windows.Controls.Version_2.LogViewer
         public string Message { get; set; }
         public string Tags { get; set; }
         /// <summary>
+        /// The name of the logger that wrote the entry.
+        /// </summary>
+        public string File { get; set; }
+        /// <summary>
+        /// The first line of the exception text.
+        /// </summary>
+        public string Error { get; set; }
+        /// <summary>
         /// Holds the raw detail lines that follow a header, newline-terminated.
         /// </summary>
         public string StackTrace { get; set; }

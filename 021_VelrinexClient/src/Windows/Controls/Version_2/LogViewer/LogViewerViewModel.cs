@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using System.Windows.Data;
 using System.Windows.Threading;
 
 namespace Velrinex.Client.Windows.Controls.Version_2.LogViewer
@@ -108,6 +109,14 @@ namespace Velrinex.Client.Windows.Controls.Version_2.LogViewer
 			return viewModel;
 		}
 
+        /// <summary>
+        /// Shows only the entries logged as errors or worse; the others stay in LogItems.
+        /// </summary>
+        private void ShowOnlyErrors()
+        {
+            CollectionViewSource.GetDefaultView(this.LogItems).Filter = item => ((LogItem)item).Level is "ERROR" or "FATAL";
+        }
+
         private void UpdateScrollToBottom()
         {
             if (this.KeepScrollingToBottom)
@@ -117,17 +126,17 @@ namespace Velrinex.Client.Windows.Controls.Version_2.LogViewer
         private static LogItem CreateLogItem(LoggingEvent loggingEvent, int i)
         {
             // Only the text before the first line break is kept as the error summary; the full
-            // text stays in Stack.
+            // text stays in StackTrace.
             string error = loggingEvent.GetLoggingEventData().ExceptionString.Split(new[] { Environment.NewLine }, StringSplitOptions.None)[0];
             return new LogItem()
             {
-                LineNumber = i + 1,
-                Date = loggingEvent.TimeStamp,
+                Id = i + 1,
+                TimeStamp = loggingEvent.TimeStamp,
                 Level = loggingEvent.Level.Name,
                 File = loggingEvent.LoggerName,
                 Error = error,
                 Message = loggingEvent.RenderedMessage,
-                Stack = loggingEvent.GetLoggingEventData().ExceptionString
+                StackTrace = loggingEvent.GetLoggingEventData().ExceptionString
             };
         }
 

@@ -29,13 +29,13 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
                             break;
                         case DuplicateResolutions.Rename:
                             UserMapping.ViewModels.UserMapping map1 = new ViewModels.UserMapping(MappingType.Import);
-                            map1.VelrinexUser = i.VelrinexUser;
+                            map1.DbUser = i.VelrinexUser;
                             map1.AdUser = i.AdUser;
                             mapping = map1;
                             break;
                         case DuplicateResolutions.MapToExisting:
                             UserMapping.ViewModels.UserMapping map2 = new ViewModels.UserMapping(MappingType.NewMapping);
-                            map2.VelrinexUser = i.VelrinexUser;
+                            map2.DbUser = i.VelrinexUser;
                             map2.AdUser = i.AdUser;
                             mapping = map2;
                             break;
@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
                 else
                 {
                     UserMapping.ViewModels.UserMapping map = new ViewModels.UserMapping(MappingType.Import);
-                    map.VelrinexUser = i.AdUser.VelrinexUser;
+                    map.DbUser = i.AdUser.VelrinexUser;
                     map.AdUser = i.AdUser;
                     mapping = map;
                 }
@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
         public static DuplicateCheckResult Check(DomainUserViewModel[] adUsers, List<VelrinexUser> velrinexUsers)
         {
             DuplicateCheckResult res = new DuplicateCheckResult();
-            res.dic = velrinexUsers.ToDictionary(u => u.Login, u => u);
+            res.dic = velrinexUsers.ToDictionary(u => u.Name, u => u);
 
             foreach ( DomainUserViewModel adUser in adUsers)
             {
@@ -83,9 +83,9 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
             item.NeedsResolution = false;
             item.Resolution = DuplicateResolutions.Rename;
             item.VelrinexUser = item.AdUser.VelrinexUser;
-            dic.Remove(item.VelrinexUser.Login);
-            item.VelrinexUser.Login = GetMeSomethingdifferent(item.VelrinexUser.Login + "_" + item.AdUser.Domain);
-            dic[item.VelrinexUser.Login] = item.VelrinexUser;
+            dic.Remove(item.VelrinexUser.Name);
+            item.VelrinexUser.Name = GetMeSomethingdifferent(item.VelrinexUser.Name + "_" + item.AdUser.Domain);
+            dic[item.VelrinexUser.Name] = item.VelrinexUser;
         }
 
         private string GetMeSomethingdifferent(string a)
@@ -103,7 +103,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
 
         public void CheckAdUser(DomainUserViewModel adUser)
         {
-            if (!dic.TryGetValue(adUser.Login, out VelrinexUser u))
+            if (!dic.TryGetValue(adUser.Name, out VelrinexUser u))
             {
                 ResultItems.Add(new DuplicateCheckResultItem { NeedsResolution = false, AdUser = adUser, VelrinexUser = adUser.VelrinexUser });
                 return;

@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
 
             // The view model closes the dialog only through this delegate, so the window never
             // needs a reference back from it. Assigning it here ties the close to this instance.
-            viewModel.CloseAction = CloseWithSuccess;
+            viewModel.CloseWindow += CloseWithSuccess;
         }
 
         #endregion Public Constructors

@@ -88,13 +88,13 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
             Dictionary<string, GroupViewModel> groups = userMapping.Groups.Select(g => new GroupViewModel()
             {
                 Name = g.Name,
-                Sid = g.Name
-            }).ToDictionary(g => g.Sid, g => g);
+                Id = g.Name
+            }).ToDictionary(g => g.Id, g => g);
 
             UserMappingsModel result = new UserMappingsModel
             {
                 DbGroups = groups.Values.ToList(),
-                ADUsers = userMapping.AdUsers.Select(du => new DomainUserViewModel()
+                ADUsers = userMapping.DomainUsers.Select(du => new DomainUserViewModel()
                 {
                     Sid = du.Sid,
                     Name = du.Name,
@@ -102,10 +102,10 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
                     Email = du.Email,
                     Id = du.Id,
                     ChangedSincePreview = du.ChangedSincePreview,
-                    ChildGroups = du.Groups.Select(g => new GroupViewModel()
+                    Groups = du.Groups.Select(g => new GroupViewModel()
                     {
                         Name = g,
-                        Sid = g
+                        Id = g
                     }).ToList()
                 }).ToList(),
                 DbUsers = userMapping.Users.Select(du => new VelrinexUser()
@@ -114,7 +114,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
                     Id = du.Id,
                     ChangedSincePreview = du.ChangedSincePreview,
                     Domain = du.Domain,
-                    ChildGroups = du.Groups.Where(g => groups.ContainsKey(g)).Select(g => groups[g]).ToList()
+                    Groups = du.Groups.Where(g => groups.ContainsKey(g)).Select(g => groups[g]).ToList()
                 }).ToList(),
                 ExternalDbUsers = userMapping.ExternalUsers.ToList(),
                 UnavailableDomains = userMapping.UnavailableDomains
@@ -164,18 +164,34 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping.
         /// </summary>
         public string UserNameWithDomain => Name + $" ({Domain})";
 
+        public string Id { get; set; }
+
+        /// <summary>
+        /// The account as DOMAIN\user, the form ActiveDirectoryFunctions.DissectADUserName splits.
+        /// </summary>
+        public string Account => Domain + "\\" + Name;
+
+        private VelrinexUser _velrinexUser;
+
+        /// <summary>
+        /// The application user made from this directory user, made once so that a rename of it
+        /// during the duplicate check stays with this user.
+        /// </summary>
+        public VelrinexUser VelrinexUser => _velrinexUser ??= ToVelrinexUser();
+
         public VelrinexUser ToVelrinexUser()
         {
-            // Guid.Empty Id and empty ChildGroups mark the result as a new application user. Sid,
-            // Name and ChangedSincePreview are not copied.
+            // Guid.Empty Id and empty Groups mark the result as a new application user. The login
+            // name is taken over; Sid and ChangedSincePreview are not copied.
             return new VelrinexUser()
             {
+                Name = Name,
                 DoNotControlUsersExpiration = DoNotControlUsersExpiration,
                 Email = Email,
                 Domain = Domain,
                 Id = System.Guid.Empty,
                 IsLocked = IsLocked,
-                ChildGroups = new System.Collections.Generic.List<GroupViewModel>()
+                Groups = new System.Collections.Generic.List<GroupViewModel>()
             };
         }
     }

@@ -78,11 +78,11 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping.
         /// <summary>
         /// Counts every item, not only duplicates, unlike _total.
         /// </summary>
-        public string TitleText => string.Format(Localization.Base.tx_duplicate_resolving, _entries.Items.Count);
+        public string TitleText => string.Format(Properties.Resources.tx_duplicate_resolving, _entries.ResultItems.Count);
 
-        public string HeaderText => string.Format(Localization.Base.tx_curr_proc, _cur + 1, _total);
+        public string HeaderText => string.Format(Properties.Resources.tx_curr_proc, _cur + 1, _total);
 
-        public string ActUserName => ActualItem.UserMapping.UserName;
+        public string ActUserName => ActualItem.VelrinexUser.Name;
 
         public DuplicateResolverWindowViewModel(DuplicateCheckResult duplicateCheckResult)
         {
@@ -91,7 +91,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping.
             RenameCommand = new DelegateCommand(() => Rename());
             MapToExistingCommand = new DelegateCommand(() => MapToExisting());
             // Counted once here; items that stop being duplicates later do not lower it.
-            _total = _entries.Items.Count(i => i.IsDuplicate);
+            _total = _entries.ResultItems.Count(i => i.NeedsResolution);
             // Positions on the first duplicate; with none, CloseWindow fires before any handler
             // can be attached, so the dialog will not close itself.
             MoveNext();
@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping.
         public void Cancel()
         {
             ActualItem.Resolution = DuplicateResolutions.Cancel;
-            ActualItem.IsDuplicate = false;
+            ActualItem.NeedsResolution = false;
             MoveNext();
             // The current item is already advanced before this check, so the repeat starts on the
             // next duplicate.
@@ -112,7 +112,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping.
 
         public void Rename()
         {
-            _entries.Rename(ActualItem);
+            _entries.RenameItem(ActualItem);
             MoveNext();
             if (DoThisForAll)
             {
@@ -123,7 +123,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping.
         public void MapToExisting()
         {
             ActualItem.Resolution = DuplicateResolutions.MapToExisting;
-            ActualItem.IsDuplicate = false;
+            ActualItem.NeedsResolution = false;
             MoveNext();
             if (DoThisForAll)
             {
@@ -144,7 +144,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping.
         bool IsFinished()
         {
             // True once the index has gone past the last item, including when the list is empty.
-            return _entries.Items.Count <= _actTotal;
+            return _entries.ResultItems.Count <= _actTotal;
         }
 
         private void MoveNext()
@@ -159,9 +159,9 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping.
                 }
                 return;
             }
-            ActualItem = _entries.Items[_actTotal];
+            ActualItem = _entries.ResultItems[_actTotal];
             // Skips non-duplicates by recursion, one level per skipped item.
-            if (!ActualItem.IsDuplicate)
+            if (!ActualItem.NeedsResolution)
             {
                 MoveNext();
                 return;

@@ -52,14 +52,14 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping.
             set => _mappingType = value;
         }
 
-        public string UserName => DbUser.Home;
+        public string UserName => DbUser.Name;
         /// <summary>
         /// Empty when the directory and account names match, so the view shows the directory's
         /// value only as an alternative when they differ.
         /// </summary>
-        public string AlternateUserName => string.Equals(AdUser.Home, DbUser.Home)
+        public string AlternateUserName => string.Equals(AdUser.Name, DbUser.Name)
             ? string.Empty
-            : $"AD: {AdUser.Home}";
+            : $"AD: {AdUser.Name}";
 
         public string Fullname => DbUser.Name;
         public string AlternateFullname => string.Equals(AdUser.Name, DbUser.Name)
@@ -73,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping.
         public bool AdNameIsUsed => string.Equals(AdUser.Name, DbUser.Name);
         public bool IsNew => DbMapping == null;
 
-        public string UserNameWithDomain => AdUser.UserPrincipalName;
+        public string UserNameWithDomain => AdUser.UserNameWithDomain;
 
         public void UseFullnameFromAd()
         {

@@ -186,7 +186,7 @@ public class UserMappingControlViewModel : ViewModelBase
             {
                 var data = await connector.GetUserMappingData();
 
-                return new UserMappingControlViewModel(data.Model, connector, adSettings);
+                return new UserMappingControlViewModel(UserMappingsModel.FromUserMappingData(data), connector, adSettings);
             });
 
             // On timeout the load task is not cancelled and keeps running, but its result is
@@ -226,9 +226,9 @@ public class UserMappingControlViewModel : ViewModelBase
         _serverConnector = connector;
         this.Model = model;
         _adSettings = adSettings;
-        this.Groups = model.Groups;
-        this.DbUsers = new ObservableCollection<VelrinexUser>(model.DBUsers);
-        this.ADUsers = new ObservableCollection<DomainUserViewModel>(model.AdUsers);
+        this.Groups = model.DbGroups;
+        this.DbUsers = new ObservableCollection<VelrinexUser>(model.DbUsers);
+        this.ADUsers = new ObservableCollection<DomainUserViewModel>(model.ADUsers);
         // Initialize runs before _initialized is set. Any UpdateDirtyState call made while loading
         // therefore leaves Dirty false.
         Initialize(model);
@@ -251,7 +251,7 @@ public class UserMappingControlViewModel : ViewModelBase
     /// </summary>
     private void Initialize(UserMappingsModel model)
     {
-        LogHelper.Log(this, "Initializing user mappings.", null, "UserMapping");
+        this.Log("Initializing user mappings.", null, "UserMapping");
 
         var items = new List<UserMapping>();
 
@@ -260,12 +260,12 @@ public class UserMappingControlViewModel : ViewModelBase
         // IDs der bereits zugeordneten DB-Benutzer.
         var mappedDbUserIds = new HashSet<Guid>();
 
-        foreach (var externalUser in model.ExternalUsers)
+        foreach (var externalUser in model.ExternalDbUsers)
         {
             // SingleOrDefault throws if two directory users share an ExternalId, ignoring case.
             // The same applies to two DB users with the same Id on the next line.
-            DomainUserViewModel adMatchingUser = model.AdUsers.SingleOrDefault(user => string.Equals(user.ExternalId, externalUser.ExternalId, StringComparison.OrdinalIgnoreCase));
-            VelrinexUser dbMatchingUser = model.DBUsers.SingleOrDefault(user => user.Id == externalUser.VelrinexUserId);
+            DomainUserViewModel adMatchingUser = model.ADUsers.SingleOrDefault(user => string.Equals(user.Sid, externalUser.ExternalUserId, StringComparison.OrdinalIgnoreCase));
+            VelrinexUser dbMatchingUser = model.DbUsers.SingleOrDefault(user => user.Id == externalUser.UserGuid);
 
             // A stored external user whose application user no longer exists is dropped and not
             // shown at all.
@@ -278,27 +278,27 @@ public class UserMappingControlViewModel : ViewModelBase
             if (adMatchingUser == null)
             {
                 string domain = null, username = null;
-                AccountHelper.SplitAccount(externalUser.Account, ref domain, ref username);
+                ActiveDirectoryFunctions.DissectADUserName(externalUser.ExternalUserName, out domain, out username);
 
                 adMatchingUser = new DomainUserViewModel()
                 {
-                    ExternalId = externalUser.ExternalId,
+                    Sid = externalUser.ExternalUserId,
                     FirstName = dbMatchingUser.FirstName,
                     LastName = dbMatchingUser.LastName,
-                    Username = username,
+                    Name = username,
                     Domain = domain
                 };
             }
 
             UserMapping mapping = new UserMapping(externalUser);
-            mapping.ADUser = adMatchingUser;
+            mapping.AdUser = adMatchingUser;
             mapping.DbUser = dbMatchingUser;
             mapping.Groups = dbMatchingUser.Groups;
             dbMatchingUser.Mapping = mapping;
             items.Add(mapping);
 
-            mappedDbUserIds.Add(externalUser.VelrinexUserId);
-            mappedAdUserKeys.Add(externalUser.ExternalId);
+            mappedDbUserIds.Add(externalUser.UserGuid);
+            mappedAdUserKeys.Add(externalUser.ExternalUserId);
         }
 
         this.MappedUsers = new ObservableCollection<UserMapping>(items);
@@ -307,7 +307,7 @@ public class UserMappingControlViewModel : ViewModelBase
         this.DbUsers = new ObservableCollection<VelrinexUser>(DbUsers.Where(u => !mappedDbUserIds.Contains(u.Id)));
         // The key is compared with the default case-sensitive comparer here, while the match above
         // ignores case.
-        this.ADUsers = new ObservableCollection<DomainUserViewModel>(ADUsers.Where(u => !mappedAdUserKeys.Contains(u.ExternalId)));
+        this.ADUsers = new ObservableCollection<DomainUserViewModel>(ADUsers.Where(u => !mappedAdUserKeys.Contains(u.Sid)));
 
         // Structure: domain, then lower-case directory group name, then the distinct application
         // group names mapped to it. For example, two rules for "Sales" and "SALES" in domain X
@@ -323,20 +323,20 @@ public class UserMappingControlViewModel : ViewModelBase
             if (!_groupDictionary.TryGetValue(groupMapping.Domain, out Dictionary<string, List<string>> values))
                 _groupDictionary[groupMapping.Domain] = values = new Dictionary<string, List<string>>();
 
-            string adGroupKey = groupMapping.AdGroupName.ToLower();
+            string adGroupKey = groupMapping.AdGroup.ToLower();
 
             if (!values.TryGetValue(adGroupKey, out List<string> valuesList))
                 values[adGroupKey] = valuesList = new List<string>();
 
-            if (!valuesList.Contains(groupMapping.GroupName))
-                valuesList.Add(groupMapping.GroupName);
+            if (!valuesList.Contains(groupMapping.UserRole))
+                valuesList.Add(groupMapping.UserRole);
         }
 
         // Application groups by lower-case name. AddMapping uses this to turn mapped group names
         // into group objects.
         _groups = new Dictionary<string, GroupViewModel>();
 
-        foreach (var g in model.Groups)
+        foreach (var g in model.DbGroups)
         {
             if (!_groups.ContainsKey(g.Name))
                 _groups.Add(g.Name.ToLower(), g);
@@ -482,10 +482,10 @@ public class UserMappingControlViewModel : ViewModelBase
     /// unchanged. New ones get a fresh external user built from the directory id and the DB user's
     /// id and names.
     /// </summary>
-    private void Save()
+    private async void Save()
     {
-        LogHelper.Log(this, "Saving user mappings.", null, "UserMapping");
-        LogHelper.Log(this, $"Number of mappings to save: {MappedUsers.Count}.", null, "UserMapping");
+        this.Log("Saving user mappings.", null, "UserMapping");
+        this.Log($"Number of mappings to save: {MappedUsers.Count}.", null, "UserMapping");
 
         var saveParams = new SaveUserMappingParams();
         var importList = new List<ExternalUser>();
@@ -493,48 +493,48 @@ public class UserMappingControlViewModel : ViewModelBase
 
         foreach (UserMapping mapping in MappedUsers)
         {
-            if (mapping.ExternalUser != null)
+            if (mapping.DbMapping != null)
             {
-                importList.Add(mapping.ExternalUser);
-                LogHelper.Log(this, $"Existing mapping: {mapping.DbUser.Username} ({mapping.DbUser.FirstName} {mapping.DbUser.LastName}) -> {mapping.ADUser.FirstName} {mapping.ADUser.LastName}", null, "UserMapping");
+                importList.Add(mapping.DbMapping);
+                this.Log($"Existing mapping: {mapping.DbUser.Name} ({mapping.DbUser.FirstName} {mapping.DbUser.LastName}) -> {mapping.AdUser.FirstName} {mapping.AdUser.LastName}", null, "UserMapping");
                 continue;
             }
 
             var externalUser = new ExternalUser()
             {
-                ExternalId = mapping.ADUser.ExternalId,
-                VelrinexUserId = mapping.DbUser.Id,
-                Account = mapping.ADUser.Account,
+                ExternalUserId = mapping.AdUser.Sid,
+                UserGuid = mapping.DbUser.Id,
+                ExternalUserName = mapping.AdUser.Account,
                 FirstName = mapping.DbUser.FirstName,
                 LastName = mapping.DbUser.LastName
             };
 
-            LogHelper.Log(this, $"New mapping: {mapping.DbUser.Username} -> {externalUser.FirstName} {externalUser.LastName} ({mapping.DbUser.FirstName} {mapping.DbUser.LastName}) -> {mapping.ADUser.FirstName} {mapping.ADUser.LastName}", null, "UserMapping");
+            this.Log($"New mapping: {mapping.DbUser.Name} -> {externalUser.FirstName} {externalUser.LastName} ({mapping.DbUser.FirstName} {mapping.DbUser.LastName}) -> {mapping.AdUser.FirstName} {mapping.AdUser.LastName}", null, "UserMapping");
             importList.Add(externalUser);
 
             // Users created by an import do not exist on the server yet. They are sent as well,
             // with the group ids chosen for the mapping.
             if (mapping.DbUser.IsNew)
             {
-                LogHelper.Log(this, $"New user from AD: {mapping.DbUser.Username}, {mapping.DbUser.FirstName} {mapping.DbUser.LastName}.", null, "UserMapping");
+                this.Log($"New user from AD: {mapping.DbUser.Name}, {mapping.DbUser.FirstName} {mapping.DbUser.LastName}.", null, "UserMapping");
 
                 adUpdateList.Add(new UserFromAd
                 {
                     FirstName = mapping.DbUser.FirstName,
                     LastName = mapping.DbUser.LastName,
-                    Username = mapping.DbUser.Username,
+                    Name = mapping.DbUser.Name,
                     Email = mapping.DbUser.Email,
                     Groups = mapping.Groups.Select(x => x.Id).ToArray()
                 });
             }
         }
 
-        saveParams.ExternalUsers = importList.ToArray();
-        saveParams.UsersFromAd = adUpdateList.ToArray();
+        saveParams.MappedUsers = importList.ToArray();
+        saveParams.NewUsersFromAd = adUpdateList.ToArray();
 
         try
         {
-            _serverConnector.SaveUserMapping(saveParams);
+            await _serverConnector.SaveUserMapping(saveParams);
             MessageBox.Show(Properties.Resources.UserMappingSavedText, Properties.Resources.UserMappingSavedCaption,
                 MessageBoxButton.OK, MessageBoxImage.Information);
             // Dirty is only cleared when the server call succeeds. After a failure, saving stays
@@ -592,7 +592,7 @@ public class UserMappingControlViewModel : ViewModelBase
 
     private void UseNameFromAd()
     {
-        SelectedUserMapping.UseNameFromAd();
+        SelectedUserMapping.UseFullnameFromAd();
     }
 
     /// <summary>
@@ -601,13 +601,13 @@ public class UserMappingControlViewModel : ViewModelBase
     /// </summary>
     private void AutoMap()
     {
-        var domainUsersByUsername = ADUsers.ToDictionary(x => x.Username, x => x);
+        var domainUsersByUsername = ADUsers.ToDictionary(x => x.Name, x => x);
         var domainUsers = new List<DomainUserViewModel>();
         var dbUsers = new List<VelrinexUser>();
 
         foreach (var dbUser in DbUsers)
         {
-            if (domainUsersByUsername.TryGetValue(dbUser.Username, out var item))
+            if (domainUsersByUsername.TryGetValue(dbUser.Name, out var item))
             {
                 domainUsers.Add(item);
                 dbUsers.Add(dbUser);
@@ -636,7 +636,7 @@ public class UserMappingControlViewModel : ViewModelBase
         mapping = new UserMapping(MappingType.NewMapping);
 
 
-        mapping.ADUser = adUser;
+        mapping.AdUser = adUser;
         mapping.DbUser = dbUser;
         AddMapping(mapping);
         return mapping;
@@ -650,23 +650,23 @@ public class UserMappingControlViewModel : ViewModelBase
     {
         // When the settings ask for it, names from the directory replace the DB names before the
         // groups are worked out.
-        if (_adSettings.UseNamesFromAd)
+        if (_adSettings.UseNameFromAD)
         {
-            mapping.UseNameFromAd();
+            mapping.UseFullnameFromAd();
         }
 
         // Imported users get their groups derived from their directory groups through the domain's
         // group mappings. A domain or group with no mapping simply contributes nothing. Manual or
         // automatic pairings keep the DB user's existing groups.
-        if (mapping.Type == MappingType.Import)
+        if (mapping.MappingType == MappingType.Import)
         {
             var groups = new List<GroupViewModel>();
 
-            if (!_groupDictionary.TryGetValue(mapping.ADUser.Domain, out var values))
+            if (!_groupDictionary.TryGetValue(mapping.AdUser.Domain, out var values))
                 values = new Dictionary<string, List<string>>();
 
             // Automatische Ermittlung der Gruppen.
-            foreach (var adGroup in mapping.ADUser.Groups)
+            foreach (var adGroup in mapping.AdUser.Groups)
             {
                 if (!values.TryGetValue(adGroup.Name, out var groupNames))
                     groupNames = new List<string>();
@@ -683,7 +683,7 @@ public class UserMappingControlViewModel : ViewModelBase
 
             mapping.Groups = groups;
         }
-        else if (mapping.Type == MappingType.NewMapping)
+        else if (mapping.MappingType == MappingType.NewMapping)
         {
             mapping.Groups = mapping.DbUser.Groups;
         }
@@ -693,7 +693,7 @@ public class UserMappingControlViewModel : ViewModelBase
         mapping.DbUser.Mapping = mapping;
         MappedUsers.Add(mapping);
         DbUsers.Remove(mapping.DbUser);
-        ADUsers.Remove(mapping.ADUser);
+        ADUsers.Remove(mapping.AdUser);
 
         UpdateDirtyState();
     }
@@ -708,7 +708,7 @@ public class UserMappingControlViewModel : ViewModelBase
         var dbUsers = DbUsers.ToList();
 
         dbUsers.AddRange(MappedUsers.Select(x => x.DbUser));
-        foreach (var item in UserMapping.CreateImportMappings(adUsers, dbUsers))
+        foreach (var item in DuplicateCheckHelper.ResolveDuplicates(adUsers, dbUsers))
             AddMapping(item);
     }
 
@@ -718,12 +718,12 @@ public class UserMappingControlViewModel : ViewModelBase
 
         // An imported DB user was created by the import and never belonged to the loaded DB list,
         // so only the directory user goes back.
-        if (mapping.Type != MappingType.Import)
+        if (mapping.MappingType != MappingType.Import)
         {
             DbUsers.Add(mapping.DbUser);
         }
 
-        ADUsers.Add(mapping.ADUser);
+        ADUsers.Add(mapping.AdUser);
         mapping.DbUser.Mapping = null;
 
         // Selection moves to the last remaining pairing. When none is left, the removed pairing
@@ -796,7 +796,7 @@ public class UserMappingControlViewModel : ViewModelBase
         var mapping = SelectedUserMapping;
         if (mapping == null)
             return false;
-        return !mapping.UsesNameFromAd;
+        return !mapping.AdNameIsUsed;
     }
 
     /// <summary>

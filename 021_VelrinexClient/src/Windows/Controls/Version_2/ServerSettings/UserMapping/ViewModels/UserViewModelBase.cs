@@ -45,6 +45,22 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping.
             set; 
         }
         /// <summary>
+        /// Gets or sets the e-mail address of the user.
+        /// </summary>
+        public string Email { get; set; }
+        /// <summary>
+        /// Gets or sets whether the user changed since the data was last shown.
+        /// </summary>
+        public bool ChangedSincePreview { get; set; }
+        /// <summary>
+        /// Gets or sets whether the account is locked.
+        /// </summary>
+        public bool IsLocked { get; set; }
+        /// <summary>
+        /// Gets or sets whether the expiry of the user's account is left unchecked.
+        /// </summary>
+        public bool DoNotControlUsersExpiration { get; set; }
+        /// <summary>
         /// Gets the full name of the user by concatenating the last name and first name with a comma
         /// </summary>
         public string FullName => LastName + ", " + FirstName;
