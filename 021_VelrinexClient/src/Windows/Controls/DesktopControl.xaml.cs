@@ -16,16 +16,12 @@ using DevExpress.Xpf.Ribbon;
 using DevExpress.Mvvm;
 
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Controls.Base;
-using Velrinex.Client.Windows.Controls.Dashboard;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Controls.Data;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.ClientResource;
 using Velrinex.Client.Common.Json;
 using Microsoft.Win32;
 using Velrinex.Client.Windows.Controls.Desktop;

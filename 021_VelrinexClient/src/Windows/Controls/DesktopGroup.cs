@@ -16,11 +16,9 @@ namespace Velrinex.Client.Windows.Controls
     using Velrinex.Types;
     using Velrinex.Client.Common.Logging;
     using System.Collections.Generic;
-    using Velrinex.Client.Windows.TypeControls;
     using Velrinex.Client.Controls;
     using System.Threading.Tasks;
     using System.Text.RegularExpressions;
-    using Velrinex.Client.Common.Controls;
     using Velrinex.Database;
     using Velrinex.Client.Controls.Dashboard;
     using Velrinex.Client.Controls.Dashboard.Converters;

@@ -13,7 +13,6 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Database;
 using Velrinex.Client.Windows.Helpers;
 using System.Windows.Input;
-using Velrinex.Client.Common.Utils.LogUtils;
 using DevExpress.Xpf.Core;
 
 namespace Velrinex.Client.Windows.Controls

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Forms;
-using Velrinex.Forms.DataLayer;
 using Velrinex.Types;
 
 namespace Velrinex.Client.Windows.Controls
@@ -15,9 +14,6 @@ namespace Velrinex.Client.Windows.Controls
     /// </summary>
     public partial class DesktopMenu : UserControl, IDesktop
     {
-        readonly DragWrapPanel groupPanel;
-
-        private DesktopGroup defaultGroup;
         // ReSharper disable once UnusedMember.Global
         public void AddSearchGroupItem(string groupName, object @object)
         {

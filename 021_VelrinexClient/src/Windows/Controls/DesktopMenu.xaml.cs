@@ -1,13 +1,9 @@
 using DevExpress.Xpf.Core;
-using Velrinex.Client.Basics;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.EMailClient;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
-using Velrinex.Extensions;
-using Velrinex.Helpers;
 using Velrinex.Types;
 using System;
 using System.Collections.Generic;

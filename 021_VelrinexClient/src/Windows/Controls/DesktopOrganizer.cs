@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using Velrinex.Types.Objects.Base;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Controls.Dashboard.Converters;

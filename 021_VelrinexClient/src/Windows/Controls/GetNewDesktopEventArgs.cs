@@ -1,11 +1,9 @@
 using System;
 using Velrinex.Client.Common.IO;
-using Velrinex.Client.CommonControls;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Database;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Types;
-using Velrinex.Types.Tags;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Effects;

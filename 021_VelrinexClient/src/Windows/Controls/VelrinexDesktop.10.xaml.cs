@@ -2,34 +2,20 @@ using ActiproSoftware.Windows.Controls.Docking.Hosts;
 using DevExpress.XtraScheduler;
 using Microsoft.Win32;
 using Velrinex.Client.Common;
-using Velrinex.Client.Common.CEF;
-using Velrinex.Client.Common.Configurations;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayer.Basic;
-using Velrinex.Client.Common.Datatypes;
-using Velrinex.Client.Common.Dialogs;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Server;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Controls.Dashboard.ApplicationModel;
-using Velrinex.Client.Controls.Dashboard.Enums;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.ViewModels.Report;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Basics.Helpers;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Dialogs;
-using Velrinex.Client.Windows.Controls.Grids.VelrinexGrid;
-using Velrinex.Client.Windows.Controls.Interfaces;
-using Velrinex.Client.Windows.Controls.Plugins;
-using Velrinex.Client.Windows.Controls.Pop;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
 using Velrinex.Database;
-using Velrinex.PluginClient.Server;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -41,7 +27,6 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Common.DataLayer.Client;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 
@@ -111,11 +96,6 @@ namespace Velrinex.Client.Windows.Controls
             {
                 await Dispatcher.Invoke(async () => await CloseAnyHowElement(CogkTj6osK));
             }
-        }
-
-        public async Task<bool> CloseElement(UIElement element, bool dontCloseTab)
-        {
-            return await CloseAnyHowElement(element, dontCloseTab);
         }
 
         [UsedByPlugins]

@@ -1,51 +1,22 @@
 using DevExpress.Xpf.PivotGrid.PropertyHelpers;
 using Velrinex.Client.Common;
-using Velrinex.Client.Common.Bootstrapper;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Controls.Dashboard.ScriptDeserializers;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
-using Velrinex.Client.DataManagement;
-using Velrinex.Client.WindowsForm;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.ControlsV2.Control;
-using Velrinex.ControlsV2.Interface;
-using Velrinex.ControlsV2.WPF.Model.Widget;
-using Velrinex.GenericAnalyticListElements;
 using Velrinex.Types;
-using System.Thread.Helpers;
 using static Velrinex.Client.Windows.Controls.Desktop.DesktopBar;
-using AccurateThreading;
-using Velrinex.Exceptions;
-using Velrinex.Client.Windows.Services;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Forms;
-using Velrinex.Client.Common.Plugins;
-using Velrinex.Client.Common.Menu;
-using Velrinex.Client.Common.Logging.TestLogger;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Utils.Intern;
-using Velrinex.Client.Common.POCOs;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Database;
-using Velrinex.Client.Common.Defines;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.IO.IO;
-using Velrinex.WindowsForms;
-using Velrinex.PrintEngine.Objects;
 using Velrinex.Client.Common.Helpers;
-using Velrinex.DataCore.Models;
-using Velrinex.Client.Common.PluginAttribute.Security;
-using Velrinex.JSON;
 using Velrinex.Client.Controls;
 using Velrinex.Client.Controls.Dashboard;
-using Velrinex.Utility;
-using Velrinex.Client.Common.IDragDropData;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Common.Parsing;
-using Velrinex.Client.Common.Objects;
-using Velrinex.PlugIns.Description;
 using DevExpress.RichEdit.Export.Rtf;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
 using ActiproSoftware.Text.Parsing;
@@ -53,27 +24,20 @@ using ActiproSoftware.Shared.Commands;
 using System.Windows.Media.Animation;
 using DevExpress.Xpf.LayoutControl;
 using DevExpress.Xpf.Docking;
-using Velrinex.Animations;
 using System.Drawing;
-using Velrinex.Client.Common.IO.Ftp;
 using DevExpress.Mvvm.Utils;
 using Velrinex.Client.Controls.Dashboard.Models;
 using System.Windows;
 using static Velrinex.Client.Windows.Controls.Desktop.AppLinkUIElement;
 using static Velrinex.Client.Windows.Basics.IWidgetRegisterNotification;
-using Velrinex.Client.Common.Messages;
 using System.Windows.Threading;
-using Velrinex.Client.Controls.Dialogs;
-using Velrinex.Client.Controls.Dashboard.ViewModels.Command;
 using Common.Logging;
-using Velrinex.DatabasePlugin;
 using Newtonsoft.Json;
 using PluginWorkspaceService = Velrinex.Client.Windows.Services.PluginWorkspaceService;
 using SetValueCommand = Velrinex.Client.Controls.Dashboard.ViewModels.Command.SetValueCommand;
 
 namespace Velrinex.Client.Windows.Controls
 {
-    [UsedByPlugins]
     public partial class VelrinexDesktop : System.Windows.Controls.UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
     {
 

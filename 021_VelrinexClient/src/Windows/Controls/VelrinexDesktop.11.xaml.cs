@@ -19,7 +19,6 @@ namespace Velrinex.Client.Windows.Controls
     /// <summary>
     /// Interaktionslogik für VelrinexDesktop.xaml
     /// </summary>
-    [UsedByPlugins]
     public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
     {
         bool hideAddNewFlag = false;
@@ -34,8 +33,6 @@ namespace Velrinex.Client.Windows.Controls
         
         bool hideDeleteFlag = false;
         public bool HideToolButtonDelete { get { return hideDeleteFlag; } set { hideDeleteFlag = value; DesktopToolBar.Options.HideToolButtonDelete = value; } }
-
-        public DesktopMenu DesktopMenu { get; set; }
 
         public void AddSearchGroup(DesktopMenu desktopMenu, string name, string caption)
         {

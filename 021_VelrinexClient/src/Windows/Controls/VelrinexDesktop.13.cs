@@ -5,29 +5,16 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.LayoutControl;
-using Velrinex.API.Interface.InterfaceBase;
-using Velrinex.API.Interface.InterfaceMenu;
-using Velrinex.API.Interface.InterfaceVelrinex;
-using Velrinex.API.Interface.InterfaceProfile;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
-using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardPanels;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Forms;
-using Velrinex.Client.Windows.Controls.Grids;
-using Velrinex.Com.Types;
 using Velrinex.Forms;
-using Velrinex.Client.Windows.ControlsV2.Desktop;
-using Velrinex.GuiCommands;
-using Velrinex.Helpers;
-using Velrinex.Json;
-using Velrinex.Mail;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -1,5 +1,4 @@
 using Velrinex.Client.Common.Logging;
-using Velrinex.Client.Common.Tasks;
 using Velrinex.Client.Common.DataLayer;
 
 using Velrinex.Client.Windows.Basics;
@@ -9,7 +8,6 @@ using Velrinex.Client.Windows.Logging;
 
 
 using Velrinex.Types;
-using Velrinex.Types.Dialogs;
 
 using System;
 using System.Diagnostics;
@@ -62,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 		}
 
-		private async void CloseDesktop()
+		private async void CloseDesktopFrame(object sender, RoutedEventArgs e)
 		{
 			if (Content is LuaContainer.LuaContainer)
 			{

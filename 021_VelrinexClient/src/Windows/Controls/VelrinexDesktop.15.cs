@@ -2,49 +2,16 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Common.Attributes;
 using Velrinex.Client.Common.Logging;
-using Velrinex.Client.Common.Misc;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Basics.DesktopManagement;
-using Velrinex.Client.Windows.Basics.NonDbRibbons.DashboardLayoutManagement;
-using Velrinex.Client.Windows.ControlsV2.Desktops;
-using Velrinex.Client.Windows.ControlsV2.Dialogs;
-using Velrinex.Client.Windows.ControlsV2.FormFocus;
-using Velrinex.Client.Windows.ControlsV2.GlobalEventManagement;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.PopupWindows;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.LayoutManagement;
 using Velrinex.Client.Windows.Types;using Velrinex.Client.Windows.Controls.ManagementPanels.Base;
-using Velrinex.Client.Windows.Controls.ManagementPanels.ControlPanels.ControlPanelManagementing;
-using Velrinex.Client.Windows.Controls.InformationPanels;
-using Velrinex.Client.Windows.Analyzers.MemoryManagement;
-using Velrinex.Client.Common.ErrorHandling;
-using Velrinex.Client.Windows.Controls.ManagementPanels.MessagePanelManagement;
-using Velrinex.Client.Types.Messages;
-using Velrinex.Client.Windows.Controls.ManagementPanels.Information;
-using Velrinex.Client.Types.ComponentInterfaces;
-using Velrinex.Types.DataTypes.Security;
-using Velrinex.Types.DataTypes.SourceInfoTypes;
-using Velrinex.Types.DataTypes.UserManagement;
-using Velrinex.Types.DataTypes.UserManagement.LayoutManagement;
-using Velrinex.Client.Windows.DataLayer.DocumentsManagement;
-using Velrinex.Client.Windows.Analyzers.CacheManagement.Object;
-using Velrinex.Client.Windows.Analyzers.CacheManagement;
-using Velrinex.Client.Windows.Controls.AdhocQueries;
-using Velrinex.Client.Windows.Types.Data;
-using Velrinex.Client.Windows.Types.Types.Document;
-using Velrinex.Client.Windows.Controls.UploadProcessingControls;
-using Velrinex.Client.Common.Dialogs;
-using Velrinex.Client.Common.Misc.Logging;
 using Velrinex.Client.Common.Types.Document;using System.Windows.Threading;
-using Velrinex.Client.Common.Json.JsonTokenSeriation;
 
 namespace Velrinex.Client.Windows.Controls {
-    [UsedByPlugins]
     public partial class VelrinexDesktop : UserControl, IWpfParent {
         /// <summary>
         /// Runs funcDoWhenUnlocked behind the spinning-wheel dialog, which acts as the desktop's

@@ -2,33 +2,16 @@ using ActiproSoftware.Windows;
 using ActiproSoftware.Windows.Controls.Button;
 using DevExpress.Xpf.LayoutControl;
 using DevExpress.Xpf.RichEdit;
-using Velrinex.BusinessClasses;
 using Velrinex.Client.Common;
-using Velrinex.Client.Common.LogViewer;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Utility;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
-using Velrinex.Client.DataLayer;
-using Velrinex.Client.ServerConnector;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Basics.Classes;
-using Velrinex.Client.Windows.Controls.Basics;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.ControlsV2.Reports;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.RestClient;
-using Velrinex.Common.DataLayer;
-using Velrinex.Common.Logging;
-using Velrinex.Common.Logging.Interfaces;
-using Velrinex.Common.PluginAttribute;
-using Velrinex.Controls.Dashboard.Common;
-using Velrinex.Controls.Dashboard.DataObjects;
-using Velrinex.Controls.Dashboard.ViewModels.Reports;
-using Velrinex.DataLayer;
-using Velrinex.Extensibility;
 using Velrinex.Forms;
 using Velrinex.Types;
 using System;
@@ -46,31 +29,19 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
-using Velrinex.Client.Windows.Utility;
 using Velrinex.Client.Windows.ControlsV2;
-using Velrinex.Client.Windows.ControlsV2.Controls;
 using Newtonsoft.Json;
-using Velrinex.Common.Extensibility;
-using Velrinex.Client.Windows.UserControls;
-using Velrinex.Client.Windows.Controls.Controls;
-using Velrinex.Controls.Dashboard.ViewModels.Reports.XtraCharts;
 using Velrinex.Client.Common.IO;
 using Microsoft.Win32;
-using Velrinex.Client.Windows.Dashboard.Utility;
-using Velrinex.Controls.Dashboard.ViewModels;
-using Velrinex.Controls.Dashboard.ViewModels.Navigation;
 using DevExpress.Xpf.Charts;
 using System.Windows.Media.TextFormatting;
 using System.Diagnostics.CodeAnalysis;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Controls.ContactScheduler;
 using MListTable = Velrinex.Client.Windows.Controls.ContactScheduler.MListTable;
 using MListTableColumn = Velrinex.Client.Windows.Controls.ContactScheduler.MListTableColumn;
 using Velrinex.Client.Common.Parsing;
 using DevExpress.Xpf.Core.FilteringUI;
 using System.Windows.Controls.Primitives;
-using Velrinex.Client.Windows.Controls.Dialogs;
-using Velrinex.Common.Extensibility.Networking.Extensions;
 using System.Xml.Linq;
 
 namespace Velrinex.Client.Windows.Controls
@@ -626,15 +597,6 @@ namespace Velrinex.Client.Windows.Controls
 		private async void ExecuteReportButton_Click(object sender, RoutedEventArgs e)
 		{
 			await InitializeReportGridAsync();
-		}
-		private async Task BuildUIForVariables(IList<DashboardVariableWithValueViewModel> variables)
-		{
-			// First throws if the panel is absent. It must already have been added to lcVariables
-			// before this runs.
-			Grid? DockPanelVariables = lcVariables.Children.Cast<FrameworkElement>().First(x => x is Grid { Name: nameof(DockPanelVariables) }) as Grid;
-
-			DockPanelVariables.Children.Clear();
-			MyTabViewModel.GridModel.AddVariablesToGrid(variables, DockPanelVariables, formColors.First());
 		}
 		#endregion
 

@@ -4,27 +4,17 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.LayoutControl;
-using Velrinex.Client.Common.Basics;
-using Velrinex.Client.Common.Interfaces;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Security;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Windows.Basics.ControlInterface;
-using Velrinex.Client.Controls.Helpers;
-using Velrinex.Client.Controls.Models.Dashboard;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Connector;
 using System.Windows.Threading;
-using Velrinex.Client.Common.Device;
 using Velrinex.Client.Common;
 using Velrinex.Client.Controls;
-using Velrinex.Client.Common.RegularCalls;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Helpers;
 using System.Windows.Interop;
-using Velrinex.Client.Common.EventService;
 using Velrinex.Client.Windows.Controls.Desktop;
 
 namespace Velrinex.Client.Windows.Controls
@@ -32,7 +22,6 @@ namespace Velrinex.Client.Windows.Controls
     /// <summary>
     /// Interaktionslogik für VelrinexDesktop.xaml
     /// </summary>
-    [UsedByPlugins]
     public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.Controls.Dashboard.Interfaces.IParent, IDisposable, ISpinningWheelContainer
     {
         public bool RemoveElement(UIElement element, bool dontCloseTab = false, bool jumpToParentTab = false)

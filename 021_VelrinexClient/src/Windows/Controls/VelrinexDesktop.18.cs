@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.DetailView;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -1,4 +1,3 @@
-using Velrinex.Client.Windows.ControlsV2.TableView;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -9,11 +8,9 @@ namespace Velrinex.Client.Windows.Controls
     using System.Windows;
     using System.Windows.Controls;
     using System.Threading.Tasks;
-    using Velrinex.Client.Controls.Dashboard.Enums;
     using Velrinex.Client.Controls.Dashboard.Interfaces;
     using Velrinex.Client.Windows.Basics;
     using Velrinex.Client.Windows.Controls.Desktop;
-    using Velrinex.Client.Windows.Controls.Elements;
     using System.Windows.Interop;
     using Velrinex.Client.Common.PluginAttribute;
 

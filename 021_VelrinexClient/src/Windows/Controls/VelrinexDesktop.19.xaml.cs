@@ -10,7 +10,6 @@ using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb;
-using Velrinex.Client.Windows.DataLayer.ResultGrids;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
 using Velrinex.Types;

@@ -7,18 +7,9 @@ namespace Velrinex.Client.Windows.Controls
     using Velrinex.Client.Common.IO;
     using Velrinex.Client.Common.PluginAttribute;
     using Velrinex.Client.Common.Utils;
-    using Velrinex.Client.Controls.Dashboard.Json;
-    using Velrinex.Client.Dashboard;
     using Velrinex.Client.Windows.Basics;
     using Velrinex.Client.Windows.Controls.Desktop;
-    using Velrinex.Client.Windows.Controls.Styling;
-    using Velrinex.Client.Windows.Controls.UIControl.Documentation;
-    using Velrinex.Client.Windows.Controls.UIControl.Help;
-    using Velrinex.Client.Windows.Controls.UIControl.Tools;
-    using Velrinex.Client.Windows.Controls.Ui;
     using Velrinex.Client.Windows.Helpers;
-    using Velrinex.Client.Windows.MethodDocumentation;
-    using Velrinex.Client.Windows.MethodExecute;
     using Velrinex.Types;
     using Newtonsoft.Json;
 

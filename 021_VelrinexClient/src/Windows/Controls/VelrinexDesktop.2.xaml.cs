@@ -6,8 +6,6 @@ using System.Windows.Controls;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Windows.BasicsApp.LogViewer;
-using Velrinex.Client.Windows.BasicsApp.VelrinexAppStarter;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -139,18 +137,6 @@ namespace Velrinex.Client.Windows.Controls
             } else {
                 // Also runs when desktop is null, so a missing desktop is treated as locked.
                 funcDoWhenLocked();
-            }
-        }
-        /// <summary>
-        /// Calls given func only for non-locked UI
-        /// </summary>
-        public static async Task CallWithLockIfFree(VelrinexDesktop desktop, Func<Task> funcDoWhenUnlocked) {
-            await Task.FromResult(0);
-            // Does nothing when desktop is null or the lock is held.
-            if (desktop != null && desktop.loadLock.CurrentCount == 1) {
-                desktop.Dispatcher.Invoke(() => { desktop.ButtonBarStatic.SetAppsEnabled(false); });
-                await funcDoWhenUnlocked();
-                desktop.Dispatcher.Invoke(() => { desktop.ButtonBarStatic.SetAppsEnabled(true); });
             }
         }
         void OnAppsCollectionChanged(object a, System.Collections.Specialized.NotifyCollectionChangedEventArgs b) {

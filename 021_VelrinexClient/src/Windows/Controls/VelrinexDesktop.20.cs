@@ -10,7 +10,6 @@ using Velrinex.Client.Windows.Controls.Desktop;
 
 namespace Velrinex.Client.Windows.Controls
 {
-    [UsedByPlugins]
     public partial class VelrinexDesktop
         : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
     {

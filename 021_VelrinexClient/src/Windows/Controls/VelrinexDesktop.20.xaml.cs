@@ -2,10 +2,8 @@ using System;
 using System.Windows.Controls;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Basics.WPF.Helpers;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
-using Velrinex.Client.Windows.Mail1.Mail.Sending;
 
 namespace Velrinex.Client.Windows.Controls;
 

@@ -5,23 +5,15 @@ using System.Windows;
 using Common.Logging;
 using DevExpress.Xpf.Core;
 using Microsoft.Win32;
-using Velrinex.Client.Common.BasicsInterfaces.DataLayerInterfaces;
-using Velrinex.Client.Common.CodeModelAbstraction;
-using Velrinex.Client.Common.ComponentModelAbstraction;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.ServerInformation;
-using Velrinex.Client.Common.StarterCommon;
 using Velrinex.Client.Controls;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using System.Windows.Markup;
 using System.Xaml;
 using Velrinex.Client.Common.Helpers;
-using Velrinex.Client.Common.ResourceConnector;
-using Velrinex.Client.Common.UserDefinedFunctions;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.ComponentModelAbstraction.DevExpress;
 using Velrinex.Client.Windows.Controls.Desktop;
 
 namespace Velrinex.Client.Windows.Controls

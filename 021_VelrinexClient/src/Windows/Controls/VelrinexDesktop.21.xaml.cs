@@ -1,11 +1,9 @@
 using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common;
-using Velrinex.Client.Common.Converter.BaseDataToJson;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Utils;
 using Velrinex.Database;
 using Velrinex.Types;
 using System;
@@ -13,21 +11,10 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Mail;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Basics.Helpers;
-using Velrinex.Client.Windows.Basics.Controls;
-using Velrinex.Client.Windows.Controls.Async;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Dialogs;
-using Velrinex.Client.Windows.Controls.Desktop.Menu;
-using Velrinex.Client.Windows.Controls.Fields.BaseField;
-using Velrinex.Client.Windows.Controls.Fields.RelatedData.View;
-using Velrinex.Client.Windows.Controls.Fields.RichTextContent;
-using Velrinex.Client.Windows.Tools.Services;
-using Velrinex.Client.Windows.Controls.Fields.RelatedData.Detail;
-using Velrinex.Client.Windows.Dash;
 using Velrinex.Client.Windows.DataLayer;
 
 namespace Velrinex.Client.Windows.Controls

@@ -2,7 +2,6 @@ using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Database.Types.Data.VelrinexObjects;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Controls;
@@ -12,7 +11,6 @@ namespace Velrinex.Client.Windows.Controls
 	/// <summary>
 	/// Die Arbeitsumgebung Velrinex Desktop
 	/// </summary>	
-	[UsedByPlugins]
 	public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.Controls.Dashboard.Interfaces.IParent, IDisposable, ISpinningWheelContainer
 	{
 		#region RefreshCurrentContent

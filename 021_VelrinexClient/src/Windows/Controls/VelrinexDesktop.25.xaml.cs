@@ -23,7 +23,6 @@ namespace Velrinex.Client.Windows.Controls
     using Velrinex.Client.Common.ServerConnector;
     using Velrinex.Client.Common.Utils;
     using Velrinex.Client.Windows.Basics;
-    using Velrinex.Client.Windows.Controls.Dashboard;
     using Velrinex.Client.Windows.Controls.Desktop;
     using Velrinex.Client.Windows.DataLayer;
     using Velrinex.Client.Windows.Helpers;
@@ -33,7 +32,6 @@ namespace Velrinex.Client.Windows.Controls
     using DevExpress.Xpf.PivotGrid;
     using DevExpress.Xpf.PivotGrid.Internal;
     using Velrinex.Client.Common.PluginAttribute;
-    using Velrinex.Client.Windows.ControlsV2.LayoutLoader;
 
     /// <summary>
     /// Interaction logic for VelrinexDesktop.xaml

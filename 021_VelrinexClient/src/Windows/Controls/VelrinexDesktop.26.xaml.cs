@@ -1,38 +1,14 @@
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.LayoutControl;
-using Velrinex.Client.Common.HelperClasses;
-using Velrinex.Client.Common.Interfaces;
 using Velrinex.Client.Common.Logging;
-using Velrinex.Client.Common.Providers;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Controls.Media;
-using Velrinex.Client.Controls.Theming;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Basics.Spinner;
-using Velrinex.Client.Windows.BaseViewsV2.DetailView;
-using Velrinex.Client.Windows.BaseViewsV2.DetailView.EditorComponents;
-using Velrinex.Client.Windows.BaseViewsV2.ListView.Base;
-using Velrinex.Client.Windows.Controls.Controls.DashboardElements.Desktops.Helpers;
-using Velrinex.Client.Windows.Controls.Controls.FeatureDetailView;
-using Velrinex.Client.Windows.Controls.Controls.InstanceDetailView;
-using Velrinex.Client.Windows.Controls.Controls.MainDetailView;
-using Velrinex.Client.Windows.Controls.Controls.MenuTemplates;
-using Velrinex.Client.Windows.Controls.Controls.SpecialElements.Helpers;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb;
-using Velrinex.Client.WPF.DataLayer.DefaultActionMapper;
-using Velrinex.Client.WPF.DataLayer.DefaultGridColumnExtensions;
-using Velrinex.Client.WPF.DataLayer.DefaultGridDragDropManager;
-using Velrinex.Client.WPF.DataLayer.DesktopTypeConverter;
-using Velrinex.Client.WPF.DataLayer.Helpers;
 using Velrinex.Database;
-using Velrinex.MAPI;
 using Velrinex.Types;
-using Velrinex.Types.Database;
-using Velrinex.Utils.Exceptions;
-using Velrinex.Windows.WPF.Common.Common.DevEx;
 using System;
 using System.Collections.Generic;
 using System.Net.Mail;
@@ -42,7 +18,6 @@ using System.Windows;
 using Cursors = System.Windows.Input.Cursors;
 using DevExpress.Xpf.Utils;
 using System.Windows.Input;
-using Velrinex.Client.Common.DataLayer.TheCentral;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -5,13 +5,9 @@ using System.Windows.Input;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.ControlsV2;
-using Velrinex.Client.Windows.ControlsV2.Dashboards;
-using Velrinex.Client.Windows.ControlsV2.Grids;
-using Velrinex.Client.Windows.Controls.Common;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Database;
-using Velrinex.Database.Types;
 using Velrinex.Forms;
 using Velrinex.Types;
 

@@ -5,44 +5,12 @@ using DevExpress.Xpf.Ribbon;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.Utils.Types;
-using Velrinex.Client.Common.Utils.Types.Documents;
-using Velrinex.Client.Controls.Dashboard.Classes;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Basics.Documents;
-using Velrinex.Client.Windows.Basics.VelrinexEmailService.Forms;
-using Velrinex.Client.Windows.Controls.Documents;
-using Velrinex.Client.Windows.Controls.Dochelpers;
-using Velrinex.Client.Windows.Controls.Dockings.Dockpanes;
 using Velrinex.Client.Windows.Controls.Helpers;
-using Velrinex.Client.Windows.Controls.Popups.BasicFilter;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.LowLevelBase;
-using Velrinex.Client.Windows.Dialogs.ScriptEditor;
-using Velrinex.Client.Windows.Dialogs.SimpleDialog;
 using Velrinex.Client.Windows.Controls.DatabaseObjectSelector;
-using Velrinex.Client.Windows.Controls.FibuInformations;
-using Velrinex.Client.Windows.Controls.Pivotgrid;
-using Velrinex.Client.Windows.Controls.Popups.DetailDocument;
-using Velrinex.Client.Windows.Controls.Trees;
-using Velrinex.Client.Windows.Controls.Views;
-using Velrinex.Client.Windows.Controls.Visualizations;
-using Velrinex.Client.Windows.Extensions;
-using Velrinex.Client.Windows.PluginSystem;
-using Velrinex.Client.Windows.PluginSystem.ScriptEnvironment;
-using Velrinex.ClientDataEntitys.Database.Client;
-using Velrinex.CommonClient.Base;
-using Velrinex.Database.Base;
-using Velrinex.Database.Stubs.Client;
-using Velrinex.Database.Stubs.Server;
-using Velrinex.Structures;
-using Velrinex.Structures.Structures;
-using Velrinex.Structures.Structures.Base;
-using Velrinex.Structures.XBIs;
-using Velrinex.Structures.XBIs.BiClasses;
 using Velrinex.Types;
-using Velrinex.UiExtensions.Base;
-using Velrinex.UiExtensions.Grid;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -55,12 +23,9 @@ using Velrinex.Client.Windows.Controls.LuaContainer;
 
 namespace Velrinex.Client.Windows.Controls
 {
-    [UsedByPlugins]
     public partial class VelrinexDesktop : UserControl, Desktop.IWpfParent, IParent, IDisposable, ISpinningWheelContainer
     {
         #region Public
-
-        public DesktopMenu DesktopMenu { get; set; }
 
         /// <summary>
         /// Returnes the object name of the currently selected object.

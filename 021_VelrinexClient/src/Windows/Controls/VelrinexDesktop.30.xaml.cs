@@ -5,59 +5,13 @@ using DevExpress.Xpf.Docking.Base;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Settings;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls;
-using Velrinex.Client.Controls.Additional;
-using Velrinex.Client.Controls.Charts.Interfaces;
-using Velrinex.Client.Controls.Connectivity;
 using Velrinex.Client.Controls.Dashboard;
-using Velrinex.Client.Controls.Dashboard.Cards;
-using Velrinex.Client.Controls.Dashboard.Extensions.Kpis;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Controls.Desktop;
-using Velrinex.Client.Controls.Documents;
-using Velrinex.Client.Controls.EntryControls;
-using Velrinex.Client.Controls.FilterClient;
-using Velrinex.Client.Controls.Navigation;
-using Velrinex.Client.Controls.Tasks.NewTask;
-using Velrinex.Client.Controls.Tasks.TaskManager;
-using Velrinex.Client.Controls.Tasks.TaskManager.TaskBacklog;
-using Velrinex.Client.Controls.UserAdministration;
-using Velrinex.Client.NetControls.Help;
-using Velrinex.Client.Windows.Agenda;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.ControlsV2;
-using Velrinex.Client.Windows.ControlsV2.Grid.Scripting;
-using Velrinex.Client.Windows.ControlsV2.Grid.Values;
-using Velrinex.Client.Windows.ControlsV2.Windows;
-using Velrinex.Client.Windows.Controls.Additional;
-using Velrinex.Client.Windows.Controls.Additional.ControlBuilder;
-using Velrinex.Client.Windows.Controls.Charts;
-using Velrinex.Client.Windows.Controls.Connectivity;
-using Velrinex.Client.Windows.Controls.Dashboard;
-using Velrinex.Client.Windows.Controls.Dashboard.Cards;
-using Velrinex.Client.Windows.Controls.Dashboard.Extensions.KPI;
-using Velrinex.Client.Windows.Controls.Dashboard.Kpis;
-using Velrinex.Client.Windows.Controls.DasBoard.Narrative;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Documents;
-using Velrinex.Client.Windows.Controls.Editors;
-using Velrinex.Client.Windows.Controls.EntryControl;
-using Velrinex.Client.Windows.Controls.FilterClient;
-using Velrinex.Client.Windows.Controls.GrantAccess;
-using Velrinex.Client.Windows.Controls.Grid;
-using Velrinex.Client.Windows.Controls.Leasing.EntryControls;
-using Velrinex.Client.Windows.Controls.Leasing.Workflow;
-using Velrinex.Client.Windows.Controls.MasterDetailView;
-using Velrinex.Client.Windows.Controls.Navigation;
-using Velrinex.Client.Windows.Controls.Pivot;
-using Velrinex.Client.Windows.Controls.Settings;
-using Velrinex.Client.Windows.Controls.Tasks;
-using Velrinex.Client.Windows.Controls.Tasks.NewTask;
-using Velrinex.Client.Windows.Controls.Tasks.TaskManager;
-using Velrinex.Client.Windows.Controls.Tasks.TaskManager.TaskBacklog;
-using Velrinex.Client.Windows.Controls.ViewHub;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
@@ -122,11 +76,6 @@ namespace Velrinex.Client.Windows.Controls
             }
             // Runs on every path, including when no commit was made.
             await this.ClearElements(true, false, false);
-        }
-
-        private async void ButtonRefresh_Click(object sender, RoutedEventArgs e)
-        {
-            await this.RefreshAsync();
         }
 
     }

@@ -1,11 +1,6 @@
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Windows.Controls.Common.MenuElementHelpers;
-using Velrinex.Client.Windows.Controls.Common.TabControlHelper;
-using Velrinex.Client.Windows.Controls.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Desktop.MenuElementHelpers;
 using Velrinex.Types;
-using Velrinex.Types.Desktop.MenuElementHelpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,21 +9,14 @@ using Velrinex.Client.Common.PluginAttribute;
 using Newtonsoft.Json;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Common.Common;
 using Velrinex.Client.Windows.Basics;
 using System.Windows.Threading;
 using Velrinex.Database;
 using DevExpress.Xpf.Grid;
-using Velrinex.Client.Windows.Controls.TabContentObjects;
-using Velrinex.Client.Windows.DataLayer.Desktop;
 using DevExpress.Xpf.Docking;
 using Velrinex.Client.Windows.DataLayer;
-using Velrinex.Client.Windows.DataLayer.DesktopDataProvider;
-using Velrinex.Client.Common.DataLayer.Desktop;
-using Velrinex.Client.Windows.Controls.Desktop.MenuElementHelpers.MenuElements;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Common.Enumeration;
 
 namespace Velrinex.Client.Windows.Controls
 {

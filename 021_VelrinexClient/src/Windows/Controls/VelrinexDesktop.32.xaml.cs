@@ -5,24 +5,12 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Core;
-using Velrinex.Client.Common.ExceptionLogger;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.Utils.Utils.Collections;
-using Velrinex.Client.Controls.Dashboard.Events;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Controls.DataLayout.Buttons;
-using Velrinex.Client.Controls.DatabaseObjectSelector;
-using Velrinex.Client.Controls.Desktop;
-using Velrinex.Client.Controls.Windows.Controls.Desktop.Events;
-using Velrinex.Client.Controls.Windows.Controls.Viewer.XPS;
-using Velrinex.Client.Grid;
-using Velrinex.Client.Windows.Controls.Version_2.DesktopMenus;
 using Velrinex.Client.Windows.Controls.Version_2.UserSettings;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
-using Velrinex.DB.Sqlite;
-using Velrinex.Types.Database;
-using Velrinex.Types.Database.Tables;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -1,28 +1,17 @@
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Images;
-using Velrinex.Client.Windows.Controls.MainMenu;
-using Velrinex.Client.Windows.Controls.MainMenu.EditableListView;
 using Velrinex.Database;
 using Velrinex.Types;
-using Velrinex.Client.Common.Caching;
-using Velrinex.Client.Common.ErrorHandling;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
-using Velrinex.Client.Common.DataLayer.ClientCache;
-using Velrinex.Client.Common.Caching.Messages.Cache;
-using Velrinex.Client.Common.ErrorHandling.Reporting;
 using Velrinex.Client.Common.DesktopExtensions;
-using Velrinex.Client.Common.Controls;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.OptionManager;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Controls.EditorView;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -8,15 +8,10 @@ using Newtonsoft.Json;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Controls.VelrinexCalendar;
 using Velrinex.Client.Windows.Controls.VelrinexCalendarV2;
-using Velrinex.Client.Windows.Controls.VelrinexCalendarObject;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Controls.Desktop;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Common.Utils.Conversion;
-using Velrinex.Client.Controls.Rainmeter;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.PluginAttribute;
 

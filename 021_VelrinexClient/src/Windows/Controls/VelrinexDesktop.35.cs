@@ -6,16 +6,9 @@ using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Windows.Basics.UIOperations;
-using Velrinex.Client.Windows.Controls.Desktop.DesktopHelpers;
 using Velrinex.Client.Windows.Controls.LuaContainer;
 using Velrinex.Client.Windows.Controls.PivotGrid;
-using Velrinex.Client.Windows.ControlsV2.TabControl;
-using Velrinex.Client.Windows.DataLayer.Interaction;
-using Velrinex.Client.Windows.Helpers.Dialogs;
 using Velrinex.Types;
-using Velrinex.Types.SqlParser;
-using VelrinexGlobals;
 using System;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
@@ -24,7 +17,6 @@ using System.Windows.Controls;
 
 namespace Velrinex.Client.Windows.Controls
 {
-	[UsedByPlugins]
 	public partial class VelrinexDesktop : UserControl, Desktop.IWpfParent, Velrinex.Client.Controls.Dashboard.Interfaces.IParent, IDisposable, Velrinex.Client.Windows.Basics.ISpinningWheelContainer
 	{
 		/// <summary>

@@ -8,13 +8,11 @@ using System.Windows;
 using DevExpress.Xpf.Docking;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Types.Constants;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
 using Velrinex.Types;
-using Velrinex.Types.Json;
 
 #endregion
 

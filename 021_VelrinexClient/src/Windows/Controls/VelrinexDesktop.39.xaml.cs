@@ -13,7 +13,6 @@ namespace Velrinex.Client.Windows.Controls {
   /// <summary>
   /// Interaktionslogik für VelrinexDesktop.xaml
   /// </summary>
-  [UsedByPlugins]
   public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer {
     /// <summary>
     /// Find an open tab by its name and optionally bring it to the front

@@ -6,7 +6,6 @@ using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Common;
 using UserControl = System.Windows.Controls.UserControl;
 
 namespace Velrinex.Client.Windows.Controls

@@ -7,7 +7,6 @@ using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Client.Controls.Dashboard.Utility;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
-using Velrinex.Client.Windows.Controls.Mail;
 using Velrinex.Forms;
 using Velrinex.Types;
 using System;

@@ -18,7 +18,6 @@ namespace Velrinex.Client.Windows.Controls
     /// <summary>
     /// Interaktionslogik für VelrinexDesktop.xaml
     /// </summary>
-    [UsedByPlugins]
     public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
     {
         #region EventMethodes

@@ -5,18 +5,9 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.LookUp;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.UtilAttributes;
-using Velrinex.Client.Common.UtilityStrings;
-using Velrinex.Client.Controls.Interfaces;
-using Velrinex.Client.DataRepository;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.VelrinexMessageBoxV3;
-using Velrinex.Client.Windows.Dialogs;
-using Velrinex.Client.Windows.Dialogs.Obsolet;
-using Velrinex.Client.Windows.Dialogs.V3;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Views;
 using Velrinex.Forms;
 using LogLevel = Common.Logging.LogLevel;
 

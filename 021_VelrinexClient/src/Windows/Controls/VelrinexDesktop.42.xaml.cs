@@ -8,7 +8,6 @@ using System.Windows.Controls;
 #nullable disable
 namespace Velrinex.Client.Windows.Controls;
 
-[UsedByPlugins]
 public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
 {
 }

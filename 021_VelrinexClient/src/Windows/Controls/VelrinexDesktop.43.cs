@@ -12,7 +12,6 @@ using Velrinex.Client.Windows.Helpers;
 
 namespace Velrinex.Client.Windows.Controls
 {
-    [UsedByPlugins]
     public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
     {
         private async Task LoadDetail(string databaseObjectName)

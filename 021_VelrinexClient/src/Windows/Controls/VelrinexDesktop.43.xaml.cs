@@ -10,16 +10,11 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Linq;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Windows.ControlsV2.NotificationCenter;
-using Velrinex.Client.Common.NotificationCenter;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Types.Interfaces;
-using Velrinex.Client.Common.DataLayer.Additional;
 
 namespace Velrinex.Client.Windows.Controls
 {
-    [UsedByPluginsAttribute]
     public partial class VelrinexDesktop : UserControl, IWpfParent, ISpinningWheelContainer
     {
 

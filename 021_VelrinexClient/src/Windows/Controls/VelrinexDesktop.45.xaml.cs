@@ -5,14 +5,9 @@ using System.Windows.Controls;
 using Common.Logging;
 using DesktopLabels;
 using DevExpress.Xpf.Core;
-using Velrinex.Client.Caches;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Windows.Common.ObjectExporter.Excel;
 using Velrinex.Database;
-using Velrinex.Types.Structure;
-using Velrinex.Client.Windows.Common;
-using Velrinex.Client.Windows.Controls.ActiproControls;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -23,7 +18,6 @@ namespace Velrinex.Client.Windows.Controls
     ///     </para>
     /// </summary>
     /// <seealso cref="T:System.Windows.Markup.IComponentConnector" />
-    [UsedByPlugins]
     public partial class VelrinexDesktop : UserControl
     {
         /// <summary>

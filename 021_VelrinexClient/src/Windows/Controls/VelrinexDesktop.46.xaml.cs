@@ -3,9 +3,7 @@ using System.Threading.Tasks;
 using System.Windows.Controls;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Basics.Classes;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Desktop.Base;
 
 namespace Velrinex.Client.Windows.Controls;
 

@@ -8,24 +8,18 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Utils.ActiveCache.Lock;
 using Velrinex.Client.Common.Utils.Extensions;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Controls.Helpers;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Helpers.Extensions;
-using Velrinex.Client.Windows.Ribbon;
-using Velrinex.Database.Data.App.Configuration;
 
 namespace Velrinex.Client.Windows.Controls;
 
 /// <summary>
 /// Interaction logic for VelrinexDesktop.xaml
 /// </summary>
-[UsedByPlugins]
 public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
 {
     #region Events

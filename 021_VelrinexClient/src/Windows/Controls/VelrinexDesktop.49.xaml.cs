@@ -8,17 +8,11 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Helpers;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.ControlsV2.ControlsV2;
-using Velrinex.Client.Windows.Controls.ControlsV2;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.DataLayer.ShellClasses;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
 using Velrinex.Types;
-using Velrinex.Types.BaseTypes;
-using Velrinex.Types.Datastructures.DataLayer;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -1,8 +1,5 @@
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayer.Interfaces;
-using Velrinex.Client.Common.DataLayer.JsonObjects;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.ServerClasses.Bson;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;

@@ -2,7 +2,6 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Dialogs;
 using Velrinex.Database;
 using Velrinex.Types;
 using System;

@@ -8,13 +8,11 @@ using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Windows;
 using Velrinex.Database;
 using Velrinex.Types;
 
 namespace Velrinex.Client.Windows.Controls
 {
-    [UsedByPlugins]
     public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
     {
         /// <summary>

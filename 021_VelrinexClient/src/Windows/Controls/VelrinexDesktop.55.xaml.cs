@@ -6,12 +6,9 @@ using System.Windows.Input;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Controls.Common;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Dialogs.ColumnSettings;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Types.Column;
 using Newtonsoft.Json.Linq;
 
 namespace Velrinex.Client.Windows.Controls
@@ -19,7 +16,6 @@ namespace Velrinex.Client.Windows.Controls
     /// <summary>
     /// Interaktionslogik für VelrinexDesktop.xaml
     /// </summary>
-    [UsedByPlugins]
     public partial class VelrinexDesktop : UserControl, IWpfParent
     {
         #region private fields

@@ -1,11 +1,8 @@
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Controls;
-using Velrinex.Client.Controls.Common;
 using Velrinex.Client.Controls.Dashboard;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Controls.EditForms.SearchEditForm;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.ControlsV2.MonacoEditor;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Database;
 using System;

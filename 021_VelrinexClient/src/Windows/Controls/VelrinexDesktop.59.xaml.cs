@@ -1,16 +1,10 @@
 namespace Velrinex.Client.Windows.Controls
 {
-    using Velrinex.Client.Common.Data.LogicLayer;
-    using Velrinex.Client.Common.Database.DataLayer;
-    using Velrinex.Client.Common.Datacomponents.BusinessLogicLayer.Helpers;
     using Velrinex.Client.Common.DataLayer;
-    using Velrinex.Client.Common.DatalayerExtensions.BusinessLogicLayer.Helpers;
     using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
     using Velrinex.Client.Common.ServerConnector;
-    using Velrinex.Client.Common.TypesLibrary.Helpers;
     using Velrinex.Client.Controls.Dashboard.Enumerables;
     using Velrinex.Client.Controls.Dashboard.Models;
-    using Velrinex.Client.Windows.Controls.BusinessLogicLayer;
     using Velrinex.Client.Windows.Controls.Desktop;
     using Velrinex.Client.Windows.Helpers;
     using System;

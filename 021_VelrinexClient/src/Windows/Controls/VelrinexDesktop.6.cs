@@ -14,7 +14,6 @@ using Velrinex.Client.Windows.ControlsV2.BreadCrumb;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Database;
-using Velrinex.Helper;
 using Velrinex.Types;
 using System;
 using System.Collections.Generic;

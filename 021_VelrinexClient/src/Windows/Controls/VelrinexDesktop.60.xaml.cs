@@ -5,19 +5,14 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common;
-using Velrinex.Client.Common.Extensions;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Dashboard;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Database;
 using Velrinex.Types;
 using DevExpress.Xpf.Ribbon;
 using DevExpress.Xpf.Docking;
 using System.Windows.Threading;
-using System.Future;
-using Velrinex.Client.Windows.Basics.FormulaHelpers.Formula;
-using Velrinex.Client.Windows.Basics.FormulaHelpers.Components;
 
 
 namespace Velrinex.Client.Windows.Controls

@@ -4,19 +4,10 @@ using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Controls.Dashboard;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Controls.Desktops;
-using Velrinex.Client.Extensions;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Basics.Models;
-using Velrinex.Client.Windows.Chat;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Settings;
-using Velrinex.Client.Windows.Controls.V2.InformationWindows.VelrinexNotification;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.DataLayer;
-using Velrinex.Client.Windows.Dialogues;
-using Velrinex.Client.Windows.Ribbon;
-using Velrinex.Client.Windows.Ribbon.ViewModels;
 using Velrinex.Database;
 using System;
 using System.Threading.Tasks;
@@ -25,9 +16,7 @@ using System.Windows.Controls;
 using static Velrinex.Client.Common.DataLayer.ServerClasses.ChatClass;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Utils.DataClasses;
 
-using Velrinex.Client.Windows.DataLayer.Managers;
 
 namespace Velrinex.Client.Windows.Controls {
     /// <summary>

@@ -6,28 +6,14 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common;
-using Velrinex.Client.Common.DataLayer.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.DataLayer.BusinessLogicLayer.ViewModels;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.Utils.CommonTools;
-using Velrinex.Client.Common.Utils.CommonTools.Interfaces;
-using Velrinex.Client.Common.Utils.CommonTools.ViewModels;
-using Velrinex.Client.Common.Utils.MVVM.ViewModels.Base;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Basics.Interfaces;
-using Velrinex.Client.Windows.Basics.Menu.ViewModels;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Desktop.ViewModels;
-using Velrinex.Client.Windows.Controls.Filter;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
-using Velrinex.Client.Windows.ControlsV2.Desktop.Managers.Interfaces;
-using Velrinex.Client.Windows.ControlsV2.DetailViewEx;
-using Velrinex.Client.Windows.ControlsV2.QuickSettingBar;
-using Velrinex.Client.Windows.ControlsV2.QuickSettingBar.ViewModel;
 using Velrinex.Client.Windows.DataLayer;
 
 #endregion

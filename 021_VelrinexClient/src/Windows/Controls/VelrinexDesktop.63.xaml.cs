@@ -1,25 +1,16 @@
 using Velrinex.Client.Common.Helpers;
-using Velrinex.Client.Common.Caching;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Parsing;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.Types.Exceptions;
-using Velrinex.Client.Common.Types.Languages;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Controls.Dashboard.TileOption;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Controls.Blocks;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Controls.Desktop.Helpers.Converters.DocumentMenuVisibility;
-using Velrinex.Client.Windows.Controls.Functions;
-using Velrinex.Client.Windows.DataLayer.Dashboard;
 using Velrinex.Database;
 using Velrinex.Types;
-using Velrinex.Types.Coding.Parsing;
-using Velrinex.Types.Exceptions;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -32,7 +23,6 @@ namespace Velrinex.Client.Windows.Controls
     /// <summary>
     /// Interaktionslogik für VelrinexDesktop.xaml
     /// </summary>
-    [UsedByPlugins]
     public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
     {
 

@@ -6,16 +6,12 @@ namespace Velrinex.Client.Windows.Controls
     using System.Windows.Controls;
 
     using Velrinex.Client.Common;
-    using Velrinex.Client.Common.Query;
-    using Velrinex.Types.DataCentral;
     using Velrinex.Client.Common.Json;
     using Velrinex.Client.Common.ServerConnector;
     using Velrinex.Client.Controls.Dashboard.Interfaces;
-    using Velrinex.Client.Database;
     using Velrinex.Client.Windows.Basics;
     using Velrinex.Client.Windows.DataLayer;
     using Velrinex.Client.Windows.Controls.Desktop;
-    using Velrinex.Types.DataObjects;
 
     /// <summary>
     /// Interaktionslogik für VelrinexDesktop.xaml

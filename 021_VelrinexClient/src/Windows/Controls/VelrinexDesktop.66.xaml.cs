@@ -1,12 +1,8 @@
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Controls.Dashboard.Classes;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Common.TypeLibrary.Attributes;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Basics.Helpers;
-using Velrinex.Basics;
-using Velrinex.DataLayer.Common.Extensions;
 using Velrinex.Forms;
 using Velrinex.Types;
 using System;
@@ -17,10 +13,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Velrinex.Client.Windows.Controls.Version_2;
-using Velrinex.Client.Windows.Controls.Version_2.Menu;
 using Velrinex.Client.Windows.Controls.Version_2.UserSettings;
 using Velrinex.Database;
-using Velrinex.Forms.Controls;
 using DesktopElement = Velrinex.Client.Controls.Dashboard.Classes.DesktopElement;
 
 namespace Velrinex.Client.Windows.Controls

@@ -18,31 +18,22 @@ using DevExpress.XtraPrinting;
 
 
 using Velrinex;
-using Velrinex.Main;
-using Velrinex.Collections;
 using Velrinex.Forms;
 using Velrinex.Database;
-using Velrinex.Fields;
-using Velrinex.Models;
 using Velrinex.Types;
-using Velrinex.Connections;
 
-using Velrinex.Client.Common.DataLayer.Extern;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Parsing;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Controls.Commands;
-using Velrinex.Client.Windows.Controls.ReportGridControl;
 
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Docking.Base;
 using System.Windows.Markup;
 using DevExpress.Xpf.Charts.Native;
-using Velrinex.Client.Windows.Controls.DataEntryGrid;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Logging;
 using DevExpress.Xpf.Bars.Navigation;
@@ -53,26 +44,12 @@ using Velrinex.Client.Common.PluginAttribute;
 using DevExpress.Xpf.RichEdit;
 using DevExpress.XtraRichEdit;
 using DevExpress.Xpf.PivotGrid;
-using Velrinex.Client.Windows.Controls.DashboardHelpers;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Controls.AdvancedFilter;
-using Velrinex.Client.Controls.Adhoc;
 using System.Diagnostics.CodeAnalysis;
-using Velrinex.Client.Controls.Contracts.Adhoc;
 using Velrinex.Client.Common.Login;
-using Velrinex.Client.Common.Query;
 using System.Reflection.Metadata;
-using Velrinex.Client.Client.ControlInterfaces.Forms;
-using Velrinex.Client.Common.DataLayer.Extern.ServerSynchronization;
-using Velrinex.Client.Controls.ReportGridControl;
 using System.Data.Common;
-using Velrinex.Client.Windows.Controls.AdvancedFilter;
-using Velrinex.Client.Common.State;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Common.ClientSynchronization;
-using Velrinex.Client.Common.ClientDatabase;
-using Velrinex.Client.Windows.Controls.Enums;
-using Velrinex.Client.Controls.ReportGridControl.AdvancedFilter;
 using DevExpress.Xpf.Grid.LookUp;
 
 

@@ -1,18 +1,14 @@
-using Velrinex.Client.Common.CustomEventArgs;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Forms;
 using System;
 using Velrinex.Client.Common.Logging;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Velrinex.Client.Windows.Controls.Dashboard.Models.BasicInformations;
-using Velrinex.Client.Windows.Forms.DesktopForms;
 using System.Collections.Generic;
 using System.Linq;
 using Velrinex.Client.Common.ServerConnector;
@@ -21,9 +17,7 @@ using Velrinex.Client.Common.Utils;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.IO;
 using DevExpress.Xpf.Grid;
-using Velrinex.Client.Windows.Controls.Dashboard;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Types.Basic;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Database;
 

@@ -11,31 +11,12 @@ using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Controls.DataDescription;
-using Velrinex.Client.Controls.Extensions;
-using Velrinex.Client.Controls.Log.Extensions;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Controls.Agents;
-using Velrinex.Client.Windows.Controls.Dataflow;
-using Velrinex.Client.Windows.Controls.Designer;
-using Velrinex.Client.Windows.Controls.Dialogs;
-using Velrinex.Client.Windows.Controls.DataLayer;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Dashboard;
-using Velrinex.Client.Windows.Controls.Grid;
-using Velrinex.Client.Windows.Controls.HelpSystem;
-using Velrinex.Client.Windows.Controls.JobMgmt;
-using Velrinex.Client.Windows.Controls.Logging;
-using Velrinex.Client.Windows.Controls.MsgBoxV2;
-using Velrinex.Client.Windows.Controls.RibbonBarBasics;
-using Velrinex.Client.Windows.Controls.Waiter;
-using Velrinex.Client.Windows.Controls.WFC;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb;
-using Velrinex.Client.Windows.ControlsV2.Desktop;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
-using Velrinex.Database.JoinClasses;
 using Velrinex.Forms;
 using Velrinex.Types;
 
@@ -230,19 +211,6 @@ namespace Velrinex.Client.Windows.Controls
             // renamed.
             if (buttonContent != null)
                 BreadCrumb.BreadCrumbItems[BreadCrumb.BreadCrumbItems.Count - 1].Title =  buttonContent;
-        }
-
-        private async void ButtonClose_Click(object sender, RoutedEventArgs e)
-        {
-            try
-            {
-                Logger.Log(MethodBase.GetCurrentMethod(), "entered.");
-                await CloseActualTab(true, true);
-            }
-            catch (Exception exception)
-            {
-                ParentWindow?.ShowExceptionMessage(exception, 111324.GetLanguageText(), MessageBoxImage.Hand);
-            }
         }
 
         #region implementation of "IParent"

@@ -1,5 +1,4 @@
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.ControlsV2.FilterCriteria;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Database;
 using System;
@@ -7,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Windows.Controls.Dashboards;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Utility;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
@@ -17,7 +15,6 @@ using Velrinex.Client.Windows.Basics;
 namespace Velrinex.Client.Windows.Controls
 {
     using Common.PluginAttribute;
-    [UsedByPlugins]
     public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
     {
         /// <summary>

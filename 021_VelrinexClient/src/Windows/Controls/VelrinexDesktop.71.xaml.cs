@@ -10,44 +10,17 @@ using DevExpress.Xpf.Grid;
 using DevExpress.XtraScheduler;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Serialization;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Controls.Dashboard.Editor.Actions;
-using Velrinex.Client.Controls.Dashboard.Editor.Data;
-using Velrinex.Client.Controls.Dashboard.Editor.Serialization;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Controls.Dashboard.Serialization;
-using Velrinex.Client.Controls.Dashboard.Serialization.CompleteTreeItems;
 using Velrinex.Client.Controls.Dashboard.Utility;
 using Velrinex.Client.Controls.Dashboard.ViewModels;
-using Velrinex.Client.Controls.Dashboard.ViewModels.Charts;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
-using Velrinex.Client.Controls.Dashboard.ViewModels.PivotGrid;
-using Velrinex.Client.Controls.Dashboard.Written.DynamicDetailView;
-using Velrinex.Client.Controls.Dashboard.Written.Ribbon.Actions;
-using Velrinex.Client.Datalayer;
-using Velrinex.Client.Utils;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Controls.AI;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Dialogs;
-using Velrinex.Client.Windows.Controls.DynamicDataView;
-using Velrinex.Client.Windows.Controls.Ribbon.Actions;
-using Velrinex.Client.Windows.Controls.Settings;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Utils;
-using Velrinex.Database.Intern.DataEntity;
-using Velrinex.Database.Server;
-using Velrinex.Database.Server.Private.Sql.DbCommands;
-using Velrinex.Reporting.Product.Basics.Data;
-using Velrinex.Reporting.Product.DevExpress.Utils.Models;
-using Velrinex.Reporting.Product.DevExpress.Utils.SaveLoad;
-using Velrinex.Reporting.Product.DevExpress.Utils.Settings;
-using Velrinex.Shared.DevExpress.Device;
 
 namespace Velrinex.Client.Windows.Controls;
 
-[UsedByPlugins]
 public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
 {
 	private delegate void UiAction();

@@ -1,24 +1,13 @@
-using Velrinex.Client.Common.Database;
-using Velrinex.Client.Common.Enums;
-using Velrinex.Client.Common.GLOBAL;
 using Velrinex.Client.Common.Helpers;
-using Velrinex.Client.Common.ItemLists;
-using Velrinex.Client.Common.LookupPopup;
 using Velrinex.Client.Common.Parsing;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.UserActions;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Extensions;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.ObjectI.MasterDetail;
-using Velrinex.Client.Windows.Controls.RecycleBinI;
 using Velrinex.Forms;
-using Velrinex.Language;
 using Velrinex.Types;
-using Velrinex.ViewModels.Desktop;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -29,7 +18,6 @@ using System.Windows.Threading;
 
 namespace Velrinex.Client.Windows.Controls
 {
-    [UsedByPlugins]
     public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
     {
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Common.CoreInterface;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Parsing;
@@ -10,12 +9,8 @@ using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Common.Helpers;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Controls;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Utils;
-using Velrinex.Types.InterfaceClasses;
 using Type = System.Type;
 
 namespace Velrinex.Client.Windows.Controls

@@ -7,37 +7,20 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Basics;
-using Connection;
 using DataLayer;
 using Desktop;
 using DocumentManagement;
-using ExtensionModel;
-using Main;
 
-using Common.Basics.Constants;
-using Common.Basics.Helpers;
-using Common.Basics.Main;
 using Common.Utils;
 
-using Database.ObjectValidation.Query;
 
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;
-using Dialogs;
 
-using Forms.EditForm.Basics;
-using Forms.EditForm.Basics.Interfaces;
-using Forms.Grid2.Basics.Detail;
-using Forms.Grid2.Basics.Summary;
-using Forms.PivotGrid;
-using Forms.Properties;
 
 using Velrinex.Client.Controls.Dashboard;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Controls.DataManager;
 
-using Utils;
-using Views;
 
 public partial
     class VelrinexDesktop

@@ -2,9 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Windows.ControlsV2.Xceed.Wpf.AvalonDock.Layout.Serialization;
 using System;
-using Velrinex.Client.Common.PluginSystem;
 using Velrinex.Client.Windows.Controls.Desktop;
 using System.Windows.Markup;
 using System.Collections.Generic;
@@ -16,7 +14,6 @@ using Velrinex.Client.Common.DesktopExtensions;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
-using Velrinex.Client.Windows.Basics.Dialogs;
 using System.Threading;
 using Velrinex.Client.Windows.Basics;
 

@@ -21,16 +21,12 @@ using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Cont
 
 namespace Velrinex.Client.Windows.Controls
 {
-	[UsedByPluginsAttribute]
 	public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.Controls.Dashboard.Interfaces.IParent, IDisposable, ISpinningWheelContainer
 	{
         #region PRIVATE VARIABLES
 
-        private readonly List<UIElement> ExtraElements;
-        private readonly Dictionary<UIElement, DesktopElement> elementMap;
         private readonly ListBox _listBox;
         private readonly TextBlock measureTextBlock;
-        private readonly EventBindingRegister eventBindingRegister;
         private readonly DataLoading.DataLoader contentLoader;
         private readonly Desktop.DesktopPrintManager.DesktopPrintManager desktopPrinter;
         private readonly DesktopSettingsManager _settingsManager;
@@ -40,7 +36,6 @@ namespace Velrinex.Client.Windows.Controls
         private int _backAndForwardIndex;
         private bool isBusy;
         private Button ButtonForward2;
-        private bool focusing;
         private Velrinex.Forms.VelrinexPopupMenu _headerContextMenu;
         private Button ButtonClose2;
         private TextBox inputBox;
@@ -48,7 +43,6 @@ namespace Velrinex.Client.Windows.Controls
         private DesktopMenu activeMenu;
         private VelrinexGrid DataGrid;
         private bool focusRequested;
-        private SemaphoreSlim loadLock;
         private ToolButtonsViewModel toolButtons;
         private HierarchicalObjectManager hierarchyManager;
         private IAppLinkNavigator linkNavigator;
@@ -59,9 +53,6 @@ namespace Velrinex.Client.Windows.Controls
         private DocumentPanel docPanel;
         private readonly ObservableCollection<DesktopExtensionViewModel> extensions;
         private ObjectSelectionData selectionData;
-        private VelrinexDesktop parentDesktop;
-        private IServerConnectorDataTable serverDataTable;
-        private string currentKey;
         private Action<object, StartAppEventArgs> startAppHandler;
         private IServerConnector serverConnector;
         private ILuaFactory luaFactory;
@@ -86,15 +77,10 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         List<ToolButtonViewModel> toolButtonList = null;
         List<DesktopExtensionModel> extensionModels = null;
-        Dictionary<string, List<DesktopExtensionModel>> extensionsByGroup = null;
         string SelectedDesignLogoFilePath = null;
         IconSetProperties currentIconSetProperties = null;
-        private bool hideAddNewFlag;
         private bool hideEditFlag;
-        private bool hideDeleteFlag;
         private bool isRefreshing;
-        private UIElement currentElement;
-        private bool isSearchV2;
         /// <summary>
         /// Shared by every VelrinexDesktop instance because it is static. Changing it affects all
         /// open desktops.
@@ -105,8 +91,6 @@ namespace Velrinex.Client.Windows.Controls
         private RoutedEventHandler navigateHandler;
         private bool hasViewLoaded;
         private List<string> pathSegments;
-        private string lastFilterText;
-        private static readonly DependencyProperty VariablesProperty;
 
         SearchWaiter<VelrinexGrid> _timer;
 

@@ -34,8 +34,6 @@ public partial class VelrinexDesktop :
 
     private static DependencyProperty VariablesProperty;
 
-    private static DesktopStateHolder defaultState;
-
     private VelrinexDesktop parentDesktop;
 
     /// <summary>
@@ -96,14 +94,11 @@ public partial class VelrinexDesktop :
 
     private string lastFilterText = string.Empty;
 
-    private List<FrameworkElement> ChildElements = new List<FrameworkElement>();
     private object _clientTableFilterLock = new object();
     /// <summary>
     /// Opaque light grey (255, 200, 200, 200) used as the client-side table filter highlight.
     /// </summary>
     private SolidColorBrush ClientTableFilterHighlightColor = new SolidColorBrush(Color.FromArgb(255, 200, 200, 200));
-
-    private ObservableCollection<DesktopExtensionViewModel> extensions;
 
     private IServerConnectorDataTable serverDataTable;
 

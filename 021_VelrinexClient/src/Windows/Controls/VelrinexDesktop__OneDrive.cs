@@ -1,10 +1,6 @@
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Services;
-using Velrinex.ControlsV2.Control;
-using Velrinex.ControlsV2.WPF.Model.Widget;
 using Velrinex.Types;
-using Velrinex.Utility;
 using System.Windows;
 
 namespace Velrinex.Client.Windows.Controls
