@@ -11,6 +11,12 @@ namespace Velrinex.Client.Windows.Controls
         private string m_DatabaseObjectName;
         private string m_GUID;
 
+        public DesktopDoObject(string databaseObjectName, string guid)
+        {
+            this.m_DatabaseObjectName = databaseObjectName;
+            this.m_GUID = guid;
+        }
+
         public string DatabaseObjectName
         {
             get => this.m_DatabaseObjectName;
