@@ -73,6 +73,9 @@ public partial class ServerConnector : IServerConnector
 	{
 		var t = new Json().GetMethodUpdateUserAccountSettings(ActiveJSONVersion, oldPassword, newPassword);
 		var result = await DoMethod(SessionGUID, t.Name, t.Data);
+		// A refused change, e.g. a wrong old password, comes back as an "Exception..." reply.
+		if (result.StartsWith("Exception", StringComparison.Ordinal))
+			throw new ServerException(result, ServerException.ServerErrorCode.NA);
 	}
 
 	public async Task UpdateDatabaseObjectDesignByNameSetting(string databaseObjectName, bool forApplicationType, string name, string typeName, string value)

@@ -53,6 +53,7 @@ namespace ReplacementServer
                 case "SwitchCompanyClient":
                 case "GetUserMappingData":
                 case "SaveAdminSettings":
+                case "UtilesToClient_Manager.UpdateUserAccountSettings":
                     break;
                 default:
                     return Failure("Method '" + method + "' is not supported by this server.");
@@ -77,6 +78,8 @@ namespace ReplacementServer
                     return SwitchCompanyClient(session, data);
                 case "GetUserMappingData":
                     return GetUserMappingData();
+                case "UtilesToClient_Manager.UpdateUserAccountSettings":
+                    return UpdateUserAccountSettings(session, data);
                 default:
                     return SaveAdminSettings(data);
             }
@@ -120,6 +123,9 @@ namespace ReplacementServer
 
             Guid? clientGuid = Guid.TryParse(Text(parameters, "clientGUID"), out Guid client) ? client : null;
             sessions[id] = new Session(user, Text(parameters, "databaseName") ?? string.Empty) { ClientGuid = clientGuid };
+            // A user whose password has expired gets a session only to change the password.
+            if (user.PasswordExpired)
+                return Json(new JsonObject { ["IsPasswordExpired"] = "true" });
             return Json(new JsonObject { ["username"] = user.Username });
         }
 
@@ -199,6 +205,26 @@ namespace ReplacementServer
             if (switched)
                 session.ClientGuid = client;
             return Json(new JsonObject { ["clientGUID"] = session.ClientGuid?.ToString(), ["switched"] = switched });
+        }
+
+        /// <summary>
+        /// Changes the session user's password when the old one ("OldPassword") is right; the new
+        /// one ("NewPassword") holds until the server stops.
+        /// </summary>
+        private string UpdateUserAccountSettings(Session session, string data)
+        {
+            JsonObject parameters = ParseObject(data);
+            string newPassword = parameters == null ? null : Text(parameters, "NewPassword");
+            if (string.IsNullOrEmpty(newPassword))
+                return Failure("UpdateUserAccountSettings carries no new password.");
+            lock (sync)
+            {
+                if (Text(parameters, "OldPassword") != session.User.Password)
+                    return Failure("The old password is wrong.");
+                session.User.Password = newPassword;
+                session.User.PasswordExpired = false;
+            }
+            return string.Empty;
         }
 
         /// <summary>

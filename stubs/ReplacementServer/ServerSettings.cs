@@ -28,5 +28,10 @@ namespace ReplacementServer
         public string LastName { get; set; } = string.Empty;
 
         public string[] Groups { get; set; } = new string[0];
+
+        /// <summary>
+        /// The password has to be changed before the user can sign in.
+        /// </summary>
+        public bool PasswordExpired { get; set; }
     }
 }
