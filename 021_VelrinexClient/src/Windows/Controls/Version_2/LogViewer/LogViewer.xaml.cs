@@ -54,6 +54,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.LogViewer
         public LogViewer()
         {
             InitializeComponent();
+            this.LogViewerViewModel = LogViewerViewModel.Create(this.Dispatcher);
             this.DataContext = this;
 
             Binding b = new Binding("LogViewerViewModel");

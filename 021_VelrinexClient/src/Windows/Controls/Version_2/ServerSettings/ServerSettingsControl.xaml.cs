@@ -22,7 +22,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings
         public async Task LoadServerSettings()
         {
             //Load Settings first
-            var settings = await this.Connector.GetRunningSettings();
+            var settings = await this.Connector.GetAdminSettings();
 
             // The view model is built only after settings arrive; if the fetch throws, the error
             // surfaces through the returned task and DataContext keeps its previous value.

@@ -38,6 +38,30 @@ public class ServerSettingsViewModel : ViewModelBase
     private RelayCommand? _removeGroupMappingCommand;
     private RelayCommand? _mapUsersCommand;
 
+    /// <summary>
+    /// Takes the sign-in methods, domains and group mappings from the loaded settings; Save
+    /// writes them back into the same settings.
+    /// </summary>
+    public ServerSettingsViewModel(IServerConnector serverConnector, VelrinexDesktop velrinexDesktop, AdminSettings adminSettings)
+    {
+        this._serverConnector = serverConnector;
+        this.m_velrinexDesktop = velrinexDesktop;
+        this._adminSettings = adminSettings;
+        this._adminSettings.ActiveDirectorySettings ??= new ActiveDirectorySettings();
+        this._velrinexAuthenticationEnabled = adminSettings.AllowedAuthenticaionTypes.HasFlag(AuthenticationTypes.VelrinexCredentials);
+        this._adPasswordAuthenticationEnabled = adminSettings.AllowedAuthenticaionTypes.HasFlag(AuthenticationTypes.ADCredentials);
+        this._adWindowsAuthenticationEnabled = adminSettings.AllowedAuthenticaionTypes.HasFlag(AuthenticationTypes.ADWindowsToken);
+        this._domainList = new ObservableCollection<string>(adminSettings.ActiveDirectorySettings.DomainList);
+        this._groupMappings = new ObservableCollection<GroupMapping>(adminSettings.ActiveDirectorySettings.GroupMappings);
+        this._useNameFromAD = adminSettings.ActiveDirectorySettings.UseNameFromAD;
+        this._saveCommand = new RelayCommand(this.Save);
+        this._addDomainCommand = new RelayCommand(this.btnAddDomainCommandBtn);
+        this._removeDomainCommand = new RelayCommand(this.btnRemoveDomainCommandBtn);
+        this._addGroupMappingCommand = new RelayCommand(this.btnAddGroupMappingCommandBtn);
+        this._removeGroupMappingCommand = new RelayCommand(this.btnRemoveGroupMappingCommandBtn);
+        this._mapUsersCommand = new RelayCommand(this.btnMapUsersCommandBtn);
+    }
+
     public bool IsActiveDirectoryLoginEnabled =>
         this.AdPasswordAuthenticationEnabled || AdWindowsAuthenticationEnabled;
 
@@ -191,21 +215,11 @@ public class ServerSettingsViewModel : ViewModelBase
     }
 
     /// <summary>
-    /// If the window is already open it is shown again; otherwise a new one is created, hooked to
-    /// Closed, and filled from CommonSettings.
+    /// Opens the user mapping for the directory settings on the desktop, which loads it.
     /// </summary>
     private async Task UpdateWindow()
     {
-        if (s_window != null)
-        {
-            VelrinexDesktop.ServerSettings(m_velrinexDesktop.mainTabControl, s_window);
-            return;
-        }
-        s_window = await VelrinexDesktop.CreateServerSettings(m_velrinexDesktop.mainTabControl, false, null);
-        // Closing the window clears s_window, so the next call creates a fresh window instead of
-        // reusing a closed one.
-        s_window.Closed += this.Window_Closed;
-        await s_window.InitializeAsync(_adminSettings.CommonSettings);
+        await m_velrinexDesktop.OpenServerSettingsAdUserMapping(_adminSettings.ActiveDirectorySettings);
     }
 
     private void Window_Closed(object? sender, System.Windows.RoutedEventArgs e) => s_window = null;
@@ -223,25 +237,25 @@ public class ServerSettingsViewModel : ViewModelBase
     /// The view-model values must be copied into _adminSettings before it is sent, or the server
     /// receives the values from when the settings were loaded.
     /// </summary>
-    private void Save()
+    private async void Save()
     {
         this.SetAllSettings();
-        this._serverConnector.SaveAdminSettings(_adminSettings);
+        await this._serverConnector.SaveAdminSettings(_adminSettings);
     }
 
     private void SetAllSettings()
     {
         // Builds the bit set as own accounts = 1, Windows login = 2, AD password = 4. For example,
         // own accounts plus AD password gives 1 | 4 = 5.
-        this._adminSettings.AuthenticationMethods =
+        this._adminSettings.AllowedAuthenticaionTypes =
             (AuthenticationTypes)((this.VelrinexAuthenticationEnabled ? 1 : 0) |
                                     (this.AdPasswordAuthenticationEnabled ? 4 : 0) |
                                     (this.AdWindowsAuthenticationEnabled ? 2 : 0));
         // The lists are copied into arrays, so later edits to the collections do not reach the
         // saved settings until SetAllSettings runs again.
-        this._adminSettings.CommonSettings.DomainNameMapping = this.DomainList.ToArray();
-        this._adminSettings.CommonSettings.GroupMappings = this.GroupMappings.ToArray();
-        this._adminSettings.CommonSettings.UseNameFromAD = this.UseNameFromAD;
+        this._adminSettings.ActiveDirectorySettings.DomainList = this.DomainList.ToArray();
+        this._adminSettings.ActiveDirectorySettings.GroupMappings = this.GroupMappings.ToArray();
+        this._adminSettings.ActiveDirectorySettings.UseNameFromAD = this.UseNameFromAD;
     }
 
     /// <summary>
@@ -270,9 +284,9 @@ public class ServerSettingsViewModel : ViewModelBase
             var existing = new HashSet<string>(this.GroupMappings.Select(this.CreateHash));
             var groupMapping = new GroupMapping()
             {
-                Domainname = this.GroupMappingDomainToAdd,
-                ADGroup = this.GroupMappingAdGroupToAdd,
-                VelrinexRolle = this.GroupMappingUserRoleToAdd
+                Domain = this.GroupMappingDomainToAdd,
+                AdGroup = this.GroupMappingAdGroupToAdd,
+                UserRole = this.GroupMappingUserRoleToAdd
             };
             // A mapping that duplicates domain, group and role exactly is not added, but the
             // inputs are still cleared below.
@@ -293,7 +307,7 @@ public class ServerSettingsViewModel : ViewModelBase
     /// </summary>
     private string CreateHash(GroupMapping t)
     {
-        return $"{t.Domainname}/{t.ADGroup}/{t.VelrinexRolle}";
+        return $"{t.Domain}/{t.AdGroup}/{t.UserRole}";
     }
 
     private void btnRemoveDomainCommandBtn()

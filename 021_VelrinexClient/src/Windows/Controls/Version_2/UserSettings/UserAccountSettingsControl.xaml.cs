@@ -21,6 +21,12 @@ namespace Velrinex.Client.Windows.Controls.Version_2.UserSettings
     {
         private VelrinexDesktop desktop;
 
+        public UserAccountSettingsControl(VelrinexDesktop desktop)
+        {
+            this.InitializeComponent();
+            this.desktop = desktop;
+        }
+
         /// <summary>
         /// The returned task comes from the load-and-show call; verifyOldPassword is passed
         /// straight through.
@@ -29,8 +35,8 @@ namespace Velrinex.Client.Windows.Controls.Version_2.UserSettings
         {
             cFilter filter = new cFilter();
             // Selects the single user record whose iduserpropusr equals userId.
-            filter.Filters.Add(new cFilterComparison("iduserpropusr", Velrinex.Types.eFieldComparison.Equal, userId));
-            return this.passwordChangeControl.LoadEntryFormAndShowDialogAsync(connector, filter, verifyOldPassword, false);
+            filter.Comparisons.Add(new cFilterComparison("iduserpropusr", Velrinex.Types.eFieldComparison.Equal, userId));
+            return this.passwordChangeControl.ShowAsync(connector, filter, verifyOldPassword, false);
         }
 
         /// <summary>
@@ -51,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.UserSettings
             }
             catch (Exception ex)
             {
-                Helpers.LogHelper.LogException(this, ex, null, true, LogLevel.Error, NameLookup.GetString(232730, NameLookup.ResourceSet));
+                this.LogException(ex, null, true, LogLevel.Error, NameLookup.GetString(232730, NameLookup.ResourceSet));
             }
 
         }
@@ -70,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.UserSettings
             }
             catch (Exception ex)
             {
-                Helpers.LogHelper.LogException(this, ex, null, true, LogLevel.Error, NameLookup.GetString(232684, NameLookup.ResourceSet));
+                this.LogException(ex, null, true, LogLevel.Error, NameLookup.GetString(232684, NameLookup.ResourceSet));
             }
         }
 

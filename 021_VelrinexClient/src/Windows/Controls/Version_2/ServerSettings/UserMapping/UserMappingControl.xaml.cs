@@ -39,26 +39,27 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
             if (e.OldValue is UserMappingControlViewModel oldViewModel)
             {
                 oldViewModel.PropertyChanged -= OnViewModelPropertyChanged;
-                oldViewModel.ReloadRequested -= ShowAsync;
+                oldViewModel.RefreshEvent -= ShowAsync;
             }
 
             if (ViewModel is null)
                 return;
 
             ViewModel.PropertyChanged += OnViewModelPropertyChanged;
-            ViewModel.ReloadRequested += ShowAsync;
+            ViewModel.RefreshEvent += ShowAsync;
+            lstMappings.ItemsSource = ViewModel.MappedUsers;
         }
 
         private void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs args)
         {
-            if (args.PropertyName != nameof(UserMappingControlViewModel.AllUserMappings))
+            if (args.PropertyName != nameof(UserMappingControlViewModel.MappedUsers))
                 return;
 
             // A null mapping list leaves the previously shown mappings in place.
-            if (ViewModel.AllUserMappings == null)
+            if (ViewModel.MappedUsers == null)
                 return;
 
-            lstMappings.ItemsSource = ViewModel.AllUserMappings;
+            lstMappings.ItemsSource = ViewModel.MappedUsers;
             lstMappings.Focus();
         }
 
@@ -73,7 +74,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
             List<string> items = new();
             // Both grids inherit this control's DataContext, so the view's DataControl context is
             // expected to be the view model; any other type throws InvalidCastException.
-            items.AddRange(((UserMappingControlViewModel)((GridControl)((DataViewBase)e.Source).DataControl).DataContext).AvailableGroups.Select(g => g.Name));
+            items.AddRange(((UserMappingControlViewModel)((GridControl)((DataViewBase)e.Source).DataControl).DataContext).Groups.Select(g => g.Name));
             // Groups with the same name appear only once in the popup.
             var distinctAdGroups = items.Distinct();
             
@@ -88,12 +89,12 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
         
         public async Task ShowAsync(IServerConnector connector, ActiveDirectorySettings adSettings)
         {
-            ViewModel.IsEnabled = false;
+            IsEnabled = false;
             _velrinexDesktop.ShowWaitIndicator();
             // Assigning DataContext raises OnDataContextChanged, which moves the handlers to the
             // returned view model, so the ViewModel read after this line is the new one.
-            DataContext = await connector.GetUsersMappingControlSettingsAsync(adSettings);
-            ViewModel.IsEnabled = true;
+            DataContext = await UserMappingControlViewModel.LoadFromServer(connector, adSettings);
+            IsEnabled = true;
             _velrinexDesktop.ShowMessageBox(null);
         }
     }
