@@ -8,4 +8,6 @@ public static class StringResources
     {
         public static string Get(int id) => id.ToString(CultureInfo.InvariantCulture);
     }
+
+    public static string Get(int id) => id.ToString(CultureInfo.InvariantCulture);
 }

@@ -3,6 +3,7 @@ using System.IO;
 using System.IO.Pipes;
 using System.Threading;
 using Newtonsoft.Json;
+using Velrinex.Client.Common.Logging;
 
 namespace Velrinex.Client.AppLink {
   public class NamedPipe<T> : IDisposable {

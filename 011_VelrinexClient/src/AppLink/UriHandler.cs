@@ -3,7 +3,6 @@ namespace Velrinex.Client.AppLink
     using System;
     using System.Linq;
     using System.Net;
-    using Velrinex.Client.Common.Model;
 
     /// <summary>
     /// Parses app links of the client's own URI scheme and keeps the last handled link in static
@@ -63,7 +62,7 @@ namespace Velrinex.Client.AppLink
             e = new VelrinexUri();
             if (IsUriWithClientSpecification(appLink))
             {
-                e.Client = GetClient(appLink);
+                e.ClientGUID = GetClient(appLink);
                 // The client part is removed first so the server and path checks below see the
                 // link without it.
                 appLink = RemoveClient(appLink);
@@ -71,7 +70,7 @@ namespace Velrinex.Client.AppLink
 
             if (IsUriWithServerSpecification(appLink))
             {
-                e.Server = GetServerWithPort(appLink);
+                e.ServerAddress = GetServerWithPort(appLink);
             }
 
             // A link is either an element link or a path link, never both, so only one of
@@ -82,7 +81,7 @@ namespace Velrinex.Client.AppLink
             }
             else
             {
-                e.Path = GetPathSegments(appLink);
+                e.NavPoints = GetPathSegments(appLink);
             }
 
             return e;

@@ -56,6 +56,11 @@ namespace Velrinex.Client.AppLink
                 this.navPoints = value;
             }
         }
+
+        /// <summary>
+        /// The element of an element link (third segment); path links leave it null.
+        /// </summary>
+        public string ElementId { get; set; }
         #endregion
     }
 }

@@ -12,7 +12,6 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Windows.Logging;
-using Velrinex.Client.Windows.ServerInterface.Misc.ServerClasses;
 using Velrinex.Database;
 
 namespace Velrinex.Client.Version_2

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
+using Velrinex.Client.Common.Logging;
 
 namespace Velrinex.Client.Version_2
 {

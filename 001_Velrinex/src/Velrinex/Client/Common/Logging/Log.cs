@@ -63,6 +63,7 @@ namespace Velrinex.Client.Common.Logging
         public static T Warn<T>(object o, T ex, string message = null, string category = null, [CallerMemberName] string method = null) where T : Exception => Write(o, LogLevel.Warn, message, ex, category, method);
         public static T Error<T>(object o, T ex, string message = null, string category = null, [CallerMemberName] string method = null) where T : Exception => Write(o, LogLevel.Error, message, ex, category, method);
         public static T Fatal<T>(object o, T ex, string message = null, string category = null, [CallerMemberName] string method = null) where T : Exception => Write(o, LogLevel.Fatal, message, ex, category, method);
+        public static Exception Exception(object o, string category, Exception ex, string message, [CallerMemberName] string method = null) => Write(o, LogLevel.Error, message, ex, category, method);
 
         public static Exception LogAtLevel(object o, string message, LogLevel level, Exception ex = null, [CallerMemberName] string method = null)
         {
