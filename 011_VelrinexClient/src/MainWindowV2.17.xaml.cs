@@ -35,20 +35,6 @@ namespace Velrinex.Client
             return true;
         }
 
-        private async Task ShowSettings()
-        {
-            // The flag is set before the dialog is awaited, so it reads true while the dialog
-            // shows. It is cleared only when the dialog reports failure and stays set after
-            // ApplySettings.
-            isSettingsOpen = true;
-            if (!await ShowSettingsDialog())
-            {
-                isSettingsOpen = false;
-                return;
-            }
-            ApplySettings();
-        }
-
         private async Task<bool> CloseTabItem(DocumentPanel panel)
         {
             Log("Closing tab item", null, "CloseTabItem");

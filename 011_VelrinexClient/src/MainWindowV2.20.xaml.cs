@@ -36,16 +36,6 @@ public partial class MainWindowV2 : Window, Windows.Controls.Desktop.IMainWindow
         this.UpdateLoginInfo();
     }
 
-    private async void OnUnhandledException(object? sender, UnhandledExceptionEventArgs unhandledExceptionEventArgs)
-    {
-        // Only a lost network is handled here, by switching to offline mode; every other unhandled
-        // exception passes through unchanged.
-        if (unhandledExceptionEventArgs.ExceptionObject is NoNetworkAvailableException)
-        {
-            await this.SwitchToOfflineMode();
-        }
-    }
-
     /// <summary>
     /// Activations of items other than document panels are ignored.
     /// </summary>

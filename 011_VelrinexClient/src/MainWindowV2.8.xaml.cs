@@ -115,35 +115,5 @@ namespace Velrinex.Client {
             // passed on.
             Dispatcher.Invoke(() => CloseTabItem(dockControl.GetAllPanels().OfType<DocumentPanel>().FirstOrDefault(e => e.Content == args.Client)));
         }
-
-        private async Task<bool> CloseTabItem(DocumentPanel panel, bool jumpToParent = false) {
-            bool result = await CleanupTabPanel(panel);
-            if (!result) return result;
-
-            if (panel != null) {
-                // Detach the handler before removing the panel so ContentPanel_Closed does not run
-                // for this programmatic removal.
-                panel.Closed -= ContentPanel_Closed;
-                this.dockControl.Items.Remove(panel);
-                // Single throws unless exactly one LayoutPanel has the ID "DashboardPanel", so
-                // that panel must stay in the layout.
-                this.dockControl.ActiveDockItem = this.dockControl.GetAllPanels().OfType<LayoutPanel>().Single((e) => e.ItemIDInternal == "DashboardPanel");
-
-            }
-            return true;
-        }
-
-        /// <summary>
-        /// Asks the tab content whether it may close; content without ITabCloseValidator always
-        /// may. item must not be null, since Content is read before any check.
-        /// </summary>
-        private async Task<bool> CleanupTabPanel(DocumentPanel item) {
-            ITabCloseValidator validator = item.Content as ITabCloseValidator;
-            if (!(validator is null)) {
-                return await validator.ValidForClose();
-            }
-
-            return true;
-        }
     }
 }

@@ -113,7 +113,7 @@ namespace Velrinex.Client
 
         private bool isClosing;
 
-        private static readonly object syncLock;
+        private static readonly object syncLock = new object();
 
         private int busyCount;
 
@@ -137,61 +137,18 @@ namespace Velrinex.Client
 
         private NetworkErrorHandler networkErrorHandler;
 
-        internal MainWindowV2 Window;
-
-        internal Grid GridMainNew;
-
-        internal ColumnDefinition colSettings;
-
-        internal GridSplitter SettingsGridSplitter;
-
-        internal Grid GridSettings;
-
-        internal StackPanel StackPanelLogin;
-
-        internal TextBlock TextBlockLoginSettings;
-
-        internal ComboBox ComboBoxServer;
-
-        internal TextBox TextBoxPort;
-
-        internal TextBlock TextBlockLanguage;
-
-        internal DevExpress.Xpf.Editors.ComboBoxEdit ComboBoxLanguage;
-
-        internal TextBlock TextBlockAuthentication;
-
-        internal DevExpress.Xpf.Editors.ComboBoxEdit ComboBoxAuthentication;
-
-        internal TextBlock TextBlockUsername;
-
-        internal TextBox TextBoxUsernameSettings;
-
-        internal TextBlock TextBlockPassword;
-
-        internal PasswordBox TextBoxPasswordSettings;
-
-        internal Velrinex.Client.Windows.Controls.VelrinexButton ButtonPasswordManagerSettings;
-
-        internal Velrinex.Client.Windows.Controls.VelrinexButton ButtonAccept;
-
-        internal Grid DesktopSettings;
-
-        internal System.Windows.Controls.Button ButtonCloseSettings;
-
-        internal System.Windows.Controls.ContentPresenter DesktopSettingsContentPresenter;
-
-        internal Grid GridMain;
-
-        internal Grid GridChat;
-
-        internal Grid GridSpreadSheet;
-
-        internal Grid GridDataContext;
-
         private bool contentLoaded;
 
         private static MainWindowV2 currentInstance;
+
+        /// <summary>
+        /// Loads the view and shows the login in it; the desktop follows the login.
+        /// </summary>
+        public MainWindowV2()
+        {
+            InitializeComponent();
+            InitializeLoginView();
+        }
 
         [DllImport("user32.dll")]
         private static extern int SetWindowText(IntPtr hWnd, string text);

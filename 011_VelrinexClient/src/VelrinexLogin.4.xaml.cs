@@ -16,7 +16,7 @@ namespace Velrinex.Client
     /// <summary>
     /// Login
     /// </summary>
-    public partial class VelrinexLogin : UserControl, System.Windows.Markup.IComponentConnector
+    public partial class VelrinexLogin : UserControl
     {
         public void ComboBoxServer_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
         {
@@ -99,56 +99,6 @@ namespace Velrinex.Client
         private bool MatchesSelectedServer (LoginInfo loginInfo)
         {
             return string.Equals(loginInfo.Domain, mainWindow.ComboBoxServer.Text);
-        }
-
-        /// <summary>
-        /// !! Do not call this by itself, unless you really know what you are doing !!
-        /// InitializeComponent
-        /// </summary>
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "6.0.10.0")]
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public void InitializeComponent() {
-            if (isCredentialsLoaded) {
-                return;
-            }
-            isCredentialsLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Velrinex.Client.Windows;component/login/munixologin.xaml", System.UriKind.Relative);
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-        
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "6.0.10.0")]
-        internal System.Delegate _CreateDelegate(System.Type delegateType, string handler) {
-            return System.Delegate.CreateDelegate(delegateType, this, handler);
-        }
-        
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "6.0.10.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            switch (connectionId)
-            {
-            case 1:
-            this.GridLogin = ((System.Windows.Controls.Grid)(target));
-            return;
-            case 2:
-            this.BorderLogin = ((System.Windows.Controls.Border)(target));
-            return;
-            case 3:
-            this.TextBoxUsername = ((LoginTextBox)(target));
-            return;
-            case 4:
-            this.TextBoxPassword = ((LoginPasswordBox)(target));
-            return;
-            case 5:
-            this.ButtonLogin = ((Velrinex.Client.Windows.Controls.VelrinexButton)(target));
-            this.ButtonLogin.Click += new Velrinex.Client.Windows.Controls.VelrinexButton.ClickHandler(this.ButtonLogin_Click);
-            return;
-            case 6:
-            this.TextBlockError = ((System.Windows.Controls.TextBlock)(target));
-            return;
-            }
-            this.isCredentialsLoaded = true;
         }
     }
 }

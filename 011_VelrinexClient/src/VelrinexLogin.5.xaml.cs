@@ -15,32 +15,6 @@ namespace Velrinex.Client
 {
     public partial class VelrinexLogin : UserControl
     {
-        /// <summary>
-        /// async void: exceptions must be caught here, since nothing awaits this handler.
-        /// </summary>
-        private async void ButtonLogin_Click(object sender, RoutedEventArgs e)
-        {
-            try
-            {
-                // The handler is attached on every click and never detached here, so repeated
-                // clicks add SelectLastServer again.
-                ServerConnector.LoggedIn += SelectLastServer;
-
-                if (AuthenticationMode == 0)
-                {
-                    await Connect();
-                }
-                else
-                {
-                    await ConnectLogin(null);
-                }
-            }
-            catch (Exception exception)
-            {
-                Logging.Log(this, exception, null, false, LogLevel.Error, "Setting default server failed.");
-            }
-        }
-
         private async void ComboBoxServer_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             // With auto-login off, or with the last list entry selected, a real selection only

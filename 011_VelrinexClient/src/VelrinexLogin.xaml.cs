@@ -60,15 +60,18 @@ namespace Velrinex.Client
         private bool isAuthModeChanging = false;
         private bool isServerChanging = false;
 
-        internal Grid GridLogin;
-        internal Border BorderLogin;
-        internal LoginTextBox TextBoxUsername;
-        internal LoginPasswordBox TextBoxPassword;
-        internal VelrinexButton ButtonLogin;
-        internal TextBlock TextBlockError;
-
         private bool isCredentialsLoaded;
         #endregion
+
+        /// <summary>
+        /// Loads the view and reads the login given on the command line or stored last.
+        /// </summary>
+        public VelrinexLogin(MainWindowV2 mainWindow)
+        {
+            this.mainWindow = mainWindow;
+            InitializeComponent();
+            Start();
+        }
 
         #region Properties
         public double MenuOpacity

@@ -120,10 +120,6 @@ namespace Velrinex.Client
 
         public System.Collections.ObjectModel.ObservableCollection<string> RoleNames => ListBoxRoles.ItemsSource as System.Collections.ObjectModel.ObservableCollection<string>;
 
-        private async Task LoadRolesAsync()
-        {
-        }
-
         private async void ButtonSetValuesForUserOnClick(object sender, RoutedEventArgs e)
         {
             // Copying from a user needs exactly one role and exactly one user; any other selection
