@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector.ViewModels
             set
             {
                 _isChecked = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
                 // Runs after the notification, so the hook sees the new value already published.
                 CheckedChanged();
             }
@@ -80,7 +80,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector.ViewModels
             set
             {
                 _isExpanded = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
                 ExpandedChanged();
             }
         }

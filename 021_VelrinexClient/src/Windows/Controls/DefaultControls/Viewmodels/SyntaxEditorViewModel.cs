@@ -15,7 +15,7 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls.Viewmodels
         public bool IsDocumentReadOnly
         {
             get => this.isDocumentReadOnly;
-            set { this.isDocumentReadOnly = value; NotifyPropertyChanged(nameof(this.IsDocumentReadOnly)); }
+            set { this.isDocumentReadOnly = value; OnPropertyChanged(nameof(this.IsDocumentReadOnly)); }
         }
 
         /// <summary>
@@ -24,7 +24,7 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls.Viewmodels
         public ButtonPathIconKeys ButtonPathIconKey
         {
             get => this.buttonPathIconKey;
-            set { this.buttonPathIconKey = value; NotifyPropertyChanged(nameof(this.ButtonPathIconKey)); }
+            set { this.buttonPathIconKey = value; OnPropertyChanged(nameof(this.ButtonPathIconKey)); }
         }
 
         public SyntaxEditorViewModel()

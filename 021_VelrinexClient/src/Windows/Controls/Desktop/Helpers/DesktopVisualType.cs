@@ -41,5 +41,8 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers
 
         OpenSelectDesign,
         LayoutControlVariables,
+
+        Groupable,
+        Filterable,
     }
 }

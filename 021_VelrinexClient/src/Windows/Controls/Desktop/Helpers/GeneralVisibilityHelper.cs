@@ -1,10 +1,8 @@
 using DevExpress.Xpf.Editors;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Controls.DetailViewEx;
 using Velrinex.Client.Windows.Controls.Helpers;
 using Velrinex.Client.Windows.Controls.LuaContainer;
 using Velrinex.Client.Windows.Controls.VelrinexCalendarV2;
-using Velrinex.Client.Windows.Controls.VelrinexEMail;
 using Velrinex.Client.Windows.Controls.PivotGrid;
 using System.Windows;
 
@@ -32,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers
 
                 this.activeUiType = value;
 
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -46,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers
                     return;
 
                 isDatabaseObjectContainer = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -66,7 +64,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers
                 if (!value)
                     IsMenuSelectedObjectItem = false;
 
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -90,7 +88,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers
                 if (!value)
                     IsMenuSelectedObjectDetailView = false;
 
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -109,7 +107,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers
                     return;
 
                 isMenuSelectedObjectDetailView = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 

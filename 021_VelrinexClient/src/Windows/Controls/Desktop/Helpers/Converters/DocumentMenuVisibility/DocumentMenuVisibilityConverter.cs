@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using Velrinex.Client.Windows.Controls.ActiveDesktopFramework;
 using Velrinex.Client.Windows.Controls.Helpers;
 using Velrinex.Database;
 

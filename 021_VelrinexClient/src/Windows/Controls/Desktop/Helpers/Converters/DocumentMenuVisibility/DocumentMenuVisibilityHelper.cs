@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers.Converters.DocumentMe
                 this.isActiveGuidOk = value;
                 // The name passed must match the property exactly, or bindings listening for it
                 // never refresh.
-                this.NotifyObjectPropertyChanged(nameof(DocumentMenuVisibilityHelper.IsActiveGuidOk));
+                this.OnPropertyChanged(nameof(DocumentMenuVisibilityHelper.IsActiveGuidOk));
             }
         }
 
@@ -52,7 +52,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers.Converters.DocumentMe
                 }
 
                 this.isActiveObjectDocumentObject = value;
-                this.NotifyObjectPropertyChanged(nameof(DocumentMenuVisibilityHelper.IsActiveObjectDocumentObject));
+                this.OnPropertyChanged(nameof(DocumentMenuVisibilityHelper.IsActiveObjectDocumentObject));
             }
         }
 
@@ -67,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers.Converters.DocumentMe
                 }
 
                 this.isLinked = value;
-                this.NotifyObjectPropertyChanged(nameof(DocumentMenuVisibilityHelper.IsLinked));
+                this.OnPropertyChanged(nameof(DocumentMenuVisibilityHelper.IsLinked));
             }
         }
 
@@ -82,7 +82,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers.Converters.DocumentMe
                 }
 
                 this.isVersionGreaterThanOne = value;
-                this.NotifyObjectPropertyChanged(nameof(DocumentMenuVisibilityHelper.IsVersionGreaterThanOne));
+                this.OnPropertyChanged(nameof(DocumentMenuVisibilityHelper.IsVersionGreaterThanOne));
             }
         }
 
@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers.Converters.DocumentMe
                 }
 
                 this.isMacAndUserOk = value;
-                this.NotifyObjectPropertyChanged(nameof(DocumentMenuVisibilityHelper.IsMacAndUserOk));
+                this.OnPropertyChanged(nameof(DocumentMenuVisibilityHelper.IsMacAndUserOk));
             }
         }
 
@@ -115,7 +115,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers.Converters.DocumentMe
                 }
 
                 this.isChecksumOk = value;
-                this.NotifyObjectPropertyChanged(nameof(DocumentMenuVisibilityHelper.IsChecksumOk));
+                this.OnPropertyChanged(nameof(DocumentMenuVisibilityHelper.IsChecksumOk));
             }
         }
     }

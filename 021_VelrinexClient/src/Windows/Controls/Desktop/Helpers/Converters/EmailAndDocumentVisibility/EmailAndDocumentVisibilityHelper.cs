@@ -29,7 +29,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers.Converters.EmailAndDo
                 }
 
                 this.objectName = value;
-                this.NotifyObjectPropertyChanged(nameof(EmailAndDocumentVisibilityHelper.ObjectName));
+                this.OnPropertyChanged(nameof(EmailAndDocumentVisibilityHelper.ObjectName));
             }
         }
 
@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers.Converters.EmailAndDo
                 }
 
                 this.detailViewHasGridActivated = value;
-                this.NotifyObjectPropertyChanged(nameof(EmailAndDocumentVisibilityHelper.DetailViewHasGridActivated));
+                this.OnPropertyChanged(nameof(EmailAndDocumentVisibilityHelper.DetailViewHasGridActivated));
             }
         }
 
@@ -61,7 +61,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers.Converters.EmailAndDo
                 }
 
                 this.isNewEmail = value;
-                this.NotifyObjectPropertyChanged(nameof(EmailAndDocumentVisibilityHelper.IsNewEmail));
+                this.OnPropertyChanged(nameof(EmailAndDocumentVisibilityHelper.IsNewEmail));
             }
         }
 
@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers.Converters.EmailAndDo
                 }
 
                 this.allowPin = value;
-                this.NotifyObjectPropertyChanged(nameof(EmailAndDocumentVisibilityHelper.AllowPin));
+                this.OnPropertyChanged(nameof(EmailAndDocumentVisibilityHelper.AllowPin));
             }
         }
 
@@ -91,7 +91,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers.Converters.EmailAndDo
                 }
 
                 this.allowMoreActions = value;
-                this.NotifyObjectPropertyChanged(nameof(EmailAndDocumentVisibilityHelper.AllowMoreActions));
+                this.OnPropertyChanged(nameof(EmailAndDocumentVisibilityHelper.AllowMoreActions));
             }
         }
 
@@ -106,7 +106,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers.Converters.EmailAndDo
                 }
 
                 this.allowSubtables = value;
-                this.NotifyObjectPropertyChanged(nameof(EmailAndDocumentVisibilityHelper.AllowSubtables));
+                this.OnPropertyChanged(nameof(EmailAndDocumentVisibilityHelper.AllowSubtables));
             }
         }
 

@@ -18,7 +18,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers.Converters.VariableVi
                     return;
 
                 isAnyVariable = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
     }
