@@ -225,7 +225,7 @@ namespace Velrinex.Client
             {
                 try
                 {
-                    mainWindow.OnLoginSucceeded();
+                    mainWindow.AfterSuccessfullyLogin();
                 }
                 catch (Exception xe)
                 {

@@ -153,6 +153,16 @@ namespace Velrinex.Client
             TextBoxPassword.IsEnabled = enable;
         }
 
+        /// <summary>
+        /// Raised once the user is logged in; the main window then loads the desktop.
+        /// </summary>
+        public event Action Login;
+
+        private void OnLoginSucceeded()
+        {
+            Login?.Invoke();
+        }
+
         #region Eventhandlers
         private void OnServerComboBoxLoaded(object sender, System.Windows.RoutedEventArgs e)
         {
