@@ -35,19 +35,6 @@ namespace Velrinex.Client
 
         private AppLinkInstance appLink;
 
-        /// <summary>
-        /// Cleared by a log-off that closes the window on purpose.
-        /// </summary>
-        public static bool CheckRestart { get; set; } = true;
-
-        /// <summary>
-        /// Logs an error met by one of the program's helpers (converters, dialogs).
-        /// </summary>
-        public static void OnError(object sender, string message, Exception ex, string category)
-        {
-            sender.LogError(message, ex, category);
-        }
-
         public App()
         {
             // Only processes with a non-empty main window title count as a running copy, so a copy

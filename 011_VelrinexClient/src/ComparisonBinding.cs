@@ -22,6 +22,17 @@ namespace Velrinex.Client
         {
         }
 
+        /// <summary>
+        /// Binds to the path and converts the value through a ComparisonConverter that compares it
+        /// with the comparand.
+        /// </summary>
+        public ComparisonBinding(string path, ComparisonOperators comparisonOperator, object comparand) : base(path)
+        {
+            Operator = comparisonOperator;
+            Comparand = comparand;
+            Converter = new ComparisonConverter(this);
+        }
+
         public ComparisonOperators Operator { get; set; }
         public object Comparand { get; set; }
     }

@@ -8,6 +8,8 @@ namespace Velrinex.Client
 {
     partial class ComparisonConverter : IValueConverter
     {
+        private readonly ComparisonBinding binding;
+
         public ComparisonConverter(ComparisonBinding styleBinding)
         {
             binding = styleBinding;
@@ -21,26 +23,26 @@ namespace Velrinex.Client
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // With a null on either side no conversion is tried; only both null counts as a match.
-            if ((value == null) || (binding.Value == null))
-                return defaultValueOnFalse(value == binding.Value);
+            if ((value == null) || (binding.Comparand == null))
+                return defaultValueOnFalse(value == binding.Comparand);
 
-            object comparableToValue = binding.Value;
+            object comparableToValue = binding.Comparand;
             try
             {
                 // Converts the reference to the value's runtime type, e.g. reference "5" against
                 // an int value becomes 5, so CompareTo sees like types.
-                comparableToValue = System.Convert.ChangeType(binding.Value, value.GetType());
+                comparableToValue = System.Convert.ChangeType(binding.Comparand, value.GetType());
             }
             catch (InvalidCastException ex)
             {
                 // If the type converter cannot convert either, the unconverted reference is kept.
                 App.OnError(this, "Failed to convert value to comparable.", ex, "ComparisonConverter.Convert");
                 TypeConverter tc = TypeDescriptor.GetConverter(value);
-                if (tc.CanConvertTo(binding.Value.GetType()))
-                    comparableToValue = tc.ConvertFrom(binding.Value);
+                if (tc.CanConvertTo(binding.Comparand.GetType()))
+                    comparableToValue = tc.ConvertFrom(binding.Comparand);
             }
 
-            if (binding.ComparisonOperator != ComparisonOperators.ObjectEq)
+            if (binding.Operator != ComparisonOperators.EQ)
             {
                 // Ordering needs IComparable on both sides; otherwise the result is false.
                 if (!(value is IComparable) || !(comparableToValue is IComparable))
@@ -48,7 +50,7 @@ namespace Velrinex.Client
 
                 // Value 7 against 5 gives a positive result, so GT and GTE hold.
                 int result = ((IComparable)value).CompareTo(comparableToValue);
-                switch (binding.ComparisonOperator)
+                switch (binding.Operator)
                 {
                     case ComparisonOperators.GT:
                         return defaultValueOnFalse(result > 0);
