@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Windows;
 
 namespace Velrinex.Client.AppLink
 {
@@ -118,6 +120,49 @@ namespace Velrinex.Client.AppLink
             // Processes without a window title are left out, so instances with no main window are
             // never offered.
             return Process.GetProcesses().Where(proc => proc.ProcessName.Contains("VelrinexClientNet") && proc.MainWindowTitle != "");
+        }
+
+        /// <summary>
+        /// Keeps the pipe that receives the links other copies send to this one.
+        /// </summary>
+        private static NamedPipe<string> listener;
+
+        /// <summary>
+        /// Receives links on the pipe named after this process (the name
+        /// DispatchUriToRunningInstances sends to) and brings the main window to the front.
+        /// </summary>
+        public static void Listen()
+        {
+            listener = new NamedPipe<string>(Process.GetCurrentProcess().Id.ToString());
+            listener.OnRequest += uri =>
+            {
+                UriHandler.HandleUri(uri);
+                Application.Current?.Dispatcher.Invoke(() => Application.Current.MainWindow?.Activate());
+            };
+            listener.Start();
+        }
+
+        /// <summary>
+        /// Hands the link to the running copy that serves its server.
+        /// </summary>
+        public void SendBringToForeground(string uri)
+        {
+            DispatchUriToRunningInstances(uri);
+        }
+
+        private static string GetServerAddress(string uri)
+        {
+            return UriHandler.GetServerWithPort(UriHandler.RemoveUriScheme(uri));
+        }
+
+        private static bool IsIPAddress(string text)
+        {
+            return IPAddress.TryParse(text, out _);
+        }
+
+        private static void LogError(object sender, int code, Exception ex, string subsystem)
+        {
+            sender.LogError($"{subsystem} {code}", ex);
         }
 
         public string ShowInstanceChooser(IEnumerable<Process> items)
