@@ -11,5 +11,14 @@ namespace Velrinex.Client.Common.PluginAttribute
 		public UsedByPluginsAttribute()
 		{
 		}
+
+		public UsedByPluginsAttribute(string name)
+		{
+			Name = name;
+		}
+
+		public string Name { get; }
+
+		public string[] ModuleName { get; set; }
 	}
 }

@@ -1,11 +1,7 @@
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Basics.Win32;
 using Velrinex.Client.Windows.Controls;
-using Velrinex.Client.Windows.Controls.Extensions;
-using Velrinex.Client.Windows.Controls.Interfaces;
-using Velrinex.Client.Windows.Controls.InternalEvent.Args;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Database;
 using System;
@@ -21,17 +17,9 @@ using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using Velrinex.Client.Common.ValueConverter;
-using Velrinex.Client.Common.Extensions;
-using Velrinex.Client.Common.LuaExtensions;
-using VelrinexLuaHandling;
 using static System.Runtime.CompilerServices.RuntimeHelpers;
 using Velrinex.Client.Common.Logging;
-using Velrinex.Client.Windows.Controls.Fields.BaseClasses;
-using Velrinex.Client.Common.LuaExtensions.Lua;
-using Velrinex.Client.Common.LuaExtensions.Lua.LuaTypes;
 using Newtonsoft.Json.Bson;
-using Velrinex.Client.Controls.Dashboard.BusinessLogic;
 using System.Diagnostics;
 using Newtonsoft.Json.Converters;
 
@@ -39,6 +27,62 @@ namespace Velrinex.Client.Windows.Controls
 {
     public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer, System.Windows.Markup.IComponentConnector
     {
+        // The named elements of the view that Connect fills in; the view itself is not in the tree.
+        internal System.Windows.Controls.Grid GridMainNew;
+        internal System.Windows.Controls.Grid GridMain;
+        internal System.Windows.Controls.ColumnDefinition ColDesignMode;
+        internal System.Windows.Controls.ColumnDefinition ColForm;
+        internal System.Windows.Controls.DockPanel pnlFullScreenContainer;
+        internal DevExpress.Xpf.Bars.BarManager headerBarManager;
+        internal DevExpress.Xpf.Ribbon.BarButtonGroup bgFont;
+        internal DevExpress.Xpf.Ribbon.BarButtonGroup bgFontSizeChange;
+        internal DevExpress.Xpf.Bars.BarButtonItem bGrowFont;
+        internal DevExpress.Xpf.Bars.BarButtonItem bReduceFont;
+        internal DevExpress.Xpf.Ribbon.BarButtonGroup bgFontModifiers;
+        internal DevExpress.Xpf.Bars.BarCheckItem bBold;
+        internal DevExpress.Xpf.Bars.BarCheckItem bItalic;
+        internal DevExpress.Xpf.Ribbon.BarButtonGroup bgRibbonEditPart;
+        internal DevExpress.Xpf.Bars.BarStaticItem bsiRibbonWidth;
+        internal DevExpress.Xpf.Ribbon.BarButtonGroup bgTools;
+        internal DevExpress.Xpf.Bars.BarCheckItem bDisableTabStop;
+        internal DevExpress.Xpf.Bars.BarCheckItem bVisible;
+        internal DevExpress.Xpf.Ribbon.BarButtonGroup tooltipTools;
+        internal DevExpress.Xpf.Office.UI.BarSplitButtonColorEditItem bFontColor;
+        internal DevExpress.Xpf.Office.UI.BarSplitButtonColorEditItem bFillColor;
+        internal DevExpress.Xpf.Ribbon.RibbonControl headerRibbon;
+        internal System.Windows.Controls.Grid GridDetail;
+        internal System.Windows.Controls.RowDefinition GridRowDesign;
+        internal System.Windows.Controls.RowDefinition GridRowAttachments;
+        internal System.Windows.Controls.RowDefinition GridRowInfos;
+        internal System.Windows.Controls.RowDefinition GridRowForm;
+        internal System.Windows.Controls.RowDefinition GridRowInfos2;
+        internal System.Windows.Controls.Grid GridAttachments;
+        internal System.Windows.Controls.WrapPanel wpAttachments;
+        internal System.Windows.Controls.Grid GridForm;
+        internal System.Windows.Controls.StackPanel StackPanelButtons;
+        internal System.Windows.Controls.Grid GridRecordInfo;
+        internal System.Windows.Controls.TextBlock tbRecordInfo;
+        internal Velrinex.Client.Windows.Controls.HideableGridSplitter SettingsGridSplitter;
+        internal System.Windows.Controls.Grid GridSettings;
+        internal System.Windows.Controls.StackPanel spMenu;
+        internal Velrinex.Client.Windows.Controls.VelrinexButton btnBackToMainMenu;
+        internal Velrinex.Client.Windows.Controls.VelrinexButton SaveButton;
+        internal Velrinex.Client.Windows.Controls.VelrinexButton btnSetAsDefaultDesign;
+        internal Velrinex.Client.Windows.Controls.VelrinexButton btnAddNewDesktopExtension;
+        internal System.Windows.Controls.ContentControl CcGridSettingsContent;
+        internal System.Windows.Controls.Grid DetailViewExSettingsContent;
+        internal Velrinex.Client.Windows.Controls.VelrinexSettingNameSelection SelectionDetailView;
+        internal Velrinex.Client.Windows.Controls.VelrinexButton SwitchToDesignMode;
+        internal Velrinex.Client.Windows.Controls.VelrinexSettingNameSelection SelectionDesktopExtensions;
+        internal System.Windows.Controls.Grid IconsVisibilityTab;
+        internal System.Windows.Controls.Grid ButtonsVisibilityTab;
+        internal System.Windows.Controls.Grid DesignModeEditor;
+        internal System.Windows.Controls.TextBlock FelderTextBlock;
+        internal DevExpress.Xpf.Core.DXTabItem FieldsTabItem;
+        internal Velrinex.Client.Controls.Dashboard.SettingsBar.DatabaseObjectFieldsTreeViewControl FieldTreeView;
+        internal DevExpress.Xpf.Core.DXTabItem ObjectsTabItem;
+        internal System.Windows.Controls.ListBox ChildObjectsListBox;
+
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "6.0.10.0")]
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]

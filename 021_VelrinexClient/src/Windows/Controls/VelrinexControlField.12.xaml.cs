@@ -1,7 +1,5 @@
 using ActiproSoftware.Text.Implementation;
 using Microsoft.Win32;
-using Velrinex.Client.Common.DataLayer.Enum;
-using Velrinex.Client.Common.DataLayer.Format;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;

@@ -3,7 +3,6 @@ namespace Velrinex.Client.Windows.Controls
     using Microsoft.Win32;
 
     using Velrinex.Client.Common.Parsing;
-    using Velrinex.Client.Windows.Parsing;
     using System;
     using System.Net.Mail;
     using System.Windows;
@@ -12,21 +11,16 @@ namespace Velrinex.Client.Windows.Controls
     using Velrinex.Client.Common.Logging;
     using Velrinex.Client.Common.Utils;
     using Velrinex.Client.Windows.Basics.Helpers;
-    using Velrinex.Client.Windows.Basics.View;
     using Velrinex.Client.Windows.Controls.DefaultControls;
     using Velrinex.Client.Windows.Controls.Helpers;
     using Velrinex.Database;
     using Velrinex.Forms;
-    using Velrinex.Types.Database;
     using Velrinex.Client.Windows.DataLayer;
 
     using Velrinex.Client.Common.PluginAttribute;
-    using Velrinex.Client.Windows.Basics.View.RichEdit;
-    using Velrinex.Client.Windows.Basics.View.LiveSearch;
 
     using MX = DevExpress.Mvvm.POCO.POCOViewModelExtensions;
 
-    using Velrinex.Client.Windows.ControlsV2.UI;
 
     /// <summary>
     /// Interaction logic for VelrinexControlField.xaml

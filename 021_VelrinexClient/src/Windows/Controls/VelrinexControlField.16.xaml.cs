@@ -1,9 +1,4 @@
-using Velrinex.Client.Common.Core;
-using Velrinex.Client.Common.Json.Compatibility;
-using Velrinex.Client.Common.Logic;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Windows.Basics.Controls;
-using Velrinex.Client.Windows.Wrapper;
 using Velrinex.Database;
 using Velrinex.Forms;
 using Velrinex.Types;
@@ -13,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using static Velrinex.Client.Windows.Controls.DefaultControls.WPFHelper;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -1,7 +1,6 @@
 using System;
 using Velrinex.Types;
 using Velrinex.Client.Common.Logging;
-using static Velrinex.Client.Common.Logging.LogFunctions;
 using Velrinex.Client.Common.Utils;
 
 namespace Velrinex.Client.Windows.Controls

@@ -10,23 +10,16 @@ using System.Windows.Media;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 using Newtonsoft.Json.Linq;
-using Velrinex.Basics;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.NumericTextbox;
-using Velrinex.Client.Windows.Controls.StandardDialogUserControls;
-using Velrinex.Client.Windows.Controls.Syntaxeditor;
-using Velrinex.Client.Windows.ControlsLegacy;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Database.NColumnClasses;
 using Velrinex.Forms;
 using Velrinex.Types;
-using static Velrinex.Client.Windows.Helpers.GlobalFramework;
 
 #endregion
 

@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Common.DataLayer.Interfaces;
 
 
 namespace Velrinex.Client.Windows.Controls

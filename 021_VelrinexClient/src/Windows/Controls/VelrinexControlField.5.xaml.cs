@@ -9,8 +9,6 @@ using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Client.Windows.Controls.DefaultControls.ControlFieldHelpers;
-using Velrinex.Client.Windows.Controls.Interfaces;
-using Velrinex.Client.Windows.Forms;
 using Velrinex.Database;
 using Velrinex.Forms;
 using Velrinex.Types;

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using Velrinex.Client.Windows.ControlsV2;
-using Velrinex.Client.Windows.Controls.Enums;
 using Velrinex.Forms;
 
 using Velrinex.Client.Windows.Controls;
@@ -16,15 +15,8 @@ using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.Parsing;
 
-using Velrinex.Client.Windows.Controls.DialogControls;
-using Velrinex.Client.Common.DataLayer.Actions;
-using Velrinex.Client.Windows.Basics.Controls.LookupForm.Helpers;
-using Velrinex.Client.Windows.Basics.Controls;
 using Velrinex.Client.Common.IO;
-using Velrinex.Client.Windows.Basics.Controls.Formulas;
-using Velrinex.Client.Windows.Controls.DefaultControls.Events;
 using Velrinex.Types;
-using Velrinex.Types.Attribute;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -6,8 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.DefaultControls.BaseControls;
-using Velrinex.Client.Windows.Controls.DefaultControls.Properties;
 using Velrinex.Types;
 
 namespace Velrinex.Client.Windows.Controls

@@ -4,12 +4,8 @@ using System.Windows.Controls;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Xml;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.DefaultControls.Provider;
-using Velrinex.Client.Windows.DataProvider;
-using Velrinex.Definition;
 using Velrinex.Forms;
 using Velrinex.Types;
 

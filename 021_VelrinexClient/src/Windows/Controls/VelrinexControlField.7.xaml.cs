@@ -1,9 +1,5 @@
 using ActiproSoftware.Windows.Controls.SyntaxEditor;
-using Velrinex.Client.Common.ConverterExtensions;
-using Velrinex.Client.Common.Debugging;
-using Velrinex.Client.Common.Event;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Settings;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Database;

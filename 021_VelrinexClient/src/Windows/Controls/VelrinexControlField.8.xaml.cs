@@ -3,7 +3,6 @@ using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Database;
 using Velrinex.Forms;
-using Velrinex.Logging;
 using Velrinex.Types;
 using System;
 using System.Windows;

@@ -1,17 +1,10 @@
 using ActiproSoftware.Text;
 using DevExpress.Xpf.Charts;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Windows.Basics.Base;
-using Velrinex.Client.Windows.Basics.Helper;
-using Velrinex.Client.Windows.Basics.Libraries;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.Dialogs;
-using Velrinex.Client.Windows.DataLayer.Controllers.Base;
 using Velrinex.Database;
 using Velrinex.Forms;
-using Velrinex.Forms.EMail;
-using Velrinex.Forms.RTF;
 using Velrinex.Types;
 using Newtonsoft.Json;
 using System;

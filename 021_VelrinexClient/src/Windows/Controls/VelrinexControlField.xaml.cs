@@ -1,11 +1,5 @@
-using Velrinex.Client.Basics.Parameter;
-using Velrinex.Client.Common.Converter;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Controls.Parser;
-using Velrinex.Client.Controls.Utils;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.Interfaces;
-using Velrinex.Client.Windows.Utils;
 using Velrinex.Forms;
 using Velrinex.Types;
 using System;

@@ -15,9 +15,7 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Desktop.Forms;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.DataLayer.Controller;
 using Velrinex.Client.Windows.Helpers;
 using LogLevel = Common.Logging.LogLevel;
 

@@ -1,12 +1,8 @@
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.LayoutControl;
-using Velrinex.Client.Common.Controls.Grid;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Lua;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Utils.Database;
-using Velrinex.Client.Common.Utils.Misc;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Database;
 using Velrinex.Forms;
@@ -124,11 +120,6 @@ namespace Velrinex.Client.Windows.Controls
                 iFormBase.DesignerProperties.Add(new FormDesignerControlProperty("DesignerProperty", "DesignerValue"));
                 iFormBase.ApplyDesignerProperties();
             }
-        }
-
-        public async Task<bool> SaveDesign(string name)
-        {
-            return await this.SaveDesign(name, false);
         }
 
         public async Task<bool> SaveDesign(string name, bool saveButtons, bool requestSaveFromDetailGrid = false)

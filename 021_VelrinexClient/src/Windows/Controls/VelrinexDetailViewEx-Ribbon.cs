@@ -9,8 +9,6 @@ using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.ServerConnector.DatabaseUpdater;
-using Velrinex.Client.Common.UtilsBase;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Types;
 using Newtonsoft.Json;

@@ -3,18 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Common.ApplicationSettings;
-using Velrinex.Client.Common.DataLayerInterfaces;
-using Velrinex.Client.Common.DesktopData;
-using Velrinex.Client.Common.DesktopExtensionBasicsToLoad;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Managers;
-using Velrinex.Client.Common.ExtensionFile;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.Utils.FocusManagement;
 using Velrinex.Database;
-using Velrinex.Database.Settings;
 
 #pragma warning disable CS8600
 #pragma warning disable CS8625

@@ -2,7 +2,6 @@ using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.ControlsV2.DataEntry;
 using Velrinex.Database;
 using Velrinex.Types;
 using System.Collections.Generic;
@@ -21,7 +20,6 @@ namespace Velrinex.Client.Windows.Controls;
 /// <summary>
 /// Interaction logic for VelrinexDetailViewEx.xaml
 /// </summary>
-[UsedByPlugins]
 public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings,
                                           ILuaExtensionContainer
 {

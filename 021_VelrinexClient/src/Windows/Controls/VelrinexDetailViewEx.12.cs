@@ -14,7 +14,6 @@ using DevExpress.Xpf.LayoutControl;
 using DevExpress.Xpf.Ribbon;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Helpers;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Database;
 using Velrinex.Forms;

@@ -4,15 +4,8 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.DesktopExtensions.DataLayer.Entities;
-using Velrinex.Client.Common.DesktopGUI.Interfaces;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.ServerConnector.QueryObjects;
-using Velrinex.Client.Common.ServerConnector.QueryObjects.Actions;
-using Velrinex.Client.Windows.Binding;
-using Velrinex.Client.Windows.Extensions;
-using Velrinex.Client.Windows.Factories;
 using Velrinex.Database;
 
 namespace Velrinex.Client.Windows.Controls

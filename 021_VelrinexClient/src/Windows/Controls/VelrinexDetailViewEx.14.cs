@@ -8,43 +8,21 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
-using Velrinex.Client.Common.DesktopExtensions.BasicLuaExtensions.Enums;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.ControlsV2.Common;
-using Velrinex.Client.Common.Filter;
 using Velrinex.Client.Common.ServerConnector;
 using Microsoft.Win32;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Windows.ControlsV2.Aspects;
 using System.Windows.Threading;
-using Velrinex.Client.Common.IO.Files.Configuration;
-using Velrinex.Client.Common.IO.Files.FileEventHandler;
-using Velrinex.Client.Common.Models.DataSettings;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Common.Parsing;
-using Velrinex.Client.Windows.Controls.AddInControlHelpers;
 using Velrinex.Database;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DesktopExtensions.BasicLuaExtensions;
-using Velrinex.Client.Common.DesktopExtensions.BasicLuaExtensions.Models;
-using Velrinex.Client.Common.DesktopExtensions.LuaExtensionControl;
-using Velrinex.Client.Common.DesktopExtensions.LuaExtensionControl.Helpers;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.Models.Grid;
-using Velrinex.Client.Common.Models.Settings.Interface;
-using Velrinex.Client.Common.Models.Settings.Property;
-using Velrinex.Client.Common.Models.Settings.PropertySetting;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Windows.Basics.Enums;
-using Velrinex.Client.Windows.Basics.Interfaces;
-using Velrinex.Client.Windows.Controls.AddInControlHelpers.Files;
-using Velrinex.Client.Windows.Controls.AddInControlHelpers.Forms;
-using Velrinex.Client.Windows.Controls.AddInControlHelpers.Grid;
-using Velrinex.Client.Windows.Controls.Aspects;
 using Velrinex.Client.Windows.Controls.Helpers;
-using Velrinex.Client.Windows.Controls.ListModels;
-using Velrinex.Client.Windows.DataLayer.ServerClasses;
 using Velrinex.Forms;
 using Application = System.Windows.Application;
 using DataObject = Velrinex.Database.ServerConnectorClientClasses.DataObject;
@@ -52,7 +30,6 @@ using MessageBox = System.Windows.MessageBox;
 #pragma warning disable CS8625
 namespace Velrinex.Client.Windows.Controls
 {
-    [UsedByPlugins]
     public partial class VelrinexDetailViewEx: UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
     {
         #region Events

@@ -1,12 +1,6 @@
-using Velrinex.Client.Common.ClientData;
-using Velrinex.Client.Common.DataLayer.Cache;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.Utils.Assets;
-using Velrinex.Client.Windows.ControlsV2.DetailView.Properties.Data;
 using Velrinex.Database;
-using Velrinex.Database.Objects;
-using Velrinex.Types.Attributes;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -18,9 +12,6 @@ using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.PluginAttribute;
 using DevExpress.Xpf.Ribbon;
 using System.Runtime.CompilerServices;
-using Velrinex.Client.Windows.Controls.Properties;
-using Velrinex.Client.Windows.ControlsV2.Common.Ribbon;
-using Velrinex.Client.Windows.ControlsV2.DetailView.RibbonElements;
 using Velrinex.Client.Windows.Controls;
 using System.Threading.Tasks;
 

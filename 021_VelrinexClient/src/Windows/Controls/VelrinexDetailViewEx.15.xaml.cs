@@ -16,10 +16,6 @@ using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.Types;
-using Velrinex.Client.Community.Common.Core;
-using Velrinex.Client.Windows.Controls.VelrinexControls;
-using Velrinex.Client.Windows.ControlsV2.User;
 using Velrinex.Database;
 using VelrinexButton = Velrinex.Client.Windows.Controls.VelrinexControls.VelrinexButton;
 

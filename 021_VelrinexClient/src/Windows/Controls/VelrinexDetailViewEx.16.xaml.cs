@@ -33,7 +33,6 @@ namespace Velrinex.Client.Windows.Controls
 	/// <summary>
 	/// Interaktionslogik für VelrinexDetailViewEx.xaml
 	/// </summary>
-	[UsedByPlugins]
 	public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
 	{
 		#region Vars

@@ -5,26 +5,18 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using DevExpress.Xpf.LayoutControl;
-using Velrinex.Client.Common.Basics;
-using Velrinex.Client.Common.Core;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayer.AbstractBusiness;
 using Velrinex.Client.Common.DesktopExtensions;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.ServerConnector.DataAccess;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Utils.Json.Mapping;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Utils;
 using Velrinex.Database;
-using Velrinex.Database.Utils;
 using Velrinex.Types;
-using Velrinex.Types.Formula;
 using Newtonsoft.Json;
 
 namespace Velrinex.Client.Windows.Controls

@@ -2,21 +2,12 @@ namespace Velrinex.Client.Windows.Controls;
 
 #region generated Usings
 
-using Velrinex.Client.Common.ClientSync.Attachments;
-using Velrinex.Client.Common.ClientSync.Relations;
-using Velrinex.Client.Common.DataLayer.Interfaces;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.IO.Models;
-using Velrinex.Client.Common.ServerConnectionProvider;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Controls.Dialogs;
-using Velrinex.Client.Windows.Controls.DockLayoutWindowManagement;
 using Velrinex.Client.Windows.Controls.Helpers;
-using Velrinex.Client.Windows.Controls.Tabs;
 using Velrinex.Client.Windows.Lua;
-using Velrinex.Client.Windows.ServerConnectionProvider;
 using Velrinex.Database;
 using Velrinex.Types;
 using System;

@@ -6,23 +6,14 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Common.DataClasses.SavedDesign;
-using Velrinex.Client.Common.DataClasses.SavedDesign.Chart;
-using Velrinex.Client.Common.DataClasses.SavedDesign.Detail;
-using Velrinex.Client.Common.DataClasses.SavedDesign.Detail.Selected;
-using Velrinex.Client.Common.DataClasses.SavedDesign.Grid;
-using Velrinex.Client.Common.DataClasses.SavedDesign.Pivot;
-using Velrinex.Client.Common.DataClasses.SavedSetting;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.DesktopExtensions.DataClasses;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Utility;
-using Velrinex.Client.Windows.Controls.DataClasses.Dialogs;
 using Newtonsoft.Json;
 
 namespace Velrinex.Client.Windows.Controls
@@ -352,37 +343,6 @@ namespace Velrinex.Client.Windows.Controls
         #endregion
 
         #region lua handling
-
-        /// <summary>
-        /// Both branches round-trip the setting as JSON through K5aZJudui0n with InitialActiveGuid
-        /// and store the result with aaaZJeWtIMt. With no argument, a new empty model is sent;
-        /// otherwise the currently stored setting is read back and sent. The value passed in as
-        /// setting is never used beyond the null test.
-        /// </summary>
-        public async Task OpenLuaExtensionEditor(SettingObjectModel? setting = null)
-        {
-
-            if (setting == null)
-            {
-                var currentSetting = new SettingObjectModel();
-
-                var currentJson = (string)e3F1rLZS1pdCXYIBVg0i.K5aZJudui0n(this.InitialActiveGuid, currentSetting.ToJson(),false);
-                // If the returned JSON deserializes to null, null is what gets stored.
-                var settings = JsonHelper.aaaZJSui74Rvfys8L6d<SettingObjectModel>(currentJson);
-                TjCvIeZcKn8EQ4YJ7ngs.aaaZJeWtIMt(e3F1rLZS1pdCXYIBVg0i.iodZJg2WpF8(this), settings);
-            }
-            else
-            {
-                var currentSetting = TjCvIeZcKn8EQ4YJ7ngs.T2Gi2BQn1As(e3F1rLZS1pdCXYIBVg0i.iodZJg2WpF8(this));
-
-                var currentJson = (string)e3F1rLZS1pdCXYIBVg0i.K5aZJudui0n(this.InitialActiveGuid, currentSetting.ToJson(), false);
-                var settings = JsonHelper.aaaZJSui74Rvfys8L6d<SettingObjectModel>(currentJson);
-                TjCvIeZcKn8EQ4YJ7ngs.aaaZJeWtIMt(e3F1rLZS1pdCXYIBVg0i.iodZJg2WpF8(this), settings);
-
-
-            }
-          
-        }
 
         public async void AddNewDesktopExtensionClicked(object sender, RoutedEventArgs eventArgs)
         {

@@ -15,22 +15,18 @@ namespace Velrinex.Client.Windows.Controls
     using NamedValue = Common.Utils.Types.NamedValue;
     using Velrinex.Client.Common;
     using Velrinex.Client.Common.DataLayer;
-    using Velrinex.Client.Common.DataLayer.Query;
     using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
     using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
     using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
-    using Velrinex.Client.Common.LuaExtensions;
     using Velrinex.Client.Common.ServerConnector;
     using Velrinex.Client.Windows.Basics;
     using Velrinex.Client.Windows.Helpers;
     using MLogger = Velrinex.Client.Common.Logging.Logger;
-    using Velrinex.Client.Windows.Controls.PInvoke;
     using DevExpress.Xpf.Core;
     using DevExpress.Xpf.LayoutControl;
     using Velrinex.Client.Common.Models.Grid;
     using Velrinex.Client.Common.Utils.Types;
 
-    using static Global;
 
     public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
     {

@@ -6,22 +6,17 @@ using System.Windows.Input;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Basics.Forms;
 using METdl = Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Database;
 using METypes = Velrinex.Types;
-using Velrinex.Client.Common.DataLayer.Table;
 using DevExpress.Xpf.Grid.HitTesting;
 using Velrinex.Client.Common.Logging;
 using DevExpress.Xpf.Layout.Core;
 using Velrinex.Client.Common.IO;
-using Velrinex.Client.Windows.ControlsV2.Export;
 
-using Velrinex.Client.Common.UploadManager;
 using Microsoft.Win32;
-using Velrinex.Client.Windows.Controls.DetailView.PopupItems;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 
 namespace Velrinex.Client.Windows.Controls

@@ -1,16 +1,11 @@
 using System;
 using System.Threading.Tasks;
-using Velrinex.Client.Common.Database;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Register;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.TableViewDefinitions;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Windows.Basics.Utils;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Helpers.Controls;
 using Newtonsoft.Json.Linq;
 
 namespace Velrinex.Client.Windows.Controls;

@@ -2,29 +2,20 @@ using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces.Core;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.Types;
 using Velrinex.Client.Windows.Controls.DesktopLuaExtension.SettingsBar;
-using Velrinex.Client.Windows.Controls.Helper;
-using Velrinex.Client.Windows.Helper;
 using Velrinex.Database;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Common.Json.BLL.Reconstructors;
-using Velrinex.Client.Common.Json.Common.Containers;
-using Velrinex.Client.Common.Types.Enums;
-using Velrinex.Client.Common.Types.ViewModels.Core;
 using DevExpress.Xpf.Grid.Themes;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Windows.Controls.Helpers;
-using Velrinex.Client.Common.Json.BLL.Objects;
 using Velrinex.Client.Common.Utils;
 // ReSharper disable ConstantNullCoalescingCondition
 // ReSharper disable UnusedVariable
@@ -43,7 +34,6 @@ namespace Velrinex.Client.Windows.Controls
     /// <summary>
     /// Interaction logic for VelrinexDetailViewEx.xaml
     /// </summary>
-    [UsedByPlugins]
     public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings
     {
         #region Methods

@@ -12,7 +12,6 @@ using Velrinex.Client.Controls.Dashboard.Utility;
 
 namespace Velrinex.Client.Windows.Controls;
 
-[UsedByPlugins]
 public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
 {
     #region Fields

@@ -8,11 +8,6 @@ using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.DataLayer.Listener;
-using Velrinex.Client.Windows.DataLayer.NotifyObjects;
-using Velrinex.Client.Windows.DataLayer.NotifyObjects.Administration;
-using Velrinex.Client.Windows.Helpers.Commands;
-using Velrinex.Client.Windows.Helpers.Commands.Properties;
 using Velrinex.Database;
 using Newtonsoft.Json;
 

@@ -4,8 +4,6 @@ using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Base;
-using Velrinex.Client.Windows.Dashboard;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
 using Velrinex.Types;
@@ -18,7 +16,6 @@ using System.Windows.Controls;
 
 namespace Velrinex.Client.Windows.Controls;
 
-[UsedByPluginsAttribute]
 public partial class VelrinexDetailViewEx:UserControl, IDatabaseObjectContainer, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer
 {
     public static readonly DependencyProperty DatabaseObjectProperty = DependencyProperty.Register("DatabaseObject", typeof(cDatabaseObject), typeof(VelrinexDetailViewEx),

@@ -1,7 +1,5 @@
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.PluginAttribute.Data;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Windows.ControlsV2.ArtificialDomainObjects;
 using Velrinex.Database;
 using System;
 using System.Collections.Generic;
@@ -10,15 +8,11 @@ using System.Windows;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Controls.Rework;
-using Velrinex.DataLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
-using Velrinex.Database.ObjectParser.ParseValue;
 
 namespace Velrinex.Client.Windows.Controls
 {
-    [UsedByPlugins]
     public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
     {
         /// <summary>

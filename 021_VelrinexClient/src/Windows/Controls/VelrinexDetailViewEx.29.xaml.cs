@@ -1,13 +1,7 @@
 using Common.Logging;
-using Velrinex.Client.Common.ContentLoader;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.LuaInterface;
 using Velrinex.Client.Common.Helpers;
-using Velrinex.Client.Common.VelrinexException;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Basics.Managers;
-using Velrinex.Client.Windows.Basics.Managers.GuiManagerDefinition.Definitions;
-using Velrinex.Client.Windows.Basics.UserInterface.Options;
 using System;
 using System.Threading.Tasks;
 using System.Windows;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Velrinex.Client.Controls.Dashboard.Views;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.DataLayer;
 using System.Windows;
@@ -17,8 +16,6 @@ using DevExpress.Xpf.Ribbon.Customization;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Types;
 using System.Collections.Concurrent;
-using Velrinex.Client.Controls.Dashboard.Templates;
-using Velrinex.Client.Controls.Dashboard.BusinessLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Windows.Basics;
 

@@ -6,16 +6,10 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogic;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.Language;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.StringManagement;
-using Velrinex.Client.Windows.Base;
-using Velrinex.Client.Windows.Controls.Fields;
-using Velrinex.Client.Windows.Extensions;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Types;
 

@@ -5,22 +5,14 @@ using System.Windows.Controls;
 using System.Linq;
 using System.Threading.Tasks;
 using Common.Logging;
-using Velrinex.ApplicationRegistry;
-using Velrinex.Client.Common.ClientConfigs;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.Json;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
 using Velrinex.Client.Common.Json;
-using Velrinex.Client.Common.ObjectLayerCore;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.UIHelpers;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Basics.Interfaces;
-using Velrinex.Core.Common;
-using Velrinex.Types.Action.Attributes;
-using Velrinex.Types.Templates;
 
 namespace Velrinex.Client.Windows.Controls
 {

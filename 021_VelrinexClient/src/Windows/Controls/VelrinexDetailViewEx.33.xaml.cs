@@ -13,7 +13,6 @@ using Velrinex.Client.Common.DesktopExtensions;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Windows.DataLayer;
-using Velrinex.Client.Common.Csv;
 using Velrinex.Client.Windows.Controls.Classes;
 using DevExpress.Xpf.Core;
 

@@ -1,17 +1,12 @@
-using BaseLibrary;
 using DevExpress.Utils;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayerExtensions.ServerConnector;
 using Velrinex.Client.Common.DesktopExtensions;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Controls.Help;
 using Velrinex.Client.Windows.DataLayer;
-using Velrinex.Client.Windows.DataLayer.DataContracts;
-using Velrinex.Client.Windows.DataLayer.LayoutDesignerStyleEditors.Repositories;
 using Velrinex.Database;
 using Velrinex.Types;
 using Newtonsoft.Json;

@@ -21,7 +21,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
     /// Shows the desktop extension editor for the given setting in the settings area.
     /// Without a setting a new extension is prepared.
     /// </summary>
-    private async Task OpenLuaExtensionEditor(SettingObjectModel? setting)
+    private async Task OpenLuaExtensionEditor(SettingObjectModel? setting = null)
     {
         var ccGridSettingsContent = this.CcGridSettingsContent;
         var designModeEditor = new DesktopExtensionEditor();

@@ -6,13 +6,8 @@ using System.Windows.Controls;
 using Common.Logging;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Scripting;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.Utils.Parsing;
-using Velrinex.Client.Windows.Basics.UserControls;
-using Velrinex.Client.Windows.Controls.Forms;
-using Velrinex.Client.Windows.Controls.Lua.Core;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Types;
 

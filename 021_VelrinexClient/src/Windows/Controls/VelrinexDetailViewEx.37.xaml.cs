@@ -7,17 +7,9 @@ using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.ServerConnector.Entities.DataExchanges;
-using Velrinex.Client.Common.ServerConnector.Entities.Extension;
-using Velrinex.Client.Common.ServerConnector.StatelessConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Utils.Entities;
 using Velrinex.Client.Windows.Basics.Helpers;
-using Velrinex.Client.Windows.Basics.UserControls;
 using Velrinex.Client.Windows.Controls.Helpers;
-using Velrinex.Client.Windows.DataLayer.Helpers;
-using Velrinex.Client.Windows.DataLayer.ModelHelpers;
-using Velrinex.Client.Windows.ControlsV2.Entities;
 using Velrinex.Database;
 using Velrinex.Types;
 using Newtonsoft.Json;
@@ -29,7 +21,6 @@ using System.Windows.Controls;
 
 namespace Velrinex.Client.Windows.Controls;
 
-[UsedByPlugins]
 public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using Helpers;
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -16,31 +15,14 @@ using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Utils;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Controls.Dashboard.Services;
-using Velrinex.Client.Controls.Dialogs.Controls;
-using Velrinex.Client.Controls.LuaIntegration;
-using Velrinex.Client.Windows.Basics.UserControls;
-using Velrinex.Client.Windows.DataLayer.Frames;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Database.Enums;
-using Velrinex.Types.Database.DataTables;
-using Velrinex.Types.Communication;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Controls.Dashboard.Windows;
-using Velrinex.Client.Controls.LuaIntegration.Controls;
-using Velrinex.Client.Windows.Controls.Dialogs;
-using Velrinex.Client.Windows.Controls.Dialogs.Lua;
-using static Velrinex.Client.Windows.Controls.ComponentExtensionMethods;
-using Velrinex.Client.Windows.DataLayer.BusinessLogicLayer.BaseModels;
-using Velrinex.Client.Windows.DataLayer.BusinessLogicLayer.Functions;
 using Lexer = ActiproSoftware.Text.Lexing.Lexer;
-using Velrinex.Client.Common.FileDataSaveSystem;
 
 namespace Velrinex.Client.Windows.Controls;
 
-[UsedByPlugins]
 public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
 {
     static Lexer csharpLexerEx = new CSharpLexer();
@@ -49,12 +31,6 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
     private static Parser csharpParser = new CSharpParser();
 
     #region Database strings
-    private async Task<string> LoadDesignFromDatabaseAsync(IServerConnector connector, string objectName, string guid)
-    {
-        var design = await LoadDesignFromDatabase(connector, objectName, guid);
-        return design;
-    }
-
     private async Task<SettingObjectModel?> GetSettingStringAsync(IServerConnector connector, string objectName, string guid)
     {
         SettingObjectModel? setting = null;

@@ -2,12 +2,10 @@ using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Windows.Controls.Classes;
-using Velrinex.Databases;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ExtensionScope;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.SettingsBar.ViewModel;
 using Velrinex.Client.Windows.Controls.DesktopLuaExtension.SettingsBar;
@@ -17,7 +15,6 @@ namespace Velrinex.Client.Windows.Controls
     /// <summary>
     /// Interaktionslogik für VelrinexDetailView.xaml
     /// </summary>
-    [UsedByPlugins]
     public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings
     {
         /// <summary>

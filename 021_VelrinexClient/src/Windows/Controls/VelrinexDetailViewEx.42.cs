@@ -4,26 +4,16 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Linq.Expressions;
-using Velrinex.Client.Common.Extensions;
-using Velrinex.Client.Common.Basics;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.CriteriaBuilder;
-using Velrinex.MetadataRecords;
-using Velrinex.Client.Common.Plugin;
 using Velrinex.Client.Common.PluginAttribute;
-using System.Linq.Dynamic;
 using Velrinex.Database;
 using Velrinex.Types;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Brokers.ClientWindows.Desktop.Controls.VelrinexReportDesignerInstance;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 
 using Velrinex.Client.Common.Logging;
-using Velrinex.Client.Brokers.ClientWindows.Desktop;
-using Velrinex.Client.Common.Interfaces.Exceptions;
 using TaskNet=System.Threading.Tasks;
-using Velrinex.Client.Luc.CoreExtensions;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -1,14 +1,9 @@
 using Velrinex.Client.Common;
-using Velrinex.Client.Common.DataLayer.DatabaseColumns;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Scripting;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.Types;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Windows.Basics.UiHelpers.MessageBox;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Helpers.Extensions;
 using Velrinex.Database;
 using Velrinex.Types;
 using System;

@@ -10,13 +10,9 @@ using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.DesktopExtensions;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.ExceptionHandling;
-using Velrinex.Client.Windows.BasicControls;
 
 
 using Velrinex.Client.Windows.DataLayer;
-using Velrinex.Client.Windows.DataLayer.Models;
-using Velrinex.Client.Windows.MainApp;
 
 using Velrinex.Database;
 using Velrinex.Types;

@@ -6,19 +6,15 @@ namespace Velrinex.Client.Windows.Controls
     using System.Windows;
     using System.Windows.Controls;
     using Velrinex.Client.Common;
-    using Velrinex.Client.Common.BusinessLogic;
     using Velrinex.Client.Common.DataLayer.ServerClasses;
     using Velrinex.Client.Common.Json;
     using Velrinex.Client.Common.Logging;
-    using Velrinex.Client.Common.Models.Base;
     using Velrinex.Client.Common.Models.Grid;
     using Velrinex.Client.Common.PluginAttribute;
     using Velrinex.Client.Common.ServerConnector;
     using Velrinex.Client.Common.Utils;
     using Velrinex.Client.Windows.Basics;
-    using Velrinex.DataHelper;
     using Velrinex.Types;
-    using Velrinex.DataHelper.Helpers;
     using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 
     public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer

@@ -1,12 +1,8 @@
-using Velrinex.Client.Common.DataAccess;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayer.EventParameters;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.NotificationSystemBasics;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Controls.ControlStates;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;

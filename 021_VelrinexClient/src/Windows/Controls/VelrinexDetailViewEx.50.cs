@@ -5,22 +5,16 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Common.ControlsV2.Controls;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Events;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Types;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.DataLayer;
-using Velrinex.Client.Windows.Dialogs;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Types;
 using Velrinex.Database;
 using Velrinex.Types;
 using Newtonsoft.Json.Linq;
-using static Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Events.VelrinexDetailViewActionEvents;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -8,16 +8,11 @@ using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 using Velrinex.Client.Common.DesktopExtensions;
-using Velrinex.Client.Common.DesktopExtensions.DataLayer;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.ComponentModel;
-using Velrinex.Client.Windows.Basics.DataLayer;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Helpers.UIService;
-using Velrinex.Client.Common.UpdateFramework.Locators;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -11,10 +11,7 @@ using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils.Extensions;
-using Velrinex.Client.Windows.Controls.Properties;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Helpers.Html;
-using Velrinex.Client.Windows.TreeView;
 using Velrinex.Database;
 using Velrinex.Types;
 

@@ -1,21 +1,15 @@
 using ActiproSoftware.Windows.Media.Animation;
 using DevExpress.Xpf.LayoutControl;
-using Velrinex.Client.Common.AppSettings;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Reports;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.UserControls;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Reporting;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.ControlsV2;
-using Velrinex.Client.Windows.ControlsV2.Fields;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Native;
 using Velrinex.Database;
 using Velrinex.Types;
 using System;
@@ -30,7 +24,6 @@ namespace Velrinex.Client.Windows.Controls
     /// <summary>
     /// Interaction logic for VelrinexDetailViewEx.xaml
     /// </summary>
-    [UsedByPlugins]
     public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
     {
         private async Task LoadFieldsAsync()

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Model.Entities.PurchaseMgmt;
 using Velrinex.Database;
 using Velrinex.Types;
 

@@ -8,15 +8,11 @@ using Velrinex.Client.Common.Utils;
 using Velrinex.Database;
 using Velrinex.Types;
 using Velrinex.Client.Windows.Controls.Classes;
-using Velrinex.Client.Common.FieldValidity;
-using Velrinex.Client.Common.FieldHighlighting;
-using Velrinex.Client.Common.Filtering;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.PluginAttribute;
 
 using Velrinex.Client.Windows.Basics;
 using DevExpress.Xpf.LayoutControl;
-using Velrinex.Client.Common.Tracing;
 using DevExpress.XtraPrinting;
 using DevExpress.Printing;
 

@@ -1,7 +1,5 @@
 namespace Velrinex.Client.Windows.Controls;
 
-using ControlsV4;
-using Velrinex.Client.Common.IO.Utils.Extensions;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -9,10 +7,8 @@ using System.Windows;
 using System.Windows.Controls;
 using Database;
 using Velrinex.Client.Common;
-using Database.Parsing;
 using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.ServerConnector;
-using Common.Json.Extensions;
 using Common.Utils;
 using Client.Common.DataLayer;
 using Velrinex.Client.Windows.Helpers;

@@ -2,7 +2,6 @@ using DevExpress.Xpf.Ribbon;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Parsing;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Controls.DataControl;
 using System;
 using System.Globalization;
 using System.Windows;

@@ -1,0 +1,9 @@
+// Stand-in for a hidden call holder (see StringHolders.csproj): the calls it hides are unknown, so
+// each does nothing and returns null (an awaited one a finished task).
+public static class ConnectorAccessor2
+{
+    public static readonly object N6IZscuwIRE = null;
+    public static readonly object mY8Zgp3PJAC = null;
+
+    public static dynamic anLZAN2gR(params object[] args) => null;
+}
