@@ -33,7 +33,7 @@ public partial class VelrinexDetailViewEx
             // branch puts the previous name back.
             DesignName = name;
 
-            var designTable = new ServerConnectorDataTable(Connector, "Kleinverteiler", null);
+            var designTable = new ServerConnectorDataTable(Connector, "Kleinverteiler", (cFieldNames)null);
 
             // Matches designs by current user name, the fixed type value and the exact name; the
             // same type value is used when creating a new record.

@@ -33,7 +33,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             string previousDesignName = CurrentDesignName;
             CurrentDesignName = name;
 
-            ServerConnectorDataTable designTable = new ServerConnectorDataTable(ActualDatabaseSource, NameLookup.GetString(17140), null);
+            ServerConnectorDataTable designTable = new ServerConnectorDataTable(ActualDatabaseSource, NameLookup.GetString(17140), (cFieldNames)null);
             cFilter designFilter = new cFilter();
             // The reference filter shares the owner and type conditions with the design filter but
             // not the name, so it matches stored copies regardless of their name.
@@ -78,7 +78,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
             // update all stored copies of the old design
             referenceFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(160706), eFieldComparison.NotEqual, SettingsProvider.DatabaseSource.CurrentUser.Id));
-            ServerConnectorDataTable referenceTable = new ServerConnectorDataTable(SettingsProvider.DatabaseSource, NameLookup.GetString(160812), null);
+            ServerConnectorDataTable referenceTable = new ServerConnectorDataTable(SettingsProvider.DatabaseSource, NameLookup.GetString(160812), (cFieldNames)null);
             await referenceTable.LoadAsync(referenceFilter, null);
             if (referenceTable.Data.Rows.Count > 0)
             {
