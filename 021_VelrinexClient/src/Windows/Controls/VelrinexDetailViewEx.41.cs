@@ -2,17 +2,10 @@ using System;
 using System.Threading.Tasks;
 using DevExpress.Xpf.CodeView;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.LuaScripting.Interface;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Applications.Common.LuaScripting.Entities.Helpers;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Controls2.Basics;
-using Velrinex.Client.Windows.Controls2.DataControls.DataGridControls;
-using Velrinex.Client.Windows.Controls2.ExtensionHandling;
-using Velrinex.Client.Windows.DataBoundControls;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Windows;
 using Velrinex.Database;
 using Velrinex.Types;
 using Newtonsoft.Json;
@@ -40,7 +33,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             string previousDesignName = CurrentDesignName;
             CurrentDesignName = name;
 
-            ServerConnectorDataTable designTable = new ServerConnectorDataTable(ActualDatabaseSource, NameLookup.GetString(17140), null);
+            ServerConnectorDataTable designTable = new ServerConnectorDataTable(ActualDatabaseSource, NameLookup.GetString(17140), (cFieldNames)null);
             cFilter designFilter = new cFilter();
             // The reference filter shares the owner and type conditions with the design filter but
             // not the name, so it matches stored copies regardless of their name.
@@ -85,7 +78,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
             // update all stored copies of the old design
             referenceFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(160706), eFieldComparison.NotEqual, SettingsProvider.DatabaseSource.CurrentUser.Id));
-            ServerConnectorDataTable referenceTable = new ServerConnectorDataTable(SettingsProvider.DatabaseSource, NameLookup.GetString(160812), null);
+            ServerConnectorDataTable referenceTable = new ServerConnectorDataTable(SettingsProvider.DatabaseSource, NameLookup.GetString(160812), (cFieldNames)null);
             await referenceTable.LoadAsync(referenceFilter, null);
             if (referenceTable.Data.Rows.Count > 0)
             {
