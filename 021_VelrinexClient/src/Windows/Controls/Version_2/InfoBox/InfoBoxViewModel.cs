@@ -31,7 +31,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.InfoBox
 
         private void StartUpdater()
         {
-            UpdateHelper.StartUpdaterIfNeeded();
+            UpdateHelper.RunUpdater();
         }
         #endregion
 
@@ -190,7 +190,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.InfoBox
             {
                 // Set before the await so the view shows progress while the check runs.
                 CheckUpdateState = CheckUpdateUIState.UpdateCheckInProgress;
-                var updateCheckResult = await UpdateHelper.CheckForUpdatesAsync();
+                var updateCheckResult = await UpdateHelper.CheckForUpdates();
                 // An outcome not listed here leaves the state at UpdateCheckInProgress, since no
                 // default branch resets it.
                 switch (updateCheckResult)

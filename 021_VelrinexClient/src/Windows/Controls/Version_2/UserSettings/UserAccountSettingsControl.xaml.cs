@@ -1,11 +1,9 @@
-using DevExpress.Xpf.LayoutControl;
 using System;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Database;
-using Velrinex.Client.Windows.DataLayer.Serialization;
 using Common.Logging;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;

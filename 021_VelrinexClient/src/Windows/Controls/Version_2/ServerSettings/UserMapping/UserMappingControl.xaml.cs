@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
             InitializeComponent();
             _velrinexDesktop = velrinexDesktop;
             gcAdUsers.GroupByColumn(colDomain, false);
-            DataContext = new UserMappingControlViewModel();
+            DataContext = UserMappingControlViewModel.CreateEmpty();
 
             DataContextChanged += OnDataContextChanged;
         }
