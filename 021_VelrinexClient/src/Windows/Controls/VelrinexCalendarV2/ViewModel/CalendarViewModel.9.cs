@@ -23,13 +23,13 @@ public partial class CalendarViewModel : DependencyObject {
 
             if(viewType == SchedulerViewType.Day) {
                 var settingBar = new DaySettingBar();
-                settingBar.Settings = DaySettings;
+                settingBar.ViewModel = DaySettings;
                 SettingBar = settingBar;
             } else if(viewType == SchedulerViewType.Timeline) {
                 // Timeline reuses DaySettingBar but binds TimelineSettings, so the two views share
                 // one bar type with separate settings.
                 var settingBar = new DaySettingBar();
-                settingBar.Settings = TimelineSettings;
+                settingBar.ViewModel = TimelineSettings;
                 SettingBar = settingBar;
             } else {
                 // Every other view type clears the bar.
