@@ -1,4 +1,3 @@
-using Velrinex.Client.Windows.ControlsV2.Utils;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;

@@ -170,11 +170,6 @@ public partial class VelrinexGrid : IDesktopUserControlWithSettings
 
     #region Functions > update methods
 
-    private async Task RefreshData()
-    {
-        await GridHandler.RefreshAsync();
-    }
-
     private async Task AfterRefreshGridHandler()
     {
         // The secondary table is refreshed before listeners are told, so handlers see both tables

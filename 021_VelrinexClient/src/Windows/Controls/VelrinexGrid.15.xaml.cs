@@ -33,7 +33,6 @@ namespace Velrinex.Client.Windows.Controls
     /// </summary>
     public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesktop, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer, ITransversableElement, IFocusableElement, IReportUIGrid
     {
-        public GridControl Grid => grdVelrinexGrid;
         /// <summary>
         /// True when any column's FieldName equals the given name exactly; the comparison is
         /// ordinal and case-sensitive, so "Name" and "name" differ. An empty column collection

@@ -207,17 +207,6 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
         stateMachine.Builder.Start(ref stateMachine);
     }
 
-    [AsyncStateMachine(typeof(GetDetailNamesState))]
-    private Task<Tuple<string, string?>?> GetDetailNamesAsync()
-    {
-        GetDetailNamesState stateMachine = default;
-        stateMachine.Builder = AsyncTaskMethodBuilder<Tuple<string, string?>?>.Create();
-        stateMachine.Owner = this;
-        stateMachine.state = -1;
-        stateMachine.Builder.Start(ref stateMachine);
-        return stateMachine.Builder.Task;
-    }
-
     [AsyncStateMachine(typeof(CheckChangesState))]
     private Task<bool> CheckChangesAsync()
     {

@@ -50,15 +50,5 @@ namespace Velrinex.Client.Windows.Controls
                 OpenDocument();
         }
 
-        public async Task RefreshData()
-        {
-            // The current row is cleared before the pending row is added, and that row's cell
-            // source is reset before the rows are reloaded.
-            Rows.SetCurrent(null);
-            int rowIndex = Rows.Add(PendingRow);
-            CellSource.SetValue(rowIndex, null);
-
-            await RefreshRows();
-        }
     }
 }

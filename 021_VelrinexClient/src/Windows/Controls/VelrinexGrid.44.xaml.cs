@@ -94,12 +94,5 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        /// <summary>
-        /// This reloads through LoadGridAsync with false.
-        /// </summary>
-        private async Task ReloadGridAsync()
-        {
-            await LoadGridAsync(false);
-        }
     }
 }

@@ -22,14 +22,6 @@ namespace Velrinex.Client.Windows.Controls
 {
     public partial class VelrinexGrid : IDatabaseObjectContainer, Velrinex.Forms.IDesktop
     {
-        /// <summary>
-        /// Plain refresh. When HandleAsFunctionHeader is null it is treated as false, so the grid
-        /// refreshes as a function header only when that flag is explicitly true.
-        /// </summary>
-        public async Task Refresh(bool forceRefresh = false)
-        {
-            await RefreshLogic(forceRefresh, isFunctionHeader: this.HandleAsFunctionHeader ?? false);
-        }
 
         /// <summary>
         /// Refresh with options. It goes through RefreshByType rather than RefreshLogic and does

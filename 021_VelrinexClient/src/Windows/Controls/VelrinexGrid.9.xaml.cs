@@ -270,15 +270,5 @@ namespace Velrinex.Client.Windows.Controls
             return null;
         }
 
-        private async Task SetConnectorDataTable(ServerConnectorDataTable dt, bool setFieldNames = true)
-        {
-            // setTable runs on the UI thread because it changes the grid.
-            await this.Dispatcher.InvokeAsync(
-                () =>
-                {
-                    this.setTable(dt, setFieldNames);
-                    this.invokeContextMenu = true;
-                });
-        }
     }
 }

@@ -1,1 +1,0 @@
-namespace Velrinex.Client.Windows.Controls;
