@@ -4,5 +4,6 @@ namespace DevExpress.Xpf.Grid
 {
     public class GridColumn : ColumnBase
     {
+        public string DisplayFormat { get; set; }
     }
 }

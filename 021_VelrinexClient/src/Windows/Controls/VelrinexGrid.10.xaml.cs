@@ -5,23 +5,15 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Core;
-using Velrinex.Client.Common.ApplicationExtensions;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.Types;
-using Velrinex.Client.Common.Types.DataLayer;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Windows.Basics.Classes;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Helpers.MyMessageBox;
 using Velrinex.Database;
-using Velrinex.Execution;
 using Velrinex.Forms;
-using Velrinex.Misc;
 using Velrinex.Types;
-using Velrinex.Types.WebServiceParameters;
 
 namespace Velrinex.Client.Windows.Controls
 {

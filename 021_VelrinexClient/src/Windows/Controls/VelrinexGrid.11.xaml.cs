@@ -13,13 +13,10 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.Windows.Controls;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Windows.Logging;
-using Velrinex.Client.Windows.Private;
 using Velrinex.Forms;
 using Velrinex.Types;
-using Velrinex.Types.Dtos;
 using SettingsMenu = Velrinex.Forms.SettingsMenu;
 
 namespace Velrinex.Client.Windows.Controls

@@ -21,16 +21,12 @@ using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Utils.DatabaseHelpers;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Controls.ChildWindows;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Requests.DocumentGeneration;
 using Velrinex.Database;
-using Velrinex.Database.Database;
 using Newtonsoft.Json;
 
 

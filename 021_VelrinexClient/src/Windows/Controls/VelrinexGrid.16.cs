@@ -12,40 +12,18 @@ using System.Windows.Controls.Primitives;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.TreeList;
 
-using Client.Interfaces.DataLayer.Models;
-using Client.Interfaces.DataLayer.Models.Views;
 using Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Common.DesktopExtensions.BusinessLogicLayer.Lua;
-using Common.DesktopExtensions.BusinessLogicLayer.Lua.LuaExtensionContainerLogic;
-using Controls.Dashboard.Models.ExpressionFieldModels;
-using Controls.Dashboard.ViewModels;
-using Controls.Toolbars;
-using Controls.Toolbars.Models;
 
 using Velrinex;
 using Velrinex.Forms;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.ServerInformationClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.ServerConnector.Extensions;
-using Velrinex.Client.Windows.Controls.Classes.Datagrid.Style;
 using Velrinex.Client.Windows.Controls.Classes;
-using Velrinex.Client.Windows.Controls.Events.OnPostInitializeGridControlEvents;
-using Velrinex.Client.Windows.Controls.Events.DataGridControlOnPrepareCellEditorEvents;
-using Velrinex.Client.Windows.Controls.Interfaces;
-using Velrinex.Client.Windows.ControlsV2.ReportsV2;
-using Velrinex.Client.Windows.ControlsV2.GridControlV2.Data.GridSettings;
-using Velrinex.Client.Windows.ControlsV2.GridControlV2.Data.GridSettings.EnumColumns;
-using Velrinex.Client.Windows.Controls.DataLayer.Data;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Events.FilterControlV2SyncEvents;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Helpers.Extensions;
 using Velrinex.Database;
-using Velrinex.Database.Currency;
 using Velrinex.Types;
-using Velrinex.Types.Names;
-using Velrinex.Client.Common.ServerConnector.Map;
 
 /// <summary>
 ///     Interaktionslogik für VelrinexGrid.xaml.

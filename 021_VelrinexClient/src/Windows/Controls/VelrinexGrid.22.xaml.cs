@@ -1,22 +1,10 @@
-using Velrinex.Client.Common.RpcApi.Entities.Data;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.ServerConnector.RpcApi.Entities.Data;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Basics.Base;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Forms;
-using Velrinex.Client.Windows.Forms.Classes;
-using Velrinex.Client.Windows.Forms.DynamicControls;
-using Velrinex.Client.Windows.Forms.Panels;
-using Velrinex.Client.Windows.Forms.ResourceFiles;
-using Velrinex.Client.Windows.Forms.Tabs;
-using Velrinex.Client.Windows.Helpers.ExtensionMethods;
-using Velrinex.Database.Interfaces.Core.Columns;
-using Velrinex.Database.Interfaces.Core.Palettes;
 using Velrinex.Forms;
 using System;
 using System.Collections.Generic;
@@ -35,18 +23,7 @@ using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using System.Data;
 using Velrinex.Database;
-using Velrinex.Client.Common.RpcApi.Entities.Ui.Grid.Ui;
-using Velrinex.Client.Common.RpcApi.Entities.Ui.Properties;
-using Velrinex.Client.Common.ServerConnector.RpcApi.Entities.Content;
-using Velrinex.Client.Common.ServerConnector.RpcApi.Entities.Ui.Grid.Ui;
-using MathParser.org.mXparser;
-using Velrinex.Client.Common.RpcApi.Entities.Workflow.ElasticSearch;
-using Velrinex.Client.Common.ServerConnector.RpcApi.Entities.Ui.Buttons.Buttons;
-using Velrinex.Client.Common.ServerConnector.RpcApi.Entities.Ui.Modals;
-using Velrinex.Client.Common.ServerConnector.RpcApi.Entities.Ui.Wells;
 using DevExpress.Xpf.Layout.Core;
-using Velrinex.Client.Common.Utils.Enums;
-using Velrinex.Client.Common.ServerConnector.RpcApi.Entities.Ui.Properties;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -5,15 +5,12 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Common.Classes;
 using Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Common.Interfaces;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Forms;
 using DefaultControls;
 using Helpers;
 using Controls.Classes;
-using Velrinex.Client.Common.Utils.Helpers.Classes;
 
 public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDatabaseObjectContainerBase, IDesktop, IDisposable,
                                              IDesktopUserControlWithSettings, ILuaExtensionContainer, ILuaExtensionContainerCore,

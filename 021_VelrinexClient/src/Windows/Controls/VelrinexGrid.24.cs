@@ -7,7 +7,6 @@ using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Controls.Classes;
-using Velrinex.Client.Windows.Controls.Properties;
 using cFilter = Velrinex.Database.cFilter;
 using cFilterComparison = Velrinex.Database.cFilterComparison;
 using IServerConnector = Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector;

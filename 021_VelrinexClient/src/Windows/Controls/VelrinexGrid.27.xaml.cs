@@ -6,8 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.DataClasses;
-using Velrinex.Client.Common.DesktopExtensions.UtilClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Extensions;

@@ -12,8 +12,6 @@ using Velrinex.Client.Controls.Dashboard.Utility;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.Filter;
-using Velrinex.Client.Windows.ControlsV2.Windows;
 using Velrinex.Database;
 using Velrinex.Forms;
 using Velrinex.Types;

@@ -1,14 +1,10 @@
 using Common.Logging;
-using Velrinex.Client.Common.ClientServices;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayer.ServerClasses.Security;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.ControlsV2;
-using Velrinex.Client.Windows.Data;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Settings;
 using Velrinex.Database;
 using Velrinex.Types;
 using System;

@@ -7,7 +7,6 @@ using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
 using Velrinex.Client.Common.Parsing;
-using Velrinex.Types.Classes;
 using Velrinex.Client.Common.Utils.Types;
 
 //Tabellenansicht (wird unterscheiden zwischen "vorgeladen" und On-the-Fly)

@@ -29,16 +29,10 @@ using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Xml;
 using Velrinex.Client.Windows.Controls.Classes;
-using Velrinex.Client.Windows.Controls.Classes.Security;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Models;
-using Velrinex.Client.Windows.Models.Entities;
-using Velrinex.Client.Windows.Templates;
 using Velrinex.Forms;
 
-using static Velrinex.Client.Windows.Controls.VelrinexControls;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -1,34 +1,19 @@
 using DevExpress.Utils;
 using DevExpress.Utils.Localization;
 using DevExpress.Xpf.Grid;
-using Velrinex.Client.Common.Base.BusinessLogicLayer;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DesktopExtensions.UtilsExtended;
-using Velrinex.Client.Common.DesktopExtensions.ControlLoaderExtended;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.Models.Grid;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
-using Velrinex.Client.Windows.Controls.Behaviors;
 using Velrinex.Client.Windows.Controls.Classes;
-using Velrinex.Client.Windows.Controls.Classes.Commands.Childs;
-using Velrinex.Client.Windows.Controls.Classes.Controls;
-using Velrinex.Client.Windows.Controls.ControlsV2.WpfGridControl;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.DefaultControls.Bars;
-using Velrinex.Client.Windows.Controls.Defines;
-using Velrinex.Client.Windows.Data;
-using Velrinex.Client.Windows.Data.Helpers;
-using Velrinex.Client.Windows.Data.Models.Grid;
 using Velrinex.Client.Windows.DataLayer;
-using Velrinex.Client.Windows.Windows.Basics;
 using Velrinex.Database;
 using Velrinex.Forms;
 using Velrinex.Types;
-using Velrinex.Types.Grid;
-using Velrinex.Types.Help;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -40,7 +25,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Grid.LookUp;
 using System.ComponentModel;
-using Velrinex.Client.Common.DataLayer.ServerClasses.Types;
 namespace Velrinex.Client.Windows.Controls
 {
     public partial class VelrinexGrid : UserControl, Velrinex.Client.Common.ServerConnector.IDatabaseObjectContainer, Velrinex.Client.Common.ServerConnector.IDatabaseObjectContainerBase, IDesktop, IDisposable, IDesktopUserControlWithSettings, Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces.ILuaExtensionContainer, Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces.ILuaExtensionContainerCore, Velrinex.Client.Windows.Controls.DefaultControls.ITransversableElement, Velrinex.Client.Windows.Controls.DefaultControls.IFocusableElement, Velrinex.Client.Windows.Controls.Classes.IReportUIGrid, System.Windows.Markup.IComponentConnector

@@ -8,7 +8,6 @@ using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.DataLayer;
 
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.DatabaseClasses;
 
 namespace Velrinex.Client.Windows.Controls
 {

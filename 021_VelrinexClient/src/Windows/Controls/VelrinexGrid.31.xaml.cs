@@ -19,25 +19,13 @@ using DevExpress.Xpf.Editors.Settings.Extension;
 using DevExpress.Xpf.Editors.Validation;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraRichEdit.API.Native;
-using Velrinex.Client.Common.Basics;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.DesktopExtensions.Classes;
-using Velrinex.Client.Common.DesktopExtensions.Enums;
-using Velrinex.Client.Common.DesktopExtensions.ObjectClasses;
-using Velrinex.Client.Common.DesktopExtensions.PersistantObjects;
 using Velrinex.Client.Common.Json;
-using Velrinex.Client.Common.Json.Database;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Windows.Basics.CustomClasses;
-using Velrinex.Client.Windows.Basics.CustomControls;
 using Velrinex.Client.Windows.Controls.Classes;
-using Velrinex.Client.Windows.Controls.CustomClasses;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.Enums;
-using Velrinex.Client.Windows.Controls.Interfaces;
-using Velrinex.Client.Windows.DataLayer.GlobalVars;
 using Newtonsoft.Json;
 
 namespace Velrinex.Client.Windows.Controls

@@ -1,29 +1,14 @@
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Controls.Themes.Renderer;
-using Velrinex.Client.Windows.ControlsV2.Helpers;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Helpers.Document.VelrinexExtended.EventArgs;
-using Velrinex.Client.Windows.Helpers.Extensions;
-using Velrinex.Client.Windows.Reporting.Interfaces;
 using Velrinex.Database;
-using Velrinex.Database.Constants;
 using Velrinex.Forms;
-using Velrinex.Forms.Messages;
-using Velrinex.Helpers;
-using Velrinex.Helpers.Crypt;
-using Velrinex.Helpers.Document.VelrinexExtended.EventArgs;
-using Velrinex.Helpers.Grid.ViewsAndColumns;
-using Velrinex.Helpers.Interfaces;
 using Velrinex.Types;
-using Velrinex.IO.Workspace;
-using Velrinex.IO.Workspace.Project;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using static Velrinex.Client.Windows.Controls.Classes.ControlsExtension;
 
 namespace Velrinex.Client.Windows.Controls
 {

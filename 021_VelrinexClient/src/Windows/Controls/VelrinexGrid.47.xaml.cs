@@ -5,7 +5,6 @@ using DevExpress.Xpf.Grid.Printing;
 using DevExpress.Xpf.PivotGrid.Internal;
 using DevExpress.Xpf.Scheduling.Internal;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Controls.Dialogs;
 using Velrinex.Client.Windows.Controls.Helpers;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Types;

@@ -14,7 +14,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common.Logging;
-using Velrinex.Common;
 using Velrinex.Forms;
 //----< VelrinexGrid >----
 namespace Velrinex.Client.Windows.Controls

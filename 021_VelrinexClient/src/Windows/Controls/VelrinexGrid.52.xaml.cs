@@ -6,31 +6,18 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.LuaExtender;
-using Velrinex.Client.Common.LuaExtender.Translations;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Windows.Controls.DefaultControls.Grid.XtraGrid;
-using Velrinex.Client.Windows.Controls.Interfaces;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayer.BusinessObjects;
-using Velrinex.Client.Windows.Basics.Database;
 using Velrinex.Client.Windows.Controls.Classes;
-using Velrinex.Client.Windows.Controls.DefaultControls.Grid;
-using Velrinex.Client.Windows.Controls.Dialog;
 using Velrinex.Database;
-using Velrinex.Database.ReportTemplates;
 using Velrinex.Forms;
-using Velrinex.Forms.EventArgs;
-using Velrinex.Forms.Interfaces;
 using Velrinex.Types;
-using Velrinex.Client.Windows.Controls.Helper;
 using DateTime = System.DateTime;
 using GridControl = Velrinex.Client.Windows.Controls.DefaultControls.GridControl;
 using Newtonsoft.Json;
 using Exception = System.Exception;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Enumerations;
 
 namespace Velrinex.Client.Windows.Controls
 {

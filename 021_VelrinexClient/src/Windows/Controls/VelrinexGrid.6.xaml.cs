@@ -20,11 +20,8 @@ using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
-using Velrinex.Databases;
 using Velrinex.Forms;
-using Velrinex.ServerConnector;
 using Velrinex.Types;
-using Velrinex.UI;
 
 namespace Velrinex.Client.Windows.Controls;
 

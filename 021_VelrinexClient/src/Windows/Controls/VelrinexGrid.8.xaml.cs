@@ -1,15 +1,11 @@
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Communication;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.DesktopExtensions;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.ServerConnector.Enumerations;
 using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.Localisation;
 using Velrinex.Database;
 using Velrinex.Forms;
 
@@ -27,9 +23,7 @@ using DevExpress.XtraPrinting;
 using DevExpress.Export;
 using Velrinex.Client.Common.DataLayer;
 using System.Windows.Documents;
-using Velrinex.Tasks;
 using System.Windows;
-using Velrinex.Client.Windows.Controls.Export;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Json;
 

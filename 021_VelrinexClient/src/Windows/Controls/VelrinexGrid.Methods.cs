@@ -8,12 +8,8 @@ using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.DataProvider;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Core.API;
 using Velrinex.Database;
-using Velrinex.Database.QueryObjects;
-using Velrinex.Forms.Events;
 
 // ReSharper disable LocalizableElement
 

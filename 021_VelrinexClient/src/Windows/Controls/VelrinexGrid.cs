@@ -12,7 +12,6 @@ using Velrinex.Client.Controls.Dashboard.ViewModels.Report;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.Helper;
 using Velrinex.Client.Windows.Controls.Helpers;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Database;

@@ -12,12 +12,9 @@ using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.ServerConnector;
 using System.Collections;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Client;
-using Velrinex.Client.Windows.Controls.CustomControls;
 using System.Windows.Threading;
 using Velrinex.Client.Common.IO;
 using DevExpress.Xpf.Grid.TreeList;
-using Velrinex.Client.Windows.Controls.Models;
 using Velrinex.Database;
 
 namespace Velrinex.Client.Windows.Controls

@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using global::Common.Logging;
-using Velrinex.Client.Common.DataLayer.TableClasses.BaseClasses.Logging;
 
 using Velrinex.Types;
 using Velrinex.Database;

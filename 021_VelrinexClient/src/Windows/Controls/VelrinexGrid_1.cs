@@ -20,11 +20,7 @@ using Velrinex.Client.Common.ServerConnector;
 
 using Velrinex.Database;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Common.TableDataStore.Interfaces;
 using Velrinex.Client.Common.DesktopExtensions;
-using Velrinex.Client.Common.LookUp;
-using Velrinex.Client.Common.DataLayer.DatabaseObjectsCore;
-using Velrinex.Client.Common.DesktopExtensions.Thema;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using DevExpress.Xpf.Grid.TreeList;
 using Velrinex.Client.Windows.Controls.Classes;
@@ -32,31 +28,16 @@ using DevExpress.Printing;
 using System.Windows.Media.TextFormatting;
 
 using DevExpress.Xaml;
-using static Velrinex.Client.Common.Utils.Transferables.TransferViewModelActionClass;
-using Velrinex.Client.Common.Utils.Transferables;
-using Velrinex.Client.Windows.Controls.ObjectOffice;
-using Velrinex.Client.Common.DataLayer.DataStore;
-using Velrinex.Client.Common.Utils.Helper;
 using System.Dynamic;
-using Mail;
-using Velrinex.Client.Windows.Controls.Classes.Drilldown;
-using Velrinex.Client.Windows.Controls.Grids;
 using ActiproSoftware.Windows.Controls.SyntaxEditor.Document;
 using DevExpress.Xpf.Editors;
 using ActiproSoftware.Text;
-using Velrinex.Client.Windows.Controls.ObjectOffice.GridItemControls;
 using DevExpress.Xpf.PivotGrid;
 using DevExpress.Xpf.Grid.ConditionalAppearance;
-using Velrinex.Client.Windows.Controls.BusinessObjects;
 using Velrinex.Client.Common.DataLayer.Constants;
-using Velrinex.Client.Common.DataLayer.Models.Bookmarks;
-using Velrinex.Client.Windows.Controls.Classes.SelectionBox;
 using Object = System.Object;
-using Velrinex.Client.Common.Base.Settings;
-using Velrinex.Interfaces;
 using Velrinex.Client.Common.Utils.Extensions;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Helper;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -1,0 +1,161 @@
+// Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): the base of the suite's
+// data controls. Its rows are the items of ItemsSource (a list, or a DataTable's default view); a
+// row handle is a row's index in that list. It draws nothing.
+using System.Collections;
+using System.ComponentModel;
+using System.Data;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace DevExpress.Xpf.Grid
+{
+    public abstract class DataControlBase : Control
+    {
+        public const int NewItemRowHandle = int.MinValue;
+
+        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
+            nameof(ItemsSource), typeof(object), typeof(DataControlBase), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty ShowLoadingPanelProperty = DependencyProperty.Register(
+            "ShowLoadingPanel", typeof(bool), typeof(DataControlBase), new PropertyMetadata(false));
+
+        private DataViewBase view;
+
+        public object ItemsSource
+        {
+            get { return GetValue(ItemsSourceProperty); }
+            set { SetValue(ItemsSourceProperty, value); }
+        }
+
+        public DataViewBase View
+        {
+            get { return view; }
+            set
+            {
+                view = value;
+                if (view != null)
+                    view.DataControl = this;
+            }
+        }
+
+        public object CurrentItem { get; set; }
+
+        public ColumnBase CurrentColumn { get; set; }
+
+        public MultiSelectMode SelectionMode { get; set; }
+
+        public IList SelectedItems { get; } = new ArrayList();
+
+        public int VisibleRowCount => Rows.Count;
+
+        /// <summary>
+        /// The rows of ItemsSource as a list: a DataTable gives its default view.
+        /// </summary>
+        internal IList Rows
+        {
+            get
+            {
+                object source = ItemsSource;
+                if (source is DataTable table)
+                    source = table.DefaultView;
+                if (source is IList list)
+                    return list;
+                ArrayList rows = new ArrayList();
+                if (source is IEnumerable items)
+                    foreach (object item in items)
+                        rows.Add(item);
+                return rows;
+            }
+        }
+
+        public object GetRow(int rowHandle)
+        {
+            IList rows = Rows;
+            return rowHandle >= 0 && rowHandle < rows.Count ? rows[rowHandle] : null;
+        }
+
+        public object GetCellValue(int rowHandle, string fieldName)
+        {
+            return GetRowValue(GetRow(rowHandle), fieldName);
+        }
+
+        public void SetCellValue(int rowHandle, string fieldName, object value)
+        {
+            object row = GetRow(rowHandle);
+            if (row is DataRowView dataRow)
+                dataRow[fieldName] = value ?? System.DBNull.Value;
+            else if (row != null)
+                TypeDescriptor.GetProperties(row)[fieldName]?.SetValue(row, value);
+        }
+
+        public int GetRowHandleByVisibleIndex(int visibleIndex)
+        {
+            return visibleIndex;
+        }
+
+        public int GetRowVisibleIndexByHandle(int rowHandle)
+        {
+            return rowHandle;
+        }
+
+        public int GetListIndexByRowHandle(int rowHandle)
+        {
+            return rowHandle;
+        }
+
+        public int GetRowListIndex(int rowHandle)
+        {
+            return rowHandle;
+        }
+
+        public object GetFocusedRow()
+        {
+            return View == null ? CurrentItem : GetRow(View.FocusedRowHandle);
+        }
+
+        public object GetFocusedRowCellValue(string fieldName)
+        {
+            return GetRowValue(GetFocusedRow(), fieldName);
+        }
+
+        /// <summary>
+        /// The handle of the first row whose field holds the value, or -1.
+        /// </summary>
+        public int FindRowByValue(string fieldName, object value)
+        {
+            IList rows = Rows;
+            for (int i = 0; i < rows.Count; i++)
+                if (Equals(GetRowValue(rows[i], fieldName), value))
+                    return i;
+            return -1;
+        }
+
+        public void SelectItem(int rowHandle)
+        {
+            object row = GetRow(rowHandle);
+            if (row != null && !SelectedItems.Contains(row))
+                SelectedItems.Add(row);
+        }
+
+        public void BeginDataUpdate()
+        {
+        }
+
+        public void EndDataUpdate()
+        {
+        }
+
+        public void RefreshData()
+        {
+        }
+
+        internal static object GetRowValue(object row, string fieldName)
+        {
+            if (row == null || string.IsNullOrEmpty(fieldName))
+                return null;
+            if (row is DataRowView dataRow)
+                return dataRow.Row.Table.Columns.Contains(fieldName) ? dataRow[fieldName] : null;
+            return TypeDescriptor.GetProperties(row)[fieldName]?.GetValue(row);
+        }
+    }
+}

@@ -1,0 +1,109 @@
+// Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): the base of a data
+// control's views (table, tree list). It keeps the view's settings and raises no edit events of
+// its own; it draws nothing.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using DevExpress.Xpf.Core;
+
+namespace DevExpress.Xpf.Grid
+{
+    public abstract class DataViewBase : Control
+    {
+        public static bool DisableOptimizedModeVerification { get; set; }
+
+        public DataControlBase DataControl { get; internal set; }
+
+        public int FocusedRowHandle { get; set; }
+
+        public IList SelectedRows { get; } = new ArrayList();
+
+        public IList<GridCell> SelectedCells { get; } = new List<GridCell>();
+
+        public ColumnBase FocusedColumn { get; set; }
+
+        public bool ClipboardCopyWithHeaders { get; set; }
+
+        public bool ShowTotalSummary { get; set; }
+
+        public bool AllowEditing { get; set; } = true;
+
+        public bool AutoWidth { get; set; }
+
+        public GridViewNavigationStyle NavigationStyle { get; set; }
+
+        public double IndicatorWidth { get; set; }
+
+        public TimeSpan SearchPanelDelay { get; set; }
+
+        public SearchStringSource SearchStringSource { get; set; }
+
+        public DataTemplate RowIndicatorContentTemplate { get; set; }
+
+        public DataTemplateSelector RowIndicatorContentTemplateSelector { get; set; }
+
+        /// <summary>
+        /// The visible columns of the view's grid, in their visible order.
+        /// </summary>
+        public IList<ColumnBase> VisibleColumns
+        {
+            get
+            {
+                if (DataControl is GridControl grid)
+                    return grid.Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList<ColumnBase>();
+                return new List<ColumnBase>();
+            }
+        }
+
+        public event CellValueChangedEventHandler CellValueChanged;
+
+        public event ShowingEditorEventHandler ShowingEditor;
+
+        public event GridRowValidationEventHandler ValidateRow;
+
+        public event InitNewRowEventHandler InitNewRow;
+
+        public event GridMenuEventHandler GridMenu;
+
+        public event RowEventHandler CancelRowEdit;
+
+        public void BeginDataUpdate()
+        {
+            DataControl?.BeginDataUpdate();
+        }
+
+        public void EndDataUpdate()
+        {
+            DataControl?.EndDataUpdate();
+        }
+
+        public void MoveNextRow()
+        {
+            if (DataControl != null && FocusedRowHandle < DataControl.VisibleRowCount - 1)
+                FocusedRowHandle++;
+        }
+
+        public void MovePrevRow()
+        {
+            if (FocusedRowHandle > 0)
+                FocusedRowHandle--;
+        }
+
+        public void UnselectAll()
+        {
+            SelectedRows.Clear();
+            SelectedCells.Clear();
+            DataControl?.SelectedItems.Clear();
+        }
+
+        /// <summary>
+        /// Nothing is measured, so the columns keep their widths.
+        /// </summary>
+        public void BestFitColumns()
+        {
+        }
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): one sorted field of the
+// grid and its order.
+using DevExpress.Data;
+
+namespace DevExpress.Xpf.Grid
+{
+    public class GridSortInfo
+    {
+        public GridSortInfo()
+        {
+        }
+
+        public GridSortInfo(string fieldName, ColumnSortOrder sortOrder)
+        {
+            FieldName = fieldName;
+            SortOrder = sortOrder;
+        }
+
+        public string FieldName { get; set; }
+
+        public ColumnSortOrder SortOrder { get; set; }
+    }
+}

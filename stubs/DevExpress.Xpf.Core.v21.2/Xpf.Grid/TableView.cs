@@ -1,0 +1,65 @@
+// Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): the grid control's
+// table view.
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Data;
+using DevExpress.Utils;
+
+namespace DevExpress.Xpf.Grid
+{
+    public class TableView : GridViewBase
+    {
+        public bool ShowGroupFooters { get; set; }
+
+        public bool ShowHorizontalLines { get; set; } = true;
+
+        public bool ShowIndicator { get; set; } = true;
+
+        public bool ShowFixedTotalSummary { get; set; }
+
+        public bool AllowPerPixelScrolling { get; set; }
+
+        public bool AllowScrollAnimation { get; set; }
+
+        public bool AllowMasterDetail { get; set; } = true;
+
+        public DefaultBoolean AllowSortingAndGroupingByUnboundColumns { get; set; }
+
+        public NewItemRowPosition NewItemRowPosition { get; set; }
+
+        public BindingBase IsDetailButtonVisibleBinding { get; set; }
+
+        public Style RowStyle { get; set; }
+
+        public int TopRowIndex { get; set; }
+
+        public UseLightweightTemplates UseLightweightTemplates { get; set; }
+
+        public ObservableCollection<FormatConditionBase> FormatConditions { get; } = new ObservableCollection<FormatConditionBase>();
+
+        /// <summary>
+        /// Adds a row to the grid's rows (see GridControl.AddNewRow) and focuses it.
+        /// </summary>
+        public void AddNewRow()
+        {
+            if (DataControl is GridControl grid)
+                FocusedRowHandle = grid.AddNewRow();
+        }
+
+        /// <summary>
+        /// The stand-in lays out no rows, so the point hits no row or cell.
+        /// </summary>
+        public TableViewHitInfo CalcHitInfo(DependencyObject element)
+        {
+            return new TableViewHitInfo();
+        }
+
+        /// <summary>
+        /// Values are written to the rows as they are set, so there is nothing left to commit.
+        /// </summary>
+        public bool CommitEditing()
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): what a point of the table
+// view hits: a row, a cell of it, a column.
+namespace DevExpress.Xpf.Grid
+{
+    public class TableViewHitInfo
+    {
+        public int RowHandle { get; set; } = -1;
+
+        public ColumnBase Column { get; set; }
+
+        public bool InRow { get; set; }
+
+        public bool InRowCell { get; set; }
+    }
+}

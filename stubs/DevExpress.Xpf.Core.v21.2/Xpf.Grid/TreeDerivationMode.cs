@@ -1,0 +1,9 @@
+// Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): how the tree view finds
+// a row's parent; Selfreference: through the key and parent fields of the rows.
+namespace DevExpress.Xpf.Grid
+{
+    public enum TreeDerivationMode
+    {
+        Selfreference
+    }
+}
