@@ -5,8 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.ConditionalAppearance;
-using DevExpress.Xpf.RichEdit;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.ServerConnector;

@@ -1,10 +1,6 @@
-using DevExpress.Mvvm.Native;
-using DevExpress.Mvvm.UI.Native.ViewGenerator;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Core.Serialization;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.LookUp;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Classes;
@@ -23,12 +19,8 @@ using System.Reflection.Emit;
 using System.Text;
 using System.Windows;
 using DevExpress.Data;
-using DevExpress.Data.Summary;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Newtonsoft.Json.Converters;
-using ActiproSoftware.Text;
-using ActiproSoftware.Text.Searching;
-using DevExpress.Xpf.Grid.ConditionalFormattingRules;
 using System.Windows.Markup;
 
 namespace Velrinex.Client.Windows.Controls

@@ -14,8 +14,6 @@ using System.Windows.Input;
 using DevExpress.Data;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.ConditionalFormattingDialog;
-using DevExpress.Xpf.Grid.Printing;
 using DevExpress.XtraPrinting;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;

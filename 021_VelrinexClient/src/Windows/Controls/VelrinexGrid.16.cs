@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.TreeList;
 
 using Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 

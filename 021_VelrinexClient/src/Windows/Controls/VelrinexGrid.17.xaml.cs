@@ -1,5 +1,4 @@
 using DevExpress.Data;
-using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Grid;
 using Velrinex;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;

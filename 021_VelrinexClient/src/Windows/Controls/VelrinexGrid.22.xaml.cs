@@ -12,18 +12,14 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using DevExpress.Xpf.Printing.DocumentParts;
-using DevExpress.Xpf.RichEdit;
 using System.Collections;
 using DevExpress.Xpf.Grid;
-using DevExpress.RichEdit;
 using System.Threading;
 using t = System.Threading.Thread;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using System.Data;
 using Velrinex.Database;
-using DevExpress.Xpf.Layout.Core;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -1,7 +1,4 @@
-using DevExpress.Printing;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Printing;
-using DevExpress.Xpf.Ribbon;
 using Microsoft.Win32;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.ServerConnector;

@@ -1,5 +1,4 @@
 using DevExpress.Utils;
-using DevExpress.Utils.Localization;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
@@ -23,7 +22,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Xpf.Grid.LookUp;
 using System.ComponentModel;
 namespace Velrinex.Client.Windows.Controls
 {

@@ -13,7 +13,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Core.Native;
-using DevExpress.Xpf.Ribbon;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;

@@ -1,10 +1,8 @@
 using Common.Logging;
 using DevExpress.Mvvm;
 using DevExpress.Utils;
-using DevExpress.Xpf.Controls;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.LookUp;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Exceptions;
 using Velrinex.Client.Common.Json;

@@ -1,4 +1,3 @@
-using DevExpress.Utils.Extensions;
 using DevExpress.Xpf.Grid;
 using Microsoft.Win32;
 using Velrinex.Client.Common.DataLayer.ServerClasses;

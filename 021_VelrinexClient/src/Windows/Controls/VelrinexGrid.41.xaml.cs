@@ -1,8 +1,5 @@
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.DataPager;
-using DevExpress.Xpf.Editors.Helpers;
 using DevExpress.XtraPrinting;
-using DevExpress.XtraReports.UI;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Controls.Classes;
@@ -12,8 +9,6 @@ using Velrinex.Types;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Windows.Controls.DefaultControls;
 using Newtonsoft.Json.Linq;
-using DevExpress.Xpf.Accordion;
-using DevExpress.XtraPrintingLinks.Native;
 using Velrinex.Client.Windows.Controls.Helpers;
 using Velrinex.Client.Windows.DataLayer;
 using System;
@@ -24,15 +19,11 @@ using System.Threading.Tasks;
 using System.Timers;
 using System.Windows;
 using System.Windows.Media;
-using DevExpress.Mvvm.Native;
-using DevExpress.XtraRichEdit.Model;
 using Velrinex.Client.Common.Logging;
 using System.ComponentModel;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
-using DevExpress.Xpf.Grid.HitInfo;
 using DevExpress.Xpf.Grid;
 using System.Windows.Controls;
-using DevExpress.XtraExport.Implementation;
 using Velrinex.Client.Common.DataLayer;
 
 namespace Velrinex.Client.Windows.Controls

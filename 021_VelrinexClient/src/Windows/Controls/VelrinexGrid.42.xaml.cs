@@ -17,7 +17,6 @@ using DevExpress.Xpf.Grid;
 using Color = System.Windows.Media.Color;
 using System.Windows.Threading;
 using Velrinex.Forms;
-using DevExpress.Xpf.Ribbon;
 using Velrinex.Client.Common.DesktopExtensions;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;

@@ -6,7 +6,6 @@ namespace Velrinex.Client.Windows.Controls {
   using Common.DataLayer;
   using DevExpress.Data;
   using DevExpress.Xpf.Grid;
-  using DevExpress.Xpf.Grid.LookUp;
   using Velrinex.Client.Windows.Basics;
   using Velrinex.Client.Windows.ControlsV2;
   using Velrinex.Client.Common.Json;
@@ -17,7 +16,6 @@ namespace Velrinex.Client.Windows.Controls {
   using Common.Utils;
   using Classes;
   using Forms;
-  using DevExpress.Xpf.Grid.HitInfo;
 
   /// <summary>
   ///   Interaction logic for VelrinexGrid.xaml

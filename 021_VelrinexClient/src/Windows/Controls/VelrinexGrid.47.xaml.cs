@@ -1,9 +1,5 @@
-using ActiproSoftware.Windows.Controls.SyntaxEditor;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Printing;
-using DevExpress.Xpf.PivotGrid.Internal;
-using DevExpress.Xpf.Scheduling.Internal;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Controls.Helpers;
 using Velrinex.Client.Windows.DataLayer;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Controls;
-using ActiproSoftware.Windows.Extensions;
 using DevExpress.Xpf.Core.ConditionalFormatting;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;

@@ -1,15 +1,8 @@
 using DevExpress.Data;
-using DevExpress.Data.Async;
-using DevExpress.Data.Filtering;
-using DevExpress.Mvvm.UI.Interactivity;
 using DevExpress.Utils;
-using DevExpress.Xpf.Charts;
-using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.PivotGrid;
 using DevExpress.XtraPrinting;
-using DevExpress.XtraPrinting.Native;
 using Microsoft.Win32;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;

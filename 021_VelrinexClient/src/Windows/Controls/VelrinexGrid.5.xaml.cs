@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.DateNavigator;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;

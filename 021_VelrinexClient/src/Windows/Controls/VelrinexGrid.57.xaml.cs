@@ -16,7 +16,6 @@ using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Forms;
 using Newtonsoft.Json;
 using Velrinex.Client.Common.Json;
-using DevExpress.Xpf.Grid.TreeList;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.DesktopExtensions;
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Common.Logging;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Grid.TreeList;
 using Velrinex.Client.Common.ServerConnector;
 namespace Velrinex.Client.Windows.Controls
 {

@@ -1,4 +1,3 @@
-using DevExpress.Xpf.Grid.LookUp;
 using Microsoft.Win32;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.IO;

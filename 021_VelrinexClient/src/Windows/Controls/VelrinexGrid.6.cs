@@ -18,10 +18,6 @@ using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Database;
 using Velrinex.Forms;
 using Velrinex.Types;
-using DevExpress.Xpf.Core.ReflectionExtensions;
-using DevExpress.Xpf.Data;
-using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Docking.Base;
 using DevExpress.Xpf.Grid;
 using Newtonsoft.Json;
 using ComboBox = System.Windows.Controls.ComboBox;
@@ -82,8 +78,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
     private bool IsMouseOverRow(MouseEventArgs e)
     {
-        var rowHandle = GridControl1.View.GetRowHandleByMouseEventArgs(e);
-        return GridControl1.GetRow(rowHandle) != null;
+        var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
+        return gridDataControl1.GetRow(rowHandle) != null;
     }
 
     /// <summary>
@@ -110,11 +106,11 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
             (Math.Abs(pos.X - dragStartPoint.X) > SystemParameters.MinimumHorizontalDragDistance ||
              Math.Abs(pos.Y - dragStartPoint.Y) > SystemParameters.MinimumVerticalDragDistance))
         {
-            var rowHandle = GridControl1.View.GetRowHandleByMouseEventArgs(e);
+            var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
             // Disarming before DoDragDrop prevents a second drag during the same press, because
             // DoDragDrop blocks until the drop ends.
             dragArmed = false;
-            DragDrop.DoDragDrop(GridControl1, GetRowPK(rowHandle), DragDropEffects.Move);
+            DragDrop.DoDragDrop(gridDataControl1, GetRowPK(rowHandle), DragDropEffects.Move);
         }
 
         // The start point is reset on every move, so the threshold is measured against the
@@ -129,7 +125,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
     private int FindRowIndex(string guid)
     {
         var tableRow = GetTableRow(guid);
-        return GridControl1.GetRowHandleByListIndex(tableRow);
+        return gridDataControl1.GetRowHandleByListIndex(tableRow);
     }
 
     /// <summary>
@@ -175,14 +171,14 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                 var nullFilter = new cFilter(column.Name + " is null");
                 // The total summary value, read as an int with hX as fallback, decides whether the
                 // null filter also gets an "or" branch for "<> value".
-                if (GridControl1.GetTotalSummaryValue(xx.cc.GetColumn(column.DisplayName)).ToInt32(hX) > 0)
+                if (gridDataControl1.GetTotalSummaryValue(xx.cc.GetColumn(column.DisplayName)).ToInt32(hX) > 0)
                 {
                     var filterAdd =
-                        new cFilter(column.Name + " <> " + GridControl1.GetTotalSummaryValue(
+                        new cFilter(column.Name + " <> " + gridDataControl1.GetTotalSummaryValue(
                             xx.cc.GetColumn(column.DisplayName)).ToInt32(hX));
                     var nullOrChildFilter = new cFilter([column.Name, null, "is", "null", filterAdd.FilterText], "or");
                     nullOrChildFilter.SubfilterCat[0].SubfilterCat[0].DisplayValue = "leer";
-                    nullOrChildFilter.SubfilterCat[1].DisplayValue = GridControl1.GetTotalSummaryValue(xx.cc.GetColumn(column.DisplayName)).ToString();
+                    nullOrChildFilter.SubfilterCat[1].DisplayValue = gridDataControl1.GetTotalSummaryValue(xx.cc.GetColumn(column.DisplayName)).ToString();
                     nullOrChildFilter.DisplayFieldName = column.DisplayName;
                     if (filterAdd.FilterText != String.Empty)
                         nullFilter.AddFilter(nullOrChildFilter, "and");
@@ -204,9 +200,9 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         // between the two column passes below. Each pass resolves column names differently, by
         // DisplayName or by FieldName.
         if (xx.filterText == FilterText)
-            for (var i = 0; i < GridControl1.Columns.Count - 0; i++)
+            for (var i = 0; i < gridDataControl1.Columns.Count - 0; i++)
             {
-                var childFilter = GridControl1.GetDistinctColumnValues(xx.cc.GetColumn(GridControl1.Columns[i].DisplayName));
+                var childFilter = gridDataControl1.GetDistinctColumnValues(xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName));
 
                 if (childFilter.Count > 0)
                 {
@@ -215,18 +211,18 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                     // one range or unique filter. Smaller sets, and all Date columns, produce one
                     // Equal or Between filter per distinct value, joined by "or".
                     if ((childFilter.Count > 50) &&
-                        (xx.cc.GetFieldType(xx.cc.GetColumn(GridControl1.Columns[i].DisplayName)) !=
+                        (xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)) !=
                          cFieldNames.cFieldDescription.fieldUytpe.Date))
                     {
                         var minFilter = "";
                         var maxFilter = "";
                         var uniqueFilter = new cFilter();
-                        var stringValue = GridControl1.GetRowCellValue(0,
-                            GridControl1.Columns[i].DisplayName)?.ToString();
+                        var stringValue = gridDataControl1.GetRowCellValue(0,
+                            gridDataControl1.Columns[i].DisplayName)?.ToString();
                         uniqueFilter.DisplayValue = stringValue != string.Empty ? stringValue?.Trim() : "";
-                        uniqueFilter.DataValue = GetMQLString(xx.cc, GridControl1.Columns[i].DisplayName, 0);
-                        uniqueFilter.DataFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
-                        uniqueFilter.DisplayFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
+                        uniqueFilter.DataValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].DisplayName, 0);
+                        uniqueFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                        uniqueFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
                         uniqueFilter.FilterType = cFilter.filterType.Equal;
                         uniqueFilter.CreateFilterText();
                         foreach (var child in childFilter)
@@ -240,7 +236,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             if ((child.ToInt64(0) > 0) || cQ.VS(testText, 1).EndsWith(Math.Abs(child.ToInt64(0)).ToString(CultureInfo.InvariantCulture)))
                             {
                                 minFilter = uniqueFilter.DisplayValue;
-                                maxFilter = GridControl1.GetRowCellValue(0, GridControl1.Columns[i].DisplayName)
+                                maxFilter = gridDataControl1.GetRowCellValue(0, gridDataControl1.Columns[i].DisplayName)
                                     ?.ToString();
                             }
                             else
@@ -249,14 +245,14 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                     ((child.ToInt64(0) > 0) && (maxFilter == String.Empty)))
                                 {
                                     var filter = new cFilter();
-                                    filter.DataValue = GetMQLString(xx.cc, GridControl1.Columns[i].DisplayName,
+                                    filter.DataValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].DisplayName,
                                         0)!;
-                                    minFilter = GridControl1.GetRowCellValue(0, GridControl1.Columns[i].DisplayName)
+                                    minFilter = gridDataControl1.GetRowCellValue(0, gridDataControl1.Columns[i].DisplayName)
                                         ?.ToString()!;
-                                    maxFilter = GridControl1.GetRowCellValue(0, GridControl1.Columns[i].DisplayName)
+                                    maxFilter = gridDataControl1.GetRowCellValue(0, gridDataControl1.Columns[i].DisplayName)
                                         ?.ToString()!;
-                                    filter.DataFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
-                                    filter.DisplayFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
+                                    filter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                                    filter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
                                     filter.FilterType = cFilter.filterType.Equal;
                                     filter.CreateFilterText();
                                     mainFilter.AddFilter(filter, "or");
@@ -264,27 +260,27 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
                                 minFilter = minFilter != String.Empty
                                     ? minFilter
-                                    : GridControl1.GetRowCellValue(0, GridControl1.Columns[i].DisplayName)
+                                    : gridDataControl1.GetRowCellValue(0, gridDataControl1.Columns[i].DisplayName)
                                         ?.ToString()!;
-                                maxFilter = GridControl1.GetRowCellValue(0, GridControl1.Columns[i].DisplayName)
+                                maxFilter = gridDataControl1.GetRowCellValue(0, gridDataControl1.Columns[i].DisplayName)
                                     ?.ToString()!;
                             }
                         }
 
-                        if (xx.cc.GetFieldType(GridControl1.Columns[i].FieldName) ==
+                        if (xx.cc.GetFieldType(gridDataControl1.Columns[i].FieldName) ==
                             cFieldNames.cFieldDescription.fieldUytpe.TimeSpan)
                         {
                             maxFilter = GetTimeSpanValue(maxFilter, 0).ToString();
                             minFilter = GetTimeSpanValue(minFilter, 0).ToString();
                         }
-                        else if (xx.cc.GetFieldType(GridControl1.Columns[i].FieldName) ==
+                        else if (xx.cc.GetFieldType(gridDataControl1.Columns[i].FieldName) ==
                                  cFieldNames.cFieldDescription.fieldUytpe.Double)
                         {
                             maxFilter = GetDoubleValue(maxFilter, 0.0).ToString(CultureInfo.CurrentCulture);
                             minFilter = GetDoubleValue(minFilter, 0.0).ToString(CultureInfo.CurrentCulture);
                         }
 
-                        else if (xx.cc.GetFieldType(GridControl1.Columns[i].FieldName) ==
+                        else if (xx.cc.GetFieldType(gridDataControl1.Columns[i].FieldName) ==
                                  cFieldNames.cFieldDescription.fieldUytpe.Long)
                         {
                             maxFilter = GetLongValue(maxFilter, 0).ToString();
@@ -295,15 +291,15 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         rangeFilter.FilterType = cFilter.filterType.MultiEqual;
                         // The range value is minFilter followed by the grid's Range group summary
                         // for this column. Boolean text is then mapped to "1" and "0".
-                        rangeFilter.DataValue = minFilter + GridControl1.GetGroupSummaryValue(null, new[]
-                            { xx.cc.GetColumn(GridControl1.Columns[i].DisplayName), PropertyCollector.GetBracketFree(cSummaryItem.aggregationType.Range.ToString()) }, 0);
+                        rangeFilter.DataValue = minFilter + gridDataControl1.GetGroupSummaryValue(null, new[]
+                            { xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName), PropertyCollector.GetBracketFree(cSummaryItem.aggregationType.Range.ToString()) }, 0);
                         rangeFilter.DataValue = (rangeFilter.DataValue.ToString() ?? "").Replace("True", "1");
                         rangeFilter.DataValue = (rangeFilter.DataValue.ToString() ?? "").Replace("False", "0");
-                        rangeFilter.DataFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
+                        rangeFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
 
                         var formattedFilterValue =
-                            GridControl1.GetRowCellDisplayText(GridControl1.GetRowHandleByListIndex(0),
-                                GridControl1.Columns[i].FieldName)?.ToString();
+                            gridDataControl1.GetRowCellDisplayText(gridDataControl1.GetRowHandleByListIndex(0),
+                                gridDataControl1.Columns[i].FieldName)?.ToString();
                         // When the first row's display text equals the range value, the lower
                         // bound widens to double.MinValue. Otherwise the display text is used as
                         // the bound.
@@ -312,8 +308,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         else
                             minFilter = formattedFilterValue;
                         formattedFilterValue =
-                            GridControl1.GetRowCellDisplayText(GridControl1.GetRowHandleByListIndex(0),
-                                GridControl1.Columns[i].DisplayName)?.ToString();
+                            gridDataControl1.GetRowCellDisplayText(gridDataControl1.GetRowHandleByListIndex(0),
+                                gridDataControl1.Columns[i].DisplayName)?.ToString();
                         // This works the same way for the upper bound, which widens to
                         // double.MaxValue. Here it is formatted with CurrentCulture, so the later
                         // double.Parse can read it back.
@@ -342,15 +338,15 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         // When both bounds are empty, the first value of the column under the
                         // loaded filter becomes the lower bound.
                         if ((minFilter == String.Empty) && (maxFilter == String.Empty))
-                            minFilter = xx.cc.GetFirstValue(xx.filter, xx.cc.GetColumn(GridControl1.Columns[i].FieldName))!;
+                            minFilter = xx.cc.GetFirstValue(xx.filter, xx.cc.GetColumn(gridDataControl1.Columns[i].FieldName))!;
                         var result2 = minFilter + "# " + maxFilter;
                         var xy = ((string?)(hX == 0 ? uniqueFilter.DisplayValue : result2))! +
                                  (subStringFilter ? " ~ " + subStringValue : String.Empty);
                         rangeFilter.DisplayValue = xy;
                         rangeFilter.DisplayFieldName = rangeFilter.DataFieldName;
-                        mainFilter.DisplayFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
+                        mainFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
                         if (
-                            xx.cc.GetFieldType(xx.cc.GetColumn(GridControl1.Columns[i].DisplayName)) ==
+                            xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)) ==
                             cFieldNames.cFieldDescription.fieldUytpe.Double)
                         {
                             // Double bounds are round-tripped through CurrentCulture so that the
@@ -362,8 +358,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
                         var doubleFilter = new cFilter();
                         doubleFilter.DisplayValue = (string?)result2;
-                        doubleFilter.DataFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
-                        doubleFilter.DisplayFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
+                        doubleFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                        doubleFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
                         doubleFilter.FilterType = cFilter.filterType.Between;
                         doubleFilter.DataValue = minFilter + " # " + maxFilter;
 
@@ -375,9 +371,9 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         {
                             // The trailing "|| true" makes this condition always true, so this
                             // pass always adds the range filter.
-                            if ((xx.cc.GetFieldType(xx.cc.GetColumn(GridControl1.Columns[i].DisplayName)) ==
+                            if ((xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)) ==
                                  cFieldNames.cFieldDescription.fieldUytpe.String) ||
-                                (xx.cc.GetFieldType(xx.cc.GetColumn(GridControl1.Columns[i].DisplayName)) ==
+                                (xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)) ==
                                  cFieldNames.cFieldDescription.fieldUytpe.Text) ||
                                 true)
                                 mainFilter.AddFilter(rangeFilter, "or");
@@ -394,7 +390,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         foreach (var child in childFilter)
                         {
                             var childStringValue =
-                                GetMQLString(xx.cc, GridControl1.Columns[i].DisplayName, child.ToString() ?? "-1");
+                                GetMQLString(xx.cc, gridDataControl1.Columns[i].DisplayName, child.ToString() ?? "-1");
 
                             // A DBNull value clears the string and sets isFieldWithValueNull. The
                             // empty string then ends the value loop at the break below.
@@ -412,7 +408,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             {
                                 childStringValue = ((DateTime)child).ToString(CultureInfo.CurrentCulture);
                                 childFilter2.DataValue = childStringValue;
-                                childFilter2.DataFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
+                                childFilter2.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
                                 childFilter2.DisplayValue = childStringValue;
                                 childFilter2.DisplayFieldName = childFilter2.DataFieldName;
                                 childFilter2.FilterType = cFilter.filterType.Between;
@@ -424,11 +420,11 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             {
                                 // Booleans map to the numeric MQLDataFormat codes for True and
                                 // False, not to their text.
-                                if (GridControl1.Columns[i].DataType == typeof(bool))
+                                if (gridDataControl1.Columns[i].DataType == typeof(bool))
                                     childStringValue =
                                         (bool)child ? ((int)MQLDataFormat.format.True).ToString() : ((int)MQLDataFormat.format.False).ToString();
                                 else
-                                    childStringValue = GetMQLString(xx.cc, GridControl1.Columns[i].DisplayName, child.ToString() ?? "-1");
+                                    childStringValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].DisplayName, child.ToString() ?? "-1");
 
                                 // Values with no MQL string representation are skipped and produce
                                 // no filter.
@@ -436,7 +432,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                     continue;
 
                                 childFilter2.DataValue = childStringValue;
-                                childFilter2.DataFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
+                                childFilter2.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
                                 childFilter2.DisplayValue = childFilter2.DataValue.ToString();
                                 childFilter2.DisplayFieldName = childFilter2.DataFieldName;
                                 childFilter2.FilterType = cFilter.filterType.Equal;
@@ -461,15 +457,15 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
             }
         else
         {
-            for (var i = 0; i < GridControl1.Columns.Count; i++)
+            for (var i = 0; i < gridDataControl1.Columns.Count; i++)
             {
                 // In this pass column values are addressed by FieldName, except the
                 // distinct-values lookup, which uses DisplayName.
-                IList distinctFilterData = GridControl1.GetDistinctColumnValues(GridControl1.Columns[i].DisplayName);
+                IList distinctFilterData = gridDataControl1.GetDistinctColumnValues(gridDataControl1.Columns[i].DisplayName);
                 if (distinctFilterData.Count > 0)
                 {
                     var mainFilter = new cFilter();
-                    var fieldName = GridControl1.Columns[i].FieldName;
+                    var fieldName = gridDataControl1.Columns[i].FieldName;
                     var fieldType = xx.cc.GetFieldType(fieldName);
                     cQ.F("laksguol");
                     if ((distinctFilterData.Count > 50) &&
@@ -479,11 +475,11 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         var minFilter = "";
                         var maxFilter = "";
                         var uniqueFilter = new cFilter();
-                        var stringValue = GridControl1.GetRowCellValue(0, fieldName)?.ToString();
+                        var stringValue = gridDataControl1.GetRowCellValue(0, fieldName)?.ToString();
                         uniqueFilter.DisplayValue = stringValue != string.Empty ? stringValue?.Trim() : "";
                         uniqueFilter.DataValue = GetMQLString(xx.cc, fieldName, 0);
                         uniqueFilter.DataFieldName = fieldName;
-                        uniqueFilter.DisplayFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
+                        uniqueFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
                         uniqueFilter.FilterType = cFilter.filterType.Equal;
                         uniqueFilter.CreateFilterText();
                         foreach (var child in distinctFilterData)
@@ -498,7 +494,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             {
                                 cQ.F("ast4w8ghjzhf");
                                 minFilter = uniqueFilter.DisplayValue;
-                                maxFilter = GridControl1.GetRowCellValue(0, fieldName)?.ToString()!;
+                                maxFilter = gridDataControl1.GetRowCellValue(0, fieldName)?.ToString()!;
                             }
                             else
                             {
@@ -509,10 +505,10 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                     cQ.F("ast4w8ghjz9fdg8jzhf");
                                     var filter = new cFilter();
                                     filter.DataValue = GetMQLString(xx.cc, fieldName, 0)!;
-                                    minFilter = GridControl1.GetRowCellValue(0, fieldName)?.ToString()!;
-                                    maxFilter = GridControl1.GetRowCellValue(0, fieldName)?.ToString()!;
-                                    filter.DataFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
-                                    filter.DisplayFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
+                                    minFilter = gridDataControl1.GetRowCellValue(0, fieldName)?.ToString()!;
+                                    maxFilter = gridDataControl1.GetRowCellValue(0, fieldName)?.ToString()!;
+                                    filter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                                    filter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
                                     filter.FilterType = cFilter.filterType.Equal;
                                     filter.CreateFilterText();
                                     mainFilter.AddFilter(filter, "or");
@@ -521,8 +517,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                 cQ.F("983qzruyjg24zhgejkkxgdfvmznhiuxzsohi");
                                 minFilter = minFilter != String.Empty
                                     ? minFilter
-                                    : GridControl1.GetRowCellValue(0, fieldName)?.ToString()!;
-                                maxFilter = GridControl1.GetRowCellValue(0, fieldName)?.ToString()!;
+                                    : gridDataControl1.GetRowCellValue(0, fieldName)?.ToString()!;
+                                maxFilter = gridDataControl1.GetRowCellValue(0, fieldName)?.ToString()!;
                                 cQ.F("983qzrugssdgzuyjgvmznhiuxzsohi");
                             }
                         }
@@ -561,13 +557,13 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         {
                             minFilter,
                             PropertyCollector.GetBracketFree(cSummaryItem.summaryItemTypes.Range.ToString()!),
-                            xx.cc.GetColumn(GridControl1.Columns[i].DisplayName)
+                            xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)
                         });
                         var displayValueResult = GetGroupSummaryValue(new[]
                         {
                             cQ.VS(minFilter, 0),
                             PropertyCollector.GetBracketFree(cSummaryItem.summaryItemTypes.Range.ToString()!),
-                            xx.cc.GetColumn(GridControl1.Columns[i].DisplayName)
+                            xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)
                         });
                         cQ.F(minFilter + " a:" + dataValueResult + "b:" + displayValueResult);
                         // For DateTimeOffset fields, the lookup result supplies both bounds:
@@ -579,7 +575,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             {
                                     minFilter,
                                     fieldUytpe.DateTimeOffset.ToString()!,
-                                    xx.cc.GetColumn(GridControl1.Columns[i].DisplayName)
+                                    xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)
                             });
                             rangeFilter.DataValue = doubleValueDisplay;
                             minFilter = doubleValueDisplay.VAsString(0);
@@ -597,10 +593,10 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             rangeFilter.DataValue = ((string)rangeFilter.DataValue).Replace("False", ((int)MQLDataFormat.format.False).ToString());
                         }
 
-                        rangeFilter.DataFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
+                        rangeFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
 
-                        var formattedFilterValue = GridControl1.GetRowCellDisplayText
-                        (GridControl1.GetRowHandleByListIndex(0), fieldName)?.ToString();
+                        var formattedFilterValue = gridDataControl1.GetRowCellDisplayText
+                        (gridDataControl1.GetRowHandleByListIndex(0), fieldName)?.ToString();
                         if (formattedFilterValue == rangeFilter.DataValue.ToString())
                             minFilter = double.MinValue.ToString();
                         else
@@ -608,8 +604,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
                         cQ.F(formattedFilterValue + " a:" + dataValueResult + "b:" + displayValueResult);
                         formattedFilterValue =
-                            GridControl1.GetRowCellDisplayText(GridControl1.GetRowHandleByListIndex(0),
-                                GridControl1.Columns[i].DisplayName)?.ToString();
+                            gridDataControl1.GetRowCellDisplayText(gridDataControl1.GetRowHandleByListIndex(0),
+                                gridDataControl1.Columns[i].DisplayName)?.ToString();
                         if (formattedFilterValue == rangeFilter.DataValue.ToString())
                             maxFilter = double.MaxValue.ToString(CultureInfo.CurrentCulture);
                         else
@@ -630,17 +626,17 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         }
 
                         if ((minFilter == String.Empty) && (maxFilter == String.Empty))
-                            minFilter = xx.cc.GetFirstValue(xx.filter, xx.cc.GetColumn(GridControl1.Columns[i].FieldName))!;
+                            minFilter = xx.cc.GetFirstValue(xx.filter, xx.cc.GetColumn(gridDataControl1.Columns[i].FieldName))!;
 
                         cQ.F($"min: {minFilter}  max:{maxFilter} displayvalueresult: {displayValueResult}");
                         var xy = (hX == 0 ? uniqueFilter.DisplayValue : displayValueResult) +
                                  (subStringFilter ? " ~ " + subStringValue : String.Empty);
                         rangeFilter.DisplayValue = xy;
                         rangeFilter.DisplayFieldName = rangeFilter.DataFieldName;
-                        mainFilter.DisplayFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
+                        mainFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
                         // The field type is looked up again by column name here, while fieldType
                         // above was read by FieldName.
-                        if (fieldUytpe.Double == xx.cc.GetFieldType(xx.cc.GetColumn(GridControl1.Columns[i].DisplayName)))
+                        if (fieldUytpe.Double == xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)))
                         {
                             cQ.F("9c34ucnr89cn3pcrnqpcgn");
                             minFilter = double.Parse(minFilter, CultureInfo.CurrentCulture)
@@ -651,8 +647,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
                         var doubleFilter = new cFilter();
                         doubleFilter.DisplayValue = displayValueResult;
-                        doubleFilter.DataFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
-                        doubleFilter.DisplayFieldName = xx.cc.GetColumn(GridControl1.Columns[i].DisplayName);
+                        doubleFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                        doubleFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
                         doubleFilter.FilterType = cFilter.filterType.Between;
                         doubleFilter.DataValue = minFilter + " # " + maxFilter;
                         cQ.F($"t:{distinctFilterData.Count}");
@@ -685,7 +681,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             // Each distinct value becomes one "or" branch. The rules match the
                             // first pass: DBNull ends the loop, DateTime becomes a Between filter,
                             // and bool becomes a numeric code.
-                            var childFilterStringValue = GetMQLString(xx.cc, GridControl1.Columns[i].DisplayName, childFilterValue.ToString() ?? "-1");
+                            var childFilterStringValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].DisplayName, childFilterValue.ToString() ?? "-1");
 
                             if(childFilterValue is DBNull)
                             {
@@ -709,12 +705,12 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             else
                             {
                                 cQ.F("g8qzgtvs");
-                                if (GridControl1.Columns[i].DataType == typeof(bool))
+                                if (gridDataControl1.Columns[i].DataType == typeof(bool))
                                     childFilterStringValue =
                                         (bool)childFilterValue ? ((int)MQLDataFormat.format.True).ToString() : ((int)MQLDataFormat.format.False).ToString();
                                 else
                                     childFilterStringValue =
-                                        GetMQLString(xx.cc, GridControl1.Columns[i].DisplayName, childFilterValue.ToString() ?? "-1");
+                                        GetMQLString(xx.cc, gridDataControl1.Columns[i].DisplayName, childFilterValue.ToString() ?? "-1");
 
                                 cQ.F($"childFilterStringValue: {childFilterStringValue}");
                                 if (childFilterStringValue == null)
@@ -758,7 +754,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
             // Filter pairs are regrouped by visible row count: with 6 visible rows, totalCount is
             // 3, so three groups are built from subfilter indexes 0, 2 and 4 (y = j * 2), and the
             // first two entries are removed on each pass.
-            var totalCount = GridControl1.VisibleRowCount / 2;
+            var totalCount = gridDataControl1.VisibleRowCount / 2;
             var totalRowsHandeld = 0;
             if (totalCount > 0)
             {
@@ -790,7 +786,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
                 // With one group and exactly one visible row, the single inner filter is returned
                 // directly, without the wrapping "or" group.
-                if ((result.Count == 1) && (GridControl1.VisibleRowCount == 1))
+                if ((result.Count == 1) && (gridDataControl1.VisibleRowCount == 1))
                 {
                     result = result.SubfilterCat[0];
                     cQ.F($"select filtertext Filtertext: {result.FilterText}");
@@ -839,8 +835,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
             filterText = "*";
         clearGridData();
         BuildListBoxCondition = true;
-        GridControl1.ItemsSource = null;
-        GridControl1.Columns.Clear();
+        gridDataControl1.ItemsSource = null;
+        gridDataControl1.Columns.Clear();
 
         await OpenGrid(databaseConnection, DatabaseObject.Name, filter, filterText, fieldsOk, bSetFieldNames);
         BuildListBoxCondition = true;
@@ -922,18 +918,18 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
             if (dialogAnswer == dialogAnswer.Yes)
                 connectorDataTable.DefaultView.RowFilter = extraFilter;
             ReworkTableForMiniatureMode(connectorDataTable);
-            GridControl1.ItemsSource = connectorDataTable.DefaultView;
+            gridDataControl1.ItemsSource = connectorDataTable.DefaultView;
             // Handlers are attached on every load without being detached, so repeated loads add
             // repeated handlers.
-            GridControl1.MouseMove += OnGridMouseMove;
-            GridControl1.PreviewMouseDown += OnGridMouseDown;
+            gridDataControl1.MouseMove += OnGridMouseMove;
+            gridDataControl1.PreviewMouseDown += OnGridMouseDown;
 
             // Columns are rebuilt from the table before the layout is applied, so the saved layout
             // sees the final column set.
-            GridControl1.Columns.Clear();
-            GridControl1.SetColumns(connectorDataTable);
-            GridControl1.OriginalDataTable = connectorDataTable;
-            GridControl1.HideMiniatureViewColumns();
+            gridDataControl1.Columns.Clear();
+            gridDataControl1.SetColumns(connectorDataTable);
+            gridDataControl1.OriginalDataTable = connectorDataTable;
+            gridDataControl1.HideMiniatureViewColumns();
             ApplyUILayout();
             {
                 var odataCurrentFilter = new cFilter(cFilter.cleanUI(connectorDataTable.DefaultView.RowFilter));
@@ -951,7 +947,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
             fFilterProviderDesktop.StartCheck();
 
             this.TableView.BestFitColumns();
-            GridControl1.Focus();
+            gridDataControl1.Focus();
         }
 
         LastFoundIDField = "";
@@ -1036,6 +1032,6 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
     private object GetColumnHeader(int dataControlSource)
     {
-        return GridControl1.GetCellValue(dataControlSource, "xxxType");
+        return gridDataControl1.GetCellValue(dataControlSource, "xxxType");
     }
 }

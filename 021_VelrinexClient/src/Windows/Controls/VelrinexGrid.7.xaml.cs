@@ -11,7 +11,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Common.Logging;
-using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.ServerConnector;
@@ -26,10 +25,6 @@ using Control = System.Windows.Controls.Control;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
-using DevExpress.Xpf.Grid.TreeList;
-using DevExpress.Xpf.Grid.LookUpEdit;
-using DevExpress.Xpf.PivotGrid;
-using DevExpress.Utils.About;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -1,5 +1,3 @@
-using ActiproSoftware.Text.Syntax.Implementation;
-using DevExpress.Xpf.Grid.Hierarchy;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Database;
 using System;
@@ -11,7 +9,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Xpf.PivotGrid;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -14,7 +14,6 @@ using System.Collections;
 using Velrinex.Client.Common.Utils;
 using System.Windows.Threading;
 using Velrinex.Client.Common.IO;
-using DevExpress.Xpf.Grid.TreeList;
 using Velrinex.Database;
 
 namespace Velrinex.Client.Windows.Controls

@@ -1,5 +1,4 @@
 using Common.Logging;
-using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.IO;

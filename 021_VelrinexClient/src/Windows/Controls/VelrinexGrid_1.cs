@@ -12,8 +12,6 @@ using System.Net.Mail;
 using System.Linq.Expressions;
 
 using DevExpress.Xpf.Grid;
-using DevExpress.Data.Filtering;
-using DevExpress.Xpf.Grid.HierarchyPresentation;
 using DevExpress.Xpf.Core;
 
 using Velrinex.Client.Common.ServerConnector;
@@ -22,18 +20,11 @@ using Velrinex.Database;
 using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Client.Common.DesktopExtensions;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using DevExpress.Xpf.Grid.TreeList;
 using Velrinex.Client.Windows.Controls.Classes;
-using DevExpress.Printing;
 using System.Windows.Media.TextFormatting;
 
-using DevExpress.Xaml;
 using System.Dynamic;
-using ActiproSoftware.Windows.Controls.SyntaxEditor.Document;
 using DevExpress.Xpf.Editors;
-using ActiproSoftware.Text;
-using DevExpress.Xpf.PivotGrid;
-using DevExpress.Xpf.Grid.ConditionalAppearance;
 using Velrinex.Client.Common.DataLayer.Constants;
 using Object = System.Object;
 using Velrinex.Client.Common.Utils.Extensions;
