@@ -11,7 +11,5 @@ namespace DevExpress.Xpf.Grid
         public ColumnBase Column { get; set; }
 
         public object Value { get; set; }
-
-        public object OldValue { get; set; }
     }
 }

@@ -16,7 +16,5 @@ namespace DevExpress.Xpf.Grid
         public object Row { get; set; }
 
         public bool IsValid { get; set; }
-
-        public object ErrorContent { get; set; }
     }
 }

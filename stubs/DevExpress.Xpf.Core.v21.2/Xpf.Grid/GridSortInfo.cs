@@ -6,16 +6,6 @@ namespace DevExpress.Xpf.Grid
 {
     public class GridSortInfo
     {
-        public GridSortInfo()
-        {
-        }
-
-        public GridSortInfo(string fieldName, ColumnSortOrder sortOrder)
-        {
-            FieldName = fieldName;
-            SortOrder = sortOrder;
-        }
-
         public string FieldName { get; set; }
 
         public ColumnSortOrder SortOrder { get; set; }
