@@ -5,21 +5,16 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.ConditionalAppearance;
-using DevExpress.Xpf.RichEdit;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.Windows.Controls;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Windows.Logging;
-using Velrinex.Client.Windows.Private;
 using Velrinex.Forms;
 using Velrinex.Types;
-using Velrinex.Types.Dtos;
 using SettingsMenu = Velrinex.Forms.SettingsMenu;
 
 namespace Velrinex.Client.Windows.Controls

@@ -1,7 +1,4 @@
-using DevExpress.Printing;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Printing;
-using DevExpress.Xpf.Ribbon;
 using Microsoft.Win32;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.ServerConnector;
@@ -12,8 +9,6 @@ using Velrinex.Client.Controls.Dashboard.Utility;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.Filter;
-using Velrinex.Client.Windows.ControlsV2.Windows;
 using Velrinex.Database;
 using Velrinex.Forms;
 using Velrinex.Types;

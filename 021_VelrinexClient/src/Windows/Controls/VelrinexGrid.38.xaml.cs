@@ -1,13 +1,8 @@
 using Common.Logging;
 using DevExpress.Mvvm;
 using DevExpress.Utils;
-using DevExpress.Xpf.Controls;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.LookUp;
-using Velrinex.Client.Common.DataLayer.Base;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Classes;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Coders;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Exceptions;
 using Velrinex.Client.Common.Json;
@@ -16,30 +11,14 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Basics.Printing;
 using Velrinex.Client.Windows.Controls.Classes;
-using Velrinex.Client.Windows.Controls.Classes.Abstract;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.EventArgs;
-using Velrinex.Client.Windows.Controls.Interfaces;
-using Velrinex.Client.Windows.DataLayer.Base;
-using Velrinex.Client.Windows.Helpers.ComboBox;
-using Velrinex.Client.Windows.Helpers.GridStructure;
 using Velrinex.Forms;
-using Velrinex.Forms.Classes;
-using Velrinex.Types.ObjectStructure;
-using Velrinex.Types.ObjectStructure.Base;
 using Velrinex.Types;
-using Velrinex.Types.EventArgs;
 using Newtonsoft.Json;
 using Velrinex.Client.Common.Utils.Extensions;
-using Velrinex.Client.Windows.Helpers.Colors;
-using Velrinex.Client.Windows.Helpers.ExtendedText;
-using Velrinex.Client.Windows.Helpers.RichEdit;
-using Velrinex.Types.ObjectStructure.ChildTypes;
 using System;
 using System.Windows;
 using System.Windows.Input;
-using Velrinex.Client.Windows.Helpers.Grid;
-using Velrinex.Client.Common.Utils.DataSet;
 
 namespace Velrinex.Client.Windows.Controls
 {

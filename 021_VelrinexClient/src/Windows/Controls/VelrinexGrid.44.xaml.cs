@@ -2,20 +2,12 @@ using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.ServerConnector.BasicRequests;
-using Velrinex.Client.Common.ServerConnector.Model;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Extensions;
-using Velrinex.Client.Common.Utils.Model;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.FilterDialog;
-using Velrinex.Client.Windows.Core.UtilityObjects.Enums;
-using Velrinex.Client.Windows.Core.UtilityObjects.Utilities;
 using Velrinex.Database;
-using Velrinex.Database.Adapters.DataTableResult;
 using Velrinex.Forms;
-using Velrinex.Interface;
 using Velrinex.Types;
 using System;
 using System.Threading.Tasks;
@@ -94,12 +86,5 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        /// <summary>
-        /// This reloads through LoadGridAsync with false.
-        /// </summary>
-        private async Task ReloadGridAsync()
-        {
-            await LoadGridAsync(false);
-        }
     }
 }
