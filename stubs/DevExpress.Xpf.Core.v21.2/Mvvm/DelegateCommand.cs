@@ -1,6 +1,5 @@
-// Stand-in for the WPF control suite's delegate command (see DevExpress.Xpf.Core.v21.2.csproj): runs
-// the given action when the optional condition allows it; the condition is asked again whenever
-// WPF re-queries commands.
+// Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): a command that runs an
+// action, allowed while its check (if any) holds.
 using System;
 using System.Windows.Input;
 
@@ -11,12 +10,7 @@ namespace DevExpress.Mvvm
         private readonly Action execute;
         private readonly Func<bool> canExecute;
 
-        public DelegateCommand(Action execute)
-            : this(execute, null)
-        {
-        }
-
-        public DelegateCommand(Action execute, Func<bool> canExecute)
+        public DelegateCommand(Action execute, Func<bool> canExecute = null)
         {
             this.execute = execute;
             this.canExecute = canExecute;
@@ -24,18 +18,19 @@ namespace DevExpress.Mvvm
 
         public event EventHandler CanExecuteChanged
         {
-            add => CommandManager.RequerySuggested += value;
-            remove => CommandManager.RequerySuggested -= value;
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
         }
 
-        public bool CanExecute(object parameter) => canExecute == null || canExecute();
+        public bool CanExecute(object parameter)
+        {
+            return canExecute == null || canExecute();
+        }
 
         public void Execute(object parameter)
         {
             if (CanExecute(parameter))
-            {
                 execute();
-            }
         }
     }
 }

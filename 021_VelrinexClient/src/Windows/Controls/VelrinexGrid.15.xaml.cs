@@ -6,19 +6,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using DevExpress.Xpf.Grid;
-using Velrinex.Base;
-using Velrinex.Client.Common.Basics;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayer.DesktopExpressions;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
-using Velrinex.Client.Common.Interfaces;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Controls.Interfaces;
-using Velrinex.Client.Windows.Database;
-using Velrinex.Client.Windows.Database.Classes;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
@@ -33,7 +26,6 @@ namespace Velrinex.Client.Windows.Controls
     /// </summary>
     public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesktop, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer, ITransversableElement, IFocusableElement, IReportUIGrid
     {
-        public GridControl Grid => grdVelrinexGrid;
         /// <summary>
         /// True when any column's FieldName equals the given name exactly; the comparison is
         /// ordinal and case-sensitive, so "Name" and "name" differ. An empty column collection

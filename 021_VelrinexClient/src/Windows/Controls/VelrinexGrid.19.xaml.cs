@@ -10,7 +10,6 @@ using System.Windows.Input;
 using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.TreeList;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Database;
@@ -205,17 +204,6 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
         stateMachine.CellChangeArgs = e;
         stateMachine.State = -1;
         stateMachine.Builder.Start(ref stateMachine);
-    }
-
-    [AsyncStateMachine(typeof(GetDetailNamesState))]
-    private Task<Tuple<string, string?>?> GetDetailNamesAsync()
-    {
-        GetDetailNamesState stateMachine = default;
-        stateMachine.Builder = AsyncTaskMethodBuilder<Tuple<string, string?>?>.Create();
-        stateMachine.Owner = this;
-        stateMachine.state = -1;
-        stateMachine.Builder.Start(ref stateMachine);
-        return stateMachine.Builder.Task;
     }
 
     [AsyncStateMachine(typeof(CheckChangesState))]
