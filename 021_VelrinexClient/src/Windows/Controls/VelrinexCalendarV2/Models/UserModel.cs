@@ -1,6 +1,7 @@
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Database;
 using System;
 using System.Collections.Generic;
@@ -31,11 +32,11 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
 
             var filter = new cFilter();
             // Restricts rows to calendars the active user may see.
-            filter.Comparisons.Add(new cFilterComparison(QvUserAccessToUsers.Fields.UserId, Velrinex.Types.eFieldComparison.Equal, connector.GetActiveUser().ActiveUserId));
+            filter.Comparisons.Add(new cFilterComparison(QvUserAccessToUsers.Fields.UserId, Velrinex.Types.eFieldComparison.Equal, GetActiveUser(connector).Id));
             // Only rows with IsRedundant equal to true are kept.
             filter.Comparisons.Add(new cFilterComparison(QvUserAccessToUsers.Fields.IsRedundant, Velrinex.Types.eFieldComparison.Equal, true));
 
-            await d.SelectAsync(filter, null);
+            await d.Open(filter, (IServerConnectorDataTable)null);
             // The signed-in user always comes first, even when the query returns no rows.
             var result = new List<UserModel>() { GetActiveUser(connector) };
             result.AddRange(d.Rows.Cast<IDataRow>().Select(
@@ -77,12 +78,13 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
 
         public static UserModel GetActiveUser(IServerConnector connector)
         {
-            var activeUser = connector.GetActiveUser();
+            // The connector's cache holds the signed-in user's id and data.
+            var activeUser = ServerDataCacheManager.GetCache(connector);
             var user = new UserModel();
             user.Id = activeUser.ActiveUserId;
-            user.FirstName = activeUser.ActiveFirstName;
-            user.LastName = activeUser.ActiveLastName;
-            user.Name = activeUser.ActiveName;
+            user.FirstName = activeUser.ActiveUserInfo?.FirstName;
+            user.LastName = activeUser.ActiveUserInfo?.LastName;
+            user.Name = connector.LoginData?.Username;
             return user;
         }
     }
