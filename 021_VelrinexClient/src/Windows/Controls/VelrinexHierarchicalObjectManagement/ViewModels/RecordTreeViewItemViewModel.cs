@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Extensions;
@@ -74,12 +79,12 @@ public class RecordTreeViewItemViewModel : TreeViewItemViewModel
 
 		ServerConnectorDataTable serverConnectorDataTable = new ServerConnectorDataTable(Connector, DatabaseObjectName, new cFieldNames { VelrinexConstants.Name, VelrinexConstants.ParentMSTRowGuid, VelrinexConstants.IconBaseGuid, VelrinexConstants.MSTRowGuid });
 		cFilter filter = new cFilter();
-		filter.Comparisons.Add(new cFilterComparison(VelrinexConstants.ParentMSTRowGuid, eFieldComparison.Equals, parentGuid));
-		await serverConnectorDataTable.Fill(filter, null);
+		filter.Comparisons.Add(new cFilterComparison(VelrinexConstants.ParentMSTRowGuid, eFieldComparison.Equal, parentGuid));
+		await serverConnectorDataTable.Open(filter, (IServerConnectorDataTable)null);
 
 		// Rows are turned into nodes in parallel, so the children do not keep the row order of the
 		// table, and the lock is needed because List is not thread-safe.
-		Parallel.ForEach(serverConnectorDataTable.Rows.Cast<System.Data.DataRow>(), row =>
+		Parallel.ForEach(serverConnectorDataTable.Rows.Cast<IDataRow>(), row =>
 		{
 			RecordTreeViewItemViewModel child = new RecordTreeViewItemViewModel(this, true)
 			{
@@ -103,7 +108,7 @@ public class RecordTreeViewItemViewModel : TreeViewItemViewModel
 			VelrinexConstants.ParentMSTRowGuid
 		};
 
-		cChildDatabaseObjects childDatabaseObjects = await Connector.GetChildDatabaseObjects(DatabaseObjectName);
+		cChildDatabaseObjects childDatabaseObjects = await Connector.GetObjectChildDatabaseObjects(DatabaseObjectName);
 		// Child object nodes always come after all child record nodes.
 		loadChildrenList.AddRange(
 			childDatabaseObjects
@@ -132,12 +137,12 @@ public class RecordTreeViewItemViewModel : TreeViewItemViewModel
 
 		ServerConnectorDataTable serverConnectorDataTable = new ServerConnectorDataTable(Connector, DatabaseObjectName, new cFieldNames { VelrinexConstants.Name, VelrinexConstants.ParentMSTRowGuid, VelrinexConstants.IconBaseGuid, VelrinexConstants.MSTRowGuid });
 		cFilter filter = new();
-		filter.Comparisons.Add(new cFilterComparison(VelrinexConstants.MSTRowGuid, eFieldComparison.Equals, recordGuid));
-		await serverConnectorDataTable.Fill(filter, null);
+		filter.Comparisons.Add(new cFilterComparison(VelrinexConstants.MSTRowGuid, eFieldComparison.Equal, recordGuid));
+		await serverConnectorDataTable.Open(filter, (IServerConnectorDataTable)null);
 
 		if (serverConnectorDataTable.Rows.Count > 0)
 		{
-			System.Data.DataRow row = serverConnectorDataTable.Rows[0];
+			IDataRow row = serverConnectorDataTable.Rows[0];
 			// Interpolation turns a DBNull value into an empty string, while the casts in
 			// LoadChildren and GetRootRecords throw InvalidCastException on DBNull.
 			refreshedCaption = $"{row[VelrinexConstants.IconBaseGuid]}{CaptionSeparator}{row[VelrinexConstants.Name]}";
@@ -155,15 +160,15 @@ public class RecordTreeViewItemViewModel : TreeViewItemViewModel
 
 		// A table without a parent id column cannot form a hierarchy, so it is rejected before any
 		// rows are read.
-		if (!await connector.ContainsField(databaseObjectName, VelrinexConstants.ParentMSTRowGuid)) throw new ArgumentException();
+		if (!await connector.ExistsFieldInDatabaseObject(databaseObjectName, VelrinexConstants.ParentMSTRowGuid)) throw new ArgumentException();
 
 		ServerConnectorDataTable result = new ServerConnectorDataTable(connector, databaseObjectName, new cFieldNames { VelrinexConstants.Name, VelrinexConstants.ParentMSTRowGuid, VelrinexConstants.IconBaseGuid, VelrinexConstants.MSTRowGuid });
 		cFilter filter = new();
 		// Root records are the rows whose parent id equals null.
-		filter.Comparisons.Add(new cFilterComparison(VelrinexConstants.ParentMSTRowGuid, eFieldComparison.Equals, null));
-		await result.Fill(filter, null);
+		filter.Comparisons.Add(new cFilterComparison(VelrinexConstants.ParentMSTRowGuid, eFieldComparison.Equal, null));
+		await result.Open(filter, (IServerConnectorDataTable)null);
 
-		Parallel.ForEach(result.Rows.Cast<System.Data.DataRow>(), row =>
+		Parallel.ForEach(result.Rows.Cast<IDataRow>(), row =>
 		{
 			RecordTreeViewItemViewModel record = new RecordTreeViewItemViewModel(null, lazyLoad)
 			{
@@ -186,8 +191,8 @@ public class RecordTreeViewItemViewModel : TreeViewItemViewModel
 	{
 		ServerConnectorDataTable serverConnectorDataTable = new ServerConnectorDataTable(Connector, DatabaseObjectName, new cFieldNames { VelrinexConstants.MSTRowGuid });
 		cFilter filter = new();
-		filter.Comparisons.Add(new cFilterComparison(VelrinexConstants.MSTRowGuid, eFieldComparison.Equals, Guid));
-		await serverConnectorDataTable.Fill(filter, null);
+		filter.Comparisons.Add(new cFilterComparison(VelrinexConstants.MSTRowGuid, eFieldComparison.Equal, Guid));
+		await serverConnectorDataTable.Open(filter, (IServerConnectorDataTable)null);
 
 		// The delete only runs when the record still exists on the server, so deleting a missing
 		// record does nothing.

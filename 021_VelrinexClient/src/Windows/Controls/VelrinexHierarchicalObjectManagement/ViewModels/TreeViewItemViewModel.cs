@@ -38,7 +38,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                 if (value != isExpanded)
                 {
                     isExpanded = value;
-                    this.RaiseIsChanged(nameof(IsExpanded));
+                    this.OnPropertyChanged(nameof(IsExpanded));
                 }
 
                 // Runs even when the value did not change, so expanding an already expanded node
@@ -64,7 +64,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                 if (value == isSelected) return;
 
                 isSelected = value;
-                this.RaiseIsChanged(nameof(IsSelected));
+                this.OnPropertyChanged(nameof(IsSelected));
             }
         }
 
