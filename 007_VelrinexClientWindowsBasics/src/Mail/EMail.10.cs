@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Mail;
 using System.Net.Mail;
 using System.Threading.Tasks;
 using System.Windows;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayer.ObjectDefinition;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.Logging;

@@ -5,12 +5,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using DevExpress.Xpf.Core;
-using Velrinex.Client.Client.ServerConnector.data.Database;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Windows.Wpf.Localizing;
 
 namespace Velrinex.Client.Windows.Basics.Mail
 {
@@ -24,7 +22,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
         /// message or the dialog failed.
         /// </summary>
         private async Task<bool> send(
-            munduino connector,
+            IServerConnector connector,
             string subject,
             string body,
             string plainBody,

@@ -5,20 +5,11 @@ using System.Linq;
 using System.Net.Mail;
 using System.Threading.Tasks;
 using Limilabs.Client.SMTP;
-using Velrinex.Client.Common.ClassExtension;
-using Velrinex.Client.Common.DataLayer.Extension;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.Elements;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.Logging;
-using Velrinex.Client.Common.Settings;
-using Velrinex.Client.Windows.Basics.Localization;
-using Velrinex.Client.Windows.Basics.Types;
-using Velrinex.Client.Windows.Basics.Utils;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Database.Fields;
-using Velrinex.Database.Types;
 
 namespace Velrinex.Client.Windows.Basics.Mail {
   public partial class EMail {

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Net.Mail;
+using System.Threading.Tasks;
 using System.Threading;
 using System.Windows;
 using DevExpress.Xpf.Core;
@@ -6,7 +8,6 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Windows.Basics.Managers;
 using Exception = System.Exception;
 
 namespace Velrinex.Client.Windows.Basics.Mail;

@@ -7,12 +7,9 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using Limilabs.Client.SMTP;
-using Limilabs.Mail;
-using Limilabs.Mail.Headers;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Basics.Settings;
 using Velrinex.Database;
 using Velrinex.Types;
 using Attachment = System.Net.Mail.Attachment;
@@ -28,7 +25,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
     /// <summary>
     /// class for sending e-mails
     /// </summary>
-    public class EMail
+    public partial class EMail
     {
         /// <summary>
         /// The mail body is built as HTMLPre1 + MailHeader(subject) + HTMLPre2 + body + HTMLPost.

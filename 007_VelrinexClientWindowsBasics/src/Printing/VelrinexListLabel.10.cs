@@ -5,7 +5,6 @@ using evrilix.Reporting;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using global::Velrinex.DataBinding;
 using global::Velrinex.Database;
-using global::Velrinex.Functions;
 
 namespace Velrinex.Client.Windows.Basics.Printing
 {
@@ -16,7 +15,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
         /// Exceptions from the server event, from adding variables or of any other type reach the
         /// caller.
         /// </summary>
-        public async Task<bool> ExportPdfBI(string objectName, string guid, cLabel bLabel, IServerConnectorDataTable table, cDashboardVariables dashBoardVariables, cFields cFields, string pdfFilename, bool encryptFile, bool PrintPreview)
+        public async Task<bool> ExportPdfBI(string objectName, string guid, bool bLabel, IServerConnectorDataTable table, IEnumerable<Tuple<string, string>> dashBoardVariables, cFields cFields, string pdfFilename, bool encryptFile, bool PrintPreview)
         {
             string labelFile = GetLabelFileName(objectName, guid, bLabel);
 

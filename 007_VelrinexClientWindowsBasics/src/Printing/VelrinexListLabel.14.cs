@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils.Types;
-using Velrinex.Client.Windows.Basics.Utils.Data;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
 

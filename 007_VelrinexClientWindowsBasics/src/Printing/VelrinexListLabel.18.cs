@@ -6,13 +6,14 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Extensions;
 using Velrinex.Client.Common.Utils.Types;
-using Velrinex.Client.Windows.Helpers.Extensions.Controls;
 using Velrinex.Client.Windows.Wpf.Localization;
-using Velrinex.Client.Windows.Wpf.Messaging;
 using Velrinex.DataBinding;
 using Velrinex.Database;
 using Velrinex.Types;
+using System;
+using System.Collections.Generic;
 using System.Drawing.Printing;
+using System.Threading.Tasks;
 
 namespace Velrinex.Client.Windows.Basics.Printing;
 

@@ -5,22 +5,12 @@ using System.Threading.Tasks;
 using System.Windows;
 using evrilix.Reporting;
 using DevExpress.Xpf.Core;
-using static Velrinex.Client.Windows.Basics.Utils.cUniqueFields;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils.Types;
-using Velrinex.Client.Common.Utils.Utility;
-using Velrinex.Client.Common.Utils.Enums;
 using Velrinex.Types;
 using System.Linq;
 using Velrinex.Database;
-using Velrinex.Client.Common.Logging.Logging;
-using Velrinex.Client.Common.ServerConnector.DataLayer;
-using Velrinex.Client.Windows.Basics.Samples;
-using Velrinex.Client.Windows.Helpers.Utils;
-using Velrinex.Client.Windows.Helpers.Helper;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Utils.TableSource;
-using Velrinex.Client.Windows.Basics.Dialogs;
 using Velrinex.Client.Common.PluginAttribute;
 
 namespace Velrinex.Client.Windows.Basics.Printing

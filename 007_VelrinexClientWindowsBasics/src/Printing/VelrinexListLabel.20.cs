@@ -1,6 +1,5 @@
 using global::Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Windows.Basics.Printing.Automation;
 using global::Velrinex.DataBinding;
 using Velrinex.Database;
 using Velrinex.Types;
@@ -16,7 +15,7 @@ namespace Velrinex.Client.Windows.Basics.Printing {
 
   public partial class VelrinexListLabel : IDisposable {
 
-    private async Task PrintAsync(string objectName, string printDesignGuid, object? table, cFields? additionalFields = null, DashBoardVariables? dashBoardVariables = null, bool bLabel = false, bool showPrinterDialog = false, PrinterSettings? printerSettings = null, PageSettings? pageSettings = null) {
+    private async Task PrintAsync(string objectName, string printDesignGuid, object? table, cFields? additionalFields = null, IEnumerable<Tuple<string, string>>? dashBoardVariables = null, bool bLabel = false, bool showPrinterDialog = false, PrinterSettings? printerSettings = null, PageSettings? pageSettings = null) {
       try {
         waitingDialog = new WaitingDialog();
         waitingDialog.OpenWaitDialog();

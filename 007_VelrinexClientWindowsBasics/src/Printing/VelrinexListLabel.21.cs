@@ -17,7 +17,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
     {
         #region Methods
 
-        public async Task InitListLabelAsync(string objectName, Guid printDesignGuid, List<LabelQuantity> labelQuantities, DashboardVariables dashBoardVariables)
+        public async Task InitListLabelAsync(string objectName, Guid printDesignGuid, List<LabelQuantity> labelQuantities, IEnumerable<Tuple<string, string>> dashBoardVariables)
         {
             try
             {

@@ -1,28 +1,26 @@
+using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Data;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
 using System.IO;
-using Velrinex.Client.Common.DataLayer.Utils;
 using Velrinex.Client.Windows.Basics.ReportPrinting;
-using Velrinex.Client.Windows.Basics.Logging;
 using evrilix.Reporting;
 using Velrinex.Database;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.DataLayer.Models;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Types;
-using Velrinex.Client.Windows.Basics.Extensions;
 using Common.Logging;
-using Velrinex.Client.Windows.Basics.DataLayer.Extensions;
 using Velrinex.Client.Common.PluginAttribute;
 using RestSharp;
 
 namespace Velrinex.Client.Windows.Basics.Printing
 {
-    [UsedByPlugins]
     public partial class VelrinexListLabel : IDisposable
     {
         public LlCore Core => ListLabel2.Core;

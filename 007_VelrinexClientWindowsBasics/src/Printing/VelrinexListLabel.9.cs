@@ -1,14 +1,11 @@
 using evrilix.Reporting;
 using Common.Logging;
-using Velrinex.Client.Common.CommonServiceInterface;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils.Types;
-using Velrinex.Client.Windows.Basics.VelrinexServices;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Windows.Wpf.Localization;
 using Velrinex.Database;
 using Velrinex.DataBinding;
-using Velrinex.Enum;
 using Velrinex.Types;
 using System;
 using System.Collections.Generic;
@@ -18,7 +15,6 @@ using Velrinex.Client.Common.PluginAttribute;
 
 namespace Velrinex.Client.Windows.Basics.Printing
 {
-    [UsedByPlugins]
     public partial class VelrinexListLabel : IDisposable
     {
         /// <summary>

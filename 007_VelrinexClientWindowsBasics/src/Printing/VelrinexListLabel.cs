@@ -16,18 +16,11 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Utils.Json;
 using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Client.Windows.Basics.ReportPrinting;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Wpf.LoadingControl;
-using Velrinex.Client.Windows.Wpf.Localization.Localization;
-using Velrinex.Client.Windows.Wpf.Messages;
 using Velrinex.DataBinding;
 using Velrinex.Database;
-using Velrinex.Types.Connection.ChildItems;
-using Velrinex.Types.MyStepsSystem;
-using static Velrinex.Types.Date.DateUtils;
 using Common.Logging;
 
 namespace Velrinex.Client.Windows.Basics.Printing

@@ -5,7 +5,6 @@ using System.Globalization;
 using DevExpress.Spreadsheet.Functions;
 
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.Developer;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Database;
 using Velrinex.Types;

@@ -1,3 +1,5 @@
+using System;
+using System.Threading.Tasks;
 using System.Windows;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;

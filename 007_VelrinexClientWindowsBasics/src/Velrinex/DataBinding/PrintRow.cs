@@ -7,7 +7,6 @@ using Common.Logging;
 using evrilix.Reporting.DataProviders;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.ServerClasses.Mappings;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Database;
 using Velrinex.Types;

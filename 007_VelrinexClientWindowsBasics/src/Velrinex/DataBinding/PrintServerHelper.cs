@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Logging;
-using Velrinex.Controller;
 using Velrinex.Types;
 using System;
 using System.Linq;
@@ -9,7 +8,6 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Common.LocalizationService;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Database;

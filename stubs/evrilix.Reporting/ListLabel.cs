@@ -1,0 +1,15 @@
+// Stand-in for the report engine (see evrilix.Reporting.csproj): the engine object a program
+// designs, prints and exports reports with.
+using System;
+
+namespace evrilix.Reporting
+{
+    public class ListLabel : IDisposable
+    {
+        public LlCore Core { get; } = new LlCore();
+
+        public void Dispose()
+        {
+        }
+    }
+}
