@@ -19,6 +19,9 @@ using System.Windows.Media.Imaging;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Localization;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Basics.Helpers;
 using Velrinex.Client.Common.PluginAttribute;
@@ -46,7 +49,7 @@ namespace Velrinex.Client.Windows.Basics
         {
             return Helpers.WpfHelpers.FindVisualChildren<T>(depObj);
         }
-        public static bool IsPreviewVersion => serverConnector.LicenseTo == Velrinex.Types.LicenseType.Preview;
+        public static bool IsPreviewVersion => serverConnector.LoginData.PreviewVersion;
         /// <summary>
         ///  Gets or sets if a BCD Grid have to prevent a doubleclick to avoid the client to hang up
         /// </summary>
@@ -175,7 +178,7 @@ namespace Velrinex.Client.Windows.Basics
             if (IsNull(connector))
                 return;
 
-            IActiveClientInfo userInfo = connector.GetActualUserInfo();
+            LocalXmlSettings userInfo = LocalSettings.Instance.Settings;
             if (userInfo == null)
                 return;
             // Server font settings are applied only when the user has no own font size, which is
@@ -183,13 +186,13 @@ namespace Velrinex.Client.Windows.Basics
             if (userInfo.FontSize != 0)
                 return;
 
-            var dataCache = connector.GetServerDataCache();
-            if (!string.IsNullOrEmpty(dataCache.ClientFontName))
-                SetFontIfInstalled(dataCache.ClientFontName);
+            var dataCache = ServerDataCacheManager.GetCache(connector);
+            if (!string.IsNullOrEmpty(dataCache.FontName))
+                SetFontIfInstalled(dataCache.FontName);
 
             // Sizes of 5 or less from the server are ignored and the default of 11 is kept.
-            if (connector.GetServerDataCache().ClientFontSize > 5)
-                DefaultFontSize = dataCache.ClientFontSize;
+            if (ServerDataCacheManager.GetCache(connector).FontSize > 5)
+                DefaultFontSize = dataCache.FontSize;
         }
 
         private static void SetFontIfInstalled(object a)
@@ -237,7 +240,7 @@ namespace Velrinex.Client.Windows.Basics
         }
         public static String GetComputerIdentifier()
         {
-            return ServerConnectorUsed.Connection.GetActualUserInfo().ComputerIdentifier;
+            return LocalSettings.Instance.Settings.ComputerIdentifier;
         }
         #endregion
 
@@ -286,7 +289,7 @@ namespace Velrinex.Client.Windows.Basics
                 }
                 catch (Exception ex)
                 {
-                    LogWriter.LogException(typeof(ClientMethods), ex, "Temporary file could not be deleted.");
+                    Log.Error(typeof(ClientMethods), ex, "Temporary file could not be deleted.");
                     nufullname = $"{original.FullName.Replace("." + original.Extension, string.Empty)}_{counter}{original.Extension}";
                     finfo = new FileInfo(nufullname);
                 }
@@ -327,11 +330,29 @@ namespace Velrinex.Client.Windows.Basics
             return false;
         }
 
+        /// <summary>
+        /// The program's folder below root ("Velrinex", then the subfolder when one is given),
+        /// created when missing, ending in a separator. With deleteOnClose the folder is removed
+        /// when the program ends.
+        /// </summary>
+        static string BuildTempDirectory(string root, string subfolder, bool deleteOnClose = false)
+        {
+            string directory = Path.Combine(root, "Velrinex", subfolder ?? string.Empty);
+            Directory.CreateDirectory(directory);
+            if (deleteOnClose)
+                AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
+                {
+                    try { Directory.Delete(directory, true); }
+                    catch (IOException) { }
+                };
+            return directory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+        }
+
         // Liefert ein temporäres Verzeichnis
         [UsedByPlugins]
         public static String GetVelrinexTempDirectory()
         {
-            return CombineTempDirectory(Path.GetTempPath(), null);
+            return BuildTempDirectory(Path.GetTempPath(), null);
         }
         [UsedByPlugins]
         public static String Left(String value, int length)
@@ -400,10 +421,10 @@ namespace Velrinex.Client.Windows.Basics
             }
             catch (Exception ex)
             {
-                LogWriter.LogException(typeof(ClientMethods), ex, "Website could not be opened.");
+                Log.Error(typeof(ClientMethods), ex, "Website could not be opened.");
                 // A failure to open the address is logged and shown to the user, but never passed
                 // on to the caller.
-                ShowMessageBox(string.Format(ToolTexts.OpenWebsiteFailed, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                ShowMessageBox(string.Format(ClientResources.Global__mgbOpenWebsiteError_Text, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             }
         }
 
@@ -511,7 +532,7 @@ namespace Velrinex.Client.Windows.Basics
         {
             RunOnUiThread(new Action(() =>
             {
-                MessageBoxBuilder.Show(messageBoxText, button, ok, cancel, yes, no, additionalText, null, "Error");
+                VelrinexDialog.Show(messageBoxText, button, ok, cancel, yes, no, additionalText, null, "Error");
             }));
         }
 
@@ -556,7 +577,7 @@ namespace Velrinex.Client.Windows.Basics
             string no = null,
             string title = null,
             bool topmost = false)
-             => MessageBoxBuilder.Show(messageBoxText, dialogButtons, ok, cancel, yes, no, additionalText, topmost, image.ToMessageBoxBuilderImage(), title);
+             => VelrinexDialog.Show(messageBoxText, dialogButtons, ok, cancel, yes, no, additionalText, topmost, null, title);
 
         #endregion
 
@@ -665,7 +686,7 @@ namespace Velrinex.Client.Windows.Basics
             phoneNumber = phoneNumber.Trim();
             if (phoneNumber.Length == 0)
             {
-                throw new Exception(string.Format(ToolTexts.NoPhoneNumber));
+                throw new Exception(string.Format(ClientResources.Global__ermsgWrongPhoneNumber_Text));
             }
 
             // An empty number is rejected before TAPI is called. The number is trimmed first, and
@@ -684,19 +705,19 @@ namespace Velrinex.Client.Windows.Basics
 
                 case -4: // TAPIERR_INVALDESTADDRESS
                     {
-                        message = ToolTexts.PhoneCallInvalidAddress;
+                        message = ClientResources.Global__ermsgWrongPhoneNumber_Text;
                         break;
                     }
 
                 case -3: // TAPIERR_REQUESTQUEUEFULL
                     {
-                        message = ToolTexts.PhoneCallQueueFull;
+                        message = ClientResources.Global__ermsgCallCacheFull_Text;
                         break;
                     }
 
                 case -2: // TAPIERR_NOREQUESTRECIPIENT
                     {
-                        message = ToolTexts.PhoneCallNoRecipient;
+                        message = ClientResources.Global__ermsgCallManagerNotAvailable_Text;
                         break;
                     }
 
@@ -778,7 +799,7 @@ namespace Velrinex.Client.Windows.Basics
 
         public static cFieldNames GetFieldsForShowDetailView(IServerConnector connector, string databaseObjectName)
         {
-            string key = connector.GetMainTableName(databaseObjectName);
+            string key = connector.GetDatabaseObjectBaseName(databaseObjectName);
 
             // For CUS_COMP, a setting for the object itself is preferred over the one for the main
             // table. For all other tables, the main table wins over the object name.
@@ -811,7 +832,7 @@ namespace Velrinex.Client.Windows.Basics
             {
                 // When the conversion fails, the domain is kept as it is and the pattern below
                 // decides whether it passes.
-                LogWriter.LogException(typeof(ClientMethods), e, "Invalid Mail Address\nPlease enter Valid Mail Address");
+                Log.Error(typeof(ClientMethods), e, "Invalid Mail Address\nPlease enter Valid Mail Address");
             }
             return match.Groups[1].Value + domainName;
         }
@@ -845,8 +866,8 @@ namespace Velrinex.Client.Windows.Basics
         {
             // The decision to show is taken before logging. A known network error hides the
             // dialog, but logging still happens.
-            bool showMessage = ExceptionFilter.ShouldShow(exc);
-            if (NetworkErrorManager.Instance.HasError)
+            bool showMessage = !(exc is OperationCanceledException);
+            if (NetworkErrorManager.Instance.PendingErrorhandlers)
                 showMessage = false;
 
             if (log)
@@ -855,44 +876,44 @@ namespace Velrinex.Client.Windows.Basics
                 {
                     case LogLevel.Trace:
                         {
-                            LogWriter.Trace(type, message, exc, callerFnName);
+                            Log.Trace(type, message, exc, null, callerFnName);
                             break;
                         }
 
                     case LogLevel.Debug:
                         {
-                            LogWriter.Debug(type, message, exc, callerFnName);
+                            Log.Debug(type, message, exc, null, callerFnName);
                             break;
                         }
 
                     case LogLevel.Info:
                         {
-                            LogWriter.Info(type, message, exc, callerFnName);
+                            Log.Info(type, message, exc, null, callerFnName);
                             break;
                         }
 
                     case LogLevel.Warn:
                         {
-                            LogWriter.Warn(type, message, exc, callerFnName);
+                            Log.Warn(type, message, exc, null, callerFnName);
                             break;
                         }
 
                     case LogLevel.Fatal:
                         {
-                            LogWriter.Fatal(type, message, exc, callerFnName);
+                            Log.Fatal(type, message, exc, null, callerFnName);
                             break;
                         }
 
                     default:
                         {
-                            LogWriter.Error(type, message, exc, callerFnName);
+                            Log.Error(type, message, exc, null, callerFnName);
                             break;
                         }
                 }
             }
 
             // Suppressed exceptions are still logged above; they only skip the dialog.
-            if (ExceptionFilter.IsSuppressed(exc))
+            if (LoginManager.IsExceptionSuppressed(exc))
                 return;
 
             MessageBoxImage image = level.ToMessageBoxImage();

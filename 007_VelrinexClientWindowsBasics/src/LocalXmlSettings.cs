@@ -244,6 +244,24 @@ namespace Velrinex.Client.Windows.Basics{
 			}
 		}
 
+		/// <summary>
+		/// The user's own font size on this computer; 0 leaves the font to the server's setting
+		/// (ClientMethods.SetClientFont).
+		/// </summary>
+		private int _iFontSize = 0;
+		public int FontSize
+		{
+			get
+			{
+				return this._iFontSize;
+			}
+			set
+			{
+				this.AddOrChange("FontSize", value);
+				this._iFontSize = value;
+			}
+		}
+
 		private string _sTapiOnServer = null;
 		public string TapiOnServer
 		{

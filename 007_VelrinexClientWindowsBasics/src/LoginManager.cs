@@ -42,7 +42,7 @@ public abstract class LoginManager {
   public static bool IsExceptionSuppressed (Exception exp) {
     // Suppression applies only to NoNetworkAvailableException under a MockServerConnection; then
     // the language setting decides.
-    if (!(exp is NoNetworkAvailableException) || !(ServerConnection.Current is MockServerConnection)) {
+    if (!(exp is NoNetworkAvailableException) || !(ServerConnector.CurrentConnector is MockServerConnection)) {
       return false;
     } else {
       return ClientSettings.TextLang.IsExceptionSupressed;

@@ -13,5 +13,13 @@ namespace Velrinex.Client.Common.DataLayer
 			aGUID = aGUID ?? string.Empty;
 			return aGUID;
 		}
+
+		/// <summary>
+		/// The value of the named column as text; null comes back as an empty string.
+		/// </summary>
+		public static string GetString(this IDataRow dataRow, string fieldName)
+		{
+			return dataRow[fieldName]?.ToString() ?? string.Empty;
+		}
 	}
 }

@@ -6,6 +6,7 @@ using DevExpress.Spreadsheet.Functions;
 
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Logging;
 using Velrinex.Database;
 using Velrinex.Types;
 
@@ -46,7 +47,7 @@ namespace Velrinex.Client.Windows.Basics.SpreadSheet
 
             cAggregateFields lAggregateFields = new ()
                {
-                  { "SpreadSheet", eFieldAggregate.SUM_OF_FIELD },
+                  { "SpreadSheet", eFieldAggregate.SUM },
                };
 
             cFilter Filter = new ();
@@ -66,31 +67,31 @@ namespace Velrinex.Client.Windows.Basics.SpreadSheet
                tDateTo = new DateTime(DateTime.Now.Year, 12, 31);
                }
 
-            Filter.Items
+            Filter.Comparisons
             .Add
                (
-               new cFilterComparison(filter.AsString(), eFieldComparison.EqualGreaterThan, tDateFrom)
+               new cFilterComparison(filter.AsString(), eFieldComparison.GreaterEqual, tDateFrom)
                );
 
 
-            Filter.Items
+            Filter.Comparisons
             .Add
                (
-               new cFilterComparison(filter.AsString(), eFieldComparison.EqualsMaller, tDateTo)
+               new cFilterComparison(filter.AsString(), eFieldComparison.LessEqual, tDateTo)
                );
 
-            dataTable.GetRecordsFromDB(Filter, lAggregateFields).Wait();
+            dataTable.Open(Filter, lAggregateFields, null, null).Wait();
 
-            if (dataTable.RecordCount > 0)
+            if (dataTable.RowCount > 0)
                {
                var resultValue = dataTable.Fields[fieldName.AsString()];
 
-               return resultValue.AsNumeric();
+               return resultValue.ValueDouble;
                }
             }
          catch (Exception ex)
             {
-            new cSpreadSheetFunctionGetSumFromFieldLog(this, ex, "SpreadSheet");
+            Log.Error(this, ex, "SpreadSheet");
             return "Fehler:" + ex.Message;
             }
 

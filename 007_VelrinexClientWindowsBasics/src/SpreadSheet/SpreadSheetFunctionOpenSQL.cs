@@ -8,6 +8,7 @@ using DevExpress.Spreadsheet.Functions;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Logging;
 using Velrinex.Database;
 
 namespace Velrinex.Client.Windows.Basics.SpreadSheet
@@ -34,25 +35,25 @@ namespace Velrinex.Client.Windows.Basics.SpreadSheet
 
             ServerConnectorDataTable dataTable = new ServerConnectorDataTable(this.connector);
 
-            dataTable.ExecSQLStatement(sqlStatement.AsString()).Wait();
+            dataTable.OpenSQL(sqlStatement.AsString()).Wait();
 
-            if (dataTable.RecordCount > 0)
+            if (dataTable.RowCount > 0)
                {
                string fieldName = dataTable.FieldNames[0].ToString();
 
                Double tValue;
 
-               if (Double.TryParse(dataTable.Fields[fieldName].AsString(), out tValue) == true)
+               if (Double.TryParse(dataTable.Fields[fieldName].ValueString, out tValue) == true)
                   {
-                  return dataTable.Fields[fieldName].AsNumeric();
+                  return dataTable.Fields[fieldName].ValueDouble;
                   }
 
-               return dataTable.Fields[fieldName].AsString();
+               return dataTable.Fields[fieldName].ValueString;
                }
             }
          catch (Exception ex)
             {
-            new cSpreadSheetFunctionGetSumFromFieldLog(this, ex, "SpreadSheet");
+            Log.Error(this, ex, "SpreadSheet");
             return "Fehler:" + ex.Message;
             }
 

@@ -1,6 +1,9 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows;
+using DevExpress.Xpf.Core;
+using Velrinex.Client.Common.Localization;
+using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
@@ -30,19 +33,19 @@ public abstract class MyTAPI
             // This overload dials without saving a call record.
             _sPhoneNumber = phoneNumber;
             // The same number is passed as both arguments.
-            TapiHelper.MakeCall(_sPhoneNumber, _sPhoneNumber);
+            ClientMethods.PhoneCall(_sPhoneNumber, _sPhoneNumber);
             return true;
         }
         catch (Exception ex)
         {
-            Logger.Error(typeof(MyTAPI), ex, "Call failed");
+            Log.Error(typeof(MyTAPI), ex, "Call failed");
             if (showError)
             {
                 // With no number known, only the exception text is shown.
                 string message = _sPhoneNumber.Length != 0
-                    ? string.Format(Localization.CALL_NO_SUPPORT, _sPhoneNumber, ex.Message)
+                    ? string.Format(ClientResources.Global__mgbCallPhoneNumberError_Text, _sPhoneNumber, ex.Message)
                     : ex.Message;
-                MessageBoxHelper.Show(message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                VelrinexDialog.Show(message, DialogButtons.Ok);
             }
             return false;
         }
@@ -54,7 +57,7 @@ public abstract class MyTAPI
         {
             await LoadPhoneNumberAsync(connector, objectName, guid, fieldName);
 
-            TapiHelper.MakeCall(_sPhoneNumber, _sPhoneNumber);
+            ClientMethods.PhoneCall(_sPhoneNumber, _sPhoneNumber);
 
             // The call is recorded only after dialling returns; if MakeCall throws, nothing is
             // saved.
@@ -64,13 +67,13 @@ public abstract class MyTAPI
         }
         catch (Exception ex)
         {
-            Logger.Error(typeof(MyTAPI), ex, "Call failed");
+            Log.Error(typeof(MyTAPI), ex, "Call failed");
             if (showError)
             {
                 string message = _sPhoneNumber.Length != 0
-                    ? string.Format(Localization.CALL_NO_SUPPORT, _sPhoneNumber, ex.Message)
+                    ? string.Format(ClientResources.Global__mgbCallPhoneNumberError_Text, _sPhoneNumber, ex.Message)
                     : ex.Message;
-                MessageBoxHelper.Show(message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                VelrinexDialog.Show(message, DialogButtons.Ok);
             }
             return false;
         }
@@ -79,10 +82,10 @@ public abstract class MyTAPI
     private static async Task SaveCallAsync(IServerConnector connector)
     {
         ServerConnectorDataTable dt = new(connector, _sObjectName);
-        await dt.AddRowAsync();
-        await dt.SetValueAsync("Description", string.Format(Localization.CALL_DESCRIPTION, _sPhoneNumber));
-        await dt.SetValueAsync(_sFieldName, _sGuid);
-        await dt.SaveAsync();
+        await dt.AddNew();
+        await dt.SetFieldValue("Description", string.Format(ClientResources.Global__txtCallTapi_Text, _sPhoneNumber));
+        await dt.SetFieldValue(_sFieldName, _sGuid);
+        await dt.Update();
     }
 
     /// <summary>
@@ -104,12 +107,12 @@ public abstract class MyTAPI
                 lsFieldNames.Add(fieldName);
                 ServerConnectorDataTable dt = new(connector, objectName, lsFieldNames);
                 // Matches exactly one record by its GUID; only the first returned row is used.
-                filter.Comparisons.Add(new cFilterComparison("GUID", eFieldComparison.Equals, guid));
-                await dt.LoadAsync(filter, null);
+                filter.Comparisons.Add(new cFilterComparison("GUID", eFieldComparison.Equal, guid));
+                await dt.Open(filter, null);
 
-                if (dt.Data.Rows.Count > 0)
+                if (dt.Rows.Count > 0)
                 {
-                    _sPhoneNumber = dt.Data.Rows[0].GetString(fieldName);
+                    _sPhoneNumber = dt.Rows[0].GetString(fieldName);
                     _sGuid = guid;
                     _sObjectName = "CrmPhonenumber";
                     _sFieldName = "CrmAdressid";
@@ -121,12 +124,12 @@ public abstract class MyTAPI
             {
                 lsFieldNames.Add(fieldName);
                 ServerConnectorDataTable dt = new(connector, objectName, lsFieldNames);
-                filter.Comparisons.Add(new cFilterComparison("GUID", eFieldComparison.Equals, guid));
-                await dt.LoadAsync(filter, null);
+                filter.Comparisons.Add(new cFilterComparison("GUID", eFieldComparison.Equal, guid));
+                await dt.Open(filter, null);
 
-                if (dt.Data.Rows.Count > 0)
+                if (dt.Rows.Count > 0)
                 {
-                    _sPhoneNumber = dt.Data.Rows[0].GetString(fieldName);
+                    _sPhoneNumber = dt.Rows[0].GetString(fieldName);
                     _sGuid = guid;
                     _sObjectName = "FCPhonenumber";
                     _sFieldName = "FCAdressid";
@@ -138,12 +141,12 @@ public abstract class MyTAPI
             {
                 lsFieldNames.Add(fieldName);
                 ServerConnectorDataTable dt = new(connector, objectName, lsFieldNames);
-                filter.Comparisons.Add(new cFilterComparison("GUID", eFieldComparison.Equals, guid));
-                await dt.LoadAsync(filter, null);
+                filter.Comparisons.Add(new cFilterComparison("GUID", eFieldComparison.Equal, guid));
+                await dt.Open(filter, null);
 
-                if (dt.Data.Rows.Count > 0)
+                if (dt.Rows.Count > 0)
                 {
-                    _sPhoneNumber = dt.Data.Rows[0].GetString(fieldName);
+                    _sPhoneNumber = dt.Rows[0].GetString(fieldName);
                     _sGuid = guid;
                     _sObjectName = "FCPhonenumber";
                     _sFieldName = "FCContactid";
@@ -160,12 +163,12 @@ public abstract class MyTAPI
                 // fieldName "Phone" reads "AdressPhone".
                 lsFieldNames.Add("Adress" + fieldName);
                 ServerConnectorDataTable dt = new(connector, objectName, lsFieldNames);
-                filter.Comparisons.Add(new cFilterComparison("GUID", eFieldComparison.Equals, guid));
-                await dt.LoadAsync(filter, null);
+                filter.Comparisons.Add(new cFilterComparison("GUID", eFieldComparison.Equal, guid));
+                await dt.Open(filter, null);
 
-                if (dt.Data.Rows.Count > 0)
+                if (dt.Rows.Count > 0)
                 {
-                    IDataRow row = dt.Data.Rows[0];
+                    IDataRow row = dt.Rows[0];
                     _sPhoneNumber = row.GetString("Adress" + fieldName);
                     // For these record types the call is saved against the record's address, so
                     // the GUID comes from its FCAdressid column rather than from the guid passed
