@@ -10,7 +10,7 @@ using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.Wpf;
 using Model;
 using Velrinex.Client.Common.Logging;
-using Velrinex.Client.Windows.Basics.ExtensionMethods;
+using Velrinex.Client.Common.Logging.Utils;
 using Velrinex.Client.Windows.Helpers;
 using Newtonsoft.Json;
 using WebBrowserScripting;

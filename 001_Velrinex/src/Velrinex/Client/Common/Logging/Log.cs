@@ -142,6 +142,23 @@ namespace Velrinex.Client.Common.Logging
         {
             return Log.Fatal(o, ex, null, null, method);
         }
+
+        /// <summary>
+        /// Logs the message at debug level for the given source.
+        /// </summary>
+        public static void DebugLog(this object o, string message, [CallerMemberName] string method = null)
+        {
+            Log.Debug(o, message, null, null, method);
+        }
+
+        /// <summary>
+        /// Logs the exception as an error for the given source and hands it back; it is never
+        /// rethrown here, so suppressRethrow changes nothing.
+        /// </summary>
+        public static Exception LogError(this object o, Exception ex, string message = null, bool suppressRethrow = false, [CallerMemberName] string method = null)
+        {
+            return Log.Error(o, ex, message, null, method);
+        }
     }
 }
 
@@ -155,6 +172,24 @@ namespace Velrinex.Client.Common.Logging.Utils
         public static T Log<T>(this object o, T ex, string message = null, [CallerMemberName] string method = null) where T : Exception
         {
             return Logging.Log.Error(o, ex, message, null, method);
+        }
+
+        /// <summary>
+        /// Logs that the source reached a step (a number or a text), under the given tag, at
+        /// debug level.
+        /// </summary>
+        public static void Log(this object o, string tag, object step, [CallerMemberName] string method = null)
+        {
+            Logging.Log.Debug(o, $"{tag} {step}", null, null, method);
+        }
+
+        /// <summary>
+        /// Logs the exception at the given level and hands it back. The log tells no user, so
+        /// show changes nothing.
+        /// </summary>
+        public static T Log<T>(this object o, T ex, string message, bool show, LogLevel level, [CallerMemberName] string method = null) where T : Exception
+        {
+            return Logging.Log.Write(o, level, message, ex, null, method);
         }
     }
 }
