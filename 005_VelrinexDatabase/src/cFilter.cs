@@ -21,5 +21,24 @@ namespace Velrinex.Database
             Comparisons = new List<cFilterComparison>(comparisons);
         }
 
+        /// <summary>
+        /// The names of the fields the comparisons test, those of nested filters included, each
+        /// once, in the order they first appear.
+        /// </summary>
+        public IEnumerable<string> GetFields()
+        {
+            var names = new List<string>();
+            foreach (cFilterComparison comparison in Comparisons)
+            {
+                IEnumerable<string> fields = comparison.Filter != null ? comparison.Filter.GetFields() : new[] { comparison.FieldName };
+                foreach (string field in fields)
+                {
+                    if (!string.IsNullOrEmpty(field) && !names.Contains(field))
+                        names.Add(field);
+                }
+            }
+            return names;
+        }
+
     }
 }

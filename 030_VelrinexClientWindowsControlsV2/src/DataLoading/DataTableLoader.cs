@@ -14,20 +14,20 @@ namespace DataLoading
         public async static Task<ServerConnectorDataTable> LoadDataTableAsync(DbGridListViewModel viewModel, IServerConnector connector)
         {
             // Callers get null, not an empty table.
-            if (connector == null || viewModel.TableName == null)
+            if (connector == null || viewModel.DatabaseObjectName == null)
             {
                 return null;
             }
 
-            string tableName = viewModel.TableName;
+            string tableName = viewModel.DatabaseObjectName;
 
             //Fields
-            cFieldNames _selectedFields = viewModel.Fields ?? new cFieldNames();
+            cFieldNames _selectedFields = viewModel.FieldNames ?? new cFieldNames();
 
             //Filter
-            cFilter filter = viewModel.DbGridFilter;
+            cFilter filter = viewModel.Filter;
 
-            Int32 limit = viewModel.RowLimit;
+            Int32 limit = viewModel.MaxRecords;
 
             //OrderBy
             cOrderBy orderby = viewModel.OrderBy;
@@ -41,12 +41,12 @@ namespace DataLoading
                 _selectedFields.Add(field);
             }
 
-            ServerConnectorDataTable table = new ServerConnectorDataTable(connector, tableName, _selectedFields) { RowLimit = limit };
+            ServerConnectorDataTable table = new ServerConnectorDataTable(connector, tableName, _selectedFields) { MaxRecords = limit };
 
-            await table.ExecuteSelect(
+            await table.Open(
                 filter, //filter
                 orderby, //Ordering
-                null); //SelectParameters
+                null); //record the data is read from
 
             return table;
         }

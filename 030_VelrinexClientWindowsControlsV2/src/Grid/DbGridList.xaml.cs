@@ -18,6 +18,7 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Windows.ControlsV2.Grid.Helpers;
 using Velrinex.Client.Windows.ControlsV2.Grid.ViewModel;
 using Velrinex.Client.Windows.ControlsV2.Grid.FormatCondition;
+using Velrinex.Client.Windows.Basics.Helpers;
 
 using DevExpress.Data;
 
@@ -154,7 +155,7 @@ public partial class DbGridList
 
     /// <summary>Occurs, when the user clicks on an item</summary>
     /// <param name="e">Provides information about the selected item that has been changed.</param>
-    public event SelectedItemChangedEventHandler ItemClicked;
+    public event SelectedItemChangedEventHandler ItemClick;
 
     /// <summary>Occurs after an editor is activated and before the user sees it.</summary>
     public event ShowingEditorEventHandler ShowingEditor;
@@ -221,7 +222,7 @@ public partial class DbGridList
                 {
                     // The click reports the selection held before this mouse-down, because the
                     // grid may update its selection only after the event.
-                    ItemClicked?.Invoke(this, new SelectedItemChangedEventArgs(GridControl, null, SelectedItem));
+                    ItemClick?.Invoke(this, new SelectedItemChangedEventArgs(GridControl, null, SelectedItem));
                 }
             }
         }
@@ -419,6 +420,11 @@ public partial class DbGridList
     /// </summary>
     public IServerConnector Connector
     {
+        get
+        {
+            return (IServerConnector)GetValue(ConnectorProperty);
+        }
+
         set
         {
             SetValue(ConnectorProperty, value);
@@ -458,19 +464,19 @@ public partial class DbGridList
         }
 
         // A grid without a connector or a view model keeps its current rows.
-        if (ActiveConnector == null || DbGridListViewModel == null)
+        if (Connector == null || DbGridListViewModel == null)
         {
             return;
         }
 
         if (AllowAutoFirstRowSelection)
         {
-            InitialTableData = await DbGridListViewModel.LoadDataAsync(ActiveConnector);
+            InitialTableData = await DataLoading.DataTableLoader.LoadDataTableAsync(DbGridListViewModel, Connector);
             ItemsSource = InitialTableData.Rows;
         }
         else
         {
-            InitialTableData = await DbGridListViewModel.LoadDataAsync(ActiveConnector);
+            InitialTableData = await DataLoading.DataTableLoader.LoadDataTableAsync(DbGridListViewModel, Connector);
             // The flag is raised only for the duration of the swap, so UpdateSelectedItem ignores
             // the selection changes that replacing ItemsSource and refreshing cause; the
             // auto-selection branch skips this so the grid's selection of the first row is passed
@@ -504,7 +510,7 @@ public partial class DbGridList
     /// <summary>Set vorizontal scroll position onto the left</summary>
     public void SetVerticalScrollToLeft()
     {
-        var scrollViewer = FindVisualChild<ScrollViewer>(GridControl);
+        var scrollViewer = GridControl.FindVisualChildren<ScrollViewer>().FirstOrDefault();
         if (scrollViewer == null)
         {
             return;
@@ -572,7 +578,7 @@ public partial class DbGridList
             // not added a second time.
             foreach (var condition in d.NewItems.Cast<ConditionBase>().Where(condition => TableView.FormatConditions.OfType<DevExpressFormatConditionWithGuid>().All(fc => fc.Guid != condition.Guid)))
             {
-                TableView.FormatConditions.Add((FormatConditionBase)condition.ToDevExpressFormatCondition());
+                TableView.FormatConditions.Add((FormatConditionBase)condition.ToGridFormatCondition());
             }
         }
 
@@ -609,13 +615,13 @@ public partial class DbGridList
             return;
         }
 
-        var isDatabaseField = DbGridListViewModel.TableName != null && ActiveConnector != null;
+        var isDatabaseField = DbGridListViewModel.DatabaseObjectName != null && Connector != null;
         if (isDatabaseField)
         {
             // The event handler is async void, so the grid keeps generating columns while this
             // lookup is pending; everything after the await, including the header, editors, width
             // and e.Cancel, is applied only after the event has returned.
-            isDatabaseField = await ActiveConnector.FieldExistsAsync(DbGridListViewModel.TableName, fieldName);
+            isDatabaseField = await Connector.ExistsFieldInDatabaseObject(DbGridListViewModel.DatabaseObjectName, fieldName);
         }
 
         if (isDatabaseField)
@@ -626,32 +632,32 @@ public partial class DbGridList
             var field = InitialTableData.Fields.Single(a => a.Key == fieldName).Value;
             e.Column.Header = InitialTableData.Fields.Single(a => a.Key == fieldName).Value.Caption;
 
-            switch (DbHelpers.GetFieldType(field))
+            switch (field.ControlType)
             {
-                case eFieldType.Text:
+                case eControlType.Text:
                     e.Column.EditSettings = new TextEditSettings
                     {
                         TextWrapping = TextWrap ? TextWrapping.Wrap : TextWrapping.NoWrap
                     };
                     break;
 
-                case eFieldType.Url:
+                case eControlType.URL:
                     e.Column.DisplayTemplate = GridRoot.Resources[UrlTemplateKey] as ControlTemplate;
                     break;
 
-                case eFieldType.Time:
+                case eControlType.Time:
                     e.Column.EditSettings = new DateEditSettings
                     {
                         DisplayFormat = "hh:mm"
                     };
                     break;
 
-                case eFieldType.String:
+                case eControlType.Number:
                     // The mask is "D" followed by the maximum length, falling back to 2 when none
                     // is set, e.g. a length of 5 gives "D5"; it also serves as the display format.
                     TextEditSettings set = new()
                     {
-                        Mask = "D" + (field.MaxLength ?? 2),
+                        Mask = "D" + (field.Length > 0 ? field.Length : 2),
                         MaskUseAsDisplayFormat = true,
                         MaskIgnoreBlank = true
                     };
@@ -659,7 +665,7 @@ public partial class DbGridList
                     e.Column.EditSettings = set;
                     break;
 
-                case eFieldType.Password:
+                case eControlType.Password:
                     e.Column.DisplayTemplate = GridRoot.Resources[PasswordTemplateKey] as ControlTemplate;
                     break;
             }
@@ -680,20 +686,20 @@ public partial class DbGridList
             }
         }
 
-        if (DbGridListViewModel.ColumnWidthDictionary == null)
+        if (DbGridListViewModel.ColumnsWidth == null)
         {
             return;
         }
 
         // A column with no width entry, or a width within 0.01 of zero, is not generated at all,
         // so an entry of 0 hides the column; with no dictionary at all, every column is kept.
-        if (!DbGridListViewModel.ColumnWidthDictionary.ContainsKey(fieldName) || Math.Abs(DbGridListViewModel.ColumnWidthDictionary[fieldName]) < 0.01)
+        if (!DbGridListViewModel.ColumnsWidth.ContainsKey(fieldName) || Math.Abs(DbGridListViewModel.ColumnsWidth[fieldName]) < 0.01)
         {
             e.Cancel = true;
             return;
         }
 
-        e.Column.Width = DbGridListViewModel.ColumnWidthDictionary[fieldName];
+        e.Column.Width = DbGridListViewModel.ColumnsWidth[fieldName];
     }
 
     /// <summary>
@@ -810,12 +816,12 @@ public partial class DbGridList
             }
             else
             {
-                DbGridListViewModel.Filter.Comparisons.OfType<SearchTextFilterComparison>().Single().Value = ActiveConnector.GetTable(DbGridListViewModel.TableName).CreateSearchValue(searchText);
+                DbGridListViewModel.Filter.Comparisons.OfType<SearchTextFilterComparison>().Single().ComparisonValue = searchText;
             }
         }
         else if (!string.IsNullOrEmpty(searchText))
         {
-            DbGridListViewModel.Filter.Comparisons.Add(new SearchTextFilterComparison(searchText, DbGridListViewModel.TableName, ActiveConnector));
+            DbGridListViewModel.Filter.Comparisons.Add(new SearchTextFilterComparison(searchText, DbGridListViewModel.DatabaseObjectName, Connector));
         }
 
         // Each search text change triggers a full reload from the server.

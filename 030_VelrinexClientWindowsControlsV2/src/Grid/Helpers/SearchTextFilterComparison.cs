@@ -1,4 +1,6 @@
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Database;
+using Velrinex.Types;
 
 namespace Velrinex.Client.Windows.ControlsV2.Grid.Helpers
 {
@@ -7,5 +9,13 @@ namespace Velrinex.Client.Windows.ControlsV2.Grid.Helpers
     /// </summary>
     public class SearchTextFilterComparison: cFilterComparison
     {
+        /// <summary>
+        /// A full-text search for the text over the records of the table; the table and connector
+        /// are those of the grid that searches.
+        /// </summary>
+        public SearchTextFilterComparison(string searchText, string tableName, IServerConnector connector)
+            : base(string.Empty, eFieldComparison.FullText, searchText)
+        {
+        }
     }
 }

@@ -1,5 +1,6 @@
 using Velrinex.Client.Windows.ControlsV2.Common;
 using Velrinex.Database;
+using DevExpress.Xpf.Editors.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -116,6 +117,11 @@ public class DbGridListViewModel: ViewModelBase
             }
         }
     }
+
+    /// <summary>
+    /// The display settings of calculated columns, by column name; null when there are none.
+    /// </summary>
+    public Dictionary<string, BaseEditSettings> ColumnFormatConditionDictionaryForCalculatedFields { get; set; }
 
     public Dictionary<string,double> ColumnsWidth
     {

@@ -1,0 +1,11 @@
+// Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): the sort order of a
+// grid column.
+namespace DevExpress.Data
+{
+    public enum ColumnSortOrder
+    {
+        None,
+        Ascending,
+        Descending
+    }
+}

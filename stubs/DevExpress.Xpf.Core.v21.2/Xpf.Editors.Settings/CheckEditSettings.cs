@@ -1,0 +1,8 @@
+// Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): check box editor
+// settings.
+namespace DevExpress.Xpf.Editors.Settings
+{
+    public class CheckEditSettings : BaseEditSettings
+    {
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): a cell whose value
+// was changed.
+using System.Windows;
+
+namespace DevExpress.Xpf.Grid
+{
+    public class CellValueChangedEventArgs : RoutedEventArgs
+    {
+        public object Value { get; set; }
+    }
+}
