@@ -76,6 +76,12 @@ namespace Velrinex.Client.Common.ServerConnector
         public bool OnlyForGettingFields { get; set; }
         public cOrderBy OrderBy { get; set; }
         public int RowCount => Table?.Rows.Count ?? 0;
+
+        /// <summary>
+        /// The table shows no dialogs of its own: a failed call is thrown as ServerException
+        /// whatever this is set to.
+        /// </summary>
+        public bool ShowErrorMessages { get; set; }
         public IDataRowCollection Rows => Table?.Rows;
         public IDataTable Table { get; set; }
         public bool WithoutAdditonalFilters { get; set; }

@@ -8,4 +8,8 @@ public static class ResourceLookup
     public static readonly Func<int, string> Key2 = id => id.ToString(CultureInfo.InvariantCulture);
 
     public static string yFdJ8mObn(int id, Func<int, string> key) => key(id);
+
+    public static string GetString(int id) => Key2(id);
+
+    public static string GetString(int id, Func<int, string> key) => key(id);
 }

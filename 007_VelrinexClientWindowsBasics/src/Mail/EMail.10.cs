@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Utils;
@@ -29,36 +30,36 @@ namespace Velrinex.Client.Windows.Basics.Mail
                 // An empty MailAccount fails before any recipients or message are built. The
                 // exception message is then shown as it stands, because MailSendingFailed needs an
                 // account to format.
-                if (MailAccount.Length == 0)
+                if (MailAdress.Length == 0)
                 {
-                    throw new Exception(SR.MailMissing);
+                    throw new Exception(ClientResources.Global__excNoEmailForUser_Text);
                 }
 
                 copyAddress = subject;
 
                 // The cast throws if the connector's direct database connector does not implement
                 // IActiveClientInfo, and that failure is handled by the catch below.
-                IActiveClientInfo activeClient = (IActiveClientInfo)connector.GetDirectDatabaseConnector();
+                IActiveClientInfo activeClient = connector.GetActiveClientData();
 
-                List<string> rec = CreateRecipients( body,isHtml);
+                List<string> rec = ExtractMailAddresses( body,isHtml);
 
-                MailMessage mailmsg = await  GetMailMessageAsync(activeClient.MailAccount, MailAccount, string.Empty, string.Empty, subject, body,plainBody, rec, isHtml,attachments, activeClient.MailFallback, activeClient.MailImagePath, activeClient.MailImageMailingUid, activeClient.MailBackgroundColor, activeClient.MailUseImage, createDocument);
+                MailMessage mailmsg = await  SendMailSMTP(activeClient.EMail, MailAdress, string.Empty, string.Empty, subject, body,plainBody, rec, isHtml,attachments, activeClient.Server, activeClient.Port, activeClient.SSL, activeClient.Username, activeClient.Password, createDocument);
 
                 return true;
             }
             catch (Exception ex)
             {
-                Debug.Log(this, ex, SR.MailSendingFailed +" ("+serverConnector.DatabaseIdentifier.BaseName+")");
+                Log.Debug(this, ex, ClientResources.Global__mgbSendMailError_Text +" ("+serverConnector.LoginData.Database+")");
                 // The error is always logged, but it is shown to the user only when the caller
                 // asks for it.
                 if (showError)
                 {
                     string message;
-                    if (MailAccount.Length != 0)
-                        message = string.Format(SR.MailSendingFailed, MailAccount, ex.Message);
+                    if (MailAdress.Length != 0)
+                        message = string.Format(ClientResources.Global__mgbSendMailError_Text, MailAdress, ex.Message);
                     else
                         message = ex.Message;
-                    Wpf.Utils.MessageBox.Show(message, 
+                    ClientMethods.ShowMessageBox(message, 
                         MessageBoxButton.OK, MessageBoxImage.Information, null,true);
                 }
                 return false;

@@ -38,7 +38,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
 
             try
             {
-                MailTo = string.Empty;
+                MailAdress = string.Empty;
                 if (receipentsTo != null)
                 {
                     foreach (VelrinexMailReceipent receitent in receipentsTo)
@@ -46,18 +46,18 @@ namespace Velrinex.Client.Windows.Basics.Mail
                         // Appending ";" then trimming both ends keeps the list free of a leading
                         // separator. For example, "" plus "a@x" gives ";a@x", which trims to
                         // "a@x".
-                        MailTo = MailTo + ";" + receitent.Email;
-                        MailTo = MailTo.Trim(';');
+                        MailAdress = MailAdress + ";" + receitent.EMail;
+                        MailAdress = MailAdress.Trim(';');
 
                         // The address is appended before this check, so an empty or blank address
                         // aborts the whole send. The check does not skip that address.
-                        if (!(receitent.Email.Trim().Length > 0))
+                        if (!(receitent.EMail.Trim().Length > 0))
                         {
-                            throw new Exception(Program.Localized("Mailaddress is Missing in Receipent: {0}", receitent.Email));
+                            throw new Exception(Program.Localized("Mailaddress is Missing in Receipent: {0}", receitent.EMail));
                         }
                     }
 
-                    MailTo = MailTo.Trim(';');
+                    MailAdress = MailAdress.Trim(';');
                 }
 
                 string cc = string.Empty;
@@ -65,12 +65,12 @@ namespace Velrinex.Client.Windows.Basics.Mail
                 {
                     foreach (VelrinexMailReceipent receitent in receipentsCc)
                     {
-                        cc = cc + ";" + receitent.Email;
+                        cc = cc + ";" + receitent.EMail;
                         cc = cc.Trim(';');
 
-                        if (!(receitent.Email.Trim().Length > 0))
+                        if (!(receitent.EMail.Trim().Length > 0))
                         {
-                            throw new Exception(Program.Localized("Mailaddress is Missing in Receipent: {0}", receitent.Email));
+                            throw new Exception(Program.Localized("Mailaddress is Missing in Receipent: {0}", receitent.EMail));
                         }
                     }
                 }
@@ -80,12 +80,12 @@ namespace Velrinex.Client.Windows.Basics.Mail
                 {
                     foreach (VelrinexMailReceipent receitent in receipentsBcc)
                     {
-                        bcc = bcc + ";" + receitent.Email;
+                        bcc = bcc + ";" + receitent.EMail;
                         bcc = bcc.Trim(';');
 
-                        if (!(receitent.Email.Trim().Length > 0))
+                        if (!(receitent.EMail.Trim().Length > 0))
                         {
-                            throw new Exception(Program.Localized("Mailaddress is Missing in Receipent: {0}", receitent.Email));
+                            throw new Exception(Program.Localized("Mailaddress is Missing in Receipent: {0}", receitent.EMail));
                         }
                     }
                 }
@@ -93,13 +93,13 @@ namespace Velrinex.Client.Windows.Basics.Mail
                 // copyAddress holds the subject here, not an address.
                 copyAddress = subject;
 
-                IActiveClientInfo clientInfo = connector.GetActiveClientInfo();
+                IActiveClientInfo clientInfo = connector.GetActiveClientData();
 
-                List<string> bodyLines = BuildBody(body, isHtml);
+                List<string> bodyLines = ExtractMailAddresses(body, isHtml);
 
-                await CreateMailMessage(
-                        clientInfo.MailSender,
-                        MailTo, //TO
+                await SendMailSMTP(
+                        clientInfo.EMail,
+                        MailAdress, //TO
                         cc, // CC
                         bcc, // BCC
                         subject,
@@ -108,22 +108,22 @@ namespace Velrinex.Client.Windows.Basics.Mail
                         bodyLines,
                         isHtml,
                         attachments,
-                        clientInfo.Channel,
-                        clientInfo.Tenant,
-                        clientInfo.ClientType,
-                        clientInfo.BrandingId,
-                        clientInfo.UserId,
+                        clientInfo.Server,
+                        clientInfo.Port,
+                        clientInfo.SSL,
+                        clientInfo.Username,
+                        clientInfo.Password,
                         false);
 
                 // A failure in SendMail is only logged here and does not reach the outer catch.
                 // The result is reported through bodyText below.
                 try
                 {
-                    await SendMail(serverConnector, subject, receipentsTo, receipentsCc, receipentsBcc, CurrentMessage);
+                    await SaveJournalEMail(serverConnector, subject, receipentsTo, receipentsCc, receipentsBcc, GetMailMessage());
                 }
                 catch (Exception ex)
                 {
-                    cLogger.LogError(this, ex, nameof(send));
+                    this.LogError(ex, nameof(send));
                     Console.WriteLine(ex.Message);
                 }
 
@@ -138,7 +138,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
                     message = Program.Localized("Mail sent");
                 }
 
-                MessageHelper.ShowDialog(message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                ClientMethods.ShowMessageBox(message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 
                 // attachments is dereferenced without a null check, so a null list ends in the
                 // outer catch and returns false after the dialog was already shown.
@@ -146,10 +146,10 @@ namespace Velrinex.Client.Windows.Basics.Mail
                 {
                     // Only inline files inside either temp attachment folder are deleted. Inline
                     // files elsewhere belong to the caller and are left in place.
-                    if (attachment.FilePath.StartsWith(MailHelper.GetAttachmentFolder(Path.GetTempPath(), null))
-                        || attachment.FilePath.StartsWith(MailHelper.GetAttachmentFolder(Path.GetTempPath(), null, false)))
+                    if (attachment.File.StartsWith(ClientMethods.GetVelrinexTempDirectory())
+                        || attachment.File.StartsWith(ClientMethods.GetVelrinexTempDirectory()))
                     {
-                        File.Delete(attachment.FilePath);
+                        File.Delete(attachment.File);
                     }
                 }
 
@@ -157,13 +157,13 @@ namespace Velrinex.Client.Windows.Basics.Mail
             }
             catch (Exception e)
             {
-                // MailTo may be partly built here if a later list or step failed, so the message
+                // MailAdress may be partly built here if a later list or step failed, so the message
                 // can name only some of the recipients.
-                cLogger.LogError(this, e, nameof(send));
+                this.LogError(e, nameof(send));
                 if (showError)
                 {
-                    MessageHelper.Show(
-                        Program.Localized("Error sending Mail to {0}: {1}", MailTo, e.Message),
+                    ClientMethods.ShowMessageBox(
+                        Program.Localized("Error sending Mail to {0}: {1}", MailAdress, e.Message),
                         MessageBoxButton.OK,
                         MessageBoxImage.Information,
                         null,

@@ -24,20 +24,19 @@ namespace Velrinex.Client.Windows.Basics.Mail
             MailMessage message = null;
             MailMessage fMessage = null;
             // Cleared first so a failed send never leaves the previous message or error visible.
-            LastSentMessage = null;
+            SetMailMessage(null);
             bodyText = string.Empty;
             try
             {
                 try
                 {
                     string html = body;
-                    message = new MailMessage();
+                    message = BuildMailMessage(to, cc, bcc, from);
                     message.From=new MailAddress(from);
                     message.Subject = subject;
-                    AddRecipients(to, cc, bcc, message);
                     if (isHtml)
                     {
-                        AddInlineImages(body, images, message);
+                        AddImageViews(body, images, message);
                     }
                     else
                     {
@@ -48,13 +47,13 @@ namespace Velrinex.Client.Windows.Basics.Mail
                     {
                         // Each attachment file is opened a second time for the copy, because
                         // disposing the sent message closes its streams.
-                        System.IO.FileStream contentStream = new System.IO.FileStream(attachment.FilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                        System.IO.FileStream contentStream = new System.IO.FileStream(attachment.File, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                         message.Attachments.Add(new System.Net.Mail.Attachment(contentStream, Path.GetFileName(attachment.FileName)));
                     }
 
                     // The copy must not share parts with message, which is disposed in the finally
                     // block.
-                    MailMessage result = CreateMessageCopy(to, cc, bcc, message);
+                    MailMessage result = BuildMailMessage(to, cc, bcc, from);
                     result.Subject = message.Subject;
                     // Renames image content ids in the copy's body, e.g. "cid:logo" becomes
                     // "cid:mylogo".
@@ -65,7 +64,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
                     result.SubjectEncoding = message.SubjectEncoding;
                     foreach (MailAttachment attachment in attachments)
                     {
-                        System.IO.FileStream contentStream = new System.IO.FileStream(attachment.FilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                        System.IO.FileStream contentStream = new System.IO.FileStream(attachment.File, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                         result.Attachments.Add(new System.Net.Mail.Attachment(contentStream, Path.GetFileName(attachment.FileName)));
                     }
 
@@ -73,12 +72,12 @@ namespace Velrinex.Client.Windows.Basics.Mail
                     SmtpClient smtpClient = port <= 0 ? new SmtpClient(server) : new SmtpClient(server, port);
                     smtpClient.Credentials = new System.Net.NetworkCredential(username, password);
                     smtpClient.EnableSsl = ssl;
-                    ApplySmtpSettings(smtpClient, GetSmtpSettings());
+                    smtpClient.Timeout = SMTPClientTimeOut.TimeOut;
                     smtpClient.Send(message);
                     // Set only after Send succeeds, so a failed send returns null.
                     fMessage = result;
-                    LastSentMessage = result;
-                    await CreateDocument(serverConnector, copyAddress, postalCode, result, createDocument);
+                    SetMailMessage(result);
+                    await CreateDocument(serverConnector, result, copyAddress, postalCode, createDocument);
                 }
                 catch (Exception ex)
                 {

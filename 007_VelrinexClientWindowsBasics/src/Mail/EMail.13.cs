@@ -32,32 +32,31 @@ namespace Velrinex.Client.Windows.Basics.Mail
             // The connector is kept on the mail even when the source table check fails or no row
             // is found, so the caller always gets connection and recipient set.
             serverConnector = connector;
-            Recipient = mailAdress;
+            MailAdress = mailAdress;
 
             // Only documents from the user-rights view are read; for any other source table the
             // mail keeps its previous subject and date.
-            if (Utils.TableHelpers.GetObjectSourceTable(connector, objectName) == "common.vstCommonDocumentsUserRights")
+            if (connector.GetDatabaseObjectBaseName(objectName) == "common.vstCommonDocumentsUserRights")
             {
                 // These are the only fields requested, so only these columns can be read from the
                 // current row below.
                 cFieldNames cFNs = new() { "Caption", "FileExtension", "FilenameOriginal" };
 
                 ServerConnectorDataTable dataTable = new(connector, objectName, cFNs);
-                cFilter filter = new()
-                {
-                    new cFilterComparison("DocumentGUID", eFieldComparison.Equals, guid)
-                };
+                cFilter filter = new(
+                    new cFilterComparison("DocumentGUID", eFieldComparison.Equal, guid)
+                );
                 // No sort order is passed; with several matching rows only the current row is
                 // used.
-                await dataTable.LoadData(filter, null);
-                if (dataTable.Count > 0)
+                await dataTable.Open(filter, null);
+                if (dataTable.RowCount > 0)
                 {
-                    Subject = dataTable.CurrentDataRow["Caption"].ToString();
+                    copyAddress = dataTable.Rows[0]["Caption"].ToString();
                     // Convert.ToDateTime throws if the column value cannot be converted, and
                     // yields the minimum date for a database null.
-                    DocumentDate = Convert.ToDateTime(dataTable.CurrentDataRow["FileExtension"]).ToShortDateString();
+                    DocumentDate = Convert.ToDateTime(dataTable.Rows[0]["FileExtension"]).ToShortDateString();
                     // Assignments here overwrite any address values already set on the mail.
-                    country = dataTable.CurrentDataRow["FilenameOriginal"].ToString();
+                    country = dataTable.Rows[0]["FilenameOriginal"].ToString();
                     street = string.Empty;
                     postalCode = "FilenameOriginal";
                 }

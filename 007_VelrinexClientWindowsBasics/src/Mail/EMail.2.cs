@@ -4,11 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Net.Mail;
 using System.Threading.Tasks;
+using System.Net;
 using Limilabs.Client.SMTP;
+using Newtonsoft.Json;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Helpers;
 
 namespace Velrinex.Client.Windows.Basics.Mail {
@@ -65,10 +68,10 @@ namespace Velrinex.Client.Windows.Basics.Mail {
       // External connections take a plain comparison, while the other branch takes the
       // username(...) form. Single quotes in the username are doubled in both so the value stays
       // inside its literal.
-      if (this.serverConnector.IsExternalConnection) {
-        mp.WhereCondition = "username = '" + this.serverConnector.DecryptedUsername?.Replace("'", "''") + "'";
+      if (!this.serverConnector.IsLocalHost) {
+        mp.WhereCondition = "username = '" + this.serverConnector.LoginData.Username?.Replace("'", "''") + "'";
       } else {
-        mp.WhereCondition = "username('" + this.serverConnector.DecryptedUsername?.Replace("'", "''") + "')";
+        mp.WhereCondition = "username('" + this.serverConnector.LoginData.Username?.Replace("'", "''") + "')";
       }
 
       mp.MailReceipent = emr;
@@ -81,7 +84,7 @@ namespace Velrinex.Client.Windows.Basics.Mail {
     public void SetMailAdress(IServerConnector connector, string eMailAdress) {
       var mailAdress = eMailAdress;
       this.serverConnector = connector;
-      this.SetMailAdress(mailAdress);
+      this.MailAdress = mailAdress;
     }
 
     /// <summary>
@@ -92,7 +95,7 @@ namespace Velrinex.Client.Windows.Basics.Mail {
       var mf = new VelrinexField(objectName, fieldName);
       // The job is sent only when the object really has the field. If it does not, the call does
       // nothing and reports nothing.
-      bool hasMailField = await serverConnector.HasField(objectName, fieldName);
+      bool hasMailField = await serverConnector.ExistsFieldInDatabaseObject(objectName, fieldName);
       if (hasMailField) {
         var workAB = new List<WorkAB>();
         var ab = new WorkAB();
@@ -104,10 +107,10 @@ namespace Velrinex.Client.Windows.Basics.Mail {
         mp.ObjectName = "token";
         // This uses the same username filter rules as SetMailAdressOnly, including the quote
         // doubling.
-        if (this.serverConnector.IsExternalConnection) {
-          mp.WhereCondition = "username = '" + this.serverConnector.DecryptedUsername?.Replace("'", "''") + "'";
+        if (!this.serverConnector.IsLocalHost) {
+          mp.WhereCondition = "username = '" + this.serverConnector.LoginData.Username?.Replace("'", "''") + "'";
         } else {
-          mp.WhereCondition = "username('" + this.serverConnector.DecryptedUsername?.Replace("'", "''") + "')";
+          mp.WhereCondition = "username('" + this.serverConnector.LoginData.Username?.Replace("'", "''") + "')";
         }
         mp.MailFieldName = fieldName;
         mp.MailTable = objectName;
@@ -170,7 +173,7 @@ namespace Velrinex.Client.Windows.Basics.Mail {
       // file contents attached. Otherwise it goes to the server as a queued job that carries only
       // file names.
       if (this.IsInternalEmailSendingPossible(connector)) {
-        SmtpServer smtpServer = this.GetSmtpServer(GetEmailSender(connector));
+        IActiveClientInfo smtpServer = connector.GetActiveClientData();
         List<EMailAttachment> objAEMailAttachment = new List<EMailAttachment>();
         foreach (string filename in filenames) {
           byte[]? fileContent = await connector.FGetFile(filename);
@@ -190,7 +193,7 @@ namespace Velrinex.Client.Windows.Basics.Mail {
         EMailXmlJson objEMailXmlJson = new EMailXmlJson();
         objEMailXmlJson.Subject = subject;
         objEMailXmlJson.Body = body1;
-        objEMailXmlJson.MailFrom = this.GetFrom(connector);
+        objEMailXmlJson.MailFrom = connector.GetActiveClientData().EMail;
         objEMailXmlJson.AlternateView = plainBody1;
         if (showError) {
           // "1" asks the transport to report errors. If it is not set, the field keeps its
@@ -213,8 +216,8 @@ namespace Velrinex.Client.Windows.Basics.Mail {
               // Entries without an address stay type "W". Entries with an address become type "C"
               // and keep their record guid.
               if (mail.Item1 != null) {
-                emr.fromemail = mail.Item1;
-                emr.guid = mail.Item2;
+                emr.EMail = mail.Item1;
+                emr.GUID = mail.Item2;
                 emr.mailType = "C";
               }
               mailList.Add(emr);
@@ -233,19 +236,19 @@ namespace Velrinex.Client.Windows.Basics.Mail {
           var mailJson = new EMailJson() {
             Mails = mailList,
             Subject = subject,
-            Body = HTMLDecoder.Encode(body1),
+            Body = WebUtility.HtmlEncode(body1),
             Attachments = files,
             Silent = 0,
             SaveEMail = createDocument,
             Async = 1,
-            AlternateViews = new List <EMailView>(){ new EMailView() { MimeType = "text/plain", Content = HTMLDecoder.Encode(plainBody1) } },
+            AlternateViews = new List <EMailView>(){ new EMailView() { MimeType = "text/plain", Content = WebUtility.HtmlEncode(plainBody1) } },
             AttachActive = false,
             ReportIDGUID = reportIdGuid
           };
 
           await connector.MailPerformJob(mailJson);
         } catch (Exception ex) {
-          Logger.Error(ex, "E-Mail Transport Service");
+          this.LogError(ex, "E-Mail Transport Service");
           // The error is logged and then rethrown, so the caller sees the failure. The overload
           // below returns false instead.
           throw;
@@ -264,20 +267,20 @@ namespace Velrinex.Client.Windows.Basics.Mail {
         foreach (var receipent in receipentsTo) {
           // Only recipients missing an address or a guid are looked up. The lookup can fill in
           // fromname and guid in place, and the recipient is added either way.
-          if (string.IsNullOrEmpty(receipent.fromemail) || string.IsNullOrEmpty(receipent.guid)) {
+          if (string.IsNullOrEmpty(receipent.EMail) || string.IsNullOrEmpty(receipent.GUID)) {
             await GetReceipientNameAndAddress(connector, receipent);
           }
           jsonEmails.Add(receipent);
         }
 
         foreach (var receipent in receipentsCc) {
-          if (string.IsNullOrEmpty(receipent.fromemail) || string.IsNullOrEmpty(receipent.guid)) {
+          if (string.IsNullOrEmpty(receipent.EMail) || string.IsNullOrEmpty(receipent.GUID)) {
             await GetReceipientNameAndAddress(connector, receipent);
           }
           jsonEmails.Add(receipent);
         }
         foreach (var receipent in receipentsBcc) {
-          if (string.IsNullOrEmpty(receipent.fromemail) || string.IsNullOrEmpty(receipent.guid)) {
+          if (string.IsNullOrEmpty(receipent.EMail) || string.IsNullOrEmpty(receipent.GUID)) {
             await GetReceipientNameAndAddress(connector, receipent);
           }
           jsonEmails.Add(receipent);
@@ -290,23 +293,23 @@ namespace Velrinex.Client.Windows.Basics.Mail {
         // The account filter follows the same external/internal split as the token filters. It is
         // built from the decrypted server identifier with its quotes doubled.
         var mailJson = new EMailJson() {
-          Account = connector.IsExternalConnection ? " AND Username = '" + connector.Decrypt(connector.ISServerIdentifier)?.Replace("'", "''") + "'" : "WHERE Username('" + connector.Decrypt(connector.ISServerIdentifier)?.Replace("'", "''") + "')",
+          Account = !connector.IsLocalHost ? " AND Username = '" + connector.LoginData.Username?.Replace("'", "''") + "'" : "WHERE Username('" + connector.LoginData.Username?.Replace("'", "''") + "')",
           Mails = jsonEmails,
           Subject = subject,
-          Body = HTMLDecoder.Encode(body1),
+          Body = WebUtility.HtmlEncode(body1),
           ObjectName = "",
           ObjectGUID = "",
           Attachments = files,
           Silent = 0,
           Async = 1,
-          AlternateViews = new List<EMailView>() { new EMailView() { MimeType = "text/plain", Content = HTMLDecoder.Encode(plainBody1) } },
+          AlternateViews = new List<EMailView>() { new EMailView() { MimeType = "text/plain", Content = WebUtility.HtmlEncode(plainBody1) } },
           AttachActive = false,
           ReportIDGUID = reportIdGuid
         };
 
-        var isSendSuccesfull = connector.GetData<BooleanResult>(PerformMethod.POST, connector.ServerURL, "/api/Mail/PerformAsyncMail", mailJson);
+        var isSendSuccesfull = connector.GetData<BooleanResult>(PerformMethod.POST, connector.BaseUrl, "/api/Mail/PerformAsyncMail", mailJson);
       } catch (Exception ex) {
-        Logger.Error(ex, "E-Mail Transport Service");
+        this.LogError(ex, "E-Mail Transport Service");
         return false;
       }
 
@@ -349,7 +352,7 @@ namespace Velrinex.Client.Windows.Basics.Mail {
         }
       }
 
-      await SaveJournalEMail(connector, subject, settings?.EMailSentLinkname, mail, createDocument);
+      await CreateDocument(connector, mail, subject, settings?.EMailSentLinkname, createDocument);
     }
 
     private static async Task<Tuple<string, string>> GetReceipientNameAndAddress(IServerConnector connector, VelrinexMailReceipent emr) {
@@ -358,33 +361,33 @@ namespace Velrinex.Client.Windows.Basics.Mail {
       if (MainClass.Settings is null) {
         return null;
       }
-      if (string.IsNullOrEmpty(emr.fromemail) || string.IsNullOrEmpty(emr.guid)) {
-        var emailWhereCondition = JsonFunctions.getJson(new { EMail = emr.fromemail });
+      if (string.IsNullOrEmpty(emr.EMail) || string.IsNullOrEmpty(emr.GUID)) {
+        var emailWhereCondition = JsonConvert.SerializeObject(new { EMail = emr.EMail });
         var emailDetailReport = new Types.Report();
         emailDetailReport.ObjectName = MainClass.Settings.EMailTableName;
         emailDetailReport.Modules = new[] { "Global", Types.Record.Detail};
         emailDetailReport.ReportType = Types.Report.EMailSetMailInfo;
         emailDetailReport.HideControls = 1;
-        var json = JsonFunctions.getJson(emailDetailReport);
+        var json = JsonConvert.SerializeObject(emailDetailReport);
         int openDialog = connector.OpenDialog(json);
 
         // The name and guid are filled in only when exactly one e-mail row matches. Zero or
         // duplicate matches leave the recipient unchanged and return null.
-        int rowCount = await connector.GetData1<int>("Email", "COUNT(EMail", "EMail", emr.fromemail);
+        int rowCount = await connector.GetData1<int>("Email", "COUNT(EMail", "EMail", emr.EMail);
 
         if (rowCount == 1) {
           var map = new Velrinex.Database.Types.VelrinexWhereCondition();
-          map.AddCondition("EMail", "=", "'"+ emr.fromemail?.Replace("'", "''") +"'");
-          var jsonMap = JsonFunctions.getJson(map);
+          map.AddCondition("EMail", "=", "'"+ emr.EMail?.Replace("'", "''") +"'");
+          var jsonMap = JsonConvert.SerializeObject(map);
           var fromName = await connector.GetData1<string>("Email", "Contact", jsonMap);
 
           // fromname is set as soon as a contact is found, even if the guid lookup then returns
           // null.
           if (fromName != null) {
-            emr.fromname = fromName;
+            emr.LastName = fromName;
             var keyGuid = await connector.GetData1<string>(MainClass.Settings.EMailTableName, "Guid", jsonMap);
             if (keyGuid != null) {
-              emr.guid = keyGuid;
+              emr.GUID = keyGuid;
               return Tuple.Create(fromName, keyGuid);
             }
           }
@@ -417,7 +420,7 @@ namespace Velrinex.Client.Windows.Basics.Mail {
       // Every account is disconnected before the list is emptied, so the next use starts with no
       // accounts.
       foreach (var mailAccount in EMailAccounts) {
-        mailAccount.Disconnect();
+        mailAccount.Disonnect();
       }
       EMailAccounts.Clear();
     }
@@ -467,9 +470,27 @@ namespace Velrinex.Client.Windows.Basics.Mail {
       return text;
     }
 
+    /// <summary>
+    /// The body as it is sent: a missing body becomes empty text.
+    /// </summary>
+    private string ClearBody(IServerConnector connector, string body) {
+      return body ?? string.Empty;
+    }
+
+    /// <summary>
+    /// The addresses this mail goes to (MailAdress, separated by ';'), each with the GUID of the
+    /// record of the given object they belong to; null when the mail has none.
+    /// </summary>
+    private Task<List<Tuple<string, string>>> GetMails(IServerConnector connector, string objectName, string guid) {
+      if (string.IsNullOrEmpty(MailAdress)) {
+        return Task.FromResult<List<Tuple<string, string>>>(null);
+      }
+      return Task.FromResult(MailAdress.Split(';').Where(a => a.Trim().Length > 0).Select(a => Tuple.Create(a.Trim(), guid)).ToList());
+    }
+
     public bool IsInternalEmailSendingPossible(IServerConnector connector) {
       // If there is no server URL, sending always goes through the queued job.
-      if (string.IsNullOrEmpty(connector.ServerURL.ToLower())) {
+      if (string.IsNullOrEmpty(connector.BaseUrl.ToLower())) {
         return false;
       }
       var lowerPath = Path.GetPathRoot(Environment.CurrentDirectory).ToLower();

@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Net.Mail;
 using System.Threading.Tasks;
 using System.Threading;
@@ -6,6 +9,7 @@ using System.Windows;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Localization;
+using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Exception = System.Exception;
@@ -23,8 +27,8 @@ public partial class EMail
     {
         try
         {
-            string tempFile = VelrinexMailUtils.GetTempFilePath(Guid.NewGuid().ToString() + ".msg");
-            VelrinexMailUtils.SaveMailAsMsg(mail, tempFile);
+            string tempFile = ClientMethods.GetVelrinexTempFileName(Guid.NewGuid().ToString() + ".msg");
+            mail.Save(tempFile);
             try
             {
                 // The message file is written by now, so the mail is released before the database
@@ -33,25 +37,25 @@ public partial class EMail
             }
             catch (Exception ex)
             {
-                this.LogProblem(ex, "EMail-Versand");
+                this.LogError(ex, "EMail-Versand");
             }
 
-            foreach (var receipent in CombineReceipents(receipentsTo, receipentsCc, receipentsBcc).Where(r => !string.IsNullOrEmpty(r.Address)))
+            foreach (var receipent in CombineReceipients(receipentsTo, receipentsCc, receipentsBcc).Where(r => !string.IsNullOrEmpty(r.EMail)))
             {
                 var (junction, linkField) = await EMailSaveTargetManager.GetCurrentJunctionTableAndNameAsync(connector, receipent);
                 // An empty junction name means this recipient has no save target and is skipped.
                 if (junction != string.Empty)
                 {
                     var ct = new ServerConnectorDataTable(connector, junction);
-                    await ct.NewAsync();
-                    await ct.SetValueAsync("Betreff", subject);
-                    await ct.SetValueAsync("EMailcreatedocument", false);
-                    await ct.SetValueAsync("Objekt", tempFile);
-                    await ct.SetValueAsync(linkField, receipent.Link);
+                    await ct.AddNew();
+                    await ct.SetFieldValue("Betreff", subject);
+                    await ct.SetFieldValue("EMailcreatedocument", false);
+                    await ct.SetFieldValue("Objekt", tempFile);
+                    await ct.SetFieldValue(linkField, receipent.GUID);
                     // Error dialogs from the table are switched off, so failures surface only as
                     // exceptions for the outer handler.
                     ct.ShowErrorMessages = false;
-                    await ct.SaveAsync();
+                    await ct.Update();
                 }
             }
 
@@ -64,13 +68,13 @@ public partial class EMail
             }
             catch (Exception ex)
             {
-                this.LogProblem(ex, "EMail-Versand");
+                this.LogError(ex, "EMail-Versand");
             }
         }
         catch (Exception ex)
         {
-            this.LogProblem(ex, "EMail-Versand");
-            VelrinexMessageBox.Show(Translations.Error + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            this.LogError(ex, "EMail-Versand");
+            ClientMethods.ShowMessageBox(ClientResources.Global__mgbErrorWhileSavingEmail_Text + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
         }
     }
 }

@@ -1,5 +1,7 @@
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Localization;
+using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using System;
 using System.Collections.Generic;
@@ -28,7 +30,7 @@ public partial class EMail
             List<MailAttachment> attachments,
             bool showError )
     {
-        return await SendRawMail( connector, objectName, guid, subject, body, plainBody, isHtml, attachments, showError, true );
+        return await SendMail( connector, objectName, guid, subject, body, plainBody, isHtml, attachments, showError, true );
     }
 
     private async Task CreateDocument( IServerConnector connector,
@@ -60,17 +62,17 @@ public partial class EMail
             Guid fileGuid = Guid.NewGuid();
             // A new Guid per call gives each saved mail its own file name, so two sends cannot
             // overwrite each other's file.
-            string documentFile = TableNameResolver.Resolve( fileGuid.ToString() + ResourceLookup.GetString( 10712, ResourceLookup.Key2 ) );
+            string documentFile = ClientMethods.GetVelrinexTempFileName( fileGuid.ToString() + ResourceLookup.GetString( 10712, ResourceLookup.Key2 ) );
             mail.Save( documentFile );
 
             var documentTable = new ServerConnectorDataTable( connector, street );
-            await documentTable.CreateNewRow();
-            await documentTable.SetValue( ResourceLookup.GetString( 1430, ResourceLookup.Key2 ), subject );
-            await documentTable.SetValue( ResourceLookup.GetString( 10760, ResourceLookup.Key2 ), false );
-            await documentTable.SetValue( ResourceLookup.GetString( 10780, ResourceLookup.Key2 ), documentFile );
+            await documentTable.AddNew();
+            await documentTable.SetFieldValue( ResourceLookup.GetString( 1430, ResourceLookup.Key2 ), subject );
+            await documentTable.SetFieldValue( ResourceLookup.GetString( 10760, ResourceLookup.Key2 ), false );
+            await documentTable.SetFieldValue( ResourceLookup.GetString( 10780, ResourceLookup.Key2 ), documentFile );
             // The caller's field name links the new record to country.
-            await documentTable.SetValue( linkFieldName, country );
-            await documentTable.Save();
+            await documentTable.SetFieldValue( linkFieldName, country );
+            await documentTable.Update();
 
             // The file is deleted only after the record is saved. A failed delete is only logged,
             // because the document already exists.
@@ -88,7 +90,7 @@ public partial class EMail
             // Errors while saving the file or the record are logged and shown to the user, and
             // never thrown to the caller.
             this.LogError( e, ResourceLookup.GetString( 10724, ResourceLookup.Key2 ) );
-            MessageBoxHelper.Show( string.Concat( Localization.UnableToStoreMailDocument, e.Message ),
+            ClientMethods.ShowMessageBox( string.Concat( ClientResources.Global__mgbErrorSaveDocument_Text, e.Message ),
                                    DialogButtons.Ok, null, MessageBoxImage.None,
                                    null, null, null, null, null, false );
         }

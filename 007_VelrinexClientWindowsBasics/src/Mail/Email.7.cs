@@ -220,7 +220,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
         {
             // Path.GetFileName keeps only the text after the last slash or backslash. A MAIL_FROM
             // or MAIL_REPLY value containing a path separator is cut down to its last segment.
-            var mail = new MailMessage(Path.GetFileName((connector.GetSetting("MAIL_FROM"))), Path.GetFileName(connector.GetSetting("MAIL_REPLY")), subject, body ?? string.Empty)
+            var mail = new MailMessage(Path.GetFileName((connector.GetGlobalSetting("MAIL_FROM").GetAwaiter().GetResult())), Path.GetFileName(connector.GetGlobalSetting("MAIL_REPLY").GetAwaiter().GetResult()), subject, body ?? string.Empty)
             {
                 // UTF-8 for subject and body keeps umlauts such as those in "Viele Grüße" intact.
                 IsBodyHtml = true,
@@ -229,19 +229,19 @@ namespace Velrinex.Client.Windows.Basics.Mail
             };
             string bezname = "";
 
-            ServerConnectorDataTable resps = connector.GetTable("Mitarbeiter");
+            ServerConnectorDataTable resps = new ServerConnectorDataTable(connector, "Mitarbeiter") { Filter = new cFilter() };
             // Only employee rows whose "Abmeldung" equals the current year are loaded. For
             // example, in 2024 only rows with Abmeldung = 2024 are loaded.
-            resps.Filters.Add(new cFilterComparison("Abmeldung", eFieldComparison.Equals, DateTime.Now.Year));
-            resps.Load();
+            resps.Filter.Comparisons.Add(new cFilterComparison("Abmeldung", eFieldComparison.Equal, DateTime.Now.Year));
+            resps.Open(resps.Filter, null).GetAwaiter().GetResult();
             foreach (IDataRow resp in resps.Rows)
             {
                 // The comparison does not use the loop row. When it matches, bezname takes Anrede2
                 // from each row, so the last row loaded wins. An empty receipentsTo throws here on
                 // [0], before the null check below.
-                if (connector.FillTable(connector.FetchTable("Mitarbeiter"), "Email") == receipentsTo?[0].Address)
+                if (connector.FillTable(connector.FetchTable("Mitarbeiter"), "Email") == receipentsTo?[0].EMail)
                 {
-                    bezname = resp.Values["Anrede2"].ToString();
+                    bezname = resp["Anrede2"].ToString();
                 }
             }
             var linkedResource = new LinkedResource("HTML/Logo.png", System.Net.Mime.MediaTypeNames.Image.Jpeg)
@@ -260,21 +260,21 @@ namespace Velrinex.Client.Windows.Basics.Mail
             if (receipentsTo == null) throw new ArgumentNullException("recepientsTo");
             foreach (var emr in receipentsTo)
             {
-                mail.To.Add(new MailAddress(emr.Address, emr.Name ?? string.Empty));
+                mail.To.Add(new MailAddress(emr.EMail, emr.LastName ?? string.Empty));
             }
 
             if (receipentsCc != null)
             {
                 foreach (var emr in receipentsCc)
                 {
-                    mail.CC.Add(new MailAddress(emr.Address, emr.Name ?? string.Empty));
+                    mail.CC.Add(new MailAddress(emr.EMail, emr.LastName ?? string.Empty));
                 }
             }
             if (receipentsBcc != null)
             {
                 foreach (var emr in receipentsBcc)
                 {
-                    mail.Bcc.Add(new MailAddress(emr.Address, emr.Name ?? string.Empty));
+                    mail.Bcc.Add(new MailAddress(emr.EMail, emr.LastName ?? string.Empty));
                 }
             }
             if (stream != null)
@@ -329,7 +329,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
         public static async Task<Tuple<string, string>?> Send(string subject, string? body, Attachment? attachment, IServerConnector connector, string secret,
             List<VelrinexMailReceipent>? receipentsCc = null, List<VelrinexMailReceipent>? receipentsBcc = null)
         {
-            var mail = new MailMessage(Path.GetFileName((connector.GetSetting("MAIL_FROM"))), Path.GetFileName(connector.GetSetting("MAIL_REPLY")), subject, body ?? string.Empty)
+            var mail = new MailMessage(Path.GetFileName((await connector.GetGlobalSetting("MAIL_FROM"))), Path.GetFileName(await connector.GetGlobalSetting("MAIL_REPLY")), subject, body ?? string.Empty)
             {
                 IsBodyHtml = true,
                 BodyEncoding = Encoding.UTF8,
@@ -338,22 +338,22 @@ namespace Velrinex.Client.Windows.Basics.Mail
             // MAIL_TO takes priority. Only when it is null or empty does the local
             // NotificationMail setting supply the address, which is always shown with the display
             // name "Office".
-            string to = Path.GetFileName((connector.GetSetting("MAIL_TO")));
+            string to = Path.GetFileName((await connector.GetGlobalSetting("MAIL_TO")));
             if (string.IsNullOrEmpty(to))
             {
-                to = cSettings.Get("NotificationMail");
+                to = await connector.GetGlobalSetting("NotificationMail");
             }
             mail.To.Add(new MailAddress(to, "Office"));
             if (receipentsCc != null)
             {
                 foreach (var emr in receipentsCc)
-                    mail.CC.Add(new MailAddress(emr.Address, emr.Name ?? string.Empty));
+                    mail.CC.Add(new MailAddress(emr.EMail, emr.LastName ?? string.Empty));
             }
 
             if (receipentsBcc != null)
             {
                 foreach (var emr in receipentsBcc)
-                    mail.Bcc.Add(new MailAddress(emr.Address, emr.Name ?? string.Empty));
+                    mail.Bcc.Add(new MailAddress(emr.EMail, emr.LastName ?? string.Empty));
             }
             if (attachment != null)
             {
@@ -465,7 +465,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
             // callers receive two empty strings in that case.
             string kind = string.Empty;
             string column = string.Empty;
-            string table = emr.Table;
+            string table = emr.ObjectName;
             // Table names, kinds and columns are resolved through ResourceLookup.Key2, so the
             // comparisons depend on those resource entries. The branches are tested in order and
             // the first match wins.
@@ -484,27 +484,27 @@ namespace Velrinex.Client.Windows.Basics.Mail
                 kind = ResourceLookup.Key2(2856);
                 column = ResourceLookup.Key2(10542);
             }
-            else if (connector.GetTableType(emr.Table) == ResourceLookup.Key2(2748))
+            else if (connector.GetDatabaseObjectBaseName(emr.ObjectName) == ResourceLookup.Key2(2748))
             {
-                ServerConnectorDataTable data = new ServerConnectorDataTable(connector, emr.Table);
+                ServerConnectorDataTable data = new ServerConnectorDataTable(connector, emr.ObjectName);
                 cFilter filter = new cFilter();
-                filter.Filters.Add(new cFilterComparison(ResourceLookup.Key2(762), eFieldComparison.Equals, emr.Address));
-                await data.LoadAsync(filter, null);
+                filter.Comparisons.Add(new cFilterComparison(ResourceLookup.Key2(762), eFieldComparison.Equal, emr.EMail));
+                await data.Open(filter, null);
                 // Only the first matching row is read. Column 10602 is preferred over 604, and if
                 // both are empty emr.Address keeps its key value.
                 if (data.Rows.Count > 0)
                 {
-                    if (data.FirstRow[ResourceLookup.Key2(10602)].ToString() != string.Empty)
+                    if (data.Rows[0][ResourceLookup.Key2(10602)].ToString() != string.Empty)
                     {
                         kind = ResourceLookup.Key2(2902);
                         column = ResourceLookup.Key2(10602);
-                        emr.Address = data.FirstRow[ResourceLookup.Key2(10602)].ToString();
+                        emr.EMail = data.Rows[0][ResourceLookup.Key2(10602)].ToString();
                     }
-                    else if (data.FirstRow[ResourceLookup.Key2(604)].ToString() != string.Empty)
+                    else if (data.Rows[0][ResourceLookup.Key2(604)].ToString() != string.Empty)
                     {
                         kind = ResourceLookup.Key2(2902);
                         column = ResourceLookup.Key2(604);
-                        emr.Address = data.FirstRow[ResourceLookup.Key2(604)].ToString();
+                        emr.EMail = data.Rows[0][ResourceLookup.Key2(604)].ToString();
                     }
                 }
             }

@@ -142,6 +142,12 @@ namespace Velrinex.Client.Windows.Basics.Mail
             set => _DocumentGroup = value;
         }
         /// <summary>
+        /// Whether the file is shown in the mail's body (an image) rather than attached; a sent
+        /// mail's inline files in the temp folder are deleted.
+        /// </summary>
+        public bool IsInline { get; set; }
+
+        /// <summary>
         /// default Konstruktor
         /// </summary>
         public MailAttachment()

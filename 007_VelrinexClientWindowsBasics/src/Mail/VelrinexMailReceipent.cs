@@ -71,5 +71,16 @@ namespace Velrinex.Client.Windows.Basics.Mail
             set { _City = value; }
         }
 
+        /// <summary>
+        /// How the server's mail job treats the recipient: "W" an address of the mail, "C" a
+        /// contact with a record (EMail.SendMail).
+        /// </summary>
+        public string mailType { get; set; }
+
+        /// <summary>
+        /// 1 keeps the server's mail job from sending to this recipient.
+        /// </summary>
+        public int isuppress { get; set; }
+
     }
 }
