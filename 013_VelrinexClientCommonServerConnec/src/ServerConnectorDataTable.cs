@@ -82,6 +82,12 @@ namespace Velrinex.Client.Common.ServerConnector
         /// whatever this is set to.
         /// </summary>
         public bool ShowErrorMessages { get; set; }
+
+        /// <summary>
+        /// A filter of many comparisons goes to the server in one open like any other, so this
+        /// changes nothing.
+        /// </summary>
+        public bool UseBulkFilter { get; set; }
         public IDataRowCollection Rows => Table?.Rows;
         public IDataTable Table { get; set; }
         public bool WithoutAdditonalFilters { get; set; }

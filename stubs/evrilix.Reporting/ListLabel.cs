@@ -8,6 +8,8 @@ namespace evrilix.Reporting
     {
         public LlCore Core { get; } = new LlCore();
 
+        public VariableCollection Variables { get; } = new VariableCollection();
+
         public void Dispose()
         {
         }

@@ -94,8 +94,8 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
 
     public DataTableProvider(string tableName, IServerConnector connector, ListLabel ll, cFilter filter, VelrinexListLabelStoredDesign storedDesign, bool forDesign, cOrderBy orderBy, IEnumerable<Tuple<string, string>> selectedDashboardVariables) : this(tableName, connector, ll, storedDesign, forDesign, orderBy, selectedDashboardVariables)
     {
-        this.printServerHelper.SetAndInitFilter(filter);
-        this.printServerHelper.rangos.TableName = tableName;
+        this.printServerHelper.MainDocumentFilter = filter;
+        this.printServerHelper.MainDocumentObjectName = tableName;
         this.filter = filter;
     }
 
@@ -130,7 +130,7 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
         var evnt = new EventListLabelGetEnabledGUIDFields(tableA, EnabledGUIDFields);
         // The server event fills the list passed in; the call waits for the result so the list is
         // complete before the constructor continues.
-        this.connector.ExecuteServerMethodAsync<bool>(this, evnt, "LisLabelEvntMethod").ConfigureAwait(false).GetAwaiter().GetResult();
+        this.connector.DoPluginEvent(this, evnt, "LisLabelEvntMethod").ConfigureAwait(false).GetAwaiter().GetResult();
     }
 
     #endregion
@@ -157,20 +157,20 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
     }
 
     /// <inheritdoc/>
-    public ITableRelation GetRelation(string relationName) => this.relations.FirstOrDefault(t => t.Name == relationName);
+    public ITableRelation GetRelation(string relationName) => this.relations.FirstOrDefault(t => t.RelationName == relationName);
     
     public ITable GetTable(string tableName)
     {
         // A table name that is not yet known triggers a full reload, which replaces every table
         // and relation built so far.
-        if (this._tables == null || this._tables.Count == 0 || this._tables.Any(t => t.Name == tableName) == false)
+        if (this._tables == null || this._tables.Count == 0 || this._tables.Any(t => t.TableName == tableName) == false)
         {
             this.Init().ConfigureAwait(false).GetAwaiter().GetResult();
         }
 
         // First throws when the name is still missing after the reload; the null check only covers
         // the list itself.
-        return this._tables?.First(t => t.Name == tableName);
+        return this._tables?.First(t => t.TableName == tableName);
     }
 
     public ReadOnlyCollection<ITableRelation> Relations => this.relations.ToList<ITableRelation>().AsReadOnly();
@@ -225,7 +225,7 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
         {
             if (tableA.rootTable == null)
             {
-                var fields = (await tableA.connector.GetFieldOptions(tableA.TableName, false)).Values.ToList();
+                var fields = (await tableA.connector.GetObjectFields(tableA.TableName, false)).Values.ToList();
                 var fieldNames = new cFieldNames();
 
                 // fields without object path
@@ -242,7 +242,7 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
                         continue;
                     }
 
-                    var childDatabaseObjects = await tableA.connector.GetChildDatabaseObjects(tableA.TableName);
+                    var childDatabaseObjects = await tableA.connector.GetObjectChildDatabaseObjects(tableA.TableName);
                     if (childDatabaseObjects == null || !childDatabaseObjects.ContainsKey(objectName))
                     {
                         continue;
@@ -258,7 +258,7 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
                 // so prefixed and plain names load the same column.
                 foreach (var fieldName in tableA.usedIdentifiers.Where(uf => uf.Contains(tableA.TableName))
                     .Select(uf => uf.Split('.')[1])
-                    .Where(fieldName => fields.Any(t => t.eFieldName == fieldName))
+                    .Where(fieldName => fields.Any(t => t.Name == fieldName))
                     .Where(fieldName => !fieldNames.Contains(fieldName)))
                 {
                     fieldNames.Add(fieldName);
@@ -268,7 +268,7 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
                 // field of this table, so the field holding the link is loaded.
                 foreach (var fieldName in tableA.usedIdentifiers.Where(uf => uf.Contains('.'))
                     .Select(uf => uf.Split('.')[0])
-                    .Where(fieldName => fields.Any(t => t.eFieldName == fieldName))
+                    .Where(fieldName => fields.Any(t => t.Name == fieldName))
                     .Where(fieldName => !fieldNames.Contains(fieldName)))
                 {
                     fieldNames.Add(fieldName);
@@ -293,7 +293,7 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
                 // child objects are loaded separately
                 foreach (var fieldName in fieldNames.Where(uf => uf.Contains(".")).ToList())
                 {
-                    var childDatabaseObjects = await tableA.connector.GetChildDatabaseObjects(tableA.TableName);
+                    var childDatabaseObjects = await tableA.connector.GetObjectChildDatabaseObjects(tableA.TableName);
                     if (childDatabaseObjects == null)
                     {
                         continue;
@@ -330,32 +330,30 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
 
                 // Names the server does not know are dropped before loading; each check waits on
                 // the UI thread, one call per field.
-                foreach (var fieldName in fieldNames.Where(fieldName => !TaskExtension.ResultOnUi<bool>(tableA.connector.FieldExists(tableA.TableName, fieldName))).ToList())
+                foreach (var fieldName in fieldNames.Where(fieldName => !TaskExtension.ResultOnUi<bool>(tableA.connector.ExistsFieldInDatabaseObject(tableA.TableName, fieldName))).ToList())
                 {
                     fieldNames.RemoveAll(ucf => ucf == fieldName);
                 }
 
                 dataTable = new ServerConnectorDataTable(tableA.connector, tableA.TableName, fieldNames);
-                // Registered before loading so the data table is known while its data arrives.
-                ServerConnectorDataTable.RegisterDataTable(dataTable, true);
 
                 if (tableA.orderBy != null)
                 {
-                    await dataTable.LoadDataAsync(tableA.filter, tableA.orderBy, null);
+                    await dataTable.Open(tableA.filter, tableA.orderBy, null);
                 }
                 else
                 {
-                    await dataTable.LoadDataAsync(tableA.filter, null);
+                    await dataTable.Open(tableA.filter, null);
                 }
 
-                tableA.printServerHelper.RemoveUnusedFilfers(dataTable);
+                dataTable = await tableA.printServerHelper.DoServerJob(tableA.connector, dataTable, fieldNames, tableA.filter);
             }
         }
         else if (tableA.ForDesign == false)
         {
             // Without a new table, a print run queries directly into this provider and returns,
             // skipping variables and leaving sendEvent set.
-            await tableA.connector.Query(tableA.TableName, tableA.TableName, tableA, 99, dataTable, tableA.usedIdentifiers, null, null, null, false);
+            await PrintTable.GetPrinttable(tableA.connector, tableA.TableName, tableA.TableName, tableA, 99, dataTable, tableA.usedIdentifiers, null, null, null, false);
             return;
         }
 
@@ -378,17 +376,17 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
             tableA.selectedChildObjects = childObjects;
         }
 
-        tableA.table = await tableA.connector.Query(tableA.TableName, tableA.TableName, tableA, 1, dataTable, tableA.usedIdentifiers, tableA.selectedFields, tableA.selectedChildObjects, null, true);
+        tableA.table = await PrintTable.GetPrinttable(tableA.connector, tableA.TableName, tableA.TableName, tableA, 1, dataTable, tableA.usedIdentifiers, tableA.selectedFields, tableA.selectedChildObjects, null, true);
 
         if (tableA.ForDesign)
         {
             // In design mode, single-record variables are shown only when a filter with exactly
             // one comparison picks the record and fields were chosen.
-            if (tableA.selectedFields != null && tableA.filter != null && tableA.filter.FilterComparisons.Count == 1 && tableA.ForLable == false && tableA.table.PrintRows.Any())
+            if (tableA.selectedFields != null && tableA.filter != null && tableA.filter.Comparisons.Count == 1 && tableA.ForLable == false && tableA.table.PrintRows.Any())
             {
-                foreach (var column in tableA.table.PrintRows[0]._Columns.Where(column => tableA.selectedFields.Contains(column.CName)))
+                foreach (var column in tableA.table.PrintRows[0]._Columns.Where(column => tableA.selectedFields.Contains(column.ColumnName)))
                 {
-                    tableA.ll.Variables.Add(column.CName, column.Content);
+                    tableA.ll.Variables.Add(column.ColumnName, column.Content);
                 }
             }
         }
@@ -396,7 +394,7 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
         {
             foreach (var column in tableA.table.PrintRows[0]._Columns)
             {
-                tableA.ll.Variables.Add(column.CName, column.Content);
+                tableA.ll.Variables.Add(column.ColumnName, column.Content);
             }
         }
 

@@ -51,9 +51,9 @@ public class PrintColumn : ITableColumn
 		{
 			// A row without this field's column leaves the previous value and HasRealValue
 			// unchanged.
-			if (value.Table.Columns.Contains(sourceField.FieldName))
+			if (value.Table.Columns.Contains(sourceField.Name))
 			{
-				sourceField.Value = value[sourceField.FieldName];
+				sourceField.Value = value[sourceField.Name];
 				HasRealValue = true;
 			}
 			else
@@ -68,7 +68,7 @@ public class PrintColumn : ITableColumn
 	/// <summary>
 	/// Einstellen/lesen der Spaltenbeschriftung
 	/// </summary>
-	public string Caption => $"{sourceField.Parent.ParentTableName}{VelrinexConstants.Print.ColumnSeperator}{sourceField.Parent.TableName}{VelrinexConstants.Print.ColumnSeperator}{this.ColumnName}";
+	public string Caption => $"{myProvider.TableName}{VelrinexConstants.Print.ColumnSeperator}{sourceField.LinkDatabaseObject}{VelrinexConstants.Print.ColumnSeperator}{this.ColumnName}";
 
 	/// <summary>
 	/// Wert der Spalte
@@ -79,7 +79,7 @@ public class PrintColumn : ITableColumn
 		{
 			// An empty or whitespace-only value counts as missing, so blank strings fall through
 			// to the design samples or type defaults below.
-			if (this.sourceField.Value != null && this.sourceField.StringValue.Trim() != string.Empty)
+			if (this.sourceField.Value != null && this.sourceField.ValueString.Trim() != string.Empty)
 			{
 				return this.sourceField.Value;
 			}
@@ -89,19 +89,19 @@ public class PrintColumn : ITableColumn
 			// full name.
 			if (this.myProvider.ForDesign)
 			{
-				switch (this.sourceField.FieldType)
+				switch (this.sourceField.Type)
 				{
-					case eFieldType.Bool:
+					case eFieldType.Boolean:
 						return true;
 
-					case eFieldType.SmallInteger:
+					case eFieldType.SmallInt:
 					case eFieldType.Integer:
 						return 11;
 
-					case eFieldType.Decimal:
+					case eFieldType.Double:
 						return 11.23;
 
-					case eFieldType.Datetime:
+					case eFieldType.DateTime:
 						return DateTime.Now;
 
 					case eFieldType.Time:
@@ -112,25 +112,25 @@ public class PrintColumn : ITableColumn
 						return new Bitmap(100, 100);
 
 					default:
-						return this.sourceField.FullName;
+						return this.sourceField.CaptionLong;
 				}
 			}
 
 			// Outside design mode a missing value becomes a neutral default of the field's type,
 			// so the report engine never receives null.
-			switch (this.sourceField.FieldType)
+			switch (this.sourceField.Type)
 			{
-				case eFieldType.Bool:
+				case eFieldType.Boolean:
 					return false;
 
-				case eFieldType.SmallInteger:
+				case eFieldType.SmallInt:
 				case eFieldType.Integer:
 					return 0;
 
-				case eFieldType.Decimal:
+				case eFieldType.Double:
 					return 0;
 
-				case eFieldType.Datetime:
+				case eFieldType.DateTime:
 					return DateTime.MinValue;
 
 				case eFieldType.Time:
@@ -139,12 +139,8 @@ public class PrintColumn : ITableColumn
 				case eFieldType.Image:
 					return new Bitmap(100, 100);
 
-				case eFieldType.String:
+				case eFieldType.Memo:
 				case eFieldType.Text:
-				case eFieldType.URL:
-				case eFieldType.Key:
-				case eFieldType.File:
-				case eFieldType.Password:
 				default:
 					return string.Empty;
 			}
@@ -162,24 +158,24 @@ public class PrintColumn : ITableColumn
 			// here rather than replaced by a sample.
 			if (this.sourceField.Value != null)
 			{
-				switch (this.sourceField.FieldType)
+				switch (this.sourceField.Type)
 				{
-					case eFieldType.Bool:
-						return (bool)this.sourceField;
+					case eFieldType.Boolean:
+						return this.sourceField.ValueBool;
 
-					case eFieldType.SmallInteger:
+					case eFieldType.SmallInt:
 					case eFieldType.Integer:
-						return (int)this.sourceField;
+						return this.sourceField.ValueInt;
 
-					case eFieldType.Decimal:
-						return (decimal)this.sourceField;
+					case eFieldType.Double:
+						return (decimal)this.sourceField.ValueDouble;
 
-					case eFieldType.Datetime:
+					case eFieldType.DateTime:
 						// DateTime.MinValue marks an unset date and is printed as an empty string
 						// instead of the year-one date.
-						if ((DateTime)this.sourceField != DateTime.MinValue)
+						if (this.sourceField.ValueDateTime != DateTime.MinValue)
 						{
-							return ((DateTime)this.sourceField).ToString(CultureInfo.CurrentCulture);
+							return (this.sourceField.ValueDateTime).ToString(CultureInfo.CurrentCulture);
 						}
 						else
 						{
@@ -189,7 +185,7 @@ public class PrintColumn : ITableColumn
 					case eFieldType.Time:
 						// Time fields are stored as DateTime; only the time of day is printed, in
 						// the "c" format, e.g. 14:05:00.
-						return ((DateTime)this.sourceField).TimeOfDay.ToString("c", CultureInfo.CurrentCulture);
+						return (this.sourceField.ValueDateTime).TimeOfDay.ToString("c", CultureInfo.CurrentCulture);
 
 					case eFieldType.Image:
 						// DBNull and empty strings must be caught here because
@@ -203,32 +199,28 @@ public class PrintColumn : ITableColumn
 							return new Bitmap(100, 100);
 						}
 
-					case eFieldType.String:
+					case eFieldType.Memo:
 					case eFieldType.Text:
-					case eFieldType.URL:
-					case eFieldType.Key:
-					case eFieldType.File:
-					case eFieldType.Password:
 					default:
-						return this.sourceField.StringValue;
+						return this.sourceField.ValueString;
 				}
 			}
 
 			if (this.myProvider.ForDesign)
 			{
-				switch (this.sourceField.FieldType)
+				switch (this.sourceField.Type)
 				{
-					case eFieldType.Bool:
+					case eFieldType.Boolean:
 						return true;
 
-					case eFieldType.SmallInteger:
+					case eFieldType.SmallInt:
 					case eFieldType.Integer:
 						return 11;
 
-					case eFieldType.Decimal:
+					case eFieldType.Double:
 						return 11.23;
 
-					case eFieldType.Datetime:
+					case eFieldType.DateTime:
 						return DateTime.Now.ToString(CultureInfo.CurrentCulture);
 
 					case eFieldType.Time:
@@ -238,31 +230,27 @@ public class PrintColumn : ITableColumn
 						return new Bitmap(100, 100);
 
 					case eFieldType.Text:
-					case eFieldType.String:
-					case eFieldType.URL:
-					case eFieldType.Key:
-					case eFieldType.File:
-					case eFieldType.Password:
+					case eFieldType.Memo:
 					default:
-						return this.sourceField.FullName;
+						return this.sourceField.CaptionLong;
 				}
 			}
 
-			switch (this.sourceField.FieldType)
+			switch (this.sourceField.Type)
 			{
-				case eFieldType.Bool:
+				case eFieldType.Boolean:
 					return false;
 
-				case eFieldType.SmallInteger:
+				case eFieldType.SmallInt:
 				case eFieldType.Integer:
 					return 0;
 
-				case eFieldType.Decimal:
+				case eFieldType.Double:
 					return 0;
 
 				// With no value and no design mode, date and time fields still print the current
 				// time, not an empty string.
-				case eFieldType.Datetime:
+				case eFieldType.DateTime:
 					return DateTime.Now.ToString(CultureInfo.CurrentCulture);
 
 				case eFieldType.Time:
@@ -271,12 +259,8 @@ public class PrintColumn : ITableColumn
 				case eFieldType.Image:
 					return new Bitmap(100, 100);
 
-				case eFieldType.String:
+				case eFieldType.Memo:
 				case eFieldType.Text:
-				case eFieldType.URL:
-				case eFieldType.Key:
-				case eFieldType.File:
-				case eFieldType.Password:
 				default:
 					return string.Empty;
 			}
@@ -294,7 +278,7 @@ public class PrintColumn : ITableColumn
 			// as they are.
 			if (this.mySetLabel == String.Empty)
 			{
-				return sourceField.FieldName; // kein eigener Text, stattdessen den Namen des Feldes anzeigen
+				return sourceField.Name; // kein eigener Text, stattdessen den Namen des Feldes anzeigen
 			}
 			else
 			{
@@ -376,7 +360,7 @@ public class PrintColumn : ITableColumn
 
 	public override string ToString()
 	{
-		return $"OBJ {sourceField.Parent.TableName}.{sourceField.FieldName} --- {this.HasRealValue}";
+		return $"OBJ {myProvider.TableName}.{sourceField.Name} --- {this.HasRealValue}";
 	}
 
 	#endregion TOOLS

@@ -52,16 +52,16 @@ namespace Velrinex.DataBinding
                     string wholeNamespace;
                     if (InstanceHolder102.yFdJ8mObn(parentPath, InstanceHolder102.SharedInstance205))
                     {
-                        wholeNamespace = field.FieldName;
+                        wholeNamespace = field.Name;
                     }
                     else
                     {
-                        wholeNamespace = $"{parentPath}.{field.FieldName}";
+                        wholeNamespace = $"{parentPath}.{field.Name}";
                     }
                     // The level is the number of dots in tableName, so nested tables count toward
                     // the depth limit. The source row is null here, so AddNestedColumns builds
                     // unbound columns for the designer.
-                    await Printfields(null, columns, field, tableName.Split('.').Length - 1, field.FieldName, connector, null, provider, selectedFields, wholeNamespace);
+                    await Printfields(null, columns, field, tableName.Split('.').Length - 1, field.Name, connector, null, provider, selectedFields, wholeNamespace);
                 }
             }
             return new PrintRow(null, tableName, provider, columns);
@@ -81,14 +81,14 @@ namespace Velrinex.DataBinding
             List<PrintColumn> columns = new List<PrintColumn>();
             // Every field is copied into a new cField, so the bound column never shares state with
             // the server table's definition.
-            foreach (KeyValuePair<string, cField> pair in dataTable.fields)
+            foreach (KeyValuePair<string, cField> pair in dataTable.Fields)
             {                
-                cField f = new cField(pair.Value.FieldName);
-                f.FieldType = pair.Value.FieldType;
+                cField f = new cField(pair.Value.Name);
+                f.Type = pair.Value.Type;
                 ServiceHolder30.yFdJ8mObn(f, DateValueConverter.yFdJ8mObn(pair.Value, DateValueConverter.XJs30n3IfM), ServiceHolder30.Instance11);
                 ServiceHolder30.yFdJ8mObn(f, DateValueConverter.yFdJ8mObn(pair.Value, DateValueConverter.KDH3wUIHIM), ServiceHolder30.Instance12);
                 ServiceHolder01.yFdJ8mObn(f, InstanceHolder001.yFdJ8mObn(pair.Value, InstanceHolder001.SharedInstance006), ServiceHolder01.Instance19);
-                ServiceHolder30.yFdJ8mObn(f, InstanceHolder070.yFdJ8mObn(sourceRow, f.FieldName, InstanceHolder070.SharedInstance164), ServiceHolder30.Instance01);
+                ServiceHolder30.yFdJ8mObn(f, InstanceHolder070.yFdJ8mObn(sourceRow, f.Name, InstanceHolder070.SharedInstance164), ServiceHolder30.Instance01);
                 ServiceHolder01.yFdJ8mObn(f, ActiveClientAccessor.yFdJ8mObn(pair.Value, ActiveClientAccessor.e5q3iuUely), ServiceHolder01.Instance20);
                 PrintColumn pcol = new PrintColumn(f, provider);
                 columns.Add(pcol);
@@ -102,15 +102,15 @@ namespace Velrinex.DataBinding
                 string wholeNamespace2;
                 if (InstanceHolder102.yFdJ8mObn(ns, InstanceHolder102.SharedInstance205))
                 {
-                    wholeNamespace2 = pair.Value.FieldName;
+                    wholeNamespace2 = pair.Value.Name;
                 }
                 else
                 {
-                    wholeNamespace2 = $"{ns}.{pair.Value.FieldName}";
+                    wholeNamespace2 = $"{ns}.{pair.Value.Name}";
                 }
                 // The recursion uses the field name as the relative path and the full dotted path
                 // for matching selections. The depth limit comes from usedFields.
-                await Printfields(sourceRow, columns, f, tableName.Split('.').Length - 1, pair.Value.FieldName, connector, usedFields, provider, selectedFields, wholeNamespace2);
+                await Printfields(sourceRow, columns, f, tableName.Split('.').Length - 1, pair.Value.Name, connector, usedFields, provider, selectedFields, wholeNamespace2);
             }
 
             return columns;
@@ -142,13 +142,13 @@ namespace Velrinex.DataBinding
             List<cField> fields = providerHelper.Values.ToList();
             // The ignored columns and the excluded link kind are removed before selection
             // filtering, so a selected name cannot bring them back.
-            fields.RemoveAll(f => DataTableProvider.IgnoredCols.Contains(f.FieldName));
+            fields.RemoveAll(f => DataTableProvider.IgnoredCols.Contains(f.Name));
             fields.RemoveAll(f => StringComparer.yFdJ8mObn(ActiveClientAccessor.yFdJ8mObn(f, ActiveClientAccessor.e5q3iuUely), ResourceLookup.yFdJ8mObn(9360, ResourceLookup.Key2), StringComparer.pyn4R8oKsk));
             if (selectedFields != null)
             {                
                 // A selection must name the full dotted path of the field. A partial prefix alone
                 // does not keep it.
-                fields.RemoveAll(f => !selectedFields.Any(sf => StringComparisonHelper.yFdJ8mObn(sf, $"{wholeNamepsace}.{f.FieldName}", StringComparisonHelper.PElvd8CWSE)));
+                fields.RemoveAll(f => !selectedFields.Any(sf => StringComparisonHelper.yFdJ8mObn(sf, $"{wholeNamepsace}.{f.Name}", StringComparisonHelper.PElvd8CWSE)));
             }
             // A non-null source row means live print data, so columns are bound to the row.
             // Without a row, only unbound definitions are made.
@@ -181,7 +181,26 @@ namespace Velrinex.DataBinding
             // the depth count.
             foreach (cField field in temp.Where(f => IsNestedField(f, level)))
             {
-                await Printfields(null, columns, field, level, $"{nameSpace}.{field.FieldName}", connector, null, provider, selectedFields, $"{wholeNamespace}.{field.FieldName}");
+                await Printfields(null, columns, field, level, $"{nameSpace}.{field.Name}", connector, null, provider, selectedFields, $"{wholeNamespace}.{field.Name}");
+            }
+        }
+
+        /// <summary>
+        /// The columns of live print data: like AddNestedColumns, but each column is bound to the
+        /// source row under the relative path, and the links are followed with the same row.
+        /// </summary>
+        private static async Task BuildTempColumns(IDataRow source, List<PrintColumn> columns, cField current, int level, string nameSpace, IServerConnector connector, List<string> usedFields, DataTableProvider provider, List<cField> temp, List<string> selectedFields = null, string wholeNamespace = null)
+        {
+            List<PrintColumn> nestedColumns = temp.Where(IsGuidEnabledField).ToList().ConvertAll(x => new PrintColumn(x, provider));
+            nestedColumns.ForEach(c => SetCol(c, nameSpace, source));
+            columns.AddRange(nestedColumns);
+            if (!StringComparer.yFdJ8mObn(ActiveClientAccessor.yFdJ8mObn(current, ActiveClientAccessor.e5q3iuUely), ResourceLookup.yFdJ8mObn(9406, ResourceLookup.Key2), StringComparer.NMh4yoX1kT))
+            {
+                return;
+            }
+            foreach (cField field in temp.Where(f => IsNestedField(f, level)))
+            {
+                await Printfields(source, columns, field, level, $"{nameSpace}.{field.Name}", connector, usedFields, provider, selectedFields, $"{wholeNamespace}.{field.Name}");
             }
         }
 
@@ -202,11 +221,11 @@ namespace Velrinex.DataBinding
 
         private static bool IsGuidEnabledField(cField field)
         {
-            if (field.FieldType != eFieldType.ftGuid)
+            if (field.Type != eFieldType.GUID)
             {
                 return true;
             }
-            return DataTableProvider.EnabledGUIDFields.Contains(field.FieldName);
+            return DataTableProvider.EnabledGUIDFields.Contains(field.Name);
         }
 
         /// <summary>
@@ -219,7 +238,7 @@ namespace Velrinex.DataBinding
             {
                 return false;
             }
-            if (!DataTableProvider.IgnoredColsinLinks.Contains(field.FieldName))
+            if (!DataTableProvider.IgnoredColsinLinks.Contains(field.Name))
             {
                 return true;
             }
@@ -235,20 +254,20 @@ namespace Velrinex.DataBinding
         {
             if (InstanceHolder096.yFdJ8mObn(selected, '.', InstanceHolder096.SharedInstance199)
                 && !InstanceHolder102.yFdJ8mObn(ActiveClientAccessor.yFdJ8mObn(field, ActiveClientAccessor.e5q3iuUely), InstanceHolder102.SharedInstance205)
-                && StringComparer.yFdJ8mObn(selected.Split('.').First(), field.FieldName, StringComparer.pyn4R8oKsk))
+                && StringComparer.yFdJ8mObn(selected.Split('.').First(), field.Name, StringComparer.pyn4R8oKsk))
             {
                 return true;
             }
-            string fieldPath = InstanceHolder102.yFdJ8mObn(parentPath, InstanceHolder102.SharedInstance205) ? field.FieldName : $"{parentPath}.{field.FieldName}";
+            string fieldPath = InstanceHolder102.yFdJ8mObn(parentPath, InstanceHolder102.SharedInstance205) ? field.Name : $"{parentPath}.{field.Name}";
             if (StringComparer.yFdJ8mObn(selected, fieldPath, StringComparer.pyn4R8oKsk))
             {
                 return true;
             }
-            if (StringComparisonHelper.yFdJ8mObn(selected, $"{parentPath}.{field.FieldName}", StringComparisonHelper.PElvd8CWSE))
+            if (StringComparisonHelper.yFdJ8mObn(selected, $"{parentPath}.{field.Name}", StringComparisonHelper.PElvd8CWSE))
             {
                 return true;
             }
-            return StringComparer.yFdJ8mObn(field.FieldName, ResourceLookup.yFdJ8mObn(762, ResourceLookup.Key2), StringComparer.pyn4R8oKsk);
+            return StringComparer.yFdJ8mObn(field.Name, ResourceLookup.yFdJ8mObn(762, ResourceLookup.Key2), StringComparer.pyn4R8oKsk);
         }
 
         /// <summary>
@@ -258,18 +277,18 @@ namespace Velrinex.DataBinding
         private static bool IsIncludedField(cField field, string fullTableName)
         {
             if (!StringComparer.yFdJ8mObn(ActiveClientAccessor.yFdJ8mObn(field, ActiveClientAccessor.e5q3iuUely), string.Empty, StringComparer.NMh4yoX1kT)
-                || !StringComparer.yFdJ8mObn(field.FieldName, ResourceLookup.yFdJ8mObn(728, ResourceLookup.Key2), StringComparer.NMh4yoX1kT))
+                || !StringComparer.yFdJ8mObn(field.Name, ResourceLookup.yFdJ8mObn(728, ResourceLookup.Key2), StringComparer.NMh4yoX1kT))
             {
                 return false;
             }
             // A table is a root table when its name contains no dot.
             bool isRootTable = StringComparer2.yFdJ8mObn(fullTableName, ".", StringComparison.Ordinal, StringComparer2.PQs7om6GIc) == -1;
-            if (!StringComparer.yFdJ8mObn(field.FieldName, ResourceLookup.yFdJ8mObn(774, ResourceLookup.Key2), StringComparer.NMh4yoX1kT) && !isRootTable)
+            if (!StringComparer.yFdJ8mObn(field.Name, ResourceLookup.yFdJ8mObn(774, ResourceLookup.Key2), StringComparer.NMh4yoX1kT) && !isRootTable)
             {
                 return false;
             }
             if (StringComparer.yFdJ8mObn(ActiveClientAccessor.yFdJ8mObn(field, ActiveClientAccessor.e5q3iuUely), ResourceLookup.yFdJ8mObn(9360, ResourceLookup.Key2), StringComparer.NMh4yoX1kT)
-                || StringComparer.yFdJ8mObn(field.FieldName, ResourceLookup.yFdJ8mObn(9386, ResourceLookup.Key2), StringComparer.pyn4R8oKsk))
+                || StringComparer.yFdJ8mObn(field.Name, ResourceLookup.yFdJ8mObn(9386, ResourceLookup.Key2), StringComparer.pyn4R8oKsk))
             {
                 return true;
             }

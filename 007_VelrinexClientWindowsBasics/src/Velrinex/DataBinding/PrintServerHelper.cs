@@ -11,6 +11,8 @@ using System.Windows.Controls;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Database;
+using Velrinex.Client.Windows.Basics;
+using StringHolders;
 using LogLevel = Common.Logging.LogLevel;
 
 namespace Velrinex.DataBinding
@@ -54,19 +56,19 @@ namespace Velrinex.DataBinding
 
       IServerConnectorDataTable mainDT = dt;
 
-      if (mainDT.Columns != null)
+      if (mainDT.Fields != null)
       {
-        foreach (Database.cField mainField in mainDT.Columns.Values)
+        foreach (Database.cField mainField in mainDT.Fields.Values)
         {
           for (int i = 0; i < mainDT.RowCount; i++)
           {
-            if (mainField.DataType == Types.eFieldType.String || mainField.DataType == Types.eFieldType.Text)
+            if (mainField.Type == Types.eFieldType.Memo || mainField.Type == Types.eFieldType.Text)
             {
               // The check runs on the column's Value, which DoServerJob fills from the first row.
               // It is not run on each row's own cell.
-              if (mainField.Value.IndexOf("#" + Communication.cProperties.MarkerTranslateText + "(") >= 0 && mainDT.Columns.ContainsKey("_GUID"))
+              if (mainField.ValueString.IndexOf("#" + Communication.cProperties.MarkerTranslateText + "(") >= 0 && mainDT.Fields.ContainsKey("_GUID"))
               {
-                mainField.Value = TranslateTextMarkers(mainField.Value, mainDT, mainDT.RelatedPrintViewTableName, mainDT.Columns["_GUID"].Value);
+                mainField.Value = TranslateTextMarkers(mainField.ValueString, mainDT, mainDT.ObjectName, mainDT.Fields["_GUID"].ValueString);
                 // The translated value is written into row i. Columns are left as they are when no
                 // marker is present.
                 mainDT.Rows[i][mainField.Name] = mainField.Value;
@@ -112,11 +114,11 @@ namespace Velrinex.DataBinding
         if (propertyToTranslate == string.Empty)
           continue;
 
-        if (dt.Columns[propertyToTranslate] == null)
+        if (dt.Fields[propertyToTranslate] == null)
           continue;
 
         // The scan stops at the first marker that has no table prefix or names this table.
-        if (usedTable == string.Empty || usedTable == dt.RelatedPrintViewTableName)
+        if (usedTable == string.Empty || usedTable == dt.ObjectName)
           break;
       }
 
@@ -147,26 +149,26 @@ namespace Velrinex.DataBinding
 
       parameters.Add(new cProcessParameter { Name = "usedFields", Value = fieldNames });
 
-      string filter = new Json().Serialize(VelrinexJsonVersion.Version2, objectFilter);
+      string filter = new Json().GetFilterJSONDefinition(connector.ActiveJSONVersion, objectFilter);
       parameters.Add(new cProcessParameter { Name = "mainFilter", Value = filter });
 
       string documentFilter = Convert.ToString(this.MainDocumentFilter);
       parameters.Add(new cProcessParameter { Name = "mainDocumentFilter", Value = documentFilter });
 
-      string tableName = cTable.RelatedPrintViewTableName;
+      string tableName = cTable.ObjectName;
       parameters.Add(new cProcessParameter { Name = "mainDocumentObjectName", Value = this.MainDocumentObjectName });
       parameters.Add(new cProcessParameter { Name = "relatedTableName", Value = tableName });
 
       try
       {
-        var result = await connector.ExecuteServerProcess("cBase", "deleteUnusedPrintFields", parameters);
+        var result = await connector.DoObjectProcess("cBase", "deleteUnusedPrintFields", parameters);
         // An empty server reply keeps the table that was passed in, unchanged.
         if (string.IsNullOrEmpty(result))
           return cTable;
 
         cTable = new ServerConnectorDataTable(connector);
         var jsonElement = new JsonElement(result);
-        var fields = await connector.GetFields(tableName, false);
+        var fields = await connector.GetObjectFields(tableName, false);
 
         var tablefields = new cFields();
         // Only requested fields the server knows for this table are kept, in the order they were
@@ -179,17 +181,17 @@ namespace Velrinex.DataBinding
         // If none of the requested fields exist, all fields of the table are used so the rows can
         // still be converted.
         if (tablefields.Count == 0)
-          tablefields = await connector.GetFields(tableName, false);
+          tablefields = await connector.GetObjectFields(tableName, false);
 
-        jsonElement.ConvertToDataRows(connector.ActiveClient, tableName, tablefields, false);
-        cTable.SetData(jsonElement.Data);
-        cTable.Columns = tablefields;
+        jsonElement.CreateDataTable(connector.SessionGUID, tableName, tablefields, false);
+        cTable.Table = jsonElement.Table;
+        cTable.Fields = tablefields;
 
         // Column values come from the first row only. With no rows, the columns keep the values
         // they came with.
-        if (cTable.Data.Rows.Count > 0)
+        if (cTable.RowCount > 0)
         {
-          foreach (var column in cTable.Columns)
+          foreach (var column in cTable.Fields)
           {
             column.Value.Value = cTable.Rows[0][column.Key];
           }
@@ -199,14 +201,14 @@ namespace Velrinex.DataBinding
       }
       catch (Exception ex)
       {
-        Logger.LogException(this, ex, "DoServerJob");
+        this.LogError(ex, "DoServerJob");
         // A message containing "cBase" after its first character returns cTable with no message
         // box. This is the new table when the failure happens after it was created. Any other
         // error is shown to the user and yields null.
         if (ex.Message.IndexOf("cBase", StringComparison.Ordinal) > 0)
           return cTable;
 
-        Logger.LogExceptionAndExceptionMessageToMessageBox(ex, "PrintServerHelper", false, null, LogLevel.Error, "DoServerJob");
+        ClientMethods.ShowException(this, ex, "PrintServerHelper", false, LogLevel.Error, "DoServerJob");
         return null;
       }
     }

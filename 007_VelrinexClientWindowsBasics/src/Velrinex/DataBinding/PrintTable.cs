@@ -46,7 +46,7 @@ namespace Velrinex.DataBinding
             {
                 // Without a base table, the result has exactly one row, loaded directly from the
                 // server.
-                result.PrintRows.Add(await PrintRow.GetPrintrow(connector, tableName, provider, selectedFields));
+                result.PrintRows.Add(await PrintRow.GetPrintRow(connector, tableName, provider, selectedFields));
             }
             else
             {
@@ -54,7 +54,7 @@ namespace Velrinex.DataBinding
                 {
                     // Rows get the resolved selected fields, which may be derived from the used
                     // fields.
-                    PrintRow prow = await PrintRow.GetPrintrow(row, @base, tableName, provider, connector, result._usedFields, result._selectedFields.ToList());
+                    PrintRow prow = await PrintRow.GetPrintRow(row, @base, tableName, provider, connector, result._usedFields, result._selectedFields.ToList());
 
                     result.PrintRows.Add(prow);
                 }
@@ -127,7 +127,7 @@ namespace Velrinex.DataBinding
                     continue;
                 }
 
-                string name = _connector.GetTableRealName(s[i]);
+                string name = _connector.GetDatabaseObjectBaseName(s[i]);
                 if (name == ResourceLookup.GetString(2748) || name == ResourceLookup.GetString(2776))
                 {
                     loadChildren = true;
@@ -162,7 +162,7 @@ namespace Velrinex.DataBinding
             // direction marker, so a part shorter than two characters throws. A null description
             // also throws.
             List<Tuple<string, string>> tupleList = sortDescription.Split('\t', StringSplitOptions.None).Select(SortStringHelper).ToList();
-            PrintRows = SortExtensions.ApplySortExpressions(PrintRows, tupleList).ToList();
+            PrintRows = SortExtensions.ApplySortExpressions<PrintRow>(PrintRows, tupleList).ToList();
 
             // Parts ending in the descending marker map to one direction, and all other parts map
             // to the other.
@@ -208,7 +208,7 @@ namespace Velrinex.DataBinding
 
                 // Related rows are matched by comparing the string forms of the child field value
                 // and the relation value. ChieldField must name an existing column.
-                return PrintRows.Where(a => a[ChieldField].Value.ToString() == RelationValue.ToString()).ToList().ToList<ITableRow>();
+                return PrintRows.Where(a => a.GetColByName(ChieldField).Content.ToString() == RelationValue.ToString()).ToList().ToList<ITableRow>();
             }
         }
 
@@ -220,7 +220,7 @@ namespace Velrinex.DataBinding
         /// This call waits for the async load through the UI helper. Each access fetches a fresh
         /// row with no field selection.
         /// </summary>
-        public ITableRow SchemaRow => TaskExtension.ResultOnUi(PrintRow.GetPrintrow(_connector, _realName, _provider, null));
+        public ITableRow SchemaRow => TaskExtension.ResultOnUi(PrintRow.GetPrintRow(_connector, _realName, _provider, null));
 
         #endregion public ITableRow SchemaRow
 
@@ -237,8 +237,8 @@ namespace Velrinex.DataBinding
                     PrintRow firstRow = PrintRows[0];
                     // Only top-level columns of the first row are offered for sorting. Dotted
                     // names belong to nested tables.
-                    sortings.AddRange(firstRow._Columns.Where(c => !c.Field.Contains('.')).ToList().ConvertAll(SortingDescriptionASC));
-                    sortings.AddRange(firstRow._Columns.Where(c => !c.Field.Contains('.')).ToList().ConvertAll(SortingDescriptionDESC));
+                    sortings.AddRange(firstRow._Columns.Where(c => !c.ColumnName.Contains('.')).ToList().ConvertAll(SortingDescriptionASC));
+                    sortings.AddRange(firstRow._Columns.Where(c => !c.ColumnName.Contains('.')).ToList().ConvertAll(SortingDescriptionDESC));
                     return sortings.OrderBy(r => r).ToList().AsReadOnly();
                 }
 
@@ -272,7 +272,7 @@ namespace Velrinex.DataBinding
 
         #endregion public bool SupportsSorting
 
-        public new string TableName => base.TableName;
+        public new string TableName => base.ObjectName;
 
         #endregion Properties
 
@@ -320,7 +320,7 @@ namespace Velrinex.DataBinding
 
             // If the name is a grandchild alias, it is loaded through its own nested table, not as
             // a column here.
-            if (childs.Any(ct => ct.Value.Alias == childName))
+            if (childs.Any(ct => ct.Value.DatabaseObjectName == childName))
             {
                 return;
             }
@@ -333,18 +333,18 @@ namespace Velrinex.DataBinding
         }
 
         public static string SortingDescriptionASC(PrintColumn pf) =>
-            string.Format(ResourceLookup.GetString(1274), pf.Field);
+            string.Format(ResourceLookup.GetString(1274), pf.ColumnName);
 
         public static string SortingDescriptionDESC(PrintColumn pf) =>
-            string.Format(ResourceLookup.GetString(1288), pf.Field);
+            string.Format(ResourceLookup.GetString(1288), pf.ColumnName);
 
         private static void AddOrderField(string orderField, cFieldNames fieldNames, List<string> target)
         {
             cOrderBy orderBy = new();
-            orderBy.Fields.Add(new cOrderByField(orderField, true));
-            foreach (cOrderByField cof in orderBy.Fields.Where(obf => !fieldNames.Contains(obf.Key)))
+            orderBy.OrderByFields.Add(new cOrderByField(orderField, true));
+            foreach (cOrderByField cof in orderBy.OrderByFields.Where(obf => !fieldNames.Contains(obf.FieldName)))
             {
-                target.Add(cof.Key);
+                target.Add(cof.FieldName);
             }
         }
 
@@ -354,7 +354,7 @@ namespace Velrinex.DataBinding
 
         private async Task GetFields(IEnumerable<string> selFields, IEnumerable<string> selectedChildObjects, List<string> additionalFields = null)
         {
-            cChildDatabaseObjects childObjects = await _connector.GetChildObjectStructure(_realName);
+            cChildDatabaseObjects childObjects = await _connector.GetObjectChildDatabaseObjects(_realName);
             if (childObjects == null)
             {
                 return;
@@ -379,33 +379,33 @@ namespace Velrinex.DataBinding
             foreach (KeyValuePair<string, cChildDatabaseObject> a in selectedChildren)
             {
                 cChildDatabaseObject childObject = a.Value;
-                string prefixName = string.Concat(TableName, separator, childObject.Alias);
+                string prefixName = string.Concat(TableName, separator, childObject.DatabaseObjectName);
 
                 PrintTableRelation relation = new();
                 Dictionary<string, object> parameters = new() { { ResourceLookup.GetString(9784), TableName } };
                 relation.RelationName     = prefixName;
                 relation.ParentTableName  = TableName;
                 relation.ChildTableName   = prefixName;
-                relation.ParentColumnName = childObject.ParentField;
-                relation.ChildColumnName  = childObject.RootChildField;
+                relation.ParentColumnName = childObject.ParentFieldName;
+                relation.ChildColumnName  = childObject.LinkFieldName;
 
-                if (selectedFieldNames != null && !string.IsNullOrEmpty(childObject.ParentAlias))
+                if (selectedFieldNames != null && !string.IsNullOrEmpty(childObject.ParentFieldName))
                 {
                     // Nested tables qualify the parent field with the table name. The unqualified
                     // name is added so that the relation's parent column is loaded.
                     string parentField = _realName == TableName
-                                             ? childObject.ParentField
-                                             : string.Concat(TableName, separator, childObject.ParentField);
+                                             ? childObject.ParentFieldName
+                                             : string.Concat(TableName, separator, childObject.ParentFieldName);
                     if (!selectedFieldNames.Contains(parentField))
                     {
-                        selectedFieldNames.Add(childObject.ParentField);
+                        selectedFieldNames.Add(childObject.ParentFieldName);
                     }
                 }
 
-                if (selectedFieldNames != null && !string.IsNullOrEmpty(childObject.ChildField))
+                if (selectedFieldNames != null && !string.IsNullOrEmpty(childObject.LinkFieldName))
                 {
                     // The child link field is added so that relation rows can be matched.
-                    string childField = string.Concat(childObject.StructureName, separator, childObject.ChildField);
+                    string childField = string.Concat(childObject.Name, separator, childObject.LinkFieldName);
                     if (!selectedFieldNames.Contains(childField))
                     {
                         selectedFieldNames.Add(childField);
@@ -422,7 +422,7 @@ namespace Velrinex.DataBinding
                         continue;
                     }
 
-                    cChildDatabaseObjects grandChildObjects = await _connector.GetChildObjectStructure(childObject.Alias);
+                    cChildDatabaseObjects grandChildObjects = await _connector.GetObjectChildDatabaseObjects(childObject.DatabaseObjectName);
                     cFieldNames fieldNames = new();
                     // Each used field under this child is reduced to the name at position
                     // tableLevel + 1. Names that match a grandchild alias are not selected as
@@ -439,9 +439,9 @@ namespace Velrinex.DataBinding
                     cFilter filter      = new();
                     cFilter childFilter = new();
 
-                    if (_tableLevel == 1 && Connector.GetTableRealName(childObject.Alias) == ResourceLookup.GetString(2776))
+                    if (_tableLevel == 1 && Connector.GetDatabaseObjectBaseName(childObject.DatabaseObjectName) == ResourceLookup.GetString(2776))
                     {
-                        filter.Comparisons.Add(new cFilterComparison(ResourceLookup.GetString(9820), eFieldComparison.NotEquals, null));
+                        filter.Comparisons.Add(new cFilterComparison(ResourceLookup.GetString(9820), eFieldComparison.Unequal, null));
                         if (!fieldNames.Contains(ResourceLookup.GetString(9820)))
                         {
                             fieldNames.Add(ResourceLookup.GetString(9820));
@@ -451,7 +451,7 @@ namespace Velrinex.DataBinding
                     }
                     else
                     {
-                        string realTableName = Connector.GetTableRealName(childObject.Alias);
+                        string realTableName = Connector.GetDatabaseObjectBaseName(childObject.DatabaseObjectName);
                         if (realTableName == ResourceLookup.GetString(9852))
                         {
                             AddOrderField(ResourceLookup.GetString(2628), fieldNames, fieldNames);
@@ -460,21 +460,21 @@ namespace Velrinex.DataBinding
                         {
                             AddOrderField(ResourceLookup.GetString(9976), fieldNames, fieldNames);
                         }
-                        else if (childObject.Alias == ResourceLookup.GetString(10020))
+                        else if (childObject.DatabaseObjectName == ResourceLookup.GetString(10020))
                         {
-                            AddOrderField(ResourceLookup.GetString(10068), fieldNames, Fields);
+                            AddOrderField(ResourceLookup.GetString(10068), fieldNames, fieldNames);
                         }
                     }
 
                     // The first comparison is a fixed value, and each parent row adds one OR
                     // comparison on the root child field. The count therefore exceeds 1 exactly
                     // when the base table has rows, and only then is the bulk filter used.
-                    childFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, childObject.RootChildField, eFieldComparison.Equals,
+                    childFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, childObject.LinkFieldName, eFieldComparison.Equal,
                                                                       ResourceLookup.GetString(10080)));
-                    for (int i = 0; i < _base.Count; i++)
+                    for (int i = 0; i < _base.RowCount; i++)
                     {
-                        childFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, childObject.RootChildField, eFieldComparison.Equals,
-                                                                          _base.Rows[i][childObject.ParentField]));
+                        childFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, childObject.LinkFieldName, eFieldComparison.Equal,
+                                                                          _base.Rows[i][childObject.ParentFieldName]));
 
                         // The ContainsKey guards keep only the first parent row's values. Later
                         // rows add filter comparisons but no parameters.
@@ -485,12 +485,12 @@ namespace Velrinex.DataBinding
 
                         if (!parameters.ContainsKey(ResourceLookup.GetString(10182)))
                         {
-                            parameters.Add(ResourceLookup.GetString(10182), _base.Rows[i][childObject.ParentField]);
+                            parameters.Add(ResourceLookup.GetString(10182), _base.Rows[i][childObject.ParentFieldName]);
                         }
 
                         if (!parameters.ContainsKey(ResourceLookup.GetString(10206)))
                         {
-                            parameters.Add(ResourceLookup.GetString(10206), childObject.ParentField);
+                            parameters.Add(ResourceLookup.GetString(10206), childObject.ParentFieldName);
                         }
                     }
 
@@ -498,30 +498,30 @@ namespace Velrinex.DataBinding
                     // with it by AND. Otherwise the OR group is the whole filter.
                     if (filter.Comparisons.Count > 0)
                     {
-                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, childFilter));
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, childFilter));
                     }
                     else
                     {
                         filter = childFilter;
                     }
 
-                    ServerConnectorDataTable dataTable = new(Connector, childObject.Alias, fieldNames);
-                    dataTable.Parameters = parameters;
+                    ServerConnectorDataTable dataTable = new(Connector, childObject.DatabaseObjectName, fieldNames);
+                    dataTable.Attributes = parameters;
                     childTable = dataTable;
 
                     if (childFilter.Comparisons.Count > 1)
                     {
-                        childTable.UseBulkFilter = true;
+                        dataTable.UseBulkFilter = true;
                     }
 
-                    await childTable.LoadDataAsync(filter, null);
+                    await childTable.Open(filter, null);
 
-                    _provider.printServerHelper.RegisterTable(childTable);
+                    _provider.printServerHelper.LoadVariableValues(childTable);
                 }
 
                 // An empty child table gets one blank row. GetPrinttable then still creates one
                 // PrintRow for it, because it builds a row for each row of the base table.
-                if (childTable != null && childTable.Count == 0)
+                if (childTable != null && childTable.RowCount == 0)
                 {
                     childTable.Rows.Add(childTable.Table.NewRow());
                 }
@@ -536,7 +536,7 @@ namespace Velrinex.DataBinding
                 // This recursion builds the nested table one level deeper. The child's namespace
                 // adds the child key to this table's namespace with the separator, or uses the key
                 // alone at the root.
-                await GetPrinttable(_connector, prefixName, childObject.Alias, _provider, _tableLevel + 1, childTable, _usedFields, selectedFieldNames,
+                await GetPrinttable(_connector, prefixName, childObject.DatabaseObjectName, _provider, _tableLevel + 1, childTable, _usedFields, selectedFieldNames,
                                     selectedChildObjects,
                                     string.IsNullOrEmpty(_namespace) ? a.Key : string.Concat(_namespace, separator, a.Key));
 

@@ -24,7 +24,7 @@ internal static class SortExtensions
       // read the loop variable after the loop has moved on.
       int sortIndex = index;
       // First throws if a row has no column matching the name, ignoring case.
-      Func<PrintRow, object> func = item => (object) ((PrintColumn) System.Linq.Enumerable.First<ITableColumn>((IEnumerable<ITableColumn>) item.Columns, c => string.Equals(c.ColumnName, sortExpressions[sortIndex].Item1, StringComparison.InvariantCultureIgnoreCase))).Value;
+      Func<PrintRow, object> func = item => (object) ((PrintColumn) System.Linq.Enumerable.First<ITableColumn>((IEnumerable<ITableColumn>) item.Columns, c => string.Equals(c.ColumnName, sortExpressions[sortIndex].Item1, StringComparison.InvariantCultureIgnoreCase))).Content;
       // Only "asc" in any case sorts rising; every other value sorts falling. The first expression
       // orders the rows, and later ones break ties.
       first = !string.Equals(sortExpressions[sortIndex].Item2, "asc", StringComparison.InvariantCultureIgnoreCase) ? (sortIndex == 0 ? printRows.OrderByDescending<PrintRow, object>(func) : first?.ThenByDescending<PrintRow, object>(func)) : (sortIndex == 0 ? printRows.OrderBy<PrintRow, object>(func) : first?.ThenBy<PrintRow, object>(func));
