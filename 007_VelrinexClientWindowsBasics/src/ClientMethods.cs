@@ -424,7 +424,7 @@ namespace Velrinex.Client.Windows.Basics
                 Log.Error(typeof(ClientMethods), ex, "Website could not be opened.");
                 // A failure to open the address is logged and shown to the user, but never passed
                 // on to the caller.
-                ShowMessageBox(string.Format(ClientResources.Global__mgbOpenWebsiteError_Text, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                ShowMessageBox(Program.Localized("The website could not be opened: {0}", ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             }
         }
 
@@ -686,7 +686,7 @@ namespace Velrinex.Client.Windows.Basics
             phoneNumber = phoneNumber.Trim();
             if (phoneNumber.Length == 0)
             {
-                throw new Exception(string.Format(ClientResources.Global__ermsgWrongPhoneNumber_Text));
+                throw new Exception(Program.Localized("No phone number given."));
             }
 
             // An empty number is rejected before TAPI is called. The number is trimmed first, and
@@ -705,19 +705,19 @@ namespace Velrinex.Client.Windows.Basics
 
                 case -4: // TAPIERR_INVALDESTADDRESS
                     {
-                        message = ClientResources.Global__ermsgWrongPhoneNumber_Text;
+                        message = Program.Localized("The phone number is not valid.");
                         break;
                     }
 
                 case -3: // TAPIERR_REQUESTQUEUEFULL
                     {
-                        message = ClientResources.Global__ermsgCallCacheFull_Text;
+                        message = Program.Localized("Too many calls are waiting.");
                         break;
                     }
 
                 case -2: // TAPIERR_NOREQUESTRECIPIENT
                     {
-                        message = ClientResources.Global__ermsgCallManagerNotAvailable_Text;
+                        message = Program.Localized("No telephony program takes the call.");
                         break;
                     }
 

@@ -9,6 +9,14 @@ public static class ResourceLookup
 
     public static string yFdJ8mObn(int id, Func<int, string> key) => key(id);
 
+    public static readonly string string8868 = Key2(8868);
+
+    public static readonly string string11572 = Key2(11572);
+
+    public static readonly string string11618 = Key2(11618);
+
+    public static readonly string string11694 = Key2(11694);
+
     public static string GetString(int id) => Key2(id);
 
     public static string GetString(int id, Func<int, string> key) => key(id);

@@ -4,7 +4,7 @@ using System;
 
 namespace evrilix.Reporting
 {
-    public class LLException : Exception
+    public class LLException : ListLabelException
     {
         public LLException(int errorCode)
             : base($"The report engine returned error {errorCode}.")

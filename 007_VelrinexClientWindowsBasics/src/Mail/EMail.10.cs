@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
                 // account to format.
                 if (MailAdress.Length == 0)
                 {
-                    throw new Exception(ClientResources.Global__excNoEmailForUser_Text);
+                    throw new Exception(Program.Localized("The mail has no address."));
                 }
 
                 copyAddress = subject;
@@ -49,14 +49,14 @@ namespace Velrinex.Client.Windows.Basics.Mail
             }
             catch (Exception ex)
             {
-                Log.Debug(this, ex, ClientResources.Global__mgbSendMailError_Text +" ("+serverConnector.LoginData.Database+")");
+                Log.Debug(this, ex, Program.Localized("The mail could not be sent.") +" ("+serverConnector.LoginData.Database+")");
                 // The error is always logged, but it is shown to the user only when the caller
                 // asks for it.
                 if (showError)
                 {
                     string message;
                     if (MailAdress.Length != 0)
-                        message = string.Format(ClientResources.Global__mgbSendMailError_Text, MailAdress, ex.Message);
+                        message = Program.Localized("The mail to {0} could not be sent: {1}", MailAdress, ex.Message);
                     else
                         message = ex.Message;
                     ClientMethods.ShowMessageBox(message, 

@@ -74,7 +74,7 @@ public partial class EMail
         catch (Exception ex)
         {
             this.LogError(ex, "EMail-Versand");
-            ClientMethods.ShowMessageBox(ClientResources.Global__mgbErrorWhileSavingEmail_Text + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            ClientMethods.ShowMessageBox(Program.Localized("The mail could not be filed: ") + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
         }
     }
 }

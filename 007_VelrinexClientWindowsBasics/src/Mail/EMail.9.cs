@@ -90,7 +90,7 @@ public partial class EMail
             // Errors while saving the file or the record are logged and shown to the user, and
             // never thrown to the caller.
             this.LogError( e, ResourceLookup.GetString( 10724, ResourceLookup.Key2 ) );
-            ClientMethods.ShowMessageBox( string.Concat( ClientResources.Global__mgbErrorSaveDocument_Text, e.Message ),
+            ClientMethods.ShowMessageBox( string.Concat( Program.Localized("The mail could not be stored as a document: "), e.Message ),
                                    DialogButtons.Ok, null, MessageBoxImage.None,
                                    null, null, null, null, null, false );
         }

@@ -1,4 +1,5 @@
 using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using evrilix.Reporting;
@@ -17,9 +18,9 @@ namespace Velrinex.Client.Windows.Basics.Printing
         /// </summary>
         public async Task<bool> ExportPdfBI(string objectName, string guid, bool bLabel, IServerConnectorDataTable table, IEnumerable<Tuple<string, string>> dashBoardVariables, cFields cFields, string pdfFilename, bool encryptFile, bool PrintPreview)
         {
-            string labelFile = GetLabelFileName(objectName, guid, bLabel);
+            string labelFile = GetDefaultDesignFileNameWithCheck(objectName, guid, bLabel);
 
-            DataTableProvider dataTableProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, table, $"k_{guid}", false, null, dashBoardVariables)
+            DataTableProvider dataTableProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, table, ListLabelStoredDesigns.StoredDesigns.Item(guid), false, null, dashBoardVariables)
             {
                 ForLable = bLabel
             };
@@ -28,7 +29,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
             EventListLabelGetAdditionalFields additionalFields = new EventListLabelGetAdditionalFields(objectName, bLabel, true, databaseFields);
             // The server event fills databaseFields. It has to finish before the loop below reads
             // the collection.
-            await serverConnector.RunEventAsync(this, additionalFields, "GetAdditionalFields");
+            await serverConnector.DoPluginEvent(this, additionalFields, "GetAdditionalFields");
 
             foreach (KeyValuePair<string, cField> field in databaseFields)
             {
@@ -50,16 +51,15 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     }
 
                     string qualifiedName = objectName + "." + field.Key;
-                    switch (field.Value.FieldType)
+                    switch (field.Value.Type)
                     {
-                        case Types.eFieldType.Bool:
+                        case Types.eFieldType.Boolean:
                             // Bool gets false under the bare key but 0 under the qualified name.
                             ListLabel2.Variables.Add(field.Key, false);
                             ListLabel2.Variables.Add(qualifiedName, 0);
                             break;
-                        case Types.eFieldType.INT32:
-                        case Types.eFieldType.UInt32:
-                        case Types.eFieldType.Amount:
+                        case Types.eFieldType.Integer:
+                        case Types.eFieldType.Double:
                             ListLabel2.Variables.Add(field.Key, 0);
                             ListLabel2.Variables.Add(qualifiedName, 0);
                             break;
@@ -81,27 +81,27 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     ShowResult = PrintPreview
                 };
 
-                string title = serverConnector.GetObjectCaption(objectName);
+                string title = serverConnector.GetDatabaseObjectCaptionSingular(objectName);
 
                 // Quiet export, so no export dialogs are shown.
-                ListLabel2.ExportOptions.Add(LlExportOption.ExportQuiet, "1");
-                ListLabel2.ExportOptions.Add(LlExportOption.PdfAuthor, "Example Author");
-                ListLabel2.ExportOptions.Add(LlExportOption.PdfTitle, title);
+                ListLabel2.ExportOptions.SetOption(LlExportOption.ExportQuiet, "1");
+                ListLabel2.ExportOptions.SetOption(LlExportOption.PdfAuthor, "Example Author");
+                ListLabel2.ExportOptions.SetOption(LlExportOption.PdfTitle, title);
 
                 if (encryptFile)
                 {
                     // The encrypted PDF allows printing and copying but not changing.
-                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionFile, "1");
-                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionEnablePrinting, "1");
-                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionEnableChanging, "0");
-                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionEnableCopying, "1");
+                    ListLabel2.ExportOptions.SetOption(LlExportOption.PdfEncryptionFile, "1");
+                    ListLabel2.ExportOptions.SetOption(LlExportOption.PdfEncryptionEnablePrinting, "1");
+                    ListLabel2.ExportOptions.SetOption(LlExportOption.PdfEncryptionEnableChanging, "0");
+                    ListLabel2.ExportOptions.SetOption(LlExportOption.PdfEncryptionEnableCopying, "1");
                 }
 
                 ListLabel2.Export(export);
             }
             catch (ListLabelException ex)
             {
-                LogError(ex, "Error import data in Velrinex.Client.Windows.Basics.Printing.VelrinexListLabel.Load");
+                this.LogError(ex, "Error import data in Velrinex.Client.Windows.Basics.Printing.VelrinexListLabel.Load");
                 return false;
             }
 
@@ -113,20 +113,19 @@ namespace Velrinex.Client.Windows.Basics.Printing
         /// </summary>
         private void AddFieldVariable(KeyValuePair<string, cField> field)
         {
-            switch (field.Value.FieldType)
+            switch (field.Value.Type)
             {
-                case Types.eFieldType.Bool:
-                    ListLabel2.Variables.Add(field.Key, field.Value.BoolValue);
+                case Types.eFieldType.Boolean:
+                    ListLabel2.Variables.Add(field.Key, field.Value.ValueBool);
                     break;
-                case Types.eFieldType.String:
+                case Types.eFieldType.Text:
                     ListLabel2.Variables.Add(field.Key, field.Value.Value);
                     break;
-                case Types.eFieldType.INT32:
-                case Types.eFieldType.UInt32:
-                    ListLabel2.Variables.Add(field.Key, field.Value.IntValue);
+                case Types.eFieldType.Integer:
+                    ListLabel2.Variables.Add(field.Key, field.Value.ValueInt);
                     break;
-                case Types.eFieldType.Amount:
-                    ListLabel2.Variables.Add(field.Key, field.Value.DecimalValue);
+                case Types.eFieldType.Double:
+                    ListLabel2.Variables.Add(field.Key, field.Value.ValueDouble);
                     break;
                 default:
                     ListLabel2.Variables.Add(field.Key, field.Value.Value);

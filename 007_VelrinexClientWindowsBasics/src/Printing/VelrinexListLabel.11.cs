@@ -1,4 +1,5 @@
 using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using evrilix.Reporting;
@@ -30,7 +31,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 				this.waitingDialog = new WaitingDialog();
 				this.waitingDialog.Show();
 
-				string reportPath = GetProjectFileName(objectName, printDesignGuid, bLabel);
+				string reportPath = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, bLabel);
 
 				cFilter filter = new cFilter();
 				if (listUniqueFieldValues.Count > 0)
@@ -39,32 +40,32 @@ namespace Velrinex.Client.Windows.Basics.Printing
 					{
 						// Only the first entry of each UniqueFieldValues becomes a filter term;
 						// all terms are ANDed, so an empty list exports every record.
-						filter.Add(new cFilterComparison(eFieldConjunction.And, ufv[0].FieldName, eFieldComparison.EqualTo, ufv[0].FieldValue));
+						filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, ufv[0].FieldName, eFieldComparison.Equal, ufv[0].Value));
 					}
 				}
 
 				DataTableProvider dataProvider = new DataTableProvider(objectName,
 					this.serverConnector, this.ListLabel2,
 					filter,
-					GD.SyncToSaleProTemplate.GetProcedure(printDesignGuid),
+					ListLabelStoredDesigns.StoredDesigns.Item(printDesignGuid),
 					false, orderBy, dashBoardVariables);
 				dataProvider.ForLable = bLabel;
 
 				// Data must be loaded before the binding is set, so the export sees the filtered
 				// records.
-				await dataProvider.LoadAsync();
+				await dataProvider.Init();
 
 				cFields fields = new cFields();
 				EventListLabelGetAdditionalFields listLabelsGetFields = new EventListLabelGetAdditionalFields(objectName, bLabel, true, fields);
 
 				// register additional fields in additional table
-				await this.serverConnector.RaiseEventAsync(this, listLabelsGetFields, "LL_GET_ADDITIONAL_FIELDS");
+				await this.serverConnector.DoPluginEvent(this, listLabelsGetFields, "LL_GET_ADDITIONAL_FIELDS");
 
 				// Fields supplied by event handlers are added before the binding so the layout can
 				// reference them.
 				foreach (KeyValuePair<string, cField> field in fields)
 				{
-					AddAdditionalField(field);
+					AddFieldVariable(field);
 				}
 
 				this.ListLabel2.SetDataBinding(dataProvider, objectName);
@@ -78,11 +79,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
 			}
 			catch (Exception ex)
 			{
-				this.LL_CatchException(ex, "LL_PRINT");
+				this.LogError(ex, "LL_PRINT");
 				if (!(ex is LL_User_Aborted_Exception))
 				{
-					string message = string.Format(ExportErrorText, ex.Message);
-					this.LogException(ex, message, false, LogLevel.Error, "LL_PRINT");
+					string message = Program.Localized("The report could not be made: {0}", ex.Message);
+					ClientMethods.ShowException(this, ex, message, false, LogLevel.Error, "LL_PRINT");
 				}
 				return false;
 			}
@@ -90,7 +91,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 			{
 				// Runs on success and failure alike, so the waiting dialog is always asked to
 				// close.
-				this.waitingDialog?.RequestStop();
+				this.waitingDialog?.Close();
 			}
 
 			return true;
@@ -98,7 +99,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
 		public async Task<string> PrintToString(string objectName, string printDesignGuid, System.Collections.Generic.List<UniqueFieldValues> listUniqueFieldValues, cOrderBy orderBy, bool showResult, string pdfFilename, bool bLabel)
 		{
-			return await PrintToString(objectName, printDesignGuid, listUniqueFieldValues, orderBy, showResult, pdfFilename, bLabel, null);
+			return await ExportXPS(objectName, printDesignGuid, listUniqueFieldValues, orderBy, showResult, pdfFilename, bLabel, null);
 		}
 	}
 

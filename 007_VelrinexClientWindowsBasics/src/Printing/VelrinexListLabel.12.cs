@@ -50,7 +50,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 waitingDialog = new LoadingControl.WaitingDialog();
                 waitingDialog.Show();
 
-                string result = getPDFFileName(objectName, printDesignGuid, bLabel);
+                string result = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, bLabel);
 
                 cFilter filter = new cFilter();
 
@@ -63,9 +63,9 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         // Only the first entry of each UniqueFieldValues is used; further
                         // field/value pairs in the same entry are ignored.
                         filter.Comparisons.Add(new cFilterComparison(
-                            eFieldConjunction.And,
-                            uniqueFieldValue[0].Field,
-                            eFieldComparison.Unspecified,
+                            eFieldConjunction.AND,
+                            uniqueFieldValue[0].FieldName,
+                            eFieldComparison.Equal,
                             uniqueFieldValue[0].Value));
                     }
                 }
@@ -73,11 +73,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 // sometimes the nested grids throws errors that the printing comes null pointer exceptions
                 // therefore we try to preload the details before we call the print command
                 DataTableProvider dataTableProvider = new DataTableProvider(objectName, serverConnector, ListLabel2,
-                    filter, PrintDesignSettings.Instance.GetSettings(printDesignGuid),
+                    filter, ListLabelStoredDesigns.StoredDesigns.Item(printDesignGuid),
                     false, orderBy, dashBoardVariables);
                 // Must be set before PreloadAsync so the preload runs in label mode.
                 dataTableProvider.ForLable = bLabel;
-                await dataTableProvider.PreloadAsync();
+                await dataTableProvider.Init();
 
                 cFields additionalFields = new cFields();
                 EventListLabelGetAdditionalFields eventListLabelGetAdditionalFields =
@@ -85,12 +85,12 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 // The handler fills additionalFields in place; they are read only after this await
                 // returns.
-                await serverConnector.InvokeEventAndWaitAsync(this, eventListLabelGetAdditionalFields,
-                    Strings.PRINT_WAITING_TEXT);
+                await serverConnector.DoPluginEvent(this, eventListLabelGetAdditionalFields,
+                    "GetAdditionalFields");
 
                 foreach (KeyValuePair<string, cField> additionalField in additionalFields)
                 {
-                    AddAdditionalField(additionalField);
+                    AddFieldVariable(additionalField);
                 }
 
                 // Binding happens after preload and additional fields, so the export sees the
@@ -107,11 +107,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
             }
             catch (Exception ex)
             {
-                LoggingHelper.LogException(this, ex, Strings.ERROR_OCCURRED+": " + ex.Message);
+                this.LogError(ex, Program.Localized("An error occurred") + ": " + ex.Message);
                 // A user abort is still logged as an exception, but only other errors also get the
                 // error-level message.
                 if (!(ex is LL_User_Aborted_Exception))
-                    LoggingHelper.LogMessage(this, ex, "message " + ex.Message, false, LogLevel.Error, Strings.ERROR_OCCURRED + ": " + ex.Message);
+                    ClientMethods.ShowException(this, ex, "message " + ex.Message, false, LogLevel.Error, Program.Localized("An error occurred") + ": " + ex.Message);
 
                 // Any failure gives an empty string instead of a file name; callers must check for
                 // it.
@@ -121,7 +121,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
             {
                 // The waiting dialog is closed on success and on failure alike.
                 if (waitingDialog != null)
-                    waitingDialog.Dispose();
+                    waitingDialog.Close();
             }
 
             return pdfFilename;

@@ -1,4 +1,5 @@
 using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime;
@@ -41,10 +42,10 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         // Only the first value of each UniqueFieldValues entry becomes a
                         // condition, and all conditions are joined with And; an empty list leaves
                         // the filter empty.
-                        filter.Add(new cFilterComparison(eFieldConjunction.And, item[0].FieldId, eFieldComparison.IsEqualTo, item[0].Value));
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, item[0].FieldName, eFieldComparison.Equal, item[0].Value));
                     }
                 }
-                var dataTableProvider = DataTableProvider.IncomeDueDateList(objectName, serverConnector, ListLabel2, filter, CO.Meta.GetPrintFields(printDesignGuid), false, orderBy, dashBoardVariables, null, null);
+                var dataTableProvider = DataTableProvider.CreateDataTableProvider(objectName, serverConnector, ListLabel2, filter, ListLabelStoredDesigns.StoredDesigns.Item(printDesignGuid), false, orderBy, dashBoardVariables, null, null);
                 dataTableProvider.ForLable = bLabel;
 
                 if (additionalVariables != null)
@@ -61,10 +62,10 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 var additionalFieldsArgs = new EventListLabelGetAdditionalFields(objectName, bLabel, true, additionalFields);
                 // Plugins fill additionalFields through this event, so it must be awaited before
                 // the fields are added and the data binding is set.
-                await serverConnector.RaiseEventAsync(this, additionalFieldsArgs, "GetAdditionalFields");
+                await serverConnector.DoPluginEvent(this, additionalFieldsArgs, "GetAdditionalFields");
                 foreach (var field in additionalFields)
                 {
-                    AddAdditionalField(field);
+                    AddFieldVariable(field);
                 }
 
                 ListLabel2.SetDataBinding(dataTableProvider, objectName);
@@ -76,12 +77,12 @@ namespace Velrinex.Client.Windows.Basics.Printing
             }
             catch (Exception ex)
             {
-                LogError(ex, $"Error in {nameof(VelrinexListLabel)}.{nameof(ListLabelPrintToPDF)}");
+                this.LogError(ex, $"Error in {nameof(VelrinexListLabel)}.{nameof(ListLabelPrintToPDF)}");
                 // A user abort is still logged but shows no error message.
                 if (!(ex is LL_User_Aborted_Exception))
                 {
-                    var errorMessage = string.Format(ErrorMessageFormat, ex.Message);
-                    ShowErrorMessage(ex, errorMessage, false, LogLevel.Error, $"Error in {nameof(VelrinexListLabel)}.{nameof(ListLabelPrintToPDF)}");
+                    var errorMessage = Program.Localized("The report could not be made: {0}", ex.Message);
+                    ClientMethods.ShowException(this, ex, errorMessage, false, LogLevel.Error, $"Error in {nameof(VelrinexListLabel)}.{nameof(ListLabelPrintToPDF)}");
                 }
                 return string.Empty;
             }
@@ -99,11 +100,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
         public async Task<string> ListLabelPrintToPDF(string objectName, string guid, bool bLabel, List<UniqueFieldValues> listUniqueFieldValues, cOrderBy cOrderBy, bool isPreview, IEnumerable<Tuple<string, string>> dashBoardVariables)
         {
             string result;
-            var pdfFilename = GetExportFileName(objectName);
+            var pdfFilename = ClientMethods.GetVelrinexTempFileName(objectName);
             // The ".pdf" extension is appended before the name is made unique, so the uniqueness
             // check applies to the final file name.
-            pdfFilename = MakeUniqueFileName(pdfFilename + ".pdf");
-            result = await ListLabelPrintToPDF(objectName, guid, listUniqueFieldValues, cOrderBy, isPreview, pdfFilename, bLabel, dashBoardVariables);
+            pdfFilename = ClientMethods.GetVelrinexTempFileName(pdfFilename + ".pdf");
+            result = await ListLabelPrintToPDF(objectName, guid, bLabel, listUniqueFieldValues, cOrderBy, isPreview, pdfFilename, dashBoardVariables);
 
             return result;
         }

@@ -1,4 +1,5 @@
 using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.ServerConnector;
@@ -16,13 +17,13 @@ public partial class VelrinexListLabel: IDisposable
     /// </summary>
     public async Task<string> PrintListAsync(string objectName, string guid, List<UniqueFieldValues> listUniqueFieldValues, cOrderBy cOrderBy, bool p, bool filter, bool bLabel = false, Dictionary<string, object> additionalVariables = null, IEnumerable<Tuple<string, string>> dashBoardVariables = null)
     {
-        string lst = GetLSTName(objectName);
+        string lst = GetDefaultDesignFileName(objectName, guid, bLabel);
         // GetLSTPath receives the layout name with a trailing dot appended.
-        lst = UtilityGlobalList.GetLSTPath(lst + ".");
+        lst = GetDefaultDesignFileNameWithCheck(objectName, guid, bLabel);
 
         // Passing the path string here selects the overload that takes a layout path instead of a
         // flag.
-        return await PrintListAsync(objectName, guid, listUniqueFieldValues, cOrderBy, p, lst, bLabel, additionalVariables, dashBoardVariables);
+        return await ExportXPS(objectName, guid, listUniqueFieldValues, cOrderBy, p, lst, bLabel, additionalVariables, dashBoardVariables);
     }
 
     /// <summary>
@@ -30,6 +31,6 @@ public partial class VelrinexListLabel: IDisposable
     /// </summary>
     public async Task<string> PrintList3Async(string objectName, string guid, ServerConnectorDataTable table, bool p, bool encryptFile, bool bLabel = false, cFields cFields = null, Dictionary<string, object> additionalVariables = null)
     {
-        return await PrintDataTableAsync(objectName, guid, table, p, encryptFile, bLabel, cFields, additionalVariables);
+        return await ExportXPSBI(objectName, guid, table, p, encryptFile, bLabel, cFields, additionalVariables);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -26,11 +27,11 @@ namespace Velrinex.Client.Windows.Basics.Printing {
 
             try {
                 // create report
-                fileName = objectName + "_" + guid + (bLabel ? Constants.cLABEL_EXTENSION : Constants.cREPORT_EXTENSION);
-                string exportName = GetExportName(objectName);
+                fileName = GetDefaultDesignFileNameWithCheck(objectName, guid, bLabel);
+                string exportName = serverConnector.GetDatabaseObjectCaptionSingular(objectName);
                 if (exportName == string.Empty)
                     exportName = objectName;
-                name = FileHelper.GetTempFilePath(exportName + "");
+                name = ClientMethods.GetVelrinexTempFileName(exportName + "");
 
                 // show waitingdialog
                 waitingDialog = new WaitingDialog();
@@ -38,10 +39,10 @@ namespace Velrinex.Client.Windows.Basics.Printing {
 
                 // If the layout uses any aliased identifier, the object name is cleared so the
                 // data source and binding below run without the object prefix.
-                if (ListLabel2.ListLabel.GetUsedIdentifiers(fileName).Any(identifier => IsAliasedIdentifier(identifier)))
+                if (ListLabel2.Core.LlGetUsedIdentifiers(fileName).Any(identifier => identifier.StartsWith(objectName + ".", StringComparison.Ordinal)))
                     objectName = "";
 
-                DataTableProvider ldsc = new(objectName, serverConnector, ListLabel2, table, Path.Combine(Path.GetTempPath(), guid), false, null, dashBoardVariables);
+                DataTableProvider ldsc = new(objectName, serverConnector, ListLabel2, table, ListLabelStoredDesigns.StoredDesigns.Item(guid), false, null, dashBoardVariables);
                 ldsc.ForLable = bLabel;
 
                 // set dynamic variables
@@ -49,7 +50,7 @@ namespace Velrinex.Client.Windows.Basics.Printing {
                     // Extra variables get a leading underscore, so the key "Total" becomes
                     // "_Total".
                     foreach (KeyValuePair<string, object> vpair in additionalVariables)
-                        ListLabel2.ListLabel.Variables.Add("_" + vpair.Key, vpair.Value);
+                        ListLabel2.Variables.Add("_" + vpair.Key, vpair.Value);
                 }
 
                 // Get additional fields
@@ -57,9 +58,9 @@ namespace Velrinex.Client.Windows.Basics.Printing {
                 EventListLabelGetAdditionalFields eventGetAdditionalFields = new EventListLabelGetAdditionalFields(objectName, bLabel, true, additionalFields);
                 // The server fills additionalFields during this event; they are set before the
                 // caller's fields, so the caller's values are added after them.
-                await serverConnector.SendEventAsync(this, eventGetAdditionalFields, $"ListLabelsUtils.rao.SendEventAsync({nameof(EventListLabelGetAdditionalFields)})");
+                await serverConnector.DoPluginEvent(this, eventGetAdditionalFields, $"ListLabelsUtils.rao.SendEventAsync({nameof(EventListLabelGetAdditionalFields)})");
                 foreach (KeyValuePair<string, cField> additionalField in additionalFields)
-                    SetFieldVariable(additionalField);
+                    AddFieldVariable(additionalField);
 
                 // set variables
                 if (cFields != null && cFields.Count > 0) {
@@ -67,28 +68,28 @@ namespace Velrinex.Client.Windows.Basics.Printing {
                         // Fields with a value go through SetFieldVariable; fields without one
                         // still get declared so the layout finds every variable, both bare and
                         // prefixed with the object name.
-                        if (field.Value.CurrentValue != null) {
-                            SetFieldVariable(field);
+                        if (field.Value.Value != null) {
+                            AddFieldVariable(field);
                             continue;
                         }
 
-                        eFieldType eFieldType = field.Value.FieldType;
+                        eFieldType eFieldType = field.Value.Type;
                         switch (eFieldType) {
-                            case eFieldType.Bool:
-                                ListLabel2.ListLabel.Variables.Add(field.Key, false);
+                            case eFieldType.Boolean:
+                                ListLabel2.Variables.Add(field.Key, false);
                                 // The prefixed bool variable is declared as 0, not false, unlike
                                 // the bare one.
-                                ListLabel2.ListLabel.Variables.Add(objectName + "_" + field.Key, 0);
+                                ListLabel2.Variables.Add(objectName + "_" + field.Key, 0);
                                 break;
-                            case eFieldType.Int:
+                            case eFieldType.Integer:
                             case eFieldType.Double:
                             case eFieldType.DateTime:
-                                ListLabel2.ListLabel.Variables.Add(field.Key, 0);
-                                ListLabel2.ListLabel.Variables.Add(objectName + "_" + field.Key, 0);
+                                ListLabel2.Variables.Add(field.Key, 0);
+                                ListLabel2.Variables.Add(objectName + "_" + field.Key, 0);
                                 break;
                             default:
-                                ListLabel2.ListLabel.Variables.Add(field.Key, string.Empty);
-                                ListLabel2.ListLabel.Variables.Add(objectName + "_" + field.Key, string.Empty);
+                                ListLabel2.Variables.Add(field.Key, string.Empty);
+                                ListLabel2.Variables.Add(objectName + "_" + field.Key, string.Empty);
                                 break;
                         }
                     }
@@ -103,11 +104,11 @@ namespace Velrinex.Client.Windows.Basics.Printing {
                 ec.ShowResult = false;
                 ListLabel2.Export(ec);
             } catch (Exception ex) {
-                this.LogException(ex, "Fehler beim Erstellen des Reports");
+                this.LogError(ex, "Fehler beim Erstellen des Reports");
                 // A user abort is only logged; the user sees no error for it.
                 if (!(ex is LL_User_Aborted_Exception)) {
-                    string message = string.Format(Texts.ErrorCreatingReport, ex.Message);
-                    this.ShowException(ex, message, false, LogLevel.Error, "Fehler beim Erstellen des Reports");
+                    string message = Program.Localized("The report could not be made: {0}", ex.Message);
+                    ClientMethods.ShowException(this, ex, message, false, LogLevel.Error, "Fehler beim Erstellen des Reports");
                 }
                 return string.Empty;
             } finally {

@@ -1,4 +1,5 @@
 using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections.Generic;
 using System.Drawing.Printing;
 using System.Threading.Tasks;
@@ -16,7 +17,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
         public async Task<string> PrintInvoice(string objectName, string guid, Velrinex.Client.Common.ServerConnector.ServerConnectorDataTable table,
           bool p, bool encryptFile, bool bLabel, cFields cFields)
         {
-            return await PrintInvoice(objectName, guid, table, p, encryptFile, bLabel, cFields, null, null);
+            return await ExportXPSBI(objectName, guid, table, p, encryptFile, bLabel, cFields, null, null);
         }
 
         public async Task<string> PrintInvoice(string objectName, string guid, Velrinex.Client.Common.ServerConnector.ServerConnectorDataTable table,
@@ -24,7 +25,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
         {
             // The argument before dashBoardVariables is always null here; only the dashboard
             // values are forwarded.
-            return await PrintInvoice(objectName, guid, table, p, encryptFile, bLabel, cFields, null, dashBoardVariables);
+            return await ExportXPSBI(objectName, guid, table, p, encryptFile, bLabel, cFields, null, dashBoardVariables);
         }
 
         /// <summary>
@@ -35,7 +36,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
           bool bFirst, bool bLabel, bool showPrinterDialog, PrinterSettings printerSettings, PageSettings pageSettings,
           cFields additionalFields, IEnumerable<System.Tuple<string, string>> dashBoardVariables)
         {
-            await PrintListLabel(objectName, printDesignGuid, null, filter, orderBy, bFirst, bLabel, showPrinterDialog, printerSettings, pageSettings, additionalFields, dashBoardVariables);
+            await Print(objectName, printDesignGuid, null, filter, orderBy, bFirst, bLabel, showPrinterDialog, printerSettings, pageSettings, additionalFields, dashBoardVariables);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections.Generic;
 using System.Drawing.Printing;
 using System.IO;
@@ -28,28 +29,28 @@ namespace Velrinex.Client.Windows.Basics.Printing
 		{
 			this.waitingDialog = new WaitingDialog();
 			this.waitingDialog.Show();
-			string pathDataFile = VelrinexReportResolver.GetDataFile(objectName, printDesignGuid, bLabel);
-			string printTitle = this.GetPrintTitle(objectName);
-			string tempPath = PrintTempFolder.Instance.GetPath(null);
+			string pathDataFile = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, bLabel);
+			string printTitle = serverConnector.GetDatabaseObjectCaptionSingular(objectName);
+			string tempPath = ClientMethods.GetVelrinexTempDirectory();
 
 			var dataTableProvider = new DataTableProvider(
 				objectName, this.serverConnector, this.ListLabel2, table,
-				VelrinexReportResolver.Instance.GetVariablesFile(printDesignGuid),
-				false,
-				dashBoardVariables: dashBoardVariables);
+				ListLabelStoredDesigns.StoredDesigns.Item(printDesignGuid),
+				false, null,
+				selectedDashboardVariables: dashBoardVariables);
 			dataTableProvider.ForLable = bLabel;
 
 			var getAdditionalFields = new EventListLabelGetAdditionalFields(objectName, true, true, additionalFields);
 			// Plugins handle this event and can add entries to additionalFields before they are
 			// registered below.
-			await this.serverConnector.RaiseEventAsync(this, getAdditionalFields, ResourceLookup.Key2(11618));
+			await this.serverConnector.DoPluginEvent(this, getAdditionalFields, ResourceLookup.Key2(11618));
 
 			// A null additionalFields means no extra fields are added.
 			if (additionalFields != null)
 			{
 				foreach (KeyValuePair<string, cField> additionalField in additionalFields)
 				{
-					this.AddAdditionalField(additionalField);
+					this.AddFieldVariable(additionalField);
 				}
 			}
 
@@ -80,8 +81,8 @@ namespace Velrinex.Client.Windows.Basics.Printing
 				// A user cancel is still logged but shows no error message.
 				if (!(ex is LL_User_Aborted_Exception))
 				{
-					string msgPrintError = string.Format(ListLabelTexts.PrintingFailed, ex.Message);
-					this.ShowError(ex, msgPrintError, false, (global::Common.Logging.LogLevel)16, "CreateReport");
+					string msgPrintError = Program.Localized("The report could not be made: {0}", ex.Message);
+					ClientMethods.ShowException(this, ex, msgPrintError, false, (global::Common.Logging.LogLevel)16, "CreateReport");
 				}
 			}
             finally
@@ -102,7 +103,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 			cFields additionalFields, Dictionary<string, object> additionalVariables)
 		{
 			// Forwards to the overload that takes one more argument, passing null for it.
-			await this.PrintAsync(objectName, printDesignGuid, listUniqueFieldValues, filter, orderBy, bFirst, bLabel,
+			await this.Print(objectName, printDesignGuid, listUniqueFieldValues, filter, orderBy, bFirst, bLabel,
 				showPrinterDialog, printerSettings, pageSettings, additionalFields, additionalVariables, null);
 		}
 		#endregion Methods

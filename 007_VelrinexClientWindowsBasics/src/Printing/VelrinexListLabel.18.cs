@@ -43,37 +43,37 @@ public partial class VelrinexListLabel : IDisposable
             waitingDialog = new WaitingDialog();
             waitingDialog.Show();
 
-            string bookMarkName = DesignManager.GetPrintDesignName(objectName, printDesignGuid, bLabel);
+            string bookMarkName = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, bLabel);
 
-            string objectDescription = GetDescription(objectName);
+            string objectDescription = serverConnector.GetDatabaseObjectCaptionSingular(objectName);
 
             cFilter filter = new cFilter();
             // Each entry adds one equality comparison ANDed with the rest, built only from its
             // first field/value pair; a null or empty list leaves the filter without comparisons.
             if (listUniqueFieldValues?.Count > 0)
                 foreach (UniqueFieldValues uniqueFieldValues in listUniqueFieldValues)
-                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, uniqueFieldValues[0].FieldName, eFieldComparison.Equal, uniqueFieldValues[0].Value));
+                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, uniqueFieldValues[0].FieldName, eFieldComparison.Equal, uniqueFieldValues[0].Value));
 
-            string tempPath = ClientPaths.Current.GetTempPath(null);
+            string tempPath = ClientMethods.GetVelrinexTempDirectory();
 
-            DataTableProvider dataTableProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, filter, DesignManager.Instance.GetPrintDesign(printDesignGuid), false, orderBy, dashBoardVariables)
+            DataTableProvider dataTableProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, filter, ListLabelStoredDesigns.StoredDesigns.Item(printDesignGuid), false, orderBy, dashBoardVariables)
             {
                 ForLable = bLabel
             };
-            await dataTableProvider.LoadAsync();
+            await dataTableProvider.Init();
 
             // Extensions get the chance to add entries to additionalFields before the loop below
             // reads them, so this call must stay ahead of that loop.
             EventListLabelGetAdditionalFields additionalFieldsEvent = new EventListLabelGetAdditionalFields(objectName, true, true, additionalFields);
-            await serverConnector.FireEventAsync(this, additionalFieldsEvent, "");
+            await serverConnector.DoPluginEvent(this, additionalFieldsEvent, "");
 
             if (additionalVariables != null)
                 foreach (KeyValuePair<string, object> keyValuePair in additionalVariables)
-                    ListLabel2.Core.Variables.Add($"Info_{keyValuePair.Key}", keyValuePair.Value);
+                    ListLabel2.Variables.Add($"Info_{keyValuePair.Key}", keyValuePair.Value);
 
             if (additionalFields != null)
                 foreach (KeyValuePair<string, cField> field in additionalFields)
-                    AddField(field);
+                    AddFieldVariable(field);
 
             // Binding comes after all fields and variables are registered so the engine sees them
             // during printing.
@@ -118,11 +118,11 @@ public partial class VelrinexListLabel : IDisposable
         catch (Exception e)
         {
             // Every failure is logged; only a user cancel is left without an error-level message.
-            Logger.LogException(this, e);
+            this.LogError(e);
             if (e is not LL_User_Aborted_Exception)
             {
-                string message = string.Concat(LocalizedTexts.ErrorPrinting, e.Message);
-                Logger.LogException(this, e, message, false, LogLevel.Error);
+                string message = string.Concat(Program.Localized("Printing failed: "), e.Message);
+                ClientMethods.ShowException(this, e, message, false, LogLevel.Error);
             }
         }
         finally 

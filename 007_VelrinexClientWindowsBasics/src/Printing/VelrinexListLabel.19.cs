@@ -1,4 +1,5 @@
 using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Drawing.Printing;
@@ -38,7 +39,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 			// these entry points expose. Passing all thirteen arguments explicitly keeps the call
 			// pinned to the main routine. Fewer arguments could resolve back to one of these
 			// overloads and recurse.
-			await SelectTableAndPrint(objectName, printDesignGuid, listUniqueFieldValues, filter, orderBy, bFirst, bLabel, showPrinterDialog, printerSettings, pageSettings, additionalFields, null, null).ConfigureAwait(false);
+			await Print(objectName, printDesignGuid, listUniqueFieldValues, filter, orderBy, bFirst, bLabel, showPrinterDialog, printerSettings, pageSettings, additionalFields, null, null).ConfigureAwait(false);
 		}
 
 		/// <summary>
@@ -64,7 +65,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 			// dashboard variables instead of null. The argument before them is still always null.
 			// Callers that pass dashboardVariables by name reach this overload. Positional calls
 			// with eleven arguments land on the one above, which drops the variables.
-			await SelectTableAndPrint(objectName, printDesignGuid, listUniqueFieldValues, filter, orderBy, bFirst, bLabel, showPrinterDialog, printerSettings, pageSettings, additionalFields, null, dashBoardVariables).ConfigureAwait(false);
+			await Print(objectName, printDesignGuid, listUniqueFieldValues, filter, orderBy, bFirst, bLabel, showPrinterDialog, printerSettings, pageSettings, additionalFields, null, dashBoardVariables).ConfigureAwait(false);
 		}
 
 		/// <summary>

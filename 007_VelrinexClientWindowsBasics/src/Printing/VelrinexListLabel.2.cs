@@ -169,7 +169,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                             }
                             catch (Exception ex)
                             {
-                                cLogManager.DefaultLogger.LogError($"{ex.Message}", this.GetType());
+                                Velrinex.Client.Common.Logging.Log.Error(this.GetType(), ex.Message);
                             }
 
                         }
@@ -270,7 +270,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                             }
                             catch (Exception ex)
                             {
-                                cLogManager.DefaultLogger.LogError($"{ex.Message}", this.GetType());
+                                Velrinex.Client.Common.Logging.Log.Error(this.GetType(), ex.Message);
                             }
 
                         }
@@ -425,7 +425,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 }
                 catch (Exception ex) 
                 {
-                    cLogManager.DefaultLogger.LogError($"{ex.Message}", this.GetType());
+                    Velrinex.Client.Common.Logging.Log.Error(this.GetType(), ex.Message);
                 }
                 this.Dispose();
                 GC.Collect();
@@ -558,7 +558,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 }
                 catch (Exception ex)
                 {
-                    cLogManager.DefaultLogger.LogError($"{ex.Message}", this.GetType());
+                    Velrinex.Client.Common.Logging.Log.Error(this.GetType(), ex.Message);
                 }
                 this.Dispose();
                 GC.Collect();
@@ -737,7 +737,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 }
                 catch (Exception ex)
                 {
-                    cLogManager.DefaultLogger.LogError($"{ex.Message}", this.GetType());
+                    Velrinex.Client.Common.Logging.Log.Error(this.GetType(), ex.Message);
                 }
                 this.Dispose();
                 GC.Collect();
@@ -907,7 +907,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 }
                 catch (Exception ex) 
                 {
-                    cLogManager.DefaultLogger.LogError($"{ex.Message}", this.GetType());
+                    Velrinex.Client.Common.Logging.Log.Error(this.GetType(), ex.Message);
                 }
                 this.Dispose();
                 GC.Collect();
@@ -1083,7 +1083,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 }
                 catch (Exception ex)
                 {
-                    cLogManager.DefaultLogger.LogError($"{ex.Message}", this.GetType());
+                    Velrinex.Client.Common.Logging.Log.Error(this.GetType(), ex.Message);
                 }
                 this.Dispose();
                 GC.Collect();
@@ -1180,7 +1180,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 }
                 catch (Exception ex)
                 {
-                    cLogManager.DefaultLogger.LogError($"{ex.Message}", this.GetType());
+                    Velrinex.Client.Common.Logging.Log.Error(this.GetType(), ex.Message);
                 }
                 this.Dispose();
                 GC.Collect();
@@ -1282,7 +1282,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 }
                 catch (Exception ex)
                 {
-                    cLogManager.DefaultLogger.LogError($"{ex.Message}", this.GetType());
+                    Velrinex.Client.Common.Logging.Log.Error(this.GetType(), ex.Message);
                 }
                 this.Dispose();
                 GC.Collect();
@@ -1367,7 +1367,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 }
                 catch (Exception e)
                 {
-                    cLogManager.DefaultLogger.LogError($"{e.Message}", typeof(VelrinexListLabel));
+                    Velrinex.Client.Common.Logging.Log.Error(typeof(VelrinexListLabel), e.Message);
                     sfile = $"{designInfo.FullName.Replace(designInfo.Extension, "")}{i}{designInfo.Extension}";
                     designInfo = new FileInfo(sfile);
                 }

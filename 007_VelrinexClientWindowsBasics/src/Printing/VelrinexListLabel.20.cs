@@ -6,6 +6,7 @@ using Velrinex.Types;
 using evrilix.Reporting;
 using LoadingControl;
 using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections.Generic;
 using System.Drawing.Printing;
 using System.Threading.Tasks;
@@ -18,48 +19,42 @@ namespace Velrinex.Client.Windows.Basics.Printing {
     private async Task PrintAsync(string objectName, string printDesignGuid, object? table, cFields? additionalFields = null, IEnumerable<Tuple<string, string>>? dashBoardVariables = null, bool bLabel = false, bool showPrinterDialog = false, PrinterSettings? printerSettings = null, PageSettings? pageSettings = null) {
       try {
         waitingDialog = new WaitingDialog();
-        waitingDialog.OpenWaitDialog();
+        waitingDialog.Show();
 
-        string CachedObjectName = GetProjectFileName(objectName, printDesignGuid, bLabel);
-        string CachedPrintDesignGuid = GetPrintTitle(objectName);
-        string CachedLabelText = PrintFolders.Instance.GetTempPath(null);
+        string CachedObjectName = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, bLabel);
+        string CachedPrintDesignGuid = serverConnector.GetDatabaseObjectCaptionSingular(objectName);
+        string CachedLabelText = ClientMethods.GetVelrinexTempDirectory();
 
-        DataTableProvider DataProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, (IServerConnectorDataTable)table, ListPrintDesign.Instance.GetPrintDesign(printDesignGuid), false, null, dashBoardVariables) {
+        DataTableProvider DataProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, (IServerConnectorDataTable)table, ListLabelStoredDesigns.StoredDesigns.Item(printDesignGuid), false, null, dashBoardVariables) {
           ForLable = bLabel,
         };
 
         cFields CachedFields = new cFields();
         EventListLabelGetAdditionalFields eventListLabelGetAdditionalFields = new EventListLabelGetAdditionalFields(objectName, true, true, CachedFields);
         // The event fills CachedFields, so it must be awaited before the loop below reads them.
-        await serverConnector.RaiseEventAsync(this, eventListLabelGetAdditionalFields, "GetAdditionalFields");
+        await serverConnector.DoPluginEvent(this, eventListLabelGetAdditionalFields, "GetAdditionalFields");
 
         foreach (KeyValuePair<string, cField> field in CachedFields) {
           // Only Boolean, Integer, Long and Decimal fields and types not listed here become report
           // variables; the listed types are skipped, so a report cannot use them.
           switch (field.Value.Type) {
             case eFieldType.Boolean:
-              ListLabel2.Variables.Add(field.Key, field.Value.BoolValue);
+              ListLabel2.Variables.Add(field.Key, field.Value.ValueBool);
               break;
             case eFieldType.Integer:
             case eFieldType.Long:
-              ListLabel2.Variables.Add(field.Key, field.Value.IntValue);
+              ListLabel2.Variables.Add(field.Key, field.Value.ValueInt);
               break;
-            case eFieldType.Decimal:
-              ListLabel2.Variables.Add(field.Key, field.Value.DecimalValue);
+            case eFieldType.Double:
+              ListLabel2.Variables.Add(field.Key, field.Value.ValueDouble);
               break;
-            case eFieldType.None:
-            case eFieldType.Binary:
+            case eFieldType.Blob:
             case eFieldType.Image:
-            case eFieldType.Guid:
+            case eFieldType.GUID:
             case eFieldType.Date:
             case eFieldType.DateTime:
             case eFieldType.Time:
-            case eFieldType.Byte:
-            case eFieldType.Short:
-            case eFieldType.Double:
-            case eFieldType.Float:
-            case eFieldType.Xml:
-            case eFieldType.Json:
+            case eFieldType.SmallInt:
               break;
             default:
               if (field.Value == null) {
@@ -77,7 +72,7 @@ namespace Velrinex.Client.Windows.Basics.Printing {
             // still gets a typed default, so the report sees the variable both under its bare key
             // and under objectName plus a dot.
             if (field.Value.Value != null) {
-              WriteFieldWithValue(field);
+              AddFieldVariable(field);
               continue;
             }
             switch (field.Value.Type) {
@@ -87,7 +82,7 @@ namespace Velrinex.Client.Windows.Basics.Printing {
                 break;
               case eFieldType.Integer:
               case eFieldType.Long:
-              case eFieldType.Decimal:
+              case eFieldType.Double:
                 ListLabel2.Variables.Add(field.Key, 0);
                 ListLabel2.Variables.Add(objectName + "." + field.Key, 0);
                 break;
@@ -103,7 +98,7 @@ namespace Velrinex.Client.Windows.Basics.Printing {
         }
 
         // The data source is bound only after all variables have been defined.
-        BindListLabelDataSourceToDataSourceProvider(ListLabel2, DataProvider, objectName);
+        ListLabel2.SetDataBinding(DataProvider, objectName);
 
         // With no settings passed in, a new PrinterSettings object is used.
         if (printerSettings == null) printerSettings = new PrinterSettings();
@@ -118,16 +113,16 @@ namespace Velrinex.Client.Windows.Basics.Printing {
         // PrintFolders.
         ListLabel2.Print(bLabel ? LlProject.Label : LlProject.List, CachedObjectName, false, LlPrintMode.Normal, LlBoxType.EmptyWait, CachedPrintDesignGuid, showPrinterDialog, CachedLabelText);
       } catch (Exception ex) {
-        VelrinexLogger.Log(this, ex, nameof(PrintAsync));
+        this.LogError(ex, nameof(PrintAsync));
         // A user abort is only logged once through the plain log call; every other error gets a
         // second entry carrying the translated print-error text plus the exception message.
         if (ex is not LL_User_Aborted_Exception) {
-          string message = Translate.LayoutRoot_Printerror + ex.Message;
-          VelrinexLogger.Log(this, ex, message, false, global::Common.Logging.LogLevel.Error, nameof(PrintAsync));
+          string message = Program.Localized("Printing failed: ") + ex.Message;
+          ClientMethods.ShowException(this, ex, message, false, global::Common.Logging.LogLevel.Error, nameof(PrintAsync));
         }
       } finally {
         // The waiting dialog is closed on success, on error and on user abort alike.
-        waitingDialog?.CloseWaitDialog();
+        waitingDialog?.Close();
       }
     }
   }

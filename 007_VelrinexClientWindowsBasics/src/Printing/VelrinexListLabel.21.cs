@@ -1,4 +1,5 @@
 using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -17,6 +18,16 @@ namespace Velrinex.Client.Windows.Basics.Printing
     {
         #region Methods
 
+        /// <summary>
+        /// The object that prints product labels (021's label dialog prints through it), the
+        /// fields of its two label texts, and the key its records are read by.
+        /// </summary>
+        private const string LabelObjectName = "PrintLabels";
+        private const string FirstTextFieldName = "Color";
+        private const string SecondTextFieldName = "Size";
+        private const string PrimaryKeyFieldName = "GUID";
+
+
         public async Task InitListLabelAsync(string objectName, Guid printDesignGuid, List<LabelQuantity> labelQuantities, IEnumerable<Tuple<string, string>> dashBoardVariables)
         {
             try
@@ -24,47 +35,47 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 waitingDialog = new LoadingControl.WaitingDialog();
                 waitingDialog.Show();
 
-                string pendingObjectName = GetProjectFileName(objectName, printDesignGuid, true);
-                string pendingDesignGuid = GetWindowTitle(objectName);
-                string pendingLabelName = BuildTempPath(DataFolder.GetTempFolder(), null);
+                string pendingObjectName = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid.ToString(), true);
+                string pendingDesignGuid = serverConnector.GetDatabaseObjectCaptionSingular(objectName);
+                string pendingLabelName = ClientMethods.GetVelrinexTempDirectory();
 
-                var existingFields = await serverConnector.GetFields(objectName, false);
+                var existingFields = await serverConnector.GetObjectFields(objectName, false);
                 var fieldNames = new cFieldNames();
                 fieldNames.AddRange(existingFields.Select(field => field.Key));
 
                 var serverTable = new ServerConnectorDataTable(serverConnector, objectName, fieldNames);
 
                 var filter = new cFilter();
-                filter.Filters.Add(new cFilterComparison(cBusinessObject.FIELDNAME_PRIMARYKEY, Velrinex.Types.eFieldComparison.Equal, "0x"));
+                filter.Comparisons.Add(new cFilterComparison(PrimaryKeyFieldName, Velrinex.Types.eFieldComparison.Equal, "0x"));
                 // The result table is loaded once before the loop, so it is set up before the
                 // copied rows are added to it.
-                await serverTable.LoadAsync(filter, null);
+                await serverTable.Open(filter, null);
 
                 foreach (var currentLabelQuantity in labelQuantities)
                 {
                     var filterTable = new ServerConnectorDataTable(serverConnector, objectName, fieldNames);
                     var filter2 = new cFilter();
-                    filter2.Filters.Add(new cFilterComparison(cBusinessObject.FIELDNAME_PRIMARYKEY, Velrinex.Types.eFieldComparison.Equal, currentLabelQuantity.PrimaryKey));
+                    filter2.Comparisons.Add(new cFilterComparison(PrimaryKeyFieldName, Velrinex.Types.eFieldComparison.Equal, currentLabelQuantity.GUID));
 
                     // Only the label object gets texts saved. A null text also counts as given,
                     // since only the empty string is compared.
-                    if (objectName == LabelObjectName && (currentLabelQuantity.SecondText != string.Empty || currentLabelQuantity.FirstText != string.Empty))
+                    if (objectName == LabelObjectName && (currentLabelQuantity.Size != string.Empty || currentLabelQuantity.Color != string.Empty))
                     {
                         var textFields = new cFields();
-                        textFields[FirstTextFieldName].Value = currentLabelQuantity.FirstText;
-                        textFields[SecondTextFieldName].Value = currentLabelQuantity.SecondText;
+                        textFields.ItemAdd(FirstTextFieldName).Value = currentLabelQuantity.Color;
+                        textFields.ItemAdd(SecondTextFieldName).Value = currentLabelQuantity.Size;
                         // The texts are written before the record is loaded below, so the copied
                         // rows already carry the new values.
-                        await serverConnector.UpdateFields(LabelObjectName, currentLabelQuantity.PrimaryKey, textFields);
+                        await serverConnector.EditUpdateRecord(LabelObjectName, currentLabelQuantity.GUID, textFields);
                     }
 
-                    await filterTable.LoadAsync(filter2, null);
+                    await filterTable.Open(filter2, null);
 
                     // Each record is repeated once per wanted label. A quantity of zero or less
                     // adds no rows.
                     for (int i = 0; i < currentLabelQuantity.Quantity; i++)
                     {
-                        IDataRow row = serverTable.NewRow();
+                        IDataRow row = serverTable.Table.NewRow();
                         // Each copy gets its own cloned value array, so the repeated rows never
                         // share one array. The first loaded row is the source for every copy.
                         row.ItemArray = (object[])filterTable.Rows[0].ItemArray.Clone();
@@ -72,7 +83,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     }
                 }
 
-                var loadedFields = await serverConnector.GetFields(objectName, false);
+                var loadedFields = await serverConnector.GetObjectFields(objectName, false);
                 if (serverTable.FieldNames is null)
                     serverTable.FieldNames = new cFieldNames();
 
@@ -81,7 +92,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     serverTable.FieldNames.Add(field.Key);
                 }
 
-                var dataTableProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, serverTable, VelrinexApplication.Instance.GetPrintDesignPath(printDesignGuid), false, orderBy: null, dashBoardVariables: dashBoardVariables);
+                var dataTableProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, serverTable, ListLabelStoredDesigns.StoredDesigns.Item(printDesignGuid.ToString()), false, orderBy: null, selectedDashboardVariables: dashBoardVariables);
                 dataTableProvider.ForLable = true;
 
                 var fields = new cFields();
@@ -89,11 +100,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 evt.LabelQuantities = labelQuantities;
                 // Plugins fill the fields collection through this event, so it has to finish
                 // before the fields are added and the data is bound.
-                await serverConnector.InvokeEventAsync(this, evt, AdditionalFieldsEventName);
+                await serverConnector.DoPluginEvent(this, evt, "GetAdditionalFields");
 
                 foreach (var field in fields)
                 {
-                    AddAdditionalField(field);
+                    AddFieldVariable(field);
                 }
 
                 // Binding and options are set last, after all rows and extra fields exist, because
@@ -106,13 +117,13 @@ namespace Velrinex.Client.Windows.Basics.Printing
             }
             catch (evrilix.Reporting.ListLabelException exc)
             {
-                LogException(exc, LogSource);
+                this.LogError(exc, nameof(InitListLabelAsync));
 
                 // A user abort is still logged, but no error dialog is shown for it.
                 if (!(exc is evrilix.Reporting.LL_User_Aborted_Exception))
                 {
-                    string message = string.Concat(ListLabelErrorText, exc.Message);
-                    ShowException(exc, message, false, global::Common.Logging.LogLevel.Error, LogSource);
+                    string message = string.Concat(Program.Localized("Printing failed: "), exc.Message);
+                    ClientMethods.ShowException(this, exc, message, false, global::Common.Logging.LogLevel.Error, nameof(InitListLabelAsync));
                 }
             }
             finally

@@ -1,4 +1,5 @@
 using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,12 +80,12 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     if (!reportFileExists)
                     {
                         printerSettings = new PrinterSettings();
-                        Core.SetPrinterSettings(LlProject.List, reportFile, printerSettings, pageSettings);
+                        Core.LlSetPrinterInPrinterFile(LlProject.List, reportFile, printerSettings, pageSettings);
                     }
                 }
                 else
                 {
-                    Core.SetPrinterSettings(LlProject.List, reportFile, printerSettings, pageSettings);
+                    Core.LlSetPrinterInPrinterFile(LlProject.List, reportFile, printerSettings, pageSettings);
                 }
 
                 // Both options are set to 0 just before printing, so they apply to this print
@@ -92,7 +93,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 Core.LlSetOption(LlOption.NoPrintJobSupervision, 0);
                 Core.LlSetOption(LlOption.SuppressTaskbarButtonProgressState, 0); // Taskbar Status Grafik anzeigen
 
-                ListLabel2.PrintTask(LlProject.List, reportFile, false, LlPrintMode.Normal, LlBoxType.EmptyWait, reportName, true, strFileID);
+                ListLabel2.Print(LlProject.List, reportFile, false, LlPrintMode.Normal, LlBoxType.EmptyWait, reportName, true, strFileID);
             }
             catch (ListLabelException lle)
             {
@@ -187,7 +188,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     // additional environment variables
                     if (ActiveUser?.XParameters.Contains("CompanyID") == true)
                     {
-                        Core.SetVariable("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
+                        ListLabel2.Variables.Add("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
                     }
                 } else
                 {
@@ -196,7 +197,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     {
                         try
                         {
-                            Core.SetVariable(varFieldValue.Item1, Convert.ToString(varFieldValue.Item2));
+                            ListLabel2.Variables.Add(varFieldValue.Item1, Convert.ToString(varFieldValue.Item2));
                         }
                         catch
                         {
@@ -214,11 +215,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 {
                     if (ActiveUser.XParameters.Contains("XSystem"))
                     {
-                        Core.SetVariable("XSystemImage", Convert.ToString(ActiveUser.XParameters["XSystem"]));
+                        ListLabel2.Variables.Add("XSystemImage", Convert.ToString(ActiveUser.XParameters["XSystem"]));
                     }
                     if (ActiveUser.XParameters.Contains("CompanyID"))
                     {
-                        Core.SetVariable("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
+                        ListLabel2.Variables.Add("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
                     }
                 }
 
@@ -230,7 +231,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 // The preview runs first with an EmptyWait box. The real print job below then
                 // reuses the same file ID, strFileID.
-                ListLabel2.PrintTask(LlProject.List, picFilePath, false, LlPrintMode.Preview, LlBoxType.EmptyWait, "Velsalia Preview", true, strFileID);
+                ListLabel2.Print(LlProject.List, picFilePath, false, LlPrintMode.Preview, LlBoxType.EmptyWait, "Velsalia Preview", true, strFileID);
 
                 // Property 107 is set to 0 before printing and back to 5 once printing finishes.
                 // The trailing comment says this governs the taskbar progress graphic. Keep the
@@ -246,7 +247,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 // Both printerSettings and pageSettings are passed with the null-forgiving
                 // operator, so null values reach PrintTask unchanged.
-                ListLabel2.PrintTask(LlProject.List, picFilePath, false, LlPrintMode.Normal, LlBoxType.None,
+                ListLabel2.Print(LlProject.List, picFilePath, false, LlPrintMode.Normal, LlBoxType.None,
                     "Velsalia Print", false, strFileID, printerSettings!, pageSettings!, true);
                 //printing finished, use old Property value
                 ListLabel2.PrintingSetLLProperty(LlProject.List, picFilePath, 107, 5); // Taskbar Status Grafik anzeigen
@@ -287,7 +288,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     // additional environment variables
                     if (ActiveUser?.XParameters.Contains("CompanyID") == true)
                     {
-                        Core.SetVariable("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
+                        ListLabel2.Variables.Add("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
                     }
                 }
                 else
@@ -297,7 +298,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     {
                         try
                         {
-                            Core.SetVariable(varFieldValue.Item1, Convert.ToString(varFieldValue.Item2));
+                            ListLabel2.Variables.Add(varFieldValue.Item1, Convert.ToString(varFieldValue.Item2));
                         }
                         catch
                         {
@@ -313,7 +314,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 var picFilePath = PrintPath.DesignPath($"{objectName}{printDesignGuid}");
 
-                ListLabel2.PrintTask(LlProject.List, picFilePath, false, LlPrintMode.Preview, LlBoxType.EmptyWait, "Velsalia Preview", true, strFileID);
+                ListLabel2.Print(LlProject.List, picFilePath, false, LlPrintMode.Preview, LlBoxType.EmptyWait, "Velsalia Preview", true, strFileID);
 
                 ListLabel2.PrintingSetLLProperty(LlProject.List, picFilePath, 107, 0); // Taskbar Status Grafik anzeigen
 
@@ -322,7 +323,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     printerSettings = new PrinterSettings();
                 }
 
-                ListLabel2.PrintTask(LlProject.List, picFilePath, false, LlPrintMode.Normal, LlBoxType.None,
+                ListLabel2.Print(LlProject.List, picFilePath, false, LlPrintMode.Normal, LlBoxType.None,
                     "Velsalia Print", false, strFileID, printerSettings!, pageSettings!, true);
                 //printing finished, use old Property value
                 ListLabel2.PrintingSetLLProperty(LlProject.List, picFilePath, 107, 5); // Taskbar Status Grafik anzeigen
@@ -424,7 +425,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 {
                     if (ActiveUser.XParameters.Contains("XSystem") && (Convert.ToInt32(ActiveUser.XParameters["XSystem"]) == 1))
                     {
-                        Core.SetVariable("XSystemImage", Resources.SetupIcon);
+                        ListLabel2.Variables.Add("XSystemImage", Resources.SetupIcon);
                     }
                 }
 
@@ -438,7 +439,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         {
                             // A failing variable is skipped silently, so one bad entry does not
                             // stop the others or the print.
-                            Core.SetVariable(varFieldValue.Item1, varFieldValue.Item2);
+                            ListLabel2.Variables.Add(varFieldValue.Item1, varFieldValue.Item2);
                         }
                         catch
                         {
@@ -450,7 +451,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 if (ActiveUser?.XParameters.Contains("CompanyID") == true)
                 {
-                    Core.SetVariable("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
+                    ListLabel2.Variables.Add("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
                 }
 
                 // Funcs is called after the variables are set here, while the other Print
@@ -468,13 +469,13 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 string picFilePath = PrintPath.DesignPath($"{objectName}{printDesignGuid}");
 
-                ListLabel2.PrintTask(LlProject.List, picFilePath, false, LlPrintMode.Preview, LlBoxType.EmptyWait, 
+                ListLabel2.Print(LlProject.List, picFilePath, false, LlPrintMode.Preview, LlBoxType.EmptyWait, 
                     "Velsalia Preview", true, strFileID);
 
                 ListLabel2.PrintingSetLLProperty(LlProject.List, picFilePath, 107, 0); // Taskbar Status Grafik anzeigen
 
                 
-                ListLabel2.PrintTask(LlProject.List, picFilePath, false, LlPrintMode.Normal, LlBoxType.None,
+                ListLabel2.Print(LlProject.List, picFilePath, false, LlPrintMode.Normal, LlBoxType.None,
                     "Velsalia Print", false, strFileID, printerSettings!, pageSettings!, true);
 
                 //printing finished, use old Property value
@@ -541,13 +542,13 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 {
                     if (ActiveUser.XParameters.Contains("XSystem") && (Convert.ToInt32(ActiveUser.XParameters["XSystem"]) == 1))
                     {
-                        Core.SetVariable("XSystemImage", Resources.SetupIcon);
+                        ListLabel2.Variables.Add("XSystemImage", Resources.SetupIcon);
                     }
                 }
 
                 if (ActiveUser?.XParameters.Contains("CompanyID") == true)
                 {
-                    Core.SetVariable("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
+                    ListLabel2.Variables.Add("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
                 }
 
                 Funcs(ListLabel2, dataprovider, Resources.ReportDataName, objectName: objectName);
@@ -560,12 +561,12 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 var fileNameWithPath = PrintPath.DesignPath(objectName + printDesignGuid);
 
                 // Unlike the other Print paths, no ProjectRelease precedes this preview.
-                ListLabel2.PrintTask(LlProject.List, fileNameWithPath, false, LlPrintMode.Preview, LlBoxType.EmptyWait,
+                ListLabel2.Print(LlProject.List, fileNameWithPath, false, LlPrintMode.Preview, LlBoxType.EmptyWait,
                     "Velsalia Preview", true, strFileID);
 
                 ListLabel2.PrintingSetLLProperty(LlProject.List, fileNameWithPath, 107, 0); // Taskbar Status Grafik anzeigen
 
-                ListLabel2.PrintTask(LlProject.List, fileNameWithPath, false, LlPrintMode.Normal, LlBoxType.None,
+                ListLabel2.Print(LlProject.List, fileNameWithPath, false, LlPrintMode.Normal, LlBoxType.None,
                     "Velsalia Print", false, strFileID, printerSettings!, pageSettings!, true);
 
                 //printing finished, use old Property value
@@ -672,7 +673,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 {
                     if (ActiveUser.XParameters.Contains("XSystem") && (Convert.ToInt32(ActiveUser.XParameters["XSystem"]) == 1))
                     {
-                        Core.SetVariable("XSystemImage", Resources.SetupIcon);
+                        ListLabel2.Variables.Add("XSystemImage", Resources.SetupIcon);
                     }
                 }
 
@@ -682,7 +683,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     {
                         try
                         {
-                            Core.SetVariable(varFieldValue.Item1, varFieldValue.Item2);
+                            ListLabel2.Variables.Add(varFieldValue.Item1, varFieldValue.Item2);
                         }
                         catch
                         {
@@ -694,7 +695,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 if ( ActiveUser?.XParameters.Contains("CompanyID") == true)
                 {
-                    Core.SetVariable("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
+                    ListLabel2.Variables.Add("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
                 }
 
                 Funcs(ListLabel2, dataprovider, Resources.ReportDataName,"",objectName:objectName);

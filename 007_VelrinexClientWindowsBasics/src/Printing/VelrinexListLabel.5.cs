@@ -1,4 +1,5 @@
 using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using evrilix.Reporting;
@@ -43,7 +44,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                     // The layout is opened from the resolved file name, but the data binding and
                     // the variable prefixes keep using the path passed in.
-                    sResult = FileReplacementHelpers.GetRealListLabelFileName(p, string.Empty, bLabel);
+                    sResult = GetDefaultDesignFileNameWithCheck(p, string.Empty, bLabel);
 
                     var dt = new DataTableProvider(p, this.serverConnector, dset, table, null, true, null, dashBoardVariables);
                     dt.ForLable = bLabel;
@@ -62,28 +63,28 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     // variables after the await returns.
                     var fields = new cFields();
                     var ev = new EventListLabelGetAdditionalFields(p, bLabel, true, fields);
-                    await this.serverConnector.FireEventAsync(this, ev, "ListLabelGetAdditionalFields");
+                    await this.serverConnector.DoPluginEvent(this, ev, "ListLabelGetAdditionalFields");
                     foreach (var ff in fields)
                     {
                         // The switch picks the value member that matches the field type; unknown
                         // types fall back to the string value.
-                        switch (ff.Value.eDataType)
+                        switch (ff.Value.Type)
                         {
                             case eFieldType.Boolean:
-                                dset.Variables.Add(ff.Key, ff.Value.bValue);
+                                dset.Variables.Add(ff.Key, ff.Value.ValueBool);
                                 break;
-                            case eFieldType.String:
-                                dset.Variables.Add(ff.Key, ff.Value.vValue);
+                            case eFieldType.Text:
+                                dset.Variables.Add(ff.Key, ff.Value.Value);
                                 break;
                             case eFieldType.Date:
                             case eFieldType.DateTime:
-                                dset.Variables.Add(ff.Key, ff.Value.dtValue);
+                                dset.Variables.Add(ff.Key, ff.Value.ValueDateTime);
                                 break;
-                            case eFieldType.Decimal:
-                                dset.Variables.Add(ff.Key, ff.Value.decValue);
+                            case eFieldType.Double:
+                                dset.Variables.Add(ff.Key, ff.Value.ValueDouble);
                                 break;
                             default:
-                                dset.Variables.Add(ff.Key, ff.Value.vValue);
+                                dset.Variables.Add(ff.Key, ff.Value.Value);
                                 break;
                         }
                     }
@@ -94,7 +95,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     {
                         foreach (var ff in cFields2)
                         {
-                            if (ff.Value.vValue == null)
+                            if (ff.Value.Value == null)
                             {
                                 // A client field with no value is registered as an empty string,
                                 // under both the layout-prefixed name and the bare key, so the
@@ -106,8 +107,8 @@ namespace Velrinex.Client.Windows.Basics.Printing
                             {
                                 // For example, with p = "Order" and key "Customer", this adds
                                 // "Order.Customer" and "Customer", both holding the same value.
-                                dset.Variables.Add(p + "." + ff.Key, ff.Value.vValue);
-                                dset.Variables.Add(ff.Key, ff.Value.vValue);
+                                dset.Variables.Add(p + "." + ff.Key, ff.Value.Value);
+                                dset.Variables.Add(ff.Key, ff.Value.Value);
                             }
                         }
                     }
@@ -117,13 +118,13 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 }
                 catch (Exception x)
                 {
-                    this.LlErrAdd(x, "PrintAsync");
+                    this.LogError(x, "PrintAsync");
                     // A user abort gets only the first log entry; any other failure is also logged
                     // a second time at error level, with the full exception text.
                     if (!(x is LL_User_Aborted_Exception))
                     {
                         var error = $"A problem occurred while printing the report:{Environment.NewLine}{x}";
-                        this.LlErrAdd(x, error, false, LogLevel.Error, "PrintAsync");
+                        ClientMethods.ShowException(this, x, error, false, LogLevel.Error, "PrintAsync");
                     }
                 }
             }

@@ -43,62 +43,62 @@ public partial class VelrinexListLabel : IDisposable
           {
             this.waitingDialog = new LoadingControl.WaitingDialog();
             this.waitingDialog.Show();
-            pDesigname = DesignLogic.MakeDesignName(p, string.Empty, bLabel);
+            pDesigname = GetDefaultDesignFileNameWithCheck(p, string.Empty, bLabel);
             cFilter cFilter = new cFilter();
             if (listUniqueFieldValues.Count > 0)
             {
               foreach (UniqueFieldValues uniqueFieldValues in listUniqueFieldValues)
-                cFilter.Add(new cFilterComparison(eFieldConjunction.fcAnd, uniqueFieldValues[0].Name, eFieldComparison.eqString, uniqueFieldValues[0].Value.ToString()));
+                cFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, uniqueFieldValues[0].FieldName, eFieldComparison.Equal, uniqueFieldValues[0].Value.ToString()));
             }
             // Only the first entry of each UniqueFieldValues becomes a filter condition, and all
             // conditions are joined with AND; an empty list leaves the filter without conditions.
-            Velrinex.DataBinding.DataTableProvider dataTableProvider = new Velrinex.DataBinding.DataTableProvider(p, this.serverConnector, this.ListLabel2, cFilter, (VelrinexListLabelStoredDesign) null, bListLabelDesigner: true, cOrderBy: (cOrderBy) null, dashBoardVariables: dashBoardVariables);
+            Velrinex.DataBinding.DataTableProvider dataTableProvider = new Velrinex.DataBinding.DataTableProvider(p, this.serverConnector, this.ListLabel2, cFilter, (VelrinexListLabelStoredDesign) null, forDesign: true, orderBy: (cOrderBy) null, selectedDashboardVariables: dashBoardVariables);
             dataTableProvider.ForDesign = true;
             dataTableProvider.ForLable = bLabel;
             // The data must be loaded before SetDataSource, because the designer reads the field
             // structure from the provider.
-            await dataTableProvider.LoadAsync();
+            await dataTableProvider.Init();
             Velrinex.Database.cFields cFields1 = new Velrinex.Database.cFields();
             EventListLabelGetAdditionalFields event1 = new EventListLabelGetAdditionalFields(p, bLabel, true, cFields1);
-            await this.GetFieldsAsync(event1);
+            await this.serverConnector.DoPluginEvent(this, event1, "GetAdditionalFields");
             // Each additional field is added as a variable of its own type so that the designer
             // offers typed formulas; unknown types fall back to the string value.
             foreach (KeyValuePair<string, Velrinex.Database.cField> field in cFields1)
             {
-              switch (field.Value.FieldType)
+              switch (field.Value.Type)
               {
                 // Date and DateTime both use DateValue, so a time part is kept only if DateValue
                 // carries it.
-                case eFieldType.ftInteger:
-                  this.ListLabel2.Variables.Add(field.Key, field.Value.IntegerValue);
+                case eFieldType.Integer:
+                  this.ListLabel2.Variables.Add(field.Key, field.Value.ValueInt);
                   break;
-                case eFieldType.ftDate:
-                case eFieldType.ftDateTime:
-                  this.ListLabel2.Variables.Add(field.Key, field.Value.DateValue);
+                case eFieldType.Date:
+                case eFieldType.DateTime:
+                  this.ListLabel2.Variables.Add(field.Key, field.Value.ValueDateTime);
                   break;
-                case eFieldType.ftDecimal:
-                  this.ListLabel2.Variables.Add(field.Key, field.Value.DecimalValue);
+                case eFieldType.Double:
+                  this.ListLabel2.Variables.Add(field.Key, field.Value.ValueDouble);
                   break;
-                case eFieldType.ftString:
+                case eFieldType.Text:
                 default:
-                  this.ListLabel2.Variables.Add(field.Key, field.Value.StringValue);
+                  this.ListLabel2.Variables.Add(field.Key, field.Value.ValueString);
                   break;
               }
             }
-            this.ListLabel2.SetDataSource(dataTableProvider, p);
+            this.ListLabel2.SetDataBinding(dataTableProvider, p);
             // Resets any busy cursor so the modal designer is usable while it is open.
             System.Windows.Input.Mouse.OverrideCursor = null;
             this.ListLabel2.Design("Designer", bLabel ? LlProject.Label : LlProject.List, pDesigname, false);
           }
           catch (Exception ex)
           {
-            EventLogger.Exception(this, ex, "Error loading Designer");
+            this.LogError(ex, "Error loading Designer");
             // A user abort in the designer is logged once; every other error is logged a second
             // time at Error level with the message on its own line.
             if (!(ex is LL_User_Aborted_Exception))
             {
               string message = string.Concat(Environment.NewLine, ex.Message);
-              EventLogger.Exception(this, ex, message, false, LogLevel.Error, "Error loading Designer");
+              ClientMethods.ShowException(this, ex, message, false, LogLevel.Error, "Error loading Designer");
             }
           }
         }
@@ -116,7 +116,7 @@ public partial class VelrinexListLabel : IDisposable
     {
       string str;
       // Passes null for the extra argument of the overload, with all other arguments unchanged.
-      str = await this.CreateFilesFromDesignWithData(p, cFields1, bLabel, cFields2, table, null, dashBoardVariables);
+      str = await this.Design(p, cFields1, bLabel, cFields2, table, null, dashBoardVariables);
       return str;
     }
 

@@ -1,4 +1,5 @@
 using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -33,8 +34,8 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 DataTableProvider nl = null;
                 try
                 {
-                    desktop?.Show();
-                    result = GetProjectFileName(p, string.Empty, bLabel);
+                    desktop?.ShowLoadingInTab();
+                    result = GetDefaultDesignFileNameWithCheck(p, string.Empty, bLabel);
                     var f = new cFilter();
 
                     // Each entry adds an AND equality on its first field, so all chosen values
@@ -42,10 +43,10 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     if (listUniqueFieldValues.Count > 0)
                         foreach (var o in listUniqueFieldValues)
                             f.Comparisons.Add(
-                            new cFilterComparison(eFieldConjunction.AND, o[0].strName,
-                                eFieldComparison.equal, o[0].strValueComparision));
+                            new cFilterComparison(eFieldConjunction.AND, o[0].FieldName,
+                                eFieldComparison.Equal, o[0].Value));
 
-                    nl = new DataTableProvider(p, serverConnector, ListLabel2, f, null,
+                    nl = DataTableProvider.CreateDataTableProvider(p, serverConnector, ListLabel2, f, null,
                         true, null, dashBoardVariables, selectedFields,
                         selectedChildObjects);
                     // Both flags are set after construction, so the provider is built before it
@@ -54,41 +55,40 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     nl.ForLable = bLabel;
                     if (additionalVariables != null)
                         foreach (string s in additionalVariables)
-                            ListLabel2.ListLabel.Variables.Add(ResourceLookup.string11572 + s, null);
+                            ListLabel2.Variables.Add(ResourceLookup.string11572 + s, null);
 
                     cFields nm = new cFields();
                     var on = new EventListLabelGetAdditionalFields(p, bLabel, true, nm);
                     // Fills nm with stored fields through the event object; it must finish before
                     // the loop below reads nm.
-                    await serverConnector.GetCustomVariablesAsync(this, on, ResourceLookup.string11618);
+                    await serverConnector.DoPluginEvent(this, on, ResourceLookup.string11618);
                     foreach (KeyValuePair<string, cField> pair in nm)
-                        switch (pair.Value.eFieldType)
+                        switch (pair.Value.Type)
                         {
                             case eFieldType.Boolean:
-                                ListLabel2.ListLabel.Variables.Add(pair.Key, pair.Value.bValue);
+                                ListLabel2.Variables.Add(pair.Key, pair.Value.ValueBool);
                                 break;
                             case eFieldType.Integer:
-                            case eFieldType.Float:
-                                ListLabel2.ListLabel.Variables.Add(pair.Key, pair.Value.nValue);
+                                ListLabel2.Variables.Add(pair.Key, pair.Value.ValueInt);
                                 break;
-                            case eFieldType.DoublePrecisionFloat:
-                                ListLabel2.ListLabel.Variables.Add(pair.Key, pair.Value.dValue);
+                            case eFieldType.Double:
+                                ListLabel2.Variables.Add(pair.Key, pair.Value.ValueDouble);
                                 break;
 
                             case eFieldType.Date:
                             // Dates and any unknown field type are passed as the untyped object
                             // value.
                             default:
-                                ListLabel2.ListLabel.Variables.Add(pair.Key, pair.Value.oValue);
+                                ListLabel2.Variables.Add(pair.Key, pair.Value.Value);
                                 break;
                         }
 
                     // Dashboard variables are added after stored fields, as plain string values.
                     if (dashBoardVariables != null)
                         foreach (Tuple<string, string> variable in dashBoardVariables)
-                            ListLabel2.ListLabel.Variables.Add(variable.Item1, variable.Item2);
+                            ListLabel2.Variables.Add(variable.Item1, variable.Item2);
 
-                    ListLabel2.SetDataSource(nl, p);
+                    ListLabel2.SetDataBinding(nl, p);
                     // Clears any wait cursor before the modal designer opens, otherwise it would
                     // stay busy while the user edits.
                     Mouse.OverrideCursor = null;
@@ -96,12 +96,12 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 }
                 catch (System.Exception ex)
                 {
-                    LogException(ex, ResourceLookup.string11694);
+                    this.LogError(ex, ResourceLookup.string11694);
                     // A user abort is still logged but not shown as an error.
                     if (!(ex is LL_User_Aborted_Exception))
                     {
-                        string message = string.Format(Resources.ListLabelErrorFormat, ex.Message);
-                        ShowError(ex, message, false, LogLevel.Error, ResourceLookup.string11694);
+                        string message = Program.Localized("The report could not be made: {0}", ex.Message);
+                        ClientMethods.ShowException(this, ex, message, false, LogLevel.Error, ResourceLookup.string11694);
                     }
                 }
             }
@@ -109,7 +109,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
             {
                 // Runs even when logging or showing the error throws, so the spinner is always
                 // hidden.
-                desktop?.Hide(null);
+                desktop?.CollapseLoadingInTab(null);
             }
             return result;
         }

@@ -1,4 +1,5 @@
 using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.Utils.Types;
@@ -16,7 +17,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
         /// </summary>
         private async Task<bool> Print(string objectName, string designGuid, List<UniqueFieldValues> list, cOrderBy cOrderBy, bool p3, bool p4, string pdfFilename, bool bLabel)
         {
-            return await StartInterface(objectName, designGuid, list, cOrderBy, p3, p4, pdfFilename, bLabel, null);
+            return await ExportPDF(objectName, designGuid, list, cOrderBy, p3, p4, pdfFilename, bLabel, null);
         }
     }
 }

@@ -8,6 +8,7 @@ using Velrinex.Database;
 using Velrinex.DataBinding;
 using Velrinex.Types;
 using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
@@ -26,7 +27,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
             bool bResult = false;
             // Key of the form object_guid_module, where the module is Label or List depending on
             // bLabel.
-            string strFileName = objectName + "_" + designGuid + "_" + (bLabel ? eDesignModul.Label : eDesignModul.List).ToStringWithoutSpaces();
+            string strFileName = objectName + "_" + designGuid + "_" + (bLabel ? LlProject.Label : LlProject.List).ToString();
 
             cFilter cFilter = new ();
             // With an empty list the filter has no conditions, so the data is loaded unfiltered.
@@ -36,37 +37,37 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 {
                     // Only the first field/value pair of each entry is used, and all conditions
                     // are joined with And, so every entry narrows the result further.
-                    cFilter.Fields.Add(new cFilterComparison(eFieldConjunction.And, value[0].Field, eFieldComparison.eEqual, value[0].Value));
+                    cFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, value[0].FieldName, eFieldComparison.Equal, value[0].Value));
                 }
             }
 
             //Daten holen
             var DataTable = new DataTableProvider
                 (objectName, serverConnector, ListLabel2, cFilter
-                , Path.Combine(Path.GetTempPath(), designGuid), false, cOrderBy, dashBoardVariables);
+                , ListLabelStoredDesigns.StoredDesigns.Item(designGuid), false, cOrderBy, dashBoardVariables);
             // The data must be fully loaded before it is bound to the report.
-            await DataTable.LoadAsync();
+            await DataTable.Init();
 
             var colFields = new cFields();
             var evLLGetAdditionalFields = new EventListLabelGetAdditionalFields(objectName, bLabel, true, colFields);
             // The callback fills colFields, which is read right after this await.
-            await serverConnector.GetDataFieldsUnfiltered(this, evLLGetAdditionalFields, nameof(EventListLabelGetAdditionalFields.LIstLabel_GetAdditionalFields));
+            await serverConnector.DoPluginEvent(this, evLLGetAdditionalFields, "GetAdditionalFields");
             foreach (var field in colFields)
             {
                 var type=field.Value.Type;
                 switch (type)
                 {
-                    case eFieldType.Bool:
-                        ListLabel2.Variables.Add(field.Key, field.Value.BoolValue);
+                    case eFieldType.Boolean:
+                        ListLabel2.Variables.Add(field.Key, field.Value.ValueBool);
                         break;
-                    case eFieldType.Int:
+                    case eFieldType.Integer:
                     case eFieldType.Long:
-                        ListLabel2.Variables.Add(field.Key, field.Value.LongValue);
+                        ListLabel2.Variables.Add(field.Key, field.Value.ValueInt);
                         break;
-                    case eFieldType.Decimal:
-                        ListLabel2.Variables.Add(field.Key, field.Value.DecimalValue);
+                    case eFieldType.Double:
+                        ListLabel2.Variables.Add(field.Key, field.Value.ValueDouble);
                         break;
-                    case eFieldType.String:
+                    case eFieldType.Text:
                     // Types without their own case are passed as their plain string value.
                     default:
                         ListLabel2.Variables.Add(field.Key, field.Value.Value);
@@ -79,17 +80,17 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 ListLabel2.SetDataBinding(DataTable, objectName);
                 ExportConfiguration ec = new ExportConfiguration(LlExportTarget.Pdf, pdfFilename, strFileName);
                 ec.ShowResult = EncryptOutput;
-                string title = serverConnector.GetObjectDisplayName(objectName);
+                string title = serverConnector.GetDatabaseObjectCaptionSingular(objectName);
                 // Quiet mode keeps the export from asking the user for options.
-                ListLabel2.ExportOptions.Add(LlExportOption.ExportQuiet, "1");
-                ListLabel2.ExportOptions.Add(LlExportOption.PdfAuthor, "Example Software");
-                ListLabel2.ExportOptions.Add(LlExportOption.PdfTitle, title);
+                ListLabel2.ExportOptions.SetOption(LlExportOption.ExportQuiet, "1");
+                ListLabel2.ExportOptions.SetOption(LlExportOption.PdfAuthor, "Example Software");
+                ListLabel2.ExportOptions.SetOption(LlExportOption.PdfTitle, title);
                 if (ShowPreview)
                 {
-                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionEncryptFile, "1");
-                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionEnablePrinting, "1");
-                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionEnableChanging, "0");
-                    ListLabel2.ExportOptions.Add(LlExportOption.PdfEncryptionEnableCopying, "1");
+                    ListLabel2.ExportOptions.SetOption(LlExportOption.PdfEncryptionEncryptFile, "1");
+                    ListLabel2.ExportOptions.SetOption(LlExportOption.PdfEncryptionEnablePrinting, "1");
+                    ListLabel2.ExportOptions.SetOption(LlExportOption.PdfEncryptionEnableChanging, "0");
+                    ListLabel2.ExportOptions.SetOption(LlExportOption.PdfEncryptionEnableCopying, "1");
                 }
                 // Only ListLabelException is caught here; any other exception leaves the method.
                 ListLabel2.Export(ec);
@@ -98,7 +99,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
             catch (ListLabelException exLL)
             {
                 bResult = false;
-                LL_HandleError(exLL, exLL.Message, true, LogLevel.Error, ApplicationStringConstants.ListLabel_ExportError_DetailAfterLog);
+                ClientMethods.ShowException(this, exLL, exLL.Message, true, LogLevel.Error, nameof(ExportFromDesignFile));
             }
             return bResult;
         }
@@ -106,7 +107,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
         public async Task<bool> DoPrint(string objectName, string guid, ServerConnectorDataTable table, bool p, bool encryptFile, bool bLabel, cFields cFields, string pdfFilename)
         {
             // Passes null for the final argument of the fuller overload.
-            return await DoPrint(objectName, guid, table, p, encryptFile, bLabel, cFields, pdfFilename, null);
+            return await ExportPDFBI(objectName, guid, table, p, encryptFile, bLabel, cFields, pdfFilename, null);
         }
     }
 }

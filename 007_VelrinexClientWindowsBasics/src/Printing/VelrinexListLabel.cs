@@ -215,23 +215,23 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 {
                     // Variables are added to the shared engine instance, so they stay visible to
                     // later designs and exports on the same instance.
-                    ListLabel2.Core.Variables.Add(keyVal.Item1, keyVal.Item2);
+                    ListLabel2.Variables.Add(keyVal.Item1, keyVal.Item2);
                 }
             }
             try
             {
-                ListLabel2.SetCurrentData(reportDataProvider, reportName);
+                ListLabel2.SetDataBinding(reportDataProvider, reportName);
                 ListLabel2.Design(Text.LlDesignerTitle, LlProject.List, parameterFileName, false);
             }
             catch (Exception ex)
             {
-                this.LogException(ex, MessageTexts.UnexpectedError);
+                this.LogError(ex, MessageTexts.UnexpectedError);
                 // A user abort is logged once; any other error is also logged again with its
                 // message at error level.
                 if (!(ex is LL_User_Aborted_Exception))
                 {
                     var message = MessageTexts.ExceptionDetailMessageText + ex.Message;
-                    this.DoLog(ex, message, false, LogLevel.Error, MessageTexts.UnexpectedError);
+                    ClientMethods.ShowException(this, ex, message, false, LogLevel.Error, MessageTexts.UnexpectedError);
                 }
             }
             return parameterFileName;
@@ -254,13 +254,13 @@ namespace Velrinex.Client.Windows.Basics.Printing
             {
                 foreach (var field in additionalFields)
                 {
-                    AddAdditionalField(field);
+                    AddFieldVariable(field);
                 }
             }
 
             try
             {
-                this.ListLabel2.SetCurrentData((IData)dataTableProvider, reportName);
+                this.ListLabel2.SetDataBinding((IData)dataTableProvider, reportName);
                 ExportConfiguration exportConfiguration = new ExportConfiguration(LlExportTarget.Pdf, pdfFilename, design)
                 {
                     ShowResult = true
@@ -281,7 +281,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
             }
             catch (Exception ex)
             {
-                Logger.Log(ex);
+                this.LogError(ex);
                 throw;
             }
 
@@ -340,7 +340,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
             {
                 // SetCurrentData and Export run on the thread pool, so the calling UI thread stays
                 // responsive during a long export.
-                await Task.Run((() => ListLabel2.SetCurrentData(dataTableProvider, Text.ReportsReadOnly)));
+                await Task.Run((() => ListLabel2.SetDataBinding(dataTableProvider, Text.ReportsReadOnly)));
                 ExportConfiguration destination = new ExportConfiguration(LlExportTarget.Pdf, pdfFilename, design);
                 destination.ShowResult = p;
                 await Task.Run((() => ListLabel2.Export(destination)));
@@ -386,7 +386,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
             string returnMessage = "";
             try
             {
-                await Task.Run((() => ListLabel2.SetCurrentData(dataTableProvider, Text.ReportsReadOnly)));
+                await Task.Run((() => ListLabel2.SetDataBinding(dataTableProvider, Text.ReportsReadOnly)));
                 ExportConfiguration destination = new ExportConfiguration(LlExportTarget.Pdf, file, design);
                 destination.ShowResult = true;
                 await Task.Run((() => ListLabel2.Export(destination)));

@@ -43,7 +43,7 @@ public abstract class MyTAPI
             {
                 // With no number known, only the exception text is shown.
                 string message = _sPhoneNumber.Length != 0
-                    ? string.Format(ClientResources.Global__mgbCallPhoneNumberError_Text, _sPhoneNumber, ex.Message)
+                    ? Program.Localized("The number {0} could not be called: {1}", _sPhoneNumber, ex.Message)
                     : ex.Message;
                 VelrinexDialog.Show(message, DialogButtons.Ok);
             }
@@ -71,7 +71,7 @@ public abstract class MyTAPI
             if (showError)
             {
                 string message = _sPhoneNumber.Length != 0
-                    ? string.Format(ClientResources.Global__mgbCallPhoneNumberError_Text, _sPhoneNumber, ex.Message)
+                    ? Program.Localized("The number {0} could not be called: {1}", _sPhoneNumber, ex.Message)
                     : ex.Message;
                 VelrinexDialog.Show(message, DialogButtons.Ok);
             }
@@ -83,7 +83,7 @@ public abstract class MyTAPI
     {
         ServerConnectorDataTable dt = new(connector, _sObjectName);
         await dt.AddNew();
-        await dt.SetFieldValue("Description", string.Format(ClientResources.Global__txtCallTapi_Text, _sPhoneNumber));
+        await dt.SetFieldValue("Description", Program.Localized("Call to {0}", _sPhoneNumber));
         await dt.SetFieldValue(_sFieldName, _sGuid);
         await dt.Update();
     }
