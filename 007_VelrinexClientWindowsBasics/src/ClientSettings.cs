@@ -1,10 +1,22 @@
 namespace Velrinex.Client.Windows.Basics
 {
     /// <summary>
-    /// Client-wide switches that LoginManager reads.
+    /// Client-wide switches and names that LoginManager and the report printing read.
     /// </summary>
     public static class ClientSettings
     {
+        /// <summary>
+        /// The names of the user parameters a report reads (VelrinexListLabel.ActiveUser).
+        /// </summary>
+        public static class Parameters
+        {
+            public const string XParameterXFlexParameter1 = "XFlexParameter1";
+            public const string XParameterXFlexParameter2 = "XFlexParameter2";
+            public const string XParameterXFlexParameter3 = "XFlexParameter3";
+            public const string XParameterXFlexParameter4 = "XFlexParameter4";
+            public const string XParameterXFlexParameter5 = "XFlexParameter5";
+        }
+
         public static class TextLang
         {
             /// <summary>

@@ -17,7 +17,7 @@ namespace Velrinex.Client.Common.ServerConnector
     /// DoMethod; the reply is a table (fields and rows) that replaces Table and Fields, and the
     /// values of its first row are copied into Fields.
     /// </summary>
-    public class ServerConnectorDataTable : IServerConnectorDataTable
+    public class ServerConnectorDataTable : IServerConnectorDataTable, IEnumerable<ServerConnectorDataRow>
     {
         private readonly IServerConnector connector;
 
@@ -123,6 +123,22 @@ namespace Velrinex.Client.Common.ServerConnector
                 values[i] = Table.Rows[i][fieldName];
             return values;
         }
+
+        /// <summary>
+        /// The fields of the current record (Fields), each with its value and type name.
+        /// </summary>
+        public IEnumerator<ServerConnectorDataRow> GetEnumerator()
+        {
+            if (Fields == null)
+                yield break;
+            foreach (var field in Fields)
+            {
+                if (field.Value != null)
+                    yield return new ServerConnectorDataRow(field.Key, field.Value.Value, field.Value.Type.ToString());
+            }
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 
         public void Dispose()
         {

@@ -12,6 +12,8 @@ using System.Linq;
 using Velrinex.Database;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Windows.Basics.Utils;
+using Velrinex.Client.Common.Utils.Helpers;
 
 namespace Velrinex.Client.Windows.Basics.Printing
 {
@@ -23,20 +25,19 @@ namespace Velrinex.Client.Windows.Basics.Printing
         /// </summary>
         private void RegisterFieldByType(KeyValuePair<string, cField> field)
         {
-            switch (field.Value.cFieldType)
+            switch (field.Value.Type)
             {
-                case eFieldType._TINYINT:
-                    ListLabel2.Variables.Add(field.Key, Convert.ToInt32(field.Value.fieldValue));
+                case eFieldType.SmallInt:
+                    ListLabel2.Variables.Add(field.Key, Convert.ToInt32(field.Value.Value));
                     return;
-                case eFieldType._LONGVARCHAR:
-                    ListLabel2.Variables.Add(field.Key, ((Byte[])field.Value.fieldValue).Length);
+                case eFieldType.Memo:
+                    ListLabel2.Variables.Add(field.Key, ((Byte[])field.Value.Value).Length);
                     return;
-                case eFieldType._DOUBLE:
-                case eFieldType._DECIMAL:
-                    ListLabel2.Variables.Add(field.Key, Convert.ToDouble(field.Value.fieldValue));
+                case eFieldType.Double:
+                    ListLabel2.Variables.Add(field.Key, Convert.ToDouble(field.Value.Value));
                     return;
                 default:
-                    ListLabel2.Variables.Add(field.Key, Convert.ToString(field.Value.fieldValue));
+                    ListLabel2.Variables.Add(field.Key, Convert.ToString(field.Value.Value));
                     return;
             }
         }
@@ -55,9 +56,9 @@ namespace Velrinex.Client.Windows.Basics.Printing
             {
                 if (table != null)
                 {
-                    if (table.Count > 0)
+                    if (table.RowCount > 0)
                     {
-                        if (table.ToCustomSource(objectName).Table != null)
+                        if (table.Table != null)
                         {
                             foreach (ServerConnectorDataRow dr in table)
                             {
@@ -68,15 +69,14 @@ namespace Velrinex.Client.Windows.Basics.Printing
                                 eFieldType eType = dr.MSQLType.ToEnum<eFieldType>();
                                 switch (eType)
                                 {
-                                    case eFieldType._TINYINT:
-                                    case eFieldType._BIT:
+                                    case eFieldType.SmallInt:
+                                    case eFieldType.Boolean:
                                         ListLabel2.Variables.Add(dr.FieldName, Convert.ToInt32(dr.FieldValue));
                                         break;
-                                    case eFieldType._LONGVARCHAR:
+                                    case eFieldType.Memo:
                                         ListLabel2.Variables.Add(dr.FieldName, ((Byte[])dr.FieldValue).Length);
                                         break;
-                                    case eFieldType._DOUBLE:
-                                    case eFieldType._DECIMAL:
+                                    case eFieldType.Double:
                                         ListLabel2.Variables.Add(dr.FieldName, Convert.ToDouble(dr.FieldValue));
                                         break;
                                     default:
@@ -142,7 +142,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                                         }
                                     }
                                     ListLabel2.LoadFile(xct);
-                                    ListLabel2.AddBarcode("KSRId", cFields.getField("KSRId")?.fieldValue as String);
+                                    ListLabel2.AddBarcode("KSRId", cFields.Item("KSRId")?.Value as String);
                                 }
                                 if (!string.IsNullOrEmpty(designFilename) && designFilename.EndsWith(".lbl"))
                                 {
@@ -163,7 +163,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                                 // configuration. A sample status other than NORMAL replaces that
                                 // argument with the sample-print arguments.
                                 ListLabel2.Export($"PDF::(EmbedFonts=True,PdfA=True,SecurityPassword={(encryptFile ? cUniqueFields.PRINT_PDF_PASSWORD : System.Security.SecurityElement.Escape(String.Empty))}{(encryptFile ? $",PermissionFlags={Convert.ToInt32(cUniqueFields.PdfPermissionFlags.Printing).ToString()}" : String.Empty)})", tempPdfFilename,
-                                    designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={ADODataProvider.GetADOSourceType(table)}, SourceName=\"MyData\"){(!(bool)cPathFinder.GetInstance()?.getConfiguration(ConfigVars.eCfg.isRTLPrint, false, false) ? "" : ",RightToLeft")}")
+                                    designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={table.ObjectName}, SourceName=\"MyData\"){(!System.Globalization.CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft ? "" : ",RightToLeft")}")
                                     : isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : String.Empty);
                                 return tempPdfFilename;
                             }
@@ -201,9 +201,9 @@ namespace Velrinex.Client.Windows.Basics.Printing
             {
                 if (table != null)
                 {
-                    if (table.Count > 0)
+                    if (table.RowCount > 0)
                     {
-                        if (table.ToCustomSource(objectName).Table != null)
+                        if (table.Table != null)
                         {
                             foreach (ServerConnectorDataRow dr in table)
                             {
@@ -264,7 +264,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                                 eSampleStatus eSampleStatus = isSampeleProfile ? cSamples.GetInstance().getActualSatus() : eSampleStatus.NORMAL;
 
                                 ListLabel2.Export($"PDF::(EmbedFonts=True,PdfA=True,SecurityPassword={(encryptFile ? cUniqueFields.PRINT_PDF_PASSWORD : System.Security.SecurityElement.Escape(String.Empty))}{(encryptFile ? $",PermissionFlags={Convert.ToInt32(cUniqueFields.PdfPermissionFlags.Printing).ToString()}" : String.Empty)})", tempPdfFilename,
-                                    designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={ADODataProvider.GetADOSourceType(table)}, SourceName=\"MyData\"){(!(bool)cPathFinder.GetInstance()?.getConfiguration(ConfigVars.eCfg.isRTLPrint, false, false) ? "" : ",RightToLeft")}")
+                                    designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={table.ObjectName}, SourceName=\"MyData\"){(!System.Globalization.CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft ? "" : ",RightToLeft")}")
                                     : isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : String.Empty);
                                 return tempPdfFilename;
                             }
@@ -297,23 +297,23 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
             Boolean bOut = false;
 
-            ServerConnectorDataTable table = DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, orderBy, cLocalization.getSelectedLanguage());
-            if (listUniqueFieldValues != null && table != null && table.Count > 0)
+            ServerConnectorDataTable table = DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, orderBy, Texts.Texts.Language);
+            if (listUniqueFieldValues != null && table != null && table.RowCount > 0)
             {
                 foreach (UniqueFieldValues ufv in listUniqueFieldValues)
                 {
                     // Empty non-blob keys get type defaults: 0 for numeric types, the nil bit for
                     // bits, the current time for time values, and an empty string for everything
                     // else.
-                    if (String.IsNullOrEmpty(ufv.Value) && ufv.MsqlFieldType != eFieldType._BLOB)
+                    if (String.IsNullOrEmpty(ufv.Value) && ufv.MsqlFieldType != eFieldType.Blob)
                     {
-                        if (eFieldType._INT == ufv.MsqlFieldType || eFieldType._TINYINT == ufv.MsqlFieldType || eFieldType._LONGVARCHAR == ufv.MsqlFieldType || eFieldType._DOUBLE == ufv.MsqlFieldType || eFieldType._DECIMAL == ufv.MsqlFieldType)
+                        if (eFieldType.Integer == ufv.MsqlFieldType || eFieldType.SmallInt == ufv.MsqlFieldType || eFieldType.Memo == ufv.MsqlFieldType || eFieldType.Double == ufv.MsqlFieldType || eFieldType.Double == ufv.MsqlFieldType)
                         {
                             ListLabel2.Variables.Add("@" + ufv.FieldName, 0);
                         }
                         else
                         {
-                            ListLabel2.Variables.Add("@" + ufv.FieldName, (!(eFieldType._BIT == ufv.MsqlFieldType) ? (!(eFieldType._TIME == ufv.MsqlFieldType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
+                            ListLabel2.Variables.Add("@" + ufv.FieldName, (!(eFieldType.Boolean == ufv.MsqlFieldType) ? (!(eFieldType.Time == ufv.MsqlFieldType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
                         }
                     }
                     else
@@ -324,11 +324,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         }
                         else
                         {
-                            if (eFieldType._INT == ufv.MsqlFieldType ||
-                               eFieldType._TINYINT == ufv.MsqlFieldType ||
-                               eFieldType._LONGVARCHAR == ufv.MsqlFieldType ||
-                               eFieldType._DOUBLE == ufv.MsqlFieldType ||
-                               eFieldType._DECIMAL == ufv.MsqlFieldType
+                            if (eFieldType.Integer == ufv.MsqlFieldType ||
+                               eFieldType.SmallInt == ufv.MsqlFieldType ||
+                               eFieldType.Memo == ufv.MsqlFieldType ||
+                               eFieldType.Double == ufv.MsqlFieldType ||
+                               eFieldType.Double == ufv.MsqlFieldType
                                )
                             {
                                 // Numeric keys, including double and decimal, go through
@@ -345,20 +345,20 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 foreach (ServerConnectorDataRow dr in table)
                 {
-                    if (String.IsNullOrEmpty(dr.FieldValue.ToString()) && dr.MSQLType != eFieldType._BLOB.ToString())
+                    if (String.IsNullOrEmpty(dr.FieldValue.ToString()) && dr.MSQLType != eFieldType.Blob.ToString())
                     {
-                        if (eFieldType._INT.ToString() == dr.MSQLType ||
-                             eFieldType._TINYINT.ToString() == dr.MSQLType ||
-                             eFieldType._LONGVARCHAR.ToString() == dr.MSQLType ||
-                             eFieldType._DOUBLE.ToString() == dr.MSQLType ||
-                             eFieldType._DECIMAL.ToString() == dr.MSQLType
+                        if (eFieldType.Integer.ToString() == dr.MSQLType ||
+                             eFieldType.SmallInt.ToString() == dr.MSQLType ||
+                             eFieldType.Memo.ToString() == dr.MSQLType ||
+                             eFieldType.Double.ToString() == dr.MSQLType ||
+                             eFieldType.Double.ToString() == dr.MSQLType
                           )
                         {
                             ListLabel2.Variables.Add("@" + dr.FieldName, 0);
                         }
                         else
                         {
-                            ListLabel2.Variables.Add("@" + dr.FieldName, (!(eFieldType._BIT.ToString() == dr.MSQLType) ? (!(eFieldType._TIME.ToString() == dr.MSQLType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
+                            ListLabel2.Variables.Add("@" + dr.FieldName, (!(eFieldType.Boolean.ToString() == dr.MSQLType) ? (!(eFieldType.Time.ToString() == dr.MSQLType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
                         }
                     }
                     else
@@ -369,11 +369,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         }
                         else
                         {
-                            if (eFieldType._INT.ToString() == dr.MSQLType ||
-                                eFieldType._TINYINT.ToString() == dr.MSQLType ||
-                                eFieldType._LONGVARCHAR.ToString() == dr.MSQLType ||
-                                eFieldType._DOUBLE.ToString() == dr.MSQLType ||
-                                eFieldType._DECIMAL.ToString() == dr.MSQLType
+                            if (eFieldType.Integer.ToString() == dr.MSQLType ||
+                                eFieldType.SmallInt.ToString() == dr.MSQLType ||
+                                eFieldType.Memo.ToString() == dr.MSQLType ||
+                                eFieldType.Double.ToString() == dr.MSQLType ||
+                                eFieldType.Double.ToString() == dr.MSQLType
                               )
                             {
                                 ListLabel2.Variables.Add("@" + dr.FieldName, Convert.ToInt32(dr.FieldValue));
@@ -418,7 +418,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                   
                     ListLabel2.Export("TIFF (ReplacePunctuationChars = False, Grayscale=False, Resolution=300)", tiffFilename,
-                        designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={ADODataProvider.GetADOSourceType(table)}, SourceName=\"MyData\"){(!(bool)cPathFinder.GetInstance()?.getConfiguration(ConfigVars.eCfg.isRTLPrint, false, false) ? "" : ",RightToLeft")}")
+                        designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={table.ObjectName}, SourceName=\"MyData\"){(!System.Globalization.CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft ? "" : ",RightToLeft")}")
                         : isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : String.Empty);
 
                     bOut = true;
@@ -440,21 +440,21 @@ namespace Velrinex.Client.Windows.Basics.Printing
             // the work is synchronous.
             await Task.Delay(1);
             Boolean bOut = false;
-            ServerConnectorDataTable table = DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, orderBy, cLocalization.getSelectedLanguage());
+            ServerConnectorDataTable table = DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, orderBy, Texts.Texts.Language);
 
-            if (listUniqueFieldValues != null && table != null && table.Count > 0)
+            if (listUniqueFieldValues != null && table != null && table.RowCount > 0)
             {
                 foreach (UniqueFieldValues ufv in listUniqueFieldValues)
                 {
-                    if (String.IsNullOrEmpty(ufv.Value) && ufv.MsqlFieldType != eFieldType._BLOB)
+                    if (String.IsNullOrEmpty(ufv.Value) && ufv.MsqlFieldType != eFieldType.Blob)
                     {
-                        if (eFieldType._INT == ufv.MsqlFieldType || eFieldType._TINYINT == ufv.MsqlFieldType || eFieldType._LONGVARCHAR == ufv.MsqlFieldType || eFieldType._DOUBLE == ufv.MsqlFieldType || eFieldType._DECIMAL == ufv.MsqlFieldType)
+                        if (eFieldType.Integer == ufv.MsqlFieldType || eFieldType.SmallInt == ufv.MsqlFieldType || eFieldType.Memo == ufv.MsqlFieldType || eFieldType.Double == ufv.MsqlFieldType || eFieldType.Double == ufv.MsqlFieldType)
                         {
                             ListLabel2.Variables.Add("@" + ufv.FieldName, 0);
                         }
                         else
                         {
-                            ListLabel2.Variables.Add("@" + ufv.FieldName, (!(eFieldType._BIT == ufv.MsqlFieldType) ? (!(eFieldType._TIME == ufv.MsqlFieldType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
+                            ListLabel2.Variables.Add("@" + ufv.FieldName, (!(eFieldType.Boolean == ufv.MsqlFieldType) ? (!(eFieldType.Time == ufv.MsqlFieldType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
                         }
                     }
                     else
@@ -465,11 +465,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         }
                         else
                         {
-                            if (eFieldType._INT == ufv.MsqlFieldType ||
-                               eFieldType._TINYINT == ufv.MsqlFieldType ||
-                               eFieldType._LONGVARCHAR == ufv.MsqlFieldType ||
-                               eFieldType._DOUBLE == ufv.MsqlFieldType ||
-                               eFieldType._DECIMAL == ufv.MsqlFieldType
+                            if (eFieldType.Integer == ufv.MsqlFieldType ||
+                               eFieldType.SmallInt == ufv.MsqlFieldType ||
+                               eFieldType.Memo == ufv.MsqlFieldType ||
+                               eFieldType.Double == ufv.MsqlFieldType ||
+                               eFieldType.Double == ufv.MsqlFieldType
                                )
                             {
                                 ListLabel2.Variables.Add("@" + ufv.FieldName, Convert.ToInt32(ufv.Value));
@@ -483,13 +483,13 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 }
                 foreach (ServerConnectorDataRow dr in table)
                 {
-                    if (String.IsNullOrEmpty(dr.FieldValue.ToString()) && dr.MSQLType != eFieldType._BLOB.ToString())
+                    if (String.IsNullOrEmpty(dr.FieldValue.ToString()) && dr.MSQLType != eFieldType.Blob.ToString())
                     {
-                        if (eFieldType._INT.ToString() == dr.MSQLType ||
-                             eFieldType._TINYINT.ToString() == dr.MSQLType ||
-                             eFieldType._LONGVARCHAR.ToString() == dr.MSQLType ||
-                             eFieldType._DOUBLE.ToString() == dr.MSQLType ||
-                             eFieldType._DECIMAL.ToString() == dr.MSQLType
+                        if (eFieldType.Integer.ToString() == dr.MSQLType ||
+                             eFieldType.SmallInt.ToString() == dr.MSQLType ||
+                             eFieldType.Memo.ToString() == dr.MSQLType ||
+                             eFieldType.Double.ToString() == dr.MSQLType ||
+                             eFieldType.Double.ToString() == dr.MSQLType
                           )
                         {
                             // cNil.sBit decides the default for empty numeric fields here: 0 when
@@ -498,7 +498,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         }
                         else
                         {
-                            ListLabel2.Variables.Add("@" + dr.FieldName, (!(eFieldType._BIT.ToString() == dr.MSQLType) ? (!(eFieldType._TIME.ToString() == dr.MSQLType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
+                            ListLabel2.Variables.Add("@" + dr.FieldName, (!(eFieldType.Boolean.ToString() == dr.MSQLType) ? (!(eFieldType.Time.ToString() == dr.MSQLType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
                         }
                     }
                     else
@@ -509,11 +509,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         }
                         else
                         {
-                            if (eFieldType._INT.ToString() == dr.MSQLType ||
-                                eFieldType._TINYINT.ToString() == dr.MSQLType ||
-                                eFieldType._LONGVARCHAR.ToString() == dr.MSQLType ||
-                                eFieldType._DOUBLE.ToString() == dr.MSQLType ||
-                                eFieldType._DECIMAL.ToString() == dr.MSQLType
+                            if (eFieldType.Integer.ToString() == dr.MSQLType ||
+                                eFieldType.SmallInt.ToString() == dr.MSQLType ||
+                                eFieldType.Memo.ToString() == dr.MSQLType ||
+                                eFieldType.Double.ToString() == dr.MSQLType ||
+                                eFieldType.Double.ToString() == dr.MSQLType
                               )
                             {
                                 ListLabel2.Variables.Add("@" + dr.FieldName, Convert.ToInt32(dr.FieldValue));
@@ -550,7 +550,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     eSampleStatus eSampleStatus = isSampeleProfile ? cSamples.GetInstance().getActualSatus() : eSampleStatus.NORMAL;
 
                     ListLabel2.Export("TIFF (ReplacePunctuationChars = False, Grayscale=False, Resolution=300)", tiffFilename,
-                        designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={ADODataProvider.GetADOSourceType(table)}, SourceName=\"MyData\"){(!(bool)cPathFinder.GetInstance()?.getConfiguration(ConfigVars.eCfg.isRTLPrint, false, false) ? "" : ",RightToLeft")}")
+                        designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={table.ObjectName}, SourceName=\"MyData\"){(!System.Globalization.CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft ? "" : ",RightToLeft")}")
                         : isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : String.Empty);
 
                    
@@ -585,21 +585,21 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
             String sOut = String.Empty;
 
-            ServerConnectorDataTable table = DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, orderBy, cLocalization.getSelectedLanguage());
-            if (listUniqueFieldValues != null && table != null && table.Count > 0)
+            ServerConnectorDataTable table = DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, orderBy, Texts.Texts.Language);
+            if (listUniqueFieldValues != null && table != null && table.RowCount > 0)
             {
 
                 foreach (UniqueFieldValues ufv in listUniqueFieldValues)
                 {
-                    if (String.IsNullOrEmpty(ufv.Value) && ufv.MsqlFieldType != eFieldType._BLOB)
+                    if (String.IsNullOrEmpty(ufv.Value) && ufv.MsqlFieldType != eFieldType.Blob)
                     {
-                        if (eFieldType._INT == ufv.MsqlFieldType || eFieldType._TINYINT == ufv.MsqlFieldType || eFieldType._LONGVARCHAR == ufv.MsqlFieldType || eFieldType._DOUBLE == ufv.MsqlFieldType || eFieldType._DECIMAL == ufv.MsqlFieldType)
+                        if (eFieldType.Integer == ufv.MsqlFieldType || eFieldType.SmallInt == ufv.MsqlFieldType || eFieldType.Memo == ufv.MsqlFieldType || eFieldType.Double == ufv.MsqlFieldType || eFieldType.Double == ufv.MsqlFieldType)
                         {
                             ListLabel2.Variables.Add("@" + ufv.FieldName, 0);
                         }
                         else
                         {
-                            ListLabel2.Variables.Add("@" + ufv.FieldName, (!(eFieldType._BIT == ufv.MsqlFieldType) ? (!(eFieldType._TIME == ufv.MsqlFieldType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
+                            ListLabel2.Variables.Add("@" + ufv.FieldName, (!(eFieldType.Boolean == ufv.MsqlFieldType) ? (!(eFieldType.Time == ufv.MsqlFieldType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
                         }
                     }
                     else
@@ -610,11 +610,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         }
                         else
                         {
-                            if (eFieldType._INT == ufv.MsqlFieldType ||
-                               eFieldType._TINYINT == ufv.MsqlFieldType ||
-                               eFieldType._LONGVARCHAR == ufv.MsqlFieldType ||
-                               eFieldType._DOUBLE == ufv.MsqlFieldType ||
-                               eFieldType._DECIMAL == ufv.MsqlFieldType
+                            if (eFieldType.Integer == ufv.MsqlFieldType ||
+                               eFieldType.SmallInt == ufv.MsqlFieldType ||
+                               eFieldType.Memo == ufv.MsqlFieldType ||
+                               eFieldType.Double == ufv.MsqlFieldType ||
+                               eFieldType.Double == ufv.MsqlFieldType
                                )
                             {
                                 ListLabel2.Variables.Add("@" + ufv.FieldName, Convert.ToInt32(ufv.Value));
@@ -628,20 +628,20 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 }
                 foreach (ServerConnectorDataRow dr in table)
                 {
-                    if (String.IsNullOrEmpty(dr.FieldValue.ToString()) && dr.MSQLType != eFieldType._BLOB.ToString())
+                    if (String.IsNullOrEmpty(dr.FieldValue.ToString()) && dr.MSQLType != eFieldType.Blob.ToString())
                     {
-                        if (eFieldType._INT.ToString() == dr.MSQLType ||
-                             eFieldType._TINYINT.ToString() == dr.MSQLType ||
-                             eFieldType._LONGVARCHAR.ToString() == dr.MSQLType ||
-                             eFieldType._DOUBLE.ToString() == dr.MSQLType ||
-                             eFieldType._DECIMAL.ToString() == dr.MSQLType
+                        if (eFieldType.Integer.ToString() == dr.MSQLType ||
+                             eFieldType.SmallInt.ToString() == dr.MSQLType ||
+                             eFieldType.Memo.ToString() == dr.MSQLType ||
+                             eFieldType.Double.ToString() == dr.MSQLType ||
+                             eFieldType.Double.ToString() == dr.MSQLType
                           )
                         {
                             ListLabel2.Variables.Add("@" + dr.FieldName, 0);
                         }
                         else
                         {
-                            ListLabel2.Variables.Add("@" + dr.FieldName, (!(eFieldType._BIT.ToString() == dr.MSQLType) ? (!(eFieldType._TIME.ToString() == dr.MSQLType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
+                            ListLabel2.Variables.Add("@" + dr.FieldName, (!(eFieldType.Boolean.ToString() == dr.MSQLType) ? (!(eFieldType.Time.ToString() == dr.MSQLType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
                         }
                     }
                     else
@@ -652,11 +652,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         }
                         else
                         {
-                            if (eFieldType._INT.ToString() == dr.MSQLType ||
-                                eFieldType._TINYINT.ToString() == dr.MSQLType ||
-                                eFieldType._LONGVARCHAR.ToString() == dr.MSQLType ||
-                                eFieldType._DOUBLE.ToString() == dr.MSQLType ||
-                                eFieldType._DECIMAL.ToString() == dr.MSQLType
+                            if (eFieldType.Integer.ToString() == dr.MSQLType ||
+                                eFieldType.SmallInt.ToString() == dr.MSQLType ||
+                                eFieldType.Memo.ToString() == dr.MSQLType ||
+                                eFieldType.Double.ToString() == dr.MSQLType ||
+                                eFieldType.Double.ToString() == dr.MSQLType
                               )
                             {
                                 ListLabel2.Variables.Add("@" + dr.FieldName, Convert.ToInt32(dr.FieldValue));
@@ -686,7 +686,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                             Directory.CreateDirectory(folder);
                         // The XCT name here ends with the row count rather than the bool flag, so
                         // two runs with equal counts share the same temp file.
-                        string xct = $"{folder}\\{fileInfo.Name.Replace(fileInfo.Extension, "").Replace(" ", "").Replace("-", "")}{table?.Count.ToString()}.XCT";
+                        string xct = $"{folder}\\{fileInfo.Name.Replace(fileInfo.Extension, "").Replace(" ", "").Replace("-", "")}{table?.RowCount.ToString()}.XCT";
                         File.Copy($"{this.GetType().Assembly.Location.Replace("AlnoVan.dll", string.Empty) + "RoundDoubleValuesToInt.XCT"}", xct, true);
                         string replaceText = "DoNotRunDesigner";
                         string text;
@@ -730,7 +730,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                     color = ",Grayscale=False";
                     ListLabel2.Export($"PDF5::(EmbedFonts=True,PdfaCompliant=True{color})", tempPdfFilename,
-                         designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={ADODataProvider.GetADOSourceType(table)}, SourceName=\"MyData\"){(!(bool)cPathFinder.GetInstance()?.getConfiguration(ConfigVars.eCfg.isRTLPrint, false, false) ? "" : ",RightToLeft")}")
+                         designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={table.ObjectName}, SourceName=\"MyData\"){(!System.Globalization.CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft ? "" : ",RightToLeft")}")
                                                 : isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : String.Empty);
 
                     sOut = tempPdfFilename;
@@ -751,21 +751,21 @@ namespace Velrinex.Client.Windows.Basics.Printing
             await Task.Delay(1);
             String sOut = String.Empty;
 
-            ServerConnectorDataTable table = DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, orderBy, cLocalization.getSelectedLanguage());
-            if (listUniqueFieldValues != null && table != null && table.Count > 0)
+            ServerConnectorDataTable table = DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, orderBy, Texts.Texts.Language);
+            if (listUniqueFieldValues != null && table != null && table.RowCount > 0)
             {
 
                 foreach (UniqueFieldValues ufv in listUniqueFieldValues)
                 {
-                    if (String.IsNullOrEmpty(ufv.Value) && ufv.MsqlFieldType != eFieldType._BLOB)
+                    if (String.IsNullOrEmpty(ufv.Value) && ufv.MsqlFieldType != eFieldType.Blob)
                     {
-                        if (eFieldType._INT == ufv.MsqlFieldType || eFieldType._TINYINT == ufv.MsqlFieldType || eFieldType._LONGVARCHAR == ufv.MsqlFieldType || eFieldType._DOUBLE == ufv.MsqlFieldType || eFieldType._DECIMAL == ufv.MsqlFieldType)
+                        if (eFieldType.Integer == ufv.MsqlFieldType || eFieldType.SmallInt == ufv.MsqlFieldType || eFieldType.Memo == ufv.MsqlFieldType || eFieldType.Double == ufv.MsqlFieldType || eFieldType.Double == ufv.MsqlFieldType)
                         {
                             ListLabel2.Variables.Add("@" + ufv.FieldName, 0);
                         }
                         else
                         {
-                            ListLabel2.Variables.Add("@" + ufv.FieldName, (!(eFieldType._BIT == ufv.MsqlFieldType) ? (!(eFieldType._TIME == ufv.MsqlFieldType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
+                            ListLabel2.Variables.Add("@" + ufv.FieldName, (!(eFieldType.Boolean == ufv.MsqlFieldType) ? (!(eFieldType.Time == ufv.MsqlFieldType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
                         }
                     }
                     else
@@ -776,11 +776,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         }
                         else
                         {
-                            if (eFieldType._INT == ufv.MsqlFieldType ||
-                               eFieldType._TINYINT == ufv.MsqlFieldType ||
-                               eFieldType._LONGVARCHAR == ufv.MsqlFieldType ||
-                               eFieldType._DOUBLE == ufv.MsqlFieldType ||
-                               eFieldType._DECIMAL == ufv.MsqlFieldType
+                            if (eFieldType.Integer == ufv.MsqlFieldType ||
+                               eFieldType.SmallInt == ufv.MsqlFieldType ||
+                               eFieldType.Memo == ufv.MsqlFieldType ||
+                               eFieldType.Double == ufv.MsqlFieldType ||
+                               eFieldType.Double == ufv.MsqlFieldType
                                )
                             {
                                 ListLabel2.Variables.Add("@" + ufv.FieldName, Convert.ToInt32(ufv.Value));
@@ -794,20 +794,20 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 }
                 foreach (ServerConnectorDataRow dr in table)
                 {
-                    if (String.IsNullOrEmpty(dr.FieldValue.ToString()) && dr.MSQLType != eFieldType._BLOB.ToString())
+                    if (String.IsNullOrEmpty(dr.FieldValue.ToString()) && dr.MSQLType != eFieldType.Blob.ToString())
                     {
-                        if (eFieldType._INT.ToString() == dr.MSQLType ||
-                             eFieldType._TINYINT.ToString() == dr.MSQLType ||
-                             eFieldType._LONGVARCHAR.ToString() == dr.MSQLType ||
-                             eFieldType._DOUBLE.ToString() == dr.MSQLType ||
-                             eFieldType._DECIMAL.ToString() == dr.MSQLType
+                        if (eFieldType.Integer.ToString() == dr.MSQLType ||
+                             eFieldType.SmallInt.ToString() == dr.MSQLType ||
+                             eFieldType.Memo.ToString() == dr.MSQLType ||
+                             eFieldType.Double.ToString() == dr.MSQLType ||
+                             eFieldType.Double.ToString() == dr.MSQLType
                           )
                         {
                             ListLabel2.Variables.Add("@" + dr.FieldName, (cNil.sBit == "0") ? 0 : 1);
                         }
                         else
                         {
-                            ListLabel2.Variables.Add("@" + dr.FieldName, (!(eFieldType._BIT.ToString() == dr.MSQLType) ? (!(eFieldType._TIME.ToString() == dr.MSQLType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
+                            ListLabel2.Variables.Add("@" + dr.FieldName, (!(eFieldType.Boolean.ToString() == dr.MSQLType) ? (!(eFieldType.Time.ToString() == dr.MSQLType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
                         }
                     }
                     else
@@ -818,11 +818,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         }
                         else
                         {
-                            if (eFieldType._INT.ToString() == dr.MSQLType ||
-                                eFieldType._TINYINT.ToString() == dr.MSQLType ||
-                                eFieldType._LONGVARCHAR.ToString() == dr.MSQLType ||
-                                eFieldType._DOUBLE.ToString() == dr.MSQLType ||
-                                eFieldType._DECIMAL.ToString() == dr.MSQLType
+                            if (eFieldType.Integer.ToString() == dr.MSQLType ||
+                                eFieldType.SmallInt.ToString() == dr.MSQLType ||
+                                eFieldType.Memo.ToString() == dr.MSQLType ||
+                                eFieldType.Double.ToString() == dr.MSQLType ||
+                                eFieldType.Double.ToString() == dr.MSQLType
                               )
                             {
                                 ListLabel2.Variables.Add("@" + dr.FieldName, Convert.ToInt32(dr.FieldValue));
@@ -850,7 +850,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         bool exists = Directory.Exists(folder);
                         if (!exists)
                             Directory.CreateDirectory(folder);
-                        string xct = $"{folder}\\{fileInfo.Name.Replace(fileInfo.Extension, "").Replace(" ", "").Replace("-", "")}{table?.Count.ToString()}.XCT";
+                        string xct = $"{folder}\\{fileInfo.Name.Replace(fileInfo.Extension, "").Replace(" ", "").Replace("-", "")}{table?.RowCount.ToString()}.XCT";
                         File.Copy($"{this.GetType().Assembly.Location.Replace("AlnoVan.dll", string.Empty) + "RoundDoubleValuesToInt.XCT"}", xct, true);
                         string replaceText = "DoNotRunDesigner";
                         string text;
@@ -901,7 +901,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     color = ",Grayscale=False";
 
                     ListLabel2.Export($"PDF5::(EmbedFonts=True,PdfaCompliant=True{color})", tempPdfFilename,
-                                         designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={ADODataProvider.GetADOSourceType(table)}, SourceName=\"MyData\"){(!(bool)cPathFinder.GetInstance()?.getConfiguration(ConfigVars.eCfg.isRTLPrint, false, false) ? "" : ",RightToLeft")}")
+                                         designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={table.ObjectName}, SourceName=\"MyData\"){(!System.Globalization.CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft ? "" : ",RightToLeft")}")
                                                                                              : isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : String.Empty);
                     sOut = tempPdfFilename;
                 }
@@ -921,21 +921,21 @@ namespace Velrinex.Client.Windows.Basics.Printing
             await Task.Delay(1);
             String sOut = String.Empty;
 
-            ServerConnectorDataTable table = DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, orderBy, cLocalization.getSelectedLanguage());
-            if (listUniqueFieldValues != null && table != null && table.Count > 0)
+            ServerConnectorDataTable table = DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, orderBy, Texts.Texts.Language);
+            if (listUniqueFieldValues != null && table != null && table.RowCount > 0)
             {
 
                 foreach (UniqueFieldValues ufv in listUniqueFieldValues)
                 {
-                    if (String.IsNullOrEmpty(ufv.Value) && ufv.MsqlFieldType != eFieldType._BLOB)
+                    if (String.IsNullOrEmpty(ufv.Value) && ufv.MsqlFieldType != eFieldType.Blob)
                     {
-                        if (eFieldType._INT == ufv.MsqlFieldType || eFieldType._TINYINT == ufv.MsqlFieldType || eFieldType._LONGVARCHAR == ufv.MsqlFieldType || eFieldType._DOUBLE == ufv.MsqlFieldType || eFieldType._DECIMAL == ufv.MsqlFieldType)
+                        if (eFieldType.Integer == ufv.MsqlFieldType || eFieldType.SmallInt == ufv.MsqlFieldType || eFieldType.Memo == ufv.MsqlFieldType || eFieldType.Double == ufv.MsqlFieldType || eFieldType.Double == ufv.MsqlFieldType)
                         {
                             ListLabel2.Variables.Add("@" + ufv.FieldName, 0);
                         }
                         else
                         {
-                            ListLabel2.Variables.Add("@" + ufv.FieldName, (!(eFieldType._BIT == ufv.MsqlFieldType) ? (!(eFieldType._TIME == ufv.MsqlFieldType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
+                            ListLabel2.Variables.Add("@" + ufv.FieldName, (!(eFieldType.Boolean == ufv.MsqlFieldType) ? (!(eFieldType.Time == ufv.MsqlFieldType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
                         }
                     }
                     else
@@ -946,11 +946,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         }
                         else
                         {
-                            if (eFieldType._INT == ufv.MsqlFieldType ||
-                               eFieldType._TINYINT == ufv.MsqlFieldType ||
-                               eFieldType._LONGVARCHAR == ufv.MsqlFieldType ||
-                               eFieldType._DOUBLE == ufv.MsqlFieldType ||
-                               eFieldType._DECIMAL == ufv.MsqlFieldType
+                            if (eFieldType.Integer == ufv.MsqlFieldType ||
+                               eFieldType.SmallInt == ufv.MsqlFieldType ||
+                               eFieldType.Memo == ufv.MsqlFieldType ||
+                               eFieldType.Double == ufv.MsqlFieldType ||
+                               eFieldType.Double == ufv.MsqlFieldType
                                )
                             {
                                 ListLabel2.Variables.Add("@" + ufv.FieldName, Convert.ToInt32(ufv.Value));
@@ -964,20 +964,20 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 }
                 foreach (ServerConnectorDataRow dr in table)
                 {
-                    if (String.IsNullOrEmpty(dr.FieldValue.ToString()) && dr.MSQLType != eFieldType._BLOB.ToString())
+                    if (String.IsNullOrEmpty(dr.FieldValue.ToString()) && dr.MSQLType != eFieldType.Blob.ToString())
                     {
-                        if (eFieldType._INT.ToString() == dr.MSQLType ||
-                             eFieldType._TINYINT.ToString() == dr.MSQLType ||
-                             eFieldType._LONGVARCHAR.ToString() == dr.MSQLType ||
-                             eFieldType._DOUBLE.ToString() == dr.MSQLType ||
-                             eFieldType._DECIMAL.ToString() == dr.MSQLType
+                        if (eFieldType.Integer.ToString() == dr.MSQLType ||
+                             eFieldType.SmallInt.ToString() == dr.MSQLType ||
+                             eFieldType.Memo.ToString() == dr.MSQLType ||
+                             eFieldType.Double.ToString() == dr.MSQLType ||
+                             eFieldType.Double.ToString() == dr.MSQLType
                           )
                         {
                             ListLabel2.Variables.Add("@" + dr.FieldName, (cNil.sBit == "0") ? 0 : 1);
                         }
                         else
                         {
-                            ListLabel2.Variables.Add("@" + dr.FieldName, (!(eFieldType._BIT.ToString() == dr.MSQLType) ? (!(eFieldType._TIME.ToString() == dr.MSQLType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
+                            ListLabel2.Variables.Add("@" + dr.FieldName, (!(eFieldType.Boolean.ToString() == dr.MSQLType) ? (!(eFieldType.Time.ToString() == dr.MSQLType) ? String.Empty : DateTime.Now.ToString("HH:mm:ss.FFF")) : cNil.sBit));
                         }
                     }
                     else
@@ -988,11 +988,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         }
                         else
                         {
-                            if (eFieldType._INT.ToString() == dr.MSQLType ||
-                                eFieldType._TINYINT.ToString() == dr.MSQLType ||
-                                eFieldType._LONGVARCHAR.ToString() == dr.MSQLType ||
-                                eFieldType._DOUBLE.ToString() == dr.MSQLType ||
-                                eFieldType._DECIMAL.ToString() == dr.MSQLType
+                            if (eFieldType.Integer.ToString() == dr.MSQLType ||
+                                eFieldType.SmallInt.ToString() == dr.MSQLType ||
+                                eFieldType.Memo.ToString() == dr.MSQLType ||
+                                eFieldType.Double.ToString() == dr.MSQLType ||
+                                eFieldType.Double.ToString() == dr.MSQLType
                               )
                             {
                                 ListLabel2.Variables.Add("@" + dr.FieldName, Convert.ToInt32(dr.FieldValue));
@@ -1019,7 +1019,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         bool exists = Directory.Exists(folder);
                         if (!exists)
                             Directory.CreateDirectory(folder);
-                        string xct = $"{folder}\\{fileInfo.Name.Replace(fileInfo.Extension, "").Replace(" ", "").Replace("-", "")}{table?.Count.ToString()}.XCT";
+                        string xct = $"{folder}\\{fileInfo.Name.Replace(fileInfo.Extension, "").Replace(" ", "").Replace("-", "")}{table?.RowCount.ToString()}.XCT";
                         File.Copy($"{this.GetType().Assembly.Location.Replace("AlnoVan.dll", string.Empty) + "RoundDoubleValuesToInt.XCT"}", xct, true);
                         string replaceText = "DoNotRunDesigner";
                         string text;
@@ -1077,7 +1077,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     color = ",Grayscale=False";
 
                     ListLabel2.Export($"PDF5::(EmbedFonts=True,PdfaCompliant=True{color})", tempPdfFilename,
-                                         designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={ADODataProvider.GetADOSourceType(table)}, SourceName=\"MyData\"){(!(bool)cPathFinder.GetInstance()?.getConfiguration(ConfigVars.eCfg.isRTLPrint, false, false) ? "" : ",RightToLeft")}")
+                                         designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={table.ObjectName}, SourceName=\"MyData\"){(!System.Globalization.CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft ? "" : ",RightToLeft")}")
                                                                                              : isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : String.Empty);
                     sOut = tempPdfFilename;
                 }
@@ -1096,13 +1096,13 @@ namespace Velrinex.Client.Windows.Basics.Printing
         {
             await Task.Delay(1);
             String sOut = String.Empty;
-            ServerConnectorDataTable table = DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, new cOrderBy(eOrderByDirection.ASC, true, "@PROCESSING"), cLocalization.getSelectedLanguage());
+            ServerConnectorDataTable table = DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, new cOrderBy { OrderByFields = { new cOrderByField("@PROCESSING", true) } }, Texts.Texts.Language);
 
-            if (table != null && table.Count > 0)
+            if (table != null && table.RowCount > 0)
             {
                 // The extra boolean in this call selects a different read overload; the rows from
                 // both reads are exported through one data provider.
-                table.AddTable(DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, new cOrderBy("@WERT", false), true, cLocalization.getSelectedLanguage()));
+                table.Table.Merge(DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, new cOrderBy { OrderByFields = { new cOrderByField("@WERT", false) } }, true, Texts.Texts.Language).Table);
                 
                 foreach (ServerConnectorDataRow dr in table)
                 {
@@ -1173,7 +1173,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     color = ",Grayscale=False";
 
                     ListLabel2.Export($"PDF5::(EmbedFonts=True,PdfaCompliant=True{color})", tempPdfFilename,
-                                         designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={ADODataProvider.GetADOSourceType(table)}, SourceName=\"MyData\"){(!(bool)cPathFinder.GetInstance()?.getConfiguration(ConfigVars.eCfg.isRTLPrint, false, false) ? "" : ",RightToLeft")}")
+                                         designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={table.ObjectName}, SourceName=\"MyData\"){(!System.Globalization.CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft ? "" : ",RightToLeft")}")
                                                                                              : isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : String.Empty);
 
                     sOut = tempPdfFilename;
@@ -1193,11 +1193,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
         {
             await Task.Delay(1);
             String sOut = String.Empty;
-            ServerConnectorDataTable table = DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, new cOrderBy(eOrderByDirection.ASC, true, "@PROCESSING"), cLocalization.getSelectedLanguage());
+            ServerConnectorDataTable table = DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, new cOrderBy { OrderByFields = { new cOrderByField("@PROCESSING", true) } }, Texts.Texts.Language);
 
-            if (table != null && table.Count > 0)
+            if (table != null && table.RowCount > 0)
             {
-                table.AddTable(DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, new cOrderBy("@WERT", false), true, cLocalization.getSelectedLanguage()));
+                table.Table.Merge(DataLayerMediator.GetInstance().ExecReadDefinitionSQLFields(objectName, listUniqueFieldValues, new cOrderBy { OrderByFields = { new cOrderByField("@WERT", false) } }, true, Texts.Texts.Language).Table);
 
                 foreach (ServerConnectorDataRow dr in table)
                 {
@@ -1275,7 +1275,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     color = ",Grayscale=False";
 
                     ListLabel2.Export($"PDF5::(EmbedFonts=True,PdfaCompliant=True{color})", tempPdfFilename,
-                                         designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={ADODataProvider.GetADOSourceType(table)}, SourceName=\"MyData\"){(!(bool)cPathFinder.GetInstance()?.getConfiguration(ConfigVars.eCfg.isRTLPrint, false, false) ? "" : ",RightToLeft")}")
+                                         designFilename.EndsWith(".lst") || designFilename.EndsWith(".lsi") ? (isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : $"Dataprovider(SourceType=\"ADO\", Target={table.ObjectName}, SourceName=\"MyData\"){(!System.Globalization.CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft ? "" : ",RightToLeft")}")
                                                                                              : isSampeleProfile && eSampleStatus != eSampleStatus.NORMAL ? cPrintingUtils.getArgumentsForSamplePrint(eSampleStatus, printMode.bLabel, false) : String.Empty);
 
                     sOut = tempPdfFilename;

@@ -19,6 +19,8 @@ using Velrinex.Client.Common.Utils.Types;
 using Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using RestSharp;
+using Newtonsoft.Json;
+using Velrinex.Client.Common.Logging;
 
 namespace Velrinex.Client.Windows.Basics.Printing
 {
@@ -32,22 +34,22 @@ namespace Velrinex.Client.Windows.Basics.Printing
         /// </summary>
         private LlLanguage ConvertLanguage(Language language)
         {
-            if (language == Language.lngGerman)
+            if (language == LanguageHelper.German)
             {
                 return LlLanguage.German;
             }
 
-            if (language == Language.lngFrench)
+            if (language == LanguageHelper.French)
             {
                 return LlLanguage.French;
             }
 
-            if (language == Language.lngRussian)
+            if (language == LanguageHelper.Russian)
             {
                 return LlLanguage.Russian;
             }
 
-            if (language == Language.lngDutch)
+            if (language == LanguageHelper.Dutch)
             {
                 return LlLanguage.Dutch;
             }
@@ -59,7 +61,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
         {
             // The design path is built from the object name and design GUID; a missing file is
             // handled below.
-            string reportFile = PrintPath.DesignPath(objectName, designGuid, false);
+            string reportFile = GetDefaultDesignFileNameWithCheck(objectName, designGuid, false);
 
             ReportDataProvider dataprovider = new ReportDataProvider(reportName, reportTable, false, null);
 
@@ -69,7 +71,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
             try
             {
-                Funcs(ListLabel2, dataprovider, reportName);
+                ListLabel2.SetDataBinding(dataprovider, reportName);
 
                 var reportFileExists = File.Exists(reportFile);
 
@@ -97,20 +99,20 @@ namespace Velrinex.Client.Windows.Basics.Printing
             }
             catch (ListLabelException lle)
             {
-                Log(this, lle, string.Concat($"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}"));
+                this.LogError(lle, string.Concat($"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}"));
 
                 // A user abort is only logged once, above. Every other List & Label error is
                 // logged again at error level with the print error text. Neither kind is rethrown,
                 // so the caller does not learn of the failure.
                 if (!(lle is LL_User_Aborted_Exception))
                 {
-                    var txt = Resources.PrintError + lle.Message;
-                    Log(this, lle, txt, false, LogLevel.Error, string.Concat($"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}"));
+                    var txt = Program.Localized("Printing failed: ") + lle.Message;
+                    ClientMethods.ShowException(this, lle, txt, false, LogLevel.Error, string.Concat($"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}"));
                 }
             }
             catch (Exception ex)
             {
-                Log(this, ex, string.Concat($"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}"));
+                this.LogError(ex, string.Concat($"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}"));
                 // Any other exception is logged and then passed on to the caller.
                 throw;
             }
@@ -126,9 +128,9 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 var reportTable = await serverConnector.GetObjectsAsync(ConnectorProvider.Environment, objectName, false, null);
 
-                ReportDataProvider dataprovider = new ReportDataProvider(objectName, reportTable);
+                ReportDataProvider dataprovider = new ReportDataProvider(objectName, reportTable, false, null);
 
-                Funcs(ListLabel2, dataprovider, Resources.ReportDataName, "", objectName: objectName);
+                ListLabel2.SetDataBinding(dataprovider, Resources.ReportDataName);
 
                 if (dashBoardVariables == null)
                 {
@@ -227,7 +229,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 // start from the design file for this object and GUID.
                 ListLabel2.ProjectRelease();
 
-                var picFilePath = PrintPath.DesignPath($"{objectName}{printDesignGuid}");
+                var picFilePath = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, false);
 
                 // The preview runs first with an EmptyWait box. The real print job below then
                 // reuses the same file ID, strFileID.
@@ -257,7 +259,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 if (!(lle is LL_User_Aborted_Exception))
                 {
                     var txt = $"[{objectName}] {lle.Message}";
-                    Log(LogLevel.Error, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}", txt);
+                    Velrinex.Client.Common.Logging.Log.LogAtLevel(this, txt, LogLevel.Error, null, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 }
 
                 // Unlike PrintReport, these overloads rethrow every List & Label exception,
@@ -266,7 +268,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
             }
             catch (Exception ex)
             {
-                Log(this, ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
+                this.LogError(ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 throw;
             }
         }
@@ -279,9 +281,9 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 serverConnector ??= ConnectorProvider.GetConnector();
 
-                ReportDataProvider dataprovider = new ReportDataProvider(Resources.ReportDataName, table);
+                ReportDataProvider dataprovider = new ReportDataProvider(Resources.ReportDataName, table, false, null);
 
-                Funcs(ListLabel2, dataprovider, Resources.ReportDataName, "", objectName: objectName);
+                ListLabel2.SetDataBinding(dataprovider, Resources.ReportDataName);
 
                 if (dashBoardVariables == null)
                 {
@@ -312,7 +314,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 ListLabel2.ProjectRelease();
 
-                var picFilePath = PrintPath.DesignPath($"{objectName}{printDesignGuid}");
+                var picFilePath = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, false);
 
                 ListLabel2.Print(LlProject.List, picFilePath, false, LlPrintMode.Preview, LlBoxType.EmptyWait, "Velsalia Preview", true, strFileID);
 
@@ -334,14 +336,14 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 if (!(lle is LL_User_Aborted_Exception))
                 {
                     var txt = $"[{objectName}] {lle.Message}";
-                    Log(LogLevel.Error, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}", txt);
+                    Velrinex.Client.Common.Logging.Log.LogAtLevel(this, txt, LogLevel.Error, null, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 }
 
                 throw;
             }
             catch (Exception ex)
             {
-                Log(this, ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
+                this.LogError(ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 throw;
             }
         }
@@ -373,7 +375,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 {
                     // ToList builds a new list on every iteration. Entries whose table has no
                     // matching class are skipped and do not affect rowCount.
-                    var dbObject = DbClasses.DbClasses.ToList().FirstOrDefault(x => x.XName == unique.XTable);
+                    var dbObject = string.IsNullOrEmpty(unique.XTable) ? null : unique.XTable;
                     if (dbObject == null)
                     {
                         continue;
@@ -395,8 +397,8 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 // returned zero. In each case the user sees the message and nothing is printed.
                 if (rowCount == 0)
                 {
-                    var t = TranslationSchema.Get($"Hmm...{Environment.NewLine}{Environment.NewLine}Your setting don't allow to open the selected data.").Text;
-                    new MessageBoxWindow(MessageBoxButton.Cancel, t, "Print labels", this, null).ShowModal();
+                    var t = Program.Localized($"Hmm...{Environment.NewLine}{Environment.NewLine}Your setting don't allow to open the selected data.");
+                    ClientMethods.ShowMessageBox(t, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.None, "Print labels");
                     return;
                 }
 
@@ -410,7 +412,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 // ListLabel2 and Core.
                 VelrinexListLabel? obj = await VelrinexListLabelProvider.GetVelrinexListLabel();
 
-                ReportDataProvider dataprovider = new ReportDataProvider(objectName, reportTable, fireEvent: false, additionalVariables: additionalFields?.CustomVariables);
+                ReportDataProvider dataprovider = new ReportDataProvider(objectName, reportTable, false, additionalFields?.Values.ToList());
 
                 // Keeps the previous engine user name when there is no active user.
                 ListLabel2.UserName = ActiveUser?.UserName ?? ListLabel2.UserName;
@@ -454,9 +456,9 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     ListLabel2.Variables.Add("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
                 }
 
-                // Funcs is called after the variables are set here, while the other Print
+                // The data is bound after the variables are set here, while the other Print
                 // overloads call it before setting them.
-                Funcs(ListLabel2, dataprovider, Resources.ReportDataName, objectName: objectName);
+                ListLabel2.SetDataBinding(dataprovider, Resources.ReportDataName);
 
                 if (showPrinterDialog == true)
                 {
@@ -467,7 +469,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 //try with table (dataset), so that hitlisting is possible...
                 ListLabel2.ProjectRelease();
 
-                string picFilePath = PrintPath.DesignPath($"{objectName}{printDesignGuid}");
+                string picFilePath = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, false);
 
                 ListLabel2.Print(LlProject.List, picFilePath, false, LlPrintMode.Preview, LlBoxType.EmptyWait, 
                     "Velsalia Preview", true, strFileID);
@@ -487,14 +489,14 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 if (!(lle is LL_User_Aborted_Exception))
                 {
                     var txt = $"[{objectName}] {lle.Message}";
-                    Log(LogLevel.Error, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}", txt);
+                    Velrinex.Client.Common.Logging.Log.LogAtLevel(this, txt, LogLevel.Error, null, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 }
 
                 throw;
             }
             catch (Exception ex)
             {
-                Log(this, ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
+                this.LogError(ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 throw;
             }
         }
@@ -532,7 +534,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 VelrinexListLabel? obj = await VelrinexListLabelProvider.GetVelrinexListLabel();
 
-                ReportDataProvider dataprovider = new ReportDataProvider(objectName, table);
+                ReportDataProvider dataprovider = new ReportDataProvider(objectName, table, false, null);
 
                 ListLabel2.UserName = ActiveUser?.UserName ?? ListLabel2.UserName;
 
@@ -551,14 +553,14 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     ListLabel2.Variables.Add("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
                 }
 
-                Funcs(ListLabel2, dataprovider, Resources.ReportDataName, objectName: objectName);
+                ListLabel2.SetDataBinding(dataprovider, Resources.ReportDataName);
 
                 if (showPrinterDialog == true)
                 {
                     printerSettings = new PrinterSettings();
                 }
 
-                var fileNameWithPath = PrintPath.DesignPath(objectName + printDesignGuid);
+                var fileNameWithPath = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, false);
 
                 // Unlike the other Print paths, no ProjectRelease precedes this preview.
                 ListLabel2.Print(LlProject.List, fileNameWithPath, false, LlPrintMode.Preview, LlBoxType.EmptyWait,
@@ -578,14 +580,14 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 if (!(lle is LL_User_Aborted_Exception))
                 {
                     var txt = $"[{objectName}] {lle.Message}";
-                    Log(LogLevel.Error, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}", txt);
+                    Velrinex.Client.Common.Logging.Log.LogAtLevel(this, txt, LogLevel.Error, null, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 }
 
                 throw;
             }
             catch (Exception ex)
             {
-                Log(this, ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
+                this.LogError(ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 throw;
             }
         }
@@ -602,18 +604,16 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 // Only rows with a positive selected count go into the filter. The terms are
                 // joined with OR, for example two rows with XID 5 and 7 give "[name] = 5 OR [name]
                 // = 7".
-                foreach (var ri in labelQuantities.Where(a => a.CountSelected > 0))
+                foreach (var ri in labelQuantities.Where(a => a.Quantity > 0))
                 {
                     if (!string.IsNullOrEmpty(wc))
                     {
                         wc += " OR ";
                     }
 
-                    // The ID is converted to float before formatting. Large IDs can therefore lose
-                    // precision or be written in exponent form, and the text depends on the
-                    // current culture.
-                    float v = (float)Convert.ToDouble(ri.Row["XID"]);
-                    wc += $"[{ri.Table.XDataID.XName}] = {v}";
+                    // Each article is picked by its GUID.
+                    string v = ri.GUID;
+                    wc += $"[GUID] = '{v}'";
                    
                 }
 
@@ -633,7 +633,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 RestResponse response = await call<string>($"{url}", tableString, Method.Post);
                 var responseValue = response.Content;
 
-                Dictionary<string, object>? rowDictionary = Deserialize<Dictionary<string, object>>(responseValue);
+                Dictionary<string, object>? rowDictionary = JsonConvert.DeserializeObject<Dictionary<string, object>>(responseValue);
                 
                 // A missing response, a failed deserialisation or a missing TableRows key all end
                 // the method silently, without a message.
@@ -648,21 +648,20 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 if ((obList?.Count ?? 0) == 0)
                 {
-                    var t = TranslationSchema.Get($"Hmm...{Environment.NewLine}{Environment.NewLine}Your setting doesn't allow to open the selected data.").Text;
-                    new MessageBoxWindow(MessageBoxButton.Cancel, t, "Print labels", this, null).ShowModal();
+                    var t = Program.Localized($"Hmm...{Environment.NewLine}{Environment.NewLine}Your setting doesn't allow to open the selected data.");
+                    ClientMethods.ShowMessageBox(t, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.None, "Print labels");
                     return;
                 }
 
                 // The data set is loaded without the label filter. The count query above only
                 // decides whether printing goes ahead.
-                DataSet ds = await serverConnector.GetAsDataSetAsync(objectName,false);
+                var reportTable = await serverConnector.GetObjectsAsync(ConnectorProvider.Environment, objectName, false, null);
 
                 // Renaming the first table lets the report bind it under the data name the design
                 // expects.
-                ds.Tables[0].TableName = Resources.ReportDataName;
+                reportTable.Table.TableName = Resources.ReportDataName;
 
-                var reportTable = new ServerConnectorDataTable(ds.Tables[0]);
-                ReportDataProvider dataprovider = new ReportDataProvider(objectName, reportTable);
+                ReportDataProvider dataprovider = new ReportDataProvider(objectName, reportTable, false, null);
 
                 ListLabel2.UserName = ActiveUser?.UserName ?? ListLabel2.UserName;
 
@@ -698,26 +697,26 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     ListLabel2.Variables.Add("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
                 }
 
-                Funcs(ListLabel2, dataprovider, Resources.ReportDataName,"",objectName:objectName);
+                ListLabel2.SetDataBinding(dataprovider, Resources.ReportDataName);
 
                  // Pages are laid out side by side in the preview.
                  ListLabel2.SpacePagesSideBySide = true;
 
-                ListLabel2.PrintCurHitsL(LlProject.List, PrintPath.DesignPath(objectName+printDesignGuid), "Fenvatec Preview", LlBoxType.EmptyWait, strFileID);
+                ListLabel2.PrintCurHitsL(LlProject.List, GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, false), "Fenvatec Preview", LlBoxType.EmptyWait, strFileID);
             }
             catch (ListLabelException lle)
             {
                 if (!(lle is LL_User_Aborted_Exception))
                 {
                     var txt = $"[{objectName}] {lle.Message}";
-                    Log(LogLevel.Error, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}", txt);
+                    Velrinex.Client.Common.Logging.Log.LogAtLevel(this, txt, LogLevel.Error, null, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 }
 
                 throw;
             }
             catch (Exception ex)
             {
-                Log(this, ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
+                this.LogError(ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 throw;
             }
         }

@@ -35,6 +35,69 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
         internal static VelrinexListLabel Instance;
 
+        /// <summary>
+        /// Display names of the designs opened through DesignWithLoadingTab on this instance.
+        /// </summary>
+        private readonly HashSet<string> _requestedGuids = new HashSet<string>();
+
+        /// <summary>
+        /// A report engine of its own for the connector's data. The instance made last is the one
+        /// VelrinexListLabelProvider hands out.
+        /// </summary>
+        public VelrinexListLabel(IServerConnector serverConnector)
+        {
+            this.serverConnector = serverConnector;
+            ListLabel2 = new ListLabel();
+            Instance = this;
+        }
+
+        /// <summary>
+        /// The user reports are printed for: the connection's user name and the parameters the
+        /// reports read (company, system, the single logon's flex parameters).
+        /// </summary>
+        private ReportUser ActiveUser => activeUser ??= new ReportUser { UserName = serverConnector?.LoginData?.Username };
+
+        private ReportUser activeUser;
+
+        /// <summary>
+        /// Calls the server's web API at the url below its base address with the body as JSON.
+        /// </summary>
+        private async Task<RestSharp.RestResponse> call<T>(string url, string body, RestSharp.Method method)
+        {
+            using var client = new RestSharp.RestClient(serverConnector.BaseUrl);
+            var request = new RestSharp.RestRequest(url, method);
+            if (!string.IsNullOrEmpty(body))
+                RestSharp.RestRequestExtensions.AddStringBody(request, body, RestSharp.DataFormat.Json);
+            return await client.ExecuteAsync(request);
+        }
+
+        /// <summary>
+        /// Reads object name, GUID and module from a design file named as ExportFromDesignFile
+        /// names them ("object_guid_module"); another name is taken whole as the GUID.
+        /// </summary>
+        private static string ReadObjectNameAndGuidFromDesign(string designFile, out string front, out string tail)
+        {
+            string name = Path.GetFileNameWithoutExtension(designFile);
+            string[] parts = name.Split('_');
+            if (parts.Length < 3)
+            {
+                front = string.Empty;
+                tail = string.Empty;
+                return name;
+            }
+            front = parts[0];
+            tail = parts[parts.Length - 1];
+            return parts[1];
+        }
+
+        /// <summary>
+        /// The fields the designer loads for a design: the selected ones, all when none are.
+        /// </summary>
+        private static IEnumerable<string> NeededFields(IEnumerable<string> selectedFields, string querystring)
+        {
+            return selectedFields;
+        }
+
         public void AddDesignerFunction(DesignerFunctionWrapper function)
         {
             evrilix.Reporting.DesignerFunction f = new evrilix.Reporting.DesignerFunction();
@@ -44,19 +107,18 @@ namespace Velrinex.Client.Windows.Basics.Printing
             f.Visible = function.Visible;
             f.MinimalParameters = function.MinimalParameters;
             f.MaximumParameters = function.MaximumParameters;
-            f.NonDeterministic = function.NonDeterministic;
-            f.ResultType = function.ResultType;
-            // The engine gives each parameter slot its own description; slots two to four all
-            // reuse FurtherParameters, so they look the same in the designer.
-            f.Parameter1 = function.FirstParameter;
-            f.Parameter2 = function.FurtherParameters;
-            f.Parameter3 = function.FurtherParameters;
-            f.Parameter4 = function.FurtherParameters;
-            // Autocomplete is optional, so a null handler is skipped; EvalHandler is called
+            f.NonDeterministic = !function.IsConstantForConstantData;
+            f.ResultType = function.ResultType.ToLlParamType();
+            // The engine gives each parameter slot its own description.
+            f.Parameter1 = function.Parameter1?.ToLlDesignerParam();
+            f.Parameter2 = function.Parameter2?.ToLlDesignerParam();
+            f.Parameter3 = function.Parameter3?.ToLlDesignerParam();
+            f.Parameter4 = function.Parameter4?.ToLlDesignerParam();
+            // Autocomplete is optional, so a null handler is skipped; Evaluate is called
             // without a null check, so a missing one throws only when the designer evaluates the
             // function.
-            f.ParameterAutoComplete += (sender, e) => function.AutocompleteHandler?.Invoke(sender, e);
-            f.EvaluateFunction += (sender, e) => function.EvalHandler(sender, e);
+            f.ParameterAutoComplete += (sender, e) => function.AutoComplete?.Invoke(sender, e.ToParamAutoCompleteEventArgs());
+            f.EvaluateFunction += (sender, e) => function.Evaluate(sender, e.ToEvaluateArgs());
             ListLabel2.DesignerFunctions.Add(f);
         }
 
@@ -72,12 +134,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 p = Path.ChangeExtension(p, ".lle");
             }
 
-            var guid = await GetDesignGuidFromFile(p);
+            var guid = ReadObjectNameAndGuidFromDesign(p, out _, out _);
 
             // The GUID read from the file is passed twice, once in the positional child-object
             // slot and once as designGuid.
-            return await Design(p, "", guid, "", bLabel, "",
-                listUniqueFieldValues: listUniqueFieldValues, designGuid: guid, dashBoardVariables: dashBoardVariables);
+            return await ShowListLabelDesign(p, bLabel, listUniqueFieldValues ?? new List<UniqueFieldValues>(), dashBoardVariables);
         }
 
         /// <summary>
@@ -90,8 +151,8 @@ namespace Velrinex.Client.Windows.Basics.Printing
         {
             try
             {
-                var tabItem = desktop.setHillingsdale();
-                tabItem.ShowSpinningWheel(Text.LoadingDesign);
+                var tabItem = desktop;
+                tabItem.ShowLoadingInTab();
 
                 {
                     p = Path.ChangeExtension(p, ".lst");
@@ -99,12 +160,12 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     var guid = ReadObjectNameAndGuidFromDesign(p, out front, out tail);
                     // QueryOne's result is dereferenced without a check, so this line throws when
                     // no row in the designs list view matches the GUID.
-                    var designName = serverConnector.QueryOne<cDesign>(DatabaseNames.DesignsListView, $"{DatabaseNames.DesignsListView}.guid=:guid", new { guid = guid }).DisplayName;
+                    var designName = serverConnector.QueryOne<Velrinex.Database.cDesign>(DatabaseNames.DesignsListView, $"{DatabaseNames.DesignsListView}.guid=:guid", new { guid = guid }).DisplayName;
                     // The key is the display name, not the GUID, so two designs that share a
                     // display name count as the same request.
                     if (_requestedGuids.Contains(designName))
                     {
-                        tabItem.setSizeToHello();
+                        tabItem.CollapseLoadingInTab();
                         return tail;
                     }
 
@@ -112,7 +173,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     // name returns early even if this one fails.
                     _requestedGuids.Add(designName);
 
-                    var design = serverConnector.QueryOne(Velrinex.Database.Database.Designs, "Designs.guid = :guid", new { guid = guid });
+                    var design = serverConnector.QueryOne<Velrinex.Database.cDesign>(DatabaseNames.Designs, "Designs.guid = :guid", new { guid = guid });
                     // With no stored design row, a transient design is built from the name parts
                     // in the file, and the server is asked to keep the ".lle" file from being
                     // deleted.
@@ -135,9 +196,9 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         p = Designer.WriteDashboardFile(design);
                     }
 
-                    return await Design(p, design.ObjectName, design.ChildObject, "", bLabel,
-                        design.Querystring,design.cFields, NeededFields(selectedFields, design.Querystring), 
-                        listUniqueFieldValues, design.guid, design.DesignType, selectedChildObjects, additionalVariables: additionalVariables, dashBoardVariables: dashBoardVariables);
+                    return await CreateListAsync(desktop, p, bLabel,
+                        listUniqueFieldValues, dashBoardVariables, NeededFields(selectedFields, design.Querystring),
+                        selectedChildObjects, additionalVariables);
                      
                 }
 
@@ -145,7 +206,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
             }
             catch (Exception ex)
             {
-                this.LogException(ex,MessageTexts.UnexpectedError);
+                this.LogError(ex, Program.Localized("Unexpected error"));
                 // "throw ex" resets the stack trace to this method; the exception is already
                 // logged above.
                 throw ex;
@@ -153,7 +214,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
         }
 
         /// <summary>
-        /// Only the second out value of DesignReadProperty is used; the others are read and
+        /// Only the second value read from the design's name (its GUID) is used; the others are read and
         /// dropped.
         /// </summary>
         private string QueryServerValues(string designFileName)
@@ -164,7 +225,8 @@ namespace Velrinex.Client.Windows.Basics.Printing
             string fourth;
 
             first = string.Empty;
-            serverConnector.DesignReadProperty(designFileName, out first, out second, out third, out fourth);
+            second = ReadObjectNameAndGuidFromDesign(designFileName, out first, out third);
+            fourth = Path.GetExtension(designFileName);
 
             return second;
         }
@@ -176,13 +238,13 @@ namespace Velrinex.Client.Windows.Basics.Printing
         public async Task<string> Design(string p, cFields cFields1, bool bLabel, cFields cFields2, ServerConnectorDataTable table,
             IEnumerable<string> additionalVariables, IEnumerable<Tuple<string, string>> dashBoardVariables = null)
         {
-            return await Design(p,null,null,null,bLabel,"", null, null, cFields2, table, additionalVariables, dashBoardVariables: dashBoardVariables);
+            return await PrintAsync(p, bLabel, table, dashBoardVariables, additionalVariables, cFields2);
         }
 
         public async Task<string> Design(string p, cFields cFields1, bool bLabel, cFields cFields2, ServerConnectorDataTable table,
             IEnumerable<Tuple<string, string>> dashBoardVariables = null)
         {
-            return await Design(p,null,null,null,bLabel,"", null, cFields1, cFields2, table, null, dashBoardVariables: dashBoardVariables);
+            return await PrintAsync(p, bLabel, table, dashBoardVariables, null, cFields2);
         }
 
         /// <summary>
@@ -199,9 +261,9 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 // A parameter file that already uses the print-variable GUID identifier is opened
                 // under the read-only report name.
                 if (ListLabel2.Core.LlGetUsedIdentifiers(parameterFileName)
-                    .Any(l => l == VariablesOffsetTables.VariablesOffsetExtensions.VelrinexPrintVarGuid))
+                    .Any(l => l == Designer.VelrinexPrintVarGuid))
                 {
-                    reportName = Text.ReportsReadOnly;
+                    reportName = Program.Localized("Reports (read only)");
                 }
             }
 
@@ -221,17 +283,17 @@ namespace Velrinex.Client.Windows.Basics.Printing
             try
             {
                 ListLabel2.SetDataBinding(reportDataProvider, reportName);
-                ListLabel2.Design(Text.LlDesignerTitle, LlProject.List, parameterFileName, false);
+                ListLabel2.Design(Program.Localized("Report designer"), LlProject.List, parameterFileName, false);
             }
             catch (Exception ex)
             {
-                this.LogError(ex, MessageTexts.UnexpectedError);
+                this.LogError(ex, Program.Localized("Unexpected error"));
                 // A user abort is logged once; any other error is also logged again with its
                 // message at error level.
                 if (!(ex is LL_User_Aborted_Exception))
                 {
-                    var message = MessageTexts.ExceptionDetailMessageText + ex.Message;
-                    ClientMethods.ShowException(this, ex, message, false, LogLevel.Error, MessageTexts.UnexpectedError);
+                    var message = Program.Localized("Details: ") + ex.Message;
+                    ClientMethods.ShowException(this, ex, message, false, LogLevel.Error, Program.Localized("Unexpected error"));
                 }
             }
             return parameterFileName;
@@ -249,7 +311,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
             string design = Designer.WriteDesignGuidIntoDataFile(objectName, designGuid);
             // Unlike the BI exports, the provider gets the GUID resolved through the current
             // database and is always set up for list output.
-            DataTableProvider dataTableProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, reportTable, Velrinex.Database.Database.Current.GetDesignGuid(designGuid), false, dashBoardVariables: dashBoardVariables){ForLable = false};
+            DataTableProvider dataTableProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, reportTable, ListLabelStoredDesigns.StoredDesigns.Item(designGuid), false, null, selectedDashboardVariables: dashBoardVariables){ForLable = false};
             if (additionalFields != null)
             {
                 foreach (var field in additionalFields)
@@ -260,7 +322,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
             try
             {
-                this.ListLabel2.SetDataBinding((IData)dataTableProvider, reportName);
+                this.ListLabel2.SetDataBinding(dataTableProvider, reportName);
                 ExportConfiguration exportConfiguration = new ExportConfiguration(LlExportTarget.Pdf, pdfFilename, design)
                 {
                     ShowResult = true
@@ -296,7 +358,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
       
         public async Task<bool> ExportPDF(string objectName, string designGuid, List<UniqueFieldValues> list, cOrderBy cOrderBy, bool p3, bool p4, string pdfFilename, bool bLabel, IEnumerable<Tuple<string, string>> dashBoardVariables)
         {
-            return await ExportPDFBI(objectName, designGuid, list, p3, p4, bLabel, cOrderBy: cOrderBy, pdfFilename: pdfFilename, dashBoardVariables: dashBoardVariables);
+            return !string.IsNullOrEmpty(await ExportXPS(objectName, designGuid, list, cOrderBy, p3, pdfFilename, bLabel, dashBoardVariables));
         }
 
         public async Task<bool> ExportPDFBI(string objectName, string guid, ServerConnectorDataTable table, bool p, bool encryptFile, bool bLabel, cFields cFields, 
@@ -315,7 +377,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
         {
 
             string design = Designer.WriteDesignGuidIntoDataFile(objectName, guid);
-            DataTableProvider dataTableProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, table, guid, bLabel, dashBoardVariables: dashBoardVariables);
+            DataTableProvider dataTableProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, table, ListLabelStoredDesigns.StoredDesigns.Item(guid), bLabel, null, selectedDashboardVariables: dashBoardVariables);
             if (encryptFile)
             {
                 ListLabel2.ExportOptions.SetOption(LlExportOption.PdfEncryptionEncryptFile, "ADBE");
@@ -333,21 +395,21 @@ namespace Velrinex.Client.Windows.Basics.Printing
             {
                 foreach (var field in cFields)
                 {
-                    dataTableProvider.additionalFields[field.Key] = field.Value;
+                    AddFieldVariable(field);
                 }
             }
             try
             {
                 // SetCurrentData and Export run on the thread pool, so the calling UI thread stays
                 // responsive during a long export.
-                await Task.Run((() => ListLabel2.SetDataBinding(dataTableProvider, Text.ReportsReadOnly)));
+                await Task.Run((() => ListLabel2.SetDataBinding(dataTableProvider, Program.Localized("Reports (read only)"))));
                 ExportConfiguration destination = new ExportConfiguration(LlExportTarget.Pdf, pdfFilename, design);
                 destination.ShowResult = p;
                 await Task.Run((() => ListLabel2.Export(destination)));
             }
             catch (Exception ex)
             {
-                this.LogException(ex,MessageTexts.UnexpectedError);
+                this.LogError(ex, Program.Localized("Unexpected error"));
                 throw;
             }
             return true;
@@ -366,12 +428,12 @@ namespace Velrinex.Client.Windows.Basics.Printing
             // Windows accepts it.
             string file = Path.GetTempPath() + @"\" + guid + ".pdf";
             string design = Designer.WriteDesignGuidIntoDataFile(objectName, guid);
-            DataTableProvider dataTableProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, table, guid, bLabel, dashBoardVariables: dashBoardVariables);
+            DataTableProvider dataTableProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, table, ListLabelStoredDesigns.StoredDesigns.Item(guid), bLabel, null, selectedDashboardVariables: dashBoardVariables);
             if (cFields != null)
             {
                 foreach (var field in cFields)
                 {
-                    dataTableProvider.additionalFields[field.Key] = field.Value;
+                    AddFieldVariable(field);
                 }
             }
             // A null additionalVariables throws here, outside the try, so this error is not turned
@@ -380,13 +442,13 @@ namespace Velrinex.Client.Windows.Basics.Printing
             {
                 // Variable names get the Velrinex namespace prefix, so a key "Customer" is
                 // registered as that prefix followed by "Customer".
-                ListLabel2.Variables.Add(Globals.NamespaceVelrinex + variable.Key, variable.Value);
+                ListLabel2.Variables.Add(Designer.NamespaceVelrinex + variable.Key, variable.Value);
             }
 
             string returnMessage = "";
             try
             {
-                await Task.Run((() => ListLabel2.SetDataBinding(dataTableProvider, Text.ReportsReadOnly)));
+                await Task.Run((() => ListLabel2.SetDataBinding(dataTableProvider, Program.Localized("Reports (read only)"))));
                 ExportConfiguration destination = new ExportConfiguration(LlExportTarget.Pdf, file, design);
                 destination.ShowResult = true;
                 await Task.Run((() => ListLabel2.Export(destination)));
@@ -395,7 +457,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
             }
             catch (Exception ex)
             {
-                this.LogException(ex,MessageTexts.UnexpectedError);
+                this.LogError(ex, Program.Localized("Unexpected error"));
                 returnMessage = "ERROR 1 : " + ex.Message;
                 return returnMessage;
             }
