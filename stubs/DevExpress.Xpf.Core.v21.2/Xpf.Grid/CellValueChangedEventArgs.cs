@@ -6,6 +6,10 @@ namespace DevExpress.Xpf.Grid
 {
     public class CellValueChangedEventArgs : RoutedEventArgs
     {
+        public int RowHandle { get; set; }
+
+        public ColumnBase Column { get; set; }
+
         public object Value { get; set; }
     }
 }

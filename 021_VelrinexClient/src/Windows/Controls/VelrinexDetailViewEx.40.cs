@@ -2,19 +2,9 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Extensions;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Extensions.Steps;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Metadata;
 using Velrinex.Client.Common.Helpers;
-using Velrinex.Client.Common.LogHelper;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Windows.Basics.Enums;
-using Velrinex.Client.Windows.Basics.Interfaces;
-using Velrinex.Client.Windows.Basics.VelrinexApplication;
-using Velrinex.Client.Windows.ControlsV2.BusinessLogicLayer;
-using Velrinex.Client.Windows.ControlsV2.Enums;
-using Velrinex.Client.Windows.ControlsV2.Helpers;
 using Velrinex.Database;
 using Velrinex.Types;
 
@@ -43,7 +33,7 @@ public partial class VelrinexDetailViewEx
             // branch puts the previous name back.
             DesignName = name;
 
-            var designTable = new ServerConnectorDataTable(Connector, "Kleinverteiler", null);
+            var designTable = new ServerConnectorDataTable(Connector, "Kleinverteiler", (cFieldNames)null);
 
             // Matches designs by current user name, the fixed type value and the exact name; the
             // same type value is used when creating a new record.

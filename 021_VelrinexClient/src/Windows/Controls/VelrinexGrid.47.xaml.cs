@@ -1,11 +1,6 @@
-using ActiproSoftware.Windows.Controls.SyntaxEditor;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Printing;
-using DevExpress.Xpf.PivotGrid.Internal;
-using DevExpress.Xpf.Scheduling.Internal;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Controls.Dialogs;
 using Velrinex.Client.Windows.Controls.Helpers;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Types;
@@ -22,14 +17,6 @@ namespace Velrinex.Client.Windows.Controls
 {
     public partial class VelrinexGrid : IDatabaseObjectContainer, Velrinex.Forms.IDesktop
     {
-        /// <summary>
-        /// Plain refresh. When HandleAsFunctionHeader is null it is treated as false, so the grid
-        /// refreshes as a function header only when that flag is explicitly true.
-        /// </summary>
-        public async Task Refresh(bool forceRefresh = false)
-        {
-            await RefreshLogic(forceRefresh, isFunctionHeader: this.HandleAsFunctionHeader ?? false);
-        }
 
         /// <summary>
         /// Refresh with options. It goes through RefreshByType rather than RefreshLogic and does

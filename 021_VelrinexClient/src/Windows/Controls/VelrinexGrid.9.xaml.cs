@@ -1,20 +1,5 @@
-using ActiproSoftware.Text.Syntax.Implementation;
-using DevExpress.Xpf.Grid.Hierarchy;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Basics.Classes;
-using Velrinex.Client.Windows.Basics.Interfaces;
-using Velrinex.Client.Windows.Basics.Types;
-using Velrinex.Client.Windows.Controls.Classes.Const.Types;
-using Velrinex.Client.Windows.Controls.Classes.Sorting;
-using Velrinex.Client.Windows.Controls.Classes.Types;
-using Velrinex.Client.Windows.Controls.Classes.UserCustomizing;
-using Velrinex.Client.Windows.Controls.Interfaces;
-using Velrinex.Client.DevExpressExtensions.Charts.Core.Designer;
-using Velrinex.Client.DevExpressExtensions.Grids.DataGrid.Core;
-using Velrinex.Client.DevExpressExtensions.Grids.PivotGrid.Core;
 using Velrinex.Database;
-using Velrinex.DevExpressExtensions;
-using Velrinex.UIControls.Grids.PivotGrid.Core;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -24,7 +9,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Xpf.PivotGrid;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -270,15 +254,5 @@ namespace Velrinex.Client.Windows.Controls
             return null;
         }
 
-        private async Task SetConnectorDataTable(ServerConnectorDataTable dt, bool setFieldNames = true)
-        {
-            // setTable runs on the UI thread because it changes the grid.
-            await this.Dispatcher.InvokeAsync(
-                () =>
-                {
-                    this.setTable(dt, setFieldNames);
-                    this.invokeContextMenu = true;
-                });
-        }
     }
 }
