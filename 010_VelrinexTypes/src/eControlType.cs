@@ -8,6 +8,7 @@ namespace Velrinex.Types
     /// </summary>
     public enum eControlType
     {
+        Unknown = 0,
         Text = 1,
         Memo,
         Number,
@@ -37,7 +38,9 @@ namespace Velrinex.Types
         /// Values follow declaration order; for example Sql is 27.
         /// </summary>
         JavaScript,
-        Sql
+        Sql,
+        CSharp,
+        CSS
 
     }
 }

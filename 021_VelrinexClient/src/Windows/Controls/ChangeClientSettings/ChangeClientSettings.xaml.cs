@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Common.UC;
 using Velrinex.Client.Windows.Controls.ChangeClientSettings.ViewModels;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;

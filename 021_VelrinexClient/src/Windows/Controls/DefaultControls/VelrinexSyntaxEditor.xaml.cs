@@ -122,9 +122,9 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls
             switch ( t )
             {
             case eControlType.CSharp:     syntaxEditor.Document.Language = SyntaxLanguageLoader.Load( "Languages/CSharp.langdef" ); break;
-            case eControlType.JSON:       syntaxEditor.Document.Language = new JsonSyntaxLanguage(); break;
-            case eControlType.SQL:        syntaxEditor.Document.Language = SyntaxLanguageLoader.Load( "Languages/Sql.langdef" ); break;
-            case eControlType.XML:        syntaxEditor.Document.Language = new XmlSyntaxLanguage(); break;
+            case eControlType.Json:       syntaxEditor.Document.Language = new JsonSyntaxLanguage(); break;
+            case eControlType.Sql:        syntaxEditor.Document.Language = SyntaxLanguageLoader.Load( "Languages/Sql.langdef" ); break;
+            case eControlType.Xml:        syntaxEditor.Document.Language = new XmlSyntaxLanguage(); break;
             case eControlType.JavaScript: syntaxEditor.Document.Language = new JavaScriptSyntaxLanguage(); break;
             case eControlType.CSS:        syntaxEditor.Document.Language = SyntaxLanguageLoader.Load( "Languages/Css.langdef" ); break;
             }
@@ -143,9 +143,9 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls
                 switch ( t )
                 {
                 case eControlType.CSharp:
-                case eControlType.JSON:
-                case eControlType.SQL:
-                case eControlType.XML:
+                case eControlType.Json:
+                case eControlType.Sql:
+                case eControlType.Xml:
                 case eControlType.HTML:
                 case eControlType.JavaScript:
                 case eControlType.CSS:
@@ -187,8 +187,8 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls
                 {
                     if ( sel.StartPosition.Character == 0 )
                     {
-                        result.IsEventHandled = true;
-                        result.IsNavigateUpDesired = true;
+                        result.Handled = true;
+                        result.ChangeFocusToOtherControl = result.IsPrevious = true;
                     }
                     else
                         sel.SelectRange( 0, 0 );
@@ -208,9 +208,9 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls
                     if ( sel.EndPosition.Character != lineEnd )
                         sel.SelectRange( syntaxEditor.Text.Length, 0 );
                     else
-                        result.IsEventHandled = true;
+                        result.Handled = true;
 
-                    result.IsNavigateDownDesired = true;
+                    result.ChangeFocusToOtherControl = true;
                 }
             }
         
@@ -228,7 +228,7 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls
                 WindowStateChangeRequested( this, new WindowStateChangeRequestEventArgs( !IsFullScreen ) );
             // The icon is chosen after the handlers run, so it reflects whether the host actually
             // moved the control during the event.
-            ViewModel.FullScreenButtonIcon = IsFullScreen ? ButtonPathIconKeys.FullScreenMinimizeKey : ButtonPathIconKeys.FullScreenKey;
+            ViewModel.ButtonPathIconKey = IsFullScreen ? ButtonPathIconKeys.FullScreenMinimizeKey : ButtonPathIconKeys.FullScreenKey;
         }
 
         public event WindowStateChangeRequestHandler WindowStateChangeRequested;

@@ -2,14 +2,13 @@ using Microsoft.Win32;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Lua.LuaInterfaces;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.TableDefinitions;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
 
 namespace Velrinex.Client.Windows.Controls.Lua
 {
-    public class LuaDBProvider
+    public partial class LuaDBProvider
     {
         #region obsolet
         public async Task QueryAsync(IServerConnector connector, string connectionString, string viewInUse, string currentWorkplace, Database.cProcessParameters processParameters, Action<ServerConnectorDataTable> result)

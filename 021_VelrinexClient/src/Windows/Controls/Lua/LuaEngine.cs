@@ -16,20 +16,9 @@ using DevExpress.Xpf.Ribbon;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Controls.Dashboard;
-using Velrinex.Client.Windows.Controls.ControlHelpers;
-using Velrinex.Client.Windows.Controls.Lua.Wrapper;
-using Velrinex.Client.Windows.Controls.Lua.Wrapper.LuaUIWrapper;
-using Velrinex.Client.Windows.Helpers.Lua.Wrapper.Charts;
-using Velrinex.Client.Windows.Helpers.Lua.Wrapper.Grid;
 using Velrinex.Client.Common.Lua.Database;
 using Velrinex.Client.Common.Lua.LuaInterfaces;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.Windows.Controls.ControlsV2.Query;
-using Velrinex.Client.Windows.Controls.Lua.Wrapper.LuaUIWrapper.Scheduler;
-using Velrinex.Client.Windows.Controls.Schedule;
-using Velrinex.Client.Windows.Controls.Utils;
-using Velrinex.Client.Windows.Controls.Utils.Services;
-using Velrinex.Client.Windows.Controls.Views;
 
 namespace Velrinex.Client.Windows.Controls.Lua;
 

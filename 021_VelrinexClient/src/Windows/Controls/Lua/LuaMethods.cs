@@ -4,7 +4,6 @@ using System.Linq;
 using Velrinex.Client.Common.Lua.Database;
 using Velrinex.Client.Common.Lua.LuaInterfaces;
 using Velrinex.Client.Common.Lua.UserInterface;
-using Velrinex.Client.UserInterface;
 using Velrinex.Database;
 using Velrinex.Types;
 using NLua;

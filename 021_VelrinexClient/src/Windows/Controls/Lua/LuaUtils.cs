@@ -19,7 +19,6 @@ using Velrinex.Client.Common.Lua.LuaInterfaces;
 using Velrinex.Client.Common.Lua.Utilities;
 using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Helpers.Printing;
 using Newtonsoft.Json;
 using NLua;
 using IStyle = Velrinex.Client.Common.Lua.ConditionalFormatting.IStyle;

@@ -16,7 +16,7 @@ namespace Velrinex.Client.Windows.Controls.LuaEditor
         /// Shared by every instance. Each LinkName must be unique, because Single throws on a
         /// duplicate as well as on a missing name.
         /// </summary>
-        private static readonly List<LuaEditor.Interfaces.IClassModel> Models = new List<LuaEditor.Interfaces.IClassModel>()
+        private static readonly List<Interfaces.IClassModel> Models = new List<Interfaces.IClassModel>()
         {
             new ClassModel<IUserInterface>{LinkName = "UserInterface", Comment = "User interface functions"},
             new ClassModel<IDevice>{LinkName = "Device", Comment = "Device functions"},
@@ -62,8 +62,8 @@ namespace Velrinex.Client.Windows.Controls.LuaEditor
                 // Every overload whose name matches the word before the bracket becomes its own
                 // signature item, so overloads are not merged here.
                 SignatureItems = Models.Single(a => a.LinkName == "UserInterface")
-                    .Methods.Where(IsMethodAtPosition)
-                    .Select(pm => new SignatureItem(new PlainTextContentProvider(pm.ToCompleteSignatureString())))
+                    .PublicMethods.Where(IsMethodAtPosition)
+                    .Select(pm => new SignatureItem(new PlainTextContentProvider(pm.ToString())))
                     .ToList();
             }
         }
@@ -89,23 +89,23 @@ namespace Velrinex.Client.Windows.Controls.LuaEditor
                 word = GetWordAtPosition();
                 if (word == "UserInterface")
                 {
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "UserInterface").Methods.GroupBy(pm => pm.Name).Select(pm => pm.First()).Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "UserInterface").PublicMethods.GroupBy(pm => pm.Name).Select(pm => pm.First()).Select(pp => pp.ToCompletionItem()));
                 }
                 else if (word == "Device")
                 {
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "Device").Methods.GroupBy(pm => pm.Name).Select(pm => pm.First()).Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "Device").PublicMethods.GroupBy(pm => pm.Name).Select(pm => pm.First()).Select(pp => pp.ToCompletionItem()));
                 }
                 else if (word == "Utils")
                 {
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "Utils").Methods.GroupBy(pm => pm.Name).Select(pm => pm.First()).Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "Utils").PublicMethods.GroupBy(pm => pm.Name).Select(pm => pm.First()).Select(pp => pp.ToCompletionItem()));
                 }
                 else if (word == "ServerConnector")
                 {
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "ServerConnector").Methods.GroupBy(pm => pm.Name).Select(pm => pm.First()).Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "ServerConnector").PublicMethods.GroupBy(pm => pm.Name).Select(pm => pm.First()).Select(pp => pp.ToCompletionItem()));
                 }
                 else if (word == "LuaEngine")
                 {
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "LuaEngine").Methods.GroupBy(pm => pm.Name).Select(pm => pm.First()).Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "LuaEngine").PublicMethods.GroupBy(pm => pm.Name).Select(pm => pm.First()).Select(pp => pp.ToCompletionItem()));
                 }
             }
             else if (editorSnapshotChangedEventArgs.TypedText == ":" && !string.IsNullOrEmpty(GetWordAtPosition()))
@@ -113,33 +113,33 @@ namespace Velrinex.Client.Windows.Controls.LuaEditor
                 word = GetWordAtPosition();
                 if (word == "UserInterface")
                 {
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "UserInterface").Properties.Select(pp => pp.ToCompletionItem()));
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "UserInterface").InstanceProperties.Select(pp => pp.ToCompletionItem()));
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "UserInterface").InstanceMethods.Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "UserInterface").PublicStaticProperties.Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "UserInterface").PublicProperties.Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "UserInterface").PublicMethods.Select(pp => pp.ToCompletionItem()));
                 }
                 else if (word == "Device")
                 {
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "Device").Properties.Select(pp => pp.ToCompletionItem()));
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "Device").InstanceProperties.Select(pp => pp.ToCompletionItem()));
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "Device").InstanceMethods.Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "Device").PublicStaticProperties.Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "Device").PublicProperties.Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "Device").PublicMethods.Select(pp => pp.ToCompletionItem()));
                 }
                 else if (word == "Utils")
                 {
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "Utils").Properties.Select(pp => pp.ToCompletionItem()));
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "Utils").InstanceProperties.Select(pp => pp.ToCompletionItem()));
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "Utils").InstanceMethods.Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "Utils").PublicStaticProperties.Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "Utils").PublicProperties.Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "Utils").PublicMethods.Select(pp => pp.ToCompletionItem()));
                 }
                 else if (word == "ServerConnector")
                 {
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "ServerConnector").Properties.Select(pp => pp.ToCompletionItem()));
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "ServerConnector").InstanceProperties.Select(pp => pp.ToCompletionItem()));
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "ServerConnector").InstanceMethods.Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "ServerConnector").PublicStaticProperties.Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "ServerConnector").PublicProperties.Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "ServerConnector").PublicMethods.Select(pp => pp.ToCompletionItem()));
                 }
                 else if (word == "LuaEngine")
                 {
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "LuaEngine").Properties.Select(pp => pp.ToCompletionItem()));
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "LuaEngine").InstanceProperties.Select(pp => pp.ToCompletionItem()));
-                    completionItems.AddRange(Models.Single(a => a.LinkName == "LuaEngine").InstanceMethods.Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "LuaEngine").PublicStaticProperties.Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "LuaEngine").PublicProperties.Select(pp => pp.ToCompletionItem()));
+                    completionItems.AddRange(Models.Single(a => a.LinkName == "LuaEngine").PublicMethods.Select(pp => pp.ToCompletionItem()));
                 }
             }
         }

@@ -201,18 +201,18 @@ namespace Velrinex.Client.Windows.Controls.LuaEditor
             ParameterInfoSession psession = new ParameterInfoSession();
             CompletionHelper helper = new CompletionHelper(e);
 
-            foreach (var item in helper.CompletionEntries)
+            foreach (var item in helper.CompletionItems)
                 session.Items.Add(item);
 
-            if (helper.CompletionEntries.Count > 0)
+            if (helper.CompletionItems.Count > 0)
             {
                 session.Open(CodeEditor.ActiveView);
             }
 
-            foreach (var item in helper.SignatureHints)
+            foreach (var item in helper.SignatureItems)
                 psession.Items.Add(item);
 
-            if (helper.SignatureHints.Count > 0)
+            if (helper.SignatureItems.Count > 0)
             {
                 // The parameter hint is anchored to an empty range at the caret, so it opens at
                 // the current typing position.

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 namespace Velrinex.Client.Windows.Controls.PropertyGrid
 {
     /// <summary>
-    /// Picks an editor template by looking up each field's EditorType as a resource key.
+    /// Picks an editor template by looking up each field's TemplateName as a resource key.
     /// </summary>
     public class DynamicallyAssignDataEditorsTemplateSelector : DataTemplateSelector
     {
@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls.PropertyGrid
             // Resources are searched from the stored element, not the container argument. A
             // missing key makes FindResource throw rather than fall back; only a non-DataTemplate
             // resource reaches the base selector.
-            return (this.container.FindResource(customPropertyItem.EditorType) as DataTemplate) ??
+            return (this.container.FindResource(customPropertyItem.TemplateName) as DataTemplate) ??
                 base.SelectTemplate(item, container);
         }
     }

@@ -1,4 +1,3 @@
-using Velrinex.Client.Common.Extensions;
 using Velrinex.Client.Common.Models;
 using System.Collections;
 using System.Collections.Generic;

@@ -28,10 +28,10 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls.SelectionBoxHelpers
                 if (this.isCanvasMode != value)
                 {
                     this.isCanvasMode = value;
-                    this.RaisePropertyChanged(nameof(this.CanvasMode));
+                    this.OnPropertyChanged(nameof(this.CanvasMode));
                     // IsPopupVisible is derived from CanvasMode, so bindings must re-read it
                     // whenever the mode flips.
-                    this.RaisePropertyChanged(nameof(this.IsPopupVisible));
+                    this.OnPropertyChanged(nameof(this.IsPopupVisible));
                 }
             }
         }
@@ -49,7 +49,7 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls.SelectionBoxHelpers
                 if (this.isAddNewVisible != value)
                 {
                     this.isAddNewVisible = value;
-                    this.RaisePropertyChanged(nameof(this.IsAddNewVisible));
+                    this.OnPropertyChanged(nameof(this.IsAddNewVisible));
                 }
             }
         }
@@ -67,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls.SelectionBoxHelpers
                 if (this.isInfoVisible != value)
                 {
                     this.isInfoVisible = value;
-                    this.RaisePropertyChanged(nameof(this.IsInfoVisible));
+                    this.OnPropertyChanged(nameof(this.IsInfoVisible));
                 }
             }
         }
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls.SelectionBoxHelpers
                 {
                     this.isClearVisible = value;
 
-                    this.RaisePropertyChanged(nameof(this.IsClearVisible));
+                    this.OnPropertyChanged(nameof(this.IsClearVisible));
                 }
             }
         }
@@ -118,7 +118,7 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls.SelectionBoxHelpers
                 if (this.isPopupVisible != value)
                 {
                     this.isPopupVisible = value;
-                    this.RaisePropertyChanged(nameof(this.IsPopupVisible));
+                    this.OnPropertyChanged(nameof(this.IsPopupVisible));
                 }
             }
         }

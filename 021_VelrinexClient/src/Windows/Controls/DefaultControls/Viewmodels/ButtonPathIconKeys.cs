@@ -7,5 +7,10 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls.Viewmodels
     {
         Maximize,
         Minimize,
+        Close,
+        FullScreenKey,
+        FullScreenMinimizeKey,
+        CheckIconKey,
+        CancelIconKey,
     }
 }
