@@ -86,11 +86,6 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             return result;
         }
 
-        public async Task NewMail()
-        {
-            await NewMail(string.Empty);
-        }
-
         public async Task WaitAndRemoveOldTempFilefile(string mailAdress)
         {
             // Waits 300000 ms, that is five minutes, before the temporary files are removed.
