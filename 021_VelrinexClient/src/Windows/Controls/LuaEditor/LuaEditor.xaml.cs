@@ -60,6 +60,12 @@ namespace Velrinex.Client.Windows.Controls.LuaEditor
 
         private readonly EditorSearchOptions _searchOptions = new EditorSearchOptions();
 
+        public LuaEditor()
+        {
+            InitializeComponent();
+            _searchOptions.PropertyChanged += OnSearchOptionsPropertyChanged;
+        }
+
         public bool FinderVisible
         {
             get { return (bool)GetValue(FinderVisibleProperty); }
