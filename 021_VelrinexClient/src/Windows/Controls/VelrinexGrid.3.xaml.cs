@@ -1,44 +1,19 @@
 using System;
 using System.Linq;
-using ActiproSoftware.SyntaxEditor;
-using ActiproSoftware.Text;
-using ActiproSoftware.Text.Languages.DotNet;
-using ActiproSoftware.Text.Languages.DotNet.Reflection;
-using ActiproSoftware.Text.Languages.DotNet.Reflection.Utility;
-using ActiproSoftware.Text.Languages.LuaExtended;
-using ActiproSoftware.Text.Languages.LuaExtended.Implementation;
-using ActiproSoftware.Text.Languages.LuaExtended.Reflection;
-using ActiproSoftware.Text.Languages.LuaExtended.SyntaxAnalysis;
 using DevExpress.Data;
-using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.ConditionalFormatting;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.LayoutControl;
-using DevExpress.Xpf.PivotGrid;
-using DevExpress.Xpf.Printing;
-using DevExpress.Xpf.Ribbon;
-using DevExpress.Xpf.Scheduling;
-using DevExpress.Xpf.Scheduling.Common;
-using DevExpress.Xpf.Scheduling.VisualItems;
-using DevExpress.Xpo;
-using DevExpress.XtraScheduler;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Xml;
 using Velrinex.Client.Windows.Controls.Classes;
-using Velrinex.Client.Windows.Controls.Classes.Security;
 using Velrinex.Client.Windows.Controls.DefaultControls;
-using Velrinex.Client.Windows.Models;
-using Velrinex.Client.Windows.Models.Entities;
-using Velrinex.Client.Windows.Templates;
 using Velrinex.Forms;
 
-using static Velrinex.Client.Windows.Controls.VelrinexControls;
 
 namespace Velrinex.Client.Windows.Controls
 {
