@@ -35,11 +35,11 @@ namespace Velrinex.Client.Windows.Controls.Lua
             if (eventName.ToLower() == "complete")
             {
                 // If the work has already finished, the event has already fired, so the callback
-                // runs here with the stored outcome. Its Complete is true only when the run did
+                // runs here with the stored outcome. Its Succeed is true only when the run did
                 // not fail.
                 if (this.Complete)
                 {
-                    ExecuteOnLua(luaFunctionName, this, new LuaTaskEventArgs() { Complete = !this.Failed, Result = this.Result, Message = this.ExceptionMessage });
+                    ExecuteOnLua(luaFunctionName, this, new LuaTaskEventArgs() { Succeed = !this.Failed, Result = this.Result, ExceptionMessage = this.ExceptionMessage });
                 }
                 this.TaskCompleted += (sender, args) => ExecuteOnLua(luaFunctionName, sender, args);
             }
@@ -48,7 +48,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
         private void ExecuteOnLua(string functionName, object? sender, object? args)
         {
             // The script function receives the task and the event args as its two arguments.
-            Engine.executeMethod(functionName, new object?[] { sender, args });
+            Engine.Call(functionName, new object?[] { sender, args });
         }
 
         public async Task Run<T>(Task<T> task)
@@ -59,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
                 // Complete is set before the event is raised, so handlers, and AddEvent calls made
                 // from them, see the finished state.
                 Complete = true;
-                this.OnTaskCompleted(new LuaTaskEventArgs() { Complete = true, Result = this.Result, Message = string.Empty });
+                this.OnTaskCompleted(new LuaTaskEventArgs() { Succeed = true, Result = this.Result, ExceptionMessage = string.Empty });
 
             }
             catch (Exception ex)
@@ -67,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
                 Complete = true;
                 this.Failed = true;
                 this.ExceptionMessage = ex.Message;
-                this.OnTaskCompleted(new LuaTaskEventArgs() { Complete = false, Result = null, Message = this.ExceptionMessage });
+                this.OnTaskCompleted(new LuaTaskEventArgs() { Succeed = false, Result = null, ExceptionMessage = this.ExceptionMessage });
             }
         }
 
@@ -78,17 +78,17 @@ namespace Velrinex.Client.Windows.Controls.Lua
             {
                 await task;
                 Complete = true;
-                this.OnTaskCompleted(new LuaTaskEventArgs() { Complete = true, Result = null, Message = string.Empty });
+                this.OnTaskCompleted(new LuaTaskEventArgs() { Succeed = true, Result = null, ExceptionMessage = string.Empty });
             }
             catch (Exception ex)
             {
                 this.LogError(ex, "Error while running Lua task.");
                 // A failure still counts as complete. Failed and ExceptionMessage tell it apart,
-                // and the event args report Complete as false.
+                // and the event args report Succeed as false.
                 Complete = true;
                 this.Failed = true;
                 this.ExceptionMessage = ex.Message;
-                this.OnTaskCompleted(new LuaTaskEventArgs() { Complete = false, Result = null, Message = this.ExceptionMessage });
+                this.OnTaskCompleted(new LuaTaskEventArgs() { Succeed = false, Result = null, ExceptionMessage = this.ExceptionMessage });
             }
         }
 
