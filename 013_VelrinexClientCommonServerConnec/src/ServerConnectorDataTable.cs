@@ -17,7 +17,7 @@ namespace Velrinex.Client.Common.ServerConnector
     /// DoMethod; the reply is a table (fields and rows) that replaces Table and Fields, and the
     /// values of its first row are copied into Fields.
     /// </summary>
-    public class ServerConnectorDataTable : IServerConnectorDataTable
+    public class ServerConnectorDataTable : IServerConnectorDataTable, IEnumerable<ServerConnectorDataRow>
     {
         private readonly IServerConnector connector;
 
@@ -76,6 +76,18 @@ namespace Velrinex.Client.Common.ServerConnector
         public bool OnlyForGettingFields { get; set; }
         public cOrderBy OrderBy { get; set; }
         public int RowCount => Table?.Rows.Count ?? 0;
+
+        /// <summary>
+        /// The table shows no dialogs of its own: a failed call is thrown as ServerException
+        /// whatever this is set to.
+        /// </summary>
+        public bool ShowErrorMessages { get; set; }
+
+        /// <summary>
+        /// A filter of many comparisons goes to the server in one open like any other, so this
+        /// changes nothing.
+        /// </summary>
+        public bool UseBulkFilter { get; set; }
         public IDataRowCollection Rows => Table?.Rows;
         public IDataTable Table { get; set; }
         public bool WithoutAdditonalFilters { get; set; }
@@ -111,6 +123,22 @@ namespace Velrinex.Client.Common.ServerConnector
                 values[i] = Table.Rows[i][fieldName];
             return values;
         }
+
+        /// <summary>
+        /// The fields of the current record (Fields), each with its value and type name.
+        /// </summary>
+        public IEnumerator<ServerConnectorDataRow> GetEnumerator()
+        {
+            if (Fields == null)
+                yield break;
+            foreach (var field in Fields)
+            {
+                if (field.Value != null)
+                    yield return new ServerConnectorDataRow(field.Key, field.Value.Value, field.Value.Type.ToString());
+            }
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 
         public void Dispose()
         {

@@ -7,5 +7,7 @@ namespace DevExpress.Xpf.Editors.Settings
     public abstract class BaseEditSettings : DependencyObject
     {
         public bool AllowNullInput { get; set; }
+
+        public string DisplayFormat { get; set; }
     }
 }

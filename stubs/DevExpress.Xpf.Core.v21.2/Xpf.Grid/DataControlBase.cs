@@ -44,7 +44,7 @@ namespace DevExpress.Xpf.Grid
 
         public MultiSelectMode SelectionMode { get; set; }
 
-        public IList SelectedItems { get; } = new ArrayList();
+        public IList SelectedItems { get; set; } = new ArrayList();
 
         public int VisibleRowCount => Rows.Count;
 

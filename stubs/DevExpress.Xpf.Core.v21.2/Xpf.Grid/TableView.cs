@@ -9,6 +9,8 @@ namespace DevExpress.Xpf.Grid
 {
     public class TableView : GridViewBase
     {
+        public event GridCellValidationEventHandler ValidateCell;
+
         public bool ShowGroupFooters { get; set; }
 
         public bool ShowHorizontalLines { get; set; } = true;
