@@ -24,7 +24,7 @@ namespace Velrinex.Tests.GitLogging
             Log.Debug(this, "below the level");
 
             // Other tests may log at the same time; only this test's lines count.
-            var line = Assert.Single(Log4NetLog.GetAppenderOfType<MemoryAppenderWithEvents>().GetEvents().Where(e => e.RenderedMessage.Contains(nameof(LogDesktopTests))));
+            var line = Assert.Single(Log4NetLog.GetAppenderOfType<MemoryAppenderWithEvents>().GetEvents(), e => e.RenderedMessage.Contains(nameof(LogDesktopTests)));
             Assert.Equal(log4net.Core.Level.Warn, line.Level);
             Assert.Equal("[LogDesktopTests.LineLoggedAfterInitializeReachesTheMemoryAppenderAndTheFile] disk almost full", line.RenderedMessage);
             using var reader = new StreamReader(new FileStream(VelrinexDeskTopLogPath.GetLogDatei(), FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
