@@ -1,28 +1,29 @@
+using System;
+using Velrinex.Client.Common.Logging;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Data;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
 using System.IO;
-using Velrinex.Client.Common.DataLayer.Utils;
 using Velrinex.Client.Windows.Basics.ReportPrinting;
-using Velrinex.Client.Windows.Basics.Logging;
 using evrilix.Reporting;
 using Velrinex.Database;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.DataLayer.Models;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Types;
-using Velrinex.Client.Windows.Basics.Extensions;
 using Common.Logging;
-using Velrinex.Client.Windows.Basics.DataLayer.Extensions;
 using Velrinex.Client.Common.PluginAttribute;
 using RestSharp;
+using Newtonsoft.Json;
+using Velrinex.Client.Common.Logging;
 
 namespace Velrinex.Client.Windows.Basics.Printing
 {
-    [UsedByPlugins]
     public partial class VelrinexListLabel : IDisposable
     {
         public LlCore Core => ListLabel2.Core;
@@ -33,22 +34,22 @@ namespace Velrinex.Client.Windows.Basics.Printing
         /// </summary>
         private LlLanguage ConvertLanguage(Language language)
         {
-            if (language == Language.lngGerman)
+            if (language == LanguageHelper.German)
             {
                 return LlLanguage.German;
             }
 
-            if (language == Language.lngFrench)
+            if (language == LanguageHelper.French)
             {
                 return LlLanguage.French;
             }
 
-            if (language == Language.lngRussian)
+            if (language == LanguageHelper.Russian)
             {
                 return LlLanguage.Russian;
             }
 
-            if (language == Language.lngDutch)
+            if (language == LanguageHelper.Dutch)
             {
                 return LlLanguage.Dutch;
             }
@@ -60,7 +61,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
         {
             // The design path is built from the object name and design GUID; a missing file is
             // handled below.
-            string reportFile = PrintPath.DesignPath(objectName, designGuid, false);
+            string reportFile = GetDefaultDesignFileNameWithCheck(objectName, designGuid, false);
 
             ReportDataProvider dataprovider = new ReportDataProvider(reportName, reportTable, false, null);
 
@@ -70,7 +71,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
             try
             {
-                Funcs(ListLabel2, dataprovider, reportName);
+                ListLabel2.SetDataBinding(dataprovider, reportName);
 
                 var reportFileExists = File.Exists(reportFile);
 
@@ -81,12 +82,12 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     if (!reportFileExists)
                     {
                         printerSettings = new PrinterSettings();
-                        Core.SetPrinterSettings(LlProject.List, reportFile, printerSettings, pageSettings);
+                        Core.LlSetPrinterInPrinterFile(LlProject.List, reportFile, printerSettings, pageSettings);
                     }
                 }
                 else
                 {
-                    Core.SetPrinterSettings(LlProject.List, reportFile, printerSettings, pageSettings);
+                    Core.LlSetPrinterInPrinterFile(LlProject.List, reportFile, printerSettings, pageSettings);
                 }
 
                 // Both options are set to 0 just before printing, so they apply to this print
@@ -94,24 +95,24 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 Core.LlSetOption(LlOption.NoPrintJobSupervision, 0);
                 Core.LlSetOption(LlOption.SuppressTaskbarButtonProgressState, 0); // Taskbar Status Grafik anzeigen
 
-                ListLabel2.PrintTask(LlProject.List, reportFile, false, LlPrintMode.Normal, LlBoxType.EmptyWait, reportName, true, strFileID);
+                ListLabel2.Print(LlProject.List, reportFile, false, LlPrintMode.Normal, LlBoxType.EmptyWait, reportName, true, strFileID);
             }
             catch (ListLabelException lle)
             {
-                Log(this, lle, string.Concat($"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}"));
+                this.LogError(lle, string.Concat($"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}"));
 
                 // A user abort is only logged once, above. Every other List & Label error is
                 // logged again at error level with the print error text. Neither kind is rethrown,
                 // so the caller does not learn of the failure.
                 if (!(lle is LL_User_Aborted_Exception))
                 {
-                    var txt = Resources.PrintError + lle.Message;
-                    Log(this, lle, txt, false, LogLevel.Error, string.Concat($"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}"));
+                    var txt = Program.Localized("Printing failed: ") + lle.Message;
+                    ClientMethods.ShowException(this, lle, txt, false, LogLevel.Error, string.Concat($"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}"));
                 }
             }
             catch (Exception ex)
             {
-                Log(this, ex, string.Concat($"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}"));
+                this.LogError(ex, string.Concat($"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}"));
                 // Any other exception is logged and then passed on to the caller.
                 throw;
             }
@@ -127,9 +128,9 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 var reportTable = await serverConnector.GetObjectsAsync(ConnectorProvider.Environment, objectName, false, null);
 
-                ReportDataProvider dataprovider = new ReportDataProvider(objectName, reportTable);
+                ReportDataProvider dataprovider = new ReportDataProvider(objectName, reportTable, false, null);
 
-                Funcs(ListLabel2, dataprovider, Resources.ReportDataName, "", objectName: objectName);
+                ListLabel2.SetDataBinding(dataprovider, Resources.ReportDataName);
 
                 if (dashBoardVariables == null)
                 {
@@ -189,7 +190,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     // additional environment variables
                     if (ActiveUser?.XParameters.Contains("CompanyID") == true)
                     {
-                        Core.SetVariable("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
+                        ListLabel2.Variables.Add("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
                     }
                 } else
                 {
@@ -198,7 +199,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     {
                         try
                         {
-                            Core.SetVariable(varFieldValue.Item1, Convert.ToString(varFieldValue.Item2));
+                            ListLabel2.Variables.Add(varFieldValue.Item1, Convert.ToString(varFieldValue.Item2));
                         }
                         catch
                         {
@@ -216,11 +217,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 {
                     if (ActiveUser.XParameters.Contains("XSystem"))
                     {
-                        Core.SetVariable("XSystemImage", Convert.ToString(ActiveUser.XParameters["XSystem"]));
+                        ListLabel2.Variables.Add("XSystemImage", Convert.ToString(ActiveUser.XParameters["XSystem"]));
                     }
                     if (ActiveUser.XParameters.Contains("CompanyID"))
                     {
-                        Core.SetVariable("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
+                        ListLabel2.Variables.Add("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
                     }
                 }
 
@@ -228,11 +229,11 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 // start from the design file for this object and GUID.
                 ListLabel2.ProjectRelease();
 
-                var picFilePath = PrintPath.DesignPath($"{objectName}{printDesignGuid}");
+                var picFilePath = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, false);
 
                 // The preview runs first with an EmptyWait box. The real print job below then
                 // reuses the same file ID, strFileID.
-                ListLabel2.PrintTask(LlProject.List, picFilePath, false, LlPrintMode.Preview, LlBoxType.EmptyWait, "Velsalia Preview", true, strFileID);
+                ListLabel2.Print(LlProject.List, picFilePath, false, LlPrintMode.Preview, LlBoxType.EmptyWait, "Velsalia Preview", true, strFileID);
 
                 // Property 107 is set to 0 before printing and back to 5 once printing finishes.
                 // The trailing comment says this governs the taskbar progress graphic. Keep the
@@ -248,7 +249,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 // Both printerSettings and pageSettings are passed with the null-forgiving
                 // operator, so null values reach PrintTask unchanged.
-                ListLabel2.PrintTask(LlProject.List, picFilePath, false, LlPrintMode.Normal, LlBoxType.None,
+                ListLabel2.Print(LlProject.List, picFilePath, false, LlPrintMode.Normal, LlBoxType.None,
                     "Velsalia Print", false, strFileID, printerSettings!, pageSettings!, true);
                 //printing finished, use old Property value
                 ListLabel2.PrintingSetLLProperty(LlProject.List, picFilePath, 107, 5); // Taskbar Status Grafik anzeigen
@@ -258,7 +259,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 if (!(lle is LL_User_Aborted_Exception))
                 {
                     var txt = $"[{objectName}] {lle.Message}";
-                    Log(LogLevel.Error, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}", txt);
+                    Velrinex.Client.Common.Logging.Log.LogAtLevel(this, txt, LogLevel.Error, null, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 }
 
                 // Unlike PrintReport, these overloads rethrow every List & Label exception,
@@ -267,7 +268,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
             }
             catch (Exception ex)
             {
-                Log(this, ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
+                this.LogError(ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 throw;
             }
         }
@@ -280,16 +281,16 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 serverConnector ??= ConnectorProvider.GetConnector();
 
-                ReportDataProvider dataprovider = new ReportDataProvider(Resources.ReportDataName, table);
+                ReportDataProvider dataprovider = new ReportDataProvider(Resources.ReportDataName, table, false, null);
 
-                Funcs(ListLabel2, dataprovider, Resources.ReportDataName, "", objectName: objectName);
+                ListLabel2.SetDataBinding(dataprovider, Resources.ReportDataName);
 
                 if (dashBoardVariables == null)
                 {
                     // additional environment variables
                     if (ActiveUser?.XParameters.Contains("CompanyID") == true)
                     {
-                        Core.SetVariable("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
+                        ListLabel2.Variables.Add("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
                     }
                 }
                 else
@@ -299,7 +300,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     {
                         try
                         {
-                            Core.SetVariable(varFieldValue.Item1, Convert.ToString(varFieldValue.Item2));
+                            ListLabel2.Variables.Add(varFieldValue.Item1, Convert.ToString(varFieldValue.Item2));
                         }
                         catch
                         {
@@ -313,9 +314,9 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 ListLabel2.ProjectRelease();
 
-                var picFilePath = PrintPath.DesignPath($"{objectName}{printDesignGuid}");
+                var picFilePath = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, false);
 
-                ListLabel2.PrintTask(LlProject.List, picFilePath, false, LlPrintMode.Preview, LlBoxType.EmptyWait, "Velsalia Preview", true, strFileID);
+                ListLabel2.Print(LlProject.List, picFilePath, false, LlPrintMode.Preview, LlBoxType.EmptyWait, "Velsalia Preview", true, strFileID);
 
                 ListLabel2.PrintingSetLLProperty(LlProject.List, picFilePath, 107, 0); // Taskbar Status Grafik anzeigen
 
@@ -324,7 +325,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     printerSettings = new PrinterSettings();
                 }
 
-                ListLabel2.PrintTask(LlProject.List, picFilePath, false, LlPrintMode.Normal, LlBoxType.None,
+                ListLabel2.Print(LlProject.List, picFilePath, false, LlPrintMode.Normal, LlBoxType.None,
                     "Velsalia Print", false, strFileID, printerSettings!, pageSettings!, true);
                 //printing finished, use old Property value
                 ListLabel2.PrintingSetLLProperty(LlProject.List, picFilePath, 107, 5); // Taskbar Status Grafik anzeigen
@@ -335,14 +336,14 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 if (!(lle is LL_User_Aborted_Exception))
                 {
                     var txt = $"[{objectName}] {lle.Message}";
-                    Log(LogLevel.Error, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}", txt);
+                    Velrinex.Client.Common.Logging.Log.LogAtLevel(this, txt, LogLevel.Error, null, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 }
 
                 throw;
             }
             catch (Exception ex)
             {
-                Log(this, ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
+                this.LogError(ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 throw;
             }
         }
@@ -374,7 +375,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 {
                     // ToList builds a new list on every iteration. Entries whose table has no
                     // matching class are skipped and do not affect rowCount.
-                    var dbObject = DbClasses.DbClasses.ToList().FirstOrDefault(x => x.XName == unique.XTable);
+                    var dbObject = string.IsNullOrEmpty(unique.XTable) ? null : unique.XTable;
                     if (dbObject == null)
                     {
                         continue;
@@ -396,8 +397,8 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 // returned zero. In each case the user sees the message and nothing is printed.
                 if (rowCount == 0)
                 {
-                    var t = TranslationSchema.Get($"Hmm...{Environment.NewLine}{Environment.NewLine}Your setting don't allow to open the selected data.").Text;
-                    new MessageBoxWindow(MessageBoxButton.Cancel, t, "Print labels", this, null).ShowModal();
+                    var t = Program.Localized($"Hmm...{Environment.NewLine}{Environment.NewLine}Your setting don't allow to open the selected data.");
+                    ClientMethods.ShowMessageBox(t, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.None, "Print labels");
                     return;
                 }
 
@@ -411,7 +412,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 // ListLabel2 and Core.
                 VelrinexListLabel? obj = await VelrinexListLabelProvider.GetVelrinexListLabel();
 
-                ReportDataProvider dataprovider = new ReportDataProvider(objectName, reportTable, fireEvent: false, additionalVariables: additionalFields?.CustomVariables);
+                ReportDataProvider dataprovider = new ReportDataProvider(objectName, reportTable, false, additionalFields?.Values.ToList());
 
                 // Keeps the previous engine user name when there is no active user.
                 ListLabel2.UserName = ActiveUser?.UserName ?? ListLabel2.UserName;
@@ -426,7 +427,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 {
                     if (ActiveUser.XParameters.Contains("XSystem") && (Convert.ToInt32(ActiveUser.XParameters["XSystem"]) == 1))
                     {
-                        Core.SetVariable("XSystemImage", Resources.SetupIcon);
+                        ListLabel2.Variables.Add("XSystemImage", Resources.SetupIcon);
                     }
                 }
 
@@ -440,7 +441,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         {
                             // A failing variable is skipped silently, so one bad entry does not
                             // stop the others or the print.
-                            Core.SetVariable(varFieldValue.Item1, varFieldValue.Item2);
+                            ListLabel2.Variables.Add(varFieldValue.Item1, varFieldValue.Item2);
                         }
                         catch
                         {
@@ -452,12 +453,12 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 if (ActiveUser?.XParameters.Contains("CompanyID") == true)
                 {
-                    Core.SetVariable("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
+                    ListLabel2.Variables.Add("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
                 }
 
-                // Funcs is called after the variables are set here, while the other Print
+                // The data is bound after the variables are set here, while the other Print
                 // overloads call it before setting them.
-                Funcs(ListLabel2, dataprovider, Resources.ReportDataName, objectName: objectName);
+                ListLabel2.SetDataBinding(dataprovider, Resources.ReportDataName);
 
                 if (showPrinterDialog == true)
                 {
@@ -468,15 +469,15 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 //try with table (dataset), so that hitlisting is possible...
                 ListLabel2.ProjectRelease();
 
-                string picFilePath = PrintPath.DesignPath($"{objectName}{printDesignGuid}");
+                string picFilePath = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, false);
 
-                ListLabel2.PrintTask(LlProject.List, picFilePath, false, LlPrintMode.Preview, LlBoxType.EmptyWait, 
+                ListLabel2.Print(LlProject.List, picFilePath, false, LlPrintMode.Preview, LlBoxType.EmptyWait, 
                     "Velsalia Preview", true, strFileID);
 
                 ListLabel2.PrintingSetLLProperty(LlProject.List, picFilePath, 107, 0); // Taskbar Status Grafik anzeigen
 
                 
-                ListLabel2.PrintTask(LlProject.List, picFilePath, false, LlPrintMode.Normal, LlBoxType.None,
+                ListLabel2.Print(LlProject.List, picFilePath, false, LlPrintMode.Normal, LlBoxType.None,
                     "Velsalia Print", false, strFileID, printerSettings!, pageSettings!, true);
 
                 //printing finished, use old Property value
@@ -488,14 +489,14 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 if (!(lle is LL_User_Aborted_Exception))
                 {
                     var txt = $"[{objectName}] {lle.Message}";
-                    Log(LogLevel.Error, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}", txt);
+                    Velrinex.Client.Common.Logging.Log.LogAtLevel(this, txt, LogLevel.Error, null, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 }
 
                 throw;
             }
             catch (Exception ex)
             {
-                Log(this, ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
+                this.LogError(ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 throw;
             }
         }
@@ -533,7 +534,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 VelrinexListLabel? obj = await VelrinexListLabelProvider.GetVelrinexListLabel();
 
-                ReportDataProvider dataprovider = new ReportDataProvider(objectName, table);
+                ReportDataProvider dataprovider = new ReportDataProvider(objectName, table, false, null);
 
                 ListLabel2.UserName = ActiveUser?.UserName ?? ListLabel2.UserName;
 
@@ -543,31 +544,31 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 {
                     if (ActiveUser.XParameters.Contains("XSystem") && (Convert.ToInt32(ActiveUser.XParameters["XSystem"]) == 1))
                     {
-                        Core.SetVariable("XSystemImage", Resources.SetupIcon);
+                        ListLabel2.Variables.Add("XSystemImage", Resources.SetupIcon);
                     }
                 }
 
                 if (ActiveUser?.XParameters.Contains("CompanyID") == true)
                 {
-                    Core.SetVariable("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
+                    ListLabel2.Variables.Add("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
                 }
 
-                Funcs(ListLabel2, dataprovider, Resources.ReportDataName, objectName: objectName);
+                ListLabel2.SetDataBinding(dataprovider, Resources.ReportDataName);
 
                 if (showPrinterDialog == true)
                 {
                     printerSettings = new PrinterSettings();
                 }
 
-                var fileNameWithPath = PrintPath.DesignPath(objectName + printDesignGuid);
+                var fileNameWithPath = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, false);
 
                 // Unlike the other Print paths, no ProjectRelease precedes this preview.
-                ListLabel2.PrintTask(LlProject.List, fileNameWithPath, false, LlPrintMode.Preview, LlBoxType.EmptyWait,
+                ListLabel2.Print(LlProject.List, fileNameWithPath, false, LlPrintMode.Preview, LlBoxType.EmptyWait,
                     "Velsalia Preview", true, strFileID);
 
                 ListLabel2.PrintingSetLLProperty(LlProject.List, fileNameWithPath, 107, 0); // Taskbar Status Grafik anzeigen
 
-                ListLabel2.PrintTask(LlProject.List, fileNameWithPath, false, LlPrintMode.Normal, LlBoxType.None,
+                ListLabel2.Print(LlProject.List, fileNameWithPath, false, LlPrintMode.Normal, LlBoxType.None,
                     "Velsalia Print", false, strFileID, printerSettings!, pageSettings!, true);
 
                 //printing finished, use old Property value
@@ -579,14 +580,14 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 if (!(lle is LL_User_Aborted_Exception))
                 {
                     var txt = $"[{objectName}] {lle.Message}";
-                    Log(LogLevel.Error, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}", txt);
+                    Velrinex.Client.Common.Logging.Log.LogAtLevel(this, txt, LogLevel.Error, null, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 }
 
                 throw;
             }
             catch (Exception ex)
             {
-                Log(this, ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
+                this.LogError(ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 throw;
             }
         }
@@ -603,18 +604,16 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 // Only rows with a positive selected count go into the filter. The terms are
                 // joined with OR, for example two rows with XID 5 and 7 give "[name] = 5 OR [name]
                 // = 7".
-                foreach (var ri in labelQuantities.Where(a => a.CountSelected > 0))
+                foreach (var ri in labelQuantities.Where(a => a.Quantity > 0))
                 {
                     if (!string.IsNullOrEmpty(wc))
                     {
                         wc += " OR ";
                     }
 
-                    // The ID is converted to float before formatting. Large IDs can therefore lose
-                    // precision or be written in exponent form, and the text depends on the
-                    // current culture.
-                    float v = (float)Convert.ToDouble(ri.Row["XID"]);
-                    wc += $"[{ri.Table.XDataID.XName}] = {v}";
+                    // Each article is picked by its GUID.
+                    string v = ri.GUID;
+                    wc += $"[GUID] = '{v}'";
                    
                 }
 
@@ -634,7 +633,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 RestResponse response = await call<string>($"{url}", tableString, Method.Post);
                 var responseValue = response.Content;
 
-                Dictionary<string, object>? rowDictionary = Deserialize<Dictionary<string, object>>(responseValue);
+                Dictionary<string, object>? rowDictionary = JsonConvert.DeserializeObject<Dictionary<string, object>>(responseValue);
                 
                 // A missing response, a failed deserialisation or a missing TableRows key all end
                 // the method silently, without a message.
@@ -649,21 +648,20 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 if ((obList?.Count ?? 0) == 0)
                 {
-                    var t = TranslationSchema.Get($"Hmm...{Environment.NewLine}{Environment.NewLine}Your setting doesn't allow to open the selected data.").Text;
-                    new MessageBoxWindow(MessageBoxButton.Cancel, t, "Print labels", this, null).ShowModal();
+                    var t = Program.Localized($"Hmm...{Environment.NewLine}{Environment.NewLine}Your setting doesn't allow to open the selected data.");
+                    ClientMethods.ShowMessageBox(t, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.None, "Print labels");
                     return;
                 }
 
                 // The data set is loaded without the label filter. The count query above only
                 // decides whether printing goes ahead.
-                DataSet ds = await serverConnector.GetAsDataSetAsync(objectName,false);
+                var reportTable = await serverConnector.GetObjectsAsync(ConnectorProvider.Environment, objectName, false, null);
 
                 // Renaming the first table lets the report bind it under the data name the design
                 // expects.
-                ds.Tables[0].TableName = Resources.ReportDataName;
+                reportTable.Table.TableName = Resources.ReportDataName;
 
-                var reportTable = new ServerConnectorDataTable(ds.Tables[0]);
-                ReportDataProvider dataprovider = new ReportDataProvider(objectName, reportTable);
+                ReportDataProvider dataprovider = new ReportDataProvider(objectName, reportTable, false, null);
 
                 ListLabel2.UserName = ActiveUser?.UserName ?? ListLabel2.UserName;
 
@@ -674,7 +672,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 {
                     if (ActiveUser.XParameters.Contains("XSystem") && (Convert.ToInt32(ActiveUser.XParameters["XSystem"]) == 1))
                     {
-                        Core.SetVariable("XSystemImage", Resources.SetupIcon);
+                        ListLabel2.Variables.Add("XSystemImage", Resources.SetupIcon);
                     }
                 }
 
@@ -684,7 +682,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                     {
                         try
                         {
-                            Core.SetVariable(varFieldValue.Item1, varFieldValue.Item2);
+                            ListLabel2.Variables.Add(varFieldValue.Item1, varFieldValue.Item2);
                         }
                         catch
                         {
@@ -696,29 +694,29 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 if ( ActiveUser?.XParameters.Contains("CompanyID") == true)
                 {
-                    Core.SetVariable("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
+                    ListLabel2.Variables.Add("CompanyID", Convert.ToString(ActiveUser.XParameters["CompanyID"]));
                 }
 
-                Funcs(ListLabel2, dataprovider, Resources.ReportDataName,"",objectName:objectName);
+                ListLabel2.SetDataBinding(dataprovider, Resources.ReportDataName);
 
                  // Pages are laid out side by side in the preview.
                  ListLabel2.SpacePagesSideBySide = true;
 
-                ListLabel2.PrintCurHitsL(LlProject.List, PrintPath.DesignPath(objectName+printDesignGuid), "Fenvatec Preview", LlBoxType.EmptyWait, strFileID);
+                ListLabel2.PrintCurHitsL(LlProject.List, GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, false), "Fenvatec Preview", LlBoxType.EmptyWait, strFileID);
             }
             catch (ListLabelException lle)
             {
                 if (!(lle is LL_User_Aborted_Exception))
                 {
                     var txt = $"[{objectName}] {lle.Message}";
-                    Log(LogLevel.Error, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}", txt);
+                    Velrinex.Client.Common.Logging.Log.LogAtLevel(this, txt, LogLevel.Error, null, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 }
 
                 throw;
             }
             catch (Exception ex)
             {
-                Log(this, ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
+                this.LogError(ex, $"{nameof(VelrinexListLabel)}.{nameof(PrintReport)}");
                 throw;
             }
         }

@@ -3,6 +3,7 @@ namespace DevExpress.Data
 {
     public enum ColumnSortOrder
     {
+        None,
         Ascending,
         Descending
     }
