@@ -1,5 +1,3 @@
-using Velrinex.Client.Common.Types;
-using Velrinex.Client.Windows.Controls.PivotGrid;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
