@@ -106,7 +106,10 @@ namespace Velrinex.Client.Common.ServerConnector
             try
             {
                 var method = new Velrinex.Client.Common.Json.Json().GetMethodSaveUserMapping(this.ActiveJSONVersion, saveUserMappingParams);
-                await this.DoMethod(SessionGUID, method.Name, method.Data);
+                string reply = await this.DoMethod(SessionGUID, method.Name, method.Data);
+                // A refused save comes back as an "Exception..." reply.
+                if (reply.StartsWith("Exception", StringComparison.Ordinal))
+                    throw new ServerException(reply, ServerException.ServerErrorCode.NA);
             }
             catch (Exception e)
             {
