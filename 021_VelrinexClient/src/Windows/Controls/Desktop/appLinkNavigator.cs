@@ -261,23 +261,23 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 
 			// A parent link means the entry is a record, so its detail view is shown. Without one,
 			// the object's grid is loaded.
-			if (!string.IsNullOrEmpty(appLinkUIElement.ParentuLink))
+			if (!string.IsNullOrEmpty(appLinkUIElement.StoredGuid))
 			{
 				VelrinexObject velrinexView = new VelrinexObject(
-					appLinkUIElement.AppuLink,
-					appLinkUIElement.AppuLink,
-					appLinkUIElement.Name,
+					appLinkUIElement.DatabaseObjectName,
+					appLinkUIElement.DatabaseObjectName,
+					appLinkUIElement.Caption,
 					true,
-					appLinkUIElement.ParentuLink);
+					appLinkUIElement.StoredGuid);
 
 				view = await VelrinexDetailViewEx.CreateDetailViewEx(m_VelrinexDesktop, velrinexView, false, false);
 			}
 			else
 			{
 				VelrinexObject velrinexObject = new VelrinexObject(
-					appLinkUIElement.AppuLink,
-					appLinkUIElement.AppuLink,
-					appLinkUIElement.Name,
+					appLinkUIElement.DatabaseObjectName,
+					appLinkUIElement.DatabaseObjectName,
+					appLinkUIElement.Caption,
 					false);
 
 				view = await VelrinexGrid.LoadData(m_VelrinexDesktop, velrinexObject, true, false, null, null, null, false, false, null);
