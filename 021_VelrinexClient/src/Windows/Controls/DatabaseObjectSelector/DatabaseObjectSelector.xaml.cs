@@ -118,7 +118,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector
             // inside pick up this control while the DataContext set on the outer UserControl is
             // left alone.
             this.GridRoot.DataContext = this;
-            this.searchBehavior.AddSearchBehavior(this.FullNameColumn, new CheckNodeDelegate(this.CheckNode));
+            this.searchBehavior.Init(this.FullNameColumn, new CheckNodeDelegate(this.CheckNode));
         }
 
         private bool CheckNode(TreeListNode node, string searchText)
@@ -489,7 +489,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector
             // them or the marks will be lost.
             foreach (var item in this.Items)
             {
-                item.SelectPredefinedFields(predefReportFields, string.Empty, this.SelectedFields);
+                item.SetPredefinedFields(predefReportFields, string.Empty, this.SelectedFields);
             }
         }
 

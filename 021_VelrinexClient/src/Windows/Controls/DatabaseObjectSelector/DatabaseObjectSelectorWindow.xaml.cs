@@ -34,7 +34,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector
         /// Exposes names only; the projection is lazy and re-reads the control's selection on each
         /// enumeration.
         /// </summary>
-        public IEnumerable<string> SelectedChildObjects => Control.SelectedChildObjects.Select(cht => cht.Name);
+        public IEnumerable<string> SelectedChildObjects => Control.SelectedChildTables.Select(cht => cht.Name);
 
         public IEnumerable<string> SelectedFields => Control.SelectedFields.Select(fs => fs.Name);
 

@@ -19,7 +19,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector.Behaviors
         /// Attached flag stored on each row state; the node filter reads it instead of evaluating
         /// the filter text itself.
         /// </summary>
-        public static readonly DependencyProperty IsNodeVisibleProperty = null;
+        public static readonly DependencyProperty IsNodeVisibleProperty = DependencyProperty.RegisterAttached("IsNodeVisible", typeof(bool), typeof(SearchBehavior), new PropertyMetadata(true));
 
         private TreeListColumn column;
         private CheckNodeDelegate checkNodeDelegate;
