@@ -1,3 +1,4 @@
+using Velrinex.Client.Windows.Controls.PivotGrid;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
