@@ -123,7 +123,7 @@ public class LuaEngine : ILuaEngine, IDisposable
     public IDevice Device => _device;
     public IUserInterface UserInterface => _userInterface;
     public LuaUtils Utils => _luaUtils;
-    public Common.DataLayer.ServerClasses.IServerConnector Connector => Common.ServerConnector.VelrinexServerConnector.Instance;
+    public Common.DataLayer.ServerClasses.IServerConnector Connector => Common.ServerConnector.ServerConnector.CurrentConnector;
 
     public LuaFactory LuaFactory { get; }
 
@@ -144,7 +144,7 @@ public class LuaEngine : ILuaEngine, IDisposable
         this._desktopHeader = desktopHeader;
 
         DBProvider = new LuaDBProvider(Connector);
-        _userInterface = LuaFactory.CreateUserInterface(this);
+        _userInterface = LuaFactory.CreateUiHandler(this);
 
         EngineInitialization();
 
@@ -283,9 +283,9 @@ public class LuaEngine : ILuaEngine, IDisposable
         }
         catch (Exception exception)
         {
-            // When NetworkErrorManager asks to abort error display, the exception is neither
+            // When NetworkErrorManager bypasses the default error handling, the exception is neither
             // logged nor shown nor rethrown, and an empty result is returned.
-            if (!Velrinex.Client.Common.ServerConnector.NetworkErrorManager.Instance.DoAbortErrorDisplay)
+            if (!Velrinex.Client.Common.ServerConnector.NetworkErrorManager.Instance.BypassDefaultErrorhandling)
             {
                 Logger.Log(this, exception, "Execute");
                 var textAndCaption = GetErrorTexts(exception);
@@ -361,7 +361,7 @@ public class LuaEngine : ILuaEngine, IDisposable
     /// </summary>
     public static ILuaTable ConvertToILuaTable(object luaTable)
     {
-        return _lua.GetTable(luaTable);
+        return _lua.ConvertToILuaTable(luaTable);
     }
 
     public static bool IsLuaTable(object luaTable)

@@ -49,7 +49,7 @@ public static class LuaHelpers
 			columnObjects.Add(cDataLayerDef.C_DotNetRowRemark, luaRow.Remark);
 		}
 
-		return luaFactory.CreateDataRow(columnObjects);
+		return luaFactory.CreateLuaDataRow(columnObjects);
 	}
 
 	public static ListRow? ToLuaListRow(this IDataRow? dataRow, IEnumerable<string> fieldNames)

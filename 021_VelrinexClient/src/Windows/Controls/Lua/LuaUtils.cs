@@ -182,7 +182,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
             // The script function runs on the UI thread, since Elapsed fires on a thread-pool
             // thread. The timer object is passed as the callback argument.
             timer.Elapsed += (sender, args) => UIThread.Invoke(
-                () => engine.CallFunction(callbackFunctionName, sender), false);
+                () => engine.Call(callbackFunctionName, sender), false);
 
             // Kept so StopAllTimers can reach every timer ever created. The list only grows, and
             // created timers are not started here.
@@ -272,7 +272,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
             if (!(engine is LuaEngine luaEngine))
                 return;
 
-            var connector = LuaFactory.ServerConnector;
+            var connector = LuaFactory.GetConnector();
 
             if (!connector.Cache.ContainsGroup($"{ServerClasses.SysLuaLibrary}"))
                 return;
