@@ -91,6 +91,22 @@ public partial class CallControlView
 	}
 
 	/// <summary>
+	/// Greys out Close in the window's system menu, so the window is hidden by minimizing only.
+	/// </summary>
+	private void DisableMenuClose()
+	{
+		try
+		{
+			_menuHandle = GetSystemMenu(_windowHandle, false);
+			EnableMenuItem(_menuHandle, SC_CLOSE, MF_BYCOMMAND | MF_GRAYED);
+		}
+		catch (Exception ex)
+		{
+			Log.Error(this, ex.Message, ex, nameof(DisableMenuClose));
+		}
+	}
+
+	/// <summary>
 	/// Places the window in the bottom right corner of the work area, sized by MaxWidth and
 	/// MaxHeight (400 by 160).
 	/// </summary>

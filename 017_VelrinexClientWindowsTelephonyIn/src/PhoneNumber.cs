@@ -1,4 +1,4 @@
-using libphonenumber;
+using PhoneNumbers;
 using Velrinex.Client.Common.Logging;
 using System;
 using System.Collections.Generic;
@@ -32,8 +32,8 @@ namespace Velrinex.Client.Windows.TelephonyIntegration
         {
             var removedValuesNumberString = RemoveAlwaysToBeRemoved(rawNumber);
 
-            var nationalNumber = ParseToGooglePhoneNumber(removedValuesNumberString)
-                .Format(PhoneNumberUtil.PhoneNumberFormat.NATIONAL); 
+            var nationalNumber = PhoneNumberUtil.GetInstance().Format(ParseToGooglePhoneNumber(removedValuesNumberString),
+                PhoneNumberFormat.NATIONAL);
             if (!String.IsNullOrEmpty(prefix))
                 nationalNumber = prefix + nationalNumber;
 
@@ -66,14 +66,14 @@ namespace Velrinex.Client.Windows.TelephonyIntegration
         /// digits glued in front of a real number are skipped. Strings of four characters or fewer
         /// are never parsed and give an empty, invalid number.
         /// </summary>
-        private libphonenumber.PhoneNumber ParseToGooglePhoneNumber(string rawNumber)
+        private PhoneNumbers.PhoneNumber ParseToGooglePhoneNumber(string rawNumber)
         {
-            var googleNumber = new libphonenumber.PhoneNumber();
-            while (!googleNumber.IsValidNumber && rawNumber.Length > 4)
+            var googleNumber = new PhoneNumbers.PhoneNumber();
+            while (!PhoneNumberUtil.GetInstance().IsValidNumber(googleNumber) && rawNumber.Length > 4)
             {
                 try
                 {
-                    googleNumber = PhoneNumberUtil.Instance.Parse(rawNumber, _defaultCountry);
+                    googleNumber = PhoneNumberUtil.GetInstance().Parse(rawNumber, _defaultCountry);
                 }
                 catch (NumberParseException e)
                 {
@@ -91,14 +91,14 @@ namespace Velrinex.Client.Windows.TelephonyIntegration
         /// <summary>
         /// An invalid number is returned unchanged, prefixes included, instead of being formatted.
         /// </summary>
-        private string Parse(libphonenumber.PhoneNumber googleNumber, string rawNumber)
+        private string Parse(PhoneNumbers.PhoneNumber googleNumber, string rawNumber)
         {
-            if (googleNumber.IsValidNumber)
+            if (PhoneNumberUtil.GetInstance().IsValidNumber(googleNumber))
             {
                 // The INTERNATIONAL format is space-separated, with the country code first and the
                 // area code second.
-                var numberSplitted = googleNumber
-                    .Format(PhoneNumberUtil.PhoneNumberFormat.INTERNATIONAL)
+                var numberSplitted = PhoneNumberUtil.GetInstance()
+                    .Format(googleNumber, PhoneNumberFormat.INTERNATIONAL)
                     .Split(' ');
                 return BuildNumber(numberSplitted, rawNumber);
             }

@@ -165,7 +165,7 @@ namespace Velrinex.Client.Windows.TelephonyIntegration
             }
             catch (Exception e)
             {
-                Log.Info(this, $"Exception: {e}", memberName:memberName);
+                Log.Info(this, $"Exception: {e}", method: memberName);
             }
 
             return default(T);
