@@ -5,8 +5,7 @@ using System.Collections.Generic;
 namespace JulMar.Atapi
 {
     /// <summary>
-    /// The TAPI session of an application. Without a TAPI service there are no lines; a test may
-    /// add lines of its own through <see cref="Lines"/>' backing list.
+    /// The TAPI session of an application. Without a TAPI service there are no lines.
     /// </summary>
     public class TapiManager
     {
