@@ -81,6 +81,12 @@ public partial class DbGridList
     /// <summary>Dependency property of <see cref="FormatConditions" /></summary>
     public static readonly DependencyProperty FormatConditionsProperty = DependencyProperty.Register(nameof(FormatConditions), typeof(ObservableCollection<ConditionBase>), typeof(DbGridList));
 
+    /// <summary>Dependency property of <see cref="ShowSearchField" /></summary>
+    public static readonly DependencyProperty ShowSearchFieldProperty = DependencyProperty.Register(nameof(ShowSearchField), typeof(bool), typeof(DbGridList));
+
+    /// <summary>Dependency property of <see cref="AutoDeselect" /></summary>
+    public static readonly DependencyProperty AutoDeselectProperty = DependencyProperty.Register(nameof(AutoDeselect), typeof(bool), typeof(DbGridList));
+
     /// <summary>Dependency property of <see cref="TextWrap" /></summary>
     public static readonly DependencyProperty TextWrapProperty = DependencyProperty.Register(nameof(TextWrap), typeof(bool), typeof(DbGridList));
 
@@ -223,6 +229,10 @@ public partial class DbGridList
                     // The click reports the selection held before this mouse-down, because the
                     // grid may update its selection only after the event.
                     ItemClick?.Invoke(this, new SelectedItemChangedEventArgs(GridControl, null, SelectedItem));
+                    if (AutoDeselect)
+                    {
+                        SelectedItem = null;
+                    }
                 }
             }
         }
@@ -364,6 +374,38 @@ public partial class DbGridList
         set
         {
             SetValue(AllowAutoFirstRowSelectionProperty, value);
+        }
+    }
+
+    /// <summary>
+    /// Shows the search field above the list, whose text is <see cref="SearchText" />
+    /// </summary>
+    public bool ShowSearchField
+    {
+        get
+        {
+            return (bool)GetValue(ShowSearchFieldProperty);
+        }
+
+        set
+        {
+            SetValue(ShowSearchFieldProperty, value);
+        }
+    }
+
+    /// <summary>
+    /// Clears the selection after a row has been clicked
+    /// </summary>
+    public bool AutoDeselect
+    {
+        get
+        {
+            return (bool)GetValue(AutoDeselectProperty);
+        }
+
+        set
+        {
+            SetValue(AutoDeselectProperty, value);
         }
     }
 
