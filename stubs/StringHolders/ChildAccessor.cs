@@ -3,6 +3,9 @@
 public static class ChildAccessor
 {
     public static readonly object Instance = null;
+    public static readonly object Child = null;
+    public static readonly object rOvZkk8siAN = null;
 
     public static dynamic Invoke(params object[] args) => null;
+    public static dynamic anLZAN2gR(params object[] args) => null;
 }

@@ -4,6 +4,7 @@ public static class ConnectorAccessor2
 {
     public static readonly object N6IZscuwIRE = null;
     public static readonly object mY8Zgp3PJAC = null;
+    public static readonly object pTKZ8sj8TD8 = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
 }

@@ -3,6 +3,7 @@
 public static class DoubleAccessor
 {
     public static readonly object YyILj9tp0R = null;
+    public static readonly object PelFz0G3U5 = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
 }

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 public static class InstanceHolder167
 {
     public static readonly object Instance01 = null;
+    public static readonly object Instance05 = null;
 
     public static dynamic Invoke(params object[] args) => null;
     public static Task<dynamic> LogFormat(params object[] args) => Task.FromResult<dynamic>(null);

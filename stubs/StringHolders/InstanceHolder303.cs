@@ -5,4 +5,5 @@ public static class InstanceHolder303
     public static readonly object Slot05 = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static dynamic Invoke(params object[] args) => null;
 }

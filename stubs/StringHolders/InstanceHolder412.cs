@@ -3,6 +3,7 @@
 public static class InstanceHolder412
 {
     public static readonly object Instance17 = null;
+    public static readonly object Instance10 = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
 }

@@ -3,6 +3,8 @@
 public static class MessageFormatter
 {
     public static readonly object SUBOqAFT96 = null;
+    public static readonly object Format = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static dynamic Invoke(params object[] args) => null;
 }

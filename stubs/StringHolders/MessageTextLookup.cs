@@ -5,6 +5,8 @@ public static class MessageTextLookup
     public static readonly object DefaultValueSaved = null;
     public static readonly object ErrorOccurred = null;
     public static readonly object mM9h6YJF522 = null;
+    public static readonly object Text = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static dynamic Invoke(params object[] args) => null;
 }

@@ -4,6 +4,7 @@ public static class RowCountReader
 {
     public static readonly object Instance = null;
     public static readonly object UwvHpblD81 = null;
+    public static readonly object Length = null;
 
     public static dynamic Invoke(params object[] args) => null;
     public static dynamic anLZAN2gR(params object[] args) => null;

@@ -3,6 +3,7 @@
 public static class SelfInstanceHolderCc
 {
     public static readonly object SGjZJjSPiL3 = null;
+    public static readonly object WmHZ4NOLy2w = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
 }

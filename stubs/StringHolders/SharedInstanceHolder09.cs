@@ -3,6 +3,8 @@
 public static class SharedInstanceHolder09
 {
     public static readonly object Instance10 = null;
+    public static readonly object Instance04 = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static dynamic Invoke(params object[] args) => null;
 }

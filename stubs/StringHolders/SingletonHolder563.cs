@@ -4,6 +4,7 @@ public static class SingletonHolder563
 {
     public static readonly object Slot213 = null;
     public static readonly object Slot220 = null;
+    public static readonly object Slot211 = null;
 
     public static dynamic Invoke(params object[] args) => null;
     public static dynamic anLZAN2gR(params object[] args) => null;

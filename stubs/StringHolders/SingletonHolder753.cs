@@ -2,4 +2,7 @@
 // each does nothing and returns null (an awaited one a finished task).
 public static class SingletonHolder753
 {
+    public static readonly object Slot298 = null;
+
+    public static dynamic anLZAN2gR(params object[] args) => null;
 }

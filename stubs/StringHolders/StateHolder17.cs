@@ -3,6 +3,7 @@
 public static class StateHolder17
 {
     public static readonly object Holder17Slot02 = null;
+    public static readonly object Holder17Slot01 = null;
 
     public static dynamic Invoke(params object[] args) => null;
     public static dynamic anLZAN2gR(params object[] args) => null;

@@ -4,6 +4,7 @@ public static class StringOps
 {
     public static readonly object Default = null;
     public static readonly object Fallback = null;
+    public static readonly object ignoreCase = null;
 
     public static dynamic Invoke(params object[] args) => null;
 }

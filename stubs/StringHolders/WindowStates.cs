@@ -3,6 +3,7 @@
 public static class WindowStates
 {
     public static readonly object Standard = null;
+    public static readonly object Primary = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
 }

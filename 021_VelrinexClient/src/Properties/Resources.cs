@@ -20,5 +20,20 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string UserMappingSavedCaption => ResourceManager.GetString("UserMappingSavedCaption");
         internal static string UserMappingSavedText => ResourceManager.GetString("UserMappingSavedText");
         internal static string UserMappingSaveErrorText => ResourceManager.GetString("UserMappingSaveErrorText");
+        internal static string CreateDocumentFailed => ResourceManager.GetString("CreateDocumentFailed");
+        internal static string DueYesterday => ResourceManager.GetString("DueYesterday");
+        internal static string DueTwoDaysAgo => ResourceManager.GetString("DueTwoDaysAgo");
+        internal static string DueToday => ResourceManager.GetString("DueToday");
+        internal static string DueTomorrow => ResourceManager.GetString("DueTomorrow");
+        internal static string DueDayAfterTomorrow => ResourceManager.GetString("DueDayAfterTomorrow");
+        internal static string DueOnDate => ResourceManager.GetString("DueOnDate");
+        internal static string ExportPdfTitle => ResourceManager.GetString("ExportPdfTitle");
+        internal static string ExportPdfFailed => ResourceManager.GetString("ExportPdfFailed");
+        internal static string MoreSearchResults => ResourceManager.GetString("MoreSearchResults");
+        internal static string MoreSearchResultsToolTip => ResourceManager.GetString("MoreSearchResultsToolTip");
+        internal static string NewMailTitle => ResourceManager.GetString("NewMailTitle");
+        internal static string NoRecordsSelected => ResourceManager.GetString("NoRecordsSelected");
+        internal static string PdfFileFilter => ResourceManager.GetString("PdfFileFilter");
+        internal static string PdfFileNamePart => ResourceManager.GetString("PdfFileNamePart");
     }
 }

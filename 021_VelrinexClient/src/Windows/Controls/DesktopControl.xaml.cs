@@ -8,10 +8,7 @@ using System.Windows.Documents;
 
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.LayoutControl;
 using DevExpress.Xpf.PivotGrid;
-using DevExpress.Xpf.Charts;
-using DevExpress.Xpf.Ribbon;
 
 using DevExpress.Mvvm;
 
@@ -71,7 +68,7 @@ namespace Velrinex.Client.Windows.Controls
 
          cFieldNames fieldNames = new cFieldNames();
          cFilter filter = new cFilter();
-         IActiveClientInfo clientInfo = ClientResource.ActiveClientInfo;
+         IActiveClientInfo clientInfo = Connector.GetActiveClientData();
 
          if (partName == PrimaryPartName1 || partName == PrimaryPartName2)
          {
@@ -79,18 +76,18 @@ namespace Velrinex.Client.Windows.Controls
             fieldNames.Add(PrimaryField2);
             fieldNames.Add(PrimaryField3);
             fieldNames.Add(PrimaryField4);
-            ServerConnectorDataTable table = new ServerConnectorDataTable(ClientResource, partName, fieldNames);
+            ServerConnectorDataTable table = new ServerConnectorDataTable(Connector, partName, fieldNames);
 
             // Only the first selected id is looked up. Any other ids in the selection are ignored.
-            filter.Comparisons.Add(new cFilterComparison(FileIdFieldName, eFieldComparison.eEqual, fileIds[0]));
+            filter.Comparisons.Add(new cFilterComparison(FileIdFieldName, eFieldComparison.Equal, fileIds[0]));
 
-            await table.Read(filter, null);
+            await table.Open(filter, null);
 
             // An id with no stored record ends the method silently, without writing anything.
-            if (table.Data.Rows.Count > 0)
+            if (table.Rows.Count > 0)
             {
                // The filter is an equality match on the file id, so only the first row is used.
-               IDataRow row = table.Data.Rows.ElementAt(0);
+               IDataRow row = table.Rows.ElementAt(0);
                // The writer takes the second field before the first, so this argument order
                // differs from the order the fields are requested in. Keep it in step with the
                // writer's parameters.
@@ -106,15 +103,15 @@ namespace Velrinex.Client.Windows.Controls
             fieldNames.Add(SecondaryField2);
             fieldNames.Add(SecondaryField3);
             fieldNames.Add(SecondaryField4);
-            ServerConnectorDataTable table = new ServerConnectorDataTable(ClientResource, partName, fieldNames);
+            ServerConnectorDataTable table = new ServerConnectorDataTable(Connector, partName, fieldNames);
 
-            filter.Comparisons.Add(new cFilterComparison(FileIdFieldName, eFieldComparison.eEqual, fileIds[0]));
+            filter.Comparisons.Add(new cFilterComparison(FileIdFieldName, eFieldComparison.Equal, fileIds[0]));
 
-            await table.Read(filter, null);
+            await table.Open(filter, null);
 
-            if (table.Data.Rows.Count > 0)
+            if (table.Rows.Count > 0)
             {
-               IDataRow row = table.Data.Rows.ElementAt(0);
+               IDataRow row = table.Rows.ElementAt(0);
                // As in the primary branch, the second field goes before the first. A reorder here
                // would pass values into the wrong writer parameters without any error.
                ClientSpecificDataToBinaryStreamWriter.WriteDataToClientStream(

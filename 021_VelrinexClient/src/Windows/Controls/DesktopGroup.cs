@@ -288,11 +288,11 @@ namespace Velrinex.Client.Windows.Controls
                                 connectorDataTable, SingletonHolder683.Slot280))[columnName];
                             eFieldType fieldType = StateHolder94.anLZAN2gR(field, StateHolder94.Holder94Slot02);
 
-                            bool isDisplayedType = fieldType == eFieldType.String ||
+                            bool isDisplayedType = fieldType == eFieldType.Text ||
                                                    fieldType == eFieldType.Memo ||
                                                    fieldType == eFieldType.DateTime ||
                                                    fieldType == eFieldType.Integer ||
-                                                   fieldType == eFieldType.Decimal ||
+                                                   fieldType == eFieldType.Double ||
                                                    fieldType == eFieldType.Boolean ||
                                                    fieldType == eFieldType.Date ||
                                                    fieldType == eFieldType.Time;
@@ -309,10 +309,10 @@ namespace Velrinex.Client.Windows.Controls
                                     DateTime dateTime;
                                     switch (StateHolder94.anLZAN2gR(field, StateHolder94.Holder94Slot02))
                                     {
-                                        case eFieldType.String:
+                                        case eFieldType.Text:
                                         case eFieldType.Memo:
                                         case eFieldType.Integer:
-                                        case eFieldType.Decimal:
+                                        case eFieldType.Double:
                                         case eFieldType.Boolean:
                                             text = rawValue.ToString();
                                             if (WindowStates.anLZAN2gR(connectorDataTable, text, WindowStates.Primary))

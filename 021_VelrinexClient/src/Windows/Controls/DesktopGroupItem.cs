@@ -12,6 +12,7 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Database;
 using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Windows.Basics;
 using System.Windows.Input;
 using DevExpress.Xpf.Core;
 
@@ -82,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 catch (Exception ExImporter)
                 {
-                    Verbose.ExceptionWarning(this, ExImporter, "Failed to Invoke SetZIndex");
+                    this.LogWarning("Failed to Invoke SetZIndex", ExImporter);
                     return;
                 }
             }
@@ -126,7 +127,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // The header fields are filled only for a VelrinexObject tag that has a name.
             // Otherwise they stay at their defaults.
-            if (tag is VelrinexObject velrinexObject && velrinexObject.name != null)
+            if (tag is VelrinexObject velrinexObject && velrinexObject.Name != null)
             {
                 this.HeaderHeader = headerHeader;
                 this.HeaderContent = headerContent;
@@ -200,7 +201,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                Verbose.ExceptionWarning(this, ex, "Failed to set document item");
+                this.LogWarning("Failed to set document item", ex);
             }
         }
 
@@ -211,18 +212,18 @@ namespace Velrinex.Client.Windows.Controls
             {
                 return false;
             }
-            IServerObject serverObject = await connector.GetServerObject(objName);
-            if (serverObject.IsDocumentTable)
+            IServerObject serverObject = await connector.GetObjectInfo(objName);
+            if (serverObject.IsDocumentObject)
             {
                 return true;
             }
             // Outside a document table, only a named VelrinexObject can qualify, and only if its
             // table has a non-empty file type field.
-            if ((tag as VelrinexObject)?.name == null)
+            if ((tag as VelrinexObject)?.Name == null)
             {
                 return false;
             }
-            string fileTypeField = await connector.GetFileTypeField(objName);
+            string fileTypeField = await connector.GetDocumentsChildDatabaseObjectAsync(objName);
             return fileTypeField.Length > 0;
         }
 
@@ -237,10 +238,10 @@ namespace Velrinex.Client.Windows.Controls
                     // The busy indicator is switched on and off for each file, and the finally
                     // block clears it even when a file fails.
                     BusyIndicator.IsBusy = true;
-                    IServerObject serverObject = await serverConnector.GetServerObject(Name);
+                    IServerObject serverObject = await serverConnector.GetObjectInfo(Name);
                     // For a document table the file is stored directly under this item's name,
                     // with no linked record.
-                    if (serverObject.IsDocumentTable)
+                    if (serverObject.IsDocumentObject)
                     {
                         await desktop.CreateDocument(serverConnector, Name, name, true);
                         continue;
@@ -249,13 +250,13 @@ namespace Velrinex.Client.Windows.Controls
                     VelrinexObject velrinexObject = Tag as VelrinexObject;
                     // Without a named VelrinexObject there is no record to link to, so the file is
                     // skipped without a message.
-                    if (velrinexObject?.name == null)
+                    if (velrinexObject?.Name == null)
                     {
                         continue;
                     }
 
-                    string documentField = await serverConnector.GetDataFile(velrinexObject.tableName);
-                    string key = velrinexObject.key;
+                    string documentField = await serverConnector.GetDocumentsChildDatabaseObjectAsync(velrinexObject.ObjectName);
+                    string key = velrinexObject.GUID;
                     // An empty data-file field means the table stores no documents, so the file is
                     // skipped.
                     if (documentField.Length <= 0)
@@ -263,20 +264,20 @@ namespace Velrinex.Client.Windows.Controls
                         continue;
                     }
 
-                    cChildDatabaseObjects columns = await serverConnector.GetColumns(velrinexObject.tableName);
-                    cChildDatabaseObject documentColumn = columns.Get(documentField);
+                    cChildDatabaseObjects columns = await serverConnector.GetObjectChildDatabaseObjects(velrinexObject.ObjectName);
+                    cChildDatabaseObject documentColumn = columns.Item(documentField);
                     // When the document column is not "type" itself, the key is swapped for that
                     // column's value on the first row whose "type" equals the key. If no row
                     // matches, the original key is kept.
-                    if (documentColumn.name != string.Empty && documentColumn.name != "type")
+                    if (documentColumn.Name != string.Empty && documentColumn.Name != "type")
                     {
-                        ServerConnectorDataTable documentTypeItems = new ServerConnectorDataTable(serverConnector, velrinexObject.tableName);
+                        ServerConnectorDataTable documentTypeItems = new ServerConnectorDataTable(serverConnector, velrinexObject.ObjectName);
                         cFilter filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison("type", eFieldComparison.Equals, key));
-                        await documentTypeItems.Load(filter, null);
-                        if (documentTypeItems.Count > 0)
+                        filter.Comparisons.Add(new cFilterComparison("type", eFieldComparison.Equal, key));
+                        await documentTypeItems.Open(filter, null);
+                        if (documentTypeItems.RowCount > 0)
                         {
-                            key = Convert.ToString(documentTypeItems.FirstRow[documentColumn.name]);
+                            key = Convert.ToString(documentTypeItems.Item(documentColumn.Name));
                         }
                     }
 
@@ -284,8 +285,8 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 catch (Exception ex)
                 {
-                    Verbose.ExceptionWarning(this, ex, "Failed to Create new Document");
-                    MessageBoxService.Show(string.Format(Properties.Resources.CreateDocumentFailed, name, ex.Message), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                    this.LogWarning("Failed to Create new Document", ex);
+                    VelrinexDialog.Show(string.Format(Properties.Resources.CreateDocumentFailed, name, ex.Message), DialogButtons.Ok);
                 }
                 finally
                 {

@@ -105,8 +105,8 @@ namespace Velrinex.Client.Windows.Controls
                             // The lower bound uses the current time and the upper bound uses
                             // today's date. At 15:00 on the 10th this gives 13:00 on the 10th up
                             // to 00:00 on the 12th.
-                            F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210732), eFieldComparison.Larger, DateTime.Now.AddHours(-2)));
-                            F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210746), eFieldComparison.Smaller, DateTime.Today.AddDays(2)));
+                            F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210732), eFieldComparison.Greater, DateTime.Now.AddHours(-2)));
+                            F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210746), eFieldComparison.Less, DateTime.Today.AddDays(2)));
                             cOrderBy o7 = new cOrderBy();
                             o7.Fields.Add(new cOrderByField(NameLookup.Get(210732), true));
                             OpenDataSetMethod itemMethod = new OpenDataSetMethod(context.ItemName, this.Connector.Connection, a, F, o7);
@@ -124,8 +124,8 @@ namespace Velrinex.Client.Windows.Controls
                             a.Add(NameLookup.Get(210836));
                             F = new cFilter();
                             F.Comparisons.Add(new cFilterComparison(NameLookup.Get(160706), eFieldComparison.Equal, this.Connector.User.Id));
-                            F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210798), eFieldComparison.Larger, DateTime.Now.AddHours(-2)));
-                            F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210836), eFieldComparison.Smaller, DateTime.Today.AddDays(2)));
+                            F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210798), eFieldComparison.Greater, DateTime.Now.AddHours(-2)));
+                            F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210836), eFieldComparison.Less, DateTime.Today.AddDays(2)));
                             o7 = new cOrderBy();
                             o7.Fields.Add(new cOrderByField(NameLookup.Get(210798), true));
                             // This request always goes to the same fixed table, while the one
@@ -155,7 +155,7 @@ namespace Velrinex.Client.Windows.Controls
                                 filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(211620), eFieldComparison.Equal, this.Connector.User.Id));
                                 // Only the signed-in user's rows with a value under 100 in this
                                 // field are kept.
-                                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(211804), eFieldComparison.Smaller, 100));
+                                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(211804), eFieldComparison.Less, 100));
 
                                 cFilter dateFilter = new cFilter();
                                 // One named source looks 14 days ahead from now. All others stop
@@ -163,17 +163,17 @@ namespace Velrinex.Client.Windows.Controls
                                 // date, joined with Or inside the nested filter.
                                 if (source.Name == NameLookup.Get(210870))
                                 {
-                                    dateFilter.Comparisons.Add(new cFilterComparison(NameLookup.Get(153028), eFieldComparison.SmallerEqual, DateTime.Now.AddDays(14)));
-                                    dateFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, NameLookup.Get(153028), eFieldComparison.IsNull, null));
+                                    dateFilter.Comparisons.Add(new cFilterComparison(NameLookup.Get(153028), eFieldComparison.LessEqual, DateTime.Now.AddDays(14)));
+                                    dateFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, NameLookup.Get(153028), eFieldComparison.IsEmpty, null));
                                 }
                                 else
                                 {
-                                    dateFilter.Comparisons.Add(new cFilterComparison(NameLookup.Get(153028), eFieldComparison.SmallerEqual, DateTime.Today));
-                                    dateFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, NameLookup.Get(153028), eFieldComparison.IsNull, null));
+                                    dateFilter.Comparisons.Add(new cFilterComparison(NameLookup.Get(153028), eFieldComparison.LessEqual, DateTime.Today));
+                                    dateFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, NameLookup.Get(153028), eFieldComparison.IsEmpty, null));
                                 }
                                 // The date group is added as one And-joined nested filter, so its
                                 // Or applies only between the two date conditions.
-                                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, dateFilter));
+                                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, dateFilter));
 
                                 cFieldNames fieldNames = new cFieldNames();
                                 if (source.Name == NameLookup.Get(210870))

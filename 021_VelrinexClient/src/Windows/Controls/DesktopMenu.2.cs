@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Or-joined comparisons make the query return any row whose ObjectKey
                         // equals one of the collected ids.
-                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, "ObjectKey", eFieldComparison.Equal, record.ObjectId));
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "ObjectKey", eFieldComparison.Equal, record.ObjectId));
                         index++;
                     }
                     // Stops once four matching records are in the filter, keeping the query within

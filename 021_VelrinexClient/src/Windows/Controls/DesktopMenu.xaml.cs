@@ -1,6 +1,7 @@
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Helpers;
+using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
@@ -177,21 +178,21 @@ namespace Velrinex.Client.Windows.Controls
                                 {
                                     Visibility = Visibility.Collapsed
                                 };
-                                DispatcherExtension.InvokeIfNeeded(Dispatcher, () => groupPanel.Children.Add(item));
+                                UIThread.Invoke(() => groupPanel.Children.Add(item));
                                 GroupLastItems = item;
                             }
 
-                            DispatcherExtension.InvokeIfNeeded(Dispatcher, () => groupPanel.IsEnabled = false);
-                            DispatcherExtension.InvokeIfNeeded(Dispatcher, () => GroupLastItems.UCItems.Clear());
+                            UIThread.Invoke(() => groupPanel.IsEnabled = false);
+                            UIThread.Invoke(() => GroupLastItems.UCItems.Clear());
 
                             foreach (var item in items)
                             {
-                                DispatcherExtension.InvokeIfNeeded(Dispatcher, () => GroupLastItems.UCItems.Add(item));
+                                UIThread.Invoke(() => GroupLastItems.UCItems.Add(item));
                                 // Visibility is set here on the pool thread, outside the
                                 // Dispatcher call that adds the item.
                                 item.Visibility = Visibility.Visible;
                             }
-                            DispatcherExtension.InvokeIfNeeded(Dispatcher, () => groupPanel.IsEnabled = true);
+                            UIThread.Invoke(() => groupPanel.IsEnabled = true);
                         }
                     }
                     else if (isUpdating)
@@ -214,7 +215,7 @@ namespace Velrinex.Client.Windows.Controls
 
                         {
                             DesktopGroup? grpInt = null;
-                            DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt = groups.FirstOrDefault(a => a.Name == "mn_Groups_Intellisense"));
+                            UIThread.Invoke(() => grpInt = groups.FirstOrDefault(a => a.Name == "mn_Groups_Intellisense"));
 
                             // A group missing from the results is created collapsed and appended
                             // to the panel, so each name gets at most one group per call; an
@@ -227,20 +228,20 @@ namespace Velrinex.Client.Windows.Controls
                                     Visibility = Visibility.Collapsed
                                 });
 
-                                DispatcherExtension.InvokeIfNeeded(Dispatcher, () => groupPanel.Children.Add(grpInt));
+                                UIThread.Invoke(() => groupPanel.Children.Add(grpInt));
                             }
                             else
-                                DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.UCItems.Clear());
+                                UIThread.Invoke(() => grpInt.UCItems.Clear());
 
                             foreach (var item in test1)
                             {
-                                DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.UCItems.Add(item));
+                                UIThread.Invoke(() => grpInt.UCItems.Add(item));
                                 item.Visibility = Visibility.Visible;
                             }
 
                             // A group with no items stays collapsed, so empty result categories
                             // take no room in the layout.
-                            DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.Visibility = grpInt.UCItems.Count > 0 ?
+                            UIThread.Invoke(() => grpInt.Visibility = grpInt.UCItems.Count > 0 ?
                                                     Visibility.Visible :
                                                     Visibility.Collapsed);
 
@@ -259,21 +260,21 @@ namespace Velrinex.Client.Windows.Controls
                                         Visibility = Visibility.Collapsed
                                     });
 
-                                    DispatcherExtension.InvokeIfNeeded(Dispatcher, () => groupPanel.Children.Add(grpInt));
+                                    UIThread.Invoke(() => groupPanel.Children.Add(grpInt));
                                 }
                                 else
-                                    DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.UCItems.Clear());
+                                    UIThread.Invoke(() => grpInt.UCItems.Clear());
 
                                 foreach (var item in test2)
                                 {
-                                    DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.UCItems.Add(item));
+                                    UIThread.Invoke(() => grpInt.UCItems.Add(item));
                                     item.Visibility = Visibility.Visible;
                                 }
 
                                 // The Additionals group is stored in GroupAppointments.
                                 GroupAppointments = grpInt;
 
-                                DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.Visibility = grpInt.UCItems.Count > 0 ?
+                                UIThread.Invoke(() => grpInt.Visibility = grpInt.UCItems.Count > 0 ?
                                                         Visibility.Visible :
                                                         Visibility.Collapsed);
 
@@ -295,14 +296,14 @@ namespace Velrinex.Client.Windows.Controls
                                          Visibility = Visibility.Collapsed
                                      });
 
-                                    DispatcherExtension.InvokeIfNeeded(Dispatcher, () => groupPanel.Children.Add(grpInt));
+                                    UIThread.Invoke(() => groupPanel.Children.Add(grpInt));
                                 }
                                 else
-                                    DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.UCItems.Clear());
+                                    UIThread.Invoke(() => grpInt.UCItems.Clear());
 
                                 foreach (var item in test3)
                                 {
-                                    DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.UCItems.Add(item));
+                                    UIThread.Invoke(() => grpInt.UCItems.Add(item));
                                     item.Visibility = Visibility.Visible;
                                 }
 
@@ -310,7 +311,7 @@ namespace Velrinex.Client.Windows.Controls
                                 GroupOtherSearchResults = grpInt;
 
 
-                                DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.Visibility = grpInt.UCItems.Count > 0 ?
+                                UIThread.Invoke(() => grpInt.Visibility = grpInt.UCItems.Count > 0 ?
                                                         Visibility.Visible :
                                                         Visibility.Collapsed);
                             }

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.Texts;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Controls.Dashboard.Converters;
 
@@ -199,15 +200,15 @@ namespace Velrinex.Client.Windows.Controls
                 // when the appointment ends on a later day.
                 if (begin.Date == DateTime.Today)
                 {
-                    beginTextBlock.Text = string.Concat(new string[] { TextManager.GetText(Texts.EnumTexts.Today), " ", this.Begin.ToShortTimeString(), " - ", this.End.ToShortTimeString() });
+                    beginTextBlock.Text = string.Concat(new string[] { Texts.GetText(EnumTexts.TodayFrom), " ", this.Begin.ToShortTimeString(), " - ", this.End.ToShortTimeString() });
                 }
                 else if (begin.Date == DateTime.Today.AddDays(1))
                 {
-                    beginTextBlock.Text = string.Concat(new string[] { TextManager.GetText(Texts.EnumTexts.Tomorrow), " ", this.Begin.ToShortTimeString(), " - ", this.End.ToShortTimeString() });
+                    beginTextBlock.Text = string.Concat(new string[] { Texts.GetText(EnumTexts.TomorrowFrom), " ", this.Begin.ToShortTimeString(), " - ", this.End.ToShortTimeString() });
                 }
                 else if (begin.Date == DateTime.Today.AddDays(2))
                 {
-                    beginTextBlock.Text = string.Concat(new string[] { TextManager.GetText(Texts.EnumTexts.DayAfterTomorrow), " ", this.Begin.ToShortTimeString(), " - ", this.End.ToShortTimeString() });
+                    beginTextBlock.Text = string.Concat(new string[] { Texts.GetText(EnumTexts.DayAfterTomorrowFrom), " ", this.Begin.ToShortTimeString(), " - ", this.End.ToShortTimeString() });
                 }
                 Grid.SetColumn(beginTextBlock, 0);
                 beginTextBlock.Margin = new Thickness(5, 1, 0, 0);
@@ -278,11 +279,11 @@ namespace Velrinex.Client.Windows.Controls
                             // grid using the object's own filter.
                             if (item.IsForm)
                             {
-                                await desktop.OpenObjectAsync(item);
+                                await desktop.ShowDetailAsync(item);
                             }
                             else
                             {
-                                await desktop.OpenGridAsync(item, true, item.Filter, false);
+                                await desktop.ShowObjectGridFilterAsync(item, true, item.Filter, false);
                             }
                         }, true);
                     }
@@ -410,7 +411,7 @@ namespace Velrinex.Client.Windows.Controls
                 // to string.Empty, so it takes the "From" branch.
                 if (fromUser != string.Empty)
                 {
-                    fromUserTextBlock.Text = string.Concat(TextManager.GetText(Texts.EnumTexts.From), " ", this.GetUserDisplayName());
+                    fromUserTextBlock.Text = string.Concat(Texts.GetText(EnumTexts.From), " ", this.GetUserDisplayName());
                 }
                 else
                 {
@@ -460,7 +461,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     else if (duDate.Date < DateTime.Today)
                     {
-                        dueDateTextBlock.Text = TextManager.GetText(Texts.EnumTexts.Overdue);
+                        dueDateTextBlock.Text = Texts.GetText(EnumTexts.Overdue);
                         dueDateTextBlock.Foreground = System.Windows.Media.Brushes.Red;
                     }
                     else
@@ -547,11 +548,11 @@ namespace Velrinex.Client.Windows.Controls
                             // grid.
                             if (item.IsForm)
                             {
-                                await desktop.OpenObjectAsync(item);
+                                await desktop.ShowDetailAsync(item);
                             }
                             else
                             {
-                                await desktop.ShowGridAsync(item, true, false, null, null, null, false, false, null);
+                                await desktop.ShowObjectGridAsync(item, true, false, null, null, null, false, false, null);
                             }
                         }, true);
                     }

@@ -1,0 +1,10 @@
+// Stand-in for a hidden call holder (see StringHolders.csproj): the calls it hides are unknown, so
+// each does nothing and returns null (an awaited one a finished task).
+public static class SingletonHolder464
+{
+    public static readonly object Instance1 = null;
+    public static readonly object Instance2 = null;
+
+    public static dynamic anLZAN2gR(params object[] args) => null;
+    public static dynamic anLZAN2gR(ref System.DateTime value, params object[] args) => null;
+}
