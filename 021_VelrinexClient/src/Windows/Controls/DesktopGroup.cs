@@ -67,6 +67,11 @@ namespace Velrinex.Client.Windows.Controls
         
         public int ItemCount => ContentStackPanel.Children.Count;
 
+        /// <summary>
+        /// The group's header text.
+        /// </summary>
+        public TextBlock GroupCaption => headerTextBlock;
+
         public DesktopGroupItem LastSelectedItem
         {
             set => lastSelectedItem = value; 

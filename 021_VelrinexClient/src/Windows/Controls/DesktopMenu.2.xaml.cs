@@ -108,32 +108,32 @@ namespace Velrinex.Client.Windows.Controls
                 return;
 
             // Search backwards for the index of the selected group among the visible groups.
-            var currentIndex = this.Items.Length - 1;
+            var currentIndex = this.Groups.Count - 1;
             while (currentIndex >= 0
-                && (this.Items[currentIndex].Visibility != System.Windows.Visibility.Visible || this.Items[currentIndex] != this.SelectedGroup))
+                && (this.Groups[currentIndex].Visibility != System.Windows.Visibility.Visible || this.Groups[currentIndex] != this.SelectedGroup))
             {
                 currentIndex--;
             }
 
             // Stay put if the selected group was not found or is the last entry, because nothing
             // lies to its right.
-            if (currentIndex < 0 || currentIndex >= this.Items.Length - 1)
+            if (currentIndex < 0 || currentIndex >= this.Groups.Count - 1)
                 return;
 
-            for (var i = currentIndex + 1; i < this.Items.Length; i++)
+            for (var i = currentIndex + 1; i < this.Groups.Count; i++)
             {
-                if (this.Items[i].Visibility != System.Windows.Visibility.Visible)
+                if (this.Groups[i].Visibility != System.Windows.Visibility.Visible)
                     continue;
 
                 // The row is the selected item's position in its current group, read before the
                 // selection moves.
-                var row = this.SelectedGroup.IndexOf(this.selectedItem);
+                var row = this.SelectedGroup.GetIndexItem(this.selectedItem);
 
                 // Walk row+1 items into the target group, cut off at its item count. For example,
                 // row 2 in a group of 2 items stops on item 1.
-                for (var itemIndex = 0; itemIndex <= row && itemIndex < this.Items[i].ItemCount; itemIndex++)
+                for (var itemIndex = 0; itemIndex <= row && itemIndex < this.Groups[i].ItemCount; itemIndex++)
                 {
-                    var desktopGroupItem = this.Items[i].GetNextItem(itemIndex == 0 ? null : this.selectedItem);
+                    var desktopGroupItem = this.Groups[i].MoveDown(itemIndex == 0 ? null : this.selectedItem);
                     if (desktopGroupItem != null)
                     {
                         if (this.selectedItem != null)
@@ -141,7 +141,7 @@ namespace Velrinex.Client.Windows.Controls
 
                         desktopGroupItem.IsSelected = true;
                         this.SelectedItem = desktopGroupItem;
-                        this.SelectedGroup = this.Items[i];
+                        this.SelectedGroup = this.Groups[i];
                     }
                 }
 
@@ -157,16 +157,16 @@ namespace Velrinex.Client.Windows.Controls
             if (this.selectedItem is null)
                 return;
 
-            for (var currentIndex = this.Items.Length - 1; currentIndex >= 0; currentIndex--)
+            for (var currentIndex = this.Groups.Count - 1; currentIndex >= 0; currentIndex--)
             {
-                var desktopGroup = this.Items[currentIndex];
+                var desktopGroup = this.Groups[currentIndex];
 
                 // Only the selected group, and only while it is visible, can supply the previous
                 // item.
                 if (desktopGroup.Visibility != System.Windows.Visibility.Visible || desktopGroup != this.SelectedGroup)
                     continue;
 
-                var previousItem = desktopGroup.GetPreviousItem(this.selectedItem);
+                var previousItem = desktopGroup.MoveUp(this.selectedItem);
                 if (previousItem is null)
                     continue;
 

@@ -157,7 +157,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private bool IsGroupFiltered ( DesktopGroup group )
         {
-            if ( group.Equals ( LastItemsGroup ) )
+            if ( group.Equals ( GroupLastItems ) )
             {
                 return false;
             }

@@ -60,6 +60,10 @@ namespace Velrinex.Client.Windows.Controls
 
         private readonly List<DesktopGroup> groupList = new();
 
+        // The menu has no XAML view: InitializeComponent builds the root grid in code.
+        private bool contentLoaded;
+        private Grid MainGrid;
+
         public DesktopGroup GroupIntellisense { get => intellisenseGroup; set => intellisenseGroup = value; }
         public DesktopGroup GroupLastItems { get => lastItemsGroup; set => lastItemsGroup = value; }
         public DesktopGroup GroupAppointments { get => appointmentsGroup; set => appointmentsGroup = value; }
@@ -94,6 +98,7 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
         public DesktopGroup? SelectedGroup { get => selectedGroup; set => selectedGroup = value; }
+        public DesktopGroup? DefaultGroup { get => defaultGroup; set => defaultGroup = value; }
         public bool HasFilteredItems { get => hasFilteredItems; set => hasFilteredItems = value; }
 
         public List<DesktopGroup> Groups => groupList;
@@ -174,7 +179,7 @@ namespace Velrinex.Client.Windows.Controls
                             // reused on later calls, whose items are cleared and refilled.
                             if (GroupLastItems == null)
                             {
-                                var item = new DesktopGroup("Letzte Elemente", desktop)
+                                var item = new DesktopGroup(desktop, "Letzte Elemente", "Letzte Elemente")
                                 {
                                     Visibility = Visibility.Collapsed
                                 };
@@ -183,11 +188,11 @@ namespace Velrinex.Client.Windows.Controls
                             }
 
                             UIThread.Invoke(() => groupPanel.IsEnabled = false);
-                            UIThread.Invoke(() => GroupLastItems.UCItems.Clear());
+                            UIThread.Invoke(() => GroupLastItems.Children.Clear());
 
                             foreach (var item in items)
                             {
-                                UIThread.Invoke(() => GroupLastItems.UCItems.Add(item));
+                                UIThread.Invoke(() => GroupLastItems.Children.Add(item));
                                 // Visibility is set here on the pool thread, outside the
                                 // Dispatcher call that adds the item.
                                 item.Visibility = Visibility.Visible;
@@ -223,7 +228,7 @@ namespace Velrinex.Client.Windows.Controls
                             if (grpInt == null)
                             {
                                 Dispatcher.Invoke(() =>
-                                grpInt = new DesktopGroup("mn_Groups_Intellisense", desktop)
+                                grpInt = new DesktopGroup(desktop, "mn_Groups_Intellisense", "mn_Groups_Intellisense")
                                 {
                                     Visibility = Visibility.Collapsed
                                 });
@@ -231,17 +236,17 @@ namespace Velrinex.Client.Windows.Controls
                                 UIThread.Invoke(() => groupPanel.Children.Add(grpInt));
                             }
                             else
-                                UIThread.Invoke(() => grpInt.UCItems.Clear());
+                                UIThread.Invoke(() => grpInt.Children.Clear());
 
                             foreach (var item in test1)
                             {
-                                UIThread.Invoke(() => grpInt.UCItems.Add(item));
+                                UIThread.Invoke(() => grpInt.Children.Add(item));
                                 item.Visibility = Visibility.Visible;
                             }
 
                             // A group with no items stays collapsed, so empty result categories
                             // take no room in the layout.
-                            UIThread.Invoke(() => grpInt.Visibility = grpInt.UCItems.Count > 0 ?
+                            UIThread.Invoke(() => grpInt.Visibility = grpInt.ItemCount > 0 ?
                                                     Visibility.Visible :
                                                     Visibility.Collapsed);
 
@@ -255,7 +260,7 @@ namespace Velrinex.Client.Windows.Controls
                                 if (grpInt == null)
                                 {
                                     Dispatcher.Invoke(() =>
-                                    grpInt = new DesktopGroup("mn_Groups_Additionals", desktop)
+                                    grpInt = new DesktopGroup(desktop, "mn_Groups_Additionals", "mn_Groups_Additionals")
                                     {
                                         Visibility = Visibility.Collapsed
                                     });
@@ -263,24 +268,24 @@ namespace Velrinex.Client.Windows.Controls
                                     UIThread.Invoke(() => groupPanel.Children.Add(grpInt));
                                 }
                                 else
-                                    UIThread.Invoke(() => grpInt.UCItems.Clear());
+                                    UIThread.Invoke(() => grpInt.Children.Clear());
 
                                 foreach (var item in test2)
                                 {
-                                    UIThread.Invoke(() => grpInt.UCItems.Add(item));
+                                    UIThread.Invoke(() => grpInt.Children.Add(item));
                                     item.Visibility = Visibility.Visible;
                                 }
 
                                 // The Additionals group is stored in GroupAppointments.
                                 GroupAppointments = grpInt;
 
-                                UIThread.Invoke(() => grpInt.Visibility = grpInt.UCItems.Count > 0 ?
+                                UIThread.Invoke(() => grpInt.Visibility = grpInt.ItemCount > 0 ?
                                                         Visibility.Visible :
                                                         Visibility.Collapsed);
 
                                 // The same visibility is also assigned directly on the pool thread
                                 // right after the Dispatcher call.
-                                grpInt.Visibility = grpInt.UCItems.Count > 0 ?
+                                grpInt.Visibility = grpInt.ItemCount > 0 ?
                                                         Visibility.Visible :
                                                         Visibility.Collapsed;
                             }
@@ -291,7 +296,7 @@ namespace Velrinex.Client.Windows.Controls
                                 if (grpInt == null)
                                 {
                                     Dispatcher.Invoke(() =>
-                                     grpInt = new DesktopGroup("mn_Groups_Tokens", desktop)
+                                     grpInt = new DesktopGroup(desktop, "mn_Groups_Tokens", "mn_Groups_Tokens")
                                      {
                                          Visibility = Visibility.Collapsed
                                      });
@@ -299,11 +304,11 @@ namespace Velrinex.Client.Windows.Controls
                                     UIThread.Invoke(() => groupPanel.Children.Add(grpInt));
                                 }
                                 else
-                                    UIThread.Invoke(() => grpInt.UCItems.Clear());
+                                    UIThread.Invoke(() => grpInt.Children.Clear());
 
                                 foreach (var item in test3)
                                 {
-                                    UIThread.Invoke(() => grpInt.UCItems.Add(item));
+                                    UIThread.Invoke(() => grpInt.Children.Add(item));
                                     item.Visibility = Visibility.Visible;
                                 }
 
@@ -311,7 +316,7 @@ namespace Velrinex.Client.Windows.Controls
                                 GroupOtherSearchResults = grpInt;
 
 
-                                UIThread.Invoke(() => grpInt.Visibility = grpInt.UCItems.Count > 0 ?
+                                UIThread.Invoke(() => grpInt.Visibility = grpInt.ItemCount > 0 ?
                                                         Visibility.Visible :
                                                         Visibility.Collapsed);
                             }
@@ -345,7 +350,7 @@ namespace Velrinex.Client.Windows.Controls
                     // out, read directly from the pool thread; otherwise every group in the
                     // snapshot is used.
                     if (isUpdating)
-                        grps = groupPanel.Children.OfType<DesktopGroup>().Where(a => a.Groups.Count > 0).ToArray();
+                        grps = groupPanel.Children.OfType<DesktopGroup>().Where(a => a.ItemCount > 0).ToArray();
                     else
                         grps = currentGroups.Where(a => a is not null and DesktopGroup).Cast<DesktopGroup>().ToArray();
 
@@ -354,7 +359,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Trimming items to the filter happens before any overlap test, so the
                         // sizes compared are those after filtering.
-                        Dispatcher.Invoke(() => grp.CutOffElementsForFilter(filtertext));
+                        Dispatcher.Invoke(() => grp.Filter(filtertext));
 
                         // In search mode every group is repositioned unconditionally; the overlap
                         // tests below only run on the start menu.
@@ -391,7 +396,7 @@ namespace Velrinex.Client.Windows.Controls
 
                             bool arranged = false;
 
-                            foreach (var item in grp.UCItems.ToArray())
+                            foreach (var item in grp.Children.OfType<DesktopGroupItem>().ToArray())
                             {
                                 var itemRect = new Rect(5, 5, item.ActualWidth, item.ActualHeight);
                                 // Items grow by 10 on each side and the other items shrink by 15
@@ -406,7 +411,7 @@ namespace Velrinex.Client.Windows.Controls
                                 {
                                     var otherGroup = grps[i];
 
-                                    foreach (var otherItem in otherGroup.UCItems)
+                                    foreach (var otherItem in otherGroup.Children.OfType<DesktopGroupItem>())
                                     {
                                         var otherItemRect = new Rect(otherGroup.GroupCaption.ActualWidth + otherItem.ActualWidth, otherGroup.GroupCaption.ActualHeight + 5, otherItem.ActualWidth,
                                             otherItem.ActualHeight);
@@ -559,7 +564,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     // The row index of the current item is taken from the selected group, which
                     // changes inside the loop below once a target is found.
-                    int rowIndex = SelectedGroup.GetRowIndex(selectedItem);
+                    int rowIndex = SelectedGroup.GetVisibleIndexItem(selectedItem);
 
                     for (int j = 0; j <= rowIndex; j++)
                     {

@@ -29,6 +29,27 @@ namespace Velrinex.Client.Windows.Controls
         public ListBox ListBoxTasks;
         private readonly TextBlock txtHolder;
 
+        /// <summary>
+        /// Builds the panel of a desktop menu: the caption in the first row, the list of cards
+        /// below it.
+        /// </summary>
+        public DesktopOrganizer(DesktopMenu menu)
+        {
+            this.Desktop = menu.Desktop;
+            this.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            this.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
+
+            txtHolder = new TextBlock();
+            this.Children.Add(txtHolder);
+
+            ListBoxTasks = new ListBox { HorizontalContentAlignment = HorizontalAlignment.Stretch };
+            Grid.SetRow(ListBoxTasks, 1);
+            ListBoxTasks.LostFocus += ListBoxTasks_LostFocus;
+            this.Children.Add(ListBoxTasks);
+
+            ApplyCaptionStyle();
+        }
+
         public void Dispose()
         {
             OnIsDisposing(EventArgs.Empty);
@@ -271,13 +292,13 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // The desktop is resolved through LoadAsync before use, and the record is
                         // opened on the returned instance rather than the stored reference.
-                        VelrinexDesktop desktop = await this._Desktop.LoadAsync(null, null);
-                        await desktop.RunBusyAsync(async () =>
+                        VelrinexDesktop desktop = await this._Desktop.OpenDesktopPageAsync(null, null);
+                        await desktop.RunOnDesktop(async () =>
                         {
                             VelrinexObject item = (VelrinexObject)this.Tag;
                             // Form objects open as a single record; everything else opens as a
                             // grid using the object's own filter.
-                            if (item.IsForm)
+                            if (item.DetailView)
                             {
                                 await desktop.ShowDetailAsync(item);
                             }
@@ -285,7 +306,7 @@ namespace Velrinex.Client.Windows.Controls
                             {
                                 await desktop.ShowObjectGridFilterAsync(item, true, item.Filter, false);
                             }
-                        }, true);
+                        });
                     }
                     catch (Exception ex)
                     {
@@ -296,7 +317,7 @@ namespace Velrinex.Client.Windows.Controls
                 // selects the card. The desktop is activated on every path, including after a
                 // logged failure.
                 e.Handled = true;
-                this._Desktop.Activate();
+                this._Desktop.Focus();
             }
 
             private void AppointmentItem_MouseEnter(object sender, MouseEventArgs e)
@@ -540,13 +561,13 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // The desktop is resolved through LoadAsync before use, and the record is
                         // opened on the returned instance rather than the stored reference.
-                        VelrinexDesktop desktop = await this._Desktop.LoadAsync(null, null);
-                        await desktop.RunBusyAsync(async () =>
+                        VelrinexDesktop desktop = await this._Desktop.OpenDesktopPageAsync(null, null);
+                        await desktop.RunOnDesktop(async () =>
                         {
                             VelrinexObject item = (VelrinexObject)this.Tag;
                             // Form objects open as a single record; everything else opens as a
                             // grid.
-                            if (item.IsForm)
+                            if (item.DetailView)
                             {
                                 await desktop.ShowDetailAsync(item);
                             }
@@ -554,7 +575,7 @@ namespace Velrinex.Client.Windows.Controls
                             {
                                 await desktop.ShowObjectGridAsync(item, true, false, null, null, null, false, false, null);
                             }
-                        }, true);
+                        });
                     }
                     catch (Exception ex)
                     {
@@ -565,7 +586,7 @@ namespace Velrinex.Client.Windows.Controls
                 // selects the card. The desktop is activated on every path, including after a
                 // logged failure.
                 e.Handled = true;
-                this._Desktop.Activate();
+                this._Desktop.Focus();
             }
 
             private void TaskItem_MouseEnter(object sender, MouseEventArgs e)

@@ -183,5 +183,10 @@ namespace Velrinex.Client.Windows.Controls
             vm.ButtonClicked.Invoke();
         }
         #endregion
+
+        /// <summary>
+        /// Selects a tile of the desktop menu (the menu's tiles call it on a press).
+        /// </summary>
+        public System.Threading.Tasks.Task SelectItem(DesktopGroupItem item) => SelectGroupItem(item);
     }
 }
