@@ -35,5 +35,8 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string NoRecordsSelected => ResourceManager.GetString("NoRecordsSelected");
         internal static string PdfFileFilter => ResourceManager.GetString("PdfFileFilter");
         internal static string PdfFileNamePart => ResourceManager.GetString("PdfFileNamePart");
+        internal static string GroupsSearch => ResourceManager.GetString("GroupsSearch");
+        internal static string GroupsAppointments => ResourceManager.GetString("GroupsAppointments");
+        internal static string GroupsLastItems => ResourceManager.GetString("GroupsLastItems");
     }
 }

@@ -72,6 +72,17 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public TextBlock GroupCaption => headerTextBlock;
 
+        /// <summary>
+        /// A group the menu keeps when it removes groups; the first such group is the menu's
+        /// first group.
+        /// </summary>
+        public bool DoNotRemove { get; set; }
+
+        /// <summary>
+        /// A group the menu removes again when it clears its dynamic groups from the panel.
+        /// </summary>
+        public bool IsDynamicGroup { get; set; }
+
         public DesktopGroupItem LastSelectedItem
         {
             set => lastSelectedItem = value; 

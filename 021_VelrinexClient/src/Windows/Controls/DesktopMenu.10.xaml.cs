@@ -10,8 +10,6 @@ using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Database;
 using Velrinex.Forms;
-using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Ribbon;
 using Velrinex.Types;
 using DevExpress.Xpf.Grid;
 using System.Collections.Generic;
@@ -80,7 +78,7 @@ namespace Velrinex.Client.Windows.Controls
                             .Select(DataRowSelectors.Instance.GetRowName)
                             .ToList();
 
-                        List<ServerClasses.IServerMethod> serverMethods = new List<ServerClasses.IServerMethod>();
+                        List<Velrinex.Client.Common.DataLayer.ServerClasses.IServerMethod> serverMethods = new List<Velrinex.Client.Common.DataLayer.ServerClasses.IServerMethod>();
 
                         // Each item name gets two requests sharing one context, one filling items
                         // and one loading rows. Both use the same window: from two hours ago up to
@@ -101,15 +99,15 @@ namespace Velrinex.Client.Windows.Controls
                             a.Add(NameLookup.Get(210732));
                             a.Add(NameLookup.Get(210746));
                             cFilter F = new cFilter();
-                            F.Comparisons.Add(new cFilterComparison(NameLookup.Get(211620), eFieldComparison.Equal, this.Connector.User.Id));
+                            F.Comparisons.Add(new cFilterComparison(NameLookup.Get(211620), eFieldComparison.Equal, this.Connector.GetActiveUserData().GUID));
                             // The lower bound uses the current time and the upper bound uses
                             // today's date. At 15:00 on the 10th this gives 13:00 on the 10th up
                             // to 00:00 on the 12th.
                             F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210732), eFieldComparison.Greater, DateTime.Now.AddHours(-2)));
                             F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210746), eFieldComparison.Less, DateTime.Today.AddDays(2)));
                             cOrderBy o7 = new cOrderBy();
-                            o7.Fields.Add(new cOrderByField(NameLookup.Get(210732), true));
-                            OpenDataSetMethod itemMethod = new OpenDataSetMethod(context.ItemName, this.Connector.Connection, a, F, o7);
+                            o7.OrderByFields.Add(new cOrderByField(NameLookup.Get(210732), true));
+                            OpenDataSetMethod itemMethod = new OpenDataSetMethod(context.ItemName, this.Connector.SessionGUID, a, F, o7);
                             itemMethod.AfterAction = context.BuildItems;
                             serverMethods.Add(itemMethod);
 
@@ -123,15 +121,15 @@ namespace Velrinex.Client.Windows.Controls
                             a.Add(NameLookup.Get(210798));
                             a.Add(NameLookup.Get(210836));
                             F = new cFilter();
-                            F.Comparisons.Add(new cFilterComparison(NameLookup.Get(160706), eFieldComparison.Equal, this.Connector.User.Id));
+                            F.Comparisons.Add(new cFilterComparison(NameLookup.Get(160706), eFieldComparison.Equal, this.Connector.GetActiveUserData().GUID));
                             F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210798), eFieldComparison.Greater, DateTime.Now.AddHours(-2)));
                             F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210836), eFieldComparison.Less, DateTime.Today.AddDays(2)));
                             o7 = new cOrderBy();
-                            o7.Fields.Add(new cOrderByField(NameLookup.Get(210798), true));
+                            o7.OrderByFields.Add(new cOrderByField(NameLookup.Get(210798), true));
                             // This request always goes to the same fixed table, while the one
                             // above goes to the item's own table. It is still queued once per item
                             // name.
-                            OpenDataSetMethod rowsMethod = new OpenDataSetMethod(NameLookup.Get(211746), this.Connector.Connection, a, F, o7);
+                            OpenDataSetMethod rowsMethod = new OpenDataSetMethod(NameLookup.Get(211746), this.Connector.SessionGUID, a, F, o7);
                             rowsMethod.AfterAction = context.LoadRows;
                             serverMethods.Add(rowsMethod);
                         }
@@ -152,7 +150,7 @@ namespace Velrinex.Client.Windows.Controls
                                 source.Name = caption;
 
                                 cFilter filter = new cFilter();
-                                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(211620), eFieldComparison.Equal, this.Connector.User.Id));
+                                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(211620), eFieldComparison.Equal, this.Connector.GetActiveUserData().GUID));
                                 // Only the signed-in user's rows with a value under 100 in this
                                 // field are kept.
                                 filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(211804), eFieldComparison.Less, 100));
@@ -206,11 +204,11 @@ namespace Velrinex.Client.Windows.Controls
                                 // dataset request below, so any change the event handler makes to
                                 // it carries into that request. This is awaited once per caption,
                                 // before the batch is sent.
-                                await this.Connector.ExecuteEventAsync(this, parameters, NameLookup.Get(211850));
+                                await this.Connector.DoPluginEvent(this, parameters, NameLookup.Get(211850));
 
                                 cOrderBy orderBy = new cOrderBy();
-                                orderBy.Fields.Add(new cOrderByField(NameLookup.Get(210994), true));
-                                OpenDataSetMethod sourceMethod = new OpenDataSetMethod(source.Name, this.Connector.Connection, fieldNames, filter, orderBy);
+                                orderBy.OrderByFields.Add(new cOrderByField(NameLookup.Get(210994), true));
+                                OpenDataSetMethod sourceMethod = new OpenDataSetMethod(source.Name, this.Connector.SessionGUID, fieldNames, filter, orderBy);
                                 // Each source returns at most 10 records, ordered by this field.
                                 sourceMethod.MaxRecords = 10;
                                 sourceMethod.AfterAction = source.LoadTableItems;
@@ -221,7 +219,7 @@ namespace Velrinex.Client.Windows.Controls
                         // All queued requests run in one call. Each AfterAction fills its own
                         // context or source, so their order in the list does not decide which
                         // target gets which result.
-                        await this.Connector.Exec(serverMethods.ToArray());
+                        await this.Connector.ExecuteAsync(serverMethods.ToArray());
                     }
 
                     this.refreshLock = DateTime.Now;

@@ -10,7 +10,6 @@ using Velrinex.Database;
 using Velrinex.Types;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.DataLayer;
-using DevExpress.Xpf.Docking;
 using SearchResults;
 using DesktopLabels;
 
@@ -26,7 +25,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             SearchCriteria criteria = (SearchCriteria)xParams;
             // With no records, nothing is queried or shown.
-            if (criteria.Records.Count <= 0)
+            if (criteria.Results.Count <= 0)
                 return;
 
             if (!Dispatcher.CheckAccess())
@@ -45,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
             string itemCaption = string.Empty;
             string objectPath = string.Empty;
             DesktopGroup group = null;
-            Connector.SplitObjectName(criteria.ObjectName, ref groupName, ref tableCaption, ref itemName, ref itemCaption, ref objectPath);
+            Connector.SplitObjectName(criteria.DatabaseObjectGUID, ref groupName, ref tableCaption, ref itemName, ref itemCaption, ref objectPath);
             if (groupName != string.Empty)
             {
                 // An unknown table ends the search before any server query.
@@ -54,13 +53,13 @@ namespace Velrinex.Client.Windows.Controls
 
                 cFilter filter = new cFilter();
                 int index = 0;
-                foreach (ObjectSearchRecord record in criteria.Records.Cast<ObjectSearchRecord>())
+                foreach (ObjectSearchRecord record in criteria.Results.Cast<ObjectSearchRecord>())
                 {
-                    if (record.ObjectName == criteria.ObjectName)
+                    if (record.DatabaseObject == criteria.DatabaseObjectGUID)
                     {
                         // Or-joined comparisons make the query return any row whose ObjectKey
                         // equals one of the collected ids.
-                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "ObjectKey", eFieldComparison.Equal, record.ObjectId));
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "ObjectKey", eFieldComparison.Equal, record.RecordGUID));
                         index++;
                     }
                     // Stops once four matching records are in the filter, keeping the query within
@@ -73,25 +72,25 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     MaxRecords = 4
                 };
-                await connectorTable.FillAsync(filter, null);
+                await connectorTable.Open(filter, null);
 
-                if (connectorTable.Data.Rows.Count > 0)
+                if (connectorTable.Rows.Count > 0)
                 {
                     HasSearchResults = true;
                     SearchResultsPanel.Focus();
                     int count = 0;
-                    foreach (ObjectSearchRecord record in criteria.Records.Cast<ObjectSearchRecord>().Where(r => r.ObjectName == criteria.ObjectName))
+                    foreach (ObjectSearchRecord record in criteria.Results.Cast<ObjectSearchRecord>().Where(r => r.DatabaseObject == criteria.DatabaseObjectGUID))
                     {
                         // Keys are compared as strings because the row value and ObjectId may have
                         // different types.
-                        foreach (IDataRow row in connectorTable.Data.Rows.Where(dr => Convert.ToString(dr["ObjectKey"]) == Convert.ToString(record.ObjectId)))
+                        foreach (IDataRow row in connectorTable.Rows.Where(dr => Convert.ToString(dr["ObjectKey"]) == Convert.ToString(record.RecordGUID)))
                         {
                             // The group is created only when the first row matches, so no empty
                             // group is ever added.
                             if (count == 0)
-                                group = AddGroup(groupName, itemName);
+                                group = CreateGroup(groupName, itemName);
                             VelrinexObject item = new VelrinexObject(groupName, groupName, itemName, true, Convert.ToString(row["ObjectKey"]));
-                            group?.AddObject(connectorTable.Connector, item, connectorTable, row);
+                            group?.AddItem(connectorTable.Connector, item, connectorTable, row);
                             count++;
                             // Only the first row per record becomes an item, so duplicate keys add
                             // one item each.
@@ -106,12 +105,12 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     DesktopLabel label = new DesktopLabel(Properties.Resources.MoreSearchResults)
                     {
-                        SearchText = criteria.SearchText,
+                        SearchText = criteria.FilterText,
                         TableName = groupName,
                         Desktop = SearchResultsPanel,
                         ToolTipText = Properties.Resources.MoreSearchResultsToolTip
                     };
-                    group.AddLabel(Connector, label);
+                    group.AddItem(Connector, label);
                 }
             }
         }

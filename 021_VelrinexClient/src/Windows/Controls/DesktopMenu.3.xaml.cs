@@ -11,6 +11,7 @@ using System.Diagnostics;
 using Velrinex.Database;
 using System.Text.RegularExpressions;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Cache;
 using System.Windows;
 
 namespace Velrinex.Client.Windows.Controls
@@ -45,38 +46,38 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			Stopwatch stopwatch = new Stopwatch();
 			stopwatch.Start();
-			this.AddDebugMessage("DesktopMenu Erstellung gestartet", null, "Desktop");
+			this.LogDebug("DesktopMenu Erstellung gestartet", null, "Desktop");
 
 			try
 			{
-				IServerConnector serverConnector = this.Connection;
-				Cache.ServerDataCache tables = serverConnector.ServerDataCache;
-				this.AddDebugMessage("Desktop: Tabellengruppen", null, "Desktop");
-				this.AddDebugMessage("Desktop: " + GetTableGroupCount(tables.TableGroups), null, "Desktop");
+				IServerConnector serverConnector = this.Connector;
+				ServerDataCache tables = ServerDataCacheManager.GetCache(serverConnector);
+				this.LogDebug("Desktop: Tabellengruppen", null, "Desktop");
+				this.LogDebug("Desktop: " + tables.TableGroups.Count, null, "Desktop");
 
 				int anzJTVData = 0;
 				foreach (TableGroup tableGroup in tables.TableGroups)
 				{
-					// Only tables whose GroupName matches this group's TableName are listed, so a
-					// table with no matching group gets no tile here.
-					foreach (Table table in tables.Tables.Where(entry => entry.GroupName == tableGroup.TableName))
+					// Only tables whose group is this group are listed, so a table with no matching
+					// group gets no tile here.
+					foreach (Table table in tables.Tables.Where(entry => string.Equals(entry.Group, tableGroup.Id.ToString(), StringComparison.OrdinalIgnoreCase)))
 					{
-						// A group with an empty TableName is skipped; it still matches tables with
-						// an empty GroupName, but neither counts nor shows them.
-						if (tableGroup.TableName.Length > 0)
+						// A group with an empty Name is skipped; its tables are neither counted nor
+						// shown.
+						if (tableGroup.Name.Length > 0)
 						{
 							anzJTVData++;
-							VelrinexObject newsJTVMunObjekt = new VelrinexObject(table.AccessID, table.AccessID, table.NewsJTVNumberName, null, false);
-							this.ShowObjectInfo(newsJTVMunObjekt, table.GroupName, table.Caption);
+							VelrinexObject newsJTVMunObjekt = new VelrinexObject(table.Name, table.Name, table.CaptionPlural, null, false);
+							this.ShowObjectInfo(newsJTVMunObjekt, tableGroup.Name, table.GroupCaption);
 						}
 					}
 				}
 
 				// The "Tabellen" table is listed a second time under the "Neuigkeiten" group with
 				// a formatted count caption, and it is counted in the total again.
-				foreach (Table table in tables.Tables.Where(entry => entry.TableName == "Tabellen"))
+				foreach (Table table in tables.Tables.Where(entry => entry.Name == "Tabellen"))
 				{
-					VelrinexObject tableMo = new VelrinexObject(table.AccessID, table.AccessID, table.NewsJTVNumberName, null, false);
+					VelrinexObject tableMo = new VelrinexObject(table.Name, table.Name, table.CaptionPlural, null, false);
 					anzJTVData++;
 					this.ShowObjectInfo(tableMo, "Neuigkeiten", "Anzahl|FORMAT(X,'#,##0')");
 				}
@@ -92,16 +93,16 @@ namespace Velrinex.Client.Windows.Controls
 				}
 
 				// The count includes both the grouped tables and the extra "Tabellen" entries.
-				this.AddDebugMessage("Desktop: " + anzJTVData + " Einträge", null, "Desktop");
+				this.LogDebug("Desktop: " + anzJTVData + " Einträge", null, "Desktop");
 			}
 			catch (Exception e)
 			{
-				this.AddErrorMessage(e, "Desktop");
+				this.LogException(e, category: "Desktop");
 			}
 
 			// This is logged after the catch, so the elapsed time is reported even when building
 			// the menu failed.
-			this.AddWarningMessage("DesktopMenu Erstellung [ms]: " + stopwatch.ElapsedMilliseconds, null, "Desktop");
+			this.LogWarning("DesktopMenu Erstellung [ms]: " + stopwatch.ElapsedMilliseconds, null, "Desktop");
 
 			return;
 		}
@@ -137,23 +138,24 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			DesktopGroup Group;
 			// Adding a search group with an existing name does nothing, so names stay unique.
-			if (this.ContainsGroup(name)) return;
-			Group = new DesktopGroup(this.MainWindow, name, caption);
+			if (this.ExistsGroup(name)) return;
+			Group = new DesktopGroup(this.Desktop, name, caption);
 			this.AddGroup(Group);
 		}
 
 		private void ShowObjectInfo(VelrinexObject velrinexObject, string ziGroupName, string caption)
 		{
-			// Without a main window, the command overloads that take only this control are used.
-			if (this.MainWindow != null)
+			// Both with and without a hosting window the group is added (once per name) and the
+			// object added to it as a tile.
+			if (Window.GetWindow(this) != null)
 			{
-				Velrinex.Client.Common.Utils.Commands.Command_AddGroup(this.MainWindow, this, ziGroupName, caption);
-				Velrinex.Client.Common.Utils.Commands.Command_SetNews(this.MainWindow, this, ziGroupName, velrinexObject);
+				this.AddSearchGroup(ziGroupName, caption);
+				this.AddSearchGroupItem(ziGroupName, velrinexObject);
 			}
 			else
 			{
-				Velrinex.Client.Common.Utils.Commands.Command_AddGroup(this, ziGroupName, caption);
-				Velrinex.Client.Common.Utils.Commands.Command_SetNews(this, ziGroupName, velrinexObject);
+				this.AddSearchGroup(ziGroupName, caption);
+				this.AddSearchGroupItem(ziGroupName, velrinexObject);
 			}
 		}
 	}

@@ -17,7 +17,7 @@ namespace Velrinex.Client.Windows.Controls
         // ReSharper disable once UnusedMember.Global
         public void AddSearchGroupItem(string groupName, object @object)
         {
-            foreach (var group in Groups.Where(x => x.GroupName == groupName))
+            foreach (var group in Groups.Where(x => x.Name == groupName))
             {
                 group.AddItem(Connector, @object);
             }
@@ -44,22 +44,22 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Returns early if the group already exists, so repeated calls never add a second
             // group.
-            if (IntellisenseGroup != null) return;
-            IntellisenseGroup = CreateGroup("Search", GroupsSearch);
+            if (GroupIntellisense != null) return;
+            GroupIntellisense = CreateGroup("Search", Properties.Resources.GroupsSearch);
         }
 
         // ReSharper disable once UnusedMember.Global
         public void CreateAppointmentsGroup()
         {
-            if (AppointmentsGroup != null) return;
-            AppointmentsGroup = CreateGroup("Appointments", GroupsAppointments);
+            if (GroupAppointments != null) return;
+            GroupAppointments = CreateGroup("Appointments", Properties.Resources.GroupsAppointments);
         }
 
         // ReSharper disable once UnusedMember.Global
         public void CreateLastItemsGroup()
         {
-            if (LastItemsGroup != null) return;
-            LastItemsGroup = CreateGroup("LastItems", GroupsLastItems);
+            if (GroupLastItems != null) return;
+            GroupLastItems = CreateGroup("LastItems", Properties.Resources.GroupsLastItems);
         }
 
         private DesktopGroup CreateGroup(string name, string header)
@@ -70,8 +70,8 @@ namespace Velrinex.Client.Windows.Controls
             groupPanel.Children.Insert(0, group);
             Grid.SetRow(group, 0);
             Grid.SetColumn(group, 1);
-            group.Click += Group_Click;
-            group.DoubleClick += HandleDesktopMenuClickAsync;
+            group.DesktopMenuClick += BubbleOnDesktopMenuClickEvent;
+            group.DesktopMenuDoubleClick += OnDesktopMenuClick;
             group.Margin = new Thickness(3);
             Groups.Insert(0, group);
             // New groups start collapsed and only appear once something makes them visible, as
@@ -92,11 +92,11 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Walks backwards so RemoveAt(i) only shifts entries already visited; a
                         // forward loop would skip the entry after each removal.
-                        for (var i = LastItemsGroup.Children.Count - 1; i >= 0; i--)
+                        for (var i = GroupLastItems.Children.Count - 1; i >= 0; i--)
                         {
                             // Children that are not DesktopGroupItem are left in place and never
                             // compared.
-                            var gr = LastItemsGroup.Children[i] as DesktopGroupItem;
+                            var gr = GroupLastItems.Children[i] as DesktopGroupItem;
                             if (gr == null)
                             {
                                 continue;
@@ -108,56 +108,56 @@ namespace Velrinex.Client.Windows.Controls
                                 // Matching trims both sides and ignores case, so "Smith " and
                                 // "smith" count as the same entry and the older one is dropped
                                 // before the new one goes in.
-                                if (string.Equals(s.SearchString.ToString().Trim(), filtertext.Trim(), StringComparison.OrdinalIgnoreCase))
+                                if (string.Equals(s.Filtertext.ToString().Trim(), filtertext.Trim(), StringComparison.OrdinalIgnoreCase))
                                 {
-                                    LastItemsGroup.Children.RemoveAt(i);
+                                    GroupLastItems.Children.RemoveAt(i);
                                 }
                             }
                             else
                             {
                                 var tob = gr.Tag as VelrinexObject;
-                                if (tob != null && string.Equals(tob.FilterString.ToString().Trim(), filtertext.Trim(), StringComparison.OrdinalIgnoreCase))
+                                if (tob != null && string.Equals(tob.FiltertextForLastItems.ToString().Trim(), filtertext.Trim(), StringComparison.OrdinalIgnoreCase))
                                 {
-                                    LastItemsGroup.Children.RemoveAt(i);
+                                    GroupLastItems.Children.RemoveAt(i);
                                 }
                             }
                         }
 
                         if (obj != null)
                         {
-                            obj.DisplayText = filtertext + " (" + Connector.GetTableDisplayName(obj.TableName) + ")";
-                            obj.FilterString = filtertext;
-                            LastItemsGroup.InsertItem(Connector, obj, 0);
+                            obj.Caption = filtertext + " (" + Connector.GetDatabaseObjectCaptionPlural(obj.ObjectName) + ")";
+                            obj.FiltertextForLastItems = filtertext;
+                            GroupLastItems.AddItem(Connector, obj, 0);
                         }
                         else
                         {
                             var srr = new SearchTerm()
                             {
-                                SearchListID = string.Format("LastSearch.{0}", Guid.NewGuid().ToString().Replace("-", string.Empty)),
-                                SearchString = filtertext,
-                                SearchLookup = filtertext
+                                Name = string.Format("LastSearch.{0}", Guid.NewGuid().ToString().Replace("-", string.Empty)),
+                                Filtertext = filtertext,
+                                Caption = filtertext
                             };
-                            LastItemsGroup.InsertItem(Connector, srr, 0);
+                            GroupLastItems.AddItem(Connector, srr, 0);
                         }
 
                         // One insert per call means at most one entry can be over the cap, so
                         // dropping index 10 keeps the group at ten. With ten entries and no match,
                         // the new one goes to index 0 and the oldest, now at index 10, is removed.
-                        if (LastItemsGroup.Children.Count > 10)
+                        if (GroupLastItems.Children.Count > 10)
                         {
-                            LastItemsGroup.Children.RemoveAt(10);
+                            GroupLastItems.Children.RemoveAt(10);
                         }
                     }
 
                     // Runs also when filtertext is empty, so an empty filter only refreshes
                     // visibility and hides the group once it has no children.
-                    LastItemsGroup.Visibility = LastItemsGroup.Children.Count == 0 ? Visibility.Collapsed : Visibility.Visible;
+                    GroupLastItems.Visibility = GroupLastItems.Children.Count == 0 ? Visibility.Collapsed : Visibility.Visible;
                 }
             }
             catch (Exception ex)
             {
                 this.LogException(ex, "7,4/4:");
-                IntellisenseGroup.Visibility = Visibility.Collapsed;
+                GroupIntellisense.Visibility = Visibility.Collapsed;
             }
         }
 
@@ -168,8 +168,8 @@ namespace Velrinex.Client.Windows.Controls
             Groups.Add(defaultGroup);
             Grid.SetRow(defaultGroup, 0);
             Grid.SetColumn(defaultGroup, 0);
-            defaultGroup.Click += Group_Click;
-            defaultGroup.DoubleClick += HandleDesktopMenuClickAsync;
+            defaultGroup.DesktopMenuClick += BubbleOnDesktopMenuClickEvent;
+            defaultGroup.DesktopMenuDoubleClick += OnDesktopMenuClick;
             defaultGroup.Margin = new Thickness(3);
             return defaultGroup;
         }

@@ -148,8 +148,8 @@ namespace Velrinex.Client.Windows.Controls
 
             UpdateLayout ();
 
-            LastItemsGroup.AddItem ( @object );
-            LastItemsGroup.SaveItem ( Connector , @object );
+            GroupLastItems.AddItem ( Connector , @object );
+            GroupLastItems.SaveItem ( Connector , @object );
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace Velrinex.Client.Windows.Controls
                 return false;
             }
 
-            return ! group.Equals ( FavoritesGroup );
+            return ! group.Equals ( GroupFavorites );
         }
 
         private void SetupTaskList()

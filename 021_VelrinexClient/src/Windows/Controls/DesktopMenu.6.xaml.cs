@@ -24,7 +24,7 @@ namespace Velrinex.Client.Windows.Controls
         public async void OnAfterDatabaseObjectChanged(IAfterDatabaseObjectChangedEventArgs e)
         {
 
-            string projectkey = e.GetProjectKey();
+            string projectkey = e.DatabaseObjectName;
 
             if(string.Equals(projectkey, "desktopaction", StringComparison.OrdinalIgnoreCase))
             {

@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
 				// visibility.
 				foreach (var group in Groups.Where(IsGroupFiltered))
 				{
-					if (group.MatchesFilter(filtertext))
+					if (group.Filter(filtertext))
 					{
 						HasVisibleGroups = true;
 						group.Visibility = Visibility.Visible;
@@ -78,31 +78,31 @@ namespace Velrinex.Client.Windows.Controls
 
 				// Clear the selection, since the selected item may now be hidden.
 				SelectedGroup = null;
-				SelectedEntry = null;
+				SelectedItem = null;
 
 				if (isUpdating)
 				{
-					if (recentGroup != null)
-						recentGroup.Visibility = Visibility.Collapsed;
-					if (favoritesGroup != null)
-						favoritesGroup.Visibility = Visibility.Collapsed;
+					if (GroupLastItems != null)
+						GroupLastItems.Visibility = Visibility.Collapsed;
+					if (GroupFavorites != null)
+						GroupFavorites.Visibility = Visibility.Collapsed;
 				}
 				else
 				{
 					// With no filter, recent and favorites show only when they have entries.
-					if (recentGroup != null)
-						recentGroup.Visibility = recentGroup.Children.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
-					if (favoritesGroup != null)
-						favoritesGroup.Visibility = favoritesGroup.Children.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
-					if (searchResultsGroup != null)
-						searchResultsGroup.Visibility = Visibility.Collapsed;
+					if (GroupLastItems != null)
+						GroupLastItems.Visibility = GroupLastItems.Children.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
+					if (GroupFavorites != null)
+						GroupFavorites.Visibility = GroupFavorites.Children.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
+					if (GroupOtherSearchResults != null)
+						GroupOtherSearchResults.Visibility = Visibility.Collapsed;
 				}
 			}
 			catch (Exception ex)
             {
 				// Errors are reported to the user and not rethrown, so callers never see an
 				// exception.
-				myevents.OnError(this, ex, $"Fehler beim Aktualisieren der Auswahl!");
+				this.LogException(ex, "Fehler beim Aktualisieren der Auswahl!", true);
 			}
 		}
 		private async Task FilterAsync(string filtertext, bool bFilterDatabaseObjects)
@@ -111,7 +111,7 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				// A false argument suppresses the database search for this one pass.
 				isReady = bFilterDatabaseObjects;
-				await FilterDataTableAsync(filtertext, null);
+				await Filter(filtertext, null);
 			}
 			finally
 			{
@@ -139,7 +139,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception ex)
 			{
-				myevents.OnError(this, ex, $"Fehler beim Aktualisieren der Auswahl!");
+				this.LogException(ex, "Fehler beim Aktualisieren der Auswahl!", true);
 			}
 		}
 	}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Velrinex.Database;
-using static Velrinex.Client.Windows.DesktopData.DesktopDataAccess;
 using System.Threading;
 using System.Threading.Tasks;
 using Velrinex.Forms;
@@ -15,10 +14,8 @@ using DevExpress.Xpf.Core;
 using System.Windows.Documents;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using static Velrinex.Client.Common.Utils.StaticFunctions;
 using Velrinex.Types;
 using Velrinex.Client.Common.Json;
-using static Velrinex.Client.Common.DataLayer.ExceptionHandling.CommonExceptionHandler;
 using System.Runtime.InteropServices;
 using Velrinex.Client.Windows.Controls.Helpers;
 using SearchResults;
@@ -52,7 +49,7 @@ namespace Velrinex.Client.Windows.Controls
             // delegate.
             foreach (IObjectSearchRecord record in recordGuids.Where(context.Predicate ??= context.MatchesFilter))
             {
-                if (currentGuid != record.DatabaseObjectGuid)
+                if (currentGuid != record.DatabaseObject)
                 {
                     // Hier ist der Anfang einer Gruppe
                     if (currentGuid.Length > 0 && this.visibleDatabaseObjects.Contains(currentGuid))
@@ -60,13 +57,13 @@ namespace Velrinex.Client.Windows.Controls
                         SearchCriteria criteria = new SearchCriteria()
                         {
                             FilterText = filtertext,
-                            DatabaseObjectGuid = currentGuid,
-                            Records = recordGuids
+                            DatabaseObjectGUID = currentGuid,
+                            Results = recordGuids
                         };
 
                         if (showImmediate)
                         {
-                            await this.ShowSearchResultsAsync(criteria);
+                            await this.LoadSearchResultsAsync(criteria);
                         }
                         else
                         {
@@ -77,7 +74,7 @@ namespace Velrinex.Client.Windows.Controls
                             thread.Start(criteria);
                         }
                     }
-                    currentGuid = record.DatabaseObjectGuid;
+                    currentGuid = record.DatabaseObject;
                 }
 
                 if (showImmediate)
@@ -95,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
                 for (int index = recordGuids.Count - 1; index >= 0; index--)
                 {
                     IObjectSearchRecord record = recordGuids[index];
-                    if (string.Equals(context.FilterText, record.DatabaseObjectGuid))
+                    if (string.Equals(context.FilterText, record.DatabaseObject))
                     {
                         recordGuids.RemoveAt(index);
                     }
@@ -109,13 +106,13 @@ namespace Velrinex.Client.Windows.Controls
                 SearchCriteria criteria = new SearchCriteria()
                 {
                     FilterText = filtertext,
-                    DatabaseObjectGuid = currentGuid,
-                    Records = showImmediate ? matches : recordGuids
+                    DatabaseObjectGUID = currentGuid,
+                    Results = showImmediate ? matches : recordGuids
                 };
 
                 if (showImmediate)
                 {
-                    await this.ShowSearchResultsAsync(criteria);
+                    await this.LoadSearchResultsAsync(criteria);
                 }
                 else
                 {
@@ -144,10 +141,10 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             // Only a valid VelrinexObject is opened. Any other result type, or null, is ignored.
-            var velrinexObject = e.ResultBO as VelrinexObject;
+            var velrinexObject = e.Tag as VelrinexObject;
             if (velrinexObject != null && velrinexObject.IsValid)
             {
-                await this.ObjectOpener.OpenObjectAsync(velrinexObject.Guid, velrinexObject.DatabaseObjectGuid, false);
+                await this.Desktop.ShowDetailAsync(velrinexObject);
             }
         }
     }

@@ -31,7 +31,7 @@ public partial class DesktopMenu : UserControl, IDesktop
         }
         catch (Exception ex)
         {
-            this.OnLogInformation($"loadDesktop(): Exception occured. {ex}.");
+            this.LogInfo($"loadDesktop(): Exception occured. {ex}.");
         }
     }
 
@@ -39,14 +39,14 @@ public partial class DesktopMenu : UserControl, IDesktop
     {
         Stopwatch stopWatch = new Stopwatch();
         stopWatch.Start();
-        BaseMessageManager.addMessage(this, "buildDesktop(): Building desktop.", null, "buildDesktop()", BaseMessageManager.LogType.Debug);
+        this.LogDebug("buildDesktop(): Building desktop.", null, "buildDesktop()");
 
         List<DesktopGroupItem> groupItems = new List<DesktopGroupItem>();
 
         if (DataContext is not null)
         {
-            foreach (DesktopGroup desktopGroup in DesktopGroups)
-                foreach (var child in desktopGroup.DesktopGroupItems.Children)
+            foreach (DesktopGroup desktopGroup in Groups)
+                foreach (var child in desktopGroup.Children)
                     groupItems.Add(child as DesktopGroupItem);
         }
         else
@@ -57,7 +57,7 @@ public partial class DesktopMenu : UserControl, IDesktop
 
         // A child that is not a DesktopGroupItem becomes null after the "as" cast and makes this
         // line throw; loadDesktop catches and logs it.
-        string[] groups = groupItems.Select(x => x.Title).ToArray();
+        string[] groups = groupItems.Select(x => x.Caption).ToArray();
         await Connector.initializeGroups(groups);
 
         // Tiles are refreshed one at a time, each awaited before the next starts, so refreshes
@@ -66,6 +66,6 @@ public partial class DesktopMenu : UserControl, IDesktop
             await groupItem.refresh();
 
         // The elapsed time covers the server call and all tile refreshes.
-        BaseMessageManager.addMessage(this, $"buildDesktop(): Successfully initialized group panel. Execution time {stopWatch.ElapsedMilliseconds} ms", null, "buildDesktop()", BaseMessageManager.LogType.Trace);
+        this.LogTrace($"buildDesktop(): Successfully initialized group panel. Execution time {stopWatch.ElapsedMilliseconds} ms", null, "buildDesktop()");
     }
 }

@@ -23,17 +23,17 @@ public partial class DesktopMenu : UserControl, IDesktop
 
     private async Task FilterDatabaseObjects(string filtertext)
     {
-        var records = await Connector.SearchObjectsAsync(filtertext);
+        var records = await Connector.GetFilteredRecordGUIDS(filtertext);
 
         // An empty saved name list means no object types are configured, so each standard type
         // gets its own pass over the same records before the general pass.
         if (Connector.Settings.GetDatabaseObjectNames().Count == 0)
         {
             foreach (var objectName in DefaultDatabaseObjectNames)
-                await UpdateList(records, filtertext, Connector.GetDatabaseObjectGuid(objectName), true);
+                await FilterDataTable(Connector.GetDatabaseObjectGuid(objectName), records, filtertext, true);
         }
 
         // Runs in every case, after any per-type passes.
-        await UpdateList(records, filtertext, string.Empty, false);
+        await FilterDataTable(string.Empty, records, filtertext, false);
     }
 }

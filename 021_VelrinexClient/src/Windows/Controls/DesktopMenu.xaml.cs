@@ -68,6 +68,7 @@ namespace Velrinex.Client.Windows.Controls
         public DesktopGroup GroupLastItems { get => lastItemsGroup; set => lastItemsGroup = value; }
         public DesktopGroup GroupAppointments { get => appointmentsGroup; set => appointmentsGroup = value; }
         public DesktopGroup GroupOtherSearchResults { get => otherSearchGroup; set => otherSearchGroup = value; }
+        public DesktopGroup GroupFavorites { get; set; }
         public bool NewlyCreated { get => newlyCreated; set => newlyCreated = value; }
 
         public IServerConnector Connector { get => serverConnector; set => serverConnector = value; }
@@ -101,6 +102,52 @@ namespace Velrinex.Client.Windows.Controls
         public DesktopGroup? DefaultGroup { get => defaultGroup; set => defaultGroup = value; }
         public bool HasFilteredItems { get => hasFilteredItems; set => hasFilteredItems = value; }
 
+        /// <summary>
+        /// A read-only menu opens no object on a double click.
+        /// </summary>
+        public bool IsReadOnly { get; set; }
+
+        /// <summary>
+        /// Whether the last group filter left any group visible.
+        /// </summary>
+        public bool HasVisibleGroups { get; private set; }
+
+        // Set while a name search for the filter text runs.
+        private bool isLoading;
+
+        /// <summary>
+        /// Whether the last search put any result group into the menu.
+        /// </summary>
+        public bool HasSearchResults { get; set; }
+
+        /// <summary>
+        /// With the task area turned off, LoadDataAsync loads nothing and hides the organizer.
+        /// </summary>
+        public bool IsTaskListVisible { get; set; } = true;
+
+        /// <summary>
+        /// With last items hidden, AddLastItem adds and saves nothing.
+        /// </summary>
+        public bool ShowLastItems { get; set; } = true;
+
+        // Runs a search step again on the dispatcher with the same parameters.
+        private delegate void ParamsCallbackHandler(object xParams);
+
+        /// <summary>
+        /// The element that shows while the menu is being built; hidden once ShowMenu is done.
+        /// </summary>
+        public FrameworkElement LoadingIndicator { get; set; }
+
+        /// <summary>
+        /// Shows the given group; a null group (no such group in the menu) changes nothing.
+        /// </summary>
+        public void ExpandGroup(DesktopGroup group)
+        {
+            if (group == null)
+                return;
+            group.Visibility = Visibility.Visible;
+        }
+
         public List<DesktopGroup> Groups => groupList;
 
         public DesktopMenu(FrameworkElement parent, VelrinexDesktop saw, IServerConnector connector)
@@ -127,6 +174,16 @@ namespace Velrinex.Client.Windows.Controls
 
             connector.AfterDatabaseObjectChanged += OnDatabaseObjectChanged;
         }
+
+        private void OnDatabaseObjectChanged(object sender, IAfterDatabaseObjectChangedEventArgs e) =>
+            OnAfterDatabaseObjectChanged(e);
+
+        /// <summary>
+        /// The task and appointment refresh timer: reloads the organizer's entries (LoadDataAsync
+        /// itself skips calls within 20 seconds of the last one).
+        /// </summary>
+        private async void RefreshTasksAndAppointments_Tick(object sender, EventArgs e) =>
+            await LoadDataAsync();
 
         DesktopMenuClickEventHandler clickHandler;
         DesktopMenuDoubleClickEventHandler doubleClickHandler;
@@ -570,7 +627,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // If the target group has fewer columns than the row index needs, the move
                         // stops, possibly after an earlier step already moved the selection.
-                        if (j >= Groups[i].Colulmns)
+                        if (j >= Groups[i].ItemCount)
                             return;
 
                         // Step 0 takes the target group's first item; each later step moves down

@@ -158,5 +158,10 @@ namespace Velrinex.Client.Windows.Controls
             this.DetailView = detailView;
             this.GUID = guid;
         }
+
+        /// <summary>
+        /// An object can be opened once it names itself and its database object.
+        /// </summary>
+        public bool IsValid => !string.IsNullOrEmpty(this.Name) && !string.IsNullOrEmpty(this.ObjectName);
     }
 }

@@ -53,7 +53,7 @@ public partial class DesktopPrintManager
 
     public async Task Print()
     {
-        await PrintDirect( null, "", PrintType.Default, isPrintPending );
+        await PrintDirect( null, "", PrintType.Print, isPrintPending );
     }
     public async Task Preview()
     {
@@ -191,7 +191,7 @@ public partial class DesktopPrintManager
     public async Task ExportSavedDesignPDF(string guid)
     {
         // The fourth argument is always false for PDF export, whatever isPrintPending holds.
-        await PrintDirect(null, guid, PrintType.ExportPDF, false);
+        await PrintDirect(null, guid, PrintType.PDF, false);
     }
 
     public async Task PrintSavedDesignAsync(string guid, PrintType printType, bool bLabel, bool encryptFile, Velrinex.Client.Common.ServerConnector.ServerConnectorDataTable table)
@@ -217,7 +217,7 @@ public partial class DesktopPrintManager
     public async Task<bool> PrintSavedDesignReport(string guid, string reportName, Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnectorDataTable reportTable, bool secureExport)
     {
         // The boolean result of the PDF export is passed back to the caller.
-        return await PrintDirect(reportTable, guid, PrintType.ExportPDF, false, reportName);
+        return await PrintDirect(reportTable, guid, PrintType.PDF, false, reportName);
     }
 
     public async Task PrintSavedDesignAsync(string guid, PrintType printType, bool bLabel, bool encryptFile, string objectName, List<Velrinex.Client.Common.Utils.Types.UniqueFieldValues> listUniqueFieldValues, bool showPrintDialog)
