@@ -20,7 +20,7 @@ public class DesktopSettingsManager
 
     private IServerConnector Connector
     {
-        get { return _desktop.ServerConnector; }
+        get { return _desktop.Connector; }
     }
 
     #endregion
@@ -53,7 +53,7 @@ public class DesktopSettingsManager
         // Loading runs only once per cache: any cached setting, including one added by the update
         // methods or a single LoadObjectSettings call, makes this method return without doing
         // anything.
-        if (Connector.IsOffline || Connector.ServerDataCache.ObjectSettings.Count != 0)
+        if (Connector.IsOffline || ServerDataCacheManager.GetCache(Connector).ObjectSettings.Count != 0)
         {
             Log.Info(this, NameLookup.anLZAN2gR(230014, NameLookup.ResourceSet), null,
                 NameLookup.anLZAN2gR(229976, NameLookup.ResourceSet));
@@ -90,7 +90,7 @@ public class DesktopSettingsManager
 
         foreach (var databaseObjectName in databaseObjectNames.ToList())
         {
-            // Connector reads _desktop.ServerConnector, which can change while the loads below are
+            // Connector reads _desktop.Connector, which can change while the loads below are
             // awaited, so it is checked on each pass.
             if (Connector == null)
             {
@@ -108,7 +108,7 @@ public class DesktopSettingsManager
             {
                 await LoadObjectSettings(databaseObjectName);
 
-                var childObjects = await Connector.GetChildDatabaseObjects(databaseObjectName);
+                var childObjects = await Connector.GetObjectChildDatabaseObjects(databaseObjectName);
 
                 foreach (var childObject in childObjects)
                 {
@@ -147,7 +147,7 @@ public class DesktopSettingsManager
     /// <param name="setting">String setting. JSON PredefinedDatabaseObject.DesignSetting</param>
     public void UpdateObjectDetailSettings(string databaseObjectName, string setting)
     {
-        var serverCache = Connector.ServerDataCache;
+        var serverCache = ServerDataCacheManager.GetCache(Connector);
         // An object that is not cached yet is left alone here; only the open layout host, if any,
         // gets the new setting.
         if (serverCache.ObjectSettings.TryGetValue(databaseObjectName, out var objectSetting))
@@ -169,7 +169,7 @@ public class DesktopSettingsManager
     /// <param name="setting">String setting. JSON PredefinedDatabaseObject.DesignSetting</param>
     public void UpdateObjectListSettings(string databaseObjectName, string setting)
     {
-        var serverCache = Connector.ServerDataCache;
+        var serverCache = ServerDataCacheManager.GetCache(Connector);
         // A setting for an object that is not cached is discarded.
         if (!serverCache.ObjectSettings.TryGetValue(databaseObjectName, out var objectSetting))
             return;
@@ -220,10 +220,10 @@ public class DesktopSettingsManager
                 return;
             // The cache check doubles as the cycle guard: an object is added to ObjectSettings
             // before its linked objects are visited, so links that point back to it stop here.
-            if (Connector.ServerDataCache.ObjectSettings.ContainsKey(databaseObjectName))
+            if (ServerDataCacheManager.GetCache(Connector).ObjectSettings.ContainsKey(databaseObjectName))
                 return;
 
-            var serverCache = Connector.ServerDataCache;
+            var serverCache = ServerDataCacheManager.GetCache(Connector);
             var hasDesignSetting = false;
             var hasStandardLayout = false;
 
@@ -241,7 +241,7 @@ public class DesktopSettingsManager
                 serverCache.User.Name));
             filter.Comparisons.Add(new cFilterComparison(NameLookup.anLZAN2gR(160718, NameLookup.ResourceSet), eFieldComparison.Equal,
                 NameLookup.anLZAN2gR(160736, NameLookup.ResourceSet)));
-            await table.LoadAsync(filter, null);
+            await table.Open(filter, null);
             if (table.RowCount > 0)
                 hasDesignSetting = true;
 
@@ -263,7 +263,7 @@ public class DesktopSettingsManager
                     serverCache.User.Name));
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.anLZAN2gR(160718, NameLookup.ResourceSet), eFieldComparison.Equal,
                     NameLookup.anLZAN2gR(160736, NameLookup.ResourceSet)));
-                await table.LoadAsync(filter, null);
+                await table.Open(filter, null);
                 if (table.RowCount > 0)
                     hasStandardLayout = true;
             }
@@ -338,7 +338,7 @@ public class DesktopSettingsManager
             // it and nothing is cached for that name.
             if (databaseObjectName.Remove(4) == NameLookup.anLZAN2gR(169994, NameLookup.ResourceSet))
                 return;
-            if (Connector.ServerDataCache.ObjectSettings.ContainsKey(databaseObjectName))
+            if (ServerDataCacheManager.GetCache(Connector).ObjectSettings.ContainsKey(databaseObjectName))
                 return;
 
             var hasDesignSetting = false;
@@ -378,7 +378,7 @@ public class DesktopSettingsManager
             if (objectsToLoad != null)
                 methods.Add(new GetObjectFieldsMethod(connector, objectsToLoad));
 
-            await Connector.ExecuteMethods(methods.ToArray());
+            await Connector.ExecuteAsync(methods.ToArray());
 
             // Same rule as the depth-limited overload: the design setting is taken unless a
             // standard layout exists without a user design setting.
@@ -397,7 +397,7 @@ public class DesktopSettingsManager
             if (listSetting != null)
                 setting.ListSetting = listSetting.DslPropertyText;
 
-            var serverCache = Connector.ServerDataCache;
+            var serverCache = ServerDataCacheManager.GetCache(Connector);
             serverCache.ObjectSettings.TryAdd(databaseObjectName, setting);
 
             // The setting is cached before linked objects are visited, so cycles stop at the cache
@@ -452,7 +452,7 @@ public class DesktopSettingsManager
                         NameLookup.anLZAN2gR(160736, NameLookup.ResourceSet)));
 
         return new OpenDataSetMethod(NameLookup.anLZAN2gR(160812, NameLookup.ResourceSet), 
-            connector.Connection, filterFields, filter, null);
+            connector.SessionGUID, filterFields, filter, null);
     }
     
     #endregion

@@ -12,6 +12,14 @@ public partial class DesktopPrintManager
 {
     private readonly VelrinexDesktop _parent;
 
+    /// <summary>
+    /// The print manager of a desktop: prints, previews and mails what the desktop shows.
+    /// </summary>
+    public DesktopPrintManager(VelrinexDesktop parent)
+    {
+        _parent = parent;
+    }
+
     public Windows.Basics.Mail.EMail EMail 
     {
         get => currentMail;
