@@ -1,5 +1,4 @@
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Windows.Controls.DesktopForms;
 using Velrinex.Client.Windows.Controls.Helpers;
 using Velrinex.Forms;
 using System;
@@ -11,36 +10,36 @@ public partial class DesktopPrintManager
 {
     private async Task PreviewAsync()
     {
-        if (this.parent.ReportParameterForm != null)
+        if (this._parent.ReportParameterForm != null)
         {
             // A false result means the form was cancelled, so no preview is produced; the argument
             // false is passed as shown and its meaning is not asserted here.
-            bool p = await this.parent.ReportParameterForm.SetParametersAsync(false);
+            bool p = await this._parent.ReportParameterForm.SetParametersAsync(false);
             if (p)
             {
-                await PerformMenuActionAsync(PrintType.Preview, true, null);
+                await ShowPrintDesignMenuAsync(PrintType.Preview, true, null);
             }
         }
         else
         {
-            await PerformMenuActionAsync(PrintType.Preview, true, null);
+            await ShowPrintDesignMenuAsync(PrintType.Preview, true, null);
         }
     }
 
     private async Task PrintAsync()
     {
-        if (this.parent.ReportParameterForm != null)
+        if (this._parent.ReportParameterForm != null)
         {
             // Same rule as preview: printing only proceeds when the parameter form returns true.
-            bool p = await this.parent.ReportParameterForm.SetParametersAsync(false);
+            bool p = await this._parent.ReportParameterForm.SetParametersAsync(false);
             if (p)
             {
-                await PerformMenuActionAsync(PrintType.Print, true, null);
+                await ShowPrintDesignMenuAsync(PrintType.Print, true, null);
             }
         }
         else
         {
-            await PerformMenuActionAsync(PrintType.Print, true, null);
+            await ShowPrintDesignMenuAsync(PrintType.Print, true, null);
         }
     }
 
@@ -48,5 +47,5 @@ public partial class DesktopPrintManager
     /// Designing skips the parameter form entirely, so it runs even when one is set.
     /// </summary>
     private async Task DesignAsync()
-        => await PerformMenuActionAsync(PrintType.Design, true, null);
+        => await ShowPrintDesignMenuAsync(PrintType.Design, true, null);
 }

@@ -11,7 +11,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
         /// </summary>
         private async void Collection_CollectionChanged(object sender, Forms.PopupMenuDoMethodEventArgs e)
         {
-            await CollectionChanged(sender, e);
+            await PrintMenu_DoMethodAsync(sender, e);
         }
 
     }

@@ -48,7 +48,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     // One list label instance serves every branch and every mail iteration. The
                     // finally block disposes it after the last await, so it must not be kept past
                     // this method.
-                    var printLabel = new VelrinexListLabel(this.ServerConnection);
+                    var printLabel = new VelrinexListLabel(this.Connector);
                     try
                     {
                         var designName = GetDesignName(objectName, guid, bLabel);
@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                         if (printType == PrintType.EMail || printType == PrintType.EMailTIFF)
                         {
-                            var baseObjectName = this.ServerConnection.GetBaseObjectName(objectName);
+                            var baseObjectName = this.Connector.GetBaseObjectName(objectName);
                             // rowIndex is the last row to mail, counting from zero. It stays 0, so
                             // only the first record gets a mail, unless the base object name is
                             // empty or the object name itself matches. Example: with 5 selected
@@ -85,15 +85,15 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 // recipient is resolved through that reference. Otherwise it is
                                 // resolved directly from the record key.
                                 if (this.lastGuid != string.Empty)
-                                    await this.MailRecipient.LoadWithReferenceAsync(this.ServerConnection, objectName, listUniqueFieldValues[rowCount][0].Value.ToString(), this.lastGuid);
+                                    await this.MailRecipient.LoadWithReferenceAsync(this.Connector, objectName, listUniqueFieldValues[rowCount][0].Value.ToString(), this.lastGuid);
                                 else
-                                    await this.MailRecipient.LoadAsync(this.ServerConnection, objectName, listUniqueFieldValues[rowCount][0].Value.ToString(), "");
+                                    await this.MailRecipient.LoadAsync(this.Connector, objectName, listUniqueFieldValues[rowCount][0].Value.ToString(), "");
 
                                 // A record without an address falls back to the default recipient,
                                 // so the mail dialog or the send call still gets an address field
                                 // to work with.
                                 if (this.MailRecipient.EMailAddress.Length == 0)
-                                    this.MailRecipient.LoadDefaults(this.ServerConnection, string.Empty);
+                                    this.MailRecipient.LoadDefaults(this.Connector, string.Empty);
 
                                 // These wrap only the key of the current row, so the single-record
                                 // export path prints just this record. The multi-record path
@@ -115,28 +115,28 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                         // the file and only the current row is exported. Otherwise
                                         // the plural caption is used and the whole selection goes
                                         // into each file.
-                                        if (string.Equals(this.ServerConnection.GetBaseObjectName(objectName), "", StringComparison.OrdinalIgnoreCase)
+                                        if (string.Equals(this.Connector.GetBaseObjectName(objectName), "", StringComparison.OrdinalIgnoreCase)
                                             || string.Equals(objectName, "", StringComparison.OrdinalIgnoreCase))
                                         {
-                                            targetPath = GetTempFilePath(this.ServerConnection.GetObjectCaptionSingular(objectName) + "", fileKey, true);
+                                            targetPath = GetTempFilePath(this.Connector.GetObjectCaptionSingular(objectName) + "", fileKey, true);
                                             printed = await printLabel.ExportToFile(objectName, guid, currentFieldValues, null, encryptFile, false, targetPath, bLabel, settingPairs);
                                         }
                                         else
                                         {
-                                            targetPath = GetTempFilePath(this.ServerConnection.GetObjectCaption(objectName) + "", fileKey, true);
+                                            targetPath = GetTempFilePath(this.Connector.GetObjectCaption(objectName) + "", fileKey, true);
                                             printed = await printLabel.ExportToFile(objectName, guid, listUniqueFieldValues, null, encryptFile, false, targetPath, bLabel, settingPairs);
                                         }
                                         break;
                                     case PrintType.EMailTIFF:
-                                        if (string.Equals(this.ServerConnection.GetBaseObjectName(objectName), "", StringComparison.OrdinalIgnoreCase)
+                                        if (string.Equals(this.Connector.GetBaseObjectName(objectName), "", StringComparison.OrdinalIgnoreCase)
                                             || string.Equals(objectName, "", StringComparison.OrdinalIgnoreCase))
                                         {
-                                            targetPath = GetTempFilePath(this.ServerConnection.GetObjectCaptionSingular(objectName) + "", fileKey, true);
+                                            targetPath = GetTempFilePath(this.Connector.GetObjectCaptionSingular(objectName) + "", fileKey, true);
                                             printed = await printLabel.ExportToTiff(objectName, guid, currentFieldValues, null, false, targetPath, bLabel, settingPairs);
                                         }
                                         else
                                         {
-                                            targetPath = GetTempFilePath(this.ServerConnection.GetObjectCaption(objectName) + "", fileKey, true);
+                                            targetPath = GetTempFilePath(this.Connector.GetObjectCaption(objectName) + "", fileKey, true);
                                             printed = await printLabel.ExportToTiff(objectName, guid, listUniqueFieldValues, null, false, targetPath, bLabel, settingPairs);
                                         }
                                         break;
@@ -154,10 +154,10 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 // A configured mail client opens an editable mail window. Without
                                 // one, the file is sent directly through MailHelper and no window
                                 // is shown.
-                                if (new EMail().IsMailClientConfigured(this.ServerConnection))
+                                if (new EMail().IsMailClientConfigured(this.Connector))
                                 {
                                     this.emailView = await this.NewMail(new VelrinexEMail(true), Properties.Resources.NewMailTitle);
-                                    this.emailView.Initialize(this.clMyDesktop, objectName, guidList, this.ServerConnection, this.MailRecipient);
+                                    this.emailView.Initialize(this.clMyDesktop, objectName, guidList, this.Connector, this.MailRecipient);
                                     // A pending print job takes precedence: its stored path and
                                     // object name replace the attachment of this record.
                                     if (this.isPrintPending)
@@ -204,16 +204,16 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             var saveDialog = new SaveFileDialog
                                                  {
                                                      Title = Properties.Resources.ExportPdfTitle,
-                                                     FileName = this.ServerConnection.GetObjectCaption(this.LastPrintJob.ObjectName) + ""
+                                                     FileName = this.Connector.GetObjectCaption(this.LastPrintJob.ObjectName) + ""
                                                  };
 
                             // Only a single-record job gets a file name built from the record's
                             // own fields. Multi-record jobs keep the caption-based default.
-                            if (string.Equals(this.ServerConnection.GetBaseObjectName(this.LastPrintJob.ObjectName), "", StringComparison.OrdinalIgnoreCase)
+                            if (string.Equals(this.Connector.GetBaseObjectName(this.LastPrintJob.ObjectName), "", StringComparison.OrdinalIgnoreCase)
                                 && this.LastPrintJob.UniqueFieldValues.Count == 1)
                             {
                                 var fieldNames = new cFieldNames { "", "" };
-                                var dataTable = new ServerConnectorDataTable(this.ServerConnection, this.LastPrintJob.ObjectName, fieldNames);
+                                var dataTable = new ServerConnectorDataTable(this.Connector, this.LastPrintJob.ObjectName, fieldNames);
                                 var filter = new cFilter();
                                 filter.Comparisons.Add(new cFilterComparison("", eFieldComparison.Equal, (object)this.LastPrintJob.UniqueFieldValues[0][0].Value.ToString()));
                                 await dataTable.LoadAsync(filter, null);
@@ -223,7 +223,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 {
                                     saveDialog.FileName = string.Concat(new string[]
                                                                             {
-                                                                                this.ServerConnection.GetObjectCaptionSingular(objectName),
+                                                                                this.Connector.GetObjectCaptionSingular(objectName),
                                                                                 "",
                                                                                 dataTable.CurrentRow[""].ToString(),
                                                                                 "",
@@ -250,7 +250,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 // instance rather than on the one created for this call. Its
                                 // Dispose sits inside the try, so it is skipped if the export
                                 // throws.
-                                var previewLabel = new VelrinexListLabel(this.ServerConnection);
+                                var previewLabel = new VelrinexListLabel(this.Connector);
                                 // A job that came from a report grid is exported from the report's
                                 // data source and selected row. Any other job is re-run from the
                                 // stored keys and sort order.
@@ -319,7 +319,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 {
                                     var grid = this.Grid;
                                     var beforePrint = new VelrinexDesktop.EventBeforePrint(this.clMyDesktop, objectName, guid, listUniqueFieldValues, this.GetOrderBy(grid.SortInfo), true, bLabel, showPrintDialog);
-                                    await PrintEvents.RaiseAsync(this.ServerConnection, this, beforePrint, "");
+                                    await PrintEvents.RaiseAsync(this.Connector, this, beforePrint, "");
                                     // A handler of the before-print event can cancel. On the
                                     // single-record path, cancelling skips both the print and
                                     // OnPrinted.
@@ -344,14 +344,14 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                     if (string.Equals(objectName, this.Grid.DataSource.ObjectName, StringComparison.OrdinalIgnoreCase))
                                     {
                                         var beforePrint = new VelrinexDesktop.EventBeforePrint(this.clMyDesktop, objectName, guid, listUniqueFieldValues, this.GetOrderBy(this.Grid.SortInfo), true, bLabel, showPrintDialog);
-                                        await PrintEvents.RaiseAsync(this.ServerConnection, this, beforePrint, "");
+                                        await PrintEvents.RaiseAsync(this.Connector, this, beforePrint, "");
                                         if (!beforePrint.Cancel)
                                             await printLabel.Print(objectName, guid, listUniqueFieldValues, this.GetOrderBy(this.Grid.SortInfo), true, bLabel, showPrintDialog, null, null, null, settingPairs);
                                     }
                                     else
                                     {
                                         var beforePrint = new VelrinexDesktop.EventBeforePrint(this.clMyDesktop, objectName, guid, listUniqueFieldValues, null, true, bLabel, showPrintDialog);
-                                        await PrintEvents.RaiseAsync(this.ServerConnection, this, beforePrint, "");
+                                        await PrintEvents.RaiseAsync(this.Connector, this, beforePrint, "");
                                         if (!beforePrint.Cancel)
                                             await printLabel.Print(objectName, guid, listUniqueFieldValues, null, true, bLabel, showPrintDialog, null, null, null, settingPairs);
                                     }
@@ -364,7 +364,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             else
                             {
                                 var beforePrint = new VelrinexDesktop.EventBeforePrint(this.clMyDesktop, objectName, guid, listUniqueFieldValues, null, true, bLabel, showPrintDialog);
-                                await PrintEvents.RaiseAsync(this.ServerConnection, this, beforePrint, "");
+                                await PrintEvents.RaiseAsync(this.Connector, this, beforePrint, "");
                                 if (!beforePrint.Cancel)
                                     await printLabel.Print(objectName, guid, listUniqueFieldValues, null, true, bLabel, showPrintDialog, null, null, null, settingPairs);
 

@@ -1,5 +1,4 @@
 using Velrinex.Client.Common.Utils;
-using VelrinexDesktop;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
@@ -16,16 +15,16 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
 		public async Task SendAsEMail(bool fromMouse, string toEMail)
 		{
-			await SendAsEMailAsync(fromMouse, toEMail, string.Empty, string.Empty, false);
+			await PrintDocumentAsEMailAsync(false, string.Empty, string.Empty, toEMail, fromMouse);
 		}
 
 		/// <summary>
-		/// The trailing true tells SendAsEMailAsync to use the given subject and text; the
+		/// The true flag tells PrintDocumentAsEMailAsync to use the given subject and text; the
 		/// two-argument overload passes false with empty strings instead.
 		/// </summary>
 		public async Task SendAsEMail(bool fromMouse, string toEMail, string eMailSubject, string eMailText)
 		{
-			await SendAsEMailAsync(fromMouse, toEMail, eMailSubject, eMailText, true);
+			await PrintDocumentAsEMailAsync(true, eMailSubject, eMailText, toEMail, fromMouse);
 		}
 	}
 }

@@ -20,7 +20,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             foreach (var guid in guids)
             {
                 // The last flag is true only when a single guid is given.
-                await MailService.SendEMail(ServerConnector, objectName, guid, subject, body, plainBody, true, attachments, (guids.Count == 1));
+                await MailService.SendEMail(Connector, objectName, guid, subject, body, plainBody, true, attachments, (guids.Count == 1));
             }
         }
 
@@ -29,14 +29,14 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
           string subject, string body, string plainBody, List<MailAttachment>? attachments)
         {
             // Passes no source mail and not-forwarded, so this always sends a new mail.
-            return await SendMailHtmlInternal(objectName, null, false, receipentsTo, receipentsCc, receipentsBcc, subject, body, plainBody, attachments);
+            return await SendMail(objectName, null, false, receipentsTo, receipentsCc, receipentsBcc, subject, body, plainBody, attachments);
         }
         public async Task<bool> SendMailHtmlWithIdentifier(object fromEMailGuid, bool isForwarded, List<VelrinexMailReceipent> receipentsTo, List<VelrinexMailReceipent> receipentsCc, List<VelrinexMailReceipent> receipentsBcc,
             string subject, string body, string plainBody, List<MailAttachment> attachments)
         {
                     // isForwarded chooses between forwarding and sending based on the existing
                     // mail identified by fromEMailGuid.
-                    return await MailService.ForwardEMail(ServerConnector, fromEMailGuid, isForwarded, receipentsTo, receipentsCc, receipentsBcc, subject, body, plainBody,
+                    return await MailService.ForwardEMail(Connector, fromEMailGuid, isForwarded, receipentsTo, receipentsCc, receipentsBcc, subject, body, plainBody,
                         true, attachments, true, false);
         }
 

@@ -44,7 +44,7 @@ public partial class DesktopPrintManager
         // Counts every design entry added to the menu across all sections; only the value 1 has a
         // meaning below.
         int settingStep = 0;
-        var settingName = SingletonHolder013.Invoke(hostForm, SingletonHolder013.Slot008);
+        var settingName = SingletonHolder013.Invoke(_parent, SingletonHolder013.Slot008);
 
         // Loads the design setting for the first design kind; a non-empty result adds a
         // default-setting entry unless deleting, because the default cannot be deleted from here.
@@ -69,7 +69,7 @@ public partial class DesktopPrintManager
         // designs.
         ServerConnectorDataTable serverTableData = new ServerConnectorDataTable(CommandQueue.Invoke(this, CommandQueue.Ready), NameLookup.Invoke(17140, NameLookup.ResourceSet), fieldNames);
         Velrinex.Database.cFilter filterValues = new Velrinex.Database.cFilter();
-        StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(NameLookup.Invoke(17108, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.Equal, InstanceHolder303.Invoke(CommandQueue.Invoke(this, CommandQueue.Ready), SingletonHolder013.Invoke(hostForm, SingletonHolder013.Slot008), InstanceHolder303.Slot05)));
+        StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(NameLookup.Invoke(17108, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.Equal, InstanceHolder303.Invoke(CommandQueue.Invoke(this, CommandQueue.Ready), SingletonHolder013.Invoke(_parent, SingletonHolder013.Slot008), InstanceHolder303.Slot05)));
         StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(Velrinex.Types.eFieldConjunction.AND, NameLookup.Invoke(17088, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.Equal, StateHolder01.Invoke(this, StateHolder01.Holder01Slot03)));
         StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(Velrinex.Types.eFieldConjunction.AND, NameLookup.Invoke(81412, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.IsEmpty, null));
         await SingletonHolder425.Invoke(serverTableData, filterValues, null, SingletonHolder425.SharedInstance1);
@@ -78,7 +78,7 @@ public partial class DesktopPrintManager
         // user; it reuses fieldNames, which is not changed between the two queries.
         ServerConnectorDataTable serverTableFallback = new ServerConnectorDataTable(CommandQueue.Invoke(this, CommandQueue.Ready), NameLookup.Invoke(17140, NameLookup.ResourceSet), fieldNames);
         filterValues = new Velrinex.Database.cFilter();
-        StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(NameLookup.Invoke(17108, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.Equal, InstanceHolder303.Invoke(CommandQueue.Invoke(this, CommandQueue.Ready), SingletonHolder013.Invoke(hostForm, SingletonHolder013.Slot008), InstanceHolder303.Slot05)));
+        StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(NameLookup.Invoke(17108, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.Equal, InstanceHolder303.Invoke(CommandQueue.Invoke(this, CommandQueue.Ready), SingletonHolder013.Invoke(_parent, SingletonHolder013.Slot008), InstanceHolder303.Slot05)));
         StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(Velrinex.Types.eFieldConjunction.AND, NameLookup.Invoke(17088, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.Equal, StateHolder01.Invoke(this, StateHolder01.Holder01Slot03)));
         StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(Velrinex.Types.eFieldConjunction.AND, NameLookup.Invoke(81412, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.Equal, SettingsNode.Invoke(Avatar.Invoke(CommandQueue.Invoke(this, CommandQueue.Ready), Avatar.Instance), SettingsNode.Instance10)));
         await SingletonHolder425.Invoke(serverTableFallback, filterValues, null, SingletonHolder425.SharedInstance1);
@@ -153,14 +153,14 @@ public partial class DesktopPrintManager
             // pass only in the kind value.
             serverTableData = new ServerConnectorDataTable(CommandQueue.Invoke(this, CommandQueue.Ready), NameLookup.Invoke(17140, NameLookup.ResourceSet), fieldNames);
             filterValues = new Velrinex.Database.cFilter();
-            StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(NameLookup.Invoke(17108, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.Equal, InstanceHolder303.Invoke(CommandQueue.Invoke(this, CommandQueue.Ready), SingletonHolder013.Invoke(hostForm, SingletonHolder013.Slot008), InstanceHolder303.Slot05)));
+            StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(NameLookup.Invoke(17108, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.Equal, InstanceHolder303.Invoke(CommandQueue.Invoke(this, CommandQueue.Ready), SingletonHolder013.Invoke(_parent, SingletonHolder013.Slot008), InstanceHolder303.Slot05)));
             StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(Velrinex.Types.eFieldConjunction.AND, NameLookup.Invoke(17088, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.Equal, StateHolder01.Invoke(this, StateHolder01.Holder01Slot04)));
             StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(Velrinex.Types.eFieldConjunction.AND, NameLookup.Invoke(81412, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.IsEmpty, null));
             await SingletonHolder425.Invoke(serverTableData, filterValues, null, SingletonHolder425.SharedInstance1);
 
             serverTableFallback = new ServerConnectorDataTable(CommandQueue.Invoke(this, CommandQueue.Ready), NameLookup.Invoke(17140, NameLookup.ResourceSet), fieldNames);
             filterValues = new Velrinex.Database.cFilter();
-            StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(NameLookup.Invoke(17108, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.Equal, InstanceHolder303.Invoke(CommandQueue.Invoke(this, CommandQueue.Ready), SingletonHolder013.Invoke(hostForm, SingletonHolder013.Slot008), InstanceHolder303.Slot05)));
+            StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(NameLookup.Invoke(17108, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.Equal, InstanceHolder303.Invoke(CommandQueue.Invoke(this, CommandQueue.Ready), SingletonHolder013.Invoke(_parent, SingletonHolder013.Slot008), InstanceHolder303.Slot05)));
             StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(Velrinex.Types.eFieldConjunction.AND, NameLookup.Invoke(17088, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.Equal, StateHolder01.Invoke(this, StateHolder01.Holder01Slot04)));
             StateHolder62.Invoke(filterValues, StateHolder62.Holder62Slot01).Add(new Velrinex.Database.cFilterComparison(Velrinex.Types.eFieldConjunction.AND, NameLookup.Invoke(81412, NameLookup.ResourceSet), Velrinex.Types.eFieldComparison.Equal, SettingsNode.Invoke(Avatar.Invoke(CommandQueue.Invoke(this, CommandQueue.Ready), Avatar.Instance), SettingsNode.Instance10)));
             await SingletonHolder425.Invoke(serverTableFallback, filterValues, null, SingletonHolder425.SharedInstance1);
@@ -197,10 +197,10 @@ public partial class DesktopPrintManager
             {
                 // The form's field list is fetched from the server only to decide whether the
                 // extra section applies.
-                Velrinex.Database.cFields fields = await Holder066.Invoke(CommandQueue.Invoke(this, CommandQueue.Ready), SingletonHolder013.Invoke(hostForm, SingletonHolder013.Slot008), false, Holder066.Slot01);
+                Velrinex.Database.cFields fields = await Holder066.Invoke(CommandQueue.Invoke(this, CommandQueue.Ready), SingletonHolder013.Invoke(_parent, SingletonHolder013.Slot008), false, Holder066.Slot01);
                 // The section applies either when the form itself is the fixed form compared here
                 // (case-insensitive) or when any of its fields matches the cached predicate.
-                if (StringOps.Invoke(SingletonHolder013.Invoke(hostForm, SingletonHolder013.Slot008), NameLookup.Invoke(80064, NameLookup.ResourceSet), StringOps.ignoreCase) ||
+                if (StringOps.Invoke(SingletonHolder013.Invoke(_parent, SingletonHolder013.Slot008), NameLookup.Invoke(80064, NameLookup.ResourceSet), StringOps.ignoreCase) ||
                     fields.Any(DelegateCache.Instance.MatchesField))
                 {
                     isSettingLoaded = true;
@@ -293,9 +293,9 @@ public partial class DesktopPrintManager
             SingletonHolder542.Invoke(popupMenu, NameLookup.Invoke(5200, NameLookup.ResourceSet), SingletonHolder542.Instance17);
             // Width of the popup in device-independent units.
             SingletonHolder072.Invoke(popupMenu, 250d, SingletonHolder072.Instance5);
-            // Menu selections are routed to PopupMenuDoMethod; the direct path below instead calls
+            // Menu selections are routed to Collection_CollectionChanged; the direct path below instead calls
             // the shared handler itself with synthetic arguments.
-            InstanceHolder603.Invoke(popupMenu, new Velrinex.Forms.DoMethodEventHandler(PopupMenuDoMethod), InstanceHolder603.Instance);
+            InstanceHolder603.Invoke(popupMenu, new Velrinex.Forms.DoMethodEventHandler(Collection_CollectionChanged), InstanceHolder603.Instance);
 
             if (fromMouse)
             {
@@ -304,11 +304,11 @@ public partial class DesktopPrintManager
             }
             else if (placementTarget is Velrinex.Forms.VelrinexPopupMenu targetMenu)
             {
-                StaticSelfHolder61.Invoke(popupMenu, ChildAccessor.Invoke(hostForm, ChildAccessor.Child), Umber.Invoke(targetMenu, Umber.Extra), PlacementMode.Right, StaticSelfHolder61.Instance01);
+                StaticSelfHolder61.Invoke(popupMenu, ChildAccessor.Invoke(_parent, ChildAccessor.Child), Umber.Invoke(targetMenu, Umber.Extra), PlacementMode.Right, StaticSelfHolder61.Instance01);
             }
             else
             {
-                StaticSelfHolder61.Invoke(popupMenu, ChildAccessor.Invoke(hostForm, ChildAccessor.Child), placementTarget, PlacementMode.Right, StaticSelfHolder61.Instance01);
+                StaticSelfHolder61.Invoke(popupMenu, ChildAccessor.Invoke(_parent, ChildAccessor.Child), placementTarget, PlacementMode.Right, StaticSelfHolder61.Instance01);
             }
 
             // Focus is moved into the menu so it can be used with the keyboard right after
