@@ -148,8 +148,8 @@ namespace Velrinex.Client.Windows.Controls
 
             UpdateLayout ();
 
-            LastItemsGroup.AddItem ( @object );
-            LastItemsGroup.SaveItem ( Connector , @object );
+            GroupLastItems.AddItem ( Connector , @object );
+            GroupLastItems.SaveItem ( Connector , @object );
         }
 
         /// <summary>
@@ -157,12 +157,12 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private bool IsGroupFiltered ( DesktopGroup group )
         {
-            if ( group.Equals ( LastItemsGroup ) )
+            if ( group.Equals ( GroupLastItems ) )
             {
                 return false;
             }
 
-            return ! group.Equals ( FavoritesGroup );
+            return ! group.Equals ( GroupFavorites );
         }
 
         private void SetupTaskList()

@@ -1,6 +1,7 @@
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Helpers;
+using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
@@ -59,10 +60,15 @@ namespace Velrinex.Client.Windows.Controls
 
         private readonly List<DesktopGroup> groupList = new();
 
+        // The menu has no XAML view: InitializeComponent builds the root grid in code.
+        private bool contentLoaded;
+        private Grid MainGrid;
+
         public DesktopGroup GroupIntellisense { get => intellisenseGroup; set => intellisenseGroup = value; }
         public DesktopGroup GroupLastItems { get => lastItemsGroup; set => lastItemsGroup = value; }
         public DesktopGroup GroupAppointments { get => appointmentsGroup; set => appointmentsGroup = value; }
         public DesktopGroup GroupOtherSearchResults { get => otherSearchGroup; set => otherSearchGroup = value; }
+        public DesktopGroup GroupFavorites { get; set; }
         public bool NewlyCreated { get => newlyCreated; set => newlyCreated = value; }
 
         public IServerConnector Connector { get => serverConnector; set => serverConnector = value; }
@@ -93,7 +99,54 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
         public DesktopGroup? SelectedGroup { get => selectedGroup; set => selectedGroup = value; }
+        public DesktopGroup? DefaultGroup { get => defaultGroup; set => defaultGroup = value; }
         public bool HasFilteredItems { get => hasFilteredItems; set => hasFilteredItems = value; }
+
+        /// <summary>
+        /// A read-only menu opens no object on a double click.
+        /// </summary>
+        public bool IsReadOnly { get; set; }
+
+        /// <summary>
+        /// Whether the last group filter left any group visible.
+        /// </summary>
+        public bool HasVisibleGroups { get; private set; }
+
+        // Set while a name search for the filter text runs.
+        private bool isLoading;
+
+        /// <summary>
+        /// Whether the last search put any result group into the menu.
+        /// </summary>
+        public bool HasSearchResults { get; set; }
+
+        /// <summary>
+        /// With the task area turned off, LoadDataAsync loads nothing and hides the organizer.
+        /// </summary>
+        public bool IsTaskListVisible { get; set; } = true;
+
+        /// <summary>
+        /// With last items hidden, AddLastItem adds and saves nothing.
+        /// </summary>
+        public bool ShowLastItems { get; set; } = true;
+
+        // Runs a search step again on the dispatcher with the same parameters.
+        private delegate void ParamsCallbackHandler(object xParams);
+
+        /// <summary>
+        /// The element that shows while the menu is being built; hidden once ShowMenu is done.
+        /// </summary>
+        public FrameworkElement LoadingIndicator { get; set; }
+
+        /// <summary>
+        /// Shows the given group; a null group (no such group in the menu) changes nothing.
+        /// </summary>
+        public void ExpandGroup(DesktopGroup group)
+        {
+            if (group == null)
+                return;
+            group.Visibility = Visibility.Visible;
+        }
 
         public List<DesktopGroup> Groups => groupList;
 
@@ -121,6 +174,16 @@ namespace Velrinex.Client.Windows.Controls
 
             connector.AfterDatabaseObjectChanged += OnDatabaseObjectChanged;
         }
+
+        private void OnDatabaseObjectChanged(object sender, IAfterDatabaseObjectChangedEventArgs e) =>
+            OnAfterDatabaseObjectChanged(e);
+
+        /// <summary>
+        /// The task and appointment refresh timer: reloads the organizer's entries (LoadDataAsync
+        /// itself skips calls within 20 seconds of the last one).
+        /// </summary>
+        private async void RefreshTasksAndAppointments_Tick(object sender, EventArgs e) =>
+            await LoadDataAsync();
 
         DesktopMenuClickEventHandler clickHandler;
         DesktopMenuDoubleClickEventHandler doubleClickHandler;
@@ -173,25 +236,25 @@ namespace Velrinex.Client.Windows.Controls
                             // reused on later calls, whose items are cleared and refilled.
                             if (GroupLastItems == null)
                             {
-                                var item = new DesktopGroup("Letzte Elemente", desktop)
+                                var item = new DesktopGroup(desktop, "Letzte Elemente", "Letzte Elemente")
                                 {
                                     Visibility = Visibility.Collapsed
                                 };
-                                DispatcherExtension.InvokeIfNeeded(Dispatcher, () => groupPanel.Children.Add(item));
+                                UIThread.Invoke(() => groupPanel.Children.Add(item));
                                 GroupLastItems = item;
                             }
 
-                            DispatcherExtension.InvokeIfNeeded(Dispatcher, () => groupPanel.IsEnabled = false);
-                            DispatcherExtension.InvokeIfNeeded(Dispatcher, () => GroupLastItems.UCItems.Clear());
+                            UIThread.Invoke(() => groupPanel.IsEnabled = false);
+                            UIThread.Invoke(() => GroupLastItems.Children.Clear());
 
                             foreach (var item in items)
                             {
-                                DispatcherExtension.InvokeIfNeeded(Dispatcher, () => GroupLastItems.UCItems.Add(item));
+                                UIThread.Invoke(() => GroupLastItems.Children.Add(item));
                                 // Visibility is set here on the pool thread, outside the
                                 // Dispatcher call that adds the item.
                                 item.Visibility = Visibility.Visible;
                             }
-                            DispatcherExtension.InvokeIfNeeded(Dispatcher, () => groupPanel.IsEnabled = true);
+                            UIThread.Invoke(() => groupPanel.IsEnabled = true);
                         }
                     }
                     else if (isUpdating)
@@ -214,7 +277,7 @@ namespace Velrinex.Client.Windows.Controls
 
                         {
                             DesktopGroup? grpInt = null;
-                            DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt = groups.FirstOrDefault(a => a.Name == "mn_Groups_Intellisense"));
+                            UIThread.Invoke(() => grpInt = groups.FirstOrDefault(a => a.Name == "mn_Groups_Intellisense"));
 
                             // A group missing from the results is created collapsed and appended
                             // to the panel, so each name gets at most one group per call; an
@@ -222,25 +285,25 @@ namespace Velrinex.Client.Windows.Controls
                             if (grpInt == null)
                             {
                                 Dispatcher.Invoke(() =>
-                                grpInt = new DesktopGroup("mn_Groups_Intellisense", desktop)
+                                grpInt = new DesktopGroup(desktop, "mn_Groups_Intellisense", "mn_Groups_Intellisense")
                                 {
                                     Visibility = Visibility.Collapsed
                                 });
 
-                                DispatcherExtension.InvokeIfNeeded(Dispatcher, () => groupPanel.Children.Add(grpInt));
+                                UIThread.Invoke(() => groupPanel.Children.Add(grpInt));
                             }
                             else
-                                DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.UCItems.Clear());
+                                UIThread.Invoke(() => grpInt.Children.Clear());
 
                             foreach (var item in test1)
                             {
-                                DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.UCItems.Add(item));
+                                UIThread.Invoke(() => grpInt.Children.Add(item));
                                 item.Visibility = Visibility.Visible;
                             }
 
                             // A group with no items stays collapsed, so empty result categories
                             // take no room in the layout.
-                            DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.Visibility = grpInt.UCItems.Count > 0 ?
+                            UIThread.Invoke(() => grpInt.Visibility = grpInt.ItemCount > 0 ?
                                                     Visibility.Visible :
                                                     Visibility.Collapsed);
 
@@ -254,32 +317,32 @@ namespace Velrinex.Client.Windows.Controls
                                 if (grpInt == null)
                                 {
                                     Dispatcher.Invoke(() =>
-                                    grpInt = new DesktopGroup("mn_Groups_Additionals", desktop)
+                                    grpInt = new DesktopGroup(desktop, "mn_Groups_Additionals", "mn_Groups_Additionals")
                                     {
                                         Visibility = Visibility.Collapsed
                                     });
 
-                                    DispatcherExtension.InvokeIfNeeded(Dispatcher, () => groupPanel.Children.Add(grpInt));
+                                    UIThread.Invoke(() => groupPanel.Children.Add(grpInt));
                                 }
                                 else
-                                    DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.UCItems.Clear());
+                                    UIThread.Invoke(() => grpInt.Children.Clear());
 
                                 foreach (var item in test2)
                                 {
-                                    DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.UCItems.Add(item));
+                                    UIThread.Invoke(() => grpInt.Children.Add(item));
                                     item.Visibility = Visibility.Visible;
                                 }
 
                                 // The Additionals group is stored in GroupAppointments.
                                 GroupAppointments = grpInt;
 
-                                DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.Visibility = grpInt.UCItems.Count > 0 ?
+                                UIThread.Invoke(() => grpInt.Visibility = grpInt.ItemCount > 0 ?
                                                         Visibility.Visible :
                                                         Visibility.Collapsed);
 
                                 // The same visibility is also assigned directly on the pool thread
                                 // right after the Dispatcher call.
-                                grpInt.Visibility = grpInt.UCItems.Count > 0 ?
+                                grpInt.Visibility = grpInt.ItemCount > 0 ?
                                                         Visibility.Visible :
                                                         Visibility.Collapsed;
                             }
@@ -290,19 +353,19 @@ namespace Velrinex.Client.Windows.Controls
                                 if (grpInt == null)
                                 {
                                     Dispatcher.Invoke(() =>
-                                     grpInt = new DesktopGroup("mn_Groups_Tokens", desktop)
+                                     grpInt = new DesktopGroup(desktop, "mn_Groups_Tokens", "mn_Groups_Tokens")
                                      {
                                          Visibility = Visibility.Collapsed
                                      });
 
-                                    DispatcherExtension.InvokeIfNeeded(Dispatcher, () => groupPanel.Children.Add(grpInt));
+                                    UIThread.Invoke(() => groupPanel.Children.Add(grpInt));
                                 }
                                 else
-                                    DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.UCItems.Clear());
+                                    UIThread.Invoke(() => grpInt.Children.Clear());
 
                                 foreach (var item in test3)
                                 {
-                                    DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.UCItems.Add(item));
+                                    UIThread.Invoke(() => grpInt.Children.Add(item));
                                     item.Visibility = Visibility.Visible;
                                 }
 
@@ -310,7 +373,7 @@ namespace Velrinex.Client.Windows.Controls
                                 GroupOtherSearchResults = grpInt;
 
 
-                                DispatcherExtension.InvokeIfNeeded(Dispatcher, () => grpInt.Visibility = grpInt.UCItems.Count > 0 ?
+                                UIThread.Invoke(() => grpInt.Visibility = grpInt.ItemCount > 0 ?
                                                         Visibility.Visible :
                                                         Visibility.Collapsed);
                             }
@@ -344,7 +407,7 @@ namespace Velrinex.Client.Windows.Controls
                     // out, read directly from the pool thread; otherwise every group in the
                     // snapshot is used.
                     if (isUpdating)
-                        grps = groupPanel.Children.OfType<DesktopGroup>().Where(a => a.Groups.Count > 0).ToArray();
+                        grps = groupPanel.Children.OfType<DesktopGroup>().Where(a => a.ItemCount > 0).ToArray();
                     else
                         grps = currentGroups.Where(a => a is not null and DesktopGroup).Cast<DesktopGroup>().ToArray();
 
@@ -353,7 +416,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Trimming items to the filter happens before any overlap test, so the
                         // sizes compared are those after filtering.
-                        Dispatcher.Invoke(() => grp.CutOffElementsForFilter(filtertext));
+                        Dispatcher.Invoke(() => grp.Filter(filtertext));
 
                         // In search mode every group is repositioned unconditionally; the overlap
                         // tests below only run on the start menu.
@@ -390,7 +453,7 @@ namespace Velrinex.Client.Windows.Controls
 
                             bool arranged = false;
 
-                            foreach (var item in grp.UCItems.ToArray())
+                            foreach (var item in grp.Children.OfType<DesktopGroupItem>().ToArray())
                             {
                                 var itemRect = new Rect(5, 5, item.ActualWidth, item.ActualHeight);
                                 // Items grow by 10 on each side and the other items shrink by 15
@@ -405,7 +468,7 @@ namespace Velrinex.Client.Windows.Controls
                                 {
                                     var otherGroup = grps[i];
 
-                                    foreach (var otherItem in otherGroup.UCItems)
+                                    foreach (var otherItem in otherGroup.Children.OfType<DesktopGroupItem>())
                                     {
                                         var otherItemRect = new Rect(otherGroup.GroupCaption.ActualWidth + otherItem.ActualWidth, otherGroup.GroupCaption.ActualHeight + 5, otherItem.ActualWidth,
                                             otherItem.ActualHeight);
@@ -558,13 +621,13 @@ namespace Velrinex.Client.Windows.Controls
 
                     // The row index of the current item is taken from the selected group, which
                     // changes inside the loop below once a target is found.
-                    int rowIndex = SelectedGroup.GetRowIndex(selectedItem);
+                    int rowIndex = SelectedGroup.GetVisibleIndexItem(selectedItem);
 
                     for (int j = 0; j <= rowIndex; j++)
                     {
                         // If the target group has fewer columns than the row index needs, the move
                         // stops, possibly after an earlier step already moved the selection.
-                        if (j >= Groups[i].Colulmns)
+                        if (j >= Groups[i].ItemCount)
                             return;
 
                         // Step 0 takes the target group's first item; each later step moves down

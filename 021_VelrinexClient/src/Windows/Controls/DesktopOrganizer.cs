@@ -5,6 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.Texts;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Controls.Dashboard.Converters;
 
@@ -27,6 +28,27 @@ namespace Velrinex.Client.Windows.Controls
         private VelrinexDesktop _Desktop;
         public ListBox ListBoxTasks;
         private readonly TextBlock txtHolder;
+
+        /// <summary>
+        /// Builds the panel of a desktop menu: the caption in the first row, the list of cards
+        /// below it.
+        /// </summary>
+        public DesktopOrganizer(DesktopMenu menu)
+        {
+            this.Desktop = menu.Desktop;
+            this.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            this.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
+
+            txtHolder = new TextBlock();
+            this.Children.Add(txtHolder);
+
+            ListBoxTasks = new ListBox { HorizontalContentAlignment = HorizontalAlignment.Stretch };
+            Grid.SetRow(ListBoxTasks, 1);
+            ListBoxTasks.LostFocus += ListBoxTasks_LostFocus;
+            this.Children.Add(ListBoxTasks);
+
+            ApplyCaptionStyle();
+        }
 
         public void Dispose()
         {
@@ -199,15 +221,15 @@ namespace Velrinex.Client.Windows.Controls
                 // when the appointment ends on a later day.
                 if (begin.Date == DateTime.Today)
                 {
-                    beginTextBlock.Text = string.Concat(new string[] { TextManager.GetText(Texts.EnumTexts.Today), " ", this.Begin.ToShortTimeString(), " - ", this.End.ToShortTimeString() });
+                    beginTextBlock.Text = string.Concat(new string[] { Texts.GetText(EnumTexts.TodayFrom), " ", this.Begin.ToShortTimeString(), " - ", this.End.ToShortTimeString() });
                 }
                 else if (begin.Date == DateTime.Today.AddDays(1))
                 {
-                    beginTextBlock.Text = string.Concat(new string[] { TextManager.GetText(Texts.EnumTexts.Tomorrow), " ", this.Begin.ToShortTimeString(), " - ", this.End.ToShortTimeString() });
+                    beginTextBlock.Text = string.Concat(new string[] { Texts.GetText(EnumTexts.TomorrowFrom), " ", this.Begin.ToShortTimeString(), " - ", this.End.ToShortTimeString() });
                 }
                 else if (begin.Date == DateTime.Today.AddDays(2))
                 {
-                    beginTextBlock.Text = string.Concat(new string[] { TextManager.GetText(Texts.EnumTexts.DayAfterTomorrow), " ", this.Begin.ToShortTimeString(), " - ", this.End.ToShortTimeString() });
+                    beginTextBlock.Text = string.Concat(new string[] { Texts.GetText(EnumTexts.DayAfterTomorrowFrom), " ", this.Begin.ToShortTimeString(), " - ", this.End.ToShortTimeString() });
                 }
                 Grid.SetColumn(beginTextBlock, 0);
                 beginTextBlock.Margin = new Thickness(5, 1, 0, 0);
@@ -270,21 +292,21 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // The desktop is resolved through LoadAsync before use, and the record is
                         // opened on the returned instance rather than the stored reference.
-                        VelrinexDesktop desktop = await this._Desktop.LoadAsync(null, null);
-                        await desktop.RunBusyAsync(async () =>
+                        VelrinexDesktop desktop = await this._Desktop.OpenDesktopPageAsync(null, null);
+                        await desktop.RunOnDesktop(async () =>
                         {
                             VelrinexObject item = (VelrinexObject)this.Tag;
                             // Form objects open as a single record; everything else opens as a
                             // grid using the object's own filter.
-                            if (item.IsForm)
+                            if (item.DetailView)
                             {
-                                await desktop.OpenObjectAsync(item);
+                                await desktop.ShowDetailAsync(item);
                             }
                             else
                             {
-                                await desktop.OpenGridAsync(item, true, item.Filter, false);
+                                await desktop.ShowObjectGridFilterAsync(item, true, item.Filter, false);
                             }
-                        }, true);
+                        });
                     }
                     catch (Exception ex)
                     {
@@ -295,7 +317,7 @@ namespace Velrinex.Client.Windows.Controls
                 // selects the card. The desktop is activated on every path, including after a
                 // logged failure.
                 e.Handled = true;
-                this._Desktop.Activate();
+                this._Desktop.Focus();
             }
 
             private void AppointmentItem_MouseEnter(object sender, MouseEventArgs e)
@@ -410,7 +432,7 @@ namespace Velrinex.Client.Windows.Controls
                 // to string.Empty, so it takes the "From" branch.
                 if (fromUser != string.Empty)
                 {
-                    fromUserTextBlock.Text = string.Concat(TextManager.GetText(Texts.EnumTexts.From), " ", this.GetUserDisplayName());
+                    fromUserTextBlock.Text = string.Concat(Texts.GetText(EnumTexts.From), " ", this.GetUserDisplayName());
                 }
                 else
                 {
@@ -460,7 +482,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     else if (duDate.Date < DateTime.Today)
                     {
-                        dueDateTextBlock.Text = TextManager.GetText(Texts.EnumTexts.Overdue);
+                        dueDateTextBlock.Text = Texts.GetText(EnumTexts.Overdue);
                         dueDateTextBlock.Foreground = System.Windows.Media.Brushes.Red;
                     }
                     else
@@ -539,21 +561,21 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // The desktop is resolved through LoadAsync before use, and the record is
                         // opened on the returned instance rather than the stored reference.
-                        VelrinexDesktop desktop = await this._Desktop.LoadAsync(null, null);
-                        await desktop.RunBusyAsync(async () =>
+                        VelrinexDesktop desktop = await this._Desktop.OpenDesktopPageAsync(null, null);
+                        await desktop.RunOnDesktop(async () =>
                         {
                             VelrinexObject item = (VelrinexObject)this.Tag;
                             // Form objects open as a single record; everything else opens as a
                             // grid.
-                            if (item.IsForm)
+                            if (item.DetailView)
                             {
-                                await desktop.OpenObjectAsync(item);
+                                await desktop.ShowDetailAsync(item);
                             }
                             else
                             {
-                                await desktop.ShowGridAsync(item, true, false, null, null, null, false, false, null);
+                                await desktop.ShowObjectGridAsync(item, true, false, null, null, null, false, false, null);
                             }
-                        }, true);
+                        });
                     }
                     catch (Exception ex)
                     {
@@ -564,7 +586,7 @@ namespace Velrinex.Client.Windows.Controls
                 // selects the card. The desktop is activated on every path, including after a
                 // logged failure.
                 e.Handled = true;
-                this._Desktop.Activate();
+                this._Desktop.Focus();
             }
 
             private void TaskItem_MouseEnter(object sender, MouseEventArgs e)
