@@ -5,20 +5,18 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
+using Common.Logging;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.AppLink;
-using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.View;
 using Velrinex.Client.Version_2;
 using Velrinex.Client.Windows;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.Logging;
 using Velrinex.Client.Windows.ServerInterface;
 using Velrinex.Client.Windows.ServerInterface.Logging;
-using Velrinex.Client.Windows.Utils;
 using Velrinex.Types;
-using MessageBox = DevExpress.Xpf.Core.MessageBox;
+using MessageBox = DevExpress.Xpf.Core.DXMessageBox;
 
 namespace Velrinex.Client
 {

@@ -1,5 +1,3 @@
-using Velrinex.Client.Common.ServerConnector.Contracts;
-using Velrinex.Client.Common.ServerConnector.Contracts.StaticData;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.ControlsV2.Common;
 using Velrinex.Client.Windows.IO;

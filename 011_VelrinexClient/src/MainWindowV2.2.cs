@@ -147,7 +147,7 @@ namespace Velrinex.Client
 
             // None means the dialog was dismissed without a don't-save choice, so nothing changed
             // and no state update is needed.
-            if (saveLogin.CredentialsToDelte == DontSaveCredentials.None)
+            if (saveLogin.CredentialsToDelte == DontSaveCredentials.Save)
             {
                 return;
             }

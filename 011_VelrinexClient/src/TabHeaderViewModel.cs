@@ -1,5 +1,4 @@
 using Velrinex.Client.Windows.ControlsV2.Common;
-using Velrinex.Client.Windows.Lua;
 
 namespace Velrinex.Client
 {
@@ -19,7 +18,7 @@ namespace Velrinex.Client
                 _Text = value;
                 // Raised on every set, even when the value is unchanged, so bindings re-read the
                 // header title.
-                NotifyPropertyChanged();
+                OnPropertyChanged(nameof(Text));
             }
         }
         private bool _IsLoading;
@@ -34,7 +33,7 @@ namespace Velrinex.Client
             {
                 _IsLoading = value;
                 // Raised on every assignment, including repeats of the same value.
-                NotifyPropertyChanged();
+                OnPropertyChanged(nameof(IsLoading));
             }
         }
     }

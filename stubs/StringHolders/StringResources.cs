@@ -4,10 +4,18 @@ using System.Globalization;
 
 public static class StringResources
 {
+    public static readonly object Slot1 = null;
+
     public static class Table
     {
         public static string Get(int id) => id.ToString(CultureInfo.InvariantCulture);
     }
 
     public static string Get(int id) => id.ToString(CultureInfo.InvariantCulture);
+
+    public static string GetString(int id) => id.ToString(CultureInfo.InvariantCulture);
+
+    public static string GetString(int id, object slot) => id.ToString(CultureInfo.InvariantCulture);
+
+    public static string Invoke(int id, object slot) => id.ToString(CultureInfo.InvariantCulture);
 }

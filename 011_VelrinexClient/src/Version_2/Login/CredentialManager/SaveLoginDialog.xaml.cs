@@ -15,7 +15,7 @@ namespace Velrinex.Client.Version_2.Login.CredentialManager
 
 		private bool isChecked = false;
 
-		private DontSaveCredentials dontSaveCredentials = DontSaveCredentials.None;
+		private DontSaveCredentials dontSaveCredentials = DontSaveCredentials.Save;
 
 		private SaveLoginDialogMode mode;
 
@@ -66,7 +66,7 @@ namespace Velrinex.Client.Version_2.Login.CredentialManager
 		{
 			// Once a don't-save option is set, the typed text and checkbox are not read, so
 			// InputText and IsChecked keep their previous values.
-			if (this.DontSaveCredentials == DontSaveCredentials.None)
+			if (this.DontSaveCredentials == DontSaveCredentials.Save)
 			{
 				this.InputText = this.textBoxInput.Text.Trim();
 				// A null (indeterminate) checkbox state counts as not checked.

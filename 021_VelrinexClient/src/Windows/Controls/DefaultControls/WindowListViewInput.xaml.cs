@@ -58,6 +58,21 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls
             DialogResult = false;
         }
 
+        /// <summary>
+        /// Shows the window modally; true when the user chose an entry with OK.
+        /// </summary>
+        public bool? DisplayWindow()
+        {
+            return ShowDialog();
+        }
+
+        /// <summary>
+        /// The index of the chosen entry, -1 when cancelled.
+        /// </summary>
+        public int GetIndex()
+        {
+            return SelectedItemIndex;
+        }
 
     }
 
