@@ -42,9 +42,13 @@ namespace Velrinex.Client
             _desktop = desktop;
             _connector = connector;
 
-            DocumentGUID = document.Id;
-            this.ObjectDocument = document.DocumentType;
-            ObjectDocumentGUID = _connector.GetDataTypeGUID(document.DocumentType);
+            DocumentGUID = document.DocumentGUID;
+            ObjectDocumentGUID = document.ObjectGUID;
+            // The document names its type by the object's GUID; the object's name is looked up
+            // from it.
+            string objectDocument = null, captionSingular = null, captionPlural = null, groupName = null, groupCaption = null;
+            _connector.GetDatabaseObjectProperties(ObjectDocumentGUID, ref objectDocument, ref captionSingular, ref captionPlural, ref groupName, ref groupCaption);
+            this.ObjectDocument = objectDocument;
 
             IsOrder = document.IsOrder;
             if (IsOrder)
@@ -68,38 +72,38 @@ namespace Velrinex.Client
                 this.warningIconPath.Fill = Brushes.Red;
             }
 
-            txtDocumentType.Text = _connector.GetDataTypeName(ObjectDocument);
+            txtDocumentType.Text = _connector.GetDatabaseObjectCaptionSingular(ObjectDocument);
             txtDocumentNumber.Text = document.DocumentNumber;
             txtDocumentDate.Text = null;
 
             // Zero means no position, so the label and value stay collapsed.
-            if (document.PositionNumbers != 0)
+            if (document.Position != 0)
             {
                 lblPosition.Visibility = Visibility.Visible;
                 txtPosition.Visibility = Visibility.Visible;
-                txtPosition.Text = document.PositionNumbers.ToString();
+                txtPosition.Text = document.Position.ToString();
             }
 
             var documentTypeTable = new ServerConnectorDataTable(_connector, ObjectDocument);
             var filter = new cFilter();
-            filter.Comparisons.Add(new cFilterComparison("objectdocument", eFieldComparison.Equal, document.Id));
+            filter.Comparisons.Add(new cFilterComparison("objectdocument", eFieldComparison.Equal, document.DocumentGUID));
             // The load is waited for so that the field values below are filled before the
             // constructor goes on.
-            documentTypeTable.Load(filter, null).Wait();
+            documentTypeTable.Open(filter, null).Wait();
 
-            if (documentTypeTable.Data.Rows.Count > 0)
+            if (documentTypeTable.RowCount > 0)
             {
                 // The stored client id is used only when the document carries no number of its
                 // own.
                 if (document.DocumentNumber == null && documentTypeTable.Fields.ContainsKey("100clientid"))
-                    txtDocumentNumber.Text = documentTypeTable.Fields["100clientid"].Value;
+                    txtDocumentNumber.Text = documentTypeTable.Fields["100clientid"].ValueString;
 
                 // A "date" field takes precedence over "documentdate"; with neither, or with no
                 // matching row, the date stays empty.
                 if (documentTypeTable.Fields.ContainsKey("date"))
-                    txtDocumentDate.Text = documentTypeTable.Fields["date"].DateValue.ToShortDateString();
+                    txtDocumentDate.Text = documentTypeTable.Fields["date"].ValueDateTime.ToShortDateString();
                 else if (documentTypeTable.Fields.ContainsKey("documentdate"))
-                    txtDocumentDate.Text = documentTypeTable.Fields["documentdate"].DateValue.ToShortDateString();
+                    txtDocumentDate.Text = documentTypeTable.Fields["documentdate"].ValueDateTime.ToShortDateString();
             }
 
             MouseEnter += OnMouseEnter;
@@ -173,8 +177,8 @@ namespace Velrinex.Client
 
         private async Task LoadData()
         {
-            var desktopObject = new VelrinexObject(ObjectDocument, ObjectDocument, _connector.GetDataTypeName(ObjectDocument), true, Window.GetWindow(this));
-            await _desktop.OpenDesktopObject(desktopObject);
+            var desktopObject = new VelrinexObject(ObjectDocument, ObjectDocument, _connector.GetDatabaseObjectCaptionSingular(ObjectDocument), true, DocumentGUID);
+            await _desktop.ShowDetail(desktopObject);
         }
     }
 }

@@ -34,7 +34,7 @@ public partial class VelrinexSetFieldValues : UserControl, IPluginObject, IPlugi
 
 			// Assumes Desktop has been set; pressing Escape before that dereferences a null
 			// _desktop.
-			this._desktop.RemoveDataControl(this, false, true);
+			this._desktop.RemoveElement(this, false, true);
 		}
 		;
 	}
@@ -51,7 +51,7 @@ public partial class VelrinexSetFieldValues : UserControl, IPluginObject, IPlugi
 		} catch (Exception x) {
 			// Failures here are logged, not rethrown, so the panel still opens with whatever text
 			// it had.
-			x.Log("VelrinexSetFieldValues Start error", true, this);
+			this.Log(x, "VelrinexSetFieldValues Start error", true);
 		}
 	}
 
@@ -97,8 +97,8 @@ public partial class VelrinexSetFieldValues : UserControl, IPluginObject, IPlugi
 			this._desktop = value;
 			// Replaces the empty list from the constructor, so Start must run after Desktop is set
 			// or the prompt reports 0 records.
-			this.ids = this._desktop.GetIdsOfSelectedRecire();
-			this.Init(this._desktop);
+			this.ids = this._desktop.GetSelectedIds();
+			this.Init(this._desktop.Connector);
 		}
 	}
 	
@@ -107,13 +107,13 @@ public partial class VelrinexSetFieldValues : UserControl, IPluginObject, IPlugi
 
 	private void ButtonSetValues_Click(object sender, System.Windows.RoutedEventArgs e) {
 		try {
-			MessageBoxX.Show("AA", MessageBoxButton.OK);
+			MessageBox.Show("AA", string.Empty, MessageBoxButton.OK);
 			// Runs only after the notice call returns; if either call throws, the panel stays open
 			// and the error is logged and shown.
-			this._desktop.RemoveDataControl(this, false, true);
+			this._desktop.RemoveElement(this, false, true);
 		} catch (Exception x) {
-			x.Log("Error in VelrinexSetFieldValues", this);
-			MessageBoxX.Show(string.Format("Error: {0}", x.Message), MessageBoxButton.OK);
+			this.Log(x, "Error in VelrinexSetFieldValues");
+			MessageBox.Show(string.Format("Error: {0}", x.Message), string.Empty, MessageBoxButton.OK);
 		}
 	}
 }

@@ -110,7 +110,7 @@ namespace Velrinex.Client
             case Key.Escape:
 
                // Escape hands the control back to the desktop.
-               this._desktop.OpenUserControl( this, false, true );
+               this._desktop.RemoveElement( this, false, true );
                break;
          }
       }
@@ -148,7 +148,7 @@ namespace Velrinex.Client
       /// </summary>
       private async Task SynchronizeTable(string objectName, cFilter filter, string preText, bool bAll)
       {
-         var caption = Connector.GetCaption(objectName);
+         var caption = Connector.GetDatabaseObjectCaptionPlural(objectName);
 
          ListBoxObjects.Items.Add(string.Format(Properties.Resources.SynchronizationStarted, preText, caption));
          ListBoxObjects.UpdateLayout();
@@ -160,9 +160,9 @@ namespace Velrinex.Client
             // The three conditions are OR-ed: changed after _syncedsince, datefield after it, or
             // changed not set. While _syncedsince is still DateTime.MinValue, every dated row
             // passes.
-            changedFilter.Comparisons.Add(new cFilterComparison("changed", Types.eFieldComparison.GreaterThan, _syncedsince));
-            changedFilter.Comparisons.Add(new cFilterComparison(Types.eFieldConjunction.Or, "datefield", Types.eFieldComparison.GreaterThan, _syncedsince));
-            changedFilter.Comparisons.Add(new cFilterComparison(Types.eFieldConjunction.Or, "changed", Types.eFieldComparison.IsNull, null));
+            changedFilter.Comparisons.Add(new cFilterComparison("changed", Types.eFieldComparison.Greater, _syncedsince));
+            changedFilter.Comparisons.Add(new cFilterComparison(Types.eFieldConjunction.OR, "datefield", Types.eFieldComparison.Greater, _syncedsince));
+            changedFilter.Comparisons.Add(new cFilterComparison(Types.eFieldConjunction.OR, "changed", Types.eFieldComparison.IsEmpty, null));
 
             if (filter == null)
                filter = new cFilter();
@@ -173,12 +173,12 @@ namespace Velrinex.Client
          }
 
          var dataTable = new ServerConnectorDataTable( this._serverConnector, objectName );
-         await dataTable.ReadAsync(filter);
+         await dataTable.Open(filter);
 
          cFields writeFields = new cFields();
          int i = 1;
 
-         var targetFields = await Connector.GetFieldsAsync(objectName);
+         var targetFields = await Connector.GetObjectFields(objectName);
          var fields = new cFields();
          // Only fields that the target also knows are copied; fields that exist only in the source
          // are dropped.
@@ -209,10 +209,10 @@ namespace Velrinex.Client
             var existingFilter = new cFilter();
             // Rows are matched across both sides by ruid alone.
             existingFilter.Comparisons.Add(new cFilterComparison("ruid", Types.eFieldComparison.Equal, row["ruid"]));
-            await existing.ReadAsync(existingFilter);
+            await existing.Open(existingFilter);
 
             bool update = false;
-            if (existing.Count > 0)
+            if (existing.RowCount > 0)
             {
                // A matching row is updated when the table has no datefield, when the source
                // datefield is null, or when both datefields render to the same string.
@@ -234,9 +234,9 @@ namespace Velrinex.Client
             try
             {
                if (update)
-                  await Connector.UpdateAsync(objectName, row["ruid"].ToString(), writeFields, true);
+                  await Connector.EditUpdateRecord(objectName, row["ruid"].ToString(), writeFields, true);
                else
-                  await Connector.InsertAsync(objectName, writeFields, true);
+                  await Connector.InsertRecord(objectName, writeFields, true);
             }
             catch (Exception e)
             {
@@ -254,7 +254,7 @@ namespace Velrinex.Client
 
       private async Task SynchronizeBackTable(string objectName, cFilter filter )
       {
-         var caption = Connector.GetCaption( objectName );
+         var caption = Connector.GetDatabaseObjectCaptionPlural( objectName );
 
          ListBoxObjects.Items.Add( string.Format( Properties.Resources.SynchronizationStarted, string.Empty, caption ) );
          ListBoxObjects.UpdateLayout();
@@ -264,9 +264,9 @@ namespace Velrinex.Client
          _syncedsince = new DateTime( 1900, 5, 1 );
 
          var changedFilter = new cFilter();
-         changedFilter.Comparisons.Add( new cFilterComparison( "changed", Types.eFieldComparison.GreaterThan, _syncedsince ) );
-         changedFilter.Comparisons.Add( new cFilterComparison( Types.eFieldConjunction.Or, "datefield", Types.eFieldComparison.GreaterThan, _syncedsince ) );
-         changedFilter.Comparisons.Add( new cFilterComparison( Types.eFieldConjunction.Or, "changed", Types.eFieldComparison.IsNull, null ) );
+         changedFilter.Comparisons.Add( new cFilterComparison( "changed", Types.eFieldComparison.Greater, _syncedsince ) );
+         changedFilter.Comparisons.Add( new cFilterComparison( Types.eFieldConjunction.OR, "datefield", Types.eFieldComparison.Greater, _syncedsince ) );
+         changedFilter.Comparisons.Add( new cFilterComparison( Types.eFieldConjunction.OR, "changed", Types.eFieldComparison.IsEmpty, null ) );
 
          if ( filter == null )
             filter = new cFilter();
@@ -274,12 +274,12 @@ namespace Velrinex.Client
          filter.Comparisons.Add( new cFilterComparison( changedFilter ) );
 
          var dataTable = new ServerConnectorDataTable( Connector, objectName );
-         await dataTable.ReadAsync( filter );
+         await dataTable.Open( filter );
 
          cFields writeFields = new cFields();
          int i = 1;
 
-         var targetFields = await this._serverConnector.GetFieldsAsync( objectName );
+         var targetFields = await this._serverConnector.GetObjectFields( objectName );
          var fields = new cFields();
          foreach ( var fx in dataTable.Fields.Where( x => targetFields.ContainsKey( x.Key ) ) )
          {
@@ -307,10 +307,10 @@ namespace Velrinex.Client
             var existing = new ServerConnectorDataTable( this._serverConnector, objectName, fieldNames );
             var existingFilter = new cFilter();
             existingFilter.Comparisons.Add( new cFilterComparison( "ruid", Types.eFieldComparison.Equal, row["ruid"] ) );
-            await existing.ReadAsync( existingFilter );
+            await existing.Open( existingFilter );
 
             // A missing target row is only written to debug output; the update is still attempted.
-            if ( existing.Count <= 0 )
+            if ( existing.RowCount <= 0 )
                Debug.WriteLine( Properties.Resources.SynchronizeBackRowMissing );
 
             foreach ( var fx in fields )
@@ -319,7 +319,7 @@ namespace Velrinex.Client
             try
             {
                // Going back, the write is always an update and never an insert.
-               await this._serverConnector.UpdateAsync( objectName, row["ruid"].ToString(), writeFields, true );
+               await this._serverConnector.EditUpdateRecord( objectName, row["ruid"].ToString(), writeFields, true );
             }
             catch ( Exception e )
             {

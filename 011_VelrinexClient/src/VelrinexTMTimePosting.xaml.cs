@@ -172,7 +172,7 @@ namespace Velrinex.Client
             }
             catch (Exception ex)
             {
-                ExceptionHandler.HandleException(ex, Strings.LoadError, true, this, global::Common.Logging.LogLevel.Error, "Loading the employee list failed");
+                this.Log(ex, Properties.Resources.LoadError, true, global::Common.Logging.LogLevel.Error, "Loading the employee list failed");
             }
         }
 
@@ -234,7 +234,7 @@ namespace Velrinex.Client
             // check.
             fields["TimeType"].Value = checkIn ? "TimeGuard" : "TimeGuard-ST";
             
-            await this.Connector.Insert("TimeEfforts", fields);
+            await this.Connector.InsertRecord("TimeEfforts", fields);
 
             // Clearing the selection fires SelectionChanged. SetImage returns early on a null
             // selection, so only the explicit collapse below hides the panel.
@@ -287,7 +287,7 @@ namespace Velrinex.Client
                 this.LogException(ex, "Posting the time failed");
                 // Any error here, including a failed insert, is shown to the user. The selection
                 // and panel are left as they were, so the booking can be retried.
-                MessageBoxHelper.Show(string.Concat(Strings.ServerError, ex.Message), DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                DevExpress.Xpf.Core.DXMessageBox.ShowAsync(string.Concat(Properties.Resources.ServerError, ex.Message), DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 return;
             }
         }
@@ -313,12 +313,12 @@ namespace Velrinex.Client
             var filter = new cFilter();
 
             // Employees are kept only where Inactive equals 100.
-            filter.Comparisons.Add(new cFilterComparison("Inactive", Velrinex.Types.eFieldComparison.Equals, 100));
+            filter.Comparisons.Add(new cFilterComparison("Inactive", Velrinex.Types.eFieldComparison.Equal, 100));
 
             var orderby = new cOrderBy();
-            orderby.Fields.Add(new cOrderByField("LastName", true));
+            orderby.OrderByFields.Add(new cOrderByField("LastName", true));
 
-            await employeeTable.Request(filter, orderby, null);
+            await employeeTable.Open(filter, orderby, null);
 
             var employees = employeeTable.Table;
             // The column is added to the freshly requested table on each refresh. It is never
@@ -332,20 +332,20 @@ namespace Velrinex.Client
                 var timeEffortTable = new ServerConnectorDataTable(this.Connector, "TimeEfforts");
 
                 filter = new cFilter();
-                filter.Comparisons.Add(new cFilterComparison("EmployeeGuid", Velrinex.Types.eFieldComparison.Equals, employee["EmployeeGuid"]));
-                filter.Comparisons.Add(new cFilterComparison("Date", Velrinex.Types.eFieldComparison.SameDay, DateTime.Now));
+                filter.Comparisons.Add(new cFilterComparison("EmployeeGuid", Velrinex.Types.eFieldComparison.Equal, employee["EmployeeGuid"]));
+                filter.Comparisons.Add(new cFilterComparison("Date", Velrinex.Types.eFieldComparison.Between, DateTime.Today, DateTime.Today.AddDays(1).AddTicks(-1)));
 
                 orderby = new cOrderBy();
-                orderby.Fields.Add(new cOrderByField("Date", false));
+                orderby.OrderByFields.Add(new cOrderByField("Date", false));
 
                 timeEffortTable.MaxRecords = 1;
 
-                await timeEffortTable.Request(filter, orderby, null);
+                await timeEffortTable.Open(filter, orderby, null);
 
                 // Only today's latest entry counts, because of the descending Date order and
                 // MaxRecords = 1. An employee whose last booking today is a check-in shows "In". A
                 // check-out, or no entry today, leaves the column empty.
-                if (timeEffortTable.Count > 0 && timeEffortTable.Fields["TimeType"].ToString() == "TimeGuard")
+                if (timeEffortTable.RowCount > 0 && timeEffortTable.Fields["TimeType"].ToString() == "TimeGuard")
                 {
                     employee["CheckedIn"] = "In";
                 }
@@ -353,7 +353,7 @@ namespace Velrinex.Client
 
             // Setting ItemsSource clears the selection. The panel is then collapsed so it never
             // shows a stale employee.
-            this.ListBoxEmployees.ItemsSource = employeeTable.Table;
+            this.ListBoxEmployees.ItemsSource = employeeTable.Table.DefaultView as System.Collections.IEnumerable;
 
             this.GridCheckInOut.Visibility = Visibility.Collapsed;
         }
@@ -370,7 +370,7 @@ namespace Velrinex.Client
             {
                 case Key.Escape:
                     // This requires Desktop to have been set. A null mDesktop throws here.
-                    this.mDesktop.CloseUserControlById(this, false, true);
+                    this.mDesktop.RemoveElement(this, false, true);
                     return;
             }
         }

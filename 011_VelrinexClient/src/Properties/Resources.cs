@@ -44,6 +44,8 @@ namespace Velrinex.Client.Properties
         internal static string NoResult => ResourceManager.GetString("NoResult", Culture);
         internal static string ResultMessage => ResourceManager.GetString("ResultMessage", Culture);
         internal static string ServerFunctionFailed => ResourceManager.GetString("ServerFunctionFailed", Culture);
+        internal static string LoadError => ResourceManager.GetString("LoadError", Culture);
+        internal static string ServerError => ResourceManager.GetString("ServerError", Culture);
         internal static string ServerFunctionSucceeded => ResourceManager.GetString("ServerFunctionSucceeded", Culture);
         internal static string ServerRestarted => ResourceManager.GetString("ServerRestarted", Culture);
         internal static string ShowWorkflowTitle => ResourceManager.GetString("ShowWorkflowTitle", Culture);
