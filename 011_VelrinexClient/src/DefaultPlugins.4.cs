@@ -7,16 +7,13 @@ using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Common;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.DataLayer.Data;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.IO;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.ServerInterface;
-using Velrinex.Client.Windows.TelephonyIntegration;
 
 using Newtonsoft.Json;
-using Velrinex.Types.MetaData;
 using ICSharpCode.SharpZipLib.Zip;
 
 using Velrinex.Database;

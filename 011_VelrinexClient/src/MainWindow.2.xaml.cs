@@ -8,14 +8,12 @@ using Velrinex.Client.Windows.Controls;
 using Velrinex.Forms;
 using Unity;
 using Unity.Injection;
-using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Lua;
 
 namespace Velrinex.Client;
 

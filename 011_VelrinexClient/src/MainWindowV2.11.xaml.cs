@@ -9,8 +9,6 @@ using System.ComponentModel;
 using System.Windows.Controls;
 using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Common.Login;
-using Velrinex.Client.Windows.Lua;
-using Velrinex.Client.Common.Utils.Json;
 using Velrinex.Client.Common.Localization;
 using System.Windows;
 

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shell;
-using DevExpress.Xpf.Docking.VisualElements;
 using Velrinex.Client.Windows.Controls.Desktop;
 
 namespace Velrinex.Client;

@@ -1,4 +1,3 @@
-using Velrinex.Client.Common.Localization.StringValues;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Controls.VelrinexCalendarV2;

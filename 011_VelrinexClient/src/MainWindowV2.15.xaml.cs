@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Docking;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Controls.ChangeClientSettings;

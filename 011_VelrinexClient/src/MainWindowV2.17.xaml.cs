@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using System.Windows;
-using DevExpress.Xpf.Docking;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
 

@@ -9,23 +9,17 @@ using xmlui.dialogs;
 using com.dev.controls;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Windows.Controls;
-using Velrinex.Client.Windows.Util;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.ServerConnector.Exceptions;
-using DevExpress.Xpf.Docking.Base;
 using System.Diagnostics;
-using Velrinex.Client.Windows.Controls.ListControl;
-using DevExpress.Xpf.Docking;
 using Common.Logging;
 using Velrinex.Client.Windows.Controls.Desktop;
 using System.Windows.Threading;
 using Velrinex.Client.Common.Localization;
 using System.Windows.Interop;
 using Velrinex.Client.Common.Utils;
-using DevExpress.Data.Mvvm.Native;
 using System.Timers;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Common.Types;
 using VelrinexDesktop = Velrinex.Client.Windows.Controls.VelrinexDesktop;
 
 namespace Velrinex.Client

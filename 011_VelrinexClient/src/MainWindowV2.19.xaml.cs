@@ -2,8 +2,6 @@ using System.Threading.Tasks;
 
 using System.Windows;
 
-using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Docking.Platform;
 
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Windows.Controls;

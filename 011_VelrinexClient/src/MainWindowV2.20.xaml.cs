@@ -2,15 +2,11 @@ using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows;
-using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Docking.Base;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.ServerConnector.Exceptions;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.IO;
-using Velrinex.Types.Server;
-using Velrinex.Types.Server.Plugins;
 
 namespace Velrinex.Client;
 

@@ -3,26 +3,15 @@ using System.Buffers;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
-using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Docking.Base;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.IO.Exceptions;
 using Velrinex.Client.Common.Json;
-using Velrinex.Client.Common.Json.Commands;
 using Velrinex.Client.Common.Localization;
-using Velrinex.Client.Common.Updater;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.EditorInterface;
-using Velrinex.Client.Windows.Controls.Popups;
-using Velrinex.Client.Windows.Controls.Popups.PressF8;
 using Velrinex.Client.Windows.DataLayer;
-using Velrinex.Client.Windows.Git.GitStatus;
 using Velrinex.Client.Windows.Logging;
 using Velrinex.Client.Windows.ServerInterface;
 using Velrinex.Types;
-using Velrinex.Types.Constants;
-using Velrinex.Types.Logging;
 
 namespace Velrinex.Client;
 

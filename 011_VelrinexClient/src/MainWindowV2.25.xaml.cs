@@ -1,44 +1,12 @@
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Docking;
-using Velrinex.Client.Common.Celebrate;
-using Velrinex.Client.Common.Cloud.Enums;
-using Velrinex.Client.Common.ConfigurationDatabase;
-using Velrinex.Client.Common.ConfigurationDatabase.Models;
-using Velrinex.Client.Common.Git.Resources.Versioning;
-using Velrinex.Client.Common.Git.Versioning;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.ServerConnector.Exceptions;
-using Velrinex.Client.Common.ServerTools;
-using Velrinex.Client.Common.TelephonyIntegration;
 using Velrinex.Client.Exceptions;
-using Velrinex.Client.Interfaces;
-using Velrinex.Client.Managers;
-using Velrinex.Client.Managers.Localization;
-using Velrinex.Client.Resources.Dialogs;
-using Velrinex.Client.Tables;
-using Velrinex.Client.Views;
-using Velrinex.Client.Views.Localization.Documents;
-using Velrinex.Client.Views.Orders;
-using Velrinex.Client.Views.Orders.Calendar;
-using Velrinex.Client.Views.Orders.Table;
-using Velrinex.Client.Views.Versioning;
-using Velrinex.Client.Views.Wiki;
-using Velrinex.Client.Views.Worksheets;
-using Velrinex.Client.Widgets;
-using Velrinex.Client.Wikis;
 using Velrinex.Client.Windows.Basics.Texts;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.ServerStatus;
-using Velrinex.Client.Windows.Helpers.Commands;
 using Velrinex.Client.Windows.Logging;
-using Velrinex.Client.Windows.TelephonyIntegration;
-using Velrinex.Database.Enums;
-using Velrinex.Database.Models;
-using Velrinex.Database.Models.Extensions;
-using Velrinex.Types.Structs;
-using Velrinex.Types.Values;
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -134,7 +102,7 @@ namespace Velrinex.Client
 			}
 			catch (Exception t)
 			{
-				ExceptionLogger.Log(this, t, LocalizationMain.ExceptionPositionInControl + @": MainWindowV2(168)");
+				this.LogException(t, LocalizationMain.ExceptionPositionInControl + @": MainWindowV2(168)");
 			}
 		}
 

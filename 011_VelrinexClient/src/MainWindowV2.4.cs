@@ -17,13 +17,7 @@ using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Client.Version_2;
-using Velrinex.Client.Version_2.DataConnector.Sync;
-using Velrinex.Client.Version_2.Ext;
-using Velrinex.Client.Version_2.TabLayout;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Resources;
-using Velrinex.Types.Protocol;
-using Velrinex.Types.Protocol.Packages;
 
 namespace Velrinex.Client;
 

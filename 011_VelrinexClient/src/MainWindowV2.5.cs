@@ -1,5 +1,4 @@
 using Common.Logging;
-using DevExpress.Xpf.Docking;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
@@ -13,12 +12,7 @@ using Velrinex.Client.Properties;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Login;
-using Velrinex.Client.Windows.Controls.Printing;
-using Velrinex.Client.Windows.DataLayer.ServerClasses;
-using Velrinex.Client.Windows.DataLayer.ServerClasses.Server.FileInfos;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Indexing;
 
 namespace Velrinex.Client
 {

@@ -8,10 +8,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 
-using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Docking.Platform;
 
-using Velrinex.Client.Windows.Common.Helpers;
 using Velrinex.Client.Windows.Controls.Desktop;
 
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Windows;
-using DevExpress.Xpf.Docking;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;

@@ -7,8 +7,6 @@ using Velrinex.Types;
 using Common.Logging;
 using System.Windows.Controls;
 using Velrinex.Client.Windows.Controls;
-using DevExpress.Xpf.Docking;
-using Velrinex.Client.Basics;
 using Logger = Velrinex.Client.Windows.Logging.Logger;
 using System.ComponentModel;
 

@@ -1,25 +1,15 @@
 namespace Velrinex.Client;
 
-using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.LayoutControl;
 using Microsoft.Win32;
 using Velrinex.Client.Common;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Containers;
 using Velrinex.Client.Windows.Controls;
-using Velrinex.Client.Windows.Controls.Behaviors;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Interfaces;
-using Velrinex.Client.Windows.Database;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Indexing;
-using Velrinex.Client.Windows.Lua;
 using Velrinex.Client.Windows.ServerInterface;
 using Velrinex.Database;
-using Velrinex.Enum;
-using Velrinex.Interfaces;
 using Velrinex.Types;
 using System;
 using System.Collections.Generic;

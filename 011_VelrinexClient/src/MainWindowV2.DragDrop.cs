@@ -1,7 +1,5 @@
 using System;
 using System.Windows;
-using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Docking.Base;
 
 namespace Velrinex.Client
 {

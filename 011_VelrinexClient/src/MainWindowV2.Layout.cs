@@ -2,10 +2,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Docking.Base;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.UserNotification;
 using VelrinexDesktop = Velrinex.Client.Windows.Controls.VelrinexDesktop;
 
 namespace Velrinex.Client

@@ -1,11 +1,7 @@
 using Microsoft.Win32;
-using Velrinex.Client.Common.Constants;
-using Velrinex.Client.Common.DataLayer.DataClasses;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.JsonClasses;
 using Velrinex.Client.Common.Login;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Logic.Authentication;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Windows.ServerInterface;
 using System;
@@ -100,12 +96,12 @@ namespace Velrinex.Client
                 LoginInfo lastLogin = LoginSettings.LastLogin;
                 // A last login counts only if at least one of host, port or user name was stored;
                 // an all-empty record is ignored.
-                if ((!string.IsNullOrEmpty(lastLogin.Host))
+                if ((!string.IsNullOrEmpty(lastLogin.ServerAddress))
                     || (lastLogin.Port != 0)
                     || (!string.IsNullOrEmpty(lastLogin.Username)))
                 {
                     selectedLogin = lastLogin;
-                    mainWindow.ComboBoxServer.Text = lastLogin.Host;
+                    mainWindow.ComboBoxServer.Text = lastLogin.ServerAddress;
                 }
             }
 
@@ -123,7 +119,7 @@ namespace Velrinex.Client
             if (selectedLogin != null)
             {
                 LoginData loginData = new LoginData();
-                loginData.Server = selectedLogin.Host;
+                loginData.Server = selectedLogin.ServerAddress;
                 int selectedPort = selectedLogin.Port;
                 loginData.Port = selectedPort.ToString();
                 loginData.Username = selectedLogin.Username;

@@ -4,7 +4,6 @@ using Velrinex.Client.Version_2.Login;
 using Velrinex.Client.Windows;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.DataLayer;
-using Velrinex.Client.Windows.Windows;
 using System;
 using System.Diagnostics;
 using System.Linq;
@@ -16,7 +15,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Velrinex.Client.Windows.Controls;
 using System.Threading;
-using Velrinex.Client.Common.Data;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Logging;
 
@@ -85,7 +83,7 @@ namespace Velrinex.Client
             bool isSimpleUser = SimpleUserPattern.Match(username).Success;
             bool isPlainUser = !isDomainUser && !isSimpleUser;
 
-            string authMode = (mainWindow.ComboBoxAuthentication.SelectedItem as AuthModeWrapper).Name;
+            string authMode = (mainWindow.ComboBoxAuthentication.SelectedItem as AuthModeWrapper).Key;
 
             if (authMode == AuthModeWrapper.AuthModeAdWindows)
                 return true;
@@ -116,7 +114,7 @@ namespace Velrinex.Client
             try
             {
                 ValidateAuthMode();
-                await login(loginInfo.Server, loginInfo.Port, new AuthInfo(TextBoxUsername.Text, (mainWindow.ComboBoxAuthentication.SelectedItem as AuthModeWrapper).Name, TextBoxPassword.Password));
+                await login(loginInfo.ServerAddress, loginInfo.Port, new AuthInfo(TextBoxUsername.Text, (mainWindow.ComboBoxAuthentication.SelectedItem as AuthModeWrapper).Key, TextBoxPassword.Password));
             }
             catch (Exception xe)
             {
@@ -141,7 +139,7 @@ namespace Velrinex.Client
             if (loginInfo == null)
                 return;
 
-            await login(loginInfo.Server, loginInfo.Port, new AuthInfo(TextBoxUsername.Text, (mainWindow.ComboBoxAuthentication.SelectedItem as AuthModeWrapper).Name, password));
+            await login(loginInfo.ServerAddress, loginInfo.Port, new AuthInfo(TextBoxUsername.Text, (mainWindow.ComboBoxAuthentication.SelectedItem as AuthModeWrapper).Key, password));
         }
 
         public async Task LoginWithWindowsUser()
@@ -150,7 +148,7 @@ namespace Velrinex.Client
             if (loginInfo == null)
                 return;
 
-            await login(loginInfo.Server, loginInfo.Port, new AuthInfo("", AuthModeWrapper.AuthModeAdWindows, ""));
+            await login(loginInfo.ServerAddress, loginInfo.Port, new AuthInfo("", AuthModeWrapper.AuthModeAdWindows, ""));
         }
 
         private async Task LoginWithGuidAsync(string server, int port, AuthInfo authInfo, System.Nullable<Guid> clientGuid)
@@ -158,7 +156,7 @@ namespace Velrinex.Client
             errorMessage = "";
 
             VelrinexRemoteUser old_finder;
-            if ((old_finder = VelrinexRemoteUsers.Users.FirstOrDefault(c => c.VelrinexServer.Connection != null && c.VelrinexServer.Connection.IPAddress == server && c.VelrinexServer.MainPort == port && (c.VelrinexServer.Connection as VelrinexTcpClientConnection).IsConnected && c.Username == authInfo.Username)) != null)
+            if ((old_finder = VelrinexRemoteUsers.Users.FirstOrDefault(c => c.VelrinexServer.Connection != null && c.VelrinexServer.Connection.IPAddress == server && c.VelrinexServer.MainPort == port && (c.VelrinexServer.Connection as VelrinexTcpClientConnection).IsConnected && c.Username == authInfo.UserName)) != null)
             {
                 if (!old_finder.VelrinexServer.CheckIsAlive())
                 {
@@ -204,7 +202,7 @@ namespace Velrinex.Client
 
             if (success)
             {
-                InternalSettingsHandler.Instance.Settings.Username = authInfo.Username;
+                InternalSettingsHandler.Instance.Settings.Username = authInfo.UserName;
                 InternalSettingsHandler.Instance.Settings.Password = authInfo.Password;
                 InternalSettingsHandler.Instance.Settings.AuthMode = authInfo.AuthMode;
                 InternalSettingsHandler.Instance.Server.ResetOfflineAccessUsers();
@@ -229,7 +227,7 @@ namespace Velrinex.Client
                 }
                 catch (Exception xe)
                 {
-                    ExceptionLogger.Log(this, xe, "");
+                    this.LogException(xe, "");
                     Debug.WriteLine(xe.ToString());
                 }
                 return;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Login;
 using Velrinex.Client.Common.ServerConnector;

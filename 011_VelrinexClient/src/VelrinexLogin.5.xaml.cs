@@ -1,11 +1,5 @@
 using Common.Logging;
-using Velrinex.Client.Basics;
-using Velrinex.Client.Common.Attributes;
 using Velrinex.Client.Common.Login;
-using Velrinex.Client.DataLayer.DataObjects;
-using Velrinex.Client.DataLayer.Deserializer;
-using Velrinex.Client.Helpers;
-using Velrinex.Client.ServerCommunicator;
 using System;
 using System.Threading.Tasks;
 using System.Windows;

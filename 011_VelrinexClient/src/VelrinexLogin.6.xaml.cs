@@ -18,7 +18,7 @@ namespace Velrinex.Client
 
 		private async Task ConnectWithWindowsAuthentication()
 		{
-			string server = this.selectedLoginInfo?.Server ?? this.mainWindow.ComboBoxServer.Text;
+			string server = this.selectedLoginInfo?.ServerAddress ?? this.mainWindow.ComboBoxServer.Text;
 			// Int32.Parse throws if the port box is empty or not numeric. This happens before the
 			// try block, so the error is not shown in TextBlockError.
 			var port = Int32.Parse(this.mainWindow.TextBoxPort.Text);

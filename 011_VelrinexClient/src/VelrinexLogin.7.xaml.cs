@@ -7,7 +7,6 @@ using Velrinex.Client;
 using Velrinex.Client.Exceptions;
 using Velrinex.Client.Common.Login;
 using Velrinex.Client.Common.Utils.Types;
-using Velrinex.Client.Windows.Basics.Types;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Types;
 using Velrinex.Client.Version_2.Login;
@@ -30,7 +29,7 @@ namespace Velrinex.Client
             // Only password logins are remembered, and the password itself is not passed to
             // SaveLastLogin.
             if (authInfo.AuthMode == AuthMode.UserNameAndPassword)
-                LoginSettings.SaveLastLogin(server, port.ToString(), language.ToString(), authInfo.Username);
+                LoginSettings.SaveLastLogin(server, port.ToString(), language.ToString(), authInfo.UserName);
 
             // The error text from the login is kept even if server validation below succeeds.
             this.errorMessage = await this.mainWindow.DoLogin(server, port, language, authInfo, clientGuid);
@@ -75,7 +74,7 @@ namespace Velrinex.Client
                     string username = this.TextBoxUsername.Text.Trim();
                     System.Security.SecureString password = this.TextBoxPassword.SecurePassword;
 
-                    string server = this.selectedLoginInfo?.Server ?? this.mainWindow.ComboBoxServer.Text;
+                    string server = this.selectedLoginInfo?.ServerAddress ?? this.mainWindow.ComboBoxServer.Text;
 
                     // Convert.ToInt32 throws on non-numeric port text and returns 0 for a null
                     // string; this happens before any login call.
@@ -83,16 +82,16 @@ namespace Velrinex.Client
 
                     if (li != null)     // fill in from login automatism
                     {
-                        server = li.Server;
+                        server = li.ServerAddress;
                         port = li.Port;
-                        username = li.Login;
+                        username = li.Username;
                         password = li.Password;
                     }
 
                     Velrinex.Client.Version_2.Login.AuthInfo authInfo = new Velrinex.Client.Version_2.Login.AuthInfo();
 
                     authInfo.AuthMode = AuthMode.UserNameAndPassword;
-                    authInfo.Username = username;
+                    authInfo.UserName = username;
                     authInfo.Password = password;
 
                     // The port and server from a saved login override the form values; the form's

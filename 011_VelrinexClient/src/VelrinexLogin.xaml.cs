@@ -5,14 +5,9 @@ using Velrinex.Client.Common.Login.Desktop;
 using Velrinex.Client.Common.Parsing;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
-using Velrinex.Client.Controls.Dashboard.HtmlEditor;
-using Velrinex.Client.Version_1;
-using Velrinex.Client.Version_1.DataLayerHelpers;
 using Velrinex.Client.Version_2.Login;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
-using Velrinex.Client.Windows.TelephonyIntegration.Base;
-using Velrinex.Types.Base.Dtos;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Text.RegularExpressions;
@@ -91,7 +86,7 @@ namespace Velrinex.Client
             }.LightColor;
         }
 
-        public AuthMode AuthMode => (this.mainWindow.ComboBoxAuthentication.SelectedItem as AuthModeWrapper).Type;
+        public AuthMode AuthMode => (this.mainWindow.ComboBoxAuthentication.SelectedItem as AuthModeWrapper).AuthMode;
 
         public LoginInfo SelectedLogin
         {
@@ -122,14 +117,14 @@ namespace Velrinex.Client
                     this.TextBoxPassword.Password = password;
                 }
 
-                if (value.Server != null)
+                if (value.ServerAddress != null)
                 {
-                    this.mainWindow.SelectedServer = value.Server;
+                    this.mainWindow.SelectedServer = value.ServerAddress;
                 }
 
-                if (value.AuthMode != null)
+                if (value.AuthenticationType != null)
                 {
-                    this.mainWindow.SelectedAuthMode = value.AuthMode;
+                    this.mainWindow.SelectedAuthMode = value.AuthenticationType;
                 }
                 else
                 {

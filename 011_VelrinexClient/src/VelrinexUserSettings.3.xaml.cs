@@ -1,9 +1,7 @@
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.Interfaces;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Windows.ControlsV2.MessageBox;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Helpers;
 using System;
@@ -11,8 +9,6 @@ using System.Collections.Specialized;
 using System.Linq;
 using Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;
 using Velrinex.Client.Common.Models;
-using Velrinex.Client.Common.ServerClasses.SettingDlls;
-using Velrinex.Types.ServerCommunicator;
 
 namespace Velrinex.Client
 {

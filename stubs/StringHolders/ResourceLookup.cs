@@ -20,4 +20,7 @@ public static class ResourceLookup
     public static string GetString(int id) => Key2(id);
 
     public static string GetString(int id, Func<int, string> key) => key(id);
+
+    public static readonly object Slot05 = null;
+    public static dynamic Invoke(params object[] args) => null;
 }

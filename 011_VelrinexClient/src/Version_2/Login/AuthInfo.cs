@@ -12,6 +12,29 @@ namespace Velrinex.Client.Version_2.Login
         private string _username;
         private SecureString _password;
 
+        public AuthInfo()
+        {
+        }
+
+        /// <summary>
+        /// Built from the login form: the key of the chosen sign-in method (see AuthModeWrapper)
+        /// and the typed password. Windows AD sign-in takes the Windows account; every other
+        /// method signs in with the user name and password.
+        /// </summary>
+        public AuthInfo(string userName, string authModeKey, string password)
+        {
+            _username = userName;
+            _authMode = authModeKey == AuthModeWrapper.AuthModeAdWindows
+                ? AuthMode.WindowsAuthentication
+                : AuthMode.UserNameAndPassword;
+            _password = new SecureString();
+            foreach (char c in password ?? string.Empty)
+            {
+                _password.AppendChar(c);
+            }
+            _password.MakeReadOnly();
+        }
+
         public AuthMode AuthMode
         {
             get { return _authMode; }

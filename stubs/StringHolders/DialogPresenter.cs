@@ -1,0 +1,10 @@
+// Stand-in for a hidden call holder (see StringHolders.csproj): the calls it hides are unknown, so
+// each does nothing and returns null (an awaited one a finished task).
+
+public static class DialogPresenter
+{
+    public static readonly object ErrorEntry = null;
+    public static readonly object InfoEntry = null;
+
+    public static dynamic Invoke(params object[] args) => null;
+}

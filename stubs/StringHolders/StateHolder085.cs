@@ -1,0 +1,13 @@
+// Stand-in for a hidden call holder (see StringHolders.csproj): the calls it hides are unknown, so
+// each does nothing and returns null (an awaited one a finished task).
+
+public static class StateHolder085
+{
+    public static readonly object Slot07 = null;
+    public static readonly object Slot12 = null;
+    public static readonly object Slot14 = null;
+    public static readonly object Slot15 = null;
+    public static readonly object Slot16 = null;
+
+    public static dynamic Invoke(params object[] args) => null;
+}
