@@ -152,13 +152,30 @@ public partial class MainWindowV2 : Window, IMainWindowV2
             break;
           case Key.F11:
             e.Handled = true;
-            IsFullScreen = !IsFullScreen;
+            FullscreenMode = !FullscreenMode;
             break;
         }
     }
 
     #endregion
     
+    /// <summary>
+    /// The window's maximized state as a flag, as the saved layout keeps it.
+    /// </summary>
+    private bool IsMaximized
+    {
+        get => WindowState == WindowState.Maximized;
+        set => WindowState = value ? WindowState.Maximized : WindowState.Normal;
+    }
+
+    /// <summary>
+    /// Closes the wait dialog when one was opened; before the first login there is none.
+    /// </summary>
+    private void CloseLoadingAnimation()
+    {
+        waitDialog?.Close();
+    }
+
     private void InitializeLoginView()
     {
         // The window stays disabled until the login view enables it.

@@ -84,7 +84,7 @@ namespace Velrinex.Client
 
         private VelrinexDashboard dashboard;
 
-        private WaitIndicatorDialogBox.WaitDialogBox waitDialog;
+        private Velrinex.Client.Windows.Controls.WaitIndicatorDialogBox.WaitDialogBox waitDialog;
 
         private DesktopMenu desktopMenu;
 
@@ -147,7 +147,7 @@ namespace Velrinex.Client
             // The cast assumes the thrown object is an Exception; a non-Exception object would
             // make this cast throw inside the handler.
             Exception ex = (Exception)e.ExceptionObject;
-            Velrinex.Client.Logging.Logging.Error("#V2_MAIN#", ex.ToString());
+            Velrinex.Client.Common.Logging.Log.Error(typeof(MainWindowV2), ex.ToString(), null, "#V2_MAIN#");
         }
 
         private void ApplyPasswordStyles()
@@ -309,7 +309,7 @@ namespace Velrinex.Client
 
         private async Task NavigateToUriAsync(string uri)
         {
-            Velrinex.Client.Logging.Logging.Debug("#Main", $"ChangingWindow uri:{uri ?? "null"}");
+            Velrinex.Client.Common.Logging.Log.Debug(this, $"ChangingWindow uri:{uri ?? "null"}", null, "#Main");
 
             if (uri != null)
             {

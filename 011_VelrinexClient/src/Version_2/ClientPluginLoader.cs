@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Xml.Linq;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Windows.Logging;
@@ -48,7 +49,7 @@ namespace Velrinex.Client.Version_2
 
         public async Task LoadPlugins()
         {
-            Logger.Debug(this, "Starte das Laden der Plugins", null, nameof(LoadPlugins));
+            Log.Debug(this, "Starte das Laden der Plugins", null, nameof(LoadPlugins));
 
             // Speicherort der Plugins vom Server abfragen
             this.uri = await ServerConnector.GetSharedBlobUri(this.sharedFileName);
@@ -72,12 +73,12 @@ namespace Velrinex.Client.Version_2
             await LoadFiles(cache.PluginFiles);
             System.Windows.Forms.Application.DoEvents();
 
-            Logger.Debug(this, "Laden der Plugins abgeschlossen", null, nameof(LoadPlugins));
+            Log.Debug(this, "Laden der Plugins abgeschlossen", null, nameof(LoadPlugins));
         }
 
         public void UnloadPlugins()
         {
-            Logger.Debug(this, $"Entlade vorhandene Plugins", null, nameof(UnloadPlugins));
+            Log.Debug(this, $"Entlade vorhandene Plugins", null, nameof(UnloadPlugins));
 
             foreach (PluginLoadContext plugin in plContextList)
             {
@@ -92,14 +93,14 @@ namespace Velrinex.Client.Version_2
                 }
                 catch (Exception e)
                 {
-                    Logger.Error(this, $"Entladen der Kontexte fehlgeschlagen. AssemblyPath: {_assemblyPath}", e, nameof(UnloadPlugins));
+                    Log.Error(this, $"Entladen der Kontexte fehlgeschlagen. AssemblyPath: {_assemblyPath}", e, nameof(UnloadPlugins));
                 }
             }
 
             plContextList.Clear();
             filesList.Clear();
 
-            Logger.Debug(this, $"Entladen der vorhandenen Plugins erfolgt", null, nameof(UnloadPlugins));
+            Log.Debug(this, $"Entladen der vorhandenen Plugins erfolgt", null, nameof(UnloadPlugins));
         } // end UnloadPlugins
 
         public static int ParseCompatibilityXml(string xmlString, string dllFileName, string clientVersion)
@@ -126,7 +127,7 @@ namespace Velrinex.Client.Version_2
 
                             if (ele.Attribute("ClientVersion").Value == clientVersion)
                             {
-                                Logger.Intern(typeof(ClientPluginLoader), $"Plugin Dll {dllFileName} in Version {lowestVersion} ist kompatibel zur Clientversion {clientVersion}", null, nameof(ParseCompatibilityXml));
+                                Log.Trace(typeof(ClientPluginLoader), $"Plugin Dll {dllFileName} in Version {lowestVersion} ist kompatibel zur Clientversion {clientVersion}", null, nameof(ParseCompatibilityXml));
                                 return lowestVersion;
                             }
                         }
@@ -135,10 +136,10 @@ namespace Velrinex.Client.Version_2
             }
             catch (Exception ex)
             {
-                Logger.Error(typeof(ClientPluginLoader), "Fehler im Versionsnummernvergleich der Plugin Dll (" + dllFileName + ")", ex, nameof(ParseCompatibilityXml));
+                Log.Error(typeof(ClientPluginLoader), "Fehler im Versionsnummernvergleich der Plugin Dll (" + dllFileName + ")", ex, nameof(ParseCompatibilityXml));
             }
 
-            Logger.Intern(typeof(ClientPluginLoader), "Plugin Dll " + dllFileName + ": keine Kompatibilitaetsinformation zur Clientversion " + clientVersion, null, nameof(ParseCompatibilityXml));
+            Log.Trace(typeof(ClientPluginLoader), "Plugin Dll " + dllFileName + ": keine Kompatibilitaetsinformation zur Clientversion " + clientVersion, null, nameof(ParseCompatibilityXml));
             return 0;
         }
 
@@ -146,12 +147,12 @@ namespace Velrinex.Client.Version_2
         {
             if (!UseLocalPlugins)
             {
-                Logger.Debug(this, "Lade die Plugin-Dateien vom Server herunter", null, nameof(LoadFiles));
+                Log.Debug(this, "Lade die Plugin-Dateien vom Server herunter", null, nameof(LoadFiles));
                 await DownloadFiles(files);
             }
             else
             {
-                Logger.Debug(this, "Verwende die lokal vorhandenen Plugin-Dateien", null, nameof(LoadFiles));
+                Log.Debug(this, "Verwende die lokal vorhandenen Plugin-Dateien", null, nameof(LoadFiles));
             }
 
             await LoadPlugins(files);
@@ -181,7 +182,7 @@ namespace Velrinex.Client.Version_2
                     if (!hashFileExists)
                     {
                         file.DownloadRequired = true;
-                        Logger.Debug(this, "Plugin-Datei " + file.FileName + " ist lokal nicht vorhanden, Download erforderlich", null, nameof(DownloadFiles));
+                        Log.Debug(this, "Plugin-Datei " + file.FileName + " ist lokal nicht vorhanden, Download erforderlich", null, nameof(DownloadFiles));
                         continue;
                     }
 
@@ -192,16 +193,16 @@ namespace Velrinex.Client.Version_2
                     if (localVersion != file.Version)
                     {
                         file.DownloadRequired = true;
-                        Logger.Debug(this, $"Plugin-Datei {file.FileName}: abweichende Version, Download erforderlich. Lokal: {localVersion}/{localHash}, Server: {file.Version}/{file.HashValue}", null, nameof(DownloadFiles));
+                        Log.Debug(this, $"Plugin-Datei {file.FileName}: abweichende Version, Download erforderlich. Lokal: {localVersion}/{localHash}, Server: {file.Version}/{file.HashValue}", null, nameof(DownloadFiles));
                     }
                     else if (localHash != file.HashValue && file.HashValue != null && hasForceLevel && forceLevel >= 1)
                     {
                         file.DownloadRequired = true;
-                        Logger.Debug(this, $"Plugin-Datei {file.FileName}: Aktualisierung erzwungen. Lokal: {localVersion}/{localHash}, Server: {file.Version}/{file.HashValue}", null, nameof(DownloadFiles));
+                        Log.Debug(this, $"Plugin-Datei {file.FileName}: Aktualisierung erzwungen. Lokal: {localVersion}/{localHash}, Server: {file.Version}/{file.HashValue}", null, nameof(DownloadFiles));
                     }
                     else
                     {
-                        Logger.Debug(this, $"Plugin-Datei {file.FileName} aktuell: {localVersion}/{localHash}, Server: {file.Version}/{file.HashValue}", null, nameof(DownloadFiles));
+                        Log.Debug(this, $"Plugin-Datei {file.FileName} aktuell: {localVersion}/{localHash}, Server: {file.Version}/{file.HashValue}", null, nameof(DownloadFiles));
                     }
                 }
 
@@ -230,7 +231,7 @@ namespace Velrinex.Client.Version_2
 
                         if (Path.GetExtension(fileName).ToLower() == ".dll")
                         {
-                            Logger.Debug(this, "Lade Plugin-Dll " + fileName, null, nameof(LoadPlugins));
+                            Log.Debug(this, "Lade Plugin-Dll " + fileName, null, nameof(LoadPlugins));
 
                             // Lade die Datei in den Kontext.
                             PluginLoadContext plugin = new PluginLoadContext(file.ProjectPath, fileName, Path.GetTempPath(), GetPluginPath());
@@ -270,7 +271,7 @@ namespace Velrinex.Client.Version_2
                     // Falls eine ReflectionTypeLoadException auftritt, extra behandeln und die Exception herauspuhlen.
                     catch (ReflectionTypeLoadException ex)
                     {
-                        Logger.Error(this, "Fehler beim Laden der Typen des Plugins (" + file.ProjectPath + ")", ex, nameof(LoadPlugins));
+                        Log.Error(this, "Fehler beim Laden der Typen des Plugins (" + file.ProjectPath + ")", ex, nameof(LoadPlugins));
 
                         if (loadedAssembly != null)
                         {
@@ -404,7 +405,7 @@ namespace Velrinex.Client.Version_2
                 }
                 catch (Exception ex)
                 {
-                    Logger.Error(this, "Fehler beim Download der Plugin-Dateien", ex, nameof(DownloadMultipleFromBlob));
+                    Log.Error(this, "Fehler beim Download der Plugin-Dateien", ex, nameof(DownloadMultipleFromBlob));
                 } // try catch
 
                 return files;
@@ -461,7 +462,7 @@ namespace Velrinex.Client.Version_2
 
         private void DownloadPluginCompatibilityFromLocalFile(DownloadFile dlFile, string compatibilityFileName)
         {
-            Logger.Debug(this, "Lese die Kompatibilitätsinformation zu " + dlFile.FileName + " aus " + compatibilityFileName, null, nameof(DownloadPluginCompatibilityFromLocalFile));
+            Log.Debug(this, "Lese die Kompatibilitätsinformation zu " + dlFile.FileName + " aus " + compatibilityFileName, null, nameof(DownloadPluginCompatibilityFromLocalFile));
 
             string compatibilityXml = File.ReadAllText(compatibilityFileName);
             string clientVersion = GetClientVersion();
@@ -493,7 +494,7 @@ namespace Velrinex.Client.Version_2
             }
             catch (Exception e)
             {
-                Logger.Error(this, $"Fehler beim Download der Dll {dlFile.ProjectPath} von {accessUri}", e, nameof(DownloadDLLFromServer));
+                Log.Error(this, $"Fehler beim Download der Dll {dlFile.ProjectPath} von {accessUri}", e, nameof(DownloadDLLFromServer));
             }
         }
 
@@ -517,7 +518,7 @@ namespace Velrinex.Client.Version_2
                         continue;
                     }
 
-                    Logger.Debug(this, $"Entpacke {zipEntry.Name} aus dem Archiv {zipFileName} ...", null, nameof(DownloadZipFile));
+                    Log.Debug(this, $"Entpacke {zipEntry.Name} aus dem Archiv {zipFileName} ...", null, nameof(DownloadZipFile));
 
                     byte[] _bytes = new byte[4096];
                     var _s = file.GetInputStream(zipEntry);
@@ -526,7 +527,7 @@ namespace Velrinex.Client.Version_2
                     if (!dlPluginFilePath.StartsWith(pluginDirectoryPrefix, StringComparison.OrdinalIgnoreCase)
                         || dlPluginFilePath.Length == pluginDirectoryPrefix.Length)
                     {
-                        Logger.Warn(this, "Warning: Eintrag " + zipEntry.Name + " im Archiv " + zipFileName + " liegt außerhalb des Plugin-Verzeichnisses und wird übersprungen.", null, nameof(DownloadZipFile));
+                        Log.Warn(this, "Warning: Eintrag " + zipEntry.Name + " im Archiv " + zipFileName + " liegt außerhalb des Plugin-Verzeichnisses und wird übersprungen.", null, nameof(DownloadZipFile));
                         continue;
                     }
 
@@ -538,7 +539,7 @@ namespace Velrinex.Client.Version_2
                         }
                         catch (UnauthorizedAccessException ex)
                         {
-                            Logger.Warn(this, "Warning: Kein Zugriff auf " + zipEntry.Name + " oder Pfad ist nicht korrekt! Error: " + ex.Message, null, nameof(DownloadZipFile));
+                            Log.Warn(this, "Warning: Kein Zugriff auf " + zipEntry.Name + " oder Pfad ist nicht korrekt! Error: " + ex.Message, null, nameof(DownloadZipFile));
                             continue;
                         }
                     }
@@ -548,7 +549,7 @@ namespace Velrinex.Client.Version_2
                         ICSharpCode.SharpZipLib.Core.StreamUtils.Copy(_s, fileStream, _bytes);
                     }
 
-                    Logger.Debug(this, $"Entpacke {zipEntry.Name} aus dem Archiv {zipFileName} - fertig", null, nameof(DownloadZipFile));
+                    Log.Debug(this, $"Entpacke {zipEntry.Name} aus dem Archiv {zipFileName} - fertig", null, nameof(DownloadZipFile));
                 }
             }
             finally
@@ -576,7 +577,7 @@ namespace Velrinex.Client.Version_2
             }
             catch (Exception e)
             {
-                Logger.Error(typeof(ClientPluginLoader), $"Fehler beim Download der Versionsinformation des Plugins {dlFile.ProjectPath} von {versionUri}", e, nameof(DownloadVersionFromServer));
+                Log.Error(typeof(ClientPluginLoader), $"Fehler beim Download der Versionsinformation des Plugins {dlFile.ProjectPath} von {versionUri}", e, nameof(DownloadVersionFromServer));
             }
         }
 
@@ -600,11 +601,11 @@ namespace Velrinex.Client.Version_2
 
                 if (webException?.Response is HttpWebResponse response && response.StatusCode == HttpStatusCode.NotFound)
                 {
-                    Logger.Warn(this, _err, null, nameof(DownloadPluginCompatibilityFromServer));
+                    Log.Warn(this, _err, null, nameof(DownloadPluginCompatibilityFromServer));
                 }
                 else
                 {
-                    Logger.Error(this, _err, null, nameof(DownloadPluginCompatibilityFromServer));
+                    Log.Error(this, _err, null, nameof(DownloadPluginCompatibilityFromServer));
                 }
             }
         }
