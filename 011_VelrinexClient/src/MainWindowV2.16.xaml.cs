@@ -28,9 +28,9 @@ namespace Velrinex.Client
             // Re-authenticates the current session token for the chosen client; user info,
             // subscriptions, caches and the desktop are then reloaded in that order, after the
             // request finishes.
-            await this.ServerConnector.Request("", this.ServerConnector.Session.Token, fields);
-            await this.ServerConnector.GetActiveUserInfo(true);
-            this.ServerConnector.RefreshSubscriptions();
+            await this.Connector.Request("", this.Connector.Session.Token, fields);
+            await this.Connector.GetActiveUserInfo(true);
+            this.Connector.RefreshSubscriptions();
             App.ClearCaches();
             desktop.Reload();
         }

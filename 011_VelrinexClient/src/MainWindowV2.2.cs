@@ -129,17 +129,17 @@ namespace Velrinex.Client
 
         private void ApplyDontSaveMode(SaveLoginDialog saveLogin, LoginInfo credentialInfo)
         {
-            if (saveLogin.CredentialsToDelte == DontSaveCredentials.TurnOffPasswordManager)
+            if (saveLogin.DontSaveCredentials == DontSaveCredentials.TurnOffPasswordManager)
             {
                 LoginInfoHandler.SetIfPasswordManagerShouldSaveLogins(false);
             }
 
-            if (saveLogin.CredentialsToDelte == DontSaveCredentials.DontSave)
+            if (saveLogin.DontSaveCredentials == DontSaveCredentials.DontSave)
             {
                 LoginInfoHandler.AddCredentialsWithUsername(credentialInfo.Username!, credentialInfo.ConnectionName!);
             }
 
-            if (saveLogin.CredentialsToDelte == DontSaveCredentials.DontSaveForUser)
+            if (saveLogin.DontSaveCredentials == DontSaveCredentials.DontSaveForUser)
             {
                 // An empty connection name records the user's choice for every connection.
                 LoginInfoHandler.AddCredentialsWithUsername(credentialInfo.Username!, string.Empty);
@@ -147,7 +147,7 @@ namespace Velrinex.Client
 
             // None means the dialog was dismissed without a don't-save choice, so nothing changed
             // and no state update is needed.
-            if (saveLogin.CredentialsToDelte == DontSaveCredentials.Save)
+            if (saveLogin.DontSaveCredentials == DontSaveCredentials.Save)
             {
                 return;
             }

@@ -28,7 +28,7 @@ namespace Velrinex.Client
 		public async void DoLogOff(bool force = true)
 		{
 			this.LogInfo("Abmelden gestartet", null, "mwv2.do.log.10341");
-			IServerConnector connector = this.ServerConnector;
+			IServerConnector connector = this.Connector;
 			// The user name is read before the connector is disposed, because the local cache is
 			// cleared with it at the end.
 			string userName = connector == null ? null : connector.UserName;
@@ -83,8 +83,8 @@ namespace Velrinex.Client
 					activeDesktop.CloseConnections();
 				}
 				// The server is told about the sign-out before the connector is disposed.
-				await this.ServerConnector.LogOffAsync();
-				IServerConnector serverConnector = this.ServerConnector;
+				await this.Connector.LogOffAsync();
+				IServerConnector serverConnector = this.Connector;
 				if (serverConnector != null)
 				{
 					serverConnector.Dispose();

@@ -181,7 +181,7 @@ namespace Velrinex.Client
 
         private void DisconnectServer()
         {
-            IServerConnector manager = this.ServerConnector;
+            IServerConnector manager = this.Connector;
             if (manager != null) manager.DisposeWithoutNotification();
 
             WindowClosing();

@@ -84,7 +84,7 @@ namespace Velrinex.Client
 
             ServerConnector connector = new ServerConnector();
             connector.Url = Client_Constants.PROTOCOL + StringResources.GetString(5040) + serverAddress;
-            mainWindow.ServerConnector = connector;
+            mainWindow.Connector = connector;
             mainWindow.ServerConnectorWithLogin.SetSspiSessionBuilder(new SspiSessionBuilder());
 
             LoginInfo selectedLogin = null;
@@ -162,10 +162,10 @@ namespace Velrinex.Client
             }
 
             // The selection is applied before the handler is attached, so setting it here does not
-            // raise ComboBoxServer_SelectionChangedAsync.
+            // raise ComboBoxServer_SelectionChanged.
             SelectedLogin = selectedLogin;
             mainWindow.ComboBoxServer.ItemsSource = ServerList;
-            mainWindow.ComboBoxServer.SelectionChanged += ComboBoxServer_SelectionChangedAsync;
+            mainWindow.ComboBoxServer.SelectionChanged += ComboBoxServer_SelectionChanged;
             mainWindow.ServerConnectorWithLogin.Initialize();
 
             if (pendingUsername.Length > 0)

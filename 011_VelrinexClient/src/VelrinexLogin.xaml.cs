@@ -161,7 +161,7 @@ namespace Velrinex.Client
         #region Eventhandlers
         private void OnServerComboBoxLoaded(object sender, System.Windows.RoutedEventArgs e)
         {
-            this.mainWindow.ComboBoxServer.SelectionChanged += new SelectionChangedEventHandler(ComboBoxServer_SelectionChangedAsync);
+            this.mainWindow.ComboBoxServer.SelectionChanged += new SelectionChangedEventHandler(ComboBoxServer_SelectionChanged);
         }
         #endregion
         #endregion
