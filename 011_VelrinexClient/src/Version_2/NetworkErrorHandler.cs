@@ -45,11 +45,11 @@ namespace Velrinex.Client.Version_2
             var result = CustomMessageBox.Show(FormAccessor.GetText("ErrorOccured"), DialogButtons.OkCancel,
                 new OutputMessage(socketException), MessageBoxImage.Error, FormAccessor.GetText("Retry"),
                 FormAccessor.GetText("Cancel"), null, null, null, true);
-            // Only the Retry button (OK) asks the manager to retry; closing the dialog any other
-            // way cancels.
+            // Only the Retry button (OK) asks the manager to recover; closing the dialog any other
+            // way cancels, which the manager takes as a logout.
             if (result == MessageBoxResult.OK)
-                return NetworkErrorManager.ClientResponse.Retry;
-            return NetworkErrorManager.ClientResponse.Cancel;
+                return NetworkErrorManager.ClientResponse.Recover;
+            return NetworkErrorManager.ClientResponse.Logout;
         }
 
         public NetworkErrorManager.ClientResponse ShowDialogConnectionCorrupted(Exception socketException)
@@ -58,8 +58,8 @@ namespace Velrinex.Client.Version_2
                 new OutputMessage(socketException), MessageBoxImage.Error, FormAccessor.GetText("Cancel"),
                 null, null, null, null, true);
             // A corrupted connection is never retried: the user can only acknowledge it, and
-            // Cancel is always returned.
-            return NetworkErrorManager.ClientResponse.Cancel;
+            // the manager is always told to log out.
+            return NetworkErrorManager.ClientResponse.Logout;
         }
 
         public async Task<bool> Reconnect()
