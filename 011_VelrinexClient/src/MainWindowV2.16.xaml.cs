@@ -2,29 +2,17 @@ using System;
 using System.Windows;
 using Velrinex.Types;
 using System.Threading.Tasks;
-using DevExpress.Xpf.Docking;
 using Velrinex.Client.Common.Git;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Git;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
-using DevExpress.Xpf.WindowsUI.Base;
 using Velrinex.Client.Windows.Helpers;
-using DevExpress.Data.Helpers;
 using System.ComponentModel;
-using DevExpress.Xpf.Docking.Base;
 using System.Collections.ObjectModel;
-using DevExpress.Xpf.Utils.Helpers;
-using DevExpress.Xpf.Layout.Core;
 using System.Runtime.CompilerServices;
-using Velrinex.Client.Common.Localization.Resources;
-using Velrinex.Client.Common.ServerConnector.AllCasesDecoder.Base;
-using Velrinex.Client.Windows.Helpers.Xpf;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.TypedIndexing.Base;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Windows.ServerCommunicator.Base;
-using Velrinex.Client.Common.Json.Base;
 using Newtonsoft.Json;
 using Velrinex.Database;
 using Velrinex.Client.Windows.Logging;
@@ -40,9 +28,9 @@ namespace Velrinex.Client
             // Re-authenticates the current session token for the chosen client; user info,
             // subscriptions, caches and the desktop are then reloaded in that order, after the
             // request finishes.
-            await this.ServerConnector.Request("", this.ServerConnector.Session.Token, fields);
-            await this.ServerConnector.GetActiveUserInfo(true);
-            this.ServerConnector.RefreshSubscriptions();
+            await this.Connector.Request("", this.Connector.Session.Token, fields);
+            await this.Connector.GetActiveUserInfo(true);
+            this.Connector.RefreshSubscriptions();
             App.ClearCaches();
             desktop.Reload();
         }

@@ -1,5 +1,4 @@
 using Common.Logging;
-using DevExpress.Xpf.Docking;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
@@ -13,12 +12,7 @@ using Velrinex.Client.Properties;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.Login;
-using Velrinex.Client.Windows.Controls.Printing;
-using Velrinex.Client.Windows.DataLayer.ServerClasses;
-using Velrinex.Client.Windows.DataLayer.ServerClasses.Server.FileInfos;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Indexing;
 
 namespace Velrinex.Client
 {
@@ -34,7 +28,7 @@ namespace Velrinex.Client
 		public async void DoLogOff(bool force = true)
 		{
 			this.LogInfo("Abmelden gestartet", null, "mwv2.do.log.10341");
-			IServerConnector connector = this.ServerConnector;
+			IServerConnector connector = this.Connector;
 			// The user name is read before the connector is disposed, because the local cache is
 			// cleared with it at the end.
 			string userName = connector == null ? null : connector.UserName;
@@ -89,8 +83,8 @@ namespace Velrinex.Client
 					activeDesktop.CloseConnections();
 				}
 				// The server is told about the sign-out before the connector is disposed.
-				await this.ServerConnector.LogOffAsync();
-				IServerConnector serverConnector = this.ServerConnector;
+				await this.Connector.LogOffAsync();
+				IServerConnector serverConnector = this.Connector;
 				if (serverConnector != null)
 				{
 					serverConnector.Dispose();

@@ -15,25 +15,13 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Xml.Serialization;
-using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Docking.Base;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayer.Git;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.ServerClasses.Users;
-using Velrinex.Client.Common.DataLayer.ServerClasses.XPO.Persistent.SystemClasses;
-using Velrinex.Client.Common.DataLayer.Storage.Types.Generic;
-using Velrinex.Client.Common.DataLayer.Storage.Types.Local;
-using Velrinex.Client.Common.DataLayer.Storage.Types.Local.IO;
-using Velrinex.Client.Common.Extensions;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
-using Velrinex.Client.Windows.Controls.ManagedWindow;
-using Velrinex.Client.Windows.Controls.Profiles;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.ServerInterface;
-using Velrinex.Types.Extensions;
 using MediaColor = System.Windows.Media.Color;
 using WinForms = System.Windows.Forms;
 
@@ -193,7 +181,7 @@ namespace Velrinex.Client
 
         private void DisconnectServer()
         {
-            IServerConnector manager = this.ServerConnector;
+            IServerConnector manager = this.Connector;
             if (manager != null) manager.DisposeWithoutNotification();
 
             WindowClosing();

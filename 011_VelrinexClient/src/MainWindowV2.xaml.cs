@@ -1,29 +1,10 @@
 using DevExpress.Xpf.Bars;
-using DevExpress.Xpf.Docking;
-using Velrinex.Client.Common.Client.Addons.Logging.Interfaces;
-using Velrinex.Client.Common.DataLayer.Interfaces;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Login.Desktop;
-using Velrinex.Client.Models;
-using Velrinex.Client.Server;
 using Velrinex.Client.Version_2;
-using Velrinex.Client.Version_2.Controls;
-using Velrinex.Client.Version_2.HelperClasses;
 using Velrinex.Client.Windows.Controls;
-using Velrinex.Client.Windows.DataLayer.Interfaces;
-using Velrinex.Client.Windows.DiskIO;
-using Velrinex.Client.Windows.Indexing.ClientIndex;
-using Velrinex.Client.Windows.Indexing.Options;
 using Velrinex.Client.Windows.IO;
-using Velrinex.Client.Windows.Logging.ViewModels;
-using Velrinex.Client.Windows.MessageCenter.ViewModels;
-using Velrinex.Client.Windows.Version_2.Desktop.Controls;
-using Velrinex.Client.Windows.Version_2.Desktop.Controls.CustomerDetails;
-using Velrinex.Client.Windows.Version_2.Desktop.Controls.Graphs.ViewModels;
-using Velrinex.Client.Windows.Version_2.DesktopUI;
-using Velrinex.Client.Windows.Version_2.TelephonyIntegration.ViewModels;
 using Velrinex.Database;
-using Velrinex.Types.Version_2.Indexing.Demands;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -103,7 +84,7 @@ namespace Velrinex.Client
 
         private VelrinexDashboard dashboard;
 
-        private WaitIndicatorDialogBox.WaitDialogBox waitDialog;
+        private Velrinex.Client.Windows.Controls.WaitIndicatorDialogBox.WaitDialogBox waitDialog;
 
         private DesktopMenu desktopMenu;
 
@@ -166,7 +147,7 @@ namespace Velrinex.Client
             // The cast assumes the thrown object is an Exception; a non-Exception object would
             // make this cast throw inside the handler.
             Exception ex = (Exception)e.ExceptionObject;
-            Velrinex.Client.Logging.Logging.Error("#V2_MAIN#", ex.ToString());
+            Velrinex.Client.Common.Logging.Log.Error(typeof(MainWindowV2), ex.ToString(), null, "#V2_MAIN#");
         }
 
         private void ApplyPasswordStyles()
@@ -328,7 +309,7 @@ namespace Velrinex.Client
 
         private async Task NavigateToUriAsync(string uri)
         {
-            Velrinex.Client.Logging.Logging.Debug("#Main", $"ChangingWindow uri:{uri ?? "null"}");
+            Velrinex.Client.Common.Logging.Log.Debug(this, $"ChangingWindow uri:{uri ?? "null"}", null, "#Main");
 
             if (uri != null)
             {
