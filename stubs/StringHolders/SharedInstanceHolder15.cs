@@ -6,4 +6,5 @@ public static class SharedInstanceHolder15
 
     public static dynamic Invoke(params object[] args) => null;
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static dynamic Show(params object[] args) => null;
 }

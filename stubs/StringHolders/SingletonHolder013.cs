@@ -5,4 +5,6 @@ public static class SingletonHolder013
     public static readonly object Slot019 = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Slot008 = null;
+    public static dynamic Invoke(params object[] args) => null;
 }

@@ -59,7 +59,7 @@ namespace DataLoading
                 ServerConnectorDataTable table = new ServerConnectorDataTable(Resources, mainWindow.TableName);
 
                 cFilter filter = new cFilter();
-                filter.Comparisons.Add(new cFilterComparison(SingletonHolder635.GetString(17076), eFieldComparison.IsEqual, mainWindow.GetSelectedId(null)));
+                filter.Comparisons.Add(new cFilterComparison(SingletonHolder635.GetString(17076), eFieldComparison.Equal, mainWindow.GetSelectedId(null)));
 
                 await table.Load(filter, null);
 
@@ -75,7 +75,7 @@ namespace DataLoading
                 ServerConnectorDataTable resultTable = new ServerConnectorDataTable(Resources, SingletonHolder635.GetString(168554), fieldNames);
 
                 filter = new cFilter();
-                filter.Comparisons.Add(new cFilterComparison(SingletonHolder635.GetString(17076), eFieldComparison.IsEqual, table.Fields[SingletonHolder635.GetString(76888)].Value));
+                filter.Comparisons.Add(new cFilterComparison(SingletonHolder635.GetString(17076), eFieldComparison.Equal, table.Fields[SingletonHolder635.GetString(76888)].Value));
 
                 await resultTable.Load(filter, null);
 

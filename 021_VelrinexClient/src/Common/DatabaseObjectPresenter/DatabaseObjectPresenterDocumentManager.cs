@@ -132,7 +132,7 @@ public class DatabaseObjectPresenterDocumentManager
         {
             // Runs on every path, including the early return and failures, so anyone awaiting
             // AlreadyCheckedOutDocumentsLoadedDfd is never left waiting.
-            AlreadyCheckedOutDocumentsLoadedDfd.SetResultLogged(this, LogLevel.Warn, null, loaded, "Load already checked out documents");
+            AlreadyCheckedOutDocumentsLoadedDfd.TrySetDfd(this, LogLevel.Warn, null, loaded, "Load already checked out documents");
         }
     }
 

@@ -16,6 +16,7 @@ using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models;
@@ -84,7 +85,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter
     /// </summary>
     protected virtual void OnDatabaseObjectSet()
     {
-      DatabaseObjectSetDfd.SetResult(this, rsLogging: true);
+      DatabaseObjectSetDfd.TrySetDfd(this);
     }
 
     ServerConnectorDataTable _dataTable;
@@ -138,13 +139,13 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter
       // TrySetResult lets Design change many times. The setter returns before the work menu
       // refresh below has finished.
       DesignSetDfd.TrySetResult(null);
-      await WorkMenuOwn.Refresh(false);
+      await WorkMenuOwn.Reset(false);
     }
 
     /// <summary>
     /// Every presenter shares the same connector instance.
     /// </summary>
-    public IServerConnector Connector => UnderlyingMainServerConnector.Instance;
+    public IServerConnector Connector => Client.Common.ServerConnector.ServerConnector.CurrentConnector;
 
     DatabaseObjectPresenterLuaExtensionContainer _luaExtensionContainer;
 
@@ -226,7 +227,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter
       var del = delayOverride < 0 ? SearchTextChangedDelay : delayOverride;
 
       // The search runs only when the delay helper yields true.
-      if (await SearchTextChangedDelayHelper.Do(del))
+      if (await SearchTextChangedDelayHelper.Delay(del))
       {
         // The progress indicator is shown and exceptions are not suppressed.
         await ExecuteWithProgressIndicator(async () =>
@@ -291,7 +292,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter
     /// <param name="forceRefresh"></param>
     public async Task Refresh(bool forceRefresh)
     {
-      await LuaExtensionContainer.ProcedureProgressWithoutSave(forceRefresh);
+      await LuaExtensionContainer.Refresh(forceRefresh);
     }
 
     /// <summary>

@@ -24,29 +24,29 @@ namespace Velrinex.Client.Common.Helpers
         /// </summary>
         public static IEnumerable<DashboardVariableModel> GetFilterTextControlTypedVariables(this cFilter filter)
         {
-            foreach (cFilterComparison filterComparison in filter.cFilterComparisons)
+            foreach (cFilterComparison filterComparison in filter.Comparisons)
             {
-                if (filterComparison.esValue is DashboardVariableModel)
+                if (filterComparison.ComparisonValue is DashboardVariableModel)
                 {
                     // A variable whose value is null has no control type and is skipped; a value
                     // of any other type makes the cast throw.
-                    if (((ControlTypeWrapper)((DashboardVariableModel)filterComparison.esValue).GetValue())?.Type == ControlType.FilterText)
+                    if (((ControlTypeWrapper)((DashboardVariableModel)filterComparison.ComparisonValue).GetValue())?.Type == ControlType.FilterText)
                     {
-                        yield return (DashboardVariableModel)filterComparison.esValue;
+                        yield return (DashboardVariableModel)filterComparison.ComparisonValue;
                     }
                 }
 
-                if (filterComparison.tValue is DashboardVariableModel)
+                if (filterComparison.ComparisonValue2 is DashboardVariableModel)
                 {
-                    if (((ControlTypeWrapper)((DashboardVariableModel)filterComparison.tValue).GetValue())?.Type == ControlType.FilterText)
+                    if (((ControlTypeWrapper)((DashboardVariableModel)filterComparison.ComparisonValue2).GetValue())?.Type == ControlType.FilterText)
                     {
-                        yield return (DashboardVariableModel)filterComparison.tValue;
+                        yield return (DashboardVariableModel)filterComparison.ComparisonValue2;
                     }
                 }
 
-                if (filterComparison.cFilter != null)
+                if (filterComparison.Filter != null)
                 {
-                    foreach (var av in filterComparison.cFilter.GetFilterTextControlTypedVariables())
+                    foreach (var av in filterComparison.Filter.GetFilterTextControlTypedVariables())
                     {
                         yield return av;
                     }
@@ -63,23 +63,23 @@ namespace Velrinex.Client.Common.Helpers
                 return;
             }
 
-            foreach (cFilterComparison filterComparison in filter.cFilterComparisons)
+            foreach (cFilterComparison filterComparison in filter.Comparisons)
             {
-                if (filterComparison.esValue is DashboardVariableModel)
+                if (filterComparison.ComparisonValue is DashboardVariableModel)
                 {
                     // The placeholder is swapped for the variable with the same key, or null when
                     // none matches; more than one match makes SingleOrDefault throw.
-                    filterComparison.SetValue(allVariables.SingleOrDefault(av => av.VariableKey == ((DashboardVariableModel)filterComparison.esValue).VariableKey));
+                    filterComparison.ComparisonValue = allVariables.SingleOrDefault(av => av.VariableKey == ((DashboardVariableModel)filterComparison.ComparisonValue).VariableKey);
                 }
 
-                if (filterComparison.tValue is DashboardVariableModel)
+                if (filterComparison.ComparisonValue2 is DashboardVariableModel)
                 {
-                    filterComparison.SetCompareValue(allVariables.SingleOrDefault(av => av.VariableKey == ((DashboardVariableModel)filterComparison.tValue).VariableKey));
+                    filterComparison.ComparisonValue2 = allVariables.SingleOrDefault(av => av.VariableKey == ((DashboardVariableModel)filterComparison.ComparisonValue2).VariableKey);
                 }
 
-                if (filterComparison.cFilter != null)
+                if (filterComparison.Filter != null)
                 {
-                    filterComparison.cFilter.ChangeDashboardVariableModels(allVariables);
+                    filterComparison.Filter.ChangeDashboardVariableModels(allVariables);
                 }
             }
         }
@@ -89,22 +89,22 @@ namespace Velrinex.Client.Common.Helpers
             // Each nested filter is cleaned before its parent comparison is judged, so a
             // comparison whose nested filter empties out here can then be dropped by the
             // empty-value check below.
-            filter.cFilterComparisons.RemoveAll(c =>
+            filter.Comparisons.RemoveAll(c =>
             {
-                if (c.cFilter != null)
+                if (c.Filter != null)
                 {
-                    c.cFilter.Cleanup(customConditions);
+                    c.Filter.Cleanup(customConditions);
                 }
-                if (c.esValue is DashboardVariableModel)
+                if (c.ComparisonValue is DashboardVariableModel)
                 {
-                    if (((DashboardVariableModel)c.esValue).ControlType == null)
+                    if (((DashboardVariableModel)c.ComparisonValue).ControlType == null)
                     {
                         return true;
                     }
                 }
-                if (c.tValue is DashboardVariableModel)
+                if (c.ComparisonValue2 is DashboardVariableModel)
                 {
-                    if (((DashboardVariableModel)c.tValue).ControlType == null)
+                    if (((DashboardVariableModel)c.ComparisonValue2).ControlType == null)
                     {
                         return true;
                     }
@@ -112,13 +112,13 @@ namespace Velrinex.Client.Common.Helpers
                 // A comparison with no value and no remaining nested conditions is dropped unless
                 // it carries a conjunction or is an IsNull or IsNotNull test, which needs no
                 // value.
-                if (string.IsNullOrEmpty(c.esValue?.ToString()))
+                if (string.IsNullOrEmpty(c.ComparisonValue?.ToString()))
                 {
-                    if (c.cFilter == null || c.cFilter.cFilterComparisons.Count == 0)
+                    if (c.Filter == null || c.Filter.Comparisons.Count == 0)
                     {
-                        if (c.eConjunction == eFieldConjunction.None
-                            && c.eComparison != eFieldComparison.IsNull
-                            && c.eComparison != eFieldComparison.IsNotNull)
+                        if (c.Conjunction == eFieldConjunction.NONE
+                            && c.Comparison != eFieldComparison.IsEmpty
+                            && c.Comparison != eFieldComparison.IsNotEmpty)
                         {
                             return true;
                         }

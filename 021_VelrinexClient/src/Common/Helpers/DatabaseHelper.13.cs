@@ -46,11 +46,11 @@ namespace Velrinex.Client.Common.Helpers
 
                 ServerConnectorDataTable dataTable = new ServerConnectorDataTable(connector, "cuc_Formulare", fieldNames);
                 cFilter filter = new cFilter();
-                filter.FilterList.Add(new cFilterComparison("DatabaseObjectField", eFieldComparison.VALUE_Equal, connector.GetDatabaseObjectId(selectedDatabaseObjectName)));
+                filter.Comparisons.Add(new cFilterComparison("DatabaseObjectField", eFieldComparison.Equal, connector.GetDatabaseObjectId(selectedDatabaseObjectName)));
                 // The form type decides which layout generation is read, so the same description
                 // can resolve to different rows depending on useFormularV2.
-                filter.FilterList.Add(new cFilterComparison(eFieldConjunction.VALUE_None, "Typ", eFieldComparison.VALUE_Equal, useFormularV2 ? "Hauptformular" : "CompFMFrmNetz"));
-                filter.FilterList.Add(new cFilterComparison(eFieldConjunction.VALUE_None, "Beschreibung", eFieldComparison.VALUE_Equal, selectedListDesignName));
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, "Typ", eFieldComparison.Equal, useFormularV2 ? "Hauptformular" : "CompFMFrmNetz"));
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, "Beschreibung", eFieldComparison.Equal, selectedListDesignName));
                 await dataTable.LoadAsync(filter, null);
                 // Only exactly one matching row yields a model; zero rows or several rows with the
                 // same description both give null, and that null is cached too.

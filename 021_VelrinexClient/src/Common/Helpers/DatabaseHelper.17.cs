@@ -26,8 +26,8 @@ public abstract partial class DatabaseHelper
     {
         // Only list comparisons make the wrapper multi-select; every other comparison is
         // single-value.
-        var multiSelect = comparison.Comparison is eFieldComparison.ListContains
-            or eFieldComparison.ListNotContains;
+        var multiSelect = comparison.Comparison is eFieldComparison.In
+            or eFieldComparison.NotIn;
 
         DashboardVariableWithValueModel? valueModel = null;
         var variableList = variables == null

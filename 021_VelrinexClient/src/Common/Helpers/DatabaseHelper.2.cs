@@ -46,14 +46,14 @@ namespace Velrinex.Client.Common.Helpers
 
             var filter = new cFilter
             {
-                filterComparisons =
+                Comparisons =
                 {
                     new cFilterComparison(nameof(SettingObjectModel.DatabaseObject),
-                        Types.eFieldComparison.equals, VelrinexServerConnector.GetDatabaseObject(connector, selectedDatabaseObjectName)),
-                    new cFilterComparison(Types.eFieldConjunction.and, nameof(SettingObjectModel.IsTemplate),
-                        Types.eFieldComparison.equals, "0"),
-                    new cFilterComparison(Types.eFieldConjunction.and, nameof(SettingObjectModel.ListDesignGuid),
-                        Types.eFieldComparison.equals, selectedListDesignGuid),
+                        Types.eFieldComparison.Equal, VelrinexServerConnector.GetDatabaseObject(connector, selectedDatabaseObjectName)),
+                    new cFilterComparison(Types.eFieldConjunction.AND, nameof(SettingObjectModel.IsTemplate),
+                        Types.eFieldComparison.Equal, "0"),
+                    new cFilterComparison(Types.eFieldConjunction.AND, nameof(SettingObjectModel.ListDesignGuid),
+                        Types.eFieldComparison.Equal, selectedListDesignGuid),
                 }
             };
 
@@ -97,16 +97,16 @@ namespace Velrinex.Client.Common.Helpers
 
             var filter = new cFilter()
             {
-                filterComparisons =
+                Comparisons =
                 {
                     new cFilterComparison(nameof(SettingObjectModel.DatabaseObject),
-                        Types.eFieldComparison.equals, VelrinexServerConnector.GetDatabaseObject(connector, selectedDatabaseObjectName)),
-                    new cFilterComparison(Types.eFieldConjunction.and, nameof(SettingObjectModel.IsTemplate),
-                        Types.eFieldComparison.equals, "0"),
-                    new cFilterComparison(Types.eFieldConjunction.and, nameof(Variables.SettingApiTypeNameObject),
-                        Types.eFieldComparison.equals, Variables.SettingFormularBuilderType),
-                    new cFilterComparison(Types.eFieldConjunction.and, nameof(SettingObjectModel.ListDesignGuid),
-                        Types.eFieldComparison.equals, selectedListDesignName),
+                        Types.eFieldComparison.Equal, VelrinexServerConnector.GetDatabaseObject(connector, selectedDatabaseObjectName)),
+                    new cFilterComparison(Types.eFieldConjunction.AND, nameof(SettingObjectModel.IsTemplate),
+                        Types.eFieldComparison.Equal, "0"),
+                    new cFilterComparison(Types.eFieldConjunction.AND, nameof(Variables.SettingApiTypeNameObject),
+                        Types.eFieldComparison.Equal, Variables.SettingFormularBuilderType),
+                    new cFilterComparison(Types.eFieldConjunction.AND, nameof(SettingObjectModel.ListDesignGuid),
+                        Types.eFieldComparison.Equal, selectedListDesignName),
                 }
             };
 
@@ -143,16 +143,16 @@ namespace Velrinex.Client.Common.Helpers
         {
             var result = new List<string>();
             // A null filter or one with no comparisons yields an empty sequence, never null.
-            if (filter == null || filter.filterComparisons.Count == 0)
+            if (filter == null || filter.Comparisons.Count == 0)
                 return result;
-            foreach (var filterComparison in filter.filterComparisons)
+            foreach (var filterComparison in filter.Comparisons)
             {
                 // Nested filter groups are walked recursively, so fields at any depth are
                 // collected.
                 if (filterComparison.filter != null)
                     result.AddRange(GetFieldNamesFromFilter(filterComparison.filter));
                 else if (!string.IsNullOrEmpty(filterComparison.fieldName) &&
-                         filterComparison.comparison != Types.eFieldComparison.between)
+                         filterComparison.comparison != Types.eFieldComparison.Between)
                     result.Add(filterComparison.fieldName);
             }
 
@@ -171,14 +171,14 @@ namespace Velrinex.Client.Common.Helpers
         {
             var filters = new cFilter()
             {
-                filterComparisons =
+                Comparisons =
                 {
                     new cFilterComparison(nameof(SettingObjectModel.DatabaseObject),
-                        Types.eFieldComparison.equals, VelrinexServerConnector.GetDatabaseObject(connector, selectedDatabaseObjectName)),
-                    new cFilterComparison(Types.eFieldConjunction.and, nameof(SettingObjectModel.IsTemplate),
-                        Types.eFieldComparison.equals, "0"),
-                    new cFilterComparison(Types.eFieldConjunction.and, nameof(SettingObjectModel.ListDesignGuid),
-                        Types.eFieldComparison.equals, filterName),
+                        Types.eFieldComparison.Equal, VelrinexServerConnector.GetDatabaseObject(connector, selectedDatabaseObjectName)),
+                    new cFilterComparison(Types.eFieldConjunction.AND, nameof(SettingObjectModel.IsTemplate),
+                        Types.eFieldComparison.Equal, "0"),
+                    new cFilterComparison(Types.eFieldConjunction.AND, nameof(SettingObjectModel.ListDesignGuid),
+                        Types.eFieldComparison.Equal, filterName),
                 }
             };
 
@@ -203,16 +203,16 @@ namespace Velrinex.Client.Common.Helpers
         {
             var filters = new cFilter()
             {
-                filterComparisons =
+                Comparisons =
                 {
                     new cFilterComparison(nameof(SettingObjectModel.DatabaseObject),
-                        Types.eFieldComparison.equals, VelrinexServerConnector.GetDatabaseObject(connector, selectedDatabaseObjectName)),
-                    new cFilterComparison(Types.eFieldConjunction.and, nameof(SettingObjectModel.IsTemplate),
-                        Types.eFieldComparison.equals, "0"),
-                    new cFilterComparison(Types.eFieldConjunction.and, nameof(SettingObjectModel.SettingApiType),
-                        Types.eFieldComparison.equals, "Filter"),
-                    new cFilterComparison(Types.eFieldConjunction.and, nameof(SettingObjectModel.ListDesignGuid),
-                        Types.eFieldComparison.equals, filterName),
+                        Types.eFieldComparison.Equal, VelrinexServerConnector.GetDatabaseObject(connector, selectedDatabaseObjectName)),
+                    new cFilterComparison(Types.eFieldConjunction.AND, nameof(SettingObjectModel.IsTemplate),
+                        Types.eFieldComparison.Equal, "0"),
+                    new cFilterComparison(Types.eFieldConjunction.AND, nameof(SettingObjectModel.SettingApiType),
+                        Types.eFieldComparison.Equal, "Filter"),
+                    new cFilterComparison(Types.eFieldConjunction.AND, nameof(SettingObjectModel.ListDesignGuid),
+                        Types.eFieldComparison.Equal, filterName),
                 }
             };
 

@@ -47,9 +47,9 @@ namespace Velrinex.Client.Common.Helpers
                 return new FinalFilterWithVariablesModel { Filter = filters, UsedVariables = usedVariables };
             }
 
-            foreach (cFilterComparison comparison in filter.Filters)
+            foreach (cFilterComparison comparison in filter.Comparisons)
             {
-                DashboardVariableModel? variable = comparison.Value as DashboardVariableModel;
+                DashboardVariableModel? variable = comparison.ComparisonValue as DashboardVariableModel;
                 if (variable?.Filter != null)
                 {
                     // SingleOrDefault throws if two definitions share an InternalName, so internal
@@ -65,12 +65,12 @@ namespace Velrinex.Client.Common.Helpers
                     }
                 }
 
-                if (comparison.Subfilter != null)
+                if (comparison.Filter != null)
                 {
-                    FinalFilterWithVariablesModel subfilterResult = await CreateFinalFilterFromSubfilter(comparison.Subfilter, allVariablesList, variablesWithValueList, connector);
+                    FinalFilterWithVariablesModel subfilterResult = await CreateFinalFilterFromSubfilter(comparison.Filter, allVariablesList, variablesWithValueList, connector);
                     // A nested subfilter takes precedence over a variable value on the same
                     // condition and is wrapped as a single comparison on the same column.
-                    filters.Filters.Add(new VariableCFilterComparison(comparison.Column, subfilterResult.Filter));
+                    filters.Comparisons.Add(new VariableCFilterComparison(comparison.Column, subfilterResult.Filter));
                     usedVariables.AddRange(subfilterResult.UsedVariables);
                 }
                 else if (variable != null)
@@ -81,7 +81,7 @@ namespace Velrinex.Client.Common.Helpers
                     {
                         // This matches by reference to the exact variable object stored in the
                         // condition, not by name.
-                        wantedVariable = variablesWithValueList.Where(x => x.Variable == comparison.Value).FirstOr(null);
+                        wantedVariable = variablesWithValueList.Where(x => x.Variable == comparison.ComparisonValue).FirstOr(null);
                         // The value source is looked up by the condition's column, treated as a
                         // variable's internal name.
                         valueVariable = variablesWithValueList.Where(x => x.Variable.InternalName == comparison.Column).FirstOr(null);
@@ -107,15 +107,15 @@ namespace Velrinex.Client.Common.Helpers
                     {
                         // Conditions without variables are copied field by field into a new
                         // comparison, so the saved filter itself is never changed.
-                        filters.Filters.Add(new cFilterComparison(comparison.Column, comparison.Comparison, comparison.Conjunction, comparison.Value));
+                        filters.Comparisons.Add(new cFilterComparison(comparison.Column, comparison.Comparison, comparison.Conjunction, comparison.ComparisonValue));
                     }
                 }
             }
 
             // Helpers may add null entries, so they are removed before checking whether anything
             // is left.
-            filters.Filters.RemoveAll(filterComparison => filterComparison == null);
-            if (filters.Filters.Count == 0)
+            filters.Comparisons.RemoveAll(filterComparison => filterComparison == null);
+            if (filters.Comparisons.Count == 0)
             {
                 filters = null;
             }

@@ -40,8 +40,8 @@ namespace Velrinex.Client.Common.Helpers
             {
                 foreach (var comparison in filter.Comparisons)
                 {
-                    var firstVariable = comparison.Value as DashboardVariableModel;
-                    var secondVariable = comparison.Value2 as DashboardVariableModel;
+                    var firstVariable = comparison.ComparisonValue as DashboardVariableModel;
+                    var secondVariable = comparison.ComparisonValue2 as DashboardVariableModel;
                     // Materialised once per comparison so the recursive calls and SingleOrDefault
                     // lookups do not enumerate a lazy sequence again.
                     IList<DashboardVariableWithValueModel> variablesList = variables as IList<DashboardVariableWithValueModel> ?? variables.ToList();
@@ -111,7 +111,7 @@ namespace Velrinex.Client.Common.Helpers
                             secondValue = valueResult.Item2;
                         }
 
-                        newFilter.Comparisons.Add(new VariableCFilterComparison(comparison.Field, comparison.Comparison, firstValue, secondValue)
+                        newFilter.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Comparison, firstValue, secondValue)
                         {
                             Conjunction = comparison.Conjunction
                         });
@@ -122,11 +122,11 @@ namespace Velrinex.Client.Common.Helpers
 
                         if (subfilter.Table != null)
                         {
-                            // The variable is recorded as negated when the comparison is NotEquals
-                            // or NotLike, whether or not a setting is found below.
+                            // The variable is recorded as negated when the comparison is Unequal
+                            // or NotContains, whether or not a setting is found below.
                             generatedVariables.Add(new FilterVariableWrapper(subfilter.Table.Name, subfilter.Field, null, null,
-                                comparison.Comparison == eFieldComparison.NotEquals ||
-                                comparison.Comparison == eFieldComparison.NotLike));
+                                comparison.Comparison == eFieldComparison.Unequal ||
+                                comparison.Comparison == eFieldComparison.NotContains));
 
                             var variableWithValue = variablesList.SingleOrDefault(x => x.Id == subfilter.Table.Name);
                             var setting = variableWithValue?.Value as SettingObjectModel;
@@ -138,9 +138,9 @@ namespace Velrinex.Client.Common.Helpers
                                 var settingTable = new ServerConnectorDataTable(connector, "SETTING_TABLE", new cFieldNames() { "Id" });
 
                                 var settingFilter = new cFilter();
-                                settingFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "TYPE_COLUMN", eFieldComparison.Equal, "TYPE_VALUE"));
-                                settingFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "SETTING_COLUMN", eFieldComparison.Equal, setting.Guid));
-                                settingFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "VARIABLE_COLUMN", eFieldComparison.Equal, variableWithValue.Id));
+                                settingFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "TYPE_COLUMN", eFieldComparison.Equal, "TYPE_VALUE"));
+                                settingFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "SETTING_COLUMN", eFieldComparison.Equal, setting.Guid));
+                                settingFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "VARIABLE_COLUMN", eFieldComparison.Equal, variableWithValue.Id));
 
                                 await settingTable.FillAsync(settingFilter, null);
 
@@ -166,7 +166,7 @@ namespace Velrinex.Client.Common.Helpers
                     else
                     {
                         // Plain comparisons are copied unchanged; Value2 is not carried over.
-                        newFilter.Comparisons.Add(new cFilterComparison(comparison.Conjunction, comparison.Field, comparison.Comparison, comparison.Value));
+                        newFilter.Comparisons.Add(new cFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, comparison.ComparisonValue));
                     }
                 }
             }
@@ -174,7 +174,7 @@ namespace Velrinex.Client.Common.Helpers
             // Runs after the loop, so comparisons whose Field starts with "$" are dropped at every
             // level, including those built from resolved variables. Only string fields are
             // checked.
-            newFilter.Comparisons.RemoveAll(x => x.Field != null && (x.Field as string)?.StartsWith("$") == true);
+            newFilter.Comparisons.RemoveAll(x => x.FieldName != null && (x.FieldName as string)?.StartsWith("$") == true);
 
             return new Tuple<cFilter, List<FilterVariableWrapper>>(newFilter, generatedVariables);
         }

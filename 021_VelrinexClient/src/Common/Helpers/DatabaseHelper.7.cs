@@ -45,9 +45,9 @@ namespace Velrinex.Client.Common.Helpers
 
                 // A comparison that holds a sub-filter is only recursed into with the same query
                 // name; its own variable type is not resolved.
-                if (comparison.SubFilter is not null)
+                if (comparison.Filter is not null)
                 {
-                    comparison.SubFilter = await PrepareFilterAsync(connector, comparison.SubFilter, objectName);
+                    comparison.Filter = await PrepareFilterAsync(connector, comparison.Filter, objectName);
                     continue;
                 }
 
@@ -74,7 +74,7 @@ namespace Velrinex.Client.Common.Helpers
 
         private static async Task ProcessVariablesAsync(cFilterComparison comparison, IEnumerable<DashboardVariableModel> dashboardVariableModels, IServerConnector connector, ICollection<UsedVariableModel> usedVariableNames, cFilter filterTmp)
         {
-            DashboardVariableWithValueModel val = await GetDashboardVariableWithValueModelAsync(comparison, comparison.Value, dashboardVariableModels, connector, usedVariableNames, filterTmp);
+            DashboardVariableWithValueModel val = await GetDashboardVariableWithValueModelAsync(comparison, comparison.ComparisonValue, dashboardVariableModels, connector, usedVariableNames, filterTmp);
 
             // If the first value does not resolve to a dashboard variable, nothing is added, even
             // when a second value is present.
@@ -86,9 +86,9 @@ namespace Velrinex.Client.Common.Helpers
             // Stays null when the comparison has no second value, so the added comparison then
             // carries only one variable.
             DashboardVariableWithValueModel val2 = null;
-            if (comparison.Value2 is not null)
+            if (comparison.ComparisonValue2 is not null)
             {
-                val2 = await GetDashboardVariableWithValueModelAsync(comparison, comparison.Value2, dashboardVariableModels, connector, usedVariableNames, filterTmp);
+                val2 = await GetDashboardVariableWithValueModelAsync(comparison, comparison.ComparisonValue2, dashboardVariableModels, connector, usedVariableNames, filterTmp);
             }
 
             var filterElement = new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Operator, val);

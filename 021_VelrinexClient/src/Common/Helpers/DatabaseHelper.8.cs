@@ -37,8 +37,8 @@ namespace Velrinex.Client.Common.Helpers
 			                                                                                          {WG_Const.cProjektFieldname, "FRANCHISE"});
 
 			var filter = new Database.cFilter();
-			filter.Comparisons.Add(new Database.cFilterComparison(WG_Const.cIBISFieldname, Velrinex.Types.eFieldComparison.UNGLEICH, "T"));
-			filter.Comparisons.Add(new Database.cFilterComparison(Velrinex.Types.eFieldConjunction.AND, WG_Const.cFRANCHISEFieldname, Velrinex.Types.eFieldComparison.UNGLEICH, "9"));
+			filter.Comparisons.Add(new Database.cFilterComparison(WG_Const.cIBISFieldname, Velrinex.Types.eFieldComparison.Unequal, "T"));
+			filter.Comparisons.Add(new Database.cFilterComparison(Velrinex.Types.eFieldConjunction.AND, WG_Const.cFRANCHISEFieldname, Velrinex.Types.eFieldComparison.Unequal, "9"));
 			await dt.TransferData(filter);
 
 			return ((IEnumerable<IDataRow>)dt.DataTable.Rows).Select(row => new Tuple<string, string>(row[WG_Const.cProjektFieldname].ToString(), row["FRANCHISE"].ToString()));
@@ -75,7 +75,7 @@ namespace Velrinex.Client.Common.Helpers
 			    // When the converter gives null, no comparison is added, so the filter ignores
 			    // this checkbox instead of matching false.
 			    if (converter.Convert(checkboxDashboardVariableWithValueModel, typeof(bool), null, null) != null)
-			        filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldConjunction, comparison.FieldName, comparison.FieldComparison, converter.Convert(checkboxDashboardVariableWithValueModel, typeof(bool), null, null)));
+			        filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, converter.Convert(checkboxDashboardVariableWithValueModel, typeof(bool), null, null)));
 			    return;
 			}
 
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Common.Helpers
 			// resolution.
 			if (string.Equals(dashboardValue.GetVariableNameWithoutBraces(), "VARIABLE_NAME") && dashboardValue.Value != null)
 			{
-			    VariableCFilterComparison f = new VariableCFilterComparison(comparison.FieldConjunction, comparison.FieldName, comparison.FieldComparison, dashboardValue.Value);
+			    VariableCFilterComparison f = new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, dashboardValue.Value);
 			    f.Value2 = dashboardValue2?.RawValue;
 			    filterTmp.Comparisons.Add(f);
 			    return;
@@ -95,7 +95,7 @@ namespace Velrinex.Client.Common.Helpers
 			if (dashboardValue2 != null)
 			    await ResolveComparisonValueAsync(connector, comparison, dashboardValue2);
 
-			VariableCFilterComparison g = new VariableCFilterComparison(comparison.FieldConjunction, comparison.FieldName, comparison.FieldComparison, dashboardValue.Value);
+			VariableCFilterComparison g = new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, dashboardValue.Value);
 			// The second bound takes RawValue, whereas the first bound takes Value.
 			g.Value2 = dashboardValue2?.RawValue;
 			filterTmp.Comparisons.Add(g);

@@ -86,13 +86,13 @@ namespace Velrinex.Client.Common.Helpers
                 {
                     filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Condition, comparison.ComparisonType, comparison.ConditionV, comparison.ConditionV2));
                 }
-                else if (comparison.Subfilter == null)
+                else if (comparison.Filter == null)
                 {
-                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, comparison.Condition, comparison.ComparisonType, comparison.ConditionV));
+                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ComparisonType, comparison.ConditionV));
                 }
                 else
                 {
-                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, comparison.Subfilter));
+                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Filter));
                 }
             }
 
@@ -282,7 +282,7 @@ namespace Velrinex.Client.Common.Helpers
                                     Value = (string)comparison.ConditionV,
                                     Table = (string)comparison.Condition
                                 });
-                                filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, comparison.Condition, comparison.ConditionV, comparison.ConnectionType, comparison.ComparisonType));
+                                filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ConditionV, comparison.ConnectionType, comparison.ComparisonType));
                             }
                             else
                             {
@@ -291,11 +291,11 @@ namespace Velrinex.Client.Common.Helpers
                                 // the condition.
                                 if (dashboardVariables.SingleOrDefault(x => x.Variable == ((string[])comparison.ConditionV)[0])?.GlobalVariable is VariableModel variableModel)
                                 {
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, variableModel.FieldFilter, comparison.ConditionV, comparison.ConnectionType, comparison.ComparisonType));
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, comparison.ConditionV, comparison.ConnectionType, comparison.ComparisonType));
                                 }
                                 else
                                 {
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, comparison.Condition, comparison.ConditionV, comparison.ConnectionType, comparison.ComparisonType));
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ConditionV, comparison.ConnectionType, comparison.ComparisonType));
                                 }
                             }
                         }
@@ -306,11 +306,11 @@ namespace Velrinex.Client.Common.Helpers
                             {
                                 // A subfilter result is wrapped with an empty variable name and
                                 // the ComparisonTypeAny condition.
-                                filterTmp.Comparisons.Add(new CSubfilterComparison(comparison.Field, changedFilter, string.Empty, ConnectionTypes.ComparisonTypeAny));
+                                filterTmp.Comparisons.Add(new CSubfilterComparison(comparison.FieldName, changedFilter, string.Empty, ConnectionTypes.ComparisonTypeAny));
                             }
                             else
                             {
-                                filterTmp.Comparisons.Add(new VariableCFilterComparison((string)comparison.Field, (string)change, comparison.ConditionV));
+                                filterTmp.Comparisons.Add(new VariableCFilterComparison((string)comparison.FieldName, (string)change, comparison.ConditionV));
                             }
                         }
 
@@ -334,7 +334,7 @@ namespace Velrinex.Client.Common.Helpers
             // parses. The variable is recorded in either case.
             if (dashboardVariables.SingleOrDefault(x => x.Variable == subcomp.Variable)?.GlobalVariable is SettingObjectModel settingObject && JsonConvert.DeserializeObject<FilterWrapper>(settingObject.Value) is { } filterWrapper)
             {
-                filterTmp.Comparisons.Add(new CSubfilterComparison(fieldComparison.Field, filterWrapper.Value, subcomp.Variable, subcomp.Condition));
+                filterTmp.Comparisons.Add(new CSubfilterComparison(fieldComparison.FieldName, filterWrapper.Value, subcomp.Variable, subcomp.Condition));
             }
         }
 
@@ -447,12 +447,12 @@ namespace Velrinex.Client.Common.Helpers
                                     switch (comparison.ConnectionType)
                                     {
                                         case ConnectionType.Between:
-                                            filterTmp.Comparisons.Add(new VelrinexFilterDateComparison(comparison.Field, ((VariableModel)globalValue).FieldFilter, (DateTime?)comparisonValue, dateThree));
+                                            filterTmp.Comparisons.Add(new VelrinexFilterDateComparison(comparison.FieldName, ((VariableModel)globalValue).FieldFilter, (DateTime?)comparisonValue, dateThree));
                                             break;
                                         case ConnectionType.NotBetween:
                                             // NotBetween is expressed as a date comparison marked
                                             // OnlyVariable, not as its own comparison type.
-                                            filterTmp.Comparisons.Add(new VelrinexFilterDateComparison(comparison.Field, ((VariableModel)globalValue).FieldFilter, (DateTime?)comparisonValue, dateThree) { ConnectionType = ConnectionType.OnlyVariable });
+                                            filterTmp.Comparisons.Add(new VelrinexFilterDateComparison(comparison.FieldName, ((VariableModel)globalValue).FieldFilter, (DateTime?)comparisonValue, dateThree) { ConnectionType = ConnectionType.OnlyVariable });
                                             break;
                                         case ConnectionType.Blank:
                                         default:
@@ -463,13 +463,13 @@ namespace Velrinex.Client.Common.Helpers
                                                     // null. Only Greater and Less use the third date;
                                                     // every other condition uses the converted default
                                                     // value.
-                                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, ((VariableModel)globalValue).FieldFilter, (DateTime)dateThree, SData.Enum.Comparison.Greater));
+                                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, ((VariableModel)globalValue).FieldFilter, (DateTime)dateThree, SData.Enum.Comparison.Greater));
                                                     break;
                                                 case SData.Enum.Comparison.Less:
-                                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, ((VariableModel)globalValue).FieldFilter, (DateTime)dateThree, SData.Enum.Comparison.Less));
+                                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, ((VariableModel)globalValue).FieldFilter, (DateTime)dateThree, SData.Enum.Comparison.Less));
                                                     break;
                                                 default:
-                                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, ((VariableModel)globalValue).FieldFilter, (DateTime?)comparisonValue));
+                                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, ((VariableModel)globalValue).FieldFilter, (DateTime?)comparisonValue));
                                                     break;
                                             }
 
@@ -507,14 +507,14 @@ namespace Velrinex.Client.Common.Helpers
                                 {
                                     case SData.Enum.Comparison.We:
                                         comparisonValue = tempDates;
-                                        comparison = new cFilterComparison(comparison.Field, SData.Enum.Comparison.We);
+                                        comparison = new cFilterComparison(comparison.FieldName, SData.Enum.Comparison.We);
                                         break;
                                     case SData.Enum.Comparison.UpTo:
                                         // UpTo and the default branch read tempDates[0]. The
                                         // default branch also reads tempDates[1], so
                                         // GetCurrentValues must return at least two dates here.
                                         comparisonValue = tempDates[0];
-                                        comparison = new cFilterComparison(comparison.Field, SData.Enum.Comparison.UpTo, tempFilterDate.DateThreeOption);
+                                        comparison = new cFilterComparison(comparison.FieldName, SData.Enum.Comparison.UpTo, tempFilterDate.DateThreeOption);
                                         break;
                                     case SData.Enum.Comparison.Greater:
                                     case SData.Enum.Comparison.Less:
@@ -529,10 +529,10 @@ namespace Velrinex.Client.Common.Helpers
                                         // filterDate.
                                         if (!tempDates[0].Equals(tempDates[1]))
                                         {
-                                            filterTmp.Comparisons.Add(new cFilterComparison(comparison.Field, tempDates[1], SData.Enum.Comparison.Less));
-                                            filterTmp.Comparisons.Add(new cFilterComparison(comparison.Field, tempDates[0], SData.Enum.Comparison.Greater));
+                                            filterTmp.Comparisons.Add(new cFilterComparison(comparison.FieldName, tempDates[1], SData.Enum.Comparison.Less));
+                                            filterTmp.Comparisons.Add(new cFilterComparison(comparison.FieldName, tempDates[0], SData.Enum.Comparison.Greater));
                                         }
-                                        comparison = new cFilterComparison(comparison.Field, tempDates[1], SData.Enum.Comparison.LessEqual);
+                                        comparison = new cFilterComparison(comparison.FieldName, tempDates[1], SData.Enum.Comparison.LessEqual);
                                         break;
                                 }
                             }
@@ -553,20 +553,20 @@ namespace Velrinex.Client.Common.Helpers
                                 // and a LessEqual replacement.
                                 if (dateTwo != null)
                                 {
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, variableModel.FieldFilter, dateTwo, SData.Enum.Comparison.Less));
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, variableModel.FieldFilter, comparisonValue, SData.Enum.Comparison.Greater));
-                                    comparison = new VariableCFilterComparison(comparison.Field, variableModel.FieldFilter, comparisonValue, SData.Enum.Comparison.LessEqual);
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, dateTwo, SData.Enum.Comparison.Less));
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, comparisonValue, SData.Enum.Comparison.Greater));
+                                    comparison = new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, comparisonValue, SData.Enum.Comparison.LessEqual);
                                 }
                                 else if (dateThree != null)
                                 {
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, variableModel.FieldFilter, dateThree, SData.Enum.Comparison.Less));
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, variableModel.FieldFilter, comparisonValue, SData.Enum.Comparison.Greater));
-                                    comparison = new VariableCFilterComparison(comparison.Field, variableModel.FieldFilter, comparisonValue, SData.Enum.Comparison.LessEqual);
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, dateThree, SData.Enum.Comparison.Less));
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, comparisonValue, SData.Enum.Comparison.Greater));
+                                    comparison = new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, comparisonValue, SData.Enum.Comparison.LessEqual);
 
                                 }
                                 else
                                 {
-                                    comparison = new VariableCFilterComparison(comparison.Field, variableModel.FieldFilter, comparisonValue);
+                                    comparison = new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, comparisonValue);
                                 }
                             }
                             break;
@@ -601,7 +601,7 @@ namespace Velrinex.Client.Common.Helpers
                                         // filterWrapper.Value must not be null, or GetType throws.
                                         if (filterWrapper != null && filterWrapper.Value.GetType() == typeof(cFilter))
                                         {
-                                            subComparison = new CSubfilterComparison(subComparison.Field, filterWrapper.Value, cFilterName, subComparison.Condition);
+                                            subComparison = new CSubfilterComparison(subComparison.FieldName, filterWrapper.Value, cFilterName, subComparison.Condition);
                                         }
                                         switch (subComparison)
                                         {
@@ -647,7 +647,7 @@ namespace Velrinex.Client.Common.Helpers
                                             usedVariableNames.Add(new UsedVariableModel
                                             {
                                                 Value = condition,
-                                                Table = subComparison.Field,
+                                                Table = subComparison.FieldName,
                                                 Order = usedVariableNames.Count
                                             });
                                     }
@@ -658,7 +658,7 @@ namespace Velrinex.Client.Common.Helpers
                                     switch (subComparison.ConnectionType)
                                     {
                                         default:
-                                            filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.Field, subComparison.Condition, subComparison.ConditionV, subComparison.ConnectionType, subComparison.ComparisonType));
+                                            filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.FieldName, subComparison.Condition, subComparison.ConditionV, subComparison.ConnectionType, subComparison.ComparisonType));
                                             break;
 
                                         case ConnectionType.Between:
@@ -697,7 +697,7 @@ namespace Velrinex.Client.Common.Helpers
 
                                                     if (vari?.Name != null)
                                                     {
-                                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.Field, vari.Name, subComparison.ConditionV, subComparison.ConnectionType, subComparison.ComparisonType));
+                                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.FieldName, vari.Name, subComparison.ConditionV, subComparison.ConnectionType, subComparison.ComparisonType));
                                                         break;
                                                     }
                                                 }
@@ -705,7 +705,7 @@ namespace Velrinex.Client.Common.Helpers
                                                     usedVariableNames.Add(new UsedVariableModel
                                                     {
                                                         Value = (string)cond,
-                                                        Table = subComparison.Field,
+                                                        Table = subComparison.FieldName,
                                                         Order = usedVariableNames.Count
                                                     });
                                                 break;
@@ -724,7 +724,7 @@ namespace Velrinex.Client.Common.Helpers
                                         break;
                                     default:
                                     {
-                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.Field, subComparison.Condition.ToString(), subComparison.ConditionV));
+                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.FieldName, subComparison.Condition.ToString(), subComparison.ConditionV));
                                         break;
                                     }
                                 }
@@ -932,7 +932,7 @@ namespace Velrinex.Client.Common.Helpers
                             if (comparison.ConnectionType is not (ConnectionType.Between or ConnectionType.NotBetween or ConnectionType.In or ConnectionType.NotIn))
                             {
                                 filterList.Add(new FilterVariableWrapper((string)comparison.ConditionV));
-                                filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, comparison.Condition, comparison.ConditionV, comparison.ConnectionType, comparison.ComparisonType));
+                                filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ConditionV, comparison.ConnectionType, comparison.ComparisonType));
                             }
                             else
                             {
@@ -961,7 +961,7 @@ namespace Velrinex.Client.Common.Helpers
                                             }
                                         }
                                         filterList.Add(new FilterVariableWrapper(comparison.ConnectionType, (int[])tuple, list.ToArray(), comparison.Condition, (int?)int.Parse(((string[])comparison.ConditionV)[0]) ?? null));
-                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, variableModel.FieldFilter, tuple, comparison.ConnectionType, comparison.ComparisonType));
+                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, tuple, comparison.ConnectionType, comparison.ComparisonType));
                                     }
                                     else if (variableModel.Type == sVarDescriptionType.VAR_TYPE_DATE)
                                     {
@@ -982,7 +982,7 @@ namespace Velrinex.Client.Common.Helpers
                                             }
                                         }
                                         filterList.Add(new FilterVariableWrapper(comparison.ConnectionType, (DateTime[])tuple, list.ToArray(), comparison.Condition, ((string[])comparison.ConditionV)[0].DateOne(variableModel.DateOneExtension), ((string[])comparison.ConditionV)[0].DateTwo(variableModel.DateTwoExtension)));
-                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, variableModel.FieldFilter, tuple, comparison.ConnectionType, comparison.ComparisonType));
+                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, tuple, comparison.ConnectionType, comparison.ComparisonType));
                                     }
                                 }
                                 else
@@ -990,7 +990,7 @@ namespace Velrinex.Client.Common.Helpers
                                     // Ranges or lists whose first entry names no VariableModel
                                     // keep their original condition. A VariableModel of any type
                                     // other than integer or date adds nothing.
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Field, comparison.Condition, comparison.ConditionV, comparison.ConnectionType, comparison.ComparisonType));
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ConditionV, comparison.ConnectionType, comparison.ComparisonType));
                                 }
                             }
                         }
@@ -1001,11 +1001,11 @@ namespace Velrinex.Client.Common.Helpers
                             var change = await GetComparisonValueAsync(comparison, comparison.ConditionV, allVariables, connector, new List<UsedVariableModel>(), filterTmp);
                             if (change is cFilter changedFilter)
                             {
-                                filterTmp.Comparisons.Add(new CSubfilterComparison(comparison.Field, changedFilter, string.Empty, ConnectionTypes.ComparisonTypeAny));
+                                filterTmp.Comparisons.Add(new CSubfilterComparison(comparison.FieldName, changedFilter, string.Empty, ConnectionTypes.ComparisonTypeAny));
                             }
                             else
                             {
-                                filterTmp.Comparisons.Add(new VariableCFilterComparison((string)comparison.Field, (string)change, comparison.ConditionV));
+                                filterTmp.Comparisons.Add(new VariableCFilterComparison((string)comparison.FieldName, (string)change, comparison.ConditionV));
                             }
                         }
 

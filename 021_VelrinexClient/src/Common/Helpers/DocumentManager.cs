@@ -561,7 +561,7 @@ namespace Velrinex.Client.Common.Helpers
 
                     return hasFileGuid;
                 })
-                .Select(item => new cFilterComparison(eFieldConjunction.Or, NameDatabaseField.GUID, eFieldComparison.Equal, item.FileGuid));
+                .Select(item => new cFilterComparison(eFieldConjunction.OR, NameDatabaseField.GUID, eFieldComparison.Equal, item.FileGuid));
 
             Velrinex.Client.Common.Utils.Helpers.CollectionHelpers.ForEach(comparisons, filter.Comparisons.Add);
 

@@ -332,7 +332,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
             {
                 // The finally always completes the source, even when InitImpl throws, so a hard
                 // reset waiting on it cannot hang. Success is passed as the result.
-                this.InitializationFinishedDfd.SetResultAndLog(this, LogLevel.Warn, null, success);
+                this.InitializationFinishedDfd.TrySetDfd(this, LogLevel.Warn, null, success);
             }
         }
         #endregion

@@ -26,7 +26,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
 			{
 				// Non-short-circuit OR so every item is refreshed even after one has already asked
 				// for another run.
-				runAgain = runAgain | item.Refresh();
+				runAgain = runAgain | item.RefreshCouldExecute();
 			}
 			return runAgain;
 		}
@@ -40,9 +40,9 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
 			var name = buttonName;
 			// Matching ignores case, so a lower-case prefix is stripped as well; names without it
 			// are returned unchanged.
-			if (buttonName.StartsWith(ToolButton.NamePrefix, System.StringComparison.InvariantCultureIgnoreCase))
+			if (buttonName.StartsWith(ButtonNamePrefix, System.StringComparison.InvariantCultureIgnoreCase))
 			{
-				var start = ToolButton.NamePrefix.Length;
+				var start = ButtonNamePrefix.Length;
 				// Keeps everything after the prefix, e.g. "ToolButtonSave" becomes "Save".
 				name = name.Substring(start, buttonName.Length - start);
 			}

@@ -23,7 +23,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
                 if (name == value)
                     return;
                 name = value;
-                RaisePropertyChangedEvent(nameof(Name));
+                OnPropertyChanged(nameof(Name));
             }
         }
 
@@ -35,7 +35,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
                 if (tooltip == value)
                     return;
                 tooltip = value;
-                RaisePropertyChangedEvent(nameof(Tooltip));
+                OnPropertyChanged(nameof(Tooltip));
             }
         }
 
@@ -47,7 +47,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
                 if (canBeVisible == value)
                     return;
                 canBeVisible = value;
-                RaisePropertyChangedEvent(nameof(CanBeVisible));
+                OnPropertyChanged(nameof(CanBeVisible));
             }
         }
 
@@ -70,7 +70,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
                     firstCommand.CanExecuteChanged += cmd_CanExecuteChanged;
                 // CouldExecute is not refreshed here; it changes only when the new command raises
                 // CanExecuteChanged or the extension changes.
-                RaisePropertyChangedEvent(nameof(DefaultCommand));
+                OnPropertyChanged(nameof(DefaultCommand));
             }
         }
 
@@ -98,7 +98,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
                     Name = luaExtension.Name;
                 Tooltip = luaExtension?.Tooltip;
                 RefreshCouldExecute();
-                RaisePropertyChangedEvent(nameof(LuaExtension));
+                OnPropertyChanged(nameof(LuaExtension));
             }
         }
 
@@ -130,7 +130,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
         {
             if (HasLuaExtension)
             {
-                var action = LuaExtension.ExecuteLuaExtension;
+                var action = LuaExtension.ClickAction;
                 if (action != null)
                 {
                     action();
@@ -154,7 +154,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
                 if (couldExecute == value)
                     return;
                 couldExecute = value;
-                RaisePropertyChangedEvent(nameof(CouldExecute));
+                OnPropertyChanged(nameof(CouldExecute));
             }
         }
 

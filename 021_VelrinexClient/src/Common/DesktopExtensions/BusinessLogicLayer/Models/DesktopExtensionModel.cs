@@ -105,8 +105,8 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models
             var workFlowDataTable = new ServerConnectorDataTable(connector, ObjectNames.t_WorkFlow, new cFieldNames { "WorkFlow" });
             var filter = new cFilter();
             filter.Add(new cFilterComparison("ObjectGUID", Velrinex.Types.eFieldComparison.Equals, databaseObjectGuid));
-            filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.And, "IsPackage", Velrinex.Types.eFieldComparison.Equals, "1"));
-            filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.And, "Name", Velrinex.Types.eFieldComparison.Equals, name));
+            filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "IsPackage", Velrinex.Types.eFieldComparison.Equals, "1"));
+            filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "Name", Velrinex.Types.eFieldComparison.Equals, name));
             await workFlowDataTable.Fill(filter);
 
             // Returns null when no package entry with this name exists for the object; if several
@@ -133,8 +133,8 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models
 				var workFlowDataTable = new ServerConnectorDataTable(serverConnector, ObjectNames.t_WorkFlow, new cFieldNames { "WorkFlow" });
 				var filter = new cFilter();
 				filter.Add(new cFilterComparison("ObjectGUID", Velrinex.Types.eFieldComparison.Equals, databaseObjectGuid));
-				filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.And, "IsPackage", Velrinex.Types.eFieldComparison.Equals, "1"));
-                filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.And, "Name", Velrinex.Types.eFieldComparison.EqualsAnyOf, extensionNames.ToListString(serverConnector)));
+				filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "IsPackage", Velrinex.Types.eFieldComparison.Equals, "1"));
+                filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "Name", Velrinex.Types.eFieldComparison.In, extensionNames.ToListString(serverConnector)));
 				await workFlowDataTable.Fill(filter);
 
 				if (workFlowDataTable.Rows.Count > 0)
@@ -195,8 +195,8 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models
 
             // Get item ->
             filter.Add(new cFilterComparison("ObjectGUID", Velrinex.Types.eFieldComparison.Equals, this.DatabaseObjectGuid));
-            filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.And, "IsPackage", Velrinex.Types.eFieldComparison.Equals, "1"));
-            filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.And, "Name", Velrinex.Types.eFieldComparison.Equals, this.Name));
+            filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "IsPackage", Velrinex.Types.eFieldComparison.Equals, "1"));
+            filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "Name", Velrinex.Types.eFieldComparison.Equals, this.Name));
 
             await workFlowDataTable.Fill(filter);
 

@@ -1,6 +1,4 @@
 using System;
-using Velrinex.Client.Common.Logging.Logging;
-using Velrinex.Client.Common.Parsing.Extensions;
 using System.Windows.Media;
 using Velrinex.Client.Common.Wrappers;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
@@ -59,7 +57,7 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels
       set
       {
         Model.Path = value;
-        RaisePropertyChanged(nameof(Path));
+        OnPropertyChanged(nameof(Path));
       }
     }
 
@@ -70,7 +68,7 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels
     {
       get
       {
-        if (Model.Color != null) return Model.Color.Brush;
+        if (Model.PathColor != null) return Model.PathColor.Brush;
         return Brushes.LightGray;
       }
     }
@@ -80,7 +78,7 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels
       // Computed on each read from the current Caption, so nothing is cached.
       get
       {
-        return Localize(Caption);
+        return Program.Localized(Caption);
       }
     }
 
@@ -90,7 +88,7 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels
       set
       {
         Model.Caption = value;
-        RaisePropertyChanged(nameof(Caption));
+        OnPropertyChanged(nameof(Caption));
       }
     }
 
@@ -100,9 +98,14 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels
       set
       {
         Model.Name = value;
-        RaisePropertyChanged(nameof(Name));
+        OnPropertyChanged(nameof(Name));
       }
     }
+
+    /// <summary>
+    /// The text a menu item shows as its tooltip for this extension: the localized caption.
+    /// </summary>
+    public string Tooltip => LocalizedCaption;
 
     /// <summary>
     /// Raises no change notification, so bindings read it once.
@@ -116,7 +119,7 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels
 
     public override string ToString()
     {
-      return $"Name: {Name}, Caption: {Caption}, Path: {Path}, Color: {Model.Color.Caption}";
+      return $"Name: {Name}, Caption: {Caption}, Path: {Path}, Color: {Model.PathColor.Caption}";
     }
   }
 }

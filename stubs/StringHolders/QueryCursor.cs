@@ -1,0 +1,10 @@
+// Stand-in for a hidden call holder (see StringHolders.csproj): the calls it hides are unknown, so
+// each does nothing and returns null (an awaited one a finished task); a lookup by number gives
+// back the number as text.
+
+public static class QueryCursor
+{
+    public static readonly object Default = null;
+    public static readonly object Fallback = null;
+    public static dynamic Invoke(params object[] args) => null;
+}
