@@ -6,5 +6,6 @@ public static class Ledger
 {
     public static readonly object Primary = null;
 
-    public static Task<dynamic> Invoke(params object[] args) => Task.FromResult<dynamic>(null);
+    public static Task<string> Invoke(params object[] args) => Task.FromResult<string>(null);
+    public static readonly object Cached = null;
 }

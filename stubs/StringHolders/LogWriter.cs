@@ -6,4 +6,15 @@ public static class LogWriter
 
     public static dynamic Debug(params object[] args) => null;
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Instance = null;
+    public static readonly object SDZucV4oqm = null;
+    public static dynamic Error(params object[] args) => null;
+    public static dynamic Info(params object[] args) => null;
+    public static dynamic Invoke(params object[] args) => null;
+    public static dynamic Log(params object[] args) => null;
+    public static dynamic LogDebug(params object[] args) => null;
+    public static dynamic LogWarning(params object[] args) => null;
+    public static dynamic Trace(params object[] args) => null;
+    public static dynamic Warn(params object[] args) => null;
+    public static dynamic Write(params object[] args) => null;
 }

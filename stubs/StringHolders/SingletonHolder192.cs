@@ -5,5 +5,5 @@
 public static class SingletonHolder192
 {
     public static readonly object Instance1 = null;
-    public static dynamic Invoke(params object[] args) => null;
+    public static dynamic Invoke(object owner, ref string first, ref string second, object slot) => null;
 }

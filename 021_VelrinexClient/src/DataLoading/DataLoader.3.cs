@@ -61,7 +61,7 @@ namespace DataLoading
                 cFilter filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison(SingletonHolder635.GetString(17076), eFieldComparison.Equal, mainWindow.GetSelectedId(null)));
 
-                await table.Load(filter, null);
+                await table.Open(filter);
 
                 if (table.Count <= 0)
                 {
@@ -77,7 +77,7 @@ namespace DataLoading
                 filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison(SingletonHolder635.GetString(17076), eFieldComparison.Equal, table.Fields[SingletonHolder635.GetString(76888)].Value));
 
-                await resultTable.Load(filter, null);
+                await resultTable.Open(filter);
 
                 // No linked record ends the method silently, unlike the empty first load, which
                 // shows a message.
@@ -105,7 +105,7 @@ namespace DataLoading
                 // saving.
                 table.Fields[SingletonHolder635.GetString(155636)].Value = table.Fields[SingletonHolder635.GetString(17552)].OriginalValue;
 
-                await table.Save();
+                await table.Update();
 
                 // A failure in Apply is only logged, so the grid and window still refresh after a
                 // successful save.

@@ -40,11 +40,11 @@ namespace DataLoading
     {
       string resolvedGuid = string.IsNullOrEmpty(guid) ? mainWindow.GetSelectedGuid(null) : guid;
       string resolvedObjectName = Properties.Resources.DocumentObjectName;
-      ResolveDocumentKey(ref resolvedGuid, ref resolvedObjectName);
+      ResolveDocumentNames(ref resolvedGuid, ref resolvedObjectName);
 
       // The checkout record is loaded with the caller's objectName, not resolvedObjectName, so the
       // lookup follows what the caller passed.
-      ServerConnectorDataTable dataTable = await LoadCheckOutTable(resolvedGuid, objectName);
+      ServerConnectorDataTable dataTable = await LoadDocumentTable(resolvedGuid, objectName);
       // With no checkout record there is nothing to check out, so the method returns before any
       // prompt.
       if (dataTable.RowCount <= 0)
@@ -87,7 +87,7 @@ namespace DataLoading
           return localPath;
         }
 
-        localPath = await DownloadDocument(DocumentManagement.OpenDocumentDownloadType.CheckOutAndOpen, true, objectName, guid);
+        localPath = await OpenDocument(DocumentManagement.OpenDocumentDownloadType.CheckOutAndOpen, true, objectName, guid);
 
         // The checkout is recorded only after the download, so the stored path is the one the
         // download produced.
@@ -99,7 +99,7 @@ namespace DataLoading
         fields[cCheckOutDateField].Value = DateTime.Now;
         // An empty objectName falls back to the window's current object when the record is
         // updated.
-        await DataModelFunc.UpdateDocumentFields(ServerConnector, string.IsNullOrEmpty(objectName) ? mainWindow.CurrentObjectName : objectName, resolvedGuid, fields);
+        await Connector.EditUpdateRecord(string.IsNullOrEmpty(objectName) ? mainWindow.CurrentObjectName : objectName, resolvedGuid, fields);
 
         // When no grid is active, a completed task is awaited in its place so the main window
         // still refreshes.
@@ -112,11 +112,11 @@ namespace DataLoading
       // in the checkout record.
       if (result == MessageBoxResult.No)
       {
-        var serverTable = new ServerConnectorDataTable(ServerConnector, cDocumentTableName);
+        var serverTable = new ServerConnectorDataTable(Connector, cDocumentTableName);
         var filter = new cFilter();
         filter.Comparisons.Add(new cFilterComparison(cDocumentFilterField, eFieldComparison.Equal, Convert.ToString(dataTable.Fields[cDocumentKeyField].Value)));
         serverTable.LoadAllColumns = true;
-        await serverTable.FillAsync(filter, null);
+        await serverTable.Open(filter);
 
         string version = string.Empty;
         // The version field may be absent, in which case the document is opened with an empty
@@ -149,7 +149,7 @@ namespace DataLoading
         fields[cCheckOutObjectField].Value = resolvedObjectName;
         fields[cCheckedOutField].Value = true;
         fields[cCheckOutDateField].Value = DateTime.Now;
-        await DataModelFunc.UpdateDocumentFields(ServerConnector, string.IsNullOrEmpty(objectName) ? mainWindow.CurrentObjectName : objectName, resolvedGuid, fields);
+        await Connector.EditUpdateRecord(string.IsNullOrEmpty(objectName) ? mainWindow.CurrentObjectName : objectName, resolvedGuid, fields);
 
         await (mainWindow.ActiveGrid?.RefreshDataAsync() ?? Task.CompletedTask);
         await mainWindow.RefreshAsync();

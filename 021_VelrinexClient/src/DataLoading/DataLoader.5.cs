@@ -8,6 +8,7 @@ using System.Windows;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Controls;
 using Velrinex.Database;
 using Velrinex.Types;
 

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Threading.Tasks;
 using System.Windows;
-using DocumentManagement;
+using static Velrinex.Client.Windows.Controls.DocumentManagement;
 
 #nullable disable
 namespace DataLoading

@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.DataLayer;
 using Common.Logging;
 
@@ -26,7 +27,7 @@ namespace DataLoading
 			foreach (var guid in guids) {
 				string filepath = null;
 				try {
-					string path = await this.OpenDocumentDownloadAsync(DocumentManagement.OpenDocumentDownloadType.OnlyDownload, true, string.Empty, guid);
+					string path = await this.OpenDocument(DocumentManagement.OpenDocumentDownloadType.OnlyDownload, true, string.Empty, guid);
 
 					FileInfo fileInfo = new FileInfo(path);
 					dialog.DefaultExtension = fileInfo.Extension;
@@ -65,7 +66,7 @@ namespace DataLoading
 			foreach (var guid in guids) {
 				string filepath = null;
 				try {
-					string path = await this.OpenDocumentDownloadAsync(DocumentManagement.OpenDocumentDownloadType.OnlyDownload, true, string.Empty, guid);
+					string path = await this.OpenDocument(DocumentManagement.OpenDocumentDownloadType.OnlyDownload, true, string.Empty, guid);
 
 					filepath = Path.Combine(folder, Path.GetFileName(path));
 					int counter = 1;

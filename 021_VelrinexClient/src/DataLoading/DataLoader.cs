@@ -142,5 +142,58 @@ namespace DataLoading
                 }
             }
         }
+
+        #region Implementing parts
+
+        // The bodies of OpenDocument(bool, ...) and LoadDocumentTable stand in the state machines of
+        // DataLoader.5.cs; these parts start them the way an async method starts its machine. The
+        // other parts hand the work to the methods of the other pieces that do it under another name.
+
+        public partial Task<String> OpenDocument(bool openReadonly, String objectName, String guid)
+        {
+            OpenDocumentStateMachine stateMachine = default(OpenDocumentStateMachine);
+            stateMachine.builder = System.Runtime.CompilerServices.AsyncTaskMethodBuilder<string>.Create();
+            stateMachine.owner = this;
+            stateMachine.openReadonly = openReadonly;
+            stateMachine.objectName = objectName;
+            stateMachine.guid = guid;
+            stateMachine.state = -1;
+            stateMachine.builder.Start(ref stateMachine);
+            return stateMachine.builder.Task;
+        }
+
+        public partial Task<String> OpenDocument(DocumentManagement.OpenDocumentDownloadType downloadType, Boolean forceExternalProcess, String objName, String guid)
+        {
+            return this.OpenOrDownloadDocument(objName, guid, downloadType, forceExternalProcess);
+        }
+
+        private partial Task<ServerConnectorDataTable> LoadDocumentTable(string documentGUID, string objName)
+        {
+            ServerTableLoadStateMachine stateMachine = default(ServerTableLoadStateMachine);
+            stateMachine.builder = System.Runtime.CompilerServices.AsyncTaskMethodBuilder<ServerConnectorDataTable>.Create();
+            stateMachine.owner = this;
+            stateMachine.documentGUID = documentGUID;
+            stateMachine.objName = objName;
+            stateMachine.state = -1;
+            stateMachine.builder.Start(ref stateMachine);
+            return stateMachine.builder.Task;
+        }
+
+        private partial Task SaveAsToFolder(List<string> guids)
+        {
+            return this.DownloadOpenOpenDocumentsToFilesystemAsync(guids);
+        }
+
+        private partial Task SaveAsIndividual(List<string> guids)
+        {
+            return this.DownloadOpenOpenDocumentsAsync(guids);
+        }
+
+        internal partial Task CancelDocumentEdit()
+        {
+            return this.CancelEditAsync();
+        }
+
+        #endregion
     }
 }

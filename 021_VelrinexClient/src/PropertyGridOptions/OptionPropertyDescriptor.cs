@@ -252,7 +252,7 @@ namespace PropertyGridOptions
 			};
 
 			var selectionTable = new ServerConnectorDataTable( _serverConnector, OptionTableName, fields );
-			await selectionTable.LoadAsync( filter, null );
+			await selectionTable.Open( filter );
 
 			var result = new List<object>();
 
@@ -276,7 +276,7 @@ namespace PropertyGridOptions
 			if ( !selectedIds.IsEmptyFilterValue( _serverConnector ) )
 				optionFilter.Comparisons.Add( new cFilterComparison( "PositionGuid", eFieldComparison.In, selectedIds ) );
 
-			await optionTable.LoadAsync( optionFilter, null );
+			await optionTable.Open( optionFilter );
 
 			// SelectedItems is rebuilt on each read, so it always mirrors the last returned list.
 			this.SelectedItems.Clear();
@@ -383,7 +383,7 @@ namespace PropertyGridOptions
 				var filter = new cFilter();
 				filter.Comparisons.Add( new cFilterComparison( "PositionGuid", eFieldComparison.Equal, _detailsRow[ "PositionGuid" ] + "" ) );
 
-				Task.Run( async () => await table.LoadAsync( filter, null ) ).Wait();
+				Task.Run( async () => await table.Open( filter ) ).Wait();
 
 				if ( table.RowCount > 0 )
 					rq = table.FirstRow.GetField( strFieldName ).Value;
@@ -439,7 +439,7 @@ namespace PropertyGridOptions
 
 				var table = new ServerConnectorDataTable( _serverConnector, ValueTableName, fields );
 
-				Task.Run( async () => await table.LoadAsync( filter, null ) ).Wait();
+				Task.Run( async () => await table.Open( filter ) ).Wait();
 
 				// With no value row, nothing is cached, so the next call queries the server again.
 				if ( table.RowCount <= 0 )
@@ -565,59 +565,59 @@ namespace PropertyGridOptions
 				var filter = new cFilter();
 				filter.Comparisons.Add( new cFilterComparison( "PositionGuid", eFieldComparison.Equal, _detailsRow[ "PositionGuid" ] + "" ) );
 
-				await table.LoadAsync( filter, null );
+				await table.Open( filter );
 
 				// Without a value row for this position, nothing is created and nothing is saved.
 				if ( table.RowCount <= 0 )
 					return;
 
-				await table.BeginEditAsync();
+				await table.Edit();
 
 				switch ( this.Name )
 				{
 					case NumberOptionName:
-						await table.SetValueAsync( NumberValueField, value );
+						await table.SetFieldValue( NumberValueField, value );
 						break;
 					case FlagOptionName:
-						await table.SetValueAsync( FlagValueField, value );
+						await table.SetFieldValue( FlagValueField, value );
 						// FlagSet records that the flag was entered at all, because false is a
 						// valid value. HasStoredValue locks the flag on FlagSet, not on the flag's
 						// value.
-						await table.SetValueAsync( FlagSetField, true );
+						await table.SetFieldValue( FlagSetField, true );
 						break;
 					case DecimalOptionName:
-						await table.SetValueAsync( DecimalValueField, value );
+						await table.SetFieldValue( DecimalValueField, value );
 						break;
 					case SelectionOptionName:
-						await table.SetValueAsync( SelectionField, value );
+						await table.SetFieldValue( SelectionField, value );
 						break;
 					case AmountOptionName:
-						await table.SetValueAsync( AmountValueField, value );
+						await table.SetFieldValue( AmountValueField, value );
 						break;
 					case NoteOptionName:
-						await table.SetValueAsync( NoteField, value );
+						await table.SetFieldValue( NoteField, value );
 						break;
 					case DateOptionName:
-						await table.SetValueAsync( DateField, value );
+						await table.SetFieldValue( DateField, value );
 						break;
 					case CommentOptionName:
-						await table.SetValueAsync( CommentField, value );
+						await table.SetFieldValue( CommentField, value );
 						break;
 					case StartDateOptionName:
-						await table.SetValueAsync( StartDateField, value );
+						await table.SetFieldValue( StartDateField, value );
 						break;
 					case TextOptionName:
-						await table.SetValueAsync( TextValueField, value );
+						await table.SetFieldValue( TextValueField, value );
 						break;
 					case CountOptionName:
-						await table.SetValueAsync( CountValueField, value );
+						await table.SetFieldValue( CountValueField, value );
 						break;
 					case EndDateOptionName:
-						await table.SetValueAsync( EndDateField, value );
+						await table.SetFieldValue( EndDateField, value );
 						break;
 				}
 
-				await table.SaveAsync();
+				await table.Update();
 			};
 
 			// The save runs without being awaited, so SetValue returns before the server has the

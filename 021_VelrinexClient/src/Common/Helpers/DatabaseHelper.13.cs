@@ -51,7 +51,7 @@ namespace Velrinex.Client.Common.Helpers
                 // can resolve to different rows depending on useFormularV2.
                 filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, "Typ", eFieldComparison.Equal, useFormularV2 ? "Hauptformular" : "CompFMFrmNetz"));
                 filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, "Beschreibung", eFieldComparison.Equal, selectedListDesignName));
-                await dataTable.LoadAsync(filter, null);
+                await dataTable.Open(filter);
                 // Only exactly one matching row yields a model; zero rows or several rows with the
                 // same description both give null, and that null is cached too.
                 if (dataTable.DataTable.Rows.Count == 1)

@@ -142,7 +142,7 @@ namespace Velrinex.Client.Common.Helpers
                                 settingFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "SETTING_COLUMN", eFieldComparison.Equal, setting.Guid));
                                 settingFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "VARIABLE_COLUMN", eFieldComparison.Equal, variableWithValue.Id));
 
-                                await settingTable.FillAsync(settingFilter, null);
+                                await settingTable.Open(settingFilter);
 
                                 // The row's Id column holds the serialized FilterWrapper, not a
                                 // key.

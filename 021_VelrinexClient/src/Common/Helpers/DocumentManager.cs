@@ -146,7 +146,7 @@ namespace Velrinex.Client.Common.Helpers
             filter.Comparisons.Add(new cFilterComparison(NameDatabaseField.GUID, eFieldComparison.Equal, guid));
             dbObjects.IncludeBinaryData = true;
 
-            await dbObjects.SelectAsync(filter);
+            await dbObjects.Open(filter);
 
             // With no matching row, or no file content, the path is returned without anything
             // written to it.
@@ -177,7 +177,7 @@ namespace Velrinex.Client.Common.Helpers
             cpFilter.Comparisons.Add(new cFilterComparison(NameDatabaseField.GUID, eFieldComparison.Equal, fileGuidField.Value));
             filecp.IncludeBinaryData = true;
 
-            await filecp.SelectAsync(cpFilter);
+            await filecp.Open(cpFilter);
 
             object extension = filecp.Fields[NameDatabaseField.FILEEXTENSION].Value;
 
@@ -408,13 +408,13 @@ namespace Velrinex.Client.Common.Helpers
                 documentTable.Values[nameof(CheckInDocument)] = true;
                 documentTable.Values[NameDatabaseField.COMMENT] = comment;
 
-                await documentTable.UpdateAsync();
+                await documentTable.Update();
 
                 // The upload path is set only after UpdateAsync and is persisted by the following
                 // SaveAsync, so the local checked-out file becomes the content that is uploaded.
                 uploadPathField.Value = checkoutPathField.Value;
 
-                await documentTable.SaveAsync();
+                await documentTable.Update();
 
                 string tempFile = uploadPathField.ToString();
 
@@ -505,7 +505,7 @@ namespace Velrinex.Client.Common.Helpers
 
             var dt = new ServerConnectorDataTable(Connector, dbObjectName, cpFields);
 
-            await dt.SelectAsync(filter);
+            await dt.Open(filter);
 
             List<CheckedOutDocumentItem> checkedOutDocuments = dt.Table.Rows
                 .Select(idr => new CheckedOutDocumentItem(idr[NameDatabaseField.GUID].ToString(), idr[NameDatabaseField.CHECKOUT_PATH].ToString())
@@ -573,7 +573,7 @@ namespace Velrinex.Client.Common.Helpers
 
             var files = new ServerConnectorDataTable(Connector, NameDatabaseField.FILES_TABLE, fieldNames);
 
-            await files.SelectAsync(filter);
+            await files.Open(filter);
 
             foreach (IDataRow row in files.Rows)
             {
@@ -621,7 +621,7 @@ namespace Velrinex.Client.Common.Helpers
 
             filter.Comparisons.Add(new cFilterComparison(NameDatabaseField.GUID, eFieldComparison.Equal, guid));
 
-            await dbObjects.SelectAsync(filter);
+            await dbObjects.Open(filter);
 
             // A missing document is reported through the message, not an exception; callers must
             // check it before reading fields.

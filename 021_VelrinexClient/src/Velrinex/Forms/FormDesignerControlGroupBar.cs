@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Basics.Interfaces;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
@@ -113,7 +112,7 @@ namespace Velrinex.Forms
             treeView1.AddHandler(TreeViewItem.ExpandedEvent, new RoutedEventHandler(ItemExpanded));
 
             // Blocks the constructor until the server answers.
-            cChildDatabaseObjects childObjects = AsyncHelper.Await(async () => await connector.GetChildDatabaseObjects(objectName));
+            cChildDatabaseObjects childObjects = AsyncHelper.Await(async () => await connector.GetObjectChildDatabaseObjects(objectName));
 
             // listBox is created only here. When the server returns no child objects it stays
             // null, and no grids section or double-click handler is set up.
@@ -205,11 +204,11 @@ namespace Velrinex.Forms
                 FormDesignerField item = (FormDesignerField)treeView1.SelectedItem;
 
                 // Fields whose type is None are not placed on the form.
-                if (item.DatabaseField.FieldType != eFieldType.None)
+                if (item.Field.Type != eFieldType.Invalid)
                 {
                     try
                     {
-                        VelrinexControlField control = await HostingControl.CreateControlFieldAsync(item.DatabaseField);
+                        VelrinexControlField control = await HostingControl.CreateControlFieldAsync(item.Field);
                         HostingControl.ResizeMovableAdornerForControlAsync(control);
                     }
                     catch (Exception ex)
@@ -230,7 +229,7 @@ namespace Velrinex.Forms
         private static FormDesignerField NeuerEintrag(ICollection<FormDesignerField> listItems, object item2)
         {
             cField field = (cField)item2;
-            FormDesignerField newItem = new FormDesignerField(field, field.Tabellenname, field.Bezeichnung, field.Beschreibung);
+            FormDesignerField newItem = new FormDesignerField(field, field.Name, field.Caption, field.Description);
             listItems.Add(newItem);
             return newItem;
         }
@@ -251,7 +250,7 @@ namespace Velrinex.Forms
                 FromObjects = fromObjects
             };
 
-            FormDesignerField placeholder = new FormDesignerField(null, item.Bezeichnung + SingletonHolder635.anLZAN2gR(5138, SingletonHolder635.SharedInstance1), SingletonHolder635.anLZAN2gR(5162, SingletonHolder635.SharedInstance1), string.Empty) { Tag = fieldTag };
+            FormDesignerField placeholder = new FormDesignerField(null, item.Caption + SingletonHolder635.anLZAN2gR(5138, SingletonHolder635.SharedInstance1), SingletonHolder635.anLZAN2gR(5162, SingletonHolder635.SharedInstance1), string.Empty) { Tag = fieldTag };
             myFields.Add(placeholder);
         }
 
@@ -321,7 +320,7 @@ namespace Velrinex.Forms
             // includes this table.
             fromObjects.Add(databaseObjectName);
 
-            cFields fields = await this.ServerConnector.GetAllFieldsOfTable(databaseObjectName, false);
+            cFields fields = await this.ServerConnector.GetObjectFields(databaseObjectName, false);
 
             List<cField> sortedFields = new System.Collections.Generic.List<cField>();
             // Insertion sort by caption, case-insensitive. A field is placed before the first
@@ -336,7 +335,7 @@ namespace Velrinex.Forms
                 // Sortieren
                 foreach (var item5 in sortedFields)
                 {
-                    if (String.Compare(item2.Value.Bezeichnung, item5.Bezeichnung, StringComparison.OrdinalIgnoreCase) < 0)
+                    if (String.Compare(item2.Value.Caption, item5.Caption, StringComparison.OrdinalIgnoreCase) < 0)
                     {
                         sortedFields.Insert(index, item2.Value);
                         eintrag = true;
@@ -353,10 +352,10 @@ namespace Velrinex.Forms
 
             foreach (var item2 in sortedFields)
             {
-                if (!item2.Tabellenname.IsDarstellbar(parentFieldName.Length > 0))
+                if (!item2.Name.IsDarstellbar(parentFieldName.Length > 0))
                     continue;
 
-                cField field = item2.Clone();
+                cField field = item2.Copy();
 
                 // On the root call myFields is null. The first displayable field creates _fields
                 // and uses it as the root list. If no field is displayable, _fields stays null.
@@ -371,13 +370,13 @@ namespace Velrinex.Forms
                 // segment per level, e.g. parent path, separator, own name.
                 if (parentFieldName.Length > 0)
                 {
-                    field.Bezeichnung = firstParentCaption + SingletonHolder635.anLZAN2gR(5330, SingletonHolder635.SharedInstance1) + item2.Bezeichnung;
-                    field.Tabellenname = parentFieldName + SingletonHolder635.anLZAN2gR(5342, SingletonHolder635.SharedInstance1) + item2.Tabellenname;
+                    field.Caption = firstParentCaption + SingletonHolder635.anLZAN2gR(5330, SingletonHolder635.SharedInstance1) + item2.Caption;
+                    field.Name = parentFieldName + SingletonHolder635.anLZAN2gR(5342, SingletonHolder635.SharedInstance1) + item2.Name;
                 }
 
                 FormDesignerField item3 = NeuerEintrag(myFields, field);
 
-                if (field.ForeignObjectName.Length > 0 && field.ControlType == eControlType.ForeignKey)
+                if (field.LinkDatabaseObject.Length > 0 && field.ControlType == eControlType.Selectionbox)
                 {
                     // Only root-level entries go straight into the tree. Deeper entries reach it
                     // through their parent's Children list.
@@ -386,15 +385,15 @@ namespace Velrinex.Forms
                         treeView1.Items.Add(item3);
                         // Set only at root level, so every descendant of this branch is prefixed
                         // with this top-level caption, however deep it is.
-                        firstParentCaption = field.Bezeichnung;
+                        firstParentCaption = field.Caption;
                     }
 
-                    item3.Children = new List<FormDesignerField>();
+                    item3.Fields = new List<FormDesignerField>();
                     // Each branch gets its own copy of the path, so sibling branches don't see
                     // each other's tables in the cycle guard.
                     List<string> objects = fromObjects.ToList();
 
-                    NeuerPlatzhalter(item3, item3.Children, field.Tabellenname, firstParentCaption, field.ForeignObjectName, objects);
+                    NeuerPlatzhalter(item3, item3.Fields, field.Name, firstParentCaption, field.LinkDatabaseObject, objects);
                 }
                 else if (parentFieldName.Length == 0)
                 {
@@ -430,7 +429,7 @@ namespace Velrinex.Forms
             if (placeholder == null)
                 return;
 
-            if (placeholder.Bezeichnung.IndexOf(SingletonHolder635.anLZAN2gR(5138, SingletonHolder635.SharedInstance1), StringComparison.Ordinal) < 0)
+            if (placeholder.Caption.IndexOf(SingletonHolder635.anLZAN2gR(5138, SingletonHolder635.SharedInstance1), StringComparison.Ordinal) < 0)
                 return;
 
             try
@@ -438,7 +437,7 @@ namespace Velrinex.Forms
                 // Removes the placeholder. The refill below writes into fieldTag.Fields, which is
                 // this same Children list.
                 if (tvi.Header is FormDesignerField expandedField)
-                    expandedField.Children.Clear();
+                    expandedField.Fields.Clear();
 
                 FieldTag fieldTag = placeholder.Tag as FieldTag;
 

@@ -88,7 +88,7 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models
 		}
 
         [JsonIgnore]
-		public string? LocalizedCaption => DesktopExtentionsTranslations.CurrentLanguage[this.Caption];
+		public string? LocalizedCaption => Program.Localized(this.Caption);
 
         #endregion
 
@@ -104,10 +104,10 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models
 
             var workFlowDataTable = new ServerConnectorDataTable(connector, ObjectNames.t_WorkFlow, new cFieldNames { "WorkFlow" });
             var filter = new cFilter();
-            filter.Add(new cFilterComparison("ObjectGUID", Velrinex.Types.eFieldComparison.Equals, databaseObjectGuid));
-            filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "IsPackage", Velrinex.Types.eFieldComparison.Equals, "1"));
-            filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "Name", Velrinex.Types.eFieldComparison.Equals, name));
-            await workFlowDataTable.Fill(filter);
+            filter.Comparisons.Add(new cFilterComparison("ObjectGUID", Velrinex.Types.eFieldComparison.Equal, databaseObjectGuid));
+            filter.Comparisons.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "IsPackage", Velrinex.Types.eFieldComparison.Equal, "1"));
+            filter.Comparisons.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "Name", Velrinex.Types.eFieldComparison.Equal, name));
+            await workFlowDataTable.Open(filter);
 
             // Returns null when no package entry with this name exists for the object; if several
             // match, only the first row is used.
@@ -132,10 +132,10 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models
             {
 				var workFlowDataTable = new ServerConnectorDataTable(serverConnector, ObjectNames.t_WorkFlow, new cFieldNames { "WorkFlow" });
 				var filter = new cFilter();
-				filter.Add(new cFilterComparison("ObjectGUID", Velrinex.Types.eFieldComparison.Equals, databaseObjectGuid));
-				filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "IsPackage", Velrinex.Types.eFieldComparison.Equals, "1"));
-                filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "Name", Velrinex.Types.eFieldComparison.In, extensionNames.ToListString(serverConnector)));
-				await workFlowDataTable.Fill(filter);
+				filter.Comparisons.Add(new cFilterComparison("ObjectGUID", Velrinex.Types.eFieldComparison.Equal, databaseObjectGuid));
+				filter.Comparisons.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "IsPackage", Velrinex.Types.eFieldComparison.Equal, "1"));
+                filter.Comparisons.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "Name", Velrinex.Types.eFieldComparison.In, extensionNames.ToListString(serverConnector)));
+				await workFlowDataTable.Open(filter);
 
 				if (workFlowDataTable.Rows.Count > 0)
 				{
@@ -194,11 +194,11 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models
             cFilter filter = new cFilter();
 
             // Get item ->
-            filter.Add(new cFilterComparison("ObjectGUID", Velrinex.Types.eFieldComparison.Equals, this.DatabaseObjectGuid));
-            filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "IsPackage", Velrinex.Types.eFieldComparison.Equals, "1"));
-            filter.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "Name", Velrinex.Types.eFieldComparison.Equals, this.Name));
+            filter.Comparisons.Add(new cFilterComparison("ObjectGUID", Velrinex.Types.eFieldComparison.Equal, this.DatabaseObjectGuid));
+            filter.Comparisons.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "IsPackage", Velrinex.Types.eFieldComparison.Equal, "1"));
+            filter.Comparisons.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "Name", Velrinex.Types.eFieldComparison.Equal, this.Name));
 
-            await workFlowDataTable.Fill(filter);
+            await workFlowDataTable.Open(filter);
 
             if (workFlowDataTable.Rows.Count > 0)
             {
@@ -222,9 +222,9 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models
                 // serialized too, but the loaders overwrite or ignore it.
                 var json = JsonConvert.SerializeObject(this, Formatting.Indented);
 
-                await workFlowDataTable.BeginEdit();
-                await workFlowDataTable.UpdateValue("WorkFlow", json);
-                await workFlowDataTable.UpdateValue("Name", this.Name);
+                await workFlowDataTable.Edit();
+                await workFlowDataTable.SetFieldValue("WorkFlow", json);
+                await workFlowDataTable.SetFieldValue("Name", this.Name);
 				await workFlowDataTable.Update();
             }
             else
