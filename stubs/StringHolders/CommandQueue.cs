@@ -3,6 +3,6 @@
 public static class CommandQueue
 {
     public static readonly object Ready = null;
-
+    public static readonly object Active = null;
     public static dynamic Invoke(params object[] args) => null;
 }
