@@ -53,21 +53,21 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
             f.Filters.Add(new cFilterComparison
             (
                 "BlockName",
-                eFieldComparison.equal,
+                eFieldComparison.Equal,
                 databaseObjectGuid
             ));
             f.Filters.Add(new cFilterComparison
             (
-                eFieldConjunction.and,
+                eFieldConjunction.AND,
                 "BlockFilterDisplayPanelDefaultFilter",
-                eFieldComparison.equal,
+                eFieldComparison.Equal,
                 "1"
             ));
             f.Filters.Add(new cFilterComparison
             (
-                eFieldConjunction.and,
+                eFieldConjunction.AND,
                 "SmartClientDashboardBlockFilterName",
-                eFieldComparison.equal,
+                eFieldComparison.Equal,
                 guid
             ));
 

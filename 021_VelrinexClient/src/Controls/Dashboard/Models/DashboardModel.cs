@@ -112,13 +112,13 @@ namespace Velrinex.Client.Controls.Dashboard.Models
             // is "User" and the user name is the connection name, so each connection keeps its own
             // default.
             filter.Comparisons.Add(new cFilterComparison("Category",
-                eFieldComparison.equal, serverConnector.GetCategory(SettingKeyName.DashboardName)));
+                eFieldComparison.Equal, serverConnector.GetCategory(SettingKeyName.DashboardName)));
             filter.Comparisons.Add(new cFilterComparison("Scope",
-                eFieldComparison.equal, "User"));
+                eFieldComparison.Equal, "User"));
             filter.Comparisons.Add(new cFilterComparison("UserName",
-                eFieldComparison.equal, serverConnector.Tables.ConnectionName));
+                eFieldComparison.Equal, serverConnector.Tables.ConnectionName));
             filter.Comparisons.Add(new cFilterComparison(nameof(Setting.Key),
-                eFieldComparison.equal, SettingKeyName.DashboardJson));
+                eFieldComparison.Equal, SettingKeyName.DashboardJson));
 
             // Any failure while loading is logged and turned into an empty string, which FromJson
             // then turns into a fresh dashboard instead of an exception.
@@ -209,11 +209,11 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                         SettingKeyName.DashboardName, null);
                     var filter = new cFilter();
                     filter.Comparisons.Add(new cFilterComparison("Category",
-                        eFieldComparison.equal, "Dashboard"));
-                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.nothing, nameof(Setting.Key),
-                        eFieldComparison.equal, SettingKeyName.DashboardJson));
-                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.nothing, nameof(this.DashboardName),
-                        eFieldComparison.equal, this.DashboardName));
+                        eFieldComparison.Equal, "Dashboard"));
+                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, nameof(Setting.Key),
+                        eFieldComparison.Equal, SettingKeyName.DashboardJson));
+                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, nameof(this.DashboardName),
+                        eFieldComparison.Equal, this.DashboardName));
                     // This lookup decides between inserting a new row and overwriting the one with
                     // the same name and key.
                     await table.LoadAsync(filter, null);
@@ -286,11 +286,11 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                 new cFieldNames { nameof(Setting.Value) });
             var filter = new cFilter();
             filter.Comparisons.Add(new cFilterComparison("Category",
-                eFieldComparison.equal, "Dashboard"));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.nothing, nameof(Setting.Key),
-                eFieldComparison.equal, SettingKeyName.DashboardJson));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.nothing, nameof(DashboardName),
-                eFieldComparison.equal, dashboardName));
+                eFieldComparison.Equal, "Dashboard"));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, nameof(Setting.Key),
+                eFieldComparison.Equal, SettingKeyName.DashboardJson));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, nameof(DashboardName),
+                eFieldComparison.Equal, dashboardName));
             await table.LoadAsync(filter, null);
 
             if (table.Count > 0)
@@ -323,13 +323,13 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                 new cFieldNames { nameof(Setting.Value), nameof(DashboardName) });
             var filter = new cFilter();
             filter.Comparisons.Add(new cFilterComparison("Category",
-                eFieldComparison.equal, "Dashboard"));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.nothing, nameof(Setting.Key),
-                eFieldComparison.equal, SettingKeyName.DashboardJson));
+                eFieldComparison.Equal, "Dashboard"));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, nameof(Setting.Key),
+                eFieldComparison.Equal, SettingKeyName.DashboardJson));
             // The row is selected by its Guid column, and the name is read from the row's
             // DashboardName column, because the id gives no name of its own.
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.nothing, "Guid",
-                eFieldComparison.equal, guid));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, "Guid",
+                eFieldComparison.Equal, guid));
             await table.LoadAsync(filter, null);
 
             if (table.Count > 0)
@@ -354,9 +354,9 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                 new cFieldNames { nameof(DashboardName) });
             var filter = new cFilter();
             filter.Comparisons.Add(new cFilterComparison("Category",
-                eFieldComparison.equal, "Dashboard"));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.nothing, nameof(Setting.Key),
-                eFieldComparison.equal, SettingKeyName.DashboardJson));
+                eFieldComparison.Equal, "Dashboard"));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, nameof(Setting.Key),
+                eFieldComparison.Equal, SettingKeyName.DashboardJson));
             await table.LoadAsync(filter, null);
 
             // With no rows the list stays empty, so callers get an empty sequence and never null.

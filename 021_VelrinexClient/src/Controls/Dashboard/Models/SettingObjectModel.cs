@@ -101,7 +101,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                 _value = value;
                 // Reading ValueParsed creates the parsed object on first use, so it always exists
                 // here and is kept in step with the raw string.
-                ValueParsed.Value = value;
+                ValueParsed.ValueString = value;
                 OnPropertyChanged(nameof(Value));
             }
         }
@@ -110,7 +110,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
         /// Lazily built from the current Value; excluded from JSON so only the raw string is saved.
         /// </summary>
         [JsonIgnore]
-        public SettingObjectModelValue ValueParsed => _valueParsed ?? (_valueParsed = new SettingObjectModelValue { Value = Value });
+        public SettingObjectModelValue ValueParsed => _valueParsed ?? (_valueParsed = new SettingObjectModelValue { ValueString = Value });
 
         #endregion
 

@@ -4,14 +4,7 @@ using Velrinex.Client.Common.Parsing.ConcreteParsers.ListDesigns;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Controls.Dashboard.Models.VariableModels.Models;
 using Velrinex.Client.Controls.Dashboard.ViewModels;
-using Velrinex.Client.Controls.Dashboard.ViewModels.SettingsObjectViewModels.VariableObjectViewModels;
-using Velrinex.Client.Controls.VariableProcessor;
-using Velrinex.Client.Windows.ControlsV2.Controls.Forms.DatabaseForms;
-using Velrinex.Client.Windows.ControlsV2.Controls.Forms.DatabaseForms.Views;
-using Velrinex.Client.Windows.ControlsV2.Controls.Forms.DetailForms;
-using Velrinex.Client.Windows.ControlsV2.Controls.Forms.DetailForms.Views;
 using Velrinex.Database;
 using Newtonsoft.Json;
 
@@ -76,5 +69,13 @@ namespace Velrinex.Client.Controls.Dashboard.Models
         /// the JSON literal null.
         /// </summary>
         public cFilter Filter => Filter_.Filter;
+
+        /// <summary>
+        /// Marks that a new ValueString is taken without a change notice: this class raises no
+        /// property changes; the owning SettingObjectModel announces Value itself.
+        /// </summary>
+        private void NotRaiseProperty()
+        {
+        }
     }
 }

@@ -67,11 +67,11 @@ namespace Velrinex.Client.Controls.Dashboard.Wrappers
             switch (Type)
             {
                 case Aggregation.SUM:
-                    return Velrinex.Types.eFieldAggregate.Sum;
+                    return Velrinex.Types.eFieldAggregate.SUM;
                 case Aggregation.AVG:
-                    return Velrinex.Types.eFieldAggregate.Avg;
+                    return Velrinex.Types.eFieldAggregate.AVG;
                 case Aggregation.COUNT:
-                    return Velrinex.Types.eFieldAggregate.Count;
+                    return Velrinex.Types.eFieldAggregate.COUNT;
             }
             throw new ArgumentNullException();
         }

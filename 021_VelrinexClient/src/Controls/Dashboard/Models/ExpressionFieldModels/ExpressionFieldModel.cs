@@ -119,9 +119,9 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels
 
 			var dt     = new ServerConnectorDataTable(connector, CommonTables.ExpressionFields);
 			var filter = new cFilter();
-			filter.Comparisons.Add(new cFilterComparison(CommonFields.DatabaseObjectGuid_, eFieldComparison.EQUALS, DatabaseObjectGuid));
-			filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, CommonFields.ObjectType, eFieldComparison.EQUALS, ObjectTypes.ExpressionField));
-			filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, CommonFields.Name, eFieldComparison.EQUALS, FieldName));
+			filter.Comparisons.Add(new cFilterComparison(CommonFields.DatabaseObjectGuid_, eFieldComparison.Equal, DatabaseObjectGuid));
+			filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, CommonFields.ObjectType, eFieldComparison.Equal, ObjectTypes.ExpressionField));
+			filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, CommonFields.Name, eFieldComparison.Equal, FieldName));
 			await dt.GetRecordsAsync(filter, null);
 
 			// A match is any row with the same database object, expression-field type and name. If
@@ -175,9 +175,9 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels
 			{
 				var dt = new ServerConnectorDataTable(connector, CommonTables.ExpressionFields,new cFieldNames(){eExpressionFields.Settings});
 				var filter = new cFilter();
-				filter.Comparisons.Add(new cFilterComparison(CommonFields.DatabaseObjectGuid_, eFieldComparison.EQUALS, databaseObjectGuid));
-				filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, CommonFields.ObjectType, eFieldComparison.EQUALS, ObjectTypes.ExpressionField));
-				filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, CommonFields.Name, eFieldComparison.EQUALS, name));
+				filter.Comparisons.Add(new cFilterComparison(CommonFields.DatabaseObjectGuid_, eFieldComparison.Equal, databaseObjectGuid));
+				filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, CommonFields.ObjectType, eFieldComparison.Equal, ObjectTypes.ExpressionField));
+				filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, CommonFields.Name, eFieldComparison.Equal, name));
 				await dt.GetRecordsAsync(filter, null);
 
 				// When no row matches, the method returns null, so callers must handle a missing

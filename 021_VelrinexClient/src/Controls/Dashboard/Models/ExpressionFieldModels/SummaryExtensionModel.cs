@@ -95,8 +95,8 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
             JsonFilter.Comparisons.Add(new cFilterComparison("RGUID", eFieldComparison.Equal, DatabaseObjectGuid));
             // Rows of this kind are marked by RDID "ED_1". The read in GetExpressionFieldByName
             // filters on the same three columns, so the two must be changed together.
-            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "RDID", eFieldComparison.Equal, "ED_1"));
-            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "RID", eFieldComparison.Equal, FieldName));
+            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "RDID", eFieldComparison.Equal, "ED_1"));
+            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "RID", eFieldComparison.Equal, FieldName));
             await WriteJsonRow.GetData(JsonFilter, null);
 
             // No matching row means this is a new field, so it is inserted without asking. An
@@ -142,8 +142,8 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
             });
             cFilter JsonFilter = new();
             JsonFilter.Comparisons.Add(new cFilterComparison("RGUID", eFieldComparison.Equal, databaseObjectGuid));
-            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "RDID", eFieldComparison.Equal, "ED_1"));
-            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "RID", eFieldComparison.Equal, name));
+            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "RDID", eFieldComparison.Equal, "ED_1"));
+            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "RID", eFieldComparison.Equal, name));
 
             await JsonRow.GetData(JsonFilter, null);
             if (JsonRow.CountRows() > 0) {

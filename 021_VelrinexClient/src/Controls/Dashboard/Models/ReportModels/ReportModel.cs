@@ -91,8 +91,8 @@ public class ReportModel
             Comparisons =
             {
                 new cFilterComparison("RPD_SCOPE_FIELD", eFieldComparison.Equal, "RPD_SCOPE_VALUE"),
-                new cFilterComparison(eFieldConjunction.None, "RPD_KIND_FIELD", eFieldComparison.Equal, "RPD_KIND_VALUE"),
-                new cFilterComparison(eFieldConjunction.None, "RPD_NAME", eFieldComparison.Equal, reportName)
+                new cFilterComparison(eFieldConjunction.NONE, "RPD_KIND_FIELD", eFieldComparison.Equal, "RPD_KIND_VALUE"),
+                new cFilterComparison(eFieldConjunction.NONE, "RPD_NAME", eFieldComparison.Equal, reportName)
             }
         };
             
@@ -138,8 +138,8 @@ public class ReportModel
             Comparisons =
             {
                 new cFilterComparison("RPD_SCOPE_FIELD", eFieldComparison.Equal, "RPD_SCOPE_VALUE"),
-                new cFilterComparison(eFieldConjunction.None, "RPD_KIND_FIELD", eFieldComparison.Equal, "RPD_KIND_VALUE"),
-                new cFilterComparison(eFieldConjunction.None, "RPD_NAME", eFieldComparison.Equal, Name)
+                new cFilterComparison(eFieldConjunction.NONE, "RPD_KIND_FIELD", eFieldComparison.Equal, "RPD_KIND_VALUE"),
+                new cFilterComparison(eFieldConjunction.NONE, "RPD_NAME", eFieldComparison.Equal, Name)
             }
         };
 

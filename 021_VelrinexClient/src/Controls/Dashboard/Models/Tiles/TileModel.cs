@@ -176,9 +176,9 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
             // Only TILEDATA is fetched here.
             var ctb = new ServerConnectorDataTable(connector, @"DSISYS_Tiles", new cFieldNames { "TILEDATA" });
             var filter = new cFilter();
-            filter.Comparisons.Add(new cFilterComparison("TILENAME", eFieldComparison.Equals, "DEFAULT"));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, "TILENAME", eFieldComparison.Equals, "GROUPDEFAULT"));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, "TILENAME", eFieldComparison.Equals, tileName));
+            filter.Comparisons.Add(new cFilterComparison("TILENAME", eFieldComparison.Equal, "DEFAULT"));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "TILENAME", eFieldComparison.Equal, "GROUPDEFAULT"));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "TILENAME", eFieldComparison.Equal, tileName));
             await ctb.FillFilteredAsync(filter, null);
 
             TileModel ret = null;
@@ -199,11 +199,11 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
         public static OpenDataSetMethodWithResult<IEnumerable<TileModel>> GetTilesByNamesMethod(IServerConnector connector, IEnumerable<string> tileNames)
         {
             var filter = new cFilter();
-            filter.Comparisons.Add(new cFilterComparison("TILENAME", eFieldComparison.Equals, "DEFAULT"));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, "TILENAME", eFieldComparison.Equals, "GROUPDEFAULT"));
+            filter.Comparisons.Add(new cFilterComparison("TILENAME", eFieldComparison.Equal, "DEFAULT"));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "TILENAME", eFieldComparison.Equal, "GROUPDEFAULT"));
             // Names are escaped through the connector before being placed in the ListOneOf
             // comparison.
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, "TILENAME", eFieldComparison.ListOneOf, tileNames.Select(connector.ExecuteEscapeStringSQL).ToVelrinexList()));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "TILENAME", eFieldComparison.In, tileNames.Select(connector.ExecuteEscapeStringSQL).ToVelrinexList()));
 
             var ret = new OpenDataSetMethodWithResult<IEnumerable<TileModel>>(@"DSISYS_Tiles", connector.GetCurrentScope(),
                 new cFieldNames { "TILEDATA", "TILENAME" }, filter);
@@ -329,9 +329,9 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
 
             var ctb = new ServerConnectorDataTable(connector, "DSISYS_Tiles", null);
             var filter = new cFilter();
-            filter.Comparisons.Add(new cFilterComparison("TILENAME", eFieldComparison.Equals, "DEFAULT"));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, "TILENAME", eFieldComparison.Equals, "GROUPDEFAULT"));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, "TILENAME", eFieldComparison.Equals, TileName));
+            filter.Comparisons.Add(new cFilterComparison("TILENAME", eFieldComparison.Equal, "DEFAULT"));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "TILENAME", eFieldComparison.Equal, "GROUPDEFAULT"));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "TILENAME", eFieldComparison.Equal, TileName));
             await ctb.FillFilteredAsync(filter, null);
 
             // No matching row means a new tile, inserted under GROUPDEFAULT without asking.

@@ -143,7 +143,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
             var filter = new cFilter();
             
             filter.Comparisons.Add(new cFilterComparison(DashboardDataSetConstants.FieldDatabaseObject, eFieldComparison.Equal, databaseObjectGuid));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, DashboardDataSetConstants.FieldDeleted, eFieldComparison.Equal, DashboardDataSetConstants.NotDeletedValue));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, DashboardDataSetConstants.FieldDeleted, eFieldComparison.Equal, DashboardDataSetConstants.NotDeletedValue));
 
             await serverDataTable.OpenDataSet(filter);
 
@@ -223,8 +223,8 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
             var filter = new cFilter();
 
             filter.Comparisons.Add(new cFilterComparison(DashboardDataSetConstants.FieldDatabaseObject, eFieldComparison.Equal, databaseObjectGuid));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, DashboardDataSetConstants.FieldDeleted, eFieldComparison.Equal, DashboardDataSetConstants.NotDeletedValue));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, DashboardDataSetConstants.FieldName, eFieldComparison.Equal, variableName));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, DashboardDataSetConstants.FieldDeleted, eFieldComparison.Equal, DashboardDataSetConstants.NotDeletedValue));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, DashboardDataSetConstants.FieldName, eFieldComparison.Equal, variableName));
 
             // Only the JSON column is read. The name is already fixed by the filter.
             var method = new OpenDataSetMethodWithResult<DashboardVariableModel>(DashboardConstants.DashboardTypeValue, connector.DatabaseName, new cFieldNames() { DashboardDataSetConstants.FieldCacheValue }, filter, null);
@@ -311,7 +311,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
             var filter = new cFilter();
 
             filter.Comparisons.Add(new cFilterComparison(DashboardDataSetConstants.FieldDatabaseObject, eFieldComparison.Equal, databaseObjectGuid));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, DashboardDataSetConstants.FieldDeleted, eFieldComparison.Equal, DashboardDataSetConstants.NotDeletedValue));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, DashboardDataSetConstants.FieldDeleted, eFieldComparison.Equal, DashboardDataSetConstants.NotDeletedValue));
 
             // The name column is requested along with the JSON because the name is taken from the
             // row rather than from the JSON.
@@ -374,8 +374,8 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
 
             var filter = new cFilter();
             filter.Comparisons.Add(new cFilterComparison(DashboardDataSetConstants.FieldDatabaseObject, eFieldComparison.Equal, DatabaseObjectGuid));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, DashboardDataSetConstants.FieldDeleted, eFieldComparison.Equal, DashboardDataSetConstants.NotDeletedValue));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, DashboardDataSetConstants.FieldName, eFieldComparison.Equal, Name));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, DashboardDataSetConstants.FieldDeleted, eFieldComparison.Equal, DashboardDataSetConstants.NotDeletedValue));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, DashboardDataSetConstants.FieldName, eFieldComparison.Equal, Name));
 
             await table.OpenDataSet(filter);
 

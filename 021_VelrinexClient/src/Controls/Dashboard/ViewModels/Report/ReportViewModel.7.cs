@@ -35,8 +35,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                         );
                 cFilter settingFilter = new cFilter();
                 settingFilter.Comparisons.Add(new cFilterComparison(ModelManager.FIELD_ID, eFieldComparison.Equal, connector.getId(Report.Dashboard.ID)));
-                settingFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, ModelManager.FIELD_GROUP, eFieldComparison.Equal, DashboardModel.GROUP_SETTINGS));
-                settingFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, ModelManager.FIELD_UID, eFieldComparison.Equal, Uid));
+                settingFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, ModelManager.FIELD_GROUP, eFieldComparison.Equal, DashboardModel.GROUP_SETTINGS));
+                settingFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, ModelManager.FIELD_UID, eFieldComparison.Equal, Uid));
                 await dataTable.LoadAsync(settingFilter, null);
                 // A setting is built only when exactly one row matches. Zero rows or duplicate
                 // rows leave setting null, and an empty filter is returned.
@@ -104,10 +104,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                         );
                 cFilter filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison(ModelManager.FIELD_ID, eFieldComparison.Equal, connector.getId(dashboard.ID)));
-                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, ModelManager.FIELD_GROUP, eFieldComparison.Equal, DashboardModel.GROUP_FILTERS));
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, ModelManager.FIELD_GROUP, eFieldComparison.Equal, DashboardModel.GROUP_FILTERS));
                 // The FILTER_JSON value is the UID of the saved filter row in the filters group,
                 // not the filter itself.
-                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, ModelManager.FIELD_UID, eFieldComparison.Equal, filterJson.ToString()));
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, ModelManager.FIELD_UID, eFieldComparison.Equal, filterJson.ToString()));
                 await dataTable.LoadAsync(filter, null);
                 // Only the first matching filter row is used.
                 if (dataTable.Count > 0)

@@ -140,7 +140,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
                 cFilter fl = new cFilter();
                 // Only the record whose DocNr equals the tile's PersonId is loaded.
-                fl.Comparisons.Add(new cFilterComparison("DocNr", eFieldComparison.EqualTo, personId));
+                fl.Comparisons.Add(new cFilterComparison("DocNr", eFieldComparison.Equal, personId));
                 context.data = new ServerConnectorDataTable(connector, tableName, fNames);
                 await context.data.LoadData(fl, null);
 

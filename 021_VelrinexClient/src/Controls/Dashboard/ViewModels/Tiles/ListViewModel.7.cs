@@ -84,8 +84,8 @@ public partial class ListViewModel : RefreshableTileViewModel
 
             var sourceFilter = new cFilter();
             sourceFilter.And.Add(new cFilterComparison("object_guid", eFieldComparison.Equal, connector.GetObjectGuid(databaseObject.ObjectID)));
-            sourceFilter.And.Add(new cFilterComparison(eFieldConjunction.And, "type", eFieldComparison.Equal, "list"));
-            sourceFilter.And.Add(new cFilterComparison(eFieldConjunction.And, "guid", eFieldComparison.Equal, sourceObject.Guid));
+            sourceFilter.And.Add(new cFilterComparison(eFieldConjunction.AND, "type", eFieldComparison.Equal, "list"));
+            sourceFilter.And.Add(new cFilterComparison(eFieldConjunction.AND, "guid", eFieldComparison.Equal, sourceObject.Guid));
 
             await dataTable.LoadAsync(sourceFilter, null);
 

@@ -276,7 +276,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 				// is returned under the name "AggregateValue", which ComputeAggregates reads back.
 				if (!AggregateFields.Any())
 				{
-					AggregateFields.Add(new cAggregateField() { Mode = Velrinex.Types.eFieldAggregate.Count, name = "AggregateValue" });
+					AggregateFields.Add(new cAggregateField() { Mode = Velrinex.Types.eFieldAggregate.COUNT, name = "AggregateValue" });
 					FieldNames.Add("AggregateValue");
 				}
 			}
@@ -306,19 +306,19 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 					// argument fields use SUM, AVG or COUNT. Other aggregation types add nothing.
 					if (tf.Axis.Type == ChartAxis.VALUE_DATA_MEMBER)
 					{
-						AggregateFields.Add(new cAggregateField() { Mode = Velrinex.Types.eFieldAggregate.Count, name = tf.ValueString });
+						AggregateFields.Add(new cAggregateField() { Mode = Velrinex.Types.eFieldAggregate.COUNT, name = tf.ValueString });
 						continue;
 					}
 					switch (tf.Aggregation.Type)
 					{
 						case Aggregation.SUM:
-							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.Sum);
+							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.SUM);
 							break;
 						case Aggregation.AVG:
-							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.Avg);
+							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.AVG);
 							break;
 						case Aggregation.COUNT:
-							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.Count);
+							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.COUNT);
 							break;
 					}
 				}

@@ -35,9 +35,9 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     cFilter filter = new cFilter();
                     // The metadata row is matched on module, the fixed dashboard name and the
                     // field name together.
-                    filter.Comparisons.Add(new cFilterComparison(nameof(sMetaData.Module), eFieldComparison.Equals, connector.GetModuleName(tableName)));
-                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, nameof(sMetaData.Name), eFieldComparison.Equals, "Velrinex.Client.Common.Dashboard"));
-                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, nameof(sMetaData.FieldName), eFieldComparison.Equals, fieldName));
+                    filter.Comparisons.Add(new cFilterComparison(nameof(sMetaData.Module), eFieldComparison.Equal, connector.GetModuleName(tableName)));
+                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, nameof(sMetaData.Name), eFieldComparison.Equal, "Velrinex.Client.Common.Dashboard"));
+                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, nameof(sMetaData.FieldName), eFieldComparison.Equal, fieldName));
                     await context.ConnectorTable.GetQueryAsync(filter, null);
 
                     // The field list is filled through the dispatcher because the UI-bound lists
