@@ -20,5 +20,7 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string UserMappingSavedCaption => ResourceManager.GetString("UserMappingSavedCaption");
         internal static string UserMappingSavedText => ResourceManager.GetString("UserMappingSavedText");
         internal static string UserMappingSaveErrorText => ResourceManager.GetString("UserMappingSaveErrorText");
+        internal static string Tile_WriteToDatabase_Dialog_Nachricht_ConfirmChange => ResourceManager.GetString("Tile_WriteToDatabase_Dialog_Nachricht_ConfirmChange");
+        internal static string Tile_WriteToDatabase_Dialog_Nachricht_NameMissing => ResourceManager.GetString("Tile_WriteToDatabase_Dialog_Nachricht_NameMissing");
     }
 }

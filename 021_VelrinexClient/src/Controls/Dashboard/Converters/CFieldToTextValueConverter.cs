@@ -18,7 +18,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                 return string.Empty;
             }
 
-            return field.Text;
+            return field.Caption;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

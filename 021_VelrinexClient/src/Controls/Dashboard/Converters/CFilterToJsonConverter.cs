@@ -62,7 +62,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                     // If "Container" is not an array, the cast yields null, and the recursive
                     // foreach then throws.
                     var subfilter = this.CreateFilterObject(containerSubfilter as JArray);
-                    filter.Filter.Add(new cFilterComparison((Velrinex.Types.eFieldConjunction)conjunction, subfilter));
+                    filter.Comparisons.Add(new cFilterComparison((Velrinex.Types.eFieldConjunction)conjunction, subfilter));
                     continue;
                 }
 
@@ -76,8 +76,8 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                 {
                     var valueSubfilter = filterItem.Value<string>("ValueSubfilter");
                     var subfilterValue = jobject as JObject;
-                    value = new DashboardVariableViewModel() { Model = new DashboardVariableModel() { VariableName = (subfilterValue as JToken).Value<string>("VariableName") } };
-                    filter.Filter.Add(new CSubfilterComparison(value, valueSubfilter));
+                    value = new DashboardVariableViewModel() { VariableModel = new DashboardVariableModel() { Name = (subfilterValue as JToken).Value<string>("VariableName") } };
+                    filter.Comparisons.Add(new CSubfilterComparison(value, valueSubfilter));
                     continue;
                 }
 
@@ -86,7 +86,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                 var valueLeft = filterItem.Value<object>("ValueLeft");
                 if (valueLeft is JObject valueLeftSubfilter)
                 {
-                    valueLeft = new DashboardVariableModel() { VariableName = (valueLeftSubfilter as JToken).Value<string>("VariableName") };
+                    valueLeft = new DashboardVariableModel() { Name = (valueLeftSubfilter as JToken).Value<string>("VariableName") };
                 }
                 else
                 {
@@ -98,7 +98,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                 // here.
                 if (valueRight is JObject valueRightSubfilter)
                 {
-                    valueRight = new DashboardVariableModel() { VariableName = (valueRightSubfilter as JToken).Value<string>("VariableName") };
+                    valueRight = new DashboardVariableModel() { Name = (valueRightSubfilter as JToken).Value<string>("VariableName") };
                 }
 
                 var comparisonFieldLeft = filterItem.Value<JObject>("KeyLeft");
@@ -114,18 +114,18 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                     {
                         // The display field is rebuilt with its three flags set to false. The flag
                         // values are not written out, so they cannot be restored.
-                        filter.Filter.Add(new CFilterComparisonWithDisplayField((Velrinex.Types.eFieldConjunction)conjunction, key, (Velrinex.Types.eFieldComparison)comparisonType, valueLeft, new cField(strName, eType, controlType, false, false, false), (comparisonFieldLeft as JToken).Value<string>("strLabel")));
+                        filter.Comparisons.Add(new CFilterComparisonWithDisplayField((Velrinex.Types.eFieldConjunction)conjunction, key, (Velrinex.Types.eFieldComparison)comparisonType, valueLeft, new cField(strName, eType, controlType, false, false, false), (comparisonFieldLeft as JToken).Value<string>("strLabel")));
                     }
                     else
                     {
-                        filter.Filter.Add(new CFilterComparisonWithDisplayField(key, (Velrinex.Types.eFieldComparison)comparisonType, valueLeft, new cField(strName, eType, controlType, false, false, false), (comparisonFieldLeft as JToken).Value<string>("strLabel"), null));
+                        filter.Comparisons.Add(new CFilterComparisonWithDisplayField(key, (Velrinex.Types.eFieldComparison)comparisonType, valueLeft, new cField(strName, eType, controlType, false, false, false), (comparisonFieldLeft as JToken).Value<string>("strLabel"), null));
                     }
                 }
                 else
                 {
                     // A non-null "ValueRight" selects the two-value overload, and that overload
                     // ignores the conjunction.
-                    filter.Filter.Add(valueRight is null ?
+                    filter.Comparisons.Add(valueRight is null ?
                         new cFilterComparison((Velrinex.Types.eFieldConjunction)conjunction, key, (Velrinex.Types.eFieldComparison)comparisonType, valueLeft) :
                         new cFilterComparison(key, (Velrinex.Types.eFieldComparison)comparisonType, valueLeft, valueRight));
                 }
@@ -138,44 +138,44 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
         {
             writer.WriteStartArray();
 
-            foreach (var filter in filterObject.Filter)
+            foreach (var filter in filterObject.Comparisons)
             {
                 writer.WriteStartObject();
 
                 writer.WritePropertyName("ComparisonType");
-                writer.WriteValue(filter.ComparisonType);
+                writer.WriteValue(filter.Comparison);
 
                 // A null value writes no "ValueLeft" property, and reading then treats the missing
                 // property as null.
-                if (filter.Value is not null)
+                if (filter.ComparisonValue is not null)
                 {
                     writer.WritePropertyName("ValueLeft");
-                    if (filter.Value is DashboardVariableModel dashboardVariableModel)
+                    if (filter.ComparisonValue is DashboardVariableModel dashboardVariableModel)
                     {
                         writer.WriteStartObject();
                         writer.WritePropertyName("VariableName");
-                        writer.WriteValue(dashboardVariableModel.VariableName);
+                        writer.WriteValue(dashboardVariableModel.Name);
                         writer.WriteEndObject();
                     }
                     else
                     {
-                        writer.WriteValue(filter.Value);
+                        writer.WriteValue(filter.ComparisonValue);
                     }
                 }
 
-                if (filter.ComparisonValueRight is not null)
+                if (filter.ComparisonValue2 is not null)
                 {
                     writer.WritePropertyName("ValueRight");
-                    if (filter.ComparisonValueRight is DashboardVariableModel dashboardVariableModelRight)
+                    if (filter.ComparisonValue2 is DashboardVariableModel dashboardVariableModelRight)
                     {
                         writer.WriteStartObject();
                         writer.WritePropertyName("VariableName");
-                        writer.WriteValue(dashboardVariableModelRight.VariableName);
+                        writer.WriteValue(dashboardVariableModelRight.Name);
                         writer.WriteEndObject();
                     }
                     else
                     {
-                        writer.WriteValue(filter.ComparisonValueRight);
+                        writer.WriteValue(filter.ComparisonValue2);
                     }
                 }
 
@@ -185,14 +185,14 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                 writer.WritePropertyName("Key");
                 // "Key" is always written, even for container items, but reading skips it whenever
                 // "Container" is present.
-                writer.WriteValue(filter.ComparisonFieldLeft);
+                writer.WriteValue(filter.FieldName);
 
-                if (filter.Subfilter is not null)
+                if (filter.Filter is not null)
                 {
                     writer.WritePropertyName("Container");
                     // Nested filters are written recursively as an array of the same shape, and
                     // CreateFilterObject reads them back.
-                    this.WriteFilter(writer, filter.Subfilter);
+                    this.WriteFilter(writer, filter.Filter);
                 }
 
                 if (filter is CFilterComparisonWithDisplayField cFilterComparisonWithDisplayFieldItem)
@@ -201,20 +201,20 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                     writer.WriteStartObject();
 
                     writer.WritePropertyName("strLabel");
-                    writer.WriteValue(cFilterComparisonWithDisplayFieldItem.Label);
+                    writer.WriteValue(cFilterComparisonWithDisplayFieldItem.SelectedObject);
 
                     // If the field is null, "KeyLeft" holds only "strLabel". Reading then gets a
                     // null name and type 0 for the rebuilt cField.
-                    if (cFilterComparisonWithDisplayFieldItem.Field is not null)
+                    if (cFilterComparisonWithDisplayFieldItem.DisplayField is not null)
                     {
                         writer.WritePropertyName("strName");
-                        writer.WriteValue(cFilterComparisonWithDisplayFieldItem.Field.strName);
+                        writer.WriteValue(cFilterComparisonWithDisplayFieldItem.DisplayField.Name);
 
                         writer.WritePropertyName("DataType");
-                        writer.WriteValue(cFilterComparisonWithDisplayFieldItem.Field.eType);
+                        writer.WriteValue(cFilterComparisonWithDisplayFieldItem.DisplayField.Type);
 
                         writer.WritePropertyName("ControlType");
-                        writer.WriteValue(cFilterComparisonWithDisplayFieldItem.Field.controlType);
+                        writer.WriteValue(cFilterComparisonWithDisplayFieldItem.DisplayField.ControlType);
                     }
 
                     writer.WriteEndObject();
@@ -223,16 +223,16 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                 var subfilterComparison = filter as CSubfilterComparison;
                 // "ValueSubfilter" is written only together with a variable, because reading
                 // treats an object "Value" as the marker for this comparison type.
-                if (subfilterComparison?.Variable is not null)
+                if (subfilterComparison?.Subfilter is not null)
                 {
                     writer.WritePropertyName("Value");
                     writer.WriteStartObject();
                     writer.WritePropertyName("VariableName");
-                    writer.WriteValue(subfilterComparison.Variable.VariableName);
+                    writer.WriteValue(subfilterComparison.Subfilter.Name);
                     writer.WriteEndObject();
 
                     writer.WritePropertyName("ValueSubfilter");
-                    writer.WriteValue(subfilterComparison.SubfilterName);
+                    writer.WriteValue(subfilterComparison.ObjectName);
                 }
 
                 writer.WriteEndObject();

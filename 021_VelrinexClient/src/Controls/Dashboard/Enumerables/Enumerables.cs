@@ -853,4 +853,20 @@ namespace Velrinex.Client.Controls.Dashboard.Enumerables
         /// </summary>
         DatabaseObject
     }
+
+    /// <summary>
+    /// The layer a tile is drawn in.
+    /// </summary>
+    public enum TileDisplayOrder
+    {
+        BackgroundLowest
+    }
+
+    /// <summary>
+    /// Where a tile's content sits inside the tile.
+    /// </summary>
+    public enum TilePosition
+    {
+        Center
+    }
 }

@@ -2,7 +2,6 @@ namespace Velrinex.Client.Controls.Dashboard.Interfaces
 {
     using System.Windows;
     using Velrinex.Client.Common.DataLayer.ServerClasses;
-    using Velrinex.Client.Common.Hooks;
     using Velrinex.Client.Common.Lua;
     using Windows.Helpers;
     using Velrinex.Client.Common;

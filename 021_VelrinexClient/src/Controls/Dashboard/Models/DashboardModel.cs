@@ -206,7 +206,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                     // The caption and name are set before serializing, so the stored JSON holds
                     // the new name and caption.
                     var table = new ServerConnectorDataTable(connector,
-                        SettingKeyName.DashboardName, null);
+                        SettingKeyName.DashboardName);
                     var filter = new cFilter();
                     filter.Comparisons.Add(new cFilterComparison("Category",
                         eFieldComparison.Equal, "Dashboard"));
@@ -216,11 +216,11 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                         eFieldComparison.Equal, this.DashboardName));
                     // This lookup decides between inserting a new row and overwriting the one with
                     // the same name and key.
-                    await table.LoadAsync(filter, null);
+                    await table.Open(filter);
 
                     // A new name is inserted without asking; an existing name needs the user's Yes
                     // before its value is replaced.
-                    if (table.DataSource.DataRows.Count == 0)
+                    if (table.RowCount == 0)
                     {
                         string json = JsonConvert.SerializeObject(this);
                         await connector.InsertSettingAsync(this.DashboardName,
@@ -233,9 +233,9 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                         string json = JsonConvert.SerializeObject(this);
                         // The row has to be put into edit mode before the value is set, and the
                         // change only reaches the database with SaveChangesAsync.
-                        await table.EditAsync();
-                        await table.SetValueAsync(nameof(Setting.Value), json);
-                        await table.SaveChangesAsync();
+                        await table.Edit();
+                        await table.SetFieldValue(nameof(Setting.Value), json);
+                        await table.Update();
                     }
 
                     // The default flag is applied even if the user declined to overwrite, so in
@@ -291,13 +291,13 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                 eFieldComparison.Equal, SettingKeyName.DashboardJson));
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, nameof(DashboardName),
                 eFieldComparison.Equal, dashboardName));
-            await table.LoadAsync(filter, null);
+            await table.Open(filter);
 
-            if (table.Count > 0)
+            if (table.RowCount > 0)
             {
                 // Only the first match is used if several rows carry the same name.
                 dashboard = JsonConvert.DeserializeObject<DashboardModel>(
-                    Convert.ToString(table.DataRows[0][nameof(Setting.Value)]));
+                    Convert.ToString(table.Rows[0][nameof(Setting.Value)]));
                 // The name comes from the query argument, not from the stored JSON, so a row
                 // renamed in the database loads under its current name.
                 dashboard.DashboardName = dashboardName;
@@ -330,13 +330,13 @@ namespace Velrinex.Client.Controls.Dashboard.Models
             // DashboardName column, because the id gives no name of its own.
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, "Guid",
                 eFieldComparison.Equal, guid));
-            await table.LoadAsync(filter, null);
+            await table.Open(filter);
 
-            if (table.Count > 0)
+            if (table.RowCount > 0)
             {
                 dashboard = JsonConvert.DeserializeObject<DashboardModel>(
-                    Convert.ToString(table.DataRows[0][nameof(Setting.Value)]));
-                dashboard.DashboardName = Convert.ToString(table.DataRows[0][nameof(DashboardName)]);
+                    Convert.ToString(table.Rows[0][nameof(Setting.Value)]));
+                dashboard.DashboardName = Convert.ToString(table.Rows[0][nameof(DashboardName)]);
             }
             return dashboard;
         }
@@ -357,12 +357,12 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                 eFieldComparison.Equal, "Dashboard"));
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, nameof(Setting.Key),
                 eFieldComparison.Equal, SettingKeyName.DashboardJson));
-            await table.LoadAsync(filter, null);
+            await table.Open(filter);
 
             // With no rows the list stays empty, so callers get an empty sequence and never null.
-            if (table.Count > 0)
+            if (table.RowCount > 0)
             {
-                dashboardNames.AddRange(from r in table.DataRows
+                dashboardNames.AddRange(from r in table.Rows
                                         select Convert.ToString(r[nameof(DashboardName)]));
             }
 

@@ -6,6 +6,7 @@ using Velrinex.Database;
 using Velrinex.Types;
 using Newtonsoft.Json;
 using Aggregation = Velrinex.Client.Controls.Dashboard.Enumerables.Aggregation;
+using OrderBy = Velrinex.Client.Controls.Dashboard.Enumerables.OrderBy;
 
 namespace Velrinex.Client.Controls.Dashboard.Models
 {
@@ -82,7 +83,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
         }
 
         [JsonProperty("OB")]
-        [JsonConverter(typeof(OrderBySettingToJsonConverter))]
+        [JsonConverter(typeof(EnumWrapperToJsonConverter<OrderByWrapper, OrderBy>))]
         public OrderByWrapper OrderBy
         {
             get => _orderBy;
@@ -132,7 +133,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
             ChartOption = new ChartAxisWrapper();
             if (field != null)
             {
-                FieldType     = field.FieldType;
+                FieldType     = field.Type;
                 FieldName     = field.Name;
                 FieldCaption  = field.Caption;
             }

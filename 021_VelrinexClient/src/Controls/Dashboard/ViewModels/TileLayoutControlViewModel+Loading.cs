@@ -26,7 +26,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
             // With no dashboard there is nothing to rebuild. The handler is still raised so that
             // completion is always signalled.
-            if (Dashboard == null)
+            if (DashboardModel == null)
             {
                 reloadLayoutFinishedHandler?.Invoke(this, new RoutedEventArgs());
                 return;
@@ -34,8 +34,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
             // Item2 of each tile entry is the tile key. With no tile list, an empty key set is
             // requested.
-            IEnumerable<string> tileKeys = Dashboard.SV_DYN_DASHBOARD_TILES != null
-                ? Dashboard.SV_DYN_DASHBOARD_TILES.Select(a => a.Item2)
+            IEnumerable<string> tileKeys = DashboardModel.TileNames != null
+                ? DashboardModel.TileNames.Select(a => a.Item2)
                 : new List<string>();
 
             var tileRequest = ConnectionManager.GetTileModels(tileKeys);
@@ -45,10 +45,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             List<IServerMethod> preloadingRequests = new List<IServerMethod>();
             preloadingRequests.Add(tileRequest);
             preloadingRequests.Add(variableRequest);
-            if (Dashboard.SV_DYN_DASHBOARD_VARIABLES != null)
+            if (DashboardModel.VariableNamesWithValues != null)
             {
-                foreach (VariableNameWithValueModel variable in Dashboard.SV_DYN_DASHBOARD_VARIABLES)
-                    preloadingRequests.Add(ConnectionManager.GetVariableValue(variable.Name,
+                foreach (VariableNameWithValueModel variable in DashboardModel.VariableNamesWithValues)
+                    preloadingRequests.Add(ConnectionManager.GetVariableValue(variable.VariableName,
                         SingletonHolder635.anLZAN2gR(21458, SingletonHolder635.SharedInstance1)));
             }
 
@@ -86,16 +86,16 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 this.LogDebug(SingletonHolder635.anLZAN2gR(175330, SingletonHolder635.SharedInstance1), null,
                     SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
 
-                if (Dashboard.SV_DYN_DASHBOARD_VARIABLES != null && Dashboard.SV_DYN_DASHBOARD_VARIABLES.Any())
+                if (DashboardModel.VariableNamesWithValues != null && DashboardModel.VariableNamesWithValues.Any())
                 {
-                    foreach (VariableNameWithValueModel variable in Dashboard.SV_DYN_DASHBOARD_VARIABLES)
-                        await AddVariable(variable.Name, variable.Value);
+                    foreach (VariableNameWithValueModel variable in DashboardModel.VariableNamesWithValues)
+                        await AddVariable(variable.VariableName, variable.Value);
                 }
 
                 // Returning here still runs the finally block, but it skips RefreshTiles and the
                 // timing log. The finished handler is raised so that callers waiting on it still
                 // get the signal.
-                if (Dashboard?.SV_DYN_DASHBOARD_FILTER == null || Dashboard.SV_DYN_DASHBOARD_TILES.Count == 0)
+                if (DashboardModel?.SV_DYN_DASHBOARD_FILTER == null || DashboardModel.TileNames.Count == 0)
                 {
                     reloadLayoutFinishedHandler?.Invoke(this, new RoutedEventArgs());
                     return;
@@ -108,10 +108,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 // disposed before RefreshTiles runs.
                 using (loadingFlag = new GenericFlag<bool>(false, true))
                 {
-                    int tileCount = Dashboard.SV_DYN_DASHBOARD_TILES.Count;
+                    int tileCount = DashboardModel.TileNames.Count;
                     int tileCounter = 0;
 
-                    foreach (Tuple<string, string, bool> tileEntry in Dashboard.SV_DYN_DASHBOARD_TILES)
+                    foreach (Tuple<string, string, bool> tileEntry in DashboardModel.TileNames)
                     {
                         tileCounter++;
                         // isReloading is cleared just before the last tile is created, so only

@@ -20,7 +20,7 @@ public partial class TileLayoutControlViewModel : ModelBase
         // Equal titles skip both the notification and the reload.
         if (dashboardTitle == value) return;
         dashboardTitle = value;
-        RaisePropertyChanged("DashboardTitle");
+        OnPropertyChanged("DashboardTitle");
 
         try
         {

@@ -17,6 +17,11 @@ namespace Velrinex.Client.Controls.Dashboard.Wrappers
             this.Type = DateIntervalMeasurement.Day;
         }
 
+        public DateIntervalMeasurementWrapper(DateIntervalMeasurement type)
+        {
+            this.Type = type;
+        }
+
         /// <summary>
         /// Lists days before weeks, so a picker bound to it shows them in that order.
         /// </summary>

@@ -10,6 +10,11 @@ namespace Velrinex.Client.Controls.Dashboard.Wrappers
             this.Type = DefaultVariableValue.Today;
         }
 
+        public DefaultVariableValueWrapper(DefaultVariableValue type)
+        {
+            this.Type = type;
+        }
+
         /// <summary>
         /// The label is the enum member name itself, so renaming a member changes the text users
         /// see.

@@ -28,7 +28,7 @@ public class ReportModel
     {
         // Defaults apply when a property is absent from the JSON, since deserialization runs this
         // constructor first.
-        ValueSource = new ListTileSourceWrapper(ListTileSource.DatabaseObject);
+        ValueSource = ListTileSource.DatabaseObject;
         ReportVariables = new List<VariableModel>();
     }
 
@@ -98,19 +98,19 @@ public class ReportModel
             
         ServerConnectorDataTable reportData = new ServerConnectorDataTable(connector, "CFG_REPORTDEFINITION", outputSettings);
         
-        await reportData.FillAsync(filter); // получили настройки
+        await reportData.Open(filter); // получили настройки
         
         // Stays null when no row matches the name; callers must handle a null report.
         ReportModel report = null;
 
         // Only the first matching row is read if several share the name.
-        if (reportData.Count > 0)
+        if (reportData.RowCount > 0)
         {
-            var jSon = ((string) reportData.FirstRow()["RPD_XML"]);
+            var jSon = ((string) reportData.Rows[0]["RPD_XML"]);
             report = JsonConvert.DeserializeObject<ReportModel>(jSon);
             // Guid is JsonIgnore, so the row id is not in the stored JSON and must be copied from
             // RPD_ID after deserializing.
-            report.Guid = (string) reportData.FirstRow()["RPD_ID"]; 
+            report.Guid = (string) reportData.Rows[0]["RPD_ID"]; 
             // Name is overwritten with the looked-up name, so the row's name wins over the one
             // inside the stored JSON.
             report.Name = reportName;
@@ -143,9 +143,9 @@ public class ReportModel
             }
         };
 
-        await reportData.FillAsync(filter);
+        await reportData.Open(filter);
 
-        if (reportData.Count != 0)
+        if (reportData.RowCount != 0)
         {
             // force skips the confirmation dialog and overwrites directly.
             if (!force)
@@ -162,11 +162,11 @@ public class ReportModel
                 }
             }
 
-            await reportData.EditAsync();
-            await reportData.SetValueAsync("RPD_XML", jSon);
+            await reportData.Edit();
+            await reportData.SetFieldValue("RPD_XML", jSon);
             // Row edits go through Edit, SetValue, Update in this order.
-            await reportData.SetValueAsync("RPD_NAME", Name);
-            await reportData.UpdateAsync();
+            await reportData.SetFieldValue("RPD_NAME", Name);
+            await reportData.Update();
 
             return true;
         }

@@ -19,7 +19,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
 		/// </summary>
 		protected override void Initialization()
 		{
-			Type = TileType.ActionButton;
+			TileType = Enumerables.TileType.ActionButton;
 		}
 	}
 }

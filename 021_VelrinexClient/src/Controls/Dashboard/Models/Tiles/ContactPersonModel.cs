@@ -30,7 +30,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
 		/// </summary>
 		protected override void Initialization()
 		{
-			Type = TileType.ContactPerson;
+			TileType = Enumerables.TileType.ContactPerson;
 		}
 	}
 }

@@ -26,7 +26,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
 
 		protected override void Initialization()
 		{
-			Type = TileType.Dashboard;
+			TileType = Enumerables.TileType.Dashboard;
 		}
 	}
 }

@@ -16,7 +16,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
 		/// </summary>
 		protected override void Initialization()
 		{
-			Type = TileType.FunnelChart;
+			TileType = Enumerables.TileType.FunnelChart;
 		}
 	}
 }

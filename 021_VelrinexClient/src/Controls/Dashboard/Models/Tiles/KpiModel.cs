@@ -1,6 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Runtime.CompilerServices;
 using Velrinex.Client.Common.Converters;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.Converters;
@@ -17,7 +20,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
     /// are the stored keys, so renaming one stops values saved under the old key from loading.
     /// </summary>
     [JsonObject(MemberSerialization = MemberSerialization.OptIn)]
-    public class KpiModel : QueryableTileModel
+    public class KpiModel : QueryableTileModel, INotifyPropertyChanged
     {
         private IEnumerable<ThresholdModel> _availableThresholds;
 
@@ -395,7 +398,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
         {
             DisplayOrder = TileDisplayOrder.BackgroundLowest;
             Position = PositionWrapper.Center;
-            Size = SizeWrapper.OneXOne;
+            TileSize = Enumerables.TileSize.Size1x1;
             ExtendedHorizontalAlignment = true;
             ExtendedVerticalAlignment = true;
         }
@@ -406,7 +409,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
             // alignment the source tile had is replaced by the centered one-by-one KPI layout.
             DisplayOrder = TileDisplayOrder.BackgroundLowest;
             Position = PositionWrapper.Center;
-            Size = SizeWrapper.OneXOne;
+            TileSize = Enumerables.TileSize.Size1x1;
             ExtendedHorizontalAlignment = true;
             ExtendedVerticalAlignment = true;
 
@@ -450,7 +453,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
         /// </summary>
         protected override void Initialization()
         {
-            TileType = TileType.KPI;
+            TileType = Enumerables.TileType.KPI;
 
             // Three empty thresholds are created up front, so a new KPI tile starts with three
             // threshold slots and not an empty or null sequence.
@@ -470,6 +473,43 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
         {
             yield return MainLua;
             yield return BenchmarkLua;
+        }
+
+        /// <summary>
+        /// The layer the tile is drawn in; a KPI tile lies in the lowest background layer.
+        /// </summary>
+        public TileDisplayOrder DisplayOrder { get; set; }
+
+        /// <summary>
+        /// Where the tile's content sits inside the tile.
+        /// </summary>
+        public PositionWrapper Position { get; set; }
+
+        /// <summary>
+        /// True when the content stretches over the tile's whole width.
+        /// </summary>
+        public bool ExtendedHorizontalAlignment { get; set; }
+
+        /// <summary>
+        /// True when the content stretches over the tile's whole height.
+        /// </summary>
+        public bool ExtendedVerticalAlignment { get; set; }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// Runs after the tile was read from its JSON: a tile saved without thresholds gets the
+        /// three empty threshold slots a new tile starts with.
+        /// </summary>
+        public void InitializeData()
+        {
+            if (AvailableThresholds == null || !AvailableThresholds.Any())
+                AvailableThresholds = new List<ThresholdModel>() { new ThresholdModel(), new ThresholdModel(), new ThresholdModel() };
         }
     }
 }

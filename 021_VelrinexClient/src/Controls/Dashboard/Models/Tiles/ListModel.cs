@@ -159,7 +159,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
         /// </summary>
         protected override void Initialization()
         {
-            TileType = TileType.List;
+            TileType = Enumerables.TileType.List;
             HeadersEnabled = false;
             ValueSource = ListTileSource.DatabaseObject;
 
@@ -172,6 +172,27 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
         {
             yield return this.LuaText;
             yield return this.SqlText;
+        }
+
+        /// <summary>
+        /// Runs after the tile was read from its JSON: field lists missing from older saved tiles
+        /// become empty lists.
+        /// </summary>
+        public void InitializeData()
+        {
+            if (LuaFields == null)
+                LuaFields = new List<FieldModel>();
+            if (SqlFields == null)
+                SqlFields = new List<FieldModel>();
+        }
+
+        /// <summary>
+        /// Runs after InitializeData: a tile saved without layout settings gets empty ones, and the
+        /// parsed layout is read afresh from the stored text.
+        /// </summary>
+        public void InitializeViewConfiguration()
+        {
+            LayoutSettings = LayoutSettings ?? string.Empty;
         }
     }
 }

@@ -40,7 +40,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
 
         protected override void Initialization()
         {
-            TileType = TileType.ObjectInfo;
+            TileType = Enumerables.TileType.ObjectInfo;
 
         }
     }

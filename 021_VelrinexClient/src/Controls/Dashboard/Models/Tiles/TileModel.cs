@@ -17,7 +17,9 @@ using System.Windows.Media.Imaging;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
-using Velrinex.Client.Controls.Properties;
+using Velrinex.Client.Windows.Controls.Properties;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Common.ServerConnector.Extensions;
 using Velrinex.Client.Common.Converters;
 using Image = System.Windows.Controls.Image;
 using Velrinex.Client.Controls.Dashboard.Converters;
@@ -152,6 +154,14 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
         #endregion Json-Serialisierung
 
         /// <summary>
+        /// A new tile: the derived class sets its defaults (its tile type first) in Initialization.
+        /// </summary>
+        protected TileModel()
+        {
+            Initialization();
+        }
+
+        /// <summary>
         /// Copy constructor; a null source leaves every member at its default. WebPortal colours
         /// are not copied.
         /// </summary>
@@ -179,14 +189,14 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
             filter.Comparisons.Add(new cFilterComparison("TILENAME", eFieldComparison.Equal, "DEFAULT"));
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "TILENAME", eFieldComparison.Equal, "GROUPDEFAULT"));
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "TILENAME", eFieldComparison.Equal, tileName));
-            await ctb.FillFilteredAsync(filter, null);
+            await ctb.Open(filter);
 
             TileModel ret = null;
             // Only the first returned row is used; because DEFAULT and GROUPDEFAULT rows also
             // match the filter, row 0 may be one of those rather than the named tile.
             if (ctb.RowCount > 0)
             {
-                ret = JsonConvert.DeserializeObject<TileModel>(ctb.Rows[0]["TILEDATA"].StringValue, new TileModelConverter());
+                ret = JsonConvert.DeserializeObject<TileModel>(ctb.Rows[0].Field<string>("TILEDATA"), new TileModelConverter());
                 // The name comes from the requested name, not from the row, because TILENAME is
                 // not fetched and TileName has no JsonProperty.
                 if (ret != null)
@@ -203,10 +213,10 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "TILENAME", eFieldComparison.Equal, "GROUPDEFAULT"));
             // Names are escaped through the connector before being placed in the ListOneOf
             // comparison.
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "TILENAME", eFieldComparison.In, tileNames.Select(connector.ExecuteEscapeStringSQL).ToVelrinexList()));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "TILENAME", eFieldComparison.In, tileNames.ToInOperator(connector)));
 
-            var ret = new OpenDataSetMethodWithResult<IEnumerable<TileModel>>(@"DSISYS_Tiles", connector.GetCurrentScope(),
-                new cFieldNames { "TILEDATA", "TILENAME" }, filter);
+            var ret = new OpenDataSetMethodWithResult<IEnumerable<TileModel>>(@"DSISYS_Tiles", connector.SessionGUID,
+                new cFieldNames { "TILEDATA", "TILENAME" }, filter, null);
             // Runs after the dataset is opened; each tile takes its name from its own TILENAME
             // column.
             ret.AfterAction = x =>
@@ -219,15 +229,15 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
                                                 {
                                                     try
                                                     {
-                                                        var tile = JsonConvert.DeserializeObject<TileModel>(row["TILEDATA"].StringValue, new TileModelConverter());
+                                                        var tile = JsonConvert.DeserializeObject<TileModel>(row.Field<string>("TILEDATA"), new TileModelConverter());
                                                         if (tile == null)
                                                             return null;
-                                                        tile.TileName = row["TILENAME"].StringValue;
+                                                        tile.TileName = row.Field<string>("TILENAME");
                                                         return tile;
                                                     }
                                                     catch (Exception ex)
                                                     {
-                                                        LogHelper.Error(typeof(TileModel), ex, "Tile could not be read.");
+                                                        typeof(TileModel).LogError("Tile could not be read.", ex);
                                                         return null;
                                                     }
                                                 })
@@ -318,7 +328,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
 
             if (string.IsNullOrEmpty(TileName))
             {
-                MessageBoxHelper.ShowMessage(Resources.Tile_WriteToDatabase_Dialog_Nachricht_NameMissing, DialogButtons.Ok);
+                ClientMethods.ShowMessageBox(Resources.Tile_WriteToDatabase_Dialog_Nachricht_NameMissing, DialogButtons.Ok);
                 return false;
             }
 
@@ -327,12 +337,12 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
             if (string.IsNullOrEmpty(Caption))
                 Caption = TileName;
 
-            var ctb = new ServerConnectorDataTable(connector, "DSISYS_Tiles", null);
+            var ctb = new ServerConnectorDataTable(connector, "DSISYS_Tiles");
             var filter = new cFilter();
             filter.Comparisons.Add(new cFilterComparison("TILENAME", eFieldComparison.Equal, "DEFAULT"));
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "TILENAME", eFieldComparison.Equal, "GROUPDEFAULT"));
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "TILENAME", eFieldComparison.Equal, TileName));
-            await ctb.FillFilteredAsync(filter, null);
+            await ctb.Open(filter);
 
             // No matching row means a new tile, inserted under GROUPDEFAULT without asking.
             if (ctb.Table.Rows.Count == 0)
@@ -344,7 +354,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
 
             if (!force)
             {
-                var ret = MessageBoxHelper.Show(
+                var ret = ClientMethods.ShowMessageBox(
                     string.Format(Resources.Tile_WriteToDatabase_Dialog_Nachricht_ConfirmChange, TileName),
                     MessageBoxButton.YesNo, MessageBoxImage.Question);
                 // Declining the overwrite still returns true; false is only returned for a missing
@@ -356,12 +366,12 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
             var jsonString = JsonConvert.SerializeObject(this, Formatting.Indented);
             // Edits the first filled row, which may be a DEFAULT or GROUPDEFAULT row rather than
             // the named one.
-            await ctb.EditAsync();
-            await ctb.SetValueAsync("TILEDATA", jsonString);
+            await ctb.Edit();
+            await ctb.SetFieldValue("TILEDATA", jsonString);
             // TILENAME is set explicitly because it is not part of the serialized JSON.
-            await ctb.SetValueAsync("TILENAME", TileName);
+            await ctb.SetFieldValue("TILENAME", TileName);
 
-            await ctb.SaveAsync();
+            await ctb.Update();
 
             return true;
         }

@@ -22,5 +22,13 @@ namespace Velrinex.Client.Controls.Dashboard.Models.TreeViewModels
         public TreeViewFieldModel()
         {
         }
+
+        public TreeViewFieldModel(TreeViewRowModel model) : base(model)
+        {
+            if (model is TreeViewFieldModel fieldModel)
+            {
+                this.FieldValue = fieldModel.FieldValue;
+            }
+        }
     }
 }

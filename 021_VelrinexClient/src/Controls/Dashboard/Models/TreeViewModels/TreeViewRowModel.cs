@@ -19,5 +19,17 @@ namespace Velrinex.Client.Controls.Dashboard.Models.TreeViewModels
 		public string ParentId { get => parentId; set => parentId = value; }
 
 		protected TreeViewRowModel() { }
+
+		/// <summary>
+		/// Copies the row's place in the tree (Id and ParentId) from another row.
+		/// </summary>
+		protected TreeViewRowModel(TreeViewRowModel model)
+		{
+			if (model != null)
+			{
+				Id = model.Id;
+				ParentId = model.ParentId;
+			}
+		}
 	}
 }

@@ -1,4 +1,3 @@
-using Velrinex.Client.Controls.Dashboard.Models.VariableModels.Models;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
 using Velrinex.Types;

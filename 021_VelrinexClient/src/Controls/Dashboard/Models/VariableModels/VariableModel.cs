@@ -30,7 +30,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
             set
             {
                 this.defaultValue = value;
-                this.RaisePropertyChanged(nameof(this.DefaultValue));
+                this.OnPropertyChanged(nameof(this.DefaultValue));
             }
         }
         [JsonConverter(typeof(Converters.EnumWrapperToJsonConverter<FieldTypeWrapper, eFieldType>))]
@@ -57,7 +57,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
                     this.DefaultValueDisplayed = null;
                 }
 
-                this.RaisePropertyChanged(nameof(this.FieldType));
+                this.OnPropertyChanged(nameof(this.FieldType));
             }
         }
         [JsonProperty("N")]
@@ -71,7 +71,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
                 if (this.name != value)
                 {
                     this.name = value;
-                    this.RaisePropertyChanged(nameof(this.Name));
+                    this.OnPropertyChanged(nameof(this.Name));
                 }
             }
         }
@@ -82,7 +82,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
             set
             {
                 this.value = value;
-                this.RaisePropertyChanged(nameof(this.Value));
+                this.OnPropertyChanged(nameof(this.Value));
             }
         }
         [JsonProperty("VI")]
@@ -92,7 +92,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
             set
             {
                 this.valueSetId = value;
-                this.RaisePropertyChanged(nameof(this.ValueSetId));
+                this.OnPropertyChanged(nameof(this.ValueSetId));
             }
         }
         [JsonProperty("R")]
@@ -102,7 +102,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
             set
             {
                 this.required = value;
-                this.RaisePropertyChanged(nameof(this.Required));
+                this.OnPropertyChanged(nameof(this.Required));
             }
         }
         [JsonProperty("MS")] public bool MultiSelect
@@ -111,7 +111,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
             set
             {
                 this.multiSelect = value;
-                this.RaisePropertyChanged(nameof(this.MultiSelect));
+                this.OnPropertyChanged(nameof(this.MultiSelect));
             }
         }
         [JsonProperty("DVV")]
@@ -161,7 +161,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
 
                 // For a non-TreeView type, DefaultValue has already raised its own notification
                 // before this one.
-                this.RaisePropertyChanged(nameof(this.DefaultValueDisplayed));
+                this.OnPropertyChanged(nameof(this.DefaultValueDisplayed));
             }
         }
     }

@@ -1,5 +1,4 @@
 using DevExpress.Mvvm;
-using Velrinex.Client.Controls.Dashboard.Models.VariableModels.Models;
 using Velrinex.Database;
 
 namespace Velrinex.Client.Controls.Dashboard.Models.Wrappers

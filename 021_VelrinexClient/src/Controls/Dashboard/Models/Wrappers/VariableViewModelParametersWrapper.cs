@@ -1,4 +1,3 @@
-using DevExpress.Mvvm.POCO;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Controls.Dashboard.Interfaces;

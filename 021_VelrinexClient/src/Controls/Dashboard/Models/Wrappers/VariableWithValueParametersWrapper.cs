@@ -1,10 +1,8 @@
 using DevExpress.Mvvm;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
-using Velrinex.Client.Controls.Dashboard.Models.VariableModels.Models;
 using Velrinex.Database;
 using Velrinex.Types;
-using Velrinex.Types.Interfaces;
 using System;
 
 namespace Velrinex.Client.Controls.Dashboard.Models.Wrappers

@@ -113,7 +113,7 @@ public partial class ReportViewModel : ModelBase
         set
         {
             this.ReportModel.OutputSettingsWrapper = value;
-            this.RaisePropertyChanged("OutputSettings");
+            this.OnPropertyChanged("OutputSettings");
         }
     }
 
@@ -131,7 +131,7 @@ public partial class ReportViewModel : ModelBase
         set
         {
             this.ReportModel.Name = value;
-            this.RaisePropertyChanged("Name");
+            this.OnPropertyChanged("Name");
         }
     }
 

@@ -35,7 +35,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 argumentDataMember = value;
-                NotifyPropertyChanged(nameof(ArgumentDataMember));
+                OnPropertyChanged(nameof(ArgumentDataMember));
             }
         }
 
@@ -48,7 +48,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 dataSource = value;
-                NotifyPropertyChanged(nameof(DataSource));
+                OnPropertyChanged(nameof(DataSource));
             }
         }
 
@@ -61,7 +61,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 base.TileModel = value;
-                NotifyPropertyChanged(nameof(TileModel));
+                OnPropertyChanged(nameof(TileModel));
             }
         }
 
@@ -76,7 +76,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 valueDataMember = value;
-                NotifyPropertyChanged(nameof(ValueDataMember));
+                OnPropertyChanged(nameof(ValueDataMember));
             }
         }
 

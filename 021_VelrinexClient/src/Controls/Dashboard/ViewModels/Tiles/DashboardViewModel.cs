@@ -24,7 +24,7 @@ public class DashboardViewModel : TileViewModelBase
             SetValue(value);
             // PathData is computed from TileModel, so binding targets are told to re-read it
             // whenever the model is replaced.
-            NotifyPropertyChanged(x => x.PathData);
+            OnPropertyChanged(x => x.PathData);
         }
     }
         

@@ -21,7 +21,7 @@ public class FunnelChartViewModel : ChartViewModel
         set
         {
             points = value;
-            this.NotifyPropertyChanged(x => x.Points);
+            this.OnPropertyChanged(x => x.Points);
         }
     }
 
@@ -33,7 +33,7 @@ public class FunnelChartViewModel : ChartViewModel
             SetValue(value);
             // The chart title depends on the model, so bindings are told to refresh it when the
             // model changes.
-            this.NotifyPropertyChanged(x => x.ChartTitle);
+            this.OnPropertyChanged(x => x.ChartTitle);
         }
     }
 

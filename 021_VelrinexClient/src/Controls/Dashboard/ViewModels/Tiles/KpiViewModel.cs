@@ -45,7 +45,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 _actualThreshold = value;
-                RaisePropertyChanged(nameof(ActualThreshold));
+                OnPropertyChanged(nameof(ActualThreshold));
                 // Setting a threshold immediately recolours the tile background.
                 UpdateTileColor();
             }
@@ -57,7 +57,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 TileModel.DisplayCalculatedDifference = value;
-                RaisePropertyChanged(nameof(DisplayCalculatedDifference));
+                OnPropertyChanged(nameof(DisplayCalculatedDifference));
             }
         }
 
@@ -67,7 +67,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 TileModel.Thresholds = value;
-                RaisePropertyChanged(nameof(AvailableThresholds));
+                OnPropertyChanged(nameof(AvailableThresholds));
             }
         }
 
@@ -77,7 +77,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 TileModel.BenchmarkTitle = value;
-                RaisePropertyChanged(nameof(BenchmarkTitle));
+                OnPropertyChanged(nameof(BenchmarkTitle));
             }
         }
 
@@ -87,7 +87,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 _benchmarkValue = value;
-                RaisePropertyChanged(nameof(BenchmarkValue));
+                OnPropertyChanged(nameof(BenchmarkValue));
                 UpdateBenchmarkValueText();
             }
         }
@@ -98,7 +98,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 _benchmarkValueText = value;
-                RaisePropertyChanged(nameof(BenchmarkValueText));
+                OnPropertyChanged(nameof(BenchmarkValueText));
             }
         }
 
@@ -108,7 +108,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 _calculatedDifference = value;
-                RaisePropertyChanged(nameof(CalculatedDifference));
+                OnPropertyChanged(nameof(CalculatedDifference));
                 // Each new difference picks a new colour band.
                 UpdateActualThreshold();
             }
@@ -120,7 +120,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 _iconPlus = value;
-                RaisePropertyChanged(nameof(IconPlus));
+                OnPropertyChanged(nameof(IconPlus));
             }
         }
 
@@ -130,7 +130,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 TileModel.MainTitle = value;
-                RaisePropertyChanged(nameof(MainTitle));
+                OnPropertyChanged(nameof(MainTitle));
             }
         }
         
@@ -140,7 +140,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 _mainValue = value;
-                RaisePropertyChanged(nameof(MainValue));
+                OnPropertyChanged(nameof(MainValue));
                 UpdateMainValueText();
             }
         }
@@ -151,7 +151,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 _mainValueText = value;
-                RaisePropertyChanged(nameof(MainValueText));
+                OnPropertyChanged(nameof(MainValueText));
             }
         }
         
@@ -161,7 +161,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 TileModel.ReverseCalculation = value;
-                RaisePropertyChanged(nameof(ReverseCalculation));
+                OnPropertyChanged(nameof(ReverseCalculation));
             }
         }
 
@@ -171,7 +171,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 Model = value;
-                RaisePropertyChanged(nameof(TileModel));
+                OnPropertyChanged(nameof(TileModel));
             }
         }
         

@@ -78,7 +78,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 this.TileModel.BeepWhenRefresh = value;
-                this.RaisePropertyChanged(nameof(BeepWhenRefresh));
+                this.OnPropertyChanged(nameof(BeepWhenRefresh));
             }
         }
         /// <summary>
@@ -93,7 +93,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 if (this.TileModel.RefreshSeconds == value)
                     return;
                 this.TileModel.RefreshSeconds = value;
-                this.RaisePropertyChanged(nameof(RefreshSeconds));
+                this.OnPropertyChanged(nameof(RefreshSeconds));
             }
         }
         /// <summary>
@@ -109,7 +109,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 this.Model = value;
-                this.RaisePropertyChanged("TileModel");
+                this.OnPropertyChanged("TileModel");
             }
         }
         private bool missedTickDueToInactiveDashboard = false;

@@ -28,7 +28,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 this.ThresholdModel.BackgroundColor = value;
-                this.NotifyPropertyChanged();
+                this.OnPropertyChanged();
             }
         }
 
@@ -38,7 +38,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 this.ThresholdModel.Color = value;
-                this.NotifyPropertyChanged();
+                this.OnPropertyChanged();
             }
         }
 
@@ -48,7 +48,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set
             {
                 this.ThresholdModel.From = value;
-                this.NotifyPropertyChanged();
+                this.OnPropertyChanged();
             }
         }
 
@@ -76,7 +76,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             set 
             { 
                 this.ThresholdModel.Till = value;
-                this.NotifyPropertyChanged();
+                this.OnPropertyChanged();
             }
         }
 

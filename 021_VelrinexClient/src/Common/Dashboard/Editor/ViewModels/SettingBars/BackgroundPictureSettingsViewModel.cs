@@ -48,10 +48,10 @@ public class BackgroundPictureSettingsViewModel : ModelBase
     }
 
     #region Public Properties
-    public int LayerSpace { get => Report.Current.Settings.BackgroundLayerSpace; set { Report.Current.Settings.BackgroundLayerSpace = value; Report.Current.Save(); RaisePropertyChanged(); } }
-    public int ItemSpace { get => Report.Current.Settings.BackgroundItemSpace; set { Report.Current.Settings.BackgroundItemSpace = value; Report.Current.Save(); RaisePropertyChanged(); } }
+    public int LayerSpace { get => Report.Current.Settings.BackgroundLayerSpace; set { Report.Current.Settings.BackgroundLayerSpace = value; Report.Current.Save(); OnPropertyChanged(); } }
+    public int ItemSpace { get => Report.Current.Settings.BackgroundItemSpace; set { Report.Current.Settings.BackgroundItemSpace = value; Report.Current.Save(); OnPropertyChanged(); } }
 
-    public object SelectedItem { get => _selectedItem; set { _selectedItem = value; RaisePropertyChanged(); } }
+    public object SelectedItem { get => _selectedItem; set { _selectedItem = value; OnPropertyChanged(); } }
     /// <summary>
     /// Only paths whose files still exist are listed, so entries deleted on disk drop out without
     /// being removed from the settings.
@@ -63,23 +63,23 @@ public class BackgroundPictureSettingsViewModel : ModelBase
         get => Report.Current.Settings.Background.RefreshMinutes;
         // The setting is saved before listeners are told, so handlers of RefreshMinutesChanged
         // read the new value.
-        set { Report.Current.Settings.Background.RefreshMinutes = value; Report.Current.Save(); OnRefreshMinutesChanged(new RoutedEventArgs()); RaisePropertyChanged();  }
+        set { Report.Current.Settings.Background.RefreshMinutes = value; Report.Current.Save(); OnRefreshMinutesChanged(new RoutedEventArgs()); OnPropertyChanged();  }
     }
      public bool ShowLogviewer { get => Report.Current.Settings.ShowPowerVelrinexLogViewer;
          // The log viewer change only takes effect after a restart, so the restart hint is shown
          // on every set, even to the same value.
-         set { Report.Current.Settings.ShowPowerVelrinexLogViewer = value; Report.Current.Save(); RaisePropertyChanged(); RestartVelrinexVisible = true; } }
-     public bool RestartVelrinexVisible { get => _restartVelrinexVisible; set { _restartVelrinexVisible = value; RaisePropertyChanged();  } }
-     public bool RestartVelrinexVisible2 { get => _restartVelrinexVisible2; set { _restartVelrinexVisible2 = value; RaisePropertyChanged();  } }
+         set { Report.Current.Settings.ShowPowerVelrinexLogViewer = value; Report.Current.Save(); OnPropertyChanged(); RestartVelrinexVisible = true; } }
+     public bool RestartVelrinexVisible { get => _restartVelrinexVisible; set { _restartVelrinexVisible = value; OnPropertyChanged();  } }
+     public bool RestartVelrinexVisible2 { get => _restartVelrinexVisible2; set { _restartVelrinexVisible2 = value; OnPropertyChanged();  } }
 
      public bool TapiEnabled { get => Report.Current.Settings.TapiEnabled;
          // Telephony changes use a separate restart flag so their hint can be shown apart from the
          // log viewer one.
-         set { Report.Current.Settings.TapiEnabled = value; Report.Current.Save(); RaisePropertyChanged(); RestartVelrinexVisible2 = true; } }
+         set { Report.Current.Settings.TapiEnabled = value; Report.Current.Save(); OnPropertyChanged(); RestartVelrinexVisible2 = true; } }
      public string TapiOnServer { get => Report.Current.Settings.TapiOnServer;
-         set { Report.Current.Settings.TapiOnServer = value; Report.Current.Save(); RaisePropertyChanged(); RestartVelrinexVisible2 = true; } }
+         set { Report.Current.Settings.TapiOnServer = value; Report.Current.Save(); OnPropertyChanged(); RestartVelrinexVisible2 = true; } }
 
-    public bool LogoutVelrinexVisible { get => _logoutVelrinexVisible; set { _logoutVelrinexVisible = value; RaisePropertyChanged(); } }
+    public bool LogoutVelrinexVisible { get => _logoutVelrinexVisible; set { _logoutVelrinexVisible = value; OnPropertyChanged(); } }
 
     public ObservableCollection<ComboBoxItemWrapper> AvailableEmailSettings => _availableEmailSettings;
     public ComboBoxItemWrapper SelectedEmailSetting
@@ -101,7 +101,7 @@ public class BackgroundPictureSettingsViewModel : ModelBase
         {
             Report.Current.Settings.EmailSettings = (value.Value);
             Report.Current.Save();
-            RaisePropertyChanged();
+            OnPropertyChanged();
         }
     }
 
@@ -124,7 +124,7 @@ public class BackgroundPictureSettingsViewModel : ModelBase
         {
             Report.Current.Settings.CornerRounding = value.Value;
             Report.Current.Save();
-            RaisePropertyChanged();
+            OnPropertyChanged();
             // Corner rounding needs a logout to apply, so the logout hint is raised after saving.
             LogoutVelrinexVisible = true;
         }
@@ -140,7 +140,7 @@ public class BackgroundPictureSettingsViewModel : ModelBase
         {
             Report.Current.Settings.BackgroundColor = (int)value.Type;
             Report.Current.Save();
-            RaisePropertyChanged();
+            OnPropertyChanged();
         }
     }
 
@@ -151,7 +151,7 @@ public class BackgroundPictureSettingsViewModel : ModelBase
         {
             Report.Current.Settings.MenuOpacityValue = value;
             Report.Current.Save();
-            RaisePropertyChanged();
+            OnPropertyChanged();
         }
     }
 
@@ -160,7 +160,7 @@ public class BackgroundPictureSettingsViewModel : ModelBase
         {
             Report.Current.Settings.ScaleXValue = value;
             Report.Current.Save();
-            RaisePropertyChanged();
+            OnPropertyChanged();
         }
     }
     public double ScaleY { get => Report.Current.Settings.ScaleYValue;
@@ -168,7 +168,7 @@ public class BackgroundPictureSettingsViewModel : ModelBase
         {
             Report.Current.Settings.ScaleYValue = value;
             Report.Current.Save();
-            RaisePropertyChanged();
+            OnPropertyChanged();
         }
     }
 
@@ -179,7 +179,7 @@ public class BackgroundPictureSettingsViewModel : ModelBase
         {
             Report.Current.Settings.TabWidth = value;
             Report.Current.Save();
-            RaisePropertyChanged();
+            OnPropertyChanged();
             // Listeners receive null as event args, not a RoutedEventArgs.
             TabWidthChanged?.Invoke(this, null);
         }
@@ -292,6 +292,6 @@ public class BackgroundPictureSettingsViewModel : ModelBase
 
     private void NotifyCurrentBackgroundNameChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs a)
     {
-        RaisePropertyChanged(nameof(BackgroundFileNames));
+        OnPropertyChanged(nameof(BackgroundFileNames));
     }
 }

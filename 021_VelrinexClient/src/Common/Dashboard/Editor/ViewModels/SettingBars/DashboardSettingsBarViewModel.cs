@@ -60,7 +60,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 this.parentObject=value;
-                this.NotifyPropertyChanged(nameof(this.ParentObject));
+                this.OnPropertyChanged(nameof(this.ParentObject));
             }
         }
         private bool saveDesignAsDefaultVisible;
@@ -73,7 +73,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 this.saveDesignAsDefaultVisible=value;
-                this.NotifyPropertyChanged(nameof(this.SaveDesignAsDefaultVisible));
+                this.OnPropertyChanged(nameof(this.SaveDesignAsDefaultVisible));
             }
         }
         private bool newVariableButtonVisible;
@@ -91,7 +91,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 this.newVariableButtonVisible=value;
                 // The setter notifies, but a change of user rights alone raises no notification,
                 // so bindings re-read this only when the property is set.
-                this.NotifyPropertyChanged(nameof(this.NewVariableButtonVisible));
+                this.OnPropertyChanged(nameof(this.NewVariableButtonVisible));
             }
         }
         private bool _NewTileButtonVisible;
@@ -106,7 +106,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 this._NewTileButtonVisible=value;
-                this.NotifyPropertyChanged(nameof(this.NewTileButtonVisible));
+                this.OnPropertyChanged(nameof(this.NewTileButtonVisible));
             }
         }
         private bool newDashboardButtonVisible;
@@ -121,7 +121,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 this.newDashboardButtonVisible=value;
-                this.NotifyPropertyChanged(nameof(this.NewDashboardButtonVisible));
+                this.OnPropertyChanged(nameof(this.NewDashboardButtonVisible));
             }
         }
         private bool _CreateReportVisible;
@@ -136,7 +136,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 this._CreateReportVisible=value;
-                this.NotifyPropertyChanged(nameof(this.CreateReportVisible));
+                this.OnPropertyChanged(nameof(this.CreateReportVisible));
             }
         }
         private bool saveButtonVisible;
@@ -201,7 +201,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 this.saveButtonVisible=value;
-                this.NotifyPropertyChanged(nameof(this.SaveButtonVisible));
+                this.OnPropertyChanged(nameof(this.SaveButtonVisible));
             }
         }
         private TileLayoutControlViewModel actualTileLayoutViewModel;
@@ -219,7 +219,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 this.actualTileLayoutViewModel=value;
                 // Bindings are notified before the change hook runs, so they already see the new
                 // value while the hook is working.
-                this.NotifyPropertyChanged(nameof(this.ActualTileLayoutViewModel));
+                this.OnPropertyChanged(nameof(this.ActualTileLayoutViewModel));
                 // Runs on every assignment, including one that sets the same instance again,
                 // because the setter does not compare the two values.
                 this.OnActualTileLayoutViewModelChanged(oldValue, value);
@@ -235,11 +235,11 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 this.menuContent=value;
-                this.NotifyPropertyChanged(nameof(this.MenuContent));
+                this.OnPropertyChanged(nameof(this.MenuContent));
                 // SaveButtonVisible is derived from the current element, so changing the menu
                 // content must also tell bindings to re-read it; dropping this leaves a stale save
                 // button.
-                this.NotifyPropertyChanged(nameof(this.SaveButtonVisible));
+                this.OnPropertyChanged(nameof(this.SaveButtonVisible));
             }
         }
         private IServerConnector connector;
@@ -252,7 +252,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 this.connector=value;
-                this.NotifyPropertyChanged(nameof(this.Connector));
+                this.OnPropertyChanged(nameof(this.Connector));
             }
         }
         private bool dynamicMenuContentVisible ;
@@ -265,7 +265,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 this.dynamicMenuContentVisible=value;
-                this.NotifyPropertyChanged(nameof(this.DynamicMenuContentVisible));
+                this.OnPropertyChanged(nameof(this.DynamicMenuContentVisible));
             }
         }
         private bool backToMainMenuButtonVisible;
@@ -278,7 +278,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 this.backToMainMenuButtonVisible=value;
-                this.NotifyPropertyChanged(nameof(this.BackToMainMenuButtonVisible));
+                this.OnPropertyChanged(nameof(this.BackToMainMenuButtonVisible));
             }
         }
         private bool defaultMenuVisible ;
@@ -291,7 +291,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 this.defaultMenuVisible=value;
-                this.NotifyPropertyChanged(nameof(this.DefaultMenuVisible));
+                this.OnPropertyChanged(nameof(this.DefaultMenuVisible));
             }    
         }
         private RelayCommand refreshReportsSettingNamesCommand;
@@ -304,7 +304,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 this.refreshReportsSettingNamesCommand=value;
-                this.NotifyPropertyChanged(nameof(this.RefreshReportsSettingNamesCommand));
+                this.OnPropertyChanged(nameof(this.RefreshReportsSettingNamesCommand));
             }
         }
         private RelayCommand refreshVariablesSettingNamesCommand;
@@ -317,7 +317,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 this.refreshVariablesSettingNamesCommand=value;
-                this.NotifyPropertyChanged(nameof(this.RefreshVariablesSettingNamesCommand));
+                this.OnPropertyChanged(nameof(this.RefreshVariablesSettingNamesCommand));
             }
         }
 

@@ -61,7 +61,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set 
             {
                 ParentObjectField = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
         #endregion
@@ -80,7 +80,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             private set
             {
                 TilesField = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
         #endregion
@@ -95,7 +95,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             private set 
             {
                 DashboardVariablesField = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
         #endregion
@@ -113,7 +113,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 DashboardModelField = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
                 DashboardModelChanged();
             }
         }
@@ -127,7 +127,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             {
                 var oldActualTileLayout = ActualTileLayoutField;
                 ActualTileLayoutField = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
                 ChangeDefaultTileLayout(oldActualTileLayout, value);
             }
         }
@@ -140,7 +140,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 ConnectorField = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
         #endregion
@@ -155,7 +155,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set 
             {
                 DashboardModel.Name = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
                 // The caption follows the name only until it has been set to something else by
                 // hand; the assignment below goes through the caption setter, which sees an equal
                 // value and leaves the flag false.
@@ -172,7 +172,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 DashboardModel.Caption = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
                 // Compares with the current name, so setting the caption back to the name leaves
                 // the flag unchanged rather than clearing it.
                 if (value != DashboardName)
@@ -188,7 +188,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 DashboardModel.Orientation = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
         #endregion

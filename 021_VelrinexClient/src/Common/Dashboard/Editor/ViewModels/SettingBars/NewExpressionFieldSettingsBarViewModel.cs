@@ -29,7 +29,7 @@ public class NewExpressionFieldSettingsBarViewModel : ModelBase
         set
         {
             _expressionFieldModel = value;
-            RaisePropertyChanged(nameof(ExpressionFieldModel));
+            OnPropertyChanged(nameof(ExpressionFieldModel));
         }
     }
 
@@ -43,9 +43,9 @@ public class NewExpressionFieldSettingsBarViewModel : ModelBase
         set
         {
             ExpressionFieldModel.FieldName = value;
-            RaisePropertyChanged(nameof(FieldName));
+            OnPropertyChanged(nameof(FieldName));
             ExpressionFieldModel.Caption = value;
-            RaisePropertyChanged(nameof(Caption));
+            OnPropertyChanged(nameof(Caption));
         }
     }
 
@@ -55,7 +55,7 @@ public class NewExpressionFieldSettingsBarViewModel : ModelBase
         set
         {
             ExpressionFieldModel.Caption = value;
-            RaisePropertyChanged(nameof(Caption));
+            OnPropertyChanged(nameof(Caption));
         }
     }
 
@@ -65,7 +65,7 @@ public class NewExpressionFieldSettingsBarViewModel : ModelBase
         set
         {
             ExpressionFieldModel.Expression = value;
-            RaisePropertyChanged(nameof(Expression));
+            OnPropertyChanged(nameof(Expression));
         }
     }
 
@@ -75,7 +75,7 @@ public class NewExpressionFieldSettingsBarViewModel : ModelBase
         set
         {
             _connector = value;
-            RaisePropertyChanged(nameof(Connector));
+            OnPropertyChanged(nameof(Connector));
         }
     }
 
@@ -85,8 +85,8 @@ public class NewExpressionFieldSettingsBarViewModel : ModelBase
         set
         {
             ExpressionFieldModel.DatabaseObject = value;
-            RaisePropertyChanged(nameof(SelectedDatabaseObject));
-            RaisePropertyChanged(nameof(SelectedDatabaseObjectName));
+            OnPropertyChanged(nameof(SelectedDatabaseObject));
+            OnPropertyChanged(nameof(SelectedDatabaseObjectName));
         }
     }
 
@@ -106,7 +106,7 @@ public class NewExpressionFieldSettingsBarViewModel : ModelBase
                 DatabaseObject = value
             };
 
-            RaisePropertyChanged(nameof(SelectedDatabaseObjectName));
+            OnPropertyChanged(nameof(SelectedDatabaseObjectName));
         }
     }
     public string DatabaseObjectGuid
@@ -115,7 +115,7 @@ public class NewExpressionFieldSettingsBarViewModel : ModelBase
         set
         {
             ExpressionFieldModel.DatabaseObjectGuid = value;
-            RaisePropertyChanged(nameof(DatabaseObjectGuid));
+            OnPropertyChanged(nameof(DatabaseObjectGuid));
         }
     }
 

@@ -62,7 +62,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     IsSelectionBoxFilterVisible = false;
                 }
                 _isObjectSelectorVisible = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -87,7 +87,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 _isSelectionBoxFilterVisible = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -108,7 +108,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             private set
             {
                 _availableFilters = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -127,7 +127,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 if (VariableModel != null && value is ICollection c)
                 {
                     VariableModel.NewFilters = c.OfType<SettingObjectModel>().ToList();
-                    NotifyPropertyChanged();
+                    OnPropertyChanged();
                 }
             }
         }
@@ -142,7 +142,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             {
                 VariableModel.FieldType = value;
                 RefreshAdditionalControls();
-                NotifyPropertyChanged();
+                OnPropertyChanged();
                 // This call is started and not awaited, so the setter returns before the filter
                 // list loads. An exception from the load stays in the discarded task and is not
                 // raised here.
@@ -159,7 +159,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 _availableControlTypes = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -172,7 +172,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 _availableDefaultValues = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -185,7 +185,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 _variableModel = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
                 GetAvailableFilters().ConfigureAwait(false);
                 RefreshAdditionalControls();
             }
@@ -204,7 +204,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 // The filter is stored in two places, the model and the child view model, so that
                 // the editor control and the saved variable show the same value.
                 SelectionBoxFilterViewModel.SettingValue = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -234,7 +234,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 VariableModel.DefaultDisplayField = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -244,7 +244,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 VariableModel.DefaultValue = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -258,10 +258,10 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             {
                 VariableModel.ControlType = value;
                 RefreshAdditionalControls();
-                NotifyPropertyChanged();
+                OnPropertyChanged();
                 // Whether the text-as-value option is shown depends only on the control type, so
                 // that binding is refreshed here.
-                NotifyPropertyChanged(nameof(UseFilterTextAsValueVisibility));
+                OnPropertyChanged(nameof(UseFilterTextAsValueVisibility));
             }
         }
         public bool UseFilterTextAsValue
@@ -273,7 +273,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 VariableModel.UseFilterTextAsValue = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -286,7 +286,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 VariableModel.DatabaseObjectGuid = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -299,7 +299,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 _connector = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -320,7 +320,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 // database object stay at their defaults. Going through SelectedDatabaseObject
                 // keeps the selector visibility and the filter view model in step.
                 SelectedDatabaseObject = new DatabaseObjectModel() { Name = value};
-                NotifyPropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -337,8 +337,8 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 // The filter editor is told about the new object after visibility is recomputed,
                 // so it always works against the object the user picked.
                 SelectionBoxFilterViewModel.ServerDatabaseObject = value;
-                NotifyPropertyChanged();
-                NotifyPropertyChanged(nameof(SelectedDatabaseObjectName));
+                OnPropertyChanged();
+                OnPropertyChanged(nameof(SelectedDatabaseObjectName));
             }
         }
 
@@ -351,7 +351,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 VariableModel.Name = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
                 // When Caption is copied here, Caption's setter sees value == Name, so the two
                 // setters never call each other in a loop.
                 if (!isUpdatingNameByCaption)
@@ -373,7 +373,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 VariableModel.Caption = value;
-                NotifyPropertyChanged();
+                OnPropertyChanged();
 
                 // Name's setter calls this with the value it just stored, so value equals Name
                 // there and the flag stays false. Only a caption set directly to something else

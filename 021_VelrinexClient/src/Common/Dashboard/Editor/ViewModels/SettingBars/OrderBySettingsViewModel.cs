@@ -42,7 +42,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         /// </summary>
         internal void RaiseChangeNotification()
         {
-            NotifyPropertyChanged(nameof(SelectedTileFields));
+            OnPropertyChanged(nameof(SelectedTileFields));
         }
     }
 }

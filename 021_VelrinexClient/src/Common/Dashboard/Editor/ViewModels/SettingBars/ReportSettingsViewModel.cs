@@ -61,7 +61,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 ReportModel.Name = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -71,7 +71,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 ReportModel.Caption = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -93,7 +93,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 _mReportModels = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
 
                 // The filter view model is rebuilt whenever a report is assigned, reading
                 // Connector, SelectedDatabaseObject, EditFilter and ReportVariables at that
@@ -126,7 +126,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 
                 var reportOutputs = objSource.OfType<ReportOutputWrapper>().ToList();
                 ReportModel.OutSettings = reportOutputs;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -142,7 +142,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 if (value is null) return;
                 privReportVariables?.Dispose();
                 privReportVariables = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -152,7 +152,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 ReportModel.ValueSource = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -162,7 +162,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 ReportModel.SqlQuery = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -172,7 +172,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 privSqlIcon = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -182,7 +182,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 ReportModel.SqlFields = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -195,7 +195,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 ReportModel.LuaQuery = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -205,7 +205,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 privLuaIcon = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -215,7 +215,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 ReportModel.LuaFields = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -225,7 +225,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 ReportModel.DatabaseObjectModel = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
                 // Changing the database object invalidates the chosen fields, so the filter is
                 // repointed and the field list emptied, which through the collection handler also
                 // clears ReportModel.Fields.
@@ -240,7 +240,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 _mConnector = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -256,7 +256,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 _mSelectedField = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -290,7 +290,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 _mEditFilter = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -300,7 +300,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 _mTileFieldFilter = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
