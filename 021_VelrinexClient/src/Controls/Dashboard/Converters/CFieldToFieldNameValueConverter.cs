@@ -19,7 +19,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                 return null;
             }
 
-            return field.FieldName;
+            return field.Name;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -71,7 +71,7 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
                 guid
             ));
 
-            await tbl.ReadListAsync(f);
+            await tbl.Open(f);
             if (tbl.Rows.Count == 0)
             {
                 var fields = new cFields();
@@ -92,10 +92,10 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
                 {
                     // Only BlockFilterData is rewritten on overwrite; the other columns of the
                     // matched row keep their values.
-                    await tbl.BeginEditAsync();
+                    await tbl.Edit();
                     string json = JsonConvert.SerializeObject(wrapper, new CFilterToJsonConverter());
-                    await tbl.SetValueAsync("BlockFilterData", json);
-                    await tbl.EndEditAsync();
+                    await tbl.SetFieldValue("BlockFilterData", json);
+                    await tbl.Update();
                 }
             }
 

@@ -21,9 +21,9 @@ namespace Velrinex.Client.Controls.Dashboard.Wrappers
 
             switch (fieldType.Type)
             {
-                case eFieldType.DATE:
+                case eFieldType.Date:
                 case eFieldType.DATE_RELATIVE:
-                case eFieldType.DATETIME:
+                case eFieldType.DateTime:
                     {
                         // Each call builds a new list, so callers may change the result without
                         // affecting later calls.
@@ -44,7 +44,7 @@ namespace Velrinex.Client.Controls.Dashboard.Wrappers
                         return retVal;
                     }
 
-                case eFieldType.Int:
+                case eFieldType.Integer:
                     {
                         var retVal = new List<ControlTypeWrapper>
                         {
@@ -64,8 +64,8 @@ namespace Velrinex.Client.Controls.Dashboard.Wrappers
 
                     }
 
-                case eFieldType.String:
-                case eFieldType.Number:
+                case eFieldType.Text:
+                case eFieldType.Double:
                     {
                         var retVal = new List<ControlTypeWrapper>
                         {

@@ -16,6 +16,20 @@ namespace Velrinex.Client.Common.Dashboard.BusinessLogicLayer.Wrappers
 
         #endregion
 
+        #region Constructors
+
+        /// <summary>
+        /// A comparison that stands for the subfilter held by the given variable, on the named
+        /// object; it carries no field and no nested filter of its own.
+        /// </summary>
+        public CSubfilterComparison(object subfilter, string objectName) : base((cFilter)null)
+        {
+            this.subfilter = subfilter as DashboardVariableViewModel;
+            this.objectName = objectName;
+        }
+
+        #endregion
+
         #region Properties
 
         public DashboardVariableViewModel Subfilter

@@ -122,7 +122,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels
 			filter.Comparisons.Add(new cFilterComparison(CommonFields.DatabaseObjectGuid_, eFieldComparison.Equal, DatabaseObjectGuid));
 			filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, CommonFields.ObjectType, eFieldComparison.Equal, ObjectTypes.ExpressionField));
 			filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, CommonFields.Name, eFieldComparison.Equal, FieldName));
-			await dt.GetRecordsAsync(filter, null);
+			await dt.Open(filter);
 
 			// A match is any row with the same database object, expression-field type and name. If
 			// one exists, the user is asked before its settings are replaced; otherwise a new
@@ -134,9 +134,9 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels
 					// The whole model is stored as JSON in the settings column, and only members
 					// marked with JsonProperty are written.
 					var settings = JsonConvert.SerializeObject(this);
-					await dt.EditAsync();
-					await dt.UpdateRecordAsync(eExpressionFields.Settings, settings);
-					await dt.PostAsync();
+					await dt.Edit();
+					await dt.SetFieldValue(eExpressionFields.Settings, settings);
+					await dt.Update();
 				}
 			}
 			else
@@ -178,11 +178,11 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels
 				filter.Comparisons.Add(new cFilterComparison(CommonFields.DatabaseObjectGuid_, eFieldComparison.Equal, databaseObjectGuid));
 				filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, CommonFields.ObjectType, eFieldComparison.Equal, ObjectTypes.ExpressionField));
 				filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, CommonFields.Name, eFieldComparison.Equal, name));
-				await dt.GetRecordsAsync(filter, null);
+				await dt.Open(filter);
 
 				// When no row matches, the method returns null, so callers must handle a missing
 				// field.
-				if (dt.RecordCount > 0)
+				if (dt.RowCount > 0)
 				{
 					result = JsonConvert.DeserializeObject<ExpressionFieldModel>(dt.Rows[0][eExpressionFields.Settings].ToString());
 

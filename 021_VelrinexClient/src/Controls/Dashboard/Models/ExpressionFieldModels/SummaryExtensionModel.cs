@@ -89,7 +89,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
                 return false;
             }
 
-            ServerConnectorDataTable WriteJsonRow = new(connector, "Data.RowData", null);
+            ServerConnectorDataTable WriteJsonRow = new(connector, "Data.RowData");
 
             cFilter JsonFilter = new();
             JsonFilter.Comparisons.Add(new cFilterComparison("RGUID", eFieldComparison.Equal, DatabaseObjectGuid));
@@ -112,9 +112,9 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
                 await connector.Insert("Data.RowData", InsertFields);
             } else if (DialogHelper.ShowMessageBox(string.Format(Translations.ExpressionFieldOverwrite, FieldName), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes) {
                 string CurrentJSON = JsonConvert.SerializeObject(this);
-                await WriteJsonRow.EditRow();
-                await WriteJsonRow.SetField("RowJSON", CurrentJSON);
-                await WriteJsonRow.UpdateRow();
+                await WriteJsonRow.Edit();
+                await WriteJsonRow.SetFieldValue("RowJSON", CurrentJSON);
+                await WriteJsonRow.Update();
             }
 
             // The cache group is keyed by object guid and then field name.
@@ -146,7 +146,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
             JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "RID", eFieldComparison.Equal, name));
 
             await JsonRow.GetData(JsonFilter, null);
-            if (JsonRow.CountRows() > 0) {
+            if (JsonRow.RowCount > 0) {
                 ReturnValue = JsonConvert.DeserializeObject<SummaryExtensionModel>(JsonRow.Rows[0]["RowJSON"].ToString());
                 // The guid comes from the lookup argument rather than from the stored JSON, so the
                 // model always matches the row it was read for.

@@ -8,6 +8,7 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Controls.Dashboard.Converters;
+using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
@@ -48,7 +49,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
         /// <summary>
         /// This is not serialized. The caption is localized on each access.
         /// </summary>
-        public string LocalizedCaption => UILocalize.Instance.Dashboard.VariableCaption(Caption);
+        public string LocalizedCaption => Caption.Loc();
 
         [JsonProperty("FT")]
         [JsonConverter(typeof(EnumWrapperToJsonConverter<FieldTypeWrapper, eFieldType>))]
@@ -90,7 +91,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
                 var str = Name;
 
                 // A null name gives a null encapsulated name instead of an exception.
-                return str?.EncapsulateVariable();
+                return str?.EncapsulateVariableName();
             }
         }
 
@@ -145,11 +146,11 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
             filter.Comparisons.Add(new cFilterComparison(DashboardDataSetConstants.FieldDatabaseObject, eFieldComparison.Equal, databaseObjectGuid));
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, DashboardDataSetConstants.FieldDeleted, eFieldComparison.Equal, DashboardDataSetConstants.NotDeletedValue));
 
-            await serverDataTable.OpenDataSet(filter);
+            await serverDataTable.Open(filter);
 
             // Rows are read through UIThread.Invoke after the dataset opens. The list only holds
             // names from undeleted rows of the given database object.
-            UIThread.Invoke(() => { objects.AddRange(serverDataTable.Rows.Select(r => r.ColumnValue(DashboardDataSetConstants.FieldName).ToString())); }, false);
+            UIThread.Invoke(() => { objects.AddRange(serverDataTable.Rows.Select(r => r[DashboardDataSetConstants.FieldName].ToString())); }, false);
             
             return objects;
         }
@@ -179,7 +180,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
         {
             var method = GetVariableByNameMethod(connector, variableName, databaseObjectGuid);
 
-            var task = connector.RunMethod(new[] { method });
+            var task = connector.ExecuteAsync(method);
             await task;
 
             return method.Result;
@@ -227,7 +228,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, DashboardDataSetConstants.FieldName, eFieldComparison.Equal, variableName));
 
             // Only the JSON column is read. The name is already fixed by the filter.
-            var method = new OpenDataSetMethodWithResult<DashboardVariableModel>(DashboardConstants.DashboardTypeValue, connector.DatabaseName, new cFieldNames() { DashboardDataSetConstants.FieldCacheValue }, filter, null);
+            var method = new OpenDataSetMethodWithResult<DashboardVariableModel>(DashboardConstants.DashboardTypeValue, connector.SessionGUID, new cFieldNames() { DashboardDataSetConstants.FieldCacheValue }, filter, null);
 
             method.AfterAction = td =>
             {
@@ -246,7 +247,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
                 {
                     // Only the first row is used. If several undeleted rows share this name, the
                     // rest are ignored.
-                    var variable = JsonConvert.DeserializeObject<DashboardVariableModel>(td.Table.Rows.ElementAt(0).ColumnValue(DashboardDataSetConstants.FieldCacheValue).ToString());
+                    var variable = JsonConvert.DeserializeObject<DashboardVariableModel>(td.Table.Rows.ElementAt(0)[DashboardDataSetConstants.FieldCacheValue].ToString());
 
                     method.Result = variable;
 
@@ -283,7 +284,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
         {
             var method = GetAllVariablesMethod(connector, databaseObjectGuid);
 
-            var task = connector.RunMethod(new[] { method });
+            var task = connector.ExecuteAsync(method);
             await task;
 
             return method.Result;
@@ -315,17 +316,17 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
 
             // The name column is requested along with the JSON because the name is taken from the
             // row rather than from the JSON.
-            var method = new OpenDataSetMethodWithResult<List<DashboardVariableModel>>(DashboardConstants.DashboardTypeValue, connector.DatabaseName, new cFieldNames() { DashboardDataSetConstants.FieldName, DashboardDataSetConstants.FieldCacheValue }, filter, null);
+            var method = new OpenDataSetMethodWithResult<List<DashboardVariableModel>>(DashboardConstants.DashboardTypeValue, connector.SessionGUID, new cFieldNames() { DashboardDataSetConstants.FieldName, DashboardDataSetConstants.FieldCacheValue }, filter, null);
 
             var action = new Action<TableData>(td =>
             {
                 var variables = new List<DashboardVariableModel>();
                 foreach (var row in td.Table.Rows)
                 {
-                    var variable = JsonConvert.DeserializeObject<DashboardVariableModel>(row.ColumnValue(DashboardDataSetConstants.FieldCacheValue).ToString());
+                    var variable = JsonConvert.DeserializeObject<DashboardVariableModel>(row[DashboardDataSetConstants.FieldCacheValue].ToString());
                     // The name comes from the name column, not from the JSON, so the column is the
                     // source of truth for the key.
-                    variable.Name = row.ColumnValue(DashboardDataSetConstants.FieldName).ToString();
+                    variable.Name = row[DashboardDataSetConstants.FieldName].ToString();
 
                     // For duplicate names the first row read wins. Later rows with the same name
                     // are dropped, which keeps cache keys unique.
@@ -365,7 +366,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
             // the write is refused with a message.
             if (string.IsNullOrEmpty(Name))
             {
-                WindowHelper.ShowMessage(DashboardTexts.EmptyVariableName, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                ClientMethods.ShowMessageBox(DashboardTexts.EmptyVariableName, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 return false;
             }
 
@@ -377,11 +378,11 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, DashboardDataSetConstants.FieldDeleted, eFieldComparison.Equal, DashboardDataSetConstants.NotDeletedValue));
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, DashboardDataSetConstants.FieldName, eFieldComparison.Equal, Name));
 
-            await table.OpenDataSet(filter);
+            await table.Open(filter);
 
             // With no matching undeleted row, a new line is inserted. DatabaseObjectGuid goes into
             // both object columns.
-            if (table.TableData.Rows.Count == 0)
+            if (table.RowCount == 0)
             {
                 var fields = new cFields();
                 fields[DashboardDataSetConstants.FieldDatabaseObject].Value = DatabaseObjectGuid;
@@ -392,17 +393,17 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
                 // a JsonProperty key makes values already stored unreadable.
                 fields[DashboardDataSetConstants.FieldCacheValue].Value = JsonConvert.SerializeObject(this);
 
-                await connector.InsertDataLine(DashboardConstants.DashboardTypeValue, fields);
+                await connector.InsertRecord(DashboardConstants.DashboardTypeValue, fields);
             }
-            else if (WindowHelper.ShowMessageBox(string.Format(DashboardTexts.OverwriteVariable, Name), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes)
+            else if (ClientMethods.ShowMessageBox(string.Format(DashboardTexts.OverwriteVariable, Name), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes)
             {
                 var cacheValue = JsonConvert.SerializeObject(this);
 
                 // Only the serialized value column of the first matching row is replaced. The name
                 // and object columns stay as they are.
                 await table.MoveFirst();
-                await table.SetValue(DashboardDataSetConstants.FieldCacheValue, cacheValue);
-                await table.UpdateDataSource();
+                await table.SetFieldValue(DashboardDataSetConstants.FieldCacheValue, cacheValue);
+                await table.Update();
             }
 
             // The cache is updated even when the user declined to overwrite. The cache then holds

@@ -47,9 +47,9 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
         {
             switch (fieldType)
             {
-                case eFieldType.Int:
+                case eFieldType.Integer:
                     return integerValues;
-                case eFieldType.Bool:
+                case eFieldType.Boolean:
                     return boolValues;
                 case eFieldType.DateTime:
                 // Date and AutoInc share the DateTime default list.
@@ -63,7 +63,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
 
         private static DashboardVariableModel CreateIntegerVariable(DefaultVariableValue variable)
         {
-            return CreateVariable(variable, eFieldType.Int);
+            return CreateVariable(variable, eFieldType.Integer);
         }
 
         private static DashboardVariableModel CreateDateVariable(DefaultVariableValue variable)

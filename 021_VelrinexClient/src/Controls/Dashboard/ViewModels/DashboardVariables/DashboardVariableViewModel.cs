@@ -21,7 +21,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables {
         /// Looks up the raw caption as a resource key on each read; setting Caption raises no
         /// change notice for this property.
         /// </summary>
-        public string LocalizedCaption { get => Local.GetInstance().GetResource(this.VariableModel.Caption); }
+        public string LocalizedCaption { get => this.VariableModel.Caption.Loc(); }
 
 		public IServerConnector Connector { get => this.connector; set {     this.connector = value; } }
 
@@ -57,7 +57,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables {
         /// builds new view models from the same models.
         /// </summary>
         public static async Task<IEnumerable<DashboardVariableViewModel>> GetAllVariableModels(IServerConnector connector, string? databaseObjectGuid = null) {
-            var variables = await connector.GetAllVariableDefinitionsAsync(databaseObjectGuid ?? "");
+            var variables = await DashboardVariableModel.GetAllVariables(connector, databaseObjectGuid ?? "");
             return variables.Select(dv => new DashboardVariableViewModel {
 				Connector = connector,
 				VariableModel = dv,

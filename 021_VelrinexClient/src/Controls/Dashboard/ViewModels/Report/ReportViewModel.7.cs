@@ -37,7 +37,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                 settingFilter.Comparisons.Add(new cFilterComparison(ModelManager.FIELD_ID, eFieldComparison.Equal, connector.getId(Report.Dashboard.ID)));
                 settingFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, ModelManager.FIELD_GROUP, eFieldComparison.Equal, DashboardModel.GROUP_SETTINGS));
                 settingFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, ModelManager.FIELD_UID, eFieldComparison.Equal, Uid));
-                await dataTable.LoadAsync(settingFilter, null);
+                await dataTable.Open(settingFilter);
                 // A setting is built only when exactly one row matches. Zero rows or duplicate
                 // rows leave setting null, and an empty filter is returned.
                 if (dataTable.Table.Rows.Count == 1)
@@ -108,7 +108,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                 // The FILTER_JSON value is the UID of the saved filter row in the filters group,
                 // not the filter itself.
                 filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, ModelManager.FIELD_UID, eFieldComparison.Equal, filterJson.ToString()));
-                await dataTable.LoadAsync(filter, null);
+                await dataTable.Open(filter);
                 // Only the first matching filter row is used.
                 if (dataTable.Count > 0)
                 {

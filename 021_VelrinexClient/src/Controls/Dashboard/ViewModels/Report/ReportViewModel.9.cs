@@ -78,7 +78,7 @@ public partial class ReportViewModel : ModelBase
         var serverConnectorDataTable = new ServerConnectorDataTable(connector);
         serverConnectorDataTable.Parameters = parameters;
         serverConnectorDataTable.TimeoutInSeconds = new TimeSpan?(timeout);
-        await serverConnectorDataTable.LoadAsync(sqlText);
+        await serverConnectorDataTable.OpenSQL(sqlText);
         return serverConnectorDataTable;
     }
 }

@@ -142,7 +142,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 // Only the record whose DocNr equals the tile's PersonId is loaded.
                 fl.Comparisons.Add(new cFilterComparison("DocNr", eFieldComparison.Equal, personId));
                 context.data = new ServerConnectorDataTable(connector, tableName, fNames);
-                await context.data.LoadData(fl, null);
+                await context.data.Open(fl);
 
                 context.pageTitle = null;
                 // The table's fields are fetched a second time; the picture is read only if the

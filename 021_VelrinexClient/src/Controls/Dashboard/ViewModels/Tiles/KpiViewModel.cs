@@ -432,7 +432,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             {
                 UsedVariables.AddRange(usedVariables);
             }, false);
-            await dataTable.Read(sqlText);
+            await dataTable.OpenSQL(sqlText);
             if (dataTable.Rows.Count != 1)
             {
                 return double.NaN;
@@ -501,7 +501,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             // An empty comparison list is passed on as no filter, so that the aggregate reads over
             // all rows.
             var readFilter = finalFilter.Filter != null && finalFilter.Filter.Comparisons.Any() ? finalFilter.Filter : null;
-            await tmpData.Read(readFilter, cAggregateFields, null, null, false, false);
+            await tmpData.Open(readFilter, cAggregateFields, null, null, false, false);
             object notAvailable = double.NaN;
             // The aggregate comes back as a string, so that the double parsing in the main value
             // and benchmark paths handles it in the same way as the other sources.

@@ -89,12 +89,12 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             }
 
             ServerConnectorDataTable data = new ServerConnectorDataTable(connector, tableName, fieldNames);
-            data.MaxRows = maxRows;
-            await data.ServerSelect(filter.FinalFilter, aggregateFields, orderBy, null);
+            data.MaxRecords = maxRows;
+            await data.Open(filter.FinalFilter, aggregateFields, orderBy, null);
 
             // The record count is updated only after the select has been awaited, so it reflects
             // the rows returned under the filter and the MaxRows cap.
-            this.UpdateRecordCount(data.RecordCount);
+            this.UpdateRecordCount(data.RowCount);
 
             return data;
         }

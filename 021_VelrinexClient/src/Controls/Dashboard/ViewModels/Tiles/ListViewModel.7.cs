@@ -87,7 +87,7 @@ public partial class ListViewModel : RefreshableTileViewModel
             sourceFilter.And.Add(new cFilterComparison(eFieldConjunction.AND, "type", eFieldComparison.Equal, "list"));
             sourceFilter.And.Add(new cFilterComparison(eFieldConjunction.AND, "guid", eFieldComparison.Equal, sourceObject.Guid));
 
-            await dataTable.LoadAsync(sourceFilter, null);
+            await dataTable.Open(sourceFilter);
 
             // Only the first matching row is used; with no row the filter stays null and the empty
             // model is returned.

@@ -186,7 +186,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 					var dataTable = new ServerConnectorDataTable(ApplicationDatabase, TileModel.DataObject.Uuid, FieldNames);
 					// The filter and field lists must be built by LoadConfigAsync before this
 					// line, because the table reads them here.
-					await dataTable.LoadAsync(Filter, AggregateFields, null, null);
+					await dataTable.Open(Filter, AggregateFields, null, null);
 					var loadedTable = dataTable.Table;
 					// Value raises property changed for the bound view, so the sum is computed and
 					// set on the UI thread.

@@ -30,7 +30,7 @@ public abstract class QueryableTileViewModel : TileViewModelBase
         {
             var dataTable = new ServerConnectorDataTable(connector);
 
-            await dataTable.GetDataAsync(sqlText);
+            await dataTable.OpenSQL(sqlText);
             return dataTable.Data;
         }
         catch (Exception ex)

@@ -122,5 +122,13 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         {
             this.BackgroundColor = null;
         }
+
+        /// <summary>
+        /// Takes the settings model the view model shows and edits.
+        /// </summary>
+        public void InitializeViewModel(ThresholdModel model)
+        {
+            this.ThresholdModel = model;
+        }
     }
 }

@@ -31,5 +31,5 @@ public class TreeViewGroupViewModel : TreeViewRowViewModel
         }
     }
 
-    public IEnumerable<OperatorWrapper> AvailableConjunctions => OperatorWrapper.BooleanContainerConjunctions;
+    public IEnumerable<OperatorWrapper> AvailableConjunctions => OperatorWrapper.GetAllOperators();
 }

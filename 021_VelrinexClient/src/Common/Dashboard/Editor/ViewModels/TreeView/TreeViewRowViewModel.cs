@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.Models.TreeViewModels;
@@ -54,5 +55,13 @@ public abstract class TreeViewRowViewModel : ModelBase
             this.RowModel.ParentId = value;
             this.NotifyModelUpdated();
         }
+    }
+
+    /// <summary>
+    /// Tells the bound editor that the row model changed through the calling property.
+    /// </summary>
+    protected void NotifyModelUpdated([CallerMemberName] string propertyName = null)
+    {
+        this.OnPropertyChanged(propertyName);
     }
 }
