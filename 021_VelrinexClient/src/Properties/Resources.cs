@@ -38,5 +38,7 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string GroupsSearch => ResourceManager.GetString("GroupsSearch");
         internal static string GroupsAppointments => ResourceManager.GetString("GroupsAppointments");
         internal static string GroupsLastItems => ResourceManager.GetString("GroupsLastItems");
+        internal static string Tile_WriteToDatabase_Dialog_Nachricht_ConfirmChange => ResourceManager.GetString("Tile_WriteToDatabase_Dialog_Nachricht_ConfirmChange");
+        internal static string Tile_WriteToDatabase_Dialog_Nachricht_NameMissing => ResourceManager.GetString("Tile_WriteToDatabase_Dialog_Nachricht_NameMissing");
     }
 }

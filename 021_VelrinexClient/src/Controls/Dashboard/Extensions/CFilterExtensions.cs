@@ -53,25 +53,25 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
             f.Filters.Add(new cFilterComparison
             (
                 "BlockName",
-                eFieldComparison.equal,
+                eFieldComparison.Equal,
                 databaseObjectGuid
             ));
             f.Filters.Add(new cFilterComparison
             (
-                eFieldConjunction.and,
+                eFieldConjunction.AND,
                 "BlockFilterDisplayPanelDefaultFilter",
-                eFieldComparison.equal,
+                eFieldComparison.Equal,
                 "1"
             ));
             f.Filters.Add(new cFilterComparison
             (
-                eFieldConjunction.and,
+                eFieldConjunction.AND,
                 "SmartClientDashboardBlockFilterName",
-                eFieldComparison.equal,
+                eFieldComparison.Equal,
                 guid
             ));
 
-            await tbl.ReadListAsync(f);
+            await tbl.Open(f);
             if (tbl.Rows.Count == 0)
             {
                 var fields = new cFields();
@@ -92,10 +92,10 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
                 {
                     // Only BlockFilterData is rewritten on overwrite; the other columns of the
                     // matched row keep their values.
-                    await tbl.BeginEditAsync();
+                    await tbl.Edit();
                     string json = JsonConvert.SerializeObject(wrapper, new CFilterToJsonConverter());
-                    await tbl.SetValueAsync("BlockFilterData", json);
-                    await tbl.EndEditAsync();
+                    await tbl.SetFieldValue("BlockFilterData", json);
+                    await tbl.Update();
                 }
             }
 

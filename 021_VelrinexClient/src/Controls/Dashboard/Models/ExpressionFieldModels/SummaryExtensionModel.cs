@@ -89,14 +89,14 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
                 return false;
             }
 
-            ServerConnectorDataTable WriteJsonRow = new(connector, "Data.RowData", null);
+            ServerConnectorDataTable WriteJsonRow = new(connector, "Data.RowData");
 
             cFilter JsonFilter = new();
             JsonFilter.Comparisons.Add(new cFilterComparison("RGUID", eFieldComparison.Equal, DatabaseObjectGuid));
             // Rows of this kind are marked by RDID "ED_1". The read in GetExpressionFieldByName
             // filters on the same three columns, so the two must be changed together.
-            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "RDID", eFieldComparison.Equal, "ED_1"));
-            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "RID", eFieldComparison.Equal, FieldName));
+            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "RDID", eFieldComparison.Equal, "ED_1"));
+            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "RID", eFieldComparison.Equal, FieldName));
             await WriteJsonRow.GetData(JsonFilter, null);
 
             // No matching row means this is a new field, so it is inserted without asking. An
@@ -112,9 +112,9 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
                 await connector.Insert("Data.RowData", InsertFields);
             } else if (DialogHelper.ShowMessageBox(string.Format(Translations.ExpressionFieldOverwrite, FieldName), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes) {
                 string CurrentJSON = JsonConvert.SerializeObject(this);
-                await WriteJsonRow.EditRow();
-                await WriteJsonRow.SetField("RowJSON", CurrentJSON);
-                await WriteJsonRow.UpdateRow();
+                await WriteJsonRow.Edit();
+                await WriteJsonRow.SetFieldValue("RowJSON", CurrentJSON);
+                await WriteJsonRow.Update();
             }
 
             // The cache group is keyed by object guid and then field name.
@@ -142,11 +142,11 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
             });
             cFilter JsonFilter = new();
             JsonFilter.Comparisons.Add(new cFilterComparison("RGUID", eFieldComparison.Equal, databaseObjectGuid));
-            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "RDID", eFieldComparison.Equal, "ED_1"));
-            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "RID", eFieldComparison.Equal, name));
+            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "RDID", eFieldComparison.Equal, "ED_1"));
+            JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "RID", eFieldComparison.Equal, name));
 
             await JsonRow.GetData(JsonFilter, null);
-            if (JsonRow.CountRows() > 0) {
+            if (JsonRow.RowCount > 0) {
                 ReturnValue = JsonConvert.DeserializeObject<SummaryExtensionModel>(JsonRow.Rows[0]["RowJSON"].ToString());
                 // The guid comes from the lookup argument rather than from the stored JSON, so the
                 // model always matches the row it was read for.

@@ -186,7 +186,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 					var dataTable = new ServerConnectorDataTable(ApplicationDatabase, TileModel.DataObject.Uuid, FieldNames);
 					// The filter and field lists must be built by LoadConfigAsync before this
 					// line, because the table reads them here.
-					await dataTable.LoadAsync(Filter, AggregateFields, null, null);
+					await dataTable.Open(Filter, AggregateFields, null, null);
 					var loadedTable = dataTable.Table;
 					// Value raises property changed for the bound view, so the sum is computed and
 					// set on the UI thread.
@@ -276,7 +276,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 				// is returned under the name "AggregateValue", which ComputeAggregates reads back.
 				if (!AggregateFields.Any())
 				{
-					AggregateFields.Add(new cAggregateField() { Mode = Velrinex.Types.eFieldAggregate.Count, name = "AggregateValue" });
+					AggregateFields.Add(new cAggregateField() { Mode = Velrinex.Types.eFieldAggregate.COUNT, name = "AggregateValue" });
 					FieldNames.Add("AggregateValue");
 				}
 			}
@@ -306,19 +306,19 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 					// argument fields use SUM, AVG or COUNT. Other aggregation types add nothing.
 					if (tf.Axis.Type == ChartAxis.VALUE_DATA_MEMBER)
 					{
-						AggregateFields.Add(new cAggregateField() { Mode = Velrinex.Types.eFieldAggregate.Count, name = tf.ValueString });
+						AggregateFields.Add(new cAggregateField() { Mode = Velrinex.Types.eFieldAggregate.COUNT, name = tf.ValueString });
 						continue;
 					}
 					switch (tf.Aggregation.Type)
 					{
 						case Aggregation.SUM:
-							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.Sum);
+							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.SUM);
 							break;
 						case Aggregation.AVG:
-							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.Avg);
+							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.AVG);
 							break;
 						case Aggregation.COUNT:
-							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.Count);
+							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.COUNT);
 							break;
 					}
 				}
