@@ -70,6 +70,9 @@ namespace DevExpress.Xpf.Grid
 
         public event RowEventHandler CancelRowEdit;
 
+        /// <summary>Raised before a column's filter drop-down opens; the stand-in opens none.</summary>
+        public event FilterPopupEventHandler ShowFilterPopup;
+
         public void BeginDataUpdate()
         {
             DataControl?.BeginDataUpdate();

@@ -89,6 +89,22 @@ namespace DevExpress.Xpf.Grid
             column.SortOrder = order;
         }
 
+        /// <summary>
+        /// Groups the rows by the column, in descending order when descending is true.
+        /// </summary>
+        public void GroupByColumn(GridColumn column, bool descending)
+        {
+            GroupBy(column, descending ? ColumnSortOrder.Descending : ColumnSortOrder.Ascending);
+        }
+
+        /// <summary>
+        /// Sorts the rows by the column, in descending order when descending is true.
+        /// </summary>
+        public void SortBy(GridColumn column, bool descending)
+        {
+            column.SortOrder = descending ? ColumnSortOrder.Descending : ColumnSortOrder.Ascending;
+        }
+
         public void ClearGrouping()
         {
         }

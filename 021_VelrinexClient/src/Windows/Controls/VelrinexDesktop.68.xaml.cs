@@ -89,7 +89,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
 
 
 	[UsedByPlugins]
-	public async Task OpenServerSettingsAdUserMapping(AdminSettings.ActiveDirectorySettings adSettings)
+	public async Task OpenServerSettingsAdUserMapping(Velrinex.Client.Common.Utils.AdminSettings.ActiveDirectorySettings adSettings)
 	{
 		var headerName = Properties.Resources.ActiveDirectoryUserMapping;
 		var tabItemHeaderEventArgs = new TabItemHeaderEventArgs
@@ -101,7 +101,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
 		RaiseTabItemHeaderChanged(tabItemHeaderEventArgs);
 		var userMappingControl = new UserMappingControl(this);
 		await ShowUIElementInTab(userMappingControl, headerName, null, true);
-		await userMappingControl.LoadAsync(Connector, adSettings);
+		await userMappingControl.ShowAsync(Connector, adSettings);
 		userMappingControl.Focus();
 	}
 }

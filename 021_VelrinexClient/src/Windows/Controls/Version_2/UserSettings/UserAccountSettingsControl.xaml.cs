@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.UserSettings
                 {
                     // Closes only after a successful save, so unsaved changes keep the dialog
                     // open.
-                    await this.desktop.CloseAsync(false, true, false);
+                    await this.desktop.CloseActualTab(false, true, false);
                 }
             }
             catch (Exception ex)
@@ -80,7 +80,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.UserSettings
 
         private async void CloseBtn_Click(object sender, RoutedEventArgs e)
         {
-            await this.desktop.CloseAsync(false, true, false);
+            await this.desktop.CloseActualTab(false, true, false);
         }
 
         private void PasswordChangeControl_ShowSaveButton(object sender, EventArgs e)

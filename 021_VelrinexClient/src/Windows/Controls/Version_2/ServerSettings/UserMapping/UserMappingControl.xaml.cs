@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using DevExpress.Data.Filtering;
+using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
@@ -90,12 +91,12 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
         public async Task ShowAsync(IServerConnector connector, ActiveDirectorySettings adSettings)
         {
             IsEnabled = false;
-            _velrinexDesktop.ShowWaitIndicator();
+            _velrinexDesktop.ShowLoadingInTab();
             // Assigning DataContext raises OnDataContextChanged, which moves the handlers to the
             // returned view model, so the ViewModel read after this line is the new one.
             DataContext = await UserMappingControlViewModel.LoadFromServer(connector, adSettings);
             IsEnabled = true;
-            _velrinexDesktop.ShowMessageBox(null);
+            _velrinexDesktop.CollapseLoadingInTab(null);
         }
     }
 }
