@@ -9,10 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Common.Logging;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.LayoutControl;
 using DevExpress.Xpf.PivotGrid;
-using DevExpress.Xpf.Ribbon;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Controls.Dashboard;
@@ -132,7 +129,7 @@ public class LuaEngine : ILuaEngine, IDisposable
     /// EngineInitialization publishes DBProvider, Device, UserInterface and the rest as Lua
     /// globals, so they must exist first.
     /// </summary>
-    protected LuaEngine(LuaFactory luaFactory, IParent desktop = null, string desktopHeader = "")
+    protected internal LuaEngine(LuaFactory luaFactory, IParent desktop = null, string desktopHeader = "")
     {
         LuaFactory = luaFactory;
 
@@ -209,14 +206,14 @@ public class LuaEngine : ILuaEngine, IDisposable
     {
         object[] result = null;
 
-        Logger.Log(this, string.Format("Lua call started: {0}", functionName), null, "Call");
+        this.Log(string.Format("Lua call started: {0}", functionName), null, "Call");
 
         try
         {
             // Once the engine is disposed, Call returns an empty array and does not touch the VM.
             if (_isDisposed)
             {
-                Logger.Log(this, "Lua engine is already disposed.", null, "Call");
+                this.Log("Lua engine is already disposed.", null, "Call");
                 return new object[0];
             }
 
@@ -229,7 +226,7 @@ public class LuaEngine : ILuaEngine, IDisposable
         }
         catch (Exception e)
         {
-            Logger.Log(this, e, "Call");
+            this.Log(e, "Call");
             result = new object[0];
             var textAndCaption = GetErrorTexts(e);
             UserInterface.Print(textAndCaption);
@@ -252,7 +249,7 @@ public class LuaEngine : ILuaEngine, IDisposable
             }
         }
 
-        Logger.Log(this, string.Format("Lua call finished: {0}", functionName), null, "Call");
+        this.Log(string.Format("Lua call finished: {0}", functionName), null, "Call");
 
         return result;
     }
@@ -287,7 +284,7 @@ public class LuaEngine : ILuaEngine, IDisposable
             // logged nor shown nor rethrown, and an empty result is returned.
             if (!Velrinex.Client.Common.ServerConnector.NetworkErrorManager.Instance.BypassDefaultErrorhandling)
             {
-                Logger.Log(this, exception, "Execute");
+                this.Log(exception, "Execute");
                 var textAndCaption = GetErrorTexts(exception);
                 UserInterface.Print(textAndCaption);
 
@@ -401,7 +398,7 @@ public class LuaEngine : ILuaEngine, IDisposable
         }
         catch (Exception exception)
         {
-            Logger.Log(this, exception, "NoLinkAway");
+            this.Log(exception, "NoLinkAway");
         }
     }
 
@@ -514,7 +511,7 @@ public class LuaEngine : ILuaEngine, IDisposable
         }
         catch (Exception exception)
         {
-            Logger.Log(this, exception, "EngineInitialization");
+            this.Log(exception, "EngineInitialization");
             UserInterface.Print("----------------" + exception?.ToString() + exception.StackTrace);
         }
     }
@@ -527,7 +524,7 @@ public class LuaEngine : ILuaEngine, IDisposable
         }
         catch (Exception exception)
         {
-            Logger.Log(this, exception, "TryCatch");
+            this.Log(exception, "TryCatch");
 
             try
             {
@@ -535,7 +532,7 @@ public class LuaEngine : ILuaEngine, IDisposable
             }
             catch (Exception catchException)
             {
-                Logger.Log(this, catchException, "TryCatch");
+                this.Log(catchException, "TryCatch");
                 var textAndCaption = GetErrorTexts(catchException);
                 UserInterface.Print(textAndCaption);
             }

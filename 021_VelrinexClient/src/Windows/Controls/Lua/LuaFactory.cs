@@ -180,9 +180,9 @@ namespace Velrinex.Client.Windows.Controls.Lua
             _createEmbeddedConditionFunc = createEmbeddedConditionFunc;
             _createStyleFunc = createStyleFunc;
             _createLuaDataRowFunc = createLuaDataRowFunc;
-            // When no connector creator is given, GetConnector falls back to LuaConnectors.Remote.
+            // When no connector creator is given, GetConnector falls back to the current server connector.
             // After Init, GetConnector therefore never throws.
-            _getConnectorFunc = getConnectorFunc ?? (() => LuaConnectors.Remote);
+            _getConnectorFunc = getConnectorFunc ?? (() => Velrinex.Client.Common.ServerConnector.ServerConnector.CurrentConnector);
             _createLuaEngineFunc = createLuaEngineFunc;
         }
 

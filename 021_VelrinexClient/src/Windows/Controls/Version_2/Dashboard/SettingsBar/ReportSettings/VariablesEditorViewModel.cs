@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.Repor
         {
             // Only default values listed for the DATE field type are offered; an empty list leaves
             // AvailableDateDefaultValues empty.
-            var dateType = eFieldType.DATE.GetVariableFieldDataTypeModels();
+            var dateType = eFieldType.Date.GetVariableFieldDataTypeModels();
             var availableDefaultValues = DefaultVariableValues.AllDefaultValues;
             var availableDateDefaultValues = new List<Tuple<DefaultVariableValueWrapper, string>>();
             dateType.ForEach(defaultValue =>
@@ -52,7 +52,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.Repor
             set
             {
                 _availableDateDefaultValues = value;
-                this.NotifyPropertyChanged(nameof(this.AvailableDateDefaultValues));
+                this.OnPropertyChanged(nameof(this.AvailableDateDefaultValues));
             }
         }
     }

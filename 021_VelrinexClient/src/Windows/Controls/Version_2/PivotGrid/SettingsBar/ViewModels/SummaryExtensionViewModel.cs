@@ -28,7 +28,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.PivotGrid.SettingsBar.ViewM
         /// <summary>
         /// Gets the collection of available fields that can be used in expressions
         /// </summary>
-        public IEnumerable<SummaryDisplayTypeWrapper> AvailableSummaryDisplayFields => FieldCommons.GetSummaryDisplayFields();
+        public IEnumerable<SummaryDisplayTypeWrapper> AvailableSummaryDisplayFields => SummaryDisplayTypeWrapper.GetAvailableSummaryDisplayFields();
 
         /// <summary>
         /// Gets or sets the currently selected summary display field
@@ -157,7 +157,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.PivotGrid.SettingsBar.ViewM
             IsAddEnabled = false;
             // Starting on Default enables the expression box for a new form, matching the state
             // Reset restores.
-            SelectedSummaryDisplayField = new SummaryDisplayTypeWrapper(FieldSummaryDisplayType.Default);
+            SelectedSummaryDisplayField = (SummaryDisplayTypeWrapper)FieldSummaryDisplayType.Default;
         }
         /// <summary>
         /// Resets the values in the view model
@@ -174,7 +174,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.PivotGrid.SettingsBar.ViewM
             // to empty and the form returns to auto-caption mode.
             FieldName = string.Empty;
             IsAddEnabled = false;
-            SelectedSummaryDisplayField = new SummaryDisplayTypeWrapper(FieldSummaryDisplayType.Default);
+            SelectedSummaryDisplayField = (SummaryDisplayTypeWrapper)FieldSummaryDisplayType.Default;
         }
     }
 }
