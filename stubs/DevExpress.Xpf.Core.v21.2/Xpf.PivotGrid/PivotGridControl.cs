@@ -2,6 +2,8 @@
 // control that keeps its fields; it lays out and draws no cells.
 using System;
 using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
 using System.Windows.Controls;
 
 namespace DevExpress.Xpf.PivotGrid
@@ -25,6 +27,22 @@ namespace DevExpress.Xpf.PivotGrid
 
         /// <summary>A source the layout is taken from; kept, the stand-in reads no layout from it.</summary>
         public object LayoutSource { get; set; }
+
+        /// <summary>The number of the grid's fields that stand in the area.</summary>
+        public int GetFieldCountByArea(FieldArea area)
+        {
+            return Fields.Count(field => field.Area == area);
+        }
+
+        /// <summary>The stand-in lays out no cells, so there are no widths to fit.</summary>
+        public void BestFit()
+        {
+        }
+
+        /// <summary>The stand-in keeps no layout: nothing is written to the stream.</summary>
+        public void SaveLayoutToStream(Stream stream)
+        {
+        }
 
         internal bool OnFieldAreaChanging(PivotGridField field, FieldArea newArea)
         {

@@ -1,5 +1,6 @@
 // Stand-in for the WPF control suite's pivot grid (see DevExpress.Xpf.Core.v21.2.csproj): a field of
 // the grid; a change of its area is first offered to the owning grid's FieldAreaChanging handlers.
+// The other settings are kept as given; the stand-in groups, sums and draws nothing.
 using System.Windows;
 
 namespace DevExpress.Xpf.PivotGrid
@@ -7,6 +8,16 @@ namespace DevExpress.Xpf.PivotGrid
     public class PivotGridField : DependencyObject
     {
         private FieldArea area;
+
+        public PivotGridField()
+        {
+        }
+
+        public PivotGridField(string fieldName, FieldArea area)
+        {
+            FieldName = fieldName;
+            this.area = area;
+        }
 
         /// <summary>The grid whose Fields hold this field.</summary>
         public PivotGridControl Owner { get; internal set; }
@@ -26,5 +37,56 @@ namespace DevExpress.Xpf.PivotGrid
                 area = value;
             }
         }
+
+        /// <summary>The position of the field among the fields of its area.</summary>
+        public int AreaIndex { get; set; }
+
+        public string Name { get; set; }
+
+        /// <summary>The column of the data source the field shows.</summary>
+        public string FieldName { get; set; }
+
+        public string Caption { get; set; }
+
+        public string DisplayFolder { get; set; }
+
+        public bool Visible { get; set; } = true;
+
+        public double Width { get; set; }
+
+        public FieldBestFitArea BestFitArea { get; set; }
+
+        public FieldGroupInterval GroupInterval { get; set; }
+
+        public bool AllowExpand { get; set; } = true;
+
+        public bool AllowFilter { get; set; } = true;
+
+        public bool AllowSort { get; set; } = true;
+
+        public bool AllowHide { get; set; } = true;
+
+        public bool AllowUnboundExpressionEditor { get; set; }
+
+        public bool FilterEnabled { get; set; }
+
+        public bool ShowValues { get; set; } = true;
+
+        public bool ShowGrandTotal { get; set; } = true;
+
+        public bool ShowGrandTotals { get; set; } = true;
+
+        public FieldTotalsVisibility TotalsVisibility { get; set; }
+
+        public FieldSummaryDisplayType SummaryDisplayType { get; set; }
+
+        /// <summary>The format string the field's cells are shown with.</summary>
+        public string CellFormat { get; set; }
+
+        /// <summary>The type of an unbound field's values.</summary>
+        public FieldUnboundColumnType UnboundType { get; set; }
+
+        /// <summary>The expression an unbound field's values are computed from.</summary>
+        public string UnboundExpression { get; set; }
     }
 }

@@ -96,10 +96,10 @@ public partial class ChangeClientSettings : UserControl
             var filter = new cFilter();
             // An empty group name means no group restriction.
             if (clientGroup != string.Empty)
-                filter.Comparisons.Add(new cFilterComparison("clientsgroups_name", eFieldComparison.IsEqual, clientGroup));
+                filter.Comparisons.Add(new cFilterComparison("clientsgroups_name", eFieldComparison.Equal, clientGroup));
             var assignedTable = new ServerConnectorDataTable(Connector, "applicationsclientsstatus");
             var assignedFilter = new cFilter();
-            assignedFilter.Comparisons.Add(new cFilterComparison("applications_id", eFieldComparison.IsEqual, Connector.Application.Id));
+            assignedFilter.Comparisons.Add(new cFilterComparison("applications_id", eFieldComparison.Equal, Connector.Application.Id));
             await assignedTable.LoadData(assignedFilter, null);
             // When no clients are assigned to the application, no exclusion condition is added and
             // every matching client is listed.
@@ -109,15 +109,15 @@ public partial class ChangeClientSettings : UserControl
                 // This collects the ids of clients already assigned to the current application.
                 // They are excluded from the list through a NOT IN condition.
                 var id = ((IEnumerable<IDataRow>)assignedTable.Rows).Select(row => row["clients_id"].ToString()).ToInFilterValue(Connector);
-                excludeFilter.Comparisons.Add(new cFilterComparison("id", eFieldComparison.IsNotIn, id));
+                excludeFilter.Comparisons.Add(new cFilterComparison("id", eFieldComparison.NotIn, id));
                 filter.Comparisons.Add(new cFilterComparison(excludeFilter));
             }
             // These comparisons are wrapped as one nested group, so the OR conditions combine
             // among themselves before joining the rest of the filter.
             var statusFilter = new cFilter();
-            statusFilter.Comparisons.Add(new cFilterComparison("clientsapplications_status", eFieldComparison.IsEqual, "STATUS_1"));
-            statusFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, "clientsapplications_status", eFieldComparison.IsEqual, "STATUS_2"));
-            statusFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, "clientsapplications_status", eFieldComparison.IsNotNull, null));
+            statusFilter.Comparisons.Add(new cFilterComparison("clientsapplications_status", eFieldComparison.Equal, "STATUS_1"));
+            statusFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "clientsapplications_status", eFieldComparison.Equal, "STATUS_2"));
+            statusFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "clientsapplications_status", eFieldComparison.IsNotEmpty, null));
             filter.Comparisons.Add(new cFilterComparison(statusFilter));
             await clientsTable.LoadData(filter, orderByClients, null);
             foreach (var clientRow in (IEnumerable<IDataRow>)clientsTable.Rows)
@@ -157,16 +157,16 @@ public partial class ChangeClientSettings : UserControl
         orderByClients.Fields.Add(new cOrderByField("name_0", true));
         var filter = new cFilter();
         if (clientGroup != string.Empty)
-            filter.Comparisons.Add(new cFilterComparison("clientsgroups_name", eFieldComparison.IsEqual, clientGroup));
+            filter.Comparisons.Add(new cFilterComparison("clientsgroups_name", eFieldComparison.Equal, clientGroup));
         var assignedTable = new ServerConnectorDataTable(Connector, "applicationsclientsstatus");
         var assignedFilter = new cFilter();
-        assignedFilter.Comparisons.Add(new cFilterComparison("applications_id", eFieldComparison.IsEqual, Connector.Application.Id));
+        assignedFilter.Comparisons.Add(new cFilterComparison("applications_id", eFieldComparison.Equal, Connector.Application.Id));
         await assignedTable.LoadData(assignedFilter, null);
         if (assignedTable.Count > 0)
         {
             var excludeFilter = new cFilter();
             var id = ((IEnumerable<IDataRow>)assignedTable.Rows).Select(row => row["clients_id"].ToString()).ToInFilterValue(Connector);
-            excludeFilter.Comparisons.Add(new cFilterComparison("id", eFieldComparison.IsNotIn, id));
+            excludeFilter.Comparisons.Add(new cFilterComparison("id", eFieldComparison.NotIn, id));
             filter.Comparisons.Add(new cFilterComparison(excludeFilter));
         }
         // clientGroup is always empty here, so the filter holds a condition only when assigned

@@ -25,7 +25,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
                 case "=":
                 case "==":
                 case "Equals":
-                    return eFieldComparison.Equals;
+                    return eFieldComparison.Equal;
 
                 case "<>":
                 case "Unequal":
@@ -41,21 +41,21 @@ namespace Velrinex.Client.Windows.Controls.Lua
 
                 case ">=":
                 case "GreaterOrEqual":
-                    return eFieldComparison.GreaterOrEqual;
+                    return eFieldComparison.GreaterEqual;
 
                 case "<=":
                 case "LessOrEqual":
-                    return eFieldComparison.LessOrEqual;
+                    return eFieldComparison.LessEqual;
 
                 case "=likeleft":
                 case "==likeleft":
                 case "LikeLeft":
-                    return eFieldComparison.LikeLeft;
+                    return eFieldComparison.EndsWith;
 
                 case "=likeright":
                 case "==likeright":
                 case "LikeRight":
-                    return eFieldComparison.LikeRight;
+                    return eFieldComparison.BeginsWith;
 
                 case "=likeboth":
                 case "==likeboth":
@@ -64,17 +64,17 @@ namespace Velrinex.Client.Windows.Controls.Lua
                 case "==like":
                 case "==%":
                 case "Like":
-                    return eFieldComparison.Like;
+                    return eFieldComparison.Contains;
 
                 case "=isnull":
                 case "==isnull":
                 case "IsNull":
-                    return eFieldComparison.IsNull;
+                    return eFieldComparison.IsEmpty;
 
                 case "=isnotnull":
                 case "==isnotnull":
                 case "IsNotNull":
-                    return eFieldComparison.IsNotNull;
+                    return eFieldComparison.IsNotEmpty;
 
                 case "between":
                 case "Between":
@@ -84,10 +84,10 @@ namespace Velrinex.Client.Windows.Controls.Lua
                     return eFieldComparison.Contains;
 
                 case "ContainsOneOf":
-                    return eFieldComparison.ContainsOneOf;
+                    return eFieldComparison.In;
 
                 default:
-                    return eFieldComparison.Equals;
+                    return eFieldComparison.Equal;
             }
         }
 
@@ -268,9 +268,9 @@ namespace Velrinex.Client.Windows.Controls.Lua
         {
             // Two values {field, value} always mean field equals value.
             if (comparison.Values.Count == 2)
-                return new cFilterComparison(conjunction, comparison[1] as string, eFieldComparison.Equals, comparison[2]);
+                return new cFilterComparison(conjunction, comparison[1] as string, eFieldComparison.Equal, comparison[2]);
 
-            eFieldComparison comp = eFieldComparison.Equals;
+            eFieldComparison comp = eFieldComparison.Equal;
             // The operator may be given as an eFieldComparison value or as text. Text is parsed
             // with StringToComparison.
             if (comparison[2] is eFieldComparison)

@@ -43,11 +43,11 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
                 ServerConnectorDataTable entityData = new ServerConnectorDataTable(connector, connector.EntityPrefix + connector.MainEntityPrefix, null);
 
                 cFilter filter = new cFilter();
-                filter.Comparisons.Add(new cFilterComparison(nameof(Types.T_SYS_Report.GUID), eFieldComparison.equal, setting.ReportGuid));
+                filter.Comparisons.Add(new cFilterComparison(nameof(Types.T_SYS_Report.GUID), eFieldComparison.Equal, setting.ReportGuid));
                 // The report name is parsed as a filter expression, not compared as a plain value,
                 // so it must be valid filter syntax.
                 filter.Comparisons.Add(cFilterComparison.Parse(setting.ReportName));
-                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.and, nameof(setting.Name), eFieldComparison.equal, setting.Name));
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, nameof(setting.Name), eFieldComparison.Equal, setting.Name));
 
                 await entityData.LoadAsync(filter, null);
 
@@ -104,7 +104,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
                 ServerConnectorDataTable entityData = new ServerConnectorDataTable(connector, connector.EntityPrefix + connector.MainEntityPrefix, null);
 
                 cFilter filter = new cFilter();
-                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.and, nameof(T_SYS_Report).ToUpper() + "_GUID", eFieldComparison.equal, designGuid));
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, nameof(T_SYS_Report).ToUpper() + "_GUID", eFieldComparison.Equal, designGuid));
 
                 await entityData.LoadAsync(filter, null);
 
@@ -135,9 +135,9 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
         public static async Task<DesignSetting> GetDefaultDesign(IServerConnector connector, string reportName)
         {
             cFilter filter = new cFilter();
-            filter.Comparisons.Add(new cFilterComparison(nameof(Types.T_SYS_Report.GUID), eFieldComparison.equal, connector.GetEntityGuid(connector.EntityPrefix + connector.MainEntityPrefix)));
-            filter.Comparisons.Add(new cFilterComparison("IS_DEFAULT", eFieldComparison.equal, "1"));
-            filter.Comparisons.Add(new cFilterComparison("USER_GUID", eFieldComparison.equal, connector.CurrentUser.Guid));
+            filter.Comparisons.Add(new cFilterComparison(nameof(Types.T_SYS_Report.GUID), eFieldComparison.Equal, connector.GetEntityGuid(connector.EntityPrefix + connector.MainEntityPrefix)));
+            filter.Comparisons.Add(new cFilterComparison("IS_DEFAULT", eFieldComparison.Equal, "1"));
+            filter.Comparisons.Add(new cFilterComparison("USER_GUID", eFieldComparison.Equal, connector.CurrentUser.Guid));
             filter.Comparisons.Add(cFilterComparison.Parse(reportName));
 
             cFieldNames fieldNames = new cFieldNames();

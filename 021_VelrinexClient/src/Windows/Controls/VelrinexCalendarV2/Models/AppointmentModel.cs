@@ -54,19 +54,19 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
 
             var spanningStartFilter = new cFilter();
 
-            spanningStartFilter.Comparisons.Add(new cFilterComparison("start_datetime", eFieldComparison.LessThanOrEqual, startDate));
-            spanningStartFilter.Comparisons.Add(new cFilterComparison("end_datetime", eFieldComparison.GreaterThanOrEqual, startDate));
+            spanningStartFilter.Comparisons.Add(new cFilterComparison("start_datetime", eFieldComparison.LessEqual, startDate));
+            spanningStartFilter.Comparisons.Add(new cFilterComparison("end_datetime", eFieldComparison.GreaterEqual, startDate));
 
             var insideFilter = new cFilter();
 
-            insideFilter.Comparisons.Add(new cFilterComparison("end_datetime", eFieldComparison.LessThanOrEqual, endDate));
-            insideFilter.Comparisons.Add(new cFilterComparison("start_datetime", eFieldComparison.GreaterThanOrEqual, startDate));
+            insideFilter.Comparisons.Add(new cFilterComparison("end_datetime", eFieldComparison.LessEqual, endDate));
+            insideFilter.Comparisons.Add(new cFilterComparison("start_datetime", eFieldComparison.GreaterEqual, startDate));
 
             var startsInsideFilter = new cFilter();
 
-            startsInsideFilter.Comparisons.Add(new cFilterComparison("start_datetime", eFieldComparison.GreaterThanOrEqual, startDate));
-            startsInsideFilter.Comparisons.Add(new cFilterComparison("start_datetime", eFieldComparison.LessThanOrEqual, endDate));
-            startsInsideFilter.Comparisons.Add(new cFilterComparison("end_datetime", eFieldComparison.GreaterThanOrEqual, startDate));
+            startsInsideFilter.Comparisons.Add(new cFilterComparison("start_datetime", eFieldComparison.GreaterEqual, startDate));
+            startsInsideFilter.Comparisons.Add(new cFilterComparison("start_datetime", eFieldComparison.LessEqual, endDate));
+            startsInsideFilter.Comparisons.Add(new cFilterComparison("end_datetime", eFieldComparison.GreaterEqual, startDate));
 
             // The three sub-filters are joined by OR, so an appointment is loaded if any one of
             // them matches. For a window of 1–7 March: 28 Feb–2 Mar matches the spanning filter,
@@ -74,8 +74,8 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
             var whereFilter = new cFilter();
 
             whereFilter.Comparisons.Add(new cFilterComparison(spanningStartFilter));
-            whereFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, insideFilter));
-            whereFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, startsInsideFilter));
+            whereFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, insideFilter));
+            whereFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, startsInsideFilter));
 
             // This adds the OR group as one nested comparison, so it is ANDed with the user_id
             // restriction rather than widening it.
@@ -84,7 +84,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
             // filterText must not be null, because Trim is called on it directly. A
             // whitespace-only text adds no full-text search.
             if (filterText.Trim().Length > 0)
-                filter.Comparisons.Add(new cFilterComparison(string.Empty, eFieldComparison.FullTextSearch, filterText));
+                filter.Comparisons.Add(new cFilterComparison(string.Empty, eFieldComparison.FullText, filterText));
 
             var table = new ServerConnectorDataTable(connector, "appointments", fieldNames);
 
@@ -129,8 +129,8 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
             // appointments lying wholly inside the range are loaded, so ones that overlap an edge
             // of the range are left out.
             filter.Comparisons.Add(new cFilterComparison("user_id", eFieldComparison.In, userIds.Join(connector)));
-            filter.Comparisons.Add(new cFilterComparison("start_datetime", eFieldComparison.GreaterThanOrEqual, startDate));
-            filter.Comparisons.Add(new cFilterComparison("end_datetime", eFieldComparison.LessThanOrEqual, endDate));
+            filter.Comparisons.Add(new cFilterComparison("start_datetime", eFieldComparison.GreaterEqual, startDate));
+            filter.Comparisons.Add(new cFilterComparison("end_datetime", eFieldComparison.LessEqual, endDate));
 
             var table = new ServerConnectorDataTable(connector, "shared_appointments", fieldNames);
 
