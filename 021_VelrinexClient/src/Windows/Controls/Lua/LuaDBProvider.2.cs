@@ -25,10 +25,10 @@ namespace Velrinex.Client.Windows.Controls.Lua
             // {{"A", 1}, {"B", 2}}. Lua tables are 1-based, so index 1 is the first entry. If the
             // table is empty, no field is added and the insert is still sent with an empty field
             // list.
-            if (CountCollectionItems(fieldsAsTables.Values) >= 1)
+            if (fieldsAsTables.Values.Count >= 1)
             {
                 // 1. Wert ist Name, 2. ist value Paar
-                if (CountCollectionItems(fieldsAsTables.Values) == 2 && fieldsAsTables[1] is string)
+                if (fieldsAsTables.Values.Count == 2 && fieldsAsTables[1] is string)
                     fields.Add(fieldsAsTables[1] as string, new cField(fieldsAsTables[1] as string, fieldsAsTables[2]));
 
                 // lua array aus {{}, {}} 
@@ -49,7 +49,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
                 }
             }
 
-            return serverConnector.Insert(name, fields).ResultOnUi<string>();
+            return serverConnector.InsertRecord(name, fields).ResultOnUi<string>();
         }
 
         public LuaTask InsertAsync(ILuaEngine engine, string name, object rawFields)
@@ -77,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
 
             // The returned task is not awaited here. The script gets the LuaTask at once, and the
             // server call runs on the thread pool.
-            runningTask.Run(Task.Run(() => serverConnector.Insert(name, fields)));
+            runningTask.Run(Task.Run(() => serverConnector.InsertRecord(name, fields)));
             return runningTask;
         }
 
@@ -97,13 +97,13 @@ namespace Velrinex.Client.Windows.Controls.Lua
             var fieldsAsTable = LuaEngine.ConvertToILuaTable(rawFields);
             // This runs synchronously before anything is queued, so a failed check never starts an
             // upload.
-            if (!serverConnector.FieldExists(databaseObjectName, "").ResultOnUi<bool>())
+            if (!serverConnector.ExistsFieldInDatabaseObject(databaseObjectName, "").ResultOnUi<bool>())
             {
                 // A separate task is returned already marked as failed, so the script sees the
                 // error through the usual LuaTask error fields.
                 LuaTask failedTask = new LuaTask(engine);
-                failedTask.HasError = true;
-                failedTask.ErrorMessage = "";
+                failedTask.Failed = true;
+                failedTask.ExceptionMessage = "";
                 return failedTask;
             }
 
@@ -121,10 +121,10 @@ namespace Velrinex.Client.Windows.Controls.Lua
             cFields fields = new cFields();
 
             var fieldsAsTables = LuaEngine.ConvertToILuaTable(rawFields);
-            if (CountCollectionItems(fieldsAsTables.Values) >= 1)
+            if (fieldsAsTables.Values.Count >= 1)
             {
                 // 1. Wert ist Name, 2. ist value Paar
-                if (CountCollectionItems(fieldsAsTables.Values) == 2 && fieldsAsTables[1] is string)
+                if (fieldsAsTables.Values.Count == 2 && fieldsAsTables[1] is string)
                     fields.Add(fieldsAsTables[1] as string, new cField(fieldsAsTables[1] as string, fieldsAsTables[2]));
 
                 // lua array aus {{}, {}} 
@@ -137,12 +137,12 @@ namespace Velrinex.Client.Windows.Controls.Lua
                 }
             }
 
-            runningTask.Run(Task.Run(() => serverConnector.Update(name, new cGuidFilterGroup(guid), fields)));
+            runningTask.Run(Task.Run(() => serverConnector.EditUpdateRecord(name, guid, fields)));
             return runningTask;
         }
         public cField GetCField(string databaseObjectName, string fieldName)
         {
-            return serverConnector.GetCField(databaseObjectName, fieldName).ResultOnUi<cField>();
+            return serverConnector.GetFieldInDatabaseObject(databaseObjectName, fieldName).ResultOnUi<cField>();
         }
 
         public object GetDatabaseObjectProperties(string databaseObjectName)
@@ -191,7 +191,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
             // surface here wrapped by Wait.
             Task.Run(async () =>
             {
-                await serverConnector.Delete(tableName, new cGuidFilterGroup(guid));
+                await new Common.ServerConnector.ServerConnectorDataTable(serverConnector, tableName).Delete(guid);
             }).Wait();
         }
     }

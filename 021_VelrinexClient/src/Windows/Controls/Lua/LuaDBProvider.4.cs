@@ -28,52 +28,52 @@ namespace Velrinex.Client.Windows.Controls.Lua
             string targetObjectName,
             string targetGuid)
         {
-            Velrinex.Client.Common.Lua.Database.AddNewAttachmentResult result = null;
+            Velrinex.Client.Common.Lua.Database.AddNewAttachmentResult result = default;
             // Each required argument is checked in turn and the first empty one ends the call, so
             // the message names only that one argument. Null and "" are treated alike.
             if (string.IsNullOrEmpty(baseObjectName))
             {
                 result = new Velrinex.Client.Common.Lua.Database.AddNewAttachmentResult();
-                result.Successfull = false;
-                result.ResultObject = null;
-                result.ResultMessage = $"{nameof(baseObjectName)} muss angegeben werden!";
+                result.Success = false;
+                result.Guid = null;
+                result.ErrorMessage = $"{nameof(baseObjectName)} muss angegeben werden!";
                 return result;
             }
             if (string.IsNullOrEmpty(baseGuid))
             {
                 result = new Velrinex.Client.Common.Lua.Database.AddNewAttachmentResult();
-                result.Successfull = false;
-                result.ResultObject = null;
-                result.ResultMessage = $"{nameof(baseGuid)} muss angegeben werden!";
+                result.Success = false;
+                result.Guid = null;
+                result.ErrorMessage = $"{nameof(baseGuid)} muss angegeben werden!";
                 return result;
             }
             if (string.IsNullOrEmpty(targetObjectName))
             {
                 result = new Velrinex.Client.Common.Lua.Database.AddNewAttachmentResult();
-                result.Successfull = false;
-                result.ResultObject = null;
-                result.ResultMessage = $"{nameof(targetObjectName)} muss angegeben werden!";
+                result.Success = false;
+                result.Guid = null;
+                result.ErrorMessage = $"{nameof(targetObjectName)} muss angegeben werden!";
                 return result;
             }
             if (string.IsNullOrEmpty(targetGuid))
             {
                 result = new Velrinex.Client.Common.Lua.Database.AddNewAttachmentResult();
-                result.Successfull = false;
-                result.ResultObject = null;
-                result.ResultMessage = $"{nameof(targetGuid)} muss angegeben werden!";
+                result.Success = false;
+                result.Guid = null;
+                result.ErrorMessage = $"{nameof(targetGuid)} muss angegeben werden!";
                 return result;
             }
 
-            // Only the target name is mapped to an internal name; the base name goes to the server
+            // Only the target name is mapped, to the object's GUID; the base name goes to the server
             // exactly as the script supplied it. An empty mapping result means the target type is
             // unknown, so nothing is sent.
-            var internalTargetName = serverConnector.MapObjectName(targetObjectName);
+            var internalTargetName = serverConnector.GetDatabaseObjectGUID(targetObjectName);
             if (string.IsNullOrEmpty(internalTargetName))
             {
                 result = new Velrinex.Client.Common.Lua.Database.AddNewAttachmentResult();
-                result.Successfull = false;
-                result.ResultObject = null;
-                result.ResultMessage = "Zielobjekt ist unbekannt!";
+                result.Success = false;
+                result.Guid = null;
+                result.ErrorMessage = "Zielobjekt ist unbekannt!";
                 return result;
             }
             // This result object is filled by the try block and the general catch, so the method
@@ -82,30 +82,30 @@ namespace Velrinex.Client.Windows.Controls.Lua
             try
             {
                 // You need to wait here for the long running function 
-                temp.ResultObject = TaskExtension.ResultOnUi(serverConnector.AddNewAttachment(baseObjectName, 
+                temp.Guid = TaskExtension.ResultOnUi(serverConnector.AddNewAttachment(baseObjectName, 
                     baseGuid, 
                     internalTargetName, 
                     targetGuid));
                 // This is reached only after the awaited call has returned, so a failure never
-                // leaves Successfull set to true.
-                temp.Successfull = true;
-                temp.ResultMessage = string.Empty;
+                // leaves Success set to true.
+                temp.Success = true;
+                temp.ErrorMessage = string.Empty;
             }
             catch (Common.ServerConnector.ServerException e)
             {
                 result = new Velrinex.Client.Common.Lua.Database.AddNewAttachmentResult();
-                result.Successfull = false;
-                result.ResultObject = null;
-                result.ResultMessage = $"Lua-Fehler! Includes{Environment.NewLine}{e.Message}";
+                result.Success = false;
+                result.Guid = null;
+                result.ErrorMessage = $"Lua-Fehler! Includes{Environment.NewLine}{e.Message}";
                 return result;
             }
             catch (Exception e)
             {
-                // ResultObject is cleared again because the exception may come after it was
+                // Guid is cleared again because the exception may come after it was
                 // assigned.
-                temp.Successfull = false;
-                temp.ResultObject = null;
-                temp.ResultMessage = e.Message;
+                temp.Success = false;
+                temp.Guid = null;
+                temp.ErrorMessage = e.Message;
             }
             return temp;
         }

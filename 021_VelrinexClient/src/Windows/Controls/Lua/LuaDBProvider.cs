@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
 		{
 			get
 			{
-				return serverConnector.ActiveUserInfo.UserGuid.ToString();
+				return serverConnector.GetActiveUserData().GUID.ToString();
 			}
 		}
 
@@ -43,7 +43,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
 		{
 			get
 			{
-				return serverConnector.ActiveUserInfo;
+				return serverConnector.GetActiveUserData();
 			}
 		}
 
@@ -51,7 +51,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
 		{
 			get
 			{
-				return serverConnector.ActiveMobileClientGuid.ToString();
+				return serverConnector.GetActiveUserData().ActiveClient.ToString();
 			}
 		}
 
@@ -59,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
 		{
 			get
 			{
-				return serverConnector.ActiveUserInfo.ClientGroupGuid.ToString();
+				return serverConnector.GetActiveUserData().ActiveClientGroup.ToString();
 			}
 		}
 
@@ -67,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
 		{
 			get
 			{
-				return serverConnector.ActiveUserInfo.LocationGuid.ToString();
+				return serverConnector.GetActiveUserData().ActiveLocation.ToString();
 			}
 		}
 
@@ -75,7 +75,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
 		{
 			get
 			{
-				return serverConnector.ActiveUserInfo.SalesUnitGuid.ToString();
+				return serverConnector.GetActiveUserData().ActiveSalesUnit.ToString();
 			}
 		}
 
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
 		{
 			get
 			{
-				return serverConnector.ActiveUserInfo.PurchaseUnitGuid.ToString();
+				return serverConnector.GetActiveUserData().ActivePurchaseUnit.ToString();
 			}
 		}
 
@@ -94,31 +94,31 @@ namespace Velrinex.Client.Windows.Controls.Lua
 			if (fieldNames is string)
 				return Open(objectName, (string)fieldNames, filter, orderby, rowCount);
 
-			ServerConnectorDataTable table = new ServerConnectorDataTable(serverConnector, objectName, LuaEngine.ConvertToILuaTable(fieldNames).ToFieldNames());
-			cFilter filt = LuaEngine.ConvertToILuaTable(filter).ToFilter();
-			cOrderBy ord = LuaEngine.ConvertToILuaTable(orderby).ToOrderBy();
+			ServerConnectorDataTable table = new ServerConnectorDataTable(serverConnector, objectName, LuaMethods.ProcessFieldNames(LuaEngine.ConvertToILuaTable(fieldNames)));
+			cFilter filt = LuaMethods.ProcessConjunctions(eFieldConjunction.AND, LuaEngine.ConvertToILuaTable(filter));
+			cOrderBy ord = LuaMethods.ProcessOrderBy(LuaEngine.ConvertToILuaTable(orderby));
 			// Without a row count the table keeps its own default row limit.
 			if (rowCount != null)
-				table.RowLimit = rowCount.Value;
+				table.MaxRecords = rowCount.Value;
 			// Waits on the fill so the script gets a table that already holds its rows.
-			table.Fill(filt, ord, null).Wait();
+			table.Open(filt, ord, null).Wait();
 
 			return table;
 		}
 
 		public LuaTask OpenAsync(ILuaEngine engine, string objectName, object fieldNames, object filter, object orderby, int? rowCount)
 		{
-			ServerConnectorDataTable table = new ServerConnectorDataTable(serverConnector, objectName, LuaEngine.ConvertToILuaTable(fieldNames).ToFieldNames());
-			cFilter filt = LuaEngine.ConvertToILuaTable(filter).ToFilter();
-			cOrderBy ord = LuaEngine.ConvertToILuaTable(orderby).ToOrderBy();
+			ServerConnectorDataTable table = new ServerConnectorDataTable(serverConnector, objectName, LuaMethods.ProcessFieldNames(LuaEngine.ConvertToILuaTable(fieldNames)));
+			cFilter filt = LuaMethods.ProcessConjunctions(eFieldConjunction.AND, LuaEngine.ConvertToILuaTable(filter));
+			cOrderBy ord = LuaMethods.ProcessOrderBy(LuaEngine.ConvertToILuaTable(orderby));
 			if (rowCount != null)
-				table.RowLimit = rowCount.Value;
+				table.MaxRecords = rowCount.Value;
 
 			// The fill runs on a pool thread, and the task's result is the same table, so a script
 			// can use it once the task completes.
 			Task<ServerConnectorDataTable> task = Task.Run(async () =>
 			{
-				await table.Fill(filt, ord, null);
+				await table.Open(filt, ord, null);
 				return table;
 			});
 			// LuaTask is given the engine as LuaEngine; any other ILuaEngine implementation
@@ -130,12 +130,12 @@ namespace Velrinex.Client.Windows.Controls.Lua
 
 		public ServerConnectorDataTable Open(string objectName, string fieldNamesString, object filter, object orderby, int? rowCount)
 		{
-			ServerConnectorDataTable table = new ServerConnectorDataTable(serverConnector, objectName, FieldNames.Parse(fieldNamesString));
-			cFilter filt = LuaEngine.ConvertToILuaTable(filter).ToFilter();
-			cOrderBy ord = LuaEngine.ConvertToILuaTable(orderby).ToOrderBy();
+			ServerConnectorDataTable table = new ServerConnectorDataTable(serverConnector, objectName, LuaMethods.ProcessFieldNames(fieldNamesString));
+			cFilter filt = LuaMethods.ProcessConjunctions(eFieldConjunction.AND, LuaEngine.ConvertToILuaTable(filter));
+			cOrderBy ord = LuaMethods.ProcessOrderBy(LuaEngine.ConvertToILuaTable(orderby));
 			if (rowCount != null)
-				table.RowLimit = rowCount.Value;
-			table.Fill(filt, ord, null).Wait();
+				table.MaxRecords = rowCount.Value;
+			table.Open(filt, ord, null).Wait();
 
 			return table;
 		}
@@ -173,14 +173,14 @@ namespace Velrinex.Client.Windows.Controls.Lua
 		{
 			// Blocks until the server action returns; ResultOnUi is the helper used for this wait
 			// in the synchronous calls.
-			return serverConnector.Action(name, action, recordGuid).ResultOnUi();
+			return serverConnector.DatabaseObjectDoAction(name, action, recordGuid).ResultOnUi();
 		}
 
 		public LuaTask ActionAsync(ILuaEngine engine, string name, string action, string recordGuid)
 		{
 			LuaTask result = new LuaTask(engine);
 			// The action runs on a pool thread and LuaTask reports its result to the script.
-			result.Run(Task.Run(() => serverConnector.Action(name, action, recordGuid)));
+			result.Run(Task.Run(() => serverConnector.DatabaseObjectDoAction(name, action, recordGuid)));
 			return result;
 		}
 		public string Process(string name, string action, object rawParameters)
@@ -190,26 +190,26 @@ namespace Velrinex.Client.Windows.Controls.Lua
 			ILuaTable local = LuaEngine.ConvertToILuaTable(rawParameters);
 
 			// With no parameter entries the process still runs, with an empty parameter list.
-			if (CountCollectionItems(local.Values) < 1)
-				return serverConnector.Process(name, action, parameters).ResultOnUi();
+			if (local.Values.Count < 1)
+				return serverConnector.DoObjectProcess(name, action, parameters).ResultOnUi();
 
 			// A flat two-entry table whose first value is a string is read as one name/value pair,
 			// so a call can pass a single parameter without nesting.
-			if (local.Values.Count == 2 && local.GetValue(0) is string)
+			if (local.Values.Count == 2 && local[0] is string)
 			{
-				parameters.Add(new cProcessParameter() { Name = (string)local.GetValue(0), Value = local.GetValue(1) });
+				parameters.Add(new cProcessParameter() { Name = (string)local[0], Value = local[1] });
 			}
 			// A table value in the second slot means a list of pair tables. Only nested tables
 			// with exactly two entries and a string second value become parameters; other entries
 			// are dropped without error.
-			if (LuaEngine.IsLuaTable(local.GetValue(1)))
+			if (LuaEngine.IsLuaTable(local[1]))
 			{
 				((List<cProcessParameter>)parameters).AddRange((from c in ((IEnumerable<object>)local.Values).Where(LuaEngine.IsLuaTable)
 																select LuaEngine.ConvertToILuaTable(c)).Where(delegate (ILuaTable c)
 																{
-																	if (c.Count == 2)
+																	if (c.Values.Count == 2)
 																	{
-																		return c.GetValue(2) is string;
+																		return c[2] is string;
 																	}
 																	return false;
 																}).Select(delegate (ILuaTable c)
@@ -217,12 +217,12 @@ namespace Velrinex.Client.Windows.Controls.Lua
 																	cProcessParameter parameter = new cProcessParameter();
 																	// The name comes from key 1 and the value from key
 																	// 2, matching Lua's one-based positional tables.
-																	parameter.Name = (string)c.GetValue(1);
-																	parameter.Value = c.GetValue(2);
+																	parameter.Name = (string)c[1];
+																	parameter.Value = c[2];
 																	return parameter;
 																}));
 			}
-			return serverConnector.Process(name, action, parameters).ResultOnUi();
+			return serverConnector.DoObjectProcess(name, action, parameters).ResultOnUi();
 		}
 
 		public LuaTask ProcessAsync(ILuaEngine engine, string name, string action, object rawParameters)
@@ -234,37 +234,37 @@ namespace Velrinex.Client.Windows.Controls.Lua
 
 			// Same parameter rules as Process, but the server call runs in the background in every
 			// branch.
-			if (CountCollectionItems(localTable.Values) < 1)
+			if (localTable.Values.Count < 1)
 			{
-				result.Run(Task.Run(() => serverConnector.Process(name, action, parameters)));
+				result.Run(Task.Run(() => serverConnector.DoObjectProcess(name, action, parameters)));
 				return result;
 			}
-			if (localTable.Values.Count == 2 && localTable.GetValue(0) is string)
+			if (localTable.Values.Count == 2 && localTable[0] is string)
 			{
 				cProcessParameter cProcessParameter = new cProcessParameter();
-				cProcessParameter.Name = (string)localTable.GetValue(0);
-				cProcessParameter.Value = localTable.GetValue(1);
+				cProcessParameter.Name = (string)localTable[0];
+				cProcessParameter.Value = localTable[1];
 				parameters.Add(cProcessParameter);
 			}
-			if (LuaEngine.IsLuaTable(localTable.GetValue(1)))
+			if (LuaEngine.IsLuaTable(localTable[1]))
 			{
 				((List<cProcessParameter>)parameters).AddRange((from c in ((IEnumerable<object>)localTable.Values).Where(LuaEngine.IsLuaTable)
 																select LuaEngine.ConvertToILuaTable(c)).Where(delegate (ILuaTable c)
 																{
-																	if (c.Count == 2)
+																	if (c.Values.Count == 2)
 																	{
-																		return c.GetValue(2) is string;
+																		return c[2] is string;
 																	}
 																	return false;
 																}).Select(delegate (ILuaTable c)
 																{
 																	cProcessParameter parameter = new cProcessParameter();
-																	parameter.Name = (string)c.GetValue(1);
-																	parameter.Value = c.GetValue(2);
+																	parameter.Name = (string)c[1];
+																	parameter.Value = c[2];
 																	return parameter;
 																}));
 			}
-			result.Run(Task.Run(() => serverConnector.Process(name, action, parameters)));
+			result.Run(Task.Run(() => serverConnector.DoObjectProcess(name, action, parameters)));
 			return result;
 		}
 	}

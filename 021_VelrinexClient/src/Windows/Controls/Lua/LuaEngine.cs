@@ -384,8 +384,8 @@ public class LuaEngine : ILuaEngine, IDisposable
         {
             Or o = new Or(null);
             And a = new And(null);
-            var l1 = o.LuaWhereTable;
-            var l2 = a.LuaWhereTable;
+            var l1 = o.Content;
+            var l2 = a.Content;
 
             if (l1.Equals(l2))
             {

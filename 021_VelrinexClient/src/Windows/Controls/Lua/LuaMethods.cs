@@ -100,8 +100,8 @@ namespace Velrinex.Client.Windows.Controls.Lua
             if (table.Values.Count == 2 && !(table[1] is LuaTable))
             {
                 // Special case. Only two entries but first is not a table.
-                object key = table[1] is LuaTable ? ((LuaTable)table[1]).ToLuaTable().ToDictionary() : table[1];
-                object val = table[2] is LuaTable ? ((LuaTable)table[2]).ToLuaTable().ToDictionary() : table[2];
+                object key = table[1] is LuaTable ? CreateDictionaryFromLuaTable(((LuaTable)table[1]).ToLuaTable()) : table[1];
+                object val = table[2] is LuaTable ? CreateDictionaryFromLuaTable(((LuaTable)table[2]).ToLuaTable()) : table[2];
                 ret.Add(key, val);
             }
             else
@@ -111,7 +111,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
                 {
                     if (val is LuaTable)
                     {
-                        var tabDict = ((LuaTable) val).ToLuaTable().ToDictionary();
+                        var tabDict = CreateDictionaryFromLuaTable(((LuaTable) val).ToLuaTable());
                         // A nested table with exactly one entry is lifted into the result under
                         // its own key, so {{Id = 5}} gives Id to 5. Other values are keyed by
                         // their zero-based position. Dictionary.Add throws if two entries produce
@@ -158,7 +158,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
         {
             // Each value must be a LuaHorizontalAlignment, or the cast throws when the sequence is
             // enumerated.
-            return table.Values.Select(value => ((LuaHorizontalAlignment)value).HorizontalAlignment());
+            return table.Values.Select(value => ((LuaHorizontalAlignment)value).ToHorizontalAlignment());
         }
 
         public static Double[] TableToDoubles(ILuaTable table)
@@ -221,13 +221,13 @@ namespace Velrinex.Client.Windows.Controls.Lua
                         if (fieldEntryTable.Values.Count == 2 && fieldEntryTable[2] is bool)
                             desc = (bool)fieldEntryTable[2];
 
-                        ret.Fields.Add(new cOrderByField(fieldEntryTable[1] as string, desc));
+                        ret.OrderByFields.Add(new cOrderByField(fieldEntryTable[1] as string, desc));
                     }
                 }
                 else if (fieldEntry is String)
                 {
                     // A bare field name is sorted descending.
-                    ret.Fields.Add(new cOrderByField(fieldEntry as String, (bool)true));
+                    ret.OrderByFields.Add(new cOrderByField(fieldEntry as String, (bool)true));
                 }
             }
             return ret;
@@ -255,7 +255,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
                     IDBConjunction dbConj = ((IDBConjunction)elem);
                     // An And object nests its table as an AND group and any other conjunction as
                     // an OR group. The enclosing conjunction links the group to its siblings.
-                    filter.Comparisons.Add(new cFilterComparison(conjunction, ProcessConjunctions(dbConj is And ? eFieldConjunction.AND : eFieldConjunction.OR, dbConj.Table)));
+                    filter.Comparisons.Add(new cFilterComparison(conjunction, ProcessConjunctions(dbConj is And ? eFieldConjunction.AND : eFieldConjunction.OR, dbConj.Content)));
                     continue;
                 }
                 if(elem is LuaTable)

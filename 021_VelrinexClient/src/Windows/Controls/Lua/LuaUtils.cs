@@ -72,7 +72,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
         /// <param name="value"> Value to apply </param>
         /// <param name="style"> <see cref="IStyle"/> instance built with Style() </param>
         public ISimpleCondition Condition(string fieldName, FormatConditionOperator operatorParam, string value, IStyle style) =>
-            new SimpleCondition(LuaFactory, fieldName, operatorParam, value, style);
+            LuaFactory.CreateSimpleCondition(fieldName, operatorParam, value, style);
 
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
         /// <param name="expression">Expression that is used for evaluating where and when to apply the style</param>
         /// <param name="style"><see cref="IStyle"/> instance built with Style()</param>
         public IConditionWithExpression Condition(string expression, IStyle style) =>
-            new ConditionWithExpression(LuaFactory, expression, style);
+            LuaFactory.CreateConditionWithExpression(expression, style);
         
         
         /// <summary>
@@ -91,7 +91,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
         /// <param name="style"><see cref="IStyle"/> instance built with Style()</param>
         /// <param name="conditions">Array of child-conditions that must evaluate to true in order to apply the style</param>
         public IEmbeddedCondition Condition(FormatConditionConjunction conjunction, IStyle style, IEnumerable<IConditionBase> conditions = null) =>
-            new EmbeddedCondition(LuaFactory, conjunction, style, conditions);
+            LuaFactory.CreateEmbeddedCondition(conjunction, style, conditions);
 
         /// <summary>
         /// Returns DateTime.MinValue for empty, unknown or unparseable input, never throwing. Any
@@ -255,13 +255,13 @@ namespace Velrinex.Client.Windows.Controls.Lua
             Common.Lua.UserInterface.LuaColor background = default,
             object arg0 = null)
         {
-            return new Style(this, applyToRow, fieldName, foreground, background);
+            return LuaFactory.CreateStyle(applyToRow, fieldName, foreground, background);
         }
 
         public IStyle Style(bool applyToRow, string fieldName,
             Common.Lua.UserInterface.LuaColor foreground = default,
             Common.Lua.UserInterface.LuaColor background = default) =>
-            new Style(LuaFactory, applyToRow, fieldName, foreground, background);
+            LuaFactory.CreateStyle(applyToRow, fieldName, foreground, background);
 
         /// <summary>
         /// Returns silently when the engine type, the library cache group, or the "name:version"
@@ -314,7 +314,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
             // or dictionaries; other objects go to Json.NET as they are.
             if (@object is LuaTable)
             {
-                luaTable = LuaTableWrapper.Wrap(@object);
+                luaTable = LuaEngine.ConvertToILuaTable(@object);
                 converted = ConvertLuaTable(luaTable);
             }
 
@@ -357,7 +357,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
                 ILuaTable nested = null;
 
                 if (table[key] is LuaTable)
-                    nested = LuaTableWrapper.Wrap(table[key]);
+                    nested = LuaEngine.ConvertToILuaTable(table[key]);
 
                 newResult.Add(key, nested != null ? ConvertLuaTable(nested) : table[key]);
             }
