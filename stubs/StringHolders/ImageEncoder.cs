@@ -7,4 +7,5 @@ public static class ImageEncoder
     public static readonly object Slot02 = null;
 
     public static Task<dynamic> Invoke(params object[] args) => Task.FromResult<dynamic>(null);
+    public static readonly object Slot06 = null;
 }

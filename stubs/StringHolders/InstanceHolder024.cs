@@ -5,4 +5,6 @@ public static class InstanceHolder024
     public static readonly object Instance10 = null;
 
     public static dynamic Invoke(params object[] args) => null;
+    public static readonly object Instance12 = null;
+    public static dynamic anLZAN2gR(params object[] args) => null;
 }

@@ -5,4 +5,6 @@ public static class InstanceHolder303
     public static readonly object Slot05 = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Slot07 = null;
+    public static readonly object Slot08 = null;
 }

@@ -6,4 +6,7 @@ public static class LogWriter
 
     public static dynamic Debug(params object[] args) => null;
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object SDZucV4oqm = null;
+    public static dynamic Log(params object[] args) => null;
+    public static dynamic Write(params object[] args) => null;
 }

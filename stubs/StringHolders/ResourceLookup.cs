@@ -20,4 +20,6 @@ public static class ResourceLookup
     public static string GetString(int id) => Key2(id);
 
     public static string GetString(int id, Func<int, string> key) => key(id);
+    public static readonly object Tertiary = null;
+    public static dynamic anLZAN2gR(params object[] args) => null;
 }

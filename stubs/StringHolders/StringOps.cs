@@ -6,4 +6,5 @@ public static class StringOps
     public static readonly object Fallback = null;
 
     public static dynamic Invoke(params object[] args) => null;
+    public static dynamic anLZAN2gR(params object[] args) => null;
 }

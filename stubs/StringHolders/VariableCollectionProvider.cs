@@ -5,4 +5,6 @@ public static class VariableCollectionProvider
     public static readonly object Instance = null;
 
     public static dynamic Invoke(params object[] args) => null;
+    public static readonly object Accessor = null;
+    public static dynamic GetCollection(params object[] args) => null;
 }

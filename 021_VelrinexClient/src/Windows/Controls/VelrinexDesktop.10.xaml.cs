@@ -77,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // Reset together with the removals, so the desktop never keeps a value that referred
             // to one of the removed elements.
-            tccipFXM3d = 0;
+            _backAndForwardIndex = 0;
         }
 
         [UsedByPlugins]
@@ -173,7 +173,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Only a detail view at the end of the breadcrumb is updated; an empty breadcrumb or
             // any other kind of last part is left alone.
-            if (BreadCrumb.Parts.Count > 0 && BreadCrumb.Parts.Last() is TagDetailViewModel detailViewModel)
+            if (BreadCrumb.TagList.Count > 0 && BreadCrumb.TagList.Last() is TagDetailViewModel detailViewModel)
             {
                 detailViewModel.Guid = guid;
             }

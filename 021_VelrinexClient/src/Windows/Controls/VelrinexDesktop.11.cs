@@ -31,6 +31,8 @@ using System.Windows;
 using static Velrinex.Client.Windows.Controls.Desktop.AppLinkUIElement;
 using static Velrinex.Client.Windows.Basics.IWidgetRegisterNotification;
 using System.Windows.Threading;
+using System;
+using System.Collections.Generic;
 using Common.Logging;
 using Newtonsoft.Json;
 using PluginWorkspaceService = Velrinex.Client.Windows.Services.PluginWorkspaceService;

@@ -294,7 +294,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // A grid that is open counts for a refresh unless it is a report grid; with no current
             // grid this check adds nothing.
-            if (null != CurrentGrid && CurrentGrid.GridType != GridType.Report)
+            if (null != ActiveGrid && ActiveGrid.GridType != GridType.Report)
             {
                 showRefresh = true;
             }

@@ -130,7 +130,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Every entry takes the current breadcrumbCounter value, which this method never
             // advances.
-            BreadCrumb.Tags.Add(new TagDetailViewModel()
+            BreadCrumb.TagList.Add(new TagDetailViewModel()
             {
                 OrderNumber = breadcrumbCounter,
                 Name = itemName,

@@ -84,8 +84,8 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
 
     private bool IsSelectedTag(TagViewModel carrier)
     {
-        // A breadcrumb entry counts as selected only when its DetailViewID equals tccipFXM3d.
-        return carrier.DetailViewID == tccipFXM3d;
+        // A breadcrumb entry counts as selected only when its DetailViewID equals _backAndForwardIndex.
+        return carrier.DetailViewID == _backAndForwardIndex;
     }
 
     #endregion

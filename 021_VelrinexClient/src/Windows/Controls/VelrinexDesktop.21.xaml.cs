@@ -44,11 +44,11 @@ namespace Velrinex.Client.Windows.Controls
                         this.CommitPendingChanges();
 
                         cFilter filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(224278), eFieldComparison.IsNotEqual, NameLookup.Get(224308)));
-                        filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(98184), eFieldComparison.IsNotNull, null));
+                        filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(224278), eFieldComparison.Unequal, NameLookup.Get(224308)));
+                        filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(98184), eFieldComparison.IsNotEmpty, null));
                         // Only rows belonging to the selected object are loaded; the other
                         // comparisons narrow the set further.
-                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, NameLookup.Get(81392), eFieldComparison.IsEqual, menuItem.ObjectID));
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(81392), eFieldComparison.Equal, menuItem.ObjectID));
 
                         cOrderBy orderBy = new cOrderBy();
                         // The sort order here fixes the order in which rows are saved, and so
@@ -126,7 +126,7 @@ namespace Velrinex.Client.Windows.Controls
                         BusyIndicator.SetBusy(true);
                         await ServerActions.ExecuteAsync(this.DataAccess, this.GetDesktopCaption(null), NameLookup.Get(234602), menuItem.ObjectID, NameLookup.Get(199122));
 
-                        VelrinexGrid grid = this.MainGrid;
+                        VelrinexGrid grid = this.DataGrid;
                         // If there is no grid, this awaits a completed task, so the success
                         // message still appears.
                         await (grid?.RefreshAsync() ?? Task.CompletedTask);
@@ -180,7 +180,7 @@ namespace Velrinex.Client.Windows.Controls
                         ServerConnectorDataTable dataTable = new ServerConnectorDataTable(this.DataAccess, controlField.TableName, fieldNames);
 
                         cFilter filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.IsEqual, menuItem.ObjectID));
+                        filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, menuItem.ObjectID));
                         await dataTable.LoadAsync(filter, null);
 
                         // If no row matches, the field keeps its previous value and display value.

@@ -80,7 +80,7 @@ namespace Velrinex.Client.Windows.Controls
 
                         cFilter filter = new cFilter();
 
-                        filter.Comparisons.Add(new cFilterComparison(FieldNames.Guid, eFieldComparison.EqualTo, recordGuid));
+                        filter.Comparisons.Add(new cFilterComparison(FieldNames.Guid, eFieldComparison.Equal, recordGuid));
 
                         await pagesTable.Select(filter, null);
 
@@ -94,7 +94,7 @@ namespace Velrinex.Client.Windows.Controls
 
                             // Only the first matching row's Record value is used to find the
                             // linked records.
-                            filter.Comparisons.Add(new cFilterComparison(FieldNames.Record, eFieldComparison.EqualTo, pagesTable.FirstRow[FieldNames.Record].Value));
+                            filter.Comparisons.Add(new cFilterComparison(FieldNames.Record, eFieldComparison.Equal, pagesTable.FirstRow[FieldNames.Record].Value));
 
                             await campaignTable.Select(filter, null);
 

@@ -15,6 +15,7 @@ using System.Net.Mail;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
+using System.Windows.Controls;
 using Cursors = System.Windows.Input.Cursors;
 using DevExpress.Xpf.Utils;
 using System.Windows.Input;
@@ -56,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
                 currentLevel = currentLevel - 1;
                 // Removes the breadcrumb entry at the same index as the removed view, so the
                 // breadcrumb items must stay aligned one-to-one with ExtraElements.
-                BreadCrumb.Items.RemoveAt(index);
+                BreadCrumb.TagList.RemoveAt(index);
                 OnTabItemHeaderChanged(new TabItemHeaderEventArgs { Header = CurrentDesktopModel.Name });
                 // After the removal, index - 1 is the new last entry, the view that was below the
                 // one dropped.

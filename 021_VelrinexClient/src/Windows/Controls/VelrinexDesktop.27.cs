@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     case Key.Enter:
                     {
-                        var grid = ActiveContent as VelrinexGrid;
+                        var grid = MainContent as VelrinexGrid;
                         if (grid == null)
                             return;
                         if (grid.GridType == GridType.Selection)
@@ -53,23 +53,23 @@ namespace Velrinex.Client.Windows.Controls
                         {
                             // Opening a search result leaves e.Handled false, so the Enter key
                             // still reaches later handlers after the result opens.
-                            await OpenSearchResultAsync(SearchGrid.SelectedRow.Data, Searchbox, false, false);
+                            await OpenSearchResultAsync(SearchGrid.SelectedRow.Data, SearchBox, false, false);
                         }
                         return;
                     }
                     case Key.Escape:
                     {
-                        var menu = ActiveContent as DesktopMenu;
+                        var menu = MainContent as DesktopMenu;
                         if (menu != null && menu.IsBusy)
                         {
                             // A busy menu takes priority: Escape waits for its work to finish
                             // instead of clearing the search box or syncing.
                             await CallWithLockIfFreeAsync(WaitForCompletionAsync, true);
                         }
-                        else if (ActiveContent is VelrinexDashboard)
+                        else if (MainContent is VelrinexDashboard)
                         {
-                            Searchbox.Text = string.Empty;
-                            Searchbox.Focus();
+                            SearchBox.Text = string.Empty;
+                            SearchBox.Focus();
                         }
                         else
                         {
@@ -81,7 +81,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     case Key.PageUp:
                     {
-                        if (ActiveContent is IDesktop desktop)
+                        if (MainContent is IDesktop desktop)
                         {
                             desktop.MovePageUp(false);
                             e.Handled = true;
@@ -90,7 +90,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     case Key.PageDown:
                     {
-                        if (ActiveContent is IDesktop desktop)
+                        if (MainContent is IDesktop desktop)
                         {
                             desktop.MovePageDown(false);
                             e.Handled = true;
@@ -99,7 +99,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     case Key.Up:
                     {
-                        if (ActiveContent is IDesktop desktop)
+                        if (MainContent is IDesktop desktop)
                         {
                             desktop.MoveUp(false);
                             e.Handled = true;
@@ -108,7 +108,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     case Key.Down:
                     {
-                        if (ActiveContent is IDesktop desktop)
+                        if (MainContent is IDesktop desktop)
                         {
                             desktop.MoveDown(false);
                             e.Handled = true;
@@ -119,7 +119,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Insert does nothing unless the active content belongs to a dashboard
                         // item.
-                        if (GetDashboardItem(ActiveContent) == null)
+                        if (GetDashboardItem(MainContent) == null)
                             return;
 
                         var searchGrid = SearchGrid;
@@ -134,7 +134,7 @@ namespace Velrinex.Client.Windows.Controls
 
                         // GetDashboardItem is called a second time here; its result was non-null
                         // at the check above.
-                        if (!e.Handled && GetDashboardItem(ActiveContent).Element is IDatabaseObjectContainer container)
+                        if (!e.Handled && GetDashboardItem(MainContent).Element is IDatabaseObjectContainer container)
                         {
                             container.InsertNew();
                             e.Handled = true;
@@ -142,7 +142,7 @@ namespace Velrinex.Client.Windows.Controls
 
                         if (!e.Handled)
                         {
-                            var menu = ActiveContent as DesktopMenu;
+                            var menu = MainContent as DesktopMenu;
                             var groupItem = menu?.QParent<DesktopGroupItem>();
                             // The group menu is loaded only for an active menu whose parent group
                             // item holds a VelrinexObject; with no menu, groupItem is null and the
@@ -164,30 +164,30 @@ namespace Velrinex.Client.Windows.Controls
                     case Key.PageUp:
                         // With Shift, moves are passed true and apply only to grids. The cast to
                         // IDesktop assumes every VelrinexGrid implements it.
-                        if (ActiveContent is VelrinexGrid)
+                        if (MainContent is VelrinexGrid)
                         {
-                            ((IDesktop)ActiveContent).MovePageUp(true);
+                            ((IDesktop)MainContent).MovePageUp(true);
                             e.Handled = true;
                         }
                         break;
                     case Key.PageDown:
-                        if (ActiveContent is VelrinexGrid)
+                        if (MainContent is VelrinexGrid)
                         {
-                            ((IDesktop)ActiveContent).MovePageDown(true);
+                            ((IDesktop)MainContent).MovePageDown(true);
                             e.Handled = true;
                         }
                         break;
                     case Key.Up:
-                        if (ActiveContent is VelrinexGrid)
+                        if (MainContent is VelrinexGrid)
                         {
-                            ((IDesktop)ActiveContent).MoveUp(true);
+                            ((IDesktop)MainContent).MoveUp(true);
                             e.Handled = true;
                         }
                         break;
                     case Key.Down:
-                        if (ActiveContent is VelrinexGrid)
+                        if (MainContent is VelrinexGrid)
                         {
-                            ((IDesktop)ActiveContent).MoveDown(true);
+                            ((IDesktop)MainContent).MoveDown(true);
                             e.Handled = true;
                         }
                         break;

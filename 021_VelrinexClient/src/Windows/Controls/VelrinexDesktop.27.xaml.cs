@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (ReportManager != null)
             {
-                int tagIndex = BreadCrumb.Tags.IndexOf(e.SelectedItem);
+                int tagIndex = BreadCrumb.TagList.IndexOf(e.SelectedItem);
                 if (ExtraElements[tagIndex] is AppLinkUIElement)
                 {
                     await ReportManager.ShowActiveElement();
@@ -43,7 +43,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
 
-            List<TagViewModel> tags = BreadCrumb.Tags.ToList();
+            List<TagViewModel> tags = BreadCrumb.TagList.ToList();
             bool removed = false;
             childIndex = ExtraElements.Count - 1;
 
@@ -74,8 +74,8 @@ namespace Velrinex.Client.Windows.Controls
                 // The selection is cleared before the tags are replaced so the rebuilt trail
                 // starts with no selected item.
                 BreadCrumb.SelectedItem = null;
-                BreadCrumb.Tags.Clear();
-                BreadCrumb.Tags.AddRange(tags);
+                BreadCrumb.TagList.Clear();
+                BreadCrumb.TagList.AddRange(tags);
             }
 
             childIndex = targetIndex;

@@ -34,37 +34,37 @@ namespace Velrinex.Client.Windows.Controls
         [UsedByPlugins]
         public string GetActiveObjectName(bool returnMainObjectInDetailViewOP)
         {
-            if (this.RootControl == null)
+            if (this.MainContent == null)
                 return string.Empty;
 
-            if (this.RootControl is VelrinexEMail)
+            if (this.MainContent is VelrinexEMail)
                 return string.Empty;
 
-            if (this.RootControl is DatabaseObjectSelector.DatabaseObjectSelector)
+            if (this.MainContent is DatabaseObjectSelector.DatabaseObjectSelector)
             {
-                var selector = (DatabaseObjectSelector.DatabaseObjectSelector) this.RootControl;
+                var selector = (DatabaseObjectSelector.DatabaseObjectSelector) this.MainContent;
                 return selector.ObjectName;
             }
 
-            if (this.RootControl is VelrinexCalendarV2.CalendarV2)
+            if (this.MainContent is VelrinexCalendarV2.CalendarV2)
                 return "Calendar";
 
-            if (this.RootControl is VelrinexBoxes)
+            if (this.MainContent is VelrinexBoxes)
                 return "Box";
 
-            VelrinexDashboardOld DashBoard = this.RootControl as VelrinexDashboardOld;
+            VelrinexDashboardOld DashBoard = this.MainContent as VelrinexDashboardOld;
             if (DashBoard != null)
                 return this.DatabaseLayer.GetDashboardObjectName(DashBoard.DashboardName);
 
-            VelrinexLLViewer llViewer = this.RootControl as VelrinexLLViewer;
+            VelrinexLLViewer llViewer = this.MainContent as VelrinexLLViewer;
             if (llViewer != null)
                 return llViewer.ReportDefinition.ReportName;
 
-            VelrinexXPSViewer xpsViewer = this.RootControl as VelrinexXPSViewer;
+            VelrinexXPSViewer xpsViewer = this.MainContent as VelrinexXPSViewer;
             if (xpsViewer != null)
                 return xpsViewer.XPSDefinition.ReportName;
 
-            VelrinexGrid velrinexGrid = this.RootControl as VelrinexGrid;
+            VelrinexGrid velrinexGrid = this.MainContent as VelrinexGrid;
             if (velrinexGrid != null)
             {
                 if (velrinexGrid.Lurch == null)
@@ -73,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls
                 return velrinexGrid.Lurch.Name;
             }
 
-            VelrinexDetailViewEx velrinexDetailView = this.RootControl as VelrinexDetailViewEx;
+            VelrinexDetailViewEx velrinexDetailView = this.MainContent as VelrinexDetailViewEx;
             // Embedded detail views are skipped here and fall through to the later checks, which
             // usually end in an empty string.
             if (velrinexDetailView != null && !velrinexDetailView.IsEmbedded)
@@ -95,7 +95,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
 			//ruft Hauptobjekt des ESS wenn aktiv ab
-			LuaContainer.LuaContainer luaContainer = this.RootControl as LuaContainer.LuaContainer;
+			LuaContainer.LuaContainer luaContainer = this.MainContent as LuaContainer.LuaContainer;
 
             if (luaContainer != null)
             {
@@ -114,7 +114,7 @@ namespace Velrinex.Client.Windows.Controls
                 return string.Empty;
             }
 
-            DesktopMenu menu = this.RootControl as DesktopMenu;
+            DesktopMenu menu = this.MainContent as DesktopMenu;
 
             if (menu != null)
             {
@@ -126,7 +126,7 @@ namespace Velrinex.Client.Windows.Controls
                 return string.Empty;
             }
 
-            VelrinexBI bi = this.RootControl as VelrinexBI;
+            VelrinexBI bi = this.MainContent as VelrinexBI;
 
             if (bi != null)
             {
@@ -196,26 +196,26 @@ namespace Velrinex.Client.Windows.Controls
         {
             var retVal = new List<string>();
 
-            if (this.RootControl == null)
+            if (this.MainContent == null)
             {
                 return retVal;
             }
 
-            VelrinexLLViewer lLViewer = this.RootControl as VelrinexLLViewer;
+            VelrinexLLViewer lLViewer = this.MainContent as VelrinexLLViewer;
 
             if (lLViewer != null)
             {
                 return lLViewer.GetSelectedGUIDS();
             }
 
-            VelrinexXPSViewer mxpsViewer = this.RootControl as VelrinexXPSViewer;
+            VelrinexXPSViewer mxpsViewer = this.MainContent as VelrinexXPSViewer;
 
             if (mxpsViewer != null)
             {
                 return mxpsViewer.GetSelectedGUIDS();
             }
 
-            VelrinexGrid grid = this.RootControl as VelrinexGrid;
+            VelrinexGrid grid = this.MainContent as VelrinexGrid;
 
             if (grid != null)
             {
@@ -231,7 +231,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // Any root control that is not a detail view falls through to the desktop menu, which
             // yields at most one GUID, that of the selected group item.
-            if (this.RootControl is VelrinexDetailViewEx)
+            if (this.MainContent is VelrinexDetailViewEx)
             {
                 if (this.DetailGrid != null)
                 {
@@ -275,33 +275,33 @@ namespace Velrinex.Client.Windows.Controls
         {
             var retVal = new List<UniqueFieldValues>();
 
-            if (this.RootControl == null)
+            if (this.MainContent == null)
             {
                 return retVal;
             }
 
-            DatabaseObjectSelector.DatabaseObjectSelector selector = this.RootControl as DatabaseObjectSelector.DatabaseObjectSelector;
+            DatabaseObjectSelector.DatabaseObjectSelector selector = this.MainContent as DatabaseObjectSelector.DatabaseObjectSelector;
 
             if (selector != null)
             {
                 return selector.GetSelectedUniqueFieldValues();
             }
 
-            VelrinexLLViewer lLViewer = this.RootControl as VelrinexLLViewer;
+            VelrinexLLViewer lLViewer = this.MainContent as VelrinexLLViewer;
 
             if (lLViewer != null)
             {
                 return lLViewer.GetSelectedUniqueFieldValues();
             }
 
-            VelrinexXPSViewer xpsViewer = this.RootControl as VelrinexXPSViewer;
+            VelrinexXPSViewer xpsViewer = this.MainContent as VelrinexXPSViewer;
 
             if (xpsViewer != null)
             {
                 return xpsViewer.GetSelectedUniqueFieldValues();
             }
 
-            VelrinexGrid grid = this.RootControl as VelrinexGrid;
+            VelrinexGrid grid = this.MainContent as VelrinexGrid;
 
             if (grid != null)
             {
@@ -314,7 +314,7 @@ namespace Velrinex.Client.Windows.Controls
                 return retVal;
             }
 
-            if (this.RootControl is VelrinexDetailViewEx)
+            if (this.MainContent is VelrinexDetailViewEx)
             {
                 if (this.DetailGrid != null)
                 {

@@ -38,7 +38,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             if (ParentDesktop != null && uiElement is VelrinexDetailViewEx && newElement == null
-                && BreadCrumb.Items[openTabCount - 1].IsRoot)
+                && BreadCrumb.TagList[openTabCount - 1].IsRoot)
             {
                 // A detail view whose breadcrumb entry is the root belongs to the parent desktop,
                 // so the parent closes itself. False tells the caller this desktop did no closing
@@ -88,7 +88,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         if (openTabCount == 0 && !dontCloseTab)
                         {
-                            var tags = BreadCrumb.Items;
+                            var tags = BreadCrumb.TagList;
                             // The desktop is only closed when no root entry sits two places before
                             // the last breadcrumb item. Fewer than three items always allows the
                             // close.
@@ -117,10 +117,10 @@ namespace Velrinex.Client.Windows.Controls
                     }
 
                     // An XPS viewer never added a breadcrumb entry, so none is removed for it.
-                    if (BreadCrumb.Items.Count - 1 >= 0 && !isXpsViewer)
+                    if (BreadCrumb.TagList.Count - 1 >= 0 && !isXpsViewer)
                     {
                         Trace(200802);
-                        BreadCrumb.Items.RemoveAt(BreadCrumb.Items.Count - 1);
+                        BreadCrumb.TagList.RemoveAt(BreadCrumb.TagList.Count - 1);
                     }
                 }
 

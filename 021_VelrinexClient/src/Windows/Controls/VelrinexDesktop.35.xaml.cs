@@ -63,14 +63,14 @@ namespace Velrinex.Client.Windows.Controls {
                 // Restricts the load to rows whose GuidClient equals this login guid, so the
                 // delete below only sees this session's values.
                 var filter = new cFilter();
-                filter.vergleiche.Add(new(nameof(PwoServerIniValue.GuidClient), eFieldComparison.equal, loginGuid));
+                filter.vergleiche.Add(new(nameof(PwoServerIniValue.GuidClient), eFieldComparison.Equal, loginGuid));
                 await dt.LoadAsync(filter, null);
 
                 await dt.DeleteAsync(loginGuid);
 
                 // Refreshing after the delete keeps the current search text, so the menu reflects
                 // the removed settings.
-                await ((DesktopMenu)Content).RefreshAsync(SearchTextBox.Text, true);
+                await ((DesktopMenu)Content).RefreshAsync(SearchBox.Text, true);
             }
             catch (Exception ex) {
                 // Failures are both logged and shown to the user; the method never rethrows.

@@ -55,15 +55,15 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         if (desktopMenu.CurrentGroup == null)
                         {
-                            await ((IDesktop)this.Content).Search(this.searchBox.Text, null);
+                            await ((IDesktop)this.Content).Search(this.SearchBox.Text, null);
                             // The text is selected so the next typing replaces the query.
-                            this.searchBox.SelectAll();
+                            this.SearchBox.SelectAll();
 
                             if (desktopMenu.HasSearchResults)
                             {
                                 // Only a query that found something is added as a search item,
                                 // trimmed so padded repeats share one entry.
-                                desktopMenu.AddSearchItem(this.searchBox.Text.Trim(), null);
+                                desktopMenu.AddSearchItem(this.SearchBox.Text.Trim(), null);
                             }
                             else
                             {
@@ -87,47 +87,47 @@ namespace Velrinex.Client.Windows.Controls
 
                         if (this.Content is VelrinexGrid)
                         {
-                            await ((IDesktop)this.Content).Search(this.searchBox.Text, null);
+                            await ((IDesktop)this.Content).Search(this.SearchBox.Text, null);
                         }
                         else
                         {
-                            await ((IDesktop)this.Content).Search(this.searchBox.Text, null);
+                            await ((IDesktop)this.Content).Search(this.SearchBox.Text, null);
                         }
 
-                        this.searchBox.SelectAll();
+                        this.SearchBox.SelectAll();
                     }
                     else if (this.ActiveView != null)
                     {
                         // On an active view, only an empty box searches again. Typed text is left
                         // alone.
-                        if (this.searchBox.Text.Trim().Length == 0)
+                        if (this.SearchBox.Text.Trim().Length == 0)
                         {
-                            await ((IDesktop)this.Content).Search(this.searchBox.Text, null);
+                            await ((IDesktop)this.Content).Search(this.SearchBox.Text, null);
                         }
 
                         e.Handled = true;
                     }
-                    else if (this.CurrentGrid != null)
+                    else if (this.ActiveGrid != null)
                     {
                         // Selection grids confirm their rows. A list with rows opens the focused
                         // record. An empty list searches again only when the box is blank.
-                        var gridType = this.CurrentGrid.GridType;
+                        var gridType = this.ActiveGrid.GridType;
 
                         if (gridType == GridType.Selection)
                         {
-                            await this.CurrentGrid.AcceptSelection(false);
+                            await this.ActiveGrid.AcceptSelection(false);
                         }
                         else if (gridType == GridType.MultiSelection)
                         {
-                            await this.CurrentGrid.AcceptMultiSelection(false);
+                            await this.ActiveGrid.AcceptMultiSelection(false);
                         }
-                        else if (this.CurrentGrid.VisibleRowCount != 0)
+                        else if (this.ActiveGrid.VisibleRowCount != 0)
                         {
-                            await this.OpenObject(this.CurrentGrid.FocusedRow.ObjectId, this.searchBox, false, false);
+                            await this.OpenObject(this.ActiveGrid.FocusedRow.ObjectId, this.SearchBox, false, false);
                         }
-                        else if (this.searchBox.Text.Trim().Length == 0)
+                        else if (this.SearchBox.Text.Trim().Length == 0)
                         {
-                            await ((IDesktop)this.Content).Search(this.searchBox.Text, null);
+                            await ((IDesktop)this.Content).Search(this.SearchBox.Text, null);
                         }
 
                         e.Handled = true;

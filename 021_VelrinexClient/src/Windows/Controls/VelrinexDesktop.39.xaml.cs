@@ -64,7 +64,7 @@ namespace Velrinex.Client.Windows.Controls {
           var tvm = new Client.Windows.ControlsV2.BreadCrumb.ViewModel.TagViewModel();      //Add to recents breadcrumb
           tvm.Menu = currentMenu;
           tvm.Name = tagName;
-          BreadCrumb.Items.Add(tvm);
+          BreadCrumb.TagList.Add(tvm);
         }
 
         return true;

@@ -32,28 +32,28 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
     public List<string> GetSelectedGUIDSWithDetail()
     {
         var ret = new List<string>();
-        if (this.DesktopMainContent == null)
+        if (this.MainContent == null)
             return ret;
 
         // Order matters: viewer types return their own detailed list directly, before the box,
         // grid and detail checks below.
-        if (this.DesktopMainContent is VelrinexLLViewer viewer)
+        if (this.MainContent is VelrinexLLViewer viewer)
             return viewer.GetSelectedGUIDsWithDetail();
 
-        if (this.DesktopMainContent is VelrinexXPSViewer mxv)
+        if (this.MainContent is VelrinexXPSViewer mxv)
             return mxv.GetSelectedGUIDsWithDetail();
-        if (this.DesktopMainContent is VelrinexBoxes)
-            ret = ((VelrinexBoxes)this.DesktopMainContent).GetSelectedGUIDS();
-        else if (this.DesktopMainContent is VelrinexGrid)
-            ret = ((VelrinexGrid)this.DesktopMainContent).GetSelectedGUIDS();
-        else if (this.DesktopMainContent is VelrinexDetailViewEx)
+        if (this.MainContent is VelrinexBoxes)
+            ret = ((VelrinexBoxes)this.MainContent).GetSelectedGUIDS();
+        else if (this.MainContent is VelrinexGrid)
+            ret = ((VelrinexGrid)this.MainContent).GetSelectedGUIDS();
+        else if (this.MainContent is VelrinexDetailViewEx)
         {
             // A detail view with a grid in the second split panel reports the grid's selection;
             // otherwise it reports its single object.
             if (this.splitContainerControl.Panel2.Content is VelrinexGrid)
                 ret = (this.splitContainerControl.Panel2.Content as VelrinexGrid).GetSelectedGUIDS();
             else
-                ret.Add(((VelrinexDetailViewEx)this.DesktopMainContent).GetObjectGUID());
+                ret.Add(((VelrinexDetailViewEx)this.MainContent).GetObjectGUID());
         }
         else if (this.DesktopMenu?.DesktopContentElements?.CurrElement?.UIElement is VelrinexObject)
         {
@@ -171,14 +171,14 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
         this.RowTextInput.Height = new GridLength(0);
         this.GridTextInput.Visibility = Visibility.Collapsed;
 
-        var mail = this.DesktopMainContent as VelrinexEMail;
+        var mail = this.MainContent as VelrinexEMail;
         if (mail != null)
         {
             mail.GiveFocus();
             return;
         }
 
-        var child = this.DesktopMainContent as VelrinexDetailViewEx;
+        var child = this.MainContent as VelrinexDetailViewEx;
         if (child != null)
             child.GiveFocus();
         else

@@ -126,7 +126,7 @@ namespace Velrinex.Client.Windows.Controls {
             paste += server + "SERVER_SEPARATOR";
             paste += Connector.ConnectionInfo.DatabaseName + "/";
 
-            int nIndex = this.BreadCrumb.Items.Count;
+            int nIndex = this.BreadCrumb.TagList.Count;
 
             // Only the first BreadCrumb.Items.Count extra elements are considered; GetRange throws
             // if ExtraElements holds fewer than that.

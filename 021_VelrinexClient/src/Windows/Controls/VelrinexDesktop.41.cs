@@ -65,12 +65,12 @@ namespace Velrinex.Client.Windows.Controls
                         }
                         else
                         {
-                            CurrentContent.Focus();
+                            MainContent.Focus();
                         }
                     }
                     else if (key == Key.Left)
                     {
-                        var menu = CurrentContent as DesktopMenu;
+                        var menu = MainContent as DesktopMenu;
                         if (menu?.CurrentGroupItem != null)
                         {
                             // Left and Right only switch groups when a menu is shown and a group
@@ -81,7 +81,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     else if (key == Key.Right)
                     {
-                        var menu = CurrentContent as DesktopMenu;
+                        var menu = MainContent as DesktopMenu;
                         if (menu?.CurrentGroupItem != null)
                         {
                             menu.SelectNextGroup(false);
@@ -102,7 +102,7 @@ namespace Velrinex.Client.Windows.Controls
                         // act on a grid hidden behind one.
                         if (ChildWindows != null && ChildWindows.Count == 0)
                         {
-                            VelrinexGrid grid = CurrentContent as VelrinexGrid;
+                            VelrinexGrid grid = MainContent as VelrinexGrid;
                             if (grid != null)
                             {
                                 await grid.DeleteSelectedRowsAsync();
@@ -114,9 +114,9 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Copy also requires that no child window is open and that a detail view
                         // is active.
-                        if (ChildWindows.Count == 0 && ActiveDetailView != null)
+                        if (ChildWindows.Count == 0 && ActiveDetailViewEx != null)
                         {
-                            await ActiveDetailView.CopyToClipboardAsync();
+                            await ActiveDetailViewEx.CopyToClipboardAsync();
                             e.Handled = true;
                         }
                     }

@@ -71,7 +71,7 @@ namespace Velrinex.Client.Windows.Controls
                 // record is never created while a matching one is in Normal state.
                 if (content.bindingObject.TIMESTAMP == @object.TIMESTAMP && !content.IsClosing)
                 {
-                    if (content.getEditState() != Types.eDataSetEditMode.Normal)
+                    if (content.getEditState() != Types.eDataSetEditMode.None)
                         continue;
 
                     // With bOnlyCheck the match is returned without changing its Z order, margin
@@ -104,7 +104,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 if (content.bindingObject.TIMESTAMP == @object.TIMESTAMP && !content.IsClosing)
                 {
-                    if (content.getEditState() != Types.eDataSetEditMode.Normal)
+                    if (content.getEditState() != Types.eDataSetEditMode.None)
                         continue;
 
                     if (bOnlyCheck)

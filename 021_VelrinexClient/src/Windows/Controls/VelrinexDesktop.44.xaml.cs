@@ -34,7 +34,7 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                 var addressTable = new ServerConnectorDataTable(Address, objectName, fieldNames);
                 // Every branch filters on the same key field with an equality comparison, so at
                 // most the first returned row is used.
-                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Gleich, guid));
+                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
                 await addressTable.GetFilteredRowsAsync(filter, null);
                 if (addressTable.Data.Rows.Count > 0)
                 {
@@ -55,7 +55,7 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                 fieldNames.Add(NameLookup.Get(77228));
                 fieldNames.Add(NameLookup.Get(204442));
                 var personTable = new ServerConnectorDataTable(Address, objectName, fieldNames);
-                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Gleich, guid));
+                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
                 await personTable.GetFilteredRowsAsync(filter, null);
                 if (personTable.Data.Rows.Count > 0)
                 {
@@ -70,7 +70,7 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                 fieldNames.Add(NameLookup.Get(176398));
                 fieldNames.Add(NameLookup.Get(77228));
                 var contactTable = new ServerConnectorDataTable(Address, objectName, fieldNames);
-                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Gleich, guid));
+                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
                 await contactTable.GetFilteredRowsAsync(filter, null);
                 if (contactTable.Data.Rows.Count > 0)
                 {
@@ -85,7 +85,7 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                 fieldNames.Add(NameLookup.Get(204502));
                 fieldNames.Add(NameLookup.Get(204538));
                 var companyTable = new ServerConnectorDataTable(Address, objectName, fieldNames);
-                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Gleich, guid));
+                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
                 await companyTable.GetFilteredRowsAsync(filter, null);
                 if (companyTable.Data.Rows.Count > 0)
                 {
@@ -103,7 +103,7 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
             {
                 fieldNames.Add(NameLookup.Get(6404));
                 var namedTable = new ServerConnectorDataTable(Address, objectName, fieldNames);
-                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Gleich, guid));
+                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
                 await namedTable.GetFilteredRowsAsync(filter, null);
                 if (namedTable.Data.Rows.Count > 0)
                 {

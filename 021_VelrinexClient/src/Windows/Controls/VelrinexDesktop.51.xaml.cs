@@ -30,9 +30,9 @@ namespace Velrinex.Client.Windows.Controls
             try
             {
                 // Determine the grid whose design is saved
-                if (ActiveDetailView != null)
+                if (ActiveDetailViewEx != null)
                 {
-                    VelrinexGrid activeGrid = ActiveDetailView.ActiveControl as VelrinexGrid;
+                    VelrinexGrid activeGrid = ActiveDetailViewEx.ActiveControl as VelrinexGrid;
                     if (activeGrid != null)
                         grid = activeGrid;
                 }
@@ -43,7 +43,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // A detail view whose active control is a grid saves that grid's design. With no
                 // detail view, this branch handles ActiveGrid, which may be null.
-                if (ActiveDetailView == null || ActiveDetailView.ActiveControl is VelrinexGrid)
+                if (ActiveDetailViewEx == null || ActiveDetailViewEx.ActiveControl is VelrinexGrid)
                 {
                     if (grid == null)
                     {
@@ -119,16 +119,16 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // Propose the current design name of the detail view
                     designName = ErrorMessages2.DefaultDesignName;
-                    if (Equals(ActiveDetailView.CurrentDesign.DesignType, eDesignType.User))
-                        designName = ActiveDetailView.CurrentDesign.Name;
-                    else if (ActiveDetailView.SelectedDesignName != null)
-                        designName = ActiveDetailView.SelectedDesignName;
+                    if (Equals(ActiveDetailViewEx.CurrentDesign.DesignType, eDesignType.User))
+                        designName = ActiveDetailViewEx.CurrentDesign.Name;
+                    else if (ActiveDetailViewEx.SelectedDesignName != null)
+                        designName = ActiveDetailViewEx.SelectedDesignName;
 
-                    if (!string.IsNullOrEmpty(ActiveDetailView.SelectedDesignId))
+                    if (!string.IsNullOrEmpty(ActiveDetailViewEx.SelectedDesignId))
                     {
                         designTable = new ServerConnectorDataTable(Connector, NameLookup.GetString(17140), null);
                         cFilter filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, ActiveDetailView.SelectedDesignId));
+                        filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, ActiveDetailViewEx.SelectedDesignId));
                         await designTable.LoadAsync(filter, null);
 
                         if (designTable.Table.Rows.Count > 0)
@@ -157,10 +157,10 @@ namespace Velrinex.Client.Windows.Controls
                                 // Unlike the grid branch, this save returns no success flag, so
                                 // the checked option reloads designs without any confirmation
                                 // message.
-                                await ActiveDetailView.SaveDesignAsync(textInput.Text.Trim(), saveButtons, false);
+                                await ActiveDetailViewEx.SaveDesignAsync(textInput.Text.Trim(), saveButtons, false);
 
                                 if (textInput.IsChecked)
-                                    ActiveDetailView.LoadDesigns(false, true);
+                                    ActiveDetailViewEx.LoadDesigns(false, true);
                             }
                             else
                             {
@@ -169,7 +169,7 @@ namespace Velrinex.Client.Windows.Controls
                         }
                         catch (Exception ex)
                         {
-                            ClientLogger.Log(ex, string.Format(NameLookup.GetString(206556), ActiveDetailView?.Caption), false, null, global::Common.Logging.LogLevel.Error, NameLookup.GetString(192820));
+                            ClientLogger.Log(ex, string.Format(NameLookup.GetString(206556), ActiveDetailViewEx?.Caption), false, null, global::Common.Logging.LogLevel.Error, NameLookup.GetString(192820));
                         }
                     }
                     finally

@@ -37,9 +37,9 @@ namespace Velrinex.Client.Windows.Controls
                         grid = activeGrid;
                     }
                 }
-                else if (MainGrid != null)
+                else if (DataGrid != null)
                 {
-                    grid = MainGrid;
+                    grid = DataGrid;
                 }
 
                 // A non-grid active element takes precedence. A grid, or no active element, falls
@@ -115,8 +115,8 @@ namespace Velrinex.Client.Windows.Controls
                             // name to get its server id. FirstRow is assumed to exist because the
                             // save just succeeded.
                             filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17108), eFieldComparison.Equal, Connector.GetDatabaseID(DatabaseName)));
-                            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, NameLookup.GetString(17088), eFieldComparison.Equal, NameLookup.GetString(91126)));
-                            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, NameLookup.GetString(6404), eFieldComparison.Equal, textInput.Text.Trim()));
+                            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(17088), eFieldComparison.Equal, NameLookup.GetString(91126)));
+                            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(6404), eFieldComparison.Equal, textInput.Text.Trim()));
                             await serverTable.LoadAsync(filter, null);
 
                             // The content is written against the id found above. That same id is

@@ -47,49 +47,49 @@ namespace Velrinex.Client.Windows.Controls
                 if (dashboard != null)
                 {
                     filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, dashboard.ResourceName));
-                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(81888)));
+                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(81888)));
                 }
                 else if (this.DetailView?.Content is VelrinexDashboardOld)
                 {
                     filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, ((VelrinexDashboardOld)this.DetailView.Content).ResourceName));
-                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(81888)));
+                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(81888)));
                 }
                 else if (this.DetailView?.Content is VelrinexGrid)
                 {
                     var detailGrid = (VelrinexGrid)this.DetailView.Content;
 
                     filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.ServerConnector.GetResourceKey(detailGrid.DataTable.ResourceName)));
-                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, NameLookup.Get(17088), eFieldComparison.Equal, string.Concat(detailGrid.DesignPrefix, detailGrid.DesignName)));
+                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, string.Concat(detailGrid.DesignPrefix, detailGrid.DesignName)));
                 }
-                else if (this.MainGrid != null)
+                else if (this.DataGrid != null)
                 {
                     filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.ServerConnector.GetResourceKey(this.ResourceName)));
 
-                    if (this.MainGrid.IsDesignGrid)
+                    if (this.DataGrid.IsDesignGrid)
                     {
-                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, NameLookup.Get(17088), eFieldComparison.Equal, string.Concat(this.MainGrid.DesignPrefix, this.MainGrid.DesignName)));
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, string.Concat(this.DataGrid.DesignPrefix, this.DataGrid.DesignName)));
                     }
-                    else if (this.MainGrid.isDragging)
+                    else if (this.DataGrid.isDragging)
                     {
                         // While dragging, the grid's own layout comparison replaces the fixed
                         // design-type comparison, and the detail-view query further down is
                         // skipped for this case.
-                        filter.Comparisons.Add(this.MainGrid.LayoutFilter.GetFilterComparison());
+                        filter.Comparisons.Add(this.DataGrid.LayoutFilter.GetFilterComparison());
                     }
                     else
                     {
-                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(17128)));
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(17128)));
                     }
                 }
                 else if (this.DetailView != null)
                 {
                     filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.ServerConnector.GetResourceKey(this.ResourceName)));
-                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(91126)));
+                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(91126)));
                 }
                 else if (this.SchedulerControl != null)
                 {
                     filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, NameLookup.Get(21458)));
-                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(5044)));
+                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(5044)));
                 }
                 else if (this.Content is PivotGrid.PivotGrid)
                 {
@@ -125,7 +125,7 @@ namespace Velrinex.Client.Windows.Controls
                 // Detail views are offered only for a grid that is not being dragged or for a grid
                 // inside the detail view; this matches the cases where the first query filtered by
                 // a design-type value rather than a grid layout filter.
-                if ((this.MainGrid != null && !this.MainGrid.isDragging) || this.DetailView?.Content is VelrinexGrid)
+                if ((this.DataGrid != null && !this.DataGrid.isDragging) || this.DetailView?.Content is VelrinexGrid)
                 {
                     // A new filter is needed because the first one is still holding the layout
                     // comparisons; the same data table is reused, so its rows are replaced by this
@@ -138,7 +138,7 @@ namespace Velrinex.Client.Windows.Controls
                         filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.ServerConnector.GetResourceKey(this.ResourceName)));
                     }
 
-                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(17182)));
+                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(17182)));
 
                     await dataTable.RefreshAsync(filter, null);
 

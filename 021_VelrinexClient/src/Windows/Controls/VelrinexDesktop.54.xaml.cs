@@ -54,8 +54,8 @@ namespace Velrinex.Client.Windows.Controls
                 }
 
                 TagDetailViewModel lastDetail = null;
-                if (this.BreadCrumb.Items.Count > 0)
-                    lastDetail = this.BreadCrumb.Items.Last() as TagDetailViewModel;
+                if (this.BreadCrumb.TagList.Count > 0)
+                    lastDetail = this.BreadCrumb.TagList.Last() as TagDetailViewModel;
 
                 bool keepTag = false;
                 // If the last breadcrumb entry points at the same row as the new detail view, the

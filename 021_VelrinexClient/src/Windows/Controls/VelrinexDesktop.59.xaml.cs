@@ -52,9 +52,9 @@ namespace Velrinex.Client.Windows.Controls
             var filter = new cFilter();
             // The object name is resolved through the database before comparing, so the stored
             // setting must be keyed by the resolved name, not the name passed in.
-            filter.Comparisons.Add(new cFilterComparison(VELRINEX_COLUMN_NAME_EXTENSIONSETTING_NAME, eFieldComparison.EQUAL, LIB_DatabaseManager.GetDatabase(this).ResolveObjectName(objectName)));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, COLUMN_NAME_EXTENSIONSETTING_TYPE, eFieldComparison.EQUAL, EXTENSIONSETTING_TYPE_DETAILVIEW));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, COLUMN_NAME_EXTENSIONSETTING_USE_TEMPLATE, eFieldComparison.EQUAL, settingName));
+            filter.Comparisons.Add(new cFilterComparison(VELRINEX_COLUMN_NAME_EXTENSIONSETTING_NAME, eFieldComparison.Equal, LIB_DatabaseManager.GetDatabase(this).ResolveObjectName(objectName)));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, COLUMN_NAME_EXTENSIONSETTING_TYPE, eFieldComparison.Equal, EXTENSIONSETTING_TYPE_DETAILVIEW));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, COLUMN_NAME_EXTENSIONSETTING_USE_TEMPLATE, eFieldComparison.Equal, settingName));
             await data.LoadAsync(filter, null);
 
             // Only exactly one matching row is used; zero rows or several matching rows both fall

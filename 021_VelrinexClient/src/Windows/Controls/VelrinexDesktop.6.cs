@@ -18,6 +18,7 @@ using Velrinex.Types;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
@@ -401,9 +402,9 @@ namespace Velrinex.Client.Windows.Controls
 			if (caption == null)
 				caption = string.Empty;
 			SearchBox.Focus();
-			GetCaptionHost(ActiveContent).Caption = caption;
-			GetCaptionHost(ActiveContent).CaretIndex = 0;
-			GetCaptionHost(ActiveContent).CaretIndex = caption.Length;
+			GetCaptionHost(MainContent).Caption = caption;
+			GetCaptionHost(MainContent).CaretIndex = 0;
+			GetCaptionHost(MainContent).CaretIndex = caption.Length;
 		}
 
 		/// <summary>
@@ -411,13 +412,13 @@ namespace Velrinex.Client.Windows.Controls
 		/// </summary>
 		private void RebuildBreadCrumb(object content)
 		{
-			GetCaptionHost(ActiveContent).Content = content as UIElement;
+			GetCaptionHost(MainContent).Content = content as UIElement;
 			string caption = CurrentCaption;
 			if (caption != null)
 			{
-				ObservableCollection<TagViewModel> items = BreadCrumb.Items;
+				ObservableCollection<TagViewModel> items = BreadCrumb.TagList;
 				TagViewModel tag = new TagViewModel();
-				tag.Id = tccipFXM3d;
+				tag.Identifier = _backAndForwardIndex;
 				tag.Name = caption;
 				items.Add(tag);
 			}
@@ -533,10 +534,10 @@ namespace Velrinex.Client.Windows.Controls
 		/// </summary>
 		private bool CanCloseDesktop()
 		{
-			DesktopMenu menu = ActiveContent as DesktopMenu;
+			DesktopMenu menu = MainContent as DesktopMenu;
 			if (menu != null)
 				return menu.CanClose;
-			if (!(ActiveContent is VelrinexGrid))
+			if (!(MainContent is VelrinexGrid))
 				return true;
 
 			return ActiveGrid.CanClose;

@@ -82,15 +82,15 @@ namespace Velrinex.Client.Windows.Controls
                 DataGrid = null;
             }
 
-            if (MainGrid != null)
+            if (DataGrid != null)
             {
-                foreach (var details in this.MainGrid.Children)
+                foreach (var details in this.DataGrid.Children)
                 {
                     if (details is IDisposable disposable)
                         disposable.Dispose();
                 }
 
-                MainGrid = null;
+                DataGrid = null;
             }
 
             GridTextInput = null;
@@ -116,7 +116,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (value == true)
             {
-                SearchTextBox.Focus();
+                SearchBox.Focus();
             }
 
             grid.ShowFullTextFilter = value;
@@ -124,16 +124,16 @@ namespace Velrinex.Client.Windows.Controls
 
         public void ShowFilterType(bool value)
         {
-            if (CurrentGrid != null)
+            if (ActiveGrid != null)
             {
                 // The search text box is shown or hidden only when the requested state differs
                 // from the current grid's state and the content is a VelrinexGrid.
-                if (CurrentGrid.ShowFullTextFilter != value && Content is VelrinexGrid)
+                if (ActiveGrid.ShowFullTextFilter != value && Content is VelrinexGrid)
                 {
-                    if (!CurrentGrid.ShowFullTextFilter)
+                    if (!ActiveGrid.ShowFullTextFilter)
                     {
                         TextBoxSearch.Visibility = Visibility.Visible;
-                        SearchTextBox?.Focus();
+                        SearchBox?.Focus();
                     }
                     else
                     {
@@ -141,7 +141,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                 }
 
-                CurrentGrid.ShowFullTextFilter = value;
+                ActiveGrid.ShowFullTextFilter = value;
             }
 
             // The search row is only ever expanded here. A false value never collapses it, and
@@ -177,8 +177,8 @@ namespace Velrinex.Client.Windows.Controls
 
             ToolSearch.SetFilterType(this, a);
 
-            if (CurrentGrid != null)
-                CurrentGrid.ShowFullTextFilter = a;
+            if (ActiveGrid != null)
+                ActiveGrid.ShowFullTextFilter = a;
 
             UpdateLayout();
         }

@@ -166,7 +166,7 @@ namespace Velrinex.Client.Windows.Controls
                 // A breadcrumb entry is added only when a caption is available; it stores the
                 // definition so the entry can reopen the same layout.
                 if (breadCrumbCaption != null)
-                    BreadCrumb.Items.Add(new TagDetailViewModel
+                    BreadCrumb.TagList.Add(new TagDetailViewModel
                     {
                         Owner = breadCrumbOwner, Header = breadCrumbCaption, Definition = dataObject.Definition
                     });

@@ -84,15 +84,15 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // With detailCounter at 1, an app-link tag in the first slot is swapped for a
                     // plain tag with Id 0 carrying the current title.
-                    if (this.BreadCrumb.Items.Count > 0 && this.BreadCrumb.Items[0] is TagAppLinkViewModel && this.detailCounter == 1)
+                    if (this.BreadCrumb.TagList.Count > 0 && this.BreadCrumb.TagList[0] is TagAppLinkViewModel && this.detailCounter == 1)
                     {
-                        this.BreadCrumb.Items[0] = new TagViewModel { Id = 0, Text = title };
+                        this.BreadCrumb.TagList[0] = new TagViewModel { Identifier = 0, Caption = title };
                     }
                     // A tag is appended only when none is already selected, which avoids duplicate
                     // crumbs when a grid is reused.
-                    if (!this.BreadCrumb.Items.Any(this.IsSelectedTag))
+                    if (!this.BreadCrumb.TagList.Any(this.IsSelectedTag))
                     {
-                        this.BreadCrumb.Items.Add(new TagViewModel { Id = this.detailCounter, Text = title });
+                        this.BreadCrumb.TagList.Add(new TagViewModel { Identifier = this.detailCounter, Caption = title });
                     }
                 }
             }

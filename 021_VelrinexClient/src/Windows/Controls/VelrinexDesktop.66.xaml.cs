@@ -47,10 +47,10 @@ namespace Velrinex.Client.Windows.Controls
       // updated from whatever title that leaves.
       DocumentTitle.Text = string.Empty;
       await OpenDesktopAsync(HomeDesktop, true, true);
-      SetActiveContent(ActiveContent);
+      SetActiveContent(MainContent);
       UpdateToolbar();
 
-      if (ActiveContent is Velrinex.Forms.IDesktop desktop)
+      if (MainContent is Velrinex.Forms.IDesktop desktop)
       {
         await desktop.ChangeTabEntryMetaDataAsync(DocumentTitle.Text, null);
       }

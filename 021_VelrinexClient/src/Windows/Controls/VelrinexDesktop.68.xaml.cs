@@ -63,7 +63,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
 				caption = that.ToString();
 				if (caption != null)
 				{
-					that.BreadCrumb.Items.Add(new TagViewModel()
+					that.BreadCrumb.TagList.Add(new TagViewModel()
 					{
 						ViewModelTag = that.activeTabItem,
 						Name = caption

@@ -103,7 +103,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // The filter compares the child's link field (c.Name) with the current record's
                 // parent-field value, limiting the new desktop to related records.
-                fi.Comparisons.Add(new cFilterComparison(c.Name, Velrinex.Types.eFieldComparison.EqualTo, this.GetFieldValue(fieldName)));
+                fi.Comparisons.Add(new cFilterComparison(c.Name, Velrinex.Types.eFieldComparison.Equal, this.GetFieldValue(fieldName)));
 
                 // The same name is passed as the first two arguments, with an empty string for the
                 // third.

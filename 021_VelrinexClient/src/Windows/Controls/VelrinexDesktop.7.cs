@@ -176,7 +176,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // The search is set up only on the first load, and only when the search box is still
             // empty.
-            if (!hasViewLoaded && SearchTextBox.Text == string.Empty)
+            if (!hasViewLoaded && SearchBox.Text == string.Empty)
             {
                 isInitialized = true;
                 InitializeSearch();

@@ -201,7 +201,7 @@ namespace Velrinex.Client.Windows.Controls
         public void RefreshBreadCrumbTitle()
         {
             // With no items there is no last entry to rename, so it logs a warning and returns.
-            if (BreadCrumb.BreadCrumbItems.Count < 1)
+            if (BreadCrumb.TagList.Count < 1)
             {
                 this.LogWarning("No bread crumb items available.", null, "RefreshBreadCrumbTitle");
                 return;
@@ -210,7 +210,7 @@ namespace Velrinex.Client.Windows.Controls
             // A null content leaves the current title as it is; only the last breadcrumb item is
             // renamed.
             if (buttonContent != null)
-                BreadCrumb.BreadCrumbItems[BreadCrumb.BreadCrumbItems.Count - 1].Title =  buttonContent;
+                BreadCrumb.TagList[BreadCrumb.TagList.Count - 1].Title =  buttonContent;
         }
 
         #region implementation of "IParent"

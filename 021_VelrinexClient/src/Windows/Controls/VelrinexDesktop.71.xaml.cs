@@ -74,7 +74,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
 			// Materialise once so the Any and First calls below don't enumerate a lazy sequence
 			// more than once.
 			var list = variables as IList<DashboardVariableWithValueViewModel> ?? variables.ToList();
-			var grid = ActiveContent as VelrinexGrid;
+			var grid = MainContent as VelrinexGrid;
 			if (grid != null)
 			{
 				this.LogDebug("Queueing request", null, nameof(OnDashboardVariablesApplied));
@@ -85,7 +85,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
 			}
 			// Only the first variable's Target is queued for a detail view; an empty list or a
 			// null Target queues nothing.
-			if (list.Any() && list.First().Target != null && ActiveContent is VelrinexDetailViewEx)
+			if (list.Any() && list.First().Target != null && MainContent is VelrinexDetailViewEx)
 			{
 				this.LogDebug("Queueing request", null, nameof(OnDashboardVariablesApplied));
 				isSelectionLocked = true;

@@ -68,7 +68,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             const string separator = "";
 
-            var textBox = SearchTextBox;
+            var textBox = SearchBox;
 
             int start;
 

@@ -2,6 +2,9 @@
 
 namespace Velrinex.Client.Windows.Controls;
 
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Controls
 					// An explicit grid header text takes precedence over the table caption.
 					result = grid.TabHeaderText ??
 						this.Connector.GetTableCaption(grid.CurrentObject.ObjectType);
-				} else if (this.CONTENT is Velrinex.Client.Windows.Controls.VelrinexCalendarV2.CalendarV2) {
+				} else if (this.MainContent is Velrinex.Client.Windows.Controls.VelrinexCalendarV2.CalendarV2) {
 					result = Velrinex.Client.Windows.Controls.VelrinexCalendarV2.CalendarV2.TabCaption;
 				} else {
 					// Null means the content has no known caption source.
@@ -82,7 +82,7 @@ namespace Velrinex.Client.Windows.Controls
 					} else {
 						// Looks one slot before the current position. For example, a position of 3
 						// reads index 2; a position of 0 gives -1, so no link is returned.
-						int num = this.tccipFXM3d - 1;
+						int num = this._backAndForwardIndex - 1;
 						if (num >= 0) {
 							result = this.ExtraElements[num] as Velrinex.Client.Windows.Controls.Desktop.AppLinkUIElement;
 						}
@@ -97,19 +97,19 @@ namespace Velrinex.Client.Windows.Controls
 
 
 		#region Properties
-		public VelrinexDetailViewEx ActiveDetailViewEx => this.CONTENT as VelrinexDetailViewEx;
+		public VelrinexDetailViewEx ActiveDetailViewEx => this.MainContent as VelrinexDetailViewEx;
 
 		public VelrinexGrid ActiveGrid {
 			get {
-				if (this.CONTENT == null)
+				if (this.MainContent == null)
 					return null;
 
-				VelrinexGrid velrinexGrid = this.CONTENT as VelrinexGrid;
+				VelrinexGrid velrinexGrid = this.MainContent as VelrinexGrid;
 				if (velrinexGrid != null) {
 					return velrinexGrid;
 				}
 
-				VelrinexDetailViewEx velrinexDetailViewEx = this.CONTENT as VelrinexDetailViewEx;
+				VelrinexDetailViewEx velrinexDetailViewEx = this.MainContent as VelrinexDetailViewEx;
 				if (velrinexDetailViewEx != null) {
 					VelrinexGrid detailGrid = velrinexDetailViewEx.grid as VelrinexGrid;
 					// A grid's DataControl is preferred over the grid itself when one is set.
@@ -120,26 +120,26 @@ namespace Velrinex.Client.Windows.Controls
 					return detailGrid;
 				}
 
-				Velrinex.Client.Windows.Controls.DatabaseObjectSelector.DatabaseObjectSelector databaseObjectSelector = this.CONTENT as Velrinex.Client.Windows.Controls.DatabaseObjectSelector.DatabaseObjectSelector;
+				Velrinex.Client.Windows.Controls.DatabaseObjectSelector.DatabaseObjectSelector databaseObjectSelector = this.MainContent as Velrinex.Client.Windows.Controls.DatabaseObjectSelector.DatabaseObjectSelector;
 				if (databaseObjectSelector != null) {
 					return databaseObjectSelector.Grid;
 				}
 
-				VelrinexBI velrinexBI = this.CONTENT as VelrinexBI;
+				VelrinexBI velrinexBI = this.MainContent as VelrinexBI;
 				if (velrinexBI != null) {
 					return velrinexBI.grid as VelrinexGrid;
 				}
 
-				var lContainer = this.CONTENT as Velrinex.Client.Windows.Controls.LuaContainer.LuaContainer;
+				var lContainer = this.MainContent as Velrinex.Client.Windows.Controls.LuaContainer.LuaContainer;
 				return lContainer != null ? lContainer.CONTROL as VelrinexGrid : null;
 			}
 		}
 
-		public VelrinexBoxes ActiveBoxes => this.CONTENT as VelrinexBoxes;
+		public VelrinexBoxes ActiveBoxes => this.MainContent as VelrinexBoxes;
 
-		public VelrinexDashboard ActiveDashboard => this.CONTENT as VelrinexDashboard;
+		public VelrinexDashboard ActiveDashboard => this.MainContent as VelrinexDashboard;
 
-		public VelrinexBI ActiveBI => this.CONTENT as VelrinexBI;
+		public VelrinexBI ActiveBI => this.MainContent as VelrinexBI;
 
 		public System.Windows.UIElement ActiveElement {
 			get {
@@ -183,12 +183,12 @@ namespace Velrinex.Client.Windows.Controls
 			// When the position sits before the last element, everything after it is dropped
 			// before appending. For example, with 5 elements and position 2, indices 3 and 4 go,
 			// the new tab lands at index 3 and the position becomes 3.
-			if (this.tccipFXM3d < this.ExtraElements.Count - 1 && this.ExtraElements.Any()) {
-				this.TrimElements(this.tccipFXM3d + 1);
+			if (this._backAndForwardIndex < this.ExtraElements.Count - 1 && this.ExtraElements.Any()) {
+				this.TrimElements(this._backAndForwardIndex + 1);
 			}
 
 			this.ExtraElements.Add(tab);
-			this.tccipFXM3d++;
+			this._backAndForwardIndex++;
 		}
 		#endregion
 	}

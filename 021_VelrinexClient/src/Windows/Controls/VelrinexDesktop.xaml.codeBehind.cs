@@ -296,8 +296,8 @@ namespace Velrinex.Client.Windows.Controls
 		/// </summary>
 		internal bool IsHierarchyContainer()
 		{
-			VelrinexDetailViewEx detailView = this.CurrentContent as VelrinexDetailViewEx;
-			VelrinexGrid grid = this.CurrentContent as VelrinexGrid;
+			VelrinexDetailViewEx detailView = this.MainContent as VelrinexDetailViewEx;
+			VelrinexGrid grid = this.MainContent as VelrinexGrid;
 			if (detailView != null && detailView.IsHierarchical)
 			{
 				return true;
@@ -306,7 +306,7 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				return true;
 			}
-			return this.CurrentContent is HierarchicalObjectManager;
+			return this.MainContent is HierarchicalObjectManager;
 		}
 
 		/// <summary>
@@ -333,12 +333,12 @@ namespace Velrinex.Client.Windows.Controls
 		/// </summary>
 		internal string GetActiveTitle()
 		{
-			VelrinexDetailViewEx detailView = this.CurrentContent as VelrinexDetailViewEx;
+			VelrinexDetailViewEx detailView = this.MainContent as VelrinexDetailViewEx;
 			if (detailView != null && detailView.IsHierarchical)
 			{
 				return detailView.Title;
 			}
-			VelrinexGrid grid = this.CurrentContent as VelrinexGrid;
+			VelrinexGrid grid = this.MainContent as VelrinexGrid;
 			if (grid != null && grid.IsHierarchical)
 			{
 				return grid.Title;

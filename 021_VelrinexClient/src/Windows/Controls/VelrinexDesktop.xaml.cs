@@ -143,9 +143,9 @@ public partial class VelrinexDesktop :
 
         desktopPrinter = new DesktopPrintManager(this);
 
-        DesktopManager = new DesktopSettingsManager(this);
+        _settingsManager = new DesktopSettingsManager(this);
 
-        Panel = panel;
+        DocumentPanel = panel;
 
         // Runs before InitializeComponent, so it cannot depend on any XAML-created element.
         BoolPropertySetter2.Invoke(this, true, BoolPropertySetter2.Slot01);
@@ -154,7 +154,7 @@ public partial class VelrinexDesktop :
 
         DashboardVariables = new ObservableCollectionWithElementChange<DashboardVariableWithValueViewModel>();
 
-        ToolButtonsViewModel = new ToolButtonsViewModel();
+        toolButtons = new ToolButtonsViewModel();
 
         // Every named element used below (tool buttons, stack panels, image sources) is created
         // here, so all assignments to them must stay after this call.
@@ -191,11 +191,11 @@ public partial class VelrinexDesktop :
         this.ToolButtonGenerateAppLink.Tag =
             SharedInstanceHolder30.Invoke(SharedInstanceHolder30.AppLinkTag);
 
-        SingletonHolder86.Invoke(this.MainGrid, this.TextBoxSearchV2, SingletonHolder86.Slot01);
+        SingletonHolder86.Invoke(this.DataGrid, this.TextBoxSearchV2, SingletonHolder86.Slot01);
 
         Connector = connector;
 
-        this.parentElement = parent;
+        this._mainWindow = parent;
 
         // The V2 search box is shown and the older search grid collapsed, matching isSearchV2
         // defaulting to true.
@@ -210,11 +210,11 @@ public partial class VelrinexDesktop :
 
         if (bShowMenu)
         {
-            // Runs InitializeMenuAsync on the application dispatcher and blocks the constructor
+            // Runs Init on the application dispatcher and blocks the constructor
             // until the returned task finishes, so the menu exists before the remaining setup. If
             // the constructor already runs on that dispatcher's thread and the task awaits
             // something that needs that thread, this wait does not return.
-            Application.Current.Dispatcher.Invoke<Task>(InitializeMenuAsync).GetAwaiter().GetResult();
+            Application.Current.Dispatcher.Invoke<Task>(Init).GetAwaiter().GetResult();
         }
 
         // Off-screen text block copying the search box font, kept as measureTextBlock so text
@@ -260,7 +260,17 @@ public partial class VelrinexDesktop :
 
         // Subscribed last, after all other setup, so OnAppsCollectionChanged fires only for
         // breadcrumb changes made once the panel is fully built.
-        BreadCrumb.Items.CollectionChanged += OnAppsCollectionChanged;
+        BreadCrumb.TagList.CollectionChanged += OnAppsCollectionChanged;
+    }
+
+    /// <summary>
+    /// The dashboard variables of this desktop, kept in the dependency property registered as
+    /// "DashboardVariables" in the static constructor.
+    /// </summary>
+    public ObservableCollectionWithElementChange<DashboardVariableWithValueViewModel> DashboardVariables
+    {
+        get => (ObservableCollectionWithElementChange<DashboardVariableWithValueViewModel>)GetValue(VariablesProperty);
+        set => SetValue(VariablesProperty, value);
     }
 
     public bool InputLocked()

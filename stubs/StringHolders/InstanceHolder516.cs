@@ -1,0 +1,12 @@
+// Stand-in for a hidden call holder (see StringHolders.csproj): the calls it hides are unknown, so
+// each does nothing and returns null (an awaited one a finished task).
+using System.Threading.Tasks;
+
+public static class InstanceHolder516
+{
+    public static readonly object Instance14 = null;
+    public static readonly object Instance15 = null;
+    public static readonly object PLEOS4gjBGt = null;
+
+    public static Task<dynamic> anLZAN2gR(params object[] args) => Task.FromResult<dynamic>(null);
+}

@@ -1,0 +1,8 @@
+// Stand-in for a hidden call holder (see StringHolders.csproj): the calls it hides are unknown, so
+// each does nothing and returns null (an awaited one a finished task).
+public static class StateHolder06
+{
+    public static readonly object Holder06Slot01 = null;
+
+    public static dynamic anLZAN2gR(params object[] args) => null;
+}
