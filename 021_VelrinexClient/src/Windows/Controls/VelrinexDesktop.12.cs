@@ -4,6 +4,7 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Database;
 using Velrinex.Types;
+using Velrinex.Forms;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -11,6 +12,10 @@ namespace Velrinex.Client.Windows.Controls
     {
         private sealed partial class DashboardLoader
         {
+            // The desktop and the menu arguments the selection is applied with.
+            public VelrinexDesktop Parent;
+            public PopupMenuDoMethodEventArgs MenuArgs;
+
             /// <summary>
             /// Routes a menu selection to the open content. Checks run in priority order: dashboard
             /// content, a dashboard inside the detail view, a non-grid detail view, a dashboard
@@ -21,9 +26,9 @@ namespace Velrinex.Client.Windows.Controls
                 VelrinexGrid grid = null;
                 // When a detail view exists, only its active control can supply the grid;
                 // ActiveGrid is consulted only when there is no detail view.
-                if (Parent.DetailView != null)
+                if (Parent.ActiveDetailViewEx != null)
                 {
-                    VelrinexGrid detailGrid = Parent.DetailView.ActiveControl as VelrinexGrid;
+                    VelrinexGrid detailGrid = Parent.ActiveDetailViewEx.ActiveControl as VelrinexGrid;
                     if (detailGrid != null)
                         grid = detailGrid;
                 }
@@ -34,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 string selection = MenuArgs.SelectedValue;
 
-                VelrinexDashboardOld dashboard = Parent.CurrentContent as VelrinexDashboardOld;
+                VelrinexDashboardOld dashboard = Parent.MainContent as VelrinexDashboardOld;
                 if (dashboard != null)
                 {
                     // An empty selection leaves a dashboard unchanged; the method still returns,
@@ -44,16 +49,16 @@ namespace Velrinex.Client.Windows.Controls
                     return;
                 }
 
-                object detailContent = Parent.DetailView != null ? Parent.DetailView.Content : null;
+                object detailContent = Parent.ActiveDetailViewEx != null ? Parent.ActiveDetailViewEx.Content : null;
                 if (detailContent is VelrinexDashboardOld)
                 {
                     if (selection != string.Empty)
-                        await ((VelrinexDashboardOld)Parent.DetailView.ActiveControl).ApplyFilterAsync(selection);
+                        await ((VelrinexDashboardOld)Parent.ActiveDetailViewEx.ActiveControl).ApplyFilterAsync(selection);
                     return;
                 }
 
                 // A detail view whose active control is not a grid is treated as a record form.
-                if (Parent.DetailView != null && !(Parent.DetailView.ActiveControl is VelrinexGrid))
+                if (Parent.ActiveDetailViewEx != null && !(Parent.ActiveDetailViewEx.ActiveControl is VelrinexGrid))
                 {
                     await ApplyToDetailViewAsync(selection);
                     return;
@@ -76,8 +81,8 @@ namespace Velrinex.Client.Windows.Controls
 
                     // With no grid and no dashboard panel, only a pivot grid receives the
                     // selection; any other content leaves it unapplied.
-                    if (Parent.CurrentContent is PivotGrid.PivotGrid)
-                        await ((PivotGrid.PivotGrid)Parent.CurrentContent).ApplyFilterAsync(selection);
+                    if (Parent.MainContent is PivotGrid.PivotGrid)
+                        await ((PivotGrid.PivotGrid)Parent.MainContent).ApplyFilterAsync(selection);
                     return;
                 }
 
@@ -174,20 +179,20 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     IObjectDesignSetting setting = await Parent.Connector.GetDesignSettingAsync(Parent.DesignName, true, false, NameLookup.Get(91126));
                     string design = setting.Configuration;
-                    Parent.DetailView.ReloadLayout();
+                    Parent.ActiveDetailViewEx.ReloadLayout();
                     // A form in edit mode has its new-record filter cleared before the default
                     // design loads.
-                    if (Parent.DetailView.EditMode == eDataSetEditMode.eEdit)
-                        Parent.DetailView.NewRecordFilter = string.Empty;
+                    if (Parent.ActiveDetailViewEx.EditMode == eDataSetEditMode.eEdit)
+                        Parent.ActiveDetailViewEx.NewRecordFilter = string.Empty;
 
-                    await Parent.DetailView.LoadDesignAsync(Parent.DetailView.DesignKey, design, true);
-                    Parent.DetailView.FilterName = string.Empty;
-                    await Parent.DetailView.RefreshAsync();
-                    Parent.designHistory.Update(Parent.DesignName, Parent.DetailView.CurrentRecord);
+                    await Parent.ActiveDetailViewEx.LoadDesignAsync(Parent.ActiveDetailViewEx.DesignKey, design, true);
+                    Parent.ActiveDetailViewEx.FilterName = string.Empty;
+                    await Parent.ActiveDetailViewEx.RefreshAsync();
+                    Parent.designHistory.Update(Parent.DesignName, Parent.ActiveDetailViewEx.CurrentRecord);
                     return;
                 }
 
-                eDataSetEditMode editMode = Parent.DetailView.EditMode;
+                eDataSetEditMode editMode = Parent.ActiveDetailViewEx.EditMode;
                 // Unsaved edits must be resolved first: Cancel aborts, Yes aborts if the save
                 // fails, and No discards them through EndEditAsync below.
                 if (editMode == eDataSetEditMode.eInsert || editMode == eDataSetEditMode.eEdit)
@@ -196,22 +201,22 @@ namespace Velrinex.Client.Windows.Controls
                     if (answer == MessageBoxResult.Cancel)
                         return;
 
-                    if (answer == MessageBoxResult.Yes && !await Parent.DetailView.SaveAsync(false))
+                    if (answer == MessageBoxResult.Yes && !await Parent.ActiveDetailViewEx.SaveAsync(false))
                         return;
                 }
 
-                await Parent.DetailView.EndEditAsync(true);
-                Parent.DetailView.ReloadLayout();
+                await Parent.ActiveDetailViewEx.EndEditAsync(true);
+                Parent.ActiveDetailViewEx.ReloadLayout();
 
-                SettingObjectModel settingObject = await Parent.Connector.LoadSettingObjectAsync(Parent.DetailView.Definition.TableName, selection);
+                SettingObjectModel settingObject = await Parent.Connector.LoadSettingObjectAsync(Parent.ActiveDetailViewEx.Definition.TableName, selection);
                 // An unknown setting leaves the Guid and design null, yet the view is still marked
                 // filtered under the selection name.
-                Parent.DetailView.SettingGuid = settingObject != null ? settingObject.SettingGuid : null;
-                await Parent.DetailView.LoadDesignAsync(Parent.DetailView.DesignKey, settingObject != null ? settingObject.Design : null, false);
-                Parent.DetailView.IsFiltered = true;
-                Parent.DetailView.FilterName = selection;
-                await Parent.DetailView.RefreshAsync();
-                Parent.DetailView.UpdateToolbar(true, false);
+                Parent.ActiveDetailViewEx.SettingGuid = settingObject != null ? settingObject.SettingGuid : null;
+                await Parent.ActiveDetailViewEx.LoadDesignAsync(Parent.ActiveDetailViewEx.DesignKey, settingObject != null ? settingObject.Design : null, false);
+                Parent.ActiveDetailViewEx.IsFiltered = true;
+                Parent.ActiveDetailViewEx.FilterName = selection;
+                await Parent.ActiveDetailViewEx.RefreshAsync();
+                Parent.ActiveDetailViewEx.UpdateToolbar(true, false);
             }
         }
     }

@@ -68,9 +68,9 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
 
-            if (ServerConnector != null)
+            if (Connector != null)
             {
-                var caption = ServerConnector.GetDisplayName(DesktopName);
+                var caption = Connector.GetDisplayName(DesktopName);
                 DesktopToolbar.DetailCommands.Caption = caption;
             }
 

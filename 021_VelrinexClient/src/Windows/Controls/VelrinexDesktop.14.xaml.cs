@@ -18,6 +18,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 using UserControl = System.Windows.Controls.UserControl;
 
 namespace Velrinex.Client.Windows.Controls

@@ -19,6 +19,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -30,13 +30,13 @@ namespace Velrinex.Client.Windows.Controls
                     GridDesktop.Children.Add(element);
                     var desktopElement = new DesktopElement(element, Content, header, elementObject);
                     registerDesktopElement(element, desktopElement);
-                    await activateElementAsync(element, true, cacheActiveElement);
+                    await ActivateElementAsync(element, true, cacheActiveElement);
                 }
                 else
                 {
                     // Elements that are already shown always pass true for caching and ignore
                     // cacheActiveElement.
-                    await activateElementAsync(element, true, true);
+                    await ActivateElementAsync(element, true, true);
                 }
             }
             catch (Exception ex)

@@ -42,7 +42,7 @@ namespace Velrinex.Client.Windows.Controls
                 // Each call builds a new event object, so a Cancel value from an earlier call
                 // never carries over.
                 EventBeforeShowList eventBeforeList = new EventBeforeShowList(this, objectName);
-                await this.ServerConnector.WaitForSoftwareFinished(this, eventBeforeList, "EventBeforeShowList");
+                await this.Connector.WaitForSoftwareFinished(this, eventBeforeList, "EventBeforeShowList");
                 // The returned value is the Cancel flag that extensions set while handling the
                 // event, so true means they asked to stop before the list is shown.
                 result = eventBeforeList.Cancel;

@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     try
                     {
-                        this.WriteLog(string.Format(NameLookup.Get(234534), detailViewEx.ActionType), null, NameLookup.Get(205908));
+                        this.Log(string.Format(NameLookup.Get(234534), detailViewEx.ActionType), null, NameLookup.Get(205908));
                         BusyIndicator.SetBusy(true);
                         // Pending edits are committed before the rows are loaded, so the server
                         // query below reads data that includes them.
@@ -55,9 +55,9 @@ namespace Velrinex.Client.Windows.Controls
                         // decides which row counts as the last one.
                         orderBy.Fields.Add(new cOrderByField(NameLookup.Get(171616), true));
 
-                        string tableName = this.DataAccess.GetTableName(menuItem.Context.TableName, NameLookup.Get(98140));
-                        ServerConnectorDataTable dataTable = new ServerConnectorDataTable(this.DataAccess, tableName);
-                        await dataTable.LoadAsync(filter, orderBy, null);
+                        string tableName = this.Connector.GetTableName(menuItem.Context.TableName, NameLookup.Get(98140));
+                        ServerConnectorDataTable dataTable = new ServerConnectorDataTable(this.Connector, tableName);
+                        await dataTable.Open(filter, orderBy, null);
 
                         // Counts from 1, so rowIndex equals Rows.Count only for the last row. If
                         // no rows load, nothing is saved and no refresh is asked for.
@@ -77,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls
                                 field.Value.Value = row[field.Key];
                             }
 
-                            tableName = this.DataAccess.GetTableName(menuItem.Context.TableName, NameLookup.Get(98140));
+                            tableName = this.Connector.GetTableName(menuItem.Context.TableName, NameLookup.Get(98140));
                             // Only the final row passes menuItem.RefreshAfterwards; every earlier
                             // row passes false. With three loaded rows the flags are false, false,
                             // RefreshAfterwards, so at most one refresh follows the whole batch.
@@ -105,7 +105,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 else if (string.Equals(detailViewEx.ActionType, NameLookup.Get(224218), StringComparison.OrdinalIgnoreCase))
                 {
-                    this.WriteLog(string.Format(NameLookup.Get(234534), detailViewEx.ActionType), null, NameLookup.Get(205908));
+                    this.Log(string.Format(NameLookup.Get(234534), detailViewEx.ActionType), null, NameLookup.Get(205908));
 
                     OrderPositionDesc position = new OrderPositionDesc();
                     position.ToID = null;
@@ -117,14 +117,14 @@ namespace Velrinex.Client.Windows.Controls
             else if (menuItem.Tag is string)
             {
                 string command = (string)menuItem.Tag;
-                this.WriteLog(string.Format(NameLookup.Get(234534), command), null, NameLookup.Get(205908));
+                this.Log(string.Format(NameLookup.Get(234534), command), null, NameLookup.Get(205908));
 
                 if (string.Equals(command, NameLookup.Get(202898), StringComparison.OrdinalIgnoreCase))
                 {
                     try
                     {
                         BusyIndicator.SetBusy(true);
-                        await ServerActions.ExecuteAsync(this.DataAccess, this.GetDesktopCaption(null), NameLookup.Get(234602), menuItem.ObjectID, NameLookup.Get(199122));
+                        await ServerActions.ExecuteAsync(this.Connector, this.GetDesktopCaption(null), NameLookup.Get(234602), menuItem.ObjectID, NameLookup.Get(199122));
 
                         VelrinexGrid grid = this.DataGrid;
                         // If there is no grid, this awaits a completed task, so the success
@@ -164,7 +164,7 @@ namespace Velrinex.Client.Windows.Controls
                 VelrinexControlField controlField = menuItem.Tag as VelrinexControlField;
                 if (controlField != null)
                 {
-                    this.WriteLog(NameLookup.Get(234646), null, NameLookup.Get(205908));
+                    this.Log(NameLookup.Get(234646), null, NameLookup.Get(205908));
 
                     // A control field with a table name reads its value back from the server. One
                     // without a table name saves its own value instead.
@@ -177,11 +177,11 @@ namespace Velrinex.Client.Windows.Controls
                             fieldNames.Add(controlField.DisplayField);
                         }
 
-                        ServerConnectorDataTable dataTable = new ServerConnectorDataTable(this.DataAccess, controlField.TableName, fieldNames);
+                        ServerConnectorDataTable dataTable = new ServerConnectorDataTable(this.Connector, controlField.TableName, fieldNames);
 
                         cFilter filter = new cFilter();
                         filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, menuItem.ObjectID));
-                        await dataTable.LoadAsync(filter, null);
+                        await dataTable.Open(filter, null);
 
                         // If no row matches, the field keeps its previous value and display value.
                         if (dataTable.RowCount > 0)
@@ -195,8 +195,8 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     else
                     {
-                        this.WriteLog(NameLookup.Get(234646), null, NameLookup.Get(205908));
-                        await controlField.SaveValueAsync(this.DataAccess, menuItem.ObjectID);
+                        this.Log(NameLookup.Get(234646), null, NameLookup.Get(205908));
+                        await controlField.SaveValueAsync(this.Connector, menuItem.ObjectID);
                     }
                 }
                 else
@@ -204,8 +204,8 @@ namespace Velrinex.Client.Windows.Controls
                     RTFBox rtfBox = menuItem.Tag as RTFBox;
                     if (rtfBox != null)
                     {
-                        this.WriteLog(NameLookup.Get(234776), null, NameLookup.Get(205908));
-                        await rtfBox.SaveValueAsync(this.DataAccess, menuItem.ObjectID);
+                        this.Log(NameLookup.Get(234776), null, NameLookup.Get(205908));
+                        await rtfBox.SaveValueAsync(this.Connector, menuItem.ObjectID);
                     }
                 }
             }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls
 
       Logger.Debug(this, $"Load lock entered, free slots: {loadLock.CurrentCount}.", null, @"LoadingIndicator");
 
-      LoadingIndicatorEnabling(disableButtons);
+      LoadingIndicatorEnablingAsync(disableButtons);
     }
 
     public async void HandlePluginViews(UIElement element)

@@ -81,7 +81,7 @@ namespace Velrinex.Client.Windows.Controls
                 // Inside a detail view the name comes from the sub-grid currently selected in
                 // DetailView, not from the root control, so a selected child grid reports the
                 // child object.
-                VelrinexGrid currentGrid = this.DetailView.CurrentlySelected as VelrinexGrid;
+                VelrinexGrid currentGrid = this.ActiveDetailViewEx.CurrentlySelected as VelrinexGrid;
 
                 if (currentGrid == null)
                     return velrinexDetailView.Lurch.Name;
@@ -237,9 +237,9 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // The detail grid is used only for objects that are not of type "MainObject";
                     // a main object reports just its own GUID even when a detail grid is present.
-                    if (string.Equals(this.DatabaseLayer.GetObjectType(this.DetailView.Lurch.Name), "MainObject", StringComparison.OrdinalIgnoreCase))
+                    if (string.Equals(this.DatabaseLayer.GetObjectType(this.ActiveDetailViewEx.Lurch.Name), "MainObject", StringComparison.OrdinalIgnoreCase))
                     {
-                        retVal.Add(this.DetailView.ObjectGuid);
+                        retVal.Add(this.ActiveDetailViewEx.ObjectGuid);
                     }
                     else
                     {
@@ -248,7 +248,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 else
                 {
-                    retVal.Add(this.DetailView.ObjectGuid);
+                    retVal.Add(this.ActiveDetailViewEx.ObjectGuid);
                 }
             }
             else
@@ -329,7 +329,7 @@ namespace Velrinex.Client.Windows.Controls
                     var ufv = new UniqueFieldValue
                     {
                         FieldName = "GUID",
-                        Value = this.DetailView.ObjectGuid
+                        Value = this.ActiveDetailViewEx.ObjectGuid
                     };
                     var uniq = new UniqueFieldValues { ufv };
                     retVal.Add(uniq);

@@ -11,6 +11,7 @@ using Velrinex.Client.Common.Utils.Utils.Collections;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Controls.Version_2.UserSettings;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
+using Velrinex.Client.Windows.Controls.Desktop;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -37,13 +38,13 @@ namespace Velrinex.Client.Windows.Controls
                 return true;
             }
 
-            if (ParentDesktop != null && uiElement is VelrinexDetailViewEx && newElement == null
+            if (parentDesktop != null && uiElement is VelrinexDetailViewEx && newElement == null
                 && BreadCrumb.TagList[openTabCount - 1].IsRoot)
             {
                 // A detail view whose breadcrumb entry is the root belongs to the parent desktop,
                 // so the parent closes itself. False tells the caller this desktop did no closing
                 // of its own.
-                await ParentDesktop.CloseCurrentAsync();
+                await parentDesktop.CloseCurrentAsync();
                 return false;
             }
 
@@ -129,7 +130,7 @@ namespace Velrinex.Client.Windows.Controls
                     Trace(200860);
                     // When the parent desktop has no tabs left here, a detail view must not be
                     // reactivated. Passing null lets activation pick the next element.
-                    if (ParentDesktop != null && openTabCount <= -1 && newElement is VelrinexDetailViewEx)
+                    if (parentDesktop != null && openTabCount <= -1 && newElement is VelrinexDetailViewEx)
                         newElement = null;
 
                     await ActivateNextElementAsync(uiElement, newElement, refreshNewElement);

@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
       try
       {
         BusyIndicator.Set(true);
-        cFields fields = await ServerConnector.GetFieldsAsync(objectName, false);
+        cFields fields = await Connector.GetFieldsAsync(objectName, false);
         cFields newFields = new cFields();
         if (contactGuid.Length > 0)
         {
@@ -50,17 +50,17 @@ namespace Velrinex.Client.Windows.Controls
           newFields.Add(NameLookup.Get(79864), fields[NameLookup.Get(79864)]);
         }
         // newFields is empty when no contact is given, so the copy keeps the source values.
-        IServerConnectorDataTable table = await ServerConnector.CopyObjectAsync(objectName, copyGuid, newFields);
+        IServerConnectorDataTable table = await Connector.CopyObjectAsync(objectName, copyGuid, newFields);
         // Runs before the copy is opened, even when no table comes back. With no grid it awaits a
         // completed task.
         await (DataGrid?.RefreshAsync() ?? Task.CompletedTask);
         // A null or empty result skips opening, but the success message below is still shown.
         if (table != null && table.Fields.Count > 0)
         {
-          VelrinexObject velrinexObject = new VelrinexObject(objectName + NameLookup.Get(201256), objectName, ServerConnector.GetObjectCaption(objectName), true, Convert.ToString(table.Fields[NameLookup.Get(17076)].Value));
+          VelrinexObject velrinexObject = new VelrinexObject(objectName + NameLookup.Get(201256), objectName, Connector.GetObjectCaption(objectName), true, Convert.ToString(table.Fields[NameLookup.Get(17076)].Value));
           await OpenObjectAsync(velrinexObject, string.Empty, string.Empty, null, false, null, true);
         }
-        VelrinexMessageBox.Show(string.Format(Properties.Resources.ObjectCreated, ServerConnector.GetObjectCaption(objectName)), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+        VelrinexMessageBox.Show(string.Format(Properties.Resources.ObjectCreated, Connector.GetObjectCaption(objectName)), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
         TextBoxSearchV2.Focus();
       }
       catch (Exception ex)

@@ -26,6 +26,14 @@ namespace Velrinex.Client.Windows.Controls {
         /// Dispatches on Content: containers only save, a DesktopMenu may reset the stored login,
         /// and anything else is left alone.
         /// </summary>
+        /// <summary>
+        /// Handler form of OnDesktopLoaded: the view's Loaded event and the select-design button
+        /// (see RegisterEventHandlers) run it.
+        /// </summary>
+        private async void OnDesktopLoaded(object sender, RoutedEventArgs e) {
+            await OnDesktopLoaded();
+        }
+
         private async Task OnDesktopLoaded() {
             if (Content == null) return;
 
@@ -64,7 +72,7 @@ namespace Velrinex.Client.Windows.Controls {
                 // delete below only sees this session's values.
                 var filter = new cFilter();
                 filter.vergleiche.Add(new(nameof(PwoServerIniValue.GuidClient), eFieldComparison.Equal, loginGuid));
-                await dt.LoadAsync(filter, null);
+                await dt.Open(filter, null);
 
                 await dt.DeleteAsync(loginGuid);
 

@@ -87,7 +87,7 @@ namespace Velrinex.Client.Windows.Controls
 
 				// Runs for both the reused and the new grid, but is skipped when an exception is
 				// caught.
-				IsBusy = false;
+				isBusy = false;
 				isInitialized = false;
 			}
 			catch (Exception e)

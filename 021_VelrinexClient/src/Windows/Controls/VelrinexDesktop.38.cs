@@ -26,7 +26,7 @@ namespace Velrinex.Client.Windows.Controls
          bool isNew = true;
          try
          {
-            result = await LoadDesktopMenu();
+            result = await LoadDesktopMenuAsync();
             if (result != null)
             {
                isNew = false;

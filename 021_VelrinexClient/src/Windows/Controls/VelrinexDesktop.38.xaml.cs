@@ -20,7 +20,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
     /// </summary>
     private async void BringReportGrids()
     {
-        this.WriteLog("<unreadable text 1>", null, "<unreadable text 2>");
+        this.Log("<unreadable text 1>", null, "<unreadable text 2>");
 
         this.SetIdle();
 
@@ -48,6 +48,6 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
         // The pending grid is cleared only after it has been shown.
         this.PendingReportGrid = null;
 
-        this.WriteLog("<unreadable text 3>", null, "<unreadable text 2>");
+        this.Log("<unreadable text 3>", null, "<unreadable text 2>");
     }
 }

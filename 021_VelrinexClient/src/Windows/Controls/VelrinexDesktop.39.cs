@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Controls
             var created = false;
             try
             {
-                var currDisplay = await getDesktopMenu();
+                var currDisplay = await GetDesktopMenu();
                 if (currDisplay != null)
                 {
                     isNew = false;

@@ -12,6 +12,7 @@ using System.Linq;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 
 namespace Velrinex.Client.Windows.Controls
 {

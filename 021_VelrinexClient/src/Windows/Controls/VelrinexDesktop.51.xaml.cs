@@ -64,10 +64,10 @@ namespace Velrinex.Client.Windows.Controls
                     // server. With no matching row, the name chosen above stays.
                     if (!string.IsNullOrEmpty(grid.SelectedDesignId))
                     {
-                        designTable = new ServerConnectorDataTable(Connector, NameLookup.GetString(17140), null);
+                        designTable = new ServerConnectorDataTable(Connector, NameLookup.GetString(17140), (cFieldNames)null);
                         cFilter filter = new cFilter();
                         filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, grid.SelectedDesignId));
-                        await designTable.LoadAsync(filter, null);
+                        await designTable.Open(filter, null);
 
                         if (designTable.Table.Rows.Count > 0)
                             designName = designTable.Table.Rows[0][NameLookup.GetString(6404)].ToString();
@@ -126,10 +126,10 @@ namespace Velrinex.Client.Windows.Controls
 
                     if (!string.IsNullOrEmpty(ActiveDetailViewEx.SelectedDesignId))
                     {
-                        designTable = new ServerConnectorDataTable(Connector, NameLookup.GetString(17140), null);
+                        designTable = new ServerConnectorDataTable(Connector, NameLookup.GetString(17140), (cFieldNames)null);
                         cFilter filter = new cFilter();
                         filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, ActiveDetailViewEx.SelectedDesignId));
-                        await designTable.LoadAsync(filter, null);
+                        await designTable.Open(filter, null);
 
                         if (designTable.Table.Rows.Count > 0)
                             designName = designTable.Table.Rows[0][NameLookup.GetString(6404)].ToString();

@@ -64,7 +64,7 @@ namespace Velrinex.Client.Windows.Controls
                         ServerConnectorDataTable serverTable = new ServerConnectorDataTable(Connector, NameLookup.GetString(17140), (cFieldNames)null);
                         cFilter filter = new cFilter();
                         filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, ActiveElement.DesignKey));
-                        await serverTable.LoadAsync(filter, null);
+                        await serverTable.Open(filter, null);
 
                         // If no row matches the key, the earlier choice of name is kept.
                         if (serverTable.Table.Rows.Count > 0)
@@ -117,7 +117,7 @@ namespace Velrinex.Client.Windows.Controls
                             filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17108), eFieldComparison.Equal, Connector.GetDatabaseID(DatabaseName)));
                             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(17088), eFieldComparison.Equal, NameLookup.GetString(91126)));
                             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(6404), eFieldComparison.Equal, textInput.Text.Trim()));
-                            await serverTable.LoadAsync(filter, null);
+                            await serverTable.Open(filter, null);
 
                             // The content is written against the id found above. That same id is
                             // then stored on the element before the designs are reloaded, so the
@@ -167,7 +167,7 @@ namespace Velrinex.Client.Windows.Controls
                             ServerConnectorDataTable serverTable = new ServerConnectorDataTable(Connector, NameLookup.GetString(17140), (cFieldNames)null);
                             cFilter filter = new cFilter();
                             filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, grid.DesignKey));
-                            await serverTable.LoadAsync(filter, null);
+                            await serverTable.Open(filter, null);
 
                             if (serverTable.Table.Rows.Count > 0)
                             {

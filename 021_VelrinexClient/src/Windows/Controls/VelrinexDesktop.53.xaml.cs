@@ -40,7 +40,7 @@ namespace Velrinex.Client.Windows.Controls
                     NameLookup.Get(6404)
                 };
 
-                var dataTable = new ServerConnectorDataTable(this.ServerConnector, NameLookup.Get(17140), fieldNames);
+                var dataTable = new ServerConnectorDataTable(this.Connector, NameLookup.Get(17140), fieldNames);
                 var filter = new cFilter();
 
                 var dashboard = this.Content as VelrinexDashboardOld;
@@ -49,21 +49,21 @@ namespace Velrinex.Client.Windows.Controls
                     filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, dashboard.ResourceName));
                     filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(81888)));
                 }
-                else if (this.DetailView?.Content is VelrinexDashboardOld)
+                else if (this.ActiveDetailViewEx?.Content is VelrinexDashboardOld)
                 {
-                    filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, ((VelrinexDashboardOld)this.DetailView.Content).ResourceName));
+                    filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, ((VelrinexDashboardOld)this.ActiveDetailViewEx.Content).ResourceName));
                     filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(81888)));
                 }
-                else if (this.DetailView?.Content is VelrinexGrid)
+                else if (this.ActiveDetailViewEx?.Content is VelrinexGrid)
                 {
-                    var detailGrid = (VelrinexGrid)this.DetailView.Content;
+                    var detailGrid = (VelrinexGrid)this.ActiveDetailViewEx.Content;
 
-                    filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.ServerConnector.GetResourceKey(detailGrid.DataTable.ResourceName)));
+                    filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.Connector.GetResourceKey(detailGrid.DataTable.ResourceName)));
                     filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, string.Concat(detailGrid.DesignPrefix, detailGrid.DesignName)));
                 }
                 else if (this.DataGrid != null)
                 {
-                    filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.ServerConnector.GetResourceKey(this.ResourceName)));
+                    filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.Connector.GetResourceKey(this.ResourceName)));
 
                     if (this.DataGrid.IsDesignGrid)
                     {
@@ -81,9 +81,9 @@ namespace Velrinex.Client.Windows.Controls
                         filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(17128)));
                     }
                 }
-                else if (this.DetailView != null)
+                else if (this.ActiveDetailViewEx != null)
                 {
-                    filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.ServerConnector.GetResourceKey(this.ResourceName)));
+                    filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.Connector.GetResourceKey(this.ResourceName)));
                     filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(91126)));
                 }
                 else if (this.SchedulerControl != null)
@@ -125,7 +125,7 @@ namespace Velrinex.Client.Windows.Controls
                 // Detail views are offered only for a grid that is not being dragged or for a grid
                 // inside the detail view; this matches the cases where the first query filtered by
                 // a design-type value rather than a grid layout filter.
-                if ((this.DataGrid != null && !this.DataGrid.isDragging) || this.DetailView?.Content is VelrinexGrid)
+                if ((this.DataGrid != null && !this.DataGrid.isDragging) || this.ActiveDetailViewEx?.Content is VelrinexGrid)
                 {
                     // A new filter is needed because the first one is still holding the layout
                     // comparisons; the same data table is reused, so its rows are replaced by this
@@ -135,7 +135,7 @@ namespace Velrinex.Client.Windows.Controls
                     // With no resource name the query is filtered by design type alone.
                     if (!string.IsNullOrEmpty(this.ResourceName))
                     {
-                        filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.ServerConnector.GetResourceKey(this.ResourceName)));
+                        filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.Connector.GetResourceKey(this.ResourceName)));
                     }
 
                     filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(17182)));

@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls
             filter.Comparisons.Add(new cFilterComparison(VELRINEX_COLUMN_NAME_EXTENSIONSETTING_NAME, eFieldComparison.Equal, LIB_DatabaseManager.GetDatabase(this).ResolveObjectName(objectName)));
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, COLUMN_NAME_EXTENSIONSETTING_TYPE, eFieldComparison.Equal, EXTENSIONSETTING_TYPE_DETAILVIEW));
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, COLUMN_NAME_EXTENSIONSETTING_USE_TEMPLATE, eFieldComparison.Equal, settingName));
-            await data.LoadAsync(filter, null);
+            await data.Open(filter, null);
 
             // Only exactly one matching row is used; zero rows or several matching rows both fall
             // through to the default layout rather than picking one arbitrarily.

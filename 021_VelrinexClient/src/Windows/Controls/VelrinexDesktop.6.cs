@@ -26,6 +26,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
+using Velrinex.Client.Common.PluginAttribute;
 
 
 namespace Velrinex.Client.Windows.Controls

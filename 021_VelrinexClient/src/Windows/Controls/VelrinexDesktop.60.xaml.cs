@@ -115,7 +115,7 @@ namespace Velrinex.Client.Windows.Controls
                     filter.Add(new cFilterComparison(cChildDatabaseObjectDesign.nUser, eFieldComparison.Equal, this.Desktop.CurrentUser.Guid));
                     filter.Add(new cFilterComparison(cChildDatabaseObjectDesign.nByUser, eFieldComparison.Equal, cChildDatabaseObjectDesign.nByUserNo));
 
-                    await dsDesigns.LoadAsync(filter, null);
+                    await dsDesigns.Open(filter, null);
 
                     //Get Name of the View
 

@@ -50,7 +50,7 @@ namespace Velrinex.Client.Windows.Controls
                 cFilter g = new cFilter();
                 g.Comparisons.Add(new cFilterComparison("oid", eFieldComparison.Equal, identifier));
                 // Only the first row of the result is used below.
-                await tab.LoadAsync(g, null);
+                await tab.Open(g, null);
 
                 if (tab.Rows.Count <= 0)
                     return;
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
                 g = new cFilter();
                 // The params row is looked up by the record's parent, not by the record itself.
                 g.Comparisons.Add(new cFilterComparison("oid", eFieldComparison.Equal, tab.Rows[0]["parent"].ToString()));
-                await paramsTab.LoadAsync(g, null);
+                await paramsTab.Open(g, null);
 
                 if (paramsTab.Rows.Count > 0)
                 {

@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls
             SettingObjectModel? selectedSetting = null, string? tabHeaderText = "", Dictionary<string, object>? variables = null)
         {
             VelrinexGrid? newGrid = null;
-            this.WriteLog(string.Format("Opening grid for {0}", obj.Name), null, "Init Form Data", LogType.Information);
+            this.Log(string.Format("Opening grid for {0}", obj.Name), null, "Init Form Data", LogType.Information);
             this.focusRequested = true;
             try
             {
@@ -101,7 +101,7 @@ namespace Velrinex.Client.Windows.Controls
                 this.LogError(ex, "Init Form Data", ErrorCategory.Desktop);
                 throw;
             }
-            this.WriteLog("Grid opened", null, "Init Form Data", LogType.Information);
+            this.Log("Grid opened", null, "Init Form Data", LogType.Information);
             return newGrid;
         }
     }

@@ -26,6 +26,7 @@ using Velrinex.Client.Common;
 using Newtonsoft.Json.Linq;
 using DevExpress.Xpo;
 using Velrinex.Client.Windows.Controls.Version_2.UserSettings;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 
 namespace Velrinex.Client.Windows.Controls
 {

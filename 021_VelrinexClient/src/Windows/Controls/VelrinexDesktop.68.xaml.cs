@@ -10,6 +10,8 @@ using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Utils.AdminSettings;
 
 namespace Velrinex.Client.Windows.Controls;
 
@@ -89,7 +91,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
 
 
 	[UsedByPlugins]
-	public async Task OpenServerSettingsAdUserMapping(AdminSettings.ActiveDirectorySettings adSettings)
+	public async Task OpenServerSettingsAdUserMapping(ActiveDirectorySettings adSettings)
 	{
 		var headerName = Properties.Resources.ActiveDirectoryUserMapping;
 		var tabItemHeaderEventArgs = new TabItemHeaderEventArgs

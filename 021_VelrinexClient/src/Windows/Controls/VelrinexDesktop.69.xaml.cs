@@ -78,7 +78,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 string objectName = this.ObjectName;
 
-                cChildDatabaseObjects childDatabaseObjects = await this.ServerConnector.GetSchemaChildObjects(objectName);
+                cChildDatabaseObjects childDatabaseObjects = await this.Connector.GetSchemaChildObjects(objectName);
                 // First throws if no child object matches e.ObjectName; that lands in the catch
                 // below and is shown as an error.
                 var c = childDatabaseObjects.First(a => a.Value.ObjectName == e.ObjectName).Value;
@@ -87,7 +87,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 cFilter fi = new();
 
-                var flds = await this.ServerConnector.GetFields(objectName, false);
+                var flds = await this.Connector.GetFields(objectName, false);
 
                 string fieldName = null;
                 // fieldName is set only when the parent field is exactly "Id" and present in this

@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls
                 Handled = false;
                 FromObjectName = fromObjectName;
                 ObjectName = objectName;
-                FromGuid = fromGuid;
+                FromGUID = fromGuid;
                 DetailView = detailView;
             }
         }

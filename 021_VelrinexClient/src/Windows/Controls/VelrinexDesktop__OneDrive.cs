@@ -2,6 +2,7 @@ using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Types;
 using System.Windows;
+using Velrinex.Client.Windows.Basics;
 
 namespace Velrinex.Client.Windows.Controls
 {
