@@ -1,4 +1,3 @@
-using ActiproSoftware.Windows.Controls.Docking.Hosts;
 using DevExpress.XtraScheduler;
 using Microsoft.Win32;
 using Velrinex.Client.Common;

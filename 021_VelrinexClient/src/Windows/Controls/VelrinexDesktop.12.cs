@@ -182,7 +182,7 @@ namespace Velrinex.Client.Windows.Controls
                     Parent.ActiveDetailViewEx.ReloadLayout();
                     // A form in edit mode has its new-record filter cleared before the default
                     // design loads.
-                    if (Parent.ActiveDetailViewEx.EditMode == eDataSetEditMode.eEdit)
+                    if (Parent.ActiveDetailViewEx.EditMode == eDataSetEditMode.Edit)
                         Parent.ActiveDetailViewEx.NewRecordFilter = string.Empty;
 
                     await Parent.ActiveDetailViewEx.LoadDesignAsync(Parent.ActiveDetailViewEx.DesignKey, design, true);
@@ -195,7 +195,7 @@ namespace Velrinex.Client.Windows.Controls
                 eDataSetEditMode editMode = Parent.ActiveDetailViewEx.EditMode;
                 // Unsaved edits must be resolved first: Cancel aborts, Yes aborts if the save
                 // fails, and No discards them through EndEditAsync below.
-                if (editMode == eDataSetEditMode.eInsert || editMode == eDataSetEditMode.eEdit)
+                if (editMode == eDataSetEditMode.AddNew || editMode == eDataSetEditMode.Edit)
                 {
                     MessageBoxResult answer = DialogHelper.ShowQuestion(DialogHelper.SaveChangesQuestion);
                     if (answer == MessageBoxResult.Cancel)

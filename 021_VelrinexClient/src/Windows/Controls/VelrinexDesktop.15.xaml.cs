@@ -1,7 +1,4 @@
 using ActiproSoftware.Windows;
-using ActiproSoftware.Windows.Controls.Button;
-using DevExpress.Xpf.LayoutControl;
-using DevExpress.Xpf.RichEdit;
 using Velrinex.Client.Common;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
@@ -33,14 +30,12 @@ using Velrinex.Client.Windows.ControlsV2;
 using Newtonsoft.Json;
 using Velrinex.Client.Common.IO;
 using Microsoft.Win32;
-using DevExpress.Xpf.Charts;
 using System.Windows.Media.TextFormatting;
 using System.Diagnostics.CodeAnalysis;
 using Velrinex.Client.Common.ServerConnector;
 using MListTable = Velrinex.Client.Windows.Controls.ContactScheduler.MListTable;
 using MListTableColumn = Velrinex.Client.Windows.Controls.ContactScheduler.MListTableColumn;
 using Velrinex.Client.Common.Parsing;
-using DevExpress.Xpf.Core.FilteringUI;
 using System.Windows.Controls.Primitives;
 using System.Xml.Linq;
 

@@ -1,6 +1,4 @@
-using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.LayoutControl;
 using DevExpress.XtraScheduler;
 using Microsoft.Win32;
 using Velrinex.Client.Controls.Dashboard.Interfaces;

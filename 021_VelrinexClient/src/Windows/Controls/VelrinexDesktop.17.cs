@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Controls.Dashboard.Interfaces;

@@ -1,4 +1,3 @@
-using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Logging;

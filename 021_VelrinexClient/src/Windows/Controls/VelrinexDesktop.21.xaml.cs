@@ -1,4 +1,3 @@
-using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Logging;

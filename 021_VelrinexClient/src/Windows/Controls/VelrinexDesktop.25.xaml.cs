@@ -6,10 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Data;
 using DevExpress.Utils;
-using DevExpress.Xpf.Ribbon.Customization;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Docking;
-using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.Core;
 using DevExpress.XtraPrinting;
 using System.Windows.Threading;
@@ -30,7 +28,6 @@ namespace Velrinex.Client.Windows.Controls
     using Velrinex.Types;
     using Newtonsoft.Json.Linq;
     using DevExpress.Xpf.PivotGrid;
-    using DevExpress.Xpf.PivotGrid.Internal;
     using Velrinex.Client.Common.PluginAttribute;
 
     /// <summary>

@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Bars;
-using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.DataLayer;
@@ -17,7 +16,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using Cursors = System.Windows.Input.Cursors;
-using DevExpress.Xpf.Utils;
 using System.Windows.Input;
 
 namespace Velrinex.Client.Windows.Controls

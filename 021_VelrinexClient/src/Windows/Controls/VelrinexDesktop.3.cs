@@ -1,7 +1,4 @@
 using ActiproSoftware.Windows.Controls;
-using ActiproSoftware.Windows.Controls.Docking;
-using ActiproSoftware.Windows.Controls.Ribbon;
-using DevExpress.Xpf.Ribbon;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.Utils.Types;

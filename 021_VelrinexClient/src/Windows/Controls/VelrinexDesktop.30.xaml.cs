@@ -1,9 +1,6 @@
 using DevExpress.Xpf.Bars;
-using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Docking.Base;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.PluginAttribute;

@@ -1,5 +1,3 @@
-using DevExpress.Xpf.Docking.Base;
-using DevExpress.Xpf.Ribbon;
 using Microsoft.Win32;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Logging;

@@ -1,5 +1,3 @@
-using ActiproSoftware.Windows.Media;
-using DevExpress.Office.History;
 using DevExpress.Xpf.Docking;
 using Velrinex.Client.Common;
 using Velrinex.Client.Common.PluginAttribute;

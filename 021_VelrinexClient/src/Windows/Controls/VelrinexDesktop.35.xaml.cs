@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Xpf.LayoutControl;
 using Microsoft.Win32;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;

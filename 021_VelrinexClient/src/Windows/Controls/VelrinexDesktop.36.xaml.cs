@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Logging;

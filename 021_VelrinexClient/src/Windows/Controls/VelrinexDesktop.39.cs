@@ -1,4 +1,3 @@
-using DevExpress.Xpf.Charts;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;

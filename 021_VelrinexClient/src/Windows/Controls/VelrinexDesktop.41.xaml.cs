@@ -1,8 +1,6 @@
 #pragma warning disable CS8618
 using ActiproSoftware.Windows.Controls;
 using DevExpress.Xpf.Bars;
-using DevExpress.Xpf.Prism;
-using DevExpress.Xpf.WindowsUI;
 using Velrinex.Client.Common;
 using Velrinex.Client.Common.Dashboard;
 using Velrinex.Client.Common.PluginAttribute;

@@ -1,5 +1,4 @@
 using DevExpress.Xpf.PivotGrid;
-using DevExpress.Xpf.RichEdit;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Basics;

@@ -1,4 +1,3 @@
-using DevExpress.Xpf.Ribbon;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard;
 using Velrinex.Client.Controls.Dashboard.Interfaces;

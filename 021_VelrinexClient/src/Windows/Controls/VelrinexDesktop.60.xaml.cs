@@ -10,7 +10,6 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Database;
 using Velrinex.Types;
-using DevExpress.Xpf.Ribbon;
 using DevExpress.Xpf.Docking;
 using System.Windows.Threading;
 

@@ -8,10 +8,6 @@ using System.Reflection;
 
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.TreeList;
-using DevExpress.Xpf.LayoutControl;
-using DevExpress.Xpf.Ribbon;
-using DevExpress.Xpf.Charts;
 
 using DevExpress.XtraPrinting;
 
@@ -31,17 +27,12 @@ using Velrinex.Client.Windows.Basics;
 
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Docking.Base;
 using System.Windows.Markup;
-using DevExpress.Xpf.Charts.Native;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Logging;
-using DevExpress.Xpf.Bars.Navigation;
-using DevExpress.Xpf.Core.Commands;
 using System.Windows.Controls.Primitives;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Common.PluginAttribute;
-using DevExpress.Xpf.RichEdit;
 using DevExpress.XtraRichEdit;
 using DevExpress.Xpf.PivotGrid;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
@@ -50,7 +41,6 @@ using Velrinex.Client.Common.Login;
 using System.Reflection.Metadata;
 using System.Data.Common;
 using Velrinex.Client.Windows.Controls.Desktop;
-using DevExpress.Xpf.Grid.LookUp;
 
 
 

@@ -18,7 +18,6 @@ using Common.Utils;
 
 
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.LayoutControl;
 
 
 using Velrinex.Client.Controls.Dashboard;
