@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public void FilteringTextboxEnable(bool enable)
         {
-            var primBrush = enable ? SearchFieldActiveBrush : p1FIottGaF;
+            var primBrush = enable ? SearchFieldActiveBrush : _searchFontColorBrush;
             GridSearchField.Background = primBrush;
             SearchBox.Visibility = enable ? Visibility.Visible : Visibility.Collapsed;
         }

@@ -56,13 +56,13 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			get
 			{
-				if (qLyIbnsN7N is not null) return qLyIbnsN7N;
+				if (_timer is not null) return _timer;
 				// The waiter is created on first access and subscribed to Finished only then, so
 				// repeated reads never add a second handler. The 800 passed in is the wait the
 				// waiter applies before Finished fires.
-				qLyIbnsN7N = new SearchWaiter<VelrinexGrid>(800);
-				qLyIbnsN7N.Finished += VariableValueChangedWaiterOnFinished;
-				return qLyIbnsN7N;
+				_timer = new SearchWaiter<VelrinexGrid>(800);
+				_timer.Finished += VariableValueChangedWaiterOnFinished;
+				return _timer;
 			}
 		}
 

@@ -70,9 +70,9 @@ namespace Velrinex.Client.Windows.Controls
                     ShowDesktopExtensions(element);
             }
 
-            if (ActiveElementChanged != null)
+            if (_changedHandler != null)
             {
-                ActiveElementChanged.Invoke(this, EventArgs.Empty);
+                _changedHandler.Invoke(this, EventArgs.Empty);
                 await PluginConnector.InvokeEventAsync(this, this, "");
             }
 

@@ -27,12 +27,12 @@ namespace Velrinex.Client.Windows.Controls
 				return;
 			}
 			IDatabaseObjectContainer databaseObjectContainer = Content as IDatabaseObjectContainer;
-			if (databaseObjectContainer == null || !databaseObjectContainer.HasDesktopSettingTypes || UtNid9eist == null)
+			if (databaseObjectContainer == null || !databaseObjectContainer.HasDesktopSettingTypes || _listBox == null)
 			{
 				return;
 			}
 			// Clearing first keeps repeated calls from adding the same types twice.
-			UtNid9eist.Items.Clear();
+			_listBox.Items.Clear();
 			int selectedIndex = 0;
 			int index = 0;
 			// A detail view whose main grid is a VelrinexGrid takes its setting types from that
@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				foreach (DatabaseObjectContainerSettingType databaseObjectContainerSettingType in databaseObjectContainer.GetDatabaseObjectContainerSettingTypes())
 				{
-					UtNid9eist.Items.Add(new ListBoxItem
+					_listBox.Items.Add(new ListBoxItem
 					{
 						Content = databaseObjectContainerSettingType.GetDisplayText(),
 						Tag = databaseObjectContainerSettingType.GetEnumValueStr()
@@ -59,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			// Selects the last type marked as default, or the first item when none is; with no
 			// types the list stays empty.
-			UtNid9eist.SelectedIndex = selectedIndex;
+			_listBox.SelectedIndex = selectedIndex;
 		}
 
 		public object GetActiveSettingTag()
@@ -70,7 +70,7 @@ namespace Velrinex.Client.Windows.Controls
 				return null;
 			}
 			// The cast assumes every item is a ListBoxItem, as PopulateSettingTypes adds them.
-			ListBoxItem selectedItem = (ListBoxItem)UtNid9eist?.SelectedItem;
+			ListBoxItem selectedItem = (ListBoxItem)_listBox?.SelectedItem;
 			if (selectedItem == null)
 			{
 				return null;

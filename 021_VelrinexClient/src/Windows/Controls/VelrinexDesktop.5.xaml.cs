@@ -49,8 +49,8 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
     [UsedByPlugins]
     public event RoutedEventHandler? GoBackEmbedded
     {
-        add { dP3iHCEmpg += value; }
-        remove { dP3iHCEmpg -= value; }
+        add { _routedHandler += value; }
+        remove { _routedHandler -= value; }
     }
 
     [UsedByPlugins]

@@ -72,8 +72,8 @@ namespace Velrinex.Client.Windows.Controls
         [UsedByPlugins]
         public event EventHandler ActiveElementChanged
         {
-            add { CombineInto(ref VEJinuW9JA, value); }
-            remove { RemoveFrom(ref VEJinuW9JA, value); }
+            add { CombineInto(ref _changedHandler, value); }
+            remove { RemoveFrom(ref _changedHandler, value); }
         }
         /// <summary>
         /// Occurs when <see cref="ActiveControl"/> has changed
