@@ -5,4 +5,6 @@ public static class BoolPropertySetter2
     public static readonly object cocZ8NiwvXW = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Slot01 = null;
+    public static dynamic Invoke(params object[] args) => null;
 }

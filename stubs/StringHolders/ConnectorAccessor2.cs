@@ -7,4 +7,7 @@ public static class ConnectorAccessor2
     public static readonly object pTKZ8sj8TD8 = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Instance = null;
+    public static readonly object d6JZFcALWq7 = null;
+    public static dynamic Invoke(params object[] args) => null;
 }

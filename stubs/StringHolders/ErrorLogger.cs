@@ -5,4 +5,6 @@ public static class ErrorLogger
     public static readonly object ErrorCategory = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static dynamic Invoke(params object[] args) => null;
+    public static dynamic Log(params object[] args) => null;
 }

@@ -6,4 +6,6 @@ public static class InstanceHolder303
 
     public static dynamic anLZAN2gR(params object[] args) => null;
     public static dynamic Invoke(params object[] args) => null;
+    public static readonly object Slot07 = null;
+    public static readonly object Slot08 = null;
 }

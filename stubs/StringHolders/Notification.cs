@@ -5,4 +5,5 @@ public static class Notification
     public static readonly object Pending = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object mWPODEWY8kY = null;
 }

@@ -23,4 +23,6 @@ public static class ResourceLookup
 
     public static readonly object Slot05 = null;
     public static dynamic Invoke(params object[] args) => null;
+    public static readonly object Tertiary = null;
+    public static dynamic anLZAN2gR(params object[] args) => null;
 }

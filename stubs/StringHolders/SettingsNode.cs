@@ -5,4 +5,5 @@ public static class SettingsNode
     public static readonly object Instance10 = null;
 
     public static dynamic Invoke(params object[] args) => null;
+    public static readonly object Instance19 = null;
 }

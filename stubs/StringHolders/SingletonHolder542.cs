@@ -5,4 +5,6 @@ public static class SingletonHolder542
     public static readonly object Instance17 = null;
 
     public static dynamic Invoke(params object[] args) => null;
+    public static readonly object Instance13 = null;
+    public static dynamic anLZAN2gR(params object[] args) => null;
 }

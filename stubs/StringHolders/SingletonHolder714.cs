@@ -5,4 +5,6 @@ public static class SingletonHolder714
     public static readonly object Instance11 = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Instance14 = null;
+    public static readonly object Instance18 = null;
 }

@@ -9,4 +9,10 @@ public static class StateHolder56
     public static readonly object z4DZ4oucCei = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Instance = null;
+    public static readonly object Slot01 = null;
+    public static readonly object Slot02 = null;
+    public static readonly object UtuZmEMre8k = null;
+    public static readonly object uhmZmWphHTD = null;
+    public static dynamic Invoke(params object[] args) => null;
 }

@@ -6,4 +6,7 @@ public static class StateHolder672
     public static readonly object jAbOKY6ULnh = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object BbIODajSbHq = null;
+    public static readonly object P0LOSaF2Zh6 = null;
+    public static readonly object iv0OD3jYor5 = null;
 }

@@ -7,4 +7,5 @@ public static class StringOps
     public static readonly object ignoreCase = null;
 
     public static dynamic Invoke(params object[] args) => null;
+    public static dynamic anLZAN2gR(params object[] args) => null;
 }

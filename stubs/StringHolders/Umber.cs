@@ -5,4 +5,5 @@ public static class Umber
     public static readonly object Extra = null;
 
     public static dynamic Invoke(params object[] args) => null;
+    public static readonly object Tertiary = null;
 }

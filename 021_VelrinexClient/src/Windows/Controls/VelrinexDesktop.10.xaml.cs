@@ -1,4 +1,3 @@
-using ActiproSoftware.Windows.Controls.Docking.Hosts;
 using DevExpress.XtraScheduler;
 using Microsoft.Win32;
 using Velrinex.Client.Common;
@@ -77,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // Reset together with the removals, so the desktop never keeps a value that referred
             // to one of the removed elements.
-            tccipFXM3d = 0;
+            _backAndForwardIndex = 0;
         }
 
         [UsedByPlugins]
@@ -173,7 +172,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Only a detail view at the end of the breadcrumb is updated; an empty breadcrumb or
             // any other kind of last part is left alone.
-            if (BreadCrumb.Parts.Count > 0 && BreadCrumb.Parts.Last() is TagDetailViewModel detailViewModel)
+            if (BreadCrumb.TagList.Count > 0 && BreadCrumb.TagList.Last() is TagDetailViewModel detailViewModel)
             {
                 detailViewModel.Guid = guid;
             }

@@ -18,6 +18,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 using UserControl = System.Windows.Controls.UserControl;
 
 namespace Velrinex.Client.Windows.Controls
@@ -294,7 +295,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // A grid that is open counts for a refresh unless it is a report grid; with no current
             // grid this check adds nothing.
-            if (null != CurrentGrid && CurrentGrid.GridType != GridType.Report)
+            if (null != ActiveGrid && ActiveGrid.GridType != GridType.Report)
             {
                 showRefresh = true;
             }

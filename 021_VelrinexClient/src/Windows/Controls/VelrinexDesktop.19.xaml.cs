@@ -1,4 +1,3 @@
-using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Logging;
@@ -19,6 +18,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -6,10 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Data;
 using DevExpress.Utils;
-using DevExpress.Xpf.Ribbon.Customization;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Docking;
-using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.Core;
 using DevExpress.XtraPrinting;
 using System.Windows.Threading;
@@ -30,7 +28,6 @@ namespace Velrinex.Client.Windows.Controls
     using Velrinex.Types;
     using Newtonsoft.Json.Linq;
     using DevExpress.Xpf.PivotGrid;
-    using DevExpress.Xpf.PivotGrid.Internal;
     using Velrinex.Client.Common.PluginAttribute;
 
     /// <summary>
@@ -80,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls
 
                         cFilter filter = new cFilter();
 
-                        filter.Comparisons.Add(new cFilterComparison(FieldNames.Guid, eFieldComparison.EqualTo, recordGuid));
+                        filter.Comparisons.Add(new cFilterComparison(FieldNames.Guid, eFieldComparison.Equal, recordGuid));
 
                         await pagesTable.Select(filter, null);
 
@@ -94,7 +91,7 @@ namespace Velrinex.Client.Windows.Controls
 
                             // Only the first matching row's Record value is used to find the
                             // linked records.
-                            filter.Comparisons.Add(new cFilterComparison(FieldNames.Record, eFieldComparison.EqualTo, pagesTable.FirstRow[FieldNames.Record].Value));
+                            filter.Comparisons.Add(new cFilterComparison(FieldNames.Record, eFieldComparison.Equal, pagesTable.FirstRow[FieldNames.Record].Value));
 
                             await campaignTable.Select(filter, null);
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.PluginAttribute;
@@ -11,6 +10,7 @@ using Velrinex.Client.Common.Utils.Utils.Collections;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Controls.Version_2.UserSettings;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
+using Velrinex.Client.Windows.Controls.Desktop;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -37,13 +37,13 @@ namespace Velrinex.Client.Windows.Controls
                 return true;
             }
 
-            if (ParentDesktop != null && uiElement is VelrinexDetailViewEx && newElement == null
-                && BreadCrumb.Items[openTabCount - 1].IsRoot)
+            if (parentDesktop != null && uiElement is VelrinexDetailViewEx && newElement == null
+                && BreadCrumb.TagList[openTabCount - 1].IsRoot)
             {
                 // A detail view whose breadcrumb entry is the root belongs to the parent desktop,
                 // so the parent closes itself. False tells the caller this desktop did no closing
                 // of its own.
-                await ParentDesktop.CloseCurrentAsync();
+                await parentDesktop.CloseCurrentAsync();
                 return false;
             }
 
@@ -88,7 +88,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         if (openTabCount == 0 && !dontCloseTab)
                         {
-                            var tags = BreadCrumb.Items;
+                            var tags = BreadCrumb.TagList;
                             // The desktop is only closed when no root entry sits two places before
                             // the last breadcrumb item. Fewer than three items always allows the
                             // close.
@@ -117,10 +117,10 @@ namespace Velrinex.Client.Windows.Controls
                     }
 
                     // An XPS viewer never added a breadcrumb entry, so none is removed for it.
-                    if (BreadCrumb.Items.Count - 1 >= 0 && !isXpsViewer)
+                    if (BreadCrumb.TagList.Count - 1 >= 0 && !isXpsViewer)
                     {
                         Trace(200802);
-                        BreadCrumb.Items.RemoveAt(BreadCrumb.Items.Count - 1);
+                        BreadCrumb.TagList.RemoveAt(BreadCrumb.TagList.Count - 1);
                     }
                 }
 
@@ -129,7 +129,7 @@ namespace Velrinex.Client.Windows.Controls
                     Trace(200860);
                     // When the parent desktop has no tabs left here, a detail view must not be
                     // reactivated. Passing null lets activation pick the next element.
-                    if (ParentDesktop != null && openTabCount <= -1 && newElement is VelrinexDetailViewEx)
+                    if (parentDesktop != null && openTabCount <= -1 && newElement is VelrinexDetailViewEx)
                         newElement = null;
 
                     await ActivateNextElementAsync(uiElement, newElement, refreshNewElement);

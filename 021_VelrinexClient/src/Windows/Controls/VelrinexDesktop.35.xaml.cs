@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Xpf.LayoutControl;
 using Microsoft.Win32;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
@@ -26,6 +25,14 @@ namespace Velrinex.Client.Windows.Controls {
         /// Dispatches on Content: containers only save, a DesktopMenu may reset the stored login,
         /// and anything else is left alone.
         /// </summary>
+        /// <summary>
+        /// Handler form of OnDesktopLoaded: the view's Loaded event and the select-design button
+        /// (see RegisterEventHandlers) run it.
+        /// </summary>
+        private async void OnDesktopLoaded(object sender, RoutedEventArgs e) {
+            await OnDesktopLoaded();
+        }
+
         private async Task OnDesktopLoaded() {
             if (Content == null) return;
 
@@ -63,14 +70,14 @@ namespace Velrinex.Client.Windows.Controls {
                 // Restricts the load to rows whose GuidClient equals this login guid, so the
                 // delete below only sees this session's values.
                 var filter = new cFilter();
-                filter.vergleiche.Add(new(nameof(PwoServerIniValue.GuidClient), eFieldComparison.equal, loginGuid));
-                await dt.LoadAsync(filter, null);
+                filter.vergleiche.Add(new(nameof(PwoServerIniValue.GuidClient), eFieldComparison.Equal, loginGuid));
+                await dt.Open(filter, null);
 
                 await dt.DeleteAsync(loginGuid);
 
                 // Refreshing after the delete keeps the current search text, so the menu reflects
                 // the removed settings.
-                await ((DesktopMenu)Content).RefreshAsync(SearchTextBox.Text, true);
+                await ((DesktopMenu)Content).RefreshAsync(SearchBox.Text, true);
             }
             catch (Exception ex) {
                 // Failures are both logged and shown to the user; the method never rethrows.

@@ -1,4 +1,3 @@
-using DevExpress.Xpf.Charts;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
@@ -32,7 +31,7 @@ namespace Velrinex.Client.Windows.Controls
             var created = false;
             try
             {
-                var currDisplay = await getDesktopMenu();
+                var currDisplay = await GetDesktopMenu();
                 if (currDisplay != null)
                 {
                     isNew = false;

@@ -1,5 +1,4 @@
 using DevExpress.Xpf.PivotGrid;
-using DevExpress.Xpf.RichEdit;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Basics;
@@ -12,6 +11,7 @@ using System.Linq;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -71,7 +71,7 @@ namespace Velrinex.Client.Windows.Controls
                 // record is never created while a matching one is in Normal state.
                 if (content.bindingObject.TIMESTAMP == @object.TIMESTAMP && !content.IsClosing)
                 {
-                    if (content.getEditState() != Types.eDataSetEditMode.Normal)
+                    if (content.getEditState() != Types.eDataSetEditMode.None)
                         continue;
 
                     // With bOnlyCheck the match is returned without changing its Z order, margin
@@ -104,7 +104,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 if (content.bindingObject.TIMESTAMP == @object.TIMESTAMP && !content.IsClosing)
                 {
-                    if (content.getEditState() != Types.eDataSetEditMode.Normal)
+                    if (content.getEditState() != Types.eDataSetEditMode.None)
                         continue;
 
                     if (bOnlyCheck)

@@ -10,7 +10,6 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Database;
 using Velrinex.Types;
-using DevExpress.Xpf.Ribbon;
 using DevExpress.Xpf.Docking;
 using System.Windows.Threading;
 
@@ -115,7 +114,7 @@ namespace Velrinex.Client.Windows.Controls
                     filter.Add(new cFilterComparison(cChildDatabaseObjectDesign.nUser, eFieldComparison.Equal, this.Desktop.CurrentUser.Guid));
                     filter.Add(new cFilterComparison(cChildDatabaseObjectDesign.nByUser, eFieldComparison.Equal, cChildDatabaseObjectDesign.nByUserNo));
 
-                    await dsDesigns.LoadAsync(filter, null);
+                    await dsDesigns.Open(filter, null);
 
                     //Get Name of the View
 

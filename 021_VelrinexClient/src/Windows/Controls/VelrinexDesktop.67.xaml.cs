@@ -10,22 +10,20 @@ using Velrinex.Client.Windows.Controls.Desktop;
 using DevExpress.XtraScheduler;
 using Velrinex.Client.Windows.Helpers;
 using DevExpress.Xpf.Bars;
-using DevExpress.Xpf.RichEdit;
 using System.Windows.Controls.Primitives;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Parsing;
 using System.Net.Mail;
-using DevExpress.XtraPivotGrid;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using DevExpress.Mvvm;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Common;
 using Newtonsoft.Json.Linq;
-using DevExpress.Xpo;
 using Velrinex.Client.Windows.Controls.Version_2.UserSettings;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 
 namespace Velrinex.Client.Windows.Controls
 {

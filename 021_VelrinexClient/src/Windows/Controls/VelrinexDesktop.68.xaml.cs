@@ -10,6 +10,8 @@ using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Utils.AdminSettings;
 
 namespace Velrinex.Client.Windows.Controls;
 
@@ -63,7 +65,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
 				caption = that.ToString();
 				if (caption != null)
 				{
-					that.BreadCrumb.Items.Add(new TagViewModel()
+					that.BreadCrumb.TagList.Add(new TagViewModel()
 					{
 						ViewModelTag = that.activeTabItem,
 						Name = caption
@@ -89,7 +91,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
 
 
 	[UsedByPlugins]
-	public async Task OpenServerSettingsAdUserMapping(Velrinex.Client.Common.Utils.AdminSettings.ActiveDirectorySettings adSettings)
+	public async Task OpenServerSettingsAdUserMapping(ActiveDirectorySettings adSettings)
 	{
 		var headerName = Properties.Resources.ActiveDirectoryUserMapping;
 		var tabItemHeaderEventArgs = new TabItemHeaderEventArgs
@@ -101,7 +103,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
 		RaiseTabItemHeaderChanged(tabItemHeaderEventArgs);
 		var userMappingControl = new UserMappingControl(this);
 		await ShowUIElementInTab(userMappingControl, headerName, null, true);
-		await userMappingControl.ShowAsync(Connector, adSettings);
+		await userMappingControl.LoadAsync(Connector, adSettings);
 		userMappingControl.Focus();
 	}
 }

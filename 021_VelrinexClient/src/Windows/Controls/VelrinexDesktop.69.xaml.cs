@@ -8,10 +8,6 @@ using System.Reflection;
 
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.TreeList;
-using DevExpress.Xpf.LayoutControl;
-using DevExpress.Xpf.Ribbon;
-using DevExpress.Xpf.Charts;
 
 using DevExpress.XtraPrinting;
 
@@ -31,17 +27,12 @@ using Velrinex.Client.Windows.Basics;
 
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Docking.Base;
 using System.Windows.Markup;
-using DevExpress.Xpf.Charts.Native;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Logging;
-using DevExpress.Xpf.Bars.Navigation;
-using DevExpress.Xpf.Core.Commands;
 using System.Windows.Controls.Primitives;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Common.PluginAttribute;
-using DevExpress.Xpf.RichEdit;
 using DevExpress.XtraRichEdit;
 using DevExpress.Xpf.PivotGrid;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
@@ -50,7 +41,6 @@ using Velrinex.Client.Common.Login;
 using System.Reflection.Metadata;
 using System.Data.Common;
 using Velrinex.Client.Windows.Controls.Desktop;
-using DevExpress.Xpf.Grid.LookUp;
 
 
 
@@ -78,7 +68,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 string objectName = this.ObjectName;
 
-                cChildDatabaseObjects childDatabaseObjects = await this.ServerConnector.GetSchemaChildObjects(objectName);
+                cChildDatabaseObjects childDatabaseObjects = await this.Connector.GetSchemaChildObjects(objectName);
                 // First throws if no child object matches e.ObjectName; that lands in the catch
                 // below and is shown as an error.
                 var c = childDatabaseObjects.First(a => a.Value.ObjectName == e.ObjectName).Value;
@@ -87,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 cFilter fi = new();
 
-                var flds = await this.ServerConnector.GetFields(objectName, false);
+                var flds = await this.Connector.GetFields(objectName, false);
 
                 string fieldName = null;
                 // fieldName is set only when the parent field is exactly "Id" and present in this
@@ -103,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // The filter compares the child's link field (c.Name) with the current record's
                 // parent-field value, limiting the new desktop to related records.
-                fi.Comparisons.Add(new cFilterComparison(c.Name, Velrinex.Types.eFieldComparison.EqualTo, this.GetFieldValue(fieldName)));
+                fi.Comparisons.Add(new cFilterComparison(c.Name, Velrinex.Types.eFieldComparison.Equal, this.GetFieldValue(fieldName)));
 
                 // The same name is passed as the first two arguments, with an empty string for the
                 // third.

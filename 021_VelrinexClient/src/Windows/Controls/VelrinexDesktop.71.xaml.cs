@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using ActiproSoftware.Windows.Media;
-using DevExpress.Xpf.Core.ServerMode;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraScheduler;
@@ -74,7 +72,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
 			// Materialise once so the Any and First calls below don't enumerate a lazy sequence
 			// more than once.
 			var list = variables as IList<DashboardVariableWithValueViewModel> ?? variables.ToList();
-			var grid = ActiveContent as VelrinexGrid;
+			var grid = MainContent as VelrinexGrid;
 			if (grid != null)
 			{
 				this.LogDebug("Queueing request", null, nameof(OnDashboardVariablesApplied));
@@ -85,7 +83,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
 			}
 			// Only the first variable's Target is queued for a detail view; an empty list or a
 			// null Target queues nothing.
-			if (list.Any() && list.First().Target != null && ActiveContent is VelrinexDetailViewEx)
+			if (list.Any() && list.First().Target != null && MainContent is VelrinexDetailViewEx)
 			{
 				this.LogDebug("Queueing request", null, nameof(OnDashboardVariablesApplied));
 				isSelectionLocked = true;
