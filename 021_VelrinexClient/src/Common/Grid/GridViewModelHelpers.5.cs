@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace Velrinex.Client.Common.Grid;
 
 using System.Threading.Tasks;

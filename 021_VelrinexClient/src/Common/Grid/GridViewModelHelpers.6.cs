@@ -10,6 +10,9 @@ using Velrinex.Client.Windows.Controls.Dashboard.Enums;
 using Velrinex.Types;
 using Newtonsoft.Json.Linq;
 using System.Linq;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace Velrinex.Client.Common.Grid;
 

@@ -177,12 +177,12 @@ namespace Velrinex.Client.Windows.Controls
 
 			if (!fieldsOk)
 			{
-				await this.LoadFieldDefinitionsAsync(table.Connector, table.TableName, bSetFieldNames);
+				await this.LoadFieldDefinitionsAsync(table.Connector, table.ObjectName, bSetFieldNames);
 			}
 
 			// Field definitions are loaded before this check, so they are up to date even when
 			// there is no data control to fill.
-			if (this.GridDataControl == null)
+			if (this.gridDataControl1 == null)
 			{
 				return;
 			}
@@ -193,8 +193,8 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				try
 				{
-					table.Connector.SaveGridSettings(table.TableName, this.GridSettingsJson);
-					table.Connector.SaveGridVariables(table.TableName, this.SettingVariables);
+					table.Connector.SaveGridSettings(table.ObjectName, this.GridSettingsJson);
+					table.Connector.SaveGridVariables(table.ObjectName, this.SettingVariables);
 
 					JsonElement settings = this.GridSettingsJson;
 
@@ -213,7 +213,7 @@ namespace Velrinex.Client.Windows.Controls
 
 			if (this.GridType != GridType.BI &&
 				this.GridType != GridType.Report &&
-				string.Equals(table.Connector.GetTableType(table.TableName), ViewTableType, StringComparison.OrdinalIgnoreCase))
+				string.Equals(table.Connector.GetTableType(table.ObjectName), ViewTableType, StringComparison.OrdinalIgnoreCase))
 			{
 				// These four columns are requested so that the row loop after loading can read
 				// them for every view-based grid except BI and Report.
@@ -312,16 +312,16 @@ namespace Velrinex.Client.Windows.Controls
 					if (gridType == GridType.DropDown)
 					{
 						string dropDownText = string.Format(this.DropDownFilterFormat, filterText);
-						await table.LoadAsync(dropDownText, true, orderBy, parentTable);
+						await table.Open(dropDownText, true, orderBy, parentTable);
 					}
 					else if (gridType == GridType.Detail)
 					{
 						// Detail grids load without an order-by.
-						await table.LoadAsync(filterText, true, null, parentTable);
+						await table.Open(filterText, true, null, parentTable);
 					}
 					else
 					{
-						await table.LoadAsync(filterText, true, orderBy, parentTable);
+						await table.Open(filterText, true, orderBy, parentTable);
 					}
 				}
 			}
@@ -345,17 +345,17 @@ namespace Velrinex.Client.Windows.Controls
 						? string.Format(this.DropDownFilterFormat, filterText)
 						: filterText;
 
-					await table.LoadAsync(text, true, null, this.ParentDataTable);
+					await table.Open(text, true, null, this.ParentDataTable);
 				}
 				else
 				{
-					await table.LoadAsync(filter, null, this.ParentDataTable);
+					await table.Open(filter, null, this.ParentDataTable);
 				}
 			}
 
 			// The fill runs only for views whose result actually contains the combined column.
 			// This matches the columns requested for views further up.
-			if (string.Equals(table.Connector.GetTableType(table.TableName), ViewTableType, StringComparison.OrdinalIgnoreCase) &&
+			if (string.Equals(table.Connector.GetTableType(table.ObjectName), ViewTableType, StringComparison.OrdinalIgnoreCase) &&
 				table.Table.Columns[CombinedColumnName] != null)
 			{
 				// Each empty combined value is filled in this order: its own value, then the

@@ -20,7 +20,7 @@ namespace Velrinex.Client.Windows.Controls
             this.HorizontalAlignment = HorizontalAlignment.Left;
             this.Child = _grid;
 
-            var view = grid.View as MyTableView;
+            var view = grid.myTableView as MyTableView;
             if (view != null)
                 view.UseLightweightTemplates = UseLightweightTemplates.None;
                 

@@ -388,7 +388,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
 
                 // The items source is assigned last, after the columns and summaries are in place.
-                grid.ItemsSource = new ItemsProviderExpander(dt, this.Grid);
+                gridDataControl1.ItemsSource = new ItemsProviderExpander(dt, this.Grid);
             }
             finally
             {
@@ -528,13 +528,13 @@ namespace Velrinex.Client.Windows.Controls
             dgso.ConnectorDataTable = null;
             detailGridSetting = dgso;
 
-            ItemsProviderExpander ipe = new ItemsProviderExpander(ConnectorDataTable.RemoteDataTable, grid);
-            grid.ItemsSource = ipe;
+            ItemsProviderExpander ipe = new ItemsProviderExpander(ConnectorDataTable.RemoteDataTable, gridDataControl1);
+            gridDataControl1.ItemsSource = ipe;
 
             XtraBindingDataController bindingData;
 
-            bindingData = new XtraBindingDataController(grid.ItemsSource, ConnectorDataTable.RemoteDataTable.Name);
-            bindingData.CreateLocalBinding(grid.View, null, ConnectorDataTable.RemoteDataTable.Name);
+            bindingData = new XtraBindingDataController(gridDataControl1.ItemsSource, ConnectorDataTable.RemoteDataTable.Name);
+            bindingData.CreateLocalBinding(gridDataControl1.View, null, ConnectorDataTable.RemoteDataTable.Name);
 
             if (ConnectorDataTable.RemoteDataTable.AdditionalData != null && ConnectorDataTable.RemoteDataTable.AdditionalData.ContainsKey("User_Summaries"))
             {

@@ -54,7 +54,7 @@ namespace Velrinex.Client.Windows.Controls
             // Otherwise the stored text is turned into UTF-8 bytes and restored as a layout
             // stream.
             if (sLayout != null && sLayout != "")
-                this.datagrid.RestoreLayoutFromStream(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(sLayout)));
+                this.gridDataControl1.RestoreLayoutFromStream(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(sLayout)));
 
             // Only when field names are not being set does a tree's own filter condition override
             // the saved default filter. When they are set, the saved default filter is kept.
@@ -108,7 +108,7 @@ namespace Velrinex.Client.Windows.Controls
 
             var sLayout = data.data?.Layout;
             if (sLayout != null && sLayout != "")
-                this.datagrid.RestoreLayoutFromStream(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(sLayout)));
+                this.gridDataControl1.RestoreLayoutFromStream(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(sLayout)));
 
             // Unlike GetSetting, a tree's filter condition always replaces the saved default
             // filter here. data.data is dereferenced without a null check, so a tree needs

@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Controls
             cFields fields = await this.GridOption.Connector.GetFieldsAsync(this.GridOption.TableName);
             // Collection-typed fields are left out of the field list sent to the server.
             fieldNames.AddRange(fields.Where(x => x.Value.data_type != cFieldType.collection).Select(x => x.Value.name));
-            GridColumnCollection columns = this.gridControl.Columns;
+            GridColumnCollection columns = this.gridDataControl1.Columns;
             // Only visible grid columns not already among the server fields are added, so no field
             // name appears twice.
             foreach (GridColumn column in columns.Where(x => !fieldNames.Contains(x.FieldName))
@@ -42,7 +42,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             // MaxRows of -1 is passed so the row count is not capped by this table.
             this.secondaryDataTable = new ServerConnectorDataTable(this.GridOption.Connector, this.GridOption.TableName, fieldNames) { MaxRows = -1 };
-            await this.secondaryDataTable.LoadAsync(null, null);
+            await this.secondaryDataTable.Open(null, null);
             // An empty filter means a full refresh; otherwise the current sorting and filter are
             // applied.
             if (this.CurrentFilter.IsEmpty)
@@ -57,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
             // back to true afterwards.
             this.isRefreshing = false;
             IDataRow row = this.GridOption.DataSource.CurrentRow;
-            foreach (GridColumn column in this.gridControl.Columns.Where(this.IsColumnFilterable))
+            foreach (GridColumn column in this.gridDataControl1.Columns.Where(this.IsColumnFilterable))
             {
                 row.SetValue(column.FieldName, this.secondaryDataTable.CurrentRow.GetValue(column.FieldName).Value);
             }

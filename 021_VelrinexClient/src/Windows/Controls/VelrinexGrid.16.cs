@@ -70,8 +70,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         // Invoke blocks until the grid has been updated.
         Application.Current.Dispatcher.Invoke(new Action(() =>
         {
-            this.GridControlV2.ItemsSource = dtGridData.Data.Rows;
-            this.GridControlV2.RefreshData();
+            this.gridDataControl1.ItemsSource = dtGridData.Data.Rows;
+            this.gridDataControl1.RefreshData();
         }));
     }
 }

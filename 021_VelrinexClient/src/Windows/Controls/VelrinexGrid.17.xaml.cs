@@ -273,7 +273,7 @@ namespace Velrinex.Client.Windows.Controls
 		public async Task UpdateList(IEnumerable<DashboardVariableModel> allObjectVariables = null, cFilter forcedFilter = null, bool updateVariablesOnUi = false)
 		{
 			// Without a grid, nothing is touched, not even the database filter.
-			if (this._Grid == null)
+			if (this.gridDataControl1 == null)
 				return;
 
 			IDatabaseObject database = this.Database;
@@ -391,19 +391,19 @@ namespace Velrinex.Client.Windows.Controls
 					}
 					// Only List and EventList grids push criteria into the column data controller.
 					// A null filter clears existing criteria there.
-					if ((this.GridType == GridType.List || this.GridType == GridType.EventList) && this._Grid.ColumnsSource != null && ((IReportUIDataController)this._Grid.ColumnsSource).DataController != null)
+					if ((this.GridType == GridType.List || this.GridType == GridType.EventList) && this.gridDataControl1.ColumnsSource != null && ((IReportUIDataController)this.gridDataControl1.ColumnsSource).DataController != null)
 					{
 						if (forcedFilter == null)
 						{
-							if (((IReportUIDataController)this._Grid.ColumnsSource).DataController.FilterCriteria != null)
-								((IReportUIDataController)this._Grid.ColumnsSource).DataController.FilterCriteria = (CriteriaOperator)null;
+							if (((IReportUIDataController)this.gridDataControl1.ColumnsSource).DataController.FilterCriteria != null)
+								((IReportUIDataController)this.gridDataControl1.ColumnsSource).DataController.FilterCriteria = (CriteriaOperator)null;
 						}
 						else
 						{
 							FilterToSqlParser filterToSqlParser = new FilterToSqlParser();
 							filterToSqlParser.AreaFilterInMetaData = null;
 							filterToSqlParser.FilterColumns = new List<ColumnFilter>();
-							if (this._Grid.Columns != null)
+							if (this.gridDataControl1.Columns != null)
 							{
 								// Entries without a field are named "Field". Entries that are not
 								// comparisons are reduced to a comparison through
@@ -414,7 +414,7 @@ namespace Velrinex.Client.Windows.Controls
 							// The parser takes the operator as a bool, where true means AND and
 							// anything else the alternative.
 							filterToSqlParser.Operator = forcedFilter.Operator == eFilterOperator.AND;
-							((IReportUIDataController)this._Grid.ColumnsSource).DataController.FilterCriteria = filterToSqlParser.Parse(0, false, false, (AreaFilterInMetaData)null);
+							((IReportUIDataController)this.gridDataControl1.ColumnsSource).DataController.FilterCriteria = filterToSqlParser.Parse(0, false, false, (AreaFilterInMetaData)null);
 						}
 					}
 					// When no UI update is requested, null is passed rather than false.

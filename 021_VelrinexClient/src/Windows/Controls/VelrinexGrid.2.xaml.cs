@@ -102,7 +102,7 @@ namespace Velrinex.Client.Windows.Controls
             // exist only from that point.
             BindEvents();
 
-            TableView tableView = GridMainNew.View as TableView;
+            TableView tableView = gridDataControl1.View as TableView;
             if (tableView != null)
             {
                 tableView.GroupSummaryDisplayMode = GroupSummaryDisplayMode.AlignByColumns;
@@ -148,15 +148,15 @@ namespace Velrinex.Client.Windows.Controls
         private void RegisterGridHandlers()
         {
             eventBindings.AddHandler<RoutedEventArgs>(this, nameof(Loaded), OnFirstLoaded);
-            eventBindings.AddHandler<System.Collections.Specialized.NotifyCollectionChangedEventArgs>(GridMainNew.ItemsSource as System.Collections.Specialized.INotifyCollectionChanged, nameof(System.Collections.Specialized.INotifyCollectionChanged.CollectionChanged), OnItemsCollectionChanged);
+            eventBindings.AddHandler<System.Collections.Specialized.NotifyCollectionChangedEventArgs>(gridDataControl1.ItemsSource as System.Collections.Specialized.INotifyCollectionChanged, nameof(System.Collections.Specialized.INotifyCollectionChanged.CollectionChanged), OnItemsCollectionChanged);
             eventBindings.AddHandler<RoutedEventArgs>(GridMainNew, nameof(PreviewMouseDoubleClick), OnGridLoaded);
             eventBindings.AddHandler<KeyEventArgs>(this, nameof(PreviewKeyDown), Grid_PreviewKeyDown);
-            eventBindings.AddHandler<DevExpress.Xpf.Grid.GridMenuEventArgs>(this.GridMainNew.View, nameof(TableView.GridMenu), OnGridMenuShowing);
-            eventBindings.AddHandler<DevExpress.Xpf.Grid.GridSelectionChangedEventArgs>(GridMainNew, nameof(GridControl.SelectionChanged), Grid_SelectionChanged);
+            eventBindings.AddHandler<DevExpress.Xpf.Grid.GridMenuEventArgs>(this.gridDataControl1.View, nameof(TableView.GridMenu), OnGridMenuShowing);
+            eventBindings.AddHandler<DevExpress.Xpf.Grid.GridSelectionChangedEventArgs>(gridDataControl1, nameof(GridControl.SelectionChanged), Grid_SelectionChanged);
 
-            eventBindings.AddHandler<KeyEventArgs>(this.GridMainNew.View, nameof(TableView.PreviewKeyDown), GridTableViewOnPreviewKeyDown);
-            eventBindings.AddHandler<MouseButtonEventArgs>(this.GridMainNew.View, nameof(TableView.MouseDoubleClick), View_MouseDoubleClick);
-            eventBindings.AddHandler<MouseButtonEventArgs>(this.GridMainNew.View, nameof(TableView.MouseRightButtonUp), View_MouseRightButtonUp);
+            eventBindings.AddHandler<KeyEventArgs>(this.gridDataControl1.View, nameof(TableView.PreviewKeyDown), GridTableViewOnPreviewKeyDown);
+            eventBindings.AddHandler<MouseButtonEventArgs>(this.gridDataControl1.View, nameof(TableView.MouseDoubleClick), View_MouseDoubleClick);
+            eventBindings.AddHandler<MouseButtonEventArgs>(this.gridDataControl1.View, nameof(TableView.MouseRightButtonUp), View_MouseRightButtonUp);
 
             eventBindings.AddHandler<RoutedEventArgs>(GridMainNew, nameof(GotFocus), Grid_GotFocus);
 
@@ -269,7 +269,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public async Task SetDesignMode(bool value)
         {
-            await (GridMainNew.View as TableView).SetDesignMode(value);
+            await (gridDataControl1.View as TableView).SetDesignMode(value);
         }
     }
 }

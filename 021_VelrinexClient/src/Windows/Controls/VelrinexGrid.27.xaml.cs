@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls
             HierarchyType = requestedHierarchyType;
 
             if (requestedHierarchyType != GridHierarchyType.MasterDetail)
-                m_GridControl.DataSource = null;
+                gridDataControl1.DataSource = null;
 
             if (columnsChanged && m_ServerConnectorDataTable != null && m_ServerConnectorDataTable.RequestedFields != null)
             {
@@ -62,7 +62,7 @@ namespace Velrinex.Client.Windows.Controls
         public async Task DoFilterGridAsync(string name, Dictionary<string, object> variables)
         {
             if (hasLoaded)
-                m_GridControl.ShowLoadingPanel = true;
+                gridDataControl1.ShowLoadingPanel = true;
 
             // A separate table reads the saved filter rows, so the grid's own table and its
             // requested fields are left unchanged.

@@ -85,7 +85,7 @@ namespace Velrinex.Client.Windows.Controls {
 								var DataTable = new ServerConnectorDataTable(DatabaseObject.Connector, DatabaseObject.Tablename);
 								var filter = new cFilter();
 								filter.Comparisons.Add(new cFilterComparison("", eFieldComparison.EqualTo, GetSelectedKeyValues(true)));
-								await DataTable.LoadAsync(filter, null);
+								await DataTable.Open(filter, null);
 								if (DataTable.Rows.Count > 0) {
 									FilePath = Convert.ToString(DataTable.CurrentRow[ChildObject.LinkField]);
 								}

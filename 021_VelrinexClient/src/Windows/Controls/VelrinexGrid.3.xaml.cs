@@ -88,19 +88,19 @@ namespace Velrinex.Client.Windows.Controls
 
                 // Grid events are released before columns, bindings and ItemsSource are torn down,
                 // so no handler fires against partly cleared state.
-                if (MainGrid != null)
+                if (gridDataControl1 != null)
                 {
-                    ReleaseGridEvents(MainGrid);
+                    ReleaseGridEvents(gridDataControl1);
                 }
 
                 // Each column's script name is cleared, and a matching property notifier, if any,
                 // is cleared and taken out of propertyNotifiers; columns with no notifier are
                 // skipped.
-                if (MainGrid != null)
+                if (gridDataControl1 != null)
                 {
                     // Only propertyNotifiers is changed in this loop, not MainGrid.Columns, so the
                     // enumeration stays valid.
-                    foreach (var column in MainGrid.Columns)
+                    foreach (var column in gridDataControl1.Columns)
                     {
                         var match = new ColumnMatchContext();
                         match.Column = column;
@@ -118,9 +118,9 @@ namespace Velrinex.Client.Windows.Controls
 
                 // Binding, edit settings and cell template are dropped per column before
                 // ClearColumns and before ItemsSource is set to null.
-                if (MainGrid != null && MainGrid.Columns != null)
+                if (gridDataControl1 != null && gridDataControl1.Columns != null)
                 {
-                    foreach (var column in MainGrid.Columns)
+                    foreach (var column in gridDataControl1.Columns)
                     {
                         column.Binding = null;
                         column.EditSettings = null;
@@ -130,24 +130,24 @@ namespace Velrinex.Client.Windows.Controls
 
                 // Exact type check: only a view whose runtime type is MyTableView gets Cleanup; a
                 // subclass of it is skipped.
-                if (GridView != null && GridView.GetType() == typeof(MyTableView))
+                if (myTableView != null && myTableView.GetType() == typeof(MyTableView))
                 {
-                    ((MyTableView)GridView).Cleanup();
+                    ((MyTableView)myTableView).Cleanup();
                 }
 
-                if (MainGrid != null)
+                if (gridDataControl1 != null)
                 {
-                    if (MainGrid.Columns != null)
+                    if (gridDataControl1.Columns != null)
                     {
-                        ClearColumns(MainGrid.Columns);
+                        ClearColumns(gridDataControl1.Columns);
                     }
-                    MainGrid.ItemsSource = null;
+                    gridDataControl1.ItemsSource = null;
                     gridDataControl1 = null;
                 }
 
-                // The check goes through DataTable while the work uses Table; rows are emptied
-                // before the table is disposed, then the wrapper is closed and its view dropped.
-                if (ServerDataTable?.DataTable?.Rows != null)
+                // Rows are emptied before the table is disposed, then the wrapper is closed and its
+                // view dropped.
+                if (ServerDataTable?.Table?.Rows != null)
                 {
                     ServerDataTable.Table.Rows.Clear();
                     ServerDataTable.Table.Dispose();
@@ -158,7 +158,7 @@ namespace Velrinex.Client.Windows.Controls
                 // Set to null again further down; both assignments run on every full pass.
                 GridData = null;
 
-                if (recordTable?.DataTable?.Rows != null)
+                if (recordTable?.Table?.Rows != null)
                 {
                     recordTable.Table.Rows.Clear();
                     recordTable.Table.Dispose();

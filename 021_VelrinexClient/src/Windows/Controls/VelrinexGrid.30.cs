@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
             filter.Add(new cFilterComparison(Tags.TAG_DESIGNNAME, Velrinex.Types.eFieldComparison.Equal, this.Customization.GetDesignKey(this.Id)));
             filter.Add(new cFilterComparison(Tags.TAG_ID, Velrinex.Types.eFieldComparison.Equal, designName));
 
-            await designTable.LoadAsync(filter, null);
+            await designTable.Open(filter, null);
 
             // Returns null when no stored design matches both comparisons, so callers must handle
             // a missing setting.

@@ -33,7 +33,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // Only flagged columns not already requested are added, so no field name appears
             // twice.
-            foreach (GridColumn column in DataControl.Columns.Where(column => !fieldNames.Contains(column.FieldName)).Where(column => GetColumnFlag(column)))
+            foreach (GridColumn column in gridDataControl1.Columns.Where(column => !fieldNames.Contains(column.FieldName)).Where(column => GetColumnFlag(column)))
                 fieldNames.Add(column.FieldName);
 
             // Resets the table that holds the data.
@@ -56,7 +56,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 cFilter filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison("AND", eFieldComparison.EQUAL, filterValue));
-                await secondaryDataTable.LoadAsync(filter, null);
+                await secondaryDataTable.Open(filter, null);
 
                 // Refresh runs only when the filter matched at least one row.
                 if (secondaryDataTable.RowCount > 0)

@@ -62,7 +62,7 @@ namespace Velrinex.Client.Windows.Controls
             // The same filter is set on the table and passed to LoadAsync, so the table keeps it
             // after this first load.
             table.SetFilter(filter);
-            await table.LoadAsync(filter, null);
+            await table.Open(filter, null);
             // The table is bound before the row is selected, so SelectMasterRowAsync searches the
             // rows filtered by masterGuid.
             this.SetDataTable(table);

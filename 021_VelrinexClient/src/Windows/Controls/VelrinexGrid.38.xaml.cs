@@ -56,7 +56,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // While a cell editor is open, the editor keeps its own keys. Tab and Enter return
                 // at once, so they also skip the script events.
-                if (View.ActiveEditor != null)
+                if (myTableView.ActiveEditor != null)
                 {
                     var editorKey = e.Key;
                     // This relies on the order of the Key enum: every key up to Escape (Tab, Enter
@@ -71,7 +71,7 @@ namespace Velrinex.Client.Windows.Controls
                         // the Escape case further down.
                         if (editorKey == Key.Escape && IsEditable)
                         {
-                            View.HideEditor();
+                            myTableView.HideEditor();
                             e.Handled = true;
                             return;
                         }
@@ -84,7 +84,7 @@ namespace Velrinex.Client.Windows.Controls
                         switch (editorKey)
                         {
                             case Key.Left:
-                                var leftField = View.ActiveEditor.DataContext as VelrinexGridControlField;
+                                var leftField = myTableView.ActiveEditor.DataContext as VelrinexGridControlField;
                                 if (leftField != null)
                                 {
                                     // Clearing the selection first turns any selection into a bare
@@ -98,7 +98,7 @@ namespace Velrinex.Client.Windows.Controls
                                 return;
 
                             case Key.Right:
-                                var rightField = View.ActiveEditor.DataContext as VelrinexGridControlField;
+                                var rightField = myTableView.ActiveEditor.DataContext as VelrinexGridControlField;
                                 if (rightField != null)
                                 {
                                     // The caret jumps to one past the end of the current
@@ -132,7 +132,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // With no open editor, Left and Right are swallowed so the focused cell does
                     // not move sideways.
-                    if (View.ActiveEditor == null)
+                    if (myTableView.ActiveEditor == null)
                     {
                         var navigationKey = e.Key;
                         if (navigationKey == Key.Left || navigationKey == Key.Right)
@@ -244,7 +244,7 @@ namespace Velrinex.Client.Windows.Controls
                             case Key.Enter:
                                 // The action is skipped while a cell is being edited or the
                                 // container is already busy, so it cannot start twice.
-                                if (!ActiveView.IsEditing && !Container.IsBusy)
+                                if (!myTableView.IsEditing && !Container.IsBusy)
                                     await Container.ExecuteAsync(() => CloseAsync(e), () => MarkKeyHandledGuarded(e));
                                 break;
 
@@ -252,9 +252,9 @@ namespace Velrinex.Client.Windows.Controls
                             case Key.C:
                                 // Copy is skipped while editing or while focus is inside the
                                 // search box, so the search text keeps normal clipboard behaviour.
-                                if (!ActiveView.IsEditing)
+                                if (!myTableView.IsEditing)
                                 {
-                                    var copySearchControl = ActiveView.SearchControl;
+                                    var copySearchControl = myTableView.SearchControl;
                                     if (copySearchControl == null || !copySearchControl.IsKeyboardFocusWithin)
                                         await Container.ExecuteAsync(() => SearchAsync(e), () => MarkKeyHandledLoopDo(e));
                                 }
@@ -264,7 +264,7 @@ namespace Velrinex.Client.Windows.Controls
                                 // Select-all runs only when a search control exists and does not
                                 // hold keyboard focus. With no search control, Ctrl+A is left
                                 // unhandled.
-                                if (!ActiveView.IsEditing && ActiveView.SearchControl != null && !ActiveView.SearchControl.IsKeyboardFocused)
+                                if (!myTableView.IsEditing && myTableView.SearchControl != null && !myTableView.SearchControl.IsKeyboardFocused)
                                 {
                                     SelectAllRows();
                                     e.Handled = true;
@@ -278,9 +278,9 @@ namespace Velrinex.Client.Windows.Controls
                             case Key.F:
                                 // Ctrl+F opens the search panel only when it is hidden and the
                                 // view is a TableView. Otherwise the key is left unhandled.
-                                if (!ActiveView.ActualShowSearchPanel)
+                                if (!myTableView.ActualShowSearchPanel)
                                 {
-                                    var tableView = View as TableView;
+                                    var tableView = myTableView as TableView;
                                     if (tableView != null)
                                     {
                                         new TableViewCommands(tableView).ShowSearchPanel.Execute(null);
@@ -290,9 +290,9 @@ namespace Velrinex.Client.Windows.Controls
                                 break;
 
                             case Key.V:
-                                if (!ActiveView.IsEditing)
+                                if (!myTableView.IsEditing)
                                 {
-                                    var pasteSearchControl = ActiveView.SearchControl;
+                                    var pasteSearchControl = myTableView.SearchControl;
                                     // Paste follows the same focus rule as copy, so pasting into
                                     // the search box still works.
                                     if (pasteSearchControl == null || !pasteSearchControl.IsKeyboardFocusWithin)

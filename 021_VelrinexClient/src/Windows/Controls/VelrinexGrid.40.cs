@@ -130,7 +130,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 							await BindTableAsync(DataTableActive.DataTable, setColumns);
 						}
 
-						if (!(CurrentView is TreeListView))
+						if (!(myTableView is TreeListView))
 							CurrentGrid.RefreshData();
 
 						if (selectedGuid != string.Empty)

@@ -36,7 +36,7 @@ namespace Velrinex.Client.Windows.Controls
                 if (dt != null && dt.Table != null && dt.Count != 0)
                 {
                     this.SetConnectorDataTable(dt);
-                    this.GridControl.ItemsSource = dt.Table;
+                    this.gridDataControl1.ItemsSource = dt.Table;
                     await this.HandleDataGridChangeDirectlyAsync(dt, true).ConfigureAwait(true);
                 }
                 else

@@ -56,26 +56,26 @@ namespace Velrinex.Client.Windows.Controls
             IDataRowCollection drcData = FDataSource.Rows;
             IDataColumnCollection dccColumns = FDataSource.DataTable.Columns;
             ServerConnectorDataTable sctCopy = new ServerConnectorDataTable(ServerConnector);
-            sctCopy.DataTable = new DataTableDesktop();
+            sctCopy.Table = new DataTableDesktop();
 
             // Only column names and data types are copied. Other column settings on the source
             // table are not carried into the copy.
             foreach (IDataColumn dc in dccColumns)
             {
-                sctCopy.DataTable.Columns.Add(dc.ColumnName, dc.DataType);
+                sctCopy.Table.Columns.Add(dc.ColumnName, dc.DataType);
             }
 
             foreach (IDataRow drData in drcData)
             {
                 // Rows are copied in their current order by value array, so the copy must have the
                 // same column order as the source. The loop above keeps that order.
-                sctCopy.DataTable.Rows.Add(drData.ItemArray);
+                sctCopy.Table.Rows.Add(drData.ItemArray);
             }
 
             // The data source is switched to the copy before the reload, so anything reading
             // FDataSource during the load already sees the new table.
-            FDataSource.DataTable = sctCopy.DataTable;
-            await LoadDataTableAsync(sctCopy.DataTable, true);
+            FDataSource.DataTable = sctCopy.Table;
+            await LoadDataTableAsync(sctCopy.Table, true);
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     string sColumn = drData["columnname"] as string;
 
-                    foreach (GridColumn gridColumn in FGridControl.Columns)
+                    foreach (GridColumn gridColumn in gridDataControl1.Columns)
                     {
                         #region columnname matching
                         // An exact, case-sensitive column-name match is handled here. The break

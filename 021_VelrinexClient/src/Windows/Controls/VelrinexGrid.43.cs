@@ -33,9 +33,9 @@ namespace Velrinex.Client.Windows.Controls
         {
             cLogger.Log(this, "Setting up grid", null, nameof(setupGridUI));
 
-            grid.SelectionMode = MultiSelectMode.Row;
+            gridDataControl1.SelectionMode = MultiSelectMode.Row;
 
-            TableView? tableView = gridView as TableView;
+            TableView? tableView = myTableView as TableView;
 
             if (tableView != null)
             {
@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // This is the same cast as tableView, so the indicator template is set only for table
             // views.
-            TableView? indicatorView = gridView as TableView;
+            TableView? indicatorView = myTableView as TableView;
 
             if (indicatorView != null)
             {
@@ -53,15 +53,15 @@ namespace Velrinex.Client.Windows.Controls
                 indicatorView.ShowIndicator = true;
             }
 
-            TreeListView? treeListView = gridView as TreeListView;
+            TreeListView? treeListView = myTableView as TreeListView;
 
             if (treeListView != null)
             {
                 treeListView.AutoWidth = true;
             }
 
-            gridView.NavigationStyle = GridViewNavigationStyle.Row;
-            gridView.AllowEditing = false;
+            myTableView.NavigationStyle = GridViewNavigationStyle.Row;
+            myTableView.AllowEditing = false;
 
             if (tableView != null)
             {
@@ -79,14 +79,14 @@ namespace Velrinex.Client.Windows.Controls
             await loadLayoutAsync(false);
 
             // Total summaries are shown only for plain table views, never for tree lists.
-            if (gridView is not TreeListView && tableView != null)
+            if (myTableView is not TreeListView && tableView != null)
             {
                 tableView.ShowTotalSummary = true;
                 tableView.ShowHorizontalLines = false;
                 tableView.AllowScrollAnimation = true;
             }
 
-            gridView.ShowSearchPanelCloseButton = false;
+            myTableView.ShowSearchPanelCloseButton = false;
 
             TableView? detailTableView = detailView as TableView;
 
@@ -132,11 +132,11 @@ namespace Velrinex.Client.Windows.Controls
                 // finally block.
                 isDataBound = true;
 
-                grid.Columns.Clear();
+                gridDataControl1.Columns.Clear();
 
-                grid.TotalSummary.Clear();
+                gridDataControl1.TotalSummary.Clear();
 
-                grid.GroupSummary.Clear();
+                gridDataControl1.GroupSummary.Clear();
 
                 gridColumns?.Clear();
 
@@ -203,7 +203,7 @@ namespace Velrinex.Client.Windows.Controls
                             // SingleOrDefault throws if two grid columns share a FieldName. Any
                             // exception here goes to the finally block without being caught, so
                             // the remaining settings, column order and sort are not applied.
-                            GridColumn? column = grid.Columns.SingleOrDefault(gridColumn => gridColumn.FieldName == columnWrapper!.Column.FieldName);
+                            GridColumn? column = gridDataControl1.Columns.SingleOrDefault(gridColumn => gridColumn.FieldName == columnWrapper!.Column.FieldName);
 
                             // Saved widths for columns that no longer exist in the grid are
                             // skipped.
@@ -229,7 +229,7 @@ namespace Velrinex.Client.Windows.Controls
                         // true. The cast assumes the view is a TableView.
                         if (settings["hideColumnHeaders"].Value.Equals(true))
                         {
-                            (grid.View as TableView)!.ShowColumnHeaders = false;
+                            (gridDataControl1.View as TableView)!.ShowColumnHeaders = false;
                         }
                     }
 
@@ -237,7 +237,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // The summaries were already cleared above, so this second clear only
                         // discards anything added while the child columns were being built.
-                        grid.GroupSummary.Clear();
+                        gridDataControl1.GroupSummary.Clear();
 
                         foreach (JsonElement item in settings["groupSummary"].Children.Cast<JsonElement>())
                         {
@@ -250,7 +250,7 @@ namespace Velrinex.Client.Windows.Controls
                             // FieldName. In that case a bare cField is built from the name alone.
                             if (!tableForLayout.children.TryGetValue(columnName, out cField? field))
                             {
-                                if (grid.Columns.FirstOrDefault(gridColumn => gridColumn.FieldName == columnName) == null)
+                                if (gridDataControl1.Columns.FirstOrDefault(gridColumn => gridColumn.FieldName == columnName) == null)
                                 {
                                     continue;
                                 }
@@ -297,13 +297,13 @@ namespace Velrinex.Client.Windows.Controls
                                 DisplayFormat = item.Element("displayformat")
                             };
 
-                            grid.GroupSummary.Add(gridSummaryItem);
+                            gridDataControl1.GroupSummary.Add(gridSummaryItem);
                         }
                     }
 
                     if (settings.ContainsKey("totalSummary"))
                     {
-                        grid.TotalSummary.Clear();
+                        gridDataControl1.TotalSummary.Clear();
 
                         foreach (JsonElement item in settings["totalSummary"].Children.Cast<JsonElement>())
                         {
@@ -353,7 +353,7 @@ namespace Velrinex.Client.Windows.Controls
                                 DisplayFormat = item.Element("displayformat")
                             };
 
-                            grid.TotalSummary.Add(gridSummaryItem);
+                            gridDataControl1.TotalSummary.Add(gridSummaryItem);
                         }
                     }
                 }
@@ -362,10 +362,10 @@ namespace Velrinex.Client.Windows.Controls
                 // later moves work from the reordered layout.
                 applyColumnOrder();
 
-                grid.SortInfo.Clear();
+                gridDataControl1.SortInfo.Clear();
 
                 // The first row is selected after every rebuild, even when no saved sort follows.
-                grid.SelectItem(0);
+                gridDataControl1.SelectItem(0);
 
                 // Selection grids, multi-selection grids and grids without a data control name
                 // keep the default sort and column positions. The finally block still runs for
@@ -385,11 +385,11 @@ namespace Velrinex.Client.Windows.Controls
                         {
                             // Sort entries whose field no longer exists in the grid are ignored
                             // rather than treated as an error.
-                            GridColumn? column = grid.Columns[sortInfo.FieldName];
+                            GridColumn? column = gridDataControl1.Columns[sortInfo.FieldName];
 
                             if (column != null)
                             {
-                                grid.SortBy(column, sortInfo.SortOrder == ListSortDirection.Ascending ? ColumnSortOrder.Ascending : ColumnSortOrder.Descending);
+                                gridDataControl1.SortBy(column, sortInfo.SortOrder == ListSortDirection.Ascending ? ColumnSortOrder.Ascending : ColumnSortOrder.Descending);
                             }
                         }
                     }
@@ -410,21 +410,21 @@ namespace Velrinex.Client.Windows.Controls
 
                     foreach (GridColumn savedColumn in savedColumns)
                     {
-                        GridColumn? column = grid.Columns[savedColumn.FieldName];
+                        GridColumn? column = gridDataControl1.Columns[savedColumn.FieldName];
 
                         if (column != null)
                         {
                             // Each saved column is moved to its own current VisibleIndex and then
                             // given its saved visibility. A null result from GetSavedColumns
                             // leaves the grid as it is.
-                            cHelper.MoveColumn(grid, column, column.VisibleIndex, false);
+                            cHelper.MoveColumn(gridDataControl1, column, column.VisibleIndex, false);
                             column.Visible = savedColumn.Visible;
                         }
                     }
 
                     // Failures while restoring sort or column state are logged and swallowed, so
                     // the grid stays usable with its default layout.
-                    grid.RefreshData();
+                    gridDataControl1.RefreshData();
                 }
                 catch (Exception e)
                 {

@@ -50,7 +50,7 @@ namespace Velrinex.Client.Windows.Controls {
     public async Task SetConnectorDataTable(IDataTable? dt, bool bSetColumns = true) {
       await this.SetDataTable(dt, bSetColumns);
       this.GridFulltextFilter.Visibility = Visibility.Collapsed;
-      this.DataControl.Visibility        = Visibility.Visible;
+      this.gridDataControl1.Visibility        = Visibility.Visible;
     }
   }
 }

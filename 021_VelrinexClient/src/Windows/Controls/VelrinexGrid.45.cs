@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls
             if (dataTable == null)
                 return;
 
-            var childTable = recordTable.DataTable as DataTable;
+            var childTable = recordTable.Table as DataTable;
             // The suffix keeps the child table name apart from the shown table inside the same
             // DataSet.
             childTable.TableName = childTable.TableName + "masterDetailRowTemplate";

@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // Handles are taken before any move, because the refresh below makes them
                     // stale.
-                    int[] sourceIndexes = velrinexGrid.DataControl.GetSelectedRowHandles();
+                    int[] sourceIndexes = velrinexGrid.gridDataControl1.GetSelectedRowHandles();
                     // Filled by MoveRowAsync and used after the reload to select the moved rows
                     // again; if it stays empty, nothing is reselected.
                     List<string> names = new List<string>();
@@ -57,14 +57,14 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         foreach (int rowHandle in sourceIndexes)
                         {
-                            await velrinexGrid.MoveRowAsync(moveDifference, velrinexGrid.DataControl.GetRow(rowHandle), names);
+                            await velrinexGrid.MoveRowAsync(moveDifference, velrinexGrid.gridDataControl1.GetRow(rowHandle), names);
                         }
                     }
                     else
                     {
                         for (int index = sourceIndexes.Length - 1; index >= 0; index--)
                         {
-                            await velrinexGrid.MoveRowAsync(moveDifference, velrinexGrid.DataControl.GetRow(sourceIndexes[index]), names);
+                            await velrinexGrid.MoveRowAsync(moveDifference, velrinexGrid.gridDataControl1.GetRow(sourceIndexes[index]), names);
                         }
                     }
                     // Reloads the grid so the new order is shown before rows are reselected by
@@ -75,12 +75,12 @@ namespace Velrinex.Client.Windows.Controls
                     // two must stay in the same order.
                     for (int i = 0; i < velrinexGrid.GridTable.Count; i++)
                     {
-                        int rowHandle = velrinexGrid.DataControl.GetRowHandleByListIndex(i);
+                        int rowHandle = velrinexGrid.gridDataControl1.GetRowHandleByListIndex(i);
                         // A row is selected again only if its "Key" value matches a name collected
                         // during the moves.
                         if (names.IndexOf(velrinexGrid.GridTable.Rows[i]["Key"].ToString()) >= 0)
                         {
-                            velrinexGrid.DataControl.SelectItem(rowHandle);
+                            velrinexGrid.gridDataControl1.SelectItem(rowHandle);
                         }
                     }
                 }

@@ -62,11 +62,11 @@ namespace Velrinex.Client.Windows.Controls
             if(value) {
                 {
                     WriteLog("" + GridName, null, "");
-                    View.EditorShowMode = EditorShowMode.MouseDown;
+                    myTableView.EditorShowMode = EditorShowMode.MouseDown;
                     // Editing follows the connector's edit right for this object; it is not forced
                     // on.
-                    View.AllowEditing = DatabaseObject.Connector.CanEdit(DatabaseObject.ObjectName);
-                    tableView = View as TableView;
+                    myTableView.AllowEditing = DatabaseObject.Connector.CanEdit(DatabaseObject.ObjectName);
+                    tableView = myTableView as TableView;
                     if(tableView != null) {
                         {
                             // The new-item row appears at the bottom only when inserting is
@@ -76,12 +76,12 @@ namespace Velrinex.Client.Windows.Controls
                         // This reads AllowEditing as just set from the edit right, so a user
                         // without that right gets row navigation even in edit mode.
                         tableView.NavigationStyle = tableView.AllowEditing ? GridViewNavigationStyle.Cell : GridViewNavigationStyle.Row;
-                    } else if(View is TreeListView) {
+                    } else if(myTableView is TreeListView) {
                         // A TreeListView always gets cell navigation here, whatever the edit
                         // right.
-                        View.NavigationStyle = GridViewNavigationStyle.Cell;
+                        myTableView.NavigationStyle = GridViewNavigationStyle.Cell;
                     }
-                    View.ShowFocusedRectangle = true;
+                    myTableView.ShowFocusedRectangle = true;
                     WriteLog("" + GridName + "", null, "");
                 }
             } else {
@@ -94,14 +94,14 @@ namespace Velrinex.Client.Windows.Controls
                         await LoadDataAsync();
                         isFirstLoad = false;
                     }
-                    tableView = View as TableView;
+                    tableView = myTableView as TableView;
                     if(tableView != null) {
                         // The new-item row is hidden first, so no row can be added while the grid
                         // is read-only.
                         tableView.NewItemRowPosition = NewItemRowPosition.None;
                     }
-                    View.NavigationStyle = GridViewNavigationStyle.Row;
-                    View.AllowEditing = false;
+                    myTableView.NavigationStyle = GridViewNavigationStyle.Row;
+                    myTableView.AllowEditing = false;
                     WriteLog("" + GridName + "", null, "");
                 }
             }

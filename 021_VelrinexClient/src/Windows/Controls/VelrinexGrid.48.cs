@@ -31,7 +31,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task InitializeTreeListViewAsync()
         {
-            if (ActiveView != null)
+            if (myTableView != null)
             {
                 return;
             }

@@ -110,10 +110,10 @@ namespace Velrinex.Client.Windows.Controls
 							}
 						}
 
-						if (this.GridControl.View != null)
+						if (this.gridDataControl1.View != null)
 						{
-							this.GridControl.View.PreviewMouseDown += this.OnGridMouseDown;
-							this.GridControl.View.MouseMove += this.OnGridMouseMove;
+							this.gridDataControl1.View.PreviewMouseDown += this.OnGridMouseDown;
+							this.gridDataControl1.View.MouseMove += this.OnGridMouseMove;
 						}
 
 						this.LastQuickFilter = null;
@@ -130,16 +130,16 @@ namespace Velrinex.Client.Windows.Controls
 						{
 							if (await this.IsDropAllowedAsync(connector, objectName))
 							{
-								this.GridControl.AllowDrop = true;
-								this.GridControl.DragEnter += this.Grid_DragEnter;
-								this.GridControl.Drop += this.Grid_Drop;
+								this.gridDataControl1.AllowDrop = true;
+								this.gridDataControl1.DragEnter += this.Grid_DragEnter;
+								this.gridDataControl1.Drop += this.Grid_Drop;
 								this.documentGridFlag = true;
 							}
 						}
 
 						if (gridType == GridType.Detail)
 						{
-							this.GridControl.ShowBorder = false;
+							this.gridDataControl1.ShowBorder = false;
 						}
 						else
 						{

@@ -54,7 +54,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
 
-            if (secondaryDataTable.DataTable != null)
+            if (secondaryDataTable.Table != null)
             {
                 LogWriter.Log(this, string.Concat(NameLookup.Get(196360, NameLookup.ResourceSet), Name, NameLookup.Get(196180, NameLookup.ResourceSet)), null, NameLookup.Get(196202, NameLookup.ResourceSet));
                 await secondaryDataTable.RefreshAsync();

@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls
                 queryParameters = dynamicQueryParameters;
                 _filter = filter;
 
-                GridControlInstance.ShowBorder = false;
+                gridDataControl1.ShowBorder = false;
                 GridFulltextFilter.Visibility = Visibility.Collapsed;
 
                 // Disposes the table from any earlier load before it is replaced by a new one for
@@ -93,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls
                 await SetItemsSourceAsync(ConnectorDataTable.Table, true);
 
                 // Hidden rather than Collapsed keeps the grid's layout space when no rows arrived.
-                GridControlInstance.Visibility = GridControlInstance.ItemsSource != null ? Visibility.Visible : Visibility.Hidden;
+                gridDataControl1.Visibility = gridDataControl1.ItemsSource != null ? Visibility.Visible : Visibility.Hidden;
 
                 RestoreLayout();
 

@@ -120,7 +120,7 @@ namespace Velrinex.Client.Windows.Controls
             // A forced filter replaces the built one completely, but the steps above still run for
             // their side effects on the UI and state.
             await this.LoadDataAsync(forcedFilter ?? filter);
-            this.MainGrid.RefreshData();
+            this.gridDataControl1.RefreshData();
             this.LogDebug(NameLookup.GetString(195852) + this.GridName + NameLookup.GetString(195948), null, NameLookup.GetString(195828));
         }
     }

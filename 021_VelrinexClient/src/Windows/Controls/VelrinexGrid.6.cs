@@ -25,6 +25,8 @@ using DocumentGroup = DevExpress.Xpf.Docking.DocumentGroup;
 using PanelGroup = DevExpress.Xpf.Docking.PanelGroup;
 using TextBox = System.Windows.Controls.TextBox;
 using fieldUytpe = Velrinex.Database.cFieldNames.cFieldDescription.fieldUytpe;
+using System;
+using System.Threading.Tasks;
 
 namespace Velrinex.Client.Windows.Controls;
 
@@ -139,7 +141,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
             return -1;
         for (var i = 0; i < ConnectorDataTable!.Rows.Count; i++)
         {
-            if (string.Equals(ConnectorDataTable.DataTable.Rows[i].RowGuid, guid))
+            if (string.Equals(ConnectorDataTable.Table.Rows[i].RowGuid, guid))
                 return i;
         }
 
@@ -873,7 +875,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
     {
         var connectorDataTable = dt.Result;
 
-        var fFilterProviderDesktop = new FilterProvider(DataControl, this, this);
+        var fFilterProviderDesktop = new FilterProvider(gridDataControl1, this, this);
         BuildListBoxCondition = true;
         // Nothing is bound for a null or empty table. The flags are still reset and the message
         // and browser windows are still marked read.

@@ -27,13 +27,13 @@ namespace Velrinex.Client.Windows.Controls
         {
             // With nothing selected, the move starts from handle 0.
             int absoluteRow = 0;
-            int[] selectedIndices = innerGrid.SelectedItemIndices;
+            int[] selectedIndices = gridDataControl1.SelectedItemIndices;
             if (selectedIndices.Length != 0)
             {
                 absoluteRow = selectedIndices[0];
                 // Focus is set to the first selected row because the move calls below step from
                 // the focused row, not from the selection.
-                View.FocusedRowHandle = absoluteRow;
+                myTableView.FocusedRowHandle = absoluteRow;
             }
             LogInfo($"Select row from {absoluteRow} moving {(step < 0 ? "up" : "down")}", null, "GridControl SelectDataRow");
 
@@ -67,14 +67,14 @@ namespace Velrinex.Client.Windows.Controls
                             // loop.
                             Grid.SelectItem(absoluteRow);
                             Grid.View.MovePrevRow();
-                            Grid.SelectItem(View.FocusedRowHandle);
+                            Grid.SelectItem(myTableView.FocusedRowHandle);
                         }
                         else
                         {
                             Grid.View.MovePrevRow();
                             // Clearing after the move keeps only the newly focused row selected.
                             ClearSelection();
-                            Grid.SelectItem(View.FocusedRowHandle);
+                            Grid.SelectItem(myTableView.FocusedRowHandle);
                         }
                     }
                 }
@@ -87,13 +87,13 @@ namespace Velrinex.Client.Windows.Controls
                         {
                             Grid.SelectItem(absoluteRow);
                             Grid.View.MoveNextRow();
-                            Grid.SelectItem(View.FocusedRowHandle);
+                            Grid.SelectItem(myTableView.FocusedRowHandle);
                         }
                         else
                         {
                             Grid.View.MoveNextRow();
                             ClearSelection();
-                            Grid.SelectItem(View.FocusedRowHandle);
+                            Grid.SelectItem(myTableView.FocusedRowHandle);
                         }
                     }
                 }

@@ -113,8 +113,8 @@ namespace Velrinex.Client.Windows.Controls
             string objectName = this.ObjectName;
 
             bool valueIsChanged = value !=
-                                  this.gridView.GetCellValue(
-                                      this.gridView.GetRowHandleByListIndex(listIndex.ToString()), fieldName);
+                                  this.myTableView.GetCellValue(
+                                      this.myTableView.GetRowHandleByListIndex(listIndex.ToString()), fieldName);
 
             try
             {

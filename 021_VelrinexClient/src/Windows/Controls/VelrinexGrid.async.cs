@@ -25,7 +25,7 @@ namespace Velrinex.Client.Windows.Controls
                 ServerConnectorDataTable rows = new ServerConnectorDataTable(dataObject.Connector, dataObject.VelrinexObject);
                 cFilter filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison("Guid", eFieldComparison.Equal, guid));
-                await rows.LoadAsync(filter, null);
+                await rows.Open(filter, null);
 
                 // The record is reloaded by Guid, so the position comes from the server, not from
                 // the grid row; if nothing is found, nothing changes.
