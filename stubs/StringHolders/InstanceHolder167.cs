@@ -9,4 +9,6 @@ public static class InstanceHolder167
     public static dynamic Invoke(params object[] args) => null;
     public static Task<dynamic> LogFormat(params object[] args) => Task.FromResult<dynamic>(null);
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Instance03 = null;
+    public static readonly object Instance04 = null;
 }

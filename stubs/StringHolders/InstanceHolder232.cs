@@ -7,4 +7,6 @@ public static class InstanceHolder232
 
     public static dynamic Invoke(params object[] args) => null;
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Comparison = null;
+    public static readonly object Instance11 = null;
 }

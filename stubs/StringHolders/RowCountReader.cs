@@ -7,4 +7,6 @@ public static class RowCountReader
 
     public static dynamic Invoke(params object[] args) => null;
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Default = null;
+    public static readonly object cGQZvCEmOI = null;
 }

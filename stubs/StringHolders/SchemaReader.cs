@@ -5,4 +5,5 @@ public static class SchemaReader
     public static readonly object Backup = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Primary = null;
 }

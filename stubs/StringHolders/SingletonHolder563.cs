@@ -7,4 +7,6 @@ public static class SingletonHolder563
 
     public static dynamic Invoke(params object[] args) => null;
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Slot215 = null;
+    public static readonly object Slot222 = null;
 }

@@ -6,4 +6,6 @@ public static class StaticSelfHolder13
     public static readonly object Instance09 = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Instance07 = null;
+    public static dynamic Invoke(params object[] args) => null;
 }

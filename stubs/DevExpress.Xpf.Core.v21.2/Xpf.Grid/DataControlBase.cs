@@ -108,6 +108,19 @@ namespace DevExpress.Xpf.Grid
             return rowHandle;
         }
 
+        public int GetRowHandleByListIndex(int listIndex)
+        {
+            return listIndex;
+        }
+
+        /// <summary>
+        /// The cell's value as text; the stand-in applies no display format.
+        /// </summary>
+        public string GetCellDisplayText(int rowHandle, string fieldName)
+        {
+            return GetCellValue(rowHandle, fieldName)?.ToString();
+        }
+
         public object GetFocusedRow()
         {
             return View == null ? CurrentItem : GetRow(View.FocusedRowHandle);

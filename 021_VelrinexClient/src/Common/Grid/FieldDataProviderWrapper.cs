@@ -1,17 +1,7 @@
 using System;
 using Velrinex.Client.Common.Grid;
-using Velrinex.Client.Common.Grid.EventArgs;
 using Velrinex.Client.Common.Grid.Instruments;
-using Velrinex.Client.Common.Grid.Instruments.Toolbox;
-using Velrinex.Client.Common.Grid.CtorArgs;
-using Velrinex.Client.Common.Grid.Data;
-using Velrinex.Client.Common.Grid.Models;
-using Velrinex.Client.Controls.Dashboard;
-using Velrinex.Client.Controls.Dashboard.Controls.ConversationControl;
-using Velrinex.Client.Controls.Dashboard.Controls.ConversationControl.Models;
-using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.ServerConnector.Instruments;
 using Velrinex.Types;
 using Velrinex.Database;
 
@@ -63,7 +53,7 @@ namespace Velrinex.Client.Common.Grid
         public GridCellViewType CellViewType
         {
             // Derived from FieldType on each read, so it follows the wrapped field's type.
-            get { return FieldType.ToCellViewType(); }
+            get { return FieldType.ToGridCellViewType(); }
         }
     }
 }

@@ -3,28 +3,19 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows;
-using DevExpress.Mvvm.POCO;
 using Velrinex.Client.Common.Grid.ColumnViewModels;
 using Velrinex.Client.Common.Grid.CtorArgs;
 using Velrinex.Client.Common.Grid.Instruments;
 using Velrinex.Client.Common.Parsing.Collections;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.ListDesigns;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.ListDesigns.Column;
-using Velrinex.Client.Common.Ui.Controls;
 using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Controls.Dashboard.Models.Contents;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
-using Velrinex.Client.Controls.Dashboard.Models.Wrappers.Interfaces;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
 using Velrinex.Database;
-using Velrinex.Database.Columns;
-using Velrinex.Database.Expressions;
-using Velrinex.Database.Filters;
-using Velrinex.Database.Filters.Interfaces;
-using Velrinex.RequestHelper;
 using Velrinex.Types;
 
 

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Velrinex.Client.Common.Grid.ColumnViewModels;
 using Velrinex.Client.Common.Grid.CtorArgs;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
-using Velrinex.Client.Controls.Grid;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Database;
 using Velrinex.Types;

@@ -7,7 +7,6 @@ using Controls.Dashboard.Converters;
 using Controls.Dashboard.Enumerables;
 using Controls.Dashboard.Models.VariableModels;
 using Controls.Dashboard.Models.Wrappers;
-using Controls.Dashboard.Services;
 using Controls.Dashboard.ViewModels.DashboardVariables;
 using Controls.Dashboard.Wrappers;
 using CtorArgs;

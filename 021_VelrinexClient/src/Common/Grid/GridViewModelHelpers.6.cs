@@ -1,12 +1,7 @@
-using Velrinex.Client.Common.DataLayer.Enum;
 using Velrinex.Client.Common.Grid.CtorArgs;
-using Velrinex.Client.Common.Grid.Enum;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.ListDesigns;
-using Velrinex.Client.Common.ServerConnector.Methods.NamedObjects.DatabaseDesign;
-using Velrinex.Client.Common.Wrappers.Generic;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
-using Velrinex.Client.Windows.Controls.Dashboard.Enums;
 using Velrinex.Types;
 using Newtonsoft.Json.Linq;
 using System.Linq;

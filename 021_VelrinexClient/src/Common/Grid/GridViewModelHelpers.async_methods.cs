@@ -1,7 +1,6 @@
 using Velrinex.Client.Common.Grid.CtorArgs;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Controls.Dashboard.Helpers;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Database;
 using System;

@@ -1,21 +1,11 @@
-using Velrinex.Client.Common.Grid.ColumnSettings;
 using Velrinex.Client.Common.Grid.ColumnViewModels;
 using Velrinex.Client.Common.Grid.CtorArgs;
 using Velrinex.Client.Common.Grid.Instruments;
-using Velrinex.Client.Common.Grid.Specifier;
-using Velrinex.Client.Common.Persistence;
-using Velrinex.Client.Common.Windows;
-using Velrinex.Client.Controls.DataLayers.Library;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
-using Velrinex.Client.Windows.DataLayers;
 using Velrinex.Database;
-using Velrinex.Json;
-using Velrinex.ServerConnector;
 using Velrinex.Types;
-using Velrinex.Client.Common.Models.EventArgs;
-using Velrinex.Client.Common.Grid.Enums;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -23,21 +13,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Controls.Dashboard.Models.Controls.Functions;
-using Velrinex.Client.Common.Grid.Services;
-using Velrinex.Client.Common.Menu.EmitterAndReceiver;
 using Velrinex.Client.Windows.Controls;
-using Velrinex.Client.Common.Controls.Common.Grid.ViewModels.DragAndDrop;
-using Velrinex.Client.Common.Controls.Common.Grid;
-using Velrinex.Client.Common.Grid.Processors;
-using Velrinex.Client.Common.Commands;
-using Velrinex.Client.Common.Controls.Common.Grid.Processors;
-using Velrinex.Client.Common.Grid.Services.Events;
-using Velrinex.Client.Controls.Dashboard.Helpers;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
-using Velrinex.Client.Common.Grid.Dcx.ColumnSettings;
-using Velrinex.Client.Common.Grid.Dcx;
-using Velrinex.Client.Controls.Dashboard.Models.Wrappers.Converters;
 
 namespace Velrinex.Client.Common.Grid
 {

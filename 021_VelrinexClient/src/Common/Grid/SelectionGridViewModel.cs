@@ -3,13 +3,9 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Types;
-using Velrinex.Client.Common.HandlerClasses;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Basics.Controls;
 using Velrinex.Client.Windows.Controls;
-using Velrinex.Client.Common.Windows.Messaging;
-using Velrinex.Client.Common.Controls;
 
 namespace Velrinex.Client.Common.Grid
 {

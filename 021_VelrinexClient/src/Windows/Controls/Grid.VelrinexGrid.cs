@@ -47,18 +47,18 @@ namespace Velrinex.Client.Windows.Controls
 
 				// A tree list needs its key and parent fields in the query, even when the design
 				// leaves them out.
-				if (!this.SourceDataTable.FieldNames.Contains(keyFieldName))
+				if (!this.ConnectorDataTable.FieldNames.Contains(keyFieldName))
 				{
-					this.SourceDataTable.FieldNames.Add(keyFieldName);
+					this.ConnectorDataTable.FieldNames.Add(keyFieldName);
 				}
 
-				if (!this.SourceDataTable.FieldNames.Contains(parentFieldName))
+				if (!this.ConnectorDataTable.FieldNames.Contains(parentFieldName))
 				{
-					this.SourceDataTable.FieldNames.Add(parentFieldName);
+					this.ConnectorDataTable.FieldNames.Add(parentFieldName);
 				}
 			}
 
-			if (this.HierarchyType == GridHierarchyType.MasterDetail)
+			if (this.hierarchyType == GridHierarchyType.MasterDetail)
 			{
 				// The master is resolved from the saved settings only when none has been set. An
 				// unknown key passes null to SetMasterRecord.
@@ -71,7 +71,7 @@ namespace Velrinex.Client.Windows.Controls
 						string masterKey = Convert.ToString(settings.Properties[MasterKeySettingName].Value);
 
 						cChildDatabaseObjects childObjects =
-							await this.ServerConnector.ReadChildDatabaseObjectsAsync(this.SourceDataTable.TableName);
+							await this.ServerConnector.ReadChildDatabaseObjectsAsync(this.ConnectorDataTable.ObjectName);
 
 						cChildDatabaseObject masterRecord = childObjects
 							.FirstOrDefault(entry => entry.Key == masterKey).Value;
@@ -87,9 +87,9 @@ namespace Velrinex.Client.Windows.Controls
 
 				// The master-detail filter key field must be queried so that rows can be matched
 				// to the master.
-				if (!this.SourceDataTable.FieldNames.Contains(this.lastFilterKey))
+				if (!this.ConnectorDataTable.FieldNames.Contains(this.lastFilterKey))
 				{
-					this.SourceDataTable.FieldNames.Add(this.lastFilterKey);
+					this.ConnectorDataTable.FieldNames.Add(this.lastFilterKey);
 				}
 			}
 
@@ -113,29 +113,29 @@ namespace Velrinex.Client.Windows.Controls
 
 			cFieldNames fieldNames = new cFieldNames();
 
-			if (this.SourceDataTable.FieldNames != null && this.SourceDataTable.FieldNames.Any())
+			if (this.ConnectorDataTable.FieldNames != null && this.ConnectorDataTable.FieldNames.Any())
 			{
-				fieldNames.AddRange(this.SourceDataTable.FieldNames);
+				fieldNames.AddRange(this.ConnectorDataTable.FieldNames);
 			}
 
 			ServerConnectorDataTable table = new ServerConnectorDataTable(
-				this.SourceDataTable.Connector,
-				this.SourceDataTable.TableName,
+				this.ConnectorDataTable.Connector,
+				this.ConnectorDataTable.ObjectName,
 				fieldNames);
 
-			table.FieldAliases = this.SourceDataTable.FieldAliases;
-			table.Parameters = this.SourceDataTable.Parameters;
-			table.Joins = this.SourceDataTable.Joins;
-			table.Distinct = this.SourceDataTable.Distinct;
-			table.IsReadOnly = this.SourceDataTable.IsReadOnly;
-			table.CommandTimeout = this.SourceDataTable.CommandTimeout;
-			table.GroupBy = this.SourceDataTable.GroupBy;
-			table.DisplayName = this.SourceDataTable.DisplayName;
+			table.FieldAliases = this.ConnectorDataTable.FieldAliases;
+			table.Parameters = this.ConnectorDataTable.Parameters;
+			table.Joins = this.ConnectorDataTable.Joins;
+			table.Distinct = this.ConnectorDataTable.Distinct;
+			table.IsReadOnly = this.ConnectorDataTable.IsReadOnly;
+			table.CommandTimeout = this.ConnectorDataTable.CommandTimeout;
+			table.GroupBy = this.ConnectorDataTable.GroupBy;
+			table.DisplayName = this.ConnectorDataTable.DisplayName;
 
 			if (this.ParentDataTable != null &&
 				filter != null &&
 				string.Equals(
-					this.SourceDataTable.Connector.GetTableType(this.ParentDataTable.TableName),
+					this.ConnectorDataTable.Connector.GetTableType(this.ParentDataTable.TableName),
 					ViewTableType,
 					StringComparison.OrdinalIgnoreCase))
 			{
@@ -278,7 +278,7 @@ namespace Velrinex.Client.Windows.Controls
 					// When no comparison has a valid operator, the grid filters on the parent
 					// grid's primary relation field.
 					filter.Comparisons.Add(new cFilterComparison(
-						this.ParentGrid.PrimaryRelation.FieldName,
+						this.MasterGrid.PrimaryRelation.FieldName,
 						eFieldComparison.Equal,
 						this.SelectedKeyValue));
 				}

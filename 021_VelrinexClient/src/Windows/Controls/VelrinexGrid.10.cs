@@ -56,7 +56,7 @@ namespace Velrinex.Client.Windows.Controls
             // every entry is null, the plain FilterValue string is returned.
             foreach (cFilterComparison comp in ConnectorDataTable.Filter.Comparisons.Where(n => n != null))
             {
-                return Convert.ToString(comp.Value);
+                return Convert.ToString(comp.ComparisonValue);
             }
 
             return filterValue;
@@ -79,7 +79,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // The design is matched with StartsWith, so any design whose name begins with
             // ReportName can match, not only an exact one.
-            ServerConnectorDataTable dt = await LoadNamedDesign(connector, ReportName, eFieldComparison.StartsWith);
+            ServerConnectorDataTable dt = await LoadNamedDesign(connector, ReportName, eFieldComparison.BeginsWith);
 
             // Clear the stored detail setting before the new table is assigned, so assigning
             // ConnectorDataTable does not work with the old detail design.
@@ -226,7 +226,7 @@ namespace Velrinex.Client.Windows.Controls
                     style.Attributes.DBFieldName = "DIM" + msa.PropertyName;
                     if (t == typeof(opDimensionGuid))
                     {
-                        style.Attributes.FieldType = eFieldType.String;
+                        style.Attributes.FieldType = eFieldType.Text;
                         // Guid dimensions add the DimensionGuid to the name, so two of them with
                         // the same PropertyName still get distinct column names.
                         style.Attributes.DBFieldSort = style.Attributes.FieldName = style.Attributes.Name = "DIM" + msa.PropertyName + msa.DimensionGuid;
@@ -268,7 +268,7 @@ namespace Velrinex.Client.Windows.Controls
                     container.Children.Add(oc);
 
                     #region Maske laden (wurde evtl. vom DataServer übernommen?)
-                    if (style.Attributes.FieldType == Velrinex.Types.eFieldType.String || style.Attributes.FieldType == Velrinex.Types.eFieldType.Undefined)
+                    if (style.Attributes.FieldType == Velrinex.Types.eFieldType.Text || style.Attributes.FieldType == Velrinex.Types.eFieldType.Undefined)
                     {
                         string sMask = opControl.GetEditMask(style.Attributes.DBFieldName, false);
                         if (!string.IsNullOrEmpty(sMask))
@@ -337,15 +337,15 @@ namespace Velrinex.Client.Windows.Controls
 
                         edit.HorizontalContentAlignment = System.Windows.HorizontalAlignment.Right;
                         oc.Style.Attributes.GridColumn.HorizontalContentAlignment = System.Windows.HorizontalAlignment.Right;
-                        if (setting.Alignment == eAlignment.Center && style.Attributes.FieldType != eFieldType.String) oc.GetGridCell().HorizontalAlignment = HorizontalAlignment.Center;
+                        if (setting.Alignment == eAlignment.Center && style.Attributes.FieldType != eFieldType.Text) oc.GetGridCell().HorizontalAlignment = HorizontalAlignment.Center;
                     }
                 }
                 SetColumnDataTableFilters();
 
                 XtraBindingDataController bindingData;
 
-                bindingData = new XtraBindingDataController(Grid.ItemsSource, dt.Name);
-                bindingData.CreateLocalBinding(Grid.View, null, dt.Name);
+                bindingData = new XtraBindingDataController(Grid.ItemsSource, dt.TableName);
+                bindingData.CreateLocalBinding(Grid.View, null, dt.TableName);
 
                 // "User_Summaries" bind ShowInColumn to the formula's FieldName, while "Summaries"
                 // below bind it to the DataField's name.

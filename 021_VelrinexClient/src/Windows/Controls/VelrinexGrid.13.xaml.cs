@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
                             {
                                 // The current item must implement IEditableObject. Otherwise the
                                 // cast throws, and the catch below shows the status message.
-                                var documentModel = ((IEditableObject)DataSource.CurrentItem);
+                                var documentModel = ((IEditableObject)ConnectorDataTable.CurrentItem);
                                 documentModel.EndEdit();
                                 documentModel.BeginEdit();
                                 fieldIndex = 0;
@@ -165,7 +165,7 @@ namespace Velrinex.Client.Windows.Controls
                             {
                                 // The same wrap rule as in cell paste: once the visible columns
                                 // are filled, the current item is committed and a new edit begins.
-                                var documentModel = ((IEditableObject)DataSource.CurrentItem);
+                                var documentModel = ((IEditableObject)ConnectorDataTable.CurrentItem);
                                 documentModel.EndEdit();
                                 documentModel.BeginEdit();
                                 fieldIndex = 0;
@@ -217,13 +217,13 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // The current item is reset to the context source first, so the EntryId check
                     // reads the object being edited.
-                    DataSource.CurrentItem = DataContextSource;
+                    ConnectorDataTable.CurrentItem = DataContextSource;
 
                     if (DataContextSource?.CurrentItem is EditableObject editableObject && editableObject.EntryId == -1)
                     {
                         var newObject = (EditableObject)DataSourceDb.AddNewObjectWithId(false, editableObject.ObjectTypeId);
                         MergeEditableObject(editableObject, newObject);
-                        DataSource.CurrentItem = newObject;
+                        ConnectorDataTable.CurrentItem = newObject;
                     }
                     else
                     {

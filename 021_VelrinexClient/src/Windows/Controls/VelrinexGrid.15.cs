@@ -51,7 +51,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer
         if (CurrentRecord != null && CurrentRecord.IsNewRecord)
         {
             var filter = BuildFilter(true);
-            var key = Connector.GetParameter(RecordKey);
+            var key = Connector.GetParameter(recordKey);
             await Connector.SaveRecordAsync(CurrentRecord.Source.TableName, CurrentRecord.Source.KeyField, key,
                 filter);
             // Source is reset before reloading so the reload reflects the saved row.

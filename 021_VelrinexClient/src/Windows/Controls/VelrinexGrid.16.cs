@@ -1,3 +1,4 @@
+using Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels;
 namespace Velrinex.Client.Windows.Controls;
 
 using System;

@@ -74,8 +74,8 @@ namespace Velrinex.Client.Windows.Controls
                 }
 
                 eFieldType ft = field.Type;
-                if (ft == eFieldType.STRING || ft == eFieldType.MEMO || ft == eFieldType.DOUBLE
-                    || ft == eFieldType.INTEGER || ft == eFieldType.LONG)
+                if (ft == eFieldType.Text || ft == eFieldType.Memo || ft == eFieldType.Double
+                    || ft == eFieldType.Integer || ft == eFieldType.Long)
                 {
                     lstSearchFields.Add(col.Name);
                 }
@@ -137,7 +137,7 @@ namespace Velrinex.Client.Windows.Controls
                     bool bHasNumber = false;
                     int rowNumber = 0;
                     eFieldType ft = this.Connection.Fields[strField].Type;
-                    if (ft == eFieldType.INTEGER || ft == eFieldType.LONG || ft == eFieldType.DOUBLE)
+                    if (ft == eFieldType.Integer || ft == eFieldType.Long || ft == eFieldType.Double)
                     {
                         bNumeric = true;
                         if (row[strField] != null && row[strField] != DBNull.Value)

@@ -25,7 +25,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task AddColumnAsync(KeyValuePair<string, FieldDefinition> field)
         {
-            if (field.Value.Type == eFieldType.Undefined || field.Value.ControlType == eControlType.Hidden || field.Value.Type == eFieldType.Binary)
+            if (field.Value.Type == eFieldType.Undefined || field.Value.ControlType == eControlType.Hidden || field.Value.Type == eFieldType.Blob)
             {
                 return;
             }
@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Controls
                 return;
             }
 
-            List<string> primaryKeys = DatabaseObject.PrimaryKeys;
+            List<string> primaryKeys = ConnectorDataTable.PrimaryKeys;
             if (primaryKeys != null && primaryKeys.Count > 0)
             {
                 // When primary keys are set, grids other than BI and Report keep only primary key
@@ -129,14 +129,14 @@ namespace Velrinex.Client.Windows.Controls
             // The style event runs before the type switch so that a scripted display template can
             // stop the defaults below from replacing it.
             EventSetColumnStyle columnStyle = new EventSetColumnStyle(this, column.FieldName);
-            await DatabaseObject.Connector.ExecuteEventAsync(this, columnStyle, NameLookup.Get(185442));
+            await ConnectorDataTable.Connector.ExecuteEventAsync(this, columnStyle, NameLookup.Get(185442));
             if (columnStyle.HasStyle)
             {
                 column.CellStyle = columnStyle.Style;
             }
 
             EventSetColumnDisplayTemplate displayTemplate = new EventSetColumnDisplayTemplate(this, column.FieldName);
-            await DatabaseObject.Connector.ExecuteEventAsync(this, displayTemplate, NameLookup.Get(185482));
+            await ConnectorDataTable.Connector.ExecuteEventAsync(this, displayTemplate, NameLookup.Get(185482));
             if (displayTemplate.HasTemplate)
             {
                 column.DisplayTemplate = displayTemplate.Template;
@@ -144,7 +144,7 @@ namespace Velrinex.Client.Windows.Controls
 
             switch (field.Value.Type)
             {
-                case eFieldType.String:
+                case eFieldType.Text:
                     // Each default template is applied only when the display template event
                     // supplied none, so scripted extensions take precedence.
                     if (field.Key == NameLookup.Get(185662) && !displayTemplate.HasTemplate)

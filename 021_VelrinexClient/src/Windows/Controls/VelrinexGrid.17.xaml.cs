@@ -34,7 +34,7 @@ namespace Velrinex.Client.Windows.Controls
 			// The start-time placeholder always comes first and uses Ignore, so it carries its
 			// value without acting as a comparison. UpdateList strips Ignore entries before the
 			// filter is applied.
-			filter.Filters.Add(new cFilterComparison(Velrinex.Client.Resources.Localization.LanguageResources.PlaceHolderStartTimeFilterName, eFieldComparison.Ignore, this.Database.DatabaseObject.GetFilterValue(this.Database.DbTable)));
+			filter.Comparisons.Add(new cFilterComparison(Velrinex.Client.Resources.Localization.LanguageResources.PlaceHolderStartTimeFilterName, eFieldComparison.Ignore, this.Database.DatabaseObject.GetFilterValue(this.Database.DbTable)));
 			// Callers that want only the placeholder base get a one-entry filter with no
 			// FilterText content.
 			if (baseFilterOnly)
@@ -50,7 +50,7 @@ namespace Velrinex.Client.Windows.Controls
 				filterComparison = CreateReportFilterComparison(this.FilterText);
 			else
 				filterComparison = new cFilterComparison(Velrinex.Client.Resources.Localization.LanguageResources.PlaceHolderFilterName, eFieldComparison.Ignore, this.FilterText);
-			filter.Filters.Add(filterComparison);
+			filter.Comparisons.Add(filterComparison);
 			return filter;
 		}
 
@@ -84,7 +84,7 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				DashboardVariableModel dashboardVariableModel = new DashboardVariableModel();
 				cFilter cFilter = new cFilter();
-				cFilter.Filters.Add(new cFilterComparison("uid__", eFieldComparison.Equal, _AnnexTypeLinker.AnnexIdToAnnexObject[setting.AnnexType as dynamic][setting.AnnexId as dynamic]));
+				cFilter.Comparisons.Add(new cFilterComparison("uid__", eFieldComparison.Equal, _AnnexTypeLinker.AnnexIdToAnnexObject[setting.AnnexType as dynamic][setting.AnnexId as dynamic]));
 				dashboardVariableModel.Filter = cFilter;
 				if (typeName == typeof(Velrinex.Client.Common.Config.POCOs.Client.ClientDesktop).FullName)
 					typeName = typeof(Velrinex.Client.Common.ServerConnector.DatabaseObjects.Client.ClientDesktop).FullName;
@@ -121,7 +121,7 @@ namespace Velrinex.Client.Windows.Controls
 					return;
 				DashboardVariableModel dashboardVariable2 = new DashboardVariableModel();
 				cFilter cFilter = new cFilter();
-				cFilter.Filters.Add(new cFilterComparison("uid__", eFieldComparison.Equal, _AnnexTypeLinker.AnnexIdToAnnexObject[setting.AnnexType as dynamic][setting.AnnexId as dynamic]));
+				cFilter.Comparisons.Add(new cFilterComparison("uid__", eFieldComparison.Equal, _AnnexTypeLinker.AnnexIdToAnnexObject[setting.AnnexType as dynamic][setting.AnnexId as dynamic]));
 				dashboardVariable2.Filter = cFilter;
 				if (typeName == typeof(Velrinex.Client.Common.Config.POCOs.Client.ClientDesktop).FullName)
 					typeName = typeof(Velrinex.Client.Common.ServerConnector.DatabaseObjects.Client.ClientDesktop).FullName;
@@ -236,7 +236,7 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			this.ExpandedMasterKeys.Clear();
 			// This runs after Clear, so the logged count is always 0.
-			this.WriteLog($"ClearExpandedMasterRows called for {this.Name}, Rows {this.ExpandedMasterKeys.Count}", null);
+			this.Log($"ClearExpandedMasterRows called for {this.Name}, Rows {this.ExpandedMasterKeys.Count}", null);
 		}
 
 		/// <summary>
@@ -260,7 +260,7 @@ namespace Velrinex.Client.Windows.Controls
 					if (this.ExpandedMasterKeys.Contains(id) == false)
                     {
 						this.ExpandedMasterKeys.Add(id);
-						this.WriteLog($"Grid_MasterRowExpanded active, added Rows {id} for {this.Name}, Rows {this.ExpandedMasterKeys.Count}", null);
+						this.Log($"Grid_MasterRowExpanded active, added Rows {id} for {this.Name}, Rows {this.ExpandedMasterKeys.Count}", null);
 					}
 				}
 			}
@@ -337,8 +337,8 @@ namespace Velrinex.Client.Windows.Controls
 
 									foreach (cFilterComparison filterComparison in fcs1)
 									{
-										if (cFilter2.Filters.Contains(filterComparison))
-											cFilter2.Filters.Remove(filterComparison);
+										if (cFilter2.Comparisons.Contains(filterComparison))
+											cFilter2.Comparisons.Remove(filterComparison);
 									}
 								}));
 							}
@@ -352,10 +352,10 @@ namespace Velrinex.Client.Windows.Controls
 							withDbFilter.AddFiltersFromFilterXml(cFilter3, (IEnumerable<cFilterComparison>)fCs2, nullable, flag);
 							// The list is copied so entries can be removed while iterating. Ignore
 							// placeholders such as those from BuildFilter never reach the query.
-							foreach (cFilterComparison filterComparison in cFilter2.Filters.OfType<cFilterComparison>().ToList())
+							foreach (cFilterComparison filterComparison in cFilter2.Comparisons.OfType<cFilterComparison>().ToList())
 							{
-								if (filterComparison.FieldComparison == eFieldComparison.Ignore)
-									cFilter2.Filters.Remove(filterComparison);
+								if (filterComparison.Comparison == eFieldComparison.Ignore)
+									cFilter2.Comparisons.Remove(filterComparison);
 							}
 							database = this.Database;
 							if (database != null)
@@ -368,19 +368,19 @@ namespace Velrinex.Client.Windows.Controls
 									cFilterComparison areaFilter = dbTable.SelectMetaData.areaFilter;
 									if (areaFilter != null)
 									{
-										cFilter2.Filters.Add(areaFilter);
+										cFilter2.Comparisons.Add(areaFilter);
 									}
 								}
 							}
 							// A non-empty filter is nested under a new AND root. An empty one
 							// becomes null, which means no filtering.
-							if (cFilter2.Filters.Count > 0)
+							if (cFilter2.Comparisons.Count > 0)
 							{
 								cFilter forcedFilter1 = new cFilter()
 								{
 									Operator = eFilterOperator.AND
 								};
-								forcedFilter1.Filters.Add((CObject)cFilter2);
+								forcedFilter1.Comparisons.Add((CObject)cFilter2);
 								forcedFilter = forcedFilter1;
 							}
 							else
@@ -408,7 +408,7 @@ namespace Velrinex.Client.Windows.Controls
 								// Entries without a field are named "Field". Entries that are not
 								// comparisons are reduced to a comparison through
 								// _bTakeSqlFilterPart.
-								foreach (CObject filter in forcedFilter.Filters)
+								foreach (CObject filter in forcedFilter.Comparisons)
 									filterToSqlParser.FilterColumns.Add(new ColumnFilter(new DBColumn(filter._Field != null ? filter._Field.Name : "Field", eDBColumnDataType.STRING), filter is cFilterComparison ? (cFilterComparison)filter : filter._bTakeSqlFilterPart(null, true, false, null, false)));
 							}
 							// The parser takes the operator as a bool, where true means AND and

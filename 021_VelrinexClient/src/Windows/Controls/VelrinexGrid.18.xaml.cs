@@ -23,6 +23,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Newtonsoft.Json;
+using Velrinex.Client.Common.ServerConnector;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -171,7 +172,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // A null LuaCode result or a null Read result becomes a completed task, so nothing is
             // awaited.
-            Task task = JsonConvert.DeserializeObject<DatabaseLuaModel?>(DatabaseObject.LuaCode)?.Read(this) ?? Task.CompletedTask;
+            Task task = JsonConvert.DeserializeObject<DatabaseLuaModel?>(ConnectorDataTable.LuaCode)?.Read(this) ?? Task.CompletedTask;
             await task;
         }
 
@@ -295,7 +296,7 @@ namespace Velrinex.Client.Windows.Controls
                 tmp.StringValue = OriginalFiltertext;
                 variableTmp.Value.SetValue(tmp);
 
-                variableTmp.Type.Value = eFieldType.String;
+                variableTmp.Type.Value = eFieldType.Text;
 
                 // This writes into the wrapper returned by GetValueWrapper on Variable.Value,
                 // which is a different path from Value set just above.

@@ -21,11 +21,11 @@ namespace Velrinex.Client.Windows.Controls
         private async Task<bool> localClose()
         {
             // Without a loaded object there is nothing to query.
-            if (this.DatabaseObject == null)
+            if (this.ConnectorDataTable == null)
                 return false;
 
             cChildDatabaseObjects childObjects =
-                await this.ServerConnector.GetChildDatabaseObjects(this.DatabaseObject.GUID);
+                await this.ServerConnector.GetChildDatabaseObjects(this.ConnectorDataTable.GUID);
             if (childObjects == null)
                 return false;
 
@@ -42,7 +42,7 @@ namespace Velrinex.Client.Windows.Controls
             // ChildGrids is empty or a child call throws partway.
             this.selectedRecordKey = designGUID;
 
-            foreach (var childGrid in this.ChildGrids)
+            foreach (var childGrid in this.childGrids)
             {
                 // Each child is prepared right before its own apply call, and children run one at
                 // a time because each call is awaited.

@@ -72,23 +72,23 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IRepo
 
 	private bool MatchesSortField(GridSortInfo sorti)
 	{
-		return DatabaseObject!.ViewSorting.Contains(sorti.FieldName);
+		return ConnectorDataTable!.ViewSorting.Contains(sorti.FieldName);
 	}
 
 	private bool IsSortField(GridSortInfo sorti)
 	{
-		return DatabaseObject!.ViewSorting.Contains(sorti.FieldName);
+		return ConnectorDataTable!.ViewSorting.Contains(sorti.FieldName);
 	}
 
 	private bool MatchesFilterComparison(cFilterComparison arg)
 	{
 		// Ordinal comparison; operator names differing only in case do not match.
-		return string.Equals(arg.Operator, SelectedOperator.Name);
+		return string.Equals(arg.Comparison, SelectedOperator.Name);
 	}
 
 	private bool IsFilterOperatorValid(cFilterComparison arg)
 	{
-		return arg.Operator == SelectedOperatorName;
+		return arg.Comparison == SelectedOperatorName;
 	}
 
 	private bool isOrderBy(KeyValuePair<string, cField> keyval)
@@ -123,7 +123,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IRepo
 	{
 		// A column bound to a known data field is already displayed; only unbound columns without
 		// an expression count as new.
-		if (DatabaseObject!.DataFields.Any(a => a.Value.Id == column.FieldName))
+		if (ConnectorDataTable!.Fields.Any(a => a.Value.Id == column.FieldName))
 			return false;
 
 		return string.IsNullOrEmpty(column.UnboundExpression);
@@ -131,12 +131,12 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IRepo
 
 	private bool IsColumnVisible(GridColumn column)
 	{
-		return DatabaseObject!.DataFields.GetFieldById(column.FieldName).Visible;
+		return ConnectorDataTable!.Fields.GetFieldById(column.FieldName).Visible;
 	}
 
 	private bool IsColumnFilterable(GridColumn column)
 	{
-		return secondaryDataTable!.DataFields.ContainsKey(column.FieldName);
+		return secondaryDataTable!.Fields.ContainsKey(column.FieldName);
 	}
 
 	private bool IsNestedField(GridColumn column)
@@ -153,11 +153,11 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IRepo
 
 	private bool HasMappedColumn(GridColumn column)
 	{
-		return secondaryDataTable!.DataFields.GetFieldById(column.FieldName) != null;
+		return secondaryDataTable!.Fields.GetFieldById(column.FieldName) != null;
 	}
 
 	private bool IsMappedColumn(GridColumn column)
 	{
-		return secondaryDataTable!.DataFields.GetFieldById(column.FieldName) != null;
+		return secondaryDataTable!.Fields.GetFieldById(column.FieldName) != null;
 	}
 }

@@ -14,7 +14,7 @@ namespace Velrinex.Client.Windows.Controls
       /// </summary>
       public async Task ApplyDesignWithFilter(Guid designGUID, string designName, string designValue, cFilter filter, Dictionary<string, object> variables, bool forceChange)
       {
-         this.WriteLog(string.Concat("[186334]", GridName, "[186402]", designGUID), null, "[186424]");
+         this.Log(string.Concat("[186334]", GridName, "[186402]", designGUID), null, "[186424]");
 
          CurrentExtensionModels = null;
 
@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
 
             BeginUpdateColumns();
 
-            if (HierarchyType == GridHierarchyType.MasterDetail)
+            if (hierarchyType == GridHierarchyType.MasterDetail)
             {
                CollapseMasterRows();
                ExpandedMasterKeys.Clear();

@@ -43,8 +43,8 @@ namespace Velrinex.Client.Windows.Controls
 
             if (IsAddingNewRow)
             {
-                currentRow = DataSource.DataTable.NewRow();
-                DataSource.DataTable.DataRows.Add(currentRow);
+                currentRow = ConnectorDataTable.Table.NewRow();
+                ConnectorDataTable.Table.DataRows.Add(currentRow);
                 // Switching selection mode off and back on resets the grid's selection after the
                 // new row is added.
                 GridControl.SelectionMode = MultiSelectMode.None;
@@ -64,12 +64,12 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 // When the key is empty, no search runs and the row index kept from an earlier
                 // call is used.
-                currentRow = DataSource.DataTable.DataRows[visibleRowCount];
+                currentRow = ConnectorDataTable.Table.DataRows[visibleRowCount];
             }
 
-            table = new ServerConnectorDataTable(Connector, DataSource.ObjectName, (cFieldNames)null);
+            table = new ServerConnectorDataTable(Connector, ConnectorDataTable.ObjectName, (cFieldNames)null);
             table.FieldNames = new cFieldNames();
-            foreach (string column in DataSource.ColumnNames)
+            foreach (string column in ConnectorDataTable.ColumnNames)
             {
                 table.ColumnNames.Add(column);
             }
@@ -79,9 +79,9 @@ namespace Velrinex.Client.Windows.Controls
             {
                 table.ColumnNames.Add("ikjdZe9v08");
             }
-            if (DataSource.Fields != null)
+            if (ConnectorDataTable.Fields != null)
             {
-                foreach (KeyValuePair<string, cField> field in DataSource.Fields)
+                foreach (KeyValuePair<string, cField> field in ConnectorDataTable.Fields)
                 {
                     // Skip field names already listed so each column is requested only once.
                     if (!table.ColumnNames.Contains(field.Key))

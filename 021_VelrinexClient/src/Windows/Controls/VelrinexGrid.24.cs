@@ -33,16 +33,16 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     actual = new Json().DeserializeFromString<cFilter>(pendingFilterName);
 
-                    foreach (cFilterComparison con in actual.Filters)
+                    foreach (cFilterComparison con in actual.Comparisons)
                     {
                         // Sub-filters are searched only one level deep.
-                        if (con.SubFilter != null)
-                            foreach (cFilterComparison sub in con.SubFilter.Filters.Where(HasComparisonOperand).Where(ComparisonTextMatches))
+                        if (con.Filter != null)
+                            foreach (cFilterComparison sub in con.Filter.Filters.Where(HasComparisonOperand).Where(ComparisonTextMatches))
                                 sub.ID = dummyFilterText;
 
                         // The placeholder is found by the value's string form, so a real value
                         // with the same text is tagged as well.
-                        if (con.Value != null && con.Value.ToString() == Properties.Resources.DUMMYProperty)
+                        if (con.ComparisonValue != null && con.ComparisonValue.ToString() == Properties.Resources.DUMMYProperty)
                             con.ID = dummyFilterText;
                     }
 

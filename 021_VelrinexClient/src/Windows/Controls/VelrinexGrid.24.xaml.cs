@@ -40,7 +40,7 @@ namespace Velrinex.Client.Windows.Controls {
                 // still marked handled.
                 if (!await this.MasterContainer.CurrentObject.SaveAsync(false)) {
                     e.Handled = true;
-                    this.WriteLog("", null, "");
+                    this.Log("", null, "");
                     return;
                 }
                 this.DetailContext.Refresh();
@@ -51,7 +51,7 @@ namespace Velrinex.Client.Windows.Controls {
             StringCollection files = this.isDragActive ? e.GetDraggedRows() : ((DataObject)e.Data).GetFileDropList();
             await this.DropItemsAsync(files, this.isDragActive);
             e.Handled = true;
-            this.WriteLog("", null, "");
+            this.Log("", null, "");
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 return false;
             }
-            if (!DataSource.Connection.CanDelete(DataSource.ObjectName))
+            if (!ConnectorDataTable.Connector.CanDelete(ConnectorDataTable.ObjectName))
             {
                 return false;
             }
@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
             string pluralCaption = string.Empty;
             string singularDescription = string.Empty;
             string pluralDescription = string.Empty;
-            DataSource.Connection.GetObjectCaptions(DataSource.ObjectName, ref singularCaption, ref pluralCaption, ref singularDescription, ref pluralDescription);
+            ConnectorDataTable.Connector.GetObjectCaptions(ConnectorDataTable.ObjectName, ref singularCaption, ref pluralCaption, ref singularDescription, ref pluralDescription);
             // Captions are lowercased only for languages other than the primary and secondary
             // ones.
             if (Session.Settings.LanguageCode != Languages.Primary.Code && Session.Settings.LanguageCode != Languages.Secondary.Code)
@@ -78,9 +78,9 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     try
                     {
-                        await DataSource.DeleteRecordAsync(rowView.Row[NameLookup.GetString(17076)].ToString(), 0);
+                        await ConnectorDataTable.DeleteRecordAsync(rowView.Row[NameLookup.GetString(17076)].ToString(), 0);
                         // Once the last row is gone the grid is reloaded from the source.
-                        if (DataSource.Table.Rows.Count == 0)
+                        if (ConnectorDataTable.Table.Rows.Count == 0)
                         {
                             await ReloadAsync();
                         }
@@ -105,7 +105,7 @@ namespace Velrinex.Client.Windows.Controls
             if (HasParentGrid)
             {
                 await RefreshRelationsAsync();
-                await ParentGrid.RefreshAsync();
+                await MasterGrid.RefreshAsync();
             }
             if (DetailGrid != null)
             {

@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls
 
             try
             {
-                grid.WriteLog(string.Format("GridFiltering: {0}", filtertext), null, "Grid");
+                grid.Log(string.Format("GridFiltering: {0}", filtertext), null, "Grid");
 
                 grid.BusyState.Begin();
                 IsFiltering = true;
@@ -73,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls
                         // name and no conjunction.
                         if (string.IsNullOrEmpty(filtertext) == false && hasMatchingFilter == false)
                         {
-                            grid.DataLayer.Filter.Filters.Add(new cFilterComparison(eFieldConjunction.none, "", eFieldComparison.like, filtertext));
+                            grid.DataLayer.Filter.Filters.Add(new cFilterComparison(eFieldConjunction.NONE, "", eFieldComparison.like, filtertext));
                         }
                     }
 

@@ -30,13 +30,13 @@ namespace Velrinex.Client.Windows.Controls
                     || DesktopHost.ParentControl is IDesktopUserControlV2
                     || DesktopHost.ParentControl == null)
                 {
-                    if (ConnectorDataTable?.CurrentFilter != null && ConnectorDataTable.CurrentFilter.Comparisons.Count > 0)
+                    if (ConnectorDataTable?.CurrentFilter != null && ConnectorDataTable.Filter.Comparisons.Count > 0)
                     {
                         // GlobalFilter is rebuilt from scratch, so conditions from an earlier call
                         // do not pile up.
                         GlobalFilter = new cFilter();
 
-                        foreach (var comparison in ConnectorDataTable.CurrentFilter.Comparisons)
+                        foreach (var comparison in ConnectorDataTable.Filter.Comparisons)
                         {
                             // Variable comparisons and comparisons without a property name are not
                             // carried over.
@@ -90,7 +90,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 if (ConnectorDataTable != null)
                 {
-                    ConnectorDataTable.CurrentFilter = myCleanFilter;
+                    ConnectorDataTable.Filter = myCleanFilter;
 
                     // The filter text is cleared unless the one-shot flag asks to keep it; the
                     // flag is reset below either way.

@@ -27,19 +27,19 @@ namespace Velrinex.Client.Windows.Controls
         public async Task DoHierarchySettings(GridHierarchyType requestedHierarchyType)
         {
             // Stored before the reload calls so they read the new layout.
-            HierarchyType = requestedHierarchyType;
+            hierarchyType = requestedHierarchyType;
 
             if (requestedHierarchyType != GridHierarchyType.MasterDetail)
                 gridDataControl1.DataSource = null;
 
-            if (columnsChanged && m_ServerConnectorDataTable != null && m_ServerConnectorDataTable.RequestedFields != null)
+            if (columnsChanged && ConnectorDataTable != null && ConnectorDataTable.RequestedFields != null)
             {
                 // The footer tag is added only when the field count differs from the requested
                 // fields and the tag is not already present, so repeated calls never add it twice.
-                if (((Dictionary<string, cField>)m_ServerConnectorDataTable.FieldNames).Count != m_ServerConnectorDataTable.RequestedFields.Count
-                    && m_ServerConnectorDataTable.RequestedFields.Contains(EmbedGridData.cTags.tag_SHOW_FOOTER) == false)
+                if (((Dictionary<string, cField>)ConnectorDataTable.FieldNames).Count != ConnectorDataTable.RequestedFields.Count
+                    && ConnectorDataTable.RequestedFields.Contains(EmbedGridData.cTags.tag_SHOW_FOOTER) == false)
                 {
-                    m_ServerConnectorDataTable.RequestedFields.Add(EmbedGridData.cTags.tag_SHOW_FOOTER);
+                    ConnectorDataTable.RequestedFields.Add(EmbedGridData.cTags.tag_SHOW_FOOTER);
                     // Reset only when the tag was added; otherwise the columns stay marked as
                     // changed for the next call.
                     columnsChanged = false;
@@ -67,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls
             // A separate table reads the saved filter rows, so the grid's own table and its
             // requested fields are left unchanged.
             ServerConnectorDataTable table = new(
-                    m_ServerConnectorDataTable.Connector,
+                    ConnectorDataTable.Connector,
                     ExtensionsDatabase.cTags.Listview,
                     new()
                     {
@@ -75,10 +75,10 @@ namespace Velrinex.Client.Windows.Controls
                     });
 
             cFilter filter = new();
-            filter.Comparisons.Add(new cFilterComparison(ExtensionsDatabase.cTags.ObjectGuid, eFieldComparison.equal,
-                m_ServerConnectorDataTable.Connector.GetObjectGuid(m_ServerConnectorDataTable.TableName)));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.and, ExtensionsDatabase.cTags.Type, eFieldComparison.equal, ExtensionsDatabase.cTags.TypeGrid));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.and, cTags.tag_DISPLAY_NAME, eFieldComparison.equal, name));
+            filter.Comparisons.Add(new cFilterComparison(ExtensionsDatabase.cTags.ObjectGuid, eFieldComparison.Equal,
+                ConnectorDataTable.Connector.GetObjectGuid(ConnectorDataTable.ObjectName)));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, ExtensionsDatabase.cTags.Type, eFieldComparison.Equal, ExtensionsDatabase.cTags.TypeGrid));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, cTags.tag_DISPLAY_NAME, eFieldComparison.Equal, name));
             await table.WaitReadAsync(filter, null);
 
             // Stored whether or not a saved filter is found.

@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // The metadata filter text is prefixed to the typed text, so "ab" + "cd" searches
                 // for "abcd" as a case-insensitive contains.
-                filter.Comparison.Add(new cFilterComparison(eFieldConjunction.AND, string.Empty, eFieldComparison.PtrStrICont, grid.myComponents.GridMetaData.FilterText + filterText));
+                filter.Comparison.Add(new cFilterComparison(eFieldConjunction.AND, string.Empty, eFieldComparison.Contains, grid.myComponents.GridMetaData.FilterText + filterText));
             }
             else
             {

@@ -20,8 +20,8 @@ namespace Velrinex.Client.Windows.Controls
             // Results are limited to definitions stored for this view's table, located by its
             // server-side table index, plus the id passed in.
             filter.Comparisons.Add(new cFilterComparison("unreadable_17108", eFieldComparison.Equal, ViewTable.ServerConnector.GetTableIdx(ViewTable.TableName)));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "unreadable_17088", eFieldComparison.Equal, "unreadable_17182"));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "idx_cControls", eFieldComparison.Equal, guid));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "unreadable_17088", eFieldComparison.Equal, "unreadable_17182"));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "idx_cControls", eFieldComparison.Equal, guid));
 
             await updater.DataTable.Select(filter, null);
 

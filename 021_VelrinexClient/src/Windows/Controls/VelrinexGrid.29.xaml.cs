@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls {
 			}
 			// The server object is fetched once before the loop, so every file uses the same
 			// storage mode.
-			var ServerObject = await DatabaseObject.Connector.GetServerObjectAsync(DatabaseObject.Tablename);
+			var ServerObject = await ConnectorDataTable.Connector.GetServerObjectAsync(ConnectorDataTable.ObjectName);
 			foreach (string CurrentFile in files) {
 				LogWriter.Info(this, "" + CurrentFile + "", null, "");
 				try {
@@ -53,17 +53,17 @@ namespace Velrinex.Client.Windows.Controls {
 					// that only show a message or throw.
 					BusyIndicator.SetBusy(true);
 					if (ServerObject.IsFileStorage) {
-						if (string.Equals(DatabaseObject.Tablename, "")) {
-							await ImportHandler.ImportFileAsync(DatabaseObject.Connector, DatabaseObject.Tablename, CurrentFile, true, string.Empty, IsWaiting, IsPersisting);
+						if (string.Equals(ConnectorDataTable.ObjectName, "")) {
+							await ImportHandler.ImportFileAsync(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName, CurrentFile, true, string.Empty, IsWaiting, IsPersisting);
 						}
 						else if (IsChildGrid && ParentDatabaseObject != null && ParentRow != null) {
-							await ImportHandler.ImportFileToParentAsync(DatabaseObject.Connector, ParentDatabaseObject, ParentRow, CurrentFile, DatabaseObject.Tablename, true, true, IsWaiting, IsPersisting);
+							await ImportHandler.ImportFileToParentAsync(ConnectorDataTable.Connector, ParentDatabaseObject, ParentRow, CurrentFile, ConnectorDataTable.ObjectName, true, true, IsWaiting, IsPersisting);
 						}
 						else if (ParentFilter == null) {
-							await ImportHandler.ImportFileAsync(DatabaseObject.Connector, DatabaseObject.Tablename, CurrentFile, true, string.Empty, IsWaiting, IsPersisting);
+							await ImportHandler.ImportFileAsync(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName, CurrentFile, true, string.Empty, IsWaiting, IsPersisting);
 						}
 						else {
-							await ImportHandler.ImportFileWithFilterAsync(DatabaseObject.Connector, ParentDatabaseObject, ParentFilter, CurrentFile, true, IsWaiting, IsPersisting);
+							await ImportHandler.ImportFileWithFilterAsync(ConnectorDataTable.Connector, ParentDatabaseObject, ParentFilter, CurrentFile, true, IsWaiting, IsPersisting);
 						}
 					}
 					else if (SelectedRowCount > 1) {
@@ -73,24 +73,24 @@ namespace Velrinex.Client.Windows.Controls {
 						MessageBoxService.Show(Client.Common.Language.LanguageManager.Texts.ROOT_SelectSingleRecord, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 					}
 					else {
-						var FileName = await DatabaseObject.Connector.GetFileFieldNameAsync(DatabaseObject.Tablename);
+						var FileName = await ConnectorDataTable.Connector.GetFileFieldNameAsync(ConnectorDataTable.ObjectName);
 						var FilePath = GetSelectedKeyValues(true);
 						if (FileName.Length > 0) {
-							var children = await DatabaseObject.Connector.GetChildDatabaseObjectsAsync(DatabaseObject.Tablename);
+							var children = await ConnectorDataTable.Connector.GetChildDatabaseObjectsAsync(ConnectorDataTable.ObjectName);
 							var ChildObject = children[FileName];
 							// When the child has a link field, the key values are replaced by that
 							// field's value from the loaded row. If no row loads, the key values
 							// are used as they are.
 							if (ChildObject.LinkField != string.Empty && ChildObject.LinkField != "") {
-								var DataTable = new ServerConnectorDataTable(DatabaseObject.Connector, DatabaseObject.Tablename);
+								var DataTable = new ServerConnectorDataTable(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName);
 								var filter = new cFilter();
-								filter.Comparisons.Add(new cFilterComparison("", eFieldComparison.EqualTo, GetSelectedKeyValues(true)));
+								filter.Comparisons.Add(new cFilterComparison("", eFieldComparison.Equal, GetSelectedKeyValues(true)));
 								await DataTable.Open(filter, null);
 								if (DataTable.Rows.Count > 0) {
 									FilePath = Convert.ToString(DataTable.CurrentRow[ChildObject.LinkField]);
 								}
 							}
-							await ImportHandler.ImportChildFileAsync(DatabaseObject.Connector, FilePath, ChildObject, CurrentFile, true);
+							await ImportHandler.ImportChildFileAsync(ConnectorDataTable.Connector, FilePath, ChildObject, CurrentFile, true);
 						}
 					}
 					LogWriter.Info(this, "" + CurrentFile + "", null, "");

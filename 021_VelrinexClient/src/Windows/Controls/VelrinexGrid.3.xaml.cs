@@ -53,14 +53,14 @@ namespace Velrinex.Client.Windows.Controls
                 EditingItem = null;
                 CurrentServerSetting = null;
                 DetailView = null;
-                FilterVariables = null;
+                filterVariables = null;
 
                 if (Columns != null)
                 {
                     Columns.Clear();
                 }
 
-                ChildGrids = null;
+                childGrids = null;
 
                 if (columnDefinitions != null)
                 {
@@ -147,12 +147,12 @@ namespace Velrinex.Client.Windows.Controls
 
                 // Rows are emptied before the table is disposed, then the wrapper is closed and its
                 // view dropped.
-                if (ServerDataTable?.Table?.Rows != null)
+                if (ConnectorDataTable?.Table?.Rows != null)
                 {
-                    ServerDataTable.Table.Rows.Clear();
-                    ServerDataTable.Table.Dispose();
-                    ServerDataTable.Close();
-                    ServerDataTable.View = null;
+                    ConnectorDataTable.Table.Rows.Clear();
+                    ConnectorDataTable.Table.Dispose();
+                    ConnectorDataTable.Close();
+                    ConnectorDataTable.View = null;
                 }
 
                 // Set to null again further down; both assignments run on every full pass.
@@ -196,7 +196,7 @@ namespace Velrinex.Client.Windows.Controls
                 RefreshCompletedHandler = null;
                 RefreshCompletedHandler = null;
                 columnDefinitions = null;
-                ChildGrids = null;
+                childGrids = null;
                 CustomizationSettings = null;
                 GridOverGrid = null;
                 GridItem = null;

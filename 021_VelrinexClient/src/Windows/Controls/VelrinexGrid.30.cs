@@ -38,7 +38,7 @@ namespace Velrinex.Client.Windows.Controls
             // Stored sort info is looked up only when the grid has columns. With no columns,
             // sortedColumns stays null and the default-sort fallback decides.
             if (this.Columns.Count > 0)
-                sortedColumns = this.DataTable.Connector.LoadGridSortInfo(this.DataTable.TableName, this.Name);
+                sortedColumns = this.ConnectorDataTable.Connector.LoadGridSortInfo(this.ConnectorDataTable.ObjectName, this.Name);
 
             // A non-null list always returns here, even if it is empty or IsSortField filters out
             // every entry. In that case the order is empty and the default sort below is never
@@ -57,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // The fallback applies only if the table actually has the default-sort field.
             // Otherwise null is returned and the query gets no order.
-            if (await this.DataTable.Connector.FieldExistsAsync(this.DataTable.TableName, Tags.TAG_DEFAULTSORT))
+            if (await this.ConnectorDataTable.Connector.FieldExistsAsync(this.ConnectorDataTable.ObjectName, Tags.TAG_DEFAULTSORT))
             {
                 order = new cOrderBy();
                 // false means descending, so the default sort puts the highest values first.

@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls
             if (!string.IsNullOrEmpty(filterValue))
             {
                 cFilter filter = new cFilter();
-                filter.Comparisons.Add(new cFilterComparison("AND", eFieldComparison.EQUAL, filterValue));
+                filter.Comparisons.Add(new cFilterComparison("AND", eFieldComparison.Equal, filterValue));
                 await secondaryDataTable.Open(filter, null);
 
                 // Refresh runs only when the filter matched at least one row.

@@ -22,7 +22,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async void LoadSetting(IServerConnector connector, string objectName)
         {
-            if (this.DesignName.Length == 0)
+            if (this.SelectedDesignName.Length == 0)
             {
                 bool loadObjectSetting = true;
                 string sqlStatement = this.ObjectDesignSettingStatement;
@@ -34,7 +34,7 @@ namespace Velrinex.Client.Windows.Controls
                 if (gridType == GridType.Detail || gridType == GridType.DetailTree || gridType == GridType.DetailList)
                 {
                     s = await SQLs.GetObjectDesignSettingAsync(connector, objectName, true, true, sqlStatement);
-                    this.DesignName = s.Name;
+                    this.SelectedDesignName = s.Name;
                 }
                 else
                 {
@@ -47,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
                         string designName = (await SQLs.GetObjectDesignSettingAsync(connector, objectName, true, true, sqlStatement)).Name;
                         if (designName != string.Empty)
                         {
-                            this.DesignName = designName;
+                            this.SelectedDesignName = designName;
                             searchFurther = false;
                         }
                         else
@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls
                             designName = (await SQLs.GetObjectDesignSettingAsync(connector, objectName, true, true, SQLs.ObjectDesignSetting_SELECT_By_Name_For_Selection)).Name;
                             if (designName != string.Empty)
                             {
-                                this.DesignName = designName;
+                                this.SelectedDesignName = designName;
                                 searchFurther = false;
                             }
                         }
@@ -72,7 +72,7 @@ namespace Velrinex.Client.Windows.Controls
                         {
                             s = await SQLs.GetObjectDesignSettingAsync(connector, objectName, true, true, SQLs.ObjectDesignSetting_SELECT_By_Name_For_Selection);
                             string designName;
-                            this.DesignName = designName = s.Name;
+                            this.SelectedDesignName = designName = s.Name;
                             useConfiguration = designName.Length <= 0;
                         }
 
@@ -87,31 +87,31 @@ namespace Velrinex.Client.Windows.Controls
                                 // LoadObjectSettingAsync is skipped for this grid.
                                 if (cObjectSetting.ConfigName != string.Empty)
                                 {
-                                    this.DesignName = cObjectSetting.ConfigName;
+                                    this.SelectedDesignName = cObjectSetting.ConfigName;
                                     this.ConfigTypeString = cObjectSetting.ConfigTypeString;
                                     loadObjectSetting = false;
                                 }
                                 else
                                 {
                                     s = await SQLs.GetObjectDesignSettingAsync(connector, objectName, true, true, SQLs.ObjectDesignSetting_SELECT_By_Name_And_TypeString);
-                                    this.DesignName = s.Name;
+                                    this.SelectedDesignName = s.Name;
 
                                     // The two fallback queries exist only for the objects named by
                                     // FirstFallbackObjectName and SecondFallbackObjectName. Any
                                     // other object keeps an empty DesignName.
-                                    if (this.DesignName == string.Empty)
+                                    if (this.SelectedDesignName == string.Empty)
                                     {
                                         string name = objectName;
 
                                         if (name == FirstFallbackObjectName)
                                         {
                                             s = await SQLs.GetObjectDesignSettingAsync(connector, objectName, true, true, SQLs.ObjectDesignSetting_SELECT_First_Fallback);
-                                            this.DesignName = s.Name;
+                                            this.SelectedDesignName = s.Name;
                                         }
                                         else if (name == SecondFallbackObjectName)
                                         {
                                             s = await SQLs.GetObjectDesignSettingAsync(connector, objectName, true, true, SQLs.ObjectDesignSetting_SELECT_Second_Fallback);
-                                            this.DesignName = s.Name;
+                                            this.SelectedDesignName = s.Name;
                                         }
                                     }
                                 }
@@ -119,7 +119,7 @@ namespace Velrinex.Client.Windows.Controls
                             else
                             {
                                 s = await SQLs.GetObjectDesignSettingAsync(connector, objectName, true, true, SQLs.ObjectDesignSetting_SELECT_By_Name_And_TypeString);
-                                this.DesignName = s.Name;
+                                this.SelectedDesignName = s.Name;
                             }
                         }
                     }
@@ -134,7 +134,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             // Checked after all lookups, and also when DesignName was preset.
-            if (this.DesignName == DefaultDesignName)
+            if (this.SelectedDesignName == DefaultDesignName)
             {
                 this.ApplyDefaultDesign();
             }

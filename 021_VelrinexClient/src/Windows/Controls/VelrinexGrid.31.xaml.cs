@@ -72,7 +72,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public async Task<bool> TriggerDoubleClick(string guid, EditOptions editOptions)
         {
-            this.WriteLog(string.Format("{0}", guid), null, "");
+            this.Log(string.Format("{0}", guid), null, "");
 
             if (guid.Length <= 0)
                 return false;
@@ -83,30 +83,30 @@ namespace Velrinex.Client.Windows.Controls
 
             if (this.showDetailRecordHandler == null)
             {
-                if (this.ParentGrid?.showDetailRecordHandler == null)
+                if (this.MasterGrid?.showDetailRecordHandler == null)
                     return true;
 
                 // The parent's handler is copied onto this grid, so later calls use it without
                 // going back to the parent.
-                this.showDetailRecordHandler = this.ParentGrid.showDetailRecordHandler;
+                this.showDetailRecordHandler = this.MasterGrid.showDetailRecordHandler;
             }
 
             // Without master-detail mode, the record is opened in the editor and the before-show
             // event is never raised.
             if (!this.EnableMasterDetailGrid)
             {
-                await this.RecordEditor.EditAsync(this.DatabaseObject.VelrinexTyp, guid, true);
+                await this.RecordEditor.EditAsync(this.ConnectorDataTable.VelrinexTyp, guid, true);
                 return true;
             }
 
             var eventBeforeShowObject = new EventBeforeShowObject(this, guid);
-            await this.DatabaseObject.Connector.RunEventAsync(this, eventBeforeShowObject, "");
+            await this.ConnectorDataTable.Connector.RunEventAsync(this, eventBeforeShowObject, "");
 
             // Extensions cancel through the event object after RunEventAsync completes.
             if (eventBeforeShowObject.Cancel)
                 return true;
 
-            var detailObject = new VelrinexObject(this.ObjectName, this.DatabaseObject.VelrinexTyp, this.DatabaseObject.VelrinexTyp, this.DatabaseObject.Primary, true, guid);
+            var detailObject = new VelrinexObject(this.ObjectName, this.ConnectorDataTable.VelrinexTyp, this.ConnectorDataTable.VelrinexTyp, this.ConnectorDataTable.Primary, true, guid);
             ShowDetailRecordEventHandler showDetailRecordEventHandler = this.showDetailRecordHandler;
             VelrinexGrid gr = this;
             var e = new GridDetailObjectEventArgs(detailObject, guid, this.detailGridUniqueName, false) { IsRecordLocked = this.isRecordLocked, EditOptions = editOptions };

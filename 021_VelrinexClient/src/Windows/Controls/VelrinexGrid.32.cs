@@ -101,7 +101,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // A non-empty text on a date field is taken as a setting key and resolved on the
                 // server.
-                return await Connector.GetSettingObjectAsync(DatabaseObject, @var.ToString());
+                return await Connector.GetSettingObjectAsync(ConnectorDataTable, @var.ToString());
             }
 
             return @var.Value;

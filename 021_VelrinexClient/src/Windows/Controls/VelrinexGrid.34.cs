@@ -32,22 +32,22 @@ namespace Velrinex.Client.Windows.Controls
                     // Marks the event handled before awaiting, so the grid's own double-click
                     // handling does not also run.
                     e.Handled = true;
-                    await ParentDesktop.ExecuteAsync(handlers.RunLoadAsync, true);
+                    await Desktop.ExecuteAsync(handlers.RunLoadAsync, true);
                 }
                 else
                 {
                     if (SelectedObject != null)
-                        await ParentDesktop.ExecuteAsync(handlers.RunRefreshAsync, true);
+                        await Desktop.ExecuteAsync(handlers.RunRefreshAsync, true);
 
                     // Clears the previous detail before opening, so OpenObject starts from no
                     // selected detail.
                     SetSelectedDetail(null);
-                    ParentDesktop?.OpenObject(SelectedObject, this);
+                    Desktop?.OpenObject(SelectedObject, this);
                 }
 
                 // Focus returns to the table view only while a detail view is active and focus is
                 // not locked.
-                if (ParentDesktop?.ActiveDetailView != null && !IsFocusLocked)
+                if (Desktop?.ActiveDetailView != null && !IsFocusLocked)
                     GetSelectedTableView().Focus();
             }
             catch (Exception ex)
@@ -72,13 +72,13 @@ namespace Velrinex.Client.Windows.Controls
             try
             {
                 // A busy desktop skips the save entirely rather than queueing it.
-                if (ParentDesktop.IsBusy)
+                if (Desktop.IsBusy)
                 {
                     this.Info("OnPreviewMouseDoubleClick: desktop is busy");
                     return;
                 }
 
-                await ParentDesktop.ExecuteAsync(handlers.RunPersistAsync, true);
+                await Desktop.ExecuteAsync(handlers.RunPersistAsync, true);
             }
             catch (Exception ex)
             {

@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls
 			var filter = new cFilter();
 			// Matching on guid with EQUAL expects at most one stored filter per identifier; only
 			// the first row is used.
-			filter.Comparisons.Add(new cFilterComparison("guid", eFieldComparison.EQUAL, filterGuid));
+			filter.Comparisons.Add(new cFilterComparison("guid", eFieldComparison.Equal, filterGuid));
 			await dt.Load(filter, null);
 			// Returns null when no filter exists for the guid, so callers must handle a missing
 			// filter.

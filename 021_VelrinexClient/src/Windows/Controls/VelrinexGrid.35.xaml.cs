@@ -54,16 +54,16 @@ namespace Velrinex.Client.Windows.Controls
 
             // Without a database object both names stay empty; the Caption and default label
             // fallbacks are not applied on this path.
-            if (DatabaseObject == null)
+            if (ConnectorDataTable == null)
                 return new Tuple<string, string>(labelText, valueText);
 
-            string objectType = DatabaseObject.Connector.GetObjectType(DatabaseObject.TableName);
+            string objectType = ConnectorDataTable.Connector.GetObjectType(ConnectorDataTable.ObjectName);
 
             // The table is matched both by its own name and by the connector's object type, so a
             // table whose type resolves to the same lookup string takes the same label and value
             // names.
             if (
-                string.Equals(DatabaseObject.TableName, NameLookup.GetString(54548), StringComparison.OrdinalIgnoreCase) ||
+                string.Equals(ConnectorDataTable.ObjectName, NameLookup.GetString(54548), StringComparison.OrdinalIgnoreCase) ||
                 string.Equals(objectType, NameLookup.GetString(54548), StringComparison.OrdinalIgnoreCase)
                 )
             {
@@ -80,7 +80,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (string.IsNullOrEmpty(valueText) || string.IsNullOrEmpty(labelText))
             {
-                cChildDatabaseObjects childObjects = await Connector.GetChildDatabaseObjectsAsync(DatabaseObject.TableName);
+                cChildDatabaseObjects childObjects = await Connector.GetChildDatabaseObjectsAsync(ConnectorDataTable.ObjectName);
 
                 // SingleOrDefault throws when more than one visible child object exists, so this
                 // path assumes at most one. When there are none, the fallbacks below are skipped

@@ -29,7 +29,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
         ServerConnectorDataTable? ret = new ServerConnectorDataTable(this.Session.ServerConnector, tableName, new cFieldNames { "GUID", "CAPTION", "DESIGNNAME" });
 
         cFilter filter = this.CreateFilter(false);
-        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "GUID", eFieldComparison.Equal, guid));
+        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "GUID", eFieldComparison.Equal, guid));
         await ret.Load(filter, null);
 
         // A missing design is only a warning; the default design is tried before giving up.
@@ -56,7 +56,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
         // A detail grid reports the applied design name to its parent so the parent can reuse it
         // for this detail.
         if (this.currentGridType == GridType.Detail)
-            this.ParentGrid.SetDetailDesign(this.DetailName, this.Settings.DesignKey, this.DesignContext, this.SelectedDesignName, null);
+            this.MasterGrid.SetDetailDesign(this.DetailName, this.Settings.DesignKey, this.DesignContext, this.SelectedDesignName, null);
 
         // Refresh runs last so the data loads under the newly applied design.
         await this.RefreshData(clearFilterIfNoFilterIsSelected, variables);

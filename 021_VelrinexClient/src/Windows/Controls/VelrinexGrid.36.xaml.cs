@@ -36,18 +36,18 @@ namespace Velrinex.Client.Windows.Controls
             if (VariablesControl == null)
                 return;
 
-            this.WriteLog(NameLookup.Get(188040) + Name + NameLookup.Get(28676), null, NameLookup.Get(188120));
+            this.Log(NameLookup.Get(188040) + Name + NameLookup.Get(28676), null, NameLookup.Get(188120));
 
             if (useCacheIfPossible)
             {
-                this.WriteLog(string.Format(NameLookup.Get(188166), Name), null, NameLookup.Get(188120));
+                this.Log(string.Format(NameLookup.Get(188166), Name), null, NameLookup.Get(188120));
                 // A successful cache restore skips the server fetch and the filter rebuild
                 // completely, and only the panel and grid data are refreshed.
                 if (VariablesControl.TryRestoreFromCache(this))
                 {
                     await VariablesControl.RefreshAsync(false);
                     CellSource.RefreshData();
-                    this.WriteLog(NameLookup.Get(188040) + Name + NameLookup.Get(177484), null, NameLookup.Get(188120));
+                    this.Log(NameLookup.Get(188040) + Name + NameLookup.Get(177484), null, NameLookup.Get(188120));
                     return;
                 }
             }
@@ -118,7 +118,7 @@ namespace Velrinex.Client.Windows.Controls
             // them instead of the filter being applied directly.
             if ((filterVariables.Count > 0) && !VariablesControl.HasPendingChanges)
             {
-                this.WriteLog(NameLookup.Get(188278), null, NameLookup.Get(188120));
+                this.Log(NameLookup.Get(188278), null, NameLookup.Get(188120));
 
                 var dashboardVariables =
                     await ServerConnection.Database.GetDashboardVariablesAsync(ServerConnection.Database.GetVariableOwner(ServerConnection.CurrentUser));
@@ -133,11 +133,11 @@ namespace Velrinex.Client.Windows.Controls
                     await ApplyFilterVariableAsync(filterVariable, dashboardVariables);
                 }
 
-                this.WriteLog($"{NameLookup.Get(188356)}{filterVariableList.Count}{NameLookup.Get(188372)}", null, NameLookup.Get(188120));
+                this.Log($"{NameLookup.Get(188356)}{filterVariableList.Count}{NameLookup.Get(188372)}", null, NameLookup.Get(188120));
 
                 await ApplyDashboardVariablesAsync(dashboardVariables, null, false);
 
-                this.WriteLog(NameLookup.Get(188398), null, NameLookup.Get(188120));
+                this.Log(NameLookup.Get(188398), null, NameLookup.Get(188120));
             }
             else if (!addVariables && !VariablesControl.HasPendingChanges)
             {
@@ -152,7 +152,7 @@ namespace Velrinex.Client.Windows.Controls
 
             await VariablesControl.RefreshAsync(false);
 
-            this.WriteLog(NameLookup.Get(188486), null, NameLookup.Get(188120));
+            this.Log(NameLookup.Get(188486), null, NameLookup.Get(188120));
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Without a grid or any columns there is nothing to filter, so the call does nothing,
             // not even a refresh.
-            if (CurrentGrid == null || Columns.Count <= 0)
+            if (gridDataControl1 == null || Columns.Count <= 0)
             {
                 return;
             }
@@ -53,7 +53,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // The field list is rebuilt only together with a default-filter pass, so a plain
                 // reapply keeps the existing item source.
-                CurrentGrid.ItemsSource = CreateFieldNameSource(CurrentGrid.ItemsSource, CurrentGrid.Columns, JsonDefinition, ref columnDefinitions);
+                gridDataControl1.ItemsSource = CreateFieldNameSource(gridDataControl1.ItemsSource, gridDataControl1.Columns, JsonDefinition, ref columnDefinitions);
             }
 
             JsonElement definition = JsonDefinition;
@@ -68,7 +68,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // Uses the given search text, or the grid's own search string when none is
                     // given, and applies it as if typed by hand without forcing the filter.
-                    await UpdateAndApplyGridListFilterAsync(CurrentGrid.View, filterString: filterText ?? CurrentGrid.SearchString, isManualInput: true, forceFilter: false);
+                    await UpdateAndApplyGridListFilterAsync(gridDataControl1.View, filterString: filterText ?? gridDataControl1.SearchString, isManualInput: true, forceFilter: false);
                 }
                 else
                 {

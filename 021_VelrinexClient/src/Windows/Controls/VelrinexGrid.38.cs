@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
                     // A full reload resets the columns instead, so the design is only reapplied on
                     // a partial load.
                     if (!bAll) {
-                        applyDesign();
+                        ApplyDesign();
                     }
                     // If applying settings throws, the layout is reset and applied once more; a
                     // second failure reaches the outer handler, is logged and rethrown.

@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Controls
         private async void ReloadLayout()
         {
             if (secondaryDataTable != null &&
-                secondaryDataTable.editMode != eDataSetEditMode.noEdit) return;
+                secondaryDataTable.editMode != eDataSetEditMode.None) return;
             try
             {
                 await Dispatcher.InvokeTaskAsync(LoadLayoutAsync, true);
@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // SingleOrDefault throws if two child fields share the column's name.
             KeyValuePair<string, cField> field = (await
-                dbScriptSystem.getChildFieldOfAsync(DatabaseObject)).SingleOrDefault(kvp => kvp.Key == showingEditorEventArgs.Column.FieldName);
+                dbScriptSystem.getChildFieldOfAsync(ConnectorDataTable)).SingleOrDefault(kvp => kvp.Key == showingEditorEventArgs.Column.FieldName);
 
             // A default pair means no field matches this column, so the editor opens unchanged.
             if (field.Equals(default(KeyValuePair<string, cField>)) == false)

@@ -154,7 +154,7 @@ public partial class VelrinexGrid : IDatabaseObjectContainer, IDesktopUserContro
     /// <summary>
     /// Built anew by the helper on each read, so keep the list if it is needed more than once.
     /// </summary>
-    public List<string> SelectedGuids => this.selectedGuids();
+    public List<string> SelectedGuids => this.SelectedGuids();
 
     #endregion
 }

@@ -20,7 +20,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
         /// </summary>
         public async Task LoadData(bool forceRefresh = false, bool setColumns = true, string selectedGuid = null) {
 
-			if (DataTableActive == null)
+			if (ConnectorDataTable == null)
 				return;
 
 			if (Velrinex.Client.Windows.Controls.GridType.Report == GridType)
@@ -29,12 +29,12 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 			if (disposed)
 				return;
 
-			if (Hierarchytype == GridHierarchyType.MasterDetail)
+			if (hierarchyType == GridHierarchyType.MasterDetail)
 				forceRefresh = true;
 
-			string currentGuid = DataTableActive.Guid;
+			string currentGuid = ConnectorDataTable.Guid;
 
-			WriteLog($"LoadData {GridName}, {currentGuid}, force: {forceRefresh}.", null, "Grid");
+			this.Log($"LoadData {GridName}, {currentGuid}, force: {forceRefresh}.", null, "Grid");
 
 			// A pending selection takes precedence over the argument and is used only once,
 			// because it is cleared here.
@@ -58,7 +58,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 					if (forceRefresh)
 						result = DateTime.Now;
 					else
-						result = await DataTableActive.Connector.GetLastChangeAsync(currentGuid);
+						result = await ConnectorDataTable.Connector.GetLastChangeAsync(currentGuid);
 				}
 
 				// The await above can finish after the control has been disposed, so the check is
@@ -80,12 +80,12 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 
 				if (isLoaded || forceRefresh) {
 					Stopwatch timer = Stopwatch.StartNew();
-					WriteLog(string.Concat("LoadData start (", currentGuid, ")."), null, "Grid");
+					this.Log(string.Concat("LoadData start (", currentGuid, ")."), null, "Grid");
 
 					string label = null;
 					// The layout is saved only when columns exist, so that it can be restored
 					// after rebinding.
-					if (CurrentGrid.Columns.Count > 0)
+					if (gridDataControl1.Columns.Count > 0)
 						label = SaveLayout();
 
 					isDataBound = setColumns;
@@ -95,15 +95,15 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 					// starts at 0, later pages start after the rows already loaded.
 					if (GridType == Velrinex.Client.Windows.Controls.GridType.Detail && !HasFixedOffset) {
 						if (IsFirstPage)
-							DataTableActive.StartIndex = 0;
+							ConnectorDataTable.StartIndex = 0;
 						else
-							DataTableActive.StartIndex = LoadedRowCount + 1;
+							ConnectorDataTable.StartIndex = LoadedRowCount + 1;
 					}
 
 					if (GridType == Velrinex.Client.Windows.Controls.GridType.DropDown) {
-						if (DataTableActive?.DataSource != null) {
-							DataTableActive.DataTable.Rows.Clear();
-							DataTableActive.DataTable.AcceptChanges();
+						if (ConnectorDataTable?.DataSource != null) {
+							ConnectorDataTable.Table.Rows.Clear();
+							ConnectorDataTable.Table.AcceptChanges();
 						}
 
 						if (GridType != Velrinex.Client.Windows.Controls.GridType.DropDown) {
@@ -111,8 +111,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 							await ExtensionHandler.LoadAsync(null, forceRefresh);
 						}
 
-						if (DataTableActive.DataTable == null || GridType != Velrinex.Client.Windows.Controls.GridType.Detail)
-							await ApplyFilterAsync(DataTableActive.Filter, DataTableActive.FilterText, false, false);
+						if (ConnectorDataTable.Table == null || GridType != Velrinex.Client.Windows.Controls.GridType.Detail)
+							await ApplyFilterAsync(ConnectorDataTable.Filter, ConnectorDataTable.FilterText, false, false);
 
 						if (GridType == Velrinex.Client.Windows.Controls.GridType.Detail) {
 							await LoadMasterDataAsync();
@@ -122,16 +122,16 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 						PrepareColumns();
 
 						try {
-							await BindTableAsync(DataTableActive.DataTable, setColumns);
+							await BindTableAsync(ConnectorDataTable.Table, setColumns);
 						}
 						catch (Exception e) {
-							LogError(e, "Grid");
+							this.LogError(e, "Grid");
 							gridDataControl1.Columns.Clear();
-							await BindTableAsync(DataTableActive.DataTable, setColumns);
+							await BindTableAsync(ConnectorDataTable.Table, setColumns);
 						}
 
 						if (!(myTableView is TreeListView))
-							CurrentGrid.RefreshData();
+							gridDataControl1.RefreshData();
 
 						if (selectedGuid != string.Empty)
 							SelectItemByGuid(selectedGuid);
@@ -142,10 +142,10 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 					}
 					else {
 						var context = new GridLoadContext(this);
-						context.Filter = DataTableActive.Filter;
-						context.FilterText = DataTableActive.FilterText;
-						filterText2 = DataTableActive.FilterText;
-						quickFilter = DataTableActive.Filter;
+						context.Filter = ConnectorDataTable.Filter;
+						context.FilterText = ConnectorDataTable.FilterText;
+						filterText2 = ConnectorDataTable.FilterText;
+						quickFilter = ConnectorDataTable.Filter;
 						context.Append = false;
 						context.SelectedGuid = selectedGuid;
 						isDirty = true;
@@ -159,7 +159,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 					selectedRecord = result;
 
 					timer.Stop();
-					WriteLog($"LoadData {currentGuid} done in {timer.ElapsedMilliseconds} ms.", null, "Grid");
+					this.Log($"LoadData {currentGuid} done in {timer.ElapsedMilliseconds} ms.", null, "Grid");
 				}
 			}
 			finally {
@@ -168,16 +168,16 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 				isDataBound = false;
 				DvRefreshingAfterSave = false;
 				ExtensionHandler.SetRunning(false);
-				WriteLog(string.Concat("LoadData end (", currentGuid, ")."), null, "Grid");
+				this.Log(string.Concat("LoadData end (", currentGuid, ")."), null, "Grid");
 			}
 
-			if (Hierarchytype == GridHierarchyType.MasterDetail) {
+			if (hierarchyType == GridHierarchyType.MasterDetail) {
 				bool columnsLoaded = false;
-				if (ParentGrid != null) {
-					columnsLoaded = ParentGrid.isColumnsLoaded;
+				if (MasterGrid != null) {
+					columnsLoaded = MasterGrid.isColumnsLoaded;
 					// The parent's columns-loaded flag is passed to this grid once and then
 					// cleared on the parent.
-					ParentGrid.isColumnsLoaded = false;
+					MasterGrid.isColumnsLoaded = false;
 				}
 				SetColumnsLoaded(columnsLoaded);
 			}

@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             if (this.disposed || DataObject == null || string.IsNullOrEmpty(guid)) return;
 
-            this.WriteLog(string.Concat("Refresh started: ", this.ToString(), string.Empty), null, "Grid");
+            this.Log(string.Concat("Refresh started: ", this.ToString(), string.Empty), null, "Grid");
             this.isGridReady = false;
             if (this.isLoadingFilters || force)
             {
@@ -33,7 +33,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 ServerConnectorDataTable dt = DataObject.GetTable(guid);
                 // An empty cached table counts as not loaded and falls through to a full reload.
-                if (dt != null && dt.Table != null && dt.Count != 0)
+                if (dt != null && dt.Table != null && dt.RowCount != 0)
                 {
                     this.SetConnectorDataTable(dt);
                     this.gridDataControl1.ItemsSource = dt.Table;
@@ -59,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls
             this.isGridReady = true;
             this.RefreshAnzeige();
             this.ClearChildren();
-            this.WriteLog(string.Concat("Refresh finished: ", this.ToString(), string.Empty), null, "Grid");
+            this.Log(string.Concat("Refresh finished: ", this.ToString(), string.Empty), null, "Grid");
         }
     }
 }

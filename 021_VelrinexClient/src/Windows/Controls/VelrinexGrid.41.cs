@@ -40,7 +40,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 catch (System.Exception ex)
                 {
-                    LogError(ex, "data updated");
+                    this.LogError(ex, "data updated");
                     // Clearing columns lets the retry rebuild them from the current layout rather
                     // than from a partly applied one.
                     gridDataControl1.Columns.Clear();

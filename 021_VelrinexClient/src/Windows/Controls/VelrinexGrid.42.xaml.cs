@@ -41,7 +41,7 @@ namespace Velrinex.Client.Windows.Controls
                 // leaves the desktop with no extensions shown.
                 mainWindow.ExtensionViewModels.Clear();
             }
-            if (string.IsNullOrEmpty(DesignName))
+            if (string.IsNullOrEmpty(SelectedDesignName))
             {
                 return;
             }

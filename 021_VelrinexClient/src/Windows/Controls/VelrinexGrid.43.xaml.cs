@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async System.Threading.Tasks.Task RefreshGrid(GridLoadContext parameters, bool setColumns)
         {
-            WriteLog($"{Name}{Caption}", null, "");
+            this.Log($"{Name}{Caption}", null, "");
             try
             {
                 // A request whose filter no longer matches is dropped without clearing the dirty
@@ -38,7 +38,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Keeps the current DataTable in the field before loading, so the load
                         // works against the table shown at the start of this refresh.
-                        dataTable = DataTable;
+                        dataTable = ConnectorDataTable;
                         await LoadDataTableAsync(parameters.QuickFilter, parameters.FilterText, parameters.Options, setColumns);
                         // Columns are applied after the load completes and before the view
                         // refresh, so the refreshed view shows the newly loaded columns.
@@ -52,29 +52,29 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (ThreadAbortException ex)
             {
-                LogError(ex, "");
+                this.LogError(ex, "");
                 // Resetting the detail selection is marshalled to the application dispatcher
                 // because the abort can arrive off the UI thread.
                 await Application.Current.Dispatcher.BeginInvoke(new Action(ResetDetailSelection), Array.Empty<object>());
             }
             catch (Exception ex)
             {
-                if (DataTable != null)
+                if (ConnectorDataTable != null)
                 {
-                    string tableName = string.Concat(DataTable.ConnectorName, DataTable.Name);
+                    string tableName = string.Concat(ConnectorDataTable.ConnectorName, ConnectorDataTable.ObjectName);
                     string message = string.Format(global::Velrinex.Languages.Language.ErrorLoadingData, tableName, string.Empty);
                     ShowException(ex, message, true, global::Common.Logging.LogLevel.Error, "");
                     // The table is cleared only after the error has been shown, because the
                     // message uses its connector name and table name.
-                    DataTable = null;
+                    ConnectorDataTable = null;
                 }
                 else
                 {
                     // With no table there is no name for a message, so the error is only logged.
-                    LogError(ex, "");
+                    this.LogError(ex, "");
                 }
             }
-            WriteLog($"{Name}{Caption}", null, "");
+            this.Log($"{Name}{Caption}", null, "");
         }
     }
 }

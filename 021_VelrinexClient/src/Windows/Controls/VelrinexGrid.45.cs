@@ -40,7 +40,7 @@ namespace Velrinex.Client.Windows.Controls
             cFieldNames.Add(ChildDatabaseObject.ReferenceFieldName);
 
             var aggregateFields = new cAggregateFields();
-            aggregateFields.Add("u3OwS8V3Kg", eFieldAggregate.Count);
+            aggregateFields.Add("u3OwS8V3Kg", eFieldAggregate.COUNT);
 
             // The old set is cleared before it is replaced, so its tables and relation are
             // released before the shown table is added to a new set.

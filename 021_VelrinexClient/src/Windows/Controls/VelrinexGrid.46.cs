@@ -61,17 +61,17 @@ namespace Velrinex.Client.Windows.Controls
 
             if(value) {
                 {
-                    WriteLog("" + GridName, null, "");
+                    this.Log("" + GridName, null, "");
                     myTableView.EditorShowMode = EditorShowMode.MouseDown;
                     // Editing follows the connector's edit right for this object; it is not forced
                     // on.
-                    myTableView.AllowEditing = DatabaseObject.Connector.CanEdit(DatabaseObject.ObjectName);
+                    myTableView.AllowEditing = ConnectorDataTable.Connector.CanEdit(ConnectorDataTable.ObjectName);
                     tableView = myTableView as TableView;
                     if(tableView != null) {
                         {
                             // The new-item row appears at the bottom only when inserting is
                             // allowed; otherwise it is hidden.
-                            tableView.NewItemRowPosition = DatabaseObject.Connector.CanInsert(DatabaseObject.ObjectName) ? NewItemRowPosition.Bottom : NewItemRowPosition.None;
+                            tableView.NewItemRowPosition = ConnectorDataTable.Connector.CanInsert(ConnectorDataTable.ObjectName) ? NewItemRowPosition.Bottom : NewItemRowPosition.None;
                         }
                         // This reads AllowEditing as just set from the edit right, so a user
                         // without that right gets row navigation even in edit mode.
@@ -82,11 +82,11 @@ namespace Velrinex.Client.Windows.Controls
                         myTableView.NavigationStyle = GridViewNavigationStyle.Cell;
                     }
                     myTableView.ShowFocusedRectangle = true;
-                    WriteLog("" + GridName + "", null, "");
+                    this.Log("" + GridName + "", null, "");
                 }
             } else {
                 {
-                    WriteLog("" + GridName, null, "");
+                    this.Log("" + GridName, null, "");
                     // The pending first load runs before the grid is locked, and isFirstLoad is
                     // cleared only after it completes. If LoadDataAsync throws, the flag stays set
                     // and the grid stays editable.
@@ -102,7 +102,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     myTableView.NavigationStyle = GridViewNavigationStyle.Row;
                     myTableView.AllowEditing = false;
-                    WriteLog("" + GridName + "", null, "");
+                    this.Log("" + GridName + "", null, "");
                 }
             }
         }

@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             string category = NameLookup.Get(193864, NameLookup.ResourceSet);
 
-            LogWriter.Debug(this, $"{category}{NameLookup.Get(4232, NameLookup.ResourceSet)}{fieldName}{NameLookup.Get(17218, NameLookup.ResourceSet)}{value}{NameLookup.Get(193894, NameLookup.ResourceSet)}{DatabaseObject.Name}", null, category);
+            LogWriter.Debug(this, $"{category}{NameLookup.Get(4232, NameLookup.ResourceSet)}{fieldName}{NameLookup.Get(17218, NameLookup.ResourceSet)}{value}{NameLookup.Get(193894, NameLookup.ResourceSet)}{ConnectorDataTable.ObjectName}", null, category);
 
             string result = string.Empty;
 
@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
 
-            LogWriter.Debug(this, $"{category}{NameLookup.Get(4232, NameLookup.ResourceSet)}{fieldName}{NameLookup.Get(17218, NameLookup.ResourceSet)}{value}{NameLookup.Get(194098, NameLookup.ResourceSet)}{DatabaseObject.Name}", null, category);
+            LogWriter.Debug(this, $"{category}{NameLookup.Get(4232, NameLookup.ResourceSet)}{fieldName}{NameLookup.Get(17218, NameLookup.ResourceSet)}{value}{NameLookup.Get(194098, NameLookup.ResourceSet)}{ConnectorDataTable.ObjectName}", null, category);
 
             return result;
         }

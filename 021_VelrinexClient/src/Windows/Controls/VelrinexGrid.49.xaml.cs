@@ -84,7 +84,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     // The copies filter repeats the settings-key and view comparisons but not the
                     // name comparison, and excludes the current user's own rows.
-                    copiesFilter.Comparisons.Add(new cFilterComparison("", eFieldComparison.NotEqual, _Client.ServerConnector.CurrentUser.ID));
+                    copiesFilter.Comparisons.Add(new cFilterComparison("", eFieldComparison.Unequal, _Client.ServerConnector.CurrentUser.ID));
                     ServerConnectorDataTable copiesTable = new ServerConnectorDataTable(_Client.ServerConnector, "", (cFieldNames)null);
                     await copiesTable.loadData(copiesFilter, null);
                     if (copiesTable.Data.Rows.Count > 0)

@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls
 			// format or cleared; the saved selection filter lookup needs the text exactly as the
 			// caller passed it.
 			string originalFilterText = filterText;
-			using (new TabLoadingIndicator(this.VelrinexDesktop))
+			using (new TabLoadingIndicator(this.Desktop))
 			{
 				try
 				{
@@ -49,7 +49,7 @@ namespace Velrinex.Client.Windows.Controls
 						}
 						this.ObjectDescription = DatabaseObjectNames.GetDescription(connector, objectName);
 
-						if (this.VelrinexDesktop != null)
+						if (this.Desktop != null)
 						{
 							List<string> childObjectNames = null;
 							if (this.supportedGridTypes.Contains(gridType))
@@ -64,7 +64,7 @@ namespace Velrinex.Client.Windows.Controls
 									}
 								}
 							}
-							await this.VelrinexDesktop.ObjectCache.PreloadAsync(objectName, false, childObjectNames);
+							await this.Desktop.ObjectCache.PreloadAsync(objectName, false, childObjectNames);
 						}
 
 						bool filterFromVariables = false;
@@ -92,14 +92,14 @@ namespace Velrinex.Client.Windows.Controls
 						}
 
 						this.IsStartDesktopMenu = isStartDesktopMenu;
-						this.IsDirty = false;
+						this.isDirty = false;
 						this.isGroupedView = true;
 						this.FromRecord = fromRecord;
 
 						VelrinexSelectionbox selectionbox = element as VelrinexSelectionbox;
 						if (selectionbox != null)
 						{
-							this.Selectionbox = selectionbox;
+							this.SelectionBox = selectionbox;
 						}
 						else
 						{
@@ -148,13 +148,13 @@ namespace Velrinex.Client.Windows.Controls
 
 						if (bOpen)
 						{
-							if (this.DataTable != null)
+							if (this.ConnectorDataTable != null)
 							{
 								// Detaches the old source and filter before settings and columns
 								// are reloaded, so the old rows are not shown against the new
 								// layout.
-								this.DataTable.DataSource = null;
-								this.DataTable.Filter = null;
+								this.ConnectorDataTable.DataSource = null;
+								this.ConnectorDataTable.Filter = null;
 							}
 							await this.LoadObjectSettingsAsync(connector, objectName);
 
@@ -178,8 +178,8 @@ namespace Velrinex.Client.Windows.Controls
 											filterText = string.Empty;
 											filter = new Json().Deserialize<cFilter>(dashboardVariables.Properties[FilterVariableKey].ToString());
 											this.SetQuickFilter(filter);
-											this.VelrinexDesktop.IsFilterPanelOpen = false;
-											this.VelrinexDesktop.ApplyGridFilter(this, false);
+											this.Desktop.IsFilterPanelOpen = false;
+											this.Desktop.ApplyGridFilter(this, false);
 											filterFromVariables = true;
 										}
 										catch (Exception ex)
@@ -204,8 +204,8 @@ namespace Velrinex.Client.Windows.Controls
 
 						// The old table is disposed before it is replaced, so each call holds only
 						// one live ServerConnectorDataTable.
-						this.DataTable?.Dispose();
-						this.DataTable = new ServerConnectorDataTable(connector, objectName, fieldNames);
+						this.ConnectorDataTable?.Dispose();
+						this.ConnectorDataTable = new ServerConnectorDataTable(connector, objectName, fieldNames);
 
 						if (gridType == GridType.Detail)
 						{
@@ -214,17 +214,17 @@ namespace Velrinex.Client.Windows.Controls
 								// One more row than the limit is fetched, so the grid can tell
 								// that more rows exist. For example, with RowLimit 100 it asks for
 								// 101 rows. ShowAllRows overrides this with -1.
-								this.DataTable.MaxRows = this.RowLimit + 1;
+								this.ConnectorDataTable.MaxRecords = this.RowLimit + 1;
 							}
 							if (this.ShowAllRows)
 							{
-								this.DataTable.MaxRows = -1;
+								this.ConnectorDataTable.MaxRecords = -1;
 							}
 						}
 						// A zero MaxRows on a non-detail grid gets the same limit plus one.
-						if (this.DataTable.MaxRows == 0 && gridType != GridType.Detail)
+						if (this.ConnectorDataTable.MaxRecords == 0 && gridType != GridType.Detail)
 						{
-							this.DataTable.MaxRows = this.RowLimit + 1;
+							this.ConnectorDataTable.MaxRecords = this.RowLimit + 1;
 						}
 
 						if (bOpen)
@@ -254,7 +254,7 @@ namespace Velrinex.Client.Windows.Controls
 									bool hasDefaultComparison = loadContext.Filter.Comparisons.Any(DelegateCache.SingletonInstance.GetComparisonMatch);
 									if (!string.IsNullOrEmpty(this.defaultFilterName) && !hasDefaultComparison)
 									{
-										loadContext.Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, string.Empty, eFieldComparison.Contains, this.defaultFilterName));
+										loadContext.Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, string.Empty, eFieldComparison.Contains, this.defaultFilterName));
 									}
 								}
 								loadContext.FilterText = null;
@@ -296,13 +296,13 @@ namespace Velrinex.Client.Windows.Controls
 							}
 							else
 							{
-								if (this.VelrinexDesktop != null && !string.IsNullOrWhiteSpace(this.ExtensionScript))
+								if (this.Desktop != null && !string.IsNullOrWhiteSpace(this.ExtensionScript))
 								{
 									this.Log(string.Concat(ExtensionLogPrefix, this.GridName, DesignLogSuffix), null, LogCategory);
 									if (gridType == GridType.Default && this.HasExtension)
 									{
-										await this.VelrinexDesktop.RunExtensionAsync(this, this.GridName);
-										await this.VelrinexDesktop.RefreshAsync(null, true);
+										await this.Desktop.RunExtensionAsync(this, this.GridName);
+										await this.Desktop.RefreshAsync(null, true);
 										await this.ApplyLayoutAsync();
 									}
 									// Set before RefreshData so the quick-search text survives the
@@ -322,7 +322,7 @@ namespace Velrinex.Client.Windows.Controls
 										{
 											// A stored design is looked up only when there is no
 											// extension script. Only the first design row is used.
-											designTable = await this.LoadDesignTableAsync(this.DataTable.DesignObjectName);
+											designTable = await this.LoadDesignTableAsync(this.ConnectorDataTable.DesignObjectName);
 										}
 										if (designTable != null && designTable.Rows.Count > 0)
 										{

@@ -47,8 +47,8 @@ namespace Velrinex.Client.Windows.Controls
                 // Listeners run after any details have closed, so they see the closed state when
                 // CloseForm is true.
                 afterSelectRowHandler?.Invoke(this, arg);
-                if (ParentGrid != null)
-                    await ParentGrid.SelectRowAsync(_row_key, true);
+                if (MasterGrid != null)
+                    await MasterGrid.SelectRowAsync(_row_key, true);
                 // Returning here also skips the closing "end" log entry.
                 if (SelectionComboBox == null)
                     return;

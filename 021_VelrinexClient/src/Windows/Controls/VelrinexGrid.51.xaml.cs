@@ -37,32 +37,32 @@ namespace Velrinex.Client.Windows.Controls
 					return;
 				}
 
-				IServerConnector connector = DatabaseObject.Connector;
+				IServerConnector connector = ConnectorDataTable.Connector;
 				ResetGrid();
 				await LoadSettingAsync(setting.Name, false, null);
 
 				if (isDragging)
 				{
-					DatabaseObject.Fields = new cFields();
-					DatabaseObject.FieldNames = new cFieldNames();
+					ConnectorDataTable.Fields = new cFields();
+					ConnectorDataTable.FieldNames = new cFieldNames();
 					// Only source fields whose key is in the returned names are kept, and each
 					// kept field is also added as a primary key.
-					var fieldNames = connector.GetFieldNames(DatabaseObject.TableName, ViewName, ref columnDefinitions);
+					var fieldNames = connector.GetFieldNames(ConnectorDataTable.ObjectName, ViewName, ref columnDefinitions);
 					foreach (KeyValuePair<string, cField> cField in SourceDatabaseObject.Fields.Where(kv => fieldNames.Contains(kv.Key)))
 					{
-						DatabaseObject.PrimaryKeys.Add(cField.Key);
-						DatabaseObject.Fields.Add(cField.Key, cField.Value);
+						ConnectorDataTable.PrimaryKeys.Add(cField.Key);
+						ConnectorDataTable.Fields.Add(cField.Key, cField.Value);
 					}
 				}
 				else
 				{
 					cFieldNames inFns = new cFieldNames();
-					Tuple<bool, cFieldNames> ret = await ExecGetUiTableFieldNames(connector, DatabaseObject.TableName, inFns);
+					Tuple<bool, cFieldNames> ret = await ExecGetUiTableFieldNames(connector, ConnectorDataTable.ObjectName, inFns);
 					inFns = ret.Item2;
 					// Fields is cleared so LoadColumnsAsync rebuilds columns from the server field
 					// names alone.
-					DatabaseObject.Fields = null;
-					DatabaseObject.FieldNames = inFns;
+					ConnectorDataTable.Fields = null;
+					ConnectorDataTable.FieldNames = inFns;
 					await LoadColumnsAsync(true, string.Empty, true, false);
 				}
 

@@ -32,12 +32,12 @@ namespace Velrinex.Client.Windows.Controls
                 if (defaultFilterName.Trim().Length == 0)
                 {
                     await LoadGridAsync(this.ControlForm.TableName, this.ControlForm.DatabaseName, this.ControlForm.DataUsageProcess,
-                        null, currentGridType, true, this.ParentDesktop, this.GridSettings);
+                        null, currentGridType, true, this.Desktop, this.GridSettings);
                 }
                 else
                 {
                     await LoadGridAsync(this.ControlForm.TableName, this.ControlForm.DatabaseName, this.ControlForm.DataUsageProcess,
-                        defaultFilterName.Trim(), currentGridType, true, this.ParentDesktop, this.GridSettings);
+                        defaultFilterName.Trim(), currentGridType, true, this.Desktop, this.GridSettings);
                 }
             }
             catch (Exception ex)
@@ -57,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // With no dashboard variables the current layout is left unchanged, but variables
             // without a hierarchy key reset it to flat.
-            if (this.DashboardVariables.Length <= 0)
+            if (this.dashboardVariables.Length <= 0)
                 return;
 
             JsonElement lVariables = GetDashboardVariables();

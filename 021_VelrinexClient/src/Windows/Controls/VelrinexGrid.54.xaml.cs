@@ -34,19 +34,19 @@ namespace Velrinex.Client.Windows.Controls
             // loading began.
             var savedLayout = SavedLayout;
 
-            if (ActiveGrid == null)
+            if (gridDataControl1 == null)
             {
                 return;
             }
 
             // Clearing first forces a rebind even when dt is the same table instance already
             // bound.
-            ActiveGrid.ItemsSource = null;
-            ActiveGrid.ItemsSource = dt;
+            gridDataControl1.ItemsSource = null;
+            gridDataControl1.ItemsSource = dt;
 
-            if (HierarchyType == GridHierarchyType.MasterDetail)
+            if (hierarchyType == GridHierarchyType.MasterDetail)
             {
-                var childObjects = await Connector.GetChildDatabaseObjects(DatabaseObject.ObjectGuid);
+                var childObjects = await Connector.GetChildDatabaseObjects(ConnectorDataTable.ObjectGuid);
 
                 if (!string.IsNullOrEmpty(ChildObjectName))
                 {
@@ -94,11 +94,11 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     CreateColumns(dt);
                 }
-                else if (ColumnDefinitions.Count > 0 && GridType != GridType.Detail)
+                else if (columnDefinitions.Count > 0 && GridType != GridType.Detail)
                 {
                     // With a Tag, settings decide: columns are rebuilt only when the first
                     // property is absent or empty and the second is present and empty.
-                    if (ActiveGrid.Tag != null)
+                    if (gridDataControl1.Tag != null)
                     {
                         var settings = GridSettings;
 
@@ -112,7 +112,7 @@ namespace Velrinex.Client.Windows.Controls
                             }
                         }
                     }
-                    else if (ActiveGrid.SortInfo.Count == 0 && ActiveGrid.GroupCount == 0)
+                    else if (gridDataControl1.SortInfo.Count == 0 && gridDataControl1.GroupCount == 0)
                     {
                         CreateColumns(dt);
                     }
@@ -121,7 +121,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (GridType == GridType.DropDown)
             {
-                ActiveGrid.Visibility = Visibility.Visible;
+                gridDataControl1.Visibility = Visibility.Visible;
 
                 var typeface = new Typeface(FontFamily, FontStyles.Normal, FontWeights.Normal, FontStretches.Normal);
 
@@ -140,12 +140,12 @@ namespace Velrinex.Client.Windows.Controls
                         height += rowHeight;
                     }
 
-                    ActiveGrid.Height = height + 10d;
+                    gridDataControl1.Height = height + 10d;
                 }
-                else if (DatabaseObject.DataTable.Rows.Count == 0)
+                else if (ConnectorDataTable.Table.Rows.Count == 0)
                 {
-                    ActiveGrid.Visibility = Visibility.Collapsed;
-                    ActiveGrid.Height = 0d;
+                    gridDataControl1.Visibility = Visibility.Collapsed;
+                    gridDataControl1.Height = 0d;
                 }
                 else
                 {
@@ -153,20 +153,20 @@ namespace Velrinex.Client.Windows.Controls
 
                     // The loop is inclusive, so it adds one row more than the count, e.g. 3 rows
                     // at 20 give 80 + 40 = 120.
-                    for (int i = 0; i <= DatabaseObject.DataTable.Rows.Count; i++)
+                    for (int i = 0; i <= ConnectorDataTable.Table.Rows.Count; i++)
                     {
                         height += rowHeight;
                     }
 
-                    ActiveGrid.Height = height + 40d;
+                    gridDataControl1.Height = height + 40d;
                 }
             }
 
-            ActiveGrid.TotalSummary.Clear();
+            gridDataControl1.TotalSummary.Clear();
 
             // Only untracked columns get a notifier, so repeated loads do not attach
             // OnColumnRemoved twice.
-            foreach (PropertyChangeNotifier propertyChangeNotifier in ActiveGrid.Columns
+            foreach (PropertyChangeNotifier propertyChangeNotifier in gridDataControl1.Columns
                          .Where(DelegateCache.SingletonInstance.IsColumnUntracked)
                          .Select(DelegateCache.SingletonInstance.CreateColumnNotifier))
             {

@@ -64,7 +64,7 @@ namespace Velrinex.Client.Windows.Controls
                         // field name, and only when no matching comparison exists, so repeated
                         // loads do not stack duplicate comparisons.
                         if (!string.IsNullOrEmpty(defaultFilterName) && !hasMatchingComparison)
-                            loadContext.Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, string.Empty, eFieldComparison.Contains, (object)defaultFilterName));
+                            loadContext.Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, string.Empty, eFieldComparison.Contains, (object)defaultFilterName));
                     }
 
                     // A remembered quick filter takes the place of free-text search, so the filter

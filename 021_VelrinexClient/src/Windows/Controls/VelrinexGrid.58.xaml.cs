@@ -3,6 +3,7 @@ using System.Windows;
 using Common.Logging;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.ServerConnector;
+using DevExpress.Xpf.Grid;
 namespace Velrinex.Client.Windows.Controls
 {
     /// <summary>

@@ -31,7 +31,7 @@ namespace Velrinex.Client.Windows.Controls
             // Async void with no try/catch around the awaits: an exception after the first await
             // is not returned to the caller and surfaces on the dispatcher. Callers cannot await
             // completion, so overlapping reloads may interleave.
-            if (this.DatabaseObject == null)
+            if (this.ConnectorDataTable == null)
             {
                 this.LogWarning(NameLookup.GetString(195774), null, NameLookup.GetString(195828));
                 return;
@@ -50,7 +50,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // A null argument means the caller has no variables at hand, so they are fetched
                 // from the connector for this object's name.
-                objectVariables = await this.DatabaseObject.Connector.GetObjectVariablesAsync(this.DatabaseObject.Connector.GetObjectInfo(this.DatabaseObject.Name));
+                objectVariables = await this.ConnectorDataTable.Connector.GetObjectVariablesAsync(this.ConnectorDataTable.Connector.GetObjectInfo(this.ConnectorDataTable.ObjectName));
             }
             IList<DashboardVariableModel> variableList;
             if (objectVariables == null)
@@ -63,11 +63,11 @@ namespace Velrinex.Client.Windows.Controls
                 // same sequence instead of enumerating a lazy query twice.
                 variableList = objectVariables as IList<DashboardVariableModel> ?? objectVariables.ToList();
             }
-            Tuple<cFilter, List<FilterVariableWrapper>> filterResult = await this.FilterBuilder.BuildFilterAsync(this.ViewModel.DashboardVariables.Select(GetVariableModel).ToList(), variableList, this.DatabaseObject.Connector);
+            Tuple<cFilter, List<FilterVariableWrapper>> filterResult = await this.FilterBuilder.BuildFilterAsync(this.ViewModel.DashboardVariables.Select(GetVariableModel).ToList(), variableList, this.ConnectorDataTable.Connector);
             this.filterVariables.AddRange(filterResult.Item2);
             cFilter filter = filterResult.Item1;
             filter = NormalizeFilter(filter);
-            filter = await this.DatabaseObject.Connector.ResolveFilterAsync(filter, this.DatabaseObject.Name);
+            filter = await this.ConnectorDataTable.Connector.ResolveFilterAsync(filter, this.ConnectorDataTable.ObjectName);
             // When variables are missing, the method returns before any data load, so the grid
             // keeps its previous rows; only the variable display may be refreshed.
             if (await this.CheckVariablesMissingAsync(variableList))
@@ -92,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
                 // different value.
                 if (filter.Comparisons.All(IsEqualComparison))
                 {
-                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, string.Empty, eFieldComparison.Contains, filterText));
+                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, string.Empty, eFieldComparison.Contains, filterText));
                 }
                 else if (filter.Comparisons.First(IsDifferentComparison).Value.ToString() != filterText)
                 {
@@ -109,7 +109,7 @@ namespace Velrinex.Client.Windows.Controls
             filter.Comparisons.RemoveAll(IsObsoleteComparison);
             if (this.filterTextUsedInVariable)
             {
-                this.DatabaseObject.FilterText = string.Empty;
+                this.ConnectorDataTable.FilterText = string.Empty;
                 // Notification is switched off around the search-panel reset so that clearing the
                 // text does not start another change cycle.
                 this.ViewModel.NotifyFilterTextChanges = false;

@@ -219,7 +219,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         var minFilter = "";
                         var maxFilter = "";
                         var uniqueFilter = new cFilter();
-                        var stringValue = gridDataControl1.GetRowCellValue(0,
+                        var stringValue = gridDataControl1.GetCellValue(0,
                             gridDataControl1.Columns[i].DisplayName)?.ToString();
                         uniqueFilter.DisplayValue = stringValue != string.Empty ? stringValue?.Trim() : "";
                         uniqueFilter.DataValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].DisplayName, 0);
@@ -238,7 +238,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             if ((child.ToInt64(0) > 0) || cQ.VS(testText, 1).EndsWith(Math.Abs(child.ToInt64(0)).ToString(CultureInfo.InvariantCulture)))
                             {
                                 minFilter = uniqueFilter.DisplayValue;
-                                maxFilter = gridDataControl1.GetRowCellValue(0, gridDataControl1.Columns[i].DisplayName)
+                                maxFilter = gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].DisplayName)
                                     ?.ToString();
                             }
                             else
@@ -249,9 +249,9 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                     var filter = new cFilter();
                                     filter.DataValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].DisplayName,
                                         0)!;
-                                    minFilter = gridDataControl1.GetRowCellValue(0, gridDataControl1.Columns[i].DisplayName)
+                                    minFilter = gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].DisplayName)
                                         ?.ToString()!;
-                                    maxFilter = gridDataControl1.GetRowCellValue(0, gridDataControl1.Columns[i].DisplayName)
+                                    maxFilter = gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].DisplayName)
                                         ?.ToString()!;
                                     filter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
                                     filter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
@@ -262,9 +262,9 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
                                 minFilter = minFilter != String.Empty
                                     ? minFilter
-                                    : gridDataControl1.GetRowCellValue(0, gridDataControl1.Columns[i].DisplayName)
+                                    : gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].DisplayName)
                                         ?.ToString()!;
-                                maxFilter = gridDataControl1.GetRowCellValue(0, gridDataControl1.Columns[i].DisplayName)
+                                maxFilter = gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].DisplayName)
                                     ?.ToString()!;
                             }
                         }
@@ -300,7 +300,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         rangeFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
 
                         var formattedFilterValue =
-                            gridDataControl1.GetRowCellDisplayText(gridDataControl1.GetRowHandleByListIndex(0),
+                            gridDataControl1.GetCellDisplayText(gridDataControl1.GetRowHandleByListIndex(0),
                                 gridDataControl1.Columns[i].FieldName)?.ToString();
                         // When the first row's display text equals the range value, the lower
                         // bound widens to double.MinValue. Otherwise the display text is used as
@@ -310,7 +310,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         else
                             minFilter = formattedFilterValue;
                         formattedFilterValue =
-                            gridDataControl1.GetRowCellDisplayText(gridDataControl1.GetRowHandleByListIndex(0),
+                            gridDataControl1.GetCellDisplayText(gridDataControl1.GetRowHandleByListIndex(0),
                                 gridDataControl1.Columns[i].DisplayName)?.ToString();
                         // This works the same way for the upper bound, which widens to
                         // double.MaxValue. Here it is formatted with CurrentCulture, so the later
@@ -477,7 +477,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         var minFilter = "";
                         var maxFilter = "";
                         var uniqueFilter = new cFilter();
-                        var stringValue = gridDataControl1.GetRowCellValue(0, fieldName)?.ToString();
+                        var stringValue = gridDataControl1.GetCellValue(0, fieldName)?.ToString();
                         uniqueFilter.DisplayValue = stringValue != string.Empty ? stringValue?.Trim() : "";
                         uniqueFilter.DataValue = GetMQLString(xx.cc, fieldName, 0);
                         uniqueFilter.DataFieldName = fieldName;
@@ -496,7 +496,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             {
                                 cQ.F("ast4w8ghjzhf");
                                 minFilter = uniqueFilter.DisplayValue;
-                                maxFilter = gridDataControl1.GetRowCellValue(0, fieldName)?.ToString()!;
+                                maxFilter = gridDataControl1.GetCellValue(0, fieldName)?.ToString()!;
                             }
                             else
                             {
@@ -507,8 +507,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                     cQ.F("ast4w8ghjz9fdg8jzhf");
                                     var filter = new cFilter();
                                     filter.DataValue = GetMQLString(xx.cc, fieldName, 0)!;
-                                    minFilter = gridDataControl1.GetRowCellValue(0, fieldName)?.ToString()!;
-                                    maxFilter = gridDataControl1.GetRowCellValue(0, fieldName)?.ToString()!;
+                                    minFilter = gridDataControl1.GetCellValue(0, fieldName)?.ToString()!;
+                                    maxFilter = gridDataControl1.GetCellValue(0, fieldName)?.ToString()!;
                                     filter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
                                     filter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
                                     filter.FilterType = cFilter.filterType.Equal;
@@ -519,8 +519,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                 cQ.F("983qzruyjg24zhgejkkxgdfvmznhiuxzsohi");
                                 minFilter = minFilter != String.Empty
                                     ? minFilter
-                                    : gridDataControl1.GetRowCellValue(0, fieldName)?.ToString()!;
-                                maxFilter = gridDataControl1.GetRowCellValue(0, fieldName)?.ToString()!;
+                                    : gridDataControl1.GetCellValue(0, fieldName)?.ToString()!;
+                                maxFilter = gridDataControl1.GetCellValue(0, fieldName)?.ToString()!;
                                 cQ.F("983qzrugssdgzuyjgvmznhiuxzsohi");
                             }
                         }
@@ -597,7 +597,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
                         rangeFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
 
-                        var formattedFilterValue = gridDataControl1.GetRowCellDisplayText
+                        var formattedFilterValue = gridDataControl1.GetCellDisplayText
                         (gridDataControl1.GetRowHandleByListIndex(0), fieldName)?.ToString();
                         if (formattedFilterValue == rangeFilter.DataValue.ToString())
                             minFilter = double.MinValue.ToString();
@@ -606,7 +606,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
                         cQ.F(formattedFilterValue + " a:" + dataValueResult + "b:" + displayValueResult);
                         formattedFilterValue =
-                            gridDataControl1.GetRowCellDisplayText(gridDataControl1.GetRowHandleByListIndex(0),
+                            gridDataControl1.GetCellDisplayText(gridDataControl1.GetRowHandleByListIndex(0),
                                 gridDataControl1.Columns[i].DisplayName)?.ToString();
                         if (formattedFilterValue == rangeFilter.DataValue.ToString())
                             maxFilter = double.MaxValue.ToString(CultureInfo.CurrentCulture);
@@ -810,7 +810,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         var myRow = GetTableRow(guid);
         if (myRow != -1)
         {
-            ConnectorDataTable.DataTable.Rows.RemoveAt(myRow);
+            ConnectorDataTable.Table.Rows.RemoveAt(myRow);
 
             return true;
         }
@@ -840,7 +840,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         gridDataControl1.ItemsSource = null;
         gridDataControl1.Columns.Clear();
 
-        await OpenGrid(databaseConnection, DatabaseObject.Name, filter, filterText, fieldsOk, bSetFieldNames);
+        await OpenGrid(databaseConnection, ConnectorDataTable.ObjectName, filter, filterText, fieldsOk, bSetFieldNames);
         BuildListBoxCondition = true;
         ODataTableReadonly = false;
     }
@@ -989,8 +989,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
             this.databaseObjectName = databaseObjectName2;
             FilterText = newFilter;
             connector.ServerSchema.RefreshData();
-            DatabaseObject = connector.ServerSchema.GetDatabaseObject(databaseObjectName)!;
-            var myJSON = ((ODataTable)DatabaseObject).GetTableSettings()!.value;
+            ConnectorDataTable = connector.ServerSchema.GetDatabaseObject(databaseObjectName)!;
+            var myJSON = ((ODataTable)ConnectorDataTable).GetTableSettings()!.value;
             var myFGRSProfile = await VelrinexGrid.GetTable(helpConnector);
 
             var archive = JsonConvert.DeserializeObject<GridArchive>(myJSON, cJSonClasses.JsonSerializerSettings);

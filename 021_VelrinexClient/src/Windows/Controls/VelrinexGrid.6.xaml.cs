@@ -207,7 +207,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 			ReservedHook();
 			// The focus border is shown only on editable detail grids; lost focus resets detail
 			// grids no matter whether they are read-only.
-			if (GridType == GridType.Detail && !IsReadOnly)
+			if (GridType == GridType.Detail && !isReadOnly)
 			{
 				gridDataControl1.Margin = new Thickness(3);
 				GridOverGrid.Background = FocusedBorderBrush;

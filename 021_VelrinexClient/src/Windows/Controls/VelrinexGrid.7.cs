@@ -59,14 +59,14 @@ namespace Velrinex.Client.Windows.Controls
             foreach (cFilterComparison comparison in filter.Comparisons)
             {
                 cFilterComparison newComparison = null;
-                if (comparison.SubFilter != null)
+                if (comparison.Filter != null)
                 {
-                    cFilter comparisonFilter = GetVelrinexFilterFromFilter(comparison.SubFilter);
+                    cFilter comparisonFilter = GetVelrinexFilterFromFilter(comparison.Filter);
                     // A sub filter that ends up with no comparisons after conversion is left out,
                     // so no empty group is sent to the server.
                     if (comparisonFilter != null && comparisonFilter.Comparisons.Count > 0)
                     {
-                        newComparison = new cFilterComparison(comparison.Link, GetVelrinexFilterFromFilter(comparison.SubFilter));
+                        newComparison = new cFilterComparison(comparison.Link, GetVelrinexFilterFromFilter(comparison.Filter));
                     }
                 }
                 else
@@ -75,11 +75,11 @@ namespace Velrinex.Client.Windows.Controls
                     // it is compared with another field.
                     if (comparison.ComparisonFieldname == null)
                     {
-                        newComparison = new cFilterComparison(comparison.Link, comparison.Fieldname, comparison.Comparison, comparison.Value);
+                        newComparison = new cFilterComparison(comparison.Link, comparison.FieldName, comparison.Comparison, comparison.ComparisonValue);
                     }
                     else
                     {
-                        newComparison = new cFilterComparison(comparison.Fieldname, comparison.Comparison, comparison.Value, comparison.ComparisonFieldname);
+                        newComparison = new cFilterComparison(comparison.FieldName, comparison.Comparison, comparison.ComparisonValue, comparison.ComparisonFieldname);
                     }
                     // The field-to-field constructor takes no link, so the link is set afterwards
                     // for both cases.
@@ -92,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
                     continue;
                 }
 
-                if (newComparison.SubFilter != null)
+                if (newComparison.Filter != null)
                 {
                     newFilter.Comparisons.Add(newComparison);
                 }
@@ -101,7 +101,7 @@ namespace Velrinex.Client.Windows.Controls
                     //These comparisons need no value
                     newFilter.Comparisons.Add(newComparison);
                 }
-                else if (newComparison.Value != null && newComparison.Value.ToString() != string.Empty)
+                else if (newComparison.ComparisonValue != null && newComparison.ComparisonValue.ToString() != string.Empty)
                 {
                     // Comparisons with a null value, or one whose text is empty, are left out, so
                     // a blank filter cell adds no restriction. A value made only of spaces is
@@ -125,23 +125,23 @@ namespace Velrinex.Client.Windows.Controls
                 return true;
             }
 
-            if (DataTable == null)
+            if (ConnectorDataTable == null)
             {
                 return false;
             }
 
-            string baseObjectName = DataTable.Connector.GetBaseObjectName(DataTable.ObjectName);
+            string baseObjectName = ConnectorDataTable.Connector.GetBaseObjectName(ConnectorDataTable.ObjectName);
             if (string.Equals(baseObjectName, "", StringComparison.OrdinalIgnoreCase))
             {
                 return true;
             }
 
-            if (string.Equals(DataTable.ObjectName, "", StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(ConnectorDataTable.ObjectName, "", StringComparison.OrdinalIgnoreCase))
             {
                 return true;
             }
 
-            if (string.Equals(DataTable.ObjectName, "", StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(ConnectorDataTable.ObjectName, "", StringComparison.OrdinalIgnoreCase))
             {
                 return true;
             }
@@ -175,10 +175,10 @@ namespace Velrinex.Client.Windows.Controls
                 // The design fix filter is marked active only when a default filter exists, and
                 // that filter is passed as the design filter.
                 ServerConnectorDataTable dt = new(connector, objectName, fieldNames, isDesignFixFilterActive: defaultFilter != null, designFilter: defaultFilter);
-                this.DataTable = dt;
+                this.ConnectorDataTable = dt;
                 // The field is passed by ref, so the load can change isDesignFixFilterActive for
                 // this grid.
-                await DataTable.LoadDataTable(ref isDesignFixFilterActive, fromRecord);
+                await ConnectorDataTable.LoadDataTable(ref isDesignFixFilterActive, fromRecord);
             }
             catch (Exception)
             {
@@ -197,7 +197,7 @@ namespace Velrinex.Client.Windows.Controls
         public void SetDataTable(IServerConnector connector, string objectName, cFieldNames fieldNames)
         {
             // This only sets the table; no data is loaded here.
-            this.DataTable = new(connector, objectName, fieldNames);
+            this.ConnectorDataTable = new(connector, objectName, fieldNames);
             GridFulltextFilter.Visibility = Visibility.Collapsed;
         }
 
@@ -228,7 +228,7 @@ namespace Velrinex.Client.Windows.Controls
                 FilterString = filterText;
 
                 ServerConnectorDataTable dt = new(connector, objectName, fieldNames, isDesignFixFilterActive: defaultFilter != null, designFilter: defaultFilter);
-                this.DataTable = dt;
+                this.ConnectorDataTable = dt;
 
                 GridFulltextFilter.Visibility = Visibility.Collapsed;
             }
@@ -241,7 +241,7 @@ namespace Velrinex.Client.Windows.Controls
 
             try
             {
-                await DataTable.LoadDataTable(ref isDesignFixFilterActive, fromRecord);
+                await ConnectorDataTable.LoadDataTable(ref isDesignFixFilterActive, fromRecord);
             }
             catch (Exception)
             {
@@ -285,7 +285,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Only tables that implement IServerConnectorTable have a design controller; for any
             // other table currentDesign stays unchanged.
-            if (DataTable is IServerConnectorTable serverConnectorTable)
+            if (ConnectorDataTable is IServerConnectorTable serverConnectorTable)
             {
                 currentDesign = serverConnectorTable.ConnectedObject.DesignController.LoadDesign(designName, designValue, variables);
             }
@@ -316,7 +316,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // The grid, the parameters and their table must all be present, otherwise nothing is
             // loaded.
-            if (DataTable == null || parameters == null || parameters.DataTable == null)
+            if (ConnectorDataTable == null || parameters == null || parameters.DataTable == null)
             {
                 return;
             }
@@ -327,25 +327,25 @@ namespace Velrinex.Client.Windows.Controls
                 // string, or null when there is no design or no GUID.
                 DataTableData data = await Task.Run(() => dataLayer.GetDataTableData(parameters, (CurrentDesign != null && CurrentDesign.Guid != null) ? CurrentDesign.Guid.ToString() : null));
                 //Workaround: Better would be a restart of the extension to avoid this parameters are assigned here from scheduling view in reservation
-                if (parameters.DataTable.Columns.Contains("IDSchedulereservation_workers") && DataTable.Columns.Contains("IDSchedulereservation_workers"))
+                if (parameters.DataTable.Columns.Contains("IDSchedulereservation_workers") && ConnectorDataTable.Columns.Contains("IDSchedulereservation_workers"))
                 {
                     // When both the parameter table and the current table carry one of these
                     // reservation columns, the parameters take over the newly loaded table.
                     parameters.DataTable = data.DataTable;
                 }
-                else if (parameters.DataTable.Columns.Contains("IDSchedulereservation_room") && DataTable.Columns.Contains("IDSchedulereservation_room"))
+                else if (parameters.DataTable.Columns.Contains("IDSchedulereservation_room") && ConnectorDataTable.Columns.Contains("IDSchedulereservation_room"))
                 {
                     parameters.DataTable = data.DataTable;
                 }
-                else if (parameters.DataTable.Columns.Contains("IDSchedulereservation_rooms") && DataTable.Columns.Contains("IDSchedulereservation_rooms"))
+                else if (parameters.DataTable.Columns.Contains("IDSchedulereservation_rooms") && ConnectorDataTable.Columns.Contains("IDSchedulereservation_rooms"))
                 {
                     parameters.DataTable = data.DataTable;
                 }
-                else if (parameters.DataTable.Columns.Contains("reservation_room") && DataTable.Columns.Contains("IDSchedulereservation_rooms"))
+                else if (parameters.DataTable.Columns.Contains("reservation_room") && ConnectorDataTable.Columns.Contains("IDSchedulereservation_rooms"))
                 {
                     parameters.DataTable = data.DataTable;
                 }
-                else if (parameters.DataTable.Columns.Contains("reservation_workers") && DataTable.Columns.Contains("IDSchedulereservation_workers"))
+                else if (parameters.DataTable.Columns.Contains("reservation_workers") && ConnectorDataTable.Columns.Contains("IDSchedulereservation_workers"))
                 {
                     parameters.DataTable = data.DataTable;
                 }
@@ -360,7 +360,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // The grid switches to a converted copy of the loaded table, and the columns are
                 // cleared so they can be rebuilt for it.
-                DataTable = DataTableConverter.ConvertToServerConnectorDataTable(data.DataTable);
+                ConnectorDataTable = DataTableConverter.ConvertToServerConnectorDataTable(data.DataTable);
                 this.Columns.Clear();
 
                 // The last focused cell belongs to the old data, so it is reset, and the displayed
@@ -373,7 +373,7 @@ namespace Velrinex.Client.Windows.Controls
                     DescriptionTextModel uc = (DescriptionTextModel)ItemDescription.DataContext;
                     // The table Tag is cast to string here; if it holds another type, the cast
                     // throws and the exception is logged below.
-                    uc.Filter((string)DataTable.Tag);
+                    uc.Filter((string)ConnectorDataTable.Tag);
                 }
 
                 SetPrintButtonEnableDisable();
@@ -394,14 +394,14 @@ namespace Velrinex.Client.Windows.Controls
             // The page is loaded with one row more than PageSize, so a count of exactly PageSize +
             // 1 means a further page exists. With PageSize 50, a RecordCount of 51 goes on; 50 or
             // 30 leaves the table as it is.
-            if (DataTable.RecordCount != PageSize + 1)
+            if (ConnectorDataTable.RowCount != PageSize + 1)
             {
                 return;
             }
 
             // This guards the removal, so a table that already holds PageSize rows or fewer keeps
             // every row. Calling this a second time on the same data never drops a real record.
-            if (DataTable.DataTable.Rows.Count <= PageSize)
+            if (ConnectorDataTable.Table.Rows.Count <= PageSize)
             {
                 return;
             }
@@ -409,7 +409,7 @@ namespace Velrinex.Client.Windows.Controls
             // The last row is the extra one loaded only to detect the next page, so it is removed
             // before it is shown. HasNextPage is only set to true here and is never reset to false
             // in this method.
-            DataTable.DataTable.Rows.RemoveAt(DataTable.DataTable.Rows.Count - 1);
+            ConnectorDataTable.Table.Rows.RemoveAt(ConnectorDataTable.Table.Rows.Count - 1);
             HasNextPage = true;
         }
     }

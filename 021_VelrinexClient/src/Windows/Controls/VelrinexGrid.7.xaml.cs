@@ -81,19 +81,19 @@ namespace Velrinex.Client.Windows.Controls
 
         public void SelectRow(string guid)
         {
-            if (grd == null)
+            if (gridDataControl1 == null)
             {
                 return;
             }
             // Walks visible rows only, so a record hidden by the current filter or a collapsed
             // group is never found and the call leaves the selection untouched.
-            for (int rowIndex = 0; rowIndex < grd.VisibleRowCount; rowIndex++)
+            for (int rowIndex = 0; rowIndex < gridDataControl1.VisibleRowCount; rowIndex++)
             {
                 int rowHandle = Grid.GetRowHandleByVisibleIndex(rowIndex);
                 // The key is read from grd.Rows by visible position while the handle comes from
                 // Grid; the two must refer to the same row ordering for the right row to be
                 // selected.
-                string rowKey = grd.Rows[rowIndex]["ROW_ID"].ToString();
+                string rowKey = gridDataControl1.Rows[rowIndex]["ROW_ID"].ToString();
                 if (rowKey != guid)
                 {
                     continue;
@@ -116,9 +116,9 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Focuses the first row only when there is at least one; an empty grid leaves
                 // focus as is.
-                if (grd.VisibleRowCount > 0)
+                if (gridDataControl1.VisibleRowCount > 0)
                 {
-                    grd.View.FocusedRowHandle = 0;
+                    gridDataControl1.View.FocusedRowHandle = 0;
                 }
                 // With withoutClose false the hosting window is closed after focusing.
                 if (!withoutClose)
@@ -165,7 +165,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Criteria are cleared first so the text filter replaces an object filter instead of
             // being combined with it.
-            grd.FilterCriteria = null;
+            gridDataControl1.FilterCriteria = null;
 
             // The trimmed, unlocalized text is kept; only the grid receives the localized,
             // evaluated form.
@@ -173,20 +173,20 @@ namespace Velrinex.Client.Windows.Controls
 
             filterText = DxLocalization.GetLocalizedEvaluatedString(filterText);
 
-            grd.FilterString = filterText;
+            gridDataControl1.FilterString = filterText;
         }
 
         public void SetFilter(cFilter filter)
         {
-            if (grd == null)
+            if (gridDataControl1 == null)
             {
                 return;
             }
 
             // The text filter is emptied before criteria are set so only the given cFilter stays
             // active; a null filter clears filtering entirely.
-            grd.FilterString = "";
-            grd.FilterCriteria = filter;
+            gridDataControl1.FilterString = "";
+            gridDataControl1.FilterCriteria = filter;
         }
 
         public void ResetFilter()
@@ -285,7 +285,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             if (PreviewKeyDownCheck(e))
             {
-                await grd.Dispatcher.BeginInvoke(new Action(async delegate
+                await gridDataControl1.Dispatcher.BeginInvoke(new Action(async delegate
                 {
                     // The filter is rebuilt and data reloaded only when the filter actually
                     // changed, avoiding a server round trip on every key.

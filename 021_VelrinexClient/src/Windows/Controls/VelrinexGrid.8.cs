@@ -64,7 +64,7 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filter = filter;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
             this.element = element;
             this.fromRecord = fromRecord;
@@ -89,7 +89,7 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filter = filter;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
             this.element = element;
             this.fromRecord = fromRecord;
@@ -108,7 +108,7 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filterText = filterText;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
             this.element = element;
             this.fromRecord = fromRecord;
@@ -130,7 +130,7 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filterText = filterText;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
             this.element = element;
             this.fromRecord = fromRecord;
@@ -150,7 +150,7 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filterText = filterText;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
             this.fromRecord = fromRecord;
             this.isStartDesktopMenu = isStartDesktopMenu;
@@ -167,7 +167,7 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filterText = filterText;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
             this.fromRecord = fromRecord;
             this.isStartDesktopMenu = isStartDesktopMenu;
@@ -186,12 +186,12 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filter = filter;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
             this.fromRecord = fromRecord;
             this.isStartDesktopMenu = isStartDesktopMenu;
             this.selectedDesign = selectedDesign;
-            this.tabHeaderText = tabHeaderText;
+            this.TabHeaderText = tabHeaderText;
             this.variables = variables;
             this.forDropDownGrid = forDropDownGrid;
 
@@ -213,12 +213,12 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filter = filter;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
             this.fromRecord = fromRecord;
             this.isStartDesktopMenu = isStartDesktopMenu;
             this.selectedDesign = selectedDesign;
-            this.tabHeaderText = tabHeaderText;
+            this.TabHeaderText = tabHeaderText;
             this.variables = variables;
 
             await VelrinexGridDBO.CreateCachesForFormtypeWhenElementRecordWithProcessIndicatorAsync(connector, objectName, gridType);
@@ -252,9 +252,9 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public void SaveSetting()
         {
-            // The DataTable property is read once into a local so that the null check and the
+            // The ConnectorDataTable property is read once into a local so that the null check and the
             // Connector read use the same instance.
-            ServerConnectorDataTable dataTable = DataTable;
+            ServerConnectorDataTable dataTable = ConnectorDataTable;
             IServerConnector dataConnector = dataTable != null ? dataTable.Connector : null;
             // Without a data table or connector there is no server to save to, so the method does
             // nothing.
@@ -271,7 +271,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             string strLayout = GetLayoutXml();
-            DataTable.SettingsConnector.SaveFormSetting(DataTable.ObjectName, true, true, SettingName, strLayout, string.Empty);
+            ConnectorDataTable.SettingsConnector.SaveFormSetting(ConnectorDataTable.ObjectName, true, true, SettingName, strLayout, string.Empty);
 
             // The local layout cache is updated only when the grid type is below GridType.Element
             // or above GridType.BI. Types inside that range are saved to the server only. This
@@ -279,7 +279,7 @@ namespace Velrinex.Client.Windows.Controls
             // inserting members shifts which types reach the cache.
             if (currentGridType < GridType.Element || currentGridType > GridType.BI)
             {
-                Desktop.LayoutCache.SetLayout(DataTable.ObjectName, strLayout);
+                Desktop.LayoutCache.SetLayout(ConnectorDataTable.ObjectName, strLayout);
             }
 
             // LastSavedLayout is assigned only after SaveFormSetting has returned. If that call
@@ -295,7 +295,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // The same guard as in SaveSetting. The method returns without saving when there is no
             // connector or the grid is data-bound.
-            ServerConnectorDataTable dataTable = DataTable;
+            ServerConnectorDataTable dataTable = ConnectorDataTable;
             IServerConnector dataConnector = dataTable != null ? dataTable.Connector : null;
             if (dataConnector == null)
             {
@@ -312,11 +312,11 @@ namespace Velrinex.Client.Windows.Controls
             // case, including non-Selection grids, falls through to STANDARD_LAYOUT_SETTINGS_KEY.
             if (currentGridType == GridType.Selection && HasKeyLayout)
             {
-                DataTable.SettingsConnector.SaveFormSetting(DataTable.ObjectName, true, true, SelectedFormSetting.KEY_LAYOUT_SETTINGS_KEY, strLayout, string.Empty);
+                ConnectorDataTable.SettingsConnector.SaveFormSetting(ConnectorDataTable.ObjectName, true, true, SelectedFormSetting.KEY_LAYOUT_SETTINGS_KEY, strLayout, string.Empty);
             }
             else
             {
-                DataTable.SettingsConnector.SaveFormSetting(DataTable.ObjectName, true, true, SelectedFormSetting.STANDARD_LAYOUT_SETTINGS_KEY, strLayout, string.Empty);
+                ConnectorDataTable.SettingsConnector.SaveFormSetting(ConnectorDataTable.ObjectName, true, true, SelectedFormSetting.STANDARD_LAYOUT_SETTINGS_KEY, strLayout, string.Empty);
             }
 
             // The value is recorded whichever key was used, so later comparisons cannot tell which

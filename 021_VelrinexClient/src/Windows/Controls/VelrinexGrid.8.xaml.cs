@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 BusyIndicator.SetBusy(true);
                 clipboardCopyRequested = bCopy;
-                LogBase.Info("CopyGUIDSToClipboard", new ObjectDescriptor(this.DatabaseObject.Name, this.Name));
+                LogBase.Info("CopyGUIDSToClipboard", new ObjectDescriptor(this.ConnectorDataTable.ObjectName, this.Name));
             }
             catch (Exception ex)
             {
@@ -112,7 +112,7 @@ namespace Velrinex.Client.Windows.Controls
         public async Task<cFields> GetVisibleFieldsFirstLevel()
         {
             var visibleFields = new cFields();
-            foreach (var f in this.DatabaseObject.Fields)
+            foreach (var f in this.ConnectorDataTable.Fields)
             {
                 // The key is MasterField and SlaveField joined by a comma, so only the first field
                 // seen for each master/slave pair is kept and later duplicates are skipped.
@@ -135,7 +135,7 @@ namespace Velrinex.Client.Windows.Controls
                 else if (this.Settings.ActiveDesign != null)
                     strFileName = System.IO.Path.Combine(Config.GetMasterDirectory, "Export") + this.Settings.ActiveDesign.Design.Caption + ".xlsx";
                 else
-                    strFileName = System.IO.Path.Combine(Config.GetMasterDirectory, "Export") + string.Concat(this.DatabaseObject.TableName, this.DatabaseObject.Name) + ".xlsx";
+                    strFileName = System.IO.Path.Combine(Config.GetMasterDirectory, "Export") + string.Concat(this.ConnectorDataTable.ObjectName, this.ConnectorDataTable.ObjectName) + ".xlsx";
 
                 // With nothing selected, every row is selected first so the export is not empty.
                 // This selection stays in place after the export.
@@ -184,7 +184,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private void OnCustomizeCellExport(DevExpress.Export.CustomizeCellEventArgs e)
         {
-            var field = this.DatabaseObject.Fields.FirstOrDefault(f => f.Value.ColumnName == e.ColumnFieldName);
+            var field = this.ConnectorDataTable.Fields.FirstOrDefault(f => f.Value.ColumnName == e.ColumnFieldName);
             // FirstOrDefault on a dictionary returns a default pair when no field matches the
             // column, so comparing against that pair detects a column with no field behind it.
             if (field.Equals(default(KeyValuePair<string, cField>)))
@@ -242,7 +242,7 @@ namespace Velrinex.Client.Windows.Controls
                         var uniqueValue = new UniqueFieldValues();
                         // One UniqueFieldValues entry is built per selected DataRowView, holding a
                         // value for each of the object's unique fields taken from that row.
-                        uniqueValue.AddRange(this.DatabaseObject.UniqueFields.Select(f => new UniqueFieldValue(f, dataRow.Row)));
+                        uniqueValue.AddRange(this.ConnectorDataTable.UniqueFields.Select(f => new UniqueFieldValue(f, dataRow.Row)));
                         uniqueValues.Add(uniqueValue);
                     }
                 }
@@ -254,11 +254,11 @@ namespace Velrinex.Client.Windows.Controls
         {
             // A single record is returned as the field collection itself, while several rows
             // return the grid's focused row object. Otherwise the default value is returned.
-            if (this.DatabaseObject.RecordCount == 1)
+            if (this.ConnectorDataTable.RowCount == 1)
             {
-                return this.DatabaseObject.Fields;
+                return this.ConnectorDataTable.Fields;
             }
-            else if (this.DatabaseObject.RuntimeQuery.Rows.Count > 1)
+            else if (this.ConnectorDataTable.RuntimeQuery.Rows.Count > 1)
             {
                 return gridDataControl1.GetFocusedRow();
             }

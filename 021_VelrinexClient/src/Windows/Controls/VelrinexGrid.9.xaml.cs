@@ -102,7 +102,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Failures are logged and swallowed, so a keyboard step never throws to the
                 // caller.
-                LogError(ex, "GridControl SelectDataRow");
+                this.LogError(ex, "GridControl SelectDataRow");
             }
         }
 
@@ -130,7 +130,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     catch (Exception ex)
                     {
-                        LogError(ex, "checkObjectExists");
+                        this.LogError(ex, "checkObjectExists");
                     }
 
                     return retval;
@@ -159,7 +159,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             else if (this.SortFields.Count > 0)
             {
-                sortInfos = SortInfoHelper.GetSortInfos(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName, this.ColumnDefinitions);
+                sortInfos = SortInfoHelper.GetSortInfos(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName, this.columnDefinitions);
             }
 
             cOrderBy orderBy = new cOrderBy();

@@ -98,8 +98,8 @@ namespace Velrinex.Client.Windows.Controls
             if (ChildGrid != null)
                 await ChildGrid.RefreshByKeysAsync(keyFields, true);
 
-            if (ParentGrid != null)
-                await ParentGrid.RefreshByKeysAsync(keyFields, true);
+            if (MasterGrid != null)
+                await MasterGrid.RefreshByKeysAsync(keyFields, true);
         }
 
         #endregion

@@ -147,7 +147,7 @@ namespace Velrinex.Client.Windows.Controls
 
 			// Skipped while the first load is still running, since dt.Count would not be final
 			// yet.
-			if (IsLoadingData && !isGridReady)
+			if (isLoadingData && !isGridReady)
 			{
 				return;
 			}
@@ -256,13 +256,13 @@ namespace Velrinex.Client.Windows.Controls
 					this.connector = connector;
 					this.objectName = objectName;
 					this.fieldNames = fieldNames;
-					this.gridType = gridType;
+					this.GridType = gridType;
 					this.bOpen = true;
 					this.isStartDesktopMenu = isStartDesktopMenu;
 
 					// Detail grids also push connector, table name and field names into same-named
 					// members, two spellings of the connector among them.
-					if (this.gridType == GridType.Detail)
+					if (this.GridType == GridType.Detail)
 					{
 						SetOwnValue(connector, "DbConnector");
 						SetOwnValue(connector, "Db_Connector");
@@ -273,7 +273,7 @@ namespace Velrinex.Client.Windows.Controls
 					object temp = null;
 
 
-					if (this.gridType == GridType.DropDown)
+					if (this.GridType == GridType.DropDown)
 					{
 						Task.Run(() =>
 						{
@@ -284,7 +284,7 @@ namespace Velrinex.Client.Windows.Controls
 							});
 						});
 					}
-					else if(this.gridType == GridType.Detail)
+					else if(this.GridType == GridType.Detail)
 					{
 						// A Detail grid blocks until InitializeComponent has run, and restores the
 						// outer DataContext afterwards so bindings from the host keep working.

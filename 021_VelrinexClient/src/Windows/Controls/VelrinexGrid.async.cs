@@ -29,7 +29,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // The record is reloaded by Guid, so the position comes from the server, not from
                 // the grid row; if nothing is found, nothing changes.
-                if (rows.Count > 0)
+                if (rows.RowCount > 0)
                 {
                     int position = Convert.ToInt32(rows.FirstRow["Position"]);
                     // Positions are treated as 1-based: with 10 rows in dataObject.Rows, a record

@@ -36,11 +36,11 @@ namespace Velrinex.Client.Windows.Controls
             UiLogHelper.LogDebug(this, $"(unreadable){this.Name}(unreadable){this.ObjectName}(unreadable)", null, UiExceptionHelper.DefaultUICaption);
             try
             {
-                if (this.ParentGrid != null && this.ParentGrid.isRecordSaved)
+                if (this.MasterGrid != null && this.MasterGrid.isRecordSaved)
                 {
                     // A parent grid that has just saved consumes this one double-click: the flag
                     // is reset and nothing opens.
-                    this.ParentGrid.isRecordSaved = false;
+                    this.MasterGrid.isRecordSaved = false;
                     return;
                 }
                 // A double-click that arrives while an earlier one is still running or awaiting is

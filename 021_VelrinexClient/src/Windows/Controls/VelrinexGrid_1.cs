@@ -49,9 +49,9 @@ namespace Velrinex.Client.Windows.Controls
             // A detail grid never shows its own settings panel; it hands the request to its
             // parent, always asking for the detail variant, so the parent's panel edits this grid.
             // The choice of grid made above is therefore unused on this path.
-            if (this.IsDetailGrid)
+            if (this.IsGridDetail)
             {
-                await this.ParentGrid.showDetailGridSplitter(true);
+                await this.MasterGrid.showDetailGridSplitter(true);
                 return;
             }
 
@@ -67,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // ToArray takes a snapshot of the matching fields so that updateColumn can change the
             // grid while the loop runs.
-            var Fields = this.DBObject.Fields.Where(x => x.Value.ShowGridColumn == true).ToArray();
+            var Fields = this.ConnectorDataTable.Fields.Where(x => x.Value.ShowGridColumn == true).ToArray();
 
             foreach (var Field in Fields)
             {

@@ -1,4 +1,3 @@
-using DevExpress.XtraRichEdit.Utils;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;

@@ -1,0 +1,12 @@
+// Stand-in for a hidden call holder (see StringHolders.csproj): the calls it hides are unknown, so
+// each does nothing and returns null (an awaited one a finished task).
+
+public static class GridStateChecker
+{
+    public static readonly object GridCheck = null;
+    public static readonly object ValueCheck = null;
+    public static readonly object fndZMVyvtBW = null;
+
+    public static dynamic Invoke(params object[] args) => null;
+    public static dynamic anLZAN2gR(params object[] args) => null;
+}
