@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public async Task LoadSettings()
         {
-            await this.LoadObjectSettingsAsync(this.connector, this.objectName.object_name);
+            await this.LoadObjectSettingsAsync(this.connector, this.objectName);
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Velrinex.Client.Windows.Controls
             // The settings are fetched only when user settings are switched on. LoadSettings above
             // fetches them regardless of this switch.
             if (Types.BasicSettings.LoadUserSettings)
-                await this.LoadObjectSettingsAsync(this.connector, this.objectName.object_name);
+                await this.LoadObjectSettingsAsync(this.connector, this.objectName);
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace Velrinex.Client.Windows.Controls
             // The flag is stored before the settings load, so later filter handling sees it. The
             // variables, default filter, list-filter and filter text arguments are not used here.
             this.clearFilterIfNoFilterIsSelected = clearFilterIfNoFilterIsSelected;
-            await this.GetSetting(this.connector, this.objectName.object_name, bSetFieldNames);
+            await this.GetSetting(this.connector, this.objectName, bSetFieldNames);
         }
 
         /// <summary>

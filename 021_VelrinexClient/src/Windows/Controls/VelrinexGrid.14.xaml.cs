@@ -122,6 +122,11 @@ namespace Velrinex.Client.Windows.Controls
             await RefreshAsync(forceRefresh, true);
         }
 
+        public async System.Threading.Tasks.Task RefreshAsync(bool forceRefresh, bool setColumns)
+        {
+            await RefreshAsync(forceRefresh, null, setColumns);
+        }
+
         public async System.Threading.Tasks.Task RefreshMultithreaded(bool forceRefresh, bool setColumns = true)
         {
             await this.Refresh(forceRefresh, setColumns);
@@ -146,11 +151,16 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public async System.Threading.Tasks.Task RefreshAsync(bool forceRefresh, string selectedGuid, bool setColumns)
         {
-            await RefreshAsync(forceRefresh, selectedGuid, setColumns, VelrinexGrid.bMultithreadedGridRefresh);
+            await Refresh(forceRefresh, selectedGuid, setColumns, VelrinexGrid.bMultithreadedGridRefresh);
         }
 
+        /// <summary>
+        /// Reloads the rows (LoadData); the load runs on the calling thread whichever way
+        /// bMultihreaded is set.
+        /// </summary>
         public async System.Threading.Tasks.Task Refresh(bool forceRefresh, string selectedGuid, bool setColumns, bool bMultihreaded)
         {
+            await LoadData(forceRefresh, setColumns, selectedGuid);
         }
 
         private void ExpandMasterRows(bool checkExpandability = false)

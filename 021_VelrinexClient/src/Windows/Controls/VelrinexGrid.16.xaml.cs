@@ -45,29 +45,29 @@ namespace Velrinex.Client.Windows.Controls
             {
                 foreach (IDataTable tbl in lstExactMatches.Values)
                 {
-                    tbl.Columns.Add(new DataColumnDesktop(col.Name, col.DataType));
+                    tbl.Columns.Add(new DataColumnDesktop(col.ColumnName, col.DataType));
                 }
 
                 foreach (IDataTable tbl in lstPrefixMatches.Values)
                 {
-                    tbl.Columns.Add(new DataColumnDesktop(col.Name, col.DataType));
+                    tbl.Columns.Add(new DataColumnDesktop(col.ColumnName, col.DataType));
                 }
 
                 foreach (IDataTable tbl in lstTermMatches.Values)
                 {
-                    tbl.Columns.Add(new DataColumnDesktop(col.Name, col.DataType));
+                    tbl.Columns.Add(new DataColumnDesktop(col.ColumnName, col.DataType));
                 }
 
                 foreach (IDataTable tbl in lstPatternMatches.Values)
                 {
-                    tbl.Columns.Add(new DataColumnDesktop(col.Name, col.DataType));
+                    tbl.Columns.Add(new DataColumnDesktop(col.ColumnName, col.DataType));
                 }
 
-                tblOtherRows.Columns.Add(new DataColumnDesktop(col.Name, col.DataType));
+                tblOtherRows.Columns.Add(new DataColumnDesktop(col.ColumnName, col.DataType));
 
                 // Only fields known to the connection with a text or numeric type are searched.
                 // Others are copied into the bucket schemas but never matched.
-                cField field = this.Connection.Fields[col.Name];
+                cField field = this.Connection.Fields[col.ColumnName];
                 if (field == null)
                 {
                     continue;
@@ -77,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls
                 if (ft == eFieldType.Text || ft == eFieldType.Memo || ft == eFieldType.Double
                     || ft == eFieldType.Integer || ft == eFieldType.Long)
                 {
-                    lstSearchFields.Add(col.Name);
+                    lstSearchFields.Add(col.ColumnName);
                 }
             }
 

@@ -285,7 +285,7 @@ namespace Velrinex.Client.Windows.Controls
 			withDbFilter.DbFilter = forcedFilter;
 			withDbFilter.DbFilterCache.Clear();
 
-			if (this.GridType != GridType.Default)
+			if (this.GridType != GridType.Normal)
 			{
 				GridType gridType = this.GridType;
 				if (gridType == GridType.Report || this.DocumentPaneIsDimmed())

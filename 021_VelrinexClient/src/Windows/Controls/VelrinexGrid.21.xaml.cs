@@ -91,6 +91,19 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IRepo
 		return arg.Comparison == SelectedOperatorName;
 	}
 
+	/// <summary>
+	/// A comparison whose value is missing or empty text (see GridFiltering).
+	/// </summary>
+	private bool IsEmptyComparison(cFilterComparison arg)
+	{
+		return arg.ComparisonValue == null || string.IsNullOrEmpty(arg.ComparisonValue.ToString());
+	}
+
+	private bool HasEmptyComparisonValue(cFilterComparison arg)
+	{
+		return IsEmptyComparison(arg);
+	}
+
 	private bool isOrderBy(KeyValuePair<string, cField> keyval)
 	{
 		// True only when no grid column for this field is both placed in the view (VisibleIndex

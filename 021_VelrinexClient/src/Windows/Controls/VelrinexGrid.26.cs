@@ -49,37 +49,37 @@ namespace Velrinex.Client.Windows.Controls
                 if (filter != null)
                 {
                     grid.IsFilteringList = true;
-                    grid.DataLayer.Filter = filter;
+                    grid.ConnectorDataTable.Filter = filter;
 
                     // Walks backwards so removing an entry doesn't shift the items still to be
-                    // visited. Every "like" condition is dropped, so a search from an earlier call
+                    // visited. Every full-text condition is dropped, so a search from an earlier call
                     // never piles up.
-                    for (var i = grid.DataLayer.Filter.Filters.Count - 1; i >= 0; i--)
+                    for (var i = grid.ConnectorDataTable.Filter.Comparisons.Count - 1; i >= 0; i--)
                     {
-                        var comparison = grid.DataLayer.Filter.Filters[i];
-                        if (comparison.Comparison == eFieldComparison.like)
-                            grid.DataLayer.Filter.Filters.Remove(comparison);
+                        var comparison = grid.ConnectorDataTable.Filter.Comparisons[i];
+                        if (comparison.Comparison == eFieldComparison.FullText)
+                            grid.ConnectorDataTable.Filter.Comparisons.Remove(comparison);
                     }
 
                     if (filtertext != null)
                     {
-                        if (grid.DataLayer.Filter == null)
-                            grid.DataLayer.Filter = new cFilter();
+                        if (grid.ConnectorDataTable.Filter == null)
+                            grid.ConnectorDataTable.Filter = new cFilter();
 
                         // A condition already matching the search stops it from being added twice.
-                        bool hasMatchingFilter = grid.DataLayer.Filter.Filters.Any(MatchesFilterComparison);
+                        bool hasMatchingFilter = grid.ConnectorDataTable.Filter.Comparisons.Any(MatchesFilterComparison);
 
-                        // An empty search adds no condition. The new "like" condition has no field
+                        // An empty search adds no condition. The new full-text condition has no field
                         // name and no conjunction.
                         if (string.IsNullOrEmpty(filtertext) == false && hasMatchingFilter == false)
                         {
-                            grid.DataLayer.Filter.Filters.Add(new cFilterComparison(eFieldConjunction.NONE, "", eFieldComparison.like, filtertext));
+                            grid.ConnectorDataTable.Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, "", eFieldComparison.FullText, filtertext));
                         }
                     }
 
                     // With an explicit filter the search lives only inside the filter, so the
                     // separate filter text is cleared.
-                    grid.DataLayer.FilterText = null;
+                    grid.ConnectorDataTable.FilterText = null;
                 }
                 else
                 {
@@ -87,22 +87,22 @@ namespace Velrinex.Client.Windows.Controls
 
                     // Falls back to the original filter only when none is set, so an existing
                     // filter is never replaced.
-                    if (grid.DataLayer.Filter == null && grid.OriginalFilter != null)
-                        grid.DataLayer.Filter = grid.OriginalFilter;
+                    if (grid.ConnectorDataTable.Filter == null && grid.OriginalFilter != null)
+                        grid.ConnectorDataTable.Filter = grid.OriginalFilter;
 
-                    grid.DataLayer.FilterText = filtertext;
+                    grid.ConnectorDataTable.FilterText = filtertext;
                 }
 
                 // Conditions with an empty value are pruned only when free text is active and one
                 // such condition exists.
-                if (string.IsNullOrEmpty(grid.DataLayer.FilterText) == false
-                    && grid.DataLayer.Filter != null
-                    && grid.DataLayer.Filter.Filters.Any(IsEmptyComparison))
+                if (string.IsNullOrEmpty(grid.ConnectorDataTable.FilterText) == false
+                    && grid.ConnectorDataTable.Filter != null
+                    && grid.ConnectorDataTable.Filter.Comparisons.Any(IsEmptyComparison))
                 {
-                    grid.DataLayer.Filter.Filters.RemoveAll(HasEmptyComparisonValue);
+                    grid.ConnectorDataTable.Filter.Comparisons.RemoveAll(HasEmptyComparisonValue);
                 }
 
-                await grid.ReloadAsync(false, false);
+                await grid.RefreshAsync(false, false);
             }
             finally
             {

@@ -28,7 +28,7 @@ namespace Velrinex.Client.Windows.Controls
 		/// resolves the filter, wires drag-and-drop, then runs a design, an extension or a plain
 		/// table load. Errors are logged and handled rather than rethrown.
 		/// </summary>
-		private async Task LoadData(string connector, string objectName, cFieldNames fieldNames, cFilter filter, string filterText, Dictionary<string, object> variables, GridType gridType, cDatabaseObject fromRecord, object element, string tabHeaderText, bool isStartDesktopMenu, bool disableGridListFilterCall, cDesign selectedDesign, bool bOpen)
+		private async Task LoadData(Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector connector, string objectName, cFieldNames fieldNames, cFilter filter, string filterText, Dictionary<string, object> variables, GridType gridType, ServerConnectorDataTable fromRecord, object element, string tabHeaderText, bool isStartDesktopMenu, bool disableGridListFilterCall, Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel selectedDesign, bool bOpen)
 		{
 			this.Log(string.Format(LoadStartMessage, objectName), null, LogCategory);
 			// Kept untrimmed and unformatted, because filterText is later wrapped in the fulltext
@@ -43,7 +43,7 @@ namespace Velrinex.Client.Windows.Controls
 					{
 						this.TabHeaderText = tabHeaderText;
 						BusyCursor.Set(true);
-						if (gridType == GridType.Default)
+						if (gridType == GridType.Normal)
 						{
 							this.ObjectCaption = DatabaseObjectNames.GetCaption(connector, objectName);
 						}
@@ -163,7 +163,7 @@ namespace Velrinex.Client.Windows.Controls
 							fieldNames = fieldResult.Item2;
 							await this.LoadColumnsAsync(true);
 
-							if (gridType == GridType.Default && objectName != ExcludedObjectName1 && objectName != ExcludedObjectName2 && objectName != ExcludedObjectName3)
+							if (gridType == GridType.Normal && objectName != ExcludedObjectName1 && objectName != ExcludedObjectName2 && objectName != ExcludedObjectName3)
 							{
 								// A dashboard filter only applies when no filter was passed in and
 								// the field names loaded. It replaces the quick-search text, which
@@ -299,7 +299,7 @@ namespace Velrinex.Client.Windows.Controls
 								if (this.Desktop != null && !string.IsNullOrWhiteSpace(this.ExtensionScript))
 								{
 									this.Log(string.Concat(ExtensionLogPrefix, this.GridName, DesignLogSuffix), null, LogCategory);
-									if (gridType == GridType.Default && this.HasExtension)
+									if (gridType == GridType.Normal && this.HasExtension)
 									{
 										await this.Desktop.RunExtensionAsync(this, this.GridName);
 										await this.Desktop.RefreshAsync(null, true);
@@ -315,7 +315,7 @@ namespace Velrinex.Client.Windows.Controls
 									// Reused here to mean "a design supplied the data"; when it is
 									// false, the plain table load runs.
 									fieldsLoaded = false;
-									if (gridType == GridType.Default || gridType == GridType.Detail)
+									if (gridType == GridType.Normal || gridType == GridType.Detail)
 									{
 										ServerConnectorDataTable designTable = null;
 										if (string.IsNullOrEmpty(this.ExtensionScript))
@@ -355,9 +355,9 @@ namespace Velrinex.Client.Windows.Controls
 					// reset and focus goes back to the main window.
 					this.isGroupedView = false;
 					BusyCursor.Set(false);
-					if (VelrinexDesktop != null)
+					if (this.Desktop != null)
 					{
-						VelrinexDesktop.MainWindow.Focus();
+						this.Desktop.MainWindow.Focus();
 					}
 				}
 				this.Log(string.Format(LoadEndMessage, objectName), null, LogCategory);

@@ -34,7 +34,7 @@ namespace Velrinex.Client.Windows.Controls
             string objectName,
             cFieldNames fieldNames,
             string filterText,
-            GridType gridType = GridType.GridNormal,
+            GridType gridType = GridType.Normal,
             bool bOpen = false,
             UIElement element = null,
             ServerConnectorDataTable fromRecord = null,
@@ -43,21 +43,21 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Design, tab header text and variables are passed as null, so the load uses no saved
             // design and no extra variables.
-            await this.fillGrid(
+            await this.LoadData(
                 connector,
                 objectName,
                 fieldNames,
+                null,
                 filterText,
                 null,
                 gridType,
-                bOpen,
-                element,
                 fromRecord,
+                element,
+                null,
                 isStartDesktopMenu,
+                disableGridListFilterCall,
                 null,
-                null,
-                null,
-                disableGridListFilterCall);
+                bOpen);
         }
 
         /// <summary>
@@ -76,21 +76,21 @@ namespace Velrinex.Client.Windows.Controls
         {
             // When EditorLayout is null, the element passed on is null instead of throwing.
             // Otherwise the element is the layout's root element at the time of the call.
-            await this.fillGrid(
+            await this.LoadData(
                 connector,
                 objectName,
                 fieldNames,
+                null,
                 filterText,
                 null,
                 gridType,
-                bOpen,
-                EditorLayout == null ? null : EditorLayout.getRootLayoutElement(),
                 fromRecord,
+                EditorLayout == null ? null : EditorLayout.getRootLayoutElement(),
+                null,
                 isStartDesktopMenu,
+                false,
                 null,
-                null,
-                null,
-                false);
+                bOpen);
         }
 
         /// <summary>
@@ -103,27 +103,27 @@ namespace Velrinex.Client.Windows.Controls
             string objectName,
             cFieldNames fieldNames,
             Velrinex.Database.cFilter filter,
-            GridType gridType = GridType.GridNormal,
+            GridType gridType = GridType.Normal,
             bool bOpen = false,
             UIElement element = null,
             ServerConnectorDataTable fromRecord = null,
             bool isStartDesktopMenu = false)
         {
-            await this.fillGrid(
+            await this.LoadData(
                 connector,
                 objectName,
                 fieldNames,
-                null,
                 filter,
+                null,
+                null,
                 gridType,
-                bOpen,
-                element,
                 fromRecord,
+                element,
+                null,
                 isStartDesktopMenu,
+                false,
                 null,
-                null,
-                null,
-                false);
+                bOpen);
         }
 
         /// <summary>
@@ -146,21 +146,21 @@ namespace Velrinex.Client.Windows.Controls
         {
             // filterText is null here, so the cFilter is the sole filter, and the null-safe
             // EditorLayout lookup gives a null element when no layout exists.
-            await this.fillGrid(
+            await this.LoadData(
                 connector,
                 objectName,
                 fieldNames,
-                null,
                 filter,
-                gridType,
-                bOpen,
-                EditorLayout == null ? null : EditorLayout.getRootLayoutElement(),
-                fromRecord,
-                isStartDesktopMenu,
-                selectedDesign,
-                tabHeaderText,
+                null,
                 variables,
-                false);
+                gridType,
+                fromRecord,
+                EditorLayout == null ? null : EditorLayout.getRootLayoutElement(),
+                tabHeaderText,
+                isStartDesktopMenu,
+                false,
+                selectedDesign,
+                bOpen);
         }
 
     }

@@ -67,8 +67,8 @@ namespace Velrinex.Client.Windows.Controls
             this.GridType = gridType;
             this.bOpen = bOpen;
             this.element = element;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
 
             // The cache call is synchronous, so it is wrapped in a task to keep the calling thread
             // free. The fields above are assigned before the await, so they are already set when
@@ -92,8 +92,8 @@ namespace Velrinex.Client.Windows.Controls
             this.GridType = gridType;
             this.bOpen = bOpen;
             this.element = element;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
 
             await VelrinexGridDBO.CreateCachesForFormtypeAsync(connector, objectName, gridType, true);
         }
@@ -111,8 +111,8 @@ namespace Velrinex.Client.Windows.Controls
             this.GridType = gridType;
             this.bOpen = bOpen;
             this.element = element;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
 
             await Task.Factory.StartNew(() =>
             {
@@ -133,8 +133,8 @@ namespace Velrinex.Client.Windows.Controls
             this.GridType = gridType;
             this.bOpen = bOpen;
             this.element = element;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
             this.disableGridListFilterCall = disableGridListFilterCall;
 
             await VelrinexGridDBO.CreateCachesForFormtypeAsync(connector, objectName, gridType);
@@ -152,8 +152,8 @@ namespace Velrinex.Client.Windows.Controls
             this.filterText = filterText;
             this.GridType = gridType;
             this.bOpen = bOpen;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
 
             await Task.Factory.StartNew(() =>
             {
@@ -169,8 +169,8 @@ namespace Velrinex.Client.Windows.Controls
             this.filterText = filterText;
             this.GridType = gridType;
             this.bOpen = bOpen;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
 
             await VelrinexGridDBO.CreateCachesForFormtypeWhenGridRecordAsync(connector, objectName, gridType);
         }
@@ -188,8 +188,8 @@ namespace Velrinex.Client.Windows.Controls
             this.filter = filter;
             this.GridType = gridType;
             this.bOpen = bOpen;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
             this.selectedDesign = selectedDesign;
             this.TabHeaderText = tabHeaderText;
             this.variables = variables;
@@ -215,8 +215,8 @@ namespace Velrinex.Client.Windows.Controls
             this.filter = filter;
             this.GridType = gridType;
             this.bOpen = bOpen;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
             this.selectedDesign = selectedDesign;
             this.TabHeaderText = tabHeaderText;
             this.variables = variables;

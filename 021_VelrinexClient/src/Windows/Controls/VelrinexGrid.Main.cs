@@ -258,7 +258,7 @@ namespace Velrinex.Client.Windows.Controls
 					this.fieldNames = fieldNames;
 					this.GridType = gridType;
 					this.bOpen = true;
-					this.isStartDesktopMenu = isStartDesktopMenu;
+					this.IsStartDesktopMenu = isStartDesktopMenu;
 
 					// Detail grids also push connector, table name and field names into same-named
 					// members, two spellings of the connector among them.

@@ -481,5 +481,19 @@ namespace Velrinex.Client.Windows.Controls
         internal Grid GrdGridInfo;
         internal TextBlock TextBlockGridInfo;
         #endregion
+        /// <summary>
+        /// Shared by all grids: whether a refresh asks for the multithreaded load (see Refresh).
+        /// </summary>
+        public static bool bMultithreadedGridRefresh;
+        #region Open parameters
+        // What ShowObject/ShowObjectAsync were called with; the object's rows are loaded from them.
+        private IServerConnector connector;
+        private string objectName;
+        private cFieldNames fieldNames;
+        private cFilter filter;
+        private string filterText;
+        private bool bOpen;
+        private UIElement element;
+        #endregion
     }
 }
