@@ -60,7 +60,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer
             return;
         }
 
-        var rowHandle = GridControl.View.GetRowHandleByMouseEventArgs(e);
+        var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
         pendingRefreshCount = rowHandle;
         visibleRowCount = CountRows(BuildFilter(true));
 
@@ -72,7 +72,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer
             return;
         }
 
-        if (GridControl.View is TreeListView treeListView && treeListView.GetNodeByMouseEventArgs(e) == null)
+        if (gridDataControl1.View is TreeListView treeListView && treeListView.GetNodeByMouseEventArgs(e) == null)
         {
             return;
         }

@@ -257,7 +257,7 @@ namespace Velrinex.Client.Windows.Controls
             // Only Double fields get sums; Integer columns get no total or group summary.
             if (field.Value.Type == eFieldType.Double)
             {
-                GridControl.TotalSummary.Add(new GridSummaryItem
+                gridDataControl1.TotalSummary.Add(new GridSummaryItem
                 {
                     FieldName = field.Key,
                     SummaryType = SummaryItemType.Sum,
@@ -266,7 +266,7 @@ namespace Velrinex.Client.Windows.Controls
                 });
                 // The group summary uses the bare display format, without the caption that the
                 // total summary carries.
-                GridControl.GroupSummary.Add(new GridSummaryItem
+                gridDataControl1.GroupSummary.Add(new GridSummaryItem
                 {
                     FieldName = field.Key,
                     SummaryType = SummaryItemType.Sum,
@@ -292,7 +292,7 @@ namespace Velrinex.Client.Windows.Controls
             // The wrapper is added before the column reaches GridControl, keeping both lists in
             // the same order.
             Columns.Add(new VelrinexGridColumn(column, this));
-            GridControl.Columns.Add(column);
+            gridDataControl1.Columns.Add(column);
         }
     }
 }

@@ -47,8 +47,8 @@ namespace Velrinex.Client.Windows.Controls
                 ConnectorDataTable.Table.DataRows.Add(currentRow);
                 // Switching selection mode off and back on resets the grid's selection after the
                 // new row is added.
-                GridControl.SelectionMode = MultiSelectMode.None;
-                GridControl.SelectionMode = MultiSelectMode.Row;
+                gridDataControl1.SelectionMode = MultiSelectMode.None;
+                gridDataControl1.SelectionMode = MultiSelectMode.Row;
             }
             else
             {

@@ -48,8 +48,8 @@ namespace Velrinex.Client.Windows.Controls
 
                     ApplyFilter(actual);
                     // The filter is applied first, then the editor closes and the panel refreshes.
-                    SetFilterEditorOpen(GridView, false);
-                    UpdateFilterPanel(GridView, this, false);
+                    SetFilterEditorOpen(myTableView, false);
+                    UpdateFilterPanel(myTableView, this, false);
                 }
             }
             catch (Exception e)

@@ -49,7 +49,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // Only Ascending maps to true. Every other ListSortDirection value gives a
                     // descending field.
-                    order.Add(new cOrderByField(sortInfo.FieldName, sortInfo.SortOrder == ListSortDirection.Ascending));
+                    order.OrderByFields.Add(new cOrderByField(sortInfo.FieldName, sortInfo.SortOrder == ListSortDirection.Ascending));
                 }
 
                 return order;
@@ -61,7 +61,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 order = new cOrderBy();
                 // false means descending, so the default sort puts the highest values first.
-                order.Add(new cOrderByField(Tags.TAG_DEFAULTSORT, false));
+                order.OrderByFields.Add(new cOrderByField(Tags.TAG_DEFAULTSORT, false));
             }
 
             return order;

@@ -11,7 +11,7 @@ namespace Velrinex.Client.Windows.Controls
         private async Task loadSetting(IServerConnector connector, String databaseObjectName) {
             // The design lookup runs at most once; later calls keep the first filter name.
             if (!isFilterOpen) {
-                IObjectDesignSetting desOb = await connector.getDesignObject(databaseObjectName, true, true, "");
+                IObjectDesignSetting desOb = await connector.GetDatabaseObjectDesignSetting(databaseObjectName, true, true, "");
                 pendingFilterName = desOb.filterName;
                 isFilterOpen = true;
             }

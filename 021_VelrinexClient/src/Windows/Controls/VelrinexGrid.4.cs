@@ -101,18 +101,18 @@ public partial class VelrinexGrid : IDatabaseObjectContainer, IDesktopUserContro
         grid = null;
     }
 
-    public IServerConnector Connector => Control.Connector;
+    public IServerConnector Connector => ConnectorDataTable.Connector;
 
-    IServerConnectorDataTable ILuaExtensionContainer.ConnectorDataTable => Control;
+    IServerConnectorDataTable ILuaExtensionContainer.ConnectorDataTable => ConnectorDataTable;
 
     IParent ILuaExtensionContainerCore.Desktop => Desktop;
 
     public ILuaFactory LuaFactory => Desktop.LuaFactory;
 
     /// <summary>
-    /// Gives null rather than throwing while no Control is bound.
+    /// Gives null rather than throwing while no connector table is bound.
     /// </summary>
-    public string ObjectName => Control is null ? null : Control.ObjectName;
+    public string ObjectName => ConnectorDataTable is null ? null : ConnectorDataTable.ObjectName;
 
     #endregion
 
@@ -126,9 +126,9 @@ public partial class VelrinexGrid : IDatabaseObjectContainer, IDesktopUserContro
     /// <param name="forceRefresh">wenn die Daten auch refreshed werden sollen</param>
     public async Task Refresh(bool forceRefresh)
     {
-        // Without a bound Control there is nothing to load, so the refresh returns at once and
+        // Without a bound connector table there is nothing to load, so the refresh returns at once and
         // raises no events.
-        if (Control is null)
+        if (ConnectorDataTable is null)
             return;
         DateTime time;
         // With no connector the time falls back to tick zero; the value is read but not used by
@@ -136,16 +136,16 @@ public partial class VelrinexGrid : IDatabaseObjectContainer, IDesktopUserContro
         if (Connector == null)
             time = new DateTime(0L);
         else
-            time = await Connector.GetLastUsageOfControlAsync(Control.ObjectGuid);
+            time = await Connector.GetLastUsageOfControlAsync(ConnectorDataTable.ObjectGuid);
 
         // A reload is forced, or happens when metadata or form data is still missing, so a grid
         // first shown without its settings is loaded on first use.
-        if (forceRefresh || Control.MetaData is null || Control.Form.Data is null)
+        if (forceRefresh || ConnectorDataTable.MetaData is null || ConnectorDataTable.Form.Data is null)
         {
             // Even when a reload is needed, nothing is fetched without a connector, leaving
-            // Control as it was.
+            // the connector table as it was.
             if (Connector != null)
-                await Connector.GetControlAsync(Control);
+                await Connector.GetControlAsync(ConnectorDataTable);
         }
     }
 

@@ -37,19 +37,19 @@ namespace Velrinex.Client.Windows.Controls
                     var columnConfigurator = new ColumnConfigurator();
                     // Returning here leaves the grid untouched; nothing has been started yet, so
                     // there is no data update to end.
-                    if (GridControl?.Columns == null)
+                    if (gridDataControl1?.Columns == null)
                     {
                         return;
                     }
 
                     // ToDictionary throws on a duplicate key, so two columns that map to the same
                     // field name stop the load.
-                    columnConfigurator.EditorSettingsByName = GridControl.Columns.ToDictionary(
+                    columnConfigurator.EditorSettingsByName = gridDataControl1.Columns.ToDictionary(
                         DelegateCache.SingletonInstance.GetColumnFieldName2,
                         DelegateCache.SingletonInstance.CreateColumnSettings);
                     // Any exception or early exit after this point skips EndDataUpdate at the end,
                     // leaving the grid inside a data update.
-                    GridControl.BeginDataUpdate();
+                    gridDataControl1.BeginDataUpdate();
 
                     var layoutRootXml = new LayoutSettingsXml(layoutString);
                     // Format elements are rewritten in the parsed XML before it is serialized, so
@@ -64,12 +64,12 @@ namespace Velrinex.Client.Windows.Controls
                     // The writer has filled the stream, so it must be rewound to the start before
                     // the grid reads it.
                     layoutStream.Position = 0L;
-                    GridControl.RestoreLayoutFromStream(layoutStream);
+                    gridDataControl1.RestoreLayoutFromStream(layoutStream);
 
                     // ToList takes a snapshot so configuring columns does not enumerate the live
                     // collection while the next step removes from it.
-                    GridControl.Columns.ToList().ForEach(columnConfigurator.Configure);
-                    GridControl.Columns.RemoveAll(columnConfigurator.HasEditorSettings);
+                    gridDataControl1.Columns.ToList().ForEach(columnConfigurator.Configure);
+                    gridDataControl1.Columns.RemoveAll(columnConfigurator.HasEditorSettings);
 
                     // A second, separate parse of the original string is kept for matching against
                     // the conditions the grid now holds.
@@ -77,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     // These options are set after the restore so they override whatever the saved
                     // layout held for the table view.
-                    var tableView = GridView as TableView;
+                    var tableView = myTableView as TableView;
                     if (tableView != null)
                     {
                         tableView.AutoWidth = true;
@@ -86,7 +86,7 @@ namespace Velrinex.Client.Windows.Controls
                         tableView.GroupSummaryDisplayMode = GroupSummaryDisplayMode.AlignByColumns;
                         tableView.ShowGroupFooters = true;
                         tableView.ShowFixedTotalSummary = true;
-                        GridControl.SelectionMode = MultiSelectMode.Row;
+                        gridDataControl1.SelectionMode = MultiSelectMode.Row;
                     }
 
                     var treeListView = TreeListGridView;
@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
                         treeListView.AllowEditing = false;
                         treeListView.NavigationStyle = GridViewNavigationStyle.Row;
                         treeListView.AutoWidth = true;
-                        GridControl.SelectionMode = MultiSelectMode.Row;
+                        gridDataControl1.SelectionMode = MultiSelectMode.Row;
                         treeListView.ShowTotalSummary = true;
                     }
 
@@ -220,7 +220,7 @@ namespace Velrinex.Client.Windows.Controls
                         tableView.FormatConditions.AddRange(formatConditions);
                     }
 
-                    GridControl.EndDataUpdate();
+                    gridDataControl1.EndDataUpdate();
                 }
             }
         }

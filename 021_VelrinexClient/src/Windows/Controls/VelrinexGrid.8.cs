@@ -271,7 +271,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             string strLayout = GetLayoutXml();
-            ConnectorDataTable.SettingsConnector.SaveFormSetting(ConnectorDataTable.ObjectName, true, true, SettingName, strLayout, string.Empty);
+            ConnectorDataTable.Connector.SaveDatabaseObjectDesignSetting(ConnectorDataTable.ObjectName, true, true, SettingName, strLayout, string.Empty);
 
             // The local layout cache is updated only when the grid type is below GridType.Element
             // or above GridType.BI. Types inside that range are saved to the server only. This
@@ -282,8 +282,8 @@ namespace Velrinex.Client.Windows.Controls
                 Desktop.LayoutCache.SetLayout(ConnectorDataTable.ObjectName, strLayout);
             }
 
-            // LastSavedLayout is assigned only after SaveFormSetting has returned. If that call
-            // throws, the stored value still holds the previous layout.
+            // The save is started, not awaited: LastSavedLayout takes the new layout at once, and
+            // a failing save on the server does not restore the previous value.
             LastSavedLayout = strLayout;
         }
 
@@ -312,11 +312,11 @@ namespace Velrinex.Client.Windows.Controls
             // case, including non-Selection grids, falls through to STANDARD_LAYOUT_SETTINGS_KEY.
             if (currentGridType == GridType.Selection && HasKeyLayout)
             {
-                ConnectorDataTable.SettingsConnector.SaveFormSetting(ConnectorDataTable.ObjectName, true, true, SelectedFormSetting.KEY_LAYOUT_SETTINGS_KEY, strLayout, string.Empty);
+                ConnectorDataTable.Connector.SaveDatabaseObjectDesignSetting(ConnectorDataTable.ObjectName, true, true, SelectedFormSetting.KEY_LAYOUT_SETTINGS_KEY, strLayout, string.Empty);
             }
             else
             {
-                ConnectorDataTable.SettingsConnector.SaveFormSetting(ConnectorDataTable.ObjectName, true, true, SelectedFormSetting.STANDARD_LAYOUT_SETTINGS_KEY, strLayout, string.Empty);
+                ConnectorDataTable.Connector.SaveDatabaseObjectDesignSetting(ConnectorDataTable.ObjectName, true, true, SelectedFormSetting.STANDARD_LAYOUT_SETTINGS_KEY, strLayout, string.Empty);
             }
 
             // The value is recorded whichever key was used, so later comparisons cannot tell which

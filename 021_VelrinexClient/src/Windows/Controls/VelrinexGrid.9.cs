@@ -168,7 +168,7 @@ namespace Velrinex.Client.Windows.Controls
                 // The key is "GridControl", but the value is the client type name, and null when
                 // no grid control is set.
                 writer.WritePropertyName($"{nameof(GridControl)}");
-                writer.WriteValue(GridControl?.ClientTypeName);  
+                writer.WriteValue(gridDataControl1?.ClientTypeName);  
                 
                 writer.WritePropertyName(nameof(MasterDetailLink));
                 // Only the linked table's name is stored, and null when there is no link.
