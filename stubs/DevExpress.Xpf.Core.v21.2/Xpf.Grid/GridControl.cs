@@ -89,6 +89,11 @@ namespace DevExpress.Xpf.Grid
             column.SortOrder = order;
         }
 
+        public void SortBy(GridColumn column, ColumnSortOrder order)
+        {
+            column.SortOrder = order;
+        }
+
         public void ClearGrouping()
         {
         }

@@ -1,6 +1,6 @@
 // Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): one sorted field of the
 // grid and its order.
-using DevExpress.Data;
+using System.ComponentModel;
 
 namespace DevExpress.Xpf.Grid
 {
@@ -8,6 +8,6 @@ namespace DevExpress.Xpf.Grid
     {
         public string FieldName { get; set; }
 
-        public ColumnSortOrder SortOrder { get; set; }
+        public ListSortDirection SortOrder { get; set; }
     }
 }
