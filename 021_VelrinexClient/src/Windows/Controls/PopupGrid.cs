@@ -20,7 +20,7 @@ namespace Velrinex.Client.Windows.Controls
             this.HorizontalAlignment = HorizontalAlignment.Left;
             this.Child = _grid;
 
-            var view = grid.myTableView as MyTableView;
+            var view = grid.gridDataControl1.View as MyTableView;
             if (view != null)
                 view.UseLightweightTemplates = UseLightweightTemplates.None;
                 

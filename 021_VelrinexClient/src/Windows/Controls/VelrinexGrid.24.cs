@@ -48,8 +48,8 @@ namespace Velrinex.Client.Windows.Controls
 
                     ApplyFilter(actual);
                     // The filter is applied first, then the editor closes and the panel refreshes.
-                    SetFilterEditorOpen(myTableView, false);
-                    UpdateFilterPanel(myTableView, this, false);
+                    SetFilterEditorOpen(gridDataControl1.View, false);
+                    UpdateFilterPanel(gridDataControl1.View, this, false);
                 }
             }
             catch (Exception e)

@@ -29,7 +29,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 return false;
             }
-            int selectedCount = myTableView.DataControl.SelectedItems.Count;
+            int selectedCount = gridDataControl1.View.DataControl.SelectedItems.Count;
             if (selectedCount <= 0)
             {
                 return false;
@@ -70,7 +70,7 @@ namespace Velrinex.Client.Windows.Controls
             string errorText = string.Empty;
             // Copied to a list before deleting, since each delete can change the selection the
             // loop would otherwise enumerate; the order is reversed from the selection order.
-            List<object> rowsToDelete = ((IEnumerable)myTableView.DataControl.SelectedItems).Cast<object>().Reverse().ToList();
+            List<object> rowsToDelete = ((IEnumerable)gridDataControl1.View.DataControl.SelectedItems).Cast<object>().Reverse().ToList();
             foreach (object item in rowsToDelete)
             {
                 // Items that are not DataRowView are skipped without counting as errors.

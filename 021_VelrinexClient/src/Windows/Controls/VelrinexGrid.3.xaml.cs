@@ -130,9 +130,9 @@ namespace Velrinex.Client.Windows.Controls
 
                 // Exact type check: only a view whose runtime type is MyTableView gets Cleanup; a
                 // subclass of it is skipped.
-                if (myTableView != null && myTableView.GetType() == typeof(MyTableView))
+                if (gridDataControl1.View != null && gridDataControl1.View.GetType() == typeof(MyTableView))
                 {
-                    ((MyTableView)myTableView).Cleanup();
+                    ((MyTableView)gridDataControl1.View).Cleanup();
                 }
 
                 if (gridDataControl1 != null)

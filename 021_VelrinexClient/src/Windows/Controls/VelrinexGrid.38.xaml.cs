@@ -56,7 +56,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // While a cell editor is open, the editor keeps its own keys. Tab and Enter return
                 // at once, so they also skip the script events.
-                if (myTableView.ActiveEditor != null)
+                if (gridDataControl1.View.ActiveEditor != null)
                 {
                     var editorKey = e.Key;
                     // This relies on the order of the Key enum: every key up to Escape (Tab, Enter
@@ -71,7 +71,7 @@ namespace Velrinex.Client.Windows.Controls
                         // the Escape case further down.
                         if (editorKey == Key.Escape && IsEditable)
                         {
-                            myTableView.HideEditor();
+                            gridDataControl1.View.HideEditor();
                             e.Handled = true;
                             return;
                         }
@@ -84,7 +84,7 @@ namespace Velrinex.Client.Windows.Controls
                         switch (editorKey)
                         {
                             case Key.Left:
-                                var leftField = myTableView.ActiveEditor.DataContext as VelrinexGridControlField;
+                                var leftField = gridDataControl1.View.ActiveEditor.DataContext as VelrinexGridControlField;
                                 if (leftField != null)
                                 {
                                     // Clearing the selection first turns any selection into a bare
@@ -98,7 +98,7 @@ namespace Velrinex.Client.Windows.Controls
                                 return;
 
                             case Key.Right:
-                                var rightField = myTableView.ActiveEditor.DataContext as VelrinexGridControlField;
+                                var rightField = gridDataControl1.View.ActiveEditor.DataContext as VelrinexGridControlField;
                                 if (rightField != null)
                                 {
                                     // The caret jumps to one past the end of the current
@@ -132,7 +132,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // With no open editor, Left and Right are swallowed so the focused cell does
                     // not move sideways.
-                    if (myTableView.ActiveEditor == null)
+                    if (gridDataControl1.View.ActiveEditor == null)
                     {
                         var navigationKey = e.Key;
                         if (navigationKey == Key.Left || navigationKey == Key.Right)
@@ -244,7 +244,7 @@ namespace Velrinex.Client.Windows.Controls
                             case Key.Enter:
                                 // The action is skipped while a cell is being edited or the
                                 // container is already busy, so it cannot start twice.
-                                if (!myTableView.IsEditing && !Container.IsBusy)
+                                if (!gridDataControl1.View.IsEditing && !Container.IsBusy)
                                     await Container.ExecuteAsync(() => CloseAsync(e), () => MarkKeyHandledGuarded(e));
                                 break;
 
@@ -252,9 +252,9 @@ namespace Velrinex.Client.Windows.Controls
                             case Key.C:
                                 // Copy is skipped while editing or while focus is inside the
                                 // search box, so the search text keeps normal clipboard behaviour.
-                                if (!myTableView.IsEditing)
+                                if (!gridDataControl1.View.IsEditing)
                                 {
-                                    var copySearchControl = myTableView.SearchControl;
+                                    var copySearchControl = gridDataControl1.View.SearchControl;
                                     if (copySearchControl == null || !copySearchControl.IsKeyboardFocusWithin)
                                         await Container.ExecuteAsync(() => SearchAsync(e), () => MarkKeyHandledLoopDo(e));
                                 }
@@ -264,7 +264,7 @@ namespace Velrinex.Client.Windows.Controls
                                 // Select-all runs only when a search control exists and does not
                                 // hold keyboard focus. With no search control, Ctrl+A is left
                                 // unhandled.
-                                if (!myTableView.IsEditing && myTableView.SearchControl != null && !myTableView.SearchControl.IsKeyboardFocused)
+                                if (!gridDataControl1.View.IsEditing && gridDataControl1.View.SearchControl != null && !gridDataControl1.View.SearchControl.IsKeyboardFocused)
                                 {
                                     SelectAllRows();
                                     e.Handled = true;
@@ -278,9 +278,9 @@ namespace Velrinex.Client.Windows.Controls
                             case Key.F:
                                 // Ctrl+F opens the search panel only when it is hidden and the
                                 // view is a TableView. Otherwise the key is left unhandled.
-                                if (!myTableView.ActualShowSearchPanel)
+                                if (!gridDataControl1.View.ActualShowSearchPanel)
                                 {
-                                    var tableView = myTableView as TableView;
+                                    var tableView = gridDataControl1.View as TableView;
                                     if (tableView != null)
                                     {
                                         new TableViewCommands(tableView).ShowSearchPanel.Execute(null);
@@ -290,9 +290,9 @@ namespace Velrinex.Client.Windows.Controls
                                 break;
 
                             case Key.V:
-                                if (!myTableView.IsEditing)
+                                if (!gridDataControl1.View.IsEditing)
                                 {
-                                    var pasteSearchControl = myTableView.SearchControl;
+                                    var pasteSearchControl = gridDataControl1.View.SearchControl;
                                     // Paste follows the same focus rule as copy, so pasting into
                                     // the search box still works.
                                     if (pasteSearchControl == null || !pasteSearchControl.IsKeyboardFocusWithin)

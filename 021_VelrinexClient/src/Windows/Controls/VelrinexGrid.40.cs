@@ -130,7 +130,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 							await BindTableAsync(ConnectorDataTable.Table, setColumns);
 						}
 
-						if (!(myTableView is TreeListView))
+						if (!(gridDataControl1.View is TreeListView))
 							gridDataControl1.RefreshData();
 
 						if (selectedGuid != string.Empty)

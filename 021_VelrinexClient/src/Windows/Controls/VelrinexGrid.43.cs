@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls
 
             gridDataControl1.SelectionMode = MultiSelectMode.Row;
 
-            TableView? tableView = myTableView as TableView;
+            TableView? tableView = gridDataControl1.View as TableView;
 
             if (tableView != null)
             {
@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // This is the same cast as tableView, so the indicator template is set only for table
             // views.
-            TableView? indicatorView = myTableView as TableView;
+            TableView? indicatorView = gridDataControl1.View as TableView;
 
             if (indicatorView != null)
             {
@@ -53,15 +53,15 @@ namespace Velrinex.Client.Windows.Controls
                 indicatorView.ShowIndicator = true;
             }
 
-            TreeListView? treeListView = myTableView as TreeListView;
+            TreeListView? treeListView = gridDataControl1.View as TreeListView;
 
             if (treeListView != null)
             {
                 treeListView.AutoWidth = true;
             }
 
-            myTableView.NavigationStyle = GridViewNavigationStyle.Row;
-            myTableView.AllowEditing = false;
+            gridDataControl1.View.NavigationStyle = GridViewNavigationStyle.Row;
+            gridDataControl1.View.AllowEditing = false;
 
             if (tableView != null)
             {
@@ -79,14 +79,14 @@ namespace Velrinex.Client.Windows.Controls
             await loadLayoutAsync(false);
 
             // Total summaries are shown only for plain table views, never for tree lists.
-            if (myTableView is not TreeListView && tableView != null)
+            if (gridDataControl1.View is not TreeListView && tableView != null)
             {
                 tableView.ShowTotalSummary = true;
                 tableView.ShowHorizontalLines = false;
                 tableView.AllowScrollAnimation = true;
             }
 
-            myTableView.ShowSearchPanelCloseButton = false;
+            gridDataControl1.View.ShowSearchPanelCloseButton = false;
 
             TableView? detailTableView = detailView as TableView;
 

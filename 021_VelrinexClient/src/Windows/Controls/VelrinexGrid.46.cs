@@ -62,11 +62,11 @@ namespace Velrinex.Client.Windows.Controls
             if(value) {
                 {
                     this.Log("" + GridName, null, "");
-                    myTableView.EditorShowMode = EditorShowMode.MouseDown;
+                    gridDataControl1.View.EditorShowMode = EditorShowMode.MouseDown;
                     // Editing follows the connector's edit right for this object; it is not forced
                     // on.
-                    myTableView.AllowEditing = ConnectorDataTable.Connector.CanEdit(ConnectorDataTable.ObjectName);
-                    tableView = myTableView as TableView;
+                    gridDataControl1.View.AllowEditing = ConnectorDataTable.Connector.CanEdit(ConnectorDataTable.ObjectName);
+                    tableView = gridDataControl1.View as TableView;
                     if(tableView != null) {
                         {
                             // The new-item row appears at the bottom only when inserting is
@@ -76,12 +76,12 @@ namespace Velrinex.Client.Windows.Controls
                         // This reads AllowEditing as just set from the edit right, so a user
                         // without that right gets row navigation even in edit mode.
                         tableView.NavigationStyle = tableView.AllowEditing ? GridViewNavigationStyle.Cell : GridViewNavigationStyle.Row;
-                    } else if(myTableView is TreeListView) {
+                    } else if(gridDataControl1.View is TreeListView) {
                         // A TreeListView always gets cell navigation here, whatever the edit
                         // right.
-                        myTableView.NavigationStyle = GridViewNavigationStyle.Cell;
+                        gridDataControl1.View.NavigationStyle = GridViewNavigationStyle.Cell;
                     }
-                    myTableView.ShowFocusedRectangle = true;
+                    gridDataControl1.View.ShowFocusedRectangle = true;
                     this.Log("" + GridName + "", null, "");
                 }
             } else {
@@ -94,14 +94,14 @@ namespace Velrinex.Client.Windows.Controls
                         await LoadDataAsync();
                         isFirstLoad = false;
                     }
-                    tableView = myTableView as TableView;
+                    tableView = gridDataControl1.View as TableView;
                     if(tableView != null) {
                         // The new-item row is hidden first, so no row can be added while the grid
                         // is read-only.
                         tableView.NewItemRowPosition = NewItemRowPosition.None;
                     }
-                    myTableView.NavigationStyle = GridViewNavigationStyle.Row;
-                    myTableView.AllowEditing = false;
+                    gridDataControl1.View.NavigationStyle = GridViewNavigationStyle.Row;
+                    gridDataControl1.View.AllowEditing = false;
                     this.Log("" + GridName + "", null, "");
                 }
             }

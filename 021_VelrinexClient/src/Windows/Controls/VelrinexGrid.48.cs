@@ -31,7 +31,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task InitializeTreeListViewAsync()
         {
-            if (myTableView != null)
+            if (gridDataControl1.View != null)
             {
                 return;
             }

@@ -77,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     // These options are set after the restore so they override whatever the saved
                     // layout held for the table view.
-                    var tableView = myTableView as TableView;
+                    var tableView = gridDataControl1.View as TableView;
                     if (tableView != null)
                     {
                         tableView.AutoWidth = true;

@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Controls
                 cFilterComparison settingsComparison = new cFilterComparison("", eFieldComparison.Equal, _Client.ServerConnector.getSettingsKey(_Client.SettingsViewName));
                 filter.Comparisons.Add(settingsComparison);
                 copiesFilter.Comparisons.Add(settingsComparison);
-                var view = this.myTableView;
+                var view = this.gridDataControl1.View;
                 cFilterComparison viewComparison = view.toFilterComparison();
                 filter.Comparisons.Add(viewComparison);
                 copiesFilter.Comparisons.Add(viewComparison);

@@ -143,13 +143,13 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // The open editor is cancelled before the write, so a pending edit cannot override
                 // the new value.
-                await myTableView.CancelEditorAsync();
+                await gridDataControl1.View.CancelEditorAsync();
                 await Task.Run(() => ControlHelpers.SetFieldValue(Grid, fieldName, value, listIndex));
                 // On a validation error the caller receives the text of the current item's
                 // ErrorTable property. If that property is missing or null, the caller gets an
                 // empty string.
-                if (myTableView.HasValidationError)
-                    return myTableView.CurrentItem?.GetType().GetProperty("ErrorTable")?.GetValue(myTableView.CurrentItem)?.ToString() ?? string.Empty;
+                if (gridDataControl1.View.HasValidationError)
+                    return gridDataControl1.View.CurrentItem?.GetType().GetProperty("ErrorTable")?.GetValue(gridDataControl1.View.CurrentItem)?.ToString() ?? string.Empty;
             }
             catch (Exception ex)
             {

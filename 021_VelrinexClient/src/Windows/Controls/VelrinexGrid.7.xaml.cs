@@ -104,7 +104,7 @@ namespace Velrinex.Client.Windows.Controls
                 Grid.SelectItem(rowHandle);
                 // Focus follows selection so keyboard navigation and the focused-row bindings
                 // start from the matched record.
-                myTableView.FocusedRowHandle = rowHandle;
+                gridDataControl1.View.FocusedRowHandle = rowHandle;
                 return;
             }
         }
@@ -134,7 +134,7 @@ namespace Velrinex.Client.Windows.Controls
             await Grid.Dispatcher.InvokeAsync(() =>
             {
 
-                if (((ItemsControl)myTableView).Items.Count > 0)
+                if (((ItemsControl)gridDataControl1.View).Items.Count > 0)
                 {
                     Grid.View.FocusedRowHandle = 0;
                 }
@@ -314,7 +314,7 @@ namespace Velrinex.Client.Windows.Controls
                 LdataChangedOnDispatcher = true;
                 // Column headers are included so pasted data keeps its column names.
                 Grid.View.ClipboardCopyWithHeaders = true;
-                myTableView.CopyToClipboard();
+                gridDataControl1.View.CopyToClipboard();
             }
             catch (Exception ex)
             {

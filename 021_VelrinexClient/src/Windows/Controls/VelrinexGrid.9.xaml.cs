@@ -33,7 +33,7 @@ namespace Velrinex.Client.Windows.Controls
                 absoluteRow = selectedIndices[0];
                 // Focus is set to the first selected row because the move calls below step from
                 // the focused row, not from the selection.
-                myTableView.FocusedRowHandle = absoluteRow;
+                gridDataControl1.View.FocusedRowHandle = absoluteRow;
             }
             LogInfo($"Select row from {absoluteRow} moving {(step < 0 ? "up" : "down")}", null, "GridControl SelectDataRow");
 
@@ -67,14 +67,14 @@ namespace Velrinex.Client.Windows.Controls
                             // loop.
                             Grid.SelectItem(absoluteRow);
                             Grid.View.MovePrevRow();
-                            Grid.SelectItem(myTableView.FocusedRowHandle);
+                            Grid.SelectItem(gridDataControl1.View.FocusedRowHandle);
                         }
                         else
                         {
                             Grid.View.MovePrevRow();
                             // Clearing after the move keeps only the newly focused row selected.
                             ClearSelection();
-                            Grid.SelectItem(myTableView.FocusedRowHandle);
+                            Grid.SelectItem(gridDataControl1.View.FocusedRowHandle);
                         }
                     }
                 }
@@ -87,13 +87,13 @@ namespace Velrinex.Client.Windows.Controls
                         {
                             Grid.SelectItem(absoluteRow);
                             Grid.View.MoveNextRow();
-                            Grid.SelectItem(myTableView.FocusedRowHandle);
+                            Grid.SelectItem(gridDataControl1.View.FocusedRowHandle);
                         }
                         else
                         {
                             Grid.View.MoveNextRow();
                             ClearSelection();
-                            Grid.SelectItem(myTableView.FocusedRowHandle);
+                            Grid.SelectItem(gridDataControl1.View.FocusedRowHandle);
                         }
                     }
                 }

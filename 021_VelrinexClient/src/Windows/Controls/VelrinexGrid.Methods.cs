@@ -113,8 +113,8 @@ namespace Velrinex.Client.Windows.Controls
             string objectName = this.ObjectName;
 
             bool valueIsChanged = value !=
-                                  this.myTableView.GetCellValue(
-                                      this.myTableView.GetRowHandleByListIndex(listIndex.ToString()), fieldName);
+                                  this.gridDataControl1.View.GetCellValue(
+                                      this.gridDataControl1.View.GetRowHandleByListIndex(listIndex.ToString()), fieldName);
 
             try
             {
