@@ -5,4 +5,8 @@ public static class BooleanArgumentFactory
     public static readonly object CgRZmpvuLIY = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+
+    public static readonly object Default = null;
+
+    public static dynamic Invoke(params object[] args) => null;
 }

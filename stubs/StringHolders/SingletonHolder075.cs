@@ -7,4 +7,5 @@ public static class SingletonHolder075
     public static readonly object SharedInstance1 = null;
 
     public static Task<dynamic> anLZAN2gR(params object[] args) => Task.FromResult<dynamic>(null);
+    public static Task<dynamic> Invoke(params object[] args) => Task.FromResult<dynamic>(null);
 }

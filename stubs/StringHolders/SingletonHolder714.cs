@@ -7,4 +7,7 @@ public static class SingletonHolder714
     public static dynamic anLZAN2gR(params object[] args) => null;
     public static readonly object Instance14 = null;
     public static readonly object Instance18 = null;
+
+    public static readonly object Instance15 = null;
+
 }

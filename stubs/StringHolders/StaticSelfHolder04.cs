@@ -4,5 +4,7 @@ public static class StaticSelfHolder04
 {
     public static readonly object Instance04 = null;
 
+    public static readonly object Instance03 = null;
+
     public static dynamic anLZAN2gR(params object[] args) => null;
 }

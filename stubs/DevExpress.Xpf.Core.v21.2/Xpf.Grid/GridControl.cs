@@ -105,6 +105,11 @@ namespace DevExpress.Xpf.Grid
             column.SortOrder = descending ? ColumnSortOrder.Descending : ColumnSortOrder.Ascending;
         }
 
+        public void SortBy(GridColumn column, ColumnSortOrder order)
+        {
+            column.SortOrder = order;
+        }
+
         public void ClearGrouping()
         {
         }

@@ -47,18 +47,18 @@ namespace Velrinex.Client.Windows.Controls
 
 				// A tree list needs its key and parent fields in the query, even when the design
 				// leaves them out.
-				if (!this.SourceDataTable.FieldNames.Contains(keyFieldName))
+				if (!this.ConnectorDataTable.FieldNames.Contains(keyFieldName))
 				{
-					this.SourceDataTable.FieldNames.Add(keyFieldName);
+					this.ConnectorDataTable.FieldNames.Add(keyFieldName);
 				}
 
-				if (!this.SourceDataTable.FieldNames.Contains(parentFieldName))
+				if (!this.ConnectorDataTable.FieldNames.Contains(parentFieldName))
 				{
-					this.SourceDataTable.FieldNames.Add(parentFieldName);
+					this.ConnectorDataTable.FieldNames.Add(parentFieldName);
 				}
 			}
 
-			if (this.HierarchyType == GridHierarchyType.MasterDetail)
+			if (this.hierarchyType == GridHierarchyType.MasterDetail)
 			{
 				// The master is resolved from the saved settings only when none has been set. An
 				// unknown key passes null to SetMasterRecord.
@@ -71,7 +71,7 @@ namespace Velrinex.Client.Windows.Controls
 						string masterKey = Convert.ToString(settings.Properties[MasterKeySettingName].Value);
 
 						cChildDatabaseObjects childObjects =
-							await this.ServerConnector.ReadChildDatabaseObjectsAsync(this.SourceDataTable.TableName);
+							await this.ServerConnector.ReadChildDatabaseObjectsAsync(this.ConnectorDataTable.ObjectName);
 
 						cChildDatabaseObject masterRecord = childObjects
 							.FirstOrDefault(entry => entry.Key == masterKey).Value;
@@ -87,9 +87,9 @@ namespace Velrinex.Client.Windows.Controls
 
 				// The master-detail filter key field must be queried so that rows can be matched
 				// to the master.
-				if (!this.SourceDataTable.FieldNames.Contains(this.lastFilterKey))
+				if (!this.ConnectorDataTable.FieldNames.Contains(this.lastFilterKey))
 				{
-					this.SourceDataTable.FieldNames.Add(this.lastFilterKey);
+					this.ConnectorDataTable.FieldNames.Add(this.lastFilterKey);
 				}
 			}
 
@@ -113,29 +113,29 @@ namespace Velrinex.Client.Windows.Controls
 
 			cFieldNames fieldNames = new cFieldNames();
 
-			if (this.SourceDataTable.FieldNames != null && this.SourceDataTable.FieldNames.Any())
+			if (this.ConnectorDataTable.FieldNames != null && this.ConnectorDataTable.FieldNames.Any())
 			{
-				fieldNames.AddRange(this.SourceDataTable.FieldNames);
+				fieldNames.AddRange(this.ConnectorDataTable.FieldNames);
 			}
 
 			ServerConnectorDataTable table = new ServerConnectorDataTable(
-				this.SourceDataTable.Connector,
-				this.SourceDataTable.TableName,
+				this.ConnectorDataTable.Connector,
+				this.ConnectorDataTable.ObjectName,
 				fieldNames);
 
-			table.FieldAliases = this.SourceDataTable.FieldAliases;
-			table.Parameters = this.SourceDataTable.Parameters;
-			table.Joins = this.SourceDataTable.Joins;
-			table.Distinct = this.SourceDataTable.Distinct;
-			table.IsReadOnly = this.SourceDataTable.IsReadOnly;
-			table.CommandTimeout = this.SourceDataTable.CommandTimeout;
-			table.GroupBy = this.SourceDataTable.GroupBy;
-			table.DisplayName = this.SourceDataTable.DisplayName;
+			table.FieldAliases = this.ConnectorDataTable.FieldAliases;
+			table.Parameters = this.ConnectorDataTable.Parameters;
+			table.Joins = this.ConnectorDataTable.Joins;
+			table.Distinct = this.ConnectorDataTable.Distinct;
+			table.IsReadOnly = this.ConnectorDataTable.IsReadOnly;
+			table.CommandTimeout = this.ConnectorDataTable.CommandTimeout;
+			table.GroupBy = this.ConnectorDataTable.GroupBy;
+			table.DisplayName = this.ConnectorDataTable.DisplayName;
 
 			if (this.ParentDataTable != null &&
 				filter != null &&
 				string.Equals(
-					this.SourceDataTable.Connector.GetTableType(this.ParentDataTable.TableName),
+					this.ConnectorDataTable.Connector.GetTableType(this.ParentDataTable.TableName),
 					ViewTableType,
 					StringComparison.OrdinalIgnoreCase))
 			{
@@ -177,12 +177,12 @@ namespace Velrinex.Client.Windows.Controls
 
 			if (!fieldsOk)
 			{
-				await this.LoadFieldDefinitionsAsync(table.Connector, table.TableName, bSetFieldNames);
+				await this.LoadFieldDefinitionsAsync(table.Connector, table.ObjectName, bSetFieldNames);
 			}
 
 			// Field definitions are loaded before this check, so they are up to date even when
 			// there is no data control to fill.
-			if (this.GridDataControl == null)
+			if (this.gridDataControl1 == null)
 			{
 				return;
 			}
@@ -193,8 +193,8 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				try
 				{
-					table.Connector.SaveGridSettings(table.TableName, this.GridSettingsJson);
-					table.Connector.SaveGridVariables(table.TableName, this.SettingVariables);
+					table.Connector.SaveGridSettings(table.ObjectName, this.GridSettingsJson);
+					table.Connector.SaveGridVariables(table.ObjectName, this.SettingVariables);
 
 					JsonElement settings = this.GridSettingsJson;
 
@@ -213,7 +213,7 @@ namespace Velrinex.Client.Windows.Controls
 
 			if (this.GridType != GridType.BI &&
 				this.GridType != GridType.Report &&
-				string.Equals(table.Connector.GetTableType(table.TableName), ViewTableType, StringComparison.OrdinalIgnoreCase))
+				string.Equals(table.Connector.GetTableType(table.ObjectName), ViewTableType, StringComparison.OrdinalIgnoreCase))
 			{
 				// These four columns are requested so that the row loop after loading can read
 				// them for every view-based grid except BI and Report.
@@ -278,7 +278,7 @@ namespace Velrinex.Client.Windows.Controls
 					// When no comparison has a valid operator, the grid filters on the parent
 					// grid's primary relation field.
 					filter.Comparisons.Add(new cFilterComparison(
-						this.ParentGrid.PrimaryRelation.FieldName,
+						this.MasterGrid.PrimaryRelation.FieldName,
 						eFieldComparison.Equal,
 						this.SelectedKeyValue));
 				}
@@ -312,16 +312,16 @@ namespace Velrinex.Client.Windows.Controls
 					if (gridType == GridType.DropDown)
 					{
 						string dropDownText = string.Format(this.DropDownFilterFormat, filterText);
-						await table.LoadAsync(dropDownText, true, orderBy, parentTable);
+						await table.Open(dropDownText, true, orderBy, parentTable);
 					}
 					else if (gridType == GridType.Detail)
 					{
 						// Detail grids load without an order-by.
-						await table.LoadAsync(filterText, true, null, parentTable);
+						await table.Open(filterText, true, null, parentTable);
 					}
 					else
 					{
-						await table.LoadAsync(filterText, true, orderBy, parentTable);
+						await table.Open(filterText, true, orderBy, parentTable);
 					}
 				}
 			}
@@ -345,17 +345,17 @@ namespace Velrinex.Client.Windows.Controls
 						? string.Format(this.DropDownFilterFormat, filterText)
 						: filterText;
 
-					await table.LoadAsync(text, true, null, this.ParentDataTable);
+					await table.Open(text, true, null, this.ParentDataTable);
 				}
 				else
 				{
-					await table.LoadAsync(filter, null, this.ParentDataTable);
+					await table.Open(filter, null, this.ParentDataTable);
 				}
 			}
 
 			// The fill runs only for views whose result actually contains the combined column.
 			// This matches the columns requested for views further up.
-			if (string.Equals(table.Connector.GetTableType(table.TableName), ViewTableType, StringComparison.OrdinalIgnoreCase) &&
+			if (string.Equals(table.Connector.GetTableType(table.ObjectName), ViewTableType, StringComparison.OrdinalIgnoreCase) &&
 				table.Table.Columns[CombinedColumnName] != null)
 			{
 				// Each empty combined value is filled in this order: its own value, then the

@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public async Task LoadSettings()
         {
-            await this.LoadObjectSettingsAsync(this.connector, this.objectName.object_name);
+            await this.LoadObjectSettingsAsync(this.connector, this.objectName);
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Velrinex.Client.Windows.Controls
             // The settings are fetched only when user settings are switched on. LoadSettings above
             // fetches them regardless of this switch.
             if (Types.BasicSettings.LoadUserSettings)
-                await this.LoadObjectSettingsAsync(this.connector, this.objectName.object_name);
+                await this.LoadObjectSettingsAsync(this.connector, this.objectName);
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace Velrinex.Client.Windows.Controls
             // Otherwise the stored text is turned into UTF-8 bytes and restored as a layout
             // stream.
             if (sLayout != null && sLayout != "")
-                this.datagrid.RestoreLayoutFromStream(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(sLayout)));
+                this.gridDataControl1.RestoreLayoutFromStream(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(sLayout)));
 
             // Only when field names are not being set does a tree's own filter condition override
             // the saved default filter. When they are set, the saved default filter is kept.
@@ -91,7 +91,7 @@ namespace Velrinex.Client.Windows.Controls
             // The flag is stored before the settings load, so later filter handling sees it. The
             // variables, default filter, list-filter and filter text arguments are not used here.
             this.clearFilterIfNoFilterIsSelected = clearFilterIfNoFilterIsSelected;
-            await this.GetSetting(this.connector, this.objectName.object_name, bSetFieldNames);
+            await this.GetSetting(this.connector, this.objectName, bSetFieldNames);
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace Velrinex.Client.Windows.Controls
 
             var sLayout = data.data?.Layout;
             if (sLayout != null && sLayout != "")
-                this.datagrid.RestoreLayoutFromStream(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(sLayout)));
+                this.gridDataControl1.RestoreLayoutFromStream(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(sLayout)));
 
             // Unlike GetSetting, a tree's filter condition always replaces the saved default
             // filter here. data.data is dereferenced without a null check, so a tree needs

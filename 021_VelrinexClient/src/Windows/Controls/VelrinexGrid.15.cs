@@ -51,7 +51,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer
         if (CurrentRecord != null && CurrentRecord.IsNewRecord)
         {
             var filter = BuildFilter(true);
-            var key = Connector.GetParameter(RecordKey);
+            var key = Connector.GetParameter(recordKey);
             await Connector.SaveRecordAsync(CurrentRecord.Source.TableName, CurrentRecord.Source.KeyField, key,
                 filter);
             // Source is reset before reloading so the reload reflects the saved row.
@@ -60,7 +60,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer
             return;
         }
 
-        var rowHandle = GridControl.View.GetRowHandleByMouseEventArgs(e);
+        var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
         pendingRefreshCount = rowHandle;
         visibleRowCount = CountRows(BuildFilter(true));
 
@@ -72,7 +72,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer
             return;
         }
 
-        if (GridControl.View is TreeListView treeListView && treeListView.GetNodeByMouseEventArgs(e) == null)
+        if (gridDataControl1.View is TreeListView treeListView && treeListView.GetNodeByMouseEventArgs(e) == null)
         {
             return;
         }

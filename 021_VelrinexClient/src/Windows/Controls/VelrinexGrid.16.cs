@@ -1,3 +1,4 @@
+using Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels;
 namespace Velrinex.Client.Windows.Controls;
 
 using System;
@@ -70,8 +71,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         // Invoke blocks until the grid has been updated.
         Application.Current.Dispatcher.Invoke(new Action(() =>
         {
-            this.GridControlV2.ItemsSource = dtGridData.Data.Rows;
-            this.GridControlV2.RefreshData();
+            this.gridDataControl1.ItemsSource = dtGridData.Data.Rows;
+            this.gridDataControl1.RefreshData();
         }));
     }
 }

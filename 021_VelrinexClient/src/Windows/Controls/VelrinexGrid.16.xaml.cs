@@ -45,39 +45,39 @@ namespace Velrinex.Client.Windows.Controls
             {
                 foreach (IDataTable tbl in lstExactMatches.Values)
                 {
-                    tbl.Columns.Add(new DataColumnDesktop(col.Name, col.DataType));
+                    tbl.Columns.Add(new DataColumnDesktop(col.ColumnName, col.DataType));
                 }
 
                 foreach (IDataTable tbl in lstPrefixMatches.Values)
                 {
-                    tbl.Columns.Add(new DataColumnDesktop(col.Name, col.DataType));
+                    tbl.Columns.Add(new DataColumnDesktop(col.ColumnName, col.DataType));
                 }
 
                 foreach (IDataTable tbl in lstTermMatches.Values)
                 {
-                    tbl.Columns.Add(new DataColumnDesktop(col.Name, col.DataType));
+                    tbl.Columns.Add(new DataColumnDesktop(col.ColumnName, col.DataType));
                 }
 
                 foreach (IDataTable tbl in lstPatternMatches.Values)
                 {
-                    tbl.Columns.Add(new DataColumnDesktop(col.Name, col.DataType));
+                    tbl.Columns.Add(new DataColumnDesktop(col.ColumnName, col.DataType));
                 }
 
-                tblOtherRows.Columns.Add(new DataColumnDesktop(col.Name, col.DataType));
+                tblOtherRows.Columns.Add(new DataColumnDesktop(col.ColumnName, col.DataType));
 
                 // Only fields known to the connection with a text or numeric type are searched.
                 // Others are copied into the bucket schemas but never matched.
-                cField field = this.Connection.Fields[col.Name];
+                cField field = this.Connection.Fields[col.ColumnName];
                 if (field == null)
                 {
                     continue;
                 }
 
                 eFieldType ft = field.Type;
-                if (ft == eFieldType.STRING || ft == eFieldType.MEMO || ft == eFieldType.DOUBLE
-                    || ft == eFieldType.INTEGER || ft == eFieldType.LONG)
+                if (ft == eFieldType.Text || ft == eFieldType.Memo || ft == eFieldType.Double
+                    || ft == eFieldType.Integer || ft == eFieldType.Long)
                 {
-                    lstSearchFields.Add(col.Name);
+                    lstSearchFields.Add(col.ColumnName);
                 }
             }
 
@@ -137,7 +137,7 @@ namespace Velrinex.Client.Windows.Controls
                     bool bHasNumber = false;
                     int rowNumber = 0;
                     eFieldType ft = this.Connection.Fields[strField].Type;
-                    if (ft == eFieldType.INTEGER || ft == eFieldType.LONG || ft == eFieldType.DOUBLE)
+                    if (ft == eFieldType.Integer || ft == eFieldType.Long || ft == eFieldType.Double)
                     {
                         bNumeric = true;
                         if (row[strField] != null && row[strField] != DBNull.Value)

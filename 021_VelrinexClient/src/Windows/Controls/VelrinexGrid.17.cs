@@ -25,7 +25,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task AddColumnAsync(KeyValuePair<string, FieldDefinition> field)
         {
-            if (field.Value.Type == eFieldType.Undefined || field.Value.ControlType == eControlType.Hidden || field.Value.Type == eFieldType.Binary)
+            if (field.Value.Type == eFieldType.Undefined || field.Value.ControlType == eControlType.Hidden || field.Value.Type == eFieldType.Blob)
             {
                 return;
             }
@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Controls
                 return;
             }
 
-            List<string> primaryKeys = DatabaseObject.PrimaryKeys;
+            List<string> primaryKeys = ConnectorDataTable.PrimaryKeys;
             if (primaryKeys != null && primaryKeys.Count > 0)
             {
                 // When primary keys are set, grids other than BI and Report keep only primary key
@@ -129,14 +129,14 @@ namespace Velrinex.Client.Windows.Controls
             // The style event runs before the type switch so that a scripted display template can
             // stop the defaults below from replacing it.
             EventSetColumnStyle columnStyle = new EventSetColumnStyle(this, column.FieldName);
-            await DatabaseObject.Connector.ExecuteEventAsync(this, columnStyle, NameLookup.Get(185442));
+            await ConnectorDataTable.Connector.ExecuteEventAsync(this, columnStyle, NameLookup.Get(185442));
             if (columnStyle.HasStyle)
             {
                 column.CellStyle = columnStyle.Style;
             }
 
             EventSetColumnDisplayTemplate displayTemplate = new EventSetColumnDisplayTemplate(this, column.FieldName);
-            await DatabaseObject.Connector.ExecuteEventAsync(this, displayTemplate, NameLookup.Get(185482));
+            await ConnectorDataTable.Connector.ExecuteEventAsync(this, displayTemplate, NameLookup.Get(185482));
             if (displayTemplate.HasTemplate)
             {
                 column.DisplayTemplate = displayTemplate.Template;
@@ -144,7 +144,7 @@ namespace Velrinex.Client.Windows.Controls
 
             switch (field.Value.Type)
             {
-                case eFieldType.String:
+                case eFieldType.Text:
                     // Each default template is applied only when the display template event
                     // supplied none, so scripted extensions take precedence.
                     if (field.Key == NameLookup.Get(185662) && !displayTemplate.HasTemplate)
@@ -257,7 +257,7 @@ namespace Velrinex.Client.Windows.Controls
             // Only Double fields get sums; Integer columns get no total or group summary.
             if (field.Value.Type == eFieldType.Double)
             {
-                GridControl.TotalSummary.Add(new GridSummaryItem
+                gridDataControl1.TotalSummary.Add(new GridSummaryItem
                 {
                     FieldName = field.Key,
                     SummaryType = SummaryItemType.Sum,
@@ -266,7 +266,7 @@ namespace Velrinex.Client.Windows.Controls
                 });
                 // The group summary uses the bare display format, without the caption that the
                 // total summary carries.
-                GridControl.GroupSummary.Add(new GridSummaryItem
+                gridDataControl1.GroupSummary.Add(new GridSummaryItem
                 {
                     FieldName = field.Key,
                     SummaryType = SummaryItemType.Sum,
@@ -292,7 +292,7 @@ namespace Velrinex.Client.Windows.Controls
             // The wrapper is added before the column reaches GridControl, keeping both lists in
             // the same order.
             Columns.Add(new VelrinexGridColumn(column, this));
-            GridControl.Columns.Add(column);
+            gridDataControl1.Columns.Add(column);
         }
     }
 }

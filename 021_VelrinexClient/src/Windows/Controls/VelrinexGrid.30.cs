@@ -38,7 +38,7 @@ namespace Velrinex.Client.Windows.Controls
             // Stored sort info is looked up only when the grid has columns. With no columns,
             // sortedColumns stays null and the default-sort fallback decides.
             if (this.Columns.Count > 0)
-                sortedColumns = this.DataTable.Connector.LoadGridSortInfo(this.DataTable.TableName, this.Name);
+                sortedColumns = this.ConnectorDataTable.Connector.LoadGridSortInfo(this.ConnectorDataTable.ObjectName, this.Name);
 
             // A non-null list always returns here, even if it is empty or IsSortField filters out
             // every entry. In that case the order is empty and the default sort below is never
@@ -49,7 +49,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // Only Ascending maps to true. Every other ListSortDirection value gives a
                     // descending field.
-                    order.Add(new cOrderByField(sortInfo.FieldName, sortInfo.SortOrder == ListSortDirection.Ascending));
+                    order.OrderByFields.Add(new cOrderByField(sortInfo.FieldName, sortInfo.SortOrder == ListSortDirection.Ascending));
                 }
 
                 return order;
@@ -57,11 +57,11 @@ namespace Velrinex.Client.Windows.Controls
 
             // The fallback applies only if the table actually has the default-sort field.
             // Otherwise null is returned and the query gets no order.
-            if (await this.DataTable.Connector.FieldExistsAsync(this.DataTable.TableName, Tags.TAG_DEFAULTSORT))
+            if (await this.ConnectorDataTable.Connector.FieldExistsAsync(this.ConnectorDataTable.ObjectName, Tags.TAG_DEFAULTSORT))
             {
                 order = new cOrderBy();
                 // false means descending, so the default sort puts the highest values first.
-                order.Add(new cOrderByField(Tags.TAG_DEFAULTSORT, false));
+                order.OrderByFields.Add(new cOrderByField(Tags.TAG_DEFAULTSORT, false));
             }
 
             return order;
@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
             filter.Add(new cFilterComparison(Tags.TAG_DESIGNNAME, Velrinex.Types.eFieldComparison.Equal, this.Customization.GetDesignKey(this.Id)));
             filter.Add(new cFilterComparison(Tags.TAG_ID, Velrinex.Types.eFieldComparison.Equal, designName));
 
-            await designTable.LoadAsync(filter, null);
+            await designTable.Open(filter, null);
 
             // Returns null when no stored design matches both comparisons, so callers must handle
             // a missing setting.

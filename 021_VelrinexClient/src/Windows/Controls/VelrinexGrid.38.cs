@@ -11,7 +11,7 @@ namespace Velrinex.Client.Windows.Controls
         private async Task loadSetting(IServerConnector connector, String databaseObjectName) {
             // The design lookup runs at most once; later calls keep the first filter name.
             if (!isFilterOpen) {
-                IObjectDesignSetting desOb = await connector.getDesignObject(databaseObjectName, true, true, "");
+                IObjectDesignSetting desOb = await connector.GetDatabaseObjectDesignSetting(databaseObjectName, true, true, "");
                 pendingFilterName = desOb.filterName;
                 isFilterOpen = true;
             }
@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
                     // A full reload resets the columns instead, so the design is only reapplied on
                     // a partial load.
                     if (!bAll) {
-                        applyDesign();
+                        ApplyDesign();
                     }
                     // If applying settings throws, the layout is reset and applied once more; a
                     // second failure reaches the outer handler, is logged and rethrown.

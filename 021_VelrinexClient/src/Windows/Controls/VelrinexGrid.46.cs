@@ -61,32 +61,32 @@ namespace Velrinex.Client.Windows.Controls
 
             if(value) {
                 {
-                    WriteLog("" + GridName, null, "");
-                    View.EditorShowMode = EditorShowMode.MouseDown;
+                    this.Log("" + GridName, null, "");
+                    gridDataControl1.View.EditorShowMode = EditorShowMode.MouseDown;
                     // Editing follows the connector's edit right for this object; it is not forced
                     // on.
-                    View.AllowEditing = DatabaseObject.Connector.CanEdit(DatabaseObject.ObjectName);
-                    tableView = View as TableView;
+                    gridDataControl1.View.AllowEditing = ConnectorDataTable.Connector.CanEdit(ConnectorDataTable.ObjectName);
+                    tableView = gridDataControl1.View as TableView;
                     if(tableView != null) {
                         {
                             // The new-item row appears at the bottom only when inserting is
                             // allowed; otherwise it is hidden.
-                            tableView.NewItemRowPosition = DatabaseObject.Connector.CanInsert(DatabaseObject.ObjectName) ? NewItemRowPosition.Bottom : NewItemRowPosition.None;
+                            tableView.NewItemRowPosition = ConnectorDataTable.Connector.CanInsert(ConnectorDataTable.ObjectName) ? NewItemRowPosition.Bottom : NewItemRowPosition.None;
                         }
                         // This reads AllowEditing as just set from the edit right, so a user
                         // without that right gets row navigation even in edit mode.
                         tableView.NavigationStyle = tableView.AllowEditing ? GridViewNavigationStyle.Cell : GridViewNavigationStyle.Row;
-                    } else if(View is TreeListView) {
+                    } else if(gridDataControl1.View is TreeListView) {
                         // A TreeListView always gets cell navigation here, whatever the edit
                         // right.
-                        View.NavigationStyle = GridViewNavigationStyle.Cell;
+                        gridDataControl1.View.NavigationStyle = GridViewNavigationStyle.Cell;
                     }
-                    View.ShowFocusedRectangle = true;
-                    WriteLog("" + GridName + "", null, "");
+                    gridDataControl1.View.ShowFocusedRectangle = true;
+                    this.Log("" + GridName + "", null, "");
                 }
             } else {
                 {
-                    WriteLog("" + GridName, null, "");
+                    this.Log("" + GridName, null, "");
                     // The pending first load runs before the grid is locked, and isFirstLoad is
                     // cleared only after it completes. If LoadDataAsync throws, the flag stays set
                     // and the grid stays editable.
@@ -94,15 +94,15 @@ namespace Velrinex.Client.Windows.Controls
                         await LoadDataAsync();
                         isFirstLoad = false;
                     }
-                    tableView = View as TableView;
+                    tableView = gridDataControl1.View as TableView;
                     if(tableView != null) {
                         // The new-item row is hidden first, so no row can be added while the grid
                         // is read-only.
                         tableView.NewItemRowPosition = NewItemRowPosition.None;
                     }
-                    View.NavigationStyle = GridViewNavigationStyle.Row;
-                    View.AllowEditing = false;
-                    WriteLog("" + GridName + "", null, "");
+                    gridDataControl1.View.NavigationStyle = GridViewNavigationStyle.Row;
+                    gridDataControl1.View.AllowEditing = false;
+                    this.Log("" + GridName + "", null, "");
                 }
             }
         }

@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Controls
                 cFilterComparison settingsComparison = new cFilterComparison("", eFieldComparison.Equal, _Client.ServerConnector.getSettingsKey(_Client.SettingsViewName));
                 filter.Comparisons.Add(settingsComparison);
                 copiesFilter.Comparisons.Add(settingsComparison);
-                var view = this.View;
+                var view = this.gridDataControl1.View;
                 cFilterComparison viewComparison = view.toFilterComparison();
                 filter.Comparisons.Add(viewComparison);
                 copiesFilter.Comparisons.Add(viewComparison);
@@ -84,7 +84,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     // The copies filter repeats the settings-key and view comparisons but not the
                     // name comparison, and excludes the current user's own rows.
-                    copiesFilter.Comparisons.Add(new cFilterComparison("", eFieldComparison.NotEqual, _Client.ServerConnector.CurrentUser.ID));
+                    copiesFilter.Comparisons.Add(new cFilterComparison("", eFieldComparison.Unequal, _Client.ServerConnector.CurrentUser.ID));
                     ServerConnectorDataTable copiesTable = new ServerConnectorDataTable(_Client.ServerConnector, "", (cFieldNames)null);
                     await copiesTable.loadData(copiesFilter, null);
                     if (copiesTable.Data.Rows.Count > 0)

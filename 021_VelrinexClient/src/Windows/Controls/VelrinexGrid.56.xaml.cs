@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls
                 queryParameters = dynamicQueryParameters;
                 _filter = filter;
 
-                GridControlInstance.ShowBorder = false;
+                gridDataControl1.ShowBorder = false;
                 GridFulltextFilter.Visibility = Visibility.Collapsed;
 
                 // Disposes the table from any earlier load before it is replaced by a new one for
@@ -64,7 +64,7 @@ namespace Velrinex.Client.Windows.Controls
                         // field name, and only when no matching comparison exists, so repeated
                         // loads do not stack duplicate comparisons.
                         if (!string.IsNullOrEmpty(defaultFilterName) && !hasMatchingComparison)
-                            loadContext.Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, string.Empty, eFieldComparison.Contains, (object)defaultFilterName));
+                            loadContext.Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, string.Empty, eFieldComparison.Contains, (object)defaultFilterName));
                     }
 
                     // A remembered quick filter takes the place of free-text search, so the filter
@@ -93,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls
                 await SetItemsSourceAsync(ConnectorDataTable.Table, true);
 
                 // Hidden rather than Collapsed keeps the grid's layout space when no rows arrived.
-                GridControlInstance.Visibility = GridControlInstance.ItemsSource != null ? Visibility.Visible : Visibility.Hidden;
+                gridDataControl1.Visibility = gridDataControl1.ItemsSource != null ? Visibility.Visible : Visibility.Hidden;
 
                 RestoreLayout();
 

@@ -64,11 +64,11 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filter = filter;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
             this.element = element;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
 
             // The cache call is synchronous, so it is wrapped in a task to keep the calling thread
             // free. The fields above are assigned before the await, so they are already set when
@@ -89,11 +89,11 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filter = filter;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
             this.element = element;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
 
             await VelrinexGridDBO.CreateCachesForFormtypeAsync(connector, objectName, gridType, true);
         }
@@ -108,11 +108,11 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filterText = filterText;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
             this.element = element;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
 
             await Task.Factory.StartNew(() =>
             {
@@ -130,11 +130,11 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filterText = filterText;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
             this.element = element;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
             this.disableGridListFilterCall = disableGridListFilterCall;
 
             await VelrinexGridDBO.CreateCachesForFormtypeAsync(connector, objectName, gridType);
@@ -150,10 +150,10 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filterText = filterText;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
 
             await Task.Factory.StartNew(() =>
             {
@@ -167,10 +167,10 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filterText = filterText;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
 
             await VelrinexGridDBO.CreateCachesForFormtypeWhenGridRecordAsync(connector, objectName, gridType);
         }
@@ -186,12 +186,12 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filter = filter;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
             this.selectedDesign = selectedDesign;
-            this.tabHeaderText = tabHeaderText;
+            this.TabHeaderText = tabHeaderText;
             this.variables = variables;
             this.forDropDownGrid = forDropDownGrid;
 
@@ -213,12 +213,12 @@ namespace Velrinex.Client.Windows.Controls
             this.objectName = objectName;
             this.fieldNames = fieldNames;
             this.filter = filter;
-            this.gridType = gridType;
+            this.GridType = gridType;
             this.bOpen = bOpen;
-            this.fromRecord = fromRecord;
-            this.isStartDesktopMenu = isStartDesktopMenu;
+            this.FromRecord = fromRecord;
+            this.IsStartDesktopMenu = isStartDesktopMenu;
             this.selectedDesign = selectedDesign;
-            this.tabHeaderText = tabHeaderText;
+            this.TabHeaderText = tabHeaderText;
             this.variables = variables;
 
             await VelrinexGridDBO.CreateCachesForFormtypeWhenElementRecordWithProcessIndicatorAsync(connector, objectName, gridType);
@@ -252,9 +252,9 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public void SaveSetting()
         {
-            // The DataTable property is read once into a local so that the null check and the
+            // The ConnectorDataTable property is read once into a local so that the null check and the
             // Connector read use the same instance.
-            ServerConnectorDataTable dataTable = DataTable;
+            ServerConnectorDataTable dataTable = ConnectorDataTable;
             IServerConnector dataConnector = dataTable != null ? dataTable.Connector : null;
             // Without a data table or connector there is no server to save to, so the method does
             // nothing.
@@ -271,7 +271,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             string strLayout = GetLayoutXml();
-            DataTable.SettingsConnector.SaveFormSetting(DataTable.ObjectName, true, true, SettingName, strLayout, string.Empty);
+            ConnectorDataTable.Connector.SaveDatabaseObjectDesignSetting(ConnectorDataTable.ObjectName, true, true, SettingName, strLayout, string.Empty);
 
             // The local layout cache is updated only when the grid type is below GridType.Element
             // or above GridType.BI. Types inside that range are saved to the server only. This
@@ -279,11 +279,11 @@ namespace Velrinex.Client.Windows.Controls
             // inserting members shifts which types reach the cache.
             if (currentGridType < GridType.Element || currentGridType > GridType.BI)
             {
-                Desktop.LayoutCache.SetLayout(DataTable.ObjectName, strLayout);
+                Desktop.LayoutCache.SetLayout(ConnectorDataTable.ObjectName, strLayout);
             }
 
-            // LastSavedLayout is assigned only after SaveFormSetting has returned. If that call
-            // throws, the stored value still holds the previous layout.
+            // The save is started, not awaited: LastSavedLayout takes the new layout at once, and
+            // a failing save on the server does not restore the previous value.
             LastSavedLayout = strLayout;
         }
 
@@ -295,7 +295,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // The same guard as in SaveSetting. The method returns without saving when there is no
             // connector or the grid is data-bound.
-            ServerConnectorDataTable dataTable = DataTable;
+            ServerConnectorDataTable dataTable = ConnectorDataTable;
             IServerConnector dataConnector = dataTable != null ? dataTable.Connector : null;
             if (dataConnector == null)
             {
@@ -312,11 +312,11 @@ namespace Velrinex.Client.Windows.Controls
             // case, including non-Selection grids, falls through to STANDARD_LAYOUT_SETTINGS_KEY.
             if (currentGridType == GridType.Selection && HasKeyLayout)
             {
-                DataTable.SettingsConnector.SaveFormSetting(DataTable.ObjectName, true, true, SelectedFormSetting.KEY_LAYOUT_SETTINGS_KEY, strLayout, string.Empty);
+                ConnectorDataTable.Connector.SaveDatabaseObjectDesignSetting(ConnectorDataTable.ObjectName, true, true, SelectedFormSetting.KEY_LAYOUT_SETTINGS_KEY, strLayout, string.Empty);
             }
             else
             {
-                DataTable.SettingsConnector.SaveFormSetting(DataTable.ObjectName, true, true, SelectedFormSetting.STANDARD_LAYOUT_SETTINGS_KEY, strLayout, string.Empty);
+                ConnectorDataTable.Connector.SaveDatabaseObjectDesignSetting(ConnectorDataTable.ObjectName, true, true, SelectedFormSetting.STANDARD_LAYOUT_SETTINGS_KEY, strLayout, string.Empty);
             }
 
             // The value is recorded whichever key was used, so later comparisons cannot tell which
