@@ -391,19 +391,19 @@ namespace Velrinex.Client.Common.DetailView
 
                 // A new record is loaded without a filter; only edit mode restricts the query to
                 // the selected guid.
-                if ( this.EditMode == eDataSetEditMode.EM_Edit ) {
+                if ( this.EditMode == eDataSetEditMode.Edit ) {
                     dbObjFilter.Comparisons.Add( new cFilterComparison( "!defaultGroups", eFieldComparison.Equal, this.SelectedGuid ) );
                 }
 
                 connectorDataTable = new ServerConnectorDataTable( ApiHelper.Instance, this.DatabaseObject.Name, fieldNames );
                 connectorDataTable.SetModefied( true );
-                connectorDataTable.SetEditMode( this.EditMode == eDataSetEditMode.EM_Edit ? 1 : -1 );
+                connectorDataTable.SetEditMode( this.EditMode == eDataSetEditMode.Edit ? 1 : -1 );
 
-                await connectorDataTable.SelectAsync( dbObjFilter, null, null );
+                await connectorDataTable.Open( dbObjFilter, null, null );
 
                 var dataRow = connectorDataTable.Rows.FirstOrDefault( );
 
-                if ( this.EditMode == eDataSetEditMode.EM_Edit && dataRow is null ) {
+                if ( this.EditMode == eDataSetEditMode.Edit && dataRow is null ) {
                     throw new InvalidDataException( this, "The data set does not exist on the server.", this.SelectedGuid );
                 }
 
@@ -488,8 +488,8 @@ namespace Velrinex.Client.Common.DetailView
         {
             // The selection is applied to an editable table, so editing is started first if it is
             // not active.
-            if ( this.DataTable.EditMode == eDataSetEditMode.EM_None ) {
-                await this.DataTable.BeginEditAsync( true, false );
+            if ( this.DataTable.EditMode == eDataSetEditMode.None ) {
+                await this.DataTable.Edit( true, false );
             }
 
             await this.DataTable.ApplySelectionAsync( selectionBox.SelectedItem, selectionBox.BindingName, true );
@@ -503,18 +503,18 @@ namespace Velrinex.Client.Common.DetailView
         {
             // Clones are taken so that the old values survive the refresh and can be compared
             // afterwards.
-            var oldFields = this.DataTable.Fields.Select( kvp => kvp.Value.Clone( ) ).ToList( );
+            var oldFields = this.DataTable.Fields.Select( kvp => kvp.Value.Copy( ) ).ToList( );
 
             this.LogSystemWarning( "Fields before refresh: "
-                + this.DataTable.Fields.Select( kvp => kvp.Value.Name + ": " + kvp.Value.ValueAsString ).Join( ", " ),
+                + this.DataTable.Fields.Select( kvp => kvp.Value.Name + ": " + kvp.Value.ValueString ).Join( ", " ),
                 null, "DV-10079" );
 
-            await this.DataTable.BeginEditAsync( true, false );
+            await this.DataTable.Edit( true, false );
 
             _ = this.DataTable.ApplySelectionAsync( selectionBox.SelectedItem, selectionBox.BindingName, true );
 
             this.LogSystemWarning( "Fields after refresh: "
-                + this.DataTable.Fields.Select( kvp => kvp.Value.Name + ": " + kvp.Value.ValueAsString ).Join( ", " ),
+                + this.DataTable.Fields.Select( kvp => kvp.Value.Name + ": " + kvp.Value.ValueString ).Join( ", " ),
                 null, "DV-10079" );
 
             oldFields.ZipDo( this.DataTable.Fields.Select( kvp => kvp.Value ), this.UpdateChangedField );

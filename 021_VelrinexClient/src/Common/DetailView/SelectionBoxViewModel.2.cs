@@ -6,9 +6,7 @@ using System.Windows.Input;
 using Velrinex.Client.Common.DetailView;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.ServerExtensions;
-using Velrinex.Client.Common.ServerObjects;
 using Velrinex.Client.Common.Utils.Helpers;
-using Velrinex.Client.Controls.CustomListControl.Models;
 using DelayHelper = Velrinex.Client.Common.Helpers.DelayHelper;
 
 namespace Velrinex.Client.Common.DetailView
@@ -80,7 +78,7 @@ namespace Velrinex.Client.Common.DetailView
         }
 
 
-        public short MaxLength => this.Field.MaxFieldSize;
+        public short MaxLength => this.Field.Length;
 
         public Velrinex.Database.cField ParentField
         {
@@ -102,7 +100,7 @@ namespace Velrinex.Client.Common.DetailView
         private Velrinex.Database.cField CalcParentField()
         {
             // A key field is its own parent, so no lookup in the server fields is needed.
-            if (this.Field.FieldType == Velrinex.Types.eFieldType.Key)
+            if (this.Field.Type == Velrinex.Types.eFieldType.GUID)
                 return this.Field;
 
             // Only the first matching parent field is used; if there is none, the exception
@@ -115,10 +113,10 @@ namespace Velrinex.Client.Common.DetailView
                     new
                     {
                         this.Field,
-                        this.Field.FieldType,
+                        this.Field.Type,
                         this.Field.DisplayText,
                         this.Field.DisplayTextInternal,
-                        this.Field.ColumnName,
+                        this.Field.Name,
                         ParentFields = GeneralHelpers.Join(
                             this.ServerObject.Fields.Select(x => x.Key + " => " + x.Value.DisplayText), ", ")
                     }),

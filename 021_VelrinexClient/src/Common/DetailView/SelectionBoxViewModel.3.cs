@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 
-using Velrinex.Client.Common.ServerCommands;
 using Velrinex.Database;
 using Velrinex.Types;
 using Velrinex.Client.Common.DetailView;

@@ -2,8 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.DatabaseObjectPresenter;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Controls.DatabaseObjectPresenter;
-using Velrinex.Client.Windows.Controls.DatabaseObjectPresenter;
 using Velrinex.Database;
 using Velrinex.Types;
 using Velrinex.Client.Common.Parsing.Collections;
@@ -103,7 +101,7 @@ namespace Velrinex.Client.Common.DetailView {
                     continue;
                 }
 
-                if(StateHolder94.Invoke(cell, StateHolder94.Holder94Slot02) == eFieldType.NUMERIC) {
+                if(StateHolder94.Invoke(cell, StateHolder94.Holder94Slot02) == eFieldType.Double) {
                     continue;
                 }
 

@@ -3,7 +3,6 @@ using Velrinex.Types;
 using Velrinex.Client.Common.Grid.Instruments;
 using Velrinex.Client.Common.DatabaseObjectPresenter;
 using Velrinex.Client.Common.DataLayer;
-using User.Types;
 using Newtonsoft.Json;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.Logging;

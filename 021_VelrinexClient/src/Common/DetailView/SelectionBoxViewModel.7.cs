@@ -8,9 +8,6 @@ using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.ServerExtensions;
 using Velrinex.Client.Common.Utils.Helpers;
-using Velrinex.Client.Common.ViewModelBase;
-using Velrinex.Client.Windows.ControlsV3.Patches;
-using Velrinex.Client.Windows.DataLayer.Interfaces;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
 using Velrinex.Types;
@@ -64,12 +61,12 @@ public partial class SelectionBoxViewModel : SelectionBoxViewModelBase, ISelecti
         FieldDecorator = newFieldDecorator;
 
         cField usedField = Field;
-        Label = usedField.cFieldCaption;
+        Label = usedField.Caption;
 
         // Same field string means the bound record and cache still fit the new decorator, so only
         // the data table and label are refreshed. A null previous field never matches, so the
         // first call always loads.
-        if (previousField?.cFieldString == usedField.cFieldString)
+        if (previousField?.ValueString == usedField.ValueString)
         {
             return;
         }
@@ -80,10 +77,10 @@ public partial class SelectionBoxViewModel : SelectionBoxViewModelBase, ISelecti
         {
             LogHelper.TraceWarning(this, "Field name does not match", new ForStackTraceException().WithData(new
             {
-                PreviousFieldName = previousField.cFieldName,
-                PreviousFieldString = previousField.cFieldString,
-                FieldName = usedField.cFieldName,
-                FieldString = usedField.cFieldString
+                PreviousFieldName = previousField.Name,
+                PreviousFieldString = previousField.ValueString,
+                FieldName = usedField.Name,
+                FieldString = usedField.ValueString
             }), nameof(PlatformSpecificSetupDataForDataView));
         }
 

@@ -11,8 +11,6 @@ using Velrinex.Client.Common.Grid;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Utils.Helpers;
-using Velrinex.Client.Common.Grid.Util;
-using Velrinex.Client.Common.Grid.Utils;
 using Velrinex.Client.Common.Grid.Instruments;
 using Velrinex.Client.Common.Exceptions;
 using Velrinex.Client.Common.ServerConnector;
@@ -370,8 +368,8 @@ namespace Velrinex.Client.Common.DetailView
                                 // A column whose related table differs from this field's own
                                 // relation table is skipped. Columns from other lookups therefore
                                 // do not widen this drop-down.
-                                if (this.Field != null && this.Field.RelationTable != null
-                                    && this.Field.RelationTable.Name != relTable.Name)
+                                if (this.Field != null && this.Field.LinkDatabaseObject != null
+                                    && this.Field.LinkDatabaseObject.Name != relTable.Name)
                                     continue;
                             }
                             cols.Add(dc.ColumnName);

@@ -1,6 +1,4 @@
 using Microsoft.CSharp.RuntimeBinder;
-using Velrinex.Client.Common.Base;
-using Velrinex.Client.Common.CustomerSpecificImplementation;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Grid;
 using Velrinex.Client.Common.Grid.Instruments;
@@ -9,18 +7,12 @@ using Velrinex.Client.Common.DatabaseObjectPresenter;
 using Velrinex.Client.Common.Parsing;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils.Helpers;
-using Velrinex.Client.Security;
-using Velrinex.Client.Windows.DatabaseObjectPresenter;
-using Velrinex.Client.Windows.Service.Grid;
 using Velrinex.Database;
-using Velrinex.Types.Enum.Options;
-using Velrinex.Types.SystemType;
 using System;
 using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using Velrinex.Client.Windows.Common;
 using System.ComponentModel;
 
 namespace Velrinex.Client.Common.DetailView;

@@ -1,16 +1,12 @@
 using DevExpress.Xpf.Core;
-using Velrinex.Client.Common.Controls;
 using Velrinex.Client.Common.Grid;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.ServerExtensions;
-using Velrinex.Client.Common.ServiceLocator;
-using Velrinex.Client.Common.Utility.Extensions;
 using Velrinex.Client.Common.Utility.Helpers;
 using Velrinex.Database;
 using Velrinex.Types;
-using Velrinex.Types.BaseTypes;
 using System;
 using System.ComponentModel;
 using static Velrinex.Client.Common.Utils.Helpers.GeneralHelpers;
@@ -89,13 +85,13 @@ namespace Velrinex.Client.Common.DetailView
         {
             eDataSetEditMode editMode = DetailViewViewModel.DataSetEditMode;
             DatabaseObjectModel databaseObject = DetailViewViewModel.DatabaseObject;
-            bool newRecord = editMode == eDataSetEditMode.Undefined || editMode == eDataSetEditMode.Inserted;
+            bool newRecord = editMode == eDataSetEditMode.None || editMode == eDataSetEditMode.AddNew;
             if (newRecord && !databaseObject.IsReadOnly) return true;
             // These rules are checked in order and the first match wins. A new record on an
             // editable object overrides the field's ReadOnly flag.
             if (Field.AlwaysEditable) return true;
             if (Field.IsCustomField) return true;
-            if (!Field.ReadOnly) return true;
+            if (!Field.ControlReadOnly) return true;
 
             // Dot count in the field name: no dot means the field is not editable, more than one
             // dot means it is editable. Exactly one dot, as in "Kunde.Name", is checked against
@@ -166,7 +162,7 @@ namespace Velrinex.Client.Common.DetailView
 
             if (CollectionHelpers.TryFetchValueR<string, string>(DetailViewViewModel.RelationFieldNames, relatedField.FieldName, null) != FieldName) return Field.ControlType;
 
-            if (relatedField.ControlType != eControlType.SelectionBox)
+            if (relatedField.ControlType != eControlType.Selectionbox)
             {
                 // Only logs the warning; the related control type is still used.
                 this.LogWarning("The related field is expected to be shown as a selection box.", null, nameof(CalcControlType_NewSolution));
@@ -182,12 +178,12 @@ namespace Velrinex.Client.Common.DetailView
             // Text fields always take the related control type. Check boxes, images and documents
             // keep their own type, while numeric, time and date fields take the related one.
             if (FieldType == eFieldType.Text) return relatedField.ControlType;
-            if (Field.ControlType == eControlType.CheckBox) return Field.ControlType;
-            if (Field.ControlType == eControlType.Image) return Field.ControlType;
+            if (Field.ControlType == eControlType.Checkbox) return Field.ControlType;
+            if (Field.ControlType == eControlType.Picture) return Field.ControlType;
             if (Field.ControlType == eControlType.Document) return Field.ControlType;
-            if (Field.FieldType == eFieldType.Numeric) return relatedField.ControlType;
-            if (Field.FieldType == eFieldType.Time) return relatedField.ControlType;
-            if (Field.FieldType == eFieldType.Date) return relatedField.ControlType;
+            if (Field.Type == eFieldType.Double) return relatedField.ControlType;
+            if (Field.Type == eFieldType.Time) return relatedField.ControlType;
+            if (Field.Type == eFieldType.Date) return relatedField.ControlType;
             return Field.ControlType;
         }
         #endregion Private Methods
@@ -241,9 +237,9 @@ namespace Velrinex.Client.Common.DetailView
             }
         }
 
-        public string FieldName => Field.FieldName;
+        public string FieldName => Field.Name;
 
-        public eFieldType FieldType => Field.FieldType;
+        public eFieldType FieldType => Field.Type;
 
         public bool IsRequired => Field.Required;
 
@@ -304,7 +300,7 @@ namespace Velrinex.Client.Common.DetailView
             }
         }
 
-        public short MaxLength => Field.MaxLength;
+        public short MaxLength => Field.Length;
 
         public string Name
         {
@@ -390,13 +386,13 @@ namespace Velrinex.Client.Common.DetailView
         /// </summary>
         public void SetupForSelectionBox(SelectionBoxViewModel selectionBox)
         {
-            if (ControlType != eControlType.SelectionBox)
+            if (ControlType != eControlType.Selectionbox)
             {
                 throw this.LogException(new InvalidOperationException(string.Format("A selection box cannot be set up for control type {0}.", ControlType)), nameof(SetupForSelectionBox));
             }
             if (_IsSetupForSelectionBox)
             {
-                throw this.LogException(WithData(new InvalidOperationException("buildFailure"), new { Owner = this, Name, Field.FieldName }), nameof(SetupForSelectionBox));
+                throw this.LogException(WithData(new InvalidOperationException("buildFailure"), new { Owner = this, Name, Field.Name }), nameof(SetupForSelectionBox));
             }
             _IsSetupForSelectionBox = true;
             selectionBox.PropertyChanged += async (sender, e) =>

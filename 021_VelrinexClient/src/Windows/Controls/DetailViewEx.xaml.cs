@@ -1,4 +1,3 @@
-using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Xpf.Ribbon;
 using Microsoft.CSharp;
 using Velrinex.Client.Common.DataLayer.ServerClasses;

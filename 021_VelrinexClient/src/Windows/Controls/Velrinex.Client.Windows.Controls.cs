@@ -8,7 +8,6 @@ namespace Velrinex.Client.Windows.Controls
 {
     using Velrinex.Client.Common.PluginAttribute;
     using Velrinex.Client.Windows.Controls.DefaultControls;
-    using Velrinex.Client.Windows.ControlsV2.UserControls;
     using Velrinex.Forms;
     using System;
     using System.ComponentModel;

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
-using MathParser.org.mXparser;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Database;
@@ -40,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
             this.dataField = field;
             if (textBox != null)
             {
-                if (field.getFieldType() == eFieldType.BIT)
+                if (field.getFieldType() == eFieldType.Boolean)
                 {
                     RowDefinition rd = CheckboxRow;
                     GridLength rh = rd.Height;
@@ -51,7 +50,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     // The caption without spaces becomes the value field's name, and the checkbox
                     // row's current height is passed along.
-                    valueField.Init(field.Caption.Replace(" ", ""), eFieldType.INTEGER, true, false, (int)rh.Value);
+                    valueField.Init(field.Caption.Replace(" ", ""), eFieldType.Integer, true, false, (int)rh.Value);
                     ValueSelectTemplate<int> vixEdit = new ValueSelectTemplate<int>();
                     // The checkbox starts checked only when the text is exactly "1". Any other
                     // text, including "true", starts it unchecked.
@@ -154,9 +153,9 @@ namespace Velrinex.Client.Windows.Controls
             }
             // Double fields are reformatted to the field's decimals with the group separator, so
             // the stored Value is a formatted string.
-            if (dataField.getFieldType() == eFieldType.DOUBLE)
+            if (dataField.getFieldType() == eFieldType.Double)
             {
-                Value = ConvertDoubleToFieldValue(ConvertTextToValue(textBox.Text, Field.getFieldType(), Format), dataField.decimals, true);
+                Value = ConvertDoubleToFieldValue(ConvertTextToValue(textBox.Text, Field.getFieldType(), Format), dataField.DecimalPlaces, true);
             }
             else
             {
@@ -169,9 +168,9 @@ namespace Velrinex.Client.Windows.Controls
             {
                 return Value;
             }
-            if (dataField.getFieldType() == eFieldType.DOUBLE)
+            if (dataField.getFieldType() == eFieldType.Double)
             {
-                return ConvertDoubleToFieldValue(ConvertTextToValue(textBox.Text, Field.getFieldType(), Format), dataField.decimals, true);
+                return ConvertDoubleToFieldValue(ConvertTextToValue(textBox.Text, Field.getFieldType(), Format), dataField.DecimalPlaces, true);
             }
             return ConvertTextToValue(textBox.Text, Field.getFieldType(), Format);
         }

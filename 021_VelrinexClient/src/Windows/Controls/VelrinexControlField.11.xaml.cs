@@ -1,5 +1,4 @@
 using Velrinex.Client.Common.PluginAttribute;
-using DevExpress.Xpf.RichEdit;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,4 +1,3 @@
-using ActiproSoftware.Text.Implementation;
 using Microsoft.Win32;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Logging;
@@ -104,7 +103,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Compares the other control's element name with this control's data field name, not
             // with the other's data field.
-            return string.Equals(other.Name, dataField.FieldName);
+            return string.Equals(other.Name, dataField.Name);
         }
 
         public void InitializeComponent()

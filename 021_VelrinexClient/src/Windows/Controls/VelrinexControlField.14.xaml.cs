@@ -25,21 +25,21 @@ public partial class VelrinexControlField : IFormDesignerControl, IFormDesignerC
     {
         try
         {
-            if (FieldDefinition == null)
+            if (dataField == null)
                 return;
 
-            var e2 = new EventBeforePhoneCall(FieldDefinition.FieldName, FieldDefinition.Attributes.XmlNode, FieldDefinition.EntityTypeId, Text, ControlFieldManager.CurrentUser);
+            var e2 = new EventBeforePhoneCall(dataField.FieldName, dataField.Attributes.XmlNode, dataField.EntityTypeId, Text, ControlFieldManager.CurrentUser);
             await EventDispatcher.RaiseAsync(this, e2, "STRING_184004");
             // A listener that takes over supplies its own number; a blank or whitespace-only
             // number means no call is placed.
             if (e2.InhibitFurtherProcessing)
             {
                 if (e2.PhoneNumber.Trim() != string.Empty)
-                    FieldDefinition.PhoneHandler.Call(e2.PhoneNumber, true);
+                    dataField.PhoneHandler.Call(e2.PhoneNumber, true);
             }
             else
             {
-                await FieldDefinition.PhoneHandler.CallAsync(FieldDefinition.Attributes.XmlNode, FieldDefinition.EntityTypeId, Value, true);
+                await dataField.PhoneHandler.CallAsync(dataField.Attributes.XmlNode, dataField.EntityTypeId, Value, true);
             }
         }
         catch (Exception ex)

@@ -28,28 +28,28 @@ namespace Velrinex.Client.Windows.Controls
                 // Without one, only a standard field can serve as its own source.
                 sourceField = field.GetSourceField(this.FormContext.Record.Table);
             }
-            else if (field.eFieldType == eFieldType.Standard)
+            else if (field.Type == eFieldType.Text)
             {
                 sourceField = field;
             }
 
             if (sourceField == null)
             {
-                this.ControlType = field.eControlType;
+                this.ControlType = field.ControlType;
             }
-            else if (field.eFieldType == eFieldType.Standard)
+            else if (field.Type == eFieldType.Text)
             {
-                this.ControlType = sourceField.eControlType;
+                this.ControlType = sourceField.ControlType;
             }
-            else if (field.eControlType == eControlType.Numeric
-                || field.eControlType == eControlType.ComboBox
-                || field.eControlType == eControlType.ListBox)
+            else if (field.ControlType == eControlType.Number
+                || field.ControlType == eControlType.ComboBox
+                || field.ControlType == eControlType.ListBox)
             {
-                this.ControlType = field.eControlType;
+                this.ControlType = field.ControlType;
             }
-            else if (field.eFieldType == eFieldType.Reference
-                || field.eFieldType == eFieldType.Formula
-                || field.eFieldType == eFieldType.Lookup)
+            else if (field.Type == eFieldType.Reference
+                || field.Type == eFieldType.Expression
+                || field.Type == eFieldType.Lookup)
             {
                 cField linkedField = null;
                 if (this.FormContext != null)
@@ -58,11 +58,11 @@ namespace Velrinex.Client.Windows.Controls
                     // wins, and without it the first source's control type is used.
                     linkedField = sourceField.GetSourceField(this.FormContext.Record.Table);
                 }
-                this.ControlType = linkedField != null ? linkedField.OriginalControlType : sourceField.eControlType;
+                this.ControlType = linkedField != null ? linkedField.OriginalControlType : sourceField.ControlType;
             }
             else
             {
-                this.ControlType = field.eControlType;
+                this.ControlType = field.ControlType;
             }
 
             // A path such as "A.B.C" has two dots, so it is reached through more than one link and

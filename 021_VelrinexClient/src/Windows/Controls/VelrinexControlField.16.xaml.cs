@@ -16,20 +16,20 @@ namespace Velrinex.Client.Windows.Controls
     {
         public async Task DateChanged_Sender()
         {
-            WriteLog(nameof(DateChanged_Sender), null, string.Empty);
+            this.LogDebug(nameof(DateChanged_Sender), null, string.Empty);
             // Nothing is loaded while FieldDataAdresse is null; the method then only writes the
             // log entry.
             if (FieldDataAdresse is not null)
             {
                 var Filter2 = new cFilter();
-                Filter2.Comparisons.Add(new cFilterComparison("XFELD", eFieldComparison.IsNull, null));
-                Filter2.Comparisons.Add(new cFilterComparison("VIRTUALDELETE", eFieldComparison.IsNull, null));
+                Filter2.Comparisons.Add(new cFilterComparison("XFELD", eFieldComparison.IsEmpty, null));
+                Filter2.Comparisons.Add(new cFilterComparison("VIRTUALDELETE", eFieldComparison.IsEmpty, null));
                 cFilter Filter = new();
                 // The nested filter requires both XFELD and VIRTUALDELETE to be null, and it is
                 // joined with And to the equality checks below on the same two columns.
-                Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, Filter2));
-                Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "VIRTUALDELETE", eFieldComparison.Equal, Connector.User.Identifier));
-                Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "XFELD", eFieldComparison.Equal, Connector.Session.Identifier));
+                Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, Filter2));
+                Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "VIRTUALDELETE", eFieldComparison.Equal, Connector.User.Identifier));
+                Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "XFELD", eFieldComparison.Equal, Connector.Session.Identifier));
                 // Records from ASSETDOWNLOADS are loaded through the data source with this control
                 // passed as the first argument.
                 await FieldDataAdresse.DataSource.LoadAsync(this, "ASSETDOWNLOADS", Filter, null, false);
@@ -38,7 +38,7 @@ namespace Velrinex.Client.Windows.Controls
 
         public async void EquipcontrolWithClickEvents(object? sender, MouseButtonEventArgs? e, eSupportedMouseEvent args)
         {
-            WriteLog(nameof(EquipcontrolWithClickEvents), null, string.Empty);
+            this.LogDebug(nameof(EquipcontrolWithClickEvents), null, string.Empty);
             // CloseAsync runs through the designer canvas and is awaited before any tab index is
             // copied.
             await DesignerCanvas.RunAsync(CloseAsync, false);
@@ -52,7 +52,7 @@ namespace Velrinex.Client.Windows.Controls
                         SelectionBoxControl.InputField.TabIndex = TabIndex;
                     break;
                 case VelrinexComboBox:
-                    ComboBoxControl.TextBoxInput.TabIndex = TabIndex;
+                    ComboBoxValue.TextBoxInput.TabIndex = TabIndex;
                     break;
                 case CheckBox:
                     break;

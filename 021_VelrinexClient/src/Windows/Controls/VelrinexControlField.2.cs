@@ -18,9 +18,9 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // A bound, editable field reports the data field's value, not what the editor
                 // currently shows.
-                if (!OnlyShow && DataField != null)
+                if (!OnlyShow && dataField != null)
                 {
-                    return DataField.Value;
+                    return dataField.Value;
                 }
 
                 // The value is taken from whichever editor controlType selects.
@@ -40,32 +40,32 @@ namespace Velrinex.Client.Windows.Controls
                         {
                             return null;
                         }
-                        if (DataField != null)
+                        if (dataField != null)
                         {
                             // Text that does not parse as the field's numeric type throws here; it
                             // is not caught. Any other field type falls through and returns the
                             // raw text.
-                            switch (DataField.FieldType)
+                            switch (dataField.FieldType)
                             {
-                                case eFieldType.Int:
+                                case eFieldType.Integer:
                                 case eFieldType.Long:
                                     return Convert.ToInt64(textBox.Text);
-                                case eFieldType.Decimal:
+                                case eFieldType.Double:
                                     return Convert.ToDecimal(textBox.Text);
                             }
                         }
                         return textBox.Text;
                     case eControlType.Date:
-                    case eControlType.TimeDatePicker:
+                    case eControlType.DateTime:
                     case eControlType.Calender:
                         return dateTimePicker.Value;
-                    case eControlType.Phone:
+                    case eControlType.Phonenumber:
                         return phoneBox.Text;
-                    case eControlType.Email:
-                    case eControlType.Url:
+                    case eControlType.EMail:
+                    case eControlType.URL:
                     case eControlType.File:
                         return textBoxWithButton.Text;
-                    case eControlType.Image:
+                    case eControlType.Picture:
                         return imageViewer.ImageData;
                     case eControlType.Time:
                         // A time that cannot be parsed is logged and read as null instead of
@@ -92,11 +92,11 @@ namespace Velrinex.Client.Windows.Controls
                         return textBox.Text;
                     case eControlType.Spin:
                         return NumericEdit.EditValue;
-                    case eControlType.CheckBox:
+                    case eControlType.Checkbox:
                         return checkBox.IsChecked;
-                    case eControlType.RichText:
+                    case eControlType.RTF:
                         return rtfBox.Rtf;
-                    case eControlType.Html:
+                    case eControlType.HTML:
                         return rtfBox.Html;
                     case eControlType.Script:
                     case eControlType.Sql:
@@ -104,7 +104,7 @@ namespace Velrinex.Client.Windows.Controls
                     case eControlType.Xml:
                     case eControlType.CSharp:
                     case eControlType.JavaScript:
-                    case eControlType.Css:
+                    case eControlType.CSS:
                     case eControlType.Markdown:
                         return syntaxEditor.Text;
                     default:
@@ -117,7 +117,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // A bound, editable field ignores assignments, since its value comes from
                     // DataField.
-                    if (!OnlyShow && DataField != null)
+                    if (!OnlyShow && dataField != null)
                     {
                         return;
                     }
@@ -141,7 +141,7 @@ namespace Velrinex.Client.Windows.Controls
                         case eControlType.Number:
                             // This reads the dataField field directly, unlike the null-checked
                             // DataField branches below it.
-                            if (dataField.FieldType != eFieldType.Decimal)
+                            if (dataField.Type != eFieldType.Double)
                             {
                                 Text = newValue.ToString();
                             }
@@ -149,17 +149,17 @@ namespace Velrinex.Client.Windows.Controls
                             {
                                 Text = string.Empty;
                             }
-                            else if (DataField != null && DataField.Format == "<unreadable format>")
+                            else if (dataField != null && dataField.Format == "<unreadable format>")
                             {
-                                Text = FormatNumber(newValue, DataField.Decimals, true);
+                                Text = FormatNumber(newValue, dataField.Decimals, true);
                             }
-                            else if (DataField != null)
+                            else if (dataField != null)
                             {
-                                Text = FormatNumber(newValue, DataField.Decimals, true);
+                                Text = FormatNumber(newValue, dataField.Decimals, true);
                             }
                             break;
                         case eControlType.Date:
-                        case eControlType.TimeDatePicker:
+                        case eControlType.DateTime:
                         case eControlType.Calender:
                             // Values that are neither DateTime nor string leave the picker
                             // unchanged.
@@ -177,14 +177,14 @@ namespace Velrinex.Client.Windows.Controls
                                 dateTimePicker.Value = parsedDate;
                             }
                             break;
-                        case eControlType.Phone:
-                        case eControlType.Email:
-                        case eControlType.Url:
+                        case eControlType.Phonenumber:
+                        case eControlType.EMail:
+                        case eControlType.URL:
                         case eControlType.Memo:
                         case eControlType.File:
                             Text = newValue.ToString();
                             break;
-                        case eControlType.Image:
+                        case eControlType.Picture:
                             imageViewer.ImageData = newValue;
                             break;
                         case eControlType.Time:
@@ -220,7 +220,7 @@ namespace Velrinex.Client.Windows.Controls
                                 NumericEdit.Clear();
                             }
                             break;
-                        case eControlType.CheckBox:
+                        case eControlType.Checkbox:
                             try
                             {
                                 // A value that cannot be converted to bool is logged and shows as
@@ -233,8 +233,8 @@ namespace Velrinex.Client.Windows.Controls
                                 checkBox.IsChecked = false;
                             }
                             break;
-                        case eControlType.RichText:
-                        case eControlType.Html:
+                        case eControlType.RTF:
+                        case eControlType.HTML:
                             // RichText and Html both write through Text, though they are read back
                             // through Rtf and Html.
                             rtfBox.Text = newValue.ToString();
@@ -245,7 +245,7 @@ namespace Velrinex.Client.Windows.Controls
                         case eControlType.Xml:
                         case eControlType.CSharp:
                         case eControlType.JavaScript:
-                        case eControlType.Css:
+                        case eControlType.CSS:
                         case eControlType.Markdown:
                             syntaxEditor.Text = newValue.ToString();
                             break;

@@ -51,7 +51,7 @@ namespace Velrinex.Client.Windows.Controls
                     case Types.eControlType.Text:
                         // FieldDefinition must be set before choosing Text, since its Mask decides
                         // between a plain and a masked text box.
-                        if (string.IsNullOrEmpty(FieldDefinition.Mask))
+                        if (string.IsNullOrEmpty(dataField.Mask))
                             CreateTextBox(true);
                         else
                             CreateMaskedTextBox(true);
@@ -68,15 +68,15 @@ namespace Velrinex.Client.Windows.Controls
                         break;
                     // Phone gets a plain text box, while PhoneList, Email and EmailList below
                     // share the phone box.
-                    case Types.eControlType.Phone:
+                    case Types.eControlType.Phonenumber:
                         CreateTextBox(true);
                         break;
                     case Types.eControlType.PhoneList:
-                    case Types.eControlType.Email:
+                    case Types.eControlType.EMail:
                     case Types.eControlType.EmailList:
                         CreatePhoneBox();
                         break;
-                    case Types.eControlType.Bool:
+                    case Types.eControlType.Checkbox:
                         CreateCheckBox();
                         break;
                     case Types.eControlType.Date:
@@ -86,24 +86,24 @@ namespace Velrinex.Client.Windows.Controls
                         CreateZipBox();
                         break;
                     case Types.eControlType.Currency:
-                    case Types.eControlType.HTMLDesigned:
-                    case Types.eControlType.CB:
+                    case Types.eControlType.HTML:
+                    case Types.eControlType.Checkbox:
                     case Types.eControlType.Number:
                         CreateTextBox(true);
                         break;
-                    case Types.eControlType.AutoText:
+                    case Types.eControlType.TextAutomatic:
                         CreateAutoTextBox();
                         break;
                     case Types.eControlType.HTML:
                         CreateHtmlBox();
                         break;
-                    case Types.eControlType.WEBLINK:
+                    case Types.eControlType.URL:
                         CreateWebLinkBox();
                         break;
                     case Types.eControlType.RTF:
                         CreateRtfBox();
                         break;
-                    case Types.eControlType.IMAGE:
+                    case Types.eControlType.Picture:
                         CreateImageBox();
                         break;
                     case Types.eControlType.File:

@@ -48,27 +48,27 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
     {
         try
         {
-            this.WriteLog("Loading data ...", null, "DoLoadData");
+            this.LogDebug("Loading data ...", null, "DoLoadData");
             cFilter filterTable = new cFilter();
             // Rows are filtered on cf_cid equal to recordGuid; only the first returned row is used
             // below.
             filterTable.Comparisons.Add(new cFilterComparison("cf_cid", eFieldComparison.Equal, recordGuid));
             ServerConnectorDataTable dat = new ServerConnectorDataTable(connector, "velrinex.controlfields.getall");
-            await dat.LoadAsync(filterTable, null);
+            await dat.Open(filterTable, null);
             // With no matching row, neither editor is touched and no change is flagged.
-            if (dat.Count > 0)
+            if (dat.RowCount > 0)
             {
                 eControlType controlType = this.Definition.ControlType;
                 switch (controlType)
                 {
-                    case eControlType.TextArea:
+                    case eControlType.Memo:
                     case eControlType.CodeEditor:
-                    case eControlType.SqlEditor:
-                    case eControlType.XmlEditor:
-                    case eControlType.JsonEditor:
-                    case eControlType.CSharpEditor:
-                    case eControlType.JavaScriptEditor:
-                    case eControlType.CssEditor:
+                    case eControlType.Sql:
+                    case eControlType.Xml:
+                    case eControlType.Json:
+                    case eControlType.CSharp:
+                    case eControlType.JavaScript:
+                    case eControlType.CSS:
                         // Editor types show only plain text; if the record is stored as RTF, the
                         // editor is left unchanged and not marked as changed.
                         if (!Convert.ToBoolean(dat.First["cf_isrtf"]))
@@ -77,8 +77,8 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
                             this.SetChanged(true);
                         }
                         break;
-                    case eControlType.RichTextBox:
-                    case eControlType.HtmlEditor:
+                    case eControlType.RTF:
+                    case eControlType.HTML:
                         // Rich-text fields take the RTF column when the flag is set, otherwise the
                         // plain value, so either storage form loads.
                         if (Convert.ToBoolean(dat.First["cf_isrtf"]))

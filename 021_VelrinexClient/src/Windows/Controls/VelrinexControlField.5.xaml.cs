@@ -51,7 +51,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 serverConnector = value;
-                if (LookupControl != null) LookupControl.Connector = Connector;
+                if (SelectionBoxValue != null) SelectionBoxValue.Connector = Connector;
                 if (DetailViewEx != null) DetailViewEx.Connector = Connector;
             }
         }
@@ -118,7 +118,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             get
             {
-                if (LookupControl != null) return LookupControl.IsTabStop;
+                if (SelectionBoxValue != null) return SelectionBoxValue.IsTabStop;
                 if (checkBox != null) return checkBox.IsTabStop;
                 if (passwordBox != null) return passwordBox.IsTabStop;
                 if (rtfBox != null) return rtfBox.IsTabStop;
@@ -135,7 +135,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Only the first editor found receives the value; any later editor keeps its own
                 // setting.
-                if (LookupControl != null) LookupControl.IsTabStop = value;
+                if (SelectionBoxValue != null) SelectionBoxValue.IsTabStop = value;
                 else if (checkBox != null) checkBox.IsTabStop = value;
                 else if (passwordBox != null) passwordBox.IsTabStop = value;
                 else if (rtfBox != null) rtfBox.IsTabStop = value;

@@ -183,7 +183,7 @@ namespace Velrinex.Client.Windows.Controls
 								lookupDefinition.Refresh();
 								VelrinexDetailViewEx view = detailView;
 								if (view != null)
-									view.LookupHandler.ShowLookup(lookupDefinition, fieldDefinition.FieldName, null, string.Empty, false);
+									view.LookupHandler.ShowLookup(lookupDefinition, dataField.FieldName, null, string.Empty, false);
 								e.Handled = true;
 								break;
 							default:
@@ -278,10 +278,10 @@ namespace Velrinex.Client.Windows.Controls
 				// Text modules are offered only for the text, memo, rich-text and code control
 				// types.
 				if (Keyboard.Modifiers == ModifierKeys.Control && e.Key == Key.T
-					&& (fieldDefinition.ControlType == eControlType.Text
-						|| fieldDefinition.ControlType == eControlType.Memo
-						|| fieldDefinition.ControlType == eControlType.RichText
-						|| fieldDefinition.ControlType == eControlType.Code))
+					&& (dataField.ControlType == eControlType.Text
+						|| dataField.ControlType == eControlType.Memo
+						|| dataField.ControlType == eControlType.RTF
+						|| dataField.ControlType == eControlType.Code))
 				{
 					await InsertTextModuleAsync();
 					e.Handled = true;

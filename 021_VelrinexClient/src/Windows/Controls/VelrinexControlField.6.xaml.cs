@@ -22,8 +22,8 @@ namespace Velrinex.Client.Windows.Controls
             if (textBox != null)
                 return textBox;
 
-            if (ComboBoxControl != null)
-                return ComboBoxControl;
+            if (ComboBoxValue != null)
+                return ComboBoxValue;
 
             if (passwordBox != null)
                 return passwordBox;
@@ -72,11 +72,11 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Returns the text after the first space; for "+49 1234" this gives "1234". With no
             // space the whole text comes back, and a trailing space gives an empty string.
-            var iSpaceSearch = DataField.Text.IndexOf(" ", StringComparison.Ordinal);
+            var iSpaceSearch = dataField.Text.IndexOf(" ", StringComparison.Ordinal);
             if (iSpaceSearch >= 0)
-                return DataField.Text.Substring(iSpaceSearch + 1, DataField.Text.Length - iSpaceSearch - 1);
+                return dataField.Text.Substring(iSpaceSearch + 1, dataField.Text.Length - iSpaceSearch - 1);
 
-            return DataField.Text;
+            return dataField.Text;
         }
 
         private void PhoneBox_ButtonPhoneClick(object sender, RoutedEventArgs e)
@@ -190,23 +190,23 @@ namespace Velrinex.Client.Windows.Controls
             if (e.Key != Key.F5)
                 return;
 
-            eControlType controlType = DataField.ControlType;
+            eControlType controlType = dataField.ControlType;
 
             // F5 opens the file picker, picks a folder, or runs the entered path, depending on the
             // field's control type; any other type ignores the key.
-            if (controlType == eControlType.FileName)
+            if (controlType == eControlType.File)
             {
                 OpenFile();
                 return;
             }
 
-            if (controlType == eControlType.FolderName)
+            if (controlType == eControlType.Filefolder)
             {
                 SelectFolder(textBoxWithButton.Text);
                 return;
             }
 
-            if (controlType != eControlType.ExecuteableFileName)
+            if (controlType != eControlType.File)
                 return;
 
             ExecuteFile(textBoxWithButton.Text);

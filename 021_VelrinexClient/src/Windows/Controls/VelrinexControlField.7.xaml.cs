@@ -70,7 +70,7 @@ namespace Velrinex.Client.Windows.Controls
             textBox.Background = Brushes.Transparent;
             // The input length follows the bound data field, so dataField must be set before this
             // runs.
-            textBox.MaxLength = dataField.MaxLength;
+            textBox.MaxLength = dataField.Length;
             textBox.FontFamily = SystemFonts.MessageFontFamily;
             // Replaces whatever editor InputField held before; only one input is shown at a time.
             InputField.Child = textBox;
@@ -125,24 +125,24 @@ namespace Velrinex.Client.Windows.Controls
             comboBox.DataContext = DataContext;
             comboBox.ItemsSource = ValueProvider.Items;
             comboBox.Style = (Style)Application.Current.Resources["BasisVelrinexControleField"];
-            ComboBoxControl = comboBox;
+            ComboBoxValue = comboBox;
             if (subscribeEvents)
             {
-                ComboBoxControl.TextChanged += OnTextBoxTextChanged;
-                ComboBoxControl.LostFocus += TextBoxValue_LostFocus;
-                ComboBoxControl.GotFocus += TextBoxValue_GotFocus;
-                ComboBoxControl.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
-                ComboBoxControl.SelectionChanged += ComboBoxValue_SelectionChanged;
-                ComboBoxControl.InnerMouseDoubleClick += OnTextBoxFocusChanged;
-                ComboBoxControl.InnerGotKeyboardFocus += OnTextBoxFocusChanged;
-                ComboBoxControl.InnerPreviewMouseLeftButtonDown += OnEditorClicked;
+                ComboBoxValue.TextChanged += OnTextBoxTextChanged;
+                ComboBoxValue.LostFocus += TextBoxValue_LostFocus;
+                ComboBoxValue.GotFocus += TextBoxValue_GotFocus;
+                ComboBoxValue.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+                ComboBoxValue.SelectionChanged += ComboBoxValue_SelectionChanged;
+                ComboBoxValue.InnerMouseDoubleClick += OnTextBoxFocusChanged;
+                ComboBoxValue.InnerGotKeyboardFocus += OnTextBoxFocusChanged;
+                ComboBoxValue.InnerPreviewMouseLeftButtonDown += OnEditorClicked;
             }
 
-            ComboBoxControl.BorderThickness = new System.Windows.Thickness(0);
-            ComboBoxControl.BorderBrush = Brushes.Transparent;
-            InputField.Child = ComboBoxControl;
-            ComboBoxControl.MaxLength = dataField.MaxLength;
-            ComboBoxControl.FontFamily = SystemFonts.MessageFontFamily;
+            ComboBoxValue.BorderThickness = new System.Windows.Thickness(0);
+            ComboBoxValue.BorderBrush = Brushes.Transparent;
+            InputField.Child = ComboBoxValue;
+            ComboBoxValue.MaxLength = dataField.Length;
+            ComboBoxValue.FontFamily = SystemFonts.MessageFontFamily;
         }
 
         private async void ComboBoxValue_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -131,7 +131,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         }
 
         // The referenced table name is passed both as the object's name and as its table.
-        VelrinexObject velrinexObject = new(__field.Reference_TableName, __field.Reference_TableName, __field.Reference_KeyFieldName, null, true, LoadKeyValue);
+        VelrinexObject velrinexObject = new(__field.LinkDatabaseObject, __field.LinkDatabaseObject, __field.Reference_KeyFieldName, null, true, LoadKeyValue);
 
         // A create request always returns here; without insert rights on the referenced table
         // nothing opens and no message is shown.

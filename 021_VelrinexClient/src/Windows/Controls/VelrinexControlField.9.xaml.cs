@@ -1,5 +1,4 @@
 using ActiproSoftware.Text;
-using DevExpress.Xpf.Charts;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.DefaultControls;
@@ -72,7 +71,7 @@ namespace Velrinex.Client.Windows.Controls
             if (!required)
                 return;
 
-            if (this.IsReadOnly)
+            if (this.IsReadonly)
                 return;
 
             if (dataField.DefaultValue != null && !(dataField.DefaultValue is DBNull))

@@ -250,7 +250,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         // last. For example, Caption "Name", ControlType Text and allowedtype String give
         // "ControlType=Text,DataType=String,Caption=Name".
         return string.Format("ControlType={1},DataType={2},Caption={0}",
-            dataField.Caption, dataField.ControlType, dataField.allowedtype);
+            dataField.Caption, dataField.ControlType, dataField.Type);
     }
 
     public bool IsRTF

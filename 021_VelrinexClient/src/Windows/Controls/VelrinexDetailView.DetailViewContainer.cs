@@ -140,7 +140,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 elements.Clear();
 
-                ObjectGuid = string.Empty;
+                ActiveGUID = string.Empty;
             }
             catch (Exception ex)
             {
@@ -214,7 +214,7 @@ namespace Velrinex.Client.Windows.Controls
         /// <summary>
         /// Always a one-element list holding this view's own GUID.
         /// </summary>
-        public List<string> SelectedGuids => new List<string>() { ObjectGuid };
+        public List<string> SelectedGuids => new List<string>() { ActiveGUID };
 
         [UsedByPlugins]
         public event EventHandler ActiveControlChanged

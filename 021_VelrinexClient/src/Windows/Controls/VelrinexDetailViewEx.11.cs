@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;
@@ -14,20 +13,15 @@ using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.Utils.Types;
 using static Velrinex.Client.Common.Utils.Extensions.StringExtensions;
 using Velrinex.Client.Windows.ControlsV2;
-using DevExpress.Mvvm.UI.Interactivity;
 using Velrinex.Client.Common.Utils.Extensions;
 using Velrinex.Types;
 using Velrinex.Client.Windows.Controls;
-using DevExpress.Xpo.DB;
 using static Velrinex.Client.Windows.Controls.VelrinexDetailViewEx;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.IO;
-using DevExpress.Xpf.Charts;
 using System.Windows.Interop;
 using Velrinex.Client.Common.Logging;
-using mXparser.org.mariuszgromada.math.mxparser;
-using DevExpress.Xpf.Grid.Hierarchy;
 
 namespace Velrinex.Client.Windows.Controls
 {

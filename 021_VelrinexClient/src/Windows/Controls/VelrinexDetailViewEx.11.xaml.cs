@@ -40,7 +40,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         switch (editMode)
         {
-            case eDataSetEditMode.NoState:
+            case eDataSetEditMode.None:
 
                 ((UIElement)FindName("DataSetButtonPrint")).IsEnabled = true;
                 ((UIElement)FindName("DataSetButtonAttachments")).IsEnabled = true;
@@ -57,7 +57,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
                 break;
 
-            case eDataSetEditMode.Insert:
+            case eDataSetEditMode.AddNew:
 
                 ((UIElement)FindName("DataSetButtonPrint")).IsEnabled = false;
                 ((UIElement)FindName("DataSetButtonAttachments")).IsEnabled = false;
@@ -74,7 +74,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
                 break;
 
-            case eDataSetEditMode.Change:
+            case eDataSetEditMode.Edit:
 
                 ((UIElement)FindName("DataSetButtonPrint")).IsEnabled = true;
                 ((UIElement)FindName("DataSetButtonAttachments")).IsEnabled = true;
@@ -150,7 +150,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         // Follow-up and workflow buttons are only added in browse mode; in Insert or Change the
         // method stops here.
-        if (CurrentDataSetEditMode != eDataSetEditMode.NoState)
+        if (CurrentDataSetEditMode != eDataSetEditMode.None)
         {
             return;
         }

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using ActiproSoftware.Text;
 using ActiproSoftware.Windows.Controls.SyntaxEditor;
-using DevExpress.Core;
 using DevExpress.Xpf.LayoutControl;
 using DevExpress.Xpf.Ribbon;
 using Velrinex.Client.Common.DataLayer;

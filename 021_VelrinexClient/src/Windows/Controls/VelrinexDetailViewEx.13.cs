@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls
 
 				jsonWriter.WritePropertyName("Controls");
 				jsonWriter.WriteStartArray();
-				foreach (VelrinexControlField field in ControlFields.Where(IsPresent).Where(IsFieldOfType))
+				foreach (VelrinexControlField field in ActiveControls.Where(IsPresent).Where(IsFieldOfType))
 				{
 					// Each field and element is written as a JSON string value, so their own
 					// serialized text ends up nested and escaped inside this array.

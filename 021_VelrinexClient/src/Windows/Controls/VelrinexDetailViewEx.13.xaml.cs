@@ -19,7 +19,7 @@ namespace Velrinex.Client.Windows.Controls
       {
          // Without an active record there are no saved settings to test, so nothing is connected
          // and no message is shown.
-         if (this.ActiveGuid == string.Empty)
+         if (this.ActiveGUID == string.Empty)
             return;
 
          #region checking IMAP
@@ -117,7 +117,7 @@ namespace Velrinex.Client.Windows.Controls
          {
             cProcessParameters processParameters = new cProcessParameters();
             // The record to dispose is passed by its guid under the name the server process reads.
-            processParameters.Add(new cProcessParameter { Name = "TestMails", Value = this.ActiveGuid });
+            processParameters.Add(new cProcessParameter { Name = "TestMails", Value = this.ActiveGUID });
             this.ServerConnector.ExecuteProcess("EMailAccount", "Dispose", processParameters);
          }
          catch (Exception ex)

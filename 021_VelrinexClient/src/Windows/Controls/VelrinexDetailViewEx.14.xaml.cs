@@ -92,7 +92,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         var additionalData = await GetFieldValue(cFieldNames.AdditionalData,
             nameof(cWorkflowState.AdditionalData),
             Tables.sWorkflowState,
-            DatabaseObject.GetFilter(cFieldNames.ID).And(Database.CreateCondition(Database.CreateColumn(nameof(cWorkflowState.ID)), EnumDBComparer.Equals, TableWorkflowStates.Current[nameof(cWorkflowState.ID)])));
+            ConnectorDataTable.GetFilter(cFieldNames.ID).And(Database.CreateCondition(Database.CreateColumn(nameof(cWorkflowState.ID)), EnumDBComparer.Equals, TableWorkflowStates.Current[nameof(cWorkflowState.ID)])));
 
         // The record is saved only when the Lua result is ExecuteAfter.
         if (CLuaSystem.GetLuaCompileResult(

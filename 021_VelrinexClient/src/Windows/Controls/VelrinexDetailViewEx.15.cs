@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls
                     SelectedColor = simpleControlField.InputForeColor.ToString();
                 }
 
-                IsReadOnlyChecked = simpleControlField.IsReadOnly;
+                IsReadOnlyChecked = simpleControlField.IsReadonly;
                 IsRequiredChecked = simpleControlField.IsRequired;
 
                 return Task.CompletedTask;
@@ -173,7 +173,7 @@ namespace Velrinex.Client.Windows.Controls
                 foreach (FrameworkElement element in SelectedElements)
                 {
                     if (element is VelrinexControlField simpleControlField)
-                        simpleControlField.IsReadOnly = !simpleControlField.IsReadOnly;
+                        simpleControlField.IsReadonly = !simpleControlField.IsReadonly;
 
                     VelrinexGrid velrinexGrid = element as VelrinexGrid;
                     if (velrinexGrid != null)

@@ -1,4 +1,3 @@
-using ActiproSoftware.Windows.Input;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,8 +7,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using DevExpress.Data.Linq.Helpers;
-using DevExpress.Mvvm.Native;
 using Button = System.Windows.Controls.Button;
 using System.Windows.Controls.Primitives;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;

@@ -7,7 +7,6 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Helpers;
-using Velrinex.Client.Windows.Lua;
 using Velrinex.Database;
 using Velrinex.Types;
 using System;
@@ -167,7 +166,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
     {
         // Every control bound to the field name gets focus in turn; a failure on one is logged and
         // the rest are still tried.
-        foreach (var i in ControlFields.Where(x => x.MemberStorageForControl.Key == fieldName))
+        foreach (var i in ActiveControls.Where(x => x.MemberStorageForControl.Key == fieldName))
         {
             try
             {

@@ -131,7 +131,7 @@ namespace Velrinex.Client.Windows.Controls
             var item = new Station();
             // The new record is added to the server first and is deleted again if it is never
             // saved; Item is switched only after the add completes.
-            await Item.AddAsync(item, editMode: eDataSetEditMode.AddNewToServer_AndDeleteIfNotSaved);
+            await Item.AddAsync(item, editMode: eDataSetEditMode.AddNew);
             Item = item;
             return true;
         }

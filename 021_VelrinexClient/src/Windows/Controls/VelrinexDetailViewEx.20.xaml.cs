@@ -11,9 +11,7 @@ using Velrinex.Client.Common;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Database;
 using METypes = Velrinex.Types;
-using DevExpress.Xpf.Grid.HitTesting;
 using Velrinex.Client.Common.Logging;
-using DevExpress.Xpf.Layout.Core;
 using Velrinex.Client.Common.IO;
 
 using Microsoft.Win32;

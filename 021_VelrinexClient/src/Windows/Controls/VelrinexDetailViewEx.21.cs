@@ -59,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls
             muxdetail.GetVelrinexVM().SetTitle(title);
             await muxdetail.LoadViewInEditMode(true, true);
             muxdetail.UpdateButtonStates();
-            IEnumerator<VelrinexControlField> itr = muxdetail.ControlFields.Where<VelrinexControlField>(a => a.MyTextBoxControl != null && a.MyTextBoxControl.ShowCalcResult).GetEnumerator();
+            IEnumerator<VelrinexControlField> itr = muxdetail.ActiveControls.Where<VelrinexControlField>(a => a.MyTextBoxControl != null && a.MyTextBoxControl.ShowCalcResult).GetEnumerator();
             try
             {
                 while (itr.MoveNext())

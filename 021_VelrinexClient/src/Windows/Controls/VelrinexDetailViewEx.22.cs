@@ -15,12 +15,12 @@ public partial class VelrinexDetailViewEx
         IgnoreChanges = false;
         if (EditMode == eDataSetEditMode.None)
         {
-            WriteLog("Cancel edit skipped.", null, nameof(CancelEditAsync));
+            this.LogDebug("Cancel edit skipped.", null, nameof(CancelEditAsync));
             return;
         }
 
-        WriteLog("Cancelling edit.", null, nameof(CancelEditAsync));
-        if (EditMode == eDataSetEditMode.New)
+        this.LogDebug("Cancelling edit.", null, nameof(CancelEditAsync));
+        if (EditMode == eDataSetEditMode.AddNew)
         {
             // Set before the reset so the discard is not counted as a user change. The
             // existing-record path leaves it false.
@@ -56,6 +56,6 @@ public partial class VelrinexDetailViewEx
             }
         }
 
-        WriteLog("Edit cancelled.", null, nameof(CancelEditAsync));
+        this.LogDebug("Edit cancelled.", null, nameof(CancelEditAsync));
     }
 }

@@ -22,7 +22,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
     /// </summary>
     private async Task<bool> AddBarCodeEvent()
     {
-        WriteLog("<string 217386>", null, "<string 77510>");
+        this.LogDebug("<string 217386>", null, "<string 77510>");
         bool added = false;
         // An embedded grid takes the barcode itself, so the confirmation and reload below are
         // skipped for it.
@@ -30,7 +30,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         {
             await velrinexGrid.SetBarCode();
         }
-        else if (!(Content is VelrinexDashboard) && EditMode == eDataSetEditMode.none)
+        else if (!(Content is VelrinexDashboard) && EditMode == eDataSetEditMode.None)
         {
             try
             {
@@ -39,13 +39,13 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
                 string title = string.Empty;
                 string msg = string.Empty;
                 // Fills the four strings by ref; only message is shown in the question below.
-                GetBarCode(ServerConnector, DatabaseObject.ObjectType, ref message, ref bcValue, ref title, ref msg);
+                GetBarCode(ServerConnector, ConnectorDataTable.ObjectType, ref message, ref bcValue, ref title, ref msg);
                 if (MessageBoxHelper.Show(Properties.Resources.AddBarCodeQuestion + message, MessageBoxButton.YesNo, MessageBoxImage.Question, null, addOwner: true) != MessageBoxResult.Yes)
                 {
                     return added;
                 }
 
-                await AddBarCodeToObjectAsync(DatabaseObject, CurrentDataTable);
+                await AddBarCodeToObjectAsync(ConnectorDataTable, CurrentDataTable);
                 // Set before the reload, and only after the barcode was added.
                 isDragging = true;
                 added = true;
@@ -54,7 +54,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             catch (Exception ex)
             {
                 // A failure is logged and shown, never rethrown, so callers see only false.
-                LogError(ex, "<string 77510>");
+                this.LogError(ex, "<string 77510>");
                 MessageBoxHelper.Show(Properties.Resources.AddBarCodeError + ex.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, addOwner: true);
             }
         }

@@ -1,4 +1,3 @@
-using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
@@ -13,7 +12,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Xpf.Grid.Themes;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Windows.Controls.Helpers;
 using Velrinex.Client.Common.Utils;

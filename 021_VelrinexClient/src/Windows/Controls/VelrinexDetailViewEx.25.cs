@@ -43,7 +43,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         }
         catch (Exception exception)
         {
-            LogError(exception);
+            this.LogError(exception);
         }
     }
 
@@ -54,12 +54,12 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
     public async Task SaveFieldsAsync(bool removeEditFlag = false, Control myControl = null)
     {
-        LogDebug("Saving fields");
+        this.LogDebug("Saving fields");
         // Saving is skipped while the layout is being customized, while a design is loading, or
         // when the data set is not in Edit mode, so nothing is sent to the server in those states.
         if (layoutControl.IsCustomization || isLoadingDesign || DataManager.DataSetEditMode != eDataSetEditMode.Edit)
         {
-            LogInfo("Fields are not saved in the current mode");
+            this.LogInfo("Fields are not saved in the current mode");
             return;
         }
 
@@ -80,13 +80,13 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         {
             // On failure the whole view is reloaded, even when a single control was given, so the
             // fields show the server state again instead of the values that failed to save.
-            LogError(exception, "Error while saving the fields: " + exception.Message, true, LogLevel.Error);
+            this.LogError(exception, "Error while saving the fields: " + exception.Message, true, LogLevel.Error);
             await RefreshAsync(false, true);
         }
 
         // This line also runs after a caught error, so it marks the end of the attempt, not a
         // successful save.
-        LogDebug("Fields saved");
+        this.LogDebug("Fields saved");
     }
 
     #endregion Methods

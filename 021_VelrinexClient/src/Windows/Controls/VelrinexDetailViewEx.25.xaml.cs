@@ -40,7 +40,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 		// Only an explicit Yes proceeds; No and Cancel are treated the same.
 		if (MMessageBox.Show(message, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
 		{
-			WriteLog("Workflow step not confirmed.", null, "PerformWorkflowNextState");
+			this.LogDebug("Workflow step not confirmed.", null, "PerformWorkflowNextState");
 			return;
 		}
 		// Stays false when no password is required, and that false is what the server receives.
@@ -50,7 +50,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 			passwordConfirmed = AskForWorkflowPassword();
 			if (!passwordConfirmed)
 			{
-				WriteLog("Workflow password not confirmed.", null, "PerformWorkflowNextState");
+				this.LogDebug("Workflow password not confirmed.", null, "PerformWorkflowNextState");
 				return;
 			}
 		}
@@ -62,17 +62,17 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 			Tuple<bool, string> commentInput = AskForWorkflowComment();
 			if (!commentInput.Item1)
 			{
-				WriteLog("Workflow comment not entered.", null, "PerformWorkflowNextState");
+				this.LogDebug("Workflow comment not entered.", null, "PerformWorkflowNextState");
 				return;
 			}
 			comment = commentInput.Item2;
 		}
-		WriteLog($"Workflow step for object {DatabaseObject.Guid}: {workflowStateMethod.Name} starting.", null, "PerformWorkflowNextState");
-		await DatabaseObject.Connector.ExecuteWorkflowStateMethodAsync(DatabaseObject.Guid, workflowStateMethod.Name, Convert.ToString(DatabaseObject.Fields["Number"]), 100d, comment, passwordConfirmed);
-		WriteLog($"Workflow step for object {DatabaseObject.Guid}: {workflowStateMethod.Name} done.", null, "PerformWorkflowNextState");
+		this.LogDebug($"Workflow step for object {ConnectorDataTable.Guid}: {workflowStateMethod.Name} starting.", null, "PerformWorkflowNextState");
+		await ConnectorDataTable.Connector.ExecuteWorkflowStateMethodAsync(ConnectorDataTable.Guid, workflowStateMethod.Name, Convert.ToString(ConnectorDataTable.Fields["Number"]), 100d, comment, passwordConfirmed);
+		this.LogDebug($"Workflow step for object {ConnectorDataTable.Guid}: {workflowStateMethod.Name} done.", null, "PerformWorkflowNextState");
 		// Reloads using the record number read again after the transition.
-		await RefreshWorkflowAsync(Convert.ToString(DatabaseObject.Fields["Number"]));
-		WriteLog("Workflow step refreshed.", null, "PerformWorkflowNextState");
+		await RefreshWorkflowAsync(Convert.ToString(ConnectorDataTable.Fields["Number"]));
+		this.LogDebug("Workflow step refreshed.", null, "PerformWorkflowNextState");
 	}
 
 	private bool AskForWorkflowPassword()

@@ -40,7 +40,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // A null argument, a missing field or an Unknown field type adds nothing, but the
                 // selection is still refreshed below.
-                if (e?.Field != null && e.Field.FieldType != eFieldType.Unknown)
+                if (e?.Field != null && e.Field.Type != eFieldType.Invalid)
                 {
                     var controlField = await CreateControlFieldAsync(e.Field);
 
@@ -77,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // Layout and header are set only after initialization completes; if it throws, the
                 // new instance is kept without them and the error is logged.
-                await fieldSelection.InitializeAsync(this, DatabaseObject);
+                await fieldSelection.InitializeAsync(this, ConnectorDataTable);
 
                 fieldSelection.Padding = new Thickness(0);
                 fieldSelection.Margin = new Thickness(3, 5, 3, 3);

@@ -15,7 +15,7 @@ namespace Velrinex.Client.Windows.Controls
         /// <param name="context">The control that requested the command.</param>
         private async Task RunControlCommandAsync(object context)
         {
-            WriteLog("String237024", null, "String216428");
+            this.LogDebug("String237024", null, "String216428");
             // Pending edits are committed before any command runs, so save, copy and print act on
             // the values currently shown in the editors.
             await EndCurrentEditAsync();
@@ -88,7 +88,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
 
-            WriteLog("String237142", null, "String216428");
+            this.LogDebug("String237142", null, "String216428");
         }
     }
 }

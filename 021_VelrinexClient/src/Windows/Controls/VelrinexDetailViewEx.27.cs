@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Scheduling;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
@@ -82,18 +81,18 @@ public partial class VelrinexDetailViewEx:UserControl, IDatabaseObjectContainer,
     {
         // Without control fields the incoming list is returned unchanged and the server is never
         // called.
-        if (ControlFields == null)
+        if (ActiveControls == null)
             return fieldNames;
         cFields fields = await ServerConnection.GetTypeFieldsAsync(RecordSource.TypeName);
         List<string> referencedTypes = new List<string>();
-        foreach (VelrinexControlField field in ControlFields)
+        foreach (VelrinexControlField field in ActiveControls)
         {
             // A position of zero or less covers both plain names and names that start with a dot.
             // Neither refers to a related type.
-            int pos = field.FieldName.IndexOf(".", StringComparison.Ordinal);
+            int pos = field.Fieldname.IndexOf(".", StringComparison.Ordinal);
             if (pos <= 0)
                 continue;
-            string fieldName = field.FieldName.Substring(0, pos);
+            string fieldName = field.Fieldname.Substring(0, pos);
             if (!fields.ContainsKey(fieldName))
                 continue;
             string typeName = fields[fieldName].ObjectTypeName;
@@ -104,21 +103,21 @@ public partial class VelrinexDetailViewEx:UserControl, IDatabaseObjectContainer,
         // paths such as "Customer.Name" can be resolved on the related type. The list may hold the
         // same type more than once.
         await ServerConnection.LoadTypeFieldsAsync(referencedTypes);
-        foreach (VelrinexControlField field in ControlFields)
+        foreach (VelrinexControlField field in ActiveControls)
         {
             // Names already in the list are skipped, so nothing is added twice and no extra server
             // call is made. The passed list is changed in place and then returned.
-            if (fieldNames.Contains(field.FieldName))
+            if (fieldNames.Contains(field.Fieldname))
                 continue;
-            int pos = field.FieldName.IndexOf(".", StringComparison.Ordinal);
+            int pos = field.Fieldname.IndexOf(".", StringComparison.Ordinal);
             // A dotted field whose part before the dot is not a field of this type is dropped
             // without asking the server. Plain field names without a dot always go on to the
             // visibility check.
-            if (pos > 0 && !fields.ContainsKey(field.FieldName.Substring(0, pos)))
+            if (pos > 0 && !fields.ContainsKey(field.Fieldname.Substring(0, pos)))
                 continue;
-            bool isVisible = await ServerConnection.CheckFieldIsVisibleAsync(RecordSource.TypeName, field.FieldName);
+            bool isVisible = await ServerConnection.CheckFieldIsVisibleAsync(RecordSource.TypeName, field.Fieldname);
             if (isVisible)
-                fieldNames.Add(field.FieldName);
+                fieldNames.Add(field.Fieldname);
         }
         return fieldNames;
     }

@@ -29,7 +29,7 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			// Only tables whose name begins with this four-character prefix get default functions;
 			// Substring throws if the table name is shorter than four characters.
-			if (this.DatabaseObject.TableName.Substring(0, 4) == "<prefix>")
+			if (this.ConnectorDataTable.ObjectName.Substring(0, 4) == "<prefix>")
 			{
 				// Defaults are added only while nothing is configured, so user settings are never
 				// extended.
@@ -48,9 +48,9 @@ namespace Velrinex.Client.Windows.Controls
 					foreach (string function in defaultFunctions)
 					{
 						// The check keeps each default function from being added twice.
-						if (!this.DatabaseObject.LuaFunctions.Contains(function))
+						if (!this.ConnectorDataTable.LuaFunctions.Contains(function))
 						{
-							this.DatabaseObject.LuaFunctions.Add(function);
+							this.ConnectorDataTable.LuaFunctions.Add(function);
 						}
 					}
 				}
@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls
 		private async Task ShowDesktopMenuAsync()
 		{
 			// the menu is only available while the record is not being edited
-			if (this.DatabaseObject.EditMode != Types.eDataSetEditMode.Browse)
+			if (this.ConnectorDataTable.EditMode != Types.eDataSetEditMode.None)
 			{
 				// Editing blocks the menu; the user gets a message instead.
 				MessageBoxService.Show(Properties.Resources.DesktopMenuNotAvailable, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);

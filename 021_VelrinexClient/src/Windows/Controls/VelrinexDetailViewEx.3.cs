@@ -147,7 +147,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             SaveFileDialog saveFileDialog = new SaveFileDialog();
             saveFileDialog.Title = Properties.Resources.SaveFileTitle;
-            saveFileDialog.FileName = Path.Combine(ExportDirectory, DatabaseObject.Name) + "Bitte Datei wählen";
+            saveFileDialog.FileName = Path.Combine(ExportDirectory, ConnectorDataTable.ObjectName) + "Bitte Datei wählen";
             saveFileDialog.DefaultExt = "Bitte Datei wählen";
             saveFileDialog.Filter = Properties.Resources.FileFilter;
             saveFileDialog.FileOk += SaveFileDlg_FileOk;

@@ -1,4 +1,3 @@
-using ActiproSoftware.Text.Implementation;
 using DevExpress.XtraScheduler;
 using global::Common.Logging;
 using Velrinex.Client.Common;

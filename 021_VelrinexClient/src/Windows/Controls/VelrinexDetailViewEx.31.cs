@@ -12,7 +12,6 @@ using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Common.ServerConnector.Helpers;
 using Velrinex.Database;
 using Velrinex.Client.Controls.Dashboard.Models;
-using DevExpress.Xpf.Ribbon.Customization;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Types;
 using System.Collections.Concurrent;
@@ -48,11 +47,11 @@ namespace Velrinex.Client.Windows.Controls
                 LogHelper.Log(typeof(VelrinexDetailViewEx), $"Searching design '{currentFieldName}' for '{objectName}'.", null, "DetailView", eLogLevel.Debug);
                 var dataTable = new ServerConnectorDataTable(connector, eMetaFields.ObjectName, new cFieldNames { eMetaFields.DesignGuid, eMetaFields.DesignLayoutName, eMetaFields.DesignName });
                 var d = new cFilter();
-                d.Comparisons.Add(new cFilterComparison(eMetaFields.DesignObjectName, eFieldComparison.eEquals, connector.GetObjectId(objectName)));
-                d.Comparisons.Add(new cFilterComparison(eFieldConjunction.eAnd, eMetaFields.DesignType, eFieldComparison.eEquals, "VelrinexDetailView"));
+                d.Comparisons.Add(new cFilterComparison(eMetaFields.DesignObjectName, eFieldComparison.Equal, connector.GetObjectId(objectName)));
+                d.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, eMetaFields.DesignType, eFieldComparison.Equal, "VelrinexDetailView"));
                 // Each entry supplies its own comparison, so a name can match exactly or by the
                 // comparison the list gives for it.
-                d.Comparisons.Add(new cFilterComparison(eFieldConjunction.eAnd, eMetaFields.DesignName, comparison, currentFieldName));
+                d.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, eMetaFields.DesignName, comparison, currentFieldName));
                 await dataTable.Read(d, null);
                 // Only the first returned row is used; if several designs match one name, which
                 // one is taken depends on the server's row order.

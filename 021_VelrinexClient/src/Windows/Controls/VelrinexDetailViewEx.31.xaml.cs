@@ -44,13 +44,13 @@ namespace Velrinex.Client.Windows.Controls
                     // Reads the edit mode before the record is reset, so a new or edited record
                     // gets a real cancel while any other mode only re-reads the object.
                     eDataSetEditMode editMode = this.DataSetEditMode;
-                    if (editMode == eDataSetEditMode.Edit || editMode == eDataSetEditMode.New)
+                    if (editMode == eDataSetEditMode.Edit || editMode == eDataSetEditMode.AddNew)
                     {
                         await this.CancelEditAsync(true);
                     }
                     else
                     {
-                        this.DatabaseObject.Refresh(null);
+                        this.ConnectorDataTable.Refresh(null);
                     }
 
                     await this.LoadDesignFromDatabaseAsync(this.DesignName);
@@ -64,20 +64,20 @@ namespace Velrinex.Client.Windows.Controls
             if (cntField != null)
             {
                 await cntField.TryCloseAsync();
-                VelrinexSelectionbox selBox = cntField.Selectionbox;
+                VelrinexSelectionbox selBox = cntField.SelectionBox;
                 if (selBox != null)
                 {
                     selBox.CloseDropDown(true);
                 }
             }
 
-            if (this.DatabaseObject == null)
+            if (this.ConnectorDataTable == null)
             {
                 return true;
             }
 
             // Only New and Edit hold unsaved data; every other mode closes without asking.
-            if (this.DataSetEditMode != eDataSetEditMode.New && this.DataSetEditMode != eDataSetEditMode.Edit)
+            if (this.DataSetEditMode != eDataSetEditMode.AddNew && this.DataSetEditMode != eDataSetEditMode.Edit)
             {
                 return true;
             }
@@ -103,7 +103,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 // No drops the edits by returning to StandBy without saving, and the toolbar is
                 // refreshed to match.
-                this.DatabaseObject.DataSetEditMode = eDataSetEditMode.StandBy;
+                this.ConnectorDataTable.EditMode = eDataSetEditMode.None;
                 this.UpdateToolbarButtons();
             }
 

@@ -54,7 +54,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             if (this.ActiveControl is VelrinexControlField control)
             {
-                var rc = control.Selectionbox;
+                var rc = control.SelectionBox;
                 // Only reference fields that have a selection box are reloaded. Any other focused
                 // control is left unchanged.
                 if (control.ControlType == Velrinex.Types.eControlType.Reference && rc != null)

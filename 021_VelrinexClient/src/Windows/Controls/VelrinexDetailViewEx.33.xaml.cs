@@ -36,7 +36,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             string username = this.Server.UserKontodata.SchreibSchutzname;
             cFilter filter = new cFilter();
-            filter.Comparisons.Add(new cFilterComparison("user", eFieldComparison.AllEqual, username));
+            filter.Comparisons.Add(new cFilterComparison("user", eFieldComparison.Equal, username));
             cFieldNames fnset = new cFieldNames();
             fnset.Add("name");
             ServerConnectorDataTable datasettings = new ServerConnectorDataTable(this.Server, "velrinex_customsettingname", fnset);
@@ -52,17 +52,17 @@ namespace Velrinex.Client.Windows.Controls
             VelrinexControlField detailViewItem = new VelrinexControlField(this.Server, this.Object.ToString());
             this.AttachControlFieldEvents(detailViewItem);
             detailViewItem.Caption = label;
-            detailViewItem.FieldName = field.sName;
+            detailViewItem.Fieldname = field.Name;
             detailViewItem.Tag = this;
             await detailViewItem.InitializeAsync(field);
             detailViewItem.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
             detailViewItem.SetValue(ThemeManager.ThemeNameProperty, "VS2019Light");
             detailViewItem.FieldGuid = field.Guid;
             detailViewItem.FontSize = 13;
-            Velrinex.Types.eFieldType fieldTyp = field.tType;
-            if (fieldTyp == eFieldType.String)
+            Velrinex.Types.eFieldType fieldTyp = field.Type;
+            if (fieldTyp == eFieldType.Text)
             {
-                detailViewItem.Width = field.iLength > 100 ? 600 : 200 + field.iLength * 4;
+                detailViewItem.Width = field.Length > 100 ? 600 : 200 + field.Length * 4;
             }
             else if (fieldTyp == eFieldType.Memo)
             {
@@ -72,7 +72,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 detailViewItem.Width = 400;
             }
-            this.RegisterControlField(detailViewItem.FieldName, detailViewItem);
+            this.RegisterControlField(detailViewItem.Fieldname, detailViewItem);
             this.controls.Add(detailViewItem);
             return detailViewItem;
         }

@@ -68,7 +68,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 if (controlField.HasFieldBinding)
                 {
-                    await this.LoadFieldValueAsync(controlField.FieldName, controlField.Content, controlField);
+                    await this.LoadFieldValueAsync(controlField.Fieldname, controlField.Content, controlField);
                 }
                 if (controlField.ControlType == eControlType.Data_Grid)
                 {

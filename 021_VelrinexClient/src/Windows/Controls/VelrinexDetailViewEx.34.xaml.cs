@@ -51,11 +51,11 @@ namespace Velrinex.Client.Windows.Controls
                     filter.Comparisons.Add(new cFilterComparison("<unreadable-3>", eFieldComparison.Equal, ObjectDataTable.TableDef.GetField("<unreadable-3>").Value));
 
                 ServerConnectorDataTable defaultValues = new ServerConnectorDataTable(Connector, "<unreadable-4>");
-                await defaultValues.FillAsync(filter, null);
+                await defaultValues.Open(filter, null);
                 // Deletes only when a stored default was found; with no match nothing is deleted,
                 // yet the reset message below still appears.
                 if (defaultValues.RowCount > 0)
-                    await defaultValues.DeleteAsync(defaultValues.TableDef.GetField("<unreadable-5>").Value);
+                    await defaultValues.Delete(defaultValues.TableDef.GetField("<unreadable-5>").Value);
 
                 MessageBoxService.Show(Properties.Resources.DefaultValueResetMessage, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }

@@ -34,7 +34,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             // null.
             designModeEditorTask = new DesktopExtensionModel()
             {
-                ContainerName = this.LuaExtensionManager.GetContainerName(this.DatabaseObject.TableName)
+                ContainerName = this.LuaExtensionManager.GetContainerName(this.ConnectorDataTable.ObjectName)
             };
         }
         else
@@ -43,16 +43,16 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             // table name, so the same table always resolves to the same container.
             designModeEditorTask = await this.LuaExtensionManager.LoadExtensionAsync(
                 setting.Guid,
-                this.LuaExtensionManager.GetContainerName(this.DatabaseObject.TableName));
+                this.LuaExtensionManager.GetContainerName(this.ConnectorDataTable.ObjectName));
         }
 
         designModeEditorViewModel.SetContent(designModeEditorTask);
-        designModeEditorViewModel.ServerConnector = this.DatabaseObject.ServerConnector;
+        designModeEditorViewModel.ServerConnector = this.ConnectorDataTable.Connector;
         designModeEditorViewModel.IsExistingExtension = setting is not null;
         // The editor code comes from the setting's stored string, not from the loaded model, so
         // SetContent must run first and this value is applied after it.
         designModeEditorViewModel.Code = setting?.StringValue;
-        designModeEditorViewModel.ContainerName = this.LuaExtensionManager.GetContainerName(this.DatabaseObject.TableName);
+        designModeEditorViewModel.ContainerName = this.LuaExtensionManager.GetContainerName(this.ConnectorDataTable.ObjectName);
         designModeEditor.DataContext = designModeEditorViewModel;
         ccGridSettingsContent.Content = designModeEditor;
 

@@ -39,9 +39,9 @@ namespace Velrinex.Client.Windows.Controls
                     lHeaderNames.Add (lCustomLabel);
                 }
 
-            foreach (var controlField in ControlFields)
+            foreach (var controlField in ActiveControls)
             {
-                lHeaderNames.Add (controlField.FieldName);
+                lHeaderNames.Add (controlField.Fieldname);
             }
 
             foreach (var headerName in lHeaderNames.Where (name => name.StartsWith (field.Name + Constants.FieldSeparator)))
@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls
             var fields = new cFilter ();
             fields.Comparisons.Add (new cFilterComparison (Constants.Id, eFieldComparison.Equals, field.Value));
 
-            await dataTable.Fill (fields, null);
+            await dataTable.Open (fields, null);
 
             // If no row matches the id, the dependent fields keep their current values rather than
             // being cleared.

@@ -118,7 +118,7 @@ namespace Velrinex.Client.Windows.Controls
             // from a record passed in.
             if (el is IDetailViewDetailControl)
             {
-                await (el as IDetailViewDetailControl).RefreshDatasource(this.DatabaseObject);
+                await (el as IDetailViewDetailControl).RefreshDatasource(this.ConnectorDataTable);
                 return;
             }
 

@@ -64,7 +64,7 @@ namespace Velrinex.Client.Windows.Controls
             // be shown.
             try
             {
-                if (EditMode == eDataSetEditMode.Default && !IsInEditMode && !Equals(sender, currentContent))
+                if (EditMode == eDataSetEditMode.None && !IsInEditMode && !Equals(sender, currentContent))
                 {
                     ShowObject(sender);
                 }

@@ -1,4 +1,3 @@
-using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.Core;
 using Microsoft.Win32;
 using Velrinex.Client.Common.DataLayer;
@@ -27,7 +26,6 @@ using Velrinex.Client.Windows.Controls;
 using System.Windows.Controls;
 using System.Windows;
 using DevExpress.Xpf;
-using DevExpress.Xpf.Layout.Core;
 
 namespace Velrinex.Client.Windows.Controls {
 	public partial class VelrinexDetailViewEx : System.Windows.Controls.UserControl,
@@ -72,13 +70,13 @@ namespace Velrinex.Client.Windows.Controls {
 					}
 					else if (element is VelrinexPropertyGrid mpg)
 					{
-						await mpg.SetDatabaseObjectAsync(DatabaseObject);
+						await mpg.SetDatabaseObjectAsync(ConnectorDataTable);
 					}
 					else if (element is IDetailViewDetailControl detailControl)
 					{
 						// Detail controls get the record synchronously, and only when the element
 						// is neither a VelrinexGrid nor a VelrinexPropertyGrid.
-						detailControl.SetDatabaseObject(DatabaseObject);
+						detailControl.SetDatabaseObject(ConnectorDataTable);
 					}
 				}
 			}

@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.LayoutControl;
-using DevExpress.XtraPrinting.Native;
 using Microsoft.Win32;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;

@@ -6,13 +6,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 using ActiproSoftware.Text;
-using ActiproSoftware.Text.Implementation;
-using ActiproSoftware.Text.Languages.CSharp;
-using ActiproSoftware.Text.Lexing;
-using ActiproSoftware.Text.Parsing;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Utils;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Windows.Helpers;
@@ -69,7 +64,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         // The read key is built with a literal "emxf-state-" prefix, while the write in
         // Current_OnChanged uses FileDataSaveSystem.ExpandCollapseStatePrefix; both must yield the
         // same string or saved state is never read back.
-        var key = $"emxf-state-{DatabaseObject.DatabaseCode}-{DatabaseObject.ObjectName}-{DatabaseObject.Guid}";
+        var key = $"emxf-state-{ConnectorDataTable.DatabaseCode}-{ConnectorDataTable.ObjectName}-{ConnectorDataTable.Guid}";
         var data = await FileAccess.ReadStringAsync(key);
         // Nothing stored yet (missing or empty) falls back to the NotEdited state, written as its
         // integer value so LoadFromDataString can parse it like stored data.
@@ -79,7 +74,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         // storage.
         ExpandCollapseStateManager.Current.OnChanged += Current_OnChanged;
 
-        DatabaseObject.OnChanged += DatabaseObject_OnChanged;
+        ConnectorDataTable.OnChanged += DatabaseObject_OnChanged;
 
         // Fire-and-forget: exceptions from InitAsync are not observed here, and the active-item
         // call below can run before it finishes.
@@ -90,6 +85,6 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
     private void Current_OnChanged(ExpandCollapseStateManager.Datas data)
     {
-        FileAccess.WriteString($"{FileDataSaveSystem.ExpandCollapseStatePrefix}{DatabaseObject.DatabaseCode}-{DatabaseObject.ObjectName}-{DatabaseObject.Guid}", data.ToDataString());
+        FileAccess.WriteString($"{FileDataSaveSystem.ExpandCollapseStatePrefix}{ConnectorDataTable.DatabaseCode}-{ConnectorDataTable.ObjectName}-{ConnectorDataTable.Guid}", data.ToDataString());
     }
 }

@@ -40,10 +40,10 @@ public partial class VelrinexDetailViewEx
             var filter = new cFilter();
             filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17108, NameLookup.ResourceSet),
                 eFieldComparison.Equal, Connector.GetUserName(Context.UserId)));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And,
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND,
                 NameLookup.GetString(17088, NameLookup.ResourceSet), eFieldComparison.Equal,
                 NameLookup.GetString(91126, NameLookup.ResourceSet)));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "Name", eFieldComparison.Equal, name));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "Name", eFieldComparison.Equal, name));
 
             await designTable.SelectRows(filter, null);
 
@@ -68,12 +68,12 @@ public partial class VelrinexDetailViewEx
             {
                 // Overwrites only the layout field of the matched row; other fields keep their
                 // stored values.
-                await designTable.BeginEdit();
+                await designTable.Edit();
 
-                await designTable.SetValueAsync(NameLookup.GetString(9348, NameLookup.ResourceSet),
+                await designTable.SetFieldValue(NameLookup.GetString(9348, NameLookup.ResourceSet),
                     SerializeLayout(true, false));
 
-                await designTable.SaveChanges();
+                await designTable.Update();
 
                 saved = true;
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using DevExpress.Xpf.CodeView;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Basics;
@@ -45,7 +44,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             designFilter.Comparisons.Add(typeComparison);
             referenceFilter.Comparisons.Add(typeComparison);
             designFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(6404), eFieldComparison.Equal, name));
-            await designTable.LoadAsync(designFilter, null);
+            await designTable.Open(designFilter, null);
 
             if (designTable.Data.Rows.Count == 0)
             {
@@ -72,14 +71,14 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             string oldDesign = Convert.ToString(designTable.Rows[0][NameLookup.GetString(9348)]);
             string newDesign = SerializeDesign(saveButtons, true);
             lastSavedDesign = newDesign;
-            await designTable.BeginEditAsync();
-            await designTable.SetValueAsync(NameLookup.GetString(9348), newDesign);
-            await designTable.SaveAsync();
+            await designTable.Edit();
+            await designTable.SetFieldValue(NameLookup.GetString(9348), newDesign);
+            await designTable.Update();
 
             // update all stored copies of the old design
-            referenceFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(160706), eFieldComparison.NotEqual, SettingsProvider.DatabaseSource.CurrentUser.Id));
+            referenceFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(160706), eFieldComparison.Unequal, SettingsProvider.DatabaseSource.CurrentUser.Id));
             ServerConnectorDataTable referenceTable = new ServerConnectorDataTable(SettingsProvider.DatabaseSource, NameLookup.GetString(160812), (cFieldNames)null);
-            await referenceTable.LoadAsync(referenceFilter, null);
+            await referenceTable.Open(referenceFilter, null);
             if (referenceTable.Data.Rows.Count > 0)
             {
                 foreach (IDataRow row in referenceTable.Data.Rows)
@@ -101,7 +100,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             if (!requestSaveFromDetailGrid && string.Equals(previousDesignName, name))
             {
                 // Read before the list refresh, while designTable still holds the saved row.
-                string designId = designTable.Fields[NameLookup.GetString(17076)].StringValue;
+                string designId = designTable.Fields[NameLookup.GetString(17076)].ValueString;
                 await RefreshDesignListAsync(true);
                 UpdateButtonStates();
                 CurrentDesignName = name;
@@ -114,7 +113,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         }
         catch (Exception ex)
         {
-            LogError(ex, NameLookup.GetString(192820));
+            this.LogError(ex, NameLookup.GetString(192820));
             MessageDialog.Show(string.Format(UIControlsResources.ErrorSavingDesign, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
         }
         return success;

@@ -27,18 +27,18 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
     IEnumerable<LayoutGroup> layoutGroups = GetLayoutGroups();
     // The group list is taken before this early return, so it is built even when nothing is
     // updated.
-    if (DatabaseObject == null || SuppressChildObjectLoading)
+    if (ConnectorDataTable == null || SuppressChildObjectLoading)
     {
       return;
     }
 
-    cChildDatabaseObjects childObjects = DatabaseObject.ChildDatabaseObjects;
+    cChildDatabaseObjects childObjects = ConnectorDataTable.ChildDatabaseObjects;
     // A null collection is not fetched, and HasChildEntries would then fail on its first call.
     // Only an empty, non-null collection triggers a server fetch.
     if (childObjects != null && childObjects.Count == 0)
     {
-      DatabaseObject.ChildDatabaseObjects = await ServerConnector.GetChildDatabaseObjectsAsync(DatabaseObject.ObjectId);
-      childObjects = DatabaseObject.ChildDatabaseObjects;
+      ConnectorDataTable.ChildDatabaseObjects = await ServerConnector.GetChildDatabaseObjectsAsync(ConnectorDataTable.ObjectId);
+      childObjects = ConnectorDataTable.ChildDatabaseObjects;
     }
 
     foreach (LayoutGroup layoutGroup in layoutGroups)

@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
                 if (layout != this.caption)
                 {
                     Velrinex.Types.eDataSetEditMode editMode = this.EditMode;
-                    if (editMode == Velrinex.Types.eDataSetEditMode.Edited || editMode == Velrinex.Types.eDataSetEditMode.New)
+                    if (editMode == Velrinex.Types.eDataSetEditMode.Edit || editMode == Velrinex.Types.eDataSetEditMode.AddNew)
                     {
                         await SaveAsync(true);
                     }

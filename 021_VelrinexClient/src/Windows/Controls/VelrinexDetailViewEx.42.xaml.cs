@@ -33,7 +33,7 @@ public partial class VelrinexDetailViewEx
 
         // In any edit mode other than View, nothing is reloaded and only the button states are
         // updated.
-        if (DataSetEditMode == eDataSetEditMode.View) {
+        if (DataSetEditMode == eDataSetEditMode.None) {
             this.CurrentExtensionModels = null;
             bool bGridsChanged = false;
 
@@ -50,7 +50,7 @@ public partial class VelrinexDetailViewEx
 
             if (bGridsChanged || force || bDetailsChanged) {
                 cFilter filter = new cFilter();
-                filter.Comparisons.Add(new cFilterComparison("ColumnNameToQuery", eFieldComparison.IsEquals, (object)SelectedId));
+                filter.Comparisons.Add(new cFilterComparison("ColumnNameToQuery", eFieldComparison.Equal, (object)SelectedId));
                 await Connector.RefreshAsync(filter, true, null);
             }
 

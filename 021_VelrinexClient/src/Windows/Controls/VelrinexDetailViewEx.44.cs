@@ -19,7 +19,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Captured before any event runs so the catch block can restore exactly this value.
             object obj = field.Value;
-            EventBeforeSetFieldValueInRecord eventBeforeSetFieldValueInRecord = new EventBeforeSetFieldValueInRecord(DatabaseObject, field, value);
+            EventBeforeSetFieldValueInRecord eventBeforeSetFieldValueInRecord = new EventBeforeSetFieldValueInRecord(ConnectorDataTable, field, value);
             await Connector.RaiseEventAsync(this, eventBeforeSetFieldValueInRecord, NameLookup.GetString(221434, NameLookup.ResourceSet));
             // A cancelled edit returns before anything is written, so the cache and the view stay
             // untouched.
@@ -33,7 +33,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             try
             {
-                if (await DatabaseObject.SetFieldValueAsync(field, value, true))
+                if (await ConnectorDataTable.SetFieldValue(field, value, true))
                 {
                     await RefreshBindingsAsync(false, true);
                 }
@@ -43,11 +43,11 @@ namespace Velrinex.Client.Windows.Controls
                     // rather than refreshing every binding.
                     await ReloadFieldAsync(field);
                 }
-                foreach (VelrinexControlField controlField in ControlFields)
+                foreach (VelrinexControlField controlField in ActiveControls)
                 {
                     controlField.UpdateButtonState();
                 }
-                EventAfterSetFieldValueInRecord eventAfterSetFieldValueInRecord = new EventAfterSetFieldValueInRecord(Context, DatabaseObject, field, value);
+                EventAfterSetFieldValueInRecord eventAfterSetFieldValueInRecord = new EventAfterSetFieldValueInRecord(Context, ConnectorDataTable, field, value);
                 await Connector.RaiseEventAsync(this, eventAfterSetFieldValueInRecord, NameLookup.GetString(221492, NameLookup.ResourceSet));
             }
             catch (Exception ex)

@@ -28,61 +28,61 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
             // Prefers the record's own copy of the field so the saved value is the one currently
             // held by the record.
-            cField field = ctrlField.Field.FindIn(DatabaseObject.Fields) ?? ctrlField.Field;
+            cField field = ctrlField.Field.FindIn(ConnectorDataTable.Fields) ?? ctrlField.Field;
 
             cFilter filter = new();
             bool filterByTenant = false;
-            filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(91520), eFieldComparison.Equals, DatabaseObject.TableName));
+            filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(91520), eFieldComparison.Equals, ConnectorDataTable.ObjectName));
             filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(15086), eFieldComparison.Equals, field.Name));
 
             // The tenant comparison is added only when the record carries that field, so records
             // without it share one default per table and field.
-            if (DatabaseObject.Fields.Contains(NameLookup.Get(81412)))
+            if (ConnectorDataTable.Fields.Contains(NameLookup.Get(81412)))
             {
-                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(81412), eFieldComparison.Equals, DatabaseObject.Fields[NameLookup.Get(81412)].Value));
+                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(81412), eFieldComparison.Equals, ConnectorDataTable.Fields[NameLookup.Get(81412)].Value));
                 filterByTenant = true;
             }
 
             ServerConnectorDataTable dataTable = new(Connector, NameLookup.Get(217466));
-            await dataTable.LoadAsync(filter, null);
+            await dataTable.Open(filter, null);
 
             // No match means no default exists yet, so a new entry is created with the same key
             // values used in the filter; otherwise the first loaded entry is edited.
-            if (dataTable.Count == 0)
+            if (dataTable.RowCount == 0)
             {
-                await dataTable.AddNewAsync();
-                dataTable.Fields[NameLookup.Get(91520)].Value = DatabaseObject.TableName;
+                await dataTable.AddNew();
+                dataTable.Fields[NameLookup.Get(91520)].Value = ConnectorDataTable.ObjectName;
                 dataTable.Fields[NameLookup.Get(15086)].Value = field.Name;
                 if (filterByTenant)
-                    dataTable.Fields[NameLookup.Get(81412)].Value = DatabaseObject.Fields[NameLookup.Get(81412)].Value;
+                    dataTable.Fields[NameLookup.Get(81412)].Value = ConnectorDataTable.Fields[NameLookup.Get(81412)].Value;
             }
             else
             {
-                await dataTable.EditAsync();
+                await dataTable.Edit();
             }
 
-            var type = field.FieldType;
+            var type = field.Type;
 
             // Each field type writes to its own value column. A type not listed here sets no
             // value, so the save keeps the key fields only.
             switch (type)
             {
-                case eFieldType.String:
-                case eFieldType.LongString:
+                case eFieldType.Text:
+                case eFieldType.Memo:
                 case eFieldType.Enum:
                     dataTable.Fields[NameLookup.Get(220948)].Value = field.Value;
                     break;
                 case eFieldType.Integer:
                     dataTable.Fields[NameLookup.Get(220984)].Value = field.Value;
                     break;
-                case eFieldType.DecimalNumber:
+                case eFieldType.Double:
                     dataTable.Fields[NameLookup.Get(221102)].Value = field.Value;
                     break;
                 case eFieldType.DateTime:
-                case eFieldType.UtcDateTime:
+                case eFieldType.DateTime:
                     dataTable.Fields[NameLookup.Get(221020)].Value = field.Value;
                     break;
-                case eFieldType.Guid:
+                case eFieldType.GUID:
                 case eFieldType.FileLink:
                     dataTable.Fields[NameLookup.Get(221062)].Value = field.Value;
                     break;
@@ -94,7 +94,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
                     break;
             }
 
-            await dataTable.SaveAsync();
+            await dataTable.Update();
 
             MessageBoxService.Show(MessageTextLookup.DefaultValueSaved, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
         }

@@ -19,7 +19,7 @@ namespace Velrinex.Client.Windows.Controls
 		/// </summary>
 		public async Task<string> LoadObjectAsync(string activeGuid, string currentSetting)
 		{
-			this.WriteLog(string.Concat("", DetailName, ""), null, "");
+			this.LogDebug(string.Concat("", DetailName, ""), null, "");
 			try
 			{
 				BusyIndicator.SetBusy(true);
@@ -54,38 +54,38 @@ namespace Velrinex.Client.Windows.Controls
 				}
 
 				bool fieldNamesLoaded;
-				if (ObjectGuid.Length == 0)
+				if (ActiveGUID.Length == 0)
 				{
 					fieldNamesLoaded = false;
 					// Field names are built only while Fields is null; once fields exist the list
 					// is kept and fieldNamesLoaded stays false.
-					if (DetailData.Fields == null)
+					if (ConnectorDataTable.Fields == null)
 					{
-						DetailData.FieldNames = new cFieldNames();
-						cFields fields = await DetailData.Connector.GetFieldsAsync(DetailData.TableName, false);
+						ConnectorDataTable.FieldNames = new cFieldNames();
+						cFields fields = await ConnectorDataTable.Connector.GetObjectFields(ConnectorDataTable.ObjectName, false);
 						foreach (KeyValuePair<string, cField> entry in fields.Where(IsSearchableEntry))
 						{
-							DetailData.FieldNames.Add(entry.Key);
+							ConnectorDataTable.FieldNames.Add(entry.Key);
 						}
-						DetailData.FieldNames = await SortFieldNamesAsync(DetailData.FieldNames);
+						ConnectorDataTable.FieldNames = await SortFieldNamesAsync(ConnectorDataTable.FieldNames);
 						fieldNamesLoaded = true;
 					}
-					DetailData.IsActive = true;
+					ConnectorDataTable.IsActive = true;
 					// Mode is -1 during the load and is set to 0 only after initialization, so
 					// code reading Mode can tell a load in progress.
-					DetailData.Mode = -1;
+					ConnectorDataTable.Mode = -1;
 					try
 					{
 						await ResetValuesAsync();
 						if (fieldNamesLoaded)
 						{
-							await DetailData.LoadAsync(null, true, null);
+							await ConnectorDataTable.AddNew();
 						}
 						else
 						{
 							// When the field list was not rebuilt, the data is marked pending
 							// instead of loaded.
-							DetailData.SetPending();
+							ConnectorDataTable.SetPending();
 						}
 					}
 					catch (Exception ex)
@@ -94,94 +94,94 @@ namespace Velrinex.Client.Windows.Controls
 						// Walks from the end so RemoveAt does not shift the names still to be
 						// checked; each failing name is dropped, then the load is retried once
 						// without the catch.
-						for (int index = DetailData.FieldNames.Count - 1; index >= 0; index--)
+						for (int index = ConnectorDataTable.FieldNames.Count - 1; index >= 0; index--)
 						{
-							if (DetailData.FieldNames[index].Substring(0, 1) == "")
+							if (ConnectorDataTable.FieldNames[index].Substring(0, 1) == "")
 							{
-								DetailData.FieldNames.RemoveAt(index);
+								ConnectorDataTable.FieldNames.RemoveAt(index);
 							}
-							else if (DetailData.FieldNames[index].IndexOf("", StringComparison.Ordinal) >= 0)
+							else if (ConnectorDataTable.FieldNames[index].IndexOf("", StringComparison.Ordinal) >= 0)
 							{
-								DetailData.FieldNames.RemoveAt(index);
+								ConnectorDataTable.FieldNames.RemoveAt(index);
 							}
-							else if (!await DetailData.Connector.FieldExistsAsync(DetailData.TableName, DetailData.FieldNames[index]))
+							else if (!await ConnectorDataTable.Connector.ExistsFieldInDatabaseObject(ConnectorDataTable.ObjectName, ConnectorDataTable.FieldNames[index]))
 							{
-								DetailData.FieldNames.RemoveAt(index);
+								ConnectorDataTable.FieldNames.RemoveAt(index);
 							}
 							else
 							{
-								int separator = DetailData.FieldNames[index].IndexOf("", StringComparison.Ordinal);
-								if (separator >= 0 && !DetailData.FieldNames.Contains(DetailData.FieldNames[index].Substring(0, separator)))
+								int separator = ConnectorDataTable.FieldNames[index].IndexOf("", StringComparison.Ordinal);
+								if (separator >= 0 && !ConnectorDataTable.FieldNames.Contains(ConnectorDataTable.FieldNames[index].Substring(0, separator)))
 								{
-									DetailData.FieldNames.RemoveAt(index);
+									ConnectorDataTable.FieldNames.RemoveAt(index);
 								}
 							}
 						}
 						await ResetValuesAsync();
-						DetailData.IsActive = true;
-						await DetailData.LoadAsync(null, false, null);
+						ConnectorDataTable.IsActive = true;
+						await ConnectorDataTable.AddNew();
 					}
-					DetailData.Rows.Source.Clear();
-					await DetailData.InitializeAsync(DetailType, DetailSettings, true);
-					DetailData.Mode = 0;
+					ConnectorDataTable.Rows.Source.Clear();
+					await ConnectorDataTable.InitializeAsync(DetailType, DetailSettings, true);
+					ConnectorDataTable.Mode = 0;
 					Attachments.Clear();
 					if (designLoaded)
 					{
 						RefreshControls();
-						if (ControlFields != null)
+						if (ActiveControls != null)
 						{
 							// Iterates backwards because controls whose field no longer exists are
 							// removed from ControlFields inside the loop.
-							for (int index = ControlFields.Count - 1; index >= 0; index--)
+							for (int index = ActiveControls.Count - 1; index >= 0; index--)
 							{
-								VelrinexControlField controlField = ControlFields[index];
-								cField field = DetailData.Fields[controlField.FieldName];
+								VelrinexControlField controlField = ActiveControls[index];
+								cField field = ConnectorDataTable.Fields[controlField.Fieldname];
 								if (field == null)
 								{
-									ControlFields.Remove(controlField);
+									ActiveControls.Remove(controlField);
 									DetachControlField(controlField);
 								}
 								else
 								{
-									await controlField.SetFieldAsync(field);
+									await controlField.SetField(field);
 									controlField.DetailViewGuid = field.Guid;
 								}
 							}
 						}
 					}
-					else if (fieldNamesLoaded && ControlFields != null)
+					else if (fieldNamesLoaded && ActiveControls != null)
 					{
-						foreach (VelrinexControlField controlField in ControlFields)
+						foreach (VelrinexControlField controlField in ActiveControls)
 						{
-							await controlField.SetFieldAsync(DetailData.Fields[controlField.FieldName]);
+							await controlField.SetField(ConnectorDataTable.Fields[controlField.Fieldname]);
 						}
 					}
 					// After the empty-key load, the new record's key is read back from the loaded
 					// fields and becomes the active key returned at the end.
-					SetActiveGuid(DetailData.Fields[""].Value);
+					SetActiveGuid(ConnectorDataTable.Fields[""].Value);
 				}
 				else
 				{
 					fieldNamesLoaded = false;
-					if (DetailData.Fields == null)
+					if (ConnectorDataTable.Fields == null)
 					{
-						DetailData.FieldNames = new cFieldNames();
-						cFields fields = await DetailData.Connector.GetFieldsAsync(DetailData.TableName, false);
+						ConnectorDataTable.FieldNames = new cFieldNames();
+						cFields fields = await ConnectorDataTable.Connector.GetObjectFields(ConnectorDataTable.ObjectName, false);
 						foreach (KeyValuePair<string, cField> entry in fields.Where(IsVisibleEntry))
 						{
-							DetailData.FieldNames.Add(entry.Key);
+							ConnectorDataTable.FieldNames.Add(entry.Key);
 						}
-						DetailData.FieldNames = await SortFieldNamesAsync(DetailData.FieldNames);
+						ConnectorDataTable.FieldNames = await SortFieldNamesAsync(ConnectorDataTable.FieldNames);
 						fieldNamesLoaded = true;
 					}
 					cFilter filter = new cFilter();
-					filter.Comparisons.Add(new cFilterComparison("", eFieldComparison.Equal, ObjectGuid));
-					DetailData.Mode = 1;
+					filter.Comparisons.Add(new cFilterComparison("", eFieldComparison.Equal, ActiveGUID));
+					ConnectorDataTable.Mode = 1;
 					try
 					{
 						await ResetValuesAsync();
-						DetailData.IsActive = true;
-						await DetailData.LoadAsync(filter, true, null);
+						ConnectorDataTable.IsActive = true;
+						await ConnectorDataTable.Open(filter);
 					}
 					catch (Exception ex)
 					{
@@ -189,68 +189,68 @@ namespace Velrinex.Client.Windows.Controls
 						// Same pruning as the new-record branch, plus reference names: a name
 						// whose prefix is a field with a ReferenceTable is dropped when the text
 						// after the separator is not a field of that table.
-						for (int index = DetailData.FieldNames.Count - 1; index >= 0; index--)
+						for (int index = ConnectorDataTable.FieldNames.Count - 1; index >= 0; index--)
 						{
-							if (DetailData.FieldNames[index].Substring(0, 1) == "")
+							if (ConnectorDataTable.FieldNames[index].Substring(0, 1) == "")
 							{
-								DetailData.FieldNames.RemoveAt(index);
+								ConnectorDataTable.FieldNames.RemoveAt(index);
 							}
-							else if (DetailData.FieldNames[index].IndexOf("", StringComparison.Ordinal) >= 0)
+							else if (ConnectorDataTable.FieldNames[index].IndexOf("", StringComparison.Ordinal) >= 0)
 							{
-								DetailData.FieldNames.RemoveAt(index);
+								ConnectorDataTable.FieldNames.RemoveAt(index);
 							}
-							else if (!await DetailData.Connector.FieldExistsAsync(DetailData.TableName, DetailData.FieldNames[index]))
+							else if (!await ConnectorDataTable.Connector.ExistsFieldInDatabaseObject(ConnectorDataTable.ObjectName, ConnectorDataTable.FieldNames[index]))
 							{
-								DetailData.FieldNames.RemoveAt(index);
+								ConnectorDataTable.FieldNames.RemoveAt(index);
 							}
-							else if (DetailData.FieldNames[index].IndexOf("", StringComparison.Ordinal) >= 0)
+							else if (ConnectorDataTable.FieldNames[index].IndexOf("", StringComparison.Ordinal) >= 0)
 							{
-								string key = DetailData.FieldNames[index].Substring(0, DetailData.FieldNames[index].IndexOf("", StringComparison.Ordinal));
-								if (!DetailData.FieldNames.Contains(key))
+								string key = ConnectorDataTable.FieldNames[index].Substring(0, ConnectorDataTable.FieldNames[index].IndexOf("", StringComparison.Ordinal));
+								if (!ConnectorDataTable.FieldNames.Contains(key))
 								{
-									DetailData.FieldNames.RemoveAt(index);
+									ConnectorDataTable.FieldNames.RemoveAt(index);
 								}
 								else
 								{
 									// Falls back to asking the connector for the table's fields
 									// when Fields is still null after the failed load.
-									cField field = DetailData.Fields != null
-										? DetailData.Fields[key]
-										: (await DetailData.Connector.GetFieldsAsync(DetailData.TableName))[key];
-									if (field != null && field.ReferenceTable != string.Empty)
+									cField field = ConnectorDataTable.Fields != null
+										? ConnectorDataTable.Fields[key]
+										: (await ConnectorDataTable.Connector.GetObjectFields(ConnectorDataTable.ObjectName))[key];
+									if (field != null && field.LinkDatabaseObject != string.Empty)
 									{
-										cFields referenceFields = await DetailData.Connector.GetFieldsAsync(field.ReferenceTable);
-										int separator = DetailData.FieldNames[index].IndexOf("", StringComparison.Ordinal);
-										string referenceKey = DetailData.FieldNames[index].Substring(separator + 1, DetailData.FieldNames[index].Length - separator - 1);
+										cFields referenceFields = await ConnectorDataTable.Connector.GetObjectFields(field.LinkDatabaseObject);
+										int separator = ConnectorDataTable.FieldNames[index].IndexOf("", StringComparison.Ordinal);
+										string referenceKey = ConnectorDataTable.FieldNames[index].Substring(separator + 1, ConnectorDataTable.FieldNames[index].Length - separator - 1);
 										if (!referenceFields.ContainsKey(referenceKey))
 										{
-											DetailData.FieldNames.RemoveAt(index);
+											ConnectorDataTable.FieldNames.RemoveAt(index);
 										}
 									}
 								}
 							}
 						}
 						await ResetValuesAsync();
-						DetailData.IsActive = true;
-						await DetailData.LoadAsync(filter, false, null);
+						ConnectorDataTable.IsActive = true;
+						await ConnectorDataTable.Open(filter);
 					}
 					if (designLoaded)
 					{
 						RefreshControls();
-						if (ControlFields != null)
+						if (ActiveControls != null)
 						{
-							for (int index = ControlFields.Count - 1; index >= 0; index--)
+							for (int index = ActiveControls.Count - 1; index >= 0; index--)
 							{
-								VelrinexControlField controlField = ControlFields[index];
-								cField field = DetailData.Fields[controlField.FieldName];
+								VelrinexControlField controlField = ActiveControls[index];
+								cField field = ConnectorDataTable.Fields[controlField.Fieldname];
 								if (field == null)
 								{
-									ControlFields.Remove(controlField);
+									ActiveControls.Remove(controlField);
 									DetachControlField(controlField);
 								}
 								else
 								{
-									await controlField.SetFieldAsync(field);
+									await controlField.SetField(field);
 									controlField.DetailViewGuid = field.Guid;
 									// Only controls bound to an existing record subscribe to
 									// window-state requests.
@@ -259,11 +259,11 @@ namespace Velrinex.Client.Windows.Controls
 							}
 						}
 					}
-					else if (fieldNamesLoaded && ControlFields != null)
+					else if (fieldNamesLoaded && ActiveControls != null)
 					{
-						foreach (VelrinexControlField controlField in ControlFields)
+						foreach (VelrinexControlField controlField in ActiveControls)
 						{
-							await controlField.SetFieldAsync(DetailData.Fields[controlField.FieldName]);
+							await controlField.SetField(ConnectorDataTable.Fields[controlField.Fieldname]);
 						}
 					}
 				}
@@ -273,7 +273,7 @@ namespace Velrinex.Client.Windows.Controls
 					await LoadDefaultDesignAsync();
 				}
 				// Edit mode is on only for an existing record, that is a non-empty key.
-				await SetEditModeAsync(ObjectGuid != string.Empty, false);
+				await SetEditModeAsync(ActiveGUID != string.Empty, false);
 				if (myTextBox != null)
 				{
 					myTextBox.Loaded += MyTextBox_Loaded;
@@ -282,8 +282,8 @@ namespace Velrinex.Client.Windows.Controls
 						myTextBox.InnerControl.Loaded += VelrinexDetailView_LoadedAll;
 					}
 				}
-				await UpdateReadOnlyAsync(!DetailData.IsReadOnly);
-				pendingState = await DetailData.Connector.GetStateAsync(DetailData.TableName);
+				await UpdateReadOnlyAsync(!ConnectorDataTable.IsReadOnly);
+				pendingState = await ConnectorDataTable.Connector.GetStateAsync(ConnectorDataTable.ObjectName);
 			}
 			finally
 			{
@@ -292,8 +292,8 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			// Runs after the busy indicator is cleared and only when no exception escaped.
 			RefreshControls();
-			this.WriteLog(string.Concat("", DetailName, ""), null, "");
-			return ObjectGuid;
+			this.LogDebug(string.Concat("", DetailName, ""), null, "");
+			return ActiveGUID;
 		}
 	}
 }

@@ -11,18 +11,18 @@ public partial class VelrinexDetailViewEx : UserControl
 {
     /// <summary>
     /// Saves the current record, reloads it and clears the fields' changed flags. Always returns
-    /// true; a failed save surfaces as an exception from SaveAsync.
+    /// true; a failed save surfaces as an exception from Update.
     /// </summary>
     public async Task<bool> SaveChangesAsync(bool showData = false)
     {
         bool saveFlag = false;
-        if (OwnerWindow != null)
+        if (ParentGrid != null)
         {
-            OwnerWindow.ActiveDataTable = cDataTable;
-            if (cDataTable.EditMode == eDataSetEditMode.AddNew)
+            ParentGrid.ActiveDataTable = ConnectorDataTable;
+            if (ConnectorDataTable.EditMode == eDataSetEditMode.AddNew)
             {
                 saveFlag = true;
-                if (string.Equals(cDataTable.Connector.GetRealTableName(cDataTable.TableName), NameLookup.GetString(98140), StringComparison.CurrentCultureIgnoreCase))
+                if (string.Equals(ConnectorDataTable.Connector.GetDatabaseObjectBaseName(ConnectorDataTable.ObjectName), NameLookup.GetString(98140), StringComparison.CurrentCultureIgnoreCase))
                 {
                     long? nextId = null;
                     // The number assigned by the previous save in this view is reused as the base,
@@ -33,7 +33,7 @@ public partial class VelrinexDetailViewEx : UserControl
                     }
                     else
                     {
-                        var maxId = OwnerWindow.GetMaxValue(NameLookup.GetString(171616));
+                        var maxId = ParentGrid.GetMaxValue(NameLookup.GetString(171616));
                         if (maxId != null) nextId = (long)maxId;
                     }
 
@@ -41,42 +41,42 @@ public partial class VelrinexDetailViewEx : UserControl
                     // one, e.g. 41 gives 42.
                     if (nextId.HasValue)
                     {
-                        cDataTable.CurrentRow[NameLookup.GetString(171616)].Value = nextId.Value + 1L;
+                        ConnectorDataTable.Fields[NameLookup.GetString(171616)].Value = nextId.Value + 1L;
                     }
                 }
             }
         }
 
-        await cDataTable.SaveAsync(true);
+        await ConnectorDataTable.Update(true);
         // Capture the key before reloading so the same record is reselected.
-        SetActiveGuid(Convert.ToString(cDataTable.CurrentRow[NameLookup.GetString(17076)].Value));
+        SetActiveGuid(Convert.ToString(ConnectorDataTable.Fields[NameLookup.GetString(17076)].Value));
         await ReloadAsync();
         if (showData)
         {
             await ShowDataAsync();
         }
 
-        foreach (var control in ControlFields)
+        foreach (var control in ActiveControls)
         {
             control.ResetModified();
         }
 
-        if (OwnerWindow != null)
+        if (ParentGrid != null)
         {
-            OwnerWindow.AfterDetailSaved(saveFlag);
-            if (string.Equals(cDataTable.Connector.GetRealTableName(cDataTable.TableName), NameLookup.GetString(98140), StringComparison.CurrentCultureIgnoreCase))
+            ParentGrid.AfterDetailSaved(saveFlag);
+            if (string.Equals(ConnectorDataTable.Connector.GetDatabaseObjectBaseName(ConnectorDataTable.ObjectName), NameLookup.GetString(98140), StringComparison.CurrentCultureIgnoreCase))
             {
                 // Set before SelectRecord so the owner can tell this selection comes from a save.
-                OwnerWindow.DvRefreshingAfterSave = true;
-                string savedGuid = Convert.ToString(cDataTable.CurrentRow[NameLookup.GetString(17076)].Value);
-                OwnerWindow.SelectRecord(savedGuid);
-                OwnerWindow.CurrentlySavingGuid = savedGuid;
-                lastRecordId = cDataTable.CurrentRow[NameLookup.GetString(171616)].Value as long?;
+                ParentGrid.DvRefreshingAfterSave = true;
+                string savedGuid = Convert.ToString(ConnectorDataTable.Fields[NameLookup.GetString(17076)].Value);
+                ParentGrid.SelectRecord(savedGuid);
+                ParentGrid.CurrentlySavingGuid = savedGuid;
+                lastRecordId = ConnectorDataTable.Fields[NameLookup.GetString(171616)].Value as long?;
             }
         }
 
         var parentView = ParentView as VelrinexDetailViewEx;
-        var selectionbox = (parentView?.ActiveControl as VelrinexControlField)?.Selectionbox;
+        var selectionbox = (parentView?.ActiveControl as VelrinexControlField)?.SelectionBox;
         // Refresh the parent's selection box only when it lists this same object.
         if (selectionbox != null && string.Equals(selectionbox.ObjectName, ObjectName))
         {

@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // ConfigureAwait(true) resumes on the UI thread, which the control style changes
                 // below require.
-                await DatabaseObject.PopulateChildDataAsync(true, bWithChildDatabaseObjects).ConfigureAwait(true);
+                await ConnectorDataTable.PopulateChildDataAsync(true, bWithChildDatabaseObjects).ConfigureAwait(true);
 
                 // The excluded control is matched by reference here, but its children are filtered
                 // by type below, so any child of that same type is skipped in every field.
@@ -82,7 +82,7 @@ namespace Velrinex.Client.Windows.Controls
                 Logger.LogException(mse);
                 // A security failure clears the record before rethrowing, so the form never keeps
                 // data the user may not see. Callers must handle the rethrown exception.
-                this.DatabaseObject = null;
+                this.ConnectorDataTable = null;
 
                 throw;
             }

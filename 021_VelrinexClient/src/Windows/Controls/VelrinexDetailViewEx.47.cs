@@ -35,17 +35,17 @@ namespace Velrinex.Client.Windows.Controls
         {
             await this.PrepareShowDataAsync();
 
-            if (this.ControlFields is not null)
+            if (this.ActiveControls is not null)
             {
                 // When showNotThisControl is true, fields with IsControl set keep their displayed
                 // value and are skipped entirely.
-                foreach (VelrinexControlField cControlField in this.ControlFields.Where(o => showNotThisControl ? !o.IsControl : true))
+                foreach (VelrinexControlField cControlField in this.ActiveControls.Where(o => showNotThisControl ? !o.IsControl : true))
                 {
                     // SetFieldAsync is only awaited when the value differs, so unchanged inputs
                     // are not rewritten.
-                    if (cControlField.Value != this.tbDataset.Fields[cControlField.FieldName].Value)
+                    if (cControlField.Value != this.tbDataset.Fields[cControlField.Fieldname].Value)
                     {
-                        await cControlField.SetFieldAsync(this.tbDataset.Fields[cControlField.FieldName]);
+                        await cControlField.SetField(this.tbDataset.Fields[cControlField.Fieldname]);
                     }
 
                     // The clone becomes the baseline for change detection. It is taken for every
@@ -124,18 +124,18 @@ namespace Velrinex.Client.Windows.Controls
                 if (strName.Length >= 4 && strName.Substring(0, 4) == "@tmp" && !await this.IsRecordInfoHiddenAsync())
                 {
                     SafeDictionary<string, cField> cFields = this.tbDataset.Fields;
-                    DateTime dtCreated = cFields["<61602>"].DateTimeValue;
-                    DateTime dtChanged = cFields["<61650>"].DateTimeValue;
+                    DateTime dtCreated = cFields["<61602>"].ValueDateTime;
+                    DateTime dtChanged = cFields["<61650>"].ValueDateTime;
 
                     strRecordInfo = string.Concat(new string[]
                     {
                         MessageTexts.Created, "<5330>", dtCreated.ToShortDateString(), "<5330>", dtCreated.ToShortTimeString(), "<5330>",
                         MessageTexts.By, "<5330>",
-                        this.FormatUserName(cFields["<8528>"].StringValue, cFields["<8562>"].StringValue, cFields["<8606>"].StringValue),
+                        this.FormatUserName(cFields["<8528>"].ValueString, cFields["<8562>"].ValueString, cFields["<8606>"].ValueString),
                         "<221740>",
                         MessageTexts.Changed, "<5330>", dtChanged.ToShortDateString(), "<5330>", dtChanged.ToShortTimeString(), "<5330>",
                         MessageTexts.By, "<5330>",
-                        this.FormatUserName(cFields["<8408>"].StringValue, cFields["<8442>"].StringValue, cFields["<8486>"].StringValue),
+                        this.FormatUserName(cFields["<8408>"].ValueString, cFields["<8442>"].ValueString, cFields["<8486>"].ValueString),
                         "<221750>",
                         this.RecordStateText ?? MessageTexts.Unknown
                     });
@@ -144,7 +144,7 @@ namespace Velrinex.Client.Windows.Controls
                     // datasets without it still get the created and changed info.
                     if (cFields.ContainsKey("<61782>"))
                     {
-                        strRecordInfo = string.Concat(strRecordInfo, "<221740>", MessageTexts.Note, "<94244>", cFields["<61782>"].StringValue);
+                        strRecordInfo = string.Concat(strRecordInfo, "<221740>", MessageTexts.Note, "<94244>", cFields["<61782>"].ValueString);
                     }
                 }
 

@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls
         }
         this.CurrentExtensionModels = null;
         this.isLoadingDesign = false;
-        this.ActiveGuid = activeGuid;
+        this.ActiveGUID = activeGuid;
         var hasActiveControl = false;
         // Holds the dirty state to restore after loading. It is taken before isDirty is reset, and
         // later loads of the setting and design would otherwise overwrite it.
@@ -59,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls
         bool skipUpdate;
         // A non-empty id loads that one record. An empty id loads the rows under ParentRow
         // instead.
-        if (this.ActiveGuid.Length != 0)
+        if (this.ActiveGUID.Length != 0)
         {
           skipUpdate = false;
           // Fields is null until the first load. In that case only key fields and the one named
@@ -80,7 +80,7 @@ namespace Velrinex.Client.Windows.Controls
           }
 
           var filter5 = new cFilter();
-          filter5.Comparison.Add(new cFilterComparison(NameLookup.GetString(17076), Velrinex.Types.eFieldComparison.Equals, this.ActiveGuid));
+          filter5.Comparison.Add(new cFilterComparison(NameLookup.GetString(17076), Velrinex.Types.eFieldComparison.Equals, this.ActiveGUID));
           // Position is set before loading. With a single-record filter, the one match becomes the
           // current row.
           this.Connector.Position = 1;
@@ -131,12 +131,12 @@ namespace Velrinex.Client.Windows.Controls
 
                 // When the base field is missing or has no reference table, the name stays in the
                 // list unchecked.
-                if (referenceField == null || referenceField.ReferenceTable == string.Empty)
+                if (referenceField == null || referenceField.LinkDatabaseObject == string.Empty)
                 {
                   continue;
                 }
 
-                var referenceFields = await this.Connector.Connection.GetFieldsAsync(referenceField.ReferenceTable);
+                var referenceFields = await this.Connector.Connection.GetFieldsAsync(referenceField.LinkDatabaseObject);
                 var separator = this.Connector.FieldNames[loopIndex].IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal);
                 // For "A<sep>B" with the separator at index 1, this yields "B": Length 3 - 1 - 1 =
                 // 1 character starting at index 2.
@@ -158,18 +158,18 @@ namespace Velrinex.Client.Windows.Controls
           if (hasActiveControl)
           {
             this.ApplyActiveSetting();
-            if (this.controlFields != null)
+            if (this.ActiveControls != null)
             {
               // Iterates backwards because entries are removed from controlFields inside the loop.
-              for (var fieldIndex = this.controlFields.Count - 1; fieldIndex >= 0; fieldIndex--)
+              for (var fieldIndex = this.ActiveControls.Count - 1; fieldIndex >= 0; fieldIndex--)
               {
-                var currentField = this.controlFields[fieldIndex];
+                var currentField = this.ActiveControls[fieldIndex];
                 var currentDbField = this.Connector.Fields[currentField.DatabaseTargetField];
                 // A control whose database field no longer exists is removed from both the list
                 // and the layout, not bound.
                 if (currentDbField == null)
                 {
-                  this.controlFields.Remove(currentField);
+                  this.ActiveControls.Remove(currentField);
                   this.RemoveControlField(currentField);
                 }
                 else
@@ -180,9 +180,9 @@ namespace Velrinex.Client.Windows.Controls
               }
             }
           }
-          else if (skipUpdate && this.controlFields != null)
+          else if (skipUpdate && this.ActiveControls != null)
           {
-            foreach (var currentField in this.controlFields)
+            foreach (var currentField in this.ActiveControls)
             {
               await currentField.BindAsync(this.Connector.Fields[currentField.DatabaseTargetField]);
             }
@@ -276,11 +276,11 @@ namespace Velrinex.Client.Windows.Controls
           if (hasActiveControl)
           {
             this.ApplyActiveSetting();
-            if (this.controlFields != null)
+            if (this.ActiveControls != null)
             {
-              for (var fieldIndex = this.controlFields.Count - 1; fieldIndex >= 0; fieldIndex--)
+              for (var fieldIndex = this.ActiveControls.Count - 1; fieldIndex >= 0; fieldIndex--)
               {
-                var currentField = this.controlFields[fieldIndex];
+                var currentField = this.ActiveControls[fieldIndex];
                 var currentDbField = this.Connector.Fields[currentField.DatabaseTargetField];
                 if (currentDbField != null)
                 {
@@ -289,15 +289,15 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 else
                 {
-                  this.controlFields.Remove(currentField);
+                  this.ActiveControls.Remove(currentField);
                   this.RemoveControlField(currentField);
                 }
               }
             }
           }
-          else if (skipUpdate && this.controlFields != null)
+          else if (skipUpdate && this.ActiveControls != null)
           {
-            foreach (var currentField in this.controlFields)
+            foreach (var currentField in this.ActiveControls)
             {
               await currentField.BindAsync(this.Connector.Fields[currentField.DatabaseTargetField]);
             }
@@ -305,7 +305,7 @@ namespace Velrinex.Client.Windows.Controls
 
           // Takes the id from the first child row, so the caller receives the record that is
           // actually shown.
-          this.ActiveGuid = this.Connector.Fields[NameLookup.GetString(17076)].Value;
+          this.ActiveGUID = this.Connector.Fields[NameLookup.GetString(17076)].Value;
         }
 
         if (this.layoutRoot != null)
@@ -328,7 +328,7 @@ namespace Velrinex.Client.Windows.Controls
       {
         BusyIndicator.SetBusy(false);
       }
-      return this.ActiveGuid;
+      return this.ActiveGUID;
     }
   }
 }

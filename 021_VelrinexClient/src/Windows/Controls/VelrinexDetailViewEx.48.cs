@@ -47,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // A control that is neither grid type yields null here, so awaiting
                 // Task.CompletedTask makes the call a no-op.
-                await (velrinexPropertyGrid?.SetObjectAsync(DatabaseObject) ?? Task.CompletedTask);
+                await (velrinexPropertyGrid?.SetObjectAsync(ConnectorDataTable) ?? Task.CompletedTask);
             }
         }
 

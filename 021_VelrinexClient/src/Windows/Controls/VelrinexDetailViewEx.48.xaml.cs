@@ -40,11 +40,11 @@ namespace Velrinex.Client.Windows.Controls
                         string tableName = this.Application.GetTableNameById(dr["TableId"].ToString());
 
                         cFilter filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "IdRow", eFieldComparison.Equals,
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "IdRow", eFieldComparison.Equals,
                             dr["RowId"].ToString()));
 
                         ServerConnectorDataTable dt2 = new ServerConnectorDataTable(Application, tableName, new cFieldOrder(Application, tableName));
-                        await dt2.LoadAsync(filter, null);
+                        await dt2.Open(filter, null);
 
                         // A link whose target row no longer loads adds no tile, and the loop moves
                         // on to the next link.
@@ -77,12 +77,12 @@ namespace Velrinex.Client.Windows.Controls
                     foreach (AttachmentObject attachmentObject in this.AttachmentObjects)
                     {
                         cFilter filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, "IdRow", eFieldComparison.Equals,
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "IdRow", eFieldComparison.Equals,
                             attachmentObject.RowId));
 
                         ServerConnectorDataTable dt2 = new ServerConnectorDataTable(Application, attachmentObject.TableName,
                             new cFieldOrder(Application, attachmentObject.TableName));
-                        await dt2.LoadAsync(filter, null);
+                        await dt2.Open(filter, null);
 
                         if (dt2.Data.Rows.Count <= 0)
                         {

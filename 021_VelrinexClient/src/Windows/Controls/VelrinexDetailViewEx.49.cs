@@ -47,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
             // DetailViewEx.
             this.CurrentDesignModeRibbon = new DesignModeRibbon
                                            {
-                                               DatabaseObject = this.DatabaseObject,
+                                               DatabaseObject = this.ConnectorDataTable,
                                                DetailView = this.DetailViewEx
                                            };
             // The menu is made visible here and hidden again in the grid branch, so only the

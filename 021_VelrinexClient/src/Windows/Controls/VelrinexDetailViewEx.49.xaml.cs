@@ -29,18 +29,18 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // A null table means no server attachments; AttachmentObjects are still added
                 // below.
-                IServerConnectorDataTable attachmentTable = await ServerConnector.GetAttachmentsAsync(DatabaseObject.Fields[NameLookup.GetString(17076, NameLookup.ResourceSet)].Value, DatabaseObject.TableName);
+                IServerConnectorDataTable attachmentTable = await ServerConnector.GetAttachmentsAsync(ConnectorDataTable.Fields[NameLookup.GetString(17076, NameLookup.ResourceSet)].Value, ConnectorDataTable.ObjectName);
                 if (attachmentTable != null)
                 {
                     foreach (IDataRow row in attachmentTable.Table.Rows)
                     {
                         string tableName = ServerConnector.GetTableNameForEntity(row[NameLookup.GetString(109020, NameLookup.ResourceSet)].ToString());
                         cFilter filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, NameLookup.GetString(17076, NameLookup.ResourceSet), eFieldComparison.Equal, row[NameLookup.GetString(221708, NameLookup.ResourceSet)].ToString()));
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(17076, NameLookup.ResourceSet), eFieldComparison.Equal, row[NameLookup.GetString(221708, NameLookup.ResourceSet)].ToString()));
                         // The entity name in the attachment row is mapped to its table, so each
                         // row may query a different table with that table's own fields.
                         ServerConnectorDataTable linkedDataTable = new ServerConnectorDataTable(ServerConnector, tableName, ServerConnector.GetTableFields(tableName));
-                        await linkedDataTable.SelectAsync(filter, null);
+                        await linkedDataTable.Open(filter, null);
                         // Rows whose linked record no longer exists get no button; only the first
                         // match supplies the texts and scripts.
                         if (linkedDataTable.Table.Rows.Count > 0)
@@ -62,9 +62,9 @@ namespace Velrinex.Client.Windows.Controls
                     foreach (var attachmentObject in AttachmentObjects)
                     {
                         cFilter filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, NameLookup.GetString(17076, NameLookup.ResourceSet), eFieldComparison.Equal, attachmentObject.Id));
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(17076, NameLookup.ResourceSet), eFieldComparison.Equal, attachmentObject.Id));
                         ServerConnectorDataTable linkedDataTable = new ServerConnectorDataTable(ServerConnector, attachmentObject.TableName, ServerConnector.GetTableFields(attachmentObject.TableName));
-                        await linkedDataTable.SelectAsync(filter, null);
+                        await linkedDataTable.Open(filter, null);
                         if (linkedDataTable.Table.Rows.Count > 0)
                         {
                             string buttonText = string.Empty;

@@ -6,15 +6,10 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using ActiproSoftware.SyntaxEditor;
-using ActiproSoftware.Text.Languages.CSharp;
-using DevExpress.Data.Filtering;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.LayoutControl;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.RichEdit;
-using DevExpress.XtraRichEdit.Model;
 using Velrinex.Client.Common.DesktopExtensions;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 using Velrinex.Client.Common.ServerConnector;
@@ -24,7 +19,6 @@ using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Database;
 using Velrinex.Types;
 using VelrinexControlType = Velrinex.Database.VelrinexControlType;
-using DevExpress.Mvvm.UI.Interactivity;
 using VelrinexControlFieldEventArgs = Velrinex.Client.Common.Interface.Events.VelrinexControlFieldEventArgs;
 
 namespace Velrinex.Client.Windows.Controls
@@ -42,12 +36,12 @@ namespace Velrinex.Client.Windows.Controls
                 return null;
             }
 
-            if (DatabaseObject.Fields == null)
+            if (ConnectorDataTable.Fields == null)
             {
                 return null;
             }
 
-            return DatabaseObject.Fields[controlField.VelrinexControlProperty.BindingPath.Substring(0, index)];
+            return ConnectorDataTable.Fields[controlField.VelrinexControlProperty.BindingPath.Substring(0, index)];
         }
         public void HandleAdorner(VelrinexControlField controlField, string function, bool openInNewTab = false)
         {
@@ -68,7 +62,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Edit needs open rights on the linked type; without them nothing happens and no
                 // notice is shown.
-                if (!DatabaseObject.Connector.CanOpen(velrinexObject.TypeName))
+                if (!ConnectorDataTable.Connector.CanOpen(velrinexObject.TypeName))
                 {
                     return;
                 }

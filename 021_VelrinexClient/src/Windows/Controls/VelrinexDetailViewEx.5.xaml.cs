@@ -16,7 +16,7 @@ namespace Velrinex.Client.Windows.Controls
             if (!controlField.AllowReadOnly)
                 return;
 
-            string fieldName = controlField.Field.FieldName;
+            string fieldName = controlField.Field.Name;
             // Counts occurrences of the separator. For example, "A" + separator + "B" splits into
             // 2 parts, which gives 1. A name without the separator gives 0.
             int separatorCount = fieldName.Split(new[] { FieldGroupSeparator }, StringSplitOptions.None).Length - 1;
@@ -24,22 +24,22 @@ namespace Velrinex.Client.Windows.Controls
             bool editable = true;
             // In New and Edit modes, a field stays editable only while TableName matches the
             // database object's table.
-            if (mEditMode == eDataSetEditMode.New || mEditMode == eDataSetEditMode.Edit)
+            if (mEditMode == eDataSetEditMode.AddNew || mEditMode == eDataSetEditMode.Edit)
             {
-                if (!string.Equals(TableName, DatabaseObject.TableName))
+                if (!string.Equals(TableName, ConnectorDataTable.ObjectName))
                     editable = false;
             }
 
-            if (!editable || controlField.Field.IsPrimaryKey || controlField.Field.IsReadOnly || !controlField.Field.IsWritable)
+            if (!editable || controlField.Field.IsPrimaryKey || controlField.Field.ControlReadOnly || !controlField.Field.IsWritable)
             {
                 controlField.IsEditable = false;
-                controlField.IsReadOnly = true;
+                controlField.IsReadonly = true;
             }
             else if (controlField.ControlType == eControlType.BusinessEntityRelationCompleteControl
-                     && !string.Equals(DatabaseObject.ObjectName, controlField.RelationSettings.ObjectName))
+                     && !string.Equals(ConnectorDataTable.ObjectName, controlField.RelationSettings.ObjectName))
             {
                 controlField.IsEditable = false;
-                controlField.IsReadOnly = true;
+                controlField.IsReadonly = true;
             }
             else if (separatorCount == 1)
             {
@@ -49,12 +49,12 @@ namespace Velrinex.Client.Windows.Controls
                 if (ReadOnlyFieldGroup.Length > 0 && string.Equals(groupName, ReadOnlyFieldGroup))
                 {
                     controlField.IsEditable = false;
-                    controlField.IsReadOnly = true;
+                    controlField.IsReadonly = true;
                 }
                 else if (fieldNames.Contains(groupName))
                 {
                     controlField.IsEditable = false;
-                    controlField.IsReadOnly = true;
+                    controlField.IsReadonly = true;
                 }
                 else
                 {
@@ -63,29 +63,29 @@ namespace Velrinex.Client.Windows.Controls
                     // therefore depends on the order in which fields are configured.
                     fieldNames.Add(groupName);
 
-                    if (!DatabaseObject.Fields.ContainsKey(groupName))
+                    if (!ConnectorDataTable.Fields.ContainsKey(groupName))
                     {
                         controlField.IsEditable = true;
-                        controlField.IsReadOnly = false;
+                        controlField.IsReadonly = false;
                     }
                     else
                     {
                         // When the group name is itself a field of the database object, that
                         // field's read-only flag decides the state.
-                        controlField.IsReadOnly = DatabaseObject.Fields[groupName].IsReadOnly;
-                        controlField.IsEditable = !DatabaseObject.Fields[groupName].IsReadOnly;
+                        controlField.IsReadonly = ConnectorDataTable.Fields[groupName].IsReadOnly;
+                        controlField.IsEditable = !ConnectorDataTable.Fields[groupName].IsReadOnly;
                     }
                 }
             }
             else if (separatorCount > 1)
             {
                 controlField.IsEditable = false;
-                controlField.IsReadOnly = true;
+                controlField.IsReadonly = true;
             }
             else
             {
                 controlField.IsEditable = true;
-                controlField.IsReadOnly = false;
+                controlField.IsReadonly = false;
             }
 
             controlField.ShowLabel = controlField.DefaultShowLabel;

@@ -24,13 +24,13 @@ namespace Velrinex.Client.Windows.Controls
         [UsedByPluginsAttribute]
         public async Task OnAutliresolveDocument(string fromObjectName, string document)
         {
-            this.WriteLog(string.Concat(NameLookup.GetString(224158, NameLookup.ResourceSet), fromObjectName, NameLookup.GetString(28676, NameLookup.ResourceSet)), null, NameLookup.GetString(224218, NameLookup.ResourceSet));
+            this.LogDebug(string.Concat(NameLookup.GetString(224158, NameLookup.ResourceSet), fromObjectName, NameLookup.GetString(28676, NameLookup.ResourceSet)), null, NameLookup.GetString(224218, NameLookup.ResourceSet));
             cFilter theFilter = new cFilter();
-            theFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(224278, NameLookup.ResourceSet), eFieldComparison.notequal, NameLookup.GetString(224308, NameLookup.ResourceSet)));
+            theFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(224278, NameLookup.ResourceSet), eFieldComparison.Unequal, NameLookup.GetString(224308, NameLookup.ResourceSet)));
             // Only this comparison carries an explicit and conjunction; the first one is built
             // without a conjunction and starts the filter. The document value goes into the filter
             // unchecked, so null or empty is compared as it stands.
-            theFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.and, "in_I_infobez", eFieldComparison.equal, document));
+            theFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "in_I_infobez", eFieldComparison.Equal, document));
             // Resolution happens after the filter is built but before the browse view opens, so
             // the resolved name is the one passed to Browseview and written by the closing log
             // entry, while the opening entry still shows the name as the plugin passed it.
@@ -40,23 +40,23 @@ namespace Velrinex.Client.Windows.Controls
             this.BeginOperation(NameLookup.GetString(224218, NameLookup.ResourceSet));
             await this.database.Browseview(this, fromObjectName, theFilter, string.Empty, true);
             // Written only after Browseview completes; if it throws, no closing entry is logged.
-            this.WriteLog(string.Concat(NameLookup.GetString(224158, NameLookup.ResourceSet), fromObjectName, NameLookup.GetString(177484, NameLookup.ResourceSet)), null, NameLookup.GetString(224218, NameLookup.ResourceSet));
+            this.LogDebug(string.Concat(NameLookup.GetString(224158, NameLookup.ResourceSet), fromObjectName, NameLookup.GetString(177484, NameLookup.ResourceSet)), null, NameLookup.GetString(224218, NameLookup.ResourceSet));
         }
 
         [UsedByPluginsAttribute]
         public async Task OnAutoresolveKdnr(string fromObjectName, string contact)
         {
-            this.WriteLog(string.Concat(NameLookup.GetString(224158, NameLookup.ResourceSet), fromObjectName, NameLookup.GetString(28676, NameLookup.ResourceSet)), null, NameLookup.GetString(224384, NameLookup.ResourceSet));
+            this.LogDebug(string.Concat(NameLookup.GetString(224158, NameLookup.ResourceSet), fromObjectName, NameLookup.GetString(28676, NameLookup.ResourceSet)), null, NameLookup.GetString(224384, NameLookup.ResourceSet));
             cFilter theFilter = new cFilter();
-            theFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(224278, NameLookup.ResourceSet), eFieldComparison.notequal, NameLookup.GetString(224308, NameLookup.ResourceSet)));
-            theFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(224444, NameLookup.ResourceSet), eFieldComparison.equal, false));
-            theFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(224464, NameLookup.ResourceSet), eFieldComparison.equal, 0));
+            theFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(224278, NameLookup.ResourceSet), eFieldComparison.Unequal, NameLookup.GetString(224308, NameLookup.ResourceSet)));
+            theFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(224444, NameLookup.ResourceSet), eFieldComparison.Equal, false));
+            theFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(224464, NameLookup.ResourceSet), eFieldComparison.Equal, 0));
             // Unlike OnAutliresolveDocument, fromObjectName is not passed through
             // ResolveObjectName here, so the name from the plugin goes to Browseview unchanged.
-            theFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.and, NameLookup.GetString(199122, NameLookup.ResourceSet), eFieldComparison.equal, contact));
+            theFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(199122, NameLookup.ResourceSet), eFieldComparison.Equal, contact));
             this.BeginOperation(NameLookup.GetString(224384, NameLookup.ResourceSet));
             await this.database.Browseview(this, fromObjectName, theFilter, string.Empty, true);
-            this.WriteLog(string.Concat(NameLookup.GetString(224158, NameLookup.ResourceSet), fromObjectName, NameLookup.GetString(177484, NameLookup.ResourceSet)), null, NameLookup.GetString(224384, NameLookup.ResourceSet));
+            this.LogDebug(string.Concat(NameLookup.GetString(224158, NameLookup.ResourceSet), fromObjectName, NameLookup.GetString(177484, NameLookup.ResourceSet)), null, NameLookup.GetString(224384, NameLookup.ResourceSet));
         }
 
         [UsedByPluginsAttribute]

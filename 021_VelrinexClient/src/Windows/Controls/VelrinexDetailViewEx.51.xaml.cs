@@ -46,16 +46,16 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // A new record has no child rows yet, so the grid's rows are emptied and no server
                 // call is made. This only applies once the grid already has a DataTable.
-                if (EditMode == eDataSetEditMode.Insert && grid.DataTable != null)
+                if (EditMode == eDataSetEditMode.AddNew && grid.DataTable != null)
                 {
-                    LogDebug(Caption, null, "");
+                    this.LogDebug(Caption, null, "");
                     var table = grid.DataTable.Table;
                     if (table != null) table.Rows.Clear();
                     return;
                 }
 
-                LogDebug($"{grid.DetailSetting.TableName}{Caption}", null, "");
-                var childObjects = DatabaseObject.ChildObjects;
+                this.LogDebug($"{grid.DetailSetting.TableName}{Caption}", null, "");
+                var childObjects = ConnectorDataTable.ChildDatabaseObjects;
                 if (childObjects != null && childObjects.Count > 0)
                 {
                     var childObject = childObjects[grid.DetailSetting.TableName];
@@ -71,14 +71,14 @@ namespace Velrinex.Client.Windows.Controls
                         // The null-conditional covers a missing Fields collection. If Find returns
                         // null for the master key field, reading Value throws, and the outer catch
                         // logs it.
-                        var keyValue = DatabaseObject.Fields?.Find(grid.DetailSetting.MasterKeyField).Value;
+                        var keyValue = ConnectorDataTable.Fields?.Find(grid.DetailSetting.MasterKeyField).Value;
                         if (keyValue != null)
                         {
                             // The non-short-circuit | evaluates both operands. The result is true
                             // when the grid's key matches the control's key, or when a reload is
                             // forced.
                             var reload = string.Equals(grid.CurrentKey, CurrentKey) | bForce;
-                            grid.ParentKeyValue = DatabaseObject.Fields[grid.DetailSetting.MasterKeyField].ValueString;
+                            grid.ParentKeyValue = ConnectorDataTable.Fields[grid.DetailSetting.MasterKeyField].ValueString;
                             grid.ParentKeyField = grid.DetailSetting.ForeignKeyField;
                             if (reload) grid.ClearData();
 
@@ -86,12 +86,12 @@ namespace Velrinex.Client.Windows.Controls
                             // run without a filter.
                             cFilter changedFiter = null;
                             grid.IsReadOnly = false;
-                            if (EditMode != eDataSetEditMode.Insert)
+                            if (EditMode != eDataSetEditMode.AddNew)
                             {
                                 changedFiter = new cFilter();
                                 changedFiter.Comparisons.Add(new cFilterComparison(grid.DetailSetting.ForeignKeyField,
                                     eFieldComparison.Equal,
-                                    DatabaseObject.Fields[grid.DetailSetting.MasterKeyField].Value));
+                                    ConnectorDataTable.Fields[grid.DetailSetting.MasterKeyField].Value));
                                 // This may add further comparisons to the foreign-key filter
                                 // before it is applied.
                                 PrepareDetailFilter(grid.DetailSetting, changedFiter);
@@ -108,7 +108,7 @@ namespace Velrinex.Client.Windows.Controls
                                 // Nothing is loaded while the grid has no ItemsSource.
                                 if (grid.ItemsSource != null)
                                 {
-                                    if (string.Equals(focusedFieldName, DatabaseObject.Fields[""].Value.ToString()))
+                                    if (string.Equals(focusedFieldName, ConnectorDataTable.Fields[""].Value.ToString()))
                                     {
                                         // With no view yet there is nothing to refresh, so a full
                                         // load builds the grid.
@@ -155,13 +155,13 @@ namespace Velrinex.Client.Windows.Controls
                                 // A null reference while loading is logged as a warning only. The
                                 // grid is then loaded again without column data and without grid
                                 // settings.
-                                LogWarning("", eN, "");
+                                this.LogWarning("", eN, "");
                                 await grid.LoadDataAsync(Connector, grid.DetailSetting.TableName, null,
                                     changedFiter, GridType.Detail, true, null, true, null, null, null, false);
                             }
                             catch (Exception eN)
                             {
-                                LogError(eN, "");
+                                this.LogError(eN, "");
                                 // Other errors are shown to the user before the same fallback load
                                 // is tried. An exception thrown by that fallback reaches the outer
                                 // catch.
@@ -178,10 +178,10 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // This only logs, with no message box. The debug line below still runs after an
                 // error.
-                LogError(eN, "");
+                this.LogError(eN, "");
             }
 
-            LogDebug($"{grid.DetailSetting.TableName}{Caption}", null, "");
+            this.LogDebug($"{grid.DetailSetting.TableName}{Caption}", null, "");
         }
 
         #endregion

@@ -1,4 +1,3 @@
-using ActiproSoftware.Windows.Media.Animation;
 using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
@@ -76,7 +75,7 @@ namespace Velrinex.Client.Windows.Controls
 
             ServerConnectorDataTable fromobjs = new ServerConnectorDataTable(this.Object.Connector, fromObjectName);
 
-            await fromobjs.Load(f, null);
+            await fromobjs.Open(f, null);
 
             // Repositioning runs only when at least one record of fromObjectName holds the given
             // position; otherwise nothing changes.

@@ -1,15 +1,5 @@
-using ActiproSoftware.Text.Implementation;
-using ActiproSoftware.Text.Languages.Lua.Implementation;
-using ActiproSoftware.Text.Languages.Xaml.Implementation;
-using ActiproSoftware.Windows.CustomControls.DockingWindows;
-using ActiproSoftware.Windows.CustomControls.DockingWindows.Enums;
-using ActiproSoftware.Windows.CustomControls.DockingWindows.Events;
-using ActiproSoftware.Windows.Shapes;
-using DevExpress.Xpf.Bars.Native;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Editors.Popups;
-using DevExpress.Xpf.Grid.Native;
 using DevExpress.Xpf.LayoutControl;
 using Microsoft.Win32;
 using Velrinex.Client.Common.DataLayer;

@@ -1,17 +1,10 @@
-using ActiproSoftware.Windows.Controls.Docking;
 using ActiproSoftware.Windows.Controls.SyntaxEditor;
-using ActiproSoftware.Windows.Input;
-using DevExpress.Mvvm.UI.Interactivity;
-using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Core.CodeParser;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;
-using DevExpress.Xpf.RichEdit;
-using DevExpress.XtraRichEdit.API.Native;
 using Velrinex.Client.Common.DataLayer.Json;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Json;

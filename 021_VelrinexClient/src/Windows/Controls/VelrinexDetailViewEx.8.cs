@@ -40,12 +40,12 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             if (IsDesignMode)
             {
                 _VelrinexControlField.Visibility = Visibility.Visible;
-                _VelrinexControlField.IsDesignMode = true;
+                _VelrinexControlField.IsInDesignMode = true;
             }
             else
             {
                 _VelrinexControlField.Visibility = _VelrinexControlField.DefaultVisible.GetValueOrDefault() ? Visibility.Visible : Visibility.Collapsed;
-                _VelrinexControlField.IsDesignMode = false;
+                _VelrinexControlField.IsInDesignMode = false;
                 _VelrinexControlField.ChangeTracker.Reset();
                 PrepareDataSource(_VelrinexControlField.DataSource);
                 UpdateFieldState(_VelrinexControlField, false);
@@ -54,33 +54,33 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             MapField(_VelrinexControlField, _FieldNames);
             // Read-only is reset to its default first, so the table-specific overrides below
             // always start from the same state.
-            _VelrinexControlField.IsReadOnly = _VelrinexControlField.DefaultReadOnly;
+            _VelrinexControlField.IsReadonly = _VelrinexControlField.DefaultReadOnly;
 
-            if (string.Equals(DatabaseObject.TableName, "#8800", StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(ConnectorDataTable.ObjectName, "#8800", StringComparison.OrdinalIgnoreCase))
             {
-                if (string.Equals(_VelrinexControlField.FieldName, "#8842", StringComparison.OrdinalIgnoreCase)
-                    || string.Equals(_VelrinexControlField.FieldName, "#8874", StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(_VelrinexControlField.Fieldname, "#8842", StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(_VelrinexControlField.Fieldname, "#8874", StringComparison.OrdinalIgnoreCase))
                 {
-                    _VelrinexControlField.IsReadOnly = false;
+                    _VelrinexControlField.IsReadonly = false;
                     _VelrinexControlField.IsEditable = true;
                 }
 
                 bool lockField = false;
-                if (string.Equals(_VelrinexControlField.FieldName, "#8822", StringComparison.OrdinalIgnoreCase)
-                    || string.Equals(_VelrinexControlField.FieldName, "#6404", StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(_VelrinexControlField.Fieldname, "#8822", StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(_VelrinexControlField.Fieldname, "#6404", StringComparison.OrdinalIgnoreCase))
                 {
                     // When not edit-locked, both fields are locked. When edit-locked, only #8822
                     // is locked, and only outside AddDirect mode.
                     if (!isEditLocked)
                         lockField = true;
-                    else if (EditMode != eDataSetEditMode.AddDirect
-                        && string.Equals(_VelrinexControlField.FieldName, "#8822", StringComparison.OrdinalIgnoreCase))
+                    else if (EditMode != eDataSetEditMode.AddNew
+                        && string.Equals(_VelrinexControlField.Fieldname, "#8822", StringComparison.OrdinalIgnoreCase))
                         lockField = true;
                 }
 
                 if (lockField)
                 {
-                    _VelrinexControlField.IsReadOnly = true;
+                    _VelrinexControlField.IsReadonly = true;
                     _VelrinexControlField.IsEditable = false;
                 }
             }

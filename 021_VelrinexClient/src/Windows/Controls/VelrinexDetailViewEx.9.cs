@@ -14,7 +14,6 @@ using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Windows.Basics;
 using DevExpress.Xpf.LayoutControl;
 using DevExpress.XtraPrinting;
-using DevExpress.Printing;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -129,7 +128,7 @@ namespace Velrinex.Client.Windows.Controls
         
         public VelrinexDashboardOld CreateDashboard(string name)
         {
-            WriteLog(string.Format("", name), null, "");
+            this.LogDebug(string.Format("", name), null, "");
 
             VelrinexDashboardOld mdb = new VelrinexDashboardOld(Desktop, ConnectedDetailView, this);
             mdb.Title = name;

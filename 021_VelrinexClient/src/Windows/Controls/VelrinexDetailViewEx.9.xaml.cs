@@ -135,7 +135,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         // A read-only selection field still gets its IsReadOnly state refreshed here before the
         // early return below.
-        if (controlField != null && controlField.Type == eControlType.Selectionbox && controlField.IsReadOnly)
+        if (controlField != null && controlField.Type == eControlType.Selectionbox && controlField.IsReadonly)
         {
             if (controlField.SelectionBox.SelectedValue != null)
                 text = controlField.SelectionBox.SelectedValue.ToString();
@@ -145,7 +145,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         // Only editable selection boxes go on to the link button logic; every other field stops
         // here.
-        if (controlField == null || controlField.Type != eControlType.Selectionbox || controlField.IsReadOnly)
+        if (controlField == null || controlField.Type != eControlType.Selectionbox || controlField.IsReadonly)
             return;
 
         var mySelectionBox = controlField.SelectionBox;

@@ -36,7 +36,6 @@ using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;
-using DevExpress.Xpf.RichEdit;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraRichEdit;
 
@@ -380,5 +379,42 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         #endregion
+
+        /// <summary>
+        /// Opens the view on one record of a database object: the data table is bound to the
+        /// object, and the record's key becomes the active key that LoadObjectAsync loads (an
+        /// empty key loads a new record).
+        /// </summary>
+        public VelrinexDetailViewEx(VelrinexDesktop desktop, IServerConnector connector, string objectName, string guid, DesktopMenu desktopMenu)
+            : this()
+        {
+            Desktop = desktop;
+            Connector = connector;
+            this.desktopMenu = desktopMenu;
+            ConnectorDataTable = new ServerConnectorDataTable(connector, objectName);
+            SetActiveGuid(guid);
+        }
+
+        /// <summary>
+        /// Takes a record key in any form (a field value included); null gives the empty key of a
+        /// new record.
+        /// </summary>
+        private void SetActiveGuid(object guid)
+        {
+            ActiveGUID = Convert.ToString(guid) ?? string.Empty;
+        }
+
+        /// <summary>
+        /// The close strip of the settings panel shows the hand cursor while the mouse is over it.
+        /// </summary>
+        private void GridDesignModeGridMouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            ((FrameworkElement)sender).Cursor = System.Windows.Input.Cursors.Hand;
+        }
+
+        private void GridDesignModeGridMouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            ((FrameworkElement)sender).Cursor = null;
+        }
     }
 }

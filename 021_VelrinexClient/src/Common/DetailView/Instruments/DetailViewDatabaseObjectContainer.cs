@@ -6,7 +6,6 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Types;
-using Velrinex.Client.Windows.Controls.Instruments;
 
 namespace Velrinex.Client.Common.DetailView.Instruments;
 

@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Grid;
-using Order;
 using Velrinex.Client.Common.DatabaseObjectPresenter;
 using Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus;
 using System.Threading.Tasks;
