@@ -1,8 +1,11 @@
 // Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): a panel of the form
 // layout that stacks its children in one direction; it can carry a header and show as a group box
-// or as tabs. It arranges like a StackPanel.
+// or as tabs (then one child, the selected tab, is the one in front). It arranges like a
+// StackPanel.
+using System;
 using System.Windows;
 using System.Windows.Controls;
+using DevExpress.Xpf.Core;
 
 namespace DevExpress.Xpf.LayoutControl
 {
@@ -14,6 +17,15 @@ namespace DevExpress.Xpf.LayoutControl
         public static readonly DependencyProperty ViewProperty = DependencyProperty.Register(
             nameof(View), typeof(LayoutGroupView), typeof(LayoutGroup), new PropertyMetadata(LayoutGroupView.Group));
 
+        public static readonly DependencyProperty IsCollapsedProperty = DependencyProperty.Register(
+            nameof(IsCollapsed), typeof(bool), typeof(LayoutGroup), new PropertyMetadata(false));
+
+        public static readonly DependencyProperty SelectedTabIndexProperty = DependencyProperty.Register(
+            nameof(SelectedTabIndex), typeof(int), typeof(LayoutGroup),
+            new PropertyMetadata(0, (d, e) => ((LayoutGroup)d).OnSelectedTabIndexChanged((int)e.OldValue, (int)e.NewValue)));
+
+        public event EventHandler<ValueChangedEventArgs<FrameworkElement>> SelectedTabChildChanged;
+
         public object Header
         {
             get { return GetValue(HeaderProperty); }
@@ -24,6 +36,36 @@ namespace DevExpress.Xpf.LayoutControl
         {
             get { return (LayoutGroupView)GetValue(ViewProperty); }
             set { SetValue(ViewProperty, value); }
+        }
+
+        public bool IsCollapsed
+        {
+            get { return (bool)GetValue(IsCollapsedProperty); }
+            set { SetValue(IsCollapsedProperty, value); }
+        }
+
+        public int SelectedTabIndex
+        {
+            get { return (int)GetValue(SelectedTabIndexProperty); }
+            set { SetValue(SelectedTabIndexProperty, value); }
+        }
+
+        /// <summary>
+        /// The child at SelectedTabIndex, or null when the index is outside the children.
+        /// </summary>
+        public FrameworkElement SelectedTabChild
+        {
+            get { return ChildAt(SelectedTabIndex); }
+        }
+
+        private FrameworkElement ChildAt(int index)
+        {
+            return index >= 0 && index < Children.Count ? Children[index] as FrameworkElement : null;
+        }
+
+        private void OnSelectedTabIndexChanged(int oldIndex, int newIndex)
+        {
+            SelectedTabChildChanged?.Invoke(this, new ValueChangedEventArgs<FrameworkElement>(ChildAt(oldIndex), ChildAt(newIndex)));
         }
     }
 }

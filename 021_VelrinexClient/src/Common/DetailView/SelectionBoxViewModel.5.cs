@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System.Reflection;
 using Velrinex.Types;
 using Velrinex.Client.Common.Grid.Instruments;

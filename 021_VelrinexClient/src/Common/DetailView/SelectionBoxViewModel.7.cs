@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using DevExpress.Mvvm;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DatabaseObjectPresenter;

@@ -198,7 +198,7 @@ public partial class SelectionBoxViewModel : SelectionBoxViewModelBase, ISelecti
 
         // The lookup field is resolved by SelectionBoxPropertyName within the grid's data source
         // fields.
-        cField field = this.GridViewModel.GridDataSource.Fields.GetField(this.Field.SelectionBoxPropertyName);
+        cField field = this.GridViewModel.DataTable.Fields.GetField(this.Field.SelectionBoxPropertyName);
 
         this.FieldDataProvider = new FieldDataProviderWrapper(field);
     }
@@ -220,23 +220,23 @@ public partial class SelectionBoxViewModel : SelectionBoxViewModelBase, ISelecti
             // before using this check.
             throw new RuleViolationException($"This Method and the used commands are only allowed, if a 'GridViewModel' is set.{Environment.NewLine}Field {this.Field.Name}");
         }
-        if (this.GridViewModel.GridDataSource == null)
+        if (this.GridViewModel.DataTable == null)
         {
             throw new IncompatibleVersionException($"This Method and the used commands are only allowed, if a 'GridDataSource' is present.{Environment.NewLine}Field {this.Field.Name}");
         }
-        if (this.GridViewModel.GridDataSource.NewDataQuery == null)
+        if (this.GridViewModel.DataTable.NewDataQuery == null)
         {
             throw new IncompatibleVersionException($"This Method and the used commands are only allowed, if a 'NewDataQuery' is present.{Environment.NewLine}Field {this.Field.Name}");
         }
         // Only a query result with exactly one distinct row counts as an unambiguous match; zero
         // or several rows return false with a null row so the caller falls back to searching.
-        if (this.GridViewModel.GridDataSource.NewDataQuery.DistinctDataTable.GetAnzahlZeilen() != 1)
+        if (this.GridViewModel.DataTable.NewDataQuery.DistinctDataTable.GetAnzahlZeilen() != 1)
         {
             dataRow = null;
             return false;
         }
 
-        dataRow = this.GridViewModel.GridDataSource.NewDataQuery.DistinctDataTable.First();
+        dataRow = this.GridViewModel.DataTable.NewDataQuery.DistinctDataTable.First();
         return true;
 
     }
@@ -249,13 +249,13 @@ public partial class SelectionBoxViewModel : SelectionBoxViewModelBase, ISelecti
             {
                 return null;
             }
-            if (this.GridViewModel.GridDataSource != null
-                && this.GridViewModel.GridDataSource.NewDataQuery != null
-                && this.GridViewModel.GridDataSource.NewDataQuery.DistinctDataTable.GetAnzahlZeilen() == 1)
+            if (this.GridViewModel.DataTable != null
+                && this.GridViewModel.DataTable.NewDataQuery != null
+                && this.GridViewModel.DataTable.NewDataQuery.DistinctDataTable.GetAnzahlZeilen() == 1)
             {
                 // The one-row result is left to CheckGridViewModelAktiv; returning default makes
                 // the caller skip grid selection.
-                if (this.GridViewModel.GridDataSource != null)
+                if (this.GridViewModel.DataTable != null)
                 {
                     return default;
                 }
@@ -264,10 +264,10 @@ public partial class SelectionBoxViewModel : SelectionBoxViewModelBase, ISelecti
             await this.LoadGridAsync();
             // Caps the count passed as muteMessages at 2: AmountData 0 or 1 passes through
             // unchanged, any larger count such as 15 becomes 2.
-            var muteMessages = this.GridViewModel.GridDataSource.AmountData > 2 ? 2 : this.GridViewModel.GridDataSource.AmountData;
-            this.GridViewModel.GridDataSource.TrySetInitialCondition();
+            var muteMessages = this.GridViewModel.DataTable.AmountData > 2 ? 2 : this.GridViewModel.DataTable.AmountData;
+            this.GridViewModel.DataTable.TrySetInitialCondition();
 
-            var showSelectionDialogAsync = await this.GridViewModel.GridDataSource.SetSearchFilterAndGetFirstRow(this.searchString, hasFocus: true, muteMessages, async() => await this.GridViewModel.ShowSelectionDialogAsync());
+            var showSelectionDialogAsync = await this.GridViewModel.DataTable.SetSearchFilterAndGetFirstRow(this.searchString, hasFocus: true, muteMessages, async() => await this.GridViewModel.ShowSelectionDialogAsync());
             return showSelectionDialogAsync;
         }
         catch (Exception e)

@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
             this.dataField = field;
             if (textBox != null)
             {
-                if (field.getFieldType() == eFieldType.Boolean)
+                if (field.Type == eFieldType.Boolean)
                 {
                     RowDefinition rd = CheckboxRow;
                     GridLength rh = rd.Height;
@@ -84,12 +84,12 @@ namespace Velrinex.Client.Windows.Controls
         private void RaiseTextChanged(RoutedEventArgs e)
         {
             // Edits made before registration finishes are not reported and do not set
-            // DataManipulated.
+            // Changed.
             if (!isInitialized)
             {
                 return;
             }
-            DataManipulated = true;
+            Changed = true;
             TextChangedEventHandler handler = textChangedHandler;
             if (handler != null)
             {
@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             if (isInitialized)
             {
-                DataManipulated = true;
+                Changed = true;
                 if (textChangedHandler != null)
                 {
                     textChangedHandler(this, e);
@@ -111,7 +111,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             if (textBox != null)
             {
-                if (this.dataField.getFieldType() == eFieldType.MAIL)
+                if (this.dataField.ControlType == eControlType.EMail)
                 {
                     // MailAddress throws a FormatException on malformed text. When the text
                     // parses, a length difference means the normalized address differs from what
@@ -153,13 +153,13 @@ namespace Velrinex.Client.Windows.Controls
             }
             // Double fields are reformatted to the field's decimals with the group separator, so
             // the stored Value is a formatted string.
-            if (dataField.getFieldType() == eFieldType.Double)
+            if (dataField.Type == eFieldType.Double)
             {
-                Value = ConvertDoubleToFieldValue(ConvertTextToValue(textBox.Text, Field.getFieldType(), Format), dataField.DecimalPlaces, true);
+                Value = ConvertDoubleToFieldValue(ConvertTextToValue(textBox.Text, Field.Type, Format), dataField.DecimalPlaces, true);
             }
             else
             {
-                Value = ConvertTextToValue(textBox.Text, Field.getFieldType(), Format);
+                Value = ConvertTextToValue(textBox.Text, Field.Type, Format);
             }
         }
         public object GetSolvedValue()
@@ -168,11 +168,11 @@ namespace Velrinex.Client.Windows.Controls
             {
                 return Value;
             }
-            if (dataField.getFieldType() == eFieldType.Double)
+            if (dataField.Type == eFieldType.Double)
             {
-                return ConvertDoubleToFieldValue(ConvertTextToValue(textBox.Text, Field.getFieldType(), Format), dataField.DecimalPlaces, true);
+                return ConvertDoubleToFieldValue(ConvertTextToValue(textBox.Text, Field.Type, Format), dataField.DecimalPlaces, true);
             }
-            return ConvertTextToValue(textBox.Text, Field.getFieldType(), Format);
+            return ConvertTextToValue(textBox.Text, Field.Type, Format);
         }
         /// <summary>
         /// Converts a value into display text using "N" number formatting, which follows the

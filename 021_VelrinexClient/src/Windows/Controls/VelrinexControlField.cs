@@ -315,4 +315,20 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         get => isSetupDone;
         set => isSetupDone = value;
     }
+
+    /// <summary>
+    /// Marks the field's value as changed (or not) by the user or by a load.
+    /// </summary>
+    private void SetChanged(bool value)
+    {
+        Changed = value;
+    }
+
+    /// <summary>
+    /// Clears the changed mark, for example after the record was saved.
+    /// </summary>
+    public void ResetModified()
+    {
+        Changed = false;
+    }
 }

@@ -32,23 +32,23 @@ namespace Velrinex.Client.Windows.Controls
             {
                WaitCursor.Show(true);
 
-               if (this.EditingObject.Fields[cTypedFields.ImapUseSsl].ValueAsBool)
+               if (this.ConnectorDataTable.Fields[cTypedFields.ImapUseSsl].ValueBool)
                {
                   // A port of zero means none was entered, so the library's default port for SSL
                   // or plain IMAP is used instead.
-                  if (this.EditingObject.Fields[cTypedFields.ImapPort].ValueAsInt != 0)
-                     imap.ConnectSSL(this.EditingObject.Fields[cTypedFields.ImapServer].ValueAsString, this.EditingObject.Fields[cTypedFields.ImapPort].ValueAsInt);
+                  if (this.ConnectorDataTable.Fields[cTypedFields.ImapPort].ValueInt != 0)
+                     imap.ConnectSSL(this.ConnectorDataTable.Fields[cTypedFields.ImapServer].ValueString, this.ConnectorDataTable.Fields[cTypedFields.ImapPort].ValueInt);
                   else
-                     imap.ConnectSSL(this.EditingObject.Fields[cTypedFields.ImapServer].ValueAsString);
+                     imap.ConnectSSL(this.ConnectorDataTable.Fields[cTypedFields.ImapServer].ValueString);
                }
-               else if (this.EditingObject.Fields[cTypedFields.ImapPort].ValueAsInt != 0)
-                  imap.Connect(this.EditingObject.Fields[cTypedFields.ImapServer].ValueAsString, this.EditingObject.Fields[cTypedFields.ImapPort].ValueAsInt);
+               else if (this.ConnectorDataTable.Fields[cTypedFields.ImapPort].ValueInt != 0)
+                  imap.Connect(this.ConnectorDataTable.Fields[cTypedFields.ImapServer].ValueString, this.ConnectorDataTable.Fields[cTypedFields.ImapPort].ValueInt);
                else
-                  imap.Connect(this.EditingObject.Fields[cTypedFields.ImapServer].ValueAsString);
+                  imap.Connect(this.ConnectorDataTable.Fields[cTypedFields.ImapServer].ValueString);
 
                // UseBestLogin lets the library pick the strongest login method the server offers,
                // so the test works against servers with different auth support.
-               imap.UseBestLogin(this.EditingObject.Fields[cTypedFields.ImapUserName].ValueAsString, this.EditingObject.Fields[cTypedFields.ImapPassword].ValueAsString);
+               imap.UseBestLogin(this.ConnectorDataTable.Fields[cTypedFields.ImapUserName].ValueString, this.ConnectorDataTable.Fields[cTypedFields.ImapPassword].ValueString);
 
                // The wait cursor is cleared before the modal dialog, otherwise it would stay busy
                // while the user reads the result.
@@ -79,21 +79,21 @@ namespace Velrinex.Client.Windows.Controls
             {
                WaitCursor.Show(true);
 
-               if (this.EditingObject.Fields[cTypedFields.SmtpUseSsl].ValueAsBool)
+               if (this.ConnectorDataTable.Fields[cTypedFields.SmtpUseSsl].ValueBool)
                {
                   // Same rule as for IMAP: zero falls back to the default SMTP port for the chosen
                   // mode.
-                  if (this.EditingObject.Fields[cTypedFields.SmtpPort].ValueAsInt != 0)
-                     smtp.ConnectSSL(this.EditingObject.Fields[cTypedFields.SmtpServer].ValueAsString, this.EditingObject.Fields[cTypedFields.SmtpPort].ValueAsInt);
+                  if (this.ConnectorDataTable.Fields[cTypedFields.SmtpPort].ValueInt != 0)
+                     smtp.ConnectSSL(this.ConnectorDataTable.Fields[cTypedFields.SmtpServer].ValueString, this.ConnectorDataTable.Fields[cTypedFields.SmtpPort].ValueInt);
                   else
-                     smtp.ConnectSSL(this.EditingObject.Fields[cTypedFields.SmtpServer].ValueAsString);
+                     smtp.ConnectSSL(this.ConnectorDataTable.Fields[cTypedFields.SmtpServer].ValueString);
                }
-               else if (this.EditingObject.Fields[cTypedFields.SmtpPort].ValueAsInt != 0)
-                  smtp.Connect(this.EditingObject.Fields[cTypedFields.SmtpServer].ValueAsString, this.EditingObject.Fields[cTypedFields.SmtpPort].ValueAsInt);
+               else if (this.ConnectorDataTable.Fields[cTypedFields.SmtpPort].ValueInt != 0)
+                  smtp.Connect(this.ConnectorDataTable.Fields[cTypedFields.SmtpServer].ValueString, this.ConnectorDataTable.Fields[cTypedFields.SmtpPort].ValueInt);
                else
-                  smtp.Connect(this.EditingObject.Fields[cTypedFields.SmtpServer].ValueAsString);
+                  smtp.Connect(this.ConnectorDataTable.Fields[cTypedFields.SmtpServer].ValueString);
 
-               smtp.UseBestLogin(this.EditingObject.Fields[cTypedFields.SmtpUsername].ValueAsString, this.EditingObject.Fields[cTypedFields.SmtpPassword].ValueAsString);
+               smtp.UseBestLogin(this.ConnectorDataTable.Fields[cTypedFields.SmtpUsername].ValueString, this.ConnectorDataTable.Fields[cTypedFields.SmtpPassword].ValueString);
 
                WaitCursor.Show(false);
                MessageDialog.Show(Properties.Resources.TestSmtpSucceeded, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);

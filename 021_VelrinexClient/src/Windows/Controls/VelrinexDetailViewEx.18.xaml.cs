@@ -170,7 +170,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         {
             try
             {
-                this.vBjJKIntru = i;
+                this.currentField = i;
                 i.SetFocusOnValueControl();
             }
             catch (Exception ex)

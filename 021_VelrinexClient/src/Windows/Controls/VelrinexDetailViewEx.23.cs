@@ -63,12 +63,12 @@ namespace Velrinex.Client.Windows.Controls
                             // is parsed before its children can be read.
                             currentElement.Parse((string)currentElement.Value);
 
-                            switch (currentElement.Children[this.GetJsonKey(JsonConstants.ControlType)].ToString())
+                            switch (currentElement.Elements[this.GetJsonKey(JsonConstants.ControlType)].ToString())
                             {
                                 case ControlTypes.Dashboard:
                                 case ControlTypes.DashboardPanel:
                                     {
-                                        var name = currentElement.Children[this.GetJsonKey(JsonConstants.Name)].ToString();
+                                        var name = currentElement.Elements[this.GetJsonKey(JsonConstants.Name)].ToString();
                                         if (this.layoutControl.FindName(name) != null)
                                             this.UnregisterName(name);
 
@@ -79,7 +79,7 @@ namespace Velrinex.Client.Windows.Controls
                                 case ControlTypes.Field:
                                     {
                                         bool showField = true;
-                                        string dataField = currentElement.Children[this.GetJsonKey(JsonConstants.DataField)].ToString();
+                                        string dataField = currentElement.Elements[this.GetJsonKey(JsonConstants.DataField)].ToString();
                                         // A data field containing the path separator refers to a
                                         // related object, so it cannot be checked against this
                                         // record's field list and is always shown. A plain field
@@ -92,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
 
                                         var cell = new VelrinexControlField(this.Desktop, this.ConnectorDataTable.Connector);
                                         cell.Locked = true;
-                                        cell.Name = currentElement.Children[this.GetJsonKey(JsonConstants.Name)].ToString();
+                                        cell.Name = currentElement.Elements[this.GetJsonKey(JsonConstants.Name)].ToString();
                                         cell.DataField = dataField;
                                         cell.Tag = this;
                                         cell.SetValue(ThemeManager.ThemeNameProperty, FieldThemeName);
@@ -112,14 +112,14 @@ namespace Velrinex.Client.Windows.Controls
                                             // ControlProperties and that the layout also supplies
                                             // are taken over. Unknown keys in the layout are
                                             // ignored.
-                                            if (!currentElement.Children.ContainsKey(this.GetJsonKey(prop.key)))
+                                            if (!currentElement.Elements.ContainsKey(this.GetJsonKey(prop.key)))
                                                 continue;
 
                                             PropertyInfo propertyInfo = cell.GetType().GetProperty(prop.key);
 
                                             var setProp = new VelrinexControlField.CSetProperty();
                                             setProp.Tag = prop.key;
-                                            setProp.Prop = currentElement.Children[this.GetJsonKey(prop.key)].Value;
+                                            setProp.Prop = currentElement.Elements[this.GetJsonKey(prop.key)].Value;
 
                                             cell.AdditionalControlProperties.Add(setProp);
 
@@ -128,7 +128,7 @@ namespace Velrinex.Client.Windows.Controls
                                             // by DirectlySetPropertyName is also written straight
                                             // onto the control through reflection.
                                             if (prop.key == DirectlySetPropertyName)
-                                                propertyInfo.SetValue(cell, currentElement.Children[this.GetJsonKey(prop.key)].Value, null);
+                                                propertyInfo.SetValue(cell, currentElement.Elements[this.GetJsonKey(prop.key)].Value, null);
                                         }
 
                                         cell.GotFocus += this.OnFieldActivated;
@@ -140,10 +140,10 @@ namespace Velrinex.Client.Windows.Controls
                                 case ControlTypes.ChildTree:
                                 case ControlTypes.ChildCards:
                                     {
-                                        if (!currentElement.Children.ContainsKey(this.GetJsonKey(JsonConstants.ChildObject)))
+                                        if (!currentElement.Elements.ContainsKey(this.GetJsonKey(JsonConstants.ChildObject)))
                                             break;
 
-                                        string currentName = currentElement.Children[this.GetJsonKey(JsonConstants.ChildObject)].ToString();
+                                        string currentName = currentElement.Elements[this.GetJsonKey(JsonConstants.ChildObject)].ToString();
 
                                         // A child list whose child object is missing, or is not
                                         // defined for this record type, is left out silently and
@@ -153,7 +153,7 @@ namespace Velrinex.Client.Windows.Controls
                                         if (childObject == null)
                                             break;
 
-                                        var name = currentElement.Children[this.GetJsonKey(JsonConstants.Name)].ToString();
+                                        var name = currentElement.Elements[this.GetJsonKey(JsonConstants.Name)].ToString();
                                         if (this.layoutControl.FindName(name) != null)
                                             this.UnregisterName(name);
 
@@ -163,7 +163,7 @@ namespace Velrinex.Client.Windows.Controls
 
                                 case ControlTypes.Group:
                                     {
-                                        string groupName = currentElement.Children[this.GetJsonKey(JsonConstants.Name)].ToString();
+                                        string groupName = currentElement.Elements[this.GetJsonKey(JsonConstants.Name)].ToString();
                                         // Only the group named by RootGroupName is built. Other
                                         // groups in the layout are skipped.
                                         if (!String.Equals(groupName, RootGroupName))
@@ -172,7 +172,7 @@ namespace Velrinex.Client.Windows.Controls
                                         var groupView = LayoutGroupView.Group;
                                         // GroupView 0, 1 and 2 map to Group, GroupBox and Tabs.
                                         // Any other number keeps the default Group view.
-                                        switch (Convert.ToInt64(currentElement.Children[this.GetJsonKey(JsonConstants.GroupView)].Value))
+                                        switch (Convert.ToInt64(currentElement.Elements[this.GetJsonKey(JsonConstants.GroupView)].Value))
                                         {
                                             case 0:
                                                 groupView = LayoutGroupView.Group;
@@ -188,7 +188,7 @@ namespace Velrinex.Client.Windows.Controls
                                         if (this.layoutControl.FindName(groupName) != null)
                                             this.UnregisterName(groupName);
 
-                                        this.CreateLayoutGroup(groupName, currentElement.Children[this.GetJsonKey(JsonConstants.Header)].ToString(), groupView);
+                                        this.CreateLayoutGroup(groupName, currentElement.Elements[this.GetJsonKey(JsonConstants.Header)].ToString(), groupView);
                                         break;
                                     }
                             }
@@ -235,7 +235,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Any failure while building, including a missing key in a form entry, is logged
                 // and reported as false. Controls created before the failure remain on the form.
-                Logger.Log(ex, ex.Message, true, this, LogLevel.Error, nameof(InitForm));
+                ClientLogExtensions.Log(ex, ex.Message, true, this, LogLevel.Error, nameof(InitForm));
                 this.ResetButtonStates();
                 return false;
             }

@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                Logger.LogException(this, ex, verbose: true);
+                ClientLogExtensions.LogException(this, ex, verbose: true);
             }
         }
 
@@ -85,7 +85,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                Logger.LogException(this, ex, verbose: true);
+                ClientLogExtensions.LogException(this, ex, verbose: true);
             }
         }
     }

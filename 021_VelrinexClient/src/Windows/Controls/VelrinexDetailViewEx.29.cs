@@ -21,7 +21,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async void OnAfterDeleteRows()
         {
-            Logger.Debug(this, "Detail view " + Name + ": refreshing after rows were deleted.", null, nameof(OnAfterDeleteRows));
+            ClientLogExtensions.LogDebug(this, "Detail view " + Name + ": refreshing after rows were deleted.", null, nameof(OnAfterDeleteRows));
             try
             {
                 // The method group is passed rather than invoked, so ExecuteUiAction decides when
@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception exception)
             {
-                Logger.Exception(this, exception, null, true, LogLevel.Error, nameof(OnAfterDeleteRows));
+                ClientLogExtensions.LogException(this, exception, null, true, LogLevel.Error, nameof(OnAfterDeleteRows));
             }
         }
         
@@ -40,18 +40,18 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async void Grid_FocusedRowChanged(object sender, GridAfterRefreshEventArgs e)
         {
-            Logger.Debug(this, "Detail view " + Name + ": reloading after grid refresh.", null, nameof(Grid_FocusedRowChanged));
+            ClientLogExtensions.LogDebug(this, "Detail view " + Name + ": reloading after grid refresh.", null, nameof(Grid_FocusedRowChanged));
             try
             {
                 await IAssistant.ExecuteUiAction(this, () => ReloadAsync(e), true);
             }
             catch (Exception exception)
             {
-                Logger.Exception(this, exception, null, true, LogLevel.Error, nameof(Grid_FocusedRowChanged));
+                ClientLogExtensions.LogException(this, exception, null, true, LogLevel.Error, nameof(Grid_FocusedRowChanged));
             }
             // This line is reached both after success and after a logged failure, so it marks the
             // end of the handler rather than a successful reload.
-            Logger.Debug(this, "Detail view " + Name + ": reload after grid refresh finished.", null, nameof(Grid_FocusedRowChanged));
+            ClientLogExtensions.LogDebug(this, "Detail view " + Name + ": reload after grid refresh finished.", null, nameof(Grid_FocusedRowChanged));
         }
         
         /// <summary>
@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async void Grid_MouseDoubleClick(object? sender, MouseButtonEventArgs? e)
         {
-            Logger.Debug(this, "Loading details of the selected row.", null, nameof(Grid_MouseDoubleClick));
+            ClientLogExtensions.LogDebug(this, "Loading details of the selected row.", null, nameof(Grid_MouseDoubleClick));
             try
             {
                 await IAssistant.ExecuteUiAction(this, () => LoadDetailsAsync(sender), true);
@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // The error is logged and swallowed, as in the other handlers, so a failed detail
                 // load never reaches the user.
-                Logger.Exception(this, exception, null, true, LogLevel.Error, nameof(Grid_MouseDoubleClick));
+                ClientLogExtensions.LogException(this, exception, null, true, LogLevel.Error, nameof(Grid_MouseDoubleClick));
             }
         }
     }

@@ -43,7 +43,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     // Reads the edit mode before the record is reset, so a new or edited record
                     // gets a real cancel while any other mode only re-reads the object.
-                    eDataSetEditMode editMode = this.DataSetEditMode;
+                    eDataSetEditMode editMode = this.EditMode;
                     if (editMode == eDataSetEditMode.Edit || editMode == eDataSetEditMode.AddNew)
                     {
                         await this.CancelEditAsync(true);
@@ -77,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             // Only New and Edit hold unsaved data; every other mode closes without asking.
-            if (this.DataSetEditMode != eDataSetEditMode.AddNew && this.DataSetEditMode != eDataSetEditMode.Edit)
+            if (this.EditMode != eDataSetEditMode.AddNew && this.EditMode != eDataSetEditMode.Edit)
             {
                 return true;
             }
@@ -97,7 +97,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             if (res == MessageBoxResult.No)
             {
-                if (this.DataSetEditMode == eDataSetEditMode.Edit)
+                if (this.EditMode == eDataSetEditMode.Edit)
                 {
                     this.BlockUntabbing = true;
                 }

@@ -33,7 +33,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Skips the extension call when no data set is loaded, while the design is
                 // loading, or while the data set is being edited.
-                if (this.myDataSet == null || this.isLoadingDesign || this.DataSetEditMode != eDataSetEditMode.None)
+                if (this.myDataSet == null || this.isLoadingDesign || this.EditMode != eDataSetEditMode.None)
                 {
                     return;
                 }
@@ -62,7 +62,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 // Visible fields are refreshed only outside edit mode. Binding values and grids
                 // below load in any edit mode.
-                if (this.DataSetEditMode == eDataSetEditMode.None && controlField != null && controlField.IsVisible)
+                if (this.EditMode == eDataSetEditMode.None && controlField != null && controlField.IsVisible)
                 {
                     await this.RefreshVisibleControlFieldAsync(controlField);
                 }

@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls
             bool isEnabled = false;
             // Loops over every child, so if Enabled appears more than once, the last match wins.
             // If it is absent, the control stays disabled.
-            foreach (IJsonElement child in elementField.Children)
+            foreach (IJsonElement child in elementField.Elements)
             {
                 if (child.Name == ResolveKey("Enabled"))
                 {
@@ -41,7 +41,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (eventArgs.Handled)
             {
-                eventArgs.Control.Name = elementField.Children[ResolveKey("Name")].ToString();
+                eventArgs.Control.Name = elementField.Elements[ResolveKey("Name")].ToString();
                 eventArgs.Control.MaxHeight = 2000d;
                 eventArgs.Control.Visibility = Visibility.Visible;
                 eventArgs.Control.IsEnabled = isEnabled;
@@ -53,7 +53,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             else
             {
-                Control content = CreateControl(elementField.Children[ResolveKey("Name")].ToString(), cdo);
+                Control content = CreateControl(elementField.Elements[ResolveKey("Name")].ToString(), cdo);
                 content.IsEnabled = isEnabled;
                 AddControl(content.Name, content);
             }

@@ -42,14 +42,14 @@ namespace Velrinex.Client.Windows.Controls
             if (field != null)
             {
                 isTrue = field.IsEditMode;
-                Logger.Log(this, String.Concat("ControlField.Focus ", GetControlHierarchy(ActiveControl), " IsEditMode is ", isTrue), null, nameof(CheckTabStop));
+                ClientLogExtensions.Log(this, String.Concat("ControlField.Focus ", GetControlHierarchy(ActiveControl), " IsEditMode is ", isTrue), null, nameof(CheckTabStop));
             }
 
             var grid = ActiveControl as VelrinexGrid;
             if (grid != null)
             {
                 isTrue = grid.IsInEditMode;
-                Logger.Log(this, String.Concat("Grid.Focus...A ", GetControlHierarchy(ActiveControl), " IsEditMode is ", isTrue), null, nameof(CheckTabStop));
+                ClientLogExtensions.Log(this, String.Concat("Grid.Focus...A ", GetControlHierarchy(ActiveControl), " IsEditMode is ", isTrue), null, nameof(CheckTabStop));
             }
 
             // A TextBox inside a selection box or control field stands for its owner; the later
@@ -58,14 +58,14 @@ namespace Velrinex.Client.Windows.Controls
             var textbox = testControl as TextBox;
             if (textbox != null && textbox.Parent != null && (textbox.Parent is VelrinexSelectionbox || textbox.Parent is VelrinexControlField))
             {
-                Logger.Log(this, "EditBox recast", null, nameof(CheckTabStop));
+                ClientLogExtensions.Log(this, "EditBox recast", null, nameof(CheckTabStop));
                 testControl = textbox.Parent as UIElement;
             }
 
             var box = testControl as VelrinexSelectionbox;
             if (box != null && box.Parent != null && box.Parent is VelrinexControlField)
             {
-                Logger.Log(this, "Selectionbox recast", null, nameof(CheckTabStop));
+                ClientLogExtensions.Log(this, "Selectionbox recast", null, nameof(CheckTabStop));
                 testControl = box.Parent as UIElement;
             }
 
@@ -74,18 +74,18 @@ namespace Velrinex.Client.Windows.Controls
             var control = testControl as DevExpress.Xpf.Grid.GridControl;
             if (control != null && control.Parent != null && control.Parent is VelrinexGrid)
             {
-                Logger.Log(this, "Grid.Focus...B", null, nameof(CheckTabStop));
+                ClientLogExtensions.Log(this, "Grid.Focus...B", null, nameof(CheckTabStop));
                 testControl = control.Parent as UIElement;
             }
 
-            Logger.Log(this, String.Concat("CheckTabStop(", GetControlHierarchy(testControl), ")"), null, nameof(CheckTabStop));
+            ClientLogExtensions.Log(this, String.Concat("CheckTabStop(", GetControlHierarchy(testControl), ")"), null, nameof(CheckTabStop));
 
             // Visibility is checked on the lifted control, not the raw target, and only when edit
             // mode allowed focus.
             if (isTrue && !IsElementVisible(testControl))
             {
                 isTrue = false;
-                Logger.Log(this, String.Concat("Focus Failed !!! (", GetControlHierarchy(testControl), ")"), null, nameof(CheckTabStop));
+                ClientLogExtensions.Log(this, String.Concat("Focus Failed !!! (", GetControlHierarchy(testControl), ")"), null, nameof(CheckTabStop));
             }
 
             return isTrue;
@@ -110,7 +110,7 @@ namespace Velrinex.Client.Windows.Controls
                 // view, depending on direction.
                 if (element == null)
                 {
-                    Logger.Log(this, "No Element Found", null, nameof(SetFocusOnGrid));
+                    ClientLogExtensions.Log(this, "No Element Found", null, nameof(SetFocusOnGrid));
 
                     if (direction == FocusNavigationDirection.Next)
                     {
@@ -128,7 +128,7 @@ namespace Velrinex.Client.Windows.Controls
                     return;
                 }
 
-                Logger.Log(this, String.Concat("Element found: ", GetControlHierarchy(element)), null, nameof(SetFocusOnGrid));
+                ClientLogExtensions.Log(this, String.Concat("Element found: ", GetControlHierarchy(element)), null, nameof(SetFocusOnGrid));
 
                 // A nested grid that is not visible is descended into and searched again; the loop
                 // ends at a non-grid element or a visible grid.
@@ -136,7 +136,7 @@ namespace Velrinex.Client.Windows.Controls
                 if (innerGrid == null || IsElementVisible(innerGrid))
                     break;
 
-                Logger.Log(this, "Inner grid not visible", null, nameof(SetFocusOnGrid));
+                ClientLogExtensions.Log(this, "Inner grid not visible", null, nameof(SetFocusOnGrid));
                 grid = element as VelrinexGrid;
             }
 
@@ -149,7 +149,7 @@ namespace Velrinex.Client.Windows.Controls
                 var elementGroup = GetParentLayoutGroup(element as UIElement);
                 if (elementGroup != parent && elementGroup != null && !elementGroup.IsAncestorOf(parent))
                 {
-                    Logger.Log(this, String.Concat("Switching to tab of (", GetControlHierarchy(element), ")"), null, nameof(SetFocusOnGrid));
+                    ClientLogExtensions.Log(this, String.Concat("Switching to tab of (", GetControlHierarchy(element), ")"), null, nameof(SetFocusOnGrid));
                     tabItem = GetParentTabItem(element as UIElement);
                 }
             }
@@ -161,7 +161,7 @@ namespace Velrinex.Client.Windows.Controls
                 // the element's tab.
                 if (elementGroup != parent)
                 {
-                    Logger.Log(this, String.Concat("Switching to tab of grid for (", GetControlHierarchy(element), ")"), null, nameof(SetFocusOnGrid));
+                    ClientLogExtensions.Log(this, String.Concat("Switching to tab of grid for (", GetControlHierarchy(element), ")"), null, nameof(SetFocusOnGrid));
                     tabItem = GetParentTabItem(gridInFocus);
                 }
             }
@@ -170,12 +170,12 @@ namespace Velrinex.Client.Windows.Controls
             // same call.
             if (tabItem != null)
             {
-                Logger.Log(this, String.Concat("Focus tab: ", GetControlHierarchy(tabItem)), null, nameof(SetFocusOnGrid));
+                ClientLogExtensions.Log(this, String.Concat("Focus tab: ", GetControlHierarchy(tabItem)), null, nameof(SetFocusOnGrid));
                 tabItem.Focus();
                 return;
             }
 
-            Logger.Log(this, "Focus element", null, nameof(SetFocusOnGrid));
+            ClientLogExtensions.Log(this, "Focus element", null, nameof(SetFocusOnGrid));
             element.Focus();
         }
     }

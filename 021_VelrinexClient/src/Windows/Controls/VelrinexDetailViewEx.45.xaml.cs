@@ -50,7 +50,7 @@ public partial class VelrinexDetailViewEx : UserControl
         await ConnectorDataTable.Update(true);
         // Capture the key before reloading so the same record is reselected.
         SetActiveGuid(Convert.ToString(ConnectorDataTable.Fields[NameLookup.GetString(17076)].Value));
-        await ReloadAsync();
+        await RefreshAsync();
         if (showData)
         {
             await ShowDataAsync();

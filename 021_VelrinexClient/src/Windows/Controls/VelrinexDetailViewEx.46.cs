@@ -79,7 +79,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (VelrinexSecurityException mse)
             {
-                Logger.LogException(mse);
+                ClientLogExtensions.LogException(mse);
                 // A security failure clears the record before rethrowing, so the form never keeps
                 // data the user may not see. Callers must handle the rethrown exception.
                 this.ConnectorDataTable = null;
@@ -90,7 +90,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Any other failure is logged and swallowed, leaving the form partly set up: steps
                 // after the failing one are skipped without notice to the caller.
-                Logger.LogException(exce);
+                this.LogException(exce);
             }
         }
     }

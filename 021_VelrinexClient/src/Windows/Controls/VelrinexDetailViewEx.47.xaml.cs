@@ -64,18 +64,18 @@ namespace Velrinex.Client.Windows.Controls
           skipUpdate = false;
           // Fields is null until the first load. In that case only key fields and the one named
           // field are requested, and every control field is rebound after the load.
-          if (this.Connector.Fields == null)
+          if (this.ConnectorDataTable.Fields == null)
           {
-            this.Connector.FieldNames = new cFieldNames();
-            var fields = await this.Connector.Connection.QueryFieldsAsync(this.Connector.TableName, false);
+            this.ConnectorDataTable.FieldNames = new cFieldNames();
+            var fields = await this.Connector.GetObjectFields(this.ConnectorDataTable.ObjectName, false);
             foreach (var pair in fields)
             {
               if (pair.Value.IsKey || pair.Key == NameLookup.GetString(61782))
               {
-                this.Connector.FieldNames.Add(pair.Key);
+                this.ConnectorDataTable.FieldNames.Add(pair.Key);
               }
             }
-            this.Connector.FieldNames = await this.ResolveFieldNamesAsync(this.Connector.FieldNames);
+            this.ConnectorDataTable.FieldNames = await this.ResolveFieldNamesAsync(this.ConnectorDataTable.FieldNames);
             skipUpdate = true;
           }
 
@@ -83,50 +83,50 @@ namespace Velrinex.Client.Windows.Controls
           filter5.Comparison.Add(new cFilterComparison(NameLookup.GetString(17076), Velrinex.Types.eFieldComparison.Equals, this.ActiveGUID));
           // Position is set before loading. With a single-record filter, the one match becomes the
           // current row.
-          this.Connector.Position = 1;
+          this.ConnectorDataTable.Position = 1;
           try
           {
             await this.PrepareLoadAsync();
-            this.Connector.IsActive = true;
-            await connectorTable.LoadAsync(filter5, true, null);
+            this.ConnectorDataTable.IsActive = true;
+            await connectorTable.Open(filter5);
           }
           catch (Exception e)
           {
             this.LogError(e, NameLookup.GetString(221686));
-            for (var loopIndex = this.Connector.FieldNames.Count - 1; loopIndex >= 0; loopIndex--)
+            for (var loopIndex = this.ConnectorDataTable.FieldNames.Count - 1; loopIndex >= 0; loopIndex--)
             {
               // Names whose first character matches this lookup value are dropped before the
               // retry. An empty name makes Substring throw here.
-              if (this.Connector.FieldNames[loopIndex].Substring(0, 1) == NameLookup.GetString(15254))
+              if (this.ConnectorDataTable.FieldNames[loopIndex].Substring(0, 1) == NameLookup.GetString(15254))
               {
-                this.Connector.FieldNames.RemoveAt(loopIndex);
+                this.ConnectorDataTable.FieldNames.RemoveAt(loopIndex);
               }
-              else if (this.Connector.FieldNames[loopIndex].IndexOf(NameLookup.GetString(221678), StringComparison.Ordinal) >= 0)
+              else if (this.ConnectorDataTable.FieldNames[loopIndex].IndexOf(NameLookup.GetString(221678), StringComparison.Ordinal) >= 0)
               {
-                this.Connector.FieldNames.RemoveAt(loopIndex);
+                this.ConnectorDataTable.FieldNames.RemoveAt(loopIndex);
               }
-              else if (this.Connector.FieldNames[loopIndex].IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal) >= 0)
+              else if (this.ConnectorDataTable.FieldNames[loopIndex].IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal) >= 0)
               {
                 // The part before the separator names a field in this table. The part after it
                 // names a field in the table that field references.
-                var guidValue = this.Connector.FieldNames[loopIndex].Substring(0, this.Connector.FieldNames[loopIndex].IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal));
+                var guidValue = this.ConnectorDataTable.FieldNames[loopIndex].Substring(0, this.ConnectorDataTable.FieldNames[loopIndex].IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal));
                 // A reference name is kept only while its base field is still in the list. The
                 // loop runs from the end, so a base field removed at a higher index has already
                 // been dropped.
-                if (!this.Connector.FieldNames.Contains(guidValue))
+                if (!this.ConnectorDataTable.FieldNames.Contains(guidValue))
                 {
-                  this.Connector.FieldNames.RemoveAt(loopIndex);
+                  this.ConnectorDataTable.FieldNames.RemoveAt(loopIndex);
                   continue;
                 }
 
                 cField referenceField;
-                if (this.Connector.Fields == null)
+                if (this.ConnectorDataTable.Fields == null)
                 {
-                  referenceField = (await this.Connector.Connection.GetFieldsAsync(this.Connector.TableName))[guidValue];
+                  referenceField = (await this.Connector.GetObjectFields(this.ConnectorDataTable.ObjectName))[guidValue];
                 }
                 else
                 {
-                  referenceField = this.Connector.Fields[guidValue];
+                  referenceField = this.ConnectorDataTable.Fields[guidValue];
                 }
 
                 // When the base field is missing or has no reference table, the name stays in the
@@ -136,23 +136,23 @@ namespace Velrinex.Client.Windows.Controls
                   continue;
                 }
 
-                var referenceFields = await this.Connector.Connection.GetFieldsAsync(referenceField.LinkDatabaseObject);
-                var separator = this.Connector.FieldNames[loopIndex].IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal);
+                var referenceFields = await this.Connector.GetObjectFields(referenceField.LinkDatabaseObject);
+                var separator = this.ConnectorDataTable.FieldNames[loopIndex].IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal);
                 // For "A<sep>B" with the separator at index 1, this yields "B": Length 3 - 1 - 1 =
                 // 1 character starting at index 2.
-                var referenceName = this.Connector.FieldNames[loopIndex].Substring(separator + 1, this.Connector.FieldNames[loopIndex].Length - separator - 1);
+                var referenceName = this.ConnectorDataTable.FieldNames[loopIndex].Substring(separator + 1, this.ConnectorDataTable.FieldNames[loopIndex].Length - separator - 1);
                 if (!referenceFields.ContainsKey(referenceName))
                 {
-                  this.Connector.FieldNames.RemoveAt(loopIndex);
+                  this.ConnectorDataTable.FieldNames.RemoveAt(loopIndex);
                 }
               }
             }
             await this.PrepareLoadAsync();
-            this.Connector.FieldNames = await this.ResolveFieldNamesAsync(this.Connector.FieldNames);
-            this.Connector.IsActive = true;
+            this.ConnectorDataTable.FieldNames = await this.ResolveFieldNamesAsync(this.ConnectorDataTable.FieldNames);
+            this.ConnectorDataTable.IsActive = true;
             // The retry passes false where the first attempt passed true. Any exception from this
             // second load leaves the method; the finally block still clears the busy indicator.
-            await this.Connector.LoadAsync(filter5, false, null);
+            await this.ConnectorDataTable.Open(filter5);
           }
 
           if (hasActiveControl)
@@ -164,7 +164,7 @@ namespace Velrinex.Client.Windows.Controls
               for (var fieldIndex = this.ActiveControls.Count - 1; fieldIndex >= 0; fieldIndex--)
               {
                 var currentField = this.ActiveControls[fieldIndex];
-                var currentDbField = this.Connector.Fields[currentField.DatabaseTargetField];
+                var currentDbField = this.ConnectorDataTable.Fields[currentField.DatabaseTargetField];
                 // A control whose database field no longer exists is removed from both the list
                 // and the layout, not bound.
                 if (currentDbField == null)
@@ -184,7 +184,7 @@ namespace Velrinex.Client.Windows.Controls
           {
             foreach (var currentField in this.ActiveControls)
             {
-              await currentField.BindAsync(this.Connector.Fields[currentField.DatabaseTargetField]);
+              await currentField.BindAsync(this.ConnectorDataTable.Fields[currentField.DatabaseTargetField]);
             }
           }
 
@@ -200,31 +200,31 @@ namespace Velrinex.Client.Windows.Controls
         else
         {
           skipUpdate = false;
-          if (this.Connector.Fields == null)
+          if (this.ConnectorDataTable.Fields == null)
           {
-            this.Connector.FieldNames = new cFieldNames();
-            var fields = await this.Connector.Connection.QueryFieldsAsync(this.Connector.TableName, false);
+            this.ConnectorDataTable.FieldNames = new cFieldNames();
+            var fields = await this.Connector.GetObjectFields(this.ConnectorDataTable.ObjectName, false);
             foreach (var pair in fields)
             {
               if (pair.Value.IsKey || pair.Key == NameLookup.GetString(61782))
               {
-                this.Connector.FieldNames.Add(pair.Key);
+                this.ConnectorDataTable.FieldNames.Add(pair.Key);
               }
             }
-            this.Connector.FieldNames = await this.ResolveFieldNamesAsync(this.Connector.FieldNames);
+            this.ConnectorDataTable.FieldNames = await this.ResolveFieldNamesAsync(this.ConnectorDataTable.FieldNames);
             skipUpdate = true;
           }
 
-          this.Connector.IsActive = true;
+          this.ConnectorDataTable.IsActive = true;
           // Position -1 leaves no current row while loading. It is set to 0 after the child rows
           // are loaded.
-          this.Connector.Position = -1;
+          this.ConnectorDataTable.Position = -1;
           try
           {
             await this.PrepareLoadAsync();
             if (skipUpdate)
             {
-              await connectorTable.LoadAsync(null, false, null);
+              await connectorTable.AddNew();
             }
             else
             {
@@ -236,41 +236,41 @@ namespace Velrinex.Client.Windows.Controls
           catch (Exception e)
           {
             this.LogError(e, NameLookup.GetString(221686));
-            for (var index = this.Connector.FieldNames.Count - 1; index >= 0; index--)
+            for (var index = this.ConnectorDataTable.FieldNames.Count - 1; index >= 0; index--)
             {
-              if (this.Connector.FieldNames[index].Substring(0, 1) == NameLookup.GetString(15254))
+              if (this.ConnectorDataTable.FieldNames[index].Substring(0, 1) == NameLookup.GetString(15254))
               {
-                this.Connector.FieldNames.RemoveAt(index);
+                this.ConnectorDataTable.FieldNames.RemoveAt(index);
               }
-              else if (this.Connector.FieldNames[index].IndexOf(NameLookup.GetString(221678), StringComparison.Ordinal) >= 0)
+              else if (this.ConnectorDataTable.FieldNames[index].IndexOf(NameLookup.GetString(221678), StringComparison.Ordinal) >= 0)
               {
-                this.Connector.FieldNames.RemoveAt(index);
+                this.ConnectorDataTable.FieldNames.RemoveAt(index);
               }
               else
               {
                 // This branch only checks that the base field is present. Unlike the single-record
                 // path, it does not look up the referenced table.
-                var separator = this.Connector.FieldNames[index].IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal);
+                var separator = this.ConnectorDataTable.FieldNames[index].IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal);
                 if (separator >= 0)
                 {
-                  var name = this.Connector.FieldNames[index].Substring(0, separator);
-                  if (!this.Connector.FieldNames.Contains(name))
+                  var name = this.ConnectorDataTable.FieldNames[index].Substring(0, separator);
+                  if (!this.ConnectorDataTable.FieldNames.Contains(name))
                   {
-                    this.Connector.FieldNames.RemoveAt(index);
+                    this.ConnectorDataTable.FieldNames.RemoveAt(index);
                   }
                 }
               }
             }
             await this.PrepareLoadAsync();
-            this.Connector.IsActive = true;
-            await this.Connector.LoadAsync(null, false, null);
+            this.ConnectorDataTable.IsActive = true;
+            await this.ConnectorDataTable.AddNew();
           }
 
           // Rows from the unfiltered load are discarded so that only the children of ParentRow
           // remain.
-          this.Connector.DataSource.Rows.Clear();
-          await this.Connector.LoadChildrenAsync(this.ParentRow, this.ParentField, true);
-          this.Connector.Position = 0;
+          this.ConnectorDataTable.DataSource.Rows.Clear();
+          await this.ConnectorDataTable.LoadChildrenAsync(this.ParentRow, this.ParentField, true);
+          this.ConnectorDataTable.Position = 0;
           this.Attachments.Clear();
 
           if (hasActiveControl)
@@ -281,7 +281,7 @@ namespace Velrinex.Client.Windows.Controls
               for (var fieldIndex = this.ActiveControls.Count - 1; fieldIndex >= 0; fieldIndex--)
               {
                 var currentField = this.ActiveControls[fieldIndex];
-                var currentDbField = this.Connector.Fields[currentField.DatabaseTargetField];
+                var currentDbField = this.ConnectorDataTable.Fields[currentField.DatabaseTargetField];
                 if (currentDbField != null)
                 {
                   await currentField.BindAsync(currentDbField);
@@ -299,13 +299,13 @@ namespace Velrinex.Client.Windows.Controls
           {
             foreach (var currentField in this.ActiveControls)
             {
-              await currentField.BindAsync(this.Connector.Fields[currentField.DatabaseTargetField]);
+              await currentField.BindAsync(this.ConnectorDataTable.Fields[currentField.DatabaseTargetField]);
             }
           }
 
           // Takes the id from the first child row, so the caller receives the record that is
           // actually shown.
-          this.ActiveGUID = this.Connector.Fields[NameLookup.GetString(17076)].Value;
+          this.ActiveGUID = this.ConnectorDataTable.Fields[NameLookup.GetString(17076)].Value;
         }
 
         if (this.layoutRoot != null)
@@ -320,9 +320,9 @@ namespace Velrinex.Client.Windows.Controls
           }
         }
 
-        await this.SetEditModeAsync(!this.Connector.IsReadOnly);
+        await this.SetEditModeAsync(!this.ConnectorDataTable.IsReadOnly);
         // Queried last, after edit mode is set from the connector's read-only flag.
-        this.pendingState = await this.Connector.Connection.GetPendingStateAsync(this.Connector.TableName);
+        this.pendingState = await this.Connector.GetPendingStateAsync(this.ConnectorDataTable.ObjectName);
       }
       finally
       {

@@ -49,11 +49,11 @@ namespace Velrinex.Client.Windows.Controls
         // been bound.
         private void focus()
         {
-            if (vBjJKIntru != null)
+            if (currentField != null)
             {
                 try
                 {
-                    vBjJKIntru.Focus();
+                    currentField.Focus();
                 }
                 catch (Exception ex)
                 {
@@ -107,17 +107,17 @@ namespace Velrinex.Client.Windows.Controls
         // Binds only the first definition; once vBjJKIntru is set, later calls do nothing.
         private async Task BindElementAsync(IJsonElement definition, cChildDatabaseObject cdo)
         {
-            if (vBjJKIntru == null)
+            if (currentField == null)
             {
-                vBjJKIntru = definition.CreateVelrinexControlField(cdo, this.FindParent<IDetailViewControl>());
+                currentField = definition.CreateVelrinexControlField(cdo, this.FindParent<IDetailViewControl>());
 
                 // Extensions are generated before the detail view is initialized with the control,
                 // and the view takes the control's name.
-                await GenerateExtensions(vBjJKIntru, container.DataRow, cdo);                
+                await GenerateExtensions(currentField, container.DataRow, cdo);                
 
-                detailView.InitializeControl(vBjJKIntru);
+                detailView.InitializeControl(currentField);
 
-                detailView.Name = vBjJKIntru.Name;
+                detailView.Name = currentField.Name;
             }
         }
 

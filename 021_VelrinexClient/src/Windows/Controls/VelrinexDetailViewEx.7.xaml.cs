@@ -125,13 +125,13 @@ public partial class VelrinexDetailViewEx : IDatabaseObjectContainer, IDesktopUs
 
 	private void VelrinexDetailView_LoadedAll(object sender, RoutedEventArgs e)
 	{
-		if (vBjJKIntru == null)
+		if (currentField == null)
 		{
 			return;
 		}
 		try
 		{
-			vBjJKIntru.DesktopFocusElementFirstInTraversalOrder();
+			currentField.DesktopFocusElementFirstInTraversalOrder();
 		}
 		catch (Exception ex)
 		{
@@ -141,16 +141,16 @@ public partial class VelrinexDetailViewEx : IDatabaseObjectContainer, IDesktopUs
 
 	private void MyTextBox_Loaded(object sender, RoutedEventArgs e)
 	{
-		if (vBjJKIntru == null)
+		if (currentField == null)
 		{
 			return;
 		}
 		try
 		{
 			// Focus moves to the first element only while it has no content yet.
-			if (vBjJKIntru.Content == null)
+			if (currentField.Content == null)
 			{
-				vBjJKIntru.DesktopFocusElementFirstInTraversalOrder();
+				currentField.DesktopFocusElementFirstInTraversalOrder();
 			}
 		}
 		catch (Exception ex)

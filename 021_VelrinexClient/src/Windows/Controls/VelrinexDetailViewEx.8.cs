@@ -20,7 +20,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
     private void InitializeFieldControls()
     {
-        vBjJKIntru = null;
+        currentField = null;
         previousFocusedField = null;
         VelrinexControlFields = new List<VelrinexControlField>();
 
@@ -30,7 +30,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         bool focusFieldFound = false;
         cFieldNames _FieldNames = new();
 
-        vBjJKIntru = null;
+        currentField = null;
         previousFocusedField = null;
 
         // Only marked fields get visibility, mapping and read-only rules. Unmarked fields stay in
@@ -90,8 +90,8 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             // field in chain order.
             if (!_VelrinexControlField.DefaultReadOnly && _VelrinexControlField.IsTabStop)
             {
-                if (vBjJKIntru is null)
-                    vBjJKIntru = _VelrinexControlField;
+                if (currentField is null)
+                    currentField = _VelrinexControlField;
                 focusFieldFound = true;
             }
         }
@@ -100,7 +100,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         // is both writable by default and a tab stop, that choice is cleared.
         if (!focusFieldFound)
         {
-            vBjJKIntru = null;
+            currentField = null;
             previousFocusedField = null;
         }
     }
@@ -130,10 +130,10 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         if (element is VelrinexControlField)
         {
             var _VelrinexControlField = (VelrinexControlField)element;
-            if (vBjJKIntru is null)
-                vBjJKIntru = _VelrinexControlField;
+            if (currentField is null)
+                currentField = _VelrinexControlField;
             // This is reassigned on every field, but it always equals the first field registered.
-            previousFocusedField = vBjJKIntru;
+            previousFocusedField = currentField;
 
             _VelrinexControlField.NextElement = null;
             // Fields and grids form a doubly linked chain in depth-first layout order. For

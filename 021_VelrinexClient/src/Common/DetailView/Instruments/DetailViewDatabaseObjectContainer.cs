@@ -28,7 +28,7 @@ public class DetailViewDatabaseObjectContainer : IDatabaseObjectContainer
     }
 
 
-    public static IServerConnector Connector => ConnectorProvider.Connector;
+    public static IServerConnector Connector => Velrinex.Client.Common.ServerConnector.ServerConnector.CurrentConnector;
 
     public bool CanAddNew => false;
 
@@ -40,7 +40,7 @@ public class DetailViewDatabaseObjectContainer : IDatabaseObjectContainer
     {
         // The reload is started but not awaited, so the returned task completes before the reload
         // has finished.
-        DetailViewViewModel.DatabaseObjectContainer.Reload(true);
+        DetailViewViewModel.DatabaseObjectContainer.Refresh();
         return Task.CompletedTask;
     }
 

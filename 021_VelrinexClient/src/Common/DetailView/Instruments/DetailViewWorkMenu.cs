@@ -13,7 +13,7 @@ namespace Velrinex.Client.Common.DetailView.Instruments
         /// Casts the base view model, so it throws if the menu was built around a different view
         /// model type.
         /// </summary>
-        public DetailViewViewModel ViewModel => (DetailViewViewModel)( this._viewModel);
+        public new DetailViewViewModel ViewModel => (DetailViewViewModel)( base.ViewModel);
 
         public DetailViewWorkMenu(
             DetailViewViewModel detailViewViewModel)
