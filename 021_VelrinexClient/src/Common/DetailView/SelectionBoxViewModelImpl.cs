@@ -115,7 +115,7 @@ public partial class SelectionBoxViewModel : SelectionBoxViewModelBase, ISelecti
             // The message is sent after FieldValue is written so receivers read the new value.
             this.SendMessage(SendCustomerValuesMessage.MessageNachrichtId);
             this.FieldValuePresentation = value.Presentation;
-            this.RaisePropertyChanged(nameof(SelectedDataRow));
+            this.OnPropertyChanged(nameof(SelectedDataRow));
         }
     }
 
@@ -129,7 +129,7 @@ public partial class SelectionBoxViewModel : SelectionBoxViewModelBase, ISelecti
                 return;
             }
             this.fieldDataProvider = value;
-            this.RaisePropertyChanged(nameof(FieldDataProvider));
+            this.OnPropertyChanged(nameof(FieldDataProvider));
         }
     }
 
@@ -171,7 +171,7 @@ public partial class SelectionBoxViewModel : SelectionBoxViewModelBase, ISelecti
                 this.gridViewModel.PropertyChanged += this.OnGridViewModelOnPropertyChanged;
             }
 
-            this.RaisePropertyChanged(nameof(GridViewModel));
+            this.OnPropertyChanged(nameof(GridViewModel));
         }
     }
 

@@ -296,11 +296,11 @@ namespace Velrinex.Client.Windows.Controls
 
             this.LuaExtensionSetting = setting;
 
-            this.Dispatcher.InvokeIfRequired(() => { this.Cursor = Cursors.Wait; }); 
+            this.Dispatcher.Invoke(() => { this.Cursor = Cursors.Wait; }); 
 
             await this.InitAndOpenExtension(this.LuaExtensionSetting);
 
-            this.Dispatcher.InvokeIfRequired(() => { this.Cursor = null; });
+            this.Dispatcher.Invoke(() => { this.Cursor = null; });
         }
 
         private async Task ApplySettingAsync(SettingObjectModel? setting = null)
@@ -311,11 +311,11 @@ namespace Velrinex.Client.Windows.Controls
 
             this.LuaExtensionSetting = setting;
 
-            this.Dispatcher.InvokeIfRequired(() => { this.Cursor = Cursors.Wait; });
+            this.Dispatcher.Invoke(() => { this.Cursor = Cursors.Wait; });
 
             await this.InitAndOpenExtension(this.LuaExtensionSetting);
 
-            this.Dispatcher.InvokeIfRequired(() => { this.Cursor = null; });
+            this.Dispatcher.Invoke(() => { this.Cursor = null; });
         }
 
         private async Task LoadDataAsync()
@@ -350,11 +350,11 @@ namespace Velrinex.Client.Windows.Controls
                 return;
 
             this.LuaExtensionSetting = setting;
-            this.Dispatcher.InvokeIfRequired(() => { this.Cursor = Cursors.Wait; }); 
+            this.Dispatcher.Invoke(() => { this.Cursor = Cursors.Wait; }); 
 
             await this.InitExtension(this.LuaExtensionSetting);
 
-            this.Dispatcher.InvokeIfRequired(() => { this.Cursor = null; });
+            this.Dispatcher.Invoke(() => { this.Cursor = null; });
         }
     }
 }

@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
                         }
                         catch (Exception ex)
                         {
-                            this.EGLog("<unreadable>", ex, "hhh");
+                            this.LogError("<unreadable>", ex, "hhh");
                             return null;
                         }
                     case eControlType.Password:
@@ -197,7 +197,7 @@ namespace Velrinex.Client.Windows.Controls
                             }
                             catch (Exception ex)
                             {
-                                this.EGLog(ex, "hhh");
+                                this.LogError(ex, "hhh");
                                 Text = string.Empty;
                             }
                             break;
@@ -229,7 +229,7 @@ namespace Velrinex.Client.Windows.Controls
                             }
                             catch (Exception ex)
                             {
-                                this.EGLog(ex, "hhh");
+                                this.LogError(ex, "hhh");
                                 checkBox.IsChecked = false;
                             }
                             break;

@@ -1,3 +1,4 @@
+using Velrinex.Client.Windows.Basics;
 using DevExpress.Xpf.Editors;
 using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Forms;
@@ -31,8 +32,8 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Both italic families report true, so italic reads as set whether or not bold is
                 // also on.
-                if (this.FontFamily.ToString() == FontHelper.ItalicFontFamily.ToString()) return true;
-                else return this.FontFamily.ToString() == FontHelper.BoldItalicFontFamily.ToString();
+                if (this.FontFamily.ToString() == ClientMethods.GetItalicFont().ToString()) return true;
+                else return this.FontFamily.ToString() == ClientMethods.GetBoldItalicFont().ToString();
             }
             set
             {
@@ -40,9 +41,9 @@ namespace Velrinex.Client.Windows.Controls
                 // minus italic gives Bold. Any other family, including a custom name, becomes
                 // Italic or Regular and loses its name.
                 if (value == true)
-                    this.FontFamily = this.FontFamily.ToString() == FontHelper.BoldFontFamily.ToString() ? FontHelper.BoldItalicFontFamily : FontHelper.ItalicFontFamily;
+                    this.FontFamily = this.FontFamily.ToString() == ClientMethods.GetBoldFont().ToString() ? ClientMethods.GetBoldItalicFont() : ClientMethods.GetItalicFont();
                 else
-                    this.FontFamily = this.FontFamily.ToString() == FontHelper.BoldItalicFontFamily.ToString() ? FontHelper.BoldFontFamily : FontHelper.RegularFontFamily;
+                    this.FontFamily = this.FontFamily.ToString() == ClientMethods.GetBoldItalicFont().ToString() ? ClientMethods.GetBoldFont() : ClientMethods.GetDefaultFont();
             }
         }
 
@@ -99,8 +100,8 @@ namespace Velrinex.Client.Windows.Controls
                 if (this.InputField != null)
                 {
                     // Bold and BoldItalic both count as bold.
-                    if (this.InputField.FontFamily.ToString() == FontHelper.BoldFontFamily.ToString()) return true;
-                    return this.InputField.FontFamily.ToString() == FontHelper.BoldItalicFontFamily.ToString();
+                    if (this.InputField.FontFamily.ToString() == ClientMethods.GetBoldFont().ToString()) return true;
+                    return this.InputField.FontFamily.ToString() == ClientMethods.GetBoldItalicFont().ToString();
                 }
                 return false;
             }
@@ -110,8 +111,8 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // Turning bold on keeps italic (Italic becomes BoldItalic), and turning it off
                     // turns BoldItalic into Italic. Any other family falls to Bold or Regular.
-                    if (value == true) this.InputField.FontFamily = this.InputField.FontFamily.ToString() == FontHelper.ItalicFontFamily.ToString() ? FontHelper.BoldItalicFontFamily : FontHelper.BoldFontFamily;
-                    else this.InputField.FontFamily = this.InputField.FontFamily.ToString() == FontHelper.BoldItalicFontFamily.ToString() ? FontHelper.ItalicFontFamily : FontHelper.RegularFontFamily;
+                    if (value == true) this.InputField.FontFamily = this.InputField.FontFamily.ToString() == ClientMethods.GetItalicFont().ToString() ? ClientMethods.GetBoldItalicFont() : ClientMethods.GetBoldFont();
+                    else this.InputField.FontFamily = this.InputField.FontFamily.ToString() == ClientMethods.GetBoldItalicFont().ToString() ? ClientMethods.GetItalicFont() : ClientMethods.GetDefaultFont();
                 }
             }
         }
@@ -122,8 +123,8 @@ namespace Velrinex.Client.Windows.Controls
             {
                 if (this.InputField != null)
                 {
-                    if (this.InputField.FontFamily.ToString() == FontHelper.ItalicFontFamily.ToString()) return true;
-                    return this.InputField.FontFamily.ToString() == FontHelper.BoldItalicFontFamily.ToString();
+                    if (this.InputField.FontFamily.ToString() == ClientMethods.GetItalicFont().ToString()) return true;
+                    return this.InputField.FontFamily.ToString() == ClientMethods.GetBoldItalicFont().ToString();
                 }
                 return false;
             }
@@ -134,9 +135,9 @@ namespace Velrinex.Client.Windows.Controls
                     // Mirrors the bold setter: the bold half is kept, and an unrecognised family
                     // becomes Italic or Regular.
                     if (value == true)
-                        this.InputField.FontFamily = this.InputField.FontFamily.ToString() == FontHelper.BoldFontFamily.ToString() ? FontHelper.BoldItalicFontFamily : FontHelper.ItalicFontFamily;
+                        this.InputField.FontFamily = this.InputField.FontFamily.ToString() == ClientMethods.GetBoldFont().ToString() ? ClientMethods.GetBoldItalicFont() : ClientMethods.GetItalicFont();
                     else
-                        this.InputField.FontFamily = this.InputField.FontFamily.ToString() == FontHelper.BoldItalicFontFamily.ToString() ? FontHelper.BoldFontFamily : FontHelper.RegularFontFamily;
+                        this.InputField.FontFamily = this.InputField.FontFamily.ToString() == ClientMethods.GetBoldItalicFont().ToString() ? ClientMethods.GetBoldFont() : ClientMethods.GetDefaultFont();
                 }
             }
         }

@@ -101,13 +101,13 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Read each field into a local first so the Dispose call is made on the same instance
             // that was null-checked.
-            var selectionbox = SelectionboxValue;
+            var selectionbox = SelectionBoxValue;
             if (selectionbox != null) selectionbox.Dispose();
 
             var richEdit = rtfBox;
             if (richEdit != null) richEdit.Dispose();
 
-            SelectionboxValue = null;
+            SelectionBoxValue = null;
             dateTimePicker = null;
             imageViewer = null;
             rtfBox = null;
@@ -142,9 +142,9 @@ namespace Velrinex.Client.Windows.Controls
         {
             // When the selection box is the active editor, its foreground is set on the box
             // itself, not through the group property lookup.
-            if (string.Equals(group, "VelrinexSelectionbox") && Equals(InputControl, SelectionboxValue))
+            if (string.Equals(group, "VelrinexSelectionbox") && Equals(InputControl, SelectionBoxValue))
             {
-                SelectionboxValue.Foreground = foreground;
+                SelectionBoxValue.Foreground = foreground;
                 return;
             }
 
@@ -213,7 +213,7 @@ namespace Velrinex.Client.Windows.Controls
                 phoneBox != null ? phoneBox :
                 passwordBox != null ? passwordBox :
                 rtfBox != null ? rtfBox :
-                SelectionboxValue != null ? SelectionboxValue :
+                SelectionBoxValue != null ? SelectionBoxValue :
                 checkBox != null ? checkBox :
                 dateTimePicker != null ? dateTimePicker :
                 syntaxEditor != null ? syntaxEditor :

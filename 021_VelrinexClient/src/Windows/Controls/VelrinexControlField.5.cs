@@ -40,7 +40,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         }
         catch (Exception ex)
         {
-            this.PostError(ex, "Reinitialize");
+            this.LogError(ex, "Reinitialize");
         }
     }
 
@@ -71,9 +71,9 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
                     case eControlType.CSS:
                         // Editor types show only plain text; if the record is stored as RTF, the
                         // editor is left unchanged and not marked as changed.
-                        if (!Convert.ToBoolean(dat.First["cf_isrtf"]))
+                        if (!Convert.ToBoolean(dat.Item("cf_isrtf")))
                         {
-                            this.syntaxEditor.Text = dat.First["cf_value"].ToString();
+                            this.syntaxEditor.Text = dat.Item("cf_value").ToString();
                             this.SetChanged(true);
                         }
                         break;
@@ -81,10 +81,10 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
                     case eControlType.HTML:
                         // Rich-text fields take the RTF column when the flag is set, otherwise the
                         // plain value, so either storage form loads.
-                        if (Convert.ToBoolean(dat.First["cf_isrtf"]))
-                            this.rtfBox.RtfText = dat.First["cf_rtfvalue"].ToString();
+                        if (Convert.ToBoolean(dat.Item("cf_isrtf")))
+                            this.rtfBox.RtfText = dat.Item("cf_rtfvalue").ToString();
                         else
-                            this.rtfBox.Text = dat.First["cf_value"].ToString();
+                            this.rtfBox.Text = dat.Item("cf_value").ToString();
                         // Runs after the text is set so the definition holds the loaded document,
                         // not the previous one.
                         this.Definition.Document = this.rtfBox.Document;
@@ -95,7 +95,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         }
         catch (Exception ex)
         {
-            this.PostError(ex, "DoLoadData");
+            this.LogError(ex, "DoLoadData");
             // Load failures are both logged and shown, while Reinitialize failures are only
             // logged.
             MessageBox.Show("Error loading data!\n\n" + ex.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);

@@ -72,11 +72,11 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Returns the text after the first space; for "+49 1234" this gives "1234". With no
             // space the whole text comes back, and a trailing space gives an empty string.
-            var iSpaceSearch = dataField.Text.IndexOf(" ", StringComparison.Ordinal);
+            var iSpaceSearch = dataField.ValueString.IndexOf(" ", StringComparison.Ordinal);
             if (iSpaceSearch >= 0)
-                return dataField.Text.Substring(iSpaceSearch + 1, dataField.Text.Length - iSpaceSearch - 1);
+                return dataField.ValueString.Substring(iSpaceSearch + 1, dataField.ValueString.Length - iSpaceSearch - 1);
 
-            return dataField.Text;
+            return dataField.ValueString;
         }
 
         private void PhoneBox_ButtonPhoneClick(object sender, RoutedEventArgs e)

@@ -118,7 +118,7 @@ namespace Velrinex.Client.Windows.Controls
             cProcessParameters processParameters = new cProcessParameters();
             // The record to dispose is passed by its guid under the name the server process reads.
             processParameters.Add(new cProcessParameter { Name = "TestMails", Value = this.ActiveGUID });
-            this.ServerConnector.ExecuteProcess("EMailAccount", "Dispose", processParameters);
+            this.Connector.ExecuteProcess("EMailAccount", "Dispose", processParameters);
          }
          catch (Exception ex)
          {

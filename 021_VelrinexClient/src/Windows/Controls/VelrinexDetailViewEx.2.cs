@@ -133,7 +133,7 @@ namespace Velrinex.Client.Windows.Controls
             // at once. Otherwise it is queued in AttachedObjects until the record is saved.
             if (DataSet.EditMode == eDataSetEditMode.None)
             {
-                Connector.AttachObject(DataSet.DatabaseObjectName, ActiveGuid, Connector.GetDatabaseObjectId(databaseObjectName), recordGuid);
+                Connector.AttachObject(DataSet.DatabaseObjectName, ActiveGuid, Connector.GetDatabaseObjectGUID(databaseObjectName), recordGuid);
                 return;
             }
 

@@ -52,7 +52,7 @@ namespace Velrinex.Client.Windows.Controls
                     if (this.layoutControl.FindName(RootGroupName) != null)
                         this.UnregisterName(RootGroupName);
 
-                    cFields fields = await Velrinex.Client.Common.ServerConnector.DatabaseObjectFieldsLoader.GetFieldsDefinition(this.ServerConnector, this.ConnectorDataTable.SerialnoType);
+                    cFields fields = await Velrinex.Client.Common.ServerConnector.DatabaseObjectFieldsLoader.GetFieldsDefinition(this.Connector, this.ConnectorDataTable.SerialnoType);
 
                     if (jsonElement.Root.ContainsKey(JsonConstants.Forms))
                     {
@@ -148,7 +148,7 @@ namespace Velrinex.Client.Windows.Controls
                                         // A child list whose child object is missing, or is not
                                         // defined for this record type, is left out silently and
                                         // does not fail the layout.
-                                        cChildDatabaseObjects childObjects = await this.ServerConnector.GetChildDatabaseObjects(this.ConnectorDataTable.SerialnoType);
+                                        cChildDatabaseObjects childObjects = await this.Connector.GetObjectChildDatabaseObjects(this.ConnectorDataTable.SerialnoType);
                                         cChildDatabaseObject childObject = childObjects.GetByName(currentName);
                                         if (childObject == null)
                                             break;

@@ -29,7 +29,7 @@ public partial class VelrinexDetailViewEx : IDatabaseObjectContainer
         this._mMetaTableRead.ReadMetaFromMetaRecord(Constants.META_TABLE_DATABASE, out dbName, out tableName, out columnName, out metaName);
         var obj = new VelrinexObject(Constants.META_TABLE_DATABASE, Constants.META_TABLE_DATABASE, dbName, true, string.Empty);
 
-        var resultObj = await this.ServerConnector.ExecuteDetailViewInServerWithPossibleUiUpdate(obj);
+        var resultObj = await this.Connector.ExecuteDetailViewInServerWithPossibleUiUpdate(obj);
         // Only a detail view returned by the server is shown. Any other result type is dropped
         // without a message.
         if (resultObj is VelrinexDetailViewEx mdv)

@@ -57,7 +57,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         this.LogDebug("Saving fields");
         // Saving is skipped while the layout is being customized, while a design is loading, or
         // when the data set is not in Edit mode, so nothing is sent to the server in those states.
-        if (layoutControl.IsCustomization || isLoadingDesign || DataManager.DataSetEditMode != eDataSetEditMode.Edit)
+        if (layoutControl.IsCustomization || isLoadingDesign || ConnectorDataTable.EditMode != eDataSetEditMode.Edit)
         {
             this.LogInfo("Fields are not saved in the current mode");
             return;
@@ -65,7 +65,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         try
         {
-            await DataManager.UpdateObject(true, removeEditFlag);
+            await ConnectorDataTable.Update(true);
             if (myControl != null)
             {
                 // Only the given control is reloaded after a successful save.

@@ -22,7 +22,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDesktopUserControlWith
     async Task<cFieldNames> loadFieldNames(cChildDatabaseObject databaseObject)
     {
         // Bypasses the field cache so names added on the server since the last fetch are included.
-        var fieldNames = this.databaseClient.GetFieldsAsync(databaseObject.ObjectName, useCachedResult: false);
+        var fieldNames = this.Connector.GetObjectFields(databaseObject.ObjectName);
         var fieldNamesTemp = new cFieldNames();
 
         using var fieldName = (from a in await fieldNames
@@ -40,11 +40,11 @@ public partial class VelrinexDetailViewEx : UserControl, IDesktopUserControlWith
     {
         try
         {
-            var dataTable = new ServerConnectorDataTable(this.databaseClient, objectName, fn);
+            var dataTable = new ServerConnectorDataTable(this.Connector, objectName, fn);
 
             // Checks the field against a fresh server field list first, so an unknown field yields
             // null without querying rows.
-            if ((await this.databaseClient.GetFieldsAsync(objectName, useCachedResult: false)).ContainsKey(field))
+            if ((await this.Connector.GetObjectFields(objectName)).ContainsKey(field))
             {
                 await dataTable.GetTextCachedAsync(filter, null);
 

@@ -47,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
                 LogHelper.Log(typeof(VelrinexDetailViewEx), $"Searching design '{currentFieldName}' for '{objectName}'.", null, "DetailView", eLogLevel.Debug);
                 var dataTable = new ServerConnectorDataTable(connector, eMetaFields.ObjectName, new cFieldNames { eMetaFields.DesignGuid, eMetaFields.DesignLayoutName, eMetaFields.DesignName });
                 var d = new cFilter();
-                d.Comparisons.Add(new cFilterComparison(eMetaFields.DesignObjectName, eFieldComparison.Equal, connector.GetObjectId(objectName)));
+                d.Comparisons.Add(new cFilterComparison(eMetaFields.DesignObjectName, eFieldComparison.Equal, connector.GetDatabaseObjectGUID(objectName)));
                 d.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, eMetaFields.DesignType, eFieldComparison.Equal, "VelrinexDetailView"));
                 // Each entry supplies its own comparison, so a name can match exactly or by the
                 // comparison the list gives for it.

@@ -25,21 +25,21 @@ namespace Velrinex.Client.Windows.Controls
     {
         async Task InitCustomSettings()
         {
-            await this.Server.LoadCustomSettingsAsync("CustomSettings");
+            await this.Connector.LoadCustomSettingsAsync("CustomSettings");
         }
 
         public async Task<bool> SendPasswordForOpenCustomSettings(string password)
         {
-            if (this.Server.FeatureEnabled(Features.CustomSettings))
+            if (this.Connector.FeatureEnabled(Features.CustomSettings))
             {
-                return await this.Server.CheckAllDesktopWritingPasswords(password);
+                return await this.Connector.CheckAllDesktopWritingPasswords(password);
             }
-            string username = this.Server.UserKontodata.SchreibSchutzname;
+            string username = this.Connector.UserKontodata.SchreibSchutzname;
             cFilter filter = new cFilter();
             filter.Comparisons.Add(new cFilterComparison("user", eFieldComparison.Equal, username));
             cFieldNames fnset = new cFieldNames();
             fnset.Add("name");
-            ServerConnectorDataTable datasettings = new ServerConnectorDataTable(this.Server, "velrinex_customsettingname", fnset);
+            ServerConnectorDataTable datasettings = new ServerConnectorDataTable(this.Connector, "velrinex_customsettingname", fnset);
             await datasettings.GetDatasetAsync(filter, null);
             bool isCustomSettings = string.Equals(password, datasettings.Rows[0]["name"].ToString());
             return isCustomSettings;
@@ -49,7 +49,7 @@ namespace Velrinex.Client.Windows.Controls
         {
 
             string label = this.GetFieldText(field);
-            VelrinexControlField detailViewItem = new VelrinexControlField(this.Server, this.Object.ToString());
+            VelrinexControlField detailViewItem = new VelrinexControlField(this.Connector, this.Object.ToString());
             this.AttachControlFieldEvents(detailViewItem);
             detailViewItem.Caption = label;
             detailViewItem.Fieldname = field.Name;

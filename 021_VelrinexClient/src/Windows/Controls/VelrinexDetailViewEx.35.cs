@@ -58,9 +58,9 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         // The property is cleared before awaiting SetDesignModeAsync, so anything checking
         // IsDesignMode during that call already sees false.
-        if (this.IsDesignMode)
+        if (this.DesignMode)
         {
-            this.IsDesignMode = false;
+            this.DesignMode = false;
             await this.SetDesignModeAsync(false);
         }
 

@@ -74,7 +74,7 @@ namespace Velrinex.Client.Windows.Controls
             var dataTable = new ServerConnectorDataTable (ServerConnector, field.Table, fieldNames);
 
             var fields = new cFilter ();
-            fields.Comparisons.Add (new cFilterComparison (Constants.Id, eFieldComparison.Equals, field.Value));
+            fields.Comparisons.Add (new cFilterComparison (Constants.Id, eFieldComparison.Equal, field.Value));
 
             await dataTable.Open (fields, null);
 

@@ -32,14 +32,14 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
             cFilter filter = new();
             bool filterByTenant = false;
-            filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(91520), eFieldComparison.Equals, ConnectorDataTable.ObjectName));
-            filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(15086), eFieldComparison.Equals, field.Name));
+            filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(91520), eFieldComparison.Equal, ConnectorDataTable.ObjectName));
+            filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(15086), eFieldComparison.Equal, field.Name));
 
             // The tenant comparison is added only when the record carries that field, so records
             // without it share one default per table and field.
             if (ConnectorDataTable.Fields.Contains(NameLookup.Get(81412)))
             {
-                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(81412), eFieldComparison.Equals, ConnectorDataTable.Fields[NameLookup.Get(81412)].Value));
+                filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(81412), eFieldComparison.Equal, ConnectorDataTable.Fields[NameLookup.Get(81412)].Value));
                 filterByTenant = true;
             }
 

@@ -43,9 +43,9 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // SetFieldAsync is only awaited when the value differs, so unchanged inputs
                     // are not rewritten.
-                    if (cControlField.Value != this.tbDataset.Fields[cControlField.Fieldname].Value)
+                    if (cControlField.Value != this.ConnectorDataTable.Fields[cControlField.Fieldname].Value)
                     {
-                        await cControlField.SetField(this.tbDataset.Fields[cControlField.Fieldname]);
+                        await cControlField.SetField(this.ConnectorDataTable.Fields[cControlField.Fieldname]);
                     }
 
                     // The clone becomes the baseline for change detection. It is taken for every
@@ -116,14 +116,14 @@ namespace Velrinex.Client.Windows.Controls
             if (this.EditMode != eDataSetEditMode.Edit)
             {
                 string strRecordInfo = string.Empty;
-                string strName = this.tbDataset.Name;
+                string strName = this.ConnectorDataTable.Name;
 
                 // The length check guards Substring against names shorter than four characters.
                 // Record info is only built for names starting with "@tmp" and when it is not
                 // hidden; otherwise the text stays empty.
                 if (strName.Length >= 4 && strName.Substring(0, 4) == "@tmp" && !await this.IsRecordInfoHiddenAsync())
                 {
-                    SafeDictionary<string, cField> cFields = this.tbDataset.Fields;
+                    SafeDictionary<string, cField> cFields = this.ConnectorDataTable.Fields;
                     DateTime dtCreated = cFields["<61602>"].ValueDateTime;
                     DateTime dtChanged = cFields["<61650>"].ValueDateTime;
 
@@ -168,7 +168,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // This is the last step, so scripts handling EventLoad see fields, child grids and
             // extensions already refreshed.
-            await this.tbDataset.LuaExtensions.ExecuteLuaExtension(this, new EventAfterShowData(this), "EventLoad");
+            await this.ConnectorDataTable.LuaExtensions.ExecuteLuaExtension(this, new EventAfterShowData(this), "EventLoad");
         }
 
         #endregion Interfaces

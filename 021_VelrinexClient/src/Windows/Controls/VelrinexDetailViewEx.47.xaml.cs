@@ -80,7 +80,7 @@ namespace Velrinex.Client.Windows.Controls
           }
 
           var filter5 = new cFilter();
-          filter5.Comparison.Add(new cFilterComparison(NameLookup.GetString(17076), Velrinex.Types.eFieldComparison.Equals, this.ActiveGUID));
+          filter5.Comparison.Add(new cFilterComparison(NameLookup.GetString(17076), Velrinex.Types.eFieldComparison.Equal, this.ActiveGUID));
           // Position is set before loading. With a single-record filter, the one match becomes the
           // current row.
           this.ConnectorDataTable.Position = 1;

@@ -40,7 +40,7 @@ namespace Velrinex.Client.Windows.Controls
                         string tableName = this.Application.GetTableNameById(dr["TableId"].ToString());
 
                         cFilter filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "IdRow", eFieldComparison.Equals,
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "IdRow", eFieldComparison.Equal,
                             dr["RowId"].ToString()));
 
                         ServerConnectorDataTable dt2 = new ServerConnectorDataTable(Application, tableName, new cFieldOrder(Application, tableName));
@@ -77,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls
                     foreach (AttachmentObject attachmentObject in this.AttachmentObjects)
                     {
                         cFilter filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "IdRow", eFieldComparison.Equals,
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "IdRow", eFieldComparison.Equal,
                             attachmentObject.RowId));
 
                         ServerConnectorDataTable dt2 = new ServerConnectorDataTable(Application, attachmentObject.TableName,

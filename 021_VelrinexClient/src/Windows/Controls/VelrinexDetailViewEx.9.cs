@@ -159,7 +159,7 @@ namespace Velrinex.Client.Windows.Controls
                 && string.Equals(cdo.Name, "[set:parCategory]", StringComparison.OrdinalIgnoreCase))
             {
                 // The comparison is added with a null value.
-                filter.ComparisonsRootGroup.Add(new cFilterComparison("set:FKCategoryID", eFieldComparison.Equals, null));
+                filter.ComparisonsRootGroup.Add(new cFilterComparison("set:FKCategoryID", eFieldComparison.Equal, null));
             }
         }
 

@@ -55,25 +55,25 @@ public partial class VelrinexDetailViewEx
                     }
                 }
 
-                if (control && e.Key == Key.V && this.IsDesignMode)
+                if (control && e.Key == Key.V && this.DesignMode)
                 {
                     await this.Dispatcher.InvokeTaskAsync(this.SaveChangesAsync);
                     e.Handled = true;
                 }
 
-                if (control && e.Key == Key.L && this.IsDesignMode)
+                if (control && e.Key == Key.L && this.DesignMode)
                 {
                     this.LockSelectedControls();
                     e.Handled = true;
                 }
 
-                if (control && e.Key == Key.C && this.IsDesignMode)
+                if (control && e.Key == Key.C && this.DesignMode)
                 {
                     this.CopySelectedControls();
                     e.Handled = true;
                 }
 
-                if (control && e.Key == Key.S && this.IsDesignMode)
+                if (control && e.Key == Key.S && this.DesignMode)
                 {
                     this.SaveDesign();
                     e.Handled = true;
