@@ -40,7 +40,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         }
         catch (Exception ex)
         {
-            this.PostError(ex, "Reinitialize");
+            this.LogError(ex, "Reinitialize");
         }
     }
 
@@ -48,43 +48,43 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
     {
         try
         {
-            this.WriteLog("Loading data ...", null, "DoLoadData");
+            this.LogDebug("Loading data ...", null, "DoLoadData");
             cFilter filterTable = new cFilter();
             // Rows are filtered on cf_cid equal to recordGuid; only the first returned row is used
             // below.
             filterTable.Comparisons.Add(new cFilterComparison("cf_cid", eFieldComparison.Equal, recordGuid));
             ServerConnectorDataTable dat = new ServerConnectorDataTable(connector, "velrinex.controlfields.getall");
-            await dat.LoadAsync(filterTable, null);
+            await dat.Open(filterTable, null);
             // With no matching row, neither editor is touched and no change is flagged.
-            if (dat.Count > 0)
+            if (dat.RowCount > 0)
             {
                 eControlType controlType = this.Definition.ControlType;
                 switch (controlType)
                 {
-                    case eControlType.TextArea:
+                    case eControlType.Memo:
                     case eControlType.CodeEditor:
-                    case eControlType.SqlEditor:
-                    case eControlType.XmlEditor:
-                    case eControlType.JsonEditor:
-                    case eControlType.CSharpEditor:
-                    case eControlType.JavaScriptEditor:
-                    case eControlType.CssEditor:
+                    case eControlType.Sql:
+                    case eControlType.Xml:
+                    case eControlType.Json:
+                    case eControlType.CSharp:
+                    case eControlType.JavaScript:
+                    case eControlType.CSS:
                         // Editor types show only plain text; if the record is stored as RTF, the
                         // editor is left unchanged and not marked as changed.
-                        if (!Convert.ToBoolean(dat.First["cf_isrtf"]))
+                        if (!Convert.ToBoolean(dat.Item("cf_isrtf")))
                         {
-                            this.syntaxEditor.Text = dat.First["cf_value"].ToString();
+                            this.syntaxEditor.Text = dat.Item("cf_value").ToString();
                             this.SetChanged(true);
                         }
                         break;
-                    case eControlType.RichTextBox:
-                    case eControlType.HtmlEditor:
+                    case eControlType.RTF:
+                    case eControlType.HTML:
                         // Rich-text fields take the RTF column when the flag is set, otherwise the
                         // plain value, so either storage form loads.
-                        if (Convert.ToBoolean(dat.First["cf_isrtf"]))
-                            this.rtfBox.RtfText = dat.First["cf_rtfvalue"].ToString();
+                        if (Convert.ToBoolean(dat.Item("cf_isrtf")))
+                            this.rtfBox.RtfText = dat.Item("cf_rtfvalue").ToString();
                         else
-                            this.rtfBox.Text = dat.First["cf_value"].ToString();
+                            this.rtfBox.Text = dat.Item("cf_value").ToString();
                         // Runs after the text is set so the definition holds the loaded document,
                         // not the previous one.
                         this.Definition.Document = this.rtfBox.Document;
@@ -95,7 +95,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         }
         catch (Exception ex)
         {
-            this.PostError(ex, "DoLoadData");
+            this.LogError(ex, "DoLoadData");
             // Load failures are both logged and shown, while Reinitialize failures are only
             // logged.
             MessageBox.Show("Error loading data!\n\n" + ex.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);

@@ -250,7 +250,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         // last. For example, Caption "Name", ControlType Text and allowedtype String give
         // "ControlType=Text,DataType=String,Caption=Name".
         return string.Format("ControlType={1},DataType={2},Caption={0}",
-            dataField.Caption, dataField.ControlType, dataField.allowedtype);
+            dataField.Caption, dataField.ControlType, dataField.Type);
     }
 
     public bool IsRTF
@@ -314,5 +314,21 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         // traversal until the flag is set.
         get => isSetupDone;
         set => isSetupDone = value;
+    }
+
+    /// <summary>
+    /// Marks the field's value as changed (or not) by the user or by a load.
+    /// </summary>
+    private void SetChanged(bool value)
+    {
+        Changed = value;
+    }
+
+    /// <summary>
+    /// Clears the changed mark, for example after the record was saved.
+    /// </summary>
+    public void ResetModified()
+    {
+        Changed = false;
     }
 }

@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // ConfigureAwait(true) resumes on the UI thread, which the control style changes
                 // below require.
-                await DatabaseObject.PopulateChildDataAsync(true, bWithChildDatabaseObjects).ConfigureAwait(true);
+                await ConnectorDataTable.PopulateChildDataAsync(true, bWithChildDatabaseObjects).ConfigureAwait(true);
 
                 // The excluded control is matched by reference here, but its children are filtered
                 // by type below, so any child of that same type is skipped in every field.
@@ -79,10 +79,10 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (VelrinexSecurityException mse)
             {
-                Logger.LogException(mse);
+                ClientLogExtensions.LogException(mse);
                 // A security failure clears the record before rethrowing, so the form never keeps
                 // data the user may not see. Callers must handle the rethrown exception.
-                this.DatabaseObject = null;
+                this.ConnectorDataTable = null;
 
                 throw;
             }
@@ -90,7 +90,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Any other failure is logged and swallowed, leaving the form partly set up: steps
                 // after the failing one are skipped without notice to the caller.
-                Logger.LogException(exce);
+                this.LogException(exce);
             }
         }
     }

@@ -1,17 +1,10 @@
-using ActiproSoftware.Windows.Controls.Docking;
 using ActiproSoftware.Windows.Controls.SyntaxEditor;
-using ActiproSoftware.Windows.Input;
-using DevExpress.Mvvm.UI.Interactivity;
-using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Core.CodeParser;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;
-using DevExpress.Xpf.RichEdit;
-using DevExpress.XtraRichEdit.API.Native;
 using Velrinex.Client.Common.DataLayer.Json;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Json;
@@ -56,11 +49,11 @@ namespace Velrinex.Client.Windows.Controls
         // been bound.
         private void focus()
         {
-            if (vBjJKIntru != null)
+            if (currentField != null)
             {
                 try
                 {
-                    vBjJKIntru.Focus();
+                    currentField.Focus();
                 }
                 catch (Exception ex)
                 {
@@ -114,17 +107,17 @@ namespace Velrinex.Client.Windows.Controls
         // Binds only the first definition; once vBjJKIntru is set, later calls do nothing.
         private async Task BindElementAsync(IJsonElement definition, cChildDatabaseObject cdo)
         {
-            if (vBjJKIntru == null)
+            if (currentField == null)
             {
-                vBjJKIntru = definition.CreateVelrinexControlField(cdo, this.FindParent<IDetailViewControl>());
+                currentField = definition.CreateVelrinexControlField(cdo, this.FindParent<IDetailViewControl>());
 
                 // Extensions are generated before the detail view is initialized with the control,
                 // and the view takes the control's name.
-                await GenerateExtensions(vBjJKIntru, container.DataRow, cdo);                
+                await GenerateExtensions(currentField, container.DataRow, cdo);                
 
-                detailView.InitializeControl(vBjJKIntru);
+                detailView.InitializeControl(currentField);
 
-                detailView.Name = vBjJKIntru.Name;
+                detailView.Name = currentField.Name;
             }
         }
 

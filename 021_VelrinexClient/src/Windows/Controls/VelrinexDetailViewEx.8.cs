@@ -20,7 +20,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
     private void InitializeFieldControls()
     {
-        vBjJKIntru = null;
+        currentField = null;
         previousFocusedField = null;
         VelrinexControlFields = new List<VelrinexControlField>();
 
@@ -30,7 +30,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         bool focusFieldFound = false;
         cFieldNames _FieldNames = new();
 
-        vBjJKIntru = null;
+        currentField = null;
         previousFocusedField = null;
 
         // Only marked fields get visibility, mapping and read-only rules. Unmarked fields stay in
@@ -40,12 +40,12 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             if (IsDesignMode)
             {
                 _VelrinexControlField.Visibility = Visibility.Visible;
-                _VelrinexControlField.IsDesignMode = true;
+                _VelrinexControlField.IsInDesignMode = true;
             }
             else
             {
                 _VelrinexControlField.Visibility = _VelrinexControlField.DefaultVisible.GetValueOrDefault() ? Visibility.Visible : Visibility.Collapsed;
-                _VelrinexControlField.IsDesignMode = false;
+                _VelrinexControlField.IsInDesignMode = false;
                 _VelrinexControlField.ChangeTracker.Reset();
                 PrepareDataSource(_VelrinexControlField.DataSource);
                 UpdateFieldState(_VelrinexControlField, false);
@@ -54,33 +54,33 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             MapField(_VelrinexControlField, _FieldNames);
             // Read-only is reset to its default first, so the table-specific overrides below
             // always start from the same state.
-            _VelrinexControlField.IsReadOnly = _VelrinexControlField.DefaultReadOnly;
+            _VelrinexControlField.IsReadonly = _VelrinexControlField.DefaultReadOnly;
 
-            if (string.Equals(DatabaseObject.TableName, "#8800", StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(ConnectorDataTable.ObjectName, "#8800", StringComparison.OrdinalIgnoreCase))
             {
-                if (string.Equals(_VelrinexControlField.FieldName, "#8842", StringComparison.OrdinalIgnoreCase)
-                    || string.Equals(_VelrinexControlField.FieldName, "#8874", StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(_VelrinexControlField.Fieldname, "#8842", StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(_VelrinexControlField.Fieldname, "#8874", StringComparison.OrdinalIgnoreCase))
                 {
-                    _VelrinexControlField.IsReadOnly = false;
+                    _VelrinexControlField.IsReadonly = false;
                     _VelrinexControlField.IsEditable = true;
                 }
 
                 bool lockField = false;
-                if (string.Equals(_VelrinexControlField.FieldName, "#8822", StringComparison.OrdinalIgnoreCase)
-                    || string.Equals(_VelrinexControlField.FieldName, "#6404", StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(_VelrinexControlField.Fieldname, "#8822", StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(_VelrinexControlField.Fieldname, "#6404", StringComparison.OrdinalIgnoreCase))
                 {
                     // When not edit-locked, both fields are locked. When edit-locked, only #8822
                     // is locked, and only outside AddDirect mode.
                     if (!isEditLocked)
                         lockField = true;
-                    else if (EditMode != eDataSetEditMode.AddDirect
-                        && string.Equals(_VelrinexControlField.FieldName, "#8822", StringComparison.OrdinalIgnoreCase))
+                    else if (EditMode != eDataSetEditMode.AddNew
+                        && string.Equals(_VelrinexControlField.Fieldname, "#8822", StringComparison.OrdinalIgnoreCase))
                         lockField = true;
                 }
 
                 if (lockField)
                 {
-                    _VelrinexControlField.IsReadOnly = true;
+                    _VelrinexControlField.IsReadonly = true;
                     _VelrinexControlField.IsEditable = false;
                 }
             }
@@ -90,8 +90,8 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             // field in chain order.
             if (!_VelrinexControlField.DefaultReadOnly && _VelrinexControlField.IsTabStop)
             {
-                if (vBjJKIntru is null)
-                    vBjJKIntru = _VelrinexControlField;
+                if (currentField is null)
+                    currentField = _VelrinexControlField;
                 focusFieldFound = true;
             }
         }
@@ -100,7 +100,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         // is both writable by default and a tab stop, that choice is cleared.
         if (!focusFieldFound)
         {
-            vBjJKIntru = null;
+            currentField = null;
             previousFocusedField = null;
         }
     }
@@ -130,10 +130,10 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         if (element is VelrinexControlField)
         {
             var _VelrinexControlField = (VelrinexControlField)element;
-            if (vBjJKIntru is null)
-                vBjJKIntru = _VelrinexControlField;
+            if (currentField is null)
+                currentField = _VelrinexControlField;
             // This is reassigned on every field, but it always equals the first field registered.
-            previousFocusedField = vBjJKIntru;
+            previousFocusedField = currentField;
 
             _VelrinexControlField.NextElement = null;
             // Fields and grids form a doubly linked chain in depth-first layout order. For

@@ -6,7 +6,6 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Types;
-using Velrinex.Client.Windows.Controls.Instruments;
 
 namespace Velrinex.Client.Common.DetailView.Instruments;
 
@@ -29,7 +28,7 @@ public class DetailViewDatabaseObjectContainer : IDatabaseObjectContainer
     }
 
 
-    public static IServerConnector Connector => ConnectorProvider.Connector;
+    public static IServerConnector Connector => Velrinex.Client.Common.ServerConnector.ServerConnector.CurrentConnector;
 
     public bool CanAddNew => false;
 
@@ -41,7 +40,7 @@ public class DetailViewDatabaseObjectContainer : IDatabaseObjectContainer
     {
         // The reload is started but not awaited, so the returned task completes before the reload
         // has finished.
-        DetailViewViewModel.DatabaseObjectContainer.Reload(true);
+        DetailViewViewModel.DatabaseObjectContainer.Refresh();
         return Task.CompletedTask;
     }
 
