@@ -11,6 +11,5 @@ public static class RowCountReader
     public static readonly object CountToken = null;
     public static readonly object Default = null;
     public static readonly object Getter = null;
-    public static readonly object Length = null;
     public static readonly object cGQZvCEmOI = null;
 }

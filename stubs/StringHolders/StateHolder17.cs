@@ -7,6 +7,5 @@ public static class StateHolder17
 
     public static dynamic Invoke(params object[] args) => null;
     public static dynamic anLZAN2gR(params object[] args) => null;
-    public static readonly object Holder17Slot01 = null;
     public static readonly object Holder17Slot04 = null;
 }
