@@ -24,6 +24,12 @@ namespace Velrinex.Client.Common.MainMenu
         /// </summary>
         public string Name { get { return this.name; } set { this.name = value; } }
 
+        private string uid;
+        /// <summary>
+        /// Gets or Sets the UID of the group row the tab page stands for
+        /// </summary>
+        public string UID { get { return this.uid; } set { this.uid = value; } }
+
         /// <summary>
         /// True only when the tab holds no items; a tab with a caption and name but no items still
         /// counts as empty.

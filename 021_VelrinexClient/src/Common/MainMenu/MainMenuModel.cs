@@ -6,6 +6,7 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.ServerConnector.Cache;
+using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Database;
 
 namespace Velrinex.Client.Common.MainMenu
@@ -23,7 +24,7 @@ namespace Velrinex.Client.Common.MainMenu
         public MainMenuModel Filter(string name)
         {
             MainMenuModel newModel = new MainMenuModel();
-            newModel.AddRange(this.Select(x => new MainMenuGroup(x, name)).Where(x => !x.IsEmptyAfterFilter));
+            newModel.AddRange(this.Select(x => x.CreateFiltered(name)).Where(x => !x.IsEmpty));
             return newModel;
         }
 
@@ -45,19 +46,19 @@ namespace Velrinex.Client.Common.MainMenu
             fieldNames.Add("UID");
             ServerConnectorDataTable mainMenuDataTable = new ServerConnectorDataTable(connector, "PrIdent", fieldNames);
             cOrderBy orderBy = new cOrderBy();
-            orderBy.Fields.Add(new cOrderByField("Name", true));
-            await mainMenuDataTable.Select(null, orderBy, null);
+            orderBy.OrderByFields.Add(new cOrderByField("Name", true));
+            await mainMenuDataTable.Open(null, orderBy, null);
 
-            ServerDataCache serverDataCache = connector.ServerDataCache();
+            ServerDataCache serverDataCache = ServerDataCacheManager.GetCache(connector);
             List<string> uids = new List<string>();
-            foreach (DataLayer.IDataRow groupRow in mainMenuDataTable.Table.AllRows)
+            foreach (DataLayer.IDataRow groupRow in mainMenuDataTable.Table.Rows)
             {
-                uids.AddRange(serverDataCache.AllServerClassTables
-                    .Select(t => t.MetaClass)
-                    .Where(x => string.Equals(x["UID_PrIdent"].MCheckNull(), groupRow["UID"].MCheckNull()))
-                    .Where(x => x["IsCommon"].MCheckNull() == "1" && x["IsAdmin"].MCheckNull() == "1")
-                    .Where(x => groupRow["UID"].MCheckNull().Length > 0)
-                    .Select(x => x["UID"].MCheckNull()));
+                uids.AddRange(serverDataCache.Tables
+                    .Select(t => t.DataRow)
+                    .Where(x => string.Equals(x["UID_PrIdent"].ToStringNullsafe(), groupRow["UID"].ToStringNullsafe()))
+                    .Where(x => x["IsCommon"].ToStringNullsafe() == "1" && x["IsAdmin"].ToStringNullsafe() == "1")
+                    .Where(x => groupRow["UID"].ToStringNullsafe().Length > 0)
+                    .Select(x => x["UID"].ToStringNullsafe()));
             }
 
             // A failure while filling missing fields is only logged, so the menu still builds from
@@ -67,7 +68,7 @@ namespace Velrinex.Client.Common.MainMenu
                 // The fill is skipped when no entry matched any group.
                 if (loadNewDatabaseObjectFields && uids.Count > 0)
                 {
-                    await ServerDataCache.Fill(connector, uids);
+                    await connector.SetDatabaseObjectFieldsAndChildsNotInList(uids);
                 }
             }
             catch (Exception ex)
@@ -76,26 +77,26 @@ namespace Velrinex.Client.Common.MainMenu
             }
 
             Dictionary<string, MainMenuGroup> groups = new Dictionary<string, MainMenuGroup>();
-            foreach (DataLayer.IDataRow groupRow in mainMenuDataTable.Table.AllRows)
+            foreach (DataLayer.IDataRow groupRow in mainMenuDataTable.Table.Rows)
             {
                 // This repeats the earlier filter, so it sees the cache after any fill. Rows with
                 // an empty group UID never match.
-                IEnumerable<DataLayer.IDataRow> allRows = serverDataCache.AllServerClassTables
-                    .Select(t => t.MetaClass)
-                    .Where(x => string.Equals(x["UID_PrIdent"].MCheckNull(), groupRow["UID"].MCheckNull())
-                        && x["IsCommon"].MCheckNull() == "1"
-                        && x["IsAdmin"].MCheckNull() == "1"
-                        && groupRow["UID"].MCheckNull().Length > 0);
+                IEnumerable<DataLayer.IDataRow> allRows = serverDataCache.Tables
+                    .Select(t => t.DataRow)
+                    .Where(x => string.Equals(x["UID_PrIdent"].ToStringNullsafe(), groupRow["UID"].ToStringNullsafe())
+                        && x["IsCommon"].ToStringNullsafe() == "1"
+                        && x["IsAdmin"].ToStringNullsafe() == "1"
+                        && groupRow["UID"].ToStringNullsafe().Length > 0);
                 foreach (DataLayer.IDataRow row in allRows)
                 {
-                    string groupId = groupRow["UID"].MCheckNull();
+                    string groupId = groupRow["UID"].ToStringNullsafe();
                     // A group is created only when at least one entry matches it, even if the user
                     // may open none of them. It can then stay empty.
                     if (!groups.ContainsKey(groupId))
                     {
                         // The group takes its name from the first matching entry row, not the
                         // PrIdent row. It falls back to the UID when that name is blank.
-                        string groupName = row["Name"].MCheckNull();
+                        string groupName = row["Name"].ToStringNullsafe();
                         MainMenuGroup menuGroup = new MainMenuGroup
                         {
                             UID = groupId,
@@ -104,9 +105,9 @@ namespace Velrinex.Client.Common.MainMenu
                         groups.Add(groupId, menuGroup);
                         model.Add(menuGroup);
                     }
-                    if (connector.GetDTableRights(row["UID"].MCheckNull()).HasFlag(Permissions.Select))
+                    if (connector.GetPermissions(row["UID"].ToStringNullsafe()).HasFlag(Permissions.Show))
                     {
-                        groups[groupId].Add(new MainMenuItem(row["Name"].MCheckNull(), row["UID"].MCheckNull()));
+                        groups[groupId].Add(new MainMenuItem(row["Name"].ToStringNullsafe(), row["UID"].ToStringNullsafe()));
                     }
                 }
             }
@@ -115,7 +116,7 @@ namespace Velrinex.Client.Common.MainMenu
             model.Sort((x, y) => string.Compare(x.Name, y.Name, System.StringComparison.Ordinal));
             foreach (var g in model) 
             {
-                g.Sort((x, y) => string.Compare(x.Header, y.Header, StringComparison.Ordinal));
+                g.Sort((x, y) => string.Compare(x.Caption, y.Caption, StringComparison.Ordinal));
             }
             return model;
         }
