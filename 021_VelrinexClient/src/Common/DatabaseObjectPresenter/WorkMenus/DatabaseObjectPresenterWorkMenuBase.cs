@@ -88,7 +88,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
 
         protected override async Task CancelDocumentEditImpl()
         {
-            await this.ViewModel.CancelEdit();
+            await this.ViewModel.CancelCheckOut();
         }
 
         public override bool CanExecuteCancelDocumentEdit()
@@ -114,7 +114,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
 
         protected override async Task CheckInImpl()
         {
-            await this.ViewModel.CheckIn();
+            await this.ViewModel.CheckInDocument();
         }
 
         public override bool CanExecuteCheckIn()
@@ -126,7 +126,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
                 return false;
             }
 
-            if (this.ViewModel.SessionedDocumentOid.IsCheckedOut == false)
+            if (this.ViewModel.IsSelectedRowCheckedOut == false)
             {
                 return false;
             }
@@ -139,7 +139,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
 
         protected override async Task CheckOutImpl()
         {
-            await this.ViewModel.CheckOut();
+            await this.ViewModel.CheckOutDocument();
         }
 
         public override bool CanExecuteCheckOut()
@@ -163,7 +163,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
 
         protected override async Task EditImpl()
         {
-            await ViewModel.EditDocument(null);
+            await ViewModel.Edit(null);
         }
 
         public override bool CanExecuteEdit()
@@ -183,7 +183,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
 
         protected override void HistoryImpl()
         {
-            ViewModel.ShowRepositoryObjectHistoryEditor();
+            ViewModel.ShowDocumentHistory();
         }
 
         public override bool CanExecuteHistory()
@@ -294,10 +294,10 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
 
             {
                 // Clearing first keeps a repeated reset from adding the actions twice.
-                this.ActionsList.Clear();
+                this.Items.Clear();
 
-                var actions = this.Actions;
-                this.ActionsList.AddAll(actions);
+                var actions = this.WorkMenuItemsInOrder;
+                this.Items.AddAll(actions);
             }
 
             this.Init();
