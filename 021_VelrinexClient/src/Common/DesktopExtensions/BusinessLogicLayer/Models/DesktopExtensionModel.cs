@@ -134,7 +134,7 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models
 				var filter = new cFilter();
 				filter.Comparisons.Add(new cFilterComparison("ObjectGUID", Velrinex.Types.eFieldComparison.Equal, databaseObjectGuid));
 				filter.Comparisons.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "IsPackage", Velrinex.Types.eFieldComparison.Equal, "1"));
-                filter.Comparisons.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "Name", Velrinex.Types.eFieldComparison.In, extensionNames.ToListString(serverConnector)));
+                filter.Comparisons.Add(new cFilterComparison(Velrinex.Types.eFieldConjunction.AND, "Name", Velrinex.Types.eFieldComparison.In, extensionNames.ToList()));
 				await workFlowDataTable.Open(filter);
 
 				if (workFlowDataTable.Rows.Count > 0)

@@ -68,7 +68,7 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels
     {
       get
       {
-        if (Model.PathColor != null) return Model.PathColor.Brush;
+        if (Model.PathColor != null) return Model.PathColor.ToBrush();
         return Brushes.LightGray;
       }
     }
@@ -119,7 +119,7 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels
 
     public override string ToString()
     {
-      return $"Name: {Name}, Caption: {Caption}, Path: {Path}, Color: {Model.PathColor.Caption}";
+      return $"Name: {Name}, Caption: {Caption}, Path: {Path}, Color: {Model.PathColor}";
     }
   }
 }

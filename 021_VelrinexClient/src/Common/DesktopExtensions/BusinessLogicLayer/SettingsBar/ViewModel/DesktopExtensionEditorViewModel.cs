@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Controllers;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
@@ -17,7 +16,7 @@ public class DesktopExtensionEditorViewModel : ModelBase
         set
         {
             _Connector = value;
-            NotifyPropertyChanged(nameof(Connector));
+            OnPropertyChanged(nameof(Connector));
         }
     }
 
@@ -27,7 +26,7 @@ public class DesktopExtensionEditorViewModel : ModelBase
         set
         {
             model = value; 
-            NotifyPropertyChanged(nameof(Model));
+            OnPropertyChanged(nameof(Model));
         }
     }
 
@@ -37,7 +36,7 @@ public class DesktopExtensionEditorViewModel : ModelBase
         set
         {
             openForEdit = value;
-            NotifyPropertyChanged(nameof(OpenForEdit));
+            OnPropertyChanged(nameof(OpenForEdit));
         }
     }
 
@@ -47,7 +46,7 @@ public class DesktopExtensionEditorViewModel : ModelBase
         set
         {
             editableExtensionName = value;
-            NotifyPropertyChanged(nameof(EditableExtensionName));
+            OnPropertyChanged(nameof(EditableExtensionName));
         }
     }
 
@@ -57,7 +56,7 @@ public class DesktopExtensionEditorViewModel : ModelBase
         set
         {
             databaseObjectGuid = value;
-            NotifyPropertyChanged(nameof(DatabaseObjectGuid));
+            OnPropertyChanged(nameof(DatabaseObjectGuid));
         }
     }
 
@@ -69,7 +68,7 @@ public class DesktopExtensionEditorViewModel : ModelBase
         set
         {
             Model.Name = value;
-            NotifyPropertyChanged(nameof(Name));
+            OnPropertyChanged(nameof(Name));
         }
     }
     
@@ -79,7 +78,7 @@ public class DesktopExtensionEditorViewModel : ModelBase
         set
         {
             Model.Path = value;
-            NotifyPropertyChanged(nameof(Path));
+            OnPropertyChanged(nameof(Path));
         }
     }
  
@@ -89,7 +88,7 @@ public class DesktopExtensionEditorViewModel : ModelBase
         set
         {
             Model.PathColor = value;
-            NotifyPropertyChanged(nameof(PathColor));
+            OnPropertyChanged(nameof(PathColor));
         }
     }
     
@@ -97,7 +96,7 @@ public class DesktopExtensionEditorViewModel : ModelBase
     /// The list is shared by every editor instance, so the selectable colours cannot differ between
     /// editors.
     /// </summary>
-    public IEnumerable<ColorWrapper> AvailableColors => ColorWrapper.WPFColors;
+    public IEnumerable<ColorWrapper> AvailableColors => ColorWrapper.GetAvailableTileBackgrounds();
     
     public string LuaScript
     {
@@ -105,7 +104,7 @@ public class DesktopExtensionEditorViewModel : ModelBase
         set
         {
             Model.LuaScript = value;
-            NotifyPropertyChanged(nameof(LuaScript));
+            OnPropertyChanged(nameof(LuaScript));
         }
     }
     
@@ -115,7 +114,7 @@ public class DesktopExtensionEditorViewModel : ModelBase
         set
         {
             Model.Caption = value;
-            NotifyPropertyChanged(nameof(Caption));
+            OnPropertyChanged(nameof(Caption));
         }
     }
     
@@ -135,7 +134,7 @@ public class DesktopExtensionEditorViewModel : ModelBase
         // editing needs a Model already set to one whose Name matches EditableExtensionName.
         if (Connector != null && OpenForEdit && !string.IsNullOrEmpty(EditableExtensionName) && Model.Name == EditableExtensionName)
         {
-            var model = await DesktopExtensionController.Get(Connector, EditableExtensionName, DatabaseObjectGuid);
+            var model = await DesktopExtensionModel.GetExtensionByName(Connector, EditableExtensionName, DatabaseObjectGuid);
             // Setting Model raises only the Model change notice, so bindings on Name, Path,
             // PathColor, LuaScript and Caption are not told to refresh.
             Model = model;
@@ -150,6 +149,6 @@ public class DesktopExtensionEditorViewModel : ModelBase
 
     internal async Task Save()
     {
-        await DesktopExtensionController.Save(Model, Connector, false);
+        await Model.Save(Connector, false);
     } 
 }
