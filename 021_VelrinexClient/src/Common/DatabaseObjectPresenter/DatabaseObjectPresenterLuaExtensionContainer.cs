@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 
-using Velrinex.Client.Common.DatabaseObjectPresenter.DashboardItems;
 using Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Lua;
@@ -47,28 +46,28 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter
         }
         public IServerConnector Connector => viewModel.Connector;
         public IServerConnectorDataTable ConnectorDataTable => viewModel.DataTable;
-        public string ObjectName => viewModel.ViewModelDataContainer.ObjectName;
+        public string ObjectName => viewModel.DatabaseObject.Name;
 
         /// <summary>
         /// Read fresh on each access, so scripts see the current selection rather than a snapshot.
         /// </summary>
-        public List<string> SelectedGuids => viewModel.Parent.SelectedGuids;
-        public IParent Desktop => viewModel.Parent.Parent;
+        public List<string> SelectedGuids => viewModel.PlatformSpecificPatch.SelectedGuids;
+        public IParent Desktop => viewModel.PlatformSpecificPatch.Desktop;
 
         /// <summary>
         /// The selected work menu is refreshed before the parent, and only when one is selected.
         /// </summary>
         public async Task Refresh(bool forceRefresh)
         {
-            var workMenu = viewModel.SelectedWorkMenu;
+            var workMenu = viewModel.WorkMenuActive;
             if (workMenu != null) workMenu.Refresh();
 
-            await viewModel.Parent.Refresh(forceRefresh);
+            await viewModel.PlatformSpecificPatch.Refresh(forceRefresh);
         }
 
         public async Task<bool> Close()
         {
-            return await viewModel.Parent.Close();
+            return await viewModel.Close();
         }
     }
 }
