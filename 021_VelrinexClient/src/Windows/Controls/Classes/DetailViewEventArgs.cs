@@ -51,8 +51,8 @@ namespace Velrinex.Client.Windows.Controls.Classes
         {
             this._detailObject = @object;
             this._new = @new;
-            // With openInNewTab true, Default(true) is used; otherwise NoTab() is used.
-            this.EditOptions = openInNewTab ? EditOptions.Default(true) : EditOptions.NoTab();
+            // With openInNewTab true, NewTab(true) is used; otherwise Regular is used.
+            this.EditOptions = openInNewTab ? EditOptions.NewTab(true) : EditOptions.Regular;
         }
 
         #endregion Constructor
