@@ -39,8 +39,8 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                 jobject["mBrowseViewVisible"].Value<bool>(),
                 jobject["mEditViewVisible"].Value<bool>(),
                 jobject["mIsMaster"].Value<bool>());
-            result.Text = jobject["mLabel"].Value<string>();
-            result.ReferenceTableName = jobject["mReferenceTableName"].Value<string>();
+            result.Caption = jobject["mLabel"].Value<string>();
+            result.LinkDatabaseObject = jobject["mReferenceTableName"].Value<string>();
 
             return result;
         }
@@ -59,28 +59,28 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
             writer.WriteStartObject();
 
             writer.WritePropertyName("mFieldName");
-            writer.WriteValue(field.FieldName);
+            writer.WriteValue(field.Name);
 
             writer.WritePropertyName("mLabel");
-            writer.WriteValue(field.Text);
+            writer.WriteValue(field.Caption);
 
             writer.WritePropertyName("mReferenceTableName");
-            writer.WriteValue(field.ReferenceTableName);
+            writer.WriteValue(field.LinkDatabaseObject);
 
             writer.WritePropertyName("mControlType");
             writer.WriteValue((int)field.ControlType);
 
             writer.WritePropertyName("mIsMaster");
-            writer.WriteValue(field.IsMaster);
+            writer.WriteValue(field.Events);
 
             writer.WritePropertyName("mBrowseViewVisible");
-            writer.WriteValue(field.BrowseViewVisible);
+            writer.WriteValue(field.Required);
 
             writer.WritePropertyName("mFieldType");
-            writer.WriteValue((int)field.FieldType);
+            writer.WriteValue((int)field.Type);
 
             writer.WritePropertyName("mEditViewVisible");
-            writer.WriteValue(field.EditViewVisible);
+            writer.WriteValue(field.Protected);
 
             writer.WriteEndObject();
         }

@@ -24,39 +24,39 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
             {
                 // default(SettingType) is the enum's zero value, which may also be one of the
                 // named members below.
-                if (s.SettingType == default(SettingType) && !HasPermission("PERMISSION_DELETE_DEFAULT"))
+                if (s.Type == default(SettingType) && !HasPermission("PERMISSION_DELETE_DEFAULT"))
                 {
                     return Visibility.Collapsed;
                 }
-                if (s.SettingType == SettingType.DASHBOARDS && !HasPermission("PERMISSION_DELETE_DASHBOARDS"))
+                if (s.Type == SettingType.DASHBOARDS && !HasPermission("PERMISSION_DELETE_DASHBOARDS"))
                 {
                     return Visibility.Collapsed;
                 }
-                if (s.SettingType == SettingType.FILTERS && !HasPermission("PERMISSION_DELETE_FILTERS"))
+                if (s.Type == SettingType.FILTERS && !HasPermission("PERMISSION_DELETE_FILTERS"))
                 {
                     return Visibility.Collapsed;
                 }
-                if (s.SettingType == SettingType.VARIABLES && !HasPermission("PERMISSION_DELETE_VARIABLES"))
+                if (s.Type == SettingType.VARIABLES && !HasPermission("PERMISSION_DELETE_VARIABLES"))
                 {
                     return Visibility.Collapsed;
                 }
-                if (s.SettingType == SettingType.REPORTS && !HasPermission("PERMISSION_DELETE_REPORTS"))
+                if (s.Type == SettingType.REPORTS && !HasPermission("PERMISSION_DELETE_REPORTS"))
                 {
                     return Visibility.Collapsed;
                 }
-                if (s.SettingType == SettingType.DESKTOP_EXTENSIONS && !HasPermission("PERMISSION_DELETE_DESKTOP_EXTENSIONS"))
+                if (s.Type == SettingType.DESKTOP_EXTENSIONS && !HasPermission("PERMISSION_DELETE_DESKTOP_EXTENSIONS"))
                 {
                     return Visibility.Collapsed;
                 }
-                if (s.SettingType == SettingType.GRID && !HasPermission("PERMISSION_DELETE_GRID"))
+                if (s.Type == SettingType.GRID && !HasPermission("PERMISSION_DELETE_GRID"))
                 {
                     return Visibility.Collapsed;
                 }
-                if(s.SettingType == SettingType.DETAILVIEW && !HasPermission("PERMISSION_DELETE_DETAILVIEW"))
+                if(s.Type == SettingType.DETAILVIEW && !HasPermission("PERMISSION_DELETE_DETAILVIEW"))
                 {
                     return Visibility.Collapsed;
                 }
-                if (s.SettingType == SettingType.PIVOTGRID && !HasPermission("PERMISSION_DELETE_PIVOTGRID"))
+                if (s.Type == SettingType.PIVOTGRID && !HasPermission("PERMISSION_DELETE_PIVOTGRID"))
                 {
                     return Visibility.Collapsed;
                 }

@@ -20,41 +20,41 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
             // zero-value type also gets the default check.
             if (value is SettingObjectModel s)
             {
-                if (s.SettingType == default(SettingType) && !HasPermission("PERMISSION_EDIT_DEFAULT"))
+                if (s.Type == default(SettingType) && !HasPermission("PERMISSION_EDIT_DEFAULT"))
                 {
                     return Visibility.Collapsed;
                 }
-                if (s.SettingType == SettingType.DASHBOARDS && !HasPermission("PERMISSION_EDIT_DASHBOARDS"))
+                if (s.Type == SettingType.DASHBOARDS && !HasPermission("PERMISSION_EDIT_DASHBOARDS"))
                 {
                     return Visibility.Collapsed;
                 }
-                if (s.SettingType == SettingType.FILTERS && !HasPermission("PERMISSION_EDIT_FILTERS"))
+                if (s.Type == SettingType.FILTERS && !HasPermission("PERMISSION_EDIT_FILTERS"))
                 {
                     return Visibility.Collapsed;
                 }
-                if (s.SettingType == SettingType.VARIABLES && !HasPermission("PERMISSION_EDIT_VARIABLES"))
+                if (s.Type == SettingType.VARIABLES && !HasPermission("PERMISSION_EDIT_VARIABLES"))
                 {
                     return Visibility.Collapsed;
                 }
-                if (s.SettingType == SettingType.REPORTS && !HasPermission("PERMISSION_EDIT_REPORTS"))
+                if (s.Type == SettingType.REPORTS && !HasPermission("PERMISSION_EDIT_REPORTS"))
                 {
                     return Visibility.Collapsed;
                 }
-                if (s.SettingType == SettingType.DESKTOP_EXTENSIONS && !HasPermission("PERMISSION_EDIT_DESKTOP_EXTENSIONS"))
+                if (s.Type == SettingType.DESKTOP_EXTENSIONS && !HasPermission("PERMISSION_EDIT_DESKTOP_EXTENSIONS"))
                 {
                     return Visibility.Collapsed;
                 }
                 // GRID, DETAILVIEW and PIVOTGRID all share PERMISSION_EDIT_GRIDS. Revoking it
                 // hides editing for all three.
-                if (s.SettingType == SettingType.GRID && !HasPermission("PERMISSION_EDIT_GRIDS"))
+                if (s.Type == SettingType.GRID && !HasPermission("PERMISSION_EDIT_GRIDS"))
                 {
                     return Visibility.Collapsed;
                 }
-                if (s.SettingType == SettingType.DETAILVIEW && !HasPermission("PERMISSION_EDIT_GRIDS"))
+                if (s.Type == SettingType.DETAILVIEW && !HasPermission("PERMISSION_EDIT_GRIDS"))
                 {
                     return Visibility.Collapsed;
                 }
-                if (s.SettingType == SettingType.PIVOTGRID && !HasPermission("PERMISSION_EDIT_GRIDS"))
+                if (s.Type == SettingType.PIVOTGRID && !HasPermission("PERMISSION_EDIT_GRIDS"))
                 {
                     return Visibility.Collapsed;
                 }

@@ -18,47 +18,47 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
             {
                 // The default (zero) SettingType is tested first, so it always gets key 42450, and
                 // any later branch for the same enum member is never reached.
-                if (settingModel.SettingType == default(SettingType))
+                if (settingModel.Type == default(SettingType))
                 {
                     return GetVisibility(settingModel, 42450);
                 }
 
-                if (settingModel.SettingType == SettingType.FILTERS)
+                if (settingModel.Type == SettingType.FILTERS)
                 {
                     return GetVisibility(settingModel, 42678);
                 }
                 
-                if (settingModel.SettingType == SettingType.REPORTS)
+                if (settingModel.Type == SettingType.REPORTS)
                 {
                     return GetVisibility(settingModel, 42754);
                 }
 
-                if (settingModel.SettingType == SettingType.VARIABLES)
+                if (settingModel.Type == SettingType.VARIABLES)
                 {
                     return GetVisibility(settingModel, 42830);
                 }
                 
-                if (settingModel.SettingType == SettingType.PIVOTGRID)
+                if (settingModel.Type == SettingType.PIVOTGRID)
                 {
                     return GetVisibility(settingModel, 42906);
                 }
 
-                if (settingModel.SettingType == SettingType.GRID)
+                if (settingModel.Type == SettingType.GRID)
                 {
                     return GetVisibility(settingModel, 43058);
                 }
 
-                if (settingModel.SettingType == SettingType.DASHBOARDS)
+                if (settingModel.Type == SettingType.DASHBOARDS)
                 {
                     return GetVisibility(settingModel, 42526);
                 }
                 
-                if (settingModel.SettingType == SettingType.DESKTOP_EXTENSIONS)
+                if (settingModel.Type == SettingType.DESKTOP_EXTENSIONS)
                 {
                     return GetVisibility(settingModel, 42602);
                 }
                 
-                if (settingModel.SettingType == SettingType.DETAILVIEW)
+                if (settingModel.Type == SettingType.DETAILVIEW)
                 {
                     return GetVisibility(settingModel, 42982);
                 }
@@ -88,7 +88,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
             }
 
             // The setting type is appended so the log entry shows which category was refused.
-            var message = SingletonHolder635.anLZAN2gR(43134, SingletonHolder635.SharedInstance1) + settingModel.SettingType;
+            var message = SingletonHolder635.anLZAN2gR(43134, SingletonHolder635.SharedInstance1) + settingModel.Type;
             LogWriter.anLZAN2gR(this, message, null, SingletonHolder635.anLZAN2gR(43314, SingletonHolder635.SharedInstance1), LogWriter.WXeqWy0Gwl);
 
             return Visibility.Collapsed;

@@ -32,7 +32,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                 if (item.OriginalField?.DBLabel != null) {
                     lName = item.OriginalField?.DBLabel;
                 } else if (lVariable?.Variable?.FieldMapper != null) {
-                    lName = lVariable.Variable.FieldMapper.Label;
+                    lName = lVariable.VariableModel.FieldMapper.Label;
                 }
 
                 // Rows with no name, or named "BrickSize", are skipped and do not advance lPos. So
@@ -62,7 +62,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                 if (item.OriginalField?.DBLabel != null) {
                     lName = item.OriginalField?.DBLabel;
                 } else if (lVariable?.Variable?.FieldMapper != null) {
-                    lName = lVariable.Variable.FieldMapper.Label;
+                    lName = lVariable.VariableModel.FieldMapper.Label;
                 }
 
                 if (lName != null && lName != "BrickSize") {
@@ -130,9 +130,9 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                     var           varFt    = lTfvtvFt.TreeViewDashboardVariable as DashboardVariableViewModel;
                     // When the row's variable is not a DashboardVariableViewModel, the raw
                     // variable object itself becomes the comparison value.
-                    object        cmpVal   = varFt != null ? varFt.Variable : lTfvtvFt.TreeViewDashboardVariable;
+                    object        cmpVal   = varFt != null ? varFt.VariableModel : lTfvtvFt.TreeViewDashboardVariable;
 					DashboardVariableViewModel varFt2 = lTfvtvFt.TreeViewDashboardVariable2 as DashboardVariableViewModel;
-                    object        cmpVal2  = varFt2 != null ? varFt2.Variable : lTfvtvFt.TreeViewDashboardVariable;
+                    object        cmpVal2  = varFt2 != null ? varFt2.VariableModel : lTfvtvFt.TreeViewDashboardVariable;
                     
                     // A missing Criteria falls back to the default eFieldComparison. The display
                     // field is built from OriginalField.DBLabel and its FieldType cast to
@@ -144,9 +144,9 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                 var lTfvtvFm = item as TreeViewFieldWithValue2ViewModel;
                 if (lTfvtvFm != null) { 
                     DashboardVariableViewModel varFt1 = lTfvtvFm.TreeViewDashboardVariable as DashboardVariableViewModel;
-                    object     cmpVal   = varFt1 != null ? varFt1.Variable : lTfvtvFm.TreeViewDashboardVariable;
+                    object     cmpVal   = varFt1 != null ? varFt1.VariableModel : lTfvtvFm.TreeViewDashboardVariable;
 					DashboardVariableViewModel varFt2 = lTfvtvFm.TreeViewDashboardVariable2 as DashboardVariableViewModel;
-                    object     cmpVal2  = varFt2 != null ? varFt2.Variable : lTfvtvFm.TreeViewDashboardVariable2;
+                    object     cmpVal2  = varFt2 != null ? varFt2.VariableModel : lTfvtvFm.TreeViewDashboardVariable2;
                     filter.FilterCriteria.Add(new cFilterComparison(lTfvtvFm.TfmModels?.FullName, lTfvtvFm.Criteria?.Type ?? default(eFieldComparison), cmpVal, cmpVal2));
                     continue;
                 }
@@ -154,7 +154,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                 var lTfvtvFt2 = item as TreeViewFieldWithVarTreeViewViewModel;
                 if (lTfvtvFt2 != null) { 
                     DashboardVariableViewModel varFt1   = lTfvtvFt2.TreeViewDashboardVariable as DashboardVariableViewModel;
-                    object     cmpVal  = varFt1 != null ? varFt1.Variable : lTfvtvFt2.TreeViewDashboardVariable;
+                    object     cmpVal  = varFt1 != null ? varFt1.VariableModel : lTfvtvFt2.TreeViewDashboardVariable;
                     // The database field is null when the original field has no DBLabel.
                     cField     dbField = lTfvtvFt2.OriginalField?.DBLabel != null ? new cField(lTfvtvFt2.OriginalField.DBLabel, (eFieldType)lTfvtvFt2.OriginalField.FieldType) : null;
                     filter.FilterCriteria.Add(new CFilterComparisonWithDisplayField(group.KdFieldConjunction, lTfvtvFt2.TfmModels?.FullName, lTfvtvFt2.Criteria?.Type ?? default(eFieldComparison), cmpVal, dbField, lTfvtvFt2.FilterVarPar.FieldName));
@@ -164,7 +164,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                 var tfvtvFiltertypeModel4 = item as TreeViewFieldViewModel;
                 if (tfvtvFiltertypeModel4 != null) { 
                     var varFt = tfvtvFiltertypeModel4.TreeViewDashboardVariable as DashboardVariableViewModel;
-                    object cmpVal = varFt != null ? varFt.Variable : tfvtvFiltertypeModel4.TreeViewDashboardVariable;
+                    object cmpVal = varFt != null ? varFt.VariableModel : tfvtvFiltertypeModel4.TreeViewDashboardVariable;
                     filter.FilterCriteria.Add(new cFilterComparison(group.KdFieldConjunction, tfvtvFiltertypeModel4.TfmModels?.FullName, tfvtvFiltertypeModel4.Criteria?.Type ?? default(eFieldComparison), cmpVal));
                     continue;
                 }

@@ -220,14 +220,14 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
             List<cField> orderedFields = loadedFields.OrderBy(o => o.Value.Caption).Select(o => o.Value).ToList();
             // Relation fields pass even when FieldVisibilityHelper hides them. At nested levels
             // (disableVisibilityLevel) GUID fields are also dropped.
-            foreach (cField field in orderedFields.Where(@field => (!disableVisibilityLevel || @field.FieldName != "GUID")
-                                            && (FieldVisibilityHelper.IsVisible(@field.FieldName, parentFieldName.Length > 0) || @field.Type == Velrinex.Types.eFieldType.OBJECT_RELATION)))
+            foreach (cField field in orderedFields.Where(@field => (!disableVisibilityLevel || @field.Name != "GUID")
+                                            && (FieldVisibilityHelper.IsVisible(@field.Name, parentFieldName.Length > 0) || @field.Type == Velrinex.Types.eFieldType.OBJECT_RELATION)))
             {
                 // A relation also gets a selectable entry of its own, marked " *", with
                 // RelationObject emptied so that the click handlers accept it. Nested PROJEKT
                 // relations get no such entry.
                 if (field.Type == Velrinex.Types.eFieldType.OBJECT_RELATION
-                    && (field.FieldName != "PROJEKT" || string.IsNullOrEmpty(parentFieldName)))
+                    && (field.Name != "PROJEKT" || string.IsNullOrEmpty(parentFieldName)))
                 {
                     cField plainField = field.Clone();
                     if (!string.IsNullOrEmpty(parentFieldName))
@@ -235,11 +235,11 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
                         // Example: firstParentCaption "Customer" and caption "City" give "Customer
                         // > City". Path "Customer" and field "CITY" give "Customer.CITY".
                         plainField.Caption = firstParentCaption + " > " + field.Caption;
-                        plainField.FieldName = parentFieldName + "." + field.FieldName;
+                        plainField.Name = parentFieldName + "." + field.Name;
                     }
 
-                    plainField.RelationObject = string.Empty;
-                    SelectionFieldModel plainModel = new SelectionFieldModel(plainField, plainField.FieldName, plainField.Caption + " *", plainField.ParentField)
+                    plainField.LinkDatabaseObject = string.Empty;
+                    SelectionFieldModel plainModel = new SelectionFieldModel(plainField, plainField.Name, plainField.Caption + " *", plainField.ParentField)
                     {
                         Field = plainField
                     };
@@ -250,17 +250,17 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
                 if (!string.IsNullOrEmpty(parentFieldName))
                 {
                     fieldCopy.Caption = firstParentCaption + " > " + field.Caption;
-                    fieldCopy.FieldName = parentFieldName + "." + field.FieldName;
+                    fieldCopy.Name = parentFieldName + "." + field.Name;
                 }
 
-                SelectionFieldModel model = new SelectionFieldModel(fieldCopy, fieldCopy.FieldName, fieldCopy.Caption, fieldCopy.ParentField)
+                SelectionFieldModel model = new SelectionFieldModel(fieldCopy, fieldCopy.Name, fieldCopy.Caption, fieldCopy.ParentField)
                 {
                     Field = fieldCopy
                 };
                 myFields.Add(model);
 
                 // Only relations shown as OBJECT_SELECTION get a lazily loaded child list.
-                if (fieldCopy.RelationObject.Length <= 0 || fieldCopy.ControlType != Velrinex.Types.eControlType.OBJECT_SELECTION)
+                if (fieldCopy.LinkDatabaseObject.Length <= 0 || fieldCopy.ControlType != Velrinex.Types.eControlType.OBJECT_SELECTION)
                     continue;
 
                 // The caption prefix is fixed by the top-level relation. Because the parameter
@@ -271,7 +271,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
                 }
 
                 model.Fields = new ObservableCollection<SelectionFieldModel>();
-                this.AddPlaceholder(model, model.Fields, fieldCopy.FieldName, firstParentCaption, fieldCopy.RelationObject, fromObjects.ToList());
+                this.AddPlaceholder(model, model.Fields, fieldCopy.Name, firstParentCaption, fieldCopy.LinkDatabaseObject, fromObjects.ToList());
             }
         }
 
@@ -286,7 +286,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
             // Expandable relations are never picked. Their " *" entry, which has an empty
             // RelationObject, is picked instead.
             if (d.Field.Type != Velrinex.Types.eFieldType.OBJECT_RELATION
-                || (d.Field.Type == Velrinex.Types.eFieldType.OBJECT_RELATION && d.Field.RelationObject == string.Empty))
+                || (d.Field.Type == Velrinex.Types.eFieldType.OBJECT_RELATION && d.Field.LinkDatabaseObject == string.Empty))
                 this.SelectedField = d.Field;
         }
 

@@ -111,9 +111,9 @@ namespace Velrinex.Client.Controls.Dashboard.Tiles
                         if (!string.IsNullOrEmpty(tileField.DisplayFormat))
                             e.Column.ActualEditSettings.DisplayFormat = tileField.DisplayFormat;
 
-                        if (ViewModel.DatabaseFields != null)
+                        if (ViewModel.SelectedDatabaseFields != null)
                         {
-                            var databaseField = ViewModel.DatabaseFields.SingleOrDefault(
+                            var databaseField = ViewModel.SelectedDatabaseFields.SingleOrDefault(
                                 f => f.Key == e.Column.FieldName);
                             // SingleOrDefault returns a default pair when no key matches, so
                             // comparing with default detects a missing database field. A duplicate
@@ -200,7 +200,7 @@ namespace Velrinex.Client.Controls.Dashboard.Tiles
 
         internal void LoadXaml()
         {
-            if (string.IsNullOrEmpty(ViewModel.Model.LayoutSettings))
+            if (string.IsNullOrEmpty(ViewModel.TileModel.LayoutSettings))
                 return;
             if (TableView == null)
             {
@@ -208,7 +208,7 @@ namespace Velrinex.Client.Controls.Dashboard.Tiles
                 return;
             }
 
-            var layout = ViewModel.Model.LayoutSettings;
+            var layout = ViewModel.TileModel.LayoutSettings;
             // Save the current column widths before restoring. They are reapplied afterwards, so
             // widths set from tile fields take precedence over widths in the stored layout.
             var columnWidths = GridControl.Columns.ToDictionary(
@@ -404,7 +404,7 @@ namespace Velrinex.Client.Controls.Dashboard.Tiles
         {
             // Only Boolean fields that have a Column get their display format copied to the
             // matching grid column; columns the grid lacks are skipped.
-            foreach (var col in ViewModel.DatabaseFields.Values
+            foreach (var col in ViewModel.SelectedDatabaseFields.Values
                          .Where(f => f.Column != null && f.TypeValue == eFieldType.Boolean))
             {
                 var settings = GridControl.Columns.FirstOrDefault(

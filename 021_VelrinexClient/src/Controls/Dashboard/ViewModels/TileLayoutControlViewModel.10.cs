@@ -45,7 +45,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
             RenumberLayout();
 
-            if (string.Equals(DashboardModel.Name, "", StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(DashboardModel.DashboardName, "", StringComparison.OrdinalIgnoreCase))
             {
                 await SaveLayout();
             }

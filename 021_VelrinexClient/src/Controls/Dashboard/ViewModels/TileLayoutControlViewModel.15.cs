@@ -26,19 +26,19 @@ public partial class TileLayoutControlViewModel : ModelBase
         {
             // Load:
             DashboardModel? dashboard = DashboardKey == "Default"
-                ? await Connector.LoadDefaultDashboardAsync()
-                : await Connector.LoadDashboardAsync(DashboardKey);
+                ? await DashboardModel.GetDefaultDashboardModelForUser(Connector)
+                : await DashboardModel.LoadDashboard(Connector, DashboardKey);
             // The default loader may return null; for the default key a second lookup by key is
             // tried before giving up.
             if (dashboard == null && DashboardKey == "Default")
-                dashboard = await Connector.LoadDashboardAsync(DashboardKey);
+                dashboard = await DashboardModel.LoadDashboard(Connector, DashboardKey);
             // No dashboard found by either path leaves the current one applied and the new title
             // already set.
             if (dashboard == null) return;
 
             // Apply:
             if (DashboardKey == "Default")
-                dashboard.Name = "Default";
+                dashboard.DashboardName = "Default";
             await ApplyDashboard(dashboard);
         }
         catch (Exception ex)

@@ -67,7 +67,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     // name.
                     foreach (UsedVariableModel usedVariable in usedVariablesToDelete)
                     {
-                        Variables.RemoveAll((DashboardVariableWithValueViewModel variable) => variable.Name == usedVariable.Name);
+                        Variables.RemoveAll((DashboardVariableWithValueViewModel variable) => variable.Name == usedVariable.VariableName);
                     }
                 }
             }

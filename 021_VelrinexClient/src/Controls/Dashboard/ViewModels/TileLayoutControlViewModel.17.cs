@@ -63,7 +63,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             // This must run first because the lines below write into Dashboard.
             await EnsureDashboardModel();
             if (Variables!=null)
-                Dashboard.Variables = Variables.Select(v => new VariableNameWithValueModel { Name = v.Name, Value = v.Value }).ToList();
+                Dashboard.Variables = Variables.Select(v => new VariableNameWithValueModel { VariableName = v.Name, Value = v.Value }).ToList();
             if (TileControls!=null)
                 Dashboard.Tiles = TileControls.Where(a=>!a.IsInEditMode()).Select(a => new Tuple<string, string, bool>(a.Name, a.TileType, a.AutoFocusFirstVariable)).ToList();
             return await Dashboard.SaveAsync(Connector);

@@ -34,16 +34,16 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
         /// </summary>
         private async Task LoadFinalFilterVariableDataFromDashboardNameAsync(UsedVariableModel variable)
         {
-            if (!this.Variables.All(e => e.Name != variable.Name)) return;
-            if (variable.Name == "selectedvalueatplace") return;
+            if (!this.Variables.All(e => e.Name != variable.VariableName)) return;
+            if (variable.VariableName == "selectedvalueatplace") return;
 
             object value = null;
             // The name match here ignores case, while the duplicate checks against Variables
             // compare names exactly. If no stored value is found, value stays null.
-            var finalVar = this.DashboardModel.VariablesWithValue.FirstOrDefault(e => e.Name.ToLower() == variable.Name.ToLower());
+            var finalVar = this.DashboardModel.VariablesWithValue.FirstOrDefault(e => e.Name.ToLower() == variable.VariableName.ToLower());
             if (finalVar != null) value = finalVar.Value;
 
-            var dv = await this.DataManager.GetVariableForDashboardName(variable.Name);
+            var dv = await this.DataManager.GetVariableForDashboardName(variable.VariableName);
 
             var pw = new VariableWithValueParametersWrapper
             {
@@ -59,7 +59,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             {
                 var finalVariables = await this.GetAllVariablesAsync();
 
-                var task = finalFilterDvWithValue.FinalFilter.ParseAndConvertFinalFilterString(finalVariables.ToList(), this.Variables.Select(e => e.Model).ToList(), this.DataManager);
+                var task = finalFilterDvWithValue.FinalFilter.ParseAndConvertFinalFilterString(finalVariables.ToList(), this.Variables.Select(e => e.VariableModel).ToList(), this.DataManager);
 
                 await task;
 
@@ -75,7 +75,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             // is repeated under the lock together with the add.
             lock (syncRoot)
             {
-                if (this.Variables.All(e => e.Name != variable.Name))
+                if (this.Variables.All(e => e.Name != variable.VariableName))
                 {
                     var varWithVal = new VariableViewModelParametersWrapper
                     {

@@ -213,7 +213,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
             if (!Regex.IsMatch(variableName, "[^a-zA-Z]"))
                 return null;
 
-            var dashboardVariable = DefaultVariableValues.GetByName(variableName);
+            var dashboardVariable = DefaultVariableValues.GetVariable(variableName);
 
             return dashboardVariable;
         }
@@ -424,7 +424,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
         {
             // The parameters object is changed in place so the value model can reach this variable
             // definition.
-            variableParameters.Variable = this;
+            variableParameters.DashboardVariableModel = this;
 
             // The value model is chosen by control type. Any type not listed falls back to the
             // plain value model.

@@ -37,5 +37,14 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
         public DashboardVariableWithValueModel()
         {
         }
+
+        /// <summary>
+        /// Copies the variable definition the parameters carry and takes their value.
+        /// </summary>
+        public DashboardVariableWithValueModel(VariableWithValueParametersWrapper variableParameters)
+            : base(variableParameters.DashboardVariableModel)
+        {
+            this.Value = variableParameters.Value;
+        }
     }
 }

@@ -82,11 +82,11 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
 
             var dashboardVariable = new DashboardVariableModel();
             dashboardVariable.Name = bindingName;
-            dashboardVariable.DisplayName = localizedName;
+            dashboardVariable.Caption = localizedName;
             dashboardVariable.FieldType = fieldType;
             dashboardVariable.ControlType = ControlType.None;
             dashboardVariable.DefaultValue = new DefaultVariableValueWrapper(variable);
-            dashboardVariable.IsShared = true;
+            dashboardVariable.Predefined = true;
 
             return dashboardVariable;
         }

@@ -55,8 +55,8 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
         public SelectableDashboardVariableWithValueModel(VariableWithValueParametersWrapper variableParameters)
             : base(variableParameters)
         {
-            this.SelectedDatabaseObjectName = variableParameters.VariableValue;
-            this.SelectedFieldName = variableParameters.SecondaryVariableValue;
+            this.SelectedDatabaseObjectName = variableParameters.SelectedDatabaseObjectName;
+            this.SelectedFieldName = variableParameters.SelectedFieldName;
         }
     }
 }

@@ -30,15 +30,15 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar.FieldsSettings
         private void RemoveField()
         {
             if (ViewModel.SelectedTileField != null)
-                ViewModel.TileFields.Remove(ViewModel.SelectedTileField);
+                ViewModel.SelectedTileFields.Remove(ViewModel.SelectedTileField);
         }
 
         private void FieldSelected(object sender, SelectFieldEventArgs e)
         {
             // Fields are matched by name only, so picking a field already listed adds nothing.
-            if (ViewModel.TileFields.All(tf => tf.SelectedField.Name != e.objectDefintion.Name))
-                ViewModel.TileFields.Add(new TileFieldViewModel(
-                    new Models.TileFieldModel(e.objectDefintion, ViewModel.TileFields.Count),
+            if (ViewModel.SelectedTileFields.All(tf => tf.SelectedField.Name != e.objectDefintion.Name))
+                ViewModel.SelectedTileFields.Add(new TileFieldViewModel(
+                    new Models.TileFieldModel(e.objectDefintion, ViewModel.SelectedTileFields.Count),
                     ViewModel.Connector,
                     ViewModel.EditorInfos));
         }

@@ -73,10 +73,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
         {
             // The cast throws if Model holds a different model type; subclasses depend on this
             // getter for the typed model.
-            get => (DashboardVariableWithValueModel)this.Model;
+            get => (DashboardVariableWithValueModel)this.VariableModel;
             set
             {
-                this.Model = value;
+                this.VariableModel = value;
                 this.OnPropertyChanged(nameof(this.VariableModel));
             }
         }

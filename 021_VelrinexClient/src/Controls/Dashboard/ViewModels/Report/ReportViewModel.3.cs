@@ -33,10 +33,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
             #region prepare variables, wrapper-objects, etc.
             Func<cFilterComparison, object> loadInDynamicVariables = glf => glf.DynamicVariable;
             Predicate<cFilterComparison> removeNotNecessary = c => 
-                (c.Expression == null 
-                    || c.Expression.Trim() == String.Empty) 
-                && (c.SubFilter == null 
-                    || c.SubFilter.Comparisons.Count == 0) 
+                (c.FieldName == null 
+                    || c.FieldName.Trim() == String.Empty) 
+                && (c.Filter == null 
+                    || c.Filter.Comparisons.Count == 0) 
                 && c.Conjunction == eFieldConjunction.NULL 
                 && c.Comparison != eFieldComparison.IS_NULL 
                 && c.Comparison != eFieldComparison.IS_NOT_NULL;
@@ -77,17 +77,17 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                                 case (int)eDashboardVariableType.Value:
                                     if (dV.ValueType == eDashboardVariableValueType.Text)
                                     {
-                                        el.Expression = "'" + this.SelectedVariables[dV.BaseTagName].ToString().Replace("'", "''") + "'";
+                                        el.ComparisonValue = "'" + this.SelectedVariables[dV.BaseTagName].ToString().Replace("'", "''") + "'";
                                     } else
                                     {
                                         string rawValue = this.SelectedVariables[dV.BaseTagName].ToString();
                                         BigInteger number;
                                         if (BigInteger.TryParse(rawValue.Trim(), out number))
                                         {
-                                            el.Expression = "" + number + "";
+                                            el.ComparisonValue = "" + number + "";
                                         } else
                                         {
-                                            el.Expression = "'" + rawValue.Replace("'", "''") + "'";
+                                            el.ComparisonValue = "'" + rawValue.Replace("'", "''") + "'";
                                         }
                                     }
                                     break;
@@ -109,7 +109,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                                         }
                                         selectedValues = strArr.Select(r => "'" + r.Trim().Replace("'", "''") + "'").ToList();
                                     }
-                                    el.Expression = "(" + string.Join(",", selectedValues) + ")";
+                                    el.ComparisonValue = "(" + string.Join(",", selectedValues) + ")";
                                     break;
                             }
 

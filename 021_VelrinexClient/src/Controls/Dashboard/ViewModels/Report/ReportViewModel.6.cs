@@ -29,19 +29,19 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
         /// </summary>
         private async Task<ServerConnectorDataTable> create_data_reader(IServerConnector connector, FinalFilterWithVariablesModel filter, TimeSpan timeout)
         {
-            if (this.Report == null) return null;
+            if (this.ReportModel == null) return null;
 
-            var fields = this.Report.Fields;
+            var fields = this.ReportModel.Fields;
             if (fields == null) return null;
             if (!fields.Any()) return null;
-            if (this.Report.DataSource == null) return null;
+            if (this.ReportModel.DataSource == null) return null;
             if (connector == null) return null;
             // A report needs at least one field on the value axis; without one there is nothing to
             // measure, so no query is built.
             if (fields.All(field => field.Axis == null || field.Axis.Type != Common.Dashboard.ChartAxis.VALUE_DATA_MEMBER)) return null;
 
-            var tableName = this.Report.DataSource.TableName;
-            var rowLimit = this.Report.RowLimit;
+            var tableName = this.ReportModel.DataSource.TableName;
+            var rowLimit = this.ReportModel.RowLimit;
 
             var fieldNames = new cFieldNames();
             var aggregate_fields = new cAggregateFields();
@@ -50,8 +50,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
             foreach (var field in fields)
             {
                 var isValueField = field.Axis != null && field.Axis.Type == Common.Dashboard.ChartAxis.VALUE_DATA_MEMBER;
-                var hasAggregation = field.Aggregation != null && field.Aggregation.Type != Aggregation.NONE;
-                var hasOrderBy = field.OrderBy != null && field.OrderBy.Type != OrderBy.NONE;
+                var hasAggregation = field.Aggregation != null && field.Aggregation.Type != Aggregation.NON;
+                var hasOrderBy = field.OrderBy != null && field.OrderBy.Type != OrderBy.NON;
 
                 // Only fields that are plotted, aggregated or sorted are requested; other report
                 // fields stay out of the column list.

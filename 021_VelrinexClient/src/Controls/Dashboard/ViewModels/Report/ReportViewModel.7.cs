@@ -127,7 +127,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
             IList<DashboardVariableModel> variableList = variables as IList<DashboardVariableModel> ?? variables.ToList();
             // The comparisons are copied to a list first because the loop body reassigns Value on
             // the same comparisons it is reading from.
-            foreach (DashboardVariableModel filterVariable in filterDefinition.Comparisons.Select(c => c.Value).OfType<DashboardVariableModel>().ToList())
+            foreach (DashboardVariableModel filterVariable in filterDefinition.Comparisons.Select(c => c.ComparisonValue).OfType<DashboardVariableModel>().ToList())
             {
                 DashboardVariableModel? variable = variableList.FirstOrDefault(v => v.Name == filterVariable.Name);
                 if (variable != null)
@@ -135,10 +135,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                     // This matches by reference, so only the first comparison holding this exact
                     // variable instance is replaced. Another comparison that holds an equal but
                     // separate instance keeps its own value until the loop reaches it.
-                    cFilterComparison? comparison = filterDefinition.Comparisons.FirstOrDefault(c => c.Value == filterVariable);
+                    cFilterComparison? comparison = filterDefinition.Comparisons.FirstOrDefault(c => c.ComparisonValue == filterVariable);
                     // The saved variable is swapped for the live dashboard variable of the same
                     // name, so the server resolves the current definition.
-                    filterDefinition.Comparisons[filterDefinition.Comparisons.IndexOf(comparison!)].Value = variable;
+                    filterDefinition.Comparisons[filterDefinition.Comparisons.IndexOf(comparison!)].ComparisonValue = variable;
                 }
             }
 
@@ -149,7 +149,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
             finalFilter.Filter = await connector.ParseFilter(finalFilter.Filter, dashboard.ID);
             // Comparisons the server left without a value are dropped, so an unset variable does
             // not become a comparison against null.
-            finalFilter.Filter.Comparisons.RemoveAll(c => c.Value == null);
+            finalFilter.Filter.Comparisons.RemoveAll(c => c.ComparisonValue == null);
             return finalFilter;
         }
         #endregion

@@ -72,7 +72,7 @@ public partial class ReportViewModel : ModelBase
         // sqlText is passed by ref because converting variables to parameters can rewrite the
         // query; LoadAsync must run the rewritten text.
         var parameters = connector.ConvertVariablesToParameterString(ref sqlText,
-                                                                     variables.Select(x => x.Model),
+                                                                     variables.Select(x => x.VariableModel),
                                                                      null,
                                                                      DashboardViewModel);
         var serverConnectorDataTable = new ServerConnectorDataTable(connector);

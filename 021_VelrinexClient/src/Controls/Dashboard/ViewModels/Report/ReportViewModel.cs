@@ -252,8 +252,8 @@ public partial class ReportViewModel : ModelBase
     /// </summary>
     public void ApplyCustomHeaders()
     {
-        if (this.ReportModel.Fields == null) return;
-        foreach (var fieldDetails in this.ReportModel.Fields)
+        if (this.ReportModel.SelectedDatabaseFields == null) return;
+        foreach (var fieldDetails in this.ReportModel.SelectedDatabaseFields)
         {
             var tmpField = this.DataTable.Fields.GetFieldByAlias(fieldDetails.Alias);
             if (tmpField != null)

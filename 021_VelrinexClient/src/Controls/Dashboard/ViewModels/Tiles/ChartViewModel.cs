@@ -101,7 +101,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             {
                 var serverConnector = dataViewModel.ServerConnectior;
 
-                if (TileModel.TileFieldsToUse == null || !TileModel.TileFieldsToUse.Any())
+                if (TileModel.SelectedDatabaseFields == null || !TileModel.SelectedDatabaseFields.Any())
                     return null;
 
                 if (TileModel.BM == null || serverConnector == null)
@@ -109,10 +109,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
                 // A chart needs both an argument field and a value field; without either, no query
                 // is sent.
-                if (!TileModel.TileFieldsToUse.Any(x => x.ChartAxisValues?.Type == ChartAxis.ARGUMENT_DATA_MEMBER))
+                if (!TileModel.SelectedDatabaseFields.Any(x => x.ChartOption?.Type == ChartAxis.ARGUMENT_DATA_MEMBER))
                     return null;
 
-                if (!TileModel.TileFieldsToUse.Any(x => x.ChartAxisValues?.Type == ChartAxis.VALUE_DATA_MEMBER))
+                if (!TileModel.SelectedDatabaseFields.Any(x => x.ChartOption?.Type == ChartAxis.VALUE_DATA_MEMBER))
                     return null;
 
                 var bmModel = TileModel.BM;
@@ -140,37 +140,37 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
                 // A field is requested when it has any axis, aggregation or order role. A field
                 // with no role is left out of the query, even if it is in TileFieldsToUse.
-                foreach (var tile in TileModel.TileFieldsToUse)
+                foreach (var tile in TileModel.SelectedDatabaseFields)
                 {
-                    if ((tile.ChartAxisValues != null && tile.ChartAxisValues.Type != ChartAxis.NONE)
-                        || (tile.ChartAggregationValues != null && tile.ChartAggregationValues.Type != Aggregation.NONE)
-                        || (tile.ChartOrderValues != null && tile.ChartOrderValues.Type != OrderBy.NONE))
+                    if ((tile.ChartOption != null && tile.ChartOption.Type != ChartAxis.NONE)
+                        || (tile.Aggregation != null && tile.Aggregation.Type != Aggregation.NON)
+                        || (tile.OrderBy != null && tile.OrderBy.Type != OrderBy.NON))
                     {
-                        cFieldNames.Add(tile.Name);
+                        cFieldNames.Add(tile.FieldName);
                     }
 
-                    if (tile.ChartAggregationValues != null && tile.ChartAggregationValues.Type != Aggregation.NONE)
+                    if (tile.Aggregation != null && tile.Aggregation.Type != Aggregation.NON)
                     {
-                        var aggregation = tile.ChartAggregationValues.Type;
+                        var aggregation = tile.Aggregation.Type;
                         // Aggregation values other than SUM, AVG and COUNT add no aggregate,
                         // though the field is still requested.
                         switch (aggregation)
                         {
                             case Aggregation.SUM:
-                                aggregateFields.Add(tile.Name, eFieldAggregate.SUM);
+                                aggregateFields.Add(tile.FieldName, eFieldAggregate.SUM);
                                 break;
                             case (Aggregation.AVG):
-                                aggregateFields.Add(tile.Name, eFieldAggregate.AVG);
+                                aggregateFields.Add(tile.FieldName, eFieldAggregate.AVG);
                                 break;
                             case (Aggregation.COUNT):
-                                aggregateFields.Add(tile.Name, eFieldAggregate.COUNT);
+                                aggregateFields.Add(tile.FieldName, eFieldAggregate.COUNT);
                                 break;
                         }
                     }
 
-                    if (tile.ChartOrderValues != null && tile.ChartOrderValues.Type != OrderBy.NONE)
+                    if (tile.OrderBy != null && tile.OrderBy.Type != OrderBy.NON)
                     {
-                        OrderBy order = tile.ChartOrderValues.Type;
+                        OrderBy order = tile.OrderBy.Type;
 
                         // The second cOrderByField argument is true for ascending. Order fields
                         // are added in the same order as TileFieldsToUse, so that list sets the
@@ -178,10 +178,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                         switch (order)
                         {
                             case OrderBy.DESC:
-                                orderby.Fields.Add(new cOrderByField(tile.Name, false));
+                                orderby.OrderByFields.Add(new cOrderByField(tile.FieldName, false));
                                 break;
                             case OrderBy.ASC:
-                                orderby.Fields.Add(new cOrderByField(tile.Name, true));
+                                orderby.OrderByFields.Add(new cOrderByField(tile.FieldName, true));
                                 break;
                         }
                     }

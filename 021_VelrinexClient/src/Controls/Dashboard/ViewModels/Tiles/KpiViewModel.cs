@@ -63,10 +63,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         public IEnumerable<ThresholdModel> AvailableThresholds
         {
-            get => TileModel.Thresholds;
+            get => TileModel.AvailableThresholds;
             set
             {
-                TileModel.Thresholds = value;
+                TileModel.AvailableThresholds = value;
                 OnPropertyChanged(nameof(AvailableThresholds));
             }
         }
@@ -265,16 +265,16 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             {
                 UIThread.Invoke(() =>
                 {
-                    MainValueText = string.IsNullOrEmpty(TileModel.MainValueFormat)
+                    MainValueText = string.IsNullOrEmpty(TileModel.MainValueFormatString)
                         ? MainValue.ToString()
-                        : string.Format(TileModel.MainValueFormat, MainValue);
+                        : string.Format(TileModel.MainValueFormatString, MainValue);
                 }, false);
                 return;
             }
 
             UIThread.Invoke(() =>
             {
-                MainValueText = string.Format(!string.IsNullOrEmpty(TileModel.MainValueFormat) ? TileModel.MainValueFormat : "{0}", mainValue);
+                MainValueText = string.Format(!string.IsNullOrEmpty(TileModel.MainValueFormatString) ? TileModel.MainValueFormatString : "{0}", mainValue);
             }, false);
             // The difference is recalculated whenever the main value changes, because the
             // benchmark may already be known from an earlier load.
@@ -324,19 +324,19 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 // match wins.
                 foreach (var threshold in AvailableThresholds)
                 {
-                    if (!threshold.From.HasValue && threshold.To >= mainValue)
+                    if (!threshold.From.HasValue && threshold.Till >= mainValue)
                     {
                         ActualThreshold = threshold;
                         return;
                     }
 
-                    if (!threshold.To.HasValue && threshold.From <= mainValue)
+                    if (!threshold.Till.HasValue && threshold.From <= mainValue)
                     {
                         ActualThreshold = threshold;
                         return;
                     }
 
-                    if (threshold.From.HasValue && threshold.To.HasValue && threshold.From <= mainValue && threshold.To >= mainValue)
+                    if (threshold.From.HasValue && threshold.Till.HasValue && threshold.From <= mainValue && threshold.Till >= mainValue)
                     {
                         ActualThreshold = threshold;
                         return;
@@ -351,19 +351,19 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 // overlaps.
                 foreach (var threshold in AvailableThresholds)
                 {
-                    if (!threshold.From.HasValue && threshold.To / 100d >= CalculatedDifference)
+                    if (!threshold.From.HasValue && threshold.Till / 100d >= CalculatedDifference)
                     {
                         ActualThreshold = threshold;
                         return;
                     }
 
-                    if (!threshold.To.HasValue && threshold.From / 100d <= CalculatedDifference)
+                    if (!threshold.Till.HasValue && threshold.From / 100d <= CalculatedDifference)
                     {
                         ActualThreshold = threshold;
                         return;
                     }
 
-                    if (threshold.From.HasValue && threshold.To.HasValue && threshold.From / 100d <= CalculatedDifference && threshold.To / 100d >= CalculatedDifference)
+                    if (threshold.From.HasValue && threshold.Till.HasValue && threshold.From / 100d <= CalculatedDifference && threshold.Till / 100d >= CalculatedDifference)
                     {
                         ActualThreshold = threshold;
                         return;
@@ -423,7 +423,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             var dashboardVariables = DashboardVariables;
             var dataTable = new ServerConnectorDataTable(connector)
             {
-                Parameters = connector.PrepareSqlStatement(ref sqlText, await connector.GetDashBoardVariables(GVariableSourceNames.Def), dashboardVariables.Select(dv => dv.Model), null)
+                Parameters = connector.PrepareSqlStatement(ref sqlText, await connector.GetDashBoardVariables(GVariableSourceNames.Def), dashboardVariables.Select(dv => dv.VariableModel), null)
             };
             // The variable list is fetched again here; sqlText has already been rewritten by
             // PrepareSqlStatement through ref.
@@ -485,7 +485,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             // a table aggregate. LoadData clears the list at the start of each load anyway.
             UsedVariables.Clear();
             var variables = await connector.GetDashBoardVariables(GVariableSourceNames.Def);
-            var finalFilter = await variables.CreateFilterWithVariableList(DashboardVariables.Select(dv => dv.Model).ToList(), filter, connector);
+            var finalFilter = await variables.CreateFilterWithVariableList(DashboardVariables.Select(dv => dv.VariableModel).ToList(), filter, connector);
             UIThread.Invoke(() =>
             {
                 UsedVariables.AddRange(finalFilter.UsedVariables);

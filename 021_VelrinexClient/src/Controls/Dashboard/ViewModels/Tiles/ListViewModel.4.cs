@@ -29,32 +29,32 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         {
             // With no model there is nothing to query, and callers receive null rather than an
             // empty table.
-            if (this.Model == null)
+            if (this.TileModel == null)
                 return null;
 
             // Loading only goes ahead when at least one field has both an Aggregation object and a
             // name. That Aggregation may still be NONE.
-            if(this.Model.Fields == null || !this.Model.Fields.Any() || this.Model.DataSource == null || connector == null || this.Model.Fields.All(f => f.Aggregation == null || String.IsNullOrWhiteSpace(f.Field)))
+            if(this.TileModel.SelectedDatabaseFields == null || !this.TileModel.SelectedDatabaseFields.Any() || this.TileModel.DataSource == null || connector == null || this.TileModel.SelectedDatabaseFields.All(f => f.Aggregation == null || String.IsNullOrWhiteSpace(f.Field)))
                 return null;
 
-            string tableName = this.Model.DataSource.Name;
-            int maxRows = this.Model.MaxRows;
+            string tableName = this.TileModel.DataSource.Name;
+            int maxRows = this.TileModel.MaxRows;
 
             cFieldNames fieldNames = new cFieldNames();
             cAggregateFields aggregateFields = new cAggregateFields();
             cOrderBy orderBy = new cOrderBy();
 
-            foreach (TileFieldModel tileField in this.Model.Fields)
+            foreach (TileFieldModel tileField in this.TileModel.SelectedDatabaseFields)
             {
                 bool isValueField = tileField.ChartAxis != null && tileField.ChartAxis.Type == ChartAxis.VALUE_DATA_MEMBER;
-                bool isAggregated = tileField.Aggregation != null && tileField.Aggregation.Type != Enumerables.Aggregation.NONE;
-                bool isOrdered = tileField.OrderBy != null && tileField.OrderBy.Type != OrderBy.NONE;
+                bool isAggregated = tileField.Aggregation != null && tileField.Aggregation.Type != Enumerables.Aggregation.NON;
+                bool isOrdered = tileField.OrderBy != null && tileField.OrderBy.Type != OrderBy.NON;
 
                 // Only value-axis, aggregated or ordered fields are requested. Any other field in
                 // the tile is not loaded as a column.
                 if (isValueField || isAggregated || isOrdered)
                 {
-                    fieldNames.Add(tileField.Field);
+                    fieldNames.Add(tileField.FieldName);
                 }
 
                 if (isAggregated)
@@ -65,15 +65,15 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                     // in the column list but adds no aggregate for it.
                     if (type == Enumerables.Aggregation.SUM)
                     {
-                        aggregateFields.Add(tileField.Field, eFieldAggregate.SUM);
+                        aggregateFields.Add(tileField.FieldName, eFieldAggregate.SUM);
                     }
                     else if (type == Enumerables.Aggregation.AVG)
                     {
-                        aggregateFields.Add(tileField.Field, eFieldAggregate.AVG);
+                        aggregateFields.Add(tileField.FieldName, eFieldAggregate.AVG);
                     }
                     else if (type == Enumerables.Aggregation.COUNT)
                     {
-                        aggregateFields.Add(tileField.Field, eFieldAggregate.COUNT);
+                        aggregateFields.Add(tileField.FieldName, eFieldAggregate.COUNT);
                     }
                 }
 
@@ -82,9 +82,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                     // Sort keys are appended in the order of Model.Fields, so an earlier field
                     // comes before later ones in the orderBy list.
                     if (tileField.OrderBy.Type == OrderBy.ASC)
-                        orderBy.Fields.Add(new cOrderByField(tileField.Field, true));
+                        orderBy.OrderByFields.Add(new cOrderByField(tileField.FieldName, true));
                     else if (tileField.OrderBy.Type == OrderBy.DESC)
-                        orderBy.Fields.Add(new cOrderByField(tileField.Field, false));
+                        orderBy.OrderByFields.Add(new cOrderByField(tileField.FieldName, false));
                 }
             }
 

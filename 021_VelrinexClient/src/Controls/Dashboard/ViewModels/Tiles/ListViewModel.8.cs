@@ -26,11 +26,11 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         {
             // Settings are looked up only once per instance; later calls skip the lookups but
             // still report whether a settings model exists.
-            if (!this.isInitialized && this.SettingsModel != null)
+            if (!this.isInitialized && this.TileModel != null)
             {
                 SettingObjectModel item = await this.Manager.GetSetting(
                     this.SelectedItem.Item.Id,
-                    this.SettingsModel.Name);
+                    this.TileModel.Name);
 
                 // When no setting matches by name, retries by type; the result may still be null,
                 // and it is stored as null.
@@ -38,14 +38,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 {
                     item = await this.Manager.GetSetting(
                         this.SelectedItem.Item.Id,
-                        this.SettingsModel.Type,
+                        this.TileModel.Type,
                         false);
 
                     this.Logger.TraceFormat(
                         "[ListViewModel.ReloadSettings()] -->{0}<--, {1}, {2}, Settings GET Result Is Not Null {3}",
-                        this.SettingsModel.Type,
+                        this.TileModel.Type,
                         this.Title,
-                        this.SettingsModel.Name,
+                        this.TileModel.Name,
                         item != null);
                 }
 
@@ -55,7 +55,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 this.isInitialized = true;
             }
 
-            return this.SettingsModel != null;
+            return this.TileModel != null;
         }
 
         private async Task ReloadRecords(Task<ServerConnectorDataTable> dataTable)

@@ -92,10 +92,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             {
                 // Skipping equal values avoids a change notification; the setter requires a
                 // TileModel, unlike the getter, which falls back to false.
-                if (TileModel.ShowColumnHeader == value)
+                if (TileModel.HeadersEnabled == value)
                     return;
 
-                TileModel.ShowColumnHeader = value;
+                TileModel.HeadersEnabled = value;
                 OnPropertyChanged();
             }
         }

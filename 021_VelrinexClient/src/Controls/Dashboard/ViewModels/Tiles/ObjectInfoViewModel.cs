@@ -174,10 +174,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 						// Without the count mode, a value-axis field is needed to pick the column
 						// to sum. Without one there is nothing to show, so no request is sent and
 						// Value is left as it was.
-						if (!TileModel.TileFields.Any()
+						if (!TileModel.SelectedDatabaseFields.Any()
 							|| string.IsNullOrEmpty(TileModel.DataObject.Uuid)
 							|| ApplicationDatabase == null
-							|| !TileModel.TileFields.Any(tfd => tfd.Axis != null && tfd.Axis.Type == ChartAxis.VALUE_DATA_MEMBER))
+							|| !TileModel.SelectedDatabaseFields.Any(tfd => tfd.ChartOption != null && tfd.ChartOption.Type == ChartAxis.VALUE_DATA_MEMBER))
 						{
 							return null;
 						}
@@ -234,7 +234,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			}
 			else if (dataTable?.Rows?.Count > 0)
 			{
-				var valueTileField = TileModel.TileFields.Where(tfd => tfd.Axis != null && tfd.Axis.Type == ChartAxis.VALUE_DATA_MEMBER).FirstOrDefault();
+				var valueTileField = TileModel.SelectedDatabaseFields.Where(tfd => tfd.ChartOption != null && tfd.ChartOption.Type == ChartAxis.VALUE_DATA_MEMBER).FirstOrDefault();
 				var columnName = valueTileField?.ColumnName;
 				if (columnName != null)
 				{
@@ -282,17 +282,17 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			}
 			else
 			{
-				foreach (var tf in TileModel.TileFields)
+				foreach (var tf in TileModel.SelectedDatabaseFields)
 				{
 					if (!FieldNames.Contains(tf.ValueString))
 					{
 						FieldNames.Add(tf.ValueString);
 					}
-					if (tf.Axis == null)
+					if (tf.ChartOption == null)
 					{
 						continue;
 					}
-					if (tf.Axis.Type != ChartAxis.VALUE_DATA_MEMBER && (tf.Axis.Type != ChartAxis.ARGUMENT_DATA_MEMBER || !UseArgumentFields))
+					if (tf.ChartOption.Type != ChartAxis.VALUE_DATA_MEMBER && (tf.ChartOption.Type != ChartAxis.ARGUMENT_DATA_MEMBER || !UseArgumentFields))
 					{
 						continue;
 					}
@@ -304,7 +304,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 					}
 					// A value-axis field is always counted, whatever its Aggregation setting. Only
 					// argument fields use SUM, AVG or COUNT. Other aggregation types add nothing.
-					if (tf.Axis.Type == ChartAxis.VALUE_DATA_MEMBER)
+					if (tf.ChartOption.Type == ChartAxis.VALUE_DATA_MEMBER)
 					{
 						AggregateFields.Add(new cAggregateField() { Mode = Velrinex.Types.eFieldAggregate.COUNT, name = tf.ValueString });
 						continue;
@@ -482,8 +482,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 				// Drop comparisons left with no value after variables are applied, so a blank
 				// variable does not filter on an empty value. Comparisons that test for null or
 				// empty, carry a non-empty subfilter or have a conjunction are kept.
-				newFilter.Comparisons.RemoveAll(c => (c.Value == null || c.Value.ToString() == string.Empty)
-					&& (c.SubFilter == null || c.SubFilter.Comparisons.Count == 0)
+				newFilter.Comparisons.RemoveAll(c => (c.ComparisonValue == null || c.ComparisonValue.ToString() == string.Empty)
+					&& (c.Filter == null || c.Filter.Comparisons.Count == 0)
 					&& c.Conjunction == eFieldConjunction.NONE
 					&& c.Comparison != eFieldComparison.NULLOREMPTY
 					&& c.Comparison != eFieldComparison.NOTNULLOREMPTY);

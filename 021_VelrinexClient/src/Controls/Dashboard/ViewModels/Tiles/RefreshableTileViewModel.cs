@@ -57,7 +57,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             this.tileLoadErrorOccurred = true;
             string description = "Error while loading tile:\n";
             description += $"RefreshableTileViewModel Property TileModel.Name = {this.Name}\n";
-            description += $"RefreshableTileViewModel Property TileModel.Title = {this.Title}\n";
+            description += $"RefreshableTileViewModel Property TileModel.Title = {this.TileCaption}\n";
             ExceptionHandler.HandleException(exc, description, true, this, LogLevel.Error, $"{MethodBase.GetCurrentMethod().DeclaringType.FullName}.{MethodBase.GetCurrentMethod().Name}");
         }
         /// <summary>
@@ -201,7 +201,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             // while this tile is still queued behind another tile is also skipped.
             if (this.isRefreshing)
             {
-                Program.LogWarning(this, $"Refresh of tile {this.Title} is still running, tick skipped", null, $"{nameof(RefreshableTileViewModel)}.{nameof(TimerOnElapsed)}");
+                Program.LogWarning(this, $"Refresh of tile {this.TileCaption} is still running, tick skipped", null, $"{nameof(RefreshableTileViewModel)}.{nameof(TimerOnElapsed)}");
                 return;
             }
             try
@@ -219,7 +219,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             }
             finally
             {
-                Program.LogDebug(this, string.Format("Timer refresh of tile {0} finished", this.Title), null, $"{nameof(RefreshableTileViewModel)}.{nameof(TimerOnElapsed)}");
+                Program.LogDebug(this, string.Format("Timer refresh of tile {0} finished", this.TileCaption), null, $"{nameof(RefreshableTileViewModel)}.{nameof(TimerOnElapsed)}");
                 this.isRefreshing = false;
                 semaphore.Release();
             }
@@ -277,7 +277,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         /// </summary>
         private async Task RefreshData(bool refreshConfig = false)
         {
-            Program.LogDebug(this, string.Format("Refreshing tile {0}", this.Title), null, $"{nameof(RefreshableTileViewModel)}.{nameof(RefreshData)}");
+            Program.LogDebug(this, string.Format("Refreshing tile {0}", this.TileCaption), null, $"{nameof(RefreshableTileViewModel)}.{nameof(RefreshData)}");
             // Timer ticks and RestartRefresh call this without forcing a reload, so the cached
             // configuration is reused.
             await this.LoadConfigAsync(refreshConfig);

@@ -106,13 +106,13 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         public string TileCaption
         {
-            get => TileModel.TileCaption;
+            get => TileModel.Caption;
             set
             {
-                if (TileModel.TileCaption == value)
+                if (TileModel.Caption == value)
                     return;
 
-                TileModel.TileCaption = value;
+                TileModel.Caption = value;
                 OnPropertyChanged();
             }
         }
@@ -125,7 +125,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         /// Reads the model caption directly, and the TileCaption setter raises no change for this
         /// property.
         /// </summary>
-        public string DisplayedCaption => Resources.DisplayedCaptionPrefix + TileModel.TileCaption;
+        public string DisplayedCaption => Resources.DisplayedCaptionPrefix + TileModel.Caption;
 
         #endregion
 
@@ -133,13 +133,13 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         public string PathData
         {
-            get => TileModel.PathData ?? string.Empty;
+            get => TileModel.Path ?? string.Empty;
             set
             {
-                if (TileModel.PathData == value)
+                if (TileModel.Path == value)
                     return;
 
-                TileModel.PathData = value;
+                TileModel.Path = value;
                 OnPropertyChanged();
             }
         }
@@ -148,7 +148,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         /// Parsed on every read and never cached, so each binding read builds a new Geometry; a
         /// null or malformed PathData is passed straight to Geometry.Parse.
         /// </summary>
-        public Geometry Path => Geometry.Parse(TileModel.PathData);
+        public Geometry Path => Geometry.Parse(TileModel.Path);
 
         #endregion
 

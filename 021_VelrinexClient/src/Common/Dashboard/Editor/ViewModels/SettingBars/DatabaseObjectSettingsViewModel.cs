@@ -34,7 +34,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 				tileModel = value;
 				// The backup is retaken on every assignment, so reset always restores the object
 				// of the most recent tile, not the first.
-				databaseObjectBackup = tileModel.DatabaseObject;
+				databaseObjectBackup = tileModel.SelectedDatabaseObject;
 			}
 		}
 
@@ -58,11 +58,11 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 		{
 			get
 			{
-				return TileModel.DatabaseObject;
+				return TileModel.SelectedDatabaseObject;
 			}
 			set
 			{
-				TileModel.DatabaseObject = value;
+				TileModel.SelectedDatabaseObject = value;
 				// Raises the change for TileModel rather than SelectedDatabaseObject, so bindings
 				// observing the tile refresh.
 				OnPropertyChanged(nameof(TileModel));
@@ -92,7 +92,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 			// tile unchanged.
 			if (e.AddedItems.Count > 0)
 			{
-				TileModel.DatabaseObject = (DatabaseObjectModel)e.AddedItems[0];
+				TileModel.SelectedDatabaseObject = (DatabaseObjectModel)e.AddedItems[0];
 			}
 		}
 

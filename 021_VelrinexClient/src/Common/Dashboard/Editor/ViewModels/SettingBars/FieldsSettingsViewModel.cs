@@ -76,8 +76,8 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 if (_selectedTileFields == null)
                 {
                     _selectedTileFields = new ObservableCollection<TileFieldViewModel>();
-                    if (TileModel.SelectedFields != null)
-                        _selectedTileFields.AddRange(TileModel.SelectedFields.ToList()
+                    if (TileModel.SelectedDatabaseFields != null)
+                        _selectedTileFields.AddRange(TileModel.SelectedDatabaseFields.ToList()
                             .Select(stf => new TileFieldViewModel(stf, Connector, TileModel)));
                     _selectedTileFields.CollectionChanged += OnCollectionChanged;
                 }
@@ -104,7 +104,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             // Any add, remove, move or clear rebuilds the tile's SelectedFields from the whole
             // list, keeping the tile in step with the editor.
-            TileModel.SelectedFields = SelectedTileFields.Select(stf => stf.TileFieldModel).ToList();
+            TileModel.SelectedDatabaseFields = SelectedTileFields.Select(stf => stf.TileFieldModel).ToList();
         }
     }
 }

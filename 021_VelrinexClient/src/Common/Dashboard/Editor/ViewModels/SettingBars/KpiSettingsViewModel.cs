@@ -132,7 +132,7 @@ public class KpiSettingsViewModel : ModelBase
     {
         get
         {
-            return TileModel.Thresholds
+            return TileModel.AvailableThresholds
                 .Select(ThresholdViewModelFactory.CreateThresholdViewModel).ToList();
         }
     }

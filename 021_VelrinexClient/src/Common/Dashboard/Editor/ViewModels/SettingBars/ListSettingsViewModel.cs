@@ -93,7 +93,7 @@ public class ListSettingsViewModel : ModelBase
 				{
 					// Lua columns carry only a name, which serves as both the caption and the
 					// field name until the merge below runs.
-					var fields = result.Columns.Select(c => new FieldModel { CaptionName = c.Name, FieldName = c.Name }).ToList();
+					var fields = result.Columns.Select(c => new FieldModel { CaptionName = c.Name, Name = c.Name }).ToList();
 
 					// Fields that the script still returns keep the caption, format, alignment and
 					// width the user set before. The match is by exact, case-sensitive field name.
@@ -102,7 +102,7 @@ public class ListSettingsViewModel : ModelBase
 					{
 						foreach (var field in fields)
 						{
-							var luaField = this.LuaFields.FirstOrDefault(luaf => string.Equals(luaf.FieldName, field.FieldName));
+							var luaField = this.LuaFields.FirstOrDefault(luaf => string.Equals(luaf.Name, field.FieldName));
 
 							if (luaField != null)
 							{
@@ -148,14 +148,14 @@ public class ListSettingsViewModel : ModelBase
 				IEnumerable<DashboardVariableModel> variables = await DashboardVariableHelper.GetVariables(this.Connector, "");
 				// The column key becomes FieldName, and the server's column name becomes the
 				// default caption.
-				var fields = (await SqlHelper.GetSqlQueryInformations(this.Connector, this.SqlText!, variables, null, null)).Columns.Select(v => new FieldModel { CaptionName = v.Value.Name, FieldName = v.Key }).ToList();
+				var fields = (await SqlHelper.GetSqlQueryInformations(this.Connector, this.SqlText!, variables, null, null)).Columns.Select(v => new FieldModel { CaptionName = v.Value.Name, Name = v.Key }).ToList();
 
 				// This keeps earlier user settings per field name in the same way as the Lua path.
 				if (this.SqlFields != null)
 				{
 					foreach (var field in fields)
 					{
-						var sqlField = this.SqlFields.FirstOrDefault(sqlf => string.Equals(sqlf.FieldName, field.FieldName));
+						var sqlField = this.SqlFields.FirstOrDefault(sqlf => string.Equals(sqlf.Name, field.FieldName));
 
 						if (sqlField != null)
 						{

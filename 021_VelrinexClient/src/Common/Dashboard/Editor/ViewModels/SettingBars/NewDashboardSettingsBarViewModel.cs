@@ -151,10 +151,10 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         /// </summary>
         public string DashboardName
         {
-            get { return DashboardModel.Name; }
+            get { return DashboardModel.DashboardName; }
             set 
             {
-                DashboardModel.Name = value;
+                DashboardModel.DashboardName = value;
                 OnPropertyChanged();
                 // The caption follows the name only until it has been set to something else by
                 // hand; the assignment below goes through the caption setter, which sees an equal
@@ -226,13 +226,13 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             {
                 // A model without tiles leaves the current tiles and variables untouched instead
                 // of clearing them.
-                if (DashboardModel.Tiles == null)
+                if (DashboardModel.TileNames == null)
                     return;
 
                 DashboardVariables.Clear();
                 Tiles.Clear();
                 // Tiles are loaded one after another so they keep the saved order.
-                foreach (var item in DashboardModel.Tiles)
+                foreach (var item in DashboardModel.TileNames)
                     Tiles.Add(await CreateTile(item.Item1, item.Item2, item.Item3));
 
                 // ToList starts every variable load at once before any is awaited; each loaded
@@ -281,13 +281,13 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             // an empty panel saves an empty tile list.
             if (DashboardVariables != null)
                 DashboardModel.Variables = DashboardVariables
-                    .Select(item => new VariableNameWithValueModel { Name = item.Name, Value = item.ActualValue })
+                    .Select(item => new VariableNameWithValueModel { VariableName = item.Name, Value = item.ActualValue })
                     .ToList();
 
-            DashboardModel.Tiles = new List<Tuple<string, string, bool>>();
+            DashboardModel.TileNames = new List<Tuple<string, string, bool>>();
             if (Tiles != null)
                 foreach (var tile in Tiles)
-                    DashboardModel.Tiles.Add(!string.IsNullOrEmpty(tile.GroupHeader)
+                    DashboardModel.TileNames.Add(!string.IsNullOrEmpty(tile.GroupHeader)
                         ? new Tuple<string, string, bool>(tile.TileName, tile.GroupHeader, true)
                         : new Tuple<string, string, bool>(tile.TileName, tile.GroupHeader, tile.GroupBreak));
 
@@ -300,7 +300,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             // The load is started here but not awaited; the saved value is carried alongside it so
             // it can be applied once the model arrives.
-            return new Tuple<Task<DashboardVariableModel>, object>(Connector.LoadDigitalVariableAsync(v.Name), v.Value);
+            return new Tuple<Task<DashboardVariableModel>, object>(Connector.LoadDigitalVariableAsync(v.VariableName), v.Value);
         }
         #endregion
 

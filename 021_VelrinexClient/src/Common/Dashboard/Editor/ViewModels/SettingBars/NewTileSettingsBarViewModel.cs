@@ -6,15 +6,12 @@ using System.Threading.Tasks;
 using System.Windows;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using Velrinex.Client.Common.DataLayer.QueryObjects.TopLevel;
-using Velrinex.Client.Common.DataLayer.SaveObjects;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.Dashboard.Editor.ViewModels.Fields;
-using Velrinex.Client.Common.Dashboard.Editor.ViewModels.Fields.Search;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.Wrappers;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
+using Velrinex.Client.Controls.Dashboard.Factory;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
@@ -76,8 +73,8 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 				_filterViewModel = new TileFieldFilterViewModel
 				{
 					Connector = ParentObject.Connector,
-					DatabaseObject = q.DatabaseObject,
-					FilterData = q.FilterDataObject,
+					SelectedDatabaseObject = q.SelectedDatabaseObject,
+					Filter = q.Filter,
 					EditMode = EditMode,
 					CanConvertToLua = true
 				};
@@ -87,7 +84,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 				_filterViewModel.PropertyChanged += (s, e) =>
 				{
 					if (e.PropertyName != "PropertyChanged") return;
-					q.FilterDataObject = _filterViewModel.FilterData;
+					q.Filter = _filterViewModel.Filter;
 				};
 				return _filterViewModel;
 			}
@@ -102,7 +99,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 				// panel first binds this section.
 				_baseSettings = new BaseSettingsViewModel
 				{
-					UiTileModel = TileModel,
+					TileModel = TileModel,
 					Connector = Connector
 				};
 				_baseSettings.PropertyChanged += BaseSettingsViewModel_OnPropertyChanged;
@@ -118,7 +115,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 				if (t != null) return t;
 				WebPortalSettingsViewModel webPortalSettings = _webPortalSettings = new WebPortalSettingsViewModel
 				{
-					UiTileModel = TileModel
+					TileModel = TileModel
 				};
 				return webPortalSettings;
 			}
@@ -131,7 +128,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 				AppearanceSettingsViewModel? t = _appearanceSettings;
 				if (t != null) return t;
 				AppearanceSettingsViewModel appearanceSettings = _appearanceSettings = new AppearanceSettingsViewModel()
-					{ UiTileModel = TileModel };
+					{ TileModel = TileModel };
 				return appearanceSettings;
 			}
 		}
@@ -145,7 +142,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 				KpiSettingsViewModel kpiSettings = _kpiSettings = new KpiSettingsViewModel
 				{
 					Connector = Connector,
-					KpiModel = TileModel is KpiModel kpiModel ? kpiModel : new KpiModel()
+					TileModel = TileModel is KpiModel kpiModel ? kpiModel : new KpiModel()
 				};
 				return kpiSettings;
 			}
@@ -207,7 +204,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 				LuaSettingsViewModel? t = _luaSettings;
 				if (t != null) return t;
 				LuaSettingsViewModel luaSettings = _luaSettings = new LuaSettingsViewModel()
-					{ UiTileModel = TileModel };
+					{ TileModel = TileModel };
 				return luaSettings;
 			}
 		}
@@ -255,8 +252,8 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 				ListSettingsViewModel listSettings = _listSettings = new ListSettingsViewModel
 				{
 					EditMode = EditMode,
-					Parent = ParentObject,
-					ListModel = TileModel is ListModel model ? model : null
+					ParentObject = ParentObject,
+					TileModel = TileModel is ListModel model ? model : null
 				};
 				return listSettings;
 			}
@@ -268,7 +265,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 			set
 			{
 				_parentObject = value;
-				OnPropertyChanged(LoggerHelpers.GetCurrentMethodName());
+				OnPropertyChanged();
 			}
 		}
 
@@ -278,7 +275,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 			set
 			{
 				_tileModel = value;
-				OnPropertyChanged(LoggerHelpers.GetCurrentMethodName());
+				OnPropertyChanged();
 				SelectedTypesVisible();
 			}
 		}
@@ -289,7 +286,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 			set
 			{
 				_editMode = value;
-				OnPropertyChanged(LoggerHelpers.GetCurrentMethodName());
+				OnPropertyChanged();
 			}
 		}
 
@@ -299,7 +296,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 			set
 			{
 				_listDesignSelecterVisible = value;
-				OnPropertyChanged(LoggerHelpers.GetCurrentMethodName());
+				OnPropertyChanged();
 			}
 		}
 
@@ -309,7 +306,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 			set
 			{
 				_dashboardSelecterVisible = value;
-				OnPropertyChanged(LoggerHelpers.GetCurrentMethodName());
+				OnPropertyChanged();
 			}
 		}
 
@@ -319,7 +316,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 			set
 			{
 				_selectedField = value;
-				OnPropertyChanged(LoggerHelpers.GetCurrentMethodName());
+				OnPropertyChanged();
 			}
 		}
 
@@ -329,7 +326,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 			set
 			{
 				_aggregationVisible = value;
-				OnPropertyChanged(LoggerHelpers.GetCurrentMethodName());
+				OnPropertyChanged();
 			}
 		}
 
@@ -339,7 +336,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 			set
 			{
 				_tabControlSelectedIndex = value;
-				OnPropertyChanged(LoggerHelpers.GetCurrentMethodName());
+				OnPropertyChanged();
 			}
 		}
 
@@ -349,7 +346,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 			set
 			{
 				_tabControlSelectedItem = value;
-				OnPropertyChanged(LoggerHelpers.GetCurrentMethodName());
+				OnPropertyChanged();
 			}
 		}
 
@@ -359,14 +356,14 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 			set
 			{
 				_connector = value;
-				OnPropertyChanged(LoggerHelpers.GetCurrentMethodName());
+				OnPropertyChanged();
 			}
 		}
 
 		/// <summary>
 		/// Available colours for background selection
 		/// </summary>
-		public IEnumerable<ColorWrapper> AvailableColors => ColorWrapper.GetList();
+		public IEnumerable<ColorWrapper> AvailableColors => ColorWrapper.GetAvailableTileBackgrounds();
 
 		/// <summary>
 		/// Current background colour
@@ -374,21 +371,21 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 		public ColorWrapper? BackgroundColor
 		{
 			// Both colour and path read the tile directly and need TileModel to be set.
-			get => TileModel.TileColorObject1;
+			get => TileModel.BackgroundColor;
 			set
 			{
-				TileModel.TileColorObject1 = value;
-				OnPropertyChanged(LoggerHelpers.GetCurrentMethodName());
+				TileModel.BackgroundColor = value;
+				OnPropertyChanged();
 			}
 		}
 
 		public string Path
 		{
-			get => TileModel.ChartPath;
+			get => TileModel.Path;
 			set
 			{
-				TileModel.ChartPath = value;
-				OnPropertyChanged(LoggerHelpers.GetCurrentMethodName());
+				TileModel.Path = value;
+				OnPropertyChanged();
 			}
 		}
 
@@ -444,7 +441,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 		{
 			// The cached settings sections are not rebuilt here and keep pointing at the previous
 			// tile instance.
-			TileModel = TileModelFactory.Create((TileType)(EnumerableWrapper<TileType>)TileModel.TileTypesWrapper, TileModel);
+			TileModel = TileModelFactory.CreateTileModel((TileType)(EnumerableWrapper<TileType>)TileModel.TileType, TileModel);
 			SelectedTypesVisible();
 		}
 
@@ -488,10 +485,10 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 		private void DatabaseObjectSettingsViewModel_PropertyChanged(object? s, PropertyChangedEventArgs a)
 		{
 			if (a.PropertyName != "PropertyChanged") return;
-			FieldsSettingsViewModel.DatabaseObject = _databaseObjectSettings.DatabaseObject;
+			FieldsSettingsViewModel.SelectedDatabaseObject = _databaseObjectSettings.SelectedDatabaseObject;
 			// FilterViewModel returns null for non-queryable tiles, in which case this line
 			// dereferences null.
-			FilterViewModel.DatabaseObject = _databaseObjectSettings.DatabaseObject;
+			FilterViewModel.SelectedDatabaseObject = _databaseObjectSettings.SelectedDatabaseObject;
 			OrderBySettingsViewModel.DatabaseObject = _databaseObjectSettings.DatabaseObject;
 		}
 

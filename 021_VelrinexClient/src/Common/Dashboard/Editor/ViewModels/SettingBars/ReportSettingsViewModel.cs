@@ -266,19 +266,19 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             {
                 if (_mSelectedTileFields is not null) return _mSelectedTileFields;
                 _mSelectedTileFields = new ObservableCollection<TileFieldViewModel>();
-                if (ReportModel.Fields is not null)
+                if (ReportModel.SelectedDatabaseFields is not null)
                 {
                     // Fields are wrapped lazily on first access with the connector and database
                     // object current at that moment; later changes to either do not rewrap the
                     // existing entries.
-                    _mSelectedTileFields.AddRange(ReportModel.Fields.ToList().Select(m => new TileFieldViewModel(m, Connector, SelectedDatabaseObject)));
+                    _mSelectedTileFields.AddRange(ReportModel.SelectedDatabaseFields.ToList().Select(m => new TileFieldViewModel(m, Connector, SelectedDatabaseObject)));
                 }
                 // Any add, remove or move replaces ReportModel.Fields with a fresh list in
                 // collection order, so the model always mirrors this collection rather than being
                 // edited in place.
                 _mSelectedTileFields.CollectionChanged += (_, _) =>
                 {
-                    ReportModel.Fields = _mSelectedTileFields.Select(stf => stf.TileFieldModel).ToList();
+                    ReportModel.SelectedDatabaseFields = _mSelectedTileFields.Select(stf => stf.TileFieldModel).ToList();
                 };
                 return _mSelectedTileFields;
             }
@@ -373,7 +373,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 // left unchanged in that case.
                 if(result is null) return;
 
-                var fields = result.Columns.Select(c => new FieldModel {Caption = c.Name, Name = c.Name}).ToList();
+                var fields = result.Columns.Select(c => new FieldModel {Header = c.Name, Name = c.Name}).ToList();
 
                 // Columns are matched by name to the previous field list so user-edited caption,
                 // format, alignment and width survive a reload. For example, if the earlier list
@@ -387,7 +387,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         var existing = LuaFields.FirstOrDefault(luaf => luaf.Name == field.Name);
                         if (existing is null) continue;
 
-                        field.Caption = existing.Caption;
+                        field.Caption = existing.Header;
                         field.Format = existing.Format;
                         field.HorizontalAlignment = existing.HorizontalAlignment;
                         field.Width = existing.Width;
@@ -426,7 +426,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 
                     var fields = result.fields.Select(f => new FieldModel
                     {
-                        Caption = f.Value.Caption,
+                        Header = f.Value.Caption,
                         Name = f.Key
                     }).ToList();
 
@@ -440,7 +440,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                             var existing = SqlFields.FirstOrDefault(sqlf => sqlf.Name == field.Name);
                             if (existing is null) continue;
 
-                            field.Caption = existing.Caption;
+                            field.Caption = existing.Header;
                             field.Format = existing.Format;
                             field.HorizontalAlignment = existing.HorizontalAlignment;
                             field.Width = existing.Width;

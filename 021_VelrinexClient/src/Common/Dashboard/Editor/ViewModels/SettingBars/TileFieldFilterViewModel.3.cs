@@ -34,16 +34,16 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 
                 // Exact type comparison, so a model of a derived type matches none of these
                 // branches and nothing is swapped.
-                if (withoutValue.Model.GetType() == typeof(TreeViewFieldWithValue2Model))
+                if (withoutValue.RowModel.GetType() == typeof(TreeViewFieldWithValue2Model))
                 {
                     var fieldViewModel = sender as TreeViewFieldViewModel;
                     if (fieldViewModel != null
-                        && withoutValue.Model.GetType() == typeof(TreeViewFieldWithValue2ModelWithVarTreeView))
+                        && withoutValue.RowModel.GetType() == typeof(TreeViewFieldWithValue2ModelWithVarTreeView))
                     {
                         var variable = fieldViewModel.DashboardVariable as DashboardVariableViewModel;
                         // A variable tree row is built only for a selection box variable; any
                         // other variable, or none, leaves the row as it is.
-                        if (variable == null || variable.Model.Type != ControlType.SelectionBox)
+                        if (variable == null || variable.VariableModel.Type != ControlType.SelectionBox)
                         {
                             return;
                         }
@@ -90,13 +90,13 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     newRowWithValue.ChangeModelRequested += ChangeTreeViewFieldModel;
                     Rows[Rows.IndexOf(withoutValue)] = newRowWithValue;
                 }
-                else if (withoutValue.Model.GetType() == typeof(TreeViewFieldModel))
+                else if (withoutValue.RowModel.GetType() == typeof(TreeViewFieldModel))
                 {
                     var fieldViewModel = sender as TreeViewFieldViewModel;
                     if (fieldViewModel != null)
                     {
                         var variable = fieldViewModel.DashboardVariable as DashboardVariableViewModel;
-                        if (variable?.ControlType == null || variable.Model.Type != ControlType.SelectionBox)
+                        if (variable?.ControlType == null || variable.VariableModel.Type != ControlType.SelectionBox)
                         {
                             return;
                         }
@@ -137,7 +137,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         Rows[Rows.IndexOf(withoutValue)] = newRow;
                     }
                 }
-                else if (withoutValue.Model.GetType() == typeof(TreeViewFieldWithoutValueModel))
+                else if (withoutValue.RowModel.GetType() == typeof(TreeViewFieldWithoutValueModel))
                 {
                     // The same form is rebuilt as a fresh view model for the same field, with
                     // variables filtered by HasVariableValue.
@@ -145,7 +145,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     {
                         Connection = Connection,
                         SourceTable = SourceTable,
-                        Model = new TreeViewFieldWithoutValueModel(withoutValue.Field),
+                        RowModel = new TreeViewFieldWithoutValueModel(withoutValue.Field),
                         Variables = variables.Where(HasVariableValue).OrderBy(x => x.Name),
                         Tile = Tile
                     };

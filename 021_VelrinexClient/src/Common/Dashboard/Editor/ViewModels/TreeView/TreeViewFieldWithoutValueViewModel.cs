@@ -75,7 +75,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
                 _selectedField = value;
                 // The value must not be null, because its Model is written straight into the tile
                 // model.
-                Model.Field = value.Model;
+                Model.Field = value.TileFieldModel;
                 OnPropertyChanged(nameof(SelectedField));
 
                 SelectedFieldChanged();
@@ -137,7 +137,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
             // variables are added.
             if (SelectedField?.Model == null) return;
 
-            foreach (var v in TileFieldBase.GetCriteriaClasses(SelectedField.Type)) _availableCriterias.Add(v);
+            foreach (var v in TileFieldBase.GetCriteriaClasses(SelectedField.FieldType)) _availableCriterias.Add(v);
 
             // Restore the criterion only when the new field's type still offers it, judged by
             // CriteriaWrapper equality; otherwise it stays null.
@@ -150,11 +150,11 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
             // Variables are matched against the criterion as restored above, so the criteria step
             // must run first.
             AvailableVariables.AddRange(AllVariables
-                .GetMatchingVariables(SelectedField.Type, Criteria)
+                .GetMatchingVariables(SelectedField.FieldType, Criteria)
                 .Select(a => new DashboardVariableViewModel
                 {
                     Dashboard = Dashboard,
-                    Model = a
+                    VariableModel = a
                 }));
 
             if (LocalVariables == null || !LocalVariables.Any()) return;
@@ -163,14 +163,14 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
             // variable feeds a Decimal field, or when String and Guid meet in either direction;
             // Decimal never feeds Integer.
             AvailableVariables.AddRange(LocalVariables
-                .Where(a => a.Field.Type == SelectedField.Type
-                            || (a.Field.Type == eFieldType.Integer && SelectedField.Type == eFieldType.Decimal)
-                            || (a.Field.Type == eFieldType.String && SelectedField.Type == eFieldType.Guid)
-                            || (a.Field.Type == eFieldType.Guid && SelectedField.Type == eFieldType.String))
+                .Where(a => a.Field.Type == SelectedField.FieldType
+                            || (a.Field.Type == eFieldType.Integer && SelectedField.FieldType == eFieldType.Decimal)
+                            || (a.Field.Type == eFieldType.String && SelectedField.FieldType == eFieldType.Guid)
+                            || (a.Field.Type == eFieldType.Guid && SelectedField.FieldType == eFieldType.String))
                 .Select(a => new DashboardVariableViewModel
                 {
                     Dashboard = Dashboard,
-                    Model = new DashboardVariableModel
+                    VariableModel = new DashboardVariableModel
                     {
                         Name = $"@{a.Name}@",
                         SQLName = $"@{a.Name}@"
