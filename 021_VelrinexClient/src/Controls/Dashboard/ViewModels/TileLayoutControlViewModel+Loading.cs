@@ -38,9 +38,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 ? DashboardModel.TileNames.Select(a => a.Item2)
                 : new List<string>();
 
-            var tileRequest = ConnectionManager.GetTileModels(tileKeys);
+            var tileRequest = TileModel.GetTilesByNamesMethod(Connector, tileKeys);
             var variableRequest =
-                ConnectionManager.GetVariables(SingletonHolder635.anLZAN2gR(21458, SingletonHolder635.SharedInstance1));
+                DashboardVariableModel.GetAllVariablesMethod(Connector, SingletonHolder635.anLZAN2gR(21458, SingletonHolder635.SharedInstance1));
 
             List<IServerMethod> preloadingRequests = new List<IServerMethod>();
             preloadingRequests.Add(tileRequest);
@@ -48,13 +48,13 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             if (DashboardModel.VariableNamesWithValues != null)
             {
                 foreach (VariableNameWithValueModel variable in DashboardModel.VariableNamesWithValues)
-                    preloadingRequests.Add(ConnectionManager.GetVariableValue(variable.VariableName,
+                    preloadingRequests.Add(DashboardVariableModel.GetVariableByNameMethod(Connector, variable.VariableName,
                         SingletonHolder635.anLZAN2gR(21458, SingletonHolder635.SharedInstance1)));
             }
 
             // Tiles, the variable list and each saved variable value are fetched in one batched
             // call. The request objects' Result values are read only after this await.
-            await ConnectionManager.ExecuteMultiple(preloadingRequests.ToArray());
+            await Connector.ExecuteAsync(preloadingRequests.ToArray());
 
             IEnumerable<TileModel> tileModels = tileRequest.Result;
             // The result is read and thrown away. The variables themselves are rebuilt below from
@@ -129,7 +129,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                         // key. If none matches, null is passed and CreateTileViewModel gets only
                         // the key.
                         TileControlViewModel tvm = await CreateTileViewModel(
-                            tileModels.SingleOrDefault(a => a.TileKey == tileEntry.Item2),
+                            tileModels.SingleOrDefault(a => a.TileName == tileEntry.Item2),
                             tileEntry.Item2, tileEntry.Item3, false);
 
                         // A tile that cannot be created is logged and skipped. tiles.Count can
