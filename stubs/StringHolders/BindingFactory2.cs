@@ -6,6 +6,7 @@ public static class BindingFactory2
 {
     public static readonly object C0EODKlZEYe = null;
     public static readonly object Instance = null;
+    public static readonly object Reload = null;
 
     public static Task<dynamic> Invoke(params object[] args) => Task.FromResult<dynamic>(null);
     public static Task<dynamic> anLZAN2gR(params object[] args) => Task.FromResult<dynamic>(null);

@@ -40,7 +40,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public virtual async Task StartReloadHandlingAsync(bool forceRefresh, string selectedGuid, bool setColumns = true)
         {
-            await StartReloadHandlingAsync(forceRefresh, selectedGuid, setColumns, false);
+            await Refresh(forceRefresh, selectedGuid, setColumns, false);
         }
 
         #endregion

@@ -19,13 +19,13 @@ namespace Velrinex.Client.Windows.Controls
     {
 
         /// <summary>
-        /// Refresh with options. It goes through RefreshByType rather than RefreshLogic and does
+        /// Refresh with options. It goes through Refresh rather than RefreshLogic and does
         /// not consult HandleAsFunctionHeader. Exceptions from the refresh propagate to the
         /// awaiting caller.
         /// </summary>
         public async Task RefreshWithArgs(bool forceRefresh = false, string selectedGuid = default, bool setColumns = false)
         {
-            await RefreshByType(forceRefresh, selectedGuid, setColumns);
+            await Refresh(forceRefresh, selectedGuid, setColumns);
         }
     }
 }

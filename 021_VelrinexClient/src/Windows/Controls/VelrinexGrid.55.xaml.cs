@@ -26,11 +26,11 @@ namespace Velrinex.Client.Windows.Controls
         /// <param name="isStartDesktopMenu">Check if start menu is desktop menu</param>
         public async Task OpenWindow(IServerConnector connector, string objectName, cFieldNames fieldNames, GridType gridType, bool bOpen, bool isStartDesktopMenu = false)
         {
-            // Forwards to LoadContent with null for the two arguments this overload does not take,
-            // so the grid opens only from the object name, field names, grid type and open state
-            // given here. Any exception from LoadContent is not caught and reaches the awaiting
-            // caller.
-            await this.LoadContent(connector, objectName, fieldNames, null, gridType, bOpen, null, isStartDesktopMenu);
+            // Forwards to fillGrid with null for the two arguments this overload does not take
+            // (filter text and source record), so the grid opens only from the object name, field
+            // names, grid type and open state given here. Any exception from fillGrid is not caught
+            // and reaches the awaiting caller.
+            await this.fillGrid(connector, objectName, fieldNames, null, gridType, bOpen, null, isStartDesktopMenu);
         }
     }
 }
