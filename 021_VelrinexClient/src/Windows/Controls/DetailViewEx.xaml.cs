@@ -92,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             /// <summary>
             /// Setting the same element again does nothing; only a different element (including
-            /// null) triggers UpdateDetailView, so repeated selection clicks don't redo the view
+            /// null) triggers UpdateRibbonCommands, so repeated selection clicks don't redo the view
             /// update.
             /// </summary>
             public FrameworkElement SelectedElement { 
@@ -102,7 +102,7 @@ namespace Velrinex.Client.Windows.Controls
                     if(selectedElement != value)
                     {
                         selectedElement = value;
-                        UpdateDetailView();
+                        UpdateRibbonCommands();
                     }
                 }
             }
@@ -255,6 +255,24 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 set => ribbonTabStopDisabledCommand = value;
             }
+            /// <summary>
+            /// The tab stop can be switched for control fields only.
+            /// </summary>
+            private bool CanChangeTabStop() => IsControlField();
+
+            /// <summary>
+            /// Flips "no tab stop" on each selected control field on its own, like the read-only
+            /// toggle, so a mixed selection stays mixed.
+            /// </summary>
+            private void RibbonTabStopDisabled_ButtonRibbonItemClick()
+            {
+                foreach (FrameworkElement element in SelectedElements)
+                {
+                    if (element is VelrinexControlField controlField)
+                        controlField.NoTabStop = !controlField.NoTabStop;
+                }
+            }
+
             private RelayCommand ribbonShowFieldPathCommand;
             public RelayCommand RibbonShowFieldPathCommand
             {
@@ -293,9 +311,9 @@ namespace Velrinex.Client.Windows.Controls
                 // The order here sets the order shown in the ribbon: input field first, then
                 // title, then the whole control.
                 get => new List<EditPartOption> {
-                    new EditPartOption(EditPart.InputField),
-                    new EditPartOption(EditPart.Title),
-                    new EditPartOption(EditPart.WholeControl)
+                    new EditPartOption { Type = EditPart.InputField },
+                    new EditPartOption { Type = EditPart.Title },
+                    new EditPartOption { Type = EditPart.WholeControl }
                 };
             }
             #endregion

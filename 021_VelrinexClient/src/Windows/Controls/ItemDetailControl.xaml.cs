@@ -21,17 +21,17 @@ namespace Velrinex.Client.Windows.Controls
             // supplies a control.
             await base.DoEvent(@event);
 
-            if (string.Equals(@event.Type, "new_items", StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(@event.Name, "new_items", StringComparison.OrdinalIgnoreCase))
             {
                 // Data of any other type gives null, and the event is left untouched.
-                var ev = @event.Data as VelrinexDetailViewEx.EventCreateDetailControl;
+                var ev = @event.Tag as VelrinexDetailViewEx.EventCreateDetailControl;
                 if (ev != null)
                 {
-                    if (string.Equals(ev.View.GetObjectType(ev.DetailId.TypeId), "", StringComparison.OrdinalIgnoreCase))
+                    if (string.Equals(ev.ChildDatabaseObject.DatabaseObjectName, "", StringComparison.OrdinalIgnoreCase))
                     {
-                        var propGrid = new VelrinexPropertyGrid(ev.View, ev.ViewController, ev.DetailId);
-                        ev.DetailControl = propGrid;
-                        // Handled is set only after DetailControl is assigned, so an event marked
+                        var propGrid = new VelrinexPropertyGrid(ev.Connector, ev.ParentObjectName, ev.ChildDatabaseObject);
+                        ev.CreatedControl = propGrid;
+                        // Handled is set only after CreatedControl is assigned, so an event marked
                         // handled here always carries the property grid.
                         ev.Handled = true;
                     }
@@ -42,9 +42,9 @@ namespace Velrinex.Client.Windows.Controls
         public override void Init(IServerConnector connector)
         {
             base.Init(connector);
-            // Raises a "new_items" event once base setup is done; DoEvent matches that type
-            // ignoring case.
-            this.Connector.ProcessEvent(new Event(connector, (IPluginObject)this, "new_items"));
+            // Registers for the "new_items" event once base setup is done; DoEvent matches that
+            // name ignoring case.
+            this.Events.Add(new Event(connector, (IPluginObject)this, "new_items"));
         }
     }
 }

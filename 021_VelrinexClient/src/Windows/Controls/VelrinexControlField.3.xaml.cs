@@ -1,3 +1,4 @@
+using Log = Velrinex.Client.Common.Logging.Log;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Forms;

@@ -47,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                Log(this, ex, null, true, LogLevel.Error, "Exception during startup");
+                ClientLogExtensions.Log(this, ex, null, true, LogLevel.Error, "Exception during startup");
             }
         }
 
@@ -59,8 +59,8 @@ namespace Velrinex.Client.Windows.Controls
         private async Task InitializeDesktopExtensions(bool notActive)
         {
             string json = this.caption;
-            Log(this, "Adding json to the detailview", null, "VelrinexDetailViewEx");
-            Log(this, "Clearing local copies of the desktop extensions", null, "VelrinexDetailViewEx");
+            ClientLogExtensions.Log(this, "Adding json to the detailview", null, "VelrinexDetailViewEx");
+            ClientLogExtensions.Log(this, "Clearing local copies of the desktop extensions", null, "VelrinexDetailViewEx");
             this.VelrinexDesktop.DesktopExtensions.Clear();
             JsonElement jsonElement = new JsonElement(json);
 
@@ -74,7 +74,7 @@ namespace Velrinex.Client.Windows.Controls
             // Query the required extensions from the server when there is no local copy
             if (this.CurrentExtensionModels == null)
             {
-                Log(this, "Instance Type has no desktop extensions", null, "VelrinexDetailViewEx");
+                ClientLogExtensions.Log(this, "Instance Type has no desktop extensions", null, "VelrinexDetailViewEx");
                 loadedFromServer = true;
 
                 // Each element must be a string. Non-string entries become null ids rather than
@@ -116,7 +116,7 @@ namespace Velrinex.Client.Windows.Controls
                     .RegisterAtServerAsync(this.Context.Connector);
             }
 
-            Log(this, "Using the DetailViewExtensions", null, "VelrinexDetailViewEx");
+            ClientLogExtensions.Log(this, "Using the DetailViewExtensions", null, "VelrinexDetailViewEx");
         }
     }
 }

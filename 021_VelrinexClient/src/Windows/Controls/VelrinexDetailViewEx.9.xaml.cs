@@ -1,5 +1,6 @@
 namespace Velrinex.Client.Windows.Controls;
 
+using Log = Velrinex.Client.Common.Logging.Log;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
