@@ -28,7 +28,7 @@ namespace Velrinex.Client
             {
                 if (this.mainWindow.ComboBoxServer.SelectedItem is LoginInfo loginInfo)
                 {
-                    this.ApplyLoginInfo(loginInfo);
+                    this.SelectedLogin = loginInfo;
                 }
 
                 // Auto-login is attempted only when the applied credentials leave a non-blank
@@ -38,6 +38,43 @@ namespace Velrinex.Client
                     await this.ConnectLogin(this.GetPassword());
                 }
             }
+        }
+
+        /// <summary>
+        /// The password typed in the login form.
+        /// </summary>
+        private string GetPassword()
+        {
+            return this.TextBoxPassword.Password;
+        }
+
+        /// <summary>
+        /// Shows the login form and puts the focus where the user goes on typing.
+        /// </summary>
+        private void ShowLoginPanel()
+        {
+            this.BorderLogin.Visibility = Visibility.Visible;
+            this.ApplyPlaceholders();
+        }
+
+        /// <summary>
+        /// Signs in to the selected server as the user in the form, with the given password or,
+        /// when none is given, the one in the password box, and then shows the result as the login
+        /// button does.
+        /// </summary>
+        private async Task ConnectLogin(string password)
+        {
+            this.errorMessage = "";
+            try
+            {
+                await this.LoginWithNewPassword(password ?? this.TextBoxPassword.Password);
+            }
+            catch (Exception ex)
+            {
+                this.errorMessage = ex.Message;
+            }
+
+            this.AfterLogin();
         }
 
         private async Task LoginWithPassword(string password)

@@ -96,7 +96,7 @@ namespace Velrinex.Client
 
                     // The port and server from a saved login override the form values; the form's
                     // username, password and server are only used when li is null.
-                    await this.DoLogin(server, port, authInfo);
+                    await this.DoLogin(authInfo, server, port, null);
                 }
                 finally
                 {

@@ -44,11 +44,11 @@ namespace Velrinex.Client
 
                 // Filter auf aktuellen User
                 cFilter filter = new cFilter();
-                filter.Comparisons.Add(new cFilterComparison("velrinex_defaults_userguid", eFieldComparison.Equals, userGuid));
+                filter.Comparisons.Add(new cFilterComparison("velrinex_defaults_userguid", eFieldComparison.Equal, userGuid));
                 // Dashboard-only mode limits the source rows to kind "userprefs".
                 if (ChkDashboardOnly.IsChecked == true)
                 {
-                    filter.Comparisons.Add(new cFilterComparison("velrinex_defaults_kind", eFieldComparison.Equals, "userprefs"));
+                    filter.Comparisons.Add(new cFilterComparison("velrinex_defaults_kind", eFieldComparison.Equal, "userprefs"));
                 }
                 await ServerConnectorDataLayer.ReadAllRows(userData, filter, null);
 
@@ -87,8 +87,8 @@ namespace Velrinex.Client
 
                     foreach (IDataRow row in (IEnumerable<IDataRow>)userData.AllDataRows)
                     {
-                        string rowModelName = this.Module.GetModelName(row.GetValue("velrinex_defaults_column1").ToString());
-                        string kind = row.GetValue("velrinex_defaults_kind").ToString();
+                        string rowModelName = this.Module.GetModelName(row["velrinex_defaults_column1"].ToString());
+                        string kind = row["velrinex_defaults_kind"].ToString();
 
                         DatabaseObjectModel currentModel = this.CurrentObject.Model;
                         string currentModelName = currentModel != null ? currentModel.Name : null;
@@ -100,10 +100,10 @@ namespace Velrinex.Client
                         }
 
                         cFilter targetFilter = new cFilter();
-                        targetFilter.Comparisons.Add(new cFilterComparison("velrinex_defaults_column1", eFieldComparison.Equals, row.GetValue("velrinex_defaults_column1")));
-                        targetFilter.Comparisons.Add(new cFilterComparison("velrinex_defaults_kind", eFieldComparison.Equals, row.GetValue("velrinex_defaults_kind")));
-                        targetFilter.Comparisons.Add(new cFilterComparison("velrinex_defaults_userguid", eFieldComparison.Equals, userItem.UserGuid));
-                        targetFilter.Comparisons.Add(new cFilterComparison("velrinex_defaults_column2", eFieldComparison.Equals, row.GetValue("velrinex_defaults_column2")));
+                        targetFilter.Comparisons.Add(new cFilterComparison("velrinex_defaults_column1", eFieldComparison.Equal, row["velrinex_defaults_column1"]));
+                        targetFilter.Comparisons.Add(new cFilterComparison("velrinex_defaults_kind", eFieldComparison.Equal, row["velrinex_defaults_kind"]));
+                        targetFilter.Comparisons.Add(new cFilterComparison("velrinex_defaults_userguid", eFieldComparison.Equal, userItem.UserGuid));
+                        targetFilter.Comparisons.Add(new cFilterComparison("velrinex_defaults_column2", eFieldComparison.Equal, row["velrinex_defaults_column2"]));
                         await ServerConnectorDataLayer.ReadAllRows(targetData, targetFilter, null);
 
                         // A target row with the same column1, kind, column2 and user GUID is
@@ -116,18 +116,18 @@ namespace Velrinex.Client
                         else
                         {
                             await targetData.AddNew();
-                            targetData.Fields["velrinex_defaults_column1"].Value = row.GetValue("velrinex_defaults_column1");
-                            targetData.Fields["velrinex_defaults_kind"].Value = row.GetValue("velrinex_defaults_kind");
-                            targetData.Fields["velrinex_defaults_column2"].Value = row.GetValue("velrinex_defaults_column2");
+                            targetData.Fields["velrinex_defaults_column1"].Value = row["velrinex_defaults_column1"];
+                            targetData.Fields["velrinex_defaults_kind"].Value = row["velrinex_defaults_kind"];
+                            targetData.Fields["velrinex_defaults_column2"].Value = row["velrinex_defaults_column2"];
                             targetData.Fields["velrinex_defaults_userguid"].Value = userItem.UserGuid;
                         }
                         // Column3 is always overwritten from the source, in both new and existing
                         // target rows.
-                        targetData.Fields["velrinex_defaults_column3"].Value = row.GetValue("velrinex_defaults_column3");
+                        targetData.Fields["velrinex_defaults_column3"].Value = row["velrinex_defaults_column3"];
 
                         if (ChkFilterOnly.IsChecked == true)
                         {
-                            string content = row.GetValue("velrinex_defaults_jsoncontent").ToString();
+                            string content = row["velrinex_defaults_jsoncontent"].ToString();
                             string existingContent = targetData.Fields["velrinex_defaults_jsoncontent"].ToString();
                             // With no existing JSON the whole source content is taken; only when
                             // the target already has JSON is just the "tree" node merged into it.
@@ -156,13 +156,13 @@ namespace Velrinex.Client
                         {
                             if (kind == "special_kind")
                             {
-                                string content = row.GetValue("velrinex_defaults_jsoncontent").ToString();
+                                string content = row["velrinex_defaults_jsoncontent"].ToString();
                                 if (content != String.Empty)
                                 {
                                     // Content starting with "prefix" is copied as null, so the
                                     // target keeps no JSON for that special_kind row; empty
                                     // content is copied as null too.
-                                    targetData.Fields["velrinex_defaults_jsoncontent"].Value = content.StartsWith("prefix", StringComparison.Ordinal) ? null : row.GetValue("velrinex_defaults_jsoncontent");
+                                    targetData.Fields["velrinex_defaults_jsoncontent"].Value = content.StartsWith("prefix", StringComparison.Ordinal) ? null : row["velrinex_defaults_jsoncontent"];
                                 }
                                 else
                                 {
@@ -171,7 +171,7 @@ namespace Velrinex.Client
                             }
                             else
                             {
-                                targetData.Fields["velrinex_defaults_jsoncontent"].Value = row.GetValue("velrinex_defaults_jsoncontent");
+                                targetData.Fields["velrinex_defaults_jsoncontent"].Value = row["velrinex_defaults_jsoncontent"];
                             }
 
                             // A failed save here is only logged, so one bad row does not stop the

@@ -48,8 +48,8 @@ namespace Velrinex.Client
             var loadedTable = new ServerConnectorDataTable(Connector, "Security");
             foreach (IDataRow currentRow in table.Data.Rows)
             {
-                string ownerId = Connector.GetUserId(currentRow.Get("UserSecurityObjectId").ToString());
-                string loadedValue = currentRow.Get("ObjectClassDefinition").ToString();
+                string ownerId = Connector.GetUserId(currentRow["UserSecurityObjectId"].ToString());
+                string loadedValue = currentRow["ObjectClassDefinition"].ToString();
                 string currentUserId = ActiveUserInfo.User.Id;
                 // When the active user has an id, only rows whose security object belongs to that
                 // user are copied. If the id is null, every loaded row is copied.
@@ -57,10 +57,10 @@ namespace Velrinex.Client
                     continue;
 
                 var f1 = new cFilter();
-                f1.Comparisons.Add(new cFilterComparison("UserSecurityObjectId", eFieldComparison.Equal, currentRow.Get("UserSecurityObjectId")));
-                f1.Comparisons.Add(new cFilterComparison("ObjectClassDefinition", eFieldComparison.Equal, currentRow.Get("ObjectClassDefinition")));
+                f1.Comparisons.Add(new cFilterComparison("UserSecurityObjectId", eFieldComparison.Equal, currentRow["UserSecurityObjectId"]));
+                f1.Comparisons.Add(new cFilterComparison("ObjectClassDefinition", eFieldComparison.Equal, currentRow["ObjectClassDefinition"]));
                 f1.Comparisons.Add(new cFilterComparison("UserObjectId", eFieldComparison.Equal, item.UserId));
-                f1.Comparisons.Add(new cFilterComparison("SettingKey", eFieldComparison.Equal, currentRow.Get("SettingKey")));
+                f1.Comparisons.Add(new cFilterComparison("SettingKey", eFieldComparison.Equal, currentRow["SettingKey"]));
                 // The four fields together pick the target user's copy of this entry. It is edited
                 // if it exists and added otherwise.
                 await loadedTable.LoadAsync(f1, null);
@@ -72,23 +72,23 @@ namespace Velrinex.Client
                 else
                 {
                     await loadedTable.AddNewAsync();
-                    loadedTable.Row["UserSecurityObjectId"].Value = currentRow.Get("UserSecurityObjectId");
-                    loadedTable.Row["ObjectClassDefinition"].Value = currentRow.Get("ObjectClassDefinition");
-                    loadedTable.Row["SettingKey"].Value = currentRow.Get("SettingKey");
-                    loadedTable.Row["UserObjectId"].Value = item.UserId;
+                    loadedTable.Fields["UserSecurityObjectId"].Value = currentRow["UserSecurityObjectId"];
+                    loadedTable.Fields["ObjectClassDefinition"].Value = currentRow["ObjectClassDefinition"];
+                    loadedTable.Fields["SettingKey"].Value = currentRow["SettingKey"];
+                    loadedTable.Fields["UserObjectId"].Value = item.UserId;
                 }
-                loadedTable.Row["Description"].Value = currentRow.Get("Description");
+                loadedTable.Fields["Description"].Value = currentRow["Description"];
 
                 bool? b3 = ChkFilterOnly.IsChecked;
                 if (b3 == true)
                 {
-                    string str = currentRow.Get("credential").ToString();
-                    string str1 = loadedTable.Row["credential"].ToString();
+                    string str = currentRow["credential"].ToString();
+                    string str1 = loadedTable.Fields["credential"].ToString();
                     // An empty target credential takes the source value unchanged. Otherwise the
                     // two are merged.
                     if (str1 == string.Empty)
                     {
-                        loadedTable.Row["credential"].Value = str;
+                        loadedTable.Fields["credential"].Value = str;
                         await loadedTable.SaveAsync();
                     }
                     else
@@ -98,7 +98,7 @@ namespace Velrinex.Client
                             continue;
                         cFilter credentials = new Json().ToFilter(jsonNow.Content.GetProperty("Credentials").ToString());
                         var jsonLog = new JsonElement(str1);
-                        loadedTable.Row["credential"].Value = MergeCredentials(jsonLog, credentials);
+                        loadedTable.Fields["credential"].Value = MergeCredentials(jsonLog, credentials);
                         await loadedTable.SaveAsync();
                     }
                 }
@@ -106,21 +106,21 @@ namespace Velrinex.Client
                 {
                     if (loadedValue == "Filter")
                     {
-                        string value = currentRow.Get("credential").ToString();
+                        string value = currentRow["credential"].ToString();
                         if (value != string.Empty)
                         {
                             // For Filter entries, a source credential starting with "Default" is
                             // cleared to null on the target instead of being copied.
-                            loadedTable.Row["credential"].Value = value.StartsWith("Default", StringComparison.Ordinal) ? null : currentRow.Get("credential");
+                            loadedTable.Fields["credential"].Value = value.StartsWith("Default", StringComparison.Ordinal) ? null : currentRow["credential"];
                         }
                         else
                         {
-                            loadedTable.Row["credential"].Value = null;
+                            loadedTable.Fields["credential"].Value = null;
                         }
                     }
                     else
                     {
-                        loadedTable.Row["credential"].Value = currentRow.Get("credential");
+                        loadedTable.Fields["credential"].Value = currentRow["credential"];
                     }
 
                     // A failed save is logged and the loop goes on with the next entry.
