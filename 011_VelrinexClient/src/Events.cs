@@ -19,6 +19,22 @@ namespace Velrinex.Client
         /// </summary>
         public bool? IsAdmin { get; set; }
         public bool ActiveElementChanged { get; set; }
+        /// <summary>
+        /// Null leaves the user-settings and change-client buttons as they are.
+        /// </summary>
+        public bool? EnableChangeClientButton { get; set; }
+        /// <summary>
+        /// Null leaves the server settings button as it is.
+        /// </summary>
+        public bool? EnableServerSettingsButton { get; set; }
+        /// <summary>
+        /// The settings button is updated only for a valid user.
+        /// </summary>
+        public bool IsValidUser { get; set; }
+        public bool Refresh { get; set; }
+        public bool ActualizeDxTileContainer { get; set; }
+        public bool HasClosingButtons { get; set; }
+        public bool HasMailFaxButtonAfterClosingButton { get; set; }
     }
     public class ActionMenuitem
     {

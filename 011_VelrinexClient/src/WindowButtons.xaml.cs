@@ -54,16 +54,16 @@ namespace Velrinex.Client
         /// </summary>
         public async Task InputLockWait()
         {
-            LoggingHelper.LogDebug(this, $"InputLockWait before wait [{this.atomicSync.CurrentCount}]");
+            this.LogDebug($"InputLockWait before wait [{this.atomicSync.CurrentCount}]");
 
             await this.atomicSync.WaitAsync();
 
-            LoggingHelper.LogDebug(this, $"InputLockWait after wait [{this.atomicSync.CurrentCount}]");
+            this.LogDebug($"InputLockWait after wait [{this.atomicSync.CurrentCount}]");
         }
 
         public void InputLockRelease()
         {
-            LoggingHelper.LogDebug(this, $"InputLockRelease before [{this.atomicSync.CurrentCount}]");
+            this.LogDebug($"InputLockRelease before [{this.atomicSync.CurrentCount}]");
 
             // A release with no matching wait would push the count above its maximum of 1;
             // SemaphoreSlim throws SemaphoreFullException then, which is logged as a warning
@@ -74,10 +74,10 @@ namespace Velrinex.Client
             }
             catch (SemaphoreFullException ex)
             {
-                LoggingHelper.LogWarn(this, ex);
+                this.LogWarning(ex.Message, ex);
             }
 
-            LoggingHelper.LogDebug(this, $"InputLockRelease after [{this.atomicSync.CurrentCount}]");
+            this.LogDebug($"InputLockRelease after [{this.atomicSync.CurrentCount}]");
         }
 
         private void WindowButtons_Loaded(object sender, System.Windows.RoutedEventArgs e)
@@ -136,13 +136,13 @@ namespace Velrinex.Client
         {
             try
             {
-                LoggingHelper.LogDebug(this, "Close button clicked");
+                this.LogDebug("Close button clicked");
 
                 await (this.oParentWindow as MainWindowV2).CloseApplication();
             }
             catch (Exception ex)
             {
-                LoggingHelper.LogError(this, ex);
+                this.LogError(ex);
             }
         }
 
@@ -157,7 +157,7 @@ namespace Velrinex.Client
 
             try
             {
-                LoggingHelper.LogDebug(this, "Info button clicked");
+                this.LogDebug("Info button clicked");
 
                 // The check and the wait are separate steps, so two clicks handled before either
                 // wait completes can both pass the check; the second then waits for the first
@@ -211,7 +211,7 @@ namespace Velrinex.Client
             }
             catch (Exception ex)
             {
-                LoggingHelper.LogError(this, ex);
+                this.LogError(ex);
             }
             finally
             {
@@ -231,7 +231,7 @@ namespace Velrinex.Client
 
             try
             {
-                LoggingHelper.LogDebug(this, "Logoff button clicked");
+                this.LogDebug("Logoff button clicked");
 
                 await this.InputLockWait();
 
@@ -239,7 +239,7 @@ namespace Velrinex.Client
             }
             catch (Exception ex)
             {
-                LoggingHelper.LogError(this, ex);
+                this.LogError(ex);
             }
             finally
             {
@@ -256,7 +256,7 @@ namespace Velrinex.Client
 
             try
             {
-                LoggingHelper.LogDebug(this, "Change client button clicked");
+                this.LogDebug("Change client button clicked");
 
                 await this.InputLockWait();
 
@@ -264,7 +264,7 @@ namespace Velrinex.Client
             }
             catch (Exception ex)
             {
-                LoggingHelper.LogError(this, ex);
+                this.LogError(ex);
             }
             finally
             {
@@ -281,7 +281,7 @@ namespace Velrinex.Client
 
             try
             {
-                LoggingHelper.LogDebug(this, "User settings button clicked");
+                this.LogDebug("User settings button clicked");
 
                 await this.InputLockWait();
 
@@ -291,7 +291,7 @@ namespace Velrinex.Client
             }
             catch (Exception ex)
             {
-                LoggingHelper.LogError(this, ex);
+                this.LogError(ex);
             }
             finally
             {
@@ -308,7 +308,7 @@ namespace Velrinex.Client
 
             try
             {
-                LoggingHelper.LogDebug(this, "Settings button clicked");
+                this.LogDebug("Settings button clicked");
 
                 await this.InputLockWait();
 
@@ -327,7 +327,7 @@ namespace Velrinex.Client
             }
             catch (Exception ex)
             {
-                LoggingHelper.LogError(this, ex);
+                this.LogError(ex);
             }
             finally
             {
@@ -344,7 +344,7 @@ namespace Velrinex.Client
 
             try
             {
-                LoggingHelper.LogDebug(this, "Server settings button clicked");
+                this.LogDebug("Server settings button clicked");
 
                 await this.InputLockWait();
 
@@ -352,7 +352,7 @@ namespace Velrinex.Client
             }
             catch (Exception ex)
             {
-                LoggingHelper.LogError(this, ex);
+                this.LogError(ex);
             }
             finally
             {
