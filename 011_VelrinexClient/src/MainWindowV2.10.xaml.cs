@@ -68,11 +68,11 @@ namespace Velrinex.Client
 			{
 				return;
 			}
-			LoginInfoHandler.LoginInfo.AuthMode = authMode.AuthMode;
-			LoginInfoHandler.Save();
+			LoginInfoHandler.Selected.AuthenticationType = authMode.Key;
+			LoginInfoHandler.PersistData();
 			// Windows AD sign-in takes no typed credentials, so the settings username and password
 			// boxes are turned off for that mode only.
-			bool credentialsEnabled = authMode.AuthMode != Velrinex.Client.Version_2.Login.AuthModeWrapper.AuthModeAdWindows;
+			bool credentialsEnabled = authMode.Key != Velrinex.Client.Version_2.Login.AuthModeWrapper.AuthModeAdWindows;
 			TextBoxUsernameSettings.IsEnabled = credentialsEnabled;
 			TextBoxPasswordSettings.IsEnabled = credentialsEnabled;
 			// The login form may not exist yet when the selection first changes. The saved mode
@@ -81,7 +81,7 @@ namespace Velrinex.Client
 			{
 				return;
 			}
-			loginWindow.CredentialsEnabled = credentialsEnabled;
+			loginWindow.EnableUsernameAndPasswordBox(credentialsEnabled);
 		}
 
 		private void SelectTextBoxOnKeyFocus(object sender, System.Windows.RoutedEventArgs e)

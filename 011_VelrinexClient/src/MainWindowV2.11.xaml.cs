@@ -38,7 +38,7 @@ namespace Velrinex.Client {
             foreach(LoginInfo info in new List<LoginInfo>(removedLogins)) {
                 LoginInfoHandler.RemoveLoginInfo(info.Name);
             }
-            LoginInfoHandler.Save();
+            LoginInfoHandler.PersistData();
             // True only when a login was removed; server removals and the password-saving choice
             // do not count.
             return changed;

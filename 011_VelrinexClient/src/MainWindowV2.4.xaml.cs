@@ -172,7 +172,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
     {
         LoginInfoHandler.LoginInfoXml.ClientSettingsList.First(IsSettingMatchingLogin).ClientGuid = clientGuid;
         LoginInfoHandler.CurrentLogin.ClientGuid = clientGuid;
-        LoginInfoHandler.Save();
+        LoginInfoHandler.PersistData();
     }
 
     private Task LoadUiAsync()

@@ -189,7 +189,7 @@ namespace Velrinex.Client
          ComboBoxAuthentication.Items.EndUpdate();
 
          // The saved mode can only be selected once all items have been added.
-         SetAuthenticationType(LoginInfoHandler.LoginInfo.AuthenticationType);
+         SetAuthenticationType(LoginInfoHandler.Selected.AuthenticationType);
       }
 
       public void SetAuthenticationType(string authenticationType)
@@ -199,7 +199,7 @@ namespace Velrinex.Client
          foreach (var item in ComboBoxAuthentication.Items)
          {
             // The comparison is an exact string match, and the first matching item wins.
-            if (item is AuthModeWrapper wrapper && wrapper.AuthenticationType == authenticationType)
+            if (item is AuthModeWrapper wrapper && wrapper.Key == authenticationType)
             {
                ComboBoxAuthentication.SelectedItem = item;
                itemFound = true;

@@ -124,11 +124,11 @@ namespace Velrinex.Client
 
                 if (value.AuthenticationType != null)
                 {
-                    this.mainWindow.SelectedAuthMode = value.AuthenticationType;
+                    this.mainWindow.SetAuthenticationType(value.AuthenticationType);
                 }
                 else
                 {
-                    this.mainWindow.SelectedAuthMode = AuthModeWrapper.AuthModeVelrinex;
+                    this.mainWindow.SetAuthenticationType(AuthModeWrapper.AuthModeVelrinex);
                 }
 
                 this.selectedLoginInfo = value;
