@@ -188,7 +188,7 @@ namespace Velrinex.Client.Version_2
 
                     string pluginDirectory = GetPluginPath(file.ProjectPath);
                     string localHash = ReadFileText(pluginDirectory + file.HashFileName);
-                    int localVersion = ReadVersionFile(pluginDirectory + file.VersionFileName);
+                    int localVersion = ReadVersionFile(pluginDirectory + file.VersionFilename);
 
                     if (localVersion != file.Version)
                     {
@@ -225,7 +225,7 @@ namespace Velrinex.Client.Version_2
 
                     try
                     {
-                        string versionFilePath = GetPluginPath(file.ProjectPath, file.VersionFileName);
+                        string versionFilePath = GetPluginPath(file.ProjectPath, file.VersionFilename);
                         string fileName = GetPluginPath(file.ProjectPath, file.DllFileName);
                         int version = ReadVersionFile(versionFilePath);
 
@@ -368,7 +368,7 @@ namespace Velrinex.Client.Version_2
                             {
                                 if (UseLocalPluginConfig)
                                 {
-                                    string compatibilityFilePath = GetPluginPath(dlFile.ProjectPath, dlFile.CompatibilityFileName);
+                                    string compatibilityFilePath = GetPluginPath(dlFile.ProjectPath, dlFile.CompatibilityFilename);
 
                                     if (File.Exists(compatibilityFilePath))
                                     {
@@ -477,7 +477,7 @@ namespace Velrinex.Client.Version_2
         {
             string pluginDirectory = GetPluginPath(dlFile.ProjectPath);
             string hashFilePath = GetPluginPath(dlFile.ProjectPath, dlFile.HashFileName);
-            string versionFilePath = GetPluginPath(dlFile.ProjectPath, dlFile.VersionFileName);
+            string versionFilePath = GetPluginPath(dlFile.ProjectPath, dlFile.VersionFilename);
             Uri accessUri = new Uri(string.Concat(storageEndpoint, interfacePath, dlFile.FileName));
 
             try
@@ -583,7 +583,7 @@ namespace Velrinex.Client.Version_2
 
         private void DownloadPluginCompatibilityFromServer(string storageEndpoint, WebClient wc, DownloadFile dlFile)
         {
-            Uri uri1 = new Uri(storageEndpoint + dlFile.CompatibilityFileName);
+            Uri uri1 = new Uri(storageEndpoint + dlFile.CompatibilityFilename);
 
             try
             {
