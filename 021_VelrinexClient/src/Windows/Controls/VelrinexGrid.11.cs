@@ -152,6 +152,24 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         public bool HideOnFilter { get => _hideOnFilter; set => _hideOnFilter = value; }
         public bool DisableOnFilter { get => _disableOnFilter; set => _disableOnFilter = value; }
         public bool HideOnNotFilter { get => _hideOnNotFilter; set => _hideOnNotFilter = value; }
+
+        /// <summary>
+        /// A load of the given grid; what the load is to do is set on the context before it runs.
+        /// </summary>
+        public GridLoadContext(VelrinexGrid grid)
+        {
+            Grid = grid;
+        }
+
+        public VelrinexGrid Grid { get; }
+        public Velrinex.Database.cFilter QuickFilter { get; set; }
+        public bool FilterFromVariables { get; set; }
+        public bool Append { get; set; }
+        public string SelectedGuid { get; set; }
+        public bool LoadColumns { get; set; }
+        public bool LoadRows { get; set; }
+        public bool IsLoading { get; set; }
+        public int MaxRecords { get; set; }
     }
 
     public partial class VelrinexGridColumn

@@ -259,7 +259,7 @@ namespace Velrinex.Client.Windows.Controls
 								}
 								loadContext.FilterText = null;
 							}
-							this.filterText2 = loadContext.FilterExpression;
+							this.filterText2 = loadContext.FilterText;
 							this.quickFilter = loadContext.Filter;
 							loadContext.LoadColumns = true;
 							loadContext.LoadRows = true;
@@ -308,7 +308,7 @@ namespace Velrinex.Client.Windows.Controls
 									// Set before RefreshData so the quick-search text survives the
 									// refresh.
 									this.dontDeleteFilterText = true;
-									await this.RefreshData(true, false, variables, noFilter, disableGridListFilterCall, loadContext.FilterExpression);
+									await this.RefreshData(true, false, variables, noFilter, disableGridListFilterCall, loadContext.FilterText);
 								}
 								else
 								{
