@@ -66,7 +66,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer
 
         // Clicks on group rows, headers or empty space give no DataRowView and are routed
         // elsewhere.
-        if (!(GridControl.GetRow(rowHandle) is DataRowView))
+        if (!(gridDataControl1.GetRow(rowHandle) is DataRowView))
         {
             await HandleClickOutsideRowsAsync();
             return;
