@@ -33,7 +33,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             foreach (var variable in VariableSource.Variables)
             {
-                if (!ViewModel.DashboardVariables.Any(v => v.Name.Value == variable.Name.Value))
+                if (!dashboardVariables.Any(v => v.Name.Value == variable.Name.Value))
                 {
                     var variableWrapper = new VariableViewModelParametersWrapper();
 
@@ -43,12 +43,12 @@ namespace Velrinex.Client.Windows.Controls
                         Value = ViewModel.GridSettings.FilterText
                     }));
 
-                    ViewModel.DashboardVariables.Add(variableWrapper.ViewModel);
+                    dashboardVariables.Add(variableWrapper.ViewModel);
                 }
                 else
                 {
                     // Single throws if the name occurs more than once in the grid list.
-                    var existingVariable = ViewModel.DashboardVariables.Single(v => v.Name.Value == variable.Name.Value);
+                    var existingVariable = dashboardVariables.Single(v => v.Name.Value == variable.Name.Value);
 
                     // An empty or null FilterText falls back to OriginalFiltertext, whereas a
                     // newly added variable takes FilterText as it is.
@@ -62,7 +62,7 @@ namespace Velrinex.Client.Windows.Controls
             foreach (var variable in dashboardVariableModels)
             {
                 // Names already in the grid are skipped, so calling this again adds no duplicates.
-                if (ViewModel.DashboardVariables.Any(dashboardVariableWithValueViewModel => dashboardVariableWithValueViewModel.Variable.Name == variable.Name.Value))
+                if (dashboardVariables.Any(dashboardVariableWithValueViewModel => dashboardVariableWithValueViewModel.Variable.Name == variable.Name.Value))
                     continue;
 
                 // While _isUiGridChange is set the value is the reference text
@@ -78,12 +78,12 @@ namespace Velrinex.Client.Windows.Controls
                     ValueGetter = variable.ValueGetter
                 }));
 
-                ViewModel.DashboardVariables.Add(newVariable.ViewModel);
+                dashboardVariables.Add(newVariable.ViewModel);
             }
 
             // Single throws when there is no variable named TmpOriginalFilterFieldName, or more
             // than one, in the grid.
-            var tmpOriginFilterFieldName = ViewModel.DashboardVariables.Single(variable => variable.Variable.Name.Value == TmpOriginalFilterFieldName);
+            var tmpOriginFilterFieldName = dashboardVariables.Single(variable => variable.Variable.Name.Value == TmpOriginalFilterFieldName);
 
             // The value is replaced with OriginalFiltertext only when it is already non-empty; an
             // empty value is left as it is.
@@ -114,9 +114,9 @@ namespace Velrinex.Client.Windows.Controls
 
             // ToList takes a snapshot, so removing items does not change the sequence being
             // enumerated.
-            foreach (var variable in ViewModel.DashboardVariables.ToList().Where(AllVariablesMatch))
+            foreach (var variable in dashboardVariables.ToList().Where(AllVariablesMatch))
             {
-                ViewModel.DashboardVariables.RemoveAll(v => v == variable);
+                dashboardVariables.RemoveAll(v => v == variable);
             }
         }
 
@@ -131,7 +131,7 @@ namespace Velrinex.Client.Windows.Controls
                 // report true.
                 if (GridType == GridType.MultiSelection)
                 {
-                    ViewModel.DashboardVariables.Add(variable);
+                    dashboardVariables.Add(variable);
 
                     return false;
                 }
@@ -142,10 +142,10 @@ namespace Velrinex.Client.Windows.Controls
 
                 // When the list holds only OtherVariable entries, or is empty, and no filter is
                 // current, the variable is added without parsing valueText.
-                if (ViewModel.DashboardVariables.All(dd => dd.Variable.Kind == eVariableKind.OtherVariable) &&
+                if (dashboardVariables.All(dd => dd.Variable.Kind == eVariableKind.OtherVariable) &&
                     ViewModel.FilterManager?.CurrentFilter == null)
                 {
-                    ViewModel.DashboardVariables.Add(variable);
+                    dashboardVariables.Add(variable);
 
                     return false;
                 }
@@ -154,14 +154,14 @@ namespace Velrinex.Client.Windows.Controls
 
                 // True means a filter variable with the parsed name already exists and nothing is
                 // added.
-                if (ViewModel.DashboardVariables.ToList().Any(dd =>
+                if (dashboardVariables.ToList().Any(dd =>
                         dd.Variable.Kind == eVariableKind.FilterVariable && dd.Name.Value == fi2.Name))
                 {
                     result = true;
                 }
                 else
                 {
-                    ViewModel.DashboardVariables.Add(variable);
+                    dashboardVariables.Add(variable);
                     result = false;
                 }
             }
@@ -198,7 +198,7 @@ namespace Velrinex.Client.Windows.Controls
         public async Task ChangeSelectedFilterByGuid(string guid) 
         {
             // This is a substring match, so the first filter whose name contains the guid is used.
-            var firstFilter = ViewModel.DashboardVariables.FirstOrDefault(v => v.FilterSelector.SelectedFilterName.Contains(guid));
+            var firstFilter = dashboardVariables.FirstOrDefault(v => v.FilterSelector.SelectedFilterName.Contains(guid));
 
             if (firstFilter == null)
             {
@@ -212,11 +212,11 @@ namespace Velrinex.Client.Windows.Controls
         {
             // When no filter has exactly this name, nothing is selected, but the passed values are
             // still applied.
-            ViewModel.DashboardVariables.FirstOrDefault(v => v.FilterSelector.SelectedFilterName == name)?.FilterSelector.SelectFilterCommand.Execute(null);
+            dashboardVariables.FirstOrDefault(v => v.FilterSelector.SelectedFilterName == name)?.FilterSelector.SelectFilterCommand.Execute(null);
 
             if (variables != null && variables.Any())
             {
-                var currentFilterVariables = ViewModel.DashboardVariables.Where(v => v.Variable.Kind == eVariableKind.FilterVariable);
+                var currentFilterVariables = dashboardVariables.Where(v => v.Variable.Kind == eVariableKind.FilterVariable);
                 currentFilterVariables.ToList().ForEach(v => 
                 {
                     // Keys are matched to filter variable names exactly, including case.
@@ -281,7 +281,7 @@ namespace Velrinex.Client.Windows.Controls
             // Names are compared only on the part after the last dot, so "A.Region" and "Region"
             // count as the same variable. This branch runs only when no such variable is in the
             // grid and OriginalFiltertext is not null.
-            if (ViewModel.DashboardVariables.Any(ff => ff.Name.Value.Split(".").LastOrDefault() == name.Split(".").LastOrDefault()) == false && OriginalFiltertext != null)
+            if (dashboardVariables.Any(ff => ff.Name.Value.Split(".").LastOrDefault() == name.Split(".").LastOrDefault()) == false && OriginalFiltertext != null)
             {
                 // The comparison ignores case; on a match the Extension is replaced by the
                 // variable's own Name.

@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls
                 // same sequence instead of enumerating a lazy query twice.
                 variableList = objectVariables as IList<DashboardVariableModel> ?? objectVariables.ToList();
             }
-            Tuple<cFilter, List<FilterVariableWrapper>> filterResult = await this.FilterBuilder.BuildFilterAsync(this.ViewModel.DashboardVariables.Select(GetVariableModel).ToList(), variableList, this.ConnectorDataTable.Connector);
+            Tuple<cFilter, List<FilterVariableWrapper>> filterResult = await this.FilterBuilder.BuildFilterAsync(this.dashboardVariables.Select(GetVariableModel).ToList(), variableList, this.ConnectorDataTable.Connector);
             this.filterVariables.AddRange(filterResult.Item2);
             cFilter filter = filterResult.Item1;
             filter = NormalizeFilter(filter);
