@@ -66,9 +66,9 @@ namespace Velrinex.Client.Windows.Controls
 				{
 					JsonElement settings = this.GridSettingsJson;
 
-					if (settings.Properties.ContainsKey(MasterKeySettingName))
+					if (settings.Elements.Exists(MasterKeySettingName))
 					{
-						string masterKey = Convert.ToString(settings.Properties[MasterKeySettingName].Value);
+						string masterKey = Convert.ToString(settings.Elements[MasterKeySettingName].Value);
 
 						cChildDatabaseObjects childObjects =
 							await this.ServerConnector.ReadChildDatabaseObjectsAsync(this.ConnectorDataTable.ObjectName);
@@ -198,11 +198,11 @@ namespace Velrinex.Client.Windows.Controls
 
 					JsonElement settings = this.GridSettingsJson;
 
-					if (settings.Properties.ContainsKey(DesignNameSettingName) &&
-						!string.IsNullOrEmpty(settings.Properties[DesignNameSettingName].StringValue) &&
+					if (settings.Elements.Exists(DesignNameSettingName) &&
+						!string.IsNullOrEmpty(settings.Elements[DesignNameSettingName].ValueString) &&
 						this.GridType != GridType.DropDown)
 					{
-						this.SelectedDesignName = settings.Properties[DesignNameSettingName].StringValue;
+						this.SelectedDesignName = settings.Elements[DesignNameSettingName].ValueString;
 					}
 				}
 				catch (Exception ex)

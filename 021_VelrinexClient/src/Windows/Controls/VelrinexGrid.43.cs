@@ -194,7 +194,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     JsonElement settings = gridSettings;
 
-                    if (settings.ContainsKey("columns"))
+                    if (settings.Elements.Exists("columns"))
                     {
                         foreach (JsonElement item in settings["columns"].Children.Cast<JsonElement>())
                         {
@@ -216,14 +216,14 @@ namespace Velrinex.Client.Windows.Controls
                         }
                     }
 
-                    if (settings.ContainsKey("filter"))
+                    if (settings.Elements.Exists("filter"))
                     {
                         await applyFilterAsync(settings["filter"].Text);
 
                         isFilterApplied = true;
                     }
 
-                    if (settings.ContainsKey("hideColumnHeaders"))
+                    if (settings.Elements.Exists("hideColumnHeaders"))
                     {
                         // Column headers are hidden only when the setting is exactly the boolean
                         // true. The cast assumes the view is a TableView.
@@ -233,7 +233,7 @@ namespace Velrinex.Client.Windows.Controls
                         }
                     }
 
-                    if (settings.ContainsKey("groupSummary"))
+                    if (settings.Elements.Exists("groupSummary"))
                     {
                         // The summaries were already cleared above, so this second clear only
                         // discards anything added while the child columns were being built.
@@ -243,7 +243,7 @@ namespace Velrinex.Client.Windows.Controls
                         {
                             item.Resolve((string)item.Key);
 
-                            string columnName = item.Element("name");
+                            string columnName = item.Elements["name"].ValueString;
 
                             // A group summary may name a column that is not a child field of the
                             // layout table, as long as the grid already has a column with that
@@ -263,9 +263,9 @@ namespace Velrinex.Client.Windows.Controls
                             // shows no value.
                             SummaryItemType summaryItemType = SummaryItemType.None;
 
-                            if (item.ContainsKey("summarytype"))
+                            if (item.Elements.Exists("summarytype"))
                             {
-                                string type = item.Element("summarytype");
+                                string type = item.Elements["summarytype"].ValueString;
 
                                 if (string.Equals(type, "average", StringComparison.OrdinalIgnoreCase))
                                 {
@@ -294,14 +294,14 @@ namespace Velrinex.Client.Windows.Controls
                                 FieldName = field.Field,
                                 SummaryType = summaryItemType,
                                 ShowInGroupColumnFooter = field.Field,
-                                DisplayFormat = item.Element("displayformat")
+                                DisplayFormat = item.Elements["displayformat"].ValueString
                             };
 
                             gridDataControl1.GroupSummary.Add(gridSummaryItem);
                         }
                     }
 
-                    if (settings.ContainsKey("totalSummary"))
+                    if (settings.Elements.Exists("totalSummary"))
                     {
                         gridDataControl1.TotalSummary.Clear();
 
@@ -312,16 +312,16 @@ namespace Velrinex.Client.Windows.Controls
                             // Unlike group summaries, total summaries are kept only for child
                             // fields of the layout table. Names that are only grid columns are
                             // dropped.
-                            if (!tableForLayout.children.TryGetValue(item.Element("name"), out cField? field))
+                            if (!tableForLayout.children.TryGetValue(item.Elements["name"].ValueString, out cField? field))
                             {
                                 continue;
                             }
 
                             SummaryItemType summaryItemType = SummaryItemType.None;
 
-                            if (item.ContainsKey("summarytype"))
+                            if (item.Elements.Exists("summarytype"))
                             {
-                                string type = item.Element("summarytype");
+                                string type = item.Elements["summarytype"].ValueString;
 
                                 if (string.Equals(type, "average", StringComparison.OrdinalIgnoreCase))
                                 {
@@ -350,7 +350,7 @@ namespace Velrinex.Client.Windows.Controls
                                 FieldName = field.Field,
                                 SummaryType = summaryItemType,
                                 ShowInGroupColumnFooter = field.Field,
-                                DisplayFormat = item.Element("displayformat")
+                                DisplayFormat = item.Elements["displayformat"].ValueString
                             };
 
                             gridDataControl1.TotalSummary.Add(gridSummaryItem);

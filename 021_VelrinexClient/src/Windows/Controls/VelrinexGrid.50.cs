@@ -171,12 +171,12 @@ namespace Velrinex.Client.Windows.Controls
 								if (this.ExtensionScript.Length > 0 && fieldsLoaded && noFilter)
 								{
 									JsonElement dashboardVariables = this.GetDashboardVariables();
-									if (dashboardVariables.Properties.ContainsKey(FilterVariableKey))
+									if (dashboardVariables.Elements.Exists(FilterVariableKey))
 									{
 										try
 										{
 											filterText = string.Empty;
-											filter = new Json().Deserialize<cFilter>(dashboardVariables.Properties[FilterVariableKey].ToString());
+											filter = new Json().Deserialize<cFilter>(dashboardVariables.Elements[FilterVariableKey].ToString());
 											this.SetQuickFilter(filter);
 											this.Desktop.IsFilterPanelOpen = false;
 											this.Desktop.ApplyGridFilter(this, false);

@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             string variableName = variable.Name;
             JsonElement jsonElement = GetJsonRepresentation();
-            if (!jsonElement.Properties.ContainsKey(""))
+            if (!jsonElement.Elements.Exists(""))
             {
                 return null;
             }
@@ -31,7 +31,7 @@ namespace Velrinex.Client.Windows.Controls
             string matchedName = null;
             // The cast requires the property's value to be a sequence of IJsonElement; any other
             // value type throws InvalidCastException here.
-            foreach (IJsonElement element in (IEnumerable<IJsonElement>)jsonElement.Properties[""].Value)
+            foreach (IJsonElement element in (IEnumerable<IJsonElement>)jsonElement.Elements[""].Value)
             {
                 if (element.Name == "" && element.Value == variableName)
                 {

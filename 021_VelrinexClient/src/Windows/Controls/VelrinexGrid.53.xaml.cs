@@ -62,13 +62,13 @@ namespace Velrinex.Client.Windows.Controls
 
             JsonElement lVariables = GetDashboardVariables();
 
-            if (!lVariables.Properties.ContainsKey("hierarchy-key"))
+            if (!lVariables.Elements.Exists("hierarchy-key"))
             {
                 SetHierarchyType(GridHierarchyType.Flat);
                 return;
             }
 
-            string lsHierarchy = lVariables.Properties["hierarchy-key"].Value.ToString();
+            string lsHierarchy = lVariables.Elements["hierarchy-key"].Value.ToString();
 
             // Matching ignores case; an unrecognised value leaves the current layout unchanged.
             if (string.Equals(lsHierarchy, "tree-value", StringComparison.OrdinalIgnoreCase))
@@ -85,9 +85,9 @@ namespace Velrinex.Client.Windows.Controls
 
                 // The detail view is opened only for master-detail and only when a detail key is
                 // present.
-                if (lVariables.Properties.ContainsKey("detail-key"))
+                if (lVariables.Elements.Exists("detail-key"))
                 {
-                    string lsDetail = lVariables.Properties["detail-key"].Value.ToString();
+                    string lsDetail = lVariables.Elements["detail-key"].Value.ToString();
                     await OpenDetailAsync(lsDetail, open);
                 }
             }
