@@ -6,4 +6,7 @@ public static class ConnectorAccessor2
     public static readonly object mY8Zgp3PJAC = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Default = null;
+    public static readonly object Getter = null;
+    public static dynamic Invoke(params object[] args) => null;
 }

@@ -3,4 +3,7 @@
 public static class JsonHelper
 {
     public static T aaaZJSui74Rvfys8L6d<T>(params object[] args) => default;
+    public static T Get<T>(params object[] args) => default;
+    public static dynamic PropertyExists(params object[] args) => null;
+    public static dynamic SetName(params object[] args) => null;
 }

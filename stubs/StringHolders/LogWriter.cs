@@ -6,4 +6,6 @@ public static class LogWriter
 
     public static dynamic Debug(params object[] args) => null;
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static dynamic Warn(params object[] args) => null;
+    public static dynamic Write(params object[] args) => null;
 }
