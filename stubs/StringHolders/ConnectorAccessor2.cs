@@ -9,5 +9,7 @@ public static class ConnectorAccessor2
     public static dynamic anLZAN2gR(params object[] args) => null;
     public static readonly object Instance = null;
     public static readonly object d6JZFcALWq7 = null;
+    public static readonly object Default = null;
+    public static readonly object Getter = null;
     public static dynamic Invoke(params object[] args) => null;
 }

@@ -171,12 +171,12 @@ namespace Velrinex.Client.Windows.Controls
 								if (this.ExtensionScript.Length > 0 && fieldsLoaded && noFilter)
 								{
 									JsonElement dashboardVariables = this.GetDashboardVariables();
-									if (dashboardVariables.Properties.ContainsKey(FilterVariableKey))
+									if (dashboardVariables.Elements.Exists(FilterVariableKey))
 									{
 										try
 										{
 											filterText = string.Empty;
-											filter = new Json().Deserialize<cFilter>(dashboardVariables.Properties[FilterVariableKey].ToString());
+											filter = new Json().Deserialize<cFilter>(dashboardVariables.Elements[FilterVariableKey].ToString());
 											this.SetQuickFilter(filter);
 											this.Desktop.IsFilterPanelOpen = false;
 											this.Desktop.ApplyGridFilter(this, false);
@@ -259,7 +259,7 @@ namespace Velrinex.Client.Windows.Controls
 								}
 								loadContext.FilterText = null;
 							}
-							this.filterText2 = loadContext.FilterExpression;
+							this.filterText2 = loadContext.FilterText;
 							this.quickFilter = loadContext.Filter;
 							loadContext.LoadColumns = true;
 							loadContext.LoadRows = true;
@@ -308,7 +308,7 @@ namespace Velrinex.Client.Windows.Controls
 									// Set before RefreshData so the quick-search text survives the
 									// refresh.
 									this.dontDeleteFilterText = true;
-									await this.RefreshData(true, false, variables, noFilter, disableGridListFilterCall, loadContext.FilterExpression);
+									await this.RefreshData(true, false, variables, noFilter, disableGridListFilterCall, loadContext.FilterText);
 								}
 								else
 								{
