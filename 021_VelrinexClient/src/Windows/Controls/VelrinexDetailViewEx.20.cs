@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Common.Logging;
 
 using DevExpress.Xpf.Bars;
-using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.LayoutControl;
 

@@ -12,7 +12,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public async Task RefreshObjectWithChildrenAsync()
         {
-            await RefreshObjectCore(null, true, true);
+            await ShowDataAsync(null, true, true);
         }
 
         /// <summary>
@@ -21,7 +21,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public async Task RefreshObject(bool bWithChildDatabaseObjects = false, bool showAttachedObjects = false)
         {
-            await RefreshObjectCore(null, bWithChildDatabaseObjects, showAttachedObjects);
+            await ShowDataAsync(null, bWithChildDatabaseObjects, showAttachedObjects);
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public async Task RefreshObject(Control? showNotThisControl, bool bWithChildDatabaseObjects = false)
         {
-            await RefreshObjectExcept(showNotThisControl, bWithChildDatabaseObjects, true);
+            await ShowDataAsync(showNotThisControl, bWithChildDatabaseObjects, true);
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
         public async Task RefreshAsync()
         {
             // Passes null so that no control is left out.
-            await RefreshObjectExcept(null, true, true);
+            await ShowDataAsync(null, true, true);
         }
     }
 }

@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.LayoutControl;
 using Microsoft.Win32;
 using Velrinex.Client.Common.DataLayer;
@@ -71,7 +70,7 @@ namespace Velrinex.Client.Windows.Controls {
     /// </summary>
     public async Task ShowDataAsync(Control? showNotThisControl, bool bWithChildDatabaseObjects, bool showAttachedObjects = true) {
       this.showNotThisControl = showNotThisControl;
-      ShowDataAsync(bWithChildDatabaseObjects, showAttachedObjects);
+      ShowData(bWithChildDatabaseObjects, showAttachedObjects);
 
       while (HasBackgroundProcesses) {
         await Task.Delay(100);

@@ -1,6 +1,5 @@
 using ActiproSoftware.Windows.Controls.SyntaxEditor;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;

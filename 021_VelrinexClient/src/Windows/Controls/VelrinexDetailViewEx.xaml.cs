@@ -140,6 +140,10 @@ namespace Velrinex.Client.Windows.Controls
         private DependencyObject dragSource;
         private bool isDragging;
         private bool isClosing;
+        // The control that a refresh leaves out (the one being edited), set by ShowData/ShowDataAsync.
+        private Control showNotThisControl;
+        // Loads of the record and of its child objects that are still to come.
+        private int pendingLoadCount;
 
         /// <summary>
         /// Turns a virtual key plus keyboard state into the character it would type under the
