@@ -3,6 +3,8 @@
 public static class InstanceHolder412
 {
     public static readonly object Instance17 = null;
+    public static readonly object Instance03 = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static dynamic Invoke(params object[] args) => null;
 }

@@ -1,0 +1,10 @@
+// Stand-in for a hidden call holder (see StringHolders.csproj): the calls it hides are unknown, so
+// each does nothing and returns null (an awaited one a finished task).
+using System.Threading.Tasks;
+
+public static class hFc0lOh6Zx1UqWrpDMWe
+{
+    public static readonly object cnWh6OGB7fs = null;
+
+    public static Task<dynamic> anLZAN2gR(params object[] args) => Task.FromResult<dynamic>(null);
+}
