@@ -50,20 +50,20 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
             // insert writes, so a filter saved here is found again on the next save.
             var tbl = new ServerConnectorDataTable(connector, "SCDashboardBlockFilters");
             var f = new cFilter();
-            f.Filters.Add(new cFilterComparison
+            f.Comparisons.Add(new cFilterComparison
             (
                 "BlockName",
                 eFieldComparison.Equal,
                 databaseObjectGuid
             ));
-            f.Filters.Add(new cFilterComparison
+            f.Comparisons.Add(new cFilterComparison
             (
                 eFieldConjunction.AND,
                 "BlockFilterDisplayPanelDefaultFilter",
                 eFieldComparison.Equal,
                 "1"
             ));
-            f.Filters.Add(new cFilterComparison
+            f.Comparisons.Add(new cFilterComparison
             (
                 eFieldConjunction.AND,
                 "SmartClientDashboardBlockFilterName",

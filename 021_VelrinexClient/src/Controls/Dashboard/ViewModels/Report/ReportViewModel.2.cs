@@ -81,7 +81,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
             {
                 // Yes/no editors are rebuilt with an empty field name, so no table or field is
                 // tied to them.
-                if (dashboardVariable.ControlTypeWrapper.Type == ControlType.BoolEditor)
+                if (dashboardVariable.ControlType.Type == ControlType.BoolEditor)
                 {
                     dashboardVariable = new DashboardVariableWithValueModel(dashboardVariable, new VariableWithValueParametersWrapper
                     {
@@ -112,7 +112,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                     FieldName = fieldName
                 });
                 dashboardVariable.Field = new cField(fieldName);
-                dashboardVariable.ControlTypeWrapper = new ControlTypeWrapper
+                dashboardVariable.ControlType = new ControlTypeWrapper
                 {
                     Type = ControlType.SelectionBox
                 };
@@ -148,7 +148,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
 
             // This is the fallback when the type is undefined and the source is not "table.field":
             // a text box over the raw value.
-            dashboardVariable.ControlTypeWrapper = new ControlTypeWrapper
+            dashboardVariable.ControlType = new ControlTypeWrapper
             {
                 Type = ControlType.TextBox
             };
@@ -193,7 +193,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                 DisplayName = "" + variable.Name,
                 Name = variable.Name,
                 FieldType = variable.FieldType,
-                ControlTypeWrapper = controlTypeWrapper
+                ControlType = controlTypeWrapper
             };
         }
     }

@@ -137,7 +137,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 // The field width is cast to int, so a fractional width is truncated.
                 column.Width = (int)field.Width;
                 column.Header = field.Title;
-                column.DisplayFormat = field.Format;
+                column.DisplayFormat = field.FormatString;
             }
         }
 

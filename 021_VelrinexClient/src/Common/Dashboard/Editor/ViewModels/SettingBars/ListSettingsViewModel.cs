@@ -93,7 +93,7 @@ public class ListSettingsViewModel : ModelBase
 				{
 					// Lua columns carry only a name, which serves as both the caption and the
 					// field name until the merge below runs.
-					var fields = result.Columns.Select(c => new FieldModel { CaptionName = c.Name, Name = c.Name }).ToList();
+					var fields = result.Columns.Select(c => new FieldModel { Header = c.Name, Name = c.Name }).ToList();
 
 					// Fields that the script still returns keep the caption, format, alignment and
 					// width the user set before. The match is by exact, case-sensitive field name.
@@ -106,8 +106,8 @@ public class ListSettingsViewModel : ModelBase
 
 							if (luaField != null)
 							{
-								field.CaptionName = luaField.CaptionName;
-								field.Format = luaField.Format;
+								field.CaptionName = luaField.Header;
+								field.Format = luaField.FormatString;
 								field.Alignment = luaField.Alignment;
 								field.Width = luaField.Width;
 							}
@@ -148,7 +148,7 @@ public class ListSettingsViewModel : ModelBase
 				IEnumerable<DashboardVariableModel> variables = await DashboardVariableHelper.GetVariables(this.Connector, "");
 				// The column key becomes FieldName, and the server's column name becomes the
 				// default caption.
-				var fields = (await SqlHelper.GetSqlQueryInformations(this.Connector, this.SqlText!, variables, null, null)).Columns.Select(v => new FieldModel { CaptionName = v.Value.Name, Name = v.Key }).ToList();
+				var fields = (await SqlHelper.GetSqlQueryInformations(this.Connector, this.SqlText!, variables, null, null)).Columns.Select(v => new FieldModel { Header = v.Value.Name, Name = v.Key }).ToList();
 
 				// This keeps earlier user settings per field name in the same way as the Lua path.
 				if (this.SqlFields != null)
@@ -159,8 +159,8 @@ public class ListSettingsViewModel : ModelBase
 
 						if (sqlField != null)
 						{
-							field.CaptionName = sqlField.CaptionName;
-							field.Format = sqlField.Format;
+							field.CaptionName = sqlField.Header;
+							field.Format = sqlField.FormatString;
 							field.Alignment = sqlField.Alignment;
 							field.Width = sqlField.Width;
 						}
