@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using Velrinex.Client.Controls.Dashboard.Helpers;
 
 namespace Velrinex.Client.Controls.Dashboard.Converters
 {

@@ -1,15 +1,12 @@
-using Velrinex.Client.Base.Exceptions;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.ServerConnector.Queries;
+using Velrinex.Client.Controls.Dashboard.Converters;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Database;
-using Velrinex.Database.ConfigReaders;
 using Velrinex.Types;
-using Velrinex.Types.Connector;
 using Newtonsoft.Json;
 using System;
 using System.Runtime.CompilerServices;

@@ -13,7 +13,6 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Utility;
-using Velrinex.Client.Win.Basics.Utility;
 using Velrinex.Database;
 
 namespace Velrinex.Client.Controls.Dashboard.SettingsBar

@@ -8,7 +8,6 @@ using Velrinex.Database;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Helpers;
-using Velrinex.Client.Controls.Dashboard.Metadata;
 using Velrinex.Types;
 
 namespace Velrinex.Client.Controls.Dashboard.ViewModels

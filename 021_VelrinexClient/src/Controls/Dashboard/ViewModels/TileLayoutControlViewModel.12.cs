@@ -3,13 +3,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using DevExpress.Mvvm;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.Dtos;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Windows.Utils;
 using Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
-using Velrinex.Client.Helpers;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Database;
 

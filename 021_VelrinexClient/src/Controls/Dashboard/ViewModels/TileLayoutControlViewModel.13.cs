@@ -10,16 +10,10 @@ using System.Threading.Tasks;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils.Extensions;
-using Velrinex.Client.Controls.Dashboard.Helper.Variables;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
-using Velrinex.Client.Controls.Dashboard.Models.VariableModels.References;
-using Velrinex.Client.Controls.Dashboard.Services;
 using Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
-using Velrinex.Client.Controls.Dashboard.Views.Tiles;
-using Velrinex.Client.Controls.Shared.Helpers;
-using Velrinex.Client.Dashboard.Services.BackgroundServices;
 
 namespace Velrinex.Client.Controls.Dashboard.ViewModels
 {

@@ -1,16 +1,12 @@
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.Extensions;
-using Velrinex.Client.Common.IO.Json;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Models;
-using Velrinex.Client.Common.Threading;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Utility;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
-using Velrinex.Client.Controls.Dashboard.ViewModels.Tiles.TilesForTileLayoutControl;
 using Newtonsoft.Json;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Windows.Controls.Common.Models;
 using Velrinex.Types;
 
 namespace Velrinex.Client.Controls.Dashboard.ViewModels;

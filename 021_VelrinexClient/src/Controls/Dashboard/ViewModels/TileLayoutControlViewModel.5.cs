@@ -4,16 +4,10 @@ using System.Linq;
 using DevExpress.Mvvm.UI.Interactivity;
 using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.Models;
-using Velrinex.Client.Common.Utils.Database;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
-using Velrinex.Client.Controls.Dashboard.Repositories;
 using Velrinex.Client.Controls.Dashboard.Utility;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
-using Velrinex.Client.Controls.Dashboard.ViewModels.Wrappers;
-using Velrinex.Client.Windows.Basics.Themes;
-using Velrinex.Client.Windows.ControlsV2.JsonTreeView.ViewModels.Data;
-using Velrinex.Client.Windows.Events;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

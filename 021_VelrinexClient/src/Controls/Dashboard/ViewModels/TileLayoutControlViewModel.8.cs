@@ -5,7 +5,6 @@ using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Client.Controls.Dashboard.Utility;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
-using Velrinex.Client.Controls.Dashboard.Views;
 using Velrinex.Types;
 using System.Collections;
 using System.Collections.Generic;

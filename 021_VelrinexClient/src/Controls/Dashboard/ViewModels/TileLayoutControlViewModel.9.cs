@@ -9,12 +9,9 @@ using DevExpress.Mvvm.UI;
 
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Models;
-using Velrinex.Client.Common.Parsing.Expression;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
-using Velrinex.Client.Controls.Dashboard.Models.Tiles.Container;
 using Velrinex.Client.Controls.Dashboard.ViewModels;
-using Velrinex.Client.Controls.Dashboard.ViewModels.Messages;
 using Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
 using Velrinex.Client.Windows.Controls.Helpers;
 

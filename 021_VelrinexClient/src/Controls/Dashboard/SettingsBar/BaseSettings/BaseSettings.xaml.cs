@@ -1,7 +1,6 @@
 using Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
-using Velrinex.Types.Scripting;
 using System.Windows;
 using System.Windows.Controls;
 

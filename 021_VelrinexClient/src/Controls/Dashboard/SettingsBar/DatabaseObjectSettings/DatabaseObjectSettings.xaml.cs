@@ -1,6 +1,5 @@
 using Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Types.Scripting;
 using System.Windows;
 using System.Windows.Controls;
 

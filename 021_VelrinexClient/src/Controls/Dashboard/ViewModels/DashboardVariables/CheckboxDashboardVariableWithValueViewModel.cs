@@ -2,7 +2,6 @@ using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
-using Velrinex.Client.Windows.DataLayer.Converters;
 using Velrinex.Types;
 using Newtonsoft.Json;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System;
 using Velrinex.Client.Controls.Dashboard.Converters;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
-using Velrinex.Client.Controls.Dashboard.Models.DashboardItemVariables;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Client.Controls.Dashboard.Wrappers;

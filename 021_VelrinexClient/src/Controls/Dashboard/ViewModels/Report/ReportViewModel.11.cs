@@ -3,18 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Controls.Dashboard.Commands.EditReport;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
-using Velrinex.Client.Controls.Dashboard.Helpers;
 using Velrinex.Client.Controls.Dashboard.Models.ReportModels;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
-using Velrinex.Client.Controls.Dashboard.Models.WrapperModels;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
-using Velrinex.Client.Windows.Basics.Helpers.ServerConnector;
 using Velrinex.Client.Windows.Controls;
-using Velrinex.Client.Windows.Helpers.ServerConnector;
-using Velrinex.Client.Windows.PluginLogic;
-using Velrinex.Database.Enumerables;
 
 namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
 {

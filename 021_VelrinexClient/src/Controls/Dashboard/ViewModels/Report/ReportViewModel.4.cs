@@ -11,17 +11,11 @@ using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Controls.Dashboard.Models.Lua;
 
 using Common.Logging;
 using Velrinex.Client.Common.Lua.Utilities;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
-using Velrinex.Client.Controls.Dashboard.Enums;
-using Velrinex.Client.Controls.Dashboard.Models.RefreshManager;
-using Velrinex.Client.Controls.Dashboard.Models.Visualization;
 
-using Velrinex.Client.Controls.Dashboard.Controls;
-using Velrinex.Client.Windows.Basics.Models.MVVM;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 
 namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report;

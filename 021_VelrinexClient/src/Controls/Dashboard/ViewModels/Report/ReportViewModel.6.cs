@@ -1,17 +1,13 @@
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.Wrappers;
-using Velrinex.Client.Windows.Basics.Extensions;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Client.Controls.Dashboard.Models.ReportModels;
-using Velrinex.Client.Controls.Dashboard.Overview;
-using Velrinex.Client.Controls.Dashboard.Overview.Filter;
 using Velrinex.Client.Common.Dashboard;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
-using Velrinex.Client.Common.DataLayer.Wrappers;
 using Velrinex.Database;
 using Velrinex.Types;
 using System;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.Extensions;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Wrappers;

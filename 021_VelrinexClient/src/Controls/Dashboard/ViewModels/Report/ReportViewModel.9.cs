@@ -8,13 +8,10 @@ using Common.Logging;
 using DevExpress.Mvvm;
 
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.Interfaces;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Models.ReportModels;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
-using Velrinex.Client.Windows.DataLayer.DataLayer;
-using Velrinex.Client.Windows.ServerConnector;
 using Velrinex.Types;
 
 using Newtonsoft.Json;

@@ -3,7 +3,6 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Extensions;
-using Velrinex.Client.Controls.Dashboard.Models.TileProperties;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Windows.Basics;

@@ -4,8 +4,6 @@ using Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
-using Velrinex.Client.Common.DataLayer.Controller;
-using Velrinex.Client.Common.DataLayer.DataAccessView;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;

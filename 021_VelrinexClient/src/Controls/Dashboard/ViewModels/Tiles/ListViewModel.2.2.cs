@@ -11,14 +11,10 @@ using ActiproSoftware.Windows.Controls.SyntaxEditor.SyntaxParsing;
 using DevExpress.Xpf.LayoutControl;
 
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.Tables;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utility;
-using Velrinex.Client.Controls.Dashboard.Models.TileModels;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
-using Velrinex.Client.Controls.Markup;
-using Velrinex.Client.Windows.Controls.DataSource;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Types;
 

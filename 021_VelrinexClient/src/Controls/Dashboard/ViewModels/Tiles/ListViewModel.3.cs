@@ -1,6 +1,5 @@
 using DevExpress.Mvvm.POCO;
 using Velrinex.Client.Windows.ControlsV2;
-using Velrinex.Types.DataLayer.Database;
 
 namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
 

@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.Dashboard;
-using Velrinex.Client.Common.Dashboard.BackendModels;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Lua.Utilities;

@@ -4,24 +4,15 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.Lua.Utilities;
-using Velrinex.Client.Common.Parsing.Contracts.Utilities;
-using Velrinex.Client.Common.ServerConnector.Utilities;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
-using Velrinex.Client.Controls.Dashboard.ViewModels.Tiles.Interfaces;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Types.QueryTypes;
-using Velrinex.Types.ViewTypes;
-using Velrinex.Types.WorkflowTypes;
-using Velrinex.Types.WorkflowTypes.Collections;
-using Velrinex.Types.WorkflowTypes.Components;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
-using Velrinex.Types.DataFilters.WorkflowTypes;
 
 namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 {

@@ -4,7 +4,6 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Controls.Dashboard.Core;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;

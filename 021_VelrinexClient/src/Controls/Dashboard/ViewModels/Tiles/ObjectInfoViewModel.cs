@@ -7,7 +7,6 @@ using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Controls.Dashboard.Converters;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Extensions;
-using Velrinex.Client.Controls.Dashboard.Helpers;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;

@@ -8,7 +8,6 @@ using Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
-using Velrinex.Client.Controls.Dashboard.Views.Tiles;
 
 namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 {

@@ -5,13 +5,8 @@ using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
-using Velrinex.Client.Controls.Dashboard.Router.Interfaces;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
-using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
-using Velrinex.Client.Controls.V2.Tabs;
-using Velrinex.Client.Controls.V2.ViewModels.ParameterHandling;
-using Velrinex.Client.Windows.Controls.V2.Services.Interfaces;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
 using Velrinex.Types;
@@ -25,7 +20,6 @@ using System.Windows.Media;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Client.Windows.Controls;
-using Velrinex.Types.Functions;
 
 namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 {

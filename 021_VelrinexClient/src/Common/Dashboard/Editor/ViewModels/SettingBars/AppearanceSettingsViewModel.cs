@@ -1,9 +1,6 @@
 using Velrinex.Client.Common.Models;
-using Velrinex.Client.Controls.DataEditors;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
-using Velrinex.Client.Controls.Defines.CSS;
-using Velrinex.Client.Controls.Helpers.Colors;
 using Velrinex.Client.Windows.Controls;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -6,31 +6,20 @@ using System.Windows;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
 using Microsoft.Win32;
-using Velrinex.Client.Common.ConfigReader;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Models;
-using Velrinex.Client.Common.Security.Models;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Basics.Classes;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Windows.DataLayer;
-using Velrinex.Client.Windows.Editors.ViewModels;
-using Velrinex.Client.Windows.PersistenceApp;
-using Velrinex.Types.Windows.Core;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Formatting = System.Xml.Formatting;
-using Velrinex.Client.Common.Enums;
-using Velrinex.Client.Common.Static;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Controls.Dashboard.Models.ValueObjects;
-using Velrinex.Client.Types;
-using Velrinex.Client.Windows.Editors.Windows;
 
 namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 {

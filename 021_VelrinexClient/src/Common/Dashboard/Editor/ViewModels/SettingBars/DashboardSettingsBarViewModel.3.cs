@@ -1,5 +1,4 @@
 using DevExpress.Mvvm;
-using Velrinex.Client.Windows.DashboardDesigns;
 using System;
 using System.Threading.Tasks;
 
@@ -8,10 +7,6 @@ using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.ViewModels;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
-using Velrinex.Client.Common.Client.DashboardDesign;
-using Velrinex.Client.Common.Client.DashboardSettings;
-using Velrinex.Client.Common.Types.SpeziallTypes;
-using Velrinex.Client.Common.Client;
 using System.Windows;
 using Velrinex.Client.Controls.Dashboard.SettingsBar;
 

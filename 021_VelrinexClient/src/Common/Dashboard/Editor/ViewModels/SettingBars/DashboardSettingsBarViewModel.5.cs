@@ -1,5 +1,3 @@
-using Velrinex.Client.Common.Dashboard.Editor.Commands;
-using Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingAccordions;
 using Velrinex.Client.Common.Models;
 using System;
 using System.Threading.Tasks;
@@ -8,7 +6,6 @@ using DevExpress.Mvvm;
 using Common.Logging;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
-using Velrinex.Client.Controls.Dashboard.ViewModels.SettingBar;
 using ActiproSoftware.Text;
 
 namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars

@@ -4,7 +4,6 @@ using System.Windows;
 using Common.Logging;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.Dialog;
 using Velrinex.Client.Common.Models;
 
 namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars

@@ -1,14 +1,10 @@
 using DevExpress.Utils;
 
 using Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;
-using Velrinex.Client.Common.Dashboard.Editor.Views;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Models;
-using Velrinex.Client.Common.Models.Designer;
-using Velrinex.Client.Common.View.Dashboard.SettingsBar;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.SettingsBar;
-using Velrinex.Client.Controls.Dashboard.SettingsBar.Element;
 using Velrinex.Client.Controls.Dashboard.SettingsBar.ReportSettings;
 using Velrinex.Client.Controls.Dashboard.ViewModels;
 using Velrinex.Client.Windows.Controls;

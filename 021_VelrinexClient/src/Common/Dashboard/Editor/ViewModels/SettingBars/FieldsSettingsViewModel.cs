@@ -28,7 +28,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 _tileModel = value;
                 // Caches the query so a later scheme change can be compared against it; value must
                 // not be null here.
-                if (value.SelectedScheme != null) _selectedTileQuery = value.SelectedScheme.Query;
+                if (value.SelectedDatabaseObject != null) _selectedTileQuery = value.SelectedDatabaseObject.Query;
             }
         }
 
@@ -44,10 +44,10 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 
         public DatabaseObjectModel SelectedDatabaseObject
         {
-            get => TileModel.SelectedScheme;
+            get => TileModel.SelectedDatabaseObject;
             set
             {
-                TileModel.SelectedScheme = value;
+                TileModel.SelectedDatabaseObject = value;
                 OnPropertyChanged(nameof(TileModel));
                 // The old query is read from the cached field before it is overwritten, so the
                 // comparison sees the previous scheme's query even though TileModel already holds

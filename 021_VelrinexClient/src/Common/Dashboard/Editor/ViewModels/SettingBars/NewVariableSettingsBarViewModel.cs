@@ -1,8 +1,6 @@
 using Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.ServerParameter;
 using Velrinex.Client.Common.Models;
-using Velrinex.Client.Common.Models.Settings;
 using Velrinex.Client.Common.Wrappers;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Extensions;

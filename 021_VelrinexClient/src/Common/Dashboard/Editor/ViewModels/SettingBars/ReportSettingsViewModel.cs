@@ -10,8 +10,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using Common.Logging;
 using DevExpress.Xpf.Core;
-using Velrinex.Client.Common.Dashboard.Editor.Utility.Lua;
-using Velrinex.Client.Common.Dashboard.Editor.ViewModels.ScriptEditorViewModels;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Lua.Utilities;
 using Velrinex.Client.Common.Models;

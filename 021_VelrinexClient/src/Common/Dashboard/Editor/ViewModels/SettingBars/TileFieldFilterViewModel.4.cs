@@ -1,23 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Velrinex.Client.Common.Connector;
-using Velrinex.Client.Common.Controls.TreeView.ViewModels;
 using Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView;
-using Velrinex.Client.Common.Dashboard.Editor.Views.Common;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Models;
-using Velrinex.Client.Common.Services.DataContext;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Utils.Reflection;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
-using Velrinex.Client.Dashboard.Editor;
-using Velrinex.Client.Windows.Basics.Dialogs;
 using Velrinex.Types;
-using Velrinex.Types.Dashboards.Filters;
-using Velrinex.Types.Enumerables;
-using Velrinex.Types.Keywords;
 using MVPCore.Commands;
 using Newtonsoft.Json;
 

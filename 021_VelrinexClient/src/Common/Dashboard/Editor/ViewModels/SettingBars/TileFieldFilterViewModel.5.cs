@@ -4,11 +4,7 @@ using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.Models.TreeViewModels;
-using Velrinex.Client.Controls.Dashboard.Settings.Bars.TileRight.TileFilter;
 using Velrinex.Client.Controls.Dashboard.ViewModels;
-using Velrinex.Client.Userdata.Messages;
-using Velrinex.Client.Userdata.ServerConnection;
-using Velrinex.Types.DashboardTypes;
 using System;
 using System.Linq;
 

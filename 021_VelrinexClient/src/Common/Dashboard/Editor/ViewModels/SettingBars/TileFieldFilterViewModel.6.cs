@@ -3,13 +3,11 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
     using DashboardTreeBuilder;
     using Extensions;
     using Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView;
-    using Velrinex.Client.Common.IO.Wpf.Commands;
     using Velrinex.Client.Common.Models;
     using Velrinex.Client.Controls.Dashboard.Enumerables;
     using Velrinex.Client.Controls.Dashboard.Extensions;
     using Velrinex.Client.Controls.Dashboard.Models.TreeViewModels;
     using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
-    using Velrinex.Client.Package.Logging;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -1,13 +1,8 @@
 using DevExpress.Mvvm;
 using Velrinex.Client.Common.Dashboard.BusinessLogicLayer.Models.TreeViewModels;
 using Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView;
-using Velrinex.Client.Common.Dashboard.Editor.ViewModels.ValueWindowEditors;
-using Velrinex.Client.Common.IO.Logging;
 using Velrinex.Client.Common.Models;
-using Velrinex.Client.Common.Tags.BusinessLogicLayer.Models.TagViewModels;
-using Velrinex.Client.Common.Tags.Editor.ViewModels.Tags;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
-using Velrinex.Types.Extensions;
 using System;
 using System.Linq;
 using static Velrinex.Types.TransferTypes.Dashboard.DashboardEnums;

@@ -3,7 +3,6 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Database;
-using Velrinex.Database.SpecialTables;
 using Velrinex.Types;
 using System;
 using System.Linq;

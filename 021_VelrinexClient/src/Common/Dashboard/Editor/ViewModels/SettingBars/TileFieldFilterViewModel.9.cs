@@ -4,12 +4,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Media;
 using Velrinex.Client.Common.Models;
-using Velrinex.Client.Common.Mvvm.Services.List;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
 using Velrinex.Database;
-using Velrinex.Client.Basics.Services.Datalayer;
 
 namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 {

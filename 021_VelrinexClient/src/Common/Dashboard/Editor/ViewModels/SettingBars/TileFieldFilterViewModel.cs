@@ -10,23 +10,14 @@ using Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.Converters;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Controls.Dashboard.Service;
-using Velrinex.Client.Controls.Dashboard.Models.Chart;
-using Velrinex.Client.Controls.Dashboard.Models.TileModels;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.ServerConnector.Classes;
-using Velrinex.Client.Controls.Dashboard.Editor.ViewModels;
 using Velrinex.Client.Windows.Controls;
-using Velrinex.Client.Windows.Helpers.Extensions;
 using Velrinex.Database;
 using Velrinex.Types;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Velrinex.Types.JsonData;
-using Velrinex.Types.JsonData.Dashboard.Tile;
-using Velrinex.Types.JsonData.Dashboard.Variables;
 
 namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
-using Velrinex.Client.Controls.Dashboard.Base;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Controls.Dashboard.Models.TreeViewModels;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;

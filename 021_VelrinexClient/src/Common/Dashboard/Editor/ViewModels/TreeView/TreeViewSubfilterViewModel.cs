@@ -2,7 +2,6 @@ using Velrinex.Client.Common.Dashboard.BusinessLogicLayer.Models.TreeViewModels;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using System.Linq;
-using Velrinex.Client.Common.UI;
 
 namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
 {
