@@ -1,15 +1,12 @@
-using Velrinex.Client.Base.Exceptions;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.ServerConnector.Queries;
+using Velrinex.Client.Controls.Dashboard.Converters;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Database;
-using Velrinex.Database.ConfigReaders;
 using Velrinex.Types;
-using Velrinex.Types.Connector;
 using Newtonsoft.Json;
 using System;
 using System.Runtime.CompilerServices;
@@ -50,20 +47,20 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
             // insert writes, so a filter saved here is found again on the next save.
             var tbl = new ServerConnectorDataTable(connector, "SCDashboardBlockFilters");
             var f = new cFilter();
-            f.Filters.Add(new cFilterComparison
+            f.Comparisons.Add(new cFilterComparison
             (
                 "BlockName",
                 eFieldComparison.Equal,
                 databaseObjectGuid
             ));
-            f.Filters.Add(new cFilterComparison
+            f.Comparisons.Add(new cFilterComparison
             (
                 eFieldConjunction.AND,
                 "BlockFilterDisplayPanelDefaultFilter",
                 eFieldComparison.Equal,
                 "1"
             ));
-            f.Filters.Add(new cFilterComparison
+            f.Comparisons.Add(new cFilterComparison
             (
                 eFieldConjunction.AND,
                 "SmartClientDashboardBlockFilterName",

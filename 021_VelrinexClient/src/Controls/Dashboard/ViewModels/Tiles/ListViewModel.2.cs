@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
-using Velrinex.Client.Common.Lang;
 using System;
 using Velrinex.Client.Common.Wrappers;
 using DevExpress.Xpf.Core.Native;
@@ -16,40 +15,23 @@ using System.Windows;
 using DevExpress.Mvvm;
 using Velrinex.Client.Common.Dashboard;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayer.Common;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.Lock;
 using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Common.Lua.Common;
 using Velrinex.Client.Common.Parsing;
-using Velrinex.Client.Common.Parsing.Collection;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings.Column;
 using Velrinex.Client.Common.Grid;
 using Velrinex.Client.Common.Grid.ColumnViewModels;
-using Velrinex.Client.Common.IO.Deprecated;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.Unions;
-using Velrinex.Client.Common.Users;
-using Velrinex.Client.Common.ViewModels.UserControls.XtraGrid.GridViewModels;
-using Velrinex.Client.Common.Visitors.SqlVisitors;
-using Velrinex.Client.Common.Visitors.SqlVisitors.VisitableElements;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Newtonsoft.Json;
-using Velrinex.Client.Controls.Dashboard.Models.Filter;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
-using Velrinex.Client.Controls.Dashboard.Utils;
-using Velrinex.Client.Controls.Dashboard.ViewModels.ListTilePages;
-using Velrinex.Client.Controls.Dashboard.Views.Controls.Listview;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
-using Velrinex.Client.Common.Collections;
-using Velrinex.Client.Common.Stubs;
-using Velrinex.Client.Controls.Dashboard.Stubs;
 using Velrinex.Client.Common.Utils.StringHelper;
-using Velrinex.Client.Common.Grid.Events;
 
 namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 {
@@ -137,7 +119,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 // The field width is cast to int, so a fractional width is truncated.
                 column.Width = (int)field.Width;
                 column.Header = field.Title;
-                column.DisplayFormat = field.Format;
+                column.DisplayFormat = field.FormatString;
             }
         }
 
