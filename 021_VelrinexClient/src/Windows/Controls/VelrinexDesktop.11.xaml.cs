@@ -42,7 +42,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 DesktopGroup fg = new DesktopGroup(this, name, caption);
                 desktopMenu.Add(fg);
-                fg.Click += OnDesktopMenuClick;
+                fg.Click += Menu_OnClick;
                 fg.DoubleClick += OnDesktopMenuDoubleClick;
             }
         }

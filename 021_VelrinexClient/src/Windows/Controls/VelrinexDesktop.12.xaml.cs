@@ -12,9 +12,9 @@ namespace Velrinex.Client.Windows.Controls
         {
             // A grid hosted inside a LuaContainer counts as the active grid too, so both cases get
             // the same toolbar handling.
-            var ege = ActiveControl as VelrinexGrid;
-            if (ege == null && ActiveControl is LuaContainer.LuaContainer)
-                ege = ((LuaContainer.LuaContainer)ActiveControl).Content as VelrinexGrid;
+            var ege = MainContent as VelrinexGrid;
+            if (ege == null && MainContent is LuaContainer.LuaContainer)
+                ege = ((LuaContainer.LuaContainer)MainContent).Content as VelrinexGrid;
 
             if (ege != null &&
                 ege.CurrentCell != null)
@@ -37,20 +37,20 @@ namespace Velrinex.Client.Windows.Controls
                 DesktopToolbar.DetailCommands.DeleteEnabled = false;
             }
 
-            DesktopToolbar.DetailCommands.IsDetailView = ActiveControl is VelrinexDetailViewEx;
+            DesktopToolbar.DetailCommands.IsDetailView = MainContent is VelrinexDetailViewEx;
 
-            var container = ActiveControl as LuaContainer.LuaContainer;
-            if (ActiveControl is Velrinex.Client.Common.ServerConnector.IDatabaseObjectContainer ||
+            var container = MainContent as LuaContainer.LuaContainer;
+            if (MainContent is Velrinex.Client.Common.ServerConnector.IDatabaseObjectContainer ||
                 container?.Object is Velrinex.Client.Common.ServerConnector.IDatabaseObjectContainer)
             {
                 UpdateLayout();
 
-                if (DashboardVariables != null && ActiveControl is VelrinexGrid && DashboardVariables.Count > 0)
+                if (DashboardVariables != null && MainContent is VelrinexGrid && DashboardVariables.Count > 0)
                     DesktopToolbar.VariableCommands.IsEnabled = true;
             }
 
             // Group commands apply only while the menu is active and has a selected group item.
-            var fFirstLevel = ActiveControl is DesktopMenu && DesktopMenu?.SelectedGroupItem != null;
+            var fFirstLevel = MainContent is DesktopMenu && DesktopMenu?.SelectedGroupItem != null;
             DesktopToolbar.GroupCommands.GroupSelected = fFirstLevel;
 
             if (fFirstLevel)
@@ -74,7 +74,7 @@ namespace Velrinex.Client.Windows.Controls
                 DesktopToolbar.DetailCommands.Caption = caption;
             }
 
-            var bEMail = ActiveControl as VelrinexEMail;
+            var bEMail = MainContent as VelrinexEMail;
             DesktopToolbar.DetailCommands.SendEnabled = bEMail != null && bEMail.CanSend;
         }
 

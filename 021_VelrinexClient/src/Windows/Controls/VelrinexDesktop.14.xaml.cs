@@ -231,7 +231,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // The view is given this desktop as parent, the shared connector and DesktopMenu, and
             // its tab shows the object's caption.
-            VelrinexDetailViewEx detailView = new VelrinexDetailViewEx(this, Connector, @object.Name, @object.Guid, DesktopMenu);
+            VelrinexDetailViewEx detailView = new VelrinexDetailViewEx(this, Connector, @object.Name, @object.GUID, DesktopMenu);
             detailView.TabCaption = @object.Caption;
 
             return detailView;

@@ -50,13 +50,13 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
 
         try
         {
-            this.BeginMenuInitialization();
+            this.StartSpinningWheel();
 
             #region MENU
             // The menu is assigned before anything can fail, so after a failed Init the null check
             // above still returns early and the menu is not rebuilt.
             this.DesktopMenu =
-                new DesktopMenu(this.spinningWheelContainer, this, this.InstanceNumber);
+                new DesktopMenu(this._mainWindow, this, this.Connector);
             #endregion
 
             this.GridDesktop.Children.Add(this.DesktopMenu);
@@ -65,15 +65,15 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
             // registered for this control.
             this.eventBindingRegister.AddHandler<DesktopMenuClickEventArgs>(this.DesktopMenu, NameLookup.GetString(201282, NameLookup.ResourceSet), new System.Action<object, DesktopMenuClickEventArgs>(this.OnDesktopMenuClick2));
 
-            this.eventBindingRegister.AddHandler<DesktopMenuClickEventArgs>(this.DesktopMenu, NameLookup.GetString(201334, NameLookup.ResourceSet), new System.Action<object, DesktopMenuClickEventArgs>(this.OnDesktopMenuClick));
+            this.eventBindingRegister.AddHandler<DesktopMenuClickEventArgs>(this.DesktopMenu, NameLookup.GetString(201334, NameLookup.ResourceSet), new System.Action<object, DesktopMenuClickEventArgs>(this.Menu_OnClick));
 
-            this.RegisterDesktopMenu(this.DesktopMenu);
+            this.AddTab(this.DesktopMenu);
 
             // The menu is registered and attached before its content is loaded, and the back,
             // forward, home, close-tab and refresh buttons are hidden only after loading succeeds.
-            this.AttachDesktopMenu(this.DesktopMenu, null);
+            await this.SetMainContent(this.DesktopMenu);
 
-            await this.LoadDesktopMenuAsync(this.DesktopMenu);
+            this.DesktopMenu.loadDesktop();
 
             #region Button Backgrounds
             this.ButtonBackV2.Visibility = Visibility.Collapsed;
@@ -88,7 +88,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
         {
             // Runs even when building or loading the menu throws, so the BeginMenuInitialization
             // call above is always paired with this one.
-            this.EndMenuInitialization(null);
+            this.StopSpinningWheel();
         }
 
     }

@@ -31,7 +31,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async void Menu_OnClick(object sender, DesktopMenuClickEventArgs e)
         {
-            await this.ObjectSelectedChanged(e.ItemTag, true, false);
+            await this.ObjectSelectedChanged(e.Tag, true, false);
         }
 
         private async Task<bool> RaiseEventBeforeShowList(string objectName)
@@ -39,20 +39,19 @@ namespace Velrinex.Client.Windows.Controls
             bool result;
             try
             {
-                // Each call builds a new event object, so a Cancel value from an earlier call
+                // Each call builds a new event object, so a Handled value from an earlier call
                 // never carries over.
                 EventBeforeShowList eventBeforeList = new EventBeforeShowList(this, objectName);
-                await this.Connector.WaitForSoftwareFinished(this, eventBeforeList, "EventBeforeShowList");
-                // The returned value is the Cancel flag that extensions set while handling the
+                await this.Connector.DoPluginEvent(this, eventBeforeList, "EventBeforeShowList");
+                // The returned value is the Handled flag that extensions set while handling the
                 // event, so true means they asked to stop before the list is shown.
-                result = eventBeforeList.Cancel;
+                result = eventBeforeList.Handled;
             }
             catch (Exception ex)
             {
-                this.DoTraceMessage(ex, null, true, LogLevel.Error,
-                    "schon- und fertig gestartert)\r\n");
+                this.LogError(ex, "schon- und fertig gestartert)\r\n");
                 // Any exception while waiting on the extensions is logged at error level and
-                // yields false, the same value as when no extension set Cancel.
+                // yields false, the same value as when no extension set Handled.
                 result = false;
             }
 

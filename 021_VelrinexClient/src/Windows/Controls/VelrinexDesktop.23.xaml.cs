@@ -10,7 +10,7 @@ namespace Velrinex.Client.Windows.Controls
     {
         /// <summary>
         /// Shows one child of GridDesktop and hides the rest, then refits the toolbar, search and
-        /// breadcrumb to the type of the new ActiveControl. A null element returns before any state
+        /// breadcrumb to the type of the new MainContent. A null element returns before any state
         /// changes.
         /// </summary>
         private async Task ShowElementAsync(UIElement element, bool bPushBackward, bool cacheActiveElement)
@@ -41,9 +41,9 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
 
-            ViewModel.ActiveContent.Content = ActiveControl;
+            ViewModel.ActiveContent.Content = MainContent;
 
-            if (GetDesktopElement(ActiveControl) != null)
+            if (GetDesktopElement(MainContent) != null)
             {
                 var desktopElement = GetDesktopElement(element);
 
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
                 // The main menu and the dashboard cannot be closed, so the close button is hidden
                 // for them.
                 ButtonClose.Visibility =
-                    ActiveControl is DesktopMenu && (ActiveControl as DesktopMenu).IsMainMenu || ActiveControl is VelrinexDashboard
+                    MainContent is DesktopMenu && (MainContent as DesktopMenu).IsMainMenu || MainContent is VelrinexDashboard
                         ? Visibility.Collapsed
                         : Visibility.Visible;
             }
@@ -91,21 +91,21 @@ namespace Velrinex.Client.Windows.Controls
             // The order of these branches matters: a VelrinexDashboard that also implements
             // IDesktopUserControlV2 must fall through to the third branch and lose its navigation
             // buttons.
-            if (ActiveControl is IDesktopUserControl ||
-                ActiveControl is IDesktopUserControlV2 && !(ActiveControl is VelrinexDashboard) ||
-                ActiveControl is VelrinexDetailViewEx || ActiveControl is VelrinexDashboardOld)
+            if (MainContent is IDesktopUserControl ||
+                MainContent is IDesktopUserControlV2 && !(MainContent is VelrinexDashboard) ||
+                MainContent is VelrinexDetailViewEx || MainContent is VelrinexDashboardOld)
             {
                 ButtonBackV2.Visibility = Visibility.Visible;
                 ButtonForwardV2.Visibility = Visibility.Visible;
                 ButtonHomeV2.Visibility = Visibility.Visible;
                 ButtonClose.Visibility = Visibility.Visible;
             }
-            else if (ActiveControl is VelrinexEMail)
+            else if (MainContent is VelrinexEMail)
             {
                 ButtonClose.Visibility = Visibility.Visible;
-                ViewModel.MailState.Account = (ActiveControl as VelrinexEMail).Account;
+                ViewModel.MailState.Account = (MainContent as VelrinexEMail).Account;
             }
-            else if (ActiveControl is DesktopMenu || ActiveControl is VelrinexDashboard)
+            else if (MainContent is DesktopMenu || MainContent is VelrinexDashboard)
             {
                 ButtonBackV2.Visibility = Visibility.Collapsed;
                 ButtonForwardV2.Visibility = Visibility.Collapsed;
@@ -118,11 +118,11 @@ namespace Velrinex.Client.Windows.Controls
             ButtonCloseDesktopTab.Visibility = ButtonClose.Visibility;
             BreadCrumb.Visibility = Visibility.Visible;
 
-            if (ActiveControl is VelrinexEMail)
+            if (MainContent is VelrinexEMail)
             {
                 IsSearchEnabled = false;
             }
-            else if (ActiveControl is VelrinexDashboard)
+            else if (MainContent is VelrinexDashboard)
             {
                 IsSearchEnabled = true;
                 ButtonDesign.Visibility = Visibility.Visible;
@@ -130,35 +130,35 @@ namespace Velrinex.Client.Windows.Controls
                 // dashboard ends up with a back button.
                 ButtonBackV2.Visibility = Visibility.Visible;
             }
-            else if (ActiveControl is VelrinexLLViewer)
+            else if (MainContent is VelrinexLLViewer)
             {
                 IsSearchEnabled = false;
             }
-            else if (ActiveControl is VelrinexXPSViewer)
+            else if (MainContent is VelrinexXPSViewer)
             {
                 BreadCrumb.Visibility = Visibility.Collapsed;
                 IsSearchEnabled = false;
             }
-            else if (ActiveControl is IDesktopUserControl)
+            else if (MainContent is IDesktopUserControl)
             {
                 IsSearchEnabled = false;
             }
-            else if (ActiveControl is IDesktopUserControlV2)
+            else if (MainContent is IDesktopUserControlV2)
             {
                 IsSearchEnabled = false;
                 ButtonDesign.Visibility = Visibility.Collapsed;
             }
-            else if (ActiveControl is VelrinexDetailViewEx detailView)
+            else if (MainContent is VelrinexDetailViewEx detailView)
             {
                 IsSearchEnabled = false;
                 ButtonDesign.Visibility = Visibility.Visible;
                 await LoadLayoutAsync(detailView, null);
                 await UpdateDebugInformationAsync(null, false);
-                await (ActiveControl as VelrinexDetailViewEx).RefreshAsync(false);
+                await (MainContent as VelrinexDetailViewEx).RefreshAsync(false);
             }
             else
             {
-                var reportGrid = ActiveControl as VelrinexGrid;
+                var reportGrid = MainContent as VelrinexGrid;
                 if (reportGrid != null && reportGrid.GridType == GridType.Report)
                 {
                     IsSearchEnabled = false;
@@ -169,11 +169,11 @@ namespace Velrinex.Client.Windows.Controls
                     // set.
                     if (ResetSearchOnChange) SearchBox.EditValue = null;
                     IsSearchEnabled = true;
-                    ButtonDesign.Visibility = ActiveControl is VelrinexGrid ? Visibility.Visible : Visibility.Collapsed;
+                    ButtonDesign.Visibility = MainContent is VelrinexGrid ? Visibility.Visible : Visibility.Collapsed;
                 }
             }
 
-            var activeGrid = ActiveControl as VelrinexGrid;
+            var activeGrid = MainContent as VelrinexGrid;
             if (activeGrid != null)
             {
                 ButtonCloseDesktopTab.Visibility = Visibility.Visible;
@@ -191,7 +191,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // A saved filter that is already active on the grid is only flagged; otherwise the
                 // current filter text is applied again.
-                if ((ActiveControl as VelrinexGrid).ViewModel.ActiveFilter != null && SearchFilter.HasSavedFilter)
+                if ((MainContent as VelrinexGrid).ViewModel.ActiveFilter != null && SearchFilter.HasSavedFilter)
                     SearchFilter.IsFilterActive = true;
                 else
                     ApplyFilter(SearchFilter, SearchFilter.FilterText);
@@ -202,10 +202,10 @@ namespace Velrinex.Client.Windows.Controls
 
             // History is pushed only after the view and its filters are set up, so the entry
             // matches what is shown.
-            if (bPushBackward) PushToHistory(ActiveControl);
+            if (bPushBackward) PushToHistory(MainContent);
 
-            if (ActiveControl is DesktopMenu && (ActiveControl as DesktopMenu).IsMainMenu)
-                await (ActiveControl as DesktopMenu).LoadAsync();
+            if (MainContent is DesktopMenu && (MainContent as DesktopMenu).IsMainMenu)
+                await (MainContent as DesktopMenu).LoadAsync();
 
             // This is overwritten two lines below; the search panel always ends up visible.
             StackPanelSearchBoxV2.Visibility = SearchBox.Visibility;
@@ -216,16 +216,16 @@ namespace Velrinex.Client.Windows.Controls
             var menuCount = GridDesktop.Children.OfType<DesktopMenu>().Count();
             // UpdateMenuState runs only when this is the only DesktopMenu open and the start menu
             // is not shown.
-            if (ActiveControl is DesktopMenu && menuCount == 1 && !IsStartMenuShown)
+            if (MainContent is DesktopMenu && menuCount == 1 && !IsStartMenuShown)
                 UpdateMenuState();
 
             UpdateTitle();
             await UpdateToolbarAsync();
 
-            (ActiveControl as HierarchicalObjectManager)?.Refresh();
+            (MainContent as HierarchicalObjectManager)?.Refresh();
 
             // The search field is hidden only for LuaContainer views.
-            GridSearchField.Visibility = ActiveControl is Velrinex.Client.Windows.Controls.LuaContainer.LuaContainer
+            GridSearchField.Visibility = MainContent is Velrinex.Client.Windows.Controls.LuaContainer.LuaContainer
                 ? Visibility.Collapsed
                 : Visibility.Visible;
         }

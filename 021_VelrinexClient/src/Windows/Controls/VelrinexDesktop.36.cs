@@ -36,7 +36,7 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				// A list already shown for this object name is reused instead of opening a second
 				// one; only the filter changes.
-				if (await ActivateExistingGridAsync(@object.Name))
+				if (await ActivateExistingGridAsync(@object.ObjectName))
 				{
 					// The refresh is skipped when Content is not a VelrinexGrid, even if
 					// activation succeeded.
@@ -57,15 +57,15 @@ namespace Velrinex.Client.Windows.Controls
 					MyVelrinexGrid.Loaded += OnViewLoaded;
 					MyVelrinexGrid.ObjectName = @object.Name;
 
-					await MyVelrinexGrid.OpenWindowAsync(
+					await MyVelrinexGrid.fillGrid(
 						Connector,
-						@object.ObjectDefinition,
-						@object.DataSource,
+						@object.ObjectName,
+						@object.FieldNames,
 						filter,
 						GridType.Normal,
 						bOpen,
 						null,
-						IsReadOnly,
+						false,
 						null,
 						null,
 						null);
@@ -73,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls
 					// An embedded grid gets no tab of its own and leaves the desktop layout
 					// unchanged.
 					if (!isEmbedded)
-						await AddGridTabAsync(MyVelrinexGrid, @object.Caption, @object, true);
+						await CreateNewElement(MyVelrinexGrid, @object.Caption, @object, true);
 
 					MyVelrinexGrid.ShowDetailRecord += MyGrid_ShowDetailRecord;
 					MyVelrinexGrid.NewDetailRecord += MyGrid_NewDetailRecord;
@@ -92,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception e)
 			{
-				GetLog().Exception(e, "VelrinexDesktop.OpenVelrinexGridAsync");
+				this.LogError(e, "VelrinexDesktop.OpenVelrinexGridAsync");
 			}
 
 			return MyVelrinexGrid;

@@ -56,10 +56,10 @@ namespace Velrinex.Client.Windows.Controls
                if (result.HasItems)
                {
                   eventBindingRegister.AddHandler<DesktopMenuClickEventArgs>(result, "<string 201282>", OnDesktopMenuClick2);
-                  eventBindingRegister.AddHandler<DesktopMenuClickEventArgs>(result, "<string 201334>", OnDesktopMenuItemClick);
+                  eventBindingRegister.AddHandler<DesktopMenuClickEventArgs>(result, "<string 201334>", Menu_OnClick);
                }
 
-               AttachDesktopMenu(result);
+               await SetMainContent(result);
             }
 
             // Focus returns to the desktop content whether or not the menu was attached.

@@ -152,7 +152,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private async void MyGrid_ShowDetailRecord(object sender, GridDetailObjectEventArgs e)
         {
-            await MyNavigateService.NavigateOrCreateUserToParentOfType(this, typeof(DetailWelcome), "2648dd27-edd9-4cc8-b47a-59d8dc3181e2", typeof(BasicInformationDetailViewTabControl));
+            await ShowDetails(sender, e);
         }
 
         private void OnViewLoaded(object sender, RoutedEventArgs e)

@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls
             remove { RemoveFrom(ref _changedHandler, value); }
         }
         /// <summary>
-        /// Occurs when <see cref="ActiveControl"/> has changed
+        /// Occurs when <see cref="MainContent"/> has changed
         /// </summary>
         [UsedByPlugins]
         public event EventHandler ActiveControlChanged
@@ -188,5 +188,91 @@ namespace Velrinex.Client.Windows.Controls
         /// Selects a tile of the desktop menu (the menu's tiles call it on a press).
         /// </summary>
         public System.Threading.Tasks.Task SelectItem(DesktopGroupItem item) => SelectGroupItem(item);
+
+        /// <summary>
+        /// Name of the server the desktop works on; the main window sets it when it builds the desktop.
+        /// </summary>
+        public string ServerName { get; set; }
+
+        /// <summary>
+        /// False while the main window runs without a server connection (see SetOfflineMode).
+        /// </summary>
+        public bool IsOnline { get; private set; } = true;
+
+        public void SetOnlineMode() => IsOnline = true;
+
+        public void SetOfflineMode() => IsOnline = false;
+
+        /// <summary>
+        /// A clicked menu tile: a database object opens as a list, unless an extension cancels the
+        /// list in EventBeforeShowList. Tiles of other kinds are not opened here.
+        /// </summary>
+        private async System.Threading.Tasks.Task ObjectSelectedChanged(object tag, bool bOpen, bool isEmbedded)
+        {
+            if (!(tag is VelrinexObject velrinexObject) || await this.RaiseEventBeforeShowList(velrinexObject.ObjectName))
+                return;
+
+            await this.ShowObjectGridAsync(velrinexObject, bOpen, isEmbedded);
+        }
+
+        /// <summary>
+        /// Opens the object's list on the desktop with the filter, design, tab header text and
+        /// variables given; a list of the object that is already open is shown again with the new
+        /// filter instead of opening a second one.
+        /// </summary>
+        private async System.Threading.Tasks.Task<VelrinexGrid> SetupObjectGridAsync(VelrinexObject obj, bool bOpen, Velrinex.Database.cFilter filter, bool isEmbedded,
+            Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel selectedSetting, string tabHeaderText, Dictionary<string, object> variables,
+            bool forDropDownGrid, bool clearExistingFilterText, Velrinex.Client.Common.ServerConnector.ServerConnectorDataTable fromRecord)
+        {
+            if (!isEmbedded && await this.ActivateExistingGridAsync(obj.ObjectName) && this.MainContent is VelrinexGrid shownGrid)
+            {
+                if (clearExistingFilterText)
+                    shownGrid.SetFilterText(string.Empty);
+                shownGrid.SetFilter(filter ?? obj.Filter);
+                return shownGrid;
+            }
+
+            VelrinexGrid grid = new VelrinexGrid(this);
+            grid.IsEmbedded = isEmbedded;
+            grid.Loaded += this.OnViewLoaded;
+            grid.ShowDetailRecord += this.MyGrid_ShowDetailRecord;
+            grid.NewDetailRecord += this.MyGrid_NewDetailRecord;
+            grid.CloseMe += this.MyGrid_CloseMe;
+
+            await grid.fillGrid(this.Connector, obj.ObjectName, obj.FieldNames, filter ?? obj.Filter,
+                forDropDownGrid ? GridType.DropDown : GridType.Normal, bOpen, fromRecord, false, selectedSetting, tabHeaderText, variables);
+
+            // An embedded list gets no tab of its own.
+            if (!isEmbedded)
+                await this.CreateNewElement(grid, tabHeaderText ?? obj.Caption, obj);
+
+            return grid;
+        }
+
+        /// <summary>
+        /// Opens the record a list reports (ShowDetailRecord) in a new detail view on the desktop,
+        /// under the caption of the record's object.
+        /// </summary>
+        private async System.Threading.Tasks.Task ShowDetails(object sender, GridDetailObjectEventArgs e)
+        {
+            VelrinexObject record = new VelrinexObject(e.Object.Name, e.Object.ObjectName, e.Object.Caption, true, e.RecordGUID);
+            VelrinexDetailViewEx detailView = this.CreateDetailView(record);
+            this.WireDetailViewEvents(detailView);
+            await this.CreateNewElement(detailView, record.Caption, record);
+        }
+
+        /// <summary>
+        /// Shows the list of the object when one is already among the desktop's elements; false
+        /// when none is open.
+        /// </summary>
+        private async System.Threading.Tasks.Task<bool> ActivateExistingGridAsync(string objectName)
+        {
+            VelrinexGrid grid = this.GridDesktop.Children.OfType<VelrinexGrid>().FirstOrDefault(g => g.ObjectName == objectName);
+            if (grid == null)
+                return false;
+
+            await this.ShowElementAsync(grid, true, false);
+            return true;
+        }
     }
 }
