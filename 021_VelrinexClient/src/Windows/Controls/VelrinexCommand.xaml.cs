@@ -166,7 +166,9 @@ namespace Velrinex.Client.Windows.Controls
             // The null-conditional keeps a null Background null instead of calling
             // AdjustBrightness on it. Background is saved in tempBackground whether or not this
             // branch runs, so the restore on leave is always correct.
-            if (this.HighlightBackgroundAutomatic)
+            if (this.MouseOverBackground != null)
+                this.Background = this.MouseOverBackground;
+            else if (this.HighlightBackgroundAutomatic)
                 this.Background = this.Background?.AdjustBrightness(0.3f);
 
             tempBorderBrush = this.BorderBrush;
@@ -304,6 +306,28 @@ namespace Velrinex.Client.Windows.Controls
         public void ClearClickEvent()
         {
             Click = null;
+        }
+
+        public static readonly DependencyProperty ImageSourceProperty = DependencyProperty.Register("ImageSource", typeof(ImageSource), typeof(VelrinexCommand), new PropertyMetadata());
+        public static readonly DependencyProperty MouseOverBackgroundProperty = DependencyProperty.Register("MouseOverBackground", typeof(Brush), typeof(VelrinexCommand), new PropertyMetadata());
+
+        /// <summary>
+        /// The picture the command shows (the desktop's header buttons set their overlay images).
+        /// </summary>
+        public ImageSource ImageSource
+        {
+            get { return (ImageSource)GetValue(ImageSourceProperty); }
+            set { SetValue(ImageSourceProperty, value); }
+        }
+
+        /// <summary>
+        /// Background while the pointer is over the command; when unset, HighlightBackgroundAutomatic
+        /// decides whether the background is brightened instead.
+        /// </summary>
+        public Brush MouseOverBackground
+        {
+            get { return (Brush)GetValue(MouseOverBackgroundProperty); }
+            set { SetValue(MouseOverBackgroundProperty, value); }
         }
     }
 }

@@ -99,7 +99,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception exception)
 			{
-				Logger.LogException(exception);
+				this.LogError(exception);
 			}
 		}
 

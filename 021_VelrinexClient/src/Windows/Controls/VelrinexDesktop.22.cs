@@ -48,7 +48,7 @@ namespace Velrinex.Client.Windows.Controls
 
                             swLoad.Start();
 
-                            if (search.IsDetail)
+                            if (search.DetailView)
                             {
                                 // A record counts as a dashboard by its own name or by its base
                                 // object's name, compared ignoring case, and then goes to the
@@ -87,7 +87,7 @@ namespace Velrinex.Client.Windows.Controls
                         // and put back once the new desktop has its content.
                         var previousContent = MenuContent;
 
-                        if (search.IsDetail)
+                        if (search.DetailView)
                         {
                             var desktop = await OpenNewDesktop(null, null);
                             await desktop.ShowDetail(search);

@@ -22,7 +22,7 @@ namespace Velrinex.Client.Windows.Controls
       {
         if (IsDisposed)
         {
-          Logger.Info(this, "Finished Execution!", null, @"Fehler");
+          this.LogInfo("Finished Execution!", null, @"Fehler");
           return;
         }
 
@@ -40,20 +40,20 @@ namespace Velrinex.Client.Windows.Controls
       }
       catch (Exception ex)
       {
-        Logger.Handle(this, ex, @"Fehler");
+        this.Log(ex, null, false, global::Common.Logging.LogLevel.Error, @"Fehler");
         MessageBoxService.Show(Translations.ErrorOccurred + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
       }
     }
 
     public async Task LoadingIndicatorEnablingAsync(bool disableButtons)
     {
-      Logger.Debug(this, $"Waiting for load lock, free slots: {loadLock.CurrentCount}.", null, @"LoadingIndicator");
+      this.LogDebug($"Waiting for load lock, free slots: {loadLock.CurrentCount}.", null, @"LoadingIndicator");
 
       // Waits without a timeout. The lock is not released here, so the indicator code must release
       // it later.
       await loadLock.WaitAsync();
 
-      Logger.Debug(this, $"Load lock entered, free slots: {loadLock.CurrentCount}.", null, @"LoadingIndicator");
+      this.LogDebug($"Load lock entered, free slots: {loadLock.CurrentCount}.", null, @"LoadingIndicator");
 
       LoadingIndicatorEnablingAsync(disableButtons);
     }

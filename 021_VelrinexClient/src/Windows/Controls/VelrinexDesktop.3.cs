@@ -257,7 +257,7 @@ namespace Velrinex.Client.Windows.Controls
                 if (group?.Control is VelrinexObject)
                 {
                     VelrinexObject selectedObject = (VelrinexObject) this.DesktopMenu.SelectedGroupItem.Control;
-                    retVal.Add(selectedObject.ObjectGuid);
+                    retVal.Add(selectedObject.GUID);
                 }
             }
 
@@ -347,7 +347,7 @@ namespace Velrinex.Client.Windows.Controls
                     var ufv = new UniqueFieldValue
                     {
                         FieldName = "GUID",
-                        Value = selectedObject.ObjectGuid
+                        Value = selectedObject.GUID
                     };
                     var uniq = new UniqueFieldValues { ufv };
                     retVal.Add(uniq);

@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
                 // to the log at error level.
                 if (ex is ServerExceptionReinitialize)
                 {
-                    Logger.Log(ex, null, false, null, LogLevel.Error, "");
+                    this.Log(ex, null, false, LogLevel.Error, "");
                 }
 
                 return null;
@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls
                 HandleException(ex, "");
                 if (ex is ServerExceptionReinitialize)
                 {
-                    Logger.Log(ex, null, false, null, LogLevel.Error, "");
+                    this.Log(ex, null, false, LogLevel.Error, "");
                 }
             }
         }

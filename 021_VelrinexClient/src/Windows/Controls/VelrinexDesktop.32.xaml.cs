@@ -28,7 +28,7 @@ namespace Velrinex.Client.Windows.Controls
             void Trace(int messageId) => this.LogDebug(NameLookup.Get(messageId), null, NameLookup.Get(200384));
 
             Trace(200340);
-            var desktopElement = FindDesktopElement(uiElement);
+            var desktopElement = GetDesktopElement(uiElement);
             if (desktopElement == null)
             {
                 Trace(200412);

@@ -33,7 +33,7 @@ namespace Velrinex.Client.Windows.Controls
       string objectName = "",
       string contactGuid = "")
     {
-      LogWriter.Write(this, $"{NameLookup.Get(201126)}{copyGuid}{NameLookup.Get(93824)}{objectName}{NameLookup.Get(28676)}", null, NameLookup.Get(201196));
+      this.Log($"{NameLookup.Get(201126)}{copyGuid}{NameLookup.Get(93824)}{objectName}{NameLookup.Get(28676)}", null, NameLookup.Get(201196));
       try
       {
         BusyIndicator.Set(true);
@@ -74,7 +74,7 @@ namespace Velrinex.Client.Windows.Controls
         BusyIndicator.Set(false);
       }
       // Written after both success and handled failure, since the catch block does not rethrow.
-      LogWriter.Write(this, $"{NameLookup.Get(201126)}{copyGuid}{NameLookup.Get(93824)}{objectName}{NameLookup.Get(177484)}", null, NameLookup.Get(201196));
+      this.Log($"{NameLookup.Get(201126)}{copyGuid}{NameLookup.Get(93824)}{objectName}{NameLookup.Get(177484)}", null, NameLookup.Get(201196));
     }
   }
 }

@@ -64,7 +64,7 @@ namespace Velrinex.Client.Windows.Controls
                 // level, after the message box.
                 if (ex is ServerExceptionReinitialize)
                 {
-                    Logger.ShowLoggingMessage(ex, null, false, null, global::Common.Logging.LogLevel.Error, "");
+                    this.Log(ex, null, false, global::Common.Logging.LogLevel.Error, "");
                 }
                 return null;
             }

@@ -134,7 +134,7 @@ namespace Velrinex.Client.Windows.Controls
 						MyVelrinexGrid.ShowDetailRecord += MyGrid_ShowDetailRecord;
 				} catch (Exception e)
 				{
-					GetLog().Exception(e, "VelrinexDesktop.OpenVelrinexTabAsync", $"VelrinexDesktop.OpenVelrinexTabAsync()");
+					this.Log(e, $"VelrinexDesktop.OpenVelrinexTabAsync()", false, global::Common.Logging.LogLevel.Error, "VelrinexDesktop.OpenVelrinexTabAsync");
 				}
 			}
 			finally

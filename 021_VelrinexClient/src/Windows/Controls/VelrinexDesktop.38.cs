@@ -73,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls
             // handling.
             if (e is ServerExceptionReinitialize)
             {
-               Logger.Log(e, null, false, null, LogLevel.Error, "<string 209254>");
+               this.Log(e, null, false, LogLevel.Error, "<string 209254>");
             }
 
             return null;

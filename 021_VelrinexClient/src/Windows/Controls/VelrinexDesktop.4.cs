@@ -59,7 +59,7 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
         {
             var obj = this.DesktopMenu.DesktopContentElements.CurrElement
                 .UIElement as VelrinexObject;
-            ret.Add(obj!.GetObjectGUID());
+            ret.Add(obj!.GUID);
         }
 
         // Empty when the content is none of the handled types and no object is the current menu

@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			try
 			{
-				Logger.Debug("Detailansicht wurde erzeugt");
+				this.LogDebug("Detailansicht wurde erzeugt");
 				// Binding happens before the permission check, so it applies even when no detail
 				// view is built.
 				e.BindCalendar(this);
@@ -47,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
 						// The view is built on a worker thread while the busy indicator stays up
 						// until the inner delegate finishes.
 						var dv = await Task.Run(() => MainWindow.ControlInitialization.CreateDetailView(e, newSetting));
-						Logger.Debug($"Für den Master {dv.Name} wurden nachfolgende Detailansichten gebunden und eingestellt");
+						this.LogDebug($"Für den Master {dv.Name} wurden nachfolgende Detailansichten gebunden und eingestellt");
 					}, true);
 				}
 
@@ -56,7 +56,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception ex)
 			{
-				Logger.Error(ex);
+				this.LogError(ex);
 			}
 			finally
 			{
@@ -79,7 +79,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception ex)
 			{
-				Logger.Error(ex);
+				this.LogError(ex);
 			}
 		}
 	}

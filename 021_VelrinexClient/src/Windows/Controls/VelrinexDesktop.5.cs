@@ -167,7 +167,7 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				return string.Empty;
 			}
-			return velrinexObject.Title;
+			return velrinexObject.Caption;
 		}
 
 		public void ShowActiveClient()

@@ -20,7 +20,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // The log entries before and after frame the close attempt, so the early return for a
             // missing element logs only the start.
-            LogWriter.Log(this, NameLookup.Get(206206, NameLookup.SharedInstance1), null, NameLookup.Get(206280, NameLookup.SharedInstance1));
+            this.Log(NameLookup.Get(206206, NameLookup.SharedInstance1), null, NameLookup.Get(206280, NameLookup.SharedInstance1));
 
             bool result = true;
 
@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
 
-            LogWriter.Log(this, NameLookup.Get(206308, NameLookup.SharedInstance1), null, NameLookup.Get(206280, NameLookup.SharedInstance1));
+            this.Log(NameLookup.Get(206308, NameLookup.SharedInstance1), null, NameLookup.Get(206280, NameLookup.SharedInstance1));
 
             return result;
         }

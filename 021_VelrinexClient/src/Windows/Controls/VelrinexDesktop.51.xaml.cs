@@ -169,7 +169,7 @@ namespace Velrinex.Client.Windows.Controls
                         }
                         catch (Exception ex)
                         {
-                            ClientLogger.Log(ex, string.Format(NameLookup.GetString(206556), ActiveDetailViewEx?.Caption), false, null, global::Common.Logging.LogLevel.Error, NameLookup.GetString(192820));
+                            this.Log(ex, string.Format(NameLookup.GetString(206556), ActiveDetailViewEx?.Caption), false, global::Common.Logging.LogLevel.Error, NameLookup.GetString(192820));
                         }
                     }
                     finally

@@ -22,7 +22,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task SaveDesignAsync()
         {
-            LogWriter.Write(this, NameLookup.GetString(206636), null, NameLookup.GetString(192820));
+            this.Log(NameLookup.GetString(206636), null, NameLookup.GetString(192820));
 
             try
             {
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
                         // explicit false.
                         if (!textInput.DialogResult.HasValue || !textInput.DialogResult.Value)
                         {
-                            LogWriter.Write(this, NameLookup.GetString(206734), null, NameLookup.GetString(192820));
+                            this.Log(NameLookup.GetString(206734), null, NameLookup.GetString(192820));
                             return;
                         }
 
@@ -104,7 +104,7 @@ namespace Velrinex.Client.Windows.Controls
                             // closing log entry is skipped on this path.
                             if (!await ActiveElement.SaveDesignAsync(textInput.Text.Trim()))
                             {
-                                LogWriter.Write(this, NameLookup.GetString(206850), null, NameLookup.GetString(192820));
+                                this.Log(NameLookup.GetString(206850), null, NameLookup.GetString(192820));
                                 return;
                             }
 
@@ -183,7 +183,7 @@ namespace Velrinex.Client.Windows.Controls
                             textInput.ShowDialog();
                             if (!textInput.DialogResult.HasValue || !textInput.DialogResult.Value)
                             {
-                                LogWriter.Write(this, NameLookup.GetString(206734), null, NameLookup.GetString(192820));
+                                this.Log(NameLookup.GetString(206734), null, NameLookup.GetString(192820));
                                 return;
                             }
 
@@ -223,7 +223,7 @@ namespace Velrinex.Client.Windows.Controls
                 ErrorLogger.Log(this, exc, NameLookup.GetString(192820));
             }
 
-            LogWriter.Write(this, NameLookup.GetString(206962), null, NameLookup.GetString(192820));
+            this.Log(NameLookup.GetString(206962), null, NameLookup.GetString(192820));
         }
     }
 }

@@ -50,11 +50,11 @@ namespace Velrinex.Client.Windows.Controls
 				};
 			// The user object is loaded with no row-state restriction. Every other object has its
 			// type controller loaded or added first, and only unchanged rows are read.
-			if (@object.objectname == Config.Settings.userobject)
+			if (@object.ObjectName == Config.Settings.userobject)
 				states = null;
 			else
 			{
-				await TypeControllerUtils.CheckObjectIsLoaded(@object.objectname, addControllerIfNotFound: true, withoutCache: false);
+				await TypeControllerUtils.CheckObjectIsLoaded(@object.ObjectName, addControllerIfNotFound: true, withoutCache: false);
 			}
 
 			// For example, autoid 42 gives "(autoid = 42 or ownerautoid = 42)", which matches the
@@ -62,15 +62,15 @@ namespace Velrinex.Client.Windows.Controls
 			string filter = "(autoid = " + @object.autoid + " or ownerautoid = " + @object.autoid + ")";
 			// The short-name table holds entries for several object types, so rows are also
 			// limited to the caller's object type.
-			if (Shortnametable == @object.objectname)
+			if (Shortnametable == @object.ObjectName)
 				filter += " and shortnametableobjecttype = " + @object.objecttype;
-			VelrinexGrid mgrid = new VelrinexGrid(@object.objectname, filter, states, selectRowTag: null);
+			VelrinexGrid mgrid = new VelrinexGrid(@object.ObjectName, filter, states, selectRowTag: null);
 			if (bOnlyCheck)
 				return null;
 			mgrid.objecttype = @object.objecttype;
-			mgrid.objectname = @object.objectname;
+			mgrid.objectname = @object.ObjectName;
 			mgrid.actRow = @object;
-			return VelrinexDetailViewEx.showVelrinexDetailView(@object.objectname, @object: @object, myGrid: mgrid, bOnlyCheck: false, bBringToFront: bBringToFront);
+			return VelrinexDetailViewEx.showVelrinexDetailView(@object.ObjectName, @object: @object, myGrid: mgrid, bOnlyCheck: false, bBringToFront: bBringToFront);
 		}
 
 		/// <summary>
@@ -85,23 +85,23 @@ namespace Velrinex.Client.Windows.Controls
 				{
 					DataRowState.Unchanged
 				};
-			if (@object.objectname == Config.Settings.userobject)
+			if (@object.ObjectName == Config.Settings.userobject)
 				states = null;
 			else
 			{
-				await TypeControllerUtils.CheckObjectIsLoaded(@object.objectname, addControllerIfNotFound: true, withoutCache: false);
+				await TypeControllerUtils.CheckObjectIsLoaded(@object.ObjectName, addControllerIfNotFound: true, withoutCache: false);
 			}
 
 			string filter = "(autoid = " + @object.autoid + " or ownerautoid = " + @object.autoid + ")";
-			if (Shortnametable == @object.objectname)
+			if (Shortnametable == @object.ObjectName)
 				filter += " and shortnametableobjecttype = " + @object.objecttype;
-			VelrinexGrid mgrid = new VelrinexGrid(@object.objectname, filter, states, selectRowTag: null);
+			VelrinexGrid mgrid = new VelrinexGrid(@object.ObjectName, filter, states, selectRowTag: null);
 			if (bOnlyCheck)
 				return null;
 			mgrid.objecttype = @object.objecttype;
-			mgrid.objectname = @object.objectname;
+			mgrid.objectname = @object.ObjectName;
 			mgrid.actRow = @object;
-			return (VelrinexDetailViewEx)VelrinexDetailViewEx.showVelrinexDetailViewEx(@object.objectname, @object: @object, myGrid: mgrid, bOnlyCheck: false, showElement: showElement);
+			return (VelrinexDetailViewEx)VelrinexDetailViewEx.showVelrinexDetailViewEx(@object.ObjectName, @object: @object, myGrid: mgrid, bOnlyCheck: false, showElement: showElement);
 		}
 		/// <summary>
 		/// The home menu is rebuilt only when the language or a type controller changed after the

@@ -43,7 +43,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Logs entry; the closing log lines reuse the same category key, so both paths are
             // traced under one name.
-            ProgramLog.Log(this, NameLookup.GetString(207828), null, NameLookup.GetString(207928));
+            this.Log(NameLookup.GetString(207828), null, NameLookup.GetString(207928));
 
             // Open desktop extensions are closed only when the view will replace the desktop
             // content; an embedded view leaves them in place.
@@ -135,7 +135,7 @@ namespace Velrinex.Client.Windows.Controls
                 // toolbars, breadcrumb and notifications.
                 if (isEmbedded)
                 {
-                    ProgramLog.Log(this, NameLookup.GetString(207956), null, NameLookup.GetString(207928));
+                    this.Log(NameLookup.GetString(207956), null, NameLookup.GetString(207928));
 
                     return detailView;
                 }
@@ -179,7 +179,7 @@ namespace Velrinex.Client.Windows.Controls
                     await Connector.NotifyAsync(this, this, NameLookup.GetString(199064));
                 }
 
-                ProgramLog.Log(this, NameLookup.GetString(207956), null, NameLookup.GetString(207928));
+                this.Log(NameLookup.GetString(207956), null, NameLookup.GetString(207928));
 
                 return detailView;
             }
@@ -187,7 +187,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Any failure is logged as an error and reported to the caller as null rather than
                 // rethrown.
-                ProgramLog.Log(this, ex, null, true, global::Common.Logging.LogLevel.Error, NameLookup.GetString(207928));
+                this.Log(ex, null, true, global::Common.Logging.LogLevel.Error, NameLookup.GetString(207928));
 
                 return null;
             }

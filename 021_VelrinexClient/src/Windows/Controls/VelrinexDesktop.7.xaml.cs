@@ -123,7 +123,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         if (sud.SubDesign == e.Tag)
                         {
-                            Logger.Log(MethodBase.GetCurrentMethod(), "Found Subdesign");
+                            this.Log("Found Subdesign");
                             properties = sud.Properties;
                             suds_found = i;
                             break;
@@ -189,7 +189,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             try
             {
-                Logger.Log(MethodBase.GetCurrentMethod(), "entered.");
+                this.Log("entered.");
                 changeFilterHandler?.Invoke(this, new RoutedEventArgs());
             }
             catch (Exception exception)

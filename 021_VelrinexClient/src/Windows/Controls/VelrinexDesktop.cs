@@ -180,7 +180,22 @@ namespace Velrinex.Client.Windows.Controls
             vm.SetupLuaCallbacksFor(parent, extension);
 
             // Clicked is not invoked on this path; the extension's action replaces it.
-            vm.ButtonClicked.Invoke();
+            vm.ClickAction.Invoke();
+        }
+
+        /// <summary>
+        /// Runs the action of the desktop extension clicked in the header's extension bar; an
+        /// extension without an action only logs a warning.
+        /// </summary>
+        private void DesktopExtensionClick(object sender, DesktopExtensionViewModel extension)
+        {
+            if (extension.ClickAction == null)
+            {
+                this.LogWarning("The desktop extension has no action to execute.", null, nameof(DesktopExtensionClick));
+                return;
+            }
+
+            extension.ClickAction();
         }
         #endregion
 
@@ -198,6 +213,16 @@ namespace Velrinex.Client.Windows.Controls
         /// False while the main window runs without a server connection (see SetOfflineMode).
         /// </summary>
         public bool IsOnline { get; private set; } = true;
+
+        /// <summary>
+        /// Whether the desktop's search field takes input; the desktop turns it off for content
+        /// that cannot be searched and while a list shows a filter.
+        /// </summary>
+        public bool IsSearchEnabled
+        {
+            get => this.GridSearchField.IsEnabled;
+            set => this.GridSearchField.IsEnabled = value;
+        }
 
         public void SetOnlineMode() => IsOnline = true;
 
