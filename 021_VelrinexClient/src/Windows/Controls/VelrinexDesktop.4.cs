@@ -259,9 +259,9 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
                 var visibleHandler = new BoolToVisibilityConverter();
                 foreach (var visibleIcon in listDesign.VisibleIcons)
                 {
-                    // Buttons are matched by Header against the saved caption. Only the first
+                    // Buttons are matched by Caption against the saved caption. Only the first
                     // match is updated, and captions with no button are skipped silently here.
-                    var findIcon = this.ToolButtons.FirstOrDefault(x => x.Header == visibleIcon.Caption);
+                    var findIcon = this.IconsVisibility.ToolButtons.FirstOrDefault(x => x.Caption == visibleIcon.Caption);
                     if (findIcon == null)
                         continue;
                     switch (visibleIcon.Caption)
@@ -271,7 +271,7 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
                         case "VelrinexEmailCreation":
                             if (this.CurrentUser.EMailLock)
                             {
-                                findIcon.Visibility = (Visibility)visibleHandler.ConvertBack(visibleIcon.Enabled, typeof(Visibility), null, null);
+                                findIcon.Visible = (Visibility)visibleHandler.ConvertBack(visibleIcon.Enabled, typeof(Visibility), null, null);
                                 continue;
                             }
                             break;
@@ -298,7 +298,7 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
         foreach (var visibleIcon in listDesign.VisibleIcons)
         {
 
-            var findIcon = this.ToolButtons.FirstOrDefault(x => x.Header == visibleIcon.Caption);
+            var findIcon = this.IconsVisibility.ToolButtons.FirstOrDefault(x => x.Caption == visibleIcon.Caption);
             if (findIcon == null)
             {
                 // Unlike the registry path, a caption with no matching button is logged before it
@@ -309,7 +309,7 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
 
             // Visibility is applied even when no help caption follows. The model is replaced only
             // when there is help text.
-            findIcon.Visibility = (Visibility)visibleHandler.ConvertBack(visibleIcon.Enabled, typeof(Visibility), null, null);
+            findIcon.Visible = (Visibility)visibleHandler.ConvertBack(visibleIcon.Enabled, typeof(Visibility), null, null);
             if (string.IsNullOrEmpty(visibleIcon.HelpCaption))
                 continue;
 

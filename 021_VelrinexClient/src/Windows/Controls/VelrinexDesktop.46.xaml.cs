@@ -15,10 +15,10 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
         {
             // Only elements implementing ISelfHistoryManagedControl are reloaded here, and only
             // while IsSelfUpdating is false.
-            var selfManaged = CurrentElement as ISelfHistoryManagedControl;
+            var selfManaged = MainContent as ISelfHistoryManagedControl;
             if (selfManaged != null && !selfManaged.IsSelfUpdating)
             {
-                await ReloadElementAsync(CurrentElement, false, true);
+                await ReloadElementAsync(MainContent, false, true);
             }
         }
 

@@ -105,13 +105,13 @@ namespace Velrinex.Client.Windows.Controls
                         if (!(this.Content is VelrinexGrid) && !(this.Content is PivotGrid.PivotGrid))
                             await grid.RefreshAsync(false, false);
 
-                        if (grid.DataSource != null
-                            && grid.DataSource.Table != null
-                            && grid.DataSource.Table.Rows.Count == 1
+                        if (grid.ConnectorDataTable != null
+                            && grid.ConnectorDataTable.Table != null
+                            && grid.ConnectorDataTable.Table.Rows.Count == 1
                             && selectionBox != null
-                            && grid.DataSource.TableName == NameLookup.anLZAN2gR(183942, NameLookup.SharedInstance1))
+                            && grid.ConnectorDataTable.TableName == NameLookup.anLZAN2gR(183942, NameLookup.SharedInstance1))
                         {
-                            var firstValue = grid.DataSource.Table.Rows.ElementAt(0)[NameLookup.anLZAN2gR(17076, NameLookup.SharedInstance1)].ToString();
+                            var firstValue = grid.ConnectorDataTable.Table.Rows.ElementAt(0)[NameLookup.anLZAN2gR(17076, NameLookup.SharedInstance1)].ToString();
                             // The value is only set when the box text already equals the single
                             // row's value, so typed text is never replaced by a different value.
                             if (selectionBox.Text == firstValue)
@@ -192,7 +192,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     // Fallback load with the search text when creation produced no table,
                     // whichever overload ran above.
-                    if (grid.DataSource.Table == null)
+                    if (grid.ConnectorDataTable.Table == null)
                         await grid.LoadAsync(filterText, null);
 
                     if (!(this.Content is VelrinexGrid) && !(this.Content is PivotGrid.PivotGrid))
@@ -200,13 +200,13 @@ namespace Velrinex.Client.Windows.Controls
 
                     // With exactly one row and a selection box, the list is never shown; the row
                     // is picked further down instead.
-                    if (grid.DataSource.Table != null && grid.DataSource.Table.Rows.Count == 1 && selectionBox != null)
+                    if (grid.ConnectorDataTable.Table != null && grid.ConnectorDataTable.Table.Rows.Count == 1 && selectionBox != null)
                     {
                         this.IsSelectionDone = true;
                     }
                     else
                     {
-                        await this.ShowGridAsync(grid, Translator.Current.Translate(pendingText), velrinexObject, true);
+                        await this.CreateNewElement(grid, Translator.Current.Translate(pendingText), velrinexObject, true);
                         this.GetHeader(this.Content).FilterText = filterText;
                         grid.IsEmbedded = true;
                         await grid.RefreshAsync(false, false);
@@ -218,7 +218,7 @@ namespace Velrinex.Client.Windows.Controls
                         {
                             this.focusing = false;
                             if (filter == null)
-                                this.SearchField.Text = filterText;
+                                this.SearchBox.Text = filterText;
                         }
                         finally
                         {
@@ -236,9 +236,9 @@ namespace Velrinex.Client.Windows.Controls
                     grid.AfterSelectRow += this.MyGrid_AfterSelectRow;
                     grid.SelectRowTag = selectRowTag;
 
-                    if (grid.DataSource.Table != null && grid.DataSource.Table.Rows.Count == 1 && selectionBox != null)
+                    if (grid.ConnectorDataTable.Table != null && grid.ConnectorDataTable.Table.Rows.Count == 1 && selectionBox != null)
                     {
-                        await selectionBox.SetValueAsync(grid.DataSource.Table.Rows.ElementAt(0)[NameLookup.anLZAN2gR(17076, NameLookup.SharedInstance1)].ToString(), setFocus);
+                        await selectionBox.SetValueAsync(grid.ConnectorDataTable.Table.Rows.ElementAt(0)[NameLookup.anLZAN2gR(17076, NameLookup.SharedInstance1)].ToString(), setFocus);
                         previousMultiSelect = false;
                     }
                     else
@@ -260,7 +260,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                LogException(this, ex, null, true, LogLevel.Error, NameLookup.anLZAN2gR(207188, NameLookup.SharedInstance1));
+                this.Log(ex, null, true, LogLevel.Error, NameLookup.anLZAN2gR(207188, NameLookup.SharedInstance1));
             }
             finally
             {
