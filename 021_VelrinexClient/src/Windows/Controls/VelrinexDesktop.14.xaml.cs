@@ -275,18 +275,18 @@ namespace Velrinex.Client.Windows.Controls
 
         private void UpdateRefreshButtonVisibility()
         {
-            // Both casts yield null when DesktopMenu is another type, which the null checks below
-            // rely on; a null DesktopMenu leaves every check false.
-            VelrinexDetailViewEx detailView = DesktopMenu as VelrinexDetailViewEx;
-            VelrinexGrid grid = DesktopMenu as VelrinexGrid;
+            // Both casts yield null when MainContent is another type, which the null checks below
+            // rely on; a null MainContent leaves every check false.
+            VelrinexDetailViewEx detailView = MainContent as VelrinexDetailViewEx;
+            VelrinexGrid grid = MainContent as VelrinexGrid;
             bool showRefresh = false;
 
-            if (DesktopMenu is VelrinexCalendarV2.CalendarV2 || DesktopMenu is VelrinexDashboard)
+            if (MainContent is VelrinexCalendarV2.CalendarV2 || MainContent is VelrinexDashboard)
             {
                 showRefresh = true;
             }
 
-            if (DesktopMenu is VelrinexHierarchicalObjectManagement.Controls.HierarchicalObjectManager
+            if (MainContent is VelrinexHierarchicalObjectManagement.Controls.HierarchicalObjectManager
                 || (null != detailView && detailView.CanRefresh)
                 || (null != grid && grid.CanRefresh))
             {
@@ -309,17 +309,17 @@ namespace Velrinex.Client.Windows.Controls
                 showRefresh = true;
             }
 
-            if (DesktopMenu is VelrinexDashboardOld)
+            if (MainContent is VelrinexDashboardOld)
             {
                 showRefresh = true;
             }
 
-            if (DesktopMenu is PivotGrid.PivotGrid)
+            if (MainContent is PivotGrid.PivotGrid)
             {
                 showRefresh = true;
             }
 
-            if (DesktopMenu is VelrinexDetailViewEx)
+            if (MainContent is VelrinexDetailViewEx)
             {
                 showRefresh = true;
             }

@@ -205,6 +205,22 @@ namespace Velrinex.Client.Windows.Controls
         public System.Threading.Tasks.Task SelectItem(DesktopGroupItem item) => SelectGroupItem(item);
 
         /// <summary>
+        /// The detail view the desktop wired last (WireDetailViewEvents).
+        /// </summary>
+        private VelrinexDetailViewEx CurrentDetailView { get; set; }
+
+        /// <summary>
+        /// The box board last built by LoadBoxesAsync; null until built and after it is dropped.
+        /// </summary>
+        private VelrinexBoxes board;
+
+        /// <summary>
+        /// When the home menu was last built (MinValue until the first build); a language or type
+        /// controller change after it makes the menu and the box board build again.
+        /// </summary>
+        private DateTime lastChangeDesktop;
+
+        /// <summary>
         /// Name of the server the desktop works on; the main window sets it when it builds the desktop.
         /// </summary>
         public string ServerName { get; set; }
