@@ -73,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls
             if (menu != null)
                 menu.AddItem(this.Title.Text.Trim(), selectedItem);
 
-            await this.OpenObject(selectedItem);
+            await this.ShowObjectGridAsync(selectedItem, true);
         }
     }
 }
