@@ -120,7 +120,7 @@ namespace Velrinex.Client.Windows.Controls
                 return;
             }
 
-            await GridDesktop.AddAsync(
+            GridDesktop.Children.Add(
                 element);
         }
 

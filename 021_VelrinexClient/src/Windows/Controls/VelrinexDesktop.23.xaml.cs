@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // Activates null before the loop, so if element is not among the children no view
             // stays active.
-            await ActivateElementAsync(null);
+            await ActivateElementAsync(null, bPushBackward, cacheActiveElement);
 
             // Disabling hidden children as well as hiding them keeps them from taking input.
             foreach (UIElement child in GridDesktop.Children)
@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     child.Visibility = Visibility.Visible;
                     child.IsEnabled = true;
-                    await ActivateElementAsync(child);
+                    await ActivateElementAsync(child, bPushBackward, cacheActiveElement);
                 }
                 else
                 {
