@@ -96,16 +96,16 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent
 
         if (ActiveElement is DesktopMenu menu && menu.CanGoBack)
         {
-            this.CurrentCloseTabCount--;
-            // CurrentCloseTabCount is decremented before indexing, so a count of 3 activates
+            this.BackAndForwardIndex--;
+            // BackAndForwardIndex is decremented before indexing, so a count of 3 activates
             // ExtraElements[2].
-            await ActivateElement(ExtraElements[this.CurrentCloseTabCount], false);
+            await ActivateElement(ExtraElements[this.BackAndForwardIndex], false);
             return closed;
         }
 
-        if (this.CurrentCloseTabCount > 0)
+        if (this.BackAndForwardIndex > 0)
         {
-            UIElement previousElement = ExtraElements[this.CurrentCloseTabCount - 1];
+            UIElement previousElement = ExtraElements[this.BackAndForwardIndex - 1];
             if (previousElement is AppLinkUIElement)
             {
                 await ChildElement.ReloadAsync();
@@ -117,12 +117,12 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent
             // desktop close branch.
             if (switched && !jumpToParentTab && FindParentElement(ActiveElement) == null)
             {
-                this.CurrentCloseTabCount = 0;
+                this.BackAndForwardIndex = 0;
             }
 
             // Recursion continues only while each switch succeeds, unwinding one element per call;
             // later calls never refresh parent data.
-            if (this.CurrentCloseTabCount >= 0 & closeAllElements & switched)
+            if (this.BackAndForwardIndex >= 0 & closeAllElements & switched)
             {
                 closed = await CloseElement(jumpToParentTab, closeAllElements, false);
             }
@@ -130,7 +130,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent
             return closed;
         }
 
-        if (this.CurrentCloseTabCount == 0)
+        if (this.BackAndForwardIndex == 0)
         {
             closed = true;
 

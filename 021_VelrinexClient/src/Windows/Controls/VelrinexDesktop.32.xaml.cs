@@ -38,7 +38,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             if (parentDesktop != null && uiElement is VelrinexDetailViewEx && newElement == null
-                && BreadCrumb.TagList[openTabCount - 1].IsRoot)
+                && BreadCrumb.TagList[BackAndForwardIndex - 1].IsRoot)
             {
                 // A detail view whose breadcrumb entry is the root belongs to the parent desktop,
                 // so the parent closes itself. False tells the caller this desktop did no closing
@@ -86,7 +86,7 @@ namespace Velrinex.Client.Windows.Controls
                         || uiElement is IDesktopUserControlV2 || uiElement is IDesktopUserControl
                         || uiElement is VelrinexEMail || uiElement is UserAccountSettingsControl)
                     {
-                        if (openTabCount == 0 && !dontCloseTab)
+                        if (BackAndForwardIndex == 0 && !dontCloseTab)
                         {
                             var tags = BreadCrumb.TagList;
                             // The desktop is only closed when no root entry sits two places before
@@ -129,7 +129,7 @@ namespace Velrinex.Client.Windows.Controls
                     Trace(200860);
                     // When the parent desktop has no tabs left here, a detail view must not be
                     // reactivated. Passing null lets activation pick the next element.
-                    if (parentDesktop != null && openTabCount <= -1 && newElement is VelrinexDetailViewEx)
+                    if (parentDesktop != null && BackAndForwardIndex <= -1 && newElement is VelrinexDetailViewEx)
                         newElement = null;
 
                     await ActivateNextElementAsync(uiElement, newElement, refreshNewElement);
@@ -138,11 +138,11 @@ namespace Velrinex.Client.Windows.Controls
                 // The cached slot is released before the counter drops, so it is still indexed by
                 // the closing tab.
                 if (uiElement is VelrinexDetailViewEx { IsCached: true })
-                    ReleaseCachedTab(openTabCount);
+                    ReleaseCachedTab(BackAndForwardIndex);
 
                 // The counter stops at -1, so repeated closes cannot push it lower.
-                if (openTabCount > -1)
-                    openTabCount = openTabCount - 1;
+                if (BackAndForwardIndex > -1)
+                    BackAndForwardIndex = BackAndForwardIndex - 1;
 
                 Trace(200902);
 

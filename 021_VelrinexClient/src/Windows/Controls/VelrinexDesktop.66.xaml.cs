@@ -64,10 +64,10 @@ namespace Velrinex.Client.Windows.Controls
     /// </summary>
     public async Task FillDocumentMenu()
     {
-      popupMenu = new VelrinexPopupMenu();
+      _headerContextMenu = new VelrinexPopupMenu();
       string tableName = TableName;
       string header = GetDocumentMenuHeader();
-      popupMenu.AddHeader(tableName, header);
+      _headerContextMenu.AddHeader(tableName, header);
 
       cChildDatabaseObjects subtables = await Connector.GetSubTablesAsync(tableName);
       if (subtables != null)
@@ -82,17 +82,17 @@ namespace Velrinex.Client.Windows.Controls
           // The caption falls back to the name when it is null or empty.
           string text = string.IsNullOrEmpty(entry.Value.Caption) ? entry.Value.Name : entry.Value.Caption;
           // Every entry goes under the first item, the header added above.
-          popupMenu.AddItem(popupMenu.Items[0], entry.Value.TableName, text, string.Empty);
+          _headerContextMenu.AddItem(_headerContextMenu.Items[0], entry.Value.TableName, text, string.Empty);
         }
       }
 
-      popupMenu.Title = LanguageHelper.GetText(5200);
-      popupMenu.MinWidth = 250d;
-      popupMenu.DoMethod += new DoMethodEventHandler(Subtables_DoMethod);
-      popupMenu.ShowPopup(DocumentTitle, null, PlacementMode.Mouse);
-      popupMenu.Focus();
+      _headerContextMenu.Title = LanguageHelper.GetText(5200);
+      _headerContextMenu.MinWidth = 250d;
+      _headerContextMenu.DoMethod += new DoMethodEventHandler(Subtables_DoMethod);
+      _headerContextMenu.ShowPopup(DocumentTitle, null, PlacementMode.Mouse);
+      _headerContextMenu.Focus();
       // With StaysOpen off, a click outside the shown popup closes it.
-      popupMenu.StaysOpen = false;
+      _headerContextMenu.StaysOpen = false;
     }  
   }
 }
