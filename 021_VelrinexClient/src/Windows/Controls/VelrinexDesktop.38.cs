@@ -56,10 +56,10 @@ namespace Velrinex.Client.Windows.Controls
                if (result.HasItems)
                {
                   eventBindingRegister.AddHandler<DesktopMenuClickEventArgs>(result, "<string 201282>", OnDesktopMenuClick2);
-                  eventBindingRegister.AddHandler<DesktopMenuClickEventArgs>(result, "<string 201334>", OnDesktopMenuItemClick);
+                  eventBindingRegister.AddHandler<DesktopMenuClickEventArgs>(result, "<string 201334>", Menu_OnClick);
                }
 
-               AttachDesktopMenu(result);
+               await SetMainContent(result);
             }
 
             // Focus returns to the desktop content whether or not the menu was attached.
@@ -73,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls
             // handling.
             if (e is ServerExceptionReinitialize)
             {
-               Logger.Log(e, null, false, null, LogLevel.Error, "<string 209254>");
+               this.Log(e, null, false, LogLevel.Error, "<string 209254>");
             }
 
             return null;
