@@ -61,6 +61,16 @@ namespace Velrinex.Client.Common.ServerConnector
         public cFieldNames FieldNames { get; set; }
         public cFields Fields { get; set; }
         public cFilter Filter { get; set; }
+        /// <summary>
+        /// Set by a view while it holds the table for its record (before Open or AddNew).
+        /// </summary>
+        public bool IsActive { get; set; }
+
+        /// <summary>
+        /// Load state set by the detail view: -1 while loading, 0 a new record, 1 an opened record.
+        /// </summary>
+        public int Mode { get; set; }
+
         public string FilterText { get; set; }
         public string FromFieldName { get; set; }
         public bool GetBlobFieldValue { get; set; }
@@ -328,6 +338,15 @@ namespace Velrinex.Client.Common.ServerConnector
         public Task<bool> SetFieldValue(cField field, object value) => SetFieldValue(field.Name, value, false);
         public Task<bool> SetFieldValue(cField field, object value, bool setControlState) => SetFieldValue(field.Name, value, setControlState);
 
+        /// <summary>
+        /// Takes the current fields (values already reset by the caller) as a new record that is
+        /// not yet on the server: the next Update sends it as a new record.
+        /// </summary>
+        public void SetPending()
+        {
+            EditMode = eDataSetEditMode.AddNew;
+        }
+
         public Task SetChildObject(IJsonElement elem)
         {
             ChildDatabaseObjects = elem.ChildDatabaseObjects;
@@ -337,7 +356,10 @@ namespace Velrinex.Client.Common.ServerConnector
             return Task.CompletedTask;
         }
 
-        private string CurrentGuid => Fields?.Item("GUID")?.ValueString;
+        /// <summary>
+        /// The key (GUID field) of the current record, or null before a load.
+        /// </summary>
+        public string CurrentGuid => Fields?.Item("GUID")?.ValueString;
 
         /// <summary>
         /// Sends the method and takes over the table of the reply. A reply "Exception..." or one

@@ -331,4 +331,44 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
     {
         Changed = false;
     }
+    /// <summary>
+    /// True when the control only shows a value and is not bound to a field of the record.
+    /// </summary>
+    public bool OnlyShow { get; set; }
+
+    /// <summary>
+    /// Binds the control to the record field fieldName (dataField): an edit, marked by Changed,
+    /// is written into the record through the detail view when the editor loses focus. Called
+    /// again on every new field, so the handler is attached once only.
+    /// </summary>
+    private void BindToField(string fieldName)
+    {
+        LostFocus -= OnBoundEditorLostFocus;
+        if (dataField != null && !OnlyShow && !string.IsNullOrEmpty(fieldName))
+            LostFocus += OnBoundEditorLostFocus;
+    }
+
+    private async void OnBoundEditorLostFocus(object sender, RoutedEventArgs e)
+    {
+        if (!Changed || isReadOnly || dataField == null || OnlyShow)
+            return;
+        if (GetVisuelleParentFrmVelrinexDetailViewEx() is not VelrinexDetailViewEx view)
+            return;
+        // The Value getter of a bound control returns the field's value, so the edit is read
+        // from the editor.
+        await view.SetFieldValueAsync(dataField, GetSolvedValue(), this);
+        Changed = false;
+    }
+
+    /// <summary>
+    /// The detail view that holds this control: the first VelrinexDetailViewEx up the visual tree,
+    /// or null.
+    /// </summary>
+    private object GetVisuelleParentFrmVelrinexDetailViewEx()
+    {
+        DependencyObject parent = VisualTreeHelper.GetParent(this);
+        while (parent != null && parent is not VelrinexDetailViewEx)
+            parent = VisualTreeHelper.GetParent(parent);
+        return parent;
+    }
 }

@@ -198,7 +198,7 @@ namespace Velrinex.Client.Windows.Controls
 
 			// The view must finish loading before embedding, parent records, design and docking
 			// layout are applied to it.
-			await detailView.LoadView();
+			await detailView.LoadObjectAsync(detailView.ActiveGUID, string.Empty);
 			detailView.SetEmbedded(isEmbedded);
 			detailView.ShowToolTips();
 			detailView.ShowParentRecords(parentGuid, parentGuidFieldName);

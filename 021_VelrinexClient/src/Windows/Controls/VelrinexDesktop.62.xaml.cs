@@ -107,9 +107,9 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // With no explicit setting, a saved design wins over the default definition.
                     if (loadedSetting == null)
-                        dataObject.Definition = await detailView.LoadDefaultDefinitionAsync(dataObject.Definition);
+                        dataObject.Definition = await detailView.LoadObjectAsync(dataObject.Definition, string.Empty);
                     else
-                        dataObject.Definition = await detailView.LoadDefinitionAsync(dataObject.Definition, loadedSetting.Setting, false);
+                        dataObject.Definition = await detailView.LoadObjectAsync(dataObject.Definition, loadedSetting.Setting);
                 }
                 else
                 {
@@ -123,9 +123,9 @@ namespace Velrinex.Client.Windows.Controls
                     detailView.SettingName = loadedSetting?.Name;
 
                     if (loadedSetting != null)
-                        dataObject.Definition = await detailView.LoadDefinitionAsync(dataObject.Definition, loadedSetting.Setting, false);
+                        dataObject.Definition = await detailView.LoadObjectAsync(dataObject.Definition, loadedSetting.Setting);
                     else
-                        dataObject.Definition = await detailView.LoadDefinitionAsync(dataObject.Definition, currentSetting, false);
+                        dataObject.Definition = await detailView.LoadObjectAsync(dataObject.Definition, currentSetting);
                 }
 
                 var caption = GetObjectCaption(dataObject);

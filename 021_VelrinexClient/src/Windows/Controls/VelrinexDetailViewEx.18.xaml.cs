@@ -197,7 +197,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
     {
         try
         {
-            await SetFieldValueInternal(field, value).ConfigureAwait(false);
+            await AsyncBeforeSetFieldValue(field, value, parent).ConfigureAwait(false);
         }
         catch (Exception ex)
         {

@@ -67,9 +67,9 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 			}
 			comment = commentInput.Item2;
 		}
-		this.LogDebug($"Workflow step for object {ConnectorDataTable.Guid}: {workflowStateMethod.Name} starting.", null, "PerformWorkflowNextState");
-		await ConnectorDataTable.Connector.ExecuteWorkflowStateMethodAsync(ConnectorDataTable.Guid, workflowStateMethod.Name, Convert.ToString(ConnectorDataTable.Fields["Number"]), 100d, comment, passwordConfirmed);
-		this.LogDebug($"Workflow step for object {ConnectorDataTable.Guid}: {workflowStateMethod.Name} done.", null, "PerformWorkflowNextState");
+		this.LogDebug($"Workflow step for object {ConnectorDataTable.CurrentGuid}: {workflowStateMethod.Name} starting.", null, "PerformWorkflowNextState");
+		await ConnectorDataTable.Connector.ExecuteWorkflowStateMethodAsync(ConnectorDataTable.CurrentGuid, workflowStateMethod.Name, Convert.ToString(ConnectorDataTable.Fields["Number"]), 100d, comment, passwordConfirmed);
+		this.LogDebug($"Workflow step for object {ConnectorDataTable.CurrentGuid}: {workflowStateMethod.Name} done.", null, "PerformWorkflowNextState");
 		// Reloads using the record number read again after the transition.
 		await RefreshWorkflowAsync(Convert.ToString(ConnectorDataTable.Fields["Number"]));
 		this.LogDebug("Workflow step refreshed.", null, "PerformWorkflowNextState");

@@ -17,7 +17,7 @@ namespace Velrinex.Client.Windows.Controls
             // binding is caught and logged here.
             try
             {
-                await Dispatcher.InvokeTaskAsync(BindAsync, true);
+                await await Dispatcher.InvokeAsync(() => BindAsync());
             }
             catch (Exception ex)
             {
@@ -36,7 +36,7 @@ namespace Velrinex.Client.Windows.Controls
                 // Set before the await so a call arriving while this load is still running returns
                 // true at the check above instead of starting a second load.
                 isFormLoaded = true;
-                await Dispatcher.InvokeTaskAsync(() => LoadLayout(sender), true);
+                await await Dispatcher.InvokeAsync(() => LoadLayout(sender));
                 return true;
             }
             catch (Exception ex)

@@ -80,9 +80,9 @@ namespace Velrinex.Client.Windows.Controls
 
             // If no row matches the id, the dependent fields keep their current values rather than
             // being cleared.
-            if (dataTable.Data.Rows.Count > 0)
+            if (dataTable.Table.Rows.Count > 0)
             {
-                var dataRow = dataTable.Data.Rows [0];
+                var dataRow = dataTable.Table.Rows [0];
 
                 foreach (var entry in dataTable.Fields.Where (pair => pair.Key != Constants.Id))
                 {

@@ -64,7 +64,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         // The read key is built with a literal "emxf-state-" prefix, while the write in
         // Current_OnChanged uses FileDataSaveSystem.ExpandCollapseStatePrefix; both must yield the
         // same string or saved state is never read back.
-        var key = $"emxf-state-{ConnectorDataTable.DatabaseCode}-{ConnectorDataTable.ObjectName}-{ConnectorDataTable.Guid}";
+        var key = $"emxf-state-{ConnectorDataTable.DatabaseCode}-{ConnectorDataTable.ObjectName}-{ConnectorDataTable.CurrentGuid}";
         var data = await FileAccess.ReadStringAsync(key);
         // Nothing stored yet (missing or empty) falls back to the NotEdited state, written as its
         // integer value so LoadFromDataString can parse it like stored data.
@@ -85,6 +85,6 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
     private void Current_OnChanged(ExpandCollapseStateManager.Datas data)
     {
-        FileAccess.WriteString($"{FileDataSaveSystem.ExpandCollapseStatePrefix}{ConnectorDataTable.DatabaseCode}-{ConnectorDataTable.ObjectName}-{ConnectorDataTable.Guid}", data.ToDataString());
+        FileAccess.WriteString($"{FileDataSaveSystem.ExpandCollapseStatePrefix}{ConnectorDataTable.DatabaseCode}-{ConnectorDataTable.ObjectName}-{ConnectorDataTable.CurrentGuid}", data.ToDataString());
     }
 }

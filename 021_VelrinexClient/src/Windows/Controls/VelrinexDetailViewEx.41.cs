@@ -46,7 +46,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             designFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(6404), eFieldComparison.Equal, name));
             await designTable.Open(designFilter, null);
 
-            if (designTable.Data.Rows.Count == 0)
+            if (designTable.Table.Rows.Count == 0)
             {
                 // a new design - store it directly
                 string design = SerializeDesign(saveButtons, true);
@@ -79,9 +79,9 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             referenceFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(160706), eFieldComparison.Unequal, SettingsProvider.DatabaseSource.CurrentUser.Id));
             ServerConnectorDataTable referenceTable = new ServerConnectorDataTable(SettingsProvider.DatabaseSource, NameLookup.GetString(160812), (cFieldNames)null);
             await referenceTable.Open(referenceFilter, null);
-            if (referenceTable.Data.Rows.Count > 0)
+            if (referenceTable.Table.Rows.Count > 0)
             {
-                foreach (IDataRow row in referenceTable.Data.Rows)
+                foreach (IDataRow row in referenceTable.Table.Rows)
                 {
                     // Only copies whose text equals the old design exactly are replaced; copies
                     // that were changed since keep their own content.

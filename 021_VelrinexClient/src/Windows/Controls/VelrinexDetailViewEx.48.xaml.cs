@@ -48,7 +48,7 @@ namespace Velrinex.Client.Windows.Controls
 
                         // A link whose target row no longer loads adds no tile, and the loop moves
                         // on to the next link.
-                        if (dt2.Data.Rows.Count <= 0)
+                        if (dt2.Table.Rows.Count <= 0)
                         {
                             continue;
                         }
@@ -62,7 +62,7 @@ namespace Velrinex.Client.Windows.Controls
 
                         // Only the first loaded row is read, because the filter matches on a
                         // single IdRow.
-                        GetAttachmentFileInfo(dt2, dt2.Data.Rows[0], ref file, ref relativePath, ref contentType, ref checksum);
+                        GetAttachmentFileInfo(dt2, dt2.Table.Rows[0], ref file, ref relativePath, ref contentType, ref checksum);
 
                         Attachment at = new Attachment(this, this.Application.GetApplicationForTable(tableName), tableName,
                             dr["RowId"].ToString(), file, relativePath, contentType, checksum, true);
@@ -84,7 +84,7 @@ namespace Velrinex.Client.Windows.Controls
                             new cFieldOrder(Application, attachmentObject.TableName));
                         await dt2.Open(filter, null);
 
-                        if (dt2.Data.Rows.Count <= 0)
+                        if (dt2.Table.Rows.Count <= 0)
                         {
                             continue;
                         }
@@ -94,7 +94,7 @@ namespace Velrinex.Client.Windows.Controls
                         string contentType = string.Empty;
                         string checksum = string.Empty;
 
-                        GetAttachmentFileInfo(dt2, dt2.Data.Rows[0], ref file, ref relativePath, ref contentType, ref checksum);
+                        GetAttachmentFileInfo(dt2, dt2.Table.Rows[0], ref file, ref relativePath, ref contentType, ref checksum);
 
                         Attachment at2 = new Attachment(this, this.Application.GetApplicationForTable(attachmentObject.TableName),
                             attachmentObject.TableName, attachmentObject.RowId, file, relativePath, contentType, checksum, true);

@@ -42,7 +42,7 @@ public partial class VelrinexDetailViewEx
                     Key key = e.Key;
                     if (key == Key.D)
                     {
-                        await this.Dispatcher.InvokeTaskAsync(this.UpdateViewAsync);
+                        await await this.Dispatcher.InvokeAsync(() => this.UpdateViewAsync());
                         e.Handled = true;
                     }
                     else if (key == Key.S)
@@ -50,14 +50,14 @@ public partial class VelrinexDetailViewEx
                         // These branches leave the Control checks below still running. In design
                         // mode, Shift+Alt+Ctrl+S therefore runs InitializeAsync2 and then
                         // SaveDesign as well.
-                        await this.Dispatcher.InvokeTaskAsync(this.InitializeAsync2);
+                        await await this.Dispatcher.InvokeAsync(() => this.InitializeAsync2());
                         e.Handled = true;
                     }
                 }
 
                 if (control && e.Key == Key.V && this.DesignMode)
                 {
-                    await this.Dispatcher.InvokeTaskAsync(this.SaveChangesAsync);
+                    await await this.Dispatcher.InvokeAsync(() => this.SaveChangesAsync());
                     e.Handled = true;
                 }
 
@@ -182,7 +182,7 @@ public partial class VelrinexDetailViewEx
                                 {
                                     // The grid is captured once, so a later change to DetailGrid
                                     // does not affect the refresh in progress.
-                                    await this.Dispatcher.InvokeTaskAsync(() => grid.RefreshDataAsync());
+                                    await await this.Dispatcher.InvokeAsync(() => grid.RefreshDataAsync());
                                     e.Handled = true;
                                 }
                             }
