@@ -173,10 +173,10 @@ public partial class VelrinexDetailViewEx
         public void EnableFullPathForFields()
         {
             // A null or empty selection is a no-op.
-            if (this.SelectedControls == null || !this.SelectedControls.Any())
+            if (this.SelectedElements == null || !this.SelectedElements.Any())
                 return;
             // OfType skips selected items that are not control fields.
-            foreach (var control in this.SelectedControls.OfType<VelrinexControlField>())
+            foreach (var control in this.SelectedElements.OfType<VelrinexControlField>())
             {
                 control.ShowFullPath = true;
             }
@@ -184,14 +184,14 @@ public partial class VelrinexDetailViewEx
 
         public void DisableFullPathForFields()
         {
-            if (this.SelectedControls == null || !this.SelectedControls.Any())
+            if (this.SelectedElements == null || !this.SelectedElements.Any())
                 return;
-            foreach (var control in this.SelectedControls.OfType<VelrinexControlField>())
+            foreach (var control in this.SelectedElements.OfType<VelrinexControlField>())
             {
                 control.ShowFullPath = false;
             }
             // Selected layout groups are handled too, after the directly selected fields.
-            foreach (var layout in this.SelectedControls.OfType<DevExpress.Xpf.LayoutControl.LayoutGroup>())
+            foreach (var layout in this.SelectedElements.OfType<DevExpress.Xpf.LayoutControl.LayoutGroup>())
                 DisableFieldsForLayoutGroup(layout);
         }
 

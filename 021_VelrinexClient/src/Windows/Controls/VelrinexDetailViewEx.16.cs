@@ -12,7 +12,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             private void ShrinkFields()
             {
-                foreach (FrameworkElement element in this.SelectedControls)
+                foreach (FrameworkElement element in this.SelectedElements)
                 {
                     VelrinexControlField field = element as VelrinexControlField;
                     if (field == null)
@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     // WholeControl matches both this check and the title check below, so one call
                     // shrinks both the input box and the caption.
-                    if (this.SelectedEditPart.Type == EditPart.InputField || this.SelectedEditPart.Type == EditPart.WholeControl)
+                    if (this.RibbonEditPart.Type == EditPart.InputField || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
                         // Each call subtracts 2 units, for example a width of 120 becomes 118.
                         field.InputFieldWidth = field.InputFieldWidth - 2d;
@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Controls
                         // field has been processed.
                         this.UpdateWidthEditor(Convert.ToDecimal(field.InputFieldWidth));
                     }
-                    if (this.SelectedEditPart.Type == EditPart.Title || this.SelectedEditPart.Type == EditPart.WholeControl)
+                    if (this.RibbonEditPart.Type == EditPart.Title || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
                         field.TitleWidth = field.TitleWidth - 2d;
                         this.UpdateWidthEditor(Convert.ToDecimal(field.InputFieldWidth));
@@ -42,21 +42,21 @@ namespace Velrinex.Client.Windows.Controls
 
             private void PositionFieldsReverse()
             {
-                foreach (FrameworkElement element in this.SelectedControls)
+                foreach (FrameworkElement element in this.SelectedElements)
                 {
                     VelrinexControlField field = element as VelrinexControlField;
                     if (field == null)
                     {
                         return;
                     }
-                    if (this.SelectedEditPart.Type == EditPart.InputField || this.SelectedEditPart.Type == EditPart.WholeControl)
+                    if (this.RibbonEditPart.Type == EditPart.InputField || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
                         // Every selected field gets the same CurrentWidth rather than a width
                         // relative to its own.
                         field.InputFieldWidth = this.CurrentWidth;
                         this.RecordPropertyChange(field, this.CurrentWidth, "");
                     }
-                    if (this.SelectedEditPart.Type == EditPart.Title || this.SelectedEditPart.Type == EditPart.WholeControl)
+                    if (this.RibbonEditPart.Type == EditPart.Title || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
                         field.TitleWidth = this.CurrentWidth;
                     }

@@ -93,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls
             if (res == MessageBoxResult.Yes)
             {
                 // Yes closes only when the save succeeds; a failed save keeps the view open.
-                return await this.SaveClickAsync(false);
+                return await this.SaveChangesAsync(false);
             }
             if (res == MessageBoxResult.No)
             {

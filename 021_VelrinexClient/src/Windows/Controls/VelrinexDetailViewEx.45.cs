@@ -25,7 +25,7 @@ namespace Velrinex.Client.Windows.Controls
 				BusyIndicator.SetBusy(true);
 				if (layoutControl == null)
 				{
-					ResetLayout();
+					InitializeLayoutControl();
 					await InitializeLayoutAsync();
 				}
 				CurrentExtensionModels = null;
@@ -121,7 +121,7 @@ namespace Velrinex.Client.Windows.Controls
 						ConnectorDataTable.IsActive = true;
 						await ConnectorDataTable.AddNew();
 					}
-					ConnectorDataTable.Rows.Source.Clear();
+					ConnectorDataTable.Rows.Clear();
 					await ConnectorDataTable.InitializeAsync(DetailType, DetailSettings, true);
 					ConnectorDataTable.Mode = 0;
 					Attachments.Clear();
@@ -158,7 +158,7 @@ namespace Velrinex.Client.Windows.Controls
 					}
 					// After the empty-key load, the new record's key is read back from the loaded
 					// fields and becomes the active key returned at the end.
-					SetActiveGuid(ConnectorDataTable.Fields[""].Value);
+					SetActiveGuid(ConnectorDataTable.CurrentGuid);
 				}
 				else
 				{
@@ -175,7 +175,7 @@ namespace Velrinex.Client.Windows.Controls
 						fieldNamesLoaded = true;
 					}
 					cFilter filter = new cFilter();
-					filter.Comparisons.Add(new cFilterComparison("", eFieldComparison.Equal, ActiveGUID));
+					filter.Comparisons.Add(new cFilterComparison("GUID", eFieldComparison.Equal, ActiveGUID));
 					ConnectorDataTable.Mode = 1;
 					try
 					{
@@ -294,6 +294,18 @@ namespace Velrinex.Client.Windows.Controls
 			RefreshControls();
 			this.LogDebug(string.Concat("", DetailName, ""), null, "");
 			return ActiveGUID;
+		}
+
+		/// <summary>
+		/// With editMode on, a loaded record is put into edit on the server (the data table's
+		/// Edit), so that SaveFieldsAsync sends its changes; a new record (AddNew) stays as it is.
+		/// </summary>
+		private async Task SetEditModeAsync(bool editMode, bool setControlState = false)
+		{
+			if (editMode && ConnectorDataTable.EditMode == eDataSetEditMode.None)
+			{
+				await ConnectorDataTable.Edit(setControlState);
+			}
 		}
 	}
 }

@@ -24,7 +24,7 @@ namespace Velrinex.Client.Windows.Controls
                 double width;
                 // The first child that is not a VelrinexControlField ends the whole loop, so
                 // fields after it are left unchanged.
-                foreach (var item in this.Children)
+                foreach (var item in this.SelectedElements)
                 {
                     field = item as VelrinexControlField;
                     // Text that does not parse as a double also ends the method, before any field
@@ -34,8 +34,8 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         return;
                     }
-                    EditPart mode = this.EditingMode;
-                    if (mode == EditPart.Label)
+                    EditPart mode = this.RibbonEditPart.Type;
+                    if (mode == EditPart.Title)
                     {
                         // The caption width is stored as text, so both sides are formatted the
                         // same way to compare them.
@@ -67,19 +67,19 @@ namespace Velrinex.Client.Windows.Controls
             void UpdateFieldVisibility()
             {
                 VelrinexControlField field = null;
-                foreach (var item in this.Children)
+                foreach (var item in this.SelectedElements)
                 {
                     field = item as VelrinexControlField;
                     if (field == null)
                     {
                         return;
                     }
-                    if (this.EditingMode == EditPart.InputField || this.EditingMode == EditPart.WholeControl)
+                    if (this.RibbonEditPart.Type == EditPart.InputField || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
                         field.InputFieldVisibility = this.FieldVisibility;
                         this.RegisterPropertyChange(field, field.InputFieldVisibility, "");
                     }
-                    if (this.EditingMode == EditPart.Label || this.EditingMode == EditPart.WholeControl)
+                    if (this.RibbonEditPart.Type == EditPart.Title || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
                         field.LabelVisibility = this.FieldVisibility;
                     }
@@ -91,19 +91,19 @@ namespace Velrinex.Client.Windows.Controls
             void ApplyFieldStyles()
             {
                 VelrinexControlField field = null;
-                foreach (var item in this.Children)
+                foreach (var item in this.SelectedElements)
                 {
                     field = item as VelrinexControlField;
                     if (field == null)
                     {
                         return;
                     }
-                    if (this.EditingMode == EditPart.InputField || this.EditingMode == EditPart.WholeControl)
+                    if (this.RibbonEditPart.Type == EditPart.InputField || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
                         field.InputFieldFontWeight = this.FieldFontWeight;
                         this.RegisterPropertyChange(field, field.InputFieldFontWeight, "");
                     }
-                    if (this.EditingMode == EditPart.Label || this.EditingMode == EditPart.WholeControl)
+                    if (this.RibbonEditPart.Type == EditPart.Title || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
                         field.LabelFontWeight = this.FieldFontWeight;
                     }
@@ -116,20 +116,20 @@ namespace Velrinex.Client.Windows.Controls
             void ArrangeFieldPositions()
             {
                 VelrinexControlField field = null;
-                foreach (var item in this.Children)
+                foreach (var item in this.SelectedElements)
                 {
                     field = item as VelrinexControlField;
                     if (field == null)
                     {
                         return;
                     }
-                    if (this.EditingMode == EditPart.InputField || this.EditingMode == EditPart.WholeControl)
+                    if (this.RibbonEditPart.Type == EditPart.InputField || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
                         field.InputFieldLeft = field.InputFieldLeft + 2;
                         this.RegisterPropertyChange(field, field.InputFieldLeft, "");
                         this.PositionText = field.InputFieldLeft.ToString();
                     }
-                    if (this.EditingMode == EditPart.Label || this.EditingMode == EditPart.WholeControl)
+                    if (this.RibbonEditPart.Type == EditPart.Title || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
                         field.LabelLeft = field.LabelLeft + 2;
                         // In Label mode this shows the input element's position, not the
