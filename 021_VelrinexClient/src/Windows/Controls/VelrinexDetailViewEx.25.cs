@@ -73,15 +73,15 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             }
             else
             {
-                await RefreshAsync(false, true);
+                await RefreshObject(false, true);
             }
         }
         catch (Exception exception)
         {
             // On failure the whole view is reloaded, even when a single control was given, so the
             // fields show the server state again instead of the values that failed to save.
-            this.LogError(exception, "Error while saving the fields: " + exception.Message, true, LogLevel.Error);
-            await RefreshAsync(false, true);
+            this.LogError("Error while saving the fields: " + exception.Message, exception);
+            await RefreshObject(false, true);
         }
 
         // This line also runs after a caught error, so it marks the end of the attempt, not a

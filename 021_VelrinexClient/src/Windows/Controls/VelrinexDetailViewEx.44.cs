@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls
             await Connector.RaiseEventAsync(this, eventBeforeSetFieldValueInRecord, NameLookup.GetString(221434, NameLookup.ResourceSet));
             // A cancelled edit returns before anything is written, so the cache and the view stay
             // untouched.
-            if (eventBeforeSetFieldValueInRecord.Cancel)
+            if (eventBeforeSetFieldValueInRecord.Handled)
             {
                 return;
             }

@@ -297,6 +297,25 @@ namespace Velrinex.Client.Windows.Controls
 		}
 
 		/// <summary>
+		/// Empties the values of the record's fields before a record is opened or created, so
+		/// nothing of the previous record is carried over; the fields are left unchanged.
+		/// </summary>
+		private Task ResetValuesAsync()
+		{
+			if (ConnectorDataTable.Fields != null)
+			{
+				foreach (cField field in ConnectorDataTable.Fields.Values)
+				{
+					if (field == null)
+						continue;
+					field.Value = null;
+					field.Changed = false;
+				}
+			}
+			return Task.CompletedTask;
+		}
+
+		/// <summary>
 		/// With editMode on, a loaded record is put into edit on the server (the data table's
 		/// Edit), so that SaveFieldsAsync sends its changes; a new record (AddNew) stays as it is.
 		/// </summary>
