@@ -175,7 +175,7 @@ namespace Velrinex.Client.Windows.Controls
         public IServerConnector Connector
         {
             get => connector7;
-            private set => connector7 = value;
+            set => connector7 = value;
         }
 
         IServerConnectorDataTable ILuaExtensionContainer.ConnectorDataTable => ConnectorDataTable;
