@@ -4,6 +4,8 @@ public static class BusyIndicator
 {
     public static readonly object IsNZH7QYX81 = null;
 
+    public static dynamic IsBusy { get; set; }
+
     public static dynamic Set(params object[] args) => null;
     public static dynamic SetBusy(params object[] args) => null;
     public static dynamic anLZAN2gR(params object[] args) => null;

@@ -66,6 +66,18 @@ namespace Velrinex.Client.Common.ServerConnector.Cache
     }
 
     /// <summary>
+    /// Whether the user has a standard layout stored for the object (set when the desktop loads its settings).
+    /// </summary>
+    [DataMember]
+    public bool HasStandardLayout { get; set; }
+
+    /// <summary>
+    /// Whether the user has a design setting stored for the object.
+    /// </summary>
+    [DataMember]
+    public bool HasDesignSetting { get; set; }
+
+    /// <summary>
     /// Clears this instance's references only; shared memory written for it is left in place.
     /// </summary>
     public void Dispose()

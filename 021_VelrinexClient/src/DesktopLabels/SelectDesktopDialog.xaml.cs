@@ -38,6 +38,15 @@ namespace DesktopLabels
             set { _caption = value; }
         }
 
+        // The search text the label's object is opened with again (the menu's "more results" label).
+        private string _filter;
+
+        internal string Filter
+        {
+            get { return _filter; }
+            set { _filter = value; }
+        }
+
         internal DesktopLabel(string text)
         {
             this.Background = Brushes.Transparent;

@@ -92,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
                // differs from the order the fields are requested in. Keep it in step with the
                // writer's parameters.
                ClientSpecificDataToBinaryStreamWriter.WriteDataToClientStream(
-                  clientInfo.UserName, clientInfo.Domain, clientInfo.Password, clientInfo.ProductName,
+                  clientInfo.Username, clientInfo.Domain, clientInfo.Password, clientInfo.ProductName,
                   row[PrimaryField2], row[PrimaryField1], row[PrimaryField3], row[PrimaryField4]);
             }
          }
@@ -115,7 +115,7 @@ namespace Velrinex.Client.Windows.Controls
                // As in the primary branch, the second field goes before the first. A reorder here
                // would pass values into the wrong writer parameters without any error.
                ClientSpecificDataToBinaryStreamWriter.WriteDataToClientStream(
-                  clientInfo.UserName, clientInfo.Domain, clientInfo.Password, clientInfo.ProductName,
+                  clientInfo.Username, clientInfo.Domain, clientInfo.Password, clientInfo.ProductName,
                   row[SecondaryField2], row[SecondaryField1], row[SecondaryField3], row[SecondaryField4]);
             }
          }

@@ -243,7 +243,7 @@ namespace Velrinex.Client.Windows.Controls
                     // with no linked record.
                     if (serverObject.IsDocumentObject)
                     {
-                        await desktop.CreateDocument(serverConnector, Name, name, true);
+                        await DocumentManagement.SaveDocument(desktop, serverConnector, Name, name, true);
                         continue;
                     }
 
@@ -281,7 +281,7 @@ namespace Velrinex.Client.Windows.Controls
                         }
                     }
 
-                    await desktop.CreateLinkedDocument(serverConnector, key, documentColumn, name, true);
+                    await DocumentManagement.SaveDocumentChildObject(desktop, serverConnector, key, documentColumn, name, true);
                 }
                 catch (Exception ex)
                 {

@@ -105,10 +105,10 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     DesktopLabel label = new DesktopLabel(Properties.Resources.MoreSearchResults)
                     {
-                        SearchText = criteria.FilterText,
-                        TableName = groupName,
-                        Desktop = SearchResultsPanel,
-                        ToolTipText = Properties.Resources.MoreSearchResultsToolTip
+                        Filter = criteria.FilterText,
+                        ObjectName = groupName,
+                        Desktop = Desktop,
+                        ToolTip = Properties.Resources.MoreSearchResultsToolTip
                     };
                     group.AddItem(Connector, label);
                 }

@@ -37,6 +37,20 @@ namespace Velrinex.Client.Windows.Controls
 
             MainGrid = new Grid ();
             this.Content = MainGrid;
+
+            // The elements the menu's pieces name: the search field, the panel of search results,
+            // the task panel, the icon list with its object tree, and the popup of a selected item.
+            SearchField = new TextBox { Visibility = Visibility.Collapsed };
+            SearchResultsPanel = new StackPanel ();
+            TasksPanel = new StackPanel ();
+            IconList = new ListBox { Visibility = Visibility.Collapsed };
+            ObjectSearchTreeView = new TreeView { Visibility = Visibility.Collapsed };
+            itemPopup = new System.Windows.Controls.Primitives.Popup { PlacementTarget = this };
+            MainGrid.Children.Add ( SearchField );
+            MainGrid.Children.Add ( SearchResultsPanel );
+            MainGrid.Children.Add ( TasksPanel );
+            MainGrid.Children.Add ( IconList );
+            MainGrid.Children.Add ( ObjectSearchTreeView );
         }
 
         private void BubbleOnDesktopMenuClickEvent ( object sender, DesktopMenuClickEventArgs e )

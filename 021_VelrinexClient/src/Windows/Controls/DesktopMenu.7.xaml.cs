@@ -105,7 +105,7 @@ namespace Velrinex.Client.Windows.Controls
 				this.LogException(ex, "Fehler beim Aktualisieren der Auswahl!", true);
 			}
 		}
-		private async Task FilterAsync(string filtertext, bool bFilterDatabaseObjects)
+		internal async Task FilterAsync(string filtertext, bool bFilterDatabaseObjects)
 		{
 			try
 			{

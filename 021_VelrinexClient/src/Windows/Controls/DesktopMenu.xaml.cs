@@ -63,6 +63,12 @@ namespace Velrinex.Client.Windows.Controls
         // The menu has no XAML view: InitializeComponent builds the root grid in code.
         private bool contentLoaded;
         private Grid MainGrid;
+        private TextBox SearchField;
+        private StackPanel SearchResultsPanel;
+        private StackPanel TasksPanel;
+        private ListBox IconList;
+        private TreeView ObjectSearchTreeView;
+        private Popup itemPopup;
 
         public DesktopGroup GroupIntellisense { get => intellisenseGroup; set => intellisenseGroup = value; }
         public DesktopGroup GroupLastItems { get => lastItemsGroup; set => lastItemsGroup = value; }
@@ -173,6 +179,15 @@ namespace Velrinex.Client.Windows.Controls
             MainGrid.Children.Add(wrapPnlDesktop);
 
             connector.AfterDatabaseObjectChanged += OnDatabaseObjectChanged;
+        }
+
+        /// <summary>
+        /// After the groups are placed by their margins, the group panel is given the height down to
+        /// the lowest group's bottom, so that the scroller reaches every group.
+        /// </summary>
+        private void OnMinHeightGeneration()
+        {
+            groupPanel.MinHeight = groupPanel.Children.OfType<DesktopGroup>().Select(a => a.Margin.Top + a.ActualHeight).DefaultIfEmpty(0).Max();
         }
 
         private void OnDatabaseObjectChanged(object sender, IAfterDatabaseObjectChangedEventArgs e) =>

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
+using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Helpers;
 using DataObject = System.Windows.DataObject;
 using DragDropEffects = System.Windows.DragDropEffects;
@@ -24,6 +25,15 @@ public class DragWrapPanel : WrapPanel
     private bool _isDragging;
     private Point _mouseStart;
     private Popup _popup;
+
+    /// <summary>
+    /// The width the children need when they are placed by their margins: the right edge of the
+    /// rightmost child.
+    /// </summary>
+    public double CalculateDimensions()
+    {
+        return Children.OfType<FrameworkElement>().Select(c => c.Margin.Left + c.ActualWidth + c.Margin.Right).DefaultIfEmpty(0).Max();
+    }
 
     public DragWrapPanel()
     {
@@ -53,7 +63,7 @@ public class DragWrapPanel : WrapPanel
         panel.Opacity = 0.7;
 
         _feedback = new Image { Stretch = Stretch.None };
-        _feedback.Source = dragged.ToImageSource();
+        _feedback.Source = ClientMethods.RenderToBitmap(dragged);
         _feedback.Margin = new Thickness(2);
         panel.Children.Add(_feedback);
 
@@ -83,13 +93,13 @@ public class DragWrapPanel : WrapPanel
 
     private bool EnshureAllowedClickDrag(FrameworkElement fe)
     {
-        return Children.OfType<IDragWrapPanel>().Any(control => control.ElementAyContainerContent == fe);
+        return Children.OfType<IDragWrapPanel>().Any(control => control.Element == fe);
     }
 
     private FrameworkElement FindItemRepresentation(FrameworkElement fe)
     {
         var element = Children.OfType<FrameworkElement>()
-            .FirstOrDefault(control => control is IDragWrapPanel item && item.ElementAyContainerContent == fe);
+            .FirstOrDefault(control => control is IDragWrapPanel item && item.Element == fe);
         return element;
     }
 
@@ -117,7 +127,7 @@ public class DragWrapPanel : WrapPanel
 
         // The snapshot is retaken after the move so the popup matches the tile's current rendered
         // size; the extra 2 matches the image margin.
-        _feedback.Source = _dragged.ToImageSource();
+        _feedback.Source = ClientMethods.RenderToBitmap(_dragged);
         _popup.Height = _dragged.RenderSize.Height + 2;
         _popup.Width = _dragged.RenderSize.Width + 2;
     }

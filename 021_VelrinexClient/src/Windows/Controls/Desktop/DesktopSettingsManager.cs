@@ -69,7 +69,7 @@ public class DesktopSettingsManager
             return;
         }
 
-        await Connector.LoadDatabaseObjects(databaseObjectNames.ToList());
+        await Connector.ExecuteAsync(CommonServerMethods.GetLoadFieldsMethod(Connector, databaseObjectNames.ToList()));
 
         var objectsWithChildren = new List<string>
         {
@@ -100,7 +100,7 @@ public class DesktopSettingsManager
             }
 
             // Only names in the fixed list above get their settings and child objects loaded here;
-            // the other names are only passed to LoadDatabaseObjects.
+            // the other names only have their fields loaded above.
             if (!objectsWithChildren.Contains(databaseObjectName))
                 continue;
 
@@ -114,16 +114,16 @@ public class DesktopSettingsManager
                 {
                     // Only children of one particular object type get their settings loaded; the
                     // rest are skipped.
-                    if (Connector.GetDatabaseObjectType(childObject.Value.Proctablename) ==
+                    if (Connector.GetDatabaseObjectType(childObject.Value.DatabaseObjectName) ==
                         NameLookup.anLZAN2gR(98140, NameLookup.ResourceSet))
                     {
-                        await LoadObjectSettings(childObject.Value.Proctablename);
+                        await LoadObjectSettings(childObject.Value.DatabaseObjectName);
                     }
                 }
             }
             catch (Exception ex)
             {
-                Log.Exception(this, ex, NameLookup.anLZAN2gR(229976, NameLookup.ResourceSet));
+                Log.Error(this, ex, category: NameLookup.anLZAN2gR(229976, NameLookup.ResourceSet));
             }
         }
 
@@ -152,10 +152,10 @@ public class DesktopSettingsManager
         // gets the new setting.
         if (serverCache.ObjectSettings.TryGetValue(databaseObjectName, out var objectSetting))
         {
-            objectSetting.DesignSetting = setting;
+            objectSetting.CurrentSettingDetail = setting;
             // Writing the value back keeps the cache correct if the stored setting is a copy
             // rather than a shared instance.
-            serverCache.ObjectSettings[databaseObjectName] = objectSetting;
+            serverCache.ObjectSettings.Set(databaseObjectName, objectSetting);
         }
         var oDesktopSetting = VelrinexDesktop.defaultState.GetLayoutHost(databaseObjectName);
         if(oDesktopSetting != null)
@@ -173,8 +173,8 @@ public class DesktopSettingsManager
         // A setting for an object that is not cached is discarded.
         if (!serverCache.ObjectSettings.TryGetValue(databaseObjectName, out var objectSetting))
             return;
-        objectSetting.ListSetting = setting;
-        serverCache.ObjectSettings[databaseObjectName] = objectSetting;
+        objectSetting.CurrentSettingList = setting;
+        serverCache.ObjectSettings.Set(databaseObjectName, objectSetting);
     }
 
     /// <summary>
@@ -234,11 +234,11 @@ public class DesktopSettingsManager
             var table = new ServerConnectorDataTable(Connector, NameLookup.anLZAN2gR(160812, NameLookup.ResourceSet), fieldNames);
             var filter = new cFilter();
             filter.Comparisons.Add(new cFilterComparison(NameLookup.anLZAN2gR(17108, NameLookup.ResourceSet), eFieldComparison.Equal,
-                Connector.GetTableName(databaseObjectName)));
+                Connector.GetDatabaseObjectGUID(databaseObjectName)));
             filter.Comparisons.Add(new cFilterComparison(NameLookup.anLZAN2gR(17088, NameLookup.ResourceSet), eFieldComparison.Equal,
                 NameLookup.anLZAN2gR(91126, NameLookup.ResourceSet)));
             filter.Comparisons.Add(new cFilterComparison(NameLookup.anLZAN2gR(160706, NameLookup.ResourceSet), eFieldComparison.Equal,
-                serverCache.User.Name));
+                Connector.GetActiveUserData().GUID));
             filter.Comparisons.Add(new cFilterComparison(NameLookup.anLZAN2gR(160718, NameLookup.ResourceSet), eFieldComparison.Equal,
                 NameLookup.anLZAN2gR(160736, NameLookup.ResourceSet)));
             await table.Open(filter, null);
@@ -256,11 +256,11 @@ public class DesktopSettingsManager
                 table = new ServerConnectorDataTable(Connector, NameLookup.anLZAN2gR(160812, NameLookup.ResourceSet), fieldNames);
                 filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.anLZAN2gR(17108, NameLookup.ResourceSet), eFieldComparison.Equal,
-                    Connector.GetTableName(databaseObjectName)));
+                    Connector.GetDatabaseObjectGUID(databaseObjectName)));
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.anLZAN2gR(17088, NameLookup.ResourceSet), eFieldComparison.Equal,
                     NameLookup.anLZAN2gR(229718, NameLookup.ResourceSet)));
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.anLZAN2gR(160706, NameLookup.ResourceSet), eFieldComparison.Equal,
-                    serverCache.User.Name));
+                    Connector.GetActiveUserData().GUID));
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.anLZAN2gR(160718, NameLookup.ResourceSet), eFieldComparison.Equal,
                     NameLookup.anLZAN2gR(160736, NameLookup.ResourceSet)));
                 await table.Open(filter, null);
@@ -276,39 +276,40 @@ public class DesktopSettingsManager
             {
                 var designSettingData = await Connector.GetDatabaseObjectDesignSetting(databaseObjectName, true, true,
                     NameLookup.anLZAN2gR(91126, NameLookup.ResourceSet));
-                designSetting = designSettingData?.DslPropertyText;
+                designSetting = designSettingData?.Value;
             }
 
             var setting = new CObjectSetting
             {
                 HasStandardLayout = hasStandardLayout,
                 HasDesignSetting = hasDesignSetting,
-                DesignSetting = designSetting,
-                ListSetting = (await Connector.GetDatabaseObjectDesignSetting(databaseObjectName, true, true,
-                    NameLookup.anLZAN2gR(17128, NameLookup.ResourceSet)))?.DslPropertyText,
-                ActiveSetting = await Connector.GetActiveSetting(databaseObjectName,
+                CurrentSettingDetail = designSetting,
+                CurrentSettingList = (await Connector.GetDatabaseObjectDesignSetting(databaseObjectName, true, true,
+                    NameLookup.anLZAN2gR(17128, NameLookup.ResourceSet)))?.Value,
+                ActiveSettingList = await Connector.GetActiveSettingName(databaseObjectName,
                     NameLookup.anLZAN2gR(17128, NameLookup.ResourceSet))
             };
             // TryAdd keeps the first entry, so a concurrent load of the same name does not
             // overwrite an existing setting.
-            serverCache.ObjectSettings.TryAdd(databaseObjectName, setting);
+            if (!serverCache.ObjectSettings.ContainsKey(databaseObjectName))
+                serverCache.ObjectSettings.Add(databaseObjectName, setting);
 
             var fields = await Connector.GetObjectFields(databaseObjectName);
 
             // Self-links and already cached objects are skipped. Each linked object goes one level
             // deeper, so with levelsToLoad 2 the object and its direct links load but not their
             // links.
-            foreach (var field in fields.Where(f => f.Value.LinkedDatabaseObjectName != string.Empty &&
-                                                    f.Value.LinkedDatabaseObjectName != databaseObjectName &&
-                                                    !serverCache.ObjectSettings.ContainsKey(f.Value.LinkedDatabaseObjectName)))
+            foreach (var field in fields.Where(f => f.Value.LinkDatabaseObject != string.Empty &&
+                                                    f.Value.LinkDatabaseObject != databaseObjectName &&
+                                                    !serverCache.ObjectSettings.ContainsKey(f.Value.LinkDatabaseObject)))
             {
                 try
                 {
-                    await LoadObjectSettings(field.Value.LinkedDatabaseObjectName, levelsToLoad, actualLevel + 1);
+                    await LoadObjectSettings(field.Value.LinkDatabaseObject, levelsToLoad, actualLevel + 1);
                 }
                 catch (Exception ex)
                 {
-                    Log.Exception(this, ex, NameLookup.anLZAN2gR(229738, NameLookup.ResourceSet));
+                    Log.Error(this, ex, category: NameLookup.anLZAN2gR(229738, NameLookup.ResourceSet));
                     // A failure with this particular message stops the remaining linked objects of
                     // this level; other failures are logged and the loop continues.
                     if (ex.Message == NameLookup.anLZAN2gR(229778, NameLookup.ResourceSet))
@@ -318,7 +319,7 @@ public class DesktopSettingsManager
         }
         catch (Exception ex)
         {
-            Log.Exception(this, ex, ex.Message, true, global::Common.Logging.LogLevel.Error,
+            Log.Error(this, ex, ex.Message,
                 NameLookup.anLZAN2gR(229738, NameLookup.ResourceSet));
         }
     }
@@ -348,17 +349,17 @@ public class DesktopSettingsManager
                 NameLookup.anLZAN2gR(91126, NameLookup.ResourceSet));
             // The callback runs when ExecuteMethods processes the data set, so the flag is only
             // meaningful after the await below.
-            designSettingDataSet.AfterAction = td => hasDesignSetting = td.Data.Rows.Count > 0;
+            designSettingDataSet.AfterAction = td => hasDesignSetting = td.Table.Rows.Count > 0;
             var standardLayoutDataSet = GetOpenDataSetMethod(Connector, databaseObjectName,
                 NameLookup.anLZAN2gR(229718, NameLookup.ResourceSet));
-            standardLayoutDataSet.AfterAction = td => hasStandardLayout = td.Data.Rows.Count > 0;
+            standardLayoutDataSet.AfterAction = td => hasStandardLayout = td.Table.Rows.Count > 0;
 
-            var listsDataSet = new OpenDataSetMethodWithResult<TableData>(connector, databaseObjectName,
+            var listsDataSet = CommonServerMethods.GetActiveSettingReferenceMethod(connector, databaseObjectName,
                 NameLookup.anLZAN2gR(17128, NameLookup.ResourceSet));
-            var designSettingMethod = new GetDatabaseObjectDesignSettingMethod(connector, databaseObjectName,
-                NameLookup.anLZAN2gR(91126, NameLookup.ResourceSet), true, true);
-            var listSettingMethod = new GetDatabaseObjectDesignSettingMethod(connector, databaseObjectName,
-                NameLookup.anLZAN2gR(17128, NameLookup.ResourceSet), true, true);
+            var designSettingMethod = new GetDatabaseObjectDesignSettingMethod
+                { DatabaseObjectName = databaseObjectName, TypeName = NameLookup.anLZAN2gR(91126, NameLookup.ResourceSet), ForApplication = true, ForUser = true };
+            var listSettingMethod = new GetDatabaseObjectDesignSettingMethod
+                { DatabaseObjectName = databaseObjectName, TypeName = NameLookup.anLZAN2gR(17128, NameLookup.ResourceSet), ForApplication = true, ForUser = true };
 
             var dsName = string.Empty;
 
@@ -366,48 +367,49 @@ public class DesktopSettingsManager
             {
                 designSettingDataSet,
                 standardLayoutDataSet,
-                new GetDatabaseObjectDesignSettingMethod(connector, databaseObjectName,
-                    NameLookup.anLZAN2gR(91126, NameLookup.ResourceSet), true, true),
-                new GetDatabaseObjectDesignSettingMethod(connector, databaseObjectName,
-                    NameLookup.anLZAN2gR(17128, NameLookup.ResourceSet), true, true),
+                new GetDatabaseObjectDesignSettingMethod
+                    { DatabaseObjectName = databaseObjectName, TypeName = NameLookup.anLZAN2gR(91126, NameLookup.ResourceSet), ForApplication = true, ForUser = true },
+                new GetDatabaseObjectDesignSettingMethod
+                    { DatabaseObjectName = databaseObjectName, TypeName = NameLookup.anLZAN2gR(17128, NameLookup.ResourceSet), ForApplication = true, ForUser = true },
                 listsDataSet,
                 designSettingMethod,
                 listSettingMethod
             };
 
             if (objectsToLoad != null)
-                methods.Add(new GetObjectFieldsMethod(connector, objectsToLoad));
+                methods.Add(CommonServerMethods.GetLoadFieldsMethod(connector, objectsToLoad));
 
             await Connector.ExecuteAsync(methods.ToArray());
 
             // Same rule as the depth-limited overload: the design setting is taken unless a
             // standard layout exists without a user design setting.
             if ((connector != null && !hasStandardLayout) || hasDesignSetting)
-                dsName = designSettingMethod.Result?.DslPropertyText;
+                dsName = designSettingMethod.Result?.Value;
 
             var setting = new CObjectSetting
             {
                 HasStandardLayout = hasStandardLayout,
                 HasDesignSetting = hasDesignSetting,
-                DesignSetting = dsName,
-                ActiveSetting = await connector.GetActiveSetting(listsDataSet.Result)
+                CurrentSettingDetail = dsName,
+                ActiveSettingList = await CommonServerMethods.GetActiveSettingName(connector, listsDataSet.Result)
             };
 
             var listSetting = listSettingMethod.Result;
             if (listSetting != null)
-                setting.ListSetting = listSetting.DslPropertyText;
+                setting.CurrentSettingList = listSetting.Value;
 
             var serverCache = ServerDataCacheManager.GetCache(Connector);
-            serverCache.ObjectSettings.TryAdd(databaseObjectName, setting);
+            if (!serverCache.ObjectSettings.ContainsKey(databaseObjectName))
+                serverCache.ObjectSettings.Add(databaseObjectName, setting);
 
             // The setting is cached before linked objects are visited, so cycles stop at the cache
             // check.
             if(!loadFields) return;
             var fields = await connector.GetObjectFields(databaseObjectName);
 
-            var goodFields = fields.Where(f => f.Value.LinkedDatabaseObjectName != string.Empty &&
-                                               f.Value.LinkedDatabaseObjectName != databaseObjectName &&
-                                               !serverCache.ObjectSettings.ContainsKey(f.Value.LinkedDatabaseObjectName)).ToList();
+            var goodFields = fields.Where(f => f.Value.LinkDatabaseObject != string.Empty &&
+                                               f.Value.LinkDatabaseObject != databaseObjectName &&
+                                               !serverCache.ObjectSettings.ContainsKey(f.Value.LinkDatabaseObject)).ToList();
             // Parallel.ForEach with an async lambda does not wait for the awaited work, so
             // Task.Run completes once each recursive call has reached its first await. The linked
             // objects may still be loading when this method returns, and the recursion here has no
@@ -416,17 +418,17 @@ public class DesktopSettingsManager
             {
                 try
                 {
-                    await LoadObjectSettings(f.Value.LinkedDatabaseObjectName, loadFields);
+                    await LoadObjectSettings(f.Value.LinkDatabaseObject, loadFields);
                 }
                 catch (Exception ex)
                 {
-                    Log.Exception(this, ex, NameLookup.anLZAN2gR(229738, NameLookup.ResourceSet));
+                    Log.Error(this, ex, category: NameLookup.anLZAN2gR(229738, NameLookup.ResourceSet));
                 }
             }));
         }
         catch (Exception ex)
         {
-            Log.Exception(this, ex, ex.Message, true, global::Common.Logging.LogLevel.Error,
+            Log.Error(this, ex, ex.Message,
                 NameLookup.anLZAN2gR(229738, NameLookup.ResourceSet));
         }
     }
@@ -443,11 +445,11 @@ public class DesktopSettingsManager
         };
         var filter = new cFilter();
         filter.Comparisons.Add(new cFilterComparison(NameLookup.anLZAN2gR(17108, NameLookup.ResourceSet), eFieldComparison.Equal,
-                        connector.GetTableName(databaseObjectName)));
+                        connector.GetDatabaseObjectGUID(databaseObjectName)));
         filter.Comparisons.Add(new cFilterComparison(NameLookup.anLZAN2gR(17088, NameLookup.ResourceSet), eFieldComparison.Equal,
                         dataSetName));
         filter.Comparisons.Add(new cFilterComparison(NameLookup.anLZAN2gR(160706, NameLookup.ResourceSet), eFieldComparison.Equal,
-                        connector.User.Name));
+                        connector.GetActiveUserData().GUID));
         filter.Comparisons.Add(new cFilterComparison(NameLookup.anLZAN2gR(160718, NameLookup.ResourceSet), eFieldComparison.Equal,
                         NameLookup.anLZAN2gR(160736, NameLookup.ResourceSet)));
 

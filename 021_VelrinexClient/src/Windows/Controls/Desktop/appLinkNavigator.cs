@@ -101,7 +101,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 
 					cFieldNames Fieldnames = new cFieldNames();
 
-					Fieldnames.AddRange(record.Select(f => f.Value.FieldName));
+					Fieldnames.AddRange(record.Select(f => f.Value.Name));
 
 					recordViewObject = new ServerConnectorDataTable(m_VelrinexDesktop.DataBase, navigationPoints[i], Fieldnames);
 
@@ -109,7 +109,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 					cFilter filter = new cFilter();
 					filter.Comparisons.Add(new cFilterComparison("ID", eFieldComparison.Equal, navigationPoints[i + 1]));
 
-					await recordViewObject.LoadData(filter, null);
+					await recordViewObject.Open(filter, null);
 				}
 				else
 				{

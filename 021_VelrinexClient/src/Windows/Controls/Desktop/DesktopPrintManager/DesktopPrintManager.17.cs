@@ -93,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                         if (LoadedDictionary.GetTableType(outputName) == NameLookup.GetString(76604))
                         {
-                            SendMail(string.Format(Resources.MailSubjectFormat, LoadedDictionary.GetSingleCaption(outputName), CurrentUser.FirstName, CurrentUser.LastName), string.Empty, CurrentUser.EMailAddress, attachments, false, true);
+                            SendMail(string.Format(Properties.Resources.MailSubjectFormat, LoadedDictionary.GetSingleCaption(outputName), CurrentUser.FirstName, CurrentUser.LastName), string.Empty, CurrentUser.EMailAddress, attachments, false, true);
                         }
                         else
                         {
@@ -102,7 +102,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     }
                     else
                     {
-                        emailView = await ShowEMailWindow(new VelrinexEMail(true), Resources.NewMailTitle);
+                        emailView = await ShowEMailWindow(new VelrinexEMail(true), Properties.Resources.NewMailTitle);
 
                         emailView.Initialize(application, outputName, null, LoadedDictionary, CurrentUser);
 
@@ -115,7 +115,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         }
                         else if (LoadedDictionary.GetTableType(outputName) == NameLookup.GetString(76604))
                         {
-                            emailView.Subject = string.Concat(new string[] { LoadedDictionary.GetSingleCaption(outputName), NameLookup.GetString(5330), CurrentUser.FirstName, NameLookup.GetString(5330), Resources.MailSubjectSeparator, NameLookup.GetString(231836), CurrentUser.LastName });
+                            emailView.Subject = string.Concat(new string[] { LoadedDictionary.GetSingleCaption(outputName), NameLookup.GetString(5330), CurrentUser.FirstName, NameLookup.GetString(5330), Properties.Resources.MailSubjectSeparator, NameLookup.GetString(231836), CurrentUser.LastName });
                         }
                         else
                         {
@@ -147,7 +147,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                     SaveFileDialog fileDialog = new SaveFileDialog();
 
-                    fileDialog.Filter = Resources.PdfFileFilter;
+                    fileDialog.Filter = Properties.Resources.PdfFileFilter;
                     fileDialog.FileName = string.Concat(LoadedDictionary.GetTableCaption(PrintRequest.TableName), NameLookup.GetString(17952));
 
                     // The data-based file name is used only for one selected record of the
@@ -180,14 +180,14 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             // result depends on the user's regional settings.
                             string dateText = date.ToShortDateString().Replace(NameLookup.GetString(79724), NameLookup.GetString(5336));
 
-                            string fileName = string.Format(Resources.MailSubjectFormat, LoadedDictionary.GetSingleCaption(outputName), tableCopy.CurrentRow.GetValue(NameLookup.GetString(77142)).ToString(), dateText);
+                            string fileName = string.Format(Properties.Resources.MailSubjectFormat, LoadedDictionary.GetSingleCaption(outputName), tableCopy.CurrentRow.GetValue(NameLookup.GetString(77142)).ToString(), dateText);
 
                             fileDialog.FileName = fileName;
                         }
                     }
 
                     fileDialog.DefaultExt = NameLookup.GetString(17952);
-                    fileDialog.Title = Resources.SavePdfTitle;
+                    fileDialog.Title = Properties.Resources.SavePdfTitle;
 
                     bool? dialogResult = fileDialog.ShowDialog();
 
@@ -228,7 +228,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     {
                         LogException(exc, NameLookup.GetString(231844));
 
-                        DesktopMessageBox.ShowMessage(string.Concat(Resources.PrintErrorMessage, exc.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                        DesktopMessageBox.ShowMessage(string.Concat(Properties.Resources.PrintErrorMessage, exc.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                     }
                 }
                 else if (printType == PrintType.Preview)
