@@ -113,11 +113,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
 				await centerWindow.LoadObjectTreeAsync(tagNames, printContext.Selector.DatabaseName, printContext.Selector.ObjectName);
 
-				if (CurrentGrid != null && CurrentGrid.GridType == GridType.Report)
+				if (ActiveGrid != null && ActiveGrid.GridType == GridType.Report)
 				{
-					printContext.Selector.SetGrid(CurrentGrid);
+					printContext.Selector.SetGrid(ActiveGrid);
 					printContext.Selector.SetEditable(false);
-					printContext.Selector.Title = CurrentGrid.Settings.Title;
+					printContext.Selector.Title = ActiveGrid.Settings.Title;
 				}
 
 				#region Get Object list
@@ -125,11 +125,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 				objectList.AddRange(itemNames.Select(TrimLeadingPrefix21));
 				#endregion
 
-				// CurrentGrid is dereferenced here without the null check used above, so a null
+				// ActiveGrid is dereferenced here without the null check used above, so a null
 				// grid throws when no dashboard is set.
-				if (centerWindow.Dashboard == null && CurrentGrid.GridType == GridType.Report)
+				if (centerWindow.Dashboard == null && ActiveGrid.GridType == GridType.Report)
 				{
-					printContext.Selector.ReportDefinition = CurrentGrid.ReportDefinition;
+					printContext.Selector.ReportDefinition = ActiveGrid.ReportDefinition;
 				}
 				else
 				{

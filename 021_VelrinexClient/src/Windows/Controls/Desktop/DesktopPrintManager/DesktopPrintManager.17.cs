@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
         {
             using (VelrinexListLabel listLabel = new VelrinexListLabel(LoadedDictionary))
             {
-                string outputName = Grid?.GetDataSourceName() ?? application.TableName;
+                string outputName = ActiveGrid?.GetDataSourceName() ?? application.TableName;
 
                 string designKey = GetDesignKey(outputName, guid, bLabel);
 
@@ -46,9 +46,9 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                     VelrinexBI bi = null;
 
-                    if (BI != null)
+                    if (ActiveBI != null)
                     {
-                        bi = BI;
+                        bi = ActiveBI;
                     }
 
                     string outputPath = string.Empty;
@@ -246,9 +246,9 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                     List<UniqueFieldValues> uniqueValues = application.SelectedValues;
 
-                    if (BI != null)
+                    if (ActiveBI != null)
                     {
-                        bi = BI;
+                        bi = ActiveBI;
                     }
 
                     string previewFile;
@@ -257,16 +257,16 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     {
                         previewFile = await listLabel.CreatePreviewAsync(outputName, guid, table, true, encryptFile, bLabel, bi.CurrentRow, fieldPairs);
                     }
-                    else if (Grid != null && Grid.GridType == GridType.Report)
+                    else if (ActiveGrid != null && ActiveGrid.GridType == GridType.Report)
                     {
                         // Report grids preview their own report table and current row instead of
                         // the passed table.
-                        previewFile = await listLabel.CreatePreviewAsync(Grid.ReportTableName, guid, Grid.ReportTable, true, encryptFile, bLabel, Grid.ReportTable.CurrentRow, fieldPairs);
+                        previewFile = await listLabel.CreatePreviewAsync(ActiveGrid.ReportTableName, guid, ActiveGrid.ReportTable, true, encryptFile, bLabel, ActiveGrid.ReportTable.CurrentRow, fieldPairs);
 
                         // Points the application at the report table after its preview is created,
                         // so later work against application uses the report.
-                        application.TableName = Grid.ReportTableName;
-                        application.Table = Grid.ReportTable;
+                        application.TableName = ActiveGrid.ReportTableName;
+                        application.Table = ActiveGrid.ReportTable;
                     }
                     else
                     {
@@ -274,7 +274,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         // variables or the encryption flag.
                         previewFile = listLabel.CreatePreview(outputName, guid, table, true, bLabel);
 
-                        orderBy = Grid?.OrderBy;
+                        orderBy = ActiveGrid?.OrderBy;
                     }
 
                     // An empty preview file name means nothing was produced, so no viewer is
@@ -284,9 +284,9 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         await ShowViewer(previewFile, outputName, guid, fieldNames, uniqueValues, orderBy);
                     }
                 }
-                else if (BI != null)
+                else if (ActiveBI != null)
                 {
-                    await listLabel.PrintAsync(outputName, guid, table, bLabel, true, null, null, BI.CurrentRow, fieldPairs);
+                    await listLabel.PrintAsync(outputName, guid, table, bLabel, true, null, null, ActiveBI.CurrentRow, fieldPairs);
                 }
                 else
                 {

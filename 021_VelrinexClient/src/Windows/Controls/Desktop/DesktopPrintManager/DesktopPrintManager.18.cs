@@ -13,7 +13,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
         /// </summary>
         private async Task DirectPrintObject(String guid, PrintType printType, bool bLabel, string objectName, List<UniqueFieldValues> listUniqueFieldValues ) {
             // The trailing true is the only difference from a plain preview call.
-            await this.PreviewObject(guid, printType, bLabel, objectName, listUniqueFieldValues, true);
+            await this.PrintDirect(null, guid, printType, bLabel, objectName, listUniqueFieldValues, true);
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 PrintType printType = PrintType.Preview)
         {
             this.WriteLog("", null, "");
-            using (var loadingIndicator = new TabLoadingIndicator(this.clMyDesktop))
+            using (var loadingIndicator = new TabLoadingIndicator(this._parent))
             {
                 // With an empty selection nothing is printed, not even the PDF export of the last
                 // job, because that branch is only reached when at least one record is passed in.
@@ -157,7 +157,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 if (new EMail().IsMailClientConfigured(this.Connector))
                                 {
                                     this.emailView = await this.NewMail(new VelrinexEMail(true), Properties.Resources.NewMailTitle);
-                                    this.emailView.Initialize(this.clMyDesktop, objectName, guidList, this.Connector, this.MailRecipient);
+                                    this.emailView.Initialize(this._parent, objectName, guidList, this.Connector, this.MailRecipient);
                                     // A pending print job takes precedence: its stored path and
                                     // object name replace the attachment of this record.
                                     if (this.isPrintPending)
@@ -270,22 +270,22 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         else if (printType == PrintType.Preview)
                         {
                             string previewFile;
-                            if (this.Grid != null)
+                            if (this.ActiveGrid != null)
                             {
                                 // Report grids preview from their own data source and current row.
                                 // Other grids pass the selection together with the grid's sort
                                 // order.
-                                if (this.Grid.GridType == GridType.Report)
+                                if (this.ActiveGrid.GridType == GridType.Report)
                                 {
-                                    previewFile = await printLabel.CreateReportPreview(objectName, guid, this.Grid.DataSource, true, false, bLabel, this.Grid.DataSource.CurrentRow, settingPairs);
+                                    previewFile = await printLabel.CreateReportPreview(objectName, guid, this.ActiveGrid.DataSource, true, false, bLabel, this.ActiveGrid.DataSource.CurrentRow, settingPairs);
                                 }
                                 else
                                 {
                                     // The grid's sort order only applies when the grid shows the
                                     // same object being printed. For any other object, null leaves
                                     // the ordering to the design.
-                                    cOrderBy orderBy = string.Equals(objectName, this.Grid.DataSource.ObjectName, StringComparison.OrdinalIgnoreCase)
-                                                           ? this.GetOrderBy(this.Grid.SortInfo)
+                                    cOrderBy orderBy = string.Equals(objectName, this.ActiveGrid.DataSource.ObjectName, StringComparison.OrdinalIgnoreCase)
+                                                           ? this.GetOrderBy(this.ActiveGrid.SortInfo)
                                                            : null;
                                     previewFile = await printLabel.CreatePreview(objectName, guid, listUniqueFieldValues, orderBy, true, bLabel, settingPairs);
                                 }
@@ -297,19 +297,19 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             // opened.
                             if (previewFile != string.Empty)
                             {
-                                var listErrorCheckOutFailed = this.clMyDesktop.LockedObjectNames;
-                                var acquiredLocks = this.clMyDesktop.LockedEntries;
+                                var listErrorCheckOutFailed = this._parent.LockedObjectNames;
+                                var acquiredLocks = this._parent.LockedEntries;
                                 // Detail views and desktops without a grid give the viewer no sort
                                 // order.
-                                cOrderBy viewerOrderBy = (this.Grid == null || Velrinex.Client.Windows.ControlsV2.Extensions.GetParentMyDesktop(this.clMyDesktop) is VelrinexDetailViewEx)
+                                cOrderBy viewerOrderBy = (this.ActiveGrid == null || Velrinex.Client.Windows.ControlsV2.Extensions.GetParentMyDesktop(this._parent) is VelrinexDetailViewEx)
                                                              ? null
-                                                             : this.GetOrderBy(this.Grid.SortInfo);
+                                                             : this.GetOrderBy(this.ActiveGrid.SortInfo);
                                 await this.ShowPrintViewer(previewFile, objectName, guid, listErrorCheckOutFailed, acquiredLocks, viewerOrderBy);
                             }
                         }
                         else
                         {
-                            if (this.Grid != null && string.Equals(this.Grid.DataSource.ObjectName, objectName, StringComparison.OrdinalIgnoreCase))
+                            if (this.ActiveGrid != null && string.Equals(this.ActiveGrid.DataSource.ObjectName, objectName, StringComparison.OrdinalIgnoreCase))
                             {
                                 // With PrintSingleRecords set, each record is printed as its own
                                 // job in selection order. Only the first job passes true for the
@@ -317,8 +317,8 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 // record.
                                 if (designSetting.PrintSingleRecords)
                                 {
-                                    var grid = this.Grid;
-                                    var beforePrint = new VelrinexDesktop.EventBeforePrint(this.clMyDesktop, objectName, guid, listUniqueFieldValues, this.GetOrderBy(grid.SortInfo), true, bLabel, showPrintDialog);
+                                    var grid = this.ActiveGrid;
+                                    var beforePrint = new VelrinexDesktop.EventBeforePrint(this._parent, objectName, guid, listUniqueFieldValues, this.GetOrderBy(grid.SortInfo), true, bLabel, showPrintDialog);
                                     await PrintEvents.RaiseAsync(this.Connector, this, beforePrint, "");
                                     // A handler of the before-print event can cancel. On the
                                     // single-record path, cancelling skips both the print and
@@ -341,16 +341,16 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 {
                                     // This check repeats the outer condition, so on this path the
                                     // else branch is not reached.
-                                    if (string.Equals(objectName, this.Grid.DataSource.ObjectName, StringComparison.OrdinalIgnoreCase))
+                                    if (string.Equals(objectName, this.ActiveGrid.DataSource.ObjectName, StringComparison.OrdinalIgnoreCase))
                                     {
-                                        var beforePrint = new VelrinexDesktop.EventBeforePrint(this.clMyDesktop, objectName, guid, listUniqueFieldValues, this.GetOrderBy(this.Grid.SortInfo), true, bLabel, showPrintDialog);
+                                        var beforePrint = new VelrinexDesktop.EventBeforePrint(this._parent, objectName, guid, listUniqueFieldValues, this.GetOrderBy(this.ActiveGrid.SortInfo), true, bLabel, showPrintDialog);
                                         await PrintEvents.RaiseAsync(this.Connector, this, beforePrint, "");
                                         if (!beforePrint.Cancel)
-                                            await printLabel.Print(objectName, guid, listUniqueFieldValues, this.GetOrderBy(this.Grid.SortInfo), true, bLabel, showPrintDialog, null, null, null, settingPairs);
+                                            await printLabel.Print(objectName, guid, listUniqueFieldValues, this.GetOrderBy(this.ActiveGrid.SortInfo), true, bLabel, showPrintDialog, null, null, null, settingPairs);
                                     }
                                     else
                                     {
-                                        var beforePrint = new VelrinexDesktop.EventBeforePrint(this.clMyDesktop, objectName, guid, listUniqueFieldValues, null, true, bLabel, showPrintDialog);
+                                        var beforePrint = new VelrinexDesktop.EventBeforePrint(this._parent, objectName, guid, listUniqueFieldValues, null, true, bLabel, showPrintDialog);
                                         await PrintEvents.RaiseAsync(this.Connector, this, beforePrint, "");
                                         if (!beforePrint.Cancel)
                                             await printLabel.Print(objectName, guid, listUniqueFieldValues, null, true, bLabel, showPrintDialog, null, null, null, settingPairs);
@@ -363,7 +363,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             }
                             else
                             {
-                                var beforePrint = new VelrinexDesktop.EventBeforePrint(this.clMyDesktop, objectName, guid, listUniqueFieldValues, null, true, bLabel, showPrintDialog);
+                                var beforePrint = new VelrinexDesktop.EventBeforePrint(this._parent, objectName, guid, listUniqueFieldValues, null, true, bLabel, showPrintDialog);
                                 await PrintEvents.RaiseAsync(this.Connector, this, beforePrint, "");
                                 if (!beforePrint.Cancel)
                                     await printLabel.Print(objectName, guid, listUniqueFieldValues, null, true, bLabel, showPrintDialog, null, null, null, settingPairs);
@@ -373,7 +373,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                             // The search view is refreshed after every direct print, including a
                             // cancelled one, so that changes from OnPrinted become visible.
-                            this.clMyDesktop.SearchView.Refresh();
+                            this._parent.SearchView.Refresh();
                         }
                     }
                     finally

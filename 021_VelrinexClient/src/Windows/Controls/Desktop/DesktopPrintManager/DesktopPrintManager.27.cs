@@ -37,18 +37,18 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
         {
             try
             {
-                var mainWindow = this.Host.ParentWindow;
-                var offlineViewer = new VelrinexXPSViewer(this.Host, this.CommandQueue, objectName, printGuid, selectedGuids, listUniqueFieldValues, orderBy);
+                var mainWindow = this._parent.ParentWindow;
+                var offlineViewer = new VelrinexXPSViewer(this._parent, this.CommandQueue, objectName, printGuid, selectedGuids, listUniqueFieldValues, orderBy);
                 // Only an exact VelrinexBI parent window is passed on; a subclass of it gets null
                 // because of the exact type comparison.
-                offlineViewer.SetParentBI(this.Host.ParentWindow != null && mainWindow.GetType() == typeof(VelrinexBI) ? (VelrinexBI)mainWindow : null);
+                offlineViewer.SetParentBI(this._parent.ParentWindow != null && mainWindow.GetType() == typeof(VelrinexBI) ? (VelrinexBI)mainWindow : null);
 
                 offlineViewer.SetFileName(fileName);
                 offlineViewer.SetUniqueFieldValues(listUniqueFieldValues);
 
                 // Focus is set only after the viewer has been shown, since focusing a control that
                 // is not yet displayed has no visible effect.
-                await this.Host.ShowAsync(offlineViewer, "", null, true);
+                await this._parent.ShowAsync(offlineViewer, "", null, true);
                 offlineViewer.Focus();
                 return offlineViewer;
             }

@@ -59,6 +59,20 @@ public partial class DesktopPrintManager
         return await connector.GetObjectDesignSettingsFromDatabase(guid, refresh, connector.BaseObjectName, connector.BaseObjectName, true, false);
     }
 
+    /// <summary>
+    /// Prints, previews, exports or mails (by the print type) records with the stored design guid: the
+    /// given records of objectName, else the records selected on the desktop in its active object; a
+    /// given data table names the object.
+    /// </summary>
+    private Task PrintDirect(Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnectorDataTable table, string guid, PrintType printType, bool bLabel, string objectName = null, List<Velrinex.Client.Common.Utils.Types.UniqueFieldValues> listUniqueFieldValues = null, bool showPrintDialog = true)
+    {
+        objectName ??= table?.ObjectName ?? _parent.GetActiveObjectName(true);
+        listUniqueFieldValues ??= _parent.GetSelectedUniqueFieldValues();
+        // Print goes on by itself (async void) and reports its own failures.
+        Print(objectName, guid, listUniqueFieldValues, showPrintDialog, false, bLabel, printType);
+        return Task.CompletedTask;
+    }
+
     public async Task Print()
     {
         await PrintDirect( null, "", PrintType.Print, isPrintPending );
@@ -225,7 +239,7 @@ public partial class DesktopPrintManager
     public async Task<bool> PrintSavedDesignReport(string guid, string reportName, Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnectorDataTable reportTable, bool secureExport)
     {
         // The boolean result of the PDF export is passed back to the caller.
-        return await PrintDirect(reportTable, guid, PrintType.PDF, false, reportName);
+        return await SendReport(guid, reportName, reportTable, secureExport);
     }
 
     public async Task PrintSavedDesignAsync(string guid, PrintType printType, bool bLabel, bool encryptFile, string objectName, List<Velrinex.Client.Common.Utils.Types.UniqueFieldValues> listUniqueFieldValues, bool showPrintDialog)
