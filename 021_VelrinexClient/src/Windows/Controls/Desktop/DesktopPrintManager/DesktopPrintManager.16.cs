@@ -17,7 +17,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
         {
             // The start and end entries share the same lookup key as context, so a request's pair
             // can be matched in the log.
-            this.WriteLog(NameLookup.GetString(231414), null, NameLookup.GetString(231490));
+            this.LogInfo(NameLookup.GetString(231414), null, NameLookup.GetString(231490));
 
             try
             {
@@ -131,12 +131,12 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             {
                 // Errors are logged under the same context key as the start and end entries.
                 this.LogError(ex, NameLookup.GetString(231490));
-                MyMessageBox.Show(string.Format(Resources.ExceptionMessageFormat, ex.Message), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(string.Format(Resources.ExceptionMessageFormat, ex.Message), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
 
             // Written after the catch, so the end entry appears whether the request succeeded or
             // failed.
-            this.WriteLog(NameLookup.GetString(231738), null, NameLookup.GetString(231490));
+            this.LogInfo(NameLookup.GetString(231738), null, NameLookup.GetString(231490));
         }
     }
 }

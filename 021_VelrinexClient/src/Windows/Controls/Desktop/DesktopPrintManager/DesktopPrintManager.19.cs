@@ -34,14 +34,14 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 bool bLabel = false, 
                                 PrintType printType = PrintType.Preview)
         {
-            this.WriteLog("", null, "");
+            this.LogInfo("", null, "");
             using (var loadingIndicator = new TabLoadingIndicator(this._parent))
             {
                 // With an empty selection nothing is printed, not even the PDF export of the last
                 // job, because that branch is only reached when at least one record is passed in.
                 if (listUniqueFieldValues.Count == 0)
                 {
-                    VelrinexMessageBox.Show(Properties.Resources.NoRecordsSelected, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                    Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(Properties.Resources.NoRecordsSelected, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                 }
                 else
                 {
@@ -264,7 +264,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             catch (Exception ex)
                             {
                                 this.LogError(ex, "");
-                                VelrinexMessageBox.Show(string.Format(Properties.Resources.ExportPdfFailed, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                                Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(string.Format(Properties.Resources.ExportPdfFailed, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                             }
                         }
                         else if (printType == PrintType.Preview)
@@ -284,8 +284,8 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                     // The grid's sort order only applies when the grid shows the
                                     // same object being printed. For any other object, null leaves
                                     // the ordering to the design.
-                                    cOrderBy orderBy = string.Equals(objectName, this.ActiveGrid.DataSource.ObjectName, StringComparison.OrdinalIgnoreCase)
-                                                           ? this.GetOrderBy(this.ActiveGrid.SortInfo)
+                                    cOrderBy orderBy = string.Equals(objectName, this.ActiveGrid.ObjectName, StringComparison.OrdinalIgnoreCase)
+                                                           ? this.ActiveGrid.GetActiveGridOrderBy()
                                                            : null;
                                     previewFile = await printLabel.CreatePreview(objectName, guid, listUniqueFieldValues, orderBy, true, bLabel, settingPairs);
                                 }
@@ -303,13 +303,13 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 // order.
                                 cOrderBy viewerOrderBy = (this.ActiveGrid == null || Velrinex.Client.Windows.ControlsV2.Extensions.GetParentMyDesktop(this._parent) is VelrinexDetailViewEx)
                                                              ? null
-                                                             : this.GetOrderBy(this.ActiveGrid.SortInfo);
+                                                             : this.ActiveGrid.GetActiveGridOrderBy();
                                 await this.ShowPrintViewer(previewFile, objectName, guid, listErrorCheckOutFailed, acquiredLocks, viewerOrderBy);
                             }
                         }
                         else
                         {
-                            if (this.ActiveGrid != null && string.Equals(this.ActiveGrid.DataSource.ObjectName, objectName, StringComparison.OrdinalIgnoreCase))
+                            if (this.ActiveGrid != null && string.Equals(this.ActiveGrid.ObjectName, objectName, StringComparison.OrdinalIgnoreCase))
                             {
                                 // With PrintSingleRecords set, each record is printed as its own
                                 // job in selection order. Only the first job passes true for the
@@ -318,7 +318,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 if (designSetting.PrintSingleRecords)
                                 {
                                     var grid = this.ActiveGrid;
-                                    var beforePrint = new VelrinexDesktop.EventBeforePrint(this._parent, objectName, guid, listUniqueFieldValues, this.GetOrderBy(grid.SortInfo), true, bLabel, showPrintDialog);
+                                    var beforePrint = new VelrinexDesktop.EventBeforePrint(this._parent, objectName, guid, listUniqueFieldValues, grid.GetActiveGridOrderBy(), true, bLabel, showPrintDialog);
                                     await PrintEvents.RaiseAsync(this.Connector, this, beforePrint, "");
                                     // A handler of the before-print event can cancel. On the
                                     // single-record path, cancelling skips both the print and
@@ -328,11 +328,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                         bool firstRecord = true;
                                         foreach (var currentRows in listUniqueFieldValues.Select(x => new List<UniqueFieldValues> { x }))
                                         {
-                                            cOrderBy orderBy = string.Equals(objectName, grid.DataSource.ObjectName, StringComparison.OrdinalIgnoreCase)
-                                                                   ? this.GetOrderBy(grid.SortInfo)
+                                            cOrderBy orderBy = string.Equals(objectName, grid.ObjectName, StringComparison.OrdinalIgnoreCase)
+                                                                   ? grid.GetActiveGridOrderBy()
                                                                    : null;
                                             await printLabel.Print(objectName, guid, currentRows, orderBy, firstRecord, bLabel, showPrintDialog, null, null, null, settingPairs);
-                                            await this.OnPrinted(objectName, currentRows);
+                                            await this.SetPrinted(objectName, currentRows);
                                             firstRecord = false;
                                         }
                                     }
@@ -341,12 +341,12 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 {
                                     // This check repeats the outer condition, so on this path the
                                     // else branch is not reached.
-                                    if (string.Equals(objectName, this.ActiveGrid.DataSource.ObjectName, StringComparison.OrdinalIgnoreCase))
+                                    if (string.Equals(objectName, this.ActiveGrid.ObjectName, StringComparison.OrdinalIgnoreCase))
                                     {
-                                        var beforePrint = new VelrinexDesktop.EventBeforePrint(this._parent, objectName, guid, listUniqueFieldValues, this.GetOrderBy(this.ActiveGrid.SortInfo), true, bLabel, showPrintDialog);
+                                        var beforePrint = new VelrinexDesktop.EventBeforePrint(this._parent, objectName, guid, listUniqueFieldValues, this.ActiveGrid.GetActiveGridOrderBy(), true, bLabel, showPrintDialog);
                                         await PrintEvents.RaiseAsync(this.Connector, this, beforePrint, "");
                                         if (!beforePrint.Cancel)
-                                            await printLabel.Print(objectName, guid, listUniqueFieldValues, this.GetOrderBy(this.ActiveGrid.SortInfo), true, bLabel, showPrintDialog, null, null, null, settingPairs);
+                                            await printLabel.Print(objectName, guid, listUniqueFieldValues, this.ActiveGrid.GetActiveGridOrderBy(), true, bLabel, showPrintDialog, null, null, null, settingPairs);
                                     }
                                     else
                                     {
@@ -358,7 +358,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                                     // On the combined print paths, OnPrinted runs even when the
                                     // before-print event cancelled the print.
-                                    await this.OnPrinted(objectName, listUniqueFieldValues);
+                                    await this.SetPrinted(objectName, listUniqueFieldValues);
                                 }
                             }
                             else
@@ -368,7 +368,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 if (!beforePrint.Cancel)
                                     await printLabel.Print(objectName, guid, listUniqueFieldValues, null, true, bLabel, showPrintDialog, null, null, null, settingPairs);
 
-                                await this.OnPrinted(objectName, listUniqueFieldValues);
+                                await this.SetPrinted(objectName, listUniqueFieldValues);
                             }
 
                             // The search view is refreshed after every direct print, including a

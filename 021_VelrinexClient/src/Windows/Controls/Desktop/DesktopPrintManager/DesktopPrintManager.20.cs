@@ -34,7 +34,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
         /// </summary>
         public async Task<bool> SendReport(string guid, string reportName, IServerConnectorDataTable reportTable, bool secureExport)
         {
-            WriteLog("<unreadable string 232006>", null, "<unreadable string 232072>");
+            this.LogInfo("<unreadable string 232006>", null, "<unreadable string 232072>");
 
             // Created before the null check so the finally block can close it on every path that
             // enters the try.
@@ -97,7 +97,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         LogError(ex, "<unreadable string 232072>");
                         // Failures are shown to the user as well as logged, and the method returns
                         // false rather than rethrowing.
-                        VelrinexMessageBox.Show(string.Format(Resources.MessageErrorModifyReport, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                        Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(string.Format(Resources.MessageErrorModifyReport, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                         return false;
                     }
                 }

@@ -104,7 +104,7 @@ public partial class DesktopPrintManager{
         {
             // Any failure stops the remaining records; files already written stay on disk.
             LogError(exception, "str_230808");
-            VelrinexMessageBox.Show(ProjectResourceKeys.FailedSaveExportReportError + exception.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+            Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(ProjectResourceKeys.FailedSaveExportReportError + exception.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
         }
     }
 }

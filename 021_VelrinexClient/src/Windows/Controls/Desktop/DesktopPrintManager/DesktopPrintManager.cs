@@ -185,7 +185,7 @@ public partial class DesktopPrintManager
         bool save = true;
 
         // Only an explicit Yes goes on to delete. No and Cancel both leave the design untouched.
-        if (Globals.Controls.VelrinexShowMessageBox.Show(Globals.Localization.ConvertToUiString("DELETE_REPORT_QUESTION"), System.Windows.MessageBoxButton.YesNoCancel, System.Windows.MessageBoxImage.Question, null, true) != System.Windows.MessageBoxResult.Yes)
+        if (Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(Globals.Localization.ConvertToUiString("DELETE_REPORT_QUESTION"), System.Windows.MessageBoxButton.YesNoCancel, System.Windows.MessageBoxImage.Question, null, true) != System.Windows.MessageBoxResult.Yes)
         {
             return;
         }
@@ -197,7 +197,7 @@ public partial class DesktopPrintManager
         catch (Exception ex)
         {
             Globals.Logging.LogException(this, ex, "Deleting the saved design failed");
-            Globals.Controls.VelrinexShowMessageBox.Show(Globals.Localization.ConvertToUiString(ex.Message), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information, null, true);
+            Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(Globals.Localization.ConvertToUiString(ex.Message), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information, null, true);
             // Clearing the flag on failure means the user sees only the error text and not the
             // message that follows.
             save = false;
@@ -205,7 +205,7 @@ public partial class DesktopPrintManager
 
         if (save)
         {
-            Globals.Controls.VelrinexShowMessageBox.Show(Globals.Localization.ConvertToUiString("CANT_DELETE_DESIGN"), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information, null, true);
+            Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(Globals.Localization.ConvertToUiString("CANT_DELETE_DESIGN"), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information, null, true);
         }
     }
 
