@@ -30,7 +30,7 @@ public partial class DesktopMenu : UserControl, IDesktop
         if (Connector.Settings.GetDatabaseObjectNames().Count == 0)
         {
             foreach (var objectName in DefaultDatabaseObjectNames)
-                await FilterDataTable(Connector.GetDatabaseObjectGuid(objectName), records, filtertext, true);
+                await FilterDataTable(Connector.GetDatabaseObjectGUID(objectName), records, filtertext, true);
         }
 
         // Runs in every case, after any per-type passes.

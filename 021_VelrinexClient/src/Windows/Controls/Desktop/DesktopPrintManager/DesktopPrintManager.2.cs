@@ -681,12 +681,12 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
         private cOrderBy RemoveInvalidOrderByFields(cOrderBy orderBy)
         {
             // Iterates backwards so that removing a field does not skip the one after it.
-            for (int i = orderBy.Fields.Count - 1; i >= 0; i--)
+            for (int i = orderBy.OrderByFields.Count - 1; i >= 0; i--)
             {
-                cOrderByField field = orderBy.Fields[i];
+                cOrderByField field = orderBy.OrderByFields[i];
 
                 if (string.Equals(field.FieldName, "FIELD_NAME"))
-                    orderBy.Fields.Remove(field);
+                    orderBy.OrderByFields.Remove(field);
             }
 
             return orderBy;
