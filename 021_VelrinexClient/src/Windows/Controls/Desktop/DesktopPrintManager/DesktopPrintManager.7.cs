@@ -40,29 +40,29 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
         public async Task<string> GetRecordHtmlAsync(string objectName, string recordGuid)
         {
             string html = string.Empty;
-            if (this.GetOpenConnectionAsync().GetObjectType(objectName) == LinkedObjectType)
+            if (this.Connector.GetObjectType(objectName) == LinkedObjectType)
             {
                 cFieldNames orderbyListe = new ();
                 orderbyListe.Add(LinkFieldName);
-                ServerConnectorDataTable model = new ServerConnectorDataTable(this.GetOpenConnectionAsync(), objectName, orderbyListe);
+                ServerConnectorDataTable model = new ServerConnectorDataTable(this.Connector, objectName, orderbyListe);
                 cFilter filterModel = new cFilter();
-                filterModel.AddRange(new List<cFilterComparison>() { new cFilterComparison(RecordKeyField, eFieldComparison.Equal, recordGuid) });
+                filterModel.Comparisons.AddRange(new List<cFilterComparison>() { new cFilterComparison(RecordKeyField, eFieldComparison.Equal, recordGuid) });
                 // The filter is set on the table and also passed to the load call.
-                model.LoadFilter(filterModel);
-                await model.LoadDataAsync(filterModel, null);
+                model.Filter = filterModel;
+                await model.Open(filterModel, null);
                 if (model.RowCount != 0)
                 {
                     // Only the first row is used. The rows are ordered by the link field, so with
                     // duplicate record keys the lowest link value wins.
                     string keyOfRow = model.Rows[0][LinkFieldName].ToString();
-                    string linkType = this.GetOpenConnectionAsync().GetObjectId(objectName);
-                    model = new ServerConnectorDataTable(this.GetOpenConnectionAsync(), LinkObjectName);
+                    string linkType = this.Connector.GetObjectId(objectName);
+                    model = new ServerConnectorDataTable(this.Connector, LinkObjectName);
                     filterModel = new cFilter();
                     // Both conditions are needed. The link key alone may match entries that belong
                     // to other object types, so the object's id narrows the match.
-                    filterModel.AddRange(new List<cFilterComparison>() { new cFilterComparison(LinkFieldName, eFieldComparison.Equal, keyOfRow), new cFilterComparison(LinkTypeField, eFieldComparison.Equal, linkType) });
-                    model.LoadFilter(filterModel);
-                    await model.LoadDataAsync(filterModel, null);
+                    filterModel.Comparisons.AddRange(new List<cFilterComparison>() { new cFilterComparison(LinkFieldName, eFieldComparison.Equal, keyOfRow), new cFilterComparison(LinkTypeField, eFieldComparison.Equal, linkType) });
+                    model.Filter = filterModel;
+                    await model.Open(filterModel, null);
                     if (model.RowCount != 0)
                         html = string.Concat(model.Rows[0][PageTextField].ToString(), Separator, this.Session.UrlParameters);
                 }
@@ -70,10 +70,10 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                 // linked text is empty. If the linked text is empty, the concatenation still holds
                 // the separator, so it is not replaced.
                 if (html == string.Empty)
-                    html = string.Concat(this.GetOpenConnectionAsync().GetDefaultPageText(objectName), Separator, this.Session.UrlParameters);
+                    html = string.Concat(this.Connector.GetDefaultPageText(objectName), Separator, this.Session.UrlParameters);
             }
             else
-                html = this.GetOpenConnectionAsync().GetObjectPageText(objectName);
+                html = this.Connector.GetObjectPageText(objectName);
 
             return html;
         }

@@ -27,19 +27,19 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
         public async Task<VelrinexEMail> GetExistingEMail(VelrinexEMail eMail, string caption)
         {
             // A null eMail yields no matches, so a new view is always opened for it.
-            var l_Elements = DesktopWindow.GridDesktop.Children.Cast<UIElement>().Where(s => eMail != null && s is VelrinexEMail).Select(s => new {element = s, mail = s as VelrinexEMail}).Where(s => Equals(s.mail, eMail)).Select(s => s.element);
+            var l_Elements = _parent.GridDesktop.Children.Cast<UIElement>().Where(s => eMail != null && s is VelrinexEMail).Select(s => new {element = s, mail = s as VelrinexEMail}).Where(s => Equals(s.mail, eMail)).Select(s => s.element);
             // The loop only acts on the first match; later duplicates are left untouched.
             foreach (var l_Element in l_Elements)
             {
                 // The order is raised before BringToFront so the item's stored order agrees with
                 // its new top position.
-                DesktopWindow.GetDesktopItem(l_Element).Order = DesktopWindow.NextOrder;
-                DesktopWindow.BringToFront(l_Element);
-                await DesktopWindow.ShowItemAsync(l_Element, false);
+                _parent.GetDesktopItem(l_Element).Order = _parent.NextOrder;
+                _parent.BringToFront(l_Element);
+                await _parent.ShowItemAsync(l_Element, false);
                 return l_Element as VelrinexEMail;
             }
 
-            await DesktopWindow.OpenEMailAsync(eMail, caption, null, true);
+            await _parent.OpenEMailAsync(eMail, caption, null, true);
             return eMail;
         }
     }

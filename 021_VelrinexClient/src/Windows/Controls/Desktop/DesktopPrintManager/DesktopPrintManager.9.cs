@@ -45,11 +45,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             // An empty guid adds no filter, so every PrintSetting row is requested.
             if (!string.IsNullOrEmpty(guid))
             {
-                lFilter.And.Add(new cFilterComparison("Guid", eFieldComparison.Equal, guid));
+                lFilter.Comparisons.Add(new cFilterComparison("Guid", eFieldComparison.Equal, guid));
             }
 
             var getSettingTask =
-                 dataTable.FillAsync(lFilter, null);
+                 dataTable.Open(lFilter, null);
 
             await getSettingTask;
 
