@@ -192,7 +192,7 @@ public partial class DesktopPrintManager
 
         try
         {
-            Connector.DeleteObjectDesign(guid);
+            Connector.DeleteDatabaseObjectDesign(guid);
         }
         catch (Exception ex)
         {
