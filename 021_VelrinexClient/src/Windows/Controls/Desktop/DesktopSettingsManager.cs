@@ -157,9 +157,9 @@ public class DesktopSettingsManager
             // rather than a shared instance.
             serverCache.ObjectSettings.Set(databaseObjectName, objectSetting);
         }
-        var oDesktopSetting = VelrinexDesktop.defaultState.GetLayoutHost(databaseObjectName);
+        var oDesktopSetting = VelrinexDesktop.defaultState.FindByName(databaseObjectName);
         if(oDesktopSetting != null)
-            oDesktopSetting.DesignSetting = setting;
+            oDesktopSetting.Value = setting;
     }
     
     /// <summary>
