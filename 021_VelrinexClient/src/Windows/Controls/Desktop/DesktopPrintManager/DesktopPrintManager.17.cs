@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
         {
             using (VelrinexListLabel listLabel = new VelrinexListLabel(LoadedDictionary))
             {
-                string outputName = Grid?.GetDataSourceName() ?? application.TableName;
+                string outputName = ActiveGrid?.GetDataSourceName() ?? application.TableName;
 
                 string designKey = GetDesignKey(outputName, guid, bLabel);
 
@@ -46,9 +46,9 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                     VelrinexBI bi = null;
 
-                    if (BI != null)
+                    if (ActiveBI != null)
                     {
-                        bi = BI;
+                        bi = ActiveBI;
                     }
 
                     string outputPath = string.Empty;
@@ -93,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                         if (LoadedDictionary.GetTableType(outputName) == NameLookup.GetString(76604))
                         {
-                            SendMail(string.Format(Resources.MailSubjectFormat, LoadedDictionary.GetSingleCaption(outputName), CurrentUser.FirstName, CurrentUser.LastName), string.Empty, CurrentUser.EMailAddress, attachments, false, true);
+                            SendMail(string.Format(Properties.Resources.MailSubjectFormat, LoadedDictionary.GetSingleCaption(outputName), CurrentUser.FirstName, CurrentUser.LastName), string.Empty, CurrentUser.EMailAddress, attachments, false, true);
                         }
                         else
                         {
@@ -102,7 +102,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     }
                     else
                     {
-                        emailView = await ShowEMailWindow(new VelrinexEMail(true), Resources.NewMailTitle);
+                        emailView = await ShowEMailWindow(new VelrinexEMail(true), Properties.Resources.NewMailTitle);
 
                         emailView.Initialize(application, outputName, null, LoadedDictionary, CurrentUser);
 
@@ -115,7 +115,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         }
                         else if (LoadedDictionary.GetTableType(outputName) == NameLookup.GetString(76604))
                         {
-                            emailView.Subject = string.Concat(new string[] { LoadedDictionary.GetSingleCaption(outputName), NameLookup.GetString(5330), CurrentUser.FirstName, NameLookup.GetString(5330), Resources.MailSubjectSeparator, NameLookup.GetString(231836), CurrentUser.LastName });
+                            emailView.Subject = string.Concat(new string[] { LoadedDictionary.GetSingleCaption(outputName), NameLookup.GetString(5330), CurrentUser.FirstName, NameLookup.GetString(5330), Properties.Resources.MailSubjectSeparator, NameLookup.GetString(231836), CurrentUser.LastName });
                         }
                         else
                         {
@@ -147,7 +147,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                     SaveFileDialog fileDialog = new SaveFileDialog();
 
-                    fileDialog.Filter = Resources.PdfFileFilter;
+                    fileDialog.Filter = Properties.Resources.PdfFileFilter;
                     fileDialog.FileName = string.Concat(LoadedDictionary.GetTableCaption(PrintRequest.TableName), NameLookup.GetString(17952));
 
                     // The data-based file name is used only for one selected record of the
@@ -180,14 +180,14 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             // result depends on the user's regional settings.
                             string dateText = date.ToShortDateString().Replace(NameLookup.GetString(79724), NameLookup.GetString(5336));
 
-                            string fileName = string.Format(Resources.MailSubjectFormat, LoadedDictionary.GetSingleCaption(outputName), tableCopy.CurrentRow.GetValue(NameLookup.GetString(77142)).ToString(), dateText);
+                            string fileName = string.Format(Properties.Resources.MailSubjectFormat, LoadedDictionary.GetSingleCaption(outputName), tableCopy.CurrentRow.GetValue(NameLookup.GetString(77142)).ToString(), dateText);
 
                             fileDialog.FileName = fileName;
                         }
                     }
 
                     fileDialog.DefaultExt = NameLookup.GetString(17952);
-                    fileDialog.Title = Resources.SavePdfTitle;
+                    fileDialog.Title = Properties.Resources.SavePdfTitle;
 
                     bool? dialogResult = fileDialog.ShowDialog();
 
@@ -228,7 +228,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     {
                         LogException(exc, NameLookup.GetString(231844));
 
-                        DesktopMessageBox.ShowMessage(string.Concat(Resources.PrintErrorMessage, exc.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                        DesktopMessageBox.ShowMessage(string.Concat(Properties.Resources.PrintErrorMessage, exc.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                     }
                 }
                 else if (printType == PrintType.Preview)
@@ -246,9 +246,9 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                     List<UniqueFieldValues> uniqueValues = application.SelectedValues;
 
-                    if (BI != null)
+                    if (ActiveBI != null)
                     {
-                        bi = BI;
+                        bi = ActiveBI;
                     }
 
                     string previewFile;
@@ -257,16 +257,16 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     {
                         previewFile = await listLabel.CreatePreviewAsync(outputName, guid, table, true, encryptFile, bLabel, bi.CurrentRow, fieldPairs);
                     }
-                    else if (Grid != null && Grid.GridType == GridType.Report)
+                    else if (ActiveGrid != null && ActiveGrid.GridType == GridType.Report)
                     {
                         // Report grids preview their own report table and current row instead of
                         // the passed table.
-                        previewFile = await listLabel.CreatePreviewAsync(Grid.ReportTableName, guid, Grid.ReportTable, true, encryptFile, bLabel, Grid.ReportTable.CurrentRow, fieldPairs);
+                        previewFile = await listLabel.CreatePreviewAsync(ActiveGrid.ReportTableName, guid, ActiveGrid.ReportTable, true, encryptFile, bLabel, ActiveGrid.ReportTable.CurrentRow, fieldPairs);
 
                         // Points the application at the report table after its preview is created,
                         // so later work against application uses the report.
-                        application.TableName = Grid.ReportTableName;
-                        application.Table = Grid.ReportTable;
+                        application.TableName = ActiveGrid.ReportTableName;
+                        application.Table = ActiveGrid.ReportTable;
                     }
                     else
                     {
@@ -274,7 +274,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         // variables or the encryption flag.
                         previewFile = listLabel.CreatePreview(outputName, guid, table, true, bLabel);
 
-                        orderBy = Grid?.OrderBy;
+                        orderBy = ActiveGrid?.OrderBy;
                     }
 
                     // An empty preview file name means nothing was produced, so no viewer is
@@ -284,9 +284,9 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         await ShowViewer(previewFile, outputName, guid, fieldNames, uniqueValues, orderBy);
                     }
                 }
-                else if (BI != null)
+                else if (ActiveBI != null)
                 {
-                    await listLabel.PrintAsync(outputName, guid, table, bLabel, true, null, null, BI.CurrentRow, fieldPairs);
+                    await listLabel.PrintAsync(outputName, guid, table, bLabel, true, null, null, ActiveBI.CurrentRow, fieldPairs);
                 }
                 else
                 {
