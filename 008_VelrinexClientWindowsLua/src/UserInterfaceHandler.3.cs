@@ -296,7 +296,7 @@ namespace Velrinex.Client.Windows.Lua
                 Prompt(title, message, usePlaceHolderForWhiteSpaceOrEmpty: false);
 
             // The named Lua function receives the entered text after the modal dialog returns.
-            engine.CallFunction(callbackFunction, result);
+            engine.Call(callbackFunction, result);
         }
 
         public string PromptPassword(string title, string message)
@@ -313,7 +313,7 @@ namespace Velrinex.Client.Windows.Lua
                 PromptPassword(title, message);
 
             // The password is passed to the Lua callback as a plain string.
-            engine.CallFunction(callbackFunction, result);
+            engine.Call(callbackFunction, result);
         }
     }
 }

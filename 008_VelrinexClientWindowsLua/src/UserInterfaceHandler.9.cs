@@ -16,26 +16,10 @@ namespace Velrinex.Client.Windows.Lua
 {
     public partial class UserInterfaceHandler : IUserInterface
     {
-        /// <inheritdoc cref="IUserInterface.CreateTextField"/>
-        public ITextField CreateTextField(ILuaEngine engine)
-        {
-            // Assigned inside the dispatcher callback because WPF controls must be created on the
-            // UI thread; Invoke blocks until the callback has run, so the value is set before it
-            // is returned.
-            ITextField textField = null;
-
-            Dispatcher.Invoke(() =>
-            {
-                textField = new LuaTextField(engine);
-            });
-
-            return textField;
-        }
-
         /// <inheritdoc cref="IUserInterface.MessageBox(string)"/>
         public void MessageBox(string text)
         {
-            Dispatcher.Invoke(() =>
+            UIDispatcher.Invoke(() =>
             {
                 MessageBoxHelper.Show(text, MessageBoxButton.OK, MessageBoxImage.Error, null, true);
             });
@@ -48,7 +32,7 @@ namespace Velrinex.Client.Windows.Lua
             // case.
             string fileName = null;
 
-            Dispatcher.Invoke(() =>
+            UIDispatcher.Invoke(() =>
             {
                 OpenFileDialog dialog = new ();
 
@@ -66,7 +50,7 @@ namespace Velrinex.Client.Windows.Lua
         {
             string fileName = null;
 
-            Dispatcher.Invoke(() =>
+            UIDispatcher.Invoke(() =>
             {
                 OpenFileDialog dialog = new OpenFileDialog();
                 dialog.Filter = filter;
@@ -83,7 +67,7 @@ namespace Velrinex.Client.Windows.Lua
 
         public void InfoThis(string text)
         {
-            Dispatcher.Invoke(() =>
+            UIDispatcher.Invoke(() =>
             {
                 MessageBoxHelper.Show(text, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             });
@@ -99,7 +83,7 @@ namespace Velrinex.Client.Windows.Lua
 
                 // Invoke<Task> returns the task produced on the UI thread, and awaiting it waits
                 // for Platform_2 to finish, not only for it to start.
-                await Dispatcher.Invoke<Task>(async () =>
+                await UIDispatcher.Invoke<Task>(async () =>
                 {
                     // OpenDesign always passes true here, so the design opens in a new tab and the
                     // result is null.

@@ -167,9 +167,9 @@ namespace Velrinex.Client.Windows.Lua {
         /// thread. The captured local is assigned before Invoke returns.
         /// </summary>
         private IButton BuildButton(ILuaEngine engine, string text) {
-            DiscardButton button = null;
+            LuaButton button = null;
             this.UIDispatcher.Invoke(() => {
-                button = new DiscardButton(engine);
+                button = new LuaButton(engine);
                 button.Text = text;
             });
             return button;

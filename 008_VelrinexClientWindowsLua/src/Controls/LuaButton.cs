@@ -134,7 +134,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             {
                 // Each call adds another handler, so registering the same name twice calls the
                 // script function twice per click. Event names other than Click are ignored.
-                Click += delegate(object sender, RoutedEventArgs args) { DoCall(luaFunctionName, sender); };
+                Click += delegate(object sender, RoutedEventArgs args) { Engine.Call(luaFunctionName, sender); };
             }
         }
 

@@ -17,7 +17,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
         private bool _noScroll;
         private RoutedEventHandler _closed;
         private RoutedEventHandler _clicked;
-        private RoutedEventHandler _contentLoaded;
+        private RoutedEventHandler _contentPresenterLoaded;
         /// <summary>
         /// Hides UserControl.Content, so Content here holds the script element and not the visual
         /// content.
@@ -107,7 +107,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             Engine = engine as Velrinex.Client.Windows.Controls.Lua.LuaEngine;
         }
         void IClosableControl.Close() => _closed?.Invoke(this, new RoutedEventArgs());
-        private void OnContentPresenterLoaded(object sender, RoutedEventArgs e) => _contentLoaded?.Invoke(this, new RoutedEventArgs());
+        private void OnContentPresenterLoaded(object sender, RoutedEventArgs e) => _contentPresenterLoaded?.Invoke(this, new RoutedEventArgs());
         public void Close()
         {
             // Only desktop engines can close a form. Other engines log and return before any close
@@ -193,22 +193,22 @@ namespace Velrinex.Client.Windows.Lua.Controls
             {
                 // Each call adds another handler, so registering the same function twice calls it
                 // twice per event.
-                _closed += (sender, args) => { Engine.CallFunction(luaFunctionName, new object[] { this }); };
+                _closed += (sender, args) => { Engine.Call(luaFunctionName, new object[] { this }); };
             }
             else if(e == "VisibilityChanged")
             {
                 // These handlers go on _clicked, which nothing in this class raises.
-                _clicked += (sender, args) => { Engine.CallFunction(luaFunctionName, new object[] { this }); };
+                _clicked += (sender, args) => { Engine.Call(luaFunctionName, new object[] { this }); };
             }
             else if(e == "UnknownEvent")
             {
-                _clicked += (sender, args) => { Engine.CallFunction(luaFunctionName, new object[] { this }); };
+                _clicked += (sender, args) => { Engine.Call(luaFunctionName, new object[] { this }); };
             }
             else if(e == "Show")
             {
                 // "Show" fires each time the content presenter raises Loaded, which can happen
                 // more than once.
-                _contentLoaded += (sender, args) => { Engine.CallFunction(luaFunctionName, new object[] { this }); };
+                _contentPresenterLoaded += (sender, args) => { Engine.Call(luaFunctionName, new object[] { this }); };
             }
         }
     }

@@ -11,6 +11,7 @@ using Common.Logging;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.PivotGrid;
 using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Controls.Dashboard;
 using Velrinex.Client.Common.Lua.Database;
@@ -232,7 +233,7 @@ public class LuaEngine : ILuaEngine, IDisposable
             UserInterface.Print(textAndCaption);
             // Script errors are printed and shown to the user, never rethrown, so a failed call
             // returns an empty array.
-            MessageBox.Show(textAndCaption[0], DialogButtons.Ok, textAndCaption[1], MessageBoxImage.None, null, null, null,
+            ClientMethods.ShowMessageBox(textAndCaption[0], DialogButtons.Ok, textAndCaption[1], MessageBoxImage.None, null, null, null,
                 null, null, false);
         }
         finally
@@ -297,7 +298,7 @@ public class LuaEngine : ILuaEngine, IDisposable
 
                 // This message box call passes the error texts in other argument positions than
                 // the one in Call.
-                MessageBox.Show(textAndCaption[0], DialogButtons.Ok, null, null, null, null, textAndCaption[1]);
+                VelrinexDialog.Show(textAndCaption[0], DialogButtons.Ok, null, null, null, null, textAndCaption[1]);
             }
         }
 
@@ -625,7 +626,7 @@ public class LuaEngine : ILuaEngine, IDisposable
 
         if (!Events.TryAdd(eventFullName, new List<string>()))
         {
-            MessageBox.Show(Ext.truck_fire + eventName, DialogButtons.Ok, null, null, null, null, null);
+            VelrinexDialog.Show(Ext.truck_fire + eventName, DialogButtons.Ok, null, null, null, null, null);
         }
     }
 
