@@ -1,5 +1,6 @@
 // Stand-in for the location device's watcher (see System.Device.csproj): there is no location
-// device, so it never starts, raises no position change and its position stays unknown.
+// device, so it never starts, raises no position change, its position stays unknown, its status
+// is Disabled and no permission is granted.
 using System;
 
 namespace System.Device.Location
@@ -11,6 +12,10 @@ namespace System.Device.Location
 #pragma warning restore CS0067
 
         public GeoPosition<GeoCoordinate> Position { get; } = new GeoPosition<GeoCoordinate>(GeoCoordinate.Unknown);
+
+        public GeoPositionStatus Status => GeoPositionStatus.Disabled;
+
+        public GeoPositionPermission Permission => GeoPositionPermission.Unknown;
 
         public bool TryStart(bool suppressPermissionPrompt, TimeSpan timeout)
         {

@@ -106,6 +106,16 @@ namespace Velrinex.Client.Windows.Lua.Controls
             // and does nothing.
             Engine = engine as Velrinex.Client.Windows.Controls.Lua.LuaEngine;
         }
+        /// <summary>
+        /// The handler's CreateForm builds the form around the script's root element; noScroll is
+        /// taken over as it is given.
+        /// </summary>
+        public LuaForm(Velrinex.Client.Common.Lua.ILuaEngine engine, IUserInterfaceElement content, bool noScroll)
+            : this(engine)
+        {
+            Content = content;
+            NoScroll = noScroll;
+        }
         void IClosableControl.Close() => _closed?.Invoke(this, new RoutedEventArgs());
         private void OnContentPresenterLoaded(object sender, RoutedEventArgs e) => _contentPresenterLoaded?.Invoke(this, new RoutedEventArgs());
         public void Close()

@@ -74,6 +74,19 @@ namespace Velrinex.Client.Windows.Lua.Controls
         }
         #endregion
 
+        #region Constructor
+
+        /// <summary>
+        /// The handler's CreateTextField builds the field with the engine whose script asked for
+        /// it; the inner TextBox and its event wiring come from the XAML.
+        /// </summary>
+        public LuaTextField(Velrinex.Client.Common.Lua.ILuaEngine engine) : base(engine)
+        {
+            InitializeComponent();
+        }
+
+        #endregion
+
 
         public event EditValueChangedEventHandler EditValueChanged;
 

@@ -15,7 +15,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
         {
             // Read each time it is accessed, so it follows whatever connector the container holds
             // at that moment.
-            get { return _luaContainer.LuaConnector.theDB; }
+            get { return _luaContainer.ConnectorDataTable.ObjectName; }
         }
     }
 }

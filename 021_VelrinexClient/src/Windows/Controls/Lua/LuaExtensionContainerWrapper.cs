@@ -16,17 +16,17 @@ namespace Velrinex.Client.Windows.Controls.Lua
             get => _luaConnectorTableWrapper;
         }
 
-        public string ObjectName => _extensionContainer.ObjectIdentifier;
+        public string ObjectName => _extensionContainer.ObjectName;
 
         public void Refresh()
         {
             // Refresh reuses the parent-changed handler, passing false.
-            _extensionContainer.OnParentChanged(false);
+            _extensionContainer.Refresh(false);
         }
 
         public void Close()
         {
-            _extensionContainer.OnClose();
+            _extensionContainer.Close();
         }
     }
 }
