@@ -179,8 +179,8 @@ namespace Velrinex.Client.Windows.Lua.Controls
 
         public LuaButton(ILuaEngine engine) : base(engine as LuaEngine)
         {
-            Background = _lua_ButtonColor;
-            Foreground = _lua_ButtonForeground;
+            Background = LuaColor.ToColor(_lua_ButtonColor);
+            Foreground = LuaColor.ToColor(_lua_ButtonForeground);
             Width = 14;
             InitializeComponent();
             // Runs after InitializeComponent so that a Height set in XAML is kept. Only an unset
@@ -218,7 +218,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             // Reads this control's IsFocused, not the inner button's. While the inner button holds
             // keyboard focus this control is not itself focused, so the hover color is what
             // normally applies there.
-            Foreground = IsFocused ? _lua_ButtonForeground : _lua_ButtonHoverColor;
+            Foreground = LuaColor.ToColor(IsFocused ? _lua_ButtonForeground : _lua_ButtonHoverColor);
         }
 
         #endregion

@@ -51,7 +51,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             get => _backColor;
             set
             {
-                Background = value.ToWindowsBrush();
+                Background = LuaColor.ToColor(value);
                 _backColor = value;
             }
         }

@@ -7,10 +7,8 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Velrinex.Client.Common.Interface.Lua.UserInterface;
 using Velrinex.Client.Common.Lua.Common;
 using Velrinex.Client.Common.Lua.UserInterface;
-using Velrinex.Client.Windows.ControlsV2.Controls;
 using Velrinex.Client.Windows.ControlsV2.TextBox;
 
 namespace Velrinex.Client.Windows.Lua.Controls
@@ -63,7 +61,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                     EventArgsWrapper eventArgsWrapper = new EventArgsWrapper();
                     object[] result = this.EventConnector.HandleEventConnectorCallback(luaFunctionName, new object[] { sender, eventArgsWrapper });
                     this.HandleCallbackResult(result);
-                    args.Handled = eventArgsWrapper.IsHandled;
+                    args.Handled = eventArgsWrapper.Handled;
                 }));
             else if (event1 == "onvaluechanged")
                 this.EditValueChanged += (sender, args) => this.EventConnector.HandleEventConnectorCallback(luaFunctionName, new object[] { sender, args.NewValue, args.OldValue });
@@ -154,7 +152,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
         {
             // Losing focus always paints the field an opaque light grey (240, 240, 240). Nothing
             // here restores the background when focus returns.
-            this.Background = new SolidColorBrush(Color.FromArgb(byte.MaxValue, (byte)240, (byte)240, (byte)240));
+            this.Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb(byte.MaxValue, (byte)240, (byte)240, (byte)240));
             this.OnTextFieldLostFocus(args);
         }
 
