@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Velrinex.Client.Common.Login.Desktop;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.ControlsV2;
@@ -180,6 +181,11 @@ public partial class MainWindowV2 : Window, IMainWindowV2
     {
         // The window stays disabled until the login view enables it.
         this.IsEnabled = false;
+        // The saved logins (server address, port, user) the login view starts from; the file
+        // sits beside the connector's login data.
+        this.LoginInfoHandler = new LoginInfoHandlerDesktop(
+            Velrinex.Client.Common.IO.Factory.CreateDirectoryHandler().GetAppDataVelrinexDirectory() + "ClientSettings.xml");
+        this.LoginInfoHandler.ReadData();
         this.loginWindow = new VelrinexLogin(this);
 
         GridMain.Children.Add(this.loginWindow);

@@ -12,6 +12,8 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.Login.Desktop;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.ServiceClient;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Exceptions;
 using Velrinex.Client.Common.Utils.Types;
@@ -287,5 +289,58 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
         };
 
         await task().ConfigureAwait(true);
+    }
+
+    /// <summary>
+    /// Signs in on the server at the given address and port: the connector the login view made
+    /// (a new one when there is none) gets a REST client for that address, reads the server's
+    /// information and registers a session with the user and password, or with the Windows
+    /// account for Windows sign-in. The signed-in connector stays in Connector. Returns an empty
+    /// text when the login succeeded, else the reason it failed.
+    /// </summary>
+    internal async Task<string> DoLogin(string server, int port, Language language, AuthInfo authInfo, Guid? clientGuid)
+    {
+        try
+        {
+            ServerConnector connector = Connector as ServerConnector ?? new ServerConnector();
+            // An address that starts with http:// or https:// keeps its protocol; any other is
+            // reached over http.
+            connector.ServiceClient = new RestServiceClient(server, port, false);
+            await connector.GetServerInfo().ConfigureAwait(true);
+
+            string password = authInfo.Password == null
+                ? string.Empty
+                : new System.Net.NetworkCredential(string.Empty, authInfo.Password).Password;
+            string languageCode = (language ?? LanguageHelper.DefaultLanguage).LanguageCode;
+            connector.LoginData = new LoginData
+            {
+                ClientType = "Desktop",
+                IsDesktopClient = true,
+                Username = authInfo.UserName,
+                Password = password,
+                Server = server,
+                Port = port.ToString(),
+                Language = languageCode
+            };
+
+            if (authInfo.AuthMode == AuthMode.WindowsAuthentication)
+            {
+                await connector.RegisterSessionWithSspi(connector.LoginData.Database, connector.LoginData.AutomaticLogoffAfter,
+                    languageCode, "Desktop", clientGuid).ConfigureAwait(true);
+            }
+            else
+            {
+                await connector.Login(connector.LoginData.Database, connector.LoginData.AutomaticLogoffAfter, authInfo.UserName,
+                    password, languageCode, "Desktop", clientGuid).ConfigureAwait(true);
+            }
+
+            Connector = connector;
+            return string.Empty;
+        }
+        catch (Exception ex)
+        {
+            Velrinex.Client.Common.Logging.Log.Error(this, ex, "Login failed");
+            return ex.Message;
+        }
     }
 }

@@ -83,17 +83,17 @@ namespace Velrinex.Client
             }
 
             ServerConnector connector = new ServerConnector();
-            connector.Url = Client_Constants.PROTOCOL + StringResources.GetString(5040) + serverAddress;
+            connector.BaseUrl = Client_Constants.PROTOCOL + StringResources.GetString(5040) + serverAddress;
             mainWindow.Connector = connector;
-            mainWindow.ServerConnectorWithLogin.SetSspiSessionBuilder(new SspiSessionBuilder());
+            connector.SspiSessionBuilder = new SspiSessionBuilder();
 
             LoginInfo selectedLogin = null;
             // Empty login data is set first so that GetLoginData always returns an object, even
             // when no stored login is found.
-            mainWindow.ServerConnectorWithLogin.SetLoginData(new LoginData());
-            if (LoginSettings.RememberLastLogin)
+            connector.LoginData = new LoginData();
+            LoginInfo lastLogin = mainWindow.LoginInfoHandler.Selected;
+            if (lastLogin != null)
             {
-                LoginInfo lastLogin = LoginSettings.LastLogin;
                 // A last login counts only if at least one of host, port or user name was stored;
                 // an all-empty record is ignored.
                 if ((!string.IsNullOrEmpty(lastLogin.ServerAddress))
@@ -107,13 +107,13 @@ namespace Velrinex.Client
 
             // The recent logins are reread before they are checked, so the choice below uses
             // current stored values rather than those loaded earlier.
-            LoginSettings.Refresh();
-            if ((LoginSettings.RecentLogins != null)
-                && (LoginSettings.RecentLogins.Count > 0))
+            mainWindow.LoginInfoHandler.ReadData();
+            if ((mainWindow.LoginInfoHandler.LoginInfoList != null)
+                && (mainWindow.LoginInfoHandler.LoginInfoList.Count > 0))
             {
-                // A default login, when one is set, wins over the first recent login, and either
-                // replaces the remembered last login chosen above.
-                selectedLogin = LoginSettings.DefaultLogin ?? LoginSettings.RecentLogins[0];
+                // The stored selection, when one is set, wins over the first stored login, and
+                // either replaces the last login chosen above.
+                selectedLogin = mainWindow.LoginInfoHandler.Selected ?? mainWindow.LoginInfoHandler.LoginInfoList[0];
             }
 
             if (selectedLogin != null)
@@ -126,8 +126,9 @@ namespace Velrinex.Client
                 // The password is never restored from a stored login; it always starts empty and
                 // may be filled from the command line further down.
                 loginData.Password = string.Empty;
-                loginData.Domain = selectedLogin.Domain;
-                mainWindow.ServerConnectorWithLogin.SetLoginData(loginData);
+                loginData.Database = selectedLogin.Database;
+                loginData.Language = selectedLogin.LanguageCode;
+                connector.LoginData = loginData;
             }
 
             RefreshServerList();
@@ -136,11 +137,11 @@ namespace Velrinex.Client
             if (savedPassword != string.Empty)
             {
                 Translator.Current.Settings.Culture = new CultureInfo(savedPassword);
-                mainWindow.ServerConnectorWithLogin.GetLoginData().Language = savedPassword;
+                connector.LoginData.Language = savedPassword;
             }
             else
             {
-                Translator.Current.Settings.Culture = new CultureInfo(mainWindow.ServerConnectorWithLogin.GetLoginData().Language);
+                Translator.Current.Settings.Culture = new CultureInfo(connector.LoginData.Language);
             }
             ApplyLanguage();
 
@@ -158,7 +159,7 @@ namespace Velrinex.Client
             }
             else
             {
-                mainWindow.TextBoxPort.Text = mainWindow.ServerConnectorWithLogin?.GetLoginData()?.Port;
+                mainWindow.TextBoxPort.Text = connector.LoginData?.Port;
             }
 
             // The selection is applied before the handler is attached, so setting it here does not
@@ -166,7 +167,6 @@ namespace Velrinex.Client
             SelectedLogin = selectedLogin;
             mainWindow.ComboBoxServer.ItemsSource = ServerList;
             mainWindow.ComboBoxServer.SelectionChanged += ComboBoxServer_SelectionChanged;
-            mainWindow.ServerConnectorWithLogin.Initialize();
 
             if (pendingUsername.Length > 0)
             {
@@ -174,7 +174,7 @@ namespace Velrinex.Client
             }
             else
             {
-                TextBoxUsername.Text = mainWindow.ServerConnectorWithLogin.GetLoginData().Username;
+                TextBoxUsername.Text = connector.LoginData.Username;
             }
 
             // A blank or whitespace-only user name is replaced by the default from resources.

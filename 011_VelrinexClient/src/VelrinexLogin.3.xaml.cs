@@ -1,4 +1,8 @@
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Login;
+using Velrinex.Client.Common.Login.Desktop;
+using Velrinex.Client.Common.Utils.Types;
+using Velrinex.Client.Windows.ServerInterface;
 using Velrinex.Client.Version_2;
 using Velrinex.Client.Version_2.Login;
 using Velrinex.Client.Windows;
@@ -155,16 +159,16 @@ namespace Velrinex.Client
         {
             errorMessage = "";
 
-            VelrinexRemoteUser old_finder;
-            if ((old_finder = VelrinexRemoteUsers.Users.FirstOrDefault(c => c.VelrinexServer.Connection != null && c.VelrinexServer.Connection.IPAddress == server && c.VelrinexServer.MainPort == port && (c.VelrinexServer.Connection as VelrinexTcpClientConnection).IsConnected && c.Username == authInfo.UserName)) != null)
+            // The connector that is already signed in on this server and port as this user.
+            IServerConnector old_finder = mainWindow.Connector;
+            if (old_finder != null && old_finder.IsLoggedIn && old_finder.LoginData != null
+                && old_finder.LoginData.Server == server && old_finder.LoginData.Port == port.ToString()
+                && old_finder.LoginData.Username == authInfo.UserName)
             {
-                if (!old_finder.VelrinexServer.CheckIsAlive())
+                if (!await ServerInterface.CheckConnectionState(old_finder))
                 {
-                    if (!old_finder.VelrinexServer.TestConnectionAlive() && !VelrinexRemoteUsers.RemoveUser(old_finder))
-                    {
-                        errorMessage = "Error reconnecting session. This problem can also happen after a password change.";
-                        return;
-                    }
+                    // A session that no longer answers is ended, and the login goes on.
+                    ServerInterface.DeRegisterSession(old_finder);
                 }
                 else
                 {
@@ -174,39 +178,33 @@ namespace Velrinex.Client
             }
             System.Nullable<Guid> clientGuidLaunch = clientGuid;
 
-            var serverCookie = new VelrinexConnectionCookie()
-            {
-                IpAddress = server,
-                MainPort = port,
-                DataPort = -1
-            };
+            // Without a given client, the client stored with the selected login is taken.
+            if (!clientGuid.HasValue && Guid.TryParse(mainWindow.LoginInfoHandler?.Selected?.CompanyClient, out Guid storedClient))
+                clientGuidLaunch = storedClient;
 
-            if (!clientGuid.HasValue)
-                foreach (var cookie in VelrinexRemoteUsers.Cookies)
-                    if (cookie.Server == null)
-                        clientGuidLaunch = cookie.ServerCookie.ClientGuidLaunch;
-
-            VelrinexServer velrinexServer = new VelrinexServer(mainWindow.VelrinexServer.LinkUpdateCheckerTask ,mainWindow.VelrinexServer.GitLabORM ,mainWindow.VelrinexServer.SuppressSaveTaskScheduling
-                ,mainWindow.VelrinexServer.SuppressSaveExternalStorageTaskSchuling ,mainWindow.VelrinexServer.UserActivityLogHandler, server, port, new ConnectToServer());
-            VelrinexRemoteUser user = new VelrinexRemoteUser(velrinexServer);
-
-            bool success;
+            string loginError;
             if (!clientGuidLaunch.HasValue || clientGuidLaunch == Guid.Empty)
             {
-                success = await user.Login(mainWindow.VelrinexServer, serverCookie, mainWindow.SettingsLogger, null, authInfo);
+                loginError = await mainWindow.DoLogin(server, port, LanguageHelper.DefaultLanguage, authInfo, null);
             }
             else
             {
-                success = await user.ReLogin(mainWindow.VelrinexServer, serverCookie, mainWindow.SettingsLogger, null, clientGuidLaunch.Value);
+                loginError = await mainWindow.DoLogin(server, port, LanguageHelper.DefaultLanguage, authInfo, clientGuidLaunch.Value);
             }
+            bool success = loginError == string.Empty;
 
             if (success)
             {
-                InternalSettingsHandler.Instance.Settings.Username = authInfo.UserName;
-                InternalSettingsHandler.Instance.Settings.Password = authInfo.Password;
-                InternalSettingsHandler.Instance.Settings.AuthMode = authInfo.AuthMode;
-                InternalSettingsHandler.Instance.Server.ResetOfflineAccessUsers();
-                InternalSettingsHandler.Instance.Save();
+                LoginInfoHandlerDesktop settings = mainWindow.LoginInfoHandler;
+                LoginInfo storedLogin = settings.GetEquivalent(server, port, authInfo.UserName ?? string.Empty);
+                if (storedLogin == null)
+                {
+                    settings.Add(new LoginInfo { ServerAddress = server, Port = port, Username = authInfo.UserName ?? string.Empty }, authInfo.Password);
+                    storedLogin = settings.GetEquivalent(server, port, authInfo.UserName ?? string.Empty);
+                }
+                storedLogin.AuthenticationType = (mainWindow.ComboBoxAuthentication.SelectedItem as AuthModeWrapper)?.Key;
+                settings.SelectedDisplayedName = storedLogin.LoginInfoDisplayedName;
+                settings.PersistData();
 
             }
             else
