@@ -124,7 +124,7 @@ namespace Velrinex.Client
 			infoTextBlock.Foreground = this.IsDefaultBackgroundColor() ? System.Windows.Media.Brushes.Black : System.Windows.Media.Brushes.White;
 		}
 
-		Velrinex.Client.Common.Utils.Types.Language GetSelectedLanguage()
+		internal Velrinex.Client.Common.Utils.Types.Language GetSelectedLanguage()
 		{
 			if (ComboBoxLanguage.SelectedIndex < 0)
 			{

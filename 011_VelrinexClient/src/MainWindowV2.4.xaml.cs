@@ -310,7 +310,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
 
             string password = authInfo.Password == null
                 ? string.Empty
-                : new System.Net.NetworkCredential(string.Empty, authInfo.Password).Password;
+                : Velrinex.Client.Common.Utility.SecurityExtensions.SecureStringToString(authInfo.Password);
             string languageCode = (language ?? LanguageHelper.DefaultLanguage).LanguageCode;
             connector.LoginData = new LoginData
             {

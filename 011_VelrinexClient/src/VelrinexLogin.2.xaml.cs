@@ -1,5 +1,6 @@
 using Microsoft.Win32;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.Login;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Helpers;
@@ -131,17 +132,17 @@ namespace Velrinex.Client
                 connector.LoginData = loginData;
             }
 
-            RefreshServerList();
+            mainWindow.LoginInfoHandler.ReadData();
             // A non-empty savedPassword is taken as a culture name and also stored as the login
             // language; CultureInfo throws if the name is not a known culture.
             if (savedPassword != string.Empty)
             {
-                Translator.Current.Settings.Culture = new CultureInfo(savedPassword);
+                ClientResources.Culture = new CultureInfo(savedPassword);
                 connector.LoginData.Language = savedPassword;
             }
             else
             {
-                Translator.Current.Settings.Culture = new CultureInfo(connector.LoginData.Language);
+                ClientResources.Culture = new CultureInfo(connector.LoginData.Language);
             }
             ApplyLanguage();
 
@@ -165,7 +166,7 @@ namespace Velrinex.Client
             // The selection is applied before the handler is attached, so setting it here does not
             // raise ComboBoxServer_SelectionChanged.
             SelectedLogin = selectedLogin;
-            mainWindow.ComboBoxServer.ItemsSource = ServerList;
+            mainWindow.ComboBoxServer.ItemsSource = mainWindow.LoginInfoHandler.LoginInfoList;
             mainWindow.ComboBoxServer.SelectionChanged += ComboBoxServer_SelectionChanged;
 
             if (pendingUsername.Length > 0)

@@ -185,26 +185,19 @@ namespace Velrinex.Client
             string loginError;
             if (!clientGuidLaunch.HasValue || clientGuidLaunch == Guid.Empty)
             {
-                loginError = await mainWindow.DoLogin(server, port, LanguageHelper.DefaultLanguage, authInfo, null);
+                loginError = await mainWindow.DoLogin(server, port, mainWindow.GetSelectedLanguage(), authInfo, null);
             }
             else
             {
-                loginError = await mainWindow.DoLogin(server, port, LanguageHelper.DefaultLanguage, authInfo, clientGuidLaunch.Value);
+                loginError = await mainWindow.DoLogin(server, port, mainWindow.GetSelectedLanguage(), authInfo, clientGuidLaunch.Value);
             }
             bool success = loginError == string.Empty;
 
             if (success)
             {
-                LoginInfoHandlerDesktop settings = mainWindow.LoginInfoHandler;
-                LoginInfo storedLogin = settings.GetEquivalent(server, port, authInfo.UserName ?? string.Empty);
-                if (storedLogin == null)
-                {
-                    settings.Add(new LoginInfo { ServerAddress = server, Port = port, Username = authInfo.UserName ?? string.Empty }, authInfo.Password);
-                    storedLogin = settings.GetEquivalent(server, port, authInfo.UserName ?? string.Empty);
-                }
-                storedLogin.AuthenticationType = (mainWindow.ComboBoxAuthentication.SelectedItem as AuthModeWrapper)?.Key;
-                settings.SelectedDisplayedName = storedLogin.LoginInfoDisplayedName;
-                settings.PersistData();
+                SaveLastLogin(server, port.ToString(), mainWindow.GetSelectedLanguage().LanguageCode, authInfo.UserName ?? string.Empty);
+                mainWindow.LoginInfoHandler.Selected.AuthenticationType = (mainWindow.ComboBoxAuthentication.SelectedItem as AuthModeWrapper)?.Key;
+                mainWindow.LoginInfoHandler.PersistData();
 
             }
             else
@@ -214,6 +207,26 @@ namespace Velrinex.Client
         }
 
         #endregion
+
+        /// <summary>
+        /// Keeps the server, port, language and user of a login in the saved logins (adding them
+        /// when no saved login has that server, port and user) and selects that login, so that
+        /// the next start offers it first. The password is not kept here.
+        /// </summary>
+        private void SaveLastLogin(string server, string port, string language, string username)
+        {
+            LoginInfoHandlerDesktop settings = mainWindow.LoginInfoHandler;
+            int portNumber = int.Parse(port);
+            LoginInfo storedLogin = settings.GetEquivalent(server, portNumber, username);
+            if (storedLogin == null)
+            {
+                settings.Add(new LoginInfo { ServerAddress = server, Port = portNumber, Username = username }, null, false);
+                storedLogin = settings.GetEquivalent(server, portNumber, username);
+            }
+            storedLogin.LanguageCode = language;
+            settings.SelectedDisplayedName = storedLogin.LoginInfoDisplayedName;
+            settings.PersistData();
+        }
 
         private void AfterLogin()
         {
@@ -244,11 +257,11 @@ namespace Velrinex.Client
 
             mainWindow.ComboBoxServer.Items.Clear();
 
-            foreach (LoginInfo loginInfo in Settings.Servers)
+            foreach (LoginInfo loginInfo in mainWindow.LoginInfoHandler.LoginInfoList)
                 mainWindow.ComboBoxServer.Items.Add(loginInfo);
 
             mainWindow.ComboBoxServer.Items.Add(DefaultServerEntry);
-            mainWindow.ComboBoxServer.DisplayMemberPath = "DisplayName";
+            mainWindow.ComboBoxServer.DisplayMemberPath = nameof(LoginInfo.LoginInfoDisplayedName);
 
             ymZ0BYule7 = true;
         }

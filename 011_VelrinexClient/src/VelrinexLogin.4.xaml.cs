@@ -24,9 +24,9 @@ namespace Velrinex.Client
                 return;
             }
 
-            if (Api.ServerNames.Contains(mainWindow.ComboBoxServer.Text))
+            if (mainWindow.LoginInfoHandler.LoginInfoDisplayedNames.Contains(mainWindow.ComboBoxServer.Text))
             {
-                this.DataContext = ((Api.LoginInfoLoad())
+                this.DataContext = ((mainWindow.LoginInfoHandler.ReadData())
                     .Where(MatchesSelectedServer)
                     .First());
 
@@ -64,18 +64,18 @@ namespace Velrinex.Client
 
             ymZ0BYule7 = false;
 
-            this.DataContext = Api.LoginInfoLoadSelected();
+            this.DataContext = mainWindow.LoginInfoHandler.Selected;
 
-            mainWindow.ComboBoxServer.ItemsSource = ServerItems;
+            mainWindow.ComboBoxServer.ItemsSource = mainWindow.LoginInfoHandler.LoginInfoList;
 
             ymZ0BYule7 = true;
 
-            if (Api.LoginInfoLoad().Count == 0)
+            if (mainWindow.LoginInfoHandler.ReadData().Count == 0)
             {
                 mainWindow.TextBoxUsernameSettings.Text
                         = TextBoxUsername.Text
                         = mainWindow.TextBoxPasswordSettings.Password
-                        = TextBoxPassword.Text
+                        = TextBoxPassword.Password
                         = mainWindow.TextBoxPort.Text
                         = mainWindow.ComboBoxServer.Text
                         = "";
@@ -97,7 +97,7 @@ namespace Velrinex.Client
 
         private bool MatchesSelectedServer (LoginInfo loginInfo)
         {
-            return string.Equals(loginInfo.Domain, mainWindow.ComboBoxServer.Text);
+            return string.Equals(loginInfo.LoginInfoDisplayedName, mainWindow.ComboBoxServer.Text);
         }
     }
 }

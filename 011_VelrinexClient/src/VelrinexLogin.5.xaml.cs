@@ -14,7 +14,7 @@ namespace Velrinex.Client
             // With auto-login off, or with the last list entry selected, a real selection only
             // opens the login panel; auto-login applies to the other entries or when nothing is
             // selected.
-            if (!this.autoLogin || this.mainWindow.ComboBoxServer.SelectedIndex == this.mainWindow.ComboBoxServer.Items.Count - 1)
+            if (!this.mainWindow.LoginInfoHandler.ClientSettingsXml.AutoLogin || this.mainWindow.ComboBoxServer.SelectedIndex == this.mainWindow.ComboBoxServer.Items.Count - 1)
             {
                 if (this.mainWindow.ComboBoxServer.SelectedIndex != -1)
                 {

@@ -1,5 +1,6 @@
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Version_2.Login;
 using System;
 using System.Threading.Tasks;
@@ -45,7 +46,7 @@ namespace Velrinex.Client
 				if (authInfo.AuthMode == AuthMode.UserNameAndPassword)
 				{
 					this.mainWindow.TextBoxUsernameSettings.Text = authInfo.UserName;
-					this.mainWindow.TextBoxPasswordSettings.Text = authInfo.Password.ToStringForEncryption();
+					this.mainWindow.TextBoxPasswordSettings.Password = SecurityExtensions.SecureStringToString(authInfo.Password);
 					this.SaveSettings();
 
 					// On the first sign-in nothing is reset; every later username/password attempt
@@ -66,7 +67,7 @@ namespace Velrinex.Client
 				}
 				catch (Exception)
 				{
-					VelrinexLogger.ShowError(this, "The client GUID could not be read", null, "Unexpected Login error");
+					this.LogError("The client GUID could not be read", null, "Unexpected Login error");
 				}
 
 				await this.DoLogin(
@@ -75,16 +76,16 @@ namespace Velrinex.Client
 					authInfo: authInfo,
 					clientGuid: clientGuid);
 
-				IActiveClientInfo activeClientInfo = this.mainWindow.Connection.ActiveClientInfo;
+				IActiveClientInfo activeClientInfo = this.mainWindow.Connector.GetActiveClientData();
 				if (activeClientInfo != null)
 				{
-					this.mainWindow.SelectClient(activeClientInfo.Name);
+					this.mainWindow.SelectClient(activeClientInfo.ShortName);
 				}
 				this.OnLoginSucceeded();
 			}
 			catch (Exception ex)
 			{
-				VelrinexLogger.LogLoginError(this, ex, "Unexpected Login error");
+				this.LogError(ex, "Unexpected Login error");
 				this.TextBlockError.Visibility = Visibility.Visible;
 				this.TextBlockError.Text = ex.Message;
 				this.ResetLoginInfo();
@@ -101,7 +102,7 @@ namespace Velrinex.Client
 		{
 			this.ResetLoginInfo();
 
-			if (this.Settings.Login.AutoConnect)
+			if (this.mainWindow.LoginInfoHandler.ClientSettingsXml.AutoLogin)
 			{
 				// Auto-connect signs in with the Windows account and never uses stored
 				// credentials.

@@ -24,12 +24,12 @@ namespace Velrinex.Client
 
         private async System.Threading.Tasks.Task DoLogin(Velrinex.Client.Version_2.Login.AuthInfo authInfo, string server, int port, Guid? clientGuid)
         {
-            Velrinex.Client.Common.Utils.Types.Language language = UserSettings.Instance.Localization.Language;
+            Velrinex.Client.Common.Utils.Types.Language language = this.mainWindow.GetSelectedLanguage();
 
             // Only password logins are remembered, and the password itself is not passed to
             // SaveLastLogin.
             if (authInfo.AuthMode == AuthMode.UserNameAndPassword)
-                LoginSettings.SaveLastLogin(server, port.ToString(), language.ToString(), authInfo.UserName);
+                SaveLastLogin(server, port.ToString(), language.LanguageCode, authInfo.UserName);
 
             // The error text from the login is kept even if server validation below succeeds.
             this.errorMessage = await this.mainWindow.DoLogin(server, port, language, authInfo, clientGuid);

@@ -1,8 +1,10 @@
 using Common.Logging;
 using Velrinex.Client.Common.IO;
+using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.Login;
 using Velrinex.Client.Common.Login.Desktop;
 using Velrinex.Client.Common.Parsing;
+using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Version_2.Login;
@@ -12,6 +14,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Text.RegularExpressions;
 using System.Windows.Controls;
+using System.Windows.Threading;
 
 namespace Velrinex.Client
 {
@@ -56,6 +59,13 @@ namespace Velrinex.Client
         private bool isServerChanging = false;
 
         private bool isCredentialsLoaded;
+
+        private object defaultServerEntry;
+
+        /// <summary>
+        /// False while the server box's list is refilled, true once it stands.
+        /// </summary>
+        private bool ymZ0BYule7;
         #endregion
 
         /// <summary>
@@ -111,7 +121,7 @@ namespace Velrinex.Client
 
                 if (value.Password != null)
                 {
-                    string password = ParsingHelper.DecodeBase64(value.Password);
+                    string password = SecurityExtensions.SecureStringToString(value.Password);
 
                     this.mainWindow.TextBoxPasswordSettings.Password = password;
                     this.TextBoxPassword.Password = password;
@@ -157,6 +167,44 @@ namespace Velrinex.Client
         {
             Login?.Invoke();
         }
+
+        /// <summary>
+        /// Shows the login view's texts in the culture chosen for the client.
+        /// </summary>
+        private void ApplyLanguage()
+        {
+            Properties.Resources.Culture = ClientResources.Culture;
+            ButtonLogin.Content = Properties.Resources.Login;
+        }
+
+        /// <summary>
+        /// Ends the start: the main window, disabled until the login view is ready, is enabled and
+        /// the focus goes to the first empty box.
+        /// </summary>
+        private void FinishInitialization()
+        {
+            mainWindow.IsEnabled = true;
+            ApplyPlaceholders();
+        }
+
+        /// <summary>
+        /// Runs the static constructors of the control library's types ahead of their first use
+        /// (on the background thread StartStaBackgroundThread starts).
+        /// </summary>
+        private void RegisterControlTypes()
+        {
+            RegisterAssemblyTypes(typeof(VelrinexControlField).Assembly);
+        }
+
+        private static void InvokeOnDispatcher(Dispatcher dispatcher, DispatcherPriority priority, DispatcherCallback callback)
+        {
+            dispatcher.Invoke(priority, callback);
+        }
+
+        /// <summary>
+        /// The last entry of the server box, which stands for a server not saved yet.
+        /// </summary>
+        private object DefaultServerEntry => defaultServerEntry ??= CreateDefaultStore();
 
         #region Eventhandlers
         private void OnServerComboBoxLoaded(object sender, System.Windows.RoutedEventArgs e)
