@@ -8,6 +8,10 @@ using System.Windows.Input;
 using System.Windows.Media;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Docking;
+using DevExpress.Xpf.Docking.Base;
+using DevExpress.Xpf.Docking.VisualElements;
+using DevExpress.Xpf.Layout.Core;
 using Velrinex.Client.Windows.Basics;
 
 namespace Velrinex.Client

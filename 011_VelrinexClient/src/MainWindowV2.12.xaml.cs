@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using DevExpress.Xpf.Docking;
 using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common.DataLayer;
@@ -28,23 +29,23 @@ namespace Velrinex.Client
         {
             var rndnr = new Random();
             int bgsIndex = 0;
-            if (ClientSettings.Current.Design.Login.Backgrounds.Count > 1)
+            if (LocalSettings.Instance.Settings.BackgroundSettings.BackgroundPaths.Count > 1)
             {
                 // With two or more backgrounds, redraw until the index differs from the last one
                 // shown, so the same image never appears twice in a row. With exactly one, the
                 // index stays 0 and lastPlayedIndex is left unchanged.
                 do
                 {
-                    bgsIndex = rndnr.Next(0, ClientSettings.Current.Design.Login.Backgrounds.Count);
+                    bgsIndex = rndnr.Next(0, LocalSettings.Instance.Settings.BackgroundSettings.BackgroundPaths.Count);
                 } while (bgsIndex == lastPlayedIndex);
                 lastPlayedIndex = bgsIndex;
             }
 
             // The index is 0 whenever there are fewer than two backgrounds, so the Count check
             // must come first; with an empty list, indexing would throw.
-            if (ClientSettings.Current.Design.Login.Backgrounds.Count > 0
-                && !string.IsNullOrEmpty(ClientSettings.Current.Design.Login.Backgrounds[bgsIndex])
-                && File.Exists(ClientSettings.Current.Design.Login.Backgrounds[bgsIndex]))
+            if (LocalSettings.Instance.Settings.BackgroundSettings.BackgroundPaths.Count > 0
+                && !string.IsNullOrEmpty(LocalSettings.Instance.Settings.BackgroundSettings.BackgroundPaths[bgsIndex])
+                && File.Exists(LocalSettings.Instance.Settings.BackgroundSettings.BackgroundPaths[bgsIndex]))
             {
                 Border canvas = (Border)Window.Template.FindName("CanvasLoginWindow", Window);
                 var bgImage = new BitmapImage();
@@ -52,7 +53,7 @@ namespace Velrinex.Client
                 // OnLoad reads the whole file during EndInit and releases it, so the image file is
                 // not held open while it is displayed.
                 bgImage.CacheOption = BitmapCacheOption.OnLoad;
-                bgImage.UriSource = new Uri(ClientSettings.Current.Design.Login.Backgrounds[bgsIndex]);
+                bgImage.UriSource = new Uri(LocalSettings.Instance.Settings.BackgroundSettings.BackgroundPaths[bgsIndex]);
                 bgImage.EndInit();
                 var sampleBrush = new ImageBrush();
                 sampleBrush.ImageSource = bgImage;

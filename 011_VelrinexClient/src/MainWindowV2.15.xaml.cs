@@ -6,6 +6,7 @@ using Velrinex.Client.Common.Localization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using DevExpress.Xpf.Docking;
 using System.Windows;
 
 namespace Velrinex.Client {

@@ -1,4 +1,5 @@
 using System;
+using DevExpress.Xpf.Docking;
 using System.Windows;
 using Velrinex.Types;
 using System.Threading.Tasks;

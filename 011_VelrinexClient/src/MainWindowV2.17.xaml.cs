@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using System.Windows;
+using DevExpress.Xpf.Docking;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
 
@@ -9,20 +10,20 @@ namespace Velrinex.Client
     {
         private async Task<bool> CleanupTabPanel(DocumentPanel item)
         {
-            Log("Cleaning up tab panel", null, "CleanupTabPanel");
+            this.LogDebug("Cleaning up tab panel", null, "CleanupTabPanel");
             // A null panel or one holding something other than a desktop counts as cleaned, so
             // closing goes ahead.
             var content = item?.Content as VelrinexDesktop;
             if (content == null)
             {
-                Log("Tab panel holds no desktop", null, "CleanupTabPanel");
+                this.LogDebug("Tab panel holds no desktop", null, "CleanupTabPanel");
                 return true;
             }
             // If the desktop refuses to close, the panel keeps its content, handlers and caption,
             // and false tells the caller to keep the tab.
             if (!await content.Close())
             {
-                Log("Desktop of the tab panel could not be closed", null, "CleanupTabPanel");
+                this.LogDebug("Desktop of the tab panel could not be closed", null, "CleanupTabPanel");
                 return false;
             }
             DetachDesktop(content);
@@ -30,26 +31,26 @@ namespace Velrinex.Client
             item.MouseEnter -= OnDocumentMouseEnter;
             item.MouseLeave -= OnDocumentMouseDown;
             item.Caption = string.Empty;
-            Log("Tab panel cleaned up", null, "CleanupTabPanel");
+            this.LogDebug("Tab panel cleaned up", null, "CleanupTabPanel");
             return true;
         }
 
         private async Task<bool> CloseTabItem(DocumentPanel panel)
         {
-            Log("Closing tab item", null, "CloseTabItem");
+            this.LogDebug("Closing tab item", null, "CloseTabItem");
             if (!await CleanupTabPanel(panel))
             {
-                Log("Tab item could not be cleaned up", null, "CloseTabItem");
+                this.LogDebug("Tab item could not be cleaned up", null, "CloseTabItem");
                 return false;
             }
             if (dashboard.Host.DockPanel == panel || desktopMenu.Host.DockPanel == panel)
             {
-                Log("Fixed tab item cannot be closed", null, "CloseTabItem");
+                this.LogDebug("Fixed tab item cannot be closed", null, "CloseTabItem");
                 return false;
             }
             // Removal happens only after cleanup succeeded and the panel is neither fixed tab.
             dockControl.LayoutRoot.Items.Remove(panel);
-            Log("Tab item closed", null, "CloseTabItem");
+            this.LogDebug("Tab item closed", null, "CloseTabItem");
             return true;
         }
     }

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Text;
 using System.Threading.Tasks;
+using DevExpress.Xpf.Docking;
 using System.Windows;
 using System.Windows.Controls;
 using xmlui.dialogs;

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 
+using DevExpress.Xpf.Docking;
 using System.Windows;
 
 

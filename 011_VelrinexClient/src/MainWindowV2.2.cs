@@ -82,7 +82,7 @@ namespace Velrinex.Client
                 Username = TextBoxUsernameSettings.Text,
                 ServerPort = int.Parse(TextBoxPort.Text),
                 Language = CurrentLanguage.Code,
-                Server = SelectedServer.Connection.Address,
+                Server = SelectedServer,
                 AuthMode = (ComboBoxAuthentication.SelectedItem as AuthModeWrapper)!.EnumName,
             };
             var savePassword = false;

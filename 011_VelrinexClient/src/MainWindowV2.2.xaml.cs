@@ -40,30 +40,30 @@ namespace Velrinex.Client {
 
         public void RefreshBackground()
         {
-            var backgroundSettings = LocalXmlSettings.Instance.InterfaceBackground;
+            var backgroundSettings = LocalSettings.Instance.Settings.BackgroundSettings;
 
             // With fewer than two images there is nothing to rotate, so the slideshow position is
             // reset to -1.
-            if (backgroundSettings.ImagePaths.Count() < 2)
+            if (backgroundSettings.BackgroundPaths.Count() < 2)
             {
                 lastPlayedIndex = -1;
             }
 
-            if (backgroundSettings.ImagePaths.Count() > 0)
+            if (backgroundSettings.BackgroundPaths.Count() > 0)
             {
                 IsCustomBackground = true;
 
                 // The timer is created only once, while refreshTimer is null. Later calls with a
                 // new interval leave the running timer as it is, and one image alone never starts
                 // rotation.
-                if (backgroundSettings.Interval > 0
-                    && backgroundSettings.ImagePaths.Count() > 1
+                if (backgroundSettings.RotateMinute > 0
+                    && backgroundSettings.BackgroundPaths.Count() > 1
                     && refreshTimer == null)
                 {
                     // Interval is taken in minutes and the timer wants milliseconds, so 5 becomes
                     // 5 * 1000 * 60 = 300000 ms. The int product overflows once Interval passes
                     // about 35791.
-                    refreshTimer = new System.Timers.Timer(backgroundSettings.Interval * 1000 * 60);
+                    refreshTimer = new System.Timers.Timer(backgroundSettings.RotateMinute * 1000 * 60);
                     refreshTimer.Elapsed += OnTimerElapsed;
                     refreshTimer.Start();
                 }
@@ -201,15 +201,15 @@ namespace Velrinex.Client {
 
             // Without saved bounds the window only leaves the maximized state and keeps whatever
             // position and size WPF gives it.
-            if (LocalXmlSettings.Instance.NormalizedWindowSettings == null)
+            if (LocalSettings.Instance.Settings.NormalizedWindowSettings == null)
             {
                 return;
             }
 
-            this.Left = LocalXmlSettings.Instance.NormalizedWindowSettings.WindowX;
-            this.Top = LocalXmlSettings.Instance.NormalizedWindowSettings.WindowY;
-            this.Height = LocalXmlSettings.Instance.NormalizedWindowSettings.WindowHeight;
-            this.Width = LocalXmlSettings.Instance.NormalizedWindowSettings.WindowWidth;
+            this.Left = LocalSettings.Instance.Settings.NormalizedWindowSettings.Left;
+            this.Top = LocalSettings.Instance.Settings.NormalizedWindowSettings.Top;
+            this.Height = LocalSettings.Instance.Settings.NormalizedWindowSettings.Height;
+            this.Width = LocalSettings.Instance.Settings.NormalizedWindowSettings.Width;
         }
 
         /// <summary>
@@ -226,13 +226,13 @@ namespace Velrinex.Client {
                 // normal bounds, not the maximized ones.
                 var resolution = new Velrinex.Client.Windows.Basics.NormalizedWindowSettings
                 {
-                    WindowX = this.RestoreBounds.Left,
-                    WindowY = this.RestoreBounds.Top,
-                    WindowHeight = this.RestoreBounds.Height,
-                    WindowWidth = this.RestoreBounds.Width,
+                    Left = this.RestoreBounds.Left,
+                    Top = this.RestoreBounds.Top,
+                    Height = this.RestoreBounds.Height,
+                    Width = this.RestoreBounds.Width,
                 };
 
-                LocalXmlSettings.Instance.NormalizedWindowSettings = resolution;
+                LocalSettings.Instance.Settings.NormalizedWindowSettings = resolution;
             }
 
             this.WindowState = WindowState.Maximized;

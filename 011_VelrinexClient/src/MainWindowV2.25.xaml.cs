@@ -10,6 +10,7 @@ using Velrinex.Client.Windows.Logging;
 using System;
 using System.ComponentModel;
 using System.Linq;
+using DevExpress.Xpf.Docking;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Velrinex.Client.Common.Login.Desktop;
+using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.ControlsV2;
@@ -19,7 +20,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2
     {
         // With no saved layout the window opens maximized and skips the position restore and
         // screen check entirely.
-        var windowSettings = ClientSettings.Current.Layout.MainWindow;
+        var windowSettings = LocalSettings.Instance.Settings.WindowSettings;
         if (windowSettings == null)
         {
             IsMaximized = true;

@@ -292,6 +292,25 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
     }
 
     /// <summary>
+    /// The server address in the server box (a saved login's server when one is chosen).
+    /// </summary>
+    internal string SelectedServer
+    {
+        get => ComboBoxServer.Text;
+        set => ComboBoxServer.Text = value;
+    }
+
+    /// <summary>
+    /// Ends the connector's session before the login signs in again with other credentials; the
+    /// connector itself is kept for the next login.
+    /// </summary>
+    internal void ResetConnection()
+    {
+        if (Connector != null && Connector.IsLoggedIn)
+            Velrinex.Client.Windows.ServerInterface.ServerInterface.DeRegisterSession(Connector);
+    }
+
+    /// <summary>
     /// Signs in on the server at the given address and port: the connector the login view made
     /// (a new one when there is none) gets a REST client for that address, reads the server's
     /// information and registers a session with the user and password, or with the Windows

@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using DevExpress.Xpf.Docking;
 using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common.DataLayer.ServerClasses;

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
+using DevExpress.Xpf.Docking;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;

@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using DevExpress.Xpf.Docking;
 using System.Windows;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Windows.Controls;

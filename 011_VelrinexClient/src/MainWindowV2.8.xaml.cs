@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using DevExpress.Xpf.Docking;
 using System.Windows;
 using System.Threading.Tasks;
 using Velrinex.Client.Windows.Controls.Desktop;

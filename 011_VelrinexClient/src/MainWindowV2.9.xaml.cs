@@ -20,6 +20,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
+using DevExpress.Xpf.Docking;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;

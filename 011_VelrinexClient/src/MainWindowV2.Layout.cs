@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using DevExpress.Xpf.Docking;
 using System.Windows;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Windows.Controls.Desktop;

@@ -5,8 +5,22 @@ using System.Windows.Input;
 
 namespace DevExpress.Xpf.Bars
 {
-    public class BarItem : FrameworkContentElement
+    public class BarItem : FrameworkContentElement, IBarManagerControllerAction
     {
+        /// <summary>Size of the item's glyph.</summary>
+        public GlyphSize GlyphSize { get; set; }
+
+        /// <summary>Raised when the item is clicked (PerformClick).</summary>
+        public event ItemClickEventHandler ItemClick;
+
+        /// <summary>Raises ItemClick and runs the item's command.</summary>
+        public void PerformClick()
+        {
+            ItemClick?.Invoke(this, new ItemClickEventArgs(this));
+            if (Command != null && Command.CanExecute(null))
+                Command.Execute(null);
+        }
+
         public object Content { get; set; }
 
         public object Hint { get; set; }

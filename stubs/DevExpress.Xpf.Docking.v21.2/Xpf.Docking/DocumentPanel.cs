@@ -5,7 +5,7 @@ using System.Windows.Controls;
 
 namespace DevExpress.Xpf.Docking
 {
-    public class DocumentPanel : ContentControl
+    public class DocumentPanel : LayoutPanel
     {
         public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register(nameof(Caption), typeof(object), typeof(DocumentPanel));
 
