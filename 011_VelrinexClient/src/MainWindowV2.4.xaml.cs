@@ -301,6 +301,18 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
     }
 
     /// <summary>
+    /// Checks after a login that the signed-in user works in a client (reading the user's data
+    /// again from the server when refresh is set); without one, ClientNotSetException tells the
+    /// login to have the client chosen.
+    /// </summary>
+    internal async Task ValidateServer(bool refresh)
+    {
+        Velrinex.Client.Common.DataLayer.ServerClasses.IActiveUserInfo activeUser = await Connector.GetActiveUserData(refresh).ConfigureAwait(true);
+        if (string.IsNullOrEmpty(activeUser?.ActiveClient))
+            throw new Velrinex.Client.Exceptions.ClientNotSetException("No client is selected for the user.");
+    }
+
+    /// <summary>
     /// Ends the connector's session before the login signs in again with other credentials; the
     /// connector itself is kept for the next login.
     /// </summary>

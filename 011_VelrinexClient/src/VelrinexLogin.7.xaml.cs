@@ -54,7 +54,7 @@ namespace Velrinex.Client
                 // Show why validation failed before prompting, so the message is visible while the
                 // client is chosen.
                 this.TextBlockError.Text = error.Message;
-                await this.mainWindow.SelectClient();
+                await this.mainWindow.ChangeClientSettings();
             }
         }
 

@@ -81,9 +81,7 @@ namespace Velrinex.Client
         #region Properties
         public double MenuOpacity
         {
-            get => ((double)this.mainWindow.MenuHandler.GetMenuByName("Login")
-                                               .Tiles.TileAtPosition(PositionEnum.Position1_1)
-                                               .TwoFourthBackgroundTransparency);
+            get => ((double)LocalSettings.Instance.Settings.MenuOpacity);
         }
 
         public System.Windows.Media.Color MenuBackgroundColor
@@ -91,9 +89,8 @@ namespace Velrinex.Client
             get =>
             new Velrinex.Client.Controls.Dashboard.Wrappers.ColorWrapper
             {
-                Type = (TileColor)this.mainWindow.MenuHandler.GetMenuByName("Login")
-                                                             .Tiles.TileAtPosition(PositionEnum.Position1_1).TwoTwoBackgroundType
-            }.LightColor;
+                Type = (TileColor)LocalSettings.Instance.Settings.MenuBackgroundColor
+            }.ToBrush().Color;
         }
 
         public AuthMode AuthMode => (this.mainWindow.ComboBoxAuthentication.SelectedItem as AuthModeWrapper).AuthMode;
