@@ -110,18 +110,18 @@ public partial class MainWindowV2 : Window, IMainWindowV2
 
         // On a grid or detail view, F12 shows the selected details and leaves the event unhandled
         // so other handlers still see it.
-        if (TabPane.SelectedContent is VelrinexGrid || TabPane.SelectedContent is VelrinexDetailViewEx)
+        if (ActiveDesktop.SelectedContent is VelrinexGrid || ActiveDesktop.SelectedContent is VelrinexDetailViewEx)
         {
-            TabPane.ShowSelectedDetails();
+            ActiveDesktop.ShowSelectedDetails();
             return;
         }
 
-        if (TabPane.ActionsApp == null)
+        if (ActiveDesktop.ActionsApp == null)
         {
             return;
         }
 
-        TabPane.ActionsApp.Invoke(this, new StartAppEventArgs("AppInfo"));
+        ActiveDesktop.ActionsApp.Invoke(this, new StartAppEventArgs("AppInfo"));
         e.Handled = true;
     }
     

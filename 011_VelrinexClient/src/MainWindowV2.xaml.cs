@@ -208,13 +208,13 @@ namespace Velrinex.Client
                     this.isFullscreenMode = value;
                     // The desktop is told about the mode change before the content moves, so it
                     // sees the new mode even if a later step throws and is caught below.
-                    this.Desktop.FullscreenMode = value;
+                    this.ActiveDesktop.FullscreenMode = value;
 
                     if (value)
                     {
                         // The docked content is saved here so the exit branch can return it to the
                         // dock panel; it stays in this field for the whole fullscreen period.
-                        this.savedGridContent = this.dockControl.ContentPanel.Content;
+                        this.savedGridContent = this.dockControl.SelectedTab.Content;
 
                         // The lookup goes through the window template, so it yields null when the
                         // template has no part of that name, and the height change is then
@@ -229,7 +229,7 @@ namespace Velrinex.Client
                         // The content must be detached from the dock panel before it is added to
                         // GridMain, because a WPF element can have only one logical parent and
                         // adding it while still docked throws.
-                        this.dockControl.ContentPanel.Content = null;
+                        this.dockControl.SelectedTab.Content = null;
                         this.dockControl.Visibility = Visibility.Collapsed;
 
                         // If the dock panel was empty, nothing is moved and GridMain stays as it
@@ -245,7 +245,7 @@ namespace Velrinex.Client
                         // the same single-parent rule as on entry.
                         this.GridMain.Children.Remove(this.savedGridContent as UIElement);
                         this.dockControl.Visibility = Visibility.Visible;
-                        this.dockControl.ContentPanel.Content = this.savedGridContent;
+                        this.dockControl.SelectedTab.Content = this.savedGridContent;
                         // Clearing the saved reference means a second exit without a new entry
                         // puts null into the dock panel.
                         this.savedGridContent = null;

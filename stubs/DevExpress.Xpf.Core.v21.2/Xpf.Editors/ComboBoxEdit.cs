@@ -26,6 +26,9 @@ namespace DevExpress.Xpf.Editors
             remove => RemoveHandler(SelectedIndexChangedEvent, value);
         }
 
+        /// <summary>The editor's own items, used when no ItemsSource is set.</summary>
+        public ListItemCollection Items { get; } = new ListItemCollection();
+
         public object ItemsSource
         {
             get => GetValue(ItemsSourceProperty);
@@ -57,7 +60,7 @@ namespace DevExpress.Xpf.Editors
         {
             var index = -1;
             var position = 0;
-            foreach (var candidate in ItemsSource as IEnumerable ?? new object[0])
+            foreach (var candidate in ItemsSource as IEnumerable ?? Items)
             {
                 if (Equals(candidate, item))
                 {
