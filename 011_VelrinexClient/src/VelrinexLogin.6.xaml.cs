@@ -63,7 +63,7 @@ namespace Velrinex.Client
 				{
 					// A missing or malformed ClientGuid is reported here without aborting; the
 					// login still proceeds with a null client id.
-					clientGuid = new Guid(this.LoginInfo.ClientGuid);
+					clientGuid = new Guid(this.mainWindow.LoginInfoHandler.Selected.CompanyClient);
 				}
 				catch (Exception)
 				{
