@@ -4,6 +4,8 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Velrinex.Client.Common.Login.Desktop;
+using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.ControlsV2;
@@ -18,7 +20,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2
     {
         // With no saved layout the window opens maximized and skips the position restore and
         // screen check entirely.
-        var windowSettings = ClientSettings.Current.Layout.MainWindow;
+        var windowSettings = LocalSettings.Instance.Settings.WindowSettings;
         if (windowSettings == null)
         {
             IsMaximized = true;
@@ -108,18 +110,18 @@ public partial class MainWindowV2 : Window, IMainWindowV2
 
         // On a grid or detail view, F12 shows the selected details and leaves the event unhandled
         // so other handlers still see it.
-        if (TabPane.SelectedContent is VelrinexGrid || TabPane.SelectedContent is VelrinexDetailViewEx)
+        if (ActiveDesktop.SelectedContent is VelrinexGrid || ActiveDesktop.SelectedContent is VelrinexDetailViewEx)
         {
-            TabPane.ShowSelectedDetails();
+            ActiveDesktop.ShowSelectedDetails();
             return;
         }
 
-        if (TabPane.ActionsApp == null)
+        if (ActiveDesktop.ActionsApp == null)
         {
             return;
         }
 
-        TabPane.ActionsApp.Invoke(this, new StartAppEventArgs("AppInfo"));
+        ActiveDesktop.ActionsApp.Invoke(this, new StartAppEventArgs("AppInfo"));
         e.Handled = true;
     }
     
@@ -180,6 +182,11 @@ public partial class MainWindowV2 : Window, IMainWindowV2
     {
         // The window stays disabled until the login view enables it.
         this.IsEnabled = false;
+        // The saved logins (server address, port, user) the login view starts from; the file
+        // sits beside the connector's login data.
+        this.LoginInfoHandler = new LoginInfoHandlerDesktop(
+            Velrinex.Client.Common.IO.Factory.CreateDirectoryHandler().GetAppDataVelrinexDirectory() + "ClientSettings.xml");
+        this.LoginInfoHandler.ReadData();
         this.loginWindow = new VelrinexLogin(this);
 
         GridMain.Children.Add(this.loginWindow);
