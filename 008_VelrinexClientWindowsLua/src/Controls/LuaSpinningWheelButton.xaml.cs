@@ -30,12 +30,12 @@ public partial class LuaSpinningWheelButton : ISpinningWheelButton
             typeof(LuaSpinningWheelButton));
 
     private SpinningWheelButtonViewModel? SpinningWheelButtonViewModel =>
-        SpinningWheelButton?.ButtonDesign;
+        SpinningWheelButton?.ViewModel;
 
     private Func<object, Task<object>> SpinningTask
     {
-        get => SpinningWheelButtonViewModel.LuaTask;
-        set => SpinningWheelButtonViewModel.LuaTask = value;
+        get => SpinningWheelButtonViewModel.Task;
+        set => SpinningWheelButtonViewModel.Task = value;
     }
 
     public LuaSpinningWheelButton(ILuaEngine engine) : base(engine)
@@ -133,8 +133,8 @@ public partial class LuaSpinningWheelButton : ISpinningWheelButton
 
     public string Text
     {
-        get => SpinningWheelButton.ButtonDesign.Text;
-        set => SpinningWheelButton.ButtonDesign.Text = value;
+        get => SpinningWheelButton.ViewModel.Text;
+        set => SpinningWheelButton.ViewModel.Text = value;
     }
 
     object IUserInterfaceElement.Tag

@@ -4,6 +4,7 @@ namespace Velrinex.Client.Windows.Controls
     using System.Diagnostics;
     using System.Windows;
     using DevExpress.Xpf.Core;
+    using Velrinex.Client.Windows.Basics;
 
     public class CallApplication
     {
@@ -36,8 +37,8 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception exception)
             {
-                LogFile.LogException(this, exception);
-                this.MessageBox(exception.Message, MessageBoxButton.OK, MessageBoxImage.None);
+                this.LogException(exception);
+                ClientMethods.ShowMessageBox(exception.Message, MessageBoxButton.OK, MessageBoxImage.None);
             }
         }
     }

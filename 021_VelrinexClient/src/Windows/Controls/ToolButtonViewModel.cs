@@ -24,7 +24,7 @@ namespace Velrinex.Client.Windows.Controls
                 _luaScript = value;
                 // Raised on every assignment, even when the value is unchanged. nameof keeps the
                 // notified name matching the bound property.
-                RaisePropertyChanged(nameof(LuaScript));
+                OnPropertyChanged(nameof(LuaScript));
             }
         
         }
@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 visible = value;
-                RaisePropertyChanged(nameof(Visible));
+                OnPropertyChanged(nameof(Visible));
             }
         }
         public string Name
@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 name = value;
-                RaisePropertyChanged(nameof(Name));
+                OnPropertyChanged(nameof(Name));
             }
         }
         public string Caption
@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 caption = value;
-                RaisePropertyChanged(nameof(Caption));
+                OnPropertyChanged(nameof(Caption));
             }
         }
 
@@ -70,7 +70,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 selectedLuaExtension = value;
-                RaisePropertyChanged(nameof(SelectedLuaExtension));
+                OnPropertyChanged(nameof(SelectedLuaExtension));
             }
         }
     }

@@ -137,7 +137,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Collapsed rather than Hidden, so the button also gives up its space in the
                 // toolbar layout.
-                toolButton.Visibility = Visibility.Collapsed;
+                toolButton.Visible = Visibility.Collapsed;
             }
         }
 
@@ -152,7 +152,7 @@ namespace Velrinex.Client.Windows.Controls
             // empty list does nothing.
             foreach (var toolButtonViewModel in ToolButtons)
             {
-                toolButtonViewModel.Visibility = Visibility.Visible;
+                toolButtonViewModel.Visible = Visibility.Visible;
             }
         }
 
@@ -164,7 +164,7 @@ namespace Velrinex.Client.Windows.Controls
                 _toolButtonAddNew = value;
                 // The notification name must match the property name exactly, or a bound view
                 // keeps showing the old button. The same holds for every button property below.
-                NotifyPropertyChanged("ToolButtonAddNew");
+                OnPropertyChanged("ToolButtonAddNew");
             }
         }
 
@@ -174,7 +174,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonEdit = value;
-                NotifyPropertyChanged("ToolButtonEdit");
+                OnPropertyChanged("ToolButtonEdit");
             }
         }
 
@@ -184,7 +184,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonCheckOut = value;
-                NotifyPropertyChanged("ToolButtonCheckOut");
+                OnPropertyChanged("ToolButtonCheckOut");
             }
         }
 
@@ -194,7 +194,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonCheckIn = value;
-                NotifyPropertyChanged("ToolButtonCheckIn");
+                OnPropertyChanged("ToolButtonCheckIn");
             }
         }
 
@@ -204,7 +204,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonCancelDocumentEdit = value;
-                NotifyPropertyChanged("ToolButtonCancelDocumentEdit");
+                OnPropertyChanged("ToolButtonCancelDocumentEdit");
             }
         }
 
@@ -214,7 +214,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonHistory = value;
-                NotifyPropertyChanged("ToolButtonHistory");
+                OnPropertyChanged("ToolButtonHistory");
             }
         }
 
@@ -224,7 +224,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonDelete = value;
-                NotifyPropertyChanged("ToolButtonDelete");
+                OnPropertyChanged("ToolButtonDelete");
             }
         }
 
@@ -234,7 +234,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonNewMail = value;
-                NotifyPropertyChanged("ToolButtonNewMail");
+                OnPropertyChanged("ToolButtonNewMail");
             }
         }
 
@@ -244,7 +244,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonSendEMail = value;
-                NotifyPropertyChanged("ToolButtonSendEMail");
+                OnPropertyChanged("ToolButtonSendEMail");
             }
         }
 
@@ -254,7 +254,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonSendDocumentAsEMail = value;
-                NotifyPropertyChanged("ToolButtonSendDocumentAsEMail");
+                OnPropertyChanged("ToolButtonSendDocumentAsEMail");
             }
         }
 
@@ -264,7 +264,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonAttachFile = value;
-                NotifyPropertyChanged("ToolButtonAttachFile");
+                OnPropertyChanged("ToolButtonAttachFile");
             }
         }
 
@@ -274,7 +274,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonAttachDocument = value;
-                NotifyPropertyChanged("ToolButtonAttachDocument");
+                OnPropertyChanged("ToolButtonAttachDocument");
             }
         }
 
@@ -284,7 +284,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonSelectAll = value;
-                NotifyPropertyChanged("ToolButtonSelectAll");
+                OnPropertyChanged("ToolButtonSelectAll");
             }
         }
 
@@ -294,7 +294,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonCopyToClipboard = value;
-                NotifyPropertyChanged("ToolButtonCopyToClipboard");
+                OnPropertyChanged("ToolButtonCopyToClipboard");
             }
         }
 
@@ -304,7 +304,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonAttachObject = value;
-                NotifyPropertyChanged("ToolButtonAttachObject");
+                OnPropertyChanged("ToolButtonAttachObject");
             }
         }
 
@@ -314,7 +314,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonExportExcel = value;
-                NotifyPropertyChanged("ToolButtonExportExcel");
+                OnPropertyChanged("ToolButtonExportExcel");
             }
         }
 
@@ -324,7 +324,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonPreview = value;
-                NotifyPropertyChanged("ToolButtonPreview");
+                OnPropertyChanged("ToolButtonPreview");
             }
         }
 
@@ -334,7 +334,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonPrint = value;
-                NotifyPropertyChanged("ToolButtonPrint");
+                OnPropertyChanged("ToolButtonPrint");
             }
         }
 
@@ -344,7 +344,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonPrintDesign = value;
-                NotifyPropertyChanged("ToolButtonPrintDesign");
+                OnPropertyChanged("ToolButtonPrintDesign");
             }
         }
 
@@ -354,7 +354,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonActions = value;
-                NotifyPropertyChanged("ToolButtonActions");
+                OnPropertyChanged("ToolButtonActions");
             }
         }
 
@@ -364,7 +364,7 @@ namespace Velrinex.Client.Windows.Controls
             set
             {
                 _toolButtonChildTables = value;
-                NotifyPropertyChanged("ToolButtonChildTables");
+                OnPropertyChanged("ToolButtonChildTables");
             }
         }
     }

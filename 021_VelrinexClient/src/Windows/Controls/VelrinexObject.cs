@@ -1,5 +1,3 @@
-using Velrinex.Client.Common.IO.Core;
-using Velrinex.Client.Common.IO.Types;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;

@@ -18,27 +18,29 @@ public partial class SpinningWheelButton
     public SpinningWheelButton()
     {
         InitializeComponent();
+        // The button keeps its own view model, so callers can set text, size, colour and task
+        // right after construction; the inner button binds to it.
+        ViewModel = new SpinningWheelButtonViewModel();
     }
         
 
     /// <summary>
-    /// async void so the click handler can await; an exception from ButtonAction or
-    /// ShowResultAction propagates to the dispatcher, and Completed is raised only when both
-    /// succeed.
+    /// async void so the click handler can await; an exception from the task propagates to the
+    /// dispatcher, and Completed is raised only when the task succeeds.
     /// </summary>
     private async void ButtonOnClick(object sender, RoutedEventArgs e)
     {
         try
         {
-            ViewModel.Busy = true;
-            ViewModel.ShowResultAction(await ViewModel.ButtonAction(this));
+            ViewModel.IsLoading = true;
+            ViewModel.Result = await ViewModel.Task(this);
             
             Completed?.Invoke(this, new RoutedEventArgs());
         }
         finally
         {
             // Runs even on failure, so the busy state never stays stuck on.
-            ViewModel.Busy = false;
+            ViewModel.IsLoading = false;
         }
     }
 }
