@@ -149,7 +149,7 @@ namespace Velrinex.Database
         /// </summary>
         /// <param name="q">Zahl die der Formatierung zugeführt werden soll</param>
         /// <returns>String mit formatierter Zahl</returns>
-        private static string GetDateFromNum(string q)
+        public static string GetDateFromNum(string q)
         {
             // Six digits become dd, mm and yy joined by the date separator, so "010224" becomes
             // "01", "02", "24" with separators; five digits take a one-digit day, and four or
@@ -189,7 +189,7 @@ namespace Velrinex.Database
         /// </summary>
         /// <param name="q">Zahl die der Formatierung zugeführt werden soll</param>
         /// <returns>String mit formatierter Zahl</returns>
-        private static string GetTimeFromNum(string q)
+        public static string GetTimeFromNum(string q)
         {
             // Four digits split into hours and minutes, for example "0930" becomes "09", then the
             // time separator, then "30"; three digits take a single-digit hour, as "930" becomes

@@ -89,8 +89,8 @@ namespace Velrinex.Client.Windows.Controls
 
             switch (FieldType)
             {
-                case eFieldType.Int:
-                case eFieldType.Bit:
+                case eFieldType.Integer:
+                case eFieldType.Boolean:
                     if (int.TryParse(Text, out intvalue))
                     {
                         return Text;
@@ -144,7 +144,7 @@ namespace Velrinex.Client.Windows.Controls
                 case eFieldType.Time:
                     switch (ControlType)
                     {
-                        case eControlType.DateEdit:
+                        case eControlType.Date:
                             Text = Text.Trim();
                             Text = Text.RemoveDate();
                             lowertext = Text.ToLower();
@@ -190,7 +190,7 @@ namespace Velrinex.Client.Windows.Controls
                             }
                             return Text;
 
-                        case eControlType.DateTimeEdit:
+                        case eControlType.DateTime:
                             Text = Text.Trim();
                             Text = Text.RemoveDate();
                             // MinValue marks "no result", so a parsed date equal to
@@ -245,7 +245,7 @@ namespace Velrinex.Client.Windows.Controls
                             }
                             return Text;
 
-                        case eControlType.TimeEdit:
+                        case eControlType.Time:
                             Text = Text.Trim();
                             Text = Text.RemoveTimeExpression();
                             if (Text.ToLower() == "jetzt")

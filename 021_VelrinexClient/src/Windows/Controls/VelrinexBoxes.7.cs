@@ -128,7 +128,7 @@ namespace Velrinex.Client.Windows.Controls
                 this.Watermark.Loaded += this.OnPanelLoaded;
                 this.Watermark.KeyDown += this.OnSearchKeyDown;
 
-                this.Watermark.Watermark = "Write your Announcement (Enter to Post)...";
+                this.Watermark.TextWatermark = "Write your Announcement (Enter to Post)...";
 
                 // The watermark box is the first child of ItemsPanel, so items added through
                 // Children come after it.

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Windows.Helpers;
+using Velrinex.Client.Windows.Basics;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -202,14 +203,14 @@ namespace Velrinex.Client.Windows.Controls
 			// default navigation.
 			if (Keyboard.Modifiers == ModifierKeys.None)
 			{
-				control.NavigateNext();
+				control.FocusNextControl();
 				keyEventArgs.Handled = true;
 				return;
 			}
 
 			if (Keyboard.Modifiers == ModifierKeys.Shift)
 			{
-				control.NavigatePrevious();
+				control.FocusPreviousControl();
 				keyEventArgs.Handled = true;
 			}
 		}

@@ -37,15 +37,15 @@ namespace Velrinex.Client.Windows.Controls
                     BusyIndicator.IsBusy = true;
                     // Whitespace-only input counts as empty; the early return still passes through
                     // finally, which clears the busy state.
-                    if (textInput.Text.Trim().Length <= 0)
+                    if (textInput.InputText.Trim().Length <= 0)
                     {
                         MessageBox.Show(Controls.Resources.UserDataInputEmpty, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                         return;
                     }
 
-                    if (await this.UpdateUserData(textInput.Text.Trim()))
+                    if (await this.UpdateUserData(textInput.InputText.Trim()))
                     {
-                        MessageBox.Show(string.Concat(Controls.Resources.ServerActionCancelShowUser, textInput.Text.Trim()), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                        MessageBox.Show(string.Concat(Controls.Resources.ServerActionCancelShowUser, textInput.InputText.Trim()), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                     }
                 }
             }

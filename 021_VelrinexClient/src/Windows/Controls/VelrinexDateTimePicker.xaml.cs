@@ -292,6 +292,19 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
 
+            private void Calendar_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+            {
+                // As in the time list, only a click on a day closes the popup and returns focus
+                // to the text box. A click on the header or the month buttons leaves it open.
+                var element = e.OriginalSource as DependencyObject;
+                while (element != null && !(element is CalendarDayButton))
+                    element = VisualTreeHelper.GetParent(element);
+                if (element is null) return;
+
+                this.IsOpen = false;
+                this.PlacementTarget.Focus();
+            }
+
             private void Calendar_DateChanged(object sender, RoutedEventArgs e)
             {
                 if (_isShown)
@@ -869,14 +882,14 @@ namespace Velrinex.Client.Windows.Controls
         {
             var detailView = DetailViewEx;
             if (detailView is null) return;
-            detailView.MoveToPreviousField();
+            detailView.FocusPreviousControl();
         }
 
         private void FocusNextField()
         {
             var detailView = DetailViewEx;
             if (detailView is null) return;
-            detailView.MoveToNextField();
+            detailView.FocusNextControl();
         }
         #endregion
 

@@ -21,7 +21,7 @@ namespace Velrinex.Client.Windows.Controls
     {
         #region Declarations
         #region Fields
-        private Velrinex.Client.Windows.Basics.VelrinexDetailViewEx mod_DetailViewEx;
+        private VelrinexDetailViewEx mod_DetailViewEx;
 
         /// <summary>
         /// The value is held as a date part plus a time part, and their sum is the value.
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
         /// <summary>
         /// Gets or Sets the parent detail view.
         /// </summary>
-        public Velrinex.Client.Windows.Basics.VelrinexDetailViewEx DetailViewEx
+        public VelrinexDetailViewEx DetailViewEx
         {
             get
             {
@@ -176,15 +176,15 @@ namespace Velrinex.Client.Windows.Controls
                 this.mod_ControlType = value;
                 switch (this.mod_ControlType)
                 {
-                    case eControlType.datecontrol:
+                    case eControlType.Date:
                         this.toggleDateTimeSelectionMode(true, false);
                         break;
 
-                    case eControlType.timecontrol:
+                    case eControlType.Time:
                         this.toggleDateTimeSelectionMode(false, true);
                         break;
 
-                    case eControlType.datetimecontrol:
+                    case eControlType.DateTime:
                         this.toggleDateTimeSelectionMode(true, true);
                         break;
                 }
@@ -539,17 +539,17 @@ namespace Velrinex.Client.Windows.Controls
             {
                 switch (this.mod_ControlType)
                 {
-                    case eControlType.datecontrol:
+                    case eControlType.Date:
                         d = this.SelectedDateTime;
                         ret = d.ToShortDateString();
                         break;
 
-                    case eControlType.timecontrol:
+                    case eControlType.Time:
                         d = this.SelectedDateTime;
                         ret = d.ToShortTimeString();
                         break;
 
-                    case eControlType.datetimecontrol:
+                    case eControlType.DateTime:
                         d = this.SelectedDateTime;
                         string s1 = d.ToShortDateString();
                         string s2 = Environment.NewLine;
@@ -651,7 +651,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private void FocusNextControl()
         {
-            Velrinex.Client.Windows.Basics.VelrinexDetailViewEx detailView = this.DetailViewEx;
+            VelrinexDetailViewEx detailView = this.DetailViewEx;
             if (detailView != null)
             {
                 detailView.FocusNextControl();
@@ -663,7 +663,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private void FocusPreviousControl()
         {
-            Velrinex.Client.Windows.Basics.VelrinexDetailViewEx detailView = this.DetailViewEx;
+            VelrinexDetailViewEx detailView = this.DetailViewEx;
             if (detailView != null)
             {
                 detailView.FocusPreviousControl();

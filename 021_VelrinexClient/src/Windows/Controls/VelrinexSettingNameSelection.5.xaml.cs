@@ -44,14 +44,14 @@ namespace Velrinex.Client.Windows.Controls
                     input.ShowDialog();
                     if (!input.DialogResult.HasValue || !input.DialogResult.Value)
                         return;
-                    if (input.Text.Trim().Length <= 0)
+                    if (input.InputText.Trim().Length <= 0)
                     {
                         VelrinexMessageBox.Show(Lang.NameMustNotBeEmpty, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                         return;
                     }
 
                     var fields = new cFields();
-                    string ret = input.Text.Trim();
+                    string ret = input.InputText.Trim();
                     // A list entry may carry no content; it is read by id from the server first so
                     // the new name can be written into it.
                     if (item.content == null)
@@ -72,7 +72,7 @@ namespace Velrinex.Client.Windows.Controls
                     fields[Constants.name].Value = ret;
                     fields[Constants.content].Value = content;
                     await ServerConnector.UpdateEntry(Constants.settings, item.id, fields);
-                    item.name = input.Text.Trim();
+                    item.name = input.InputText.Trim();
                     await LoadSettings(true);
                     item.content = content;
                     await LoadSettings(true);

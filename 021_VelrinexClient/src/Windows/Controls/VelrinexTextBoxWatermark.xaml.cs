@@ -7,6 +7,11 @@ namespace Velrinex.Client.Windows.Controls
     public partial class VelrinexTextBoxWatermark
     :  UserControl
     {
+        public VelrinexTextBoxWatermark()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Writes straight into the watermark TextBlock; nothing here hides it once text is typed,
         /// because the handler below only forwards the event.
@@ -28,6 +33,24 @@ namespace Velrinex.Client.Windows.Controls
         {
             get => TextBoxMain.Background;
             set => TextBoxMain.Background = value;
+        }
+
+        /// <summary>
+        /// Colour of the watermark text.
+        /// </summary>
+        public Brush WatermarkForeground
+        {
+            get => TextBlockWatermark.Foreground;
+            set => TextBlockWatermark.Foreground = value;
+        }
+
+        /// <summary>
+        /// Colour of the text typed into the box.
+        /// </summary>
+        public Brush WatermarkValueForeground
+        {
+            get => TextBoxMain.Foreground;
+            set => TextBoxMain.Foreground = value;
         }
 
         public TextWrapping TextWrapping
