@@ -1,7 +1,8 @@
 // Stand-in for the WPF control suite's rich text document engine (see
 // DevExpress.Xpf.Core.v21.2.csproj). A plain stand-in: it lays out no HTML. ExportToPdf writes a
 // plain PDF that holds the text of HtmlText (tags dropped, one line per paragraph, wrapped) in a
-// standard font, with the export options' title as the document title.
+// standard font, with the export options' title as the document title. RtfText is read into a
+// WPF flow document, whose plain text is Text.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,11 +13,31 @@ using DevExpress.XtraPrinting;
 
 namespace DevExpress.XtraRichEdit
 {
-    public class RichEditDocumentServer
+    public class RichEditDocumentServer : IDisposable
     {
         const int LineWidth = 90, LinesPerPage = 52;
 
         public string HtmlText { get; set; }
+
+        public string RtfText { get; set; }
+
+        public string Text
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(RtfText))
+                    return string.Empty;
+                var document = new System.Windows.Documents.FlowDocument();
+                var range = new System.Windows.Documents.TextRange(document.ContentStart, document.ContentEnd);
+                using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(RtfText)))
+                    range.Load(stream, System.Windows.DataFormats.Rtf);
+                return range.Text;
+            }
+        }
+
+        public void Dispose()
+        {
+        }
 
         public void ExportToPdf(string filePath, PdfExportOptions options)
         {

@@ -83,13 +83,13 @@ public class DragWrapPanel : WrapPanel
 
     private bool EnshureAllowedClickDrag(FrameworkElement fe)
     {
-        return Children.OfType<IDragWrapPanel>().Any(control => control.ElementAyContainerContent == fe);
+        return Children.OfType<IDragWrapPanel>().Any(control => control.Element == fe);
     }
 
     private FrameworkElement FindItemRepresentation(FrameworkElement fe)
     {
         var element = Children.OfType<FrameworkElement>()
-            .FirstOrDefault(control => control is IDragWrapPanel item && item.ElementAyContainerContent == fe);
+            .FirstOrDefault(control => control is IDragWrapPanel item && item.Element == fe);
         return element;
     }
 

@@ -4,9 +4,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Types;
-using Velrinex.Types.Statics.Helpers;
 using Velrinex.Types.Statics.Helpers.Extenders;
-using Velrinex.Types.Statics.Helpers.WPF;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -7,7 +7,6 @@ using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Markup;
 using DevExpress.XtraRichEdit;
-using DevExpress.XtraRichEdit.API.Native;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -70,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
                         }
                         catch (Exception ex)
                         {
-                            DataLogger.LogMethodError(this, ex);
+                            this.LogException(ex);
                         }
                     }
                     else
@@ -82,7 +81,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 catch (Exception ex)
                 {
-                    DataLogger.LogMethodError(this, ex);
+                    this.LogException(ex);
                     // If conversion itself throws, the raw input is shown rather than nothing.
                     stringResult = rtf;
                 }
@@ -129,7 +128,7 @@ namespace Velrinex.Client.Windows.Controls
                         }
                         catch (Exception ex)
                         {
-                            DataLogger.LogMethodError(this, ex);
+                            this.LogException(ex);
 
                             //Converting RTF with DevExpress instead of WPF
                             try
@@ -143,7 +142,7 @@ namespace Velrinex.Client.Windows.Controls
                             catch (Exception exServer)
                             {
                                 // If both engines fail, stringResult stays empty.
-                                DataLogger.LogMethodError(this, exServer);
+                                this.LogException(exServer);
                             }
                         }
                     }
@@ -185,13 +184,13 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // A failure during trimming yields empty text, while a failure before it (in
                     // IsRTF) yields the raw input.
-                    DataLogger.LogMethodError(this, ex);
+                    this.LogException(ex);
                     stringResult = string.Empty;
                 }
             }
             catch (Exception ex)
             {
-                DataLogger.LogMethodError(this, ex);
+                this.LogException(ex);
                 stringResult = rtf;
             }
 

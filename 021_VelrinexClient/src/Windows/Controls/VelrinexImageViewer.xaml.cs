@@ -93,7 +93,7 @@ public partial class VelrinexImageViewer : UserControl
         {
             // The error is shown to the user and then rethrown, so callers still see the
             // IOException.
-            CustomMessageBox.ShowMessage(this, ex, "Bildfeijeler");
+            this.LogException(ex, "Bildfeijeler", showMessage: true);
             throw;
         }
 
@@ -135,7 +135,7 @@ public partial class VelrinexImageViewer : UserControl
         }
         catch (Exception exception)
         {
-            exception.ShowMessage("Bildlader", sourceObject: this);
+            this.LogException(exception, "Bildlader", showMessage: true);
         }
     }
 
