@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using System.Resources;
 
 namespace Velrinex.Client.Windows.Controls
@@ -10,6 +12,16 @@ namespace Velrinex.Client.Windows.Controls
     public class ResourceManagerEx : ResourceManager
     {
         ResourceManager _parent;
+
+        /// <summary>
+        /// Reads the resources of the given resource class from the given assembly; texts that are
+        /// not overridden come from there.
+        /// </summary>
+        public ResourceManagerEx(Type resourceSource, Assembly assembly)
+            : base(resourceSource.FullName, assembly)
+        {
+            _parent = new ResourceManager(resourceSource.FullName, assembly);
+        }
 
         /// <summary>
         /// Gets a value that determines whether localized string ids are shown at runtime instead of localized strings.
@@ -69,6 +81,38 @@ namespace Velrinex.Client.Windows.Controls
             // Null or empty culture handling is left to the two-argument overload, which receives
             // the current UI culture here.
             return GetString(name, CultureInfo.CurrentUICulture);
+        }
+    }
+
+    /// <summary>
+    /// How localized texts are shown when ids are shown or texts are marked, so that a translator
+    /// sees which text comes from which id and which texts are missing.
+    /// </summary>
+    public static class LocaStringFormatter
+    {
+        public static string FormatStringId(string name) => "[" + name + "]";
+
+        public static string FormatMissingString(string name) => "[!" + name + "!]";
+
+        public static string FormatFoundString(string value) => "*" + value;
+    }
+
+    /// <summary>
+    /// Texts that replace the ones of the resource files, by resource name, and whether found
+    /// texts are marked.
+    /// </summary>
+    public class LocaStringOverrides
+    {
+        private readonly Dictionary<string, string> _strings = new Dictionary<string, string>();
+
+        public static LocaStringOverrides Current { get; } = new LocaStringOverrides();
+
+        public bool MarkStrings { get; set; }
+
+        public string GetString(string name, out bool found)
+        {
+            found = _strings.TryGetValue(name, out var value);
+            return value;
         }
     }
 }
