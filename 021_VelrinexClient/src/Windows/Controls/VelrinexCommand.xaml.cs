@@ -5,6 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
+using Velrinex.Client.Windows.Basics;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -164,10 +165,10 @@ namespace Velrinex.Client.Windows.Controls
             tempBackground = this.Background;
 
             // The null-conditional keeps a null Background null instead of calling
-            // AdjustBrightness on it. Background is saved in tempBackground whether or not this
+            // Lighten on it. Background is saved in tempBackground whether or not this
             // branch runs, so the restore on leave is always correct.
             if (this.HighlightBackgroundAutomatic)
-                this.Background = this.Background?.AdjustBrightness(0.3f);
+                this.Background = this.Background?.Lighten(0.3f);
 
             tempBorderBrush = this.BorderBrush;
             this.BorderBrush = this.BorderBrushHighlighted;
