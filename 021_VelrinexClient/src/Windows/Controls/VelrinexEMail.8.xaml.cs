@@ -49,7 +49,7 @@ namespace Velrinex.Client.Windows.Controls
             if (UseExchange)
             {
                 message = new ExchangeMessage(new ExchangeServerConnection(ExchangeServer, ExchangeUser, ExchangePassword));
-                message.To = toBox.Recipients.Select(r => r.EMail).ToList();
+                message.Recipients = toBox.Recipients.Select(r => r.EMail).ToList();
                 message.Bcc = bccBox.Recipients.Select(r => r.EMail).ToList();
                 message.Cc = ccBox.Recipients.Select(r => r.EMail).ToList();
                 message.Subject = TextBoxSubject.Text;
