@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Windows.Basics;
@@ -33,6 +34,39 @@ namespace Velrinex.Client
         {
             return VelrinexDialog.Show(message, button, buttonOk, buttonCancel, buttonYes, buttonNo, additionalText, topmost, null,
                 title ?? "Velrinex");
+        }
+
+        /// <summary>
+        /// The dialog's own order of arguments: button captions (null keeps the default caption) and
+        /// the text behind the details button.
+        /// </summary>
+        public static MessageBoxResult Show(string message, DialogButtons button, string buttonOk, string buttonCancel,
+            string buttonYes, string buttonNo, string additionalText)
+        {
+            return VelrinexDialog.Show(message, button, buttonOk, buttonCancel, buttonYes, buttonNo, additionalText);
+        }
+
+        /// <summary>
+        /// A plain message under its own title, with an OK button.
+        /// </summary>
+        public static MessageBoxResult Show(string title, string message)
+        {
+            return VelrinexDialog.Show(message, DialogButtons.Ok, null, null, null, null, null, false, null, title);
+        }
+
+        /// <summary>
+        /// Shows an exception to the user: the text as the message, the exception's message (and the
+        /// place it was caught, if given) behind the details button.
+        /// </summary>
+        public static MessageBoxResult Show(Window owner, string message, Exception exception, string position)
+        {
+            string additionalText = exception?.Message;
+            if (!string.IsNullOrEmpty(position))
+            {
+                additionalText = string.IsNullOrEmpty(additionalText) ? position : additionalText + Environment.NewLine + position;
+            }
+
+            return VelrinexDialog.Show(message, DialogButtons.Ok, null, null, null, null, additionalText, false, null, null);
         }
 
         public static MessageBoxResult ShowYesNoCancel(string message)

@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Lua
             // and this method returns without waiting for the dialog.
             Execute.OnUiThread(() =>
             {
-                MessageDialog.Show(msg, MessageBoxButton.OK, MessageBoxImage.Exclamation, null, true);
+                VelrinexMessageBox.Show(msg, MessageBoxButton.OK, MessageBoxImage.Exclamation, null, true);
             });
         }
 
@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Lua
             Execute.OnUiThread(() =>
             {
                 // Only an OK button is shown; customButtons is not used.
-                MessageBoxService.Show(msg, DialogButtons.Ok, title, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(msg, DialogButtons.Ok, title, MessageBoxImage.None, null, null, null, null, null, false);
             });
         }
     }

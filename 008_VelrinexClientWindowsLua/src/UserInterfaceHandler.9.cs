@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Lua
         {
             Dispatcher.Invoke(() =>
             {
-                MessageBoxHelper.Show(text, MessageBoxButton.OK, MessageBoxImage.Error, null, true);
+                VelrinexMessageBox.Show(text, MessageBoxButton.OK, MessageBoxImage.Error, null, true);
             });
         }
 
@@ -85,7 +85,7 @@ namespace Velrinex.Client.Windows.Lua
         {
             Dispatcher.Invoke(() =>
             {
-                MessageBoxHelper.Show(text, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                VelrinexMessageBox.Show(text, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             });
         }
 

@@ -52,7 +52,7 @@ namespace Velrinex.Client
 				}
 				catch (ClientNotSetException e)
 				{
-					MessageDialog.Show(this, LocalizationMain.ServerIsUnreachableNoConnectionInformationsAvailable, e, LocalizationMain.ExceptionPositionInControl + @": MainWindowV2(168)");
+					VelrinexMessageBox.Show(this, LocalizationMain.ServerIsUnreachableNoConnectionInformationsAvailable, e, LocalizationMain.ExceptionPositionInControl + @": MainWindowV2(168)");
 
 					// ClientNotSetException is rethrown after the dialog so the outer handler
 					// stops refreshTimer2; any other failure just drops the mapping.
@@ -60,7 +60,7 @@ namespace Velrinex.Client
 				}
 				catch (Exception e)
 				{
-					MessageDialog.Show(this, LocalizationMain.ExceptionOnGetConnectionListener, e, LocalizationMain.ExceptionPositionInControl + @": MainWindowV2(168)");
+					VelrinexMessageBox.Show(this, LocalizationMain.ExceptionOnGetConnectionListener, e, LocalizationMain.ExceptionPositionInControl + @": MainWindowV2(168)");
 
 					cti = string.Empty;
 				}

@@ -67,7 +67,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
                         // An incompatible host only raises a warning; the profile is still applied
                         // afterwards.
                         if (!ProfileManager.Instance.IsCompatible(PluginHost))
-                            MessageBoxHelper.Show(Velrinex.Resources.Resources.Client_Plugins_Warning_Incompatible,
+                            VelrinexMessageBox.Show(Velrinex.Resources.Resources.Client_Plugins_Warning_Incompatible,
                                 MessageBoxButton.OK, MessageBoxImage.Warning, null, true);
                         ProfileManager.Instance.Apply(ActiveProfile);
                     }

@@ -272,7 +272,7 @@ namespace Velrinex.Client
                     // Any failure during the switch is shown to the user instead of being
                     // rethrown, so the mode flags may already be changed while the panels are only
                     // partly moved.
-                    MessageDialog.Show(this, "DockControlExceptions", ex, "");
+                    VelrinexMessageBox.Show(this, "DockControlExceptions", ex, "");
                 }
             }
         }

@@ -49,7 +49,7 @@ namespace Velrinex.Client
 				{
 					// A user without an identifier cannot be matched in tblRoleInfo, so the user
 					// is reported and left out of both the list and the picker.
-					MessageBoxHelper.Show( string.Format( Strings.UserWithoutUserId, user.DisplayName ), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false );
+					VelrinexMessageBox.Show( string.Format( Strings.UserWithoutUserId, user.DisplayName ), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false );
 					continue;
 				}
 

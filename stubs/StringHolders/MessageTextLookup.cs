@@ -2,7 +2,7 @@
 // each does nothing and returns null (an awaited one a finished task).
 public static class MessageTextLookup
 {
-    public static readonly object DefaultValueSaved = null;
+    public static readonly string DefaultValueSaved = null;
     public static readonly object ErrorOccurred = null;
     public static readonly object mM9h6YJF522 = null;
     public static readonly object Text = null;

@@ -65,7 +65,7 @@ namespace DataLoading
 
                 if (table.Count <= 0)
                 {
-                    MessageBoxService.Show(InputBindings.Backup, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                    Velrinex.Client.VelrinexMessageBox.Show(InputBindings.Backup, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                     return;
                 }
 
@@ -125,7 +125,7 @@ namespace DataLoading
             catch (Exception ex)
             {
                 LogError(ex, SingletonHolder635.GetString(172086));
-                MessageBoxService.Show(SingletonHolder36.Instance01 + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                Velrinex.Client.VelrinexMessageBox.Show(SingletonHolder36.Instance01 + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
         }
     }

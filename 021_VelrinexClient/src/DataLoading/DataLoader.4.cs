@@ -57,7 +57,7 @@ namespace DataLoading
       MessageBoxResult result = MessageBoxResult.Yes;
       if (IsDocumentChanged(dataTable.Name))
       {
-        result = MessageBoxExtension.Show(Properties.Resources.DocumentChangedQuestion, DialogButtons.YesNo, string.Empty, MessageBoxImage.Question, null, null,
+        result = Velrinex.Client.VelrinexMessageBox.Show(Properties.Resources.DocumentChangedQuestion, DialogButtons.YesNo, string.Empty, MessageBoxImage.Question, null, null,
           Properties.Resources.DocumentChangedYes, Properties.Resources.DocumentChangedNo, null, false);
       }
 
@@ -82,7 +82,7 @@ namespace DataLoading
         {
           string checkedOutBy = dataTable.Fields[cCheckedOutByField].AsString();
           string checkedOutAt = dataTable.Fields[cCheckedOutAtField].AsString();
-          MessageBoxExtension.Show(string.Format(Properties.Resources.DocumentCheckedOutByOther, checkedOutBy, checkedOutAt).Trim(), DialogButtons.Ok, null, MessageBoxImage.None,
+          Velrinex.Client.VelrinexMessageBox.Show(string.Format(Properties.Resources.DocumentCheckedOutByOther, checkedOutBy, checkedOutAt).Trim(), DialogButtons.Ok, null, MessageBoxImage.None,
             null, null, null, null, null, false);
           return localPath;
         }

@@ -193,7 +193,7 @@ public class DatabaseObjectPresenterDocumentManager
         }
         else
         {
-            MessageDialog.Show(MessageTitles.CheckOutTitle, errorMessage);
+            VelrinexMessageBox.Show(MessageTitles.CheckOutTitle, errorMessage);
         }
     }
 
@@ -250,7 +250,7 @@ public class DatabaseObjectPresenterDocumentManager
             docItem.Refresh();
             CheckOutDocument_RefreshCheckedOutDocumentsList();
         }
-        MessageDialog.Show(MessageTitles.CheckInTitle, message);
+        VelrinexMessageBox.Show(MessageTitles.CheckInTitle, message);
     }
 
     private string CheckInDocument_PromptForComment()
@@ -295,7 +295,7 @@ public class DatabaseObjectPresenterDocumentManager
 
         if (!string.IsNullOrWhiteSpace(errorMessage))
         {
-            MessageDialog.Show(MessageTitles.CheckOutTitle, errorMessage);
+            VelrinexMessageBox.Show(MessageTitles.CheckOutTitle, errorMessage);
         }
     }
 

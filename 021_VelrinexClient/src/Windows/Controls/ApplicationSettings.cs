@@ -92,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
                     // next column instead of stopping.
                     ErrorLogger.Log("Error reading column width", exception, "ApplicationSettings.GetGridFields");
                     string width = col["Visible"];
-                    MessageBoxService.Show("Error marshalling " + width + Environment.NewLine + exception.Message + Environment.NewLine + exception.StackTrace, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                    VelrinexMessageBox.Show("Error marshalling " + width + Environment.NewLine + exception.Message + Environment.NewLine + exception.StackTrace, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 }
             }
 
@@ -159,7 +159,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     ErrorLogger.Log("Error reading column width", exception, "ApplicationSettings.GetGridFieldsAsync");
                     string width = col["Visible"];
-                    MessageBoxService.Show("Error marshalling " + width + Environment.NewLine + exception.Message + Environment.NewLine + exception.StackTrace, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                    VelrinexMessageBox.Show("Error marshalling " + width + Environment.NewLine + exception.Message + Environment.NewLine + exception.StackTrace, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 }
             }
 
@@ -218,7 +218,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     ErrorLogger.Log("Error reading BI column width", exception, "ApplicationSettings.GetGridFieldsBI");
                     string width = col["Visible"];
-                    MessageBoxService.Show("Error marshalling " + width + Environment.NewLine + exception.Message + Environment.NewLine + exception.StackTrace, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                    VelrinexMessageBox.Show("Error marshalling " + width + Environment.NewLine + exception.Message + Environment.NewLine + exception.StackTrace, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 }
             }
 

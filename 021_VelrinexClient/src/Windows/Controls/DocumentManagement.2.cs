@@ -95,7 +95,7 @@ namespace Velrinex.Client.Windows.Controls
                 ErrorLog.Write("str_168732", ex, "str_168776");
                 // Any failure from lookup, open or download is logged and shown to the user rather
                 // than rethrown to the caller.
-                MessageBoxHelper.Show(Properties.Resources.DocumentError + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(Properties.Resources.DocumentError + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
             finally
             {

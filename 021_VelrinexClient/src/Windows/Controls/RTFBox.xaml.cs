@@ -580,7 +580,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Logged and also shown to the user in a second message box.
                 CaughtExceptionHandlerShowMsgbox(this, error, $"{System.Reflection.Assembly.GetExecutingAssembly().GetName().Name} Controls");
-                MessageBoxHelper.Show(ApplicationResources.ErrorPrefix + error.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                VelrinexMessageBox.Show(ApplicationResources.ErrorPrefix + error.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
 			}
         }
 

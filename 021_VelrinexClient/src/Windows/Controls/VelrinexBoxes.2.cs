@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
                 catch (Exception ex)
                 {
                     Logging.LogException(this, ex, nameof(Desktop_DesktopMenuDoObject), Logging.LogType.Error);
-                    MessageBoxService.Show(Language.Error + ex.Message, DialogButtons.Ok, null,
+                    VelrinexMessageBox.Show(Language.Error + ex.Message, DialogButtons.Ok, null,
                         MessageBoxImage.None, null, null, null, null, null, false);
                 }
             }

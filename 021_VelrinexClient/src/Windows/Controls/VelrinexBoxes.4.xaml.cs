@@ -53,7 +53,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 this.writeError(ex, "In Routine VelrinexBoxes_Loaded");
                 BusyHelper.SetBusy(false);
-                MessageBoxHelper.Show(Texts.ErrorOccurred + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(Texts.ErrorOccurred + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
             finally
             {

@@ -62,7 +62,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Any answer other than Yes, including Cancel or closing the dialog, leaves the
                 // data untouched and returns false.
-                if (MessageBoxService.Show(Orbit.Nineteenth, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
+                if (VelrinexMessageBox.Show(Orbit.Nineteenth, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
                     return false;
 
                 try
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
                     // Failures while loading, deleting or refreshing all end here, are logged and
                     // shown to the user, and the method returns false.
                     ErrorLogger.Log(this, exception, NameLookup.GetString(77510));
-                    MessageBoxService.Show(string.Format(Orbit.Twentieth, exception.Message), DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                    VelrinexMessageBox.Show(string.Format(Orbit.Twentieth, exception.Message), DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 }
             }
             return false;

@@ -260,7 +260,7 @@ namespace Velrinex.Client.Windows.Controls
 			catch (Exception ex)
 			{
 				this.Log(ex, "Erstellung eines Dashboards aus einer Auswertung.");
-				MessageBoxHelper.Show(Properties.Resources.ErrorMessage + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+				VelrinexMessageBox.Show(Properties.Resources.ErrorMessage + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 			}
 			finally
 			{

@@ -57,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
             catch (Exception ex)
             {
                 LoggingHelper.LogException(this, ex, "Error while saving design!");
-                MessageDialog.Show(Translation.ErrorWhileSavingDesign + ex.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                VelrinexMessageBox.Show(Translation.ErrorWhileSavingDesign + ex.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             }
         }
 
@@ -183,7 +183,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private static void ShowMessageDialog()
         {
-            MessageDialog.Show(Translation.DashboardInformation, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            VelrinexMessageBox.Show(Translation.DashboardInformation, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
         }
         #region InitializeComponent
 

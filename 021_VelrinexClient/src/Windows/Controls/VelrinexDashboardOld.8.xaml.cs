@@ -238,7 +238,7 @@ namespace Velrinex.Client.Windows.Controls
                 // Errors are logged and shown to the user rather than rethrown, so the async
                 // caller never sees an exception.
                 this.LogError(ex, "str215046");
-                MessageBoxService.Show(Properties.Resources.Error + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(Properties.Resources.Error + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
             finally
             {

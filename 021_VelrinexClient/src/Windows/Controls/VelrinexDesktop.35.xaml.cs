@@ -58,7 +58,7 @@ namespace Velrinex.Client.Windows.Controls {
 
                 // Only an explicit Yes continues; No, Cancel and closing the dialog all leave the
                 // settings untouched.
-                if (MessageDialog.Show(string.Format(Properties.Resources.ResetLoginQuestion, benutzerkuerzel_kl_in),
+                if (VelrinexMessageBox.Show(string.Format(Properties.Resources.ResetLoginQuestion, benutzerkuerzel_kl_in),
                                        MessageBoxButton.YesNoCancel, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes) {
                     return;
                 }
@@ -82,7 +82,7 @@ namespace Velrinex.Client.Windows.Controls {
             catch (Exception ex) {
                 // Failures are both logged and shown to the user; the method never rethrows.
                 ClassHelper.AnzeigeMeldung(this, ex, "SystemInit");
-                MessageDialog.Show(string.Format(Properties.Resources.ResetLoginError, ex.Message),
+                VelrinexMessageBox.Show(string.Format(Properties.Resources.ResetLoginError, ex.Message),
                                    MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             }
         }

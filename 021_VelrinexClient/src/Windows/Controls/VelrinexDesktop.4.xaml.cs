@@ -205,7 +205,7 @@ namespace Velrinex.Client.Windows.Controls {
             }
 
             Clipboard.SetData(DataFormats.Text, paste);
-            MessageBoxService.Show("Der Pfad wurde kopiert.", DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            VelrinexMessageBox.Show("Der Pfad wurde kopiert.", DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
         }
 
         private void OnBreadCrumbMouseDown(object sender, MouseButtonEventArgs e)

@@ -49,7 +49,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         if (!Connector.IsTypeAvailable(cData.TypeName))
                         {
-                            MessageBoxService.Show(Properties.Resources.ObjectTypeNotAvailable, DialogButtons.Ok, null,
+                            VelrinexMessageBox.Show(Properties.Resources.ObjectTypeNotAvailable, DialogButtons.Ok, null,
                                 MessageBoxImage.None, null, null, null, null, null, false);
                             SearchBar.Reset();
                             return;

@@ -47,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
 			// behind.
 			if (!Connector.AllowUserAccountSettings && !verifyOldPassword)
 			{
-				MessageBoxHelper.Show(Properties.Resources.UserAccountSettingsNotAllowed, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+				VelrinexMessageBox.Show(Properties.Resources.UserAccountSettingsNotAllowed, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 				await CloseActiveElementAsync(false, true, false);
 				return null;
 			}

@@ -53,7 +53,7 @@ namespace Velrinex.Client.Windows.Controls
                // The wait cursor is cleared before the modal dialog, otherwise it would stay busy
                // while the user reads the result.
                WaitCursor.Show(false);
-               MessageDialog.Show(Properties.Resources.TestImapSucceeded, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+               VelrinexMessageBox.Show(Properties.Resources.TestImapSucceeded, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 
                // Close is only reached on success; on failure the using block still disposes the
                // client.
@@ -65,7 +65,7 @@ namespace Velrinex.Client.Windows.Controls
                WaitCursor.Show(false);
                // The library's own message is appended so the user sees why the connection or
                // login failed.
-               MessageDialog.Show(Properties.Resources.TestImapFailed + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+               VelrinexMessageBox.Show(Properties.Resources.TestImapFailed + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
          }
 
@@ -96,7 +96,7 @@ namespace Velrinex.Client.Windows.Controls
                smtp.UseBestLogin(this.ConnectorDataTable.Fields[cTypedFields.SmtpUsername].ValueString, this.ConnectorDataTable.Fields[cTypedFields.SmtpPassword].ValueString);
 
                WaitCursor.Show(false);
-               MessageDialog.Show(Properties.Resources.TestSmtpSucceeded, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+               VelrinexMessageBox.Show(Properties.Resources.TestSmtpSucceeded, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 
                smtp.Close();
             }
@@ -104,7 +104,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                this.HandleException(ex, "txzMFYfTlaCEdKUJ0C0");
                WaitCursor.Show(false);
-               MessageDialog.Show(Properties.Resources.TestSmtpFailed + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+               VelrinexMessageBox.Show(Properties.Resources.TestSmtpFailed + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
          }
 
@@ -124,7 +124,7 @@ namespace Velrinex.Client.Windows.Controls
          {
             this.HandleException(ex, "txzMFYfTlaCEdKUJ0C0");
             // Only failures are reported here; a successful dispose shows no message.
-            MessageDialog.Show(string.Format(Properties.Resources.DisposeFailed), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+            VelrinexMessageBox.Show(string.Format(Properties.Resources.DisposeFailed), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
          }
       }
    }

@@ -56,7 +56,7 @@ namespace Velrinex.Client.Windows.Controls {
                     }
                 } catch (Exception ex) {
                     ErrorLogger.LogException(this, ex, "Fehler beim Speichern eines Anhanges -> done in Sub-Thread.");
-                    MessageBoxService.Show(PreDefinitions.Modal_Attachment_DeleteFailed + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                    VelrinexMessageBox.Show(PreDefinitions.Modal_Attachment_DeleteFailed + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 }
             }
         }

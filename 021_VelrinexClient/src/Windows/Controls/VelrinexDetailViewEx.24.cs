@@ -40,7 +40,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
                 string msg = string.Empty;
                 // Fills the four strings by ref; only message is shown in the question below.
                 GetBarCode(ServerConnector, ConnectorDataTable.ObjectType, ref message, ref bcValue, ref title, ref msg);
-                if (MessageBoxHelper.Show(Properties.Resources.AddBarCodeQuestion + message, MessageBoxButton.YesNo, MessageBoxImage.Question, null, addOwner: true) != MessageBoxResult.Yes)
+                if (VelrinexMessageBox.Show(Properties.Resources.AddBarCodeQuestion + message, MessageBoxButton.YesNo, MessageBoxImage.Question, null, topmost: true) != MessageBoxResult.Yes)
                 {
                     return added;
                 }
@@ -55,7 +55,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             {
                 // A failure is logged and shown, never rethrown, so callers see only false.
                 this.LogError(ex, "<string 77510>");
-                MessageBoxHelper.Show(Properties.Resources.AddBarCodeError + ex.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, addOwner: true);
+                VelrinexMessageBox.Show(Properties.Resources.AddBarCodeError + ex.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, topmost: true);
             }
         }
 

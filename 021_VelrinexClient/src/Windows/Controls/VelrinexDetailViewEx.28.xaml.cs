@@ -66,7 +66,7 @@ namespace Velrinex.Client.Windows.Controls
 			if (this.ConnectorDataTable.EditMode != Types.eDataSetEditMode.None)
 			{
 				// Editing blocks the menu; the user gets a message instead.
-				MessageBoxService.Show(Properties.Resources.DesktopMenuNotAvailable, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+				VelrinexMessageBox.Show(Properties.Resources.DesktopMenuNotAvailable, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 				return;
 			}
 

@@ -58,7 +58,7 @@ namespace Velrinex.Client.Windows.Controls
 				// Only refresh errors reach the user. A failed initial load or button action is
 				// logged but shows no message box. The message text comes from the translated
 				// format string, filled with the exception message.
-				MessageBoxService.Show(string.Format(Translations.detailView_refreshError, exception.Message), DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+				VelrinexMessageBox.Show(string.Format(Translations.detailView_refreshError, exception.Message), DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 			}
 		}
 

@@ -57,12 +57,12 @@ namespace Velrinex.Client.Windows.Controls
                 if (defaultValues.RowCount > 0)
                     await defaultValues.Delete(defaultValues.TableDef.GetField("<unreadable-5>").Value);
 
-                MessageBoxService.Show(Properties.Resources.DefaultValueResetMessage, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(Properties.Resources.DefaultValueResetMessage, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
             catch (Exception ex)
             {
                 ErrorLogger.LogError(this, ex, "<unreadable-6>");
-                MessageBoxService.Show(Properties.Resources.DefaultValueResetError + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(Properties.Resources.DefaultValueResetError + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
         }
 
@@ -91,7 +91,7 @@ namespace Velrinex.Client.Windows.Controls
                 catch (Exception ex)
                 {
                     ErrorLogger.LogError(this, ex, "Error by loading ObjectsDataControl!");
-                    MessageBoxService.Show(Properties.Resources.LoadingDataError + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                    VelrinexMessageBox.Show(Properties.Resources.LoadingDataError + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 }
             }
         }

@@ -55,7 +55,7 @@ public partial class VelrinexDetailViewEx
 
                 saved = true;
             }
-            else if (MessageBoxService.Show(
+            else if (VelrinexMessageBox.Show(
                          string.Format(Properties.Resources.OverwriteDesignQuestion, name),
                          MessageBoxButton.YesNo,
                          MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
@@ -83,7 +83,7 @@ public partial class VelrinexDetailViewEx
             // Exceptions are not rethrown; the user sees the message and the method returns false.
             ErrorLogger.Log(this, e, NameLookup.GetString(192820, NameLookup.ResourceSet));
 
-            MessageBoxService.Show(
+            VelrinexMessageBox.Show(
                 string.Format(Properties.Resources.SaveDesignError, e.Message),
                 MessageBoxButton.OK,
                 MessageBoxImage.Information, null, true);

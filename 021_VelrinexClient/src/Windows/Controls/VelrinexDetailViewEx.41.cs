@@ -59,7 +59,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             }
 
             if (!requestSaveFromDetailGrid
-                && MessageDialog.Show(string.Format(UIControlsResources.QuestionOverwriteDesign, name), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
+                && VelrinexMessageBox.Show(string.Format(UIControlsResources.QuestionOverwriteDesign, name), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
             {
                 // overwrite has been denied
                 CurrentDesignName = previousDesignName;
@@ -114,7 +114,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         catch (Exception ex)
         {
             this.LogError(ex, NameLookup.GetString(192820));
-            MessageDialog.Show(string.Format(UIControlsResources.ErrorSavingDesign, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+            VelrinexMessageBox.Show(string.Format(UIControlsResources.ErrorSavingDesign, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
         }
         return success;
     }

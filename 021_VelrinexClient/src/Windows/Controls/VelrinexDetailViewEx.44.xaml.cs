@@ -96,12 +96,12 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
             await dataTable.Update();
 
-            MessageBoxService.Show(MessageTextLookup.DefaultValueSaved, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            VelrinexMessageBox.Show(MessageTextLookup.DefaultValueSaved, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
         }
         catch (Exception ex)
         {
             this.LogException(ex, NameLookup.Get(221218));
-            MessageBoxService.Show(MessageTextLookup.ErrorOccurred + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            VelrinexMessageBox.Show(MessageTextLookup.ErrorOccurred + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
         }
     }
 }

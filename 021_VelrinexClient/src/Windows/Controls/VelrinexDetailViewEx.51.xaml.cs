@@ -165,7 +165,7 @@ namespace Velrinex.Client.Windows.Controls
                                 // Other errors are shown to the user before the same fallback load
                                 // is tried. An exception thrown by that fallback reaches the outer
                                 // catch.
-                                MessageBoxService.Show(eN.Message, DialogButtons.Ok, null, MessageBoxImage.None,
+                                VelrinexMessageBox.Show(eN.Message, DialogButtons.Ok, null, MessageBoxImage.None,
                                     null, null, null, null, null, false);
                                 await grid.LoadDataAsync(Connector, grid.DetailSetting.TableName, null,
                                     changedFiter, GridType.Detail, true, null, true, null, null, null, false);

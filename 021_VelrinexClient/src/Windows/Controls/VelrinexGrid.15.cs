@@ -35,7 +35,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer
 
         if (OpenDialog != null && OpenDialog.IsOpen)
         {
-            MessageDialog.Show(Texts.DialogStillOpen, DialogButtons.Ok, null, null, null, null, null);
+            VelrinexMessageBox.Show(Texts.DialogStillOpen, DialogButtons.Ok, null, null, null, null, null);
             return;
         }
 

@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
                 question = string.Format(Properties.Resources.DeleteRecordsQuestion, string.Concat(selectedCount.ToString(), NameLookup.GetString(5330), pluralCaption));
             }
             // Cancel and No are both treated as a refusal.
-            if (MessageDialog.Show(question, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
+            if (VelrinexMessageBox.Show(question, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
             {
                 return false;
             }
@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (errorCount > 0)
             {
-                MessageDialog.Show(string.Format(Properties.Resources.DeleteRecordsFailed, errorText), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                VelrinexMessageBox.Show(string.Format(Properties.Resources.DeleteRecordsFailed, errorText), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             }
             if (HasParentGrid)
             {

@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Controls {
 			// false for it.
 			if (files.Count > 1) {
 				IsWaiting = true;
-				var result = MessageBoxService.Show(Client.Common.Language.LanguageManager.Texts.ROOT_ImportFilesQuestion, DevExpress.Xpf.Core.DialogButtons.YesNoCancel, string.Empty, MessageBoxImage.Question, null, null, Client.Common.Language.LanguageManager.Texts.ROOT_ImportAll, Client.Common.Language.LanguageManager.Texts.ROOT_ImportEach, null, false);
+				var result = VelrinexMessageBox.Show(Client.Common.Language.LanguageManager.Texts.ROOT_ImportFilesQuestion, DevExpress.Xpf.Core.DialogButtons.YesNoCancel, string.Empty, MessageBoxImage.Question, null, null, Client.Common.Language.LanguageManager.Texts.ROOT_ImportAll, Client.Common.Language.LanguageManager.Texts.ROOT_ImportEach, null, false);
 				// Cancel returns before anything is imported, so no server object is fetched and
 				// no busy state is set.
 				if (result == MessageBoxResult.Cancel) {
@@ -67,10 +67,10 @@ namespace Velrinex.Client.Windows.Controls {
 						}
 					}
 					else if (SelectedRowCount > 1) {
-						MessageBoxService.Show(Client.Common.Language.LanguageManager.Texts.ROOT_SelectSingleRecord, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+						VelrinexMessageBox.Show(Client.Common.Language.LanguageManager.Texts.ROOT_SelectSingleRecord, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 					}
 					else if (GetSelectedKeyValues(true).Length <= 0) {
-						MessageBoxService.Show(Client.Common.Language.LanguageManager.Texts.ROOT_SelectSingleRecord, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+						VelrinexMessageBox.Show(Client.Common.Language.LanguageManager.Texts.ROOT_SelectSingleRecord, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 					}
 					else {
 						var FileName = await ConnectorDataTable.Connector.GetFileFieldNameAsync(ConnectorDataTable.ObjectName);
@@ -97,7 +97,7 @@ namespace Velrinex.Client.Windows.Controls {
 				}
 				catch (Exception ex) {
 					LogWriter.Error(this, "", ex, "");
-					MessageBoxService.Show(string.Format(Client.Common.Language.LanguageManager.Texts.ROOT_ImportFileFailed, CurrentFile, ex.Message), DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+					VelrinexMessageBox.Show(string.Format(Client.Common.Language.LanguageManager.Texts.ROOT_ImportFileFailed, CurrentFile, ex.Message), DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 				}
 				finally {
 					BusyIndicator.SetBusy(false);

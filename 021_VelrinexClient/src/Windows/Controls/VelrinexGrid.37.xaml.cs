@@ -68,7 +68,7 @@ namespace Velrinex.Client.Windows.Controls
 		            {
 		                ErrorLogger.LogError(this, e,
 		                    "Error on AddNewRowToGridAsync in VelrinexGrid.View_HiddenEditor Tab");
-		                MessageBoxService.Show(MessageBoxService.ErrorTitle + e.Message, DialogButtons.Ok, null,
+		                VelrinexMessageBox.Show(MessageBoxService.ErrorTitle + e.Message, DialogButtons.Ok, null,
 		                    MessageBoxImage.None, null, null, null, null, null, false);
 		            }
 

@@ -58,7 +58,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
         catch (Exception ex)
         {
             LogWriter.Error(this, "", ex, "");
-            MessageBoxService.Show(string.Format(GridResources.ValidationError, ex.Message), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            VelrinexMessageBox.Show(string.Format(GridResources.ValidationError, ex.Message), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             e.IsValid = false;
         }
         LogWriter.Info(this, "", null, "");
@@ -84,7 +84,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
         catch (Exception ex)
         {
             LogWriter.Error(this, "", ex, "");
-            MessageBoxService.Show(string.Format(GridResources.RefreshError, ex.Message), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            VelrinexMessageBox.Show(string.Format(GridResources.RefreshError, ex.Message), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
         }
     }
 }

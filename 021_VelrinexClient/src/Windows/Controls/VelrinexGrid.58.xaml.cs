@@ -59,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls
             catch (Exception rx)
             {
                 this.LogError("nodeValidation", rx, "ExWprih");
-                MessageBoxService.Show("Fehler bei Feldvalidierung " + rx.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show("Fehler bei Feldvalidierung " + rx.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 e.IsValid = false;
             }
         }

@@ -178,7 +178,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 LogBase.Exception(this, ex, "Message");
                 BusyIndicator.SetBusy(false);
-                MessageBoxHelper.Show(Localisation.Resources.ExportToExcelFailed + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(Localisation.Resources.ExportToExcelFailed + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
         }
 

@@ -53,7 +53,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // Only an explicit Yes deletes; choosing No, choosing Cancel or closing the dialog
             // leaves the setting in place.
-            if (MessageDialog.Show(Properties.Resources.DeleteSettingQuestion, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
+            if (VelrinexMessageBox.Show(Properties.Resources.DeleteSettingQuestion, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
             {
                 return;
             }

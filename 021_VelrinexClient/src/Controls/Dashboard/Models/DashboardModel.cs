@@ -226,7 +226,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                         await connector.InsertSettingAsync(this.DashboardName,
                             SettingKeyName.DashboardJson, json);
                     }
-                    else if (MessageBoxHelper.Show(
+                    else if (VelrinexMessageBox.Show(
                         string.Format(Properties.Labels.TextMsgOverwriteDashboard, this.DashboardName),
                         MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes)
                     {
@@ -251,7 +251,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                 }
                 else
                 {
-                    MessageBoxHelper.Show(Properties.Labels.TextMsgDashboardNotSaved, DialogButtons.Ok, null,
+                    VelrinexMessageBox.Show(Properties.Labels.TextMsgDashboardNotSaved, DialogButtons.Ok, null,
                         MessageBoxImage.None, null, null, null, null, null, false);
                     result = false;
                 }

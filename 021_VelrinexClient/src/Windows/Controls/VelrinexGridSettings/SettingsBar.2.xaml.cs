@@ -32,11 +32,11 @@ namespace Velrinex.Client.Windows.Controls.VelrinexGridSettings
                 GridSettings.SetAsDefaultDesign();
                 // The success message is shown only after SetAsDefaultDesign returns without
                 // throwing.
-                MessageBoxService.Show(Properties.Resources.DefaultDesignSaved, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(Properties.Resources.DefaultDesignSaved, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
             catch (Exception)
             {
-                MessageBoxService.Show(Properties.Resources.DefaultDesignSaveFailed, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(Properties.Resources.DefaultDesignSaveFailed, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
         }
     }

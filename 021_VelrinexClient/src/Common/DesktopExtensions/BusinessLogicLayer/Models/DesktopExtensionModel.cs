@@ -165,25 +165,25 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models
 
             if (string.IsNullOrEmpty(this.LuaScript))
             {
-                MessageBoxHelper.Show(DesktopExtensionMessages.LuaScriptMissing, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(DesktopExtensionMessages.LuaScriptMissing, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 return false;
             }
 
             if (string.IsNullOrEmpty(this.Path))
             {
-                MessageBoxHelper.Show(DesktopExtensionMessages.PathMissing, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(DesktopExtensionMessages.PathMissing, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 return false;
             }
 
             if (string.IsNullOrEmpty(this.Name))
             {
-                MessageBoxHelper.Show(DesktopExtensionMessages.NameMissing, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(DesktopExtensionMessages.NameMissing, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 return false;
             }
 
             if (string.IsNullOrEmpty(this.DatabaseObjectGuid))
             {
-                MessageBoxHelper.Show(DesktopExtensionMessages.DatabaseObjectMissing, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(DesktopExtensionMessages.DatabaseObjectMissing, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 return false;
             }
 
@@ -209,7 +209,7 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models
                 // asking.
                 if (!force)
                 {
-                    MessageBoxResult userResult = MessageBoxHelper.Show(question, MessageBoxButton.YesNo, MessageBoxImage.Question, null, true);
+                    MessageBoxResult userResult = VelrinexMessageBox.Show(question, MessageBoxButton.YesNo, MessageBoxImage.Question, null, true);
 
                     // Declining the overwrite leaves the stored entry untouched but returns true,
                     // so callers cannot tell a declined overwrite from a completed save.

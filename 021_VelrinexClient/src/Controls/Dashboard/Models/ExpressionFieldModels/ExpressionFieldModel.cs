@@ -108,7 +108,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels
 			// the lookup key and of the cache key.
 			if (string.IsNullOrEmpty(FieldName))
 			{
-				MessageBoxService.Show(Strings.ExpressionFieldNameMissing, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+				VelrinexMessageBox.Show(Strings.ExpressionFieldNameMissing, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 				return false;
 			}
 
@@ -124,7 +124,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels
 			// record is inserted.
 			if (dt.Table.Rows.Count != 0)
 			{
-				if (MessageBoxService.Show(string.Format(Strings.ExpressionFieldOverwriteQuestion, FieldName), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes)
+				if (VelrinexMessageBox.Show(string.Format(Strings.ExpressionFieldOverwriteQuestion, FieldName), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes)
 				{
 					// The whole model is stored as JSON in the settings column, and only members
 					// marked with JsonProperty are written.

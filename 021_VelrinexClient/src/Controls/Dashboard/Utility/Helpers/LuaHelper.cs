@@ -52,7 +52,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
                 // Errors are logged and shown to the user but not rethrown, so the caller's await
                 // always completes normally.
                 Log.Error(LoggerType, e, nameof(OpenReportWithFillVariables));
-                MessageDialog.Show(Strings.LuaScriptError + e.Message, DialogButtons.Ok, null, null, null, null, null);
+                VelrinexMessageBox.Show(Strings.LuaScriptError + e.Message, DialogButtons.Ok, null, null, null, null, null);
             }
         }
 
@@ -191,7 +191,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
             catch (Exception e)
             {
                 Log.Error(LoggerType, e, nameof(RunLuaScript));
-                MessageDialog.Show(Strings.LuaScriptError + e.Message, DialogButtons.Ok, null, null, null, null, null);
+                VelrinexMessageBox.Show(Strings.LuaScriptError + e.Message, DialogButtons.Ok, null, null, null, null, null);
             }
 
             // This is reached only after an error has been logged and shown, and it returns null.
@@ -253,7 +253,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
                 catch (Exception e)
                 {
                     Log.Error(LoggerType, e, nameof(CreateClickActionForExtension));
-                    MessageDialog.Show(string.Format(Strings.ErrorEvaluatingExtensionLuaButtonActionScript, e.Message), DialogButtons.Ok, null, null, null, null, null);
+                    VelrinexMessageBox.Show(string.Format(Strings.ErrorEvaluatingExtensionLuaButtonActionScript, e.Message), DialogButtons.Ok, null, null, null, null, null);
                 }
             });
         }

@@ -70,7 +70,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
 
                 // Declining the overwrite still returns true, so callers cannot tell a skipped
                 // save from a written one.
-                if (MessageDialog.Show(string.Format(Properties.Resources.DesignAlreadyExists, setting.Name), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes)
+                if (VelrinexMessageBox.Show(string.Format(Properties.Resources.DesignAlreadyExists, setting.Name), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes)
                 {
                     // The JSON wraps the current Layout, so each save nests the previous Layout
                     // string one level deeper inside the new one.
@@ -88,7 +88,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
             catch (Exception ex)
             {
                 Windows.Helpers.ErrorReporter.Report(setting, ex, "Fehler beim Speichern des Layouts.");
-                MessageDialog.Show(string.Format(Properties.Resources.ErrorMessage, ex.Message), MessageBoxButton.OK, MessageBoxImage.Error, null, true);
+                VelrinexMessageBox.Show(string.Format(Properties.Resources.ErrorMessage, ex.Message), MessageBoxButton.OK, MessageBoxImage.Error, null, true);
                 return false;
             }
         }
@@ -123,7 +123,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
             catch (Exception ex)
             {
                 Windows.Helpers.ErrorReporter.Report(typeof(DesignSetting), ex, "Fehler beim Load des Layouts.");
-                MessageDialog.Show(string.Format(Properties.Resources.ErrorMessage, ex.Message), MessageBoxButton.OK, MessageBoxImage.Error, null, true);
+                VelrinexMessageBox.Show(string.Format(Properties.Resources.ErrorMessage, ex.Message), MessageBoxButton.OK, MessageBoxImage.Error, null, true);
                 return null;
             }
         }

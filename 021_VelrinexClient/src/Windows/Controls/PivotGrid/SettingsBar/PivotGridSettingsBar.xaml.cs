@@ -71,7 +71,7 @@ public partial class PivotGridSettingsBar : UserControl
                 if (await summaryExtensionSettingBar.ViewModel.SaveAsync())
                 {
                     await SelectionSummaryExtensions.ResetSelectionAsync(true);
-                    MessageBoxHelper.Show(Texts.SummaryExtensionSaved, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                    VelrinexMessageBox.Show(Texts.SummaryExtensionSaved, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                 }
 
                 // Runs whether or not SaveAsync succeeded, so the editor always closes after a

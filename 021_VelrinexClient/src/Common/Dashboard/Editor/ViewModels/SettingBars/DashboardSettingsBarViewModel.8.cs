@@ -47,7 +47,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     // report settings panel stays open.
                     if (!TryValidate(reportContent.ViewModel.Report.Query, ref errorMessage))
                     {
-                        MessageBoxService.Show(errorMessage, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                        VelrinexMessageBox.Show(errorMessage, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                         return;
                     }
 
@@ -58,7 +58,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 {
                     if (!IsValidRefreshInterval(viewModel.Settings.RefreshInterval))
                     {
-                        MessageBoxService.Show(MessageProvider.InvalidRefreshInterval, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                        VelrinexMessageBox.Show(MessageProvider.InvalidRefreshInterval, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                         // The invalid interval is replaced with 15 and the save continues; unlike
                         // a failed query check, this does not stop the save.
                         viewModel.Settings.RefreshInterval = 15;
@@ -72,7 +72,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         string? queryError = null;
                         if (!TryValidate(item, ref queryError))
                         {
-                            MessageBoxService.Show(queryError, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                            VelrinexMessageBox.Show(queryError, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                             return;
                         }
                     }

@@ -452,7 +452,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 {
                     ErrorLogger.LogError("", e, "");
                     SqlIcon = false;
-                    MessageBoxService.Show(e.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                    VelrinexMessageBox.Show(e.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 }
             }
             catch (Exception e)
