@@ -21,7 +21,7 @@ namespace Velrinex.Client.Windows.Lua
         {
             UIDispatcher.Invoke(() =>
             {
-                MessageBoxHelper.Show(text, MessageBoxButton.OK, MessageBoxImage.Error, null, true);
+                VelrinexMessageBox.Show(text, MessageBoxButton.OK, MessageBoxImage.Error, null, true);
             });
         }
 
@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Lua
         {
             UIDispatcher.Invoke(() =>
             {
-                MessageBoxHelper.Show(text, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                VelrinexMessageBox.Show(text, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             });
         }
 
