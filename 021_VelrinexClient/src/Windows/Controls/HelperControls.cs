@@ -177,7 +177,7 @@ namespace Velrinex.Client.Windows.Controls
         /// <summary>
         /// Editoptions
         /// </summary>
-        public EditOptions EditOptions { get; set; } = EditOptions.Default;
+        public EditOptions EditOptions { get; set; } = EditOptions.Regular;
 
         /// <summary>
         /// Closing
@@ -193,7 +193,7 @@ namespace Velrinex.Client.Windows.Controls
         /// <param name="isEmbedded">Gibt an ob der Grid eingebettet ist</param>
         public GridDetailObjectEventArgs(VelrinexObject @object, string recordGuid, bool isEmbedded = false, bool isClosing = false)
         {
-            // Handled and ForceNew start false. EditOptions keeps EditOptions.Default unless a
+            // Handled and ForceNew start false. EditOptions keeps EditOptions.Regular unless a
             // handler changes it.
             Object = @object;
             RecordGUID = recordGuid;

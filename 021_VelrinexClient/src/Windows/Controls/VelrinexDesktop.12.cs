@@ -100,8 +100,8 @@ namespace Velrinex.Client.Windows.Controls
                     // name and detail name joined as the key; other grids use the design name.
                     if (grid.GridType == GridType.Detail)
                     {
-                        Parent.Connector.ReadFilterSettings(grid.Definition.TableName, ref filterName, ref filterValue, ref filterField, ref filterCondition);
-                        setting = await Parent.Connector.GetDesignSettingAsync(grid.Definition.TableName, true, false, grid.ParentGridName + grid.DetailName);
+                        Parent.Connector.ReadFilterSettings(grid.ObjectName, ref filterName, ref filterValue, ref filterField, ref filterCondition);
+                        setting = await Parent.Connector.GetDesignSettingAsync(grid.ObjectName, true, false, grid.ParentGridName + grid.DetailName);
                     }
                     else
                     {
@@ -119,7 +119,7 @@ namespace Velrinex.Client.Windows.Controls
                         await grid.RefreshDataAsync(true, string.Empty, true, false);
                     }
 
-                    grid.FilterText = string.Empty;
+                    grid.SetFilterText(string.Empty);
                     grid.UpdateFilterDisplay();
                     return;
                 }
@@ -130,7 +130,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     Parent.IsStandardFilter = true;
                     grid.SelectedFilterName = null;
-                    grid.ApplyFilter(new cFilter());
+                    grid.SetFilter(new cFilter());
                     return;
                 }
 
@@ -150,11 +150,11 @@ namespace Velrinex.Client.Windows.Controls
                 if (grid.GridType == GridType.Detail && string.IsNullOrEmpty(selection))
                 {
                     grid.ResetColumns();
-                    await grid.ReloadAsync();
+                    await grid.RefreshAsync(true);
                     cFieldNames fieldNames = new cFieldNames();
-                    fieldNames = (await grid.LoadFieldNamesAsync(Parent.Connector, grid.Definition.TableName, fieldNames)).Item2;
-                    grid.Definition.Filter = null;
-                    grid.Definition.FieldNames = fieldNames;
+                    fieldNames = (await grid.LoadFieldNamesAsync(Parent.Connector, grid.ObjectName, fieldNames)).Item2;
+                    grid.ConnectorDataTable.Filter = null;
+                    grid.ConnectorDataTable.FieldNames = fieldNames;
                     await grid.RefreshDataAsync(true, string.Empty, true, false);
                 }
                 else
@@ -163,7 +163,7 @@ namespace Velrinex.Client.Windows.Controls
                     await grid.LoadAsync(selection, null, null, false, null, null);
                 }
 
-                grid.FilterText = selection;
+                grid.SetFilterText(selection);
                 grid.UpdateFilterDisplay();
             }
 

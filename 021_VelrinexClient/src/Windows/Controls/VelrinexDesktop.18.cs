@@ -22,7 +22,7 @@ namespace Velrinex.Client.Windows.Controls
             // The grid's values replace the defaults only when the detail view holds a grid.
             if (ParentDetailView?.Content is VelrinexGrid velrinexGrid)
             {
-                name = velrinexGrid.Definition.ObjectName;
+                name = velrinexGrid.ObjectName;
                 text = velrinexGrid.GetBreadCrumbText(true);
             }
 

@@ -29,7 +29,7 @@ namespace Velrinex.Client.Windows.Controls
 				{
 					setCaption(a_mg_Grid.Caption, null);
 					setIcon(new IconSetProperties(DateTime.Now, true, ""));
-					await a_mg_Grid.refreshAsync();
+					await a_mg_Grid.RefreshAsync(false);
 				}
 				else if (Content is VelrinexDetailViewEx a_ex_DetailView &&
 				         DetailContainer?.Content is VelrinexGrid a_mg_DetailGrid)

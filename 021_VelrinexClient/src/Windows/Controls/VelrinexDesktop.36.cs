@@ -42,7 +42,7 @@ namespace Velrinex.Client.Windows.Controls
 					// activation succeeded.
 					if (Content is VelrinexGrid CurrentGrid)
 					{
-						CurrentGrid.ApplyFilter(filter);
+						CurrentGrid.SetFilter(filter);
 						await CurrentGrid.RefreshAsync(true);
 					}
 				} else

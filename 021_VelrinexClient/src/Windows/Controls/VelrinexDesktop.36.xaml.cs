@@ -120,7 +120,7 @@ namespace Velrinex.Client.Windows.Controls
                         {
                             await this.ActiveGrid.AcceptMultiSelection(false);
                         }
-                        else if (this.ActiveGrid.VisibleRowCount != 0)
+                        else if (this.ActiveGrid.Grid.VisibleRowCount != 0)
                         {
                             await this.OpenObject(this.ActiveGrid.FocusedRow.ObjectId, this.SearchBox, false, false);
                         }

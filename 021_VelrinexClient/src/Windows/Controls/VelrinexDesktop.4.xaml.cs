@@ -163,7 +163,7 @@ namespace Velrinex.Client.Windows.Controls {
             {
                 if (breadcrumberLoaded[pos] is VelrinexGrid velrinexGrid)
                 {
-                    paste += velrinexGrid.View.Name + "/";
+                    paste += velrinexGrid.TableView.Name + "/";
                 }
                 else if (breadcrumberLoaded[pos] is VelrinexDetailViewEx muiDetailView)
                 {

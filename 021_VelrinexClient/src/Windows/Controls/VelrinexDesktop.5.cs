@@ -96,7 +96,7 @@ namespace Velrinex.Client.Windows.Controls
 				VelrinexGrid grid = control as VelrinexGrid;
 				if (grid != null)
 				{
-					table = grid.DataTable;
+					table = grid.ConnectorDataTable;
 				}
 			}
 			if (table == null || table.Rows == null)

@@ -104,7 +104,7 @@ namespace Velrinex.Client.Windows.Controls
                 // was neither missing nor an XPS viewer.
                 bool isEmptyOrViewer = uiElement is VelrinexXPSViewer || uiElement == null;
                 if (!isEmptyOrViewer && grid != null && reloadFilters)
-                    await grid.Reload(false, true);
+                    await grid.RefreshAsync(false, true);
 
                 // Focus always returns to the search box after a switch to a non-detail view.
                 this.TextBoxSearchV2.Focus();

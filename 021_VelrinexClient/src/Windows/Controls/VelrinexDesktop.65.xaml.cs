@@ -34,7 +34,7 @@ namespace Velrinex.Client.Windows.Controls
                     if (existing != null)
                     {
                         existing.RunFilter(filtertext);
-                        await existing.Reload(true);
+                        await existing.RefreshAsync(true);
                     }
                 }
                 else

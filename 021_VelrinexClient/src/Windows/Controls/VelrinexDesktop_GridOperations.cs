@@ -119,7 +119,7 @@ namespace Velrinex.Client.Windows.Controls
 
                             var currentGrid = this.Content as VelrinexGrid;
                             if (currentGrid != null)
-                                await currentGrid.ReloadAsync(true);
+                                await currentGrid.RefreshAsync(true);
 
                             // Clearing this skips SetLastContent and the overview header at the
                             // end, because no list is being shown.

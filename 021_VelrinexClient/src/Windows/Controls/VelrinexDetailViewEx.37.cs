@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls {
 							// so the data comes back under that filter; the reload is skipped when
 							// no filter name is set.
 							await mg.ShowFilterAsync(mg.SelectedFilterName, null);
-							await mg.LoadDataAsync(false, false);
+							await mg.LoadData(false, false);
 						}
 
 						await mg.RefreshAsync(true);

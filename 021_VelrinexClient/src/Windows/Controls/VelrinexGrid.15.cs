@@ -106,7 +106,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer
             }
         }
 
-        await OpenRecordAsync(null);
+        await OpenRecordAsync(GetGuidFromActiveRecord());
         e.Handled = true;
     }
 }

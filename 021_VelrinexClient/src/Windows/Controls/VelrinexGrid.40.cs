@@ -32,7 +32,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 			if (hierarchyType == GridHierarchyType.MasterDetail)
 				forceRefresh = true;
 
-			string currentGuid = ConnectorDataTable.Guid;
+			string currentGuid = ConnectorDataTable.Item("GUID")?.ToString();
 
 			this.Log($"LoadData {GridName}, {currentGuid}, force: {forceRefresh}.", null, "Grid");
 
@@ -122,12 +122,12 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 						PrepareColumns();
 
 						try {
-							await BindTableAsync(ConnectorDataTable.Table, setColumns);
+							await SetItemSource(ConnectorDataTable.Table, setColumns);
 						}
 						catch (Exception e) {
 							this.LogError(e, "Grid");
 							gridDataControl1.Columns.Clear();
-							await BindTableAsync(ConnectorDataTable.Table, setColumns);
+							await SetItemSource(ConnectorDataTable.Table, setColumns);
 						}
 
 						if (!(gridDataControl1.View is TreeListView))

@@ -314,54 +314,41 @@ namespace Velrinex.Client.Windows.Controls
         /// <exception cref="Exception">Known exceptions are handled.</exception>
         private async Task LoadTableData(GridLoadContext parameters, bool setColumns = true)
         {
-            // The grid, the parameters and their table must all be present, otherwise nothing is
-            // loaded.
-            if (ConnectorDataTable == null || parameters == null || parameters.DataTable == null)
+            // The grid and the parameters must both be present, otherwise nothing is loaded.
+            if (ConnectorDataTable == null || parameters == null)
             {
                 return;
             }
 
             try
             {
-                // The data is fetched off the UI thread. The current design GUID is passed as a
-                // string, or null when there is no design or no GUID.
-                DataTableData data = await Task.Run(() => dataLayer.GetDataTableData(parameters, (CurrentDesign != null && CurrentDesign.Guid != null) ? CurrentDesign.Guid.ToString() : null));
-                //Workaround: Better would be a restart of the extension to avoid this parameters are assigned here from scheduling view in reservation
-                if (parameters.DataTable.Columns.Contains("IDSchedulereservation_workers") && ConnectorDataTable.Columns.Contains("IDSchedulereservation_workers"))
+                // The records are read through the grid's server connector table, which is filled
+                // in place: the quick-search text goes as a fulltext filter, otherwise the
+                // structured filter of the load; a record the grid was opened from restricts the
+                // rows to its children.
+                if (parameters.MaxRecords > 0)
                 {
-                    // When both the parameter table and the current table carry one of these
-                    // reservation columns, the parameters take over the newly loaded table.
-                    parameters.DataTable = data.DataTable;
+                    ConnectorDataTable.MaxRecords = parameters.MaxRecords;
                 }
-                else if (parameters.DataTable.Columns.Contains("IDSchedulereservation_room") && ConnectorDataTable.Columns.Contains("IDSchedulereservation_room"))
+                if (!string.IsNullOrEmpty(parameters.FilterText))
                 {
-                    parameters.DataTable = data.DataTable;
+                    await ConnectorDataTable.Open(parameters.FilterText, true, FromRecord);
                 }
-                else if (parameters.DataTable.Columns.Contains("IDSchedulereservation_rooms") && ConnectorDataTable.Columns.Contains("IDSchedulereservation_rooms"))
+                else
                 {
-                    parameters.DataTable = data.DataTable;
-                }
-                else if (parameters.DataTable.Columns.Contains("reservation_room") && ConnectorDataTable.Columns.Contains("IDSchedulereservation_rooms"))
-                {
-                    parameters.DataTable = data.DataTable;
-                }
-                else if (parameters.DataTable.Columns.Contains("reservation_workers") && ConnectorDataTable.Columns.Contains("IDSchedulereservation_workers"))
-                {
-                    parameters.DataTable = data.DataTable;
+                    await ConnectorDataTable.Open(parameters.Filter, FromRecord);
                 }
 
                 //filterText could be set in query parameters
-                if (!string.IsNullOrEmpty(data.FilterText))
+                if (!string.IsNullOrEmpty(ConnectorDataTable.FilterText))
                 {
                     // Filter text from the loaded data overwrites the current text only when it is
                     // not empty, so an existing filter stays in place otherwise.
-                    FilterString = data.FilterText;
+                    OriginalFiltertext = ConnectorDataTable.FilterText;
                 }
 
-                // The grid switches to a converted copy of the loaded table, and the columns are
-                // cleared so they can be rebuilt for it.
-                ConnectorDataTable = DataTableConverter.ConvertToServerConnectorDataTable(data.DataTable);
-                this.Columns.Clear();
+                // The grid shows the loaded rows; the columns are rebuilt for them when asked.
+                await SetItemSource(ConnectorDataTable.Table, setColumns);
 
                 // The last focused cell belongs to the old data, so it is reset, and the displayed
                 // columns are marked for an update.
@@ -380,9 +367,9 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                // Errors are logged with the screen of this grid and not rethrown, so the grid
-                // keeps whatever state it reached before the error.
-                new _Logger().LogClientServerException(Screen.FindScreenFromGridWithResult(this), ex);
+                // Errors are logged and not rethrown, so the grid keeps whatever state it reached
+                // before the error.
+                this.LogError(ex, "LoadTableData");
             }
         }
 
