@@ -82,10 +82,10 @@ namespace Velrinex.Client.Windows.Controls
 							variables.Add("velrinex_quicksearch", filterText);
 						}
 
-						// filterText must not be null here; a null value throws at Trim. A
-						// whitespace-only text still went into the variables above, but it is not
-						// turned into a fulltext filter.
-						if (filterText.Trim() != string.Empty)
+						// A null text (the filter-object loads pass none) is skipped like an empty
+						// one. A whitespace-only text still went into the variables above, but it is
+						// not turned into a fulltext filter.
+						if (!string.IsNullOrWhiteSpace(filterText))
 						{
 							this.OriginalFiltertext = filterText.Trim();
 							filterText = string.Format(this.FulltextFilterFormat, filterText);
