@@ -79,7 +79,7 @@ namespace Velrinex.Client.Windows.Controls
 					MyVelrinexGrid.NewDetailRecord += MyGrid_NewDetailRecord;
 					MyVelrinexGrid.CloseMe += MyGrid_CloseMe;
 					MyVelrinexGrid.Closing += HandleUnloadAsync;
-					MyVelrinexGrid.DataLoaded += HandleDesktopLoaded;
+					MyVelrinexGrid.AfterRefresh += HandleDesktopLoaded;
 
 					if (!isEmbedded)
 						UpdateDesktopLayout();

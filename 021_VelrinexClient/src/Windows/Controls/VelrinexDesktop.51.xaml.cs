@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
 
                         // A false result shows no message. Exceptions reach the outer catch, which
                         // logs through ErrorLogger.
-                        if (await grid.SaveDesignAsync(textInput.Text.Trim()))
+                        if (await grid.SaveDesign(textInput.Text.Trim()))
                         {
                             // The checkbox re-applies the saved design to the grid, and only when
                             // the save reports success.

@@ -194,7 +194,7 @@ namespace Velrinex.Client.Windows.Controls
                             // whole save.
                             if (textInput.Text.Trim().Length > 0)
                             {
-                                if (await grid.SaveDesignAsync(textInput.Text.Trim()))
+                                if (await grid.SaveDesign(textInput.Text.Trim()))
                                 {
                                     if (textInput.IsOptionChecked)
                                     {

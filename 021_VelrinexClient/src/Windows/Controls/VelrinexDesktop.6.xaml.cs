@@ -118,7 +118,7 @@ namespace Velrinex.Client.Windows.Controls
                 SearchBox.Focus();
             }
 
-            grid.ShowFullTextFilter = value;
+            grid.FullTextSearchShow = value;
         }
 
         public void ShowFilterType(bool value)
@@ -127,9 +127,9 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // The search text box is shown or hidden only when the requested state differs
                 // from the current grid's state and the content is a VelrinexGrid.
-                if (ActiveGrid.ShowFullTextFilter != value && Content is VelrinexGrid)
+                if (ActiveGrid.FullTextSearchShow != value && Content is VelrinexGrid)
                 {
-                    if (!ActiveGrid.ShowFullTextFilter)
+                    if (!ActiveGrid.FullTextSearchShow)
                     {
                         TextBoxSearch.Visibility = Visibility.Visible;
                         SearchBox?.Focus();
@@ -140,7 +140,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                 }
 
-                ActiveGrid.ShowFullTextFilter = value;
+                ActiveGrid.FullTextSearchShow = value;
             }
 
             // The search row is only ever expanded here. A false value never collapses it, and
@@ -177,7 +177,7 @@ namespace Velrinex.Client.Windows.Controls
             ToolSearch.SetFilterType(this, a);
 
             if (ActiveGrid != null)
-                ActiveGrid.ShowFullTextFilter = a;
+                ActiveGrid.FullTextSearchShow = a;
 
             UpdateLayout();
         }

@@ -73,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls
                         newGrid.NewDetailRecord += MyGrid_NewDetailRecord;
                         newGrid.CloseMe += MyGrid_CloseMe;
                         newGrid.Unloading += this.HandleUnloadAsync;
-                        newGrid.DataLoaded += this.HandleDesktopLoaded;
+                        newGrid.AfterRefresh += this.HandleDesktopLoaded;
                         if (!isEmbedded)
                             this.RefreshButtons();
                     }

@@ -51,7 +51,7 @@ namespace Velrinex.Client.Windows.Controls
                     grid.NewDetailRecord += MyGrid_NewDetailRecord;
                     grid.CloseMe += MyGrid_CloseMe;
                     grid.UnloadRequested += this.HandleUnloadAsync;
-                    grid.DataLoaded += this.HandleDesktopLoaded;
+                    grid.AfterRefresh += this.HandleDesktopLoaded;
                     this.UpdateCommandStates();
                 }
 

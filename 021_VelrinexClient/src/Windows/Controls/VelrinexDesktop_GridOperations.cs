@@ -105,13 +105,13 @@ namespace Velrinex.Client.Windows.Controls
                         if (!(this.Content is VelrinexGrid) && !(this.Content is PivotGrid.PivotGrid))
                             await grid.RefreshAsync(false, false);
 
-                        if (grid.DataSource != null
-                            && grid.DataSource.Table != null
-                            && grid.DataSource.Table.Rows.Count == 1
+                        if (grid.ConnectorDataTable != null
+                            && grid.ConnectorDataTable.Table != null
+                            && grid.ConnectorDataTable.Table.Rows.Count == 1
                             && selectionBox != null
-                            && grid.DataSource.TableName == NameLookup.anLZAN2gR(183942, NameLookup.SharedInstance1))
+                            && grid.ConnectorDataTable.ObjectName == NameLookup.anLZAN2gR(183942, NameLookup.SharedInstance1))
                         {
-                            var firstValue = grid.DataSource.Table.Rows.ElementAt(0)[NameLookup.anLZAN2gR(17076, NameLookup.SharedInstance1)].ToString();
+                            var firstValue = grid.ConnectorDataTable.Table.Rows.ElementAt(0)[NameLookup.anLZAN2gR(17076, NameLookup.SharedInstance1)].ToString();
                             // The value is only set when the box text already equals the single
                             // row's value, so typed text is never replaced by a different value.
                             if (selectionBox.Text == firstValue)
@@ -192,15 +192,15 @@ namespace Velrinex.Client.Windows.Controls
 
                     // Fallback load with the search text when creation produced no table,
                     // whichever overload ran above.
-                    if (grid.DataSource.Table == null)
-                        await grid.LoadAsync(filterText, null);
+                    if (grid.ConnectorDataTable.Table == null)
+                        await grid.GridFiltering(filterText, null);
 
                     if (!(this.Content is VelrinexGrid) && !(this.Content is PivotGrid.PivotGrid))
                         await grid.RefreshAsync(false, false);
 
                     // With exactly one row and a selection box, the list is never shown; the row
                     // is picked further down instead.
-                    if (grid.DataSource.Table != null && grid.DataSource.Table.Rows.Count == 1 && selectionBox != null)
+                    if (grid.ConnectorDataTable.Table != null && grid.ConnectorDataTable.Table.Rows.Count == 1 && selectionBox != null)
                     {
                         this.IsSelectionDone = true;
                     }
@@ -236,9 +236,9 @@ namespace Velrinex.Client.Windows.Controls
                     grid.AfterSelectRow += this.MyGrid_AfterSelectRow;
                     grid.SelectRowTag = selectRowTag;
 
-                    if (grid.DataSource.Table != null && grid.DataSource.Table.Rows.Count == 1 && selectionBox != null)
+                    if (grid.ConnectorDataTable.Table != null && grid.ConnectorDataTable.Table.Rows.Count == 1 && selectionBox != null)
                     {
-                        await selectionBox.SetValueAsync(grid.DataSource.Table.Rows.ElementAt(0)[NameLookup.anLZAN2gR(17076, NameLookup.SharedInstance1)].ToString(), setFocus);
+                        await selectionBox.SetValueAsync(grid.ConnectorDataTable.Table.Rows.ElementAt(0)[NameLookup.anLZAN2gR(17076, NameLookup.SharedInstance1)].ToString(), setFocus);
                         previousMultiSelect = false;
                     }
                     else

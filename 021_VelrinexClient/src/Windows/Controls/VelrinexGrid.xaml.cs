@@ -147,7 +147,7 @@ namespace Velrinex.Client.Windows.Controls
 
         #region FullTextSearch
 
-        private bool FullTextSearchShow
+        public bool FullTextSearchShow
         {
             get { return isSorting; }
             // The backing field and the bar's visibility are changed together, so
