@@ -69,7 +69,7 @@ public partial class VelrinexDetailViewEx : UserControl
                 // Set before SelectRecord so the owner can tell this selection comes from a save.
                 ParentGrid.DvRefreshingAfterSave = true;
                 string savedGuid = Convert.ToString(ConnectorDataTable.Fields[NameLookup.GetString(17076)].Value);
-                ParentGrid.SelectRecord(savedGuid);
+                ParentGrid.SelectRow(savedGuid);
                 ParentGrid.CurrentlySavingGuid = savedGuid;
                 lastRecordId = ConnectorDataTable.Fields[NameLookup.GetString(171616)].Value as long?;
             }

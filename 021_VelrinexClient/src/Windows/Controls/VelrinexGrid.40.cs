@@ -134,7 +134,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 							gridDataControl1.RefreshData();
 
 						if (selectedGuid != string.Empty)
-							SelectItemByGuid(selectedGuid);
+							SelectRow(selectedGuid);
 
 						UpdateSummaries();
 
