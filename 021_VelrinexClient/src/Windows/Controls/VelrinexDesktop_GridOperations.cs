@@ -109,7 +109,7 @@ namespace Velrinex.Client.Windows.Controls
                             && grid.ConnectorDataTable.Table != null
                             && grid.ConnectorDataTable.Table.Rows.Count == 1
                             && selectionBox != null
-                            && grid.ConnectorDataTable.TableName == NameLookup.anLZAN2gR(183942, NameLookup.SharedInstance1))
+                            && grid.ConnectorDataTable.ObjectName == NameLookup.anLZAN2gR(183942, NameLookup.SharedInstance1))
                         {
                             var firstValue = grid.ConnectorDataTable.Table.Rows.ElementAt(0)[NameLookup.anLZAN2gR(17076, NameLookup.SharedInstance1)].ToString();
                             // The value is only set when the box text already equals the single
@@ -119,7 +119,7 @@ namespace Velrinex.Client.Windows.Controls
 
                             var currentGrid = this.Content as VelrinexGrid;
                             if (currentGrid != null)
-                                await currentGrid.ReloadAsync(true);
+                                await currentGrid.RefreshAsync(true);
 
                             // Clearing this skips SetLastContent and the overview header at the
                             // end, because no list is being shown.
@@ -170,7 +170,7 @@ namespace Velrinex.Client.Windows.Controls
                         await _bgWorker_CreateGridAsync(
                                 grid
                             , this.GlobalDB
-                            , velrinexObject.ObjectName, velrinexObject.FieldNames
+                            , velrinexObject.Id, velrinexObject.FieldNames
                             , filter
                             , gridType
                             , true
@@ -181,7 +181,7 @@ namespace Velrinex.Client.Windows.Controls
                         await _bgWorker_CreateGridAsync(
                                 grid
                             , this.GlobalDB
-                            , velrinexObject.ObjectName, velrinexObject.FieldNames
+                            , velrinexObject.Id, velrinexObject.FieldNames
                             , filterText
                             , gridType
                             , true
@@ -193,7 +193,7 @@ namespace Velrinex.Client.Windows.Controls
                     // Fallback load with the search text when creation produced no table,
                     // whichever overload ran above.
                     if (grid.ConnectorDataTable.Table == null)
-                        await grid.LoadAsync(filterText, null);
+                        await grid.GridFiltering(filterText, null);
 
                     if (!(this.Content is VelrinexGrid) && !(this.Content is PivotGrid.PivotGrid))
                         await grid.RefreshAsync(false, false);
@@ -206,7 +206,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     else
                     {
-                        await this.CreateNewElement(grid, Translator.Current.Translate(pendingText), velrinexObject, true);
+                        await this.ShowGridAsync(grid, Translator.Current.Translate(pendingText), velrinexObject, true);
                         this.GetHeader(this.Content).FilterText = filterText;
                         grid.IsEmbedded = true;
                         await grid.RefreshAsync(false, false);
@@ -218,7 +218,7 @@ namespace Velrinex.Client.Windows.Controls
                         {
                             this.focusing = false;
                             if (filter == null)
-                                this.SearchBox.Text = filterText;
+                                this.SearchField.Text = filterText;
                         }
                         finally
                         {
@@ -260,7 +260,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                this.Log(ex, null, true, LogLevel.Error, NameLookup.anLZAN2gR(207188, NameLookup.SharedInstance1));
+                LogException(this, ex, null, true, LogLevel.Error, NameLookup.anLZAN2gR(207188, NameLookup.SharedInstance1));
             }
             finally
             {
