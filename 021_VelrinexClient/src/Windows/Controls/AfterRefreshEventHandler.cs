@@ -26,11 +26,6 @@ namespace Velrinex.Client.Windows.Controls
     public delegate void CloseDesktopEventHandler(object sender, CloseDesktopEventArgs args);
 
     /// <summary>
-    /// The close popup event handler.
-    /// </summary>
-    public delegate void ClosePopupEventHandler(object sender, System.EventArgs e);
-
-    /// <summary>
     /// Filter state shown on a desktop tab. NotFiltered means filtering is impossible on that tab,
     /// which is different from Normal, where filtering is possible but none is applied.
     /// </summary>
@@ -157,45 +152,10 @@ namespace Velrinex.Client.Windows.Controls
     }
 
     /// <summary>
-    /// The command type.
-    /// </summary>
-    public enum CommandType
-    {
-
-        /// <summary>
-        /// The standard.
-        /// </summary>
-        Standard,
-
-        /// <summary>
-        /// Represents the LuaExtension
-        /// </summary>
-        LuaExtension
-    }
-
-    /// <summary>
     /// Asynchronous validation hook for a control field. The field being validated is passed as the
     /// sender, and callers should await the returned task before treating the value as valid.
     /// </summary>
     public delegate System.Threading.Tasks.Task ControlFieldValidateFunction(VelrinexControlField sender);
-
-    /// <summary>
-    /// The dialog result.
-    /// </summary>
-    [System.Flags]
-    public enum DialogResult
-    {
-
-        /// <summary>
-        /// The ok.
-        /// </summary>
-        Ok = 0x01,
-
-        /// <summary>
-        /// The cancel.
-        /// </summary>
-        Cancel = 0x02
-    }
 
     /// <summary>
     /// Role a grid plays. It decides how the grid is used, for example as a plain list, a dropdown,

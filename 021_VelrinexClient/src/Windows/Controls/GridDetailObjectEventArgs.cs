@@ -6,6 +6,4 @@ namespace Velrinex.Client.Windows.Controls
     /// </summary>
     public delegate void ShowDetailRecordEventHandler(object sender, GridDetailObjectEventArgs e);
     public delegate void NewDetailRecordEventHandler(object sender, GridDetailObjectEventArgs e);
-
-    public delegate void SelectItemEventHandler(object sender, object item);
 }
