@@ -35,8 +35,8 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			VelrinexCommand Command = new()
 			{
-				ToolTip = app.Tooltip,
-				Header = app.Title,
+				ToolTip = app.ToolTip,
+				Header = app.Header,
 				LargeGlyph = app.Icon,
 				App = app.Name,
 				Margin = new Thickness(0, 0, App.Settings.iAppButtonIconSpacing, 0)

@@ -588,7 +588,7 @@ namespace Velrinex.Client.Windows.Controls
 
             cFilter filter = null;
             cOrderBy orderBy = new cOrderBy();
-            orderBy.Fields.Add(new cOrderByField(keyColumn, true));
+            orderBy.OrderByFields.Add(new cOrderByField(keyColumn, true));
 
             if (Editable)
             {
@@ -596,7 +596,7 @@ namespace Velrinex.Client.Windows.Controls
                 filter = new cFilter();
                 // In editable mode the server filters on the trimmed typed text with a Like
                 // comparison; the text is passed as it stands, without added wildcards.
-                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.And, keyColumn, eFieldComparison.Like, (object)filterText));
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, keyColumn, eFieldComparison.Like, (object)filterText));
             }
 
             ServerConnectorDataTable table = new ServerConnectorDataTable(Connector, DatabaseObjectName);
@@ -912,7 +912,7 @@ namespace Velrinex.Client.Windows.Controls
                 int index = 0;
                 foreach (object item in ((System.Windows.Controls.ListBox)this._PlacementTarget).Items)
                 {
-                    if (item is Velrinex.Database.cField field && field.FieldName == textBox.Text)
+                    if (item is Velrinex.Database.cField field && field.Name == textBox.Text)
                     {
                         ((System.Windows.Controls.ListBox)this._PlacementTarget).SelectedIndex = index;
                         return;
