@@ -600,7 +600,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             ServerConnectorDataTable table = new ServerConnectorDataTable(Connector, DatabaseObjectName);
-            await table.LoadAsync(filter, orderBy, null);
+            await table.Open(filter, orderBy, null);
 
             List<cField> fields = new List<cField>();
             fields.AddRange(table.Rows.Select(row => new cField(row[keyColumn].ToString())));
