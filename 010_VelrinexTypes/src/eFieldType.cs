@@ -29,6 +29,43 @@ namespace Velrinex.Types
         Object,
         Image,
         Filter,
-        Long
+        Long,
+        /// <summary>
+        /// Auto-incremented number (a dashboard variable's field type).
+        /// </summary>
+        AutoInc,
+        /// <summary>
+        /// Date and time with its offset from UTC (a dashboard variable's field type).
+        /// </summary>
+        DateTimeOffset,
+        /// <summary>
+        /// A value chosen from a tree of values (a dashboard variable's field type; see
+        /// VariableModel.ValueSetId).
+        /// </summary>
+        TreeView,
+        /// <summary>
+        /// Date and time stamp, listed beside DateTime among the dashboard variable types.
+        /// </summary>
+        TIMESTAMP,
+        /// <summary>
+        /// Small whole numbers below SmallInt (a dashboard variable type).
+        /// </summary>
+        TINYINT,
+        /// <summary>
+        /// Whole numbers between SmallInt and Integer (a dashboard variable type).
+        /// </summary>
+        MEDIUMINT,
+        /// <summary>
+        /// A date given relative to today (a dashboard variable type).
+        /// </summary>
+        DATE_RELATIVE,
+        /// <summary>
+        /// A span between two dates (a dashboard variable type).
+        /// </summary>
+        DATESPAN,
+        /// <summary>
+        /// Text chosen from a fixed list of values (a dashboard variable type).
+        /// </summary>
+        ENUMSTRING
     }
 }

@@ -3,6 +3,11 @@
 public static class SettingsNode
 {
     public static readonly object Instance10 = null;
+    public static readonly object Instance11 = null;
+    public static readonly object Instance12 = null;
+    public static readonly object Instance13 = null;
+    public static readonly object Instance14 = null;
+    public static readonly object Instance15 = null;
 
     public static dynamic Invoke(params object[] args) => null;
     public static readonly object Instance19 = null;

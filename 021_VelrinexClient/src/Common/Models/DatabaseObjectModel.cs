@@ -87,6 +87,26 @@ namespace Velrinex.Client.Common.Models
         }
 
 
+        /// <summary>
+        /// Walks up the base objects (GetDatabaseObjectBaseName) from this object until one has no
+        /// base object and returns that object's GUID.
+        /// </summary>
+        string? GetRootObjectGUID()
+        {
+            string? current = this.Name;
+            if (string.IsNullOrEmpty(current))
+                return null;
+            var visited = new System.Collections.Generic.HashSet<string>();
+            while (visited.Add(current))
+            {
+                string baseObject = Connector.GetDatabaseObjectBaseName(current);
+                if (string.IsNullOrEmpty(baseObject))
+                    break;
+                current = baseObject;
+            }
+            return Connector.GetDatabaseObjectGUID(current);
+        }
+
         public async Task<bool> IsDocumentObject()
         {
             if (isDocumentObject == null)

@@ -14,7 +14,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
             if (value is not DatabaseObjectModel model)
                 return null;
 
-            return model.StoreId;
+            return model.GUID;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

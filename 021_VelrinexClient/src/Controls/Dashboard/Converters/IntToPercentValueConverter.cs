@@ -11,7 +11,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
         {
             // P3 multiplies by 100 and keeps three decimals, so 0.25 shows as 25.000 with a
             // percent sign. The input is a fraction, not a whole percent.
-            return "P3".FormatString(value);
+            return string.Format("{0:P3}", value);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

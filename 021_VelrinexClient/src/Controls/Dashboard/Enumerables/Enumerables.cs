@@ -515,7 +515,12 @@ namespace Velrinex.Client.Controls.Dashboard.Enumerables
         /// <summary>
         /// The active sales unit.
         /// </summary>
-        ActiveSalesUnit
+        ActiveSalesUnit,
+
+        /// <summary>
+        /// A client chosen by the user (no fixed default, like ClientGroup and Location).
+        /// </summary>
+        Client
     }
 
     /// <summary>

@@ -2,7 +2,6 @@ using DevExpress.Mvvm;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.ListDesigns;
 using Velrinex.Client.Controls.Dashboard.Extensions;
-using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.ViewModels;
 using Velrinex.Database;

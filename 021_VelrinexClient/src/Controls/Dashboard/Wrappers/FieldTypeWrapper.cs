@@ -17,7 +17,7 @@ namespace Velrinex.Client.Controls.Dashboard.Wrappers
 
         public FieldTypeWrapper ()
         {
-            this.Type = eFieldType.VARCHAR;
+            this.Type = eFieldType.Text;
         }
 
         /// <summary>
@@ -42,45 +42,45 @@ namespace Velrinex.Client.Controls.Dashboard.Wrappers
             // DATETIME and TIMESTAMP share one label, as do the three small integer types, so a
             // list can show the same text twice.
             fieldTypes = new Dictionary<eFieldType, string> {
-                        { eFieldType.DATE, "DATE" },
-                        { eFieldType.DATETIME, "DATE & TIME" },
+                        { eFieldType.Date, "DATE" },
+                        { eFieldType.DateTime, "DATE & TIME" },
                         { eFieldType.TIMESTAMP, "DATE & TIME" },
-                        { eFieldType.INT, "INTEGER" },
-                        { eFieldType.FLOAT, "FLOATING POINT" },
-                        { eFieldType.BOOLEAN, "YES / NO" },
+                        { eFieldType.Integer, "INTEGER" },
+                        { eFieldType.Double, "FLOATING POINT" },
+                        { eFieldType.Boolean, "YES / NO" },
                         { eFieldType.TINYINT, "NUMBER" },
-                        { eFieldType.SMALLINT, "NUMBER" },
+                        { eFieldType.SmallInt, "NUMBER" },
                         { eFieldType.MEDIUMINT, "NUMBER" },
-                        { eFieldType.BINARY, "BINARY DATA" },
-                        { eFieldType.VARCHAR, "TEXT" }
+                        { eFieldType.Blob, "BINARY DATA" },
+                        { eFieldType.Text, "TEXT" }
                     };
 
             // Set membership depends on how the base wrapper compares instances; if it compares by
             // reference, no duplicates are merged here.
             AvailableFieldTypes = new HashSet<FieldTypeWrapper> {
-                eFieldType.DATE,
-                eFieldType.DATETIME,
+                eFieldType.Date,
+                eFieldType.DateTime,
                 eFieldType.TIMESTAMP,
-                eFieldType.INT,
-                eFieldType.FLOAT,
-                eFieldType.BOOLEAN,
+                eFieldType.Integer,
+                eFieldType.Double,
+                eFieldType.Boolean,
                 eFieldType.TINYINT,
-                eFieldType.VARCHAR,
-                eFieldType.SMALLINT,
+                eFieldType.Text,
+                eFieldType.SmallInt,
                 eFieldType.MEDIUMINT,
-                eFieldType.BINARY
+                eFieldType.Blob
             };
 
             AvailableFieldTypesForTileVariables = new HashSet<FieldTypeWrapper> {
-                eFieldType.DATE,
-                eFieldType.DATETIME,
+                eFieldType.Date,
+                eFieldType.DateTime,
                 eFieldType.TIMESTAMP,
-                eFieldType.INT,
-                eFieldType.FLOAT,
-                eFieldType.BOOLEAN,
-                eFieldType.VARCHAR,
-                eFieldType.SMALLINT,
-                eFieldType.BINARY
+                eFieldType.Integer,
+                eFieldType.Double,
+                eFieldType.Boolean,
+                eFieldType.Text,
+                eFieldType.SmallInt,
+                eFieldType.Blob
             };
         }
     }

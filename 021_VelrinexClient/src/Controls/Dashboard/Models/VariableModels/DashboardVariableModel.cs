@@ -198,7 +198,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
         private static DashboardVariableModel GetCachedVariableByName(IServerConnector connector, string variableName, string databaseObjectGuid = "a0f73188-867f-40f2-86c0-6a288780b52d")
         {
             //Check for cache
-            var dictionary = connector.CacheManager.GetDictionaryGroup<string, string, DashboardVariableModel>(DashboardConstants.DashboardCacheValue, databaseObjectGuid);
+            var dictionary = ServerDataCacheManager.GetCacheManager(connector).GetDictionaryGroup<string, string, DashboardVariableModel>(DashboardConstants.DashboardCacheValue, databaseObjectGuid);
 
             if (dictionary != null)
             {
@@ -251,7 +251,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
 
                     method.Result = variable;
 
-                    connector.CacheManager.InsertOrUpdateToDictionaryGroup(DashboardConstants.DashboardCacheValue, databaseObjectGuid, variableName, variable);
+                    ServerDataCacheManager.GetCacheManager(connector).InsertOrUpdateToDictionaryGroup(DashboardConstants.DashboardCacheValue, databaseObjectGuid, variableName, variable);
                 }, false);
             };
 
@@ -297,7 +297,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
         private static List<DashboardVariableModel> GetCachedVariables(IServerConnector connector, string databaseObjectGuid)
         {
             //Check for cache
-            var dictionary = connector.CacheManager.GetDictionaryGroup<string, string, DashboardVariableModel>(DashboardConstants.DashboardCacheValue, databaseObjectGuid);
+            var dictionary = ServerDataCacheManager.GetCacheManager(connector).GetDictionaryGroup<string, string, DashboardVariableModel>(DashboardConstants.DashboardCacheValue, databaseObjectGuid);
             if (dictionary != null)
             {
                 return dictionary.Select(t => t.Value).ToList();
@@ -338,7 +338,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
                 // A stored variable with a predefined name therefore appears twice in the list.
                 variables.AddRange(DefaultVariableValues.AllDefaultValues);
 
-                var cache = connector.CacheManager;
+                var cache = ServerDataCacheManager.GetCacheManager(connector);
                 // Each variable is cached under its name. Where a stored and a predefined variable
                 // share a name, the predefined one is inserted last and overwrites the cache
                 // entry.
@@ -401,14 +401,14 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
 
                 // Only the serialized value column of the first matching row is replaced. The name
                 // and object columns stay as they are.
-                await table.MoveFirst();
+                await table.Edit();
                 await table.SetFieldValue(DashboardDataSetConstants.FieldCacheValue, cacheValue);
                 await table.Update();
             }
 
             // The cache is updated even when the user declined to overwrite. The cache then holds
             // this instance while the database keeps the old content.
-            connector.CacheManager.InsertOrUpdateToDictionaryGroup(DashboardConstants.DashboardCacheValue, DatabaseObjectGuid, Name, this);
+            ServerDataCacheManager.GetCacheManager(connector).InsertOrUpdateToDictionaryGroup(DashboardConstants.DashboardCacheValue, DatabaseObjectGuid, Name, this);
 
             // True means only that a name was given, not that anything was written.
             return true;

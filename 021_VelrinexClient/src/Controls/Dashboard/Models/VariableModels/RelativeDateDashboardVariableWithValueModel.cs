@@ -64,14 +64,14 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
         public RelativeDateDashboardVariableWithValueModel(VariableWithValueParametersWrapper variableParameters)
             : base(variableParameters)
         {
-            if (variableParameters.VariableValue == null)
+            if (variableParameters.Value == null)
             {
-                variableParameters.VariableValue = "<unreadable>";
+                variableParameters.Value = "<unreadable>";
             }
 
             // Case and surrounding spaces are ignored, so " 3D " is read as days. An empty or
             // all-space value throws here because Last has no element.
-            char variableType = variableParameters.VariableValue.Trim().ToLower().Last();
+            char variableType = variableParameters.Value.ToString().Trim().ToLower().Last();
 
             switch (variableType)
             {
@@ -84,7 +84,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
                     break;
             }
 
-            var serializedData = variableParameters.VariableValue.Trim();
+            var serializedData = variableParameters.Value.ToString().Trim();
             int parsedSpinValue;
 
             // The suffix is dropped before parsing; if the rest is not an integer, SpinValue keeps

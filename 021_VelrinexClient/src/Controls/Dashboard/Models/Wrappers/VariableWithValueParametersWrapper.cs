@@ -1,5 +1,4 @@
 using DevExpress.Mvvm;
-using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Database;
 using Velrinex.Types;

@@ -1,0 +1,84 @@
+using Velrinex.Client.Common.ServerConnector.Cache;
+
+namespace Velrinex.Client.Controls.Dashboard
+{
+    /// <summary>
+    /// Where the dashboard variables are stored and cached. Named like the tile table beside it
+    /// (DSISYS_Tiles).
+    /// </summary>
+    public static class DashboardConstants
+    {
+        /// <summary>
+        /// Database object the variables belong to when no other is given (the default of every
+        /// variable lookup in DashboardVariableModel).
+        /// </summary>
+        public const string DashboardStructureDBObjectGuid = "a0f73188-867f-40f2-86c0-6a288780b52d";
+
+        /// <summary>
+        /// Table of the stored dashboard variables.
+        /// </summary>
+        public const string DashboardTypeValue = "DSISYS_Variables";
+
+        /// <summary>
+        /// Cache group of the variables (the cache manager's key of the variable list); below it one
+        /// dictionary per database object GUID, keyed by variable name.
+        /// </summary>
+        public const string DashboardCacheValue = CacheManager.Variables;
+    }
+
+    /// <summary>
+    /// Columns of the variable table (DashboardConstants.DashboardTypeValue).
+    /// </summary>
+    public static class DashboardDataSetConstants
+    {
+        /// <summary>
+        /// The variable's name.
+        /// </summary>
+        public const string FieldName = "NAME";
+
+        /// <summary>
+        /// GUID of the database object the variable belongs to.
+        /// </summary>
+        public const string FieldDatabaseObject = "DATABASEOBJECT";
+
+        /// <summary>
+        /// The same GUID, written into the table's object column on insert.
+        /// </summary>
+        public const string FieldDBObject = "DBOBJECT";
+
+        /// <summary>
+        /// Deleted flag; only rows holding <see cref="NotDeletedValue"/> are read.
+        /// </summary>
+        public const string FieldDeleted = "DELETED";
+
+        /// <summary>
+        /// The variable model serialized as JSON.
+        /// </summary>
+        public const string FieldCacheValue = "CACHEVALUE";
+
+        public const bool NotDeletedValue = false;
+    }
+
+    /// <summary>
+    /// Message texts of the dashboard variables (Properties/Resources.resx of the controls).
+    /// </summary>
+    internal static class DashboardTexts
+    {
+        internal static string EmptyVariableName => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardVariable_EmptyName");
+
+        /// <summary>
+        /// {0}: the variable's name.
+        /// </summary>
+        internal static string OverwriteVariable => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardVariable_ConfirmOverwrite");
+    }
+
+    /// <summary>
+    /// Display texts of the three checkbox variable states (CheckboxVariableWrapper).
+    /// </summary>
+    public static class Constants
+    {
+        public const string CHECKBOX_INPUT_Y_CASE = "Yes";
+        public const string CHECKBOX_INPUT_N_CASE = "No";
+        public const string CHECKBOX_INPUT_A_CASE = "All";
+    }
+}
