@@ -25,7 +25,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
             string str = parameter.ToString();
             if (str == "Database")
             {
-                if (tileSourceWrapper.Type == ListTileSource.ApiObject)
+                if (tileSourceWrapper.Type == ListTileSource.Sql)
                     return (object)Visibility.Visible;
                 return (object)Visibility.Collapsed;
             }

@@ -127,7 +127,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility
             // DashboardVariableWithValueViewModel, so handlers must allow for null.
             var modifiedVariable = sender as DashboardVariableWithValueViewModel;
 
-            VariableChanged(this, new NotifyCollectionChangedEventArgsWithModifiedVariable(NotifyCollectionChangedAction.Reset) { ModifiedVariable = modifiedVariable});
+            VariableChanged(this, new NotifyCollectionChangedEventArgsWithModifiedVariable(NotifyCollectionChangedAction.Reset) { ChangedVariable = modifiedVariable});
         }
 
         #endregion
