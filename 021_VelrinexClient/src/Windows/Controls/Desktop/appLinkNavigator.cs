@@ -82,7 +82,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 
 			string appLinkName = m_VelrinexDesktop.DataBase.GetObjectName(navigationPoints[0]);
 
-			desktop.BreadCrumb.Items.Add(new TagAppLinkViewModel { Level = desktop.AppLinkLevel, Name = appLinkName, IsLink = true });
+			desktop.BreadCrumb.TagList.Add(new TagAppLinkViewModel { Identifier = desktop.AppLinkLevel, Caption = appLinkName, IsAppLinkNavigation = true });
 			desktop.TilesViewResultList.Add(new AppLinkUIElement(navigationPoints[0], null, appLinkName));
 			desktop.AppLinkLevel++;
 
@@ -119,12 +119,12 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 					// and PurgeIFollowingLinks rely on the same index in both lists.
 					desktop.TilesViewResultList.Add(new AppLinkUIElement(navigationPoints[i - 1], navigationPoints[i], recordName));
 
-					desktop.BreadCrumb.Items.Add(new TagAppLinkViewModel
+					desktop.BreadCrumb.TagList.Add(new TagAppLinkViewModel
 					{
-						Level = desktop.AppLinkLevel,
-						Name = recordName,
-						Link = navigationPoints[i],
-						IsLink = true
+						Identifier = desktop.AppLinkLevel,
+						Caption = recordName,
+						StoredGuid = navigationPoints[i],
+						IsAppLinkNavigation = true
 					});
 
 					desktop.AppLinkLevel++;
@@ -183,7 +183,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 			}
 
 			// Position als Index im BreadCrump
-			int index = m_VelrinexDesktop.BreadCrumb.Items.IndexOf(selectedEntry);
+			int index = m_VelrinexDesktop.BreadCrumb.TagList.IndexOf(selectedEntry);
 
 			if (index == -1)
 			{
@@ -201,14 +201,14 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 
 			// This counts every entry after the selected one. For example, with 5 items and the
 			// selection at index 1, 3 entries are removed.
-			int entriesToRemove = m_VelrinexDesktop.BreadCrumb.Items.Count - index - 1;
+			int entriesToRemove = m_VelrinexDesktop.BreadCrumb.TagList.Count - index - 1;
 
 			// Refresh is switched off while entries are removed and switched back on afterwards.
 			VelrinexDesktop.IsRefreshEnabled = false;
 
 			for (int i = 0; i < entriesToRemove; i++)
 			{
-				m_VelrinexDesktop.BreadCrumb.Items.RemoveAt(m_VelrinexDesktop.BreadCrumb.Items.Count - 1);
+				m_VelrinexDesktop.BreadCrumb.TagList.RemoveAt(m_VelrinexDesktop.BreadCrumb.TagList.Count - 1);
 				m_VelrinexDesktop.TilesViewResultList.RemoveAt(m_VelrinexDesktop.TilesViewResultList.Count - 1);
 			}
 
@@ -234,7 +234,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 				// The view is shown before the last breadcrumb entry is removed.
 				await NavigateBack(uieToDelete);
 
-				m_VelrinexDesktop.BreadCrumb.Items.RemoveAt(m_VelrinexDesktop.BreadCrumb.Items.Count - 1);
+				m_VelrinexDesktop.BreadCrumb.TagList.RemoveAt(m_VelrinexDesktop.BreadCrumb.TagList.Count - 1);
 			}
 		}
 

@@ -1,0 +1,130 @@
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
+using BreadCrumbControl = Velrinex.Client.Windows.ControlsV2.BreadCrumb.BreadCrumb;
+
+namespace Velrinex.Client.Windows.Controls
+{
+    /// <summary>
+    /// The element steps the desktop hands to its bread crumb (CreateNewElement, SetActiveElement,
+    /// SetHeader, GetTabItemFromChildElement, GetHeaderPanelFromHierarchy). The bread crumb of part
+    /// 030 only holds the tags; each step finds the desktop that holds the crumb and does the work on
+    /// the desktop's element list, whose entries stay aligned one-to-one with the crumb's tags.
+    /// </summary>
+    public static class BreadCrumbDesktopElements
+    {
+        /// <summary>
+        /// Adds the element as a new view above the current one, with a tag named by the header, and
+        /// shows it.
+        /// </summary>
+        public static Task CreateNewElement(this BreadCrumbControl breadCrumb, UIElement element, string header, object elementObject, bool cacheActiveElement = true)
+        {
+            VelrinexDesktop desktop = FindDesktop(breadCrumb);
+            return desktop == null ? Task.CompletedTask : desktop.AddNewElementAsync(element, header, elementObject, cacheActiveElement);
+        }
+
+        /// <summary>
+        /// Leaves uiElement for newElement: shows newElement (a null one changes nothing) and brings
+        /// the desktop's state in line with it.
+        /// </summary>
+        public static Task SetActiveElement(this BreadCrumbControl breadCrumb, UIElement uiElement, UIElement newElement, bool reloadFilters = true, bool refreshNewElement = false)
+        {
+            VelrinexDesktop desktop = FindDesktop(breadCrumb);
+            return desktop == null ? Task.CompletedTask : desktop.ChangeActiveElementAsync(uiElement, newElement, reloadFilters, refreshNewElement);
+        }
+
+        /// <summary>
+        /// Names the current view: the last tag gets the header, or the first tag is added with it.
+        /// </summary>
+        public static void SetHeader(this BreadCrumbControl breadCrumb, string header)
+        {
+            if (breadCrumb.TagList.Count == 0)
+                breadCrumb.TagList.Add(new TagViewModel { Identifier = 0, Caption = header });
+            else
+                breadCrumb.TagList[breadCrumb.TagList.Count - 1].Caption = header;
+        }
+
+        /// <summary>
+        /// The tab item that hosts the element; null when the element sits in no tab.
+        /// </summary>
+        public static TabItem GetTabItemFromChildElement(this BreadCrumbControl breadCrumb, UIElement element)
+        {
+            return FindParent<TabItem>(element);
+        }
+
+        /// <summary>
+        /// The tab item (header panel) of the view the element was opened from: the parent chain the
+        /// desktop keeps is followed to its first element, and that element's tab is returned.
+        /// </summary>
+        public static object GetHeaderPanelFromHierarchy(this BreadCrumbControl breadCrumb, UIElement element)
+        {
+            VelrinexDesktop desktop = FindDesktop(breadCrumb);
+            UIElement root = element;
+            DesktopElement desktopElement = desktop?.GetDesktopElement(root);
+            // The chain ends at an element without a parent or one the desktop does not know.
+            while (desktopElement?.ParentElement != null && desktopElement.ParentElement != root)
+            {
+                root = desktopElement.ParentElement;
+                desktopElement = desktop.GetDesktopElement(root);
+            }
+
+            return FindParent<TabItem>(root);
+        }
+
+        private static VelrinexDesktop FindDesktop(DependencyObject element) => FindParent<VelrinexDesktop>(element);
+
+        private static T FindParent<T>(DependencyObject element) where T : DependencyObject
+        {
+            DependencyObject current = element;
+            while (current != null)
+            {
+                current = current is Visual || current is System.Windows.Media.Media3D.Visual3D
+                    ? VisualTreeHelper.GetParent(current) ?? LogicalTreeHelper.GetParent(current)
+                    : LogicalTreeHelper.GetParent(current);
+                if (current is T found)
+                    return found;
+            }
+
+            return null;
+        }
+    }
+
+    public partial class VelrinexDesktop
+    {
+        /// <summary>
+        /// Registers the element with the view shown now as its parent, puts it on the desktop's
+        /// grid and element list, adds its tag to the bread crumb and shows it.
+        /// </summary>
+        internal async Task AddNewElementAsync(UIElement element, string header, object elementObject, bool cacheActiveElement)
+        {
+            if (element == null)
+                return;
+
+            if (GetDesktopElement(element) == null)
+                RegisterElement(element, new DesktopElement(element, MainContent, header, elementObject));
+
+            if (!GridDesktop.Children.Contains(element))
+                GridDesktop.Children.Add(element);
+
+            AddTab(element);
+            BreadCrumb.TagList.Add(new TagViewModel { Identifier = ExtraElements.IndexOf(element), Caption = header });
+
+            await ShowElementAsync(element, true, cacheActiveElement);
+        }
+
+        /// <summary>
+        /// Shows newElement in place of uiElement and syncs the desktop to it (OpenNewWindow).
+        /// </summary>
+        internal async Task ChangeActiveElementAsync(UIElement uiElement, UIElement newElement, bool reloadFilters, bool refreshNewElement)
+        {
+            if (newElement == null)
+                return;
+
+            await ShowElementAsync(newElement, false, false);
+            await OpenNewWindow(uiElement, newElement, refreshNewElement, reloadFilters);
+        }
+    }
+}
