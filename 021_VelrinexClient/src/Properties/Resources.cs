@@ -40,5 +40,17 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string GroupsLastItems => ResourceManager.GetString("GroupsLastItems");
         internal static string Tile_WriteToDatabase_Dialog_Nachricht_ConfirmChange => ResourceManager.GetString("Tile_WriteToDatabase_Dialog_Nachricht_ConfirmChange");
         internal static string Tile_WriteToDatabase_Dialog_Nachricht_NameMissing => ResourceManager.GetString("Tile_WriteToDatabase_Dialog_Nachricht_NameMissing");
+        internal static string NoGridSelected => ResourceManager.GetString("NoGridSelected");
+        internal static string NoElementSelected => ResourceManager.GetString("NoElementSelected");
+        internal static string DesignNameMissing => ResourceManager.GetString("DesignNameMissing");
+        internal static string DesignSaved => ResourceManager.GetString("DesignSaved");
+        internal static string SaveGridDesignTitle => ResourceManager.GetString("SaveGridDesignTitle");
+        internal static string SaveDetailDesignTitle => ResourceManager.GetString("SaveDetailDesignTitle");
+        internal static string SaveDesignTitle => ResourceManager.GetString("SaveDesignTitle");
+        internal static string SaveFailed => ResourceManager.GetString("SaveFailed");
+        internal static string ActionExecuted => ResourceManager.GetString("ActionExecuted");
+        internal static string ActionFailed => ResourceManager.GetString("ActionFailed");
+        internal static string DefaultDesignName => ResourceManager.GetString("DefaultDesignName");
+        internal static string DesignNameLabel => ResourceManager.GetString("DesignNameLabel");
     }
 }

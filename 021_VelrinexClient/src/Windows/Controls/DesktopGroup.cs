@@ -900,5 +900,28 @@ namespace Velrinex.Client.Windows.Controls
                 "VelrinexClass.MenuGroupHeaderNoSavedAvailable", StaticSelfHolder65.Instance02);
         }
         #endregion
+    
+        /// <summary>
+        /// With a picture behind the menu the group draws no background of its own, and its header
+        /// takes the colour of its style again.
+        /// </summary>
+        public void ChangeToBackgroundPictureMode()
+        {
+            this.Background = System.Windows.Media.Brushes.Transparent;
+            if (this.Content is Panel rootPanel)
+                rootPanel.Background = System.Windows.Media.Brushes.Transparent;
+            this.headerTextBlock.ClearValue(TextBlock.ForegroundProperty);
+        }
+
+        /// <summary>
+        /// On the black menu background the group is black and its header white.
+        /// </summary>
+        public void ChangeToBlackBackgroundMode()
+        {
+            this.Background = System.Windows.Media.Brushes.Black;
+            if (this.Content is Panel rootPanel)
+                rootPanel.Background = System.Windows.Media.Brushes.Black;
+            this.headerTextBlock.Foreground = System.Windows.Media.Brushes.White;
+        }
     }
 }

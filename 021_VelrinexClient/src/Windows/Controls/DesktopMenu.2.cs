@@ -44,11 +44,11 @@ namespace Velrinex.Client.Windows.Controls
             string itemCaption = string.Empty;
             string objectPath = string.Empty;
             DesktopGroup group = null;
-            Connector.SplitObjectName(criteria.DatabaseObjectGUID, ref groupName, ref tableCaption, ref itemName, ref itemCaption, ref objectPath);
+            Connector.GetDatabaseObjectProperties(criteria.DatabaseObjectGUID, ref groupName, ref tableCaption, ref itemName, ref itemCaption, ref objectPath);
             if (groupName != string.Empty)
             {
                 // An unknown table ends the search before any server query.
-                if (!Connector.TableExists(groupName))
+                if (Connector.GetDatabaseObjectGUID(groupName) == string.Empty)
                     return;
 
                 cFilter filter = new cFilter();
@@ -68,7 +68,7 @@ namespace Velrinex.Client.Windows.Controls
                         break;
                 }
 
-                ServerConnectorDataTable connectorTable = new ServerConnectorDataTable(Connector, groupName, Connector.GetFieldList(groupName))
+                ServerConnectorDataTable connectorTable = new ServerConnectorDataTable(Connector, groupName)
                 {
                     MaxRecords = 4
                 };

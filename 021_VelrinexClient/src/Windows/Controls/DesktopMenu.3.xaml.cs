@@ -110,21 +110,21 @@ namespace Velrinex.Client.Windows.Controls
 
 		public async Task SetIsDocumentOnItems()
 		{
-			IServerConnector serverConnector = Forms.Communication.Connection;
-			Cache.ServerDataCache tables = serverConnector.ServerDataCache;
+			IServerConnector serverConnector = this.Connector;
+			ServerDataCache tables = ServerDataCacheManager.GetCache(serverConnector);
 
-			IEnumerable<TableGroup> foundTables = tables.TableGroups.Where(entry => entry.TableName == "Tabellen");
+			IEnumerable<TableGroup> foundTables = tables.TableGroups.Where(entry => entry.Name == "Tabellen");
 			// A missing "NewsJTV" or "Tabellen" table skips only the rest of this group, and the
 			// group has already been added by then.
 			foreach (TableGroup tableGroup in foundTables)
 			{
 
-				this.AddDesktopGroup(tableGroup.TableName, tableGroup.Caption);
-				var table = tables.Tables.FirstOrDefault(tab => tab.TableName == "NewsJTV");
+				this.AddSearchGroup(tableGroup.Name, tableGroup.Caption);
+				var table = tables.Tables.FirstOrDefault(tab => tab.Name == "NewsJTV");
 				if (table == null) continue;
-				VelrinexObject newsMo = new VelrinexObject(table.AccessID, table.NewsNr, $@"News_Nr_of_{tableGroup.TableName}Nr");
+				VelrinexObject newsMo = new VelrinexObject(table.AccessID, table.NewsNr, $@"News_Nr_of_{tableGroup.Name}Nr");
 				
-				table = tables.Tables.FirstOrDefault(tab => tab.TableName == "Tabellen");
+				table = tables.Tables.FirstOrDefault(tab => tab.Name == "Tabellen");
 				if (table == null) continue;
 				VelrinexObject tableMunObjekt = new VelrinexObject(table.AccessID, table.NewsNr);
 				// One info entry is shown per row of the "Tabellen" object, each keyed by the

@@ -129,7 +129,7 @@ namespace Velrinex.Client.Windows.Controls
 				isLoading = true;
 				// The name search runs off the UI thread, so the control stays responsive while it
 				// runs.
-				dsobjects = await Task.Run(() => FindObjectsByName(filtertext));
+				dsobjects = await Task.Run(() => Connector.GetFilteredRecordGUIDS(filtertext));
 				isLoading = false;
 
 				// Results only apply if the search field still holds this text. A slower, older

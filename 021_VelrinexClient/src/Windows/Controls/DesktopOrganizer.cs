@@ -599,5 +599,24 @@ namespace Velrinex.Client.Windows.Controls
                 this.Background = System.Windows.Media.Brushes.DimGray;
             }
         }
+    
+        /// <summary>
+        /// With a picture behind the menu the panel draws no background, and its caption takes the
+        /// colour of its style again.
+        /// </summary>
+        public void ChangeToBackgroundPictureMode()
+        {
+            this.Background = Brushes.Transparent;
+            txtHolder.ClearValue(TextBlock.ForegroundProperty);
+        }
+
+        /// <summary>
+        /// On the black menu background the panel is black and its caption white.
+        /// </summary>
+        public void ChangeToBlackBackgroundMode()
+        {
+            this.Background = Brushes.Black;
+            txtHolder.Foreground = Brushes.White;
+        }
     }
 }

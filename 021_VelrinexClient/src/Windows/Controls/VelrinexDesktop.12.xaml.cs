@@ -50,19 +50,17 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             // Group commands apply only while the menu is active and has a selected group item.
-            var fFirstLevel = MainContent is DesktopMenu && DesktopMenu?.SelectedGroupItem != null;
+            var fFirstLevel = MainContent is DesktopMenu && DesktopMenu?.SelectedItem != null;
             DesktopToolbar.GroupCommands.GroupSelected = fFirstLevel;
 
             if (fFirstLevel)
             {
-                var isObject = DesktopMenu?.SelectedGroupItem.DataObject is VelrinexObject;
+                var isObject = DesktopMenu?.SelectedItem.Tag is VelrinexObject;
                 DesktopToolbar.GroupCommands.ObjectSelected = isObject;
 
                 if (isObject)
                 {
-                    // The type check above reads SelectedGroupItem, but this cast reads
-                    // CurrentItem.
-                    var obj = (VelrinexObject)DesktopMenu.CurrentItem.DataObject;
+                    var obj = (VelrinexObject)DesktopMenu.SelectedItem.Tag;
                     DesktopToolbar.GroupCommands.EditEnabled = obj.CanEdit;
                     UpdateLayout();
                 }

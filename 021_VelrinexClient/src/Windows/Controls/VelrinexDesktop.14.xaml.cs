@@ -57,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             return await Task.Run<VelrinexBoxes>(() =>
             {
-                return null;
+                return (VelrinexBoxes)null;
             });
         }
 
@@ -88,7 +88,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             return await Task.Run<VelrinexLLViewer>(() =>
             {
-                return null;
+                return (VelrinexLLViewer)null;
             });
         }
 
@@ -99,7 +99,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             return await Task.Run<UserAccountSettingsControl>(() =>
             {
-                return null;
+                return (UserAccountSettingsControl)null;
             });
         }
 
@@ -143,7 +143,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             return await Task.Run<IPluginObject>(() =>
             {
-                return null;
+                return (IPluginObject)null;
             });
         }
 
@@ -187,7 +187,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             return await Task.Run<object>(() =>
             {
-                return null;
+                return (object)null;
             });
         }
 
@@ -195,7 +195,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             return await Task.Run<VelrinexDetailViewEx>(() =>
             {
-                return null;
+                return (VelrinexDetailViewEx)null;
             });
         }
 
@@ -203,7 +203,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             return await Task.Run<object>(() =>
             {
-                return null;
+                return (object)null;
             });
         }
 
@@ -211,7 +211,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             return await Task.Run<VelrinexDetailViewEx>(() =>
             {
-                return null;
+                return (VelrinexDetailViewEx)null;
             });
         }
 
@@ -248,8 +248,8 @@ namespace Velrinex.Client.Windows.Controls
             detailView.CloseMe += MyDetailView_CloseMe;
             // HandleUnloadAsync is hooked here and must be unhooked in WireDetailViewEventsSimple
             // as well, or the view stays tied to this desktop.
-            detailView.Unload += HandleUnloadAsync;
-            detailView.ControlSelectionChanged += OnDetailViewSelectionChanged;
+            detailView.CloseThis += HandleUnloadAsync;
+            detailView.SelectionChanged += OnDetailViewSelectionChanged;
             detailView.ShowDetailView += MyDetailView_ShowDetailView;
             detailView.ActiveControlChanged += MyDetailView_ActiveControlChanged;
         }
@@ -262,8 +262,8 @@ namespace Velrinex.Client.Windows.Controls
         {
             // disconnect events
             detailView.CloseMe -= MyDetailView_CloseMe;
-            detailView.Unload -= HandleUnloadAsync;
-            detailView.ControlSelectionChanged -= OnDetailViewSelectionChanged;
+            detailView.CloseThis -= HandleUnloadAsync;
+            detailView.SelectionChanged -= OnDetailViewSelectionChanged;
             detailView.ShowDetailView -= MyDetailView_ShowDetailView;
             detailView.ActiveControlChanged -= MyDetailView_ActiveControlChanged;
         }

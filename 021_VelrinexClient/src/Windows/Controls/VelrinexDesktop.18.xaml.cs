@@ -132,9 +132,9 @@ namespace Velrinex.Client.Windows.Controls
             // advances.
             BreadCrumb.TagList.Add(new TagDetailViewModel()
             {
-                OrderNumber = breadcrumbCounter,
-                Name = itemName,
-                VelrinexTableGuid = guid
+                Identifier = breadcrumbCounter,
+                Caption = itemName,
+                StoredGuid = guid
             });
         }
 

@@ -92,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
                         this.LogException(exp, NameLookup.Get(205908));
                         // Any failure stops the loop, so rows that come after the failing one are
                         // not saved. Rows saved before it stay saved.
-                        VelrinexMessageBox.Show(DesktopTexts.SaveFailed + exp.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                        VelrinexMessageBox.Show(Properties.Resources.SaveFailed + exp.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                     }
                     finally
                     {
@@ -132,12 +132,12 @@ namespace Velrinex.Client.Windows.Controls
 
                         // This is reached only if both the server action and the grid refresh
                         // finished without throwing.
-                        VelrinexMessageBox.Show(DesktopTexts.ActionExecuted, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                        VelrinexMessageBox.Show(Properties.Resources.ActionExecuted, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                     }
                     catch (Exception exp)
                     {
                         this.LogException(exp, NameLookup.Get(205908));
-                        VelrinexMessageBox.Show(DesktopTexts.ActionFailed + exp.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                        VelrinexMessageBox.Show(Properties.Resources.ActionFailed + exp.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                     }
                     finally
                     {

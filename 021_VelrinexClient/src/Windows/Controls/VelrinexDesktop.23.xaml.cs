@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
                 // The main menu and the dashboard cannot be closed, so the close button is hidden
                 // for them.
                 ButtonClose.Visibility =
-                    MainContent is DesktopMenu && (MainContent as DesktopMenu).IsMainMenu || MainContent is VelrinexDashboard
+                    MainContent is DesktopMenu && (MainContent as DesktopMenu).IsStartDesktopMenu || MainContent is VelrinexDashboard
                         ? Visibility.Collapsed
                         : Visibility.Visible;
             }
@@ -204,7 +204,7 @@ namespace Velrinex.Client.Windows.Controls
             // matches what is shown.
             if (bPushBackward) PushToHistory(MainContent);
 
-            if (MainContent is DesktopMenu && (MainContent as DesktopMenu).IsMainMenu)
+            if (MainContent is DesktopMenu && (MainContent as DesktopMenu).IsStartDesktopMenu)
                 await (MainContent as DesktopMenu).LoadAsync();
 
             // This is overwritten two lines below; the search panel always ends up visible.

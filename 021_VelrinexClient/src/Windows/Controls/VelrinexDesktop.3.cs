@@ -115,7 +115,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (menu != null)
             {
-                VelrinexObject menuRoot = menu.SelectedGroupItem?.Control as VelrinexObject;
+                VelrinexObject menuRoot = menu.SelectedItem?.Tag as VelrinexObject;
 
                 if (menuRoot != null)
                     return menuRoot.ObjectName;
@@ -251,12 +251,12 @@ namespace Velrinex.Client.Windows.Controls
             else
             {
                 var menu = DesktopMenu;
-                var group = menu?.SelectedGroupItem;
-                // The pattern test guards the cast below, so a group item whose control is not a
+                var group = menu?.SelectedItem;
+                // The pattern test guards the cast below, so a group item whose object is not a
                 // VelrinexObject adds nothing.
-                if (group?.Control is VelrinexObject)
+                if (group?.Tag is VelrinexObject)
                 {
-                    VelrinexObject selectedObject = (VelrinexObject) this.DesktopMenu.SelectedGroupItem.Control;
+                    VelrinexObject selectedObject = (VelrinexObject) this.DesktopMenu.SelectedItem.Tag;
                     retVal.Add(selectedObject.GUID);
                 }
             }
@@ -335,11 +335,11 @@ namespace Velrinex.Client.Windows.Controls
             else
             {
                 var menu = DesktopMenu;
-                var group = menu?.SelectedGroupItem;
+                var group = menu?.SelectedItem;
 
                 if (group != null)
                 {
-                    VelrinexObject selectedObject = group.Control as VelrinexObject;
+                    VelrinexObject selectedObject = group.Tag as VelrinexObject;
                     // A selected group item whose control is not a VelrinexObject returns the
                     // empty list early.
                     if (selectedObject == null) return retVal;

@@ -77,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls {
 
                 // Refreshing after the delete keeps the current search text, so the menu reflects
                 // the removed settings.
-                await ((DesktopMenu)Content).RefreshAsync(SearchBox.Text, true);
+                await ((DesktopMenu)Content).FilterAsync(SearchBox.Text, true);
             }
             catch (Exception ex) {
                 // Failures are both logged and shown to the user; the method never rethrows.

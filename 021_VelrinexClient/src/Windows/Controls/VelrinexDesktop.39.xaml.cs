@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls {
         {
           var tvm = new Client.Windows.ControlsV2.BreadCrumb.ViewModel.TagViewModel();      //Add to recents breadcrumb
           tvm.Menu = currentMenu;
-          tvm.Name = tagName;
+          tvm.Caption = tagName;
           BreadCrumb.TagList.Add(tvm);
         }
 

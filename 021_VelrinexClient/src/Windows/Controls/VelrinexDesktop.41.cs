@@ -71,20 +71,20 @@ namespace Velrinex.Client.Windows.Controls
                     else if (key == Key.Left)
                     {
                         var menu = MainContent as DesktopMenu;
-                        if (menu?.CurrentGroupItem != null)
+                        if (menu?.SelectedItem != null)
                         {
                             // Left and Right only switch groups when a menu is shown and a group
                             // is selected; otherwise the key falls through unhandled.
-                            menu.SelectPreviousGroup(false);
+                            menu.MoveLeft(false);
                             e.Handled = true;
                         }
                     }
                     else if (key == Key.Right)
                     {
                         var menu = MainContent as DesktopMenu;
-                        if (menu?.CurrentGroupItem != null)
+                        if (menu?.SelectedItem != null)
                         {
-                            menu.SelectNextGroup(false);
+                            menu.MoveRight(false);
                             e.Handled = true;
                         }
                     }

@@ -35,10 +35,10 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                 // Every branch filters on the same key field with an equality comparison, so at
                 // most the first returned row is used.
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
-                await addressTable.GetFilteredRowsAsync(filter, null);
-                if (addressTable.Data.Rows.Count > 0)
+                await addressTable.Open(filter, null);
+                if (addressTable.Table.Rows.Count > 0)
                 {
-                    var row = addressTable.Data.Rows[0];
+                    var row = addressTable.Table.Rows[0];
                     // If the first name field is non-empty it wins and is paired with its
                     // companion field. Otherwise the fallback pair is used. GetValue must not
                     // return null here, or Length throws.
@@ -56,10 +56,10 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                 fieldNames.Add(NameLookup.Get(204442));
                 var personTable = new ServerConnectorDataTable(Address, objectName, fieldNames);
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
-                await personTable.GetFilteredRowsAsync(filter, null);
-                if (personTable.Data.Rows.Count > 0)
+                await personTable.Open(filter, null);
+                if (personTable.Table.Rows.Count > 0)
                 {
-                    var row = personTable.Data.Rows[0];
+                    var row = personTable.Table.Rows[0];
                     // Joins three fields with the same separator used elsewhere; empty fields
                     // still leave their separators in the caption.
                     return row.GetValue<string>(NameLookup.Get(176398)) + NameLookup.Get(5330) + row.GetValue<string>(NameLookup.Get(77228)) + NameLookup.Get(5330) + row.GetValue<string>(NameLookup.Get(204442));
@@ -71,10 +71,10 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                 fieldNames.Add(NameLookup.Get(77228));
                 var contactTable = new ServerConnectorDataTable(Address, objectName, fieldNames);
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
-                await contactTable.GetFilteredRowsAsync(filter, null);
-                if (contactTable.Data.Rows.Count > 0)
+                await contactTable.Open(filter, null);
+                if (contactTable.Table.Rows.Count > 0)
                 {
-                    var row = contactTable.Data.Rows[0];
+                    var row = contactTable.Table.Rows[0];
                     return row.GetValue<string>(NameLookup.Get(176398)) + NameLookup.Get(5330) + row.GetValue<string>(NameLookup.Get(77228));
                 }
             }
@@ -86,10 +86,10 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                 fieldNames.Add(NameLookup.Get(204538));
                 var companyTable = new ServerConnectorDataTable(Address, objectName, fieldNames);
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
-                await companyTable.GetFilteredRowsAsync(filter, null);
-                if (companyTable.Data.Rows.Count > 0)
+                await companyTable.Open(filter, null);
+                if (companyTable.Table.Rows.Count > 0)
                 {
-                    var row = companyTable.Data.Rows[0];
+                    var row = companyTable.Table.Rows[0];
                     // Same precedence as the first branch: a non-empty primary name field decides
                     // which pair forms the caption.
                     if (row.GetValue<string>(NameLookup.Get(77248)).Length > 0)
@@ -104,11 +104,11 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                 fieldNames.Add(NameLookup.Get(6404));
                 var namedTable = new ServerConnectorDataTable(Address, objectName, fieldNames);
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
-                await namedTable.GetFilteredRowsAsync(filter, null);
-                if (namedTable.Data.Rows.Count > 0)
+                await namedTable.Open(filter, null);
+                if (namedTable.Table.Rows.Count > 0)
                 {
                     // Single-field caption with no separator, returned as stored.
-                    return namedTable.Data.Rows[0].GetValue<string>(NameLookup.Get(6404));
+                    return namedTable.Table.Rows[0].GetValue<string>(NameLookup.Get(6404));
                 }
             }
 

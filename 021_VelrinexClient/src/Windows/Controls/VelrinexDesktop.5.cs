@@ -161,7 +161,7 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				return string.Empty;
 			}
-			DesktopGroupItem groupItem = desktopMenu.SelectedGroupItem;
+			DesktopGroupItem groupItem = desktopMenu.SelectedItem;
 			VelrinexObject velrinexObject = ((groupItem != null) ? groupItem.Tag : null) as VelrinexObject;
 			if (velrinexObject == null)
 			{

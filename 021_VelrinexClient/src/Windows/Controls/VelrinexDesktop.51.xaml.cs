@@ -47,12 +47,12 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     if (grid == null)
                     {
-                        MessageWindow.Show(DesktopTexts.NoGridSelected, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                        VelrinexMessageBox.Show(Properties.Resources.NoGridSelected, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                         return;
                     }
 
                     // Propose the current design name
-                    designName = ErrorMessages2.DefaultDesignName;
+                    designName = Properties.Resources.DefaultDesignName;
                     // A user design keeps its own name. Otherwise the selected design name is
                     // proposed, and the default name is used only when neither is set.
                     if (Equals(grid.CurrentDesign.DesignType, eDesignType.User))
@@ -75,7 +75,7 @@ namespace Velrinex.Client.Windows.Controls
                         designTable = null;
                     }
 
-                    textInput = new WindowTextInput(DesktopTexts.SaveGridDesignTitle, ErrorMessages2.DesignNameLabel, designName, Visibility.Visible, null, false);
+                    textInput = new WindowTextInput(Properties.Resources.SaveGridDesignTitle, Properties.Resources.DesignNameLabel, designName, Visibility.Visible, null, false);
                     textInput.Owner = Application.Current.MainWindow;
 
                     try
@@ -92,22 +92,22 @@ namespace Velrinex.Client.Windows.Controls
 
                         // Whitespace-only input counts as missing. The trimmed text is both the
                         // saved name and the name shown in the success message.
-                        if (textInput.Text.Trim().Length <= 0)
+                        if (textInput.InputText.Trim().Length <= 0)
                         {
-                            MessageWindow.Show(DesktopTexts.DesignNameMissing, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                            VelrinexMessageBox.Show(Properties.Resources.DesignNameMissing, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                             return;
                         }
 
                         // A false result shows no message. Exceptions reach the outer catch, which
                         // logs through ErrorLogger.
-                        if (await grid.SaveDesign(textInput.Text.Trim()))
+                        if (await grid.SaveDesign(textInput.InputText.Trim()))
                         {
                             // The checkbox re-applies the saved design to the grid, and only when
                             // the save reports success.
                             if (textInput.IsChecked)
                                 grid.ApplyDesign();
 
-                            MessageWindow.Show(string.Format(DesktopTexts.DesignSaved, textInput.Text.Trim()), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                            VelrinexMessageBox.Show(string.Format(Properties.Resources.DesignSaved, textInput.InputText.Trim()), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                         }
                     }
                     finally
@@ -118,7 +118,7 @@ namespace Velrinex.Client.Windows.Controls
                 else
                 {
                     // Propose the current design name of the detail view
-                    designName = ErrorMessages2.DefaultDesignName;
+                    designName = Properties.Resources.DefaultDesignName;
                     if (Equals(ActiveDetailViewEx.CurrentDesign.DesignType, eDesignType.User))
                         designName = ActiveDetailViewEx.CurrentDesign.Name;
                     else if (ActiveDetailViewEx.SelectedDesignName != null)
@@ -137,7 +137,7 @@ namespace Velrinex.Client.Windows.Controls
                         designTable = null;
                     }
 
-                    textInput = new WindowTextInput(DesktopTexts.SaveDetailDesignTitle, ErrorMessages2.DesignNameLabel, designName, Visibility.Visible, null, false);
+                    textInput = new WindowTextInput(Properties.Resources.SaveDetailDesignTitle, Properties.Resources.DesignNameLabel, designName, Visibility.Visible, null, false);
                     textInput.Owner = Application.Current.MainWindow;
 
                     try
@@ -152,19 +152,19 @@ namespace Velrinex.Client.Windows.Controls
 
                             BusyIndicator.SetBusy(true);
 
-                            if (textInput.Text.Trim().Length > 0)
+                            if (textInput.InputText.Trim().Length > 0)
                             {
                                 // Unlike the grid branch, this save returns no success flag, so
                                 // the checked option reloads designs without any confirmation
                                 // message.
-                                await ActiveDetailViewEx.SaveDesignAsync(textInput.Text.Trim(), saveButtons, false);
+                                await ActiveDetailViewEx.SaveDesignAsync(textInput.InputText.Trim(), saveButtons, false);
 
                                 if (textInput.IsChecked)
                                     ActiveDetailViewEx.LoadDesigns(false, true);
                             }
                             else
                             {
-                                MessageWindow.Show(DesktopTexts.DesignNameMissing, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                                VelrinexMessageBox.Show(Properties.Resources.DesignNameMissing, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                             }
                         }
                         catch (Exception ex)

@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Controls
                 // through to the grid branch below.
                 if (ActiveElement != null && !(ActiveElement.Control is VelrinexGrid))
                 {
-                    string serverName = ErrorMessages2.DefaultDesignName;
+                    string serverName = Properties.Resources.DefaultDesignName;
                     // The prefilled name comes from the current design when it lives on the
                     // server, otherwise from the selected name, otherwise from the default. A
                     // server row found by DesignKey overrides all three.
@@ -73,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls
                         }
                     }
 
-                    WindowTextInput textInput = new WindowTextInput(Texts.SaveDesignCaption, ErrorMessages2.DesignNameLabel, serverName, Visibility.Visible, null, false);
+                    WindowTextInput textInput = new WindowTextInput(Properties.Resources.SaveDesignTitle, Properties.Resources.DesignNameLabel, serverName, Visibility.Visible, null, false);
                     textInput.Owner = Application.Current.MainWindow;
 
                     try
@@ -94,15 +94,15 @@ namespace Velrinex.Client.Windows.Controls
 
                         // A name made only of whitespace is rejected. The same trimmed text is
                         // used for saving, looking up and the message.
-                        if (textInput.Text.Trim().Length <= 0)
+                        if (textInput.InputText.Trim().Length <= 0)
                         {
-                            MessageWindow.Show(Texts.EnterDesignName, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                            VelrinexMessageBox.Show(Properties.Resources.DesignNameMissing, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                         }
                         else
                         {
                             // A false result stops the save before the server lookup. The outer
                             // closing log entry is skipped on this path.
-                            if (!await ActiveElement.SaveDesignAsync(textInput.Text.Trim()))
+                            if (!await ActiveElement.SaveDesignAsync(textInput.InputText.Trim()))
                             {
                                 this.Log(NameLookup.GetString(206850), null, NameLookup.GetString(192820));
                                 return;
@@ -116,7 +116,7 @@ namespace Velrinex.Client.Windows.Controls
                             // save just succeeded.
                             filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17108), eFieldComparison.Equal, Connector.GetDatabaseID(DatabaseName)));
                             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(17088), eFieldComparison.Equal, NameLookup.GetString(91126)));
-                            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(6404), eFieldComparison.Equal, textInput.Text.Trim()));
+                            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(6404), eFieldComparison.Equal, textInput.InputText.Trim()));
                             await serverTable.Open(filter, null);
 
                             // The content is written against the id found above. That same id is
@@ -134,7 +134,7 @@ namespace Velrinex.Client.Windows.Controls
                                 ActiveElement.ApplyDesign(false, false);
                             }
 
-                            MessageWindow.Show(string.Format(Texts.DesignSavedFormat, textInput.Text.Trim()), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                            VelrinexMessageBox.Show(string.Format(Properties.Resources.DesignSaved, textInput.InputText.Trim()), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                         }
                     }
                     finally
@@ -148,11 +148,11 @@ namespace Velrinex.Client.Windows.Controls
                     // there is no main grid.
                     if (grid == null)
                     {
-                        MessageWindow.Show(Texts.NoElementSelected, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                        VelrinexMessageBox.Show(Properties.Resources.NoElementSelected, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                     }
                     else
                     {
-                        string serverName = ErrorMessages2.DefaultDesignName;
+                        string serverName = Properties.Resources.DefaultDesignName;
                         if (grid.CurrentDesign.Location == eDesignLocation.Server)
                         {
                             serverName = grid.CurrentDesign.Name;
@@ -175,7 +175,7 @@ namespace Velrinex.Client.Windows.Controls
                             }
                         }
 
-                        WindowTextInput textInput = new WindowTextInput(Texts.SaveGridDesignCaption, ErrorMessages2.DesignNameLabel, serverName, Visibility.Visible, null, false);
+                        WindowTextInput textInput = new WindowTextInput(Properties.Resources.SaveGridDesignTitle, Properties.Resources.DesignNameLabel, serverName, Visibility.Visible, null, false);
                         textInput.Owner = Application.Current.MainWindow;
 
                         try
@@ -192,21 +192,21 @@ namespace Velrinex.Client.Windows.Controls
                             // For grids a failed save shows nothing, and there is no server
                             // write-back or id update. The grid's own SaveDesignAsync does the
                             // whole save.
-                            if (textInput.Text.Trim().Length > 0)
+                            if (textInput.InputText.Trim().Length > 0)
                             {
-                                if (await grid.SaveDesign(textInput.Text.Trim()))
+                                if (await grid.SaveDesign(textInput.InputText.Trim()))
                                 {
                                     if (textInput.IsOptionChecked)
                                     {
                                         grid.ApplyDesign();
                                     }
 
-                                    MessageWindow.Show(string.Format(Texts.GridDesignSavedFormat, textInput.Text.Trim()), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                                    VelrinexMessageBox.Show(string.Format(Properties.Resources.DesignSaved, textInput.InputText.Trim()), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                                 }
                             }
                             else
                             {
-                                MessageWindow.Show(Texts.EnterDesignName, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                                VelrinexMessageBox.Show(Properties.Resources.DesignNameMissing, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                             }
                         }
                         finally

@@ -52,14 +52,14 @@ namespace Velrinex.Client.Windows.Controls
                         : eFieldComparison.Equal;
                     filter.Comparisons.Add(new cFilterComparison("Name", comparison, selectedValue));
 
-                    await table.Load(filter, null);
+                    await table.Open(filter, null);
 
-                    if (table.Data.Rows.Count > 0)
+                    if (table.Table.Rows.Count > 0)
                     {
                         // Several matching rows are joined into one display text, separated by
                         // ControlConstants.SemicolonSplitSeperator.
                         stringvalue = Common.Utils.Helpers.GeneralHelpers.Join<object>(
-                            table.Data.Rows.Select(row => (object)row[columnName])
+                            table.Table.Rows.Select(row => (object)row[columnName])
                             , ControlConstants.SemicolonSplitSeperator);
                     }
                 }

@@ -420,7 +420,7 @@ namespace Velrinex.Client.Windows.Controls
 				ObservableCollection<TagViewModel> items = BreadCrumb.TagList;
 				TagViewModel tag = new TagViewModel();
 				tag.Identifier = _backAndForwardIndex;
-				tag.Name = caption;
+				tag.Caption = caption;
 				items.Add(tag);
 			}
 		}

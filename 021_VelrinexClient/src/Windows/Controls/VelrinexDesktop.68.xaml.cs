@@ -68,7 +68,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
 					that.BreadCrumb.TagList.Add(new TagViewModel()
 					{
 						ViewModelTag = that.activeTabItem,
-						Name = caption
+						Caption = caption
 					});
 				}
 			}

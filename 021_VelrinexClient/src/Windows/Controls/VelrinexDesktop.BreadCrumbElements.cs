@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
@@ -113,6 +114,17 @@ namespace Velrinex.Client.Windows.Controls
             BreadCrumb.TagList.Add(new TagViewModel { Identifier = ExtraElements.IndexOf(element), Caption = header });
 
             await ShowElementAsync(element, true, cacheActiveElement);
+        }
+
+        /// <summary>
+        /// A view of the desktop asks to be taken down (a detail view's CloseThis, a list closing):
+        /// the view is closed and the desktop goes back to the view it was opened from. A sender
+        /// that is not one of the desktop's views changes nothing.
+        /// </summary>
+        private async void HandleUnloadAsync(object sender, EventArgs e)
+        {
+            if (sender is UIElement element && GetDesktopElement(element) != null)
+                await CloseElement(element);
         }
 
         /// <summary>
