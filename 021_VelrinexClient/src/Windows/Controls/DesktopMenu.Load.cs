@@ -7,6 +7,11 @@ namespace Velrinex.Client.Windows.Controls
     public partial class DesktopMenu : UserControl, IDesktop
     {
         /// <summary>
+        /// True while a name search for the filter text runs (FilterDatabaseObjectsAsync).
+        /// </summary>
+        public bool IsBusy => isLoading;
+
+        /// <summary>
         /// Fills the main menu when the desktop shows it: the groups and tiles of the database
         /// objects are built on the first call (ShowMenu), the task and appointment refresh is
         /// started once, and the organizer's entries are loaded (LoadDataAsync skips calls within 20

@@ -108,7 +108,7 @@ namespace Velrinex.Client.Windows.Controls
             // above stays in place.
             if (desktopElement != null && jumpToParentTab)
             {
-                newElement = desktopElement.VPaK3NiHHYz;
+                newElement = desktopElement.ParentElement;
             }
             return await CloseAnyHowElement(element, newElement, dontCloseTab);
         }
@@ -138,7 +138,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 if (desktopElement != null)
                 {
-                    newElement = desktopElement.VPaK3NiHHYz;
+                    newElement = desktopElement.ParentElement;
                 }
             }
 

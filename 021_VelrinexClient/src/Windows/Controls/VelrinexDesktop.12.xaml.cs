@@ -154,9 +154,9 @@ namespace Velrinex.Client.Windows.Controls
             ExtraElements.Remove(a);
             (a as System.IDisposable)?.Dispose();
             // Disposal runs before the mapped entry is closed, and the map entry is removed last
-            // because Close is reached through it; a key missing from elementMap throws here after
+            // because its Dispose is reached through it; a key missing from elementMap throws here after
             // the element has already left both collections.
-            elementMap[a].Close();
+            elementMap[a].Dispose();
             elementMap.Remove(a);
         }
     }

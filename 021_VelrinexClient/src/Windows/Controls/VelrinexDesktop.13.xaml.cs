@@ -52,15 +52,15 @@ namespace Velrinex.Client.Windows.Controls
             if (SearchBox != null)
             {
                 desktopElement.SearchText = SearchBox.Text;
-                desktopElement.SearchSelectionStart = SearchBox.SelectionStart;
-                desktopElement.SearchSelectionLength = SearchBox.SelectionLength;
+                desktopElement.SearchTextSelectionStart = SearchBox.SelectionStart;
+                desktopElement.SearchTextSelectionLength = SearchBox.SelectionLength;
             }
 
             if (DashboardVariables != null)
             {
                 // ToList takes a snapshot first; storing the live collection and then clearing it
                 // would leave the cache empty.
-                desktopElement.CachedDashboardVariables = DashboardVariables.ToList();
+                desktopElement.Variables = DashboardVariables.ToList();
                 // Clearing here keeps this tab's variables from showing on the next tab before
                 // that tab restores its own.
                 DashboardVariables.Clear();
@@ -80,7 +80,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public bool RestoreVariables(UIElement element)
         {
-            var dashboardVariablesCache = GetDesktopElement(element).CachedDashboardVariables;
+            var dashboardVariablesCache = GetDesktopElement(element).Variables;
 
             if (dashboardVariablesCache == null) return false;
 
@@ -115,7 +115,7 @@ namespace Velrinex.Client.Windows.Controls
             if (element == null) return;
 
             // A copy is passed so the Clear below cannot empty what the element just received.
-            element.GetItems(DesktopExtensions.ToList());
+            element.DesktopExtensions = DesktopExtensions.ToList();
             DesktopExtensions.Clear();
         }
 
@@ -125,7 +125,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private void RestoreDesktopExtensions(UIElement element)
         {
-            DesktopExtensions.AddRange(GetDesktopElement(element).DesktopExtensionItems);
+            DesktopExtensions.AddRange(GetDesktopElement(element).DesktopExtensions);
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task showElementAsync(UIElement element, string header, object elementObject, bool cacheActiveElement)
         {
-            writeLog("", null, "");
+            this.Log("", null, "");
             try
             {
                 // Visual-tree membership decides newness, so an element that is already shown is
@@ -28,8 +28,8 @@ namespace Velrinex.Client.Windows.Controls
                 if (!GridDesktop.Children.Contains(element))
                 {
                     GridDesktop.Children.Add(element);
-                    var desktopElement = new DesktopElement(element, Content, header, elementObject);
-                    registerDesktopElement(element, desktopElement);
+                    var desktopElement = new DesktopElement(element, MainContent, header, elementObject);
+                    RegisterElement(element, desktopElement);
                     await ActivateElementAsync(element, true, cacheActiveElement);
                 }
                 else
@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
                 Log.Error(typeof(VelrinexDesktop), ex, "");
                 throw;
             }
-            writeLog("", null, "");
+            this.Log("", null, "");
         }
     }
 }

@@ -54,7 +54,7 @@ namespace Velrinex.Client.Windows.Controls
                                 // object's name, compared ignoring case, and then goes to the
                                 // content loader instead of a detail search.
                                 if (string.Equals(search.Name, "Dashboard", StringComparison.OrdinalIgnoreCase)
-                                    || string.Equals(Connector.GetBaseObjectName(search.Name), "Dashboard", StringComparison.OrdinalIgnoreCase))
+                                    || string.Equals(Connector.GetDatabaseObjectBaseName(search.Name), "Dashboard", StringComparison.OrdinalIgnoreCase))
                                 {
                                     await contentLoader.LoadContent(false, string.Empty, string.Empty);
                                 }

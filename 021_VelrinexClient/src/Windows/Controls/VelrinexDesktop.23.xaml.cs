@@ -47,11 +47,11 @@ namespace Velrinex.Client.Windows.Controls
             {
                 var desktopElement = GetDesktopElement(element);
 
-                if (desktopElement?.DashboardVariables != null)
+                if (desktopElement?.Variables != null)
                 {
-                    var variables = desktopElement.DashboardVariables;
-                    velrinexDashboardVariables.Clear();
-                    velrinexDashboardVariables.AddRange(variables);
+                    var variables = desktopElement.Variables;
+                    DashboardVariables.Clear();
+                    DashboardVariables.AddRange(variables);
 
                     // Only VelrinexGrid and PivotGrid take the carried-over variables here; for
                     // any other view with at least one variable the list is cleared again and
@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
                         !(element is Velrinex.Client.Windows.Controls.PivotGrid.PivotGrid))
                     {
                         DashboardVariablesPending = true;
-                        velrinexDashboardVariables.Clear();
+                        DashboardVariables.Clear();
                     }
 
                     await UpdateButtonsAsync(false);

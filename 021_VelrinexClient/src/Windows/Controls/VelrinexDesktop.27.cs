@@ -64,7 +64,7 @@ namespace Velrinex.Client.Windows.Controls
                         {
                             // A busy menu takes priority: Escape waits for its work to finish
                             // instead of clearing the search box or syncing.
-                            await CallWithLockIfFreeAsync(WaitForCompletionAsync, true);
+                            await CallWithLockIfFree(WaitForCompletionAsync, true);
                         }
                         else if (MainContent is VelrinexDashboard)
                         {
@@ -73,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls
                         }
                         else
                         {
-                            await CallWithLockIfFreeAsync(SyncAsync, true);
+                            await CallWithLockIfFree(SyncAsync, true);
                         }
                         // Escape is always consumed, even when the lock call finds the lock taken.
                         e.Handled = true;
@@ -128,7 +128,7 @@ namespace Velrinex.Client.Windows.Controls
                         // insert into a database object container, otherwise load the group menu.
                         if (searchGrid != null && searchGrid.SelectedRowCount > 0)
                         {
-                            await CallWithLockIfFreeAsync(ExportAsync, true);
+                            await CallWithLockIfFree(ExportAsync, true);
                             e.Handled = true;
                         }
 
@@ -149,7 +149,7 @@ namespace Velrinex.Client.Windows.Controls
                             // test fails.
                             if (groupItem?.Element is VelrinexObject)
                             {
-                                await CallWithLockIfFreeAsync(() => LoadGroupMenuAsync(menu, groupItem), true);
+                                await CallWithLockIfFree(() => LoadGroupMenuAsync(menu, groupItem), true);
                                 e.Handled = true;
                             }
                         }

@@ -93,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception exception)
 			{
-				WriteToLogError(exception, "Error while filtering the desktop.");
+				this.LogError(exception, "Error while filtering the desktop.");
 			}
 		}
 
@@ -131,7 +131,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception exception)
 			{
-				WriteToLogInfo(exception, null, true, LogLevel.Error, "Error showing next VelrinexWindow.");
+				this.LogException(exception, null, true, LogLevel.Error, "Error showing next VelrinexWindow.");
 			}
 		}
 		#endregion

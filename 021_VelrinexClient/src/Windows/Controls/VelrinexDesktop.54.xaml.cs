@@ -36,7 +36,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task OpenNewWindow(UIElement uiElement, UIElement newElement, bool refreshNewElement, bool reloadFilters = false)
         {
-            this.WriteLogFile("", null, "");
+            this.Log("", null, "");
 
             VelrinexDetailViewEx oldDetailView = uiElement as VelrinexDetailViewEx;
             VelrinexDetailViewEx newDetailView = newElement as VelrinexDetailViewEx;
@@ -110,7 +110,7 @@ namespace Velrinex.Client.Windows.Controls
                 this.TextBoxSearchV2.Focus();
             }
 
-            this.WriteLogFile("", null, "");
+            this.Log("", null, "");
         }
     }
 }

@@ -138,8 +138,8 @@ namespace Velrinex.Client.Windows.Controls
         /// DocumentID in any letter case.
         /// </summary>
         private bool IsActiveObjectDocumentObject =>
-            string.Equals(ActiveObjectName, "DocumentID", StringComparison.OrdinalIgnoreCase) ||
-            string.Equals(Connector.GetBaseObjectName(ActiveObjectName), "DocumentID", StringComparison.OrdinalIgnoreCase);
+            string.Equals(GetActiveObjectName(), "DocumentID", StringComparison.OrdinalIgnoreCase) ||
+            string.Equals(Connector.GetDatabaseObjectBaseName(GetActiveObjectName()), "DocumentID", StringComparison.OrdinalIgnoreCase);
 
         public async Task Edit(EditOptions editOptions = null)
         {

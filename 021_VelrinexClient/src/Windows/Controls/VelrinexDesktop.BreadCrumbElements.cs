@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
@@ -93,8 +94,23 @@ namespace Velrinex.Client.Windows.Controls
         }
     }
 
-    public partial class VelrinexDesktop
+    public partial class VelrinexDesktop : INotifyPropertyChanged
     {
+        /// <summary>
+        /// Raised when a property the desktop reports on changes (MainContent).
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        private void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+        /// <summary>
+        /// Set by ShowElementAsync when a shown view other than a list or pivot grid brought
+        /// variables along that it cannot take; cleared when the next view is shown.
+        /// </summary>
+        private bool DashboardVariablesPending;
+
         /// <summary>
         /// Registers the element with the view shown now as its parent, puts it on the desktop's
         /// grid and element list, adds its tag to the bread crumb and shows it.
@@ -125,6 +141,18 @@ namespace Velrinex.Client.Windows.Controls
         {
             if (sender is UIElement element && GetDesktopElement(element) != null)
                 await CloseElement(element);
+        }
+
+        /// <summary>
+        /// Runs the work under the desktop's lock: with the spinning wheel, the wheel is the lock and a
+        /// call made while it is up is dropped; without it, the work runs only while no load holds the
+        /// desktop's load lock, with the applications of the button bar disabled meanwhile.
+        /// </summary>
+        private Task CallWithLockIfFree(Func<Task> funcDoWhenUnlocked, bool showSpinningWheel)
+        {
+            return showSpinningWheel
+                ? CallWithLockIfFree(this, funcDoWhenUnlocked)
+                : CallWithLockIfFree(this, funcDoWhenUnlocked, () => { });
         }
 
         /// <summary>

@@ -260,7 +260,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                LogException(this, ex, null, true, LogLevel.Error, NameLookup.anLZAN2gR(207188, NameLookup.SharedInstance1));
+                this.LogException(ex, null, true, LogLevel.Error, NameLookup.anLZAN2gR(207188, NameLookup.SharedInstance1));
             }
             finally
             {
