@@ -101,12 +101,12 @@ namespace Velrinex.Client.Windows.Controls
                     if (grid.GridType == GridType.Detail)
                     {
                         Parent.Connector.ReadFilterSettings(grid.ObjectName, ref filterName, ref filterValue, ref filterField, ref filterCondition);
-                        setting = await Parent.Connector.GetDesignSettingAsync(grid.ObjectName, true, false, grid.ParentGridName + grid.DetailName);
+                        setting = await Parent.Connector.GetDatabaseObjectDesignSetting(grid.ObjectName, true, false, grid.ParentGridName + grid.DetailName);
                     }
                     else
                     {
                         Parent.Connector.ReadFilterSettings(Parent.DesignName, ref filterName, ref filterValue, ref filterField, ref filterCondition);
-                        setting = await Parent.Connector.GetDesignSettingAsync(Parent.DesignName, true, false, NameLookup.Get(17128));
+                        setting = await Parent.Connector.GetDatabaseObjectDesignSetting(Parent.DesignName, true, false, NameLookup.Get(17128));
                     }
 
                     string layout = setting.Configuration;
@@ -177,7 +177,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 if (selection == string.Empty)
                 {
-                    IObjectDesignSetting setting = await Parent.Connector.GetDesignSettingAsync(Parent.DesignName, true, false, NameLookup.Get(91126));
+                    IObjectDesignSetting setting = await Parent.Connector.GetDatabaseObjectDesignSetting(Parent.DesignName, true, false, NameLookup.Get(91126));
                     string design = setting.Configuration;
                     Parent.ActiveDetailViewEx.ReloadLayout();
                     // A form in edit mode has its new-record filter cleared before the default

@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
       try
       {
         BusyIndicator.Set(true);
-        cFields fields = await Connector.GetFieldsAsync(objectName, false);
+        cFields fields = await Connector.GetObjectFields(objectName, false);
         cFields newFields = new cFields();
         if (contactGuid.Length > 0)
         {
@@ -57,10 +57,10 @@ namespace Velrinex.Client.Windows.Controls
         // A null or empty result skips opening, but the success message below is still shown.
         if (table != null && table.Fields.Count > 0)
         {
-          VelrinexObject velrinexObject = new VelrinexObject(objectName + NameLookup.Get(201256), objectName, Connector.GetObjectCaption(objectName), true, Convert.ToString(table.Fields[NameLookup.Get(17076)].Value));
+          VelrinexObject velrinexObject = new VelrinexObject(objectName + NameLookup.Get(201256), objectName, Connector.GetDatabaseObjectCaptionSingular(objectName), true, Convert.ToString(table.Fields[NameLookup.Get(17076)].Value));
           await OpenObjectAsync(velrinexObject, string.Empty, string.Empty, null, false, null, true);
         }
-        VelrinexMessageBox.Show(string.Format(Properties.Resources.ObjectCreated, Connector.GetObjectCaption(objectName)), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+        VelrinexMessageBox.Show(string.Format(Properties.Resources.ObjectCreated, Connector.GetDatabaseObjectCaptionSingular(objectName)), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
         TextBoxSearchV2.Focus();
       }
       catch (Exception ex)

@@ -52,9 +52,9 @@ namespace Velrinex.Client.Windows.Controls
                     // the same press.
                     if (desktopMenu != null)
                     {
-                        if (desktopMenu.CurrentGroup == null)
+                        if (desktopMenu.SelectedGroup == null)
                         {
-                            await ((IDesktop)this.Content).Search(this.SearchBox.Text, null);
+                            await ((IDesktop)this.Content).Filter(this.SearchBox.Text, null);
                             // The text is selected so the next typing replaces the query.
                             this.SearchBox.SelectAll();
 
@@ -86,11 +86,11 @@ namespace Velrinex.Client.Windows.Controls
 
                         if (this.Content is VelrinexGrid)
                         {
-                            await ((IDesktop)this.Content).Search(this.SearchBox.Text, null);
+                            await ((IDesktop)this.Content).Filter(this.SearchBox.Text, null);
                         }
                         else
                         {
-                            await ((IDesktop)this.Content).Search(this.SearchBox.Text, null);
+                            await ((IDesktop)this.Content).Filter(this.SearchBox.Text, null);
                         }
 
                         this.SearchBox.SelectAll();
@@ -101,7 +101,7 @@ namespace Velrinex.Client.Windows.Controls
                         // alone.
                         if (this.SearchBox.Text.Trim().Length == 0)
                         {
-                            await ((IDesktop)this.Content).Search(this.SearchBox.Text, null);
+                            await ((IDesktop)this.Content).Filter(this.SearchBox.Text, null);
                         }
 
                         e.Handled = true;
@@ -126,7 +126,7 @@ namespace Velrinex.Client.Windows.Controls
                         }
                         else if (this.SearchBox.Text.Trim().Length == 0)
                         {
-                            await ((IDesktop)this.Content).Search(this.SearchBox.Text, null);
+                            await ((IDesktop)this.Content).Filter(this.SearchBox.Text, null);
                         }
 
                         e.Handled = true;
@@ -139,7 +139,7 @@ namespace Velrinex.Client.Windows.Controls
                         // read. The two must be set together.
                         if (menu?.SelectedGroup != null)
                         {
-                            await this.NavigateToGroup(menu.CurrentGroup.Parent, false);
+                            await this.NavigateToGroup(menu.SelectedGroup.Parent, false);
                         }
                     }
 

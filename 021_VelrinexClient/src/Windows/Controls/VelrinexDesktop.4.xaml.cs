@@ -112,7 +112,7 @@ namespace Velrinex.Client.Windows.Controls {
 
             // The client name is optional; without an active client the link goes straight from
             // the prefix to the server.
-            IActiveClientInfo clientInfo = Connector.ActiveClientInfo;
+            IActiveClientInfo clientInfo = Connector.GetActiveClientData();
             if (clientInfo != null)
             {
                 paste += clientInfo.ClientName + "CLIENT_SEPARATOR";

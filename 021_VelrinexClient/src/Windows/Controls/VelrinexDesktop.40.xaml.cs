@@ -88,7 +88,7 @@ namespace Velrinex.Client.Windows.Controls
 					{
 						// With neither a grid nor a desktop as content, this awaits a completed
 						// task and does nothing.
-						await (parentDesktop?.SearchAsync(txtFilter.Text, null) ?? Task.CompletedTask);
+						await (parentDesktop?.Filter(txtFilter.Text, null) ?? Task.CompletedTask);
 					}
 				}
 				catch (System.Exception _Exception)

@@ -41,7 +41,7 @@ namespace Velrinex.Client.Windows.Controls
             if (grid.UseDetailView)
             {
                 IObjectDesignSetting designSetting =
-                    await Connector.GetObjectDesignSetting(e.DialogObject.ObjectName, true, true, "ShowEditDialog");
+                    await Connector.GetDatabaseObjectDesignSetting(e.DialogObject.ObjectName, true, true, "ShowEditDialog");
 
                 VelrinexDetailViewEx res =
                     await ObjectView(e.DialogObject, grid.DetailViewName, grid.DetailViewCaption, null,

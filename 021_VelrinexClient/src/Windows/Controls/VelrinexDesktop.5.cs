@@ -174,7 +174,7 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			try
 			{
-				IActiveClientInfo activeClient = Connector.ActiveClient;
+				IActiveClientInfo activeClient = Connector.GetActiveClientData();
 				if (activeClient == null)
 				{
 					LabelClient.Visibility = Visibility.Collapsed;

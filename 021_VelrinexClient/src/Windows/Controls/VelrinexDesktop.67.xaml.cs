@@ -70,7 +70,7 @@ namespace Velrinex.Client.Windows.Controls
 
 			userAccountSettings.Focus();
 			// Without a userId the page loads the connector's current user.
-			await userAccountSettings.InitializeAsync(Connector, userId ?? Connector.CurrentUser.Id, verifyOldPassword);
+			await userAccountSettings.InitializeAsync(Connector, userId ?? Connector.GetActiveUserData().GUID, verifyOldPassword);
 
 			// Once the element is shown and initialized, it no longer counts as pending.
 			PendingElement = null;

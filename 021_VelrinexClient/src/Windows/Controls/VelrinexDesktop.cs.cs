@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
 				// The placeholder is replaced with the still-empty result, so it is removed from
 				// the object caption.
 				if (result == string.Empty) {
-					result = this.Connector.GetObjectCaption(detailView.CurrentObject.ObjectType)
+					result = this.Connector.GetDatabaseObjectCaptionSingular(detailView.CurrentObject.ObjectType)
 						.Replace("CaptionPlaceholder", result);
 				}
 			} else {
@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
 				if (grid != null) {
 					// An explicit grid header text takes precedence over the table caption.
 					result = grid.TabHeaderText ??
-						this.Connector.GetTableCaption(grid.CurrentObject.ObjectType);
+						this.Connector.GetDatabaseObjectCaptionPlural(grid.CurrentObject.ObjectType);
 				} else if (this.MainContent is Velrinex.Client.Windows.Controls.VelrinexCalendarV2.CalendarV2) {
 					result = Velrinex.Client.Windows.Controls.VelrinexCalendarV2.CalendarV2.TabCaption;
 				} else {

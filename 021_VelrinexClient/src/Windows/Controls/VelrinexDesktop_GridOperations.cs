@@ -91,10 +91,10 @@ namespace Velrinex.Client.Windows.Controls
                         // A search text without a filter object switches the reused list to quick
                         // filter mode before the filter is applied.
                         if (filter == null && !string.IsNullOrEmpty(filterText))
-                            grid.IsQuickFilter = true;
+                            grid.IsQuickfilter = true;
 
                         grid.ComboBox = comboBox;
-                        grid.Selectionbox = selectionBox;
+                        grid.SelectionBox = selectionBox;
                         grid.SelectRowTag = selectRowTag;
                         grid.ServerTable = serverTable;
 
