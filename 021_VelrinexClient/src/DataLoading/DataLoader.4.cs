@@ -67,21 +67,21 @@ namespace DataLoading
         localPath = string.Empty;
         // A local copy is reused only when the same object, the current user and an existing file
         // all match; otherwise it is downloaded again.
-        if (string.Equals(dataTable.Fields[cCheckOutObjectField].AsString(), resolvedObjectName)
-          && string.Equals(dataTable.Fields[cCheckOutUserField].AsString(), ServerConnector.UserInfo.UserName)
-          && File.Exists(dataTable.Fields[cCheckOutPathField].AsString()))
+        if (string.Equals(dataTable.Fields[cCheckOutObjectField].ValueString, resolvedObjectName)
+          && string.Equals(dataTable.Fields[cCheckOutUserField].ValueString, Connector.LoginData.Username)
+          && File.Exists(dataTable.Fields[cCheckOutPathField].ValueString))
         {
-          localPath = dataTable.Fields[cCheckOutPathField].AsString();
+          localPath = dataTable.Fields[cCheckOutPathField].ValueString;
           OpenLocalFile(localPath);
           return localPath;
         }
 
         // Someone else holds the document, so the warning is shown and an empty path is returned
         // with no checkout recorded.
-        if (dataTable.Fields[cCheckedOutField].AsBool())
+        if (dataTable.Fields[cCheckedOutField].ValueBool)
         {
-          string checkedOutBy = dataTable.Fields[cCheckedOutByField].AsString();
-          string checkedOutAt = dataTable.Fields[cCheckedOutAtField].AsString();
+          string checkedOutBy = dataTable.Fields[cCheckedOutByField].ValueString;
+          string checkedOutAt = dataTable.Fields[cCheckedOutAtField].ValueString;
           Velrinex.Client.VelrinexMessageBox.Show(string.Format(Properties.Resources.DocumentCheckedOutByOther, checkedOutBy, checkedOutAt).Trim(), DialogButtons.Ok, null, MessageBoxImage.None,
             null, null, null, null, null, false);
           return localPath;
@@ -92,7 +92,7 @@ namespace DataLoading
         // The checkout is recorded only after the download, so the stored path is the one the
         // download produced.
         var fields = new cFields();
-        fields[cCheckOutUserField].Value = ServerConnector.UserInfo.UserName;
+        fields[cCheckOutUserField].Value = Connector.LoginData.Username;
         fields[cCheckOutPathField].Value = localPath;
         fields[cCheckOutObjectField].Value = resolvedObjectName;
         fields[cCheckedOutField].Value = true;
@@ -138,13 +138,13 @@ namespace DataLoading
 
         // When the document is already checked out, it is opened without changing the checkout
         // record.
-        if (dataTable.Fields[cCheckedOutField].AsBool())
+        if (dataTable.Fields[cCheckedOutField].ValueBool)
         {
           return localPath;
         }
 
         var fields = new cFields();
-        fields[cCheckOutUserField].Value = ServerConnector.UserInfo.UserName;
+        fields[cCheckOutUserField].Value = Connector.LoginData.Username;
         fields[cCheckOutPathField].Value = localPath;
         fields[cCheckOutObjectField].Value = resolvedObjectName;
         fields[cCheckedOutField].Value = true;

@@ -40,5 +40,8 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string GroupsLastItems => ResourceManager.GetString("GroupsLastItems");
         internal static string Tile_WriteToDatabase_Dialog_Nachricht_ConfirmChange => ResourceManager.GetString("Tile_WriteToDatabase_Dialog_Nachricht_ConfirmChange");
         internal static string Tile_WriteToDatabase_Dialog_Nachricht_NameMissing => ResourceManager.GetString("Tile_WriteToDatabase_Dialog_Nachricht_NameMissing");
+        internal static string DocumentCheckedOutByOther => ResourceManager.GetString("DocumentCheckedOutByOther");
+        internal static string DocumentNotChanged => ResourceManager.GetString("DocumentNotChanged");
+        internal static string DocumentNotFound => ResourceManager.GetString("DocumentNotFound");
     }
 }

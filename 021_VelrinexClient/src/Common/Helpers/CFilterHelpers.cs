@@ -28,9 +28,8 @@ namespace Velrinex.Client.Common.Helpers
             {
                 if (filterComparison.ComparisonValue is DashboardVariableModel)
                 {
-                    // A variable whose value is null has no control type and is skipped; a value
-                    // of any other type makes the cast throw.
-                    if (((ControlTypeWrapper)((DashboardVariableModel)filterComparison.ComparisonValue).GetValue())?.Type == ControlType.FilterText)
+                    // A variable without a control type is skipped.
+                    if (((DashboardVariableModel)filterComparison.ComparisonValue).ControlType?.Type == ControlType.FilterText)
                     {
                         yield return (DashboardVariableModel)filterComparison.ComparisonValue;
                     }
@@ -38,7 +37,7 @@ namespace Velrinex.Client.Common.Helpers
 
                 if (filterComparison.ComparisonValue2 is DashboardVariableModel)
                 {
-                    if (((ControlTypeWrapper)((DashboardVariableModel)filterComparison.ComparisonValue2).GetValue())?.Type == ControlType.FilterText)
+                    if (((DashboardVariableModel)filterComparison.ComparisonValue2).ControlType?.Type == ControlType.FilterText)
                     {
                         yield return (DashboardVariableModel)filterComparison.ComparisonValue2;
                     }
@@ -69,12 +68,12 @@ namespace Velrinex.Client.Common.Helpers
                 {
                     // The placeholder is swapped for the variable with the same key, or null when
                     // none matches; more than one match makes SingleOrDefault throw.
-                    filterComparison.ComparisonValue = allVariables.SingleOrDefault(av => av.VariableKey == ((DashboardVariableModel)filterComparison.ComparisonValue).VariableKey);
+                    filterComparison.ComparisonValue = allVariables.SingleOrDefault(av => av.Name == ((DashboardVariableModel)filterComparison.ComparisonValue).Name);
                 }
 
                 if (filterComparison.ComparisonValue2 is DashboardVariableModel)
                 {
-                    filterComparison.ComparisonValue2 = allVariables.SingleOrDefault(av => av.VariableKey == ((DashboardVariableModel)filterComparison.ComparisonValue2).VariableKey);
+                    filterComparison.ComparisonValue2 = allVariables.SingleOrDefault(av => av.Name == ((DashboardVariableModel)filterComparison.ComparisonValue2).Name);
                 }
 
                 if (filterComparison.Filter != null)

@@ -17,6 +17,8 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Parsing;
+using CommunityToolkit.Mvvm.DependencyInjection;
+using Properties = Velrinex.Client.Windows.Controls.Properties;
 
 namespace Velrinex.Client.Common.Helpers
 {
@@ -144,7 +146,7 @@ namespace Velrinex.Client.Common.Helpers
             var filter = new cFilter();
 
             filter.Comparisons.Add(new cFilterComparison(NameDatabaseField.GUID, eFieldComparison.Equal, guid));
-            dbObjects.IncludeBinaryData = true;
+            dbObjects.GetBlobFieldValue = true;
 
             await dbObjects.Open(filter);
 
@@ -175,7 +177,7 @@ namespace Velrinex.Client.Common.Helpers
             var cpFilter = new cFilter();
 
             cpFilter.Comparisons.Add(new cFilterComparison(NameDatabaseField.GUID, eFieldComparison.Equal, fileGuidField.Value));
-            filecp.IncludeBinaryData = true;
+            filecp.GetBlobFieldValue = true;
 
             await filecp.Open(cpFilter);
 
@@ -222,14 +224,14 @@ namespace Velrinex.Client.Common.Helpers
 
             if (isCompressed)
             {
-                bytes = CompressionHelpers.Decompress(bytes);
+                bytes = CompressMethods.DecompressByte(bytes);
             }
 
             // Any existing file is deleted first so that OpenOrCreate cannot leave stale trailing
             // bytes from a longer previous file.
-            if (File.Exists(filePath))
+            if (System.IO.File.Exists(filePath))
             {
-                File.Delete(filePath);
+                System.IO.File.Delete(filePath);
             }
 
             using (FileStream fileStream = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.Write))
@@ -283,7 +285,7 @@ namespace Velrinex.Client.Common.Helpers
                 // "Checked out here" requires both the computer id and the current user name to
                 // match, ignoring case; either alone is not enough.
                 bool isCheckedOutHere = string.Equals(data.Fields[NameDatabaseField.CHECKOUT_COMPUTER_ID].ToString(), computerId, StringComparison.OrdinalIgnoreCase)
-                    && string.Equals(data.Fields[NameDatabaseField.CHECKED_OUT_BY].ToString(), Connector.CurrentUser.UserName, StringComparison.OrdinalIgnoreCase);
+                    && string.Equals(data.Fields[NameDatabaseField.CHECKED_OUT_BY].ToString(), Connector.LoginData.Username, StringComparison.OrdinalIgnoreCase);
 
                 bool isCheckedOut = data.Fields[NameDatabaseField.IS_CHECKED_OUT].ToBoolean();
 
@@ -301,7 +303,7 @@ namespace Velrinex.Client.Common.Helpers
                         descriptions = "The checked out file was not found: " + checkoutPath;
                     }
 
-                    Maintaining.LogInfo(_outerTypeReference, "Document is already checked out on this computer.", new ForDataException(new { filepath, dbObjectName, guid }));
+                    Log.Info(_outerTypeReference, "Document is already checked out on this computer.", new ForDataException(new { filepath, dbObjectName, guid }));
 
                     return new Tuple<bool, string, string>(true, filepath, descriptions);
                 }
@@ -325,16 +327,16 @@ namespace Velrinex.Client.Common.Helpers
 
                 var fields = new cFields();
 
-                fields[NameDatabaseField.CHECKED_OUT_BY].Value = Connector.CurrentUser.UserName;
+                fields[NameDatabaseField.CHECKED_OUT_BY].Value = Connector.LoginData.Username;
                 fields[NameDatabaseField.CHECKOUT_PATH].Value = filepath;
                 fields[NameDatabaseField.CHECKOUT_COMPUTER_ID].Value = computerId;
                 fields[NameDatabaseField.IS_CHECKED_OUT].Value = true;
                 // Local time is stored as the check-out time.
                 fields[NameDatabaseField.CHECKED_OUT_AT].Value = DateTime.Now;
 
-                await Connector.UpdateFieldsAsync(dbObjectName, guid, fields);
+                await Connector.EditUpdateRecord(dbObjectName, guid, fields);
 
-                Maintaining.LogInfo(_outerTypeReference, "Document checked out.", new ForDataException(new { filepath, dbObjectName, guid }));
+                Log.Info(_outerTypeReference, "Document checked out.", new ForDataException(new { filepath, dbObjectName, guid }));
 
                 return new Tuple<bool, string, string>(true, filepath, descriptions);
             }
@@ -342,7 +344,7 @@ namespace Velrinex.Client.Common.Helpers
             {
                 // Every exception becomes a false result with the exception message; nothing
                 // propagates to the caller.
-                Maintaining.Log(_outerTypeReference, "Checking out the document failed.", Velrinex.Client.Common.Utils.Helpers.GeneralHelpers.WithData(ex, new {dbObjectName, guid, computerId, filepath, descriptions}));
+                Log.Error(_outerTypeReference, "Checking out the document failed.", Velrinex.Client.Common.Utils.Helpers.GeneralHelpers.WithData(ex, new {dbObjectName, guid, computerId, filepath, descriptions}));
 
                 filepath = String.Empty;
                 descriptions = ex.Message;
@@ -405,8 +407,8 @@ namespace Velrinex.Client.Common.Helpers
 
                 // The entry keyed by this method's name is set on the row values before the
                 // update; changing the method name changes that key.
-                documentTable.Values[nameof(CheckInDocument)] = true;
-                documentTable.Values[NameDatabaseField.COMMENT] = comment;
+                await documentTable.SetFieldValue(nameof(CheckInDocument), true);
+                await documentTable.SetFieldValue(NameDatabaseField.COMMENT, comment);
 
                 await documentTable.Update();
 
@@ -422,13 +424,13 @@ namespace Velrinex.Client.Common.Helpers
                 // and the check-in still counts as successful.
                 TryRemoveFile(tempFile, dbObjectName, guid, comment);
 
-                Maintaining.LogInfo(_outerTypeReference, "Document checked in.", new ForDataException(new {tempFile, dbObjectName, guid, comment}));
+                Log.Info(_outerTypeReference, "Document checked in.", new ForDataException(new {tempFile, dbObjectName, guid, comment}));
 
                 return new Tuple<bool, string>(true, errorMsg);
             }
             catch (Exception ex)
             {
-                Maintaining.Log(_outerTypeReference, "Checking in the document failed.", Velrinex.Client.Common.Utils.Helpers.GeneralHelpers.WithData(ex, new {dbObjectName, guid, comment}));
+                Log.Error(_outerTypeReference, "Checking in the document failed.", Velrinex.Client.Common.Utils.Helpers.GeneralHelpers.WithData(ex, new {dbObjectName, guid, comment}));
 
                 errorMsg = ex.Message;
 
@@ -459,19 +461,19 @@ namespace Velrinex.Client.Common.Helpers
 
                 // The update task is not awaited, so success here and the log entry do not mean
                 // the server update has finished, and its errors are not caught by this block.
-                Connector.UpdateFieldsAsync(dbObjectName, guid, fields);
+                Connector.EditUpdateRecord(dbObjectName, guid, fields);
 
                 // With no temp path given, TryRemoveFile only logs a failure; the cancel still
                 // succeeds.
                 TryRemoveFile(tempFilePath, dbObjectName, guid, null);
 
-                Maintaining.LogInfo(_outerTypeReference, "Check out of document cancelled.", new ForDataException(new {dbObjectName, guid}));
+                Log.Info(_outerTypeReference, "Check out of document cancelled.", new ForDataException(new {dbObjectName, guid}));
 
                 goodCancel = true;
             }
             catch (Exception ex)
             {
-                Maintaining.Log(_outerTypeReference, "Cancelling the check out of the document failed.", Velrinex.Client.Common.Utils.Helpers.GeneralHelpers.WithData(ex, new {dbObjectName, guid}));
+                Log.Error(_outerTypeReference, "Cancelling the check out of the document failed.", Velrinex.Client.Common.Utils.Helpers.GeneralHelpers.WithData(ex, new {dbObjectName, guid}));
 
                 errorMsg = ex.Message;
 
@@ -501,7 +503,7 @@ namespace Velrinex.Client.Common.Helpers
 
             // Both conditions must match; the same user on another computer id is not listed.
             filter.Comparisons.Add(new cFilterComparison(NameDatabaseField.CHECKOUT_COMPUTER_ID, eFieldComparison.Equal, computerId));
-            filter.Comparisons.Add(new cFilterComparison(NameDatabaseField.CHECKED_OUT_BY, eFieldComparison.Equal, Connector.CurrentUser.UserName));
+            filter.Comparisons.Add(new cFilterComparison(NameDatabaseField.CHECKED_OUT_BY, eFieldComparison.Equal, Connector.LoginData.Username));
 
             var dt = new ServerConnectorDataTable(Connector, dbObjectName, cpFields);
 
@@ -556,7 +558,7 @@ namespace Velrinex.Client.Common.Helpers
 
                     if (!hasFileGuid)
                     {
-                        Maintaining.Log(_outerTypeReference, $"Checked out document has no file: {item}", null);
+                        Log.Error(_outerTypeReference, $"Checked out document has no file: {item}", null);
                     }
 
                     return hasFileGuid;
@@ -583,7 +585,7 @@ namespace Velrinex.Client.Common.Helpers
                 // gets the checksum.
                 CheckedOutDocumentItem resultItem = checkedOutDocuments.FirstOrDefault(item => string.Equals(item.FileGuid, fileGuid, StringComparison.OrdinalIgnoreCase));
 
-                resultItem.Md5 = row[NameDatabaseField.MD5].ToString();
+                resultItem.OriginalMd5 = row[NameDatabaseField.MD5].ToString();
             }
         }
 
@@ -658,7 +660,7 @@ namespace Velrinex.Client.Common.Helpers
         private static string CalcFileMD5(string filePath)
         {
             MD5CryptoServiceProvider md5CryptoServiceProvider = new MD5CryptoServiceProvider();
-            Stream inputStream = File.OpenRead(filePath);
+            Stream inputStream = System.IO.File.OpenRead(filePath);
             string text;
 
             try
@@ -703,11 +705,11 @@ namespace Velrinex.Client.Common.Helpers
                     throw new FileNotFoundException("File path argument not set.");
                 }
                 
-                FileHandler.Delete(filePath);
+                FileHandler.Remove(filePath);
             }
             catch (Exception ex)
             {
-                Maintaining.Log(_outerTypeReference, "Removing the file failed.", Velrinex.Client.Common.Utils.Helpers.GeneralHelpers.WithData(ex, new {filePath, dbObjectName, guid, comment, callerMemberName}));
+                Log.Error(_outerTypeReference, "Removing the file failed.", Velrinex.Client.Common.Utils.Helpers.GeneralHelpers.WithData(ex, new {filePath, dbObjectName, guid, comment, callerMemberName}));
             }
         }
 

@@ -42,7 +42,7 @@ namespace Velrinex.Client.Windows.Controls
 			if (dataTable.Data.Rows.Count > 0)
 			{
 				cField linkField = dataTable.Fields[LinkFieldName];
-				if (linkField != null && linkField.StringValue != string.Empty)
+				if (linkField != null && linkField.ValueString != string.Empty)
 				{
 					ServerConnectorDataTable lookupTable = new ServerConnectorDataTable(connector, LookupObjectName);
 					filter = new cFilter();

@@ -21,6 +21,12 @@ namespace Velrinex.Client.Common.Helpers.Instruments
         private bool isWatching;
         private DelayHelper delayHelper;
 
+        public CheckedOutDocumentItem(string guid, string path)
+        {
+            this.Guid = guid;
+            this.Path = path;
+        }
+
         /// <summary>
         /// Guid des Auschecken
         /// </summary>
@@ -47,6 +53,11 @@ namespace Velrinex.Client.Common.Helpers.Instruments
             get => _RealDocumentGuid;
             set => _RealDocumentGuid = value;
         }
+
+        /// <summary>
+        /// The GUID of the document's row in the files table.
+        /// </summary>
+        public string? FileGuid { get; set; }
 
         /// <summary>
         /// wurde das Dokument verändert?

@@ -56,7 +56,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             // unchanged.
             if (dataTable.Data.Rows.Count > 0)
             {
-                result.Design = dataTable.Fields[NameLookup.Get(9348)].StringValue;
+                result.Design = dataTable.Fields[NameLookup.Get(9348)].ValueString;
                 result.IsActive = dataTable.Fields[NameLookup.Get(231036)].BoolValue;
 
                 // The open job is looked up again after the await, so a job added meanwhile is
@@ -70,8 +70,8 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                 }
 
                 job.Guid = guid;
-                job.Name = dataTable.Fields[NameLookup.Get(6404)].StringValue;
-                job.Content = connector.Decompress(dataTable.Fields[NameLookup.Get(17108)].StringValue);
+                job.Name = dataTable.Fields[NameLookup.Get(6404)].ValueString;
+                job.Content = connector.Decompress(dataTable.Fields[NameLookup.Get(17108)].ValueString);
                 job.Design = result.Design;
                 job.IsActive = result.IsActive;
 
