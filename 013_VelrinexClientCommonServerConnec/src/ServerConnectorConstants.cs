@@ -17,6 +17,11 @@ namespace Velrinex.Client.Common.ServerConnector
 
     public static class ObjectNames
     {
+        /// <summary>
+        /// The table of the workflows and desktop extensions (columns ObjectGUID, IsPackage, Name, WorkFlow).
+        /// </summary>
+        public const string t_WorkFlow = nameof(t_WorkFlow);
+
         public static class types
         {
             public const string Link = nameof(Link);

@@ -28,5 +28,13 @@ namespace DevExpress.Xpf.Bars
         public ICommand Command { get; set; }
 
         public BarItemDisplayMode BarItemDisplayMode { get; set; }
+
+        /// <summary>The item's image.</summary>
+        public System.Windows.Media.ImageSource Glyph { get; set; }
+
+        /// <summary>Whether the content turns with a bar placed on the left/right or at the right.</summary>
+        public bool RotateContentOnVerticalPlacement { get; set; }
+
+        public bool RotateContentOnRightPlacement { get; set; }
     }
 }

@@ -1,9 +1,8 @@
 using Common.Logging;
 
-using Velrinex.Client.Common.Controls.DatabaseObjectPresenter.Panels;
 using Velrinex.Client.Common.Helpers.Instruments;
 using Velrinex.Client.Common.Models;
-using Velrinex.Client.Common.ProgressIndication;
+using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Helpers;
@@ -116,8 +115,8 @@ public class DatabaseObjectPresenterDocumentManager
                 {
                     // Each loaded item gets the grid refresh action so its later refreshes redraw
                     // the checked-out grid.
-                    item.RegisterRefreshAction(CheckOutDocument_RefreshCheckedOutDocumentsList, false);
-                    item.Refresh();
+                    item.AddFileChangedHandler(CheckOutDocument_RefreshCheckedOutDocumentsList, false);
+                    item.CheckIfChanged();
                     AddCheckedOutDocument(item);
                 }
                 loaded = true;
@@ -134,6 +133,16 @@ public class DatabaseObjectPresenterDocumentManager
             // AlreadyCheckedOutDocumentsLoadedDfd is never left waiting.
             AlreadyCheckedOutDocumentsLoadedDfd.TrySetDfd(this, LogLevel.Warn, null, loaded, "Load already checked out documents");
         }
+    }
+
+    /// <summary>
+    /// Runs once, when the presenter first creates its document manager: brings the list of the
+    /// documents checked out on this computer up to date, so that their files are watched and the
+    /// user can check the changed ones in through the work menu.
+    /// </summary>
+    public async Task CheckInCheckedOutDocuments()
+    {
+        await LoadAlreadyCheckedOutDocuments();
     }
 
     public async Task OpenDocument()
@@ -180,7 +189,7 @@ public class DatabaseObjectPresenterDocumentManager
         if (response.Item1)
         {
             var item = new CheckedOutDocumentItem(guid, fileName);
-            item.RegisterRefreshAction(CheckOutDocument_RefreshCheckedOutDocumentsList, false);
+            item.AddFileChangedHandler(CheckOutDocument_RefreshCheckedOutDocumentsList, false);
             AddCheckedOutDocument(item);
             await DopViewModel.RefreshDatabaseObject(true);
         }
@@ -189,7 +198,7 @@ public class DatabaseObjectPresenterDocumentManager
         // case the dialog shows, and its text may be empty when the server sent none.
         if (string.IsNullOrWhiteSpace(errorMessage) && !string.IsNullOrWhiteSpace(fileName))
         {
-            DocumentFileHelper.Open(fileName);
+            DocumentManager.OpenFile(fileName);
         }
         else
         {
@@ -247,7 +256,7 @@ public class DatabaseObjectPresenterDocumentManager
         var docItem = CheckedOutDocuments.FirstOrDefault(item => item.Guid == guid);
         if (docItem != null)
         {
-            docItem.Refresh();
+            docItem.CheckIfChanged();
             CheckOutDocument_RefreshCheckedOutDocumentsList();
         }
         VelrinexMessageBox.Show(MessageTitles.CheckInTitle, message);
@@ -287,7 +296,7 @@ public class DatabaseObjectPresenterDocumentManager
         string errorMessage = null;
         // The session reports errors through errorMessage, which is shown even when the cancel
         // succeeded.
-        if (DopViewModel.DatabaseSession.CancelCheckout(guid, ref errorMessage, docItem?.FileName))
+        if (DopViewModel.DatabaseSession.CancelCheckout(guid, ref errorMessage, docItem?.Path))
         {
             RemoveCheckedOutDocument(guid, true);
             await DopViewModel.RefreshDatabaseObject(true);

@@ -20,6 +20,7 @@ using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Types;
 
 namespace Velrinex.Client.Common.DatabaseObjectPresenter
 {
@@ -514,5 +515,42 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter
     {
       await _documentManager.CheckInCheckedOutDocuments();
     }
+
+    /// <summary>
+    /// Whether the page may be de-initialised when it is closed. Presenters that must keep their
+    /// state past the close return false.
+    /// </summary>
+    protected virtual bool CanClose => true;
+
+    /// <summary>
+    /// Releases what a presenter holds once its page is closed. The base holds nothing that needs it.
+    /// </summary>
+    protected virtual void DeInit()
+    {
+    }
+
+    /// <summary>
+    /// True while the presented record is being added or edited.
+    /// </summary>
+    public bool IsEditMode => DataTable != null && DataTable.EditMode != eDataSetEditMode.None;
+
+    /// <summary>
+    /// The document work of the presented database object; null while no object is set.
+    /// </summary>
+    public DatabaseObjectSession DatabaseSession => DatabaseObject?.Name is string name ? new DatabaseObjectSession(name) : null;
+
+    /// <summary>
+    /// Reloads the presented object after a document action changed its records.
+    /// </summary>
+    public async Task RefreshDatabaseObject(bool forceRefresh)
+    {
+      await Refresh(forceRefresh);
+    }
+
+    /// <summary>
+    /// The grid of the page that lists the checked-out documents, set by the platform's view; null
+    /// where the page has none.
+    /// </summary>
+    public object CheckedOutDocumentsGrid { get; set; }
   }
 }

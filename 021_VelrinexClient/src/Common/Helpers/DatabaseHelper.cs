@@ -82,13 +82,13 @@ namespace Velrinex.Client.Common.Helpers
             cFilter filterTmp = new cFilter();
             foreach (cFilterComparison comparison in filter.Comparisons)
             {
-                if (comparison.ConditionV2 != null)
+                if (comparison.ComparisonValue2 != null)
                 {
-                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Condition, comparison.ComparisonType, comparison.ConditionV, comparison.ConditionV2));
+                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Condition, comparison.ComparisonType, comparison.ComparisonValue, comparison.ComparisonValue2));
                 }
                 else if (comparison.Filter == null)
                 {
-                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ComparisonType, comparison.ConditionV));
+                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ComparisonType, comparison.ComparisonValue));
                 }
                 else
                 {
@@ -273,35 +273,35 @@ namespace Velrinex.Client.Common.Helpers
                         // The OnlyVariable check always holds here, since that case is handled
                         // above. Comparisons with a value but no range or list store the value as
                         // a used variable.
-                        if (comparison.ConditionV != null && comparison.ConnectionType != ConnectionType.OnlyVariable)
+                        if (comparison.ComparisonValue != null && comparison.ConnectionType != ConnectionType.OnlyVariable)
                         {
                             if (!(comparison.ConnectionType == ConnectionType.Between || comparison.ConnectionType == ConnectionType.NotBetween || comparison.ConnectionType == ConnectionType.In || comparison.ConnectionType == ConnectionType.NotIn))
                             {
                                 variables.Add(new UsedVariableModel
                                 {
-                                    Value = (string)comparison.ConditionV,
+                                    Value = (string)comparison.ComparisonValue,
                                     Table = (string)comparison.Condition
                                 });
-                                filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ConditionV, comparison.ConnectionType, comparison.ComparisonType));
+                                filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ComparisonValue, comparison.ConnectionType, comparison.ComparisonType));
                             }
                             else
                             {
                                 // For ranges and lists, the first value names the variable. A
                                 // matching VariableModel supplies the field filter that replaces
                                 // the condition.
-                                if (dashboardVariables.SingleOrDefault(x => x.Variable == ((string[])comparison.ConditionV)[0])?.GlobalVariable is VariableModel variableModel)
+                                if (dashboardVariables.SingleOrDefault(x => x.Variable == ((string[])comparison.ComparisonValue)[0])?.GlobalVariable is VariableModel variableModel)
                                 {
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, comparison.ConditionV, comparison.ConnectionType, comparison.ComparisonType));
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, comparison.ComparisonValue, comparison.ConnectionType, comparison.ComparisonType));
                                 }
                                 else
                                 {
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ConditionV, comparison.ConnectionType, comparison.ComparisonType));
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ComparisonValue, comparison.ConnectionType, comparison.ComparisonType));
                                 }
                             }
                         }
                         else
                         {
-                            var change = await GetComparisonValueAsync(comparison, comparison.ConditionV, allVariables, connector, variables, filterTmp);
+                            var change = await GetComparisonValueAsync(comparison, comparison.ComparisonValue, allVariables, connector, variables, filterTmp);
                             if (change is cFilter changedFilter)
                             {
                                 // A subfilter result is wrapped with an empty variable name and
@@ -310,7 +310,7 @@ namespace Velrinex.Client.Common.Helpers
                             }
                             else
                             {
-                                filterTmp.Comparisons.Add(new VariableCFilterComparison((string)comparison.FieldName, (string)change, comparison.ConditionV));
+                                filterTmp.Comparisons.Add(new VariableCFilterComparison((string)comparison.FieldName, (string)change, comparison.ComparisonValue));
                             }
                         }
 
@@ -377,10 +377,10 @@ namespace Velrinex.Client.Common.Helpers
                         {
                             DashboardVariableToDefaultValueConverter converter;
                             bool result;
-                            // A date variable is expanded here only when ConditionV differs from
-                            // the condition string. When ConditionV equals it, the branch below
+                            // A date variable is expanded here only when ComparisonValue differs from
+                            // the condition string. When ComparisonValue equals it, the branch below
                             // returns the token or the value list instead.
-                            if (!(globalValue is null) && (globalValue.Type == sVarDescriptionType.VAR_TYPE_DATE && (!comparison.ConditionV.Equals(str))))
+                            if (!(globalValue is null) && (globalValue.Type == sVarDescriptionType.VAR_TYPE_DATE && (!comparison.ComparisonValue.Equals(str))))
                             {
                                 converter = await GetDefaultValueConverterAsync(globalValue, connector, string.Empty);
                                 // For date variables the converter is built with an empty field
@@ -388,7 +388,7 @@ namespace Velrinex.Client.Common.Helpers
                                 // is added.
                                 result = globalValue.Id == Guid.Empty;
                             }
-                            else if (comparison.ConditionV.Equals(str))
+                            else if (comparison.ComparisonValue.Equals(str))
                             {
                                 switch (comparison.ConnectionType)
                                 {
@@ -411,15 +411,15 @@ namespace Velrinex.Client.Common.Helpers
                                         }
                                     case ConnectionType.Between:
                                     case ConnectionType.NotBetween:
-                                        // Between and NotBetween expect ConditionV to be a string
+                                        // Between and NotBetween expect ComparisonValue to be a string
                                         // array, and In and NotIn any string sequence. Each item
                                         // goes through DashboardVariableReplacement, and the
                                         // result is returned as an array rather than a string.
-                                        var finalValue = ((string[])comparison.ConditionV).Select(item => DashboardVariableReplacement(item, dashboardVariableModels, usedVariableNames)).ToArray();
+                                        var finalValue = ((string[])comparison.ComparisonValue).Select(item => DashboardVariableReplacement(item, dashboardVariableModels, usedVariableNames)).ToArray();
                                         return finalValue;
                                     case ConnectionType.In:
                                     case ConnectionType.NotIn:
-                                        var finalValueIn = ((IEnumerable<string>)comparison.ConditionV).Select(item => DashboardVariableReplacement(item, dashboardVariableModels, usedVariableNames)).ToArray();
+                                        var finalValueIn = ((IEnumerable<string>)comparison.ComparisonValue).Select(item => DashboardVariableReplacement(item, dashboardVariableModels, usedVariableNames)).ToArray();
                                         return finalValueIn;
                                 }
                             }
@@ -492,9 +492,9 @@ namespace Velrinex.Client.Common.Helpers
 
                     if (dashboardVariableModels != null)
                     {
-                        // ConditionV must be a GUID string here, or the Guid constructor throws.
+                        // ComparisonValue must be a GUID string here, or the Guid constructor throws.
                         // An unknown id gives null, and that returns filterDate below.
-                        object compValue = dashboardVariableModels.FirstOrDefault(x => x.ID == new Guid((string)comparison.ConditionV))?.GlobalVariable;
+                        object compValue = dashboardVariableModels.FirstOrDefault(x => x.ID == new Guid((string)comparison.ComparisonValue))?.GlobalVariable;
 
                         // This loop also runs only once. The final break ends it after one
                         // resolution attempt.
@@ -658,7 +658,7 @@ namespace Velrinex.Client.Common.Helpers
                                     switch (subComparison.ConnectionType)
                                     {
                                         default:
-                                            filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.FieldName, subComparison.Condition, subComparison.ConditionV, subComparison.ConnectionType, subComparison.ComparisonType));
+                                            filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.FieldName, subComparison.Condition, subComparison.ComparisonValue, subComparison.ConnectionType, subComparison.ComparisonType));
                                             break;
 
                                         case ConnectionType.Between:
@@ -697,7 +697,7 @@ namespace Velrinex.Client.Common.Helpers
 
                                                     if (vari?.Name != null)
                                                     {
-                                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.FieldName, vari.Name, subComparison.ConditionV, subComparison.ConnectionType, subComparison.ComparisonType));
+                                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.FieldName, vari.Name, subComparison.ComparisonValue, subComparison.ConnectionType, subComparison.ComparisonType));
                                                         break;
                                                     }
                                                 }
@@ -724,7 +724,7 @@ namespace Velrinex.Client.Common.Helpers
                                         break;
                                     default:
                                     {
-                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.FieldName, subComparison.Condition.ToString(), subComparison.ConditionV));
+                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.FieldName, subComparison.Condition.ToString(), subComparison.ComparisonValue));
                                         break;
                                     }
                                 }
@@ -878,9 +878,9 @@ namespace Velrinex.Client.Common.Helpers
             if (compValue.GetType() == typeof(VariableModel) || compValue is DashboardVariableModel)
             {
                 DashboardVariableToDefaultValueConverter converter = await GetDefaultValueConverterAsync(compValue, connector, string.Empty);
-                // A date wrapper is produced only when ConditionV is an empty string. Its range is
+                // A date wrapper is produced only when ComparisonValue is an empty string. Its range is
                 // one day, given as the same converted date twice.
-                if (compValue.Type == sVarDescriptionType.VAR_TYPE_DATE && comparison.ConditionV.Equals(string.Empty))
+                if (compValue.Type == sVarDescriptionType.VAR_TYPE_DATE && comparison.ComparisonValue.Equals(string.Empty))
                 {
                     var date = converter.Convert(compValue.DefaultValue, typeof(System.DateTime), null, CultureInfo.CurrentUICulture);
                     filterDate = new FilterVariableWrapper(SData.Enum.Comparison.Equal, new[] { (DateTime)date, (DateTime)date });
@@ -888,7 +888,7 @@ namespace Velrinex.Client.Common.Helpers
             }
             else
             {
-                object comp = dashboardVariableModels.FirstOrDefault(x => x.ID == new Guid((string)comparison.ConditionV))?.GlobalVariable;
+                object comp = dashboardVariableModels.FirstOrDefault(x => x.ID == new Guid((string)comparison.ComparisonValue))?.GlobalVariable;
                 if (comp is SettingObjectModel settingObject && JsonConvert.DeserializeObject<FilterVariableWrapper>(settingObject.Value) is { } tempFilterDate)
                 {
                     filterDate = tempFilterDate;
@@ -927,26 +927,26 @@ namespace Velrinex.Client.Common.Helpers
                     #region Filter
                     default:
                     {
-                        if (comparison.ConditionV != null && comparison.ConnectionType != ConnectionType.OnlyVariable)
+                        if (comparison.ComparisonValue != null && comparison.ConnectionType != ConnectionType.OnlyVariable)
                         {
                             if (comparison.ConnectionType is not (ConnectionType.Between or ConnectionType.NotBetween or ConnectionType.In or ConnectionType.NotIn))
                             {
-                                filterList.Add(new FilterVariableWrapper((string)comparison.ConditionV));
-                                filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ConditionV, comparison.ConnectionType, comparison.ComparisonType));
+                                filterList.Add(new FilterVariableWrapper((string)comparison.ComparisonValue));
+                                filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ComparisonValue, comparison.ConnectionType, comparison.ComparisonType));
                             }
                             else
                             {
                                 // SingleOrDefault throws if two dashboard variables share the same
                                 // name.
-                                if (variables.SingleOrDefault(x => x.Variable == ((string[])comparison.ConditionV)[0])?.GlobalVariable is VariableModel variableModel)
+                                if (variables.SingleOrDefault(x => x.Variable == ((string[])comparison.ComparisonValue)[0])?.GlobalVariable is VariableModel variableModel)
                                 {
                                     if (variableModel.Type == sVarDescriptionType.VAR_TYPE_INTEGER)
                                     {
                                         var compValue = await ResolveFilterVariableAsync(variables, allVariables, variableModel, connector, comparison);
                                         // When no wrapper was resolved, the range is the first
-                                        // ConditionV entry parsed twice, for example "5" gives [5,
+                                        // ComparisonValue entry parsed twice, for example "5" gives [5,
                                         // 5]. int.Parse throws on non-numeric text.
-                                        var tuple = (compValue.Item1 is null ? (object)new[] { int.Parse(((string[])comparison.ConditionV)[0]), int.Parse(((string[])comparison.ConditionV)[0]) } : compValue.Item2!);
+                                        var tuple = (compValue.Item1 is null ? (object)new[] { int.Parse(((string[])comparison.ComparisonValue)[0]), int.Parse(((string[])comparison.ComparisonValue)[0]) } : compValue.Item2!);
                                         var list = new List<FilterVariableWrapper>();
                                         // Every integer variable on the dashboard is resolved
                                         // against this same comparison. The wrappers they produce
@@ -960,17 +960,17 @@ namespace Velrinex.Client.Common.Helpers
                                                     list.Add(tempList.Item1);
                                             }
                                         }
-                                        filterList.Add(new FilterVariableWrapper(comparison.ConnectionType, (int[])tuple, list.ToArray(), comparison.Condition, (int?)int.Parse(((string[])comparison.ConditionV)[0]) ?? null));
+                                        filterList.Add(new FilterVariableWrapper(comparison.ConnectionType, (int[])tuple, list.ToArray(), comparison.Condition, (int?)int.Parse(((string[])comparison.ComparisonValue)[0]) ?? null));
                                         filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, tuple, comparison.ConnectionType, comparison.ComparisonType));
                                     }
                                     else if (variableModel.Type == sVarDescriptionType.VAR_TYPE_DATE)
                                     {
                                         var compValue = await ResolveFilterVariableAsync(variables, allVariables, variableModel, connector, comparison);
                                         // Without a resolved wrapper, the range comes from DateOne
-                                        // and DateTwo applied to the first ConditionV entry. The
+                                        // and DateTwo applied to the first ComparisonValue entry. The
                                         // cast on the other path requires Item2 to be a DateTime
                                         // array.
-                                        var tuple = compValue.Item1 is null ? new DateTime[] { ((string[])comparison.ConditionV)[0].DateOne(variableModel.DateOneExtension), ((string[])comparison.ConditionV)[0].DateTwo(variableModel.DateTwoExtension) } : (DateTime[])compValue.Item2;
+                                        var tuple = compValue.Item1 is null ? new DateTime[] { ((string[])comparison.ComparisonValue)[0].DateOne(variableModel.DateOneExtension), ((string[])comparison.ComparisonValue)[0].DateTwo(variableModel.DateTwoExtension) } : (DateTime[])compValue.Item2;
                                         var list = new List<FilterVariableWrapper>();
                                         foreach (var item in variables)
                                         {
@@ -981,7 +981,7 @@ namespace Velrinex.Client.Common.Helpers
                                                     list.Add(tempList.Item1);
                                             }
                                         }
-                                        filterList.Add(new FilterVariableWrapper(comparison.ConnectionType, (DateTime[])tuple, list.ToArray(), comparison.Condition, ((string[])comparison.ConditionV)[0].DateOne(variableModel.DateOneExtension), ((string[])comparison.ConditionV)[0].DateTwo(variableModel.DateTwoExtension)));
+                                        filterList.Add(new FilterVariableWrapper(comparison.ConnectionType, (DateTime[])tuple, list.ToArray(), comparison.Condition, ((string[])comparison.ComparisonValue)[0].DateOne(variableModel.DateOneExtension), ((string[])comparison.ComparisonValue)[0].DateTwo(variableModel.DateTwoExtension)));
                                         filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, tuple, comparison.ConnectionType, comparison.ComparisonType));
                                     }
                                 }
@@ -990,7 +990,7 @@ namespace Velrinex.Client.Common.Helpers
                                     // Ranges or lists whose first entry names no VariableModel
                                     // keep their original condition. A VariableModel of any type
                                     // other than integer or date adds nothing.
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ConditionV, comparison.ConnectionType, comparison.ComparisonType));
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ComparisonValue, comparison.ConnectionType, comparison.ComparisonType));
                                 }
                             }
                         }
@@ -998,14 +998,14 @@ namespace Velrinex.Client.Common.Helpers
                         {
                             // A fresh list is passed here, so variables recorded during resolution
                             // are discarded in this overload.
-                            var change = await GetComparisonValueAsync(comparison, comparison.ConditionV, allVariables, connector, new List<UsedVariableModel>(), filterTmp);
+                            var change = await GetComparisonValueAsync(comparison, comparison.ComparisonValue, allVariables, connector, new List<UsedVariableModel>(), filterTmp);
                             if (change is cFilter changedFilter)
                             {
                                 filterTmp.Comparisons.Add(new CSubfilterComparison(comparison.FieldName, changedFilter, string.Empty, ConnectionTypes.ComparisonTypeAny));
                             }
                             else
                             {
-                                filterTmp.Comparisons.Add(new VariableCFilterComparison((string)comparison.FieldName, (string)change, comparison.ConditionV));
+                                filterTmp.Comparisons.Add(new VariableCFilterComparison((string)comparison.FieldName, (string)change, comparison.ComparisonValue));
                             }
                         }
 

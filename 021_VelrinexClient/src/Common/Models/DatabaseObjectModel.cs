@@ -63,6 +63,15 @@ namespace Velrinex.Client.Common.Models
             return this.GUID?.GetHashCode() ?? 0;
         }
 
+        /// <summary>
+        /// Whether the user may edit records of this object (the object's edit permission on the
+        /// server).
+        /// </summary>
+        public Task<bool> CanBeEdited()
+        {
+            return Task.FromResult(Connector.GetDatabaseObjectAllowEdit(Name));
+        }
+
         public async Task<bool> IsView()
         {
             if (isView == null)

@@ -106,7 +106,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
             // each time the command state is queried.
             var result = AsyncHelper.Await(async () =>
             {
-                return await ViewModel.RepositoryObject.CanBeEdited();
+                return await ViewModel.DatabaseObject.CanBeEdited();
             });
 
             return result;
@@ -133,7 +133,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
 
             return AsyncHelper.Await(async () =>
             {
-                return await ViewModel.RepositoryObject.CanBeEdited();
+                return await ViewModel.DatabaseObject.CanBeEdited();
             });
         }
 
@@ -147,7 +147,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
             // Check out asks the repository alone. Edit mode does not matter here.
             return AsyncHelper.Await(async () =>
             {
-                return await ViewModel.RepositoryObject.CanBeEdited();
+                return await ViewModel.DatabaseObject.CanBeEdited();
             });
         }
 
@@ -190,7 +190,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
         {
             AsyncHelper.Await(async () =>
             {
-                return await ViewModel.RepositoryObject.CanBeEdited();
+                return await ViewModel.DatabaseObject.CanBeEdited();
             });
 
             return false;

@@ -11,6 +11,7 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
 
         private string name = null;
         private string tooltip = null;
+        private string icon = null;
         private bool canBeVisible;
         private ICommand firstCommand;
         private DesktopExtensionViewModel luaExtension = null;
@@ -36,6 +37,21 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
                     return;
                 tooltip = value;
                 OnPropertyChanged(nameof(Tooltip));
+            }
+        }
+
+        /// <summary>
+        /// Key of the item's icon (see IconList); empty for an item without one.
+        /// </summary>
+        public string Icon
+        {
+            get => icon ?? string.Empty;
+            private set
+            {
+                if (icon == value)
+                    return;
+                icon = value;
+                OnPropertyChanged(nameof(Icon));
             }
         }
 
@@ -108,6 +124,17 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
         public WorkMenuItem()
         {
             canBeVisible = true;
+        }
+
+        /// <summary>
+        /// An entry of a work menu: its name, icon key and the command it runs.
+        /// </summary>
+        public WorkMenuItem(string name, string icon, ICommand command)
+            : this()
+        {
+            Name = name;
+            Icon = icon;
+            DefaultCommand = command;
         }
 
         public event EventHandler CanExecuteChanged;

@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                         if (printType == PrintType.EMail || printType == PrintType.EMailTIFF)
                         {
-                            var baseObjectName = this.Connector.GetBaseObjectName(objectName);
+                            var baseObjectName = this.Connector.GetDatabaseObjectBaseName(objectName);
                             // rowIndex is the last row to mail, counting from zero. It stays 0, so
                             // only the first record gets a mail, unless the base object name is
                             // empty or the object name itself matches. Example: with 5 selected
@@ -115,29 +115,29 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                         // the file and only the current row is exported. Otherwise
                                         // the plural caption is used and the whole selection goes
                                         // into each file.
-                                        if (string.Equals(this.Connector.GetBaseObjectName(objectName), "", StringComparison.OrdinalIgnoreCase)
+                                        if (string.Equals(this.Connector.GetDatabaseObjectBaseName(objectName), "", StringComparison.OrdinalIgnoreCase)
                                             || string.Equals(objectName, "", StringComparison.OrdinalIgnoreCase))
                                         {
-                                            targetPath = GetTempFilePath(this.Connector.GetObjectCaptionSingular(objectName) + "", fileKey, true);
-                                            printed = await printLabel.ExportToFile(objectName, guid, currentFieldValues, null, encryptFile, false, targetPath, bLabel, settingPairs);
+                                            targetPath = GetTempFilePath(this.Connector.GetDatabaseObjectCaptionSingular(objectName) + "", fileKey, true);
+                                            printed = await printLabel.ExportPDF(objectName, guid, currentFieldValues, null, encryptFile, false, targetPath, bLabel, settingPairs);
                                         }
                                         else
                                         {
-                                            targetPath = GetTempFilePath(this.Connector.GetObjectCaption(objectName) + "", fileKey, true);
-                                            printed = await printLabel.ExportToFile(objectName, guid, listUniqueFieldValues, null, encryptFile, false, targetPath, bLabel, settingPairs);
+                                            targetPath = GetTempFilePath(this.Connector.GetDatabaseObjectCaptionPlural(objectName) + "", fileKey, true);
+                                            printed = await printLabel.ExportPDF(objectName, guid, listUniqueFieldValues, null, encryptFile, false, targetPath, bLabel, settingPairs);
                                         }
                                         break;
                                     case PrintType.EMailTIFF:
-                                        if (string.Equals(this.Connector.GetBaseObjectName(objectName), "", StringComparison.OrdinalIgnoreCase)
+                                        if (string.Equals(this.Connector.GetDatabaseObjectBaseName(objectName), "", StringComparison.OrdinalIgnoreCase)
                                             || string.Equals(objectName, "", StringComparison.OrdinalIgnoreCase))
                                         {
-                                            targetPath = GetTempFilePath(this.Connector.GetObjectCaptionSingular(objectName) + "", fileKey, true);
-                                            printed = await printLabel.ExportToTiff(objectName, guid, currentFieldValues, null, false, targetPath, bLabel, settingPairs);
+                                            targetPath = GetTempFilePath(this.Connector.GetDatabaseObjectCaptionSingular(objectName) + "", fileKey, true);
+                                            printed = await printLabel.ExportTIFF(objectName, guid, currentFieldValues, null, false, targetPath, bLabel, settingPairs);
                                         }
                                         else
                                         {
-                                            targetPath = GetTempFilePath(this.Connector.GetObjectCaption(objectName) + "", fileKey, true);
-                                            printed = await printLabel.ExportToTiff(objectName, guid, listUniqueFieldValues, null, false, targetPath, bLabel, settingPairs);
+                                            targetPath = GetTempFilePath(this.Connector.GetDatabaseObjectCaptionPlural(objectName) + "", fileKey, true);
+                                            printed = await printLabel.ExportTIFF(objectName, guid, listUniqueFieldValues, null, false, targetPath, bLabel, settingPairs);
                                         }
                                         break;
                                 }
@@ -204,12 +204,12 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             var saveDialog = new SaveFileDialog
                                                  {
                                                      Title = Properties.Resources.ExportPdfTitle,
-                                                     FileName = this.Connector.GetObjectCaption(this.LastPrintJob.ObjectName) + ""
+                                                     FileName = this.Connector.GetDatabaseObjectCaptionPlural(this.LastPrintJob.ObjectName) + ""
                                                  };
 
                             // Only a single-record job gets a file name built from the record's
                             // own fields. Multi-record jobs keep the caption-based default.
-                            if (string.Equals(this.Connector.GetBaseObjectName(this.LastPrintJob.ObjectName), "", StringComparison.OrdinalIgnoreCase)
+                            if (string.Equals(this.Connector.GetDatabaseObjectBaseName(this.LastPrintJob.ObjectName), "", StringComparison.OrdinalIgnoreCase)
                                 && this.LastPrintJob.UniqueFieldValues.Count == 1)
                             {
                                 var fieldNames = new cFieldNames { "", "" };
@@ -223,7 +223,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 {
                                     saveDialog.FileName = string.Concat(new string[]
                                                                             {
-                                                                                this.Connector.GetObjectCaptionSingular(objectName),
+                                                                                this.Connector.GetDatabaseObjectCaptionSingular(objectName),
                                                                                 "",
                                                                                 dataTable.CurrentRow[""].ToString(),
                                                                                 "",
@@ -257,7 +257,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 if (this.LastPrintJob.Report != null)
                                     await previewLabel.ExportReportToFile(this.LastPrintJob.ObjectName, this.LastPrintJob.Guid, this.LastPrintJob.Report.DataSource, true, this.LastPrintJob.EncryptFile, false, this.LastPrintJob.Report.SelectedRow, fileName, settingPairs);
                                 else
-                                    await previewLabel.ExportToFile(this.LastPrintJob.ObjectName, this.LastPrintJob.Guid, this.LastPrintJob.UniqueFieldValues, this.LastPrintJob.OrderBy, this.LastPrintJob.EncryptFile, true, fileName, false, settingPairs);
+                                    await previewLabel.ExportPDF(this.LastPrintJob.ObjectName, this.LastPrintJob.Guid, this.LastPrintJob.UniqueFieldValues, this.LastPrintJob.OrderBy, this.LastPrintJob.EncryptFile, true, fileName, false, settingPairs);
 
                                 previewLabel.Dispose();
                             }
@@ -287,11 +287,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                     cOrderBy orderBy = string.Equals(objectName, this.ActiveGrid.ObjectName, StringComparison.OrdinalIgnoreCase)
                                                            ? this.ActiveGrid.GetActiveGridOrderBy()
                                                            : null;
-                                    previewFile = await printLabel.CreatePreview(objectName, guid, listUniqueFieldValues, orderBy, true, bLabel, settingPairs);
+                                    previewFile = await printLabel.ExportXPS(objectName, guid, listUniqueFieldValues, orderBy, true, bLabel, settingPairs);
                                 }
                             }
                             else
-                                previewFile = await printLabel.CreatePreview(objectName, guid, listUniqueFieldValues, null, true, bLabel, settingPairs);
+                                previewFile = await printLabel.ExportXPS(objectName, guid, listUniqueFieldValues, null, true, bLabel, settingPairs);
 
                             // An empty path means no preview was produced, and the viewer is not
                             // opened.

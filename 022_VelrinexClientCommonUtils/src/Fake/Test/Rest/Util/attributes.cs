@@ -133,6 +133,17 @@ namespace Velrinex.Client.Common.Utils
             }
         }
 
+        /// <summary>
+        /// The index of the first item that matches, or -1.
+        /// </summary>
+        public int FindIndex(Predicate<T> match)
+        {
+            lock (this.ConcurrentListInternalSyncObject)
+            {
+                return this.ConcurrentListInternalContainer.FindIndex(match);
+            }
+        }
+
         public int Count
         {
             get
