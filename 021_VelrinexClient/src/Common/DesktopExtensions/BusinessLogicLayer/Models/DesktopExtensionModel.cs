@@ -232,9 +232,15 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models
 				// The object doesn't exist ->
                 var json = JsonConvert.SerializeObject(this, Formatting.Indented);
 
-				// A new entry is inserted for the object id resolved from DatabaseObjectGuid,
-				// marked as a package with "1", the same flag the lookups filter on.
-				await connector.InsertWorkFlow(connector.GetObjectId(this.DatabaseObjectGuid), true, this.Name, "1", json);
+				// A new entry is inserted for the object's GUID, marked as a package with "1", the
+				// same key and flag the lookups filter on.
+				await connector.InsertRecord(ObjectNames.t_WorkFlow, new cFields
+				{
+					{ "ObjectGUID", new cField("ObjectGUID", this.DatabaseObjectGuid) },
+					{ "IsPackage", new cField("IsPackage", "1") },
+					{ "Name", new cField("Name", this.Name) },
+					{ "WorkFlow", new cField("WorkFlow", json) }
+				});
 			}
 
 			return true;
