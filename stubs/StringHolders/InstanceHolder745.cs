@@ -7,4 +7,6 @@ public static class InstanceHolder745
     public static readonly object Slot02 = null;
 
     public static Task<dynamic> anLZAN2gR(params object[] args) => Task.FromResult<dynamic>(null);
+    public static System.Threading.Tasks.Task<dynamic> Invoke(params object[] args) => System.Threading.Tasks.Task.FromResult<dynamic>(null);
+    public static readonly object Slot01 = null;
 }

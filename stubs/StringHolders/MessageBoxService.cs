@@ -6,4 +6,6 @@ public static class MessageBoxService
 
     public static dynamic Show(params object[] args) => null;
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Instance = null;
+    public static dynamic Invoke(params object[] args) => null;
 }

@@ -7,4 +7,5 @@ public static class SingletonHolder424
     public static readonly object Instance2 = null;
 
     public static Task<dynamic> Invoke(params object[] args) => Task.FromResult<dynamic>(null);
+    public static readonly object Instance1 = null;
 }

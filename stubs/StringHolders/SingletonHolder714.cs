@@ -10,4 +10,6 @@ public static class SingletonHolder714
 
     public static readonly object Instance15 = null;
 
+    public static readonly object Instance17 = null;
+    public static dynamic Invoke(params object[] args) => null;
 }

@@ -6,4 +6,5 @@ public static class StateMachine2
     public static readonly object Primary = null;
 
     public static dynamic Invoke(params object[] args) => null;
+    public static readonly object Secondary = null;
 }

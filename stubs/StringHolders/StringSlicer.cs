@@ -5,4 +5,5 @@ public static class StringSlicer
     public static readonly object Instance = null;
 
     public static dynamic Invoke(params object[] args) => null;
+    public static readonly object rowAt = null;
 }

@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Controls
                 FileStream fileStream = File.Open(fileName, FileMode.Open);
                 // Only the bare name, without its directory, is sent with the document. The open
                 // file stream is handed to the overload that does the upload.
-                await SaveDocument(saw, connector, objectName, ExtensionClass.GetNameOnly(fileName), Byte1CompressionPassword, fileStream, compressed);
+                await SaveDocument(saw, connector, objectName, Path.GetFileName(fileName), Byte1CompressionPassword, fileStream, compressed);
             }
         }
 
@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
             if (!String.IsNullOrEmpty(fileName) && File.Exists(fileName))
             {
                 FileStream fileStream = File.Open(fileName, FileMode.Open);
-                await SaveDocument(saw, connector, objectName, ExtensionClass.GetNameOnly(fileName), Byte1CompressionPassword, fileStream, compressed, boxGuid);
+                await SaveDocument(saw, connector, objectName, Path.GetFileName(fileName), Byte1CompressionPassword, fileStream, compressed, boxGuid);
             }
         }   
 
@@ -57,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
             if (!String.IsNullOrEmpty(fileName) && File.Exists(fileName))
             {
                 FileStream fileStream = File.Open(fileName, FileMode.Open);
-                await SaveDocument(saw, connector, objectName, ExtensionClass.GetNameOnly(fileName), Byte1CompressionPassword, fileStream, compressed, boxGuid, openNewTab, autoSaveOption);
+                await SaveDocument(saw, connector, objectName, Path.GetFileName(fileName), Byte1CompressionPassword, fileStream, compressed, boxGuid, openNewTab, autoSaveOption);
             }
         }
 
@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
             if (!String.IsNullOrEmpty(fileName) && File.Exists(fileName))
             {
                 FileStream fileStream = File.Open(fileName, FileMode.Open);
-                await SaveDocumentChildObject(saw, connector, recordGuid, childDatabaseObject, ExtensionClass.GetNameOnly(fileName), Byte1CompressionPassword, fileStream, compressed);
+                await SaveDocumentChildObject(saw, connector, recordGuid, childDatabaseObject, Path.GetFileName(fileName), Byte1CompressionPassword, fileStream, compressed);
             }
         }
 
@@ -78,7 +78,7 @@ namespace Velrinex.Client.Windows.Controls
             if (!String.IsNullOrEmpty(fileName) && File.Exists(fileName))
             {
                 FileStream fileStream = File.Open(fileName, FileMode.Open);
-                await SaveDocumentChildObject(saw, connector, recordGuid, childDatabaseObject, ExtensionClass.GetNameOnly(fileName), Byte1CompressionPassword, fileStream, compressed, openNewTab, autoSaveOption);
+                await SaveDocumentChildObject(saw, connector, recordGuid, childDatabaseObject, Path.GetFileName(fileName), Byte1CompressionPassword, fileStream, compressed, openNewTab, autoSaveOption);
             }
         }
 
@@ -91,7 +91,7 @@ namespace Velrinex.Client.Windows.Controls
             if (!String.IsNullOrEmpty(fileName) && File.Exists(fileName))
             {
                 FileStream fileStream = File.Open(fileName, FileMode.Open);
-                await SaveDocumentChildObject(saw, connector, parentGuid, parentFieldName, ExtensionClass.GetNameOnly(fileName), databaseObjectName, Byte1CompressionPassword, fileStream, compressed, isEmbedded);
+                await SaveDocumentChildObject(saw, connector, parentGuid, parentFieldName, Path.GetFileName(fileName), databaseObjectName, Byte1CompressionPassword, fileStream, compressed, isEmbedded);
             }
         }
 
@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
             if (!String.IsNullOrEmpty(fileName) && File.Exists(fileName))
             {
                 FileStream fileStream = File.Open(fileName, FileMode.Open);
-                await SaveDocumentChildObject(saw, connector, parentGuid, parentFieldName, ExtensionClass.GetNameOnly(fileName), databaseObjectName, Byte1CompressionPassword, fileStream, compressed, isEmbedded, openNewTab, saveOption);
+                await SaveDocumentChildObject(saw, connector, parentGuid, parentFieldName, Path.GetFileName(fileName), databaseObjectName, Byte1CompressionPassword, fileStream, compressed, isEmbedded, openNewTab, saveOption);
             }
         }
 

@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     // Only the first row is used. The rows are ordered by the link field, so with
                     // duplicate record keys the lowest link value wins.
                     string keyOfRow = model.Rows[0][LinkFieldName].ToString();
-                    string linkType = this.Connector.GetObjectId(objectName);
+                    string linkType = this.Connector.GetDatabaseObjectGUID(objectName);
                     model = new ServerConnectorDataTable(this.Connector, LinkObjectName);
                     filterModel = new cFilter();
                     // Both conditions are needed. The link key alone may match entries that belong
