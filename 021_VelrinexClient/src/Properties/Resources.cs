@@ -52,5 +52,8 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string ActionFailed => ResourceManager.GetString("ActionFailed");
         internal static string DefaultDesignName => ResourceManager.GetString("DefaultDesignName");
         internal static string DesignNameLabel => ResourceManager.GetString("DesignNameLabel");
+        internal static string DocumentCheckedOutByOther => ResourceManager.GetString("DocumentCheckedOutByOther");
+        internal static string DocumentNotChanged => ResourceManager.GetString("DocumentNotChanged");
+        internal static string DocumentNotFound => ResourceManager.GetString("DocumentNotFound");
     }
 }
