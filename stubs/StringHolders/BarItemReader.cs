@@ -8,4 +8,6 @@ public static class BarItemReader
     public static readonly object uYMZ4JIDmcl = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object Getter = null;
+    public static dynamic Invoke(params object[] args) => null;
 }

@@ -12,4 +12,6 @@ public static class ConnectorAccessor2
     public static readonly object Default = null;
     public static readonly object Getter = null;
     public static dynamic Invoke(params object[] args) => null;
+    public static readonly object Primary = null;
+    public static readonly object Secondary = null;
 }

@@ -6,4 +6,5 @@ public static class FieldNamesBuilder
     public static readonly object Method = null;
 
     public static dynamic Invoke(params object[] args) => null;
+    public static readonly object Builder = null;
 }

@@ -6,4 +6,5 @@ public static class InstanceHolder103
     public static readonly object Slot02 = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static dynamic Invoke(params object[] args) => null;
 }

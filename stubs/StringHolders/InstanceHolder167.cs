@@ -12,4 +12,5 @@ public static class InstanceHolder167
     public static dynamic anLZAN2gR(params object[] args) => null;
     public static readonly object Instance03 = null;
     public static readonly object Instance04 = null;
+    public static readonly object Instance10 = null;
 }

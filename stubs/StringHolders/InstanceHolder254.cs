@@ -5,4 +5,5 @@ public static class InstanceHolder254
     public static readonly object Instance12 = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object SoRZEsmculg = null;
 }

@@ -5,4 +5,5 @@ public static class InstanceHolder282
     public static readonly object Instance09 = null;
 
     public static dynamic Invoke(params object[] args) => null;
+    public static readonly object Instance11 = null;
 }

@@ -8,4 +8,5 @@ public static class InstanceHolder303
     public static dynamic Invoke(params object[] args) => null;
     public static readonly object Slot07 = null;
     public static readonly object Slot08 = null;
+    public static readonly object Slot09 = null;
 }

@@ -9,4 +9,5 @@ public static class InstanceHolder516
     public static readonly object PLEOS4gjBGt = null;
 
     public static Task<dynamic> anLZAN2gR(params object[] args) => Task.FromResult<dynamic>(null);
+    public static readonly object Instance01 = null;
 }

@@ -8,4 +8,6 @@ public static class StaticSelfHolder13
     public static dynamic anLZAN2gR(params object[] args) => null;
     public static readonly object Instance07 = null;
     public static dynamic Invoke(params object[] args) => null;
+    public static readonly object Instance08 = null;
+    public static readonly object Instance05 = null;
 }

@@ -7,4 +7,5 @@ public static class SyncScheduler
     public static readonly object Instance = null;
 
     public static Task<dynamic> anLZAN2gR(params object[] args) => Task.FromResult<dynamic>(null);
+    public static dynamic Invoke(params object[] args) => null;
 }

@@ -2,6 +2,7 @@
 // tool bar. It keeps its content; it draws nothing.
 using System.Windows;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace DevExpress.Xpf.Bars
 {
@@ -28,5 +29,25 @@ namespace DevExpress.Xpf.Bars
         public ICommand Command { get; set; }
 
         public BarItemDisplayMode BarItemDisplayMode { get; set; }
+
+        public static readonly DependencyProperty GlyphProperty = DependencyProperty.Register(
+            nameof(Glyph), typeof(ImageSource), typeof(BarItem), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty LargeGlyphProperty = DependencyProperty.Register(
+            nameof(LargeGlyph), typeof(ImageSource), typeof(BarItem), new PropertyMetadata(null));
+
+        /// <summary>The item's small picture.</summary>
+        public ImageSource Glyph
+        {
+            get { return (ImageSource)GetValue(GlyphProperty); }
+            set { SetValue(GlyphProperty, value); }
+        }
+
+        /// <summary>The item's large picture (ribbon).</summary>
+        public ImageSource LargeGlyph
+        {
+            get { return (ImageSource)GetValue(LargeGlyphProperty); }
+            set { SetValue(LargeGlyphProperty, value); }
+        }
     }
 }

@@ -534,16 +534,16 @@ namespace Velrinex.Client.Windows.Controls
                 : new Velrinex.Database.cFilterComparison(ExistingTextFieldName, eFieldComparison.Equal, (object)true));
 
             Velrinex.Database.cFilter unassignedFilter = new Velrinex.Database.cFilter();
-            unassignedFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(GroupFieldName, eFieldComparison.IsNull, (object)null));
-            unassignedFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(UserFieldName, eFieldComparison.IsNull, (object)null));
+            unassignedFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(GroupFieldName, eFieldComparison.IsEmpty, (object)null));
+            unassignedFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(UserFieldName, eFieldComparison.IsEmpty, (object)null));
 
             Velrinex.Database.cFilter assignmentFilter = new Velrinex.Database.cFilter();
             // A module matches when it has no group and no user, or belongs to the current user,
             // or to the current group. The inner filter joins the two IsNull checks as one OR
             // term.
-            assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.Or, unassignedFilter));
-            assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.Or, UserFieldName, eFieldComparison.Equal, (object)this.Connector.CurrentUser.RecordGuid));
-            assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.Or, GroupFieldName, eFieldComparison.Equal, (object)this.Connector.CurrentGroup.RecordGuid));
+            assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, unassignedFilter));
+            assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, UserFieldName, eFieldComparison.Equal, (object)this.Connector.CurrentUser.RecordGuid));
+            assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, GroupFieldName, eFieldComparison.Equal, (object)this.Connector.CurrentGroup.RecordGuid));
 
             textFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(assignmentFilter));
 

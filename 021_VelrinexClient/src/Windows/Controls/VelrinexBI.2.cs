@@ -37,7 +37,7 @@ public partial class VelrinexBI : UserControl, IPluginObject, IPluginObjectBase,
 		}
 		foreach (GridColumn columns in dataGrid.Columns)
 		{
-			cField field = new cField(columns.Name, eFieldType.String);
+			cField field = new cField(columns.Name, eFieldType.Text);
 			field.Set(cFields.FCorrespondentColumn, columns);
 			fields.Add(field.MExt.FSource, field);
 		}
@@ -48,7 +48,7 @@ public partial class VelrinexBI : UserControl, IPluginObject, IPluginObjectBase,
 			field2 = new cField(xControl.MExt.FFilter!.DisplayName, xControl.MExt.FFilter!.FieldType);
 			field2.Set(cFields.FCorrespondentColumn, xControl.XControl);
 			fields.Add(field2.MExt.FSource, field2);
-			field2 = new cField(xControl.MExt.FFilter!.DisplayName, eFieldType.String);
+			field2 = new cField(xControl.MExt.FFilter!.DisplayName, eFieldType.Text);
 			field2.Set(cFields.FCorrespondentColumn, xControl.MExt.FFilter);
 			fields.Add(field2.MExt.FSource, field2);
 		}

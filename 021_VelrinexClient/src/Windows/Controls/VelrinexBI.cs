@@ -197,7 +197,7 @@ namespace Velrinex.Client.Windows.Controls
             // The date filter defaults to the last day of the previous year, e.g. today in 2025
             // gives 31 December 2024.
             o.FilterFields.AddField("bianzeigeart_0id", "Datum", eFieldType.Date, eControlType.DateEdit, 0, new DateTime(DateTime.Today.AddYears(-1).Year, 12, 31));
-            o.FilterFields.AddField("Caption", "Caption", eFieldType.String, eControlType.TextBox, 1, string.Empty);
+            o.FilterFields.AddField("Caption", "Caption", eFieldType.Text, eControlType.TextBox, 1, string.Empty);
 
             o.Foldersfilter = new cFilter();
             // Each comparison is tied to the filter field object itself, so a value entered in the
@@ -214,10 +214,10 @@ namespace Velrinex.Client.Windows.Controls
                 }
             };
 
-            o.Fields.AddField("_0id", "id", eFieldType.String, eControlType.TextBox);
-            o.Fields.AddField("internal", "Vollzugriff", eFieldType.String, eControlType.TextBox);
-            o.Fields.AddField("_0name", "Name", eFieldType.String, eControlType.TextBox);
-            o.Fields.AddField("Caption", "Caption", eFieldType.String, eControlType.TextBox);
+            o.Fields.AddField("_0id", "id", eFieldType.Text, eControlType.TextBox);
+            o.Fields.AddField("internal", "Vollzugriff", eFieldType.Text, eControlType.TextBox);
+            o.Fields.AddField("_0name", "Name", eFieldType.Text, eControlType.TextBox);
+            o.Fields.AddField("Caption", "Caption", eFieldType.Text, eControlType.TextBox);
             o.Fields.AddField("description", "Beschreibung", eFieldType.AutoIdentity, eControlType.MemoBox);
             o.Fields.AddField("bianzeigeart_0id", "bianzeigeart_0id", eFieldType.AutoIdentity, eControlType.MemoBox);
             o.Fields.AddField("description_template_0id", "description_template_0id", eFieldType.AutoIdentity, eControlType.MemoBox);

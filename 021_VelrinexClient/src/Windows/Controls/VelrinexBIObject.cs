@@ -211,7 +211,7 @@ public partial class VelrinexBIObject
 			// Types outside this switch get no column.
 			switch (presentationField.Type)
 			{
-				case eFieldType.String:
+				case eFieldType.Text:
 				case eFieldType.LongString:
 					destDt.Columns.Add(presentationField.Name, typeof(string));
 					break;
@@ -360,12 +360,12 @@ public partial class VelrinexBIObject
 	{
 		var newFilter = new cFilter();
 
-		foreach (var fc in filter.FilterComparisons)
+		foreach (var fc in filter.Comparisons)
 		{
-			if (fc.SubFilter != null)
-				newFilter.FilterComparisons.Add(new cFilterComparison(fc.LogicalConnector, CreateFilter(fc.SubFilter)));
+			if (fc.Filter != null)
+				newFilter.Comparisons.Add(new cFilterComparison(fc.Conjunction, CreateFilter(fc.Filter)));
 			else
-				newFilter.FilterComparisons.Add(new cFilterComparison(fc.LogicalConnector, fc.FieldName, fc.Comparison, fc.Value));
+				newFilter.Comparisons.Add(new cFilterComparison(fc.Conjunction, fc.FieldName, fc.Comparison, fc.ComparisonValue));
 		}
 
 		return newFilter;
@@ -384,12 +384,12 @@ public partial class VelrinexBIObject
 		Filter = new cFilter();
 
 		// Create Filter from Original Filter
-		foreach (var fc in OriginalFilter.FilterComparisons)
+		foreach (var fc in OriginalFilter.Comparisons)
 		{
-			if (fc.SubFilter != null)
-				Filter.FilterComparisons.Add(new cFilterComparison(fc.LogicalConnector, CreateFilter(fc.SubFilter)));
+			if (fc.Filter != null)
+				Filter.Comparisons.Add(new cFilterComparison(fc.Conjunction, CreateFilter(fc.Filter)));
 			else
-				Filter.FilterComparisons.Add(new cFilterComparison(fc.LogicalConnector, fc.FieldName, fc.Comparison, fc.Value));
+				Filter.Comparisons.Add(new cFilterComparison(fc.Conjunction, fc.FieldName, fc.Comparison, fc.ComparisonValue));
 		}
 
 		// Placeholders must be resolved and empty comparisons removed before the values are pushed
@@ -400,7 +400,7 @@ public partial class VelrinexBIObject
 		{
 			// Only top-level comparisons feed parameters. Values inside sub-filters are never
 			// copied into DynamicQueryParameters.
-			foreach (var fc in Filter.FilterComparisons)
+			foreach (var fc in Filter.Comparisons)
 			{
 				// Sub-filter entries have no field name and are skipped here.
 				if (fc.FieldName == string.Empty)
@@ -412,7 +412,7 @@ public partial class VelrinexBIObject
 					dynamicQueryParameter = DynamicQueryParameters[fc.FieldName];
 
 				if (dynamicQueryParameter != null)
-					dynamicQueryParameter.Value = fc.Value;
+					dynamicQueryParameter.Value = fc.ComparisonValue;
 			}
 		}
 	}
@@ -427,35 +427,35 @@ public partial class VelrinexBIObject
 		if (filter == null)
 			return;
 
-		foreach (var fc in filter.FilterComparisons)
+		foreach (var fc in filter.Comparisons)
 		{
 			// The recursion also prunes the sub-filter itself. The parent's second pass then sees
 			// the sub-filter's final count and can drop it when it has become empty.
-			if (fc.SubFilter != null)
-				ResetFilter(fc.SubFilter);
-			else if (fc.Value is CFilterField)
-				fc.Value = ((CFilterField)fc.Value).Value;
+			if (fc.Filter != null)
+				ResetFilter(fc.Filter);
+			else if (fc.ComparisonValue is CFilterField)
+				fc.ComparisonValue = ((CFilterField)fc.ComparisonValue).Value;
 		}
 
 		// Walks backwards so RemoveAt never shifts an entry that has not been checked yet.
-		for (var i = filter.FilterComparisons.Count - 1; i >= 0; i -= 1)
+		for (var i = filter.Comparisons.Count - 1; i >= 0; i -= 1)
 		{
-			var fc = filter.FilterComparisons[i];
+			var fc = filter.Comparisons[i];
 
-			// IsNull and IsNotNull need no value, so they are kept even when Value is null.
-			if (fc.Comparison == eFieldComparison.IsNull || fc.Comparison == eFieldComparison.IsNotNull)
+			// IsEmpty and IsNotEmpty need no value, so they are kept even when Value is null.
+			if (fc.Comparison == eFieldComparison.IsEmpty || fc.Comparison == eFieldComparison.IsNotEmpty)
 				continue;
 
 			// Only an empty string counts as empty. A zero or a whitespace string is kept.
-			var emptyValue = fc.Value is string && fc.Value.ToString() == string.Empty;
+			var emptyValue = fc.ComparisonValue is string && fc.ComparisonValue.ToString() == string.Empty;
 
-			if (fc.SubFilter == null)
+			if (fc.Filter == null)
 			{
-				if (fc.Value == null || emptyValue)
-					filter.FilterComparisons.RemoveAt(i);
+				if (fc.ComparisonValue == null || emptyValue)
+					filter.Comparisons.RemoveAt(i);
 			}
-			else if (fc.SubFilter.FilterComparisons.Count == 0)
-				filter.FilterComparisons.RemoveAt(i);
+			else if (fc.Filter.Comparisons.Count == 0)
+				filter.Comparisons.RemoveAt(i);
 		}
 	}
 
@@ -771,7 +771,7 @@ public partial class VelrinexBIObject
 				var dt = new ServerConnectorDataTable(VelrinexDesktop.CommandHandler, DatabaseObjectName, fieldNames);
 
 				var filter = new cFilter();
-				filter.FilterComparisons.Add(new cFilterComparison("", eFieldComparison.Equal, e.RecordGuid));
+				filter.Comparisons.Add(new cFilterComparison("", eFieldComparison.Equal, e.RecordGuid));
 
 				await dt.LoadAsync(filter, null);
 

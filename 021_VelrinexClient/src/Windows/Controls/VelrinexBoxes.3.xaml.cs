@@ -62,7 +62,7 @@ namespace Velrinex.Client.Windows.Controls
                 ServerConnectorDataTable DT = null;
 
                 cFilter filter = new cFilter();
-                filter.Comparisons.Add(parentGuid == string.Empty ? new cFilterComparison(DATASET.BOXES, eFieldComparison.IsNull, null) : new cFilterComparison(DATASET.BOXES, eFieldComparison.IsEqual, parentGuid));
+                filter.Comparisons.Add(parentGuid == string.Empty ? new cFilterComparison(DATASET.BOXES, eFieldComparison.IsEmpty, null) : new cFilterComparison(DATASET.BOXES, eFieldComparison.Equal, parentGuid));
 
                 // A search text of only whitespace adds no Contains comparison.
                 if (StoreFilterText.Trim().Length > 0)

@@ -340,11 +340,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                Velrinex.Client.Common.MessageBox.MessageBoxSimple.Show(
-                    this,
-                    ex,
-                    Velrinex.Client.Common.Resources.ResourceHelper.ReadResourceString(183452),
-                    Velrinex.Client.Common.MessageBox.MessageBoxViewModel.EIconType.error);
+                VelrinexMessageBox.Show(System.Windows.Window.GetWindow(this), ResourceHelper.ReadResourceString(183452), ex, null);
             }
             e.Handled = true;
         }
@@ -422,11 +418,7 @@ namespace Velrinex.Client.Windows.Controls
 
             catch (Exception e)
             {
-                Velrinex.Client.Common.MessageBox.MessageBoxSimple.Show(
-                    this,
-                    e,
-                    Velrinex.Client.Common.Resources.ResourceHelper.ReadResourceString(46290),
-                    Velrinex.Client.Common.MessageBox.MessageBoxViewModel.EIconType.error);
+                VelrinexMessageBox.Show(System.Windows.Window.GetWindow(this), ResourceHelper.ReadResourceString(46290), e, null);
             }
             finally
             {
@@ -462,11 +454,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception f)
             {
-                Velrinex.Client.Common.MessageBox.MessageBoxSimple.Show(
-                    this,
-                    f,
-                    Velrinex.Client.Common.Resources.ResourceHelper.ReadResourceString(46322),
-                    Velrinex.Client.Common.MessageBox.MessageBoxViewModel.EIconType.error);
+                VelrinexMessageBox.Show(System.Windows.Window.GetWindow(this), ResourceHelper.ReadResourceString(46322), f, null);
             }
         }
 
@@ -541,11 +529,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                Velrinex.Client.Common.MessageBox.MessageBoxSimple.Show(
-                    this,
-                    ex,
-                    Velrinex.Client.Common.Resources.ResourceHelper.ReadResourceString(183494),
-                    Velrinex.Client.Common.MessageBox.MessageBoxViewModel.EIconType.error);
+                VelrinexMessageBox.Show(System.Windows.Window.GetWindow(this), ResourceHelper.ReadResourceString(183494), ex, null);
             }
         }
 
@@ -572,11 +556,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                Velrinex.Client.Common.MessageBox.MessageBoxSimple.Show(
-                    this,
-                    ex,
-                    Velrinex.Client.Common.Resources.ResourceHelper.ReadResourceString(183536),
-                    Velrinex.Client.Common.MessageBox.MessageBoxViewModel.EIconType.error);
+                VelrinexMessageBox.Show(System.Windows.Window.GetWindow(this), ResourceHelper.ReadResourceString(183536), ex, null);
             }
         }
 
@@ -584,7 +564,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // The same resource column is used as sort key, filter column and display path, so the
             // list items are cField values named by that column.
-            string keyColumn = Velrinex.Client.Common.Resources.ResourceHelper.ReadResourceString(6404);
+            string keyColumn = ResourceHelper.ReadResourceString(6404);
 
             cFilter filter = null;
             cOrderBy orderBy = new cOrderBy();
@@ -595,8 +575,8 @@ namespace Velrinex.Client.Windows.Controls
                 string filterText = FiltertextBox.Text.Trim();
                 filter = new cFilter();
                 // In editable mode the server filters on the trimmed typed text with a Like
-                // comparison; the text is passed as it stands, without added wildcards.
-                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, keyColumn, eFieldComparison.Like, (object)filterText));
+                // comparison (Contains, as the Lua bridge maps "Like"); the text is passed as it stands.
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, keyColumn, eFieldComparison.Contains, (object)filterText));
             }
 
             ServerConnectorDataTable table = new ServerConnectorDataTable(Connector, DatabaseObjectName);

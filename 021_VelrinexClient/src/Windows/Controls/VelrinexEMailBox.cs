@@ -385,9 +385,9 @@ namespace Velrinex.Client.Windows.Controls
                             {
                                 // Each word may match any of three columns; those conditions are
                                 // ORed together inside one nested group.
-                                wordFilter.Comparisons.Add(new cFilterComparison(NameLookup.Get(176398), eFieldComparison.Like, t.Trim()));
-                                wordFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, NameLookup.Get(77228), eFieldComparison.Like, t.Trim()));
-                                wordFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, NameLookup.Get(231094), eFieldComparison.Like, t.Trim()));
+                                wordFilter.Comparisons.Add(new cFilterComparison(NameLookup.Get(176398), eFieldComparison.Contains, t.Trim()));
+                                wordFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, NameLookup.Get(77228), eFieldComparison.Contains, t.Trim()));
+                                wordFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, NameLookup.Get(231094), eFieldComparison.Contains, t.Trim()));
                                 // The words are rejoined with a separator into one string for the
                                 // whole-text condition below.
                                 fullFilter = fullFilter + t.Trim() + NameLookup.Get(235730);
@@ -399,7 +399,7 @@ namespace Velrinex.Client.Windows.Controls
                             // The filter combines the word group, a contains test on the rejoined
                             // text with an empty field name, and a non-null address.
                             filter.Comparisons.Add(new cFilterComparison(string.Empty, eFieldComparison.Contains, fullFilter));
-                            filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(231094), eFieldComparison.IsNotNull, null));
+                            filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(231094), eFieldComparison.IsNotEmpty, null));
                             // At most five rows per source, so the list holds up to ten
                             // suggestions.
                             dataTable.MaxRows = 5;

@@ -360,7 +360,7 @@ namespace Velrinex.Client.Windows.Controls
                     filter.Comparisons.Add(new cFilterComparison(F.SourceFieldId, eFieldComparison.Equal, (object)descriptor.Id));
                     cFilter parentFilter = new cFilter();
                     parentFilter.Comparisons.Add(new cFilterComparison(F.Parent, eFieldComparison.Equal, (object)descriptor.ParentValue));
-                    parentFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, F.Parent, eFieldComparison.IsNull, null));
+                    parentFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, F.Parent, eFieldComparison.IsEmpty, null));
                     filter.Comparisons.Add(new cFilterComparison(parentFilter));
                     await dataElements.Request(filter, null);
 

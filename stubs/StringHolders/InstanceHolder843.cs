@@ -1,0 +1,9 @@
+// Stand-in for a hidden call holder (see StringHolders.csproj): the calls it hides are unknown, so
+// each does nothing and returns null (an awaited one a finished task).
+public static class InstanceHolder843
+{
+    public static readonly object Slot05 = null;
+    public static dynamic anLZAN2gR(params object[] args) => null;
+    public static dynamic Invoke(params object[] args) => null;
+    public static readonly object Slot04 = null;
+}
