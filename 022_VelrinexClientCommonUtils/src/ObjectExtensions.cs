@@ -43,5 +43,13 @@ namespace Velrinex.Client.Common.Utils
         {
             return func(value);
         }
+
+        /// <summary>
+        /// Whether the value equals one of the given values (Equals of the type).
+        /// </summary>
+        public static bool IsIn<T>(this T value, params T[] values)
+        {
+            return values != null && values.Contains(value);
+        }
     }
 }

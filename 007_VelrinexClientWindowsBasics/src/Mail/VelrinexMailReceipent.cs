@@ -82,5 +82,29 @@ namespace Velrinex.Client.Windows.Basics.Mail
         /// </summary>
         public int isuppress { get; set; }
 
+        /// <summary>
+        /// Display name of the recipient's record (the e-mail box's suggestion list).
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Text of the record the address was found on, as the suggestion list shows and compares it.
+        /// </summary>
+        public string Data { get; set; }
+
+        /// <summary>
+        /// Kind of the address's record, as the suggestion list shows and compares it.
+        /// </summary>
+        public string Type { get; set; }
+
+        /// <summary>
+        /// Colour value read with the suggestion (kept as the server sends it).
+        /// </summary>
+        public string Color { get; set; }
+
+        /// <summary>
+        /// The contact's key and contact type, joined for display in the suggestion list.
+        /// </summary>
+        public string KeyContactType { get; set; }
     }
 }

@@ -27,6 +27,12 @@ namespace Velrinex.Client.Windows.Controls
             subNodes = new List<TreeNode>();
             name = string.Empty;
         }
+
+        /// <summary>
+        /// The field's full name (its Name is relative to the parent node), as the field selection
+        /// adds it to the field lists.
+        /// </summary>
+        public string FieldName { get; set; }
     }
 
 }

@@ -236,12 +236,12 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Returning inside the dispatched action only ends that action; waitfor
                         // stays -1.
-                        if (e.Row == null)
+                        if (e.NewRow == null)
                         return;
 
-                        if (((ReportObject)e.Row).Value is VelrinexBIObject)
+                        if (((ReportObject)e.NewRow).Value is VelrinexBIObject)
                         {
-                            VelrinexBIObject biobject = (VelrinexBIObject)((ReportObject)e.Row).Value;
+                            VelrinexBIObject biobject = (VelrinexBIObject)((ReportObject)e.NewRow).Value;
 
                             if (biobject.Loaded == false)
                                 waitfor = biobject.Execute();

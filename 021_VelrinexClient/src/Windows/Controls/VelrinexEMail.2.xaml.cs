@@ -39,24 +39,24 @@ namespace Velrinex.Client.Windows.Controls
                     email = eMail;
 
                     bodyText = objectName;
-                    activeClientInfo = connector.GetClientInfo();
-                    activeUserInfo = connector.GetUserInfo();
+                    activeClientInfo = connector.GetActiveClientData();
+                    activeUserInfo = connector.GetActiveUserData();
 
                     TextBoxSubject.Text = string.Empty;
                     LoadSaveNames();
-                    PRi3vlOmke = new VelrinexEMailBox(this.FindUserControlWithoutContainer<DropControl>().Connector);
-                    GridSendTo.Children.Add(PRi3vlOmke);
-                    Grid.SetColumn(PRi3vlOmke, 1);
+                    toBox = new VelrinexEMailBox(this.FindUserControlWithoutContainer<DropControl>().Connector);
+                    GridSendTo.Children.Add(toBox);
+                    Grid.SetColumn(toBox, 1);
                     LabelSendTo.Visibility = Visibility.Collapsed;
-                    PRi3vlOmke.Margin = new Thickness(2);
+                    toBox.Margin = new Thickness(2);
                     // A blank recipient string adds no To entries, so Split never yields a single
                     // empty address.
-                    if (email.ReceipientsAsString.Trim() != string.Empty)
+                    if (email.MailAdress.Trim() != string.Empty)
                     {
                         // Each semicolon-separated address goes to the To box through its own Set
                         // call with a one-item list. For "a@x; b@y" that is two calls, "a@x" then
                         // "b@y", both named after objectName.
-                        foreach (var mailSendTO in email.ReceipientsAsString.Split(';'))
+                        foreach (var mailSendTO in email.MailAdress.Split(';'))
                         {
                             var mailto = mailSendTO.Trim();
 
@@ -65,20 +65,20 @@ namespace Velrinex.Client.Windows.Controls
                                                 new VelrinexMailReceipent()
                                                 {
                                                     Name = objectName,
-                                                    EMailAdress = mailto
+                                                    EMail = mailto
                                                 }
                                             };
                             // Only the first guid is used, and every recipient gets that same id;
                             // a null or empty list leaves Guid unset.
                             if (guids != null && guids.Count > 0)
                             {
-                                lMailList[0].Guid = guids[0];
+                                lMailList[0].GUID = guids[0];
                             }
-                            PRi3vlOmke.Set(lMailList);
+                            toBox.SetEMails(lMailList);
                         }
                     }
 
-                    LabelSendFrom.Text = activeClientInfo.User;
+                    LabelSendFrom.Text = activeClientInfo.Username;
                     LabelSendCC.Text = "";
 
                     // Cc and Bcc boxes get the same connector as the To box and start with no
@@ -95,7 +95,7 @@ namespace Velrinex.Client.Windows.Controls
                     Grid.SetColumn(bccBox, 1);
                     bccBox.Margin = new Thickness(2);
 
-                    PRi3vlOmke.LoadSaveRememberControlAndSaveNames();
+                    toBox.LoadSaveRememberControlAndSaveNames();
 
                     SetLicense(connector);
                     bodyBox.LoadSaveRememberControlAndSaveNames();

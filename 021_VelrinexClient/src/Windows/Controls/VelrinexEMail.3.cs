@@ -27,33 +27,33 @@ namespace Velrinex.Client.Windows.Controls
         private string BuildRecipientText()
         {
             // Nulls become empty so the Trim, Length and Substring calls below cannot throw.
-            if (this.email.RecipientFirstName == null)
-                this.email.RecipientFirstName = string.Empty;
+            if (this.email.FirstName == null)
+                this.email.FirstName = string.Empty;
 
-            if (this.email.RecipientLastName == null)
-                this.email.RecipientLastName = string.Empty;
+            if (this.email.LastName == null)
+                this.email.LastName = string.Empty;
 
-            if (this.email.Salutation == null)
-                this.email.Salutation = string.Empty;
+            if (this.email.LetterSalutation == null)
+                this.email.LetterSalutation = string.Empty;
 
             // When a recipient name exists, the last name is used rather than the first name. Trim
             // drops the separator when the title or last name is empty.
-            if (this.email.RecipientFirstName.Trim().Length != 0 || this.email.RecipientLastName.Trim().Length != 0)
+            if (this.email.FirstName.Trim().Length != 0 || this.email.LastName.Trim().Length != 0)
                 return string.Concat(
-                    this.email.Salutation,
+                    this.email.LetterSalutation,
                     NameLookup.GetString(5330),
-                    string.Concat(this.email.RecipientTitle, NameLookup.GetString(5330), this.email.RecipientLastName).Trim(),
+                    string.Concat(this.email.Title, NameLookup.GetString(5330), this.email.LastName).Trim(),
                     NameLookup.GetString(79700));
 
-            if (this.email.Salutation.Length == 0)
+            if (this.email.LetterSalutation.Length == 0)
                 return string.Empty;
 
             // Length is at least 1 here, so Substring is in range. The terminator is not added
             // twice when the salutation already ends with it.
-            if (this.email.Salutation.Substring(this.email.Salutation.Length - 1, 1) == NameLookup.GetString(79700))
-                return this.email.Salutation;
+            if (this.email.LetterSalutation.Substring(this.email.LetterSalutation.Length - 1, 1) == NameLookup.GetString(79700))
+                return this.email.LetterSalutation;
 
-            return string.Concat(this.email.Salutation, NameLookup.GetString(79700));
+            return string.Concat(this.email.LetterSalutation, NameLookup.GetString(79700));
         }
 
         private void FillTemplate()
@@ -65,10 +65,10 @@ namespace Velrinex.Client.Windows.Controls
             a = a.Replace(NameLookup.GetString(106726), this.activeUserInfo.LastName);
             a = a.Replace(NameLookup.GetString(106756), this.activeUserInfo.Phone);
             a = a.Replace(NameLookup.GetString(106784), this.activeUserInfo.Fax);
-            a = a.Replace(NameLookup.GetString(106806), this.activeUserInfo.Mobile);
-            a = a.Replace(NameLookup.GetString(106840), this.activeUserInfo.EMailAddress);
+            a = a.Replace(NameLookup.GetString(106806), this.activeUserInfo.MobilePhone);
+            a = a.Replace(NameLookup.GetString(106840), this.activeUserInfo.EMail);
             a = a.Replace(NameLookup.GetString(106878), this.activeUserInfo.Department);
-            a = a.Replace(NameLookup.GetString(106896), this.activeUserInfo.Function);
+            a = a.Replace(NameLookup.GetString(106896), this.activeUserInfo.EmployeePosition);
             a = a.Replace(NameLookup.GetString(106918), this.activeUserInfo.Title);
             a = a.Replace(NameLookup.GetString(106962), this.activeUserInfo.Initials);
 

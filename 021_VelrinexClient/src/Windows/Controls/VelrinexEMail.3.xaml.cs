@@ -43,24 +43,24 @@ namespace Velrinex.Client.Windows.Controls
 				email = eMail;
 				bodyText = string.Empty;
 
-				activeClientInfo = connector.GetActiveClientInfo();
-				activeUserInfo = connector.GetActiveUserInfo();
+				activeClientInfo = connector.GetActiveClientData();
+				activeUserInfo = connector.GetActiveUserData();
 
 				TextBoxSubject.Text = BasicResources.MAILSUBJECTTITLE + ": " + subject;
 				ClearRecipients();
 
 				// Content
-				PRi3vlOmke = new VelrinexEMailBox(Desktop.Connector);
-				GridSendTo.Children.Add(PRi3vlOmke);
-				Grid.SetColumn(PRi3vlOmke, 1);
+				toBox = new VelrinexEMailBox(Desktop.Connector);
+				GridSendTo.Children.Add(toBox);
+				Grid.SetColumn(toBox, 1);
 				LabelSendTo.Visibility = Visibility.Collapsed;
-				PRi3vlOmke.Margin = new Thickness(2);
+				toBox.Margin = new Thickness(2);
 				List<VelrinexMailReceipent> recp = new List<VelrinexMailReceipent>();
 				IsForwarding = bForwarding;
 				if(bForwarding==false)
 				{
 					recp.AddRange(to.Select(x => x.ToMailReceipent()));
-					PRi3vlOmke.AddReceipents(recp);
+					toBox.SetEMails(recp);
 
 					recp = new List<VelrinexMailReceipent>();
 					if (replyAll)
@@ -68,10 +68,10 @@ namespace Velrinex.Client.Windows.Controls
 						// For reply-all, the active user's own address is dropped from the
 						// original To list. The comparison is exact and case-sensitive.
 						recp.AddRange(originalTo.Where(x => x.Address != activeUserInfo.EMail).Select(x => x.ToMailReceipent()));
-						PRi3vlOmke.AddReceipents(recp);
+						toBox.SetEMails(recp);
 					}
 				}
-				LabelSendFrom.Text = activeClientInfo.AddressFrom;
+				LabelSendFrom.Text = activeClientInfo.EMail;
 
 
 				// CC
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
 				if(replyAll)
 				{
 					recp = cc.Select(x => x.ToMailReceipent()).ToList();
-					ccBox.AddReceipents(recp);
+					ccBox.SetEMails(recp);
 				}
 
 				// BCC
@@ -94,7 +94,7 @@ namespace Velrinex.Client.Windows.Controls
 				bccBox.Margin = new Thickness(2);
 				// Bcc is filled even when replyAll is false, unlike Cc.
 				recp = bcc.Select(x => x.ToMailReceipent()).ToList();
-				bccBox.AddReceipents(recp);
+				bccBox.SetEMails(recp);
 
 				// Body
 				if(emailAttachments!=null)
@@ -245,7 +245,7 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			if (IsForwarding)
 			{
-				PRi3vlOmke?.Focus();
+				toBox?.Focus();
 				return;
 			}
 

@@ -32,11 +32,19 @@ namespace Velrinex.Client.Windows.Controls
     {
         public class EMailAdress
         {
-            public string DisplayName { get; set; }
-            public string EmailAddress { get; set; }
+            public string Name { get; set; }
+            public string Address { get; set; }
 
             public EMailAdress()
             { }
+
+            /// <summary>
+            /// The address as a recipient of the e-mail boxes (address and display name).
+            /// </summary>
+            public VelrinexMailReceipent ToMailReceipent()
+            {
+                return new VelrinexMailReceipent { EMail = Address, Name = Name };
+            }
         }
 
         /// <summary>

@@ -41,28 +41,28 @@ namespace Velrinex.Client.Windows.Controls
                 var filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison("MailGuid", eFieldComparison.Equal, (object) guid));
                 dataTable = new ServerConnectorDataTable(eMailHost.ServerConnector, databaseObjectName, fieldNames);
-                await dataTable.SelectAsync(filter, null);
+                await dataTable.Open(filter, null);
                 if (dataTable.RowCount > 0)
                 {
                     // Only the first row's values are read, so a guid matching several rows uses
                     // the first one returned.
-                    if (dataTable.Values[fieldNames[6]].BoolValue)
+                    if (dataTable.Fields.Item(fieldNames[6]).ValueBool)
                     {
-                        AddLinkedAttachment(dataTable.Values[fieldNames[7]].Value);
+                        AddLinkedAttachment(dataTable.Fields.Item(fieldNames[7]).Value);
                     }
                     else
                     {
-                        var name = dataTable.Values[fieldNames[7]].Value.ToString();
+                        var name = dataTable.Fields.Item(fieldNames[7]).Value.ToString();
                         AddAttachment(guid, databaseObjectName, name,
-                            dataTable.Values[fieldNames[0]].IntValue,
-                            dataTable.Values[fieldNames[1]].Value,
-                            dataTable.Values[fieldNames[2]].BoolValue,
-                            dataTable.Values[fieldNames[3]].BoolValue,
-                            dataTable.Values[fieldNames[4]].BoolValue,
-                            dataTable.Values[fieldNames[5]].Value,
-                            dataTable.Values[fieldNames[7]].Value,
-                            dataTable.Values[fieldNames[8]].Value,
-                            dataTable.Values[fieldNames[9]].Value);
+                            dataTable.Fields.Item(fieldNames[0]).ValueInt,
+                            dataTable.Fields.Item(fieldNames[1]).Value,
+                            dataTable.Fields.Item(fieldNames[2]).ValueBool,
+                            dataTable.Fields.Item(fieldNames[3]).ValueBool,
+                            dataTable.Fields.Item(fieldNames[4]).ValueBool,
+                            dataTable.Fields.Item(fieldNames[5]).Value,
+                            dataTable.Fields.Item(fieldNames[7]).Value,
+                            dataTable.Fields.Item(fieldNames[8]).Value,
+                            dataTable.Fields.Item(fieldNames[9]).Value);
                     }
                 }
             }

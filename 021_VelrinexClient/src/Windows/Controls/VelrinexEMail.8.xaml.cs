@@ -30,9 +30,9 @@ namespace Velrinex.Client.Windows.Controls
             // A failed check does not return here. The Exchange message is still built, and the
             // decision to stop is made further down.
             bool canSend = true;
-            if (toBox.Recipients.Count == 0
-                && ccBox.Recipients.Count == 0
-                && bccBox.Recipients.Count == 0)
+            if (toBox.Receipents.Count == 0
+                && ccBox.Receipents.Count == 0
+                && bccBox.Receipents.Count == 0)
             {
                 VelrinexMessageBox.Show(Properties.Resources.NoRecipients, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                 canSend = false;
@@ -49,9 +49,9 @@ namespace Velrinex.Client.Windows.Controls
             if (UseExchange)
             {
                 message = new ExchangeMessage(new ExchangeServerConnection(ExchangeServer, ExchangeUser, ExchangePassword));
-                message.Recipients = toBox.Recipients.Select(r => r.EMail).ToList();
-                message.Bcc = bccBox.Recipients.Select(r => r.EMail).ToList();
-                message.Cc = ccBox.Recipients.Select(r => r.EMail).ToList();
+                message.Receipents = toBox.Receipents.Select(r => r.EMail).ToList();
+                message.Bcc = bccBox.Receipents.Select(r => r.EMail).ToList();
+                message.Cc = ccBox.Receipents.Select(r => r.EMail).ToList();
                 message.Subject = TextBoxSubject.Text;
                 message.Body = GetMailBody(display);
                 message.From = From;
@@ -81,9 +81,9 @@ namespace Velrinex.Client.Windows.Controls
                     bodyText,
                     Attachments,
                     IsHtml,
-                    toBox.Recipients,
-                    ccBox.Recipients,
-                    bccBox.Recipients,
+                    toBox.Receipents,
+                    ccBox.Receipents,
+                    bccBox.Receipents,
                     TextBoxSubject.Text,
                     GetMailBody(display),
                     From,

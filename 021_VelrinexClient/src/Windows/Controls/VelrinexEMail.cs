@@ -58,6 +58,7 @@ namespace Velrinex.Client.Windows.Controls
         private VelrinexEMailBox bccBox = null;
         private VelrinexEMailBox ccBox = null;
         private VelrinexEMailBox fromBox = null;
+        private VelrinexEMailBox toBox = null;
         private string onCloseDeleteFile = null;
         private string attachmentFolder = null;
         private string displayName = null;

@@ -1,6 +1,7 @@
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Logging.Utils;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Basics.Mail;
 using Velrinex.Client.Windows.Controls.DefaultControls;
@@ -304,7 +305,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 catch (Exception ex)
                 {
-                    VelrinexExceptionLogging.LogError(ex, ex.Message, true, this, global::Common.Logging.LogLevel.Error, NameLookup.Get(212154));
+                    this.Log(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, NameLookup.Get(212154));
                 }
             }
             /// <summary>
@@ -402,13 +403,13 @@ namespace Velrinex.Client.Windows.Controls
                             filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(231094), eFieldComparison.IsNotEmpty, null));
                             // At most five rows per source, so the list holds up to ten
                             // suggestions.
-                            dataTable.MaxRows = 5;
-                            await dataTable.FillAsync(filter, null);
+                            dataTable.MaxRecords = 5;
+                            await dataTable.Open(filter, null);
 
                             foreach (var sourceRow in (IEnumerable<IDataRow>)dataTable.Rows)
                             {
                                 var receipent = new VelrinexMailReceipent();
-                                receipent.TableName = dataTable.TableName;
+                                receipent.ObjectName = dataTable.ObjectName;
                                 // Unlike the other columns this uses ToString directly, so a null
                                 // value here throws, and the catch ends the lookup.
                                 receipent.Name = sourceRow[NameLookup.Get(17076)].ToString();
@@ -430,8 +431,8 @@ namespace Velrinex.Client.Windows.Controls
                             // The second source reuses the same filter, so both sources must have
                             // the filtered columns.
                             dataTable = new ServerConnectorDataTable(this.connector, NameLookup.Get(8800), columns2);
-                            dataTable.MaxRows = 5;
-                            await dataTable.FillAsync(filter, null);
+                            dataTable.MaxRecords = 5;
+                            await dataTable.Open(filter, null);
 
                             // Rows already listed from the first source, by equal data, type and
                             // address, are skipped. The query is lazy and reads the items live, so
@@ -451,7 +452,7 @@ namespace Velrinex.Client.Windows.Controls
                             foreach (var sourceRow in newRows)
                             {
                                 var receipent = new VelrinexMailReceipent();
-                                receipent.TableName = dataTable.TableName;
+                                receipent.ObjectName = dataTable.ObjectName;
                                 receipent.Name = Convert.ToString(sourceRow[NameLookup.Get(17076)]);
                                 receipent.Data = Convert.ToString(sourceRow[NameLookup.Get(176398)]);
                                 receipent.Type = Convert.ToString(sourceRow[NameLookup.Get(77228)]);
@@ -476,7 +477,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     catch (Exception ex)
                     {
-                        VelrinexExceptionLogging.LogError(ex, ex.Message, true, this, global::Common.Logging.LogLevel.Error, NameLookup.Get(195580));
+                        this.Log(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, NameLookup.Get(195580));
                     }
                     finally
                     {
@@ -599,6 +600,18 @@ namespace Velrinex.Client.Windows.Controls
             {
                 private VelrinexEMailBox emailBox;
                 private ListBox listBox;
+
+                /// <summary>
+                /// Shows the suggestion list of the box; a double-click on a suggestion adds it
+                /// as a chip.
+                /// </summary>
+                public SuggestionPopup(ListBox listBox, VelrinexEMailBox emailBox)
+                {
+                    this.listBox = listBox;
+                    this.emailBox = emailBox;
+                    this.Child = listBox;
+                    this.listBox.MouseDoubleClick += ListBox_MouseDoubleClick;
+                }
                 private void ListBox_MouseDoubleClick(object sender, MouseButtonEventArgs e)
                 {
                     var hitTestResult = VisualTreeHelper.HitTest(listBox, e.GetPosition(listBox));

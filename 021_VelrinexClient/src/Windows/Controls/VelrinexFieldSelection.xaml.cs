@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Controls
 
         public void Dispose()
         {
-            _myBindings.Dispose();
+            _myBindings.RemoveAllHandlers();
             _currentFields = null;
             _currentMdv = null;
             _fields = null;
@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Controls
         /// <param name="fieldNode">Einstiegsnode</param>
         private void SelectFields(cFieldNames fieldNames, CFieldNode fieldNode)
         {
-            IEnumerator<CFieldNode> cn = fieldNode.Nodes.Cast<CFieldNode>().GetEnumerator();
+            IEnumerator<CFieldNode> cn = fieldNode.Children.Cast<CFieldNode>().GetEnumerator();
             try
             {
                 while (cn.MoveNext())
@@ -61,7 +61,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     // A field is only added when it is checked and not yet in the current field
                     // list, so no name is added twice.
-                    if (node.IsChecked == true && !_currentFields.cFieldNames.Contains(node.FieldName)) fieldNames.Add(node.FieldName);
+                    if (node.IsChecked == true && !_currentFields.FieldNames.Contains(node.FieldName)) fieldNames.Add(node.FieldName);
                 }
             }
             finally
@@ -77,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls
         /// <param name="fieldNode">Node, dessen Felder durchwandert werden.</param>
         private void AssignFields(cFieldNames fieldNames, CFieldNode fieldNode)
         {
-            IEnumerator<CFieldNode> cn = fieldNode.Nodes.Cast<CFieldNode>().GetEnumerator();
+            IEnumerator<CFieldNode> cn = fieldNode.Children.Cast<CFieldNode>().GetEnumerator();
             try
             {
                 while (cn.MoveNext())
@@ -107,9 +107,9 @@ namespace Velrinex.Client.Windows.Controls
         {
             // With an existing, non-empty field list the checked fields are merged into that same
             // list and it is returned; otherwise a new list is built.
-            if (!bNew && _currentFields?.cFieldNames != null && _currentFields.cFieldNames.Count != 0)
+            if (!bNew && _currentFields?.FieldNames != null && _currentFields.FieldNames.Count != 0)
             {
-                IEnumerator<CFieldNode> cn = ParentFieldNode.Nodes.Cast<CFieldNode>().GetEnumerator();
+                IEnumerator<CFieldNode> cn = ParentFieldNode.Children.Cast<CFieldNode>().GetEnumerator();
                 try
                 {
                     while (cn.MoveNext())
@@ -118,11 +118,11 @@ namespace Velrinex.Client.Windows.Controls
 
                         if (node.HasChildren)
                         {
-                            SelectFields(_currentFields.cFieldNames, node);
+                            SelectFields(_currentFields.FieldNames, node);
                             continue;
                         }
 
-                        if (node.IsChecked == true && !_currentFields.cFieldNames.Contains(node.FieldName)) _currentFields.cFieldNames.Add(node.FieldName);
+                        if (node.IsChecked == true && !_currentFields.FieldNames.Contains(node.FieldName)) _currentFields.FieldNames.Add(node.FieldName);
                     }
                 }
                 finally
@@ -130,14 +130,14 @@ namespace Velrinex.Client.Windows.Controls
                     cn.Dispose();
                 }
 
-                return _currentFields.cFieldNames;
+                return _currentFields.FieldNames;
             }
 
             cFieldNames list = new cFieldNames();
             // A new list always starts with this hint entry ahead of the checked fields.
             list.Add("Wieder auf ein Objekt klicken für Felder.");
 
-            IEnumerator<CFieldNode> cn1 = ParentFieldNode.Nodes.Cast<CFieldNode>().GetEnumerator();
+            IEnumerator<CFieldNode> cn1 = ParentFieldNode.Children.Cast<CFieldNode>().GetEnumerator();
             try
             {
                 while (cn1.MoveNext())
@@ -182,7 +182,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // If no child carries the prefix, nothing is added and null is returned; if there
                 // are several, only the first gets the node.
-                return fieldNode.Nodes.Cast<CFieldNode>()
+                return fieldNode.Children.Cast<CFieldNode>()
                     .Where(node => node.Name == aString)
                     .Select(node => AddField(node, xName.Substring(aIndex + 1, xName.Length - aIndex - 1), xFieldName, xCaption, xTag))
                     .FirstOrDefault();
@@ -198,7 +198,7 @@ namespace Velrinex.Client.Windows.Controls
             // the handler is released through the register on Dispose.
             _myBindings.AddHandler<PropertyChangedEventArgs>(fieldNode1, NameLookup.Get(107186), FieldNodePropertyChanged);
 
-            fieldNode.Nodes.Add(fieldNode1);
+            fieldNode.Children.Add(fieldNode1);
 
             return fieldNode1;
         }
@@ -243,20 +243,20 @@ namespace Velrinex.Client.Windows.Controls
             // gets its own copy, so sibling branches do not share chains.
             fromObjects.Add(databaseObjectName);
 
-            cFields fields = await connector.GetDatabaseObjectFields(databaseObjectName, false);
+            cFields fields = await connector.GetObjectFields(databaseObjectName, false);
 
             // Insertion sort by caption, ignoring case; a field is put before the first entry
             // whose caption is greater, so equal captions keep the order in which they came.
             var newlist = new List<cField>();
             // When visibility levels are off, the field named by this lookup is left out of the
             // list.
-            foreach (KeyValuePair<string, cField> f in fields.Where(f => enableVisibilityLevel || f.Value.sFieldName != NameLookup.Get(29084)))
+            foreach (KeyValuePair<string, cField> f in fields.Where(f => enableVisibilityLevel || f.Value.Name != NameLookup.Get(29084)))
             {
                 int i = 0;
                 bool add = true;
                 foreach (var t in newlist)
                 {
-                    if (string.Compare(f.Value.sCaption, t.sCaption, StringComparison.OrdinalIgnoreCase) < 0)
+                    if (string.Compare(f.Value.Caption, t.Caption, StringComparison.OrdinalIgnoreCase) < 0)
                     {
                         newlist.Insert(i, f.Value);
                         add = false;
@@ -273,14 +273,14 @@ namespace Velrinex.Client.Windows.Controls
 
             foreach (cField f in newlist)
             {
-                if (!f.sFieldName.IsFieldAllowed(true)) continue;
+                if (!f.Name.IsFieldAllowed(true)) continue;
 
                 // The full name is the prefix path joined by underscores; AddField splits it on
                 // the first underscore to find the parent node, so the nodes for the prefix must
                 // already exist.
-                string name = fromField + "_" + f.sFieldName;
+                string name = fromField + "_" + f.Name;
 
-                CFieldNode fieldNode = AddField(name, f.sCaption, f);
+                CFieldNode fieldNode = AddField(name, f.Caption, f);
 
                 // The full name is registered so that FieldNodePropertyChanged can later look the
                 // field up by name when it is ticked.
@@ -288,13 +288,13 @@ namespace Velrinex.Client.Windows.Controls
 
                 // Lookup fields become an expandable node with a placeholder child instead of a
                 // checkable field, and they are never pre-checked.
-                if (!string.IsNullOrEmpty(f.MaximizeOrReferenceObjectName) && f.ControlType == eControlType.GridLookup)
+                if (!string.IsNullOrEmpty(f.LinkDatabaseObject) && f.ControlType == eControlType.Selectionbox)
                 {
-                    AddPlaceholderField(name, f.MaximizeOrReferenceObjectName, fieldNames, fromObjects.ToList());
+                    AddPlaceholderField(name, f.LinkDatabaseObject, fieldNames, fromObjects.ToList());
                     continue;
                 }
 
-                if (fieldNames != null && ContainsFieldName(fieldNames, fromField + "_" + f.sFieldName))
+                if (fieldNames != null && ContainsFieldName(fieldNames, fromField + "_" + f.Name))
                 {
                     fieldNode.IsChecked = true;
                 }
@@ -319,7 +319,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // The placeholder is dropped before loading so that the fields added by
                 // LoadWoDetails do not sit beside it.
-                parentNode.Nodes.Clear();
+                parentNode.Children.Clear();
             }
 
             try
@@ -364,14 +364,14 @@ namespace Velrinex.Client.Windows.Controls
                 if (_currentGrid.isDragging)
                 {
                     _fields = new cFields();
-                    foreach (KeyValuePair<string, cField> kvpF in _currentFields.cFields)
+                    foreach (KeyValuePair<string, cField> kvpF in _currentFields.Fields)
                     {
                         _fields.Add(kvpF.Key, kvpF.Value);
                     }
                 }
                 else
                 {
-                    _fields = await _currentFields.Connector.GetDatabaseObjectFields(_currentFields.sTableName, false);
+                    _fields = await _currentFields.Connector.GetObjectFields(_currentFields.ObjectName, false);
                 }
             }
             else if (fromObject is VelrinexDetailViewEx)
@@ -385,14 +385,14 @@ namespace Velrinex.Client.Windows.Controls
                     if (controlField.Lookup != null)
                     {
                         _currentFields = controlField.Lookup.DataTable;
-                        _fields = await _currentMdv.Connector.GetDatabaseObjectFields(controlField.Lookup.DatabaseObjectName, false);
+                        _fields = await _currentMdv.Connector.GetObjectFields(controlField.Lookup.DatabaseObjectName, false);
                     }
                 }
                 else if (_currentMdv.Fields is VelrinexGrid)
                 {
                     _currentGrid = (VelrinexGrid) _currentMdv.Fields;
                     _currentFields = _currentGrid.DataTable;
-                    _fields = await _currentFields.Connector.GetDatabaseObjectFields(_currentFields.sTableName, false);
+                    _fields = await _currentFields.Connector.GetObjectFields(_currentFields.ObjectName, false);
                 }
             }
 
@@ -402,28 +402,28 @@ namespace Velrinex.Client.Windows.Controls
                 // null search string lists all fields.
                 var list = _fields
                     .Where(f => searchString == null
-                                || f.Value.sCaption.ToLower().Contains(searchString.ToLower())
-                                || f.Value.sFieldName.ToLower().Contains(searchString.ToLower()))
+                                || f.Value.Caption.ToLower().Contains(searchString.ToLower())
+                                || f.Value.Name.ToLower().Contains(searchString.ToLower()))
                     .Select(f => f.Value)
                     .ToList()
-                    .OrderBy(f => f.sCaption);
+                    .OrderBy(f => f.Caption);
 
                 foreach (cField f in list)
                 {
-                    if (!f.sFieldName.IsFieldAllowed(false)) continue;
+                    if (!f.Name.IsFieldAllowed(false)) continue;
 
-                    CFieldNode fieldNode = AddField(f.sFieldName, f.sCaption, f);
+                    CFieldNode fieldNode = AddField(f.Name, f.Caption, f);
 
-                    if (f.MaximizeOrReferenceObjectName?.Length > 0 && f.ControlType == eControlType.GridLookup)
+                    if (f.LinkDatabaseObject?.Length > 0 && f.ControlType == eControlType.Selectionbox)
                     {
-                        AddPlaceholderField(f.sFieldName, f.MaximizeOrReferenceObjectName, _currentFields.cFieldNames, new List<string> { _currentFields.sTableName });
+                        AddPlaceholderField(f.Name, f.LinkDatabaseObject, _currentFields.FieldNames, new List<string> { _currentFields.ObjectName });
                         continue;
                     }
 
                     if (fieldNode == null) continue;
 
                     // A table without a field list shows every field as checked.
-                    if (_currentFields.cFieldNames == null || ContainsFieldName(_currentFields.cFieldNames, f.sFieldName))
+                    if (_currentFields.FieldNames == null || ContainsFieldName(_currentFields.FieldNames, f.Name))
                     {
                         fieldNode.IsChecked = true;
                     }
@@ -459,16 +459,16 @@ namespace Velrinex.Client.Windows.Controls
 
             if (fieldNode.IsChecked == true)
             {
-                if (!_currentFields.cFieldNames.Contains(fieldNode.FieldName))
+                if (!_currentFields.FieldNames.Contains(fieldNode.FieldName))
                 {
-                    _currentFields.cFieldNames.Add(fieldNode.FieldName);
+                    _currentFields.FieldNames.Add(fieldNode.FieldName);
                     changed = true;
                 }
 
-                if (!_currentFields.cFields.ContainsKey(fieldNode.FieldName))
+                if (!_currentFields.Fields.ContainsKey(fieldNode.FieldName))
                 {
                     // This throws if the field was never registered in _fields.
-                    _currentFields.cFields.Add(fieldNode.FieldName, _fields[fieldNode.FieldName]);
+                    _currentFields.Fields.Add(fieldNode.FieldName, _fields[fieldNode.FieldName]);
                     changed = true;
                 }
             }
@@ -476,8 +476,8 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Clearing always counts as a change, even when the field was not in the list, so
                 // the grid reloads anyway.
-                _currentFields.cFieldNames.Remove(fieldNode.FieldName);
-                _currentFields.cFields.Remove(fieldNode.FieldName);
+                _currentFields.FieldNames.Remove(fieldNode.FieldName);
+                _currentFields.Fields.Remove(fieldNode.FieldName);
                 changed = true;
             }
 
@@ -495,16 +495,16 @@ namespace Velrinex.Client.Windows.Controls
         private void Initialize()
         {
             ParentFieldNode.Refresh();
-            treeViewFields.ItemsSource = ParentFieldNode.Nodes;
+            treeViewFields.ItemsSource = ParentFieldNode.Children;
         }
 
         private async Task RefreshGrid()
         {
             // A missing field list is first built from the ticked nodes, including the hint entry
             // that a new list starts with.
-            if (_currentFields.cFieldNames == null)
+            if (_currentFields.FieldNames == null)
             {
-                _currentFields.cFieldNames = GetSelectedFieldNames(true);
+                _currentFields.FieldNames = GetSelectedFieldNames(true);
             }
 
             // This needs a grid; a detail view with a lookup control leaves _currentGrid unset.

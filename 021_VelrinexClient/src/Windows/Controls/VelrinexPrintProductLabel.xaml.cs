@@ -154,7 +154,7 @@ namespace Velrinex.Client.Windows.Controls
 
             try
             {
-                cFields fd = await this.Connector.GetFields(this.ActiveObjectName, false);
+                cFields fd = await this.Connector.GetObjectFields(this.ActiveObjectName, false);
 
                 // When both quantity fields are present, the first one wins and the second is only
                 // read.
@@ -217,7 +217,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     ServerConnectorDataTable sdt = new ServerConnectorDataTable(this.Connector, this.ActiveObjectName, fldsToRead);
 
-                    await sdt.ReadDataAsync(filter, null);
+                    await sdt.Open(filter, null);
 
                     // A GUID that matches no row is skipped silently, so the panel can show fewer
                     // entries than were selected.
@@ -231,40 +231,40 @@ namespace Velrinex.Client.Windows.Controls
                             // For example, 2.5 becomes 2 because Math.Round rounds halves to even,
                             // and 3.5 becomes 4. A null or non-numeric value throws, and the catch
                             // below ends the whole load.
-                            epp.Quantity = Convert.ToInt32(Math.Round(Convert.ToDouble(sdt.CurrentRow["f8c6b7a9d0e14f2a3b4c5d6e7f809102"]), 0));
+                            epp.Quantity = Convert.ToInt32(Math.Round(Convert.ToDouble(sdt.Item("f8c6b7a9d0e14f2a3b4c5d6e7f809102")), 0));
                         }
                         else if (isSubFieldsAvailable)
                         {
-                            epp.Quantity = Convert.ToInt32(Math.Round(Convert.ToDouble(sdt.CurrentRow["09d7c8b0e1f24a3b4c5d6e7f80910213"]), 0));
+                            epp.Quantity = Convert.ToInt32(Math.Round(Convert.ToDouble(sdt.Item("09d7c8b0e1f24a3b4c5d6e7f80910213")), 0));
                         }
                         else
                         {
-                            epp.Quantity = isPrintLabels ? Convert.ToInt32(Math.Round(Convert.ToDouble(sdt.CurrentRow["ea5b19f6d28146096a48da17f6e3d265"]), 0)) : 1;
+                            epp.Quantity = isPrintLabels ? Convert.ToInt32(Math.Round(Convert.ToDouble(sdt.Item("ea5b19f6d28146096a48da17f6e3d265")), 0)) : 1;
                         }
 
                         if (availableFields.ContainsKey("73e4a28f6b1a4f92f3d1c3a08f7c6bfe"))
                         {
-                            epp.Label = sdt.CurrentRow["73e4a28f6b1a4f92f3d1c3a08f7c6bfe"].ToString();
+                            epp.Label = sdt.Item("73e4a28f6b1a4f92f3d1c3a08f7c6bfe").ToString();
                         }
 
                         if (availableFields.ContainsKey("84f5b3907c2b40a304e2d4b1908d7c0f"))
                         {
-                            epp.LabelSub = sdt.CurrentRow["84f5b3907c2b40a304e2d4b1908d7c0f"].ToString();
+                            epp.LabelSub = sdt.Item("84f5b3907c2b40a304e2d4b1908d7c0f").ToString();
                         }
 
                         if (isPrintLabels)
                         {
-                            epp.Title = string.Concat(sdt.CurrentRow["c839f7d4b06f44e74826b8f5d4c1b043"].ToString(), "fb6c2a07e39247107b59eb28a7f4e376", sdt.CurrentRow["d94a08e5c17045f85937c906e5d2c154"].ToString());
+                            epp.Title = string.Concat(sdt.Item("c839f7d4b06f44e74826b8f5d4c1b043").ToString(), "fb6c2a07e39247107b59eb28a7f4e376", sdt.Item("d94a08e5c17045f85937c906e5d2c154").ToString());
                         }
                         else
                         {
-                            epp.Title = string.Concat(sdt.CurrentRow["9506c4a18d3c41b415f3e5c2a19e8d10"].ToString(), "fb6c2a07e39247107b59eb28a7f4e376", sdt.CurrentRow["a617d5b29e4d42c52604f6d3b2af9e21"].ToString());
+                            epp.Title = string.Concat(sdt.Item("9506c4a18d3c41b415f3e5c2a19e8d10").ToString(), "fb6c2a07e39247107b59eb28a7f4e376", sdt.Item("a617d5b29e4d42c52604f6d3b2af9e21").ToString());
                         }
 
                         epp.Margin = new Thickness(10, 3, 0, 0);
                         // For PrintLabels the entry's definition is the selected GUID itself.
                         // Otherwise it is read from the row.
-                        epp.Definition = isPrintLabels ? guid : sdt.CurrentRow["b728e6c3af5e43d63715a7e4c3b0af32"].ToString();
+                        epp.Definition = isPrintLabels ? guid : sdt.Item("b728e6c3af5e43d63715a7e4c3b0af32").ToString();
 
                         StackPanelEntries.Children.Add(epp);
                     }
@@ -309,7 +309,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 ServerConnectorDataTable sdt = new ServerConnectorDataTable(this.Connector, "2e9f5d3a1c6b4a4dae8c7e5b3a2d1ca9", fldsToRead);
 
-                await sdt.ReadDataAsync(filter, null);
+                await sdt.Open(filter, null);
 
                 // If no layout row exists, no file is written and printing still proceeds with
                 // whatever file may already be there.
@@ -333,7 +333,7 @@ namespace Velrinex.Client.Windows.Controls
                         this.LogError(ex, "40b17f5c3e8d4c6fc0ae907d5c4f3ecb");
                     }
 
-                    System.IO.File.WriteAllText(fileName, sdt.CurrentRow["0c7d3b1e9a4f4e2b8d6a5c3f1e0b9a87"].ToString(), Encoding.UTF8);
+                    System.IO.File.WriteAllText(fileName, sdt.Item("0c7d3b1e9a4f4e2b8d6a5c3f1e0b9a87").ToString(), Encoding.UTF8);
                 }
 
                 // Cast throws if the stack panel holds any other kind of child. Every child added

@@ -22,7 +22,7 @@ public partial class VelrinexSelectionbox : UserControl
     /// <param name="focusNextControl">True, if the next control should be focused.</param>
     private async Task LoadValuesFromRecordGuids(List<string>? recordGuids, bool focusNextControl)
     {
-        this.WriteLog($"Loading values of {recordGuids?.Count()} record guids for {Caption ?? Name}", null,
+        this.LogTrace($"Loading values of {recordGuids?.Count()} record guids for {Caption ?? Name}", null, null,
             nameof(LoadValuesFromRecordGuids));
 
         // Loading is refused while the detail view is open.
@@ -80,12 +80,12 @@ public partial class VelrinexSelectionbox : UserControl
                 }
 
                 var item = new DashboardVariableWithValueSelectedItemModel
-                    { Value = guid, DisplayText = DisplayText };
+                    { Value = guid, DisplayText = DisplayedText };
                 SelectedItems.Add(item);
                 valueFound = true;
             }
 
-            DisplayText = displayText;
+            DisplayedText = displayText;
         }
 
         // The first guid and item become the single selection, so both lists must stay in the same
@@ -111,13 +111,13 @@ public partial class VelrinexSelectionbox : UserControl
         // Without a loaded value, the pending filter text is kept as the shown text.
         if (!valueFound)
         {
-            DisplayText = PendingFilterText;
+            DisplayedText = PendingFilterText;
             FiltertextBox.Text = PendingFilterText;
         }
         else
         {
-            FiltertextBox.Text = DisplayText.Trim();
-            PendingFilterText = DisplayText;
+            FiltertextBox.Text = DisplayedText.Trim();
+            PendingFilterText = DisplayedText;
         }
 
         isLoaded = true;

@@ -59,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private async void FilterButton_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            this.WriteLog("FilterButton_MouseUp started", null, "FilterButton_MouseUp");
+            this.LogTrace("FilterButton_MouseUp started", null, null, "FilterButton_MouseUp");
             try
             {
                 if (IsCustomMode)
@@ -88,7 +88,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 this.LogException(ex, null, true, global::Common.Logging.LogLevel.Error, "FilterButton_MouseUp");
             }
-            this.WriteLog("FilterButton_MouseUp finished", null, "FilterButton_MouseUp");
+            this.LogTrace("FilterButton_MouseUp finished", null, null, "FilterButton_MouseUp");
         }
     }
 }

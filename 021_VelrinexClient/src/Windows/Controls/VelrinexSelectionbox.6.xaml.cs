@@ -33,7 +33,7 @@ namespace Velrinex.Client.Windows.Controls
 
             try
             {
-                _ = this.DisplayText;
+                _ = this.DisplayedText;
 
                 if (Keyboard.Modifiers == ModifierKeys.None)
                 {

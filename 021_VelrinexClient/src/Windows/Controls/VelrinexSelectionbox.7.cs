@@ -42,7 +42,7 @@ namespace Velrinex.Client.Windows.Controls
 
                         // Falls back to the display text when the grid has no text rows; otherwise
                         // the first row's key replaces it.
-                        selectedKey = this.DisplayText;
+                        selectedKey = this.DisplayedText;
                         if (this.ContentGrid.Text.Count > 0)
                             selectedKey = GetKeyFromText(this.ContentGrid.Text[0]);
 
@@ -88,7 +88,7 @@ namespace Velrinex.Client.Windows.Controls
                     if (selectedKey != null)
                     {
                         this.ContentGrid.SelectByText(selectedKey);
-                        this.DisplayText = selectedKey;
+                        this.DisplayedText = selectedKey;
                     }
                     else
                     {

@@ -62,7 +62,7 @@ namespace Velrinex.Client.Windows.Controls
                 string name;
                 // The typed text is sent when nothing is displayed yet or it differs from the
                 // pending filter; otherwise an empty filter is sent.
-                if (string.IsNullOrEmpty(DisplayText) || FiltertextBox.Text != (PendingFilterText ?? string.Empty))
+                if (string.IsNullOrEmpty(DisplayedText) || FiltertextBox.Text != (PendingFilterText ?? string.Empty))
                 {
                     name = FiltertextBox.Text;
                 }

@@ -101,13 +101,13 @@ public partial class VelrinexSelectionbox :UserControl, IDisposable
         // the selection instead of searching.
         if (string.IsNullOrEmpty(FiltertextBox.Text) && !string.IsNullOrEmpty(SelectedText) && filterChanged)
         {
-            this.WriteLog("", null, "");
+            this.LogTrace("", null, null, "");
             // The false argument is passed to SetSelectedItem along with the null item.
             await SetSelectedItem(null, false);
         }
         else if (SelectedText != null && filterChanged && FiltertextBox.Text != SelectedText)
         {
-            this.WriteLog("", null, "");
+            this.LogTrace("", null, null, "");
             await DoFilter();
         }
 

@@ -1,8 +1,8 @@
-// Replacement for the mail library (see Limilabs.Mail.csproj): one mailbox of a mail header.
+// Replacement for the mail library (see Limilabs.Mail.csproj): one mailbox of a mail header (an
+// address with its display name).
 namespace Limilabs.Mail.Headers
 {
-    public class MailBox
+    public class MailBox : MailAddress
     {
-        public string Address { get; set; }
     }
 }
