@@ -106,19 +106,6 @@ public partial class VelrinexBI : UserControl, IPluginObject, IPluginObjectBase,
 		stateMachine.Builder.Start(ref stateMachine);
 	}
 
-	[AsyncStateMachine(typeof(KeyDownStateMachine))]
-	private void UserControl_KeyDown(object sender, KeyEventArgs e)
-	{
-		KeyDownStateMachine stateMachine = new KeyDownStateMachine
-		{
-			Builder = AsyncVoidMethodBuilder.Create(),
-			Owner = this,
-			KeyArgs = e,
-			state = -1
-		};
-		stateMachine.Builder.Start(ref stateMachine);
-	}
-
 	[AsyncStateMachine(typeof(ErrorLoggingStateMachine))]
 	public Task Start()
 	{

@@ -773,7 +773,7 @@ public partial class VelrinexBIObject
 				var filter = new cFilter();
 				filter.Comparisons.Add(new cFilterComparison("", eFieldComparison.Equal, e.RecordGuid));
 
-				await dt.LoadAsync(filter, null);
+				await dt.Open(filter, null);
 
 				// An option is added only if the record was found. The new option is added as
 				// active.

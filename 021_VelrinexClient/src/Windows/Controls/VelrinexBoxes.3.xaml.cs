@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
                     filter.Comparisons.Add(new cFilterComparison(string.Empty, eFieldComparison.Contains, StoreFilterText));
 
                 DT = new ServerConnectorDataTable(Connector, "BoxesNew");
-                await DT.LoadAsync(filter, null);
+                await DT.Open(filter, null);
 
                 // Each Box receives boxesPanel as an argument, and no Add call appears here, so
                 // the box rows are placed by Box itself.

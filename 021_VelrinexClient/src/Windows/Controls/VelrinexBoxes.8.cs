@@ -69,8 +69,8 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     var dataTable = new ServerConnectorDataTable(class_db, NameLookup.GetString(76582));
                     var filter = new cFilter();
-                    filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equals, selectedIds[0]));
-                    await dataTable.LoadAsync(filter, null);
+                    filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, selectedIds[0]));
+                    await dataTable.Open(filter, null);
                     // The record may already be gone on the server; the delete is then skipped,
                     // but the list is still refreshed and true is returned.
                     if (dataTable.Table.Rows.Count > 0)

@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
 				// Only the first selected GUID is matched, so with several boxes selected just one
 				// is deleted.
 				oFilter.Comparisons.Add(new cFilterComparison("", Velrinex.Types.eFieldComparison.Equal, lstGuids[0]));
-				await oTable.LoadAsync(oFilter, null);
+				await oTable.Open(oFilter, null);
 
 				// If no row matches the GUID, nothing is deleted but the list is still refreshed
 				// and true is returned.

@@ -49,7 +49,7 @@ namespace Velrinex.Client.Windows.Controls
                     var user = new User();
                     var sdt = new ServerConnectorDataTable(connector, "User");
                     var filter = new Velrinex.Database.cFilter();
-                    filter.Comparisons.Add(new Velrinex.Database.cFilterComparison("GUID", Velrinex.Types.eFieldComparison.Equals, guid));
+                    filter.Comparisons.Add(new Velrinex.Database.cFilterComparison("GUID", Velrinex.Types.eFieldComparison.Equal, guid));
                     sdt.FillIDataRowsListData(filter, null).Wait();
                     if (sdt.DataAdapter.Rows.Count <= 0)
                         return user;

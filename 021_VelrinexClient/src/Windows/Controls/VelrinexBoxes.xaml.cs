@@ -154,15 +154,6 @@ public partial class VelrinexBoxes : UserControl, IDatabaseObjectContainer, IDat
     }
 
     /// <summary>
-    /// Delete programmeticly
-    /// </summary>
-    /// <returns></returns>
-    public async Task<bool> Delete()
-    {
-        return await DeleteAsync();
-    }
-
-    /// <summary>
     /// Delete procedure by select a box and delete it
     /// </summary>
     /// <returns></returns>

@@ -36,39 +36,9 @@ namespace Velrinex.Client.Windows.Controls
 
         #region Methoden
 
-        /// <summary> Eingabe wird abgefangen. (Eingabe in eine Combobox). </summary>
-        /// <param name="e"> Die Control-Zeichen. </param>
-        protected override async void OnPreviewKeyDown(KeyEventArgs e)
-        {
-            // Only unmodified keys are handled, so combinations like Shift+Tab pass through.
-            if (Keyboard.Modifiers == ModifierKeys.None)
-            {
-                var key = e.Key;
-
-                if (key == Key.Tab)
-                {
-                    this.ApplyComboBoxInput();
-                    e.Handled = true;
-                }
-                else if (key == Key.Enter)
-                {
-                    this.ApplyComboBoxInput();
-                    e.Handled = true;
-                }
-                else if (key == Key.Escape)
-                {
-                    await this.CloseAsync();
-                    e.Handled = true;
-                }
-            }
-
-            // The base handler runs for every key, handled or not.
-            base.OnPreviewKeyDown(e);
-        }
-
         /// <summary> Speichert den Anhang mit dem angegebenen Dateinamen im temporären Ordner und öffnet ihn. </summary>
         /// <param name="fileName"> Dateiname. </param>
-        private async Task OpenAttachmentAsync(string fileName)
+        internal async Task OpenAttachmentAsync(string fileName)
         {
             // Attachments are matched by the file name that CreateEMailAttachment derives. If
             // several share that name, each one is saved and opened in turn.

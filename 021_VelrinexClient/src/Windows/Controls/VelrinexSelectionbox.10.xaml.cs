@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 cFilter filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison(RecordGuidFilterFieldName, eFieldComparison.Equal, recordGuid));
-                await dataTable.LoadAsync(filter, null);
+                await dataTable.Open(filter, null);
 
                 if (dataTable.DataTable.Rows.Count > 0)
                 {

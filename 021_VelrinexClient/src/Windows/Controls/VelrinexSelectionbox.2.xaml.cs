@@ -227,12 +227,6 @@ namespace Velrinex.Client.Windows.Controls
 
         #region Binding
         #region AttachedValueGuid
-        public async void ChangeValueGuid(DependencyPropertyChangedEventArgs args)
-        {
-            // A new attached value discards typed text and ends any running search.
-            SelectedText = FiltertextBox.Text = null;
-            isSearching = false;
-        }
         #endregion
         #endregion
 

@@ -83,22 +83,6 @@ namespace Velrinex.Client.Windows.Controls
 
         }
 
-        /// <summary>
-        /// An async void handler cannot pass exceptions to a caller, and one escaping would reach
-        /// the dispatcher. Errors are logged instead.
-        /// </summary>
-        private async void ComboBox_KeyDown(object sender, KeyEventArgs key)
-        {
-            try
-            {
-                await HandleFilteringExtended(key);
-            }
-            catch (Exception ex)
-            {
-                logger.Error(ex.Message, ex);
-            }
-        }
-
         private async Task HandleFilteringExtended(InputEventArgs e)
         {
             await SetExtended();
@@ -259,16 +243,6 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        private async void DoFilter2()
-        {
-            // Waits half a second before loading so that typing can pause before the grid reloads.
-            await Task.Delay(500);
-            await LoadGridData();
-            FiltertextBox.IsReadOnly = false;
-            FiltertextBox.Visibility = Visibility.Hidden;
-            this.IsDropDownOpen = true;
-        }
-
         private async void DoFilter(object stateInfo)
         {
             this.vReadOnly = false;
@@ -311,11 +285,6 @@ namespace Velrinex.Client.Windows.Controls
         private async Task<bool> LoadGridData(bool forceFilter = false)
         {
             return true;
-        }
-
-        public async Task ClearGridSettings(string currentSetting)
-        {
-
         }
 
         private void OnFocusChanged(object sender, KeyboardFocusChangedEventArgs e)

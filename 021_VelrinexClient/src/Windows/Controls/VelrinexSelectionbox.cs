@@ -17,11 +17,6 @@ namespace Velrinex.Client.Windows.Controls;
 /// </summary>
 public partial class VelrinexSelectionbox :UserControl, IDisposable
 {
-    public VelrinexSelectionbox()
-    {
-        InitializeComponent();
-    }
-
     public static readonly DependencyProperty ItemSourceProperty =
         DependencyProperty.Register(nameof(ItemSource), typeof(IList<INotifyPropertyChanged>),
             typeof(VelrinexSelectionbox), new PropertyMetadata(default(IList<INotifyPropertyChanged>),
