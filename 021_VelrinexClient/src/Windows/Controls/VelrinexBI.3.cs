@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
 			StackPanelFilterFields.Visibility = Visibility.Visible;
 			StackPanelFilterFields.Children.Clear();
 			ReportObject rp = (ReportObject)treeListView1.DataControl.GetRow(0);
-			VelrinexBIObject biObject = rp.BIObject;
+			VelrinexBIObject biObject = rp.Executor;
 			var lst = biObject.FilterFields;
 			// The appended zero makes Max safe on an empty filter list; with orders 0, 2 and 5
 			// this gives 5, so six row panels (0 to 5) are created, including empty ones for

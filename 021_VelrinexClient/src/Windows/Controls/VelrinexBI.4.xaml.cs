@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 else
                 {
-                    MessageBox.Show(Properties.Resources.NoDataAvailable + treeItem.Caption);
+                    MessageBox.Show(Properties.Resources.NoDataAvailable + treeItem.Name);
                 }
             }
             catch (Exception er)
@@ -92,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
                 // preview is opened.
                 if (dataGrid.VisibleRowCount <= 0)
                 {
-                    MessageBox.Show(Properties.Resources.NoDataAvailable + treeItem.Caption);
+                    MessageBox.Show(Properties.Resources.NoDataAvailable + treeItem.Name);
                     return;
                 }
                 await DesktopPrintManager.PrintZip(ReportData.Zip, treeItem.Name, DesktopPrintManager.PrintType.Preview, false, false, Window.GetWindow(this));

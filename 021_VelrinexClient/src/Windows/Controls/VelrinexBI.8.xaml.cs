@@ -5,7 +5,6 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Utils.ReportObject;
 using Velrinex.Client.Common.Tasks;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Types;
@@ -33,18 +32,18 @@ namespace Velrinex.Client.Windows.Controls
         {
             ReportObject val = new ReportObject();
 
-            val.Text = "&nbsp;User&nbsp;Defined&nbsp;&nbsp;";
+            val.Name = "&nbsp;User&nbsp;Defined&nbsp;&nbsp;";
             // The top node carries no BIObject, so anything reading BIObject from a node must
             // allow null here.
-            val.BIObject = null;
+            val.Executor = null;
 
             TreeListNode parentNode = AddNode(val);
             foreach (var currentItem in TreeObjects)
             {
                 ReportObject val1 = new ReportObject();
 
-                val1.Text = currentItem.Maintain;
-                val1.BIObject = currentItem;
+                val1.Name = currentItem.Maintain;
+                val1.Executor = currentItem;
                 val1.ReportID = string.Empty;
 
                 TreeListNode rootNode = AddNode(parentNode, val1);
@@ -71,8 +70,8 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         ReportObject val2 = new ReportObject();
 
-                        val2.Text = Convert.ToString(KontierungszielZeile["ItemName"]);
-                        val2.BIObject = currentItem;
+                        val2.Name = Convert.ToString(KontierungszielZeile["ItemName"]);
+                        val2.Executor = currentItem;
                         // Query nodes keep the row Id as a string in ReportID, while group nodes
                         // carry an empty ReportID.
                         val2.ReportID = Convert.ToString(KontierungszielZeile["Id"]);

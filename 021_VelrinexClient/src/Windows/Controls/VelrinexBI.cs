@@ -50,11 +50,11 @@ namespace Velrinex.Client.Windows.Controls
                 // Null or empty selection both mean no active report; otherwise the first selected
                 // row is taken, and it must be a ReportObject holding a VelrinexBIObject or the
                 // cast throws.
-                if (treeListView1.GetSelectedRowHandles() == null)
+                if (treeListView1.SelectedRows == null)
                     return null;
-                if (treeListView1.GetSelectedRowHandles().Length <= 0)
+                if (treeListView1.SelectedRows.Count <= 0)
                     return null;
-                return (VelrinexBIObject)((ReportObject)(this.treeListView1.GetSelectedRowHandles()[0])).Value;
+                return (VelrinexBIObject)((ReportObject)(this.treeListView1.SelectedRows[0])).Executor;
             }
         }
         public cFields ActiveFields
@@ -97,12 +97,12 @@ namespace Velrinex.Client.Windows.Controls
                 await Task.Delay(100);
                 await Dispatcher.InvokeAsync((Action)(() =>
                 {
-                    if (treeListView1.GetSelectedRowHandles().Length > 0)
+                    if (treeListView1.SelectedRows.Count > 0)
                     {
-                        if(treeListView1.GetSelectedRowHandles()[0] != null)
-                            if (((ReportObject)this.treeListView1.GetSelectedRowHandles()[0]).Value is VelrinexBIObject)
+                        if(treeListView1.SelectedRows[0] != null)
+                            if (((ReportObject)this.treeListView1.SelectedRows[0]).Executor is VelrinexBIObject)
                             {
-                                VelrinexBIObject biobject = (VelrinexBIObject)((ReportObject)this.treeListView1.GetSelectedRowHandles()[0]).Value;
+                                VelrinexBIObject biobject = (VelrinexBIObject)((ReportObject)this.treeListView1.SelectedRows[0]).Executor;
                                 // A pivot report clears ActiveControl first, so the fallback to
                                 // GridContent below does not keep a previous control when the
                                 // pivot is shown.
@@ -181,32 +181,32 @@ namespace Velrinex.Client.Windows.Controls
 
             VelrinexBIObject bios = new VelrinexBIObject("Benutzerdefinierte Berichte");
             bios.Name = "CustomReports";
-            bios.Caption = "Benutzerdefinierte Berichte";
+            bios.Header = "Benutzerdefinierte Berichte";
             VelrinexBIObject o = bios;
 
             // Column names must match the field names added below, since filters and fields refer
             // to them by these same strings.
-            o.Columns.Add("_0id");
-            o.Columns.Add("internal");
-            o.Columns.Add("_0name");
-            o.Columns.Add("Caption");
-            o.Columns.Add("description");
-            o.Columns.Add("bianzeigeart_0id");
-            o.Columns.Add("description_template_0id");
+            o.FieldNames.Add("_0id");
+            o.FieldNames.Add("internal");
+            o.FieldNames.Add("_0name");
+            o.FieldNames.Add("Caption");
+            o.FieldNames.Add("description");
+            o.FieldNames.Add("bianzeigeart_0id");
+            o.FieldNames.Add("description_template_0id");
 
             // The date filter defaults to the last day of the previous year, e.g. today in 2025
             // gives 31 December 2024.
-            o.FilterFields.AddField("bianzeigeart_0id", "Datum", eFieldType.Date, eControlType.DateEdit, 0, new DateTime(DateTime.Today.AddYears(-1).Year, 12, 31));
-            o.FilterFields.AddField("Caption", "Caption", eFieldType.Text, eControlType.TextBox, 1, string.Empty);
+            o.FilterFields.Add("bianzeigeart_0id", "Datum", eFieldType.Date, eControlType.Date, 0, new DateTime(DateTime.Today.AddYears(-1).Year, 12, 31));
+            o.FilterFields.Add("Caption", "Caption", eFieldType.Text, eControlType.Text, 1, string.Empty);
 
-            o.Foldersfilter = new cFilter();
+            o.OriginalFilter = new cFilter();
             // Each comparison is tied to the filter field object itself, so a value entered in the
             // filter field is what the folder filter compares against.
-            o.Foldersfilter.Comparisons.Add(new cFilterComparison("bianzeigeart_0id", eFieldComparison.Equal, o.FilterFields.GetField("bianzeigeart_0id")));
-            o.Foldersfilter.Comparisons.Add(new cFilterComparison("Caption", eFieldComparison.Equal, o.FilterFields.GetField("Caption")));
+            o.OriginalFilter.Comparisons.Add(new cFilterComparison("bianzeigeart_0id", eFieldComparison.Equal, o.FilterFields.Item("bianzeigeart_0id")));
+            o.OriginalFilter.Comparisons.Add(new cFilterComparison("Caption", eFieldComparison.Equal, o.FilterFields.Item("Caption")));
             // The parameter starts as null and is expected to be filled from the date filter
             // before the query runs.
-            o.DynamicParameters = new DynamicQueryParameters()
+            o.DynamicQueryParameters = new DynamicQueryParameters()
             {
                 new DynamicQueryParameter()
                 {
@@ -214,13 +214,13 @@ namespace Velrinex.Client.Windows.Controls
                 }
             };
 
-            o.Fields.AddField("_0id", "id", eFieldType.Text, eControlType.TextBox);
-            o.Fields.AddField("internal", "Vollzugriff", eFieldType.Text, eControlType.TextBox);
-            o.Fields.AddField("_0name", "Name", eFieldType.Text, eControlType.TextBox);
-            o.Fields.AddField("Caption", "Caption", eFieldType.Text, eControlType.TextBox);
-            o.Fields.AddField("description", "Beschreibung", eFieldType.AutoIdentity, eControlType.MemoBox);
-            o.Fields.AddField("bianzeigeart_0id", "bianzeigeart_0id", eFieldType.AutoIdentity, eControlType.MemoBox);
-            o.Fields.AddField("description_template_0id", "description_template_0id", eFieldType.AutoIdentity, eControlType.MemoBox);
+            o.PresentationFields.Add("_0id", "id", eFieldType.Text, eControlType.Text);
+            o.PresentationFields.Add("internal", "Vollzugriff", eFieldType.Text, eControlType.Text);
+            o.PresentationFields.Add("_0name", "Name", eFieldType.Text, eControlType.Text);
+            o.PresentationFields.Add("Caption", "Caption", eFieldType.Text, eControlType.Text);
+            o.PresentationFields.Add("description", "Beschreibung", eFieldType.AutoIdentity, eControlType.Memo);
+            o.PresentationFields.Add("bianzeigeart_0id", "bianzeigeart_0id", eFieldType.AutoIdentity, eControlType.Memo);
+            o.PresentationFields.Add("description_template_0id", "description_template_0id", eFieldType.AutoIdentity, eControlType.Memo);
 
             biobj.BIObjects.Add(bios);
         }
@@ -239,9 +239,9 @@ namespace Velrinex.Client.Windows.Controls
                         if (e.NewRow == null)
                         return;
 
-                        if (((ReportObject)e.NewRow).Value is VelrinexBIObject)
+                        if (((ReportObject)e.NewRow).Executor is VelrinexBIObject)
                         {
-                            VelrinexBIObject biobject = (VelrinexBIObject)((ReportObject)e.NewRow).Value;
+                            VelrinexBIObject biobject = (VelrinexBIObject)((ReportObject)e.NewRow).Executor;
 
                             if (biobject.Loaded == false)
                                 waitfor = biobject.Execute();

@@ -27,6 +27,18 @@ namespace Velrinex.Client.Windows.Controls;
 [UsedByPlugins()]
 public partial class VelrinexBIObject
 {
+	/// <summary>
+	/// A report object under the given header, with empty field, filter field and presentation
+	/// field lists for the caller to fill.
+	/// </summary>
+	public VelrinexBIObject(string header)
+	{
+		_Header = header;
+		_FieldNames = new cFieldNames();
+		_FilterFields = new CFilterFields();
+		_PresentationFields = new CPresentationFields();
+	}
+
 	private string _Name;
 
 	public string Name

@@ -48,8 +48,8 @@ namespace Velrinex.Client.Windows.Controls
             message = null;
             if (UseExchange)
             {
-                message = new ExchangeMessage(new ExchangeServerConnection(ExchangeServer, ExchangeUser, ExchangePassword));
-                message.Receipents = toBox.Receipents.Select(r => r.EMail).ToList();
+                message = new ExchangeMessage(new ExchangeServerConnection(ExchangeUrl, ExchangeUsername, ExchangePassword));
+                message.Recipients = toBox.Receipents.Select(r => r.EMail).ToList();
                 message.Bcc = bccBox.Receipents.Select(r => r.EMail).ToList();
                 message.Cc = ccBox.Receipents.Select(r => r.EMail).ToList();
                 message.Subject = TextBoxSubject.Text;
@@ -61,11 +61,11 @@ namespace Velrinex.Client.Windows.Controls
             // recipient and subject checks passed.
             if (canSend
                 && UseExchange
-                && !string.IsNullOrEmpty(ExchangeServer)
-                && !string.IsNullOrEmpty(ExchangeUser)
+                && !string.IsNullOrEmpty(ExchangeUrl)
+                && !string.IsNullOrEmpty(ExchangeUsername)
                 && !string.IsNullOrEmpty(ExchangePassword))
             {
-                await message.SendAsync();
+                await MailHelper.SendMessage(message);
             }
             else
             {
@@ -96,22 +96,22 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
 
-            if (!string.IsNullOrEmpty(SentFolder))
+            if (!string.IsNullOrEmpty(GetSendFolder()))
             {
-                message.CopyToFolder(SentFolder);
+                message.CopyToFolder(GetSendFolder());
             }
 
             // A failed deletion is only logged, so it never prevents the view from closing.
             try
             {
-                if (!string.IsNullOrEmpty(TemporaryFile))
+                if (!string.IsNullOrEmpty(onCloseDeleteFile))
                 {
-                    File.Delete(TemporaryFile);
+                    File.Delete(onCloseDeleteFile);
                 }
             }
             catch (Exception ex)
             {
-                LogError(ex, "The temporary file could not be deleted.");
+                this.LogError(ex, "The temporary file could not be deleted.");
             }
 
             // Only a displayed view is closed. A send with display set to false leaves the view as

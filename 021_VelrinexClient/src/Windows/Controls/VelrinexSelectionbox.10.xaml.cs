@@ -24,7 +24,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public async Task WildcardFilterSearchWithParameters(string recordGuid = null, bool focusNextControl = false)
         {
-            Logger.LogInfo(this, "Selecting record " + recordGuid + " in " + (Caption ?? Name));
+            this.LogInfo("Selecting record " + recordGuid + " in " + (Caption ?? Name));
 
             // isEnabledState stays true for the whole call and is reset only at the end, so an
             // exception in between leaves it true.

@@ -53,7 +53,7 @@ namespace Velrinex.Client.Windows.Controls {
         }
 
         protected override void OnPreviewKeyDown(KeyEventArgs e) {
-            Logger.Log(this, string.Format("", Name), null, "");
+            this.Log(string.Format("", Name), null, "");
             // Only unmodified Down, Up, Enter and Tab go to the filter box; any combination with
             // Shift, Ctrl or Alt, and keys it leaves unhandled, fall through to the base handler.
             if (Keyboard.Modifiers == ModifierKeys.None

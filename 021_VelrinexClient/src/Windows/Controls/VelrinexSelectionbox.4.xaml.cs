@@ -235,11 +235,11 @@ namespace Velrinex.Client.Windows.Controls
             try
             {
                 await SetExtended();
-                logger.Info("hier gehts nicht mehr weiter, da der event nicht angeworfen wird ");
+                this.LogInfo("hier gehts nicht mehr weiter, da der event nicht angeworfen wird ");
             }
             catch (Exception ex)
             {
-                logger.Error(ex.Message, ex);
+                this.LogError(ex.Message, ex);
             }
         }
 

@@ -88,13 +88,13 @@ namespace Velrinex.Client.Windows.Controls
                     if (this.detailView != null && this.detailView.Client != null)
                     {
                         ServerConnectorDataTable table = null;
-                        if (this.Detailview?.DataTable != null)
+                        if (this.DetailViewEx?.DataTable != null)
                         {
                             // Takes the part of the current value before the separator as the
                             // search text. If the separator is absent, IndexOf returns -1 and
                             // Substring throws; the catch below only logs it.
-                            this.Detailview.FilterTable.SearchText = this.SelectedField.ValueAsString.Substring(0, this.SelectedField.ValueAsString.IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal));
-                            table = this.Detailview?.DataTable;
+                            this.DetailViewEx.FilterTable.SearchText = this.SelectedField.ValueAsString.Substring(0, this.SelectedField.ValueAsString.IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal));
+                            table = this.DetailViewEx?.DataTable;
                         }
 
                         await this.detailView.Client.OpenObject(dataObject, true, false, null, null, null, true, true, table);

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Common.Logging;
+using Velrinex.Client.Common.Logging.Utils;
 using Velrinex.Client.Common.Parsing;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Controls;
@@ -79,7 +80,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception exx)
             {
-                Logger.Log(this, exx, null, true, LogLevel.Error, "[unreadable]");
+                this.Log(exx, null, true, LogLevel.Error, "[unreadable]");
             }
         }
     }

@@ -1,0 +1,7 @@
+// Stand-in for a hidden call holder (see StringHolders.csproj): the calls it hides are unknown, so
+// each does nothing and returns null (an awaited one a finished task).
+public static class AddressReader
+{
+    public static dynamic anLZAN2gR(params object[] args) => null;
+    public static readonly object xuHZRjxAxRk = null;
+}
