@@ -2,6 +2,8 @@
 // each does nothing and returns null (an awaited one a finished task).
 public static class InstanceHolder843
 {
+    public static readonly object Slot05 = null;
+    public static dynamic anLZAN2gR(params object[] args) => null;
     public static dynamic Invoke(params object[] args) => null;
     public static readonly object Slot04 = null;
 }

@@ -62,14 +62,14 @@ namespace Velrinex.Client.Windows.Controls
                 ServerConnectorDataTable DT = null;
 
                 cFilter filter = new cFilter();
-                filter.Comparisons.Add(parentGuid == string.Empty ? new cFilterComparison(DATASET.BOXES, eFieldComparison.IsNull, null) : new cFilterComparison(DATASET.BOXES, eFieldComparison.IsEqual, parentGuid));
+                filter.Comparisons.Add(parentGuid == string.Empty ? new cFilterComparison(DATASET.BOXES, eFieldComparison.IsEmpty, null) : new cFilterComparison(DATASET.BOXES, eFieldComparison.Equal, parentGuid));
 
                 // A search text of only whitespace adds no Contains comparison.
                 if (StoreFilterText.Trim().Length > 0)
                     filter.Comparisons.Add(new cFilterComparison(string.Empty, eFieldComparison.Contains, StoreFilterText));
 
                 DT = new ServerConnectorDataTable(Connector, "BoxesNew");
-                await DT.LoadAsync(filter, null);
+                await DT.Open(filter, null);
 
                 // Each Box receives boxesPanel as an argument, and no Add call appears here, so
                 // the box rows are placed by Box itself.

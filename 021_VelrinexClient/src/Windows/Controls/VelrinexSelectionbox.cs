@@ -17,11 +17,6 @@ namespace Velrinex.Client.Windows.Controls;
 /// </summary>
 public partial class VelrinexSelectionbox :UserControl, IDisposable
 {
-    public VelrinexSelectionbox()
-    {
-        InitializeComponent();
-    }
-
     public static readonly DependencyProperty ItemSourceProperty =
         DependencyProperty.Register(nameof(ItemSource), typeof(IList<INotifyPropertyChanged>),
             typeof(VelrinexSelectionbox), new PropertyMetadata(default(IList<INotifyPropertyChanged>),
@@ -101,13 +96,13 @@ public partial class VelrinexSelectionbox :UserControl, IDisposable
         // the selection instead of searching.
         if (string.IsNullOrEmpty(FiltertextBox.Text) && !string.IsNullOrEmpty(SelectedText) && filterChanged)
         {
-            this.WriteLog("", null, "");
+            this.LogTrace("", null, null, "");
             // The false argument is passed to SetSelectedItem along with the null item.
             await SetSelectedItem(null, false);
         }
         else if (SelectedText != null && filterChanged && FiltertextBox.Text != SelectedText)
         {
-            this.WriteLog("", null, "");
+            this.LogTrace("", null, null, "");
             await DoFilter();
         }
 
