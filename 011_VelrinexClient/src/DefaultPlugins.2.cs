@@ -56,27 +56,27 @@ namespace Velrinex.Client
                         var desktop = Event as VelrinexDesktop;
                         if ((desktop != null) && (Mandant.GetAppName(desktop.AppGuid) == "WorkflowApp"))
                         {
-                            desktop.AddActionMenuMethod(desktop.AppGuid, "ShowWorkflow", Properties.Resources.MenuShowWorkflow, null);
+                            desktop.ShowActionMenuMethod(desktop.AppGuid, "ShowWorkflow", Properties.Resources.MenuShowWorkflow, null);
                         }
                         if ((desktop != null) && (desktop.AppGuid == "purchase-app-guid"))
                         {
-                            desktop.AddActionMenuMethod(desktop.AppGuid, "CreatePurchaseOrder", Properties.Resources.MenuCreatePurchaseOrder, null);
-                            desktop.AddActionMenuMethod(desktop.AppGuid, "SetForPurchaseOrder", Properties.Resources.MenuSetForPurchaseOrder, null);
-                            desktop.AddActionMenuMethod(desktop.AppGuid, "CreateRequirementRecord", Properties.Resources.MenuCreateRequirementRecord, null);
-                            desktop.AddActionMenuMethod(desktop.AppGuid, "SetSupplier", Properties.Resources.MenuSetSupplier, null);
-                            desktop.AddActionMenuMethod(desktop.AppGuid, "ShowSelectionInfo", Properties.Resources.MenuShowSelectionInfo, null);
+                            desktop.ShowActionMenuMethod(desktop.AppGuid, "CreatePurchaseOrder", Properties.Resources.MenuCreatePurchaseOrder, null);
+                            desktop.ShowActionMenuMethod(desktop.AppGuid, "SetForPurchaseOrder", Properties.Resources.MenuSetForPurchaseOrder, null);
+                            desktop.ShowActionMenuMethod(desktop.AppGuid, "CreateRequirementRecord", Properties.Resources.MenuCreateRequirementRecord, null);
+                            desktop.ShowActionMenuMethod(desktop.AppGuid, "SetSupplier", Properties.Resources.MenuSetSupplier, null);
+                            desktop.ShowActionMenuMethod(desktop.AppGuid, "ShowSelectionInfo", Properties.Resources.MenuShowSelectionInfo, null);
                         }
                         if (desktop != null)
                         {
-                            desktop.AddActionMenuMethod(desktop.AppGuid, "BusinessIntelligence", Properties.Resources.MenuBusinessIntelligence, null);
-                            if (Mandant.IsAdministrator || (Keyboard.Modifiers == ModifierKeys.Control))
+                            desktop.ShowActionMenuMethod(desktop.AppGuid, "BusinessIntelligence", Properties.Resources.MenuBusinessIntelligence, null);
+                            if (Connector.IsAdmin || (Keyboard.Modifiers == ModifierKeys.Control))
                             {
-                                desktop.AddActionMenuMethod(desktop.AppGuid, "UserSettings", Properties.Resources.MenuUserSettings, null);
-                                desktop.AddActionMenuMethod(desktop.AppGuid, "CopyDocumentSettings", Properties.Resources.MenuCopyDocumentSettings, null);
+                                desktop.ShowActionMenuMethod(desktop.AppGuid, "UserSettings", Properties.Resources.MenuUserSettings, null);
+                                desktop.ShowActionMenuMethod(desktop.AppGuid, "CopyDocumentSettings", Properties.Resources.MenuCopyDocumentSettings, null);
                             }
-                            if (Mandant.IsAdministrator || (Keyboard.Modifiers == ModifierKeys.Control))
+                            if (Connector.IsAdmin || (Keyboard.Modifiers == ModifierKeys.Control))
                             {
-                                desktop.AddActionMenuMethod(desktop.AppGuid, "Synchronization", Properties.Resources.MenuSynchronization, null);
+                                desktop.ShowActionMenuMethod(desktop.AppGuid, "Synchronization", Properties.Resources.MenuSynchronization, null);
                             }
                             CustomerPlugins.Instance.DesktopLoaded(desktop);
                         }
@@ -110,18 +110,18 @@ namespace Velrinex.Client
                                     break;
                                 case "BusinessIntelligence":
                                     {
-                                        var businessIntelligence = new VelrinexBI(actionMenuMethod.Desktop, Mandant);
-                                        Mandant.AddPluginObject(businessIntelligence);
-                                        await businessIntelligence.Desktop.ShowPluginObject(businessIntelligence, Properties.Resources.BusinessIntelligenceTitle);
+                                        var businessIntelligence = new VelrinexBI(actionMenuMethod.Desktop, Connector);
+                                        Connector.AddPluginObject(businessIntelligence);
+                                        await businessIntelligence.Desktop.ShowUserControl(businessIntelligence, Properties.Resources.BusinessIntelligenceTitle);
                                         await businessIntelligence.ExecuteAsync();
                                         actionMenuMethod.Handled = true;
                                         break;
                                     }
                                 case "TimePosting":
                                     {
-                                        var timePosting = new VelrinexTMTimePosting { Desktop = actionMenuMethod.Desktop, Mandant = Mandant };
-                                        Mandant.AddPluginObject(timePosting);
-                                        await timePosting.Desktop.ShowPluginObject(timePosting, Properties.Resources.TimePostingTitle);
+                                        var timePosting = new VelrinexTMTimePosting { Desktop = actionMenuMethod.Desktop, Connector = Connector };
+                                        Connector.AddPluginObject(timePosting);
+                                        await timePosting.Desktop.ShowUserControl(timePosting, Properties.Resources.TimePostingTitle);
                                         await timePosting.ExecuteAsync();
                                         actionMenuMethod.Handled = true;
                                         break;
@@ -131,16 +131,16 @@ namespace Velrinex.Client
                                         var showWorkflow = new VelrinexShowWorkflow();
                                         string firstText = actionMenuMethod.Desktop.AppGuid;
                                         string secondText = actionMenuMethod.Desktop.SelectedGuids[0];
-                                        IPluginObject result = await actionMenuMethod.Desktop.ShowPluginObject(showWorkflow, Properties.Resources.ShowWorkflowTitle);
+                                        IPluginObject result = await actionMenuMethod.Desktop.ShowUserControl(showWorkflow, Properties.Resources.ShowWorkflowTitle);
                                         if (result != null)
                                         {
                                             var resultWorkflow = result as VelrinexShowWorkflow;
                                             if (resultWorkflow != null)
                                             {
                                                 resultWorkflow.Desktop = actionMenuMethod.Desktop;
-                                                resultWorkflow.Mandant = Mandant;
+                                                resultWorkflow.Connector = Connector;
                                             }
-                                            Mandant.AddPluginObject(result);
+                                            Connector.AddPluginObject(result);
                                             if (resultWorkflow != null)
                                             {
                                                 resultWorkflow.SetStartValues(firstText, secondText);
@@ -154,9 +154,9 @@ namespace Velrinex.Client
                                     {
                                         if (actionMenuMethod.Desktop.SelectedItems.Count() > 0)
                                         {
-                                            var setFieldValues = new VelrinexSetFieldValues { Desktop = actionMenuMethod.Desktop, Mandant = Mandant };
-                                            Mandant.AddPluginObject(setFieldValues);
-                                            await setFieldValues.Desktop.ShowPluginObject(setFieldValues, Texts.GetText(EnumTexts.SetFieldValues));
+                                            var setFieldValues = new VelrinexSetFieldValues { Desktop = actionMenuMethod.Desktop, Connector = Connector };
+                                            Connector.AddPluginObject(setFieldValues);
+                                            await setFieldValues.Desktop.ShowUserControl(setFieldValues, Texts.GetText(EnumTexts.SetFieldValues));
                                             setFieldValues.Execute();
                                             actionMenuMethod.Handled = true;
                                         }
@@ -164,17 +164,17 @@ namespace Velrinex.Client
                                     }
                                     else if (actionMenuMethod.MethodName == "UserSettings")
                                     {
-                                        var userSettings = new VelrinexUserSettings { Desktop = actionMenuMethod.Desktop, Mandant = Mandant };
-                                        Mandant.AddPluginObject(userSettings);
-                                        await userSettings.Desktop.ShowPluginObject(userSettings, Properties.Resources.UserSettingsTitle);
+                                        var userSettings = new VelrinexUserSettings { Desktop = actionMenuMethod.Desktop, Connector = Connector };
+                                        Connector.AddPluginObject(userSettings);
+                                        await userSettings.Desktop.ShowUserControl(userSettings, Properties.Resources.UserSettingsTitle);
                                         await userSettings.ExecuteAsync();
                                         actionMenuMethod.Handled = true;
                                     }
                                     else if (actionMenuMethod.MethodName == "CopyDocumentSettings")
                                     {
-                                        var copyDocumentSettings = new VelrinexCopyDocumentSettings { Desktop = actionMenuMethod.Desktop, Mandant = Mandant };
-                                        Mandant.AddPluginObject(copyDocumentSettings);
-                                        await copyDocumentSettings.Desktop.ShowPluginObject(copyDocumentSettings, Properties.Resources.CopyDocumentSettingsTitle);
+                                        var copyDocumentSettings = new VelrinexCopyDocumentSettings { Desktop = actionMenuMethod.Desktop, Connector = Connector };
+                                        Connector.AddPluginObject(copyDocumentSettings);
+                                        await copyDocumentSettings.Desktop.ShowUserControl(copyDocumentSettings, Properties.Resources.CopyDocumentSettingsTitle);
                                         copyDocumentSettings.Execute();
                                         actionMenuMethod.Handled = true;
                                     }
@@ -182,9 +182,9 @@ namespace Velrinex.Client
                                     {
                                         if (Mandant.CurrentUser.Rights.IndexOf("synchronization", StringComparison.Ordinal) >= 0)
                                         {
-                                            var synchronization = new VelrinexSynchronization { Desktop = actionMenuMethod.Desktop, Mandant = Mandant };
-                                            Mandant.AddPluginObject(synchronization);
-                                            await synchronization.Desktop.ShowPluginObject(synchronization, Properties.Resources.SynchronizationTitle);
+                                            var synchronization = new VelrinexSynchronization { Desktop = actionMenuMethod.Desktop, Connector = Connector };
+                                            Connector.AddPluginObject(synchronization);
+                                            await synchronization.Desktop.ShowUserControl(synchronization, Properties.Resources.SynchronizationTitle);
                                             actionMenuMethod.Handled = true;
                                         }
                                     }

@@ -29,7 +29,7 @@ namespace Velrinex.Client
 			loginWindow.TextBoxPassword.Password = TextBoxPasswordSettings.Password;
 			// The credentials are copied into the login form before saving, then the panel is
 			// hidden.
-			SaveSettings();
+			loginWindow.SaveSettings();
 			HideSettingsPanel();
 		}
 
@@ -92,8 +92,8 @@ namespace Velrinex.Client
 		internal void AfterSuccessfullyLogin()
 		{
 			Title = string.Format("{0} - {1}",
-				ViewModel.Globals.ServerName.Replace("<server-prefix>", string.Empty).Replace("<server-suffix>", string.Empty),
-				ViewModel.Globals.UserName);
+				Connector.LoginData.Server.Replace("<server-prefix>", string.Empty).Replace("<server-suffix>", string.Empty),
+				Connector.LoginData.Username);
 			hasSavedLayout = true;
 
 			try
@@ -108,6 +108,18 @@ namespace Velrinex.Client
 				Velrinex.Client.Version_2.WPF.Common.VelrinexMessageBoxHelper.ShowWindow(this, "Logindaten werden im Klartext in einer Datei (unverschlüsselt) gespeichert.", null, "Sicherheitshinweis");
 				ViewModel.CommandInvoker.ExecuteCommand("MarkStartupComplete", 1);
 			}
+
+			ShowDesktopAfterLogin();
+		}
+
+		/// <summary>
+		/// The login view gives way to the dock layout: its first tab gets the first desktop on the
+		/// signed-in connector, and the layout replaces the login view in the main grid.
+		/// </summary>
+		private async void ShowDesktopAfterLogin()
+		{
+			await ShowDockLayoutStart(false);
+			OnMainGridLoaded(this, new System.Windows.RoutedEventArgs());
 		}
 
 		protected virtual void OnBackgroundChanged(System.Windows.RoutedEventArgs e)

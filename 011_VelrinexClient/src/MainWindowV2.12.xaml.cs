@@ -101,7 +101,7 @@ namespace Velrinex.Client
             // Clearing first ensures the layout manager is the grid's only child, even if Loaded
             // fires more than once.
             GridMain.Children.Clear();
-            GridMain.Children.Add(dockControl.LayoutManager);
+            GridMain.Children.Add(dockControl.DockLayoutManager);
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shell;
+using Velrinex.Client.Windows.Basics.Helpers;
 using Velrinex.Client.Windows.Controls.Desktop;
 
 namespace Velrinex.Client;
@@ -18,20 +19,20 @@ public partial class MainWindowV2 : Window, IMainWindowV2
         this.LogDebug("ExecuteAfterShow started", null, "MainWindowV2");
         while (true)
         {
-            var grid1 = this.GetVisualChilds().OfType<Grid>().Where(PredicateCache.Instance.IsGridPartOne).FirstOrDefault();
+            var grid1 = this.EnumerateVisualTreeDownwards().OfType<Grid>().Where(PredicateCache.Instance.IsGridPartOne).FirstOrDefault();
             if (grid1 != null)
             {
-                var grid2 = grid1.GetVisualChilds().OfType<Grid>().Where(PredicateCache.Instance.IsGridPartTwo).FirstOrDefault();
-                var grid3 = grid1.GetVisualChilds().OfType<Grid>().Where(PredicateCache.Instance.IsGridPartThree).FirstOrDefault();
-                var grid4 = this.GetVisualChilds().OfType<Grid>().Where(PredicateCache.Instance.IsGridPartFive).FirstOrDefault();
-                var grid5 = this.GetVisualChilds().OfType<Grid>().Where(PredicateCache.Instance.IsGridPartSix).FirstOrDefault();
+                var grid2 = grid1.EnumerateVisualTreeDownwards().OfType<Grid>().Where(PredicateCache.Instance.IsGridPartTwo).FirstOrDefault();
+                var grid3 = grid1.EnumerateVisualTreeDownwards().OfType<Grid>().Where(PredicateCache.Instance.IsGridPartThree).FirstOrDefault();
+                var grid4 = this.EnumerateVisualTreeDownwards().OfType<Grid>().Where(PredicateCache.Instance.IsGridPartFive).FirstOrDefault();
+                var grid5 = this.EnumerateVisualTreeDownwards().OfType<Grid>().Where(PredicateCache.Instance.IsGridPartSix).FirstOrDefault();
 
                 // When either part is missing under grid1, both are looked up again across the
                 // whole window, so the pair always comes from the same search.
                 if (grid2 == null || grid3 == null)
                 {
-                    grid2 = this.GetVisualChilds().OfType<Grid>().Where(PredicateCache.Instance.IsGridPartSeven).FirstOrDefault();
-                    grid3 = this.GetVisualChilds().OfType<Grid>().Where(PredicateCache.Instance.IsGridPartEight).FirstOrDefault();
+                    grid2 = this.EnumerateVisualTreeDownwards().OfType<Grid>().Where(PredicateCache.Instance.IsGridPartSeven).FirstOrDefault();
+                    grid3 = this.EnumerateVisualTreeDownwards().OfType<Grid>().Where(PredicateCache.Instance.IsGridPartEight).FirstOrDefault();
                 }
 
                 if (grid4 != null && grid5 != null && grid2 != null && grid3 != null)
@@ -50,14 +51,14 @@ public partial class MainWindowV2 : Window, IMainWindowV2
                     // Height zero hides the source area but leaves it in the tree.
                     grid1.Height = 0d;
 
-                    TabHeadersPanel? tabHeadersPanel = this.GetVisualChilds().OfType<TabHeadersPanel>().FirstOrDefault();
+                    TabHeadersPanel? tabHeadersPanel = this.EnumerateVisualTreeDownwards().OfType<TabHeadersPanel>().FirstOrDefault();
                     if (tabHeadersPanel != null)
                     {
                         // Without this, clicks on the tab headers inside the custom title bar
                         // would be taken by the window chrome.
                         WindowChrome.SetIsHitTestVisibleInChrome(tabHeadersPanel, true);
                     }
-                    var tabHeaderControlBoxControl = this.GetVisualChilds().OfType<TabHeaderControlBoxControl>().ToList();
+                    var tabHeaderControlBoxControl = this.EnumerateVisualTreeDownwards().OfType<TabHeaderControlBoxControl>().ToList();
                     foreach (var item in tabHeaderControlBoxControl)
                     {
                         WindowChrome.SetIsHitTestVisibleInChrome(item, true);

@@ -25,13 +25,13 @@ namespace Velrinex.Client
             {
                 case "command-1":
                     {
-                        VelrinexDesktop velrinexDesktop = await this.GetDesktopAsync(false, null);
+                        VelrinexDesktop velrinexDesktop = await this.CreateDocumentPanel(false, null);
                         await velrinexDesktop.OpenAsync("desktop-argument");
                         break;
                     }
                 case "command-2":
                     {
-                        VelrinexDesktop velrinexDesktopCalendar = await this.GetDesktopAsync(false, null);
+                        VelrinexDesktop velrinexDesktopCalendar = await this.CreateDocumentPanel(false, null);
 
                         var newCalendar = new CalendarV2
                         {
@@ -43,7 +43,7 @@ namespace Velrinex.Client
                     }
                 case "command-3":
                     {
-                        VelrinexDesktop velrinexDesktop = await this.GetDesktopAsync(false, null);
+                        VelrinexDesktop velrinexDesktop = await this.CreateDocumentPanel(false, null);
 
                         VelrinexDashboard Dashboard = new VelrinexDashboard(velrinexDesktop, this.ButtonBar);
                         this.AddDocumentPanel(StringValues.Dashboard, Dashboard);
@@ -51,7 +51,7 @@ namespace Velrinex.Client
                     }
                 case "command-4":
                     {
-                        VelrinexDesktop velrinexDesktop = await this.GetDesktopAsync(false, null);
+                        VelrinexDesktop velrinexDesktop = await this.CreateDocumentPanel(false, null);
 
                         var velrinexSpreadsheet = new VelrinexSpreadsheet(velrinexDesktop, this.ButtonBar);
                         this.AddDocumentPanel(StringValues.Spreadsheet, velrinexSpreadsheet);
@@ -61,7 +61,7 @@ namespace Velrinex.Client
                     {
                         // The result is discarded. The call happens only for its effect of making
                         // the desktop available before the log viewer opens.
-                        await this.GetDesktopAsync(false, null);
+                        await this.CreateDocumentPanel(false, null);
 
                         var logViewer = new LogViewer();
                         this.AddDocumentPanel(StringValues.LogViewer, logViewer);

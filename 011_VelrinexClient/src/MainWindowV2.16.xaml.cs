@@ -53,22 +53,22 @@ namespace Velrinex.Client
         {
             // Walks from the last document down to the first, because each closed panel is removed
             // from its group; counting up would skip panels as the collection shrinks.
-            for (int index = this.dockControl.DocumentCount; index > 0; index--)
+            for (int index = this.dockControl.NumberOfTabs; index > 0; index--)
             {
-                DocumentPanel panel = (DocumentPanel)this.dockControl.Documents[index - 1];
+                DocumentPanel panel = (DocumentPanel)this.dockControl.Items[index - 1];
                 // A close that returns false, for example one the user cancels, stops at once; the
                 // panels already closed stay closed, and the dock control and desktop are kept as
                 // they are.
-                if (!await this.CloseDocument(panel))
+                if (!await this.CleanupTabPanel(panel))
                     return false;
                 ((Collection<BaseLayoutItem>)(panel.Parent as DocumentGroup).Items).Remove(panel);
             }
             // Runs only after every document closed; the layout manager leaves the grid and the
             // dashboard, dock control and desktop references are cleared together.
-            this.GridMain.Children.Remove(this.dockControl.LayoutManager);
+            this.GridMain.Children.Remove(this.dockControl.DockLayoutManager);
             this.dashboard = null;
             this.dockControl = null;
-            this.CurrentDesktop = null;
+            this.ActiveDesktop = null;
             return true;
         }
     }

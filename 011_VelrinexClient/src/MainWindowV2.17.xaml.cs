@@ -49,7 +49,7 @@ namespace Velrinex.Client
                 return false;
             }
             // Removal happens only after cleanup succeeded and the panel is neither fixed tab.
-            dockControl.LayoutRoot.Items.Remove(panel);
+            dockControl.DockLayoutManager.LayoutRoot.Items.Remove(panel);
             this.LogDebug("Tab item closed", null, "CloseTabItem");
             return true;
         }

@@ -41,28 +41,28 @@ namespace Velrinex.Client
 
             try
             {
-                // Panel starts as null here, so whatever GetDesktop and the return see comes only
+                // Panel starts as null here, so whatever CreateDesktopOnTab and the return see comes only
                 // from ConfigureTabHeaders.
                 dragState.Panel = null;
                 // Invoke blocks until ConfigureTabHeaders has run on the UI thread at Render
                 // priority, so dragState.Panel is read below only after that call finishes.
                 this.Dispatcher.Invoke(new Action(dragState.ConfigureTabHeaders), DispatcherPriority.Render);
-                this.activeDesktop = this.GetDesktop(dragState.Panel, dragState.IsDocked);
+                this.activeDesktop = this.CreateDesktopOnTab(dragState.Panel, dragState.IsDocked);
                 return dragState.Panel;
             }
             catch (NoNetworkAvailableException no)
             {
-                this.ShowError(StringResources.GetString(18700, StringResources.Slot1), no, StringResources.GetString(18672, StringResources.Slot1));
+                VelrinexMessageBox.Show(this, StringResources.GetString(18700, StringResources.Slot1), no, StringResources.GetString(18672, StringResources.Slot1));
                 // The error is shown first, then the session is closed out because the network is
                 // unavailable.
-                await this.HandleNoNetworkAsync();
+                this.DoLogOff(true);
             }
             catch (Exception e)
             {
-                this.ShowError(StringResources.GetString(18610, StringResources.Slot1), e, StringResources.GetString(18672, StringResources.Slot1));
+                VelrinexMessageBox.Show(this, StringResources.GetString(18610, StringResources.Slot1), e, StringResources.GetString(18672, StringResources.Slot1));
                 // Other failures get a second, larger dialog that includes the exception message
                 // and stack trace.
-                MessageBoxDialog.ShowLargeDialog(String.Format(StringTable.MSG_UNEXPECTED_ERROR, e.Message, e.StackTrace), DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(String.Format(Properties.Resources.UnexpectedError, e.Message, e.StackTrace), DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
             // Both error paths end here, so callers get null instead of a panel and must check for
             // it.
@@ -75,14 +75,42 @@ namespace Velrinex.Client
 
             // Handlers are attached before the first ShowControl call, so panels it opens already
             // raise closing, docking and activation events to this window.
-            this.dockControl.DockItemClosing += this.DockLayoutManager_DockItemClosing;
-            this.dockControl.DockOperationStarting += this.OnDockOperationStarting;
-            this.dockControl.DockItemActivated += this.OnDockItemActivated;
+            this.dockControl.DockLayoutManager.DockItemClosing += this.DockingManager_OnDockItemClosing;
+            this.dockControl.DockLayoutManager.DockOperationStarting += this.OnStartingDockDragAction;
+            this.dockControl.DockLayoutManager.DockItemActivated += this.DeferWatcher_ItemActivated;
             DevExpress.Xpf.Core.ThemeManager.SetTheme(this.dockControl, DevExpress.Xpf.Core.Theme.FindTheme(StringResources.GetString(404, StringResources.Slot1)));
 
             // The first panel opens undocked (bShowMenu false), in no given group, with
             // activateTab true.
             await this.ShowControl(allowHide, false, null, true);
+        }
+
+        /// <summary>
+        /// What ShowControl hands to the UI thread: the new tab's settings and, once
+        /// ConfigureTabHeaders has run there, the tab the dock control made for them.
+        /// </summary>
+        private sealed class DocumentDragState
+        {
+            public MainWindowV2 OwnerWindow;
+
+            public bool IsClosable;
+
+            public bool IsDocked;
+
+            public DocumentGroup TargetGroup;
+
+            public bool IsFloating;
+
+            public DocumentPanel Panel;
+
+            /// <summary>
+            /// Adds the tab to the target group (the documents group when none is given); a closable
+            /// tab without the menu gets the tab menu, and the tab is activated when asked.
+            /// </summary>
+            public void ConfigureTabHeaders()
+            {
+                Panel = OwnerWindow.dockControl.CreateNewTab(IsClosable, IsDocked, TargetGroup, IsFloating);
+            }
         }
     }
 }

@@ -24,9 +24,9 @@ namespace Velrinex.Client
 
 			if(editOptions != null && editOptions.Mode == EditModes.Docked)
 			{
-				var groupPanel = this.ActiveDesktop.HostPanel.Parent as DocumentGroup;
+				var groupPanel = this.ActiveDesktop.DocumentPanel.Parent as DocumentGroup;
 
-				panel = await this.AddDocumentPanel(true, bShowMenu, groupPanel, editOptions.IsMinimized);
+				panel = await this.ShowControl(true, bShowMenu, groupPanel, editOptions.IsMinimized);
 			}
 			else if(editOptions != null && editOptions.Mode == EditModes.Floating)
 			{
@@ -34,14 +34,14 @@ namespace Velrinex.Client
 			}
 			else
 			{
-				panel = await this.AddDocumentPanel(true, bShowMenu, null, true);
+				panel = await this.ShowControl(true, bShowMenu, null, true);
 			}
 
 			// Activation is skipped only for docked mode, so a docked tab opens beside the current
 			// one without taking focus. A null editOptions still counts as not docked, so the new
 			// tab gets activated.
 			if(editOptions?.Mode != EditModes.Docked)
-				this.dockControl.ActivatePanel(panel);
+				this.dockControl.Activate(panel);
 
 			return this.ActiveDesktop;
 		}
@@ -59,14 +59,14 @@ namespace Velrinex.Client
 			// sees panes that already exist.
 			var floatingPane = this.FindFloatingPaneWindow(desktop);
 
-			var panel = await this.AddDocumentPanel(true, bShowMenu, null, false);
+			var panel = await this.ShowControl(true, bShowMenu, null, false);
 
 			// Reuses the desktop's existing floating window when there is one, and otherwise
 			// floats the panel from this window.
 			if(floatingPane != null)
-				group = this.dockControl.FloatPanel(panel, floatingPane);
+				group = this.dockControl.Float(panel, floatingPane);
 			else
-				group = this.dockControl.FloatPanel(panel, this);
+				group = this.dockControl.Float(panel, this);
 
 			this.InitializeFloatGroup(group);
 

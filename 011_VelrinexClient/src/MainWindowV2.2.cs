@@ -120,7 +120,7 @@ namespace Velrinex.Client
             credentialInfo.ConnectionName = name;
             LoginInfoHandler.AddLogin(credentialInfo, TextBoxPasswordSettings.Password, savePassword);
             LoginInfoHandler.UpdateLoginState();
-            loginWindow?.UpdateLoginList();
+            loginWindow?.PopulateComboBoxServer();
             // When no ComboBoxServer item's text matches the saved name, the fallback 0 is not one
             // of the items, so IndexOf returns -1 and the selection is cleared.
             var serverItem = ComboBoxServer.Items.Cast<object>().Where(item => item?.ToString() == name).FirstOrDefault() ?? 0;
@@ -202,7 +202,7 @@ namespace Velrinex.Client
         {
             if (ShowDeleteLoginsDialog())
             {
-                loginWindow.ReloadLogins();
+                loginWindow.ComboBoxServer_HandleDeletedItems();
             }
         }
     }

@@ -28,7 +28,7 @@ public partial class MainWindowV2 : Window, Windows.Controls.Desktop.IMainWindow
         dash.Layout.IsLocked = true;
         this.dashboard = dash;
         await Common.ParserFactory.PluginObjectParser.Get(this.SPG, this.dashboard, Constants.Localization.Dashboard);
-        await this.OpenDesktop(true, null);
+        await this.CreateDocumentPanel(true, null);
         this.UpdateLoginInfo();
     }
 

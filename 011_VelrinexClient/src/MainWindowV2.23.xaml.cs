@@ -74,7 +74,7 @@ namespace Velrinex.Client
             // Order matters here. The expired-password screen is taken off the grid and the login
             // state is reset before signing in again with the new password.
             this.GridMain.Children.Remove(expiredPwControl);
-            this.ResetLoginInfo();
+            this.LoginInfoHandler.InvalidateActualCopy();
             await this.loginWindow.LoginWithPassword(password);
         }
 

@@ -52,7 +52,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
         IsServerSettingsOpen = true;
         // The control is placed in the presenter only after InitializeAsync completes, while the
         // grid settings stay hidden.
-        var serverSettingsControl = new ServerSettingsControl(ServerConnector, CurrentDesktop);
+        var serverSettingsControl = new ServerSettingsControl(ServerConnector, ActiveDesktop);
         await serverSettingsControl.InitializeAsync();
         DesktopSettingsContentPresenter.Content = serverSettingsControl;
     }
@@ -67,7 +67,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
 
         // With no current desktop the null-conditional yields a null task, so it is checked before
         // awaiting.
-        Task reloadTask = CurrentDesktop?.ReloadAsync();
+        Task reloadTask = ActiveDesktop?.ReloadAsync();
         if (reloadTask != null)
         {
             await reloadTask;

@@ -133,7 +133,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2
                 && !string.IsNullOrEmpty(TextBoxUsernameSettings.Text)
                 && !string.IsNullOrEmpty(TextBoxPasswordSettings.Password))
             {
-                BtnSave_Click(null, new RoutedEventArgs());
+                SyncLoginCredentials(null, new RoutedEventArgs());
             }
             break;
           case Key.D1:

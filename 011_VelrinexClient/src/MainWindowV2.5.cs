@@ -53,7 +53,7 @@ namespace Velrinex.Client
 				this.HideFaultReports();
 				// Dashboards are suspended before the confirmation so they stay idle while the
 				// user decides.
-				foreach (VelrinexDashboard dashboard in this.dockControl.LayoutItems.OfType<DocumentPanel>()
+				foreach (VelrinexDashboard dashboard in this.dockControl.Items.OfType<DocumentPanel>()
 					.Where(page => page.Content is VelrinexDesktop)
 					.Select(page => (VelrinexDesktop)page.Content)
 					.Select(desktop => desktop.Dashboard))
@@ -64,7 +64,7 @@ namespace Velrinex.Client
 				{
 					// The same query is repeated so every dashboard suspended above is resumed
 					// when sign-out is refused.
-					foreach (VelrinexDashboard dashboard in this.dockControl.LayoutItems.OfType<DocumentPanel>()
+					foreach (VelrinexDashboard dashboard in this.dockControl.Items.OfType<DocumentPanel>()
 						.Where(page => page.Content is VelrinexDesktop)
 						.Select(page => (VelrinexDesktop)page.Content)
 						.Select(desktop => desktop.Dashboard))

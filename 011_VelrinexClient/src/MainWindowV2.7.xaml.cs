@@ -26,13 +26,13 @@ namespace Velrinex.Client
         {
             try
             {
-                var @object = new VelrinexDesktop(this, panel, DisplayClientByAssignedWorkstation(), bShowMenu);
+                var @object = new VelrinexDesktop(this, panel, Connector, bShowMenu);
                 @object.LuaFactory = new Windows.Controls.Lua.LuaFactory();
-                @object.ServerName = m_Server;
+                @object.ServerName = SelectedServer;
                 @object.StartApp += OnStartApp;
                 this.SubscribeDesktopEvents(@object);
 
-                if (m_IsOnline == true)
+                if (Connector.IsLoggedIn)
                 {
                     @object.SetOnlineMode();
                 }
@@ -162,7 +162,7 @@ namespace Velrinex.Client
                 busyCount++;
                 if (busyCount == 1)
                 {
-                    this.ShowBusyIndicator();
+                    this.ShowWaitDialog();
                 }
             }
             finally
@@ -187,7 +187,7 @@ namespace Velrinex.Client
                 // acquire.
                 if (busyCount == 0)
                 {
-                    this.HideBusyIndicator();
+                    this.CloseWaitDialog();
                 }
             }
             finally

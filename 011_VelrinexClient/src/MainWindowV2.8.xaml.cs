@@ -20,7 +20,7 @@ namespace Velrinex.Client {
         private void AddTabHeaders(object e, RoutedEventArgs i) {
             // SingleOrDefault throws if more than one document panel hosts the same content; no
             // match means the sender is not a tab and nothing changes.
-            DocumentPanel o = dockControl.GetAllPanels().OfType<DocumentPanel>().SingleOrDefault((eTab) => eTab.Content == e);
+            DocumentPanel o = dockControl.Items.OfType<DocumentPanel>().SingleOrDefault((eTab) => eTab.Content == e);
             if (o == null) {
                 return;
             }
@@ -36,7 +36,7 @@ namespace Velrinex.Client {
             }
         }
         private void RemoveTabHeaders(object e, RoutedEventArgs i) {
-            DocumentPanel o = dockControl.GetAllPanels().OfType<DocumentPanel>().SingleOrDefault((eTab) => eTab.Content == e);
+            DocumentPanel o = dockControl.Items.OfType<DocumentPanel>().SingleOrDefault((eTab) => eTab.Content == e);
             if (o == null) {
                 return;
             }
@@ -78,22 +78,22 @@ namespace Velrinex.Client {
         }
 
         private void OnTabItemHeaderClicked(object e, TabItemHeaderEventArgs i) {
-            ActiveDesktop.Panel.Caption = i.Title;
+            ActiveDesktop.DocumentPanel.Caption = i.Title;
         }
 
         public void GoToDashboard() {
-            DocumentPanel panel = dashboard.Desktop.Panel;
-            this.dockControl.ActiveDockItem = panel;
+            DocumentPanel panel = dashboard.Desktop.DocumentPanel;
+            this.dockControl.Activate(panel);
             ActiveDesktop = dashboard.Desktop;
         }
 
         public void GoToMenu() {
-            DocumentPanel panel = desktopMenu.Desktop.Panel;
-            this.dockControl.ActiveDockItem = panel;
+            DocumentPanel panel = desktopMenu.Desktop.DocumentPanel;
+            this.dockControl.Activate(panel);
         }
 
         public void GoToDesktop(VelrinexDesktop eDesktop) {
-            this.dockControl.ActiveDockItem = eDesktop.Panel;
+            this.dockControl.Activate(eDesktop.DocumentPanel);
         }
 
         void IMainWindowV2.Activate() {
@@ -112,7 +112,7 @@ namespace Velrinex.Client {
             // The returned task is not awaited, so a close refused by the content's validator or
             // an exception from it is not observed here; if no panel holds args.Client, null is
             // passed on.
-            Dispatcher.Invoke(() => CloseTabItem(dockControl.GetAllPanels().OfType<DocumentPanel>().FirstOrDefault(e => e.Content == args.Client)));
+            Dispatcher.Invoke(() => CloseTabItem(dockControl.Items.OfType<DocumentPanel>().FirstOrDefault(e => e.Content == args.Client)));
         }
     }
 }

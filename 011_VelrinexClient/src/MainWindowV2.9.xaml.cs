@@ -74,22 +74,22 @@ public partial class MainWindowV2: Window, IMainWindowV2, INotifyPropertyChanged
         Desktop = sender as VelrinexDesktop;
         if (Desktop is not null)
         {
-            ActivePanel = dockControl.ActiveDocumentPanel;
+            ActivePanel = dockControl.SelectedTab;
 
             // Dashboard and menu desktops get fixed captions before any record-based caption is
             // considered.
             if (Desktop.Content is VelrinexDashboard || Desktop.IsDashboard)
-                dockControl.ActiveDocumentPanel.Caption = Captions.Dashboard;
+                dockControl.SelectedTab.Caption = Captions.Dashboard;
             else if (Desktop.Content is DesktopMenu)
                 ActivePanel.Caption = Captions.Menu;
             else if (Desktop.DetailView is not null
-                     && (dockControl.ActiveDocumentPanel.DataContext is null
-                         || (dockControl.ActiveDocumentPanel.DataContext as TabHeaderViewModel)!.TabCaption is null))
+                     && (dockControl.SelectedTab.DataContext is null
+                         || (dockControl.SelectedTab.DataContext as TabHeaderViewModel)!.TabCaption is null))
                 ActivePanel.Caption = GetTabCaption(Desktop.DetailView);
             else if (Desktop.ActiveView is not null
-                     && (dockControl.ActiveDocumentPanel.DataContext is null
-                         || (dockControl.ActiveDocumentPanel.DataContext as TabHeaderViewModel)!.TabCaption is null))
-                dockControl.ActiveDocumentPanel.Caption = Desktop.ActiveView.Caption ?? Localizer.GetCaption(Desktop.ActiveView.ViewControl.Name);
+                     && (dockControl.SelectedTab.DataContext is null
+                         || (dockControl.SelectedTab.DataContext as TabHeaderViewModel)!.TabCaption is null))
+                dockControl.SelectedTab.Caption = Desktop.ActiveView.Caption ?? Localizer.GetCaption(Desktop.ActiveView.ViewControl.Name);
         }
 
         // Layout is refreshed whether or not the sender was a VelrinexDesktop.
@@ -289,7 +289,7 @@ public partial class MainWindowV2: Window, IMainWindowV2, INotifyPropertyChanged
                     // StartApplication is expected to make the new panel active, and the new
                     // desktop is read back from the active panel's Tag; this relies on the call
                     // having switched the active panel synchronously.
-                    newDesktop = (VelrinexDesktop)dockControl.ActiveDocumentPanel.Tag!;
+                    newDesktop = (VelrinexDesktop)dockControl.SelectedTab.Tag!;
                 }
                 else
                 {
@@ -323,14 +323,14 @@ public partial class MainWindowV2: Window, IMainWindowV2, INotifyPropertyChanged
                             editOptions
                         );
 
-                        newDesktop = (VelrinexDesktop)dockControl.ActiveDocumentPanel.Tag!;
+                        newDesktop = (VelrinexDesktop)dockControl.SelectedTab.Tag!;
                     }
                     else
                     {
                         // Without a parent MDV a plain workspace is opened, honoring bShowMenu.
                         VelrinexDesktop.StartApplication("DesktopCommand.cmdShowWorkspace", string.Empty, false, bShowMenu, Constants.cWorkSpaceApplicationCaption, true, false, null, null, null, true, editOptions);
 
-                        newDesktop = (VelrinexDesktop)dockControl.ActiveDocumentPanel.Tag!;
+                        newDesktop = (VelrinexDesktop)dockControl.SelectedTab.Tag!;
                     }
                 }
             }
@@ -338,14 +338,14 @@ public partial class MainWindowV2: Window, IMainWindowV2, INotifyPropertyChanged
             {
                 VelrinexDesktop.StartApplication("DesktopCommand.cmdShowWorkspace", string.Empty, false, bShowMenu, Constants.cWorkSpaceApplicationCaption, true, false, null, null, null, true, editOptions);
                 
-                newDesktop = (VelrinexDesktop)dockControl.ActiveDocumentPanel.Tag!;
+                newDesktop = (VelrinexDesktop)dockControl.SelectedTab.Tag!;
             }
         }
         else
         {
             VelrinexDesktop.StartApplication("DesktopCommand.cmdShowWorkspace", string.Empty, false, bShowMenu, Constants.cWorkSpaceApplicationCaption, true, false, null, null, null, true, editOptions);
             
-            newDesktop = (VelrinexDesktop)dockControl.ActiveDocumentPanel.Tag!;
+            newDesktop = (VelrinexDesktop)dockControl.SelectedTab.Tag!;
         }
 
         // The tab header is set under the shared SyncLock, as in AddTabHeader; a dashboard tab

@@ -1,5 +1,6 @@
 using System;
 using DevExpress.Xpf.Docking;
+using DevExpress.Xpf.Docking.Base;
 using System.Windows;
 
 namespace Velrinex.Client

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using DevExpress.Xpf.Docking;
+using DevExpress.Xpf.Docking.Base;
 using System.Windows;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Windows.Controls.Desktop;
@@ -32,7 +33,7 @@ namespace Velrinex.Client
                         // references it while it shuts down.
                         documentPanel.Content = null;
                         await desktop.CloseAsync(true, false, false);
-                        await CloseDocumentPanel(documentPanel);
+                        await CloseTabItem(documentPanel);
                         GC.Collect();
                     }
                 }

@@ -105,7 +105,9 @@ namespace Velrinex.Client
 
         private async void ButtonLogin_Click(object sender, RoutedEventArgs e)
         {
-            LoginInfo loginInfo = mainWindow.ComboBoxServer.SelectedValue as LoginInfo;
+            // The server box shows the saved login's address, which matches no entry's displayed
+            // name, so without a chosen entry the login applied from the settings is used.
+            LoginInfo loginInfo = mainWindow.ComboBoxServer.SelectedValue as LoginInfo ?? SelectedLogin;
             if (loginInfo == null)
                 return;
 
@@ -139,7 +141,7 @@ namespace Velrinex.Client
 
         public async Task LoginWithNewPassword(String password)
         {
-            LoginInfo loginInfo = mainWindow.ComboBoxServer.SelectedValue as LoginInfo;
+            LoginInfo loginInfo = mainWindow.ComboBoxServer.SelectedValue as LoginInfo ?? SelectedLogin;
             if (loginInfo == null)
                 return;
 
@@ -148,7 +150,7 @@ namespace Velrinex.Client
 
         public async Task LoginWithWindowsUser()
         {
-            LoginInfo loginInfo = mainWindow.ComboBoxServer.SelectedValue as LoginInfo;
+            LoginInfo loginInfo = mainWindow.ComboBoxServer.SelectedValue as LoginInfo ?? SelectedLogin;
             if (loginInfo == null)
                 return;
 

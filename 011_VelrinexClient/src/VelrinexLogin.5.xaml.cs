@@ -77,7 +77,7 @@ namespace Velrinex.Client
             this.AfterLogin();
         }
 
-        private async Task LoginWithPassword(string password)
+        internal async Task LoginWithPassword(string password)
         {
             // ConnectLogin gets null, so the password is read back from the box set on this line.
             this.TextBoxPassword.Password = password;

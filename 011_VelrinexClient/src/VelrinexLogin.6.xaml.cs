@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Velrinex.Client.Windows.Controls;
 
 namespace Velrinex.Client
 {
@@ -88,10 +89,28 @@ namespace Velrinex.Client
 				this.LogError(ex, "Unexpected Login error");
 				this.TextBlockError.Visibility = Visibility.Visible;
 				this.TextBlockError.Text = ex.Message;
-				this.ResetLoginInfo();
+				this.mainWindow.LoginInfoHandler.InvalidateActualCopy();
 				this.ButtonLogin.IsEnabled = true;
 				this.ButtonLogin.Cursor = Cursors.Arrow;
 			}
+		}
+
+		/// <summary>
+		/// Shows on the button that a login runs, with the text the login button shows meanwhile.
+		/// </summary>
+		private void SetIsBusy(VelrinexButton button)
+		{
+			button.Content = Properties.Resources.Login2;
+		}
+
+		/// <summary>
+		/// Keeps the server, port and user of the settings panel (with the chosen language) as the
+		/// selected saved login; the password is not kept (see SaveLastLogin).
+		/// </summary>
+		internal void SaveSettings()
+		{
+			this.SaveLastLogin(this.mainWindow.SelectedServer, this.mainWindow.TextBoxPort.Text,
+				this.mainWindow.GetSelectedLanguage().LanguageCode, this.mainWindow.TextBoxUsernameSettings.Text);
 		}
 
 		#endregion
@@ -100,7 +119,7 @@ namespace Velrinex.Client
 
 		private async void VelrinexLogin_Loaded(object sender, RoutedEventArgs e)
 		{
-			this.ResetLoginInfo();
+			this.mainWindow.LoginInfoHandler.InvalidateActualCopy();
 
 			if (this.mainWindow.LoginInfoHandler.ClientSettingsXml.AutoLogin)
 			{

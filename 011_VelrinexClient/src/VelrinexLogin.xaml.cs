@@ -28,11 +28,13 @@ namespace Velrinex.Client
 
         private readonly MainWindowV2 mainWindow;
 
-        private string savedPassword;
-        private string cachedUsername;
-        private string defaultPort;
-        private string pendingUsername;
-        private string pendingPassword;
+        // The command-line values start empty: Start reads their Length and compares them with
+        // the empty text when no such argument is given.
+        private string savedPassword = string.Empty;
+        private string cachedUsername = string.Empty;
+        private string defaultPort = string.Empty;
+        private string pendingUsername = string.Empty;
+        private string pendingPassword = string.Empty;
 
         private bool isInitialized = false;
         private bool isUpdatingPorts = false;

@@ -285,7 +285,7 @@ namespace Velrinex.Client
 
                 await this.InputLockWait();
 
-                var desktop = await (this.oParentWindow as MainWindowV2).PrepareDesktop(false, null);
+                var desktop = await (this.oParentWindow as MainWindowV2).CreateNewTabAndDesktop(false, null);
 
                 await UserAccountSettingsControl.CreateAsync(desktop, null, true, null);
             }
@@ -316,13 +316,13 @@ namespace Velrinex.Client
 
                 // Super users get the window-level settings; everyone else gets the settings of
                 // the current desktop.
-                if (parentWindow.IsCurrentUserSuperUser)
+                if (parentWindow.Connector.IsSuperuser())
                 {
                     parentWindow.ShowSettings();
                 }
                 else
                 {
-                    parentWindow.CurrentDesktop.ShowSettings();
+                    parentWindow.ActiveDesktop.ShowSettings();
                 }
             }
             catch (Exception ex)
@@ -348,7 +348,7 @@ namespace Velrinex.Client
 
                 await this.InputLockWait();
 
-                await (this.oParentWindow as MainWindowV2).OpenServerSettingsWindow();
+                await (this.oParentWindow as MainWindowV2).ShowServerSettings();
             }
             catch (Exception ex)
             {
@@ -385,7 +385,7 @@ namespace Velrinex.Client
             // Normal state maximizes.
             if (par.WindowState != WindowState.Normal)
             {
-                par.OnRestoreButtonClick();
+                par.NormalizeWindow();
             }
             else
             {
@@ -427,13 +427,13 @@ namespace Velrinex.Client
 
             var parentWindow = this.oParentWindow as MainWindowV2;
 
-            if (parentWindow.IsCurrentUserSuperUser)
+            if (parentWindow.Connector.IsSuperuser())
             {
                 this.SettingsButton.Visibility = Visibility.Visible;
                 return;
             }
 
-            var desktop = parentWindow.CurrentDesktop;
+            var desktop = parentWindow.ActiveDesktop;
 
             // With no current desktop the settings button keeps its last state.
             if (desktop == null)

@@ -57,6 +57,7 @@ namespace Velrinex.Client.Properties
         internal static string SynchronizeBackProgress => ResourceManager.GetString("SynchronizeBackProgress", Culture);
         internal static string SynchronizeBackRowMissing => ResourceManager.GetString("SynchronizeBackRowMissing", Culture);
         internal static string TimePostingTitle => ResourceManager.GetString("TimePostingTitle", Culture);
+        internal static string UnexpectedError => ResourceManager.GetString("UnexpectedError", Culture);
         internal static string UserSettingsTitle => ResourceManager.GetString("UserSettingsTitle", Culture);
     }
 }

@@ -62,7 +62,7 @@ namespace Velrinex.Client.Version_2
             OpenDataSetMethod pluginEndpoints = OpenDataSetMethod.ForPluginEndpoints(cache.PluginEndpointTable, ServerConnector.Interface);
 
             List<IServerMethod> methods = new List<IServerMethod> { (IServerMethod)pluginConfiguration, (IServerMethod)pluginTable, (IServerMethod)pluginEndpoints };
-            await ServerConnector.ExecuteMethods(methods.ToArray());
+            await ServerConnector.ExecuteAsync(methods.ToArray());
 
             cache.PluginFiles.Remove("Plugins.Base.dll");
             cache.PluginFiles.Remove("Plugins.Standard.dll");

@@ -110,7 +110,7 @@ namespace Velrinex.Client.Version_2
 
         private async Task ShowLogoutWindow()
         {
-            await MainWindow.LogoutAsync(true);
+            await MainWindow.Logoff(true);
         }
     }
 }

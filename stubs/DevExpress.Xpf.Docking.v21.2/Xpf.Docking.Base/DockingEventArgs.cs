@@ -1,6 +1,7 @@
 // Stand-in for the WPF control suite's docking (see DevExpress.Xpf.Docking.v21.2.csproj): the data
 // of the events a dock layout manager raises before it shows the dock hints of a dragged item and
-// before it shows a menu. They keep what the handlers hide, disable or add.
+// before it shows a menu, when an item is activated or about to close and when a dock operation
+// starts. They keep what the handlers hide, disable or add.
 using System;
 using System.Collections.Generic;
 using DevExpress.Xpf.Bars;
@@ -72,5 +73,54 @@ namespace DevExpress.Xpf.Docking.Base
         public BaseLayoutItem Item { get; }
 
         public BaseLayoutItem OldItem { get; }
+    }
+
+    public delegate void DockItemCancelEventHandler(object sender, ItemCancelEventArgs e);
+
+    /// <summary>Data of an item about to close; a handler sets Cancel to keep it open.</summary>
+    public class ItemCancelEventArgs : EventArgs
+    {
+        public ItemCancelEventArgs(BaseLayoutItem item)
+        {
+            Item = item;
+        }
+
+        public BaseLayoutItem Item { get; }
+
+        public bool Cancel { get; set; }
+    }
+
+    /// <summary>The kinds of moves a dock layout manager starts on an item.</summary>
+    public enum DockOperation
+    {
+        Dock,
+        Float,
+        Restore,
+        Resize,
+        Move,
+        Close,
+        Hide
+    }
+
+    public delegate void DockOperationStartingEventHandler(object sender, DockOperationStartingEventArgs e);
+
+    /// <summary>Data of a dock operation about to start on an item.</summary>
+    public class DockOperationStartingEventArgs : EventArgs
+    {
+        public DockOperationStartingEventArgs(DockOperation dockOperation, BaseLayoutItem item, BaseLayoutItem dockTarget)
+        {
+            DockOperation = dockOperation;
+            Item = item;
+            DockTarget = dockTarget;
+        }
+
+        public DockOperation DockOperation { get; }
+
+        public BaseLayoutItem Item { get; }
+
+        /// <summary>The item the operation docks to (Dock only).</summary>
+        public BaseLayoutItem DockTarget { get; }
+
+        public bool Cancel { get; set; }
     }
 }

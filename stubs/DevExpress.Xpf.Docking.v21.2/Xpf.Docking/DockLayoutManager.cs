@@ -59,6 +59,10 @@ namespace DevExpress.Xpf.Docking
 
         public event DockItemActivatedEventHandler DockItemActivated;
 
+        public event DockItemCancelEventHandler DockItemClosing;
+
+        public event DockOperationStartingEventHandler DockOperationStarting;
+
         /// <summary>Every item of the layout tree and of the float groups, groups included.</summary>
         public BaseLayoutItem[] GetItems()
         {

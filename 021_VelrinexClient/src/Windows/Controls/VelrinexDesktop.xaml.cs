@@ -279,4 +279,12 @@ public partial class VelrinexDesktop :
         // never blocks or takes the permit itself.
         return loadLock.CurrentCount == 0;
     }
+
+    /// <summary>
+    /// The GUIDs of the records selected in the desktop's active grid; empty while no grid is shown.
+    /// </summary>
+    public List<string> GetSelectedIds()
+    {
+        return ActiveGrid?.SelectedGuids ?? new List<string>();
+    }
 }
