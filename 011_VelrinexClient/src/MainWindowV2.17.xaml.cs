@@ -21,7 +21,7 @@ namespace Velrinex.Client
             }
             // If the desktop refuses to close, the panel keeps its content, handlers and caption,
             // and false tells the caller to keep the tab.
-            if (!await content.Close())
+            if (!await content.CloseAllElements())
             {
                 this.LogDebug("Desktop of the tab panel could not be closed", null, "CleanupTabPanel");
                 return false;

@@ -6,8 +6,6 @@ using System.Threading.Tasks;
 using DevExpress.Xpf.Docking;
 using System.Windows;
 using System.Windows.Controls;
-using xmlui.dialogs;
-using com.dev.controls;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Common.ServerConnector;
@@ -78,7 +76,7 @@ namespace Velrinex.Client
             this.dockControl.DockLayoutManager.DockItemClosing += this.DockingManager_OnDockItemClosing;
             this.dockControl.DockLayoutManager.DockOperationStarting += this.OnStartingDockDragAction;
             this.dockControl.DockLayoutManager.DockItemActivated += this.DeferWatcher_ItemActivated;
-            DevExpress.Xpf.Core.ThemeManager.SetTheme(this.dockControl, DevExpress.Xpf.Core.Theme.FindTheme(StringResources.GetString(404, StringResources.Slot1)));
+            DevExpress.Xpf.Core.ThemeManager.SetTheme(this.dockControl.DockLayoutManager, DevExpress.Xpf.Core.Theme.FindTheme(StringResources.GetString(404, StringResources.Slot1)));
 
             // The first panel opens undocked (bShowMenu false), in no given group, with
             // activateTab true.

@@ -22,13 +22,13 @@ namespace Velrinex.Client
 		{
 			DocumentPanel panel;
 
-			if(editOptions != null && editOptions.Mode == EditModes.Docked)
+			if(editOptions != null && editOptions.EditMode == EditModes.NewTab)
 			{
 				var groupPanel = this.ActiveDesktop.DocumentPanel.Parent as DocumentGroup;
 
-				panel = await this.ShowControl(true, bShowMenu, groupPanel, editOptions.IsMinimized);
+				panel = await this.ShowControl(true, bShowMenu, groupPanel, editOptions.ActivateContent);
 			}
-			else if(editOptions != null && editOptions.Mode == EditModes.Floating)
+			else if(editOptions != null && editOptions.EditMode == EditModes.NewWindow)
 			{
 				panel = await this.CreateFloatingDocumentPanel(bShowMenu, editOptions);
 			}
@@ -40,7 +40,7 @@ namespace Velrinex.Client
 			// Activation is skipped only for docked mode, so a docked tab opens beside the current
 			// one without taking focus. A null editOptions still counts as not docked, so the new
 			// tab gets activated.
-			if(editOptions?.Mode != EditModes.Docked)
+			if(editOptions?.EditMode != EditModes.NewTab)
 				this.dockControl.Activate(panel);
 
 			return this.ActiveDesktop;
@@ -52,7 +52,7 @@ namespace Velrinex.Client
 
 			var desktop = this.ActiveDesktop;
 
-			if(editOptions.Context is VelrinexDesktop contextDesktop)
+			if(editOptions.InvokingObject is VelrinexDesktop contextDesktop)
 				desktop = contextDesktop;
 
 			// The floating pane is looked up before the new panel is added, so the lookup only

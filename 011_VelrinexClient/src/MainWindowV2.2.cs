@@ -28,12 +28,12 @@ namespace Velrinex.Client
             }
             // The lookup uses the login window's username, while the "don't save" check below uses
             // the settings username; the two can differ.
-            var loginInfo = LoginInfoHandler.FindLoginInfo((loginWindow.SelectedLogin == null) ? ComboBoxServer.Text : loginWindow.SelectedLogin.ConnectionName, TextBoxPort.Text, loginWindow.TextBoxUsername.Text);
-            var connectionName = (loginWindow.SelectedLogin != null) ? loginWindow.SelectedLogin.ConnectionName : ComboBoxServer.Text;
+            var loginInfo = LoginInfoHandler.GetLoginInfoWithParams((loginWindow.SelectedLogin == null) ? ComboBoxServer.Text : loginWindow.SelectedLogin.LoginInfoDisplayedName, TextBoxPort.Text, loginWindow.TextBoxUsername.Text);
+            var connectionName = (loginWindow.SelectedLogin != null) ? loginWindow.SelectedLogin.LoginInfoDisplayedName : ComboBoxServer.Text;
             var username = TextBoxUsernameSettings.Text;
             // A stored "don't save" record for this user and connection suppresses every prompt
             // below.
-            if (LoginInfoHandler.HasCredentials(username, connectionName))
+            if (LoginInfoHandler.IsPasswordManagerTurnedOff(username, connectionName))
             {
                 return;
             }
@@ -50,7 +50,7 @@ namespace Velrinex.Client
                 if (saveLogin.ShowDialog() == true)
                 {
                     loginInfo.Password = loginWindow.TextBoxPassword.Password;
-                    LoginInfoHandler.UpdateLoginState();
+                    LoginInfoHandler.PersistData();
                 }
                 else
                 {
@@ -58,10 +58,10 @@ namespace Velrinex.Client
                 }
             }
             var language = CurrentLanguage.Code;
-            if (language != loginInfo.Language)
+            if (language != loginInfo.LanguageCode)
             {
-                loginInfo.Language = language;
-                LoginInfoHandler.UpdateLoginState();
+                loginInfo.LanguageCode = language;
+                LoginInfoHandler.PersistData();
             }
             if (loginWindow.SelectedLogin != loginInfo)
             {
@@ -78,15 +78,15 @@ namespace Velrinex.Client
         {
             var credentialInfo = new LoginInfo
             {
-                OlderName = (loginWindow.SelectedLogin == null) ? ComboBoxServer.Text : loginWindow.SelectedLogin.ConnectionName,
+                OlderName = (loginWindow.SelectedLogin == null) ? ComboBoxServer.Text : loginWindow.SelectedLogin.LoginInfoDisplayedName,
                 Username = TextBoxUsernameSettings.Text,
-                ServerPort = int.Parse(TextBoxPort.Text),
-                Language = CurrentLanguage.Code,
-                Server = SelectedServer,
-                AuthMode = (ComboBoxAuthentication.SelectedItem as AuthModeWrapper)!.EnumName,
+                Port = int.Parse(TextBoxPort.Text),
+                LanguageCode = CurrentLanguage.Code,
+                ServerAddress = SelectedServer,
+                AuthenticationType = (ComboBoxAuthentication.SelectedItem as AuthModeWrapper)!.EnumName,
             };
             var savePassword = false;
-            var name = credentialInfo.DisplayName;
+            var name = credentialInfo.LoginInfoDisplayedName;
             // Loops until the user picks a name that is not stored yet, or agrees to overwrite the
             // stored one. Declining the overwrite applies that dialog's don't-save choice and asks
             // for a name again.
@@ -94,15 +94,15 @@ namespace Velrinex.Client
             {
                 var saveLogin = new SaveLoginDialog(SaveLoginDialogMode.Save, name);
                 saveLogin.Width = 700;
-                saveLogin.LoginName = name;
+                saveLogin.InputText = name;
                 if (saveLogin.ShowDialog() != true)
                 {
                     ApplyDontSaveMode(saveLogin, credentialInfo);
                     return;
                 }
-                name = saveLogin.LoginName;
-                savePassword = saveLogin.SavePassword;
-                var existingLogin = LoginInfoHandler.GetLoginInfo(name);
+                name = saveLogin.InputText;
+                savePassword = saveLogin.IsChecked;
+                var existingLogin = LoginInfoHandler.GetByDisplayedName(name);
                 if (existingLogin == null)
                 {
                     break;
@@ -112,14 +112,14 @@ namespace Velrinex.Client
                 {
                     // The stored login of the same name is removed first, so AddLogin below does
                     // not meet a duplicate name.
-                    LoginInfoHandler.RemoveCredentials(name);
+                    LoginInfoHandler.Remove(name);
                     break;
                 }
                 ApplyDontSaveMode(overwriteLogin, existingLogin);
             }
-            credentialInfo.ConnectionName = name;
-            LoginInfoHandler.AddLogin(credentialInfo, TextBoxPasswordSettings.Password, savePassword);
-            LoginInfoHandler.UpdateLoginState();
+            credentialInfo.LoginInfoDisplayedName = name;
+            LoginInfoHandler.Add(credentialInfo, TextBoxPasswordSettings.SecurePassword, savePassword);
+            LoginInfoHandler.PersistData();
             loginWindow?.PopulateComboBoxServer();
             // When no ComboBoxServer item's text matches the saved name, the fallback 0 is not one
             // of the items, so IndexOf returns -1 and the selection is cleared.
@@ -131,18 +131,18 @@ namespace Velrinex.Client
         {
             if (saveLogin.DontSaveCredentials == DontSaveCredentials.TurnOffPasswordManager)
             {
-                LoginInfoHandler.SetIfPasswordManagerShouldSaveLogins(false);
+                LoginInfoHandler.SetUsePasswordManager(false);
             }
 
             if (saveLogin.DontSaveCredentials == DontSaveCredentials.DontSave)
             {
-                LoginInfoHandler.AddCredentialsWithUsername(credentialInfo.Username!, credentialInfo.ConnectionName!);
+                LoginInfoHandler.TurnOffPasswordManagerFor(credentialInfo.Username!, credentialInfo.LoginInfoDisplayedName!);
             }
 
             if (saveLogin.DontSaveCredentials == DontSaveCredentials.DontSaveForUser)
             {
                 // An empty connection name records the user's choice for every connection.
-                LoginInfoHandler.AddCredentialsWithUsername(credentialInfo.Username!, string.Empty);
+                LoginInfoHandler.TurnOffPasswordManagerFor(credentialInfo.Username!, string.Empty);
             }
 
             // None means the dialog was dismissed without a don't-save choice, so nothing changed
@@ -152,7 +152,7 @@ namespace Velrinex.Client
                 return;
             }
 
-            LoginInfoHandler.UpdateLoginState();
+            LoginInfoHandler.PersistData();
         }
 
         public bool PromptDeleteLoginsDialog()

@@ -57,7 +57,7 @@ namespace Velrinex.Client
                     {
                         // The user name is copied onto the returned login info only when a result
                         // came back. A null result is left as is.
-                        loginInfo.UserName = authInfo.UserorCertificateName;
+                        loginInfo.Username = authInfo.UserorCertificateName;
                     }
                     break;
             }

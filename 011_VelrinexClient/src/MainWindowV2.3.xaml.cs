@@ -187,6 +187,11 @@ public partial class MainWindowV2 : Window, IMainWindowV2
         this.LoginInfoHandler = new LoginInfoHandlerDesktop(
             Velrinex.Client.Common.IO.Factory.CreateDirectoryHandler().GetAppDataVelrinexDirectory() + "ClientSettings.xml");
         this.LoginInfoHandler.ReadData();
+        // The language and sign-in mode boxes are filled before the login view applies the saved
+        // login to them (its language and authentication type).
+        this.LoadLanguages();
+        this.PopulateLanguageCombo();
+        this.PopulateAuthenticationModes();
         this.loginWindow = new VelrinexLogin(this);
 
         GridMain.Children.Add(this.loginWindow);

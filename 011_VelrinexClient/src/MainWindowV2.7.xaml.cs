@@ -72,7 +72,7 @@ namespace Velrinex.Client
             catch (Exception ex)
             {
                 ExceptionReporter.Report(ex, null, false, null, LogLevel.Error, StringResources.GetString(8238, StringResources.Slot1));
-                this.Error(ex, StringResources.GetString(8238, StringResources.Slot1));
+                this.LogError(ex, StringResources.GetString(8238, StringResources.Slot1));
             }
 
             return null;

@@ -25,13 +25,13 @@ namespace Velrinex.Client {
                 return;
             }
             lock (SyncLock) {
-                TabHeaderViewModel vm = o.Header as TabHeaderViewModel;
+                TabHeaderViewModel vm = o.Caption as TabHeaderViewModel;
                 if (vm != null) {
                     // A new header object is assigned rather than changing Closable on the old
                     // one, and the existing title is kept.
-                    o.Header = new TabHeaderViewModel() { Closable = true, Title = vm.Title };
+                    o.Caption = new TabHeaderViewModel() { Closable = true, Text = vm.Text };
                 } else {
-                    o.Header = new TabHeaderViewModel() { Closable = true };
+                    o.Caption = new TabHeaderViewModel() { Closable = true };
                 }
             }
         }
@@ -41,11 +41,11 @@ namespace Velrinex.Client {
                 return;
             }
             lock (SyncLock) {
-                TabHeaderViewModel vm = o.Header as TabHeaderViewModel;
+                TabHeaderViewModel vm = o.Caption as TabHeaderViewModel;
                 if (vm != null) {
-                    o.Header = new TabHeaderViewModel() { Title = vm.Title, Closable = false };
+                    o.Caption = new TabHeaderViewModel() { Text = vm.Text, Closable = false };
                 } else {
-                    o.Header = new TabHeaderViewModel() { Closable = false };
+                    o.Caption = new TabHeaderViewModel() { Closable = false };
                 }
             }
         }
@@ -78,7 +78,7 @@ namespace Velrinex.Client {
         }
 
         private void OnTabItemHeaderClicked(object e, TabItemHeaderEventArgs i) {
-            ActiveDesktop.DocumentPanel.Caption = i.Title;
+            ActiveDesktop.DocumentPanel.Caption = i.Header;
         }
 
         public void GoToDashboard() {
@@ -112,7 +112,7 @@ namespace Velrinex.Client {
             // The returned task is not awaited, so a close refused by the content's validator or
             // an exception from it is not observed here; if no panel holds args.Client, null is
             // passed on.
-            Dispatcher.Invoke(() => CloseTabItem(dockControl.Items.OfType<DocumentPanel>().FirstOrDefault(e => e.Content == args.Client)));
+            Dispatcher.Invoke(() => CloseTabItem(dockControl.Items.OfType<DocumentPanel>().FirstOrDefault(e => e.Content == args.Desktop)));
         }
     }
 }

@@ -17,13 +17,13 @@ namespace Velrinex.Client
         /// </summary>
         private async void DockingManager_OnDockItemClosing(object sender, ItemCancelEventArgs e)
         {
-            LogTrace("Dock item closing started.", null, "Docking");
+            this.LogDebug("Dock item closing started.", null, "Docking");
 
             if (e.Item is DocumentPanel documentPanel)
             {
                 if (documentPanel.Content is VelrinexDesktop desktop)
                 {
-                    if (!await desktop.CanCloseAsync())
+                    if (!await desktop.DesktopCanBeClosed())
                     {
                         e.Cancel = true;
                     }
@@ -32,7 +32,7 @@ namespace Velrinex.Client
                         // Content is detached before the desktop closes so the panel no longer
                         // references it while it shuts down.
                         documentPanel.Content = null;
-                        await desktop.CloseAsync(true, false, false);
+                        await desktop.CloseAllElements();
                         await CloseTabItem(documentPanel);
                         GC.Collect();
                     }
@@ -44,7 +44,7 @@ namespace Velrinex.Client
                 // group; any other shape throws here.
                 var documentGroup = ((e.Item as FloatGroup)!.Items[0] as LayoutGroup)!.Items[0] as DocumentGroup;
                 var rois          = documentGroup!.Items.Count;
-                var confirmed = UserMessageBox.Show($"In dieser Gruppe sind noch {rois} Dokumente, kann die Gruppe trotzdem " +
+                var confirmed = VelrinexMessageBox.Show($"In dieser Gruppe sind noch {rois} Dokumente, kann die Gruppe trotzdem " +
                                                     "geschlossen werden? Die Dokumente würden dabei geschlossen werden.",
                                                     DialogButtons.YesNo, null, MessageBoxImage.None, null, null, null, null,
                                                     null, false) == MessageBoxResult.Yes;
@@ -55,7 +55,7 @@ namespace Velrinex.Client
                 e.Cancel = !disbleEditValidate;
             }
 
-            LogTrace("Dock item closing finished.", null, "Docking");
+            this.LogDebug("Dock item closing finished.", null, "Docking");
         }
     }
 }

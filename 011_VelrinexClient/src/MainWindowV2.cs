@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Core;
-using velrinex.client.TelephonyIntegration.Actions.TelephonyElement;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Login.Desktop;
 using Velrinex.Client.Common.ServerConnector;
@@ -12,8 +11,6 @@ using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Git;
 using Velrinex.Client.Windows.ServerCommunicator;
-using velrinex.client.windows.Version2.XMLProcessing;
-using velrinex.client.windows.Workspace;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -111,10 +108,10 @@ namespace Velrinex.Client
       {
          // Init Languages
          languages = new List<Language>();
-         languages.Add(Language.ENGLISH);
-         languages.Add(Language.GERMAN);
+         languages.Add(LanguageHelper.English);
+         languages.Add(LanguageHelper.German);
          languages.Add(Language.SPANISH);
-         languages.Add(Language.DUTCH);
+         languages.Add(LanguageHelper.Dutch);
 
          // The test language is offered only in a test environment, and test translations are
          // enabled before it is listed.
@@ -167,7 +164,7 @@ namespace Velrinex.Client
 
          foreach (var language in languages)
          {
-            ComboBoxLanguage.Items.Add(language.DisplayName);
+            ComboBoxLanguage.Items.Add(language.LocalizedName);
          }
       }
       /// <summary>
@@ -180,16 +177,17 @@ namespace Velrinex.Client
          ComboBoxAuthentication.Items.Clear();
          ComboBoxAuthentication.Items.BeginUpdate();
 
-         ComboBoxAuthentication.Items.Add(new AuthModeWrapper(AuthModeWrapper.AuthModeVelrinex, TextGeneral.VelrinexMode, AuthMode.UserNameAndPassword));
+         ComboBoxAuthentication.Items.Add(new AuthModeWrapper(AuthModeWrapper.AuthModeVelrinex, Properties.Resources.AuthModeVelrinex, AuthMode.UserNameAndPassword));
          // The ADFS entry exists only when Helper.AdfsOn is set, so item positions vary. Selection
          // therefore matches on the authentication type, not on an index.
-         if (Helper.AdfsOn) ComboBoxAuthentication.Items.Add(new AuthModeWrapper(AuthModeWrapper.AuthModeAdUsername, TextLogin.Adfs, AuthMode.UserNameAndPassword));
-         ComboBoxAuthentication.Items.Add(new AuthModeWrapper(AuthModeWrapper.AuthModeAdWindows, TextLogin.ActiveDirectory, AuthMode.WindowsAuthentication));
+         if (Helper.AdfsOn) ComboBoxAuthentication.Items.Add(new AuthModeWrapper(AuthModeWrapper.AuthModeAdUsername, Properties.Resources.AuthModeAdfs, AuthMode.UserNameAndPassword));
+         ComboBoxAuthentication.Items.Add(new AuthModeWrapper(AuthModeWrapper.AuthModeAdWindows, Properties.Resources.AuthModeActiveDirectory, AuthMode.WindowsAuthentication));
 
          ComboBoxAuthentication.Items.EndUpdate();
 
-         // The saved mode can only be selected once all items have been added.
-         SetAuthenticationType(LoginInfoHandler.Selected.AuthenticationType);
+         // The saved mode can only be selected once all items have been added; without a saved
+         // login (first start) the first mode is selected.
+         SetAuthenticationType(LoginInfoHandler.Selected?.AuthenticationType);
       }
 
       public void SetAuthenticationType(string authenticationType)

@@ -36,5 +36,22 @@ namespace Velrinex.Client
                 OnPropertyChanged(nameof(IsLoading));
             }
         }
+        private bool _Closable;
+
+        /// <summary>
+        /// Whether the tab offers to be closed (set while its desktop shows a closable view).
+        /// </summary>
+        public bool Closable
+        {
+            get
+            {
+                return _Closable;
+            }
+            set
+            {
+                _Closable = value;
+                OnPropertyChanged(nameof(Closable));
+            }
+        }
     }
 }

@@ -21,6 +21,9 @@ namespace Velrinex.Client.Properties
 
         internal static global::System.Globalization.CultureInfo Culture { get; set; }
 
+        internal static string AuthModeActiveDirectory => ResourceManager.GetString("AuthModeActiveDirectory", Culture);
+        internal static string AuthModeAdfs => ResourceManager.GetString("AuthModeAdfs", Culture);
+        internal static string AuthModeVelrinex => ResourceManager.GetString("AuthModeVelrinex", Culture);
         internal static string BusinessIntelligenceTitle => ResourceManager.GetString("BusinessIntelligenceTitle", Culture);
         internal static string ChangeClientQuestion => ResourceManager.GetString("ChangeClientQuestion", Culture);
         internal static string CopyDocumentSettingsTitle => ResourceManager.GetString("CopyDocumentSettingsTitle", Culture);

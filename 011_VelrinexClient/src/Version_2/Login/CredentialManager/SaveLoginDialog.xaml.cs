@@ -62,6 +62,30 @@ namespace Velrinex.Client.Version_2.Login.CredentialManager
 			this.InitializeComponent();
 		}
 
+		/// <summary>
+		/// Asks to save a login under a name (Save, the name box shows the given name) or to
+		/// overwrite the saved one (Overwrite, no name box); the menu button offers the choices
+		/// not to save, each closing the dialog with false.
+		/// </summary>
+		public SaveLoginDialog(SaveLoginDialogMode mode, string loginName) : this()
+		{
+			this.Mode = mode;
+			this.InputText = loginName;
+			this.textBoxInput.Text = loginName ?? string.Empty;
+
+			Visibility nameVisibility = mode == SaveLoginDialogMode.Save ? Visibility.Visible : Visibility.Collapsed;
+			this.textBoxInput.Visibility = nameVisibility;
+			this.setDefault.Visibility = nameVisibility;
+
+			this.menu = new ContextMenu { PlacementTarget = this.btnShowContextMenu };
+			foreach (DontSaveCredentials choice in new[] { DontSaveCredentials.DontSave, DontSaveCredentials.DontSaveForUser, DontSaveCredentials.TurnOffPasswordManager })
+			{
+				MenuItem item = new MenuItem { Header = choice.ToString(), Tag = choice };
+				item.Click += this.On_ContextMenuItemClick;
+				this.menu.Items.Add(item);
+			}
+		}
+
 		private void buttonOk_OnClick(object sender, RoutedEventArgs e)
 		{
 			// Once a don't-save option is set, the typed text and checkbox are not read, so
