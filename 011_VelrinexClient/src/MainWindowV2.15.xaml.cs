@@ -64,7 +64,7 @@ namespace Velrinex.Client {
 
         // Only panels whose content is a VelrinexDesktop with a VelrinexDetailViewEx as current
         // view are asked; any other content is treated as closable.
-        var detailView = (panel.Content is VelrinexDesktop desktop ? desktop.CurrentView : null) as VelrinexDetailViewEx;
+        var detailView = (panel.Content is VelrinexDesktop desktop ? desktop.MainContent : null) as VelrinexDetailViewEx;
         // The first view that refuses stops the loop, so later views are not asked and closing is
         // cancelled.
         if (detailView != null && !await detailView.CanCloseAsync()) {

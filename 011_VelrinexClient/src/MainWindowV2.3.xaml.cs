@@ -110,7 +110,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2
 
         // On a grid or detail view, F12 shows the selected details and leaves the event unhandled
         // so other handlers still see it.
-        if (ActiveDesktop.SelectedContent is VelrinexGrid || ActiveDesktop.SelectedContent is VelrinexDetailViewEx)
+        if (ActiveDesktop.MainContent is VelrinexGrid || ActiveDesktop.MainContent is VelrinexDetailViewEx)
         {
             ActiveDesktop.ShowSelectedDetails();
             return;

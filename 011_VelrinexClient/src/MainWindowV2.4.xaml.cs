@@ -271,7 +271,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
             if (changed)
             {
                 var mainWindow = this;
-                mainWindow.UpdateWindowButtons(new WindowButtonsUpdateParams
+                mainWindow.UpdateWindowButtonsState(new WindowButtonsUpdateParams
                 {
                     ActualizeDxTileContainer = true
                 });

@@ -56,18 +56,18 @@ namespace Velrinex.Client
 				foreach (VelrinexDashboard dashboard in this.dockControl.Items.OfType<DocumentPanel>()
 					.Where(page => page.Content is VelrinexDesktop)
 					.Select(page => (VelrinexDesktop)page.Content)
-					.Select(desktop => desktop.Dashboard))
+					.Select(desktop => desktop.ActiveDashboard))
 				{
 					dashboard.Suspend();
 				}
-				if (!await this.CanLogOffAsync())
+				if (!await this.PromptLogoffAsync())
 				{
 					// The same query is repeated so every dashboard suspended above is resumed
 					// when sign-out is refused.
 					foreach (VelrinexDashboard dashboard in this.dockControl.Items.OfType<DocumentPanel>()
 						.Where(page => page.Content is VelrinexDesktop)
 						.Select(page => (VelrinexDesktop)page.Content)
-						.Select(desktop => desktop.Dashboard))
+						.Select(desktop => desktop.ActiveDashboard))
 					{
 						dashboard.Resume();
 					}
@@ -134,7 +134,7 @@ namespace Velrinex.Client
 			try
 			{
 				LocalCache.Clear(userName);
-				this.ShowLogin();
+				this.InitializeLoginView();
 			}
 			catch (Exception e)
 			{

@@ -254,7 +254,7 @@ namespace Velrinex.Client
             if (force || await PromptCloseAsync() == true)
             {
                 App.CheckRestart = false;
-                this.Close2();
+                this.Close();
             }
         }
 

@@ -44,23 +44,23 @@ namespace Velrinex.Client
                 // Content types other than menu and dashboard leave the caption unchanged.
                 if (@object.Content is DesktopMenu)
                 {
-                    panel.Caption = DesktopCaptions.Menu;
+                    panel.Caption = Properties.Resources.DesktopCaptionMenu;
                 }
                 else if (@object.Content is VelrinexDashboard)
                 {
-                    panel.Caption = DesktopCaptions.Dashboard;
+                    panel.Caption = Properties.Resources.DesktopCaptionDashboard;
                 }
 
                 if (bShowMenu)
                 {
                     // Only a desktop created with the menu shown replaces the stored menu
                     // reference.
-                    desktopMenu = @object.Menu;
+                    desktopMenu = @object.DesktopMenu;
 
                     if (isDashboardVisible)
                     {
-                        @object.Menu?.OpenDashboard();
-                        @object.Menu?.RefreshAsync();
+                        @object.DesktopMenu?.OpenDashboard();
+                        @object.DesktopMenu?.RefreshAsync();
                     }
                 }
 

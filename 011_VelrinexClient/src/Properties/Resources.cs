@@ -28,6 +28,8 @@ namespace Velrinex.Client.Properties
         internal static string ChangeClientQuestion => ResourceManager.GetString("ChangeClientQuestion", Culture);
         internal static string CopyDocumentSettingsTitle => ResourceManager.GetString("CopyDocumentSettingsTitle", Culture);
         internal static string DefaultServerName => ResourceManager.GetString("DefaultServerName", Culture);
+        internal static string DesktopCaptionDashboard => ResourceManager.GetString("DesktopCaptionDashboard", Culture);
+        internal static string DesktopCaptionMenu => ResourceManager.GetString("DesktopCaptionMenu", Culture);
         internal static string ErrorAlreadyLoggedInAsSelectedUser => ResourceManager.GetString("ErrorAlreadyLoggedInAsSelectedUser", Culture);
         internal static string ErrorCouldNotConnectInvalidPassword => ResourceManager.GetString("ErrorCouldNotConnectInvalidPassword", Culture);
         internal static string ErrorDomainUsernameRequired => ResourceManager.GetString("ErrorDomainUsernameRequired", Culture);

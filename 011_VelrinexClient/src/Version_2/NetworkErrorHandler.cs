@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using DevExpress.Xpf.Core;
+using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Controls;
@@ -42,9 +43,9 @@ namespace Velrinex.Client.Version_2
 
         public NetworkErrorManager.ClientResponse ShowDialogNetworkNotAvailable(Exception socketException)
         {
-            var result = CustomMessageBox.Show(FormAccessor.GetText("ErrorOccured"), DialogButtons.OkCancel,
-                new OutputMessage(socketException), MessageBoxImage.Error, FormAccessor.GetText("Retry"),
-                FormAccessor.GetText("Cancel"), null, null, null, true);
+            var result = VelrinexMessageBox.Show(LocalizationHelper.GetString("ErrorOccured"), DialogButtons.OkCancel,
+                null, MessageBoxImage.Error, LocalizationHelper.GetString("Retry"),
+                LocalizationHelper.GetString("Cancel"), null, null, socketException.Message, true);
             // Only the Retry button (OK) asks the manager to recover; closing the dialog any other
             // way cancels, which the manager takes as a logout.
             if (result == MessageBoxResult.OK)
@@ -54,9 +55,9 @@ namespace Velrinex.Client.Version_2
 
         public NetworkErrorManager.ClientResponse ShowDialogConnectionCorrupted(Exception socketException)
         {
-            CustomMessageBox.Show(FormAccessor.GetText("ErrorOccured"), DialogButtons.Ok,
-                new OutputMessage(socketException), MessageBoxImage.Error, FormAccessor.GetText("Cancel"),
-                null, null, null, null, true);
+            VelrinexMessageBox.Show(LocalizationHelper.GetString("ErrorOccured"), DialogButtons.Ok,
+                null, MessageBoxImage.Error, LocalizationHelper.GetString("Cancel"),
+                null, null, null, socketException.Message, true);
             // A corrupted connection is never retried: the user can only acknowledge it, and
             // the manager is always told to log out.
             return NetworkErrorManager.ClientResponse.Logout;
@@ -76,12 +77,12 @@ namespace Velrinex.Client.Version_2
                 // The session is registered again under the "Reconnection" state while the waiting
                 // dialog is visible; any failure here is reported to the user and turns into a
                 // false result instead of propagating.
-                await cWorkflowStateMethods.BeginStateAsync(MainWindow.Connection, "Reconnection", null);
+                await cWorkflowStateMethods.BeginStateAsync(MainWindow.Connector, "Reconnection", null);
                 result = true;
             }
             catch (Exception e)
             {
-                OutputMessage.Show(this, "ConnectionError", e, "ConnectionErrorS");
+                VelrinexMessageBox.Show(null, "ConnectionError", e, "ConnectionErrorS");
                 result = false;
             }
             finally
