@@ -1,3 +1,4 @@
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 using System;
 using System.Linq;
 using System.Windows.Input;

@@ -151,7 +151,7 @@ namespace Velrinex.Client
 			{
 				// The log viewer is on when either this switch is passed or the saved setting is
 				// set. The switch is matched without regard to case.
-				if (System.Linq.Enumerable.Any(Velrinex.Client.Version_2.AppConfig.Startup.StartupHelper.Arguments, a => a.ToLower() == "--log_viewer"))
+				if (System.Linq.Enumerable.Any(System.Environment.GetCommandLineArgs(), a => a.ToLower() == "--log_viewer"))
 				{
 					return true;
 				}
@@ -164,7 +164,7 @@ namespace Velrinex.Client
 			get
 			{
 				// The switch name has no leading dashes and is matched without regard to case.
-				return System.Linq.Enumerable.Any(Velrinex.Client.Version_2.AppConfig.Startup.StartupHelper.Arguments, a => a.ToLower() == "disable_caret");
+				return System.Linq.Enumerable.Any(System.Environment.GetCommandLineArgs(), a => a.ToLower() == "disable_caret");
 			}
 		}
 
@@ -173,7 +173,7 @@ namespace Velrinex.Client
 			get
 			{
 				// Unlike the other switches, this one is matched with exact case.
-				return System.Linq.Enumerable.Any(Velrinex.Client.Version_2.AppConfig.Startup.StartupHelper.Arguments, a => a == "--use_local_plugin_config");
+				return System.Linq.Enumerable.Any(System.Environment.GetCommandLineArgs(), a => a == "--use_local_plugin_config");
 			}
 		}
 
@@ -181,7 +181,7 @@ namespace Velrinex.Client
 		{
 			get
 			{
-				return System.Linq.Enumerable.Any(Velrinex.Client.Version_2.AppConfig.Startup.StartupHelper.Arguments, a => a.ToLower() == "--use_local_plugins");
+				return System.Linq.Enumerable.Any(System.Environment.GetCommandLineArgs(), a => a.ToLower() == "--use_local_plugins");
 			}
 		}
 
@@ -220,14 +220,14 @@ namespace Velrinex.Client
 		{
 			get
 			{
-				return Velrinex.Client.AddRemote.DockManagerView.Instance.Settings.TabWidth;
+				return Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.TabWidth;
 			}
 			set
 			{
-				Velrinex.Client.AddRemote.DockManagerView.Instance.Settings.TabWidth = value;
+				Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.TabWidth = value;
 				Velrinex.Client.AddRemote.DockManagerView.Instance.ApplyTabWidth();
 				// Listeners receive the name "ChangeTabWidth", not "TabWidth".
-				OnPropertyChanged("ChangeTabWidth");
+				RaisePropertyChanged("ChangeTabWidth");
 			}
 		}
 

@@ -131,7 +131,7 @@ namespace Velrinex.Client
         private bool IsSettingMatchingLogin(SettingXml setting)
         {
             // Ordinal, case-sensitive comparison; two nulls count as a match.
-            return string.Equals(setting.Login, LoginInfoHandler.LoginInfo.LoginName);
+            return string.Equals(setting.SettingsName, LoginInfoHandler.Selected.LoginInfoDisplayedName);
         }
 
         /// <summary>

@@ -19,9 +19,9 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
 {
     private async void MainWindowV2_Closing(object sender, CancelEventArgs e)
     {
-        if (await CanCloseAsync())
+        if (await ConfirmCloseAsync())
         {
-            CleanUpOnClose();
+            WindowClosing();
         }
         else
         {
@@ -37,7 +37,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
     {
         if (hasSavedLayout)
         {
-            await NavigateAsync(uri);
+            await NavigateToUriAsync(uri);
         }
         else
         {
@@ -52,7 +52,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
         IsServerSettingsOpen = true;
         // The control is placed in the presenter only after InitializeAsync completes, while the
         // grid settings stay hidden.
-        var serverSettingsControl = new ServerSettingsControl(ServerConnector, ActiveDesktop);
+        var serverSettingsControl = new ServerSettingsControl(Connector, ActiveDesktop);
         await serverSettingsControl.InitializeAsync();
         DesktopSettingsContentPresenter.Content = serverSettingsControl;
     }
@@ -60,7 +60,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
     private async void ReloadCurrentDesktop()
     {
         // Without a server connector nothing is reloaded.
-        if (ServerConnector == null)
+        if (Connector == null)
         {
             return;
         }

@@ -172,8 +172,8 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
     /// </summary>
     public void SaveClientToSettings(string clientGuid)
     {
-        LoginInfoHandler.LoginInfoXml.ClientSettingsList.First(IsSettingMatchingLogin).ClientGuid = clientGuid;
-        LoginInfoHandler.CurrentLogin.ClientGuid = clientGuid;
+        LoginInfoHandler.ClientSettingsXml.ClientSettings.First(IsSettingMatchingLogin).CompanyClient = clientGuid;
+        LoginInfoHandler.Selected.CompanyClient = clientGuid;
         LoginInfoHandler.PersistData();
     }
 
@@ -246,12 +246,15 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
             waitDialog = new WaitDialogBox();
         }
 
-        waitDialog.Show(this);
+        waitDialog.Open(this);
     }
 
+    /// <summary>
+    /// Hides the dialog (its pair to Open), so that the one dialog can be shown again.
+    /// </summary>
     private void CloseWaitDialog()
     {
-        waitDialog.Close();
+        waitDialog.Hide();
     }
 
     public async Task CreateUI()

@@ -147,27 +147,27 @@ namespace Velrinex.Client
 
 #region Window Placement
 
-            var localSettings = Profiles.Current.LocalSettings;
+            var localSettings = LocalSettings.Instance.Settings;
             var Window_Settings = new WindowSettings();
 
-            Window_Settings.Maximized = WindowState == System.Windows.WindowState.Maximized;
-            var location = this.GetPositionInfo();
+            Window_Settings.IsMaximized = WindowState == System.Windows.WindowState.Maximized;
+            var location = this.RestoreBounds;
             Window_Settings.Top = location.Top;
             Window_Settings.Left = location.Left;
             Window_Settings.Width = location.Width;
             Window_Settings.Height = location.Height;
 
-            localSettings.MainWindowSettings = Window_Settings;
+            localSettings.WindowSettings = Window_Settings;
 
             #endregion
 
             try
             {
-                Profiles.Current.Save();
+                LocalSettings.Instance.Save();
             }
             catch (System.IO.IOException ecp)
             {
-                this.Log(ecp, "[App.Window_Closing] Unable to Write Historyboard to Disk. Write protected?", showMessage: true, level: global::Common.Logging.LogLevel.Error, caption: default);
+                this.Log(ecp, "[App.Window_Closing] Unable to Write Historyboard to Disk. Write protected?", showMessage: true, level: global::Common.Logging.LogLevel.Error, category: default);
             }
 
             foreach (var directory in TemporaryDirectories.Instance.Paths)
@@ -182,7 +182,7 @@ namespace Velrinex.Client
         private void DisconnectServer()
         {
             IServerConnector manager = this.Connector;
-            if (manager != null) manager.DisposeWithoutNotification();
+            if (manager != null) manager.Dispose();
 
             WindowClosing();
 
@@ -239,7 +239,7 @@ namespace Velrinex.Client
 
             if (windowButtons != null)
             {
-                windowButtons.UpdateWindowButtonsState(windowButtonsUpdateParams);
+                windowButtons.UpdateUIState(windowButtonsUpdateParams);
             }
         }
         #endregion
@@ -266,7 +266,7 @@ namespace Velrinex.Client
         #region Force GC
         private void ForceGC()
         {
-            this.Dispatcher.SmartBeginInvoke(new Action(CollectGarbageSafely));
+            this.Dispatcher.BeginInvoke(new Action(CollectGarbageSafely));
         }
         #endregion
 

@@ -1,5 +1,6 @@
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Login.Desktop;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
@@ -115,10 +116,10 @@ namespace Velrinex.Client
 
          // The test language is offered only in a test environment, and test translations are
          // enabled before it is listed.
-         if (Helper.IsTestEnvironment(ConfigurationHelper.Instance.Environment))
+         if (DevSettingsManager.Instance.Settings.EnableDebugLanguage)
          {
-            Helper.EnableTestTranslations();
-            languages.Add(Language.TEST);
+            LanguageHelper.EnableDebugLanguage();
+            languages.Add(LanguageHelper.Klingon);
          }
       }
 

@@ -2,6 +2,7 @@ namespace Velrinex.Client
 {
     using DevExpress.Xpf.Core;
     using Velrinex.Client.Common.DataLayer;
+    using Velrinex.Client.Common.DataLayer.ServerClasses;
     using Velrinex.Client.Common.Json;
     using Velrinex.Client.Common.ServerConnector;
     using Velrinex.Client.Common.Models;

@@ -1,3 +1,4 @@
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.ServerConnector;

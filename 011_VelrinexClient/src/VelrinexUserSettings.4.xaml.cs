@@ -1,3 +1,4 @@
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Common.Logging;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.ServerConnector;
