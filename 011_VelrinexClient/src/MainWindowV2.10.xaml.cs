@@ -29,7 +29,7 @@ namespace Velrinex.Client
 			loginWindow.TextBoxPassword.Password = TextBoxPasswordSettings.Password;
 			// The credentials are copied into the login form before saving, then the panel is
 			// hidden.
-			SaveSettings();
+			loginWindow.SaveSettings();
 			HideSettingsPanel();
 		}
 
@@ -92,8 +92,8 @@ namespace Velrinex.Client
 		internal void AfterSuccessfullyLogin()
 		{
 			Title = string.Format("{0} - {1}",
-				ViewModel.Globals.ServerName.Replace("<server-prefix>", string.Empty).Replace("<server-suffix>", string.Empty),
-				ViewModel.Globals.UserName);
+				Connector.LoginData.Server.Replace("<server-prefix>", string.Empty).Replace("<server-suffix>", string.Empty),
+				Connector.LoginData.Username);
 			hasSavedLayout = true;
 
 			try
@@ -108,6 +108,18 @@ namespace Velrinex.Client
 				Velrinex.Client.Version_2.WPF.Common.VelrinexMessageBoxHelper.ShowWindow(this, "Logindaten werden im Klartext in einer Datei (unverschlüsselt) gespeichert.", null, "Sicherheitshinweis");
 				ViewModel.CommandInvoker.ExecuteCommand("MarkStartupComplete", 1);
 			}
+
+			ShowDesktopAfterLogin();
+		}
+
+		/// <summary>
+		/// The login view gives way to the dock layout: its first tab gets the first desktop on the
+		/// signed-in connector, and the layout replaces the login view in the main grid.
+		/// </summary>
+		private async void ShowDesktopAfterLogin()
+		{
+			await ShowDockLayoutStart(false);
+			OnMainGridLoaded(this, new System.Windows.RoutedEventArgs());
 		}
 
 		protected virtual void OnBackgroundChanged(System.Windows.RoutedEventArgs e)
@@ -139,7 +151,7 @@ namespace Velrinex.Client
 			{
 				// The log viewer is on when either this switch is passed or the saved setting is
 				// set. The switch is matched without regard to case.
-				if (System.Linq.Enumerable.Any(Velrinex.Client.Version_2.AppConfig.Startup.StartupHelper.Arguments, a => a.ToLower() == "--log_viewer"))
+				if (System.Linq.Enumerable.Any(System.Environment.GetCommandLineArgs(), a => a.ToLower() == "--log_viewer"))
 				{
 					return true;
 				}
@@ -152,7 +164,7 @@ namespace Velrinex.Client
 			get
 			{
 				// The switch name has no leading dashes and is matched without regard to case.
-				return System.Linq.Enumerable.Any(Velrinex.Client.Version_2.AppConfig.Startup.StartupHelper.Arguments, a => a.ToLower() == "disable_caret");
+				return System.Linq.Enumerable.Any(System.Environment.GetCommandLineArgs(), a => a.ToLower() == "disable_caret");
 			}
 		}
 
@@ -161,7 +173,7 @@ namespace Velrinex.Client
 			get
 			{
 				// Unlike the other switches, this one is matched with exact case.
-				return System.Linq.Enumerable.Any(Velrinex.Client.Version_2.AppConfig.Startup.StartupHelper.Arguments, a => a == "--use_local_plugin_config");
+				return System.Linq.Enumerable.Any(System.Environment.GetCommandLineArgs(), a => a == "--use_local_plugin_config");
 			}
 		}
 
@@ -169,7 +181,7 @@ namespace Velrinex.Client
 		{
 			get
 			{
-				return System.Linq.Enumerable.Any(Velrinex.Client.Version_2.AppConfig.Startup.StartupHelper.Arguments, a => a.ToLower() == "--use_local_plugins");
+				return System.Linq.Enumerable.Any(System.Environment.GetCommandLineArgs(), a => a.ToLower() == "--use_local_plugins");
 			}
 		}
 
@@ -208,14 +220,14 @@ namespace Velrinex.Client
 		{
 			get
 			{
-				return Velrinex.Client.AddRemote.DockManagerView.Instance.Settings.TabWidth;
+				return Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.TabWidth;
 			}
 			set
 			{
-				Velrinex.Client.AddRemote.DockManagerView.Instance.Settings.TabWidth = value;
+				Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.TabWidth = value;
 				Velrinex.Client.AddRemote.DockManagerView.Instance.ApplyTabWidth();
 				// Listeners receive the name "ChangeTabWidth", not "TabWidth".
-				OnPropertyChanged("ChangeTabWidth");
+				RaisePropertyChanged("ChangeTabWidth");
 			}
 		}
 

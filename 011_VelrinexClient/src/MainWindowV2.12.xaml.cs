@@ -101,7 +101,7 @@ namespace Velrinex.Client
             // Clearing first ensures the layout manager is the grid's only child, even if Loaded
             // fires more than once.
             GridMain.Children.Clear();
-            GridMain.Children.Add(dockControl.LayoutManager);
+            GridMain.Children.Add(dockControl.DockLayoutManager);
         }
 
         /// <summary>
@@ -131,7 +131,7 @@ namespace Velrinex.Client
         private bool IsSettingMatchingLogin(SettingXml setting)
         {
             // Ordinal, case-sensitive comparison; two nulls count as a match.
-            return string.Equals(setting.Login, LoginInfoHandler.LoginInfo.LoginName);
+            return string.Equals(setting.SettingsName, LoginInfoHandler.Selected.LoginInfoDisplayedName);
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace Velrinex.Client
             }
             // If the desktop refuses to close, the panel keeps its content, handlers and caption,
             // and false tells the caller to keep the tab.
-            if (!await content.Close())
+            if (!await content.CloseAllElements())
             {
                 this.LogDebug("Desktop of the tab panel could not be closed", null, "CleanupTabPanel");
                 return false;
@@ -49,7 +49,7 @@ namespace Velrinex.Client
                 return false;
             }
             // Removal happens only after cleanup succeeded and the panel is neither fixed tab.
-            dockControl.LayoutRoot.Items.Remove(panel);
+            dockControl.DockLayoutManager.LayoutRoot.Items.Remove(panel);
             this.LogDebug("Tab item closed", null, "CloseTabItem");
             return true;
         }

@@ -22,26 +22,26 @@ namespace Velrinex.Client
 		{
 			DocumentPanel panel;
 
-			if(editOptions != null && editOptions.Mode == EditModes.Docked)
+			if(editOptions != null && editOptions.EditMode == EditModes.NewTab)
 			{
-				var groupPanel = this.ActiveDesktop.HostPanel.Parent as DocumentGroup;
+				var groupPanel = this.ActiveDesktop.DocumentPanel.Parent as DocumentGroup;
 
-				panel = await this.AddDocumentPanel(true, bShowMenu, groupPanel, editOptions.IsMinimized);
+				panel = await this.ShowControl(true, bShowMenu, groupPanel, editOptions.ActivateContent);
 			}
-			else if(editOptions != null && editOptions.Mode == EditModes.Floating)
+			else if(editOptions != null && editOptions.EditMode == EditModes.NewWindow)
 			{
 				panel = await this.CreateFloatingDocumentPanel(bShowMenu, editOptions);
 			}
 			else
 			{
-				panel = await this.AddDocumentPanel(true, bShowMenu, null, true);
+				panel = await this.ShowControl(true, bShowMenu, null, true);
 			}
 
 			// Activation is skipped only for docked mode, so a docked tab opens beside the current
 			// one without taking focus. A null editOptions still counts as not docked, so the new
 			// tab gets activated.
-			if(editOptions?.Mode != EditModes.Docked)
-				this.dockControl.ActivatePanel(panel);
+			if(editOptions?.EditMode != EditModes.NewTab)
+				this.dockControl.Activate(panel);
 
 			return this.ActiveDesktop;
 		}
@@ -52,21 +52,21 @@ namespace Velrinex.Client
 
 			var desktop = this.ActiveDesktop;
 
-			if(editOptions.Context is VelrinexDesktop contextDesktop)
+			if(editOptions.InvokingObject is VelrinexDesktop contextDesktop)
 				desktop = contextDesktop;
 
 			// The floating pane is looked up before the new panel is added, so the lookup only
 			// sees panes that already exist.
 			var floatingPane = this.FindFloatingPaneWindow(desktop);
 
-			var panel = await this.AddDocumentPanel(true, bShowMenu, null, false);
+			var panel = await this.ShowControl(true, bShowMenu, null, false);
 
 			// Reuses the desktop's existing floating window when there is one, and otherwise
 			// floats the panel from this window.
 			if(floatingPane != null)
-				group = this.dockControl.FloatPanel(panel, floatingPane);
+				group = this.dockControl.Float(panel, floatingPane);
 			else
-				group = this.dockControl.FloatPanel(panel, this);
+				group = this.dockControl.Float(panel, this);
 
 			this.InitializeFloatGroup(group);
 

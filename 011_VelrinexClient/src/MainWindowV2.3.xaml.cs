@@ -110,7 +110,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2
 
         // On a grid or detail view, F12 shows the selected details and leaves the event unhandled
         // so other handlers still see it.
-        if (ActiveDesktop.SelectedContent is VelrinexGrid || ActiveDesktop.SelectedContent is VelrinexDetailViewEx)
+        if (ActiveDesktop.MainContent is VelrinexGrid || ActiveDesktop.MainContent is VelrinexDetailViewEx)
         {
             ActiveDesktop.ShowSelectedDetails();
             return;
@@ -133,7 +133,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2
                 && !string.IsNullOrEmpty(TextBoxUsernameSettings.Text)
                 && !string.IsNullOrEmpty(TextBoxPasswordSettings.Password))
             {
-                BtnSave_Click(null, new RoutedEventArgs());
+                SyncLoginCredentials(null, new RoutedEventArgs());
             }
             break;
           case Key.D1:
@@ -187,6 +187,11 @@ public partial class MainWindowV2 : Window, IMainWindowV2
         this.LoginInfoHandler = new LoginInfoHandlerDesktop(
             Velrinex.Client.Common.IO.Factory.CreateDirectoryHandler().GetAppDataVelrinexDirectory() + "ClientSettings.xml");
         this.LoginInfoHandler.ReadData();
+        // The language and sign-in mode boxes are filled before the login view applies the saved
+        // login to them (its language and authentication type).
+        this.LoadLanguages();
+        this.PopulateLanguageCombo();
+        this.PopulateAuthenticationModes();
         this.loginWindow = new VelrinexLogin(this);
 
         GridMain.Children.Add(this.loginWindow);

@@ -26,13 +26,13 @@ namespace Velrinex.Client
         {
             try
             {
-                var @object = new VelrinexDesktop(this, panel, DisplayClientByAssignedWorkstation(), bShowMenu);
+                var @object = new VelrinexDesktop(this, panel, Connector, bShowMenu);
                 @object.LuaFactory = new Windows.Controls.Lua.LuaFactory();
-                @object.ServerName = m_Server;
+                @object.ServerName = SelectedServer;
                 @object.StartApp += OnStartApp;
                 this.SubscribeDesktopEvents(@object);
 
-                if (m_IsOnline == true)
+                if (Connector.IsLoggedIn)
                 {
                     @object.SetOnlineMode();
                 }
@@ -44,23 +44,23 @@ namespace Velrinex.Client
                 // Content types other than menu and dashboard leave the caption unchanged.
                 if (@object.Content is DesktopMenu)
                 {
-                    panel.Caption = DesktopCaptions.Menu;
+                    panel.Caption = Properties.Resources.DesktopCaptionMenu;
                 }
                 else if (@object.Content is VelrinexDashboard)
                 {
-                    panel.Caption = DesktopCaptions.Dashboard;
+                    panel.Caption = Properties.Resources.DesktopCaptionDashboard;
                 }
 
                 if (bShowMenu)
                 {
                     // Only a desktop created with the menu shown replaces the stored menu
                     // reference.
-                    desktopMenu = @object.Menu;
+                    desktopMenu = @object.DesktopMenu;
 
                     if (isDashboardVisible)
                     {
-                        @object.Menu?.OpenDashboard();
-                        @object.Menu?.RefreshAsync();
+                        @object.DesktopMenu?.OpenDashboard();
+                        @object.DesktopMenu?.RefreshAsync();
                     }
                 }
 
@@ -72,7 +72,7 @@ namespace Velrinex.Client
             catch (Exception ex)
             {
                 ExceptionReporter.Report(ex, null, false, null, LogLevel.Error, StringResources.GetString(8238, StringResources.Slot1));
-                this.Error(ex, StringResources.GetString(8238, StringResources.Slot1));
+                this.LogError(ex, StringResources.GetString(8238, StringResources.Slot1));
             }
 
             return null;
@@ -162,7 +162,7 @@ namespace Velrinex.Client
                 busyCount++;
                 if (busyCount == 1)
                 {
-                    this.ShowBusyIndicator();
+                    this.ShowWaitDialog();
                 }
             }
             finally
@@ -187,7 +187,7 @@ namespace Velrinex.Client
                 // acquire.
                 if (busyCount == 0)
                 {
-                    this.HideBusyIndicator();
+                    this.CloseWaitDialog();
                 }
             }
             finally

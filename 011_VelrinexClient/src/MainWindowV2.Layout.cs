@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using DevExpress.Xpf.Docking;
+using DevExpress.Xpf.Docking.Base;
 using System.Windows;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Windows.Controls.Desktop;
@@ -16,13 +17,13 @@ namespace Velrinex.Client
         /// </summary>
         private async void DockingManager_OnDockItemClosing(object sender, ItemCancelEventArgs e)
         {
-            LogTrace("Dock item closing started.", null, "Docking");
+            this.LogDebug("Dock item closing started.", null, "Docking");
 
             if (e.Item is DocumentPanel documentPanel)
             {
                 if (documentPanel.Content is VelrinexDesktop desktop)
                 {
-                    if (!await desktop.CanCloseAsync())
+                    if (!await desktop.DesktopCanBeClosed())
                     {
                         e.Cancel = true;
                     }
@@ -31,8 +32,8 @@ namespace Velrinex.Client
                         // Content is detached before the desktop closes so the panel no longer
                         // references it while it shuts down.
                         documentPanel.Content = null;
-                        await desktop.CloseAsync(true, false, false);
-                        await CloseDocumentPanel(documentPanel);
+                        await desktop.CloseAllElements();
+                        await CloseTabItem(documentPanel);
                         GC.Collect();
                     }
                 }
@@ -43,7 +44,7 @@ namespace Velrinex.Client
                 // group; any other shape throws here.
                 var documentGroup = ((e.Item as FloatGroup)!.Items[0] as LayoutGroup)!.Items[0] as DocumentGroup;
                 var rois          = documentGroup!.Items.Count;
-                var confirmed = UserMessageBox.Show($"In dieser Gruppe sind noch {rois} Dokumente, kann die Gruppe trotzdem " +
+                var confirmed = VelrinexMessageBox.Show($"In dieser Gruppe sind noch {rois} Dokumente, kann die Gruppe trotzdem " +
                                                     "geschlossen werden? Die Dokumente würden dabei geschlossen werden.",
                                                     DialogButtons.YesNo, null, MessageBoxImage.None, null, null, null, null,
                                                     null, false) == MessageBoxResult.Yes;
@@ -54,7 +55,7 @@ namespace Velrinex.Client
                 e.Cancel = !disbleEditValidate;
             }
 
-            LogTrace("Dock item closing finished.", null, "Docking");
+            this.LogDebug("Dock item closing finished.", null, "Docking");
         }
     }
 }

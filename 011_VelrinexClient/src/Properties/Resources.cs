@@ -21,10 +21,15 @@ namespace Velrinex.Client.Properties
 
         internal static global::System.Globalization.CultureInfo Culture { get; set; }
 
+        internal static string AuthModeActiveDirectory => ResourceManager.GetString("AuthModeActiveDirectory", Culture);
+        internal static string AuthModeAdfs => ResourceManager.GetString("AuthModeAdfs", Culture);
+        internal static string AuthModeVelrinex => ResourceManager.GetString("AuthModeVelrinex", Culture);
         internal static string BusinessIntelligenceTitle => ResourceManager.GetString("BusinessIntelligenceTitle", Culture);
         internal static string ChangeClientQuestion => ResourceManager.GetString("ChangeClientQuestion", Culture);
         internal static string CopyDocumentSettingsTitle => ResourceManager.GetString("CopyDocumentSettingsTitle", Culture);
         internal static string DefaultServerName => ResourceManager.GetString("DefaultServerName", Culture);
+        internal static string DesktopCaptionDashboard => ResourceManager.GetString("DesktopCaptionDashboard", Culture);
+        internal static string DesktopCaptionMenu => ResourceManager.GetString("DesktopCaptionMenu", Culture);
         internal static string ErrorAlreadyLoggedInAsSelectedUser => ResourceManager.GetString("ErrorAlreadyLoggedInAsSelectedUser", Culture);
         internal static string ErrorCouldNotConnectInvalidPassword => ResourceManager.GetString("ErrorCouldNotConnectInvalidPassword", Culture);
         internal static string ErrorDomainUsernameRequired => ResourceManager.GetString("ErrorDomainUsernameRequired", Culture);
@@ -57,6 +62,7 @@ namespace Velrinex.Client.Properties
         internal static string SynchronizeBackProgress => ResourceManager.GetString("SynchronizeBackProgress", Culture);
         internal static string SynchronizeBackRowMissing => ResourceManager.GetString("SynchronizeBackRowMissing", Culture);
         internal static string TimePostingTitle => ResourceManager.GetString("TimePostingTitle", Culture);
+        internal static string UnexpectedError => ResourceManager.GetString("UnexpectedError", Culture);
         internal static string UserSettingsTitle => ResourceManager.GetString("UserSettingsTitle", Culture);
     }
 }
