@@ -70,6 +70,21 @@ namespace Velrinex.Client.Controls.Dashboard
         /// {0}: the variable's name.
         /// </summary>
         internal static string OverwriteVariable => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardVariable_ConfirmOverwrite");
+
+        /// <summary>
+        /// Put before a tile's caption where the caption is shown.
+        /// </summary>
+        internal static string DisplayedCaptionPrefix => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardTile_DisplayedCaptionPrefix");
+
+        /// <summary>
+        /// Put before a tile's action script when it runs.
+        /// </summary>
+        internal static string ActionScriptPrefix => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardTile_ActionScriptPrefix");
+
+        /// <summary>
+        /// {0}: the tile's name and the error.
+        /// </summary>
+        internal static string ErrorWhileExecutingActionScript => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardTile_ActionScriptError");
     }
 
     /// <summary>

@@ -135,11 +135,11 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
         /// </summary>
         private void ExecuteClick()
         {
-            TileViewModel.OnClick();
+            TileViewModel.ClickTile();
         }
         private bool CanExecuteClick()
         {
-            return TileViewModel.CanClick();
+            return TileViewModel.CanClickTile();
         }
         private void ExecuteDelete()
         {
@@ -147,7 +147,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
         }
         private bool CanExecuteDelete()
         {
-            return TileViewModel.CanDelete();
+            return TileViewModel.CanDeleteTile();
         }
         private void ExecuteEdit()
         {

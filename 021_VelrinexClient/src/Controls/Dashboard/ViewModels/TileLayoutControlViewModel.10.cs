@@ -14,7 +14,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
         /// Removes the tile with this guid from both tiles and TileLayout, then renumbers what is
         /// left. An unknown guid still renumbers.
         /// </summary>
-        async Task RemoveTile(string guid)
+        internal async Task RemoveTile(string guid)
         {
             var tile = tiles.SingleOrDefault(t => t.Guid == guid);
 

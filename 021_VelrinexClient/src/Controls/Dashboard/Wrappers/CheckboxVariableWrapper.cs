@@ -11,6 +11,11 @@ namespace Velrinex.Client.Controls.Dashboard.Wrappers
         private string fieldName;
         public string FieldName { get => fieldName; set => fieldName = value; }
 
+        /// <summary>
+        /// The variable whose choice this is (set by the checkbox variable's view model).
+        /// </summary>
+        public ViewModels.DashboardVariables.DashboardVariableViewModel Value { get; set; }
+
         public CheckboxVariableWrapper()
         {
             Type = Enumerables.CheckboxVariableType.ALL;

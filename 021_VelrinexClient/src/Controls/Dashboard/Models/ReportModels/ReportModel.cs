@@ -172,7 +172,12 @@ public class ReportModel
         }
 
         // Reached only when no row matches the name, so a new definition is created.
-        await connector.UpdateAsync(Name, "RPD_KIND_VALUE", jSon);
+        await reportData.AddNew();
+        await reportData.SetFieldValue("RPD_SCOPE_FIELD", "RPD_SCOPE_VALUE");
+        await reportData.SetFieldValue("RPD_KIND_FIELD", "RPD_KIND_VALUE");
+        await reportData.SetFieldValue("RPD_NAME", Name);
+        await reportData.SetFieldValue("RPD_XML", jSon);
+        await reportData.Update();
 
         return true;
     }

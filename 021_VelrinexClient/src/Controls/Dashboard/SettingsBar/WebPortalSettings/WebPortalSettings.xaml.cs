@@ -1,4 +1,3 @@
-using DevExpress.Data.Extensions;
 
 namespace Velrinex.Client.Controls.Dashboard.SettingsBar.WebPortalSettings
 {

@@ -48,12 +48,12 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
 
         public string SelectedFieldName
         {
-            get => this.VariableModel.SelectedFieldValue;
+            get => this.VariableModel.SelectedFieldName;
             set
             {
                 // The field name is stored on the model, not here, so it is kept when the model is
                 // serialized.
-                this.VariableModel.SelectedFieldValue = value;
+                this.VariableModel.SelectedFieldName = value;
                 // Only SelectedFieldName is raised here; bindings to VariableModel are not told of
                 // this change.
                 this.OnPropertyChanged(nameof(SelectedFieldName));
@@ -64,10 +64,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
         {
             // The cast yields null when Model holds another model type, so VariableModel and
             // SelectedFieldName then fail with a null reference.
-            get => (this.Model as CheckboxDashboardVariableWithValueModel);
+            get => (base.VariableModel as CheckboxDashboardVariableWithValueModel);
             set
             {
-                this.Model = value;
+                base.VariableModel = value;
                 this.OnPropertyChanged(nameof(VariableModel));
             }
         }

@@ -55,7 +55,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
 
                 // A new converter is built on each read, so the default is converted again every
                 // time and is never written back into the model.
-                return new DashboardVariableToDefaultValueConverter(this.VariableModel.Variable).Convert(this.VariableModel.DefaultValue, null, null, null);
+                return new DashboardVariableToDefaultValueConverter(this.Connector).Convert(this.VariableModel.DefaultValue, null, null, null);
             }
 
             set
@@ -73,10 +73,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
         {
             // The cast throws if Model holds a different model type; subclasses depend on this
             // getter for the typed model.
-            get => (DashboardVariableWithValueModel)this.VariableModel;
+            get => (DashboardVariableWithValueModel)base.VariableModel;
             set
             {
-                this.VariableModel = value;
+                base.VariableModel = value;
                 this.OnPropertyChanged(nameof(this.VariableModel));
             }
         }
@@ -89,6 +89,16 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
         }
 
         /// <summary>
+        /// Takes the variable with its value, the connection and the grid from the parameters.
+        /// </summary>
+        public DashboardVariableWithValueViewModel(VariableViewModelParametersWrapper variableParameters)
+        {
+            this.Connector = variableParameters.Connector;
+            this.VariableModel = variableParameters.VariableWithValueModel;
+            this.Grid = variableParameters.Grid;
+        }
+
+        /// <summary>
         /// Liefert das in Abhängigkeit des Controltyps zu verwendende ViewModel.
         /// </summary>
         /// <param name="variableParameters">Variablenparameter.</param>
@@ -97,19 +107,18 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
         {
             // Throws if the wrapper, its model or its variable is null, since no null check is
             // made before reading Type.
-            var controlType = variableParameters.VariableModel.Variable.Type;
+            var controlType = variableParameters.VariableWithValueModel.ControlType.Type;
 
             switch (controlType)
             {
-                case ControlType.ComboBox:
-                case ControlType.SelectionBox:
+                case Enumerables.ControlType.SelectionBox:
                     return new SelectableDashboardVariableWithValueViewModel(variableParameters);
-                case ControlType.FilterText:
-                case ControlType.None:
+                case Enumerables.ControlType.FilterText:
+                case Enumerables.ControlType.None:
                     return new DashboardVariableWithValueViewModel(variableParameters);
-                case ControlType.RelativeDateControl:
+                case Enumerables.ControlType.RelativeDateControl:
                     return new RelativeDateDashboardVariableWithValueViewModel(variableParameters);
-                case ControlType.BoolEditor:
+                case Enumerables.ControlType.BoolEditor:
                     return new CheckboxDashboardVariableWithValueViewModel(variableParameters);
             }
 
@@ -156,7 +165,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
 
             // A non-null value that is not a DateTime is logged with the variable's type, field
             // and value type, then treated as missing.
-            Log.Error(new ForDataException(new { ControlType = variable.VariableModel.Variable.Type, FieldType = variable.VariableModel.Variable.DataField.FieldType, FieldName = variable.VariableModel.Variable.DataField.Field, Name = variable.VariableModel.Variable.Name, Value = variable.Value, ValueType = variable.Value.GetType().FullName }));
+            Log.Error(variable, new ForDataException(new { ControlType = variable.VariableModel.ControlType, FieldType = variable.VariableModel.FieldType, FieldName = variable.VariableModel.DefaultDisplayField?.Name, Name = variable.VariableModel.Name, Value = variable.Value, ValueType = variable.Value.GetType().FullName }));
             return null;
         }
     }

@@ -15,18 +15,24 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
         /// <summary>
         /// Gets das Startdatum der Intervallsteuerelemente.
         /// </summary>
-        public DateTime BaseDate => (DateTime)new DashboardVariableToDefaultValueConverter(this.VariableModel.Variable).Convert(this.VariableModel.DefaultValue, null, null, null);
+        public DateTime BaseDate => (DateTime)new DashboardVariableToDefaultValueConverter(this.Connector).Convert(this.VariableModel.DefaultValue, null, null, null);
 
         /// <summary>
         /// Gets or sets das berechnete Start- oder Enddatum.
         /// </summary>
         public DateTime CalculatedDate
         {
-            // Stored in a dependency property rather than in the model, so it is not saved with
-            // the variable.
-            get => (DateTime)this.GetValue(CalculatedDateProperty);
-            set => base.SetValue(CalculatedDateProperty, value);
+            // Kept in the view model rather than in the model, so it is not saved with the
+            // variable.
+            get => this.calculatedDate;
+            set
+            {
+                this.calculatedDate = value;
+                this.OnPropertyChanged(nameof(this.CalculatedDate));
+            }
         }
+
+        private DateTime calculatedDate;
 
         /// <summary>
         /// Gets or sets Relativer Zeitraum.
@@ -111,7 +117,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
         {
             // If the passed model is not the relative-date type, null is assigned, and Measurement
             // then throws while InitializeValue runs.
-            this.VariableModel = variableParameters.VariableModel as RelativeDateDashboardVariableWithValueModel;
+            this.VariableModel = variableParameters.VariableWithValueModel as RelativeDateDashboardVariableWithValueModel;
         }
 
         private void InitializeValue()

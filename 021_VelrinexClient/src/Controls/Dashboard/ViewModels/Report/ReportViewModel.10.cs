@@ -13,11 +13,11 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
     {
         /// <summary>
         /// Entry point for building the report from the chosen variable values; it only awaits
-        /// RenderReport, so callers see its failures directly.
+        /// ShowReport, so callers see its failures directly.
         /// </summary>
         public async Task LoadControls(List<VariableModel> variableModels)
         {
-            await RenderReport(variableModels);
+            await ShowReport(variableModels);
         }
     }
 }

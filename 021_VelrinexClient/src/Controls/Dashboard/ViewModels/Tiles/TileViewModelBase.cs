@@ -19,7 +19,6 @@ using System.Windows;
 using System.Windows.Media;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
-using Velrinex.Client.Windows.Controls;
 
 namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 {
@@ -56,7 +55,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         /// <summary>
         /// Reads through LayoutControl on every access and needs it to be assigned first.
         /// </summary>
-        public ILuaFactory LuaFactory => this.LayoutControl.LuaFactory;
+        public ILuaFactory LuaFactory => this.LayoutControl.ParentObject.LuaFactory;
 
         #region UsedVariables
 
@@ -119,7 +118,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         /// Reads the model caption directly, and the TileCaption setter raises no change for this
         /// property.
         /// </summary>
-        public string DisplayedCaption => Resources.DisplayedCaptionPrefix + TileModel.Caption;
+        public string DisplayedCaption => DashboardTexts.DisplayedCaptionPrefix + TileModel.Caption;
 
         #endregion
 
@@ -222,11 +221,11 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         public Brush Foreground
         {
-            // Picks a contrasting text colour: LightBlueGray on a white tile, white on any other.
+            // Picks a contrasting text colour: slate gray on a white tile, white on any other.
             // Like Background, it is computed once and cached.
-            get => _Foreground ?? (_Foreground = ((TileColor) BackgroundColor == TileColor.White
-                       ? TileColor.LightBlueGray
-                       : TileColor.White).ToBrush());
+            get => _Foreground ?? (_Foreground = ((ColorWrapper) ((TileColor) BackgroundColor == TileColor.White
+                       ? TileColor.Gray
+                       : TileColor.White)).ToBrush());
             set
             {
                 _Foreground = value;
@@ -243,13 +242,13 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         public async Task<IEnumerable<DashboardVariableViewModel>> GetAllVariables()
         {
-            // Passes null as the filter argument to fetch the variables from the server.
-            return await this.LayoutControl.ServerConnector.GetVariables(null);
+            // Passes null as the database object to fetch all variables from the server.
+            return await DashboardVariableViewModel.GetAllVariableModels(this.LayoutControl.Connector, null);
         }
 
         #region DashboardVariables
 
-        public IEnumerable<DashboardVariableWithValueViewModel> DashboardVariables => this.Parent.DashboardVariables;
+        public IEnumerable<DashboardVariableWithValueViewModel> DashboardVariables => this.LayoutControl.Variables;
 
         #endregion
 
@@ -293,11 +292,11 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             {
                 // The script runs against the layout control's server connector, so LayoutControl
                 // must be set before the tile is clicked.
-                await ExecuteActionScript(this.LayoutControl.ServerConnector, this.TileModel.ActionScript);
+                await ExecuteActionScript(this.LayoutControl.Connector, this.TileModel.ActionScript);
             }
             catch (Exception e)
             {
-                Logger.Log(this, e, e.Message, true, LogLevel.Error, "Velrinex.Client.Controls.Dashboard.ViewModels.Tiles");
+                this.Log(e, e.Message, true, LogLevel.Error, "Velrinex.Client.Controls.Dashboard.ViewModels.Tiles");
             }
         }
 
@@ -311,11 +310,11 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         }
 
         /// <summary>
-        /// Async void; any exception from the parent's delete is not caught here.
+        /// Async void; any exception from the layout's delete is not caught here.
         /// </summary>
         public virtual async void DeleteTile(string guid)
         {
-            await this.Parent.DeleteTile(guid);
+            await this.LayoutControl.RemoveTile(guid);
         }
 
         #endregion
@@ -324,11 +323,11 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         public virtual void EditTile()
         {
-            // Edit start and finish are logged around the parent's call, so the finish entry
+            // Edit start and finish are logged around the layout's call, so the finish entry
             // appears only if EditTile returns normally.
-            Logger.Log(this, "Edit tile '" + this.TileName + "' started.", null, "Velrinex.Client.Controls.Dashboard.ViewModels.Tiles");
-            this.Parent.EditTile(this.TileModel);
-            Logger.Log(this, "Edit tile '" + this.TileName + "' finished.", null, "Velrinex.Client.Controls.Dashboard.ViewModels.Tiles");
+            this.Log("Edit tile '" + this.TileName + "' started.", null, "Velrinex.Client.Controls.Dashboard.ViewModels.Tiles");
+            this.LayoutControl.TileEditClicked(this.TileModel);
+            this.Log("Edit tile '" + this.TileName + "' finished.", null, "Velrinex.Client.Controls.Dashboard.ViewModels.Tiles");
         }
 
         #endregion
@@ -357,14 +356,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 // A new scripting instance is created per run, named after the tile, with the
                 // resource prefix placed before the user script.
                 await this.LuaFactory.Create(connector, this.LayoutControl, this.TileModel.TileName)
-                    .ExecuteAsync(Resources.ActionScriptPrefix + actionScript, "ActionScript", true);
+                    .Execute(DashboardTexts.ActionScriptPrefix + actionScript, "ActionScript", true);
             }
             catch (Exception e)
             {
                 // Failures are logged with the tile name and the exception message; nothing is
                 // rethrown to ClickTile.
-                var message = string.Format(Resources.ErrorWhileExecutingActionScript, this.TileName + ": " + e.Message);
-                Logger.Log(this, e, message, true, LogLevel.Error, "Velrinex.Client.Controls.Dashboard.ViewModels.Tiles");
+                var message = string.Format(DashboardTexts.ErrorWhileExecutingActionScript, this.TileName + ": " + e.Message);
+                this.Log(e, message, true, LogLevel.Error, "Velrinex.Client.Controls.Dashboard.ViewModels.Tiles");
             }
         }
 
