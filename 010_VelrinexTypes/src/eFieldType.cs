@@ -66,6 +66,22 @@ namespace Velrinex.Types
         /// <summary>
         /// Text chosen from a fixed list of values (a dashboard variable type).
         /// </summary>
-        ENUMSTRING
+        ENUMSTRING,
+        /// <summary>
+        /// An e-mail address (a field type the dashboard's filter criteria know).
+        /// </summary>
+        E_MAIL,
+        /// <summary>
+        /// Several values chosen from a fixed list (a field type the dashboard's filter criteria know).
+        /// </summary>
+        E_MULTI_ENUM,
+        /// <summary>
+        /// A geographic position, latitude and longitude (a field type the dashboard's filter criteria know).
+        /// </summary>
+        LAT_LNG,
+        /// <summary>
+        /// A file's MIME type (a field type the dashboard's filter criteria know).
+        /// </summary>
+        MIME_TYPE
     }
 }

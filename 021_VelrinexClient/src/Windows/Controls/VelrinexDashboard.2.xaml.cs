@@ -218,19 +218,19 @@ public partial class VelrinexDashboardOld : UserControl, IDisposable
     {
         cFilter filter = new();
 
-        filter.Comparisons.Add(new cFilterComparison("FilterField", eFieldComparison.NotEquals, alternativeField));
+        filter.Comparisons.Add(new cFilterComparison("FilterField", eFieldComparison.Unequal, alternativeField));
         // Both bounds are inclusive, so changes exactly at StartDate or EndDate are included.
-        filter.Comparisons.Add(new cFilterComparison("ChangedAt", eFieldComparison.GreaterOrEquals, StartDate));
-        filter.Comparisons.Add(new cFilterComparison("ChangedAt", eFieldComparison.LessOrEquals, EndDate));
+        filter.Comparisons.Add(new cFilterComparison("ChangedAt", eFieldComparison.GreaterEqual, StartDate));
+        filter.Comparisons.Add(new cFilterComparison("ChangedAt", eFieldComparison.LessEqual, EndDate));
         // This limits the results to records of the user who is currently connected.
-        filter.Comparisons.Add(new cFilterComparison("UserField", eFieldComparison.Equals, Connector.CurrentUser.Guid));
-        filter.Comparisons.Add(new cFilterComparison("IsActive", eFieldComparison.Equals, 1));
+        filter.Comparisons.Add(new cFilterComparison("UserField", eFieldComparison.Equal, Connector.CurrentUser.Guid));
+        filter.Comparisons.Add(new cFilterComparison("IsActive", eFieldComparison.Equal, 1));
 
         // The two null checks are grouped here, so their Or is evaluated only between them.
         cFilter subfilter = new();
 
-        subfilter.Comparisons.Add(new cFilterComparison(objectGuidColumn, eFieldComparison.IsNull, 0));
-        subfilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, "EventStatus", eFieldComparison.IsNull, 0));
+        subfilter.Comparisons.Add(new cFilterComparison(objectGuidColumn, eFieldComparison.IsEmpty, 0));
+        subfilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "EventStatus", eFieldComparison.IsEmpty, 0));
 
 
         // The nested group is combined with the comparisons above. A record matches if either

@@ -128,15 +128,15 @@ namespace Velrinex.Client.Windows.Controls
 				fieldNames.Add("Field46790");
 
 				cFilter filter = new cFilter();
-				filter.Comparisons.Add(new cFilterComparison("Field79864", eFieldComparison.GreaterOrEqual, (object)DateFrom));
-				filter.Comparisons.Add(new cFilterComparison("Field79864", eFieldComparison.LessOrEqual, (object)DateTo));
+				filter.Comparisons.Add(new cFilterComparison("Field79864", eFieldComparison.GreaterEqual, (object)DateFrom));
+				filter.Comparisons.Add(new cFilterComparison("Field79864", eFieldComparison.LessEqual, (object)DateTo));
 				// Only rows for the current user are loaded.
 				filter.Comparisons.Add(new cFilterComparison("Field81412", eFieldComparison.Equal, (object)Connector.User.ID));
 				filter.Comparisons.Add(new cFilterComparison("Field81428", eFieldComparison.Equal, (object)1));
 
 				cFilter valueFilter = new cFilter();
-				valueFilter.Comparisons.Add(new cFilterComparison("Field79966", eFieldComparison.NotEqual, (object)0));
-				valueFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.Or, "Field46790", eFieldComparison.NotEqual, (object)0));
+				valueFilter.Comparisons.Add(new cFilterComparison("Field79966", eFieldComparison.Unequal, (object)0));
+				valueFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "Field46790", eFieldComparison.Unequal, (object)0));
 				// The nested group keeps only rows where at least one of the two value fields is
 				// non-zero.
 				filter.Comparisons.Add(new cFilterComparison(valueFilter));
@@ -163,15 +163,15 @@ namespace Velrinex.Client.Windows.Controls
 				// list.
 				if (fieldNames.Contains("Field79966"))
 				{
-					aggregates.Add(new cAggregateField { FieldName = "Field79966", Aggregate = eFieldAggregate.Sum });
+					aggregates.Add(new cAggregateField { FieldName = "Field79966", Aggregate = eFieldAggregate.SUM });
 				}
 				if (fieldNames.Contains("Field214438"))
 				{
-					aggregates.Add(new cAggregateField { FieldName = "Field214438", Aggregate = eFieldAggregate.Sum });
+					aggregates.Add(new cAggregateField { FieldName = "Field214438", Aggregate = eFieldAggregate.SUM });
 				}
 				if (fieldNames.Contains("Field46790"))
 				{
-					aggregates.Add(new cAggregateField { FieldName = "Field46790", Aggregate = eFieldAggregate.Sum });
+					aggregates.Add(new cAggregateField { FieldName = "Field46790", Aggregate = eFieldAggregate.SUM });
 				}
 
 				ServerConnectorDataTable sourceTable;

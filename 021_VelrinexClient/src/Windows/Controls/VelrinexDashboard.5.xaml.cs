@@ -11,6 +11,7 @@ using Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard;
 using Velrinex.Client.Controls.Dashboard.ViewModels;
 using Velrinex.Client.Windows.Controls.Controls.DashboardRibbon;
 using Velrinex.Client.Windows.Helpers;
@@ -366,6 +367,7 @@ namespace Velrinex.Client.Windows.Controls
             // The global auto-refresh flag is set before the null check, so it is on even when
             // there is no layout to activate. OnDashboardDeactivated turns it off again.
             DashboardSettings.Current.AutoRefresh = true;
+            DashboardSettings.Current.TileLayout = ActualTileLayout;
 
             if (ActualTileLayout is null)
                 return;

@@ -1,4 +1,3 @@
-using DevExpress.Mvvm.Native;
 using System;
 using System.Windows;
 using System.Windows.Controls;

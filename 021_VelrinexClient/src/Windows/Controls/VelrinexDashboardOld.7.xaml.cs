@@ -32,9 +32,9 @@ namespace Velrinex.Client.Windows.Controls
                 cFilter filter = new cFilter();
                 // The global name is matched against this control's own Name property, while the
                 // parameter is matched as the project below.
-                filter.Comparisons.Add(new cFilterComparison(STRINGS.KNZ_DAD_GLOBAL_NAME, eFieldComparison.eq, Name));
-                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, STRINGS.KNZ_DAD_LOCAL_NAME, eFieldComparison.eq, STRINGS.CL_STYLING_APP_ID));
-                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, STRINGS.KNZ_DAD_PROJECT, eFieldComparison.eq, name));
+                filter.Comparisons.Add(new cFilterComparison(STRINGS.KNZ_DAD_GLOBAL_NAME, eFieldComparison.Equal, Name));
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, STRINGS.KNZ_DAD_LOCAL_NAME, eFieldComparison.Equal, STRINGS.CL_STYLING_APP_ID));
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, STRINGS.KNZ_DAD_PROJECT, eFieldComparison.Equal, name));
 
                 Task tskF1 = dt.FillAsync(filter, null);
 

@@ -109,16 +109,16 @@ namespace Velrinex.Client.Windows.Controls
                 fieldNames.Add("str46790");
 
                 cFilter filter = new cFilter();
-                filter.Comparisons.Add(new cFilterComparison("str79864", eFieldComparison.GreaterOrEqual, this.FromDate));
-                filter.Comparisons.Add(new cFilterComparison("str79864", eFieldComparison.LessOrEqual, this.ToDate));
+                filter.Comparisons.Add(new cFilterComparison("str79864", eFieldComparison.GreaterEqual, this.FromDate));
+                filter.Comparisons.Add(new cFilterComparison("str79864", eFieldComparison.LessEqual, this.ToDate));
                 filter.Comparisons.Add(new cFilterComparison("str81412", eFieldComparison.Equal, this.CurrentConnection.Session.ClientId));
                 filter.Comparisons.Add(new cFilterComparison("str81428", eFieldComparison.Equal, 1));
 
                 // Builds a nested OR group so that a row is kept when either amount is nonzero.
                 // Rows where both are zero are dropped.
                 cFilter amountFilter = new cFilter();
-                amountFilter.Comparisons.Add(new cFilterComparison("str214338", eFieldComparison.NotEqual, 0));
-                amountFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "str46790", eFieldComparison.NotEqual, 0));
+                amountFilter.Comparisons.Add(new cFilterComparison("str214338", eFieldComparison.Unequal, 0));
+                amountFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "str46790", eFieldComparison.Unequal, 0));
                 filter.Comparisons.Add(new cFilterComparison(amountFilter));
 
                 // With a detail record selected, the rows are narrowed to that one record, so the
@@ -138,11 +138,11 @@ namespace Velrinex.Client.Windows.Controls
                 // names a column missing from the query.
                 cAggregateFields aggregateFields = new cAggregateFields();
                 if (fieldNames.Contains("str214338"))
-                    aggregateFields.Add(new cAggregateField() { FieldName = "str214338", Aggregate = eFieldAggregate.Sum });
+                    aggregateFields.Add(new cAggregateField() { FieldName = "str214338", Aggregate = eFieldAggregate.SUM });
                 if (fieldNames.Contains("str214438"))
-                    aggregateFields.Add(new cAggregateField() { FieldName = "str214438", Aggregate = eFieldAggregate.Sum });
+                    aggregateFields.Add(new cAggregateField() { FieldName = "str214438", Aggregate = eFieldAggregate.SUM });
                 if (fieldNames.Contains("str46790"))
-                    aggregateFields.Add(new cAggregateField() { FieldName = "str46790", Aggregate = eFieldAggregate.Sum });
+                    aggregateFields.Add(new cAggregateField() { FieldName = "str46790", Aggregate = eFieldAggregate.SUM });
 
                 ServerConnectorDataTable primaryTable;
                 ServerConnectorDataTable secondaryTable;

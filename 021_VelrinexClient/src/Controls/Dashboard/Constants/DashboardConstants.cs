@@ -96,4 +96,56 @@ namespace Velrinex.Client.Controls.Dashboard
         public const string CHECKBOX_INPUT_N_CASE = "No";
         public const string CHECKBOX_INPUT_A_CASE = "All";
     }
+
+    /// <summary>
+    /// Display names of the filter criteria (CriteriaWrapper; Properties/Resources.resx of the controls).
+    /// </summary>
+    internal static class CriteriaTexts
+    {
+        internal static string Greater => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_Greater");
+
+        internal static string Less => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_Less");
+
+        internal static string GreaterOrEqual => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_GreaterOrEqual");
+
+        internal static string LessOrEqual => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_LessOrEqual");
+
+        internal static string BeginsWith => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_BeginsWith");
+
+        internal static string Between => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_Between");
+
+        internal static string Contains => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_Contains");
+
+        internal static string ContainsText => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_ContainsText");
+
+        internal static string ContainsWord => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_ContainsWord");
+
+        internal static string EndsWith => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_EndsWith");
+
+        internal static string EqualsCaseSensitive => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_EqualsCaseSensitive");
+
+        internal static string FullText => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_FullText");
+
+        internal static string In => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_In");
+
+        internal static string IsEmpty => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_IsEmpty");
+
+        internal static string IsNotEmpty => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_IsNotEmpty");
+
+        internal static string NotBeginsWith => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_NotBeginsWith");
+
+        internal static string NotContains => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_NotContains");
+
+        internal static string NotContainsText => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_NotContainsText");
+
+        internal static string NotContainsWord => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_NotContainsWord");
+
+        internal static string NotEndsWith => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_NotEndsWith");
+
+        internal static string NotIn => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_NotIn");
+
+        internal static string Unequal => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_Unequal");
+
+        internal static string EqualsText => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Criteria_EqualsText");
+    }
 }

@@ -81,34 +81,34 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
             switch ((string) parameter)
             {
                 case nameof(TileSize.Size05x05):
-                    return TileSize.Size05x05.GetFriendlyName();
+                    return ((TileSizeWrapper)TileSize.Size05x05).ToString();
 
                 case nameof(TileSize.Size2x1):
-                    return TileSize.Size2x1.GetFriendlyName();
+                    return ((TileSizeWrapper)TileSize.Size2x1).ToString();
 
                 case nameof(TileSize.Size2x2):
-                    return TileSize.Size2x2.GetFriendlyName();
+                    return ((TileSizeWrapper)TileSize.Size2x2).ToString();
 
                 case nameof(TileSize.Size3x1):
-                    return TileSize.Size3x1.GetFriendlyName();
+                    return ((TileSizeWrapper)TileSize.Size3x1).ToString();
 
                 case nameof(TileSize.Size3x2):
-                    return TileSize.Size3x2.GetFriendlyName();
+                    return ((TileSizeWrapper)TileSize.Size3x2).ToString();
 
                 case nameof(TileSize.Size3x3):
-                    return TileSize.Size3x3.GetFriendlyName();
+                    return ((TileSizeWrapper)TileSize.Size3x3).ToString();
 
                 case nameof(TileSize.Size4x3):
-                    return TileSize.Size4x3.GetFriendlyName();
+                    return ((TileSizeWrapper)TileSize.Size4x3).ToString();
 
                 case nameof(TileSize.Size5x3):
-                    return TileSize.Size5x3.GetFriendlyName();
+                    return ((TileSizeWrapper)TileSize.Size5x3).ToString();
 
                 default:
                     // Size1x1 has no case of its own, so it lands here, and so does any unknown or
                     // null parameter. Convert marks an unknown parameter as never checked, yet
                     // switching it on still yields the Size1x1 name.
-                    return TileSize.Size1x1.GetFriendlyName();
+                    return ((TileSizeWrapper)TileSize.Size1x1).ToString();
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
+using Velrinex.Client.Controls.Dashboard.Extensions;
 
 namespace Velrinex.Client.Controls.Dashboard.Converters
 {
@@ -21,7 +22,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
             }
             catch (Exception e)
             {
-                this.Error(e, "Convert");
+                this.Error("Convert", e);
                 return value;
             }
         }

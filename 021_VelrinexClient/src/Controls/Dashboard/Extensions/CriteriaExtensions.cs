@@ -19,53 +19,53 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
             switch (criteria)
             {
                 case Criteria.EQUALS:
-                    return eFieldComparison.EQUAL;
+                    return eFieldComparison.Equal;
                 case Criteria.GREATER:
-                    return eFieldComparison.GREATER;
+                    return eFieldComparison.Greater;
                 case Criteria.LESS:
-                    return eFieldComparison.LESS;
+                    return eFieldComparison.Less;
                 case Criteria.GREATER_OR_EQUAL:
-                    return eFieldComparison.GREATER_OR_EQUAL;
+                    return eFieldComparison.GreaterEqual;
                 case Criteria.LESS_OR_EQUAL:
-                    return eFieldComparison.LESS_OR_EQUAL;
+                    return eFieldComparison.LessEqual;
                 case Criteria.BEGINS_WITH:
-                    return eFieldComparison.BEGINS_WITH;
+                    return eFieldComparison.BeginsWith;
                 case Criteria.BETWEEN:
-                    return eFieldComparison.BETWEEN;
+                    return eFieldComparison.Between;
                 case Criteria.CONTAINS:
-                    return eFieldComparison.CONTAINS;
+                    return eFieldComparison.Contains;
                 case Criteria.CONTAINS_TEXT:
-                    return eFieldComparison.CONTAINS_TEXT;
+                    return eFieldComparison.ContainText;
                 case Criteria.CONTAINS_WORD:
-                    return eFieldComparison.CONTAINS_WORD;
+                    return eFieldComparison.ContainWords;
                 case Criteria.ENDS_WITH:
-                    return eFieldComparison.ENDS_WITH;
+                    return eFieldComparison.EndsWith;
                 case Criteria.EQUALS_CASE_SENSITIVE:
                     // The names differ between the two enums here, EQUALS becoming EQUAL, so a
                     // search by identical name would miss this pair and the EQUALS one.
-                    return eFieldComparison.EQUAL_CASE_SENSITIVE;
+                    return eFieldComparison.EqualCaseSensitive;
                 case Criteria.FULL_TEXT:
-                    return eFieldComparison.FULL_TEXT;
+                    return eFieldComparison.FullText;
                 case Criteria.IN:
-                    return eFieldComparison.IN;
+                    return eFieldComparison.In;
                 case Criteria.IS_EMPTY:
-                    return eFieldComparison.IS_EMPTY;
+                    return eFieldComparison.IsEmpty;
                 case Criteria.IS_NOT_EMPTY:
-                    return eFieldComparison.IS_NOT_EMPTY;
+                    return eFieldComparison.IsNotEmpty;
                 case Criteria.NOT_BEGINS_WITH:
-                    return eFieldComparison.NOT_BEGINS_WITH;
+                    return eFieldComparison.NotBeginsWith;
                 case Criteria.NOT_CONTAINS:
-                    return eFieldComparison.NOT_CONTAINS;
+                    return eFieldComparison.NotContains;
                 case Criteria.NOT_CONTAINS_TEXT:
-                    return eFieldComparison.NOT_CONTAINS_TEXT;
+                    return eFieldComparison.NotContainText;
                 case Criteria.NOT_CONTAINS_WORD:
-                    return eFieldComparison.NOT_CONTAINS_WORD;
+                    return eFieldComparison.NotContainWords;
                 case Criteria.NOT_ENDS_WITH:
-                    return eFieldComparison.NOT_ENDS_WITH;
+                    return eFieldComparison.NotEndsWith;
                 case Criteria.NOT_IN:
-                    return eFieldComparison.NOT_IN;
+                    return eFieldComparison.NotIn;
                 case Criteria.UNEQUAL:
-                    return eFieldComparison.UNEQUAL;
+                    return eFieldComparison.Unequal;
                 default:
                     // The message is passed as the parameter name argument of
                     // ArgumentOutOfRangeException, so it appears as ParamName rather than as the

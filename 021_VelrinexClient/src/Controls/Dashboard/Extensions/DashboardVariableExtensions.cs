@@ -20,24 +20,24 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
         {
             return variables.Where(v =>
             {
-                // Variables without a type are never offered, which also keeps the later Type.Type
+                // Variables without a type are never offered, which also keeps the later FieldType.Type
                 // reads from dereferencing null.
-                if (v.Type == null)
+                if (v.FieldType == null)
                     return false;
 
-                if (v.Type.Type == type)
+                if (v.FieldType.Type == type)
                     return true;
 
                 // A Date variable fits a DateTime field, but a DateTime variable is not offered
                 // for a Date field.
-                if (v.Type.Type == eFieldType.Date && type == eFieldType.DateTime)
+                if (v.FieldType.Type == eFieldType.Date && type == eFieldType.DateTime)
                     return true;
 
                 // Memo and Text are matched in both directions, unlike the date pair above.
-                if (v.Type.Type == eFieldType.Memo && type == eFieldType.Text)
+                if (v.FieldType.Type == eFieldType.Memo && type == eFieldType.Text)
                     return true;
 
-                return v.Type.Type == eFieldType.Text && type == eFieldType.Memo;
+                return v.FieldType.Type == eFieldType.Text && type == eFieldType.Memo;
             });
         }
     }

@@ -14,26 +14,23 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
         {
             switch (eFieldType)
                 {
-                    case eFieldType.boolean:
+                    case eFieldType.Boolean:
                         return new CheckEditSettings();
-                    case eFieldType.date:
+                    case eFieldType.Date:
                         return new DateEditSettings();
-                    case eFieldType.datetime:
+                    case eFieldType.DateTime:
                         return new DateEditSettings();
-                    case eFieldType.smalldatetime:
-                        return new DateEditSettings();
-                    case eFieldType.memo:
+                    case eFieldType.Memo:
                         return new MemoEditSettings();
-                    case eFieldType.none:
+                    case eFieldType.Invalid:
                         return new TextEditSettings();
                     // Numbers get a plain text editor, not a numeric one, so input is not
                     // restricted to digits here.
-                    case eFieldType.number:
+                    case eFieldType.Double:
                         return new TextEditSettings();
-                    case eFieldType.time:
+                    case eFieldType.Time:
                         return new DateEditSettings();
-                    // varchar, nvarchar, bigint, smallint and any unlisted type fall back to a
-                    // text editor.
+                    // Text, Long, SmallInt and any unlisted type fall back to a text editor.
                     default:
                         return new TextEditSettings();
                 }
@@ -47,18 +44,16 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
         => 
             eFieldType switch 
                 {
-                    eFieldType.none         => typeof(    string                               ),
-                    eFieldType.varchar      => typeof(    string                               ),
-                    eFieldType.nvarchar     => typeof(    string                               ),
-                    eFieldType.boolean      => typeof(    bool                                 ),
-                    eFieldType.date         => typeof(    DateTime                             ),
-                    eFieldType.datetime     => typeof(    DateTime                             ),
-                    eFieldType.smalldatetime => typeof(   DateTime                             ),
-                    eFieldType.number       => typeof(    double                               ),
-                    eFieldType.bigint       => typeof(    int                                  ),
-                    eFieldType.smallint     => typeof(    short                                ),
-                    eFieldType.time         => typeof(    TimeSpan                             ),
-                    eFieldType.memo         => typeof(    string                               ),
+                    eFieldType.Invalid      => typeof(    string                               ),
+                    eFieldType.Text         => typeof(    string                               ),
+                    eFieldType.Boolean      => typeof(    bool                                 ),
+                    eFieldType.Date         => typeof(    DateTime                             ),
+                    eFieldType.DateTime     => typeof(    DateTime                             ),
+                    eFieldType.Double       => typeof(    double                               ),
+                    eFieldType.Long         => typeof(    int                                  ),
+                    eFieldType.SmallInt     => typeof(    short                                ),
+                    eFieldType.Time         => typeof(    TimeSpan                             ),
+                    eFieldType.Memo         => typeof(    string                               ),
                     _                       => typeof(    string                               ),
             };
     }

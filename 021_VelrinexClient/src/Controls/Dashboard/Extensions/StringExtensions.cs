@@ -19,6 +19,14 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
             return $"[{input.Trim('@')}]";
         }
 
+        /// <summary>
+        /// Formats the value with this text as its format specifier, so "N1" gives 12.5 as "12.5".
+        /// </summary>
+        public static string FormatString(this string format, object value)
+        {
+            return string.Format("{0:" + format + "}", value);
+        }
+
         public static Geometry PathMarkupToGeometry(this string pathMarkup)
         {
             if (string.IsNullOrWhiteSpace(pathMarkup))

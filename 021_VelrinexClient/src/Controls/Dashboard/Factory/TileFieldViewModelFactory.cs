@@ -20,7 +20,7 @@ public abstract class TileFieldViewModelFactory
     public static TileFieldViewModel CreateTileFieldViewModel(TileFieldModel model, IServerConnector connector, DatabaseObjectModel baseDatabaseObjectModel)
     {
         TileFieldViewModel viewModel = new();
-        viewModel.InitializeViewModel(model);
+        viewModel.TileFieldModel = model;
         // TrySetProperty from DevExpress.Mvvm.Native sets the value only where the property can be
         // assigned, so the connector and base record are attached after the model is loaded.
         viewModel.TrySetProperty(p => p.Connector, connector);

@@ -220,12 +220,12 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
             // Relation fields pass even when FieldVisibilityHelper hides them. At nested levels
             // (disableVisibilityLevel) GUID fields are also dropped.
             foreach (cField field in orderedFields.Where(@field => (!disableVisibilityLevel || @field.Name != "GUID")
-                                            && (FieldVisibilityHelper.IsVisible(@field.Name, parentFieldName.Length > 0) || @field.Type == Velrinex.Types.eFieldType.OBJECT_RELATION)))
+                                            && (FieldVisibilityHelper.IsVisible(@field.Name, parentFieldName.Length > 0) || @field.Type == Velrinex.Types.eFieldType.Object)))
             {
                 // A relation also gets a selectable entry of its own, marked " *", with
                 // RelationObject emptied so that the click handlers accept it. Nested PROJEKT
                 // relations get no such entry.
-                if (field.Type == Velrinex.Types.eFieldType.OBJECT_RELATION
+                if (field.Type == Velrinex.Types.eFieldType.Object
                     && (field.Name != "PROJEKT" || string.IsNullOrEmpty(parentFieldName)))
                 {
                     cField plainField = field.Clone();
@@ -284,8 +284,8 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
             
             // Expandable relations are never picked. Their " *" entry, which has an empty
             // RelationObject, is picked instead.
-            if (d.Field.Type != Velrinex.Types.eFieldType.OBJECT_RELATION
-                || (d.Field.Type == Velrinex.Types.eFieldType.OBJECT_RELATION && d.Field.LinkDatabaseObject == string.Empty))
+            if (d.Field.Type != Velrinex.Types.eFieldType.Object
+                || (d.Field.Type == Velrinex.Types.eFieldType.Object && d.Field.LinkDatabaseObject == string.Empty))
                 this.SelectedField = d.Field;
         }
 
@@ -296,7 +296,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
                 return;
             }
 
-            if (((SelectionFieldModel) this.TreeViewFields.SelectedItem).Field.Type == Velrinex.Types.eFieldType.OBJECT_RELATION
+            if (((SelectionFieldModel) this.TreeViewFields.SelectedItem).Field.Type == Velrinex.Types.eFieldType.Object
                 && ((SelectionFieldModel) this.TreeViewFields.SelectedItem).Field.RelationObject != string.Empty)
             {
                 return;

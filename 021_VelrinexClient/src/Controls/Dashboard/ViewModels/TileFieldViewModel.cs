@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Controls.Dashboard.Models.Tiles;
 using Velrinex.Database;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Utils;
@@ -25,9 +26,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
         /// </summary>
         public DatabaseObjectModel BaseDatabaseObjectModel { get => baseDatabaseObjectModel; set { baseDatabaseObjectModel = value; SetTableColum(); } }
         public IServerConnector Connector { get => connector; set { connector = value; SetTableColum(); } }
-        public IEnumerable<AggregationWrapper> AvailableAggregations { get { return (IEnumerable<AggregationWrapper>)typeof(eAggregation).GetEnumIEnumerableWrapper(); } }
-        public IEnumerable<OrderByWrapper> AvailableOrderByTypes { get { return (IEnumerable<OrderByWrapper>)typeof(eOrderBy).GetEnumIEnumerableWrapper(); } }
-        public IEnumerable<ChartAxisWrapper> AvailableChartOptions { get { return (IEnumerable<ChartAxisWrapper>)typeof(eChartAxis).GetEnumIEnumerableWrapper(); } }
+        public IEnumerable<AggregationWrapper> AvailableAggregations { get { return AggregationWrapper.GetAvailableAggregations(); } }
+        public IEnumerable<OrderByWrapper> AvailableOrderByTypes { get { return OrderByWrapper.GetAvailableOrderBys(); } }
+        public IEnumerable<ChartAxisWrapper> AvailableChartOptions { get { return ChartAxisWrapper.GetAllChartAxis(); } }
 
 
         /// <summary>
@@ -43,12 +44,27 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
         /// Unlike FieldName, these getters dereference tileFieldModel directly and throw while it
         /// is null.
         /// </summary>
-        public FieldTypeWrapper FieldType { get => tileFieldModel.FieldType.GetEnumWrapper(); set { this.tileFieldModel.FieldType = ((eFieldType)value); OnPropertyChanged(nameof(FieldType)); } }
+        public FieldTypeWrapper FieldType { get => tileFieldModel.FieldType; set { this.tileFieldModel.FieldType = ((eFieldType)value); OnPropertyChanged(nameof(FieldType)); } }
         public string FormatString { get => tileFieldModel.FormatString; set { this.tileFieldModel.FormatString = value; OnPropertyChanged(nameof(FormatString)); } }
         public AggregationWrapper Aggregation { get => tileFieldModel.Aggregation; set { this.tileFieldModel.Aggregation = value; OnPropertyChanged(nameof(Aggregation)); } }
         public OrderByWrapper OrderBy { get => tileFieldModel.OrderBy; set { this.tileFieldModel.OrderBy = value; OnPropertyChanged(nameof(OrderBy)); } }
         public ChartAxisWrapper ChartOption { get => tileFieldModel.ChartOption; set { this.tileFieldModel.ChartOption = value; OnPropertyChanged(nameof(ChartOption)); } }
         public int Width { get { return tileFieldModel.Width; } set { this.tileFieldModel.Width = value; OnPropertyChanged(nameof(Width)); } }
+
+        public TileFieldViewModel()
+        {
+        }
+
+        /// <summary>
+        /// Wraps one field of a queryable tile; its columns are looked up in the tile's database
+        /// object.
+        /// </summary>
+        public TileFieldViewModel(TileFieldModel tileFieldModel, IServerConnector connector, QueryableTileModel tileModel)
+        {
+            this.tileFieldModel = tileFieldModel;
+            this.connector = connector;
+            this.BaseDatabaseObjectModel = tileModel?.SelectedDatabaseObject;
+        }
 
         public override string ToString()
         {
@@ -71,7 +87,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
         private async Task<cField> LoadFieldFunc()
         {
-            return await BaseDatabaseObjectModel.GetColumn(Connector.ClientCredentials, FieldName, null);
+            return (await BaseDatabaseObjectModel.GetFields()).Item(FieldName);
         }
     }
 }

@@ -18,54 +18,54 @@ public class CriteriaWrapper : EnumerableWrapper<Enumerables.Criteria>
         switch (Type)
         {
             case Criteria.GREATER:
-                return CriteriaWrapperResources.Greater;
+                return CriteriaTexts.Greater;
             case Criteria.LESS:
-                return CriteriaWrapperResources.Less;
+                return CriteriaTexts.Less;
             case Criteria.GREATER_OR_EQUAL:
-                return CriteriaWrapperResources.GreaterOrEqual;
+                return CriteriaTexts.GreaterOrEqual;
             case Criteria.LESS_OR_EQUAL:
-                return CriteriaWrapperResources.LessOrEqual;
+                return CriteriaTexts.LessOrEqual;
             case Criteria.BEGINS_WITH:
-                return CriteriaWrapperResources.BeginsWith;
+                return CriteriaTexts.BeginsWith;
             case Criteria.BETWEEN:
-                return CriteriaWrapperResources.Between;
+                return CriteriaTexts.Between;
             case Criteria.CONTAINS:
-                return CriteriaWrapperResources.Contains;
+                return CriteriaTexts.Contains;
             case Criteria.CONTAINS_TEXT:
-                return CriteriaWrapperResources.ContainsText;
+                return CriteriaTexts.ContainsText;
             case Criteria.CONTAINS_WORD:
-                return CriteriaWrapperResources.ContainsWord;
+                return CriteriaTexts.ContainsWord;
             case Criteria.ENDS_WITH:
-                return CriteriaWrapperResources.EndsWith;
+                return CriteriaTexts.EndsWith;
             case Criteria.EQUALS_CASE_SENSITIVE:
-                return CriteriaWrapperResources.EqualsCaseSensitive;
+                return CriteriaTexts.EqualsCaseSensitive;
             case Criteria.FULL_TEXT:
-                return CriteriaWrapperResources.FullText;
+                return CriteriaTexts.FullText;
             case Criteria.IN:
-                return CriteriaWrapperResources.In;
+                return CriteriaTexts.In;
             case Criteria.IS_EMPTY:
-                return CriteriaWrapperResources.IsEmpty;
+                return CriteriaTexts.IsEmpty;
             case Criteria.IS_NOT_EMPTY:
-                return CriteriaWrapperResources.IsNotEmpty;
+                return CriteriaTexts.IsNotEmpty;
             case Criteria.NOT_BEGINS_WITH:
-                return CriteriaWrapperResources.NotBeginsWith;
+                return CriteriaTexts.NotBeginsWith;
             case Criteria.NOT_CONTAINS:
-                return CriteriaWrapperResources.NotContains;
+                return CriteriaTexts.NotContains;
             case Criteria.NOT_CONTAINS_TEXT:
-                return CriteriaWrapperResources.NotContainsText;
+                return CriteriaTexts.NotContainsText;
             case Criteria.NOT_CONTAINS_WORD:
-                return CriteriaWrapperResources.NotContainsWord;
+                return CriteriaTexts.NotContainsWord;
             case Criteria.NOT_ENDS_WITH:
-                return CriteriaWrapperResources.NotEndsWith;
+                return CriteriaTexts.NotEndsWith;
             case Criteria.NOT_IN:
-                return CriteriaWrapperResources.NotIn;
+                return CriteriaTexts.NotIn;
             case Criteria.UNEQUAL:
-                return CriteriaWrapperResources.Unequal;
+                return CriteriaTexts.Unequal;
             // Every criterion without its own case, EQUALS among them, is shown with the Equals
             // text. A criterion added to the enum without a case here would also be labelled
             // Equals rather than fail.
             default:
-                return CriteriaWrapperResources.Equals;
+                return CriteriaTexts.EqualsText;
         }
     }
 
@@ -111,7 +111,7 @@ public class CriteriaWrapper : EnumerableWrapper<Enumerables.Criteria>
         {
             // Boolean fields get only equality, emptiness and full text, the same five criteria as
             // the default case.
-            case eFieldType.BOOLEAN:
+            case eFieldType.Boolean:
                 return new List<CriteriaWrapper>()
                 {
                     Enumerables.Criteria.EQUALS,
@@ -123,7 +123,7 @@ public class CriteriaWrapper : EnumerableWrapper<Enumerables.Criteria>
             // Date, denomination, enum, multi-enum and float fields share one list of ten criteria
             // with ordering comparisons and BETWEEN. A change to one of these lists leaves the
             // other four unchanged.
-            case eFieldType.DATE_TIME:
+            case eFieldType.DateTime:
                 return new List<CriteriaWrapper>()
                 {
                     Enumerables.Criteria.EQUALS,
@@ -137,7 +137,7 @@ public class CriteriaWrapper : EnumerableWrapper<Enumerables.Criteria>
                     Enumerables.Criteria.BETWEEN,
                     Enumerables.Criteria.FULL_TEXT
                 };
-            case eFieldType.DENOMINATION:
+            case eFieldType.Text:
                 return new List<CriteriaWrapper>()
                 {
                     Enumerables.Criteria.EQUALS,
@@ -160,7 +160,7 @@ public class CriteriaWrapper : EnumerableWrapper<Enumerables.Criteria>
                     Enumerables.Criteria.FULL_TEXT,
                     Enumerables.Criteria.IN
                 };
-            case eFieldType.ENUM:
+            case eFieldType.ENUMSTRING:
                 return new List<CriteriaWrapper>()
                 {
                     Enumerables.Criteria.EQUALS,
@@ -188,7 +188,7 @@ public class CriteriaWrapper : EnumerableWrapper<Enumerables.Criteria>
                     Enumerables.Criteria.BETWEEN,
                     Enumerables.Criteria.FULL_TEXT
                 };
-            case eFieldType.FLOAT:
+            case eFieldType.Double:
                 return new List<CriteriaWrapper>()
                 {
                     Enumerables.Criteria.EQUALS,
@@ -204,8 +204,8 @@ public class CriteriaWrapper : EnumerableWrapper<Enumerables.Criteria>
                 };
             // INT and INT2 share one case and get the prefix, suffix and containment criteria. No
             // ordering comparison or BETWEEN is offered for them.
-            case eFieldType.INT:
-            case eFieldType.INT2:
+            case eFieldType.Integer:
+            case eFieldType.SmallInt:
                 return new List<CriteriaWrapper>()
                 {
                     Enumerables.Criteria.EQUALS,

@@ -9,14 +9,14 @@ namespace Velrinex.Client.Common.Dashboard.BusinessLogicLayer.Converters
 
         /// <summary>
         /// A null value yields the converter parameter as fallback text; a dashboard variable
-        /// yields its DisplayValue; anything else passes through unchanged.
+        /// yields its localized caption; anything else passes through unchanged.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) {
             if (value == null) return parameter;
             var vm = value as DashboardVariableViewModel;
             
             if (vm == null) return value;
-            else return vm.DisplayValue;
+            else return vm.LocalizedCaption;
             
         }
 

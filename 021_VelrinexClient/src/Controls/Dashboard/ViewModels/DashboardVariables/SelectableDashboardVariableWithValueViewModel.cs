@@ -1,4 +1,3 @@
-using DevExpress.Mvvm.Native;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
@@ -81,7 +80,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
                 if (DefaultDisplayedField != null && DefaultDisplayedField.name != null) return DefaultDisplayedField;
                 // The placeholder is a new instance on each call, so reference comparisons between
                 // reads never match.
-                return new cField("select value", eFieldType.STRING);
+                return new cField("select value", eFieldType.Text);
             }
         }
 

@@ -32,7 +32,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                 foreach (var fieldModel in Tile.FieldModels)
                 {
                     var field = fields.Add(fieldModel.Name);
-                    field.FieldType = eFieldType.String;
+                    field.FieldType = eFieldType.Text;
                     fieldNames.Add(fieldModel.Name);
                 }
             }
@@ -77,7 +77,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
             var dashboardVariable = CreateDashboardVariableModel(variable);
             // Any field type other than Undefined returns here, so the Source check below is
             // reached only for variables whose type is Undefined.
-            if (dashboardVariable.FieldType.Type != eFieldType.Undefined)
+            if (dashboardVariable.FieldType.Type != eFieldType.Invalid)
             {
                 // Yes/no editors are rebuilt with an empty field name, so no table or field is
                 // tied to them.
@@ -166,7 +166,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
             // First() throws if the field type offers no control types. This happens even for
             // strings, whose choice is replaced just below.
             var controlTypeWrapper = variable.FieldType.ControlTypes.First();
-            if (variable.FieldType.Type == eFieldType.String)
+            if (variable.FieldType.Type == eFieldType.Text)
             {
                 controlTypeWrapper = new ControlTypeWrapper
                 {

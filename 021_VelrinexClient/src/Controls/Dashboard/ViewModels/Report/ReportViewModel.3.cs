@@ -37,9 +37,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                     || c.FieldName.Trim() == String.Empty) 
                 && (c.Filter == null 
                     || c.Filter.Comparisons.Count == 0) 
-                && c.Conjunction == eFieldConjunction.NULL 
-                && c.Comparison != eFieldComparison.IS_NULL 
-                && c.Comparison != eFieldComparison.IS_NOT_NULL;
+                && c.Conjunction == eFieldConjunction.NONE 
+                && c.Comparison != eFieldComparison.IsEmpty 
+                && c.Comparison != eFieldComparison.IsNotEmpty;
 
             List<cFilterComparison> selectList = new List<cFilterComparison>(filter.TableWhere);
             selectList.RemoveAll(removeNotNecessary);

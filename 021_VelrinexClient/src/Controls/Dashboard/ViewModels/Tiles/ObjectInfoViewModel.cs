@@ -426,7 +426,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 					// A typed value is used as it stands when the variable has no default, or when
 					// it is a string and not empty. Otherwise the converted default value is used
 					// instead.
-					if (variable.DefaultValue == null || (!string.IsNullOrEmpty(value) && variable.FieldType.Type == eFieldType.String))
+					if (variable.DefaultValue == null || (!string.IsNullOrEmpty(value) && variable.FieldType.Type == eFieldType.Text))
 					{
 						variablesWithValues.Add(variable.ToVariableWithValue(new VariableWithValueParametersWrapper()
 						{
@@ -484,8 +484,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 				newFilter.Comparisons.RemoveAll(c => (c.ComparisonValue == null || c.ComparisonValue.ToString() == string.Empty)
 					&& (c.Filter == null || c.Filter.Comparisons.Count == 0)
 					&& c.Conjunction == eFieldConjunction.NONE
-					&& c.Comparison != eFieldComparison.NULLOREMPTY
-					&& c.Comparison != eFieldComparison.NOTNULLOREMPTY);
+					&& c.Comparison != eFieldComparison.IsEmpty
+					&& c.Comparison != eFieldComparison.IsNotEmpty);
 			}
 			return newFilter;
 		}

@@ -36,12 +36,12 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         /// Returns null and ignores writes when the tile has no list design, so binding never
         /// throws.
         /// </summary>
-        public SettingObjectModel SelectedListDesign { get => (TileModel as ITileWithListDesign)?.selectedListDesign; set { var tile = TileModel as ITileWithListDesign; if (tile == null) return; tile.selectedListDesign = value; OnPropertyChanged(); } }
+        public SettingObjectModel SelectedListDesign { get => (TileModel as ITileWithListDesign)?.SelectedListDesign; set { var tile = TileModel as ITileWithListDesign; if (tile == null) return; tile.SelectedListDesign = value; OnPropertyChanged(); } }
 
         /// <summary>
-        /// Hard cast: a tile that is not IQueryableTile throws InvalidCastException.
+        /// Reads and writes the queryable tile's database object.
         /// </summary>
-        public DatabaseObjectModel SelectedDatabaseObject { get => ((IQueryableTile)TileModel).SelectedDatabaseObject; set { ((IQueryableTile)TileModel).SelectedDatabaseObject = value; OnPropertyChanged(); } }
+        public DatabaseObjectModel SelectedDatabaseObject { get => TileModel.SelectedDatabaseObject; set { TileModel.SelectedDatabaseObject = value; OnPropertyChanged(); } }
 
         public IServerConnector Connector { get => _connector; set { _connector = value; OnPropertyChanged(); } }
     }

@@ -26,7 +26,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 _tileModel = value;
                 // Keeps the colour the tile had when assigned, so ResetColor can restore it after
                 // edits.
-                colorWrapper = _tileModel.background_color;
+                colorWrapper = _tileModel.BackgroundColor;
             }
         }
         public RelayCommand ResetColorCommand { get => _resetColorCommand ?? (_resetColorCommand = new RelayCommand(ResetColor, () => true)); }
@@ -34,13 +34,13 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         /// <summary>
         /// Builds and sorts a new sequence on each read, ordered by display name.
         /// </summary>
-        public IEnumerable<ColorWrapper> AvailableColors => XColors.GetKnowColor().OrderBy(c => c.DisplayName);
+        public IEnumerable<ColorWrapper> AvailableColors => ColorWrapper.GetAvailableTileBackgrounds().OrderBy(c => c.ToString());
 
         /// <summary>
         /// Writes go to the tile at once, so edits apply without a separate save step.
         /// </summary>
-        public ColorWrapper BackgroundColor { get => _tileModel.background_color; set { _tileModel.background_color = value; OnPropertyChanged(); } }
-        public string Path { get => _tileModel.ColorPath; set { _tileModel.ColorPath = value; OnPropertyChanged(); } }
+        public ColorWrapper BackgroundColor { get => _tileModel.BackgroundColor; set { _tileModel.BackgroundColor = value; OnPropertyChanged(); } }
+        public string Path { get => _tileModel.Path; set { _tileModel.Path = value; OnPropertyChanged(); } }
 
         public void ResetColor()
         {

@@ -1,4 +1,3 @@
-using DevExpress.Mvvm.DataAnnotations;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.Models;
@@ -83,7 +82,7 @@ public class BaseSettingsViewModel : ModelBase
     {
         get
         {
-            if (TileModel is DashboardTileModel dashBoardTile) return dashBoardTile.Dashboard;
+            if (TileModel is DashboardTileModel dashBoardTile) return dashBoardTile.SelectedDashboard;
             return null;
         }
         set
@@ -91,7 +90,7 @@ public class BaseSettingsViewModel : ModelBase
             // Only dashboard tiles hold a linked dashboard; for other tiles the setter does
             // nothing and the getter returns null.
             if (TileModel is not DashboardTileModel dashBoardTile) return;
-            dashBoardTile.Dashboard = value;
+            dashBoardTile.SelectedDashboard = value;
             OnPropertyChanged(nameof(SelectedDashboard));
         }
     }

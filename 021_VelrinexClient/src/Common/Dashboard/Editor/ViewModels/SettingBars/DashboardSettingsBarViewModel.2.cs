@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows;
 using DevExpress.Mvvm;
-using DevExpress.Mvvm.Native;
 using Microsoft.Win32;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;

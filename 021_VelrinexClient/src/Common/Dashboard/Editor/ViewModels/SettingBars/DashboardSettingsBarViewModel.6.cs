@@ -19,7 +19,6 @@ using ObjectStorageCollection = Velrinex.Client.Controls.Dashboard.ReportStorage
 using Velrinex.Client.Common.ServerConnector;
 using DevExpress.Xpf.Core;
 using System.ComponentModel;
-using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.Docking;
 using DevExpress.Mvvm.POCO;
 using DevExpress.XtraRichEdit.Model;

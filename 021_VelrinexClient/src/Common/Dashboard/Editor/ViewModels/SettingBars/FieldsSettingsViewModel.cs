@@ -28,7 +28,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 _tileModel = value;
                 // Caches the query so a later scheme change can be compared against it; value must
                 // not be null here.
-                if (value.SelectedDatabaseObject != null) _selectedTileQuery = value.SelectedDatabaseObject.Query;
+                if (value.SelectedDatabaseObject != null) _selectedTileQuery = value.SelectedDatabaseObject.Name;
             }
         }
 
@@ -52,8 +52,8 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 // The old query is read from the cached field before it is overwritten, so the
                 // comparison sees the previous scheme's query even though TileModel already holds
                 // the new scheme.
-                OnSelectedQueryChanged(_selectedTileQuery, value?.Query);
-                _selectedTileQuery = value?.Query;
+                OnSelectedQueryChanged(_selectedTileQuery, value?.Name);
+                _selectedTileQuery = value?.Name;
             }
         }
 

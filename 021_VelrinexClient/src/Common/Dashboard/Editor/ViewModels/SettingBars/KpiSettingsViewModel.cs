@@ -34,7 +34,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.MainTitle = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -44,7 +44,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.DisplayCalculatedDifference = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -54,7 +54,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.MainValueFormatString = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -64,7 +64,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.BenchmarkTitle = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -74,7 +74,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.BenchmarkValueFormatString = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -84,7 +84,7 @@ public class KpiSettingsViewModel : ModelBase
     /// source.
     /// </summary>
     public IEnumerable<KpiTileSourceWrapper> AvailableSourceSettingsWithoutNone =>
-        KpiTileSourceWrapper.GetKpiTileSourceWrappers(false);
+        KpiTileSourceWrapper.GetAllKpiSourceSettings(false);
 
     public KpiTileSourceWrapper MainValueSource
     {
@@ -92,7 +92,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.MainValueSource = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -102,7 +102,7 @@ public class KpiSettingsViewModel : ModelBase
     /// AvailableSourceSettingsWithoutNone makes with false.
     /// </summary>
     public IEnumerable<KpiTileSourceWrapper> AvailableSourceSettings =>
-        KpiTileSourceWrapper.GetKpiTileSourceWrappers(true);
+        KpiTileSourceWrapper.GetAllKpiSourceSettings(true);
 
     public KpiTileSourceWrapper BenchmarkValueSource
     {
@@ -110,7 +110,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.BenchmarkValueSource = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -120,7 +120,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.ReverseCalculation = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -143,7 +143,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.MainSql = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -153,7 +153,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.BenchmarkSql = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -163,7 +163,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.MainLua = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -173,7 +173,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.BenchmarkLua = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -185,7 +185,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.MainValueSelectedDatabaseObject = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
             // This runs after the tile is updated, so the filter editor always follows the chosen
             // object. Reading the property creates the filter view model if it does not exist yet.
             MainValueTileFieldFilterViewModel.SelectedDatabaseObject = value;
@@ -212,7 +212,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.MainValueSelectedField = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -222,12 +222,12 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.BenchmarkValueSelectedField = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
     public IEnumerable<AggregationWrapper> AvailableAggregations =>
-        AggregationWrapper.GetAggregationWrappers();
+        AggregationWrapper.GetAvailableAggregations();
 
     public AggregationWrapper MainValueAggregation
     {
@@ -235,7 +235,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.MainValueAggregation = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -245,7 +245,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             TileModel.BenchmarkValueAggregation = value;
-            MemberChanged(nameof(TileModel));
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -255,20 +255,20 @@ public class KpiSettingsViewModel : ModelBase
     /// </summary>
     private cFilter MainValueFilter
     {
-        get => TileModel.DynamicMainValueFilter;
+        get => TileModel.MainValueFilter;
         set
         {
-            TileModel.DynamicMainValueFilter = value;
-            MemberChanged(nameof(TileModel));
+            TileModel.MainValueFilter = value;
+            OnPropertyChanged(nameof(TileModel));
         }
     }
     private cFilter BenchmarkValueFilter
     {
-        get => TileModel.DynamicBenchmarkValueFilter;
+        get => TileModel.BenchmarkValueFilter;
         set
         {
-            TileModel.DynamicBenchmarkValueFilter = value;
-            MemberChanged(nameof(TileModel));
+            TileModel.BenchmarkValueFilter = value;
+            OnPropertyChanged(nameof(TileModel));
         }
     }
 
@@ -340,13 +340,11 @@ public class KpiSettingsViewModel : ModelBase
 
     public DatabaseObjectModel BenchmarkValueSelectedDatabaseObject
     {
-        // The tile member is named BenchmarkValueSelectedDatabase. It is not the same as the main
-        // value's ...DatabaseObject name.
-        get => TileModel.BenchmarkValueSelectedDatabase;
+        get => TileModel.BenchmarkValueSelectedDatabaseObject;
         set
         {
-            TileModel.BenchmarkValueSelectedDatabase = value;
-            MemberChanged(nameof(TileModel));
+            TileModel.BenchmarkValueSelectedDatabaseObject = value;
+            OnPropertyChanged(nameof(TileModel));
             // This reads the lazy property and may create the filter view model. That view model
             // then reads BenchmarkValueSelectedDatabaseObject, which the tile already holds by
             // this point.
@@ -354,5 +352,5 @@ public class KpiSettingsViewModel : ModelBase
         }
     }
 
-    public IEnumerable<ColorWrapper> AvailableColors => ColorWrapper.GetColorWrappers();
+    public IEnumerable<ColorWrapper> AvailableColors => ColorWrapper.GetAvailableTileBackgrounds();
 }

@@ -14,12 +14,12 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
     {
       get
       {
-        // Reads through the tile's indexer, so TileModel must be set before this property is used.
-        return (string)this.TileModel["ActionScript"];
+        // Reads through the tile, so TileModel must be set before this property is used.
+        return this.TileModel.ActionScript;
       }
       set
       {
-        this.TileModel["ActionScript"] = value;
+        this.TileModel.ActionScript = value;
       }
     }
   }

@@ -411,7 +411,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             // The server call needs a Connector. The fetch starts before any await and without
             // one, so on a filter field type a missing Connector fails inside the task that
             // callers do not await.
-            if (FieldType != null && (eFieldType)FieldType == eFieldType.ftFilter)
+            if (FieldType != null && (eFieldType)FieldType == eFieldType.Filter)
             {
                 var connection = Connector.GetDatabaseObjectConnection(DatabaseObjectGuid);
                 var settingObjects = await Connector.GetSettingObjectsAsync(connection, "SelectionBoxFilters", SettingType.FILTERS, false, false);
@@ -440,7 +440,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         /// </summary>
         public void RefreshAdditionalControls()
         {
-            IsObjectSelectorVisible = ControlType != null && ControlType.Type == Velrinex.Client.Controls.Dashboard.Enumerables.ControlType.SelectionBox && FieldType != null && (eFieldType)FieldType == eFieldType.ftObject;
+            IsObjectSelectorVisible = ControlType != null && ControlType.Type == Velrinex.Client.Controls.Dashboard.Enumerables.ControlType.SelectionBox && FieldType != null && (eFieldType)FieldType == eFieldType.Object;
             IsSelectionBoxFilterVisible = IsObjectSelectorVisible && SelectedDatabaseObject != null;
         }
 

@@ -34,7 +34,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         /// every change notification. It throws if TileModel is null, and it reads Connector at
         /// enumeration time, not when the tile is set.
         /// </summary>
-        public IEnumerable<TileFieldViewModel> SelectedTileFields => TileModel.SelectedDatabaseFields.Select(f => new TileFieldViewModel(f, Connector, TileModel.SelectedDatabaseFields));
+        public IEnumerable<TileFieldViewModel> SelectedTileFields => TileModel.SelectedDatabaseFields.Select(f => new TileFieldViewModel(f, Connector, TileModel));
 
         /// <summary>
         /// Setting Connector or TileModel raises no notification, so callers must call this after

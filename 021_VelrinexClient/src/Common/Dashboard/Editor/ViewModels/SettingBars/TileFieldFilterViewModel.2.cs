@@ -19,72 +19,72 @@ public partial class TileFieldFilterViewModel : ModelBase
     /// </summary>
     private bool IsVariableHidden(DashboardVariableModel variable)
     {
-        if (Filter2Enabled && variable.IsEnabled)
+        if (EnableOnlyDefaultVariables && variable.Predefined)
         {
             return true;
         }
-        return !Filter2Enabled;
+        return !EnableOnlyDefaultVariables;
     }
 
     private void InsertSubfilterAfterSelection()
     {
-        TreeViewGroupViewModel rowGr = SelectedItem as TreeViewGroupViewModel;
+        TreeViewGroupViewModel rowGr = CurrentSelectedItem as TreeViewGroupViewModel;
         if (rowGr != null)
         {
-            var rows = Rows;
-            // If the row is not in Rows, IndexOf gives -1, so the new group goes in at position 0.
-            int index = Rows.IndexOf(rowGr) + 1;
+            var rows = TreeViewRows;
+            // If the row is not in TreeViewRows, IndexOf gives -1, so the new group goes in at position 0.
+            int index = TreeViewRows.IndexOf(rowGr) + 1;
             TreeViewGroupViewModel newGroup = new TreeViewGroupViewModel();
             // The new group copies the selected row's ParentId, so it becomes a sibling of that
             // row placed right after it, not a child.
-            newGroup.AddValue(new TreeViewGroupModel {
+            newGroup.RowModel = new TreeViewGroupModel {
                 Id = Guid.NewGuid().ToString(), ParentId = rowGr.ParentId
-            });
+            };
             rows.Insert(index, newGroup);
         }
         else
         {
-            TreeViewFieldWithoutValueViewModel row = SelectedItem as TreeViewFieldWithoutValueViewModel;
+            TreeViewFieldWithoutValueViewModel row = CurrentSelectedItem as TreeViewFieldWithoutValueViewModel;
             if (row != null)
             {
-                var rows = Rows;
-                int index = Rows.IndexOf(row) + 1;
+                var rows = TreeViewRows;
+                int index = TreeViewRows.IndexOf(row) + 1;
                 TreeViewGroupViewModel newGroup = new TreeViewGroupViewModel();
-                newGroup.AddValue(new TreeViewGroupModel {
+                newGroup.RowModel = new TreeViewGroupModel {
                     Id = Guid.NewGuid().ToString(), ParentId = row.ParentId
-                });
+                };
                 rows.Insert(index, newGroup);
             }
         }
         // This runs even when nothing was inserted, for example when the selection is neither a
         // group nor a field without value.
-        SaveRows();
+        ApplyFilter();
     }
 
     private void RemoveSelectedGroup()
     {
-        TreeViewGroupViewModel rowGr = SelectedItem as TreeViewGroupViewModel;
+        TreeViewGroupViewModel rowGr = CurrentSelectedItem as TreeViewGroupViewModel;
         if (rowGr != null)
         {
-            // GetSubfieldsOfGroup returns a finished list, so removing from Rows inside this loop
+            // GetSubfieldsOfGroup returns a finished list, so removing from TreeViewRows inside this loop
             // does not change the collection being enumerated.
             foreach (TreeViewFieldViewModel item in GetSubfieldsOfGroup(rowGr))
             {
-                Rows.Remove(item);
+                TreeViewRows.Remove(item);
             }
             // The group row is removed after its fields.
-            Rows.Remove(rowGr);
+            TreeViewRows.Remove(rowGr);
         }
         else
         {
             // Any other selected row is removed on its own, with no search for children.
-            TreeViewRowViewModel row = SelectedItem as TreeViewRowViewModel;
+            TreeViewRowViewModel row = CurrentSelectedItem as TreeViewRowViewModel;
             if (row != null)
             {
-                Rows.Remove(row);
+                TreeViewRows.Remove(row);
             }
         }
-        SaveRows();
+        ApplyFilter();
     }
 
     /// <summary>
@@ -95,7 +95,7 @@ public partial class TileFieldFilterViewModel : ModelBase
     {
         List<TreeViewFieldViewModel> res = new List<TreeViewFieldViewModel>();
         // Children are matched by reference to the Parent object, not by ParentId.
-        foreach (TreeViewRowViewModel item in Rows.Where(row => row.Parent == group))
+        foreach (TreeViewRowViewModel item in TreeViewRows.Where(row => row.Parent == group))
         {
             if (item is TreeViewGroupViewModel gr)
             {
@@ -114,88 +114,88 @@ public partial class TileFieldFilterViewModel : ModelBase
     /// </summary>
     private bool IsRowSelected()
     {
-        return SelectedItem is TreeViewRowViewModel;
+        return CurrentSelectedItem is TreeViewRowViewModel;
     }
 
     private bool IsVariableVisible(DashboardVariableModel variable)
     {
-        if (Filter2Enabled && variable.IsEnabled)
+        if (EnableOnlyDefaultVariables && variable.Predefined)
         {
             return true;
         }
-        return !Filter2Enabled;
+        return !EnableOnlyDefaultVariables;
     }
 
     private bool IsVariableIncluded(DashboardVariableModel variable)
     {
-        if (Filter2Enabled && variable.IsEnabled)
+        if (EnableOnlyDefaultVariables && variable.Predefined)
         {
             return true;
         }
-        return !Filter2Enabled;
+        return !EnableOnlyDefaultVariables;
     }
 
     private bool MatchesVariableFilter(DashboardVariableModel variable)
     {
-        if (Filter2Enabled && variable.IsEnabled)
+        if (EnableOnlyDefaultVariables && variable.Predefined)
         {
             return true;
         }
-        return !Filter2Enabled;
+        return !EnableOnlyDefaultVariables;
     }
 
     private bool HasVariableValue(DashboardVariableModel variable)
     {
-        if (Filter2Enabled && variable.IsEnabled)
+        if (EnableOnlyDefaultVariables && variable.Predefined)
         {
             return true;
         }
-        return !Filter2Enabled;
+        return !EnableOnlyDefaultVariables;
     }
 
     private bool CanFilterByVariable(DashboardVariableModel variable)
     {
-        if (Filter2Enabled && variable.IsEnabled)
+        if (EnableOnlyDefaultVariables && variable.Predefined)
         {
             return true;
         }
-        return !Filter2Enabled;
+        return !EnableOnlyDefaultVariables;
     }
 
     private bool IsVariableApplicable(DashboardVariableModel variable)
     {
-        if (Filter2Enabled && variable.IsEnabled)
+        if (EnableOnlyDefaultVariables && variable.Predefined)
         {
             return true;
         }
-        return !Filter2Enabled;
+        return !EnableOnlyDefaultVariables;
     }
 
     private bool IsVariableReadOnly(DashboardVariableModel variable)
     {
-        if (Filter2Enabled && variable.IsEnabled)
+        if (EnableOnlyDefaultVariables && variable.Predefined)
         {
             return true;
         }
-        return !Filter2Enabled;
+        return !EnableOnlyDefaultVariables;
     }
 
     private bool IsVariableRequired(DashboardVariableModel variable)
     {
-        if (Filter2Enabled && variable.IsEnabled)
+        if (EnableOnlyDefaultVariables && variable.Predefined)
         {
             return true;
         }
-        return !Filter2Enabled;
+        return !EnableOnlyDefaultVariables;
     }
 
     private bool IsVariableSelectable(DashboardVariableModel variable)
     {
-        if (Filter2Enabled && variable.IsEnabled)
+        if (EnableOnlyDefaultVariables && variable.Predefined)
         {
             return true;
         }
-        return !Filter2Enabled;
+        return !EnableOnlyDefaultVariables;
     }
 
     private TileFieldViewModel CreateTileFieldViewModel(TileFieldModel filter)

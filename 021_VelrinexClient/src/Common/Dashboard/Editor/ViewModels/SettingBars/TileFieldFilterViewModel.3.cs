@@ -73,8 +73,8 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         // form again later.
                         newRowWithVarTreeView.ChangeModelRequested += ChangeTreeViewFieldModel;
                         // Swapping by index keeps the row's position. If the sender is no longer
-                        // in Rows, IndexOf gives -1 and the indexer throws, which the catch logs.
-                        Rows[Rows.IndexOf(fieldViewModel)] = newRowWithVarTreeView;
+                        // in TreeViewRows, IndexOf gives -1 and the indexer throws, which the catch logs.
+                        TreeViewRows[TreeViewRows.IndexOf(fieldViewModel)] = newRowWithVarTreeView;
                         return;
                     }
 
@@ -88,7 +88,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         Tile = Tile
                     };
                     newRowWithValue.ChangeModelRequested += ChangeTreeViewFieldModel;
-                    Rows[Rows.IndexOf(withoutValue)] = newRowWithValue;
+                    TreeViewRows[TreeViewRows.IndexOf(withoutValue)] = newRowWithValue;
                 }
                 else if (withoutValue.RowModel.GetType() == typeof(TreeViewFieldModel))
                 {
@@ -119,7 +119,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         }
 
                         newRowWithVar.ChangeModelRequested += ChangeTreeViewFieldModel;
-                        Rows[Rows.IndexOf(fieldViewModel)] = newRowWithVar;
+                        TreeViewRows[TreeViewRows.IndexOf(fieldViewModel)] = newRowWithVar;
                     }
                     else
                     {
@@ -134,7 +134,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                             Tile = Tile
                         };
                         newRow.ChangeModelRequested += ChangeTreeViewFieldModel;
-                        Rows[Rows.IndexOf(withoutValue)] = newRow;
+                        TreeViewRows[TreeViewRows.IndexOf(withoutValue)] = newRow;
                     }
                 }
                 else if (withoutValue.RowModel.GetType() == typeof(TreeViewFieldWithoutValueModel))
@@ -150,7 +150,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         Tile = Tile
                     };
                     lastWithoutValue.ChangeModelRequested += ChangeTreeViewFieldModel;
-                    Rows[Rows.IndexOf(withoutValue)] = lastWithoutValue;
+                    TreeViewRows[TreeViewRows.IndexOf(withoutValue)] = lastWithoutValue;
                 }
             }
             catch (Exception ex)

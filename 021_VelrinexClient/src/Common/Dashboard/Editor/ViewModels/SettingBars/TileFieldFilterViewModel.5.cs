@@ -20,7 +20,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             try
             {
-                TreeViewGroupViewModel group = SelectedItem as TreeViewGroupViewModel;
+                TreeViewGroupViewModel group = CurrentSelectedItem as TreeViewGroupViewModel;
 
                 if (group != null)
                 {
@@ -47,7 +47,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     // sibling, or at index 0 if the group is no longer in the list (-1 + 1).
                     TreeViewItems.Insert(TreeViewItems.IndexOf(group) + 1, newField);
                 }
-                else if (SelectedItem is TreeViewFieldWithoutValueViewModel field)
+                else if (CurrentSelectedItem is TreeViewFieldWithoutValueViewModel field)
                 {
                     // This branch builds fields with MakeTileFieldViewModel and filters by
                     // IsVariableReadOnly, unlike the group branch.

@@ -36,7 +36,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 var builder = new FilterTreeBuilder(Filter, this, variables, DashRoot);
                 await builder.BuildAsync();
 
-                // Rows are replaced only after the build finishes, so a failed build leaves the
+                // TreeViewRows are replaced only after the build finishes, so a failed build leaves the
                 // previous tree in place.
                 ModelTreeView.Clear();
                 ModelTreeView.AddRange(builder.Rows);

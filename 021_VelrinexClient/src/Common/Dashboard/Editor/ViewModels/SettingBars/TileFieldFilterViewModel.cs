@@ -28,7 +28,7 @@ public partial class TileFieldFilterViewModel : ModelBase
     private bool enableOnlyDefaultVariables;
     private IEnumerable<VariableModel>? localVariables;
     /// <summary>
-    /// This is readonly, so views bound to TreeViewRows keep the same collection instance. Rows
+    /// This is readonly, so views bound to TreeViewRows keep the same collection instance. TreeViewRows
     /// change by adding and removing, never by replacing the collection.
     /// </summary>
     private readonly ObservableCollection<TreeViewRowViewModel> treeViewRows = new();
@@ -286,10 +286,10 @@ public partial class TileFieldFilterViewModel : ModelBase
         // the existing Filter is left unchanged.
         if (Filter != null)
         {
-            if (filter?.FilterComparisons != null)
+            if (filter?.Comparisons != null)
             {
-                Filter.FilterComparisons.Clear();
-                Filter.FilterComparisons.AddRange(filter.FilterComparisons);
+                Filter.Comparisons.Clear();
+                Filter.Comparisons.AddRange(filter.Comparisons);
                 OnPropertyChanged(nameof(TileFieldFilterViewModel.Filter));
             }
         }

@@ -18,12 +18,12 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
     {
         #region public Properties 
         /// <summary>
-        /// Backed by DataContext; if DataContext holds a different type, this reads as null.
+        /// Backed by the base row model; if it holds a different type, this reads as null.
         /// </summary>
         public TreeViewFieldModel RowModel
         {
-            get { return DataContext as TreeViewFieldModel; }
-            set { DataContext = value; }
+            get { return base.RowModel as TreeViewFieldModel; }
+            set { base.RowModel = value; }
         }
 
         /// <summary>
@@ -37,20 +37,20 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
         /// </summary>
         public object FieldValue
         {
-            // Gives null while no TreeViewFieldModel is set as DataContext.
-            get { return (DataContext as TreeViewFieldModel)?.FieldValue; }
-            // The setter uses DataContext without a null check, so a TreeViewFieldModel must
+            // Gives null while no TreeViewFieldModel is set as the row model.
+            get { return RowModel?.FieldValue; }
+            // The setter uses the row model without a null check, so a TreeViewFieldModel must
             // already be set or the assignment throws.
             set
             {
                 //Set value for model
-                (DataContext as TreeViewFieldModel).FieldValue = value;
+                RowModel.FieldValue = value;
 
                 //Get Value
-                var dashboardVariableViewModel = (DataContext as TreeViewFieldModel)?.FieldValue as DashboardVariableViewModel;
+                var dashboardVariableViewModel = RowModel?.FieldValue as DashboardVariableViewModel;
 
                 //If control have dynamic content, add value to dict
-                if ((dashboardVariableViewModel?.ControlParam as ControlTypeWrapper)?.Type == ControlType.SelectionBox) 
+                if (dashboardVariableViewModel?.ControlType?.Type == ControlType.SelectionBox) 
                 YourCustomInitialize();
 
                 //Property was changed
@@ -58,5 +58,13 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
             }
         }
         #endregion
+
+        /// <summary>
+        /// Called when the value is a variable shown as a selection box, whose entries are loaded
+        /// at run time; subclasses that offer such lists fill them here.
+        /// </summary>
+        protected virtual void YourCustomInitialize()
+        {
+        }
     }
 }

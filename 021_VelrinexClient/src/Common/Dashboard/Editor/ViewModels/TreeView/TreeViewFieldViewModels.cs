@@ -28,15 +28,15 @@ public class TreeViewFieldWithValue2ModelWithVarTreeViewViewModel : TreeViewFiel
             // A new TileFieldViewModel is built on every read, so edits made to the returned
             // object never reach the row model; only assigning it back does.
             var tileFieldViewModel = new TileFieldViewModel();
-            tileFieldViewModel.FieldName = this.RowModel.VariableDisplayField;
-            tileFieldViewModel.SelectedObjectModel = this.RowModel.SelectedObjectModel;
+            tileFieldViewModel.TileFieldModel = this.RowModel.VariableDisplayField;
+            tileFieldViewModel.BaseDatabaseObjectModel = this.RowModel.SelectedObjectModel;
             tileFieldViewModel.Connector = this.Connector;
             return tileFieldViewModel;
         }
         set
         {
-            // Unlike the sibling class, a null value is not ignored here and throws on FieldName.
-            this.RowModel.VariableDisplayField = value.FieldName;
+            // Unlike the sibling class, a null value is not ignored here and throws on TileFieldModel.
+            this.RowModel.VariableDisplayField = value.TileFieldModel;
             this.NotifyModelUpdated();
         }
     }
@@ -59,8 +59,8 @@ public class TreeViewFieldWithValue2ViewModel : TreeViewFieldViewModel
     /// </summary>
     public TreeViewFieldWithValue2Model RowModel
     {
-        get => this.RowModelBase as TreeViewFieldWithValue2Model;
-        set => this.RowModelBase = value;
+        get => base.RowModel as TreeViewFieldWithValue2Model;
+        set => base.RowModel = value;
     }
 
     public object FieldValue2
@@ -78,8 +78,8 @@ public class TreeViewFieldWithVarTreeViewViewModel : TreeViewFieldViewModel
 {
     public TreeViewFieldModelWithVarTreeView RowModel
     {
-        get => this.RowModelBase as TreeViewFieldModelWithVarTreeView;
-        set => this.RowModelBase = value;
+        get => base.RowModel as TreeViewFieldModelWithVarTreeView;
+        set => base.RowModel = value;
     }
 
     public TileFieldViewModel VariableDisplayField
@@ -87,8 +87,8 @@ public class TreeViewFieldWithVarTreeViewViewModel : TreeViewFieldViewModel
         get
         {
             var tileFieldViewModel = new TileFieldViewModel();
-            tileFieldViewModel.FieldName = this.RowModel.VariableDisplayField;
-            tileFieldViewModel.SelectedObjectModel = this.RowModel.SelectedObjectModel;
+            tileFieldViewModel.TileFieldModel = this.RowModel.VariableDisplayField;
+            tileFieldViewModel.BaseDatabaseObjectModel = this.RowModel.SelectedObjectModel;
             tileFieldViewModel.Connector = this.Connector;
             return tileFieldViewModel;
         }
@@ -96,7 +96,7 @@ public class TreeViewFieldWithVarTreeViewViewModel : TreeViewFieldViewModel
         {
             // A null assignment leaves the stored field unchanged and raises no update.
             if (value == null) return;
-            this.RowModel.VariableDisplayField = value.FieldName;
+            this.RowModel.VariableDisplayField = value.TileFieldModel;
             this.NotifyModelUpdated();
         }
     }

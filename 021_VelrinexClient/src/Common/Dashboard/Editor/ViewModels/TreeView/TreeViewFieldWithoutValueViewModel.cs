@@ -29,7 +29,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
             _availableVariables = new ObservableCollection<DashboardVariableViewModel>();
         }
 
-        private TreeViewFieldWithoutValueModel TileModel => Model as TreeViewFieldWithoutValueModel;
+        private TreeViewFieldWithoutValueModel TileModel => RowModel as TreeViewFieldWithoutValueModel;
         public IEnumerable<DashboardVariableModel> AllVariables
         {
             get => _allVariables;
@@ -54,10 +54,10 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
         }
         public CriteriaWrapper Criteria
         {
-            get => Model.Criteria;
+            get => TileModel.Criteria;
             set
             {
-                Model.Criteria = value;
+                TileModel.Criteria = value;
                 OnPropertyChanged(nameof(Criteria));
                 // Every criterion change, including the reset during a field change, notifies
                 // subscribers.
@@ -68,13 +68,13 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
         {
             // Resolved lazily from the model's field against AvailableFields and cached; later
             // changes to AvailableFields do not re-resolve it.
-            get => _selectedField ?? (_selectedField = Model.Field.GetViewModel(Dashboard, AvailableFields));
+            get => _selectedField ?? (_selectedField = AvailableFields?.FirstOrDefault(f => f.TileFieldModel == TileModel.SelectedField));
             set
             {
                 _selectedField = value;
-                // The value must not be null, because its Model is written straight into the tile
+                // The value must not be null, because its model is written straight into the tile
                 // model.
-                Model.Field = value.TileFieldModel;
+                TileModel.SelectedField = value.TileFieldModel;
                 OnPropertyChanged(nameof(SelectedField));
 
                 SelectedFieldChanged();
@@ -134,9 +134,9 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
 
             // With no field there are no criteria to offer, so the criterion stays null and no
             // variables are added.
-            if (SelectedField?.Model == null) return;
+            if (SelectedField?.TileFieldModel == null) return;
 
-            foreach (var v in TileFieldBase.GetCriteriaClasses(SelectedField.FieldType)) _availableCriterias.Add(v);
+            foreach (var v in CriteriaWrapper.GetCriteriasToType(SelectedField.FieldType)) _availableCriterias.Add(v);
 
             // Restore the criterion only when the new field's type still offers it, judged by
             // CriteriaWrapper equality; otherwise it stays null.
@@ -149,10 +149,10 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
             // Variables are matched against the criterion as restored above, so the criteria step
             // must run first.
             AvailableVariables.AddRange(AllVariables
-                .GetMatchingVariables(SelectedField.FieldType, Criteria)
+                .GetVariablesForField(SelectedField.FieldType, Criteria)
                 .Select(a => new DashboardVariableViewModel
                 {
-                    Dashboard = Dashboard,
+                    Connector = Connector,
                     VariableModel = a
                 }));
 
@@ -162,17 +162,16 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
             // variable feeds a Decimal field, or when String and Guid meet in either direction;
             // Decimal never feeds Integer.
             AvailableVariables.AddRange(LocalVariables
-                .Where(a => a.Field.Type == SelectedField.FieldType
-                            || (a.Field.Type == eFieldType.Integer && SelectedField.FieldType == eFieldType.Decimal)
-                            || (a.Field.Type == eFieldType.String && SelectedField.FieldType == eFieldType.Guid)
-                            || (a.Field.Type == eFieldType.Guid && SelectedField.FieldType == eFieldType.String))
+                .Where(a => a.FieldType == SelectedField.FieldType
+                            || (a.FieldType == eFieldType.Integer && SelectedField.FieldType == eFieldType.Double)
+                            || (a.FieldType == eFieldType.Text && SelectedField.FieldType == eFieldType.GUID)
+                            || (a.FieldType == eFieldType.GUID && SelectedField.FieldType == eFieldType.Text))
                 .Select(a => new DashboardVariableViewModel
                 {
-                    Dashboard = Dashboard,
+                    Connector = Connector,
                     VariableModel = new DashboardVariableModel
                     {
-                        Name = $"@{a.Name}@",
-                        SQLName = $"@{a.Name}@"
+                        Name = $"@{a.Name}@"
                     }
                 }));
         }

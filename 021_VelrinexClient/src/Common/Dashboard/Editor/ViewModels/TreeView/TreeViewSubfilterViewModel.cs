@@ -13,8 +13,8 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
         #region public Properties 
         public TreeViewSubfilterModel RowModel
         {
-            get => DataContext as TreeViewSubfilterModel;
-            set => DataContext = value;
+            get => base.RowModel as TreeViewSubfilterModel;
+            set => base.RowModel = value;
         }
         #endregion
 
@@ -24,16 +24,16 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
         /// </summary>
         protected override void SelectedFieldChanged()
         {
-            DashboardVariables.Clear();
+            AvailableVariables.Clear();
             
             // Only date variables may be offered as subfilters; each model gets a fresh view model
-            // that is loaded through UpdateModel.
-            DashboardVariables.AddRange(RowModel.DashboardVariables
-                .Where(av => av.Type == Types.eFieldType.Date)
+            // that is given the variable's model.
+            AvailableVariables.AddRange(AllVariables
+                .Where(av => av.FieldType == Types.eFieldType.Date)
                 .Select(av =>
                 {
                     var newVar = new DashboardVariableViewModel();
-                    newVar.UpdateModel(av);
+                    newVar.VariableModel = av;
                     return newVar;
                 }));
         }
