@@ -28,13 +28,13 @@ namespace Velrinex.Client.Windows.Lua
         public IWpfParent? Desktop
         {
             // A hard cast, so it throws if the parent desktop is not an IWpfParent.
-            get { return (IWpfParent?)ParentDesktop; }
+            get { return (IWpfParent?)base.Desktop; }
         }
 
         public IWpfParent? LuaDesktop
         {
-            get { return (IWpfParent?)LuaParentDesktop; }
-            set { LuaParentDesktop = value; }
+            get { return (IWpfParent?)base.LuaDesktop; }
+            set { base.LuaDesktop = value; }
         }
     }
 }

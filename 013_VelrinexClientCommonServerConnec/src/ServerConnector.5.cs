@@ -81,6 +81,8 @@ namespace Velrinex.Client.Common.ServerConnector
             set => yDX8RxFyV1 = value;
         }
 
+        public bool ShowDebugInformations { get; set; }
+
         [UsedByPlugins]
         public event AfterDatabaseObjectChangedEventHandler AfterDatabaseObjectChanged
         {

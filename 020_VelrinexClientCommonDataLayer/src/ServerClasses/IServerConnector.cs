@@ -47,6 +47,11 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         bool ShowMessageBoxOnError { get; set; }
 
         /// <summary>
+        /// Error texts show full technical details (stack traces, inner exceptions) when set.
+        /// </summary>
+        bool ShowDebugInformations { get; set; }
+
+        /// <summary>
         /// Held as object so that this contract needs no reference to the app type.
         /// </summary>
         object VelrinexIQApp { get; set; }

@@ -78,4 +78,16 @@ namespace Velrinex.Client.Common.Lua.Common {
         /// </summary>
         Client
     }
+
+    /// <summary>
+    /// The server classes whose records the client keeps in the connector's cache, each under its
+    /// own name as the cache key.
+    /// </summary>
+    public enum ServerClasses {
+
+        /// <summary>
+        /// The Lua libraries (name, version and assembly names), read by Utils.Import
+        /// </summary>
+        SysLuaLibrary
+    }
 }

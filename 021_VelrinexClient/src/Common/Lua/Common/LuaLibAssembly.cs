@@ -67,5 +67,20 @@ namespace Velrinex.Client.Common.Lua.Common
         /// Assembly-Stufe der Stabilen Stufe
         /// </summary>
         public string StableVersion { get; set; }
+
+        /// <summary>
+        /// File name of the stable stage's assembly, relative to the application directory
+        /// </summary>
+        public string AssemblyName { get; set; }
+
+        /// <summary>
+        /// File name of the alpha stage's assembly, relative to the application directory
+        /// </summary>
+        public string AlphaAssemblyName { get; set; }
+
+        /// <summary>
+        /// File name of the beta stage's assembly, relative to the application directory
+        /// </summary>
+        public string BetaAssemblyName { get; set; }
     }
 }

@@ -5,6 +5,7 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Common.Lua.Database;
 using Velrinex.Client.Common.Lua.LuaInterfaces;
+using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
 using Velrinex.Types;
@@ -147,35 +148,35 @@ namespace Velrinex.Client.Windows.Controls.Lua
 
         public object GetDatabaseObjectProperties(string databaseObjectName)
         {
-            string displayNamesWithoutNumbers = string.Empty;
-            string controlTypeNames = string.Empty;
-            string dbTypes = string.Empty;
-            string definitions = string.Empty;
-            string references = string.Empty;
-            string ui = string.Empty;
-            bool hidden = false;
-            bool required = false;
-            bool isUnique = false;
-            bool isNullable = false;
-            bool isPrimaryKey = false;
+            string captionSingular = string.Empty;
+            string captionPlural = string.Empty;
+            string groupName = string.Empty;
+            string groupCaption = string.Empty;
+            bool allowAddNew = false;
+            bool allowEdit = false;
+            bool allowDelete = false;
+            bool allowShow = false;
+            bool showOnStartScreen = false;
+            string comboBoxType = string.Empty;
+            string fulltextSearchType = string.Empty;
 
-            // The out arguments are positional, so their order must match the connector's
+            // The ref arguments are positional, so their order must match the connector's
             // signature. Swapping two strings or two bools would compile but mix up the
             // properties.
-            serverConnector.GetDatabaseObjectProperties(databaseObjectName, out ui, out displayNamesWithoutNumbers, out controlTypeNames, out dbTypes, out isPrimaryKey, out isNullable, out isUnique, out required, out hidden, out definitions, out references);
+            serverConnector.GetDatabaseObjectProperties(databaseObjectName, ref captionSingular, ref captionPlural, ref groupName, ref groupCaption, ref allowAddNew, ref allowEdit, ref allowDelete, ref allowShow, ref showOnStartScreen, ref comboBoxType, ref fulltextSearchType);
             DatabaseProperties databaseProperties = new DatabaseProperties();
-            databaseProperties.TableName = databaseObjectName;
-            databaseProperties.Primary = isPrimaryKey;
-            databaseProperties.Unique = isUnique;
-            databaseProperties.Hidden = hidden;
-            databaseProperties.Nullable = isNullable;
-            databaseProperties.Required = required;
-            databaseProperties.UiAttributes = ui;
-            databaseProperties.NameWithoutNumbers = displayNamesWithoutNumbers;
-            databaseProperties.ControlTypes = controlTypeNames;
-            databaseProperties.DbTypes = dbTypes;
-            databaseProperties.Definitions = definitions;
-            databaseProperties.Refs = references;
+            databaseProperties.DatabaseObjectName = databaseObjectName;
+            databaseProperties.CaptionSingular = captionSingular;
+            databaseProperties.CaptionPlural = captionPlural;
+            databaseProperties.GroupName = groupName;
+            databaseProperties.GroupCaption = groupCaption;
+            databaseProperties.AllowAddNew = allowAddNew;
+            databaseProperties.AllowEdit = allowEdit;
+            databaseProperties.AllowDelete = allowDelete;
+            databaseProperties.AllowShow = allowShow;
+            databaseProperties.ShowOnStartScreen = showOnStartScreen;
+            databaseProperties.ComboBoxType = comboBoxType;
+            databaseProperties.FulltextSearchType = fulltextSearchType;
             // The result is returned as object so scripts receive the property bag as is.
             return databaseProperties;
         }

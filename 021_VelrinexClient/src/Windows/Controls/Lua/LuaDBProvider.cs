@@ -267,5 +267,58 @@ namespace Velrinex.Client.Windows.Controls.Lua
 			result.Run(Task.Run(() => serverConnector.DoObjectProcess(name, action, parameters)));
 			return result;
 		}
+
+		/// <summary>
+		/// Synchronous form of UpdateAsync: writes the fields, given as for Insert (one {name, value}
+		/// pair or a list of such pairs), into the record guid of the object name and waits for the
+		/// server.
+		/// </summary>
+		public string SetData(string name, string guid, object rawFields)
+		{
+			cFields fields = new cFields();
+
+			var fieldsAsTables = LuaEngine.ConvertToILuaTable(rawFields);
+			if (fieldsAsTables.Values.Count >= 1)
+			{
+				if (fieldsAsTables.Values.Count == 2 && fieldsAsTables[1] is string)
+					fields.Add(fieldsAsTables[1] as string, new cField(fieldsAsTables[1] as string, fieldsAsTables[2]));
+
+				if (LuaEngine.IsLuaTable(fieldsAsTables[1]))
+				{
+					foreach (var fieldAsTable in fieldsAsTables.Values.Where(LuaEngine.IsLuaTable).Select(LuaEngine.ConvertToILuaTable).Where(x => x != null && x.Values.Count == 2))
+						fields.Add(fieldAsTable[1] as string, new cField(fieldAsTable[1] as string, fieldAsTable[2]));
+				}
+			}
+
+			return serverConnector.EditUpdateRecord(name, guid, fields).ResultOnUi<string>();
+		}
+
+		/// <summary>
+		/// Inserts a record of the object name with the one field fieldName set to value and returns
+		/// the new record's guid, like Insert(name, {fieldName, value}).
+		/// </summary>
+		public string AddData(string name, string fieldName, object value)
+		{
+			cFields fields = new cFields();
+			fields.Add(fieldName, new cField(fieldName, value));
+
+			return serverConnector.InsertRecord(name, fields).ResultOnUi<string>();
+		}
+
+		/// <summary>
+		/// Deletes every record that Open(objectName, fieldNames, filter, orderby) returns. As with
+		/// Delete(tableName, guid), a missing table name, or here a missing filter, makes this a silent
+		/// no-op, so a call without a filter never empties the table.
+		/// </summary>
+		public void Delete(string objectName, object fieldNames, object filter, object orderby)
+		{
+			if (string.IsNullOrEmpty(objectName) || filter == null)
+				return;
+
+			ServerConnectorDataTable table = Open(objectName, fieldNames, filter, orderby);
+
+			foreach (object guid in table.Column("GUID"))
+				Delete(objectName, guid?.ToString());
+		}
 	}
 }

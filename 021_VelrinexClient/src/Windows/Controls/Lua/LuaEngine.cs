@@ -325,6 +325,16 @@ public class LuaEngine : ILuaEngine, IDisposable
         return await Execute(Encoding.UTF8.GetBytes(code), moduleName, suppressException);
     }
 
+    /// <summary>
+    /// Loads the library assembly at assemblyPath into this engine with the CLR package's import,
+    /// which makes the assembly's namespace reachable from Lua. The import runs through Execute with
+    /// the library name as its module name, so errors are handled as for any other script.
+    /// </summary>
+    public Task<object[]> Import(string assemblyPath, string name, bool suppressException = true)
+    {
+        return Execute(string.Concat("import([[", assemblyPath, "]])"), name, suppressException);
+    }
+
     public bool GoBackToParent
     {
         get { return _goBackToParent; }
@@ -394,7 +404,7 @@ public class LuaEngine : ILuaEngine, IDisposable
             }
 
             DBProvider.AddData("test", "test", null);
-            DBProvider.Load("Contacts", null, null, null, 1);
+            DBProvider.Open("Contacts", null, null, null, 1);
             DBProvider.Delete("Contacts", null, null, null);
         }
         catch (Exception exception)

@@ -162,6 +162,16 @@ namespace Velrinex.Client.Windows.Controls.Lua
         }
 
         /// <summary>
+        /// Builds a plain LuaEngine for any host, or none, without the creators and without the
+        /// VelrinexDesktop check of CreateLuaEngine. Engine creators use it for the hosts their own
+        /// engine type does not serve, so the call does not come back to them.
+        /// </summary>
+        public LuaEngine CreateInstance(IParent? parentDesktop, string caption)
+        {
+            return new LuaEngine(this, parentDesktop, caption);
+        }
+
+        /// <summary>
         /// Each call replaces every application-wide creator. An optional argument left out resets
         /// that creator, even if an earlier call set it. Instance properties set on a factory still
         /// take precedence over these values.

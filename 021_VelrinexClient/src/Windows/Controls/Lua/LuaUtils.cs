@@ -274,10 +274,10 @@ namespace Velrinex.Client.Windows.Controls.Lua
 
             var connector = LuaFactory.GetConnector();
 
-            if (!connector.Cache.ContainsGroup($"{ServerClasses.SysLuaLibrary}"))
+            if (!Common.ServerConnector.Cache.ServerDataCacheManager.GetCacheManager(connector).ContainsKey($"{ServerClasses.SysLuaLibrary}"))
                 return;
 
-            var libraries = connector.Cache.GetDictionaryGroup<string, LuaLibAssembly>($"{ServerClasses.SysLuaLibrary}");
+            var libraries = Common.ServerConnector.Cache.ServerDataCacheManager.GetCacheManager(connector).GetDictionaryGroup<string, LuaLibAssembly>($"{ServerClasses.SysLuaLibrary}");
 
             var key = $"{name}:{version}";
             
@@ -482,14 +482,14 @@ namespace Velrinex.Client.Windows.Controls.Lua
         }
 
         /// <summary>
-        /// The flag passed by reference tells whether Localize found the key; when it comes back
-        /// false the key itself is returned as the text.
+        /// The flag tells whether the server's texts hold the key; when it comes back false the key
+        /// itself is returned as the text.
         /// </summary>
         public string GetLocalizedText(string key)
         {
             bool alwaysReturn = true;
 
-            string result = key.Localize(ref alwaysReturn);
+            string result = Velrinex.Client.Common.App.App.Instance.GetServerLocalizedText(key, out alwaysReturn);
 
             if (alwaysReturn)
                 return result;
