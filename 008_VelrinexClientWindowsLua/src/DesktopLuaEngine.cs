@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Lua
         {
             // A null engine is logged with an empty type name.
             String engineType = engine?.GetType().ToString() ?? "";
-            Log.Error(sender, "Sender tries to execute sctipt engine " + engineType + $" expected engine of type {typeof(DesktopLuaEngine)}", new ForStackTraceException(), callerMemberName: callerMemberName);
+            Log.Error(sender, "Sender tries to execute sctipt engine " + engineType + $" expected engine of type {typeof(DesktopLuaEngine)}", new ForStackTraceException(), method: callerMemberName);
         }
     }
 }

@@ -62,11 +62,11 @@ namespace Velrinex.Client.Windows.Lua.Controls
                 var engine = Engine;
                 if (engine == null)
                     return null;
-                return engine.Name;
+                return engine.DesktopHeader;
             }
             set
             {
-                this.LogFatalError("Implementation Error: It is not possible to set the caption of a LuaForm", new ForStackTraceException());
+                this.LogError("Implementation Error: It is not possible to set the caption of a LuaForm", new ForStackTraceException());
             }
         }
         public bool NoScroll
@@ -150,7 +150,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
         {
             if (Engine == null)
             {
-                this.LogFatalError("Implementation Error: A LuaForm cannot be shown without an engine", new ForStackTraceException());
+                this.LogError("Implementation Error: A LuaForm cannot be shown without an engine", new ForStackTraceException());
                 return;
             }
             if (DesktopEngine == null)

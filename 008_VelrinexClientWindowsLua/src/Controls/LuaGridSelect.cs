@@ -158,13 +158,13 @@ namespace Velrinex.Client.Windows.Lua.Controls
                          {
                              HorizontalAlignment = HorizontalAlignment.Stretch,
                              VerticalAlignment = VerticalAlignment.Stretch,
-                             Orientation = LuaStackOrientation.Vertical,
+                             StackOrientation = LuaStackOrientation.Vertical,
                          };
             var sl2 = new LuaStackLayout(this.Container)
                           {
                               HorizontalAlignment = HorizontalAlignment.Center,
                               VerticalAlignment = VerticalAlignment.Top,
-                              Orientation = LuaStackOrientation.Horizontal,
+                              StackOrientation = LuaStackOrientation.Horizontal,
                           };
             // The button row is added before the grid, so it appears above the records in the
             // vertical stack.

@@ -71,7 +71,7 @@ public partial class LuaStackLayout : UserInterfaceElement, IStackLayout
         // find a non-null list.
         ItemsInner = new ObservableCollection<IUserInterfaceElement>();
 
-        StackOrientation = LuaStackOrientation.Stacked;
+        StackOrientation = LuaStackOrientation.Vertical;
 
         InitializeComponent();
 

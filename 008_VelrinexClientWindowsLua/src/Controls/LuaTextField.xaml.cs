@@ -54,21 +54,21 @@ namespace Velrinex.Client.Windows.Lua.Controls
             // function twice.
             string event1 = eventName.ToLower();
             if (event1 == "onenterpress")
-                this.EnterPress += (sender, args) => this.EventConnector.HandleEventConnectorCallback(luaFunctionName, new object[] { sender });
+                this.EnterPress += (sender, args) => this.Engine.Call(luaFunctionName, new object[] { sender });
             else if (event1 == "oncompleted")
                 this.Completed += (sender, args) => Application.Current.Dispatcher.Invoke((Action)(() =>
                 {
                     EventArgsWrapper eventArgsWrapper = new EventArgsWrapper();
-                    object[] result = this.EventConnector.HandleEventConnectorCallback(luaFunctionName, new object[] { sender, eventArgsWrapper });
+                    object[] result = this.Engine.Call(luaFunctionName, new object[] { sender, eventArgsWrapper });
                     this.HandleCallbackResult(result);
                     args.Handled = eventArgsWrapper.Handled;
                 }));
             else if (event1 == "onvaluechanged")
-                this.EditValueChanged += (sender, args) => this.EventConnector.HandleEventConnectorCallback(luaFunctionName, new object[] { sender, args.NewValue, args.OldValue });
+                this.EditValueChanged += (sender, args) => this.Engine.Call(luaFunctionName, new object[] { sender, args.NewValue, args.OldValue });
             else if (event1 == "ongotfocus")
-                this.TextFieldGotFocus += (sender, args) => this.EventConnector.HandleEventConnectorCallback(luaFunctionName, new object[] { sender });
+                this.TextFieldGotFocus += (sender, args) => this.Engine.Call(luaFunctionName, new object[] { sender });
             else if (event1 == "onlostfocus")
-                this.TextFieldLostFocus += (sender, args) => this.EventConnector.HandleEventConnectorCallback(luaFunctionName, new object[] { sender });
+                this.TextFieldLostFocus += (sender, args) => this.Engine.Call(luaFunctionName, new object[] { sender });
         }
         #endregion
 
@@ -170,7 +170,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             if (propertyName == "Text")
             {
                 if (TextBox != null)
-                    TextBox.Text = this.Text;
+                    TextBox.EditValue = this.Text;
             }
             else if (propertyName == "FontSize")
             {

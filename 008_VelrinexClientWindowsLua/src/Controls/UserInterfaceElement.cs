@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Velrinex.Client.Common.Lua;
-using Velrinex.Client.Common.Lua.LuaApiFunctions;
 using Velrinex.Client.Common.Lua.UserInterface;
 using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Windows.ControlsV2.Annotations;
@@ -235,7 +234,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                 _heightPercent = value;
                 // The desktop is taken as the grandparent of Engine.Host; if either level is
                 // missing or not a FrameworkElement, no size is applied.
-                var parent = Engine.Host.Parent as FrameworkElement;
+                var parent = Engine.LuaDesktop?.Parent as FrameworkElement;
                 var desktop = parent?.Parent as FrameworkElement;
                 if (desktop == null)
                     return;
@@ -304,7 +303,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                     return;
                 }
                 _widthPercent = value;
-                var parent = Engine.Host.Parent as FrameworkElement;
+                var parent = Engine.LuaDesktop?.Parent as FrameworkElement;
                 var desktop = (parent?.Parent as FrameworkElement);
                 if (desktop == null)
                 {
@@ -314,7 +313,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                 LuaContainer luaContainer = (Engine.Form?.Parent as LuaContainer); 
                 if(luaContainer != null)
                 {
-                    bool hasLuaForm = luaContainer.Child is LuaForm luaForm && luaForm.IsScrollable;
+                    bool hasLuaForm = luaContainer.Content is LuaForm luaForm && !luaForm.NoScroll;
                     // A scrollable LuaForm inside the container sets aside 66 units of width
                     // instead of 46, e.g. ActualWidth 1046 at 50 percent gives 490 rather than
                     // 500.
@@ -385,12 +384,12 @@ namespace Velrinex.Client.Windows.Lua.Controls
             if (oldEngine != null)
             {
                 // Unhooks the old engine first so a replaced engine no longer drives this element.
-                oldEngine.PropertyChanged -= OnEnginePropertyChanged;
+                oldEngine.LuaDesktopChanged -= OnEnginePropertyChanged;
             }
             var newEngine = e.NewValue as Velrinex.Client.Windows.Controls.Lua.LuaEngine;
             if (newEngine != null)
             {
-                newEngine.PropertyChanged += OnEnginePropertyChanged;
+                newEngine.LuaDesktopChanged += OnEnginePropertyChanged;
             }
         }
 
