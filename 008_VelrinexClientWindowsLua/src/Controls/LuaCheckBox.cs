@@ -87,7 +87,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                         // Each call adds another handler, so registering the same event twice runs
                         // the script function twice per toggle; the control itself is passed as
                         // the only argument.
-                        Toggled += (sender, args) => LuaEnvironment.CallFunction(luaFunctionName, new object[] { sender });
+                        Toggled += (sender, args) => Engine.Call(luaFunctionName, new object[] { sender });
                         break;
                     }
                 default:

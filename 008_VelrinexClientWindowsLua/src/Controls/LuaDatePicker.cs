@@ -152,7 +152,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
 
             // Each call adds a further handler, so registering the same function twice makes it
             // run twice per change.
-            this.Selected += (sender, args) => this.LuaEngine.CallFunction(luaFunctionName, sender, args.OldValue, args.NewValue);
+            this.Selected += (sender, args) => this.Engine.Call(luaFunctionName, sender, args.OldValue, args.NewValue);
         }
 
         #region Handler for "GotFocus" and "LostFocus"

@@ -390,7 +390,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
 					case "OnLoaded":
 						this.GridLoaded += delegate (object sender, RoutedEventArgs args)
 						{
-							this.LuaEngine.ExecuteFunction(luaFunctionName, this, args);
+							this.Engine.Call(luaFunctionName, this, args);
 						};
 						break;
 					case "OnSelectedItemChanged":
@@ -399,7 +399,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
 							// Lua receives the cached index and row rather than the event args.
 							// These are the values set by DbGridList_SelectedItemChanged just
 							// before the event is raised.
-							this.LuaEngine.ExecuteFunction(luaFunctionName, this, this.SelectedIndex, this.SelectedItem);
+							this.Engine.Call(luaFunctionName, this, this.SelectedIndex, this.SelectedItem);
 						};
 						break;
 					case "OnCellValueChanged":
@@ -413,13 +413,13 @@ namespace Velrinex.Client.Windows.Lua.Controls
 								// Other row types are passed as they are.
 								rowValues = row.Values.ToArray();
 							}
-							this.LuaEngine.ExecuteFunction(luaFunctionName, this, args.Column.FieldName, args.Value, rowValues ?? args.Row, args.RowHandle);
+							this.Engine.Call(luaFunctionName, this, args.Column.FieldName, args.Value, rowValues ?? args.Row, args.RowHandle);
 						};
 						break;
 					case "OnShowingEditor":
 						this.ShowingEditor += (sender, args) =>
 						{
-							this.LuaEngine.ExecuteFunction(luaFunctionName, this, args);
+							this.Engine.Call(luaFunctionName, this, args);
 						};
 						break;
 					case "OnItemClicked" :
@@ -427,7 +427,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
 						{
 							// Item clicks reuse the current selection cache, so the values reflect
 							// the last selection change.
-							this.LuaEngine.ExecuteFunction(luaFunctionName, this, this.SelectedIndex, this.SelectedItem);
+							this.Engine.Call(luaFunctionName, this, this.SelectedIndex, this.SelectedItem);
 						};
 						break;
 					default:

@@ -130,7 +130,7 @@ public partial class LuaMultiLine : UserInterfaceElement, IMultiLine
             GotFocus += (sender, args) =>
             {
                 // The Lua function receives only the sender.
-                Lua.LuaExecutor.ExecuteFunction(Lua.LuaEnvironment, luaFunctionName, sender);
+                Engine.Call(luaFunctionName, sender);
             };
         }
         else if (string.Equals(eventName, "OnValueChanged"))
@@ -138,21 +138,21 @@ public partial class LuaMultiLine : UserInterfaceElement, IMultiLine
             TextChanged += (sender, args) =>
             {
                 // The Lua function receives this control, then the old text, then the new text.
-                Lua.LuaExecutor.ExecuteFunction(Lua.LuaEnvironment, luaFunctionName, sender, args.OldValue, args.NewValue);
+                Engine.Call(luaFunctionName, sender, args.OldValue, args.NewValue);
             };
         }
         else if (string.Equals(eventName, "OnBlur"))
         {
             LostFocus += (sender, args) =>
             {
-                Lua.LuaExecutor.ExecuteFunction(Lua.LuaEnvironment, luaFunctionName, sender);
+                Engine.Call(luaFunctionName, sender);
             };
         }
         else if (string.Equals(eventName, "OnComplete"))
         {
             Completed += (sender, args) =>
             {
-                Lua.LuaExecutor.ExecuteFunction(Lua.LuaEnvironment, luaFunctionName, sender);
+                Engine.Call(luaFunctionName, sender);
             };
         }
     }

@@ -132,7 +132,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                 case "enterpress":
                     // sender is this control rather than the inner NumberBox, because
                     // TbEditor_EnterPress re-raises the event with this as the sender.
-                    EnterPress += (sender, args) => LuaEngine.CallFunction(luaFunctionName, sender);
+                    EnterPress += (sender, args) => Engine.Call(luaFunctionName, sender);
                     break;
 
                 case "fieldexit":
@@ -144,7 +144,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
                             var wrapper = new EventArgsWrapper();
-                            LuaEngine.CallFunction(luaFunctionName, sender, wrapper);
+                            Engine.Call(luaFunctionName, sender, wrapper);
                             args.Handled = wrapper.Handled;
                         }));
                     };
@@ -153,15 +153,15 @@ namespace Velrinex.Client.Windows.Lua.Controls
                 case "fieldchanged":
                     // The script receives the old and new edit values in that order, after the
                     // sender.
-                    EditValueChanged += (sender, args) => LuaEngine.CallFunction(luaFunctionName, sender, args.OldValue, args.NewValue);
+                    EditValueChanged += (sender, args) => Engine.Call(luaFunctionName, sender, args.OldValue, args.NewValue);
                     break;
 
                 case "gotfocus":
-                    TextFieldGotFocus += (sender, args) => LuaEngine.CallFunction(luaFunctionName, sender);
+                    TextFieldGotFocus += (sender, args) => Engine.Call(luaFunctionName, sender);
                     break;
 
                 case "lostfocus":
-                    TextFieldLostFocus += (sender, args) => LuaEngine.CallFunction(luaFunctionName, sender);
+                    TextFieldLostFocus += (sender, args) => Engine.Call(luaFunctionName, sender);
                     break;
 
                 default:

@@ -118,7 +118,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             {
                 // The script function gets this control and the newly selected item, which may be
                 // null.
-                SelectedItemChanged += (sender, args) => { LuaEngine.CallLuaFunction(luaFunctionName, this, args.SelectedItem); };
+                SelectedItemChanged += (sender, args) => { Engine.Call(luaFunctionName, this, args.SelectedItem); };
             }
         }
 

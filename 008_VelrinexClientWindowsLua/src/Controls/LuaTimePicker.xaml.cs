@@ -112,7 +112,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                 {
                     // The Lua function receives the sender, the old time and the new time, in that
                     // order.
-                    Engine.ExecuteWithReturnVoid(luaFunctionName, sender, args.OldValue, args.NewValue);
+                    Engine.Call(luaFunctionName, sender, args.OldValue, args.NewValue);
                 };
             }
         }

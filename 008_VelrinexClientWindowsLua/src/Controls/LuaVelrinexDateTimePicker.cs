@@ -139,7 +139,7 @@ public partial class LuaVelrinexDateTimePicker : UserInterfaceElement, IDatePick
                 {
                     // In time mode the script gets only hours and minutes of the old and new
                     // value, so changes to the date part alone still call it, with equal times.
-                    base.LuaEngine.CallLuaFunction(luaFunctionName, sender, new Time
+                    base.Engine.Call(luaFunctionName, sender, new Time
                     {
                         hours = args.OldValue.Hour,
                         minutes = args.OldValue.Minute
@@ -151,7 +151,7 @@ public partial class LuaVelrinexDateTimePicker : UserInterfaceElement, IDatePick
                 }
                 else
                 {
-                    base.LuaEngine.CallLuaFunction(luaFunctionName, this, args.OldValue, args.NewValue);
+                    base.Engine.Call(luaFunctionName, this, args.OldValue, args.NewValue);
                 }
             };
         }

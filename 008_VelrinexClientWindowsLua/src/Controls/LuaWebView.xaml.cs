@@ -51,33 +51,33 @@ namespace Velrinex.Client.Windows.Lua.Controls
                 {
                     // Only a table whose first element is a string and that has exactly two keys
                     // becomes one header; any other string-led table adds nothing.
-                    if (Velrinex.Client.Windows.Controls.Lua.LuaEngine.GetLuaTableValue(luaTable, 1) is string)
+                    if (luaTable[1] is string)
                     {
                         //a table of two elements is a single header: first element is the key, second the value
                         if (luaTable.Keys.Count == 2)
                         {
-                            cHeaders.Add(Convert.ToString(Velrinex.Client.Windows.Controls.Lua.LuaEngine.GetLuaTableValue(luaTable, 1)),
-                                Convert.ToString(Velrinex.Client.Windows.Controls.Lua.LuaEngine.GetLuaTableValue(luaTable, 2)));
+                            cHeaders.Add(Convert.ToString(luaTable[1]),
+                                Convert.ToString(luaTable[2]));
                         }
                     }
 
 
                     //elements are tables
-                    if (Velrinex.Client.Windows.Controls.Lua.LuaEngine.IsLuaTable(Velrinex.Client.Windows.Controls.Lua.LuaEngine.GetLuaTableValue(luaTable, 1)))
+                    if (Velrinex.Client.Windows.Controls.Lua.LuaEngine.IsLuaTable(luaTable[1]))
                     {
                         // Each nested table must hold exactly two keys with a string first; other
                         // elements are skipped, not rejected.
                         var luaElements = luaTable.Keys.Cast<object>()
-                          .Select(key => Velrinex.Client.Windows.Controls.Lua.LuaEngine.GetLuaTableValue(luaTable, key))
+                          .Select(key => luaTable[key])
                           .Where(Velrinex.Client.Windows.Controls.Lua.LuaEngine.IsLuaTable)
                           .Select(Velrinex.Client.Windows.Controls.Lua.LuaEngine.ConvertToILuaTable)
-                          .Where(element => element.Keys.Count == 2 && Velrinex.Client.Windows.Controls.Lua.LuaEngine.GetLuaTableValue(element, 1) is string);
+                          .Where(element => element.Keys.Count == 2 && element[1] is string);
                         foreach (var element in luaElements)
                         {
                             // A header name already present, including the session header, makes
                             // Dictionary.Add throw an ArgumentException.
-                            cHeaders.Add(Convert.ToString(Velrinex.Client.Windows.Controls.Lua.LuaEngine.GetLuaTableValue(element, 1)),
-                              Convert.ToString(Velrinex.Client.Windows.Controls.Lua.LuaEngine.GetLuaTableValue(element, 2)));
+                            cHeaders.Add(Convert.ToString(element[1]),
+                              Convert.ToString(element[2]));
                         }
                     }
                 }
