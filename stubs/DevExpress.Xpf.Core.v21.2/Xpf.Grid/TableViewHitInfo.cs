@@ -11,5 +11,10 @@ namespace DevExpress.Xpf.Grid
         public bool InRow { get; set; }
 
         public bool InRowCell { get; set; }
+
+        /// <summary>
+        /// The kind of element hit; None where the point hits nothing of the view.
+        /// </summary>
+        public TableViewHitTest HitTest { get; set; } = TableViewHitTest.None;
     }
 }
