@@ -8,8 +8,6 @@ namespace Velrinex.Client.Windows.Lua {
     using Velrinex.Client.Windows.ControlsV2.Grid.ViewModel;
     using Velrinex.Client.Windows.Helpers;
     using Velrinex.Client.Windows.Lua.Controls;
-    using Velrinex.Client.Windows.LuaUI.Controls;
-    using Velrinex.Client.Windows.LuaUI.Grids;
     using Velrinex.Database;
     using System;
     using System.Linq;
@@ -67,13 +65,13 @@ namespace Velrinex.Client.Windows.Lua {
         /// </summary>
         public void Alert(string title, string message) {
             this.UIDispatcher.Invoke((Action)(() => {
-                Dialog.Alert(message);
+                VelrinexMessageBox.Show(message);
             }));
         }
         
         public void Alert(string title, string message, string additionalMessage) {
             this.UIDispatcher.Invoke((Action)(() => {
-                Dialog.Alert(message, additionalMessage);
+                VelrinexMessageBox.Show(message, MessageBoxButton.OK, MessageBoxImage.None, additionalMessage, true);
             }));
         }
         
@@ -82,7 +80,7 @@ namespace Velrinex.Client.Windows.Lua {
             // dialog runs there.
             string message = LocalizationManager.GetString(1230);
             this.UIDispatcher.Invoke((Action)(() => {
-                Dialog.Alert(message);
+                VelrinexMessageBox.Show(message);
             }));
         }
         
@@ -127,7 +125,7 @@ namespace Velrinex.Client.Windows.Lua {
         public bool Confirm(string title, string message, string posBtn = "Ja", string negBtn = "Nein") {
             bool answer = false;
             this.UIDispatcher.Invoke((Action)(() => {
-                answer = Dialog.Confirm(message, posBtn, negBtn);
+                answer = VelrinexMessageBox.Show(message, DevExpress.Xpf.Core.DialogButtons.YesNo, null, null, posBtn, negBtn, null) == MessageBoxResult.Yes;
             }));
             return answer;
         }
@@ -144,7 +142,7 @@ namespace Velrinex.Client.Windows.Lua {
                 negBtn = LocalizationManager.GetString(393);
             }
             bool answer = this.Confirm(title, message, posBtn, negBtn);
-            engine.InvokeLuaFunction(callbackFunction, answer);
+            engine.Call(callbackFunction, answer);
         }
         
         public virtual ISpinningWheelButton CreateSpinningWheelButton(ILuaEngine engine, string text, string callback) {
