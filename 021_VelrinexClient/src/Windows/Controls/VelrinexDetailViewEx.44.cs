@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System.Windows.Controls;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Basics;
 using Velrinex.Database;
 
 namespace Velrinex.Client.Windows.Controls
@@ -20,14 +21,14 @@ namespace Velrinex.Client.Windows.Controls
             // Captured before any event runs so the catch block can restore exactly this value.
             object obj = field.Value;
             EventBeforeSetFieldValueInRecord eventBeforeSetFieldValueInRecord = new EventBeforeSetFieldValueInRecord(ConnectorDataTable, field, value);
-            await Connector.RaiseEventAsync(this, eventBeforeSetFieldValueInRecord, NameLookup.GetString(221434, NameLookup.ResourceSet));
+            await Connector.DoPluginEvent(this, eventBeforeSetFieldValueInRecord, NameLookup.GetString(221434, NameLookup.ResourceSet));
             // A cancelled edit returns before anything is written, so the cache and the view stay
             // untouched.
             if (eventBeforeSetFieldValueInRecord.Handled)
             {
                 return;
             }
-            if (field.IsKeyField)
+            if (field.UniqueIndexField)
             {
                 ClearCache();
             }
@@ -35,7 +36,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 if (await ConnectorDataTable.SetFieldValue(field, value, true))
                 {
-                    await RefreshBindingsAsync(false, true);
+                    await RefreshObject(false, true);
                 }
                 else
                 {
@@ -47,21 +48,37 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     controlField.UpdateButtonState();
                 }
-                EventAfterSetFieldValueInRecord eventAfterSetFieldValueInRecord = new EventAfterSetFieldValueInRecord(Context, ConnectorDataTable, field, value);
-                await Connector.RaiseEventAsync(this, eventAfterSetFieldValueInRecord, NameLookup.GetString(221492, NameLookup.ResourceSet));
+                EventAfterSetFieldValueInRecord eventAfterSetFieldValueInRecord = new EventAfterSetFieldValueInRecord(Desktop, ConnectorDataTable, field, value);
+                await Connector.DoPluginEvent(this, eventAfterSetFieldValueInRecord, NameLookup.GetString(221492, NameLookup.ResourceSet));
             }
             catch (Exception ex)
             {
                 field.Value = obj;
                 // Restores the field and its control together so the view does not keep showing
                 // the rejected value.
-                field.Handled = false;
+                field.Changed = false;
                 if (parent != null)
                 {
-                    parent.FieldValue = obj;
+                    parent.Value = obj;
                 }
-                HandleException(ex, string.Format(CultureInfo.InvariantCulture, NameLookup.GetString(11786, NameLookup.ResourceSet), field.Name), true, global::Common.Logging.LogLevel.Error, NameLookup.GetString(221548, NameLookup.ResourceSet));
+                ClientMethods.ShowException(this, ex, string.Format(CultureInfo.InvariantCulture, NameLookup.GetString(11786, NameLookup.ResourceSet), field.Name), true, global::Common.Logging.LogLevel.Error, NameLookup.GetString(221548, NameLookup.ResourceSet));
             }
+        }
+
+        /// <summary>
+        /// Shows the field's value again in the controls bound to it, after the record did not
+        /// take a new value.
+        /// </summary>
+        private Task ReloadFieldAsync(cField field)
+        {
+            foreach (VelrinexControlField controlField in ActiveControls)
+            {
+                if (controlField.Fieldname == field.Name)
+                {
+                    RefreshField(controlField);
+                }
+            }
+            return Task.CompletedTask;
         }
     }
 }

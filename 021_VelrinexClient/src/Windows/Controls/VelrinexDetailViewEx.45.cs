@@ -1,6 +1,7 @@
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Database;
 using Velrinex.Types;
 using System;
@@ -19,7 +20,7 @@ namespace Velrinex.Client.Windows.Controls
 		/// </summary>
 		public async Task<string> LoadObjectAsync(string activeGuid, string currentSetting)
 		{
-			this.LogDebug(string.Concat("", DetailName, ""), null, "");
+			this.LogDebug(string.Concat("", ObjectName, ""), null, "");
 			try
 			{
 				BusyIndicator.SetBusy(true);
@@ -40,7 +41,7 @@ namespace Velrinex.Client.Windows.Controls
 					ApplySetting(currentSetting);
 					if (!string.IsNullOrEmpty(caption))
 					{
-						if (await LoadDesignAsync(caption))
+						if (await InitForm(caption))
 						{
 							designLoaded = true;
 						}
@@ -124,7 +125,7 @@ namespace Velrinex.Client.Windows.Controls
 					ConnectorDataTable.Rows.Clear();
 					await ConnectorDataTable.InitializeAsync(DetailType, DetailSettings, true);
 					ConnectorDataTable.Mode = 0;
-					Attachments.Clear();
+					GetAttachmentObjects().Clear();
 					if (designLoaded)
 					{
 						RefreshControls();
@@ -274,12 +275,12 @@ namespace Velrinex.Client.Windows.Controls
 				}
 				// Edit mode is on only for an existing record, that is a non-empty key.
 				await SetEditModeAsync(ActiveGUID != string.Empty, false);
-				if (myTextBox != null)
+				if (currentField != null)
 				{
-					myTextBox.Loaded += MyTextBox_Loaded;
-					if (myTextBox.InnerControl != null)
+					currentField.Loaded += MyTextBox_Loaded;
+					if (currentField.InputField != null)
 					{
-						myTextBox.InnerControl.Loaded += VelrinexDetailView_LoadedAll;
+						currentField.InputField.Loaded += VelrinexDetailView_LoadedAll;
 					}
 				}
 				await UpdateReadOnlyAsync(!ConnectorDataTable.IsReadOnly);
@@ -292,7 +293,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			// Runs after the busy indicator is cleared and only when no exception escaped.
 			RefreshControls();
-			this.LogDebug(string.Concat("", DetailName, ""), null, "");
+			this.LogDebug(string.Concat("", ObjectName, ""), null, "");
 			return ActiveGUID;
 		}
 
@@ -324,6 +325,88 @@ namespace Velrinex.Client.Windows.Controls
 			if (editMode && ConnectorDataTable.EditMode == eDataSetEditMode.None)
 			{
 				await ConnectorDataTable.Edit(setControlState);
+			}
+		}
+
+		/// <summary>
+		/// The setting the view was last loaded with (the design's JSON text, or empty for the
+		/// default design); the desktop compares it to tell a switch of setting.
+		/// </summary>
+		public string CurrentSetting { get; private set; }
+
+		private void ApplySetting(string setting)
+		{
+			CurrentSetting = setting ?? string.Empty;
+		}
+
+		/// <summary>
+		/// Lets the layout control that InitializeLayoutControl has just put into the form finish
+		/// its layout before the design or the fields are placed on it.
+		/// </summary>
+		private async Task InitializeLayoutAsync()
+		{
+			await Dispatcher.InvokeAsync(layoutControl.UpdateLayout, System.Windows.Threading.DispatcherPriority.Loaded);
+		}
+
+		/// <summary>
+		/// Fields asked for when a new record is created: those that exist in the database table.
+		/// </summary>
+		private static bool IsSearchableEntry(KeyValuePair<string, cField> entry)
+		{
+			return entry.Value != null && entry.Value.ExistsInDatabase;
+		}
+
+		/// <summary>
+		/// Fields asked for when a record is opened: those that are shown in a control.
+		/// </summary>
+		private static bool IsVisibleEntry(KeyValuePair<string, cField> entry)
+		{
+			return entry.Value != null && entry.Value.ControlVisible;
+		}
+
+		/// <summary>
+		/// The field names in the order the record is read: the key field (GUID) first, the
+		/// others by name.
+		/// </summary>
+		private Task<cFieldNames> SortFieldNamesAsync(cFieldNames fieldNames)
+		{
+			cFieldNames sorted = new cFieldNames();
+			sorted.AddRange(fieldNames
+				.OrderBy(name => string.Equals(name, "GUID", StringComparison.OrdinalIgnoreCase) ? 0 : 1)
+				.ThenBy(name => name, StringComparer.OrdinalIgnoreCase));
+			return Task.FromResult(sorted);
+		}
+
+		/// <summary>
+		/// Takes the field controls that the loaded design placed on the layout as the view's
+		/// active controls.
+		/// </summary>
+		private void RefreshControls()
+		{
+			ActiveControls = CollectElements(true).OfType<VelrinexControlField>().ToList();
+		}
+
+		/// <summary>
+		/// Takes a field control whose field the record no longer has off the layout.
+		/// </summary>
+		private void DetachControlField(VelrinexControlField controlField)
+		{
+			if (controlField.Parent is Panel panel)
+			{
+				panel.Children.Remove(controlField);
+			}
+		}
+
+		/// <summary>
+		/// With no design of its own, the object's default design (type "DetailView4") is built
+		/// on the form when one is stored.
+		/// </summary>
+		private async Task LoadDefaultDesignAsync()
+		{
+			SettingObjectModel setting = await LoadDefaultDesign(Connector, ObjectName);
+			if (!string.IsNullOrEmpty(setting?.Value))
+			{
+				await InitForm(setting.Value);
 			}
 		}
 	}

@@ -19,14 +19,14 @@ namespace Velrinex.Client.Windows.Controls
     /// </summary>
     public async Task<string> ApplySettingsAsync(string currentSetting, string activeGuid, bool updateActiveControls)
     {
-      var connectorTable = this.Connector;
+      var connectorTable = this.ConnectorDataTable;
       BusyIndicator.SetBusy(true);
       try
       {
         if (this.layoutControl == null)
         {
           this.InitializeLayoutControl();
-          await this.LoadLayoutAsync();
+          await this.InitializeLayoutAsync();
         }
         this.CurrentExtensionModels = null;
         this.isLoadingDesign = false;
@@ -38,10 +38,10 @@ namespace Velrinex.Client.Windows.Controls
         if (!this.isDirty)
         {
           this.caption = currentSetting;
-          this.SelectSetting(currentSetting);
+          this.ApplySetting(currentSetting);
           if (this.caption != string.Empty)
           {
-            if (await this.LoadSettingAsync(this.caption))
+            if (await this.InitForm(this.caption))
             {
               hasActiveControl = true;
             }
@@ -70,23 +70,23 @@ namespace Velrinex.Client.Windows.Controls
             var fields = await this.Connector.GetObjectFields(this.ConnectorDataTable.ObjectName, false);
             foreach (var pair in fields)
             {
-              if (pair.Value.IsKey || pair.Key == NameLookup.GetString(61782))
+              if (pair.Value.UniqueIndexField || pair.Key == NameLookup.GetString(61782))
               {
                 this.ConnectorDataTable.FieldNames.Add(pair.Key);
               }
             }
-            this.ConnectorDataTable.FieldNames = await this.ResolveFieldNamesAsync(this.ConnectorDataTable.FieldNames);
+            this.ConnectorDataTable.FieldNames = await this.SortFieldNamesAsync(this.ConnectorDataTable.FieldNames);
             skipUpdate = true;
           }
 
           var filter5 = new cFilter();
-          filter5.Comparison.Add(new cFilterComparison(NameLookup.GetString(17076), Velrinex.Types.eFieldComparison.Equal, this.ActiveGUID));
+          filter5.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), Velrinex.Types.eFieldComparison.Equal, this.ActiveGUID));
           // Position is set before loading. With a single-record filter, the one match becomes the
           // current row.
           this.ConnectorDataTable.Position = 1;
           try
           {
-            await this.PrepareLoadAsync();
+            await this.ResetValuesAsync();
             this.ConnectorDataTable.IsActive = true;
             await connectorTable.Open(filter5);
           }
@@ -147,8 +147,8 @@ namespace Velrinex.Client.Windows.Controls
                 }
               }
             }
-            await this.PrepareLoadAsync();
-            this.ConnectorDataTable.FieldNames = await this.ResolveFieldNamesAsync(this.ConnectorDataTable.FieldNames);
+            await this.ResetValuesAsync();
+            this.ConnectorDataTable.FieldNames = await this.SortFieldNamesAsync(this.ConnectorDataTable.FieldNames);
             this.ConnectorDataTable.IsActive = true;
             // The retry passes false where the first attempt passed true. Any exception from this
             // second load leaves the method; the finally block still clears the busy indicator.
@@ -157,25 +157,25 @@ namespace Velrinex.Client.Windows.Controls
 
           if (hasActiveControl)
           {
-            this.ApplyActiveSetting();
+            this.RefreshControls();
             if (this.ActiveControls != null)
             {
               // Iterates backwards because entries are removed from controlFields inside the loop.
               for (var fieldIndex = this.ActiveControls.Count - 1; fieldIndex >= 0; fieldIndex--)
               {
                 var currentField = this.ActiveControls[fieldIndex];
-                var currentDbField = this.ConnectorDataTable.Fields[currentField.DatabaseTargetField];
+                var currentDbField = this.ConnectorDataTable.Fields[currentField.Fieldname];
                 // A control whose database field no longer exists is removed from both the list
                 // and the layout, not bound.
                 if (currentDbField == null)
                 {
                   this.ActiveControls.Remove(currentField);
-                  this.RemoveControlField(currentField);
+                  this.DetachControlField(currentField);
                 }
                 else
                 {
-                  await currentField.BindAsync(currentDbField);
-                  currentField.SetValue(currentDbField.Value);
+                  await currentField.SetField(currentDbField);
+                  currentField.Value = currentDbField.Value;
                 }
               }
             }
@@ -184,7 +184,7 @@ namespace Velrinex.Client.Windows.Controls
           {
             foreach (var currentField in this.ActiveControls)
             {
-              await currentField.BindAsync(this.ConnectorDataTable.Fields[currentField.DatabaseTargetField]);
+              await currentField.SetField(this.ConnectorDataTable.Fields[currentField.Fieldname]);
             }
           }
 
@@ -194,7 +194,7 @@ namespace Velrinex.Client.Windows.Controls
           this.isDirty = isEnabled;
           if (!this.isDirty)
           {
-            await this.RefreshDesignAsync();
+            await this.LoadDefaultDesignAsync();
           }
         }
         else
@@ -206,12 +206,12 @@ namespace Velrinex.Client.Windows.Controls
             var fields = await this.Connector.GetObjectFields(this.ConnectorDataTable.ObjectName, false);
             foreach (var pair in fields)
             {
-              if (pair.Value.IsKey || pair.Key == NameLookup.GetString(61782))
+              if (pair.Value.UniqueIndexField || pair.Key == NameLookup.GetString(61782))
               {
                 this.ConnectorDataTable.FieldNames.Add(pair.Key);
               }
             }
-            this.ConnectorDataTable.FieldNames = await this.ResolveFieldNamesAsync(this.ConnectorDataTable.FieldNames);
+            this.ConnectorDataTable.FieldNames = await this.SortFieldNamesAsync(this.ConnectorDataTable.FieldNames);
             skipUpdate = true;
           }
 
@@ -221,7 +221,7 @@ namespace Velrinex.Client.Windows.Controls
           this.ConnectorDataTable.Position = -1;
           try
           {
-            await this.PrepareLoadAsync();
+            await this.ResetValuesAsync();
             if (skipUpdate)
             {
               await connectorTable.AddNew();
@@ -261,7 +261,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
               }
             }
-            await this.PrepareLoadAsync();
+            await this.ResetValuesAsync();
             this.ConnectorDataTable.IsActive = true;
             await this.ConnectorDataTable.AddNew();
           }
@@ -275,22 +275,22 @@ namespace Velrinex.Client.Windows.Controls
 
           if (hasActiveControl)
           {
-            this.ApplyActiveSetting();
+            this.RefreshControls();
             if (this.ActiveControls != null)
             {
               for (var fieldIndex = this.ActiveControls.Count - 1; fieldIndex >= 0; fieldIndex--)
               {
                 var currentField = this.ActiveControls[fieldIndex];
-                var currentDbField = this.ConnectorDataTable.Fields[currentField.DatabaseTargetField];
+                var currentDbField = this.ConnectorDataTable.Fields[currentField.Fieldname];
                 if (currentDbField != null)
                 {
-                  await currentField.BindAsync(currentDbField);
-                  currentField.SetValue(currentDbField.Value);
+                  await currentField.SetField(currentDbField);
+                  currentField.Value = currentDbField.Value;
                 }
                 else
                 {
                   this.ActiveControls.Remove(currentField);
-                  this.RemoveControlField(currentField);
+                  this.DetachControlField(currentField);
                 }
               }
             }
@@ -299,7 +299,7 @@ namespace Velrinex.Client.Windows.Controls
           {
             foreach (var currentField in this.ActiveControls)
             {
-              await currentField.BindAsync(this.ConnectorDataTable.Fields[currentField.DatabaseTargetField]);
+              await currentField.SetField(this.ConnectorDataTable.Fields[currentField.Fieldname]);
             }
           }
 
@@ -308,12 +308,12 @@ namespace Velrinex.Client.Windows.Controls
           this.ActiveGUID = this.ConnectorDataTable.Fields[NameLookup.GetString(17076)].Value;
         }
 
-        if (this.layoutRoot != null)
+        if (this.currentField != null)
         {
           // These handlers are added on every call. Repeated calls attach the same handler more
           // than once.
-          this.layoutRoot.Loaded += this.MyTextBox_Loaded;
-          var host = this.layoutRoot.Host;
+          this.currentField.Loaded += this.MyTextBox_Loaded;
+          var host = this.currentField.InputField;
           if (host != null)
           {
             host.Loaded += this.VelrinexDetailView_LoadedAll;
@@ -322,7 +322,7 @@ namespace Velrinex.Client.Windows.Controls
 
         await this.SetEditModeAsync(!this.ConnectorDataTable.IsReadOnly);
         // Queried last, after edit mode is set from the connector's read-only flag.
-        this.pendingState = await this.Connector.GetPendingStateAsync(this.ConnectorDataTable.ObjectName);
+        this.pendingState = await this.Connector.GetStateAsync(this.ConnectorDataTable.ObjectName);
       }
       finally
       {
