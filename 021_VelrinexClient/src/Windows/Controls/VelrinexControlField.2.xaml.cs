@@ -5,6 +5,7 @@ using Velrinex.Forms;
 using Velrinex.Client.Common.PluginAttribute;
 using System;
 using System.Windows;
+using System.Windows.Documents;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
@@ -60,16 +61,16 @@ namespace Velrinex.Client.Windows.Controls
             {
                 if(this.InputField != null)
                 {
-                    return this.InputField.FontFamily.ToString();
+                    return TextElement.GetFontFamily(this.InputField).ToString();
                 }
                 return string.Empty;
             }
             set
             {
                 // An unchanged name is skipped, so the existing FontFamily instance is kept.
-                if (this.InputField != null && this.InputField.FontFamily.ToString() != value)
+                if (this.InputField != null && TextElement.GetFontFamily(this.InputField).ToString() != value)
                 {
-                    this.InputField.FontFamily = new FontFamily(value);
+                    TextElement.SetFontFamily(this.InputField, new FontFamily(value));
                 }
             }
         }
@@ -81,12 +82,12 @@ namespace Velrinex.Client.Windows.Controls
         {
             get
             {
-                if (this.InputField != null) return this.InputField.FontSize;
+                if (this.InputField != null) return TextElement.GetFontSize(this.InputField);
                 else return 14;
             }
             set
             {
-                if (this.InputField != null) this.InputField.FontSize = value;
+                if (this.InputField != null) TextElement.SetFontSize(this.InputField, value);
             }
         }
 
@@ -100,8 +101,8 @@ namespace Velrinex.Client.Windows.Controls
                 if (this.InputField != null)
                 {
                     // Bold and BoldItalic both count as bold.
-                    if (this.InputField.FontFamily.ToString() == ClientMethods.GetBoldFont().ToString()) return true;
-                    return this.InputField.FontFamily.ToString() == ClientMethods.GetBoldItalicFont().ToString();
+                    if (TextElement.GetFontFamily(this.InputField).ToString() == ClientMethods.GetBoldFont().ToString()) return true;
+                    return TextElement.GetFontFamily(this.InputField).ToString() == ClientMethods.GetBoldItalicFont().ToString();
                 }
                 return false;
             }
@@ -111,8 +112,8 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // Turning bold on keeps italic (Italic becomes BoldItalic), and turning it off
                     // turns BoldItalic into Italic. Any other family falls to Bold or Regular.
-                    if (value == true) this.InputField.FontFamily = this.InputField.FontFamily.ToString() == ClientMethods.GetItalicFont().ToString() ? ClientMethods.GetBoldItalicFont() : ClientMethods.GetBoldFont();
-                    else this.InputField.FontFamily = this.InputField.FontFamily.ToString() == ClientMethods.GetBoldItalicFont().ToString() ? ClientMethods.GetItalicFont() : ClientMethods.GetDefaultFont();
+                    if (value == true) TextElement.SetFontFamily(this.InputField, TextElement.GetFontFamily(this.InputField).ToString() == ClientMethods.GetItalicFont().ToString() ? ClientMethods.GetBoldItalicFont() : ClientMethods.GetBoldFont());
+                    else TextElement.SetFontFamily(this.InputField, TextElement.GetFontFamily(this.InputField).ToString() == ClientMethods.GetBoldItalicFont().ToString() ? ClientMethods.GetItalicFont() : ClientMethods.GetDefaultFont());
                 }
             }
         }
@@ -123,8 +124,8 @@ namespace Velrinex.Client.Windows.Controls
             {
                 if (this.InputField != null)
                 {
-                    if (this.InputField.FontFamily.ToString() == ClientMethods.GetItalicFont().ToString()) return true;
-                    return this.InputField.FontFamily.ToString() == ClientMethods.GetBoldItalicFont().ToString();
+                    if (TextElement.GetFontFamily(this.InputField).ToString() == ClientMethods.GetItalicFont().ToString()) return true;
+                    return TextElement.GetFontFamily(this.InputField).ToString() == ClientMethods.GetBoldItalicFont().ToString();
                 }
                 return false;
             }
@@ -135,9 +136,9 @@ namespace Velrinex.Client.Windows.Controls
                     // Mirrors the bold setter: the bold half is kept, and an unrecognised family
                     // becomes Italic or Regular.
                     if (value == true)
-                        this.InputField.FontFamily = this.InputField.FontFamily.ToString() == ClientMethods.GetBoldFont().ToString() ? ClientMethods.GetBoldItalicFont() : ClientMethods.GetItalicFont();
+                        TextElement.SetFontFamily(this.InputField, TextElement.GetFontFamily(this.InputField).ToString() == ClientMethods.GetBoldFont().ToString() ? ClientMethods.GetBoldItalicFont() : ClientMethods.GetItalicFont());
                     else
-                        this.InputField.FontFamily = this.InputField.FontFamily.ToString() == ClientMethods.GetBoldItalicFont().ToString() ? ClientMethods.GetBoldFont() : ClientMethods.GetDefaultFont();
+                        TextElement.SetFontFamily(this.InputField, TextElement.GetFontFamily(this.InputField).ToString() == ClientMethods.GetBoldItalicFont().ToString() ? ClientMethods.GetBoldFont() : ClientMethods.GetDefaultFont());
                 }
             }
         }
@@ -154,12 +155,12 @@ namespace Velrinex.Client.Windows.Controls
         {
             get
             {
-                if (this.InputField != null) return this.InputField.Foreground;
+                if (this.InputField != null) return TextElement.GetForeground(this.InputField);
                 else return Brushes.Transparent;
             }
             set
             {
-                if (this.InputField != null) this.InputField.Foreground = value;
+                if (this.InputField != null) TextElement.SetForeground(this.InputField, value);
             }
         }
 

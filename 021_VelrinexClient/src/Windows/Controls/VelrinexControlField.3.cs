@@ -74,6 +74,16 @@ namespace Velrinex.Client.Windows.Controls
 
         public void SetSelectInfo(string text) { TextBlockSelectRecordInfo.Text = text; }
 
+        /// <summary>
+        /// After the record's values changed: the button that selects a related record can be
+        /// used only while the field can be edited.
+        /// </summary>
+        public void UpdateButtonState()
+        {
+            if (ButtonSelectRecord != null)
+                ButtonSelectRecord.IsEnabled = !isReadOnly;
+        }
+
         private void OnControlUnloaded(object sender, RoutedEventArgs e)
         {
             // Rich text and syntax editors are kept across an unload, so a control that is only

@@ -43,7 +43,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // The old editors are cleared before the new type is stored and the matching
                 // editor is created.
-                ClearControls();
+                ClearControlReferences();
                 controlType = value;
 
                 switch (value)
@@ -52,7 +52,7 @@ namespace Velrinex.Client.Windows.Controls
                         // FieldDefinition must be set before choosing Text, since its Mask decides
                         // between a plain and a masked text box.
                         if (string.IsNullOrEmpty(dataField.Mask))
-                            CreateTextBox(true);
+                            InitializeTextBox2(true);
                         else
                             CreateMaskedTextBox(true);
                         break;
@@ -64,23 +64,23 @@ namespace Velrinex.Client.Windows.Controls
                     case Types.eControlType.Month:
                     case Types.eControlType.Year:
                     case Types.eControlType.MonthYear:
-                        CreateTextBoxWithButton(true);
+                        InitializeButtonTextBox();
                         break;
                     // Phone gets a plain text box, while PhoneList, Email and EmailList below
                     // share the phone box.
                     case Types.eControlType.Phonenumber:
-                        CreateTextBox(true);
+                        InitializeTextBox2(true);
                         break;
                     case Types.eControlType.PhoneList:
                     case Types.eControlType.EMail:
                     case Types.eControlType.EmailList:
-                        CreatePhoneBox();
+                        InitializePhoneBox();
                         break;
                     case Types.eControlType.Checkbox:
-                        CreateCheckBox();
+                        InitializeCheckBox();
                         break;
                     case Types.eControlType.Date:
-                        CreateDatePicker();
+                        InitializeDateTimePicker();
                         break;
                     case Types.eControlType.Zip:
                         CreateZipBox();
@@ -89,7 +89,7 @@ namespace Velrinex.Client.Windows.Controls
                     case Types.eControlType.HTML:
                     case Types.eControlType.Checkbox:
                     case Types.eControlType.Number:
-                        CreateTextBox(true);
+                        InitializeTextBox2(true);
                         break;
                     case Types.eControlType.TextAutomatic:
                         CreateAutoTextBox();
@@ -101,20 +101,20 @@ namespace Velrinex.Client.Windows.Controls
                         CreateWebLinkBox();
                         break;
                     case Types.eControlType.RTF:
-                        CreateRtfBox();
+                        InitializeTextBox(true);
                         break;
                     case Types.eControlType.Picture:
-                        CreateImageBox();
+                        InitializeImageViewer();
                         break;
                     case Types.eControlType.File:
                     case Types.eControlType.Value:
-                        CreateFileBox(true);
+                        ConfigureButtonState();
                         UpdateControlLayout();
                         break;
                     // Any type not listed falls back to a plain text box, so every type change
                     // ends with some editor present.
                     default:
-                        CreateTextBox(true);
+                        InitializeTextBox2(true);
                         break;
                 }
 

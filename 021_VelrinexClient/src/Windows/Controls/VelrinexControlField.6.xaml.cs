@@ -85,7 +85,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private void InitializeTextBoxWithButton()
         {
-            CreateTextBoxWithButton();
+            InitializeButtonTextBox();
             // The button of the executable-path box runs the entered file, despite the handler's
             // name.
             textBoxWithButton.ButtonClick += OnCancelButtonClick;
@@ -94,7 +94,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private void ConfigureButtonState()
         {
-            CreateTextBoxWithButton();
+            InitializeButtonTextBox();
             textBoxWithButton.ButtonClick += OnBrowseButtonClick;
             // The file box hides its button, so F5 in OnEditorKeyDown is the remaining way to open
             // the picker.
@@ -128,7 +128,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private void InitializeFolderNameBox()
         {
-            CreateTextBoxWithButton();
+            InitializeButtonTextBox();
             textBoxWithButton.StyleKey = "FileNameDirectoryBoxControlStyle";
             textBoxWithButton.ButtonClick += OnSelectButtonClick;
         }

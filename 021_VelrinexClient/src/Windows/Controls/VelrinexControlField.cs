@@ -152,6 +152,14 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
 
     internal TextBlock TextBlockSelectRecordInfo;
 
+    /// <summary>
+    /// Where Tab/Enter (and Shift+Tab) move the focus when the field does not sit in a detail
+    /// view; set by the field's host, null when it has none.
+    /// </summary>
+    private Action focusNextAction;
+
+    private Action focusPreviousAction;
+
     static VelrinexControlField()
     {
         // ShowFullPath defaults to false; the property is registered once per type in the static

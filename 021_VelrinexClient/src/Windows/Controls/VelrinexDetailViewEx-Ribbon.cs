@@ -141,7 +141,7 @@ public partial class VelrinexDetailViewEx
             if (selectedPart == VelrinexDetailViewEx.DesignModeRibbon.EditPart.Label)
                 FontSize = selected.LabelFontSize;
             else if (selectedPart == VelrinexDetailViewEx.DesignModeRibbon.EditPart.InputField)
-                FontSize = selected.InputField.FontSize.ToString(CultureInfo.InvariantCulture);
+                FontSize = System.Windows.Documents.TextElement.GetFontSize(selected.InputField).ToString(CultureInfo.InvariantCulture);
             else
                 FontSize = selected.FontSize.ToString(CultureInfo.InvariantCulture);
         }

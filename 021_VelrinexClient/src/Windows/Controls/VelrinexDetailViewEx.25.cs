@@ -52,6 +52,21 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         await RefreshControlAsync(myControl, false);
     }
 
+    /// <summary>
+    /// Shows the record's values again in one control: a field control is refreshed from its
+    /// field, any other control (a list of child records) by reloading the record with its child
+    /// objects as asked.
+    /// </summary>
+    public async Task RefreshControlAsync(Control myControl, bool bWithChildDatabaseObjects, bool showAttachedObjects = false)
+    {
+        if (myControl is VelrinexControlField controlField)
+        {
+            RefreshField(controlField);
+            return;
+        }
+        await RefreshObject(bWithChildDatabaseObjects, showAttachedObjects);
+    }
+
     public async Task SaveFieldsAsync(bool removeEditFlag = false, Control myControl = null)
     {
         this.LogDebug("Saving fields");

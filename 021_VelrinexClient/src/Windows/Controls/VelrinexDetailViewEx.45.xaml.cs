@@ -1,6 +1,8 @@
 using System;
 using System.Threading.Tasks;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Types;
@@ -18,7 +20,7 @@ public partial class VelrinexDetailViewEx : UserControl
         bool saveFlag = false;
         if (ParentGrid != null)
         {
-            ParentGrid.ActiveDataTable = ConnectorDataTable;
+            ParentGrid.ConnectorDataTable = ConnectorDataTable;
             if (ConnectorDataTable.EditMode == eDataSetEditMode.AddNew)
             {
                 saveFlag = true;
@@ -78,11 +80,26 @@ public partial class VelrinexDetailViewEx : UserControl
         var parentView = ParentView as VelrinexDetailViewEx;
         var selectionbox = (parentView?.ActiveControl as VelrinexControlField)?.SelectionBox;
         // Refresh the parent's selection box only when it lists this same object.
-        if (selectionbox != null && string.Equals(selectionbox.ObjectName, ObjectName))
+        if (selectionbox != null && string.Equals(selectionbox.DatabaseObjectName, ObjectName))
         {
             await selectionbox.RefreshAsync(ObjectName, false);
         }
 
         return true;
+    }
+
+    /// <summary>
+    /// The detail view that holds this one when it is embedded (for example in a field of another
+    /// record): the first VelrinexDetailViewEx up the visual tree, or null.
+    /// </summary>
+    public object ParentView
+    {
+        get
+        {
+            DependencyObject parent = VisualTreeHelper.GetParent(this);
+            while (parent != null && parent is not VelrinexDetailViewEx)
+                parent = VisualTreeHelper.GetParent(parent);
+            return parent;
+        }
     }
 }

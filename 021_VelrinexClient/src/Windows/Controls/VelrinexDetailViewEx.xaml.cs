@@ -99,12 +99,12 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private Dictionary<string, bool> childGridShowAll;
         private string selectedDesignName;
-        private List<VelrinexControlField> activeFields;
+        private List<VelrinexControlField> activeFields = new List<VelrinexControlField>();
         private string boxSaveGuid;
         private bool embeddedFlag;
         private string lastDesignGuid;
         private string internalName;
-        private List<AttachmentObject> attachmentObjects;
+        private List<AttachmentObject> attachmentObjects = new List<AttachmentObject>();
         private IActiveSetting activeSettingRef;
         private object senderObject;
         private object fromSenderObject;

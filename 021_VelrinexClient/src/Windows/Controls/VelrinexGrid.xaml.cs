@@ -305,5 +305,35 @@ namespace Velrinex.Client.Windows.Controls
             : this(null)
         {
         }
+
+        /// <summary>
+        /// The highest number in the column fieldName of the records held, or null when none has
+        /// a value (the detail view numbers a new record from it).
+        /// </summary>
+        public object GetMaxValue(string fieldName)
+        {
+            long? max = null;
+            if (ConnectorDataTable == null)
+                return null;
+            foreach (object value in ConnectorDataTable.Column(fieldName))
+            {
+                if (value == null || value == DBNull.Value)
+                    continue;
+                long number = Convert.ToInt64(value);
+                if (max == null || number > max)
+                    max = number;
+            }
+            return max;
+        }
+
+        /// <summary>
+        /// Called by the detail view after it saved its record: a new record (newRecord) is only
+        /// listed after the list is read again.
+        /// </summary>
+        public void AfterDetailSaved(bool newRecord)
+        {
+            if (newRecord)
+                RefreshGrid();
+        }
     }
 }
