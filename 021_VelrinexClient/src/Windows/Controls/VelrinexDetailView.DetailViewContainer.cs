@@ -109,14 +109,14 @@ namespace Velrinex.Client.Windows.Controls
                 controls = null;
 
                 RemoveLogicalChild(layoutControl);
-                ParentDesktop = null;
+                Desktop = null;
 
                 ConnectorDataTable?.Dispose();
                 ConnectorDataTable = null;
                 Connector = null;
                 VelrinexFormControl = null;
 
-                controlField = null;
+                currentField = null;
                 previousFocusedField = null;
                 desktopMenu = null;
 
@@ -133,7 +133,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // Bindings are cleared again on the whole element tree. This covers children that
                 // are not in the controls list.
-                var elements = this.GetChildElements(true);
+                var elements = this.CollectElements(true);
                 foreach (var element in elements)
                 {
                     BindingOperations.ClearAllBindings(element);
@@ -179,8 +179,8 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         IServerConnectorDataTable ILuaExtensionContainer.ConnectorDataTable => ConnectorDataTable;
-        IParent ILuaExtensionContainerCore.Desktop => ParentDesktop;
-        public ILuaFactory LuaFactory => ParentDesktop.LuaFactory;
+        IParent ILuaExtensionContainerCore.Desktop => Desktop;
+        public ILuaFactory LuaFactory => Desktop.LuaFactory;
         public string ObjectName => ConnectorDataTable.ObjectName;
 
         public bool GridsLoaded
@@ -203,7 +203,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // The plugin refresh action runs on a thread-pool thread rather than the calling
             // thread.
-            await Task.Run(() => ParentDesktop.GetValueOf<PluginActionController>(nameof(PluginActionController))
+            await Task.Run(() => Desktop.GetValueOf<PluginActionController>(nameof(PluginActionController))
                 .OnCoreAction(new Velrinex.Client.Common.Lua.Extensions.PluginAction()
                 {
                     CoreDependingAction = Velrinex.Client.Common.ClientServerMessages.PluginCoreDependingAction.Refresh,

@@ -165,7 +165,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             // instance.
             StackPanelButtons.Children.Add(item);
 
-            GetEntries().Add(new DesktopExtensionItem { Button = item });
+            Entries.Add(new DesktopExtensionItem { Button = item });
 
             item.Margin = new Thickness(2);
             // The transparent brush is overwritten four lines later; only the grey brush remains
@@ -201,14 +201,14 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         }
 
         // One button per allowed method; each call appends new buttons and handlers to the panel
-        // and to GetEntries(), so repeated calls in NoState add them again.
+        // and to Entries, so repeated calls in NoState add them again.
         foreach (var button in Dataset.AllowedMethods.Select(CreateWorkflowButton))
         {
             button.BorderBrush = (Brush)new BrushConverter().ConvertFromInvariantString("#FFD7D7D7");
 
             StackPanelButtons.Children.Add(button);
 
-            GetEntries().Add(new DesktopExtensionItem { Button = button });
+            Entries.Add(new DesktopExtensionItem { Button = button });
 
             button.Click += ButtonWorkflowState_Click;
 

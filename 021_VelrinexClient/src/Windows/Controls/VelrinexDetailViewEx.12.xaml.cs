@@ -24,7 +24,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             var stateButtonItems = new List<DesktopExtensionItem>();
 
-            foreach (var item in GetEntries())
+            foreach (var item in Entries)
             {
                 // Every entry's Content has to be a VelrinexButton; any other content makes the
                 // cast null and the Tag check below throws.
@@ -36,11 +36,11 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
 
-            // Removal happens in a second loop because changing GetEntries() while the first loop
+            // Removal happens in a second loop because changing Entries while the first loop
             // walks it would break that enumeration.
             foreach (var stateButtonItem in stateButtonItems)
             {
-                GetEntries().Remove(stateButtonItem);
+                Entries.Remove(stateButtonItem);
                 StackPanelButtons.Children.Add(stateButtonItem.Content);
             }
         }

@@ -73,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls
 
 					// Entries are keyed by extension Uuid, not by a button name, so readers must
 					// match on that.
-					foreach (DesktopExtensionItem item in GetEntries().Where(HasFilterResult))
+					foreach (DesktopExtensionItem item in Entries.Where(HasFilterResult))
 					{
 						jsonWriter.WriteStartObject();
 						jsonWriter.WritePropertyName("Name");

@@ -156,7 +156,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         // Both the panel and the view models are cleared first, so calling this again does not
         // duplicate buttons.
         StackPanelButtons.Children.Clear();
-        ClearButtonViewModels(GetEntries());
+        ClearButtonViewModels(Entries);
 
         // Buttons appear in this order, which does not follow the numbering of the text entries.
         AddButton("", ApplicationHelpers.GetText(EnumTexts.DetailViewAction01), element);

@@ -65,7 +65,7 @@ namespace Velrinex.Client.Windows.Controls
 
             internal void InvalidateLayout()
             {
-                this.UpdateButtonStates();
+                this.ShowEditMode();
             }
 
             /// <summary>

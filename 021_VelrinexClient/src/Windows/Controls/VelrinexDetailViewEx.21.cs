@@ -58,7 +58,7 @@ namespace Velrinex.Client.Windows.Controls
             string title = Convert.ToString(muxdetail.GetDBViewFromList().DataSource.Rows[0][""]);
             muxdetail.GetVelrinexVM().SetTitle(title);
             await muxdetail.LoadViewInEditMode(true, true);
-            muxdetail.UpdateButtonStates();
+            muxdetail.ShowEditMode();
             IEnumerator<VelrinexControlField> itr = muxdetail.ActiveControls.Where<VelrinexControlField>(a => a.MyTextBoxControl != null && a.MyTextBoxControl.ShowCalcResult).GetEnumerator();
             try
             {

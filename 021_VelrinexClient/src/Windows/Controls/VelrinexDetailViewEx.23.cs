@@ -220,7 +220,7 @@ namespace Velrinex.Client.Windows.Controls
                                     group.Header = Translator.Instance.Translate(group.Header.ToString());
                             }
 
-                            this.UpdateButtonStates();
+                            this.ShowEditMode();
                         }
                     }
                 }

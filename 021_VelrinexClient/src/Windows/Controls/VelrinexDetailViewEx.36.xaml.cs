@@ -85,7 +85,7 @@ namespace Velrinex.Client.Windows.Controls
             // Only a string value triggers the send. Null or a value of another type is ignored.
             if (tValue is string)
             {
-                UpdateButtonStates();
+                ShowEditMode();
                 await SendRequestAsync(CurrentObjectID, tValue as string, false);
             }
         }

@@ -44,7 +44,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             // An empty file is ignored without loading or showing progress.
             if (sourceCode == string.Empty) return;
 
-            UpdateButtonStates();
+            ShowEditMode();
             await BusyIndicator.RunAsync(() => LoadSourceCodeAsync(sourceCode), true);
         }
         catch (Exception ex)

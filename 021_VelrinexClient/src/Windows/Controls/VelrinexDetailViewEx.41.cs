@@ -102,7 +102,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
                 // Read before the list refresh, while designTable still holds the saved row.
                 string designId = designTable.Fields[NameLookup.GetString(17076)].ValueString;
                 await RefreshDesignListAsync(true);
-                UpdateButtonStates();
+                ShowEditMode();
                 CurrentDesignName = name;
                 await ApplyDesignAsync(DesignContainer, newDesign, false);
                 SetModified(true);

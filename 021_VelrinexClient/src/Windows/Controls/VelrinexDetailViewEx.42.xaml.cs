@@ -62,7 +62,7 @@ public partial class VelrinexDetailViewEx
             pendingState = result;
             log4Tech.LogInfo(this, "Detail view refreshed", null, "DetailViewEx");
         } else if (buttons != null && buttons.Count > 0) {
-            RefreshButtonStates();
+            ShowEditMode();
         }
     }
 }

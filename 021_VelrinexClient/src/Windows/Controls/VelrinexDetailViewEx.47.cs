@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 
 using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.LayoutControl;
 
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
@@ -31,7 +33,7 @@ namespace Velrinex.Client.Windows.Controls
         /// child controls reload, then record info, attachments, caption, ribbon, extensions, and
         /// finally the scripted load event runs.
         /// </summary>
-        public async Task ShowData(tbDatabaseObject objToShow, bool bWithChildDatabaseObjects, bool showNotThisControl = false, bool showAttachedObjects = true)
+        public async Task ShowData(ServerConnectorDataTable objToShow, bool bWithChildDatabaseObjects, bool showNotThisControl = false, bool showAttachedObjects = true)
         {
             await this.PrepareShowDataAsync();
 
@@ -39,7 +41,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // When showNotThisControl is true, fields with IsControl set keep their displayed
                 // value and are skipped entirely.
-                foreach (VelrinexControlField cControlField in this.ActiveControls.Where(o => showNotThisControl ? !o.IsControl : true))
+                foreach (VelrinexControlField cControlField in this.ActiveControls.Where(o => showNotThisControl ? o != this.showNotThisControl : true))
                 {
                     // SetFieldAsync is only awaited when the value differs, so unchanged inputs
                     // are not rewritten.
@@ -51,7 +53,7 @@ namespace Velrinex.Client.Windows.Controls
                     // The clone becomes the baseline for change detection. It is taken for every
                     // processed field, even when no value was written, so the field reads as
                     // unchanged right after a show.
-                    cControlField.OriginalValue = cControlField.CurrentValue.Clone();
+                    cControlField.ResetModified();
                     cControlField.UpdateButtonState();
                 }
             }
@@ -68,7 +70,7 @@ namespace Velrinex.Client.Windows.Controls
                         // A grid with no control setting always reloads. A configured grid reloads
                         // only while active and bound to a master dataset, so inactive tabs skip
                         // the load.
-                        if (this.GetControlSetting(cControl) is null || (this.IsControlActive(cControl) && cGrid.MasterDataset is not null))
+                        if (this.GetControlSetting(cControl) is null || (this.IsRealVisible(cControl) && cGrid.MasterDataset is not null))
                         {
                             await this.LoadGridDataAsync(cGrid, true);
                         }
@@ -79,7 +81,7 @@ namespace Velrinex.Client.Windows.Controls
                     VelrinexPropertyGrid? cPropertyGrid = cControl as VelrinexPropertyGrid;
                     if (cPropertyGrid is not null)
                     {
-                        if (this.GetControlSetting(cControl) is null || this.IsControlActive(cControl))
+                        if (this.GetControlSetting(cControl) is null || this.IsRealVisible(cControl))
                         {
                             await this.LoadGridDataAsync(cPropertyGrid, true);
                         }
@@ -90,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
                     IDetailViewDetailControl? cDetailControl = cControl as IDetailViewDetailControl;
                     if (cDetailControl is not null)
                     {
-                        if (this.GetControlSetting(cControl) is null || this.IsControlActive(cControl))
+                        if (this.GetControlSetting(cControl) is null || this.IsRealVisible(cControl))
                         {
                             await cDetailControl.ShowDetailsAsync(this.GetFocusedFieldName());
                         }
@@ -101,7 +103,7 @@ namespace Velrinex.Client.Windows.Controls
                     // Unlike the other detail controls, a dashboard without a control setting is
                     // only refreshed if IsControlActive reports it active.
                     VelrinexDashboardOld? cDashboard = cControl as VelrinexDashboardOld;
-                    if (cDashboard is not null && this.IsControlActive(cControl))
+                    if (cDashboard is not null && this.IsRealVisible(cControl))
                     {
                         await cDashboard.RefreshDataAsync();
                     }
@@ -116,7 +118,7 @@ namespace Velrinex.Client.Windows.Controls
             if (this.EditMode != eDataSetEditMode.Edit)
             {
                 string strRecordInfo = string.Empty;
-                string strName = this.ConnectorDataTable.Name;
+                string strName = this.ConnectorDataTable.ObjectName;
 
                 // The length check guards Substring against names shorter than four characters.
                 // Record info is only built for names starting with "@tmp" and when it is not
@@ -172,5 +174,36 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         #endregion Interfaces
+
+        /// <summary>
+        /// Works out for every field control whether its field can be edited in the record's
+        /// current mode (see ConfigureFieldState); the group names seen so far are shared across
+        /// the controls.
+        /// </summary>
+        private void UpdateFieldStates()
+        {
+            cFieldNames groupNames = new cFieldNames();
+            foreach (VelrinexControlField controlField in this.ActiveControls)
+            {
+                this.ConfigureFieldState(controlField, groupNames);
+            }
+        }
+
+        /// <summary>
+        /// The controls of the layout that show child records or other content (lists, property
+        /// grids, detail controls, dashboards): every element but the field controls and groups.
+        /// </summary>
+        private IEnumerable<UIElement> DetailControls
+        {
+            get { return this.CollectElements(false).Where(element => element is not LayoutGroup); }
+        }
+
+        /// <summary>
+        /// The field name of the field control that has the focus, or null when none has.
+        /// </summary>
+        private string GetFocusedFieldName()
+        {
+            return this.currentField?.Fieldname;
+        }
     }
 }

@@ -74,7 +74,7 @@ namespace Velrinex.Client.Windows.Controls
             this.CcGridSettingsContent.Visibility = Visibility.Collapsed;
             this.DetailViewExSettingsContent.Visibility = Visibility.Visible;
             this.IconsVisibilityTab.ItemsSource = this.Settings.IconEntries;
-            this.ButtonsVisibilityTab.ItemsSource = this.GetEntries();
+            this.ButtonsVisibilityTab.ItemsSource = this.Entries;
             this.SwitchToDesignMode.Content = TextResources.SwitchToNormalMode;
             this.FelderTextBlock.Text = TextResources.Fields;
             this.FieldsTabItem.Header = TextResources.FieldsTab;

@@ -12,6 +12,7 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DesktopExtensions;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
+using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Helpers;
@@ -106,7 +107,7 @@ namespace Velrinex.Client.Windows.Controls
             // loaded too, before the load itself starts.
             pendingLoadCount -= 1 + (bWithChildDatabaseObjects ? 1 : 0);
 
-            await ShowDataCoreAsync(bWithChildDatabaseObjects, showAttachedObjects);
+            await ShowData(ConnectorDataTable, bWithChildDatabaseObjects, showNotThisControl != null, showAttachedObjects);
         }
         public async Task ShowDataAsync(bool bWithChildDatabaseObjects)
         {
@@ -122,11 +123,27 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 catch (Exception e)
                 {
-                    LogCatch(e, MethodBase.GetCurrentMethod());
+                    this.LogError(e);
                 }
             }, null);
         }
         #region HelperMethods
+        /// <summary>
+        /// The nearest logical ancestor of element of type T, looked for up to (not beyond) root;
+        /// null when there is none.
+        /// </summary>
+        private static T FindParent<T>(DependencyObject root, DependencyObject element) where T : DependencyObject
+        {
+            DependencyObject parent = LogicalTreeHelper.GetParent(element);
+            while (parent != null && parent != root)
+            {
+                if (parent is T found)
+                    return found;
+                parent = LogicalTreeHelper.GetParent(parent);
+            }
+            return null;
+        }
+
         private LayoutGroup FindParentLayoutGroup(UIElement element)
         {
             var result = FindParent<LayoutGroup>(this, element);
@@ -180,7 +197,7 @@ namespace Velrinex.Client.Windows.Controls
                     // The tab index is the group's position among visible child groups only, so
                     // hidden tab groups do not shift it; a group not found gives an index that
                     // cannot match a selected tab and so counts as inactive.
-                    var index = parent.Children.OfType<LayoutGroup>().Where(x => x.Visibility == Visibility.Visible).IndexOf(layoutGroup, null);
+                    var index = parent.Children.OfType<LayoutGroup>().Where(x => x.Visibility == Visibility.Visible).ToList().IndexOf(layoutGroup);
                     if (test.SelectedIndex != index)
                     {
                         return false;
@@ -223,7 +240,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception e)
             {
-                LogCatch(e, MethodBase.GetCurrentMethod());
+                this.LogError(e);
                 result = true;
             }
 

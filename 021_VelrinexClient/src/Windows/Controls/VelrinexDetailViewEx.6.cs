@@ -31,6 +31,11 @@ using System.Xml.XPath;
 namespace Velrinex.Client.Windows.Controls {
   public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer {
     /// <summary>
+    /// True while loads of the record or of its child objects are still to come.
+    /// </summary>
+    private bool HasBackgroundProcesses => pendingLoadCount > 0;
+
+    /// <summary>
     /// Completes once HasBackgroundProcesses reads false, checking every 100 ms; it completes at
     /// once when nothing is loading.
     /// </summary>

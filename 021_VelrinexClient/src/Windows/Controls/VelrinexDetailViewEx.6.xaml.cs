@@ -169,22 +169,22 @@ namespace Velrinex.Client.Windows.Controls
                     // undecided instead of forcing it shown or hidden.
                     if (item.Value == null)
                     {
-                        if (!GetEntries().Any(x => x.Control is IVelrinexControl control && control.ControlID == fieldName))
+                        if (!Entries.Any(x => x.Control is IVelrinexControl control && control.ControlID == fieldName))
                         {
-                            GetEntries().Add(new DesktopExtensionItem { Control = usc, IsActive = null });
+                            Entries.Add(new DesktopExtensionItem { Control = usc, IsActive = null });
                         }
                         else
                         {
-                            GetEntries().First(x => x.Control is IVelrinexControl control && control.ControlID == fieldName).IsActive = null;
+                            Entries.First(x => x.Control is IVelrinexControl control && control.ControlID == fieldName).IsActive = null;
                         }
                     }
-                    else if (!GetEntries().Any(x => x.Control is IVelrinexControl control && control.ControlID == fieldName))
+                    else if (!Entries.Any(x => x.Control is IVelrinexControl control && control.ControlID == fieldName))
                     {
-                        GetEntries().Add(new DesktopExtensionItem { Control = usc, IsActive = visible == Visibility.Visible });
+                        Entries.Add(new DesktopExtensionItem { Control = usc, IsActive = visible == Visibility.Visible });
                     }
                     else
                     {
-                        var entry = GetEntries().First(x => x.Control is IVelrinexControl control && control.ControlID == fieldName);
+                        var entry = Entries.First(x => x.Control is IVelrinexControl control && control.ControlID == fieldName);
                         usc.Visibility = visible;
                         entry.IsActive = visible == Visibility.Visible;
                     }

@@ -133,7 +133,7 @@ namespace Velrinex.Client.Windows.Controls
         private bool isSearchActive;
         private List<string> recentKeys;
         private List<VelrinexButton> buttons;
-        private ObservableCollection<DesktopExtensionItem> desktopExtensionItems;
+        private ObservableCollection<DesktopExtensionItem> desktopExtensionItems = new ObservableCollection<DesktopExtensionItem>();
         private bool goBackFlag;
         private List<Control> controls;
         private bool isSelectionMode;
