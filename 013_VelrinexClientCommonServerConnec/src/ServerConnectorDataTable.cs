@@ -362,6 +362,11 @@ namespace Velrinex.Client.Common.ServerConnector
         public string CurrentGuid => Fields?.Item("GUID")?.ValueString;
 
         /// <summary>
+        /// True when the user may not edit records of this object (no Edit permission on it).
+        /// </summary>
+        public bool IsReadOnly => !connector.GetPermissions(ObjectName).HasFlag(Permissions.Edit);
+
+        /// <summary>
         /// Sends the method and takes over the table of the reply. A reply "Exception..." or one
         /// with an "Error" element is thrown as a ServerException; with setChildObjects null the
         /// reply is only checked.

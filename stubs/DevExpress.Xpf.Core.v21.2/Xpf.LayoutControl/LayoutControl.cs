@@ -1,8 +1,11 @@
 // Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): the root group of a
 // form layout. In customization mode the user rearranges the items; AvailableItems holds the items
-// taken out of the layout (they are not shown).
+// taken out of the layout (they are not shown). WriteToXML/ReadFromXML keep the order of the named
+// items; Controller.Selection holds the items selected in customization mode.
+using System;
 using System.Collections.ObjectModel;
 using System.Windows;
+using System.Xml;
 
 namespace DevExpress.Xpf.LayoutControl
 {
@@ -18,5 +21,55 @@ namespace DevExpress.Xpf.LayoutControl
         }
 
         public ObservableCollection<FrameworkElement> AvailableItems { get; } = new ObservableCollection<FrameworkElement>();
+
+        /// <summary>
+        /// Whether the selected item is marked while not in customization mode.
+        /// </summary>
+        public bool ShowSelectedItem { get; set; } = true;
+
+        public LayoutControlController Controller { get; } = new LayoutControlController();
+
+        /// <summary>
+        /// Writes the layout: the names of the named items in their order.
+        /// </summary>
+        public void WriteToXML(XmlWriter writer)
+        {
+            writer.WriteStartElement("LayoutControl");
+            foreach (UIElement child in Children)
+            {
+                if (child is FrameworkElement element && !string.IsNullOrEmpty(element.Name))
+                {
+                    writer.WriteStartElement("Item");
+                    writer.WriteAttributeString("Name", element.Name);
+                    writer.WriteEndElement();
+                }
+            }
+            writer.WriteEndElement();
+        }
+
+        /// <summary>
+        /// Puts the named items back into the order WriteToXML wrote; names the layout does not
+        /// hold are skipped.
+        /// </summary>
+        public void ReadFromXML(XmlReader reader)
+        {
+            int index = 0;
+            while (reader.Read())
+            {
+                if (reader.NodeType != XmlNodeType.Element || reader.Name != "Item")
+                    continue;
+                string name = reader.GetAttribute("Name");
+                foreach (UIElement child in Children)
+                {
+                    if (child is FrameworkElement element && element.Name == name)
+                    {
+                        Children.Remove(child);
+                        Children.Insert(Math.Min(index, Children.Count), child);
+                        index++;
+                        break;
+                    }
+                }
+            }
+        }
     }
 }

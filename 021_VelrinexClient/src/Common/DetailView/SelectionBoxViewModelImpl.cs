@@ -198,7 +198,7 @@ public partial class SelectionBoxViewModel : SelectionBoxViewModelBase, ISelecti
 
         // The lookup field is resolved by SelectionBoxPropertyName within the grid's data source
         // fields.
-        cField field = this.GridViewModel.DataTable.Fields.GetField(this.Field.SelectionBoxPropertyName);
+        cField field = this.GridViewModel.DataTable.Fields.Item(this.Field.SelectionBoxPropertyName);
 
         this.FieldDataProvider = new FieldDataProviderWrapper(field);
     }

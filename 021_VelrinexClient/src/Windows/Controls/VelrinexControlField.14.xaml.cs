@@ -28,7 +28,7 @@ public partial class VelrinexControlField : IFormDesignerControl, IFormDesignerC
             if (dataField == null)
                 return;
 
-            var e2 = new EventBeforePhoneCall(dataField.FieldName, dataField.Attributes.XmlNode, dataField.EntityTypeId, Text, ControlFieldManager.CurrentUser);
+            var e2 = new EventBeforePhoneCall(dataField.Name, dataField.Attributes.XmlNode, dataField.EntityTypeId, Text, ControlFieldManager.CurrentUser);
             await EventDispatcher.RaiseAsync(this, e2, "STRING_184004");
             // A listener that takes over supplies its own number; a blank or whitespace-only
             // number means no call is placed.
@@ -63,5 +63,15 @@ public partial class VelrinexControlField : IFormDesignerControl, IFormDesignerC
         {
             this.LogError(ex, "STRING_184092");
         }
+    }
+
+    /// <summary>
+    /// Shows the bound field's value in the control's text editor (the Value setter leaves a
+    /// bound field alone, so a refresh writes the editor directly).
+    /// </summary>
+    private Task RunStartupAsync()
+    {
+        SetText(Convert.ToString(dataField?.Value));
+        return Task.CompletedTask;
     }
 }

@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
                             // Text that does not parse as the field's numeric type throws here; it
                             // is not caught. Any other field type falls through and returns the
                             // raw text.
-                            switch (dataField.FieldType)
+                            switch (dataField.Type)
                             {
                                 case eFieldType.Integer:
                                 case eFieldType.Long:

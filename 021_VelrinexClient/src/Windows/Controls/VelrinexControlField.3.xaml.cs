@@ -222,7 +222,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             get
             {
-                return EDQNoXPStr;
+                return setPropertyList;
             }
         }
 

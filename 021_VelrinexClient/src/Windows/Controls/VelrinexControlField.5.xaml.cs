@@ -164,7 +164,7 @@ namespace Velrinex.Client.Windows.Controls
             // construction see the control as initialised, read-only and in design mode.
             isInitialized = true;
             isSetupDone = true;
-            EDQNoXPStr = new List<CSetProperty>();
+            setPropertyList = new List<CSetProperty>();
             designMode = true;
             isReadOnly = true;
             fieldname = string.Empty;
@@ -189,6 +189,26 @@ namespace Velrinex.Client.Windows.Controls
             // Caption, help and tooltip texts start empty and are applied once together.
             ApplyTexts(Caption, HelpText, ToolTipText);
             ButtonSelectRecord.Click += OnControlLoaded2;
+        }
+
+        /// <summary>
+        /// The field's help text (kept with the field; no help line is shown for it yet).
+        /// </summary>
+        public string HelpText { get; set; }
+
+        /// <summary>
+        /// The text shown as the field's tooltip; empty shows none.
+        /// </summary>
+        public string ToolTipText { get; set; }
+
+        /// <summary>
+        /// Puts the caption on the label and the tooltip text on the control.
+        /// </summary>
+        private void ApplyTexts(string caption, string helpText, string toolTipText)
+        {
+            Caption = caption;
+            HelpText = helpText;
+            ToolTip = string.IsNullOrEmpty(toolTipText) ? null : toolTipText;
         }
 
         public bool AnchorBottom

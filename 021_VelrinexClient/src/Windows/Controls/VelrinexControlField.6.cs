@@ -183,7 +183,7 @@ namespace Velrinex.Client.Windows.Controls
 								lookupDefinition.Refresh();
 								VelrinexDetailViewEx view = detailView;
 								if (view != null)
-									view.LookupHandler.ShowLookup(lookupDefinition, dataField.FieldName, null, string.Empty, false);
+									view.LookupHandler.ShowLookup(lookupDefinition, dataField.Name, null, string.Empty, false);
 								e.Handled = true;
 								break;
 							default:

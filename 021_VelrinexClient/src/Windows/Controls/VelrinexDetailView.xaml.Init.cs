@@ -134,7 +134,7 @@ namespace Velrinex.Client.Windows.Controls
                 await Task.Factory.StartNew(() => FormDesignerSaving((LayoutControl)GetContainer(), GetCurrentFormID(), name));
             }
 
-            this.LayoutControl.RunConditionalFormattingRulesForForms();
+            this.layoutControl.RunConditionalFormattingRulesForForms();
 
             // Conditional formatting rules run first so the saved JSON reflects their current
             // results.

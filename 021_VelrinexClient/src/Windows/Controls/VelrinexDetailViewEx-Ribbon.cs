@@ -139,9 +139,9 @@ public partial class VelrinexDetailViewEx
                 return;
             var selectedPart = Data.Selected;
             if (selectedPart == VelrinexDetailViewEx.DesignModeRibbon.EditPart.Label)
-                FontSize = selected.LabelFontSize;
+                FontSize = selected.Label_FontSize.ToString(CultureInfo.InvariantCulture);
             else if (selectedPart == VelrinexDetailViewEx.DesignModeRibbon.EditPart.InputField)
-                FontSize = System.Windows.Documents.TextElement.GetFontSize(selected.InputField).ToString(CultureInfo.InvariantCulture);
+                FontSize = selected.Inputfield_FontSize.ToString(CultureInfo.InvariantCulture);
             else
                 FontSize = selected.FontSize.ToString(CultureInfo.InvariantCulture);
         }

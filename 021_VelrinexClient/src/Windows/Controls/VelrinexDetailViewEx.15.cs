@@ -63,17 +63,17 @@ namespace Velrinex.Client.Windows.Controls
                 EditPart editPart = DetailView.EditorPart;
                 if (editPart == EditPart.Label)
                 {
-                    SelectedFontFamily = simpleControlField.LabelFontFamily;
-                    SelectedFontSize = simpleControlField.LabelFontSize;
+                    SelectedFontFamily = simpleControlField.Label_FontName;
+                    SelectedFontSize = simpleControlField.Label_FontSize;
                     // The colour is shown as its string form, so the ribbon binds to text rather
                     // than to a Color value.
-                    SelectedColor = simpleControlField.LabelForeColor.ToString();
+                    SelectedColor = simpleControlField.Label_Foreground.ToString();
                 }
                 else
                 {
-                    SelectedFontFamily = simpleControlField.InputFontFamily;
-                    SelectedFontSize = simpleControlField.InputFontSize;
-                    SelectedColor = simpleControlField.InputForeColor.ToString();
+                    SelectedFontFamily = simpleControlField.Inputfield_FontName;
+                    SelectedFontSize = simpleControlField.Inputfield_FontSize;
+                    SelectedColor = simpleControlField.Inputfield_Foreground.ToString();
                 }
 
                 IsReadOnlyChecked = simpleControlField.IsReadonly;

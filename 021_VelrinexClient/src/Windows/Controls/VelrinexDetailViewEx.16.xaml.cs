@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
 	{
 		#region Vars
 
-		public bool IsInEditMode => InEditMode;
+		public bool IsInEditMode => EditMode != eDataSetEditMode.None;
 
 		#endregion Vars
 

@@ -15,7 +15,7 @@ namespace Velrinex.Client.Windows.Controls
     {
         private DetailGridSettingObjectModel? FindGridSetting(string objectName, string gridName)
         {
-            return CachedDetailGridSettings.Find(setting => setting.objectName == objectName && setting.gridName == gridName);
+            return detailGridSettings.Find(setting => setting.GridDatabaseObject == objectName && setting.GridName == gridName);
         }
 
         /// <summary>
@@ -26,12 +26,12 @@ namespace Velrinex.Client.Windows.Controls
         {
             if (string.IsNullOrEmpty(fromJson))
             {
-                ClearGridSettings(CachedDetailGridSettings);
+                detailGridSettings.Clear();
                 return;
             }
 
             var root = new JsonElement(fromJson).Elements;
-            if (!root.Contains("layouts"))
+            if (!root.Exists("layouts"))
             {
                 return;
             }
@@ -50,7 +50,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
 
                 string? objectName = null;
-                if (json.Elements.Contains("object"))
+                if (json.Elements.Exists("object"))
                 {
                     objectName = json.Elements[GetJsonKey("object")].ToJsonText();
                 }
@@ -58,7 +58,7 @@ namespace Velrinex.Client.Windows.Controls
                 var gridName = json.Elements[GetJsonKey("name")].ToJsonText();
 
                 string? designGuid = null;
-                if (json.Elements.Contains("design"))
+                if (json.Elements.Exists("design"))
                 {
                     designGuid = json.Elements[GetJsonKey("design")].ToJsonText();
                 }
@@ -69,29 +69,29 @@ namespace Velrinex.Client.Windows.Controls
                 if (setting == null)
                 {
                     setting = new DetailGridSettingObjectModel();
-                    setting.gridName = gridName;
-                    setting.objectName = objectName;
-                    setting.designGuid = designGuid;
-                    setting.settingType = SettingType.GRID;
-                    CachedDetailGridSettings.Add(setting);
+                    setting.GridName = gridName;
+                    setting.GridDatabaseObject = objectName;
+                    setting.GUID = designGuid;
+                    setting.Type = SettingType.GRID;
+                    detailGridSettings.Add(setting);
                     continue;
                 }
 
                 // A changed design GUID makes the cached name and layout value stale, so both are
                 // dropped before the new GUID is stored.
-                if (setting.designGuid != designGuid)
+                if (setting.GUID != designGuid)
                 {
-                    setting.designName = null;
-                    setting.settingValue = null;
+                    setting.Name = null;
+                    setting.Value = null;
                 }
 
                 // A layout with no design GUID counts as the default design.
                 if (string.IsNullOrEmpty(designGuid))
                 {
-                    setting.designName = "Default";
+                    setting.Name = "Default";
                 }
 
-                setting.designGuid = designGuid;
+                setting.GUID = designGuid;
             }
         }
 
@@ -104,26 +104,26 @@ namespace Velrinex.Client.Windows.Controls
             var setting = FindGridSetting(objectName, gridName);
             if (setting != null)
             {
-                setting.gridName = gridName;
-                setting.objectName = objectName;
-                setting.settingValue = designValue;
-                setting.designName = designName;
+                setting.GridName = gridName;
+                setting.GridDatabaseObject = objectName;
+                setting.Value = designValue;
+                setting.Name = designName;
             }
             else
             {
                 var newSetting = new DetailGridSettingObjectModel();
-                newSetting.gridName = gridName;
-                newSetting.objectName = objectName;
-                newSetting.designName = designName;
-                newSetting.settingValue = designValue;
-                newSetting.settingType = SettingType.GRID;
+                newSetting.GridName = gridName;
+                newSetting.GridDatabaseObject = objectName;
+                newSetting.Name = designName;
+                newSetting.Value = designValue;
+                newSetting.Type = SettingType.GRID;
                 setting = newSetting;
-                CachedDetailGridSettings.Add(setting);
+                detailGridSettings.Add(setting);
             }
 
             if (designGuid != null)
             {
-                setting.designGuid = designGuid;
+                setting.GUID = designGuid;
             }
         }
 
@@ -133,7 +133,7 @@ namespace Velrinex.Client.Windows.Controls
             // at once. Otherwise it is queued in AttachedObjects until the record is saved.
             if (DataSet.EditMode == eDataSetEditMode.None)
             {
-                Connector.AttachObject(DataSet.DatabaseObjectName, ActiveGuid, Connector.GetDatabaseObjectGUID(databaseObjectName), recordGuid);
+                Connector.AttachObject(DataSet.DatabaseObjectName, ActiveGUID, Connector.GetDatabaseObjectGUID(databaseObjectName), recordGuid);
                 return;
             }
 

@@ -31,20 +31,20 @@ namespace Velrinex.Client.Windows.Controls
                     int step = 3;
                     var jsonElement = new JsonElement(fieldsDefinition);
 
-                    if (jsonElement.Root.ContainsKey(JsonConstants.Version))
+                    if (jsonElement.Elements.Exists(JsonConstants.Version))
                     {
                         // A "Version" entry that is not 2 or 3 rejects the whole layout before
                         // anything is built. Convert.ToInt32 throws on text that is not a number,
                         // and the catch below turns that into false as well.
-                        step = Convert.ToInt32(jsonElement.Root[JsonConstants.Version].Value);
+                        step = Convert.ToInt32(jsonElement.Elements[JsonConstants.Version].Value);
                         if (step != 2 && step != 3)
                         {
                             return false;
                         }
                     }
 
-                    if (jsonElement.Root.ContainsKey(JsonConstants.Caption))
-                        this.Caption = jsonElement.Root[JsonConstants.Caption].ToString();
+                    if (jsonElement.Elements.Exists(JsonConstants.Caption))
+                        this.Caption = jsonElement.Elements[JsonConstants.Caption].ToString();
 
                     // A name can be registered only once in a WPF name scope. Every control name
                     // is removed before it is created again, so InitForm can run again on the same
@@ -54,10 +54,10 @@ namespace Velrinex.Client.Windows.Controls
 
                     cFields fields = await Velrinex.Client.Common.ServerConnector.DatabaseObjectFieldsLoader.GetFieldsDefinition(this.Connector, this.ConnectorDataTable.SerialnoType);
 
-                    if (jsonElement.Root.ContainsKey(JsonConstants.Forms))
+                    if (jsonElement.Elements.Exists(JsonConstants.Forms))
                     {
                         // lay out the controls
-                        foreach (var currentElement in (IEnumerable<IJsonElement>)jsonElement.Root[JsonConstants.Forms].Children)
+                        foreach (var currentElement in (IEnumerable<IJsonElement>)jsonElement.Elements[JsonConstants.Forms].Children)
                         {
                             // Each form entry holds its settings as a JSON string, so the string
                             // is parsed before its children can be read.
@@ -85,7 +85,7 @@ namespace Velrinex.Client.Windows.Controls
                                         // record's field list and is always shown. A plain field
                                         // name is shown only if the record type defines it.
                                         if (dataField.IndexOf(DataFieldPathSeparator, StringComparison.Ordinal) < 0)
-                                            showField = fields.Contains(dataField);
+                                            showField = fields.Exists(dataField);
 
                                         if (!showField)
                                             break;
@@ -112,7 +112,7 @@ namespace Velrinex.Client.Windows.Controls
                                             // ControlProperties and that the layout also supplies
                                             // are taken over. Unknown keys in the layout are
                                             // ignored.
-                                            if (!currentElement.Elements.ContainsKey(this.GetJsonKey(prop.key)))
+                                            if (!currentElement.Elements.Exists(this.GetJsonKey(prop.key)))
                                                 continue;
 
                                             PropertyInfo propertyInfo = cell.GetType().GetProperty(prop.key);
@@ -140,7 +140,7 @@ namespace Velrinex.Client.Windows.Controls
                                 case ControlTypes.ChildTree:
                                 case ControlTypes.ChildCards:
                                     {
-                                        if (!currentElement.Elements.ContainsKey(this.GetJsonKey(JsonConstants.ChildObject)))
+                                        if (!currentElement.Elements.Exists(this.GetJsonKey(JsonConstants.ChildObject)))
                                             break;
 
                                         string currentName = currentElement.Elements[this.GetJsonKey(JsonConstants.ChildObject)].ToString();
@@ -197,9 +197,9 @@ namespace Velrinex.Client.Windows.Controls
                         // Tab handlers, customization labels and header translation are applied
                         // only when the layout has a field filter. A layout without one keeps its
                         // group headers as stored.
-                        if (jsonElement.Root.ContainsKey(JsonConstants.FieldFilter))
+                        if (jsonElement.Elements.Exists(JsonConstants.FieldFilter))
                         {
-                            this.fieldNameFilter = jsonElement.Root[JsonConstants.FieldFilter].ToString();
+                            this.fieldNameFilter = jsonElement.Elements[JsonConstants.FieldFilter].ToString();
                             // Version 2 layouts keep their field filter in an older form and are
                             // converted first. Version 3 filters are used as stored.
                             if (step == 2)
@@ -235,7 +235,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Any failure while building, including a missing key in a form entry, is logged
                 // and reported as false. Controls created before the failure remain on the form.
-                ClientLogExtensions.Log(ex, ex.Message, true, this, LogLevel.Error, nameof(InitForm));
+                this.LogError(ex, ex.Message, true);
                 this.ResetButtonStates();
                 return false;
             }

@@ -37,17 +37,17 @@ namespace Velrinex.Client.Windows.Controls
                     case "String97170":
                         // The refresh runs only when the save succeeded and left no edit open; a
                         // failed or partial save keeps the user's unsaved changes on screen.
-                        if (await SaveAsync(false) && EditMode == eDataSetEditMode.None)
+                        if (await SaveChangesAsync(false) && EditMode == eDataSetEditMode.None)
                             await DataLayer.RefreshAsync();
                         break;
                     case "String97212":
                         // This save passes true, unlike the other save commands, and the view
                         // closes only if it reports success.
-                        if (await SaveAsync(true))
+                        if (await SaveChangesAsync(true))
                             CloseView();
                         break;
                     case "String97236":
-                        if (await SaveAsync(false) && EditMode == eDataSetEditMode.None)
+                        if (await SaveChangesAsync(false) && EditMode == eDataSetEditMode.None)
                         {
                             // The host is flagged before the view closes so the window treats the
                             // close as already requested; with no host window, only the view is

@@ -29,7 +29,7 @@ public partial class VelrinexDetailViewEx:UserControl, IDatabaseObjectContainer,
     {
         RecordSource = new cDbRecordSourceDefinition();
         RecordSource.DatabaseObjectChanged += RecordSourceDatabaseObjectChanged;
-        GetFieldNamesMethode = GetFieldNames;
+        GetFieldNamesMethode = LoadFieldNames;
         InitializeComponent();
         lytMain.LayoutChanged += LytMainLayoutChanged;
     }
@@ -83,7 +83,7 @@ public partial class VelrinexDetailViewEx:UserControl, IDatabaseObjectContainer,
         // called.
         if (ActiveControls == null)
             return fieldNames;
-        cFields fields = await ServerConnection.GetTypeFieldsAsync(RecordSource.TypeName);
+        cFields fields = await Connector.GetObjectFields(ObjectName);
         List<string> referencedTypes = new List<string>();
         foreach (VelrinexControlField field in ActiveControls)
         {
@@ -95,14 +95,15 @@ public partial class VelrinexDetailViewEx:UserControl, IDatabaseObjectContainer,
             string fieldName = field.Fieldname.Substring(0, pos);
             if (!fields.ContainsKey(fieldName))
                 continue;
-            string typeName = fields[fieldName].ObjectTypeName;
+            string typeName = fields[fieldName].LinkDatabaseObject;
             if (!string.IsNullOrEmpty(typeName))
                 referencedTypes.Add(typeName);
         }
         // Loads every referenced type in one batch before the visibility checks below, so dotted
         // paths such as "Customer.Name" can be resolved on the related type. The list may hold the
         // same type more than once.
-        await ServerConnection.LoadTypeFieldsAsync(referencedTypes);
+        foreach (string typeName in referencedTypes)
+            await Connector.GetObjectFields(typeName);
         foreach (VelrinexControlField field in ActiveControls)
         {
             // Names already in the list are skipped, so nothing is added twice and no extra server
@@ -115,7 +116,7 @@ public partial class VelrinexDetailViewEx:UserControl, IDatabaseObjectContainer,
             // visibility check.
             if (pos > 0 && !fields.ContainsKey(field.Fieldname.Substring(0, pos)))
                 continue;
-            bool isVisible = await ServerConnection.CheckFieldIsVisibleAsync(RecordSource.TypeName, field.Fieldname);
+            bool isVisible = (await Connector.GetFieldInDatabaseObject(ObjectName, field.Fieldname))?.ControlVisible == true;
             if (isVisible)
                 fieldNames.Add(field.Fieldname);
         }

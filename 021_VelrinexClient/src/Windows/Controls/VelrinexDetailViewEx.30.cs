@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Controls
                 var maxAttempts = 20;
                 // Polls at most 20 times with a 100 ms delay, which is about 2 seconds. The
                 // handler continues even if DataContext is still null.
-                while (this.DetailLayoutControl.DataContext == null && attempt < maxAttempts)
+                while (this.layoutControl.DataContext == null && attempt < maxAttempts)
                 {
                     await Task.Delay(100);
                     attempt++;

@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // An open field editor is closed before the edit mode is checked, so its pending value
             // can reach the record before the save prompt.
-            VelrinexControlField cntField = this.FocusedControl as VelrinexControlField;
+            VelrinexControlField cntField = this.focusedControl as VelrinexControlField;
             if (cntField != null)
             {
                 await cntField.TryCloseAsync();

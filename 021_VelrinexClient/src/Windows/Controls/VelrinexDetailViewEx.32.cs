@@ -61,10 +61,10 @@ namespace Velrinex.Client.Windows.Controls
             string json = this.caption;
             ClientLogExtensions.Log(this, "Adding json to the detailview", null, "VelrinexDetailViewEx");
             ClientLogExtensions.Log(this, "Clearing local copies of the desktop extensions", null, "VelrinexDetailViewEx");
-            this.VelrinexDesktop.DesktopExtensions.Clear();
+            this.Desktop.DesktopExtensions.Clear();
             JsonElement jsonElement = new JsonElement(json);
 
-            if (!jsonElement.Root.ContainsKey("Extensions"))
+            if (!jsonElement.Elements.Exists("Extensions"))
             {
                 return;
             }
@@ -79,7 +79,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // Each element must be a string. Non-string entries become null ids rather than
                 // being skipped.
-                List<string> requiredPluginIds = ((IEnumerable<IJsonElement>)jsonElement.Root.GetValue("Extensions").Value)
+                List<string> requiredPluginIds = ((IEnumerable<IJsonElement>)jsonElement.Elements["Extensions"].Value)
                     .Select(element => element.Value as string)
                     .ToList();
 
@@ -111,7 +111,7 @@ namespace Velrinex.Client.Windows.Controls
             // every one has been registered with the desktop.
             if (loadedFromServer)
             {
-                await this.VelrinexDesktop.DesktopExtensions
+                await this.Desktop.DesktopExtensions
                     .Select(viewModel => viewModel.Title)
                     .RegisterAtServerAsync(this.Context.Connector);
             }

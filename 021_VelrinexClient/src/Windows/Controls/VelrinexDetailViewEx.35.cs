@@ -61,7 +61,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         if (this.DesignMode)
         {
             this.DesignMode = false;
-            await this.SetDesignModeAsync(false);
+            await this.SetDesignMode(false);
         }
 
         // The editor is already assigned to CcGridSettingsContent, so showing that host and hiding

@@ -31,14 +31,14 @@ namespace Velrinex.Client.Windows.Controls
             var entryPath = EntryFolder.Path;
             var entryContent = EntryContent;
 
-            foreach (var attachmentObject in AttachmentObjects)
+            foreach (var attachmentObject in attachmentObjects)
             {
                 await connector9.UploadFileAsync(entryPath, entryContent, connector9.GetContentType(attachmentObject.FileName), attachmentObject.FilePath);
             }
 
             // Cleared only after all uploads succeed; if one throws, the list keeps every
             // attachment, including those already sent.
-            AttachmentObjects.Clear();
+            attachmentObjects.Clear();
 
             if (EntryKey != string.Empty)
             {

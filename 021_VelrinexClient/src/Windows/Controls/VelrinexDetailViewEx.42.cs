@@ -71,7 +71,7 @@ namespace Velrinex.Client.Windows.Controls
                     Velrinex.Types.eDataSetEditMode editMode = this.EditMode;
                     if (editMode == Velrinex.Types.eDataSetEditMode.Edit || editMode == Velrinex.Types.eDataSetEditMode.AddNew)
                     {
-                        await SaveAsync(true);
+                        await SaveChangesAsync(true);
                     }
                     else
                     {

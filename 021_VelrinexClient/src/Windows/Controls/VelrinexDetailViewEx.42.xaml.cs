@@ -33,7 +33,7 @@ public partial class VelrinexDetailViewEx
 
         // In any edit mode other than View, nothing is reloaded and only the button states are
         // updated.
-        if (DataSetEditMode == eDataSetEditMode.None) {
+        if (EditMode == eDataSetEditMode.None) {
             this.CurrentExtensionModels = null;
             bool bGridsChanged = false;
 

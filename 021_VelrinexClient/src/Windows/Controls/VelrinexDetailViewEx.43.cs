@@ -17,7 +17,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
     public virtual async Task<bool> SetEditMode(cField field, string guid, bool setEditMode = true)
     {
         // Replaces the caller's field with the record's own field of the same name.
-        field = ConnectorDataTable.Fields.GetField(field.Name);
+        field = ConnectorDataTable.Fields.Item(field.Name);
 
         // An empty key counts as no key.
         if (guid != null && guid.Length == 0)
@@ -25,7 +25,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             guid = null;
         }
 
-        if (setEditMode && DataSetEditMode == Velrinex.Types.eDataSetEditMode.None)
+        if (setEditMode && EditMode == Velrinex.Types.eDataSetEditMode.None)
         {
             field.DefaultValue = guid;
             if (Content is Control control)
@@ -42,7 +42,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
     public virtual async Task SetCurrentValueInControl(string fieldName, object value)
     {
-        await SetFieldValueInRecord(ConnectorDataTable.Fields.GetField(fieldName), value, null);
+        await SetFieldValueInRecord(ConnectorDataTable.Fields.Item(fieldName), value, null);
         // Every on-screen control bound to the field name gets the value; none may match.
         foreach (var controlField in VelrinexFields.Where(t => t.FieldName == fieldName))
         {

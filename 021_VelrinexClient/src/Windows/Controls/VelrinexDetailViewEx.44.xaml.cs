@@ -37,7 +37,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
             // The tenant comparison is added only when the record carries that field, so records
             // without it share one default per table and field.
-            if (ConnectorDataTable.Fields.Contains(NameLookup.Get(81412)))
+            if (ConnectorDataTable.Fields.Exists(NameLookup.Get(81412)))
             {
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(81412), eFieldComparison.Equal, ConnectorDataTable.Fields[NameLookup.Get(81412)].Value));
                 filterByTenant = true;

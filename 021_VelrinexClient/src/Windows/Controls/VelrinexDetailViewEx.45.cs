@@ -68,7 +68,7 @@ namespace Velrinex.Client.Windows.Controls
 						{
 							ConnectorDataTable.FieldNames.Add(entry.Key);
 						}
-						ConnectorDataTable.FieldNames = await SortFieldNamesAsync(ConnectorDataTable.FieldNames);
+						ConnectorDataTable.FieldNames = await GetFieldNames(ConnectorDataTable.FieldNames);
 						fieldNamesLoaded = true;
 					}
 					ConnectorDataTable.IsActive = true;
@@ -172,7 +172,7 @@ namespace Velrinex.Client.Windows.Controls
 						{
 							ConnectorDataTable.FieldNames.Add(entry.Key);
 						}
-						ConnectorDataTable.FieldNames = await SortFieldNamesAsync(ConnectorDataTable.FieldNames);
+						ConnectorDataTable.FieldNames = await GetFieldNames(ConnectorDataTable.FieldNames);
 						fieldNamesLoaded = true;
 					}
 					cFilter filter = new cFilter();
@@ -365,19 +365,6 @@ namespace Velrinex.Client.Windows.Controls
 		}
 
 		/// <summary>
-		/// The field names in the order the record is read: the key field (GUID) first, the
-		/// others by name.
-		/// </summary>
-		private Task<cFieldNames> SortFieldNamesAsync(cFieldNames fieldNames)
-		{
-			cFieldNames sorted = new cFieldNames();
-			sorted.AddRange(fieldNames
-				.OrderBy(name => string.Equals(name, "GUID", StringComparison.OrdinalIgnoreCase) ? 0 : 1)
-				.ThenBy(name => name, StringComparer.OrdinalIgnoreCase));
-			return Task.FromResult(sorted);
-		}
-
-		/// <summary>
 		/// Takes the field controls that the loaded design placed on the layout as the view's
 		/// active controls.
 		/// </summary>
@@ -408,6 +395,22 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				await InitForm(setting.Value);
 			}
+		}
+
+		/// <summary>
+		/// A record the user may not edit shows all its field controls read-only; otherwise the
+		/// controls keep the state worked out per field.
+		/// </summary>
+		private Task UpdateReadOnlyAsync(bool editable)
+		{
+			if (!editable && ActiveControls != null)
+			{
+				foreach (VelrinexControlField controlField in ActiveControls)
+				{
+					controlField.IsReadonly = true;
+				}
+			}
+			return Task.CompletedTask;
 		}
 	}
 }

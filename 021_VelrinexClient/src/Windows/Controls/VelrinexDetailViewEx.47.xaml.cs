@@ -75,7 +75,7 @@ namespace Velrinex.Client.Windows.Controls
                 this.ConnectorDataTable.FieldNames.Add(pair.Key);
               }
             }
-            this.ConnectorDataTable.FieldNames = await this.SortFieldNamesAsync(this.ConnectorDataTable.FieldNames);
+            this.ConnectorDataTable.FieldNames = await this.GetFieldNames(this.ConnectorDataTable.FieldNames);
             skipUpdate = true;
           }
 
@@ -148,7 +148,7 @@ namespace Velrinex.Client.Windows.Controls
               }
             }
             await this.ResetValuesAsync();
-            this.ConnectorDataTable.FieldNames = await this.SortFieldNamesAsync(this.ConnectorDataTable.FieldNames);
+            this.ConnectorDataTable.FieldNames = await this.GetFieldNames(this.ConnectorDataTable.FieldNames);
             this.ConnectorDataTable.IsActive = true;
             // The retry passes false where the first attempt passed true. Any exception from this
             // second load leaves the method; the finally block still clears the busy indicator.
@@ -211,7 +211,7 @@ namespace Velrinex.Client.Windows.Controls
                 this.ConnectorDataTable.FieldNames.Add(pair.Key);
               }
             }
-            this.ConnectorDataTable.FieldNames = await this.SortFieldNamesAsync(this.ConnectorDataTable.FieldNames);
+            this.ConnectorDataTable.FieldNames = await this.GetFieldNames(this.ConnectorDataTable.FieldNames);
             skipUpdate = true;
           }
 

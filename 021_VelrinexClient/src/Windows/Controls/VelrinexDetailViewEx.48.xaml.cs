@@ -72,9 +72,9 @@ namespace Velrinex.Client.Windows.Controls
 
                 // Entries in AttachmentObjects are added after the table-linked tiles, so they
                 // always come last. Nothing here removes a record that appears in both sources.
-                if (this.AttachmentObjects.Count > 0)
+                if (this.attachmentObjects.Count > 0)
                 {
-                    foreach (AttachmentObject attachmentObject in this.AttachmentObjects)
+                    foreach (AttachmentObject attachmentObject in this.attachmentObjects)
                     {
                         cFilter filter = new cFilter();
                         filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "IdRow", eFieldComparison.Equal,

@@ -57,9 +57,9 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 // Shown after the server attachments and not checked against them, so an object in
                 // both lists gets two buttons.
-                if (AttachmentObjects.Count > 0)
+                if (attachmentObjects.Count > 0)
                 {
-                    foreach (var attachmentObject in AttachmentObjects)
+                    foreach (var attachmentObject in attachmentObjects)
                     {
                         cFilter filter = new cFilter();
                         filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(17076, NameLookup.ResourceSet), eFieldComparison.Equal, attachmentObject.Id));

@@ -24,13 +24,13 @@ namespace Velrinex.Client.Windows.Controls
             bool editable = true;
             // In New and Edit modes, a field stays editable only while TableName matches the
             // database object's table.
-            if (mEditMode == eDataSetEditMode.AddNew || mEditMode == eDataSetEditMode.Edit)
+            if (EditMode == eDataSetEditMode.AddNew || EditMode == eDataSetEditMode.Edit)
             {
                 if (!string.Equals(TableName, ConnectorDataTable.ObjectName))
                     editable = false;
             }
 
-            if (!editable || controlField.Field.IsPrimaryKey || controlField.Field.ControlReadOnly || !controlField.Field.IsWritable)
+            if (!editable || controlField.Field.UniqueIndexField || controlField.Field.ControlReadOnly || !controlField.Field.IsWritable)
             {
                 controlField.IsEditable = false;
                 controlField.IsReadonly = true;
@@ -72,8 +72,8 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // When the group name is itself a field of the database object, that
                         // field's read-only flag decides the state.
-                        controlField.IsReadonly = ConnectorDataTable.Fields[groupName].IsReadOnly;
-                        controlField.IsEditable = !ConnectorDataTable.Fields[groupName].IsReadOnly;
+                        controlField.IsReadonly = ConnectorDataTable.Fields[groupName].ControlReadOnly;
+                        controlField.IsEditable = !ConnectorDataTable.Fields[groupName].ControlReadOnly;
                     }
                 }
             }

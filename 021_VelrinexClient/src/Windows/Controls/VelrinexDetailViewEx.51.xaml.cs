@@ -71,7 +71,7 @@ namespace Velrinex.Client.Windows.Controls
                         // The null-conditional covers a missing Fields collection. If Find returns
                         // null for the master key field, reading Value throws, and the outer catch
                         // logs it.
-                        var keyValue = ConnectorDataTable.Fields?.Find(grid.DetailSetting.MasterKeyField).Value;
+                        var keyValue = ConnectorDataTable.Fields?.Item(grid.DetailSetting.MasterKeyField).Value;
                         if (keyValue != null)
                         {
                             // The non-short-circuit | evaluates both operands. The result is true

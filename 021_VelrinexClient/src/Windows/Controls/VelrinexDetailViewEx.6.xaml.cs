@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
 
         public async Task<bool> CreateLayoutFromJSONSetting(string value)
         {
-            return await CreateLayoutFromJSONSettingV2(value);
+            return await InitForm(value);
         }
 
         // Moves the editor between its layout panel and pnlFullScreenContainer; requesting full

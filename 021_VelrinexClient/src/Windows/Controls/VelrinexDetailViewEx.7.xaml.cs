@@ -110,7 +110,7 @@ public partial class VelrinexDetailViewEx : IDatabaseObjectContainer, IDesktopUs
 	private async Task RefreshEditInternal()
 	{
 		await EditInternal(myControl, removeEditFlag: false);
-		await ApplyUserSettings(ActiveGuid, LoadUserSettings(), myControl);
+		await ApplyUserSettings(ActiveGUID, LoadUserSettings(), myControl);
 	}
 
 	private async Task EditInternal(System.Windows.Controls.Control myControl)

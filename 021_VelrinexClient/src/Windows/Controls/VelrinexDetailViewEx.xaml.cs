@@ -117,7 +117,7 @@ namespace Velrinex.Client.Windows.Controls
         private VelrinexDesktop desktopRef;
         private bool designChanged;
         private bool doNotLoadNextTime;
-        private List<DetailGridSettingObjectModel> detailGridSettings;
+        private List<DetailGridSettingObjectModel> detailGridSettings = new List<DetailGridSettingObjectModel>();
         private bool isReadOnly;
         private bool isDisposing;
         private IServerConnector connector7;
