@@ -33,7 +33,7 @@ public partial class VelrinexDetailViewEx
 
         // In any edit mode other than View, nothing is reloaded and only the button states are
         // updated.
-        if (DataSetEditMode == eDataSetEditMode.None) {
+        if (EditMode == eDataSetEditMode.None) {
             this.CurrentExtensionModels = null;
             bool bGridsChanged = false;
 
@@ -62,7 +62,7 @@ public partial class VelrinexDetailViewEx
             pendingState = result;
             log4Tech.LogInfo(this, "Detail view refreshed", null, "DetailViewEx");
         } else if (buttons != null && buttons.Count > 0) {
-            RefreshButtonStates();
+            ShowEditMode();
         }
     }
 }

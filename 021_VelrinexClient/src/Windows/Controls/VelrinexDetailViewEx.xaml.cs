@@ -99,12 +99,12 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private Dictionary<string, bool> childGridShowAll;
         private string selectedDesignName;
-        private List<VelrinexControlField> activeFields;
+        private List<VelrinexControlField> activeFields = new List<VelrinexControlField>();
         private string boxSaveGuid;
         private bool embeddedFlag;
         private string lastDesignGuid;
         private string internalName;
-        private List<AttachmentObject> attachmentObjects;
+        private List<AttachmentObject> attachmentObjects = new List<AttachmentObject>();
         private IActiveSetting activeSettingRef;
         private object senderObject;
         private object fromSenderObject;
@@ -117,7 +117,7 @@ namespace Velrinex.Client.Windows.Controls
         private VelrinexDesktop desktopRef;
         private bool designChanged;
         private bool doNotLoadNextTime;
-        private List<DetailGridSettingObjectModel> detailGridSettings;
+        private List<DetailGridSettingObjectModel> detailGridSettings = new List<DetailGridSettingObjectModel>();
         private bool isReadOnly;
         private bool isDisposing;
         private IServerConnector connector7;
@@ -133,7 +133,7 @@ namespace Velrinex.Client.Windows.Controls
         private bool isSearchActive;
         private List<string> recentKeys;
         private List<VelrinexButton> buttons;
-        private ObservableCollection<DesktopExtensionItem> desktopExtensionItems;
+        private ObservableCollection<DesktopExtensionItem> desktopExtensionItems = new ObservableCollection<DesktopExtensionItem>();
         private bool goBackFlag;
         private List<Control> controls;
         private bool isSelectionMode;
