@@ -86,13 +86,13 @@ namespace Velrinex.Client
                 case "Velrinex.Client.Windows.Controls.VelrinexDesktop+EventDoActionMenuMethod":
                     {
                         var actionMenuMethod = Event as VelrinexDesktop.EventDoActionMenuMethod;
-                        if ((actionMenuMethod != null) && (actionMenuMethod.MethodName == "ShowDesktopInfo"))
+                        if ((actionMenuMethod != null) && (actionMenuMethod.Name == "ShowDesktopInfo"))
                         {
                             ShowDesktopInfo(actionMenuMethod.Desktop);
                         }
                         if (actionMenuMethod != null)
                         {
-                            switch (actionMenuMethod.MethodName)
+                            switch (actionMenuMethod.Name)
                             {
                                 case "CreatePurchaseOrder":
                                     await CreatePurchaseOrder(actionMenuMethod.Desktop);
@@ -131,7 +131,7 @@ namespace Velrinex.Client
                                     {
                                         var showWorkflow = new VelrinexShowWorkflow();
                                         string firstText = actionMenuMethod.Desktop.AppGuid;
-                                        string secondText = actionMenuMethod.Desktop.SelectedGuids[0];
+                                        string secondText = actionMenuMethod.Desktop.GetSelectedIds()[0];
                                         IPluginObject result = await actionMenuMethod.Desktop.ShowUserControl(showWorkflow, Properties.Resources.ShowWorkflowTitle);
                                         if (result != null)
                                         {
@@ -151,7 +151,7 @@ namespace Velrinex.Client
                                         break;
                                     }
                                 default:
-                                    if (actionMenuMethod.MethodName == "SetFieldValues")
+                                    if (actionMenuMethod.Name == "SetFieldValues")
                                     {
                                         if (actionMenuMethod.Desktop.SelectedItems.Count() > 0)
                                         {
@@ -163,7 +163,7 @@ namespace Velrinex.Client
                                         }
                                         actionMenuMethod.Handled = true;
                                     }
-                                    else if (actionMenuMethod.MethodName == "UserSettings")
+                                    else if (actionMenuMethod.Name == "UserSettings")
                                     {
                                         var userSettings = new VelrinexUserSettings { Desktop = actionMenuMethod.Desktop, Connector = Connector };
                                         Connector.AddPluginObject(userSettings);
@@ -171,7 +171,7 @@ namespace Velrinex.Client
                                         await userSettings.ExecuteAsync();
                                         actionMenuMethod.Handled = true;
                                     }
-                                    else if (actionMenuMethod.MethodName == "CopyDocumentSettings")
+                                    else if (actionMenuMethod.Name == "CopyDocumentSettings")
                                     {
                                         var copyDocumentSettings = new VelrinexCopyDocumentSettings { Desktop = actionMenuMethod.Desktop, Connector = Connector };
                                         Connector.AddPluginObject(copyDocumentSettings);
@@ -179,7 +179,7 @@ namespace Velrinex.Client
                                         copyDocumentSettings.Execute();
                                         actionMenuMethod.Handled = true;
                                     }
-                                    else if (actionMenuMethod.MethodName == "Synchronization")
+                                    else if (actionMenuMethod.Name == "Synchronization")
                                     {
                                         if (Mandant.CurrentUser.Rights.IndexOf("synchronization", StringComparison.Ordinal) >= 0)
                                         {

@@ -2,7 +2,6 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
-using Velrinex.Client.Windows.Controls.VelrinexDesktop;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Windows.Logging;
 using Velrinex.Client.Windows.ServerCommunicator;
@@ -36,7 +35,7 @@ namespace Velrinex.Client
                 // are absent in debug sessions.
                 if (Tools.DebuggerAttached) return;
 
-                if (ServerConnector == null) return;
+                if (Connector == null) return;
 
                 if (Desktop == null) return;
 

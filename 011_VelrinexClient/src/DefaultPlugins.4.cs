@@ -39,7 +39,7 @@ namespace Velrinex.Client
 
                 parameters.Add(new Velrinex.Database.cProcessParameter { Name = "RepoPath", Value = strVerzeichnis });
 
-                string strResult = await this.Server.ExecuteServerFunction("DefaultPlugins", "DoDefaultInstallOfGit", parameters);
+                string strResult = await this.Connector.DoObjectProcess("DefaultPlugins", "DoDefaultInstallOfGit", parameters);
 
                 // An empty result string means success. Any other text is the server's error and
                 // is appended to the failure message.
@@ -54,7 +54,7 @@ namespace Velrinex.Client
 
                 // The grid is reloaded whether the server call succeeded or failed.
                 Velrinex.Client.Windows.Controls.VelrinexGrid _mgCurrentGrid;
-                _mgCurrentGrid = desktop.GetCurrentView as Velrinex.Client.Windows.Controls.VelrinexGrid;
+                _mgCurrentGrid = desktop.MainContent as Velrinex.Client.Windows.Controls.VelrinexGrid;
 
                 // If the current view is not a grid (including no view at all), nothing is
                 // refreshed.
@@ -67,7 +67,7 @@ namespace Velrinex.Client
             }
             catch(Exception ex)
             {
-                LogException(ex, "DoDefaultInstallOfGit");
+                this.LogException(ex, "DoDefaultInstallOfGit");
                 VelrinexMessageBox.Show(Properties.Resources.ServerFunctionFailed + ex.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             }
         }
@@ -93,7 +93,7 @@ namespace Velrinex.Client
                 // The server function name must match the server's registration under
                 // "DefaultPlugins". The parameter names "RepoPath" and "Mandant" must match what
                 // that function reads.
-                string strResult = await this.Server.ExecuteServerFunction("DefaultPlugins", "DoDefValueExportGit", parameters);
+                string strResult = await this.Connector.DoObjectProcess("DefaultPlugins", "DoDefValueExportGit", parameters);
 
                 if (strResult == string.Empty)
                 {
@@ -105,7 +105,7 @@ namespace Velrinex.Client
                 }
 
                 Velrinex.Client.Windows.Controls.VelrinexGrid _mgCurrentGrid;
-                _mgCurrentGrid = desktop.GetCurrentView as Velrinex.Client.Windows.Controls.VelrinexGrid;
+                _mgCurrentGrid = desktop.MainContent as Velrinex.Client.Windows.Controls.VelrinexGrid;
 
                 if (_mgCurrentGrid == null)
                 {
@@ -118,7 +118,7 @@ namespace Velrinex.Client
             {
                 // The exception is logged under the command name so that failures from the two
                 // commands can be told apart.
-                LogException(ex, "DoDefValueExportGit");
+                this.LogException(ex, "DoDefValueExportGit");
                 VelrinexMessageBox.Show(Properties.Resources.ServerFunctionFailed + ex.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             }
         }

@@ -21,7 +21,7 @@ DefaultPlugins:PluginObject
 			parameter.Name="PLACEHOLDER_PARAMETER";
 			parameter.Value=value;
 			parameters.Add(parameter);
-			string result=await this.ServerConnector.ExecuteProcessAsync("PLACEHOLDER_PROCESS","MenuW1Click",parameters);
+			string result=await this.Connector.DoObjectProcess("PLACEHOLDER_PROCESS","MenuW1Click",parameters);
 			// Only an exactly empty reply shows the no-result notice; a null reply falls to the
 			// else branch and is appended as nothing.
 			if(result==string.Empty)

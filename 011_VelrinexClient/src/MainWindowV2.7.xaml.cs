@@ -29,7 +29,7 @@ namespace Velrinex.Client
                 var @object = new VelrinexDesktop(this, panel, Connector, bShowMenu);
                 @object.LuaFactory = new Windows.Controls.Lua.LuaFactory();
                 @object.ServerName = SelectedServer;
-                @object.StartApp += OnStartApp;
+                @object.StartAppAction += OnStartApp;
                 this.SubscribeDesktopEvents(@object);
 
                 if (Connector.IsLoggedIn)
@@ -88,13 +88,13 @@ namespace Velrinex.Client
             e.DoSearchAll += RemoveTabHeaders;
             e.DoShowThread += OnShowThread;
             e.DoSearchResult += OnCloseRequested;
-            e.NewTabRequested += OnRootClosed;
+            e.CloseDesktopSettings += OnRootClosed;
             e.CloseDesktop += HandleCloseDesktop;
             e.ChangeTabItemHeader += OnTabItemHeaderClicked;
             e.LockScreen += OnDesktopChanged;
             e.SaveLayout += ManageRefreshTimer;
-            e.ConfirmAction += AcquireBusyState;
-            e.EnterPasswordClosed += ReleaseBusyState;
+            e.ShowWaitingDialog += AcquireBusyState;
+            e.CollapseWaitingDialog += ReleaseBusyState;
             e.Loaded += OnWindowLoaded;
             e.DoChangeClient += _ActiveDesktop_DoChangeClient;
         }
@@ -134,13 +134,13 @@ namespace Velrinex.Client
             e.DoSearchAll += RemoveTabHeaders;
             e.DoShowThread += OnShowThread;
             e.DoSearchResult += OnCloseRequested;
-            e.NewTabRequested += OnRootClosed;
+            e.CloseDesktopSettings += OnRootClosed;
             e.CloseDesktop += HandleCloseDesktop;
             e.ChangeTabItemHeader += OnTabItemHeaderClicked;
             e.LockScreen += OnDesktopChanged;
             e.SaveLayout += ManageRefreshTimer;
-            e.ConfirmAction += AcquireBusyState;
-            e.EnterPasswordClosed += ReleaseBusyState;
+            e.ShowWaitingDialog += AcquireBusyState;
+            e.CollapseWaitingDialog += ReleaseBusyState;
             e.Loaded += OnWindowLoaded;
             e.DoChangeClient += _ActiveDesktop_DoChangeClient;
         }
