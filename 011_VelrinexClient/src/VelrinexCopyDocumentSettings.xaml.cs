@@ -104,7 +104,7 @@ namespace Velrinex.Client
             {
                 // Closes this panel from the desktop. Desktop must already be set, or Escape fails
                 // here.
-                _desktop.CloseDocument(this, false, true);
+                _desktop.RemoveElement(this, false, true);
             }
         }
 

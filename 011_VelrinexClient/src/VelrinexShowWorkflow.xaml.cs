@@ -10,6 +10,7 @@ using System.Windows.Input;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
 using Newtonsoft.Json;
 
@@ -50,7 +51,7 @@ namespace Velrinex.Client
         {
             if (e.Key == Key.Escape)
             {
-                desktop.CloseUserControl(this, false, true);
+                desktop.RemoveElement(this, false, true);
             }
         }
 
@@ -79,7 +80,7 @@ namespace Velrinex.Client
             {
                 workflowGuid = documentPosition;
             }
-            else if (await Connector.FieldExists(databaseObjectName, DatabaseObjectNames.Workflow_WorkflowAttribute))
+            else if (await Connector.ExistsFieldInDatabaseObject(databaseObjectName, DatabaseObjectNames.Workflow_WorkflowAttribute))
             {
                 var fieldNames = new Velrinex.Database.cFieldNames();
                 fieldNames.Add(StandardFieldNames.Guid);
@@ -87,13 +88,13 @@ namespace Velrinex.Client
 
                 var table = new ServerConnectorDataTable(Connector, databaseObjectName, fieldNames);
                 var filter = new Velrinex.Database.cFilter();
-                filter.And.Add(new Velrinex.Database.cFilterComparison(StandardFieldNames.Guid, Velrinex.Types.eFieldComparison.Equal, documentPosition));
-                await table.GetAllRows(filter, null);
+                filter.Comparisons.Add(new Velrinex.Database.cFilterComparison(StandardFieldNames.Guid, Velrinex.Types.eFieldComparison.Equal, documentPosition));
+                await table.Open(filter, null);
                 // If no row matches, workflowGuid stays empty and that empty value is still sent
                 // to the server function.
                 if (table.Rows.Count > 0)
                 {
-                    workflowGuid = ValueConvan.ToString(table.Current[DatabaseObjectNames.Workflow_WorkflowAttribute]);
+                    workflowGuid = ClientMethods.VarToString(table.Item(DatabaseObjectNames.Workflow_WorkflowAttribute));
                 }
             }
             else
@@ -104,17 +105,17 @@ namespace Velrinex.Client
 
             var parameters = new Velrinex.Database.cProcessParameters();
             var parameter = new Velrinex.Database.cProcessParameter();
-            parameter.Variablename = DatabaseObjectNames.Workflow_WorkflowAttribute;
+            parameter.Name = DatabaseObjectNames.Workflow_WorkflowAttribute;
             parameter.Value = workflowGuid;
             parameters.Add(parameter);
 
             var flagParameter = new Velrinex.Database.cProcessParameter();
             // This flag is always sent as true together with the workflow Guid.
-            flagParameter.Variablename = DatabaseObjectNames.Workflow_WorkflowAttribute_IsDataTable;
+            flagParameter.Name = DatabaseObjectNames.Workflow_WorkflowAttribute_IsDataTable;
             flagParameter.Value = true;
             parameters.Add(flagParameter);
 
-            string functionValue = await Connector.CallFunction<string>(DatabaseObjectNames.Workflow_Document, DatabaseObjectNames.Client_GetWorkflowParameters, parameters);
+            string functionValue = await Connector.DoObjectProcess(DatabaseObjectNames.Workflow_Document, DatabaseObjectNames.Client_GetWorkflowParameters, parameters);
             // A null or empty reply leaves the panel empty, since the grid was already cleared
             // above.
             if (string.IsNullOrEmpty(functionValue))
@@ -139,7 +140,7 @@ namespace Velrinex.Client
                     // Position still show the first record's values.
                     if (tableName == null)
                     {
-                        tableName = Connector.GetDisplayName(record.Reference);
+                        tableName = Connector.GetDatabaseObjectCaptionSingular(record.Reference);
                         isDocument = string.Equals(record.Position, DatabaseObjectNames.Workflow_Document);
                     }
                     doc.Add(new Document(tableName, record.DocumentNumber, record.Description, record.Quantity, isDocument, record.CriticalChange, record.IsEnabled));
@@ -171,7 +172,7 @@ namespace Velrinex.Client
                 // is built.
                 foreach (string fieldName in fieldNames.ToList())
                 {
-                    if (!await Connector.FieldExists(databaseObjectName, fieldName))
+                    if (!await Connector.ExistsFieldInDatabaseObject(databaseObjectName, fieldName))
                     {
                         fieldNames.RemoveAll(name => string.Equals(name, fieldName));
                     }
@@ -179,13 +180,13 @@ namespace Velrinex.Client
 
                 var table_document = new ServerConnectorDataTable(Connector, databaseObjectName, fieldNames);
                 var filter = new Velrinex.Database.cFilter();
-                filter.And.Add(new Velrinex.Database.cFilterComparison(StandardFieldNames.Guid, Velrinex.Types.eFieldComparison.Equal, documentPosition));
-                await table_document.GetAllRows(filter, null);
+                filter.Comparisons.Add(new Velrinex.Database.cFilterComparison(StandardFieldNames.Guid, Velrinex.Types.eFieldComparison.Equal, documentPosition));
+                await table_document.Open(filter, null);
 
                 if (table_document.Rows.Count > 0)
                 {
                     List<Document> doc = new List<Document>();
-                    string type = await Connector.CallFunction<string>(databaseObjectName, DatabaseObjectNames.Client_GetPositionClassName);
+                    string type = await Connector.DoObjectProcess(databaseObjectName, DatabaseObjectNames.Client_GetPositionClassName, null);
                     // A null class name stops the whole walk, including the following positions
                     // and the rendering, because this return skips the level 0 step below.
                     if (type == null)
@@ -193,7 +194,7 @@ namespace Velrinex.Client
                         return;
                     }
 
-                    doc.Add(new Document(Connector.GetDisplayName(type), ValueConvan.ToString(table_document.Current[StandardFieldNames.Name])));
+                    doc.Add(new Document(Connector.GetDatabaseObjectCaptionSingular(type), ClientMethods.VarToString(table_document.Item(StandardFieldNames.Name))));
                     // Each step up the chain inserts at the front, so the oldest ancestor ends up
                     // in column 0 and the starting position sits just before the following
                     // positions that are appended afterwards.
@@ -203,9 +204,9 @@ namespace Velrinex.Client
                     // loaded from the table named by its DatabaseObjectName field, with level 1 so
                     // that the following positions and the rendering run only once, from the
                     // outermost call.
-                    if (ValueConvan.ToString(table_document.Current[DatabaseObjectNames.Workflow_Document_Position_PositionValue]) != string.Empty)
+                    if (ClientMethods.VarToString(table_document.Item(DatabaseObjectNames.Workflow_Document_Position_PositionValue)) != string.Empty)
                     {
-                        await ShowPosition(Connector.GetTableName(ValueConvan.ToString(table_document.Current[DatabaseObjectNames.DatabaseObjectName])), ValueConvan.ToString(table_document.Current[DatabaseObjectNames.Workflow_Document_Position_PositionValue]), 1);
+                        await ShowPosition(Connector.GetTableName(ClientMethods.VarToString(table_document.Item(DatabaseObjectNames.DatabaseObjectName))), ClientMethods.VarToString(table_document.Item(DatabaseObjectNames.Workflow_Document_Position_PositionValue)), 1);
                     }
                 }
 
@@ -254,8 +255,8 @@ namespace Velrinex.Client
         {
             var table = new ServerConnectorDataTable(Connector, Connector.GetLinkedTableName(positionDatabaseObjectName, DatabaseObjectNames.Workflow_WorkflowAttribute_Type));
             var filter = new Velrinex.Database.cFilter();
-            filter.And.Add(new Velrinex.Database.cFilterComparison(DatabaseObjectNames.Workflow_WorkflowPositions_Guid, Velrinex.Types.eFieldComparison.Equal, positionGuid));
-            await table.GetAllRows(filter, null);
+            filter.Comparisons.Add(new Velrinex.Database.cFilterComparison(DatabaseObjectNames.Workflow_WorkflowPositions_Guid, Velrinex.Types.eFieldComparison.Equal, positionGuid));
+            await table.Open(filter, null);
 
             List<Document> doc = new List<Document>();
             // The column is added before its rows are read, so a position with no followers still
@@ -268,10 +269,10 @@ namespace Velrinex.Client
                 fieldNames.Add(StandardFieldNames.Guid);
                 fieldNames.Add(StandardFieldNames.Name);
 
-                var position_table = new ServerConnectorDataTable(Connector, Connector.GetTableName(ValueConvan.ToString(row[DatabaseObjectNames.Workflow_Document_Type])), fieldNames);
+                var position_table = new ServerConnectorDataTable(Connector, Connector.GetTableName(ClientMethods.VarToString(row[DatabaseObjectNames.Workflow_Document_Type])), fieldNames);
                 var position_filter = new Velrinex.Database.cFilter();
-                position_filter.And.Add(new Velrinex.Database.cFilterComparison(StandardFieldNames.Guid, Velrinex.Types.eFieldComparison.Equal, ValueConvan.ToString(row[StandardFieldNames.UniqueNumber])));
-                await position_table.GetAllRows(position_filter, null);
+                position_filter.Comparisons.Add(new Velrinex.Database.cFilterComparison(StandardFieldNames.Guid, Velrinex.Types.eFieldComparison.Equal, ClientMethods.VarToString(row[StandardFieldNames.UniqueNumber])));
+                await position_table.Open(position_filter, null);
 
                 // A link whose target row is not found is skipped, and the walk does not continue
                 // below it.
@@ -280,11 +281,11 @@ namespace Velrinex.Client
                     continue;
                 }
 
-                doc.Add(new Document(Connector.GetDisplayName(await Connector.CallFunction<string>(Connector.GetTableName(ValueConvan.ToString(row[DatabaseObjectNames.Workflow_Document_Type])), DatabaseObjectNames.Client_GetPositionClassName)), ValueConvan.ToString(position_table.Current[StandardFieldNames.Name])));
+                doc.Add(new Document(Connector.GetDatabaseObjectCaptionSingular(await Connector.DoObjectProcess(Connector.GetTableName(ClientMethods.VarToString(row[DatabaseObjectNames.Workflow_Document_Type])), DatabaseObjectNames.Client_GetPositionClassName)), ClientMethods.VarToString(position_table.Item(StandardFieldNames.Name))));
 
                 // The walk goes depth first into each follower's own followers. Every level adds
                 // one more column, even when it finds no followers.
-                await ShowFollowingPositions(Connector.GetTableName(ValueConvan.ToString(row[DatabaseObjectNames.Workflow_Document_Type])), ValueConvan.ToString(row[StandardFieldNames.UniqueNumber]));
+                await ShowFollowingPositions(Connector.GetTableName(ClientMethods.VarToString(row[DatabaseObjectNames.Workflow_Document_Type])), ClientMethods.VarToString(row[StandardFieldNames.UniqueNumber]));
             }
         }
 

@@ -110,7 +110,7 @@ namespace Velrinex.Client
                 return;
             // Desktop must be set before a key press reaches here, or this throws a
             // NullReferenceException.
-            Desktop.ClosePlugin(this, false, true);
+            Desktop.RemoveElement(this, false, true);
         }
 
         public async Task Start()
