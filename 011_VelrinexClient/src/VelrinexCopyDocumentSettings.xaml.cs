@@ -176,14 +176,14 @@ namespace Velrinex.Client
             try
             {
                 Tools.SetWaitCursor(true);
-                userInfo = Connector.ActiveUserInfo;
+                userInfo = Connector.GetActiveUserData();
                 table = new ServerConnectorDataTable(Connector, USERS_TABLE);
                 filter = new cFilter();
                 // The users query is filtered to the signed-in user name. The inner loop then runs
                 // once per returned row, and that loop body does not use the row, so any number of
                 // rows other than one changes how often the copy runs.
-                filter.Comparisons.Add(new cFilterComparison(USERS_USERNAME_FIELD, eFieldComparison.Equal, userInfo.UserName));
-                await table.GetData(filter, null);
+                filter.Comparisons.Add(new cFilterComparison(USERS_USERNAME_FIELD, eFieldComparison.Equal, Connector.LoginData.Username));
+                await table.Open(filter, null);
                 counter = 1;
                 // With nothing selected the loop does nothing, but the finished message is still
                 // shown.
@@ -197,34 +197,34 @@ namespace Velrinex.Client
                         // is updated before the next copy begins.
                         button.UpdateLayout();
                     }
-                    foreach (IDataRow dataRow in (IEnumerable<IDataRow>)table.Data)
+                    foreach (IDataRow dataRow in (IEnumerable<IDataRow>)table.Rows)
                     {
                         tableSettings = new ServerConnectorDataTable(Connector, FORMSETTINGS_TABLE);
 
                         filter = new cFilter();
                         // Every settings query leaves out the excluded object name, so that
                         // setting is never copied.
-                        filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_OBJECTNAME_FIELD, eFieldComparison.NotEqual, FORMSETTINGS_OBJECTNAME_EXCLUDED));
+                        filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_OBJECTNAME_FIELD, eFieldComparison.Unequal, FORMSETTINGS_OBJECTNAME_EXCLUDED));
                         filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_TABLENAME_FIELD, eFieldComparison.Equal, Connector.GetTableName(masterTable)));
-                        await tableSettings.GetData(filter, null);
+                        await tableSettings.Open(filter, null);
                         // The master copy passes the target's position and document names as
                         // replacements, so detail values that point at the source's position and
                         // document tables point at the target's tables.
                         await CopyDetails(tableSettings, masterTable, string.Empty, item.Name, string.Empty, positionTable, item.GetKey(), documentTable, item.GetGroup());
 
                         filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_OBJECTNAME_FIELD, eFieldComparison.NotEqual, FORMSETTINGS_OBJECTNAME_EXCLUDED));
+                        filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_OBJECTNAME_FIELD, eFieldComparison.Unequal, FORMSETTINGS_OBJECTNAME_EXCLUDED));
                         filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_TABLENAME_FIELD, eFieldComparison.Equal, Connector.GetTableName(positionTable)));
-                        await tableSettings.GetData(filter, null);
+                        await tableSettings.Open(filter, null);
                         // Position settings are renamed by position table, with the master name as
                         // the second replacement, so names that embed both are mapped to the
                         // target pair.
                         await CopyDetails(tableSettings, positionTable, masterTable, item.GetKey(), item.Name, string.Empty, string.Empty, string.Empty, string.Empty);
 
                         filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_OBJECTNAME_FIELD, eFieldComparison.NotEqual, FORMSETTINGS_OBJECTNAME_EXCLUDED));
+                        filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_OBJECTNAME_FIELD, eFieldComparison.Unequal, FORMSETTINGS_OBJECTNAME_EXCLUDED));
                         filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_TABLENAME_FIELD, eFieldComparison.Equal, Connector.GetTableName(documentTable)));
-                        await tableSettings.GetData(filter, null);
+                        await tableSettings.Open(filter, null);
                         await CopyDetails(tableSettings, documentTable, masterTable, item.GetGroup(), item.Name, string.Empty, string.Empty, string.Empty, string.Empty);
 
                         tableSettings = null;
@@ -237,7 +237,7 @@ namespace Velrinex.Client
             catch (Exception excp)
             {
                 VelrinexMessageBox.Show(string.Format(LanguageStrings.CopyDocumentSettingsError, excp.Message));
-                Tools.Logger.Log(this, excp);
+                this.LogError(excp);
             }
             finally
             {
@@ -260,7 +260,7 @@ namespace Velrinex.Client
             cFilter filter;
 
             tableNameTo = Connector.GetTableName(databaseObjectNameTo);
-            foreach (IDataRow row in (IEnumerable<IDataRow>)tableSettingsFrom.Data)
+            foreach (IDataRow row in (IEnumerable<IDataRow>)tableSettingsFrom.Rows)
             {
                 // Object names carry the source object name, so swapping it for the target name
                 // gives the target's setting name. This is a plain substring replace, so any other
@@ -278,23 +278,23 @@ namespace Velrinex.Client
                 filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_TABLENAME_FIELD, eFieldComparison.Equal, tableNameTo));
                 filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_OWNER_FIELD, eFieldComparison.Equal, row[FORMSETTINGS_OWNER_FIELD]));
                 filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_KIND_FIELD, eFieldComparison.Equal, row[FORMSETTINGS_KIND_FIELD]));
-                await table.GetData(filter, null);
+                await table.Open(filter, null);
 
                 // A match means the target already has this setting and it is overwritten in
                 // place. Otherwise the key fields are written once on the new row, so repeated
                 // runs update rows rather than duplicate them.
-                if (table.Count > 0)
+                if (table.RowCount > 0)
                 {
-                    await table.EditData();
+                    await table.Edit();
                 }
                 else
                 {
-                    await table.AddData();
-                    table.CurrentRow.GetField(FORMSETTINGS_TABLENAME_FIELD).Value = tableNameTo;
-                    table.CurrentRow.GetField(FORMSETTINGS_OBJECTNAME_FIELD).Value = databaseObjectName;
-                    table.CurrentRow.GetField(FORMSETTINGS_CAPTION_FIELD).Value = row[FORMSETTINGS_CAPTION_FIELD];
-                    table.CurrentRow.GetField(FORMSETTINGS_OWNER_FIELD).Value = row[FORMSETTINGS_OWNER_FIELD];
-                    table.CurrentRow.GetField(FORMSETTINGS_KIND_FIELD).Value = row[FORMSETTINGS_KIND_FIELD];
+                    await table.AddNew();
+                    await table.SetFieldValue(FORMSETTINGS_TABLENAME_FIELD, tableNameTo);
+                    await table.SetFieldValue(FORMSETTINGS_OBJECTNAME_FIELD, databaseObjectName);
+                    await table.SetFieldValue(FORMSETTINGS_CAPTION_FIELD, row[FORMSETTINGS_CAPTION_FIELD]);
+                    await table.SetFieldValue(FORMSETTINGS_OWNER_FIELD, row[FORMSETTINGS_OWNER_FIELD]);
+                    await table.SetFieldValue(FORMSETTINGS_KIND_FIELD, row[FORMSETTINGS_KIND_FIELD]);
                 }
 
                 // Only the detail setting's value holds object names that need renaming. All other
@@ -313,16 +313,16 @@ namespace Velrinex.Client
                     {
                         value = value.Replace(formV2DetailFromDocuments, formV2DetailToDocuments);
                     }
-                    table.CurrentRow.GetField(FORMSETTINGS_VALUE_FIELD).Value = value;
+                    await table.SetFieldValue(FORMSETTINGS_VALUE_FIELD, value);
                 }
                 else
                 {
                     value = row[FORMSETTINGS_VALUE_FIELD].ToString();
-                    table.CurrentRow.GetField(FORMSETTINGS_VALUE_FIELD).Value = value;
+                    await table.SetFieldValue(FORMSETTINGS_VALUE_FIELD, value);
                 }
                 // The data field is copied unchanged for both edited and added rows.
-                table.CurrentRow.GetField(FORMSETTINGS_DATA_FIELD).Value = row[FORMSETTINGS_DATA_FIELD];
-                await table.UpdateData();
+                await table.SetFieldValue(FORMSETTINGS_DATA_FIELD, row[FORMSETTINGS_DATA_FIELD]);
+                await table.Update();
             }
         }
 
