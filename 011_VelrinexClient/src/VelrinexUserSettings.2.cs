@@ -84,9 +84,9 @@ namespace Velrinex.Client
 
                     // This server command with preset_values runs for the target user before any
                     // of that user's rows are written.
-                    await this.Module.ExecuteCommand("execute_pluginservercommand", userItem.UserGuid, customparames);
+                    await this.Module.ExecuteCommand("execute_pluginservercommand", userItem.GUID, customparames);
 
-                    foreach (IDataRow row in (IEnumerable<IDataRow>)userData.AllDataRows)
+                    foreach (IDataRow row in (IEnumerable<IDataRow>)userData.Rows)
                     {
                         string rowModelName = this.Module.GetModelName(row["velrinex_defaults_column1"].ToString());
                         string kind = row["velrinex_defaults_kind"].ToString();
@@ -103,14 +103,14 @@ namespace Velrinex.Client
                         cFilter targetFilter = new cFilter();
                         targetFilter.Comparisons.Add(new cFilterComparison("velrinex_defaults_column1", eFieldComparison.Equal, row["velrinex_defaults_column1"]));
                         targetFilter.Comparisons.Add(new cFilterComparison("velrinex_defaults_kind", eFieldComparison.Equal, row["velrinex_defaults_kind"]));
-                        targetFilter.Comparisons.Add(new cFilterComparison("velrinex_defaults_userguid", eFieldComparison.Equal, userItem.UserGuid));
+                        targetFilter.Comparisons.Add(new cFilterComparison("velrinex_defaults_userguid", eFieldComparison.Equal, userItem.GUID));
                         targetFilter.Comparisons.Add(new cFilterComparison("velrinex_defaults_column2", eFieldComparison.Equal, row["velrinex_defaults_column2"]));
                         await ServerConnectorDataLayer.ReadAllRows(targetData, targetFilter, null);
 
                         // A target row with the same column1, kind, column2 and user GUID is
                         // edited in place; otherwise a new row is added with those key fields, so
                         // repeated runs update rather than duplicate.
-                        if (((IEnumerable<IDataRow>)targetData.AllDataRows).Count() > 0)
+                        if (((IEnumerable<IDataRow>)targetData.Rows).Count() > 0)
                         {
                             await targetData.Edit();
                         }
@@ -120,7 +120,7 @@ namespace Velrinex.Client
                             targetData.Fields["velrinex_defaults_column1"].Value = row["velrinex_defaults_column1"];
                             targetData.Fields["velrinex_defaults_kind"].Value = row["velrinex_defaults_kind"];
                             targetData.Fields["velrinex_defaults_column2"].Value = row["velrinex_defaults_column2"];
-                            targetData.Fields["velrinex_defaults_userguid"].Value = userItem.UserGuid;
+                            targetData.Fields["velrinex_defaults_userguid"].Value = userItem.GUID;
                         }
                         // Column3 is always overwritten from the source, in both new and existing
                         // target rows.
@@ -151,7 +151,7 @@ namespace Velrinex.Client
                                 JsonElement existingJson = new JsonElement(existingContent);
                                 targetData.Fields["velrinex_defaults_jsoncontent"].Value = this.MergeTree(existingJson, tree);
                             }
-                            await targetData.Save();
+                            await targetData.Update();
                         }
                         else
                         {
@@ -180,7 +180,7 @@ namespace Velrinex.Client
                             // whole run.
                             try
                             {
-                                await targetData.Save();
+                                await targetData.Update();
                             }
                             catch (Exception ex)
                             {

@@ -21,7 +21,7 @@ namespace Velrinex.Client
             // A missing or non-SelectedUserItem selection yields null, so the click then does
             // nothing.
             if (userInput != null)
-                await copySourceUser(userInput.userPK);
+                await copySourceUser(userInput.GUID);
         }
 
         private async void ButtonSetValuesClick(object sender, RoutedEventArgs e)

@@ -24,11 +24,11 @@ namespace Velrinex.Client
 		/// </summary>
 		private async Task LoadRolesAsync()
 		{
-			IActiveUserInfo activeUser = Connector.ActiveUser;
+			IActiveUserInfo activeUser = Connector.GetActiveUserData();
 
 			var filter = new cFilter();
-			filter.Filters.Add( new cFilterComparison( DataFieldNames.UserId, eFieldComparison.Contains, activeUser.UserId ) );
-			filter.Filters.Add( new cFilterComparison( DataFieldsUserInfo.Active, eFieldComparison.Set, true ) );
+			filter.Comparisons.Add( new cFilterComparison( DataFieldNames.UserId, eFieldComparison.Contains, activeUser.UserId ) );
+			filter.Comparisons.Add( new cFilterComparison( DataFieldsUserInfo.Active, eFieldComparison.Set, true ) );
 
 			var fieldNames = new cFieldNames
 			{
@@ -41,7 +41,7 @@ namespace Velrinex.Client
 			};
 
 			var userTable = new ServerConnectorDataTable( Connector, DataOrigin.tblUserInfo.ToString(), fieldNames );
-			await userTable.GetDataFromServerAsync( filter, null );
+			await userTable.Open( filter, null );
 
 			foreach( var user in userTable.Rows.Select( row => new SelectedUserItem( row ) ) )
 			{
@@ -61,7 +61,7 @@ namespace Velrinex.Client
 				// Reassigns filter and fieldNames, which is safe because the user query above has
 				// already run.
 				filter = new cFilter();
-				filter.Filters.Add( new cFilterComparison( DataFieldNames.UserId, eFieldComparison.Contains, user.UserId ) );
+				filter.Comparisons.Add( new cFilterComparison( DataFieldNames.UserId, eFieldComparison.Contains, user.UserId ) );
 
 				fieldNames = new cFieldNames
 				{
@@ -69,7 +69,7 @@ namespace Velrinex.Client
 				};
 
 				var rolesTable = new ServerConnectorDataTable( Connector, DataOrigin.tblRoleInfo.ToString(), fieldNames );
-				await rolesTable.GetDataFromServerAsync( filter, null );
+				await rolesTable.Open( filter, null );
 
 				// Users with no row in tblRoleInfo keep their default Roles.
 				if( rolesTable.Count > 0 )

@@ -22,11 +22,11 @@ namespace Velrinex.Client
             if (item == null)
                 return;
 
-            IActiveUserInfo userInfo = Connector.ActiveUserInfo;
+            IActiveUserInfo userInfo = Connector.GetActiveUserData();
 
             var table = new ServerConnectorDataTable(Connector, "Security");
             var f = new cFilter();
-            f.Comparisons.Add(new cFilterComparison("UserObjectId", eFieldComparison.Equal, item.UserId));
+            f.Comparisons.Add(new cFilterComparison("UserObjectId", eFieldComparison.Equal, item.GUID));
             bool? b = ChkDashboardOnly.IsChecked;
             if (b == true)
             {
@@ -36,17 +36,17 @@ namespace Velrinex.Client
 
             // The load of the selected user's entries starts first and is awaited only after the
             // refresh request has been issued.
-            Task loadTask = table.LoadAsync(f, null);
+            Task loadTask = table.Open(f, null);
             var fields = new cFields();
             fields["Refresh"].Value = true;
             // The refresh request is started here, before the copy loop runs, and only awaited at
             // the end. It therefore runs alongside the load and the saves rather than after them.
             // A failure from it surfaces only after all entries are processed.
-            Task<string> pendingTask = Connector.ExecuteAsync("SetValuesForUser", userInfo.UserId, fields);
+            Task<string> pendingTask = Connector.ExecuteAsync("SetValuesForUser", userInfo.GUID, fields);
             await loadTask;
 
             var loadedTable = new ServerConnectorDataTable(Connector, "Security");
-            foreach (IDataRow currentRow in table.Data.Rows)
+            foreach (IDataRow currentRow in table.Rows)
             {
                 string ownerId = Connector.GetUserId(currentRow["UserSecurityObjectId"].ToString());
                 string loadedValue = currentRow["ObjectClassDefinition"].ToString();
@@ -59,23 +59,23 @@ namespace Velrinex.Client
                 var f1 = new cFilter();
                 f1.Comparisons.Add(new cFilterComparison("UserSecurityObjectId", eFieldComparison.Equal, currentRow["UserSecurityObjectId"]));
                 f1.Comparisons.Add(new cFilterComparison("ObjectClassDefinition", eFieldComparison.Equal, currentRow["ObjectClassDefinition"]));
-                f1.Comparisons.Add(new cFilterComparison("UserObjectId", eFieldComparison.Equal, item.UserId));
+                f1.Comparisons.Add(new cFilterComparison("UserObjectId", eFieldComparison.Equal, item.GUID));
                 f1.Comparisons.Add(new cFilterComparison("SettingKey", eFieldComparison.Equal, currentRow["SettingKey"]));
                 // The four fields together pick the target user's copy of this entry. It is edited
                 // if it exists and added otherwise.
-                await loadedTable.LoadAsync(f1, null);
+                await loadedTable.Open(f1, null);
 
-                if (loadedTable.Data.Rows.Count > 0)
+                if (loadedTable.RowCount > 0)
                 {
-                    await loadedTable.EditAsync();
+                    await loadedTable.Edit();
                 }
                 else
                 {
-                    await loadedTable.AddNewAsync();
+                    await loadedTable.AddNew();
                     loadedTable.Fields["UserSecurityObjectId"].Value = currentRow["UserSecurityObjectId"];
                     loadedTable.Fields["ObjectClassDefinition"].Value = currentRow["ObjectClassDefinition"];
                     loadedTable.Fields["SettingKey"].Value = currentRow["SettingKey"];
-                    loadedTable.Fields["UserObjectId"].Value = item.UserId;
+                    loadedTable.Fields["UserObjectId"].Value = item.GUID;
                 }
                 loadedTable.Fields["Description"].Value = currentRow["Description"];
 
@@ -89,7 +89,7 @@ namespace Velrinex.Client
                     if (str1 == string.Empty)
                     {
                         loadedTable.Fields["credential"].Value = str;
-                        await loadedTable.SaveAsync();
+                        await loadedTable.Update();
                     }
                     else
                     {
@@ -99,7 +99,7 @@ namespace Velrinex.Client
                         cFilter credentials = new Json().ToFilter(jsonNow.Content.GetProperty("Credentials").ToString());
                         var jsonLog = new JsonElement(str1);
                         loadedTable.Fields["credential"].Value = MergeCredentials(jsonLog, credentials);
-                        await loadedTable.SaveAsync();
+                        await loadedTable.Update();
                     }
                 }
                 else
@@ -126,11 +126,11 @@ namespace Velrinex.Client
                     // A failed save is logged and the loop goes on with the next entry.
                     try
                     {
-                        await loadedTable.SaveAsync();
+                        await loadedTable.Update();
                     }
                     catch (Exception ex)
                     {
-                        LogException(ex, "Velrinex Security Edit.ItemSave");
+                        this.LogException(ex, "Velrinex Security Edit.ItemSave");
                     }
                 }
             }
