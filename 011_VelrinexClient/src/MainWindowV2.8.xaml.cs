@@ -8,7 +8,6 @@ using Velrinex.Types;
 using Common.Logging;
 using System.Windows.Controls;
 using Velrinex.Client.Windows.Controls;
-using Logger = Velrinex.Client.Windows.Logging.Logger;
 using System.ComponentModel;
 
 namespace Velrinex.Client {
