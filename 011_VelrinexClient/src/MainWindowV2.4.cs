@@ -39,7 +39,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
         await dashboard.Synchronizer.WaitForSyncAsync(false);
 
         pluginLoader = new ClientPluginLoader(PluginHost);
-        await pluginLoader.LoadPluginsAsync();
+        await pluginLoader.LoadPlugins();
 
         if (ActiveProfile != null)
         {

@@ -91,7 +91,7 @@ namespace Velrinex.Client
 					serverConnector.Dispose();
 				}
 				IndexManager.Shutdown();
-				this.pluginLoader.Unload();
+				this.pluginLoader.UnloadPlugins();
 			}
 			catch (Exception e)
 			{

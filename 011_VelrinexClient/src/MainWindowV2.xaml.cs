@@ -282,7 +282,7 @@ namespace Velrinex.Client
             // An empty string means no plugin loader has been set yet.
             if (pluginLoader != null)
             {
-                return pluginLoader.GetLoadedAssemblies();
+                return pluginLoader.LoadedAssemblies;
             }
             else
             {

@@ -47,6 +47,8 @@ namespace Velrinex.Client.Properties
         internal static string MenuSynchronization => ResourceManager.GetString("MenuSynchronization", Culture);
         internal static string MenuUserSettings => ResourceManager.GetString("MenuUserSettings", Culture);
         internal static string NoResult => ResourceManager.GetString("NoResult", Culture);
+        internal static string PluginLoadErrorMessage => ResourceManager.GetString("PluginLoadErrorMessage", Culture);
+        internal static string PluginVersionText => ResourceManager.GetString("PluginVersionText", Culture);
         internal static string ResultMessage => ResourceManager.GetString("ResultMessage", Culture);
         internal static string ServerFunctionFailed => ResourceManager.GetString("ServerFunctionFailed", Culture);
         internal static string LoadError => ResourceManager.GetString("LoadError", Culture);

@@ -55,11 +55,13 @@ namespace Velrinex.Client.Version_2
             this.uri = await ServerConnector.GetSharedBlobUri(this.sharedFileName);
             System.Windows.Forms.Application.DoEvents();
 
-            ServerDataCache cache = ServerConnector.Cache;
+            ServerDataCache cache = ServerDataCacheManager.GetCache(ServerConnector);
 
-            OpenDataSetMethod pluginConfiguration = OpenDataSetMethod.ForPluginConfiguration(ServerConnector.Interface);
-            OpenDataSetMethod pluginTable = OpenDataSetMethod.ForPluginTable(cache.PluginTableName, ServerConnector.Interface);
-            OpenDataSetMethod pluginEndpoints = OpenDataSetMethod.ForPluginEndpoints(cache.PluginEndpointTable, ServerConnector.Interface);
+            // The connector's fetches fill the cache: the plugin files of the user's roles and of
+            // the user (PluginFiles) and the repositories the plugins are downloaded from.
+            OpenDataSetMethod pluginConfiguration = ServerDataFetcher.LoadUserRolePlugins(cache.UserRoles, ServerConnector.SessionGUID);
+            OpenDataSetMethod pluginTable = ServerDataFetcher.LoadUserPlugins(cache.ActiveUserId, ServerConnector.SessionGUID);
+            OpenDataSetMethod pluginEndpoints = ServerDataFetcher.LoadPluginRepositoryPaths(ServerConnector.SessionGUID);
 
             List<IServerMethod> methods = new List<IServerMethod> { (IServerMethod)pluginConfiguration, (IServerMethod)pluginTable, (IServerMethod)pluginEndpoints };
             await ServerConnector.ExecuteAsync(methods.ToArray());
@@ -211,7 +213,7 @@ namespace Velrinex.Client.Version_2
             }
             catch (Exception ex)
             {
-                ex.ApplicationLogging("Fehler beim Herunterladen der Plugins", true, this, global::Common.Logging.LogLevel.Error, nameof(DownloadFiles));
+                this.Log(ex, "Fehler beim Herunterladen der Plugins", true, global::Common.Logging.LogLevel.Error, nameof(DownloadFiles));
             }
         }
 
@@ -244,7 +246,7 @@ namespace Velrinex.Client.Version_2
                                 ? $"{version}/{assembly.GetName().Version}"
                                 : assembly.GetName().Version.ToString();
 
-                            loadedAssembly = Path.GetFileName(fileName) + " " + string.Format(Resources.PluginVersionText, assemblyVersion);
+                            loadedAssembly = Path.GetFileName(fileName) + " " + string.Format(Properties.Resources.PluginVersionText, assemblyVersion);
 
                             // Erstelle alle Objekten eines Plugins ... Typen.
                             Type[] types = assembly.GetTypes();
@@ -304,7 +306,7 @@ namespace Velrinex.Client.Version_2
 
                         string exceptionErrorMessage = builder.ToString();
 
-                        MessageWindow.Show(string.Format(Resources.PluginLoadErrorMessage, file.FileName, exceptionErrorMessage),
+                        VelrinexMessageBox.Show(string.Format(Properties.Resources.PluginLoadErrorMessage, file.FileName, exceptionErrorMessage),
                             DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                     }
                     catch (Exception ex)
@@ -314,7 +316,7 @@ namespace Velrinex.Client.Version_2
                             loadedAssembly = "! " + loadedAssembly;
                         }
 
-                        ex.ApplicationLogging("Fehler beim Laden der Plugin-Dll (" + file.DllFileName + ")", true, this, global::Common.Logging.LogLevel.Error, nameof(LoadPlugins));
+                        this.Log(ex, "Fehler beim Laden der Plugin-Dll (" + file.DllFileName + ")", true, global::Common.Logging.LogLevel.Error, nameof(LoadPlugins));
                     }
 
                     // Zur Liste hinzufügen (zur Verwaltung)
@@ -342,7 +344,7 @@ namespace Velrinex.Client.Version_2
                     _storageEndpoint = this.uri;
                 }
 
-                Dictionary<string, string> pluginEndpoints = ServerConnector.Cache.PluginEndpoints;
+                Dictionary<string, string> pluginEndpoints = ServerDataCacheManager.GetCache(ServerConnector).PluginRepositoryUrls;
 
                 try
                 {
