@@ -139,7 +139,7 @@ namespace Velrinex.Client
                             else
                             {
                                 JsonElement json = new JsonElement(content);
-                                if ((object)json.Root["tree"] == null)
+                                if ((object)json.Elements["tree"] == null)
                                 {
                                     // Skips the rest of this row, including the Save, so a source
                                     // without a "tree" node leaves the target's existing entry
@@ -147,7 +147,7 @@ namespace Velrinex.Client
                                     continue;
                                 }
 
-                                var tree = new Json().Parse(json.Root["tree"].ToString());
+                                var tree = new Json().Parse(json.Elements["tree"].ToString());
                                 JsonElement existingJson = new JsonElement(existingContent);
                                 targetData.Fields["velrinex_defaults_jsoncontent"].Value = this.MergeTree(existingJson, tree);
                             }

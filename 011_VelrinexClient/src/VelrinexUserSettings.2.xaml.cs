@@ -34,20 +34,20 @@ namespace Velrinex.Client
                     writer.WritePropertyName(StringResources.Get(4572));
                     // ToString means these five are always written as JSON strings, whatever type
                     // the source value had.
-                    writer.WriteValue(element.Root[StringResources.Get(4572)].ToString());
+                    writer.WriteValue(element.Elements[StringResources.Get(4572)].ToString());
                     writer.WritePropertyName(StringResources.Get(4606));
-                    writer.WriteValue(element.Root[StringResources.Get(4606)].ToString());
+                    writer.WriteValue(element.Elements[StringResources.Get(4606)].ToString());
                     writer.WritePropertyName(StringResources.Get(4636));
-                    writer.WriteValue(element.Root[StringResources.Get(4636)].ToString());
+                    writer.WriteValue(element.Elements[StringResources.Get(4636)].ToString());
                     writer.WritePropertyName(StringResources.Get(4670));
-                    writer.WriteValue(element.Root[StringResources.Get(4670)].ToString());
+                    writer.WriteValue(element.Elements[StringResources.Get(4670)].ToString());
                     writer.WritePropertyName(StringResources.Get(4702));
-                    writer.WriteValue(element.Root[StringResources.Get(4702)].ToString());
+                    writer.WriteValue(element.Elements[StringResources.Get(4702)].ToString());
 
                     writer.WritePropertyName(StringResources.Get(4736));
                     writer.WriteStartArray();
                     // Only each item's Value is written, so an empty list comes out as [].
-                    foreach (IJsonElement item in (IEnumerable<IJsonElement>)element.Root[StringResources.Get(4736)].Items)
+                    foreach (IJsonElement item in (IEnumerable<IJsonElement>)element.Elements[StringResources.Get(4736)].Elements)
                     {
                         writer.WriteValue(item.Value);
                     }
@@ -55,7 +55,7 @@ namespace Velrinex.Client
 
                     writer.WritePropertyName(StringResources.Get(4754));
                     writer.WriteStartArray();
-                    foreach (IJsonElement item in (IEnumerable<IJsonElement>)element.Root[StringResources.Get(4754)].Items)
+                    foreach (IJsonElement item in (IEnumerable<IJsonElement>)element.Elements[StringResources.Get(4754)].Elements)
                     {
                         writer.WriteValue(item.Value);
                     }
@@ -63,7 +63,7 @@ namespace Velrinex.Client
 
                     writer.WritePropertyName(StringResources.Get(4780));
                     writer.WriteStartArray();
-                    foreach (IJsonElement item in (IEnumerable<IJsonElement>)element.Root[StringResources.Get(4780)].Items)
+                    foreach (IJsonElement item in (IEnumerable<IJsonElement>)element.Elements[StringResources.Get(4780)].Elements)
                     {
                         writer.WriteValue(item.Value);
                     }
@@ -71,7 +71,7 @@ namespace Velrinex.Client
 
                     writer.WritePropertyName(StringResources.Get(4812));
                     writer.WriteStartArray();
-                    foreach (IJsonElement item in (IEnumerable<IJsonElement>)element.Root[StringResources.Get(4812)].Items)
+                    foreach (IJsonElement item in (IEnumerable<IJsonElement>)element.Elements[StringResources.Get(4812)].Elements)
                     {
                         writer.WriteValue(item.Value);
                     }
