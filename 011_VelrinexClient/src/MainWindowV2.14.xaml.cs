@@ -77,30 +77,30 @@ namespace Velrinex.Client
                         VelrinexPopupMenu velrinexPopupMenu = new VelrinexPopupMenu();
                         velrinexPopupMenu.Width = 250.0;
                         velrinexPopupMenu.UseLocalization = false;
-                        velrinexPopupMenu.AddMenuGroup("command-7", "command-7");
+                        velrinexPopupMenu.AddGroup("command-7", "command-7");
                         // Items[0] is the group added just above. Every entry, including external
                         // ones, goes into that group.
-                        velrinexPopupMenu.AddMenu(velrinexPopupMenu.Items[0], "menu-item-1", MenuIcons.MenuItem1, null);
+                        velrinexPopupMenu.Additem(velrinexPopupMenu.Groups[0], "menu-item-1", MenuIcons.MenuItem1, null);
 
                         // Keyboard.Modifiers is read while the click is handled. It is true only
                         // when Control is the sole modifier held, so Ctrl+Shift does not show
                         // these entries.
                         if (this.ButtonBar.IsExpertMode || Keyboard.Modifiers == ModifierKeys.Control)
                         {
-                            velrinexPopupMenu.AddMenu(velrinexPopupMenu.Items[0], "menu-item-2", MenuIcons.MenuItem2, null);
-                            velrinexPopupMenu.AddMenu(velrinexPopupMenu.Items[0], "menu-item-3", MenuIcons.MenuItem3, null);
+                            velrinexPopupMenu.Additem(velrinexPopupMenu.Groups[0], "menu-item-2", MenuIcons.MenuItem2, null);
+                            velrinexPopupMenu.Additem(velrinexPopupMenu.Groups[0], "menu-item-3", MenuIcons.MenuItem3, null);
                         }
 
                         // This uses the same condition as the block above. In expert mode, or with
                         // Ctrl held, menu-item-4 comes after items 2 and 3.
                         if (this.ButtonBar.IsExpertMode || Keyboard.Modifiers == ModifierKeys.Control)
                         {
-                            velrinexPopupMenu.AddMenu(velrinexPopupMenu.Items[0], "menu-item-4", MenuIcons.MenuItem4, null);
+                            velrinexPopupMenu.Additem(velrinexPopupMenu.Groups[0], "menu-item-4", MenuIcons.MenuItem4, null);
                         }
 
                         if (this.ButtonBar.Fields.ContainsKey("field-key"))
                         {
-                            velrinexPopupMenu.AddMenu(velrinexPopupMenu.Items[0], "menu-item-5", MenuIcons.MenuItem5, null);
+                            velrinexPopupMenu.Additem(velrinexPopupMenu.Groups[0], "menu-item-5", MenuIcons.MenuItem5, null);
                         }
 
                         velrinexPopupMenu.DoMethod += this.HeaderBar.HeaderContextMenu_DoMethod;
@@ -116,18 +116,18 @@ namespace Velrinex.Client
                         }
 
                         ShowGlobalActionMenuEvent eventToSend = new ShowGlobalActionMenuEvent();
-                        // The event object is handed to other components, which may fill its List.
+                        // The event object is handed to other components, which may fill its MenuItems.
                         // It must be sent before the popup is shown so that their actions end up
                         // in the menu.
                         await this.ButtonBar.SendEventAsync(this, eventToSend, "event-name");
 
-                        // A null List and an empty List are handled alike: the menu keeps only its
+                        // Null and empty MenuItems are handled alike: the menu keeps only its
                         // fixed entries.
-                        if (eventToSend.List != null && eventToSend.List.Any())
+                        if (eventToSend.MenuItems != null && eventToSend.MenuItems.Any())
                         {
-                            foreach (ActionMenuitem item in eventToSend.List)
+                            foreach (ActionMenuitem item in eventToSend.MenuItems)
                             {
-                                velrinexPopupMenu.AddMenu(velrinexPopupMenu.Items[0], item.Text, item.Icon, null);
+                                velrinexPopupMenu.Additem(velrinexPopupMenu.Groups[0], item.Text, item.Icon, null);
                                 // Each external action adds its own DoMethod handler to the same
                                 // popup, and the lambda captures that loop's item. A single menu
                                 // choice therefore runs the shared header handler and every action

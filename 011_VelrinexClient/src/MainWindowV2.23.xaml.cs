@@ -48,16 +48,16 @@ namespace Velrinex.Client
                     break;
                 case AuthMode.UserNameAndPassword:
                     this.ShowMessage("<password login message>", null, "<login caption>");
-                    await this.GetCommunicator().AuthenticateDoctorWithPassword(lg.PlattformId, "<login parameter 1>", authInfo.UserorCertificateName, authInfo.Password.ToUnsecureString(), lg.OsVersion, "<login parameter 2>", clientGuid);
+                    await this.GetCommunicator().AuthenticateDoctorWithPassword(lg.PlattformId, "<login parameter 1>", authInfo.UserName, authInfo.Password.ToUnsecureString(), lg.OsVersion, "<login parameter 2>", clientGuid);
 
                     // Only the password path fetches login info. After a certificate login,
                     // loginInfo stays null.
-                    loginInfo = this.LoginInfoHandler.IssueLoginAndWait(servername, port, authInfo.UserorCertificateName);
+                    loginInfo = this.LoginInfoHandler.IssueLoginAndWait(servername, port, authInfo.UserName);
                     if (loginInfo != null)
                     {
                         // The user name is copied onto the returned login info only when a result
                         // came back. A null result is left as is.
-                        loginInfo.Username = authInfo.UserorCertificateName;
+                        loginInfo.Username = authInfo.UserName;
                     }
                     break;
             }

@@ -84,11 +84,11 @@ public partial class MainWindowV2: Window, IMainWindowV2, INotifyPropertyChanged
                 ActivePanel.Caption = Captions.Menu;
             else if (Desktop.DetailView is not null
                      && (dockControl.SelectedTab.DataContext is null
-                         || (dockControl.SelectedTab.DataContext as TabHeaderViewModel)!.TabCaption is null))
+                         || (dockControl.SelectedTab.DataContext as TabHeaderViewModel)!.Text is null))
                 ActivePanel.Caption = GetTabCaption(Desktop.DetailView);
             else if (Desktop.ActiveView is not null
                      && (dockControl.SelectedTab.DataContext is null
-                         || (dockControl.SelectedTab.DataContext as TabHeaderViewModel)!.TabCaption is null))
+                         || (dockControl.SelectedTab.DataContext as TabHeaderViewModel)!.Text is null))
                 dockControl.SelectedTab.Caption = Desktop.ActiveView.Caption ?? Localizer.GetCaption(Desktop.ActiveView.ViewControl.Name);
         }
 
