@@ -114,7 +114,7 @@ namespace Velrinex.Client
                                         var businessIntelligence = new VelrinexBI(actionMenuMethod.Desktop, Connector);
                                         Connector.AddPluginObject(businessIntelligence);
                                         await businessIntelligence.Desktop.ShowUserControl(businessIntelligence, Properties.Resources.BusinessIntelligenceTitle);
-                                        await businessIntelligence.ExecuteAsync();
+                                        await businessIntelligence.Start();
                                         actionMenuMethod.Handled = true;
                                         break;
                                     }
@@ -123,7 +123,7 @@ namespace Velrinex.Client
                                         var timePosting = new VelrinexTMTimePosting { Desktop = actionMenuMethod.Desktop, Connector = Connector };
                                         Connector.AddPluginObject(timePosting);
                                         await timePosting.Desktop.ShowUserControl(timePosting, Properties.Resources.TimePostingTitle);
-                                        await timePosting.ExecuteAsync();
+                                        await timePosting.Start();
                                         actionMenuMethod.Handled = true;
                                         break;
                                     }
@@ -144,7 +144,7 @@ namespace Velrinex.Client
                                             Connector.AddPluginObject(result);
                                             if (resultWorkflow != null)
                                             {
-                                                resultWorkflow.SetStartValues(firstText, secondText);
+                                                await resultWorkflow.ShowPosition(firstText, secondText);
                                             }
                                         }
                                         actionMenuMethod.Handled = true;
@@ -158,7 +158,7 @@ namespace Velrinex.Client
                                             var setFieldValues = new VelrinexSetFieldValues { Desktop = actionMenuMethod.Desktop, Connector = Connector };
                                             Connector.AddPluginObject(setFieldValues);
                                             await setFieldValues.Desktop.ShowUserControl(setFieldValues, Texts.GetText(EnumTexts.SetFieldValues));
-                                            setFieldValues.Execute();
+                                            setFieldValues.Start();
                                             actionMenuMethod.Handled = true;
                                         }
                                         actionMenuMethod.Handled = true;
@@ -168,7 +168,7 @@ namespace Velrinex.Client
                                         var userSettings = new VelrinexUserSettings { Desktop = actionMenuMethod.Desktop, Connector = Connector };
                                         Connector.AddPluginObject(userSettings);
                                         await userSettings.Desktop.ShowUserControl(userSettings, Properties.Resources.UserSettingsTitle);
-                                        await userSettings.ExecuteAsync();
+                                        await userSettings.Start();
                                         actionMenuMethod.Handled = true;
                                     }
                                     else if (actionMenuMethod.Name == "CopyDocumentSettings")
@@ -176,7 +176,7 @@ namespace Velrinex.Client
                                         var copyDocumentSettings = new VelrinexCopyDocumentSettings { Desktop = actionMenuMethod.Desktop, Connector = Connector };
                                         Connector.AddPluginObject(copyDocumentSettings);
                                         await copyDocumentSettings.Desktop.ShowUserControl(copyDocumentSettings, Properties.Resources.CopyDocumentSettingsTitle);
-                                        copyDocumentSettings.Execute();
+                                        copyDocumentSettings.Start();
                                         actionMenuMethod.Handled = true;
                                     }
                                     else if (actionMenuMethod.Name == "Synchronization")

@@ -127,7 +127,7 @@ namespace Velrinex.Client
                         {
                             foreach (ActionMenuitem item in eventToSend.MenuItems)
                             {
-                                velrinexPopupMenu.Additem(velrinexPopupMenu.Groups[0], item.Text, item.Icon, null);
+                                velrinexPopupMenu.Additem(velrinexPopupMenu.Groups[0], item.Name, item.Caption, null);
                                 // Each external action adds its own DoMethod handler to the same
                                 // popup, and the lambda captures that loop's item. A single menu
                                 // choice therefore runs the shared header handler and every action
