@@ -205,7 +205,7 @@ namespace Velrinex.Client
                         // Every settings query leaves out the excluded object name, so that
                         // setting is never copied.
                         filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_OBJECTNAME_FIELD, eFieldComparison.Unequal, FORMSETTINGS_OBJECTNAME_EXCLUDED));
-                        filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_TABLENAME_FIELD, eFieldComparison.Equal, Connector.GetTableName(masterTable)));
+                        filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_TABLENAME_FIELD, eFieldComparison.Equal, Connector.GetDatabaseObjectBaseName(masterTable)));
                         await tableSettings.Open(filter, null);
                         // The master copy passes the target's position and document names as
                         // replacements, so detail values that point at the source's position and
@@ -214,7 +214,7 @@ namespace Velrinex.Client
 
                         filter = new cFilter();
                         filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_OBJECTNAME_FIELD, eFieldComparison.Unequal, FORMSETTINGS_OBJECTNAME_EXCLUDED));
-                        filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_TABLENAME_FIELD, eFieldComparison.Equal, Connector.GetTableName(positionTable)));
+                        filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_TABLENAME_FIELD, eFieldComparison.Equal, Connector.GetDatabaseObjectBaseName(positionTable)));
                         await tableSettings.Open(filter, null);
                         // Position settings are renamed by position table, with the master name as
                         // the second replacement, so names that embed both are mapped to the
@@ -223,7 +223,7 @@ namespace Velrinex.Client
 
                         filter = new cFilter();
                         filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_OBJECTNAME_FIELD, eFieldComparison.Unequal, FORMSETTINGS_OBJECTNAME_EXCLUDED));
-                        filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_TABLENAME_FIELD, eFieldComparison.Equal, Connector.GetTableName(documentTable)));
+                        filter.Comparisons.Add(new cFilterComparison(FORMSETTINGS_TABLENAME_FIELD, eFieldComparison.Equal, Connector.GetDatabaseObjectBaseName(documentTable)));
                         await tableSettings.Open(filter, null);
                         await CopyDetails(tableSettings, documentTable, masterTable, item.GetGroup(), item.Name, string.Empty, string.Empty, string.Empty, string.Empty);
 
@@ -259,7 +259,7 @@ namespace Velrinex.Client
             ServerConnectorDataTable table;
             cFilter filter;
 
-            tableNameTo = Connector.GetTableName(databaseObjectNameTo);
+            tableNameTo = Connector.GetDatabaseObjectBaseName(databaseObjectNameTo);
             foreach (IDataRow row in (IEnumerable<IDataRow>)tableSettingsFrom.Rows)
             {
                 // Object names carry the source object name, so swapping it for the target name

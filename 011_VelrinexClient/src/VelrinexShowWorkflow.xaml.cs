@@ -206,7 +206,7 @@ namespace Velrinex.Client
                     // outermost call.
                     if (ClientMethods.VarToString(table_document.Item(DatabaseObjectNames.Workflow_Document_Position_PositionValue)) != string.Empty)
                     {
-                        await ShowPosition(Connector.GetTableName(ClientMethods.VarToString(table_document.Item(DatabaseObjectNames.DatabaseObjectName))), ClientMethods.VarToString(table_document.Item(DatabaseObjectNames.Workflow_Document_Position_PositionValue)), 1);
+                        await ShowPosition(Connector.GetDatabaseObjectBaseName(ClientMethods.VarToString(table_document.Item(DatabaseObjectNames.DatabaseObjectName))), ClientMethods.VarToString(table_document.Item(DatabaseObjectNames.Workflow_Document_Position_PositionValue)), 1);
                     }
                 }
 
@@ -269,7 +269,7 @@ namespace Velrinex.Client
                 fieldNames.Add(StandardFieldNames.Guid);
                 fieldNames.Add(StandardFieldNames.Name);
 
-                var position_table = new ServerConnectorDataTable(Connector, Connector.GetTableName(ClientMethods.VarToString(row[DatabaseObjectNames.Workflow_Document_Type])), fieldNames);
+                var position_table = new ServerConnectorDataTable(Connector, Connector.GetDatabaseObjectBaseName(ClientMethods.VarToString(row[DatabaseObjectNames.Workflow_Document_Type])), fieldNames);
                 var position_filter = new Velrinex.Database.cFilter();
                 position_filter.Comparisons.Add(new Velrinex.Database.cFilterComparison(StandardFieldNames.Guid, Velrinex.Types.eFieldComparison.Equal, ClientMethods.VarToString(row[StandardFieldNames.UniqueNumber])));
                 await position_table.Open(position_filter, null);
@@ -281,11 +281,11 @@ namespace Velrinex.Client
                     continue;
                 }
 
-                doc.Add(new Document(Connector.GetDatabaseObjectCaptionSingular(await Connector.DoObjectProcess(Connector.GetTableName(ClientMethods.VarToString(row[DatabaseObjectNames.Workflow_Document_Type])), DatabaseObjectNames.Client_GetPositionClassName)), ClientMethods.VarToString(position_table.Item(StandardFieldNames.Name))));
+                doc.Add(new Document(Connector.GetDatabaseObjectCaptionSingular(await Connector.DoObjectProcess(Connector.GetDatabaseObjectBaseName(ClientMethods.VarToString(row[DatabaseObjectNames.Workflow_Document_Type])), DatabaseObjectNames.Client_GetPositionClassName)), ClientMethods.VarToString(position_table.Item(StandardFieldNames.Name))));
 
                 // The walk goes depth first into each follower's own followers. Every level adds
                 // one more column, even when it finds no followers.
-                await ShowFollowingPositions(Connector.GetTableName(ClientMethods.VarToString(row[DatabaseObjectNames.Workflow_Document_Type])), ClientMethods.VarToString(row[StandardFieldNames.UniqueNumber]));
+                await ShowFollowingPositions(Connector.GetDatabaseObjectBaseName(ClientMethods.VarToString(row[DatabaseObjectNames.Workflow_Document_Type])), ClientMethods.VarToString(row[StandardFieldNames.UniqueNumber]));
             }
         }
 
