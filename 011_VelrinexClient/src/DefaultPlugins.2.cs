@@ -86,13 +86,13 @@ namespace Velrinex.Client
                 case "Velrinex.Client.Windows.Controls.VelrinexDesktop+EventDoActionMenuMethod":
                     {
                         var actionMenuMethod = Event as VelrinexDesktop.EventDoActionMenuMethod;
-                        if ((actionMenuMethod != null) && (actionMenuMethod.MethodName == "ShowDesktopInfo"))
+                        if ((actionMenuMethod != null) && (actionMenuMethod.Name == "ShowDesktopInfo"))
                         {
                             ShowDesktopInfo(actionMenuMethod.Desktop);
                         }
                         if (actionMenuMethod != null)
                         {
-                            switch (actionMenuMethod.MethodName)
+                            switch (actionMenuMethod.Name)
                             {
                                 case "CreatePurchaseOrder":
                                     await CreatePurchaseOrder(actionMenuMethod.Desktop);
@@ -114,7 +114,7 @@ namespace Velrinex.Client
                                         var businessIntelligence = new VelrinexBI(actionMenuMethod.Desktop, Connector);
                                         Connector.AddPluginObject(businessIntelligence);
                                         await businessIntelligence.Desktop.ShowUserControl(businessIntelligence, Properties.Resources.BusinessIntelligenceTitle);
-                                        await businessIntelligence.ExecuteAsync();
+                                        await businessIntelligence.Start();
                                         actionMenuMethod.Handled = true;
                                         break;
                                     }
@@ -123,7 +123,7 @@ namespace Velrinex.Client
                                         var timePosting = new VelrinexTMTimePosting { Desktop = actionMenuMethod.Desktop, Connector = Connector };
                                         Connector.AddPluginObject(timePosting);
                                         await timePosting.Desktop.ShowUserControl(timePosting, Properties.Resources.TimePostingTitle);
-                                        await timePosting.ExecuteAsync();
+                                        await timePosting.Start();
                                         actionMenuMethod.Handled = true;
                                         break;
                                     }
@@ -131,7 +131,7 @@ namespace Velrinex.Client
                                     {
                                         var showWorkflow = new VelrinexShowWorkflow();
                                         string firstText = actionMenuMethod.Desktop.AppGuid;
-                                        string secondText = actionMenuMethod.Desktop.SelectedGuids[0];
+                                        string secondText = actionMenuMethod.Desktop.GetSelectedIds()[0];
                                         IPluginObject result = await actionMenuMethod.Desktop.ShowUserControl(showWorkflow, Properties.Resources.ShowWorkflowTitle);
                                         if (result != null)
                                         {
@@ -144,42 +144,42 @@ namespace Velrinex.Client
                                             Connector.AddPluginObject(result);
                                             if (resultWorkflow != null)
                                             {
-                                                resultWorkflow.SetStartValues(firstText, secondText);
+                                                await resultWorkflow.ShowPosition(firstText, secondText);
                                             }
                                         }
                                         actionMenuMethod.Handled = true;
                                         break;
                                     }
                                 default:
-                                    if (actionMenuMethod.MethodName == "SetFieldValues")
+                                    if (actionMenuMethod.Name == "SetFieldValues")
                                     {
                                         if (actionMenuMethod.Desktop.SelectedItems.Count() > 0)
                                         {
                                             var setFieldValues = new VelrinexSetFieldValues { Desktop = actionMenuMethod.Desktop, Connector = Connector };
                                             Connector.AddPluginObject(setFieldValues);
                                             await setFieldValues.Desktop.ShowUserControl(setFieldValues, Texts.GetText(EnumTexts.SetFieldValues));
-                                            setFieldValues.Execute();
+                                            setFieldValues.Start();
                                             actionMenuMethod.Handled = true;
                                         }
                                         actionMenuMethod.Handled = true;
                                     }
-                                    else if (actionMenuMethod.MethodName == "UserSettings")
+                                    else if (actionMenuMethod.Name == "UserSettings")
                                     {
                                         var userSettings = new VelrinexUserSettings { Desktop = actionMenuMethod.Desktop, Connector = Connector };
                                         Connector.AddPluginObject(userSettings);
                                         await userSettings.Desktop.ShowUserControl(userSettings, Properties.Resources.UserSettingsTitle);
-                                        await userSettings.ExecuteAsync();
+                                        await userSettings.Start();
                                         actionMenuMethod.Handled = true;
                                     }
-                                    else if (actionMenuMethod.MethodName == "CopyDocumentSettings")
+                                    else if (actionMenuMethod.Name == "CopyDocumentSettings")
                                     {
                                         var copyDocumentSettings = new VelrinexCopyDocumentSettings { Desktop = actionMenuMethod.Desktop, Connector = Connector };
                                         Connector.AddPluginObject(copyDocumentSettings);
                                         await copyDocumentSettings.Desktop.ShowUserControl(copyDocumentSettings, Properties.Resources.CopyDocumentSettingsTitle);
-                                        copyDocumentSettings.Execute();
+                                        copyDocumentSettings.Start();
                                         actionMenuMethod.Handled = true;
                                     }
-                                    else if (actionMenuMethod.MethodName == "Synchronization")
+                                    else if (actionMenuMethod.Name == "Synchronization")
                                     {
                                         if (Mandant.CurrentUser.Rights.IndexOf("synchronization", StringComparison.Ordinal) >= 0)
                                         {
