@@ -194,6 +194,13 @@ namespace DataLoading
             return this.CancelEditAsync();
         }
 
+        internal partial Task CheckOutDocument()
+        {
+            // An empty guid and object name check out the selected record of the window's current
+            // object.
+            return this.CheckOutDocument(string.Empty, string.Empty);
+        }
+
         #endregion
     }
 }
