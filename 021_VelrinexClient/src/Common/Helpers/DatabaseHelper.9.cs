@@ -29,10 +29,10 @@ namespace Velrinex.Client.Common.Helpers
 
         public async static Task<IEnumerable<SettingObjectModel>> LoadSettingsFromDatabase(IServerConnector connector, string databaseObjectName, string? typeName, SettingType type, bool force, bool ignoreFieldValue = false)
         {
-            OpenDataSetMethodWithResult<IEnumerable<SettingObjectModel>> openDataSetMethod = await OpenSettingsDataSetMethod(connector, databaseObjectName, typeName, type, force, ignoreFieldValue);
+            OpenDataSetMethodWithResult<IEnumerable<SettingObjectModel>> openDataSetMethod = await OpenLoadSettingObjectsDataSet(type, connector, force, ignoreFieldValue, typeName, databaseObjectName);
             // The request is only filled once the connector has performed it; reading Result
             // before this await would return nothing useful.
-            await connector.PerformTask(openDataSetMethod);
+            await connector.ExecuteAsync(openDataSetMethod);
 
             return openDataSetMethod.Result;
         }

@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls
 			cFilter filter = new cFilter();
 			filter.Comparisons.Add(new cFilterComparison(LookupKeyFieldName, eFieldComparison.Equal, guid));
 			dataTable.ReadOnly = true;
-			await dataTable.LoadAsync(filter, null);
+			await dataTable.Open(filter, null);
 
 			// Only the first row's link is followed; if no row matches or the link field is empty,
 			// the method returns null without a second query.
@@ -51,7 +51,7 @@ namespace Velrinex.Client.Windows.Controls
 					// itself.
 					filter.Comparisons.Add(new cFilterComparison(LookupKeyFieldName, eFieldComparison.Equal, linkField.Value));
 					lookupTable.ReadOnly = true;
-					await lookupTable.LoadAsync(filter, null);
+					await lookupTable.Open(filter, null);
 					// The result is read without checking that the linked query returned a row.
 					return lookupTable.Fields[LookupResultFieldName].Value.ToString();
 				}

@@ -50,7 +50,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
             }
 
-            await dataTable.LoadAsync(filter, null);
+            await dataTable.Open(filter, null);
 
             // With no matching row the result keeps its default values and the open jobs are left
             // unchanged.

@@ -28,7 +28,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
         /// </summary>
         public async Task Print(ITable table, Guid guid, bool bLabel, PrintType printType, bool encryptFile = false)
         {
-            using (VelrinexListLabel listLabel = new VelrinexListLabel(LoadedDictionary))
+            using (VelrinexListLabel listLabel = new VelrinexListLabel(Connector))
             {
                 string outputName = ActiveGrid?.GetDataSourceName() ?? application.TableName;
 
@@ -42,7 +42,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                 {
                     CurrentEMail = new EMail();
 
-                    CurrentUser.WriteStatus(LoadedDictionary, string.Empty);
+                    CurrentUser.WriteStatus(Connector, string.Empty);
 
                     VelrinexBI bi = null;
 
@@ -58,7 +58,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     switch (printType)
                     {
                         case PrintType.EMail:
-                            outputPath = GetTempFilePath(string.Concat(LoadedDictionary.GetTableCaption(outputName), NameLookup.GetString(17952)));
+                            outputPath = GetTempFilePath(string.Concat(Connector.GetDatabaseObjectCaptionPlural(outputName), NameLookup.GetString(17952)));
 
                             if (bi != null)
                             {
@@ -69,11 +69,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             }
                             break;
                         case PrintType.EMailTIFF:
-                            outputPath = GetTempFilePath(string.Concat(LoadedDictionary.GetTableCaption(outputName), NameLookup.GetString(231824)));
+                            outputPath = GetTempFilePath(string.Concat(Connector.GetDatabaseObjectCaptionPlural(outputName), NameLookup.GetString(231824)));
 
                             List<UniqueFieldValues> uniqueFieldValues = application.FieldNames.Select(fieldName => new UniqueFieldValue(fieldName)).Select(fieldValue => new UniqueFieldValues(fieldValue)).ToList();
 
-                            created = await listLabel.ExportTiff(outputName, guid, uniqueFieldValues, null, false, outputPath, bLabel, fieldPairs);
+                            created = await listLabel.ExportTIFF(outputName, guid, uniqueFieldValues, null, false, outputPath, bLabel, fieldPairs);
                             break;
                     }
 
@@ -87,24 +87,24 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     // When UseInternalMail is false, the mail goes out directly through SendMail
                     // with the exported file as the only attachment; otherwise an editable draft
                     // window is opened.
-                    if (!new EMail().UseInternalMail(LoadedDictionary))
+                    if (!new EMail().UseInternalMail(Connector))
                     {
                         List<string> attachments = new List<string>() { outputPath };
 
-                        if (LoadedDictionary.GetTableType(outputName) == NameLookup.GetString(76604))
+                        if (Connector.GetTableType(outputName) == NameLookup.GetString(76604))
                         {
-                            SendMail(string.Format(Properties.Resources.MailSubjectFormat, LoadedDictionary.GetSingleCaption(outputName), CurrentUser.FirstName, CurrentUser.LastName), string.Empty, CurrentUser.EMailAddress, attachments, false, true);
+                            SendMail(string.Format(Properties.Resources.MailSubjectFormat, Connector.GetDatabaseObjectCaptionSingular(outputName), CurrentUser.FirstName, CurrentUser.LastName), string.Empty, CurrentUser.EMailAddress, attachments, false, true);
                         }
                         else
                         {
-                            SendMail(LoadedDictionary.GetTableCaption(outputName), string.Empty, CurrentUser.EMailAddress, attachments, false, true);
+                            SendMail(Connector.GetDatabaseObjectCaptionPlural(outputName), string.Empty, CurrentUser.EMailAddress, attachments, false, true);
                         }
                     }
                     else
                     {
                         emailView = await ShowEMailWindow(new VelrinexEMail(true), Properties.Resources.NewMailTitle);
 
-                        emailView.Initialize(application, outputName, null, LoadedDictionary, CurrentUser);
+                        emailView.Initialize(application, outputName, null, Connector, CurrentUser);
 
                         // A pending print request takes priority over the table-type subject
                         // rules, reusing the stored subject and object name.
@@ -113,13 +113,13 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             emailView.Subject = printSubject;
                             emailView.Body = lastObjectName;
                         }
-                        else if (LoadedDictionary.GetTableType(outputName) == NameLookup.GetString(76604))
+                        else if (Connector.GetTableType(outputName) == NameLookup.GetString(76604))
                         {
-                            emailView.Subject = string.Concat(new string[] { LoadedDictionary.GetSingleCaption(outputName), NameLookup.GetString(5330), CurrentUser.FirstName, NameLookup.GetString(5330), Properties.Resources.MailSubjectSeparator, NameLookup.GetString(231836), CurrentUser.LastName });
+                            emailView.Subject = string.Concat(new string[] { Connector.GetDatabaseObjectCaptionSingular(outputName), NameLookup.GetString(5330), CurrentUser.FirstName, NameLookup.GetString(5330), Properties.Resources.MailSubjectSeparator, NameLookup.GetString(231836), CurrentUser.LastName });
                         }
                         else
                         {
-                            emailView.Subject = LoadedDictionary.GetTableCaption(outputName);
+                            emailView.Subject = Connector.GetDatabaseObjectCaptionPlural(outputName);
                         }
 
                         emailView.AttachmentPath = outputPath;
@@ -148,19 +148,19 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     SaveFileDialog fileDialog = new SaveFileDialog();
 
                     fileDialog.Filter = Properties.Resources.PdfFileFilter;
-                    fileDialog.FileName = string.Concat(LoadedDictionary.GetTableCaption(PrintRequest.TableName), NameLookup.GetString(17952));
+                    fileDialog.FileName = string.Concat(Connector.GetDatabaseObjectCaptionPlural(PrintRequest.TableName), NameLookup.GetString(17952));
 
                     // The data-based file name is used only for one selected record of the
                     // matching table type; in every other case the caption-based default set above
                     // stays.
-                    if (LoadedDictionary.GetTableType(PrintRequest.TableName) == NameLookup.GetString(76604) && PrintRequest.SelectedValues.Count == 1)
+                    if (Connector.GetTableType(PrintRequest.TableName) == NameLookup.GetString(76604) && PrintRequest.SelectedValues.Count == 1)
                     {
                         cFieldNames ffn = new cFieldNames();
 
                         ffn.Add(NameLookup.GetString(77142));
                         ffn.Add(NameLookup.GetString(79864));
 
-                        ServerConnectorDataTable tableCopy = new ServerConnectorDataTable(LoadedDictionary, PrintRequest.TableName, ffn);
+                        ServerConnectorDataTable tableCopy = new ServerConnectorDataTable(Connector, PrintRequest.TableName, ffn);
 
                         cFilter filter = new cFilter();
 
@@ -168,19 +168,19 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         // exactly one selection is required.
                         filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, (object)PrintRequest.SelectedValues[0][0].Value.ToString()));
 
-                        await tableCopy.LoadAsync(filter, null);
+                        await tableCopy.Open(filter, null);
 
                         // With no matching row, the caption-based default name is kept.
                         if (tableCopy.Table.Rows.Count > 0)
                         {
-                            DateTime date = Convert.ToDateTime(tableCopy.CurrentRow.GetValue(NameLookup.GetString(79864)));
+                            DateTime date = Convert.ToDateTime(tableCopy.Item(NameLookup.GetString(79864)));
 
                             // Swaps a character in the short date, since the date becomes part of
                             // a file name. The short date follows the current culture, so the
                             // result depends on the user's regional settings.
                             string dateText = date.ToShortDateString().Replace(NameLookup.GetString(79724), NameLookup.GetString(5336));
 
-                            string fileName = string.Format(Properties.Resources.MailSubjectFormat, LoadedDictionary.GetSingleCaption(outputName), tableCopy.CurrentRow.GetValue(NameLookup.GetString(77142)).ToString(), dateText);
+                            string fileName = string.Format(Properties.Resources.MailSubjectFormat, Connector.GetDatabaseObjectCaptionSingular(outputName), tableCopy.Item(NameLookup.GetString(77142)).ToString(), dateText);
 
                             fileDialog.FileName = fileName;
                         }
@@ -209,7 +209,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                         // A separate list label is created here because this export targets
                         // PrintRequest rather than the outer instance.
-                        VelrinexListLabel pdfLabel = new VelrinexListLabel(LoadedDictionary);
+                        VelrinexListLabel pdfLabel = new VelrinexListLabel(Connector);
 
                         // A request with a BI exports that object's current row; otherwise the
                         // selection export uses the request's selected values and sort order.
@@ -219,7 +219,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         }
                         else
                         {
-                            await pdfLabel.ExportSelectionPdf(PrintRequest.TableName, PrintRequest.Guid, PrintRequest.SelectedValues, PrintRequest.OrderBy, PrintRequest.EncryptFile, true, filename, false, fieldPairs);
+                            await pdfLabel.ExportPDF(PrintRequest.TableName, PrintRequest.Guid, PrintRequest.SelectedValues, PrintRequest.OrderBy, PrintRequest.EncryptFile, true, filename, false, fieldPairs);
                         }
 
                         pdfLabel.Dispose();
@@ -272,7 +272,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     {
                         // This branch creates the preview synchronously and without the dashboard
                         // variables or the encryption flag.
-                        previewFile = listLabel.CreatePreview(outputName, guid, table, true, bLabel);
+                        previewFile = listLabel.ExportXPS(outputName, guid, table, true, bLabel);
 
                         orderBy = ActiveGrid?.OrderBy;
                     }

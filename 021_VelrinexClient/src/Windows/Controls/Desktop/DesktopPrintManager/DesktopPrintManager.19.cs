@@ -51,7 +51,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     var printLabel = new VelrinexListLabel(this.Connector);
                     try
                     {
-                        var designName = GetDesignName(objectName, guid, bLabel);
+                        var designName = VelrinexListLabel.GetDefaultDesignFileName(objectName, guid, bLabel);
                         IObjectDesignSetting designSetting = await this.GetPrintDesign(guid, objectName, designName, bLabel);
                         // The design setting is loaded before the branch split because the direct
                         // print path reads PrintSingleRecords from it, and every path hands
@@ -216,7 +216,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 var dataTable = new ServerConnectorDataTable(this.Connector, this.LastPrintJob.ObjectName, fieldNames);
                                 var filter = new cFilter();
                                 filter.Comparisons.Add(new cFilterComparison("", eFieldComparison.Equal, (object)this.LastPrintJob.UniqueFieldValues[0][0].Value.ToString()));
-                                await dataTable.LoadAsync(filter, null);
+                                await dataTable.Open(filter, null);
                                 // If the record is no longer found, the default file name is kept
                                 // rather than reading a row that does not exist.
                                 if (dataTable.Table.Rows.Count > 0)
@@ -225,11 +225,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                                                             {
                                                                                 this.Connector.GetDatabaseObjectCaptionSingular(objectName),
                                                                                 "",
-                                                                                dataTable.CurrentRow[""].ToString(),
+                                                                                dataTable.Item("").ToString(),
                                                                                 "",
                                                                                 Properties.Resources.PdfFileNamePart,
                                                                                 "",
-                                                                                Convert.ToDateTime(dataTable.CurrentRow[""]).ToShortDateString().Replace("", "")
+                                                                                Convert.ToDateTime(dataTable.Item("")).ToShortDateString().Replace("", "")
                                                                             });
                                 }
                             }

@@ -30,18 +30,18 @@ public partial class DesktopPrintManager{
         }
         string directory = string.Empty;
         string extension = "str_17952";
-        string fileName = string.Concat(TableInfo.GetCaption(LocalizationKey, targetTableName), extension);
+        string fileName = string.Concat(Connector.GetDatabaseObjectCaptionPlural(targetTableName), extension);
         try
         {
-            VelrinexListLabel report = new VelrinexListLabel(LocalizationKey);
+            VelrinexListLabel report = new VelrinexListLabel(Connector);
             foreach (UniqueFieldValues values in lookUpKeyValues)
             {
-                if (string.Equals(TableInfo.GetObjectType(LocalizationKey, targetTableName), "str_76604", StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(TableInfo.GetObjectType(Connector, targetTableName), "str_76604", StringComparison.OrdinalIgnoreCase))
                 {
                     // For this object type the file name is rebuilt from the matching row, as
                     // display name, "%", NAME, "%", separator, "%", then the converted date;
                     // otherwise the caption-based name set before the loop is kept.
-                    ServerConnectorDataTable serverConnectorDataTable = new ServerConnectorDataTable(LocalizationKey, targetTableName, new cFieldNames
+                    ServerConnectorDataTable serverConnectorDataTable = new ServerConnectorDataTable(Connector, targetTableName, new cFieldNames
                     {
                         "NAME",
                         "OBJECT_GUID"
@@ -54,7 +54,7 @@ public partial class DesktopPrintManager{
                     if (serverConnectorDataTable.Data.Rows.Count > 0)
                     {
                         string[] array = new string[7];
-                        array[0] = TableInfo.GetDisplayName(LocalizationKey, targetTableName);
+                        array[0] = TableInfo.GetDisplayName(Connector, targetTableName);
                         array[1] = "%";
                         array[2] = serverConnectorDataTable.First<IDataRow>().Value("NAME").ToString();
                         array[3] = "%";
@@ -88,14 +88,14 @@ public partial class DesktopPrintManager{
                     }
                     directory = Path.GetDirectoryName(selectedFile);
                 }
-                string designPath = VelrinexListLabel.GetDesignFilePath(targetTableName, guid, false);
+                string designPath = VelrinexListLabel.GetDefaultDesignFileName(targetTableName, guid, false);
                 // Design is fetched and written again on every pass, so each export reads the
                 // current stored design for this guid.
-                ServerConnector.ObjectDesignSetting design = await GetPrintDesign(guid, true, LocalizationKey, "");
+                ServerConnector.ObjectDesignSetting design = await GetPrintDesign(guid, true, Connector, "");
                 File.WriteAllText(designPath, design.Content, Encoding.UTF8);
                 // Only the file name part of the dialog choice is ignored; the path is the chosen
                 // directory plus this record's name and extension.
-                await report.ExportToFileAsync(targetTableName, guid, new List<UniqueFieldValues> { values }, null, true, false,
+                await report.ExportPDF(targetTableName, guid, new List<UniqueFieldValues> { values }, null, true, false,
                     string.Concat(directory, "str_79724", fileName, extension), false, null);
             }
             report.Dispose();
