@@ -40,7 +40,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                 if (printType == PrintType.EMail || printType == PrintType.EMailTIFF)
                 {
-                    CurrentEMail = new EMail();
+                    EMail = new EMail();
 
                     CurrentUser.WriteStatus(Connector, string.Empty);
 

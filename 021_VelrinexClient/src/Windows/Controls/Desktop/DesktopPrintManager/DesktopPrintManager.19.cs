@@ -80,7 +80,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             // goes on with the remaining records.
                             for (int rowCount = 0; rowCount <= rowIndex; rowCount++)
                             {
-                                this.CurrentMail = new EMail();
+                                this.EMail = new EMail();
                                 // When a reference guid from an earlier call is present, the
                                 // recipient is resolved through that reference. Otherwise it is
                                 // resolved directly from the record key.
