@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Models;
@@ -31,10 +32,10 @@ public abstract partial class DatabaseHelper
 
         // Cache entries are grouped per dashboard name and keyed by type name; force skips the
         // lookup but still overwrites the entry below.
-        if (connector.CacheManager!.ContainsDictionaryGroup(nameof(DbSettingTableObject)) && !force)
+        if (ServerDataCacheManager.GetCacheManager(connector).ContainsDictionaryGroup(nameof(DbSettingTableObject)) && !force)
         {
             var dictionaryGroup =
-                connector.CacheManager!.GetDictionaryGroup<string, string, List<SettingObjectModel>>(
+                ServerDataCacheManager.GetCacheManager(connector).GetDictionaryGroup<string, string, List<SettingObjectModel>>(
                     nameof(DbSettingTableObject),
                     widgetName);
 
@@ -61,7 +62,7 @@ public abstract partial class DatabaseHelper
         // The fresh list replaces any cached entry for this dashboard and type, including an empty
         // result.
         settingObjects.AddRange(table.Rows.Select(context.CreateSettingObjects).ToList());
-        connector.CacheManager!.InsertOrUpdateToDictionaryGroup<string, string, List<SettingObjectModel>>(
+        ServerDataCacheManager.GetCacheManager(connector).InsertOrUpdateToDictionaryGroup<string, string, List<SettingObjectModel>>(
             nameof(DbSettingTableObject),
             widgetName,
             typeName,
@@ -86,7 +87,7 @@ public abstract partial class DatabaseHelper
             groupKey = typeName
         };
         cFieldNames? request = null;
-        context.cacheManager = context.serverConnector.CacheManager!;
+        context.cacheManager = ServerDataCacheManager.GetCacheManager(context.serverConnector);
 
         var fields = await context.serverConnector.OpenDataSet(Names.DbSettingCategory, false);
         // The value column is optional on the server, so its presence is checked before it is

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Converters;
 using Velrinex.Client.Controls.Dashboard.Models;
@@ -72,7 +73,7 @@ namespace Velrinex.Client.Common.Helpers
             };
 
             // Cached designs are grouped by database object name and keyed by design guid.
-            var designs = connector.Cache.GetDictionaryGroup<string, string, SettingObjectModel>("GetDesings", selectedDatabaseObjectName);
+            var designs = ServerDataCacheManager.GetCacheManager(connector).GetDictionaryGroup<string, string, SettingObjectModel>("GetDesings", selectedDatabaseObjectName);
             if (designs != null && designs.ContainsKey(selectedListDesignGuid))
                 method.Result = designs[selectedListDesignGuid];
             // The server call runs only on a cache miss. A cached design skips ExecuteAsync
@@ -126,7 +127,7 @@ namespace Velrinex.Client.Common.Helpers
 
             // This cache group is keyed by Variables.SettingApiTypeName, not "GetDesings" as in
             // GetDesignByGuidMethod, so designs cached by one method are not found by the other.
-            var designs = connector.Cache.GetDictionaryGroup<string, string, SettingObjectModel>(Variables.SettingApiTypeName, selectedDatabaseObjectName);
+            var designs = ServerDataCacheManager.GetCacheManager(connector).GetDictionaryGroup<string, string, SettingObjectModel>(Variables.SettingApiTypeName, selectedDatabaseObjectName);
             if (designs != null && designs.ContainsKey(selectedListDesignName))
                 method.Result = designs[selectedListDesignName];
             method.ShouldExecute = method.Result == null;
@@ -192,7 +193,7 @@ namespace Velrinex.Client.Common.Helpers
                 }
             };
             // Filters live in their own "GetFilter" cache group, separate from the design cache.
-            var designs = connector.Cache.GetDictionaryGroup<string, string, cFilter>("GetFilter", selectedDatabaseObjectName);
+            var designs = ServerDataCacheManager.GetCacheManager(connector).GetDictionaryGroup<string, string, cFilter>("GetFilter", selectedDatabaseObjectName);
             if (designs != null && designs.ContainsKey(filterName))
                 method.Result = designs[filterName];
             method.ShouldExecute = method.Result == null;
@@ -228,7 +229,7 @@ namespace Velrinex.Client.Common.Helpers
             };
             // This shares the "GetFilter" group name with GetFilterMethod, but reads it as
             // SettingObjectModel, not cFilter.
-            var designs = connector.Cache.GetDictionaryGroup<string, string, SettingObjectModel>("GetFilter", selectedDatabaseObjectName);
+            var designs = ServerDataCacheManager.GetCacheManager(connector).GetDictionaryGroup<string, string, SettingObjectModel>("GetFilter", selectedDatabaseObjectName);
             if (designs != null && designs.ContainsKey(filterName))
                 method.Result = designs[filterName];
             method.ShouldExecute = method.Result == null;
