@@ -38,11 +38,11 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
                 ILuaEngine luaEngine = desktop.LuaEngineFactory.CreateLuaEngine(desktop.Connector, desktop, caption);
                 // The variables are copied into a list so the script gets a materialised
                 // collection rather than a lazy sequence.
-                luaEngine.SetObjectToGlobal("Variables", variables.ToList());
+                luaEngine.SetVariable("Variables", variables.ToList());
 
                 // Only the first value returned by the script is used. The callback is attached
                 // only when that value is a future object; any other result is ignored.
-                var values = (await luaEngine.Evaluate(Encoding.UTF8.GetBytes("return VariableDialog(Variables)"), "LuaScript", true))[0] as ILuaFutureObject;
+                var values = (await luaEngine.Execute(Encoding.UTF8.GetBytes("return VariableDialog(Variables)"), "LuaScript", true))[0] as ILuaFutureObject;
 
                 if (values != null)
                     values.WriteCallbackTo(callbackFunc);
@@ -176,12 +176,12 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
             try
             {
                 object? resultTask = (await parent.LuaEngineFactory.CreateLuaEngine(connector, parent, caption)
-                    .Evaluate(Encoding.UTF8.GetBytes(luaScript), "LuaScript", true))[0];
+                    .Execute(Encoding.UTF8.GetBytes(luaScript), "LuaScript", true))[0];
 
                 // A script may return a task. Only a task that has already completed is unwrapped;
                 // otherwise the raw value is cast. Either way the result is null when it is not a
                 // T.
-                if (resultTask is ILuaTask task && task.IsCompleted)
+                if (resultTask is ILuaTask task && task.Complete)
                     result = task.Result as T;
                 else
                     result = resultTask as T;
@@ -223,8 +223,8 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
 
                         LuaExtensionContainerWrapper wrapper = new(extensionContainer);
                         luaEngine.IsInteractive = true;
-                        luaEngine.SetObjectToGlobal("Desktop", extensionContainer.Desktop);
-                        luaEngine.SetObjectToGlobal("ExtensionContainer", wrapper);
+                        luaEngine.SetVariable("Desktop", extensionContainer.Desktop);
+                        luaEngine.SetVariable("ExtensionContainer", wrapper);
 
                         EventHandler? closedHandler = null;
                         closedHandler = (_, _) =>
@@ -237,7 +237,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
                         };
                         luaEngine.Closed += closedHandler;
 
-                        await luaEngine.Evaluate(Encoding.UTF8.GetBytes(extension.ButtonAction), "LuaScript", true);
+                        await luaEngine.Execute(Encoding.UTF8.GetBytes(extension.ButtonAction), "LuaScript", true);
 
                         // If the script left dialogs open, the refresh is left to the Closed
                         // handler, so the container is not refreshed while the user is still in a

@@ -453,7 +453,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             try
             {
                 luaEngine = LuaEngineFactory.CreateLuaEngine(connector, Language, LuaScriptContext);
-                var luaResult = await luaEngine.ExecuteCustomScript(LuaScriptPreprocessor.Instance.Prepare(luaScript), "{60CFDA37-339F-41A6-B819-0D98BAE90C4D}", true);
+                var luaResult = await luaEngine.Execute(LuaScriptPreprocessor.Instance.Prepare(luaScript), "{60CFDA37-339F-41A6-B819-0D98BAE90C4D}", true);
                 returnValue = luaResult[0];
             }
             catch (Exception ex)

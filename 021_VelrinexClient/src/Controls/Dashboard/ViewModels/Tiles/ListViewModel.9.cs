@@ -39,13 +39,13 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 {
                     if (result is ILuaTask task)
                     {
-                        if (!task.Completed)
+                        if (!task.Complete)
                         {
-                            task.Finished += OnLuaTaskCompleted<T>;
+                            task.TaskCompleted += OnLuaTaskCompleted<T>;
                             // Completed is checked again after subscribing, so a task that
                             // finishes between the two checks is read here instead of being
                             // missed.
-                            if (!task.Completed)
+                            if (!task.Complete)
                             {
                                 // A task that is still running is returned as T, not its result;
                                 // OnLuaTaskCompleted<T> handles the result when the task finishes.

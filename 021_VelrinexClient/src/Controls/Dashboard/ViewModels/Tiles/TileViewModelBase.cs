@@ -357,7 +357,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 // A new scripting instance is created per run, named after the tile, with the
                 // resource prefix placed before the user script.
                 await this.LuaFactory.Create(connector, this.LayoutControl, this.TileModel.TileName)
-                    .ExecuteAsync(Resources.ActionScriptPrefix + actionScript, "ActionScript", true);
+                    .Execute(Resources.ActionScriptPrefix + actionScript, "ActionScript", true);
             }
             catch (Exception e)
             {
