@@ -326,13 +326,14 @@ public class LuaEngine : ILuaEngine, IDisposable
     }
 
     /// <summary>
-    /// Loads the library assembly at assemblyPath into this engine with the CLR package's import,
-    /// which makes the assembly's namespace reachable from Lua. The import runs through Execute with
+    /// Loads the library assembly at assemblyPath into this engine with the CLR package's
+    /// import(assembly, namespace), as ImportDefaultTypes does for the default namespaces, so that
+    /// the types of the namespace name are reachable from Lua. The import runs through Execute with
     /// the library name as its module name, so errors are handled as for any other script.
     /// </summary>
     public Task<object[]> Import(string assemblyPath, string name, bool suppressException = true)
     {
-        return Execute(string.Concat("import([[", assemblyPath, "]])"), name, suppressException);
+        return Execute(string.Concat("import([[", assemblyPath, "]], '", name, "')"), name, suppressException);
     }
 
     public bool GoBackToParent

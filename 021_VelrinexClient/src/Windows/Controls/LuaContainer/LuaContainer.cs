@@ -248,5 +248,26 @@ namespace Velrinex.Client.Windows.Controls.LuaContainer
                 return false;
             return IsInsideNavigationGrid(co);
         }
+
+        private static LuaContainer sharedInstance;
+
+        /// <summary>
+        /// The one container the desktop's Lua monitor shows (VelrinexDesktop.ShowLuaContainer); it is
+        /// built on first use and kept for the rest of the session.
+        /// </summary>
+        public static System.Threading.Tasks.Task<LuaContainer> SharedInstance()
+        {
+            sharedInstance ??= new LuaContainer();
+            return System.Threading.Tasks.Task.FromResult(sharedInstance);
+        }
+
+        /// <summary>
+        /// Binds the container to the desktop that hosts it and to that desktop's server connector.
+        /// </summary>
+        public void Initialize(VelrinexDesktop desktop)
+        {
+            Desktop = desktop;
+            Init(desktop.Connector);
+        }
     }
 }
