@@ -214,12 +214,12 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
                     var filter = new cFilter();
                     filter.Comparisons.Add(new cFilterComparison(IdFieldName, eFieldComparison.Equal, appointmentId));
 
-                    await dataTable.LoadAsync(filter, null);
+                    await dataTable.Open(filter, null);
 
                     // The record is deleted only if the lookup found it, using the Id from the
                     // loaded row. If nothing matches, nothing happens.
                     if (dataTable.Table.Rows.Count > 0)
-                        await dataTable.DeleteAsync(Convert.ToString(dataTable.CurrentRow[IdFieldName]));
+                        await dataTable.Delete(Convert.ToString(dataTable.Item(IdFieldName)));
                 }
                 catch (Exception exception)
                 {

@@ -88,11 +88,11 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
 
             var table = new ServerConnectorDataTable(connector, "appointments", fieldNames);
 
-            await table.Load(filter, null);
+            await table.Open(filter, null);
 
             // Only fields in the field list can be read here. AllDay is never set, so it keeps its
             // default of false.
-            return table.Data.Rows
+            return table.Rows
                 .Select(row => new AppointmentModel
                 {
                     Subject = table.GetDisplayText(row.Field<string>("subject"), false),
@@ -134,9 +134,9 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
 
             var table = new ServerConnectorDataTable(connector, "shared_appointments", fieldNames);
 
-            await table.Load(filter, null);
+            await table.Open(filter, null);
 
-            return table.Data.Rows
+            return table.Rows
             .Select(row => new AppointmentModel
             {
                 Id = row.Field<string>("id"),
@@ -167,7 +167,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
 
             var table = new ServerConnectorDataTable(connector, "appointments");
 
-            await table.Load(whereFilter, null);
+            await table.Open(whereFilter, null);
 
             var eventBeforeSave = new EventBeforeSaveRecord(table);
 
@@ -178,18 +178,18 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
             if (eventBeforeSave.Cancel)
                 return;
 
-            if (table.Data.Rows.Count <= 0)
+            if (table.Rows.Count <= 0)
                 return;
 
             // The row must be put into edit mode before its values are set, or Save has no change
             // to write.
             await table.Edit();
 
-            table.CurrentRow["start_datetime"].Value = StartTime;
-            table.CurrentRow["end_datetime"].Value = EndTime;
-            table.CurrentRow["user_id"].Value = ResourceId;
+            table.Fields["start_datetime"].Value = StartTime;
+            table.Fields["end_datetime"].Value = EndTime;
+            table.Fields["user_id"].Value = ResourceId;
 
-            await table.Save();
+            await table.Update();
 
             // The after-save event is raised only once Save has completed.
             var eventAfterSave = new EventAfterSaveRecord(table);
@@ -212,19 +212,19 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
 
             var table = new ServerConnectorDataTable(connector, "appointments");
 
-            await table.Load(whereFilter, null);
+            await table.Open(whereFilter, null);
 
-            if (table.Data.Rows.Count <= 0)
+            if (table.Rows.Count <= 0)
                 return;
 
             // The values are read before AddNew, because CurrentRow then points to the new row and
             // the loaded values can no longer be reached through it.
-            var description = table.CurrentRow["description"].Value;
-            var allDay = table.CurrentRow["all_day"].Value;
-            var location = table.CurrentRow["location"].Value;
-            var isPrivate = table.CurrentRow["private"].Value;
-            var category = table.CurrentRow["category"].Value;
-            var subject = table.CurrentRow["subject"].Value;
+            var description = table.Fields["description"].Value;
+            var allDay = table.Fields["all_day"].Value;
+            var location = table.Fields["location"].Value;
+            var isPrivate = table.Fields["private"].Value;
+            var category = table.Fields["category"].Value;
+            var subject = table.Fields["subject"].Value;
 
             // In Copy the row count is checked before the before-save event, and the event sees
             // the source row before the new one is added.
@@ -237,19 +237,19 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
 
             await table.AddNew();
 
-            table.CurrentRow["description"].Value = description;
-            table.CurrentRow["all_day"].Value = allDay;
-            table.CurrentRow["location"].Value = location;
-            table.CurrentRow["private"].Value = isPrivate;
-            table.CurrentRow["category"].Value = category;
-            table.CurrentRow["subject"].Value = subject;
+            table.Fields["description"].Value = description;
+            table.Fields["all_day"].Value = allDay;
+            table.Fields["location"].Value = location;
+            table.Fields["private"].Value = isPrivate;
+            table.Fields["category"].Value = category;
+            table.Fields["subject"].Value = subject;
             // Times and user come from this model, not from the stored row, so the copy lands
             // where the user dropped it.
-            table.CurrentRow["start_datetime"].Value = StartTime;
-            table.CurrentRow["end_datetime"].Value = EndTime;
-            table.CurrentRow["user_id"].Value = ResourceId;
+            table.Fields["start_datetime"].Value = StartTime;
+            table.Fields["end_datetime"].Value = EndTime;
+            table.Fields["user_id"].Value = ResourceId;
 
-            await table.Save();
+            await table.Update();
 
             var eventAfterSave = new EventAfterSaveRecord(table);
 

@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 		{
 			if (this.Connector != null)
 			{
-				var startDate = this.StartDate;
+				DateTime? startDate = this.StartDate;
 				if (this.SchedulerControl != null)
 				{
 					switch (this.SchedulerControl.GroupType)
@@ -109,7 +109,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 					startDate = startDate?.AddDays(-100);
 				}
 
-				var endDate = this.StartDate;
+				DateTime? endDate = this.StartDate;
 				if (this.SchedulerControl != null)
 				{
 					switch (this.SchedulerControl.GroupType)
@@ -178,10 +178,9 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 
 		private async Task LoadAppointmentsAsync(DateTime? loadStart = null, DateTime? loadEnd = null)
 		{
-			// A null bound falls back to 50 days either side of StartDate, and StartDate.Value
-			// throws when StartDate is null.
-			var loadFrom = loadStart ?? this.StartDate.Value.AddDays(-50);
-			var loadTill = loadEnd ?? this.StartDate.Value.AddDays(50);
+			// A null bound falls back to 50 days either side of StartDate.
+			var loadFrom = loadStart ?? this.StartDate.AddDays(-50);
+			var loadTill = loadEnd ?? this.StartDate.AddDays(50);
 
 			// The fetch runs off the UI thread; only adding to Appointments is marshalled back,
 			// since that collection is bound to the scheduler.
@@ -243,9 +242,9 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 		private DateTime GetLoadStartDate()
 		{
 			var start = new DateTime(
-				this.StartDate.Value.Year,
-				this.StartDate.Value.Month,
-				this.StartDate.Value.Day,
+				this.StartDate.Year,
+				this.StartDate.Month,
+				this.StartDate.Day,
 				0,
 				0,
 				0,
@@ -279,9 +278,9 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 		private DateTime GetLoadEndDate()
 		{
 			var end = new DateTime(
-				this.StartDate.Value.Year,
-				this.StartDate.Value.Month,
-				this.StartDate.Value.Day,
+				this.StartDate.Year,
+				this.StartDate.Month,
+				this.StartDate.Day,
 				23,
 				59,
 				59,
