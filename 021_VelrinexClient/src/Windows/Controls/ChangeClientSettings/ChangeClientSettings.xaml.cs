@@ -91,8 +91,8 @@ public partial class ChangeClientSettings : UserControl
             // fallback's name ordering.
             var clientsTable = new ServerConnectorDataTable(Connector, "clients", new cFieldNames { "id", "address", "code", "name_0", "name_1", "clientsapplications_id", "applications_name", "applications_version" });
             var orderByClients = new cOrderBy();
-            orderByClients.Fields.Add(new cOrderByField("code", true));
-            orderByClients.Fields.Add(new cOrderByField("name_0", true));
+            orderByClients.OrderByFields.Add(new cOrderByField("code", true));
+            orderByClients.OrderByFields.Add(new cOrderByField("name_0", true));
             var filter = new cFilter();
             // An empty group name means no group restriction.
             if (clientGroup != string.Empty)
@@ -100,10 +100,10 @@ public partial class ChangeClientSettings : UserControl
             var assignedTable = new ServerConnectorDataTable(Connector, "applicationsclientsstatus");
             var assignedFilter = new cFilter();
             assignedFilter.Comparisons.Add(new cFilterComparison("applications_id", eFieldComparison.Equal, Connector.Application.Id));
-            await assignedTable.LoadData(assignedFilter, null);
+            await assignedTable.Open(assignedFilter, null);
             // When no clients are assigned to the application, no exclusion condition is added and
             // every matching client is listed.
-            if (assignedTable.Count > 0)
+            if (assignedTable.RowCount > 0)
             {
                 var excludeFilter = new cFilter();
                 // This collects the ids of clients already assigned to the current application.
@@ -119,7 +119,7 @@ public partial class ChangeClientSettings : UserControl
             statusFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "clientsapplications_status", eFieldComparison.Equal, "STATUS_2"));
             statusFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "clientsapplications_status", eFieldComparison.IsNotEmpty, null));
             filter.Comparisons.Add(new cFilterComparison(statusFilter));
-            await clientsTable.LoadData(filter, orderByClients, null);
+            await clientsTable.Open(filter, orderByClients, null);
             foreach (var clientRow in (IEnumerable<IDataRow>)clientsTable.Rows)
             {
                 Clients.Add(new ViewModels.Client()
@@ -154,15 +154,15 @@ public partial class ChangeClientSettings : UserControl
             "id", "address", "name_0", "name_1", "clientsapplications_id", "applications_name", "applications_version"
         });
         var orderByClients = new cOrderBy();
-        orderByClients.Fields.Add(new cOrderByField("name_0", true));
+        orderByClients.OrderByFields.Add(new cOrderByField("name_0", true));
         var filter = new cFilter();
         if (clientGroup != string.Empty)
             filter.Comparisons.Add(new cFilterComparison("clientsgroups_name", eFieldComparison.Equal, clientGroup));
         var assignedTable = new ServerConnectorDataTable(Connector, "applicationsclientsstatus");
         var assignedFilter = new cFilter();
         assignedFilter.Comparisons.Add(new cFilterComparison("applications_id", eFieldComparison.Equal, Connector.Application.Id));
-        await assignedTable.LoadData(assignedFilter, null);
-        if (assignedTable.Count > 0)
+        await assignedTable.Open(assignedFilter, null);
+        if (assignedTable.RowCount > 0)
         {
             var excludeFilter = new cFilter();
             var id = ((IEnumerable<IDataRow>)assignedTable.Rows).Select(row => row["clients_id"].ToString()).ToInFilterValue(Connector);
@@ -175,7 +175,7 @@ public partial class ChangeClientSettings : UserControl
         {
             filter = null;
         }
-        await selectalltable.LoadData(filter, orderByClients, null);
+        await selectalltable.Open(filter, orderByClients, null);
         foreach (var row in (IEnumerable<IDataRow>)selectalltable.Rows)
         {
             Clients.Add(new ViewModels.Client()
