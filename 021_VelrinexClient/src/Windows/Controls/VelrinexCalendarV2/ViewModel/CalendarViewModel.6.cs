@@ -45,25 +45,25 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
                 switch (m)
                 {
                     case 0:
-                        this.ActiveViewType = SchedulerViewType.Day;
+                        this.SelectedView = SchedulerViewType.Day;
                         break;
                     case 1:
-                        this.ActiveViewType = SchedulerViewType.Week;
+                        this.SelectedView = SchedulerViewType.Week;
                         break;
                     case 2:
-                        this.ActiveViewType = SchedulerViewType.Month;
+                        this.SelectedView = SchedulerViewType.Month;
                         break;
                     case 3:
-                        this.ActiveViewType = SchedulerViewType.Timeline;
+                        this.SelectedView = SchedulerViewType.Timeline;
                         break;
                     case 4:
-                        this.ActiveViewType = SchedulerViewType.WorkWeek;
+                        this.SelectedView = SchedulerViewType.WorkWeek;
                         break;
                     case 5:
-                        this.ActiveViewType = SchedulerViewType.Gantt;
+                        this.SelectedView = SchedulerViewType.Gantt;
                         break;
                     default:
-                        this.ActiveViewType = SchedulerViewType.Week;
+                        this.SelectedView = SchedulerViewType.Week;
                         break;
                 }
             }
@@ -75,7 +75,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 
             // ZoomFactor, ColumnWidth and TimeScale are shared keys. They go only to the settings
             // of the active view (Day here, Timeline below), and no other view receives them.
-            if (this.ActiveViewType != null && (SchedulerViewType)this.ActiveViewType == SchedulerViewType.Day)
+            if (this.SelectedView != null && this.SelectedView.Type == SchedulerViewType.Day)
             {
                 if (Settings.HasProperty("ZoomFactor"))
                 {
@@ -95,7 +95,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
                 }
             }
 
-            if (this.ActiveViewType != null && (SchedulerViewType)this.ActiveViewType == SchedulerViewType.Timeline)
+            if (this.SelectedView != null && this.SelectedView.Type == SchedulerViewType.Timeline)
             {
                 if (Settings.HasProperty("ZoomFactor"))
                 {
