@@ -15,6 +15,9 @@ namespace DevExpress.Xpf.Grid
 
         public object Header { get; set; }
 
+        /// <summary>The caption the header shows: the header, else the field name.</summary>
+        public object HeaderCaption => Header ?? FieldName;
+
         public bool Visible { get; set; } = true;
 
         public int VisibleIndex { get; set; }

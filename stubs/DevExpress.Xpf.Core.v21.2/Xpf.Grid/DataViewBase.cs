@@ -41,6 +41,9 @@ namespace DevExpress.Xpf.Grid
 
         public SearchStringSource SearchStringSource { get; set; }
 
+        /// <summary>The text of the search panel; the stand-in filters nothing with it.</summary>
+        public string SearchString { get; set; }
+
         public DataTemplate RowIndicatorContentTemplate { get; set; }
 
         public DataTemplateSelector RowIndicatorContentTemplateSelector { get; set; }
@@ -93,6 +96,11 @@ namespace DevExpress.Xpf.Grid
         {
             if (FocusedRowHandle > 0)
                 FocusedRowHandle--;
+        }
+
+        public void MoveFirstRow()
+        {
+            FocusedRowHandle = 0;
         }
 
         public void UnselectAll()

@@ -126,5 +126,14 @@ namespace DevExpress.Xpf.Grid
         public void RestoreLayoutFromStream(Stream stream)
         {
         }
+
+        /// <summary>
+        /// The stand-in has no layout to write: the stream is left as it is.
+        /// </summary>
+        public void SaveLayoutToStream(Stream stream)
+        {
+        }
+
+        public bool ShowBorder { get; set; } = true;
     }
 }

@@ -1,4 +1,5 @@
 #nullable enable
+using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Grid.ColumnViewModels;
 using Velrinex.Client.Common.Grid.Instruments;
 using Velrinex.Client.Common.DataLayer;
@@ -103,7 +104,7 @@ namespace Velrinex.Client.Common.Grid
 
 				// An unknown type is logged and still yields a plain grid instead of throwing.
 				default:
-					Logger.Print(ThisType, "Tried to create grid view model with invalid type.");
+					Log.Warn(ThisType, "Tried to create grid view model with invalid type.");
 					return new GridViewModel(type);
 			}
 		}
@@ -232,8 +233,8 @@ namespace Velrinex.Client.Common.Grid
 
 		public IGridViewModelPlatformSpecificPatch PlatformSpecificPatch
 		{
-			get => (IGridViewModelPlatformSpecificPatch)PlatformSpecificPatchBase;
-			set => PlatformSpecificPatchBase = value;
+			get => (IGridViewModelPlatformSpecificPatch)base.PlatformSpecificPatch;
+			set => base.PlatformSpecificPatch = value;
 		}
 
 		/// <summary>
@@ -258,7 +259,7 @@ namespace Velrinex.Client.Common.Grid
 			}
 		}
 
-		public override string? SelectedGuid => SelectedRowPrimary?.Guid;
+		public override string? SelectedGuid => SelectedRowPrimary?.GetGuid();
 
         /// <summary>
         /// Wird genutzt um Elemente an dieser Zeile nutzen zu können 
@@ -283,7 +284,7 @@ namespace Velrinex.Client.Common.Grid
 		private List<string> GetSelectedRowsGuids()
 		{
 			// A null selection gives an empty list with capacity 0.
-			return SelectedRows?.Select(idr => idr.Guid).ToList() ?? new(0);
+			return SelectedRows?.Select(idr => idr.GetGuid()).ToList() ?? new(0);
 		}
 
 		/// <summary>
@@ -377,7 +378,7 @@ namespace Velrinex.Client.Common.Grid
 				case GridType.DropDown:
 				case GridType.BI:
 				default:
-					Logger.Print(this, "Unexpected grid type on page close.");
+					Log.Warn(this, "Unexpected grid type on page close.");
 					shouldReloadDatabaseOnClose = true;
 					break;
 			}
@@ -450,7 +451,7 @@ namespace Velrinex.Client.Common.Grid
 		{
 			// Without a model there is nothing to reload, so no events fire and no progress
 			// indicator shows.
-			if (DatabaseObjectModel == null)
+			if (DatabaseObject == null)
 				return;
 
 			await ExecuteWithProgressIndicator(ReloadDatabaseCore);
@@ -491,7 +492,7 @@ namespace Velrinex.Client.Common.Grid
 			ResetDataSource(DataTable.GetDataRows());
 		}
 
-		public GridWorkMenu? WorkMenuOwn => (GridWorkMenu?)WorkMenuOwnBase;
+		public GridWorkMenu? WorkMenuOwn => (GridWorkMenu?)base.WorkMenuOwn;
 
 		/// <summary>
 		/// Returns the active work menu or null if no work menu is active.
@@ -499,8 +500,8 @@ namespace Velrinex.Client.Common.Grid
 		public GridWorkMenu WorkMenuActive
 		{
 			// The cast throws if the active base menu is not a GridWorkMenu, despite the summary.
-			get => (GridWorkMenu)WorkMenuActiveBase;
-			set => WorkMenuActiveBase = value;
+			get => (GridWorkMenu)base.WorkMenuActive;
+			set => base.WorkMenuActive = value;
 		}
 
 		protected override DatabaseObjectPresenterWorkMenuBase CreateOwnWorkMenu() => new GridWorkMenu(this);
@@ -587,7 +588,7 @@ namespace Velrinex.Client.Common.Grid
 				Alignments = cvmHorizontalAligment,
 				OrderBy,
 				MaxRecords,
-				Database = DatabaseObjectModel?.Guid,
+				Database = DatabaseObject?.GUID,
 				Filter
 			}.ToString();
 

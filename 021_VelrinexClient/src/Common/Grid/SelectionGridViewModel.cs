@@ -13,6 +13,13 @@ namespace Velrinex.Client.Common.Grid
 
     public class SelectionGridViewModel : GridViewModel
     {
+        /// <summary>
+        /// A selection grid: several rows may be chosen when multiSelection is true.
+        /// </summary>
+        public SelectionGridViewModel(bool multiSelection) : base(multiSelection ? GridType.MultiSelection : GridType.Selection)
+        {
+        }
+
         /****************************************************************************/
 
         public class SelectionFieldNames : GridViewModel.PropertyNames
@@ -30,11 +37,7 @@ namespace Velrinex.Client.Common.Grid
         /// Lazy Async proberty to await in after the form was closed
         /// </summary>
         private TaskCompletionSource<object> resultSelecteDfd = null;
-        /// <summary>
-        /// Throws if QueryOptions is null, since the null-forgiving operator suppresses only the
-        /// warning.
-        /// </summary>
-        public bool IsMultiSelection => QueryOptions!.Mode == GridType.MultiSelection;
+        public bool IsMultiSelection => Type == GridType.MultiSelection;
 
         public TaskCompletionSource<object> ResultSelectedDfd
         {
@@ -68,7 +71,7 @@ namespace Velrinex.Client.Common.Grid
         {
             // Double-click is disabled in child-selection mode, so a row double-click there never
             // runs the DoubleClickRow command.
-            return (!QueryOptions!.Mode.IsChildSelection());
+            return (!Type.IsChildSelection());
         }
 
         /****************************************************************************/

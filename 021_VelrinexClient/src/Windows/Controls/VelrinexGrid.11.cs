@@ -55,6 +55,9 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         public ControlTemplate DisplayTemplate { get; set; }
         public bool Handled { get; set; } = false;
 
+        /// <summary>Whether a handler supplied a display template.</summary>
+        public bool HasTemplate => DisplayTemplate != null;
+
         public EventSetColumnDisplayTemplate(VelrinexGrid grid, string fieldName)
         {
             Grid = grid;

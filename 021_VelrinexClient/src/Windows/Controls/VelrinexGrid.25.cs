@@ -1,3 +1,4 @@
+using Velrinex.Client.Common.Logging;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,7 +21,7 @@ namespace Velrinex.Client.Windows.Controls
 		/// </summary>
 		public async Task<bool> DeleteSelectedRowsAsync()
         {
-            Logger.Info(this, NameLookup.GetString(187162), null, NameLookup.GetString(77510));
+            Log.Info(this, NameLookup.GetString(187162), null, NameLookup.GetString(77510));
             if (!AllowDelete)
             {
                 return false;
@@ -88,7 +89,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     catch (Exception ex)
                     {
-                        Logger.Error(this, NameLookup.GetString(187220), ex, NameLookup.GetString(77510));
+                        Log.Error(this, NameLookup.GetString(187220), ex, NameLookup.GetString(77510));
                         errorCount++;
                         // Only the last failure's message is kept, so the dialog shows one reason
                         // however many rows failed.

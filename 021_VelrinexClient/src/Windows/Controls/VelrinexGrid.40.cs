@@ -34,7 +34,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 
 			string currentGuid = ConnectorDataTable.Item("GUID")?.ToString();
 
-			this.Log($"LoadData {GridName}, {currentGuid}, force: {forceRefresh}.", null, "Grid");
+			this.Log($"LoadData {ObjectName}, {currentGuid}, force: {forceRefresh}.", null, "Grid");
 
 			// A pending selection takes precedence over the argument and is used only once,
 			// because it is cleared here.
@@ -58,7 +58,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 					if (forceRefresh)
 						result = DateTime.Now;
 					else
-						result = await ConnectorDataTable.Connector.GetLastChangeAsync(currentGuid);
+						result = await ConnectorDataTable.Connector.GetLastChangeDatabaseObjectAsync(ConnectorDataTable.ObjectName);
 				}
 
 				// The await above can finish after the control has been disposed, so the check is
@@ -70,7 +70,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 					if (selectedRecord == null)
 						isLoaded = true;
 					else if (IsCached) {
-						SetBusy(false);
+						BusyIndicator.Set(false);
 						UpdateStatus();
 						return;
 					}
@@ -86,7 +86,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 					// The layout is saved only when columns exist, so that it can be restored
 					// after rebinding.
 					if (gridDataControl1.Columns.Count > 0)
-						label = SaveLayout();
+						label = GetLayoutXml();
 
 					isDataBound = setColumns;
 					SetModified(false);
@@ -101,7 +101,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 					}
 
 					if (GridType == Velrinex.Client.Windows.Controls.GridType.DropDown) {
-						if (ConnectorDataTable?.DataSource != null) {
+						if (ConnectorDataTable?.Table != null) {
 							ConnectorDataTable.Table.Rows.Clear();
 							ConnectorDataTable.Table.AcceptChanges();
 						}
@@ -179,7 +179,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 					// cleared on the parent.
 					MasterGrid.isColumnsLoaded = false;
 				}
-				SetColumnsLoaded(columnsLoaded);
+				isColumnsLoaded = columnsLoaded;
 			}
 		}
     }

@@ -1,3 +1,4 @@
+using Velrinex.Client.Common.Logging;
 using System;
 using System.Collections.Concurrent;
 using System.Data;
@@ -29,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task<string> LoadCellTextAsync(int? listIndex)
         {
-            Logger.Log(this, string.Format("<unreadable 1> {0}", GetType().Name), null, "<unreadable 2>");
+            this.Log(string.Format("<unreadable 1> {0}", GetType().Name), null, "<unreadable 2>");
             string cellText = string.Empty;
             if (IsLoaded)
                 isFirstLoad = true;
@@ -38,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
             // Existing data is reused without being refreshed.
             if (secondaryDataTable == null || secondaryDataTable.FieldList == null)
             {
-                Logger.Log(this, "<unreadable 3>", null, "<unreadable 2>");
+                this.Log("<unreadable 3>", null, "<unreadable 2>");
                 await LoadSecondaryDataAsync(listIndex);
             }
 
@@ -46,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
             // that case the method returns the empty string.
             if (secondaryDataTable != null && secondaryDataTable.FieldList != null)
             {
-                Logger.Log(this, "<unreadable 4>", null, "<unreadable 2>");
+                this.Log("<unreadable 4>", null, "<unreadable 2>");
                 try
                 {
                     // The field value read here is used as the key for the row search in
@@ -59,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 catch (Exception exc)
                 {
-                    Logger.Log(this, exc, MethodBase.GetCurrentMethod(), false, LogLevel.Error, "<unreadable 2>");
+                    this.Log(exc, MethodBase.GetCurrentMethod(), false, LogLevel.Error, "<unreadable 2>");
                 }
             }
             return cellText;
@@ -210,7 +211,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Every failure in this method is logged as fatal and swallowed, so the caller's
                 // await completes normally.
-                Logger.LogAsync(this, exc, LogLevel.Fatal);
+                Log.Fatal(this, exc);
             }
         }
     }

@@ -50,18 +50,18 @@ namespace Velrinex.Client.Windows.Controls
 					result = activeRecordGuid;
 					return result;
 				}
-				if (this.getDatabaseObjectContainerImpl() == null)
+				if (this.ConnectorDataTable == null)
 				{
 					result = string.Empty;
 					return result;
 				}
 				// With exactly one record the value comes from Fields rather than from the focused
 				// grid row.
-				if (this.getDatabaseObjectContainerImpl().RecordCount == 1)
+				if (this.ConnectorDataTable.RowCount == 1)
 				{
-					if (this.getDatabaseObjectContainerImpl().Fields.ContainsKey("Guid"))
+					if (this.ConnectorDataTable.Fields.ContainsKey("GUID"))
 					{
-						result = this.getDatabaseObjectContainerImpl().Fields["Guid"].ToString();
+						result = this.ConnectorDataTable.Fields["GUID"].ValueString;
 					}
 					else
 					{
@@ -71,12 +71,12 @@ namespace Velrinex.Client.Windows.Controls
 				}
 				// With no context or no rows there is no focused row to read, so an empty string
 				// is returned.
-				if (this.getDatabaseObjectContainerImpl().Context == null || GetRowCount(this.getDatabaseObjectContainerImpl().Context.Rows) <= 0)
+				if (this.ConnectorDataTable.Table == null || this.ConnectorDataTable.Table.Rows.Count <= 0)
 				{
 					result = string.Empty;
 					return result;
 				}
-				object obj = this.gridDataControl1.GetFocusedRowCellValue("Guid");
+				object obj = this.gridDataControl1.GetFocusedRowCellValue("GUID");
 				// A missing Guid cell gives null here, which is returned as an empty string so
 				// callers never get null.
 				string guid = obj != null ? obj.ToString() : null;
@@ -91,7 +91,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception exceptionMessage)
 			{
-				this.HandleCustomExceptionMessage(exceptionMessage, StaticResources.getTranslationForTerm(55433));
+				this.LogException(exceptionMessage, StaticResources.getTranslationForTerm(55433), true);
 				result = string.Empty;
 			}
 			return result;
@@ -107,7 +107,7 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				// Returns null when there are no rows; otherwise one value per primary key, in the
 				// order getPrimaryKeys returns them.
-				if (GetRowCount(this.getDatabaseObjectContainerImpl().Context.Rows) > 0)
+				if (this.ConnectorDataTable.Table.Rows.Count > 0)
 				{
 					UniqueFieldValues uniqueFieldValues2 = new UniqueFieldValues();
 					uniqueFieldValues2.AddRange(from pk in this.getDatabaseObjectContainerImpl().getPrimaryKeys()
@@ -121,7 +121,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception exceptionMessage)
 			{
-				this.HandleCustomExceptionMessage(exceptionMessage, StaticResources.getTranslationForTerm(55483));
+				this.LogException(exceptionMessage, StaticResources.getTranslationForTerm(55483), true);
 				uniqueFieldValues = null;
 			}
 			return uniqueFieldValues;
@@ -132,7 +132,7 @@ namespace Velrinex.Client.Windows.Controls
 			try
 			{
 				// Unknown field names and empty data both give null without reading the grid.
-				if (GetRowCount(this.getDatabaseObjectContainerImpl().Context.Rows) <= 0 || !this.getDatabaseObjectContainerImpl().Fields.ContainsKey(fieldName))
+				if (this.ConnectorDataTable.Table.Rows.Count <= 0 || !this.ConnectorDataTable.Fields.ContainsKey(fieldName))
 				{
 					result = null;
 					return result;
@@ -148,7 +148,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception exceptionMessage)
 			{
-				this.HandleCustomExceptionMessage(exceptionMessage, StaticResources.getTranslationForTerm(55573));
+				this.LogException(exceptionMessage, StaticResources.getTranslationForTerm(55573), true);
 				result = null;
 			}
 			return result;
@@ -165,21 +165,21 @@ namespace Velrinex.Client.Windows.Controls
 				}
 				catch (Exception exceptionMessage)
 				{
-					this.HandleCustomExceptionMessage(exceptionMessage, StaticResources.getTranslationForTerm(55622));
+					this.LogException(exceptionMessage, StaticResources.getTranslationForTerm(55622), true);
 				}
 				// BeginInit/EndInit batch the first focus change so the grid applies it once,
 				// before the final move to row 0.
-				this.DataContainerDataControl.View.BeginInit();
+				this.gridDataControl1.View.BeginInit();
 				// Focusing the row at index RecordCount first and then setting 0 forces a real
 				// focus change even when row 0 is already focused, so focus-change handling runs
 				// again; e.g. with 5 records the handle goes to 5 and then back to 0.
-				this.DataContainerDataControl.View.FocusedRowHandle = this.getDatabaseObjectContainerImpl().RecordCount;
-				this.DataContainerDataControl.View.EndInit();
-				this.DataContainerDataControl.View.FocusedRowHandle = 0;
+				this.gridDataControl1.View.FocusedRowHandle = this.ConnectorDataTable.RowCount;
+				this.gridDataControl1.View.EndInit();
+				this.gridDataControl1.View.FocusedRowHandle = 0;
 			}
 			catch (Exception exceptionMessage)
 			{
-				this.HandleCustomExceptionMessage(exceptionMessage, StaticResources.getTranslationForTerm(55622));
+				this.LogException(exceptionMessage, StaticResources.getTranslationForTerm(55622), true);
 			}
 		}
 	}

@@ -14,7 +14,7 @@ using Velrinex.Client.Common.Json;
 using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Types;
 using Common.Logging;
-using MessageBox = Velrinex.Client.Common.Utils.MessageBox.MessageBox;
+using Velrinex.Client.Common.Grid.Instruments;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -45,9 +45,9 @@ namespace Velrinex.Client.Windows.Controls
 						BusyCursor.Set(true);
 						if (gridType == GridType.Normal)
 						{
-							this.ObjectCaption = DatabaseObjectNames.GetCaption(connector, objectName);
+							this.ObjectCaption = connector.GetDatabaseObjectCaptionPlural(objectName);
 						}
-						this.ObjectDescription = DatabaseObjectNames.GetDescription(connector, objectName);
+						this.ObjectDescription = connector.GetDatabaseObjectCaptionSingular(objectName);
 
 						if (this.Desktop != null)
 						{
@@ -55,12 +55,12 @@ namespace Velrinex.Client.Windows.Controls
 							if (this.supportedGridTypes.Contains(gridType))
 							{
 								childObjectNames = new List<string>();
-								cChildDatabaseObjects childObjects = await DatabaseObjectNames.GetChildObjectsAsync(connector, objectName);
+								cChildDatabaseObjects childObjects = await connector.GetObjectChildDatabaseObjects(objectName);
 								if (childObjects != null)
 								{
 									foreach (KeyValuePair<string, cChildDatabaseObject> childObject in childObjects)
 									{
-										childObjectNames.Add(childObject.Value.objectName);
+										childObjectNames.Add(childObject.Value.DatabaseObjectName);
 									}
 								}
 							}
@@ -88,7 +88,7 @@ namespace Velrinex.Client.Windows.Controls
 						if (!string.IsNullOrWhiteSpace(filterText))
 						{
 							this.OriginalFiltertext = filterText.Trim();
-							filterText = string.Format(this.FulltextFilterFormat, filterText);
+							filterText = SearchTextFilterComparison.GetFilterTextWithDummyForObject(objectName, filterText);
 						}
 
 						this.IsStartDesktopMenu = isStartDesktopMenu;
@@ -106,7 +106,7 @@ namespace Velrinex.Client.Windows.Controls
 							VelrinexComboBox comboBox = element as VelrinexComboBox;
 							if (comboBox != null)
 							{
-								this.SelectionComboBox = comboBox;
+								this.ComboBox = comboBox;
 							}
 						}
 
@@ -153,15 +153,15 @@ namespace Velrinex.Client.Windows.Controls
 								// Detaches the old source and filter before settings and columns
 								// are reloaded, so the old rows are not shown against the new
 								// layout.
-								this.ConnectorDataTable.DataSource = null;
+								this.gridDataControl1.ItemsSource = null;
 								this.ConnectorDataTable.Filter = null;
 							}
 							await this.LoadObjectSettingsAsync(connector, objectName);
 
-							Tuple<bool, cFieldNames> fieldResult = await this.LoadFieldNamesAsync(connector, objectName, fieldNames);
+							Tuple<bool, cFieldNames> fieldResult = await this.GetFieldNamesAsync(connector, fieldNames, objectName);
 							fieldsLoaded = fieldResult.Item1;
 							fieldNames = fieldResult.Item2;
-							await this.LoadColumnsAsync(true);
+							await this.SetColumns();
 
 							if (gridType == GridType.Normal && objectName != ExcludedObjectName1 && objectName != ExcludedObjectName2 && objectName != ExcludedObjectName3)
 							{
@@ -187,7 +187,7 @@ namespace Velrinex.Client.Windows.Controls
 											this.LogError(ex, LogCategory);
 											// A bad dashboard filter is reported and skipped, so
 											// the grid still loads without it.
-											MessageBox.ShowEx(string.Concat(FilterErrorText, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+											VelrinexMessageBox.Show(string.Concat(FilterErrorText, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
 										}
 									}
 								}
@@ -282,7 +282,7 @@ namespace Velrinex.Client.Windows.Controls
 								}
 							}
 
-							if (this.ColumnsChanged)
+							if (this.columnsChanged)
 							{
 								// Pending column changes are saved before a design or extension
 								// can rebuild the layout, so they are not lost.
@@ -291,14 +291,14 @@ namespace Velrinex.Client.Windows.Controls
 
 							if (selectedDesign != null)
 							{
-								this.Log($"{DesignLogPrefix}{selectedDesign.objectName}{DesignLogMiddle}{this.GridName}{DesignLogSuffix}", null, LogCategory);
+								this.Log($"{DesignLogPrefix}{selectedDesign.objectName}{DesignLogMiddle}{this.ObjectName}{DesignLogSuffix}", null, LogCategory);
 								await this.LoadDesignDataAsync(selectedDesign.connector, selectedDesign.objectName, selectedDesign.designName, false, this._filter, variables);
 							}
 							else
 							{
 								if (this.Desktop != null && !string.IsNullOrWhiteSpace(this.ExtensionScript))
 								{
-									this.Log(string.Concat(ExtensionLogPrefix, this.GridName, DesignLogSuffix), null, LogCategory);
+									this.Log(string.Concat(ExtensionLogPrefix, this.ObjectName, DesignLogSuffix), null, LogCategory);
 									if (gridType == GridType.Normal && this.HasExtension)
 									{
 										await this.Desktop.RunExtensionAsync(this, this.GridName);
@@ -329,14 +329,14 @@ namespace Velrinex.Client.Windows.Controls
 											string designConnector = designTable.Rows[0][ConnectorColumn] as string;
 											string designObjectName = designTable.Rows[0][ObjectNameColumn] as string;
 											string designName = designTable.Rows[0][DesignNameColumn] as string;
-											this.Log($"{DesignLogPrefix}{designObjectName}{DesignLogMiddle}{this.GridName}{DesignLogSuffix}", null, LogCategory);
+											this.Log($"{DesignLogPrefix}{designObjectName}{DesignLogMiddle}{this.ObjectName}{DesignLogSuffix}", null, LogCategory);
 											await this.LoadDesignDataAsync(designConnector, designObjectName, designName, false, filter, null);
 											fieldsLoaded = true;
 										}
 									}
 									if (!fieldsLoaded)
 									{
-										this.Log(string.Concat(TableLogPrefix, this.GridName, TableLogSuffix), null, LogCategory);
+										this.Log(string.Concat(TableLogPrefix, this.ObjectName, TableLogSuffix), null, LogCategory);
 										await this.LoadTableData(loadContext, true);
 									}
 								}
@@ -346,7 +346,7 @@ namespace Velrinex.Client.Windows.Controls
 					}
 					catch (Exception ex)
 					{
-						this.HandleException(ex, ex.Message, true, LogLevel.Error, LogCategory);
+						this.Log(ex, ex.Message, true, LogLevel.Error, LogCategory);
 					}
 				}
 				finally
@@ -357,7 +357,7 @@ namespace Velrinex.Client.Windows.Controls
 					BusyCursor.Set(false);
 					if (this.Desktop != null)
 					{
-						this.Desktop.MainWindow.Focus();
+						this.Desktop.MainWindow.Activate();
 					}
 				}
 				this.Log(string.Format(LoadEndMessage, objectName), null, LogCategory);

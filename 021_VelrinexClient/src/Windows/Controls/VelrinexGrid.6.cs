@@ -24,7 +24,7 @@ using ComboBox = System.Windows.Controls.ComboBox;
 using DocumentGroup = DevExpress.Xpf.Docking.DocumentGroup;
 using PanelGroup = DevExpress.Xpf.Docking.PanelGroup;
 using TextBox = System.Windows.Controls.TextBox;
-using fieldUytpe = Velrinex.Database.cFieldNames.cFieldDescription.fieldUytpe;
+using fieldUytpe = Velrinex.Types.eFieldType;
 using System;
 using System.Threading.Tasks;
 
@@ -204,7 +204,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         if (xx.filterText == FilterText)
             for (var i = 0; i < gridDataControl1.Columns.Count - 0; i++)
             {
-                var childFilter = gridDataControl1.GetDistinctColumnValues(xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName));
+                var childFilter = gridDataControl1.GetDistinctColumnValues(xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString()));
 
                 if (childFilter.Count > 0)
                 {
@@ -213,18 +213,18 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                     // one range or unique filter. Smaller sets, and all Date columns, produce one
                     // Equal or Between filter per distinct value, joined by "or".
                     if ((childFilter.Count > 50) &&
-                        (xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)) !=
-                         cFieldNames.cFieldDescription.fieldUytpe.Date))
+                        (xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())) !=
+                         fieldUytpe.Date))
                     {
                         var minFilter = "";
                         var maxFilter = "";
                         var uniqueFilter = new cFilter();
                         var stringValue = gridDataControl1.GetCellValue(0,
-                            gridDataControl1.Columns[i].DisplayName)?.ToString();
+                            gridDataControl1.Columns[i].HeaderCaption?.ToString())?.ToString();
                         uniqueFilter.DisplayValue = stringValue != string.Empty ? stringValue?.Trim() : "";
-                        uniqueFilter.DataValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].DisplayName, 0);
-                        uniqueFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
-                        uniqueFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                        uniqueFilter.DataValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(), 0);
+                        uniqueFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                        uniqueFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                         uniqueFilter.FilterType = cFilter.filterType.Equal;
                         uniqueFilter.CreateFilterText();
                         foreach (var child in childFilter)
@@ -238,7 +238,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             if ((child.ToInt64(0) > 0) || cQ.VS(testText, 1).EndsWith(Math.Abs(child.ToInt64(0)).ToString(CultureInfo.InvariantCulture)))
                             {
                                 minFilter = uniqueFilter.DisplayValue;
-                                maxFilter = gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].DisplayName)
+                                maxFilter = gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].HeaderCaption?.ToString())
                                     ?.ToString();
                             }
                             else
@@ -247,14 +247,14 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                     ((child.ToInt64(0) > 0) && (maxFilter == String.Empty)))
                                 {
                                     var filter = new cFilter();
-                                    filter.DataValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].DisplayName,
+                                    filter.DataValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(),
                                         0)!;
-                                    minFilter = gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].DisplayName)
+                                    minFilter = gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].HeaderCaption?.ToString())
                                         ?.ToString()!;
-                                    maxFilter = gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].DisplayName)
+                                    maxFilter = gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].HeaderCaption?.ToString())
                                         ?.ToString()!;
-                                    filter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
-                                    filter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                                    filter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                                    filter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                                     filter.FilterType = cFilter.filterType.Equal;
                                     filter.CreateFilterText();
                                     mainFilter.AddFilter(filter, "or");
@@ -262,28 +262,28 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
                                 minFilter = minFilter != String.Empty
                                     ? minFilter
-                                    : gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].DisplayName)
+                                    : gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].HeaderCaption?.ToString())
                                         ?.ToString()!;
-                                maxFilter = gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].DisplayName)
+                                maxFilter = gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].HeaderCaption?.ToString())
                                     ?.ToString()!;
                             }
                         }
 
                         if (xx.cc.GetFieldType(gridDataControl1.Columns[i].FieldName) ==
-                            cFieldNames.cFieldDescription.fieldUytpe.TimeSpan)
+                            fieldUytpe.TimeSpan)
                         {
                             maxFilter = GetTimeSpanValue(maxFilter, 0).ToString();
                             minFilter = GetTimeSpanValue(minFilter, 0).ToString();
                         }
                         else if (xx.cc.GetFieldType(gridDataControl1.Columns[i].FieldName) ==
-                                 cFieldNames.cFieldDescription.fieldUytpe.Double)
+                                 fieldUytpe.Double)
                         {
                             maxFilter = GetDoubleValue(maxFilter, 0.0).ToString(CultureInfo.CurrentCulture);
                             minFilter = GetDoubleValue(minFilter, 0.0).ToString(CultureInfo.CurrentCulture);
                         }
 
                         else if (xx.cc.GetFieldType(gridDataControl1.Columns[i].FieldName) ==
-                                 cFieldNames.cFieldDescription.fieldUytpe.Long)
+                                 fieldUytpe.Long)
                         {
                             maxFilter = GetLongValue(maxFilter, 0).ToString();
                             minFilter = GetLongValue(minFilter, 0).ToString();
@@ -294,10 +294,10 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         // The range value is minFilter followed by the grid's Range group summary
                         // for this column. Boolean text is then mapped to "1" and "0".
                         rangeFilter.DataValue = minFilter + gridDataControl1.GetGroupSummaryValue(null, new[]
-                            { xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName), PropertyCollector.GetBracketFree(cSummaryItem.aggregationType.Range.ToString()) }, 0);
+                            { xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString()), PropertyCollector.GetBracketFree(cSummaryItem.aggregationType.Range.ToString()) }, 0);
                         rangeFilter.DataValue = (rangeFilter.DataValue.ToString() ?? "").Replace("True", "1");
                         rangeFilter.DataValue = (rangeFilter.DataValue.ToString() ?? "").Replace("False", "0");
-                        rangeFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                        rangeFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
 
                         var formattedFilterValue =
                             gridDataControl1.GetCellDisplayText(gridDataControl1.GetRowHandleByListIndex(0),
@@ -311,7 +311,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             minFilter = formattedFilterValue;
                         formattedFilterValue =
                             gridDataControl1.GetCellDisplayText(gridDataControl1.GetRowHandleByListIndex(0),
-                                gridDataControl1.Columns[i].DisplayName)?.ToString();
+                                gridDataControl1.Columns[i].HeaderCaption?.ToString())?.ToString();
                         // This works the same way for the upper bound, which widens to
                         // double.MaxValue. Here it is formatted with CurrentCulture, so the later
                         // double.Parse can read it back.
@@ -346,10 +346,10 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                  (subStringFilter ? " ~ " + subStringValue : String.Empty);
                         rangeFilter.DisplayValue = xy;
                         rangeFilter.DisplayFieldName = rangeFilter.DataFieldName;
-                        mainFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                        mainFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                         if (
-                            xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)) ==
-                            cFieldNames.cFieldDescription.fieldUytpe.Double)
+                            xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())) ==
+                            fieldUytpe.Double)
                         {
                             // Double bounds are round-tripped through CurrentCulture so that the
                             // Between text uses the user's number format. Non-numeric text throws
@@ -360,8 +360,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
                         var doubleFilter = new cFilter();
                         doubleFilter.DisplayValue = (string?)result2;
-                        doubleFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
-                        doubleFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                        doubleFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                        doubleFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                         doubleFilter.FilterType = cFilter.filterType.Between;
                         doubleFilter.DataValue = minFilter + " # " + maxFilter;
 
@@ -373,10 +373,10 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         {
                             // The trailing "|| true" makes this condition always true, so this
                             // pass always adds the range filter.
-                            if ((xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)) ==
-                                 cFieldNames.cFieldDescription.fieldUytpe.String) ||
-                                (xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)) ==
-                                 cFieldNames.cFieldDescription.fieldUytpe.Text) ||
+                            if ((xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())) ==
+                                 fieldUytpe.Memo) ||
+                                (xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())) ==
+                                 fieldUytpe.Text) ||
                                 true)
                                 mainFilter.AddFilter(rangeFilter, "or");
                             else
@@ -392,7 +392,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         foreach (var child in childFilter)
                         {
                             var childStringValue =
-                                GetMQLString(xx.cc, gridDataControl1.Columns[i].DisplayName, child.ToString() ?? "-1");
+                                GetMQLString(xx.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(), child.ToString() ?? "-1");
 
                             // A DBNull value clears the string and sets isFieldWithValueNull. The
                             // empty string then ends the value loop at the break below.
@@ -410,7 +410,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             {
                                 childStringValue = ((DateTime)child).ToString(CultureInfo.CurrentCulture);
                                 childFilter2.DataValue = childStringValue;
-                                childFilter2.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                                childFilter2.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                                 childFilter2.DisplayValue = childStringValue;
                                 childFilter2.DisplayFieldName = childFilter2.DataFieldName;
                                 childFilter2.FilterType = cFilter.filterType.Between;
@@ -426,7 +426,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                     childStringValue =
                                         (bool)child ? ((int)MQLDataFormat.format.True).ToString() : ((int)MQLDataFormat.format.False).ToString();
                                 else
-                                    childStringValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].DisplayName, child.ToString() ?? "-1");
+                                    childStringValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(), child.ToString() ?? "-1");
 
                                 // Values with no MQL string representation are skipped and produce
                                 // no filter.
@@ -434,7 +434,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                     continue;
 
                                 childFilter2.DataValue = childStringValue;
-                                childFilter2.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                                childFilter2.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                                 childFilter2.DisplayValue = childFilter2.DataValue.ToString();
                                 childFilter2.DisplayFieldName = childFilter2.DataFieldName;
                                 childFilter2.FilterType = cFilter.filterType.Equal;
@@ -463,7 +463,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
             {
                 // In this pass column values are addressed by FieldName, except the
                 // distinct-values lookup, which uses DisplayName.
-                IList distinctFilterData = gridDataControl1.GetDistinctColumnValues(gridDataControl1.Columns[i].DisplayName);
+                IList distinctFilterData = gridDataControl1.GetDistinctColumnValues(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                 if (distinctFilterData.Count > 0)
                 {
                     var mainFilter = new cFilter();
@@ -471,7 +471,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                     var fieldType = xx.cc.GetFieldType(fieldName);
                     cQ.F("laksguol");
                     if ((distinctFilterData.Count > 50) &&
-                        (fieldType != cFieldNames.cFieldDescription.fieldUytpe.Date))
+                        (fieldType != fieldUytpe.Date))
                     {
                         cQ.F("983qzrgzuse");
                         var minFilter = "";
@@ -481,7 +481,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         uniqueFilter.DisplayValue = stringValue != string.Empty ? stringValue?.Trim() : "";
                         uniqueFilter.DataValue = GetMQLString(xx.cc, fieldName, 0);
                         uniqueFilter.DataFieldName = fieldName;
-                        uniqueFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                        uniqueFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                         uniqueFilter.FilterType = cFilter.filterType.Equal;
                         uniqueFilter.CreateFilterText();
                         foreach (var child in distinctFilterData)
@@ -509,8 +509,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                     filter.DataValue = GetMQLString(xx.cc, fieldName, 0)!;
                                     minFilter = gridDataControl1.GetCellValue(0, fieldName)?.ToString()!;
                                     maxFilter = gridDataControl1.GetCellValue(0, fieldName)?.ToString()!;
-                                    filter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
-                                    filter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                                    filter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                                    filter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                                     filter.FilterType = cFilter.filterType.Equal;
                                     filter.CreateFilterText();
                                     mainFilter.AddFilter(filter, "or");
@@ -532,7 +532,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             maxFilter = GetTimeSpanValue(maxFilter, 0).ToString();
                             minFilter = GetTimeSpanValue(minFilter, 0).ToString();
                         }
-                        else if (fieldUytpe.Number == fieldType)
+                        else if (fieldUytpe.Integer == fieldType)
                         {
                             cQ.FG(() => $"983qzruyjgvmznhiuxzsohi maxFilter:{maxFilter} minFilter:{minFilter}", 30);
                             maxFilter = GetDoubleValue(maxFilter, 0.0).ToString(CultureInfo.CurrentCulture);
@@ -559,13 +559,13 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         {
                             minFilter,
                             PropertyCollector.GetBracketFree(cSummaryItem.summaryItemTypes.Range.ToString()!),
-                            xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)
+                            xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())
                         });
                         var displayValueResult = GetGroupSummaryValue(new[]
                         {
                             cQ.VS(minFilter, 0),
                             PropertyCollector.GetBracketFree(cSummaryItem.summaryItemTypes.Range.ToString()!),
-                            xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)
+                            xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())
                         });
                         cQ.F(minFilter + " a:" + dataValueResult + "b:" + displayValueResult);
                         // For DateTimeOffset fields, the lookup result supplies both bounds:
@@ -577,7 +577,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             {
                                     minFilter,
                                     fieldUytpe.DateTimeOffset.ToString()!,
-                                    xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)
+                                    xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())
                             });
                             rangeFilter.DataValue = doubleValueDisplay;
                             minFilter = doubleValueDisplay.VAsString(0);
@@ -589,13 +589,13 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
                         // Only Bool fields get the True/False to MQL code replacement in this
                         // pass. The cast assumes DataValue holds a string.
-                        if (fieldUytpe.Bool == fieldType)
+                        if (fieldUytpe.Boolean == fieldType)
                         {
                             rangeFilter.DataValue = ((string)rangeFilter.DataValue).Replace("True", ((int) MQLDataFormat.format.True).ToString());
                             rangeFilter.DataValue = ((string)rangeFilter.DataValue).Replace("False", ((int)MQLDataFormat.format.False).ToString());
                         }
 
-                        rangeFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                        rangeFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
 
                         var formattedFilterValue = gridDataControl1.GetCellDisplayText
                         (gridDataControl1.GetRowHandleByListIndex(0), fieldName)?.ToString();
@@ -607,7 +607,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         cQ.F(formattedFilterValue + " a:" + dataValueResult + "b:" + displayValueResult);
                         formattedFilterValue =
                             gridDataControl1.GetCellDisplayText(gridDataControl1.GetRowHandleByListIndex(0),
-                                gridDataControl1.Columns[i].DisplayName)?.ToString();
+                                gridDataControl1.Columns[i].HeaderCaption?.ToString())?.ToString();
                         if (formattedFilterValue == rangeFilter.DataValue.ToString())
                             maxFilter = double.MaxValue.ToString(CultureInfo.CurrentCulture);
                         else
@@ -635,10 +635,10 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                  (subStringFilter ? " ~ " + subStringValue : String.Empty);
                         rangeFilter.DisplayValue = xy;
                         rangeFilter.DisplayFieldName = rangeFilter.DataFieldName;
-                        mainFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                        mainFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                         // The field type is looked up again by column name here, while fieldType
                         // above was read by FieldName.
-                        if (fieldUytpe.Double == xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName)))
+                        if (fieldUytpe.Double == xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())))
                         {
                             cQ.F("9c34ucnr89cn3pcrnqpcgn");
                             minFilter = double.Parse(minFilter, CultureInfo.CurrentCulture)
@@ -649,8 +649,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
                         var doubleFilter = new cFilter();
                         doubleFilter.DisplayValue = displayValueResult;
-                        doubleFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
-                        doubleFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].DisplayName);
+                        doubleFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                        doubleFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                         doubleFilter.FilterType = cFilter.filterType.Between;
                         doubleFilter.DataValue = minFilter + " # " + maxFilter;
                         cQ.F($"t:{distinctFilterData.Count}");
@@ -661,8 +661,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             // This condition picks the range filter for non-text fields and the
                             // Between filter for String and Text fields. The trailing "&& true"
                             // does not change the result.
-                            if (fieldType != cFieldNames.cFieldDescription.fieldUytpe.String &&
-                                fieldType != cFieldNames.cFieldDescription.fieldUytpe.Text &&
+                            if (fieldType != fieldUytpe.Memo &&
+                                fieldType != fieldUytpe.Text &&
                                 true)
                             {
                                 rangeFilter.CreateFilterText();
@@ -683,7 +683,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             // Each distinct value becomes one "or" branch. The rules match the
                             // first pass: DBNull ends the loop, DateTime becomes a Between filter,
                             // and bool becomes a numeric code.
-                            var childFilterStringValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].DisplayName, childFilterValue.ToString() ?? "-1");
+                            var childFilterStringValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(), childFilterValue.ToString() ?? "-1");
 
                             if(childFilterValue is DBNull)
                             {
@@ -712,7 +712,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                         (bool)childFilterValue ? ((int)MQLDataFormat.format.True).ToString() : ((int)MQLDataFormat.format.False).ToString();
                                 else
                                     childFilterStringValue =
-                                        GetMQLString(xx.cc, gridDataControl1.Columns[i].DisplayName, childFilterValue.ToString() ?? "-1");
+                                        GetMQLString(xx.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(), childFilterValue.ToString() ?? "-1");
 
                                 cQ.F($"childFilterStringValue: {childFilterStringValue}");
                                 if (childFilterStringValue == null)

@@ -271,7 +271,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             string strLayout = GetLayoutXml();
-            ConnectorDataTable.Connector.SaveDatabaseObjectDesignSetting(ConnectorDataTable.ObjectName, true, true, SettingName, strLayout, string.Empty);
+            ConnectorDataTable.Connector.SaveDatabaseObjectDesignSetting(ConnectorDataTable.ObjectName, true, true, DesignTypeName, strLayout, string.Empty);
 
             // The local layout cache is updated only when the grid type is below GridType.Element
             // or above GridType.BI. Types inside that range are saved to the server only. This

@@ -24,6 +24,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
+using System.Threading.Tasks;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -494,6 +495,116 @@ namespace Velrinex.Client.Windows.Controls
         private string filterText;
         private bool bOpen;
         private UIElement element;
+        #endregion
+        #region Members the pieces call that stood nowhere (written from their callers)
+        /// <summary>
+        /// Count of the reloads running from a dependency-property change (filter list, master
+        /// GUID), shared by all grids; each increment is matched by a decrement in finally.
+        /// </summary>
+        private static int SuppressHeartbeat;
+
+        /// <summary>Category of the grid's log entries.</summary>
+        private const string LogCategory = nameof(VelrinexGrid);
+        private const string LoadStartMessage = "Loading the list of {0}";
+        private const string LoadEndMessage = "The list of {0} is loaded";
+        private const string DesignLogPrefix = "Loading the design ";
+        private const string DesignLogMiddle = " into the list ";
+        private const string DesignLogSuffix = "";
+        private const string ExtensionLogPrefix = "Running the extension of the list ";
+        private const string TableLogPrefix = "Loading the records of the list ";
+        private const string TableLogSuffix = "";
+        private const string FilterErrorText = "The dashboard filter could not be read: ";
+
+        /// <summary>The plural caption of the listed object, set by LoadData for a normal grid.</summary>
+        public string ObjectCaption { get; set; }
+
+        /// <summary>The singular caption of the listed object, set by LoadData.</summary>
+        public string ObjectDescription { get; set; }
+
+        /// <summary>The layout text last handed to the server by SaveSetting/SaveSelectionGridSetting.</summary>
+        public string LastSavedLayout { get; private set; }
+
+        /// <summary>
+        /// The grid control's layout as text (UTF-8), the form SaveSetting stores as the object's
+        /// design setting and the settings load gives back to RestoreLayoutFromStream.
+        /// </summary>
+        private string GetLayoutXml()
+        {
+            using (var stream = new System.IO.MemoryStream())
+            {
+                gridDataControl1.SaveLayoutToStream(stream);
+                return System.Text.Encoding.UTF8.GetString(stream.ToArray());
+            }
+        }
+
+        /// <summary>
+        /// Saves the current layout as the object's design setting (SaveSetting starts the save on
+        /// the server).
+        /// </summary>
+        private Task SaveLayoutAsync()
+        {
+            SaveSetting();
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Shows the desktop's loading indicator in the tab for the time of a load: shown when
+        /// created, collapsed when disposed. Without a desktop it does nothing.
+        /// </summary>
+        private sealed class TabLoadingIndicator : IDisposable
+        {
+            private readonly VelrinexDesktop desktop;
+
+            public TabLoadingIndicator(VelrinexDesktop desktop)
+            {
+                this.desktop = desktop;
+                this.desktop?.ShowLoadingInTab();
+            }
+
+            public void Dispose()
+            {
+                this.desktop?.CollapseLoadingInTab();
+            }
+        }
+
+        /// <summary>The wait cursor over the whole application while the grid loads.</summary>
+        private static class BusyCursor
+        {
+            public static void Set(bool busy)
+            {
+                System.Windows.Input.Mouse.OverrideCursor = busy ? System.Windows.Input.Cursors.Wait : null;
+            }
+        }
+
+        /// <summary>
+        /// A GUID to select after the next LoadData; LoadData takes it once instead of its own
+        /// argument and clears it.
+        /// </summary>
+        public string PendingSelectedGuid { get; set; }
+
+        /// <summary>
+        /// Loads the grid's records again with the given filter: the filter is kept as the grid's
+        /// filter and the records are read through LoadTableData.
+        /// </summary>
+        public Task ApplyFilterAsync(cFilter filter)
+        {
+            return ApplyFilterAsync(filter, null, false, false);
+        }
+
+        /// <summary>
+        /// Loads the grid's records again with the given filter and quick-search text (the text,
+        /// when given, is sent as a fulltext filter, see LoadTableData); the columns are rebuilt
+        /// when setColumns is true. appendRows keeps the rows already shown (GridLoadContext.Append).
+        /// </summary>
+        public async Task ApplyFilterAsync(cFilter filter, string filterText, bool setColumns, bool appendRows)
+        {
+            _filter = filter;
+            var context = new GridLoadContext(this);
+            context.Filter = filter;
+            context.FilterText = filterText;
+            context.Append = appendRows;
+            await LoadTableData(context, setColumns);
+        }
         #endregion
     }
 }

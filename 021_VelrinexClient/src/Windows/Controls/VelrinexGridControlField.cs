@@ -35,7 +35,7 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
     private bool CurrentlySettingFromGrid = false;
 
 
-    protected override IServerConnector Connector => _myParent.RecordTable.Connector;
+    protected override IServerConnector Connector => _myParent.ConnectorDataTable.Connector;
 
     /// <summary>
     /// async void because this is an event handler; exceptions are caught here since nothing awaits
@@ -188,16 +188,16 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
     {
         // Cleared first so an early return or failure leaves no table from a previous load.
         this.DataTable = null;
-        if (this._myParent?.DataTable == null) return;
+        if (this._myParent?.ConnectorDataTable == null) return;
 
         try
         {
-            var tableName = this._myParent.RecordTable.TableName;
+            var tableName = this._myParent.ConnectorDataTable.ObjectName;
             // The prefix is cut at the first dot, whereas GetTablePart and GetDatabaseObjectName
             // cut at the last one; for "a.b.c" this gives "a" rather than "a.b". Throws if the
             // name has no dot.
             var tablePart = Field.Name.Substring(0, Field.Name.IndexOf(".", StringComparison.Ordinal));
-            var rightValue = this._myParent.RecordTable.Fields["UserRightIdentifier"].StringValue;
+            var rightValue = this._myParent.ConnectorDataTable.Fields["UserRightIdentifier"].ValueString;
             if (tableName == null) return;
             if (rightValue == null) return;
 
@@ -205,7 +205,7 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
             table.SetFieldNames(new cFieldNames());
             this.DataTable = table;
 
-            var fields = await this.Connector.GetFields(tableName, false);
+            var fields = await this.Connector.GetObjectFields(tableName, false);
             foreach (var keyValuePair in fields)
             {
                 if (keyValuePair.Value.IsPrimaryKey)
@@ -250,7 +250,7 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
     protected override async Task<string> GetDatabaseObjectName()
     {
         var tableName = Field.Name.Substring(0, Field.Name.LastIndexOf('.'));
-        var fields = await this.Connector.GetFields(this._myParent.RecordTable.TableName);
+        var fields = await this.Connector.GetObjectFields(this._myParent.ConnectorDataTable.ObjectName);
         // Keyed by the field name up to its last dot; an empty string is returned when no field is
         // found.
         var field = fields[tableName];

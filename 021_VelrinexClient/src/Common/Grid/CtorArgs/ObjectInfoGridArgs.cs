@@ -20,7 +20,7 @@ namespace Velrinex.Client.Common.Grid.CtorArgs
             get
             {
                 // Always the shared ServerConnector instance, whatever this struct holds.
-                return ServerConnector.Instance;
+                return ServerConnector.ServerConnector.CurrentConnector;
             }
         }
 
@@ -30,7 +30,7 @@ namespace Velrinex.Client.Common.Grid.CtorArgs
             {
                 // Null when there is no list design. The settings value itself is read without a
                 // null check.
-                return ListDesign?.ObjectListTileSettingsXml.Value.Settings;
+                return ListDesign?.ValueParsed.ListDesign?.LayoutSettings;
             }
         }
 
@@ -92,8 +92,8 @@ namespace Velrinex.Client.Common.Grid.CtorArgs
             get
             {
                 // An explicitly set name wins. Otherwise the caption of the list design's object
-                // is used, or null without a list design.
-                return _filterName ?? ListDesign?.DatabaseObject.Value.Caption;
+                // (the object these arguments list) is used, or null without a list design.
+                return _filterName ?? (ListDesign == null ? null : DatabaseObject?.Caption);
             }
             set
             {

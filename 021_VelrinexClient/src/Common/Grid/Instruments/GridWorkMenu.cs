@@ -61,7 +61,7 @@ namespace Velrinex.Client.Common.Grid.Instruments
                 var wmi = this.WorkMenuItems.FirstOrDefault(item => item.Text == name);
                 if (wmi == null)
                 {
-                    Logger.Debug(this, "No work menu item '" + name + "' found for visible icon '" + vij.Name + "'.", null, "Work menu");
+                    Log.Debug(this, "No work menu item '" + name + "' found for visible icon '" + vij.Name + "'.", null, "Work menu");
                     continue;
                 }
                 
@@ -128,7 +128,7 @@ namespace Velrinex.Client.Common.Grid.Instruments
             }
             catch (Exception ex)
             {
-                Logger.Error(this, ex, "Loading the desktop extensions failed.");
+                Log.Error(this, ex, "Loading the desktop extensions failed.");
                 // The failure is logged here and then rethrown, so InitImpl fails and no menu
                 // items are linked.
                 throw;

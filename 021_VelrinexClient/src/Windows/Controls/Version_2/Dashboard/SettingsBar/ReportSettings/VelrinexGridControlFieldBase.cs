@@ -122,14 +122,14 @@ namespace Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.Repor
                             {
                                 // Up and Down move the grid's focused row while keyboard focus
                                 // stays in the text box, so the user can keep typing.
-                                this.PopupGrid.MovePrevRow(false);
+                                this.PopupGrid.TableView.MovePrevRow();
                                 e.Handled = true;
                             }
                             break;
                         case Key.Down:
                             if (this._myPopup != null && this._myPopup.IsVisible)
                             {
-                                this.PopupGrid.MoveNextRow(false);
+                                this.PopupGrid.TableView.MoveNextRow();
                                 e.Handled = true;
                             }
                             break;
@@ -138,7 +138,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.Repor
             }
             catch (System.Exception ex)
             {
-                this.LogError(ex, null, false, LogLevel.Error, "");
+                this.LogException(ex, null, false, LogLevel.Error, "");
             }
         }
         #endregion
@@ -183,7 +183,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.Repor
             this.LogDebug("", null, "");
             // The first call, when the grid has no data source, loads from the server. Later calls
             // only set the search string and refresh the data already bound to the grid.
-            if (this.PopupGrid?.DataSource == null)
+            if (this.PopupGrid?.ConnectorDataTable == null)
             {
                 if (await this.LoadGridData(showAllRecords, fromRecord))
                 {
@@ -192,11 +192,11 @@ namespace Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.Repor
                     // Otherwise the cursor moves one row forward, but only if rows are visible.
                     if (showAllRecords || this.EditText.Text.Trim().Length <= 0)
                     {
-                        this.PopupGrid?.FocusFirstRow();
+                        this.PopupGrid?.TableView.MoveFirstRow();
                     }
-                    else if (this.PopupGrid != null && this.PopupGrid.VisibleRowCount > 0)
+                    else if (this.PopupGrid != null && this.PopupGrid.gridDataControl1.VisibleRowCount > 0)
                     {
-                        this.PopupGrid.MoveNextRow(false);
+                        this.PopupGrid.TableView.MoveNextRow();
                     }
                 }
             }
@@ -206,18 +206,18 @@ namespace Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.Repor
                 // applies on refresh.
                 if (!showAllRecords)
                 {
-                    this.PopupGrid.View.SearchString = this.EditText.Text.Trim();
+                    this.PopupGrid.TableView.SearchString = this.EditText.Text.Trim();
                 }
                 await this.PopupGrid.RefreshData(true, false, false, fromRecord);
                 this._myPopup.PlacementTarget = this.EditText;
                 if (this.EditText.Text.Trim().Length > 0)
                 {
-                    if (this.PopupGrid.VisibleRowCount > 0)
+                    if (this.PopupGrid.gridDataControl1.VisibleRowCount > 0)
                     {
                         // Focus is cleared first so that after the refresh the first matching row
                         // is focused, rather than a row kept from the earlier result.
                         this.PopupGrid.ClearFocusedRow();
-                        await this.PopupGrid.FocusFirstRowAsync(false);
+                        this.PopupGrid.TableView.MoveFirstRow();
                     }
                 }
                 else
@@ -255,19 +255,19 @@ namespace Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.Repor
                     string databaseObjectName = await this.GetDatabaseObjectName();
                     // Only the filtered branch passes the typed text as a mask; the other branch
                     // passes null, so the server returns the records without a text filter.
-                    await Desktop.GetData(grid, connector, databaseObjectName, null, maskedFilter, GridType.DropDown, true, this.GetServerParameter(), true);
+                    await grid.fillGrid(connector, databaseObjectName, null, maskedFilter, GridType.DropDown, true, null, this.FromRecord);
                 }
                 else
                 {
                     grid = this.PopupGrid;
                     connector = this.Connector;
                     string databaseObjectName = await this.GetDatabaseObjectName();
-                    await Desktop.GetData(grid, connector, databaseObjectName, null, null, GridType.DropDown, true, this.GetServerParameter(), true, null, null, null);
+                    await grid.fillGrid(connector, databaseObjectName, null, null, GridType.DropDown, true, null, this.FromRecord);
                 }
 
-                if (this.EditText.Text.Trim().Length > 0 && this.PopupGrid.VisibleRowCount > 0)
+                if (this.EditText.Text.Trim().Length > 0 && this.PopupGrid.gridDataControl1.VisibleRowCount > 0)
                 {
-                    this.PopupGrid.MoveNextRow(false);
+                    this.PopupGrid.TableView.MoveNextRow();
                 }
                 this.CreatePopupUp();
                 this._myPopup.PlacementTarget = this.EditText;
@@ -278,7 +278,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.Repor
             }
             catch (System.Exception ex)
             {
-                this.LogError(ex, MethodBase.GetCurrentMethod(), true, LogLevel.Error, "FeldAuswahlfeld");
+                this.Log(ex, MethodBase.GetCurrentMethod(), true, LogLevel.Error, "FeldAuswahlfeld");
                 result = false;
             }
             return result;
