@@ -9,5 +9,7 @@ namespace DevExpress.Xpf.Core.ConditionalFormatting
         public double Threshold { get; set; }
 
         public ImageSource Icon { get; set; }
+
+        public ThresholdComparisonType ThresholdComparisonType { get; set; }
     }
 }

@@ -14,6 +14,10 @@ namespace DevExpress.Xpf.Core.ConditionalFormatting
 
         public ElementThresholdType ElementThresholdType { get; set; }
 
+        public VerticalAlignment IconVerticalAlignment { get; set; }
+
+        public IconSetType IconSetType { get; set; }
+
         protected override Freezable CreateInstanceCore() => new IconSetFormat();
     }
 }

@@ -44,6 +44,12 @@ namespace DevExpress.Xpf.Grid
 
         public MultiSelectMode SelectionMode { get; set; }
 
+        /// <summary>The rows' filter as criteria; the stand-in keeps it and filters no row.</summary>
+        public DevExpress.Data.Filtering.CriteriaOperator FilterCriteria { get; set; }
+
+        /// <summary>The rows' filter as text; the stand-in keeps it and filters no row.</summary>
+        public string FilterString { get; set; }
+
         public IList SelectedItems { get; set; } = new ArrayList();
 
         public int VisibleRowCount => Rows.Count;

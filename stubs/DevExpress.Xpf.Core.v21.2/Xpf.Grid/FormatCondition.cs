@@ -1,11 +1,8 @@
 // Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): a format rule that
 // applies one format.
-using DevExpress.Xpf.Core.ConditionalFormatting;
-
 namespace DevExpress.Xpf.Grid
 {
-    public class FormatCondition : FormatConditionBase
+    public class FormatCondition : ExpressionConditionBase
     {
-        public Format Format { get; set; }
     }
 }

@@ -586,10 +586,10 @@ namespace Velrinex.Client.Windows.Controls
             {
                 await Task.Delay(600);
                 layoutString = NormalizeLayout(layoutString);
-                if (GetLayoutTarget() != null)
+                if (gridDataControl1 != null)
                 {
-                    using var stream = new MemoryStream(GetLayoutBytes(layoutString));
-                    await RestoreLayoutFromStreamAsync(stream);
+                    using var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(layoutString));
+                    gridDataControl1.RestoreLayoutFromStream(stream);
                 }
             }
             catch

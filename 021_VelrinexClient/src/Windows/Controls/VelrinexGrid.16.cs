@@ -71,7 +71,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         // Invoke blocks until the grid has been updated.
         Application.Current.Dispatcher.Invoke(new Action(() =>
         {
-            this.gridDataControl1.ItemsSource = dtGridData.Data.Rows;
+            this.gridDataControl1.ItemsSource = dtGridData.Table.Rows;
             this.gridDataControl1.RefreshData();
         }));
     }

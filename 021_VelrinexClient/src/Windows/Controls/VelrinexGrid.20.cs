@@ -24,7 +24,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
     private async Task<bool> AddFilterVariable(FilterVariableWrapper filterVariable, IEnumerable<DashboardVariableModel>? allObjectVariables)
     {
         // Only add the filter variable if no dashboard variable with the same name exists yet.
-        if (!VariablesViewModel.Variables.All(variable => variable.Name != filterVariable.name))
+        if (!VariablesViewModel.Variables.All(variable => variable.Name != filterVariable.Name))
             return false;
 
         // A null list makes the method fetch the object's variables from the server itself, so
@@ -44,14 +44,14 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
         // SingleOrDefault throws if the list holds two variables with this name, and gives null
         // when none matches.
-        DashboardVariableModel? allObjectVariable = variables.SingleOrDefault(variable => variable.Name == filterVariable.name);
+        DashboardVariableModel? allObjectVariable = variables.SingleOrDefault(variable => variable.Name == filterVariable.Name);
 
-        object? defaultValueObject = await GetDefaultVariableValue(filterVariable.name, variables, allObjectVariable);
+        object? defaultValueObject = await GetDefaultVariableValue(filterVariable.Name, variables, allObjectVariable);
 
         string objectName = container.ServerConnector.ResolveObjectName(container.DatabaseObject);
         // The variable definition is fetched separately by name, so its type drives CreateValue
         // even when the preloaded list has no entry for it.
-        DashboardVariableModel variableModel = await container.ServerConnector.GetContainerObjectVariable(filterVariable.name, objectName);
+        DashboardVariableModel variableModel = await container.ServerConnector.GetContainerObjectVariable(filterVariable.Name, objectName);
 
         VariableViewModelParametersWrapper variableParameters = new VariableViewModelParametersWrapper
         {
@@ -73,7 +73,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
         DashboardVariableWithValueViewModel variableViewModel = variableParameters.CreateViewModel();
 
-        return AddDashboardVariable(filterVariable.name, variableViewModel);
+        return AddDashboardVariable(filterVariable.Name, variableViewModel);
     }
 
     /// <summary>

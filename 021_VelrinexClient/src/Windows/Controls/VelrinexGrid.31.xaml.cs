@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                LogHelper.Log(typeof(VelrinexGrid), ex, null, true, LogLevel.Error, "");
+                typeof(VelrinexGrid).Log(ex, source: null, showMessage: true, level: LogLevel.Error, category: "");
             }
         }
         #endregion

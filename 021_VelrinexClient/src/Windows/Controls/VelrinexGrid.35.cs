@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                ErrorLogger2.Log(typeof(VelrinexGrid), ex, null, true, LogLevel.Error, nameof(RefreshGrid));
+                typeof(VelrinexGrid).Log(ex, source: null, showMessage: true, level: LogLevel.Error, category: nameof(RefreshGrid));
             }
         }
 

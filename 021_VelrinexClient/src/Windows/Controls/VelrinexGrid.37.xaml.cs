@@ -29,8 +29,8 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception ex)
 			{
-				ErrorLogger2.Log(typeof(VelrinexGrid), ex, null, true, LogLevel.Error,
-					"Error while trying to find children of container control");
+				typeof(VelrinexGrid).Log(ex, source: null, showMessage: true, level: LogLevel.Error,
+					category: "Error while trying to find children of container control");
 			}
 		}
 
@@ -66,7 +66,7 @@ namespace Velrinex.Client.Windows.Controls
 		            }
 		            catch (Exception e)
 		            {
-		                ErrorLogger.LogError(this, e,
+		                this.LogError(e,
 		                    "Error on AddNewRowToGridAsync in VelrinexGrid.View_HiddenEditor Tab");
 		                VelrinexMessageBox.Show(MessageBoxService.ErrorTitle + e.Message, DialogButtons.Ok, null,
 		                    MessageBoxImage.None, null, null, null, null, null, false);
@@ -80,8 +80,8 @@ namespace Velrinex.Client.Windows.Controls
 		    }
 		    catch (Exception ex)
 		    {
-		        ErrorLogger2.Log(typeof(VelrinexGrid), ex, null, true, LogLevel.Error,
-		            "Error on AddNewRowToGridAsync in VelrinexGrid.View_HiddenEditor Tab");
+		        typeof(VelrinexGrid).Log(ex, source: null, showMessage: true, level: LogLevel.Error,
+		            category: "Error on AddNewRowToGridAsync in VelrinexGrid.View_HiddenEditor Tab");
 		    }
 		}
 	}

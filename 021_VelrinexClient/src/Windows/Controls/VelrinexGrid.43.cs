@@ -31,7 +31,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task setupGridUI()
         {
-            cLogger.Log(this, "Setting up grid", null, nameof(setupGridUI));
+            this.Log("Setting up grid", null, nameof(setupGridUI));
 
             gridDataControl1.SelectionMode = MultiSelectMode.Row;
 
@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             // Detail grids sit flush at the top. All other grid types get a 5-pixel top margin.
-            if (type != GridType.Detail)
+            if (GridType != GridType.Detail)
             {
                 Margin = new Thickness(0, 5, 0, 0);
             }
@@ -92,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // Detail and drop-down grids hide the group panel on their detail view. All other
             // types keep whatever the layout set.
-            if ((type == GridType.Detail || type == GridType.DropDown) && detailView is TableView)
+            if ((GridType == GridType.Detail || GridType == GridType.DropDown) && detailView is TableView)
             {
                 detailTableView!.ShowGroupPanel = false;
             }
@@ -109,8 +109,8 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 catch (Exception e)
                 {
-                    cExceptionLogger.LogException(this, e, nameof(setupGridUI), cExceptionLogger.defaultException);
-                    cLogger.LogError(e.Message);
+                    this.LogException(e, nameof(setupGridUI));
+                    this.LogError(e.Message);
                 }
 
                 if (rowStyleHandler.HasStyle)
@@ -153,7 +153,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     catch (Exception e)
                     {
-                        cExceptionLogger.LogException(this, e, nameof(setupGridUI), cExceptionLogger.defaultException);
+                        this.LogException(e, nameof(setupGridUI));
                     }
                 }
 
@@ -161,7 +161,7 @@ namespace Velrinex.Client.Windows.Controls
                 // data control name exists. BI grids use a separate loader.
                 if (columnDefinitions == null && dataControlName.Length > 0)
                 {
-                    if (type == GridType.BI)
+                    if (GridType == GridType.BI)
                     {
                         cHelper.LoadBIColumnDefinitions(tableForLayout.connector, tableForLayout.name, dataControlName, ref columnDefinitions);
                     }
@@ -370,7 +370,7 @@ namespace Velrinex.Client.Windows.Controls
                 // Selection grids, multi-selection grids and grids without a data control name
                 // keep the default sort and column positions. The finally block still runs for
                 // them.
-                if (dataControlName.Length <= 0 || type == GridType.Selection || type == GridType.MultiSelection)
+                if (dataControlName.Length <= 0 || GridType == GridType.Selection || GridType == GridType.MultiSelection)
                 {
                     return;
                 }
@@ -396,7 +396,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     // Drop-down grids take the saved sort but never the saved column visibility or
                     // positions.
-                    if (type == GridType.DropDown)
+                    if (GridType == GridType.DropDown)
                     {
                         return;
                     }
@@ -428,7 +428,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 catch (Exception e)
                 {
-                    cExceptionLogger.LogException(this, e, nameof(setupGridUI), cExceptionLogger.defaultException);
+                    this.LogException(e, nameof(setupGridUI));
                 }
             }
             finally

@@ -29,7 +29,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private static async void OnSettingsDataResultChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            MLogUtils.LogDebug(typeof(VelrinexGrid), "Settings data result changed");
+            Log.Debug(typeof(VelrinexGrid), "Settings data result changed");
 
             var grid = (VelrinexGrid)d;
 
@@ -48,7 +48,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // A failed reload is logged and not rethrown, so a bad settings result leaves the
                 // grid visible but not reinitialized.
-                MLogUtils.Log(typeof(VelrinexGrid), ex);
+                Log.Error(typeof(VelrinexGrid), ex);
             }
             finally
             {
@@ -61,7 +61,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private static async void OnGridMenuStateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            MLogUtils.LogDebug(typeof(VelrinexGrid), "Grid menu state changed");
+            Log.Debug(typeof(VelrinexGrid), "Grid menu state changed");
 
             var grid = (VelrinexGrid)d;
 
@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                MLogUtils.Log(typeof(VelrinexGrid), ex);
+                Log.Error(typeof(VelrinexGrid), ex);
             }
             finally
             {

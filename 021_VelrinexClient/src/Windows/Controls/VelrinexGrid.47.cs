@@ -20,7 +20,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // A failure to commit pending changes is only logged; the field save still
                 // proceeds.
-                ErrorLogger.Log(this, ex, NameLookup.Get(194144, NameLookup.ResourceSet));
+                this.LogError(ex, NameLookup.Get(194144, NameLookup.ResourceSet));
             }
 
             return await SaveInternalFieldAsync(fieldName, value, null);

@@ -59,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls
                         CollectionHelpers.ForEach(layoutRootXml.View.FormatConditions, DelegateCache.SingletonInstance.ApplyFormatElements);
                     }
 
-                    layoutStreamWriter.Write(layoutRootXml.Element.ToString());
+                    layoutStreamWriter.Write(layoutRootXml.RootXml.ToString());
                     layoutStreamWriter.Flush();
                     // The writer has filled the stream, so it must be rewound to the start before
                     // the grid reads it.
@@ -89,7 +89,7 @@ namespace Velrinex.Client.Windows.Controls
                         gridDataControl1.SelectionMode = MultiSelectMode.Row;
                     }
 
-                    var treeListView = TreeListGridView;
+                    var treeListView = TreeListView;
                     if (treeListView != null && IsHierarchical)
                     {
                         // The awaited call resumes within the data update begun above; both key
@@ -124,14 +124,14 @@ namespace Velrinex.Client.Windows.Controls
 
                                 // The condition tests IconSetName on Format but reads the name
                                 // from IconSet, so both parts of the saved entry are needed here.
-                                if (formatConditionXml?.Format?.IconSetName != null
-                                    && DrawingImageHelpers.Images.ContainsKey(formatConditionXml.IconSet.Name))
+                                if (formatConditionXml?.Format?.Icon != null
+                                    && DrawingImageHelpers.Images.ContainsKey(formatConditionXml.Format.Icon))
                                 {
                                     var sourceFormat = expressionConditionBase.Format;
                                     // A fresh Format is built with the client image as icon,
                                     // carrying over the restored styling.
                                     var conditionFormat = new Format();
-                                    conditionFormat.Icon = DrawingImageHelpers.GetImage(formatConditionXml.IconSet.Name);
+                                    conditionFormat.Icon = DrawingImageHelpers.Images[formatConditionXml.Format.Icon];
                                     conditionFormat.IconVerticalAlignment = sourceFormat.IconVerticalAlignment;
                                     conditionFormat.TextDecorations = sourceFormat.TextDecorations;
 
@@ -164,7 +164,7 @@ namespace Velrinex.Client.Windows.Controls
                                     expressionConditionBase.Format = conditionFormat;
                                 }
                             }
-                            else if (formatConditionXml?.Format?.IconSetName != null
+                            else if (formatConditionXml?.Format?.Icon != null
                                 && localFormatConditionsList[conditionIndex] is IconSetFormatCondition iconSetFormatCondition)
                             {
                                 // Saved glyphs are handed out in order to the restored elements;
@@ -175,13 +175,13 @@ namespace Velrinex.Client.Windows.Controls
 
                                 foreach (var icon in iconSetFormatCondition.Format.Elements)
                                 {
-                                    var formatElements = formatConditionXml.IconSet.FormatElements;
+                                    var formatElements = formatConditionXml.Format.Elements;
                                     // Thresholds and comparison types come from the restored
                                     // element, so only the images change.
                                     var element = new IconSetElement
                                     {
                                         Icon = formatElements.Count > formatElementIndex
-                                            ? formatElements[formatElementIndex++].Glyph.ImageSource
+                                            ? DrawingImageHelpers.Images.GetValueOrDefault(formatElements[formatElementIndex++].Icon)
                                             : null,
                                         Threshold = icon.Threshold,
                                         ThresholdComparisonType = icon.ThresholdComparisonType
@@ -190,7 +190,7 @@ namespace Velrinex.Client.Windows.Controls
                                 }
 
                                 var thisIconSet = new IconSetElementCollection();
-                                thisIconSet.AddRange(localIcons);
+                                localIcons.ForEach(thisIconSet.Add);
 
                                 var sourceIconSetFormat = iconSetFormatCondition.Format;
                                 var format = new IconSetFormat

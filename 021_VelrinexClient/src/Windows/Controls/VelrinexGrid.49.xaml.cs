@@ -59,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls
                 bool designOverwritten = false;
                 // No row with this settings key, view and name exists yet, so the layout is stored
                 // as a new setting without asking.
-                if (designTable.Data.Rows.Count == 0)
+                if (designTable.Table.Rows.Count == 0)
                 {
                     await saveModuleSettings(_Client.ServerConnector, _Client.SettingsViewName);
                     await _Client.ServerConnector.addSetting(_Client.SettingsViewName, true, name, view, DesignLayout);
@@ -87,9 +87,9 @@ namespace Velrinex.Client.Windows.Controls
                     copiesFilter.Comparisons.Add(new cFilterComparison("", eFieldComparison.Unequal, _Client.ServerConnector.CurrentUser.ID));
                     ServerConnectorDataTable copiesTable = new ServerConnectorDataTable(_Client.ServerConnector, "", (cFieldNames)null);
                     await copiesTable.loadData(copiesFilter, null);
-                    if (copiesTable.Data.Rows.Count > 0)
+                    if (copiesTable.Table.Rows.Count > 0)
                     {
-                        foreach (IDataRow row in copiesTable.Data.Rows)
+                        foreach (IDataRow row in copiesTable.Table.Rows)
                         {
                             // Only copies whose layout still equals the layout this design held
                             // before the overwrite get the new layout, so copies with a different

@@ -153,7 +153,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                VelrinexLog.Error($"Fehler in {GetType().FullName}.SetFieldValue: {ex.Message}",this);
+                this.LogError($"Fehler in {GetType().FullName}.SetFieldValue: {ex.Message}");
                 return ex.Message;
             }
             // An empty string means the value was accepted. Callers test for this with
@@ -174,7 +174,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                VelrinexLog.Error("Fehler in VelrinexGrid.ResetValueControl: ",ex);
+                this.LogError("Fehler in VelrinexGrid.ResetValueControl: ", ex);
                 return ex.Message;
             }
         }
@@ -192,12 +192,12 @@ namespace Velrinex.Client.Windows.Controls
             var handler = new CellChangeHandler();
             handler.CellChangedArgs = e;
             handler.Owner = this;
-            VelrinexLog.Debug(this, $"CellValue {Name} {e.Column?.FieldName} Row {e.RowHandle}: {e.Value}");
+            this.LogDebug($"CellValue {Name} {e.Column?.FieldName} Row {e.RowHandle}: {e.Value}");
             // Values are passed on only while isRefreshing is set and the new value is not null.
             // All other changes are logged and dropped.
             if (!isRefreshing || e.Value == null)
             {
-                VelrinexLog.Debug(this, $"CellValue skipped {Name} {e.Column?.FieldName} Row {e.RowHandle}: {e.Value}");
+                this.LogDebug($"CellValue skipped {Name} {e.Column?.FieldName} Row {e.RowHandle}: {e.Value}");
                 return;
             }
             // PendingCount holds the list index of the changed row, not a count.
@@ -216,7 +216,7 @@ namespace Velrinex.Client.Windows.Controls
                 if (!handler.IsBusy)
                     secondaryDataTable.CurrentRow = null;
             }
-            VelrinexLog.Debug(this, $"CellValue handled {Name} {e.Column?.FieldName} Row {e.RowHandle}: {e.Value}");
+            this.LogDebug($"CellValue handled {Name} {e.Column?.FieldName} Row {e.RowHandle}: {e.Value}");
         }
 
         private async void TableView_ValidateRow(object sender, GridRowValidationEventArgs e)

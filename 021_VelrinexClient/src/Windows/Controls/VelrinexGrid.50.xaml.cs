@@ -50,12 +50,12 @@ namespace Velrinex.Client.Windows.Controls
                 if (MasterGrid != null)
                     await MasterGrid.SelectRowAsync(_row_key, true);
                 // Returning here also skips the closing "end" log entry.
-                if (SelectionComboBox == null)
+                if (ComboBox == null)
                     return;
-                await SelectionComboBox.ReloadAsync();
+                await ComboBox.LoadRecords();
                 var selectionItem = GetSelectionItem("SELECTION_KEY");
                 // Falls back to an empty value when no SELECTION_KEY item exists.
-                SelectionComboBox.SetSelectedValue(selectionItem?.Value ?? string.Empty);
+                ComboBox.SetValue(selectionItem?.Value ?? string.Empty);
             }
             this.LogDebug("FocusRow: end", null, "VelrinexGrid.FocusRow");
         }

@@ -40,7 +40,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
         }
         catch (Exception ex)
         {
-            ErrorLogger2.Log(typeof(VelrinexGrid), ex, null, true, LogLevel.Error, "");
+            typeof(VelrinexGrid).Log(ex, source: null, showMessage: true, level: LogLevel.Error, category: "");
         }
     }
 

@@ -74,7 +74,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
             }
         }
 
-        myLogger.Trace("SetFieldNames:" + fieldNames);
+        this.LogTrace("SetFieldNames:" + fieldNames);
         return Tuple.Create(true, fieldNames);
     }
 
@@ -960,15 +960,15 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         if (Application.Current != null) Application.Current.Dispatcher.BeginInvoke(() =>
         {
             if (MyMessageBox != null)
-                myLogger.Log((LogLevel)LogLevelEnum.LOG_LEVEL_TRACE, "MarkAsRead2");
+                this.LogTrace("MarkAsRead2");
             if (MyMessageBox != null) MyMessageBox.MarkAsRead();
             if (MyMessageBox != null)
-                myLogger.Log((LogLevel)LogLevelEnum.LOG_LEVEL_TRACE, "MarkAsRead21");
+                this.LogTrace("MarkAsRead21");
             if (MyTableBrowser != null)
-                myLogger.Log((LogLevel)LogLevelEnum.LOG_LEVEL_TRACE, "MarkAsRead23");
+                this.LogTrace("MarkAsRead23");
             if (MyTableBrowser != null) MyTableBrowser.MarkAsRead();
             if (MyTableBrowser != null)
-                myLogger.Log((LogLevel)LogLevelEnum.LOG_LEVEL_TRACE, "MarkAsRead24");
+                this.LogTrace("MarkAsRead24");
         }, DispatcherPriority.ContextIdle);
     }
 

@@ -1,3 +1,4 @@
+using Velrinex.Client.Common.Grid.Instruments;
 using System;
 using System.Collections.Specialized;
 using System.IO;
@@ -34,12 +35,12 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 	{
 		// At most one full-text comparison is kept in the query; it is found by this fixed field
 		// name and then added, updated or removed.
-		cFilterComparison filterComparison = CurrentProject.Query.Comparisons.FirstOrDefault(_ => _.fieldname == "FB_full_textcol_private");
+		cFilterComparison filterComparison = CurrentProject.Query.Comparisons.FirstOrDefault(_ => _.FieldName == "FB_full_textcol_private");
 		var filter_key = TextBoxFulltextFilter.Text.Trim();
 		OriginalFiltertext = filter_key;
 		// The format is applied before the empty check, so a format that adds text around an empty
 		// key stops the comparison from ever being removed.
-		filter_key = string.Format(FulltextFilterFormat, filter_key);
+		filter_key = SearchTextFilterComparison.GetFilterTextWithDummy(FulltextSearchType ?? string.Empty, filter_key);
 		if (filter_key == string.Empty)
 		{
 			if (filterComparison != null)
@@ -47,12 +48,12 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 		}
 		else if (filterComparison == null)
 		{
-			CurrentProject.Query.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, string.Empty, eFieldComparison.HAS_EXPRESSION, 
+			CurrentProject.Query.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, string.Empty, eFieldComparison.FullText, 
 				filter_key));
 		}
 		else
 		{
-			filterComparison.set(filter_key);
+			filterComparison.ComparisonValue = filter_key;
 		}
 		InitializeRefreshTimer();
 	}
@@ -174,7 +175,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 		}
 		catch (Exception e2)
 		{
-			ErrorLogger.Log(typeof(VelrinexGrid), e2, null, true, global::Common.Logging.LogLevel.Error, "Fehler beim auswerten des DragEnter Events!");
+			typeof(VelrinexGrid).Log(e2, source: null, showMessage: true, level: global::Common.Logging.LogLevel.Error, category: "Fehler beim auswerten des DragEnter Events!");
 		}
 	}
 
@@ -224,7 +225,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 		}
 		catch (Exception e2)
 		{
-			ErrorLogger.Log(typeof(VelrinexGrid), e2, null, true, global::Common.Logging.LogLevel.Error, "Fehler beim anzeigen des PDF-Vorschaubildes!");
+			typeof(VelrinexGrid).Log(e2, source: null, showMessage: true, level: global::Common.Logging.LogLevel.Error, category: "Fehler beim anzeigen des PDF-Vorschaubildes!");
 		}
 	}
 	/* <summary>
@@ -250,7 +251,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 		}
 		catch (Exception e2)
 		{
-			ErrorLogger.Log(typeof(VelrinexGrid), e2, null, true, global::Common.Logging.LogLevel.Error, "Fehler beim ausblenden des Vorschaubildes!");
+			typeof(VelrinexGrid).Log(e2, source: null, showMessage: true, level: global::Common.Logging.LogLevel.Error, category: "Fehler beim ausblenden des Vorschaubildes!");
 		}
 	}
 	/* <summary>

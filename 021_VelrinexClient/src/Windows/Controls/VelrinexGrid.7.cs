@@ -54,7 +54,7 @@ namespace Velrinex.Client.Windows.Controls
 
             cFilter newFilter = new();
 
-            // Comparisons are copied in their given order and keep their Link, so the chaining of
+            // Comparisons are copied in their given order and keep their Conjunction, so the chaining of
             // the conditions stays the same.
             foreach (cFilterComparison comparison in filter.Comparisons)
             {
@@ -66,7 +66,7 @@ namespace Velrinex.Client.Windows.Controls
                     // so no empty group is sent to the server.
                     if (comparisonFilter != null && comparisonFilter.Comparisons.Count > 0)
                     {
-                        newComparison = new cFilterComparison(comparison.Link, GetVelrinexFilterFromFilter(comparison.Filter));
+                        newComparison = new cFilterComparison(comparison.Conjunction, GetVelrinexFilterFromFilter(comparison.Filter));
                     }
                 }
                 else
@@ -75,7 +75,7 @@ namespace Velrinex.Client.Windows.Controls
                     // it is compared with another field.
                     if (comparison.ComparisonFieldname == null)
                     {
-                        newComparison = new cFilterComparison(comparison.Link, comparison.FieldName, comparison.Comparison, comparison.ComparisonValue);
+                        newComparison = new cFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, comparison.ComparisonValue);
                     }
                     else
                     {
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     // The field-to-field constructor takes no link, so the link is set afterwards
                     // for both cases.
-                    newComparison.Link = comparison.Link;
+                    newComparison.Conjunction = comparison.Conjunction;
                 }
 
                 // Comparisons whose sub filter was dropped are skipped here.

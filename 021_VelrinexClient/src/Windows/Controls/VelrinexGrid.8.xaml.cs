@@ -37,11 +37,11 @@ namespace Velrinex.Client.Windows.Controls
             {
                 BusyIndicator.SetBusy(true);
                 clipboardCopyRequested = bCopy;
-                LogBase.Info("CopyGUIDSToClipboard", new ObjectDescriptor(this.ConnectorDataTable.ObjectName, this.Name));
+                this.LogInfo("CopyGUIDSToClipboard".WithData(new ObjectDescriptor(this.ConnectorDataTable.ObjectName, this.Name)));
             }
             catch (Exception ex)
             {
-                LogBase.Exception(this, ex, "CopyGUIDSToClipboard");
+                this.LogException(ex, "CopyGUIDSToClipboard");
             }
             finally
             {
@@ -176,7 +176,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                LogBase.Exception(this, ex, "Message");
+                this.LogException(ex, "Message");
                 BusyIndicator.SetBusy(false);
                 VelrinexMessageBox.Show(Localisation.Resources.ExportToExcelFailed + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }

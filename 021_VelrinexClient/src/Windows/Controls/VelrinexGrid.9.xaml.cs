@@ -35,14 +35,14 @@ namespace Velrinex.Client.Windows.Controls
                 // the focused row, not from the selection.
                 gridDataControl1.View.FocusedRowHandle = absoluteRow;
             }
-            LogInfo($"Select row from {absoluteRow} moving {(step < 0 ? "up" : "down")}", null, "GridControl SelectDataRow");
+            this.LogInfo($"Select row from {absoluteRow} moving {(step < 0 ? "up" : "down")}", null, "GridControl SelectDataRow");
 
             try
             {
                 Common.DataLayer.IDataTable table = ConnectorDataTable?.Table;
                 // An empty table has no row to move to, so only a single step up is treated as
                 // leaving the grid at the top; any other step does nothing.
-                if (table != null && ConnectorDataTable.Data.Rows.Count == 0)
+                if (table != null && ConnectorDataTable.Table.Rows.Count == 0)
                 {
                     if (step == -1)
                     {
@@ -153,7 +153,7 @@ namespace Velrinex.Client.Windows.Controls
             List<DevExpress.Xpf.Grid.GridSortInfo> sortInfos = null;
             // Without loaded data, or for a pivot grid, the sort order is rebuilt from SortFields
             // and the column definitions instead of being read from the grid.
-            if (Grid != null && ConnectorDataTable.Data != null && !this.isPivotGrid)
+            if (Grid != null && ConnectorDataTable.Table != null && !this.isPivotGrid)
             {
                 sortInfos = this.Grid.SortInfo.ToList();
             }
@@ -170,7 +170,7 @@ namespace Velrinex.Client.Windows.Controls
                 foreach (var entry in sortInfos.Where(MatchesSortField))
                 {
                     // Any direction other than Ascending is passed as descending.
-                    orderBy.Fields.Add(new cOrderByField(entry.FieldName, entry.SortOrder == ListSortDirection.Ascending));
+                    orderBy.OrderByFields.Add(new cOrderByField(entry.FieldName, entry.SortOrder == ListSortDirection.Ascending));
                 }
             }
             return orderBy;
@@ -188,7 +188,7 @@ namespace Velrinex.Client.Windows.Controls
 
             for (int i = 0; i < _sortInfo.Length; i++)
             {
-                order.Fields.Add(new cOrderByField(_sortInfo[i].FieldName, (_sortInfo[i].SortOrder == System.ComponentModel.ListSortDirection.Ascending)));
+                order.OrderByFields.Add(new cOrderByField(_sortInfo[i].FieldName, (_sortInfo[i].SortOrder == System.ComponentModel.ListSortDirection.Ascending)));
             }
 
             return order;
@@ -209,7 +209,7 @@ namespace Velrinex.Client.Windows.Controls
                         {
                             if (this.model != null)
                             {
-                                order.Fields.Add(new cOrderByField(model.id, true));
+                                order.OrderByFields.Add(new cOrderByField(model.id, true));
                             }
                         }
                         else
@@ -234,7 +234,7 @@ namespace Velrinex.Client.Windows.Controls
                                     // ascending is used.
                                     if (Grid.Columns.Count == 0)
                                     {
-                                        order.Fields.Add(new cOrderByField(model.id, true));
+                                        order.OrderByFields.Add(new cOrderByField(model.id, true));
                                     }
                                 }
                             }

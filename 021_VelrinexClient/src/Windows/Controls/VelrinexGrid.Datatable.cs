@@ -22,7 +22,7 @@ public partial class VelrinexGrid
         }
         catch (Exception ex)
         {
-            ExceptionLogger.Log(this, ex, null, true, LogLevel.Error, "OnRowDoubleClick");
+            this.Log(ex, source: null, showMessage: true, level: LogLevel.Error, category: "OnRowDoubleClick");
         }
     }
 }
@@ -42,7 +42,7 @@ public partial class VelrinexGrid
         }
         catch (Exception ex)
         {
-            ExceptionLogger.Log(typeof(VelrinexGrid), ex, null, true, LogLevel.Error, "OnTableViewDrop");
+            typeof(VelrinexGrid).Log(ex, source: null, showMessage: true, level: LogLevel.Error, category: "OnTableViewDrop");
         }
     }
 }

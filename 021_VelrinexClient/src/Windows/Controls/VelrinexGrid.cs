@@ -515,6 +515,19 @@ namespace Velrinex.Client.Windows.Controls
         private const string TableLogSuffix = "";
         private const string FilterErrorText = "The dashboard filter could not be read: ";
 
+        /// <summary>
+        /// Whether the grid shows its records as a tree (a TreeListView with key and parent fields);
+        /// a BI load sets it false, the desktop reads it.
+        /// </summary>
+        public bool IsHierarchical { get; set; }
+
+        /// <summary>The filter text the grid was opened with (see ShowObject) or given later.</summary>
+        public string FilterText
+        {
+            get => filterText;
+            set => filterText = value;
+        }
+
         /// <summary>The plural caption of the listed object, set by LoadData for a normal grid.</summary>
         public string ObjectCaption { get; set; }
 
@@ -564,6 +577,31 @@ namespace Velrinex.Client.Windows.Controls
             public void Dispose()
             {
                 this.desktop?.CollapseLoadingInTab();
+            }
+        }
+
+        /// <summary>
+        /// Holds the grid control's data updates back until the returned scope is disposed
+        /// (BeginDataUpdate now, EndDataUpdate on dispose).
+        /// </summary>
+        private IDisposable SuspendUpdates()
+        {
+            gridDataControl1.BeginDataUpdate();
+            return new DataUpdateScope(gridDataControl1);
+        }
+
+        private sealed class DataUpdateScope : IDisposable
+        {
+            private readonly GridControl grid;
+
+            public DataUpdateScope(GridControl grid)
+            {
+                this.grid = grid;
+            }
+
+            public void Dispose()
+            {
+                grid.EndDataUpdate();
             }
         }
 

@@ -33,7 +33,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async void GridControlGenric_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            UiLogHelper.LogDebug(this, $"(unreadable){this.Name}(unreadable){this.ObjectName}(unreadable)", null, UiExceptionHelper.DefaultUICaption);
+            this.LogDebug($"(unreadable){this.Name}(unreadable){this.ObjectName}(unreadable)", null, UiExceptionHelper.DefaultUICaption);
             try
             {
                 if (this.MasterGrid != null && this.MasterGrid.isRecordSaved)
@@ -47,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
                 // ignored.
                 if (this.isSettingsLoaded)
                 {
-                    UiLogHelper.LogDebug(this, $"(unreadable){this.Name}(unreadable){this.ObjectName}(unreadable)", null, UiExceptionHelper.DefaultUICaption);
+                    this.LogDebug($"(unreadable){this.Name}(unreadable){this.ObjectName}(unreadable)", null, UiExceptionHelper.DefaultUICaption);
                     return;
                 }
                 // Set before the first await, so the guard already holds while the save wait is in
@@ -58,7 +58,7 @@ namespace Velrinex.Client.Windows.Controls
                     VelrinexDetailViewEx detailView = DetailManagementHelper.DetailWindow;
                     if (detailView == null)
                     {
-                        UiLogHelper.LogWarning(this, "(unreadable)", null, UiExceptionHelper.DefaultUICaption);
+                        this.LogWarning("(unreadable)", null, UiExceptionHelper.DefaultUICaption);
                         return;
                     }
                     // Armed before polling so a change made during the wait can be noticed.
@@ -69,18 +69,18 @@ namespace Velrinex.Client.Windows.Controls
                     int remainingChecks = 480;
                     while (detailView.IsSaving)
                     {
-                        UiLogHelper.LogDebug(this, "(unreadable)", null, UiExceptionHelper.DefaultUICaption);
+                        this.LogDebug("(unreadable)", null, UiExceptionHelper.DefaultUICaption);
                         await Task.Delay(GridDataControlMinHeight);
                         // SaveResultFlag was set to true before the wait. If it turns false during
                         // a pause, the wait is abandoned and no action runs.
                         if (!detailView.SaveResultFlag)
                         {
-                            UiLogHelper.LogDebug(this, "(unreadable)", null, UiExceptionHelper.DefaultUICaption);
+                            this.LogDebug("(unreadable)", null, UiExceptionHelper.DefaultUICaption);
                             return;
                         }
                         if (remainingChecks <= 0)
                         {
-                            UiLogHelper.LogWarning(this, "(unreadable)", null, UiExceptionHelper.DefaultUICaption);
+                            this.LogWarning("(unreadable)", null, UiExceptionHelper.DefaultUICaption);
                             return;
                         }
                         remainingChecks--;

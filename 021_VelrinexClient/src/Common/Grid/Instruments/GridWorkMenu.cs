@@ -51,7 +51,7 @@ namespace Velrinex.Client.Common.Grid.Instruments
         private void InitWorkMenuItemsAndLuaExtensions()
         {
             foreach (var vij in this.ViewModel
-                         .DatabaseObjectModel.Json.ListDesigns.VisibleIconJsons)
+                         .DatabaseObject.Json.ListDesigns.VisibleIconJsons)
             {
                 // Matching uses the trimmed icon name against the item text, so surrounding spaces
                 // in the list design still match. The log message shows the untrimmed name.
@@ -89,10 +89,10 @@ namespace Velrinex.Client.Common.Grid.Instruments
         {
             try
             {
-                var luaButtonScriptNamesJson = this.ViewModel.DatabaseObjectModel.Json.ListDesigns.VisibleIconJsons
+                var luaButtonScriptNamesJson = this.ViewModel.DatabaseObject.Json.ListDesigns.VisibleIconJsons
                     .Select(vij => vij.Text)
                     .Where(scriptName => !string.IsNullOrEmpty(scriptName));
-                var luaButtonScriptNames = this.ViewModel.DatabaseObjectModel.Json.ListDesigns.LuaButtonScriptNames;
+                var luaButtonScriptNames = this.ViewModel.DatabaseObject.Json.ListDesigns.LuaButtonScriptNames;
 
                 // Union drops duplicates, so a script named both in LuaButtonScriptNames and by an
                 // icon is requested once. Example: ["A","B"] with icons ["B","C"] gives
