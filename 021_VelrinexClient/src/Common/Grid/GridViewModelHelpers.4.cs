@@ -32,10 +32,10 @@ public static partial class GridViewModelHelpers
         vm.DashboardVariablesWithValue = new ObservableCollection<DashboardVariableWithValueViewModel>( dashboardVariablesWithValue ?? Enumerable.Empty<DashboardVariableWithValueViewModel>() );
         vm.UserRoleId = args.GetUserRoleId() ?? 0;
         vm.UseCustomLayout = false;
-        vm.PreSortInfo = args.GetLayoutSettings()?.SortInfo;
-        vm.FormatConditions = args.GetLayoutSettings()?.View.FormatConditions;
+        vm.PreSortInfo = args.LayoutSettings?.SortInfo;
+        vm.FormatConditions = args.LayoutSettings?.View.FormatConditions;
         vm.SetColumns( columns );
-        vm.layoutId = args.GetLayoutSettings()?.LayoutId ?? 0;
+        vm.layoutId = args.LayoutSettings?.LayoutId ?? 0;
         vm.MainDashboardTypeId = args.GetMainDashboardTypeId();
         vm.TopRowCount = null;
 

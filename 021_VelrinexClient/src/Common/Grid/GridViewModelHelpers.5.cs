@@ -19,18 +19,18 @@ public static partial class GridViewModelHelpers
     {
         // Precedence: a view model already open for this variable wins, then a passed-in value,
         // then the model's default, then GetValue as a last resort.
-        DashboardVariableWithValueViewModel? variableViewModel = args.AllVariablesWithValueViewModels?.FirstOrDefault(model => model.Guid == name);
+        DashboardVariableWithValueViewModel? variableViewModel = args.VariablesAlreadyInUse?.FirstOrDefault(model => model.Guid == name);
         if (variableViewModel is not null)
             return variableViewModel.Value;
 
-        Dictionary<string, object>? avs = args.AllVariablesValues;
+        Dictionary<string, object>? avs = args.PredefinedVariableValues;
         if (avs is not null && avs.ContainsKey(name))
         {
             // For list fields the passed-in value is mapped to its list entry; SingleOrDefault
             // returns null when none matches and throws when several do.
             if (variableDefault.Field.Type == Velrinex.Types.eFieldType.List)
-                return variableDefault.GetValueList().SingleOrDefault(model => Equals(model.Value, args.AllVariablesValues[name]));
-            return args.AllVariablesValues[name];
+                return variableDefault.GetValueList().SingleOrDefault(model => Equals(model.Value, args.PredefinedVariableValues[name]));
+            return args.PredefinedVariableValues[name];
         }
 
         DefaultVariableValueWrapper? parameters = variableDefault?.Value;
@@ -44,14 +44,14 @@ public static partial class GridViewModelHelpers
     public static async Task<List<DashboardVariableWithValueViewModel>> GetVariablesAndValues(this ObjectInfoGridArgs args, IEnumerable<UsedVariableModel> usedVariables, IList<DashboardVariableModel> allVariables)
     {
         List<DashboardVariableWithValueViewModel>? allVariablesWithValueViewModels;
-        if (args.AllVariablesWithValueViewModels is not null)
+        if (args.VariablesAlreadyInUse is not null)
         {
             // When the incoming collection is already a List, new view models are appended to that
             // same instance and the caller sees them.
-            allVariablesWithValueViewModels = args.AllVariablesWithValueViewModels as List<DashboardVariableWithValueViewModel>;
+            allVariablesWithValueViewModels = args.VariablesAlreadyInUse as List<DashboardVariableWithValueViewModel>;
             // When the incoming collection is not a List, a copy is made, so additions below do
-            // not reach args.AllVariablesWithValueViewModels.
-            allVariablesWithValueViewModels ??= args.AllVariablesWithValueViewModels.ToList();
+            // not reach args.VariablesAlreadyInUse.
+            allVariablesWithValueViewModels ??= args.VariablesAlreadyInUse.ToList();
         }
         else
             allVariablesWithValueViewModels = new List<DashboardVariableWithValueViewModel>();

@@ -71,7 +71,7 @@ namespace Velrinex.Client.Windows.Controls
 						string masterKey = Convert.ToString(settings.Elements[MasterKeySettingName].Value);
 
 						cChildDatabaseObjects childObjects =
-							await this.ServerConnector.ReadChildDatabaseObjectsAsync(this.ConnectorDataTable.ObjectName);
+							await this.ConnectorDataTable.Connector.GetObjectChildDatabaseObjects(this.ConnectorDataTable.ObjectName);
 
 						cChildDatabaseObject masterRecord = childObjects
 							.FirstOrDefault(entry => entry.Key == masterKey).Value;

@@ -23,14 +23,14 @@ public partial class VelrinexGrid : IDesktopUserControlWithSettings
         {
             // The matches are copied into a list first because removing from Setters while
             // enumerating it would invalidate the enumeration.
-            var existingSetters = Column.CellStyle.Setters.Cast<Setter>().Where(s => s.Property == property).ToList();
+            var existingSetters = GridColumn.CellStyle.Setters.Cast<Setter>().Where(s => s.Property == property).ToList();
 
             foreach (var setter in existingSetters)
             {
-                Column.CellStyle.Setters.Remove(setter);
+                GridColumn.CellStyle.Setters.Remove(setter);
             }
 
-            Column.CellStyle.Setters.Add(new Setter
+            GridColumn.CellStyle.Setters.Add(new Setter
             {
                 Property = property,
                 Value = value
@@ -46,7 +46,7 @@ public partial class VelrinexGrid : IDesktopUserControlWithSettings
         {
             // Case-sensitive, culture-independent match on FieldName; returns the first matching
             // column, or null when none matches.
-            return this.Find(column => column.FieldName.Equals(name));
+            return this.Find(column => column.Name.Equals(name));
         }
 
         /// <summary>

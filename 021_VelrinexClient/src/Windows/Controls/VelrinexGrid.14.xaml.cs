@@ -165,7 +165,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private void ExpandMasterRows(bool checkExpandability = false)
         {
-            Trace(string.Format("Expanding master rows of {0}", Name), null, "Grid");
+            this.LogTrace(string.Format("Expanding master rows of {0}", Name), null, "Grid");
             // Iterates over a snapshot because the loop may remove keys from ExpandedMasterKeys,
             // which would otherwise invalidate the enumerator.
             foreach (string item in ExpandedMasterKeys.ToList())
@@ -189,7 +189,7 @@ namespace Velrinex.Client.Windows.Controls
                 else
                 {
                     ExpandedMasterKeys.Remove(item);
-                    Trace($"Master row {item} has no detail rows and is no longer kept expanded, remaining: {ExpandedMasterKeys.Count}", null, "Grid");
+                    this.LogTrace($"Master row {item} has no detail rows and is no longer kept expanded, remaining: {ExpandedMasterKeys.Count}", null, "Grid");
                     Grid.CollapseMasterRow(rowHandle);
                 }
             }

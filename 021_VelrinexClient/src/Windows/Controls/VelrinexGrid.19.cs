@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
             // Matching is ordinal and case-sensitive, and only the first model with an equal Oid
             // counts. Filter variables with no matching model are skipped, so an empty model list
             // edits nothing and returns false.
-            foreach (var filterVariableWrapper in candidates.Select(filterVariable => new { FilterVariable = filterVariable, VariableModel = dashboardVariableModels.FirstOrDefault(variableModel => string.Compare(variableModel.Oid, filterVariable.VariableOid, StringComparison.Ordinary) == 0) }).Where(dm => dm.VariableModel != null).Select(dm => dm.FilterVariable))
+            foreach (var filterVariableWrapper in candidates.Select(filterVariable => new { FilterVariable = filterVariable, VariableModel = dashboardVariableModels.FirstOrDefault(variableModel => string.Compare(variableModel.Oid, filterVariable.VariableOid, StringComparison.Ordinal) == 0) }).Where(dm => dm.VariableModel != null).Select(dm => dm.FilterVariable))
             {
                 var task = EditFilterVariableAsync(filterVariableWrapper, null);
                 // Each edit is awaited before the next starts, so the editors appear one after

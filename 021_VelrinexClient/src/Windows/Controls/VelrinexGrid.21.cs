@@ -25,7 +25,7 @@ namespace Velrinex.Client.Windows.Controls
                 return false;
 
             cChildDatabaseObjects childObjects =
-                await this.ServerConnector.GetChildDatabaseObjects(this.ConnectorDataTable.GUID);
+                await this.ConnectorDataTable.Connector.GetObjectChildDatabaseObjects(this.ConnectorDataTable.ObjectName);
             if (childObjects == null)
                 return false;
 

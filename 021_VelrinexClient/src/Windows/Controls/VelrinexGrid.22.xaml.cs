@@ -115,8 +115,8 @@ namespace Velrinex.Client.Windows.Controls
 
             private VelrinexGrid Grid
             {
-                get => this.sSWPA0CXFih;
-                set => this.sSWPA0CXFih = value;
+                get => this._grid;
+                set => this._grid = value;
             }
 
             /// <summary>

@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public virtual async Task StartReloadHandlingAsync(bool forceRefresh)
         {
-            await StartReloadHandlingAsync(forceRefresh, GetSelectedGuid(true), false);
+            await StartReloadHandlingAsync(forceRefresh, GetGuidFromActiveRecord(true), false);
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public virtual async Task StartReloadHandlingAsync(bool forceRefresh, bool setColumns)
         {
-            await StartReloadHandlingAsync(forceRefresh, GetSelectedGuid(true), setColumns);
+            await StartReloadHandlingAsync(forceRefresh, GetGuidFromActiveRecord(true), setColumns);
         }
 
         /// <summary>

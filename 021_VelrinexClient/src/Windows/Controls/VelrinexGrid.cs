@@ -503,6 +503,9 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private static int SuppressHeartbeat;
 
+        /// <summary>Set once InitializeComponent has built the view, so a second call builds nothing.</summary>
+        private bool isInitialized;
+
         /// <summary>Category of the grid's log entries.</summary>
         private const string LogCategory = nameof(VelrinexGrid);
         private const string LoadStartMessage = "Loading the list of {0}";
