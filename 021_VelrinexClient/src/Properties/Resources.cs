@@ -40,5 +40,19 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string GroupsLastItems => ResourceManager.GetString("GroupsLastItems");
         internal static string Tile_WriteToDatabase_Dialog_Nachricht_ConfirmChange => ResourceManager.GetString("Tile_WriteToDatabase_Dialog_Nachricht_ConfirmChange");
         internal static string Tile_WriteToDatabase_Dialog_Nachricht_NameMissing => ResourceManager.GetString("Tile_WriteToDatabase_Dialog_Nachricht_NameMissing");
+        internal static string CreateFilterErr => ResourceManager.GetString("CreateFilterErr");
+        internal static string DeleteRecordsQuestion => ResourceManager.GetString("DeleteRecordsQuestion");
+        internal static string DeleteRecordsFailed => ResourceManager.GetString("DeleteRecordsFailed");
+        internal static string DesignOverwriteQuestion => ResourceManager.GetString("DesignOverwriteQuestion");
+        internal static string DesignSaveFailed => ResourceManager.GetString("DesignSaveFailed");
+        internal static string InfoNoRecords => ResourceManager.GetString("InfoNoRecords");
+        internal static string InfoReportParametersRequired => ResourceManager.GetString("InfoReportParametersRequired");
+        internal static string InfoTruncatedFormat => ResourceManager.GetString("InfoTruncatedFormat");
+        internal static string TitleRecordsFormat => ResourceManager.GetString("TitleRecordsFormat");
+        internal static string TitleSelectedFormat => ResourceManager.GetString("TitleSelectedFormat");
+        internal static string TitleFilterFormat => ResourceManager.GetString("TitleFilterFormat");
+        internal static string TitleNoFilter => ResourceManager.GetString("TitleNoFilter");
+        internal static string TitleDesignFormat => ResourceManager.GetString("TitleDesignFormat");
+        internal static string TitleNoDesign => ResourceManager.GetString("TitleNoDesign");
     }
 }

@@ -15,7 +15,6 @@ using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Windows.Logging;
 using Velrinex.Forms;
 using Velrinex.Types;
-using SettingsMenu = Velrinex.Forms.SettingsMenu;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -15,7 +15,6 @@ using Velrinex.Types;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Forms;
-using UserInteractionMode = Velrinex.Database.UserInteractionMode;
 
 namespace Velrinex.Client.Windows.Controls
 {

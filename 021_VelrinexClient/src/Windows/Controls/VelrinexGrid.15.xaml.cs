@@ -17,7 +17,6 @@ using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
 using Velrinex.Forms;
 using Newtonsoft.Json;
-using Union = Velrinex.Client.Common.Mailing.Union;
 
 namespace Velrinex.Client.Windows.Controls
 {

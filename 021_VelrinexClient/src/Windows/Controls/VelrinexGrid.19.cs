@@ -18,7 +18,6 @@ using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Database;
 using Velrinex.Forms;
 
-using MwEventArgs = Velrinex.Client.Common.MwEventArgs;
 using Common;using Common.Logging;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Json;

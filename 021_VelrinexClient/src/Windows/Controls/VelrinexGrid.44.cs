@@ -44,13 +44,5 @@ namespace Velrinex.Client.Windows.Controls {
       }
     }
 
-    /// <summary>
-    /// Unlike the other overload, this one does not release or store the previous table.
-    /// </summary>
-    public async Task SetConnectorDataTable(IDataTable? dt, bool bSetColumns = true) {
-      await this.SetDataTable(dt, bSetColumns);
-      this.GridFulltextFilter.Visibility = Visibility.Collapsed;
-      this.gridDataControl1.Visibility        = Visibility.Visible;
-    }
   }
 }

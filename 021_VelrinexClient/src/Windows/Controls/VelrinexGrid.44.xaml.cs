@@ -13,7 +13,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using DataFilterType = Velrinex.Client.Common.ServerConnector.DataFilterType;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -30,7 +30,6 @@ using Velrinex.Forms;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Client.Windows.Controls.Classes;
-using RepKeys = Velrinex.Database.Repository.Keys;
 using DevExpress.XtraPrinting;
 using System.Collections.Concurrent;
 

@@ -17,7 +17,6 @@ using System.Net.Mail;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using ReportDefinition = Velrinex.Database.ReportDefinition;
 using DataRow = System.Data.DataRow;
 using cFilter = Velrinex.Database.cFilter;
 using cFilterComparison = Velrinex.Database.cFilterComparison;

@@ -13,7 +13,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using VelrinexFramework = Velrinex.Client.Common.ServerConnector.Access.VelrinexFramework;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -15,7 +15,6 @@ using Velrinex.Database;
 using Velrinex.Forms;
 using Velrinex.Types;
 using DateTime = System.DateTime;
-using GridControl = Velrinex.Client.Windows.Controls.DefaultControls.GridControl;
 using Newtonsoft.Json;
 using Exception = System.Exception;
 

@@ -19,7 +19,6 @@ using Velrinex.Client.Windows.Controls.Helpers;
 using DataRow = System.Data.DataRow;
 using DataRowView = System.Data.DataRowView;
 using GridColumn = DevExpress.Xpf.Grid.GridColumn;
-using RowDoubleClickEventArgs = DevExpress.Xpf.Grid.RowDoubleClickEventArgs;
 
 namespace Velrinex.Client.Windows.Controls
 {

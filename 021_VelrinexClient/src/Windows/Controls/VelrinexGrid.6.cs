@@ -22,7 +22,6 @@ using DevExpress.Xpf.Grid;
 using Newtonsoft.Json;
 using ComboBox = System.Windows.Controls.ComboBox;
 using DocumentGroup = DevExpress.Xpf.Docking.DocumentGroup;
-using PanelGroup = DevExpress.Xpf.Docking.PanelGroup;
 using TextBox = System.Windows.Controls.TextBox;
 using fieldUytpe = Velrinex.Types.eFieldType;
 using System;
