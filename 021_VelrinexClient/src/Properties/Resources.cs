@@ -55,5 +55,19 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string DocumentCheckedOutByOther => ResourceManager.GetString("DocumentCheckedOutByOther");
         internal static string DocumentNotChanged => ResourceManager.GetString("DocumentNotChanged");
         internal static string DocumentNotFound => ResourceManager.GetString("DocumentNotFound");
+        internal static string CreateFilterErr => ResourceManager.GetString("CreateFilterErr");
+        internal static string DeleteRecordsQuestion => ResourceManager.GetString("DeleteRecordsQuestion");
+        internal static string DeleteRecordsFailed => ResourceManager.GetString("DeleteRecordsFailed");
+        internal static string DesignOverwriteQuestion => ResourceManager.GetString("DesignOverwriteQuestion");
+        internal static string DesignSaveFailed => ResourceManager.GetString("DesignSaveFailed");
+        internal static string InfoNoRecords => ResourceManager.GetString("InfoNoRecords");
+        internal static string InfoReportParametersRequired => ResourceManager.GetString("InfoReportParametersRequired");
+        internal static string InfoTruncatedFormat => ResourceManager.GetString("InfoTruncatedFormat");
+        internal static string TitleRecordsFormat => ResourceManager.GetString("TitleRecordsFormat");
+        internal static string TitleSelectedFormat => ResourceManager.GetString("TitleSelectedFormat");
+        internal static string TitleFilterFormat => ResourceManager.GetString("TitleFilterFormat");
+        internal static string TitleNoFilter => ResourceManager.GetString("TitleNoFilter");
+        internal static string TitleDesignFormat => ResourceManager.GetString("TitleDesignFormat");
+        internal static string TitleNoDesign => ResourceManager.GetString("TitleNoDesign");
     }
 }

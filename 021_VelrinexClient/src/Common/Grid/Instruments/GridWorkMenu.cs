@@ -51,7 +51,7 @@ namespace Velrinex.Client.Common.Grid.Instruments
         private void InitWorkMenuItemsAndLuaExtensions()
         {
             foreach (var vij in this.ViewModel
-                         .DatabaseObjectModel.Json.ListDesigns.VisibleIconJsons)
+                         .DatabaseObject.Json.ListDesigns.VisibleIconJsons)
             {
                 // Matching uses the trimmed icon name against the item text, so surrounding spaces
                 // in the list design still match. The log message shows the untrimmed name.
@@ -61,7 +61,7 @@ namespace Velrinex.Client.Common.Grid.Instruments
                 var wmi = this.WorkMenuItems.FirstOrDefault(item => item.Text == name);
                 if (wmi == null)
                 {
-                    Logger.Debug(this, "No work menu item '" + name + "' found for visible icon '" + vij.Name + "'.", null, "Work menu");
+                    Log.Debug(this, "No work menu item '" + name + "' found for visible icon '" + vij.Name + "'.", null, "Work menu");
                     continue;
                 }
                 
@@ -89,10 +89,10 @@ namespace Velrinex.Client.Common.Grid.Instruments
         {
             try
             {
-                var luaButtonScriptNamesJson = this.ViewModel.DatabaseObjectModel.Json.ListDesigns.VisibleIconJsons
+                var luaButtonScriptNamesJson = this.ViewModel.DatabaseObject.Json.ListDesigns.VisibleIconJsons
                     .Select(vij => vij.Text)
                     .Where(scriptName => !string.IsNullOrEmpty(scriptName));
-                var luaButtonScriptNames = this.ViewModel.DatabaseObjectModel.Json.ListDesigns.LuaButtonScriptNames;
+                var luaButtonScriptNames = this.ViewModel.DatabaseObject.Json.ListDesigns.LuaButtonScriptNames;
 
                 // Union drops duplicates, so a script named both in LuaButtonScriptNames and by an
                 // icon is requested once. Example: ["A","B"] with icons ["B","C"] gives
@@ -128,7 +128,7 @@ namespace Velrinex.Client.Common.Grid.Instruments
             }
             catch (Exception ex)
             {
-                Logger.Error(this, ex, "Loading the desktop extensions failed.");
+                Log.Error(this, ex, "Loading the desktop extensions failed.");
                 // The failure is logged here and then rethrown, so InitImpl fails and no menu
                 // items are linked.
                 throw;
