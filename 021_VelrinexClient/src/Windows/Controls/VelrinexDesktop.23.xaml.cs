@@ -202,7 +202,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // History is pushed only after the view and its filters are set up, so the entry
             // matches what is shown.
-            if (bPushBackward) PushToHistory(MainContent);
+            if (bPushBackward) AddTab(MainContent);
 
             if (MainContent is DesktopMenu && (MainContent as DesktopMenu).IsStartDesktopMenu)
                 await (MainContent as DesktopMenu).LoadAsync();

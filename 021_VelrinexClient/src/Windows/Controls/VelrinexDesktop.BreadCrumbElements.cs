@@ -113,7 +113,8 @@ namespace Velrinex.Client.Windows.Controls
 
         /// <summary>
         /// Registers the element with the view shown now as its parent, puts it on the desktop's
-        /// grid and element list, adds its tag to the bread crumb and shows it.
+        /// grid and shows it (ShowElementAsync pushes it onto the element list, AddTab), then adds
+        /// its tag to the bread crumb at the new history position.
         /// </summary>
         internal async Task AddNewElementAsync(UIElement element, string header, object elementObject, bool cacheActiveElement)
         {
@@ -126,10 +127,9 @@ namespace Velrinex.Client.Windows.Controls
             if (!GridDesktop.Children.Contains(element))
                 GridDesktop.Children.Add(element);
 
-            AddTab(element);
-            BreadCrumb.TagList.Add(new TagViewModel { Identifier = ExtraElements.IndexOf(element), Caption = header });
-
             await ShowElementAsync(element, true, cacheActiveElement);
+
+            BreadCrumb.TagList.Add(new TagViewModel { Identifier = _backAndForwardIndex, Caption = header });
         }
 
         /// <summary>
