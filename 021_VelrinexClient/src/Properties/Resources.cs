@@ -52,5 +52,20 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string ActionFailed => ResourceManager.GetString("ActionFailed");
         internal static string DefaultDesignName => ResourceManager.GetString("DefaultDesignName");
         internal static string DesignNameLabel => ResourceManager.GetString("DesignNameLabel");
+        internal static string UserAccountSettingsCaption => ResourceManager.GetString("UserAccountSettingsCaption");
+        internal static string UserAccountSettingsNotAllowed => ResourceManager.GetString("UserAccountSettingsNotAllowed");
+        internal static string ResetLoginQuestion => ResourceManager.GetString("ResetLoginQuestion");
+        internal static string ResetLoginError => ResourceManager.GetString("ResetLoginError");
+        internal static string RecordsAddedToCampaign => ResourceManager.GetString("RecordsAddedToCampaign");
+        internal static string OpenObjectFailed => ResourceManager.GetString("OpenObjectFailed");
+        internal static string ObjectTypeNotAvailable => ResourceManager.GetString("ObjectTypeNotAvailable");
+        internal static string ObjectCreated => ResourceManager.GetString("ObjectCreated");
+        internal static string ObjectCreateFailed => ResourceManager.GetString("ObjectCreateFailed");
+        internal static string NotEnoughValuesMessage => ResourceManager.GetString("NotEnoughValuesMessage");
+        internal static string NoAccessRight => ResourceManager.GetString("NoAccessRight");
+        internal static string FieldSelection => ResourceManager.GetString("FieldSelection");
+        internal static string DeleteDesignQuestion => ResourceManager.GetString("DeleteDesignQuestion");
+        internal static string DeleteDesignFailed => ResourceManager.GetString("DeleteDesignFailed");
+        internal static string ActiveDirectoryUserMapping => ResourceManager.GetString("ActiveDirectoryUserMapping");
     }
 }

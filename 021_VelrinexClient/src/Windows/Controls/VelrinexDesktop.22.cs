@@ -75,7 +75,7 @@ namespace Velrinex.Client.Windows.Controls
                         }
                         else
                         {
-                            NewShowMessage(Properties.Resources.NoAccessRight);
+                            VelrinexMessageBox.Show(Properties.Resources.NoAccessRight);
                         }
 
                         // The menu is hidden whether or not access was granted.

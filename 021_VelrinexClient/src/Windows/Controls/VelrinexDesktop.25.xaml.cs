@@ -117,7 +117,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // This message appears after the loop even if some or all inserts failed, and also
             // when pathSegments is empty. Only the null check above skips it.
-            cTranslator.MessageBoxShow(Properties.Resources.RecordsAddedToCampaign, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            VelrinexMessageBox.Show(Properties.Resources.RecordsAddedToCampaign, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
         }
 
         #endregion

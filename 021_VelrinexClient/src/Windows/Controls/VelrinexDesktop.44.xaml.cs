@@ -40,13 +40,13 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                 {
                     var row = addressTable.Table.Rows[0];
                     // If the first name field is non-empty it wins and is paired with its
-                    // companion field. Otherwise the fallback pair is used. GetValue must not
+                    // companion field. Otherwise the fallback pair is used. Field must not
                     // return null here, or Length throws.
-                    if (row.GetValue<string>(NameLookup.Get(77202)).Length > 0)
+                    if (row.Field<string>(NameLookup.Get(77202)).Length > 0)
                     {
-                        return row.GetValue<string>(NameLookup.Get(77202)) + NameLookup.Get(5330) + row.GetValue<string>(NameLookup.Get(204442));
+                        return row.Field<string>(NameLookup.Get(77202)) + NameLookup.Get(5330) + row.Field<string>(NameLookup.Get(204442));
                     }
-                    return row.GetValue<string>(NameLookup.Get(176398)) + NameLookup.Get(5330) + row.GetValue<string>(NameLookup.Get(77228));
+                    return row.Field<string>(NameLookup.Get(176398)) + NameLookup.Get(5330) + row.Field<string>(NameLookup.Get(77228));
                 }
             }
             else if (objectName == NameLookup.Get(204412))
@@ -62,7 +62,7 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                     var row = personTable.Table.Rows[0];
                     // Joins three fields with the same separator used elsewhere; empty fields
                     // still leave their separators in the caption.
-                    return row.GetValue<string>(NameLookup.Get(176398)) + NameLookup.Get(5330) + row.GetValue<string>(NameLookup.Get(77228)) + NameLookup.Get(5330) + row.GetValue<string>(NameLookup.Get(204442));
+                    return row.Field<string>(NameLookup.Get(176398)) + NameLookup.Get(5330) + row.Field<string>(NameLookup.Get(77228)) + NameLookup.Get(5330) + row.Field<string>(NameLookup.Get(204442));
                 }
             }
             else if (objectName == NameLookup.Get(199140))
@@ -75,7 +75,7 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                 if (contactTable.Table.Rows.Count > 0)
                 {
                     var row = contactTable.Table.Rows[0];
-                    return row.GetValue<string>(NameLookup.Get(176398)) + NameLookup.Get(5330) + row.GetValue<string>(NameLookup.Get(77228));
+                    return row.Field<string>(NameLookup.Get(176398)) + NameLookup.Get(5330) + row.Field<string>(NameLookup.Get(77228));
                 }
             }
             else if (objectName == NameLookup.Get(80350) || objectName == NameLookup.Get(81258) || objectName == NameLookup.Get(81228))
@@ -92,11 +92,11 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                     var row = companyTable.Table.Rows[0];
                     // Same precedence as the first branch: a non-empty primary name field decides
                     // which pair forms the caption.
-                    if (row.GetValue<string>(NameLookup.Get(77248)).Length > 0)
+                    if (row.Field<string>(NameLookup.Get(77248)).Length > 0)
                     {
-                        return row.GetValue<string>(NameLookup.Get(77248)) + NameLookup.Get(5330) + row.GetValue<string>(NameLookup.Get(204538));
+                        return row.Field<string>(NameLookup.Get(77248)) + NameLookup.Get(5330) + row.Field<string>(NameLookup.Get(204538));
                     }
-                    return row.GetValue<string>(NameLookup.Get(204464)) + NameLookup.Get(5330) + row.GetValue<string>(NameLookup.Get(204502));
+                    return row.Field<string>(NameLookup.Get(204464)) + NameLookup.Get(5330) + row.Field<string>(NameLookup.Get(204502));
                 }
             }
             else if (objectName == NameLookup.Get(80064))
@@ -108,7 +108,7 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                 if (namedTable.Table.Rows.Count > 0)
                 {
                     // Single-field caption with no separator, returned as stored.
-                    return namedTable.Table.Rows[0].GetValue<string>(NameLookup.Get(6404));
+                    return namedTable.Table.Rows[0].Field<string>(NameLookup.Get(6404));
                 }
             }
 

@@ -84,7 +84,7 @@ namespace Velrinex.Client.Windows.Controls
                     bool doit = true;
                     try
                     {
-                        if (MessageBoxV2.Show(string.Format(Properties.Resources.DeleteDesignQuestion, e.Content), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
+                        if (VelrinexMessageBox.Show(string.Format(Properties.Resources.DeleteDesignQuestion, e.Content), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
                             doit = false;
                     }
                     catch (Exception ex)
@@ -101,7 +101,7 @@ namespace Velrinex.Client.Windows.Controls
                 // Errors from the delete itself reach this handler and are shown twice: once as an
                 // exception and once as a failure message with its text.
                 this.ShowExceptionMessage(ex, 76298.GetLanguageText(), MessageBoxImage.Hand);
-                MessageBoxV2.Show(string.Format(Properties.Resources.DeleteDesignFailed, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                VelrinexMessageBox.Show(string.Format(Properties.Resources.DeleteDesignFailed, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             }
 
         }

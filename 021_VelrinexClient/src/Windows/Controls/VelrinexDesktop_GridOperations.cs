@@ -170,7 +170,7 @@ namespace Velrinex.Client.Windows.Controls
                         await _bgWorker_CreateGridAsync(
                                 grid
                             , this.GlobalDB
-                            , velrinexObject.Id, velrinexObject.FieldNames
+                            , velrinexObject.ObjectName, velrinexObject.FieldNames
                             , filter
                             , gridType
                             , true
@@ -181,7 +181,7 @@ namespace Velrinex.Client.Windows.Controls
                         await _bgWorker_CreateGridAsync(
                                 grid
                             , this.GlobalDB
-                            , velrinexObject.Id, velrinexObject.FieldNames
+                            , velrinexObject.ObjectName, velrinexObject.FieldNames
                             , filterText
                             , gridType
                             , true
