@@ -330,5 +330,11 @@ namespace Velrinex.Client.Windows.Controls
             get { return (Brush)GetValue(MouseOverBackgroundProperty); }
             set { SetValue(MouseOverBackgroundProperty, value); }
         }
+
+        /// <summary>
+        /// The name of the method the command runs; the desktop's extension buttons hold the
+        /// extension's short name here and are found again by it.
+        /// </summary>
+        public string MethodName { get; set; }
     }
 }

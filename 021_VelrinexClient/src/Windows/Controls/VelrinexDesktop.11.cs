@@ -171,7 +171,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public static bool IsPrintingCommand(VelrinexCommand command)
         {
-            return (command.CommandType == CommandType.Method
+            return (command.Type == CommandType.Method
                 && string.Equals(command.CommandArgument, "Print", StringComparison.InvariantCultureIgnoreCase));
         }
 

@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
                     toAdd.Margin = new Thickness(0d, 0d, (double)ExtensionButtonSpacing, 0d);
                     toAdd.Content = item.IconImage;
                     toAdd.ToolTip = item.ToolTip;
-                    toAdd.CommandType = CommandType.LuaExtension;
+                    toAdd.Type = CommandType.LuaExtension;
                     toAdd.Background = item.Background;
                     toAdd.BorderBrush = item.Background;
                     toAdd.Opacity = item.IsEnabled ? 1d : 0.5;
@@ -73,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls
             // stay.
             if (e.Action == NotifyCollectionChangedAction.Reset)
                 foreach (var toRemove in StackPanelMethods.Children.OfType<VelrinexCommand>()
-                             .Where(x => x.CommandType == CommandType.LuaExtension).ToList())
+                             .Where(x => x.Type == CommandType.LuaExtension).ToList())
                     StackPanelMethods.Children.Remove(toRemove);
 
             if (e.Action == NotifyCollectionChangedAction.Remove)

@@ -38,7 +38,7 @@ namespace Velrinex.Client.Windows.Controls
                     // other trigger opens it in a new desktop, where no access check is made.
                     if (fromMouse)
                     {
-                        if (Connector.IsObjectAllowed(search.Name))
+                        if (Connector.GetDatabaseObjectAllowShow(search.Name))
                         {
                             var swLoad = new Stopwatch();
                             // The server call count is read before loading, so the logged figure

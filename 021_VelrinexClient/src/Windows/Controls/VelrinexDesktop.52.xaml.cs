@@ -114,7 +114,7 @@ namespace Velrinex.Client.Windows.Controls
                             // The saved design is looked up by database, kind and exact trimmed
                             // name to get its server id. FirstRow is assumed to exist because the
                             // save just succeeded.
-                            filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17108), eFieldComparison.Equal, Connector.GetDatabaseID(DatabaseName)));
+                            filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17108), eFieldComparison.Equal, Connector.GetDatabaseObjectGUID(DatabaseName)));
                             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(17088), eFieldComparison.Equal, NameLookup.GetString(91126)));
                             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(6404), eFieldComparison.Equal, textInput.InputText.Trim()));
                             await serverTable.Open(filter, null);

@@ -58,12 +58,12 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     var detailGrid = (VelrinexGrid)this.ActiveDetailViewEx.Content;
 
-                    filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.Connector.GetResourceKey(detailGrid.DataTable.ResourceName)));
+                    filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.Connector.GetDatabaseObjectGUID(detailGrid.DataTable.ResourceName)));
                     filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, string.Concat(detailGrid.DesignPrefix, detailGrid.DesignName)));
                 }
                 else if (this.DataGrid != null)
                 {
-                    filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.Connector.GetResourceKey(this.ResourceName)));
+                    filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.Connector.GetDatabaseObjectGUID(this.ResourceName)));
 
                     if (this.DataGrid.IsDesignGrid)
                     {
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 else if (this.ActiveDetailViewEx != null)
                 {
-                    filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.Connector.GetResourceKey(this.ResourceName)));
+                    filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.Connector.GetDatabaseObjectGUID(this.ResourceName)));
                     filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(91126)));
                 }
                 else if (this.SchedulerControl != null)
@@ -135,7 +135,7 @@ namespace Velrinex.Client.Windows.Controls
                     // With no resource name the query is filtered by design type alone.
                     if (!string.IsNullOrEmpty(this.ResourceName))
                     {
-                        filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.Connector.GetResourceKey(this.ResourceName)));
+                        filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17108), eFieldComparison.Equal, this.Connector.GetDatabaseObjectGUID(this.ResourceName)));
                     }
 
                     filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(17182)));

@@ -50,14 +50,14 @@ namespace Velrinex.Client.Windows.Controls
 
                 // A sender of the same object type is not linked as parent. The link needs the
                 // parent's child-object table to list obj's name.
-                if (parentDetailView != null && parentDetailView.DatabaseObject.GetName() != obj.GetName())
+                if (parentDetailView != null && parentDetailView.DatabaseObject.GetName() != obj.Name)
                 {
 
                     cChildDatabaseObjects childObjects = await this.Desktop.GetChildDatabaseObjectsAsync(parentDetailView.DatabaseObject.GetName());
 
-                    if (childObjects != null && childObjects.ContainsKey(obj.GetName()))
+                    if (childObjects != null && childObjects.ContainsKey(obj.Name))
                     {
-                        parentGuidFieldName = childObjects[obj.GetName()].ParentGuidFieldName;
+                        parentGuidFieldName = childObjects[obj.Name].ParentGuidFieldName;
                         parentGuid = parentDetailView.ObjectGuid;
                     }
                 }
@@ -65,12 +65,12 @@ namespace Velrinex.Client.Windows.Controls
 
             // Usage is recorded before any view is chosen, so every call counts once, whichever
             // path follows.
-            await this.usageTracker.TrackAsync(obj.GetName(), 1);
+            await this.usageTracker.TrackAsync(obj.Name, 1);
 
             // A stored default layout takes priority over reuse and design lookup. Its view name
             // is used, isEmbedded and forceCreateNew are passed as false, and the design is passed
             // as given.
-            DesktopLayoutHost layoutHost = defaultState.GetValueOrDefault(obj.GetName());
+            DesktopLayoutHost layoutHost = defaultState.GetValueOrDefault(obj.Name);
 
             VelrinexDetailViewEx ucVelrinexDetailView = null;
 
@@ -109,7 +109,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     cFilter filter = new cFilter();
 
-                    filter.Add(new cFilterComparison(cChildDatabaseObjectDesign.nTargetDatabase, eFieldComparison.Equal, this.Desktop.GetTargetDatabaseName(obj.GetName())));
+                    filter.Add(new cFilterComparison(cChildDatabaseObjectDesign.nTargetDatabase, eFieldComparison.Equal, this.Desktop.GetTargetDatabaseName(obj.Name)));
                     filter.Add(new cFilterComparison(cChildDatabaseObjectDesign.nViewType, eFieldComparison.Equal, cChildDatabaseObjectDesign.nViewTypeDetail));
                     filter.Add(new cFilterComparison(cChildDatabaseObjectDesign.nUser, eFieldComparison.Equal, this.Desktop.CurrentUser.Guid));
                     filter.Add(new cFilterComparison(cChildDatabaseObjectDesign.nByUser, eFieldComparison.Equal, cChildDatabaseObjectDesign.nByUserNo));
@@ -124,11 +124,11 @@ namespace Velrinex.Client.Windows.Controls
                     // design setting for detail views is used.
                     if (design != null)
                     {
-                        viewName = await this.Desktop.GetDesignViewNameAsync(obj.GetName(), design.Guid);
+                        viewName = await this.Desktop.GetDesignViewNameAsync(obj.Name, design.Guid);
                     }
                     else
                     {
-                        IObjectDesignSetting designSetting = await this.Desktop.GetObjectDesignSettingAsync(obj.GetName(), true, true, cChildDatabaseObjectDesign.nViewTypeDetail);
+                        IObjectDesignSetting designSetting = await this.Desktop.GetObjectDesignSettingAsync(obj.Name, true, true, cChildDatabaseObjectDesign.nViewTypeDetail);
                         viewName = designSetting.ViewName;
                     }
 
@@ -136,7 +136,7 @@ namespace Velrinex.Client.Windows.Controls
                     // argument, and its view name is tried next.
                     if (String.IsNullOrEmpty(viewName))
                     {
-                        design = await this.Desktop.GetDefaultDesignAsync(obj.GetName());
+                        design = await this.Desktop.GetDefaultDesignAsync(obj.Name);
                         viewName = design?.ViewName;
                     }
 

@@ -69,20 +69,20 @@ namespace Velrinex.Client.Windows.Controls
       string header = GetDocumentMenuHeader();
       _headerContextMenu.AddHeader(tableName, header);
 
-      cChildDatabaseObjects subtables = await Connector.GetSubTablesAsync(tableName);
+      cChildDatabaseObjects subtables = await Connector.GetObjectChildDatabaseObjects(tableName);
       if (subtables != null)
       {
         // Subtables whose key contains "info", in any letter case, are never offered.
-        foreach (KeyValuePair<string, cChildDatabaseObject> entry in subtables.Where(entry => !entry.Value.Key.ToLower().Contains("info")))
+        foreach (KeyValuePair<string, cChildDatabaseObject> entry in subtables.Where(entry => !entry.Value.Name.ToLower().Contains("info")))
         {
           // Tables the user has no access to are left out of the menu.
-          if (!Connector.HasTableAccess(entry.Value.TableName))
+          if (!Connector.GetDatabaseObjectAllowShow(entry.Value.DatabaseObjectName))
             continue;
 
           // The caption falls back to the name when it is null or empty.
-          string text = string.IsNullOrEmpty(entry.Value.Caption) ? entry.Value.Name : entry.Value.Caption;
+          string text = string.IsNullOrEmpty(entry.Value.CaptionPlural) ? entry.Value.Name : entry.Value.CaptionPlural;
           // Every entry goes under the first item, the header added above.
-          _headerContextMenu.AddItem(_headerContextMenu.Items[0], entry.Value.TableName, text, string.Empty);
+          _headerContextMenu.AddItem(_headerContextMenu.Items[0], entry.Value.DatabaseObjectName, text, string.Empty);
         }
       }
 

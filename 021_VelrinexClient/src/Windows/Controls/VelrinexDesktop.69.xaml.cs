@@ -68,10 +68,10 @@ namespace Velrinex.Client.Windows.Controls
 
                 string objectName = this.ObjectName;
 
-                cChildDatabaseObjects childDatabaseObjects = await this.Connector.GetSchemaChildObjects(objectName);
+                cChildDatabaseObjects childDatabaseObjects = await this.Connector.GetObjectChildDatabaseObjects(objectName);
                 // First throws if no child object matches e.ObjectName; that lands in the catch
                 // below and is shown as an error.
-                var c = childDatabaseObjects.First(a => a.Value.ObjectName == e.ObjectName).Value;
+                var c = childDatabaseObjects.First(a => a.Value.DatabaseObjectName == e.ObjectName).Value;
 
                 VelrinexDesktop targetDesktop = await this.CreateNewDesktop(null, null);
 
