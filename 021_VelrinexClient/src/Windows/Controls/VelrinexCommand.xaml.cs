@@ -333,7 +333,7 @@ namespace Velrinex.Client.Windows.Controls
 
         /// <summary>
         /// The name of the method the command runs; the desktop's extension buttons hold the
-        /// extension's short name here and are found again by it.
+        /// extension's name here and are found again by it.
         /// </summary>
         public string MethodName { get; set; }
     }

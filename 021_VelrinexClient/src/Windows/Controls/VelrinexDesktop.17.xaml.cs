@@ -30,31 +30,31 @@ namespace Velrinex.Client.Windows.Controls
         private void OnDesktopExtensionsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             // Only Add, Reset and Remove are handled; Replace and Move change no buttons. Buttons
-            // are keyed by ShortName, so one name maps to at most one button.
+            // are keyed by Name, so one name maps to at most one button.
             if (e.Action == NotifyCollectionChangedAction.Add)
                 foreach (DesktopExtensionViewModel item in e.NewItems)
                 {
-                    // A ShortName that already has a button is skipped, so a duplicate Add creates
+                    // A Name that already has a button is skipped, so a duplicate Add creates
                     // no second button.
-                    if (StackPanelMethods.Children.OfType<VelrinexCommand>().Any(x => x.MethodName == item.ShortName))
+                    if (StackPanelMethods.Children.OfType<VelrinexCommand>().Any(x => x.MethodName == item.Name))
                         continue;
 
                     var toAdd = new VelrinexCommand();
-                    toAdd.MethodName = item.ShortName;
+                    toAdd.MethodName = item.Name;
                     toAdd.Margin = new Thickness(0d, 0d, (double)ExtensionButtonSpacing, 0d);
                     toAdd.Content = item.IconImage;
-                    toAdd.ToolTip = item.ToolTip;
+                    toAdd.ToolTip = item.Tooltip;
                     toAdd.Type = CommandType.LuaExtension;
-                    toAdd.Background = item.Background;
-                    toAdd.BorderBrush = item.Background;
+                    toAdd.Background = item.PathColor;
+                    toAdd.BorderBrush = item.PathColor;
                     toAdd.Opacity = item.IsEnabled ? 1d : 0.5;
                     // The view model is kept in Tag so the button can be traced back to its
                     // extension.
                     toAdd.Tag = item;
                     toAdd.Visibility = Visibility.Visible;
-                    // The handler captures the item and reads ShortName when clicked, so a rename
+                    // The handler captures the item and reads Name when clicked, so a rename
                     // through RefreshExtension is still seen.
-                    toAdd.Click += delegate { DoAction(item.ShortName); };
+                    toAdd.Click += delegate { DoAction(item.Name); };
 
                     StackPanelMethods.Children.Add(toAdd);
 
@@ -79,10 +79,10 @@ namespace Velrinex.Client.Windows.Controls
             if (e.Action == NotifyCollectionChangedAction.Remove)
                 foreach (DesktopExtensionViewModel item in e.OldItems)
                 {
-                    // SingleOrDefault throws if two buttons share the ShortName; the duplicate
+                    // SingleOrDefault throws if two buttons share the Name; the duplicate
                     // check on Add keeps that from happening for buttons added here.
                     var toRemove = StackPanelMethods.Children.OfType<VelrinexCommand>()
-                        .SingleOrDefault(x => x.MethodName == item.ShortName);
+                        .SingleOrDefault(x => x.MethodName == item.Name);
                     if (toRemove != null) StackPanelMethods.Children.Remove(toRemove);
                 }
         }
@@ -99,24 +99,24 @@ namespace Velrinex.Client.Windows.Controls
             foreach (var extension in DesktopExtensions.Where(extension => extension == desktopExtensionModel))
             {
                 extension.Script = desktopExtensionModel.Script;
-                extension.ShortName = desktopExtensionModel.ShortName;
+                extension.Name = desktopExtensionModel.Name;
                 extension.LocalName = desktopExtensionModel.LocalName;
                 extension.Design.IconData = desktopExtensionModel.Design.IconData;
 
-                // The button is found by the updated ShortName, so a button still carrying an
+                // The button is found by the updated Name, so a button still carrying an
                 // older name is not found and is skipped.
                 var toAdd = StackPanelMethods.Children.OfType<VelrinexCommand>()
-                    .SingleOrDefault(x => x.MethodName == extension.ShortName);
+                    .SingleOrDefault(x => x.MethodName == extension.Name);
                 if (toAdd == null) continue;
 
                 // Old click handlers are cleared before one is added, so a refresh does not make a
                 // click run DoAction more than once.
                 toAdd.ClearClickHandlers();
-                toAdd.Click += delegate { DoAction(extension.ShortName); };
-                toAdd.MethodName = extension.ShortName;
+                toAdd.Click += delegate { DoAction(extension.Name); };
+                toAdd.MethodName = extension.Name;
                 toAdd.Content = extension.IconImage;
-                toAdd.Background = extension.Background;
-                toAdd.BorderBrush = extension.Background;
+                toAdd.Background = extension.PathColor;
+                toAdd.BorderBrush = extension.PathColor;
             }
         }
 

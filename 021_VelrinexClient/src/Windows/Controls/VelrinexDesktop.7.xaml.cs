@@ -77,14 +77,14 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // An empty tag means no stored design is behind the menu entry, so nothing is
                 // asked and nothing is deleted.
-                if (e.TagString != string.Empty)
+                if ((e.MethodTag as string) != string.Empty)
                 {
                     // A failure while showing the question counts as a "no", so the design is only
                     // deleted after an explicit Yes.
                     bool doit = true;
                     try
                     {
-                        if (VelrinexMessageBox.Show(string.Format(Properties.Resources.DeleteDesignQuestion, e.Content), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
+                        if (VelrinexMessageBox.Show(string.Format(Properties.Resources.DeleteDesignQuestion, e.MethodHeader), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
                             doit = false;
                     }
                     catch (Exception ex)
@@ -93,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls
                         doit = false;
                     }
                     if (doit)
-                        CurrentDatabase.DeleteGridDesign(e.TagString);
+                        CurrentDatabase.DeleteGridDesign(e.MethodTag as string);
                 }
             }
             catch (Exception ex)
@@ -114,14 +114,14 @@ namespace Velrinex.Client.Windows.Controls
             try
             {
                 List<ExtendedClient.ChangeProperty> properties = null;
-                if (e.TagString != string.Empty)
+                if ((e.MethodTag as string) != string.Empty)
                 {
-                    List<SubdesignInstance> suds = await e.TagString.GetSubDesigns();
+                    List<SubdesignInstance> suds = await (e.MethodTag as string).GetSubDesigns();
 
                     int i = 0;
                     foreach (SubdesignInstance sud in suds)
                     {
-                        if (sud.SubDesign == e.Tag)
+                        if (sud.SubDesign == e.MethodTag)
                         {
                             this.Log("Found Subdesign");
                             properties = sud.Properties;
