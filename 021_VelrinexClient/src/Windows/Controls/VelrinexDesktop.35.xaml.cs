@@ -70,7 +70,7 @@ namespace Velrinex.Client.Windows.Controls {
                 // Restricts the load to rows whose GuidClient equals this login guid, so the
                 // delete below only sees this session's values.
                 var filter = new cFilter();
-                filter.vergleiche.Add(new(nameof(PwoServerIniValue.GuidClient), eFieldComparison.Equal, loginGuid));
+                filter.Comparisons.Add(new(nameof(PwoServerIniValue.GuidClient), eFieldComparison.Equal, loginGuid));
                 await dt.Open(filter, null);
 
                 await dt.DeleteAsync(loginGuid);

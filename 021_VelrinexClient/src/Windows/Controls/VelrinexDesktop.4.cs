@@ -261,17 +261,17 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
                 {
                     // Buttons are matched by Caption against the saved caption. Only the first
                     // match is updated, and captions with no button are skipped silently here.
-                    var findIcon = this.IconsVisibility.ToolButtons.FirstOrDefault(x => x.Caption == visibleIcon.Caption);
+                    var findIcon = this.IconsVisibility.ToolButtons.FirstOrDefault(x => x.Caption == visibleIcon.Name);
                     if (findIcon == null)
                         continue;
-                    switch (visibleIcon.Caption)
+                    switch (visibleIcon.Name)
                     {
                         // When the user has the e-mail lock, the e-mail button's visibility comes
                         // straight from the saved flag and its model is left as it was.
                         case "VelrinexEmailCreation":
                             if (this.CurrentUser.EMailLock)
                             {
-                                findIcon.Visible = (Visibility)visibleHandler.ConvertBack(visibleIcon.Enabled, typeof(Visibility), null, null);
+                                findIcon.Visible = (Visibility)visibleHandler.ConvertBack(visibleIcon.IsVisible, typeof(Visibility), null, null);
                                 continue;
                             }
                             break;
@@ -280,7 +280,7 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
                     // Every other matched button gets a fresh model, replacing any earlier one.
                     // iconInVisible is the inverse of Enabled.
                     var findModel = new SettingObjectModel();
-                    findModel.iconInVisible = !visibleIcon.Enabled;
+                    findModel.iconInVisible = !visibleIcon.IsVisible;
                     findIcon.Model = findModel;
                 }
             });
@@ -298,18 +298,18 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
         foreach (var visibleIcon in listDesign.VisibleIcons)
         {
 
-            var findIcon = this.IconsVisibility.ToolButtons.FirstOrDefault(x => x.Caption == visibleIcon.Caption);
+            var findIcon = this.IconsVisibility.ToolButtons.FirstOrDefault(x => x.Caption == visibleIcon.Name);
             if (findIcon == null)
             {
                 // Unlike the registry path, a caption with no matching button is logged before it
                 // is skipped.
-                this.LogWarning("" + visibleIcon.Caption + "", null, "");
+                this.LogWarning("" + visibleIcon.Name + "", null, "");
                 continue;
             }
 
             // Visibility is applied even when no help caption follows. The model is replaced only
             // when there is help text.
-            findIcon.Visible = (Visibility)visibleHandler.ConvertBack(visibleIcon.Enabled, typeof(Visibility), null, null);
+            findIcon.Visible = (Visibility)visibleHandler.ConvertBack(visibleIcon.IsVisible, typeof(Visibility), null, null);
             if (string.IsNullOrEmpty(visibleIcon.HelpCaption))
                 continue;
 

@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Controls
             // to the on-screen dialog without a detail view.
             if (grid == null)
             {
-                await ShowOsdDialog(e.DialogObject, false, false);
+                await ShowOsdDialog(e.Object, false, false);
                 return;
             }
 
@@ -41,10 +41,10 @@ namespace Velrinex.Client.Windows.Controls
             if (grid.UseDetailView)
             {
                 IObjectDesignSetting designSetting =
-                    await Connector.GetDatabaseObjectDesignSetting(e.DialogObject.ObjectName, true, true, "ShowEditDialog");
+                    await Connector.GetDatabaseObjectDesignSetting(e.Object.ObjectName, true, true, "ShowEditDialog");
 
                 VelrinexDetailViewEx res =
-                    await ObjectView(e.DialogObject, grid.DetailViewName, grid.DetailViewCaption, null,
+                    await ObjectView(e.Object, grid.DetailViewName, grid.DetailViewCaption, null,
                         designSetting.Design, grid.UseDetailView, null, false);
 
                 embeddedControlChanged?.Invoke(res, new RoutedEventArgs());
@@ -67,10 +67,10 @@ namespace Velrinex.Client.Windows.Controls
 
                 // The dialog object is shown without a parent object and with the grid's dialog
                 // caption.
-                e.DialogObject.ParentObject = null;
-                e.DialogObject.Caption = grid.DialogCaption;
+                e.Object.ParentObject = null;
+                e.Object.Caption = grid.DialogCaption;
 
-                await ShowObjectDialog(e.DialogObject, helpKeyword, text, this, false, null, false);
+                await ShowObjectDialog(e.Object, helpKeyword, text, this, false, null, false);
 
                 stopWatch.Stop();
                 var serverCalls = ServerConnector.serverCalls - serverCallsStart;
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
                 stopWatch.Start();
 
                 // UseDetailView is always false on this path.
-                await ShowOsdDialog(e.DialogObject, grid.UseDetailView, false);
+                await ShowOsdDialog(e.Object, grid.UseDetailView, false);
 
                 stopWatch.Stop();
                 var serverCalls = ServerConnector.serverCalls - serverCallsStart;

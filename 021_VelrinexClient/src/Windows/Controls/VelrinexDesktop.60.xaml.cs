@@ -109,10 +109,10 @@ namespace Velrinex.Client.Windows.Controls
 
                     cFilter filter = new cFilter();
 
-                    filter.Add(new cFilterComparison(cChildDatabaseObjectDesign.nTargetDatabase, eFieldComparison.Equal, this.Desktop.GetTargetDatabaseName(obj.Name)));
-                    filter.Add(new cFilterComparison(cChildDatabaseObjectDesign.nViewType, eFieldComparison.Equal, cChildDatabaseObjectDesign.nViewTypeDetail));
-                    filter.Add(new cFilterComparison(cChildDatabaseObjectDesign.nUser, eFieldComparison.Equal, this.Desktop.CurrentUser.Guid));
-                    filter.Add(new cFilterComparison(cChildDatabaseObjectDesign.nByUser, eFieldComparison.Equal, cChildDatabaseObjectDesign.nByUserNo));
+                    filter.Comparisons.Add(new cFilterComparison(cChildDatabaseObjectDesign.nTargetDatabase, eFieldComparison.Equal, this.Desktop.GetTargetDatabaseName(obj.Name)));
+                    filter.Comparisons.Add(new cFilterComparison(cChildDatabaseObjectDesign.nViewType, eFieldComparison.Equal, cChildDatabaseObjectDesign.nViewTypeDetail));
+                    filter.Comparisons.Add(new cFilterComparison(cChildDatabaseObjectDesign.nUser, eFieldComparison.Equal, this.Desktop.CurrentUser.Guid));
+                    filter.Comparisons.Add(new cFilterComparison(cChildDatabaseObjectDesign.nByUser, eFieldComparison.Equal, cChildDatabaseObjectDesign.nByUserNo));
 
                     await dsDesigns.Open(filter, null);
 

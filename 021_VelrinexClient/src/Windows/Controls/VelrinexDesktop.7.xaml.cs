@@ -55,14 +55,14 @@ namespace Velrinex.Client.Windows.Controls
             IsSearchEnabled = false;
             // Walks backwards so that RemoveAt never shifts an index that the loop has yet to
             // visit.
-            for (int ii = filter.Filter.Count - 1; ii >= 0; ii--)
+            for (int ii = filter.Comparisons.Count - 1; ii >= 0; ii--)
             {
                 // The last entry is always kept, even when it is an ExternalContextFilter; only
                 // earlier entries of that comparison are removed.
-                if (ii >= filter.Filter.Count - 1)
+                if (ii >= filter.Comparisons.Count - 1)
                     continue;
-                if (filter.Filter[ii].Comparison == eFieldComparison.ExternalContextFilter)
-                    filter.Filter.RemoveAt(ii);
+                if (filter.Comparisons[ii].Comparison == eFieldComparison.ExternalContextFilter)
+                    filter.Comparisons.RemoveAt(ii);
             }
             // An open filter designer is left as it is, but the external context entries above
             // have already been removed from the filter passed in.
