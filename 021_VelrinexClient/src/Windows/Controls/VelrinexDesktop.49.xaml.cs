@@ -74,7 +74,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 stopWatch.Stop();
                 var serverCalls = ServerConnector.serverCalls - serverCallsStart;
-                Log($"Server calls: {serverCalls}, duration: {stopWatch.ElapsedMilliseconds} ms", null, "ShowEditDialog");
+                this.Log($"Server calls: {serverCalls}, duration: {stopWatch.ElapsedMilliseconds} ms", null, "ShowEditDialog");
             }
             else
             {
@@ -87,7 +87,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 stopWatch.Stop();
                 var serverCalls = ServerConnector.serverCalls - serverCallsStart;
-                Log($"Server calls: {serverCalls}, duration: {stopWatch.ElapsedMilliseconds} ms", null, "ShowEditDialog");
+                this.Log($"Server calls: {serverCalls}, duration: {stopWatch.ElapsedMilliseconds} ms", null, "ShowEditDialog");
             }
         }
     }

@@ -33,9 +33,9 @@ namespace Velrinex.Client.Windows.Controls
             textBlock.Text = text;
             // Red text is paired with a white label foreground, other text with black, so each
             // message keeps its own contrast.
-            textBlock.Foreground = useRed ? SolidColorBrushes.Red : SolidColorBrushes.White;
+            textBlock.Foreground = useRed ? System.Windows.Media.Brushes.Red : System.Windows.Media.Brushes.White;
             LabelInfo.Content = textBlock;
-            LabelInfo.Foreground = useRed ? SolidColorBrushes.White : SolidColorBrushes.Black;
+            LabelInfo.Foreground = useRed ? System.Windows.Media.Brushes.White : System.Windows.Media.Brushes.Black;
         }
 
         public void HideInfo()
