@@ -174,7 +174,7 @@ namespace Velrinex.Client.Windows.Controls
             // any other kind of last part is left alone.
             if (BreadCrumb.TagList.Count > 0 && BreadCrumb.TagList.Last() is TagDetailViewModel detailViewModel)
             {
-                detailViewModel.Guid = guid;
+                detailViewModel.StoredGuid = guid;
             }
         }
 

@@ -67,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
 
                 if (desktopElement?.DesktopExtensions != null && desktopElement.DesktopExtensions.Any())
-                    ShowDesktopExtensions(element);
+                    RestoreDesktopExtensions(element);
             }
 
             if (_changedHandler != null)
@@ -211,7 +211,7 @@ namespace Velrinex.Client.Windows.Controls
             StackPanelSearchBoxV2.Visibility = SearchBox.Visibility;
             RowSearchBox.Height = new GridLength(0);
             StackPanelSearchBoxV2.Visibility = Visibility.Visible;
-            RefreshBreadCrumb();
+            RefreshBreadCrumbTitle();
 
             var menuCount = GridDesktop.Children.OfType<DesktopMenu>().Count();
             // UpdateMenuState runs only when this is the only DesktopMenu open and the start menu

@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls
                 // fresh view is never pinned to a blank row.
                 if (lastDetail != null)
                 {
-                    string tag = lastDetail.RowTag;
+                    string tag = lastDetail.StoredGuid;
                     if (!string.IsNullOrEmpty(tag) && tag == newDetailView.RowTag)
                     {
                         newDetailView.SetRowTag(tag);

@@ -210,7 +210,7 @@ namespace Velrinex.Client.Windows.Controls
             // A null content leaves the current title as it is; only the last breadcrumb item is
             // renamed.
             if (buttonContent != null)
-                BreadCrumb.TagList[BreadCrumb.TagList.Count - 1].Title =  buttonContent;
+                BreadCrumb.TagList[BreadCrumb.TagList.Count - 1].Caption = buttonContent;
         }
 
         #region implementation of "IParent"
