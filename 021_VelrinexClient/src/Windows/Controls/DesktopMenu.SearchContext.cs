@@ -17,7 +17,7 @@ namespace Velrinex.Client.Windows.Controls
         /// objects is always found.
         /// </summary>
         private string visibleDatabaseObjects =>
-            string.Join(";", ServerDataCacheManager.GetCache(Connector).Tables.Where(table => table.AllowShow).Select(table => table.Id));
+            string.Join(";", ServerDataCacheManager.GetCache(Connector).Tables.Where(table => table.AllowShow).Select(table => Connector.GetDatabaseObjectGUID(table.Name)));
 
         /// <summary>
         /// Shows the records a name search found, grouped by their database objects, the same way as

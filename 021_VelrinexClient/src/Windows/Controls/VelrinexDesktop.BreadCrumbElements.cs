@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -14,7 +13,7 @@ namespace Velrinex.Client.Windows.Controls
     /// The element steps the desktop hands to its bread crumb (CreateNewElement, SetActiveElement,
     /// SetHeader, GetTabItemFromChildElement, GetHeaderPanelFromHierarchy). The bread crumb of part
     /// 030 only holds the tags; each step finds the desktop that holds the crumb and does the work on
-    /// the desktop's element list, whose entries stay aligned one-to-one with the crumb's tags.
+    /// the desktop's elements (GridDesktop, the element map and the back/forward list).
     /// </summary>
     public static class BreadCrumbDesktopElements
     {
@@ -105,6 +104,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
+
         /// <summary>
         /// Set by ShowElementAsync when a shown view other than a list or pivot grid brought
         /// variables along that it cannot take; cleared when the next view is shown.
