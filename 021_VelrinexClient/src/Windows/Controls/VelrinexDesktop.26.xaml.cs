@@ -52,7 +52,7 @@ namespace Velrinex.Client.Windows.Controls
             if (index >= 0)
             {
                 ExtraElements.RemoveAt(index);
-                currentLevel = currentLevel - 1;
+                AppLinkLevel = AppLinkLevel - 1;
                 // Removes the breadcrumb entry at the same index as the removed view, so the
                 // breadcrumb items must stay aligned one-to-one with ExtraElements.
                 BreadCrumb.TagList.RemoveAt(index);

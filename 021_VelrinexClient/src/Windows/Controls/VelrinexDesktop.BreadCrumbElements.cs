@@ -112,6 +112,19 @@ namespace Velrinex.Client.Windows.Controls
         private bool DashboardVariablesPending;
 
         /// <summary>
+        /// The depth of the navigation shown in the bread crumb: the app link navigator counts it up
+        /// with every link level it adds and sets it back when it goes back to a level; stepping back
+        /// one view counts it down.
+        /// </summary>
+        public int AppLinkLevel { get; set; }
+
+        /// <summary>
+        /// Switched off by the app link navigator while it removes the levels after the one selected,
+        /// and on again after.
+        /// </summary>
+        public static bool IsRefreshEnabled { get; set; } = true;
+
+        /// <summary>
         /// Registers the element with the view shown now as its parent, puts it on the desktop's
         /// grid and shows it (ShowElementAsync pushes it onto the element list, AddTab), then adds
         /// its tag to the bread crumb at the new history position.

@@ -66,7 +66,7 @@ public partial class VelrinexDesktop :
     }
 
 
-    private List<UIElement> ExtraElements = new List<UIElement>();
+    internal List<UIElement> ExtraElements = new List<UIElement>();
 
 
     private Dictionary<UIElement, DesktopElement>

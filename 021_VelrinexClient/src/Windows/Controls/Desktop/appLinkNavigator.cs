@@ -43,7 +43,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 			// When the last object is a desktop app link, the path ends with two pairs: the parent
 			// object and view, then the linked object and view. Otherwise the path ends with one
 			// object and view pair.
-			if (objectID == "Sys.DesktopAppLinks" || m_VelrinexDesktop.DataBase.GetObjectTableName(objectID) == "Sys.DesktopAppLinks")
+			if (objectID == "Sys.DesktopAppLinks" || m_VelrinexDesktop.Connector.GetDatabaseObjectNameFromGUID(objectID) == "Sys.DesktopAppLinks")
 			{
 				// A short app-link path must have exactly two points. It opens on the current
 				// desktop and builds no breadcrumb.
@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 							"example: .../OrderProjectsBrowser_AL/2/6b651edd-1b97-4ae6-80b3-c7605cdc2860/6e84cb84-6a75-448b-8fd1-e46a7071a8e0\n\n");
 					}
 
-					currentObject = new VelrinexObject(objectID, objectID, m_VelrinexDesktop.DataBase.GetObjectName(objectID), true, viewID);
+					currentObject = new VelrinexObject(objectID, objectID, m_VelrinexDesktop.Connector.GetDatabaseObjectNameFromGUID(objectID), true, viewID);
 
 					// Dispatcher.Invoke runs OpenObject on the UI thread and returns its task,
 					// which is then awaited.
@@ -63,30 +63,30 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 					return;
 				}
 
-				currentObject = new VelrinexObject(objectID, objectID, m_VelrinexDesktop.DataBase.GetObjectName(objectID), true, viewID);
+				currentObject = new VelrinexObject(objectID, objectID, m_VelrinexDesktop.Connector.GetDatabaseObjectNameFromGUID(objectID), true, viewID);
 
 				viewID = navigationPoints[navigationPoints.Length - 3];
 				objectID = navigationPoints[navigationPoints.Length - 4];
 				trailingPoints = 4;
 			}
 
-			VelrinexObject parentObject = new VelrinexObject(objectID, objectID, m_VelrinexDesktop.DataBase.GetObjectName(objectID), true, viewID);
+			VelrinexObject parentObject = new VelrinexObject(objectID, objectID, m_VelrinexDesktop.Connector.GetDatabaseObjectNameFromGUID(objectID), true, viewID);
 
 			string desktopName = string.Empty;
-			desktopName = m_VelrinexDesktop.DataBase.GetObjectName(parentObject.ID);
+			desktopName = m_VelrinexDesktop.Connector.GetDatabaseObjectNameFromGUID(parentObject.Name);
 
 			VelrinexDesktop desktop = await m_VelrinexDesktop.OpenDesktop(desktopName, null);
 
 			// übergibt der BreadCrump alle nötigen parameter
 			desktop.AppLinkNavigator = this;
 
-			string appLinkName = m_VelrinexDesktop.DataBase.GetObjectName(navigationPoints[0]);
+			string appLinkName = m_VelrinexDesktop.Connector.GetDatabaseObjectNameFromGUID(navigationPoints[0]);
 
 			desktop.BreadCrumb.TagList.Add(new TagAppLinkViewModel { Identifier = desktop.AppLinkLevel, Caption = appLinkName, IsAppLinkNavigation = true });
-			desktop.TilesViewResultList.Add(new AppLinkUIElement(navigationPoints[0], null, appLinkName));
+			desktop.ExtraElements.Add(new AppLinkUIElement(navigationPoints[0], null, appLinkName));
 			desktop.AppLinkLevel++;
 
-			ServerConnectorDataTable recordViewObject = new ServerConnectorDataTable(m_VelrinexDesktop.DataBase);
+			ServerConnectorDataTable recordViewObject = new ServerConnectorDataTable(m_VelrinexDesktop.Connector);
 
 			// The leading points come in object and record pairs, and the trailing points are left
 			// out. For example, with 6 points and 2 trailing, i runs from 0 to 3. Points 0 and 2
@@ -103,7 +103,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 
 					Fieldnames.AddRange(record.Select(f => f.Value.Name));
 
-					recordViewObject = new ServerConnectorDataTable(m_VelrinexDesktop.DataBase, navigationPoints[i], Fieldnames);
+					recordViewObject = new ServerConnectorDataTable(m_VelrinexDesktop.Connector, navigationPoints[i], Fieldnames);
 
 					// Filter auf den key setzen
 					cFilter filter = new cFilter();
@@ -115,9 +115,9 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 				{
 					string recordName = m_VelrinexDesktop.GetRecordDisplayName(recordViewObject);
 
-					// Tile entries are added in step with the breadcrumb items. NavigateToSelected
+					// Element entries are added in step with the breadcrumb items. NavigateToSelected
 					// and PurgeIFollowingLinks rely on the same index in both lists.
-					desktop.TilesViewResultList.Add(new AppLinkUIElement(navigationPoints[i - 1], navigationPoints[i], recordName));
+					desktop.ExtraElements.Add(new AppLinkUIElement(navigationPoints[i - 1], navigationPoints[i], recordName));
 
 					desktop.BreadCrumb.TagList.Add(new TagAppLinkViewModel
 					{
@@ -190,9 +190,9 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 				return;
 			}
 
-			// The breadcrumb index is used directly as the tile index, so both lists must stay in
+			// The breadcrumb index is used directly as the element index, so both lists must stay in
 			// step.
-			AppLinkUIElement appLinkUIElement = m_VelrinexDesktop.TilesViewResultList[index] as AppLinkUIElement;
+			AppLinkUIElement appLinkUIElement = m_VelrinexDesktop.ExtraElements[index] as AppLinkUIElement;
 
 			if (appLinkUIElement == null)
 			{
@@ -209,7 +209,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 			for (int i = 0; i < entriesToRemove; i++)
 			{
 				m_VelrinexDesktop.BreadCrumb.TagList.RemoveAt(m_VelrinexDesktop.BreadCrumb.TagList.Count - 1);
-				m_VelrinexDesktop.TilesViewResultList.RemoveAt(m_VelrinexDesktop.TilesViewResultList.Count - 1);
+				m_VelrinexDesktop.ExtraElements.RemoveAt(m_VelrinexDesktop.ExtraElements.Count - 1);
 			}
 
 			VelrinexDesktop.IsRefreshEnabled = true;
@@ -226,8 +226,8 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 		/// <returns></returns>
 		private async Task PurgeIFollowingLinks()
 		{
-			// AppLinkLevel - 1 is the index of the current level's tile.
-			AppLinkUIElement uieToDelete = m_VelrinexDesktop.TilesViewResultList[m_VelrinexDesktop.AppLinkLevel - 1] as AppLinkUIElement;
+			// AppLinkLevel - 1 is the index of the current level's element.
+			AppLinkUIElement uieToDelete = m_VelrinexDesktop.ExtraElements[m_VelrinexDesktop.AppLinkLevel - 1] as AppLinkUIElement;
 
 			if (uieToDelete != null)
 			{
