@@ -38,9 +38,9 @@ namespace Velrinex.Client.Windows.Controls
                 // block, on success, early return or exception alike.
                 this.isSearchV2 = false;
 
-                // Objects not allowed in GlobalDB return before IsGridReady is touched and before
+                // Objects not allowed in the connector return before IsGridReady is touched and before
                 // any list is built.
-                if (!this.GlobalDB.IsObjectAllowed(objectName)) return;
+                if (!this.Connector.GetDatabaseObjectAllowShow(objectName)) return;
 
                 this.IsGridReady = false;
 
@@ -53,7 +53,7 @@ namespace Velrinex.Client.Windows.Controls
                 // before this list took over.
                 object savedRowTag = this.Content;
 
-                this.GlobalDB.GetObjectTexts(objectName, ref pendingText, ref resolvedFilterText, ref caption, ref description);
+                this.Connector.GetObjectTexts(objectName, ref pendingText, ref resolvedFilterText, ref caption, ref description);
 
                 ServerConnectorDataTable serverTable = null;
                 VelrinexSelectionbox selectionBox = selectRowTag as VelrinexSelectionbox;
@@ -169,7 +169,7 @@ namespace Velrinex.Client.Windows.Controls
                     if (filter != null)
                         await _bgWorker_CreateGridAsync(
                                 grid
-                            , this.GlobalDB
+                            , this.Connector
                             , velrinexObject.ObjectName, velrinexObject.FieldNames
                             , filter
                             , gridType
@@ -180,7 +180,7 @@ namespace Velrinex.Client.Windows.Controls
                     else
                         await _bgWorker_CreateGridAsync(
                                 grid
-                            , this.GlobalDB
+                            , this.Connector
                             , velrinexObject.ObjectName, velrinexObject.FieldNames
                             , filterText
                             , gridType
