@@ -55,14 +55,14 @@ namespace Velrinex.Client.Windows.Controls
             IsSearchEnabled = false;
             // Walks backwards so that RemoveAt never shifts an index that the loop has yet to
             // visit.
-            for (int ii = filter.Filter.Count - 1; ii >= 0; ii--)
+            for (int ii = filter.Comparisons.Count - 1; ii >= 0; ii--)
             {
                 // The last entry is always kept, even when it is an ExternalContextFilter; only
                 // earlier entries of that comparison are removed.
-                if (ii >= filter.Filter.Count - 1)
+                if (ii >= filter.Comparisons.Count - 1)
                     continue;
-                if (filter.Filter[ii].Comparison == eFieldComparison.ExternalContextFilter)
-                    filter.Filter.RemoveAt(ii);
+                if (filter.Comparisons[ii].Comparison == eFieldComparison.ExternalContextFilter)
+                    filter.Comparisons.RemoveAt(ii);
             }
             // An open filter designer is left as it is, but the external context entries above
             // have already been removed from the filter passed in.
@@ -77,14 +77,14 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // An empty tag means no stored design is behind the menu entry, so nothing is
                 // asked and nothing is deleted.
-                if (e.TagString != string.Empty)
+                if ((e.MethodTag as string) != string.Empty)
                 {
                     // A failure while showing the question counts as a "no", so the design is only
                     // deleted after an explicit Yes.
                     bool doit = true;
                     try
                     {
-                        if (MessageBoxV2.Show(string.Format(Properties.Resources.DeleteDesignQuestion, e.Content), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
+                        if (VelrinexMessageBox.Show(string.Format(Properties.Resources.DeleteDesignQuestion, e.MethodHeader), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
                             doit = false;
                     }
                     catch (Exception ex)
@@ -93,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls
                         doit = false;
                     }
                     if (doit)
-                        CurrentDatabase.DeleteGridDesign(e.TagString);
+                        CurrentDatabase.DeleteGridDesign(e.MethodTag as string);
                 }
             }
             catch (Exception ex)
@@ -101,7 +101,7 @@ namespace Velrinex.Client.Windows.Controls
                 // Errors from the delete itself reach this handler and are shown twice: once as an
                 // exception and once as a failure message with its text.
                 this.ShowExceptionMessage(ex, 76298.GetLanguageText(), MessageBoxImage.Hand);
-                MessageBoxV2.Show(string.Format(Properties.Resources.DeleteDesignFailed, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                VelrinexMessageBox.Show(string.Format(Properties.Resources.DeleteDesignFailed, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             }
 
         }
@@ -114,14 +114,14 @@ namespace Velrinex.Client.Windows.Controls
             try
             {
                 List<ExtendedClient.ChangeProperty> properties = null;
-                if (e.TagString != string.Empty)
+                if ((e.MethodTag as string) != string.Empty)
                 {
-                    List<SubdesignInstance> suds = await e.TagString.GetSubDesigns();
+                    List<SubdesignInstance> suds = await (e.MethodTag as string).GetSubDesigns();
 
                     int i = 0;
                     foreach (SubdesignInstance sud in suds)
                     {
-                        if (sud.SubDesign == e.Tag)
+                        if (sud.SubDesign == e.MethodTag)
                         {
                             this.Log("Found Subdesign");
                             properties = sud.Properties;
@@ -210,7 +210,7 @@ namespace Velrinex.Client.Windows.Controls
             // A null content leaves the current title as it is; only the last breadcrumb item is
             // renamed.
             if (buttonContent != null)
-                BreadCrumb.TagList[BreadCrumb.TagList.Count - 1].Title =  buttonContent;
+                BreadCrumb.TagList[BreadCrumb.TagList.Count - 1].Caption = buttonContent;
         }
 
         #region implementation of "IParent"

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -14,7 +13,7 @@ namespace Velrinex.Client.Windows.Controls
     /// The element steps the desktop hands to its bread crumb (CreateNewElement, SetActiveElement,
     /// SetHeader, GetTabItemFromChildElement, GetHeaderPanelFromHierarchy). The bread crumb of part
     /// 030 only holds the tags; each step finds the desktop that holds the crumb and does the work on
-    /// the desktop's element list, whose entries stay aligned one-to-one with the crumb's tags.
+    /// the desktop's elements (GridDesktop, the element map and the back/forward list).
     /// </summary>
     public static class BreadCrumbDesktopElements
     {
@@ -105,6 +104,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
+
         /// <summary>
         /// Set by ShowElementAsync when a shown view other than a list or pivot grid brought
         /// variables along that it cannot take; cleared when the next view is shown.
@@ -112,8 +112,22 @@ namespace Velrinex.Client.Windows.Controls
         private bool DashboardVariablesPending;
 
         /// <summary>
+        /// The depth of the navigation shown in the bread crumb: the app link navigator counts it up
+        /// with every link level it adds and sets it back when it goes back to a level; stepping back
+        /// one view counts it down.
+        /// </summary>
+        public int AppLinkLevel { get; set; }
+
+        /// <summary>
+        /// Switched off by the app link navigator while it removes the levels after the one selected,
+        /// and on again after.
+        /// </summary>
+        public static bool IsRefreshEnabled { get; set; } = true;
+
+        /// <summary>
         /// Registers the element with the view shown now as its parent, puts it on the desktop's
-        /// grid and element list, adds its tag to the bread crumb and shows it.
+        /// grid and shows it (ShowElementAsync pushes it onto the element list, AddTab), then adds
+        /// its tag to the bread crumb at the new history position.
         /// </summary>
         internal async Task AddNewElementAsync(UIElement element, string header, object elementObject, bool cacheActiveElement)
         {
@@ -126,10 +140,9 @@ namespace Velrinex.Client.Windows.Controls
             if (!GridDesktop.Children.Contains(element))
                 GridDesktop.Children.Add(element);
 
-            AddTab(element);
-            BreadCrumb.TagList.Add(new TagViewModel { Identifier = ExtraElements.IndexOf(element), Caption = header });
-
             await ShowElementAsync(element, true, cacheActiveElement);
+
+            BreadCrumb.TagList.Add(new TagViewModel { Identifier = _backAndForwardIndex, Caption = header });
         }
 
         /// <summary>
