@@ -12,7 +12,6 @@ using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
 using Velrinex.Types;
-using VelrinexTypes = Velrinex.Types.Types;
 
 namespace Velrinex.Client.Common.DetailView;
 

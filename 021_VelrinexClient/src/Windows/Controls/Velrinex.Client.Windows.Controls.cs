@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Windows.Controls.ExtensionMethods;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -179,14 +178,14 @@ namespace Velrinex.Client.Windows.Controls
             else
             {
                 // The looked-up property must hold a Brush, otherwise the cast throws.
-                return (System.Windows.Media.Brush)GetGroupProperty(group, "FontBackground").GetValue(this, null);
+                return (System.Windows.Media.Brush)FindPropertyInfo(group, "FontBackground").GetValue(this, null);
             }
         }
 
         public bool GetFontBold(string group)
         {
             // The group's "FontBold" property must hold a bool, otherwise the cast throws.
-            return (bool)GetGroupProperty(group, "FontBold").GetValue(this, null);
+            return (bool)FindPropertyInfo(group, "FontBold").GetValue(this, null);
         }
 
         public System.Windows.Media.Brush GetFontForeground(string group)
@@ -199,33 +198,33 @@ namespace Velrinex.Client.Windows.Controls
             }
             else
             {
-                return (System.Windows.Media.Brush)GetGroupProperty(group, "FontForeground").GetValue(this, null);
+                return (System.Windows.Media.Brush)FindPropertyInfo(group, "FontForeground").GetValue(this, null);
             }
         }
 
         public bool GetFontItalic(string group)
         {
-            return (bool)GetGroupProperty(group, "FontItalic").GetValue(this, null);
+            return (bool)FindPropertyInfo(group, "FontItalic").GetValue(this, null);
         }
 
         public string GetFontName(string group)
         {
             // The cast to string succeeds for a null value and returns null.
-            return (string)GetGroupProperty(group, "FontName").GetValue(this, null);
+            return (string)FindPropertyInfo(group, "FontName").GetValue(this, null);
         }
 
         public double GetFontSize(string group)
         {
             // The group's "FontSize" property must hold a double. A float or int value fails the
             // unboxing cast.
-            return (double)GetGroupProperty(group, "FontSize").GetValue(this, null);
+            return (double)FindPropertyInfo(group, "FontSize").GetValue(this, null);
         }
 
         public bool GetVisible(string group)
         {
             // Reads the group's own "Visible" property. This may differ from the Visible property
             // of the whole field.
-            return (bool)GetGroupProperty(group, "Visible").GetValue(this, null);
+            return (bool)FindPropertyInfo(group, "Visible").GetValue(this, null);
         }
 
         public void SetFontBackground(string group, System.Windows.Media.Brush background)
@@ -240,7 +239,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Sets the value through the group's "FontBackground" property, which must accept
                 // a Brush.
-                GetGroupProperty(group, "FontBackground").SetValue(this, background, null);
+                FindPropertyInfo(group, "FontBackground").SetValue(this, background, null);
             }
         }
     }

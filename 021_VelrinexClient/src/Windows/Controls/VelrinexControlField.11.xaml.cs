@@ -51,7 +51,7 @@ namespace Velrinex.Client.Windows.Controls
       }
       else if (sender is RTFBox)
       {
-        currentText = rtfBox.Text;
+        currentText = rtfBox.PlainText;
       }
       else if (sender is VelrinexImageViewer)
       {

@@ -19,7 +19,6 @@ namespace Velrinex.Client.Windows.Controls
 
     using Velrinex.Client.Common.PluginAttribute;
 
-    using MX = DevExpress.Mvvm.POCO.POCOViewModelExtensions;
 
 
     /// <summary>

@@ -95,9 +95,9 @@ namespace Velrinex.Client.Windows.Controls
                     case eControlType.Checkbox:
                         return checkBox.IsChecked;
                     case eControlType.RTF:
-                        return rtfBox.Rtf;
+                        return rtfBox.RtfText;
                     case eControlType.HTML:
-                        return rtfBox.Html;
+                        return rtfBox.HtmlText;
                     case eControlType.Script:
                     case eControlType.Sql:
                     case eControlType.Json:
@@ -237,7 +237,7 @@ namespace Velrinex.Client.Windows.Controls
                         case eControlType.HTML:
                             // RichText and Html both write through Text, though they are read back
                             // through Rtf and Html.
-                            rtfBox.Text = newValue.ToString();
+                            rtfBox.PlainText = newValue.ToString();
                             break;
                         case eControlType.Script:
                         case eControlType.Sql:

@@ -189,9 +189,9 @@ namespace Velrinex.Client.Windows.Controls
         {
             get
             {
-                if(this.Label != null)
+                if(this.labelCaption != null)
                 {
-                    return this.Label.FontFamily.ToString();
+                    return this.labelCaption.FontFamily.ToString();
 
                 }
                 return string.Empty;
@@ -209,12 +209,12 @@ namespace Velrinex.Client.Windows.Controls
         {
             get
             {
-                if (this.Label != null) return this.Label.FontSize;
+                if (this.labelCaption != null) return this.labelCaption.FontSize;
                 else return 14;
             }
             set
             {
-                this.Label.FontSize = value;
+                this.labelCaption.FontSize = value;
             }
         }
 

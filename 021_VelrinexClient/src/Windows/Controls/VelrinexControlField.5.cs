@@ -17,7 +17,6 @@ using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Forms;
 using Velrinex.Client.Common.ServerConnector;
 using DevExpress.Xpf.Editors;
-using TextBox = Velrinex.Client.Windows.Controls.DefaultControls.TextBox;
 
 namespace Velrinex.Client.Windows.Controls;
 
@@ -84,7 +83,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
                         if (Convert.ToBoolean(dat.Item("cf_isrtf")))
                             this.rtfBox.RtfText = dat.Item("cf_rtfvalue").ToString();
                         else
-                            this.rtfBox.Text = dat.Item("cf_value").ToString();
+                            this.rtfBox.PlainText = dat.Item("cf_value").ToString();
                         // Runs after the text is set so the definition holds the loaded document,
                         // not the previous one.
                         this.Definition.Document = this.rtfBox.Document;

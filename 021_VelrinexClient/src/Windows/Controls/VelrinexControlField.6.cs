@@ -89,7 +89,7 @@ namespace Velrinex.Client.Windows.Controls
 								}
 								else if (rtfBox != null)
 								{
-									if (detailView != null && rtfBox.Text.Length == 0)
+									if (detailView != null && rtfBox.PlainText.Length == 0)
 									{
 										detailView.FocusNextControl();
 										e.Handled = true;

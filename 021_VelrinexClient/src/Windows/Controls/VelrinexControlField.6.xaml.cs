@@ -57,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
             phoneBox.TextChanged += OnTextBoxTextChanged;
             phoneBox.LostFocus += TextBoxValue_LostFocus;
             phoneBox.GotFocus += TextBoxValue_GotFocus;
-            phoneBox.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+            phoneBox.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
             phoneBox.KeyDown += OnEditorKeyDown;
             phoneBox.TextBoxGotFocus += OnTextBoxFocusChanged;
             phoneBox.TextBoxLostFocus += OnTextBoxFocusChanged;
@@ -143,7 +143,7 @@ namespace Velrinex.Client.Windows.Controls
                 syntaxEditor.SnapshotChanged += OnEditorSnapshotChanged;
                 syntaxEditor.GotFocus += TextBoxValue_GotFocus;
                 syntaxEditor.LostFocus += TextBoxValue_LostFocus;
-                syntaxEditor.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+                syntaxEditor.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
             }
 
             // ControlType is passed to the editor before it is placed in InputField.

@@ -51,7 +51,7 @@ namespace Velrinex.Client.Windows.Controls
                 textBox.TextChanged += OnTextBoxTextChanged;
                 textBox.LostFocus += TextBoxValue_LostFocus;
                 textBox.GotFocus += TextBoxValue_GotFocus;
-                textBox.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+                textBox.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
                 textBox.KeyUp += HandleTextKeyInput;
                 textBox.MouseDoubleClick += OnTextBoxFocusChanged;
                 textBox.GotKeyboardFocus += OnTextBoxFocusChanged;
@@ -131,7 +131,7 @@ namespace Velrinex.Client.Windows.Controls
                 ComboBoxValue.TextChanged += OnTextBoxTextChanged;
                 ComboBoxValue.LostFocus += TextBoxValue_LostFocus;
                 ComboBoxValue.GotFocus += TextBoxValue_GotFocus;
-                ComboBoxValue.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+                ComboBoxValue.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
                 ComboBoxValue.SelectionChanged += ComboBoxValue_SelectionChanged;
                 ComboBoxValue.InnerMouseDoubleClick += OnTextBoxFocusChanged;
                 ComboBoxValue.InnerGotKeyboardFocus += OnTextBoxFocusChanged;
@@ -182,7 +182,7 @@ namespace Velrinex.Client.Windows.Controls
             tb.TextChanged += OnTextBoxTextChanged;
             tb.LostFocus += TextBoxValue_LostFocus;
             tb.GotFocus += TextBoxValue_GotFocus;
-            tb.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+            tb.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
             tb.KeyDown += OnEditorKeyDown;
             tb.InnerMouseDoubleClick += OnTextBoxFocusChanged;
             tb.InnerGotKeyboardFocus += OnTextBoxFocusChanged;

@@ -28,7 +28,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
             rtfBox.TextChanged += OnTextBoxTextChanged;
             rtfBox.LostFocus += TextBoxValue_LostFocus;
             rtfBox.GotFocus += TextBoxValue_GotFocus;
-            rtfBox.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+            rtfBox.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
         }
 
         // Only a bottom border, 4 units thick, is drawn under the editor.
@@ -65,7 +65,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         passwordBox.PasswordChanged += OnRoutedEvent;
         passwordBox.LostFocus += TextBoxValue_LostFocus;
         passwordBox.GotFocus += TextBoxValue_GotFocus;
-        passwordBox.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+        passwordBox.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
         passwordBox.BorderBrush = Brushes.Gray;
 
         CommandManager.AddPreviewExecutedHandler(passwordBox, HandleExecutedCommand);
@@ -91,7 +91,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         SelectionBoxValue.ValueChanged += SelectionBoxValue_ValueChanged;
         SelectionBoxValue.LostFocus += TextBoxValue_LostFocus;
         SelectionBoxValue.GotFocus += TextBoxValue_GotFocus;
-        SelectionBoxValue.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+        SelectionBoxValue.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
         SelectionBoxValue.DataContext = dataField;
         SelectionBoxValue.Tag = Name;
         SelectionBoxValue.Loaded += OnControlLoaded;

@@ -147,7 +147,7 @@ namespace Velrinex.Client.Windows.Controls
 
             checkBox.LostFocus += TextBoxValue_LostFocus;
             checkBox.GotFocus += TextBoxValue_GotFocus;
-            checkBox.PreviewKeyDown += TextBoxValue_PreviewKeyDown;
+            checkBox.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
             checkBox.VerticalAlignment = VerticalAlignment.Center;
             checkBox.Checked += CheckBoxValue_Checked;
             checkBox.Unchecked += CheckBoxValue_Unchecked;
@@ -196,6 +196,27 @@ namespace Velrinex.Client.Windows.Controls
         /// Only the first editor that exists gets the value, checked in this order. If none exists,
         /// the value is dropped.
         /// </summary>
+        /// <summary>
+        /// The text of the control's text editor (the same editors SetText writes, in the same
+        /// order); empty when it has none.
+        /// </summary>
+        public string Text
+        {
+            get
+            {
+                if (this.textBoxWithButton != null)
+                    return this.textBoxWithButton.Text;
+                if (this.phoneBox != null)
+                    return this.phoneBox.Text;
+                if (this.textBox != null)
+                    return this.textBox.Text;
+                if (this.syntaxEditor != null)
+                    return this.syntaxEditor.Text;
+                return string.Empty;
+            }
+            set => SetText(value);
+        }
+
         private void SetText(string value)
         {
             if (this.textBoxWithButton != null)

@@ -25,7 +25,6 @@ using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Controls.Helpers;
 using Velrinex.Forms;
 using Application = System.Windows.Application;
-using DataObject = Velrinex.Database.ServerConnectorClientClasses.DataObject;
 using MessageBox = System.Windows.MessageBox;
 #pragma warning disable CS8625
 namespace Velrinex.Client.Windows.Controls

@@ -14,7 +14,6 @@ using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Database;
-using VelrinexButton = Velrinex.Client.Windows.Controls.VelrinexControls.VelrinexButton;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -12,7 +12,6 @@ namespace Velrinex.Client.Windows.Controls
     using DevExpress.Xpf.Grid;
     using Velrinex.Client.Common.Json;
     using Velrinex.Types;
-    using NamedValue = Common.Utils.Types.NamedValue;
     using Velrinex.Client.Common;
     using Velrinex.Client.Common.DataLayer;
     using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
@@ -21,7 +20,6 @@ namespace Velrinex.Client.Windows.Controls
     using Velrinex.Client.Common.ServerConnector;
     using Velrinex.Client.Windows.Basics;
     using Velrinex.Client.Windows.Helpers;
-    using MLogger = Velrinex.Client.Common.Logging.Logger;
     using DevExpress.Xpf.Core;
     using DevExpress.Xpf.LayoutControl;
     using Velrinex.Client.Common.Models.Grid;

@@ -4,6 +4,7 @@ using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.DataLayer;
@@ -15,9 +16,6 @@ using System.Linq.Expressions;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Client = Velrinex.Client.Common.ServerConnector.Models.VelrinexApi_Complex.UserAccessRight_Client;
-using DataColumn = Velrinex.Client.Windows.Controls.Classes.Detail.DataColumn;
-using DataTable = Velrinex.Client.Windows.Controls.Classes.Detail.DataTable;
 
 #nullable enable
 

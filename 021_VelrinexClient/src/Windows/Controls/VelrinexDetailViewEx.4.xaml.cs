@@ -18,7 +18,6 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Types;
-using VelrinexInputLanguageManager = Velrinex.Client.Windows.Controls.Helpers.VelrinexInputLanguageManager;
 using DXTabControl = DevExpress.Xpf.Core.DXTabControl;
 using UserControl = System.Windows.Controls.UserControl;
 

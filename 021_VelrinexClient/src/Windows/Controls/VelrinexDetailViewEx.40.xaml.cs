@@ -1,5 +1,6 @@
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Windows.Controls.Classes;
 using System;

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.DataLayer;

@@ -1,3 +1,9 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows.Controls;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+
 namespace Velrinex.Client.Windows.Controls;
 
 /// <summary>

@@ -19,8 +19,6 @@ using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Database;
 using Velrinex.Types;
-using VelrinexControlType = Velrinex.Database.VelrinexControlType;
-using VelrinexControlFieldEventArgs = Velrinex.Client.Common.Interface.Events.VelrinexControlFieldEventArgs;
 
 namespace Velrinex.Client.Windows.Controls
 {
