@@ -28,7 +28,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Every entry's Content has to be a VelrinexButton; any other content makes the
                 // cast null and the Tag check below throws.
-                var velrinexButton = item.Content as VelrinexButton;
+                var velrinexButton = item.Button as VelrinexButton;
                 if (velrinexButton.Tag is cWorkflowStateMethod ||
                     (velrinexButton.Tag is string tag && tag.Equals("cWorkflowStateMethod", StringComparison.OrdinalIgnoreCase)))
                 {
@@ -41,7 +41,7 @@ namespace Velrinex.Client.Windows.Controls
             foreach (var stateButtonItem in stateButtonItems)
             {
                 Entries.Remove(stateButtonItem);
-                StackPanelButtons.Children.Add(stateButtonItem.Content);
+                StackPanelButtons.Children.Add(stateButtonItem.Button);
             }
         }
 

@@ -79,7 +79,7 @@ namespace Velrinex.Client.Windows.Controls
 						jsonWriter.WritePropertyName("Name");
 						jsonWriter.WriteValue(item.Extension.Uuid);
 						jsonWriter.WritePropertyName("Visibility");
-						jsonWriter.WriteValue(item.IsVisible);
+						jsonWriter.WriteValue(item.Visible);
 						jsonWriter.WriteEndObject();
 					}
 

@@ -65,7 +65,7 @@ namespace Velrinex.Client.Windows.Controls
 
             internal void InvalidateLayout()
             {
-                this.ShowEditMode();
+                this.UpdateButtonStates();
             }
 
             /// <summary>

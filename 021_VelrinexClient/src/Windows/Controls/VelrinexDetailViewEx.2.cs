@@ -137,7 +137,7 @@ namespace Velrinex.Client.Windows.Controls
                 return;
             }
 
-            AttachedObjects.Add(new AttachmentObject { ID = databaseObjectName, Guid = recordGuid });
+            AttachedObjects.Add(new AttachmentObject { DatabaseObjectName = databaseObjectName, RecordGUID = recordGuid });
         }
 
         public void ClearAttachments()

@@ -41,14 +41,14 @@ namespace Velrinex.Client.Windows.Controls
 
             if (eventArgs.Handled)
             {
-                eventArgs.Control.Name = elementField.Elements[ResolveKey("Name")].ToString();
-                eventArgs.Control.MaxHeight = 2000d;
-                eventArgs.Control.Visibility = Visibility.Visible;
-                eventArgs.Control.IsEnabled = isEnabled;
+                eventArgs.CreatedControl.Name = elementField.Elements[ResolveKey("Name")].ToString();
+                eventArgs.CreatedControl.MaxHeight = 2000d;
+                eventArgs.CreatedControl.Visibility = Visibility.Visible;
+                eventArgs.CreatedControl.IsEnabled = isEnabled;
                 // Clears the owner on the event arguments once the control has been taken for this
                 // view.
                 eventArgs.Owner = null;
-                Control created = eventArgs.Control;
+                Control created = eventArgs.CreatedControl;
                 AddControl(created.Name, created);
             }
             else

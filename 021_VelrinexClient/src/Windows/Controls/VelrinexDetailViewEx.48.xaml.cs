@@ -78,10 +78,10 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         cFilter filter = new cFilter();
                         filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "IdRow", eFieldComparison.Equal,
-                            attachmentObject.RowId));
+                            attachmentObject.RecordGUID));
 
-                        ServerConnectorDataTable dt2 = new ServerConnectorDataTable(Application, attachmentObject.TableName,
-                            new cFieldOrder(Application, attachmentObject.TableName));
+                        ServerConnectorDataTable dt2 = new ServerConnectorDataTable(Application, attachmentObject.DatabaseObjectName,
+                            new cFieldOrder(Application, attachmentObject.DatabaseObjectName));
                         await dt2.Open(filter, null);
 
                         if (dt2.Table.Rows.Count <= 0)
@@ -96,8 +96,8 @@ namespace Velrinex.Client.Windows.Controls
 
                         GetAttachmentFileInfo(dt2, dt2.Table.Rows[0], ref file, ref relativePath, ref contentType, ref checksum);
 
-                        Attachment at2 = new Attachment(this, this.Application.GetApplicationForTable(attachmentObject.TableName),
-                            attachmentObject.TableName, attachmentObject.RowId, file, relativePath, contentType, checksum, true);
+                        Attachment at2 = new Attachment(this, this.Application.GetApplicationForTable(attachmentObject.DatabaseObjectName),
+                            attachmentObject.DatabaseObjectName, attachmentObject.RecordGUID, file, relativePath, contentType, checksum, true);
                         this.wpAttachments.Children.Add(at2);
                     }
                 }

@@ -62,8 +62,8 @@ namespace Velrinex.Client.Windows.Controls
                     foreach (var attachmentObject in attachmentObjects)
                     {
                         cFilter filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(17076, NameLookup.ResourceSet), eFieldComparison.Equal, attachmentObject.Id));
-                        ServerConnectorDataTable linkedDataTable = new ServerConnectorDataTable(ServerConnector, attachmentObject.TableName, ServerConnector.GetTableFields(attachmentObject.TableName));
+                        filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(17076, NameLookup.ResourceSet), eFieldComparison.Equal, attachmentObject.RecordGUID));
+                        ServerConnectorDataTable linkedDataTable = new ServerConnectorDataTable(ServerConnector, attachmentObject.DatabaseObjectName, ServerConnector.GetTableFields(attachmentObject.DatabaseObjectName));
                         await linkedDataTable.Open(filter, null);
                         if (linkedDataTable.Table.Rows.Count > 0)
                         {
@@ -72,7 +72,7 @@ namespace Velrinex.Client.Windows.Controls
                             string lockedScriptCode = string.Empty;
                             string lockedScriptCodeParameters = string.Empty;
                             GetAttachmentTexts(linkedDataTable, linkedDataTable.Table.Rows[0], ref buttonText, ref openScriptCode, ref lockedScriptCode, ref lockedScriptCodeParameters);
-                            Attachment attachment = new Attachment(this, ServerConnector.GetTableCaption(attachmentObject.TableName), attachmentObject.TableName, attachmentObject.Id, buttonText, openScriptCode, lockedScriptCode, lockedScriptCodeParameters, true);
+                            Attachment attachment = new Attachment(this, ServerConnector.GetTableCaption(attachmentObject.DatabaseObjectName), attachmentObject.DatabaseObjectName, attachmentObject.RecordGUID, buttonText, openScriptCode, lockedScriptCode, lockedScriptCodeParameters, true);
                             wpAttachments.Children.Add(attachment);
                         }
                     }

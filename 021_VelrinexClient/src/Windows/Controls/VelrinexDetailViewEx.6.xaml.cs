@@ -169,24 +169,24 @@ namespace Velrinex.Client.Windows.Controls
                     // undecided instead of forcing it shown or hidden.
                     if (item.Value == null)
                     {
-                        if (!Entries.Any(x => x.Control is IVelrinexControl control && control.ControlID == fieldName))
+                        if (!Entries.Any(x => x.Button is IVelrinexControl control && control.ControlID == fieldName))
                         {
-                            Entries.Add(new DesktopExtensionItem { Control = usc, IsActive = null });
+                            Entries.Add(new DesktopExtensionItem { Button = usc, Visible = null });
                         }
                         else
                         {
-                            Entries.First(x => x.Control is IVelrinexControl control && control.ControlID == fieldName).IsActive = null;
+                            Entries.First(x => x.Button is IVelrinexControl control && control.ControlID == fieldName).Visible = null;
                         }
                     }
-                    else if (!Entries.Any(x => x.Control is IVelrinexControl control && control.ControlID == fieldName))
+                    else if (!Entries.Any(x => x.Button is IVelrinexControl control && control.ControlID == fieldName))
                     {
-                        Entries.Add(new DesktopExtensionItem { Control = usc, IsActive = visible == Visibility.Visible });
+                        Entries.Add(new DesktopExtensionItem { Button = usc, Visible = visible == Visibility.Visible });
                     }
                     else
                     {
-                        var entry = Entries.First(x => x.Control is IVelrinexControl control && control.ControlID == fieldName);
+                        var entry = Entries.First(x => x.Button is IVelrinexControl control && control.ControlID == fieldName);
                         usc.Visibility = visible;
-                        entry.IsActive = visible == Visibility.Visible;
+                        entry.Visible = visible == Visibility.Visible;
                     }
                 }
             }
