@@ -147,7 +147,7 @@ namespace Velrinex.Client.Common.DetailView
         private cFields? _AllFields;
 
         private async Task<cFields> GetAllFields( )
-            => this._AllFields ?? ( this._AllFields = await this.DatabaseObject.FetchFields( false ) );
+            => this._AllFields ?? ( this._AllFields = await this.DatabaseObject.GetFields( false ) );
 
         [Obsolete("Use FieldDecorators instead. ")]
         private Velrinex.Database.cFields? Fields
@@ -201,13 +201,13 @@ namespace Velrinex.Client.Common.DetailView
             // Control view models need field decorators, which come from the loaded data table, so
             // creating one earlier is refused.
             if ( !this.DataTableLoadedDfd.Task.IsCompleted ) {
-                throw this.ReportException( new InvalidOperationException( "DataTable not loaded." ), "DV-10078" );
+                throw this.LogError( new InvalidOperationException( "DataTable not loaded." ), "DV-10078" );
             }
 
             CFieldDecorator? fd = this.FieldDecorators.TryFetchValueR( fieldName, null );
 
             if ( fd == null ) {
-                throw this.ReportException( new ArgumentException( $"The field: {fieldName}, was not returned from the server.",
+                throw this.LogError( new ArgumentException( $"The field: {fieldName}, was not returned from the server.",
                     nameof( fieldName ) ), "DV-10078" );
             }
 
@@ -216,7 +216,7 @@ namespace Velrinex.Client.Common.DetailView
             var controlJson = this.DesignSetting.Content.DetailViewDesign.VelrinexControlFields.FirstOrDefault( cj => cj.PropertyName == fieldName );
 
             if ( controlJson == null ) {
-                throw this.ReportException( new ArgumentException( $"Designsetting is not accoring to a database-field ({fieldName}), please expand Design-Settings or change parsing class in XAML of DetailView!",
+                throw this.LogError( new ArgumentException( $"Designsetting is not accoring to a database-field ({fieldName}), please expand Design-Settings or change parsing class in XAML of DetailView!",
                     nameof( fieldName ) ), "DV-10078" );
             }
 
@@ -244,7 +244,7 @@ namespace Velrinex.Client.Common.DetailView
         /// </summary>
         private List<Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView.Control.DetailViewControlJson> FetchJsonVelrinexControlFields( )
             => this.DesignSetting.Content.DetailViewDesign.VelrinexControlFields.Where(
-                controlJson => controlJson.cType == DesignSettingsControlTypes.Single ).ToList( );
+                controlJson => controlJson.cType == DesignSettingsControlTypes.VelrinexControlField ).ToList( );
 
         public void ValidateVelrinexControlFields( )
         {
@@ -252,10 +252,10 @@ namespace Velrinex.Client.Common.DetailView
                 return;
             }
 
-            throw this.ReportException( new ValidationFailedException( this, null, "Validate VelrinexControlFields failed." )
+            throw this.LogError( new ValidationFailedException( this, null, "Validate VelrinexControlFields failed." )
                 .WithData( new
                 {
-                    DesignControlFields = this.JsonVelrinexControlFields.Select( cj => cj.FieldName ).Join( ", " ),
+                    DesignControlFields = this.JsonVelrinexControlFields.Select( cj => cj.Fieldname ).Join( ", " ),
                     VelrinexControlFields = this.VelrinexControlFields.Select( vm => vm.FieldName ).Join( ", " ),
                 } ), "Validate VelrinexControlFields failed." );
         }
@@ -319,10 +319,10 @@ namespace Velrinex.Client.Common.DetailView
             // Only the first match is removed; the search stops at the first level or group where
             // one is found.
             var actionButtonIndex = childItems.FindIndex( lex =>
-                lex is LayoutGroupXml lg && lg.id.Equals( DetailViewViewModel.ActionButtonsId, StringComparison.OrdinalIgnoreCase ) );
+                lex is LayoutGroupXml lg && lg.ID.Equals( DetailViewViewModel.ActionButtonsId, StringComparison.OrdinalIgnoreCase ) );
 
             if ( actionButtonIndex != -1 ) {
-                this.LogSystemError( $"Remove Action buttons.", null, "MUN-10077" );
+                this.LogError( $"Remove Action buttons.", null, "MUN-10077" );
 
                 childItems.RemoveAt( actionButtonIndex );
 
@@ -332,7 +332,7 @@ namespace Velrinex.Client.Common.DetailView
             return childItems.OfType<LayoutGroupXml>( ).FirstOrDefault( this.RemoveActionButtonsFromGroup ) != null;
         }
         private bool RemoveActionButtonsFromGroup( LayoutGroupXml lg )
-            => this.RemoveActionButtons( lg.childItems );
+            => this.RemoveActionButtons( lg.Layout );
 
         private Dictionary<string, string>? _SlectionBoxFieldNames;
         public IReadOnlyDictionary<string, string>? SlectionBoxFieldNames
@@ -397,7 +397,7 @@ namespace Velrinex.Client.Common.DetailView
 
                 connectorDataTable = new ServerConnectorDataTable( ApiHelper.Instance, this.DatabaseObject.Name, fieldNames );
                 connectorDataTable.SetModefied( true );
-                connectorDataTable.SetEditMode( this.EditMode == eDataSetEditMode.Edit ? 1 : -1 );
+                connectorDataTable.Mode = this.EditMode == eDataSetEditMode.Edit ? 1 : -1;
 
                 await connectorDataTable.Open( dbObjFilter, null, null );
 
@@ -415,7 +415,7 @@ namespace Velrinex.Client.Common.DetailView
 
                 // A second load does not complete the task again; it only logs a warning.
                 if ( !this.DataTableLoadedDfd.TrySetResult( null ) ) {
-                    this.LogSystemWarning( "DataTable was already loaded.", null, "DV-10080" );
+                    this.LogWarning( "DataTable was already loaded.", null, "DV-10080" );
                 }
             }
             catch ( Exception ex ) {
@@ -434,7 +434,7 @@ namespace Velrinex.Client.Common.DetailView
                 return;
             }
 
-            if ( await this.DatabaseObject.IsVirtualObject( ) ) {
+            if ( await this.DatabaseObject.IsView( ) ) {
                 return;
             }
 
@@ -505,7 +505,7 @@ namespace Velrinex.Client.Common.DetailView
             // afterwards.
             var oldFields = this.DataTable.Fields.Select( kvp => kvp.Value.Copy( ) ).ToList( );
 
-            this.LogSystemWarning( "Fields before refresh: "
+            this.LogWarning( "Fields before refresh: "
                 + this.DataTable.Fields.Select( kvp => kvp.Value.Name + ": " + kvp.Value.ValueString ).Join( ", " ),
                 null, "DV-10079" );
 
@@ -513,7 +513,7 @@ namespace Velrinex.Client.Common.DetailView
 
             _ = this.DataTable.ApplySelectionAsync( selectionBox.SelectedItem, selectionBox.BindingName, true );
 
-            this.LogSystemWarning( "Fields after refresh: "
+            this.LogWarning( "Fields after refresh: "
                 + this.DataTable.Fields.Select( kvp => kvp.Value.Name + ": " + kvp.Value.ValueString ).Join( ", " ),
                 null, "DV-10079" );
 

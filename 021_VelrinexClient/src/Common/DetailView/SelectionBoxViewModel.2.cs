@@ -88,7 +88,7 @@ namespace Velrinex.Client.Common.DetailView
                 // exception run only on first access.
                 if (parentFieldDecorator == null)
                     parentFieldDecorator = CreateParentFieldDecorator();
-                return parentFieldDecorator.Original();
+                return parentFieldDecorator.Core;
             }
         }
 

@@ -194,7 +194,7 @@ namespace Velrinex.Client.Common.DetailView
                 throw ExceptionLogger.LogException(this,
                     GeneralHelpers.WithData<InvalidDataException>(
                         new InvalidDataException(this, "Fehlerhafte Daten.", "FieldName not initialized."),
-                        new { this.Field, baseDbObj, FieldName = this.Field.Name, TableName = baseDbObj.TableName }),
+                        new { this.Field, baseDbObj, FieldName = this.Field.Name, TableName = baseDbObj.Name }),
                     "FieldName not initialized.");
             var result = new DatabaseObjectModel();
             result.SetValue(fieldName);
@@ -249,7 +249,7 @@ namespace Velrinex.Client.Common.DetailView
                 var Field = this.FieldDecorator;
                 if (Field == null)
                     return null;
-                return Field.Field;
+                return Field.Core;
             }
         }
         #endregion Field
@@ -360,9 +360,9 @@ namespace Velrinex.Client.Common.DetailView
                     if (this.FieldDecorators.ContainsKey(dc.Expression))
                     {
                         var cFieldDecorator = this.FieldDecorators[dc.Expression];
-                        if (cFieldDecorator.IsVisible)
+                        if (cFieldDecorator.ControlVisible)
                         {
-                            var relTable = ServerConnectorDataTable.GetRelatedColumns(dt, cFieldDecorator.Field);
+                            var relTable = ServerConnectorDataTable.GetRelatedColumns(dt, cFieldDecorator.Core);
                             if (relTable != null)
                             {
                                 // A column whose related table differs from this field's own
@@ -388,7 +388,7 @@ namespace Velrinex.Client.Common.DetailView
                         // decorator.
                         CFieldDecorator column = this.FieldDecorators.Where(tdDic => tdDic.Key == columnHead.Name).First().Value;
                         if (column != null)
-                            if (column.IsVisible)
+                            if (column.ControlVisible)
                                 numVisibleTableColumns = numVisibleTableColumns + 1;
                     }
                 }

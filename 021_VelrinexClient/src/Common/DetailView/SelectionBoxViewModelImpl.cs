@@ -264,7 +264,7 @@ public partial class SelectionBoxViewModel : SelectionBoxViewModelBase, ISelecti
             await this.LoadGridAsync();
             // Caps the count passed as muteMessages at 2: AmountData 0 or 1 passes through
             // unchanged, any larger count such as 15 becomes 2.
-            var muteMessages = this.GridViewModel.DataTable.AmountData > 2 ? 2 : this.GridViewModel.DataTable.AmountData;
+            var muteMessages = this.GridViewModel.DataTable.RowCount > 2 ? 2 : this.GridViewModel.DataTable.RowCount;
             this.GridViewModel.DataTable.TrySetInitialCondition();
 
             var showSelectionDialogAsync = await this.GridViewModel.DataTable.SetSearchFilterAndGetFirstRow(this.searchString, hasFocus: true, muteMessages, async() => await this.GridViewModel.ShowSelectionDialogAsync());

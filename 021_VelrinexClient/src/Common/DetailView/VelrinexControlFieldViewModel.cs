@@ -83,10 +83,10 @@ namespace Velrinex.Client.Common.DetailView
 
         private bool AllowEditing()
         {
-            eDataSetEditMode editMode = DetailViewViewModel.DataSetEditMode;
+            eDataSetEditMode editMode = DetailViewViewModel.EditMode;
             DatabaseObjectModel databaseObject = DetailViewViewModel.DatabaseObject;
             bool newRecord = editMode == eDataSetEditMode.None || editMode == eDataSetEditMode.AddNew;
-            if (newRecord && !databaseObject.IsReadOnly) return true;
+            if (newRecord && databaseObject.AllowEdit) return true;
             // These rules are checked in order and the first match wins. A new record on an
             // editable object overrides the field's ReadOnly flag.
             if (Field.AlwaysEditable) return true;
@@ -109,7 +109,7 @@ namespace Velrinex.Client.Common.DetailView
             // decorator. With no decorator the field is read-only.
             CFieldDecorator? relatedTableField = CollectionHelpers.TryFetchValueR<string, CFieldDecorator>(DetailViewViewModel.FieldDecorators, relatedTable, null);
             if (relatedTableField is null) return false;
-            return relatedTableField.IsEditable;
+            return !relatedTableField.ControlReadOnly;
         }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace Velrinex.Client.Common.DetailView
         /// </summary>
         private Nullable<bool> FieldIsEditable()
         {
-            if (DatabaseObject.DataTableName == "Untersuchung")
+            if (DatabaseObject.Name == "Untersuchung")
             {
                 if (!Config.Instance.RestrictFieldEditing)
                 {
@@ -157,10 +157,10 @@ namespace Velrinex.Client.Common.DetailView
         {
             // Uses the related field's control type only when the relation maps back to this
             // field. In every other case the field's own control type is kept.
-            CFieldDecorator? relatedField = FieldDecorator.GetRelatedFieldDecorator(DetailViewViewModel.FieldDecorators);
+            CFieldDecorator? relatedField = FieldDecorator.GetParentFieldDecorator(DetailViewViewModel.FieldDecorators);
             if (relatedField is null) return Field.ControlType;
 
-            if (CollectionHelpers.TryFetchValueR<string, string>(DetailViewViewModel.RelationFieldNames, relatedField.FieldName, null) != FieldName) return Field.ControlType;
+            if (CollectionHelpers.TryFetchValueR<string, string>(DetailViewViewModel.RelationFieldNames, relatedField.Name, null) != FieldName) return Field.ControlType;
 
             if (relatedField.ControlType != eControlType.Selectionbox)
             {
@@ -203,7 +203,7 @@ namespace Velrinex.Client.Common.DetailView
 
         public DatabaseObjectModel DatabaseObject => DetailViewViewModel.DatabaseObject;
 
-        public cField? Field => FieldDecorator?.Field;
+        public cField? Field => FieldDecorator?.Core;
 
         public CFieldDecorator? FieldDecorator
         {

@@ -67,11 +67,20 @@ public partial class VelrinexControlField : IFormDesignerControl, IFormDesignerC
 
     /// <summary>
     /// Shows the bound field's value in the control's text editor (the Value setter leaves a
-    /// bound field alone, so a refresh writes the editor directly).
+    /// bound field alone, so a refresh writes the editor directly). As in the Value setter,
+    /// isInitialized is off while the editor is filled, so the shown value is not taken as an edit.
     /// </summary>
     private Task RunStartupAsync()
     {
-        SetText(Convert.ToString(dataField?.Value));
+        isInitialized = false;
+        try
+        {
+            SetText(Convert.ToString(dataField?.Value));
+        }
+        finally
+        {
+            isInitialized = true;
+        }
         return Task.CompletedTask;
     }
 }
