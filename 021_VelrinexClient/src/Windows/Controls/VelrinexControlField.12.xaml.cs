@@ -62,15 +62,15 @@ namespace Velrinex.Client.Windows.Controls
 
         private FontFamily GetFontFamily()
         {
-            bool UseSemiboldFont = string.Equals(this.CaptionFontName, "Segoe UI Semibold");
-            bool UseRegularFont = string.Equals(this.CaptionFontName, "Segoe UI");
+            bool UseSemiboldFont = string.Equals(this.Label_FontName, "Segoe UI Semibold");
+            bool UseRegularFont = string.Equals(this.Label_FontName, "Segoe UI");
 
             // Transversable fields take their font from the input font name, all others from the
             // caption font name.
             if (this.IsTransversable)
             {
-                UseSemiboldFont = string.Equals(this.InputFontName, "Segoe UI Semibold");
-                UseRegularFont = string.Equals(this.InputFontName, "Segoe UI");
+                UseSemiboldFont = string.Equals(this.Inputfield_FontName, "Segoe UI Semibold");
+                UseRegularFont = string.Equals(this.Inputfield_FontName, "Segoe UI");
             }
 
             // Only the two exact names are recognised: "Segoe UI Semibold" gives Backup, "Segoe

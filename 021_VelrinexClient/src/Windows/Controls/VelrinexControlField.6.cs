@@ -283,7 +283,7 @@ namespace Velrinex.Client.Windows.Controls
 						|| dataField.ControlType == eControlType.RTF
 						|| dataField.ControlType == eControlType.Code))
 				{
-					await InsertTextModuleAsync();
+					await StartInsertTextModule();
 					e.Handled = true;
 				}
 			}

@@ -123,7 +123,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // Runs before the dialog closes, only after the user confirms a file, so cancelling
             // leaves ValueEdit unchanged.
-            ValueEdit = dlg.FileName;
+            Text = dlg.FileName;
         }
 
         private void InitializeFolderNameBox()

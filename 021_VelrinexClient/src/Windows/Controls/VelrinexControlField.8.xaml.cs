@@ -96,7 +96,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         SelectionBoxValue.Tag = Name;
         SelectionBoxValue.Loaded += OnControlLoaded;
         SelectionBoxValue.OpenRecordInDetailView += HandleOpenRecordInDetailView;
-        SelectionBoxValue.ServerConnector = ServerConnector;
+        SelectionBoxValue.ServerConnector = serverConnector;
         SelectionBoxValue.Background = Brushes.Transparent;
         SelectionBoxValue.TextBoxGotFocus += OnTextBoxFocusChanged;
         SelectionBoxValue.TextBoxLostFocus += OnTextBoxFocusChanged;
@@ -136,7 +136,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         // A create request always returns here; without insert rights on the referenced table
         // nothing opens and no message is shown.
         if (e.CreateNew) {
-            if (ServerConnector.HasInsertRight(velrinexObject.TableName)) {
+            if (serverConnector.HasInsertRight(velrinexObject.TableName)) {
                 WriteWindows.OpenRecordInDetailView(Name, velrinexObject, true, e.ValueForCreateNew);
             }
             return;

@@ -52,7 +52,7 @@ namespace Velrinex.Client.Windows.Controls
                     if (this.layoutControl.FindName(RootGroupName) != null)
                         this.UnregisterName(RootGroupName);
 
-                    cFields fields = await Velrinex.Client.Common.ServerConnector.DatabaseObjectFieldsLoader.GetFieldsDefinition(this.Connector, this.ConnectorDataTable.SerialnoType);
+                    cFields fields = await this.Connector.GetObjectFields(this.ConnectorDataTable.ObjectName);
 
                     if (jsonElement.Elements.Exists(JsonConstants.Forms))
                     {
@@ -93,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls
                                         var cell = new VelrinexControlField(this.Desktop, this.ConnectorDataTable.Connector);
                                         cell.Locked = true;
                                         cell.Name = currentElement.Elements[this.GetJsonKey(JsonConstants.Name)].ToString();
-                                        cell.DataField = dataField;
+                                        cell.Fieldname = dataField;
                                         cell.Tag = this;
                                         cell.SetValue(ThemeManager.ThemeNameProperty, FieldThemeName);
 
@@ -148,8 +148,8 @@ namespace Velrinex.Client.Windows.Controls
                                         // A child list whose child object is missing, or is not
                                         // defined for this record type, is left out silently and
                                         // does not fail the layout.
-                                        cChildDatabaseObjects childObjects = await this.Connector.GetObjectChildDatabaseObjects(this.ConnectorDataTable.SerialnoType);
-                                        cChildDatabaseObject childObject = childObjects.GetByName(currentName);
+                                        cChildDatabaseObjects childObjects = await this.Connector.GetObjectChildDatabaseObjects(this.ConnectorDataTable.ObjectName);
+                                        cChildDatabaseObject childObject = childObjects.Item(currentName);
                                         if (childObject == null)
                                             break;
 

@@ -39,7 +39,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
                 string title = string.Empty;
                 string msg = string.Empty;
                 // Fills the four strings by ref; only message is shown in the question below.
-                GetBarCode(ServerConnector, ConnectorDataTable.ObjectType, ref message, ref bcValue, ref title, ref msg);
+                GetBarCode(Connector, ConnectorDataTable.ObjectType, ref message, ref bcValue, ref title, ref msg);
                 if (VelrinexMessageBox.Show(Properties.Resources.AddBarCodeQuestion + message, MessageBoxButton.YesNo, MessageBoxImage.Question, null, topmost: true) != MessageBoxResult.Yes)
                 {
                     return added;

@@ -38,7 +38,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             VelrinexControlField field = await DataManager.ApplicationWindow.GetControlFieldAsync(e.FieldId.ToString());
             if (field != null)
             {
-                Control myControl = LuaManager.FindForm(this, field.ControlName);
+                Control myControl = LuaManager.FindForm(this, field.Name);
             }
         }
         catch (Exception exception)

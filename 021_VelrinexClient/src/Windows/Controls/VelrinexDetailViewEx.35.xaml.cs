@@ -71,7 +71,7 @@ namespace Velrinex.Client.Windows.Controls
             // values are written back.
             fieldNames.Add (Constants.Id);
 
-            var dataTable = new ServerConnectorDataTable (ServerConnector, field.Table, fieldNames);
+            var dataTable = new ServerConnectorDataTable (Connector, field.Table, fieldNames);
 
             var fields = new cFilter ();
             fields.Comparisons.Add (new cFilterComparison (Constants.Id, eFieldComparison.Equal, field.Value));

@@ -37,7 +37,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
     // Only an empty, non-null collection triggers a server fetch.
     if (childObjects != null && childObjects.Count == 0)
     {
-      ConnectorDataTable.ChildDatabaseObjects = await ServerConnector.GetChildDatabaseObjectsAsync(ConnectorDataTable.ObjectId);
+      ConnectorDataTable.ChildDatabaseObjects = await Connector.GetObjectChildDatabaseObjects(ConnectorDataTable.ObjectName);
       childObjects = ConnectorDataTable.ChildDatabaseObjects;
     }
 

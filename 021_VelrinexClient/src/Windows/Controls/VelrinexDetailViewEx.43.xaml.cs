@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             foreach (var attachment in NewAttachments)
             {
-                await ServerConnector.CreateLinkAsync(ConnectorDataTable.ObjectName, ObjectId, ServerConnector.ResolveTableName(attachment.TableName), attachment.Id);
+                await Connector.CreateLinkAsync(ConnectorDataTable.ObjectName, ObjectId, Connector.ResolveTableName(attachment.TableName), attachment.Id);
             }
 
             // Cleared only after every link succeeded; if a call throws, the list stays intact for
@@ -34,15 +34,15 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Links in the opposite direction from the loop above: from the attachments table
                 // to this record.
-                await ServerConnector.CreateLinkAsync(AttachmentsColumns.AttachmentsTable, PendingAttachmentId, ServerConnector.ResolveTableName(ConnectorDataTable.ObjectName), ObjectId);
+                await Connector.CreateLinkAsync(AttachmentsColumns.AttachmentsTable, PendingAttachmentId, Connector.ResolveTableName(ConnectorDataTable.ObjectName), ObjectId);
 
                 var fields = new cFields();
                 fields[AttachmentsColumns.AttachmentsId].Value = PendingAttachmentId;
                 fields[AttachmentsColumns.LinkType].Value = AttachmentsColumns.LinkTypeValue;
-                fields[AttachmentsColumns.TableName].Value = ServerConnector.ResolveTableName(ConnectorDataTable.ObjectName);
+                fields[AttachmentsColumns.TableName].Value = Connector.ResolveTableName(ConnectorDataTable.ObjectName);
                 fields[AttachmentsColumns.TableId].Value = ObjectId;
 
-                await ServerConnector.SaveDataAsync(AttachmentsColumns.LinkTableName, fields);
+                await Connector.SaveDataAsync(AttachmentsColumns.LinkTableName, fields);
 
                 // Reset only after the link and the data row are both saved, so a failure keeps
                 // the id pending.

@@ -29,17 +29,17 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // A null table means no server attachments; AttachmentObjects are still added
                 // below.
-                IServerConnectorDataTable attachmentTable = await ServerConnector.GetAttachmentsAsync(ConnectorDataTable.Fields[NameLookup.GetString(17076, NameLookup.ResourceSet)].Value, ConnectorDataTable.ObjectName);
+                IServerConnectorDataTable attachmentTable = await Connector.GetAttachments(ConnectorDataTable.Fields[NameLookup.GetString(17076, NameLookup.ResourceSet)].ValueString, ConnectorDataTable.ObjectName);
                 if (attachmentTable != null)
                 {
                     foreach (IDataRow row in attachmentTable.Table.Rows)
                     {
-                        string tableName = ServerConnector.GetTableNameForEntity(row[NameLookup.GetString(109020, NameLookup.ResourceSet)].ToString());
+                        string tableName = Connector.GetTableNameForEntity(row[NameLookup.GetString(109020, NameLookup.ResourceSet)].ToString());
                         cFilter filter = new cFilter();
                         filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(17076, NameLookup.ResourceSet), eFieldComparison.Equal, row[NameLookup.GetString(221708, NameLookup.ResourceSet)].ToString()));
                         // The entity name in the attachment row is mapped to its table, so each
                         // row may query a different table with that table's own fields.
-                        ServerConnectorDataTable linkedDataTable = new ServerConnectorDataTable(ServerConnector, tableName, ServerConnector.GetTableFields(tableName));
+                        ServerConnectorDataTable linkedDataTable = new ServerConnectorDataTable(Connector, tableName, Connector.GetTableFields(tableName));
                         await linkedDataTable.Open(filter, null);
                         // Rows whose linked record no longer exists get no button; only the first
                         // match supplies the texts and scripts.
@@ -50,7 +50,7 @@ namespace Velrinex.Client.Windows.Controls
                             string lockedScriptCode = string.Empty;
                             string lockedScriptCodeParameters = string.Empty;
                             GetAttachmentTexts(linkedDataTable, linkedDataTable.Table.Rows[0], ref buttonText, ref openScriptCode, ref lockedScriptCode, ref lockedScriptCodeParameters);
-                            Attachment attachment = new Attachment(this, ServerConnector.GetTableCaption(tableName), tableName, row[NameLookup.GetString(221708, NameLookup.ResourceSet)].ToString(), buttonText, openScriptCode, lockedScriptCode, lockedScriptCodeParameters, true);
+                            Attachment attachment = new Attachment(this, Connector.GetDatabaseObjectCaptionSingular(tableName), tableName, row[NameLookup.GetString(221708, NameLookup.ResourceSet)].ToString(), buttonText, openScriptCode, lockedScriptCode, lockedScriptCodeParameters, true);
                             wpAttachments.Children.Add(attachment);
                         }
                     }
@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         cFilter filter = new cFilter();
                         filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(17076, NameLookup.ResourceSet), eFieldComparison.Equal, attachmentObject.RecordGUID));
-                        ServerConnectorDataTable linkedDataTable = new ServerConnectorDataTable(ServerConnector, attachmentObject.DatabaseObjectName, ServerConnector.GetTableFields(attachmentObject.DatabaseObjectName));
+                        ServerConnectorDataTable linkedDataTable = new ServerConnectorDataTable(Connector, attachmentObject.DatabaseObjectName, Connector.GetTableFields(attachmentObject.DatabaseObjectName));
                         await linkedDataTable.Open(filter, null);
                         if (linkedDataTable.Table.Rows.Count > 0)
                         {
@@ -72,7 +72,7 @@ namespace Velrinex.Client.Windows.Controls
                             string lockedScriptCode = string.Empty;
                             string lockedScriptCodeParameters = string.Empty;
                             GetAttachmentTexts(linkedDataTable, linkedDataTable.Table.Rows[0], ref buttonText, ref openScriptCode, ref lockedScriptCode, ref lockedScriptCodeParameters);
-                            Attachment attachment = new Attachment(this, ServerConnector.GetTableCaption(attachmentObject.DatabaseObjectName), attachmentObject.DatabaseObjectName, attachmentObject.RecordGUID, buttonText, openScriptCode, lockedScriptCode, lockedScriptCodeParameters, true);
+                            Attachment attachment = new Attachment(this, Connector.GetDatabaseObjectCaptionSingular(attachmentObject.DatabaseObjectName), attachmentObject.DatabaseObjectName, attachmentObject.RecordGUID, buttonText, openScriptCode, lockedScriptCode, lockedScriptCodeParameters, true);
                             wpAttachments.Children.Add(attachment);
                         }
                     }
