@@ -298,7 +298,7 @@ namespace Velrinex.Client.Windows.Controls
 
             this.Dispatcher.Invoke(() => { this.Cursor = Cursors.Wait; }); 
 
-            await this.InitAndOpenExtension(this.LuaExtensionSetting);
+            await this.OpenLuaExtensionEditor(this.LuaExtensionSetting);
 
             this.Dispatcher.Invoke(() => { this.Cursor = null; });
         }
@@ -313,7 +313,7 @@ namespace Velrinex.Client.Windows.Controls
 
             this.Dispatcher.Invoke(() => { this.Cursor = Cursors.Wait; });
 
-            await this.InitAndOpenExtension(this.LuaExtensionSetting);
+            await this.OpenLuaExtensionEditor(this.LuaExtensionSetting);
 
             this.Dispatcher.Invoke(() => { this.Cursor = null; });
         }
@@ -325,12 +325,12 @@ namespace Velrinex.Client.Windows.Controls
 
         private async Task UpdateViewAsync()
         {
-            await this.AddNewDesktopExtension(null);
+            await this.OpenLuaExtensionEditor(null);
         }
 
         private async Task InitializeAsync2()
         {
-            await this.AddNewDesktopExtension(null);
+            await this.OpenLuaExtensionEditor(null);
         }
 
         private async Task SaveChangesAsync()

@@ -18,6 +18,11 @@ namespace Velrinex.Client.Windows.Controls;
 public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDatabaseObjectContainerBase, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer, ILuaExtensionContainerCore
 {
     /// <summary>
+    /// The desktop extension setting last chosen in the view's extension list (null before any).
+    /// </summary>
+    private SettingObjectModel? LuaExtensionSetting { get; set; }
+
+    /// <summary>
     /// Shows the desktop extension editor for the given setting in the settings area.
     /// Without a setting a new extension is prepared.
     /// </summary>
@@ -42,7 +47,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             // An existing extension is loaded by its Guid from the container derived from the
             // table name, so the same table always resolves to the same container.
             designModeEditorTask = await this.LuaExtensionManager.LoadExtensionAsync(
-                setting.Guid,
+                setting.GUID,
                 this.LuaExtensionManager.GetContainerName(this.ConnectorDataTable.ObjectName));
         }
 
@@ -51,7 +56,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         designModeEditorViewModel.IsExistingExtension = setting is not null;
         // The editor code comes from the setting's stored string, not from the loaded model, so
         // SetContent must run first and this value is applied after it.
-        designModeEditorViewModel.Code = setting?.StringValue;
+        designModeEditorViewModel.Code = setting?.Value;
         designModeEditorViewModel.ContainerName = this.LuaExtensionManager.GetContainerName(this.ConnectorDataTable.ObjectName);
         designModeEditor.DataContext = designModeEditorViewModel;
         ccGridSettingsContent.Content = designModeEditor;
