@@ -24,7 +24,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         // The reset applies only to selection boxes; other field types keep their state on focus
         // loss.
-        if (controlField.Type != eControlType.Selectionbox)
+        if (controlField.ControlType != eControlType.Selectionbox)
             return;
 
         var selectionBox = controlField.SelectionBox;
@@ -136,7 +136,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         // A read-only selection field still gets its IsReadOnly state refreshed here before the
         // early return below.
-        if (controlField != null && controlField.Type == eControlType.Selectionbox && controlField.IsReadonly)
+        if (controlField != null && controlField.ControlType == eControlType.Selectionbox && controlField.IsReadonly)
         {
             if (controlField.SelectionBox.SelectedValue != null)
                 text = controlField.SelectionBox.SelectedValue.ToString();
@@ -146,7 +146,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         // Only editable selection boxes go on to the link button logic; every other field stops
         // here.
-        if (controlField == null || controlField.Type != eControlType.Selectionbox || controlField.IsReadonly)
+        if (controlField == null || controlField.ControlType != eControlType.Selectionbox || controlField.IsReadonly)
             return;
 
         var mySelectionBox = controlField.SelectionBox;
