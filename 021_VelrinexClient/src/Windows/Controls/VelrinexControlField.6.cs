@@ -291,7 +291,7 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				// Exceptions are caught here because an async void handler would otherwise raise
 				// them on the dispatcher.
-				this.HandleException(ex, null, true, global::Common.Logging.LogLevel.Error, "Key handling failed");
+				Velrinex.Client.Windows.Basics.ClientMethods.ShowException(this, ex, null, true, global::Common.Logging.LogLevel.Error, "Key handling failed");
 			}
 
 		}

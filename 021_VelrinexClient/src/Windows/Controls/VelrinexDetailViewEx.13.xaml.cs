@@ -61,7 +61,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-               this.HandleException(ex, "txzMFYfTlaCEdKUJ0C0");
+               Velrinex.Client.Windows.Basics.ClientMethods.ShowException(this, ex, "txzMFYfTlaCEdKUJ0C0");
                WaitCursor.Show(false);
                // The library's own message is appended so the user sees why the connection or
                // login failed.
@@ -102,7 +102,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-               this.HandleException(ex, "txzMFYfTlaCEdKUJ0C0");
+               Velrinex.Client.Windows.Basics.ClientMethods.ShowException(this, ex, "txzMFYfTlaCEdKUJ0C0");
                WaitCursor.Show(false);
                VelrinexMessageBox.Show(Properties.Resources.TestSmtpFailed + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
@@ -122,7 +122,7 @@ namespace Velrinex.Client.Windows.Controls
          }
          catch (Exception ex)
          {
-            this.HandleException(ex, "txzMFYfTlaCEdKUJ0C0");
+            Velrinex.Client.Windows.Basics.ClientMethods.ShowException(this, ex, "txzMFYfTlaCEdKUJ0C0");
             // Only failures are reported here; a successful dispose shows no message.
             VelrinexMessageBox.Show(string.Format(Properties.Resources.DisposeFailed), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
          }

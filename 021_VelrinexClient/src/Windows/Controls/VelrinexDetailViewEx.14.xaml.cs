@@ -58,7 +58,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
     {
         var window = new WindowPasswordInput(String.Empty, "Bitte Aktionspasswort eingeben:");
         window.CheckFunction = password => WindowPasswordHelper.CheckPassword(this, password, true);
-        window.CheckFailedAction = () => window.ErrorMessage(ApplicationHelpers.GetText(EnumTexts.WrongPassword));
+        window.CheckFailedAction = () => window.ErrorMessage(Texts.GetText(EnumTexts.WrongPassword));
 
         return window.ShowDialog() == true;
     }
@@ -137,12 +137,12 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
     private Tuple<bool, string> ShowTextInputDialog()
     {
-        var input = new WindowTextInput(string.Empty, ApplicationHelpers.GetText(EnumTexts.ActionPasswordInput), string.Empty, Visibility.Collapsed, null, false);
-        input.Title = ApplicationHelpers.GetText(EnumTexts.ActionPasswordInputTitle);
+        var input = new WindowTextInput(string.Empty, Texts.GetText(EnumTexts.ActionPasswordInput), string.Empty, Visibility.Collapsed, null, false);
+        input.Title = Texts.GetText(EnumTexts.ActionPasswordInputTitle);
 
         // An empty entry is rejected and the dialog stays open with a hint.
         input.CheckFunction = text => text.Length > 0;
-        input.CheckFailedAction = () => input.InfoMessage(ApplicationHelpers.GetText(EnumTexts.InputEmpty));
+        input.CheckFailedAction = () => input.InfoMessage(Texts.GetText(EnumTexts.InputEmpty));
 
         if (input.ShowDialog() == true)
             return new Tuple<bool, string>(true, input.Text);
@@ -159,18 +159,18 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         ClearButtonViewModels(Entries);
 
         // Buttons appear in this order, which does not follow the numbering of the text entries.
-        AddButton("", ApplicationHelpers.GetText(EnumTexts.DetailViewAction01), element);
-        AddButton("", ApplicationHelpers.GetText(EnumTexts.DetailViewAction02), element);
-        AddButton("", ApplicationHelpers.GetText(EnumTexts.DetailViewAction03), element);
-        AddButton("", ApplicationHelpers.GetText(EnumTexts.DetailViewAction04), element);
-        AddButton("", ApplicationHelpers.GetText(EnumTexts.DetailViewAction08), element);
-        AddButton("", ApplicationHelpers.GetText(EnumTexts.DetailViewAction06), element);
-        AddButton("", ApplicationHelpers.GetText(EnumTexts.DetailViewAction07), element);
-        AddButton("", ApplicationHelpers.GetText(EnumTexts.DetailViewAction05), element);
-        AddButton("", ApplicationHelpers.GetText(EnumTexts.DetailViewAction09), element);
-        AddButton("", ApplicationHelpers.GetText(EnumTexts.DetailViewAction11), element);
-        AddButton("", ApplicationHelpers.GetText(EnumTexts.DetailViewAction12), element);
-        AddButton("", ApplicationHelpers.GetText(EnumTexts.DetailViewAction10), element);
+        AddButton("", Texts.GetText(EnumTexts.DetailViewAction01), element);
+        AddButton("", Texts.GetText(EnumTexts.DetailViewAction02), element);
+        AddButton("", Texts.GetText(EnumTexts.DetailViewAction03), element);
+        AddButton("", Texts.GetText(EnumTexts.DetailViewAction04), element);
+        AddButton("", Texts.GetText(EnumTexts.DetailViewAction08), element);
+        AddButton("", Texts.GetText(EnumTexts.DetailViewAction06), element);
+        AddButton("", Texts.GetText(EnumTexts.DetailViewAction07), element);
+        AddButton("", Texts.GetText(EnumTexts.DetailViewAction05), element);
+        AddButton("", Texts.GetText(EnumTexts.DetailViewAction09), element);
+        AddButton("", Texts.GetText(EnumTexts.DetailViewAction11), element);
+        AddButton("", Texts.GetText(EnumTexts.DetailViewAction12), element);
+        AddButton("", Texts.GetText(EnumTexts.DetailViewAction10), element);
     }
 
     private void ApplyButtonText(VelrinexButton button)

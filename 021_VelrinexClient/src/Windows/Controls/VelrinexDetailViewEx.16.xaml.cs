@@ -196,7 +196,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception ex)
 			{
-				MessageHandler.ShowException(this, ex, "Fehler beim Hochladen: ", MessageHandler.ExceptionDialogMode.DialogModeWarning);
+				ClientMethods.ShowException(this, ex, "Fehler beim Hochladen: ", false, global::Common.Logging.LogLevel.Warn);
 				VelrinexDialog.ShowDialog(string.Format(Properties.Resources.FtpUploadErrorMessage, fileName, ex.Message), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 			}
 			// Upload errors are caught and shown above, so this delete runs after both success and
@@ -216,7 +216,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception ex)
 			{
-				MessageHandler.ShowException(this, ex, "Fehler beim Hochladen: ", MessageHandler.ExceptionDialogMode.DialogModeWarning);
+				ClientMethods.ShowException(this, ex, "Fehler beim Hochladen: ", false, global::Common.Logging.LogLevel.Warn);
 				VelrinexDialog.ShowDialog(string.Format(Properties.Resources.FtpUploadErrorMessage, fileName, ex.Message), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 			}
 			File.Delete(tempFilePath);

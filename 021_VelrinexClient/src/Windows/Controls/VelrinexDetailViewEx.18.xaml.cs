@@ -132,7 +132,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         catch (Exception ex)
         {
             // Failures are logged, not rethrown, so the caller never sees them.
-            LogException(this, ex, "47966");
+            this.LogException(ex, "47966");
         }
     }
 
@@ -175,7 +175,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             }
             catch (Exception ex)
             {
-                LogException(this, ex, "268929");
+                this.LogException(ex, "268929");
             }
         }
     }
@@ -201,7 +201,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         }
         catch (Exception ex)
         {
-            LogException(this, ex, "574869");
+            this.LogException(ex, "574869");
         }
     }
 

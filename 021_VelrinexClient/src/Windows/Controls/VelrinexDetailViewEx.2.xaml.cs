@@ -183,7 +183,7 @@ namespace Velrinex.Client.Windows.Controls
                 // calling this twice would store the translated text instead.
                 group.Tag = group.Header;
                 if (group.Header != null)
-                    group.Header = Translator.Current.Translate(group.Header.ToString());
+                    group.Header = Program.Localized(group.Header.ToString());
             }
         }
 

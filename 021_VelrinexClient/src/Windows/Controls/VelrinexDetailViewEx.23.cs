@@ -217,7 +217,7 @@ namespace Velrinex.Client.Windows.Controls
                                 LayoutControl.SetCustomizationLabel(group, group.Header);
 
                                 if (group.Header != null)
-                                    group.Header = Translator.Instance.Translate(group.Header.ToString());
+                                    group.Header = Program.Localized(group.Header.ToString());
                             }
 
                             this.ShowEditMode();

@@ -81,7 +81,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 fieldSelection.Padding = new Thickness(0);
                 fieldSelection.Margin = new Thickness(3, 5, 3, 3);
-                fieldSelection.Header = Translator.Translate("FieldSelectionHeader");
+                fieldSelection.Header = Program.Localized("FieldSelectionHeader");
             }
             catch (Exception ex)
             {

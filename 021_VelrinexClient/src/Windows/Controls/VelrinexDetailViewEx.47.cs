@@ -159,7 +159,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (showAttachedObjects)
             {
-                await this.LoadAttachedObjectsAsync(false);
+                await this.AttachEvents(null, false);
             }
 
             this.UpdateCaption(this.caption);

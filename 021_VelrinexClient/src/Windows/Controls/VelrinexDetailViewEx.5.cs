@@ -87,7 +87,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (!handled)
             {
-                MessageBoxManager.ShowMessage(VelrinexResources.NotFoundTxt, MessageBoxButton.OK,
+                VelrinexMessageBox.Show(VelrinexResources.NotFoundTxt, MessageBoxButton.OK,
                     MessageBoxImage.Information, null, true);
             }
         }

@@ -16,7 +16,7 @@ namespace Velrinex.Client.Windows.Controls
         private LayoutGroup CreateGroup(string name, string header, LayoutGroupView view)
         {
             var originalHeader = header;
-            header = Translator.Instance.Translate(header);
+            header = Program.Localized(header);
 
             LayoutGroup lg = new LayoutGroup();
 
