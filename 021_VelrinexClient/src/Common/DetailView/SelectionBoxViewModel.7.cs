@@ -75,7 +75,7 @@ public partial class SelectionBoxViewModel : SelectionBoxViewModelBase, ISelecti
         // field; the warning carries both names and strings to trace where that happens.
         if (previousField != null)
         {
-            LogHelper.TraceWarning(this, "Field name does not match", new ForStackTraceException().WithData(new
+            this.LogWarning("Field name does not match", new ForStackTraceException().WithData(new
             {
                 PreviousFieldName = previousField.Name,
                 PreviousFieldString = previousField.ValueString,

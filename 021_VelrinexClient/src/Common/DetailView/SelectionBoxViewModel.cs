@@ -191,7 +191,7 @@ namespace Velrinex.Client.Common.DetailView
             // Building the object requires a field name, so an empty or null name throws and logs
             // instead of producing an empty model.
             if (String.IsNullOrEmpty(fieldName))
-                throw ExceptionLogger.LogException(this,
+                throw this.LogException(
                     GeneralHelpers.WithData<InvalidDataException>(
                         new InvalidDataException(this, "Fehlerhafte Daten.", "FieldName not initialized."),
                         new { this.Field, baseDbObj, FieldName = this.Field.Name, TableName = baseDbObj.Name }),
@@ -445,7 +445,7 @@ namespace Velrinex.Client.Common.DetailView
                 if (this.currentPlatformSpecificPatch == null)
                 {
                     String message = "PlatformSpecificPatch is not set.";
-                    throw ExceptionLogger.LogException(this, message, new NullReferenceException(message), nameof(PlatformSpecificPatch));
+                    throw this.LogException(message, new NullReferenceException(message), nameof(PlatformSpecificPatch));
                 }
                 return this.currentPlatformSpecificPatch;
             }
@@ -458,7 +458,7 @@ namespace Velrinex.Client.Common.DetailView
                 // This guarantees SetResult below runs at most once, since a second call on a
                 // completed TaskCompletionSource would itself throw.
                 if (this.currentPlatformSpecificPatch != null)
-                    throw ExceptionLogger.LogException(this, new InvalidOperationException("Already set"), nameof(PlatformSpecificPatch));
+                    throw this.LogException(new InvalidOperationException("Already set"), nameof(PlatformSpecificPatch));
                 this.currentPlatformSpecificPatch = value;
                 // Completes the wait for anyone awaiting the patch. It comes after the field is
                 // stored so awaiting code can read the getter right away.

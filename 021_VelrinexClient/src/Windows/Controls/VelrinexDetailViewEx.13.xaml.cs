@@ -127,5 +127,17 @@ namespace Velrinex.Client.Windows.Controls
             VelrinexMessageBox.Show(string.Format(Properties.Resources.DisposeFailed), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
          }
       }
+
+      /// <summary>
+      /// Shows the wait cursor over the whole application while a mail account test runs, and
+      /// takes it away again.
+      /// </summary>
+      private static class WaitCursor
+      {
+         public static void Show(bool show)
+         {
+            System.Windows.Input.Mouse.OverrideCursor = show ? System.Windows.Input.Cursors.Wait : null;
+         }
+      }
    }
 }

@@ -81,7 +81,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // Visibility is checked on the lifted control, not the raw target, and only when edit
             // mode allowed focus.
-            if (isTrue && !IsElementVisible(testControl))
+            if (isTrue && !IsRealVisible(testControl))
             {
                 isTrue = false;
                 ClientLogExtensions.Log(this, String.Concat("Focus Failed !!! (", GetControlHierarchy(testControl), ")"), null, nameof(CheckTabStop));
@@ -96,7 +96,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private void SetFocusOnGrid(FocusNavigationDirection direction, VelrinexGrid gridInFocus)
         {
-            var parent = GetParentLayoutGroup(gridInFocus);
+            var parent = FindParentLayoutGroup(gridInFocus);
             var grid = gridInFocus;
             IFocusableElement element;
 
@@ -132,7 +132,7 @@ namespace Velrinex.Client.Windows.Controls
                 // A nested grid that is not visible is descended into and searched again; the loop
                 // ends at a non-grid element or a visible grid.
                 var innerGrid = element as VelrinexGrid;
-                if (innerGrid == null || IsElementVisible(innerGrid))
+                if (innerGrid == null || IsRealVisible(innerGrid))
                     break;
 
                 ClientLogExtensions.Log(this, "Inner grid not visible", null, nameof(SetFocusOnGrid));
@@ -143,9 +143,9 @@ namespace Velrinex.Client.Windows.Controls
 
             // Going forward, the tab is switched only when the element is visible and lies in a
             // group apart from the grid's, one that does not contain the grid's group.
-            if (direction == FocusNavigationDirection.Next && IsElementVisible(element as UIElement))
+            if (direction == FocusNavigationDirection.Next && IsRealVisible(element as UIElement))
             {
-                var elementGroup = GetParentLayoutGroup(element as UIElement);
+                var elementGroup = FindParentLayoutGroup(element as UIElement);
                 if (elementGroup != parent && elementGroup != null && !elementGroup.IsAncestorOf(parent))
                 {
                     ClientLogExtensions.Log(this, String.Concat("Switching to tab of (", GetControlHierarchy(element), ")"), null, nameof(SetFocusOnGrid));
@@ -155,7 +155,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (direction == FocusNavigationDirection.Previous)
             {
-                var elementGroup = GetParentLayoutGroup(element as UIElement);
+                var elementGroup = FindParentLayoutGroup(element as UIElement);
                 // Going back, any group difference focuses the tab of the grid itself rather than
                 // the element's tab.
                 if (elementGroup != parent)

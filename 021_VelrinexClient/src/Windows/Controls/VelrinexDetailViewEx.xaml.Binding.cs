@@ -230,7 +230,7 @@ public partial class VelrinexDetailViewEx
         }
         catch (Exception ex)
         {
-            ExceptionLogger.Log(this, ex, null, true, global::Common.Logging.LogLevel.Error, "Problem mit den Delegates");
+            Velrinex.Client.Windows.Basics.ClientMethods.ShowException(this, ex, null, true, global::Common.Logging.LogLevel.Error, "Problem mit den Delegates");
         }
     }
 }
