@@ -12,7 +12,6 @@ using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
 using Velrinex.Types;
-using VelrinexTypes = Velrinex.Types.Types;
 
 namespace Velrinex.Client.Common.DetailView;
 
@@ -76,7 +75,7 @@ public partial class SelectionBoxViewModel : SelectionBoxViewModelBase, ISelecti
         // field; the warning carries both names and strings to trace where that happens.
         if (previousField != null)
         {
-            LogHelper.TraceWarning(this, "Field name does not match", new ForStackTraceException().WithData(new
+            this.LogWarning("Field name does not match", new ForStackTraceException().WithData(new
             {
                 PreviousFieldName = previousField.Name,
                 PreviousFieldString = previousField.ValueString,

@@ -89,7 +89,7 @@ namespace Velrinex.Client.Windows.Controls
 								}
 								else if (rtfBox != null)
 								{
-									if (detailView != null && rtfBox.Text.Length == 0)
+									if (detailView != null && rtfBox.PlainText.Length == 0)
 									{
 										detailView.FocusNextControl();
 										e.Handled = true;
@@ -283,7 +283,7 @@ namespace Velrinex.Client.Windows.Controls
 						|| dataField.ControlType == eControlType.RTF
 						|| dataField.ControlType == eControlType.Code))
 				{
-					await InsertTextModuleAsync();
+					await StartInsertTextModule();
 					e.Handled = true;
 				}
 			}
@@ -291,7 +291,7 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				// Exceptions are caught here because an async void handler would otherwise raise
 				// them on the dispatcher.
-				this.HandleException(ex, null, true, global::Common.Logging.LogLevel.Error, "Key handling failed");
+				Velrinex.Client.Windows.Basics.ClientMethods.ShowException(this, ex, null, true, global::Common.Logging.LogLevel.Error, "Key handling failed");
 			}
 
 		}
