@@ -17,11 +17,6 @@ public partial class VelrinexBoxes
     public sealed partial class Box : Border
     {
         private bool dragDropped;
-        private readonly BoxesPanel parentPanel;
-        private readonly IServerConnector connector;
-        private readonly VelrinexDesktop desktop;
-
-        private RoutedEventHandler? clickHandler;
         public Box(VelrinexDesktop desktop, IServerConnector connector, BoxesPanel bp, string guid, string name, bool active, object imgBase64)
         {
             this.desktop = desktop;

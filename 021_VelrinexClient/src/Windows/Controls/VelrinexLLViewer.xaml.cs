@@ -40,7 +40,7 @@ namespace Velrinex.Client.Windows.Controls
             viewer.AllowZooming = true;
             viewer.DisplayIntractive3DEffects = false;
             this.KeyDown += VelrinexLLViewer_KeyDown;
-            viewer.FileOpened += Viewer_FileOpened;
+            viewer.FileNameChanged += Viewer_FileOpened;
 
         }
 
@@ -101,18 +101,18 @@ namespace Velrinex.Client.Windows.Controls
             else if (e.Key == Key.PageUp)
             {
                 // Page numbers start at 1, so Page Up stops at the first page and Page Down at
-                // MaxPageCount.
-                if (viewer.PageNumber > 1)
+                // PageCount.
+                if (viewer.CurrentPage > 1)
                 {
-                    viewer.PageNumber = viewer.PageNumber - 1;
+                    viewer.CurrentPage = viewer.CurrentPage - 1;
                 }
                 e.Handled = true;
             }
             else if (e.Key == Key.PageDown)
             {
-                if (viewer.PageNumber < viewer.MaxPageCount)
+                if (viewer.CurrentPage < viewer.PageCount)
                 {
-                    viewer.PageNumber = viewer.PageNumber + 1;
+                    viewer.CurrentPage = viewer.CurrentPage + 1;
                 }
                 e.Handled = true;
             }
