@@ -43,7 +43,7 @@ public partial class VelrinexBI : UserControl, IPluginObject, IPluginObjectBase,
 		}
 
 		cField field2;
-		foreach (CFilterField xControl in StackPanelFilterFields.GetChildrenOfType<CFilterField>())
+		foreach (VelrinexBIObject.CFilterField xControl in StackPanelFilterFields.GetChildrenOfType<VelrinexBIObject.CFilterField>())
 		{
 			field2 = new cField(xControl.MExt.FFilter!.DisplayName, xControl.MExt.FFilter!.FieldType);
 			field2.Set(cFields.FCorrespondentColumn, xControl.XControl);

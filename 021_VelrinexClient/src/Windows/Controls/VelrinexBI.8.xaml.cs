@@ -1,3 +1,4 @@
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 using DevExpress.Utils;
 using DevExpress.Xpf.Grid;
 using Velrinex.Database;

@@ -1,3 +1,4 @@
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 using System;
 using System.Windows.Controls;
 using Velrinex.Client.Common.ServerConnector;

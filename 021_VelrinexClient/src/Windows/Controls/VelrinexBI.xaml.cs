@@ -1,3 +1,4 @@
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
@@ -99,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
                             var columnControlField = item1 as VelrinexControlField;
                             // Only fields whose Tag holds a CFilterField receive a value, and the
                             // rest are skipped.
-                            CFilterField filterfield = columnControlField.Tag as CFilterField;
+                            VelrinexBIObject.CFilterField filterfield = columnControlField.Tag as VelrinexBIObject.CFilterField;
                             if (filterfield != null)
                                 filterfield.Value = columnControlField.Value;
                         }

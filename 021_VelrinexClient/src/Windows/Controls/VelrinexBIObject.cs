@@ -224,7 +224,7 @@ public partial class VelrinexBIObject
 			switch (presentationField.Type)
 			{
 				case eFieldType.Text:
-				case eFieldType.LongString:
+				case eFieldType.Memo:
 					destDt.Columns.Add(presentationField.Name, typeof(string));
 					break;
 				case eFieldType.Date:
@@ -232,11 +232,11 @@ public partial class VelrinexBIObject
 				case eFieldType.Time:
 					destDt.Columns.Add(presentationField.Name, typeof(DateTime));
 					break;
-				case eFieldType.Int:
+				case eFieldType.Integer:
 				case eFieldType.RecordId:
 					destDt.Columns.Add(presentationField.Name, typeof(int));
 					break;
-				case eFieldType.Decimal:
+				case eFieldType.Double:
 					destDt.Columns.Add(presentationField.Name, typeof(double));
 					break;
 			}
@@ -272,7 +272,7 @@ public partial class VelrinexBIObject
 
 			foreach (var presentationField in PresentationFields.Where(c => c.CalculatedField == false))
 			{
-				values[count] = dtRow.GetValue(presentationField.Name);
+				values[count] = dtRow[presentationField.Name];
 
 				count += 1;
 			}
@@ -289,7 +289,7 @@ public partial class VelrinexBIObject
 				count = 0;
 				foreach (var presentationField in PresentationFields.Where(c => c.CalculatedField == false))
 				{
-					newValues[count] = dtRow.GetValue(presentationField.Name);
+					newValues[count] = dtRow[presentationField.Name];
 
 					count += 1;
 				}
@@ -805,6 +805,34 @@ public partial class VelrinexBIObject
 	[UsedByPlugins()]
 	public partial class CFilterField
 	{
+		/// <summary>
+		/// A filter field of the report's filter bar, shown in the given row.
+		/// </summary>
+		public CFilterField(string name, string caption, eFieldType type, eControlType controlType, int row, bool invisible)
+		{
+			_Name = name;
+			_Caption = caption;
+			_Type = type;
+			_ControlType = controlType;
+			_Row = row;
+			_Invisible = invisible;
+		}
+
+		/// <summary>
+		/// A filter field whose value is chosen from a database object (the object, the field
+		/// written into the filter and the field shown beside it); multiSelect allows several
+		/// records.
+		/// </summary>
+		public CFilterField(string name, string caption, eFieldType type, eControlType controlType, int row, bool invisible,
+			string selectDatabaseObjectName, string selectFieldName, string selectFieldNameInfo, bool multiSelect)
+			: this(name, caption, type, controlType, row, invisible)
+		{
+			_SelectDatabaseObjectName = selectDatabaseObjectName;
+			_SelectFieldName = selectFieldName;
+			_SelectFieldNameInfo = selectFieldNameInfo;
+			_MultiSelect = multiSelect;
+		}
+
 		public string Name
 		{
 			get
