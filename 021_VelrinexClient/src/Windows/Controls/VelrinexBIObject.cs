@@ -790,7 +790,7 @@ public partial class VelrinexBIObject
 				// An option is added only if the record was found. The new option is added as
 				// active.
 				if (dt.RowCount > 0)
-					RecordFieldsPanel.AddOption(e.RecordGuid, Convert.ToString(dt.CurrentRow.GetValue(FieldName)), Convert.ToString(dt.CurrentRow.GetValue(FieldNameDisplay)), true);
+					RecordFieldsPanel.AddOption(e.RecordGuid, Convert.ToString(dt.Item(FieldName)), Convert.ToString(dt.Item(FieldNameDisplay)), true);
 			}
 		}
 

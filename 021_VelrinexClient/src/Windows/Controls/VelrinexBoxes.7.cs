@@ -57,9 +57,9 @@ namespace Velrinex.Client.Windows.Controls
                     // present, so calling AddComments twice shows every comment twice.
                     Children.Add(new Comment(Connector,
                         this.newsPanel, this.newsBox,
-                        Convert.ToString(row.GetElementValue("text")),
-                        Convert.ToDateTime(row.GetElementValue("zebid")),
-                        Convert.ToString(row.GetElementValue("change_by"))));
+                        Convert.ToString(row["text"]),
+                        Convert.ToDateTime(row["zebid"]),
+                        Convert.ToString(row["change_by"])));
                 }
             }
         }
