@@ -303,7 +303,7 @@ public partial class VelrinexBIObject
 
 		// The new field list and table are swapped in only after all rows have been processed.
 		dt.Fields = fields;
-		dt.DataTable = destDt;
+		dt.Table = destDt;
 	}
 
 	[UsedByPlugins()]

@@ -85,16 +85,16 @@ namespace Velrinex.Client.Windows.Controls
                 filter.Comparisons.Add(new cFilterComparison(RecordGuidFilterFieldName, eFieldComparison.Equal, recordGuid));
                 await dataTable.Open(filter, null);
 
-                if (dataTable.DataTable.Rows.Count > 0)
+                if (dataTable.RowCount > 0)
                 {
-                    // With no matching row Text keeps its previous value, yet the record still
+                    // With no matching row DisplayedText keeps its previous value, yet the record still
                     // counts as loaded below.
-                    Text = dataTable.Fields[fieldName].ValueText;
+                    DisplayedText = dataTable.Fields[fieldName].ValueString;
                 }
 
                 DashboardVariableWithValueSelectedItemModel selectedItem = new DashboardVariableWithValueSelectedItemModel();
                 selectedItem.RecordGuid = recordGuid;
-                selectedItem.DisplayText = Text;
+                selectedItem.DisplayText = DisplayedText;
                 SelectedItemModel = selectedItem;
                 DashboardVariableSelectedItems = new List<DashboardVariableWithValueSelectedItemModel>();
                 // The list stays empty unless multiple selection is on and RecordGuid is set.
@@ -120,14 +120,14 @@ namespace Velrinex.Client.Windows.Controls
 
             if (recordLoaded)
             {
-                FiltertextBox.Text = Text.ToDisplayString();
-                PendingFilterText = Text;
+                FiltertextBox.Text = DisplayedText.ToDisplayString();
+                PendingFilterText = DisplayedText;
             }
             else
             {
                 // On failure the text typed before the call is restored instead of a display
                 // value.
-                Text = PendingFilterText;
+                DisplayedText = PendingFilterText;
                 FiltertextBox.Text = PendingFilterText;
             }
 
