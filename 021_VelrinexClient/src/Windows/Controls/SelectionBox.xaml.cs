@@ -128,15 +128,15 @@ namespace Velrinex.Client.Windows.Controls
         public Brush Foreground { get => this.FiltertextBox.Foreground; set => this.FiltertextBox.Foreground = value; }
         public bool IsButtonAddNewVisible
         {
-            get { return this.SelectionBoxButtonHelper.ButtonAddNewEnabled; }
+            get { return this.SelectionBoxButtonHelper.IsAddNewVisible; }
             set
             {
-                this.SelectionBoxButtonHelper.ButtonAddNewEnabled = value;
+                this.SelectionBoxButtonHelper.IsAddNewVisible = value;
             }
         }
         public bool IsButtonInfoVisible
         {
-            get { return this.SelectionBoxButtonHelper.ButtonInfoEnabled; }
+            get { return this.SelectionBoxButtonHelper.IsInfoVisible; }
             set
             {
                 // The info button shows only when the caller asks for it and both the field and
@@ -144,7 +144,7 @@ namespace Velrinex.Client.Windows.Controls
                 // when the user is an administrator, or when the text equals "cangebis_support". A
                 // null Field or ConnectorDataTable counts as empty here, but a non-empty text also
                 // reads Connector.IsAdministrator, so Connector must then be set.
-                this.SelectionBoxButtonHelper.ButtonInfoEnabled =
+                this.SelectionBoxButtonHelper.IsInfoVisible =
                     value &&
                     (string.IsNullOrEmpty(Field?.FieldInformation) || Connector.IsAdministrator || Field.FieldInformation == "cangebis_support")
                     && (string.IsNullOrEmpty(ConnectorDataTable?.ConnectorInformation) || Connector.IsAdministrator || ConnectorDataTable.ConnectorInformation == "cangebis_support");
@@ -152,14 +152,14 @@ namespace Velrinex.Client.Windows.Controls
         }
         public bool IsButtonClearVisible
         {
-            get { return this.SelectionBoxButtonHelper.ButtonClearEnabled; }
+            get { return this.SelectionBoxButtonHelper.IsClearVisible; }
             set
             {
                 // The clear button shows only when there is something to clear: a stored
                 // ValueGuid, a selected item or a selected guid. It is also hidden when the box is
                 // read-only or ClearButtonEnabled is false. The result is computed once, when the
                 // setter runs, so it does not follow later value changes by itself.
-                this.SelectionBoxButtonHelper.ButtonClearEnabled = value && !IsReadOnly && ClearButtonEnabled && (!string.IsNullOrEmpty(this.ValueGuid) || this.SelectedItem != null || !string.IsNullOrEmpty(this.SelectedGuid));
+                this.SelectionBoxButtonHelper.IsClearVisible = value && !IsReadOnly && ClearButtonEnabled && (!string.IsNullOrEmpty(this.ValueGuid) || this.SelectedItem != null || !string.IsNullOrEmpty(this.SelectedGuid));
             }
         }
 
