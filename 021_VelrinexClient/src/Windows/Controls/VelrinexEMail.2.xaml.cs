@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     TextBoxSubject.Text = string.Empty;
                     LoadSaveNames();
-                    toBox = new VelrinexEMailBox(this.FindUserControlWithoutContainer<DropControl>().Connector);
+                    toBox = new VelrinexEMailBox(connector);
                     GridSendTo.Children.Add(toBox);
                     Grid.SetColumn(toBox, 1);
                     LabelSendTo.Visibility = Visibility.Collapsed;
@@ -83,14 +83,14 @@ namespace Velrinex.Client.Windows.Controls
 
                     // Cc and Bcc boxes get the same connector as the To box and start with no
                     // recipients.
-                    ccBox = new VelrinexEMailBox(this.FindUserControlWithoutContainer<DropControl>().Connector);
+                    ccBox = new VelrinexEMailBox(connector);
                     GridCC.Children.Add(ccBox);
                     Grid.SetColumn(ccBox, 1);
                     ccBox.Margin = new Thickness(2);
 
                     LabelSendBCC.Text = "";
 
-                    bccBox = new VelrinexEMailBox(this.FindUserControlWithoutContainer<DropControl>().Connector);
+                    bccBox = new VelrinexEMailBox(connector);
                     GridBCC.Children.Add(bccBox);
                     Grid.SetColumn(bccBox, 1);
                     bccBox.Margin = new Thickness(2);

@@ -222,8 +222,8 @@ namespace Velrinex.Client.Windows.Controls
             displayName = string.Empty;
             bodyText = string.Empty;
 
-            activeClientInfo = ConnectionManagement.I.ActiveConnection.ActiveClientInfo;
-            activeUserInfo = ConnectionManagement.I.ActiveConnection.ActiveUserInfo;
+            activeClientInfo = Velrinex.Client.Common.ServerConnector.ServerConnector.CurrentConnector.GetActiveClientData();
+            activeUserInfo = Velrinex.Client.Common.ServerConnector.ServerConnector.CurrentConnector.GetActiveUserData();
 
             // The four address lists start empty and non-null, so callers can add to them without
             // checking.
@@ -249,8 +249,8 @@ namespace Velrinex.Client.Windows.Controls
             displayName = string.Empty;
             bodyText = string.Empty;
 
-            activeClientInfo = ConnectionManagement.I.ActiveConnection.ActiveClientInfo;
-            activeUserInfo = ConnectionManagement.I.ActiveConnection.ActiveUserInfo;
+            activeClientInfo = Velrinex.Client.Common.ServerConnector.ServerConnector.CurrentConnector.GetActiveClientData();
+            activeUserInfo = Velrinex.Client.Common.ServerConnector.ServerConnector.CurrentConnector.GetActiveUserData();
 
             EmailAdressesBCC = new List<VelrinexEMail.EMailAdress>();
             EmailAdressesCC = new List<VelrinexEMail.EMailAdress>();
