@@ -15,5 +15,8 @@ namespace DevExpress.Xpf.Bars
 
         /// <summary>The clicked item.</summary>
         public BarItem Item { get; }
+
+        /// <summary>Set by a handler that has dealt with the click.</summary>
+        public bool Handled { get; set; }
     }
 }
