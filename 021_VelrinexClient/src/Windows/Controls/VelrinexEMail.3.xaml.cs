@@ -56,7 +56,7 @@ namespace Velrinex.Client.Windows.Controls
 				LabelSendTo.Visibility = Visibility.Collapsed;
 				toBox.Margin = new Thickness(2);
 				List<VelrinexMailReceipent> recp = new List<VelrinexMailReceipent>();
-				IsForwarding = bForwarding;
+				IsForwarded = bForwarding;
 				if(bForwarding==false)
 				{
 					recp.AddRange(to.Select(x => x.ToMailReceipent()));
@@ -243,7 +243,7 @@ namespace Velrinex.Client.Windows.Controls
 
 		public void Focus()
 		{
-			if (IsForwarding)
+			if (IsForwarded)
 			{
 				toBox?.Focus();
 				return;

@@ -31,7 +31,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 catch (Exception e)
                 {
-                    Log($"Error during mail processing.", e);
+                    this.Log($"Error during mail processing.", e);
                 }
             }
             else
@@ -54,7 +54,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 catch (Exception e)
                 {
-                    Log($"Error during mail processing.", e);
+                    this.Log($"Error during mail processing.", e);
                 }
             }
             // The host is closed even when a deletion above failed; failures are only logged.
