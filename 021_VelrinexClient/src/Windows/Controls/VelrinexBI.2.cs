@@ -146,6 +146,8 @@ public partial class VelrinexBI : UserControl, IPluginObject, IPluginObjectBase,
 		return treeListNode;
 	}
 
+	private bool contentLoaded;
+
 	[DebuggerNonUserCode]
 	[GeneratedCode("PresentationBuildTasks", "6.0.10.0")]
 	public void InitializeComponent()

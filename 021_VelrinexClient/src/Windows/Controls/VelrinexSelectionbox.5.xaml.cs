@@ -62,6 +62,11 @@ namespace Velrinex.Client.Windows.Controls
 
         #region Layout
         /// <summary>
+        /// Set once InitializeComponent has built the control's visual tree.
+        /// </summary>
+        private bool contentLoaded;
+
+        /// <summary>
         /// The contentLoaded guard makes repeated calls do nothing, so the visual tree and its
         /// event handlers are never built twice.
         /// </summary>

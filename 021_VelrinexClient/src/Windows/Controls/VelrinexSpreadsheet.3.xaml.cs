@@ -34,6 +34,11 @@ namespace Velrinex.Client.Windows.Controls
     public partial class VelrinexSpreadsheet : UserControl, IPluginObject, IDesktopUserControlV2, IDisposable
     {
         /// <summary>
+        /// Set once BindRibbonCommands has given the ribbon buttons their images.
+        /// </summary>
+        private bool contentLoaded;
+
+        /// <summary>
         /// Eventhandler for the Loaded event
         /// </summary>
         /// <param name="sender"></param>
