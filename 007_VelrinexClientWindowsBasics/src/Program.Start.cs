@@ -33,10 +33,17 @@ namespace Velrinex.Client
         }
 
         /// <summary>
+        /// Set once the application has begun to exit (Stop), so timers and background work can
+        /// stop instead of starting new server calls.
+        /// </summary>
+        public static bool IsShuttingDown { get; private set; }
+
+        /// <summary>
         /// Writes the local settings back when the application exits.
         /// </summary>
         public static void Stop()
         {
+            IsShuttingDown = true;
             LocalSettings.Instance.Save();
         }
     }

@@ -33,9 +33,9 @@ namespace Velrinex.Client.Controls.Dashboard
             var newTileSettingsBarViewModel = item as NewTileSettingsBarViewModel;
 
             // The null-conditional makes a non-NewTileSettingsBarViewModel item or a null item
-            // switch on null, which falls to default and returns null; TileTemplate itself is not
+            // switch on null, which falls to default and returns null; the tile model is not
             // null-checked.
-            switch (newTileSettingsBarViewModel?.TileTemplate.Type)
+            switch (newTileSettingsBarViewModel?.TileModel.TileType.Type)
             {
                 case Enumerables.TileType.BarChart:
                     return BarChartDataTemplate;

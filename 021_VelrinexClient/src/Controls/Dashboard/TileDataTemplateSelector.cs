@@ -131,9 +131,9 @@ namespace Velrinex.Client.Controls.Dashboard
         /// </summary>
         public override DataTemplate SelectTemplate(object item, DependencyObject container)
         {
-            // Anything that is not a TileViewModelBase, including null, is treated as
-            // TileType.None and falls to the default branch.
-            switch ((item as TileViewModelBase)?.Type ?? TileType.None)
+            // Anything that is not a TileViewModelBase, including null, has no type and falls to
+            // the default branch.
+            switch ((item as TileViewModelBase)?.TileType?.Type)
             {
                 case TileType.BarChart:
                     return BarChartDataTemplate;
@@ -147,11 +147,10 @@ namespace Velrinex.Client.Controls.Dashboard
                     return ActionButtonDataTemplate;
                 case TileType.KPI:
                     return KpiDataTemplate;
-                // These three types are named on purpose so it is clear they get no template. A
+                // These two types are named on purpose so it is clear they get no template. A
                 // new TileType value also returns null until a case is added here.
                 case TileType.ObjectLinkList:
                 case TileType.PivotGrid:
-                case TileType.ReportFields:
                     return null;
                 case TileType.Report:
                     return ReportDataTemplate;

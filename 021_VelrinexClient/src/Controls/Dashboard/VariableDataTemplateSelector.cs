@@ -69,7 +69,7 @@ namespace Velrinex.Client.Controls.Dashboard
         public override DataTemplate SelectTemplate(object item, DependencyObject container)
         {
             var variable = item as DashboardVariableWithValueViewModel;
-            var type = variable?.Type ?? ControlType.None;
+            var type = variable?.ControlType?.Type ?? ControlType.None;
             switch (type)
             {
                 case ControlType.DatePicker:

@@ -189,10 +189,10 @@ namespace Velrinex.Client.Windows.Controls
 					cachedTable = new ServerConnectorDataTable(Connector, "Table191246", fieldNames);
 				}
 
-				await sourceTable.LoadAsync(filter, aggregates, null, null);
+				await sourceTable.Open(filter, aggregates, null, null);
 				// When ShowOpenItems is off, targetTable is null and this await completes at once.
-				await (targetTable?.LoadAsync(filter, aggregates, null, null) ?? Task.CompletedTask);
-				await cachedTable.LoadAsync(filter, aggregates, null, null);
+				await (targetTable?.Open(filter, aggregates, null, null) ?? Task.CompletedTask);
+				await cachedTable.Open(filter, aggregates, null, null);
 
 				// Field46790 is only negated when the loaded table actually has that column.
 				bool hasField46790 = cachedTable.Table.Columns.IndexOf("Field46790") >= 0;

@@ -65,7 +65,7 @@ namespace Velrinex.Client.Windows.Controls
             catch (Exception exc)
             {
                 // Exceptions are logged and shown but not rethrown, so the caller only sees false.
-                LogError(exc, STRINGS.KNZ_DAD_ERR_LOAD_PROJECT);
+                this.LogError(exc, STRINGS.KNZ_DAD_ERR_LOAD_PROJECT);
 
                 VelrinexMessageBox.Show(string.Format(Properties.Resources.DashboardProjectError, exc.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             }

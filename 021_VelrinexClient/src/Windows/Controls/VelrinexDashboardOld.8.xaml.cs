@@ -156,11 +156,11 @@ namespace Velrinex.Client.Windows.Controls
                     cFilter secondaryFilter = this.CreateFilter("str214338", secondaryText);
                     // Both comparison tables read the same source and differ only in the filter
                     // built from the translated text.
-                    await secondaryTable.LoadAsync(secondaryFilter, aggregateFields, null, null);
+                    await secondaryTable.Open(secondaryFilter, aggregateFields, null, null);
 
                     string primaryText = Translate("str214970");
                     cFilter primaryFilter = this.CreateFilter("str214338", primaryText);
-                    await primaryTable.LoadAsync(primaryFilter, aggregateFields, null, null);
+                    await primaryTable.Open(primaryFilter, aggregateFields, null, null);
 
                     tablesLoaded = true;
                 }
@@ -175,8 +175,8 @@ namespace Velrinex.Client.Windows.Controls
                 // sources.
                 if (!tablesLoaded)
                 {
-                    await primaryTable.LoadAsync(filter, aggregateFields, null, null);
-                    await secondaryTable.LoadAsync(filter, aggregateFields, null, null);
+                    await primaryTable.Open(filter, aggregateFields, null, null);
+                    await secondaryTable.Open(filter, aggregateFields, null, null);
                 }
 
                 // The third amount column may be absent from the loaded table, so it is negated

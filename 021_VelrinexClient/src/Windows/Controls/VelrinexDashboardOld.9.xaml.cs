@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Controls
             cFilter Filters = new cFilter();
             Filters.Comparisons.Add(new cFilterComparison(ClassNameHelper.Dq13FIskFFj(cClientCustomers.GUID), eFieldComparison.Equal, designGuid));
 
-            await tmp.LoadAsync(Filters, null);
+            await tmp.Open(Filters, null);
 
             // If no record matches the id, nothing changes: the name, description, grid state and
             // layout all stay as they were.

@@ -60,6 +60,18 @@ namespace Velrinex.Client.Controls.Dashboard
     }
 
     /// <summary>
+    /// Where the dashboards are stored: the setting object that holds one row per dashboard (its
+    /// rows carry Category "Dashboard") and the key of the row's JSON value. The user's default
+    /// dashboard is the same object's design setting under that key.
+    /// </summary>
+    public static class SettingKeyName
+    {
+        public const string DashboardName = "Dashboard";
+
+        public const string DashboardJson = "DashboardJson";
+    }
+
+    /// <summary>
     /// Message texts of the dashboard variables (Properties/Resources.resx of the controls).
     /// </summary>
     internal static class DashboardTexts
@@ -74,6 +86,31 @@ namespace Velrinex.Client.Controls.Dashboard
         /// <summary>
         /// Put before a tile's caption where the caption is shown.
         /// </summary>
+        internal static string TextLblEnterDashboardName => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_EnterNameLabel");
+
+        internal static string TextTitleEnterDashboardName => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_EnterNameTitle");
+
+        /// <summary>
+        /// {0}: the dashboard's name.
+        /// </summary>
+        internal static string TextMsgOverwriteDashboard => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_ConfirmOverwrite");
+
+        internal static string TextMsgDashboardNotSaved => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_NotSaved");
+
+        internal static string TimeRangeNoRefresh => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_TimeRangeNoRefresh");
+
+        internal static string TimeRangeAllTime => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_TimeRangeAllTime");
+
+        internal static string TimeRangeLastYear => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_TimeRangeLastYear");
+
+        internal static string TimeRangeLastMonth => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_TimeRangeLastMonth");
+
+        internal static string CornerRoundingNone => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_CornerRoundingNone");
+
+        internal static string CornerRoundingNormal => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_CornerRoundingNormal");
+
+        internal static string CornerRoundingHigh => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_CornerRoundingHigh");
+
         internal static string DisplayedCaptionPrefix => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardTile_DisplayedCaptionPrefix");
 
         /// <summary>

@@ -92,7 +92,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
             // member serialization, so the short keys N, DO, DCG, VS and TNS are the stored format
             // and renaming one stops older saved dashboards from loading that value.
             string json = JsonConvert.SerializeObject(this);
-            connector.SetSetting(SettingKeyName.DashboardName, true, true,
+            _ = connector.SaveDatabaseObjectDesignSetting(SettingKeyName.DashboardName, true, true,
                 SettingKeyName.DashboardJson, json, string.Empty);
         }
 
@@ -107,28 +107,17 @@ namespace Velrinex.Client.Controls.Dashboard.Models
             // The parameter is typed as object, so anything other than an IServerConnector fails
             // here with an InvalidCastException, before the try block that would log it.
             var serverConnector = (IServerConnector)connector;
-            var filter = new cFilter();
-            // The default is looked up per user: the category comes from the connector, the scope
-            // is "User" and the user name is the connection name, so each connection keeps its own
-            // default.
-            filter.Comparisons.Add(new cFilterComparison("Category",
-                eFieldComparison.Equal, serverConnector.GetCategory(SettingKeyName.DashboardName)));
-            filter.Comparisons.Add(new cFilterComparison("Scope",
-                eFieldComparison.Equal, "User"));
-            filter.Comparisons.Add(new cFilterComparison("UserName",
-                eFieldComparison.Equal, serverConnector.Tables.ConnectionName));
-            filter.Comparisons.Add(new cFilterComparison(nameof(Setting.Key),
-                eFieldComparison.Equal, SettingKeyName.DashboardJson));
 
             // Any failure while loading is logged and turned into an empty string, which FromJson
-            // then turns into a fresh dashboard instead of an exception.
+            // then turns into a fresh dashboard instead of an exception. The default is kept per
+            // user: it is the user's design setting of the dashboards.
             try
             {
-                var dataRows = await serverConnector.LoadSettingAsync("UserSettings",
-                    new cFieldNames { nameof(Setting.Value) }, filter);
-                // Only the first matching row is read; when nothing matches, the empty string
-                // makes the caller build a new default dashboard.
-                return dataRows.Count > 0 ? Convert.ToString(dataRows[0][nameof(Setting.Value)]) : string.Empty;
+                var setting = await serverConnector.GetDatabaseObjectDesignSetting(SettingKeyName.DashboardName, true, true,
+                    SettingKeyName.DashboardJson);
+                // When nothing is stored, the empty string makes the caller build a new default
+                // dashboard.
+                return setting?.Value ?? string.Empty;
             }
             catch (Exception ex)
             {
@@ -181,8 +170,8 @@ namespace Velrinex.Client.Controls.Dashboard.Models
             try
             {
                 var input = new WindowTextInput(
-                    Properties.Labels.TextLblEnterDashboardName,
-                    Properties.Labels.TextTitleEnterDashboardName,
+                    DashboardTexts.TextLblEnterDashboardName,
+                    DashboardTexts.TextTitleEnterDashboardName,
                     this.DashboardName ?? string.Empty,
                     Visibility.Visible, null, false)
                 {
@@ -193,9 +182,9 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                 // Saving goes on only when the dialog was confirmed and the trimmed name is not
                 // empty; a name of only spaces counts as cancelled.
                 if (input.DialogResult.HasValue && input.DialogResult.Value
-                    && input.Input.Trim().Length != 0)
+                    && input.InputText.Trim().Length != 0)
                 {
-                    this.DashboardName = input.Input.Trim();
+                    this.DashboardName = input.InputText.Trim();
                     // An empty caption takes the name, so a new dashboard shows its name on top
                     // until a caption is set.
                     if (string.IsNullOrEmpty(this.DashboardCaption))
@@ -210,7 +199,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                     var filter = new cFilter();
                     filter.Comparisons.Add(new cFilterComparison("Category",
                         eFieldComparison.Equal, "Dashboard"));
-                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, nameof(Setting.Key),
+                    filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, "Key",
                         eFieldComparison.Equal, SettingKeyName.DashboardJson));
                     filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, nameof(this.DashboardName),
                         eFieldComparison.Equal, this.DashboardName));
@@ -223,18 +212,22 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                     if (table.RowCount == 0)
                     {
                         string json = JsonConvert.SerializeObject(this);
-                        await connector.InsertSettingAsync(this.DashboardName,
-                            SettingKeyName.DashboardJson, json);
+                        await table.AddNew();
+                        await table.SetFieldValue("Category", "Dashboard");
+                        await table.SetFieldValue("Key", SettingKeyName.DashboardJson);
+                        await table.SetFieldValue(nameof(this.DashboardName), this.DashboardName);
+                        await table.SetFieldValue("Value", json);
+                        await table.Update();
                     }
                     else if (VelrinexMessageBox.Show(
-                        string.Format(Properties.Labels.TextMsgOverwriteDashboard, this.DashboardName),
+                        string.Format(DashboardTexts.TextMsgOverwriteDashboard, this.DashboardName),
                         MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes)
                     {
                         string json = JsonConvert.SerializeObject(this);
                         // The row has to be put into edit mode before the value is set, and the
-                        // change only reaches the database with SaveChangesAsync.
+                        // change only reaches the database with Update.
                         await table.Edit();
-                        await table.SetFieldValue(nameof(Setting.Value), json);
+                        await table.SetFieldValue("Value", json);
                         await table.Update();
                     }
 
@@ -251,7 +244,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
                 }
                 else
                 {
-                    VelrinexMessageBox.Show(Properties.Labels.TextMsgDashboardNotSaved, DialogButtons.Ok, null,
+                    VelrinexMessageBox.Show(DashboardTexts.TextMsgDashboardNotSaved, DialogButtons.Ok, null,
                         MessageBoxImage.None, null, null, null, null, null, false);
                     result = false;
                 }
@@ -283,11 +276,11 @@ namespace Velrinex.Client.Controls.Dashboard.Models
 
             DashboardModel dashboard = null;
             var table = new ServerConnectorDataTable(connector, SettingKeyName.DashboardName,
-                new cFieldNames { nameof(Setting.Value) });
+                new cFieldNames { "Value" });
             var filter = new cFilter();
             filter.Comparisons.Add(new cFilterComparison("Category",
                 eFieldComparison.Equal, "Dashboard"));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, nameof(Setting.Key),
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, "Key",
                 eFieldComparison.Equal, SettingKeyName.DashboardJson));
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, nameof(DashboardName),
                 eFieldComparison.Equal, dashboardName));
@@ -297,7 +290,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
             {
                 // Only the first match is used if several rows carry the same name.
                 dashboard = JsonConvert.DeserializeObject<DashboardModel>(
-                    Convert.ToString(table.Rows[0][nameof(Setting.Value)]));
+                    Convert.ToString(table.Rows[0]["Value"]));
                 // The name comes from the query argument, not from the stored JSON, so a row
                 // renamed in the database loads under its current name.
                 dashboard.DashboardName = dashboardName;
@@ -320,11 +313,11 @@ namespace Velrinex.Client.Controls.Dashboard.Models
 
             DashboardModel dashboard = null;
             var table = new ServerConnectorDataTable(connector, SettingKeyName.DashboardName,
-                new cFieldNames { nameof(Setting.Value), nameof(DashboardName) });
+                new cFieldNames { "Value", nameof(DashboardName) });
             var filter = new cFilter();
             filter.Comparisons.Add(new cFilterComparison("Category",
                 eFieldComparison.Equal, "Dashboard"));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, nameof(Setting.Key),
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, "Key",
                 eFieldComparison.Equal, SettingKeyName.DashboardJson));
             // The row is selected by its Guid column, and the name is read from the row's
             // DashboardName column, because the id gives no name of its own.
@@ -335,7 +328,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
             if (table.RowCount > 0)
             {
                 dashboard = JsonConvert.DeserializeObject<DashboardModel>(
-                    Convert.ToString(table.Rows[0][nameof(Setting.Value)]));
+                    Convert.ToString(table.Rows[0]["Value"]));
                 dashboard.DashboardName = Convert.ToString(table.Rows[0][nameof(DashboardName)]);
             }
             return dashboard;
@@ -355,7 +348,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
             var filter = new cFilter();
             filter.Comparisons.Add(new cFilterComparison("Category",
                 eFieldComparison.Equal, "Dashboard"));
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, nameof(Setting.Key),
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, "Key",
                 eFieldComparison.Equal, SettingKeyName.DashboardJson));
             await table.Open(filter);
 

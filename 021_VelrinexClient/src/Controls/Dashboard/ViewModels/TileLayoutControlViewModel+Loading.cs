@@ -21,7 +21,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             Stopwatch stopwatch = new Stopwatch();
             stopwatch.Start();
             this.LogDebug(
-                $"{SingletonHolder635.anLZAN2gR(175126, SingletonHolder635.SharedInstance1)}{Title}{SingletonHolder635.anLZAN2gR(175180, SingletonHolder635.SharedInstance1)}{loadTileData}",
+                $"{SingletonHolder635.anLZAN2gR(175126, SingletonHolder635.SharedInstance1)}{DashboardName}{SingletonHolder635.anLZAN2gR(175180, SingletonHolder635.SharedInstance1)}{loadTileData}",
                 null, SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
 
             // With no dashboard there is nothing to rebuild. The handler is still raised so that
@@ -178,7 +178,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             reloadLayoutFinishedHandler?.Invoke(this, new RoutedEventArgs());
 
             this.LogInfo(
-                $"{SingletonHolder635.anLZAN2gR(175714, SingletonHolder635.SharedInstance1)}{Title}{SingletonHolder635.anLZAN2gR(93824, SingletonHolder635.SharedInstance1)}{stopwatch.ElapsedMilliseconds}{SingletonHolder635.anLZAN2gR(78014, SingletonHolder635.SharedInstance1)}",
+                $"{SingletonHolder635.anLZAN2gR(175714, SingletonHolder635.SharedInstance1)}{DashboardName}{SingletonHolder635.anLZAN2gR(93824, SingletonHolder635.SharedInstance1)}{stopwatch.ElapsedMilliseconds}{SingletonHolder635.anLZAN2gR(78014, SingletonHolder635.SharedInstance1)}",
                 null, SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
         }
     }

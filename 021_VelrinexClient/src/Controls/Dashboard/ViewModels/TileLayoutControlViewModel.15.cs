@@ -53,10 +53,10 @@ public partial class TileLayoutControlViewModel : ModelBase
         // are not refreshed.
         if (!dataLoaded.Wait(1000))
         {
-            WriteLog("Data changed before the dashboard was ready.", null, "Dashboard");
+            this.LogInfo("Data changed before the dashboard was ready.", null, "Dashboard");
             return;
         }
-        WriteLog("Data changed, updating tiles.", null, "Dashboard");
+        this.LogInfo("Data changed, updating tiles.", null, "Dashboard");
         // Only the dashboard named "Default" refreshes its tiles here; others stop after logging.
         if (Data.Name != "Default") return;
         await UpdateTiles();

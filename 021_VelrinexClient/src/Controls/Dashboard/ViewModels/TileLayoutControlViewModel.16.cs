@@ -73,7 +73,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             }
             catch (Exception ex)
             {
-                LogException(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, "");
+                this.LogException(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, "");
             }
 
             Log("", null, "");

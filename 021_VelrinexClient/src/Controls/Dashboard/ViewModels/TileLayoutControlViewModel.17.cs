@@ -55,7 +55,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             }
             catch (Exception ex)
             {
-                LogError(ex, ex.Message, true, LogLevel.Error, "Error while processing changed variables");
+                this.LogError(ex, ex.Message, true, LogLevel.Error, "Error while processing changed variables");
             }
         }
         public async Task<bool> AddTile()

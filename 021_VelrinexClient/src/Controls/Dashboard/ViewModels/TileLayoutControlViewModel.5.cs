@@ -45,7 +45,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             {
                 // The final argument and the error level mark this as an error log for a failed
                 // tile fetch.
-                Logger.API.Log(this, ex, ex.Message, true, global::Common.Logging.LogLevel.Error, "Chyba při získávání ovládacího prvku");
+                this.Log(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, "Chyba při získávání ovládacího prvku");
             }
         }
 
@@ -62,7 +62,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             }
             catch (Exception ex)
             {
-                Logger.API.Log(this, ex, nameof(VariablesDataItemViewModelAdded), Logger.LogLevel.Error, "Chyba při přidání proměnné.");
+                this.Log(ex, "Chyba při přidání proměnné.", true, global::Common.Logging.LogLevel.Error, nameof(VariablesDataItemViewModelAdded));
             }
         }
 
@@ -76,7 +76,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             }
             catch (Exception ex)
             {
-                Logger.API.Log(this, ex, nameof(VariablesDataItemViewModelRemoved), Logger.LogLevel.Error, "Chyba při odebrání proměnné.");
+                this.Log(ex, "Chyba při odebrání proměnné.", true, global::Common.Logging.LogLevel.Error, nameof(VariablesDataItemViewModelRemoved));
             }
         }
 
@@ -100,7 +100,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             }
             catch (Exception ex)
             {
-                Logger.API.Log(this, ex, nameof(TileControls_CollectionChanged), Logger.LogLevel.Error, "Chyba při přidání TileControlu");
+                this.Log(ex, "Chyba při přidání TileControlu", true, global::Common.Logging.LogLevel.Error, nameof(TileControls_CollectionChanged));
             }
         }
     }

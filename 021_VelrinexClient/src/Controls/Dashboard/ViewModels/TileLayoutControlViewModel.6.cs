@@ -77,7 +77,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             {
                 // Any failure is logged and not rethrown, so callers never see it; dependencies
                 // added before the failure stay in the list.
-                LogException(e, e.Message, true, LogLevel.Error, "");
+                this.LogException(e, e.Message, true, LogLevel.Error, "");
             }
         }
     }

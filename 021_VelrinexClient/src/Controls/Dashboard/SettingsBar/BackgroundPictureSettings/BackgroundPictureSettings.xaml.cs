@@ -73,7 +73,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar.BackgroundPictureSettin
 
 
             // FileName holds the full path of the one file the user chose.
-            viewModel.AddPicture(openFileDialog.FileName);
+            viewModel.SaveBackground(openFileDialog.FileName);
         }
 
 

@@ -30,7 +30,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
                 desktop = value;
                 // Setting the desktop raises a change for DashboardAggregatedFiltersList rather
                 // than for Desktop itself, because that list depends on the desktop.
-                OnPropertyChange(nameof(DashboardAggregatedFiltersList));
+                OnPropertyChanged(nameof(DashboardAggregatedFiltersList));
             }
         }
 
@@ -51,7 +51,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
             set
             {
                 databaseObject = value;
-                OnPropertyChange(nameof(DatabaseObject));
+                OnPropertyChanged(nameof(DatabaseObject));
             }
         }
 
@@ -61,7 +61,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
             set
             {
                 displayedField = value;
-                OnPropertyChange(nameof(DisplayedField));
+                OnPropertyChanged(nameof(DisplayedField));
             }
         }
 
@@ -104,7 +104,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
             {
                 // The setter writes into SelectBaseItems without the null check the getter makes.
                 SelectBaseItems.DatabaseObject = value;
-                OnPropertyChange(nameof(SelectedDatabaseObjectName));
+                OnPropertyChanged(nameof(SelectedDatabaseObjectName));
             }
         }
 
@@ -116,7 +116,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
             set
             {
                 BaseVariableModel = value;
-                OnPropertyChange(nameof(VariableModel));
+                OnPropertyChanged(nameof(VariableModel));
             }
         }
 
@@ -131,7 +131,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
             set
             {
                 calculatedSelectionBoxFilter = value;
-                OnPropertyChange(nameof(CalculatedSelectionBoxFilter));
+                OnPropertyChanged(nameof(CalculatedSelectionBoxFilter));
             }
         }
 

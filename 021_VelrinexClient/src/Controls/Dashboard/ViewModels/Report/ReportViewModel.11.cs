@@ -25,7 +25,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                 // refresh or desktop work.
                 if (ReportOutputWrappers() == null || !ReportOutputWrappers().Any())
                 {
-                    WriteLog("", null, "");
+                    this.LogInfo("", null, "");
                     return;
                 }
 

@@ -205,7 +205,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             }
             catch (Exception ex)
             {
-                Logger.Log(this, ex, Localization.GettingChartData + dataViewModel.Name + ": " + ex.Message, true, LogLevel.Error, LogFileConstants.CLIENT);
+                this.Log(ex, Localization.GettingChartData + dataViewModel.Name + ": " + ex.Message, true, LogLevel.Error, LogFileConstants.CLIENT);
                 result = null;
             }
             return result;

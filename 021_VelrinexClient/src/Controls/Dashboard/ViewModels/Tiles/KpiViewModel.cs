@@ -458,8 +458,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             }
             catch (Exception ex)
             {
-                var message = string.Format(KpiTileResources.LuaErrorFormat, string.Concat(Title, ": ", ex.Message));
-                LogException(ex, message, true, LogLevel.Error, "ExecuteLuaScript");
+                var message = string.Format(KpiTileResources.LuaErrorFormat, string.Concat(TileCaption, ": ", ex.Message));
+                this.LogException(ex, message, true, LogLevel.Error, "ExecuteLuaScript");
             }
             finally
             {

@@ -105,10 +105,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             }
             catch (Exception e)
             {
-                var message = string.Format(Resources.ListLoadError, string.Concat(Title, "<text 2>", e.Message));
+                var message = string.Format(Resources.ListLoadError, string.Concat(TileCaption, "<text 2>", e.Message));
 
-                Logger.LogError(this, e, message, true, LogLevel.Error, "<text 1>");
-                ErrorLogger.Log(this, e, "<text 1>");
+                this.Log(e, message, true, LogLevel.Error, "<text 1>");
+                this.Log(e, "<text 1>");
             }
 
             return true;

@@ -83,9 +83,9 @@ public partial class ListViewModel : RefreshableTileViewModel
             var dataTable = new ServerConnectorDataTable(connector, "list_dashboard_source_items_v", new cFieldNames { "filter" });
 
             var sourceFilter = new cFilter();
-            sourceFilter.And.Add(new cFilterComparison("object_guid", eFieldComparison.Equal, connector.GetObjectGuid(databaseObject.ObjectID)));
-            sourceFilter.And.Add(new cFilterComparison(eFieldConjunction.AND, "type", eFieldComparison.Equal, "list"));
-            sourceFilter.And.Add(new cFilterComparison(eFieldConjunction.AND, "guid", eFieldComparison.Equal, sourceObject.Guid));
+            sourceFilter.Comparisons.Add(new cFilterComparison("object_guid", eFieldComparison.Equal, connector.GetObjectGuid(databaseObject.ObjectID)));
+            sourceFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "type", eFieldComparison.Equal, "list"));
+            sourceFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "guid", eFieldComparison.Equal, sourceObject.Guid));
 
             await dataTable.Open(sourceFilter);
 
@@ -98,14 +98,14 @@ public partial class ListViewModel : RefreshableTileViewModel
             }
         }
 
-        if (filter != null && filter.And.Count > 0)
+        if (filter != null && filter.Comparisons.Count > 0)
         {
             // Materialises the variables once so the name lookups below don't enumerate the
             // sequence again.
             var variableList = variables as IList<DashboardVariableModel> ?? variables.ToList();
 
             // ToList takes a snapshot because the loop replaces condition values in filter.And.
-            foreach (var filterVariable in filter.And.Select(c => c.Value).OfType<DashboardVariableModel>().ToList())
+            foreach (var filterVariable in filter.Comparisons.Select(c => c.ComparisonValue).OfType<DashboardVariableModel>().ToList())
             {
                 var matchingVariable = variableList.FirstOrDefault(v => v.Name == filterVariable.Name);
 
@@ -113,7 +113,7 @@ public partial class ListViewModel : RefreshableTileViewModel
                 {
                     // Matches by reference, so the stored placeholder is replaced by the
                     // dashboard's current variable of the same name.
-                    filter.And[filter.And.IndexOf(filter.And.FirstOrDefault(c => c.Value == (object)filterVariable))].Value = matchingVariable;
+                    filter.Comparisons[filter.Comparisons.IndexOf(filter.Comparisons.FirstOrDefault(c => c.ComparisonValue == (object)filterVariable))].Value = matchingVariable;
                 }
             }
 
@@ -127,7 +127,7 @@ public partial class ListViewModel : RefreshableTileViewModel
                 finalFilter.Filter = await connector.ResolveFilterAsync(finalFilter.Filter, databaseObject.ObjectID);
                 // Conditions whose value is still null after resolving are dropped rather than
                 // sent as comparisons against null.
-                finalFilter.Filter.And.RemoveAll(c => c.Value == null);
+                finalFilter.Filter.Comparisons.RemoveAll(c => c.ComparisonValue == null);
             }
         }
 

@@ -44,7 +44,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                     this.Logger.TraceFormat(
                         "[ListViewModel.ReloadSettings()] -->{0}<--, {1}, {2}, Settings GET Result Is Not Null {3}",
                         this.TileModel.Type,
-                        this.Title,
+                        this.TileCaption,
                         this.TileModel.Name,
                         item != null);
                 }
@@ -78,7 +78,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             }
             catch (Exception ex)
             {
-                string message = string.Concat(this.Title, " [ListViewModel.LoadData()] Unexpected Exception occured: ", ex.Message);
+                string message = string.Concat(this.TileCaption, " [ListViewModel.LoadData()] Unexpected Exception occured: ", ex.Message);
                 this.Logger.Error(ex, message);
             }
         }

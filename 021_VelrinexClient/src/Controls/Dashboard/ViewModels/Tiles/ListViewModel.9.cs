@@ -65,7 +65,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             {
                 // Failures are logged with the tile title and the method returns null, so callers
                 // have to handle null.
-                string message = LogMessagePrefix + Title + "Error within Helpers.TaskHelpers.Execute with LuaScript:" + Exception.Message;
+                string message = LogMessagePrefix + TileCaption + "Error within Helpers.TaskHelpers.Execute with LuaScript:" + Exception.Message;
                 Velrinex.Logging.Log.Write(this, Exception, message, true, global::Common.Logging.LogLevel.Error, "174226");
                 return null;
             }

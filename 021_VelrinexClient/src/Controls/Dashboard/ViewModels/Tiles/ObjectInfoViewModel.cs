@@ -45,7 +45,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			set
 			{
 				this._aggregateValue = value;
-				RaisePropertiesChanged("AggregateValue");
+				OnPropertyChanged("AggregateValue");
 			}
 		}
 		public bool AggregateValueEnabled
@@ -57,7 +57,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			set
 			{
 				this._aggregateValueEnabled = value;
-				RaisePropertiesChanged("AggregateValueEnabled");
+				OnPropertyChanged("AggregateValueEnabled");
 			}
 		}
 		public SettingObjectModel SelectedListDesign
@@ -69,7 +69,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			set
 			{
 				TileModel.SelectedListDesign = value;
-				RaisePropertiesChanged("SelectedListDesign");
+				OnPropertyChanged("SelectedListDesign");
 			}
 		}
 		public bool IsListDesign
@@ -96,7 +96,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			set
 			{
 				base.CurrentTileModel = value;
-				RaisePropertiesChanged("TileModel");
+				OnPropertyChanged("TileModel");
 			}
 		}
 		public string Value
@@ -108,7 +108,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			set
 			{
 				this._value = value;
-				RaisePropertiesChanged("Value");
+				OnPropertyChanged("Value");
 			}
 		}
 		public Velrinex.Database.cFilter Filter
@@ -157,13 +157,13 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			// reload.
 			if (_isLoading)
 			{
-				LogInfo("Loading " + Title + " is already running", null, nameof(LoadData));
+				this.LogInfo("Loading " + TileCaption + " is already running", null, nameof(LoadData));
 				return null;
 			}
 			_isLoading = true;
 			Stopwatch st = new Stopwatch();
 			st.Start();
-			LogDebug("Loading " + Title + " started", null, nameof(LoadData));
+			this.LogDebug("Loading " + TileCaption + " started", null, nameof(LoadData));
 			try
 			{
 				try
@@ -197,8 +197,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 				catch (Exception ex)
 				{
 					st.Stop();
-					var message = string.Concat(Environment.NewLine, Title + ": " + ex.Message);
-					LogException(ex, message, true, LogLevel.Error, nameof(LoadData));
+					var message = string.Concat(Environment.NewLine, TileCaption + ": " + ex.Message);
+					this.LogException(ex, message, true, LogLevel.Error, nameof(LoadData));
 				}
 				// A failed load is logged and still returns true, so callers cannot tell it apart
 				// from success. The finally block always clears _isLoading, so a later refresh can
@@ -207,7 +207,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			}
 			finally
 			{
-				LogDebug($"Loading {Title} finished after {st.ElapsedMilliseconds} ms", null, nameof(LoadData));
+				this.LogDebug($"Loading {TileCaption} finished after {st.ElapsedMilliseconds} ms", null, nameof(LoadData));
 				_isLoading = false;
 			}
 		}
@@ -354,7 +354,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			}
 			catch (Exception ex)
 			{
-				LogException(ex, ex.Message, true, LogLevel.Error, nameof(ClickTile));
+				this.LogException(ex, ex.Message, true, LogLevel.Error, nameof(ClickTile));
 			}
 		}
 
@@ -502,7 +502,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 					// Falls back to a name lookup when the saved uuid no longer exists, for
 					// example after the design was recreated.
 					dbListDesign = await ApplicationDatabase.GetListDesignByNameAsync(TileModel.DataObject.Uuid, SelectedListDesign.Name, false);
-					LogInfo($"List design '{SelectedListDesign.Name}' of tile '{Title}' with uuid '{SelectedListDesign.Uuid}' not found, found by name: {dbListDesign != null}", null, nameof(LoadSelectedListDesign));
+					this.LogInfo($"List design '{SelectedListDesign.Name}' of tile '{TileCaption}' with uuid '{SelectedListDesign.Uuid}' not found, found by name: {dbListDesign != null}", null, nameof(LoadSelectedListDesign));
 				}
 				SelectedListDesign = dbListDesign;
 				_listDesignLoaded = true;

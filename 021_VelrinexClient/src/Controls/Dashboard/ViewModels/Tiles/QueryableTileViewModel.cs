@@ -1,4 +1,7 @@
+using System;
 using System.Data;
+using System.Linq;
+using System.Threading.Tasks;
 using Common.Logging;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Models;
@@ -31,11 +34,11 @@ public abstract class QueryableTileViewModel : TileViewModelBase
             var dataTable = new ServerConnectorDataTable(connector);
 
             await dataTable.OpenSQL(sqlText);
-            return dataTable.Data;
+            return dataTable.Table;
         }
         catch (Exception ex)
         {
-            LogLogger.LogLine(this, ex, $"Exception caught: {ex.Message}", true, LogLevel.Error);
+            this.Log(ex, $"Exception caught: {ex.Message}", true, LogLevel.Error);
         }
 
         // On failure the result is a boxed false rather than a table or null, so callers must
@@ -55,10 +58,10 @@ public abstract class QueryableTileViewModel : TileViewModelBase
     }
     public QueryableTileModel TileModel
     {
-        get => Model as QueryableTileModel;
+        get => base.TileModel as QueryableTileModel;
         set
         {
-            SetValue(value);
+            base.TileModel = value;
             OnPropertyChanged(nameof(TileModel));
         }
     }
@@ -96,7 +99,7 @@ public abstract class QueryableTileViewModel : TileViewModelBase
         }
         catch (Exception ex)
         {
-            LogLogger.LogLine(this, ex, ex.Message, true, LogLevel.Error);
+            this.Log(ex, ex.Message, true, LogLevel.Error);
         }
     }
 
@@ -117,7 +120,7 @@ public abstract class QueryableTileViewModel : TileViewModelBase
         // When the root object is not a VelrinexDesktop, nothing opens and no error is logged.
         if ((await Parent!.GetRootObject(null)) as VelrinexDesktop is not { } desktop) return;
 
-        var velrinexObject = new VelrinexObject(SelectedDatabaseObject!.module, SelectedDatabaseObject.module, Title, false);
+        var velrinexObject = new VelrinexObject(SelectedDatabaseObject!.module, SelectedDatabaseObject.module, TileCaption, false);
         // The module opens with the tile's loaded filter applied.
         velrinexObject.Filter = filterLoaded.DialogFilter;
 

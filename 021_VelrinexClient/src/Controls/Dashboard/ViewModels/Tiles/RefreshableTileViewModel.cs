@@ -46,18 +46,18 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         /// <param name="exc">exception</param>
         protected void HandleTileException(Exception exc)
         {
-            // Only the first error since the flag was last reset goes to ExceptionHandler. Later
+            // Only the first error since the flag was last reset is logged as an error. Later
             // errors are only logged at debug level.
             if (this.tileLoadErrorOccurred)
             {
-                Program.LogDebug(this, exc, $"{MethodBase.GetCurrentMethod().DeclaringType.FullName}.{MethodBase.GetCurrentMethod().Name}");
+                this.LogDebug(null, exc, $"{MethodBase.GetCurrentMethod().DeclaringType.FullName}.{MethodBase.GetCurrentMethod().Name}");
                 return;
             }
             this.tileLoadErrorOccurred = true;
             string description = "Error while loading tile:\n";
-            description += $"RefreshableTileViewModel Property TileModel.Name = {this.Name}\n";
+            description += $"RefreshableTileViewModel Property TileModel.Name = {this.TileName}\n";
             description += $"RefreshableTileViewModel Property TileModel.Title = {this.TileCaption}\n";
-            ExceptionHandler.HandleException(exc, description, true, this, LogLevel.Error, $"{MethodBase.GetCurrentMethod().DeclaringType.FullName}.{MethodBase.GetCurrentMethod().Name}");
+            this.Log(exc, description, true, LogLevel.Error, $"{MethodBase.GetCurrentMethod().DeclaringType.FullName}.{MethodBase.GetCurrentMethod().Name}");
         }
         /// <summary>
         /// gets or sets a value indicating whether this <see cref="RefreshableTileViewModel"/> missed its tick due to being in a non visible dashboard.
@@ -104,14 +104,19 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         /// </summary>
         public QueryableTileModel TileModel
         {
-            get => this.Model;
+            get => base.TileModel;
             set
             {
-                this.Model = value;
+                base.TileModel = value;
                 this.OnPropertyChanged("TileModel");
             }
         }
         private bool missedTickDueToInactiveDashboard = false;
+
+        /// <summary>
+        /// Called after each refresh of the data; cleared when the tile is disposed.
+        /// </summary>
+        public Action RefreshDataCompleted;
 
         public void EnableTimer()
         {
@@ -190,7 +195,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             }
             // While the dashboard is hidden, the timer stops and the tick is remembered, and
             // RestartRefresh catches up once the dashboard is shown again.
-            if (!DashboardManager.Instance.IsActive)
+            if (!DashboardSettings.Current.AutoRefresh)
             {
                 this.timer.Stop();
                 this.MissedTickDueToInactiveDashboard = true;
@@ -200,7 +205,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             // while this tile is still queued behind another tile is also skipped.
             if (this.isRefreshing)
             {
-                Program.LogWarning(this, $"Refresh of tile {this.TileCaption} is still running, tick skipped", null, $"{nameof(RefreshableTileViewModel)}.{nameof(TimerOnElapsed)}");
+                this.LogWarning($"Refresh of tile {this.TileCaption} is still running, tick skipped", null, $"{nameof(RefreshableTileViewModel)}.{nameof(TimerOnElapsed)}");
                 return;
             }
             try
@@ -209,7 +214,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 await semaphore.WaitAsync();
                 // While a network error is flagged, the tick does nothing, but the finally block
                 // still logs it as finished and releases the semaphore.
-                if (!NetworkErrorManager.Instance.HasNetworkError)
+                if (!NetworkErrorManager.Instance.PendingErrorhandlers)
                     await this.RefreshData(false);
             }
             catch (Exception exc)
@@ -218,7 +223,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             }
             finally
             {
-                Program.LogDebug(this, string.Format("Timer refresh of tile {0} finished", this.TileCaption), null, $"{nameof(RefreshableTileViewModel)}.{nameof(TimerOnElapsed)}");
+                this.LogDebug(string.Format("Timer refresh of tile {0} finished", this.TileCaption), null, $"{nameof(RefreshableTileViewModel)}.{nameof(TimerOnElapsed)}");
                 this.isRefreshing = false;
                 semaphore.Release();
             }
@@ -276,11 +281,12 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         /// </summary>
         private async Task RefreshData(bool refreshConfig = false)
         {
-            Program.LogDebug(this, string.Format("Refreshing tile {0}", this.TileCaption), null, $"{nameof(RefreshableTileViewModel)}.{nameof(RefreshData)}");
+            this.LogDebug(string.Format("Refreshing tile {0}", this.TileCaption), null, $"{nameof(RefreshableTileViewModel)}.{nameof(RefreshData)}");
             // Timer ticks and RestartRefresh call this without forcing a reload, so the cached
             // configuration is reused.
             await this.LoadConfigAsync(refreshConfig);
-            await this.LoadDataAsync(false);
+            await this.LoadData(false);
+            this.RefreshDataCompleted?.Invoke();
         }
     }
 }

@@ -86,6 +86,26 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         #endregion
 
+        #region IsEditing
+
+        private bool _isEditing;
+
+        /// <summary>
+        /// True while the tile is being edited in the dashboard's settings; a click then opens
+        /// the tile's own action instead of its data.
+        /// </summary>
+        public bool IsEditing
+        {
+            get => _isEditing;
+            set
+            {
+                _isEditing = value;
+                OnPropertyChanged();
+            }
+        }
+
+        #endregion
+
         #region TileCacheable
         private bool _isTileCacheable;
         public bool IsTileCacheable

@@ -5,6 +5,7 @@ using Velrinex.Client.Common.Dashboard.Editor;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.Utils.Enumerables;
 using System;
+using Velrinex.Client.Windows.Basics;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
@@ -27,55 +28,55 @@ public class BackgroundPictureSettingsViewModel : ModelBase
     private bool _logoutVelrinexVisible = false;
     private readonly ObservableCollection<ComboBoxItemWrapper> _availableEmailSettings = new()
     {
-        new ComboBoxItemWrapper(LocalizationResource.TimeRange_NoRefresh, "nix"),
-        new ComboBoxItemWrapper(LocalizationResource.TimeRange_AllTime, "en"),
-        new ComboBoxItemWrapper(LocalizationResource.TimeRange_LastYear, "de"),
-        new ComboBoxItemWrapper(LocalizationResource.TimeRange_LastMonth, "dk"),
+        new ComboBoxItemWrapper(DashboardTexts.TimeRangeNoRefresh, "nix"),
+        new ComboBoxItemWrapper(DashboardTexts.TimeRangeAllTime, "en"),
+        new ComboBoxItemWrapper(DashboardTexts.TimeRangeLastYear, "de"),
+        new ComboBoxItemWrapper(DashboardTexts.TimeRangeLastMonth, "dk"),
     };
     private readonly ObservableCollection<ComboBoxItemWrapper<RoundedBorderSize>> _availableCornerRadiusSettings = new()
     {
-        new ComboBoxItemWrapper<RoundedBorderSize>(CommonResource.None, RoundedBorderSize.None),
-        new ComboBoxItemWrapper<RoundedBorderSize>(CommonResource.Normal, RoundedBorderSize.Normal),
-        new ComboBoxItemWrapper<RoundedBorderSize>(CommonResource.Big, RoundedBorderSize.Big)
+        new ComboBoxItemWrapper<RoundedBorderSize>(DashboardTexts.CornerRoundingNone, RoundedBorderSize.None),
+        new ComboBoxItemWrapper<RoundedBorderSize>(DashboardTexts.CornerRoundingNormal, RoundedBorderSize.Normal),
+        new ComboBoxItemWrapper<RoundedBorderSize>(DashboardTexts.CornerRoundingHigh, RoundedBorderSize.High)
     };
     public BackgroundPictureSettingsViewModel()
     {
         // The handler is attached to the shared settings collection and is never detached here, so
         // the collection keeps this view model alive.
-        Report.Current.Settings.Background.FileNames.CollectionChanged += NotifyCurrentBackgroundNameChanged;
+        LocalSettings.Instance.Settings.BackgroundSettings.BackgroundPaths.CollectionChanged += NotifyCurrentBackgroundNameChanged;
     }
 
     #region Public Properties
-    public int LayerSpace { get => Report.Current.Settings.BackgroundLayerSpace; set { Report.Current.Settings.BackgroundLayerSpace = value; Report.Current.Save(); OnPropertyChanged(); } }
-    public int ItemSpace { get => Report.Current.Settings.BackgroundItemSpace; set { Report.Current.Settings.BackgroundItemSpace = value; Report.Current.Save(); OnPropertyChanged(); } }
+    public int LayerSpace { get => LocalSettings.Instance.Settings.LayerSpace; set { LocalSettings.Instance.Settings.LayerSpace = value; LocalSettings.Instance.Save(); OnPropertyChanged(); } }
+    public int ItemSpace { get => LocalSettings.Instance.Settings.ItemSpace; set { LocalSettings.Instance.Settings.ItemSpace = value; LocalSettings.Instance.Save(); OnPropertyChanged(); } }
 
     public object SelectedItem { get => _selectedItem; set { _selectedItem = value; OnPropertyChanged(); } }
     /// <summary>
     /// Only paths whose files still exist are listed, so entries deleted on disk drop out without
     /// being removed from the settings.
     /// </summary>
-    public IEnumerable<string> BackgroundFileNames => Report.Current.Settings.Background.FileNames.Where(File.Exists);
+    public IEnumerable<string> BackgroundFileNames => LocalSettings.Instance.Settings.BackgroundSettings.BackgroundPaths.Where(File.Exists);
 
     public int RefreshMinutes
     {
-        get => Report.Current.Settings.Background.RefreshMinutes;
+        get => LocalSettings.Instance.Settings.BackgroundSettings.RotateMinute;
         // The setting is saved before listeners are told, so handlers of RefreshMinutesChanged
         // read the new value.
-        set { Report.Current.Settings.Background.RefreshMinutes = value; Report.Current.Save(); OnRefreshMinutesChanged(new RoutedEventArgs()); OnPropertyChanged();  }
+        set { LocalSettings.Instance.Settings.BackgroundSettings.RotateMinute = value; LocalSettings.Instance.Save(); OnRefreshMinutesChanged(new RoutedEventArgs()); OnPropertyChanged();  }
     }
-     public bool ShowLogviewer { get => Report.Current.Settings.ShowPowerVelrinexLogViewer;
+     public bool ShowLogviewer { get => LocalSettings.Instance.Settings.ShowLogviewer;
          // The log viewer change only takes effect after a restart, so the restart hint is shown
          // on every set, even to the same value.
-         set { Report.Current.Settings.ShowPowerVelrinexLogViewer = value; Report.Current.Save(); OnPropertyChanged(); RestartVelrinexVisible = true; } }
+         set { LocalSettings.Instance.Settings.ShowLogviewer = value; LocalSettings.Instance.Save(); OnPropertyChanged(); RestartVelrinexVisible = true; } }
      public bool RestartVelrinexVisible { get => _restartVelrinexVisible; set { _restartVelrinexVisible = value; OnPropertyChanged();  } }
      public bool RestartVelrinexVisible2 { get => _restartVelrinexVisible2; set { _restartVelrinexVisible2 = value; OnPropertyChanged();  } }
 
-     public bool TapiEnabled { get => Report.Current.Settings.TapiEnabled;
+     public bool TapiEnabled { get => LocalSettings.Instance.Settings.TapiEnabled;
          // Telephony changes use a separate restart flag so their hint can be shown apart from the
          // log viewer one.
-         set { Report.Current.Settings.TapiEnabled = value; Report.Current.Save(); OnPropertyChanged(); RestartVelrinexVisible2 = true; } }
-     public string TapiOnServer { get => Report.Current.Settings.TapiOnServer;
-         set { Report.Current.Settings.TapiOnServer = value; Report.Current.Save(); OnPropertyChanged(); RestartVelrinexVisible2 = true; } }
+         set { LocalSettings.Instance.Settings.TapiEnabled = value; LocalSettings.Instance.Save(); OnPropertyChanged(); RestartVelrinexVisible2 = true; } }
+     public string TapiOnServer { get => LocalSettings.Instance.Settings.TapiOnServer;
+         set { LocalSettings.Instance.Settings.TapiOnServer = value; LocalSettings.Instance.Save(); OnPropertyChanged(); RestartVelrinexVisible2 = true; } }
 
     public bool LogoutVelrinexVisible { get => _logoutVelrinexVisible; set { _logoutVelrinexVisible = value; OnPropertyChanged(); } }
 
@@ -88,7 +89,7 @@ public class BackgroundPictureSettingsViewModel : ModelBase
             {
                 // An unmatched stored value makes First throw; the catch then falls back to the
                 // first entry, "nix".
-                return AvailableEmailSettings.Where(x => Equals(x.Value, Report.Current.Settings.EmailSettings)).First();
+                return AvailableEmailSettings.Where(x => Equals(x.Value, LocalSettings.Instance.Settings.EmailSetting)).First();
             }
             catch
             {
@@ -97,8 +98,8 @@ public class BackgroundPictureSettingsViewModel : ModelBase
         }
         set
         {
-            Report.Current.Settings.EmailSettings = (value.Value);
-            Report.Current.Save();
+            LocalSettings.Instance.Settings.EmailSetting = (value.Value);
+            LocalSettings.Instance.Save();
             OnPropertyChanged();
         }
     }
@@ -111,7 +112,7 @@ public class BackgroundPictureSettingsViewModel : ModelBase
             try
             {
                 // Same fallback as the email setting: an unknown rounding value shows as None.
-                return AvailableCornerRadiusSettings.Where(x => x.Value == Report.Current.Settings.CornerRounding).First();
+                return AvailableCornerRadiusSettings.Where(x => x.Value == LocalSettings.Instance.Settings.CornerRounding).First();
             }
             catch
             {
@@ -120,63 +121,63 @@ public class BackgroundPictureSettingsViewModel : ModelBase
         }
         set
         {
-            Report.Current.Settings.CornerRounding = value.Value;
-            Report.Current.Save();
+            LocalSettings.Instance.Settings.CornerRounding = value.Value;
+            LocalSettings.Instance.Save();
             OnPropertyChanged();
             // Corner rounding needs a logout to apply, so the logout hint is raised after saving.
             LogoutVelrinexVisible = true;
         }
     }
 
-    public IEnumerable<ColorWrapper> AvailableColors => PowerReportColors.Items.OrderBy(c => c.Name);
+    public IEnumerable<ColorWrapper> AvailableColors => ColorWrapper.GetAvailableTileBackgrounds().OrderBy(c => c.ToString());
     public ColorWrapper BackgroundColor
     {
         // The stored int is cast to TileColor without a range check, so any stored number yields a
         // wrapper.
-        get => new ColorWrapper{ Type = (TileColor)Report.Current.Settings.BackgroundColor};
+        get => new ColorWrapper{ Type = (TileColor)LocalSettings.Instance.Settings.MenuBackgroundColor};
         set
         {
-            Report.Current.Settings.BackgroundColor = (int)value.Type;
-            Report.Current.Save();
+            LocalSettings.Instance.Settings.MenuBackgroundColor = (int)value.Type;
+            LocalSettings.Instance.Save();
             OnPropertyChanged();
         }
     }
 
     public double MenuOpacity
     {
-        get => Report.Current.Settings.MenuOpacityValue;
+        get => LocalSettings.Instance.Settings.MenuOpacity;
         set
         {
-            Report.Current.Settings.MenuOpacityValue = value;
-            Report.Current.Save();
+            LocalSettings.Instance.Settings.MenuOpacity = value;
+            LocalSettings.Instance.Save();
             OnPropertyChanged();
         }
     }
 
-    public double ScaleX { get => Report.Current.Settings.ScaleXValue;
+    public double ScaleX { get => LocalSettings.Instance.Settings.ScaleX;
         set
         {
-            Report.Current.Settings.ScaleXValue = value;
-            Report.Current.Save();
+            LocalSettings.Instance.Settings.ScaleX = value;
+            LocalSettings.Instance.Save();
             OnPropertyChanged();
         }
     }
-    public double ScaleY { get => Report.Current.Settings.ScaleYValue;
+    public double ScaleY { get => LocalSettings.Instance.Settings.ScaleY;
         set
         {
-            Report.Current.Settings.ScaleYValue = value;
-            Report.Current.Save();
+            LocalSettings.Instance.Settings.ScaleY = value;
+            LocalSettings.Instance.Save();
             OnPropertyChanged();
         }
     }
 
     public double TabWidth
     {
-        get => Report.Current.Settings.TabWidth;
+        get => LocalSettings.Instance.Settings.TabWidth;
         set
         {
-            Report.Current.Settings.TabWidth = value;
-            Report.Current.Save();
+            LocalSettings.Instance.Settings.TabWidth = value;
+            LocalSettings.Instance.Save();
             OnPropertyChanged();
             // Listeners receive null as event args, not a RoutedEventArgs.
             TabWidthChanged?.Invoke(this, null);
@@ -210,7 +211,7 @@ public class BackgroundPictureSettingsViewModel : ModelBase
         // The temp name is fixed, so every saved background reuses the same path; only the
         // extension of the source varies, e.g. "photo.png" gives "locTempPowerReport.jpg.png". A
         // second save overwrites the first file and the list keeps a single entry per extension.
-        string temp = Path.Combine(AssemblyDirectory.Location, "locTempPowerReport.jpg") + Path.GetExtension(fileName);
+        string temp = Path.Combine(Path.GetDirectoryName(typeof(BackgroundPictureSettingsViewModel).Assembly.Location), "locTempPowerReport.jpg") + Path.GetExtension(fileName);
         // The old copy is removed first so a stale picture never survives if encoding fails part
         // way.
         if (File.Exists(temp))
@@ -258,10 +259,10 @@ public class BackgroundPictureSettingsViewModel : ModelBase
 
         // Because the path is fixed, it is only added once; later saves rewrite the same file and
         // just raise BackgroundChanged.
-        if (!Report.Current.Settings.Background.FileNames.Contains(temp))
+        if (!LocalSettings.Instance.Settings.BackgroundSettings.BackgroundPaths.Contains(temp))
         {
-            Report.Current.Settings.Background.FileNames.Add(temp);
-            Report.Current.Save();
+            LocalSettings.Instance.Settings.BackgroundSettings.BackgroundPaths.Add(temp);
+            LocalSettings.Instance.Save();
         }
         OnBackgroundChanged(new RoutedEventArgs());
     }
@@ -274,8 +275,8 @@ public class BackgroundPictureSettingsViewModel : ModelBase
             File.Delete(tempFile);
         // The list is cleared even when a delete fails before it is reached, since an exception
         // stops the method first.
-        Report.Current.Settings.Background.FileNames.Clear();
-        Report.Current.Save();
+        LocalSettings.Instance.Settings.BackgroundSettings.BackgroundPaths.Clear();
+        LocalSettings.Instance.Save();
         OnBackgroundChanged(new RoutedEventArgs());
     }
 
@@ -284,8 +285,8 @@ public class BackgroundPictureSettingsViewModel : ModelBase
         if (SelectedItem == null)
             return;
         // The entry is only dropped from the settings; the file itself stays on disk.
-        Report.Current.Settings.Background.FileNames.Remove(SelectedItem.ToString());
-        Report.Current.Save();
+        LocalSettings.Instance.Settings.BackgroundSettings.BackgroundPaths.Remove(SelectedItem.ToString());
+        LocalSettings.Instance.Save();
     }
 
     private void NotifyCurrentBackgroundNameChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs a)

@@ -75,7 +75,7 @@ public partial class DashboardSettingsBarViewModel : ModelBase
         }
         catch (Exception exception)
         {
-            LogException(exception, exception.Message, true, LogLevel.Error, "");
+            this.LogException(exception, exception.Message, true, LogLevel.Error, "");
         }
     }
 

@@ -252,7 +252,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             }
             catch (System.Exception e)
             {
-                Logger.Log(this, e, e.Message, includeStack: true, logLevel: global::Common.Logging.LogLevel.Error);
+                this.Log(e, e.Message, true, global::Common.Logging.LogLevel.Error);
             }
         }
         #endregion

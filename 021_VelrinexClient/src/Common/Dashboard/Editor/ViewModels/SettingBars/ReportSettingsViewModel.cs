@@ -397,7 +397,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             }
             catch(Exception e)
             {
-                ErrorLogger.LogError("", e, "");
+                this.LogError("", e, "");
                 LuaIcon = false;
             }
         }
@@ -450,7 +450,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 }
                 catch (Exception e)
                 {
-                    ErrorLogger.LogError("", e, "");
+                    this.LogError("", e, "");
                     SqlIcon = false;
                     VelrinexMessageBox.Show(e.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 }

@@ -76,7 +76,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             }
             catch (Exception ex)
             {
-                Logger.LogCurrentMethodError(this, ex, ex.Message, true, global::Common.Logging.LogLevel.Error);
+                this.Log(ex, ex.Message, true, global::Common.Logging.LogLevel.Error);
             }
         }
     }

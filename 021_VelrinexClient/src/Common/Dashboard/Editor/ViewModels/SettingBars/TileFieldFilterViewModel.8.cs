@@ -47,8 +47,8 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 {
                     // A filter whose first comparison wraps exactly one nested comparison is
                     // applied by its inner subfilter instead of the outer wrapper.
-                    if (Filter.Comparisons[0].Filter != null && Filter.Comparisons[0].Filter.Comparisons.Count == 1 && Filter.Comparisons[0].Filter.Comparisons[0].SubFilter != null)
-                        await ApplyFilter(Filter.Comparisons[0].Filter.Comparisons[0].SubFilter);
+                    if (Filter.Comparisons[0].Filter != null && Filter.Comparisons[0].Filter.Comparisons.Count == 1 && Filter.Comparisons[0].Filter.Comparisons[0].Filter != null)
+                        await ApplyFilter(Filter.Comparisons[0].Filter.Comparisons[0].Filter);
                     else
                         await ApplyFilter(Filter);
                 }
