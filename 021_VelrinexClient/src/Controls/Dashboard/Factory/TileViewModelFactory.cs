@@ -18,7 +18,7 @@ namespace Velrinex.Client.Controls.Dashboard.Factory
 			// refresh does not race the awaited LoadData; a null result matches no pattern and is
 			// returned unchanged.
 			if (tileViewModel is RefreshableTileViewModel refreshableTileViewModel)
-				refreshableTileViewModel.StartRefreshTimer();
+				refreshableTileViewModel.EnableTimer();
 
 			return tileViewModel;
 		}
@@ -28,8 +28,8 @@ namespace Velrinex.Client.Controls.Dashboard.Factory
 		{
 			TileViewModelBase tileViewModel = null;
 
-			// The tile kind comes from TileTypeModel, not from the model's runtime class.
-			var type = new TileTypeModel(tileModel).Type;
+			// The tile kind comes from the model's tile type, not from its runtime class.
+			var type = tileModel.TileType.Type;
 
 			switch (type)
 			{

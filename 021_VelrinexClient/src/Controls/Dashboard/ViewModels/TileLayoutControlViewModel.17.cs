@@ -75,6 +75,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 {
     public class ActionButtonViewModel : TileViewModelBase
     {
+        /// <summary>
+        /// The tile the factory builds for this model, hosted by the parent in the given layout.
+        /// </summary>
+        public ActionButtonViewModel(Velrinex.Client.Controls.Dashboard.Models.Tiles.TileModel model, Interfaces.IParent parent, TileLayoutControlViewModel layoutControl) : this()
+        {
+            Initialize(model, parent, layoutControl);
+        }
+
         public ActionButtonViewModel()
         {
         }

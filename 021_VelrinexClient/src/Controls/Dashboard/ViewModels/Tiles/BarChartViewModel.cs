@@ -6,6 +6,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
 /// </summary>
 public class BarChartViewModel : ChartViewModel
 {
+    /// <summary>
+    /// The tile the factory builds for this model, hosted by the parent in the given layout.
+    /// </summary>
+    public BarChartViewModel(Velrinex.Client.Controls.Dashboard.Models.Tiles.ChartModel model, Interfaces.IParent parent, TileLayoutControlViewModel layoutControl) : this()
+    {
+        Initialize(model, parent, layoutControl);
+    }
+
     private System.Drawing.Brush axisXBrush;
     private System.Drawing.Brush axisXForeground;
     private System.Drawing.Brush axisYBrush;

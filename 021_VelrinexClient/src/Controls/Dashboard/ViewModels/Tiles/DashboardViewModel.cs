@@ -1,3 +1,4 @@
+using Velrinex.Client.Controls.Dashboard.Extensions;
 using System;
 using System.Windows;
 using System.Windows.Media;
@@ -14,24 +15,32 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
 public class DashboardViewModel : TileViewModelBase
 {
     /// <summary>
+    /// The tile the factory builds for this model, hosted by the parent in the given layout.
+    /// </summary>
+    public DashboardViewModel(DashboardTileModel model, Interfaces.IParent parent, TileLayoutControlViewModel layoutControl)
+    {
+        Initialize(model, parent, layoutControl);
+    }
+
+    /// <summary>
     /// Gets or sets the tile's model.
     /// </summary>
     public DashboardTileModel TileModel
     {
-        get => GetValue() as DashboardTileModel;
+        get => base.TileModel as DashboardTileModel;
         set
         {
-            SetValue(value);
+            base.TileModel = value;
             // PathData is computed from TileModel, so binding targets are told to re-read it
             // whenever the model is replaced.
-            OnPropertyChanged(x => x.PathData);
+            OnPropertyChanged(nameof(PathData));
         }
     }
         
     /// <summary>
     /// Reads TileModel without a null check, so the model must be set before this is bound or read.
     /// </summary>
-    public Geometry PathData => TileModel.TileIcon.ToPathGeometry();
+    public Geometry PathData => TileModel.Path.PathMarkupToGeometry();
         
     /// <summary>
     /// Handles whether or not click operations are enabled.
@@ -46,13 +55,13 @@ public class DashboardViewModel : TileViewModelBase
     {
         // A missing or empty Value means the tile points nowhere, so the click does nothing and
         // the navigation callback is not raised.
-        string target = this.TileModel.Model?.Value;
+        string target = this.TileModel.SelectedDashboard?.Value;
         if (string.IsNullOrEmpty(target))
             return;
 
-        // The callback is raised before the open starts, and the Id, not the checked Value, is
+        // The callback is raised before the open starts, and the GUID, not the checked Value, is
         // what gets opened.
-        this.TileModel.DashboardNavigationTileClicked?.Invoke();
-        await this.TileModel.OpenDashboardAsync(this.TileModel.Model.Id);
+        this.LayoutControl.DashboardNavigationTileClicked?.Invoke();
+        await this.TileModel.OpenDashboardAsync(this.TileModel.SelectedDashboard.GUID);
     }
 }

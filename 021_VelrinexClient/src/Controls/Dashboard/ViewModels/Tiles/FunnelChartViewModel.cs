@@ -12,6 +12,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
 /// </summary>
 public class FunnelChartViewModel : ChartViewModel
 {
+    /// <summary>
+    /// The tile the factory builds for this model, hosted by the parent in the given layout.
+    /// </summary>
+    public FunnelChartViewModel(FunnelChartModel model, Interfaces.IParent parent, TileLayoutControlViewModel layoutControl)
+    {
+        Initialize(model, parent, layoutControl);
+    }
+
     private IEnumerable<ChartRecordViewModel> points;
     public IEnumerable<ChartRecordViewModel> Points
     {
@@ -21,19 +29,19 @@ public class FunnelChartViewModel : ChartViewModel
         set
         {
             points = value;
-            this.OnPropertyChanged(x => x.Points);
+            this.OnPropertyChanged(nameof(Points));
         }
     }
 
     public FunnelChartModel TileModel
     {
-        get => GetValue() as FunnelChartModel;
+        get => base.TileModel as FunnelChartModel;
         set
         {
-            SetValue(value);
+            base.TileModel = value;
             // The chart title depends on the model, so bindings are told to refresh it when the
             // model changes.
-            this.OnPropertyChanged(x => x.ChartTitle);
+            this.OnPropertyChanged(nameof(ChartTitle));
         }
     }
 

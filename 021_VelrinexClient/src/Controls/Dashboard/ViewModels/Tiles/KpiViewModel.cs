@@ -24,6 +24,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 {
     public class KpiViewModel : RefreshableTileViewModel
     {
+        /// <summary>
+        /// The tile the factory builds for this model, hosted by the parent in the given layout.
+        /// </summary>
+        public KpiViewModel(KpiModel model, Interfaces.IParent parent, TileLayoutControlViewModel layoutControl) : this()
+        {
+            Initialize(model, parent, layoutControl);
+        }
+
         #region Private fields
 
         private ThresholdModel _actualThreshold;

@@ -37,6 +37,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 {
     public partial class ListViewModel : RefreshableTileViewModel
     {
+        /// <summary>
+        /// The tile the factory builds for this model, hosted by the parent in the given layout.
+        /// </summary>
+        public ListViewModel(ListModel model, Interfaces.IParent parent, TileLayoutControlViewModel layoutControl) : this()
+        {
+            Initialize(model, parent, layoutControl);
+        }
+
         private void BuildColumns()
         {
             // A saved layout decides both the column set and its order by SortOrder; without one,

@@ -27,6 +27,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 {
 	public class ObjectInfoViewModel : RefreshableTileViewModel
 	{
+	    /// <summary>
+	    /// The tile the factory builds for this model, hosted by the parent in the given layout.
+	    /// </summary>
+	    public ObjectInfoViewModel(ObjectInfoModel model, Interfaces.IParent parent, TileLayoutControlViewModel layoutControl)
+	    {
+	        Initialize(model, parent, layoutControl);
+	    }
+
 		private Velrinex.Database.cFilter _filter;
 		private Velrinex.Database.cFieldNames _fieldNames;
 		private Velrinex.Database.cAggregateFields _aggregateFields;

@@ -15,6 +15,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
     /// </summary>
     public class PieChartViewModel : ChartViewModel
     {
+        /// <summary>
+        /// The tile the factory builds for this model, hosted by the parent in the given layout.
+        /// </summary>
+        public PieChartViewModel(Velrinex.Client.Controls.Dashboard.Models.Tiles.ChartModel model, Interfaces.IParent parent, TileLayoutControlViewModel layoutControl) : this()
+        {
+            Initialize(model, parent, layoutControl);
+        }
+
         private string _argumentDataMember;
         public string ArgumentDataMember
         {

@@ -282,6 +282,17 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             // UsedVariables starts as an empty collection rather than null.
             this.UsedVariables = new ObservableCollection<UsedVariableModel>();
         }
+
+        /// <summary>
+        /// Gives the tile its model, the parent that hosts the dashboard and the layout it sits in
+        /// (the tile constructors the factory calls hand them on here).
+        /// </summary>
+        protected void Initialize(TileModel tileModel, IParent parent, TileLayoutControlViewModel layoutControl)
+        {
+            this.TileModel = tileModel;
+            this.Parent = parent;
+            this.LayoutControl = layoutControl;
+        }
         #endregion
 
         #region Click

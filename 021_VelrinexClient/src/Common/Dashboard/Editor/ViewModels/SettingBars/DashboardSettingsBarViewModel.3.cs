@@ -227,15 +227,15 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     {
                         // In layout mode the settings are saved only when the layout has a model;
                         // otherwise the save is skipped without a message.
-                        case NewDashboardSettingsBar:
+                        case NewDashboardSettingsBar dashboardBar:
                             if (ContentTileLayoutControlViewModel.Model is not null)
-                                await UserDashboardSettingsClient.SaveSettingsAsync(this.Model, ContentTileLayoutControlViewModel.Items);
+                                await dashboardBar.ViewModel.WriteToDatabase(this.Connector);
                             break;
 
-                        case NewTileSettingsBarViewModel:
+                        case NewTileSettingsBarViewModel tileBar:
                             // After a tile is saved, the dashboard selection is reopened to leave
                             // the tile editor.
-                            await UserDashboardSettingsClient.SaveTileSetting(this.Model, this.ContentTileLayoutControlViewModel.Items);
+                            await tileBar.WriteToDatabase();
                             await OpenDashboardSelection();
                             break;
 

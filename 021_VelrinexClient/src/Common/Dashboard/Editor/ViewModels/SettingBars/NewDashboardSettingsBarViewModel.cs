@@ -291,7 +291,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         ? new Tuple<string, string, bool>(tile.TileName, tile.GroupHeader, true)
                         : new Tuple<string, string, bool>(tile.TileName, tile.GroupHeader, tile.GroupBreak));
 
-            return await DashboardModel.SaveSceneAsync(cServerConnector);
+            return await DashboardModel.WriteToDatabase(cServerConnector);
         }
         #endregion
 
