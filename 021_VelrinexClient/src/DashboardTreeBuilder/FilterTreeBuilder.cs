@@ -57,9 +57,9 @@ namespace DashboardTreeBuilder
 
             // The root group row is only created after this check, so a tile with no base object
             // gets no root row at all.
-            if (vm.BaseObjectModel == null) return;
+            if (vm.SelectedDatabaseObject == null) return;
 
-            TreeViewRows.AddRange(await GoThrought(_filter, GetOperator(_filter), vm.Connector, vm.BaseObjectModel.ObjectName,
+            TreeViewRows.AddRange(await GoThrought(_filter, GetOperator(_filter), vm.Connector, vm.SelectedDatabaseObject.Name,
                 allVaribales, localVariables));
         }
 
@@ -85,15 +85,15 @@ namespace DashboardTreeBuilder
         {
             var parent = new TreeViewGroupViewModel
             {
-                TreeViewRowModel = new TreeViewGroupModel()
+                RowModel = new TreeViewGroupModel()
                 {
-                    ID = Guid.NewGuid().ToString(),
-                    Operator = filter.Comparisons.FirstOr(null) != null ? filter.Comparisons.First().Operator.ToOperatorWrapper() : new OperatorWrapper() { Type = Operator.AND }
+                    Id = Guid.NewGuid().ToString(),
+                    SelectedConjunction = filter.Comparisons.FirstOr(null) != null ? filter.Comparisons.First().Conjunction.ToOperatorWrapper() : new OperatorWrapper() { Type = Operator.AND }
                 }
             };
             TreeViewRows.Add(parent);
 
-            return parent.ID;
+            return parent.Id;
         }
 
         /// <summary>
@@ -125,8 +125,8 @@ namespace DashboardTreeBuilder
                         LocalVariables = localVariablesList,
                         Subfilter = new TreeViewSubfilterModel()
                         {
-                            ID = Guid.NewGuid().ToString(),
-                            ParentID = parentId
+                            Id = Guid.NewGuid().ToString(),
+                            ParentId = parentId
                         },
                         Variable = subfilterVariable
                     });
@@ -143,11 +143,11 @@ namespace DashboardTreeBuilder
                 {
                     TreeViewGroupViewModel group = new TreeViewGroupViewModel
                     {
-                        TreeViewRowModel = new TreeViewGroupModel()
+                        RowModel = new TreeViewGroupModel()
                         {
-                            ID = Guid.NewGuid().ToString(),
-                            ParentID = parentId,
-                            Operator = comparison.Filter.Comparisons.FirstOr(null) != null ? comparison.Filter.Comparisons.First().Operator.ToOperatorWrapper() : new OperatorWrapper() { Type = Operator.AND }
+                            Id = Guid.NewGuid().ToString(),
+                            ParentId = parentId,
+                            SelectedConjunction = comparison.Filter.Comparisons.FirstOr(null) != null ? comparison.Filter.Comparisons.First().Conjunction.ToOperatorWrapper() : new OperatorWrapper() { Type = Operator.AND }
                         }
                     };
 
@@ -155,34 +155,34 @@ namespace DashboardTreeBuilder
 
                     // Awaited in order, so child rows keep their order and each comes after its
                     // group row.
-                    var del = await GoThrought(comparison.Filter, group.ID, connector, baseObjectName, allVariablesList, localVariablesList);
+                    var del = await GoThrought(comparison.Filter, group.Id, connector, baseObjectName, allVariablesList, localVariablesList);
                     allNetsins.AddRange(del);
                     continue;
                 }
 
                 // Variable operands are wrapped in view models tied to the connector. Any other
                 // value is passed through as it is.
-                object leftOperand = comparison.Expression1;
-                var foundOperatorVariable = comparison.Expression1 as DashboardVariableModel;
+                object leftOperand = comparison.ComparisonValue;
+                var foundOperatorVariable = comparison.ComparisonValue as DashboardVariableModel;
 
                 if (foundOperatorVariable != null)
                 {
                     leftOperand = new DashboardVariableViewModel
                     {
                         Connector = connector,
-                        Model = foundOperatorVariable
+                        VariableModel = foundOperatorVariable
                     };
                 }
 
-                object rightOperand = comparison.Expression2;
-                var foundOperatorVariable2 = comparison.Expression2 as DashboardVariableModel;
+                object rightOperand = comparison.ComparisonValue2;
+                var foundOperatorVariable2 = comparison.ComparisonValue2 as DashboardVariableModel;
 
                 if (foundOperatorVariable2 != null)
                 {
                     rightOperand = new DashboardVariableViewModel
                     {
                         Connector = connector,
-                        Model = foundOperatorVariable2
+                        VariableModel = foundOperatorVariable2
                     };
                 }
 
@@ -194,11 +194,11 @@ namespace DashboardTreeBuilder
                 {
                     // Looks up the field on the vm's base object through vm.Connector, not through
                     // the connector argument. Nested levels use the same object as the top level.
-                    result = await vm.Connector.GetObjectByName(vm.BaseObjectModel.ObjectName, comparison.FieldName, null);
+                    result = await vm.Connector.GetObjectByName(vm.SelectedDatabaseObject.Name, comparison.FieldName, null);
                 }
 
                 TileFieldModel tileField = new TileFieldModel(result, 0);
-                Criteria criteria = comparison.Type.TranslateDescriptionOperatorForUI().Type;
+                Criteria criteria = comparison.Comparison.TranslateDescriptionOperatorForUI().Type;
 
                 // BETWEEN needs two values, so Expression1 and Expression2 become the lower and
                 // upper operands of a two-value row.
@@ -211,12 +211,12 @@ namespace DashboardTreeBuilder
                         FieldModel = tileField,
                         VarTreeView = leftOperand,
                         VarTreeView2 = rightOperand,
-                        Comparison = comparison.Type.TranslateDescriptionOperatorForUI()
+                        Comparison = comparison.Comparison.TranslateDescriptionOperatorForUI()
                     };
 
                     DatabaseObjectModel baseObject = new DatabaseObjectModel
                     {
-                        ObjectName = baseObjectName
+                        Name = baseObjectName
                     };
 
                     // Comparisons that carry a display field get the variant that wraps a copy of
@@ -249,16 +249,16 @@ namespace DashboardTreeBuilder
                     allNetsins.Add(new TreeViewFieldWithoutValueViewModel()
                     {
                         Connector = connector,
-                        BaseObjectModel = new DatabaseObjectModel()
+                        SelectedDatabaseObject = new DatabaseObjectModel()
                         {
-                            ObjectName = baseObjectName
+                            Name = baseObjectName
                         },
-                        TreeViewRowModel = new TreeViewFieldWithoutValueModel()
+                        RowModel = new TreeViewFieldWithoutValueModel()
                         {
-                            ParentID = parentId,
-                            ID = Guid.NewGuid().ToString(),
+                            ParentId = parentId,
+                            Id = Guid.NewGuid().ToString(),
                             FieldModel = tileField,
-                            Comparison = comparison.Type.TranslateDescriptionOperatorForUI()
+                            Comparison = comparison.Comparison.TranslateDescriptionOperatorForUI()
                         },
                         Variables = allVariablesList,
                         LocalVariables = localVariablesList
@@ -274,15 +274,15 @@ namespace DashboardTreeBuilder
                     Connector = connector,
                     BaseObjectModel = new DatabaseObjectModel
                     {
-                        ObjectName = baseObjectName
+                        Name = baseObjectName
                     },
                     TreeViewRowModel = new TreeViewFieldModel()
                     {
-                        ParentID = parentId,
-                        ID = Guid.NewGuid().ToString(),
+                        ParentId = parentId,
+                        Id = Guid.NewGuid().ToString(),
                         FieldModel = tileField,
                         VarTreeView = leftOperand,
-                        Comparison = comparison.Type.TranslateDescriptionOperatorForUI()
+                        Comparison = comparison.Comparison.TranslateDescriptionOperatorForUI()
                     },
                     Variables = allVariablesList,
                     LocalVariables = localVariablesList
@@ -306,7 +306,7 @@ namespace DashboardTreeBuilder
                 {
                     // If the lookup finds nothing, TileField stays null below and the row is still
                     // added.
-                    displayField = await connector.GetFieldByName(vm.BaseObjectModel.ObjectName, shownField.Name);
+                    displayField = await connector.GetFieldByName(vm.SelectedDatabaseObject.Name, shownField.Name);
                 }
 
                 var treeViewFieldWithVarTreeViewViewModel = new TreeViewFieldWithVarTreeViewViewModel
@@ -314,21 +314,21 @@ namespace DashboardTreeBuilder
                     Connector = connector,
                     BaseObjectModel = new DatabaseObjectModel
                     {
-                        ObjectName = baseObjectName
+                        Name = baseObjectName
                     },
                     TreeViewRowModel = new TreeViewFieldModelWithVarTreeView((TreeViewRowModel)treeViewFieldViewModel.TreeViewRowModel),
                     TileField = displayField != null ? new TileFieldViewModel
                     {
                         Connector = connector,
-                        FieldModel = new TileFieldModel(displayField, 0),
+                        TileFieldModel = new TileFieldModel(displayField, 0),
                         BaseObjectModel = new DatabaseObjectModel
                         {
-                            ObjectName = fieldComparisonWithDisplayField.Expression1OwnerObjectName
+                            Name = fieldComparisonWithDisplayField.Expression1OwnerObjectName
                         }
                     } : null,
                     ObjectNameTileFieldIsOn = new DatabaseObjectModel
                     {
-                        ObjectName = fieldComparisonWithDisplayField.Expression1OwnerObjectName
+                        Name = fieldComparisonWithDisplayField.Expression1OwnerObjectName
                     },
                     Variables = allVariablesList,
                     LocalVariables = localVariablesList

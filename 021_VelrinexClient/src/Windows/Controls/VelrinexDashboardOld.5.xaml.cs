@@ -57,7 +57,7 @@ public partial class VelrinexDashboardOld : UserControl
         // One record is enough: only whether the current mandant has any remote row matters.
         dataTable.MaxRecords = 1;
         await dataTable.FillAsync(filter, null);
-        if (dataTable.Count > 0)
+        if (dataTable.RowCount > 0)
             isLayoutSuspended = true;
 
         // Pivot handlers are attached last, so field changes made during setup do not reach

@@ -31,7 +31,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                 string lName = null;
                 if (item.OriginalField?.DBLabel != null) {
                     lName = item.OriginalField?.DBLabel;
-                } else if (lVariable?.Variable?.FieldMapper != null) {
+                } else if (lVariable?.VariableModel?.FieldMapper != null) {
                     lName = lVariable.VariableModel.FieldMapper.Label;
                 }
 
@@ -61,7 +61,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                 string lName = null;
                 if (item.OriginalField?.DBLabel != null) {
                     lName = item.OriginalField?.DBLabel;
-                } else if (lVariable?.Variable?.FieldMapper != null) {
+                } else if (lVariable?.VariableModel?.FieldMapper != null) {
                     lName = lVariable.VariableModel.FieldMapper.Label;
                 }
 

@@ -215,7 +215,7 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
             editor.CaseInsensitiveAutoSuggest = true;
             editor.DataProvider = variableViewModel.DataProvider;
             editor.ShowSuggestions = true;
-            editor.MultiSelect = variableViewModel.MultiSelect;
+            editor.MultiSelect = variableViewModel.EnableMultiSelect;
             // Loading must finish before the stored value is restored, so that the restored items
             // can be matched against the loaded data.
             await editor.LoadAsync();
@@ -232,7 +232,7 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
             };
             if (variableViewModel.Value != null)
             {
-                if (variableViewModel.MultiSelect)
+                if (variableViewModel.EnableMultiSelect)
                 {
                     // A stored multi-select value is either a List<string> or a comma-joined
                     // string with single quotes. For example, "'a','b'" becomes a and b. Empty

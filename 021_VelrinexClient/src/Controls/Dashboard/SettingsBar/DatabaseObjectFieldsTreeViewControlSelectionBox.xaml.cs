@@ -176,9 +176,9 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
         private void OnSelectField(object sender, SelectFieldEventArgs e)
         {
             TileFieldViewModel args = new TileFieldViewModel();
-            args.ServerConnector = this.Connector;
+            args.Connector = this.Connector;
             args.DatabaseObject = this.SelectedDatabaseObject;
-            args.FieldModel = new TileFieldModel(e.Field, 0);
+            args.TileFieldModel = new TileFieldModel(e.Field, 0);
             this.SelectedField = args;
 
             // The shown text is copied from the box, so SelectedFieldText matches

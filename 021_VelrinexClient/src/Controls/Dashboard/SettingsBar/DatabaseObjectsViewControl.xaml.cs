@@ -138,7 +138,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
 			// only has to wrap the finished list.
 			List<DatabaseObjectModel> models = dataTable.Cast<IDataRow>().Select(row => new DatabaseObjectModel()
 			{
-				ObjectName = row["objectname"].ToString(),
+				Name = row["objectname"].ToString(),
 				TargetTable = row["targettable"].ToString(),
 				Definition = row["definition"].ToString()
 			}).ToList();

@@ -71,19 +71,19 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             switch(e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    TilesView.AddRange(e.NewItems.OfType<TileControlViewModel>());
+                    Tiles.AddRange(e.NewItems.OfType<TileControlViewModel>());
                     break;
 
                 case NotifyCollectionChangedAction.Remove:
                     // Removes by membership in the removed items, so every entry in the view equal
                     // to a removed tile goes, not just one.
-                    TilesView.RemoveAll(t => e.OldItems.Contains(t));
+                    Tiles.RemoveAll(t => e.OldItems.Contains(t));
                     break;
 
                 // Replace and Move are not mirrored here, so the view can drift from the full set
                 // until it is rebuilt.
                 case NotifyCollectionChangedAction.Reset:
-                    TilesView.Clear();
+                    Tiles.Clear();
                     break;
             }
         }
@@ -143,15 +143,15 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             // update cached search text
             filterText = SearchText?.Trim() ?? string.Empty;
 
-            TilesView.Clear();
-            TilesView.AddRange(tiles.Where(MatchesSearchText));
+            Tiles.Clear();
+            Tiles.AddRange(tiles.Where(MatchesSearchText));
         }
 
         #endregion Event Listeners
 
         private void RefreshTiles2()
         {
-            foreach (var viewTile in TilesView)
+            foreach (var viewTile in Tiles)
             {
                 // SingleOrDefault throws if two tiles share an Id.
                 var tile = tiles.SingleOrDefault(t => t.Id == viewTile.Id);
@@ -170,7 +170,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 return true;
 
             var search = SearchText.ToLower();
-            var viewModel = tile.ViewModel;
+            var viewModel = tile.TileViewModel;
             // With a search active, a tile without a view model is hidden.
             if (viewModel == null)
                 return false;

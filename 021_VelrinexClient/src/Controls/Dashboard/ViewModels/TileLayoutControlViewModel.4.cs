@@ -87,7 +87,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 return true;
             }
 
-            if (t.TileViewModel.Model.IsRefreshable)
+            if (t.TileViewModel.TileModel.IsRefreshable)
             {
                 return true;
             }

@@ -56,7 +56,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
                 var variableWithValueParametersWrapper = new VariableWithValueParametersWrapper();
                 // A null value leaves the wrapper's default in place.
-                if (value != null) variableWithValueParametersWrapper.value = value;
+                if (value != null) variableWithValueParametersWrapper.Value = value;
                 var variableWithValue = new DashboardVariableWithValueModel(variable, variableWithValueParametersWrapper);
 
                 if (variableWithValue != null)
@@ -64,7 +64,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     var dashboardVariablesList = _loadedDashboardVariables;
                     VariableViewModelParametersWrapper parameters = new VariableViewModelParametersWrapper()
                     {
-                        variableWithValue = variableWithValue,
+                        VariableWithValueModel = variableWithValue,
                         dashboard = Dashboard,
                         selectedTile = SelectedTile,
                     };

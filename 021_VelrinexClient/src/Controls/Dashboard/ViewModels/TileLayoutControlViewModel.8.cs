@@ -53,7 +53,7 @@ public partial class TileLayoutControlViewModel : ModelBase {
             lock (syncRoot) {
                 if (Variables.All(filterContext.MatchesVariableValue)) {
                     Variables.Add(new DashboardVariableWithValueViewModel(new VariableViewModelParametersWrapper {
-                        VariableWithValue = variableWithValue,
+                        VariableWithValueModel = variableWithValue,
                         IsVisible = filterContext.UsedVariable.IsVisible,
                         Connector = Connector,
                         Context = Context

@@ -101,7 +101,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
 
             // No matching row means this is a new field, so it is inserted without asking. An
             // existing row is replaced only after the user answers Yes.
-            if (WriteJsonRow.DataTable.Rows.Count == 0) {
+            if (WriteJsonRow.Table.Rows.Count == 0) {
                 cFields InsertFields = new();
                 InsertFields.Add("RGUID").Value = DatabaseObjectGuid;
                 // The parent guid is set to the object guid itself.

@@ -76,8 +76,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
                 // Fallback order is the explicit display field, then the default from
                 // SelectBaseItems, then a placeholder string field. A field with a null name
                 // counts as unset.
-                if (DisplayedField != null && DisplayedField.name != null) return DisplayedField;
-                if (DefaultDisplayedField != null && DefaultDisplayedField.name != null) return DefaultDisplayedField;
+                if (DisplayedField != null && DisplayedField.Name != null) return DisplayedField;
+                if (DefaultDisplayedField != null && DefaultDisplayedField.Name != null) return DefaultDisplayedField;
                 // The placeholder is a new instance on each call, so reference comparisons between
                 // reads never match.
                 return new cField("select value", eFieldType.Text);
@@ -112,10 +112,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
 
         public SelectableDashboardVariableWithValueModel VariableModel
         {
-            get { return BaseVariableModel as SelectableDashboardVariableWithValueModel; }
+            get { return base.VariableModel as SelectableDashboardVariableWithValueModel; }
             set
             {
-                BaseVariableModel = value;
+                base.VariableModel = value;
                 OnPropertyChanged(nameof(VariableModel));
             }
         }
@@ -124,7 +124,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
         /// Reads the filter from the base model on each access. No change notification is raised
         /// here.
         /// </summary>
-        public cFilter SelectionBoxFilter => BaseVariableModel.VariableFilter;
+        public cFilter SelectionBoxFilter => base.VariableModel.VariableFilter;
         public cFilter CalculatedSelectionBoxFilter
         {
             get { return calculatedSelectionBoxFilter; }
@@ -151,7 +151,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
             base(variableParameters)
         {
             // VariableModel is set first so the remaining assignments run against the new model.
-            VariableModel = variableParameters.BaseVariableModel as SelectableDashboardVariableWithValueModel;
+            VariableModel = variableParameters.base.VariableModel as SelectableDashboardVariableWithValueModel;
             DisplayedField = variableParameters.DisplayedField;
             DatabaseObject = variableParameters.DatabaseObject;
             optionalObjects = variableParameters.OptionalAssociatedDatabaseObjects;

@@ -93,7 +93,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
 
                 return new DashboardVariableWithValueViewModel(new VariableViewModelParametersWrapper
                 {
-                    ServerConnector = ServerConnector,
+                    Connector = ServerConnector,
                     DashboardVariableWithValueModel = dashboardVariable
                 });
             }
@@ -133,7 +133,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
 
                 var viewModel = new DashboardVariableWithValueViewModel(new VariableViewModelParametersWrapper
                 {
-                    ServerConnector = ServerConnector,
+                    Connector = ServerConnector,
                     DashboardVariableWithValueModel = dashboardVariable,
                     Field = new cField(fieldName),
                     TableName = tableName,
@@ -154,7 +154,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
             };
             return new DashboardVariableWithValueViewModel(new VariableViewModelParametersWrapper
             {
-                ServerConnector = ServerConnector,
+                Connector = ServerConnector,
                 DashboardVariableWithValueModel = dashboardVariable
             });
         }

@@ -21,17 +21,17 @@ public partial class ReportViewModel : ModelBase
         switch (Model.Filter.Type)
         {
             case ListTileSource.Sql:
-                return await RunSqlAsync(_connector, sqlText, _connector.Timeout);
+                return await RunSqlAsync(Connector, sqlText, Connector.Timeout);
             case ListTileSource.LuaSql:
                 // The script's string result is run as the SQL query, with the connector's
                 // timeout.
-                var tableSql = await RunLuaScript<string>(_connector, Model.LuaScript);
+                var tableSql = await RunLuaScript<string>(Connector, Model.LuaScript);
                 if (tableSql is null)
                 {
                     return null;
                 }
 
-                return await RunSqlAsync(_connector, tableSql, _connector.Timeout);
+                return await RunSqlAsync(Connector, tableSql, Connector.Timeout);
             case ListTileSource.LuaDataTable:
                 // An empty script returns null before the script runner is called.
                 if (string.IsNullOrEmpty(Model.LuaScript))
@@ -39,7 +39,7 @@ public partial class ReportViewModel : ModelBase
                     return null;
                 }
 
-                var listData = await RunLuaScript<IListData>(_connector, Model.LuaScript);
+                var listData = await RunLuaScript<IListData>(Connector, Model.LuaScript);
                 if (listData is null)
                 {
                     return null;
@@ -53,7 +53,7 @@ public partial class ReportViewModel : ModelBase
                 // variables fetched above are left unused.
                 if (ParentReport != null)
                 {
-                    filter = await getFilterWithVariables(_connector);
+                    filter = await getFilterWithVariables(Connector);
                 }
                 else
                 {
@@ -61,10 +61,10 @@ public partial class ReportViewModel : ModelBase
                         variables.Select(variable => variable.Model),
                         Variables.Select(ToVariableWithValue),
                         Model.FilterText,
-                        _connector);
+                        Connector);
                 }
 
-                return await FetchDataTableAsync(_connector, filter, _connector.Timeout);
+                return await FetchDataTableAsync(Connector, filter, Connector.Timeout);
         }
 
         return null;

@@ -59,9 +59,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                     // Any other aggregation type adds the column but no aggregate entry for it.
                     switch (field.Aggregation.Type)
                     {
-                        case Aggregation.EACH_ROW: aggregate_fields.add(field.DataMember, eFieldAggregate.GROUP_BY); break;
-                        case Aggregation.MINIMUM: aggregate_fields.add(field.DataMember, eFieldAggregate.MIN); break;
-                        case Aggregation.MAXIMUM: aggregate_fields.add(field.DataMember, eFieldAggregate.MAX); break;
+                        case Aggregation.EACH_ROW: aggregate_fields.Add(field.DataMember, eFieldAggregate.GROUP_BY); break;
+                        case Aggregation.MINIMUM: aggregate_fields.Add(field.DataMember, eFieldAggregate.MIN); break;
+                        case Aggregation.MAXIMUM: aggregate_fields.Add(field.DataMember, eFieldAggregate.MAX); break;
                     }
                 }
                 if (hasOrderBy)

@@ -250,7 +250,7 @@ public partial class ReportViewModel : ModelBase
         {
             var tmpField = this.DataTable.Fields.GetFieldByAlias(fieldDetails.Alias);
             if (tmpField != null)
-                tmpField.KopfzeileAlias = fieldDetails.Caption;
+                tmpField.KopfzeileAlias = fieldDetails.FieldCaption;
         }
     }
 

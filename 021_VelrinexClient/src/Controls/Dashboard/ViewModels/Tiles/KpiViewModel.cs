@@ -206,7 +206,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             {
                 UIThread.Invoke(() =>
                 {
-                    TileBackground = ActualThreshold.BackgroundColor.Brush;
+                    Background = ActualThreshold.BackgroundColor.ToBrush();
                 }, false);
             }
         }
@@ -293,7 +293,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         {
             UIThread.Invoke(() =>
             {
-                var format = string.IsNullOrEmpty(TileModel.BenchmarkValueFormat) ? "{0}" : TileModel.BenchmarkValueFormat;
+                var format = string.IsNullOrEmpty(TileModel.BenchmarkValueFormatString) ? "{0}" : TileModel.BenchmarkValueFormatString;
                 BenchmarkValueText = string.Format(format, BenchmarkValue);
             }, false);
             // Benchmark changes also recalculate, so whichever value arrives last produces the

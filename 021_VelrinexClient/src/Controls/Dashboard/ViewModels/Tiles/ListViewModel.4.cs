@@ -89,7 +89,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
             ServerConnectorDataTable data = new ServerConnectorDataTable(connector, tableName, fieldNames);
             data.MaxRecords = maxRows;
-            await data.Open(filter.FinalFilter, aggregateFields, orderBy, null);
+            await data.Open(filter.Filter, aggregateFields, orderBy, null);
 
             // The record count is updated only after the select has been awaited, so it reflects
             // the rows returned under the filter and the MaxRows cap.

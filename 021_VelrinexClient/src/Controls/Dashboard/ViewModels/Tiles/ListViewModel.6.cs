@@ -17,7 +17,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles {
 				if (dataTableTask != null) {
 					var dataTable = await dataTableTask;
 					if (dataTable != null) {
-						OnDataLoaded(dataTable.DataTable);
+						OnDataLoaded(dataTable.Table);
 						return;
 					}
 				}

@@ -213,7 +213,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         protected async Task<ServerConnectorDataTable> GetDatabaseObjectDataTable(IServerConnector connector, FinalFilterWithVariablesModel filter)
         {
             var dataTable = await connector.GetDataTableAsync(Fields.tableSpec.scan(),
-                filter.FinalFilter.ToWithVariablesList(),
+                filter.Filter.ToWithVariablesList(),
                 filter.VariablesCollection.ToVariableCollectionWithValues(connector.Application), connector, TextFormat);
 
             return dataTable;

@@ -61,11 +61,11 @@ public partial class DashboardSettingsBarViewModel : ModelBase
             // loaded before the panel is shown.
             if (setting == null)
             {
-                item.ViewModel.Variable = new DashboardVariableModel();
+                item.ViewModel.VariableModel = new DashboardVariableModel();
             }
             else
             {
-                item.ViewModel.Variable = await Dashboard.GetVariableAsync(setting.Name, "");
+                item.ViewModel.VariableModel = await Dashboard.GetVariableAsync(setting.Name, "");
             }
 
             // The panel is assigned only after the variable is set, so it never appears with an

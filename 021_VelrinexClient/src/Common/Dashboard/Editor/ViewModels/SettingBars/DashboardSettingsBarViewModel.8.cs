@@ -45,13 +45,13 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     string? errorMessage = null;
                     // A query that fails validation stops the save with its message shown, and the
                     // report settings panel stays open.
-                    if (!TryValidate(reportContent.ViewModel.Report.Query, ref errorMessage))
+                    if (!TryValidate(reportContent.ViewModel.ReportModel.Query, ref errorMessage))
                     {
                         VelrinexMessageBox.Show(errorMessage, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                         return;
                     }
 
-                    if (await reportContent.ViewModel.Report.SaveAsync(this.Connector, false))
+                    if (await reportContent.ViewModel.ReportModel.SaveAsync(this.Connector, false))
                         this.CloseBroadcastContent();
                 }
                 else if (this.CurrentSettingsBar is NewTileSettingsBarViewModel viewModel)

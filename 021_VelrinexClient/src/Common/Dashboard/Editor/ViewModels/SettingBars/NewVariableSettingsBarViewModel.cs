@@ -193,12 +193,12 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             get
             {
-                return VariableModel.NewSelectionBoxFilter;
+                return VariableModel.SelectionBoxFilter;
 
             }
             set
             {
-                VariableModel.NewSelectionBoxFilter = value;
+                VariableModel.SelectionBoxFilter = value;
                 // The filter is stored in two places, the model and the child view model, so that
                 // the editor control and the saved variable show the same value.
                 SelectionBoxFilterViewModel.SettingValue = value;

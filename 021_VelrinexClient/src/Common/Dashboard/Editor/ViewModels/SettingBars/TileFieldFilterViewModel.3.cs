@@ -57,7 +57,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         {
                             Connection = Connection,
                             SourceTable = SourceTable,
-                            Model = new TreeViewFieldWithValue2ModelWithVarTreeView((TreeViewRowModel)fieldViewModel.Model),
+                            Model = new TreeViewFieldWithValue2ModelWithVarTreeView((TreeViewRowModel)fieldViewModel.RowModel),
                             Variables = variables.Where(CanFilterByVariable).OrderBy(x => x.Name),
                             Tile = Tile
                         };
@@ -108,7 +108,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         {
                             Connection = Connection,
                             SourceTable = SourceTable,
-                            Model = new TreeViewFieldModelWithVarTreeView((TreeViewRowModel)fieldViewModel.Model),
+                            Model = new TreeViewFieldModelWithVarTreeView((TreeViewRowModel)fieldViewModel.RowModel),
                             Variables = variables.Where(IsVariableVisible).OrderBy(x => x.Name),
                             Tile = Tile
                         };
@@ -129,7 +129,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         {
                             Connection = Connection,
                             SourceTable = SourceTable,
-                            Model = new TreeViewFieldModel(withoutValue.Field),
+                            RowModel = new TreeViewFieldModel(withoutValue.Field),
                             Variables = variables.Where(MatchesVariableFilter).OrderBy(x => x.Name),
                             Tile = Tile
                         };

@@ -59,7 +59,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     {
                         Data = new TreeViewGroupModel()
                         {
-                            ID = $"{Guid.NewGuid()}",
+                            Id = $"{Guid.NewGuid()}",
                             Bracet_Operator = nameof(Operator.AND),
                         },
                         IsChecked = false,

@@ -37,7 +37,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     // element never share an ID.
                     Items.Insert(row, new TreeViewSubfilterViewModel()
                     {
-                        Model = new TreeViewSubfilterModel()
+                        RowModel = new TreeViewSubfilterModel()
                         {
                             BelowNr = Guid.NewGuid().ToString(),
                             RelativeToNr = groupElement.Nr
@@ -60,7 +60,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         // rather than IsVariableRequired.
                         Items.Insert(row, new TreeViewSubfilterViewModel()
                         {
-                            Model = new TreeViewSubfilterModel()
+                            RowModel = new TreeViewSubfilterModel()
                             {
                                 BelowNr = Guid.NewGuid().ToString(),
                                 RelativeToNr = fieldFilterElement.Nr
