@@ -30,7 +30,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
                 desktop = value;
                 // Setting the desktop raises a change for DashboardAggregatedFiltersList rather
                 // than for Desktop itself, because that list depends on the desktop.
-                OnPropertyChange(nameof(DashboardAggregatedFiltersList));
+                OnPropertyChanged(nameof(DashboardAggregatedFiltersList));
             }
         }
 
@@ -51,7 +51,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
             set
             {
                 databaseObject = value;
-                OnPropertyChange(nameof(DatabaseObject));
+                OnPropertyChanged(nameof(DatabaseObject));
             }
         }
 
@@ -61,7 +61,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
             set
             {
                 displayedField = value;
-                OnPropertyChange(nameof(DisplayedField));
+                OnPropertyChanged(nameof(DisplayedField));
             }
         }
 
@@ -76,8 +76,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
                 // Fallback order is the explicit display field, then the default from
                 // SelectBaseItems, then a placeholder string field. A field with a null name
                 // counts as unset.
-                if (DisplayedField != null && DisplayedField.name != null) return DisplayedField;
-                if (DefaultDisplayedField != null && DefaultDisplayedField.name != null) return DefaultDisplayedField;
+                if (DisplayedField != null && DisplayedField.Name != null) return DisplayedField;
+                if (DefaultDisplayedField != null && DefaultDisplayedField.Name != null) return DefaultDisplayedField;
                 // The placeholder is a new instance on each call, so reference comparisons between
                 // reads never match.
                 return new cField("select value", eFieldType.Text);
@@ -104,7 +104,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
             {
                 // The setter writes into SelectBaseItems without the null check the getter makes.
                 SelectBaseItems.DatabaseObject = value;
-                OnPropertyChange(nameof(SelectedDatabaseObjectName));
+                OnPropertyChanged(nameof(SelectedDatabaseObjectName));
             }
         }
 
@@ -112,11 +112,11 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
 
         public SelectableDashboardVariableWithValueModel VariableModel
         {
-            get { return BaseVariableModel as SelectableDashboardVariableWithValueModel; }
+            get { return base.VariableModel as SelectableDashboardVariableWithValueModel; }
             set
             {
-                BaseVariableModel = value;
-                OnPropertyChange(nameof(VariableModel));
+                base.VariableModel = value;
+                OnPropertyChanged(nameof(VariableModel));
             }
         }
 
@@ -124,14 +124,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
         /// Reads the filter from the base model on each access. No change notification is raised
         /// here.
         /// </summary>
-        public cFilter SelectionBoxFilter => BaseVariableModel.VariableFilter;
+        public cFilter SelectionBoxFilter => base.VariableModel.VariableFilter;
         public cFilter CalculatedSelectionBoxFilter
         {
             get { return calculatedSelectionBoxFilter; }
             set
             {
                 calculatedSelectionBoxFilter = value;
-                OnPropertyChange(nameof(CalculatedSelectionBoxFilter));
+                OnPropertyChanged(nameof(CalculatedSelectionBoxFilter));
             }
         }
 
@@ -151,7 +151,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
             base(variableParameters)
         {
             // VariableModel is set first so the remaining assignments run against the new model.
-            VariableModel = variableParameters.BaseVariableModel as SelectableDashboardVariableWithValueModel;
+            VariableModel = variableParameters.base.VariableModel as SelectableDashboardVariableWithValueModel;
             DisplayedField = variableParameters.DisplayedField;
             DatabaseObject = variableParameters.DatabaseObject;
             optionalObjects = variableParameters.OptionalAssociatedDatabaseObjects;

@@ -24,6 +24,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 {
     public class KpiViewModel : RefreshableTileViewModel
     {
+        /// <summary>
+        /// The tile the factory builds for this model, hosted by the parent in the given layout.
+        /// </summary>
+        public KpiViewModel(KpiModel model, Interfaces.IParent parent, TileLayoutControlViewModel layoutControl) : this()
+        {
+            Initialize(model, parent, layoutControl);
+        }
+
         #region Private fields
 
         private ThresholdModel _actualThreshold;
@@ -198,7 +206,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             {
                 UIThread.Invoke(() =>
                 {
-                    TileBackground = ActualThreshold.BackgroundColor.Brush;
+                    Background = ActualThreshold.BackgroundColor.ToBrush();
                 }, false);
             }
         }
@@ -285,7 +293,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         {
             UIThread.Invoke(() =>
             {
-                var format = string.IsNullOrEmpty(TileModel.BenchmarkValueFormat) ? "{0}" : TileModel.BenchmarkValueFormat;
+                var format = string.IsNullOrEmpty(TileModel.BenchmarkValueFormatString) ? "{0}" : TileModel.BenchmarkValueFormatString;
                 BenchmarkValueText = string.Format(format, BenchmarkValue);
             }, false);
             // Benchmark changes also recalculate, so whichever value arrives last produces the
@@ -458,8 +466,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             }
             catch (Exception ex)
             {
-                var message = string.Format(KpiTileResources.LuaErrorFormat, string.Concat(Title, ": ", ex.Message));
-                LogException(ex, message, true, LogLevel.Error, "ExecuteLuaScript");
+                var message = string.Format(KpiTileResources.LuaErrorFormat, string.Concat(TileCaption, ": ", ex.Message));
+                this.LogException(ex, message, true, LogLevel.Error, "ExecuteLuaScript");
             }
             finally
             {

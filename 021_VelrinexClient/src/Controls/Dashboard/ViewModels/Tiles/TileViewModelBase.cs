@@ -86,6 +86,26 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         #endregion
 
+        #region IsEditing
+
+        private bool _isEditing;
+
+        /// <summary>
+        /// True while the tile is being edited in the dashboard's settings; a click then opens
+        /// the tile's own action instead of its data.
+        /// </summary>
+        public bool IsEditing
+        {
+            get => _isEditing;
+            set
+            {
+                _isEditing = value;
+                OnPropertyChanged();
+            }
+        }
+
+        #endregion
+
         #region TileCacheable
         private bool _isTileCacheable;
         public bool IsTileCacheable
@@ -261,6 +281,17 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         {
             // UsedVariables starts as an empty collection rather than null.
             this.UsedVariables = new ObservableCollection<UsedVariableModel>();
+        }
+
+        /// <summary>
+        /// Gives the tile its model, the parent that hosts the dashboard and the layout it sits in
+        /// (the tile constructors the factory calls hand them on here).
+        /// </summary>
+        protected void Initialize(TileModel tileModel, IParent parent, TileLayoutControlViewModel layoutControl)
+        {
+            this.TileModel = tileModel;
+            this.Parent = parent;
+            this.LayoutControl = layoutControl;
         }
         #endregion
 

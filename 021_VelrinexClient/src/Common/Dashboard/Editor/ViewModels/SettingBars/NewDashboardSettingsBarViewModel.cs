@@ -252,7 +252,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             }
             catch (System.Exception e)
             {
-                Logger.Log(this, e, e.Message, includeStack: true, logLevel: global::Common.Logging.LogLevel.Error);
+                this.Log(e, e.Message, true, global::Common.Logging.LogLevel.Error);
             }
         }
         #endregion
@@ -291,7 +291,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         ? new Tuple<string, string, bool>(tile.TileName, tile.GroupHeader, true)
                         : new Tuple<string, string, bool>(tile.TileName, tile.GroupHeader, tile.GroupBreak));
 
-            return await DashboardModel.SaveSceneAsync(cServerConnector);
+            return await DashboardModel.WriteToDatabase(cServerConnector);
         }
         #endregion
 
