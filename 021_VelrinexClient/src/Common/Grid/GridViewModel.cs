@@ -489,7 +489,7 @@ namespace Velrinex.Client.Common.Grid
 			if (dataTable != null)
 				DataTable = dataTable;
 
-			ResetDataSource(DataTable.GetDataRows());
+			ResetDataSource(DataTable.Rows);
 		}
 
 		public GridWorkMenu? WorkMenuOwn => (GridWorkMenu?)base.WorkMenuOwn;

@@ -108,7 +108,7 @@ namespace Velrinex.Client.Common.Grid
         public static GridViewModel CreateListTile(ListViewModel listTileViewModel)
         {
 
-            return new GridViewModel(GridType.Tile).UpdateListTile(listTileViewModel);
+            return GridViewModel.Create(GridType.Tile).UpdateListTile(listTileViewModel);
         }
 
         /// <summary>

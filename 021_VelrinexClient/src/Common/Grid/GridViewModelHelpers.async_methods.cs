@@ -58,7 +58,7 @@ namespace Velrinex.Client.Common.Grid
 
 		public static async Task<GridViewModel> CreateObjectInfo(ObjectInfoGridArgs args)
 		{
-			return await InitializeObjectInfo(new GridViewModel(GridType.ObjectInfo), args);
+			return await InitializeObjectInfo(GridViewModel.Create(GridType.ObjectInfo), args);
 		}
 	}
 }

@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls
 
             cFilter filter = new();
             filter.Comparisons.Add(new cFilterComparison(ExtensionsDatabase.cTags.ObjectGuid, eFieldComparison.Equal,
-                ConnectorDataTable.Connector.GetObjectGuid(ConnectorDataTable.ObjectName)));
+                ConnectorDataTable.Connector.GetDatabaseObjectGUID(ConnectorDataTable.ObjectName)));
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, ExtensionsDatabase.cTags.Type, eFieldComparison.Equal, ExtensionsDatabase.cTags.TypeGrid));
             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, cTags.tag_DISPLAY_NAME, eFieldComparison.Equal, name));
             await table.WaitReadAsync(filter, null);

@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls {
 			}
 			// The server object is fetched once before the loop, so every file uses the same
 			// storage mode.
-			var ServerObject = await ConnectorDataTable.Connector.GetServerObjectAsync(ConnectorDataTable.ObjectName);
+			var ServerObject = await ConnectorDataTable.Connector.GetObjectInfo(ConnectorDataTable.ObjectName);
 			foreach (string CurrentFile in files) {
 				LogWriter.Info(this, "" + CurrentFile + "", null, "");
 				try {
@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls {
 						var FileName = await ConnectorDataTable.Connector.GetFileFieldNameAsync(ConnectorDataTable.ObjectName);
 						var FilePath = GetSelectedKeyValues(true);
 						if (FileName.Length > 0) {
-							var children = await ConnectorDataTable.Connector.GetChildDatabaseObjectsAsync(ConnectorDataTable.ObjectName);
+							var children = await ConnectorDataTable.Connector.GetObjectChildDatabaseObjects(ConnectorDataTable.ObjectName);
 							var ChildObject = children[FileName];
 							// When the child has a link field, the key values are replaced by that
 							// field's value from the loaded row. If no row loads, the key values

@@ -80,7 +80,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (string.IsNullOrEmpty(valueText) || string.IsNullOrEmpty(labelText))
             {
-                cChildDatabaseObjects childObjects = await Connector.GetChildDatabaseObjectsAsync(ConnectorDataTable.ObjectName);
+                cChildDatabaseObjects childObjects = await Connector.GetObjectChildDatabaseObjects(ConnectorDataTable.ObjectName);
 
                 // SingleOrDefault throws when more than one visible child object exists, so this
                 // path assumes at most one. When there are none, the fallbacks below are skipped

@@ -130,7 +130,7 @@ namespace Velrinex.Client.Windows.Controls
                 return false;
             }
 
-            string baseObjectName = ConnectorDataTable.Connector.GetBaseObjectName(ConnectorDataTable.ObjectName);
+            string baseObjectName = ConnectorDataTable.Connector.GetDatabaseObjectBaseName(ConnectorDataTable.ObjectName);
             if (string.Equals(baseObjectName, "", StringComparison.OrdinalIgnoreCase))
             {
                 return true;

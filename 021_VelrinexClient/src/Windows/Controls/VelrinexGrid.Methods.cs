@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 fieldNames = new cFieldNames();
 
-                var fields = await connector.GetFieldsAsync(objectName, false);
+                var fields = await connector.GetObjectFields(objectName, false);
 
                 int num = 0;
 
@@ -74,7 +74,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
 
-            var allFields = await connector.GetFieldsAsync(objectName, false);
+            var allFields = await connector.GetObjectFields(objectName, false);
 
             // Key fields are appended even past that limit, and only if they are not already
             // present, so they never appear twice.
