@@ -48,13 +48,13 @@ namespace Velrinex.Client.Windows.Controls
                     new PropertyMetadata(null));
 
             // Every change to ValueGuid, including one coming from a binding, is passed on to
-            // SetValue as a string.
+            // ChangeValueGuid, which applies a new string value.
             ValueGuidProperty =
             DependencyProperty.Register("ValueGuid", typeof(string),
                 typeof(VelrinexSelectionbox),
                 new PropertyMetadata(
                     new PropertyChangedCallback((s, e) => {
-                            ((VelrinexSelectionbox)s).SetValue(e.NewValue.ToString());
+                            ((VelrinexSelectionbox)s).ChangeValueGuid(e);
                         }
                     )));
         }
