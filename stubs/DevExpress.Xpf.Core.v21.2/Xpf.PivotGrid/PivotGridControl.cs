@@ -25,6 +25,31 @@ namespace DevExpress.Xpf.PivotGrid
 
         public ObservableCollection<PivotGridField> Fields { get; } = new ObservableCollection<PivotGridField>();
 
+        private int updateLock;
+
+        /// <summary>The rows the grid sums up; kept, the stand-in computes no cells from them.</summary>
+        public object DataSource { get; set; }
+
+        /// <summary>Whether the grid shows its loading panel.</summary>
+        public bool ShowLoadingPanel { get; set; }
+
+        /// <summary>True between BeginUpdate and the matching EndUpdate.</summary>
+        public bool IsLoading => updateLock > 0;
+
+        /// <summary>Holds back the grid's updates until the matching EndUpdate.</summary>
+        public void BeginUpdate()
+        {
+            updateLock++;
+        }
+
+        public void EndUpdate()
+        {
+            if (updateLock > 0)
+            {
+                updateLock--;
+            }
+        }
+
         /// <summary>A source the layout is taken from; kept, the stand-in reads no layout from it.</summary>
         public object LayoutSource { get; set; }
 

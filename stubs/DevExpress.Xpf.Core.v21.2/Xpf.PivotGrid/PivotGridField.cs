@@ -58,6 +58,12 @@ namespace DevExpress.Xpf.PivotGrid
 
         public FieldGroupInterval GroupInterval { get; set; }
 
+        /// <summary>Whether the user may drag the field to another area.</summary>
+        public bool AllowDrag { get; set; } = true;
+
+        /// <summary>The areas the field may be put in.</summary>
+        public FieldAllowedAreas AllowedAreas { get; set; } = FieldAllowedAreas.All;
+
         public bool AllowExpand { get; set; } = true;
 
         public bool AllowFilter { get; set; } = true;

@@ -2,6 +2,7 @@ using ActiproSoftware.Windows.Extensions;
 using DevExpress.Xpf.Charts;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Database;
 using Velrinex.Types;
 using System;

@@ -28,7 +28,7 @@ namespace Velrinex.Client.Windows.Controls
             // it, which leaves no period selected and keeps the figures already shown.
             if (Convert.ToBoolean(tbDay.IsChecked))
             {
-                await LoadDashboard();
+                await LoadDashboardDataAsync();
             }
         }
 
@@ -48,7 +48,7 @@ namespace Velrinex.Client.Windows.Controls
             // A reload happens only when this click left the button checked.
             if (Convert.ToBoolean(tbLast2Years.IsChecked))
             {
-                await LoadDashboard();
+                await LoadDashboardDataAsync();
             }
         }
 
@@ -67,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (Convert.ToBoolean(tbLast3Years.IsChecked))
             {
-                await LoadDashboard();
+                await LoadDashboardDataAsync();
             }
         }
     }

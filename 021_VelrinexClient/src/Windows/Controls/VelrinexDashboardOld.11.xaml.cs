@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Awaited inside an async void handler, so an exception thrown by LoadDataAsync is
                 // not caught here.
-                await LoadDataAsync();
+                await LoadDashboardDataAsync();
             }
         }
 
@@ -67,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (Convert.ToBoolean(tbLastMonth.IsChecked))
             {
-                await LoadDataAsync();
+                await LoadDashboardDataAsync();
             }
         }
 
@@ -89,7 +89,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (Convert.ToBoolean(tbLastQuarter.IsChecked))
             {
-                await LoadDataAsync();
+                await LoadDashboardDataAsync();
             }
         }
     }

@@ -22,7 +22,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // IsChecked is a nullable bool, so only an explicit true triggers the reload.
             if (tbLastYear.IsChecked == true)
-                await LoadDataAsync();
+                await LoadDashboardDataAsync();
         }
 
         private async void tbMonth_Checked(object sender, RoutedEventArgs e)
@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
             tbLast4Years.IsChecked = false;
 
             if (tbMonth.IsChecked == true)
-                await LoadDataAsync();
+                await LoadDashboardDataAsync();
         }
 
         private async void tbProductGroups_Changed(object sender, RoutedEventArgs e)
@@ -56,7 +56,7 @@ namespace Velrinex.Client.Windows.Controls
             // Products are reloaded before the data so the figures use the new group's product
             // list.
             await LoadProductsAsync();
-            await LoadDataAsync();
+            await LoadDashboardDataAsync();
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Velrinex.Client.Windows.Controls {
 			// button is actually checked; clearing the other period buttons above can fire their
 			// handlers too.
 			if (Convert.ToBoolean(tbQuarter.IsChecked)) {
-				await LoadDataAsync();
+				await LoadDashboardDataAsync();
 			}
 		}
 
@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Controls {
 				// Filter entries must load before the data refresh that uses the selected filter.
 				await LoadFilterItemsAsync();
 
-				await LoadDataAsync();
+				await LoadDashboardDataAsync();
 			}
 			else {
 				// Unchecking here re-enters this handler only through Unchecked, not Checked, so
@@ -51,7 +51,7 @@ namespace Velrinex.Client.Windows.Controls {
 
 				await LoadFilterItemsAsync();
 
-				await LoadDataAsync();
+				await LoadDashboardDataAsync();
 			}
 			else {
 				if (tbSuppliers.IsChecked == true) {

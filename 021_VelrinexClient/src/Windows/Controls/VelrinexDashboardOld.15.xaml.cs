@@ -26,7 +26,7 @@ namespace Velrinex.Client.Windows.Controls
             // A click that unchecks the week button leaves no period selected, so nothing is
             // reloaded.
             if (tbWeek.IsChecked == true)
-                await LoadDashboardAsync();
+                await LoadDashboardDataAsync();
         }
 
         private async void TbYear_Click(object sender, RoutedEventArgs e)
@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
             // Reloads only when this click left the year button checked; unchecking it skips the
             // reload.
             if (tbYear.IsChecked == true)
-                await LoadDashboardAsync();
+                await LoadDashboardDataAsync();
         }
     }
 }

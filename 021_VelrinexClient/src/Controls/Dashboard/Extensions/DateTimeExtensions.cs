@@ -103,6 +103,23 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
         }
 
         /// <summary>
+        /// Returns the first day of the quarter of the given date (1 January, 1 April, 1 July or
+        /// 1 October).
+        /// </summary>
+        public static DateTime StartOfQuarter(this DateTime dt)
+        {
+            return new DateTime(dt.Year, (dt.Month - 1) / 3 * 3 + 1, 1, 0, 0, 0, 0);
+        }
+
+        /// <summary>
+        /// Returns the last day of the quarter of the given date, at midnight like EndOfMonth.
+        /// </summary>
+        public static DateTime EndOfQuarter(this DateTime dt)
+        {
+            return dt.StartOfQuarter().AddMonths(2).EndOfMonth();
+        }
+
+        /// <summary>
         /// Gets the start of the month from a datetime instance.
         /// </summary>
         /// <param name="dt">DateTime date.</param>

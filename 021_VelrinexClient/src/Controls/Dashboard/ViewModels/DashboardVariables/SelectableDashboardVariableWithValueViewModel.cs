@@ -67,14 +67,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
 
         public cField DefaultDisplayedField
         {
-            get { return SelectBaseItems.DefaultDisplayedField; }
+            get { return VariableModel.DefaultDisplayField; }
         }
         public cField Field
         {
             get
             {
                 // Fallback order is the explicit display field, then the default from
-                // SelectBaseItems, then a placeholder string field. A field with a null name
+                // the variable model, then a placeholder string field. A field with a null name
                 // counts as unset.
                 if (DisplayedField != null && DisplayedField.Name != null) return DisplayedField;
                 if (DefaultDisplayedField != null && DefaultDisplayedField.Name != null) return DefaultDisplayedField;
@@ -88,22 +88,22 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
         {
             get
             {
-                if (SelectBaseItems == null)
+                if (VariableModel == null)
                     return null;
-                if (SelectBaseItems.DatabaseObject == null && SelectBaseItems.SelectedDatabaseObject == null)
+                if (VariableModel.SelectedDatabaseObjectName == null && VariableModel.SelectedDatabaseObject == null)
                     return null;
                 // A non-empty DatabaseObject name takes precedence over the selected object. An
                 // empty string falls through to the selected object's name.
-                if (!String.IsNullOrEmpty(SelectBaseItems.DatabaseObject))
-                    return SelectBaseItems.DatabaseObject;
-                if (SelectBaseItems.SelectedDatabaseObject != null)
-                    return SelectBaseItems.SelectedDatabaseObject.name;
+                if (!String.IsNullOrEmpty(VariableModel.SelectedDatabaseObjectName))
+                    return VariableModel.SelectedDatabaseObjectName;
+                if (VariableModel.SelectedDatabaseObject != null)
+                    return VariableModel.SelectedDatabaseObject.Name;
                 return null;
             }
             set
             {
-                // The setter writes into SelectBaseItems without the null check the getter makes.
-                SelectBaseItems.DatabaseObject = value;
+                // The setter writes into the variable model without the null check the getter makes.
+                VariableModel.SelectedDatabaseObjectName = value;
                 OnPropertyChanged(nameof(SelectedDatabaseObjectName));
             }
         }
@@ -124,7 +124,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
         /// Reads the filter from the base model on each access. No change notification is raised
         /// here.
         /// </summary>
-        public cFilter SelectionBoxFilter => base.VariableModel.VariableFilter;
+        public cFilter SelectionBoxFilter => base.VariableModel.SelectionBoxFilter;
         public cFilter CalculatedSelectionBoxFilter
         {
             get { return calculatedSelectionBoxFilter; }
@@ -151,7 +151,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
             base(variableParameters)
         {
             // VariableModel is set first so the remaining assignments run against the new model.
-            VariableModel = variableParameters.base.VariableModel as SelectableDashboardVariableWithValueModel;
+            VariableModel = variableParameters.VariableWithValueModel as SelectableDashboardVariableWithValueModel;
             DisplayedField = variableParameters.DisplayedField;
             DatabaseObject = variableParameters.DatabaseObject;
             optionalObjects = variableParameters.OptionalAssociatedDatabaseObjects;
