@@ -121,7 +121,7 @@ namespace DashboardTreeBuilder
 
                     allNetsins.Add(new TreeViewSubfilterViewModel
                     {
-                        Variables = allVariablesList,
+                        AvailableVariables = allVariablesList,
                         LocalVariables = localVariablesList,
                         Subfilter = new TreeViewSubfilterModel()
                         {
@@ -260,7 +260,7 @@ namespace DashboardTreeBuilder
                             FieldModel = tileField,
                             Comparison = comparison.Comparison.TranslateDescriptionOperatorForUI()
                         },
-                        Variables = allVariablesList,
+                        AvailableVariables = allVariablesList,
                         LocalVariables = localVariablesList
                     });
 

@@ -28,7 +28,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             // completion is always signalled.
             if (DashboardModel == null)
             {
-                reloadLayoutFinishedHandler?.Invoke(this, new RoutedEventArgs());
+                ReloadLayoutFinished?.Invoke(this, new RoutedEventArgs());
                 return;
             }
 
@@ -89,7 +89,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 if (DashboardModel.VariableNamesWithValues != null && DashboardModel.VariableNamesWithValues.Any())
                 {
                     foreach (VariableNameWithValueModel variable in DashboardModel.VariableNamesWithValues)
-                        await AddVariable(variable.VariableName, variable.Value);
+                        await addVariable(variable.VariableName, variable.Value);
                 }
 
                 // Returning here still runs the finally block, but it skips RefreshTiles and the
@@ -97,7 +97,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 // get the signal.
                 if (DashboardModel?.SV_DYN_DASHBOARD_FILTER == null || DashboardModel.TileNames.Count == 0)
                 {
-                    reloadLayoutFinishedHandler?.Invoke(this, new RoutedEventArgs());
+                    ReloadLayoutFinished?.Invoke(this, new RoutedEventArgs());
                     return;
                 }
 
@@ -175,7 +175,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             // RefreshTiles runs whether or not tile data was loaded above.
             await RefreshTiles();
 
-            reloadLayoutFinishedHandler?.Invoke(this, new RoutedEventArgs());
+            ReloadLayoutFinished?.Invoke(this, new RoutedEventArgs());
 
             this.LogInfo(
                 $"{SingletonHolder635.anLZAN2gR(175714, SingletonHolder635.SharedInstance1)}{DashboardName}{SingletonHolder635.anLZAN2gR(93824, SingletonHolder635.SharedInstance1)}{stopwatch.ElapsedMilliseconds}{SingletonHolder635.anLZAN2gR(78014, SingletonHolder635.SharedInstance1)}",

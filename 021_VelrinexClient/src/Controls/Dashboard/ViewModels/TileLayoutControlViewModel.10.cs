@@ -18,7 +18,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
         {
             var tile = tiles.SingleOrDefault(t => t.Guid == guid);
 
-            if (tile != null && tile.IsNewLine)
+            if (tile != null && tile.IsFlowBreak)
             {
                 var index = tiles.IndexOf(tile);
 
@@ -28,9 +28,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
                     // A tile that starts a row hands that start and its LineHeight to the tile
                     // after it, so that tile's row survives the removal.
-                    if (!next.IsNewLine)
+                    if (!next.IsFlowBreak)
                     {
-                        next.IsNewLine = true;
+                        next.IsFlowBreak = true;
                         next.LineHeight = tile.LineHeight;
                     }
                 }

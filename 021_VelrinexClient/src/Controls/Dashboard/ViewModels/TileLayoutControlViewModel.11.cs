@@ -30,7 +30,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 		public async Task SaveTilesAsync()
 		{
 			// Only tile names are saved here, not their definitions.
-			await tiles.Select((TileControlViewModel t) => t.Name).SaveManagedTilesAsync(this.Connector);
+			await tiles.Select((TileControlViewModel t) => t.TileName).SaveManagedTilesAsync(this.Connector);
 		}
 
 		public async Task SaveTileAsync(TileModel tile)

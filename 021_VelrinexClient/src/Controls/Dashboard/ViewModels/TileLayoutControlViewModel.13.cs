@@ -24,7 +24,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             foreach (var changedTile in ChangedTiles)
             {
                 // Throws if two shown tiles share a TileId; tiles not shown are skipped.
-                var tile = tiles.SingleOrDefault(q => q.TileId == changedTile.TileId);
+                var tile = tiles.SingleOrDefault(q => q.Guid == changedTile.TileId);
                 if (tile is null)
                 {
                     continue;
@@ -140,14 +140,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 // resolved parameters and then refresh, one after another.
                 foreach (var tileControlViewModel in this.Tiles)
                 {
-                    var flag4 = tileControlViewModel.Content is LineChartViewModel;
+                    var flag4 = tileControlViewModel.TileViewModel is LineChartViewModel;
                     if (flag4)
                     {
                         continue;
                     }
                     // Null when the content is not a list; the null is passed on to
                     // LoadTileDataAsync.
-                    var tileControlViewModel2 = (tileControlViewModel.Content as ListViewModel);
+                    var tileControlViewModel2 = (tileControlViewModel.TileViewModel as ListViewModel);
 
                     await ((tileControlViewModel as TileControlViewModel)!).LoadTileDataAsync(tileControlViewModel2, loadTileData, false, loadDataSetParameters);
 

@@ -34,8 +34,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     // are registered, so later changes to that list are tracked too.
                     foreach (TileControlViewModel tile in e.NewItems)
                     {
-                        tile.Model.UsedVariables.CollectionChanged += UsedVariablesChanged;
-                        await AddUsedVariables(tile.Model.UsedVariables);
+                        tile.TileViewModel.UsedVariables.CollectionChanged += UsedVariablesChanged;
+                        await AddUsedVariables(tile.TileViewModel.UsedVariables);
                         tile.PropertyChanged += TileControlViewModelOnPropertyChanged;
                     }
                 }
@@ -55,11 +55,11 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     {
                         // Unsubscribing keeps removed tiles from raising variable changes into
                         // this view model.
-                        tile.Model.UsedVariables.CollectionChanged -= UsedVariablesChanged;
+                        tile.TileViewModel.UsedVariables.CollectionChanged -= UsedVariablesChanged;
                     }
 
                     var usedVariablesToDelete = from tile in e.OldItems.Cast<TileControlViewModel>()
-                                                from usedVariable in tile.Model.UsedVariables
+                                                from usedVariable in tile.TileViewModel.UsedVariables
                                                 where HasUsedVariable(usedVariable)
                                                 select usedVariable;
 

@@ -154,7 +154,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             foreach (var viewTile in Tiles)
             {
                 // SingleOrDefault throws if two tiles share an Id.
-                var tile = tiles.SingleOrDefault(t => t.Id == viewTile.Id);
+                var tile = tiles.SingleOrDefault(t => t.Guid == viewTile.Guid);
                 if (tile == null)
                     continue;
 

@@ -21,9 +21,9 @@ public partial class TileLayoutControlViewModel : ModelBase
 	{
 		// With an empty history the back button is collapsed; otherwise the layout-change handler
 		// runs.
-		if (excludedNames.Count == 0 && collapseBackButtonHandler != null)
+		if (excludedNames.Count == 0 && CollapseBackButton != null)
 		{
-			collapseBackButtonHandler(this, new RoutedEventArgs());
+			CollapseBackButton(this, new RoutedEventArgs());
 		}
 		else
 		{
@@ -47,7 +47,7 @@ public partial class TileLayoutControlViewModel : ModelBase
 		// A null model raises no edit event.
 		if (model != null)
 		{
-			tileEditHandler?.Invoke(model, new RoutedEventArgs());
+			TileEdit?.Invoke(model, new RoutedEventArgs());
 		}
 	}
 }

@@ -48,7 +48,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
             if (finalFilterDvWithValue.FinalFilter != null)
             {
-                var finalVariables = await this.GetAllVariablesAsync();
+                var finalVariables = await this.GetAllVariables();
 
                 var task = finalFilterDvWithValue.FinalFilter.ParseAndConvertFinalFilterString(finalVariables.ToList(), this.Variables.Select(e => e.VariableModel).ToList(), this.DataManager);
 
@@ -58,7 +58,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 // only after the variables its filter depends on.
                 foreach (var item in task.Result.UsedVariables)
                 {
-                    await this.AddVariableAsync(item.Name, null);
+                    await this.addVariable(item.Name, null);
                 }
             }
 

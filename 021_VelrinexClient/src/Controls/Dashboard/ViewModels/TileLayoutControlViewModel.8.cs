@@ -41,10 +41,10 @@ public partial class TileLayoutControlViewModel : ModelBase {
             // Variables that this variable's filter refers to are added first, before this one
             // joins Variables, so the filter can be resolved against them.
             if (variableWithValue.Filter != null) {
-                var allVariables = await GetAllVariablesAsync();
+                var allVariables = await GetAllVariables();
                 var finalFilter = await variableWithValue.Filter.GetFinalFilterWithVariablesAsync(allVariables.ToList(), Variables.Select(DelegateCache.Instance2.ToVariableModel).ToList(), Connector);
                 foreach (var filterVariable in finalFilter.UsedVariables) {
-                    await AddVariableAsync(filterVariable.VariableName, null);
+                    await addVariable(filterVariable.VariableName, null);
                 }
             }
             // Checking and adding under syncRoot keeps the membership test and the insert

@@ -21,7 +21,7 @@ public partial class ReportViewModel : ModelBase
         switch (Model.Filter.Type)
         {
             case ListTileSource.Sql:
-                return await RunSqlAsync(Connector, sqlText, Connector.Timeout);
+                return await RunSql(Connector, sqlText, Connector.Timeout);
             case ListTileSource.LuaSql:
                 // The script's string result is run as the SQL query, with the connector's
                 // timeout.
@@ -31,7 +31,7 @@ public partial class ReportViewModel : ModelBase
                     return null;
                 }
 
-                return await RunSqlAsync(Connector, tableSql, Connector.Timeout);
+                return await RunSql(Connector, tableSql, Connector.Timeout);
             case ListTileSource.LuaDataTable:
                 // An empty script returns null before the script runner is called.
                 if (string.IsNullOrEmpty(Model.LuaScript))
@@ -47,7 +47,7 @@ public partial class ReportViewModel : ModelBase
 
                 return listData.ToDataTable();
             case ListTileSource.DatabaseObject:
-                var variables = await GetAllVariablesAsync();
+                var variables = await GetAllVariables();
                 FinalFilterWithVariablesModel filter;
                 // With a parent report, the filter comes from getFilterWithVariables, and the
                 // variables fetched above are left unused.

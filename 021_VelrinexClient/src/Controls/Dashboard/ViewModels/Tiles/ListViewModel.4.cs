@@ -37,7 +37,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 return null;
 
             string tableName = this.TileModel.DataSource.Name;
-            int maxRows = this.TileModel.MaxRows;
+            int maxRows = this.TileModel.MaxRecords;
 
             cFieldNames fieldNames = new cFieldNames();
             cAggregateFields aggregateFields = new cAggregateFields();

@@ -30,7 +30,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             {
                 SettingObjectModel item = await this.Manager.GetSetting(
                     this.SelectedItem.Item.Id,
-                    this.TileModel.Name);
+                    this.TileModel.TileName);
 
                 // When no setting matches by name, retries by type; the result may still be null,
                 // and it is stored as null.
@@ -38,14 +38,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 {
                     item = await this.Manager.GetSetting(
                         this.SelectedItem.Item.Id,
-                        this.TileModel.Type,
+                        this.TileModel.TileType,
                         false);
 
                     this.Logger.TraceFormat(
                         "[ListViewModel.ReloadSettings()] -->{0}<--, {1}, {2}, Settings GET Result Is Not Null {3}",
-                        this.TileModel.Type,
+                        this.TileModel.TileType,
                         this.TileCaption,
-                        this.TileModel.Name,
+                        this.TileModel.TileName,
                         item != null);
                 }
 

@@ -86,7 +86,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         public bool ShowColumnHeader
         {
-            get => TileModel?.ShowColumnHeader ?? false;
+            get => TileModel?.HeadersEnabled ?? false;
             set
             {
                 // Skipping equal values avoids a change notification; the setter requires a

@@ -121,7 +121,7 @@ public class ListSettingsViewModel : ModelBase
 		}
 		catch (Exception ex)
 		{
-			ExceptionHandler.LogException(this, "Could not load Informations with method", ex, nameof(this.LoadLuaInformations));
+			this.LogException("Could not load Informations with method", ex, nameof(this.LoadLuaInformations));
 			this.LuaIcon = false;
 		}
 	}
@@ -172,14 +172,14 @@ public class ListSettingsViewModel : ModelBase
 			}
 			catch (Exception ex)
 			{
-				ExceptionHandler.LogException("Could not load Informations with method", ex, nameof(this.LoadSqlInformations));
+				this.LogException("Could not load Informations with method", ex, nameof(this.LoadSqlInformations));
 				this.SqlIcon = false;
 				MessageBox.ShowNEW(ex.Message, DevExpress.Xpf.Core.DialogButtons.Ok);
 			}
 		}
 		catch (Exception ex)
 		{
-			ExceptionHandler.HandleException(this, ex, ex.Message, true, global::Common.Logging.LogLevel.Error, nameof(this.LoadSqlInformations));
+			this.Log(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, nameof(this.LoadSqlInformations));
 		}
 	}
 
@@ -190,7 +190,7 @@ public class ListSettingsViewModel : ModelBase
 		{
 			this.tileModel = value;
 
-			Mediate("TileModel");
+			OnPropertyChanged("TileModel");
 
 			// The filter view model is rebuilt every time TileModel is assigned. It copies
 			// EditFilter and SelectedDatabaseObject as they are at that moment, so later changes
@@ -199,7 +199,7 @@ public class ListSettingsViewModel : ModelBase
 			{
 				Connector = this.Connector,
 				DatabaseObject = this.SelectedDatabaseObject,
-				Filter = this.TileModel.ListFilter ?? new cFilter(),
+				Filter = this.TileModel.Filter ?? new cFilter(),
 				CanEdit = this.EditFilter,
 				IsEnabled = true,
 			};
@@ -218,26 +218,26 @@ public class ListSettingsViewModel : ModelBase
 
 	public ListTileSourceWrapper ValueSource
 	{
-		get { return this.TileModel.ListSourceType; }
+		get { return this.TileModel.ValueSource; }
 		set
 		{
 			// ClearSqlOrLua runs before the new source type is stored. Switching the source
 			// therefore drops the database object, the SQL text, the Lua text and the filter
 			// conditions of the previous source.
 			this.ClearSqlOrLua();
-			this.TileModel.ListSourceType = value;
+			this.TileModel.ValueSource = value;
 
-			Mediate("ValueSource");
+			OnPropertyChanged("ValueSource");
 		}
 	}
 
 	public string? SqlText
 	{
-		get { return this.TileModel.SqlListQuery; }
+		get { return this.TileModel.SqlText; }
 		set
 		{
-			this.TileModel.SqlListQuery = value;
-			Mediate("SqlText");
+			this.TileModel.SqlText = value;
+			OnPropertyChanged("SqlText");
 		}
 	}
 
@@ -247,7 +247,7 @@ public class ListSettingsViewModel : ModelBase
 		set
 		{
 			this.sqlIcon = value;
-			Mediate("SqlIcon");
+			OnPropertyChanged("SqlIcon");
 		}
 	}
 
@@ -257,17 +257,17 @@ public class ListSettingsViewModel : ModelBase
 		set
 		{
 			this.TileModel.HeadersEnabled = value;
-			Mediate("HeadersEnabled");
+			OnPropertyChanged("HeadersEnabled");
 		}
 	}
 
 	public List<FieldModel> SqlFields
 	{
-		get { return this.TileModel.SqlListFields; }
+		get { return this.TileModel.SqlFields; }
 		set
 		{
-			this.TileModel.SqlListFields = value;
-			Mediate("SqlFields");
+			this.TileModel.SqlFields = value;
+			OnPropertyChanged("SqlFields");
 		}
 	}
 
@@ -278,11 +278,11 @@ public class ListSettingsViewModel : ModelBase
 
 	public string? LuaText
 	{
-		get { return this.TileModel.LuaListQuery; }
+		get { return this.TileModel.LuaText; }
 		set
 		{
-			this.TileModel.LuaListQuery = value;
-			Mediate("LuaText");
+			this.TileModel.LuaText = value;
+			OnPropertyChanged("LuaText");
 		}
 	}
 
@@ -292,28 +292,28 @@ public class ListSettingsViewModel : ModelBase
 		set
 		{
 			this.luaIcon = value;
-			Mediate("LuaIcon");
+			OnPropertyChanged("LuaIcon");
 		}
 	}
 
 	public List<FieldModel> LuaFields
 	{
-		get { return this.TileModel.LuaListFields; }
+		get { return this.TileModel.LuaFields; }
 		set
 		{
-			this.TileModel.LuaListFields = value;
-			Mediate("LuaFields");
+			this.TileModel.LuaFields = value;
+			OnPropertyChanged("LuaFields");
 		}
 	}
 
 	public DatabaseObjectModel? SelectedDatabaseObject
 	{
-		get { return this.TileModel.ListSourceDataObject; }
+		get { return this.TileModel.SelectedDatabaseObject; }
 		set
 		{
-			this.TileModel.ListSourceDataObject = value;
+			this.TileModel.SelectedDatabaseObject = value;
 
-			Mediate("SelectedDatabaseObject");
+			OnPropertyChanged("SelectedDatabaseObject");
 
 			this.TileFieldFilter!.DatabaseObject = value;
 			// Changing the database object empties the visible columns. Through CollectionChanged
@@ -333,7 +333,7 @@ public class ListSettingsViewModel : ModelBase
 		set
 		{
 			this.selectedField = value;
-			Mediate("SelectedField");
+			OnPropertyChanged("SelectedField");
 		}
 	}
 
@@ -364,7 +364,7 @@ public class ListSettingsViewModel : ModelBase
 		set
 		{
 			this.editFilter = value;
-			Mediate("EditFilter");
+			OnPropertyChanged("EditFilter");
 		}
 	}
 
@@ -374,7 +374,7 @@ public class ListSettingsViewModel : ModelBase
 		set
 		{
 			this.tileFieldFilter = value;
-			Mediate("TileFieldFilter");
+			OnPropertyChanged("TileFieldFilter");
 		}
 	}
 

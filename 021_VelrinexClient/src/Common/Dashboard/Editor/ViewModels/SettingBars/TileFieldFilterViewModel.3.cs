@@ -83,7 +83,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     {
                         Connection = Connection,
                         SourceTable = SourceTable,
-                        Model = new TreeViewFieldWithValue2Model(withoutValue.Field),
+                        Model = new TreeViewFieldWithValue2Model(withoutValue.SelectedField),
                         Variables = variables.Where(AcceptsVariableValue).OrderBy(x => x.Name),
                         Tile = Tile
                     };
@@ -129,7 +129,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         {
                             Connection = Connection,
                             SourceTable = SourceTable,
-                            RowModel = new TreeViewFieldModel(withoutValue.Field),
+                            RowModel = new TreeViewFieldModel(withoutValue.SelectedField),
                             Variables = variables.Where(MatchesVariableFilter).OrderBy(x => x.Name),
                             Tile = Tile
                         };
@@ -145,8 +145,8 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     {
                         Connection = Connection,
                         SourceTable = SourceTable,
-                        RowModel = new TreeViewFieldWithoutValueModel(withoutValue.Field),
-                        Variables = variables.Where(HasVariableValue).OrderBy(x => x.Name),
+                        RowModel = new TreeViewFieldWithoutValueModel(withoutValue.SelectedField),
+                        AvailableVariables = variables.Where(HasVariableValue).OrderBy(x => x.Name),
                         Tile = Tile
                     };
                     lastWithoutValue.ChangeModelRequested += ChangeTreeViewFieldModel;

@@ -42,7 +42,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                             BelowNr = Guid.NewGuid().ToString(),
                             RelativeToNr = groupElement.Nr
                         },
-                        Variables = registeredVariables.Where(IsVariableRequired).OrderBy(x => x.DisplayName),
+                        AvailableVariables = registeredVariables.Where(IsVariableRequired).OrderBy(x => x.DisplayName),
                         ResourceTag = ResourceTag,
                         FieldName = FieldName,
                     });
@@ -65,7 +65,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                                 BelowNr = Guid.NewGuid().ToString(),
                                 RelativeToNr = fieldFilterElement.Nr
                             },
-                            Variables = registeredVariables.Where(IsVariableSelectable).OrderBy(x => x.DisplayName),
+                            AvailableVariables = registeredVariables.Where(IsVariableSelectable).OrderBy(x => x.DisplayName),
                             ResourceTag = ResourceTag,
                             FieldName = FieldName,
                         });
