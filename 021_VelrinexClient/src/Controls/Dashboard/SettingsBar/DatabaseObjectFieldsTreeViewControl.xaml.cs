@@ -215,7 +215,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
             // list.
             fromObjects.Add(databaseObjectName);
                 
-            cFields loadedFields = await this.Connector.LoadFields(databaseObjectName, false);
+            cFields loadedFields = await this.Connector.GetObjectFields(databaseObjectName, false);
             List<cField> orderedFields = loadedFields.OrderBy(o => o.Value.Caption).Select(o => o.Value).ToList();
             // Relation fields pass even when FieldVisibilityHelper hides them. At nested levels
             // (disableVisibilityLevel) GUID fields are also dropped.

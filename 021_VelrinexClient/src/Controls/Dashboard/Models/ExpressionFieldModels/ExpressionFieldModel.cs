@@ -145,7 +145,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels
 				newFields[CommonFields.ObjectType].Value          = ObjectTypes.ExpressionField;
 				newFields[eExpressionFields.Settings].Value       = JsonConvert.SerializeObject(this);
 
-				await connector.InsertRecordAsync(CommonTables.ExpressionFields, newFields);
+				await connector.InsertRecord(CommonTables.ExpressionFields, newFields);
 			}
 
 			// Runs after both the overwrite branch and the insert branch, and also when the user

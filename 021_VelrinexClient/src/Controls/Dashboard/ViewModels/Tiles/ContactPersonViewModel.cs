@@ -130,7 +130,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 fNames.Add("FirstName");
                 fNames.Add("LastName");
 
-                cFields tableFields = await connector.GetTableFields(tableName);
+                cFields tableFields = await connector.GetObjectFields(tableName);
                 // "Pic" is requested only when the table has that column, so tables without
                 // pictures can still be queried.
                 if (tableFields.ContainsKey("Pic"))
@@ -145,7 +145,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 context.pageTitle = null;
                 // The table's fields are fetched a second time; the picture is read only if the
                 // table has a "Pic" column, otherwise pageTitle stays null and no image is shown.
-                tableFields = await connector.GetTableFields(tableName);
+                tableFields = await connector.GetObjectFields(tableName);
                 if (tableFields.ContainsKey("Pic"))
                     context.pageTitle = context.data.Fields["Pic"].ToString();
 

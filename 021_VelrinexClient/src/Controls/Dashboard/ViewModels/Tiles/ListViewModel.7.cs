@@ -47,7 +47,7 @@ public partial class ListViewModel : RefreshableTileViewModel
         var variablesWithValues = new List<DashboardVariableWithValueModel>();
         var databaseObject = Dashboard.DatabaseObject;
 
-        IEnumerable<DashboardVariableModel> variables = await connector.GetDashboardVariablesAsync(connector.GetObjectGuid(Dashboard.DatabaseObject.ObjectID));
+        IEnumerable<DashboardVariableModel> variables = await connector.GetDashboardVariablesAsync(connector.GetDatabaseObjectGUID(Dashboard.DatabaseObject.ObjectID));
 
         if (sourceVariables != null)
         {
@@ -83,7 +83,7 @@ public partial class ListViewModel : RefreshableTileViewModel
             var dataTable = new ServerConnectorDataTable(connector, "list_dashboard_source_items_v", new cFieldNames { "filter" });
 
             var sourceFilter = new cFilter();
-            sourceFilter.Comparisons.Add(new cFilterComparison("object_guid", eFieldComparison.Equal, connector.GetObjectGuid(databaseObject.ObjectID)));
+            sourceFilter.Comparisons.Add(new cFilterComparison("object_guid", eFieldComparison.Equal, connector.GetDatabaseObjectGUID(databaseObject.ObjectID)));
             sourceFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "type", eFieldComparison.Equal, "list"));
             sourceFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "guid", eFieldComparison.Equal, sourceObject.Guid));
 
