@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Controls
                 return;
             }
 
-            int selectedIndex = e.SelectedItem.Index;
+            int selectedIndex = e.SelectedItem.Identifier;
             if (!int.TryParse(selectedIndex.ToString(), out int targetIndex))
             {
                 return;

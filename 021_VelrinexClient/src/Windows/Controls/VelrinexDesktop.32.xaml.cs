@@ -92,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
                             // The desktop is only closed when no root entry sits two places before
                             // the last breadcrumb item. Fewer than three items always allows the
                             // close.
-                            if (tags.Count <= 2 || !tags[tags.Count - 3].IsRoot)
+                            if (tags.Count <= 2 || !tags[tags.Count - 3].IsFirstItem)
                             {
                                 Trace(200768);
                                 closeDesktopHandler?.Invoke(this, new CloseDesktopEventArgs(this, jumpToParent));

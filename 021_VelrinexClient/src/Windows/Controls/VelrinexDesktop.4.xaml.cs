@@ -181,17 +181,17 @@ namespace Velrinex.Client.Windows.Controls {
                 }
                 else if (breadcrumberLoaded[pos] is AppLinkUIElement appLinkElement)
                 {
-                    if (String.IsNullOrEmpty(appLinkElement.LinkParameter))
+                    if (String.IsNullOrEmpty(appLinkElement.StoredGuid))
                     {
-                        paste += appLinkElement.LinkTitle + "/";
+                        paste += appLinkElement.DatabaseObjectName + "/";
                     }
                     else if (pos > 1)
                     {
-                        paste += appLinkElement.LinkTitle + "/" + appLinkElement.LinkParameter + "/";
+                        paste += appLinkElement.DatabaseObjectName + "/" + appLinkElement.StoredGuid + "/";
                     }
                     else
                     {
-                        paste += appLinkElement.LinkParameter + "/";
+                        paste += appLinkElement.StoredGuid + "/";
                     }
                 }
                 pos++;
