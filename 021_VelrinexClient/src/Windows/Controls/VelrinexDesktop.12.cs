@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
                     grid = Parent.ActiveGrid;
                 }
 
-                string selection = MenuArgs.SelectedValue;
+                string selection = MenuArgs.MethodName;
 
                 VelrinexDashboardOld dashboard = Parent.MainContent as VelrinexDashboardOld;
                 if (dashboard != null)
@@ -136,9 +136,9 @@ namespace Velrinex.Client.Windows.Controls
 
                 // A selection carrying a parameter is applied only when the parameter matches one
                 // fixed string; any other parameter ends the call without a change.
-                if (MenuArgs.Parameter != null)
+                if (MenuArgs.MethodTag != null)
                 {
-                    if (MenuArgs.Parameter as string != NameLookup.Get(11404))
+                    if (MenuArgs.MethodTag as string != NameLookup.Get(11404))
                         return;
 
                     await grid.ApplyFilterAsync(selection);

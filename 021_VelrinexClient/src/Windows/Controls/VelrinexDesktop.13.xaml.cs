@@ -166,7 +166,7 @@ namespace Velrinex.Client.Windows.Controls
             // caption from the connector then leads the result.
             if (caption == string.Empty)
             {
-                caption = Connector.GetDatabaseObjectCaptionPlural(m.TableName) + " - " + caption;
+                caption = Connector.GetDatabaseObjectCaptionPlural(m.ObjectName) + " - " + caption;
             }
 
             return caption;

@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
                     flt.Comparisons.Add(new cFilterComparison("Id", eFieldComparison.Equal, elementList[0]));
 
                     // Only the link field is requested, filtered by the record's Id.
-                    await conTemplateNews.Read(flt, null);
+                    await conTemplateNews.Open(flt, null);
                     if (conTemplateNews.Rows.Count > 0)
                     {
                         // An empty link value counts as no template and shows the not-found
@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
                     cFilter flt = new cFilter();
                     flt.Comparisons.Add(new cFilterComparison("Id", eFieldComparison.Equal, elementList[0]));
 
-                    await conTemplateNews.Read(flt, null);
+                    await conTemplateNews.Open(flt, null);
                     if (conTemplateNews.Rows.Count > 0)
                     {
                         if (conTemplateNews.FirstRow["Template"].ValueRaw.ToString().Length > 0)

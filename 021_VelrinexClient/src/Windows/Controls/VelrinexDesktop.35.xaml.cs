@@ -73,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls {
                 filter.Comparisons.Add(new(nameof(PwoServerIniValue.GuidClient), eFieldComparison.Equal, loginGuid));
                 await dt.Open(filter, null);
 
-                await dt.DeleteAsync(loginGuid);
+                await dt.Delete(loginGuid);
 
                 // Refreshing after the delete keeps the current search text, so the menu reflects
                 // the removed settings.

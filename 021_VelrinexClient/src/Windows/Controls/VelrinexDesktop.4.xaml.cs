@@ -115,7 +115,7 @@ namespace Velrinex.Client.Windows.Controls {
             IActiveClientInfo clientInfo = Connector.GetActiveClientData();
             if (clientInfo != null)
             {
-                paste += clientInfo.ClientName + "CLIENT_SEPARATOR";
+                paste += clientInfo.ShortName + "CLIENT_SEPARATOR";
             }
 
             // Ordinal replacement strips both tokens wherever they occur in the URL, not only at

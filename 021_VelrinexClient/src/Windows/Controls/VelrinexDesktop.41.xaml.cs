@@ -55,7 +55,7 @@ public partial class VelrinexDesktop : UserControl , IWpfParent, IParent, IDispo
 			var dtSetting  = new ServerConnectorDataTable(SERVERCONNECTOR_Desktop, DB_DESKTOP, fields);
 			var filter = new cFilter();
 			filter.Comparisons.Add(new cFilterComparison("DESKTOP_KEY", eFieldComparison.Equal, GetDesktopKey(null)));
-			await dtSetting.SelectAsync(filter, null);
+			await dtSetting.Open(filter, null);
 			// With no row stored for the key, the result is an empty string, never null.
 			if(dtSetting.Rows.Count > 0)
 			{

@@ -181,10 +181,10 @@ namespace Velrinex.Client.Windows.Controls
 					return;
 				}
 				LabelClient.Visibility = Visibility.Visible;
-				string clientName = activeClient.Name;
+				string clientName = activeClient.ShortName;
 				// An all-whitespace name shows as empty; a null name throws here and ends in the
 				// error box below.
-				LabelClient.Content = ((clientName.Trim().Length > 0) ? activeClient.Name : string.Empty);
+				LabelClient.Content = ((clientName.Trim().Length > 0) ? activeClient.ShortName : string.Empty);
 			}
 			catch (Exception ex)
 			{

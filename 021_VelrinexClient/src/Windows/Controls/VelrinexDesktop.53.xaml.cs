@@ -103,12 +103,12 @@ namespace Velrinex.Client.Windows.Controls
 
                 // If no branch matched, the filter is empty and the query runs without
                 // comparisons.
-                await dataTable.RefreshAsync(filter, null);
+                await dataTable.Open(filter, null);
 
                 // The "new" group is always added first, so it is Groups[0] and the saved group,
                 // when present, is Groups[1].
                 popupMenu.AddGroup(NameLookup.Get(47390), LanguageStringsClient.GKDesignMenuNew);
-                popupMenu.AddItem(popupMenu.Groups[0], string.Empty, NameLookup.Get(91584), null);
+                popupMenu.Additem(popupMenu.Groups[0], string.Empty, NameLookup.Get(91584), null);
 
                 // The saved group is only created when the query returned rows, so Groups[1] is
                 // referenced only inside this block.
@@ -118,7 +118,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     foreach (IDataRow row in dataTable.Table.Rows)
                     {
-                        popupMenu.AddItem(popupMenu.Groups[1], row[NameLookup.Get(17076)].ToString(), row[NameLookup.Get(6404)].ToString(), null);
+                        popupMenu.Additem(popupMenu.Groups[1], row[NameLookup.Get(17076)].ToString(), row[NameLookup.Get(6404)].ToString(), null);
                     }
                 }
 
@@ -140,7 +140,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.Get(17088), eFieldComparison.Equal, NameLookup.Get(17182)));
 
-                    await dataTable.RefreshAsync(filter, null);
+                    await dataTable.Open(filter, null);
 
                     // When no detail views exist, the group and its "new detail view" entry are
                     // both left out.
@@ -152,12 +152,12 @@ namespace Velrinex.Client.Windows.Controls
                         // saved group exists, so it is addressed by Groups.Count - 1 rather than a
                         // fixed index.
                         List<VelrinexPopupMenuGroup> groups = popupMenu.Groups;
-                        popupMenu.AddItem(groups[groups.Count - 1], NameLookup.Get(170948), LanguageStringsClient.GKDesignMenuNewDetailView, NameLookup.Get(11404));
+                        popupMenu.Additem(groups[groups.Count - 1], NameLookup.Get(170948), LanguageStringsClient.GKDesignMenuNewDetailView, NameLookup.Get(11404));
 
                         foreach (IDataRow row in dataTable.Table.Rows)
                         {
                             groups = popupMenu.Groups;
-                            popupMenu.AddItem(groups[groups.Count - 1], row[NameLookup.Get(17076)].ToString(), row[NameLookup.Get(6404)].ToString(), NameLookup.Get(11404));
+                            popupMenu.Additem(groups[groups.Count - 1], row[NameLookup.Get(17076)].ToString(), row[NameLookup.Get(6404)].ToString(), NameLookup.Get(11404));
                         }
                     }
                 }
@@ -166,7 +166,7 @@ namespace Velrinex.Client.Windows.Controls
                 popupMenu.Width = 250d;
                 popupMenu.DoMethod += this.DesignMenu_DoMethod;
                 popupMenu.DoDelete += this.DesignMenu_DoDelete;
-                popupMenu.ShowPopup(this.ButtonDesign, null, PlacementMode.Mouse);
+                popupMenu.Show(this.ButtonDesign, null, PlacementMode.Mouse);
                 popupMenu.Focus();
                 // StaysOpen is cleared only after the popup is shown and focused, so it closes
                 // when focus or a click moves elsewhere.

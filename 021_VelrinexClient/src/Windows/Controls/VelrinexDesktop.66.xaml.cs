@@ -82,7 +82,7 @@ namespace Velrinex.Client.Windows.Controls
           // The caption falls back to the name when it is null or empty.
           string text = string.IsNullOrEmpty(entry.Value.CaptionPlural) ? entry.Value.Name : entry.Value.CaptionPlural;
           // Every entry goes under the first item, the header added above.
-          _headerContextMenu.AddItem(_headerContextMenu.Items[0], entry.Value.DatabaseObjectName, text, string.Empty);
+          _headerContextMenu.Additem(_headerContextMenu.Items[0], entry.Value.DatabaseObjectName, text, string.Empty);
         }
       }
 

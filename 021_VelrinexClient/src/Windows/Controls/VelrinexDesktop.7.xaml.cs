@@ -77,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // An empty tag means no stored design is behind the menu entry, so nothing is
                 // asked and nothing is deleted.
-                if ((e.MethodTag as string) != string.Empty)
+                if (e.MethodName != string.Empty)
                 {
                     // A failure while showing the question counts as a "no", so the design is only
                     // deleted after an explicit Yes.
@@ -93,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls
                         doit = false;
                     }
                     if (doit)
-                        CurrentDatabase.DeleteGridDesign(e.MethodTag as string);
+                        CurrentDatabase.DeleteGridDesign(e.MethodName);
                 }
             }
             catch (Exception ex)
@@ -114,9 +114,9 @@ namespace Velrinex.Client.Windows.Controls
             try
             {
                 List<ExtendedClient.ChangeProperty> properties = null;
-                if ((e.MethodTag as string) != string.Empty)
+                if (e.MethodName != string.Empty)
                 {
-                    List<SubdesignInstance> suds = await (e.MethodTag as string).GetSubDesigns();
+                    List<SubdesignInstance> suds = await e.MethodName.GetSubDesigns();
 
                     int i = 0;
                     foreach (SubdesignInstance sud in suds)
