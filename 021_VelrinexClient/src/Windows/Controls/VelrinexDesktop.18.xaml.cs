@@ -13,6 +13,8 @@ namespace Velrinex.Client.Windows.Controls
     using Velrinex.Client.Windows.Controls.Desktop;
     using System.Windows.Interop;
     using Velrinex.Client.Common.PluginAttribute;
+    using System.Linq;
+    using Velrinex.Client.Windows.Basics.Helpers;
 
     /// <summary>
     /// Interaction logic for VelrinexDesktop.xaml
@@ -45,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
                 // until the count drops back to zero.
                 if (loadingCount == 1 && disableButtons)
                 {
-                    VelrinexDetailViewEx detailViewEx = this.FindVisualChild<VelrinexDetailViewEx>();
+                    VelrinexDetailViewEx detailViewEx = this.FindVisualChildren<VelrinexDetailViewEx>().FirstOrDefault();
 
                     if (detailViewEx != null)
                     {
@@ -104,7 +106,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     if (detailViewEx == null)
                     {
-                        VelrinexDetailViewEx detailViewEx2 = this.FindVisualChild<VelrinexDetailViewEx>();
+                        VelrinexDetailViewEx detailViewEx2 = this.FindVisualChildren<VelrinexDetailViewEx>().FirstOrDefault();
 
                         if (detailViewEx2 != null)
                         {
@@ -145,9 +147,9 @@ namespace Velrinex.Client.Windows.Controls
         public void SetDetailViewActiveControl(UIElement element)
         {
             // The visual tree is searched twice, and a view with no detail view ignores the call.
-            if (this.FindVisualChild<VelrinexDetailViewEx>() != null)
+            if (this.FindVisualChildren<VelrinexDetailViewEx>().FirstOrDefault() != null)
             {
-                this.FindVisualChild<VelrinexDetailViewEx>().SetCorrectActiveControl(element);
+                this.FindVisualChildren<VelrinexDetailViewEx>().FirstOrDefault().SetCorrectActiveControl(element);
             }
         }
 

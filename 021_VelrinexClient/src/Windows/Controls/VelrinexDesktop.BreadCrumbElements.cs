@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -93,37 +92,8 @@ namespace Velrinex.Client.Windows.Controls
         }
     }
 
-    public partial class VelrinexDesktop : INotifyPropertyChanged
+    public partial class VelrinexDesktop
     {
-        /// <summary>
-        /// Raised when a property the desktop reports on changes (MainContent).
-        /// </summary>
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        private void OnPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        /// <summary>
-        /// Set by ShowElementAsync when a shown view other than a list or pivot grid brought
-        /// variables along that it cannot take; cleared when the next view is shown.
-        /// </summary>
-        private bool DashboardVariablesPending;
-
-        /// <summary>
-        /// The depth of the navigation shown in the bread crumb: the app link navigator counts it up
-        /// with every link level it adds and sets it back when it goes back to a level; stepping back
-        /// one view counts it down.
-        /// </summary>
-        public int AppLinkLevel { get; set; }
-
-        /// <summary>
-        /// Switched off by the app link navigator while it removes the levels after the one selected,
-        /// and on again after.
-        /// </summary>
-        public static bool IsRefreshEnabled { get; set; } = true;
-
         /// <summary>
         /// Registers the element with the view shown now as its parent, puts it on the desktop's
         /// grid and shows it (ShowElementAsync pushes it onto the element list, AddTab), then adds
@@ -143,29 +113,6 @@ namespace Velrinex.Client.Windows.Controls
             await ShowElementAsync(element, true, cacheActiveElement);
 
             BreadCrumb.TagList.Add(new TagViewModel { Identifier = _backAndForwardIndex, Caption = header });
-        }
-
-        /// <summary>
-        /// A view of the desktop asks to be taken down (a detail view's CloseThis, a list closing):
-        /// the view is closed and the desktop goes back to the view it was opened from. A sender
-        /// that is not one of the desktop's views changes nothing.
-        /// </summary>
-        private async void HandleUnloadAsync(object sender, EventArgs e)
-        {
-            if (sender is UIElement element && GetDesktopElement(element) != null)
-                await CloseElement(element);
-        }
-
-        /// <summary>
-        /// Runs the work under the desktop's lock: with the spinning wheel, the wheel is the lock and a
-        /// call made while it is up is dropped; without it, the work runs only while no load holds the
-        /// desktop's load lock, with the applications of the button bar disabled meanwhile.
-        /// </summary>
-        private Task CallWithLockIfFree(Func<Task> funcDoWhenUnlocked, bool showSpinningWheel)
-        {
-            return showSpinningWheel
-                ? CallWithLockIfFree(this, funcDoWhenUnlocked)
-                : CallWithLockIfFree(this, funcDoWhenUnlocked, () => { });
         }
 
         /// <summary>
