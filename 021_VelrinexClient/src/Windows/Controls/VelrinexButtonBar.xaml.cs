@@ -59,5 +59,15 @@ namespace Velrinex.Client.Windows.Controls
 			// Listeners receive the application name that Add stored on the button, not its title.
 			StartApp(sender, new StartAppEventArgs(buttonCmd.App));
 		}
+
+		/// <summary>
+		/// Enables or disables every application button of the bar (the desktop turns them off while
+		/// it runs work under its lock).
+		/// </summary>
+		public void SetAppsEnabled(bool enabled)
+		{
+			foreach (UIElement child in StackPanelApps.Children)
+				child.IsEnabled = enabled;
+		}
 	}
 }
