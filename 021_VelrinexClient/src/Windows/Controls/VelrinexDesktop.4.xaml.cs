@@ -115,7 +115,7 @@ namespace Velrinex.Client.Windows.Controls {
             IActiveClientInfo clientInfo = Connector.GetActiveClientData();
             if (clientInfo != null)
             {
-                paste += clientInfo.ClientName + "CLIENT_SEPARATOR";
+                paste += clientInfo.ShortName + "CLIENT_SEPARATOR";
             }
 
             // Ordinal replacement strips both tokens wherever they occur in the URL, not only at
@@ -181,17 +181,17 @@ namespace Velrinex.Client.Windows.Controls {
                 }
                 else if (breadcrumberLoaded[pos] is AppLinkUIElement appLinkElement)
                 {
-                    if (String.IsNullOrEmpty(appLinkElement.LinkParameter))
+                    if (String.IsNullOrEmpty(appLinkElement.StoredGuid))
                     {
-                        paste += appLinkElement.LinkTitle + "/";
+                        paste += appLinkElement.DatabaseObjectName + "/";
                     }
                     else if (pos > 1)
                     {
-                        paste += appLinkElement.LinkTitle + "/" + appLinkElement.LinkParameter + "/";
+                        paste += appLinkElement.DatabaseObjectName + "/" + appLinkElement.StoredGuid + "/";
                     }
                     else
                     {
-                        paste += appLinkElement.LinkParameter + "/";
+                        paste += appLinkElement.StoredGuid + "/";
                     }
                 }
                 pos++;
