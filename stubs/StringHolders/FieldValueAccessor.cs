@@ -4,6 +4,9 @@ public static class FieldValueAccessor
 {
     public static readonly object TfHYzojhhI = null;
     public static readonly object xj7YhSgOqr = null;
+    public static readonly object Instance = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+
+    public static dynamic Invoke(params object[] args) => null;
 }

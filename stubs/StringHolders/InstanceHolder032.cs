@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 public static class InstanceHolder032
 {
     public static readonly object Instance05 = null;
+    public static readonly object Instance = null;
     public static readonly object Instance19 = null;
 
     public static Task<dynamic> Invoke(params object[] args) => Task.FromResult<dynamic>(null);

@@ -3,6 +3,7 @@
 public static class SingletonHolder95
 {
     public static readonly object Instance18 = null;
+    public static readonly object Instance20 = null;
 
     public static dynamic Invoke(params object[] args) => null;
 }

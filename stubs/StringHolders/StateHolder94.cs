@@ -5,4 +5,6 @@ public static class StateHolder94
     public static readonly object Holder94Slot02 = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+
+    public static dynamic Invoke(params object[] args) => null;
 }

@@ -198,7 +198,7 @@ namespace Velrinex.Client.Windows.Controls
       if (fileDialog.ShowDialog() == true)
       {
 
-        Audit.Info("Starte das Durchsuchen der Datei '" + fileDialog.FileName + "' nach Textbausteinen ...");
+        this.LogInfo("Starte das Durchsuchen der Datei '" + fileDialog.FileName + "' nach Textbausteinen ...");
 
         try
         {
@@ -235,7 +235,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             else
             {
-              Audit.Info("Datei durchsucht, beende.");
+              this.LogInfo("Datei durchsucht, beende.");
               break;
             }
           }
@@ -295,7 +295,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (connector.GetType() == typeof(ClientServerConnector))
             {
-              Audit.Info($"Verwende Remote-Server-Textbaustein ...");
+              this.LogInfo($"Verwende Remote-Server-Textbaustein ...");
 
               // The server path sends the decoded remaining content compressed as Base64 under a
               // new text module id, and inserts the fields only if that call returns true.
@@ -306,7 +306,7 @@ namespace Velrinex.Client.Windows.Controls
 
               if (returnValue == false)
               {
-                Audit.Error("Fehler beim Einfuegen des Textbausteins am Server");
+                this.LogError("Fehler beim Einfuegen des Textbausteins am Server");
                 _openFileDialogCounter = 0;
                 return;
               }
@@ -317,7 +317,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             else
             {
-              Audit.Info($"Verwende lokale Textbausteinverwaltung ...");
+              this.LogInfo($"Verwende lokale Textbausteinverwaltung ...");
 
               // The local path passes the remaining content bytes directly, with no compression.
               await connector.TextbausteinInsertAsync(recordGuid, fieldItemList, contentBytes, fieldItem2.Guid);
@@ -329,7 +329,7 @@ namespace Velrinex.Client.Windows.Controls
         catch
         (Exception ex)
         {
-          Audit.Error("Fehler beim Einfügen eines Textbausteins", ex);
+          this.LogError("Fehler beim Einfügen eines Textbausteins", ex);
           _openFileDialogCounter = 0;
         }
       }

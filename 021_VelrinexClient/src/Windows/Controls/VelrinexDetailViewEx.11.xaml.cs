@@ -36,7 +36,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         eDataSetEditMode editMode;
 
-        editMode = CurrentDataSetEditMode;
+        editMode = EditMode;
 
         switch (editMode)
         {
@@ -150,7 +150,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         // Follow-up and workflow buttons are only added in browse mode; in Insert or Change the
         // method stops here.
-        if (CurrentDataSetEditMode != eDataSetEditMode.None)
+        if (EditMode != eDataSetEditMode.None)
         {
             return;
         }

@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls {
 			{
 				// The wait cursor stays on while every child is awaited one after another; the
 				// finally block turns it off even when a grid or property grid throws partway.
-				WaitCursorHelper.SetWaitCursor(true);
+				WaitCursor.Show(true);
 
 				foreach (UIElement element in ControlsTreeWalker.ChildElements(this))
 				{
@@ -82,7 +82,7 @@ namespace Velrinex.Client.Windows.Controls {
 			}
 			finally
 			{
-				WaitCursorHelper.SetWaitCursor(false);
+				WaitCursor.Show(false);
 			}
 		}
 	}
