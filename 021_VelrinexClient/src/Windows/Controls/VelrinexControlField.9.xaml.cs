@@ -1,3 +1,4 @@
+using Velrinex.Client.Common.Utils.Helpers;
 using ActiproSoftware.Text;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Windows.Controls;
@@ -29,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // The name is cut at the last separator. With no separator, LastIndexOf returns -1 and
             // Substring throws ArgumentOutOfRangeException.
-            return this.ParentForm.Form.Fields[this.FormField.Name.Substring(0, this.FormField.Name.LastIndexOf(NameLookup.Get(5342), StringComparison.Ordinal))];
+            return this.ParentForm.ConnectorDataTable.Fields[this.FormField.Name.Substring(0, this.FormField.Name.LastIndexOf(NameLookup.Get(5342), StringComparison.Ordinal))];
         }
 
         public void SetRequired()
@@ -52,7 +53,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     if (!this.ExcludedFields.Contains(parentName) && this.ParentForm != null)
                     {
-                        required = this.ParentForm.Form.Fields[parentName].Required;
+                        required = this.ParentForm.ConnectorDataTable.Fields[parentName].Required;
                     }
                 }
                 catch (Exception ex)
@@ -80,11 +81,11 @@ namespace Velrinex.Client.Windows.Controls
             if (dataField.ListItems.Count != 0)
                 return;
 
-            if (this.FormField.FieldType == eFieldType.Division)
+            if (this.FormField.Type == eFieldType.Division)
                 return;
 
             // A linked selection box that already holds a non-empty value counts as filled.
-            VelrinexControlField linkedField = this.ParentForm?.ControlFields.FirstOrDefault(IsSameField);
+            VelrinexControlField linkedField = this.ParentForm?.ActiveControls.FirstOrDefault(IsSameField);
 
             string value = null;
 
@@ -210,6 +211,8 @@ namespace Velrinex.Client.Windows.Controls
                     return this.phoneBox.Text;
                 if (this.textBox != null)
                     return this.textBox.Text;
+                if (this.rtfBox != null)
+                    return this.rtfBox.PlainText;
                 if (this.syntaxEditor != null)
                     return this.syntaxEditor.Text;
                 return string.Empty;
@@ -221,23 +224,23 @@ namespace Velrinex.Client.Windows.Controls
         {
             if (this.textBoxWithButton != null)
             {
-                this.textBoxWithButton.SetPropertyValue(nameof(this.textBoxWithButton.Text), value);
+                this.textBoxWithButton.SetPropertyValue(value, nameof(this.textBoxWithButton.Text));
             }
             else if (this.phoneBox != null)
             {
-                this.phoneBox.SetPropertyValue(nameof(this.phoneBox.Text), value);
+                this.phoneBox.SetPropertyValue(value, nameof(this.phoneBox.Text));
             }
             else if (this.textBox != null)
             {
-                this.textBox.SetPropertyValue(nameof(this.textBox.Text), value);
+                this.textBox.SetPropertyValue(value, nameof(this.textBox.Text));
             }
-            else if (this.RichTextControl != null)
+            else if (this.rtfBox != null)
             {
-                this.RichTextControl.SetPropertyValue(nameof(this.RichTextControl.FullValue), value);
+                this.rtfBox.SetPropertyValue(value, nameof(this.rtfBox.PlainText));
             }
             else if (this.syntaxEditor != null)
             {
-                this.syntaxEditor.SetPropertyValue(nameof(this.syntaxEditor.Text), value);
+                this.syntaxEditor.SetPropertyValue(value, nameof(this.syntaxEditor.Text));
             }
         }
 
@@ -254,7 +257,7 @@ namespace Velrinex.Client.Windows.Controls
                 return;
             }
 
-            a.SetPropertyValue(nameof(a.HTMLFileName), fileName);
+            a.SetPropertyValue(fileName, nameof(a.HTMLFileName));
         }
 
         /// <summary>

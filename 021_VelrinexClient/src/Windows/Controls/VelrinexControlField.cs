@@ -369,6 +369,16 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
     }
 
     /// <summary>
+    /// The detail view (the form) that shows this field control, or null outside one.
+    /// </summary>
+    private VelrinexDetailViewEx ParentForm => GetVisuelleParentFrmVelrinexDetailViewEx() as VelrinexDetailViewEx;
+
+    /// <summary>
+    /// The record field this control shows.
+    /// </summary>
+    private cField FormField => dataField;
+
+    /// <summary>
     /// The detail view that holds this control: the first VelrinexDetailViewEx up the visual tree,
     /// or null.
     /// </summary>
