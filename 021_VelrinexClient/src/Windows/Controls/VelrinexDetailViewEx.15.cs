@@ -106,11 +106,11 @@ namespace Velrinex.Client.Windows.Controls
                     xmlProperties = ((VelrinexControlField)designerHost).XmlDetails;
                 else
                     xmlProperties = ((VelrinexControlField)designerHost).XmlSettings;
-                if (!xmlProperties.Exists(delegate (VelrinexControlField.CSetProperty x) { return x.Property == name; }))
+                if (!xmlProperties.Exists(delegate (VelrinexControlField.CSetProperty x) { return x.Name == name; }))
                     return false;
                 // When several entries share a name, only the first one found is changed.
-                var xmlProperty = xmlProperties.Find(delegate (VelrinexControlField.CSetProperty x) { return x.Property == name; });
-                xmlProperty.PropertyValue = propertyValue;
+                var xmlProperty = xmlProperties.Find(delegate (VelrinexControlField.CSetProperty x) { return x.Name == name; });
+                xmlProperty.Value = propertyValue;
                 return true;
             }
 
@@ -131,8 +131,8 @@ namespace Velrinex.Client.Windows.Controls
                     list = ((VelrinexControlField)designerHost).XmlSettings;
                 }
                 var newProperty = new VelrinexControlField.CSetProperty();
-                newProperty.Property = (string)propertyName;
-                newProperty.PropertyValue = propertyValue;
+                newProperty.Name = (string)propertyName;
+                newProperty.Value = propertyValue;
                 list.Add(newProperty);
             }
 

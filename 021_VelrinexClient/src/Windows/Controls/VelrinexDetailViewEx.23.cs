@@ -97,8 +97,8 @@ namespace Velrinex.Client.Windows.Controls
                                         cell.Tag = this;
                                         cell.SetValue(ThemeManager.ThemeNameProperty, FieldThemeName);
 
-                                        this.InitializeControlField(cell);
-                                        this.AddControlField(cell);
+                                        this.WireControlFieldEvents(cell);
+                                        this.AddControlInActiveLayoutGroup(cell);
 
                                         if (this.layoutControl.FindName(cell.Name) != null)
                                             this.UnregisterName(cell.Name);
@@ -118,8 +118,8 @@ namespace Velrinex.Client.Windows.Controls
                                             PropertyInfo propertyInfo = cell.GetType().GetProperty(prop.key);
 
                                             var setProp = new VelrinexControlField.CSetProperty();
-                                            setProp.Tag = prop.key;
-                                            setProp.Prop = currentElement.Elements[this.GetJsonKey(prop.key)].Value;
+                                            setProp.Name = prop.key;
+                                            setProp.Value = currentElement.Elements[this.GetJsonKey(prop.key)].Value;
 
                                             cell.AdditionalControlProperties.Add(setProp);
 
@@ -188,7 +188,7 @@ namespace Velrinex.Client.Windows.Controls
                                         if (this.layoutControl.FindName(groupName) != null)
                                             this.UnregisterName(groupName);
 
-                                        this.CreateLayoutGroup(groupName, currentElement.Elements[this.GetJsonKey(JsonConstants.Header)].ToString(), groupView);
+                                        this.CreateGroup(groupName, currentElement.Elements[this.GetJsonKey(JsonConstants.Header)].ToString(), groupView);
                                         break;
                                     }
                             }
@@ -236,7 +236,7 @@ namespace Velrinex.Client.Windows.Controls
                 // Any failure while building, including a missing key in a form entry, is logged
                 // and reported as false. Controls created before the failure remain on the form.
                 this.LogError(ex, ex.Message, true);
-                this.ResetButtonStates();
+                this.ShowEditMode();
                 return false;
             }
         }
