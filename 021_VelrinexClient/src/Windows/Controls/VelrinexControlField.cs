@@ -369,6 +369,18 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
     }
 
     /// <summary>
+    /// Whether the field may be changed in the record's current mode, as the detail view works it
+    /// out (ConfigureFieldState); set together with IsReadonly, except for a locked field.
+    /// </summary>
+    public bool IsEditable { get; set; } = true;
+
+    /// <summary>
+    /// A field locked in the design (placed by the design, not to be changed by the user); the
+    /// detail view then takes it as not editable.
+    /// </summary>
+    public bool IsLocked { get; set; }
+
+    /// <summary>
     /// The detail view (the form) that shows this field control, or null outside one.
     /// </summary>
     private VelrinexDetailViewEx ParentForm => GetVisuelleParentFrmVelrinexDetailViewEx() as VelrinexDetailViewEx;

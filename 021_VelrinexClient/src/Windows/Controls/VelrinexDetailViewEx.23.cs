@@ -91,7 +91,7 @@ namespace Velrinex.Client.Windows.Controls
                                             break;
 
                                         var cell = new VelrinexControlField(this.Desktop, this.ConnectorDataTable.Connector);
-                                        cell.Locked = true;
+                                        cell.IsLocked = true;
                                         cell.Name = currentElement.Elements[this.GetJsonKey(JsonConstants.Name)].ToString();
                                         cell.Fieldname = dataField;
                                         cell.Tag = this;

@@ -88,7 +88,7 @@ namespace Velrinex.Client.Windows.Controls
                 controlField.IsReadonly = false;
             }
 
-            controlField.ShowLabel = controlField.DefaultShowLabel;
+            controlField.Label_Visible = controlField.DefaultShowLabel;
 
             // The lock is applied last, so it overrides every branch above. It clears only
             // IsEditable and leaves IsReadOnly as set.
