@@ -187,7 +187,7 @@ namespace Velrinex.Client.Common.DetailView
         }
         private DatabaseObjectModel CalcDatabaseObject(DatabaseObjectModel baseDbObj = null)
         {
-            String fieldName = this.FieldName;
+            String fieldName = this.Field?.Name;
             // Building the object requires a field name, so an empty or null name throws and logs
             // instead of producing an empty model.
             if (String.IsNullOrEmpty(fieldName))
@@ -349,7 +349,7 @@ namespace Velrinex.Client.Common.DetailView
                 // A decorator without a field is treated as a configuration error and throws here.
                 // Returning false instead would hide the problem.
                 if (this.Field == null)
-                    throw new InvalidCastException("No Field defined: " + (this.FieldName == null ? "null" : this.FieldName));
+                    throw new InvalidCastException("No Field defined: " + (this.Field?.Name == null ? "null" : this.Field?.Name));
                 DataTable BindingDataTable = null;
                 BindingDataTable = this.DataTable.GetRelationTableForResolving(this.Field);
                 List<string> cols = new List<string>();

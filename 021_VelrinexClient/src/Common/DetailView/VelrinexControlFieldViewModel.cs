@@ -399,8 +399,8 @@ namespace Velrinex.Client.Common.DetailView
             {
                 // Only IsChanged changes are forwarded. The flag is copied first, then the detail
                 // view is notified asynchronously.
-                if (e.PropertyName != nameof(SelectionBoxViewModel.IsChanged)) return;
-                IsChanged = selectionBox.IsChanged;
+                if (e.PropertyName != nameof(SelectionBoxViewModel.IsModified)) return;
+                IsChanged = selectionBox.IsModified;
                 await DetailViewViewModel.OnSelectionBoxChangedAsync(selectionBox);
             };
         }
