@@ -22,7 +22,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDesktopUserControlWith
     async Task<cFieldNames> loadFieldNames(cChildDatabaseObject databaseObject)
     {
         // Bypasses the field cache so names added on the server since the last fetch are included.
-        var fieldNames = this.Connector.GetObjectFields(databaseObject.ObjectName);
+        var fieldNames = this.Connector.GetObjectFields(databaseObject.DatabaseObjectName);
         var fieldNamesTemp = new cFieldNames();
 
         using var fieldName = (from a in await fieldNames

@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
           filter5.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), Velrinex.Types.eFieldComparison.Equal, this.ActiveGUID));
           // Position is set before loading. With a single-record filter, the one match becomes the
           // current row.
-          this.ConnectorDataTable.Position = 1;
+          this.ConnectorDataTable.Mode = 1;
           try
           {
             await this.ResetValuesAsync();
@@ -218,7 +218,7 @@ namespace Velrinex.Client.Windows.Controls
           this.ConnectorDataTable.IsActive = true;
           // Position -1 leaves no current row while loading. It is set to 0 after the child rows
           // are loaded.
-          this.ConnectorDataTable.Position = -1;
+          this.ConnectorDataTable.Mode = -1;
           try
           {
             await this.ResetValuesAsync();
@@ -270,7 +270,7 @@ namespace Velrinex.Client.Windows.Controls
           // remain.
           this.ConnectorDataTable.DataSource.Rows.Clear();
           await this.ConnectorDataTable.LoadChildrenAsync(this.ParentRow, this.ParentField, true);
-          this.ConnectorDataTable.Position = 0;
+          this.ConnectorDataTable.Mode = 0;
           this.Attachments.Clear();
 
           if (hasActiveControl)

@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // A table name that becomes empty after text substitution marks the root record, which
             // is shown as a property grid instead of a detail grid.
-            bool IsRootTable = string.Equals(Desktop.ApplyTextToText(cdo.TableName), "", StringComparison.OrdinalIgnoreCase);
+            bool IsRootTable = string.Equals(Desktop.ApplyTextToText(cdo.DatabaseObjectName), "", StringComparison.OrdinalIgnoreCase);
 
             if (IsRootTable)
             {
@@ -213,7 +213,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 handler(this, new DetailViewEventArgs(mdoFocusedObject, 
                     true,
-                    this.DesignSettings.GetLayoutItemData(grid.ChildDatabaseObject.Caption).Title,
+                    this.DesignSettings.GetLayoutItemData(grid.ChildDatabaseObject.CaptionSingular).Title,
                     grid.ChildDatabaseObject.Name));
             }
         }
