@@ -83,9 +83,9 @@ namespace Velrinex.Client.Windows.Controls
                     .Select(element => element.Value as string)
                     .ToList();
 
-                IEnumerable<DesktopExtensionModel> models = await this.Context.Connector.GetDesktopExtensionsAsync(
+                IEnumerable<DesktopExtensionModel> models = await this.Connector.GetDesktopExtensionsAsync(
                     requiredPluginIds,
-                    this.Context.Connector.GetInstanceType(this.Context.Scope));
+                    this.Connector.GetInstanceType(this.Context.Scope));
                 // Reuses the returned sequence when it is already a list. Otherwise it is
                 // materialized once so later enumerations do not query again.
                 this.CurrentExtensionModels = models as IList<DesktopExtensionModel> ?? models.ToList();
@@ -113,7 +113,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 await this.Desktop.DesktopExtensions
                     .Select(viewModel => viewModel.Title)
-                    .RegisterAtServerAsync(this.Context.Connector);
+                    .RegisterAtServerAsync(this.Connector);
             }
 
             ClientLogExtensions.Log(this, "Using the DetailViewExtensions", null, "VelrinexDetailViewEx");

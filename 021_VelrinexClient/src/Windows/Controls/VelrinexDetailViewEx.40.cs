@@ -28,10 +28,10 @@ public partial class VelrinexDetailViewEx
             // fails.
             CurrentExtensionModels = null;
 
-            var previousName = DesignName;
+            var previousName = SelectedDesignName;
             // The name is switched before saving so the serialized layout carries it; the decline
             // branch puts the previous name back.
-            DesignName = name;
+            SelectedDesignName = name;
 
             var designTable = new ServerConnectorDataTable(Connector, "Kleinverteiler", (cFieldNames)null);
 
@@ -50,7 +50,7 @@ public partial class VelrinexDetailViewEx
             // No match means the name is new, so a record is created without asking.
             if (designTable.Rows.Count == 0)
             {
-                await DesignSettings.CreateDesignSetting(Context.Connector, Context.UserId, true, name,
+                await DesignSettings.CreateDesignSetting(Connector, Context.UserId, true, name,
                     NameLookup.GetString(91126, NameLookup.ResourceSet), SerializeLayout(true, false));
 
                 saved = true;
@@ -62,7 +62,7 @@ public partial class VelrinexDetailViewEx
             {
                 // Declining leaves the stored design untouched and restores the name shown before
                 // the call.
-                DesignName = previousName;
+                SelectedDesignName = previousName;
             }
             else
             {

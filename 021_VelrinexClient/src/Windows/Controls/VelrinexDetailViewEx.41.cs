@@ -30,8 +30,8 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             CurrentExtensionModels = null;
             // Kept so the name can be restored if the user declines the overwrite, and to tell a
             // resave of the active design from a save under another name.
-            string previousDesignName = CurrentDesignName;
-            CurrentDesignName = name;
+            string previousDesignName = SelectedDesignName;
+            SelectedDesignName = name;
 
             ServerConnectorDataTable designTable = new ServerConnectorDataTable(ActualDatabaseSource, NameLookup.GetString(17140), (cFieldNames)null);
             cFilter designFilter = new cFilter();
@@ -63,7 +63,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
                 && VelrinexMessageBox.Show(string.Format(UIControlsResources.QuestionOverwriteDesign, name), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
             {
                 // overwrite has been denied
-                CurrentDesignName = previousDesignName;
+                SelectedDesignName = previousDesignName;
                 return success;
             }
 
@@ -96,7 +96,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             }
 
             // The design is reapplied and persisted only when the active design itself was
-            // overwritten; saving under a different existing name leaves CurrentDesignName set to
+            // overwritten; saving under a different existing name leaves SelectedDesignName set to
             // the new name without reapplying.
             if (!requestSaveFromDetailGrid && string.Equals(previousDesignName, name))
             {
@@ -104,7 +104,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
                 string designId = designTable.Fields[NameLookup.GetString(17076)].ValueString;
                 await RefreshDesignListAsync(true);
                 ShowEditMode();
-                CurrentDesignName = name;
+                SelectedDesignName = name;
                 await ApplyDesignAsync(DesignContainer, newDesign, false);
                 SetModified(true);
                 SetActiveDesignId(designId);

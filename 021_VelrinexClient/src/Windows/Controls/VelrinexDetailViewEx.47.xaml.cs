@@ -268,7 +268,7 @@ namespace Velrinex.Client.Windows.Controls
 
           // Rows from the unfiltered load are discarded so that only the children of ParentRow
           // remain.
-          this.ConnectorDataTable.DataSource.Rows.Clear();
+          this.ConnectorDataTable.Rows.Clear();
           await this.ConnectorDataTable.LoadChildrenAsync(this.ParentRow, this.ParentField, true);
           this.ConnectorDataTable.Mode = 0;
           this.Attachments.Clear();
