@@ -177,5 +177,22 @@ namespace Velrinex.Client.Windows.Controls
             ClientLogExtensions.Log(this, "Focus element", null, nameof(SetFocusOnGrid));
             element.Focus();
         }
+
+        /// <summary>
+        /// The element's place in the logical tree for the log: the types (and names) of its
+        /// ancestors down to the element, joined with '/'.
+        /// </summary>
+        private static string GetControlHierarchy(object element)
+        {
+            var parts = new System.Collections.Generic.List<string>();
+            DependencyObject current = element as DependencyObject;
+            while (current != null)
+            {
+                string name = (current as FrameworkElement)?.Name;
+                parts.Insert(0, string.IsNullOrEmpty(name) ? current.GetType().Name : current.GetType().Name + "(" + name + ")");
+                current = LogicalTreeHelper.GetParent(current);
+            }
+            return string.Join("/", parts);
+        }
     }
 }
