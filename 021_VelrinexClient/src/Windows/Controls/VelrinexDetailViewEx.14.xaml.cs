@@ -159,18 +159,18 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         ClearButtonViewModels(Entries);
 
         // Buttons appear in this order, which does not follow the numbering of the text entries.
-        AddButton("", Texts.GetText(EnumTexts.DetailViewAction01), element);
-        AddButton("", Texts.GetText(EnumTexts.DetailViewAction02), element);
-        AddButton("", Texts.GetText(EnumTexts.DetailViewAction03), element);
-        AddButton("", Texts.GetText(EnumTexts.DetailViewAction04), element);
-        AddButton("", Texts.GetText(EnumTexts.DetailViewAction08), element);
-        AddButton("", Texts.GetText(EnumTexts.DetailViewAction06), element);
-        AddButton("", Texts.GetText(EnumTexts.DetailViewAction07), element);
-        AddButton("", Texts.GetText(EnumTexts.DetailViewAction05), element);
-        AddButton("", Texts.GetText(EnumTexts.DetailViewAction09), element);
-        AddButton("", Texts.GetText(EnumTexts.DetailViewAction11), element);
-        AddButton("", Texts.GetText(EnumTexts.DetailViewAction12), element);
-        AddButton("", Texts.GetText(EnumTexts.DetailViewAction10), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction01), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction02), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction03), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction04), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction08), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction06), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction07), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction05), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction09), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction11), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction12), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction10), element);
     }
 
     private void ApplyButtonText(VelrinexButton button)
