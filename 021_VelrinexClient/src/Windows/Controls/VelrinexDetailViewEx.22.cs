@@ -41,7 +41,7 @@ public partial class VelrinexDetailViewEx
                 await CloseAsync();
             }
 
-            Caption = string.Empty;
+            TabCaption = string.Empty;
         }
         else
         {

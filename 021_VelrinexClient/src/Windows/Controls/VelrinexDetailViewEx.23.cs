@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
 
                     if (jsonElement.Elements.Exists(JsonConstants.Caption))
-                        this.Caption = jsonElement.Elements[JsonConstants.Caption].ToString();
+                        this.TabCaption = jsonElement.Elements[JsonConstants.Caption].ToString();
 
                     // A name can be registered only once in a WPF name scope. Every control name
                     // is removed before it is created again, so InitForm can run again on the same

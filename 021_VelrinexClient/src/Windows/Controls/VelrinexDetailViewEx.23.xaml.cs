@@ -35,7 +35,7 @@ public partial class VelrinexDetailViewEx : IDatabaseObjectContainer
         if (resultObj is VelrinexDetailViewEx mdv)
         {
             // Appending "" turns a null ToString result into an empty string.
-            await mdv.ShowInWindow(mdv.VelrinexObject.ToString() + "", Program.Localized(this.Caption.ToString() + ""), null);
+            await mdv.ShowInWindow(mdv.VelrinexObject.ToString() + "", Program.Localized(this.TabCaption + ""), null);
             // Runs after ShowInWindow finishes, so the returned view is disposed only once its
             // window is done with it.
             mdv.Dispose();

@@ -48,13 +48,13 @@ namespace Velrinex.Client.Windows.Controls
                 // call is made. This only applies once the grid already has a DataTable.
                 if (EditMode == eDataSetEditMode.AddNew && grid.DataTable != null)
                 {
-                    this.LogDebug(Caption, null, "");
+                    this.LogDebug(TabCaption, null, "");
                     var table = grid.DataTable.Table;
                     if (table != null) table.Rows.Clear();
                     return;
                 }
 
-                this.LogDebug($"{grid.DetailSetting.TableName}{Caption}", null, "");
+                this.LogDebug($"{grid.DetailSetting.TableName}{TabCaption}", null, "");
                 var childObjects = ConnectorDataTable.ChildDatabaseObjects;
                 if (childObjects != null && childObjects.Count > 0)
                 {
@@ -181,7 +181,7 @@ namespace Velrinex.Client.Windows.Controls
                 this.LogError(eN, "");
             }
 
-            this.LogDebug($"{grid.DetailSetting.TableName}{Caption}", null, "");
+            this.LogDebug($"{grid.DetailSetting.TableName}{TabCaption}", null, "");
         }
 
         #endregion

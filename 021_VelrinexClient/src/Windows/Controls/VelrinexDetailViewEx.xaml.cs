@@ -229,6 +229,12 @@ namespace Velrinex.Client.Windows.Controls
 
         #region > public properties
 
+        /// <summary>
+        /// The caption of the view's tab: set by the desktop from the object's caption, or by a
+        /// design that carries one.
+        /// </summary>
+        public string TabCaption { get; set; }
+
         public string SelectedDesignName
         {
             get { return selectedDesignName; }
