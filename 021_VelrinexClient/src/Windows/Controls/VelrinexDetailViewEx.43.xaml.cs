@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             foreach (var attachment in NewAttachments)
             {
-                await Connector.CreateLinkAsync(ConnectorDataTable.ObjectName, ObjectId, Connector.ResolveTableName(attachment.TableName), attachment.Id);
+                await Connector.CreateLinkAsync(ConnectorDataTable.ObjectName, ActiveGUID, Connector.ResolveTableName(attachment.TableName), attachment.Id);
             }
 
             // Cleared only after every link succeeded; if a call throws, the list stays intact for

@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls
                     DXTabControl tabControl = null;
                     // Only direct children of the nearest LayoutGroup are searched, so a tab
                     // control nested deeper is not found.
-                    foreach (var item in FindVisualParent<LayoutGroup>(grid).Children)
+                    foreach (var item in FindParent<LayoutGroup>(this, grid).Children)
                     {
                         tabControl = item as DXTabControl;
                         if (tabControl != null)
@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Uses the first DXTabControl among the group's children; a container that is not
                 // a DXTabItem yields null.
-                foreach (var item in FindVisualParent<LayoutGroup>(element).Children)
+                foreach (var item in FindParent<LayoutGroup>(this, element).Children)
                 {
                     DXTabControl tabControl = item as DXTabControl;
                     if (tabControl != null)
@@ -75,7 +75,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private bool ContainsElement(UIElement element)
         {
-            return FindVisualParent<LayoutGroup>(element) != null;
+            return FindParent<LayoutGroup>(this, element) != null;
         }
 
         private void MoveFocusNext(bool force = false)
