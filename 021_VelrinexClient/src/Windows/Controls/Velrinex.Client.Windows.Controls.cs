@@ -68,9 +68,9 @@ namespace Velrinex.Client.Windows.Controls
             // one editor is present.
             get
             {
-                if (PrimaryControl != null) 
+                if (SelectionBoxValue != null) 
                 {
-                    return PrimaryControl.TabIndex;
+                    return SelectionBoxValue.TabIndex;
                 }
                 else if (checkBox != null)
                 {
@@ -84,9 +84,9 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     return rtfBox.TabIndex;
                 }
-                else if (SecondaryControl != null)
+                else if (DetailViewEx != null)
                 {
-                    return SecondaryControl.TabIndex;
+                    return DetailViewEx.TabIndex;
                 }
                 else if (textBox != null)
                 {
@@ -110,9 +110,9 @@ namespace Velrinex.Client.Windows.Controls
             // value that is set reads back unchanged.
             set
             {
-                if (PrimaryControl != null) 
+                if (SelectionBoxValue != null) 
                 {
-                    PrimaryControl.TabIndex = value;
+                    SelectionBoxValue.TabIndex = value;
                 }
                 else if (checkBox != null)
                 {
@@ -126,9 +126,9 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     rtfBox.TabIndex = value;
                 }
-                else if (SecondaryControl != null)
+                else if (DetailViewEx != null)
                 {
-                    SecondaryControl.TabIndex = value;
+                    DetailViewEx.TabIndex = value;
                 }
                 else if (textBox != null)
                 {
@@ -169,11 +169,11 @@ namespace Velrinex.Client.Windows.Controls
        
         public System.Windows.Media.Brush GetFontBackground(string group)
         {
-            // The "*" group reads straight from PrimaryControl only while it is the displayed
+            // The "*" group reads straight from SelectionBoxValue only while it is the displayed
             // Content. Any other case goes through the group property looked up by name.
-            if (group == "*" && object.Equals(Content, PrimaryControl))
+            if (group == "*" && object.Equals(Content, SelectionBoxValue))
             {
-                return PrimaryControl.Background;
+                return SelectionBoxValue.Background;
             }
             else
             {
@@ -192,9 +192,9 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Uses the same "*" shortcut as GetFontBackground, so the getter and the setter act on
             // the same control.
-            if (group == "*" && object.Equals(Content, PrimaryControl))
+            if (group == "*" && object.Equals(Content, SelectionBoxValue))
             {
-                return PrimaryControl.Foreground;
+                return SelectionBoxValue.Foreground;
             }
             else
             {
@@ -231,9 +231,9 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Uses the same "*" condition as GetFontBackground, so a brush written here is read
             // back from the same place.
-            if (group == "*" && object.Equals(Content, PrimaryControl))
+            if (group == "*" && object.Equals(Content, SelectionBoxValue))
             {
-                PrimaryControl.Background = background;
+                SelectionBoxValue.Background = background;
             }
             else
             {
