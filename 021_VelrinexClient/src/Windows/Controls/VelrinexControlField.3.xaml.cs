@@ -65,15 +65,15 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Without a caption the getters return fixed defaults, white foreground and
                 // transparent background, and the setters do nothing.
-                if (Label != null)
-                    return Label.Foreground;
+                if (labelCaption != null)
+                    return labelCaption.Foreground;
                 else
                     return Brushes.White;
             }
             set
             {
-                if (Label != null)
-                    Label.Foreground = value;
+                if (labelCaption != null)
+                    labelCaption.Foreground = value;
             }
         }
 
@@ -81,15 +81,15 @@ namespace Velrinex.Client.Windows.Controls
         {
             get
             {
-                if (Label != null)
-                    return Label.Background;
+                if (labelCaption != null)
+                    return labelCaption.Background;
                 else
                     return Brushes.Transparent;
             }
             set
             {
-                if (Label != null)
-                    Label.Background = value;
+                if (labelCaption != null)
+                    labelCaption.Background = value;
             }
         }
 
@@ -189,16 +189,16 @@ namespace Velrinex.Client.Windows.Controls
                 // reads as visible and cannot be toggled.
                 if (checkBox != null)
                     return true;
-                else if (Label == null)
+                else if (labelCaption == null)
                     return true;
                 else
-                    return Label.Visibility == Visibility.Visible;
+                    return labelCaption.Visibility == Visibility.Visible;
             }
             set
             {
                 if (checkBox != null)
                     return;
-                else if (Label != null)
+                else if (labelCaption != null)
                 {
                     // Collapsed removes the caption grid from layout entirely, unlike the input
                     // field, which is only hidden.
