@@ -86,8 +86,6 @@ namespace Velrinex.Client.Windows.Controls
                         CreateZipBox();
                         break;
                     case Types.eControlType.Currency:
-                    case Types.eControlType.HTML:
-                    case Types.eControlType.Checkbox:
                     case Types.eControlType.Number:
                         InitializeTextBox2(true);
                         break;

@@ -79,7 +79,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
                     dataTable.Fields[NameLookup.Get(221102)].Value = field.Value;
                     break;
                 case eFieldType.DateTime:
-                case eFieldType.DateTime:
+                case eFieldType.Date:
                     dataTable.Fields[NameLookup.Get(221020)].Value = field.Value;
                     break;
                 case eFieldType.GUID:
