@@ -20,7 +20,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
 
     private void InitializeTextBox(bool attachEvents) {
         // The last argument is true only when the control has no Name.
-        rtfBox = new(this.DataContext, serverConnector, Name, Name == null);
+        rtfBox = new(Desktop, serverConnector, ParentForm, Name == null);
 
         // Password and lookup editors always attach these handlers; the text box attaches them
         // only when asked.
