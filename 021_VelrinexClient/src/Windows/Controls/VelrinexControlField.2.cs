@@ -151,11 +151,11 @@ namespace Velrinex.Client.Windows.Controls
                             }
                             else if (dataField != null && dataField.Format == "<unreadable format>")
                             {
-                                Text = FormatNumber(newValue, dataField.Decimals, true);
+                                Text = ConvertDoubleToFieldValue(newValue, dataField.DecimalPlaces, true);
                             }
                             else if (dataField != null)
                             {
-                                Text = FormatNumber(newValue, dataField.Decimals, true);
+                                Text = ConvertDoubleToFieldValue(newValue, dataField.DecimalPlaces, true);
                             }
                             break;
                         case eControlType.Date:
