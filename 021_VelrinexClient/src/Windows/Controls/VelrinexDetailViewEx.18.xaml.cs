@@ -190,7 +190,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
     public async Task SetFieldValueAsync(string fieldName, object value = null)
     {
-        await SetFieldValueInternalWithLockAndEvent(fieldName, value).ConfigureAwait(false);
+        await SetFieldValueAsync(ConnectorDataTable.Fields[fieldName], value).ConfigureAwait(false);
     }
 
     public async Task SetFieldValueAsync(cField field, object value, VelrinexControlField parent = null)
