@@ -132,14 +132,14 @@ namespace Velrinex.Client.Windows.Controls
 			table.GroupBy = this.ConnectorDataTable.GroupBy;
 			table.DisplayName = this.ConnectorDataTable.DisplayName;
 
-			if (this.ParentDataTable != null &&
+			if (this.FromRecord != null &&
 				filter != null &&
 				string.Equals(
-					this.ConnectorDataTable.Connector.GetTableType(this.ParentDataTable.TableName),
+					this.ConnectorDataTable.Connector.GetTableType(this.FromRecord.ObjectName),
 					ViewTableType,
 					StringComparison.OrdinalIgnoreCase))
 			{
-				string parentTableName = this.ParentDataTable.TableName;
+				string parentTableName = this.FromRecord.ObjectName;
 
 				// The parent comparison is kept for these listed parent tables, even when they are
 				// views.
@@ -305,7 +305,7 @@ namespace Velrinex.Client.Windows.Controls
 
 				if (!loaded)
 				{
-					ServerConnectorDataTable parentTable = this.ParentDataTable;
+					ServerConnectorDataTable parentTable = this.FromRecord;
 					cOrderBy orderBy = await this.GetOrderByAsync();
 					GridType gridType = this.GridType;
 
@@ -345,11 +345,11 @@ namespace Velrinex.Client.Windows.Controls
 						? string.Format(this.DropDownFilterFormat, filterText)
 						: filterText;
 
-					await table.Open(text, true, null, this.ParentDataTable);
+					await table.Open(text, true, null, this.FromRecord);
 				}
 				else
 				{
-					await table.Open(filter, null, this.ParentDataTable);
+					await table.Open(filter, null, this.FromRecord);
 				}
 			}
 

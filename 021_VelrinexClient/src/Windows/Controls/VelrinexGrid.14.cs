@@ -28,7 +28,7 @@ namespace Velrinex.Client.Windows.Controls
         private async Task RefreshData()
         {
             cFieldNames fieldNames = new cFieldNames();
-            cFields fields = await this.GridOption.Connector.GetFieldsAsync(this.GridOption.TableName);
+            cFields fields = await this.Connector.GetFieldsAsync(this.ObjectName);
             // Collection-typed fields are left out of the field list sent to the server.
             fieldNames.AddRange(fields.Where(x => x.Value.data_type != cFieldType.collection).Select(x => x.Value.name));
             GridColumnCollection columns = this.gridDataControl1.Columns;
@@ -40,7 +40,7 @@ namespace Velrinex.Client.Windows.Controls
                 fieldNames.Add(column.FieldName);
             }
             // MaxRows of -1 is passed so the row count is not capped by this table.
-            this.secondaryDataTable = new ServerConnectorDataTable(this.GridOption.Connector, this.GridOption.TableName, fieldNames) { MaxRows = -1 };
+            this.secondaryDataTable = new ServerConnectorDataTable(this.Connector, this.ObjectName, fieldNames) { MaxRows = -1 };
             await this.secondaryDataTable.Open(null, null);
             // An empty filter means a full refresh; otherwise the current sorting and filter are
             // applied.

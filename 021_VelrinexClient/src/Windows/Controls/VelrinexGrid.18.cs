@@ -19,7 +19,7 @@ namespace Velrinex.Client.Windows.Controls
             if (!this.AllowAddNew)
                 return true;
 
-            if (!this.ObjectInfo.Connector.CanInsert(this.ObjectInfo.TableName))
+            if (!this.Connector.CanInsert(this.ObjectName))
                 return true;
 
             // With no handler registered, the before-add event is never raised and nothing is
@@ -28,13 +28,13 @@ namespace Velrinex.Client.Windows.Controls
             {
                 var args = new EventBeforeAddNew(this);
                 // The event is awaited before checking Cancel, so a handler can veto the add.
-                await this.ObjectInfo.Connector.RunEventAsync(this, args, "EVENT_PLACEHOLDER");
+                await this.Connector.RunEventAsync(this, args, "EVENT_PLACEHOLDER");
 
                 if (args.Cancel)
                     return true;
 
                 // Table name is passed twice, once per matching constructor parameter.
-                var obj = new VelrinexObject(this.ParentObject, this.ObjectInfo.TableName, this.ObjectInfo.TableName, this.ObjectInfo.Primary, true, string.Empty);
+                var obj = new VelrinexObject(this.ParentObject, this.ObjectName, this.ObjectName, this.ObjectInfo.Primary, true, string.Empty);
                 this.newDetailRecordHandler(this, new GridDetailObjectEventArgs(obj, string.Empty, false, false));
             }
 

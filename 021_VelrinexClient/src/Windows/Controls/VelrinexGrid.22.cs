@@ -14,13 +14,13 @@ namespace Velrinex.Client.Windows.Controls
       /// </summary>
       public async Task ApplyDesignWithFilter(Guid designGUID, string designName, string designValue, cFilter filter, Dictionary<string, object> variables, bool forceChange)
       {
-         this.Log(string.Concat("[186334]", GridName, "[186402]", designGUID), null, "[186424]");
+         this.Log(string.Concat("[186334]", ObjectName, "[186402]", designGUID), null, "[186424]");
 
          CurrentExtensionModels = null;
 
          if (filter != null)
          {
-            Query.Filter = filter;
+            ConnectorDataTable.Filter = filter;
          }
 
          // The current design is stored only when both a design name and content are passed in.
@@ -41,7 +41,7 @@ namespace Velrinex.Client.Windows.Controls
                return;
             }
 
-            var serverConnector = Query.Connector;
+            var serverConnector = ConnectorDataTable.Connector;
 
             BeginUpdateColumns();
 
@@ -65,13 +65,13 @@ namespace Velrinex.Client.Windows.Controls
             // are fetched from the server and Fields is cleared, which forces a data reload.
             if (isDragging)
             {
-               Query.Fields = new cFields();
-               Query.FieldNames = new cFieldNames();
+               ConnectorDataTable.Fields = new cFields();
+               ConnectorDataTable.FieldNames = new cFieldNames();
 
                foreach (KeyValuePair<string, cField> field in SourceQuery.Fields)
                {
-                  Query.FieldNames.Add(field.Key);
-                  Query.Fields.Add(field.Key, field.Value);
+                  ConnectorDataTable.FieldNames.Add(field.Key);
+                  ConnectorDataTable.Fields.Add(field.Key, field.Value);
                }
 
                await RefreshColumnsAsync();
@@ -79,10 +79,10 @@ namespace Velrinex.Client.Windows.Controls
             else
             {
                cFieldNames fieldNames = new cFieldNames();
-               fieldNames = (await FetchFieldNamesAsync(serverConnector, Query.ObjectName, fieldNames)).Item2;
+               fieldNames = (await FetchFieldNamesAsync(serverConnector, ConnectorDataTable.ObjectName, fieldNames)).Item2;
 
-               Query.Fields = null;
-               Query.FieldNames = fieldNames;
+               ConnectorDataTable.Fields = null;
+               ConnectorDataTable.FieldNames = fieldNames;
 
                await ReloadDataAsync(true, string.Empty, true, false);
             }

@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Sub-filters are searched only one level deep.
                         if (con.Filter != null)
-                            foreach (cFilterComparison sub in con.Filter.Filters.Where(HasComparisonOperand).Where(ComparisonTextMatches))
+                            foreach (cFilterComparison sub in con.Filter.Comparisons.Where(HasComparisonOperand).Where(ComparisonTextMatches))
                                 sub.ID = dummyFilterText;
 
                         // The placeholder is found by the value's string form, so a real value

@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
                                 continue;
                             }
 
-                            if (string.IsNullOrEmpty(comparison.PropertyName))
+                            if (string.IsNullOrEmpty(comparison.FieldName))
                             {
                                 continue;
                             }
@@ -62,7 +62,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     foreach (var comparison in newFilter.Comparisons)
                     {
-                        GlobalFilter.Comparisons.RemoveAll(o => o.PropertyName == comparison.PropertyName);
+                        GlobalFilter.Comparisons.RemoveAll(o => o.FieldName == comparison.FieldName);
                     }
                 }
 

@@ -43,7 +43,7 @@ namespace Velrinex.Client.Windows.Controls
                 FinalFilterWithVariablesModel filterModel = await DashboardFilterSearcher.CreateFinalFilterWithVariablesModel(myCleanFilter, variables, allVariables.Select<DashboardVariableWithValueViewModel, DashboardVariableWithValueModel>((DashboardVariableWithValueViewModel x) => new DashboardVariableWithValueModel(x)), grid.myComponents.GridCore.GridConnector);
                 filterModel.Filter = grid.ApplyActiveFilters(filterModel.Filter);
                 filter = filterModel.Filter;
-                if (filter == null || !filter.Comparison.Any())
+                if (filter == null || !filter.Comparisons.Any())
                 {
                     return false;
                 }
@@ -51,21 +51,21 @@ namespace Velrinex.Client.Windows.Controls
             // The free-text search is the comparison with an empty field name. Keeping only one of
             // these means a repeated load replaces the text instead of stacking another AND
             // condition. Single throws if more than one is present.
-            if (!filter.Comparison.Any((cFilterComparison elem) => string.IsNullOrEmpty(elem.FieldName)))
+            if (!filter.Comparisons.Any((cFilterComparison elem) => string.IsNullOrEmpty(elem.FieldName)))
             {
                 // The metadata filter text is prefixed to the typed text, so "ab" + "cd" searches
                 // for "abcd" as a case-insensitive contains.
-                filter.Comparison.Add(new cFilterComparison(eFieldConjunction.AND, string.Empty, eFieldComparison.Contains, grid.myComponents.GridMetaData.FilterText + filterText));
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, string.Empty, eFieldComparison.Contains, grid.myComponents.GridMetaData.FilterText + filterText));
             }
             else
             {
-                filter.Comparison.Single((cFilterComparison elem) => string.IsNullOrEmpty(elem.FieldName)).Value = grid.myComponents.GridMetaData.FilterText + filterText;
+                filter.Comparisons.Single((cFilterComparison elem) => string.IsNullOrEmpty(elem.FieldName)).ComparisonValue = grid.myComponents.GridMetaData.FilterText + filterText;
             }
             ServerConnectorDataTable gridColumns = grid.myComponents.GridCore.GridColumns;
             cOrderBy orderBy = await grid.GetOrderBy();
             // At this point filter is never null and always holds the text comparison, so this
             // always passes it on.
-            cFilter cFilter = filter != null && filter.Comparison.Any() ? filter : null;
+            cFilter cFilter = filter != null && filter.Comparisons.Any() ? filter : null;
             // Detail grids load with no sort order, even though GetOrderBy was still awaited.
             cOrderBy cOrderBy = grid.myComponents.GridCore.GridType == GridType.Detail ? null : orderBy;
             await connectorDataTable.LoadListExtended(cFilter, cOrderBy, gridColumns);

@@ -36,9 +36,9 @@ namespace Velrinex.Client.Windows.Controls
 
             // Comparisons are dropped only when at least one comparison matches the search text.
             // Without a match, the filter is left exactly as it was passed in.
-            if (filter != null && filter.FilterDescriptions.Any(evaluator.IsComparisonMatch))
+            if (filter != null && filter.Comparisons.Any(evaluator.IsComparisonMatch))
             {
-                filter.FilterDescriptions.RemoveAll(DelegateCache.SingletonInstance.IsEmptyComparison);
+                filter.Comparisons.RemoveAll(DelegateCache.SingletonInstance.IsEmptyComparison);
             }
             if (combinedFilter != null && combinedFilter.FilterDescriptions.Any(evaluator.HasComparisonMatch))
             {

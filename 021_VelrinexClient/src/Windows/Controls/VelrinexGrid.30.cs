@@ -97,8 +97,8 @@ namespace Velrinex.Client.Windows.Controls
             ServerConnectorDataTable designTable = new ServerConnectorDataTable(this.Connector, Globals.Config.GridSetting, additionalFields);
 
             Velrinex.Database.cFilter filter = new Velrinex.Database.cFilter();
-            filter.Add(new cFilterComparison(Tags.TAG_DESIGNNAME, Velrinex.Types.eFieldComparison.Equal, this.Customization.GetDesignKey(this.Id)));
-            filter.Add(new cFilterComparison(Tags.TAG_ID, Velrinex.Types.eFieldComparison.Equal, designName));
+            filter.Comparisons.Add(new cFilterComparison(Tags.TAG_DESIGNNAME, Velrinex.Types.eFieldComparison.Equal, this.Customization.GetDesignKey(this.Id)));
+            filter.Comparisons.Add(new cFilterComparison(Tags.TAG_ID, Velrinex.Types.eFieldComparison.Equal, designName));
 
             await designTable.Open(filter, null);
 

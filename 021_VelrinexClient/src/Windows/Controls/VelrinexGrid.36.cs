@@ -26,7 +26,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
     public async Task<bool> GetAndUpdateMapping(string guid, bool clearFilterIfNoFilterIsSelected, Dictionary<string, object>? variables)
     {
         string tableName = "DESIGNS";
-        ServerConnectorDataTable? ret = new ServerConnectorDataTable(this.Session.ServerConnector, tableName, new cFieldNames { "GUID", "CAPTION", "DESIGNNAME" });
+        ServerConnectorDataTable? ret = new ServerConnectorDataTable(this.Connector, tableName, new cFieldNames { "GUID", "CAPTION", "DESIGNNAME" });
 
         cFilter filter = this.CreateFilter(false);
         filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "GUID", eFieldComparison.Equal, guid));
@@ -36,7 +36,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
         if (ret.Rows.Count <= 0)
         {
             this.LogWarning($"Design {guid} not found for {this.Session.DatabaseName} in {tableName}", null, "Designs");
-            ret = await this.GetDefaultDesign(this.Session.ServerConnector);
+            ret = await this.GetDefaultDesign(this.Connector);
 
             if (ret == null)
             {

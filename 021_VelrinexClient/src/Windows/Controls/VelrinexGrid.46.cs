@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if(value) {
                 {
-                    this.Log("" + GridName, null, "");
+                    this.Log("" + ObjectName, null, "");
                     gridDataControl1.View.EditorShowMode = EditorShowMode.MouseDown;
                     // Editing follows the connector's edit right for this object; it is not forced
                     // on.
@@ -81,11 +81,11 @@ namespace Velrinex.Client.Windows.Controls
                         gridDataControl1.View.NavigationStyle = GridViewNavigationStyle.Cell;
                     }
                     gridDataControl1.View.ShowFocusedRectangle = true;
-                    this.Log("" + GridName + "", null, "");
+                    this.Log("" + ObjectName + "", null, "");
                 }
             } else {
                 {
-                    this.Log("" + GridName, null, "");
+                    this.Log("" + ObjectName, null, "");
                     // The pending first load runs before the grid is locked, and isFirstLoad is
                     // cleared only after it completes. If LoadDataAsync throws, the flag stays set
                     // and the grid stays editable.
@@ -101,7 +101,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     gridDataControl1.View.NavigationStyle = GridViewNavigationStyle.Row;
                     gridDataControl1.View.AllowEditing = false;
-                    this.Log("" + GridName + "", null, "");
+                    this.Log("" + ObjectName + "", null, "");
                 }
             }
         }

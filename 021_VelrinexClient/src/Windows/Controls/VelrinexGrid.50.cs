@@ -301,7 +301,7 @@ namespace Velrinex.Client.Windows.Controls
 									this.Log(string.Concat(ExtensionLogPrefix, this.ObjectName, DesignLogSuffix), null, LogCategory);
 									if (gridType == GridType.Normal && this.HasExtension)
 									{
-										await this.Desktop.RunExtensionAsync(this, this.GridName);
+										await this.Desktop.RunExtensionAsync(this, this.ObjectName);
 										await this.Desktop.RefreshAsync(null, true);
 										await this.ApplyLayoutAsync();
 									}
