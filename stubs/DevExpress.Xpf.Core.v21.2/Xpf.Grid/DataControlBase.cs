@@ -114,6 +114,9 @@ namespace DevExpress.Xpf.Grid
             return rowHandle;
         }
 
+        /// <summary>The handle that names no row.</summary>
+        public const int InvalidRowHandle = int.MinValue + 1;
+
         public int GetRowHandleByListIndex(int listIndex)
         {
             return listIndex;

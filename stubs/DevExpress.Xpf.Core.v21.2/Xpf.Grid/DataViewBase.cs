@@ -116,5 +116,17 @@ namespace DevExpress.Xpf.Grid
         public void BestFitColumns()
         {
         }
+
+        public bool ShowSearchPanelCloseButton { get; set; } = true;
+
+        public bool ShowFocusedRectangle { get; set; }
+
+        /// <summary>
+        /// The stand-in draws no rows, so no row lies under the mouse.
+        /// </summary>
+        public int GetRowHandleByMouseEventArgs(System.Windows.Input.MouseEventArgs e)
+        {
+            return DataControlBase.InvalidRowHandle;
+        }
     }
 }

@@ -13,6 +13,8 @@ namespace DevExpress.Xpf.Grid
 
         public bool ShowGroupFooters { get; set; }
 
+        public bool ShowColumnHeaders { get; set; } = true;
+
         public bool ShowHorizontalLines { get; set; } = true;
 
         public bool ShowIndicator { get; set; } = true;

@@ -20,7 +20,7 @@ namespace Velrinex.Client.Windows.Controls
 		/// </summary>
 		private async Task LoadGridDataAsync(cFilter filter, string filterText, bool bSetFieldNames, bool fieldsOk)
 		{
-			this.WriteDebugLog(LoadDataStartLogText + this.GridDesignName + LogTextSuffix, null, LoadDataMethodName);
+			this.LogDebug(LoadDataStartLogText + this.SelectedDesignName + LogTextSuffix, null, method: LoadDataMethodName);
 
 			// Report grids take their data from the report control and skip the query build
 			// entirely.
@@ -207,7 +207,7 @@ namespace Velrinex.Client.Windows.Controls
 				}
 				catch (Exception ex)
 				{
-					this.WriteErrorLog(ex, LoadDataMethodName);
+					this.LogError(ex, method: LoadDataMethodName);
 				}
 			}
 
@@ -306,7 +306,7 @@ namespace Velrinex.Client.Windows.Controls
 				if (!loaded)
 				{
 					ServerConnectorDataTable parentTable = this.FromRecord;
-					cOrderBy orderBy = await this.GetOrderByAsync();
+					cOrderBy orderBy = this.GetActiveGridOrderBy();
 					GridType gridType = this.GridType;
 
 					if (gridType == GridType.DropDown)
@@ -327,11 +327,11 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception ex)
 			{
-				this.WriteErrorLog(ex, LoadDataMethodName);
+				this.LogError(ex, method: LoadDataMethodName);
 
 				// Retry only when an order-by exists; the retry then loads without one. With no
 				// order-by the failure cannot be simplified further, so it is rethrown unchanged.
-				if (await this.GetOrderByAsync() == null)
+				if (this.GetActiveGridOrderBy() == null)
 				{
 					throw;
 				}
@@ -392,7 +392,7 @@ namespace Velrinex.Client.Windows.Controls
 
 			await this.ApplyDataTableAsync(table, bSetFieldNames);
 
-			this.WriteDebugLog(LoadDataEndLogText + this.GridDesignName + LogTextSuffix, null, LoadDataMethodName);
+			this.LogDebug(LoadDataEndLogText + this.SelectedDesignName + LogTextSuffix, null, method: LoadDataMethodName);
 		}
 
 		#endregion

@@ -268,7 +268,7 @@ namespace Velrinex.Client.Windows.Controls
                     container.Children.Add(oc);
 
                     #region Maske laden (wurde evtl. vom DataServer übernommen?)
-                    if (style.Attributes.FieldType == Velrinex.Types.eFieldType.Text || style.Attributes.FieldType == Velrinex.Types.eFieldType.Undefined)
+                    if (style.Attributes.FieldType == Velrinex.Types.eFieldType.Text || style.Attributes.FieldType == Velrinex.Types.eFieldType.Invalid)
                     {
                         string sMask = opControl.GetEditMask(style.Attributes.DBFieldName, false);
                         if (!string.IsNullOrEmpty(sMask))

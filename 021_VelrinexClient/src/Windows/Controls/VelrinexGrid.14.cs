@@ -40,7 +40,7 @@ namespace Velrinex.Client.Windows.Controls
                 fieldNames.Add(column.FieldName);
             }
             // MaxRows of -1 is passed so the row count is not capped by this table.
-            this.secondaryDataTable = new ServerConnectorDataTable(this.Connector, this.ObjectName, fieldNames) { MaxRows = -1 };
+            this.secondaryDataTable = new ServerConnectorDataTable(this.Connector, this.ObjectName, fieldNames) { MaxRecords = -1 };
             await this.secondaryDataTable.Open(null, null);
             // An empty filter means a full refresh; otherwise the current sorting and filter are
             // applied.

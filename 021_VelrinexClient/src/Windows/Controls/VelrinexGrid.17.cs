@@ -25,7 +25,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task AddColumnAsync(KeyValuePair<string, FieldDefinition> field)
         {
-            if (field.Value.Type == eFieldType.Undefined || field.Value.ControlType == eControlType.Hidden || field.Value.Type == eFieldType.Blob)
+            if (field.Value.Type == eFieldType.Invalid || field.Value.ControlType == eControlType.Hidden || field.Value.Type == eFieldType.Blob)
             {
                 return;
             }
@@ -155,7 +155,7 @@ namespace Velrinex.Client.Windows.Controls
                 case eFieldType.Integer:
                     if (!displayTemplate.HasTemplate)
                     {
-                        if (field.Value.ControlType == eControlType.Hyperlink)
+                        if (field.Value.ControlType == eControlType.URL)
                         {
                             column.DisplayTemplate = (ControlTemplate)Resources[NameLookup.Get(185542)];
                             column.HeaderStyle = (Style)Resources[NameLookup.Get(185582)];

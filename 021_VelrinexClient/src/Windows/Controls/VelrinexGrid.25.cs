@@ -22,11 +22,11 @@ namespace Velrinex.Client.Windows.Controls
 		public async Task<bool> DeleteSelectedRowsAsync()
         {
             Log.Info(this, NameLookup.GetString(187162), null, NameLookup.GetString(77510));
-            if (!AllowDelete)
+            if (!CanDelete)
             {
                 return false;
             }
-            if (!ConnectorDataTable.Connector.CanDelete(ConnectorDataTable.ObjectName))
+            if (!ConnectorDataTable.Connector.GetPermissions(ConnectorDataTable.ObjectName).HasFlag(Velrinex.Client.Common.ServerConnector.Permissions.Delete))
             {
                 return false;
             }
@@ -40,7 +40,8 @@ namespace Velrinex.Client.Windows.Controls
             string pluralCaption = string.Empty;
             string singularDescription = string.Empty;
             string pluralDescription = string.Empty;
-            ConnectorDataTable.Connector.GetObjectCaptions(ConnectorDataTable.ObjectName, ref singularCaption, ref pluralCaption, ref singularDescription, ref pluralDescription);
+            singularCaption = ConnectorDataTable.Connector.GetDatabaseObjectCaptionSingular(ConnectorDataTable.ObjectName);
+            pluralCaption = ConnectorDataTable.Connector.GetDatabaseObjectCaptionPlural(ConnectorDataTable.ObjectName);
             // Captions are lowercased only for languages other than the primary and secondary
             // ones.
             if (Session.Settings.LanguageCode != Languages.Primary.Code && Session.Settings.LanguageCode != Languages.Secondary.Code)

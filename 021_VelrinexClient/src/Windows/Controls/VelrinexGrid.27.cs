@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls
                     || DesktopHost.ParentControl is IDesktopUserControlV2
                     || DesktopHost.ParentControl == null)
                 {
-                    if (ConnectorDataTable?.CurrentFilter != null && ConnectorDataTable.Filter.Comparisons.Count > 0)
+                    if (ConnectorDataTable?.Filter != null && ConnectorDataTable.Filter.Comparisons.Count > 0)
                     {
                         // GlobalFilter is rebuilt from scratch, so conditions from an earlier call
                         // do not pile up.
@@ -66,7 +66,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                 }
 
-                ShowBusyIndicator(true);
+                BusyIndicator.SetBusy(true);
 
                 var myCleanFilter = new cFilter();
 
@@ -110,7 +110,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             finally
             {
-                ShowBusyIndicator(false);
+                BusyIndicator.SetBusy(false);
             }
         }
     }

@@ -38,9 +38,9 @@ namespace Velrinex.Client.Windows.Controls
             // empty filter, so only the text comparison below applies.
             if (grid.myComponents.DashboardVariableHandler != null)
             {
-                IEnumerable<DashboardVariableModel> variables = await grid.myComponents.GridCore.GridConnector.LoadDashboardVariables(grid.myComponents.GridCore.GridConnector.GetObjectId(grid.myComponents.GridMetaData.ObjectName));
+                IEnumerable<DashboardVariableModel> variables = await grid.Connector.LoadDashboardVariables(grid.Connector.GetObjectId(grid.ObjectName));
                 ObservableCollectionWithElementChange<DashboardVariableWithValueViewModel> allVariables = grid.myComponents.DashboardVariableHandler.MyDashboardVariables.Value;
-                FinalFilterWithVariablesModel filterModel = await DashboardFilterSearcher.CreateFinalFilterWithVariablesModel(myCleanFilter, variables, allVariables.Select<DashboardVariableWithValueViewModel, DashboardVariableWithValueModel>((DashboardVariableWithValueViewModel x) => new DashboardVariableWithValueModel(x)), grid.myComponents.GridCore.GridConnector);
+                FinalFilterWithVariablesModel filterModel = await DashboardFilterSearcher.CreateFinalFilterWithVariablesModel(myCleanFilter, variables, allVariables.Select<DashboardVariableWithValueViewModel, DashboardVariableWithValueModel>((DashboardVariableWithValueViewModel x) => new DashboardVariableWithValueModel(x)), grid.Connector);
                 filterModel.Filter = grid.ApplyActiveFilters(filterModel.Filter);
                 filter = filterModel.Filter;
                 if (filter == null || !filter.Comparisons.Any())
@@ -55,19 +55,19 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // The metadata filter text is prefixed to the typed text, so "ab" + "cd" searches
                 // for "abcd" as a case-insensitive contains.
-                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, string.Empty, eFieldComparison.Contains, grid.myComponents.GridMetaData.FilterText + filterText));
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, string.Empty, eFieldComparison.Contains, grid.FilterText + filterText));
             }
             else
             {
-                filter.Comparisons.Single((cFilterComparison elem) => string.IsNullOrEmpty(elem.FieldName)).ComparisonValue = grid.myComponents.GridMetaData.FilterText + filterText;
+                filter.Comparisons.Single((cFilterComparison elem) => string.IsNullOrEmpty(elem.FieldName)).ComparisonValue = grid.FilterText + filterText;
             }
             ServerConnectorDataTable gridColumns = grid.myComponents.GridCore.GridColumns;
-            cOrderBy orderBy = await grid.GetOrderBy();
+            cOrderBy orderBy = grid.GetActiveGridOrderBy();
             // At this point filter is never null and always holds the text comparison, so this
             // always passes it on.
             cFilter cFilter = filter != null && filter.Comparisons.Any() ? filter : null;
             // Detail grids load with no sort order, even though GetOrderBy was still awaited.
-            cOrderBy cOrderBy = grid.myComponents.GridCore.GridType == GridType.Detail ? null : orderBy;
+            cOrderBy cOrderBy = grid.GridType == GridType.Detail ? null : orderBy;
             await connectorDataTable.LoadListExtended(cFilter, cOrderBy, gridColumns);
             return true;
         }

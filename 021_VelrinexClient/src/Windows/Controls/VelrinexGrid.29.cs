@@ -54,8 +54,8 @@ namespace Velrinex.Client.Windows.Controls
 
             if (_viewModel != null)
             {
-                IEnumerable<DashboardVariableModel> variables = await VariableHelper.GetVariablesAsync(ActiveConnector, ActiveConnector.GetReportReference(ReportName));
-                FinalFilterWithVariablesModel finalFilter = await VariableHelper.GetFinalFilterAsync(activeFilter, variables, _viewModel.Variables.Select(DelegateCache.SingletonInstance.ToVariableModel), ActiveConnector);
+                IEnumerable<DashboardVariableModel> variables = await VariableHelper.GetVariablesAsync(Connector, Connector.GetReportReference(ReportName));
+                FinalFilterWithVariablesModel finalFilter = await VariableHelper.GetFinalFilterAsync(activeFilter, variables, _viewModel.Variables.Select(DelegateCache.SingletonInstance.ToVariableModel), Connector);
                 // Variable substitution returns a new filter, so the grid filters are combined
                 // again on top of it.
                 finalFilter.Filter = GetCombinedFilter(finalFilter.Filter);

@@ -73,8 +73,8 @@ namespace Velrinex.Client.Windows.Controls
             get
             {
                 List<DatabaseObjectContainerSettingType> s = new List<DatabaseObjectContainerSettingType>();
-                s.Add(new DatabaseObjectContainerSettingType() { Category = "Appearance", SettingIdentifier = GridSettingType.Header });
-                s.Add(new DatabaseObjectContainerSettingType() { Category = "Appearance", SettingIdentifier = GridSettingType.Table });
+                s.Add(new DatabaseObjectContainerSettingType() { Header = "Appearance", Tag = GridSettingType.Header });
+                s.Add(new DatabaseObjectContainerSettingType() { Header = "Appearance", Tag = GridSettingType.Table });
 
                 // Without columns the list still holds the two appearance entries, so callers
                 // always receive at least Header and Table.
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // Each column is its own setting identifier, so the category text is just a
                     // label built from the field descriptor name.
-                    s.Add(new DatabaseObjectContainerSettingType() { Category = "Column - " + column.Field.Descriptor.Name + "", SettingIdentifier = column });
+                    s.Add(new DatabaseObjectContainerSettingType() { Header = "Column - " + column.Field.Descriptor.Name + "", Tag = column });
                 }
 
                 return s;

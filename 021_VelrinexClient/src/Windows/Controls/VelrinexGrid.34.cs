@@ -21,13 +21,13 @@ namespace Velrinex.Client.Windows.Controls
         {
             var handlers = new GridInputHandlers();
             handlers.Grid8 = this;
-            this.Debug(string.Format("OnPreviewMouseDoubleClick: {0}", Name));
+            this.DebugLog(string.Format("OnPreviewMouseDoubleClick: {0}", Name));
 
             try
             {
                 if (IsDetailMode)
                 {
-                    this.Debug("OnPreviewMouseDoubleClick: detail mode");
+                    this.DebugLog("OnPreviewMouseDoubleClick: detail mode");
                     DetailViewHost.ShowDetail(this);
                     // Marks the event handled before awaiting, so the grid's own double-click
                     // handling does not also run.
@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
                 else
                 {
                     if (SelectedObject != null)
-                        await Desktop.ExecuteAsync(handlers.RunRefreshAsync, true);
+                        await Desktop.ExecuteAsync(handlers.LogAndRefreshAsync, true);
 
                     // Clears the previous detail before opening, so OpenObject starts from no
                     // selected detail.
@@ -78,7 +78,7 @@ namespace Velrinex.Client.Windows.Controls
                     return;
                 }
 
-                await Desktop.ExecuteAsync(handlers.RunPersistAsync, true);
+                await Desktop.ExecuteAsync(handlers.HandleRowClickAsync, true);
             }
             catch (Exception ex)
             {

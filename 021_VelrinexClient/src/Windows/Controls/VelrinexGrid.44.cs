@@ -27,9 +27,9 @@ namespace Velrinex.Client.Windows.Controls {
     /// throws, the new wrapper is still stored and the event is skipped.
     /// </summary>
     private async Task SetConnectorDataTable(ServerConnectorDataTable dt, bool setFieldNames = true) {
-      this.connectorDataTableV2?.DataTable?.Dispose();
-      this.connectorDataTableV2 = dt;
-      await this.SetDataTable(this.connectorDataTableV2.DataTable, setFieldNames);
+      this.connectorDataTable2?.Table?.Dispose();
+      this.connectorDataTable2 = dt;
+      await this.SetDataTable(this.connectorDataTable2.Table, setFieldNames);
       this.setConnectorDataTableHandler?.Invoke(this, new GridSetConnectorDataTableEventArgs(dt));
     }
     /// <summary>

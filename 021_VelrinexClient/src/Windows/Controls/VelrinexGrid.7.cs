@@ -96,7 +96,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     newFilter.Comparisons.Add(newComparison);
                 }
-                else if (newComparison.Comparison == eFieldComparison.IsEmpty || newComparison.Comparison == eFieldComparison.IsNotEmpty || newComparison.Comparison == eFieldComparison.IsNull)
+                else if (newComparison.Comparison == eFieldComparison.IsEmpty || newComparison.Comparison == eFieldComparison.IsNotEmpty)
                 {
                     //These comparisons need no value
                     newFilter.Comparisons.Add(newComparison);

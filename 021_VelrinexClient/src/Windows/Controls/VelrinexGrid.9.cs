@@ -81,13 +81,13 @@ namespace Velrinex.Client.Windows.Controls
                             writer.WritePropertyName(nameof(dveo.DashboardVariableName));
                             writer.WriteValue(dveo.DashboardVariableName);
 
-                            writer.WritePropertyName(nameof(dvwo.ActualValue));
+                            writer.WritePropertyName("ActualValue");
                         }
 
                         // Checkbox variables are saved as a three-state value: ALL becomes null,
                         // YES becomes true and NO becomes false. Only these three types write a
                         // value after the property name.
-                        if (dvwo.ActualValue is CheckboxVariableWrapper cvw)
+                        if (dvwo.Value is CheckboxVariableWrapper cvw)
                         {
                             switch (cvw.Type)
                             {
@@ -110,7 +110,7 @@ namespace Velrinex.Client.Windows.Controls
                             var unit = div.DateIntervalType.Type == DateIntervalMeasurement.Week ? "Ja" : "Nein";
                             writer.WriteValue(div.Interval.ToString() + unit);
                         }
-                        else if (dvwo.ActualValue is SettingObjectModel som)
+                        else if (dvwo.Value is SettingObjectModel som)
                         {
                             // Setting objects are stored as their settings string rather than as
                             // the object itself.
@@ -118,7 +118,7 @@ namespace Velrinex.Client.Windows.Controls
                         }
                         else
                         {
-                            writer.WriteValue(dvwo.ActualValue);
+                            writer.WriteValue(dvwo.Value);
                         }
 
                         writer.WriteEndObject();
