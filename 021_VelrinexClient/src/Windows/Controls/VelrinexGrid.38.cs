@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Controls
                     try {
                         await applySettings(backend.settings, true);
                     } catch (Exception ex) {
-                        logError(ex, "application failure error line: ");
+                        this.LogError(ex, "application failure error line: ");
                         gridDataControl1.layoutControl.resetLayout();
                         await applySettings(backend.settings, true);
                     }
@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls
                         selectedRecord = await backend.connector.getLastChange(backend.databaseObjectName);
                     }
                 } catch (Exception e) {
-                    logError(e, "application failure error line: ");
+                    this.LogError(e, "application failure error line: ");
                     throw;
                 }
             }

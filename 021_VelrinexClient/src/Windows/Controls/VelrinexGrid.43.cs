@@ -105,7 +105,7 @@ namespace Velrinex.Client.Windows.Controls
                 // default row style. Setup continues either way.
                 try
                 {
-                    await cHelper.LoadRowStyle(tableForLayout.connector, this, rowStyleHandler, "RowStyle");
+                    await cHelper.LoadRowStyle(ConnectorDataTable.Connector, this, rowStyleHandler, "RowStyle");
                 }
                 catch (Exception e)
                 {
@@ -163,23 +163,23 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     if (GridType == GridType.BI)
                     {
-                        cHelper.LoadBIColumnDefinitions(tableForLayout.connector, tableForLayout.name, dataControlName, ref columnDefinitions);
+                        cHelper.LoadBIColumnDefinitions(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName, dataControlName, ref columnDefinitions);
                     }
                     else
                     {
-                        cHelper.LoadColumnDefinitions(tableForLayout.connector, tableForLayout.name, gridSettings, ref columnDefinitions);
+                        cHelper.LoadColumnDefinitions(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName, gridSettings, ref columnDefinitions);
                     }
                 }
 
                 // Only the text "true", in any letter case, marks the settings as saved. Any other
                 // value, or none at all, counts as not saved.
-                isSettingsSaved = string.Equals(cHelper.GetGridSetting(tableForLayout.connector, tableForLayout.name), "true", StringComparison.OrdinalIgnoreCase);
+                isSettingsSaved = string.Equals(cHelper.GetGridSetting(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName), "true", StringComparison.OrdinalIgnoreCase);
 
                 columnOrder = new List<string>();
 
-                if (tableForLayout.children != null)
+                if (ConnectorDataTable.Fields != null)
                 {
-                    foreach (KeyValuePair<string, cField> value in tableForLayout.children)
+                    foreach (KeyValuePair<string, cField> value in ConnectorDataTable.Fields)
                     {
                         await addChildColumnsAsync(value);
                     }
@@ -248,7 +248,7 @@ namespace Velrinex.Client.Windows.Controls
                             // A group summary may name a column that is not a child field of the
                             // layout table, as long as the grid already has a column with that
                             // FieldName. In that case a bare cField is built from the name alone.
-                            if (!tableForLayout.children.TryGetValue(columnName, out cField? field))
+                            if (!ConnectorDataTable.Fields.TryGetValue(columnName, out cField? field))
                             {
                                 if (gridDataControl1.Columns.FirstOrDefault(gridColumn => gridColumn.FieldName == columnName) == null)
                                 {
@@ -291,9 +291,9 @@ namespace Velrinex.Client.Windows.Controls
 
                             GridSummaryItem gridSummaryItem = new()
                             {
-                                FieldName = field.Field,
+                                FieldName = field.Name,
                                 SummaryType = summaryItemType,
-                                ShowInGroupColumnFooter = field.Field,
+                                ShowInGroupColumnFooter = field.Name,
                                 DisplayFormat = item.Elements["displayformat"].ValueString
                             };
 
@@ -312,7 +312,7 @@ namespace Velrinex.Client.Windows.Controls
                             // Unlike group summaries, total summaries are kept only for child
                             // fields of the layout table. Names that are only grid columns are
                             // dropped.
-                            if (!tableForLayout.children.TryGetValue(item.Elements["name"].ValueString, out cField? field))
+                            if (!ConnectorDataTable.Fields.TryGetValue(item.Elements["name"].ValueString, out cField? field))
                             {
                                 continue;
                             }
@@ -347,9 +347,9 @@ namespace Velrinex.Client.Windows.Controls
 
                             GridSummaryItem gridSummaryItem = new()
                             {
-                                FieldName = field.Field,
+                                FieldName = field.Name,
                                 SummaryType = summaryItemType,
-                                ShowInGroupColumnFooter = field.Field,
+                                ShowInGroupColumnFooter = field.Name,
                                 DisplayFormat = item.Elements["displayformat"].ValueString
                             };
 
@@ -377,7 +377,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 try
                 {
-                    List<GridSortInfo>? sortInfos = cHelper.GetSortingData(tableForLayout.connector, tableForLayout.name, gridSettings);
+                    List<GridSortInfo>? sortInfos = cHelper.GetSortingData(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName, gridSettings);
 
                     if (sortInfos != null)
                     {
@@ -401,7 +401,7 @@ namespace Velrinex.Client.Windows.Controls
                         return;
                     }
 
-                    List<GridColumn>? savedColumns = cHelper.GetSavedColumns(tableForLayout.connector, tableForLayout.name, dataControlName);
+                    List<GridColumn>? savedColumns = cHelper.GetSavedColumns(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName, dataControlName);
 
                     if (savedColumns == null)
                     {

@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
             // Only the key field and the reference field are requested. The key is counted per
             // group, so each child row carries the count of its children.
             cFieldNames.Add("u3OwS8V3Kg");
-            cFieldNames.Add(ChildDatabaseObject.ReferenceFieldName);
+            cFieldNames.Add(ChildDatabaseObject.LinkFieldName);
 
             var aggregateFields = new cAggregateFields();
             aggregateFields.Add("u3OwS8V3Kg", eFieldAggregate.COUNT);
@@ -49,14 +49,14 @@ namespace Velrinex.Client.Windows.Controls
             dataSet.Tables.Clear();
             dataSet = new DataSet();
 
-            recordTable = new ServerConnectorDataTable(ServerConnector, cChildDatabase.DatabaseObject, cFieldNames);
+            recordTable = new ServerConnectorDataTable(Connector, cChildDatabase.DatabaseObjectName, cFieldNames);
 
             if (!open)
                 return;
 
             await recordTable.SetSelectCommand(null, aggregateFields, null, null);
 
-            var dataTable = DataSetContainer.ItemsSource as DataTable;
+            var dataTable = gridDataControl1.ItemsSource as DataTable;
 
             // With no shown DataTable there is nothing to join, so no relation or detail row is
             // set up.
@@ -73,10 +73,10 @@ namespace Velrinex.Client.Windows.Controls
             // The relation name must match the converter parameter below, which uses it to find
             // children. The last argument is false, so no constraints are created and child rows
             // without a parent do not throw.
-            dataSet.Relations.Add("masterDetailRowTemplate", dataTable.Columns[lastFilterKey], childTable.Columns[cChildDatabase.ReferenceFieldName], false);
+            dataSet.Relations.Add("masterDetailRowTemplate", dataTable.Columns[lastFilterKey], childTable.Columns[cChildDatabase.LinkFieldName], false);
 
             // Details from an earlier relation are closed before the new descriptor replaces them.
-            if (DataSetContainer.DetailDescriptor != null)
+            if (gridDataControl1.DetailDescriptor != null)
             {
                 CloseDetails();
                 dataTables.Clear();
@@ -87,7 +87,7 @@ namespace Velrinex.Client.Windows.Controls
                 ContentTemplate = DetailDescriptor.ContentTemplate,
             };
 
-            if (DataSetContainer.View is TableView tableView)
+            if (gridDataControl1.View is TableView tableView)
             {
                 // The expand button appears only on rows where the converter finds child rows
                 // through the named relation.
@@ -99,7 +99,7 @@ namespace Velrinex.Client.Windows.Controls
                 tableView.IsDetailButtonVisibleBinding = detailsButtonVisibilityBinding;
             }
 
-            DataSetContainer.DetailDescriptor = detailDescriptor;
+            gridDataControl1.DetailDescriptor = detailDescriptor;
         }
     }
 }

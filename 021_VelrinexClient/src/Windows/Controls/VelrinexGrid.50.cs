@@ -214,9 +214,9 @@ namespace Velrinex.Client.Windows.Controls
 								// One more row than the limit is fetched, so the grid can tell
 								// that more rows exist. For example, with RowLimit 100 it asks for
 								// 101 rows. ShowAllRows overrides this with -1.
-								this.ConnectorDataTable.MaxRecords = this.RowLimit + 1;
+								this.ConnectorDataTable.MaxRecords = this.GetPageSize() + 1;
 							}
-							if (this.ShowAllRows)
+							if (this.ShowAllForDetailGrid)
 							{
 								this.ConnectorDataTable.MaxRecords = -1;
 							}
@@ -224,7 +224,7 @@ namespace Velrinex.Client.Windows.Controls
 						// A zero MaxRows on a non-detail grid gets the same limit plus one.
 						if (this.ConnectorDataTable.MaxRecords == 0 && gridType != GridType.Detail)
 						{
-							this.ConnectorDataTable.MaxRecords = this.RowLimit + 1;
+							this.ConnectorDataTable.MaxRecords = this.GetPageSize() + 1;
 						}
 
 						if (bOpen)

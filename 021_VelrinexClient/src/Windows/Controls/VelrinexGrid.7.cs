@@ -381,14 +381,14 @@ namespace Velrinex.Client.Windows.Controls
             // The page is loaded with one row more than PageSize, so a count of exactly PageSize +
             // 1 means a further page exists. With PageSize 50, a RecordCount of 51 goes on; 50 or
             // 30 leaves the table as it is.
-            if (ConnectorDataTable.RowCount != PageSize + 1)
+            if (ConnectorDataTable.RowCount != GetPageSize() + 1)
             {
                 return;
             }
 
             // This guards the removal, so a table that already holds PageSize rows or fewer keeps
             // every row. Calling this a second time on the same data never drops a real record.
-            if (ConnectorDataTable.Table.Rows.Count <= PageSize)
+            if (ConnectorDataTable.Table.Rows.Count <= GetPageSize())
             {
                 return;
             }
