@@ -26,9 +26,9 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer
 
         // Ignores the click entirely while the connector parameter matches that value and the
         // connector is not connected.
-        if (string.Equals(ParentContainer.Connector.GetParameter(ConnectorArgument), "UnreadableText",
+        if (string.Equals(Connector.GetParameter(ConnectorArgument), "UnreadableText",
                 StringComparison.OrdinalIgnoreCase)
-            && !ParentContainer.Connector.IsConnected)
+            && Connector.IsOffline)
         {
             return;
         }
@@ -97,7 +97,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer
         if (CurrentRecord != null && (GridType == GridType.Normal || GridType == GridType.Detail))
         {
             IServerObject serverObject =
-                await ParentContainer.Connector.LoadObjectAsync(ParentContainer.ObjectKey);
+                await Connector.LoadObjectAsync(ParentContainer.ObjectKey);
             if (serverObject.CanEdit && AllowInlineEditing)
             {
                 await CurrentRecord.OpenAsync(true, "", "");

@@ -129,17 +129,17 @@ namespace Velrinex.Client.Windows.Controls
             // The style event runs before the type switch so that a scripted display template can
             // stop the defaults below from replacing it.
             EventSetColumnStyle columnStyle = new EventSetColumnStyle(this, column.FieldName);
-            await ConnectorDataTable.Connector.ExecuteEventAsync(this, columnStyle, NameLookup.Get(185442));
+            await ConnectorDataTable.Connector.DoPluginEvent(this, columnStyle, NameLookup.Get(185442));
             if (columnStyle.HasStyle)
             {
                 column.CellStyle = columnStyle.Style;
             }
 
             EventSetColumnDisplayTemplate displayTemplate = new EventSetColumnDisplayTemplate(this, column.FieldName);
-            await ConnectorDataTable.Connector.ExecuteEventAsync(this, displayTemplate, NameLookup.Get(185482));
+            await ConnectorDataTable.Connector.DoPluginEvent(this, displayTemplate, NameLookup.Get(185482));
             if (displayTemplate.HasTemplate)
             {
-                column.DisplayTemplate = displayTemplate.Template;
+                column.DisplayTemplate = displayTemplate.DisplayTemplate;
             }
 
             switch (field.Value.Type)

@@ -16,10 +16,10 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         async Task<bool> ProcessAddNew()
         {
-            if (!this.AllowAddNew)
+            if (!this.CanAddNew)
                 return true;
 
-            if (!this.Connector.CanInsert(this.ObjectName))
+            if (!this.Connector.GetPermissions(this.ObjectName).HasFlag(Velrinex.Client.Common.ServerConnector.Permissions.AddNew))
                 return true;
 
             // With no handler registered, the before-add event is never raised and nothing is
@@ -27,10 +27,10 @@ namespace Velrinex.Client.Windows.Controls
             if (this.newDetailRecordHandler != null)
             {
                 var args = new EventBeforeAddNew(this);
-                // The event is awaited before checking Cancel, so a handler can veto the add.
-                await this.Connector.RunEventAsync(this, args, "EVENT_PLACEHOLDER");
+                // The event is awaited before checking Handled, so a handler can veto the add.
+                await this.Connector.DoPluginEvent(this, args, "EVENT_PLACEHOLDER");
 
-                if (args.Cancel)
+                if (args.Handled)
                     return true;
 
                 // Table name is passed twice, once per matching constructor parameter.

@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
         /// forwards the selected design, tab header text, variables and the drop-down grid flag.
         /// </summary>
         public async Task AddGrid(IServerConnector connector, string objectName, cFieldNames fieldNames, cFilter filter,
-          GridType gridType = GridType.List, bool bOpen = false, ServerConnectorDataTable? fromRecord = null,
+          GridType gridType = GridType.Normal, bool bOpen = false, ServerConnectorDataTable? fromRecord = null,
           bool isStartDesktopMenu = false, Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel? selectedDesign = null, string? tabHeaderText = null,
           Dictionary<string, object>? variables = null, bool forDropDownGrid = false)
         {
@@ -59,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         public async Task AddGrid(IServerConnector connector, string objectName, cFieldNames fieldNames, string filterText,
-            GridType gridType = GridType.List, bool bOpen = false, UIElement? element = null, ServerConnectorDataTable? fromRecord = null,
+            GridType gridType = GridType.Normal, bool bOpen = false, UIElement? element = null, ServerConnectorDataTable? fromRecord = null,
             bool isStartDesktopMenu = false)
         {
             // A text filter goes in the text slot and the cFilter slot stays null. The element

@@ -649,17 +649,23 @@ namespace Velrinex.Client.Windows.Controls
         #endregion
 
         /// <summary>
-        /// The state a double click hands to its handlers: the grid, and which of the pending
-        /// load, save or refresh the modifier keys asked for (see OnPreviewMouseDoubleClick and
-        /// HandleRowClickAsync).
-        /// </summary>
-        /// <summary>
         /// The conditions taken over from the filter the grid's table had before a new filter was
         /// set (see FilterDataRowsTakeViews): variable comparisons and comparisons without a field
         /// name are left out, and a field the new filter sets drops the taken-over condition.
         /// </summary>
         public cFilter GlobalFilter;
 
+        public partial class EventSetColumnStyle
+        {
+            /// <summary>Whether a handler supplied a cell style.</summary>
+            public bool HasStyle => Style != null;
+        }
+
+        /// <summary>
+        /// The state a double click hands to its handlers: the grid, and which of the pending
+        /// load, save or refresh the modifier keys asked for (see OnPreviewMouseDoubleClick and
+        /// HandleRowClickAsync).
+        /// </summary>
         private sealed partial class GridInputHandlers
         {
             public VelrinexGrid Grid8;
