@@ -37,9 +37,9 @@ namespace Velrinex.Client.Windows.Controls
 				return;
 			}
 
-			if (this.IsTreeGrid)
+			if (this.IsHierarchical)
 			{
-				await this.InitializeTreeListAsync();
+				await this.InitializeTreeListViewAsync();
 
 				Tuple<string, string> treeFieldNames = await this.GetTreeFieldNamesAsync();
 				string keyFieldName = treeFieldNames.Item1;

@@ -79,7 +79,7 @@ namespace Velrinex.Client.Windows.Controls
             else
             {
                cFieldNames fieldNames = new cFieldNames();
-               fieldNames = (await FetchFieldNamesAsync(serverConnector, ConnectorDataTable.ObjectName, fieldNames)).Item2;
+               fieldNames = (await GetFieldNamesAsync(serverConnector, fieldNames, ConnectorDataTable.ObjectName)).Item2;
 
                ConnectorDataTable.Fields = null;
                ConnectorDataTable.FieldNames = fieldNames;

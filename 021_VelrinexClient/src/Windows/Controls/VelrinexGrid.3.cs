@@ -144,7 +144,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         async Task IDesktopUserControlWithSettings.ShowSettings()
         {
-            await this.ShowSetting();
+            await this.ShowSettings();
         }
 
     }

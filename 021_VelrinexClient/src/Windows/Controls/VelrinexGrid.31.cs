@@ -129,7 +129,7 @@ namespace Velrinex.Client.Windows.Controls
                 // DesignName is still empty.
                 if (loadObjectSetting)
                 {
-                    await this.LoadObjectSettingAsync(connector, objectName);
+                    await this.LoadObjectSettingsAsync(connector, objectName);
                 }
             }
 

@@ -47,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // Focus returns to the table view only while a detail view is active and focus is
                 // not locked.
-                if (Desktop?.ActiveDetailView != null && !IsFocusLocked)
+                if (Desktop?.ActiveDetailViewEx != null && !IsFocusLocked)
                     GetSelectedTableView().Focus();
             }
             catch (Exception ex)

@@ -111,7 +111,7 @@ namespace Velrinex.Client.Windows.Controls
 				{
 					UniqueFieldValues uniqueFieldValues2 = new UniqueFieldValues();
 					uniqueFieldValues2.AddRange(from pk in this.getDatabaseObjectContainerImpl().getPrimaryKeys()
-												select this.GetUniqueFieldValueFromActiveRecord(pk));
+												select this.BuildUniqueValue(pk));
 					uniqueFieldValues = uniqueFieldValues2;
 				}
 				else

@@ -193,7 +193,7 @@ namespace Velrinex.Client.Windows.Controls
             this.selectedDesign = selectedDesign;
             this.TabHeaderText = tabHeaderText;
             this.variables = variables;
-            this.forDropDownGrid = forDropDownGrid;
+            this.ForDropDownGrid = forDropDownGrid;
 
             // Uses the element-record cache builder with a process indicator, run on a worker
             // task.
@@ -235,8 +235,8 @@ namespace Velrinex.Client.Windows.Controls
             this.fieldNames = fieldNames;
             this.filter = filter;
             this.objectName = objectName;
-            this.aggregateFields = aggregateFields;
-            this.dynamicQueryParameters = dynamicQueryParameters;
+            this.aggregateFields2 = aggregateFields;
+            this.queryParameters = dynamicQueryParameters;
             this.biObject = biObject;
 
             // The BI cache builder takes only the connector and object name, with no grid type.
