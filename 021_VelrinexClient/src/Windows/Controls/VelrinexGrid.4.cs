@@ -54,8 +54,8 @@ public partial class VelrinexGrid : IDatabaseObjectContainer, IDesktopUserContro
 
     public event GridClickEventHandler? GridClick
     {
-        add { Wlw1nRieqC += value; }
-        remove { Wlw1nRieqC -= value; }
+        add { clickHandler += value; }
+        remove { clickHandler -= value; }
     }
 
     public event AfterRefreshGrid? AfterRefreshGrid
@@ -154,7 +154,7 @@ public partial class VelrinexGrid : IDatabaseObjectContainer, IDesktopUserContro
     /// <summary>
     /// Built anew by the helper on each read, so keep the list if it is needed more than once.
     /// </summary>
-    public List<string> SelectedGuids => this.SelectedGuids();
+    public List<string> SelectedGuids => this.GetSelectedGUIDS();
 
     #endregion
 }

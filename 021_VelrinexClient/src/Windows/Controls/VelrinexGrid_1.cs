@@ -25,7 +25,6 @@ using System.Windows.Media.TextFormatting;
 
 using System.Dynamic;
 using DevExpress.Xpf.Editors;
-using Velrinex.Client.Common.DataLayer.Constants;
 using Object = System.Object;
 using Velrinex.Client.Common.Utils.Extensions;
 using Velrinex.Client.Common.Utils;
@@ -97,7 +96,7 @@ namespace Velrinex.Client.Windows.Controls
             catch (Exception ex)
             {
                 // Errors are logged silently at Error level rather than shown to the user.
-                global::Common.Logging.LogManager.GetLogger(typeof(VelrinexGrid)).LogSilent(ex, null, true, global::Common.Logging.LogLevel.Error, "OnShowingEditor");
+                this.LogError(ex, method: "OnShowingEditor");
             }
         }
     }
