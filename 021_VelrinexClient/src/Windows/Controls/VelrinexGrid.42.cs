@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // The related data is fetched only when the table or its field list is missing.
             // Existing data is reused without being refreshed.
-            if (secondaryDataTable == null || secondaryDataTable.FieldList == null)
+            if (secondaryDataTable == null || secondaryDataTable.Fields == null)
             {
                 this.Log("<unreadable 3>", null, "<unreadable 2>");
                 await LoadSecondaryDataAsync(listIndex);
@@ -45,14 +45,14 @@ namespace Velrinex.Client.Windows.Controls
 
             // This is checked again because the load can leave the table or field list null. In
             // that case the method returns the empty string.
-            if (secondaryDataTable != null && secondaryDataTable.FieldList != null)
+            if (secondaryDataTable != null && secondaryDataTable.Fields != null)
             {
                 this.Log("<unreadable 4>", null, "<unreadable 2>");
                 try
                 {
                     // The field value read here is used as the key for the row search in
                     // RowSource. A missing field or failed cast ends in the catch below.
-                    string fieldValue = ((SafeDictionary<string, cField>)secondaryDataTable.FieldList)["<unreadable 5>"].ToString();
+                    string fieldValue = ((SafeDictionary<string, cField>)secondaryDataTable.Fields)["<unreadable 5>"].ToString();
                     // The row position found in RowSource decides which cell text GetCellTextAsync
                     // returns.
                     int rowIndex = RowSource.IndexOf("<unreadable 5>", fieldValue);

@@ -47,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
                 // returns immediately, so later entries are never examined.
                 if (matchedName != null)
                 {
-                    return await LoadVariableValueAsync(variable, element);
+                    return await ReadVariableValueAsync(element, variable);
                 }
             }
 
