@@ -116,7 +116,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 
 						if (GridType == Velrinex.Client.Windows.Controls.GridType.Detail) {
 							await LoadMasterDataAsync();
-							await RefreshAsync(false, false, null, true, false, null);
+							await LoadFilteredSettingsAsync(false, false, null, true, false, null);
 						}
 
 						PrepareColumns();

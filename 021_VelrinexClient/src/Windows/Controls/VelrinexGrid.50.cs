@@ -308,7 +308,7 @@ namespace Velrinex.Client.Windows.Controls
 									// Set before RefreshData so the quick-search text survives the
 									// refresh.
 									this.dontDeleteFilterText = true;
-									await this.RefreshData(true, false, variables, noFilter, disableGridListFilterCall, loadContext.FilterText);
+									await this.LoadFilteredSettingsAsync(true, false, variables, noFilter, disableGridListFilterCall, loadContext.FilterText);
 								}
 								else
 								{

@@ -140,7 +140,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
             return -1;
         for (var i = 0; i < ConnectorDataTable!.Rows.Count; i++)
         {
-            if (string.Equals(ConnectorDataTable.Table.Rows[i].RowGuid, guid))
+            if (string.Equals(ConnectorDataTable.Table.Rows[i].GetGuid(), guid))
                 return i;
         }
 
