@@ -66,7 +66,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
         // This continuation may not run on the UI thread, so the grid is updated through the
         // dispatcher below.
-        await dtGridData.LoadDataAndFieldsAsync(cfFilter, null);
+        await dtGridData.Open(cfFilter, null);
 
         // Invoke blocks until the grid has been updated.
         Application.Current.Dispatcher.Invoke(new Action(() =>

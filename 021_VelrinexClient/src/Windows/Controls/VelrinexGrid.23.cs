@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
             if (IsAddingNewRow)
             {
                 currentRow = ConnectorDataTable.Table.NewRow();
-                ConnectorDataTable.Table.DataRows.Add(currentRow);
+                ConnectorDataTable.Table.Rows.Add(currentRow);
                 // Switching selection mode off and back on resets the grid's selection after the
                 // new row is added.
                 gridDataControl1.SelectionMode = MultiSelectMode.None;
@@ -64,36 +64,36 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 // When the key is empty, no search runs and the row index kept from an earlier
                 // call is used.
-                currentRow = ConnectorDataTable.Table.DataRows[visibleRowCount];
+                currentRow = ConnectorDataTable.Table.Rows[visibleRowCount];
             }
 
             table = new ServerConnectorDataTable(Connector, ConnectorDataTable.ObjectName, (cFieldNames)null);
             table.FieldNames = new cFieldNames();
-            foreach (string column in ConnectorDataTable.ColumnNames)
+            foreach (string column in ConnectorDataTable.FieldNames)
             {
-                table.ColumnNames.Add(column);
+                table.FieldNames.Add(column);
             }
             // The filter below compares against this column, so it must be requested even if the
             // data source lacks it.
-            if (!table.ColumnNames.Contains("ikjdZe9v08"))
+            if (!table.FieldNames.Contains("ikjdZe9v08"))
             {
-                table.ColumnNames.Add("ikjdZe9v08");
+                table.FieldNames.Add("ikjdZe9v08");
             }
             if (ConnectorDataTable.Fields != null)
             {
                 foreach (KeyValuePair<string, cField> field in ConnectorDataTable.Fields)
                 {
                     // Skip field names already listed so each column is requested only once.
-                    if (!table.ColumnNames.Contains(field.Key))
+                    if (!table.FieldNames.Contains(field.Key))
                     {
-                        table.ColumnNames.Add(field.Key);
+                        table.FieldNames.Add(field.Key);
                     }
                 }
             }
 
             cFilter filter = new cFilter();
             filter.Comparisons.Add(new cFilterComparison("ikjdZe9v08", eFieldComparison.Equal, (object)searchText));
-            await table.LoadDataAsync(filter, null);
+            await table.Open(filter, null);
 
             // The control may have been disposed during the await, so stop before touching rows or
             // the grid.
@@ -110,7 +110,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // One failing column ends the copy, and the columns already copied keep their
                     // new values.
-                    foreach (string column in table.ColumnNames)
+                    foreach (string column in table.FieldNames)
                     {
                         currentRow[column] = table.Rows[0][column];
                     }
@@ -132,7 +132,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 gridDataControl1.SelectedIndex = pendingRefreshCount;
             }
-            RefreshGridView();
+            RefreshGrid();
             SelectRow(searchText);
         }
     }

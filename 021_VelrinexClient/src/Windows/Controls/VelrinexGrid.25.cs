@@ -80,11 +80,11 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     try
                     {
-                        await ConnectorDataTable.DeleteRecordAsync(rowView.Row[NameLookup.GetString(17076)].ToString(), 0);
+                        await ConnectorDataTable.Delete(rowView.Row[NameLookup.GetString(17076)].ToString(), 0);
                         // Once the last row is gone the grid is reloaded from the source.
                         if (ConnectorDataTable.Table.Rows.Count == 0)
                         {
-                            await ReloadAsync();
+                            await ReloadGridAsync();
                         }
                         isColumnsLoaded = true;
                     }

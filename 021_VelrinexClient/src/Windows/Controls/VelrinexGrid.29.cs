@@ -65,7 +65,7 @@ namespace Velrinex.Client.Windows.Controls
             // Only a non-empty filter is sent to the load. An empty filter is passed as null, so
             // the load is not restricted by it.
             await connectorDataTable.Open(activeFilter != null && activeFilter.FilterDescriptions.Any() ? activeFilter : null, orderBy, dataTable);
-            connectorDataTable.SetFilter(filter);
+            connectorDataTable.Filter = filter;
         }
 
     }

@@ -30,7 +30,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 
         cFilter filter = this.CreateFilter(false);
         filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "GUID", eFieldComparison.Equal, guid));
-        await ret.Load(filter, null);
+        await ret.Open(filter, null);
 
         // A missing design is only a warning; the default design is tried before giving up.
         if (ret.Rows.Count <= 0)

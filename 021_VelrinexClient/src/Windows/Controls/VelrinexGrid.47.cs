@@ -54,15 +54,15 @@ namespace Velrinex.Client.Windows.Controls
 
                 // Throws if fieldName is not in FieldsByName; this lookup sits outside the try, so
                 // an unknown name propagates to the caller instead of being logged and shown.
-                cField field = ((SafeDictionary<string, cField>)secondaryDataTable.FieldsByName)[fieldName];
+                cField field = ((SafeDictionary<string, cField>)secondaryDataTable.Fields)[fieldName];
 
                 try
                 {
-                    await secondaryDataTable.SetValueAsync(field, value, true);
+                    await secondaryDataTable.SetFieldValue(field, value, true);
 
                     // The row is found again by its key value rather than by a stored position,
                     // since the save can change which row index the record occupies.
-                    string keyValue = ((SafeDictionary<string, cField>)secondaryDataTable.FieldsByName)[NameLookup.Get(17076, NameLookup.ResourceSet)].Value;
+                    string keyValue = ((SafeDictionary<string, cField>)secondaryDataTable.Fields)[NameLookup.Get(17076, NameLookup.ResourceSet)].Value;
                     int rowIndex = ResultTable.GetRowIndex(NameLookup.Get(17076, NameLookup.ResourceSet), keyValue);
 
                     result = await ReloadRowAsync(rowIndex);
