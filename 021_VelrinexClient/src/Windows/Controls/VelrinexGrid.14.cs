@@ -28,7 +28,7 @@ namespace Velrinex.Client.Windows.Controls
         private async Task RefreshData()
         {
             cFieldNames fieldNames = new cFieldNames();
-            cFields fields = await this.Connector.GetFieldsAsync(this.ObjectName);
+            cFields fields = await this.Connector.GetObjectFields(this.ObjectName);
             // Collection-typed fields are left out of the field list sent to the server.
             fieldNames.AddRange(fields.Where(x => x.Value.data_type != cFieldType.collection).Select(x => x.Value.name));
             GridColumnCollection columns = this.gridDataControl1.Columns;

@@ -19,7 +19,7 @@ namespace Velrinex.Client.Windows.Controls
             if (!this.CanAddNew)
                 return true;
 
-            if (!this.Connector.GetPermissions(this.ObjectName).HasFlag(Velrinex.Client.Common.ServerConnector.Permissions.AddNew))
+            if (!this.Connector.GetDatabaseObjectAllowAddNew(this.ObjectName))
                 return true;
 
             // With no handler registered, the before-add event is never raised and nothing is

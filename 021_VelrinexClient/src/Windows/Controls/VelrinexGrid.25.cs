@@ -26,7 +26,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 return false;
             }
-            if (!ConnectorDataTable.Connector.GetPermissions(ConnectorDataTable.ObjectName).HasFlag(Velrinex.Client.Common.ServerConnector.Permissions.Delete))
+            if (!ConnectorDataTable.Connector.GetDatabaseObjectAllowDelete(ConnectorDataTable.ObjectName))
             {
                 return false;
             }

@@ -57,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // The fallback applies only if the table actually has the default-sort field.
             // Otherwise null is returned and the query gets no order.
-            if (await this.ConnectorDataTable.Connector.FieldExistsAsync(this.ConnectorDataTable.ObjectName, Tags.TAG_DEFAULTSORT))
+            if (await this.ConnectorDataTable.Connector.ExistsFieldInDatabaseObject(this.ConnectorDataTable.ObjectName, Tags.TAG_DEFAULTSORT))
             {
                 order = new cOrderBy();
                 // false means descending, so the default sort puts the highest values first.

@@ -64,13 +64,13 @@ namespace Velrinex.Client.Windows.Controls
                     gridDataControl1.View.EditorShowMode = EditorShowMode.MouseDown;
                     // Editing follows the connector's edit right for this object; it is not forced
                     // on.
-                    gridDataControl1.View.AllowEditing = ConnectorDataTable.Connector.GetPermissions(ConnectorDataTable.ObjectName).HasFlag(Velrinex.Client.Common.ServerConnector.Permissions.Edit);
+                    gridDataControl1.View.AllowEditing = ConnectorDataTable.Connector.GetDatabaseObjectAllowEdit(ConnectorDataTable.ObjectName);
                     tableView = gridDataControl1.View as TableView;
                     if(tableView != null) {
                         {
                             // The new-item row appears at the bottom only when inserting is
                             // allowed; otherwise it is hidden.
-                            tableView.NewItemRowPosition = ConnectorDataTable.Connector.GetPermissions(ConnectorDataTable.ObjectName).HasFlag(Velrinex.Client.Common.ServerConnector.Permissions.AddNew) ? NewItemRowPosition.Bottom : NewItemRowPosition.None;
+                            tableView.NewItemRowPosition = ConnectorDataTable.Connector.GetDatabaseObjectAllowAddNew(ConnectorDataTable.ObjectName) ? NewItemRowPosition.Bottom : NewItemRowPosition.None;
                         }
                         // This reads AllowEditing as just set from the edit right, so a user
                         // without that right gets row navigation even in edit mode.

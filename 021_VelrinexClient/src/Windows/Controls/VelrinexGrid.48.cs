@@ -93,13 +93,13 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task LoadActiveSettingAsync(IServerConnector connector, string objectName)
         {
-            var setting = await connector.GetActiveSettingAsync(objectName, CurrentlySelectedGridIsAlwaysReloaded);
+            var setting = await connector.GetActiveSettingName(objectName, CurrentlySelectedGridIsAlwaysReloaded);
             ActiveSetting = setting;
         }
 
         private async Task ReloadActiveSettingAsync(IServerConnector connector, string objectName)
         {
-            var setting = await connector.GetActiveSettingAsync(objectName, CurrentlySelectedGridIsAlwaysReloaded);
+            var setting = await connector.GetActiveSettingName(objectName, CurrentlySelectedGridIsAlwaysReloaded);
             ActiveSetting = setting;
         }
 
