@@ -196,7 +196,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     if (settings.Elements.Exists("columns"))
                     {
-                        foreach (JsonElement item in settings["columns"].Children.Cast<JsonElement>())
+                        foreach (JsonElement item in settings.Elements["columns"].Elements.Cast<JsonElement>())
                         {
                             ColumnWrapper? columnWrapper = Newtonsoft.Json.JsonConvert.DeserializeObject<ColumnWrapper>(item.ToString());
 
@@ -218,7 +218,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     if (settings.Elements.Exists("filter"))
                     {
-                        await applyFilterAsync(settings["filter"].Text);
+                        await applyFilterAsync(settings.Elements["filter"].ValueString);
 
                         isFilterApplied = true;
                     }
@@ -227,7 +227,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Column headers are hidden only when the setting is exactly the boolean
                         // true. The cast assumes the view is a TableView.
-                        if (settings["hideColumnHeaders"].Value.Equals(true))
+                        if (settings.Elements["hideColumnHeaders"].Value.Equals(true))
                         {
                             (gridDataControl1.View as TableView)!.ShowColumnHeaders = false;
                         }
@@ -239,7 +239,7 @@ namespace Velrinex.Client.Windows.Controls
                         // discards anything added while the child columns were being built.
                         gridDataControl1.GroupSummary.Clear();
 
-                        foreach (JsonElement item in settings["groupSummary"].Children.Cast<JsonElement>())
+                        foreach (JsonElement item in settings.Elements["groupSummary"].Elements.Cast<JsonElement>())
                         {
                             item.Resolve((string)item.Key);
 
@@ -305,7 +305,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         gridDataControl1.TotalSummary.Clear();
 
-                        foreach (JsonElement item in settings["totalSummary"].Children.Cast<JsonElement>())
+                        foreach (JsonElement item in settings.Elements["totalSummary"].Elements.Cast<JsonElement>())
                         {
                             item.Resolve((string)item.Key);
 
