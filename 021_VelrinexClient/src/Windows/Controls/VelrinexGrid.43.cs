@@ -203,7 +203,7 @@ namespace Velrinex.Client.Windows.Controls
                             // SingleOrDefault throws if two grid columns share a FieldName. Any
                             // exception here goes to the finally block without being caught, so
                             // the remaining settings, column order and sort are not applied.
-                            GridColumn? column = gridDataControl1.Columns.SingleOrDefault(gridColumn => gridColumn.FieldName == columnWrapper!.Column.FieldName);
+                            GridColumn? column = gridDataControl1.Columns.SingleOrDefault(gridColumn => gridColumn.FieldName == columnWrapper!.Field);
 
                             // Saved widths for columns that no longer exist in the grid are
                             // skipped.
@@ -212,7 +212,7 @@ namespace Velrinex.Client.Windows.Controls
                                 continue;
                             }
 
-                            column.Width = columnWrapper!.Column.Width;
+                            column.Width = columnWrapper!.Width;
                         }
                     }
 
