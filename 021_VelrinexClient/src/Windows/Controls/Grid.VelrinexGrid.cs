@@ -124,7 +124,7 @@ namespace Velrinex.Client.Windows.Controls
 				fieldNames);
 
 			table.FieldAliases = this.ConnectorDataTable.FieldAliases;
-			table.Parameters = this.ConnectorDataTable.Parameters;
+			table.Attributes = this.ConnectorDataTable.Attributes;
 			table.Joins = this.ConnectorDataTable.Joins;
 			table.Distinct = this.ConnectorDataTable.Distinct;
 			table.IsReadOnly = this.ConnectorDataTable.IsReadOnly;
@@ -240,18 +240,18 @@ namespace Velrinex.Client.Windows.Controls
 
 			// The grid type, master key and selected key are written into the load parameters and
 			// copied back to the grid parameters, so both hold the same values for this load.
-			table.Parameters = this.GridParameters;
-			table.Parameters[GridTypeParameterName] = this.GridType.ToString();
-			table.Parameters[KeyValueParameterName] = this.MasterKeyValue;
-			table.Parameters[SelectedKeyParameterName] = this.SelectedRowKey;
+			table.Attributes = this.GridParameters;
+			table.Attributes[GridTypeParameterName] = this.GridType.ToString();
+			table.Attributes[KeyValueParameterName] = this.MasterKeyValue;
+			table.Attributes[SelectedKeyParameterName] = this.SelectedRowKey;
 
-			this.GridParameters[GridTypeParameterName] = table.Parameters[GridTypeParameterName];
-			this.GridParameters[KeyValueParameterName] = table.Parameters[KeyValueParameterName];
-			this.GridParameters[SelectedKeyParameterName] = table.Parameters[SelectedKeyParameterName];
+			this.GridParameters[GridTypeParameterName] = table.Attributes[GridTypeParameterName];
+			this.GridParameters[KeyValueParameterName] = table.Attributes[KeyValueParameterName];
+			this.GridParameters[SelectedKeyParameterName] = table.Attributes[SelectedKeyParameterName];
 
-			table.Parameters[LoadFlagParameterName] = true;
+			table.Attributes[LoadFlagParameterName] = true;
 			table.AggregateFields = this.aggregateFields2;
-			table.QueryParameters = this.queryParameters;
+			table.DynamicQueryParameters = this.queryParameters;
 
 			if (this.IsFilteredBySelection)
 			{
@@ -268,9 +268,9 @@ namespace Velrinex.Client.Windows.Controls
 				{
 					// A value the caller has already set is kept. Only a null value is replaced by
 					// the selected key.
-					if (selectionComparison.FieldValue == null)
+					if (selectionComparison.ComparisonValue == null)
 					{
-						selectionComparison.FieldValue = this.SelectedKeyValue;
+						selectionComparison.ComparisonValue = this.SelectedKeyValue;
 					}
 				}
 				else

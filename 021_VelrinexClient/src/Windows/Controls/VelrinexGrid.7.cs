@@ -225,7 +225,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // The filter text is set before the table is created, so it is already in place
                 // when the load runs.
-                FilterString = filterText;
+                FilterText = filterText;
 
                 ServerConnectorDataTable dt = new(connector, objectName, fieldNames, isDesignFixFilterActive: defaultFilter != null, designFilter: defaultFilter);
                 this.ConnectorDataTable = dt;
