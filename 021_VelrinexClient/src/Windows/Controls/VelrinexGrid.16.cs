@@ -39,7 +39,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
     {
         // The cache can return null, so a missing group falls through to the server load instead
         // of failing.
-        var c = UIGrid.GridDataConnector.Cache.GetDictionaryGroup<string, string, ExpressionFieldModel>(nameof(ExpressionFieldModel.Name), nameof(ExpressionFieldModel.DisplayType));
+        var c = Connector.Cache.GetDictionaryGroup<string, string, ExpressionFieldModel>(nameof(ExpressionFieldModel.Name), nameof(ExpressionFieldModel.DisplayType));
         if (c is not null)
         {
             if (c.ContainsKey(name))
@@ -55,10 +55,10 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         }
 
         // Only the UID column is requested up front; LoadDataAndFieldsAsync also loads the fields.
-        var dtGridData = new ServerConnectorDataTable(UIGrid.GridDataConnector, UIGrid.GridDataConnector.CurrentTable, ["UID",]);
+        var dtGridData = new ServerConnectorDataTable(Connector, ObjectName, ["UID",]);
 
         cFilter cfFilter = new();
-        cfFilter.Comparisons.Add(new cFilterComparison("OR", eFieldComparison.Equal, UIGrid.GridDataConnector.GetLinkKey(UIGrid.DatabaseObject)));
+        cfFilter.Comparisons.Add(new cFilterComparison("OR", eFieldComparison.Equal, Connector.GetLinkKey(UIGrid.DatabaseObject)));
         // Two equality tests on LinkUID are joined with AND, one against an empty string and one
         // against name.
         cfFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "LinkUID", eFieldComparison.Equal, string.Empty));

@@ -38,15 +38,15 @@ namespace Velrinex.Client.Windows.Controls
 
             // An existing view is released before being replaced, so its handlers are not left
             // attached next to those of the new view.
-            if (TreeListControl.View != null)
+            if (gridDataControl1.View != null)
             {
                 ReleaseView();
             }
 
             // Source and data context are cleared before the new view is set, so rows are not
             // bound to a view that has no key and parent fields yet.
-            TreeListControl.ItemsSource = null;
-            TreeListControl.DataContext = null;
+            gridDataControl1.ItemsSource = null;
+            gridDataControl1.DataContext = null;
 
             var treeListView = new TreeListView();
             treeListView.TreeDerivationMode          = TreeDerivationMode.Selfreference;
@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // The view is assigned only after the awaited field names are set, so it never has
             // self-reference derivation with empty key fields.
-            TreeListControl.View = treeListView;
+            gridDataControl1.View = treeListView;
 
             // Handlers go through eventBindings rather than plain event subscription, so releasing
             // a view can detach them in one place.
