@@ -52,7 +52,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     refreshView();
                     if (setLastChange) {
-                        selectedRecord = await backend.connector.getLastChange(backend.databaseObjectName);
+                        selectedRecord = await Connector.GetLastChangeDatabaseObjectAsync(ObjectName);
                     }
                 } catch (Exception e) {
                     this.LogError(e, "application failure error line: ");
