@@ -20,7 +20,7 @@ namespace Velrinex.Client.Windows.Controls
 		/// </summary>
 		private async Task LoadGridDataAsync(cFilter filter, string filterText, bool bSetFieldNames, bool fieldsOk)
 		{
-			this.WriteDebugLog(LoadDataStartLogText + this.GridDesignName + LogTextSuffix, null, LoadDataMethodName);
+			this.LogDebug(LoadDataStartLogText + this.SelectedDesignName + LogTextSuffix, null, method: LoadDataMethodName);
 
 			// Report grids take their data from the report control and skip the query build
 			// entirely.
@@ -37,9 +37,9 @@ namespace Velrinex.Client.Windows.Controls
 				return;
 			}
 
-			if (this.IsTreeGrid)
+			if (this.IsHierarchical)
 			{
-				await this.InitializeTreeListAsync();
+				await this.InitializeTreeListViewAsync();
 
 				Tuple<string, string> treeFieldNames = await this.GetTreeFieldNamesAsync();
 				string keyFieldName = treeFieldNames.Item1;
@@ -124,7 +124,7 @@ namespace Velrinex.Client.Windows.Controls
 				fieldNames);
 
 			table.FieldAliases = this.ConnectorDataTable.FieldAliases;
-			table.Parameters = this.ConnectorDataTable.Parameters;
+			table.Attributes = this.ConnectorDataTable.Attributes;
 			table.Joins = this.ConnectorDataTable.Joins;
 			table.Distinct = this.ConnectorDataTable.Distinct;
 			table.IsReadOnly = this.ConnectorDataTable.IsReadOnly;
@@ -132,14 +132,14 @@ namespace Velrinex.Client.Windows.Controls
 			table.GroupBy = this.ConnectorDataTable.GroupBy;
 			table.DisplayName = this.ConnectorDataTable.DisplayName;
 
-			if (this.ParentDataTable != null &&
+			if (this.FromRecord != null &&
 				filter != null &&
 				string.Equals(
-					this.ConnectorDataTable.Connector.GetTableType(this.ParentDataTable.TableName),
+					this.ConnectorDataTable.Connector.GetTableType(this.FromRecord.ObjectName),
 					ViewTableType,
 					StringComparison.OrdinalIgnoreCase))
 			{
-				string parentTableName = this.ParentDataTable.TableName;
+				string parentTableName = this.FromRecord.ObjectName;
 
 				// The parent comparison is kept for these listed parent tables, even when they are
 				// views.
@@ -207,7 +207,7 @@ namespace Velrinex.Client.Windows.Controls
 				}
 				catch (Exception ex)
 				{
-					this.WriteErrorLog(ex, LoadDataMethodName);
+					this.LogError(ex, method: LoadDataMethodName);
 				}
 			}
 
@@ -240,18 +240,18 @@ namespace Velrinex.Client.Windows.Controls
 
 			// The grid type, master key and selected key are written into the load parameters and
 			// copied back to the grid parameters, so both hold the same values for this load.
-			table.Parameters = this.GridParameters;
-			table.Parameters[GridTypeParameterName] = this.GridType.ToString();
-			table.Parameters[KeyValueParameterName] = this.MasterKeyValue;
-			table.Parameters[SelectedKeyParameterName] = this.SelectedRowKey;
+			table.Attributes = this.GridParameters;
+			table.Attributes[GridTypeParameterName] = this.GridType.ToString();
+			table.Attributes[KeyValueParameterName] = this.MasterKeyValue;
+			table.Attributes[SelectedKeyParameterName] = this.SelectedRowKey;
 
-			this.GridParameters[GridTypeParameterName] = table.Parameters[GridTypeParameterName];
-			this.GridParameters[KeyValueParameterName] = table.Parameters[KeyValueParameterName];
-			this.GridParameters[SelectedKeyParameterName] = table.Parameters[SelectedKeyParameterName];
+			this.GridParameters[GridTypeParameterName] = table.Attributes[GridTypeParameterName];
+			this.GridParameters[KeyValueParameterName] = table.Attributes[KeyValueParameterName];
+			this.GridParameters[SelectedKeyParameterName] = table.Attributes[SelectedKeyParameterName];
 
-			table.Parameters[LoadFlagParameterName] = true;
+			table.Attributes[LoadFlagParameterName] = true;
 			table.AggregateFields = this.aggregateFields2;
-			table.QueryParameters = this.queryParameters;
+			table.DynamicQueryParameters = this.queryParameters;
 
 			if (this.IsFilteredBySelection)
 			{
@@ -268,9 +268,9 @@ namespace Velrinex.Client.Windows.Controls
 				{
 					// A value the caller has already set is kept. Only a null value is replaced by
 					// the selected key.
-					if (selectionComparison.FieldValue == null)
+					if (selectionComparison.ComparisonValue == null)
 					{
-						selectionComparison.FieldValue = this.SelectedKeyValue;
+						selectionComparison.ComparisonValue = this.SelectedKeyValue;
 					}
 				}
 				else
@@ -305,8 +305,8 @@ namespace Velrinex.Client.Windows.Controls
 
 				if (!loaded)
 				{
-					ServerConnectorDataTable parentTable = this.ParentDataTable;
-					cOrderBy orderBy = await this.GetOrderByAsync();
+					ServerConnectorDataTable parentTable = this.FromRecord;
+					cOrderBy orderBy = this.GetActiveGridOrderBy();
 					GridType gridType = this.GridType;
 
 					if (gridType == GridType.DropDown)
@@ -327,11 +327,11 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception ex)
 			{
-				this.WriteErrorLog(ex, LoadDataMethodName);
+				this.LogError(ex, method: LoadDataMethodName);
 
 				// Retry only when an order-by exists; the retry then loads without one. With no
 				// order-by the failure cannot be simplified further, so it is rethrown unchanged.
-				if (await this.GetOrderByAsync() == null)
+				if (this.GetActiveGridOrderBy() == null)
 				{
 					throw;
 				}
@@ -345,11 +345,11 @@ namespace Velrinex.Client.Windows.Controls
 						? string.Format(this.DropDownFilterFormat, filterText)
 						: filterText;
 
-					await table.Open(text, true, null, this.ParentDataTable);
+					await table.Open(text, true, null, this.FromRecord);
 				}
 				else
 				{
-					await table.Open(filter, null, this.ParentDataTable);
+					await table.Open(filter, null, this.FromRecord);
 				}
 			}
 
@@ -392,7 +392,7 @@ namespace Velrinex.Client.Windows.Controls
 
 			await this.ApplyDataTableAsync(table, bSetFieldNames);
 
-			this.WriteDebugLog(LoadDataEndLogText + this.GridDesignName + LogTextSuffix, null, LoadDataMethodName);
+			this.LogDebug(LoadDataEndLogText + this.SelectedDesignName + LogTextSuffix, null, method: LoadDataMethodName);
 		}
 
 		#endregion

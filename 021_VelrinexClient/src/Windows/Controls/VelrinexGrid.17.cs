@@ -25,7 +25,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task AddColumnAsync(KeyValuePair<string, FieldDefinition> field)
         {
-            if (field.Value.Type == eFieldType.Undefined || field.Value.ControlType == eControlType.Hidden || field.Value.Type == eFieldType.Blob)
+            if (field.Value.Type == eFieldType.Invalid || field.Value.ControlType == eControlType.Hidden || field.Value.Type == eFieldType.Blob)
             {
                 return;
             }
@@ -129,17 +129,17 @@ namespace Velrinex.Client.Windows.Controls
             // The style event runs before the type switch so that a scripted display template can
             // stop the defaults below from replacing it.
             EventSetColumnStyle columnStyle = new EventSetColumnStyle(this, column.FieldName);
-            await ConnectorDataTable.Connector.ExecuteEventAsync(this, columnStyle, NameLookup.Get(185442));
+            await ConnectorDataTable.Connector.DoPluginEvent(this, columnStyle, NameLookup.Get(185442));
             if (columnStyle.HasStyle)
             {
                 column.CellStyle = columnStyle.Style;
             }
 
             EventSetColumnDisplayTemplate displayTemplate = new EventSetColumnDisplayTemplate(this, column.FieldName);
-            await ConnectorDataTable.Connector.ExecuteEventAsync(this, displayTemplate, NameLookup.Get(185482));
+            await ConnectorDataTable.Connector.DoPluginEvent(this, displayTemplate, NameLookup.Get(185482));
             if (displayTemplate.HasTemplate)
             {
-                column.DisplayTemplate = displayTemplate.Template;
+                column.DisplayTemplate = displayTemplate.DisplayTemplate;
             }
 
             switch (field.Value.Type)
@@ -155,7 +155,7 @@ namespace Velrinex.Client.Windows.Controls
                 case eFieldType.Integer:
                     if (!displayTemplate.HasTemplate)
                     {
-                        if (field.Value.ControlType == eControlType.Hyperlink)
+                        if (field.Value.ControlType == eControlType.URL)
                         {
                             column.DisplayTemplate = (ControlTemplate)Resources[NameLookup.Get(185542)];
                             column.HeaderStyle = (Style)Resources[NameLookup.Get(185582)];

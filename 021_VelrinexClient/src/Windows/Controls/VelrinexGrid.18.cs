@@ -16,10 +16,10 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         async Task<bool> ProcessAddNew()
         {
-            if (!this.AllowAddNew)
+            if (!this.CanAddNew)
                 return true;
 
-            if (!this.ObjectInfo.Connector.CanInsert(this.ObjectInfo.TableName))
+            if (!this.Connector.GetDatabaseObjectAllowAddNew(this.ObjectName))
                 return true;
 
             // With no handler registered, the before-add event is never raised and nothing is
@@ -27,14 +27,14 @@ namespace Velrinex.Client.Windows.Controls
             if (this.newDetailRecordHandler != null)
             {
                 var args = new EventBeforeAddNew(this);
-                // The event is awaited before checking Cancel, so a handler can veto the add.
-                await this.ObjectInfo.Connector.RunEventAsync(this, args, "EVENT_PLACEHOLDER");
+                // The event is awaited before checking Handled, so a handler can veto the add.
+                await this.Connector.DoPluginEvent(this, args, "EVENT_PLACEHOLDER");
 
-                if (args.Cancel)
+                if (args.Handled)
                     return true;
 
                 // Table name is passed twice, once per matching constructor parameter.
-                var obj = new VelrinexObject(this.ParentObject, this.ObjectInfo.TableName, this.ObjectInfo.TableName, this.ObjectInfo.Primary, true, string.Empty);
+                var obj = new VelrinexObject(this.ParentObject, this.ObjectName, this.ObjectName, this.ObjectInfo.Primary, true, string.Empty);
                 this.newDetailRecordHandler(this, new GridDetailObjectEventArgs(obj, string.Empty, false, false));
             }
 

@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls
                     || DesktopHost.ParentControl is IDesktopUserControlV2
                     || DesktopHost.ParentControl == null)
                 {
-                    if (ConnectorDataTable?.CurrentFilter != null && ConnectorDataTable.Filter.Comparisons.Count > 0)
+                    if (ConnectorDataTable?.Filter != null && ConnectorDataTable.Filter.Comparisons.Count > 0)
                     {
                         // GlobalFilter is rebuilt from scratch, so conditions from an earlier call
                         // do not pile up.
@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
                                 continue;
                             }
 
-                            if (string.IsNullOrEmpty(comparison.PropertyName))
+                            if (string.IsNullOrEmpty(comparison.FieldName))
                             {
                                 continue;
                             }
@@ -62,11 +62,11 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     foreach (var comparison in newFilter.Comparisons)
                     {
-                        GlobalFilter.Comparisons.RemoveAll(o => o.PropertyName == comparison.PropertyName);
+                        GlobalFilter.Comparisons.RemoveAll(o => o.FieldName == comparison.FieldName);
                     }
                 }
 
-                ShowBusyIndicator(true);
+                BusyIndicator.SetBusy(true);
 
                 var myCleanFilter = new cFilter();
 
@@ -110,7 +110,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             finally
             {
-                ShowBusyIndicator(false);
+                BusyIndicator.SetBusy(false);
             }
         }
     }

@@ -36,9 +36,9 @@ namespace Velrinex.Client.Windows.Controls
 
             // Comparisons are dropped only when at least one comparison matches the search text.
             // Without a match, the filter is left exactly as it was passed in.
-            if (filter != null && filter.FilterDescriptions.Any(evaluator.IsComparisonMatch))
+            if (filter != null && filter.Comparisons.Any(evaluator.IsComparisonMatch))
             {
-                filter.FilterDescriptions.RemoveAll(DelegateCache.SingletonInstance.IsEmptyComparison);
+                filter.Comparisons.RemoveAll(DelegateCache.SingletonInstance.IsEmptyComparison);
             }
             if (combinedFilter != null && combinedFilter.FilterDescriptions.Any(evaluator.HasComparisonMatch))
             {
@@ -54,8 +54,8 @@ namespace Velrinex.Client.Windows.Controls
 
             if (_viewModel != null)
             {
-                IEnumerable<DashboardVariableModel> variables = await VariableHelper.GetVariablesAsync(ActiveConnector, ActiveConnector.GetReportReference(ReportName));
-                FinalFilterWithVariablesModel finalFilter = await VariableHelper.GetFinalFilterAsync(activeFilter, variables, _viewModel.Variables.Select(DelegateCache.SingletonInstance.ToVariableModel), ActiveConnector);
+                IEnumerable<DashboardVariableModel> variables = await VariableHelper.GetVariablesAsync(Connector, Connector.GetReportReference(ReportName));
+                FinalFilterWithVariablesModel finalFilter = await VariableHelper.GetFinalFilterAsync(activeFilter, variables, _viewModel.Variables.Select(DelegateCache.SingletonInstance.ToVariableModel), Connector);
                 // Variable substitution returns a new filter, so the grid filters are combined
                 // again on top of it.
                 finalFilter.Filter = GetCombinedFilter(finalFilter.Filter);
@@ -65,7 +65,7 @@ namespace Velrinex.Client.Windows.Controls
             // Only a non-empty filter is sent to the load. An empty filter is passed as null, so
             // the load is not restricted by it.
             await connectorDataTable.Open(activeFilter != null && activeFilter.FilterDescriptions.Any() ? activeFilter : null, orderBy, dataTable);
-            connectorDataTable.SetFilter(filter);
+            connectorDataTable.Filter = filter;
         }
 
     }

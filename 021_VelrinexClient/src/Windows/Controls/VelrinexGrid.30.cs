@@ -57,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // The fallback applies only if the table actually has the default-sort field.
             // Otherwise null is returned and the query gets no order.
-            if (await this.ConnectorDataTable.Connector.FieldExistsAsync(this.ConnectorDataTable.ObjectName, Tags.TAG_DEFAULTSORT))
+            if (await this.ConnectorDataTable.Connector.ExistsFieldInDatabaseObject(this.ConnectorDataTable.ObjectName, Tags.TAG_DEFAULTSORT))
             {
                 order = new cOrderBy();
                 // false means descending, so the default sort puts the highest values first.
@@ -97,8 +97,8 @@ namespace Velrinex.Client.Windows.Controls
             ServerConnectorDataTable designTable = new ServerConnectorDataTable(this.Connector, Globals.Config.GridSetting, additionalFields);
 
             Velrinex.Database.cFilter filter = new Velrinex.Database.cFilter();
-            filter.Add(new cFilterComparison(Tags.TAG_DESIGNNAME, Velrinex.Types.eFieldComparison.Equal, this.Customization.GetDesignKey(this.Id)));
-            filter.Add(new cFilterComparison(Tags.TAG_ID, Velrinex.Types.eFieldComparison.Equal, designName));
+            filter.Comparisons.Add(new cFilterComparison(Tags.TAG_DESIGNNAME, Velrinex.Types.eFieldComparison.Equal, this.Customization.GetDesignKey(this.Id)));
+            filter.Comparisons.Add(new cFilterComparison(Tags.TAG_ID, Velrinex.Types.eFieldComparison.Equal, designName));
 
             await designTable.Open(filter, null);
 

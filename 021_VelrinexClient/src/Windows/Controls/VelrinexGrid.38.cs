@@ -46,16 +46,16 @@ namespace Velrinex.Client.Windows.Controls
                     try {
                         await applySettings(backend.settings, true);
                     } catch (Exception ex) {
-                        logError(ex, "application failure error line: ");
+                        this.LogError(ex, "application failure error line: ");
                         gridDataControl1.layoutControl.resetLayout();
                         await applySettings(backend.settings, true);
                     }
                     refreshView();
                     if (setLastChange) {
-                        selectedRecord = await backend.connector.getLastChange(backend.databaseObjectName);
+                        selectedRecord = await Connector.GetLastChangeDatabaseObjectAsync(ObjectName);
                     }
                 } catch (Exception e) {
-                    logError(e, "application failure error line: ");
+                    this.LogError(e, "application failure error line: ");
                     throw;
                 }
             }

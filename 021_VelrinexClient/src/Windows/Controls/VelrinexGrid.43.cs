@@ -105,7 +105,7 @@ namespace Velrinex.Client.Windows.Controls
                 // default row style. Setup continues either way.
                 try
                 {
-                    await cHelper.LoadRowStyle(tableForLayout.connector, this, rowStyleHandler, "RowStyle");
+                    await cHelper.LoadRowStyle(ConnectorDataTable.Connector, this, rowStyleHandler, "RowStyle");
                 }
                 catch (Exception e)
                 {
@@ -163,23 +163,23 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     if (GridType == GridType.BI)
                     {
-                        cHelper.LoadBIColumnDefinitions(tableForLayout.connector, tableForLayout.name, dataControlName, ref columnDefinitions);
+                        cHelper.LoadBIColumnDefinitions(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName, dataControlName, ref columnDefinitions);
                     }
                     else
                     {
-                        cHelper.LoadColumnDefinitions(tableForLayout.connector, tableForLayout.name, gridSettings, ref columnDefinitions);
+                        cHelper.LoadColumnDefinitions(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName, gridSettings, ref columnDefinitions);
                     }
                 }
 
                 // Only the text "true", in any letter case, marks the settings as saved. Any other
                 // value, or none at all, counts as not saved.
-                isSettingsSaved = string.Equals(cHelper.GetGridSetting(tableForLayout.connector, tableForLayout.name), "true", StringComparison.OrdinalIgnoreCase);
+                isSettingsSaved = string.Equals(cHelper.GetGridSetting(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName), "true", StringComparison.OrdinalIgnoreCase);
 
                 columnOrder = new List<string>();
 
-                if (tableForLayout.children != null)
+                if (ConnectorDataTable.Fields != null)
                 {
-                    foreach (KeyValuePair<string, cField> value in tableForLayout.children)
+                    foreach (KeyValuePair<string, cField> value in ConnectorDataTable.Fields)
                     {
                         await addChildColumnsAsync(value);
                     }
@@ -196,14 +196,14 @@ namespace Velrinex.Client.Windows.Controls
 
                     if (settings.Elements.Exists("columns"))
                     {
-                        foreach (JsonElement item in settings["columns"].Children.Cast<JsonElement>())
+                        foreach (JsonElement item in settings.Elements["columns"].Elements.Cast<JsonElement>())
                         {
                             ColumnWrapper? columnWrapper = Newtonsoft.Json.JsonConvert.DeserializeObject<ColumnWrapper>(item.ToString());
 
                             // SingleOrDefault throws if two grid columns share a FieldName. Any
                             // exception here goes to the finally block without being caught, so
                             // the remaining settings, column order and sort are not applied.
-                            GridColumn? column = gridDataControl1.Columns.SingleOrDefault(gridColumn => gridColumn.FieldName == columnWrapper!.Column.FieldName);
+                            GridColumn? column = gridDataControl1.Columns.SingleOrDefault(gridColumn => gridColumn.FieldName == columnWrapper!.Field);
 
                             // Saved widths for columns that no longer exist in the grid are
                             // skipped.
@@ -212,13 +212,13 @@ namespace Velrinex.Client.Windows.Controls
                                 continue;
                             }
 
-                            column.Width = columnWrapper!.Column.Width;
+                            column.Width = columnWrapper!.Width;
                         }
                     }
 
                     if (settings.Elements.Exists("filter"))
                     {
-                        await applyFilterAsync(settings["filter"].Text);
+                        await applyFilterAsync(settings.Elements["filter"].ValueString);
 
                         isFilterApplied = true;
                     }
@@ -227,7 +227,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Column headers are hidden only when the setting is exactly the boolean
                         // true. The cast assumes the view is a TableView.
-                        if (settings["hideColumnHeaders"].Value.Equals(true))
+                        if (settings.Elements["hideColumnHeaders"].Value.Equals(true))
                         {
                             (gridDataControl1.View as TableView)!.ShowColumnHeaders = false;
                         }
@@ -239,7 +239,7 @@ namespace Velrinex.Client.Windows.Controls
                         // discards anything added while the child columns were being built.
                         gridDataControl1.GroupSummary.Clear();
 
-                        foreach (JsonElement item in settings["groupSummary"].Children.Cast<JsonElement>())
+                        foreach (JsonElement item in settings.Elements["groupSummary"].Elements.Cast<JsonElement>())
                         {
                             item.Resolve((string)item.Key);
 
@@ -248,7 +248,7 @@ namespace Velrinex.Client.Windows.Controls
                             // A group summary may name a column that is not a child field of the
                             // layout table, as long as the grid already has a column with that
                             // FieldName. In that case a bare cField is built from the name alone.
-                            if (!tableForLayout.children.TryGetValue(columnName, out cField? field))
+                            if (!ConnectorDataTable.Fields.TryGetValue(columnName, out cField? field))
                             {
                                 if (gridDataControl1.Columns.FirstOrDefault(gridColumn => gridColumn.FieldName == columnName) == null)
                                 {
@@ -291,9 +291,9 @@ namespace Velrinex.Client.Windows.Controls
 
                             GridSummaryItem gridSummaryItem = new()
                             {
-                                FieldName = field.Field,
+                                FieldName = field.Name,
                                 SummaryType = summaryItemType,
-                                ShowInGroupColumnFooter = field.Field,
+                                ShowInGroupColumnFooter = field.Name,
                                 DisplayFormat = item.Elements["displayformat"].ValueString
                             };
 
@@ -305,14 +305,14 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         gridDataControl1.TotalSummary.Clear();
 
-                        foreach (JsonElement item in settings["totalSummary"].Children.Cast<JsonElement>())
+                        foreach (JsonElement item in settings.Elements["totalSummary"].Elements.Cast<JsonElement>())
                         {
                             item.Resolve((string)item.Key);
 
                             // Unlike group summaries, total summaries are kept only for child
                             // fields of the layout table. Names that are only grid columns are
                             // dropped.
-                            if (!tableForLayout.children.TryGetValue(item.Elements["name"].ValueString, out cField? field))
+                            if (!ConnectorDataTable.Fields.TryGetValue(item.Elements["name"].ValueString, out cField? field))
                             {
                                 continue;
                             }
@@ -347,9 +347,9 @@ namespace Velrinex.Client.Windows.Controls
 
                             GridSummaryItem gridSummaryItem = new()
                             {
-                                FieldName = field.Field,
+                                FieldName = field.Name,
                                 SummaryType = summaryItemType,
-                                ShowInGroupColumnFooter = field.Field,
+                                ShowInGroupColumnFooter = field.Name,
                                 DisplayFormat = item.Elements["displayformat"].ValueString
                             };
 
@@ -377,7 +377,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 try
                 {
-                    List<GridSortInfo>? sortInfos = cHelper.GetSortingData(tableForLayout.connector, tableForLayout.name, gridSettings);
+                    List<GridSortInfo>? sortInfos = cHelper.GetSortingData(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName, gridSettings);
 
                     if (sortInfos != null)
                     {
@@ -401,7 +401,7 @@ namespace Velrinex.Client.Windows.Controls
                         return;
                     }
 
-                    List<GridColumn>? savedColumns = cHelper.GetSavedColumns(tableForLayout.connector, tableForLayout.name, dataControlName);
+                    List<GridColumn>? savedColumns = cHelper.GetSavedColumns(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName, dataControlName);
 
                     if (savedColumns == null)
                     {

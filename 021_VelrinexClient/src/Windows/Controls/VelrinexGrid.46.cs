@@ -60,17 +60,17 @@ namespace Velrinex.Client.Windows.Controls
 
             if(value) {
                 {
-                    this.Log("" + GridName, null, "");
+                    this.Log("" + ObjectName, null, "");
                     gridDataControl1.View.EditorShowMode = EditorShowMode.MouseDown;
                     // Editing follows the connector's edit right for this object; it is not forced
                     // on.
-                    gridDataControl1.View.AllowEditing = ConnectorDataTable.Connector.CanEdit(ConnectorDataTable.ObjectName);
+                    gridDataControl1.View.AllowEditing = ConnectorDataTable.Connector.GetDatabaseObjectAllowEdit(ConnectorDataTable.ObjectName);
                     tableView = gridDataControl1.View as TableView;
                     if(tableView != null) {
                         {
                             // The new-item row appears at the bottom only when inserting is
                             // allowed; otherwise it is hidden.
-                            tableView.NewItemRowPosition = ConnectorDataTable.Connector.CanInsert(ConnectorDataTable.ObjectName) ? NewItemRowPosition.Bottom : NewItemRowPosition.None;
+                            tableView.NewItemRowPosition = ConnectorDataTable.Connector.GetDatabaseObjectAllowAddNew(ConnectorDataTable.ObjectName) ? NewItemRowPosition.Bottom : NewItemRowPosition.None;
                         }
                         // This reads AllowEditing as just set from the edit right, so a user
                         // without that right gets row navigation even in edit mode.
@@ -81,11 +81,11 @@ namespace Velrinex.Client.Windows.Controls
                         gridDataControl1.View.NavigationStyle = GridViewNavigationStyle.Cell;
                     }
                     gridDataControl1.View.ShowFocusedRectangle = true;
-                    this.Log("" + GridName + "", null, "");
+                    this.Log("" + ObjectName + "", null, "");
                 }
             } else {
                 {
-                    this.Log("" + GridName, null, "");
+                    this.Log("" + ObjectName, null, "");
                     // The pending first load runs before the grid is locked, and isFirstLoad is
                     // cleared only after it completes. If LoadDataAsync throws, the flag stays set
                     // and the grid stays editable.
@@ -101,7 +101,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     gridDataControl1.View.NavigationStyle = GridViewNavigationStyle.Row;
                     gridDataControl1.View.AllowEditing = false;
-                    this.Log("" + GridName + "", null, "");
+                    this.Log("" + ObjectName + "", null, "");
                 }
             }
         }
