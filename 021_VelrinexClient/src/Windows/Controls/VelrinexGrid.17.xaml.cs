@@ -171,7 +171,7 @@ namespace Velrinex.Client.Windows.Controls
 			catch (Exception ex)
 			{
 				// Errors are recorded and not rethrown, so awaiting callers always see completion.
-				this.RecordError(ex, (string)null);
+				this.LogException(ex);
 			}
 		}
 
@@ -266,7 +266,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception e1)
 			{
-				this.RecordError(e1, (string)null);
+				this.LogException(e1);
 			}
 		}
 
@@ -433,7 +433,7 @@ namespace Velrinex.Client.Windows.Controls
 				}
 				catch (Exception ex)
 				{
-					this.RecordError(ex, (string)null);
+					this.LogException(ex);
 				}
 				finally
 				{

@@ -36,7 +36,7 @@ namespace Velrinex.Client.Windows.Controls
                 this.LogWarning(NameLookup.GetString(195774), null, NameLookup.GetString(195828));
                 return;
             }
-            this.LogDebug(NameLookup.GetString(195852) + this.GridName + NameLookup.GetString(28676), null, NameLookup.GetString(195828));
+            this.LogDebug(NameLookup.GetString(195852) + this.Name + NameLookup.GetString(28676), null, NameLookup.GetString(195828));
             // The wrapper list is cleared before any await, so while the variables are being
             // fetched it is empty rather than stale, and it is refilled only from this run's
             // filter result.
@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     await this.ViewModel.UpdateVariablesAsync(false);
                 }
-                this.LogDebug(NameLookup.GetString(195852) + this.GridName + NameLookup.GetString(195924), null, NameLookup.GetString(195828));
+                this.LogDebug(NameLookup.GetString(195852) + this.Name + NameLookup.GetString(195924), null, NameLookup.GetString(195828));
                 return;
             }
             if (this.FilterBuilder.IgnoreFilterText)
@@ -121,7 +121,7 @@ namespace Velrinex.Client.Windows.Controls
             // their side effects on the UI and state.
             await this.LoadDataAsync(forcedFilter ?? filter);
             this.gridDataControl1.RefreshData();
-            this.LogDebug(NameLookup.GetString(195852) + this.GridName + NameLookup.GetString(195948), null, NameLookup.GetString(195828));
+            this.LogDebug(NameLookup.GetString(195852) + this.Name + NameLookup.GetString(195948), null, NameLookup.GetString(195828));
         }
     }
 }

@@ -72,7 +72,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception ex)
 			{
-				this.ShowError(ex, "ShowTableInfo");
+				Velrinex.Client.Windows.Basics.ClientMethods.ShowException(this, ex);
 			}
 		}
 

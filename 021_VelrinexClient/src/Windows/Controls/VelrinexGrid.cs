@@ -93,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception exception)
             {
-                ui.ParseException(exception);
+                ClientMethods.ShowException(typeof(VelrinexGrid), exception);
             }
             finally
             {
@@ -130,11 +130,11 @@ namespace Velrinex.Client.Windows.Controls
                 // stay balanced.
                 SuppressHeartbeat++;
                 VelrinexGrid grid = d as VelrinexGrid;
-                await grid.RefreshAsync();
+                await grid.RefreshAsync(true);
             }
             catch (Exception ex)
             {
-                ui.ParseException(ex);
+                ClientMethods.ShowException(typeof(VelrinexGrid), ex);
             }
             finally
             {
@@ -181,7 +181,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                ui.ParseException(ex);
+                ClientMethods.ShowException(typeof(VelrinexGrid), ex);
             }
             finally
             {

@@ -33,7 +33,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async void GridControlGenric_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            this.LogDebug($"(unreadable){this.Name}(unreadable){this.ObjectName}(unreadable)", null, UiExceptionHelper.DefaultUICaption);
+            this.LogDebug($"(unreadable){this.Name}(unreadable){this.ObjectName}(unreadable)", null, LogCategory);
             try
             {
                 if (this.MasterGrid != null && this.MasterGrid.isRecordSaved)
@@ -47,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
                 // ignored.
                 if (this.isSettingsLoaded)
                 {
-                    this.LogDebug($"(unreadable){this.Name}(unreadable){this.ObjectName}(unreadable)", null, UiExceptionHelper.DefaultUICaption);
+                    this.LogDebug($"(unreadable){this.Name}(unreadable){this.ObjectName}(unreadable)", null, LogCategory);
                     return;
                 }
                 // Set before the first await, so the guard already holds while the save wait is in
@@ -58,7 +58,7 @@ namespace Velrinex.Client.Windows.Controls
                     VelrinexDetailViewEx detailView = DetailManagementHelper.DetailWindow;
                     if (detailView == null)
                     {
-                        this.LogWarning("(unreadable)", null, UiExceptionHelper.DefaultUICaption);
+                        this.LogWarning("(unreadable)", null, LogCategory);
                         return;
                     }
                     // Armed before polling so a change made during the wait can be noticed.
@@ -69,18 +69,18 @@ namespace Velrinex.Client.Windows.Controls
                     int remainingChecks = 480;
                     while (detailView.IsSaving)
                     {
-                        this.LogDebug("(unreadable)", null, UiExceptionHelper.DefaultUICaption);
+                        this.LogDebug("(unreadable)", null, LogCategory);
                         await Task.Delay(GridDataControlMinHeight);
                         // SaveResultFlag was set to true before the wait. If it turns false during
                         // a pause, the wait is abandoned and no action runs.
                         if (!detailView.SaveResultFlag)
                         {
-                            this.LogDebug("(unreadable)", null, UiExceptionHelper.DefaultUICaption);
+                            this.LogDebug("(unreadable)", null, LogCategory);
                             return;
                         }
                         if (remainingChecks <= 0)
                         {
-                            this.LogWarning("(unreadable)", null, UiExceptionHelper.DefaultUICaption);
+                            this.LogWarning("(unreadable)", null, LogCategory);
                             return;
                         }
                         remainingChecks--;
@@ -108,7 +108,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                UiExceptionHelper.HandleException(this, ex, null, true, LogLevel.Error, UiExceptionHelper.DefaultUICaption);
+                ClientMethods.ShowException(this, ex, null, true, LogLevel.Error);
             }
             finally
             {
