@@ -646,6 +646,12 @@ namespace Velrinex.Client.Windows.Controls
             context.Append = appendRows;
             await LoadTableData(context, setColumns);
         }
+
+        /// <summary>
+        /// Counts the user's interactions with the grid since the last reset; a double click on a
+        /// row and a click on the info label reset it to -1.
+        /// </summary>
+        public int GridInteractionCounter { get; set; }
         #endregion
     }
 }

@@ -46,19 +46,19 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
         var desktop = this._myParent.Desktop;
         try
         {
-            this.LogInfo("Grid click " + e.Value + " started", null, "Grid_GridClick");
+            this.LogInfo("Grid click " + e.RecordGUID + " started", null, "Grid_GridClick");
             // Set before the text is written so the resulting text-change handler treats it as a
             // pick from the grid rather than typing and does not reopen the filtered popup.
             CurrentlySettingFromGrid = true;
             await desktop.RunInNewThread(async () =>
             {
-                await this.SetValue(e.Value);
+                await this.SetValue(e.RecordGUID);
                 if (this._myPopup != null)
                 {
                     this._myPopup.IsOpen = false;
                 }
             }, true);
-            this.LogInfo("Grid click " + e.Value + " finished", null, "Grid_GridClick");
+            this.LogInfo("Grid click " + e.RecordGUID + " finished", null, "Grid_GridClick");
         }
         catch (Exception ex)
         {
@@ -140,7 +140,7 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
             {
                 this._filteringIsActive = true;
                 await this.LoadFromRecordTableForFiltering();
-                await this.ShowPopupAsync(true, this.sQLModifier);
+                await this.StartFiltering(true, this.DataTable);
             }
 
             e.Handled = true;
@@ -170,7 +170,7 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
             this.FilterText = this.EditText.Text;
             if (this.EditText.IsFocused && this.OpenPopupOnTyping)
             {
-                await this.ShowPopupAsync(false, this.sQLModifier);
+                await this.StartFiltering(false, this.DataTable);
             }
 
             var txtWriting = TextChanged;
