@@ -19,12 +19,22 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty ShowLoadingPanelProperty = DependencyProperty.Register(
             "ShowLoadingPanel", typeof(bool), typeof(DataControlBase), new PropertyMetadata(false));
 
+        public static readonly DependencyProperty ColumnsSourceProperty = DependencyProperty.Register(
+            nameof(ColumnsSource), typeof(IEnumerable), typeof(DataControlBase), new PropertyMetadata(null));
+
         private DataViewBase view;
 
         public object ItemsSource
         {
             get { return GetValue(ItemsSourceProperty); }
             set { SetValue(ItemsSourceProperty, value); }
+        }
+
+        /// <summary>The items the columns are made from (one column per item); the stand-in makes none from it.</summary>
+        public IEnumerable ColumnsSource
+        {
+            get { return (IEnumerable)GetValue(ColumnsSourceProperty); }
+            set { SetValue(ColumnsSourceProperty, value); }
         }
 
         public DataViewBase View

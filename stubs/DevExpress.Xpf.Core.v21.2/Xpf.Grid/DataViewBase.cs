@@ -48,6 +48,15 @@ namespace DevExpress.Xpf.Grid
 
         public DataTemplateSelector RowIndicatorContentTemplateSelector { get; set; }
 
+        /// <summary>The editor of the cell being edited; the stand-in opens no editors, so it stays null.</summary>
+        public FrameworkElement ActiveEditor { get; protected set; }
+
+        /// <summary>Whether a cell editor is open (ActiveEditor is set).</summary>
+        public bool IsEditing => ActiveEditor != null;
+
+        /// <summary>The search panel's text box; the stand-in draws no search panel, so it stays null.</summary>
+        public Control SearchControl { get; protected set; }
+
         /// <summary>
         /// The visible columns of the view's grid, in their visible order.
         /// </summary>

@@ -20,16 +20,16 @@ public static partial class GridViewModelHelpers
     {
         // The filter and dashboard variables are loaded first because the loaded filter and the
         // variables with values are both assigned to the view model before any data is requested.
-        var filterAndVariables = await GetCurrentFilter( args );
+        var filterAndVariables = await SetFilter( args );
         var loadFilter = filterAndVariables?.Item1;
         var dashboardVariablesWithValue = filterAndVariables?.Item2;
         var columns = args.GetColumns();
 
         vm.TableObject = args.GetTableObject();
-        vm.LoadFilter = loadFilter;
+        vm.Filter = loadFilter;
         vm.DashboardVariables = args.GetDashboardVariables();
         // Gives an empty collection when no filter was found, so the view model never holds null.
-        vm.DashboardVariablesWithValue = new ObservableCollection<DashboardVariableWithValueViewModel>( dashboardVariablesWithValue ?? Enumerable.Empty<DashboardVariableWithValueViewModel>() );
+        vm.Variables = new ObservableCollection<DashboardVariableWithValueViewModel>( dashboardVariablesWithValue ?? Enumerable.Empty<DashboardVariableWithValueViewModel>() );
         vm.UserRoleId = args.GetUserRoleId() ?? 0;
         vm.UseCustomLayout = false;
         vm.PreSortInfo = args.LayoutSettings?.SortInfo;
@@ -51,5 +51,5 @@ public static partial class GridViewModelHelpers
     }
 
     public static async Task<SelectionGridViewModel> CreateSelectionViewModel( bool isMultiSelection, ObjectInfoGridArgs args ) =>
-        await InitializeObjectInfo( (SelectionGridViewModel)GridViewModel.Create( isMultiSelection ? GridType.MultiSelectionGrid : GridType.SelectionGrid ), args );
+        await InitializeObjectInfo( (SelectionGridViewModel)GridViewModel.Create( isMultiSelection ? GridType.MultiSelection : GridType.Selection ), args );
 }

@@ -23,7 +23,7 @@ public static partial class GridViewModelHelpers
             Filter = null,
             SortColumn = gvm.SortColumn,
             GroupColumn = gvm.GroupColumn,
-            SearchText = gvm.SearchText,
+            SearchTextFilter = gvm.SearchText,
             RowCount = gvm.RowCount,
             IDObject = null,
             Items = gvm.Items

@@ -40,8 +40,8 @@ namespace Velrinex.Client.Common.Grid
 
 			// Variables and startup filter are assigned after the update scope closes, outside the
 			// batched change.
-			gvm.VariableNames = loadedGrid.VariableNames;
-			gvm.StartupFilter = loadedGrid.StartupFilter;
+			gvm.Variables = loadedGrid.Variables;
+			gvm.Filter = loadedGrid.Filter;
 		}
 
 		/// <summary>
@@ -50,8 +50,8 @@ namespace Velrinex.Client.Common.Grid
 		public static async Task ResetObjectTreeSelectedObjectTypeValues(this GridViewModel gvm)
 		{
 			gvm.Caption = "";
-			gvm.StartupFilter = new cFilter();
-			gvm.VariableNames = new ObservableCollection<DashboardVariableWithValueViewModel>();
+			gvm.Filter = new cFilter();
+			gvm.Variables = new ObservableCollection<DashboardVariableWithValueViewModel>();
 
 			await gvm.LoadSourceAsync(null, -1);
 		}
