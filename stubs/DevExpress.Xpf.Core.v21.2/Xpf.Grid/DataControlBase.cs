@@ -159,6 +159,23 @@ namespace DevExpress.Xpf.Grid
             return -1;
         }
 
+        /// <summary>
+        /// The handles of the selected rows (their indexes in the rows list), in the order they
+        /// were selected; selected items that are no longer rows are left out.
+        /// </summary>
+        public int[] GetSelectedRowHandles()
+        {
+            IList rows = Rows;
+            ArrayList handles = new ArrayList();
+            foreach (object item in SelectedItems)
+            {
+                int handle = rows.IndexOf(item);
+                if (handle >= 0)
+                    handles.Add(handle);
+            }
+            return (int[])handles.ToArray(typeof(int));
+        }
+
         public void SelectItem(int rowHandle)
         {
             object row = GetRow(rowHandle);

@@ -112,6 +112,12 @@ namespace DevExpress.Xpf.Grid
             FocusedRowHandle = 0;
         }
 
+        /// <summary>Closes the active cell editor, if any.</summary>
+        public void HideEditor()
+        {
+            ActiveEditor = null;
+        }
+
         public void UnselectAll()
         {
             SelectedRows.Clear();

@@ -67,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls
             // The template is stored before the report templates are loaded, since that call
             // follows it and may rely on the stored template and caption.
             this._reportContainerTemplate = data;
-            this.caption = data.reportName;
+            this.ObjectCaption = data.reportName;
             // Reporttemplate vorhanden ?
             await this.GetReportTemplates(); 
             
@@ -120,7 +120,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             this._reportContainerTemplate = data;
-            this.caption = data.reportName;
+            this.ObjectCaption = data.reportName;
             // Reporttemplate vorhanden ?
             await this.GetReportTemplates();
 

@@ -1,4 +1,5 @@
 using DevExpress.Data;
+using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Grid;
 using Velrinex;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;

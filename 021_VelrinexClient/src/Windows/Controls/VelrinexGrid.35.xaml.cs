@@ -115,7 +115,7 @@ namespace Velrinex.Client.Windows.Controls
             // An ordinal-ignore-case comparison with the empty string is an emptiness check, so a
             // null value is not replaced here.
             if (string.Equals(valueText, string.Empty, StringComparison.OrdinalIgnoreCase))
-                valueText = Caption;
+                valueText = ObjectCaption;
 
             if (string.Equals(labelText, string.Empty, StringComparison.OrdinalIgnoreCase))
                 labelText = NameLookup.GetString(17076);

@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async System.Threading.Tasks.Task RefreshGrid(GridLoadContext parameters, bool setColumns)
         {
-            this.Log($"{Name}{Caption}", null, "");
+            this.Log($"{Name}{ObjectCaption}", null, "");
             try
             {
                 // A request whose filter no longer matches is dropped without clearing the dirty
@@ -74,7 +74,7 @@ namespace Velrinex.Client.Windows.Controls
                     this.LogError(ex, "");
                 }
             }
-            this.Log($"{Name}{Caption}", null, "");
+            this.Log($"{Name}{ObjectCaption}", null, "");
         }
     }
 }

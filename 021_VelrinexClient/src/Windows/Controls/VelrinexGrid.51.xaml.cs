@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				// Ordinal, case-sensitive match; re-selecting the active setting does nothing,
 				// avoiding a reset and reload.
-				if (string.Equals(ActiveSettingName, setting.Name))
+				if (string.Equals(activeSettingName, setting.Name))
 				{
 					return;
 				}

@@ -64,7 +64,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 int num = 0;
 
-                foreach (KeyValuePair<string, cField> keyValuePair in fields.Where(r => !r.Value.Hidden))
+                foreach (KeyValuePair<string, cField> keyValuePair in fields.Where(r => r.Value.ControlVisible))
                 {
                     ((List<string>)fieldNames).Add(keyValuePair.Key);
                     ++num;
@@ -80,7 +80,7 @@ namespace Velrinex.Client.Windows.Controls
             // present, so they never appear twice.
             foreach (KeyValuePair<string, cField> keyValuePair in allFields.Where(r => r.Value.IsKey))
             {
-                if (!fieldNames.ContainsKey(keyValuePair.Key))
+                if (!fieldNames.Exists(keyValuePair.Key))
                     ((List<string>)fieldNames).Add(keyValuePair.Key);
             }
 
@@ -92,10 +92,10 @@ namespace Velrinex.Client.Windows.Controls
 
             // The image and check columns are added last and only when absent, so a configured set
             // that already holds them keeps its own order.
-            if (!fieldNames.ContainsKey(CoreExtensionObjectNames.cFileImageId))
+            if (!fieldNames.Exists(CoreExtensionObjectNames.cFileImageId))
                 ((List<string>)fieldNames).Add(CoreExtensionObjectNames.cFileImageId);
 
-            if (!fieldNames.ContainsKey(nameof(ICheckedEntity.cvIsChecked)))
+            if (!fieldNames.Exists(nameof(ICheckedEntity.cvIsChecked)))
                 ((List<string>)fieldNames).Add(nameof(ICheckedEntity.cvIsChecked));
 
             return new Tuple<bool, cFieldNames>(containsCheckBox, fieldNames);
