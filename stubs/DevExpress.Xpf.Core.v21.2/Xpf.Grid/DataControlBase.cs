@@ -19,12 +19,22 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty ShowLoadingPanelProperty = DependencyProperty.Register(
             "ShowLoadingPanel", typeof(bool), typeof(DataControlBase), new PropertyMetadata(false));
 
+        public static readonly DependencyProperty ColumnsSourceProperty = DependencyProperty.Register(
+            nameof(ColumnsSource), typeof(IEnumerable), typeof(DataControlBase), new PropertyMetadata(null));
+
         private DataViewBase view;
 
         public object ItemsSource
         {
             get { return GetValue(ItemsSourceProperty); }
             set { SetValue(ItemsSourceProperty, value); }
+        }
+
+        /// <summary>The items the columns are made from (one column per item); the stand-in makes none from it.</summary>
+        public IEnumerable ColumnsSource
+        {
+            get { return (IEnumerable)GetValue(ColumnsSourceProperty); }
+            set { SetValue(ColumnsSourceProperty, value); }
         }
 
         public DataViewBase View
@@ -150,6 +160,23 @@ namespace DevExpress.Xpf.Grid
                 if (Equals(GetRowValue(rows[i], fieldName), value))
                     return i;
             return -1;
+        }
+
+        /// <summary>
+        /// The handles of the selected rows (their indexes in the rows list), in the order they
+        /// were selected; selected items that are no longer rows are left out.
+        /// </summary>
+        public int[] GetSelectedRowHandles()
+        {
+            IList rows = Rows;
+            ArrayList handles = new ArrayList();
+            foreach (object item in SelectedItems)
+            {
+                int handle = rows.IndexOf(item);
+                if (handle >= 0)
+                    handles.Add(handle);
+            }
+            return (int[])handles.ToArray(typeof(int));
         }
 
         public void SelectItem(int rowHandle)

@@ -1,4 +1,5 @@
 using DevExpress.Data;
+using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Grid;
 using Velrinex;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
@@ -171,7 +172,7 @@ namespace Velrinex.Client.Windows.Controls
 			catch (Exception ex)
 			{
 				// Errors are recorded and not rethrown, so awaiting callers always see completion.
-				this.RecordError(ex, (string)null);
+				this.LogException(ex);
 			}
 		}
 
@@ -266,7 +267,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception e1)
 			{
-				this.RecordError(e1, (string)null);
+				this.LogException(e1);
 			}
 		}
 
@@ -433,7 +434,7 @@ namespace Velrinex.Client.Windows.Controls
 				}
 				catch (Exception ex)
 				{
-					this.RecordError(ex, (string)null);
+					this.LogException(ex);
 				}
 				finally
 				{

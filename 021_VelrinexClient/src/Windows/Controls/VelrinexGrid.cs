@@ -93,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception exception)
             {
-                ui.ParseException(exception);
+                ClientMethods.ShowException(typeof(VelrinexGrid), exception);
             }
             finally
             {
@@ -130,11 +130,11 @@ namespace Velrinex.Client.Windows.Controls
                 // stay balanced.
                 SuppressHeartbeat++;
                 VelrinexGrid grid = d as VelrinexGrid;
-                await grid.RefreshAsync();
+                await grid.RefreshAsync(true);
             }
             catch (Exception ex)
             {
-                ui.ParseException(ex);
+                ClientMethods.ShowException(typeof(VelrinexGrid), ex);
             }
             finally
             {
@@ -181,7 +181,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                ui.ParseException(ex);
+                ClientMethods.ShowException(typeof(VelrinexGrid), ex);
             }
             finally
             {
@@ -646,6 +646,12 @@ namespace Velrinex.Client.Windows.Controls
             context.Append = appendRows;
             await LoadTableData(context, setColumns);
         }
+
+        /// <summary>
+        /// Counts the user's interactions with the grid since the last reset; a double click on a
+        /// row and a click on the info label reset it to -1.
+        /// </summary>
+        public int GridInteractionCounter { get; set; }
         #endregion
 
         /// <summary>
