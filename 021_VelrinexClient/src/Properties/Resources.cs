@@ -84,5 +84,7 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string DeleteDesignQuestion => ResourceManager.GetString("DeleteDesignQuestion");
         internal static string DeleteDesignFailed => ResourceManager.GetString("DeleteDesignFailed");
         internal static string ActiveDirectoryUserMapping => ResourceManager.GetString("ActiveDirectoryUserMapping");
+        internal static string CalendarDeleteQuestion => ResourceManager.GetString("CalendarDeleteQuestion");
+        internal static string CalendarDeleteError => ResourceManager.GetString("CalendarDeleteError");
     }
 }

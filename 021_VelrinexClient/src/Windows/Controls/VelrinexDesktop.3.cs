@@ -281,7 +281,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (selector != null)
             {
-                return selector.GetSelectedUniqueFieldValues();
+                return selector.SelectedUniqueFieldValues;
             }
 
             VelrinexLLViewer lLViewer = this.MainContent as VelrinexLLViewer;

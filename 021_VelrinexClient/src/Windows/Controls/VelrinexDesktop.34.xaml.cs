@@ -50,12 +50,12 @@ namespace Velrinex.Client.Windows.Controls
             {
                 VelrinexDesktop calendarDesktop = await this.openDesktop("DESKTOP_NAME", null);
                 VelrinexCalendarV2.CalendarV2 calX = new VelrinexCalendarV2.CalendarV2();
-                calX.init(this.getDesktopDatabaseParent());
-                calX.setDesktop(calendarDesktop);
+                calX.Init(this.getDesktopDatabaseParent());
+                calX.Desktop = calendarDesktop;
                 await calendarDesktop.addPluginWindow(calX, "PLUGIN_NAME");
-                calX.setDatabaseName(databaseName);
+                calX.AttachedObjectName = databaseName;
                 // The calendar is given the same first value that the detail view path selects.
-                calX.initObjectComboBox(validValues[0]);
+                calX.AttachedRecordGuid = validValues[0];
                 return;
             }
 

@@ -122,7 +122,7 @@ namespace Velrinex.Client.Windows.Controls
 
 				Velrinex.Client.Windows.Controls.DatabaseObjectSelector.DatabaseObjectSelector databaseObjectSelector = this.MainContent as Velrinex.Client.Windows.Controls.DatabaseObjectSelector.DatabaseObjectSelector;
 				if (databaseObjectSelector != null) {
-					return databaseObjectSelector.Grid;
+					return databaseObjectSelector.ReportGrid;
 				}
 
 				VelrinexBI velrinexBI = this.MainContent as VelrinexBI;

@@ -524,6 +524,19 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector
         }
 
         /// <summary>
+        /// Drops the selection made in this instance (the desktop calls this when the selector is
+        /// closed without being applied): the checked tables, fields and dashboard variables and
+        /// the selected key values.
+        /// </summary>
+        public void CancelSelection()
+        {
+            this.SelectedChildTables.Clear();
+            this.SelectedFields.Clear();
+            this.SelectedDashboardVariablesWithValues.Clear();
+            this.SelectedUniqueFieldValues = null;
+        }
+
+        /// <summary>
         /// Focuses this instance.
         /// </summary>
         public void Focus()

@@ -92,6 +92,11 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
             }
         }
 
+        /// <summary>
+        /// The caption the desktop shows on the tab of a calendar.
+        /// </summary>
+        public static string TabCaption => Resources.TabCaption;
+
         public bool Default
         {
             get => _default;

@@ -18,6 +18,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
         internal static string View_Month => ResourceManager.GetString("View_Month");
         internal static string View_Timeline => ResourceManager.GetString("View_Timeline");
         internal static string View_Week => ResourceManager.GetString("View_Week");
+        internal static string TabCaption => ResourceManager.GetString("TabCaption");
         internal static string View_WorkWeek => ResourceManager.GetString("View_WorkWeek");
     }
 }

@@ -7,6 +7,7 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Interfaces;
+using Velrinex.DataBinding;
 using Velrinex.Database;
 using Velrinex.Types;
 
