@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Utils;
 
 namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector.Behaviors
 {

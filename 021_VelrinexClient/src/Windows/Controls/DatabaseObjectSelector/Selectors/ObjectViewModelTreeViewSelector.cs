@@ -17,7 +17,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector.Selectors
             if (viewModel == null)
                 return null;
 
-            return viewModel.Items;
+            return viewModel.Children;
         }
 
     }

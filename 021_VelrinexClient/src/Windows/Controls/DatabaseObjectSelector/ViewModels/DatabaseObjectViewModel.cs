@@ -36,6 +36,12 @@ public class DatabaseObjectViewModel : DatabaseObjectSelectorItem
 
     public ObservableCollection<DatabaseObjectSelectorItem> Children => _children;
 
+    /// <summary>
+    /// Set while a parent passes its check state down to this node, so that this node's own
+    /// CheckedChanged does not pass it on a second time.
+    /// </summary>
+    public bool IsChildGroupViewModel { get; set; }
+
     public DatabaseObjectViewModel()
     {
         // The placeholder marks "not yet loaded"; ExpandedChanged replaces it on first expand.
@@ -50,7 +56,7 @@ public class DatabaseObjectViewModel : DatabaseObjectSelectorItem
         {
             // Blocks until the server answers; children are requested one level deeper than this
             // node.
-            var standardTasks = DatabaseObjectSelectorHelper.GetChildDatabaseObjectsAsync(ShortName, Level + 1, NodeType, null).ResultOnUi();
+            var standardTasks = DatabaseObjectSelectorHelper.GetChildDatabaseObjectsAsync(Name, Level + 1, NodeType, null).ResultOnUi();
             _children.AddRange(standardTasks);
 
             // Removed after adding, so the collection is never empty while loading.
@@ -104,8 +110,8 @@ public class DatabaseObjectViewModel : DatabaseObjectSelectorItem
     {
         // Skips this branch unless some preset path equals it or lies beneath it, e.g. path
         // "Orders" matches presets "Orders" or "Orders.Id".
-        if (!predefinedFields.Any(pf => pf == (string.IsNullOrEmpty(actualPath) ? ShortName : $"{actualPath}.{ShortName}")
-            || pf.StartsWith(string.IsNullOrEmpty(actualPath) ? $"{ShortName}." : $"{actualPath}.{ShortName}.")))
+        if (!predefinedFields.Any(pf => pf == (string.IsNullOrEmpty(actualPath) ? Name : $"{actualPath}.{Name}")
+            || pf.StartsWith(string.IsNullOrEmpty(actualPath) ? $"{Name}." : $"{actualPath}.{Name}.")))
         {
             return false;
         }
@@ -113,19 +119,19 @@ public class DatabaseObjectViewModel : DatabaseObjectSelectorItem
         var isAnyChildItemChecked = false;
 
         // Expands without loading a branch the presets never touch.
-        OnExpanding();
+        ExpandedChanged();
         _isExpanded = true;
-        RaisePropertyChanged(nameof(IsExpanded));
+        OnPropertyChanged(nameof(IsExpanded));
 
         foreach (var child in _children)
         {
             // Children get this node's path as prefix, e.g. "" becomes "Orders", then
             // "Orders.Customer".
-            if (child.SetPredefinedFields(predefinedFields, actualPath == string.Empty ? ShortName : $"{actualPath}.{ShortName}", selectedFields))
+            if (child.SetPredefinedFields(predefinedFields, actualPath == string.Empty ? Name : $"{actualPath}.{Name}", selectedFields))
             {
-                OnExpanding();
+                ExpandedChanged();
                 _isExpanded = isAnyChildItemChecked = true;
-                RaisePropertyChanged(nameof(IsExpanded));
+                OnPropertyChanged(nameof(IsExpanded));
             }
         }
 

@@ -14,12 +14,12 @@ public class FieldViewModel : DatabaseObjectSelectorItem
     /// </summary>
     public override bool SetPredefinedFields(IEnumerable<string> predefinedFields, string actualPath, ObservableCollection<DatabaseObjectSelectorItem> selectedFields)
     {
-        if (predefinedFields.Contains(actualPath == string.Empty ? ShortName : $"{actualPath}.{ShortName}"))
+        if (predefinedFields.Contains(actualPath == string.Empty ? Name : $"{actualPath}.{Name}"))
         {
-            OnExpanding();
+            ExpandedChanged();
             _isExpanded = true;
-            RaisePropertyChanged(nameof(IsExpanded));
-            ItemIsChecked = true;
+            OnPropertyChanged(nameof(IsExpanded));
+            IsChecked = true;
             // Prevents duplicates when presets are applied more than once.
             if (!selectedFields.Contains(this))
             {

@@ -55,9 +55,9 @@ public class GroupViewModel : DatabaseObjectViewModel
             {
                 // Expands only when some descendant matched; returns true so the parent expands
                 // too.
-                OnExpanding();
+                ExpandedChanged();
                 _isExpanded = isAnyChildItemChecked = true;
-                RaisePropertyChanged(nameof(IsExpanded));
+                OnPropertyChanged(nameof(IsExpanded));
             }
         }
         return isAnyChildItemChecked;
