@@ -6,5 +6,8 @@ namespace DevExpress.Xpf.Grid
     public class TreeListNodeEventArgs : RoutedEventArgs
     {
         public TreeListNode Node { get; set; }
+
+        /// <summary>The data item of the row.</summary>
+        public object Row => Node?.Content;
     }
 }

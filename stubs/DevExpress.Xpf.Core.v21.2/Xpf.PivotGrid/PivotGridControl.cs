@@ -4,6 +4,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace DevExpress.Xpf.PivotGrid
@@ -22,6 +23,155 @@ namespace DevExpress.Xpf.PivotGrid
         }
 
         public event EventHandler<PivotFieldAreaChangingEventArgs> FieldAreaChanging;
+
+        public GrandTotalsPosition GrandTotalsPosition { get; set; }
+
+        public bool ShowDataHeaders { get; set; } = true;
+
+        public bool ShowColumnHeaders { get; set; } = true;
+
+        public bool ShowRowHeaders { get; set; } = true;
+
+        public bool UseDrillDownMode { get; set; }
+
+        public bool UseAsynchronousDataLoading { get; set; }
+
+        public SearchFilterLocation SearchFilterLocation { get; set; }
+
+        public FieldSortOrder FieldValueSortOrder { get; set; }
+
+        public FieldSortMode FieldValueSortMode { get; set; }
+
+        /// <summary>The tool tip shown over the cells; kept, the stand-in shows none.</summary>
+        public CellToolTipController ToolTipController { get; set; }
+
+        // The option sets of the grid, kept as given (the XAML binds them); the stand-in reads none of them.
+
+        public static readonly DependencyProperty OptionsFilterPopupProperty =
+            DependencyProperty.Register(nameof(OptionsFilterPopup), typeof(object), typeof(PivotGridControl));
+
+        public object OptionsFilterPopup
+        {
+            get => GetValue(OptionsFilterPopupProperty);
+            set => SetValue(OptionsFilterPopupProperty, value);
+        }
+
+        public static readonly DependencyProperty OptionsBehaviorProperty =
+            DependencyProperty.Register(nameof(OptionsBehavior), typeof(object), typeof(PivotGridControl));
+
+        public object OptionsBehavior
+        {
+            get => GetValue(OptionsBehaviorProperty);
+            set => SetValue(OptionsBehaviorProperty, value);
+        }
+
+        public static readonly DependencyProperty OptionsLayoutProperty =
+            DependencyProperty.Register(nameof(OptionsLayout), typeof(object), typeof(PivotGridControl));
+
+        public object OptionsLayout
+        {
+            get => GetValue(OptionsLayoutProperty);
+            set => SetValue(OptionsLayoutProperty, value);
+        }
+
+        public static readonly DependencyProperty OptionsCustomizationProperty =
+            DependencyProperty.Register(nameof(OptionsCustomization), typeof(object), typeof(PivotGridControl));
+
+        public object OptionsCustomization
+        {
+            get => GetValue(OptionsCustomizationProperty);
+            set => SetValue(OptionsCustomizationProperty, value);
+        }
+
+        public static readonly DependencyProperty OptionsMenuProperty =
+            DependencyProperty.Register(nameof(OptionsMenu), typeof(object), typeof(PivotGridControl));
+
+        public object OptionsMenu
+        {
+            get => GetValue(OptionsMenuProperty);
+            set => SetValue(OptionsMenuProperty, value);
+        }
+
+        public static readonly DependencyProperty OptionsChartDataSourceProperty =
+            DependencyProperty.Register(nameof(OptionsChartDataSource), typeof(object), typeof(PivotGridControl));
+
+        public object OptionsChartDataSource
+        {
+            get => GetValue(OptionsChartDataSourceProperty);
+            set => SetValue(OptionsChartDataSourceProperty, value);
+        }
+
+        public static readonly DependencyProperty OptionsViewProperty =
+            DependencyProperty.Register(nameof(OptionsView), typeof(object), typeof(PivotGridControl));
+
+        public object OptionsView
+        {
+            get => GetValue(OptionsViewProperty);
+            set => SetValue(OptionsViewProperty, value);
+        }
+
+        public static readonly DependencyProperty OptionsPagerProperty =
+            DependencyProperty.Register(nameof(OptionsPager), typeof(object), typeof(PivotGridControl));
+
+        public object OptionsPager
+        {
+            get => GetValue(OptionsPagerProperty);
+            set => SetValue(OptionsPagerProperty, value);
+        }
+
+        public static readonly DependencyProperty OptionsPrintProperty =
+            DependencyProperty.Register(nameof(OptionsPrint), typeof(object), typeof(PivotGridControl));
+
+        public object OptionsPrint
+        {
+            get => GetValue(OptionsPrintProperty);
+            set => SetValue(OptionsPrintProperty, value);
+        }
+
+        public static readonly DependencyProperty OptionsOLAPConnectionProperty =
+            DependencyProperty.Register(nameof(OptionsOLAPConnection), typeof(object), typeof(PivotGridControl));
+
+        public object OptionsOLAPConnection
+        {
+            get => GetValue(OptionsOLAPConnectionProperty);
+            set => SetValue(OptionsOLAPConnectionProperty, value);
+        }
+
+        public static readonly DependencyProperty OptionsOLAPProperty =
+            DependencyProperty.Register(nameof(OptionsOLAP), typeof(object), typeof(PivotGridControl));
+
+        public object OptionsOLAP
+        {
+            get => GetValue(OptionsOLAPProperty);
+            set => SetValue(OptionsOLAPProperty, value);
+        }
+
+        public static readonly DependencyProperty OptionsDataProperty =
+            DependencyProperty.Register(nameof(OptionsData), typeof(object), typeof(PivotGridControl));
+
+        public object OptionsData
+        {
+            get => GetValue(OptionsDataProperty);
+            set => SetValue(OptionsDataProperty, value);
+        }
+
+        public static readonly DependencyProperty OptionsDataFieldProperty =
+            DependencyProperty.Register(nameof(OptionsDataField), typeof(object), typeof(PivotGridControl));
+
+        public object OptionsDataField
+        {
+            get => GetValue(OptionsDataFieldProperty);
+            set => SetValue(OptionsDataFieldProperty, value);
+        }
+
+        public static readonly DependencyProperty OptionsOLAPDrillDownProperty =
+            DependencyProperty.Register(nameof(OptionsOLAPDrillDown), typeof(object), typeof(PivotGridControl));
+
+        public object OptionsOLAPDrillDown
+        {
+            get => GetValue(OptionsOLAPDrillDownProperty);
+            set => SetValue(OptionsOLAPDrillDownProperty, value);
+        }
 
         public ObservableCollection<PivotGridField> Fields { get; } = new ObservableCollection<PivotGridField>();
 

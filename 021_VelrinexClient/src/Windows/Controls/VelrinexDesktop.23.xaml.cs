@@ -222,7 +222,7 @@ namespace Velrinex.Client.Windows.Controls
             UpdateTitle();
             await UpdateToolbarAsync();
 
-            (MainContent as HierarchicalObjectManager)?.Refresh();
+            (MainContent as HierarchicalObjectManager)?.LoadAsync();
 
             // The search field is hidden only for LuaContainer views.
             GridSearchField.Visibility = MainContent is Velrinex.Client.Windows.Controls.LuaContainer.LuaContainer

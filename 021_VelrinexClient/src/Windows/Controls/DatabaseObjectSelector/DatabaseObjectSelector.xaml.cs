@@ -1,11 +1,9 @@
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.TreeList;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Client.Windows.Controls.DatabaseObjectSelector.Behaviors;
 using Velrinex.Client.Windows.Controls.DatabaseObjectSelector.ViewModels;
-using Velrinex.Client.Windows.DataLayer.ServerClasses.Rest;
 using Velrinex.Database;
 using System;
 using System.Collections.Generic;

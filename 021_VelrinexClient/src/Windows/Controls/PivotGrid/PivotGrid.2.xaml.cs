@@ -1,10 +1,8 @@
 using DevExpress.Xpf.PivotGrid;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Controls.BaseClasses;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Managers;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.PivotGrid.Wrappers;
@@ -21,6 +19,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
 using Velrinex.Client.Common.Utils.Extensions;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 
 namespace Velrinex.Client.Windows.Controls.PivotGrid
 {

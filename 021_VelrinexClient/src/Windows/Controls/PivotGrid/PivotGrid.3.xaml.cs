@@ -10,8 +10,9 @@ using DevExpress.Xpf.PivotGrid;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.PivotGridLayoutSettings;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Controls.Classes;
-using Velrinex.Client.Windows.Controls.Helper;
 using Newtonsoft.Json;
+using DevExpress.Xpf.Grid;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 
 namespace Velrinex.Client.Windows.Controls.PivotGrid
 {

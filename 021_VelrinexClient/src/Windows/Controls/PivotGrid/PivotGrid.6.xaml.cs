@@ -6,9 +6,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using DevExpress.Data;
-using DevExpress.Data.PivotGrid;
 using DevExpress.Xpf.PivotGrid;
-using DevExpress.Xpf.PivotGrid.ExcelMode;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Logging;
 

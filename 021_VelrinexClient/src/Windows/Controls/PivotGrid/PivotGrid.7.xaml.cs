@@ -15,13 +15,9 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
     using Velrinex.Client.Common.ServerConnector;
     using Velrinex.Client.Windows.Basics;
     using Velrinex.Client.Windows.Controls.Classes;
-    using Velrinex.Client.Windows.Controls.DatabaseView;
     using Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar;
-    using Velrinex.Client.Windows.Controls.Windows;
-    using Velrinex.Client.Windows.Forms;
     using Velrinex.Database;
     using Velrinex.Forms;
-    using Velrinex.Localize.LocalizeWpf.Basics;
     using Velrinex.Types;
     using DescriptorPropertiesHelper = PivotGrid.DescriptorPropertiesHelper;
     using PivotGridControl = DevExpress.Xpf.PivotGrid.PivotGridControl;

@@ -9,9 +9,10 @@ using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.ViewModels.Report;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.ControlsV2;
-using Velrinex.Client.Windows.ControlsV2.Classes;
 using Velrinex.Client.Windows.Helpers;
 using Newtonsoft.Json;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.IO;
 
 namespace Velrinex.Client.Windows.Controls.PivotGrid
 {

@@ -15,8 +15,6 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel;
-using Velrinex.Client.Windows.Controls.VelrinexWorkOrder;
-using Velrinex.Client.Windows.Helper;
 using Velrinex.Types;
 using Velrinex.Database;
 
@@ -95,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
         /// <summary>
         /// The caption the desktop shows on the tab of a calendar.
         /// </summary>
-        public static string TabCaption => Resources.TabCaption;
+        public static string TabCaption => VelrinexCalendarV2.Resources.TabCaption;
 
         public bool Default
         {
@@ -115,8 +113,8 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
         /// </summary>
         private void SchedulerStorageOnFetchAppointments(object sender, FetchAppointmentsEventArgs e)
         {
-            ViewModel.IntervalStart = e.Interval.Start;
-            ViewModel.IntervalEnd = e.Interval.End;
+            ViewModel.StartDate = e.Interval.Start;
+            ViewModel.EndDate = e.Interval.End;
         }
 
         private async void SchedulerControlOnEditAppointmentFormShowing(object sender,
@@ -279,7 +277,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
                     // A new entry is created only from a drag over cells with no selected rows and
                     // a non-empty selected interval. A plain click never creates one.
                     if (moved
-                        && ViewModel.SelectedRows.Count == 0
+                        && ViewModel.SelectedAppointments.Count == 0
                         && SchedulerControl.SelectedInterval != null
                         && SchedulerControl.SelectedInterval.Start < SchedulerControl.SelectedInterval.End)
                     {
@@ -448,7 +446,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
 
             try
             {
-                await ViewModel.ReloadData();
+                await ViewModel.Reload(null, null);
             }
             catch (Exception exception)
             {

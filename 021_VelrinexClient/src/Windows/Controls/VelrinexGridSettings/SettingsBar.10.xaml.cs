@@ -4,7 +4,6 @@ using Common.Logging;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
 using Velrinex.Client.Common.Logging;
-using Velrinex.Client.Windows.Controls.General;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Types;
 using DesktopExtensionEditor = Velrinex.Client.Windows.Controls.DesktopLuaExtension.SettingsBar.DesktopExtensionEditor;

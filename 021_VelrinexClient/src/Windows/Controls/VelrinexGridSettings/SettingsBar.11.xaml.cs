@@ -1,14 +1,11 @@
 using Common.Logging;
 using DevExpress.Data;
-using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.LayoutControl;
 using DevExpress.Xpf.Ribbon;
-using Velrinex.Client.Common.DataClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Helpers;
 using Velrinex.Types;
 using System;
 using System.Threading.Tasks;

@@ -3,9 +3,6 @@
 namespace Velrinex.Client.Windows.Controls.VelrinexGridSettings
 {
     using Velrinex.Client.Windows.Basics;
-    using VelrinexCommon.Types;
-    using VelrinexCommon.Types.enums;
-    using VelrinexDatabase;
     using System;
     using System.Data;
     using System.Linq;

@@ -7,32 +7,20 @@ namespace Velrinex.Client.Windows.Controls.VelrinexGridSettings
         using System.Threading.Tasks;
         using System.Windows;
         using System.Windows.Controls;
-        using Modules.Client.Windows.Basics;
         using DevExpress.Xpf.Core;
-        using Velrinex.Client.Common.Database;
         using Velrinex.Client.Common.Logging;
         using Velrinex.Client.Controls.Dashboard.Interfaces;
         using Velrinex.Client.Controls.Dashboard.Models;
         using Velrinex.Client.Windows.Controls;
-        using Velrinex.Client.Windows.Controls.VelrinexExcelLikeGrid;
-        using Velrinex.Client.Windows.Controls.VelrinexTileControl;
-        using Velrinex.Client.Windows.Helpers.DevExpress;
-        using Velrinex.Client.Windows.Helpers.Windows;
         using Velrinex.Database;
-        using Velrinex.Types.Grid;
         using static Velrinex.Client.Windows.Controls.VelrinexTileControl.TileLayoutWrapperControl;
-        using Velrinex.Client.Common.Settings;
         using System.Windows.Controls.Primitives;
-        using Velrinex.Database.cExpressions;
         using DevExpress.Xpf.Grid;
-        using Velrinex.Database.CExtensions;
         using Velrinex.Client.Windows.DataLayer;
         using Velrinex.Types;
         using Velrinex.Client.Common.DataLayer;
         using Velrinex.Client.Controls.Dashboard.Extensions;
-        using Velrinex.Client.Controls.SyntaxEditor.ExcelFormulas;
         using static Velrinex.Client.Common.IO.FileSystemWatcher;
-        using Velrinex.Client.Windows.DataLayer.Extensions.DatabaseObject;
 
 public partial class SettingsBar
     {

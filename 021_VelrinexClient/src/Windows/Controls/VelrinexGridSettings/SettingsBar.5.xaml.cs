@@ -5,18 +5,8 @@ using System.Windows.Controls;
 using System.Threading.Tasks;
 using DevExpress.Xpf.Layout.Core;
 using Velrinex.Client.Controls.Dashboard;
-using Velrinex.Client.Controls.Dashboard.WidgetTypes;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Controls.Dashboard.API;
-using Velrinex.Client.Controls.Dashboard.Contracts;
-using Velrinex.Client.Controls.Dashboard.ConstantsAndHelpers;
-using Velrinex.Client.Controls.Dashboard.Layout;
-using Velrinex.Client.Controls.Dashboard.Settings;
-using Velrinex.Client.Controls.Dashboard.Handlers;
-using Velrinex.Client.Configuration.ConftParserNamespace;
 using System.Windows.Media.Converters;
-using Velrinex.Client.Windows.Basics.Controls.Combined;
-using Velrinex.Client.Windows.Basics.Controls.MessageBox;
 using System.Linq.Expressions;
 
 namespace Velrinex.Client.Windows.Controls.VelrinexGridSettings

@@ -1,16 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Common.DataLayer.ObjectModelClasses;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
-using Velrinex.Client.Common.Shared;
-using Velrinex.Client.Common.ViewModels.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Resources;
-using Velrinex.Client.Windows.Basics.Views;
 using Velrinex.Client.Windows.Controls;
-using Velrinex.Client.Windows.DataLayer.ServerClasses;
 
 namespace Velrinex.Client.Windows.Controls.VelrinexGridSettings;
 

@@ -2,21 +2,13 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Common.Dashboard.Editor.Html;
-using Velrinex.Client.Common.Dashboard.Editor.ViewModels.VelrinexGridSettings;
 using Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;
-using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Managers;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.SettingsBar.ViewModel;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels;
 using Velrinex.Client.Controls.Dashboard.SettingsBar;
-using Velrinex.Client.Dashboard.Editor.Controls.VelrinexGridSettings;
-using Velrinex.Client.Windows.Basics.Controls;
-using Velrinex.Client.Windows.Controls.CodeEditorControl.LuaEditor;
 using Velrinex.Client.Windows.Controls.DesktopLuaExtension.SettingsBar;
-using Velrinex.Client.Windows.Controls.DesktopLuaExtensionControl;
-using Velrinex.Client.Windows.Controls.Dialogs;
 using Velrinex.Database;
 
 namespace Velrinex.Client.Windows.Controls.VelrinexGridSettings

@@ -1,9 +1,7 @@
 namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector.Behaviors
 {
-    using DevExpress.Mvvm.UI.Interactivity;
     using DevExpress.Xpf.Core;
     using DevExpress.Xpf.Grid;
-    using DevExpress.Xpf.Grid.TreeList;
     using System.Windows;
 
     /// <summary>

@@ -1,7 +1,6 @@
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Controls.Dialogs;
 using Velrinex.Database;
 using Velrinex.Types;
 using Newtonsoft.Json;

@@ -1,12 +1,10 @@
 using DevExpress.Xpf.PivotGrid;
-using DevExpress.Xpf.PivotGrid.Internal;
 using DevExpress.Xpf.Ribbon;
 using Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels;
 using Velrinex.Client.Controls.Dashboard.SettingsBar;
-using Velrinex.Client.Windows.Controls.Version_2.Dialog.PredefinedDialogStyles;
 using Velrinex.Client.Windows.Controls.Version_2.PivotGrid.SettingsBar.ViewModels;
 using System;
 using System.Linq;

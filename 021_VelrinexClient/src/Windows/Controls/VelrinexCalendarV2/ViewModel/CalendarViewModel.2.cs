@@ -7,8 +7,6 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 	using global::DevExpress.Xpf.Core.Native;
 	using global::DevExpress.XtraScheduler;
 	using Velrinex.Client.Common.DataLayer.Json;
-	using Velrinex.Client.Windows.Controls.ApiReferenceV2;
-	using Velrinex.Client.Windows.Controls.VelrinexCalendarV2.DataAccess;
 	using Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models;
 	using Velrinex.Client.Windows.DataLayer;
 	using System;

@@ -1,15 +1,8 @@
 using DevExpress.Utils;
 using DevExpress.XtraScheduler;
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayer.Controls.VelrinexCalendar.Methods;
-using Velrinex.Client.Common.DataLayer.Controls.VelrinexCalendar.ViewModels;
-using Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Controls;
-using Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Methods;
 using Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models;
-using Velrinex.Client.Windows.Controls.PopUps;
-using Velrinex.Client.Windows.Controls.PopUpWindows;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Views.Base.Common;
 using Newtonsoft.Json;
 using System;
 using System.Threading.Tasks;

@@ -5,11 +5,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
     using Helpers;
     using Models;
     using Velrinex.Client.Common.DataLayer.ServerClasses;
-    using Velrinex.Client.Windows.Controls.PopupEditors.CalenderObjects;
     using Velrinex.Types;
-    using Velrinex.Types.TableInformation.Custom;
-    using Velrinex.Types.TableInformation.DesignSettings;
-    using Velrinex.Types.XMLInformation.CalendarSettings;
     using System;
     using System.Collections.Generic;
     using System.Linq;

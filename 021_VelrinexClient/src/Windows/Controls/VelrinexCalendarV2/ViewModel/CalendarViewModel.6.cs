@@ -4,15 +4,9 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Velrinex.Client.Common.Json;
 using DevExpress.Mvvm;
-using DevExpress.Mvvm.POCO;
-using Velrinex.Client.Common.DataLayer.Logic.Localization;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Windows.Basics.Mvvm;
 using Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models;
-using Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Settings;
-using Velrinex.Client.Windows.ControlsV2.Common.Logging;
 using Velrinex.Client.Windows.DataLayer;
-using Velrinex.Client.Windows.DataLayer.Logic;
 using System.Windows;
 using DevExpress.XtraScheduler;
 

@@ -1,7 +1,6 @@
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models;
 using Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Wrappers;
-using Velrinex.Client.Windows.ControlsV2.EntryPoints;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

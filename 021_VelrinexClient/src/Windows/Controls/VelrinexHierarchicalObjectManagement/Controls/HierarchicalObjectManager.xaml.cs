@@ -12,7 +12,6 @@ using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.HistoryManager;
-using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Infos;
 using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Interfaces;
 using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Models;
 using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.ViewModels;
