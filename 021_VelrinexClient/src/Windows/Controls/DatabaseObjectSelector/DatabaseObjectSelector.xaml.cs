@@ -1,11 +1,9 @@
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.TreeList;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Client.Windows.Controls.DatabaseObjectSelector.Behaviors;
 using Velrinex.Client.Windows.Controls.DatabaseObjectSelector.ViewModels;
-using Velrinex.Client.Windows.DataLayer.ServerClasses.Rest;
 using Velrinex.Database;
 using System;
 using System.Collections.Generic;
@@ -521,6 +519,19 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector
                     this.JumpToDesignerClicked -= (RoutedEventHandler)d;
                 }
             }
+        }
+
+        /// <summary>
+        /// Drops the selection made in this instance (the desktop calls this when the selector is
+        /// closed without being applied): the checked tables, fields and dashboard variables and
+        /// the selected key values.
+        /// </summary>
+        public void CancelSelection()
+        {
+            this.SelectedChildTables.Clear();
+            this.SelectedFields.Clear();
+            this.SelectedDashboardVariablesWithValues.Clear();
+            this.SelectedUniqueFieldValues = null;
         }
 
         /// <summary>
