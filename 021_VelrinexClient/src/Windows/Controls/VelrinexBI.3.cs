@@ -6,21 +6,13 @@ using System.Windows.Controls;
 using Velrinex.Client.Windows.Helpers;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;
-using Velrinex.Client.Basic;
-using Velrinex.Client.Common.Basics.Types;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Model;
-using Velrinex.Client.Server;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.ControlsV2;
-using Velrinex.Client.Windows.DataLayer.Controller;
-using Velrinex.Client.Windows.DataLayer.LookupEdit;
-using Velrinex.Client.Windows.DataLayer.ServerClasses;
-using Velrinex.Client.Windows.Helpers.Dataview;
 using Velrinex.Database;
 
 namespace Velrinex.Client.Windows.Controls

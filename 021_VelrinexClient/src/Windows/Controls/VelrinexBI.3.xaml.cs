@@ -1,10 +1,10 @@
+using DevExpress.Xpf.Printing;
 using System;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows;
 using Velrinex.Client.Windows.Controls.Desktop;
 using DevExpress.Xpf.Grid;
-using Velrinex.Types.BusinessIntelligence;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
@@ -14,7 +14,6 @@ using DevExpress.Mvvm;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using DevExpress.Mvvm.Native;
 using LoadingControl;
-using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Windows.Basics;
 

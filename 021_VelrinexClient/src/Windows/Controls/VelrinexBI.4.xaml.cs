@@ -1,3 +1,4 @@
+using DevExpress.DataAccess.ConnectionParameters;
 using System;
 using System.Linq;
 using System.Linq.Expressions;
@@ -6,12 +7,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Data.Filtering;
-using DevExpress.DataAccess.ConnectionParameters;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.ServerClasses.DataClasses;
 using Velrinex.Client.Common.Parsing;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
@@ -21,10 +20,8 @@ using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Windows.Controls.Desktop;
 using ValueType = Velrinex.Client.Common.DataLayer.ServerClasses.DataClasses.ValueType;
-using Velrinex.Client.Windows.ControlsV2.Windows;
 using System.Diagnostics.CodeAnalysis;
 using Velrinex.Client.Common.Json;
-using Velrinex.Client.Common.DataLayer.ServerClasses.DataClasses.MetadataObjects;
 using System.Windows.Markup;
 
 namespace Velrinex.Client.Windows.Controls

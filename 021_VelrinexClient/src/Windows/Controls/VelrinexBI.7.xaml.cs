@@ -1,6 +1,5 @@
+using DevExpress.Mvvm.DataAnnotations;
 using Velrinex.Client.Common;
-using Velrinex.Client.Common.Api;
-using Velrinex.Client.Common.BIHelper;
 using Velrinex.Types;
 using Velrinex.Database;
 using System;
@@ -11,9 +10,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Windows.Helpers.UI;
 using Velrinex.Client.Common.Logging;
-using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Xpf.PivotGrid;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 

@@ -6,7 +6,6 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Tasks;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Types;
 using System;
@@ -15,7 +14,6 @@ using System.Windows;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Common.Helpers;
-using Velrinex.Client.Common.DataLayer.Controls;
 using System.Threading.Tasks;
 
 namespace Velrinex.Client.Windows.Controls

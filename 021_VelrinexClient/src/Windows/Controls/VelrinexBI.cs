@@ -1,3 +1,5 @@
+using DevExpress.Xpf.PivotGrid.Printing;
+using DevExpress.Xpf.Charts;
 using System;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -5,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.PivotGrid;
-using DevExpress.Xpf.PivotGrid.Printing;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
@@ -16,7 +17,6 @@ using Velrinex.Types;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.Json;
-using DevExpress.Xpf.Charts;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
 

@@ -1,8 +1,8 @@
+using DevExpress.Xpf.PivotGrid.Printing;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Xpf.PivotGrid.Printing;
 
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.ServerConnector;

@@ -2,7 +2,6 @@ using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Database;
 using Velrinex.Types;
-using Velrinex.Types.DataLayer;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 

@@ -1,5 +1,3 @@
-using Mail;
-using Velrinex.Client.Common.Utils.Document;
 using Velrinex.Client.Windows.Basics;
 using System;
 using System.IO;

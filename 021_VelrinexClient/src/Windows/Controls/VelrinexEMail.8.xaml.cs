@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using Limilabs.Mail;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Basics.Controls;
 using Velrinex.Client.Windows.Basics.Mail;
 using Velrinex.Client.Windows.Mail;
 

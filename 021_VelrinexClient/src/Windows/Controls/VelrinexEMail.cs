@@ -1,14 +1,9 @@
 using Limilabs.Mail;
 using Limilabs.Mail.MIME;
-using Velrinex.Client.Common.DataLayer.ClientClasses;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Utils.Controls;
 using Velrinex.Client.Windows.Basics.Mail;
-using Velrinex.Simple.Shared;
 using Velrinex.Types;
-using Velrinex.Types.Mail;
-using Velrinex.Types.Server;
 using System;
 using System.Collections.Generic;
 using System.Net.Mail;
@@ -16,7 +11,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Velrinex.Client.Common.IO;
-using Velrinex.CodePromotion;
 using Velrinex.Client.Windows.Basics.Helpers;
 using Velrinex.Client.Controls;
 using System.Xaml;
@@ -82,23 +76,6 @@ namespace Velrinex.Client.Windows.Controls
         private bool exchangeEnabled;
         private string lastError;
 
-        internal Grid GridSendFrom;
-        internal TextBlock LabelSendFromCaption;
-        internal TextBlock LabelSendFrom;
-        internal Grid GridSendTo;
-        internal TextBlock LabelSendToCaption;
-        internal TextBlock LabelSendTo;
-        internal Grid GridCC;
-        internal TextBlock LabelSendCCCaption;
-        internal TextBlock LabelSendCC;
-        internal Grid GridBCC;
-        internal TextBlock LabelSendBCCCaption;
-        internal TextBlock LabelSendBCC;
-        internal TextBlock LabelSubject;
-        internal TextBox TextBoxSubject;
-        internal TextBlock LabelAttachments;
-        internal WrapPanel wpAttachments;
-        internal Grid GridRTF;
 
         private string GetSendFolder()
         {
@@ -174,6 +151,17 @@ namespace Velrinex.Client.Windows.Controls
             }
             get { return contentType; }
         }
+
+        /// <summary>
+        /// The path of the printed document sent with the mail; the body's {AttachmentPath}
+        /// placeholder is filled with it.
+        /// </summary>
+        public string AttachmentPath { get; set; }
+
+        /// <summary>
+        /// The name under which the document at AttachmentPath is shown.
+        /// </summary>
+        public string AttachmentName { get; set; }
 
         public string Subject
         {

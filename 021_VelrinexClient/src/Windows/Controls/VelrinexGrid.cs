@@ -567,7 +567,7 @@ namespace Velrinex.Client.Windows.Controls
         /// Shows the desktop's loading indicator in the tab for the time of a load: shown when
         /// created, collapsed when disposed. Without a desktop it does nothing.
         /// </summary>
-        private sealed class TabLoadingIndicator : IDisposable
+        internal sealed class TabLoadingIndicator : IDisposable
         {
             private readonly VelrinexDesktop desktop;
 

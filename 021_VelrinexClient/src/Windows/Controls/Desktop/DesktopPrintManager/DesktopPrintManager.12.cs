@@ -12,11 +12,9 @@ using Velrinex.Client.Common.Parsing;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Basics.Printing;
-using Velrinex.Client.Windows.Basics.ReportLayout;
 using Velrinex.Client.Windows.Basics.WindowSettings;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Resources.PopUp;
 using VelrinexPrintButton = Velrinex.Client.Windows.DataLayer.VelrinexPrintButton;
 using VelrinexPrintLabel = Velrinex.Client.Windows.DataLayer.VelrinexPrintLabel;
 

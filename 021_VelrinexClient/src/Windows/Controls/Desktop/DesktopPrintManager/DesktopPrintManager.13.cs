@@ -9,12 +9,9 @@ using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.ServerConnector.ServerConnector;
-using Velrinex.Client.Common.Types;
 using Velrinex.Client.Controls.Dashboard;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Windows.Controls;
-using Velrinex.Client.Windows.Grid;
-using Velrinex.Client.Windows.Grid.Base;
 using System.Collections.ObjectModel;
 
 namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager

@@ -3,8 +3,6 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Client.Windows.Basics.Printing;
-using Velrinex.Client.Windows.ControlsV2.Former;
-using Velrinex.Client.Windows.Controls.Desktop.DataLayer;
 using Velrinex.Client.Windows.Controls.Properties;
 using Velrinex.Database;
 using Velrinex.Types;
@@ -34,7 +32,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                 string designKey = GetDesignKey(outputName, guid, bLabel);
 
-                IObjectDesignSetting objectDesignSetting = await LoadObjectDesignSetting(guid, outputName, designKey, bLabel);
+                IObjectDesignSetting objectDesignSetting = await ShowPrintDocumentNativeAsync(guid.ToString(), outputName, designKey);
 
                 List<Tuple<string, string>> fieldPairs = await GetDashboardVariables(objectDesignSetting);
 
@@ -58,7 +56,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     switch (printType)
                     {
                         case PrintType.EMail:
-                            outputPath = GetTempFilePath(string.Concat(Connector.GetDatabaseObjectCaptionPlural(outputName), NameLookup.GetString(17952)));
+                            outputPath = Velrinex.Client.Windows.Basics.ClientMethods.GetVelrinexTempFileName(string.Concat(Connector.GetDatabaseObjectCaptionPlural(outputName), NameLookup.GetString(17952)));
 
                             if (bi != null)
                             {
@@ -69,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             }
                             break;
                         case PrintType.EMailTIFF:
-                            outputPath = GetTempFilePath(string.Concat(Connector.GetDatabaseObjectCaptionPlural(outputName), NameLookup.GetString(231824)));
+                            outputPath = Velrinex.Client.Windows.Basics.ClientMethods.GetVelrinexTempFileName(string.Concat(Connector.GetDatabaseObjectCaptionPlural(outputName), NameLookup.GetString(231824)));
 
                             List<UniqueFieldValues> uniqueFieldValues = application.FieldNames.Select(fieldName => new UniqueFieldValue(fieldName)).Select(fieldValue => new UniqueFieldValues(fieldValue)).ToList();
 
@@ -87,7 +85,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     // When UseInternalMail is false, the mail goes out directly through SendMail
                     // with the exported file as the only attachment; otherwise an editable draft
                     // window is opened.
-                    if (!new EMail().UseInternalMail(Connector))
+                    if (!new EMail().IsInternalEmailSendingPossible(Connector))
                     {
                         List<string> attachments = new List<string>() { outputPath };
 
@@ -138,9 +136,9 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                 }
                 else if (printType == PrintType.PDF)
                 {
-                    // The PDF path works only from PrintRequest, not from the table, guid or
+                    // The PDF path works only from LastPrintJob, not from the table, guid or
                     // outputName arguments, so it returns without a dialog when no request is set.
-                    if (PrintRequest == null)
+                    if (LastPrintJob == null)
                     {
                         return;
                     }
@@ -148,25 +146,25 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     SaveFileDialog fileDialog = new SaveFileDialog();
 
                     fileDialog.Filter = Properties.Resources.PdfFileFilter;
-                    fileDialog.FileName = string.Concat(Connector.GetDatabaseObjectCaptionPlural(PrintRequest.TableName), NameLookup.GetString(17952));
+                    fileDialog.FileName = string.Concat(Connector.GetDatabaseObjectCaptionPlural(LastPrintJob.ObjectName), NameLookup.GetString(17952));
 
                     // The data-based file name is used only for one selected record of the
                     // matching table type; in every other case the caption-based default set above
                     // stays.
-                    if (Connector.GetTableType(PrintRequest.TableName) == NameLookup.GetString(76604) && PrintRequest.SelectedValues.Count == 1)
+                    if (Connector.GetTableType(LastPrintJob.ObjectName) == NameLookup.GetString(76604) && LastPrintJob.UniqueFieldValues.Count == 1)
                     {
                         cFieldNames ffn = new cFieldNames();
 
                         ffn.Add(NameLookup.GetString(77142));
                         ffn.Add(NameLookup.GetString(79864));
 
-                        ServerConnectorDataTable tableCopy = new ServerConnectorDataTable(Connector, PrintRequest.TableName, ffn);
+                        ServerConnectorDataTable tableCopy = new ServerConnectorDataTable(Connector, LastPrintJob.ObjectName, ffn);
 
                         cFilter filter = new cFilter();
 
                         // Filters on the first value of the first selected row, which is why
                         // exactly one selection is required.
-                        filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, (object)PrintRequest.SelectedValues[0][0].Value.ToString()));
+                        filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, (object)LastPrintJob.UniqueFieldValues[0][0].Value.ToString()));
 
                         await tableCopy.Open(filter, null);
 
@@ -208,18 +206,18 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         }
 
                         // A separate list label is created here because this export targets
-                        // PrintRequest rather than the outer instance.
+                        // LastPrintJob rather than the outer instance.
                         VelrinexListLabel pdfLabel = new VelrinexListLabel(Connector);
 
                         // A request with a BI exports that object's current row; otherwise the
                         // selection export uses the request's selected values and sort order.
-                        if (PrintRequest.BI != null)
+                        if (LastPrintJob.Report != null)
                         {
-                            await pdfLabel.ExportPdf(PrintRequest.TableName, PrintRequest.Guid, PrintRequest.BI.Table, true, PrintRequest.EncryptFile, false, PrintRequest.BI.CurrentRow, filename, fieldPairs);
+                            await pdfLabel.ExportPDFBI(LastPrintJob.ObjectName, LastPrintJob.Guid, LastPrintJob.Report.GetDataTable(), true, LastPrintJob.EncryptFile, false, LastPrintJob.Report.GetAdditionalFields(), filename, fieldPairs);
                         }
                         else
                         {
-                            await pdfLabel.ExportPDF(PrintRequest.TableName, PrintRequest.Guid, PrintRequest.SelectedValues, PrintRequest.OrderBy, PrintRequest.EncryptFile, true, filename, false, fieldPairs);
+                            await pdfLabel.ExportPDF(LastPrintJob.ObjectName, LastPrintJob.Guid, LastPrintJob.UniqueFieldValues, LastPrintJob.OrderBy, LastPrintJob.EncryptFile, true, filename, false, fieldPairs);
                         }
 
                         pdfLabel.Dispose();

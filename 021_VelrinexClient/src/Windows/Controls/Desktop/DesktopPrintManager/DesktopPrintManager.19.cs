@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 PrintType printType = PrintType.Preview)
         {
             this.LogInfo("", null, "");
-            using (var loadingIndicator = new TabLoadingIndicator(this._parent))
+            using (var loadingIndicator = new VelrinexGrid.TabLoadingIndicator(this._parent))
             {
                 // With an empty selection nothing is printed, not even the PDF export of the last
                 // job, because that branch is only reached when at least one record is passed in.
@@ -52,7 +52,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     try
                     {
                         var designName = VelrinexListLabel.GetDefaultDesignFileName(objectName, guid, bLabel);
-                        IObjectDesignSetting designSetting = await this.GetPrintDesign(guid, objectName, designName, bLabel);
+                        IObjectDesignSetting designSetting = await this.ShowPrintDocumentNativeAsync(guid, objectName, designName);
                         // The design setting is loaded before the branch split because the direct
                         // print path reads PrintSingleRecords from it, and every path hands
                         // settingPairs on to the label.
@@ -85,15 +85,15 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 // recipient is resolved through that reference. Otherwise it is
                                 // resolved directly from the record key.
                                 if (this.lastGuid != string.Empty)
-                                    await this.MailRecipient.LoadWithReferenceAsync(this.Connector, objectName, listUniqueFieldValues[rowCount][0].Value.ToString(), this.lastGuid);
+                                    await this.EMail.SetMailAdress(this.Connector, objectName, listUniqueFieldValues[rowCount][0].Value.ToString(), this.lastGuid);
                                 else
-                                    await this.MailRecipient.LoadAsync(this.Connector, objectName, listUniqueFieldValues[rowCount][0].Value.ToString(), "");
+                                    await this.EMail.SetMailAdress(this.Connector, objectName, listUniqueFieldValues[rowCount][0].Value.ToString(), "");
 
                                 // A record without an address falls back to the default recipient,
                                 // so the mail dialog or the send call still gets an address field
                                 // to work with.
-                                if (this.MailRecipient.EMailAddress.Length == 0)
-                                    this.MailRecipient.LoadDefaults(this.Connector, string.Empty);
+                                if (string.IsNullOrEmpty(this.EMail.MailAdress))
+                                    this.EMail.SetMailAdress(this.Connector, string.Empty);
 
                                 // These wrap only the key of the current row, so the single-record
                                 // export path prints just this record. The multi-record path
@@ -118,12 +118,12 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                         if (string.Equals(this.Connector.GetDatabaseObjectBaseName(objectName), "", StringComparison.OrdinalIgnoreCase)
                                             || string.Equals(objectName, "", StringComparison.OrdinalIgnoreCase))
                                         {
-                                            targetPath = GetTempFilePath(this.Connector.GetDatabaseObjectCaptionSingular(objectName) + "", fileKey, true);
+                                            targetPath = Velrinex.Client.Windows.Basics.ClientMethods.GetVelrinexTempFileName(this.Connector.GetDatabaseObjectCaptionSingular(objectName) + "", fileKey, true);
                                             printed = await printLabel.ExportPDF(objectName, guid, currentFieldValues, null, encryptFile, false, targetPath, bLabel, settingPairs);
                                         }
                                         else
                                         {
-                                            targetPath = GetTempFilePath(this.Connector.GetDatabaseObjectCaptionPlural(objectName) + "", fileKey, true);
+                                            targetPath = Velrinex.Client.Windows.Basics.ClientMethods.GetVelrinexTempFileName(this.Connector.GetDatabaseObjectCaptionPlural(objectName) + "", fileKey, true);
                                             printed = await printLabel.ExportPDF(objectName, guid, listUniqueFieldValues, null, encryptFile, false, targetPath, bLabel, settingPairs);
                                         }
                                         break;
@@ -131,12 +131,12 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                         if (string.Equals(this.Connector.GetDatabaseObjectBaseName(objectName), "", StringComparison.OrdinalIgnoreCase)
                                             || string.Equals(objectName, "", StringComparison.OrdinalIgnoreCase))
                                         {
-                                            targetPath = GetTempFilePath(this.Connector.GetDatabaseObjectCaptionSingular(objectName) + "", fileKey, true);
+                                            targetPath = Velrinex.Client.Windows.Basics.ClientMethods.GetVelrinexTempFileName(this.Connector.GetDatabaseObjectCaptionSingular(objectName) + "", fileKey, true);
                                             printed = await printLabel.ExportTIFF(objectName, guid, currentFieldValues, null, false, targetPath, bLabel, settingPairs);
                                         }
                                         else
                                         {
-                                            targetPath = GetTempFilePath(this.Connector.GetDatabaseObjectCaptionPlural(objectName) + "", fileKey, true);
+                                            targetPath = Velrinex.Client.Windows.Basics.ClientMethods.GetVelrinexTempFileName(this.Connector.GetDatabaseObjectCaptionPlural(objectName) + "", fileKey, true);
                                             printed = await printLabel.ExportTIFF(objectName, guid, listUniqueFieldValues, null, false, targetPath, bLabel, settingPairs);
                                         }
                                         break;
@@ -154,10 +154,10 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 // A configured mail client opens an editable mail window. Without
                                 // one, the file is sent directly through MailHelper and no window
                                 // is shown.
-                                if (new EMail().IsMailClientConfigured(this.Connector))
+                                if (new EMail().IsInternalEmailSendingPossible(this.Connector))
                                 {
-                                    this.emailView = await this.NewMail(new VelrinexEMail(true), Properties.Resources.NewMailTitle);
-                                    this.emailView.Initialize(this._parent, objectName, guidList, this.Connector, this.MailRecipient);
+                                    this.emailView = await this.GetExistingEMail(new VelrinexEMail(true), Properties.Resources.NewMailTitle);
+                                    this.emailView.Start(this._parent, objectName, guidList, this.Connector, this.EMail);
                                     // A pending print job takes precedence: its stored path and
                                     // object name replace the attachment of this record.
                                     if (this.isPrintPending)
@@ -168,13 +168,13 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                     else
                                         this.emailView.AttachmentPath = xpsPath;
 
-                                    this.emailView.SourceFile = targetPath;
+                                    this.emailView.OnCloseDeleteFilename = targetPath;
                                     if (printType == PrintType.EMail)
-                                        this.emailView.AddAttachment(targetPath, baseName + "");
+                                        this.emailView.AttachFile(targetPath, baseName + "");
                                     else
-                                        this.emailView.AddAttachment(targetPath, baseName + "");
+                                        this.emailView.AttachFile(targetPath, baseName + "");
 
-                                    this.emailView.Show();
+                                    this.emailView.Focus();
                                 }
                                 else
                                 {
@@ -190,7 +190,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                         File.Copy(targetPath, mailFile, true);
 
                                     var attachments = new List<string> { mailFile };
-                                    MailHelper.SendMail(xpsPath, string.Empty, this.MailRecipient.EMailAddress, attachments, false, true);
+                                    EMail.SendMailWithEmailClient(xpsPath, string.Empty, this.EMail.MailAdress, attachments, false, true);
                                 }
                             }
                         }
@@ -255,7 +255,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 // data source and selected row. Any other job is re-run from the
                                 // stored keys and sort order.
                                 if (this.LastPrintJob.Report != null)
-                                    await previewLabel.ExportReportToFile(this.LastPrintJob.ObjectName, this.LastPrintJob.Guid, this.LastPrintJob.Report.DataSource, true, this.LastPrintJob.EncryptFile, false, this.LastPrintJob.Report.SelectedRow, fileName, settingPairs);
+                                    await previewLabel.ExportPDFBI(this.LastPrintJob.ObjectName, this.LastPrintJob.Guid, this.LastPrintJob.Report.GetDataTable(), true, this.LastPrintJob.EncryptFile, false, this.LastPrintJob.Report.GetAdditionalFields(), fileName, settingPairs);
                                 else
                                     await previewLabel.ExportPDF(this.LastPrintJob.ObjectName, this.LastPrintJob.Guid, this.LastPrintJob.UniqueFieldValues, this.LastPrintJob.OrderBy, this.LastPrintJob.EncryptFile, true, fileName, false, settingPairs);
 
@@ -269,6 +269,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         }
                         else if (printType == PrintType.Preview)
                         {
+                            this.LastPrintJob = new DesktopPrintJob { ObjectName = objectName, Guid = guid, UniqueFieldValues = listUniqueFieldValues, OrderBy = this.ActiveGrid != null && string.Equals(objectName, this.ActiveGrid.ObjectName, StringComparison.OrdinalIgnoreCase) ? this.ActiveGrid.GetActiveGridOrderBy() : null, EncryptFile = encryptFile, Report = this.ActiveBI };
                             string previewFile;
                             if (this.ActiveGrid != null)
                             {
@@ -309,6 +310,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         }
                         else
                         {
+                            this.LastPrintJob = new DesktopPrintJob { ObjectName = objectName, Guid = guid, UniqueFieldValues = listUniqueFieldValues, OrderBy = this.ActiveGrid != null && string.Equals(objectName, this.ActiveGrid.ObjectName, StringComparison.OrdinalIgnoreCase) ? this.ActiveGrid.GetActiveGridOrderBy() : null, EncryptFile = encryptFile, Report = this.ActiveBI };
                             if (this.ActiveGrid != null && string.Equals(this.ActiveGrid.ObjectName, objectName, StringComparison.OrdinalIgnoreCase))
                             {
                                 // With PrintSingleRecords set, each record is printed as its own
@@ -319,11 +321,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 {
                                     var grid = this.ActiveGrid;
                                     var beforePrint = new VelrinexDesktop.EventBeforePrint(this._parent, objectName, guid, listUniqueFieldValues, grid.GetActiveGridOrderBy(), true, bLabel, showPrintDialog);
-                                    await PrintEvents.RaiseAsync(this.Connector, this, beforePrint, "");
+                                    await this.Connector.DoPluginEvent(this, beforePrint, "");
                                     // A handler of the before-print event can cancel. On the
                                     // single-record path, cancelling skips both the print and
                                     // OnPrinted.
-                                    if (!beforePrint.Cancel)
+                                    if (!beforePrint.Handled)
                                     {
                                         bool firstRecord = true;
                                         foreach (var currentRows in listUniqueFieldValues.Select(x => new List<UniqueFieldValues> { x }))
@@ -344,15 +346,15 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                     if (string.Equals(objectName, this.ActiveGrid.ObjectName, StringComparison.OrdinalIgnoreCase))
                                     {
                                         var beforePrint = new VelrinexDesktop.EventBeforePrint(this._parent, objectName, guid, listUniqueFieldValues, this.ActiveGrid.GetActiveGridOrderBy(), true, bLabel, showPrintDialog);
-                                        await PrintEvents.RaiseAsync(this.Connector, this, beforePrint, "");
-                                        if (!beforePrint.Cancel)
+                                        await this.Connector.DoPluginEvent(this, beforePrint, "");
+                                        if (!beforePrint.Handled)
                                             await printLabel.Print(objectName, guid, listUniqueFieldValues, this.ActiveGrid.GetActiveGridOrderBy(), true, bLabel, showPrintDialog, null, null, null, settingPairs);
                                     }
                                     else
                                     {
                                         var beforePrint = new VelrinexDesktop.EventBeforePrint(this._parent, objectName, guid, listUniqueFieldValues, null, true, bLabel, showPrintDialog);
-                                        await PrintEvents.RaiseAsync(this.Connector, this, beforePrint, "");
-                                        if (!beforePrint.Cancel)
+                                        await this.Connector.DoPluginEvent(this, beforePrint, "");
+                                        if (!beforePrint.Handled)
                                             await printLabel.Print(objectName, guid, listUniqueFieldValues, null, true, bLabel, showPrintDialog, null, null, null, settingPairs);
                                     }
 
@@ -364,8 +366,8 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             else
                             {
                                 var beforePrint = new VelrinexDesktop.EventBeforePrint(this._parent, objectName, guid, listUniqueFieldValues, null, true, bLabel, showPrintDialog);
-                                await PrintEvents.RaiseAsync(this.Connector, this, beforePrint, "");
-                                if (!beforePrint.Cancel)
+                                await this.Connector.DoPluginEvent(this, beforePrint, "");
+                                if (!beforePrint.Handled)
                                     await printLabel.Print(objectName, guid, listUniqueFieldValues, null, true, bLabel, showPrintDialog, null, null, null, settingPairs);
 
                                 await this.SetPrinted(objectName, listUniqueFieldValues);

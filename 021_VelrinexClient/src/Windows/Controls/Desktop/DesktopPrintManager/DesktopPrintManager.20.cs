@@ -9,19 +9,12 @@ using Velrinex.Client.Windows.Basics.Printing;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Windows.Basics;
 using System.Windows;
-using Velrinex.Client.Windows.Basics.WorkWindow;
 using Microsoft.Win32;
 using System.Net.Mail;
 using System.Security.AccessControl;
-using Velrinex.Client.Windows.Controls.Common.Struct;
-using Velrinex.Client.Common.Parsing.Types;
 using Velrinex.Client.Common.Parsing;
-using Velrinex.Client.Windows.Controls.Common.Extensions;
 using Velrinex.Database;
 using Velrinex.Client.Common.Utils.Types;
-using Velrinex.Client.Windows.Basics.Security;
-using Velrinex.Client.Windows.Common.Utils.Helpers;
-using Velrinex.Client.Windows.Controls.v2;
 using Velrinex.Client.Common.DataLayer;
 
 namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager

@@ -1,25 +1,20 @@
+using ActiproSoftware.Windows.Shapes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using DevExpress.Xpf.Core;
-using ActiproSoftware.Windows.Shapes;
 
 using Velrinex.Database;
 using Velrinex.Types;
-using Velrinex.Client.Windows.DataLayer.Structure;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Helpers.Helpers;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Client.Windows.Basics.Printing;
-using Velrinex.Client.Common.Utils.Messaging;
 using System.Windows;
 using Velrinex.Client.Common.Utils.Extensions;
-using Velrinex.Client.Windows.Controls.Utils.CommonMessages;
-using Velrinex.Client.Common.Utils.MQTT;
 
 namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 {

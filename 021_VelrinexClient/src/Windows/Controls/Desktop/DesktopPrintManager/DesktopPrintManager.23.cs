@@ -1,16 +1,12 @@
+using DevExpress.Data.Linq;
+using DevExpress.XtraReports.UI;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
-using DevExpress.Data.Linq;
 using DevExpress.XtraPrinting;
-using DevExpress.XtraReports.UI;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Logger;
-using Velrinex.Client.Windows.Controls.Basics;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Helpers.Printing.Print;
 using Velrinex.Types;
-using VelrinexDesktop;
 
 namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager;
 

@@ -1,29 +1,18 @@
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Parsing;
-using Velrinex.Client.Common.Utils.Serialization;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Controls.Utils.PrintControls;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.DataLayer;
-using Velrinex.Client.Windows.Forms;
 using Velrinex.Forms;
-using Velrinex.Client.Windows.Controls.Utils.PrintControls.Ecosio;
-using Velrinex.Client.Windows.Controls.Utils.PrintControls.Ecosio.Data;
-using Velrinex.Client.Windows.Controls.Utils.PrintControls.Ecosio.Data.Groups;
-using Velrinex.Client.Windows.DataLayer.Data;
-using Velrinex.Window;
 using Velrinex.Database;
-using Velrinex.Database.Data;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Windows.Controls.Data;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Logging;
 using Common.Logging;
-using Velrinex.Client.Common.DataLayer.Cache;
 
 namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 {

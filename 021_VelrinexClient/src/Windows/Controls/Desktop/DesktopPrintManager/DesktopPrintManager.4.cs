@@ -10,7 +10,6 @@ using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Client.Windows.Basics.Printing;
-using Velrinex.Client.Windows.Controls.Types;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
 using Velrinex.Types;

@@ -3,12 +3,8 @@ using System.IO;
 using System.Text;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.ServerConnector;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Basics.Mail;
-using Velrinex.Client.Windows.Controls.Globals;
-using Velrinex.Client.Windows.Controls.Windows.Templates;
-using Utils.DesktopPrintManager;
 
 namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 {

@@ -1,3 +1,5 @@
+using DevExpress.Xpf.Charts;
+using DevExpress.Xpf.Grid.Native;
 using System.Security.Cryptography;
 using System;
 using System.Collections.Generic;
@@ -12,8 +14,6 @@ using Velrinex.Database;
 using Velrinex.Types;
 using DevExpress.Xpf.PivotGrid;
 using Velrinex.Client.Common.DataLayer;
-using DevExpress.Xpf.Charts;
-using DevExpress.Xpf.Grid.Native;
 using System.Net.Mail;
 using System.Runtime.CompilerServices;
 using DevExpress.Xpf.RichEdit;

@@ -8,7 +8,6 @@ using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
 using Velrinex.Types;
-using Velrinex.TypesExtentions;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

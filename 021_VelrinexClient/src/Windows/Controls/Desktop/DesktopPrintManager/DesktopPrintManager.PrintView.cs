@@ -7,22 +7,8 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils.Types;
-using Velrinex.Client.Windows.ControlsV2.Extensions;
-using Velrinex.Client.Windows.DataLayer.Local;
-using Velrinex.Client.Windows.DataLayer.Local.JsonConfig;
-using Velrinex.Client.Windows.DataLayer.Local.Types;
-using Velrinex.Client.Windows.DataLayer.Metadata.Types;
-using Velrinex.Client.Windows.DataLayer.Report.ComplexReport;
-using Velrinex.Client.Windows.DataLayer.Report.ComplexReport.Types;
-using Velrinex.Client.Windows.DataLayer.Report.DataSetReport;
-using Velrinex.Client.Windows.DataLayer.Report.DataSetReport.Types;
-using Velrinex.Client.Windows.DataLayer.Report.Generator;
-using Velrinex.Client.Windows.DataLayer.Report.Generator.Types;
-using Velrinex.Client.Windows.DataLayer.Report.Manager;
-using Velrinex.Client.Windows.DataLayer.Report.Types;
 using Velrinex.Database.Types;
 using Velrinex.Types;
-using Velrinex.Types.ReportWizard;
 
 namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager;
 

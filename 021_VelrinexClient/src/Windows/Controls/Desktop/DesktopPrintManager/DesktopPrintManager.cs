@@ -45,6 +45,11 @@ public partial class DesktopPrintManager
 
     private bool isPrintPending;
 
+    /// <summary>
+    /// The document of the pending print job, mailed in place of the record's own export.
+    /// </summary>
+    private string pendingXpsPath;
+
     private string _menuDesignGuid;
 
     string lastObjectName;
@@ -52,11 +57,11 @@ public partial class DesktopPrintManager
 
     public static async Task<ServerConnector.ObjectDesignSetting> GetPrintDesign(string guid, bool refresh, Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector connector, string fileName = "")
     {
-        return await connector.GetObjectDesignSettingsFromDatabase(guid, refresh, connector.BaseObjectName, connector.BaseObjectName, false, false);
+        return await GetPrintSetting(guid, connector, fileName, refresh);
     }
     public static async Task<ServerConnector.ObjectDesignSetting> GetPrintDesignAsync(string guid, bool refresh, Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector connector, string fileName = "")
     {
-        return await connector.GetObjectDesignSettingsFromDatabase(guid, refresh, connector.BaseObjectName, connector.BaseObjectName, true, false);
+        return await GetPrintSetting(guid, connector, fileName, refresh);
     }
 
     /// <summary>
@@ -88,7 +93,7 @@ public partial class DesktopPrintManager
         // name is chosen.
         if( ActiveGrid is not null && ActiveGrid.isDragging )
         {
-            return "Velrinex_Entity: '" + ActiveGrid.Connector.BaseObjectName;
+            return "Velrinex_Entity: '" + ActiveGrid.ObjectName;
         }
         else if( ActiveBI is not null )
         {
@@ -98,7 +103,7 @@ public partial class DesktopPrintManager
             {
                 throw new Exception("Environment failure!");
             }
-            return "Velrinex_Entity: '" + ActiveBI.Connector.BaseObjectName;
+            return "Velrinex_Entity: '" + _parent.GetActiveObjectName(true);
         }
 
         // This is reached when no grid is being dragged and no BI view is active.
@@ -119,7 +124,7 @@ public partial class DesktopPrintManager
         {
             throw new Exception("Environment failure!");
         }
-        return "Reporthistory_" + ActiveBI.Connector.BaseObjectName;
+        return "Reporthistory_" + _parent.GetActiveObjectName(true);
         
     }
 
@@ -131,7 +136,7 @@ public partial class DesktopPrintManager
 
         o_menuDesign.ItemLinks.Add(new DevExpress.Xpf.Bars.BarButtonItem
         {
-            Content = Globals.Localization.ConvertToUiStringWithoutReplacements("GENERAL"),
+            Content = Program.Localized("GENERAL"),
             Glyph = (System.Windows.Media.ImageSource)null,
             Tag = (string)null,
             RotateContentOnVerticalPlacement = true,
@@ -185,7 +190,7 @@ public partial class DesktopPrintManager
         bool save = true;
 
         // Only an explicit Yes goes on to delete. No and Cancel both leave the design untouched.
-        if (Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(Globals.Localization.ConvertToUiString("DELETE_REPORT_QUESTION"), System.Windows.MessageBoxButton.YesNoCancel, System.Windows.MessageBoxImage.Question, null, true) != System.Windows.MessageBoxResult.Yes)
+        if (Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(Program.Localized("DELETE_REPORT_QUESTION"), System.Windows.MessageBoxButton.YesNoCancel, System.Windows.MessageBoxImage.Question, null, true) != System.Windows.MessageBoxResult.Yes)
         {
             return;
         }
@@ -196,8 +201,8 @@ public partial class DesktopPrintManager
         }
         catch (Exception ex)
         {
-            Globals.Logging.LogException(this, ex, "Deleting the saved design failed");
-            Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(Globals.Localization.ConvertToUiString(ex.Message), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information, null, true);
+            this.LogError(ex, "Deleting the saved design failed");
+            Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(Program.Localized(ex.Message), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information, null, true);
             // Clearing the flag on failure means the user sees only the error text and not the
             // message that follows.
             save = false;
@@ -205,7 +210,7 @@ public partial class DesktopPrintManager
 
         if (save)
         {
-            Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(Globals.Localization.ConvertToUiString("CANT_DELETE_DESIGN"), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information, null, true);
+            Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(Program.Localized("CANT_DELETE_DESIGN"), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information, null, true);
         }
     }
 

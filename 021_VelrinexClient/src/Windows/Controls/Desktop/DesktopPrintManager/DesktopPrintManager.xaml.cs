@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using System.Windows;
 using Microsoft.Win32;
-using Velrinex.Client.Common.Utils.Logging;
 using Velrinex.Client.Windows.Basics.Printing;
 
 namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
