@@ -33,6 +33,8 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string MoreSearchResultsToolTip => ResourceManager.GetString("MoreSearchResultsToolTip");
         internal static string NewMailTitle => ResourceManager.GetString("NewMailTitle");
         internal static string NoRecordsSelected => ResourceManager.GetString("NoRecordsSelected");
+        internal static string NoRecipients => ResourceManager.GetString("NoRecipients");
+        internal static string SendWithoutSubjectQuestion => ResourceManager.GetString("SendWithoutSubjectQuestion");
         internal static string PdfFileFilter => ResourceManager.GetString("PdfFileFilter");
         internal static string PdfFileNamePart => ResourceManager.GetString("PdfFileNamePart");
         internal static string GroupsSearch => ResourceManager.GetString("GroupsSearch");

@@ -57,8 +57,8 @@ namespace Velrinex.Client.Windows.Controls
                 Velrinex.Database.cFilter filter = new Velrinex.Database.cFilter();
                 // Typ is matched against QueryTableName joined directly to the group's
                 // MaintainSQLTable, with no separator.
-                filter.Comparisons.Add(new cFilterComparison("Typ", eFieldComparison.equal, string.Concat(QueryTableName, currentItem.MaintainSQLTable)));
-                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "TabType", eFieldComparison.equal, string.Format("{0}", currentItem.MaintainSQLField)));
+                filter.Comparisons.Add(new cFilterComparison("Typ", eFieldComparison.Equal, string.Concat(QueryTableName, currentItem.MaintainSQLTable)));
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "TabType", eFieldComparison.Equal, string.Format("{0}", currentItem.MaintainSQLField)));
 
                 await VelrinexDataImporter.GetDataTableAsync(dataTable, filter, null);
 

@@ -218,9 +218,9 @@ namespace Velrinex.Client.Windows.Controls
             o.PresentationFields.Add("internal", "Vollzugriff", eFieldType.Text, eControlType.Text);
             o.PresentationFields.Add("_0name", "Name", eFieldType.Text, eControlType.Text);
             o.PresentationFields.Add("Caption", "Caption", eFieldType.Text, eControlType.Text);
-            o.PresentationFields.Add("description", "Beschreibung", eFieldType.AutoIdentity, eControlType.Memo);
-            o.PresentationFields.Add("bianzeigeart_0id", "bianzeigeart_0id", eFieldType.AutoIdentity, eControlType.Memo);
-            o.PresentationFields.Add("description_template_0id", "description_template_0id", eFieldType.AutoIdentity, eControlType.Memo);
+            o.PresentationFields.Add("description", "Beschreibung", eFieldType.AutoInc, eControlType.Memo);
+            o.PresentationFields.Add("bianzeigeart_0id", "bianzeigeart_0id", eFieldType.AutoInc, eControlType.Memo);
+            o.PresentationFields.Add("description_template_0id", "description_template_0id", eFieldType.AutoInc, eControlType.Memo);
 
             biobj.BIObjects.Add(bios);
         }

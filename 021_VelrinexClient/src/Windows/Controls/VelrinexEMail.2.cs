@@ -178,6 +178,6 @@ public partial class VelrinexEMail
 
     public string GetRTF()
     {
-        return bodyBox.Text;
+        return bodyBox.GetRTF();
     }
 }

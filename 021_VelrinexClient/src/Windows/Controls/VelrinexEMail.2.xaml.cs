@@ -36,6 +36,7 @@ namespace Velrinex.Client.Windows.Controls
                     #endregion
 
                     email = eMail;
+                    Connector = connector;
 
                     bodyText = objectName;
                     activeClientInfo = connector.GetActiveClientData();

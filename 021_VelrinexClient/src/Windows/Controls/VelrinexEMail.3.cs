@@ -110,12 +110,12 @@ namespace Velrinex.Client.Windows.Controls
                     a = a.Insert(g, string.Concat(NameLookup.GetString(106988), d));
             }
 
-            this.bodyBox.Text = a;
+            this.bodyBox.HtmlText = a;
         }
 
         private string GetBodyText()
         {
-            var t = this.bodyBox.Text;
+            var t = this.bodyBox.HtmlText;
             return t;
         }
 
@@ -127,7 +127,7 @@ namespace Velrinex.Client.Windows.Controls
             if (enrich == false)
                 this.bodyBox.ApplyChanges();
 
-            s = this.bodyBox.Text ?? string.Empty;
+            s = this.bodyBox.HtmlText ?? string.Empty;
 
             if (s.Length > 5)
             {
@@ -176,8 +176,7 @@ namespace Velrinex.Client.Windows.Controls
         GetAttachmentList()
         {
             return this.wpAttachments.Children.OfType<EMailAttachment>().
-                   Select(a => a).
-                   Select(a => new Basics.Mail.MailAttachment()).
+                   Select(a => new Basics.Mail.MailAttachment() { FileName = a.FileName, Caption = a.Caption, DocumentGUID = a.DocumentGUID, ObjectName = a.ObjectName }).
                    ToList();
         }
     }

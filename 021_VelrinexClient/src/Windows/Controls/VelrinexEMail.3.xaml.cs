@@ -110,17 +110,17 @@ namespace Velrinex.Client.Windows.Controls
 
 				if (contentType == EContentType.RTF)
 				{
-					bodyBox.SetRtfText(content);
+					bodyBox.RtfText = content;
 				}
 				else
 				{
 					if(IsHTML(content))
 					{
-						bodyBox.SetHtmlText(content);
+						bodyBox.HtmlText = content;
 					}
 					else
 					{
-						bodyBox.SetPlainText(content);
+						bodyBox.PlainText = content;
 					}
 				}
 
@@ -226,14 +226,14 @@ namespace Velrinex.Client.Windows.Controls
 		public void SetBodyRTFText(string rtfText)
 		{
 			PrepareRtfBody(rtfText);
-			bodyBox.ReplaceRtfText(rtfText);
+			bodyBox.RtfText = rtfText;
 		}
 
 
 		public void SetBodyHTMLText(string htmlText)
 		{
 			PrepareHtmlBody(htmlText);
-			bodyBox.SetHtmlText(htmlText);
+			bodyBox.HtmlText = htmlText;
 		}
 
 		private void FocusBody()

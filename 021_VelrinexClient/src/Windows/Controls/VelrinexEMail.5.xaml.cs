@@ -53,7 +53,7 @@ namespace Velrinex.Client.Windows.Controls
                     else
                     {
                         var name = dataTable.Fields.Item(fieldNames[7]).Value.ToString();
-                        AddAttachment(guid, databaseObjectName, name,
+                        AttachDocument(guid, databaseObjectName, name,
                             dataTable.Fields.Item(fieldNames[0]).ValueInt,
                             dataTable.Fields.Item(fieldNames[1]).Value,
                             dataTable.Fields.Item(fieldNames[2]).ValueBool,

@@ -56,7 +56,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
             // The host is closed even when a deletion above failed; failures are only logged.
-            await ParentContainer.CloseAsync(this, false, true);
+            await Desktop.CloseElement(this, false, true);
         }
 
         private async void AttachDesktopObject(DesktopDoObject Item)

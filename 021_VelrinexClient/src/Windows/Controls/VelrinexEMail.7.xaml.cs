@@ -25,7 +25,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 else if (key == Key.Escape)
                 {
-                    await this.Close();
+                    await this.CloseAsync();
                     e.Handled = true;
                 }
             }

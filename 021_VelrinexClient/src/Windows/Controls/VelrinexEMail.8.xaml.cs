@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (!display)
             {
-                SetOwner(MainControl.Window);
+                SetOwner(Window.GetWindow(Desktop));
             }
 
             // A failed check does not return here. The Exchange message is still built, and the
@@ -52,7 +52,7 @@ namespace Velrinex.Client.Windows.Controls
                 message.Bcc = bccBox.Receipents.Select(r => r.EMail).ToList();
                 message.Cc = ccBox.Receipents.Select(r => r.EMail).ToList();
                 message.Subject = TextBoxSubject.Text;
-                message.Body = GetMailBody(display);
+                message.Body = ExtractBody(display);
                 message.From = From;
             }
 
@@ -76,17 +76,20 @@ namespace Velrinex.Client.Windows.Controls
                     return;
                 }
 
-                bool sent = await MainControl.MailService.SendMailAsync(
-                    bodyText,
-                    Attachments,
-                    IsHtml,
+                bool sent = await email.SendMail(
+                    Connector,
+                    FromEMailGUID,
+                    IsForwarded,
                     toBox.Receipents,
                     ccBox.Receipents,
                     bccBox.Receipents,
                     TextBoxSubject.Text,
-                    GetMailBody(display),
-                    From,
-                    Priority);
+                    ExtractBody(display),
+                    bodyBox.PlainText,
+                    contentType == EContentType.HTML,
+                    GetAttachmentList(),
+                    true,
+                    true);
                 // If the mail service reports failure, the temporary file is kept and the view
                 // stays open.
                 if (!sent)
@@ -117,7 +120,7 @@ namespace Velrinex.Client.Windows.Controls
             // it is.
             if (display)
             {
-                await MainControl.CloseAsync(this, false, true);
+                await Desktop.CloseElement(this, false, true);
             }
         }
     }

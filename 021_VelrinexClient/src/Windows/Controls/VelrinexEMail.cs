@@ -163,6 +163,12 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public string AttachmentName { get; set; }
 
+        /// <summary>
+        /// The connection the view was started with (Start); the attachments open their documents
+        /// through it.
+        /// </summary>
+        public IServerConnector Connector { get; private set; }
+
         public string Subject
         {
             get { return TextBoxSubject.Text; }

@@ -100,9 +100,9 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     }
                     else
                     {
-                        emailView = await ShowEMailWindow(new VelrinexEMail(true), Properties.Resources.NewMailTitle);
+                        emailView = await GetExistingEMail(new VelrinexEMail(true), Properties.Resources.NewMailTitle);
 
-                        emailView.Initialize(application, outputName, null, Connector, CurrentUser);
+                        emailView.Start(_parent, outputName, null, Connector, EMail);
 
                         // A pending print request takes priority over the table-type subject
                         // rules, reusing the stored subject and object name.
@@ -124,14 +124,14 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                         if (printType == PrintType.EMail)
                         {
-                            emailView.AddAttachment(outputPath, string.Concat(emailView.TableCaption, NameLookup.GetString(17952)));
+                            emailView.AttachFile(outputPath, string.Concat(emailView.TableCaption, NameLookup.GetString(17952)));
                         }
                         else
                         {
-                            emailView.AddAttachment(outputPath, string.Concat(emailView.TableCaption, NameLookup.GetString(231824)));
+                            emailView.AttachFile(outputPath, string.Concat(emailView.TableCaption, NameLookup.GetString(231824)));
                         }
 
-                        emailView.Show();
+                        emailView.Focus();
                     }
                 }
                 else if (printType == PrintType.PDF)

@@ -54,7 +54,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         var designName = VelrinexListLabel.GetDefaultDesignFileName(objectName, guid, bLabel);
                         IObjectDesignSetting designSetting = await this.ShowPrintDocumentNativeAsync(guid, objectName, designName);
                         // The design setting is loaded before the branch split because the direct
-                        // print path reads PrintSingleRecords from it, and every path hands
+                        // print path reads NewPrintJobAfterEveryRecord from it, and every path hands
                         // settingPairs on to the label.
                         List<Tuple<string, string>> settingPairs = await this.GetDashboardVariables(designSetting);
 
@@ -313,11 +313,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             this.LastPrintJob = new DesktopPrintJob { ObjectName = objectName, Guid = guid, UniqueFieldValues = listUniqueFieldValues, OrderBy = this.ActiveGrid != null && string.Equals(objectName, this.ActiveGrid.ObjectName, StringComparison.OrdinalIgnoreCase) ? this.ActiveGrid.GetActiveGridOrderBy() : null, EncryptFile = encryptFile, Report = this.ActiveBI };
                             if (this.ActiveGrid != null && string.Equals(this.ActiveGrid.ObjectName, objectName, StringComparison.OrdinalIgnoreCase))
                             {
-                                // With PrintSingleRecords set, each record is printed as its own
+                                // With NewPrintJobAfterEveryRecord set, each record is printed as its own
                                 // job in selection order. Only the first job passes true for the
                                 // flag given as the fifth argument. OnPrinted runs after each
                                 // record.
-                                if (designSetting.PrintSingleRecords)
+                                if (designSetting.NewPrintJobAfterEveryRecord)
                                 {
                                     var grid = this.ActiveGrid;
                                     var beforePrint = new VelrinexDesktop.EventBeforePrint(this._parent, objectName, guid, listUniqueFieldValues, grid.GetActiveGridOrderBy(), true, bLabel, showPrintDialog);

@@ -34,7 +34,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             var properties = new List<Tuple<string, string>>();
             var replacements = new List<Tuple<string, string>>();
             var aliasItems = new List<string>();
-            using (var reader = new StringReader(template.Definition))
+            using (var reader = new StringReader(template.Value))
             {
                 string row;
                 while ((row = reader.ReadLine()) != null)
@@ -79,7 +79,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             var properties = new List<Tuple<string, string>>();
             var replacements = new List<Tuple<string, string>>();
             var aliasItems = new List<string>();
-            using (var reader = new StringReader(template.Definition))
+            using (var reader = new StringReader(template.Value))
             {
                 string row;
                 while ((row = await reader.ReadLineAsync()) != null)

@@ -21,7 +21,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
             try
             {
-                GlobalVariables.SetBusy(true);
+                _parent.ShowLoadingInTab();
 
                 // An empty guid means no stored design exists, so a new setting is built from the
                 // object name instead.
@@ -36,11 +36,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                 // Throws if the lookup returned null; the finally block still clears the busy
                 // indicator.
-                await File.WriteAllTextAsync(filename, result.Design, Encoding.UTF8);
+                await File.WriteAllTextAsync(filename, result.Value, Encoding.UTF8);
             }
             finally
             {
-                GlobalVariables.SetBusy(false);
+                _parent.CollapseLoadingInTab();
             }
 
             return result;

@@ -11,6 +11,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
     public partial class DesktopPrintManager
     {
         /// <summary>
+        /// The print settings loaded so far, one entry per design guid.
+        /// </summary>
+        private static readonly PrintSelection.PrintJobList Store = new PrintSelection.PrintJobList();
+
+        /// <summary>
         /// Returns the layout for guid, either from the in-memory Store (when refresh is false) or
         /// from the server, in which case the Store entry is updated too. If nothing is found, an
         /// empty setting is returned.
@@ -24,10 +29,10 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             // Parameter are not read on this path.
             if (!refresh)
             {
-                var lSetting = GetSetting(Store, guid);
+                var lSetting = Store.FindByGuid(guid);
                 if (lSetting != null)
                 {
-                    setting.Report = lSetting.Report;
+                    setting.Value = lSetting.Value;
                     setting.Parameters = lSetting.Parameters;
                     return setting;
                 }
@@ -55,12 +60,12 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
             if (dataTable.Rows.Count > 0)
             {
-                setting.Report = dataTable.Fields["Report"].Value;
+                setting.Value = dataTable.Fields["Report"].ValueString;
                 // Parameters is taken from the Translation field, not from Parameter. The
                 // Parameter field goes into the Store entry below.
                 setting.Parameters = dataTable.Fields["Translation"].ValueObject;
 
-                var lPrintSetting = GetSetting(Store, guid);
+                var lPrintSetting = Store.FindByGuid(guid);
                 if (lPrintSetting == null)
                 {
                     lPrintSetting = new PrintJobModels.PrintJob();
@@ -69,16 +74,16 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                 // The Store keeps one entry per guid. An existing entry is overwritten in place,
                 // not duplicated.
-                lPrintSetting.Guid = guid;
+                lPrintSetting.GUID = guid;
                 lPrintSetting.PrintJourney = dataTable.Fields["PrintJourney"].Value;
                 lPrintSetting.Parameter = connector.ResolveParameters(dataTable.Fields["Parameter"].Value);
-                lPrintSetting.Report = setting.Report;
+                lPrintSetting.Value = setting.Value;
                 lPrintSetting.Parameters = setting.Parameters;
 
                 // An empty fileName skips the file write.
                 if (fileName.Length > 0)
                 {
-                    File.WriteAllText(fileName, lPrintSetting.Report, Encoding.UTF8);
+                    File.WriteAllText(fileName, lPrintSetting.Value, Encoding.UTF8);
                 }
             }
 

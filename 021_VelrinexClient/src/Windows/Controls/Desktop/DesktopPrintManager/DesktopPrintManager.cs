@@ -263,21 +263,21 @@ public partial class DesktopPrintManager
         // keeps its state between sends.
         if(emailView is null )
         {
-            emailView = new( this );
+            emailView = new( EMail ??= new Windows.Basics.Mail.EMail() );
         }
 
         // A null sender guid marks this as a new mail rather than a reply or a forward.
-        return await emailView.SendMail(objectName, null, receipentsTo, receipentsCc, receipentsBcc, subject, body, plainBody, attachments);
+        return await EMail.SendMail(Connector, null, false, receipentsTo, receipentsCc, receipentsBcc, subject, body, plainBody, true, attachments, true, true);
     }
 
     public async Task<bool> SendMail(string objectName, object fromEMailGuid, bool isForwarded, List<VelrinexMailReceipent> receipentsTo, List<VelrinexMailReceipent> receipentsCc, List<VelrinexMailReceipent> receipentsBcc, string subject, string body, string plainBody, List<Windows.Basics.Mail.MailAttachment> attachments)
     {
         if(emailView is null )
         {
-            emailView = new( this );
+            emailView = new( EMail ??= new Windows.Basics.Mail.EMail() );
         }
 
-        return await emailView.SendMail(objectName, fromEMailGuid, receipentsTo, receipentsCc, receipentsBcc, subject, body, plainBody, attachments, isForwarded );
+        return await EMail.SendMail(Connector, fromEMailGuid, isForwarded, receipentsTo, receipentsCc, receipentsBcc, subject, body, plainBody, true, attachments, true, true);
 
     }
 }
