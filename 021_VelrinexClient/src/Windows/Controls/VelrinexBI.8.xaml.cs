@@ -6,7 +6,6 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Tasks;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Types;
 using System;
@@ -15,7 +14,6 @@ using System.Windows;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Common.Helpers;
-using Velrinex.Client.Common.DataLayer.Controls;
 using System.Threading.Tasks;
 
 namespace Velrinex.Client.Windows.Controls
@@ -59,8 +57,8 @@ namespace Velrinex.Client.Windows.Controls
                 Velrinex.Database.cFilter filter = new Velrinex.Database.cFilter();
                 // Typ is matched against QueryTableName joined directly to the group's
                 // MaintainSQLTable, with no separator.
-                filter.Comparisons.Add(new cFilterComparison("Typ", eFieldComparison.equal, string.Concat(QueryTableName, currentItem.MaintainSQLTable)));
-                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "TabType", eFieldComparison.equal, string.Format("{0}", currentItem.MaintainSQLField)));
+                filter.Comparisons.Add(new cFilterComparison("Typ", eFieldComparison.Equal, string.Concat(QueryTableName, currentItem.MaintainSQLTable)));
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "TabType", eFieldComparison.Equal, string.Format("{0}", currentItem.MaintainSQLField)));
 
                 await VelrinexDataImporter.GetDataTableAsync(dataTable, filter, null);
 

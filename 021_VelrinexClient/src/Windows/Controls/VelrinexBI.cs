@@ -1,3 +1,5 @@
+using DevExpress.Xpf.PivotGrid.Printing;
+using DevExpress.Xpf.Charts;
 using System;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -5,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.PivotGrid;
-using DevExpress.Xpf.PivotGrid.Printing;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
@@ -16,7 +17,6 @@ using Velrinex.Types;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.Json;
-using DevExpress.Xpf.Charts;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
 
@@ -218,9 +218,9 @@ namespace Velrinex.Client.Windows.Controls
             o.PresentationFields.Add("internal", "Vollzugriff", eFieldType.Text, eControlType.Text);
             o.PresentationFields.Add("_0name", "Name", eFieldType.Text, eControlType.Text);
             o.PresentationFields.Add("Caption", "Caption", eFieldType.Text, eControlType.Text);
-            o.PresentationFields.Add("description", "Beschreibung", eFieldType.AutoIdentity, eControlType.Memo);
-            o.PresentationFields.Add("bianzeigeart_0id", "bianzeigeart_0id", eFieldType.AutoIdentity, eControlType.Memo);
-            o.PresentationFields.Add("description_template_0id", "description_template_0id", eFieldType.AutoIdentity, eControlType.Memo);
+            o.PresentationFields.Add("description", "Beschreibung", eFieldType.AutoInc, eControlType.Memo);
+            o.PresentationFields.Add("bianzeigeart_0id", "bianzeigeart_0id", eFieldType.AutoInc, eControlType.Memo);
+            o.PresentationFields.Add("description_template_0id", "description_template_0id", eFieldType.AutoInc, eControlType.Memo);
 
             biobj.BIObjects.Add(bios);
         }

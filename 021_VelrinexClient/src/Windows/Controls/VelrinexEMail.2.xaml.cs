@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using Velrinex.Client.Common.DataLayer.ClientClasses;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Basics;
@@ -37,6 +36,7 @@ namespace Velrinex.Client.Windows.Controls
                     #endregion
 
                     email = eMail;
+                    Connector = connector;
 
                     bodyText = objectName;
                     activeClientInfo = connector.GetActiveClientData();

@@ -1,5 +1,3 @@
-using Mail;
-using Velrinex.Client.Common.Utils.Document;
 using Velrinex.Client.Windows.Basics;
 using System;
 using System.IO;
@@ -58,7 +56,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
             // The host is closed even when a deletion above failed; failures are only logged.
-            await ParentContainer.CloseAsync(this, false, true);
+            await Desktop.CloseElement(this, false, true);
         }
 
         private async void AttachDesktopObject(DesktopDoObject Item)

@@ -2,16 +2,9 @@ using System.Data;
 using Microsoft.VisualBasic.CompilerServices;
 using Microsoft.Win32;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.ServerClasses.SecureClasses;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Windows.Controls.Desktop.DesktopSERConnectionControl;
-using Velrinex.Client.Windows.Controls.Desktop.HtmlRenderer;
-using Velrinex.Client.Windows.Controls.Desktop.RichTextBoxEditor;
-using Velrinex.Client.Windows.Controls.Desktop.SyntaxEditor;
-using Velrinex.Client.Windows.Controls.Desktop.TextEditorCodeColoring;
-using Velrinex.Client.Windows.Controls.Structures;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Types;
@@ -41,7 +34,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             var properties = new List<Tuple<string, string>>();
             var replacements = new List<Tuple<string, string>>();
             var aliasItems = new List<string>();
-            using (var reader = new StringReader(template.Definition))
+            using (var reader = new StringReader(template.Value))
             {
                 string row;
                 while ((row = reader.ReadLine()) != null)
@@ -86,7 +79,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             var properties = new List<Tuple<string, string>>();
             var replacements = new List<Tuple<string, string>>();
             var aliasItems = new List<string>();
-            using (var reader = new StringReader(template.Definition))
+            using (var reader = new StringReader(template.Value))
             {
                 string row;
                 while ((row = await reader.ReadLineAsync()) != null)
