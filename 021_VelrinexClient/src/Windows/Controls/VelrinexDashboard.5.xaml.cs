@@ -13,9 +13,8 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard;
 using Velrinex.Client.Controls.Dashboard.ViewModels;
-using Velrinex.Client.Windows.Controls.Controls.DashboardRibbon;
+using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Database.types;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -72,9 +71,9 @@ namespace Velrinex.Client.Windows.Controls
             set => SetValue(ActualTileLayoutProperty, value);
         }
 
-        public double ScaleX => ApplicationHelper.Current.ApplicationViewModel.ScaleX;
+        public double ScaleX => LocalSettings.Instance.Settings.ScaleX;
 
-        public double ScaleY => ApplicationHelper.Current.ApplicationViewModel.ScaleY;
+        public double ScaleY => LocalSettings.Instance.Settings.ScaleY;
 
         public bool GridSettingsVisible
         {
@@ -100,8 +99,8 @@ namespace Velrinex.Client.Windows.Controls
             {
                 Connector = Connector,
                 Desktop = Desktop,
-                TileSize = ApplicationHelper.Current.ApplicationViewModel.TileSize,
-                TileMargin = ApplicationHelper.Current.ApplicationViewModel.TileMargin
+                LayerSpace = LocalSettings.Instance.Settings.LayerSpace,
+                ItemSpace = LocalSettings.Instance.Settings.ItemSpace
             };
 
             DashboardSettingsBarViewModel = new DashboardSettingsBarViewModel
@@ -128,7 +127,7 @@ namespace Velrinex.Client.Windows.Controls
             if (ActualTileLayout is null)
                 return false;
 
-            return ActualTileLayout.CanGoBack;
+            return ActualTileLayout.CanGoBack();
         }
 
         /// <summary>
@@ -272,7 +271,7 @@ namespace Velrinex.Client.Windows.Controls
             // Reassigning the layout raises ActualTileLayoutChanged again, which moves the refresh
             // subscriptions back to the restored layout.
             ActualTileLayout = _savedTileLayout;
-            ActualTileLayout.EditMode = false;
+            ActualTileLayout.IsEditMode = false;
             ActualTileLayout.DesignMode = false;
         }
 
@@ -311,7 +310,7 @@ namespace Velrinex.Client.Windows.Controls
             _savedTileLayout = ActualTileLayout;
             // Default is true while editing and goes back to false when the panel is closed.
             Default = true;
-            ActualTileLayout.EditMode = true;
+            ActualTileLayout.IsEditMode = true;
             ActualTileLayout.DesignMode = true;
         }
 

@@ -81,7 +81,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 Variables.Clear();
                 UsedVariables.Clear();
                 tiles.Clear();
-                VisibleTiles.Clear();
+                Tiles.Clear();
 
                 this.LogDebug(SingletonHolder635.anLZAN2gR(175330, SingletonHolder635.SharedInstance1), null,
                     SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
@@ -92,10 +92,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                         await addVariable(variable.VariableName, variable.Value);
                 }
 
-                // Returning here still runs the finally block, but it skips RefreshTiles and the
+                // Returning here still runs the finally block, but it skips RefreshTiles2 and the
                 // timing log. The finished handler is raised so that callers waiting on it still
                 // get the signal.
-                if (DashboardModel?.SV_DYN_DASHBOARD_FILTER == null || DashboardModel.TileNames.Count == 0)
+                if (DashboardModel?.TileNames == null || DashboardModel.TileNames.Count == 0)
                 {
                     ReloadLayoutFinished?.Invoke(this, new RoutedEventArgs());
                     return;
@@ -105,7 +105,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
 
                 // The loading flag lasts for tile creation and the optional data load only. It is
-                // disposed before RefreshTiles runs.
+                // disposed before RefreshTiles2 runs.
                 using (loadingFlag = new GenericFlag<bool>(false, true))
                 {
                     int tileCount = DashboardModel.TileNames.Count;
@@ -115,7 +115,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     {
                         tileCounter++;
                         // isReloading is cleared just before the last tile is created, so only
-                        // that final CreateTileViewModel call runs with the flag already false.
+                        // that final FromModelAsync call runs with the flag already false.
                         // The finally block clears it again for the early-return and exception
                         // paths.
                         if (tileCounter == tileCount)
@@ -126,9 +126,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                             null, SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
 
                         // SingleOrDefault throws if the server returns two models with the same
-                        // key. If none matches, null is passed and CreateTileViewModel gets only
-                        // the key.
-                        TileControlViewModel tvm = await CreateTileViewModel(
+                        // key. If none matches, null is passed and FromModelAsync returns null
+                        // for it.
+                        TileControlViewModel tvm = await FromModelAsync(
                             tileModels.SingleOrDefault(a => a.TileName == tileEntry.Item2),
                             tileEntry.Item2, tileEntry.Item3, false);
 
@@ -145,9 +145,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
                         tiles.Add(tvm);
                         // Every created tile goes into tiles, but only those passing IsTileVisible
-                        // also go into VisibleTiles.
+                        // also go into Tiles.
                         if (IsTileVisible(tvm))
-                            VisibleTiles.Add(tvm);
+                            Tiles.Add(tvm);
                     }
 
                     this.LogDebug(SingletonHolder635.anLZAN2gR(175550, SingletonHolder635.SharedInstance1), null,
@@ -157,7 +157,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     {
                         this.LogDebug(SingletonHolder635.anLZAN2gR(175598, SingletonHolder635.SharedInstance1), null,
                             SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
-                        await LoadTileData(true);
+                        await LoadTilesAsync();
                         this.LogDebug(SingletonHolder635.anLZAN2gR(175642, SingletonHolder635.SharedInstance1), null,
                             SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
                     }
@@ -172,8 +172,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 $"{SingletonHolder635.anLZAN2gR(77040, SingletonHolder635.SharedInstance1)}{tiles.Count}{SingletonHolder635.anLZAN2gR(175696, SingletonHolder635.SharedInstance1)}",
                 null, SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
 
-            // RefreshTiles runs whether or not tile data was loaded above.
-            await RefreshTiles();
+            // RefreshTiles2 runs whether or not tile data was loaded above.
+            RefreshTiles2();
 
             ReloadLayoutFinished?.Invoke(this, new RoutedEventArgs());
 

@@ -62,7 +62,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             if (dashboard is not null)
             {
                 dashboard.RaisePropertyChanged("dashboard-property");
-                await ApplyDashboardAsync(dashboard);
+                await ApplyDashboard(dashboard);
             }
             else
             {

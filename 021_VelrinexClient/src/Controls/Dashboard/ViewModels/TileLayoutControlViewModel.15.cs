@@ -1,7 +1,7 @@
+using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows;
-using DevExpress.Xpf.Utils;
 using Newtonsoft.Json;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Models;
@@ -24,28 +24,38 @@ public partial class TileLayoutControlViewModel : ModelBase
         try
         {
             // Load:
-            DashboardModel? dashboard = DashboardKey == "Default"
+            DashboardModel? dashboard = DashboardName == "Default"
                 ? await DashboardModel.GetDefaultDashboardModelForUser(Connector)
-                : await DashboardModel.LoadDashboard(Connector, DashboardKey);
+                : await DashboardModel.LoadDashboard(Connector, DashboardName);
             // The default loader may return null; for the default key a second lookup by key is
             // tried before giving up.
-            if (dashboard == null && DashboardKey == "Default")
-                dashboard = await DashboardModel.LoadDashboard(Connector, DashboardKey);
+            if (dashboard == null && DashboardName == "Default")
+                dashboard = await DashboardModel.LoadDashboard(Connector, DashboardName);
             // No dashboard found by either path leaves the current one applied and the new title
             // already set.
             if (dashboard == null) return;
 
             // Apply:
-            if (DashboardKey == "Default")
+            if (DashboardName == "Default")
                 dashboard.DashboardName = "Default";
             await ApplyDashboard(dashboard);
         }
         catch (Exception ex)
         {
-            this.LogOut(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, "UpdateDashboardTitle");
+            this.LogException(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, "UpdateDashboardTitle");
         }
     }
     
+    /// <summary>
+    /// Puts a loaded dashboard in place (variables, filter) and rebuilds its tiles with their
+    /// data.
+    /// </summary>
+    private async Task ApplyDashboard(DashboardModel dashboard)
+    {
+        await SetDashboardModel(dashboard);
+        await ReloadLayout(true);
+    }
+
     protected override async void OnPropertyChanged(PropertyChangedEventArgs e)
     {
         if (e.PropertyName != nameof(Data)) return;

@@ -137,11 +137,11 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             RefreshTiles2();
 
             // check if the search text was changed
-            if (string.Equals(SearchText, filterText, StringComparison.CurrentCultureIgnoreCase))
+            if (string.Equals(FilterText, filterText, StringComparison.CurrentCultureIgnoreCase))
                 return;
 
             // update cached search text
-            filterText = SearchText?.Trim() ?? string.Empty;
+            filterText = FilterText?.Trim() ?? string.Empty;
 
             Tiles.Clear();
             Tiles.AddRange(tiles.Where(MatchesSearchText));
@@ -166,10 +166,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
         private bool IsTileVisible(TileControlViewModel tile)
         {
             // An empty or null search shows every tile.
-            if (string.IsNullOrEmpty(SearchText))
+            if (string.IsNullOrEmpty(FilterText))
                 return true;
 
-            var search = SearchText.ToLower();
+            var search = FilterText.ToLower();
             var viewModel = tile.TileViewModel;
             // With a search active, a tile without a view model is hidden.
             if (viewModel == null)

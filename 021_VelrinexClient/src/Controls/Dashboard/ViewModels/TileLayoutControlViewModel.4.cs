@@ -38,8 +38,16 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             var queryableTiles = AllQueryableTiles;
 
             // The tiles refresh concurrently. WhenAll finishes only after every refresh ends and
-            // faults if any of them failed.
-            await Task.WhenAll(queryableTiles.Select(tileViewModel => tileViewModel.RefreshQueryResult(false)));
+            // faults if any of them failed; the finished event is raised in both cases.
+            RefreshStarted?.Invoke(this, new System.Windows.RoutedEventArgs());
+            try
+            {
+                await Task.WhenAll(queryableTiles.Select(tileViewModel => tileViewModel.RefreshQueryResult(false)));
+            }
+            finally
+            {
+                RefreshFinished?.Invoke(this, new System.Windows.RoutedEventArgs());
+            }
         }
 
         #region StaticConfiguration

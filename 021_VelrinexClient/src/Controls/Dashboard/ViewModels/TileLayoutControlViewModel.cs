@@ -140,7 +140,7 @@ public partial class TileLayoutControlViewModel : ModelBase
         {
             filterQuery = value;
             OnPropertyChanged(nameof(FilterText));
-            FilterModels();
+            UpdateFilter();
         }
     }
 
@@ -261,6 +261,12 @@ public partial class TileLayoutControlViewModel : ModelBase
 
     #endregion
 
+    /// <summary>
+    /// The variables used by the dashboard's tiles; emptied when the layout is rebuilt.
+    /// </summary>
+    public ObservableCollection<Models.Wrappers.UsedVariableModel> UsedVariables { get; } =
+        new ObservableCollection<Models.Wrappers.UsedVariableModel>();
+
     private DelayHelper GetDelayHelper()
     {
         return delayHelper;
@@ -279,6 +285,73 @@ public partial class TileLayoutControlViewModel : ModelBase
         this.Tiles.CollectionChanged += TilesCollectionChanged;
         this.VariableSettingsVisible = false;
     }
+
+    #region View state
+
+    private bool isEditMode;
+    private bool isDesignMode;
+    private Velrinex.Client.Windows.Controls.VelrinexDesktop hostDesktop;
+
+    /// <summary>
+    /// Raised when a refresh of the tiles starts and when it has ended, so the desktop can show
+    /// its refresh indicator meanwhile.
+    /// </summary>
+    public event System.Windows.RoutedEventHandler RefreshStarted;
+    public event System.Windows.RoutedEventHandler RefreshFinished;
+
+    /// <summary>
+    /// The desktop the dashboard is shown in.
+    /// </summary>
+    public Velrinex.Client.Windows.Controls.VelrinexDesktop Desktop
+    {
+        get => hostDesktop;
+        set
+        {
+            hostDesktop = value;
+            this.OnPropertyChanged(nameof(Desktop));
+        }
+    }
+
+    /// <summary>
+    /// True while the dashboard is edited in the settings bar.
+    /// </summary>
+    public bool IsEditMode
+    {
+        get => isEditMode;
+        set
+        {
+            isEditMode = value;
+            this.OnPropertyChanged(nameof(IsEditMode));
+        }
+    }
+
+    /// <summary>
+    /// True while the layout of the tiles can be designed (moved, resized).
+    /// </summary>
+    public bool DesignMode
+    {
+        get => isDesignMode;
+        set
+        {
+            isDesignMode = value;
+            this.OnPropertyChanged(nameof(DesignMode));
+        }
+    }
+
+    /// <summary>
+    /// Called when the dashboard becomes the active view again: the refreshable tiles that
+    /// missed a timer tick while the dashboard was inactive refresh now.
+    /// </summary>
+    public async Task Activate()
+    {
+        foreach (var refreshableTile in tiles.Select(t => t.TileViewModel)
+                     .OfType<Velrinex.Client.Controls.Dashboard.ViewModels.Tiles.RefreshableTileViewModel>().ToList())
+        {
+            await refreshableTile.RestartRefresh();
+        }
+    }
+
+    #endregion
 
     #region EventFromTile
 
