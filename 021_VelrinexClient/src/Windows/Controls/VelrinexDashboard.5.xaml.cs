@@ -98,7 +98,7 @@ namespace Velrinex.Client.Windows.Controls
             ActualTileLayout = new TileLayoutControlViewModel
             {
                 Connector = Connector,
-                Desktop = Desktop,
+                ParentObject = Desktop,
                 LayerSpace = LocalSettings.Instance.Settings.LayerSpace,
                 ItemSpace = LocalSettings.Instance.Settings.ItemSpace
             };
@@ -106,8 +106,8 @@ namespace Velrinex.Client.Windows.Controls
             DashboardSettingsBarViewModel = new DashboardSettingsBarViewModel
             {
                 Connector = connector,
-                Desktop = desktop,
-                TileLayout = ActualTileLayout
+                ParentObject = desktop,
+                ActualTileLayoutViewModel = ActualTileLayout
             };
             DashboardSettingsBarViewModel.OpenSettings += VelrinexDashboardSettingsBarOnOpenSettings;
             LayoutGrid.DataContext = this;

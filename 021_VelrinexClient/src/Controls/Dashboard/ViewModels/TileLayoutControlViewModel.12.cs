@@ -16,16 +16,16 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
     {
         public async Task RefreshAllTiles()
         {
-            this.LogDebug($"Refreshing all tiles of {Name}");
+            this.LogDebug($"Refreshing all tiles of {DashboardName}");
             try
             {
                 // The list is a snapshot, so changes to tiles during the awaits below cannot break
                 // the loop.
-                foreach (var tile in tiles.Select(p => p as TileViewModelBase).OfType<QueryableTileViewModel>().ToList())
+                foreach (var tile in tiles.Select(p => p.TileViewModel).OfType<QueryableTileViewModel>().ToList())
                 {
-                    this.LogDebug($"Refreshing tile {tile.ModelKey}");
+                    this.LogDebug($"Refreshing tile {tile.TileName}");
                     // Tiles refresh one at a time; each waits for the one before it.
-                    await tile.Refresh();
+                    await tile.LoadData();
                 }
                 OnTilesRefreshed();
             }
@@ -46,11 +46,11 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             {
                 // Every refresh starts here at once.
                 var refreshTasks = tiles.Where(IsRefreshable)
-                    .Select(p => p as TileViewModelBase)
+                    .Select(p => p.TileViewModel)
                     .OfType<QueryableTileViewModel>()
                     .Where(tile => true)
                     .ToList()
-                    .Select(tile => tile.Refresh())
+                    .Select(tile => tile.LoadData())
                     .Cast<Task>()
                     .ToList();
                 OnTilesRefreshed();

@@ -55,18 +55,18 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             }
             catch (Exception ex)
             {
-                this.LogError(ex, ex.Message, true, LogLevel.Error, "Error while processing changed variables");
+                this.LogException(ex, ex.Message, true, LogLevel.Error, "Error while processing changed variables");
             }
         }
         public async Task<bool> AddTile()
         {
-            // This must run first because the lines below write into Dashboard.
+            // This must run first because the lines below write into DashboardModel.
             await EnsureDashboardModel();
             if (Variables!=null)
-                Dashboard.Variables = Variables.Select(v => new VariableNameWithValueModel { VariableName = v.Name, Value = v.Value }).ToList();
-            if (TileControls!=null)
-                Dashboard.Tiles = TileControls.Where(a=>!a.IsInEditMode()).Select(a => new Tuple<string, string, bool>(a.Name, a.TileType, a.AutoFocusFirstVariable)).ToList();
-            return await Dashboard.SaveAsync(Connector);
+                DashboardModel.VariableNamesWithValues = Variables.Select(v => new VariableNameWithValueModel { VariableName = v.Name, Value = v.Value }).ToList();
+            if (tiles!=null)
+                DashboardModel.TileNames = tiles.Where(a=>!a.IsInEditMode()).Select(a => new Tuple<string, string, bool>(a.GroupHeader, a.TileName, a.IsFlowBreak)).ToList();
+            return await DashboardModel.WriteToDatabase(Connector);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
             foreach (var refreshableTile in refreshableTiles)
             {
-                refreshableTile.EnableAutoRefresh();
+                refreshableTile.EnableTimer();
             }
         }
 
@@ -42,7 +42,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             RefreshStarted?.Invoke(this, new System.Windows.RoutedEventArgs());
             try
             {
-                await Task.WhenAll(queryableTiles.Select(tileViewModel => tileViewModel.RefreshQueryResult(false)));
+                await Task.WhenAll(queryableTiles.Select(tileViewModel => tileViewModel.LoadData(false)));
             }
             finally
             {
@@ -113,7 +113,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
         private bool IsVariableUnused(UsedVariableModel a)
         {
             // A dashboard variable with the same name means the variable is in use.
-            if (!Variables.All(dv => dv.VariableName != a.VariableName))
+            if (!Variables.All(dv => dv.Name != a.VariableName))
             {
                 return false;
             }

@@ -33,7 +33,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 {
                     // Used variables are registered before the tile joins the board, so they exist
                     // when its data is loaded.
-                    await AddUsedVariablesAsync(tile.ControlProperties.UsedVariables);
+                    await AddUsedVariables(tile.ControlProperties.UsedVariables);
                     tiles.Add(tile);
                     // Data is loaded only after the tile is in the tile list, and the layout is
                     // refreshed last so it reflects both.

@@ -288,9 +288,46 @@ public partial class TileLayoutControlViewModel : ModelBase
 
     #region View state
 
+    /// <summary>
+    /// Registers a variable a tile uses: one not known yet goes into UsedVariables and is added
+    /// (with no value) to the dashboard's variables.
+    /// </summary>
+    private async Task AddUsedVariable(Models.Wrappers.UsedVariableModel variable)
+    {
+        if (variable == null || UsedVariables.Any(u => u.VariableName == variable.VariableName))
+            return;
+
+        UsedVariables.Add(variable);
+        await addVariable(variable.VariableName, null);
+    }
+
+    /// <summary>
+    /// Registers every variable of a tile's list, in order.
+    /// </summary>
+    private async Task AddUsedVariables(IEnumerable<Models.Wrappers.UsedVariableModel> variables)
+    {
+        foreach (var variable in variables.ToList())
+            await AddUsedVariable(variable);
+    }
+
+    /// <summary>
+    /// Makes sure a dashboard model is there, so tiles and variables can be written into it
+    /// before it is saved.
+    /// </summary>
+    private Task EnsureDashboardModel()
+    {
+        currentDashboard ??= new DashboardModel();
+        return Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// The view models of all tiles that query their data from the server.
+    /// </summary>
+    private IEnumerable<Velrinex.Client.Controls.Dashboard.ViewModels.Tiles.QueryableTileViewModel> AllQueryableTiles =>
+        tiles.Select(t => t.TileViewModel).OfType<Velrinex.Client.Controls.Dashboard.ViewModels.Tiles.QueryableTileViewModel>().ToList();
+
     private bool isEditMode;
     private bool isDesignMode;
-    private Velrinex.Client.Windows.Controls.VelrinexDesktop hostDesktop;
 
     /// <summary>
     /// Raised when a refresh of the tiles starts and when it has ended, so the desktop can show
@@ -298,19 +335,6 @@ public partial class TileLayoutControlViewModel : ModelBase
     /// </summary>
     public event System.Windows.RoutedEventHandler RefreshStarted;
     public event System.Windows.RoutedEventHandler RefreshFinished;
-
-    /// <summary>
-    /// The desktop the dashboard is shown in.
-    /// </summary>
-    public Velrinex.Client.Windows.Controls.VelrinexDesktop Desktop
-    {
-        get => hostDesktop;
-        set
-        {
-            hostDesktop = value;
-            this.OnPropertyChanged(nameof(Desktop));
-        }
-    }
 
     /// <summary>
     /// True while the dashboard is edited in the settings bar.

@@ -90,7 +90,7 @@ public partial class ReportViewModel : ModelBase
         }
         catch (System.Exception ex)
         {
-            this.LogError(ex, ex.Message, true, LogLevel.Error, nameof(ParseAndLoadSql));
+            this.LogException(ex, ex.Message, true, LogLevel.Error, nameof(ParseAndLoadSql));
         }
     }
     #endregion

@@ -183,7 +183,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             // The as-cast yields null both when Desktop is null and when it is another desktop
             // type. In either case the refresh is skipped rather than throwing.
-            VelrinexDesktop desktop = Desktop as VelrinexDesktop;
+            VelrinexDesktop desktop = ParentObject as VelrinexDesktop;
             if (desktop == null)
                 return;
             desktop.RefreshBackgroundPicture();
@@ -193,7 +193,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             // Same guard as RefreshBackgroundPicture, so the call is a no-op outside a
             // VelrinexDesktop.
-            VelrinexDesktop desktop = Desktop as VelrinexDesktop;
+            VelrinexDesktop desktop = ParentObject as VelrinexDesktop;
             if (desktop == null)
                 return;
             desktop.RefreshChangeInterval();
@@ -202,7 +202,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         public void RefreshTabWidth()
         {
             // Same guard again. Callers need no null check of their own.
-            VelrinexDesktop desktop = Desktop as VelrinexDesktop;
+            VelrinexDesktop desktop = ParentObject as VelrinexDesktop;
             if (desktop == null)
                 return;
             desktop.RefreshTabWidth();

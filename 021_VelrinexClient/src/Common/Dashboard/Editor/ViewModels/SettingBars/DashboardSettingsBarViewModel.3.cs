@@ -17,7 +17,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 
         void BindSettingToLayout(SettingObjectModel setting)
         {
-            ContentTileLayoutControlViewModel.Layout = setting.Layout;
+            ActualTileLayoutViewModel.Layout = setting.Layout;
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             tileEditor.PropertyChanged += ContentTileLayoutControlViewModel_PropertyChanged;
             tileEditor.Closed += new RoutedEventHandler(HandleNewTileBarClosed);
 
-            ContentViewModel = tileEditor;
+            MenuContent = tileEditor;
             IsSaveEnabled = true;
         }
 
@@ -149,10 +149,10 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         void InitializeTileLayout()
         {
             // Keeps the current layout view model before it is replaced, so the old instance stays
-            // reachable after ContentTileLayoutControlViewModel points at a new one.
-            tileLayoutViewModel = ContentTileLayoutControlViewModel;
+            // reachable after ActualTileLayoutViewModel points at a new one.
+            tileLayoutViewModel = ActualTileLayoutViewModel;
 
-            ContentTileLayoutControlViewModel = new TileLayoutControlViewModel() 
+            ActualTileLayoutViewModel = new TileLayoutControlViewModel() 
             { 
                 Model = this.Model,
                 SystemMessage = this.SystemMessage,
@@ -169,11 +169,11 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             IsSettingsActive = false;
 
             //Settingsviewer aufrufen
-            ContentViewModel = new NewDashboardSettingsBar();
+            MenuContent = new NewDashboardSettingsBar();
 
-            ((NewDashboardSettingsBar)ContentViewModel).ViewModel.Closed += new RoutedEventHandler(HandleNewTileBarClosed);
-            ((NewDashboardSettingsBar)ContentViewModel).ViewModel.Model = this.Model;
-            ((NewDashboardSettingsBar)ContentViewModel).ViewModel.ContentTileLayoutControlViewModel = ContentTileLayoutControlViewModel;
+            ((NewDashboardSettingsBar)MenuContent).ViewModel.Closed += new RoutedEventHandler(HandleNewTileBarClosed);
+            ((NewDashboardSettingsBar)MenuContent).ViewModel.Model = this.Model;
+            ((NewDashboardSettingsBar)MenuContent).ViewModel.ActualTileLayout = ActualTileLayoutViewModel;
 
             IsSaveEnabled = true;
         }
@@ -221,14 +221,14 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             try
             {
-                if (this.ContentViewModel is not null)
+                if (this.MenuContent is not null)
                 {
-                    switch (ContentViewModel)
+                    switch (MenuContent)
                     {
                         // In layout mode the settings are saved only when the layout has a model;
                         // otherwise the save is skipped without a message.
                         case NewDashboardSettingsBar dashboardBar:
-                            if (ContentTileLayoutControlViewModel.Model is not null)
+                            if (ActualTileLayoutViewModel.Model is not null)
                                 await dashboardBar.ViewModel.WriteToDatabase(this.Connector);
                             break;
 

@@ -27,20 +27,20 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             {
                 // Only the first matching panel type is saved; a plain dashboard save runs only
                 // when no other panel matches.
-                if (this.CurrentSettingsBar is NewDashboardSettingsBar newSettingsBar)
+                if (this.MenuContent is NewDashboardSettingsBar newSettingsBar)
                 {
                     if (await newSettingsBar.Content.SaveAsync(this.Connector))
                     {
                         this.CloseBroadcastContent();
                         // The dashboard takes the saved backup only when the names match, so
                         // saving a different dashboard's settings leaves the open one as it is.
-                        if (this.Dashboard.Name == newSettingsBar.Content.Backup.Name)
+                        if (this.ActualTileLayoutViewModel.DashboardName == newSettingsBar.Content.Backup.Name)
                         {
-                            await this.Dashboard.ApplyAsync(newSettingsBar.Content.Backup);
+                            await this.ActualTileLayoutViewModel.ApplyAsync(newSettingsBar.Content.Backup);
                         }
                     }
                 }
-                else if (this.CurrentSettingsBar is ReportSettingsControl reportContent)
+                else if (this.MenuContent is ReportSettingsControl reportContent)
                 {
                     string? errorMessage = null;
                     // A query that fails validation stops the save with its message shown, and the
@@ -54,7 +54,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     if (await reportContent.ViewModel.ReportModel.SaveAsync(this.Connector, false))
                         this.CloseBroadcastContent();
                 }
-                else if (this.CurrentSettingsBar is NewTileSettingsBarViewModel viewModel)
+                else if (this.MenuContent is NewTileSettingsBarViewModel viewModel)
                 {
                     if (!IsValidRefreshInterval(viewModel.Settings.RefreshInterval))
                     {
@@ -77,7 +77,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         }
                     }
 
-                    var success = await viewModel.SaveToSqlAsync();
+                    var success = await viewModel.WriteToDatabase();
                     if (success)
                     {
                         // With KeepOpen set, the panel stays open after a successful save so
@@ -86,18 +86,18 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                             this.CloseBroadcastContent();
 
                         // reload tiles
-                        if (this.Dashboard.Tiles.Any(tile => tile.CurrentMetadataEditor == viewModel))
-                            await this.Dashboard.LoadTilesAsync(true);
+                        if (this.ActualTileLayoutViewModel.Tiles.Any(tile => tile.CurrentMetadataEditor == viewModel))
+                            await this.ActualTileLayoutViewModel.LoadTilesAsync();
                     }
                 }
-                else if (this.CurrentSettingsBar is NewVariableSettingsBar newVariableContent)
+                else if (this.MenuContent is NewVariableSettingsBar newVariableContent)
                 {
                     if (await newVariableContent.ViewModel.SaveAsync())
                         this.CloseBroadcastContent();
                 }
                 else if (this.IsDashboardSettings)
                 {
-                    if (await this.Dashboard.SaveAsync())
+                    if (await this.ActualTileLayoutViewModel.AddTile())
                         this.CloseBroadcastContent();
                 }
             }

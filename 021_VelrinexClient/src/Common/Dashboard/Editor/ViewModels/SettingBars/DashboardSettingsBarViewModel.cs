@@ -150,25 +150,25 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 
                 // Checks run in order and the first match wins; with no element resolved, the bar
                 // is treated as the new-dashboard case and needs the NewDashboard right.
-                if( SettingBarCheckHelper.GetElement(this) == null
+                if( this.MenuContent == null
                    && UserRights.HasRight("Dashboard.NewDashboard"))
                 {
                     return true;
                 }
 
-                if( SettingBarCheckHelper.GetElement(this) is NewDashboardSettingsBar 
+                if( this.MenuContent is NewDashboardSettingsBar 
                    && UserRights.HasRight("Dashboard.NewDashboard"))
                 {
                     return true;
                 }
 
-                if( SettingBarCheckHelper.GetElement(this) is ReportSettingsViewModel
+                if( this.MenuContent is ReportSettingsViewModel
                    && UserRights.HasRight("Dashboard.CreateReport"))
                 {
                     return true;
                 }
 
-                if( SettingBarCheckHelper.GetElement(this) is NewTileSettingsBarViewModel
+                if( this.MenuContent is NewTileSettingsBarViewModel
                    && UserRights.HasRight("Dashboard.NewTile"))
                 {
                     return true;
@@ -177,7 +177,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 // A ReportSettingsControl is checked apart from ReportSettingsViewModel, so both
                 // the view and its view model types grant the save button under the CreateReport
                 // right.
-                if( SettingBarCheckHelper.GetElement(this) is ReportSettingsControl
+                if( this.MenuContent is ReportSettingsControl
                    && UserRights.HasRight("Dashboard.CreateReport"))
                 {
                     return true;
@@ -185,7 +185,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 
                 // A new-variable element returns the right check directly, so a user without
                 // NewVariable gets false here rather than falling through.
-                if( SettingBarCheckHelper.GetElement(this) is NewVariableSettingsBar)
+                if( this.MenuContent is NewVariableSettingsBar)
                 {
                     return UserRights.HasRight("Dashboard.NewVariable");
                 }
