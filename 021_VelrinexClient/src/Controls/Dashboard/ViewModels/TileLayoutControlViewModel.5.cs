@@ -28,17 +28,17 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
         {
             try
             {
-                var tile = await GetOrCreateTileAsync(tileName, null, false);
+                var tile = await FromModelAsync(tileName, null, false);
                 if (tile != null)
                 {
                     // Used variables are registered before the tile joins the board, so they exist
                     // when its data is loaded.
-                    await AddUsedVariables(tile.ControlProperties.UsedVariables);
+                    await AddUsedVariables(tile.TileViewModel.UsedVariables);
                     tiles.Add(tile);
                     // Data is loaded only after the tile is in the tile list, and the layout is
                     // refreshed last so it reflects both.
                     await LoadTileDataAsync(tile.ControlProperties.Filter);
-                    RefreshLayout();
+                    RefreshTiles2();
                 }
             }
             catch (Exception ex)

@@ -5,10 +5,10 @@ using System.Threading.Tasks;
 using Common.Logging;
 
 using DevExpress.Mvvm;
-using DevExpress.Mvvm.UI;
 
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Models;
+using Velrinex.Client.Controls.Dashboard.Factory;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
 using Velrinex.Client.Controls.Dashboard.ViewModels;
@@ -26,7 +26,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
         private async Task<TileControlViewModel> FromModelAsync(string tileName, string group, bool groupBreak)
         {
             TileControlViewModel result = null;
-            var tileModel = await Connector.GetTileAsync(tileName);
+            var tileModel = await TileModel.GetTileByName(Connector, tileName);
             if (tileModel != null)
             {
                 result = await FromModelAsync(tileModel, group, groupBreak, true);
@@ -38,19 +38,19 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             TileControlViewModel result = null;
             if (tileModel != null)
             {
-                // Parent is set after BuildAsync returns, so nothing inside the build step can
-                // rely on it yet.
-                var tileViewModel = await TileViewModelPackage.BuildAsync(tileModel, Variables, this, loadData);
-                tileViewModel.Parent = this;
+                // LayoutControl is set again after GetTileViewModel returns; the factory already hands
+                // the layout to the tile's constructor.
+                var tileViewModel = await TileViewModelFactory.GetTileViewModel(tileModel, ParentObject, this, loadData);
+                tileViewModel.LayoutControl = this;
                 var tileControlViewModel = new TileControlViewModel
                 {
-                    IsNoShift = groupBreak,
+                    IsFlowBreak = groupBreak,
                     TileViewModel = tileViewModel,
                     Size = tileViewModel.TileSize
                 };
                 // The group is applied after the view model is fully built, so the group lookup
                 // sees the final size and tile.
-                tileControlViewModel.SetGroup(group, Groups);
+                tileControlViewModel.GroupHeader = group;
                 result = tileControlViewModel;
             }
             return result;
