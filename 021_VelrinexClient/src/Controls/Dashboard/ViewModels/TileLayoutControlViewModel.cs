@@ -152,7 +152,7 @@ public partial class TileLayoutControlViewModel : ModelBase
         // will create an adjusted filter text with those filters
         var allOverruledVariables = ClipboardModel.GetAllOverruledVariables(this.DashboardLayoutControls, selectedRows);
 
-        var variables = this.Variables.GetOriginalSource().Select(x=> x.Model.Property.VariableModel);
+        var variables = this.Variables.Items.Select(x=> x.Model.Property.VariableModel);
 
         return variables;
     }
@@ -280,9 +280,9 @@ public partial class TileLayoutControlViewModel : ModelBase
         this.tiles.CollectionChanged += OnTilesCollectionChanged;
         this.Variables = new ObservableCollectionWithElementChange<DashboardVariableWithValueViewModel>();
         this.Variables.CollectionChanged += OnVariablesChanged;
-        this.Variables.ElementChanged += OnVariablesChanged;
+        this.Variables.VariableChanged += OnVariablesChanged;
         this.Tiles = new ObservableCollection<TileControlViewModel>();
-        this.Tiles.CollectionChanged += TilesCollectionChanged;
+        this.Tiles.CollectionChanged += TilesOnCollectionChanged;
         this.VariableSettingsVisible = false;
     }
 

@@ -228,7 +228,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         // In layout mode the settings are saved only when the layout has a model;
                         // otherwise the save is skipped without a message.
                         case NewDashboardSettingsBar dashboardBar:
-                            if (ActualTileLayoutViewModel.Model is not null)
+                            if (ActualTileLayoutViewModel.DashboardModel is not null)
                                 await dashboardBar.ViewModel.WriteToDatabase(this.Connector);
                             break;
 
