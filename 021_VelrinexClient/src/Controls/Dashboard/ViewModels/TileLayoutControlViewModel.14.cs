@@ -9,6 +9,7 @@ using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
 using Newtonsoft.Json;
 using System.Diagnostics.CodeAnalysis;
+using System.Threading.Tasks;
 using System.Windows;
 
 namespace Velrinex.Client.Controls.Dashboard.ViewModels

@@ -44,7 +44,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 // trigger a save.
                 if (IsLoaded
                     && e.Action == NotifyCollectionChangedAction.Add
-                    && string.Equals(Dashboard.Name, "", StringComparison.OrdinalIgnoreCase))
+                    && string.Equals(DashboardName, "", StringComparison.OrdinalIgnoreCase))
                 {
                     await SaveLayout();
                 }

@@ -118,9 +118,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             var modifiedArgs = e as NotifyCollectionChangedEventArgsWithModifiedVariable;
             // Only events carrying a changed variable mark tiles; only tiles whose view model is
             // queryable and that use the variable get a data reload.
-            if (modifiedArgs?.ModifiedVariable != null)
+            if (modifiedArgs?.ChangedVariable != null)
             {
-                tiles.Where(t => t.UsesVariable(modifiedArgs.ModifiedVariable))
+                tiles.Where(t => t.UsesVariable(modifiedArgs.ChangedVariable))
                     .Select(t => t.ViewModel)
                     .OfType<QueryableTileViewModel>()
                     .ForEach(m => m.RefreshDataRequested = true);

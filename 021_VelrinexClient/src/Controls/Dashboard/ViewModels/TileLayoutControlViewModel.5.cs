@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DevExpress.Mvvm.UI.Interactivity;
 using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
@@ -17,7 +16,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
     {
         public void LockTileControl(TileControlViewModel tile)
         {
-            var editor = TileControls.FirstOrDefault(lt => lt.NameOfLayout == tile.NameOfLayout);
+            var editor = tiles.FirstOrDefault(lt => lt.NameOfLayout == tile.NameOfLayout);
         }
 
         /// <summary>
@@ -90,7 +89,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             {
                 var modified = new NotifyCollectionChangedEventArgsWithModifiedVariable(e);
 
-                TileControls.Where(t =>
+                tiles.Where(t =>
                 t.ControlProperties
                 .UsedVariables
                 .Select(t => t.NameOfVariable)

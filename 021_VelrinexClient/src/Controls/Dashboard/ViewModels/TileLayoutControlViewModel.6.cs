@@ -41,7 +41,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
                 if (variable.filter != null)
                 {
-                    var allVariables = await getAllVariables();
+                    var allVariables = await GetAllVariables();
                     // The filter is resolved against every known variable and the ones loaded so
                     // far, and the result gives the variables it depends on.
                     var filterWrapper = await FilterService.PrepareFinalFilterWithVariables(variable.filter, allVariables.ToList(), _loadedDashboardVariables.Select(x => x.dashboardVariable).ToList(), Dashboard);
