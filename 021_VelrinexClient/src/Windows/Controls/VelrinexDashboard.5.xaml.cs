@@ -202,9 +202,9 @@ namespace Velrinex.Client.Windows.Controls
                 Desktop.SetBusy();
 
                 // Holding either Ctrl key asks the layout for a forced reload through
-                // Refresh(true). Otherwise the default refresh runs.
+                // ReloadTilesAsync(true). Otherwise the default refresh runs.
                 if (Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl))
-                    await ActualTileLayout.Refresh(true);
+                    await ActualTileLayout.ReloadTilesAsync(true);
                 else
                     await ActualTileLayout.Refresh();
 
@@ -259,7 +259,7 @@ namespace Velrinex.Client.Windows.Controls
                 return;
 
             var desktopMenu = await Desktop.GetDesktopMenu();
-            await desktopMenu.Search(filterText, false);
+            await desktopMenu.FilterAsync(filterText, false);
         }
 
         private void ButtonCloseMouseLeftButtonDown(object sender, MouseButtonEventArgs e)

@@ -28,9 +28,9 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             try
             {
-                // Throws on a null Model or Id despite the null-forgiving operators; that
-                // exception is caught below and shown as an error.
-                await UserDashboardSettingsClient.SetChoosedDesign(this!.Model!.Id!.Value!, 0);
+                // Throws when no layout or dashboard is loaded; that exception is caught below
+                // and shown as an error. The save itself is not awaited by the model.
+                ActualTileLayoutViewModel.DashboardModel.SaveDashboardAsDefault(this.Connector);
             }
             catch (Exception ex)
             {
@@ -64,13 +64,13 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         void AttachTileEditHandlers(TileLayoutControlViewModel? oldViewModel, TileLayoutControlViewModel? newViewModel)
         {
             if (oldViewModel is not null)
-                oldViewModel.ItemDoubleClick -= new RoutedEventHandler(OnTileEdit);
+                oldViewModel.TileEdit -= new RoutedEventHandler(OnTileEdit);
             if (newViewModel is not null)
-                newViewModel.ItemDoubleClick += new RoutedEventHandler(OnTileEdit);
+                newViewModel.TileEdit += new RoutedEventHandler(OnTileEdit);
         }
 
         /// <summary>
-        /// Bound to ItemDoubleClick; the catch keeps a null OriginalSource from escaping the async
+        /// Bound to TileEdit; the catch keeps a null OriginalSource from escaping the async
         /// void handler.
         /// </summary>
         async void OnTileEdit(object sender, RoutedEventArgs e)

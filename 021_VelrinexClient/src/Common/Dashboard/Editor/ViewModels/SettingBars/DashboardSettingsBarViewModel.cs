@@ -218,7 +218,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 this.OnPropertyChanged(nameof(this.ActualTileLayoutViewModel));
                 // Runs on every assignment, including one that sets the same instance again,
                 // because the setter does not compare the two values.
-                this.OnActualTileLayoutViewModelChanged(oldValue, value);
+                this.AttachTileEditHandlers(oldValue, value);
             }
         }
         private object menuContent;
