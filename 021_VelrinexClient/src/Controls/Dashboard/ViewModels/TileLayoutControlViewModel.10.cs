@@ -47,7 +47,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
             if (string.Equals(DashboardModel.DashboardName, "", StringComparison.OrdinalIgnoreCase))
             {
-                await SaveLayout();
+                await AddTile();
             }
         }
 

@@ -35,7 +35,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
 		public async Task SaveTileAsync(TileModel tile)
 		{
-			await tile.ToJson().SaveAsTileAsync(this.Connector);
+			await tile.WriteToDatabase(this.Connector);
 		}
 	}
 }

@@ -20,11 +20,11 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             // entirely and no variables are added, removed or saved.
             if (isReloading)
             {
-                Log("", null, "");
+                this.LogDebug("", null, "");
                 return;
             }
 
-            Log("", null, "");
+            this.LogDebug("", null, "");
 
             try
             {
@@ -34,7 +34,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     // are registered, so later changes to that list are tracked too.
                     foreach (TileControlViewModel tile in e.NewItems)
                     {
-                        tile.TileViewModel.UsedVariables.CollectionChanged += UsedVariablesChanged;
+                        tile.TileViewModel.UsedVariables.CollectionChanged += OnChanged;
                         await AddUsedVariables(tile.TileViewModel.UsedVariables);
                         tile.PropertyChanged += TileControlViewModelOnPropertyChanged;
                     }
@@ -46,7 +46,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     && e.Action == NotifyCollectionChangedAction.Add
                     && string.Equals(DashboardName, "", StringComparison.OrdinalIgnoreCase))
                 {
-                    await SaveLayout();
+                    await AddTile();
                 }
 
                 if (e.OldItems != null)
@@ -55,7 +55,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     {
                         // Unsubscribing keeps removed tiles from raising variable changes into
                         // this view model.
-                        tile.TileViewModel.UsedVariables.CollectionChanged -= UsedVariablesChanged;
+                        tile.TileViewModel.UsedVariables.CollectionChanged -= OnChanged;
                     }
 
                     var usedVariablesToDelete = from tile in e.OldItems.Cast<TileControlViewModel>()
@@ -76,7 +76,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 this.LogException(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, "");
             }
 
-            Log("", null, "");
+            this.LogDebug("", null, "");
         }
     }
 }
