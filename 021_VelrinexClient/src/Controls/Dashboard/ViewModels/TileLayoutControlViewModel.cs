@@ -289,6 +289,14 @@ public partial class TileLayoutControlViewModel : ModelBase
     #region View state
 
     /// <summary>
+    /// Tells the view that the tiles have been refreshed.
+    /// </summary>
+    private void OnTilesRefreshed()
+    {
+        RefreshFinished?.Invoke(this, new System.Windows.RoutedEventArgs());
+    }
+
+    /// <summary>
     /// Registers a variable a tile uses: one not known yet goes into UsedVariables and is added
     /// (with no value) to the dashboard's variables.
     /// </summary>
