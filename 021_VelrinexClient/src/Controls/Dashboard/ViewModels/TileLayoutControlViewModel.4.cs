@@ -25,7 +25,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
             foreach (var refreshableTile in refreshableTiles)
             {
-                refreshableTile.EnableAutoRefresh();
+                refreshableTile.EnableTimer();
             }
         }
 
@@ -38,8 +38,16 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             var queryableTiles = AllQueryableTiles;
 
             // The tiles refresh concurrently. WhenAll finishes only after every refresh ends and
-            // faults if any of them failed.
-            await Task.WhenAll(queryableTiles.Select(tileViewModel => tileViewModel.RefreshQueryResult(false)));
+            // faults if any of them failed; the finished event is raised in both cases.
+            RefreshStarted?.Invoke(this, new System.Windows.RoutedEventArgs());
+            try
+            {
+                await Task.WhenAll(queryableTiles.Select(tileViewModel => tileViewModel.LoadData(false)));
+            }
+            finally
+            {
+                RefreshFinished?.Invoke(this, new System.Windows.RoutedEventArgs());
+            }
         }
 
         #region StaticConfiguration
@@ -105,7 +113,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
         private bool IsVariableUnused(UsedVariableModel a)
         {
             // A dashboard variable with the same name means the variable is in use.
-            if (!Variables.All(dv => dv.VariableName != a.VariableName))
+            if (!Variables.All(dv => dv.Name != a.VariableName))
             {
                 return false;
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DevExpress.Mvvm.UI.Interactivity;
 using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
@@ -17,7 +16,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
     {
         public void LockTileControl(TileControlViewModel tile)
         {
-            var editor = TileControls.FirstOrDefault(lt => lt.NameOfLayout == tile.NameOfLayout);
+            var editor = tiles.FirstOrDefault(lt => lt.NameOfLayout == tile.NameOfLayout);
         }
 
         /// <summary>
@@ -28,17 +27,17 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
         {
             try
             {
-                var tile = await GetOrCreateTileAsync(tileName, null, false);
+                var tile = await FromModelAsync(tileName, null, false);
                 if (tile != null)
                 {
                     // Used variables are registered before the tile joins the board, so they exist
                     // when its data is loaded.
-                    await AddUsedVariablesAsync(tile.ControlProperties.UsedVariables);
+                    await AddUsedVariables(tile.TileViewModel.UsedVariables);
                     tiles.Add(tile);
                     // Data is loaded only after the tile is in the tile list, and the layout is
                     // refreshed last so it reflects both.
                     await LoadTileDataAsync(tile.ControlProperties.Filter);
-                    RefreshLayout();
+                    RefreshTiles2();
                 }
             }
             catch (Exception ex)
@@ -90,7 +89,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             {
                 var modified = new NotifyCollectionChangedEventArgsWithModifiedVariable(e);
 
-                TileControls.Where(t =>
+                tiles.Where(t =>
                 t.ControlProperties
                 .UsedVariables
                 .Select(t => t.NameOfVariable)

@@ -140,7 +140,7 @@ public partial class TileLayoutControlViewModel : ModelBase
         {
             filterQuery = value;
             OnPropertyChanged(nameof(FilterText));
-            FilterModels();
+            UpdateFilter();
         }
     }
 
@@ -152,7 +152,7 @@ public partial class TileLayoutControlViewModel : ModelBase
         // will create an adjusted filter text with those filters
         var allOverruledVariables = ClipboardModel.GetAllOverruledVariables(this.DashboardLayoutControls, selectedRows);
 
-        var variables = this.Variables.GetOriginalSource().Select(x=> x.Model.Property.VariableModel);
+        var variables = this.Variables.Items.Select(x=> x.Model.Property.VariableModel);
 
         return variables;
     }
@@ -261,6 +261,12 @@ public partial class TileLayoutControlViewModel : ModelBase
 
     #endregion
 
+    /// <summary>
+    /// The variables used by the dashboard's tiles; emptied when the layout is rebuilt.
+    /// </summary>
+    public ObservableCollection<Models.Wrappers.UsedVariableModel> UsedVariables { get; } =
+        new ObservableCollection<Models.Wrappers.UsedVariableModel>();
+
     private DelayHelper GetDelayHelper()
     {
         return delayHelper;
@@ -274,11 +280,110 @@ public partial class TileLayoutControlViewModel : ModelBase
         this.tiles.CollectionChanged += OnTilesCollectionChanged;
         this.Variables = new ObservableCollectionWithElementChange<DashboardVariableWithValueViewModel>();
         this.Variables.CollectionChanged += OnVariablesChanged;
-        this.Variables.ElementChanged += OnVariablesChanged;
+        this.Variables.VariableChanged += OnVariablesChanged;
         this.Tiles = new ObservableCollection<TileControlViewModel>();
-        this.Tiles.CollectionChanged += TilesCollectionChanged;
+        this.Tiles.CollectionChanged += TilesOnCollectionChanged;
         this.VariableSettingsVisible = false;
     }
+
+    #region View state
+
+    /// <summary>
+    /// Tells the view that the tiles have been refreshed.
+    /// </summary>
+    private void OnTilesRefreshed()
+    {
+        RefreshFinished?.Invoke(this, new System.Windows.RoutedEventArgs());
+    }
+
+    /// <summary>
+    /// Registers a variable a tile uses: one not known yet goes into UsedVariables and is added
+    /// (with no value) to the dashboard's variables.
+    /// </summary>
+    private async Task AddUsedVariable(Models.Wrappers.UsedVariableModel variable)
+    {
+        if (variable == null || UsedVariables.Any(u => u.VariableName == variable.VariableName))
+            return;
+
+        UsedVariables.Add(variable);
+        await addVariable(variable.VariableName, null);
+    }
+
+    /// <summary>
+    /// Registers every variable of a tile's list, in order.
+    /// </summary>
+    private async Task AddUsedVariables(IEnumerable<Models.Wrappers.UsedVariableModel> variables)
+    {
+        foreach (var variable in variables.ToList())
+            await AddUsedVariable(variable);
+    }
+
+    /// <summary>
+    /// Makes sure a dashboard model is there, so tiles and variables can be written into it
+    /// before it is saved.
+    /// </summary>
+    private Task EnsureDashboardModel()
+    {
+        currentDashboard ??= new DashboardModel();
+        return Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// The view models of all tiles that query their data from the server.
+    /// </summary>
+    private IEnumerable<Velrinex.Client.Controls.Dashboard.ViewModels.Tiles.QueryableTileViewModel> AllQueryableTiles =>
+        tiles.Select(t => t.TileViewModel).OfType<Velrinex.Client.Controls.Dashboard.ViewModels.Tiles.QueryableTileViewModel>().ToList();
+
+    private bool isEditMode;
+    private bool isDesignMode;
+
+    /// <summary>
+    /// Raised when a refresh of the tiles starts and when it has ended, so the desktop can show
+    /// its refresh indicator meanwhile.
+    /// </summary>
+    public event System.Windows.RoutedEventHandler RefreshStarted;
+    public event System.Windows.RoutedEventHandler RefreshFinished;
+
+    /// <summary>
+    /// True while the dashboard is edited in the settings bar.
+    /// </summary>
+    public bool IsEditMode
+    {
+        get => isEditMode;
+        set
+        {
+            isEditMode = value;
+            this.OnPropertyChanged(nameof(IsEditMode));
+        }
+    }
+
+    /// <summary>
+    /// True while the layout of the tiles can be designed (moved, resized).
+    /// </summary>
+    public bool DesignMode
+    {
+        get => isDesignMode;
+        set
+        {
+            isDesignMode = value;
+            this.OnPropertyChanged(nameof(DesignMode));
+        }
+    }
+
+    /// <summary>
+    /// Called when the dashboard becomes the active view again: the refreshable tiles that
+    /// missed a timer tick while the dashboard was inactive refresh now.
+    /// </summary>
+    public async Task Activate()
+    {
+        foreach (var refreshableTile in tiles.Select(t => t.TileViewModel)
+                     .OfType<Velrinex.Client.Controls.Dashboard.ViewModels.Tiles.RefreshableTileViewModel>().ToList())
+        {
+            await refreshableTile.RestartRefresh();
+        }
+    }
+
+    #endregion
 
     #region EventFromTile
 

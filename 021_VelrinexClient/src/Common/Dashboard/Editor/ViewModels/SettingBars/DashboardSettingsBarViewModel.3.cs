@@ -17,7 +17,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 
         void BindSettingToLayout(SettingObjectModel setting)
         {
-            ContentTileLayoutControlViewModel.Layout = setting.Layout;
+            ActualTileLayoutViewModel.Layout = setting.Layout;
         }
 
         /// <summary>
@@ -28,9 +28,9 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             try
             {
-                // Throws on a null Model or Id despite the null-forgiving operators; that
-                // exception is caught below and shown as an error.
-                await UserDashboardSettingsClient.SetChoosedDesign(this!.Model!.Id!.Value!, 0);
+                // Throws when no layout or dashboard is loaded; that exception is caught below
+                // and shown as an error. The save itself is not awaited by the model.
+                ActualTileLayoutViewModel.DashboardModel.SaveDashboardAsDefault(this.Connector);
             }
             catch (Exception ex)
             {
@@ -64,13 +64,13 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         void AttachTileEditHandlers(TileLayoutControlViewModel? oldViewModel, TileLayoutControlViewModel? newViewModel)
         {
             if (oldViewModel is not null)
-                oldViewModel.ItemDoubleClick -= new RoutedEventHandler(OnTileEdit);
+                oldViewModel.TileEdit -= new RoutedEventHandler(OnTileEdit);
             if (newViewModel is not null)
-                newViewModel.ItemDoubleClick += new RoutedEventHandler(OnTileEdit);
+                newViewModel.TileEdit += new RoutedEventHandler(OnTileEdit);
         }
 
         /// <summary>
-        /// Bound to ItemDoubleClick; the catch keeps a null OriginalSource from escaping the async
+        /// Bound to TileEdit; the catch keeps a null OriginalSource from escaping the async
         /// void handler.
         /// </summary>
         async void OnTileEdit(object sender, RoutedEventArgs e)
@@ -134,7 +134,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             tileEditor.PropertyChanged += ContentTileLayoutControlViewModel_PropertyChanged;
             tileEditor.Closed += new RoutedEventHandler(HandleNewTileBarClosed);
 
-            ContentViewModel = tileEditor;
+            MenuContent = tileEditor;
             IsSaveEnabled = true;
         }
 
@@ -149,10 +149,10 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         void InitializeTileLayout()
         {
             // Keeps the current layout view model before it is replaced, so the old instance stays
-            // reachable after ContentTileLayoutControlViewModel points at a new one.
-            tileLayoutViewModel = ContentTileLayoutControlViewModel;
+            // reachable after ActualTileLayoutViewModel points at a new one.
+            tileLayoutViewModel = ActualTileLayoutViewModel;
 
-            ContentTileLayoutControlViewModel = new TileLayoutControlViewModel() 
+            ActualTileLayoutViewModel = new TileLayoutControlViewModel() 
             { 
                 Model = this.Model,
                 SystemMessage = this.SystemMessage,
@@ -169,11 +169,11 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             IsSettingsActive = false;
 
             //Settingsviewer aufrufen
-            ContentViewModel = new NewDashboardSettingsBar();
+            MenuContent = new NewDashboardSettingsBar();
 
-            ((NewDashboardSettingsBar)ContentViewModel).ViewModel.Closed += new RoutedEventHandler(HandleNewTileBarClosed);
-            ((NewDashboardSettingsBar)ContentViewModel).ViewModel.Model = this.Model;
-            ((NewDashboardSettingsBar)ContentViewModel).ViewModel.ContentTileLayoutControlViewModel = ContentTileLayoutControlViewModel;
+            ((NewDashboardSettingsBar)MenuContent).ViewModel.Closed += new RoutedEventHandler(HandleNewTileBarClosed);
+            ((NewDashboardSettingsBar)MenuContent).ViewModel.Model = this.Model;
+            ((NewDashboardSettingsBar)MenuContent).ViewModel.ActualTileLayout = ActualTileLayoutViewModel;
 
             IsSaveEnabled = true;
         }
@@ -221,14 +221,14 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             try
             {
-                if (this.ContentViewModel is not null)
+                if (this.MenuContent is not null)
                 {
-                    switch (ContentViewModel)
+                    switch (MenuContent)
                     {
                         // In layout mode the settings are saved only when the layout has a model;
                         // otherwise the save is skipped without a message.
                         case NewDashboardSettingsBar dashboardBar:
-                            if (ContentTileLayoutControlViewModel.Model is not null)
+                            if (ActualTileLayoutViewModel.DashboardModel is not null)
                                 await dashboardBar.ViewModel.WriteToDatabase(this.Connector);
                             break;
 
