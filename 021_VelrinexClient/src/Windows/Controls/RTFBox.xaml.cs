@@ -4,10 +4,10 @@ using DevExpress.Xpf.RichEdit;
 using DevExpress.XtraRichEdit;
 using DevExpress.XtraRichEdit.Commands;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Localization;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.ControlsV2.ControlWrapper;
 using Velrinex.Types;
 using System;
 using System.Windows;
@@ -198,8 +198,8 @@ namespace Velrinex.Client.Windows.Controls
 		{
             if (rtfControlCreated == false)
             {
-                this.MenuInsertTextModuleMain.Header = RichEditResources.MenuInsertTextModuleMain;
-                this.MenuInsertTextModule.Header = RichEditResources.MenuInsertTextModule;
+                this.MenuInsertTextModuleMain.Header = ClientResources.Global__rtfBox_miInsertTextModuleOuter_Header;
+                this.MenuInsertTextModule.Header = ClientResources.Global__rtfBox_miInsertTextModuleInner_Header;
                 this.richEditControl.HorizontalRulerOptions.Visibility = RichEditRulerVisibility.Hidden;
                 this.richEditControl.VerticalRulerOptions.Visibility = RichEditRulerVisibility.Hidden;
 
@@ -278,7 +278,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception error)
             {
-                CaughtExceptionHandlerShowMsgbox(this, error,$"{System.Reflection.Assembly.GetExecutingAssembly().GetName().Name} Controls");
+                this.LogException(error, null, true, global::Common.Logging.LogLevel.Error, $"{System.Reflection.Assembly.GetExecutingAssembly().GetName().Name} Controls");
             }
             finally
             {
@@ -365,7 +365,7 @@ namespace Velrinex.Client.Windows.Controls
                         }
                         catch ( Exception error )
                         {
-                            CaughtExceptionHandlerShowMsgbox(this,error, $"{System.Reflection.Assembly.GetExecutingAssembly().GetName().Name} Controls");
+                            this.LogException(error, null, true, global::Common.Logging.LogLevel.Error, $"{System.Reflection.Assembly.GetExecutingAssembly().GetName().Name} Controls");
                             // On a parse failure the value is kept in the buffer instead, so the
                             // getter still returns it while the editor is null.
                             this.m_strRtfText1 = value;
@@ -421,7 +421,7 @@ namespace Velrinex.Client.Windows.Controls
                         }
                         catch (Exception error)
                         {
-                            CaughtExceptionHandlerShowMsgbox(this,error, $"{System.Reflection.Assembly.GetExecutingAssembly().GetName().Name} Controls");
+                            this.LogException(error, null, true, global::Common.Logging.LogLevel.Error, $"{System.Reflection.Assembly.GetExecutingAssembly().GetName().Name} Controls");
                             this.m_strRtfText1 = value;
                             this.m_strHtmlText = String.Empty;
                         }
@@ -512,7 +512,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 VelrinexControlField controlField = this.CmoDetailViewEx.ActiveControl as VelrinexControlField;
                 if (controlField != null)
-                    controlField.InsertTextModule();
+                    controlField.StartInsertTextModule();
 
                 return;
             }
@@ -542,7 +542,7 @@ namespace Velrinex.Client.Windows.Controls
             // or to the current group. The inner filter joins the two IsNull checks as one OR
             // term.
             assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, unassignedFilter));
-            assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, UserFieldName, eFieldComparison.Equal, (object)this.Connector.CurrentUser.RecordGuid));
+            assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, UserFieldName, eFieldComparison.Equal, (object)this.Connector.GetActiveUserData().GUID));
             assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, GroupFieldName, eFieldComparison.Equal, (object)this.Connector.CurrentGroup.RecordGuid));
 
             textFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(assignmentFilter));
@@ -567,20 +567,20 @@ namespace Velrinex.Client.Windows.Controls
 
 			    ServerConnectorDataTable serverConnectorDataTable = new ServerConnectorDataTable(connector, "MUN_TextbausteinViewEx");
 
-				await serverConnectorDataTable.FillRecordsAsync(filter, null);
+				await serverConnectorDataTable.Open(filter, null);
 
 				// An unknown guid inserts nothing; with several matches only the current record is
 				// used.
-				if (serverConnectorDataTable.RecordCount > 0)
+				if (serverConnectorDataTable.RowCount > 0)
 				{
-					this.InsertRTF(Convert.ToString(serverConnectorDataTable.CurrentRecord["Baustein"]));
+					this.InsertRTF(Convert.ToString(serverConnectorDataTable.Item("Baustein")));
 				}
 			}
 			catch (Exception error)
             {
                 // Logged and also shown to the user in a second message box.
-                CaughtExceptionHandlerShowMsgbox(this, error, $"{System.Reflection.Assembly.GetExecutingAssembly().GetName().Name} Controls");
-                VelrinexMessageBox.Show(ApplicationResources.ErrorPrefix + error.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                this.LogException(error, null, true, global::Common.Logging.LogLevel.Error, $"{System.Reflection.Assembly.GetExecutingAssembly().GetName().Name} Controls");
+                VelrinexMessageBox.Show(ClientResources.Global__msgTextModuleInsertError + error.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
 			}
         }
 
@@ -630,7 +630,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception error)
 			{
-				CaughtExceptionHandlerShowMsgbox(this,error,$"{System.Reflection.Assembly.GetExecutingAssembly().GetName().Name} Controls");
+				this.LogException(error, null, true, global::Common.Logging.LogLevel.Error, $"{System.Reflection.Assembly.GetExecutingAssembly().GetName().Name} Controls");
 			}
         }
 
@@ -721,7 +721,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception error)
 			{
-				ExceptionLogger.Log(error, error.Message, true, this, global::Common.Logging.LogLevel.Error, $"{System.Reflection.Assembly.GetExecutingAssembly().GetName().Name} Controls");
+				this.LogException(error, error.Message, true, global::Common.Logging.LogLevel.Error, $"{System.Reflection.Assembly.GetExecutingAssembly().GetName().Name} Controls");
 			}
         }
 
@@ -777,8 +777,8 @@ namespace Velrinex.Client.Windows.Controls
                 return;
             }
 
-            this.richEditControl.Document.DefaultCharacterProperties.FontName = RichEditResources.DefaultFontName;
-            this.richEditControl.Document.DefaultCharacterProperties.FontSize = new float?((float)RichEditSettings.DefaultFontSize);
+            this.richEditControl.Document.DefaultCharacterProperties.FontName = ClientMethods.DefaultFontName;
+            this.richEditControl.Document.DefaultCharacterProperties.FontSize = new float?((float)ClientMethods.DefaultFontSize);
         }
 
         private void barManager_ItemClick(object sender, ItemClickEventArgs e)

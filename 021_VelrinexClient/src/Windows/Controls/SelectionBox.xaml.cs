@@ -143,13 +143,29 @@ namespace Velrinex.Client.Windows.Controls
                 // the connector table allow it. Each allows it when its information text is empty,
                 // when the user is an administrator, or when the text equals "cangebis_support". A
                 // null Field or ConnectorDataTable counts as empty here, but a non-empty text also
-                // reads Connector.IsAdministrator, so Connector must then be set.
+                // reads Connector.IsAdmin, so Connector must then be set.
                 this.SelectionBoxButtonHelper.IsInfoVisible =
                     value &&
-                    (string.IsNullOrEmpty(Field?.FieldInformation) || Connector.IsAdministrator || Field.FieldInformation == "cangebis_support")
-                    && (string.IsNullOrEmpty(ConnectorDataTable?.ConnectorInformation) || Connector.IsAdministrator || ConnectorDataTable.ConnectorInformation == "cangebis_support");
+                    (string.IsNullOrEmpty(Field?.FieldInformation) || Connector.IsAdmin || Field.FieldInformation == "cangebis_support")
+                    && (string.IsNullOrEmpty(ConnectorDataTable?.ConnectorInformation) || Connector.IsAdmin || ConnectorDataTable.ConnectorInformation == "cangebis_support");
             }
         }
+        /// <summary>
+        /// Whether the lookup list below the box is open; opening shows the popup grid under the
+        /// filter text box, closing hides it and releases the mouse capture.
+        /// </summary>
+        public bool IsDropDownOpen
+        {
+            get { return this.popupGrid != null && this.popupGrid.IsOpen; }
+            set
+            {
+                if (value)
+                    this.ShowPopup(this.FiltertextBox);
+                else
+                    this.ClosePopup();
+            }
+        }
+
         public bool IsButtonClearVisible
         {
             get { return this.SelectionBoxButtonHelper.IsClearVisible; }

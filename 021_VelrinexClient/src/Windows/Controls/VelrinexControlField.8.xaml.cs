@@ -95,16 +95,16 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         SelectionBoxValue.DataContext = dataField;
         SelectionBoxValue.Tag = Name;
         SelectionBoxValue.Loaded += OnControlLoaded;
-        SelectionBoxValue.OpenRecordInDetailView += HandleOpenRecordInDetailView;
-        SelectionBoxValue.ServerConnector = serverConnector;
+        SelectionBoxValue.OpenRecordInDetailViewClick += HandleOpenRecordInDetailView;
+        SelectionBoxValue.Connector = serverConnector;
         SelectionBoxValue.Background = Brushes.Transparent;
-        SelectionBoxValue.TextBoxGotFocus += OnTextBoxFocusChanged;
-        SelectionBoxValue.TextBoxLostFocus += OnTextBoxFocusChanged;
-        SelectionBoxValue.EditorClicked += OnEditorClicked;
+        SelectionBoxValue.GotKeyboardFocus += OnTextBoxFocusChanged;
+        SelectionBoxValue.PreviewMouseLeftButtonDown += OnTextBoxFocusChanged;
+        SelectionBoxValue.MouseDoubleClick += OnEditorClicked;
         // Opening the lookup popup raises this field to z-index 1 so the popup draws above
         // neighbouring fields in the same panel; closing it drops the field back to 0.
-        SelectionBoxValue.PopupOpened += OnSelectionDismissed;
-        SelectionBoxValue.PopupClosed += OnValueCommitted;
+        SelectionBoxValue.RequestSendToTop += OnSelectionDismissed;
+        SelectionBoxValue.RequestSendToBottom += OnValueCommitted;
 
         InputField.Child = SelectionBoxValue;
         SelectionBoxValue.FontFamily = SystemFonts.MessageFontFamily;
@@ -135,7 +135,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
 
         // A create request always returns here; without insert rights on the referenced table
         // nothing opens and no message is shown.
-        if (e.CreateNew) {
+        if (e.OpenNewRecord) {
             if (serverConnector.HasInsertRight(velrinexObject.TableName)) {
                 WriteWindows.OpenRecordInDetailView(Name, velrinexObject, true, e.ValueForCreateNew);
             }

@@ -9,7 +9,6 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Database;
 using Velrinex.Types;
-using Velrinex.Types.Extensions;
 
 namespace Velrinex.Client.Windows.Controls
 {

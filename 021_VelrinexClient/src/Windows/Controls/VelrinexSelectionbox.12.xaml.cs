@@ -19,7 +19,7 @@ namespace Velrinex.Client.Windows.Controls
             isLoaded = false;
             try
             {
-                if (IsPopUpOpen)
+                if (IsDropDownOpen)
                 {
                     if (filterChanged)
                     {

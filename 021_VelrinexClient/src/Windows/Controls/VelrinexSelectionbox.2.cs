@@ -20,7 +20,7 @@ namespace Velrinex.Client.Windows.Controls
                 // value again.
                 if (args.NewValue.ToString() != this.ValueGuid)
                 {
-                    await this.SetValueGuid(args.NewValue.ToString(), true);
+                    await this.WildcardFilterSearchWithParameters(args.NewValue.ToString(), true);
                 }
             }
         }
@@ -41,7 +41,7 @@ namespace Velrinex.Client.Windows.Controls
         private async Task Initialize()
         {
             this.SelectedValue = null;
-            await this.SetValueGuid(null, false);
+            await this.WildcardFilterSearchWithParameters(null, false);
             this.SelectedItem = null;
             this.SetFilterMode(false);
         }
@@ -52,13 +52,13 @@ namespace Velrinex.Client.Windows.Controls
             // while a selection was shown; an empty box without a filter change keeps the value.
             if (string.IsNullOrEmpty(this.FiltertextBox.Text) && !string.IsNullOrEmpty(this.SelectedText) && this.filterChanged)
             {
-                await this.SetValueGuid(null, true);
+                await this.WildcardFilterSearchWithParameters(null, true);
             }
             this.SetTypingMode(true);
             this.isDropdownOpen = false;
             this.isFilterActive = false;
             this.isSelectionChanged = false;
-            this.IsPopupOpen = false;
+            this.IsDropDownOpen = false;
             this.SelectedText = null;
             this.filterChanged = false;
             this.PendingFilterText = null;

@@ -10,7 +10,6 @@ namespace Velrinex.Client.Windows.Controls
 	using System.Windows.Input;
 	using System.Windows.Media;
 	using System.Windows.Media.Animation;
-    using Velrinex.Client.Windows.DataLayer.MetaData;
 
     /// <summary>
     /// Interaktionslogik für VelrinexSelectionbox.xaml

@@ -14,7 +14,7 @@ namespace Velrinex.Client.Windows.Controls {
                 RegularPopup.IsOpen = true;
                 return;
             }
-            SelectionComboBox.IsDropDownOpen = true;
+            IsDropDownOpen = true;
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace Velrinex.Client.Windows.Controls
             IsTyping = true;
             // A false result means a newer keystroke superseded this one, so IsTyping stays true
             // for that later call to clear.
-            if (!await typingDebouncer.WaitAsync(200))
+            if (!await GetOrCreateDebounceHelper().Delay(200))
                 return;
 
             try
@@ -52,7 +52,7 @@ namespace Velrinex.Client.Windows.Controls
                 // refiltered.
                 if (SelectedText != null && string.IsNullOrEmpty(FiltertextBox.Text))
                 {
-                    await ResetValueAsync();
+                    await Initialize();
                     valueReset = true;
                 }
 

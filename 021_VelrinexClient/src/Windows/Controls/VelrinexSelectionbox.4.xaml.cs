@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Editors;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.ServerConnector.Dto;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.DataLayer;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
-using Velrinex.Client.DataLayer;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Database;
@@ -154,6 +153,20 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public class OpenRecordInDetailViewEventArgs : EventArgs
         {
+            public OpenRecordInDetailViewEventArgs()
+            {
+            }
+
+            /// <summary>
+            /// The box's open buttons pass whether Alt alone is held (open in a new tab) and
+            /// whether a new record is asked for.
+            /// </summary>
+            public OpenRecordInDetailViewEventArgs(bool openInNewTab, bool openNewRecord)
+            {
+                OpenInNewTab = openInNewTab;
+                OpenNewRecord = openNewRecord;
+            }
+
             public bool OpenInNewTab { get; set; } = false;
             public bool OpenNewRecord { get; set; } = false;
         }

@@ -1,9 +1,5 @@
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector.Cache;
-using Velrinex.Client.Common.Types;
-using Velrinex.Client.Common.Types.Controls;
-using Velrinex.Client.Common.Types.Definitions;
-using Velrinex.Client.Windows.Definitions;
 using Velrinex.Database;
 using Velrinex.Types;
 using System;

@@ -70,7 +70,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         this.filterChanged = true;
                         this.SelectedText = this.FiltertextBox.Text;
-                        this.PopupOwner.IsPopupOpen = false;
+                        this.IsDropDownOpen = false;
                         this.openedHandler?.Invoke(this, EventArgs.Empty);
                         return;
                     }
@@ -218,10 +218,10 @@ namespace Velrinex.Client.Windows.Controls
                                     // is passed, so Enter or Tab does not commit the row that
                                     // merely happens to be focused.
                                     string value = this.isKeyNavigation || !string.IsNullOrEmpty(this.FiltertextBox.Text) ? this.ContentGrid.GetSelectedKey(true) : null;
-                                    await this.SetInput(value, true);
+                                    await this.WildcardFilterSearchWithParameters(value, true);
                                 }
 
-                                // The popup is closed only after SetInput has finished, so
+                                // The popup is closed only after the value has been set, so
                                 // IsCommitting stays true while the value is being written.
                                 this.RegularPopup.IsOpen = false;
                                 this.IsCommitting = false;
@@ -256,7 +256,7 @@ namespace Velrinex.Client.Windows.Controls
                     // value instead of running a filter.
                     if (this.FiltertextBox.Text.Trim().Length == 0)
                     {
-                        await this.SetInput(string.Empty, true);
+                        await this.WildcardFilterSearchWithParameters(string.Empty, true);
                         this.filterChanged = false;
                         e.Handled = true;
                     }

@@ -1,6 +1,4 @@
-using Velrinex.Basics;
 using Velrinex.Client.Common;
-using Velrinex.Client.Windows.Controls.BrowseTableController;
 using System;
 using System.Windows;
 using System.Windows.Input;

@@ -7,13 +7,9 @@ using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.FilteringUI;
 using DevExpress.Xpf.Editors.Popups;
-using DevExpress.Xpf.Editors.Flyout;
-using DevExpress.Xpf.Editors.Flyout.Native;
 using DevExpress.Data;
 using DevExpress.Data.Filtering;
-using DevExpress.Data.Filtering.Helpers;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Docking;
 

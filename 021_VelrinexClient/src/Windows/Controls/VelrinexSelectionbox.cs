@@ -5,9 +5,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using Velrinex.Client.Common.Interfaces;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Common.Constants;
 using Velrinex.Types;
 
 namespace Velrinex.Client.Windows.Controls;

@@ -21,11 +21,7 @@ using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Parsing;
-using Velrinex.Client.Common.DataLayer.Filtering;
-using Velrinex.Client.Windows.DataLayer.Metadata;
-using MathParser.org.mXparser;
 using Velrinex.Client.Common.Json;
-using Monitor = Velrinex.Client.Common.IO.Monitor;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -111,7 +107,7 @@ namespace Velrinex.Client.Windows.Controls
             this.Loaded += new RoutedEventHandler(RaiseValueChanged);
             this.FiltertextBox.PreviewKeyDown += new KeyEventHandler(ComboBox_KeyDown);
             this.FiltertextBox.KeyDown += new KeyEventHandler(OnFilterKeyDown);
-            this.FiltertextBox.TextChanged += new System.Windows.Controls.TextChangedEventHandler(FiltertextBox_TextChanged);
+            this.FiltertextBox.TextChanged += new System.Windows.Controls.TextChangedEventHandler(FiltertextBox_EditValueChanged);
             this.FiltertextBox.GotFocus += new RoutedEventHandler(HandleFilterButtonClick);
             this.FiltertextBox.LostFocus += new RoutedEventHandler(FiltertextBox_LostFocus);
             this.FilterButton.Click += new RoutedEventHandler(SyncFilterText);
