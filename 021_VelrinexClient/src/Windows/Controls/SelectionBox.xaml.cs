@@ -28,6 +28,10 @@ namespace Velrinex.Client.Windows.Controls
         private VelrinexGrid ContentGrid;
         private PopupGrid popupGrid;
         private string PendingFilterText;
+        /// <summary>
+        /// Set at construction; the box has not shown a value yet.
+        /// </summary>
+        private bool initial;
         private bool isSettingValue;
         private bool isFocusWithin;
         private bool filterChanged;
@@ -154,6 +158,20 @@ namespace Velrinex.Client.Windows.Controls
         /// Whether the lookup list below the box is open; opening shows the popup grid under the
         /// filter text box, closing hides it and releases the mouse capture.
         /// </summary>
+        /// <summary>
+        /// Captions of grid control fields whose ILike filters are to be cleaned; empty at
+        /// construction.
+        /// </summary>
+        public List<string> GridControlFieldCaptionsToCleanFromILikeFilters { get; set; }
+
+        /// <summary>
+        /// Keeps the buttons' read-only state in step with IsEnabled after construction.
+        /// </summary>
+        private void OnIsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            this.SelectionBoxButtonHelper.IsReadOnly = !this.IsEnabled;
+        }
+
         public bool IsDropDownOpen
         {
             get { return this.popupGrid != null && this.popupGrid.IsOpen; }

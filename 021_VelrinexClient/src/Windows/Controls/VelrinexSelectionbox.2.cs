@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Controls
                 this.ContentGrid.SettingIdentifier = currentSetting;
                 cFieldNames SetColumnheader = new cFieldNames();
                 // The column headers are loaded before the settings are cleared.
-                SetColumnheader = (await this.ContentGrid.GetEntityModel(this.ContentGrid.ModuleName, this.ContentGrid.View.SettingName, SetColumnheader)).Item2;
+                SetColumnheader = (await this.ContentGrid.GetEntityModel(this.ContentGrid.ModuleName, this.ContentGrid.TableView.SettingName, SetColumnheader)).Item2;
                 this.HeaderView.SetColumnHeader(SetColumnheader);
                 this.ContentGrid.ClearSettings();
             }

@@ -34,7 +34,7 @@ namespace Velrinex.Client.Windows.Controls {
             ContentGrid.Owner = this;
             ContentGrid.Focusable = false;
             ContentGrid.GridClick += Grid_GridClick;
-            ContentGrid.View.GotFocus += OnTextBoxGotFocus;
+            ContentGrid.TableView.GotFocus += OnTextBoxGotFocus;
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Controls {
             if (popupGrid == null)
                 return;
             ContentGrid.GridClick -= Grid_GridClick;
-            ContentGrid.View.GotFocus -= OnTextBoxGotFocus;
+            ContentGrid.TableView.GotFocus -= OnTextBoxGotFocus;
             ContentGrid.Dispose();
             ContentGrid = null;
             popupGrid = null;
@@ -98,7 +98,7 @@ namespace Velrinex.Client.Windows.Controls {
             IsPopupShown = false;
             // Losing focus to the popup grid keeps the dropdown open; any other focus loss closes
             // it.
-            if (!ContentGrid.View.IsKeyboardFocusWithin)
+            if (!ContentGrid.TableView.IsKeyboardFocusWithin)
                 IsDropDownOpen = false;
         }
 

@@ -85,7 +85,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                this.HandleException(ex, null, true, global::Common.Logging.LogLevel.Error, nameof(GridView_EventRecordDoubleClick));
+                this.LogException(ex, null, true, global::Common.Logging.LogLevel.Error, nameof(GridView_EventRecordDoubleClick));
             }
         }
     }

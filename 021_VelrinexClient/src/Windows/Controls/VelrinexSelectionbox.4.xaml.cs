@@ -55,12 +55,12 @@ namespace Velrinex.Client.Windows.Controls
                 cField subField = null;
                 if (detailView != null)
                 {
-                    f = Field.GetField(detailView.DataTable.FieldMapping);
+                    f = Field.GetField(detailView.ConnectorDataTable.FieldMapping);
                     if (f != null)
                     {
                         // The mapping is applied a second time to the resolved field. When that
                         // also resolves, its Object is preferred over the first field's.
-                        subField = f.GetField(detailView.DataTable.FieldMapping);
+                        subField = f.GetField(detailView.ConnectorDataTable.FieldMapping);
                     }
                 }
                 // Without a detail view, f stays null, so resolution falls through to

@@ -42,16 +42,16 @@ namespace Velrinex.Client.Windows.Controls
                     // the first divider.
                     if (SelectedEntry.Value.IndexOf(LookupDivider, StringComparison.Ordinal) >= 0)
                     {
-                        detailView.DataTable.FilterText = SelectedEntry.Value.Substring(0,
+                        detailView.ConnectorDataTable.FilterText = SelectedEntry.Value.Substring(0,
                             SelectedEntry.Value.IndexOf(LookupDivider, StringComparison.Ordinal));
                         // The detail table is passed to the load only when it has rows past its
                         // offset; otherwise the grid loads with no data table.
-                        if (detailView.DataTable.Rows.Skip(detailView.DataTable.Offset).Any())
-                            dataTable = detailView.DataTable;
+                        if (detailView.ConnectorDataTable.Rows.Skip(detailView.ConnectorDataTable.Offset).Any())
+                            dataTable = detailView.ConnectorDataTable;
                     }
                     else
                     {
-                        detailView.DataTable.FilterText = string.Empty;
+                        detailView.ConnectorDataTable.FilterText = string.Empty;
                     }
 
                     // An active filter suppresses the typed text unless the caller forces it.

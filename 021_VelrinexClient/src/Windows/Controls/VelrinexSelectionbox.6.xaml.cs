@@ -29,7 +29,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async void ComboBox_KeyDown(object sender, KeyEventArgs e)
         {
-            this.LogMessage(NameLookup.GetString(197378) + this.Name, null, NameLookup.GetString(197444));
+            this.Log(NameLookup.GetString(197378) + this.Name, null, NameLookup.GetString(197444));
 
             try
             {
@@ -112,10 +112,10 @@ namespace Velrinex.Client.Windows.Controls
 
                 if (Keyboard.Modifiers == ModifierKeys.None && e.Key == Key.Insert && !this.IsReadOnly)
                 {
-                    if (this.detailView?.ActiveContent is VelrinexControlField)
+                    if (this.detailView?.ActiveControl is VelrinexControlField)
                     {
                         this.IsKeyboardInput = true;
-                        this.detailView.NavigateField((VelrinexControlField)this.detailView.ActiveContent, NameLookup.GetString(57178), false);
+                        this.detailView.HandleAdorner((VelrinexControlField)this.detailView.ActiveControl, NameLookup.GetString(57178), false);
                     }
 
                     // Insert is consumed even when the active content is not a field, so the key
@@ -127,27 +127,27 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     if (e.Key == Key.I && !this.IsReadOnly)
                     {
-                        if (this.detailView?.ActiveContent is VelrinexControlField)
+                        if (this.detailView?.ActiveControl is VelrinexControlField)
                         {
                             this.IsKeyboardInput = true;
-                            this.detailView.NavigateField((VelrinexControlField)this.detailView.ActiveContent, NameLookup.GetString(57224), false);
+                            this.detailView.HandleAdorner((VelrinexControlField)this.detailView.ActiveControl, NameLookup.GetString(57224), false);
                         }
 
                         e.Handled = true;
                     }
                     else if ((e.Key == Key.Add || e.Key == Key.OemPlus) && !this.IsReadOnly)
                     {
-                        if (this.detailView?.ActiveContent is VelrinexControlField)
+                        if (this.detailView?.ActiveControl is VelrinexControlField)
                         {
                             this.IsKeyboardInput = true;
-                            this.detailView.NavigateField((VelrinexControlField)this.detailView.ActiveContent, NameLookup.GetString(57178), false);
+                            this.detailView.HandleAdorner((VelrinexControlField)this.detailView.ActiveControl, NameLookup.GetString(57178), false);
                         }
 
                         e.Handled = true;
                     }
                     else if (e.Key == Key.F && !this.IsReadOnly)
                     {
-                        if (this.detailView?.ActiveContent is VelrinexControlField)
+                        if (this.detailView?.ActiveControl is VelrinexControlField)
                         {
                             await this.ShowSearchAsync();
                         }
@@ -165,10 +165,10 @@ namespace Velrinex.Client.Windows.Controls
 
                 if (Keyboard.Modifiers == (ModifierKeys.Alt | ModifierKeys.Control) && e.Key == Key.I && !this.IsReadOnly)
                 {
-                    if (this.detailView?.ActiveContent is VelrinexControlField)
+                    if (this.detailView?.ActiveControl is VelrinexControlField)
                     {
                         this.IsKeyboardInput = true;
-                        this.detailView.NavigateField((VelrinexControlField)this.detailView.ActiveContent, NameLookup.GetString(57224), true);
+                        this.detailView.HandleAdorner((VelrinexControlField)this.detailView.ActiveControl, NameLookup.GetString(57224), true);
                         e.Handled = true;
                     }
                 }
@@ -176,10 +176,10 @@ namespace Velrinex.Client.Windows.Controls
                 // Alt+Insert is the only field action here that does not check IsReadOnly.
                 if (Keyboard.Modifiers == ModifierKeys.Alt && e.Key == Key.Insert)
                 {
-                    if (this.detailView?.ActiveContent is VelrinexControlField)
+                    if (this.detailView?.ActiveControl is VelrinexControlField)
                     {
                         this.IsKeyboardInput = true;
-                        this.detailView.NavigateField((VelrinexControlField)this.detailView.ActiveContent, NameLookup.GetString(57178), true);
+                        this.detailView.HandleAdorner((VelrinexControlField)this.detailView.ActiveControl, NameLookup.GetString(57178), true);
                         e.Handled = true;
                     }
                 }
@@ -271,7 +271,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                this.LogMessage(ex, null, true, global::Common.Logging.LogLevel.Error, NameLookup.GetString(197444));
+                this.Log(ex, null, true, global::Common.Logging.LogLevel.Error, NameLookup.GetString(197444));
             }
         }
     }

@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     if (!hasSelection)
                     {
-                        this.ContentGrid.View.SearchString = string.Empty;
+                        this.ContentGrid.TableView.SearchString = string.Empty;
                         RefreshDisplay();
 
                         // Falls back to the display text when the grid has no text rows; otherwise
@@ -59,9 +59,9 @@ namespace Velrinex.Client.Windows.Controls
                     selectedKey = GetKeyFromText(this.ContentGrid.Text[0]);
 
                 if (this.isFilterActive)
-                    this.ContentGrid.View.SearchString = string.Empty;
+                    this.ContentGrid.TableView.SearchString = string.Empty;
                 else
-                    this.ContentGrid.View.SearchString = this.isFocusWithin ? string.Empty : FiltertextBox.Text.Trim();
+                    this.ContentGrid.TableView.SearchString = this.isFocusWithin ? string.Empty : FiltertextBox.Text.Trim();
 
                 if (this.detailView != null)
                 {

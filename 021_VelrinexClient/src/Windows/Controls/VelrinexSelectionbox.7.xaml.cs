@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch(Exception e)
             {
-                LogError(e, Get("DE.QAUE.PHELOPAM"));
+                this.LogError(e, Get("DE.QAUE.PHELOPAM"));
             }
         }
 
@@ -65,7 +65,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception e)
             {
-                LogError(e, Get("DE.KYSX.QOAEPQPX"));
+                this.LogError(e, Get("DE.KYSX.QOAEPQPX"));
             }
         }
     }

@@ -36,6 +36,49 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls.SelectionBoxHelpers
             }
         }
 
+        private bool isReadOnly;
+
+        /// <summary>
+        /// Set by the selection box from its IsEnabled state.
+        /// </summary>
+        public bool IsReadOnly
+        {
+            get
+            {
+                return this.isReadOnly;
+            }
+            set
+            {
+                if (this.isReadOnly != value)
+                {
+                    this.isReadOnly = value;
+                    this.OnPropertyChanged(nameof(this.IsReadOnly));
+                }
+            }
+        }
+
+        private bool buttonFilterEnabled = true;
+
+        /// <summary>
+        /// Whether the filter button can be used; the selection box turns it off while it uses
+        /// its regular popup.
+        /// </summary>
+        public bool ButtonFilterEnabled
+        {
+            get
+            {
+                return this.buttonFilterEnabled;
+            }
+            set
+            {
+                if (this.buttonFilterEnabled != value)
+                {
+                    this.buttonFilterEnabled = value;
+                    this.OnPropertyChanged(nameof(this.ButtonFilterEnabled));
+                }
+            }
+        }
+
         private bool isAddNewVisible;
 
         public bool IsAddNewVisible
