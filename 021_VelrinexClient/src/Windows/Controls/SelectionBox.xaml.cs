@@ -172,6 +172,16 @@ namespace Velrinex.Client.Windows.Controls
             this.SelectionBoxButtonHelper.IsReadOnly = !this.IsEnabled;
         }
 
+        /// <summary>
+        /// Set by the detail view's field: the box takes part in Tab and Up/Down navigation.
+        /// </summary>
+        public bool Keyboard_EnableTabAndUpDownNavigations { get; set; }
+
+        /// <summary>
+        /// Name of the referenced table's field whose value the box shows.
+        /// </summary>
+        public string DisplayFieldName { get; set; }
+
         public bool IsDropDownOpen
         {
             get { return this.popupGrid != null && this.popupGrid.IsOpen; }

@@ -26,7 +26,7 @@ namespace Velrinex.Client.Windows.Controls
                         // Cleared before the await, so a filter change made while DoFilter runs
                         // sets the flag again and is not lost.
                         filterChanged = false;
-                        await DoFilter(true, false, false);
+                        await DisplayDetailViewAsync(true, false, false);
                     }
                 }
                 else if (filterChanged)

@@ -19,7 +19,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             if (IsCustomMode)
             {
-                await DoFilter(false, true, true);
+                await DisplayDetailViewAsync(false, true, true);
                 return;
             }
 
@@ -54,7 +54,7 @@ namespace Velrinex.Client.Windows.Controls
                 return;
             }
 
-            await DoFilter(true, false, true);
+            await DisplayDetailViewAsync(true, false, true);
         }
 
         private async void FilterButton_MouseUp(object sender, MouseButtonEventArgs e)

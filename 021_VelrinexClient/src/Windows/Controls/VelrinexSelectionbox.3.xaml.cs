@@ -58,7 +58,7 @@ namespace Velrinex.Client.Windows.Controls {
             // Shift, Ctrl or Alt, and keys it leaves unhandled, fall through to the base handler.
             if (Keyboard.Modifiers == ModifierKeys.None
                 && (e.Key == Key.Down || e.Key == Key.Up || e.Key == Key.Enter || e.Key == Key.Tab)) {
-                HandleNavigationKey(FiltertextBox, e);
+                ComboBox_KeyDown(FiltertextBox, e);
                 if (e.Handled)
                     return;
             }

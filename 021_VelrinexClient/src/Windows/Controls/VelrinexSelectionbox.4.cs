@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
                     return;
 
                 if (SelectedText != null || valueReset)
-                    await DoFilter(false, false, true);
+                    await DisplayDetailViewAsync(false, false, true);
             }
             catch (Exception ex)
             {

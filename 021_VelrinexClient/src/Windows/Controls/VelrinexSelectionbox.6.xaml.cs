@@ -50,7 +50,7 @@ namespace Velrinex.Client.Windows.Controls
                             // second time.
                             this.filterChanged = false;
                             this.isFilterActive = true;
-                            await this.DoFilter(false, false, true);
+                            await this.DisplayDetailViewAsync(false, false, true);
                         }
 
                         e.Handled = true;
@@ -265,7 +265,7 @@ namespace Velrinex.Client.Windows.Controls
                         this.filterChanged = false;
                         e.Handled = true;
                         this.isFilterActive = true;
-                        await this.DoFilter(false, false, true);
+                        await this.DisplayDetailViewAsync(false, false, true);
                     }
                 }
             }

@@ -74,7 +74,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 this.isFocusWithin = showAllRecords;
                 this.ClosePopup();
-                await this.RefreshRecordsAsync();
+                await this.LoadRecords();
                 if (this.FiltertextBox.SelectionLength > 0)
                 {
                     // Moves the caret to the end so the refreshed list does not leave the typed
