@@ -114,8 +114,8 @@ namespace Velrinex.Client.Windows.Controls
                             var firstValue = grid.ConnectorDataTable.Table.Rows.ElementAt(0)[NameLookup.anLZAN2gR(17076, NameLookup.SharedInstance1)].ToString();
                             // The value is only set when the box text already equals the single
                             // row's value, so typed text is never replaced by a different value.
-                            if (selectionBox.Text == firstValue)
-                                await selectionBox.SetValueAsync(firstValue, setFocus);
+                            if (selectionBox.Value == firstValue)
+                                await selectionBox.WildcardFilterSearchWithParameters(firstValue, setFocus);
 
                             var currentGrid = this.Content as VelrinexGrid;
                             if (currentGrid != null)
@@ -238,7 +238,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     if (grid.ConnectorDataTable.Table != null && grid.ConnectorDataTable.Table.Rows.Count == 1 && selectionBox != null)
                     {
-                        await selectionBox.SetValueAsync(grid.ConnectorDataTable.Table.Rows.ElementAt(0)[NameLookup.anLZAN2gR(17076, NameLookup.SharedInstance1)].ToString(), setFocus);
+                        await selectionBox.WildcardFilterSearchWithParameters(grid.ConnectorDataTable.Table.Rows.ElementAt(0)[NameLookup.anLZAN2gR(17076, NameLookup.SharedInstance1)].ToString(), setFocus);
                         previousMultiSelect = false;
                     }
                     else

@@ -67,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls
                 VelrinexSelectionbox selBox = cntField.SelectionBox;
                 if (selBox != null)
                 {
-                    selBox.CloseDropDown(true);
+                    selBox.ClosePopup(true);
                 }
             }
 

@@ -42,7 +42,7 @@ namespace Velrinex.Client.Windows.Controls
         public VelrinexSettingNameSelection()
         {
             this.InitializeComponent();
-            this.SettingItems = new ObservableCollection<SettingObjectModel>();
+            this.DataSource = new ObservableCollection<SettingObjectModel>();
             this.settingObjects = new List<SettingObjectModel>();
             this.LayoutRoot.DataContext = this;
             this.Loaded += this.OnLoaded;
@@ -107,7 +107,7 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// Rebuilds SettingItems from settingObjects and restores the previous selection by display
+        /// Rebuilds DataSource from settingObjects and restores the previous selection by display
         /// name. The name is read before the Clear, because clearing the bound list can reset
         /// SelectedSetting.
         /// </summary>
@@ -116,23 +116,23 @@ namespace Velrinex.Client.Windows.Controls
             string selectedName = null;
             if (this.SelectedSetting is SettingObjectModel selectedItem)
             {
-                selectedName = selectedItem.SettingDisplayName;
+                selectedName = selectedItem.Caption;
             }
 
-            if (string.IsNullOrEmpty(this.SearchText))
+            if (string.IsNullOrEmpty(this.FilterText))
             {
-                this.SettingItems.Clear();
-                this.SettingItems.AddRange(this.settingObjects);
+                this.DataSource.Clear();
+                this.DataSource.AddRange(this.settingObjects);
             }
             else
             {
-                this.SettingItems.Clear();
+                this.DataSource.Clear();
                 // Matching uses String.Contains, which is ordinal and case-sensitive, so "abc"
                 // does not match "ABC". Only the filtered list is sorted by name; the unfiltered
                 // list keeps the order of settingObjects.
-                this.SettingItems.AddRange(
+                this.DataSource.AddRange(
                     this.settingObjects
-                        .Where(x => x.SettingDisplayName.Contains(this.SearchText))
+                        .Where(x => x.Caption.Contains(this.FilterText))
                         .OrderBy(x => x.SettingDisplayName));
             }
 
@@ -147,14 +147,14 @@ namespace Velrinex.Client.Windows.Controls
             {
                 return;
             }
-            if (!this.settingObjects.Any(x => x.SettingDisplayName == selectedName))
+            if (!this.settingObjects.Any(x => x.Caption == selectedName))
             {
                 return;
             }
 
             // Single throws if two loaded entries share this display name. Display names must
             // therefore be unique in settingObjects.
-            this.SelectedSetting = this.settingObjects.Single(x => x.SettingDisplayName == selectedName);
+            this.SelectedSetting = this.settingObjects.Single(x => x.Caption == selectedName);
         }
 
         private async void EditDeleteItem_PreviewMouseUp(object sender, MouseButtonEventArgs e)
@@ -184,7 +184,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // This needs a selected item, because itemname is dereferenced without a check.
                 var itemname = cbox.SelectedItem as SettingObjectModel;
-                cbox.Text = itemname.SettingDisplayName;
+                cbox.Text = itemname.Caption;
                 cbox.Tag = cbox.Text;
             }
             if (cbox.IsEditable)
@@ -208,7 +208,7 @@ namespace Velrinex.Client.Windows.Controls
             // The entry is found by its old name, which is kept in Tag. Tag is cleared before
             // renaming so that a later toggle cannot reuse the stale name.
             var setting = cbox.ItemsSource.Cast<SettingObjectModel>()
-                .Single(x => x.SettingDisplayName == (string)cbox.Tag);
+                .Single(x => x.Caption == (string)cbox.Tag);
 
             cbox.Tag = null;
 

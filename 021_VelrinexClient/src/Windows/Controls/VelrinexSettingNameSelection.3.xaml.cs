@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // The server is updated before the model, so a failed update leaves the list
                 // showing the previous visibility.
-                this.DataConnector.UpdateRecord("SETTING_TABLE", currentItem.Id, updateVisbilitySettingCl);
+                this.DataConnector.UpdateRecord("SETTING_TABLE", currentItem.GUID, updateVisbilitySettingCl);
                 currentItem.Hidden = selectedVal;
             }
             catch(Exception ex)

@@ -104,7 +104,7 @@ namespace Velrinex.Client.Windows.Controls
                         // list.
                         SelectedSettingSlug = ls.SettingSlug;
                         OnSelectedAssetSlugChange(this, new DependencyPropertyChangedEventArgs());
-                        lstSettings.SelectedItemValue = ls.Id;
+                        lstSettings.SelectedItemValue = ls.GUID;
                     }
                 }
             }

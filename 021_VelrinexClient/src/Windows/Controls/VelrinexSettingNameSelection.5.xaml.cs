@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls
             e.Handled = true;
             if (!(ListBoxSettings.SelectedItem is SettingObjectModel item))
                 return;
-            var input = new WindowTextInput(Lang.CreateTitle, Lang.EnterSettingName, item.name, Visibility.Collapsed, null, false);
+            var input = new WindowTextInput(Lang.CreateTitle, Lang.EnterSettingName, item.Name, Visibility.Collapsed, null, false);
             input.Owner = Misc.GetOwnerWindow();
             try
             {
@@ -54,27 +54,27 @@ namespace Velrinex.Client.Windows.Controls
                     string ret = input.InputText.Trim();
                     // A list entry may carry no content; it is read by id from the server first so
                     // the new name can be written into it.
-                    if (item.content == null)
+                    if (item.Value == null)
                     {
-                        var table = new ServerConnectorDataTable(ServerConnector, Constants.settings, new cFieldNames { Constants.content });
+                        var table = new ServerConnectorDataTable(Connector, Constants.settings, new cFieldNames { Constants.content });
                         var filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(Constants.id, Types.eFieldComparison.Equal, item.id));
+                        filter.Comparisons.Add(new cFilterComparison(Constants.id, Types.eFieldComparison.Equal, item.GUID));
                         await table.Load(filter, null);
                         if (table.Count > 0)
-                            item.content = table.Rows[0][Constants.content].ToString();
+                            item.Value = table.Rows[0][Constants.content].ToString();
                     }
 
                     // The name lives twice, in the JSON content and in its own field, and both are
                     // set to the same trimmed text so they stay in step.
-                    var jsonContent = JObject.Parse(item.content);
+                    var jsonContent = JObject.Parse(item.Value);
                     jsonContent[Constants.name] = ret;
                     string content = jsonContent.ToString();
                     fields[Constants.name].Value = ret;
                     fields[Constants.content].Value = content;
-                    await ServerConnector.UpdateEntry(Constants.settings, item.id, fields);
-                    item.name = input.InputText.Trim();
+                    await Connector.UpdateEntry(Constants.settings, item.GUID, fields);
+                    item.Name = input.InputText.Trim();
                     await LoadSettings(true);
-                    item.content = content;
+                    item.Value = content;
                     await LoadSettings(true);
                 }
                 catch (Exception exc)

@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
                 var firstItem = new MenuItem();
                 firstItem.IsCheckable = true;
                 ContextMenu.Items.Add(firstItem);
-                if (tmpSetting is not null && tmpSetting.SettingName is null)
+                if (tmpSetting is not null && tmpSetting.Name is null)
                 {
                     firstItem.IsChecked = true;
                 }
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
                         tmpItem.Click += new RoutedEventHandler(this.MenuItem_Click);
                         ContextMenu.Items.Add(tmpItem);
 
-                        if (tmpSetting.SettingName != null && tmpSetting.SettingName.ToString() == setting["name"].ToString())
+                        if (tmpSetting.Name != null && tmpSetting.Name.ToString() == setting["name"].ToString())
                         {
                             found = true;
                             tmpItem.IsChecked = true;

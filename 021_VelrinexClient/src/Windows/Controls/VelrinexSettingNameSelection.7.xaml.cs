@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // The setting is deleted before listeners are notified and before the list is
             // reloaded, so both of them see the state after the deletion.
-            await this.NameProvider.DeleteAsync(selectedSetting.SettingName);
+            await this.NameProvider.DeleteAsync(selectedSetting.Name);
 
             if (this.itemDeletedHandler != null)
             {
@@ -74,9 +74,9 @@ namespace Velrinex.Client.Windows.Controls
                 SettingObjectModel emptySetting = new SettingObjectModel();
 
                 emptySetting.Context = this.SettingContext;
-                emptySetting.SettingName = selectedSetting.SettingName;
+                emptySetting.Name = selectedSetting.Name;
 
-                emptySetting.SettingID = selectedSetting.SettingID;
+                emptySetting.GUID = selectedSetting.GUID;
 
                 this.SettingTarget.LoadSetting(emptySetting);
             }

@@ -35,12 +35,12 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task Search(bool force = false)
         {
-            if (this.ServerConnector == null || this.ServerConnector.IsOffline || this.TagType == null)
+            if (this.Connector == null || this.Connector.IsOffline || this.TagType == null)
             {
                 return;
             }
 
-            var currentSettingType = this.SettingType;
+            var currentSettingType = this.Type;
             // Tag and custom tag searches need a search term; with an empty term the list is left
             // as it is.
             if ((currentSettingType == SettingType.Tag || currentSettingType == SettingType.CustomTag) && string.IsNullOrEmpty(this.SearchTerm))
@@ -50,12 +50,12 @@ namespace Velrinex.Client.Windows.Controls
 
             // Properties are read into locals before the awaits, so the whole search uses one
             // consistent set of inputs.
-            var serverConnector = this.ServerConnector;
+            var serverConnector = this.Connector;
             var restrictSearch = this.RestrictSearchToSettingType;
             var settingSearch = this.SettingSearchString;
             var searchTerm = this.SearchTerm;
             List<SettingObjectModel> settings = new();
-            var settingType = this.SettingType;
+            var settingType = this.Type;
             // The selected tag type takes precedence; the control's tag type is used only when no
             // selection exists.
             var tagType = this.SelectedTagType ?? this.TagType;
@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls
             IEnumerable<SettingObjectModel> result;
             if (restrictSearch)
             {
-                result = await this.ServerConnector.SearchSettingObjectsAsync(settingSearch, tagType, settingType, force);
+                result = await this.Connector.SearchSettingObjectsAsync(settingSearch, tagType, settingType, force);
             }
             else
             {
