@@ -28,6 +28,10 @@ namespace Velrinex.Client.Windows.Controls
         private VelrinexGrid ContentGrid;
         private PopupGrid popupGrid;
         private string PendingFilterText;
+        /// <summary>
+        /// Set at construction; the box has not shown a value yet.
+        /// </summary>
+        private bool initial;
         private bool isSettingValue;
         private bool isFocusWithin;
         private bool filterChanged;
@@ -143,13 +147,53 @@ namespace Velrinex.Client.Windows.Controls
                 // the connector table allow it. Each allows it when its information text is empty,
                 // when the user is an administrator, or when the text equals "cangebis_support". A
                 // null Field or ConnectorDataTable counts as empty here, but a non-empty text also
-                // reads Connector.IsAdministrator, so Connector must then be set.
+                // reads Connector.IsAdmin, so Connector must then be set.
                 this.SelectionBoxButtonHelper.IsInfoVisible =
                     value &&
-                    (string.IsNullOrEmpty(Field?.FieldInformation) || Connector.IsAdministrator || Field.FieldInformation == "cangebis_support")
-                    && (string.IsNullOrEmpty(ConnectorDataTable?.ConnectorInformation) || Connector.IsAdministrator || ConnectorDataTable.ConnectorInformation == "cangebis_support");
+                    (string.IsNullOrEmpty(Field?.FieldInformation) || Connector.IsAdmin || Field.FieldInformation == "cangebis_support")
+                    && (string.IsNullOrEmpty(ConnectorDataTable?.ConnectorInformation) || Connector.IsAdmin || ConnectorDataTable.ConnectorInformation == "cangebis_support");
             }
         }
+        /// <summary>
+        /// Whether the lookup list below the box is open; opening shows the popup grid under the
+        /// filter text box, closing hides it and releases the mouse capture.
+        /// </summary>
+        /// <summary>
+        /// Captions of grid control fields whose ILike filters are to be cleaned; empty at
+        /// construction.
+        /// </summary>
+        public List<string> GridControlFieldCaptionsToCleanFromILikeFilters { get; set; }
+
+        /// <summary>
+        /// Keeps the buttons' read-only state in step with IsEnabled after construction.
+        /// </summary>
+        private void OnIsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            this.SelectionBoxButtonHelper.IsReadOnly = !this.IsEnabled;
+        }
+
+        /// <summary>
+        /// Set by the detail view's field: the box takes part in Tab and Up/Down navigation.
+        /// </summary>
+        public bool Keyboard_EnableTabAndUpDownNavigations { get; set; }
+
+        /// <summary>
+        /// Name of the referenced table's field whose value the box shows.
+        /// </summary>
+        public string DisplayFieldName { get; set; }
+
+        public bool IsDropDownOpen
+        {
+            get { return this.popupGrid != null && this.popupGrid.IsOpen; }
+            set
+            {
+                if (value)
+                    this.ShowPopup(this.FiltertextBox);
+                else
+                    this.ClosePopup();
+            }
+        }
+
         public bool IsButtonClearVisible
         {
             get { return this.SelectionBoxButtonHelper.IsClearVisible; }

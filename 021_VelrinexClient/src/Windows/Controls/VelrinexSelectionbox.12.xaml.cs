@@ -19,14 +19,14 @@ namespace Velrinex.Client.Windows.Controls
             isLoaded = false;
             try
             {
-                if (IsPopUpOpen)
+                if (IsDropDownOpen)
                 {
                     if (filterChanged)
                     {
                         // Cleared before the await, so a filter change made while DoFilter runs
                         // sets the flag again and is not lost.
                         filterChanged = false;
-                        await DoFilter(true, false, false);
+                        await DisplayDetailViewAsync(true, false, false);
                     }
                 }
                 else if (filterChanged)

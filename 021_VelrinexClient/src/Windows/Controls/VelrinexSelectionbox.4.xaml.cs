@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Editors;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.ServerConnector.Dto;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.DataLayer;
@@ -56,12 +55,12 @@ namespace Velrinex.Client.Windows.Controls
                 cField subField = null;
                 if (detailView != null)
                 {
-                    f = Field.GetField(detailView.DataTable.FieldMapping);
+                    f = Field.GetField(detailView.ConnectorDataTable.FieldMapping);
                     if (f != null)
                     {
                         // The mapping is applied a second time to the resolved field. When that
                         // also resolves, its Object is preferred over the first field's.
-                        subField = f.GetField(detailView.DataTable.FieldMapping);
+                        subField = f.GetField(detailView.ConnectorDataTable.FieldMapping);
                     }
                 }
                 // Without a detail view, f stays null, so resolution falls through to

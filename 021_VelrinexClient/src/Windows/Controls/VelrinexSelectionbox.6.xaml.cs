@@ -29,7 +29,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async void ComboBox_KeyDown(object sender, KeyEventArgs e)
         {
-            this.LogMessage(NameLookup.GetString(197378) + this.Name, null, NameLookup.GetString(197444));
+            this.Log(NameLookup.GetString(197378) + this.Name, null, NameLookup.GetString(197444));
 
             try
             {
@@ -50,7 +50,7 @@ namespace Velrinex.Client.Windows.Controls
                             // second time.
                             this.filterChanged = false;
                             this.isFilterActive = true;
-                            await this.DoFilter(false, false, true);
+                            await this.DisplayDetailViewAsync(false, false, true);
                         }
 
                         e.Handled = true;
@@ -70,7 +70,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         this.filterChanged = true;
                         this.SelectedText = this.FiltertextBox.Text;
-                        this.PopupOwner.IsPopupOpen = false;
+                        this.IsDropDownOpen = false;
                         this.openedHandler?.Invoke(this, EventArgs.Empty);
                         return;
                     }
@@ -112,10 +112,10 @@ namespace Velrinex.Client.Windows.Controls
 
                 if (Keyboard.Modifiers == ModifierKeys.None && e.Key == Key.Insert && !this.IsReadOnly)
                 {
-                    if (this.detailView?.ActiveContent is VelrinexControlField)
+                    if (this.detailView?.ActiveControl is VelrinexControlField)
                     {
                         this.IsKeyboardInput = true;
-                        this.detailView.NavigateField((VelrinexControlField)this.detailView.ActiveContent, NameLookup.GetString(57178), false);
+                        this.detailView.HandleAdorner((VelrinexControlField)this.detailView.ActiveControl, NameLookup.GetString(57178), false);
                     }
 
                     // Insert is consumed even when the active content is not a field, so the key
@@ -127,27 +127,27 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     if (e.Key == Key.I && !this.IsReadOnly)
                     {
-                        if (this.detailView?.ActiveContent is VelrinexControlField)
+                        if (this.detailView?.ActiveControl is VelrinexControlField)
                         {
                             this.IsKeyboardInput = true;
-                            this.detailView.NavigateField((VelrinexControlField)this.detailView.ActiveContent, NameLookup.GetString(57224), false);
+                            this.detailView.HandleAdorner((VelrinexControlField)this.detailView.ActiveControl, NameLookup.GetString(57224), false);
                         }
 
                         e.Handled = true;
                     }
                     else if ((e.Key == Key.Add || e.Key == Key.OemPlus) && !this.IsReadOnly)
                     {
-                        if (this.detailView?.ActiveContent is VelrinexControlField)
+                        if (this.detailView?.ActiveControl is VelrinexControlField)
                         {
                             this.IsKeyboardInput = true;
-                            this.detailView.NavigateField((VelrinexControlField)this.detailView.ActiveContent, NameLookup.GetString(57178), false);
+                            this.detailView.HandleAdorner((VelrinexControlField)this.detailView.ActiveControl, NameLookup.GetString(57178), false);
                         }
 
                         e.Handled = true;
                     }
                     else if (e.Key == Key.F && !this.IsReadOnly)
                     {
-                        if (this.detailView?.ActiveContent is VelrinexControlField)
+                        if (this.detailView?.ActiveControl is VelrinexControlField)
                         {
                             await this.ShowSearchAsync();
                         }
@@ -165,10 +165,10 @@ namespace Velrinex.Client.Windows.Controls
 
                 if (Keyboard.Modifiers == (ModifierKeys.Alt | ModifierKeys.Control) && e.Key == Key.I && !this.IsReadOnly)
                 {
-                    if (this.detailView?.ActiveContent is VelrinexControlField)
+                    if (this.detailView?.ActiveControl is VelrinexControlField)
                     {
                         this.IsKeyboardInput = true;
-                        this.detailView.NavigateField((VelrinexControlField)this.detailView.ActiveContent, NameLookup.GetString(57224), true);
+                        this.detailView.HandleAdorner((VelrinexControlField)this.detailView.ActiveControl, NameLookup.GetString(57224), true);
                         e.Handled = true;
                     }
                 }
@@ -176,10 +176,10 @@ namespace Velrinex.Client.Windows.Controls
                 // Alt+Insert is the only field action here that does not check IsReadOnly.
                 if (Keyboard.Modifiers == ModifierKeys.Alt && e.Key == Key.Insert)
                 {
-                    if (this.detailView?.ActiveContent is VelrinexControlField)
+                    if (this.detailView?.ActiveControl is VelrinexControlField)
                     {
                         this.IsKeyboardInput = true;
-                        this.detailView.NavigateField((VelrinexControlField)this.detailView.ActiveContent, NameLookup.GetString(57178), true);
+                        this.detailView.HandleAdorner((VelrinexControlField)this.detailView.ActiveControl, NameLookup.GetString(57178), true);
                         e.Handled = true;
                     }
                 }
@@ -218,10 +218,10 @@ namespace Velrinex.Client.Windows.Controls
                                     // is passed, so Enter or Tab does not commit the row that
                                     // merely happens to be focused.
                                     string value = this.isKeyNavigation || !string.IsNullOrEmpty(this.FiltertextBox.Text) ? this.ContentGrid.GetSelectedKey(true) : null;
-                                    await this.SetInput(value, true);
+                                    await this.WildcardFilterSearchWithParameters(value, true);
                                 }
 
-                                // The popup is closed only after SetInput has finished, so
+                                // The popup is closed only after the value has been set, so
                                 // IsCommitting stays true while the value is being written.
                                 this.RegularPopup.IsOpen = false;
                                 this.IsCommitting = false;
@@ -256,7 +256,7 @@ namespace Velrinex.Client.Windows.Controls
                     // value instead of running a filter.
                     if (this.FiltertextBox.Text.Trim().Length == 0)
                     {
-                        await this.SetInput(string.Empty, true);
+                        await this.WildcardFilterSearchWithParameters(string.Empty, true);
                         this.filterChanged = false;
                         e.Handled = true;
                     }
@@ -265,13 +265,13 @@ namespace Velrinex.Client.Windows.Controls
                         this.filterChanged = false;
                         e.Handled = true;
                         this.isFilterActive = true;
-                        await this.DoFilter(false, false, true);
+                        await this.DisplayDetailViewAsync(false, false, true);
                     }
                 }
             }
             catch (Exception ex)
             {
-                this.LogMessage(ex, null, true, global::Common.Logging.LogLevel.Error, NameLookup.GetString(197444));
+                this.Log(ex, null, true, global::Common.Logging.LogLevel.Error, NameLookup.GetString(197444));
             }
         }
     }

@@ -1,6 +1,4 @@
-using Velrinex.Basics;
 using Velrinex.Client.Common;
-using Velrinex.Client.Windows.Controls.BrowseTableController;
 using System;
 using System.Windows;
 using System.Windows.Input;
@@ -41,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch(Exception e)
             {
-                LogError(e, Get("DE.QAUE.PHELOPAM"));
+                this.LogError(e, Get("DE.QAUE.PHELOPAM"));
             }
         }
 
@@ -67,7 +65,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception e)
             {
-                LogError(e, Get("DE.KYSX.QOAEPQPX"));
+                this.LogError(e, Get("DE.KYSX.QOAEPQPX"));
             }
         }
     }
