@@ -110,7 +110,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 newElement = desktopElement.ParentElement;
             }
-            return await CloseAnyHowElement(element, newElement, dontCloseTab);
+            return await CloseSelectedTab(element as FrameworkElement, jumpToParentTab, dontCloseTab, true, newElement as FrameworkElement, false);
         }
 
         internal DesktopElement GetDesktopElement(UIElement element)
@@ -142,7 +142,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
 
-            return await CloseAnyHowElement(element, newElement, null, false, dontCloseTab, refreshNewElement);
+            return await CloseSelectedTab(element as FrameworkElement, jumpToParentTab, dontCloseTab, true, newElement as FrameworkElement, refreshNewElement);
         }
 
         public async Task<bool> CloseElement(UIElement uiElement, UIElement newElement, bool activateElement, bool dontCloseTab = false, bool jumpToParent = true, bool refreshNewElement = false)
@@ -156,7 +156,7 @@ namespace Velrinex.Client.Windows.Controls
                 newElement = BreadCrumb.Parent as TabControl;
             }
 
-            var closed = await CloseAnyHowElement(uiElement, newElement, activateElement, null, false, dontCloseTab, refreshNewElement);
+            var closed = await CloseSelectedTab(uiElement as FrameworkElement, jumpToParent, dontCloseTab, activateElement, newElement as FrameworkElement, refreshNewElement);
 
             return closed;
         }

@@ -27,14 +27,14 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				if (Content is VelrinexGrid)
 				{
-					setCaption(a_mg_Grid.Caption, null);
+					setCaption(a_mg_Grid.ObjectCaption, null);
 					setIcon(new IconSetProperties(DateTime.Now, true, ""));
 					await a_mg_Grid.RefreshAsync(false);
 				}
 				else if (Content is VelrinexDetailViewEx a_ex_DetailView &&
 				         DetailContainer?.Content is VelrinexGrid a_mg_DetailGrid)
 				{
-					setCaption(a_mg_Grid.Caption, null);
+					setCaption(a_mg_Grid.ObjectCaption, null);
 					setIcon(new IconSetProperties(DateTime.Now, false, ""));
 					await a_ex_DetailView.loadGridAsync(a_mg_DetailGrid);
 				}
@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
 			// during a drag.
 			if (element is VelrinexDetailViewEx a_ex_Element && !isDragging)
 			{
-				setCaption(a_ex_Element.Caption, null);
+				setCaption(a_ex_Element.TabCaption, null);
 				setIcon(new IconSetProperties(DateTime.Now, true, ""));
 				await a_ex_Element.loadGridAsync(a_ex_Element.Grid);
 			}

@@ -236,7 +236,7 @@ namespace Velrinex.Client.Windows.Controls
                     // a main object reports just its own GUID even when a detail grid is present.
                     if (string.Equals(this.DatabaseLayer.GetObjectType(this.ActiveDetailViewEx.Lurch.Name), "MainObject", StringComparison.OrdinalIgnoreCase))
                     {
-                        retVal.Add(this.ActiveDetailViewEx.ObjectGuid);
+                        retVal.Add(this.ActiveDetailViewEx.ActiveGUID);
                     }
                     else
                     {
@@ -245,7 +245,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 else
                 {
-                    retVal.Add(this.ActiveDetailViewEx.ObjectGuid);
+                    retVal.Add(this.ActiveDetailViewEx.ActiveGUID);
                 }
             }
             else
@@ -326,7 +326,7 @@ namespace Velrinex.Client.Windows.Controls
                     var ufv = new UniqueFieldValue
                     {
                         FieldName = "GUID",
-                        Value = this.ActiveDetailViewEx.ObjectGuid
+                        Value = this.ActiveDetailViewEx.ActiveGUID
                     };
                     var uniq = new UniqueFieldValues { ufv };
                     retVal.Add(uniq);

@@ -41,7 +41,7 @@ namespace Velrinex.Client.Windows.Controls
                     if (dbs != null && dbs.ContainsKey(@object.Collection))
                     {
                         parentGuidFieldName = dbs[@object.Collection].parentguidfieldname;
-                        parentGuid = hit.Guid;
+                        parentGuid = hit.ActiveGUID;
                     }
                 }
             }

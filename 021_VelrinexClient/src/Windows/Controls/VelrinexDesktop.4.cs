@@ -53,7 +53,7 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
             if (this.splitContainerControl.Panel2.Content is VelrinexGrid)
                 ret = (this.splitContainerControl.Panel2.Content as VelrinexGrid).GetSelectedGUIDS();
             else
-                ret.Add(((VelrinexDetailViewEx)this.MainContent).GetObjectGUID());
+                ret.Add(((VelrinexDetailViewEx)this.MainContent).ActiveGUID);
         }
         else if (this.DesktopMenu?.DesktopContentElements?.CurrElement?.UIElement is VelrinexObject)
         {

@@ -62,11 +62,11 @@ namespace Velrinex.Client.Windows.Controls
 
                     // A stored design id overrides the proposed name with the name loaded from the
                     // server. With no matching row, the name chosen above stays.
-                    if (!string.IsNullOrEmpty(grid.SelectedDesignId))
+                    if (!string.IsNullOrEmpty(grid.LastDesignGUID))
                     {
                         designTable = new ServerConnectorDataTable(Connector, NameLookup.GetString(17140), (cFieldNames)null);
                         cFilter filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, grid.SelectedDesignId));
+                        filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, grid.LastDesignGUID));
                         await designTable.Open(filter, null);
 
                         if (designTable.Table.Rows.Count > 0)
@@ -124,11 +124,11 @@ namespace Velrinex.Client.Windows.Controls
                     else if (ActiveDetailViewEx.SelectedDesignName != null)
                         designName = ActiveDetailViewEx.SelectedDesignName;
 
-                    if (!string.IsNullOrEmpty(ActiveDetailViewEx.SelectedDesignId))
+                    if (!string.IsNullOrEmpty(ActiveDetailViewEx.LastDesignGUID))
                     {
                         designTable = new ServerConnectorDataTable(Connector, NameLookup.GetString(17140), (cFieldNames)null);
                         cFilter filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, ActiveDetailViewEx.SelectedDesignId));
+                        filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, ActiveDetailViewEx.LastDesignGUID));
                         await designTable.Open(filter, null);
 
                         if (designTable.Table.Rows.Count > 0)
@@ -169,7 +169,7 @@ namespace Velrinex.Client.Windows.Controls
                         }
                         catch (Exception ex)
                         {
-                            this.Log(ex, string.Format(NameLookup.GetString(206556), ActiveDetailViewEx?.Caption), false, global::Common.Logging.LogLevel.Error, NameLookup.GetString(192820));
+                            this.Log(ex, string.Format(NameLookup.GetString(206556), ActiveDetailViewEx?.TabCaption), false, global::Common.Logging.LogLevel.Error, NameLookup.GetString(192820));
                         }
                     }
                     finally

@@ -162,11 +162,11 @@ namespace Velrinex.Client.Windows.Controls
                             serverName = grid.SelectedDesignName;
                         }
 
-                        if (!string.IsNullOrEmpty(grid.DesignKey))
+                        if (!string.IsNullOrEmpty(grid.LastDesignGUID))
                         {
                             ServerConnectorDataTable serverTable = new ServerConnectorDataTable(Connector, NameLookup.GetString(17140), (cFieldNames)null);
                             cFilter filter = new cFilter();
-                            filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, grid.DesignKey));
+                            filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), eFieldComparison.Equal, grid.LastDesignGUID));
                             await serverTable.Open(filter, null);
 
                             if (serverTable.Table.Rows.Count > 0)

@@ -58,7 +58,7 @@ namespace Velrinex.Client.Windows.Controls
                     if (childObjects != null && childObjects.ContainsKey(obj.Name))
                     {
                         parentGuidFieldName = childObjects[obj.Name].ParentGuidFieldName;
-                        parentGuid = parentDetailView.ObjectGuid;
+                        parentGuid = parentDetailView.ActiveGUID;
                     }
                 }
             }

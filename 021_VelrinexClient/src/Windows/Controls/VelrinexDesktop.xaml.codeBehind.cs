@@ -336,12 +336,12 @@ namespace Velrinex.Client.Windows.Controls
 			VelrinexDetailViewEx detailView = this.MainContent as VelrinexDetailViewEx;
 			if (detailView != null && detailView.IsHierarchical)
 			{
-				return detailView.Title;
+				return detailView.TabCaption;
 			}
 			VelrinexGrid grid = this.MainContent as VelrinexGrid;
 			if (grid != null && grid.IsHierarchical)
 			{
-				return grid.Title;
+				return grid.ObjectCaption;
 			}
 			return null;
 		}
