@@ -53,7 +53,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent
             VelrinexGrid? detailGrid = detailView.gridDetail;
             if (detailGrid != null && detailGrid.GridType == GridType.Normal && DataGrid != null)
             {
-                await DataGrid.RefreshAsync();
+                await DataGrid.RefreshAsync(false);
             }
 
             // Dialog-hosted views are closed by the handler, not by tab navigation.

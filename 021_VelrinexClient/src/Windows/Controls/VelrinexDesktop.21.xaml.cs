@@ -128,7 +128,7 @@ namespace Velrinex.Client.Windows.Controls
                         VelrinexGrid grid = this.DataGrid;
                         // If there is no grid, this awaits a completed task, so the success
                         // message still appears.
-                        await (grid?.RefreshAsync() ?? Task.CompletedTask);
+                        await (grid?.RefreshAsync(false) ?? Task.CompletedTask);
 
                         // This is reached only if both the server action and the grid refresh
                         // finished without throwing.

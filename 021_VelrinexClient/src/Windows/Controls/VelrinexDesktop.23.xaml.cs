@@ -154,7 +154,7 @@ namespace Velrinex.Client.Windows.Controls
                 ButtonDesign.Visibility = Visibility.Visible;
                 await LoadLayoutAsync(detailView, null);
                 await UpdateDebugInformationAsync(null, false);
-                await (MainContent as VelrinexDetailViewEx).RefreshAsync(false);
+                await (MainContent as VelrinexDetailViewEx).RefreshAsync();
             }
             else
             {

@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls
                 ((UIElement)Content).Focus();
                 // Only a detail view is refreshed after being shown again.
                 if (Content is VelrinexDetailViewEx detailView)
-                    await detailView.RefreshAsync(false);
+                    await detailView.RefreshAsync();
             }
             // Runs even when the stack was empty and nothing was removed.
             SetActiveElement(null);

@@ -53,7 +53,7 @@ namespace Velrinex.Client.Windows.Controls
         IServerConnectorDataTable table = await Connector.CopyObjectAsync(objectName, copyGuid, newFields);
         // Runs before the copy is opened, even when no table comes back. With no grid it awaits a
         // completed task.
-        await (DataGrid?.RefreshAsync() ?? Task.CompletedTask);
+        await (DataGrid?.RefreshAsync(false) ?? Task.CompletedTask);
         // A null or empty result skips opening, but the success message below is still shown.
         if (table != null && table.Fields.Count > 0)
         {

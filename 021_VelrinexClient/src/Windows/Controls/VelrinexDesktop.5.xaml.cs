@@ -27,7 +27,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
     {
         // Only a detail view as content gets its focus restored; for any other content this does
         // nothing.
-        if (this.FindContentPlaceHolder() is not VelrinexDetailViewEx contentPlaceHolder)
+        if (this.MainContent is not VelrinexDetailViewEx contentPlaceHolder)
         {
             return;
         }
@@ -81,7 +81,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
 
         // The existing search text is selected only when the menu is the current content, so
         // typing replaces it there; other content leaves the text and caret as they are.
-        if (this.FindContentPlaceHolder() is DesktopMenu)
+        if (this.MainContent is DesktopMenu)
         {
             TextBoxSearchV2.SelectAll();
         }
@@ -123,7 +123,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
     public void ShowSettings()
     {
         // cast the content to a correct interface
-        IDesktopUserControlWithSettings? userControlWithDesignerSettings = this.FindContentPlaceHolder() as IDesktopUserControlWithSettings;
+        IDesktopUserControlWithSettings? userControlWithDesignerSettings = this.MainContent as IDesktopUserControlWithSettings;
 
         if (userControlWithDesignerSettings is not null)
         {
@@ -142,7 +142,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
     public bool HasDesignSettings()
     {
         // check if the element exists
-        if (this.FindContentPlaceHolder() is IDesktopUserControlWithSettings)
+        if (this.MainContent is IDesktopUserControlWithSettings)
         {
             // return the result of the child element
             return true;
@@ -215,7 +215,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
     /// </summary>
     private void OnGridMouseDown(object sender, MouseButtonEventArgs e)
     {
-        if (this.FindContentPlaceHolder() is VelrinexGrid dataTable)
+        if (this.MainContent is VelrinexGrid dataTable)
         {
             // Only a grid as content gets focus on a mouse press; other content is left alone.
             dataTable.Focus();
@@ -267,9 +267,9 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
     /// </summary>
     public void RefreshActionButton()
     {
-        // FindContentPlaceHolder is called twice; a grid or a detail view as the current content
+        // MainContent is read twice; a grid or a detail view as the current content
         // both take the collapse path.
-        if (this.FindContentPlaceHolder() is VelrinexGrid || this.FindContentPlaceHolder() is VelrinexDetailViewEx)
+        if (this.MainContent is VelrinexGrid || this.MainContent is VelrinexDetailViewEx)
         {
             IEnumerable<VelrinexCommand> commands = ButtonBarStatic.Children.OfType<VelrinexCommand>();
 

@@ -41,7 +41,7 @@ namespace Velrinex.Client.Windows.Controls
                         // the grid keeps its current view and is just refreshed.
                         if (selectedSetting != null)
                             newGrid.InitSimpleList(selectedSetting, "Default View", false);
-                        await newGrid.RefreshAsync();
+                        await newGrid.RefreshAsync(false);
                     }
                 }
                 else
