@@ -194,9 +194,9 @@ namespace Velrinex.Client
                 }
 
                 var menuSource = desktopMenu.DockHost.DocumentPanel?.Content;
-                if (menuSource is VelrinexDesktop smenu && smenu.MenuItem != null)
+                if (menuSource is VelrinexDesktop smenu && smenu.DesktopMenu != null)
                 {
-                    (smenu.MenuItem as DesktopMenu).Refresh();
+                    (smenu.DesktopMenu as DesktopMenu).Refresh();
                 }
             }
             catch (Exception exc)

@@ -152,7 +152,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 IsSearchEnabled = false;
                 ButtonDesign.Visibility = Visibility.Visible;
-                await LoadLayoutAsync(detailView, null);
+                await LoadLayout(detailView);
                 await UpdateDebugInformationAsync(null, false);
                 await (MainContent as VelrinexDetailViewEx).RefreshAsync();
             }
@@ -186,7 +186,7 @@ namespace Velrinex.Client.Windows.Controls
                 if (activeGrid.ObjectName == string.Empty)
                     await activeGrid.InitializeAsync();
 
-                await LoadLayoutAsync(activeGrid, null);
+                await LoadLayout(activeGrid);
                 await UpdateDebugInformationAsync(null, false);
 
                 // A saved filter that is already active on the grid is only flagged; otherwise the

@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
                         // If no row matches the key, the earlier choice of name is kept.
                         if (serverTable.Table.Rows.Count > 0)
                         {
-                            serverName = serverTable.FirstRow[NameLookup.GetString(6404)].ToString().Trim();
+                            serverName = serverTable.Table.Rows[0][NameLookup.GetString(6404)].ToString().Trim();
                         }
                     }
 
@@ -112,7 +112,7 @@ namespace Velrinex.Client.Windows.Controls
                             ServerConnectorDataTable serverTable = new ServerConnectorDataTable(Connector, NameLookup.GetString(17140), fieldNames);
                             cFilter filter = new cFilter();
                             // The saved design is looked up by database, kind and exact trimmed
-                            // name to get its server id. FirstRow is assumed to exist because the
+                            // name to get its server id. The first row is assumed to exist because the
                             // save just succeeded.
                             filter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17108), eFieldComparison.Equal, Connector.GetDatabaseObjectGUID(DatabaseName)));
                             filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(17088), eFieldComparison.Equal, NameLookup.GetString(91126)));
@@ -122,9 +122,9 @@ namespace Velrinex.Client.Windows.Controls
                             // The content is written against the id found above. That same id is
                             // then stored on the element before the designs are reloaded, so the
                             // reload sees the new entry.
-                            await DesignFileWriter.WriteAsync(Connector, DatabaseName, true, true, NameLookup.GetString(91126), ActiveElement.DesignContent, Convert.ToInt64(serverTable.FirstRow[NameLookup.GetString(17076)]));
+                            await DesignFileWriter.WriteAsync(Connector, DatabaseName, true, true, NameLookup.GetString(91126), ActiveElement.DesignContent, Convert.ToInt64(serverTable.Table.Rows[0][NameLookup.GetString(17076)]));
 
-                            ActiveElement.DesignId = Convert.ToInt64(serverTable.FirstRow[NameLookup.GetString(17076)]);
+                            ActiveElement.DesignId = Convert.ToInt64(serverTable.Table.Rows[0][NameLookup.GetString(17076)]);
                             await ActiveElement.ReloadDesignsAsync();
 
                             // The dialog's option decides whether the new design is applied right
@@ -171,7 +171,7 @@ namespace Velrinex.Client.Windows.Controls
 
                             if (serverTable.Table.Rows.Count > 0)
                             {
-                                serverName = serverTable.FirstRow[NameLookup.GetString(6404)].ToString().Trim();
+                                serverName = serverTable.Table.Rows[0][NameLookup.GetString(6404)].ToString().Trim();
                             }
                         }
 
