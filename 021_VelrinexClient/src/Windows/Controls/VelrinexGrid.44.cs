@@ -23,13 +23,13 @@ namespace Velrinex.Client.Windows.Controls {
   public partial class VelrinexGrid : System.Windows.Controls.UserControl, IDatabaseObjectContainer, IDesktop {
     /// <summary>
     /// Releases the previous table before replacing it. The handler fires only after SetDataTable
-    /// has finished, so listeners see the grid already showing the new table. If SetDataTable
+    /// has finished, so listeners see the grid already showing the new table. If SetItemSource
     /// throws, the new wrapper is still stored and the event is skipped.
     /// </summary>
     private async Task SetConnectorDataTable(ServerConnectorDataTable dt, bool setFieldNames = true) {
       this.connectorDataTable2?.Table?.Dispose();
       this.connectorDataTable2 = dt;
-      await this.SetDataTable(this.connectorDataTable2.Table, setFieldNames);
+      await this.SetItemSource(this.connectorDataTable2.Table, setFieldNames);
       this.setConnectorDataTableHandler?.Invoke(this, new GridSetConnectorDataTableEventArgs(dt));
     }
     /// <summary>
@@ -40,7 +40,7 @@ namespace Velrinex.Client.Windows.Controls {
       try {
         await this.SetConnectorDataTable(await dt);
       } catch (Exception e) {
-        Util.Error(this, e, "The data table could not be loaded.");
+        this.LogError("The data table could not be loaded.", e);
       }
     }
 

@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 if (element.Name == "" && element.Value == variableName)
                 {
-                    matchedName = element.Value;
+                    matchedName = element.ValueString;
                 }
 
                 if (element.Name != "")
