@@ -22,7 +22,7 @@ namespace Velrinex.Client.Windows.Controls {
   /// </summary>
   public partial class VelrinexGrid : System.Windows.Controls.UserControl, IDatabaseObjectContainer, IDesktop {
     /// <summary>
-    /// Releases the previous table before replacing it. The handler fires only after SetDataTable
+    /// Releases the previous table before replacing it. The handler fires only after SetItemSource
     /// has finished, so listeners see the grid already showing the new table. If SetItemSource
     /// throws, the new wrapper is still stored and the event is skipped.
     /// </summary>
