@@ -18,31 +18,31 @@
          public async Task<cFields> GetFieldsFilled_Async()
          {
              cFields fields = new cFields();
-             cFields sourceFields = this.tableInfo.Fields;
+             cFields sourceFields = this.ConnectorDataTable.Fields;
  
              if (sourceFields != null)
              {
                  // ContainsKey is checked lazily while fields fills, so a column whose field
                  // appears twice is added only once. The first occurrence keeps its place.
-                 foreach (cField field in this.AllFields.Cast<GridColumn>().Select(col => sourceFields[col.FieldName]).Where(follow => follow != null && follow.IsDxVisible).Where(follow => !fields.ContainsKey(follow.cEndName)))
+                 foreach (cField field in this.gridDataControl1.Columns.Cast<GridColumn>().Select(col => sourceFields[col.FieldName]).Where(follow => follow != null && follow.ControlVisible).Where(follow => !fields.ContainsKey(follow.Name)))
                  {
-                     fields.Add(field.cEndName, field);
+                     fields.Add(field.Name, field);
                  }
  
                  // Sorted fields come after the grid columns, so a field already taken from a
                  // column keeps its position.
-                 foreach (cField field in this.gridDataControl1.SortInfo.Where(sort => sort != null && !string.IsNullOrEmpty(sort.FieldName)).Select(sort => sourceFields[sort.FieldName]).Where(field => field != null && field.IsVisible).Where(field => !fields.ContainsKey(field.cEndName)))
+                 foreach (cField field in this.gridDataControl1.SortInfo.Where(sort => sort != null && !string.IsNullOrEmpty(sort.FieldName)).Select(sort => sourceFields[sort.FieldName]).Where(field => field != null && field.ControlVisible).Where(field => !fields.ContainsKey(field.Name)))
                  {
-                     fields.Add(field.cEndName, field);
+                     fields.Add(field.Name, field);
                  }
              }
  
              // When tableInfo.Fields is null, only this server list fills the result.
-             sourceFields = await this.tableInfo.Connector.GetFields_Async(this.tableInfo.cHttpPath, false);
+             sourceFields = await this.Connector.GetObjectFields(this.ObjectName, false);
  
              // Server entries are keyed by their dictionary key, and fields already taken from the
              // grid are not replaced.
-             foreach (var argument in sourceFields.Where(argument => argument.Value.Visible).Where(argument => !fields.ContainsKey(argument.Key)))
+             foreach (var argument in sourceFields.Where(argument => argument.Value.ControlVisible).Where(argument => !fields.ContainsKey(argument.Key)))
              {
                  fields.Add(argument.Key, argument.Value);
              }

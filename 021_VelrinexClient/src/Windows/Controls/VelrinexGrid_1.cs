@@ -66,7 +66,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // ToArray takes a snapshot of the matching fields so that updateColumn can change the
             // grid while the loop runs.
-            var Fields = this.ConnectorDataTable.Fields.Where(x => x.Value.ShowGridColumn == true).ToArray();
+            var Fields = this.ConnectorDataTable.Fields.Where(x => x.Value.ControlVisible == true).ToArray();
 
             foreach (var Field in Fields)
             {
