@@ -183,7 +183,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         /// </summary>
         public override async Task<object> LoadData(bool force = false)
         {
-            var connector = Server?.Connector as IServerConnector;
+            var connector = Connector;
             if (connector == null)
                 return null;
 
