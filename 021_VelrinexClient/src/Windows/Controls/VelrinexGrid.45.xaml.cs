@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
         private async Task ReloadGridAsync()
         {
             VelrinexGrid velrinexGrid = this;
-            await velrinexGrid.LoadDataAsync(false);
+            await velrinexGrid.RefreshAsync(false);
         }
     }
 }

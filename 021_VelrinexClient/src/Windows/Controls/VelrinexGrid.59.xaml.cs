@@ -119,7 +119,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             // A forced filter replaces the built one completely, but the steps above still run for
             // their side effects on the UI and state.
-            await this.LoadDataAsync(forcedFilter ?? filter);
+            await this.ApplyFilterAsync(forcedFilter ?? filter);
             this.gridDataControl1.RefreshData();
             this.LogDebug(NameLookup.GetString(195852) + this.Name + NameLookup.GetString(195948), null, NameLookup.GetString(195828));
         }
