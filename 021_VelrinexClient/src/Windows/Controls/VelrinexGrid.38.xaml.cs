@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
 
                         // In a read-only grid, Escape is not consumed here; it falls through to
                         // the Escape case further down.
-                        if (editorKey == Key.Escape && IsEditable)
+                        if (editorKey == Key.Escape && !isReadOnly)
                         {
                             gridDataControl1.View.HideEditor();
                             e.Handled = true;
@@ -128,7 +128,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                 }
 
-                if (IsEditable && !e.Handled)
+                if (!isReadOnly && !e.Handled)
                 {
                     // With no open editor, Left and Right are swallowed so the focused cell does
                     // not move sideways.
@@ -190,14 +190,14 @@ namespace Velrinex.Client.Windows.Controls
                                 break;
 
                             case Key.Up:
-                                // The false argument is passed to both MovePrevious and MoveNext;
-                                // what it controls is defined in those methods.
-                                MovePrevious(false);
+                                // The false argument is passed to both MoveUp and MoveDown: the
+                                // move does not extend the selection.
+                                MoveUp(false);
                                 e.Handled = true;
                                 break;
 
                             case Key.Down:
-                                MoveNext(false);
+                                MoveDown(false);
                                 e.Handled = true;
                                 break;
 
@@ -266,7 +266,7 @@ namespace Velrinex.Client.Windows.Controls
                                 // unhandled.
                                 if (!gridDataControl1.View.IsEditing && gridDataControl1.View.SearchControl != null && !gridDataControl1.View.SearchControl.IsKeyboardFocused)
                                 {
-                                    SelectAllRows();
+                                    SelectAll();
                                     e.Handled = true;
                                 }
                                 break;

@@ -222,7 +222,7 @@ namespace Velrinex.Client.Windows.Controls
                             gridColumn.VisibleIndex = drData["visibleindex"].ConvertToInt();
 
                             //StdWidth
-                            if (drData["nwidth"] != DBNull.Value)
+                            if (drData["nwidth"] != System.DBNull.Value)
                             {
                                 // A direct cast, so the stored width must be boxed as int. Another
                                 // numeric type would throw here.

@@ -90,11 +90,11 @@ namespace Velrinex.Client.Windows.Controls
 					{
 						if (IsDataTruncated)
 						{
-							ShowInfoMessage(string.Format(Properties.Resources.InfoTruncatedFormat, MaxRowCount), true);
+							ShowInfo(string.Format(Properties.Resources.InfoTruncatedFormat, MaxRowCount), true);
 						}
 						else if (dt.Table != null && dt.Table.Rows.Count == 0)
 						{
-							ShowInfoMessage(Properties.Resources.InfoNoRecords, true);
+							ShowInfo(Properties.Resources.InfoNoRecords, true);
 						}
 						else
 						{
@@ -107,7 +107,7 @@ namespace Velrinex.Client.Windows.Controls
 					{
 						if (IsDataTruncated)
 						{
-							ShowInfoMessage(string.Format(Properties.Resources.InfoTruncatedFormat, MaxRowCount), true);
+							ShowInfo(string.Format(Properties.Resources.InfoTruncatedFormat, MaxRowCount), true);
 						}
 						else
 						{
@@ -120,11 +120,11 @@ namespace Velrinex.Client.Windows.Controls
 					{
 						if (this.GridType == GridType.Report && ReportSettings != null && ReportSettings.HasParameters && !ReportSettings.ParametersApplied)
 						{
-							ShowInfoMessage(Properties.Resources.InfoReportParametersRequired, true);
+							ShowInfo(Properties.Resources.InfoReportParametersRequired, true);
 						}
 						else if (dt.Table != null && dt.Table.Rows.Count == 0)
 						{
-							ShowInfoMessage(Properties.Resources.InfoNoRecords, true);
+							ShowInfo(Properties.Resources.InfoNoRecords, true);
 						}
 						else
 						{
