@@ -145,14 +145,14 @@ namespace Velrinex.Client.Windows.Controls
                     gridDataControl1 = null;
                 }
 
-                // Rows are emptied before the table is disposed, then the wrapper is closed and its
-                // view dropped.
+                // Rows are emptied before the table is disposed, then the wrapper is disposed and its
+                // table dropped.
                 if (ConnectorDataTable?.Table?.Rows != null)
                 {
                     ConnectorDataTable.Table.Rows.Clear();
                     ConnectorDataTable.Table.Dispose();
-                    ConnectorDataTable.Close();
-                    ConnectorDataTable.View = null;
+                    ConnectorDataTable.Dispose();
+                    ConnectorDataTable.Table = null;
                 }
 
                 // Set to null again further down; both assignments run on every full pass.
@@ -162,13 +162,13 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     recordTable.Table.Rows.Clear();
                     recordTable.Table.Dispose();
-                    recordTable.Close();
-                    recordTable.View = null;
+                    recordTable.Dispose();
+                    recordTable.Table = null;
                 }
                 recordTable = null;
 
-                // Close and dropping the view run even when Table is null; the rows are only
-                // cleared and the table disposed when it exists.
+                // Disposing the wrapper and dropping its table run even when Table is null; the rows
+                // are only cleared and the table disposed when it exists.
                 if (dataTable != null)
                 {
                     if (dataTable.Table != null)
@@ -176,8 +176,8 @@ namespace Velrinex.Client.Windows.Controls
                         ClearRows(dataTable.Table.Rows);
                         dataTable.Table.Dispose();
                     }
-                    dataTable.Close();
-                    dataTable.View = null;
+                    dataTable.Dispose();
+                    dataTable.Table = null;
                     dataTable = null;
                 }
 
