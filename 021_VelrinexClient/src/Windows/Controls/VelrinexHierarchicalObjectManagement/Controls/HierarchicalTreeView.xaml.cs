@@ -12,6 +12,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
     using System.Windows.Media;
 
     using Velrinex.Client.Common.DataLayer.ServerClasses;
+    using Velrinex.Client.Common.Logging;
     using Velrinex.Client.Common.ServerConnector;
     using Velrinex.Client.Controls.Dashboard.Extensions;
     using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Interfaces;
@@ -246,7 +247,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
             }
             catch (Exception ex)
             {
-                Client.Common.Logging.SimpleLogger.Instance().Log(this, ex, "Error when loading the tree view items.");
+                this.LogError(ex, "Error when loading the tree view items.");
             }
         }
 
@@ -271,7 +272,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                 this.SelectedRecord = new SelectedRecordModel()
                 {
                     Guid = element.RecordId,
-                    Display = element.RecordShortDescription
+                    Display = element.Name
                 };
             }
             else if (treeView.SelectedItem is ChildObjectTreeViewItemViewModel childObject)
@@ -295,7 +296,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
             // Only record items reload their children; other selections are ignored.
             if (element != null)
             {
-                await element.LoadChildrenAsync();
+                await element.RefreshChildren();
             }
         }
 
@@ -337,15 +338,15 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
 
                 if (element != null)
                 {
-                    await element.DeleteAsync(obj);
+                    await element.Delete(obj);
                     // Reload the level that held the deleted record. A root record has no parent,
                     // so the null guid reloads the whole root list.
-                    await this.LoadChildrenAsync(element.Parent?.RecordGuid);
+                    await this.LoadChildrenAsync(element.Parent?.Guid);
                 }
             }
             catch (Exception ex)
             {
-                Client.Common.Logging.SimpleLogger.Instance().Log(this, ex, "Delete");
+                this.LogError(ex, "Delete");
             }
         }
 
@@ -381,12 +382,12 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                 if (element != null)
                 {
                     cFieldNames fieldNames = new cFieldNames();
-                    cFields fieldsToLoad = await this.Connector.GetColumnsAsync(element.RecordId, false);
+                    cFields fieldsToLoad = await this.Connector.GetObjectFields(element.RecordId, false);
                     fieldNames.AddRange(fieldsToLoad.Select(f => f.Value.Name));
 
                     VelrinexObject data = new VelrinexObject(this, element.RecordId, element.RecordId, fieldNames, true, string.Empty);
                     // The record's short description becomes the caption of the new detail grid.
-                    this.AddNewDetailRecord(this, new GridDetailObjectEventArgs(data, element.RecordShortDescription, false, false));
+                    this.AddNewDetailRecord(this, new GridDetailObjectEventArgs(data, element.Name, false, false));
                 }
             }
 
@@ -399,7 +400,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                 if (parent != null)
                 {
                     cFieldNames fieldNames = new cFieldNames();
-                    cFields fieldsToLoad = await this.Connector.GetColumnsAsync(parent.ChildObject, false);
+                    cFields fieldsToLoad = await this.Connector.GetObjectFields(parent.ChildObject, false);
                     fieldNames.AddRange(fieldsToLoad.Select(f => f.Value.Name));
 
                     VelrinexObject data = new VelrinexObject(this, parent.ChildObject, parent.ChildObject, fieldNames, true, string.Empty);
@@ -422,7 +423,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                 if (element != null)
                 {
                     cFieldNames fieldNames = new cFieldNames();
-                    cFields fieldsToLoad = await this.Connector.GetColumnsAsync(element.RecordId, false);
+                    cFields fieldsToLoad = await this.Connector.GetObjectFields(element.RecordId, false);
                     fieldNames.AddRange(fieldsToLoad.Select(f => f.Value.Name));
 
                     // With a parent, the parent record opens without a field list. Without a
@@ -433,7 +434,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                         : new VelrinexObject(this, this.DatabaseObjectName, this.DatabaseObjectName, fieldNames, true, string.Empty);
                     // The parent's RecordGuid is passed as the caption; for a root record it is
                     // null.
-                    this.AddNewDetailRecord(this, new GridDetailObjectEventArgs(data, element.Parent?.RecordGuid, false, false));
+                    this.AddNewDetailRecord(this, new GridDetailObjectEventArgs(data, element.Parent?.Guid, false, false));
                 }
             }
 
@@ -444,7 +445,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                 if (childObject != null)
                 {
                     cFieldNames fieldNames = new cFieldNames();
-                    cFields fieldsToLoad = await this.Connector.GetColumnsAsync(childObject.ChildObject, false);
+                    cFields fieldsToLoad = await this.Connector.GetObjectFields(childObject.ChildObject, false);
                     fieldNames.AddRange(fieldsToLoad.Select(f => f.Value.Name));
 
                     // The grid opens the record that owns the child object, using the child
@@ -539,7 +540,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
             }
             catch (Exception ex)
             {
-                Client.Common.Logging.SimpleLogger.Instance().Log(this, ex, null, true, global::Common.Logging.LogLevel.Error,
+                this.LogError(ex,
                     "Error when populating the context menu.");
             }
         }
@@ -616,7 +617,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
             }
             catch (Exception ex)
             {
-                Client.Common.Logging.SimpleLogger.Instance().Log(this, ex, "Error when filtering the tree view items.");
+                this.LogError(ex, "Error when filtering the tree view items.");
             }
         }
 
@@ -669,7 +670,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
 
                 if (item != null)
                 {
-                    await item.LoadChildrenAsync();
+                    await item.RefreshChildren();
                 }
             }
         }

@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
 
          // The lock serializes adds from parallel workers, and field names arrive in no fixed
          // order.
-         Parallel.ForEach((await connector.readFields(model.ObjectTypeName, false)).Select((f)=>f.Value.Name),(n)=>{ lock (fields) fields.Add(n); });
+         Parallel.ForEach((await connector.GetObjectFields(model.ObjectTypeName, false)).Select((f)=>f.Value.Name),(n)=>{ lock (fields) fields.Add(n); });
 
          VelrinexObject genericobject = new VelrinexObject(model.ObjectTypeName, model.ObjectTypeName, model.ObjectTypeName, false);
 
