@@ -190,24 +190,24 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
             // The menu is built only on the first export; later calls reuse it and attach the
             // handler a single time.
             this.SetupMenus();
-            this.PopupMenuManager.OpenMenu(PivotGridControl, PivotGridControl, PlacementMode.Mouse);
+            this.PopupMenu.Show(PivotGridControl, PivotGridControl, PlacementMode.Mouse);
         }
 
         private void SetupMenus()
         {
             // This early return keeps menu items and the OnMenuDoMethod subscription from being
             // added twice.
-            if (this.PopupMenuManager != null)
+            if (this.PopupMenu != null)
                 return;
 
-            this.PopupMenuManager = new Velrinex.Forms.VelrinexPopupMenu();
-            this.PopupMenuManager.AddTitleMenu("Export", "Pivot-Tabelle".Translate());
-            // Items[0] is the title menu added just above, so this call must stay after
+            this.PopupMenu = new Velrinex.Forms.VelrinexPopupMenu();
+            this.PopupMenu.AddGroup("Export", "Pivot-Tabelle".Translate());
+            // Groups[0] is the group added just above, so this call must stay after
             // AddTitleMenu.
-            this.PopupMenuManager.AddButtonMenu(this.PopupMenuManager.Items[0], "Excel", "Als Excel-Datei exportieren ...".Translate(), null);
-            this.PopupMenuManager.AddButtonMenu(this.PopupMenuManager.Items[0], "Html", "Als HTML-Datei exportieren ...".Translate(), null);
-            this.PopupMenuManager.AddButtonMenu(this.PopupMenuManager.Items[0], "Print", "Drucken ...".Translate(), null);
-            this.PopupMenuManager.OnMenuDoMethod += this.HandlePopupMenuAction;
+            this.PopupMenu.Additem(this.PopupMenu.Groups[0], "Excel", "Als Excel-Datei exportieren ...".Translate(), null);
+            this.PopupMenu.Additem(this.PopupMenu.Groups[0], "Html", "Als HTML-Datei exportieren ...".Translate(), null);
+            this.PopupMenu.Additem(this.PopupMenu.Groups[0], "Print", "Drucken ...".Translate(), null);
+            this.PopupMenu.DoMethod += this.HandlePopupMenuAction;
         }
 
         private async void HandlePopupMenuAction(object sender, Velrinex.Forms.PopupMenuDoMethodEventArgs e)
