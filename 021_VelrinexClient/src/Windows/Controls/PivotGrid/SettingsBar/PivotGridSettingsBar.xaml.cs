@@ -86,11 +86,11 @@ public partial class PivotGridSettingsBar : UserControl
         var currentDesign = new DesignSetting
         {
             DatabaseName = PivotGrid.DatabaseName,
-            PivotGridGUID = ReportGuid,
-            PivotGridType = PivotGrid.ReportTypeName
+            ReportGuid = ReportGuid,
+            TypeName = PivotGrid.ReportTypeName
         };
 
-        var textInput = new WindowTextInput(Texts.SaveDesignTitle, Texts.SaveDesignLabel, PivotGrid.CurrentDesign?.Name ?? string.Empty, Visibility.Collapsed, null, false)
+        var textInput = new WindowTextInput(Texts.SaveDesignTitle, Texts.SaveDesignLabel, PivotGrid.SelectedDesignSetting?.Name ?? string.Empty, Visibility.Collapsed, null, false)
         {
             Owner = WindowHelper.MainWindow
         };
@@ -107,11 +107,11 @@ public partial class PivotGridSettingsBar : UserControl
 
         // The selection list is refreshed only when the save reports success, but the new design
         // becomes current either way.
-        if (await currentDesign.SaveAsync(PivotGrid.Connector))
+        if (await currentDesign.Save(PivotGrid.Connector))
             await DesignSelection.ResetSelectionAsync(true);
 
         // Assigned after the save so CurrentDesign carries the name the user entered.
-        PivotGrid.CurrentDesign = currentDesign;
+        PivotGrid.SelectedDesignSetting = currentDesign;
     }
 
     private async void BtnSetAsDefaultDesignOnClick(object sender, RoutedEventArgs e)
@@ -120,14 +120,14 @@ public partial class PivotGridSettingsBar : UserControl
         {
             // Replaces the current design with an unnamed one built from the grid's identifiers,
             // so its serialized content becomes the stored default.
-            PivotGrid.CurrentDesign = new DesignSetting
+            PivotGrid.SelectedDesignSetting = new DesignSetting
             {
                 DatabaseName = PivotGrid.DatabaseName,
-                PivotGridGUID = ReportGuid,
-                PivotGridType = PivotGrid.ReportTypeName
+                ReportGuid = ReportGuid,
+                TypeName = PivotGrid.ReportTypeName
             };
 
-            var designContent = PivotGrid.CurrentDesign.Serialize();
+            var designContent = PivotGrid.SelectedDesignSetting.Serialize();
             // Clears the design selection before the default is stored, so no named design appears
             // selected.
             ResetDesignSelection();
@@ -150,12 +150,12 @@ public partial class PivotGridSettingsBar : UserControl
     {
         // CurrentDesign may be null after loading; then the fields are cleared and the layout is
         // set to null.
-        PivotGrid.CurrentDesign = await DesignSettingRepository.LoadAsync(Connector, ReportGuid, setting.GUID);
+        PivotGrid.SelectedDesignSetting = await DesignSettingRepository.LoadAsync(Connector, ReportGuid, setting.GUID);
 
         // Fields are cleared before the layout is applied so fields from the previous design do
         // not remain.
         PivotGrid.Fields.Clear();
-        PivotGrid.DesignLayout = PivotGrid.CurrentDesign?.Layout;
+        PivotGrid.DesignLayout = PivotGrid.SelectedDesignSetting?.Layout;
     }
 
 
