@@ -19,12 +19,12 @@ public partial class VelrinexEMail
         // handlers are never attached twice.
         if (bodyBox == null)
         {
-            bodyBox = new RTFBox(this, VelrinexHelper)
+            bodyBox = new RTFBox(Desktop, VelrinexHelper)
             {
                 FontFamily = new System.Windows.Media.FontFamily("Arial")
             };
 
-            bodyBox.KeyDown += OnKeyDown;
+            bodyBox.KeyDown += OnKeyDownAsync;
             // This lets hyperlinks and embedded elements in the document respond to input.
             bodyBox.SetValue(RichTextBox.IsDocumentEnabledProperty, true);
             bodyBox.DragOver += OnDragOver;

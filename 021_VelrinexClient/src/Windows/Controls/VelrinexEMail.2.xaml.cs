@@ -97,7 +97,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     toBox.LoadSaveRememberControlAndSaveNames();
 
-                    SetLicense(connector);
+                    InitializeRtfBox(connector);
                     bodyBox.LoadSaveRememberControlAndSaveNames();
                     bodyBox.ShowHeader = false;
 

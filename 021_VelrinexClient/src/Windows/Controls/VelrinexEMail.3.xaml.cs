@@ -34,7 +34,7 @@ namespace Velrinex.Client.Windows.Controls
 			try
 			{
 				SetBusy(true);
-				SetContentType(contentType);
+				ContentType = contentType;
 				HideButtons();
 				IsReplyMode = true;
 				ClearAttachments();
@@ -105,7 +105,7 @@ namespace Velrinex.Client.Windows.Controls
 					}
 				}
 
-				SetBodyText(connector);
+				InitializeRtfBox(connector);
 
 
 				if (contentType == EContentType.RTF)
@@ -269,7 +269,7 @@ namespace Velrinex.Client.Windows.Controls
 			saw.BeenAskedCloseSttingsFrame = true;
 
 			//deinstall the control so that it is not accessible any longer
-			saw.RemoveUserControlFromGrid();
+			await saw.CloseElement(this);
 		}
 
 	}

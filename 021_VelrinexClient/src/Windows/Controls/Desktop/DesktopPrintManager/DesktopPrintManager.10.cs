@@ -23,11 +23,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
             if (!refresh)
             {
-                PrintJobModels.PrintJob cachedJob = ActiveJobs.GetByGuid(guid);
+                PrintJobModels.PrintJob cachedJob = Store.FindByGuid(guid);
 
                 if (cachedJob != null)
                 {
-                    result.Design = cachedJob.Design;
+                    result.Value = cachedJob.Value;
                     result.IsActive = cachedJob.IsActive;
                     return result;
                 }
@@ -56,30 +56,30 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             // unchanged.
             if (dataTable.Data.Rows.Count > 0)
             {
-                result.Design = dataTable.Fields[NameLookup.Get(9348)].ValueString;
+                result.Value = dataTable.Fields[NameLookup.Get(9348)].ValueString;
                 result.IsActive = dataTable.Fields[NameLookup.Get(231036)].BoolValue;
 
                 // The open job is looked up again after the await, so a job added meanwhile is
                 // updated rather than duplicated.
-                PrintJobModels.PrintJob job = ActiveJobs.GetByGuid(guid);
+                PrintJobModels.PrintJob job = Store.FindByGuid(guid);
 
                 if (job == null)
                 {
                     job = new PrintJobModels.PrintJob();
-                    ActiveJobs.Add(job);
+                    Store.Add(job);
                 }
 
-                job.Guid = guid;
+                job.GUID = guid;
                 job.Name = dataTable.Fields[NameLookup.Get(6404)].ValueString;
                 job.Content = connector.Decompress(dataTable.Fields[NameLookup.Get(17108)].ValueString);
-                job.Design = result.Design;
+                job.Value = result.Value;
                 job.IsActive = result.IsActive;
 
                 // The file is written only when a row was found; fileName must not be null, and an
                 // empty name skips writing.
                 if (fileName.Length > 0)
                 {
-                    File.WriteAllText(fileName, job.Design, Encoding.UTF8);
+                    File.WriteAllText(fileName, job.Value, Encoding.UTF8);
                 }
             }
 

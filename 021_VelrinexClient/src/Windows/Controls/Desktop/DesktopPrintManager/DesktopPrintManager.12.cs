@@ -138,7 +138,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     {
                         // The old job and cached design for this guid are dropped before
                         // StorePrint, so only the new print remains for the guid.
-                        PrintJobModels.PrintJob printJob = Store.FirstOrDefault(x => x.Guid == guid);
+                        PrintJobModels.PrintJob printJob = Store.FirstOrDefault(x => x.GUID == guid);
 
                         if (printJob != null)
                             Store.Remove(printJob);

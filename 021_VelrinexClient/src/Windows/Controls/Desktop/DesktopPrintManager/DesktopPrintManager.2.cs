@@ -512,7 +512,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                 // not supply the scheme tree.
                 var dataSet = await DataRetriever.RetrieveData<cPrintDesignStructure>(ObjectName, LayoutGuid, RecordGuid, true);
 
-                if (dataSet != null && dataSet.Name != LanguageHelper.TranslateName("overview"))
+                if (dataSet != null && dataSet.Name != Program.Localized("overview"))
                     print.SchemeTree.TreeXML = dataSet.StructureTree;
 
                 DevPrintScriptForm devPrintSForm = new DevPrintScriptForm(ObjectName);
@@ -545,7 +545,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                 BarItem scriptButton = new BarButtonItem()
                 {
-                    Content = LanguageHelper.TranslateName("Skript-Editor"),
+                    Content = Program.Localized("Skript-Editor"),
                     ItemStyle = (Style)Application.Current.Resources["windowMenuButtonItem"],
                     Glyph = UIHelper.DrawImageInMenu("Scripting.ico"),
                     Id = 916,
@@ -615,7 +615,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                 // The design hash uses MD5hash for real datasets and cReplHelper.Md5 otherwise.
                 // DesignEqual holds whichever result applies.
-                if (dataSet != null && dataSet.Name != LanguageHelper.TranslateName("overview"))
+                if (dataSet != null && dataSet.Name != Program.Localized("overview"))
                 {
                     designEqual = MD5hash.GetHashFromString(print.SchemeStr);
 
@@ -695,7 +695,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             {
                 var result = new List<Tuple<string, string>>();
 
-                var localContent = LanguageHelper.TranslateName(template.Content);
+                var localContent = Program.Localized(template.Content);
                 // Pipe characters are stripped before parsing. TranslateName may leave them in the
                 // content.
                 localContent = localContent.Replace("|", "");
@@ -797,7 +797,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
         public async Task<VelrinexEMail> GetExistingVelrinexEMail(VelrinexEMail eMail, string caption)
         {
-			var checkbox = new cDialogCheckbox(LanguageHelper.TranslateName("Bei gleichem Titel bestehende E-Mail anhängen ?"), false);
+			var checkbox = new cDialogCheckbox(Program.Localized("Bei gleichem Titel bestehende E-Mail anhängen ?"), false);
 
 			var result = await cExecutionDialog.DoDialogAsync(DialogBox.EMailSend_WithExistingEMail, true, new List<object> { caption, eMail.To, eMail.MailText }, checkbox);
 

@@ -58,7 +58,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     var items = alias.Split(';', StringSplitOptions.None);
                     // Splitting with None keeps empty pieces from ";;" or a trailing ";", and this
                     // filter drops them. Duplicate names are kept.
-                    aliasItems.AddRange(items.Where(w => !w.IsNullOrEmpty()));
+                    aliasItems.AddRange(items.Where(w => !string.IsNullOrEmpty(w)));
                     reader.ReadLine();
                     // Only the first marker block counts. Any later markers are ignored.
                     break;
@@ -96,7 +96,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     var aliasRow = alias;
                     alias = aliasRow.Substring(11, aliasRow.Length - 11);
                     var items = alias.Split(';', StringSplitOptions.None);
-                    aliasItems.AddRange(items.Where(w => !w.IsNullOrEmpty()));
+                    aliasItems.AddRange(items.Where(w => !string.IsNullOrEmpty(w)));
                     await reader.ReadLineAsync();
                     break;
                 }
