@@ -96,7 +96,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public async Task<bool> CloseElement(UIElement element, bool dontCloseTab)
         {
-            return await CloseDesktop(element, null, true, dontCloseTab, false);
+            return await CloseSelectedTab(element as FrameworkElement, true, dontCloseTab, true, null, false);
         }
 
         #endregion Close desktop

@@ -26,11 +26,11 @@ namespace Velrinex.Client.Windows.Controls
 				stopwatch = new System.Diagnostics.Stopwatch();
 				numberOfServerCalls = Velrinex.Client.Common.ServerConnector.ServerConnector.serverCalls;
 				stopwatch.Start();
-				await this.Invoke(new Func<Task>(async () =>
+				await this.Dispatcher.Invoke(new Func<Task>(async () =>
 				{
 					thisView.Log("Load details");
 					await thisView.ShowDetails(sender, e);
-				}), true);
+				}));
 				stopwatch.Stop();
 				// serverCalls is a shared static counter, so this difference also counts calls
 				// made by any other work that ran during the await, not just ShowDetails.
@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception ex)
 			{
-				this.ThrowError(ex, "Load details");
+				this.LogError(ex, "Load details");
 				// The message box shows the exception message followed by its stack trace.
 				VelrinexMessageBox.Show(string.Concat(ex.Message, Environment.NewLine, ex.StackTrace), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 			}
