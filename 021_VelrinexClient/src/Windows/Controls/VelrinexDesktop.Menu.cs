@@ -14,19 +14,19 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer {
 	/// </summary>
 	private async Task<string> ReadDocumentFromHistoryOrServer(string objectName, string guid)
 	{
-		return await contentLoader.LoadDocumentFromZip(false, objectName, guid);
+		return await contentLoader.OpenDocument(false, objectName, guid);
 	}
 
 
 
 	public async Task<string> ReadDocument(bool openReadonly, string objectName, string guid)
 	{
-		return await contentLoader.LoadDocumentFromZip(openReadonly, objectName, guid);
+		return await contentLoader.OpenDocument(openReadonly, objectName, guid);
 	}
 
 	public async Task<string> ReadObjectFile(DocumentManagement.OpenDocumentDownloadType downloadType, bool forceExternalProcess, string objName, string guid)
 	{
-		return await contentLoader.LoadFile(downloadType, forceExternalProcess, objName, guid);
+		return await contentLoader.OpenDocument(downloadType, forceExternalProcess, objName, guid);
 	}
 
 	/// <summary>
@@ -34,12 +34,12 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer {
 	/// </summary>
 	public async Task NavigateToInvoices(string[] navPoints)
 	{
-		// A new navigator replaces _nav on every call.
-		_nav = new AppLinkNavigator(this);
+		// A new navigator replaces the desktop's app link navigator on every call.
+		linkNavigator = new Desktop.AppLinkNavigator(this);
 
-		// Dispatcher.Invoke only starts NavigateTo on the UI thread and returns its Task; awaiting
+		// Dispatcher.Invoke only starts BuildNavigation on the UI thread and returns its Task; awaiting
 		// that Task here waits for the whole navigation, not just its synchronous start.
-		await Application.Current.Dispatcher.Invoke<Task>(() => _nav.NavigateTo(navPoints));
+		await Application.Current.Dispatcher.Invoke<Task>(() => linkNavigator.BuildNavigation(navPoints));
 	}
 
 

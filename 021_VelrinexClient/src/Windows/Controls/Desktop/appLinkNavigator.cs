@@ -15,6 +15,14 @@ namespace Velrinex.Client.Windows.Controls.Desktop
 		private VelrinexDesktop m_VelrinexDesktop;
 		bool m_IsBuilding;
 
+		/// <summary>
+		/// A navigator for the given desktop: the app link's objects are opened from it.
+		/// </summary>
+		public AppLinkNavigator(VelrinexDesktop desktop)
+		{
+			m_VelrinexDesktop = desktop;
+		}
+
 		public bool IsBuilding
 		{
 			get
