@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls
             // An open detail view takes precedence: it reloads and newElement is ignored.
             if (Content is VelrinexDetailViewEx detailView)
             {
-                await detailView.ReloadAsync();
+                await detailView.RefreshAsync();
                 return;
             }
 
@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Any non-settings element ends the load here, so the spinning wheel is turned off
                 // directly.
-                SpinningWheelVisible = false;
+                StopSpinningWheel();
                 return;
             }
 
