@@ -20,15 +20,15 @@ namespace Velrinex.Client.Windows.Controls
         {
             try
             {
-                await (desktop?.ShowBusy(disableButtons) ?? Task.CompletedTask);
+                desktop?.ShowLoadingInTab(disableButtons);
 
                 await func();
             }
             finally
             {
-                // In finally so the indicator is stopped even when ShowBusy or func throws; the
+                // In finally so the indicator is stopped even when ShowLoadingInTab or func throws; the
                 // exception still reaches the caller.
-                desktop?.StopBusy();
+                desktop?.CollapseLoadingInTab();
             }
 
         }
