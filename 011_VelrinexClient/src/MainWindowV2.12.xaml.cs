@@ -187,7 +187,7 @@ namespace Velrinex.Client
                     velrinexView.Reset();
                 }
 
-                var dashboardSource = (dashboard.DockHost.DocumentPanel?.Content as VelrinexDesktop)?.DesktopElement;
+                var dashboardSource = (dashboard.DockHost.DocumentPanel?.Content as VelrinexDesktop)?.MainContent;
                 if (dashboardSource is VelrinexDashboard dashboardView)
                 {
                     dashboardView.ViewModel.ClientInfo = null;
