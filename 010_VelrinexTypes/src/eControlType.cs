@@ -40,7 +40,30 @@ namespace Velrinex.Types
         JavaScript,
         Sql,
         CSharp,
-        CSS
+        CSS,
+        /// <summary>
+        /// Editors the control field and detail view switch on: number, date-part and list inputs,
+        /// the code and markdown editors, and the grid and relation controls a layout can hold.
+        /// </summary>
+        Spin,
+        Markdown,
+        ListButtons,
+        List,
+        ListBox,
+        AutoFix,
+        Percent,
+        Currency,
+        Eanupc,
+        Zip,
+        Month,
+        Year,
+        MonthYear,
+        PhoneList,
+        EmailList,
+        Value,
+        CodeEditor,
+        Data_Grid,
+        BusinessEntityRelationCompleteControl
 
     }
 }

@@ -42,7 +42,7 @@ namespace Velrinex.Client.Windows.Controls
                 this.ControlType = sourceField.ControlType;
             }
             else if (field.ControlType == eControlType.Number
-                || field.ControlType == eControlType.ComboBox
+                || field.ControlType == eControlType.Selectionbox
                 || field.ControlType == eControlType.ListBox)
             {
                 this.ControlType = field.ControlType;

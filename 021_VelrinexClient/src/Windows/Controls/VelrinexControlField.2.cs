@@ -57,7 +57,6 @@ namespace Velrinex.Client.Windows.Controls
                         return textBox.Text;
                     case eControlType.Date:
                     case eControlType.DateTime:
-                    case eControlType.Calender:
                         return dateTimePicker.Value;
                     case eControlType.Phonenumber:
                         return phoneBox.Text;
@@ -98,7 +97,7 @@ namespace Velrinex.Client.Windows.Controls
                         return rtfBox.RtfText;
                     case eControlType.HTML:
                         return rtfBox.HtmlText;
-                    case eControlType.Script:
+                    case eControlType.Lua:
                     case eControlType.Sql:
                     case eControlType.Json:
                     case eControlType.Xml:
@@ -160,7 +159,6 @@ namespace Velrinex.Client.Windows.Controls
                             break;
                         case eControlType.Date:
                         case eControlType.DateTime:
-                        case eControlType.Calender:
                             // Values that are neither DateTime nor string leave the picker
                             // unchanged.
                             if (newValue is DateTime)
@@ -239,7 +237,7 @@ namespace Velrinex.Client.Windows.Controls
                             // through Rtf and Html.
                             rtfBox.PlainText = newValue.ToString();
                             break;
-                        case eControlType.Script:
+                        case eControlType.Lua:
                         case eControlType.Sql:
                         case eControlType.Json:
                         case eControlType.Xml:

@@ -281,7 +281,7 @@ namespace Velrinex.Client.Windows.Controls
 					&& (dataField.ControlType == eControlType.Text
 						|| dataField.ControlType == eControlType.Memo
 						|| dataField.ControlType == eControlType.RTF
-						|| dataField.ControlType == eControlType.Code))
+						|| dataField.ControlType == eControlType.CodeEditor))
 				{
 					await StartInsertTextModule();
 					e.Handled = true;

@@ -1,3 +1,4 @@
+using Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView.Enums;
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -42,13 +43,13 @@ namespace Velrinex.Client.Windows.Controls
                 writer.Formatting = Formatting.None;
                 writer.WriteStartObject();
 
-                writer.WritePropertyName(GetJsonPropertyName("string_11246"));
+                writer.WritePropertyName(DetailViewDesignSettingsHelpers.GetPropertyNameShort("string_11246"));
                 writer.WriteValue("string_99098");
 
-                writer.WritePropertyName(GetJsonPropertyName("string_6404"));
+                writer.WritePropertyName(DetailViewDesignSettingsHelpers.GetPropertyNameShort("string_6404"));
                 writer.WriteValue(velrinexControlField.Id);
 
-                writer.WritePropertyName(GetJsonPropertyName("string_98446"));
+                writer.WritePropertyName(DetailViewDesignSettingsHelpers.GetPropertyNameShort("string_98446"));
                 writer.WriteValue(velrinexControlField.ControlType);
 
                 // Properties drives which settings are considered, but each value is read from the
@@ -76,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls
                             if (IsDefaultValue(value, p.Key))
                                 break;
 
-                            writer.WritePropertyName(GetJsonPropertyName(p.Key));
+                            writer.WritePropertyName(DetailViewDesignSettingsHelpers.GetPropertyNameShort(p.Key));
 
                             // Brushes are not JSON primitives, so WriteValue(object) would fail on
                             // them; their text form is written instead.

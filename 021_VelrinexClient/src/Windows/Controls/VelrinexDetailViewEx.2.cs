@@ -1,3 +1,4 @@
+using Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView.Enums;
 using System.Windows.Controls;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Core;
@@ -43,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
                 // its keys are read.
                 json.Parse((string)json.Value);
 
-                var layoutType = json.Elements[GetJsonKey("type")].ToJsonText();
+                var layoutType = json.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort("type")].ToJsonText();
                 if (layoutType != "grid" && layoutType != "detailgrid")
                 {
                     continue;
@@ -52,15 +53,15 @@ namespace Velrinex.Client.Windows.Controls
                 string? objectName = null;
                 if (json.Elements.Exists("object"))
                 {
-                    objectName = json.Elements[GetJsonKey("object")].ToJsonText();
+                    objectName = json.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort("object")].ToJsonText();
                 }
 
-                var gridName = json.Elements[GetJsonKey("name")].ToJsonText();
+                var gridName = json.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort("name")].ToJsonText();
 
                 string? designGuid = null;
                 if (json.Elements.Exists("design"))
                 {
-                    designGuid = json.Elements[GetJsonKey("design")].ToJsonText();
+                    designGuid = json.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort("design")].ToJsonText();
                 }
 
                 // A setting found for this object and grid is updated in place, so a repeated

@@ -1,3 +1,4 @@
+using Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView.Enums;
 using Common.Logging;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.LayoutControl;
@@ -63,12 +64,12 @@ namespace Velrinex.Client.Windows.Controls
                             // is parsed before its children can be read.
                             currentElement.Parse((string)currentElement.Value);
 
-                            switch (currentElement.Elements[this.GetJsonKey(JsonConstants.ControlType)].ToString())
+                            switch (currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(DesignSettingsControlPropertyConstants.Type)].ToString())
                             {
-                                case ControlTypes.Dashboard:
+                                case DesignSettingsControlTypeConstants.VelrinexDashboard:
                                 case ControlTypes.DashboardPanel:
                                     {
-                                        var name = currentElement.Elements[this.GetJsonKey(JsonConstants.Name)].ToString();
+                                        var name = currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(DesignSettingsControlPropertyConstants.Name)].ToString();
                                         if (this.layoutControl.FindName(name) != null)
                                             this.UnregisterName(name);
 
@@ -76,10 +77,10 @@ namespace Velrinex.Client.Windows.Controls
                                         break;
                                     }
 
-                                case ControlTypes.Field:
+                                case DesignSettingsControlTypeConstants.VelrinexControlField:
                                     {
                                         bool showField = true;
-                                        string dataField = currentElement.Elements[this.GetJsonKey(JsonConstants.DataField)].ToString();
+                                        string dataField = currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(DesignSettingsControlPropertyConstants.Fieldname)].ToString();
                                         // A data field containing the path separator refers to a
                                         // related object, so it cannot be checked against this
                                         // record's field list and is always shown. A plain field
@@ -92,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls
 
                                         var cell = new VelrinexControlField(this.Desktop, this.ConnectorDataTable.Connector);
                                         cell.IsLocked = true;
-                                        cell.Name = currentElement.Elements[this.GetJsonKey(JsonConstants.Name)].ToString();
+                                        cell.Name = currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(DesignSettingsControlPropertyConstants.Name)].ToString();
                                         cell.Fieldname = dataField;
                                         cell.Tag = this;
                                         cell.SetValue(ThemeManager.ThemeNameProperty, FieldThemeName);
@@ -112,14 +113,14 @@ namespace Velrinex.Client.Windows.Controls
                                             // ControlProperties and that the layout also supplies
                                             // are taken over. Unknown keys in the layout are
                                             // ignored.
-                                            if (!currentElement.Elements.Exists(this.GetJsonKey(prop.key)))
+                                            if (!currentElement.Elements.Exists(DetailViewDesignSettingsHelpers.GetPropertyNameShort(prop.key)))
                                                 continue;
 
                                             PropertyInfo propertyInfo = cell.GetType().GetProperty(prop.key);
 
                                             var setProp = new VelrinexControlField.CSetProperty();
                                             setProp.Name = prop.key;
-                                            setProp.Value = currentElement.Elements[this.GetJsonKey(prop.key)].Value;
+                                            setProp.Value = currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(prop.key)].Value;
 
                                             cell.AdditionalControlProperties.Add(setProp);
 
@@ -128,22 +129,22 @@ namespace Velrinex.Client.Windows.Controls
                                             // by DirectlySetPropertyName is also written straight
                                             // onto the control through reflection.
                                             if (prop.key == DirectlySetPropertyName)
-                                                propertyInfo.SetValue(cell, currentElement.Elements[this.GetJsonKey(prop.key)].Value, null);
+                                                propertyInfo.SetValue(cell, currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(prop.key)].Value, null);
                                         }
 
                                         cell.GotFocus += this.OnFieldActivated;
                                         break;
                                     }
 
-                                case ControlTypes.ChildGrid:
+                                case DesignSettingsControlTypeConstants.VelrinexGrid:
                                 case ControlTypes.ChildList:
                                 case ControlTypes.ChildTree:
                                 case ControlTypes.ChildCards:
                                     {
-                                        if (!currentElement.Elements.Exists(this.GetJsonKey(JsonConstants.ChildObject)))
+                                        if (!currentElement.Elements.Exists(DetailViewDesignSettingsHelpers.GetPropertyNameShort(DesignSettingsControlPropertyConstants.DatabaseObjectName)))
                                             break;
 
-                                        string currentName = currentElement.Elements[this.GetJsonKey(JsonConstants.ChildObject)].ToString();
+                                        string currentName = currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(DesignSettingsControlPropertyConstants.DatabaseObjectName)].ToString();
 
                                         // A child list whose child object is missing, or is not
                                         // defined for this record type, is left out silently and
@@ -153,7 +154,7 @@ namespace Velrinex.Client.Windows.Controls
                                         if (childObject == null)
                                             break;
 
-                                        var name = currentElement.Elements[this.GetJsonKey(JsonConstants.Name)].ToString();
+                                        var name = currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(DesignSettingsControlPropertyConstants.Name)].ToString();
                                         if (this.layoutControl.FindName(name) != null)
                                             this.UnregisterName(name);
 
@@ -161,9 +162,9 @@ namespace Velrinex.Client.Windows.Controls
                                         break;
                                     }
 
-                                case ControlTypes.Group:
+                                case DesignSettingsControlTypeConstants.LayoutGroup:
                                     {
-                                        string groupName = currentElement.Elements[this.GetJsonKey(JsonConstants.Name)].ToString();
+                                        string groupName = currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(DesignSettingsControlPropertyConstants.Name)].ToString();
                                         // Only the group named by RootGroupName is built. Other
                                         // groups in the layout are skipped.
                                         if (!String.Equals(groupName, RootGroupName))
@@ -172,7 +173,7 @@ namespace Velrinex.Client.Windows.Controls
                                         var groupView = LayoutGroupView.Group;
                                         // GroupView 0, 1 and 2 map to Group, GroupBox and Tabs.
                                         // Any other number keeps the default Group view.
-                                        switch (Convert.ToInt64(currentElement.Elements[this.GetJsonKey(JsonConstants.GroupView)].Value))
+                                        switch (Convert.ToInt64(currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(DesignSettingsControlPropertyConstants.View)].Value))
                                         {
                                             case 0:
                                                 groupView = LayoutGroupView.Group;
@@ -188,7 +189,7 @@ namespace Velrinex.Client.Windows.Controls
                                         if (this.layoutControl.FindName(groupName) != null)
                                             this.UnregisterName(groupName);
 
-                                        this.CreateGroup(groupName, currentElement.Elements[this.GetJsonKey(JsonConstants.Header)].ToString(), groupView);
+                                        this.CreateGroup(groupName, currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(DesignSettingsControlPropertyConstants.Header)].ToString(), groupView);
                                         break;
                                     }
                             }

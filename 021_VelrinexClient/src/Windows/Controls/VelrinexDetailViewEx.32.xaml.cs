@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls
                 var rc = control.SelectionBox;
                 // Only reference fields that have a selection box are reloaded. Any other focused
                 // control is left unchanged.
-                if (control.ControlType == Velrinex.Types.eControlType.Reference && rc != null)
+                if (control.ControlType == Velrinex.Types.eControlType.Selectionbox && rc != null)
                 {
                     await rc.ReloadFromDatabase();
                 }
