@@ -48,9 +48,9 @@ namespace Velrinex.Client.Windows.Controls
 
 						VelrinexDetailViewEx viewer = ActiveElement as VelrinexDetailViewEx;
 
-						if (viewer?.ActiveContent is VelrinexGrid)
+						if (viewer?.ActiveControl is VelrinexGrid)
 						{
-							((VelrinexGrid) viewer.ActiveContent).RefreshQuickSearch();
+							((VelrinexGrid) viewer.ActiveControl).RefreshQuickSearch();
 						}
 
 						if (CompareSearchText(ActiveTextBoxSearch.Text.Trim()) < 0)
@@ -114,7 +114,7 @@ namespace Velrinex.Client.Windows.Controls
 
 			// The reload applies only when a grid is active, either directly or as the content of
 			// a detail view.
-			if (!(ActiveElement is VelrinexGrid) && !(viewer?.ActiveContent is VelrinexGrid))
+			if (!(ActiveElement is VelrinexGrid) && !(viewer?.ActiveControl is VelrinexGrid))
 			{
 				return;
 			}
