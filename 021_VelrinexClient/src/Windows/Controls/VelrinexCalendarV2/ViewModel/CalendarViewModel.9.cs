@@ -14,50 +14,50 @@ public partial class CalendarViewModel : DependencyObject {
     private async Task OnCalendarModelChangedAsync(DependencyPropertyChangedEventArgs e) {
         try {
             if(hasPendingChanges) {
-                await ReloadAsync();
+                await Reload(null, null);
             }
 
             if(e.NewValue is null) return;
 
-            var viewType = CurrentView.Type;
+            var viewType = SelectedView.Type;
 
             if(viewType == SchedulerViewType.Day) {
                 var settingBar = new DaySettingBar();
                 settingBar.ViewModel = DaySettings;
-                SettingBar = settingBar;
+                ActualViewSettingsBar = settingBar;
             } else if(viewType == SchedulerViewType.Timeline) {
                 // Timeline reuses DaySettingBar but binds TimelineSettings, so the two views share
                 // one bar type with separate settings.
                 var settingBar = new DaySettingBar();
                 settingBar.ViewModel = TimelineSettings;
-                SettingBar = settingBar;
+                ActualViewSettingsBar = settingBar;
             } else {
                 // Every other view type clears the bar.
-                SettingBar = null;
+                ActualViewSettingsBar = null;
             }
         } catch(Exception ex) {
-            this.Error(ex, "Update values when ModelValueChanged");
+            this.LogError(ex, "Update values when ModelValueChanged");
         }
     }
 
     private async Task LoadEventsAsync() {
         try {
             // Fetching runs only when a view exists and changes are pending.
-            if(CurrentView is null || !hasPendingChanges) return;
+            if(SelectedView is null || !hasPendingChanges) return;
 
             await FetchEventsAsync(StartDate, EndDate);
         } catch(Exception ex) {
-            this.Error(ex, "Update Events");
+            this.LogError(ex, "Update Events");
         }
     }
 
     private async Task RefreshAsync() {
         try {
             if(hasPendingChanges) {
-                await ReloadAsync();
+                await Reload(null, null);
             }
         } catch(Exception ex) {
-            this.Error(ex, "Update");
+            this.LogError(ex, "Update");
         }
     }
 }
