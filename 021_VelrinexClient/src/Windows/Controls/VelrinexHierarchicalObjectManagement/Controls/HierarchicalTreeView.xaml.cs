@@ -400,10 +400,10 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                 if (parent != null)
                 {
                     cFieldNames fieldNames = new cFieldNames();
-                    cFields fieldsToLoad = await this.Connector.GetObjectFields(parent.ChildObject, false);
+                    cFields fieldsToLoad = await this.Connector.GetObjectFields(parent.DatabaseObjectName, false);
                     fieldNames.AddRange(fieldsToLoad.Select(f => f.Value.Name));
 
-                    VelrinexObject data = new VelrinexObject(this, parent.ChildObject, parent.ChildObject, fieldNames, true, string.Empty);
+                    VelrinexObject data = new VelrinexObject(this, parent.DatabaseObjectName, parent.DatabaseObjectName, fieldNames, true, string.Empty);
                     this.AddNewDetailRecord(this, new GridDetailObjectEventArgs(data, string.Empty, false, false));
                 }
             }
@@ -445,7 +445,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                 if (childObject != null)
                 {
                     cFieldNames fieldNames = new cFieldNames();
-                    cFields fieldsToLoad = await this.Connector.GetObjectFields(childObject.ChildObject, false);
+                    cFields fieldsToLoad = await this.Connector.GetObjectFields(childObject.DatabaseObjectName, false);
                     fieldNames.AddRange(fieldsToLoad.Select(f => f.Value.Name));
 
                     // The grid opens the record that owns the child object, using the child
