@@ -110,7 +110,7 @@ public partial class HierarchicalObjectManager : UserControl, IPluginObject, IDe
 		try {
 			// Null is passed in place of a record id, so the tree refreshes without targeting a
 			// specific record.
-			await HierarchicalTreeView.RefreshAsync( null );
+			await HierarchicalTreeView.LoadChildrenAsync( null );
 		} catch ( Exception e ) {
 			this.LogError( e, "HierarchicalTreeView, DesktopOnRefreshButtonClicked" );
 		}
@@ -295,7 +295,7 @@ public partial class HierarchicalObjectManager : UserControl, IPluginObject, IDe
 
 			string id = dataTable.Fields["Neuer Datensatz"].ToString();
 
-			await HierarchicalTreeView.RefreshAsync( id );
+			await HierarchicalTreeView.LoadChildrenAsync( id );
 		} catch ( Exception exception ) {
 			this.LogError( exception, "Descriptions, AfterRecordSaved" );
 		}
