@@ -98,7 +98,7 @@ namespace Velrinex.Client.Windows.Controls
 						}
 						else
 						{
-							HideInfoMessage();
+							HideInfoRow();
 						}
 						break;
 					}
@@ -111,7 +111,7 @@ namespace Velrinex.Client.Windows.Controls
 						}
 						else
 						{
-							HideInfoMessage();
+							HideInfoRow();
 						}
 						break;
 					}
@@ -128,7 +128,7 @@ namespace Velrinex.Client.Windows.Controls
 						}
 						else
 						{
-							HideInfoMessage();
+							HideInfoRow();
 						}
 						break;
 					}
