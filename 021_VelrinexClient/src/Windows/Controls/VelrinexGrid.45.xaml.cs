@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
             defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(25, 1);
             defaultInterpolatedStringHandler.AppendFormatted(moveDifference);
             defaultInterpolatedStringHandler.AppendLiteral(", Parent await");
-            velrinexGrid.DebugWriteIf(defaultInterpolatedStringHandler.ToStringAndClear(), null, nameof(ChangeTable));
+            velrinexGrid.LogDebug(defaultInterpolatedStringHandler.ToStringAndClear(), null, nameof(ChangeTable));
             try
             {
                 // Without a key column or a current item nothing is moved, and the method only
@@ -87,14 +87,14 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                velrinexGrid.WriteError("Moving rows failed", ex, nameof(ChangeTable));
+                velrinexGrid.LogError("Moving rows failed", ex, nameof(ChangeTable));
                 DialogHelper.ShowMessage(string.Concat(Velrinex.Forms.Properties.Resources.ErrorMessage, ex.Message), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
             // Runs on success and after a caught failure alike.
             defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(32, 1);
             defaultInterpolatedStringHandler.AppendFormatted(moveDifference);
             defaultInterpolatedStringHandler.AppendLiteral(", Parent not awaiting");
-            velrinexGrid.DebugWriteIf(defaultInterpolatedStringHandler.ToStringAndClear(), null, nameof(ChangeTable));
+            velrinexGrid.LogDebug(defaultInterpolatedStringHandler.ToStringAndClear(), null, nameof(ChangeTable));
         }
 
         private async Task ReloadGridAsync()

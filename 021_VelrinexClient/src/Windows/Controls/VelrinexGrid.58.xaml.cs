@@ -31,7 +31,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                this.HandleError(ex, null, true, LogLevel.Error, "Gridfehler on Cell Value Changed");
+                this.Log(ex, null, true, LogLevel.Error, "Gridfehler on Cell Value Changed");
             }
         }
 
@@ -43,7 +43,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception r)
             {
-                this.HandleError(r, null, true, LogLevel.Error, "tlsContentOnShowingEditor");
+                this.Log(r, null, true, LogLevel.Error, "tlsContentOnShowingEditor");
             }
         }
 
