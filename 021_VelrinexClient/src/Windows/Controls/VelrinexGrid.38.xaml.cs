@@ -322,7 +322,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Errors are logged at Error level and swallowed. Whatever e.Handled was set
                 // before the failure still stands.
-                HandleException(ex, null, true, LogLevel.Error, "");
+                Velrinex.Client.Windows.Basics.ClientMethods.ShowException(this, ex, null, true, LogLevel.Error);
             }
         }
     }

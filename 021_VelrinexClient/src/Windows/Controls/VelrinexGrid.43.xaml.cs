@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     string tableName = string.Concat(ConnectorDataTable.ConnectorName, ConnectorDataTable.ObjectName);
                     string message = string.Format(global::Velrinex.Languages.Language.ErrorLoadingData, tableName, string.Empty);
-                    ShowException(ex, message, true, global::Common.Logging.LogLevel.Error, "");
+                    ClientMethods.ShowException(this, ex, message, true, global::Common.Logging.LogLevel.Error);
                     // The table is cleared only after the error has been shown, because the
                     // message uses its connector name and table name.
                     ConnectorDataTable = null;

@@ -73,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			catch (Exception ex)
 			{
-				Logger.Log(this, ex, null, true, LogLevel.Error, "Fehler beim Laden der UI Daten");
+				this.Log(ex, null, true, LogLevel.Error, "Fehler beim Laden der UI Daten");
 			}
 		}
 	}

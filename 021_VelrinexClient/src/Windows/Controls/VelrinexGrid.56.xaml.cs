@@ -103,7 +103,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                LogException(ex, "加载BI数据失败");
+                this.LogException(ex, "加载BI数据失败");
 
                 // Rethrows after logging so the caller still sees the failure, with the stack
                 // trace preserved.
