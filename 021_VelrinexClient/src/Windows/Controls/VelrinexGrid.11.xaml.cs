@@ -74,9 +74,9 @@ namespace Velrinex.Client.Windows.Controls
 						// Only "TreeView" and "MasterDetail" change the layout. Any other value
 						// keeps the current hierarchy.
 						if (type == "TreeView")
-							this.SetHierarchy(GridHierarchyType.TreeView);
+							this.GridHierarchyType = GridHierarchyType.TreeView;
 						if (type == "MasterDetail")
-							this.SetHierarchy(GridHierarchyType.MasterDetail);
+							this.GridHierarchyType = GridHierarchyType.MasterDetail;
 					}
 
 					// Per-column styling needs both the grid's columns and a stored column list.

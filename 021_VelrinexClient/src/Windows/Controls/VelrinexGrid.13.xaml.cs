@@ -113,7 +113,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 catch
                 {
-                    ShowStatusMessage(Transversable341.Translate(55538));
+                    ShowInfo(Transversable341.Translate(55538), false);
                 }
             }
 
@@ -186,7 +186,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 catch
                 {
-                    ShowStatusMessage(Transversable341.Translate(55538));
+                    ShowInfo(Transversable341.Translate(55538), false);
                 }
                 finally
                 {
@@ -205,7 +205,7 @@ namespace Velrinex.Client.Windows.Controls
                     item_DeleteClick(null, null);
                 }
 
-                ShowStatusMessage(Transversable341.Translate(55574));
+                ShowInfo(Transversable341.Translate(55574), false);
             }
 
             // Ctrl+S has two paths. An unsaved object (EntryId -1) is replaced by a new object

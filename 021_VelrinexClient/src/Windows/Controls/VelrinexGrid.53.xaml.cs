@@ -64,7 +64,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (!lVariables.Elements.Exists("hierarchy-key"))
             {
-                SetHierarchyType(GridHierarchyType.Flat);
+                GridHierarchyType = GridHierarchyType.Flat;
                 return;
             }
 
@@ -73,15 +73,15 @@ namespace Velrinex.Client.Windows.Controls
             // Matching ignores case; an unrecognised value leaves the current layout unchanged.
             if (string.Equals(lsHierarchy, "tree-value", StringComparison.OrdinalIgnoreCase))
             {
-                SetHierarchyType(GridHierarchyType.TreeView);
+                GridHierarchyType = GridHierarchyType.TreeView;
             }
             else if (string.Equals(lsHierarchy, "flat-value", StringComparison.OrdinalIgnoreCase))
             {
-                SetHierarchyType(GridHierarchyType.Flat);
+                GridHierarchyType = GridHierarchyType.Flat;
             }
             else if (string.Equals(lsHierarchy, "master-detail-value", StringComparison.OrdinalIgnoreCase))
             {
-                SetHierarchyType(GridHierarchyType.MasterDetail);
+                GridHierarchyType = GridHierarchyType.MasterDetail;
 
                 // The detail view is opened only for master-detail and only when a detail key is
                 // present.
