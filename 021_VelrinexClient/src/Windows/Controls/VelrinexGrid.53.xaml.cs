@@ -57,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // With no dashboard variables the current layout is left unchanged, but variables
             // without a hierarchy key reset it to flat.
-            if (this.dashboardVariables.Length <= 0)
+            if (this.dashboardVariables.Count <= 0)
                 return;
 
             JsonElement lVariables = GetDashboardVariables();

@@ -431,7 +431,7 @@ namespace Velrinex.Client.Windows.Controls
             ShowAllForDetailGrid = value;
             if (value && putValueToDictionary)
             {
-                VelrinexDesktop desktop = this.FindParentElement<VelrinexDesktop>();
+                VelrinexDesktop desktop = DevExpress.Xpf.Core.Native.LayoutHelper.FindParentObject<VelrinexDesktop>(this);
                 // If the grid is not hosted in a VelrinexDesktop, or that desktop has no detail
                 // view, only the local flag is set and nothing is recorded.
                 if (desktop == null)
