@@ -230,6 +230,19 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         }
     }
 
+    /// <summary>
+    /// Shows a data-set button's final IsEnabled state: a disabled button is dimmed, as the
+    /// desktop's extension buttons are. A name that FindName does not find is passed as null and
+    /// left alone.
+    /// </summary>
+    private void UpdateButtonState(object element)
+    {
+        if (element is UIElement button)
+        {
+            button.Opacity = button.IsEnabled ? 1d : 0.5;
+        }
+    }
+
     #endregion
 }
 

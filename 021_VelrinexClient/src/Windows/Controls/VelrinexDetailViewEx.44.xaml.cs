@@ -69,7 +69,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             {
                 case eFieldType.Text:
                 case eFieldType.Memo:
-                case eFieldType.Enum:
+                case eFieldType.ENUMSTRING:
                     dataTable.Fields[NameLookup.Get(220948)].Value = field.Value;
                     break;
                 case eFieldType.Integer:

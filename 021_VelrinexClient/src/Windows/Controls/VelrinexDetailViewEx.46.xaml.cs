@@ -37,10 +37,10 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         foreach (var controlField in FieldsToShow.Where(a => a.Field.Equals(fieldName)))
         {
             if (controlField.FieldInfo.FieldType
-                is not (eFieldType.Objekt
+                is not (eFieldType.Object
                 or eFieldType.Blind))
             {
-                // For field types other than Objekt and Blind, empty text is stored as null. Once
+                // For field types other than Object and Blind, empty text is stored as null. Once
                 // value is null the check no longer matches, so later fields get null too.
                 if (value?.ToString() == string.Empty)
                     value = null;

@@ -114,6 +114,16 @@ namespace Velrinex.Client.Windows.Controls
             this.DesignModeEditor.Visibility = Visibility.Visible;
         }
 
+        /// <summary>
+        /// Leaves an editor opened in the settings area (an extension or grid settings) and shows
+        /// the settings' main menu again, which LoadVelrinexDatabaseObjectContainer builds with the
+        /// back button hidden.
+        /// </summary>
+        private async Task BackToMainMenu(RoutedEventArgs e)
+        {
+            await this.LoadVelrinexDatabaseObjectContainer();
+        }
+
         #endregion
     }
 }
