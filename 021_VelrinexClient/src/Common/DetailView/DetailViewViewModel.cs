@@ -166,7 +166,7 @@ namespace Velrinex.Client.Common.DetailView
         /// name are left out.
         /// </summary>
         public IEnumerable<string> FieldNames
-            => this.DesignSetting.Content.DetailViewDesign.VelrinexControlFields
+            => this.DesignSetting.Content.DetailViewDesign.Controls
                 .Select( cj => cj.PropertyName )
                 .Where( fn => !string.IsNullOrEmpty( fn ) );
 
@@ -213,7 +213,7 @@ namespace Velrinex.Client.Common.DetailView
 
             // A field must both come back from the server and appear in the design; a miss in
             // either throws, with the same code.
-            var controlJson = this.DesignSetting.Content.DetailViewDesign.VelrinexControlFields.FirstOrDefault( cj => cj.PropertyName == fieldName );
+            var controlJson = this.DesignSetting.Content.DetailViewDesign.Controls.FirstOrDefault( cj => cj.PropertyName == fieldName );
 
             if ( controlJson == null ) {
                 throw this.LogError( new ArgumentException( $"Designsetting is not accoring to a database-field ({fieldName}), please expand Design-Settings or change parsing class in XAML of DetailView!",
@@ -243,7 +243,7 @@ namespace Velrinex.Client.Common.DetailView
         /// expected in the dictionary.
         /// </summary>
         private List<Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView.Control.DetailViewControlJson> FetchJsonVelrinexControlFields( )
-            => this.DesignSetting.Content.DetailViewDesign.VelrinexControlFields.Where(
+            => this.DesignSetting.Content.DetailViewDesign.Controls.Where(
                 controlJson => controlJson.cType == DesignSettingsControlTypes.VelrinexControlField ).ToList( );
 
         public void ValidateVelrinexControlFields( )
@@ -346,8 +346,8 @@ namespace Velrinex.Client.Common.DetailView
         {
             this._SlectionBoxFieldNames = new Dictionary<string, string>( );
 
-            var tabControlItems = dvds.LayoutSettings.AllChildItems.OfType<LayoutElementXml>( ).Select( le => le.id )
-                .Select( id => dvds.VelrinexControlFields.FirstOrDefault( controlJson => controlJson.id == id ) )
+            var tabControlItems = dvds.Layout.AllChildItems.OfType<LayoutElementXml>( ).Select( le => le.id )
+                .Select( id => dvds.Controls.FirstOrDefault( controlJson => controlJson.id == id ) )
                 .Where( cj => cj != null )
                 .Where( cj => cj!.PropertyName.CountOf( '.' ) == 1 );
 

@@ -42,9 +42,9 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Each layout entry holds its own JSON as a string value, so it is parsed before
                 // its keys are read.
-                json.Parse((string)json.Value);
+                json.ReadToken((string)json.Value);
 
-                var layoutType = json.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort("type")].ToJsonText();
+                var layoutType = json.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort("type")].ValueString;
                 if (layoutType != "grid" && layoutType != "detailgrid")
                 {
                     continue;
@@ -53,15 +53,15 @@ namespace Velrinex.Client.Windows.Controls
                 string? objectName = null;
                 if (json.Elements.Exists("object"))
                 {
-                    objectName = json.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort("object")].ToJsonText();
+                    objectName = json.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort("object")].ValueString;
                 }
 
-                var gridName = json.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort("name")].ToJsonText();
+                var gridName = json.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort("name")].ValueString;
 
                 string? designGuid = null;
                 if (json.Elements.Exists("design"))
                 {
-                    designGuid = json.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort("design")].ToJsonText();
+                    designGuid = json.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort("design")].ValueString;
                 }
 
                 // A setting found for this object and grid is updated in place, so a repeated

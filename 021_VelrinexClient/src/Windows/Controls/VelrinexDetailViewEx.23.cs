@@ -1,3 +1,4 @@
+using Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView.Enums;
 using Common.Logging;
 using DevExpress.Xpf.Core;
@@ -32,12 +33,12 @@ namespace Velrinex.Client.Windows.Controls
                     int step = 3;
                     var jsonElement = new JsonElement(fieldsDefinition);
 
-                    if (jsonElement.Elements.Exists(JsonConstants.Version))
+                    if (jsonElement.Elements.Exists(DetailViewDesignJson.C.Version))
                     {
                         // A "Version" entry that is not 2 or 3 rejects the whole layout before
                         // anything is built. Convert.ToInt32 throws on text that is not a number,
                         // and the catch below turns that into false as well.
-                        step = Convert.ToInt32(jsonElement.Elements[JsonConstants.Version].Value);
+                        step = Convert.ToInt32(jsonElement.Elements[DetailViewDesignJson.C.Version].Value);
                         if (step != 2 && step != 3)
                         {
                             return false;
@@ -55,14 +56,14 @@ namespace Velrinex.Client.Windows.Controls
 
                     cFields fields = await this.Connector.GetObjectFields(this.ConnectorDataTable.ObjectName);
 
-                    if (jsonElement.Elements.Exists(JsonConstants.Forms))
+                    if (jsonElement.Elements.Exists(DetailViewDesignJson.C.Controls))
                     {
                         // lay out the controls
-                        foreach (var currentElement in (IEnumerable<IJsonElement>)jsonElement.Elements[JsonConstants.Forms].Children)
+                        foreach (var currentElement in (IEnumerable<IJsonElement>)jsonElement.Elements[DetailViewDesignJson.C.Controls].Elements)
                         {
                             // Each form entry holds its settings as a JSON string, so the string
                             // is parsed before its children can be read.
-                            currentElement.Parse((string)currentElement.Value);
+                            currentElement.ReadToken((string)currentElement.Value);
 
                             switch (currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(DesignSettingsControlPropertyConstants.Type)].ToString())
                             {

@@ -1,15 +1,13 @@
 namespace Velrinex.Client.Windows.Controls
 {
     /// <summary>
-    /// Top-level keys of a saved detail-view layout (versions 2 and 3) that InitForm reads. The keys
-    /// of a single form entry (type, name, field, header, view, object) are the short keys in
-    /// DesignSettingsControlPropertyConstants; these entries stand above them and have none there.
+    /// Top-level keys of a saved detail-view layout that InitForm reads besides the version and
+    /// the control list (DetailViewDesignJson.C) and the per-control short keys
+    /// (DesignSettingsControlPropertyConstants): the tab caption and the field filter.
     /// </summary>
     public static class JsonConstants
     {
-        public const string Version = "Version";
         public const string Caption = "Caption";
-        public const string Forms = "Forms";
         public const string FieldFilter = "FieldFilter";
     }
 
@@ -32,5 +30,11 @@ namespace Velrinex.Client.Windows.Controls
         /// of this name and unregisters it before building the layout again.
         /// </summary>
         private const string RootGroupName = "RootGroup";
+
+        /// <summary>
+        /// Joins the levels of a data field that reaches into a related object, as nested field
+        /// names do (cField.GetParentField splits on it).
+        /// </summary>
+        private const string DataFieldPathSeparator = "|";
     }
 }
