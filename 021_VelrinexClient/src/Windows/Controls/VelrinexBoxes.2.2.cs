@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Controls;
-using Velrinex.Basics;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Logging;

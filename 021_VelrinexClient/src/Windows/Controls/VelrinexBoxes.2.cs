@@ -8,7 +8,6 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Database;
-using Velrinex.Database.Extensions;
 using Velrinex.Forms;
 using Velrinex.Types;
 

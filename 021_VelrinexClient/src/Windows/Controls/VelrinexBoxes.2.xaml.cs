@@ -1,11 +1,7 @@
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Common.ServerConnector.Searches;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Helpers.DataObjects;
-using Velrinex.Client.Windows.Helpers.Functions;
-using Velrinex.Client.Windows.Helpers.Groups;
 using System;
 using System.Windows;
 using System.Windows.Controls;

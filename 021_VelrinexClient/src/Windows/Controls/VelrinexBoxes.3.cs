@@ -7,7 +7,6 @@ namespace Velrinex.Client.Windows.Controls;
 
 using global::Velrinex.Client.Common.DataLayer.ServerClasses;
 using global::Velrinex.Client.Common.ServerConnector;
-using global::Velrinex.Client.Windows.Basics.Basics;
 using global::Velrinex.Forms;
 
 public partial class VelrinexBoxes : UserControl, IDatabaseObjectContainer, IDatabaseObjectContainerBase, IDesktop, IDisposable

@@ -4,7 +4,6 @@ using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
-using Velrinex.Database.DashBoard;
 using Velrinex.Types;
 using System;
 using System.Linq;

@@ -1,5 +1,6 @@
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Localization;
 using Velrinex.Database;
 using Velrinex.Forms;
 using Velrinex.Types;
@@ -58,10 +59,10 @@ namespace Velrinex.Client.Windows.Controls
                 {
 
                     case 1:
-                        return Langauge.Yesterday;
+                        return ClientResources.Global___Yesterday;
 
                     case 2:
-                        return Langauge.DayBeforeYesterday;
+                        return ClientResources.Global___DayBeforeYesterday;
 
                     default:
                         // Three or more days ago falls back to the short date in the current

@@ -5,7 +5,6 @@ using Dx = DevExpress.Xpf.Core;
 using Sys = System.Collections.Generic;
 using Mail = System.Net.Mail;
 
-using Velrinex.Basics;
 using Velrinex.Database;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Common.Logging;

@@ -1,4 +1,3 @@
-using Velrinex.Client.Common.Utils.LanguageUtils;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Forms;
 using Velrinex.Types;
@@ -14,17 +13,11 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Utils.LanguageUtils.Json;
 using Velrinex.Client.Common.Utils.Types;
-using Velrinex.Client.Windows.Basics.ThemeSetting;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Controls.DesktopButtonControlV2;
-using Velrinex.Client.Windows.Controls.DesktopListControlV2;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Json;
 using Velrinex.Database;
-using Velrinex.Database.Consts;
-using Velrinex.Types.BoxNews;
 namespace Velrinex.Client.Windows.Controls;
 
 /// <summary>
