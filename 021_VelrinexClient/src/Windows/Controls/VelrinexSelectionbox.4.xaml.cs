@@ -25,6 +25,8 @@ namespace Velrinex.Client.Windows.Controls
     /// </summary>
     public partial class VelrinexSelectionbox : UserControl, IDisposable
     {
+        private string _databaseObjectName;
+
         public string DatabaseObjectName
         { 
             get
@@ -38,7 +40,7 @@ namespace Velrinex.Client.Windows.Controls
         }
         /// <summary>
         /// Resolves the object name in a fixed order: the explicit DatabaseObjectName, then the
-        /// field resolved through the detail view's field mapping, then Field.Object, then the
+        /// field resolved through the detail view's field mapping, then Field.LinkDatabaseObject, then the
         /// server connector data table's name. Returns null when none of these yields a value.
         /// </summary>
         public string GetDatabaseObjectName()
@@ -48,8 +50,8 @@ namespace Velrinex.Client.Windows.Controls
             if (DatabaseObjectName != null)
                 return DatabaseObjectName;
             // Mapping lookup applies only when the field has a non-default type. Otherwise the
-            // code goes straight to Field.Object.
-            if (Field.FieldType != default(eFieldType))
+            // code goes straight to Field.LinkDatabaseObject.
+            if (Field.Type != default(eFieldType))
             {
                 cField f = null;
                 cField subField = null;
@@ -64,15 +66,15 @@ namespace Velrinex.Client.Windows.Controls
                     }
                 }
                 // Without a detail view, f stays null, so resolution falls through to
-                // Field.Object.
+                // Field.LinkDatabaseObject.
                 if (f != null)
                 {
                     if (subField != null)
-                        return subField.Object;
-                    return f.Object;
+                        return subField.LinkDatabaseObject;
+                    return f.LinkDatabaseObject;
                 }
             }
-            string result = Field.Object;
+            string result = Field.LinkDatabaseObject;
             if (result != null)
                 return result;
             var serverConnectorDataTable = this.GetServerConnectorDataTable();

@@ -83,7 +83,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     // Builds the object to open from the linked data object name and its server.
                     // Ctrl+Shift+F3 never gets here, because the modifier check needs Shift alone.
-                    VelrinexObject dataObject = new VelrinexObject(this.ServerDataObjectName, this.ServerDataObjectName, GetMundoIdOrServer(this.ServerId, this.ServerDataObjectName), false);
+                    VelrinexObject dataObject = new VelrinexObject(this.GetDatabaseObjectName(), this.GetDatabaseObjectName(), GetMundoIdOrServer(this.ServerId, this.GetDatabaseObjectName()), false);
 
                     if (this.detailView != null && this.detailView.Client != null)
                     {

@@ -161,7 +161,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // Filtering on static values runs against the field caption, not the stored value, so
             // both the combo content and the grid criteria use the caption.
-            string fieldCaption = field.FieldCaption;
+            string fieldCaption = field.Caption;
             this.PrepareComboBoxContent(fieldCaption);
             var ctrl = ContentGrid;
             if (ctrl != null)
