@@ -357,7 +357,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 _myBindings.AddHandler<GridSetConnectorDataTableEventArgs>(_currentGrid, "DataSetConnectorChanged", GridDataSetConnectorChanged);
 
-                _currentFields = _currentGrid.DataTable;
+                _currentFields = _currentGrid.ConnectorDataTable;
 
                 // While dragging, the fields come from the grid's own table and are copied, so
                 // nothing is fetched from the server.
@@ -378,20 +378,20 @@ namespace Velrinex.Client.Windows.Controls
             {
                 _currentMdv = (VelrinexDetailViewEx) fromObject;
 
-                VelrinexControlField controlField = _currentMdv.Fields as VelrinexControlField;
+                VelrinexControlField controlField = _currentMdv.ActiveControl as VelrinexControlField;
 
                 if (controlField != null)
                 {
-                    if (controlField.Lookup != null)
+                    if (controlField.SelectionBox != null)
                     {
-                        _currentFields = controlField.Lookup.DataTable;
-                        _fields = await _currentMdv.Connector.GetObjectFields(controlField.Lookup.DatabaseObjectName, false);
+                        _currentFields = controlField.SelectionBox.ConnectorDataTable;
+                        _fields = await _currentMdv.Connector.GetObjectFields(controlField.SelectionBox.DatabaseObjectName, false);
                     }
                 }
-                else if (_currentMdv.Fields is VelrinexGrid)
+                else if (_currentMdv.ActiveControl is VelrinexGrid)
                 {
-                    _currentGrid = (VelrinexGrid) _currentMdv.Fields;
-                    _currentFields = _currentGrid.DataTable;
+                    _currentGrid = (VelrinexGrid) _currentMdv.ActiveControl;
+                    _currentFields = _currentGrid.ConnectorDataTable;
                     _fields = await _currentFields.Connector.GetObjectFields(_currentFields.ObjectName, false);
                 }
             }
@@ -437,7 +437,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // The data table is swapped for the grid's new one, so later ticks change the current
             // table.
-            _currentFields = e.DataTable;
+            _currentFields = e.ConnectorDataTable;
         }
 
         private async void FieldNodePropertyChanged(object sender, PropertyChangedEventArgs e)
