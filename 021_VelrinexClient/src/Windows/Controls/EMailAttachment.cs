@@ -305,13 +305,13 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			else if (this.DocumentGUID == string.Empty)
 			{
-				FileHelper.OpenFile(this.FileName);
+				Velrinex.Client.Common.Helpers.DocumentManager.OpenFile(this.FileName);
 			}
 			else
 			{
 				// An archived document is first downloaded through the mail's connector, by Name
 				// and GUID.
-				await this.mail.Connector.GetDocumentService().OpenDocumentAsync(this.mail.Connector, this.Name, this.DocumentGUID);
+				await Velrinex.Client.Common.Helpers.DocumentManager.OpenDocumentAsync(this.Name, this.DocumentGUID);
 			}
 		}
 

@@ -58,7 +58,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     }
                     catch (Exception ex)
                     {
-                        ExceptionLogger.LogException(this, ex, "DesktopPrintManager.GeneratePrintLabel");
+                        this.LogError(ex, "DesktopPrintManager.GeneratePrintLabel");
                     }
 
                     string printFile;

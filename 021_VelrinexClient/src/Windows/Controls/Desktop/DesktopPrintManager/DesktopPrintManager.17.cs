@@ -226,7 +226,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     {
                         LogException(exc, NameLookup.GetString(231844));
 
-                        DesktopMessageBox.ShowMessage(string.Concat(Properties.Resources.PrintErrorMessage, exc.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                        Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(string.Concat(Properties.Resources.PrintErrorMessage, exc.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                     }
                 }
                 else if (printType == PrintType.Preview)

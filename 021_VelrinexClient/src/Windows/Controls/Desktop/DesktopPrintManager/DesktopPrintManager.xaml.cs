@@ -28,7 +28,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                 {
                     // Pending jobs and cached label designs are cleared before the file is read,
                     // so they are gone even if reading fails or the file is empty.
-                    ActiveJobs.Clear();
+                    Store.Clear();
                     VelrinexListLabelMemoryStorage.LabelListingStoredDesign.Clear();
 
                     //xaml
@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         if (designPath.Length > 0
                             && !await DesignStore.ImportDesignAsync(currentPrintObject.Type, true, designPath,
                                 ListDesignName, designAsText)
-                            && DesktopMessageBox.DesktopMessageBox.Show(PrintTexts.OverwriteDesignQuestion,
+                            && Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(PrintTexts.OverwriteDesignQuestion,
                                 MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes)
                         {
                             await DesignStore.OverwriteDesignAsync(currentPrintObject.Type, true, designPath,
@@ -56,8 +56,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             }
             catch (Exception ex)
             {
-                ExceptionLogger.Log(this, ex, ex.Message, true,
-                    global::Common.Logging.LogLevel.Error, "Fehler geworfen");
+                this.LogError(ex, ex.Message);
             }
         }
 
@@ -77,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     // Without a selected file nothing is cleared or imported.
                     if (currentFileName.Length > 0)
                     {
-                        ActiveJobs.Clear();
+                        Store.Clear();
                         VelrinexListLabelMemoryStorage.LabelListingStoredDesign.Clear();
 
                         //xaml
@@ -90,7 +89,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             if (designPath.Length > 0
                                 && !await DesignStore.ImportDesignAsync(currentPrintObject.Type, true, designPath,
                                     LabelDesignName, designAsText)
-                                && DesktopMessageBox.DesktopMessageBox.Show(PrintTexts.OverwriteDesignQuestion,
+                                && Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(PrintTexts.OverwriteDesignQuestion,
                                     MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes)
                             {
                                 await DesignStore.OverwriteDesignAsync(currentPrintObject.Type, true, designPath,
@@ -102,8 +101,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             }
             catch (Exception ex)
             {
-                ExceptionLogger.Log(this, ex, ex.Message, true,
-                    global::Common.Logging.LogLevel.Error, "Fehler geworfen");
+                this.LogError(ex, ex.Message);
             }
         }
     }
