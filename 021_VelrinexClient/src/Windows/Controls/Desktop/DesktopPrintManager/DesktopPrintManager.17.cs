@@ -89,13 +89,13 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     {
                         List<string> attachments = new List<string>() { outputPath };
 
-                        if (Connector.GetTableType(outputName) == NameLookup.GetString(76604))
+                        if (Connector.GetDatabaseObjectBaseName(outputName) == NameLookup.GetString(76604))
                         {
-                            SendMail(string.Format(Properties.Resources.MailSubjectFormat, Connector.GetDatabaseObjectCaptionSingular(outputName), CurrentUser.FirstName, CurrentUser.LastName), string.Empty, CurrentUser.EMailAddress, attachments, false, true);
+                            EMail.SendMailWithEmailClient(string.Format(Properties.Resources.MailSubjectFormat, Connector.GetDatabaseObjectCaptionSingular(outputName), EMail.FirstName, EMail.LastName), string.Empty, EMail.MailAdress, attachments, false, true);
                         }
                         else
                         {
-                            SendMail(Connector.GetDatabaseObjectCaptionPlural(outputName), string.Empty, CurrentUser.EMailAddress, attachments, false, true);
+                            EMail.SendMailWithEmailClient(Connector.GetDatabaseObjectCaptionPlural(outputName), string.Empty, EMail.MailAdress, attachments, false, true);
                         }
                     }
                     else
@@ -111,9 +111,9 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             emailView.Subject = printSubject;
                             emailView.Body = lastObjectName;
                         }
-                        else if (Connector.GetTableType(outputName) == NameLookup.GetString(76604))
+                        else if (Connector.GetDatabaseObjectBaseName(outputName) == NameLookup.GetString(76604))
                         {
-                            emailView.Subject = string.Concat(new string[] { Connector.GetDatabaseObjectCaptionSingular(outputName), NameLookup.GetString(5330), CurrentUser.FirstName, NameLookup.GetString(5330), Properties.Resources.MailSubjectSeparator, NameLookup.GetString(231836), CurrentUser.LastName });
+                            emailView.Subject = string.Concat(new string[] { Connector.GetDatabaseObjectCaptionSingular(outputName), NameLookup.GetString(5330), EMail.FirstName, NameLookup.GetString(5330), Properties.Resources.MailSubjectSeparator, NameLookup.GetString(231836), EMail.LastName });
                         }
                         else
                         {
@@ -151,7 +151,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     // The data-based file name is used only for one selected record of the
                     // matching table type; in every other case the caption-based default set above
                     // stays.
-                    if (Connector.GetTableType(LastPrintJob.ObjectName) == NameLookup.GetString(76604) && LastPrintJob.UniqueFieldValues.Count == 1)
+                    if (Connector.GetDatabaseObjectBaseName(LastPrintJob.ObjectName) == NameLookup.GetString(76604) && LastPrintJob.UniqueFieldValues.Count == 1)
                     {
                         cFieldNames ffn = new cFieldNames();
 
@@ -224,7 +224,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     }
                     catch (Exception exc)
                     {
-                        LogException(exc, NameLookup.GetString(231844));
+                        this.LogError(exc, NameLookup.GetString(231844));
 
                         Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(string.Concat(Properties.Resources.PrintErrorMessage, exc.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                     }
