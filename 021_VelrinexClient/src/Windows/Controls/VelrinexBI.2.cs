@@ -7,7 +7,7 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Basics;
-using Velrinex.Client.Windows.Controls.VelrinexBIObject;
+using static Velrinex.Client.Windows.Controls.VelrinexBIObject;
 using Velrinex.Client.Windows.ControlsV2;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;

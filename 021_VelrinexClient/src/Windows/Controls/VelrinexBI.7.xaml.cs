@@ -78,7 +78,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         case eFieldType.Integer:
                         case eFieldType.Long:
-                        case eFieldType.Decimal:
+                        case eFieldType.Double:
                             pivotGrid.Fields.Add(new PivotGridField(fie.Key, FieldArea.DataArea)
                             {
                                 Caption = caption,
@@ -137,7 +137,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                Logger.LogException(ex, Logger.GetCallerName() + "VelrinexBIObject UID: " + mb.UID, true, this, global::Common.Logging.LogLevel.Error, "");
+                this.LogError(ex, "VelrinexBIObject UID: " + mb.UID);
             }
 
         }

@@ -93,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception CatchedError)
             {
-                LogHelper.LogException(CatchedError, LogHelper.Logger, true, this, global::Common.Logging.LogLevel.Error, "The BI tree could not be built.");
+                this.LogError(CatchedError, "The BI tree could not be built.");
             }
         }
 

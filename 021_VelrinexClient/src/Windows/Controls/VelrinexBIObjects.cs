@@ -8,9 +8,9 @@ using System.Collections.Generic;
 namespace Velrinex.Client.Windows.Controls {
     public class VelrinexBIObjects : List<VelrinexBIObject> {
         /// <summary>
-        /// Exact, case-sensitive match on MOBIName; returns the first match, or null when none
+        /// Exact, case-sensitive match on Name; returns the first match, or null when none
         /// matches.
         /// </summary>
-        public VelrinexBIObject Item(string name) { return this.Find(rs => rs.MOBIName == name); }
+        public VelrinexBIObject Item(string name) { return this.Find(rs => rs.Name == name); }
     }
 }
