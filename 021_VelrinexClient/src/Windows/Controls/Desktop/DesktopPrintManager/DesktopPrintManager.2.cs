@@ -809,8 +809,8 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                 if (!string.IsNullOrEmpty(eMail.MailText))
                     eMail.MailText += "<br/>" + "<br/>";
 
-                if (!string.IsNullOrEmpty(eMail.Theme))
-                    eMail.Theme += "<br/>" + "<br/>";
+                if (!string.IsNullOrEmpty(eMail.Subject))
+                    eMail.Subject += "<br/>" + "<br/>";
 
                 return eMail;
             }
@@ -819,8 +819,8 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                 if (!string.IsNullOrEmpty(eMail.MailText))
                     eMail.MailText += "<br/>" + "<br/>";
 
-                if (!string.IsNullOrEmpty(eMail.Theme))
-                    eMail.Theme += "<br/>" + "<br/>";
+                if (!string.IsNullOrEmpty(eMail.Subject))
+                    eMail.Subject += "<br/>" + "<br/>";
 
                 return eMail;
             }
