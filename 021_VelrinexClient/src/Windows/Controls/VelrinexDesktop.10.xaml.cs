@@ -272,7 +272,7 @@ namespace Velrinex.Client.Windows.Controls
             // Waits a fixed second before the view is opened on the UI thread, so every call
             // through this overload is delayed by that time.
             await Task.Delay(TimeSpan.FromSeconds(1));
-            await Dispatcher.Invoke(() => ShowDatabaseObjectViewAsync(name, filter));
+            await Dispatcher.Invoke(() => AddFilterAsync(name, filter));
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             try
             {
-                WaitCursor.SetWaiting(true);
+                StartSpinningWheel();
                 await SetSearchVisibleAsync(false);
                 string caption = string.Empty;
                 string typeName = string.Empty;
@@ -33,15 +33,15 @@ namespace Velrinex.Client.Windows.Controls
                 // call. Only typeName is used below.
                 CMSManager.GetLocalizationKeysVelrinex(Model, name, ref caption, ref typeName, ref title, ref description);
                 VelrinexObject velrinex = new VelrinexObject(name, name, typeName, false);
-                velrinex.SetCFilter(filter);
+                velrinex.Filter = filter;
                 // If a tab for this name is already open, that tab is brought forward and no
                 // second copy is loaded.
-                if (!await ActivateOpenTabAsync(velrinex.Name))
-                    await ShowObjectAsync(velrinex, true, false, null, null, null, false, false, null);
+                if (!await ActivateExistingGridAsync(velrinex.Name))
+                    await ShowObjectGridAsync(velrinex, true, false, null, null, null, false, false, null);
             }
             finally
             {
-                WaitCursor.SetWaiting(false);
+                StopSpinningWheel();
             }
         }
 
@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             try
             {
-                WaitCursor.SetWaiting(true);
+                StartSpinningWheel();
                 await SetSearchVisibleAsync(false);
                 string caption = string.Empty;
                 string typeName = string.Empty;
@@ -63,14 +63,14 @@ namespace Velrinex.Client.Windows.Controls
                 string description = string.Empty;
                 CMSManager.GetLocalizationKeysVelrinex(Model, name, ref caption, ref typeName, ref title, ref description);
                 VelrinexObject velrinex = new VelrinexObject(name, name, typeName, false);
-                velrinex.SetCFilter(filter);
-                if (!await ActivateOpenTabAsync(velrinex.Name))
-                    await ShowObjectAsync(velrinex, true, false, null, null, null, false, false, null);
+                velrinex.Filter = filter;
+                if (!await ActivateExistingGridAsync(velrinex.Name))
+                    await ShowObjectGridAsync(velrinex, true, false, null, null, null, false, false, null);
             }
             finally
             {
                 // This runs even when loading throws, so the wait cursor never stays stuck on.
-                WaitCursor.SetWaiting(false);
+                StopSpinningWheel();
             }
         }
     }
