@@ -16,27 +16,27 @@ namespace Velrinex.Client {
     public partial class MainWindowV2 : Window, Windows.Controls.Desktop.IMainWindowV2, INotifyPropertyChanged {
         private bool TryLoadLoginSettings() {
             // The dialog takes the inverse flag, whether saving is enabled.
-            PasswordManagerSettingsDialog dialog = new PasswordManagerSettingsDialog(!LoginInfoHandler.DisablePasswordSaving);
-            List<string> servers = LoginInfoHandler.Servers;
-            dialog.Servers = new ObservableCollection<string>(servers);
-            dialog.LoginInfos = new ObservableCollection<LoginInfo>(LoginInfoHandler.LoginInfos);
+            PasswordManagerSettingsDialog dialog = new PasswordManagerSettingsDialog(!LoginInfoHandler.IsPasswordManagerTurnedOff());
+            List<string> servers = LoginInfoHandler.PasswordManagerExceptions;
+            dialog.ExceptionList = new ObservableCollection<string>(servers);
+            dialog.LoginInfoList = new ObservableCollection<LoginInfo>(LoginInfoHandler.LoginInfoList);
             bool? result = dialog.ShowDialog();
             // Cancel or close (false or null) leaves every stored setting untouched.
             if(result != true)
                 return false;
             // Only servers present before and missing after the dialog are removed; servers added
             // in the dialog are not applied here.
-            List<string> removedServers = LoginInfoHandler.Servers.Except(dialog.Servers).ToList();
-            LoginInfoHandler.RemoveServers(removedServers);
-            LoginInfoHandler.DisablePasswordSaving = dialog.DisablePasswordSaving;
+            List<string> removedServers = LoginInfoHandler.PasswordManagerExceptions.Except(dialog.ExceptionList).ToList();
+            LoginInfoHandler.PasswordManagerExceptions.RemoveAll(removedServers.Contains);
+            LoginInfoHandler.SetUsePasswordManager(dialog.IsChecked);
             // Logins the user deleted in the dialog. Except compares with LoginInfo's own equality
             // and is lazy, so it is evaluated again on each use below.
-            IEnumerable<LoginInfo> removedLogins = LoginInfoHandler.LoginInfos.Except(dialog.LoginInfos);
+            IEnumerable<LoginInfo> removedLogins = LoginInfoHandler.LoginInfoList.Except(dialog.LoginInfoList);
             bool changed = removedLogins.Count() > 0;
-            // Copied into a list first because RemoveLoginInfo changes LoginInfos while the lazy
+            // Copied into a list first because Remove changes LoginInfoList while the lazy
             // Except query is still reading it.
             foreach(LoginInfo info in new List<LoginInfo>(removedLogins)) {
-                LoginInfoHandler.RemoveLoginInfo(info.Name);
+                LoginInfoHandler.Remove(info.LoginInfoDisplayedName);
             }
             LoginInfoHandler.PersistData();
             // True only when a login was removed; server removals and the password-saving choice

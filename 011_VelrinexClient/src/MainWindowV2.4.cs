@@ -12,6 +12,7 @@ using Common.Logging;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Localization;
+using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Helpers;
@@ -30,7 +31,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
     {
         var stopwatch = new Stopwatch();
         stopwatch.Start();
-        Log.Debug("");
+        Log.Debug(this, "");
 
         // Plugins from an earlier load are reset before the new loader replaces them.
         desktopMenu?.ResetPlugins();
@@ -51,7 +52,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
             }
             catch (Exception e)
             {
-                Log.LogException(e, "Fehler beim laden der Plugins", true, LogLevel.Error);
+                Log.Error(this, "Fehler beim laden der Plugins", e);
             }
 
             if (ProfileStore.Current.StoredProfile.IsValid)
@@ -73,17 +74,17 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
                     }
                     catch (Exception e)
                     {
-                        Log.LogException(e, Velrinex.Resources.Resources.Client_Plugins_Error_Apply, true, LogLevel.Error);
+                        Log.Error(this, Velrinex.Resources.Resources.Client_Plugins_Error_Apply, e);
                     }
                 }
                 else
                 {
-                    Log.Warn("");
+                    Log.Warn(this, "");
                 }
             }
             else
             {
-                Log.Warn("");
+                Log.Warn(this, "");
             }
         }
 
@@ -95,7 +96,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
             await desktopMenu.RefreshAsync();
         }
 
-        Log.Debug($"Plugin loading took {stopwatch.ElapsedMilliseconds}ms");
+        Log.Debug(this, $"Plugin loading took {stopwatch.ElapsedMilliseconds}ms");
     }
 
     private void Login()
@@ -141,11 +142,11 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
                         $"Velrinex Client {Assembly.GetExecutingAssembly().GetName().Version} ({ClientLanguage.CurrentLanguageCultureInfo.Name})";
                 });
 
-                if (o is true) Log.LogInformation("Trying to open last tab");
+                if (o is true) Log.Info(this, "Trying to open last tab");
                 // The start tab is added when the last tab was not requested or could not be
                 // opened.
                 if (o is true && OpenLastUsedTab())
-                    Log.LogInformation("Opening of last tab succeeded");
+                    Log.Info(this, "Opening of last tab succeeded");
                 else
                     desktopMenu.Dispatcher.Invoke(() => { desktopMenu.Tabs.Add(new LandingTab()); });
             }
@@ -153,7 +154,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
             {
                 // Any login or connect failure is logged and shown to the user instead of escaping
                 // the callback.
-                Log.LogException(e, "Some exception");
+                Log.Error(this, "Some exception", e);
                 await GetWindowV2().ShowMessageAsync(Velrinex.Resources.Resources.Client_Login_Error_Unexpected,
                     e.Message, DXMessageBoxIcon.Error);
             }

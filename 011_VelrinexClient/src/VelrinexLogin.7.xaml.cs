@@ -42,10 +42,10 @@ namespace Velrinex.Client
                 {
                     // Switching to a different client resets the stored login info; selecting the
                     // same client keeps it.
-                    if (this.CurrentLoginInfo.Client != this.SelectedClient.Name)
+                    if (this.SelectedLogin.CompanyClient != this.SelectedClient.Name)
                     {
-                        this.CurrentLoginInfo.Client = this.SelectedClient.Name;
-                        this.CurrentLoginInfo.Reset();
+                        this.SelectedLogin.CompanyClient = this.SelectedClient.Name;
+                        this.SelectedLogin.Reset();
                     }
                 }
             }
