@@ -105,7 +105,7 @@ namespace Velrinex.Client
 			}
 			catch (System.Exception)
 			{
-				Velrinex.Client.Version_2.WPF.Common.VelrinexMessageBoxHelper.ShowWindow(this, "Logindaten werden im Klartext in einer Datei (unverschlüsselt) gespeichert.", null, "Sicherheitshinweis");
+				VelrinexMessageBox.Show(this, "Logindaten werden im Klartext in einer Datei (unverschlüsselt) gespeichert.", null, "Sicherheitshinweis");
 				ViewModel.CommandInvoker.ExecuteCommand("MarkStartupComplete", 1);
 			}
 

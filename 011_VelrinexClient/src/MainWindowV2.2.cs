@@ -57,7 +57,7 @@ namespace Velrinex.Client
                     ApplyDontSaveMode(saveLogin, loginInfo);
                 }
             }
-            var language = CurrentLanguage.Code;
+            var language = GetSelectedLanguage().LanguageCode;
             if (language != loginInfo.LanguageCode)
             {
                 loginInfo.LanguageCode = language;
@@ -81,7 +81,7 @@ namespace Velrinex.Client
                 OlderName = (loginWindow.SelectedLogin == null) ? ComboBoxServer.Text : loginWindow.SelectedLogin.LoginInfoDisplayedName,
                 Username = TextBoxUsernameSettings.Text,
                 Port = int.Parse(TextBoxPort.Text),
-                LanguageCode = CurrentLanguage.Code,
+                LanguageCode = GetSelectedLanguage().LanguageCode,
                 ServerAddress = SelectedServer,
                 AuthenticationType = (ComboBoxAuthentication.SelectedItem as AuthModeWrapper)!.EnumName,
             };

@@ -104,6 +104,11 @@ namespace Velrinex.Client {
             }
         }
 
+        /// <summary>
+        /// The client GUID of the last desktop connection; a reconnect uses it again.
+        /// </summary>
+        private string clientGUID;
+
         private async Task ConnectToDesktopAsync(VelrinexDesktop desktop, string clientGUID)
         {
             this.clientGUID = clientGUID;

@@ -92,8 +92,8 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
         // show plugin content.
         if (desktopMenu != null)
         {
-            await desktopMenu.LoadDesktopsAsync();
-            await desktopMenu.RefreshAsync();
+            await desktopMenu.LoadAsync();
+            await desktopMenu.LoadAsync();
         }
 
         Log.Debug(this, $"Plugin loading took {stopwatch.ElapsedMilliseconds}ms");

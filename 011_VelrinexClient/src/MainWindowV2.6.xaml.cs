@@ -35,7 +35,7 @@ namespace Velrinex.Client
 
             // Queued at Render priority so the header hit-test runs after layout has produced the
             // visual tree.
-            InvokeOnDispatcherWithPriority(Dispatcher, new Action(state.ApplyHeaderHitTest), DispatcherPriority.Render);
+            Dispatcher.Invoke(new Action(state.ApplyHeaderHitTest), DispatcherPriority.Render);
         }
 
         private void BindFloatingBorderBackground(FloatGroup itemGroup)
@@ -66,7 +66,7 @@ namespace Velrinex.Client
                 state.border.SetBinding(Border.BackgroundProperty, binding);
             }
 
-            InvokeOnDispatcherWithPriority(Dispatcher, new Action(state.WireFloatingHandlers), DispatcherPriority.Render);
+            Dispatcher.Invoke(new Action(state.WireFloatingHandlers), DispatcherPriority.Render);
         }
 
         private DevExpress.Xpf.Docking.Platform.FloatingPaneWindow FindFloatingWindow(FrameworkElement e)
@@ -113,7 +113,7 @@ namespace Velrinex.Client
             // the cursor instead of at its old restored spot.
             win.WindowState = WindowState.Normal;
 
-            InvokeOnDispatcher(System.Windows.Threading.Dispatcher.CurrentDispatcher, new Action(state.RefreshPane));
+            System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(new Action(state.RefreshPane));
         }
 
         private void OnHeaderMouseUp(object sender, MouseButtonEventArgs e)
@@ -131,7 +131,7 @@ namespace Velrinex.Client
 
             if (state.UpdatePane == null)
             {
-                InvokeOnDispatcher(System.Windows.Threading.Dispatcher.CurrentDispatcher, new Action(RunPendingActionOnce));
+                System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(new Action(RunPendingActionOnce));
 
                 return;
             }
@@ -152,7 +152,7 @@ namespace Velrinex.Client
             // uses this to restore the window and let the drag continue.
             WasMaximized = win.WindowState == WindowState.Maximized;
 
-            InvokeOnDispatcher(System.Windows.Threading.Dispatcher.CurrentDispatcher, new Action(state.UpdateFloatingPane));
+            System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(new Action(state.UpdateFloatingPane));
         }
     }
 }

@@ -60,7 +60,7 @@ namespace Velrinex.Client
                     if (isDashboardVisible)
                     {
                         @object.DesktopMenu?.OpenDashboard();
-                        @object.DesktopMenu?.RefreshAsync();
+                        @object.DesktopMenu?.LoadAsync();
                     }
                 }
 
