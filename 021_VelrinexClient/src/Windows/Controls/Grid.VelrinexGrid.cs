@@ -240,14 +240,14 @@ namespace Velrinex.Client.Windows.Controls
 
 			// The grid type, master key and selected key are written into the load parameters and
 			// copied back to the grid parameters, so both hold the same values for this load.
-			table.Attributes = this.GridParameters;
+			table.Attributes = this.Attributes;
 			table.Attributes[GridTypeParameterName] = this.GridType.ToString();
 			table.Attributes[KeyValueParameterName] = this.MasterKeyValue;
 			table.Attributes[SelectedKeyParameterName] = this.SelectedRowKey;
 
-			this.GridParameters[GridTypeParameterName] = table.Attributes[GridTypeParameterName];
-			this.GridParameters[KeyValueParameterName] = table.Attributes[KeyValueParameterName];
-			this.GridParameters[SelectedKeyParameterName] = table.Attributes[SelectedKeyParameterName];
+			this.Attributes[GridTypeParameterName] = table.Attributes[GridTypeParameterName];
+			this.Attributes[KeyValueParameterName] = table.Attributes[KeyValueParameterName];
+			this.Attributes[SelectedKeyParameterName] = table.Attributes[SelectedKeyParameterName];
 
 			table.Attributes[LoadFlagParameterName] = true;
 			table.AggregateFields = this.aggregateFields2;

@@ -519,7 +519,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // Unlike LoadDesignFromDatabase, the guid is applied only after a design was found.
             // The cast yields null when the stored table is not a ServerConnectorDataTable, and
-            // the following access to RemoteDataTable then throws.
+            // the following access to Table then throws.
             ConnectorDataTable = dgso.ConnectorDataTable as ServerConnectorDataTable;
             controlGuid = guid;
 
@@ -528,17 +528,17 @@ namespace Velrinex.Client.Windows.Controls
             dgso.ConnectorDataTable = null;
             detailGridSetting = dgso;
 
-            ItemsProviderExpander ipe = new ItemsProviderExpander(ConnectorDataTable.RemoteDataTable, gridDataControl1);
+            ItemsProviderExpander ipe = new ItemsProviderExpander(ConnectorDataTable.Table, gridDataControl1);
             gridDataControl1.ItemsSource = ipe;
 
             XtraBindingDataController bindingData;
 
-            bindingData = new XtraBindingDataController(gridDataControl1.ItemsSource, ConnectorDataTable.RemoteDataTable.Name);
-            bindingData.CreateLocalBinding(gridDataControl1.View, null, ConnectorDataTable.RemoteDataTable.Name);
+            bindingData = new XtraBindingDataController(gridDataControl1.ItemsSource, ConnectorDataTable.Table.TableName);
+            bindingData.CreateLocalBinding(gridDataControl1.View, null, ConnectorDataTable.Table.TableName);
 
-            if (ConnectorDataTable.RemoteDataTable.AdditionalData != null && ConnectorDataTable.RemoteDataTable.AdditionalData.ContainsKey("User_Summaries"))
+            if (ConnectorDataTable.Table.AdditionalData != null && ConnectorDataTable.Table.AdditionalData.ContainsKey("User_Summaries"))
             {
-                JObject ofields = (JObject)ConnectorDataTable.RemoteDataTable.AdditionalData["User_Summaries"];
+                JObject ofields = (JObject)ConnectorDataTable.Table.AdditionalData["User_Summaries"];
                 foreach (cFormula formula in ofields.ToObject<cFields>().Values)
                 {
                     AggregateSummaryItem summary = new AggregateSummaryItem();
@@ -601,16 +601,16 @@ namespace Velrinex.Client.Windows.Controls
             // Every key below is added with Add, so a table already carrying one of these keys
             // makes Add throw.
             ServerConnectorDataTable dt = (ServerConnectorDataTable)design.GetConnectorDataTable(connector, true, true);
-            dt.RemoteDataTable.AdditionalData.Add(QueryAdditionalData.GridColumns, cField.WriteJson(Grid.Columns));
-            dt.RemoteDataTable.AdditionalData.Add(QueryAdditionalData.MeasureProperties, cMeasureProperty.WriteJson(MeasureProperties));
-            dt.RemoteDataTable.AdditionalData.Add(QueryAdditionalData.FormularProperties, cFormularProperty.WriteJson(Formulars));
-            dt.RemoteDataTable.AdditionalData.Add(QueryAdditionalData.Summaries, cFormularProperty.WriteJson(Summaries));
-            dt.RemoteDataTable.AdditionalData.Add(QueryAdditionalData.AllPivotFormulars, cFormularProperty.WriteJson(AllFormulars));
-            dt.RemoteDataTable.AdditionalData.Add(QueryAdditionalData.DefaultStartupOrder, sOrder);
-            dt.RemoteDataTable.AdditionalData.Add(QueryAdditionalData.DefaultDesign, design.GetDesign());
-            dt.RemoteDataTable.AdditionalData.Add(QueryAdditionalData.DefaultDesignName, designName);
-            dt.RemoteDataTable.AdditionalData.Add(QueryAdditionalData.Variables, variables);
-            dt.RemoteDataTable.AdditionalData.Add(QueryAdditionalData.DictVariables, dctVariables);
+            dt.Table.AdditionalData.Add(QueryAdditionalData.GridColumns, cField.WriteJson(Grid.Columns));
+            dt.Table.AdditionalData.Add(QueryAdditionalData.MeasureProperties, cMeasureProperty.WriteJson(MeasureProperties));
+            dt.Table.AdditionalData.Add(QueryAdditionalData.FormularProperties, cFormularProperty.WriteJson(Formulars));
+            dt.Table.AdditionalData.Add(QueryAdditionalData.Summaries, cFormularProperty.WriteJson(Summaries));
+            dt.Table.AdditionalData.Add(QueryAdditionalData.AllPivotFormulars, cFormularProperty.WriteJson(AllFormulars));
+            dt.Table.AdditionalData.Add(QueryAdditionalData.DefaultStartupOrder, sOrder);
+            dt.Table.AdditionalData.Add(QueryAdditionalData.DefaultDesign, design.GetDesign());
+            dt.Table.AdditionalData.Add(QueryAdditionalData.DefaultDesignName, designName);
+            dt.Table.AdditionalData.Add(QueryAdditionalData.Variables, variables);
+            dt.Table.AdditionalData.Add(QueryAdditionalData.DictVariables, dctVariables);
 
             ServerConnectorDataTableReceived sdt = await Services.GetService<IVelrinexServices>().LoadUserGridSetting(dt,
                SystemInformation.LoggedInUser.Guid, this.controlGuid, designName, undoFilterComparison == null ? null : undoFilterComparison.Field.Table.Name, this.Name);
