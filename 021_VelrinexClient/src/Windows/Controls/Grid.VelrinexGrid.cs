@@ -103,7 +103,7 @@ namespace Velrinex.Client.Windows.Controls
 				filter.Comparisons.Add(new cFilterComparison(
 					this.DetailRelation.FieldName,
 					eFieldComparison.Equal,
-					this.MasterKeyValue));
+					this.MasterGuid));
 
 				if (this.DetailContainer.DetailView is VelrinexDetailViewEx detailView)
 				{
@@ -242,7 +242,7 @@ namespace Velrinex.Client.Windows.Controls
 			// copied back to the grid parameters, so both hold the same values for this load.
 			table.Attributes = this.Attributes;
 			table.Attributes[GridTypeParameterName] = this.GridType.ToString();
-			table.Attributes[KeyValueParameterName] = this.MasterKeyValue;
+			table.Attributes[KeyValueParameterName] = this.MasterGuid;
 			table.Attributes[SelectedKeyParameterName] = this.SelectedRowKey;
 
 			this.Attributes[GridTypeParameterName] = table.Attributes[GridTypeParameterName];
