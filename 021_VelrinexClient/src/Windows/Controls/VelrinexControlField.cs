@@ -278,9 +278,9 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         get
         {
             var control = SecondaryFocusable;
-            // Walks backwards from the stored neighbour, skipping every element whose StoreTabStop
+            // Walks backwards from the stored neighbour, skipping every element whose TabStop
             // is false; returns null when the chain runs out before a tab stop is found.
-            while (control != null && !control.StoreTabStop)
+            while (control != null && !control.TabStop)
             {
                 control = control.PreviousControl;
             }
@@ -297,9 +297,9 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         get
         {
             // Mirror of PreviousControl: follows NextControl links from the stored neighbour until
-            // an element with StoreTabStop set is reached, or null at the end of the chain.
+            // an element with TabStop set is reached, or null at the end of the chain.
             var control = PrimaryFocusable;
-            while (control != null && !control.StoreTabStop)
+            while (control != null && !control.TabStop)
             {
                 control = control.NextControl;
             }

@@ -138,8 +138,8 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         // early return below.
         if (controlField != null && controlField.ControlType == eControlType.Selectionbox && controlField.IsReadonly)
         {
-            if (controlField.SelectionBox.SelectedValue != null)
-                text = controlField.SelectionBox.SelectedValue.ToString();
+            if (controlField.SelectionBox.Value != null)
+                text = controlField.SelectionBox.Value.ToString();
 
             controlField.SelectionBox.IsReadOnly = IsSelectionReadOnly(controlField.SelectionBox, text);
         }
@@ -158,8 +158,8 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         bool showLinkButton = true;
         text = string.Empty;
 
-        if (mySelectionBox.SelectedValue != null)
-            text = mySelectionBox.SelectedValue.ToString();
+        if (mySelectionBox.Value != null)
+            text = mySelectionBox.Value.ToString();
 
         // The test only passes when text is empty, and then the link button is hidden unless the
         // empty string is one of EmptyValueKeys.
