@@ -45,8 +45,6 @@ namespace DevExpress.Xpf.Core.Serialization
     public class XtraShouldSerailizeCollectionItemEventArgs : EventArgs
     {
         public object Item { get; set; }
-
-        public bool ShouldSerialize { get; set; } = true;
     }
 
     /// <summary>A collection item to be read: the handler may supply the instance to read into.</summary>
