@@ -25,9 +25,9 @@ public partial class DesktopMenu : UserControl, IDesktop
     {
         var records = await Connector.GetFilteredRecordGUIDS(filtertext);
 
-        // An empty saved name list means no object types are configured, so each standard type
+        // An empty search object list of the user means no object types are configured, so each standard type
         // gets its own pass over the same records before the general pass.
-        if (Connector.Settings.GetDatabaseObjectNames().Count == 0)
+        if (Connector.GetActiveUserData().SearchDatabaseObjects.Count == 0)
         {
             foreach (var objectName in DefaultDatabaseObjectNames)
                 await FilterDataTable(Connector.GetDatabaseObjectGUID(objectName), records, filtertext, true);

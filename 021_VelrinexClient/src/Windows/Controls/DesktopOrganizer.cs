@@ -47,6 +47,10 @@ namespace Velrinex.Client.Windows.Controls
             ListBoxTasks.LostFocus += ListBoxTasks_LostFocus;
             this.Children.Add(ListBoxTasks);
 
+            // A drag of a thumb inside the panel (the list's scroll bar) ends in DragCompletedEvent.
+            this.AddHandler(System.Windows.Controls.Primitives.Thumb.DragCompletedEvent,
+                new System.Windows.Controls.Primitives.DragCompletedEventHandler(OnThumbDragCompleted));
+
             ApplyCaptionStyle();
         }
 
@@ -105,6 +109,17 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         public event EventHandler<EventArgs> IsDisposing;
+
+        /// <summary>
+        /// Raised when the user has finished dragging a thumb of the panel (the scroll bar of the
+        /// task list); the menu stops its timed refresh of the tasks then.
+        /// </summary>
+        public event EventHandler DragCompletedEvent;
+
+        private void OnThumbDragCompleted(object sender, System.Windows.Controls.Primitives.DragCompletedEventArgs e)
+        {
+            DragCompletedEvent?.Invoke(this, EventArgs.Empty);
+        }
 
         protected virtual void OnIsDisposing(EventArgs e)
         {

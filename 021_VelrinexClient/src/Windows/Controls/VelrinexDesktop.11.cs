@@ -5,7 +5,6 @@ using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Types;
-using static Velrinex.Client.Windows.Controls.Desktop.DesktopBar;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.PluginAttribute;
@@ -23,14 +22,11 @@ using System.Drawing;
 using Velrinex.Client.Controls.Dashboard.Models;
 using System.Windows;
 using static Velrinex.Client.Windows.Controls.Desktop.AppLinkUIElement;
-using static Velrinex.Client.Windows.Basics.IWidgetRegisterNotification;
 using System.Windows.Threading;
 using System;
 using System.Collections.Generic;
 using Common.Logging;
 using Newtonsoft.Json;
-using PluginWorkspaceService = Velrinex.Client.Windows.Services.PluginWorkspaceService;
-using SetValueCommand = Velrinex.Client.Controls.Dashboard.ViewModels.Command.SetValueCommand;
 
 namespace Velrinex.Client.Windows.Controls
 {

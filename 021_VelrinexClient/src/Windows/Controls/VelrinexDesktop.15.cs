@@ -8,8 +8,7 @@ using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Helpers;
-using Velrinex.Client.Windows.Types;using Velrinex.Client.Windows.Controls.ManagementPanels.Base;
-using Velrinex.Client.Common.Types.Document;using System.Windows.Threading;
+using System.Windows.Threading;
 
 namespace Velrinex.Client.Windows.Controls {
     public partial class VelrinexDesktop : UserControl, IWpfParent {

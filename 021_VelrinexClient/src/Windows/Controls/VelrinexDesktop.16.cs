@@ -19,7 +19,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent
     /// </summary>
     private async Task<bool> CloseElement(bool jumpToParentTab = true, bool closeAllElements = false, bool refreshParentData = false)
     {
-        Logging.Log(this, $"VelrinexDesktop.CloseElement - jumpToParentTab: '{jumpToParentTab}', closeAllElements: '{closeAllElements}'", null, nameof(CloseElement));
+        this.Log($"VelrinexDesktop.CloseElement - jumpToParentTab: '{jumpToParentTab}', closeAllElements: '{closeAllElements}'", null, null, nameof(CloseElement));
 
         bool closed = false;
         bool canClose = true;

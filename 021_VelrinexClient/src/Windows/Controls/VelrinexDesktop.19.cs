@@ -108,7 +108,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
         this.Log(NameLookup.GetString(201398, NameLookup.ResourceSet), null, NameLookup.GetString(201476, NameLookup.ResourceSet));
 
         var parent =
-            await this.GridDesktop.OpenDesktopPageCoreAsync(false, editOptions);
+            await this.MainWindow.CreateNewTabAndDesktop(false, editOptions);
 
         // A null header leaves the tab header as the page set it.
         if (header != null)

@@ -19,7 +19,6 @@ using System.IO;
 using DevExpress.XtraPrinting;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Windows.Controls.Classes;
-using VelrinexDesktop_DetailsTabItem = Velrinex.Client.Windows.Controls.VelrinexDesktop_DetailTab;
 
 namespace Velrinex.Client.Windows.Controls
 {

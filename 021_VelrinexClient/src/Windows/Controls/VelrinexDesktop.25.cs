@@ -41,7 +41,7 @@ namespace Velrinex.Client.Windows.Controls
       catch (Exception ex)
       {
         this.Log(ex, null, false, global::Common.Logging.LogLevel.Error, @"Fehler");
-        VelrinexMessageBox.Show(Translations.ErrorOccurred + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+        VelrinexMessageBox.Show(MessageTextLookup.ErrorOccurred + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
       }
     }
 

@@ -12,7 +12,6 @@ using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Types;
-using SearchControl = Velrinex.Client.Windows.Dialogs.SearchControl;
 
 namespace Velrinex.Client.Windows.Controls
 {

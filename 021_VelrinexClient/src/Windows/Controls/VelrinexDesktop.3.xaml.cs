@@ -16,7 +16,6 @@ using Velrinex.Client.Windows.Controls.Helpers;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Types;
 using Application = System.Windows.Application;
-using DataGridControl = DevExpress.Xpf.Grid.DataGridControl;
 using FontFamily = System.Windows.Media.FontFamily;
 using Orientation = System.Windows.Controls.Orientation;
 using Point = System.Windows.Point;

@@ -16,7 +16,6 @@ using Velrinex.Client.Windows.Controls.Helpers;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Forms;
-using MessageBox = DevExpress.Xpf.Core.MessageBox;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -92,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Export, print and preview pass the sender as a UIElement. When the sender is not
                 // a UIElement, null is passed instead.
-                await Sr7IunODNmbSo9pBurtR.anLZAN2gR(desktopPrinter, DesktopPrintManager.PrintType.Export, false, sender as UIElement, Sr7IunODNmbSo9pBurtR.Holder02Slot01);
+                await Sr7IunODNmbSo9pBurtR.anLZAN2gR(desktopPrinter, Desktop.DesktopPrintManager.PrintType.Export, false, sender as UIElement, Sr7IunODNmbSo9pBurtR.Holder02Slot01);
                 return;
             }
 
@@ -264,13 +264,13 @@ namespace Velrinex.Client.Windows.Controls
 
             if (StringOps.anLZAN2gR(actionName, NameLookup.anLZAN2gR(78776, NameLookup.SharedInstance1), StringOps.Default))
             {
-                await Sr7IunODNmbSo9pBurtR.anLZAN2gR(desktopPrinter, DesktopPrintManager.PrintType.Print, false, sender as UIElement, Sr7IunODNmbSo9pBurtR.Holder02Slot01);
+                await Sr7IunODNmbSo9pBurtR.anLZAN2gR(desktopPrinter, Desktop.DesktopPrintManager.PrintType.Print, false, sender as UIElement, Sr7IunODNmbSo9pBurtR.Holder02Slot01);
                 return;
             }
 
             if (StringOps.anLZAN2gR(actionName, NameLookup.anLZAN2gR(27026, NameLookup.SharedInstance1), StringOps.Default))
             {
-                await Sr7IunODNmbSo9pBurtR.anLZAN2gR(desktopPrinter, DesktopPrintManager.PrintType.Preview, false, sender as UIElement, Sr7IunODNmbSo9pBurtR.Holder02Slot01);
+                await Sr7IunODNmbSo9pBurtR.anLZAN2gR(desktopPrinter, Desktop.DesktopPrintManager.PrintType.Preview, false, sender as UIElement, Sr7IunODNmbSo9pBurtR.Holder02Slot01);
                 return;
             }
 

@@ -16,19 +16,19 @@ namespace Velrinex.Client.Windows.Controls
     {
         private async Task LoadDetail(string databaseObjectName)
         {
-            Logging.LogData(this, "LoadDetail " + databaseObjectName + " start", null, "VelrinexDesktop.async void LoadDetail(string databaseObjectName)");
+            this.LogTrace("LoadDetail " + databaseObjectName + " start", null, null, "VelrinexDesktop.async void LoadDetail(string databaseObjectName)");
             if (Connector == null)
                 return;
             // The open call needs the session's DATABASEOBJECT configuration value as its client
             // key.
             string clientKey = Connector.CurrentSession.Configuration.GetValue("DATABASEOBJECT").ToString();
             await Connector.OpenDatabaseObjectAsync(databaseObjectName, clientKey);
-            Logging.LogData(this, "LoadDetail " + databaseObjectName + " done", null, "VelrinexDesktop.async void LoadDetail(string databaseObjectName)");
+            this.LogTrace("LoadDetail " + databaseObjectName + " done", null, null, "VelrinexDesktop.async void LoadDetail(string databaseObjectName)");
         }
 
         private async Task<bool> CleanUp()
         {
-            Logging.LogData(this, "Call ViewOnAllChildWindowClose", null, "VelrinexDesktop.CleanUp");
+            this.LogTrace("Call ViewOnAllChildWindowClose", null, null, "VelrinexDesktop.CleanUp");
 
             // Walks backwards so removing an element from ExtraElements does not shift the indices
             // still to be visited.
@@ -71,18 +71,18 @@ namespace Velrinex.Client.Windows.Controls
             ExtraElements.Clear();
 
             ViewOnAllChildWindowClose();
-            Logging.LogData(this, "Call ViewOnAllChildWindowClose END", null, "VelrinexDesktop.CleanUp");
+            this.LogTrace("Call ViewOnAllChildWindowClose END", null, null, "VelrinexDesktop.CleanUp");
             return true;
         }
 
         private async Task<bool> CloseAll()
         {
-            Logging.LogData(this, "Call CleanUp", null, "VelrinexDesktop.CloseAll");
+            this.LogTrace("Call CleanUp", null, null, "VelrinexDesktop.CloseAll");
             // Focus is only restored when every element closed.
             if (!await CleanUp())
                 return false;
             Focus();
-            Logging.LogData(this, "Call CleanUp END", null, "VelrinexDesktop.CloseAll");
+            this.LogTrace("Call CleanUp END", null, null, "VelrinexDesktop.CloseAll");
             return true;
         }
 

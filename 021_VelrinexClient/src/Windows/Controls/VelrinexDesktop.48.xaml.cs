@@ -13,7 +13,6 @@ using Velrinex.Client.Windows.Helpers;
 using LogLevel = Common.Logging.LogLevel;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Basics;
-using FileOptions = Velrinex.Client.Common.ServerConnector.Functions.Mail.FileOptions;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -34,7 +33,7 @@ namespace Velrinex.Client.Windows.Controls
 
 				Task NewTaskMethod()
 				{
-					return Desktop.SpinningWheel(this, async () =>
+					return this.CallWithLockIfFree(async () =>
 					{
 						IObjectDesignSetting newSetting = null;
 
@@ -75,7 +74,7 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			try
 			{
-				await Desktop.SpinningWheel(this, PersistAsync, true);
+				await this.CallWithLockIfFree(PersistAsync, true);
 			}
 			catch (Exception ex)
 			{

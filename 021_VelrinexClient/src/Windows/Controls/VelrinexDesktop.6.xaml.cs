@@ -13,7 +13,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using static Velrinex.Client.Typed.Source;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -13,7 +13,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using static Velrinex.Client.Common.DataLayer.ServerClasses.ChatClass;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Common.Utils;
 
@@ -32,7 +31,7 @@ namespace Velrinex.Client.Windows.Controls {
             // Only the record and forceCreateNew are forwarded; both string arguments are fixed to
             // empty and the remaining ones to null or false. When forceCreateNew is true, a fresh
             // detail view is requested instead of reusing one.
-            var detailView = await CreateDetailViewAsync(@object, string.Empty, string.Empty, null, false, null, forceCreateNew);
+            var detailView = await ShowDetailAsync(@object, string.Empty, string.Empty, null, false, null, forceCreateNew);
 
             // The view is returned as created, so the caller receives the same instance the
             // workspace holds.

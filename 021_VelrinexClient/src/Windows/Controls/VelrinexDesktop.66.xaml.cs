@@ -15,7 +15,6 @@ using System.Windows.Controls.Primitives;
 using Velrinex.Client.Windows.Controls.Version_2;
 using Velrinex.Client.Windows.Controls.Version_2.UserSettings;
 using Velrinex.Database;
-using DesktopElement = Velrinex.Client.Controls.Dashboard.Classes.DesktopElement;
 
 namespace Velrinex.Client.Windows.Controls
 {

@@ -46,7 +46,7 @@ namespace Velrinex.Client.Windows.Controls
 		}
 		public async Task PrintToMail(string mailAdress)
 		{
-			await desktopPrinter.PrintToMail(mailAdress);
+			await desktopPrinter.PrepareMailAsync(mailAdress);
 		}
 		private async void DocumentItemGrid_OnKeyDown(object sender, KeyEventArgs keyEventArgs)
 		{

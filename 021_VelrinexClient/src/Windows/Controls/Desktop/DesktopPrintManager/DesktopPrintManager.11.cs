@@ -9,7 +9,7 @@ public partial class DesktopPrintManager {
     /// Creates a new mail from the mail template and shows it.
     /// </summary>
     /// <param name="mailAdress">the receiver of the mail, empty if none</param>
-    private async Task PrepareMailAsync(string mailAdress)
+    internal async Task PrepareMailAsync(string mailAdress)
     {
         // Each call replaces the previous mail.
         currentMail = new EMail();
