@@ -44,14 +44,6 @@ namespace Velrinex.Client.Windows.Controls
 	public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
 	{
 		#region Dashboard Variables
-		public ObservableCollectionWithElementChange<DashboardVariableWithValueViewModel> Variables
-		{
-			get
-			{
-				return (ObservableCollectionWithElementChange<DashboardVariableWithValueViewModel>)GetValue(VariablesProperty);
-			}
-			set => SetValue(VariablesProperty, value);
-		}
 		public SearchWaiter<VelrinexGrid> VariableValueChangedWaiter
 		{
 			get
@@ -81,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls
 
 		public async Task RefreshVariables(bool refreshGridContents = false)
 		{
-			await BuildUIForVariables(Variables);
+			await BuildUIForVariables(DashboardVariables);
 		}
 
 		private void BuildVariableControls()
@@ -584,8 +576,8 @@ namespace Velrinex.Client.Windows.Controls
 				if (lcVariables.Children.Count > 0)
 					lcVariables.Children.RemoveAt(0);
 			}
-			// Variables is always set, to an empty collection when no variables were created.
-			Variables = daVariables?.ToObservableCollectionWithElementChanged() ?? new ObservableCollection<DashboardVariableWithValueViewModel>().ToObservableCollectionWithElementChanged();
+			// DashboardVariables is always set, to an empty collection when no variables were created.
+			DashboardVariables = daVariables?.ToObservableCollectionWithElementChanged() ?? new ObservableCollection<DashboardVariableWithValueViewModel>().ToObservableCollectionWithElementChanged();
 			ExtensionMethods.RemoveFromParent(DockPanelVariables);
 		}
 

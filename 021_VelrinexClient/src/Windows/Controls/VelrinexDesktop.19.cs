@@ -113,7 +113,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
         // A null header leaves the tab header as the page set it.
         if (header != null)
         {
-            parent.OnTabHeaderItemAfterSet(new TabItemHeaderEventArgs { Header = header });
+            parent.SetTabItemHeader(new TabItemHeaderEventArgs { Header = header });
         }
         // Logged only after the page opened without throwing.
         this.Log(NameLookup.GetString(201512, NameLookup.ResourceSet), null, NameLookup.GetString(201476, NameLookup.ResourceSet));

@@ -31,7 +31,7 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                 fieldNames.Add(NameLookup.Get(176398));
                 fieldNames.Add(NameLookup.Get(77228));
                 fieldNames.Add(NameLookup.Get(204442));
-                var addressTable = new ServerConnectorDataTable(Address, objectName, fieldNames);
+                var addressTable = new ServerConnectorDataTable(Connector, objectName, fieldNames);
                 // Every branch filters on the same key field with an equality comparison, so at
                 // most the first returned row is used.
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
@@ -54,7 +54,7 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                 fieldNames.Add(NameLookup.Get(176398));
                 fieldNames.Add(NameLookup.Get(77228));
                 fieldNames.Add(NameLookup.Get(204442));
-                var personTable = new ServerConnectorDataTable(Address, objectName, fieldNames);
+                var personTable = new ServerConnectorDataTable(Connector, objectName, fieldNames);
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
                 await personTable.Open(filter, null);
                 if (personTable.Table.Rows.Count > 0)
@@ -69,7 +69,7 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
             {
                 fieldNames.Add(NameLookup.Get(176398));
                 fieldNames.Add(NameLookup.Get(77228));
-                var contactTable = new ServerConnectorDataTable(Address, objectName, fieldNames);
+                var contactTable = new ServerConnectorDataTable(Connector, objectName, fieldNames);
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
                 await contactTable.Open(filter, null);
                 if (contactTable.Table.Rows.Count > 0)
@@ -84,7 +84,7 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
                 fieldNames.Add(NameLookup.Get(204464));
                 fieldNames.Add(NameLookup.Get(204502));
                 fieldNames.Add(NameLookup.Get(204538));
-                var companyTable = new ServerConnectorDataTable(Address, objectName, fieldNames);
+                var companyTable = new ServerConnectorDataTable(Connector, objectName, fieldNames);
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
                 await companyTable.Open(filter, null);
                 if (companyTable.Table.Rows.Count > 0)
@@ -102,7 +102,7 @@ public partial class VelrinexDesktop : UserControl, ISpinningWheelContainer
             else if (objectName == NameLookup.Get(80064))
             {
                 fieldNames.Add(NameLookup.Get(6404));
-                var namedTable = new ServerConnectorDataTable(Address, objectName, fieldNames);
+                var namedTable = new ServerConnectorDataTable(Connector, objectName, fieldNames);
                 filter.Comparisons.Add(new cFilterComparison(NameLookup.Get(17076), eFieldComparison.Equal, guid));
                 await namedTable.Open(filter, null);
                 if (namedTable.Table.Rows.Count > 0)

@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls
           // The desktop menu is the one element that stays open.
           if (!(GridDesktop.Children[i] is DesktopMenu))
           {
-            await CloseElementAsync(GridDesktop.Children[i], null, false, true, false);
+            await CloseElement(GridDesktop.Children[i], null, false, true, false);
           }
 
           i--;

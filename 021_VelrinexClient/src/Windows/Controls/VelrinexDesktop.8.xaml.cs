@@ -81,7 +81,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     // A pending focus target takes precedence over the search box. A text box
                     // target also gets its whole text selected.
-                    if (Variables is not null && focusTarget is not null)
+                    if (DashboardVariables is not null && focusTarget is not null)
                     {
                         focusTarget.Focus();
                         if (focusTarget is TextBox textBox)

@@ -20,6 +20,35 @@ namespace Velrinex.Client.Windows.Controls
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
+        // The events below are subscribed by the main window (SubscribeDesktopEvents); no piece of
+        // the desktop raises them.
+
+        /// <summary>
+        /// The main window makes the desktop's tab not closable when it is raised.
+        /// </summary>
+        public event RoutedEventHandler DoSearchAll;
+
+        /// <summary>
+        /// Subscribed by the main window with OnShowThread.
+        /// </summary>
+        public event RoutedEventHandler DoShowThread;
+
+        /// <summary>
+        /// The main window closes itself when it is raised.
+        /// </summary>
+        public event RoutedEventHandler DoSearchResult;
+
+        /// <summary>
+        /// The main window sets the caption of the desktop's tab again when it is raised.
+        /// </summary>
+        public event EventHandler LockScreen;
+
+        /// <summary>
+        /// Raised when the desktop's layout was saved; the main window restarts its refresh timer
+        /// then.
+        /// </summary>
+        public event RoutedEventHandler SaveLayout;
+
         /// <summary>
         /// The depth of the navigation shown in the bread crumb: the app link navigator counts it up
         /// with every link level it adds and sets it back when it goes back to a level; stepping back

@@ -21,17 +21,17 @@ namespace Velrinex.Client.Windows.Controls
 				// The first key present wins, even when its string is empty; later keys are then
 				// not consulted.
 				if (fields.ContainsKey("CaptionKey1")) {
-					result = fields["CaptionKey1"].String;
+					result = fields["CaptionKey1"].ValueString;
 				} else if (fields.ContainsKey("CaptionKey2")) {
-					result = fields["CaptionKey2"].String;
+					result = fields["CaptionKey2"].ValueString;
 				} else if (fields.ContainsKey("CaptionKey3")) {
-					result = fields["CaptionKey3"].String;
+					result = fields["CaptionKey3"].ValueString;
 				} else if (fields.ContainsKey("CaptionKey4")) {
-					result = fields["CaptionKey4"].String;
+					result = fields["CaptionKey4"].ValueString;
 				} else if (fields.ContainsKey("CaptionKey5")) {
-					result = fields["CaptionKey5"].String;
+					result = fields["CaptionKey5"].ValueString;
 				} else if (fields.ContainsKey("CaptionKey6")) {
-					result = fields["CaptionKey6"].String;
+					result = fields["CaptionKey6"].ValueString;
 				}
 
 				// The placeholder is replaced with the still-empty result, so it is removed from
