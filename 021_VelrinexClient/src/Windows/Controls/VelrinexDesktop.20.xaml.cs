@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 using System.Windows.Controls;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.Helpers;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
 
@@ -56,7 +58,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
     /// </summary>
     private void ActivateDetailView()
     {
-        var detailView = Find.ChildrenRecursively<VelrinexDetailViewEx>(this);
+        var detailView = this.FindVisualChildren<VelrinexDetailViewEx>().FirstOrDefault();
         // A desktop without a nested detail view is left unchanged.
         if (detailView is null)
             return;
@@ -84,8 +86,8 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
 
     private bool IsSelectedTag(TagViewModel carrier)
     {
-        // A breadcrumb entry counts as selected only when its DetailViewID equals _backAndForwardIndex.
-        return carrier.DetailViewID == _backAndForwardIndex;
+        // A breadcrumb entry counts as selected only when its Identifier equals _backAndForwardIndex.
+        return carrier.Identifier == _backAndForwardIndex;
     }
 
     #endregion

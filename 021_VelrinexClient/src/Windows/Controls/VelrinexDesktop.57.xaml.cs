@@ -29,9 +29,8 @@ namespace Velrinex.Client.Windows.Controls
                 string typeName = string.Empty;
                 string title = string.Empty;
                 string description = string.Empty;
-                // The four strings start empty because ref arguments must be assigned before the
-                // call. Only typeName is used below.
-                CMSManager.GetLocalizationKeysVelrinex(Model, name, ref caption, ref typeName, ref title, ref description);
+                // Only typeName, the object's plural caption, is used below.
+                typeName = Connector.GetDatabaseObjectCaptionPlural(name);
                 VelrinexObject velrinex = new VelrinexObject(name, name, typeName, false);
                 velrinex.Filter = filter;
                 // If a tab for this name is already open, that tab is brought forward and no
@@ -61,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
                 string typeName = string.Empty;
                 string title = string.Empty;
                 string description = string.Empty;
-                CMSManager.GetLocalizationKeysVelrinex(Model, name, ref caption, ref typeName, ref title, ref description);
+                typeName = Connector.GetDatabaseObjectCaptionPlural(name);
                 VelrinexObject velrinex = new VelrinexObject(name, name, typeName, false);
                 velrinex.Filter = filter;
                 if (!await ActivateExistingGridAsync(velrinex.Name))

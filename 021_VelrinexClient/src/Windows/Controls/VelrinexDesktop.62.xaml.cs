@@ -92,9 +92,9 @@ namespace Velrinex.Client.Windows.Controls
 
                 detailView.PendingResult = pendingResult;
                 detailView.OriginalContent = content;
-                detailView.ParentGuidFieldName = parentGuidFieldName;
+                detailView.ParentGUIDFieldName = parentGuidFieldName;
                 detailView.Sender = sender;
-                detailView.ParentGuid = parentGuid;
+                detailView.ParentGUID = parentGuid;
                 detailView.RootGrid = grid;
                 detailView.IsEmbedded = isEmbedded;
                 detailView.Initialize();

@@ -85,6 +85,16 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
+        /// Shows or hides the desktop's search panel. Opening a list by name hides it while the list
+        /// loads; ShowElementAsync shows it again with the list.
+        /// </summary>
+        private Task SetSearchVisibleAsync(bool visible)
+        {
+            StackPanelSearchBoxV2.Visibility = visible ? Visibility.Visible : Visibility.Collapsed;
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
         /// Runs the work under the desktop's lock: with the spinning wheel, the wheel is the lock and a
         /// call made while it is up is dropped; without it, the work runs only while no load holds the
         /// desktop's load lock, with the applications of the button bar disabled meanwhile.

@@ -188,7 +188,7 @@ namespace Velrinex.Client.Windows.Controls
 
         public void ShowDesktopTab()
         {
-            this.MainWindow.ShowDesktopTab(this);
+            this.MainWindow.GoToDesktop(this);
         }
 
         public ImageSource TaskbarImage

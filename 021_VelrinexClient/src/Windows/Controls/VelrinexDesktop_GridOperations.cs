@@ -218,7 +218,7 @@ namespace Velrinex.Client.Windows.Controls
                         {
                             this.focusing = false;
                             if (filter == null)
-                                this.SearchField.Text = filterText;
+                                this.SearchBox.Text = filterText;
                         }
                         finally
                         {
