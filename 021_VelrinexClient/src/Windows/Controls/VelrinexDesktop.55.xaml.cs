@@ -91,8 +91,8 @@ namespace Velrinex.Client.Windows.Controls
 
         public void UpdateSpinningWheel(int fortschritt, string text)
         {
-            // Marshalled through HelperService so progress can be reported from non-UI threads.
-            HelperService.UpdateUi(this, () =>
+            // Marshalled through the dispatcher so progress can be reported from non-UI threads.
+            Dispatcher.Invoke(() =>
             {
                 // fortschritt is scaled to a 0–20 range: fortschritt 10 shows 50%, 20 shows 100%.
                 // The integer division truncates, so 3 shows 15% and 1 shows 5%.
@@ -111,7 +111,7 @@ namespace Velrinex.Client.Windows.Controls
                     return;
                 }
 
-                HelperService.UpdateUi(this, () =>
+                Dispatcher.Invoke(() =>
                 {
                     busyIndicator.Content = null;
                     busyIndicator.BusyContent = null;
@@ -127,43 +127,5 @@ namespace Velrinex.Client.Windows.Controls
 
         #endregion
 
-        #region ISpinningWheelContainer Implementation
-
-        async Task ISpinningWheelContainer.StartSpinningWheel()
-        {
-            await HelperService.UpdateUiAsync(this, () =>
-            {
-                busyIndicator.Content = Cursors.Wait;
-                busyIndicator.BusyContent = Cursors.Wait;
-                busyIndicator.IsBusy = true;
-                // Unlike the synchronous StartSpinningWheel, this path marks the indicator busy
-                // but keeps the spin hidden.
-                busyIndicator.SetSpinVisible(false);
-            });
-        }
-
-        async Task ISpinningWheelContainer.StopSpinningWheel()
-        {
-            try
-            {
-                if (Dispatcher.HasShutdownStarted)
-                {
-                    return;
-                }
-
-                await HelperService.UpdateUiAsync(this, () =>
-                {
-                    busyIndicator.Content = null;
-                    busyIndicator.BusyContent = null;
-                    busyIndicator.IsBusy = false;
-                    busyIndicator.SetSpinVisible(false);
-                });
-            }
-            catch (Exception ex)
-            {
-            }
-        }
-
-        #endregion
     }
 }
