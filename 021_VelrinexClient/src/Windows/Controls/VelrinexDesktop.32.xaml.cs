@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.PluginAttribute;
-using Velrinex.Client.Common.Utils.Utils.Collections;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Controls.Version_2.UserSettings;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;

@@ -517,19 +517,6 @@ namespace Velrinex.Client.Windows.Controls
 		}
 
 		/// <summary>
-		/// Show a VelrinexGrid using the filter submitted.
-		/// </summary>
-		/// <param name="object">VelrinexObject</param>
-		/// <param name="bOpen">True: Open object in tab</param>
-		/// <param name="filter">Filter for VelrinexGrid</param>
-		/// <returns></returns>
-		[UsedByPlugins]
-		public async Task<VelrinexGrid> ShowObjectGridFilterAsync(VelrinexObject @object, bool bOpen, cFilter filter, bool isEmbedded = false)
-		{
-			return await SetupObjectGridAsync(@object, bOpen, filter, isEmbedded, selectedSetting: null, tabHeaderText: null, variables: null, forDropDownGrid: false, clearExistingFilterText: false, fromRecord: null);
-		}
-
-		/// <summary>
 		/// The home menu and object grids decide for themselves whether they can close. Any other
 		/// content can always close.
 		/// </summary>
@@ -542,39 +529,6 @@ namespace Velrinex.Client.Windows.Controls
 				return true;
 
 			return ActiveGrid.CanClose;
-		}
-
-		/// <summary>
-		/// Show a VelrinexGrid using the filter submitted.
-		/// </summary>
-		/// <param name="object">VelrinexObject</param>
-		/// <param name="bOpen">True: Open object in tab</param>
-		/// <param name="isEmbedded"></param>
-		/// <param name="selectedSetting"></param>
-		/// <param name="tabHeaderText"></param>
-		/// <param name="variables"></param>
-		/// <param name="forDropDownGrid"></param>
-		/// <param name="clearExistingFilterText"></param>
-		/// <param name="fromRecord"></param>
-		/// <returns></returns>
-		[UsedByPlugins]
-		public async Task<VelrinexGrid> ShowObjectGridAsync(VelrinexObject obj, bool bOpen,
-			bool isEmbedded = false,
-			Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel selectedSetting = null,
-			string tabHeaderText = null,
-			Dictionary<string, object> variables = null,
-			bool forDropDownGrid = false,
-			bool clearExistingFilterText = false,
-			ServerConnectorDataTable? fromRecord = null)
-		{
-
-			// Opens the grid with no filter. forDropDownGrid is always passed as false, whatever
-			// the caller gives.
-			cFilter filter = null;
-
-			return await SetupObjectGridAsync(obj, bOpen, filter, isEmbedded, selectedSetting, tabHeaderText,
-				variables, false, clearExistingFilterText, fromRecord
-				);
 		}
 
 		private void HandleDesktopLoaded(object sender, EventArgs e)

@@ -12,7 +12,6 @@ using System.Windows.Controls;
 using Basics;
 using DataLayer;
 using Desktop;
-using DocumentManagement;
 
 using Common.Utils;
 

@@ -257,6 +257,52 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
+        /// Show a VelrinexGrid using the filter submitted.
+        /// </summary>
+        /// <param name="object">VelrinexObject</param>
+        /// <param name="bOpen">True: Open object in tab</param>
+        /// <param name="filter">Filter for VelrinexGrid</param>
+        /// <returns></returns>
+        [UsedByPlugins]
+        public async System.Threading.Tasks.Task<VelrinexGrid> ShowObjectGridFilterAsync(VelrinexObject @object, bool bOpen, Velrinex.Database.cFilter filter, bool isEmbedded = false)
+        {
+            return await SetupObjectGridAsync(@object, bOpen, filter, isEmbedded, selectedSetting: null, tabHeaderText: null, variables: null, forDropDownGrid: false, clearExistingFilterText: false, fromRecord: null);
+        }
+
+        /// <summary>
+        /// Show a VelrinexGrid using the filter submitted.
+        /// </summary>
+        /// <param name="object">VelrinexObject</param>
+        /// <param name="bOpen">True: Open object in tab</param>
+        /// <param name="isEmbedded"></param>
+        /// <param name="selectedSetting"></param>
+        /// <param name="tabHeaderText"></param>
+        /// <param name="variables"></param>
+        /// <param name="forDropDownGrid"></param>
+        /// <param name="clearExistingFilterText"></param>
+        /// <param name="fromRecord"></param>
+        /// <returns></returns>
+        [UsedByPlugins]
+        public async System.Threading.Tasks.Task<VelrinexGrid> ShowObjectGridAsync(VelrinexObject obj, bool bOpen,
+            bool isEmbedded = false,
+            Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel selectedSetting = null,
+            string tabHeaderText = null,
+            Dictionary<string, object> variables = null,
+            bool forDropDownGrid = false,
+            bool clearExistingFilterText = false,
+            Velrinex.Client.Common.ServerConnector.ServerConnectorDataTable? fromRecord = null)
+        {
+
+            // Opens the grid with no filter. forDropDownGrid is always passed as false, whatever
+            // the caller gives.
+            Velrinex.Database.cFilter filter = null;
+
+            return await SetupObjectGridAsync(obj, bOpen, filter, isEmbedded, selectedSetting, tabHeaderText,
+                variables, false, clearExistingFilterText, fromRecord
+                );
+        }
+
+        /// <summary>
         /// Opens the object's list on the desktop with the filter, design, tab header text and
         /// variables given; a list of the object that is already open is shown again with the new
         /// filter instead of opening a second one.
