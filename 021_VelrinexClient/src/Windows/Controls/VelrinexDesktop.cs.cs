@@ -111,7 +111,7 @@ namespace Velrinex.Client.Windows.Controls
 
 				VelrinexDetailViewEx velrinexDetailViewEx = this.MainContent as VelrinexDetailViewEx;
 				if (velrinexDetailViewEx != null) {
-					VelrinexGrid detailGrid = velrinexDetailViewEx.grid as VelrinexGrid;
+					VelrinexGrid detailGrid = velrinexDetailViewEx.ActiveControl as VelrinexGrid;
 					// A grid's DataControl is preferred over the grid itself when one is set.
 					if (detailGrid != null && detailGrid.DataControl != null) {
 						return detailGrid.DataControl;
@@ -131,7 +131,7 @@ namespace Velrinex.Client.Windows.Controls
 				}
 
 				var lContainer = this.MainContent as Velrinex.Client.Windows.Controls.LuaContainer.LuaContainer;
-				return lContainer != null ? lContainer.CONTROL as VelrinexGrid : null;
+				return lContainer != null ? lContainer.Content as VelrinexGrid : null;
 			}
 		}
 
