@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Controls
                     // half-initialized.
                     boxes = new VelrinexBoxes(this, Connector);
                     await boxes.InitializeAsync();
-                    await AddElementAsync(boxes, "", null, true);
+                    await CreateNewElement(boxes, "", null, true);
                 }
 
                 boxes.Focus();
@@ -66,7 +66,7 @@ namespace Velrinex.Client.Windows.Controls
                     // each new dashboard adds another handler on this control's Loaded event.
                     Loaded += (sender, e) => OnDashboardLoaded(dashboard, e);
                     await dashboard.InitializeAsync();
-                    await AddElementAsync(dashboard, "", null, true);
+                    await CreateNewElement(dashboard, "", null, true);
                 }
 
                 dashboard.Focus();

@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls
                     isXpsViewer = uiElement is VelrinexXPSViewer;
 
                     if (newElement == null)
-                        newElement = desktopElement.ParentElement;
+                        newElement = desktopElement.ParentElement as FrameworkElement;
 
                     // These view types are kept alive and are not removed or disposed here. Only
                     // the last open tab may close the whole desktop.

@@ -90,7 +90,7 @@ namespace Velrinex.Client.Windows.Controls
 			// column set.
 			await ctrl.LoadLayoutAsync(dataTable.LayoutName, true);
 			ctrl.RefreshView();
-			await AddElementAsync(ctrl, caption, null, true);
+			await CreateNewElement(ctrl, caption, null, true);
 
 			return ctrl;
 		}
