@@ -131,19 +131,19 @@ namespace Velrinex.Client.Windows.Controls
         public void AttachObject(string databaseObjectName, string recordGuid)
         {
             // With no edit in progress the record already exists, so the link goes to the server
-            // at once. Otherwise it is queued in AttachedObjects until the record is saved.
-            if (DataSet.EditMode == eDataSetEditMode.None)
+            // at once. Otherwise it is queued in the attachment objects until the record is saved.
+            if (ConnectorDataTable.EditMode == eDataSetEditMode.None)
             {
-                Connector.AttachObject(DataSet.DatabaseObjectName, ActiveGUID, Connector.GetDatabaseObjectGUID(databaseObjectName), recordGuid);
+                Connector.AddNewAttachment(ConnectorDataTable.ObjectName, ActiveGUID, Connector.GetDatabaseObjectGUID(databaseObjectName), recordGuid);
                 return;
             }
 
-            AttachedObjects.Add(new AttachmentObject { DatabaseObjectName = databaseObjectName, RecordGUID = recordGuid });
+            GetAttachmentObjects().Add(new AttachmentObject { DatabaseObjectName = databaseObjectName, RecordGUID = recordGuid });
         }
 
         public void ClearAttachments()
         {
-            ClearAttachments2(AttachedObjects);
+            GetAttachmentObjects().Clear();
         }
 
         /// <summary>

@@ -21,14 +21,14 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task SaveAttachmentsAsync()
         {
-            foreach (var attachment in NewAttachments)
+            foreach (var attachment in GetAttachmentObjects())
             {
-                await Connector.CreateLinkAsync(ConnectorDataTable.ObjectName, ActiveGUID, Connector.ResolveTableName(attachment.TableName), attachment.Id);
+                await Connector.AddNewAttachment(ConnectorDataTable.ObjectName, ActiveGUID, Connector.GetDatabaseObjectGUID(attachment.DatabaseObjectName), attachment.RecordGUID);
             }
 
             // Cleared only after every link succeeded; if a call throws, the list stays intact for
             // the next save.
-            NewAttachments.Clear();
+            GetAttachmentObjects().Clear();
 
             if (PendingAttachmentId != string.Empty)
             {

@@ -284,7 +284,7 @@ namespace Velrinex.Client.Windows.Controls
 					}
 				}
 				await UpdateReadOnlyAsync(!ConnectorDataTable.IsReadOnly);
-				pendingState = await ConnectorDataTable.Connector.GetStateAsync(ConnectorDataTable.ObjectName);
+				pendingState = await ConnectorDataTable.Connector.GetLastChangeDatabaseObjectAsync(ConnectorDataTable.ObjectName);
 			}
 			finally
 			{

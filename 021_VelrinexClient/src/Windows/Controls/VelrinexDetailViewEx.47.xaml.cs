@@ -305,7 +305,7 @@ namespace Velrinex.Client.Windows.Controls
 
           // Takes the id from the first child row, so the caller receives the record that is
           // actually shown.
-          this.ActiveGUID = this.ConnectorDataTable.Fields[NameLookup.GetString(17076)].Value;
+          this.ActiveGUID = Convert.ToString(this.ConnectorDataTable.Fields[NameLookup.GetString(17076)].Value);
         }
 
         if (this.currentField != null)
@@ -322,7 +322,7 @@ namespace Velrinex.Client.Windows.Controls
 
         await this.SetEditModeAsync(!this.ConnectorDataTable.IsReadOnly);
         // Queried last, after edit mode is set from the connector's read-only flag.
-        this.pendingState = await this.Connector.GetStateAsync(this.ConnectorDataTable.ObjectName);
+        this.pendingState = await this.Connector.GetLastChangeDatabaseObjectAsync(this.ConnectorDataTable.ObjectName);
       }
       finally
       {
