@@ -132,7 +132,7 @@ namespace Velrinex.Client.Windows.Controls
             // callers while a checkbox exists, and GetLabelWidth reports "*" for it.
             if (checkBox != null)
             {
-                LabelSettings.LabelWidth = "*";
+                CaptionControl.LabelWidth = "*";
                 return;
             }
 
@@ -140,7 +140,7 @@ namespace Velrinex.Client.Windows.Controls
             // when there is neither a checkbox nor an input control.
             if (InputControl != null) return;
 
-            LabelSettings.LabelWidth = "Auto";
+            CaptionControl.LabelWidth = "Auto";
         }
 
         public void SetFontBold(string group, bool bold)

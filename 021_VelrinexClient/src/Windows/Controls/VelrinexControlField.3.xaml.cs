@@ -18,21 +18,21 @@ namespace Velrinex.Client.Windows.Controls
         {
             get
             {
-                if (Label == null)
+                if (CaptionControl == null)
                     return false;
                 else
                 {
                     // Bold is reported for both Bold and BoldItalic styles; the setter only acts
                     // when a caption exists.
-                    if (Label.LabelFontStyle.ToString() == LabelFontStyles.Bold.ToString())
+                    if (CaptionControl.LabelFontStyle.ToString() == LabelFontStyles.Bold.ToString())
                         return true;
                     else
-                        return Label.LabelFontStyle.ToString() == LabelFontStyles.BoldItalic.ToString();
+                        return CaptionControl.LabelFontStyle.ToString() == LabelFontStyles.BoldItalic.ToString();
                 }
             }
             set
             {
-                if (Label != null)
+                if (CaptionControl != null)
                     CaptionControl.FontBold = value;
             }
         }
@@ -41,20 +41,20 @@ namespace Velrinex.Client.Windows.Controls
         {
             get
             {
-                if (Label == null)
+                if (CaptionControl == null)
                     return false;
                 else
                 {
                     // Italic is reported for both Italic and BoldItalic styles.
-                    if (Label.LabelFontStyle.ToString() == LabelFontStyles.Italic.ToString())
+                    if (CaptionControl.LabelFontStyle.ToString() == LabelFontStyles.Italic.ToString())
                         return true;
                     else
-                        return Label.LabelFontStyle.ToString() == LabelFontStyles.BoldItalic.ToString();
+                        return CaptionControl.LabelFontStyle.ToString() == LabelFontStyles.BoldItalic.ToString();
                 }
             }
             set
             {
-                if (Label != null)
+                if (CaptionControl != null)
                     CaptionControl.FontItalic = value;
             }
         }
@@ -122,7 +122,7 @@ namespace Velrinex.Client.Windows.Controls
                         if (width != null)
                             ColText.Width = (GridLength)width;
                         InputField.Visibility = Visibility.Visible;
-                        IsFocusable = CanFocus;
+                        Focusable = CanFocus;
                         // The caption width depends on both flags, so showing the input re-applies
                         // the configured caption width only when the caption is visible too.
                         if (!Label_Visible)
@@ -138,7 +138,7 @@ namespace Velrinex.Client.Windows.Controls
                         InputField.Visibility = Visibility.Hidden;
                         // A hidden input must not take focus; on showing, focusability comes back
                         // from CanFocus rather than being forced on.
-                        IsFocusable = false;
+                        Focusable = false;
                         // With the input gone, a visible caption stretches to fill the row.
                         if (Label_Visible)
                             CaptionControl.LabelWidth = "*";
@@ -280,6 +280,143 @@ namespace Velrinex.Client.Windows.Controls
             {
                 return GetSelectionBox();
             }
+        }
+
+        private FieldCaption captionControl;
+
+        /// <summary>
+        /// The field's caption: the caption text (labelCaption) and its column (ColCaption), as the
+        /// caption properties of the field read and set them.
+        /// </summary>
+        public FieldCaption CaptionControl => captionControl ??= new FieldCaption(this);
+
+        /// <summary>
+        /// The width of the input element, as the design ribbon changes it; while no width is set
+        /// the laid-out width.
+        /// </summary>
+        public double InputFieldWidth
+        {
+            get => double.IsNaN(InputField.Width) ? InputField.ActualWidth : InputField.Width;
+            set => InputField.Width = value;
+        }
+
+        /// <summary>
+        /// The caption width as a number (LabelWidth holds it as grid length text); a star or auto
+        /// width reads as the laid-out width.
+        /// </summary>
+        public double TitleWidth
+        {
+            get => double.TryParse(LabelWidth, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double width) ? width : labelCaption.ActualWidth;
+            set => LabelWidth = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The left offset of the input element within the field (its left margin).
+        /// </summary>
+        public double InputFieldLeft
+        {
+            get => InputField.Margin.Left;
+            set => InputField.Margin = new Thickness(value, InputField.Margin.Top, InputField.Margin.Right, InputField.Margin.Bottom);
+        }
+
+        /// <summary>
+        /// The left offset of the caption text within the field (its left margin).
+        /// </summary>
+        public double LabelLeft
+        {
+            get => labelCaption.Margin.Left;
+            set => labelCaption.Margin = new Thickness(value, labelCaption.Margin.Top, labelCaption.Margin.Right, labelCaption.Margin.Bottom);
+        }
+
+        /// <summary>
+        /// A field shown again takes focus as its tab stop setting says.
+        /// </summary>
+        private bool CanFocus => TabStop;
+
+        /// <summary>
+        /// Puts the caption back to the width last configured for it (the one set before the
+        /// caption was stretched to "*" or "Auto"); nothing happens while none was configured.
+        /// </summary>
+        private void ApplyLabelWidth()
+        {
+            if (CaptionControl.ConfiguredWidth != null)
+                CaptionControl.LabelWidth = CaptionControl.ConfiguredWidth;
+        }
+
+        /// <summary>
+        /// The font styles a caption can show.
+        /// </summary>
+        public enum LabelFontStyles
+        {
+            Normal,
+            Bold,
+            Italic,
+            BoldItalic,
+        }
+
+        /// <summary>
+        /// The caption of a field: its text block and the grid column that holds it.
+        /// </summary>
+        public class FieldCaption
+        {
+            private readonly VelrinexControlField owner;
+
+            public FieldCaption(VelrinexControlField owner)
+            {
+                this.owner = owner;
+            }
+
+            /// <summary>
+            /// The caption's font style, read from the weight and style of the caption text.
+            /// </summary>
+            public LabelFontStyles LabelFontStyle
+            {
+                get
+                {
+                    bool bold = owner.labelCaption.FontWeight == FontWeights.Bold;
+                    bool italic = owner.labelCaption.FontStyle == FontStyles.Italic;
+                    if (bold && italic)
+                        return LabelFontStyles.BoldItalic;
+                    if (bold)
+                        return LabelFontStyles.Bold;
+                    return italic ? LabelFontStyles.Italic : LabelFontStyles.Normal;
+                }
+            }
+
+            public bool FontBold
+            {
+                set => owner.labelCaption.FontWeight = value ? FontWeights.Bold : FontWeights.Normal;
+            }
+
+            public bool FontItalic
+            {
+                set => owner.labelCaption.FontStyle = value ? FontStyles.Italic : FontStyles.Normal;
+            }
+
+            /// <summary>
+            /// The last width set other than "*" and "Auto", which only stretch or fit the caption.
+            /// </summary>
+            public string ConfiguredWidth { get; private set; }
+
+            /// <summary>
+            /// The width of the caption column as grid length text ("120", "*", "Auto"); a text that
+            /// is no grid length throws, as GridLengthConverter does.
+            /// </summary>
+            public string LabelWidth
+            {
+                get => owner.ColCaption.Width.ToString();
+                set
+                {
+                    owner.ColCaption.Width = (GridLength)new GridLengthConverter().ConvertFromString(value);
+                    if (value != "*" && value != "Auto")
+                        ConfiguredWidth = value;
+                }
+            }
+
+            /// <summary>
+            /// Set while the form is being designed.
+            /// </summary>
+            public bool IsInDesignMode { get; set; }
         }
     }
 }

@@ -37,11 +37,11 @@ public partial class VelrinexDetailViewEx
         {
             get
             {
-                return gPYPY0BioDf ??= new RelayCommand(ApplyFieldStyles, IsControlField);
+                return italicCommand ??= new RelayCommand(ApplyFieldStyles, IsControlField);
             }
             set
             {
-                gPYPY0BioDf = value;
+                italicCommand = value;
             }
         }
 
@@ -61,7 +61,7 @@ public partial class VelrinexDetailViewEx
         {
             get
             {
-                return decreaseFontSizeCommand ??= new RelayCommand(cRYPakm45fg, IsControlField);
+                return decreaseFontSizeCommand ??= new RelayCommand(ShrinkFields, IsControlField);
             }
             set
             {
@@ -107,12 +107,12 @@ public partial class VelrinexDetailViewEx
         /// </summary>
         private static void OnFontFamilyChanged(object item, DependencyPropertyChangedEventArgs a)
         {
-            ((DesignModeRibbon)item).ApplyFontFamily();
+            ((DesignModeRibbon)item).ApplyFieldWidth();
         }
 
         private static void OnFontWeightChanged(object item, DependencyPropertyChangedEventArgs a)
         {
-            ((DesignModeRibbon)item).ApplyFontWeight();
+            ((DesignModeRibbon)item).Refresh();
         }
 
         private static void OnFontStyleChanged(object item, DependencyPropertyChangedEventArgs a)
@@ -122,33 +122,33 @@ public partial class VelrinexDetailViewEx
 
         private void RefreshFontSelection()
         {
-            this.UpdateSelectedFontFamily();
+            this.Refresh();
         }
 
         private void RefreshFontSize()
         {
-            this.UpdateSelectedFontSize();
+            this.Refresh();
         }
 
         private void ApplyFontSizeToField()
         {
             // Only a control field carries font sizes; any other content leaves FontSize as it
             // was.
-            var selected = (this.Content as VelrinexControlField);
+            var selected = (this.SelectedElement as VelrinexControlField);
             if (selected == null)
                 return;
-            var selectedPart = Data.Selected;
-            if (selectedPart == VelrinexDetailViewEx.DesignModeRibbon.EditPart.Label)
-                FontSize = selected.Label_FontSize.ToString(CultureInfo.InvariantCulture);
+            var selectedPart = RibbonEditPart?.Type;
+            if (selectedPart == VelrinexDetailViewEx.DesignModeRibbon.EditPart.Title)
+                RibbonFontSize = (int)selected.Label_FontSize;
             else if (selectedPart == VelrinexDetailViewEx.DesignModeRibbon.EditPart.InputField)
-                FontSize = selected.Inputfield_FontSize.ToString(CultureInfo.InvariantCulture);
+                RibbonFontSize = (int)selected.Inputfield_FontSize;
             else
-                FontSize = selected.FontSize.ToString(CultureInfo.InvariantCulture);
+                RibbonFontSize = (int)selected.FontSize;
         }
 
         private void RefreshSelectedEditPart()
         {
-            this.UpdateSelectedEditPart();
+            this.Refresh();
         }
 
         public void UpdateRibbonCommands()
@@ -167,7 +167,7 @@ public partial class VelrinexDetailViewEx
             // exactly when the commands can run.
             IsEditEnabled = IsControlField();
             SetBackgroundCommand.RaiseCanExecuteChanged();
-            UpdateSelectionInfo();
+            Refresh();
         }
 
         public void EnableFullPathForFields()
@@ -192,7 +192,7 @@ public partial class VelrinexDetailViewEx
             }
             // Selected layout groups are handled too, after the directly selected fields.
             foreach (var layout in this.SelectedElements.OfType<DevExpress.Xpf.LayoutControl.LayoutGroup>())
-                DisableFieldsForLayoutGroup(layout);
+                ProcessLayoutGroups(layout);
         }
 
         internal void EnableFieldsForLayoutGroup(DevExpress.Xpf.LayoutControl.LayoutGroup layout)
@@ -202,6 +202,51 @@ public partial class VelrinexDetailViewEx
             foreach (var control in layout.Children.OfType<VelrinexControlField>())
             {
                 control.ShowFullPath = true;
+            }
+        }
+
+        /// <summary>
+        /// The values the ribbon shows for the selected field; Refresh fills them from the field,
+        /// ResetRibbonValues clears them.
+        /// </summary>
+        public string SelectedFontFamily { get; set; }
+
+        public double SelectedFontSize { get; set; }
+
+        public string SelectedColor { get; set; }
+
+        public bool IsReadOnlyChecked { get; set; }
+
+        public bool IsRequiredChecked { get; set; }
+
+        /// <summary>
+        /// Whether the ribbon's field editing items apply: true while a field is selected.
+        /// </summary>
+        public bool IsEditEnabled { get; set; }
+
+        private void ResetRibbonValues()
+        {
+            SelectedFontFamily = null;
+            SelectedFontSize = 0d;
+            SelectedColor = null;
+            IsReadOnlyChecked = false;
+            IsRequiredChecked = false;
+        }
+
+        /// <summary>
+        /// Gives the selected fields the font size chosen in the ribbon, on the caption, the input
+        /// element or both, as the edit part says.
+        /// </summary>
+        private void ApplyFontStyle()
+        {
+            if (this.SelectedElements == null)
+                return;
+            foreach (var field in this.SelectedElements.OfType<VelrinexControlField>())
+            {
+                if (this.RibbonEditPart == null || this.RibbonEditPart.Type != EditPart.Title)
+                    field.Inputfield_FontSize = this.RibbonFontSize;
+                if (this.RibbonEditPart == null || this.RibbonEditPart.Type != EditPart.InputField)
+                    field.Label_FontSize = this.RibbonFontSize;
             }
         }
     }

@@ -51,17 +51,17 @@ namespace Velrinex.Client.Windows.Controls
 
                 // A grid only has AllowEditing, so its read-only state is the inverse of that
                 // flag; font, colour and required values stay at their reset values for a grid.
-                if (designerHost is VelrinexGrid velrinexGrid)
+                if (SelectedElement is VelrinexGrid velrinexGrid)
                     IsReadOnlyChecked = !velrinexGrid.AllowEditing;
 
-                VelrinexControlField simpleControlField = designerHost as VelrinexControlField;
+                VelrinexControlField simpleControlField = SelectedElement as VelrinexControlField;
                 if (simpleControlField == null)
                     return Task.CompletedTask;
 
                 // The editor part decides whether the ribbon shows the label styling or the input
                 // styling of the field; any part other than Label shows the input values.
-                EditPart editPart = DetailView.EditorPart;
-                if (editPart == EditPart.Label)
+                EditPart editPart = RibbonEditPart?.Type ?? EditPart.WholeControl;
+                if (editPart == EditPart.Title)
                 {
                     SelectedFontFamily = simpleControlField.Label_FontName;
                     SelectedFontSize = simpleControlField.Label_FontSize;
@@ -86,15 +86,15 @@ namespace Velrinex.Client.Windows.Controls
             {
                 if (velrinexControlField == null)
                     return;
-                // Fields without XmlSettings are not written to.
-                if (velrinexControlField.XmlSettings == null)
+                // Fields without a property list (SetProperties) are not written to.
+                if (velrinexControlField.SetProperties == null)
                     return;
-                velrinexControlField.SetProperty(true, propertyValue, propertyName);
+                ApplyFieldValue(velrinexControlField, true, propertyValue, propertyName);
             }
 
             /// <summary>
-            /// Updates an existing override in place. The update flag selects XmlDetails when true
-            /// and XmlSettings when false. Returns false when no entry has that property name, so
+            /// Updates an existing override in place. The update flag selects the design-mode cache when true
+            /// and SetProperties when false. Returns false when no entry has that property name, so
             /// the caller can add one instead. The designer host must be a VelrinexControlField, or
             /// the cast throws.
             /// </summary>
@@ -103,9 +103,9 @@ namespace Velrinex.Client.Windows.Controls
                 string name = (string)propertyName;
                 List<VelrinexControlField.CSetProperty> xmlProperties;
                 if (update)
-                    xmlProperties = ((VelrinexControlField)designerHost).XmlDetails;
+                    xmlProperties = ((VelrinexControlField)designerHost).DesignModeCache;
                 else
-                    xmlProperties = ((VelrinexControlField)designerHost).XmlSettings;
+                    xmlProperties = ((VelrinexControlField)designerHost).SetProperties;
                 if (!xmlProperties.Exists(delegate (VelrinexControlField.CSetProperty x) { return x.Name == name; }))
                     return false;
                 // When several entries share a name, only the first one found is changed.
@@ -124,11 +124,11 @@ namespace Velrinex.Client.Windows.Controls
                 List<VelrinexControlField.CSetProperty> list;
                 if (update)
                 {
-                    list = ((VelrinexControlField)designerHost).XmlDetails;
+                    list = ((VelrinexControlField)designerHost).DesignModeCache;
                 }
                 else
                 {
-                    list = ((VelrinexControlField)designerHost).XmlSettings;
+                    list = ((VelrinexControlField)designerHost).SetProperties;
                 }
                 var newProperty = new VelrinexControlField.CSetProperty();
                 newProperty.Name = (string)propertyName;
@@ -143,24 +143,24 @@ namespace Velrinex.Client.Windows.Controls
             private static void ApplyFieldValue(object designerHost, bool update, object propertyValue, object propertyName)
             {
                 var velrinexControlField = (VelrinexControlField)designerHost;
-                if (!velrinexControlField.TrySetProperty(update, propertyValue, (string)propertyName))
-                    velrinexControlField.AddProperty(update, propertyValue, (string)propertyName);
+                if (!TrySetPropertyValue(velrinexControlField, update, propertyValue, propertyName))
+                    AddSetProperty(velrinexControlField, update, propertyValue, propertyName);
             }
 
             private bool IsControlFieldValid()
             {
-                VelrinexControlField simpleControlField = designerHost as VelrinexControlField;
+                VelrinexControlField simpleControlField = SelectedElement as VelrinexControlField;
                 if (simpleControlField == null)
                     return false;
                 return string.Equals(simpleControlField.FieldType, "");
             }
 
             private bool IsControlField()
-                => (this.designerHost is VelrinexControlField);
+                => (this.SelectedElement is VelrinexControlField);
 
             private bool IsControlFieldOrGrid()
             {
-                return ((this.designerHost is VelrinexControlField) || (this.designerHost is VelrinexGrid));
+                return ((this.SelectedElement is VelrinexControlField) || (this.SelectedElement is VelrinexGrid));
             }
 
             /// <summary>

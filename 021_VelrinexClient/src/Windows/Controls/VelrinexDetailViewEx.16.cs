@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Each call subtracts 2 units, for example a width of 120 becomes 118.
                         field.InputFieldWidth = field.InputFieldWidth - 2d;
-                        this.RecordPropertyChange(field, field.InputFieldWidth, "");
+                        this.SetFieldValue2(field, field.InputFieldWidth, "");
                         // The width editor shows the field's input width as a decimal once each
                         // field has been processed.
                         this.UpdateWidthEditor(Convert.ToDecimal(field.InputFieldWidth));
@@ -54,7 +54,7 @@ namespace Velrinex.Client.Windows.Controls
                         // Every selected field gets the same CurrentWidth rather than a width
                         // relative to its own.
                         field.InputFieldWidth = this.CurrentWidth;
-                        this.RecordPropertyChange(field, this.CurrentWidth, "");
+                        this.SetFieldValue2(field, this.CurrentWidth, "");
                     }
                     if (this.RibbonEditPart.Type == EditPart.Title || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
@@ -63,9 +63,27 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
 
+            /// <summary>
+            /// The width typed in the ribbon's width box; 0 while the text is no number.
+            /// </summary>
+            private double CurrentWidth => double.TryParse(this.RibbonWidth, out double width) ? width : 0d;
+
+            /// <summary>
+            /// Shows the given width in the ribbon's width box.
+            /// </summary>
+            private void UpdateWidthEditor(decimal width)
+            {
+                this.RibbonWidth = width.ToString();
+            }
+
+            /// <summary>
+            /// The left position of the selected field's input element, as the ribbon last moved it.
+            /// </summary>
+            public string PositionText { get; set; }
+
             internal void InvalidateLayout()
             {
-                this.UpdateButtonStates();
+                this.UpdateRibbonCommands();
             }
 
             /// <summary>
@@ -74,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
             /// </summary>
             private async void RunAsync()
             {
-                await this.ProcessAsync();
+                await this.Refresh();
             }
 
             public class EditPartOption

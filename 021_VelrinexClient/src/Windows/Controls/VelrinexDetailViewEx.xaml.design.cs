@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls
                     // Text that does not parse as a double also ends the method, before any field
                     // is changed. Parsing uses the current culture, but the caption width is
                     // stored in invariant form, so "1,5" may be read as 15 in one culture.
-                    if (field == null || !double.TryParse(this.WidthText, out width))
+                    if (field == null || !double.TryParse(this.RibbonWidth, out width))
                     {
                         return;
                     }
@@ -76,12 +76,12 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     if (this.RibbonEditPart.Type == EditPart.InputField || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
-                        field.InputFieldVisibility = this.FieldVisibility;
-                        this.RegisterPropertyChange(field, field.InputFieldVisibility, "");
+                        field.Inputfield_Visible = this.RibbonVisible;
+                        this.SetFieldValue2(field, field.Inputfield_Visible, "");
                     }
                     if (this.RibbonEditPart.Type == EditPart.Title || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
-                        field.LabelVisibility = this.FieldVisibility;
+                        field.Label_Visible = this.RibbonVisible;
                     }
                 }
             }
@@ -100,12 +100,12 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     if (this.RibbonEditPart.Type == EditPart.InputField || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
-                        field.InputFieldFontWeight = this.FieldFontWeight;
-                        this.RegisterPropertyChange(field, field.InputFieldFontWeight, "");
+                        field.Inputfield_FontBold = this.RibbonFontBold;
+                        this.SetFieldValue2(field, field.Inputfield_FontBold, "");
                     }
                     if (this.RibbonEditPart.Type == EditPart.Title || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
-                        field.LabelFontWeight = this.FieldFontWeight;
+                        field.Label_FontBold = this.RibbonFontBold;
                     }
                 }
             }
@@ -126,7 +126,7 @@ namespace Velrinex.Client.Windows.Controls
                     if (this.RibbonEditPart.Type == EditPart.InputField || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
                         field.InputFieldLeft = field.InputFieldLeft + 2;
-                        this.RegisterPropertyChange(field, field.InputFieldLeft, "");
+                        this.SetFieldValue2(field, field.InputFieldLeft, "");
                         this.PositionText = field.InputFieldLeft.ToString();
                     }
                     if (this.RibbonEditPart.Type == EditPart.Title || this.RibbonEditPart.Type == EditPart.WholeControl)
