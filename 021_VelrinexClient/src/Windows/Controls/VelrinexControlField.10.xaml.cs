@@ -155,50 +155,11 @@ namespace Velrinex.Client.Windows.Controls
             // the stored Value is a formatted string.
             if (dataField.Type == eFieldType.Double)
             {
-                Value = ConvertDoubleToFieldValue(ConvertTextToValue(textBox.Text, Field.Type, Format), dataField.DecimalPlaces, true);
+                Value = ConvertDoubleToFieldValue(ExpressionSolver.ConvertTextToFieldValue(textBox.Text, Field.Type, ControlType), dataField.DecimalPlaces, true);
             }
             else
             {
-                Value = ConvertTextToValue(textBox.Text, Field.Type, Format);
-            }
-        }
-        /// <summary>
-        /// The format the field's text is written in (for example a date pattern); empty uses the
-        /// current culture.
-        /// </summary>
-        public string Format { get; set; } = string.Empty;
-
-        /// <summary>
-        /// Turns the text of the editor into a value of the field's type: empty text gives null,
-        /// numbers, dates and times are read in the current culture (dates in Format when one is
-        /// given), any other type keeps the text.
-        /// </summary>
-        private static object ConvertTextToValue(string text, eFieldType type, string format)
-        {
-            if (string.IsNullOrWhiteSpace(text))
-                return null;
-            var culture = System.Globalization.CultureInfo.CurrentCulture;
-            switch (type)
-            {
-                case eFieldType.SmallInt:
-                case eFieldType.Integer:
-                case eFieldType.Long:
-                case eFieldType.AutoInc:
-                case eFieldType.TINYINT:
-                case eFieldType.MEDIUMINT:
-                    return long.Parse(text, System.Globalization.NumberStyles.Integer | System.Globalization.NumberStyles.AllowThousands, culture);
-                case eFieldType.Double:
-                    return double.Parse(text, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, culture);
-                case eFieldType.Boolean:
-                    return bool.Parse(text);
-                case eFieldType.DateTime:
-                case eFieldType.Date:
-                    return string.IsNullOrEmpty(format) ? DateTime.Parse(text, culture) : DateTime.ParseExact(text, format, culture);
-                case eFieldType.Time:
-                case eFieldType.TimeSpan:
-                    return TimeSpan.Parse(text, culture);
-                default:
-                    return text;
+                Value = ExpressionSolver.ConvertTextToFieldValue(textBox.Text, Field.Type, ControlType);
             }
         }
 
@@ -210,9 +171,9 @@ namespace Velrinex.Client.Windows.Controls
             }
             if (dataField.Type == eFieldType.Double)
             {
-                return ConvertDoubleToFieldValue(ConvertTextToValue(textBox.Text, Field.Type, Format), dataField.DecimalPlaces, true);
+                return ConvertDoubleToFieldValue(ExpressionSolver.ConvertTextToFieldValue(textBox.Text, Field.Type, ControlType), dataField.DecimalPlaces, true);
             }
-            return ConvertTextToValue(textBox.Text, Field.Type, Format);
+            return ExpressionSolver.ConvertTextToFieldValue(textBox.Text, Field.Type, ControlType);
         }
         /// <summary>
         /// Converts a value into display text using "N" number formatting, which follows the

@@ -21,17 +21,17 @@ namespace Velrinex.Client.Windows.Controls
     {
 
         /// <summary>
-        /// Returns the first VelrinexButton in StackPanelButtons whose Header equals the caption,
-        /// and only if none matches, the first matching SpinningWheelButton; otherwise null. Header
+        /// Returns the first VelrinexButton in StackPanelButtons whose caption (Content) equals the given one,
+        /// and only if none matches, the first matching SpinningWheelButton (by its text); otherwise null. Caption
         /// matching is exact string equality, so case and whitespace must agree.
         /// </summary>
         private Control? GetControlWithHeader(string header)
         {
-            foreach (var velrinexButton in StackPanelButtons.Children.OfType<VelrinexButton>().Where(p => p.Header == header))
+            foreach (var velrinexButton in StackPanelButtons.Children.OfType<VelrinexButton>().Where(p => p.Content as string == header))
             {
                 return velrinexButton;
             }
-            foreach (var materialDesignIconButton in StackPanelButtons.Children.OfType<SpinningWheelButton>().Where(p => p.Header == header))
+            foreach (var materialDesignIconButton in StackPanelButtons.Children.OfType<SpinningWheelButton>().Where(p => p.ViewModel.Text == header))
             {
                 return materialDesignIconButton;
             }

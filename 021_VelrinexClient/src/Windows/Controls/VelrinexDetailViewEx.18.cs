@@ -79,5 +79,13 @@ namespace Velrinex.Client.Windows.Controls
                 await TagIndex.Invoke(InstanceHolder167.Invoke(this, InstanceHolder167.Instance01), this, null, TagIndex.Primary);
             }
         }
+
+        /// <summary>
+        /// Empties the collection of dashboard variables the view shares with its content.
+        /// </summary>
+        private static void ClearDashboardVariables(System.Collections.IList variables)
+        {
+            variables?.Clear();
+        }
     }
 }

@@ -30,6 +30,6 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
   private async Task LoadDetailViewAsync()
   {
     // Both flags are passed as true on every reload from here.
-    await LoadAsync(true, true);
+    await RefreshObject(true, true);
   }
 }

@@ -189,7 +189,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private static void OnSettingsChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            ((VelrinexDetailViewEx)sender).SettingsChanged(e);
+            ((VelrinexDetailViewEx)sender).SettingsEnabledChanged(e);
         }
 
         /// <summary>
@@ -425,6 +425,45 @@ namespace Velrinex.Client.Windows.Controls
         private void GridDesignModeGridMouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
             ((FrameworkElement)sender).Cursor = null;
+        }
+
+        /// <summary>
+        /// The view counts as embedded while it sits inside another detail view; an unknown answer
+        /// (not yet in the visual tree) keeps the flag as it is.
+        /// </summary>
+        private void EmbeddedChanged()
+        {
+            bool? embedded = IsInsideDetailView(this);
+            if (embedded.HasValue)
+                IsEmbedded = embedded.Value;
+        }
+
+        /// <summary>
+        /// A new active GUID set from outside becomes the view's active record key.
+        /// </summary>
+        private void ActiveGuidChanged(DependencyPropertyChangedEventArgs e)
+        {
+            SetActiveGuid(e.NewValue);
+        }
+    }
+
+    /// <summary>
+    /// Whether a desktop user control sits inside a detail view.
+    /// </summary>
+    internal static class DesktopUserControlEmbedding
+    {
+        /// <summary>
+        /// Walks up the visual tree from the element: true at the first detail view found, false
+        /// when the top is reached without one.
+        /// </summary>
+        internal static bool? CheckDesktopUserControlEmbedded(this DependencyObject element)
+        {
+            for (DependencyObject parent = element; parent != null; parent = VisualTreeHelper.GetParent(parent))
+            {
+                if (parent is VelrinexDetailViewEx)
+                    return true;
+            }
+            return false;
         }
     }
 }
