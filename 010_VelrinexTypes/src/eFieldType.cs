@@ -82,6 +82,14 @@ namespace Velrinex.Types
         /// <summary>
         /// A file's MIME type (a field type the dashboard's filter criteria know).
         /// </summary>
-        MIME_TYPE
+        MIME_TYPE,
+        /// <summary>
+        /// A link to a file (its GUID), stored like a GUID value (the detail view's default values).
+        /// </summary>
+        FileLink,
+        /// <summary>
+        /// A JSON document (the detail view's default values).
+        /// </summary>
+        Json
     }
 }

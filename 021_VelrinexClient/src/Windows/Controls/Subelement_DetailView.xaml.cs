@@ -97,7 +97,7 @@ namespace Velrinex.Client.Windows.Controls
             this.LuaExtensionSetting = setting;
             this.Dispatcher.Invoke(() => { this.Cursor = Cursors.Wait; }); 
 
-            await this.InitExtension(this.LuaExtensionSetting);
+            await this.AddExtensionToUI(this.LuaExtensionSetting);
 
             this.Dispatcher.Invoke(() => { this.Cursor = null; });
         }

@@ -55,9 +55,9 @@ namespace Velrinex.Client.Windows.Controls
 
         private static bool HasMatchingProperty(List<CSetProperty> properties, object propertyName)
         {
-            // Returns true only when an entry for the name exists and its FieldSetFieldProperty is
+            // Returns true only when an entry for the name exists and its Value is
             // set; if several entries share the name, only the first one found decides.
-            return properties.Exists(x => x.FieldProperty1.Equals(propertyName)) && (bool)properties.Find(x => x.FieldProperty1.Equals(propertyName)).FieldSetFieldProperty;
+            return properties.Exists(x => x.Name.Equals(propertyName)) && (bool)properties.Find(x => x.Name.Equals(propertyName)).Value;
         }
 
         private FontFamily GetFontFamily()
@@ -105,6 +105,11 @@ namespace Velrinex.Client.Windows.Controls
             // with the other's data field.
             return string.Equals(other.Name, dataField.Name);
         }
+
+        /// <summary>
+        /// Set once the field's parts are built, so InitializeComponent builds them only once.
+        /// </summary>
+        private bool ContentLoaded;
 
         public void InitializeComponent()
         {

@@ -57,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
                         return textBox.Text;
                     case eControlType.Date:
                     case eControlType.DateTime:
-                        return dateTimePicker.Value;
+                        return dateTimePicker.SelectedDateTime;
                     case eControlType.Phonenumber:
                         return phoneBox.Text;
                     case eControlType.EMail:
@@ -65,7 +65,7 @@ namespace Velrinex.Client.Windows.Controls
                     case eControlType.File:
                         return textBoxWithButton.Text;
                     case eControlType.Picture:
-                        return imageViewer.ImageData;
+                        return imageViewer.Base64;
                     case eControlType.Time:
                         // A time that cannot be parsed is logged and read as null instead of
                         // throwing. For example "7:30" parses to 07:30:00 and comes back as the
@@ -164,7 +164,7 @@ namespace Velrinex.Client.Windows.Controls
                             if (newValue is DateTime)
                             {
                                 DateTime date = (DateTime)newValue;
-                                dateTimePicker.Value = date;
+                                dateTimePicker.SelectedDateTime = date;
                             }
                             else if (newValue is string)
                             {
@@ -172,7 +172,7 @@ namespace Velrinex.Client.Windows.Controls
                                 // When parsing fails, parsedDate holds DateTime.MinValue and the
                                 // picker is set to that.
                                 DateTime.TryParse((string)newValue, out parsedDate);
-                                dateTimePicker.Value = parsedDate;
+                                dateTimePicker.SelectedDateTime = parsedDate;
                             }
                             break;
                         case eControlType.Phonenumber:
@@ -183,7 +183,7 @@ namespace Velrinex.Client.Windows.Controls
                             Text = newValue.ToString();
                             break;
                         case eControlType.Picture:
-                            imageViewer.ImageData = newValue;
+                            imageViewer.Base64 = newValue;
                             break;
                         case eControlType.Time:
                             try

@@ -107,6 +107,20 @@ namespace Velrinex.Client.Windows.Controls
             GC.SuppressFinalize(this);
         }
 
+        /// <summary>
+        /// The editor that the field shows in its input area (the child of InputField); null while
+        /// none is placed.
+        /// </summary>
+        private UIElement InputControl
+        {
+            get => InputField?.Child;
+            set
+            {
+                if (InputField != null)
+                    InputField.Child = value;
+            }
+        }
+
         private void ClearControlReferences()
         {
             // Read each field into a local first so the Dispose call is made on the same instance

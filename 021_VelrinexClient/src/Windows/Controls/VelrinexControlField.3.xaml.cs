@@ -278,7 +278,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             get
             {
-                return GetSelectionBox();
+                return selectionBox;
             }
         }
 

@@ -57,7 +57,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
             // With no matching row, neither editor is touched and no change is flagged.
             if (dat.RowCount > 0)
             {
-                eControlType controlType = this.Definition.ControlType;
+                eControlType controlType = this.ControlType;
                 switch (controlType)
                 {
                     case eControlType.Memo:
@@ -97,7 +97,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
             this.LogError(ex, "DoLoadData");
             // Load failures are both logged and shown, while Reinitialize failures are only
             // logged.
-            MessageBox.Show("Error loading data!\n\n" + ex.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+            VelrinexMessageBox.Show("Error loading data!\n\n" + ex.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
         }
     }
 }

@@ -42,7 +42,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
             if (this.passwordBox != null)
                 return !this.passwordBox.IsEnabled;
             if (this.syntaxEditor != null)
-                return this.syntaxEditor.IsReadOnly;
+                return this.syntaxEditor.IsDocumentReadOnly;
             // With no editor hosted, the field reports editable.
             return false;
         }
@@ -119,7 +119,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
             if (this.syntaxEditor != null)
             {
                 LogWriter.Debug(this, $"Changing read-only state of editor: {value}", null, "Control field");
-                this.syntaxEditor.IsReadOnly = value;
+                this.syntaxEditor.IsDocumentReadOnly = value;
                 var brush = value ? System.Windows.Media.Brushes.LightGray : System.Windows.Media.Brushes.White;
                 this.syntaxEditor.Background = brush;
                 this.syntaxEditor.BorderBrush = brush;

@@ -38,7 +38,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 		bool commentAllowed = await IsWorkflowCommentAllowedAsync(workflowStateMethod);
 		bool passwordRequired = await IsWorkflowPasswordRequiredAsync(workflowStateMethod);
 		// Only an explicit Yes proceeds; No and Cancel are treated the same.
-		if (MMessageBox.Show(message, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
+		if (VelrinexMessageBox.Show(message, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
 		{
 			this.LogDebug("Workflow step not confirmed.", null, "PerformWorkflowNextState");
 			return;

@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception tException)
             {
-                Logging.Log(this, tException, null, true, LogLevel.Error);
+                ClientLogExtensions.Log(this, tException, null, true, LogLevel.Error);
             }
         }
 
@@ -37,12 +37,12 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async void SelectObject(object sender)
         {
-            Logging.Debug(this, "SelectObject started", null);
+            ClientLogExtensions.LogDebug(this, "SelectObject started", null);
             // Guards against re-entry while the awaited save yields to the dispatcher. A second
             // selection during that time is dropped, not queued.
             if (isSelectionMode)
             {
-                Logging.Debug(this, "SelectObject skipped, selection already running", null);
+                ClientLogExtensions.LogDebug(this, "SelectObject skipped, selection already running", null);
                 return;
             }
 
@@ -57,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception tException)
             {
-                Logging.Log(this, tException, "SelectObject save failed", true, LogLevel.Error);
+                ClientLogExtensions.Log(this, tException, "SelectObject save failed", true, LogLevel.Error);
             }
 
             // Runs even if saving failed. The failure is only logged, so the new record can still
@@ -71,7 +71,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception tException)
             {
-                Logging.Log(this, tException);
+                ClientLogExtensions.Log(this, tException);
             }
 
             // Reset outside any finally. Both steps catch their own exceptions, so this line is

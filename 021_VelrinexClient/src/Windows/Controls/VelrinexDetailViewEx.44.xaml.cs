@@ -28,7 +28,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
             // Prefers the record's own copy of the field so the saved value is the one currently
             // held by the record.
-            cField field = ctrlField.Field.FindIn(ConnectorDataTable.Fields) ?? ctrlField.Field;
+            cField field = ConnectorDataTable.Fields.Item(ctrlField.Field.Name) ?? ctrlField.Field;
 
             cFilter filter = new();
             bool filterByTenant = false;
