@@ -1,6 +1,8 @@
 using Velrinex.Client.Common.PluginAttribute;
 using System;
+using Velrinex.Client.Windows.Basics;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
@@ -28,9 +30,9 @@ namespace Velrinex.Client.Windows.Controls
       // also get the highlight and select all.
       if (sender is VelrinexSelectionbox)
       {
-        currentText = PluginComponentHelper.FindVisualChild<VelrinexSelectionbox>(this).Text;
-        WpfTextBox(PluginComponentHelper.FindVisualChild<VelrinexSelectionbox>(this).TextBoxInput);
-        PluginComponentHelper.FindVisualChild<VelrinexSelectionbox>(this).SelectAll();
+        currentText = ClientMethods.FindVisualChildren<VelrinexSelectionbox>(this).FirstOrDefault().Text;
+        WpfTextBox(ClientMethods.FindVisualChildren<VelrinexSelectionbox>(this).FirstOrDefault().TextBoxInput);
+        ClientMethods.FindVisualChildren<VelrinexSelectionbox>(this).FirstOrDefault().SelectAll();
       }
       else if (sender is PasswordBox)
       {
@@ -59,7 +61,7 @@ namespace Velrinex.Client.Windows.Controls
       }
       else if (sender is VelrinexComboBox comboBox)
       {
-        WpfTextBox(PluginComponentHelper.FindVisualChild<VelrinexComboBox>(this).InpBox);
+        WpfTextBox(ClientMethods.FindVisualChildren<VelrinexComboBox>(this).FirstOrDefault().FiltertextBox);
         currentText = comboBox.Text;
         comboBox.SelectAll();
       }
@@ -105,13 +107,13 @@ namespace Velrinex.Client.Windows.Controls
         return;
       }
 
-      if (PluginComponentHelper.FindVisualChild<VelrinexComboBox>(this) != null)
+      if (ClientMethods.FindVisualChildren<VelrinexComboBox>(this).FirstOrDefault() != null)
       {
-        PluginComponentHelper.FindVisualChild<VelrinexComboBox>(this).SelectAll();
+        ClientMethods.FindVisualChildren<VelrinexComboBox>(this).FirstOrDefault().SelectAll();
         return;
       }
 
-      var rr = PluginComponentHelper.FindVisualChild<VelrinexSelectionbox>(this);
+      var rr = ClientMethods.FindVisualChildren<VelrinexSelectionbox>(this).FirstOrDefault();
       rr?.SelectAll();
 
     }

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Types;
+using Velrinex.Client.Common.Utils.Helpers;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -34,12 +35,12 @@ namespace Velrinex.Client.Windows.Controls
             if (syntaxEditor != null)
                 return syntaxEditor;
 
-            if (DateTimeControl != null)
+            if (dateTimePicker != null)
             {
-                if (DateTimeControl.TextBox != null)
-                    return DateTimeControl.TextBox;
+                if (dateTimePicker.DateTextBox != null)
+                    return dateTimePicker.DateTextBox;
 
-                return DateTimeControl;
+                return dateTimePicker;
             }
 
             return checkBox;
@@ -110,6 +111,17 @@ namespace Velrinex.Client.Windows.Controls
             var fileDlg = new OpenFileDialog { Title = GlobalStrings.PleaseSelectDatabase_Message, DefaultExt = ".db", Filter = GlobalStrings.DatabaseFiles_Filter };
             fileDlg.FileOk += FileDlg_FileOk;
             fileDlg.ShowDialog();
+        }
+
+        /// <summary>
+        /// Lets the user pick a folder, starting at the given one; the chosen folder becomes the
+        /// field's text, as OpenFile does with a file.
+        /// </summary>
+        private void SelectFolder(string initialFolder)
+        {
+            var folderDlg = new OpenFolderDialog { InitialDirectory = initialFolder };
+            if (folderDlg.ShowDialog() == true)
+                Text = folderDlg.FolderName;
         }
 
         private void OnBrowseButtonClick(object sender, RoutedEventArgs e)
@@ -209,12 +221,12 @@ namespace Velrinex.Client.Windows.Controls
             if (controlType != eControlType.File)
                 return;
 
-            ExecuteFile(textBoxWithButton.Text);
+            ProcessHelper.Start(textBoxWithButton.Text);
         }
 
         private void OnCancelButtonClick(object sender, RoutedEventArgs e)
         {
-            ExecuteFile(textBoxWithButton.Text);
+            ProcessHelper.Start(textBoxWithButton.Text);
         }
 
         private void OnSelectButtonClick(object sender, RoutedEventArgs e)
