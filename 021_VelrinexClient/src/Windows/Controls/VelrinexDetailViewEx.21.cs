@@ -22,7 +22,7 @@ namespace Velrinex.Client.Windows.Controls
         public async Task<bool> AddNewAsync()
         {
             VelrinexDetailViewEx muxdetail = this;
-            muxdetail.LogMessage("", null, "");
+            muxdetail.LogInfo("", null, "");
             if (!muxdetail.AllowAddNew)
             {
                 return false;
@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 return true;
             }
-            muxdetail.LogMessage(string.Format("", muxdetail.ObjectTypeName), null, "");
+            muxdetail.LogInfo(string.Format("", muxdetail.ObjectTypeName), null, "");
             EventBeforeAddNew eventargs = new EventBeforeAddNew(muxdetail);
             await muxdetail.GetDBViewFromList().Connector.RaiseEventAsync(muxdetail, eventargs, "");
             // A cancelled event still reports true, so callers cannot tell a cancel from a
@@ -97,7 +97,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // As an async void method, exceptions cannot reach the caller, so they are logged
                 // here instead.
-                muxdetail.LogException(ex, (MethodBase)null, true, LogLevel.Error, "RefreshIfNeeded");
+                muxdetail.Log(ex, (MethodBase)null, true, LogLevel.Error, "RefreshIfNeeded");
             }
         }
     }

@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls {
                         await this.owner.DetailView.ExecuteActionWithSaveDataTask(this.LoadContentAsync, true);
                     }
                 } catch (Exception ex) {
-                    ErrorLogger.LogException(this, ex, "Fehler beim Speichern eines Anhanges -> done in Sub-Thread.");
+                    ClientLogExtensions.LogException(this, ex, "Fehler beim Speichern eines Anhanges -> done in Sub-Thread.");
                     VelrinexMessageBox.Show(PreDefinitions.Modal_Attachment_DeleteFailed + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 }
             }

@@ -21,7 +21,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                LogManager.Log(this, ex, null, true, LogLevel.Error);
+                ClientLogExtensions.Log(this, ex, null, true, LogLevel.Error);
             }
         }
 
@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Controls
 
             try
             {
-                LogManager.Log(this, "Lade Layout", null);
+                ClientLogExtensions.Log(this, "Lade Layout", null);
                 // Set before the await so a call arriving while this load is still running returns
                 // true at the check above instead of starting a second load.
                 isFormLoaded = true;
@@ -41,7 +41,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                LogManager.Log(this, ex);
+                ClientLogExtensions.Log(this, ex);
                 DialogManager.ShowMessageDialog(string.Format("Fehler beim laden der Felder. Bitte Logs prüfen\n{0}", ex.Message),
                     DevExpress.Xpf.Core.DialogButtons.Ok);
             }

@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
 				// logged, not shown to the user.
 				if (LoadingIndicator.IsBusy)
 				{
-					this.LogMessage("refresh is already running", null, "while refreshing detail view");
+					this.LogInfo("refresh is already running", null, "while refreshing detail view");
 					return;
 				}
 				// sender is passed so the refresh knows which control started it. The second

@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 var currentFieldName = loadingOrder[index].Item1;
                 var comparison = loadingOrder[index].Item2;
-                LogHelper.Log(typeof(VelrinexDetailViewEx), $"Searching design '{currentFieldName}' for '{objectName}'.", null, "DetailView", eLogLevel.Debug);
+                Velrinex.Client.Common.Logging.Log.Debug(typeof(VelrinexDetailViewEx), $"Searching design '{currentFieldName}' for '{objectName}'.", null, "DetailView");
                 var dataTable = new ServerConnectorDataTable(connector, eMetaFields.ObjectName, new cFieldNames { eMetaFields.DesignGuid, eMetaFields.DesignLayoutName, eMetaFields.DesignName });
                 var d = new cFilter();
                 d.Comparisons.Add(new cFilterComparison(eMetaFields.DesignObjectName, eFieldComparison.Equal, connector.GetDatabaseObjectGUID(objectName)));
@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
                     settingObject = new SettingObjectModel { DesignName = dataTable?.Rows[0][eMetaFields.DesignName].ToString(), DesignLayoutName = dataTable?.Rows[0][eMetaFields.DesignLayoutName].ToString() };
                     break;
                 }
-                LogHelper.Log(typeof(VelrinexDetailViewEx), $"No design '{currentFieldName}' for '{objectName}' found in {eMetaFields.ObjectName}.", null, "DetailView", eLogLevel.Info);
+                Velrinex.Client.Common.Logging.Log.Info(typeof(VelrinexDetailViewEx), $"No design '{currentFieldName}' for '{objectName}' found in {eMetaFields.ObjectName}.", null, "DetailView");
             }
             // Null when no entry in the list matches, including when the list is empty.
             return settingObject;

@@ -43,7 +43,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                Log.Exception(this, ex, null, true, LogLevel.Error, "MDV_AsyncControlCreated");
+                ClientLogExtensions.Log(this, ex, null, true, LogLevel.Error, "MDV_AsyncControlCreated");
             }
         }
 
@@ -81,7 +81,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                Log.Exception(this, ex, "MDV_LoadControlField");
+                ClientLogExtensions.LogException(this, ex, "MDV_LoadControlField");
             }
         }
     }

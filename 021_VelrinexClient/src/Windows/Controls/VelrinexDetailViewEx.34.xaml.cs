@@ -61,7 +61,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                ErrorLogger.LogError(this, ex, "<unreadable-6>");
+                ClientLogExtensions.LogError(this, ex, "<unreadable-6>");
                 VelrinexMessageBox.Show(Properties.Resources.DefaultValueResetError + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
         }
@@ -90,7 +90,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 catch (Exception ex)
                 {
-                    ErrorLogger.LogError(this, ex, "Error by loading ObjectsDataControl!");
+                    ClientLogExtensions.LogError(this, ex, "Error by loading ObjectsDataControl!");
                     VelrinexMessageBox.Show(Properties.Resources.LoadingDataError + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 }
             }

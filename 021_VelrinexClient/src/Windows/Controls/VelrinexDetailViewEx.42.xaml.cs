@@ -19,7 +19,7 @@ public partial class VelrinexDetailViewEx
     private async Task RefreshViewEx() => await RefreshViewEx(true, false);
 
     private async Task RefreshViewEx(bool bRefreshGrids, bool force = false) {
-        log4Tech.LogInfo(this, $"Refreshing detail view (refresh grids: {bRefreshGrids}, force: {force})", null, "DetailViewEx");
+        ClientLogExtensions.LogInfo(this, $"Refreshing detail view (refresh grids: {bRefreshGrids}, force: {force})", null, "DetailViewEx");
         var token = Velrinex.Client.Windows.Basics.LoginManager.TokenSource.Token;
         token.ThrowIfCancellationRequested();
 
@@ -60,7 +60,7 @@ public partial class VelrinexDetailViewEx
 
             // The state is stored even when null, so the next refresh skips the comparison.
             pendingState = result;
-            log4Tech.LogInfo(this, "Detail view refreshed", null, "DetailViewEx");
+            ClientLogExtensions.LogInfo(this, "Detail view refreshed", null, "DetailViewEx");
         } else if (buttons != null && buttons.Count > 0) {
             ShowEditMode();
         }

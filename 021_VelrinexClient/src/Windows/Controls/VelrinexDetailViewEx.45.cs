@@ -145,7 +145,7 @@ namespace Velrinex.Client.Windows.Controls
 								else
 								{
 									await controlField.SetField(field);
-									controlField.DetailViewGuid = field.Guid;
+									controlField.FieldGuid = await ConnectorDataTable.Connector.GetDatabaseObjectFieldGUID(ConnectorDataTable.ObjectName, field.Name);
 								}
 							}
 						}
@@ -252,7 +252,7 @@ namespace Velrinex.Client.Windows.Controls
 								else
 								{
 									await controlField.SetField(field);
-									controlField.DetailViewGuid = field.Guid;
+									controlField.FieldGuid = await ConnectorDataTable.Connector.GetDatabaseObjectFieldGUID(ConnectorDataTable.ObjectName, field.Name);
 									// Only controls bound to an existing record subscribe to
 									// window-state requests.
 									controlField.WindowStateChangeRequested += OnWindowStateChangeRequested;

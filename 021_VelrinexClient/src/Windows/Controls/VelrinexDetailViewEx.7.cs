@@ -49,7 +49,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                Log(this, ex, $"Error on {System.Reflection.MethodInfo.GetCurrentMethod().Name}");
+                ClientLogExtensions.LogError(this, ex, $"Error on {System.Reflection.MethodInfo.GetCurrentMethod().Name}");
             }
             // Reached only after an exception has been logged, so a failure reads the same as "not
             // on the last tab".
