@@ -163,7 +163,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                IVelrinexLogging.LogError(ex);
+                ClientLogExtensions.LogError(this, ex);
             }
             finally
             {

@@ -118,7 +118,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
             }
             if (this.syntaxEditor != null)
             {
-                LogWriter.Debug(this, $"Changing read-only state of editor: {value}", null, "Control field");
+                Velrinex.Client.Common.Logging.Log.Debug(this, $"Changing read-only state of editor: {value}", null, "Control field");
                 this.syntaxEditor.IsDocumentReadOnly = value;
                 var brush = value ? System.Windows.Media.Brushes.LightGray : System.Windows.Media.Brushes.White;
                 this.syntaxEditor.Background = brush;

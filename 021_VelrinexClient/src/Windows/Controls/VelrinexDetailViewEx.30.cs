@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // Hitting the limit only logs a warning and does not stop the handler.
                 if (attempt == maxAttempts)
-                    this.SendWarningLog($"The detail layout was still not ready after {maxAttempts} attempts.", null);
+                    this.LogWarning($"The detail layout was still not ready after {maxAttempts} attempts.", null);
 
                 if (!this.isDirty || e.NewValue == null)
                     return;
@@ -72,7 +72,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                this.SendErrorLog(ex);
+                this.LogError(ex);
             }
         }
 

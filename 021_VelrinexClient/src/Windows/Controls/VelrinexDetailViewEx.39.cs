@@ -72,7 +72,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                LogAsync(ex, null, true, LogLevel.Error, "Reset failed");
+                ClientLogExtensions.Log(this, ex, null, true, LogLevel.Error, "Reset failed");
             }
         }
     }

@@ -26,6 +26,28 @@ namespace Velrinex.Client.Windows.Controls
     /// </summary>
     public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
     {
+        /// <summary>
+        /// The words of the record info line under the form (created/changed on ... by ..., the
+        /// record's state and its note).
+        /// </summary>
+        private static class MessageTexts
+        {
+            public const string Created = "Created";
+            public const string Changed = "Changed";
+            public const string By = "by";
+            public const string Unknown = "unknown";
+            public const string Note = "Note";
+        }
+
+        /// <summary>
+        /// The user as the record info line shows them: the given name parts that are not empty,
+        /// separated by blanks.
+        /// </summary>
+        private string FormatUserName(string part1, string part2, string part3)
+        {
+            return string.Join(" ", new[] { part1, part2, part3 }.Where(part => !string.IsNullOrWhiteSpace(part)));
+        }
+
         #region Interfaces
 
         /// <summary>
