@@ -340,12 +340,6 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         Changed = false;
     }
     /// <summary>
-    /// The GUID of the field definition (of the record's database object) that the control shows;
-    /// the detail view sets it when it binds the control to a field.
-    /// </summary>
-    public string FieldGuid { get; set; }
-
-    /// <summary>
     /// True when the control only shows a value and is not bound to a field of the record.
     /// </summary>
     public bool OnlyShow { get; set; }

@@ -57,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
             await detailViewItem.InitializeAsync(field);
             detailViewItem.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
             detailViewItem.SetValue(ThemeManager.ThemeNameProperty, "VS2019Light");
-            detailViewItem.FieldGuid = await this.Connector.GetDatabaseObjectFieldGUID(this.ConnectorDataTable.ObjectName, field.Name);
+            detailViewItem.FieldGuid = field.Guid;
             detailViewItem.FontSize = 13;
             Velrinex.Types.eFieldType fieldTyp = field.Type;
             if (fieldTyp == eFieldType.Text)

@@ -145,7 +145,7 @@ namespace Velrinex.Client.Windows.Controls
 								else
 								{
 									await controlField.SetField(field);
-									controlField.FieldGuid = await ConnectorDataTable.Connector.GetDatabaseObjectFieldGUID(ConnectorDataTable.ObjectName, field.Name);
+									controlField.DetailViewGuid = field.Guid;
 								}
 							}
 						}
@@ -252,7 +252,7 @@ namespace Velrinex.Client.Windows.Controls
 								else
 								{
 									await controlField.SetField(field);
-									controlField.FieldGuid = await ConnectorDataTable.Connector.GetDatabaseObjectFieldGUID(ConnectorDataTable.ObjectName, field.Name);
+									controlField.DetailViewGuid = field.Guid;
 									// Only controls bound to an existing record subscribe to
 									// window-state requests.
 									controlField.WindowStateChangeRequested += OnWindowStateChangeRequested;
