@@ -34,12 +34,12 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     foreach (IDataRow row in attachmentTable.Table.Rows)
                     {
-                        string tableName = Connector.GetTableNameForEntity(row[NameLookup.GetString(109020, NameLookup.ResourceSet)].ToString());
+                        string tableName = Connector.GetDatabaseObjectNameFromGUID(row[NameLookup.GetString(109020, NameLookup.ResourceSet)].ToString());
                         cFilter filter = new cFilter();
                         filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(17076, NameLookup.ResourceSet), eFieldComparison.Equal, row[NameLookup.GetString(221708, NameLookup.ResourceSet)].ToString()));
-                        // The entity name in the attachment row is mapped to its table, so each
+                        // The object GUID in the attachment row is mapped to its table, so each
                         // row may query a different table with that table's own fields.
-                        ServerConnectorDataTable linkedDataTable = new ServerConnectorDataTable(Connector, tableName, Connector.GetTableFields(tableName));
+                        ServerConnectorDataTable linkedDataTable = new ServerConnectorDataTable(Connector, tableName);
                         await linkedDataTable.Open(filter, null);
                         // Rows whose linked record no longer exists get no button; only the first
                         // match supplies the texts and scripts.
@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         cFilter filter = new cFilter();
                         filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, NameLookup.GetString(17076, NameLookup.ResourceSet), eFieldComparison.Equal, attachmentObject.RecordGUID));
-                        ServerConnectorDataTable linkedDataTable = new ServerConnectorDataTable(Connector, attachmentObject.DatabaseObjectName, Connector.GetTableFields(attachmentObject.DatabaseObjectName));
+                        ServerConnectorDataTable linkedDataTable = new ServerConnectorDataTable(Connector, attachmentObject.DatabaseObjectName);
                         await linkedDataTable.Open(filter, null);
                         if (linkedDataTable.Table.Rows.Count > 0)
                         {
