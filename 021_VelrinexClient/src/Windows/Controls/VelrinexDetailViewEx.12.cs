@@ -57,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
                 // VelrinexControlField or GetProperty returns null and the call throws.
                 foreach (var p in velrinexControlField.Properties)
                 {
-                    switch (p.Key)
+                    switch (p.Name)
                     {
                         case "string_47116":
                         case "string_46936":
@@ -71,13 +71,13 @@ namespace Velrinex.Client.Windows.Controls
                         case "string_46852":
                         case "string_46674":
                         case "string_47188":
-                            object value = velrinexControlField.GetType().GetProperty(p.Key).GetValue(velrinexControlField, null);
+                            object value = velrinexControlField.GetType().GetProperty(p.Name).GetValue(velrinexControlField, null);
 
                             // Default-valued settings are left out to keep the JSON short.
-                            if (IsDefaultValue(value, p.Key))
+                            if (IsDefaultValue(value, p.Name))
                                 break;
 
-                            writer.WritePropertyName(DetailViewDesignSettingsHelpers.GetPropertyNameShort(p.Key));
+                            writer.WritePropertyName(DetailViewDesignSettingsHelpers.GetPropertyNameShort(p.Name));
 
                             // Brushes are not JSON primitives, so WriteValue(object) would fail on
                             // them; their text form is written instead.
