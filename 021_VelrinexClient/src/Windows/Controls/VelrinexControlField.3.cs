@@ -107,6 +107,20 @@ namespace Velrinex.Client.Windows.Controls
             GC.SuppressFinalize(this);
         }
 
+        /// <summary>
+        /// The editor that the field shows in its input area (the child of InputField); null while
+        /// none is placed.
+        /// </summary>
+        private UIElement InputControl
+        {
+            get => InputField?.Child;
+            set
+            {
+                if (InputField != null)
+                    InputField.Child = value;
+            }
+        }
+
         private void ClearControlReferences()
         {
             // Read each field into a local first so the Dispose call is made on the same instance
@@ -132,7 +146,7 @@ namespace Velrinex.Client.Windows.Controls
             // callers while a checkbox exists, and GetLabelWidth reports "*" for it.
             if (checkBox != null)
             {
-                LabelSettings.LabelWidth = "*";
+                CaptionControl.LabelWidth = "*";
                 return;
             }
 
@@ -140,7 +154,7 @@ namespace Velrinex.Client.Windows.Controls
             // when there is neither a checkbox nor an input control.
             if (InputControl != null) return;
 
-            LabelSettings.LabelWidth = "Auto";
+            CaptionControl.LabelWidth = "Auto";
         }
 
         public void SetFontBold(string group, bool bold)
