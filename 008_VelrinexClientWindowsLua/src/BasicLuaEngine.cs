@@ -31,6 +31,12 @@ namespace Velrinex.Client.Windows.Lua
             get { return (IWpfParent?)base.Desktop; }
         }
 
+        /// <summary>
+        /// The form the script shows (set by LuaForm.Show); elements sized in percent follow its
+        /// size changes.
+        /// </summary>
+        public Velrinex.Client.Windows.Lua.Controls.LuaForm? Form { get; set; }
+
         public IWpfParent? LuaDesktop
         {
             get { return (IWpfParent?)base.LuaDesktop; }

@@ -47,6 +47,13 @@ namespace Velrinex.Client.Windows.Lua
             get { return (VelrinexDesktop?)((BasicLuaEngine)this).Desktop; }
         }
 
+        /// <summary>
+        /// The desktop page the script's forms are shown in: LuaForm.Show opens a child page of the
+        /// engine's desktop for the first form and keeps it here; later forms go into the same
+        /// page's container, and closing a form closes its container there.
+        /// </summary>
+        public VelrinexDesktop? RootLuaObject { get; set; }
+
         public new VelrinexDesktop? LuaDesktop
         {
             get { return (VelrinexDesktop?)((BasicLuaEngine)this).LuaDesktop; }
@@ -59,7 +66,7 @@ namespace Velrinex.Client.Windows.Lua
         /// </summary>
         protected override void OnLuaDesktopSet()
         {
-            AttachToDesktop();
+            OnLuaDesktopChanged();
             // The base is assumed to raise this only after LuaDesktop holds a non-null
             // VelrinexDesktop.
             LuaDesktop!.IsScriptRunning = IsRunning;
@@ -69,7 +76,7 @@ namespace Velrinex.Client.Windows.Lua
 
         private void LuaDesktop_CloseDesktop(object sender, CloseDesktopEventArgs e)
         {
-            DetachFromDesktop();
+            OnLuaDesktopClosed();
         }
 
         public static void LogWrongEngine(object sender, ILuaEngine? engine, [CallerMemberName] String? callerMemberName = null)

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Velrinex.Client.Common.Lua;
-using Velrinex.Client.Lua;
 
 namespace Velrinex.Client.Windows.Lua
 {

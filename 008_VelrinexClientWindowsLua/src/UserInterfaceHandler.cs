@@ -31,6 +31,15 @@ namespace Velrinex.Client.Windows.Lua {
         
         private Velrinex.Client.Windows.Controls.Lua.LuaEngine activeLuaEngine;
         
+        /// <summary>
+        /// The handler an engine gets as its User_Interface (the main window's UI handler creator
+        /// sets its engine): it builds the script's controls on the application's UI thread,
+        /// whatever thread the script runs on.
+        /// </summary>
+        public UserInterfaceHandler() {
+            this.uiDispatcher = Application.Current.Dispatcher;
+        }
+        
         public Dispatcher UIDispatcher {
             get {
                 return this.uiDispatcher;

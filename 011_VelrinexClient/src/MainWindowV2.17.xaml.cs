@@ -53,5 +53,26 @@ namespace Velrinex.Client
             this.LogDebug("Tab item closed", null, "CloseTabItem");
             return true;
         }
+
+        /// <summary>
+        /// Takes back the window's handlers from a desktop whose tab is cleaned up (the ones
+        /// CreateDesktopOnTab gave it), so the closed desktop no longer reaches the window.
+        /// </summary>
+        private void DetachDesktop(VelrinexDesktop e)
+        {
+            e.StartAppAction -= OnStartApp;
+            e.DoSearchAll -= RemoveTabHeaders;
+            e.DoShowThread -= OnShowThread;
+            e.DoSearchResult -= OnCloseRequested;
+            e.CloseDesktopSettings -= OnRootClosed;
+            e.CloseDesktop -= HandleCloseDesktop;
+            e.ChangeTabItemHeader -= OnTabItemHeaderClicked;
+            e.LockScreen -= OnDesktopChanged;
+            e.SaveLayout -= ManageRefreshTimer;
+            e.ShowWaitingDialog -= AcquireBusyState;
+            e.CollapseWaitingDialog -= ReleaseBusyState;
+            e.Loaded -= OnWindowLoaded;
+            e.DoChangeClient -= _ActiveDesktop_DoChangeClient;
+        }
     }
 }

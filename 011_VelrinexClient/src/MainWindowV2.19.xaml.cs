@@ -72,5 +72,17 @@ namespace Velrinex.Client
 
 			return panel;
 		}
+
+		/// <summary>
+		/// The floating window the desktop is shown in, or null while it sits in this window.
+		/// </summary>
+		private Window FindFloatingPaneWindow(VelrinexDesktop desktop)
+		{
+			if (desktop == null)
+				return null;
+
+			var window = Window.GetWindow(desktop);
+			return ReferenceEquals(window, this) ? null : window;
+		}
 	}
 }

@@ -27,7 +27,14 @@ namespace Velrinex.Client
             try
             {
                 var @object = new VelrinexDesktop(this, panel, Connector, bShowMenu);
-                @object.LuaFactory = new Windows.Controls.Lua.LuaFactory();
+                // The desktop's scripts run in desktop Lua engines on a desktop device, with the
+                // window's UI handler as their User_Interface.
+                @object.LuaFactory = new Windows.Controls.Lua.LuaFactory
+                {
+                    CreateDeviceFunc = () => new Velrinex.Client.Common.Lua.Desktop.DesktopDevice(),
+                    CreateUiHandlerFunc = CreateUserInterface,
+                    CreateLuaEngineFunc = Velrinex.Client.Windows.Lua.DesktopLuaEngine.CreateInstance
+                };
                 @object.ServerName = SelectedServer;
                 @object.StartAppAction += OnStartApp;
                 this.SubscribeDesktopEvents(@object);

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Docking.Base;
 using System.Windows;
@@ -56,6 +58,32 @@ namespace Velrinex.Client
             }
 
             this.LogDebug("Dock item closing finished.", null, "Docking");
+        }
+
+        /// <summary>
+        /// Closes the desktops of the given panels the way closing a single panel does (a desktop
+        /// that cannot be closed stays); true when every desktop was closed.
+        /// </summary>
+        private async Task<bool> CloseDocumentPanels(List<DocumentPanel> panels)
+        {
+            var allClosed = true;
+            foreach (var documentPanel in panels)
+            {
+                if (documentPanel.Content is not VelrinexDesktop desktop)
+                    continue;
+
+                if (!await desktop.DesktopCanBeClosed())
+                {
+                    allClosed = false;
+                    continue;
+                }
+
+                documentPanel.Content = null;
+                await desktop.CloseAllElements();
+                await CloseTabItem(documentPanel);
+            }
+
+            return allClosed;
         }
     }
 }

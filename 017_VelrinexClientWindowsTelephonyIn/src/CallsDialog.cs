@@ -71,7 +71,7 @@ internal class CallsDialog
 			};
 
 		// ShowDetail returns a task that has to be awaited again to get the view itself.
-		var retVal = (VelrinexDetailViewEx)await (Task<object>)(await desktop.CreateNewDesktop("Anruf")).ShowDetail(newObj);
+		var retVal = (VelrinexDetailViewEx)await (Task<object>)(await desktop.OpenDesktopPageAsync("Anruf", null)).ShowDetail(newObj);
 		return retVal;
 	}
 

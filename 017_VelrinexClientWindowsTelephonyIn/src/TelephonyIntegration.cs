@@ -177,7 +177,7 @@ public class TelephonyIntegration
     {
         if (_enabled==false) return;
         if (desktop.GetActiveObjectName() == "PI_TelephonyIntegration_Calls")
-            desktop.ShowActionMenuMethod("", methodConfigureTapi, "TAPI Schnittstelle konfigurieren");
+            desktop.ShowActionMenuMethod("", methodConfigureTapi, "TAPI Schnittstelle konfigurieren", null);
     }
 
     public void DoActionMenuMethod(EventDoActionMenuMethod method)

@@ -124,27 +124,27 @@ namespace Velrinex.Client.Windows.Lua.Controls
             // handler runs.
             if (DesktopEngine == null)
             {
-                this.LogNotSupported();
+                DesktopLuaEngine.LogWrongEngine(this, Engine);
                 return;
             }
             // Close handlers run before the view is torn down, so a script handler still sees the
             // form in its container. The Escape key and IClosableControl.Close both raise this
             // too.
             _closed?.Invoke(this, new RoutedEventArgs());
-            var container = DesktopEngine.RootLuaObject.Container as LuaContainer;
+            var container = DesktopEngine.RootLuaObject.MainContent as LuaContainer;
             if (container == null)
                 return;
             // A closable container runs its own close path, and this method returns without
             // stopping the script here.
-            if (container.ViewIsClosable) //LuaForms can be closed through user actions (x button of the window, ...)
+            if (container.IsCloseable) //LuaForms can be closed through user actions (x button of the window, ...)
             {
                 container.Close();
                 return;
             }
-            DesktopEngine.Script.Stop();
+            DesktopEngine.Dispose();
             // Blocks the calling thread until the container is removed from the root object. The
             // script is stopped first, so no script code runs while the view closes.
-            DesktopEngine.RootLuaObject.CloseView(container, false, true).Wait();
+            DesktopEngine.RootLuaObject.CloseElement(container, false, true).Wait();
         }
         public void Show(bool noLoadingIndicator = false, string caption = null)
         {
@@ -155,31 +155,33 @@ namespace Velrinex.Client.Windows.Lua.Controls
             }
             if (DesktopEngine == null)
             {
-                this.LogNotSupported();
+                DesktopLuaEngine.LogWrongEngine(this, Engine);
                 return;
             }
+            // The engine's form: the elements sized in percent follow its size.
+            DesktopEngine.Form = this;
             if (DesktopEngine.RootLuaObject == null)
             {
                 var engine = DesktopEngine;
                 var desktop = DesktopEngine.Desktop;
-                var title = string.IsNullOrEmpty(caption) ? DesktopEngine.Title : caption;
+                var title = string.IsNullOrEmpty(caption) ? DesktopEngine.DesktopHeader : caption;
                 // With no root object yet, the first Show opens a child desktop and blocks on it.
                 // An empty or null caption falls back to the engine title.
-                engine.RootLuaObject = desktop.OpenChildDesktopAsync(title, null).ResultOnUi();
+                engine.RootLuaObject = desktop.OpenDesktopPageAsync(title, null).ResultOnUi();
                 // The new container takes this form as its view. Later calls go through the
                 // existing-container branch below.
-                DesktopEngine.RootLuaObject.LoadContainerAsync().ResultOnUi().SetView(this);
+                DesktopEngine.RootLuaObject.LoadContainerAsync().ResultOnUi().Push(this);
                 return;
             }
-            var container = DesktopEngine.RootLuaObject.Container as LuaContainer;
+            var container = DesktopEngine.RootLuaObject.MainContent as LuaContainer;
             if (container == null)
                 return;
             // A form already in the container is only scrolled into view and is never added a
             // second time.
-            if (container.ContainsView(this))
+            if (container.Exists(this))
                 BringIntoView();
             else
-                container.SetView(this);
+                container.Push(this);
         }
         protected override void OnKeyDown(KeyEventArgs e)
         {

@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
         {
             var textField = this.TextBox;
             if (textField != null)
-                textField.SelectAllOnGotFocus = select;
+                textField.SelectAll(select);
         }
 
         public override void AddEvent(string eventName, string luaFunctionName)

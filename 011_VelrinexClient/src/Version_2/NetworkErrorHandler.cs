@@ -18,8 +18,8 @@ namespace Velrinex.Client.Version_2
         private MainWindowV2 mainWindow;
 
         /// <summary>
-        /// Every manager callback is wired before IsEnabled is set, so the manager never runs while
-        /// a handler is still unassigned.
+        /// Every manager callback is wired before WaitForSemaphore is set, so the manager never runs
+        /// its recovery while a handler is still unassigned.
         /// </summary>
         public NetworkErrorHandler(MainWindowV2 mainWindow, NetworkErrorManager manager)
         {
@@ -32,7 +32,7 @@ namespace Velrinex.Client.Version_2
             manager.ReconnectHandler = new NetworkErrorManager.ReconnectDelegate(Reconnect);
             manager.IgnoreErrorsHandler = new NetworkErrorManager.IgnoreErrorsDelegate(IgnoreNetworkErrors);
             manager.LogoutHandler = new NetworkErrorManager.LogoutDelegate(Logout);
-            manager.IsEnabled = true;
+            manager.WaitForSemaphore = true;
         }
 
         private MainWindowV2 MainWindow
@@ -74,10 +74,12 @@ namespace Velrinex.Client.Version_2
                     waitDialog = new LoadingControl.WaitingDialog();
                     waitDialog.Show();
                 }, false);
-                // The session is registered again under the "Reconnection" state while the waiting
+                // The session is registered again with the connector's login data while the waiting
                 // dialog is visible; any failure here is reported to the user and turns into a
                 // false result instead of propagating.
-                await cWorkflowStateMethods.BeginStateAsync(MainWindow.Connector, "Reconnection", null);
+                var loginData = MainWindow.Connector.LoginData;
+                await MainWindow.Connector.RegisterSession(loginData.Database, loginData.AutomaticLogoffAfter, loginData.Username,
+                    loginData.Password, loginData.Language, "Desktop", null);
                 result = true;
             }
             catch (Exception e)
@@ -105,8 +107,9 @@ namespace Velrinex.Client.Version_2
 
         public bool IgnoreNetworkErrors()
         {
-            // Network errors are ignored exactly while SessionStates.Active is true.
-            return SessionStates.Active;
+            // Network errors are ignored while no session is signed in: there is nothing to
+            // reconnect, and the login reports its own connection errors.
+            return MainWindow.Connector == null || !MainWindow.Connector.IsLoggedIn;
         }
 
         private async Task ShowLogoutWindow()

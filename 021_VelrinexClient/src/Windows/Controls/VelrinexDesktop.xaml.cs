@@ -287,4 +287,16 @@ public partial class VelrinexDesktop :
     {
         return ActiveGrid?.SelectedGuids ?? new List<string>();
     }
+
+    /// <summary>
+    /// Shows a new Lua container as this desktop's main content and returns it; a script's first
+    /// form (LuaForm.Show) is put into it, in the desktop page opened for the script.
+    /// </summary>
+    public async Task<LuaContainer.LuaContainer> LoadContainerAsync()
+    {
+        var container = new LuaContainer.LuaContainer();
+        container.Initialize(this);
+        await SetMainContent(container);
+        return container;
+    }
 }

@@ -269,5 +269,14 @@ namespace Velrinex.Client.Windows.Controls.LuaContainer
             Desktop = desktop;
             Init(desktop.Connector);
         }
+
+        /// <summary>
+        /// Closes the container on the desktop that hosts it (a form closed by the user or its
+        /// script, LuaForm.Close).
+        /// </summary>
+        public void Close()
+        {
+            _ = Desktop?.CloseElement(this);
+        }
     }
 }

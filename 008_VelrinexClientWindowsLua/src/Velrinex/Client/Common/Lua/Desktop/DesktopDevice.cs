@@ -1,10 +1,5 @@
 using Microsoft.Win32;
-using Velrinex.Client.App;
-using Velrinex.Client.Device;
-using Velrinex.Client.Lua;
-using Velrinex.Client.Lua.Desktop;
 using Velrinex.Client.Windows.Controls.Lua;
-using Velrinex.Client.Windows.Controls.UiSharedData;
 using Velrinex.Client.Windows.Lua;
 
 namespace Velrinex.Client.Common.Lua.Desktop
