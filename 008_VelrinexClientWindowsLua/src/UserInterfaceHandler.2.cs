@@ -224,7 +224,7 @@ namespace Velrinex.Client.Windows.Lua
 		{
 			return new LuaVelrinexDateTimePicker(engine)
 			{
-				DateTimeMode = Types.eControlType.TimeSpan
+				ControlType = Types.eControlType.TimeSpan
 			};
 		}
 
@@ -240,7 +240,7 @@ namespace Velrinex.Client.Windows.Lua
 		/// </summary>
 		public void Error(string title, string message)
 		{
-			UiInvoke(() => { Helpers.MessageBox.ShowError(message); });
+			UiInvoke(() => { VelrinexMessageBox.Show(message, MessageBoxButton.OK, MessageBoxImage.Error, null, true); });
 		}
 	}
 }

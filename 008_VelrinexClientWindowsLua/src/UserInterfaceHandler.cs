@@ -50,12 +50,12 @@ namespace Velrinex.Client.Windows.Lua {
         }
         
         /// <summary>
-        /// This returns the process-wide ServerConnector singleton rather than a per-handler
-        /// connection.
+        /// This returns the process-wide current ServerConnector (the one created last) rather
+        /// than a per-handler connection.
         /// </summary>
         public static Velrinex.Client.Common.ServerConnector.ServerConnector Connector {
             get {
-                return Velrinex.Client.Common.ServerConnector.ServerConnector.Instance;
+                return (Velrinex.Client.Common.ServerConnector.ServerConnector)Velrinex.Client.Common.ServerConnector.ServerConnector.CurrentConnector;
             }
         }
         
@@ -96,12 +96,12 @@ namespace Velrinex.Client.Windows.Lua {
         public void Close(ILuaEngine engine) {
             DesktopLuaEngine desktopEngine = (engine as DesktopLuaEngine);
             if ((desktopEngine == null)) {
-                this.ShowError(engine, LocalizationManager.GetString(1092));
+                this.Error(string.Empty, LocalizationManager.GetString(1092));
                 return;
             }
-            // Close only acts when the engine's parent sits directly inside a LuaContainer.
+            // Close only acts when the engine's form sits directly inside a LuaContainer.
             // Otherwise it returns quietly without an error.
-            Velrinex.Client.Windows.Controls.LuaContainer.LuaContainer? container = (desktopEngine.parent.Parent as Velrinex.Client.Windows.Controls.LuaContainer.LuaContainer);
+            Velrinex.Client.Windows.Controls.LuaContainer.LuaContainer? container = (desktopEngine.Form.Parent as Velrinex.Client.Windows.Controls.LuaContainer.LuaContainer);
             if ((container == null)) {
                 return;
             }
@@ -160,8 +160,8 @@ namespace Velrinex.Client.Windows.Lua {
         
         private ISpinningWheelButton BuildSpinningWheelButton(ILuaEngine engine, string text, string callback) {
             LuaSpinningWheelButton button = new LuaSpinningWheelButton(engine);
-            button.SetText(text);
-            button.SetCallback(callback);
+            button.Text = text;
+            button.SetTask(callback);
             return button;
         }
         
@@ -189,7 +189,7 @@ namespace Velrinex.Client.Windows.Lua {
         private ICheckBox BuildCheckBox(ILuaEngine engine) {
             ICheckBox? ui = null;
             this.UIDispatcher.Invoke(() => {
-                Velrinex.Client.Windows.Lua.Controls.LuaVelrinexCheckBox c = new Velrinex.Client.Windows.Lua.Controls.LuaVelrinexCheckBox(engine);
+                Velrinex.Client.Windows.Lua.Controls.LuaCheckBox c = new Velrinex.Client.Windows.Lua.Controls.LuaCheckBox(engine);
                 ui = c;
             });
             return ui;
@@ -205,7 +205,7 @@ namespace Velrinex.Client.Windows.Lua {
         /// </summary>
         private IDatePicker BuildDatePicker(ILuaEngine engine) {
             Velrinex.Client.Windows.Lua.Controls.LuaVelrinexDateTimePicker ui = new Velrinex.Client.Windows.Lua.Controls.LuaVelrinexDateTimePicker(engine);
-            ui.SetDateMode(Velrinex.Types.eControlType.Date);
+            ui.ControlType = Velrinex.Types.eControlType.Date;
             return ui;
         }
         
@@ -215,7 +215,7 @@ namespace Velrinex.Client.Windows.Lua {
         
         private IDateTimePicker BuildDateTimePicker(ILuaEngine engine) {
             Velrinex.Client.Windows.Lua.Controls.LuaVelrinexDateTimePicker ui = new Velrinex.Client.Windows.Lua.Controls.LuaVelrinexDateTimePicker(engine);
-            ui.SetDateMode(Velrinex.Types.eControlType.DateTime);
+            ui.ControlType = Velrinex.Types.eControlType.DateTime;
             return ui;
         }
         

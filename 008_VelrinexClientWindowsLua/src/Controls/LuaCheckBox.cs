@@ -17,6 +17,15 @@ namespace Velrinex.Client.Windows.Lua.Controls
     public partial class LuaCheckBox : UserInterfaceElement, ICheckBox, IUserInterfaceElement
     {
         /// <summary>
+        /// The handler's CreateCheckBox builds the control with the engine whose script asked for
+        /// it; the inner CheckBox comes from the XAML.
+        /// </summary>
+        public LuaCheckBox(Velrinex.Client.Common.Lua.ILuaEngine engine) : base(engine)
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
         /// Every property callback funnels into OnPropertyChanged, which keeps the inner CheckBox
         /// in step with these properties.
         /// </summary>

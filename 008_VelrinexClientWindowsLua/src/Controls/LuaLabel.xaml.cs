@@ -2,10 +2,21 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common.Lua.UserInterface;
+using Velrinex.Client.Windows.Controls.Lua;
+using Velrinex.Client.Windows.Lua.Controls.Extensions;
 
 namespace Velrinex.Client.Windows.Lua.Controls;
 
 public partial class LuaLabel : UserInterfaceElement, ILabel {
+    /// <summary>
+    /// The handler's CreateLabel builds the control with the engine whose script asked for it;
+    /// the named elements come from the XAML.
+    /// </summary>
+    public LuaLabel(Velrinex.Client.Common.Lua.ILuaEngine engine) : base(engine)
+    {
+        InitializeComponent();
+    }
+
     /// <summary>
     /// These hide the inherited WPF alignment properties. The script-facing enum values are
     /// converted onto the inner elements, never onto the label itself.
@@ -48,10 +59,10 @@ public partial class LuaLabel : UserInterfaceElement, ILabel {
             case nameof(VerticalAlignment):
                 // Vertical alignment moves the whole layout area, while horizontal alignment below
                 // moves only the text inside it.
-                if (TextBlock != null) GridRoot.VerticalAlignment = VerticalAlignment.Convert();
+                if (TextBlock != null) GridRoot.VerticalAlignment = VerticalAlignment.ToVerticalAlignment();
                 break;
             case nameof(HorizontalAlignment):
-                if (TextBlock != null) TextBlock.HorizontalAlignment = HorizontalAlignment.Convert();
+                if (TextBlock != null) TextBlock.HorizontalAlignment = HorizontalAlignment.ToHorizontalAlignment();
                 break;
             // @formatter:on
         }

@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using DevExpress.Xpf.Editors;
 
 using Velrinex.Client.Common.Lua.UserInterface;
-using Velrinex.Client.Windows.Lua.Core;
 
 namespace Velrinex.Client.Windows.Lua.Controls;
 
@@ -72,7 +71,7 @@ public partial class LuaMultiLine : UserInterfaceElement, IMultiLine
 
     #region CTOR
 
-    public LuaMultiLine()
+    public LuaMultiLine(Velrinex.Client.Common.Lua.ILuaEngine engine) : base(engine)
     {
         InitializeComponent();
     }

@@ -10,6 +10,15 @@ namespace Velrinex.Client.Windows.Lua.Controls;
 /// </summary>
 public partial class LuaScrollView : UserInterfaceElement, IScrollView
 {
+    /// <summary>
+    /// The handler's CreateScrollView builds the control with the engine whose script asked for it;
+    /// the named elements come from the XAML.
+    /// </summary>
+    public LuaScrollView(Velrinex.Client.Common.Lua.ILuaEngine engine) : base(engine)
+    {
+        InitializeComponent();
+    }
+
     #region Background (DependencyProperty)
     /// <summary>
     /// Hides the inherited Background so a brush set by a script lands on the inner ScrollViewer

@@ -35,7 +35,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
         {
             try
             {
-                ILuaEngine luaEngine = desktop.LuaEngineFactory.CreateLuaEngine(desktop.Connector, desktop, caption);
+                ILuaEngine luaEngine = desktop.LuaFactory.Create(desktop.Connector, desktop, caption);
                 // The variables are copied into a list so the script gets a materialised
                 // collection rather than a lazy sequence.
                 luaEngine.SetVariable("Variables", variables.ToList());
@@ -175,7 +175,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
 
             try
             {
-                object? resultTask = (await parent.LuaEngineFactory.CreateLuaEngine(connector, parent, caption)
+                object? resultTask = (await parent.LuaFactory.Create(connector, parent, caption)
                     .Execute(Encoding.UTF8.GetBytes(luaScript), "LuaScript", true))[0];
 
                 // A script may return a task. Only a task that has already completed is unwrapped;
@@ -212,7 +212,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
                     {
                         Log.Info(typeof(LuaHelper), "Extension \"" + extension.Caption + "\" started", null, nameof(CreateClickActionForExtension));
 
-                        luaEngine = extensionContainer.LuaEngineFactory.CreateLuaEngine(extensionContainer.Connector, extensionContainer.Parent, extension.Caption);
+                        luaEngine = extensionContainer.LuaFactory.Create(extensionContainer.Connector, extensionContainer.Parent, extension.Caption);
 
                         if (extensionContainer is VelrinexDetailViewEx detailView)
                         {
