@@ -48,8 +48,12 @@ namespace Velrinex.Client
                         new System.Action(() => CoreObject.RegisterMenu(Desktop.MenuGrid)));
 
                 // One instance serves both events; the lambdas keep it alive for as long as the
-                // desktop holds the handlers.
-                TelephonyIntegration TI = new TelephonyIntegration();
+                // desktop holds the handlers. It starts on the signed-in connector (TAPI line, call
+                // journal) and then opens its tray icon and call window with the desktop; without
+                // the calls object on the server it stays off and ignores the events.
+                var TI = Velrinex.Client.Windows.TelephonyIntegration.TelephonyIntegration.Instance;
+                TI.Init(Connector);
+                TI.AfterStartApplication(Desktop);
                 Desktop.DoActionMenuMethod += (n) => TI.DoActionMenuMethod(n);
                 Desktop.BeforePhoneCall += (n) => TI.BeforePhoneCall(n);
             }
