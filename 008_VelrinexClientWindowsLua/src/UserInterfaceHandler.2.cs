@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Lua
 
 			void createLabel()
 			{
-				ret = new LuaVelrinexLabel(engine)
+				ret = new LuaLabel(engine)
 				{
 					Text = text
 				};
@@ -106,7 +106,7 @@ namespace Velrinex.Client.Windows.Lua
 			IMultiLine ret = null;
 			UiInvoke(() =>
 			{
-				ret = new VelrinexLuaMultiLine(engine);
+				ret = new LuaMultiLine(engine);
 			});
 			return ret;
 
@@ -117,7 +117,7 @@ namespace Velrinex.Client.Windows.Lua
 			INumberField ret = null;
 			UiInvoke(() =>
 			{
-				ret = new VelrinexLuaNumberField(engine)
+				ret = new LuaNumberField(engine)
 				{
 					ThousandsSeparators = thousandSeparatorEnabled,
 					NumberType = numberType,
