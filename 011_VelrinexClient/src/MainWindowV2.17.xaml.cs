@@ -43,7 +43,7 @@ namespace Velrinex.Client
                 this.LogDebug("Tab item could not be cleaned up", null, "CloseTabItem");
                 return false;
             }
-            if (dashboard.Host.DockPanel == panel || desktopMenu.Host.DockPanel == panel)
+            if (dashboard.Desktop.DocumentPanel == panel || desktopMenu.Desktop.DocumentPanel == panel)
             {
                 this.LogDebug("Fixed tab item cannot be closed", null, "CloseTabItem");
                 return false;

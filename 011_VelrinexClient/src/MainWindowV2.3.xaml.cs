@@ -70,7 +70,49 @@ public partial class MainWindowV2 : Window, IMainWindowV2
 
     internal async Task LoginWithChangedPassword(ExpiredPasswordChangeControl expiredPwControl, string password)
     {
-        await expiredPwControl.Login(password);
+        await InitializeForEnteredPassword(expiredPwControl, password);
+    }
+
+    /// <summary>
+    /// Shows the form for changing the user's expired password over the login view; Back returns
+    /// to the login, saving signs in with the new password (Initialize).
+    /// </summary>
+    private async Task ShowPasswordForm(string userName)
+    {
+        var expiredPwControl = new ExpiredPasswordChangeControl(BackToLoginScreen, Initialize);
+        GridMain.Children.Add(expiredPwControl);
+        await expiredPwControl.ShowAsync(Connector, userName);
+    }
+
+    /// <summary>
+    /// The password was changed: the form gives way to the login view, which signs in again with
+    /// the new password.
+    /// </summary>
+    private async Task InitializeForEnteredPassword(ExpiredPasswordChangeControl expiredPwControl, string password)
+    {
+        BackToLoginScreen(expiredPwControl);
+        await loginWindow.LoginWithNewPassword(password);
+    }
+
+    /// <summary>
+    /// Ctrl+1 activates the first desktop tab of the dock layout, Ctrl+2 the second; without such
+    /// a tab nothing happens.
+    /// </summary>
+    private void SelectFirstDesktop()
+    {
+        SelectDesktopTab(0);
+    }
+
+    private void SelectSecondDesktop()
+    {
+        SelectDesktopTab(1);
+    }
+
+    private void SelectDesktopTab(int index)
+    {
+        var panel = dockControl?.Items.OfType<DevExpress.Xpf.Docking.DocumentPanel>().ElementAtOrDefault(index);
+        if (panel != null)
+            dockControl.Activate(panel);
     }
 
     /// <summary>
@@ -121,7 +163,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2
             return;
         }
 
-        ActiveDesktop.ActionsApp.Invoke(this, new StartAppEventArgs("AppInfo"));
+        ActiveDesktop.StartAppAction.Invoke(this, new StartAppEventArgs("AppInfo"));
         e.Handled = true;
     }
     
