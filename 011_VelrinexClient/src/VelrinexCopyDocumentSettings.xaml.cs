@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
@@ -116,7 +117,7 @@ namespace Velrinex.Client
             }
             catch (Exception excp)
             {
-                Tools.Logger.Log(excp, LanguageStrings.Exception, true, this, global::Common.Logging.LogLevel.Error);
+                this.Log(excp, Properties.Resources.Exception, true, global::Common.Logging.LogLevel.Error);
             }
         }
 
@@ -175,14 +176,14 @@ namespace Velrinex.Client
 
             try
             {
-                Tools.SetWaitCursor(true);
+                ClientMethods.WaitCursor(true);
                 userInfo = Connector.GetActiveUserData();
-                table = new ServerConnectorDataTable(Connector, USERS_TABLE);
+                table = new ServerConnectorDataTable(Connector, cDatabaseObjectNames.Users);
                 filter = new cFilter();
                 // The users query is filtered to the signed-in user name. The inner loop then runs
                 // once per returned row, and that loop body does not use the row, so any number of
                 // rows other than one changes how often the copy runs.
-                filter.Comparisons.Add(new cFilterComparison(USERS_USERNAME_FIELD, eFieldComparison.Equal, Connector.LoginData.Username));
+                filter.Comparisons.Add(new cFilterComparison(cConstants.FIELD_Tuser_User_Name, eFieldComparison.Equal, Connector.LoginData.Username));
                 await table.Open(filter, null);
                 counter = 1;
                 // With nothing selected the loop does nothing, but the finished message is still
@@ -192,7 +193,7 @@ namespace Velrinex.Client
                     button = sender as Button;
                     if (button != null)
                     {
-                        button.Content = string.Format(LanguageStrings.CopyDocumentSettingsProgress, counter, ListBoxDocumentTypes.SelectedItems.Count);
+                        button.Content = string.Format(Properties.Resources.CopyDocumentSettingsProgress, counter, ListBoxDocumentTypes.SelectedItems.Count);
                         // Lays out the button again so the progress caption, for example "2 of 5",
                         // is updated before the next copy begins.
                         button.UpdateLayout();
@@ -231,18 +232,18 @@ namespace Velrinex.Client
                     }
                     counter = counter + 1;
                 }
-                VelrinexMessageBox.Show(LanguageStrings.CopyDocumentSettingsFinished);
+                VelrinexMessageBox.Show(Properties.Resources.CopyDocumentSettingsFinished);
                 table = null;
             }
             catch (Exception excp)
             {
-                VelrinexMessageBox.Show(string.Format(LanguageStrings.CopyDocumentSettingsError, excp.Message));
+                VelrinexMessageBox.Show(string.Format(Properties.Resources.CopyDocumentSettingsError, excp.Message));
                 this.LogError(excp);
             }
             finally
             {
                 // Restores the cursor on success and on failure alike.
-                Tools.SetWaitCursor(false);
+                ClientMethods.WaitCursor(false);
             }
         }
 
@@ -341,6 +342,18 @@ namespace Velrinex.Client
             private readonly string _DatabaseNameTo;
             private readonly string _Identity;
             private string _Caption;
+
+            /// <summary>
+            /// One document type: its master table (the identity), its position table and its
+            /// document table; the caption is the master table's caption on the server.
+            /// </summary>
+            public DocumentTypeItem(IServerConnector connector, string identity, string databaseNameFrom, string databaseNameTo)
+            {
+                _Identity = identity;
+                _DatabaseNameFrom = databaseNameFrom;
+                _DatabaseNameTo = databaseNameTo;
+                _Caption = connector.GetDatabaseObjectCaptionSingular(identity);
+            }
 
             /// <summary>
             /// The shown name is the identity, which is also the target master name used in the

@@ -65,7 +65,7 @@ namespace Velrinex.Client
 
             // Any mode other than 2 uses the linked-records walk. Mode 2 asks the server for
             // grouped positions instead.
-            if (Connector.Settings.Get<int>(DatabaseObjectNames.Workflow_WorkflowAttribute_Mode) != 2)
+            if (await Connector.GetGlobalSetting(DatabaseObjectNames.Workflow_WorkflowAttribute_Mode) != "2")
             {
                 await ShowPosition(databaseObjectName, documentPosition, 0);
                 return;
@@ -220,7 +220,7 @@ namespace Velrinex.Client
             }
             catch (Exception ex)
             {
-                ExceptionHandler.HandleException(ex, MethodBase.GetCurrentMethod(), true, this, global::Common.Logging.LogLevel.Error, "The workflow of the position could not be loaded.");
+                this.Log(ex, "The workflow of the position could not be loaded.", true, global::Common.Logging.LogLevel.Error);
             }
         }
 
@@ -281,7 +281,7 @@ namespace Velrinex.Client
                     continue;
                 }
 
-                doc.Add(new Document(Connector.GetDatabaseObjectCaptionSingular(await Connector.DoObjectProcess(Connector.GetDatabaseObjectBaseName(ClientMethods.VarToString(row[DatabaseObjectNames.Workflow_Document_Type])), DatabaseObjectNames.Client_GetPositionClassName)), ClientMethods.VarToString(position_table.Item(StandardFieldNames.Name))));
+                doc.Add(new Document(Connector.GetDatabaseObjectCaptionSingular(await Connector.DoObjectProcess(Connector.GetDatabaseObjectBaseName(ClientMethods.VarToString(row[DatabaseObjectNames.Workflow_Document_Type])), DatabaseObjectNames.Client_GetPositionClassName, null)), ClientMethods.VarToString(position_table.Item(StandardFieldNames.Name))));
 
                 // The walk goes depth first into each follower's own followers. Every level adds
                 // one more column, even when it finds no followers.

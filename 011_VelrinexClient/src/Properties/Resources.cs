@@ -26,7 +26,11 @@ namespace Velrinex.Client.Properties
         internal static string AuthModeVelrinex => ResourceManager.GetString("AuthModeVelrinex", Culture);
         internal static string BusinessIntelligenceTitle => ResourceManager.GetString("BusinessIntelligenceTitle", Culture);
         internal static string ChangeClientQuestion => ResourceManager.GetString("ChangeClientQuestion", Culture);
+        internal static string CopyDocumentSettingsError => ResourceManager.GetString("CopyDocumentSettingsError", Culture);
+        internal static string CopyDocumentSettingsFinished => ResourceManager.GetString("CopyDocumentSettingsFinished", Culture);
+        internal static string CopyDocumentSettingsProgress => ResourceManager.GetString("CopyDocumentSettingsProgress", Culture);
         internal static string CopyDocumentSettingsTitle => ResourceManager.GetString("CopyDocumentSettingsTitle", Culture);
+        internal static string Exception => ResourceManager.GetString("Exception", Culture);
         internal static string DefaultServerName => ResourceManager.GetString("DefaultServerName", Culture);
         internal static string DesktopCaptionDashboard => ResourceManager.GetString("DesktopCaptionDashboard", Culture);
         internal static string DesktopCaptionMenu => ResourceManager.GetString("DesktopCaptionMenu", Culture);
