@@ -128,6 +128,9 @@ namespace Velrinex.Client
         public MainWindowV2()
         {
             InitializeComponent();
+            // Network errors of the signed-in connector are answered by this window's dialogs
+            // (retry, reconnect, log off); while no session is signed in they are ignored.
+            networkErrorHandler = new NetworkErrorHandler(this, Velrinex.Client.Common.ServerConnector.NetworkErrorManager.Instance);
             InitializeLoginView();
         }
 
