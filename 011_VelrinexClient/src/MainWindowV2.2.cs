@@ -44,12 +44,12 @@ namespace Velrinex.Client
             }
             // A changed password triggers the overwrite prompt. The language and selection updates
             // below still run whatever the user answers.
-            if (loginInfo.Password != loginWindow.TextBoxPassword.Password)
+            if ((loginInfo.Password == null ? null : Velrinex.Client.Common.Utility.SecurityExtensions.SecureStringToString(loginInfo.Password)) != loginWindow.TextBoxPassword.Password)
             {
                 var saveLogin = CreateOverwriteDialog();
                 if (saveLogin.ShowDialog() == true)
                 {
-                    loginInfo.Password = loginWindow.TextBoxPassword.Password;
+                    loginInfo.Password = loginWindow.TextBoxPassword.SecurePassword;
                     LoginInfoHandler.PersistData();
                 }
                 else
@@ -78,12 +78,12 @@ namespace Velrinex.Client
         {
             var credentialInfo = new LoginInfo
             {
-                OlderName = (loginWindow.SelectedLogin == null) ? ComboBoxServer.Text : loginWindow.SelectedLogin.LoginInfoDisplayedName,
+                LoginInfoDisplayedName = (loginWindow.SelectedLogin == null) ? ComboBoxServer.Text : loginWindow.SelectedLogin.LoginInfoDisplayedName,
                 Username = TextBoxUsernameSettings.Text,
                 Port = int.Parse(TextBoxPort.Text),
                 LanguageCode = GetSelectedLanguage().LanguageCode,
                 ServerAddress = SelectedServer,
-                AuthenticationType = (ComboBoxAuthentication.SelectedItem as AuthModeWrapper)!.EnumName,
+                AuthenticationType = (ComboBoxAuthentication.SelectedItem as AuthModeWrapper)!.Key,
             };
             var savePassword = false;
             var name = credentialInfo.LoginInfoDisplayedName;
@@ -157,7 +157,7 @@ namespace Velrinex.Client
 
         public bool PromptDeleteLoginsDialog()
         {
-            return ShowDeleteLoginsDialog();
+            return TryLoadLoginSettings();
         }
 
         public void SetSelectedLanguage(string langCode)
@@ -200,7 +200,7 @@ namespace Velrinex.Client
 
         private void OnDeleteLoginsClicked(object sender, RoutedEventArgs e)
         {
-            if (ShowDeleteLoginsDialog())
+            if (TryLoadLoginSettings())
             {
                 loginWindow.ComboBoxServer_HandleDeletedItems();
             }
