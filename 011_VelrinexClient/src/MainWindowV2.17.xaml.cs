@@ -43,7 +43,7 @@ namespace Velrinex.Client
                 this.LogDebug("Tab item could not be cleaned up", null, "CloseTabItem");
                 return false;
             }
-            if (dashboard.Host.DockPanel == panel || desktopMenu.Host.DockPanel == panel)
+            if (dashboard.Desktop.DocumentPanel == panel || desktopMenu.Desktop.DocumentPanel == panel)
             {
                 this.LogDebug("Fixed tab item cannot be closed", null, "CloseTabItem");
                 return false;
@@ -52,6 +52,27 @@ namespace Velrinex.Client
             dockControl.DockLayoutManager.LayoutRoot.Items.Remove(panel);
             this.LogDebug("Tab item closed", null, "CloseTabItem");
             return true;
+        }
+
+        /// <summary>
+        /// Takes back the window's handlers from a desktop whose tab is cleaned up (the ones
+        /// CreateDesktopOnTab gave it), so the closed desktop no longer reaches the window.
+        /// </summary>
+        private void DetachDesktop(VelrinexDesktop e)
+        {
+            e.StartAppAction -= OnStartApp;
+            e.DoSearchAll -= RemoveTabHeaders;
+            e.DoShowThread -= OnShowThread;
+            e.DoSearchResult -= OnCloseRequested;
+            e.CloseDesktopSettings -= OnRootClosed;
+            e.CloseDesktop -= HandleCloseDesktop;
+            e.ChangeTabItemHeader -= OnTabItemHeaderClicked;
+            e.LockScreen -= OnDesktopChanged;
+            e.SaveLayout -= ManageRefreshTimer;
+            e.ShowWaitingDialog -= AcquireBusyState;
+            e.CollapseWaitingDialog -= ReleaseBusyState;
+            e.Loaded -= OnWindowLoaded;
+            e.DoChangeClient -= _ActiveDesktop_DoChangeClient;
         }
     }
 }
