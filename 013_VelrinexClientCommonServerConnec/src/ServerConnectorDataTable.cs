@@ -203,6 +203,17 @@ namespace Velrinex.Client.Common.ServerConnector
             EditMode = eDataSetEditMode.None;
         }
 
+        /// <summary>
+        /// Reads the rows again with the filter and order of the last Open: the filter text when
+        /// the table was opened with one and no filter, the filter otherwise.
+        /// </summary>
+        public Task RefreshAsync()
+        {
+            if (Filter == null && FilterText != null)
+                return Open(FilterText, false, OrderBy, null);
+            return Open(Filter, AggregateFields, OrderBy, null, true, true);
+        }
+
         public Task OpenSQL(string sqlText) => OpenSQL(sqlText, null);
 
         public async Task OpenSQL(string sqlText, DynamicQueryParameters dynamicQueryParameters)

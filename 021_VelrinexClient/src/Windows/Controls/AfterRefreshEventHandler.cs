@@ -196,7 +196,12 @@ namespace Velrinex.Client.Windows.Controls
         /// <summary>
         /// Grid used to show report output.
         /// </summary>
-        Report
+        Report,
+
+        /// <summary>
+        /// The complex list; supported next to Report (VelrinexGrid.supportedGridTypes).
+        /// </summary>
+        Complex
     }
 
     /// <summary>

@@ -536,9 +536,9 @@ namespace Velrinex.Client.Windows.Controls
             bindingData = new XtraBindingDataController(gridDataControl1.ItemsSource, ConnectorDataTable.Table.TableName);
             bindingData.CreateLocalBinding(gridDataControl1.View, null, ConnectorDataTable.Table.TableName);
 
-            if (ConnectorDataTable.Table.AdditionalData != null && ConnectorDataTable.Table.AdditionalData.ContainsKey("User_Summaries"))
+            if (ConnectorDataTable.Attributes != null && ConnectorDataTable.Attributes.ContainsKey("User_Summaries"))
             {
-                JObject ofields = (JObject)ConnectorDataTable.Table.AdditionalData["User_Summaries"];
+                JObject ofields = (JObject)ConnectorDataTable.Attributes["User_Summaries"];
                 foreach (cFormula formula in ofields.ToObject<cFields>().Values)
                 {
                     AggregateSummaryItem summary = new AggregateSummaryItem();
@@ -601,16 +601,16 @@ namespace Velrinex.Client.Windows.Controls
             // Every key below is added with Add, so a table already carrying one of these keys
             // makes Add throw.
             ServerConnectorDataTable dt = (ServerConnectorDataTable)design.GetConnectorDataTable(connector, true, true);
-            dt.Table.AdditionalData.Add(QueryAdditionalData.GridColumns, cField.WriteJson(Grid.Columns));
-            dt.Table.AdditionalData.Add(QueryAdditionalData.MeasureProperties, cMeasureProperty.WriteJson(MeasureProperties));
-            dt.Table.AdditionalData.Add(QueryAdditionalData.FormularProperties, cFormularProperty.WriteJson(Formulars));
-            dt.Table.AdditionalData.Add(QueryAdditionalData.Summaries, cFormularProperty.WriteJson(Summaries));
-            dt.Table.AdditionalData.Add(QueryAdditionalData.AllPivotFormulars, cFormularProperty.WriteJson(AllFormulars));
-            dt.Table.AdditionalData.Add(QueryAdditionalData.DefaultStartupOrder, sOrder);
-            dt.Table.AdditionalData.Add(QueryAdditionalData.DefaultDesign, design.GetDesign());
-            dt.Table.AdditionalData.Add(QueryAdditionalData.DefaultDesignName, designName);
-            dt.Table.AdditionalData.Add(QueryAdditionalData.Variables, variables);
-            dt.Table.AdditionalData.Add(QueryAdditionalData.DictVariables, dctVariables);
+            dt.Attributes.Add(QueryAdditionalData.GridColumns, cField.WriteJson(Grid.Columns));
+            dt.Attributes.Add(QueryAdditionalData.MeasureProperties, cMeasureProperty.WriteJson(MeasureProperties));
+            dt.Attributes.Add(QueryAdditionalData.FormularProperties, cFormularProperty.WriteJson(Formulars));
+            dt.Attributes.Add(QueryAdditionalData.Summaries, cFormularProperty.WriteJson(Summaries));
+            dt.Attributes.Add(QueryAdditionalData.AllPivotFormulars, cFormularProperty.WriteJson(AllFormulars));
+            dt.Attributes.Add(QueryAdditionalData.DefaultStartupOrder, sOrder);
+            dt.Attributes.Add(QueryAdditionalData.DefaultDesign, design.GetDesign());
+            dt.Attributes.Add(QueryAdditionalData.DefaultDesignName, designName);
+            dt.Attributes.Add(QueryAdditionalData.Variables, variables);
+            dt.Attributes.Add(QueryAdditionalData.DictVariables, dctVariables);
 
             ServerConnectorDataTableReceived sdt = await Services.GetService<IVelrinexServices>().LoadUserGridSetting(dt,
                SystemInformation.LoggedInUser.Guid, this.controlGuid, designName, undoFilterComparison == null ? null : undoFilterComparison.Field.Table.Name, this.Name);

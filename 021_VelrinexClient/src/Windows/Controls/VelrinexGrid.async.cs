@@ -22,7 +22,7 @@ namespace Velrinex.Client.Windows.Controls
                 string guid = (objSelRow as DataRowView)["Guid"].ToString();
                 storeRowGuids.Add(guid);
 
-                ServerConnectorDataTable rows = new ServerConnectorDataTable(dataObject.Connector, dataObject.VelrinexObject);
+                ServerConnectorDataTable rows = new ServerConnectorDataTable(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName);
                 cFilter filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison("Guid", eFieldComparison.Equal, guid));
                 await rows.Open(filter, null);
@@ -31,17 +31,17 @@ namespace Velrinex.Client.Windows.Controls
                 // the grid row; if nothing is found, nothing changes.
                 if (rows.RowCount > 0)
                 {
-                    int position = Convert.ToInt32(rows.FirstRow["Position"]);
-                    // Positions are treated as 1-based: with 10 rows in dataObject.Rows, a record
+                    int position = Convert.ToInt32(rows.Rows[0]["Position"]);
+                    // Positions are treated as 1-based: with 10 rows in the grid's table, a record
                     // at 10 stays put and one at 9 becomes 10.
                     if (moveDifference != -1)
                     {
                         // move down, but not behind the last row
-                        if (position < dataObject.Rows.Count)
+                        if (position < ConnectorDataTable.RowCount)
                         {
-                            await rows.EditAsync();
-                            await rows.SetValueAsync("Position", position + 1);
-                            await rows.SaveAsync();
+                            await rows.Edit();
+                            await rows.SetFieldValue("Position", position + 1);
+                            await rows.Update();
                         }
                     }
                     else
@@ -49,9 +49,9 @@ namespace Velrinex.Client.Windows.Controls
                         // move up, but not before the first row
                         if (position > 1)
                         {
-                            await rows.EditAsync();
-                            await rows.SetValueAsync("Position", position - 1);
-                            await rows.SaveAsync();
+                            await rows.Edit();
+                            await rows.SetFieldValue("Position", position - 1);
+                            await rows.Update();
                         }
                     }
                 }

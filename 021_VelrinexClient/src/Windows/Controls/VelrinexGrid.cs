@@ -77,9 +77,9 @@ namespace Velrinex.Client.Windows.Controls
                     new UIPropertyMetadata(null, DetailItemSourceChanged));
         #region Lokal
         /// <summary>
-        /// Reloads the filter list when the bound filter property changes. LoadFilter runs
-        /// synchronously; errors are reported through ParseException rather than thrown from this
-        /// async void handler.
+        /// Reloads the filter list when the bound filter property changes, through
+        /// GridListFilterChanged; errors are reported through ShowException rather than thrown from
+        /// this async void handler.
         /// </summary>
         private async static void GridListFilterChangedEh(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -89,7 +89,7 @@ namespace Velrinex.Client.Windows.Controls
             SuppressHeartbeat++;
             try
             {
-                grid.LoadFilter();
+                await grid.GridListFilterChanged();
             }
             catch (Exception exception)
             {
@@ -424,7 +424,7 @@ namespace Velrinex.Client.Windows.Controls
         public bool ShowAllForDetailGrid { get; private set; }
         /// <summary>
         /// Sets the flag locally. Only when it turns on and putValueToDictionary is true is it also
-        /// recorded in the desktop's detail view under GridObjectKey.
+        /// recorded in the desktop's detail view under the grid's Title.
         /// </summary>
         public void SetShowAllForDetailGrid(bool value, bool putValueToDictionary = true)
         {
@@ -438,12 +438,12 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     return;
                 }
-                VelrinexDetailViewEx detailView1 = desktop.DetailView;
+                VelrinexDetailViewEx detailView1 = desktop.ActiveDetailViewEx;
                 if (detailView1 == null)
                 {
                     return;
                 }
-                detailView1.SetShowAllForDetailGrid(GridObjectKey);
+                detailView1.SetChildGridShowAllRecords(Title);
             }
         }
         public bool FirstDetailGrid { get; set; }
@@ -497,6 +497,12 @@ namespace Velrinex.Client.Windows.Controls
         private UIElement element;
         #endregion
         #region Members the pieces call that stood nowhere (written from their callers)
+        /// <summary>
+        /// The list's title as its detail view names it; the detail view records a child list's
+        /// show-all state under it.
+        /// </summary>
+        public string Title { get; set; }
+
         /// <summary>
         /// Count of the reloads running from a dependency-property change (filter list, master
         /// GUID), shared by all grids; each increment is matched by a decrement in finally.
