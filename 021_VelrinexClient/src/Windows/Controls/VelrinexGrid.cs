@@ -498,6 +498,15 @@ namespace Velrinex.Client.Windows.Controls
         #endregion
         #region Members the pieces call that stood nowhere (written from their callers)
         /// <summary>
+        /// A record GUID that GetGuidFromActiveRecord gives before the grid's focused row; a call
+        /// with resetActiveRow consumes it.
+        /// </summary>
+        public string ActiveRecordGuid { get; set; }
+
+        /// <summary>Whether the small-device layout is on (see SetSmallDeviceModeAsync).</summary>
+        private bool _isSmallDevice;
+
+        /// <summary>
         /// The list's title as its detail view names it; the detail view records a child list's
         /// show-all state under it.
         /// </summary>
@@ -523,6 +532,10 @@ namespace Velrinex.Client.Windows.Controls
         private const string TableLogPrefix = "Loading the records of the list ";
         private const string TableLogSuffix = "";
         private const string FilterErrorText = "The dashboard filter could not be read: ";
+        private const string LoadDataMethodName = nameof(LoadGridDataAsync);
+        private const string LoadDataStartLogText = "Loading the grid data of the design ";
+        private const string LoadDataEndLogText = "The grid data is loaded for the design ";
+        private const string LogTextSuffix = "";
 
         /// <summary>
         /// Whether the grid shows its records as a tree (a TreeListView with key and parent fields);
