@@ -195,5 +195,13 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         public double Width => gridColumn.Width.Value;
         public System.Type FieldType => gridColumn.FieldType;
 
+        /// <summary>The look of the column's total summary, as the list's JSON definition sets it (SetGridProperties).</summary>
+        public System.Windows.Media.FontFamily TotalSummaryFontFamily { get; set; }
+        public double TotalSummaryFontSize { get; set; }
+        public System.Windows.FontWeight TotalSummaryFontWeight { get; set; }
+        public System.Windows.FontStyle TotalSummaryFontStyle { get; set; }
+        public System.Windows.Media.Brush TotalSummaryBackGround { get; set; }
+        public System.Windows.Media.Brush TotalSummaryForeground { get; set; }
+
     }
 }

@@ -96,7 +96,7 @@ namespace Velrinex.Client.Windows.Controls
 
 							// Entries whose ID matches no existing grid column are ignored. The
 							// rest of the columns are still processed.
-							VelrinexGridColumn col = this.Columns[JsonHelper.Get<string>(column, JsonProperties.ID)];
+							VelrinexGridColumn col = this.Columns.Item(JsonHelper.Get<string>(column, JsonProperties.ID));
 							if (col == null)
 								continue;
 
@@ -145,7 +145,7 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				// The error is logged and not rethrown, so any settings applied before the failure
 				// stay in effect.
-				LogHelper.ExceptionError(this, e, XControlsStrings.GridSetPropertyError);
+				this.LogError(e);
 			}
 		}
 	}

@@ -80,7 +80,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer
         var gridType = GridType;
         if (gridType == GridType.Selection)
         {
-            await SelectRowAsync(false);
+            await SelectRow(false);
             e.Handled = true;
             return;
         }

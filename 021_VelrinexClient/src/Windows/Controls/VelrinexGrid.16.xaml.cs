@@ -22,7 +22,7 @@ namespace Velrinex.Client.Windows.Controls
     {
         private void BuildTableColumns(IDataTable tblQueryResults)
         {
-            string strFilterText = this.Filtertext;
+            string strFilterText = this.FilterText;
             // Each bucket is keyed by the field name of a visible grid column. SortedList.Add
             // throws if two columns share a field name.
             SortedList<string, IDataTable> lstExactMatches = new SortedList<string, IDataTable>();

@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Controls
         private async void ReloadLayout()
         {
             if (secondaryDataTable != null &&
-                secondaryDataTable.editMode != eDataSetEditMode.None) return;
+                secondaryDataTable.EditMode != eDataSetEditMode.None) return;
             try
             {
                 await Dispatcher.InvokeTaskAsync(LoadLayoutAsync, true);

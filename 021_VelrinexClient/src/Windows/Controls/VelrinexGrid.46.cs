@@ -87,10 +87,10 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     this.Log("" + ObjectName, null, "");
                     // The pending first load runs before the grid is locked, and isFirstLoad is
-                    // cleared only after it completes. If LoadDataAsync throws, the flag stays set
+                    // cleared only after it completes. If LoadData throws, the flag stays set
                     // and the grid stays editable.
                     if(isFirstLoad) {
-                        await LoadDataAsync();
+                        await LoadData();
                         isFirstLoad = false;
                     }
                     tableView = gridDataControl1.View as TableView;

@@ -77,9 +77,9 @@ namespace Velrinex.Client.Windows.Controls
                     // The stored layout is read before the row is edited, so it still holds the
                     // value being replaced when the copies are compared against it.
                     string previousLayout = designTable.Rows[0][""].ToString();
-                    await designTable.edit();
+                    await designTable.Edit();
                     await saveModuleSettings(_Client.ServerConnector, _Client.SettingsViewName);
-                    await designTable.setFieldValue("", DesignLayout);
+                    await designTable.SetFieldValue("", DesignLayout);
                     await designTable.post();
 
                     // The copies filter repeats the settings-key and view comparisons but not the

@@ -497,6 +497,47 @@ namespace Velrinex.Client.Windows.Controls
         private UIElement element;
         #endregion
         #region Members the pieces call that stood nowhere (written from their callers)
+        /// <summary>The list's JSON definition; SetGridProperties reads the summary look, type and columns from it.</summary>
+        public string Json { get; set; } = string.Empty;
+
+        /// <summary>The look of the total summary row, as the list's JSON definition sets it (SetGridProperties).</summary>
+        public FontFamily TotalSummaryFontFamily { get; set; }
+        public double TotalSummaryFontSize { get; set; }
+        public FontWeight TotalSummaryFontWeight { get; set; }
+        public FontStyle TotalSummaryFontStyle { get; set; }
+        public Brush TotalSummaryBackGround { get; set; }
+        public Brush FooterTotalSummaryBackGround { get; set; }
+
+        /// <summary>Set by the selection filter when a column's distinct values include a null.</summary>
+        private bool isFieldWithValueNull;
+
+        /// <summary>
+        /// What SetFieldNames found: whether the server's field names differ from the ones passed
+        /// in, and then the new names.
+        /// </summary>
+        private (bool Append, cFieldNames FieldNames) appendAdditionalData;
+
+        /// <summary>The ID field the last row filter test found (empty when none).</summary>
+        private string LastFoundIDField = string.Empty;
+
+        /// <summary>A bound of the selection filter read as a number in the user's culture; defaultValue when it is none.</summary>
+        private static double GetDoubleValue(string text, double defaultValue)
+        {
+            return double.TryParse(text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture, out double value) ? value : defaultValue;
+        }
+
+        /// <summary>A bound of the selection filter read as a whole number; defaultValue when it is none.</summary>
+        private static long GetLongValue(string text, long defaultValue)
+        {
+            return long.TryParse(text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture, out long value) ? value : defaultValue;
+        }
+
+        /// <summary>A bound of the selection filter read as a time span; defaultTicks when it is none.</summary>
+        private static TimeSpan GetTimeSpanValue(string text, long defaultTicks)
+        {
+            return TimeSpan.TryParse(text, System.Globalization.CultureInfo.CurrentCulture, out TimeSpan value) ? value : TimeSpan.FromTicks(defaultTicks);
+        }
+
         /// <summary>
         /// A record GUID that GetGuidFromActiveRecord gives before the grid's focused row; a call
         /// with resetActiveRow consumes it.
