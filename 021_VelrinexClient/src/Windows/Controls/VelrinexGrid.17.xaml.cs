@@ -86,7 +86,7 @@ namespace Velrinex.Client.Windows.Controls
 				DashboardVariableModel dashboardVariableModel = new DashboardVariableModel();
 				cFilter cFilter = new cFilter();
 				cFilter.Comparisons.Add(new cFilterComparison("uid__", eFieldComparison.Equal, _AnnexTypeLinker.AnnexIdToAnnexObject[setting.AnnexType as dynamic][setting.AnnexId as dynamic]));
-				dashboardVariableModel.Filter = cFilter;
+				dashboardVariableModel.SelectionBoxFilter = cFilter;
 				if (typeName == typeof(Velrinex.Client.Common.Config.POCOs.Client.ClientDesktop).FullName)
 					typeName = typeof(Velrinex.Client.Common.ServerConnector.DatabaseObjects.Client.ClientDesktop).FullName;
 
@@ -110,7 +110,7 @@ namespace Velrinex.Client.Windows.Controls
 				// onto the new model.
 				dashboardVariable.GetType().GetProperty("ContentInDbObject").SetValue(dashboardVariableModel, (DashboardVariableContentFromDbObjectModel)dashboardVariable.GetType().GetProperty("ContentInDbObject").GetValue(dashboardVariable));
 				await this.GridListFilterChanged(true);
-				this.FilterText = dashboardVariableModel.Filter.ToString();
+				this.FilterText = dashboardVariableModel.SelectionBoxFilter.ToString();
 				this.filterTextUsedInVariable = false;
 				await this.ExportToHTMLWhenPossible();
 			}
@@ -123,7 +123,7 @@ namespace Velrinex.Client.Windows.Controls
 				DashboardVariableModel dashboardVariable2 = new DashboardVariableModel();
 				cFilter cFilter = new cFilter();
 				cFilter.Comparisons.Add(new cFilterComparison("uid__", eFieldComparison.Equal, _AnnexTypeLinker.AnnexIdToAnnexObject[setting.AnnexType as dynamic][setting.AnnexId as dynamic]));
-				dashboardVariable2.Filter = cFilter;
+				dashboardVariable2.SelectionBoxFilter = cFilter;
 				if (typeName == typeof(Velrinex.Client.Common.Config.POCOs.Client.ClientDesktop).FullName)
 					typeName = typeof(Velrinex.Client.Common.ServerConnector.DatabaseObjects.Client.ClientDesktop).FullName;
 
@@ -141,7 +141,7 @@ namespace Velrinex.Client.Windows.Controls
 				dashboardVariable3.GetType().GetProperty("ContentInDbObject").SetValue(dashboardVariable2, (DashboardVariableContentFromDbObjectModel)dashboardVariable.GetType().GetProperty("ContentInDbObject").GetValue(dashboardVariable));
 				this.filterTextUsedInVariable = true;
 				await this.GridListFilterChanged(true);
-				this.FilterText = dashboardVariable2.Filter.ToString();
+				this.FilterText = dashboardVariable2.SelectionBoxFilter.ToString();
 				this.filterTextUsedInVariable = false;
 			}
 		}

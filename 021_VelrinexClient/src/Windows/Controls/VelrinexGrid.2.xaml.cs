@@ -126,7 +126,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // Access-key underscores are removed from the localized "close" text, so they do not
             // appear literally in the button content.
-            ButtonFulltextClose.Content = LanguageService.Instance.GetValue(Basics.Texts.EnumTexts.close).Replace("_", string.Empty, StringComparison.Ordinal);
+            ButtonFulltextClose.Content = Basics.Texts.Texts.GetText(Basics.Texts.EnumTexts.ButtonClose).Replace("_", string.Empty, StringComparison.Ordinal);
         }
 
         /// <summary>

@@ -167,9 +167,9 @@ namespace Velrinex.Client.Windows.Controls
             GridFulltextFilter = new System.Windows.Controls.Grid();
             BorderFulltextFilter = new Border();
             TextBoxFulltextFilter = new TextBox();
-            LabelFulltextHint = new TextBlock();
+            LabelFulltextHint = new Label();
             ButtonFulltextClose = new Button();
-            ButtonFulltextClose.Click += d6NomkgMMH;
+            ButtonFulltextClose.Click += MenuItem_Click;
             GridFulltextFilter.Children.Add(BorderFulltextFilter);
             GridFulltextFilter.Children.Add(TextBoxFulltextFilter);
             GridFulltextFilter.Children.Add(LabelFulltextHint);

@@ -33,7 +33,7 @@ namespace Velrinex.Client.Windows.Controls
             object value = null;
 
             //A variable that takes the filter text gets it from the detail settings
-            if (variableTmp != null && variableTmp.UseFilterText && detailSettings != null &&
+            if (variableTmp != null && variableTmp.UseFilterTextAsValue && detailSettings != null &&
                 detailSettings.ContainsKey("filter"))
             {
                 // Recorded before returning so other code can see the filter text was consumed by

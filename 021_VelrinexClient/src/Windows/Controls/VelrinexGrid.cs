@@ -466,7 +466,7 @@ namespace Velrinex.Client.Windows.Controls
         internal Grid GridFulltextFilter;
         internal Border BorderFulltextFilter;
         internal TextBox TextBoxFulltextFilter;
-        internal TextBlock LabelFulltextHint;
+        internal Label LabelFulltextHint;
         internal Button ButtonFulltextClose;
         internal Grid GridDataGridAll;
         internal Grid GridEMailFolders;
@@ -497,6 +497,9 @@ namespace Velrinex.Client.Windows.Controls
         private UIElement element;
         #endregion
         #region Members the pieces call that stood nowhere (written from their callers)
+        /// <summary>The light yellow the constructor sets for highlighting.</summary>
+        private Brush highlightBrush;
+
         /// <summary>The list's JSON definition; SetGridProperties reads the summary look, type and columns from it.</summary>
         public string Json { get; set; } = string.Empty;
 

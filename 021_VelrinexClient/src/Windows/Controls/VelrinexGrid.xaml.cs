@@ -118,9 +118,11 @@ namespace Velrinex.Client.Windows.Controls
         }
         #endregion
 
-        private bool EditMode { get { return ttlQ6aGm6p; } }
+        private bool editMode;
+        private bool EditMode { get { return editMode; } }
         async Task SetEditMode(bool value)
         {
+            editMode = value;
             // The brush is set through the application dispatcher because dependency properties
             // may only be changed on the UI thread. Invoke blocks the worker until the UI thread
             // has applied the brush. LightGray marks edit mode; null clears the local value so the
