@@ -4,7 +4,10 @@ using System.Windows;
 
 namespace DevExpress.Xpf.Grid
 {
-    public class ShowingEditorEventArgs : RoutedEventArgs
+    /// <summary>
+    /// What the table view's and the tree view's editor-opening events share.
+    /// </summary>
+    public class ShowingEditorEventArgsBase : RoutedEventArgs
     {
         public int RowHandle { get; set; }
 
@@ -13,5 +16,9 @@ namespace DevExpress.Xpf.Grid
         public object Value { get; set; }
 
         public bool Cancel { get; set; }
+    }
+
+    public class ShowingEditorEventArgs : ShowingEditorEventArgsBase
+    {
     }
 }

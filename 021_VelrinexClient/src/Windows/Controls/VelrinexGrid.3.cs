@@ -106,7 +106,7 @@ namespace Velrinex.Client.Windows.Controls
 
         public void MoveDown(bool extendSelection)
         {
-            (this as IInternalControl).MoveSelectionBy(1, extendSelection);
+            MoveSelectionBy(1, extendSelection);
         }
 
         /// <summary>
@@ -122,12 +122,12 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public void MovePageDown(bool extendSelection)
         {
-            (this as IInternalControl).MoveSelectionBy(15, extendSelection);
+            MoveSelectionBy(15, extendSelection);
         }
 
         public void MovePageUp(bool extendSelection)
         {
-            (this as IInternalControl).MoveSelectionBy(-15, extendSelection);
+            MoveSelectionBy(-15, extendSelection);
         }
 
         public void MoveRight(bool extendSelection)
@@ -136,7 +136,7 @@ namespace Velrinex.Client.Windows.Controls
 
         public void MoveUp(bool extendSelection)
         {
-            (this as IInternalControl).MoveSelectionBy(-1, extendSelection);
+            MoveSelectionBy(-1, extendSelection);
         }
 
         /// <summary>

@@ -497,6 +497,30 @@ namespace Velrinex.Client.Windows.Controls
         private UIElement element;
         #endregion
         #region Members the pieces call that stood nowhere (written from their callers)
+        /// <summary>
+        /// Moves the focused row by rows visible rows (negative: up), stopping at the first and last
+        /// row. With extendSelection the rows passed over join the selection; otherwise only the
+        /// new focused row is selected.
+        /// </summary>
+        private void MoveSelectionBy(int rows, bool extendSelection)
+        {
+            int count = gridDataControl1.VisibleRowCount;
+            if (count == 0)
+                return;
+            int from = gridDataControl1.GetRowVisibleIndexByHandle(gridDataControl1.View.FocusedRowHandle);
+            int to = Math.Max(0, Math.Min(count - 1, from + rows));
+            if (!extendSelection)
+                gridDataControl1.SelectedItems.Clear();
+            int step = to >= from ? 1 : -1;
+            for (int index = extendSelection ? from : to; ; index += step)
+            {
+                gridDataControl1.SelectItem(gridDataControl1.GetRowHandleByVisibleIndex(index));
+                if (index == to)
+                    break;
+            }
+            gridDataControl1.View.FocusedRowHandle = gridDataControl1.GetRowHandleByVisibleIndex(to);
+        }
+
         /// <summary>The light yellow the constructor sets for highlighting.</summary>
         private Brush highlightBrush;
 
