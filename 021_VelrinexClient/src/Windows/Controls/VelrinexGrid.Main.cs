@@ -88,11 +88,11 @@ namespace Velrinex.Client.Windows.Controls
 				case GridType.Selection:
 				case GridType.MultiSelection:
 					{
-						if (IsDataTruncated)
+						if (HasNextPage)
 						{
-							ShowInfo(string.Format(Properties.Resources.InfoTruncatedFormat, MaxRowCount), true);
+							ShowInfo(string.Format(Properties.Resources.InfoTruncatedFormat, GetPageSize()), true);
 						}
-						else if (dt.Table != null && dt.Table.Rows.Count == 0)
+						else if (ConnectorDataTable.Table != null && ConnectorDataTable.Table.Rows.Count == 0)
 						{
 							ShowInfo(Properties.Resources.InfoNoRecords, true);
 						}
@@ -105,9 +105,9 @@ namespace Velrinex.Client.Windows.Controls
 
 				case GridType.Detail:
 					{
-						if (IsDataTruncated)
+						if (HasNextPage)
 						{
-							ShowInfo(string.Format(Properties.Resources.InfoTruncatedFormat, MaxRowCount), true);
+							ShowInfo(string.Format(Properties.Resources.InfoTruncatedFormat, GetPageSize()), true);
 						}
 						else
 						{
@@ -122,7 +122,7 @@ namespace Velrinex.Client.Windows.Controls
 						{
 							ShowInfo(Properties.Resources.InfoReportParametersRequired, true);
 						}
-						else if (dt.Table != null && dt.Table.Rows.Count == 0)
+						else if (ConnectorDataTable.Table != null && ConnectorDataTable.Table.Rows.Count == 0)
 						{
 							ShowInfo(Properties.Resources.InfoNoRecords, true);
 						}

@@ -498,6 +498,59 @@ namespace Velrinex.Client.Windows.Controls
         #endregion
         #region Members the pieces call that stood nowhere (written from their callers)
         /// <summary>
+        /// Set when the load found more rows than one page (UpdatePageButtons); the info line then
+        /// says that only the first page is shown.
+        /// </summary>
+        public bool HasNextPage { get; private set; }
+
+        /// <summary>The list shown under this one for the focused record (refreshed with it).</summary>
+        public VelrinexGrid DetailGrid { get; set; }
+
+        /// <summary>The text of the grid's search, null when none.</summary>
+        public string SearchText { get; set; }
+
+        /// <summary>How the typed filter text is put into the filter; {0} stands for the text.</summary>
+        public string FilterTextFormat { get; set; } = "{0}";
+
+        /// <summary>Whether the list is being filtered from its filter list right now.</summary>
+        public bool IsFilteringList { get; set; }
+
+        /// <summary>The filter the list was first opened with; put back when the table has none.</summary>
+        public cFilter OriginalFilter { get; set; }
+
+        /// <summary>The filter the list applies now.</summary>
+        public cFilter CurrentFilter { get; set; }
+
+        /// <summary>The name of the report (design) the list shows; also the name of its export file.</summary>
+        public string ReportName { get; set; }
+
+        /// <summary>
+        /// Whether the grid's rows are kept from an earlier load: LoadData then asks the server for
+        /// no last-change time and, unless forced, keeps the rows it has.
+        /// </summary>
+        public bool IsCached { get; set; }
+
+        /// <summary>Whether a search runs in the grid; LoadData then keeps the layout of the search.</summary>
+        private bool isSearching;
+
+        /// <summary>Whether a detail grid reads its rows from a fixed start instead of paging after the rows it has.</summary>
+        public bool HasFixedOffset { get; set; }
+
+        /// <summary>Whether the grid shows its first page (no page chosen yet or the first one).</summary>
+        private bool IsFirstPage => pageIndex <= 0;
+
+        /// <summary>The number of rows the grid's connector table holds.</summary>
+        private int LoadedRowCount => ConnectorDataTable?.RowCount ?? 0;
+
+        /// <summary>Whether the shown rows were changed since the last load.</summary>
+        private bool isModified;
+
+        private void SetModified(bool value)
+        {
+            isModified = value;
+        }
+
+        /// <summary>
         /// Moves the focused row by rows visible rows (negative: up), stopping at the first and last
         /// row. With extendSelection the rows passed over join the selection; otherwise only the
         /// new focused row is selected.
