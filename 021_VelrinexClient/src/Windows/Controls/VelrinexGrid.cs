@@ -495,6 +495,10 @@ namespace Velrinex.Client.Windows.Controls
         private string filterText;
         private bool bOpen;
         private UIElement element;
+        private bool disableGridListFilterCall;
+        private Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel selectedDesign;
+        private Dictionary<string, object> variables;
+        private VelrinexBIObject biObject;
         #endregion
         #region Members the pieces call that stood nowhere (written from their callers)
         /// <summary>
