@@ -61,8 +61,9 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// Same text-filter load without defaults. The element argument is derived from
-        /// EditorLayout instead of being supplied, and disableGridListFilterCall is always false.
+        /// Same text-filter load without defaults. The element argument is the extension element
+        /// the grid was shown with (ShowObject) instead of being supplied, and
+        /// disableGridListFilterCall is always false.
         /// </summary>
         public async Task fillGrid(
             Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector connector,
@@ -74,8 +75,7 @@ namespace Velrinex.Client.Windows.Controls
             ServerConnectorDataTable fromRecord,
             bool isStartDesktopMenu)
         {
-            // When EditorLayout is null, the element passed on is null instead of throwing.
-            // Otherwise the element is the layout's root element at the time of the call.
+            // Without an extension element the element passed on is null.
             await this.LoadData(
                 connector,
                 objectName,
@@ -85,7 +85,7 @@ namespace Velrinex.Client.Windows.Controls
                 null,
                 gridType,
                 fromRecord,
-                EditorLayout == null ? null : EditorLayout.getRootLayoutElement(),
+                this.element,
                 null,
                 isStartDesktopMenu,
                 false,
@@ -128,7 +128,7 @@ namespace Velrinex.Client.Windows.Controls
 
         /// <summary>
         /// Only public variant that carries a saved design, a tab header text and variables through
-        /// to the shared routine. The element comes from EditorLayout, and
+        /// to the shared routine. The element is the extension element the grid was shown with, and
         /// disableGridListFilterCall is always false.
         /// </summary>
         public async Task fillGrid(
@@ -144,8 +144,8 @@ namespace Velrinex.Client.Windows.Controls
             string tabHeaderText,
             Dictionary<string, object> variables)
         {
-            // filterText is null here, so the cFilter is the sole filter, and the null-safe
-            // EditorLayout lookup gives a null element when no layout exists.
+            // filterText is null here, so the cFilter is the sole filter; without an extension
+            // element the element passed on is null.
             await this.LoadData(
                 connector,
                 objectName,
@@ -155,7 +155,7 @@ namespace Velrinex.Client.Windows.Controls
                 variables,
                 gridType,
                 fromRecord,
-                EditorLayout == null ? null : EditorLayout.getRootLayoutElement(),
+                this.element,
                 tabHeaderText,
                 isStartDesktopMenu,
                 false,
