@@ -502,6 +502,21 @@ namespace Velrinex.Client.Windows.Controls
         #endregion
         #region Members the pieces call that stood nowhere (written from their callers)
         /// <summary>
+        /// The number of rows of what RowCount reads them from: a table, a row collection or any
+        /// collection; 0 for nothing.
+        /// </summary>
+        private static int GetRowCount(object rows)
+        {
+            if (rows is IDataTable table)
+                return table.Rows?.Count ?? 0;
+            if (rows is ICollection<IDataRow> dataRows)
+                return dataRows.Count;
+            if (rows is System.Collections.ICollection collection)
+                return collection.Count;
+            return 0;
+        }
+
+        /// <summary>
         /// Set when the load found more rows than one page (UpdatePageButtons); the info line then
         /// says that only the first page is shown.
         /// </summary>
