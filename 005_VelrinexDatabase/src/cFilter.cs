@@ -201,7 +201,8 @@ namespace Velrinex.Database
                     continue;
                 if (text.Length > 0)
                     text.Append(' ').Append(string.IsNullOrEmpty(subfilterConjunctions[i]) ? "and" : subfilterConjunctions[i]).Append(' ');
-                text.Append(SubfilterCat[i].Count > 1 ? "(" + part + ")" : part);
+                // A subfilter of several conditions is bracketed when others stand beside it.
+                text.Append(SubfilterCat.Count > 1 && SubfilterCat[i].Count > 1 ? "(" + part + ")" : part);
             }
             FilterText = text.ToString();
         }
