@@ -84,7 +84,7 @@ namespace Velrinex.Client.Windows.Controls
                ConnectorDataTable.Fields = null;
                ConnectorDataTable.FieldNames = fieldNames;
 
-               await ReloadDataAsync(true, string.Empty, true, false);
+               await Refresh(true, string.Empty, true, false);
             }
 
             EndUpdateColumns();

@@ -30,8 +30,8 @@ namespace Velrinex.Client.Windows.Controls
 
             // Switching to Flat first and then to MasterDetail resets any earlier hierarchy state
             // before the detail view is set up again.
-            GridHierarchy(GridHierarchyType.Flat);
-            GridHierarchy(GridHierarchyType.MasterDetail);
+            GridHierarchyType = GridHierarchyType.Flat;
+            GridHierarchyType = GridHierarchyType.MasterDetail;
 
             var cFieldNames = new cFieldNames();
             // Only the key field and the reference field are requested. The key is counted per

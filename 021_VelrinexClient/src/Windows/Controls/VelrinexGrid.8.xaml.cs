@@ -228,7 +228,7 @@ namespace Velrinex.Client.Windows.Controls
             // does. Unlike that method, TableView is not checked for null here.
             if (this.TableView.SelectedRows != null && this.TableView.SelectedRows.Count == 0)
             {
-                UniqueFieldValues values = this.GetActiveUniqueFieldValues();
+                UniqueFieldValues values = this.GetUniqueFieldValuesFromActiveRecord();
                 if (values != null)
                     uniqueValues.Add(values);
             }

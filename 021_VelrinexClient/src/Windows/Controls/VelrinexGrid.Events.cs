@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
                     // Keys are still collected when no handler is attached, so the related grids
                     // get refreshed either way.
                     afterSelectRowHandler?.Invoke(this, item);
-                    keyFields.Add(item.KeyValue);
+                    keyFields.Add(item.RecordGUID);
                     rowIndex++;
                 }
             }
@@ -89,7 +89,7 @@ namespace Velrinex.Client.Windows.Controls
                     // rows are marked alike.
                     item.IsTemporary(!withoutClose);
                     afterSelectRowHandler?.Invoke(this, item);
-                    keyFields.Add(item.KeyValue);
+                    keyFields.Add(item.RecordGUID);
                 }
             }
 

@@ -140,12 +140,12 @@ namespace Velrinex.Client.Windows.Controls
 
 		private void UpdateWindowTitle()
 		{
-			if (dt?.Source == null)
+			if (ConnectorDataTable?.Table == null)
 			{
 				return;
 			}
 
-			// Skipped while the first load is still running, since dt.Count would not be final
+			// Skipped while the first load is still running, since the row count would not be final
 			// yet.
 			if (isLoadingData && !isGridReady)
 			{
@@ -161,7 +161,7 @@ namespace Velrinex.Client.Windows.Controls
 			// Example: 42 records, 3 selected, for a Normal grid gives four lines: the count, the
 			// selection, the filter and the design, with the no-filter or no-design text when no
 			// name is set.
-			string title = string.Format(Properties.Resources.TitleRecordsFormat, dt.Count);
+			string title = string.Format(Properties.Resources.TitleRecordsFormat, ConnectorDataTable.RowCount);
 			if (GridType == GridType.Normal || GridType == GridType.Detail)
 			{
 				int selectedCount = GetSelectedCount();
@@ -188,7 +188,7 @@ namespace Velrinex.Client.Windows.Controls
 			ret = Grid.SelectedItems.Count;
 			// With rows present but nothing in SelectedItems, the focused row is counted as one
 			// selection.
-			if (ret <= 0 && dt.Count > 0)
+			if (ret <= 0 && ConnectorDataTable.RowCount > 0)
 			{
 				ret = 1;
 			}
