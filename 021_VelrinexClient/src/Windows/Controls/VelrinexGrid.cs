@@ -502,6 +502,17 @@ namespace Velrinex.Client.Windows.Controls
         #endregion
         #region Members the pieces call that stood nowhere (written from their callers)
         /// <summary>
+        /// The child object relation a master-detail grid shows its masters through; null until
+        /// set (SetMasterRecord).
+        /// </summary>
+        public cChildDatabaseObject MasterRecord { get; private set; }
+
+        private void SetMasterRecord(cChildDatabaseObject masterRecord)
+        {
+            MasterRecord = masterRecord;
+        }
+
+        /// <summary>
         /// The number of rows of what RowCount reads them from: a table, a row collection or any
         /// collection; 0 for nothing.
         /// </summary>
@@ -549,7 +560,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public bool IsCached { get; set; }
 
-        /// <summary>Whether a search runs in the grid; LoadData then keeps the layout of the search.</summary>
+        /// <summary>Whether a search runs in the grid; LoadData then does not restore the layout it saved before the reload.</summary>
         private bool isSearching;
 
         /// <summary>Whether a detail grid reads its rows from a fixed start instead of paging after the rows it has.</summary>
