@@ -502,6 +502,17 @@ namespace Velrinex.Client.Windows.Controls
         #endregion
         #region Members the pieces call that stood nowhere (written from their callers)
         /// <summary>
+        /// Releases a panel of the view on dispose: its children are removed and the field that
+        /// held it is cleared.
+        /// </summary>
+        private static void ReleaseControl<T>(ref T control) where T : Panel
+        {
+            if (control != null)
+                control.Children.Clear();
+            control = null;
+        }
+
+        /// <summary>
         /// The child object relation a master-detail grid shows its masters through; null until
         /// set (SetMasterRecord).
         /// </summary>
