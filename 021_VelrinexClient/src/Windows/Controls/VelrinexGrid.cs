@@ -501,6 +501,18 @@ namespace Velrinex.Client.Windows.Controls
         private VelrinexBIObject biObject;
         #endregion
         #region Members the pieces call that stood nowhere (written from their callers)
+        /// <summary>The cell focused before the rows were loaded again; a table load clears it.</summary>
+        private GridCell compressedDataLastFocusedCell;
+
+        /// <summary>Set by a table load: the shown columns are to be worked out again.</summary>
+        private bool updateDisplayedColumns;
+
+        /// <summary>
+        /// The layout the desktop read from the list's design setting; empty when there is none, and
+        /// then the table load generates the columns.
+        /// </summary>
+        public string SavedLayout { get; set; } = string.Empty;
+
         /// <summary>
         /// Releases a panel of the view on dispose: its children are removed and the field that
         /// held it is cleared.
