@@ -88,11 +88,11 @@ namespace Velrinex.Client.Windows.Controls
 				case GridType.Selection:
 				case GridType.MultiSelection:
 					{
-						if (IsDataTruncated)
+						if (HasNextPage)
 						{
-							ShowInfo(string.Format(Properties.Resources.InfoTruncatedFormat, MaxRowCount), true);
+							ShowInfo(string.Format(Properties.Resources.InfoTruncatedFormat, GetPageSize()), true);
 						}
-						else if (dt.Table != null && dt.Table.Rows.Count == 0)
+						else if (ConnectorDataTable.Table != null && ConnectorDataTable.Table.Rows.Count == 0)
 						{
 							ShowInfo(Properties.Resources.InfoNoRecords, true);
 						}
@@ -105,9 +105,9 @@ namespace Velrinex.Client.Windows.Controls
 
 				case GridType.Detail:
 					{
-						if (IsDataTruncated)
+						if (HasNextPage)
 						{
-							ShowInfo(string.Format(Properties.Resources.InfoTruncatedFormat, MaxRowCount), true);
+							ShowInfo(string.Format(Properties.Resources.InfoTruncatedFormat, GetPageSize()), true);
 						}
 						else
 						{
@@ -122,7 +122,7 @@ namespace Velrinex.Client.Windows.Controls
 						{
 							ShowInfo(Properties.Resources.InfoReportParametersRequired, true);
 						}
-						else if (dt.Table != null && dt.Table.Rows.Count == 0)
+						else if (ConnectorDataTable.Table != null && ConnectorDataTable.Table.Rows.Count == 0)
 						{
 							ShowInfo(Properties.Resources.InfoNoRecords, true);
 						}
@@ -140,12 +140,12 @@ namespace Velrinex.Client.Windows.Controls
 
 		private void UpdateWindowTitle()
 		{
-			if (dt?.Source == null)
+			if (ConnectorDataTable?.Table == null)
 			{
 				return;
 			}
 
-			// Skipped while the first load is still running, since dt.Count would not be final
+			// Skipped while the first load is still running, since the row count would not be final
 			// yet.
 			if (isLoadingData && !isGridReady)
 			{
@@ -161,7 +161,7 @@ namespace Velrinex.Client.Windows.Controls
 			// Example: 42 records, 3 selected, for a Normal grid gives four lines: the count, the
 			// selection, the filter and the design, with the no-filter or no-design text when no
 			// name is set.
-			string title = string.Format(Properties.Resources.TitleRecordsFormat, dt.Count);
+			string title = string.Format(Properties.Resources.TitleRecordsFormat, ConnectorDataTable.RowCount);
 			if (GridType == GridType.Normal || GridType == GridType.Detail)
 			{
 				int selectedCount = GetSelectedCount();
@@ -188,7 +188,7 @@ namespace Velrinex.Client.Windows.Controls
 			ret = Grid.SelectedItems.Count;
 			// With rows present but nothing in SelectedItems, the focused row is counted as one
 			// selection.
-			if (ret <= 0 && dt.Count > 0)
+			if (ret <= 0 && ConnectorDataTable.RowCount > 0)
 			{
 				ret = 1;
 			}

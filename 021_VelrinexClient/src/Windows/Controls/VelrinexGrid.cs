@@ -77,9 +77,9 @@ namespace Velrinex.Client.Windows.Controls
                     new UIPropertyMetadata(null, DetailItemSourceChanged));
         #region Lokal
         /// <summary>
-        /// Reloads the filter list when the bound filter property changes. LoadFilter runs
-        /// synchronously; errors are reported through ParseException rather than thrown from this
-        /// async void handler.
+        /// Reloads the filter list when the bound filter property changes, through
+        /// GridListFilterChanged; errors are reported through ShowException rather than thrown from
+        /// this async void handler.
         /// </summary>
         private async static void GridListFilterChangedEh(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -89,7 +89,7 @@ namespace Velrinex.Client.Windows.Controls
             SuppressHeartbeat++;
             try
             {
-                grid.LoadFilter();
+                await grid.GridListFilterChanged();
             }
             catch (Exception exception)
             {
@@ -424,7 +424,7 @@ namespace Velrinex.Client.Windows.Controls
         public bool ShowAllForDetailGrid { get; private set; }
         /// <summary>
         /// Sets the flag locally. Only when it turns on and putValueToDictionary is true is it also
-        /// recorded in the desktop's detail view under GridObjectKey.
+        /// recorded in the desktop's detail view under the grid's Title.
         /// </summary>
         public void SetShowAllForDetailGrid(bool value, bool putValueToDictionary = true)
         {
@@ -438,12 +438,12 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     return;
                 }
-                VelrinexDetailViewEx detailView1 = desktop.DetailView;
+                VelrinexDetailViewEx detailView1 = desktop.ActiveDetailViewEx;
                 if (detailView1 == null)
                 {
                     return;
                 }
-                detailView1.SetShowAllForDetailGrid(GridObjectKey);
+                detailView1.SetChildGridShowAllRecords(Title);
             }
         }
         public bool FirstDetailGrid { get; set; }
@@ -466,7 +466,7 @@ namespace Velrinex.Client.Windows.Controls
         internal Grid GridFulltextFilter;
         internal Border BorderFulltextFilter;
         internal TextBox TextBoxFulltextFilter;
-        internal TextBlock LabelFulltextHint;
+        internal Label LabelFulltextHint;
         internal Button ButtonFulltextClose;
         internal Grid GridDataGridAll;
         internal Grid GridEMailFolders;
@@ -495,8 +495,197 @@ namespace Velrinex.Client.Windows.Controls
         private string filterText;
         private bool bOpen;
         private UIElement element;
+        private bool disableGridListFilterCall;
+        private Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel selectedDesign;
+        private Dictionary<string, object> variables;
+        private VelrinexBIObject biObject;
         #endregion
         #region Members the pieces call that stood nowhere (written from their callers)
+        /// <summary>The cell focused before the rows were loaded again; a table load clears it.</summary>
+        private GridCell compressedDataLastFocusedCell;
+
+        /// <summary>Set by a table load: the shown columns are to be worked out again.</summary>
+        private bool updateDisplayedColumns;
+
+        /// <summary>
+        /// The layout the desktop read from the list's design setting; empty when there is none, and
+        /// then the table load generates the columns.
+        /// </summary>
+        public string SavedLayout { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Releases a panel of the view on dispose: its children are removed and the field that
+        /// held it is cleared.
+        /// </summary>
+        private static void ReleaseControl<T>(ref T control) where T : Panel
+        {
+            if (control != null)
+                control.Children.Clear();
+            control = null;
+        }
+
+        /// <summary>
+        /// The child object relation a master-detail grid shows its masters through; null until
+        /// set (SetMasterRecord).
+        /// </summary>
+        public cChildDatabaseObject MasterRecord { get; private set; }
+
+        private void SetMasterRecord(cChildDatabaseObject masterRecord)
+        {
+            MasterRecord = masterRecord;
+        }
+
+        /// <summary>
+        /// The number of rows of what RowCount reads them from: a table, a row collection or any
+        /// collection; 0 for nothing.
+        /// </summary>
+        private static int GetRowCount(object rows)
+        {
+            if (rows is IDataTable table)
+                return table.Rows?.Count ?? 0;
+            if (rows is ICollection<IDataRow> dataRows)
+                return dataRows.Count;
+            if (rows is System.Collections.ICollection collection)
+                return collection.Count;
+            return 0;
+        }
+
+        /// <summary>
+        /// Set when the load found more rows than one page (UpdatePageButtons); the info line then
+        /// says that only the first page is shown.
+        /// </summary>
+        public bool HasNextPage { get; private set; }
+
+        /// <summary>The list shown under this one for the focused record (refreshed with it).</summary>
+        public VelrinexGrid DetailGrid { get; set; }
+
+        /// <summary>The text of the grid's search, null when none.</summary>
+        public string SearchText { get; set; }
+
+        /// <summary>How the typed filter text is put into the filter; {0} stands for the text.</summary>
+        public string FilterTextFormat { get; set; } = "{0}";
+
+        /// <summary>Whether the list is being filtered from its filter list right now.</summary>
+        public bool IsFilteringList { get; set; }
+
+        /// <summary>The filter the list was first opened with; put back when the table has none.</summary>
+        public cFilter OriginalFilter { get; set; }
+
+        /// <summary>The filter the list applies now.</summary>
+        public cFilter CurrentFilter { get; set; }
+
+        /// <summary>The name of the report (design) the list shows; also the name of its export file.</summary>
+        public string ReportName { get; set; }
+
+        /// <summary>
+        /// Whether the grid's rows are kept from an earlier load: LoadData then asks the server for
+        /// no last-change time and, unless forced, keeps the rows it has.
+        /// </summary>
+        public bool IsCached { get; set; }
+
+        /// <summary>Whether a search runs in the grid; LoadData then does not restore the layout it saved before the reload.</summary>
+        private bool isSearching;
+
+        /// <summary>Whether a detail grid reads its rows from a fixed start instead of paging after the rows it has.</summary>
+        public bool HasFixedOffset { get; set; }
+
+        /// <summary>Whether the grid shows its first page (no page chosen yet or the first one).</summary>
+        private bool IsFirstPage => pageIndex <= 0;
+
+        /// <summary>The number of rows the grid's connector table holds.</summary>
+        private int LoadedRowCount => ConnectorDataTable?.RowCount ?? 0;
+
+        /// <summary>Whether the shown rows were changed since the last load.</summary>
+        private bool isModified;
+
+        private void SetModified(bool value)
+        {
+            isModified = value;
+        }
+
+        /// <summary>
+        /// Moves the focused row by rows visible rows (negative: up), stopping at the first and last
+        /// row. With extendSelection the rows passed over join the selection; otherwise only the
+        /// new focused row is selected.
+        /// </summary>
+        private void MoveSelectionBy(int rows, bool extendSelection)
+        {
+            int count = gridDataControl1.VisibleRowCount;
+            if (count == 0)
+                return;
+            int from = gridDataControl1.GetRowVisibleIndexByHandle(gridDataControl1.View.FocusedRowHandle);
+            int to = Math.Max(0, Math.Min(count - 1, from + rows));
+            if (!extendSelection)
+                gridDataControl1.SelectedItems.Clear();
+            int step = to >= from ? 1 : -1;
+            for (int index = extendSelection ? from : to; ; index += step)
+            {
+                gridDataControl1.SelectItem(gridDataControl1.GetRowHandleByVisibleIndex(index));
+                if (index == to)
+                    break;
+            }
+            gridDataControl1.View.FocusedRowHandle = gridDataControl1.GetRowHandleByVisibleIndex(to);
+        }
+
+        /// <summary>The light yellow the constructor sets for highlighting.</summary>
+        private Brush highlightBrush;
+
+        /// <summary>The list's JSON definition; SetGridProperties reads the summary look, type and columns from it.</summary>
+        public string Json { get; set; } = string.Empty;
+
+        /// <summary>The look of the total summary row, as the list's JSON definition sets it (SetGridProperties).</summary>
+        public FontFamily TotalSummaryFontFamily { get; set; }
+        public double TotalSummaryFontSize { get; set; }
+        public FontWeight TotalSummaryFontWeight { get; set; }
+        public FontStyle TotalSummaryFontStyle { get; set; }
+        public Brush TotalSummaryBackGround { get; set; }
+        public Brush FooterTotalSummaryBackGround { get; set; }
+
+        /// <summary>Set by the selection filter when a column's distinct values include a null.</summary>
+        private bool isFieldWithValueNull;
+
+        /// <summary>
+        /// What SetFieldNames found: whether the server's field names differ from the ones passed
+        /// in, and then the new names.
+        /// </summary>
+        private (bool Append, cFieldNames FieldNames) appendAdditionalData;
+
+        /// <summary>The ID field the last row filter test found (empty when none).</summary>
+        private string LastFoundIDField = string.Empty;
+
+        /// <summary>A bound of the selection filter read as a number in the user's culture; defaultValue when it is none.</summary>
+        private static double GetDoubleValue(string text, double defaultValue)
+        {
+            return double.TryParse(text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture, out double value) ? value : defaultValue;
+        }
+
+        /// <summary>A bound of the selection filter read as a whole number; defaultValue when it is none.</summary>
+        private static long GetLongValue(string text, long defaultValue)
+        {
+            return long.TryParse(text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture, out long value) ? value : defaultValue;
+        }
+
+        /// <summary>A bound of the selection filter read as a time span; defaultTicks when it is none.</summary>
+        private static TimeSpan GetTimeSpanValue(string text, long defaultTicks)
+        {
+            return TimeSpan.TryParse(text, System.Globalization.CultureInfo.CurrentCulture, out TimeSpan value) ? value : TimeSpan.FromTicks(defaultTicks);
+        }
+
+        /// <summary>
+        /// A record GUID that GetGuidFromActiveRecord gives before the grid's focused row; a call
+        /// with resetActiveRow consumes it.
+        /// </summary>
+        public string ActiveRecordGuid { get; set; }
+
+        /// <summary>Whether the small-device layout is on (see SetSmallDeviceModeAsync).</summary>
+        private bool _isSmallDevice;
+
+        /// <summary>
+        /// The list's title as its detail view names it; the detail view records a child list's
+        /// show-all state under it.
+        /// </summary>
+        public string Title { get; set; }
+
         /// <summary>
         /// Count of the reloads running from a dependency-property change (filter list, master
         /// GUID), shared by all grids; each increment is matched by a decrement in finally.
@@ -517,6 +706,10 @@ namespace Velrinex.Client.Windows.Controls
         private const string TableLogPrefix = "Loading the records of the list ";
         private const string TableLogSuffix = "";
         private const string FilterErrorText = "The dashboard filter could not be read: ";
+        private const string LoadDataMethodName = nameof(LoadGridDataAsync);
+        private const string LoadDataStartLogText = "Loading the grid data of the design ";
+        private const string LoadDataEndLogText = "The grid data is loaded for the design ";
+        private const string LogTextSuffix = "";
 
         /// <summary>
         /// Whether the grid shows its records as a tree (a TreeListView with key and parent fields);
