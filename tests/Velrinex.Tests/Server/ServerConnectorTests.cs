@@ -20,6 +20,7 @@ namespace Velrinex.Tests.Server
     /// The server connector against the replacement server, as the client signs in: server and port
     /// come from the connector's login data, which point at this machine.
     /// </summary>
+    [Collection("Server connector")]
     public class ServerConnectorTests : IClassFixture<ReplacementServerFixture>
     {
         private readonly ReplacementServerFixture server;

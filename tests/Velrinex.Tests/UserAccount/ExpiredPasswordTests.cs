@@ -13,6 +13,7 @@ namespace Velrinex.Tests.UserAccount
     /// with PasswordExpiredException, the new password goes to the server under that session, and
     /// the next sign-in with it succeeds.
     /// </summary>
+    [Collection("Server connector")]
     public class ExpiredPasswordTests : IClassFixture<ReplacementServerFixture>
     {
         private readonly ReplacementServerFixture server;

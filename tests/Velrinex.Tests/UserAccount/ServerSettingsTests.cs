@@ -13,6 +13,7 @@ namespace Velrinex.Tests.UserAccount
     /// The server settings as the settings view saves them and the user mapping reads them back:
     /// the domains saved are the ones the mapping data names (the stand-in reaches none of them).
     /// </summary>
+    [Collection("Server connector")]
     public class ServerSettingsTests : IClassFixture<ReplacementServerFixture>
     {
         private readonly ReplacementServerFixture server;
