@@ -77,7 +77,7 @@ namespace Velrinex.Client.Common.Helpers
             if (variableModel != null)
             {
                 DashboardVariableToDefaultValueConverter converter =
-                    await variableModel.ConvertVariableToValue(connector, comparison.FilterType);
+                    await variableModel.ConvertVariableToValue(connector, comparison.FieldName);
 
                 ICollection<UsedVariableModel> objectVariableNames = usedVariableNames;
 
@@ -89,7 +89,7 @@ namespace Velrinex.Client.Common.Helpers
                     usedVariableModel = new UsedVariableModel
                     {
                         Object = variableModel.Variable,
-                        Field = comparison.FilterType,
+                        Field = comparison.FieldName,
                         DisplayField = cWithDisplayField.DisplayField,
                         DisplayValue = cWithDisplayField.DisplayValue
                     };
@@ -99,7 +99,7 @@ namespace Velrinex.Client.Common.Helpers
                     usedVariableModel = new UsedVariableModel
                     {
                         Object = variableModel.Variable,
-                        Field = comparison.FilterType
+                        Field = comparison.FieldName
                     };
                 }
 
@@ -119,7 +119,7 @@ namespace Velrinex.Client.Common.Helpers
 
                     if (boolValue != null)
                     {
-                        filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FilterType, comparison.Operator, boolValue, null));
+                        filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Comparison, boolValue, null));
                     }
                 }
 

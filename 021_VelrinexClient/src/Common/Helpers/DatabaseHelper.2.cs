@@ -150,11 +150,11 @@ namespace Velrinex.Client.Common.Helpers
             {
                 // Nested filter groups are walked recursively, so fields at any depth are
                 // collected.
-                if (filterComparison.filter != null)
-                    result.AddRange(GetFieldNamesFromFilter(filterComparison.filter));
-                else if (!string.IsNullOrEmpty(filterComparison.fieldName) &&
-                         filterComparison.comparison != Types.eFieldComparison.Between)
-                    result.Add(filterComparison.fieldName);
+                if (filterComparison.Filter != null)
+                    result.AddRange(GetFieldNamesFromFilter(filterComparison.Filter));
+                else if (!string.IsNullOrEmpty(filterComparison.FieldName) &&
+                         filterComparison.Comparison != Types.eFieldComparison.Between)
+                    result.Add(filterComparison.FieldName);
             }
 
             // Distinct removes a field that appears in several comparisons or nested groups.

@@ -389,10 +389,10 @@ namespace Velrinex.Client.Common.Helpers
                 {
                     var databaseColumnModel = new DatabaseObjectWithGroupModel();
                     var name = row["NAME"] as string ?? row["NAME"]?.ToString();
-                    databaseColumnModel.BeautifyName = name;
+                    databaseColumnModel.Caption = name;
                     if (!string.IsNullOrEmpty(row["TABLENAME"].ToString()))
                     {
-                        databaseColumnModel.DatabaseObjectName = row["TABLENAME"] as string ??
+                        databaseColumnModel.Name = row["TABLENAME"] as string ??
                                                                  row["TABLENAME"]?.ToString();
 
                         var groupGuids = row["OBJECTGROUPGUIDS"] is DBNull ? null : JsonHelper.FromJson<List<string>>(row["OBJECTGROUPGUIDS"].ToString());
@@ -434,7 +434,7 @@ namespace Velrinex.Client.Common.Helpers
                 {
                     foreach (var item in result)
                     {
-                        result[item.Key] = item.Value.OrderBy(x => x.BeautifyName).ToList();
+                        result[item.Key] = item.Value.OrderBy(x => x.Caption).ToList();
                     }
                 }
 
@@ -446,8 +446,8 @@ namespace Velrinex.Client.Common.Helpers
                     foreach (var item in installedTables)
                     {
                         var databaseColumnModel = new DatabaseObjectWithGroupModel();
-                        databaseColumnModel.BeautifyName = IOHelper.GetBeautyName(item);
-                        databaseColumnModel.DatabaseObjectName = item;
+                        databaseColumnModel.Caption = IOHelper.GetBeautyName(item);
+                        databaseColumnModel.Name = item;
                         if (result.ContainsKey("NOP3DF48-B4AD-47FF-B781-88B45A419999"))
                         {
                             result["NOP3DF48-B4AD-47FF-B781-88B45A419999"].Add(databaseColumnModel);
@@ -469,8 +469,8 @@ namespace Velrinex.Client.Common.Helpers
                 foreach (var item in installedTables)
                 {
                     var databaseColumnModel = new DatabaseObjectWithGroupModel();
-                    databaseColumnModel.BeautifyName = IOHelper.GetBeautyName(item);
-                    databaseColumnModel.DatabaseObjectName = item;
+                    databaseColumnModel.Caption = IOHelper.GetBeautyName(item);
+                    databaseColumnModel.Name = item;
                     if (result.ContainsKey("NOP3DF48-B4AD-47FF-B781-88B45A419999"))
                     {
                         result["NOP3DF48-B4AD-47FF-B781-88B45A419999"].Add(databaseColumnModel);

@@ -69,8 +69,8 @@ namespace Velrinex.Client.Common.Helpers
                 {
                     FinalFilterWithVariablesModel subfilterResult = await CreateFinalFilterFromSubfilter(comparison.Filter, allVariablesList, variablesWithValueList, connector);
                     // A nested subfilter takes precedence over a variable value on the same
-                    // condition and is wrapped as a single comparison on the same column.
-                    filters.Comparisons.Add(new VariableCFilterComparison(comparison.Column, subfilterResult.Filter));
+                    // condition and is wrapped as a single nested comparison with the same conjunction.
+                    filters.Comparisons.Add(new VariableCFilterComparison(comparison.Conjunction, subfilterResult.Filter));
                     usedVariables.AddRange(subfilterResult.UsedVariables);
                 }
                 else if (variable != null)
@@ -84,7 +84,7 @@ namespace Velrinex.Client.Common.Helpers
                         wantedVariable = variablesWithValueList.Where(x => x.Variable == comparison.ComparisonValue).FirstOr(null);
                         // The value source is looked up by the condition's column, treated as a
                         // variable's internal name.
-                        valueVariable = variablesWithValueList.Where(x => x.Variable.InternalName == comparison.Column).FirstOr(null);
+                        valueVariable = variablesWithValueList.Where(x => x.Variable.InternalName == comparison.FieldName).FirstOr(null);
                     }
 
                     if (wantedVariable != null)
@@ -107,7 +107,7 @@ namespace Velrinex.Client.Common.Helpers
                     {
                         // Conditions without variables are copied field by field into a new
                         // comparison, so the saved filter itself is never changed.
-                        filters.Comparisons.Add(new cFilterComparison(comparison.Column, comparison.Comparison, comparison.Conjunction, comparison.ComparisonValue));
+                        filters.Comparisons.Add(new cFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, comparison.ComparisonValue));
                     }
                 }
             }

@@ -91,7 +91,7 @@ namespace Velrinex.Client.Common.Helpers
                 val2 = await GetDashboardVariableWithValueModelAsync(comparison, comparison.ComparisonValue2, dashboardVariableModels, connector, usedVariableNames, filterTmp);
             }
 
-            var filterElement = new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Operator, val);
+            var filterElement = new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, val);
             filterElement.SecondVariable = val2;
             filterTmp.Comparisons.Add(filterElement);
         }

@@ -84,7 +84,7 @@ namespace Velrinex.Client.Common.Helpers
 			if (string.Equals(dashboardValue.GetVariableNameWithoutBraces(), "VARIABLE_NAME") && dashboardValue.Value != null)
 			{
 			    VariableCFilterComparison f = new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, dashboardValue.Value);
-			    f.Value2 = dashboardValue2?.RawValue;
+			    f.ComparisonValue2 = dashboardValue2?.RawValue;
 			    filterTmp.Comparisons.Add(f);
 			    return;
 			}
@@ -97,7 +97,7 @@ namespace Velrinex.Client.Common.Helpers
 
 			VariableCFilterComparison g = new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, dashboardValue.Value);
 			// The second bound takes RawValue, whereas the first bound takes Value.
-			g.Value2 = dashboardValue2?.RawValue;
+			g.ComparisonValue2 = dashboardValue2?.RawValue;
 			filterTmp.Comparisons.Add(g);
 		}
     }

@@ -84,15 +84,15 @@ namespace Velrinex.Client.Common.Helpers
             {
                 if (comparison.ComparisonValue2 != null)
                 {
-                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Condition, comparison.ComparisonType, comparison.ComparisonValue, comparison.ComparisonValue2));
+                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Comparison, comparison.ComparisonValue, comparison.ComparisonValue2) { Conjunction = comparison.Conjunction });
                 }
                 else if (comparison.Filter == null)
                 {
-                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ComparisonType, comparison.ComparisonValue));
+                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, comparison.ComparisonValue));
                 }
                 else
                 {
-                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Filter));
+                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Conjunction, comparison.Filter));
                 }
             }
 
@@ -256,12 +256,12 @@ namespace Velrinex.Client.Common.Helpers
 
             foreach (cFilterComparison comparison in filter.Comparisons)
             {
-                switch (comparison.ConnectionType)
+                switch (comparison)
                 {
-                    case ConnectionType.OnlyVariable:
-                        switch (comparison.ComparisonType)
+                    case CSubfilterComparison:
+                        switch (comparison)
                         {
-                            case FilterType.Subfilter:
+                            case CSubfilterComparison:
                             {
                                 CollectSubfilterVariables(variables, comparison, dashboardVariables, filterTmp, comparison);
                                 break;
@@ -273,16 +273,16 @@ namespace Velrinex.Client.Common.Helpers
                         // The OnlyVariable check always holds here, since that case is handled
                         // above. Comparisons with a value but no range or list store the value as
                         // a used variable.
-                        if (comparison.ComparisonValue != null && comparison.ConnectionType != ConnectionType.OnlyVariable)
+                        if (comparison.ComparisonValue != null && comparison is not CSubfilterComparison)
                         {
-                            if (!(comparison.ConnectionType == ConnectionType.Between || comparison.ConnectionType == ConnectionType.NotBetween || comparison.ConnectionType == ConnectionType.In || comparison.ConnectionType == ConnectionType.NotIn))
+                            if (!(comparison.Comparison == eFieldComparison.Between || comparison.Comparison == eFieldComparison.In || comparison.Comparison == eFieldComparison.NotIn))
                             {
                                 variables.Add(new UsedVariableModel
                                 {
                                     Value = (string)comparison.ComparisonValue,
-                                    Table = (string)comparison.Condition
+                                    Table = comparison.FieldName
                                 });
-                                filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ComparisonValue, comparison.ConnectionType, comparison.ComparisonType));
+                                filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, comparison.ComparisonValue));
                             }
                             else
                             {
@@ -291,11 +291,11 @@ namespace Velrinex.Client.Common.Helpers
                                 // the condition.
                                 if (dashboardVariables.SingleOrDefault(x => x.Variable == ((string[])comparison.ComparisonValue)[0])?.GlobalVariable is VariableModel variableModel)
                                 {
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, comparison.ComparisonValue, comparison.ConnectionType, comparison.ComparisonType));
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, comparison.ComparisonValue));
                                 }
                                 else
                                 {
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ComparisonValue, comparison.ConnectionType, comparison.ComparisonType));
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, comparison.ComparisonValue));
                                 }
                             }
                         }
@@ -310,7 +310,7 @@ namespace Velrinex.Client.Common.Helpers
                             }
                             else
                             {
-                                filterTmp.Comparisons.Add(new VariableCFilterComparison((string)comparison.FieldName, (string)change, comparison.ComparisonValue));
+                                filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, change));
                             }
                         }
 
@@ -328,7 +328,7 @@ namespace Velrinex.Client.Common.Helpers
             usedVariables.Add(new UsedVariableModel
             {
                 Value = subcomp.Variable,
-                Table = subcomp.Condition
+                Table = subcomp.FieldName
             });
             // The subfilter is added only when the named variable holds a saved setting whose JSON
             // parses. The variable is recorded in either case.
@@ -340,7 +340,7 @@ namespace Velrinex.Client.Common.Helpers
 
         private static async Task<object> GetComparisonValueAsync(cFilterComparison comparison, object comparisonValue, IEnumerable<DashboardVariableModel> dashboardVariableModels, IServerConnector connector, ICollection<UsedVariableModel> usedVariableNames, cFilter filterTmp)
         {
-            switch (comparison.Condition)
+            switch (comparisonValue)
             {
                 case string str:
                 {
@@ -390,7 +390,7 @@ namespace Velrinex.Client.Common.Helpers
                             }
                             else if (comparison.ComparisonValue.Equals(str))
                             {
-                                switch (comparison.ConnectionType)
+                                switch (comparison.Comparison)
                                 {
                                     default:
                                         {
@@ -409,16 +409,15 @@ namespace Velrinex.Client.Common.Helpers
                                                ? value
                                                : str;
                                         }
-                                    case ConnectionType.Between:
-                                    case ConnectionType.NotBetween:
-                                        // Between and NotBetween expect ComparisonValue to be a string
+                                    case eFieldComparison.Between:
+                                        // Between expects ComparisonValue to be a string
                                         // array, and In and NotIn any string sequence. Each item
                                         // goes through DashboardVariableReplacement, and the
                                         // result is returned as an array rather than a string.
                                         var finalValue = ((string[])comparison.ComparisonValue).Select(item => DashboardVariableReplacement(item, dashboardVariableModels, usedVariableNames)).ToArray();
                                         return finalValue;
-                                    case ConnectionType.In:
-                                    case ConnectionType.NotIn:
+                                    case eFieldComparison.In:
+                                    case eFieldComparison.NotIn:
                                         var finalValueIn = ((IEnumerable<string>)comparison.ComparisonValue).Select(item => DashboardVariableReplacement(item, dashboardVariableModels, usedVariableNames)).ToArray();
                                         return finalValueIn;
                                 }
@@ -444,32 +443,28 @@ namespace Velrinex.Client.Common.Helpers
                                     // appended. The removal throws if filterTmp is still empty.
                                     if (dateThree != null)
                                         filterTmp.Comparisons.RemoveAt(filterTmp.Comparisons.Count - 1);
-                                    switch (comparison.ConnectionType)
+                                    switch (comparison.Comparison)
                                     {
-                                        case ConnectionType.Between:
-                                            filterTmp.Comparisons.Add(new VelrinexFilterDateComparison(comparison.FieldName, ((VariableModel)globalValue).FieldFilter, (DateTime?)comparisonValue, dateThree));
+                                        case eFieldComparison.Between:
+                                            // The range runs from the converted default date to the third date.
+                                            filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, eFieldComparison.Between, (DateTime?)comparisonValue, dateThree));
                                             break;
-                                        case ConnectionType.NotBetween:
-                                            // NotBetween is expressed as a date comparison marked
-                                            // OnlyVariable, not as its own comparison type.
-                                            filterTmp.Comparisons.Add(new VelrinexFilterDateComparison(comparison.FieldName, ((VariableModel)globalValue).FieldFilter, (DateTime?)comparisonValue, dateThree) { ConnectionType = ConnectionType.OnlyVariable });
-                                            break;
-                                        case ConnectionType.Blank:
+                                        case eFieldComparison.IsEmpty:
                                         default:
-                                            switch (comparison.Condition)
+                                            switch (comparison.Comparison)
                                             {
-                                                case SData.Enum.Comparison.Greater:
+                                                case eFieldComparison.Greater:
                                                     // The casts to DateTime throw when dateThree is
                                                     // null. Only Greater and Less use the third date;
                                                     // every other condition uses the converted default
                                                     // value.
-                                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, ((VariableModel)globalValue).FieldFilter, (DateTime)dateThree, SData.Enum.Comparison.Greater));
+                                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, eFieldComparison.Greater, (DateTime)dateThree));
                                                     break;
-                                                case SData.Enum.Comparison.Less:
-                                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, ((VariableModel)globalValue).FieldFilter, (DateTime)dateThree, SData.Enum.Comparison.Less));
+                                                case eFieldComparison.Less:
+                                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, eFieldComparison.Less, (DateTime)dateThree));
                                                     break;
                                                 default:
-                                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, ((VariableModel)globalValue).FieldFilter, (DateTime?)comparisonValue));
+                                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, (DateTime?)comparisonValue));
                                                     break;
                                             }
 
@@ -503,21 +498,21 @@ namespace Velrinex.Client.Common.Helpers
                             if (compValue is SettingObjectModel settingObjectModel && JsonConvert.DeserializeObject<FilterVariableWrapper>(settingObjectModel.Value) is { } tempFilterDate)
                             {
                                 DateTime[] tempDates = tempFilterDate.GetCurrentValues;
-                                switch (Enum.Parse<SData.Enum.Comparison>(tempFilterDate.ComparisonType))
+                                switch (Enum.Parse<eFieldComparison>(tempFilterDate.ComparisonType))
                                 {
-                                    case SData.Enum.Comparison.We:
+                                    case eFieldComparison.Between:
                                         comparisonValue = tempDates;
-                                        comparison = new cFilterComparison(comparison.FieldName, SData.Enum.Comparison.We);
+                                        comparison = new cFilterComparison(comparison.FieldName, eFieldComparison.Between, comparisonValue);
                                         break;
-                                    case SData.Enum.Comparison.UpTo:
+                                    case eFieldComparison.LessEqual:
                                         // UpTo and the default branch read tempDates[0]. The
                                         // default branch also reads tempDates[1], so
                                         // GetCurrentValues must return at least two dates here.
                                         comparisonValue = tempDates[0];
-                                        comparison = new cFilterComparison(comparison.FieldName, SData.Enum.Comparison.UpTo, tempFilterDate.DateThreeOption);
+                                        comparison = new cFilterComparison(comparison.FieldName, eFieldComparison.LessEqual, comparisonValue);
                                         break;
-                                    case SData.Enum.Comparison.Greater:
-                                    case SData.Enum.Comparison.Less:
+                                    case eFieldComparison.Greater:
+                                    case eFieldComparison.Less:
                                     default:
                                         comparisonValue = tempDates[0];
                                         // When the two dates differ, an upper bound (Less than the
@@ -529,10 +524,10 @@ namespace Velrinex.Client.Common.Helpers
                                         // filterDate.
                                         if (!tempDates[0].Equals(tempDates[1]))
                                         {
-                                            filterTmp.Comparisons.Add(new cFilterComparison(comparison.FieldName, tempDates[1], SData.Enum.Comparison.Less));
-                                            filterTmp.Comparisons.Add(new cFilterComparison(comparison.FieldName, tempDates[0], SData.Enum.Comparison.Greater));
+                                            filterTmp.Comparisons.Add(new cFilterComparison(comparison.FieldName, eFieldComparison.Less, tempDates[1]));
+                                            filterTmp.Comparisons.Add(new cFilterComparison(comparison.FieldName, eFieldComparison.Greater, tempDates[0]));
                                         }
-                                        comparison = new cFilterComparison(comparison.FieldName, tempDates[1], SData.Enum.Comparison.LessEqual);
+                                        comparison = new cFilterComparison(comparison.FieldName, eFieldComparison.LessEqual, tempDates[1]);
                                         break;
                                 }
                             }
@@ -553,20 +548,20 @@ namespace Velrinex.Client.Common.Helpers
                                 // and a LessEqual replacement.
                                 if (dateTwo != null)
                                 {
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, dateTwo, SData.Enum.Comparison.Less));
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, comparisonValue, SData.Enum.Comparison.Greater));
-                                    comparison = new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, comparisonValue, SData.Enum.Comparison.LessEqual);
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, eFieldComparison.Less, dateTwo));
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, eFieldComparison.Greater, comparisonValue));
+                                    comparison = new VariableCFilterComparison(comparison.FieldName, eFieldComparison.LessEqual, comparisonValue);
                                 }
                                 else if (dateThree != null)
                                 {
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, dateThree, SData.Enum.Comparison.Less));
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, comparisonValue, SData.Enum.Comparison.Greater));
-                                    comparison = new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, comparisonValue, SData.Enum.Comparison.LessEqual);
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, eFieldComparison.Less, dateThree));
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, eFieldComparison.Greater, comparisonValue));
+                                    comparison = new VariableCFilterComparison(comparison.FieldName, eFieldComparison.LessEqual, comparisonValue);
 
                                 }
                                 else
                                 {
-                                    comparison = new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, comparisonValue);
+                                    comparison = new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, comparisonValue);
                                 }
                             }
                             break;
@@ -575,7 +570,7 @@ namespace Velrinex.Client.Common.Helpers
                     return filterDate;
                 }
                 default:
-                    return comparison.Condition;
+                    return comparisonValue;
 
                 case cFilter subfilter:
                 {
@@ -586,7 +581,7 @@ namespace Velrinex.Client.Common.Helpers
                     foreach (cFilterComparison item in new List<cFilterComparison>(subfilter.Comparisons.Select(x => (cFilterComparison)x)))
                     {
                         cFilterComparison subComparison = item;
-                        if (IsValidDashboardVariableName(subComparison.Condition, out string cFilterName))
+                        if (IsValidDashboardVariableName(subComparison.ComparisonValue, out string cFilterName))
                         {
                             if (dashboardVariableModels != null)
                             {
@@ -609,10 +604,10 @@ namespace Velrinex.Client.Common.Helpers
                                                 filterTmp.Comparisons.Add(subComparison);
                                                 break;
                                         }
-                                        switch (subComparison is VariableCFilterComparison variableComparison ? variableComparison.Condition : null)
+                                        switch (subComparison is VariableCFilterComparison variableComparison ? variableComparison.ComparisonValue : null)
                                         {
                                             case string vari:
-                                                if (vari == (string)subComparison.Condition)
+                                                if (vari == (string)subComparison.ComparisonValue)
                                                     usedVariableNames.Add(new UsedVariableModel
                                                     {
                                                         Value = vari,
@@ -630,15 +625,15 @@ namespace Velrinex.Client.Common.Helpers
                             if (filterTmp.Comparisons.Count > count) continue;
                         }
 
-                        switch (subComparison.ComparisonType)
+                        switch (subComparison)
                         {
                             default:
                             {
-                                if (subComparison.ConnectionType != ConnectionType.OnlyVariable)
+                                if (subComparison is not CSubfilterComparison)
                                 {
-                                    if (subComparison.Condition is string)
+                                    if (subComparison.ComparisonValue is string)
                                     {
-                                        string condition = (string)subComparison.Condition;
+                                        string condition = (string)subComparison.ComparisonValue;
                                         // A string condition containing "%" is recorded as a used
                                         // variable unless it starts with "A(" or "C(". Such
                                         // conditions are still added to the filter below when the
@@ -655,16 +650,15 @@ namespace Velrinex.Client.Common.Helpers
                                     // Range and list connection types are deliberately dropped
                                     // inside subfilters. Only the variable recording above applies
                                     // to them.
-                                    switch (subComparison.ConnectionType)
+                                    switch (subComparison.Comparison)
                                     {
                                         default:
-                                            filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.FieldName, subComparison.Condition, subComparison.ComparisonValue, subComparison.ConnectionType, subComparison.ComparisonType));
+                                            filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.Conjunction, subComparison.FieldName, subComparison.Comparison, subComparison.ComparisonValue));
                                             break;
 
-                                        case ConnectionType.Between:
-                                        case ConnectionType.NotBetween:
-                                        case ConnectionType.In:
-                                        case ConnectionType.NotIn:
+                                        case eFieldComparison.Between:
+                                        case eFieldComparison.In:
+                                        case eFieldComparison.NotIn:
                                             break;
                                     }
                                 }
@@ -683,7 +677,7 @@ namespace Velrinex.Client.Common.Helpers
                                             break;
                                         default:
                                             {
-                                                if (IsValidDashboardVariableName(subComparison.Condition, out string name))
+                                                if (IsValidDashboardVariableName(subComparison.ComparisonValue, out string name))
                                                 {
                                                     // The variable's own GlobalVariable is preferred
                                                     // when it is a DashboardVariableModel. Otherwise a
@@ -691,17 +685,17 @@ namespace Velrinex.Client.Common.Helpers
                                                     // used.
                                                     DashboardVariableModel vari = dashboardVariableModels.FirstOrDefault(x =>
                                                             x.Variable ==
-                                                            (string)subComparison.Condition)?.GlobalVariable is DashboardVariableModel variablePV
+                                                            (string)subComparison.ComparisonValue)?.GlobalVariable is DashboardVariableModel variablePV
                                                         ? variablePV
                                                         : dashboardVariableModels.FirstOrDefault(x => x.Variable == name);
 
                                                     if (vari?.Name != null)
                                                     {
-                                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.FieldName, vari.Name, subComparison.ComparisonValue, subComparison.ConnectionType, subComparison.ComparisonType));
+                                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.Conjunction, subComparison.FieldName, subComparison.Comparison, subComparison.ComparisonValue));
                                                         break;
                                                     }
                                                 }
-                                                if (subComparison.ConnectionType == ConnectionType.OnlyVariable)
+                                                if (subComparison is CSubfilterComparison)
                                                     usedVariableNames.Add(new UsedVariableModel
                                                     {
                                                         Value = (string)cond,
@@ -714,7 +708,7 @@ namespace Velrinex.Client.Common.Helpers
                                 }
                                 break;
                             }
-                            case FilterType.Variable:
+                            case VariableCFilterComparison:
                             {
                                 object cond = await GetComparisonValueAsync(subComparison, comparisonValue, dashboardVariableModels, connector, usedVariableNames, filterTmp);
 
@@ -724,7 +718,7 @@ namespace Velrinex.Client.Common.Helpers
                                         break;
                                     default:
                                     {
-                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.FieldName, subComparison.Condition.ToString(), subComparison.ComparisonValue));
+                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(subComparison.Conjunction, subComparison.FieldName, subComparison.Comparison, subComparison.ComparisonValue));
                                         break;
                                     }
                                 }
@@ -883,7 +877,7 @@ namespace Velrinex.Client.Common.Helpers
                 if (compValue.Type == sVarDescriptionType.VAR_TYPE_DATE && comparison.ComparisonValue.Equals(string.Empty))
                 {
                     var date = converter.Convert(compValue.DefaultValue, typeof(System.DateTime), null, CultureInfo.CurrentUICulture);
-                    filterDate = new FilterVariableWrapper(SData.Enum.Comparison.Equal, new[] { (DateTime)date, (DateTime)date });
+                    filterDate = new FilterVariableWrapper(eFieldComparison.Equal, new[] { (DateTime)date, (DateTime)date });
                 }
             }
             else
@@ -906,13 +900,13 @@ namespace Velrinex.Client.Common.Helpers
 
             foreach (cFilterComparison comparison in filter.Comparisons)
             {
-                switch (comparison.ConnectionType)
+                switch (comparison)
                 {
                     #region Variables
-                    case ConnectionType.OnlyVariable:
-                        switch (comparison.ComparisonType)
+                    case CSubfilterComparison:
+                        switch (comparison)
                         {
-                            case FilterType.Subfilter:
+                            case CSubfilterComparison:
                             {
                                 var subcomp = (CSubfilterComparison)comparison;
                                 if (variables.SingleOrDefault(x => x.Variable == subcomp.Variable)?.GlobalVariable is SettingObjectModel settingObject && JsonConvert.DeserializeObject<FilterWrapper>(settingObject.Value) is { } filterWrapper)
@@ -927,12 +921,12 @@ namespace Velrinex.Client.Common.Helpers
                     #region Filter
                     default:
                     {
-                        if (comparison.ComparisonValue != null && comparison.ConnectionType != ConnectionType.OnlyVariable)
+                        if (comparison.ComparisonValue != null && comparison is not CSubfilterComparison)
                         {
-                            if (comparison.ConnectionType is not (ConnectionType.Between or ConnectionType.NotBetween or ConnectionType.In or ConnectionType.NotIn))
+                            if (comparison.Comparison is not (eFieldComparison.Between or eFieldComparison.In or eFieldComparison.NotIn))
                             {
                                 filterList.Add(new FilterVariableWrapper((string)comparison.ComparisonValue));
-                                filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ComparisonValue, comparison.ConnectionType, comparison.ComparisonType));
+                                filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, comparison.ComparisonValue));
                             }
                             else
                             {
@@ -960,8 +954,8 @@ namespace Velrinex.Client.Common.Helpers
                                                     list.Add(tempList.Item1);
                                             }
                                         }
-                                        filterList.Add(new FilterVariableWrapper(comparison.ConnectionType, (int[])tuple, list.ToArray(), comparison.Condition, (int?)int.Parse(((string[])comparison.ComparisonValue)[0]) ?? null));
-                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, tuple, comparison.ConnectionType, comparison.ComparisonType));
+                                        filterList.Add(new FilterVariableWrapper(comparison.Comparison, (int[])tuple, list.ToArray(), comparison.Condition, (int?)int.Parse(((string[])comparison.ComparisonValue)[0]) ?? null));
+                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, tuple));
                                     }
                                     else if (variableModel.Type == sVarDescriptionType.VAR_TYPE_DATE)
                                     {
@@ -981,8 +975,8 @@ namespace Velrinex.Client.Common.Helpers
                                                     list.Add(tempList.Item1);
                                             }
                                         }
-                                        filterList.Add(new FilterVariableWrapper(comparison.ConnectionType, (DateTime[])tuple, list.ToArray(), comparison.Condition, ((string[])comparison.ComparisonValue)[0].DateOne(variableModel.DateOneExtension), ((string[])comparison.ComparisonValue)[0].DateTwo(variableModel.DateTwoExtension)));
-                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, variableModel.FieldFilter, tuple, comparison.ConnectionType, comparison.ComparisonType));
+                                        filterList.Add(new FilterVariableWrapper(comparison.Comparison, (DateTime[])tuple, list.ToArray(), comparison.Condition, ((string[])comparison.ComparisonValue)[0].DateOne(variableModel.DateOneExtension), ((string[])comparison.ComparisonValue)[0].DateTwo(variableModel.DateTwoExtension)));
+                                        filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, tuple));
                                     }
                                 }
                                 else
@@ -990,7 +984,7 @@ namespace Velrinex.Client.Common.Helpers
                                     // Ranges or lists whose first entry names no VariableModel
                                     // keep their original condition. A VariableModel of any type
                                     // other than integer or date adds nothing.
-                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Condition, comparison.ComparisonValue, comparison.ConnectionType, comparison.ComparisonType));
+                                    filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, comparison.ComparisonValue));
                                 }
                             }
                         }
@@ -1005,7 +999,7 @@ namespace Velrinex.Client.Common.Helpers
                             }
                             else
                             {
-                                filterTmp.Comparisons.Add(new VariableCFilterComparison((string)comparison.FieldName, (string)change, comparison.ComparisonValue));
+                                filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, change));
                             }
                         }
 
