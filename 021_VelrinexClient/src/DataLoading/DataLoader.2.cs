@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Controls;
-using Velrinex.Client.Windows.Controls.MessageBoxes;
 using Velrinex.Database;
 
 #nullable disable

@@ -7,9 +7,6 @@ namespace Velrinex.Client.Common.Helpers
     using System.Threading.Tasks;
     using Velrinex.Client.Common.DataLayer;
     using Velrinex.Client.Common.DataLayer.ServerClasses;
-    using Velrinex.Client.Common.DataLayer.Tables;
-    using Velrinex.Client.Common.DataLayer.UserSettings;
-    using Velrinex.Client.Common.DataLayer.Wrappers;
     using Velrinex.Client.Common.Grid;
     using Velrinex.Client.Common.ServerConnector;
     using Velrinex.Client.Common.Utils.Helpers;
@@ -17,7 +14,6 @@ namespace Velrinex.Client.Common.Helpers
     using Velrinex.Client.Controls.Dashboard.Models;
     using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
     using Velrinex.Database;
-    using Velrinex.Database.Interfaces.Methods;
     using Velrinex.Types;
 
     public abstract partial class DatabaseHelper

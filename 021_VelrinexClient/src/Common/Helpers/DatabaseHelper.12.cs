@@ -1,16 +1,11 @@
 using Velrinex.Client.Common.DataLayer;
-using Velrinex.Client.Common.DataLayer.Containers;
 #pragma warning disable CS0436
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
-using Velrinex.Client.Common.Utils.BaseClasses;
-using Velrinex.Client.Common.Utils.Collections;
-using Velrinex.Client.Common.Utils.Translations;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Controls.Listing.Containers;
 using Velrinex.Database;
 using Newtonsoft.Json;
 using System;

@@ -1,5 +1,4 @@
 using Velrinex.Client.Common.Dashboard.BusinessLogicLayer.Utility;
-using Velrinex.Client.Common.DataLayer.DataClasses;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Converters;
@@ -9,11 +8,8 @@ using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Client.Controls.Dashboard.Utility;
-using Velrinex.Client.Controls.Dashboard.Variables;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
 using Velrinex.Database;
-using Velrinex.Types.Enumerables;
-using Velrinex.Types.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,4 +1,3 @@
-using Velrinex.Client.Common.BusinessLogicLayer.BaseClasses;
 using Velrinex.Client.Common.Dashboard.BusinessLogicLayer.Utility;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Database;

@@ -13,7 +13,6 @@ using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Database;
 using Velrinex.Types;
 using System.Collections.Concurrent;
-using Velrinex.Client.Windows.Controls.ListView.CustomControls.Helpers;
 
 namespace Velrinex.Client.Common.Helpers
 {

@@ -1,5 +1,4 @@
 using Velrinex.Client.Common.Dashboard.BusinessLogicLayer.Utility;
-using Velrinex.Client.Common.DataLayer.ClrAccessLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;

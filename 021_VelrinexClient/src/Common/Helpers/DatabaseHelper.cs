@@ -7,14 +7,11 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Common.Logging;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DataLayer.ServerClasses.Extensions;
 using Velrinex.Client.Common.Dashboard.BusinessLogicLayer.Wrappers;
-using Velrinex.Client.Common.Dashboard.DataLayer;
 using Velrinex.Client.Controls.Dashboard.Converters;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Controls.Dashboard.Models.Branches;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
@@ -22,15 +19,12 @@ using Velrinex.Client.Controls.Dashboard.Utility.Helpers;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
 using Velrinex.Database;
 using Velrinex.Types;
-using FilterType = Velrinex.Client.Controls.Dashboard.Converters.FilterType;
-using Velrinex.Client.Common.DataLayer.ServerClasses.Global;
 using Velrinex.Client.Common.ServerConnector;
 using System.Collections;
 using Newtonsoft.Json;
 using ControlExtensions = Velrinex.Client.Controls.Dashboard.Extensions.ControlExtensions;
 using Velrinex.Client.Common.Helpers;
 using WindowsDesktop = Velrinex.Client.Common.Helpers.WindowsDesktop;
-using Velrinex.Client.Common.Dashboard.Helpers;
 
 namespace Velrinex.Client.Common.Helpers
 {
@@ -40,6 +34,24 @@ namespace Velrinex.Client.Common.Helpers
 
         public static IServerConnector Connector => ServerProxy.Global;
         public static bool IsOffline => Connector.State == ProxyState.Offline;
+
+        /// <summary>
+        /// The user name for "#CIS_user#", fetched from the server once and kept for the process.
+        /// </summary>
+        private static string _user;
+
+        /// <summary>
+        /// The default value converter last built for each variable model (GetDefaultValueConverterAsync).
+        /// </summary>
+        private static readonly ConcurrentDictionary<DashboardVariableModel, DashboardVariableToDefaultValueConverter> _oldAvailableConverters = new ConcurrentDictionary<DashboardVariableModel, DashboardVariableToDefaultValueConverter>();
+
+        /// <summary>
+        /// The date of the given time, at midnight.
+        /// </summary>
+        private static DateTime ClearTime(DateTime time)
+        {
+            return time.Date;
+        }
 
         /// <summary>
         /// Starts from the fields the query reports. Saved display settings are copied onto fields

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Velrinex.Client;
 using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
@@ -189,7 +190,7 @@ namespace Velrinex.Forms
                 }
                 catch (Exception ex)
                 {
-                    this.ShowError(ex, SingletonHolder635.anLZAN2gR(169104, SingletonHolder635.SharedInstance1));
+                    VelrinexMessageBox.Show(Window.GetWindow(this), SingletonHolder635.anLZAN2gR(169104, SingletonHolder635.SharedInstance1), ex, null);
                 }
             }
 
@@ -213,7 +214,7 @@ namespace Velrinex.Forms
                     }
                     catch (Exception ex)
                     {
-                        this.ShowError(ex, SingletonHolder635.anLZAN2gR(169046, SingletonHolder635.SharedInstance1));
+                        VelrinexMessageBox.Show(Window.GetWindow(this), SingletonHolder635.anLZAN2gR(169046, SingletonHolder635.SharedInstance1), ex, null);
                     }
                 }
             }
@@ -448,7 +449,7 @@ namespace Velrinex.Forms
             }
             catch (UnauthorizedAccessException ex)
             {
-                this.ShowError(ex, SingletonHolder635.anLZAN2gR(169018, SingletonHolder635.SharedInstance1));
+                VelrinexMessageBox.Show(Window.GetWindow(this), SingletonHolder635.anLZAN2gR(169018, SingletonHolder635.SharedInstance1), ex, null);
             }
         }
     }
