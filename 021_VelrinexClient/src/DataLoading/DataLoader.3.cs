@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using DevExpress.Xpf.Core;
+using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Database;
@@ -56,7 +57,7 @@ namespace DataLoading
 
             try
             {
-                ServerConnectorDataTable table = new ServerConnectorDataTable(Resources, mainWindow.TableName);
+                ServerConnectorDataTable table = new ServerConnectorDataTable(Connector, mainWindow.TableName);
 
                 cFilter filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison(SingletonHolder635.GetString(17076), eFieldComparison.Equal, mainWindow.GetSelectedId(null)));
@@ -72,7 +73,7 @@ namespace DataLoading
                 cFieldNames fieldNames = new cFieldNames();
                 fieldNames.Add(SingletonHolder635.GetString(172076));
 
-                ServerConnectorDataTable resultTable = new ServerConnectorDataTable(Resources, SingletonHolder635.GetString(168554), fieldNames);
+                ServerConnectorDataTable resultTable = new ServerConnectorDataTable(Connector, SingletonHolder635.GetString(168554), fieldNames);
 
                 filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison(SingletonHolder635.GetString(17076), eFieldComparison.Equal, table.Fields[SingletonHolder635.GetString(76888)].Value));
@@ -115,7 +116,7 @@ namespace DataLoading
                 }
                 catch (Exception ex)
                 {
-                    LogError(ex, SingletonHolder635.GetString(172086));
+                    this.LogError(ex, SingletonHolder635.GetString(172086));
                 }
 
                 // Grid may be null; awaiting a completed task keeps the reload step running.
@@ -124,7 +125,7 @@ namespace DataLoading
             }
             catch (Exception ex)
             {
-                LogError(ex, SingletonHolder635.GetString(172086));
+                this.LogError(ex, SingletonHolder635.GetString(172086));
                 Velrinex.Client.VelrinexMessageBox.Show(SingletonHolder36.Instance01 + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
         }

@@ -57,8 +57,8 @@ namespace DataLoading
       MessageBoxResult result = MessageBoxResult.Yes;
       if (IsDocumentChanged(dataTable.Name))
       {
-        result = Velrinex.Client.VelrinexMessageBox.Show(Properties.Resources.DocumentChangedQuestion, DialogButtons.YesNo, string.Empty, MessageBoxImage.Question, null, null,
-          Properties.Resources.DocumentChangedYes, Properties.Resources.DocumentChangedNo, null, false);
+        result = Velrinex.Client.VelrinexMessageBox.Show(Velrinex.Client.Windows.Controls.Properties.Resources.DocumentChangedQuestion, DialogButtons.YesNo, string.Empty, MessageBoxImage.Question, null, null,
+          Velrinex.Client.Windows.Controls.Properties.Resources.DocumentChangedYes, Velrinex.Client.Windows.Controls.Properties.Resources.DocumentChangedNo, null, false);
       }
 
       string localPath;
@@ -82,7 +82,7 @@ namespace DataLoading
         {
           string checkedOutBy = dataTable.Fields[cCheckedOutByField].ValueString;
           string checkedOutAt = dataTable.Fields[cCheckedOutAtField].ValueString;
-          Velrinex.Client.VelrinexMessageBox.Show(string.Format(Properties.Resources.DocumentCheckedOutByOther, checkedOutBy, checkedOutAt).Trim(), DialogButtons.Ok, null, MessageBoxImage.None,
+          Velrinex.Client.VelrinexMessageBox.Show(string.Format(Velrinex.Client.Windows.Controls.Properties.Resources.DocumentCheckedOutByOther, checkedOutBy, checkedOutAt).Trim(), DialogButtons.Ok, null, MessageBoxImage.None,
             null, null, null, null, null, false);
           return localPath;
         }
@@ -158,6 +158,14 @@ namespace DataLoading
 
       // Reached only when the prompt returns neither Yes nor No.
       return string.Empty;
+    }
+
+    /// <summary>
+    /// Opens a local file with the program the system associates with it.
+    /// </summary>
+    private static void OpenLocalFile(string path)
+    {
+      System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(path) { UseShellExecute = true });
     }
   }
 }

@@ -28,7 +28,7 @@ namespace DataLoading
                 objectClass = this.mainWindow.GetCurrentObjectClass();
             }
 
-            List<string> guids = this.GetMarkedVelrinexIDsFromVelrinexObject();
+            List<string> guids = this.FindGridGuids();
             // A given guid takes precedence over the marked objects; with no marks and no guid
             // there is nothing to act on.
             if (guids.Count == 0 || (guid != null && guid != string.Empty))
@@ -45,7 +45,7 @@ namespace DataLoading
                 StringCollection paths = new StringCollection();
                 foreach (var g in guids)
                 {
-                    await this.DocumentManager.DownloadDocument((VelrinexDesktop)this.mainWindow, objectClass, g, downloadType, paths, false);
+                    await DocumentManagement.OpenDocument(this.Connector, (VelrinexDesktop)this.mainWindow, objectClass, g, downloadType, paths, false);
                 }
                 // Runs once after all downloads, so the clipboard gets the files of every marked
                 // document together.
@@ -56,14 +56,14 @@ namespace DataLoading
             {
                 // Only the first marked document is opened here; several documents are handled
                 // only by the clipboard path.
-                var ret = await this.DocumentManager.OpenDocument((VelrinexDesktop)this.mainWindow, objectClass, guids[0], downloadType, forceExternalProcess);
+                var ret = await DocumentManagement.OpenDocument(this.Connector, (VelrinexDesktop)this.mainWindow, objectClass, guids[0], downloadType, forceExternalProcess);
                 return ret;
             }
         }
 
         public async Task ConfirmAndOpenMarkedDocuments()
         {
-            List<string> guids = this.GetMarkedVelrinexIDsFromVelrinexObject();
+            List<string> guids = this.FindGridGuids();
             if (guids == null || guids.Count == 0)
             {
                 return;
@@ -75,7 +75,7 @@ namespace DataLoading
             {
                 // Yes opens only the current object, No opens all marked objects, Cancel opens
                 // nothing.
-                var result = MessageDialog.Show(MessageDialog.DefaultOwner, DialogButtons.YesNoCancel, null, null, null, null, null, null, "Es sind mehrere Objekte markiert. Soll nur das aktuelle Objekt geöffnet werden?");
+                var result = Velrinex.Client.VelrinexMessageBox.Show("Es sind mehrere Objekte markiert. Soll nur das aktuelle Objekt geöffnet werden?", DialogButtons.YesNoCancel, null, null, null, null, null);
                 if (result == MessageBoxResult.Cancel)
                 {
                     return;
@@ -90,6 +90,25 @@ namespace DataLoading
             else
             {
                 await this.OpenAllDocuments(guids);
+            }
+        }
+
+        /// <summary>
+        /// Opens the document of the current (first) marked object only.
+        /// </summary>
+        private async Task OpenCurrentDocument(List<string> guids)
+        {
+            await this.OpenOrDownloadDocument(string.Empty, guids[0], OpenDocumentDownloadType.DownloadAndOpen);
+        }
+
+        /// <summary>
+        /// Opens the documents of all marked objects, one after the other.
+        /// </summary>
+        private async Task OpenAllDocuments(List<string> guids)
+        {
+            foreach (string guid in guids)
+            {
+                await this.OpenOrDownloadDocument(string.Empty, guid, OpenDocumentDownloadType.DownloadAndOpen);
             }
         }
     }

@@ -6,7 +6,6 @@ using Microsoft.WindowsAPICodePack.Dialogs;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.DataLayer;
-using Common.Logging;
 
 namespace DataLoading
 {
@@ -52,7 +51,7 @@ namespace DataLoading
 					File.Copy(path, filepath, true);
 				}
 				catch (Exception ex) {
-					LogException(ex, null, false, null, LogLevel.Error, SingletonHolder635.anLZAN2gR(229622, SingletonHolder635.SharedInstance1));
+					this.LogError(ex, SingletonHolder635.anLZAN2gR(229622, SingletonHolder635.SharedInstance1));
 				}
 			}
         }
@@ -80,7 +79,7 @@ namespace DataLoading
 					File.Copy(path, filepath, false);
 				}
 				catch (Exception ex) {
-					this.LogException(ex, null, false, LogLevel.Error, SingletonHolder635.anLZAN2gR(229658, SingletonHolder635.SharedInstance1));
+					this.LogError(ex, SingletonHolder635.anLZAN2gR(229658, SingletonHolder635.SharedInstance1));
 				}
 			}
 		}

@@ -194,6 +194,19 @@ namespace DataLoading
             return this.CancelEditAsync();
         }
 
+        public partial Task SaveAsDocument()
+        {
+            // One marked document is saved through the save dialog; several go into one chosen
+            // folder.
+            List<string> guids = this.FindGridGuids();
+            if (guids == null || guids.Count == 0)
+            {
+                return Task.CompletedTask;
+            }
+
+            return guids.Count > 1 ? this.SaveAsToFolder(guids) : this.SaveAsIndividual(guids);
+        }
+
         internal partial Task CheckOutDocument()
         {
             // An empty guid and object name check out the selected record of the window's current

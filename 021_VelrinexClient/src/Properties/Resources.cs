@@ -55,6 +55,9 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string DefaultDesignName => ResourceManager.GetString("DefaultDesignName");
         internal static string DesignNameLabel => ResourceManager.GetString("DesignNameLabel");
         internal static string DocumentCheckedOutByOther => ResourceManager.GetString("DocumentCheckedOutByOther");
+        internal static string DocumentChangedQuestion => ResourceManager.GetString("DocumentChangedQuestion");
+        internal static string DocumentChangedYes => ResourceManager.GetString("DocumentChangedYes");
+        internal static string DocumentChangedNo => ResourceManager.GetString("DocumentChangedNo");
         internal static string DocumentNotChanged => ResourceManager.GetString("DocumentNotChanged");
         internal static string DocumentNotFound => ResourceManager.GetString("DocumentNotFound");
         internal static string CreateFilterErr => ResourceManager.GetString("CreateFilterErr");
