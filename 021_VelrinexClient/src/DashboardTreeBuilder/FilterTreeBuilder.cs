@@ -88,7 +88,7 @@ namespace DashboardTreeBuilder
                 RowModel = new TreeViewGroupModel()
                 {
                     Id = Guid.NewGuid().ToString(),
-                    SelectedConjunction = filter.Comparisons.FirstOr(null) != null ? filter.Comparisons.First().Conjunction.ToOperatorWrapper() : new OperatorWrapper() { Type = Operator.AND }
+                    SelectedConjunction = filter.Comparisons.FirstOr(null) != null ? filter.Comparisons.First().Conjunction.ToOperator() : new OperatorWrapper() { Type = Operator.AND }
                 }
             };
             TreeViewRows.Add(parent);
@@ -114,7 +114,7 @@ namespace DashboardTreeBuilder
             {
                 if (comparison is CSubfilterComparison subfilterComparison)
                 {
-                    DashboardVariableViewModel subfilterVariable = subfilterComparison.Variable;
+                    DashboardVariableViewModel subfilterVariable = subfilterComparison.Subfilter;
                     // Changes the control type on the subfilter's own variable object, not on a
                     // copy, so the comparison's variable is changed as well.
                     subfilterVariable.ControlType = new ControlTypeWrapper() { Type = ControlType.ComboBox };
@@ -147,7 +147,7 @@ namespace DashboardTreeBuilder
                         {
                             Id = Guid.NewGuid().ToString(),
                             ParentId = parentId,
-                            SelectedConjunction = comparison.Filter.Comparisons.FirstOr(null) != null ? comparison.Filter.Comparisons.First().Conjunction.ToOperatorWrapper() : new OperatorWrapper() { Type = Operator.AND }
+                            SelectedConjunction = comparison.Filter.Comparisons.FirstOr(null) != null ? comparison.Filter.Comparisons.First().Conjunction.ToOperator() : new OperatorWrapper() { Type = Operator.AND }
                         }
                     };
 
@@ -198,7 +198,7 @@ namespace DashboardTreeBuilder
                 }
 
                 TileFieldModel tileField = new TileFieldModel(result, 0);
-                Criteria criteria = comparison.Comparison.TranslateDescriptionOperatorForUI().Type;
+                Criteria criteria = comparison.Comparison.ToCriteria().Type;
 
                 // BETWEEN needs two values, so Expression1 and Expression2 become the lower and
                 // upper operands of a two-value row.
@@ -211,7 +211,7 @@ namespace DashboardTreeBuilder
                         FieldModel = tileField,
                         VarTreeView = leftOperand,
                         VarTreeView2 = rightOperand,
-                        Comparison = comparison.Comparison.TranslateDescriptionOperatorForUI()
+                        Comparison = comparison.Comparison.ToCriteria()
                     };
 
                     DatabaseObjectModel baseObject = new DatabaseObjectModel
@@ -258,7 +258,7 @@ namespace DashboardTreeBuilder
                             ParentId = parentId,
                             Id = Guid.NewGuid().ToString(),
                             FieldModel = tileField,
-                            Comparison = comparison.Comparison.TranslateDescriptionOperatorForUI()
+                            Comparison = comparison.Comparison.ToCriteria()
                         },
                         AvailableVariables = allVariablesList,
                         LocalVariables = localVariablesList
@@ -282,7 +282,7 @@ namespace DashboardTreeBuilder
                         Id = Guid.NewGuid().ToString(),
                         FieldModel = tileField,
                         VarTreeView = leftOperand,
-                        Comparison = comparison.Comparison.TranslateDescriptionOperatorForUI()
+                        Comparison = comparison.Comparison.ToCriteria()
                     },
                     Variables = allVariablesList,
                     LocalVariables = localVariablesList
