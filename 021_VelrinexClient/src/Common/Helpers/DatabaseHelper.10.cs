@@ -57,7 +57,7 @@ public abstract partial class DatabaseHelper
         filter.Comparisons.Add(typeName.ToName());
         filter.Comparisons.Add(new cFilterComparison(nameof(DbSettingTableObject.DashboardName), eFieldComparison.Equal, widgetName));
 
-        await table.OpenAsync(filter, null);
+        await table.Open(filter, null);
 
         // The fresh list replaces any cached entry for this dashboard and type, including an empty
         // result.

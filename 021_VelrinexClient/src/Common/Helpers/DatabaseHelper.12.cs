@@ -27,8 +27,8 @@ namespace Velrinex.Client.Common.Helpers
                 var orderBy = new cOrderBy();
                 // Rows come back sorted by design name; the order of the returned pairs follows
                 // it.
-                orderBy.Add(new cOrderByField(cMdListDesigns.LblListDesignName, true));
-                await dataTable.OpenDataSetAsync(null, orderBy, null);
+                orderBy.OrderByFields.Add(new cOrderByField(cMdListDesigns.LblListDesignName, true));
+                await dataTable.Open(null, orderBy, null);
             }
             catch (Exception ex)
             {
@@ -38,7 +38,7 @@ namespace Velrinex.Client.Common.Helpers
             // If opening the data set throws, the error is only logged and whatever rows the table
             // holds are returned, so callers may get an empty sequence instead of an exception.
             // Item1 is the design name and Item2 its guid.
-            return dataTable.Rows().Select(p => new Tuple<string, string>(p.GetString(cMdListDesigns.LblListDesignName), p.GetString(cMdListDesigns.ListDesignGuid)));
+            return dataTable.Rows.Select(p => new Tuple<string, string>(p.GetString(cMdListDesigns.LblListDesignName), p.GetString(cMdListDesigns.ListDesignGuid)));
         }
 
         public static async Task<IEnumerable<KeyValuePair<string, List<DatabaseObjectWithGroupModel>>>> GetDatabaseObjectWithGroupInfosAsync(IServerConnector connector, bool groupItemsOrdered = true, bool emptyGroupsAllowed = true)
@@ -56,8 +56,8 @@ namespace Velrinex.Client.Common.Helpers
         public static async Task<SettingObjectModel> GetDataSetAsync(IServerConnector connector, string selectedDatabaseObjectName, string selectedListDesignGuid)
         {
             var s = new OpenDataSetMethodWithResult<SettingObjectModel>(connector, selectedDatabaseObjectName, selectedListDesignGuid);
-            await connector.ExecuteMethodsAsync(new IServerMethod[] { s });
-            // Result is read only after ExecuteMethodsAsync has finished running the method on the
+            await connector.ExecuteAsync(new IServerMethod[] { s });
+            // Result is read only after ExecuteAsync has finished running the method on the
             // connector.
             return s.Result;
         }

@@ -19,7 +19,7 @@ namespace Velrinex.Client.Common.Helpers
             // The server method is executed before Result is read; Result is whatever the server
             // call stored for this object and filter name.
             OpenDataSetMethodWithResult<cFilter> openDataSetMethod = new OpenDataSetMethodWithResult<cFilter>(connector, selectedDatabaseObjectName, filterName);
-            await connector.ExecuteServerMethodsAsync(new IServerMethod[] { openDataSetMethod });
+            await connector.ExecuteAsync(new IServerMethod[] { openDataSetMethod });
             return openDataSetMethod.Result;
         }
 
@@ -46,7 +46,7 @@ namespace Velrinex.Client.Common.Helpers
 
                 ServerConnectorDataTable dataTable = new ServerConnectorDataTable(connector, "cuc_Formulare", fieldNames);
                 cFilter filter = new cFilter();
-                filter.Comparisons.Add(new cFilterComparison("DatabaseObjectField", eFieldComparison.Equal, connector.GetDatabaseObjectId(selectedDatabaseObjectName)));
+                filter.Comparisons.Add(new cFilterComparison("DatabaseObjectField", eFieldComparison.Equal, connector.GetDatabaseObjectGUID(selectedDatabaseObjectName)));
                 // The form type decides which layout generation is read, so the same description
                 // can resolve to different rows depending on useFormularV2.
                 filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.NONE, "Typ", eFieldComparison.Equal, useFormularV2 ? "Hauptformular" : "CompFMFrmNetz"));
@@ -54,16 +54,16 @@ namespace Velrinex.Client.Common.Helpers
                 await dataTable.Open(filter);
                 // Only exactly one matching row yields a model; zero rows or several rows with the
                 // same description both give null, and that null is cached too.
-                if (dataTable.DataTable.Rows.Count == 1)
+                if (dataTable.Table.Rows.Count == 1)
                 {
-                    IDataRow row = dataTable.DataTable.Rows[0];
+                    IDataRow row = dataTable.Table.Rows[0];
                     SettingObjectModel todoistObject = new SettingObjectModel();
-                    todoistObject.Name = (string)row["Name"].Value;
-                    todoistObject.Description = (string)row["Beschreibung"].Value;
+                    todoistObject.Name = (string)row["Name"];
+                    todoistObject.Description = (string)row["Beschreibung"];
                     // The setting object name is taken from the description column, not from the
                     // Name column.
-                    todoistObject.SettingObjectName = (string)row["Beschreibung"].Value;
-                    todoistObject.JsonValueString = (string)row["Jsonwert"].Value;
+                    todoistObject.SettingObjectName = (string)row["Beschreibung"];
+                    todoistObject.JsonValueString = (string)row["Jsonwert"];
                     todoistObject.SettingObjectType = SettingType.GRID;
 
                     settingObjectModel = todoistObject;

@@ -33,7 +33,7 @@ namespace Velrinex.Client.Common.Helpers
                 nameof(eHolderVelrinexObjectDesignContentType.FILTER)));
             filter.Comparisons.Add(new cFilterComparison(cVelrinexObjectDesign.cnName, eFieldComparison.Equal, filterName));
             filter.Comparisons.Add(new cFilterComparison(cHolderVelrinexObjectDesign.cnObjectGuid, eFieldComparison.Equal,
-                connector.GetObjectGuid(selectedDatabaseObjectName)));
+                connector.GetDatabaseObjectGUID(selectedDatabaseObjectName)));
 
             cFieldNames fieldNames = new cFieldNames();
             fieldNames.Add(cHolderVelrinexObjectDesign.cnObjectName);
@@ -41,7 +41,7 @@ namespace Velrinex.Client.Common.Helpers
             fieldNames.Add(cHolderVelrinexObjectDesign.cnDesign);
 
             dt = new ServerConnectorDataTable(connector, cHolderVelrinexObjectDesign.TABLENAME, fieldNames);
-            await dt.LoadDataAsync(filter, null);
+            await dt.Open(filter, null);
 
             // Only the first row is read below. If several stored designs match type, name and
             // object, the rest are ignored, and an empty result gives null rather than an empty

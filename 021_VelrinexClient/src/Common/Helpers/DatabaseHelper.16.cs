@@ -29,7 +29,7 @@ namespace Velrinex.Client.Common.Helpers
         {
             // The returned map is keyed by field name, and each value carries the field's type and
             // binary flag.
-            var fields = await connector.GetAllFieldsAsync(objectName);
+            var fields = await connector.GetObjectFields(objectName);
             // Only string fields that are not binary become filter choices; every other field is
             // dropped.
             var list = fields.Where(t => t.Value.Type == cTypes.cTypeString)

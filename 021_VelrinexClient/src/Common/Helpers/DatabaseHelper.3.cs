@@ -373,7 +373,7 @@ namespace Velrinex.Client.Common.Helpers
             var result = new Dictionary<string, List<DatabaseObjectWithGroupModel>>();
 
             var defaultGroupGuid = (await DatabaseHelper.GetDatabaseObjectGroupGuids()).FirstOrDefault();
-            if (connector.IsOnline)
+            if (!connector.IsOffline)
             {
                 var databaseResult = await Constants.CENTRALSERVERCONNECTOR.ExecuteSqlAsync("SELECT DISTINCT (NAME), GUID, TABLE_OBJECTTYPE, OBJECTGROUPGUIDS, TABLENAME FROM NBSS_DATABASEOBJECT WHERE HIDDEN=0", new DynamicQueryParameters(), true);
 

@@ -33,9 +33,9 @@ namespace Velrinex.Client.Common.Helpers
 			var filter = new Database.cFilter();
 			filter.Comparisons.Add(new Database.cFilterComparison(WG_Const.cIBISFieldname, Velrinex.Types.eFieldComparison.Unequal, "T"));
 			filter.Comparisons.Add(new Database.cFilterComparison(Velrinex.Types.eFieldConjunction.AND, WG_Const.cFRANCHISEFieldname, Velrinex.Types.eFieldComparison.Unequal, "9"));
-			await dt.TransferData(filter);
+			await dt.Open(filter);
 
-			return ((IEnumerable<IDataRow>)dt.DataTable.Rows).Select(row => new Tuple<string, string>(row[WG_Const.cProjektFieldname].ToString(), row["FRANCHISE"].ToString()));
+			return ((IEnumerable<IDataRow>)dt.Table.Rows).Select(row => new Tuple<string, string>(row[WG_Const.cProjektFieldname].ToString(), row["FRANCHISE"].ToString()));
 		}
 
 		/// <summary>

@@ -32,8 +32,8 @@ namespace Velrinex.Client.Common.Helpers
     {
         private static readonly Type DatabaseType = typeof(DatabaseHelper);
 
-        public static IServerConnector Connector => ServerProxy.Global;
-        public static bool IsOffline => Connector.State == ProxyState.Offline;
+        public static IServerConnector Connector => Velrinex.Client.Common.ServerConnector.ServerConnector.CurrentConnector;
+        public static bool IsOffline => Connector.IsOffline;
 
         /// <summary>
         /// The user name for "#CIS_user#", fetched from the server once and kept for the process.
