@@ -72,7 +72,7 @@ namespace DataLoading
           && File.Exists(dataTable.Fields[cCheckOutPathField].ValueString))
         {
           localPath = dataTable.Fields[cCheckOutPathField].ValueString;
-          OpenLocalFile(localPath);
+          DocumentManagement.StartProcess(localPath);
           return localPath;
         }
 
@@ -158,14 +158,6 @@ namespace DataLoading
 
       // Reached only when the prompt returns neither Yes nor No.
       return string.Empty;
-    }
-
-    /// <summary>
-    /// Opens a local file with the program the system associates with it.
-    /// </summary>
-    private static void OpenLocalFile(string path)
-    {
-      System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(path) { UseShellExecute = true });
     }
   }
 }

@@ -17,27 +17,6 @@ namespace DataLoading
     internal partial class DataLoader
     {
         [StructLayout(LayoutKind.Auto)]
-        private partial struct DocumentOpenStateMachine : IAsyncStateMachine
-        {
-            [DebuggerHidden]
-            void IAsyncStateMachine.SetStateMachine(IAsyncStateMachine stateMachine)
-            {
-                Builder.SetStateMachine(stateMachine);
-            }
-
-            internal static bool IsResultMissing()
-            {
-                // Null means no result has been stored yet.
-                return pendingResult == null;
-            }
-
-            internal static object GetPendingResult()
-            {
-                return pendingResult;
-            }
-        }
-
-        [StructLayout(LayoutKind.Auto)]
         private struct ServerTableLoadStateMachine : IAsyncStateMachine
         {
             public int state;
@@ -288,34 +267,6 @@ namespace DataLoading
             {
                 builder.SetStateMachine(stateMachine);
             }
-        }
-
-        [StructLayout(LayoutKind.Auto)]
-        private partial struct DownloadDocumentStateMachine : IAsyncStateMachine
-        {
-            public int State;
-
-            public AsyncTaskMethodBuilder<string> Builder;
-
-            public string objName;
-
-            public DataLoader Owner;
-
-            public string guid;
-
-            public DocumentManagement.OpenDocumentDownloadType downloadType;
-
-            public bool forceExternalProcess;
-
-            private string localPath;
-
-            private StringCollection clipboardFiles;
-
-            private List<string>.Enumerator guidEnumerator;
-
-            private TaskAwaiter<string> pendingAwaiter;
-
-            private static object pendingSignal;
         }
     }
 }

@@ -255,9 +255,9 @@ namespace Velrinex.Client.Windows.Controls
 
         public static void StartProcess(String fileName)
         {
-            // This passes the name straight to Process.Start, with no arguments and no working
-            // directory.
-            Process.Start(fileName);
+            // This passes the name to the shell, with no arguments and no working directory, so a
+            // document opens in the program associated with it.
+            Process.Start(new ProcessStartInfo(fileName) { UseShellExecute = true });
         }   
     }
 }
