@@ -64,7 +64,7 @@ namespace DataLoading
 
                 await table.Open(filter);
 
-                if (table.Count <= 0)
+                if (table.RowCount <= 0)
                 {
                     Velrinex.Client.VelrinexMessageBox.Show(InputBindings.Backup, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                     return;
@@ -82,12 +82,12 @@ namespace DataLoading
 
                 // No linked record ends the method silently, unlike the empty first load, which
                 // shows a message.
-                if (resultTable.Count <= 0)
+                if (resultTable.RowCount <= 0)
                 {
                     return;
                 }
 
-                string resultId = resultTable.Fields[SingletonHolder635.GetString(172076)].Value;
+                string resultId = resultTable.Fields[SingletonHolder635.GetString(172076)].ValueString;
                 Guid id = new Guid(table.Fields[SingletonHolder635.GetString(17552)].Value.ToString());
 
                 // The comparison is case-sensitive, so the id is upper-cased to match how the
