@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Extensions;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.PropertyGrid;
 using Velrinex.Client.Windows.Helpers;
@@ -272,8 +273,8 @@ namespace PropertyGridOptions
 			var optionFilter = new cFilter();
 			// Selected option IDs are compared as strings against PositionGuid in the related
 			// class's table.
-			object selectedIds = selectionTable.Rows.Select( r => r[ SelectionField ] + "" ).ToInFilterValue( _serverConnector );
-			if ( !selectedIds.IsEmptyFilterValue( _serverConnector ) )
+			object selectedIds = selectionTable.Rows.Select( r => r[ SelectionField ] + "" ).ToInOperator( _serverConnector );
+			if ( !selectedIds.IsInFilterEmpty( _serverConnector ) )
 				optionFilter.Comparisons.Add( new cFilterComparison( "PositionGuid", eFieldComparison.In, selectedIds ) );
 
 			await optionTable.Open( optionFilter );
@@ -283,9 +284,9 @@ namespace PropertyGridOptions
 
 			foreach ( var option in optionTable.Rows.Select( r => new OptionValues
 			{
-				ValueID = r[ "PositionGuid" ] + "",
-				Text = r[ _displayFieldName ] + "",
-				Selected = r[ _displayFieldName ] + ""
+				GUID = r[ "PositionGuid" ] + "",
+				Name = r[ _displayFieldName ] + "",
+				Value = r[ _displayFieldName ] + ""
 			} ) )
 			{
 				result.Add( option );
@@ -386,7 +387,7 @@ namespace PropertyGridOptions
 				Task.Run( async () => await table.Open( filter ) ).Wait();
 
 				if ( table.RowCount > 0 )
-					rq = table.FirstRow.GetField( strFieldName ).Value;
+					rq = table.Fields[ strFieldName ].Value;
 
 				return rq;
 			}
@@ -499,7 +500,7 @@ namespace PropertyGridOptions
 			objRecordGuids.Name = "SelectedRecordGuids";
 			// The selected record GUIDs are sent as one joined string. An empty selection sends an
 			// empty list.
-			objRecordGuids.Value = recordGuids.Select(x => x.ValueID).Join();
+			objRecordGuids.Value = recordGuids.Select(x => x.GUID).Join();
 			objParams.Add(objRecordGuids);
 
 
