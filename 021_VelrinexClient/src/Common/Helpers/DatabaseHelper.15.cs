@@ -84,8 +84,8 @@ namespace Velrinex.Client.Common.Helpers
                 {
                     usedVariableModel = new UsedVariableModel
                     {
-                        Object = variableModel.Variable,
-                        Field = comparison.FieldName,
+                        SelectedObject = variableModel.Variable,
+                        FieldName = comparison.FieldName,
                         DisplayField = cWithDisplayField.DisplayField,
                         DisplayValue = cWithDisplayField.DisplayValue
                     };
@@ -94,8 +94,8 @@ namespace Velrinex.Client.Common.Helpers
                 {
                     usedVariableModel = new UsedVariableModel
                     {
-                        Object = variableModel.Variable,
-                        Field = comparison.FieldName
+                        SelectedObject = variableModel.Variable,
+                        FieldName = comparison.FieldName
                     };
                 }
 

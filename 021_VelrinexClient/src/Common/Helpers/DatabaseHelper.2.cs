@@ -248,8 +248,8 @@ namespace Velrinex.Client.Common.Helpers
             // With a null originalFilter the filter is passed through and both variable lists stay
             // null. Callers must handle null lists, not empty ones.
             FinalFilterWithVariablesModel result = new FinalFilterWithVariablesModel();
-            result.filter = originalFilter;
-            result.variables = null;
+            result.Filter = originalFilter;
+            result.UsedVariables = null;
             result.dashboardVariables = null;
             if (originalFilter != null)
             {

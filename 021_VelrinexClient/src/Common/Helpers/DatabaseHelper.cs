@@ -212,7 +212,7 @@ namespace Velrinex.Client.Common.Helpers
                     continue;
                 }
 
-                cFilter usedFilter = wrapper.Value;
+                cFilter usedFilter = wrapper.Filter;
                 // With ignoreFieldValue set, settings that contain subfilters are kept as well.
                 // The numeric access ID serves as the identifier.
                 if (ignoreFieldValue || !ContainsSubfilter(usedFilter))
@@ -247,7 +247,7 @@ namespace Velrinex.Client.Common.Helpers
                     continue;
                 }
 
-                cFilter usedFilter = wrapper.Value;
+                cFilter usedFilter = wrapper.Filter;
                 // This variant keeps only settings that contain a subfilter. It uses the access
                 // name as both name and identifier.
                 if (ContainsSubfilter(usedFilter))
@@ -291,8 +291,8 @@ namespace Velrinex.Client.Common.Helpers
                             {
                                 variables.Add(new UsedVariableModel
                                 {
-                                    Value = (string)comparison.ComparisonValue,
-                                    Table = comparison.FieldName
+                                    VariableName = (string)comparison.ComparisonValue,
+                                    FieldName = comparison.FieldName
                                 });
                                 filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, comparison.ComparisonValue));
                             }
@@ -331,7 +331,7 @@ namespace Velrinex.Client.Common.Helpers
                 }
             }
 
-            return new FinalFilterWithVariablesModel(filterTmp, variables);
+            return new FinalFilterWithVariablesModel { Filter = filterTmp, UsedVariables = variables };
         }
 
         private static void CollectSubfilterVariables(ICollection<UsedVariableModel> usedVariables, cFilterComparison comparison, IEnumerable<DashboardVariableWithValueModel> dashboardVariables, cFilter filterTmp, cFilterComparison fieldComparison)
@@ -339,14 +339,14 @@ namespace Velrinex.Client.Common.Helpers
             var subcomp = (CSubfilterComparison)comparison;
             usedVariables.Add(new UsedVariableModel
             {
-                Value = subcomp.Variable,
-                Table = subcomp.FieldName
+                VariableName = subcomp.Variable,
+                FieldName = subcomp.FieldName
             });
             // The subfilter is added only when the named variable holds a saved setting whose JSON
             // parses. The variable is recorded in either case.
             if (dashboardVariables.SingleOrDefault(x => x.Variable == subcomp.Variable)?.GlobalVariable is SettingObjectModel settingObject && JsonConvert.DeserializeObject<FilterWrapper>(settingObject.Value) is { } filterWrapper)
             {
-                filterTmp.Comparisons.Add(new CSubfilterComparison(fieldComparison.FieldName, filterWrapper.Value, subcomp.Variable, subcomp.Condition));
+                filterTmp.Comparisons.Add(new CSubfilterComparison(fieldComparison.FieldName, filterWrapper.Filter, subcomp.Variable, subcomp.Condition));
             }
         }
 
@@ -409,7 +409,7 @@ namespace Velrinex.Client.Common.Helpers
                                             if (globalValue == null)
                                                 usedVariableNames.Add(new UsedVariableModel
                                                 {
-                                                    Value = str,
+                                                    VariableName = str,
                                                     Order = usedVariableNames.Count
                                                 });
 
@@ -606,9 +606,9 @@ namespace Velrinex.Client.Common.Helpers
                                     {
                                         FilterWrapper filterWrapper = JsonConvert.DeserializeObject<FilterWrapper>(((SettingObjectModel)settingObject.GlobalVariable).Value);
                                         // filterWrapper.Value must not be null, or GetType throws.
-                                        if (filterWrapper != null && filterWrapper.Value.GetType() == typeof(cFilter))
+                                        if (filterWrapper != null && filterWrapper.Filter.GetType() == typeof(cFilter))
                                         {
-                                            subComparison = new CSubfilterComparison(subComparison.FieldName, filterWrapper.Value, cFilterName, subComparison.Condition);
+                                            subComparison = new CSubfilterComparison(subComparison.FieldName, filterWrapper.Filter, cFilterName, subComparison.Condition);
                                         }
                                         switch (subComparison)
                                         {
@@ -622,7 +622,7 @@ namespace Velrinex.Client.Common.Helpers
                                                 if (vari == (string)subComparison.ComparisonValue)
                                                     usedVariableNames.Add(new UsedVariableModel
                                                     {
-                                                        Value = vari,
+                                                        VariableName = vari,
                                                         Order = usedVariableNames.Count
                                                     });
                                                 break;
@@ -653,8 +653,8 @@ namespace Velrinex.Client.Common.Helpers
                                         if (condition.Contains("%") && !condition.StartsWith("A(") && !condition.StartsWith("C("))
                                             usedVariableNames.Add(new UsedVariableModel
                                             {
-                                                Value = condition,
-                                                Table = subComparison.FieldName,
+                                                VariableName = condition,
+                                                FieldName = subComparison.FieldName,
                                                 Order = usedVariableNames.Count
                                             });
                                     }
@@ -710,8 +710,8 @@ namespace Velrinex.Client.Common.Helpers
                                                 if (subComparison is CSubfilterComparison)
                                                     usedVariableNames.Add(new UsedVariableModel
                                                     {
-                                                        Value = (string)cond,
-                                                        Table = subComparison.FieldName,
+                                                        VariableName = (string)cond,
+                                                        FieldName = subComparison.FieldName,
                                                         Order = usedVariableNames.Count
                                                     });
                                                 break;
@@ -923,7 +923,7 @@ namespace Velrinex.Client.Common.Helpers
                                 var subcomp = (CSubfilterComparison)comparison;
                                 if (variables.SingleOrDefault(x => x.Variable == subcomp.Variable)?.GlobalVariable is SettingObjectModel settingObject && JsonConvert.DeserializeObject<FilterWrapper>(settingObject.Value) is { } filterWrapper)
                                 {
-                                    filterTmp.Comparisons.Add(new CSubfilterComparison(subcomp.Field, filterWrapper.Value, subcomp.Variable, subcomp.Condition));
+                                    filterTmp.Comparisons.Add(new CSubfilterComparison(subcomp.Field, filterWrapper.Filter, subcomp.Variable, subcomp.Condition));
                                 }
                                 break;
                             }
