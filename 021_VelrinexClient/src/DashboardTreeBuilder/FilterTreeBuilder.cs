@@ -121,9 +121,9 @@ namespace DashboardTreeBuilder
 
                     allNetsins.Add(new TreeViewSubfilterViewModel
                     {
-                        AvailableVariables = allVariablesList,
+                        AllVariables = allVariablesList,
                         LocalVariables = localVariablesList,
-                        Subfilter = new TreeViewSubfilterModel()
+                        RowModel = new TreeViewSubfilterModel()
                         {
                             Id = Guid.NewGuid().ToString(),
                             ParentId = parentId
@@ -194,7 +194,7 @@ namespace DashboardTreeBuilder
                 {
                     // Looks up the field on the vm's base object through vm.Connector, not through
                     // the connector argument. Nested levels use the same object as the top level.
-                    result = await vm.Connector.GetObjectByName(vm.SelectedDatabaseObject.Name, comparison.FieldName, null);
+                    result = await vm.Connector.GetFieldInDatabaseObject(vm.SelectedDatabaseObject.Name, comparison.FieldName, null);
                 }
 
                 TileFieldModel tileField = new TileFieldModel(result, 0);
@@ -206,12 +206,12 @@ namespace DashboardTreeBuilder
                 {
                     var treeViewFieldWithValue2Model = new TreeViewFieldWithValue2Model
                     {
-                        ParentID = parentId,
-                        ID = Guid.NewGuid().ToString(),
-                        FieldModel = tileField,
-                        VarTreeView = leftOperand,
-                        VarTreeView2 = rightOperand,
-                        Comparison = comparison.Comparison.ToCriteria()
+                        ParentId = parentId,
+                        Id = Guid.NewGuid().ToString(),
+                        SelectedField = tileField,
+                        FieldValue = leftOperand,
+                        FieldValue2 = rightOperand,
+                        Criteria = comparison.Comparison.ToCriteria()
                     };
 
                     DatabaseObjectModel baseObject = new DatabaseObjectModel
@@ -225,16 +225,16 @@ namespace DashboardTreeBuilder
 
                     var treeViewFieldWithValue2ViewModel = comparisonWithDisplayField == null ? (new TreeViewFieldWithValue2ViewModel
                     {
-                        TreeViewRowModel = treeViewFieldWithValue2Model,
-                        Variables = allVariablesList,
+                        RowModel = treeViewFieldWithValue2Model,
+                        AllVariables = allVariablesList,
                         LocalVariables = localVariablesList,
                         Connector = connector
                     }) : (new TreeViewFieldWithValue2ModelWithVarTreeViewViewModel
                     {
                         Connector = connector,
-                        TreeViewRowModel = new TreeViewFieldWithValue2ModelWithVarTreeView((TreeViewRowModel)treeViewFieldWithValue2Model),
-                        Variables = allVariablesList,
-                        BaseObjectModel = baseObject,
+                        RowModel = new TreeViewFieldWithValue2ModelWithVarTreeView((TreeViewRowModel)treeViewFieldWithValue2Model),
+                        AllVariables = allVariablesList,
+                        SelectedDatabaseObject = baseObject,
                         LocalVariables = localVariablesList
                     });
 
@@ -257,10 +257,10 @@ namespace DashboardTreeBuilder
                         {
                             ParentId = parentId,
                             Id = Guid.NewGuid().ToString(),
-                            FieldModel = tileField,
-                            Comparison = comparison.Comparison.ToCriteria()
+                            SelectedField = tileField,
+                            Criteria = comparison.Comparison.ToCriteria()
                         },
-                        AvailableVariables = allVariablesList,
+                        AllVariables = allVariablesList,
                         LocalVariables = localVariablesList
                     });
 
@@ -272,19 +272,19 @@ namespace DashboardTreeBuilder
                 var treeViewFieldViewModel = new TreeViewFieldViewModel()
                 {
                     Connector = connector,
-                    BaseObjectModel = new DatabaseObjectModel
+                    SelectedDatabaseObject = new DatabaseObjectModel
                     {
                         Name = baseObjectName
                     },
-                    TreeViewRowModel = new TreeViewFieldModel()
+                    RowModel = new TreeViewFieldModel()
                     {
                         ParentId = parentId,
                         Id = Guid.NewGuid().ToString(),
-                        FieldModel = tileField,
-                        VarTreeView = leftOperand,
-                        Comparison = comparison.Comparison.ToCriteria()
+                        SelectedField = tileField,
+                        FieldValue = leftOperand,
+                        Criteria = comparison.Comparison.ToCriteria()
                     },
-                    Variables = allVariablesList,
+                    AllVariables = allVariablesList,
                     LocalVariables = localVariablesList
                 };
 
@@ -302,35 +302,35 @@ namespace DashboardTreeBuilder
                 cField displayField = null;
                 cField shownField = fieldComparisonWithDisplayField.DisplayField;
 
-                if (shownField?.ObjectName != null)
+                if (shownField != null && fieldComparisonWithDisplayField.SelectedObject != null)
                 {
                     // If the lookup finds nothing, TileField stays null below and the row is still
                     // added.
-                    displayField = await connector.GetFieldByName(vm.SelectedDatabaseObject.Name, shownField.Name);
+                    displayField = await connector.GetFieldInDatabaseObject(vm.SelectedDatabaseObject.Name, shownField.Name);
                 }
 
                 var treeViewFieldWithVarTreeViewViewModel = new TreeViewFieldWithVarTreeViewViewModel
                 {
                     Connector = connector,
-                    BaseObjectModel = new DatabaseObjectModel
+                    SelectedDatabaseObject = new DatabaseObjectModel
                     {
                         Name = baseObjectName
                     },
-                    TreeViewRowModel = new TreeViewFieldModelWithVarTreeView((TreeViewRowModel)treeViewFieldViewModel.TreeViewRowModel),
-                    TileField = displayField != null ? new TileFieldViewModel
+                    RowModel = new TreeViewFieldModelWithVarTreeView((TreeViewRowModel)treeViewFieldViewModel.RowModel),
+                    VariableDisplayField = displayField != null ? new TileFieldViewModel
                     {
                         Connector = connector,
                         TileFieldModel = new TileFieldModel(displayField, 0),
-                        BaseObjectModel = new DatabaseObjectModel
+                        BaseDatabaseObjectModel = new DatabaseObjectModel
                         {
-                            Name = fieldComparisonWithDisplayField.Expression1OwnerObjectName
+                            Name = fieldComparisonWithDisplayField.SelectedObject
                         }
                     } : null,
-                    ObjectNameTileFieldIsOn = new DatabaseObjectModel
+                    SelectedObjectModel = new DatabaseObjectModel
                     {
-                        Name = fieldComparisonWithDisplayField.Expression1OwnerObjectName
+                        Name = fieldComparisonWithDisplayField.SelectedObject
                     },
-                    Variables = allVariablesList,
+                    AllVariables = allVariablesList,
                     LocalVariables = localVariablesList
                 };
 

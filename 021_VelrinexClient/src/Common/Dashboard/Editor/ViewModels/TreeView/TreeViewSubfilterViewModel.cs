@@ -37,5 +37,11 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
                     return newVar;
                 }));
         }
+
+        /// <summary>
+        /// The dashboard variable whose saved filter this row stands for (the subfilter comparison's
+        /// variable, set when a filter is turned into rows).
+        /// </summary>
+        public DashboardVariableViewModel Variable { get; set; }
     }
 }
