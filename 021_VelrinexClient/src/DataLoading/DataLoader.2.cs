@@ -13,7 +13,7 @@ namespace DataLoading
         {
             // Only an explicit Yes proceeds; No, Cancel or closing the box leaves the server data
             // untouched.
-            if (Velrinex.Client.VelrinexMessageBox.Show(VelrinexLangConstants.CancelEditQuestion, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
+            if (Velrinex.Client.VelrinexMessageBox.Show(Velrinex.Client.Windows.Controls.Properties.Resources.CancelEditQuestion, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
                 return;
 
             cFields fields = new cFields();

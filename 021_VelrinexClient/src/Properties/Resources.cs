@@ -58,6 +58,7 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string DocumentChangedQuestion => ResourceManager.GetString("DocumentChangedQuestion");
         internal static string DocumentChangedYes => ResourceManager.GetString("DocumentChangedYes");
         internal static string DocumentChangedNo => ResourceManager.GetString("DocumentChangedNo");
+        internal static string CancelEditQuestion => ResourceManager.GetString("CancelEditQuestion");
         internal static string DocumentNotChanged => ResourceManager.GetString("DocumentNotChanged");
         internal static string DocumentNotFound => ResourceManager.GetString("DocumentNotFound");
         internal static string CreateFilterErr => ResourceManager.GetString("CreateFilterErr");
