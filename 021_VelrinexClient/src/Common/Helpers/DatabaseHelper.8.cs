@@ -51,15 +51,15 @@ namespace Velrinex.Client.Common.Helpers
 			// Merke genutzte Variablen für die zu filternde Spalte
 			//
 			if (comparison is CFilterComparisonWithDisplayField displayComparison)
-			    usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue.GetVariableNameWithoutBraces(), PropertyName = comparison.FieldName, UseValue = displayComparison.UseValue, DisplayPropertyName = displayComparison.DisplayFieldName });
+			    usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue.Name, PropertyName = comparison.FieldName, UseValue = displayComparison.UseValue, DisplayPropertyName = displayComparison.DisplayFieldName });
 			else
-			    usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue.GetVariableNameWithoutBraces(), PropertyName = comparison.FieldName });
+			    usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue.Name, PropertyName = comparison.FieldName });
 
 			if (dashboardValue2 != null)
 			    if (comparison is CFilterComparisonWithDisplayField displayComparison2)
-			        usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue2.GetVariableNameWithoutBraces(), PropertyName = comparison.FieldName, UseValue = displayComparison2.UseValue, DisplayPropertyName = displayComparison2.DisplayFieldName });
+			        usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue2.Name, PropertyName = comparison.FieldName, UseValue = displayComparison2.UseValue, DisplayPropertyName = displayComparison2.DisplayFieldName });
 			    else
-			        usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue2.GetVariableNameWithoutBraces(), PropertyName = comparison.FieldName });
+			        usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue2.Name, PropertyName = comparison.FieldName });
 
 			// A checkbox variable is filtered by its boolean value only and never goes through
 			// server resolution; dashboardValue2 is recorded above but not used in the comparison.
@@ -75,7 +75,7 @@ namespace Velrinex.Client.Common.Helpers
 
 			// The "VARIABLE_NAME" variable with a value is used as it stands and skips server
 			// resolution.
-			if (string.Equals(dashboardValue.GetVariableNameWithoutBraces(), "VARIABLE_NAME") && dashboardValue.Value != null)
+			if (string.Equals(dashboardValue.Name, "VARIABLE_NAME") && dashboardValue.Value != null)
 			{
 			    VariableCFilterComparison f = new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, dashboardValue.Value);
 			    f.ComparisonValue2 = dashboardValue2?.RawValue;
