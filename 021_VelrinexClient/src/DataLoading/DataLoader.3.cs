@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using DevExpress.Xpf.Core;
+using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Database;
@@ -56,14 +57,14 @@ namespace DataLoading
 
             try
             {
-                ServerConnectorDataTable table = new ServerConnectorDataTable(Resources, mainWindow.TableName);
+                ServerConnectorDataTable table = new ServerConnectorDataTable(Connector, mainWindow.TableName);
 
                 cFilter filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison(SingletonHolder635.GetString(17076), eFieldComparison.Equal, mainWindow.GetSelectedId(null)));
 
                 await table.Open(filter);
 
-                if (table.Count <= 0)
+                if (table.RowCount <= 0)
                 {
                     Velrinex.Client.VelrinexMessageBox.Show(InputBindings.Backup, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                     return;
@@ -72,7 +73,7 @@ namespace DataLoading
                 cFieldNames fieldNames = new cFieldNames();
                 fieldNames.Add(SingletonHolder635.GetString(172076));
 
-                ServerConnectorDataTable resultTable = new ServerConnectorDataTable(Resources, SingletonHolder635.GetString(168554), fieldNames);
+                ServerConnectorDataTable resultTable = new ServerConnectorDataTable(Connector, SingletonHolder635.GetString(168554), fieldNames);
 
                 filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison(SingletonHolder635.GetString(17076), eFieldComparison.Equal, table.Fields[SingletonHolder635.GetString(76888)].Value));
@@ -81,12 +82,12 @@ namespace DataLoading
 
                 // No linked record ends the method silently, unlike the empty first load, which
                 // shows a message.
-                if (resultTable.Count <= 0)
+                if (resultTable.RowCount <= 0)
                 {
                     return;
                 }
 
-                string resultId = resultTable.Fields[SingletonHolder635.GetString(172076)].Value;
+                string resultId = resultTable.Fields[SingletonHolder635.GetString(172076)].ValueString;
                 Guid id = new Guid(table.Fields[SingletonHolder635.GetString(17552)].Value.ToString());
 
                 // The comparison is case-sensitive, so the id is upper-cased to match how the
@@ -115,7 +116,7 @@ namespace DataLoading
                 }
                 catch (Exception ex)
                 {
-                    LogError(ex, SingletonHolder635.GetString(172086));
+                    this.LogError(ex, SingletonHolder635.GetString(172086));
                 }
 
                 // Grid may be null; awaiting a completed task keeps the reload step running.
@@ -124,7 +125,7 @@ namespace DataLoading
             }
             catch (Exception ex)
             {
-                LogError(ex, SingletonHolder635.GetString(172086));
+                this.LogError(ex, SingletonHolder635.GetString(172086));
                 Velrinex.Client.VelrinexMessageBox.Show(SingletonHolder36.Instance01 + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
         }

@@ -57,8 +57,8 @@ namespace DataLoading
       MessageBoxResult result = MessageBoxResult.Yes;
       if (IsDocumentChanged(dataTable.Name))
       {
-        result = Velrinex.Client.VelrinexMessageBox.Show(Properties.Resources.DocumentChangedQuestion, DialogButtons.YesNo, string.Empty, MessageBoxImage.Question, null, null,
-          Properties.Resources.DocumentChangedYes, Properties.Resources.DocumentChangedNo, null, false);
+        result = Velrinex.Client.VelrinexMessageBox.Show(Velrinex.Client.Windows.Controls.Properties.Resources.DocumentChangedQuestion, DialogButtons.YesNo, string.Empty, MessageBoxImage.Question, null, null,
+          Velrinex.Client.Windows.Controls.Properties.Resources.DocumentChangedYes, Velrinex.Client.Windows.Controls.Properties.Resources.DocumentChangedNo, null, false);
       }
 
       string localPath;
@@ -72,7 +72,7 @@ namespace DataLoading
           && File.Exists(dataTable.Fields[cCheckOutPathField].ValueString))
         {
           localPath = dataTable.Fields[cCheckOutPathField].ValueString;
-          OpenLocalFile(localPath);
+          DocumentManagement.StartProcess(localPath);
           return localPath;
         }
 
@@ -82,7 +82,7 @@ namespace DataLoading
         {
           string checkedOutBy = dataTable.Fields[cCheckedOutByField].ValueString;
           string checkedOutAt = dataTable.Fields[cCheckedOutAtField].ValueString;
-          Velrinex.Client.VelrinexMessageBox.Show(string.Format(Properties.Resources.DocumentCheckedOutByOther, checkedOutBy, checkedOutAt).Trim(), DialogButtons.Ok, null, MessageBoxImage.None,
+          Velrinex.Client.VelrinexMessageBox.Show(string.Format(Velrinex.Client.Windows.Controls.Properties.Resources.DocumentCheckedOutByOther, checkedOutBy, checkedOutAt).Trim(), DialogButtons.Ok, null, MessageBoxImage.None,
             null, null, null, null, null, false);
           return localPath;
         }

@@ -1,5 +1,4 @@
 using Velrinex.Client.Common.Dashboard.BusinessLogicLayer.Utility;
-using Velrinex.Client.Common.DataLayer.DataClasses;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Converters;
@@ -9,11 +8,8 @@ using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Client.Controls.Dashboard.Utility;
-using Velrinex.Client.Controls.Dashboard.Variables;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
 using Velrinex.Database;
-using Velrinex.Types.Enumerables;
-using Velrinex.Types.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -77,7 +73,7 @@ namespace Velrinex.Client.Common.Helpers
             if (variableModel != null)
             {
                 DashboardVariableToDefaultValueConverter converter =
-                    await variableModel.ConvertVariableToValue(connector, comparison.FilterType);
+                    await variableModel.ConvertVariableToValue(connector, comparison.FieldName);
 
                 ICollection<UsedVariableModel> objectVariableNames = usedVariableNames;
 
@@ -88,8 +84,8 @@ namespace Velrinex.Client.Common.Helpers
                 {
                     usedVariableModel = new UsedVariableModel
                     {
-                        Object = variableModel.Variable,
-                        Field = comparison.FilterType,
+                        SelectedObject = variableModel.Variable,
+                        FieldName = comparison.FieldName,
                         DisplayField = cWithDisplayField.DisplayField,
                         DisplayValue = cWithDisplayField.DisplayValue
                     };
@@ -98,8 +94,8 @@ namespace Velrinex.Client.Common.Helpers
                 {
                     usedVariableModel = new UsedVariableModel
                     {
-                        Object = variableModel.Variable,
-                        Field = comparison.FilterType
+                        SelectedObject = variableModel.Variable,
+                        FieldName = comparison.FieldName
                     };
                 }
 
@@ -119,7 +115,7 @@ namespace Velrinex.Client.Common.Helpers
 
                     if (boolValue != null)
                     {
-                        filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FilterType, comparison.Operator, boolValue, null));
+                        filterTmp.Comparisons.Add(new VariableCFilterComparison(comparison.FieldName, comparison.Comparison, boolValue, null));
                     }
                 }
 

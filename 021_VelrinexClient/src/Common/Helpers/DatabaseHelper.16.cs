@@ -1,4 +1,3 @@
-using Velrinex.Client.Common.BusinessLogicLayer.BaseClasses;
 using Velrinex.Client.Common.Dashboard.BusinessLogicLayer.Utility;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Database;
@@ -30,7 +29,7 @@ namespace Velrinex.Client.Common.Helpers
         {
             // The returned map is keyed by field name, and each value carries the field's type and
             // binary flag.
-            var fields = await connector.GetAllFieldsAsync(objectName);
+            var fields = await connector.GetObjectFields(objectName);
             // Only string fields that are not binary become filter choices; every other field is
             // dropped.
             var list = fields.Where(t => t.Value.Type == cTypes.cTypeString)

@@ -13,7 +13,6 @@ using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Database;
 using Velrinex.Types;
 using System.Collections.Concurrent;
-using Velrinex.Client.Windows.Controls.ListView.CustomControls.Helpers;
 
 namespace Velrinex.Client.Common.Helpers
 {
@@ -150,11 +149,11 @@ namespace Velrinex.Client.Common.Helpers
             {
                 // Nested filter groups are walked recursively, so fields at any depth are
                 // collected.
-                if (filterComparison.filter != null)
-                    result.AddRange(GetFieldNamesFromFilter(filterComparison.filter));
-                else if (!string.IsNullOrEmpty(filterComparison.fieldName) &&
-                         filterComparison.comparison != Types.eFieldComparison.Between)
-                    result.Add(filterComparison.fieldName);
+                if (filterComparison.Filter != null)
+                    result.AddRange(GetFieldNamesFromFilter(filterComparison.Filter));
+                else if (!string.IsNullOrEmpty(filterComparison.FieldName) &&
+                         filterComparison.Comparison != Types.eFieldComparison.Between)
+                    result.Add(filterComparison.FieldName);
             }
 
             // Distinct removes a field that appears in several comparisons or nested groups.
@@ -249,8 +248,8 @@ namespace Velrinex.Client.Common.Helpers
             // With a null originalFilter the filter is passed through and both variable lists stay
             // null. Callers must handle null lists, not empty ones.
             FinalFilterWithVariablesModel result = new FinalFilterWithVariablesModel();
-            result.filter = originalFilter;
-            result.variables = null;
+            result.Filter = originalFilter;
+            result.UsedVariables = null;
             result.dashboardVariables = null;
             if (originalFilter != null)
             {

@@ -14,10 +14,8 @@ using Velrinex.Client.Common.Grid;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Controls.Dashboard.Controls;
 using Velrinex.Client.Controls.Dashboard.Converters;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Controls.Dashboard.Models.Settings;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
@@ -375,7 +373,7 @@ namespace Velrinex.Client.Common.Helpers
             var result = new Dictionary<string, List<DatabaseObjectWithGroupModel>>();
 
             var defaultGroupGuid = (await DatabaseHelper.GetDatabaseObjectGroupGuids()).FirstOrDefault();
-            if (connector.IsOnline)
+            if (!connector.IsOffline)
             {
                 var databaseResult = await Constants.CENTRALSERVERCONNECTOR.ExecuteSqlAsync("SELECT DISTINCT (NAME), GUID, TABLE_OBJECTTYPE, OBJECTGROUPGUIDS, TABLENAME FROM NBSS_DATABASEOBJECT WHERE HIDDEN=0", new DynamicQueryParameters(), true);
 
@@ -389,10 +387,10 @@ namespace Velrinex.Client.Common.Helpers
                 {
                     var databaseColumnModel = new DatabaseObjectWithGroupModel();
                     var name = row["NAME"] as string ?? row["NAME"]?.ToString();
-                    databaseColumnModel.BeautifyName = name;
+                    databaseColumnModel.Caption = name;
                     if (!string.IsNullOrEmpty(row["TABLENAME"].ToString()))
                     {
-                        databaseColumnModel.DatabaseObjectName = row["TABLENAME"] as string ??
+                        databaseColumnModel.Name = row["TABLENAME"] as string ??
                                                                  row["TABLENAME"]?.ToString();
 
                         var groupGuids = row["OBJECTGROUPGUIDS"] is DBNull ? null : JsonHelper.FromJson<List<string>>(row["OBJECTGROUPGUIDS"].ToString());
@@ -434,7 +432,7 @@ namespace Velrinex.Client.Common.Helpers
                 {
                     foreach (var item in result)
                     {
-                        result[item.Key] = item.Value.OrderBy(x => x.BeautifyName).ToList();
+                        result[item.Key] = item.Value.OrderBy(x => x.Caption).ToList();
                     }
                 }
 
@@ -446,8 +444,8 @@ namespace Velrinex.Client.Common.Helpers
                     foreach (var item in installedTables)
                     {
                         var databaseColumnModel = new DatabaseObjectWithGroupModel();
-                        databaseColumnModel.BeautifyName = IOHelper.GetBeautyName(item);
-                        databaseColumnModel.DatabaseObjectName = item;
+                        databaseColumnModel.Caption = IOHelper.GetBeautyName(item);
+                        databaseColumnModel.Name = item;
                         if (result.ContainsKey("NOP3DF48-B4AD-47FF-B781-88B45A419999"))
                         {
                             result["NOP3DF48-B4AD-47FF-B781-88B45A419999"].Add(databaseColumnModel);
@@ -469,8 +467,8 @@ namespace Velrinex.Client.Common.Helpers
                 foreach (var item in installedTables)
                 {
                     var databaseColumnModel = new DatabaseObjectWithGroupModel();
-                    databaseColumnModel.BeautifyName = IOHelper.GetBeautyName(item);
-                    databaseColumnModel.DatabaseObjectName = item;
+                    databaseColumnModel.Caption = IOHelper.GetBeautyName(item);
+                    databaseColumnModel.Name = item;
                     if (result.ContainsKey("NOP3DF48-B4AD-47FF-B781-88B45A419999"))
                     {
                         result["NOP3DF48-B4AD-47FF-B781-88B45A419999"].Add(databaseColumnModel);

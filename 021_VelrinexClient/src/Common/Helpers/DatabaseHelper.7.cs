@@ -1,5 +1,4 @@
 using Velrinex.Client.Common.Dashboard.BusinessLogicLayer.Utility;
-using Velrinex.Client.Common.DataLayer.ClrAccessLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
@@ -91,7 +90,7 @@ namespace Velrinex.Client.Common.Helpers
                 val2 = await GetDashboardVariableWithValueModelAsync(comparison, comparison.ComparisonValue2, dashboardVariableModels, connector, usedVariableNames, filterTmp);
             }
 
-            var filterElement = new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Operator, val);
+            var filterElement = new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, val);
             filterElement.SecondVariable = val2;
             filterTmp.Comparisons.Add(filterElement);
         }

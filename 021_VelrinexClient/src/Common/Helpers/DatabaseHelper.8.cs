@@ -7,18 +7,12 @@ using System.Windows;
 using Common.Logging;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.Document;
-using Velrinex.Common.DataLayer.Factory.Base;
-using Velrinex.Client.Common.Helper;
-using Velrinex.Client.Common.Helper.AppDataAccess.Base;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.Parsing;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Converters;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
-using Velrinex.Client.Controls.Dashboard.Models.Wrappers.DisplayInformationWrappers;
-using Velrinex.Client.Controls.Dashboard.Models.Wrappers.MemberWrappers;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
 using Velrinex.Database;
 using Velrinex.Types;
@@ -39,9 +33,9 @@ namespace Velrinex.Client.Common.Helpers
 			var filter = new Database.cFilter();
 			filter.Comparisons.Add(new Database.cFilterComparison(WG_Const.cIBISFieldname, Velrinex.Types.eFieldComparison.Unequal, "T"));
 			filter.Comparisons.Add(new Database.cFilterComparison(Velrinex.Types.eFieldConjunction.AND, WG_Const.cFRANCHISEFieldname, Velrinex.Types.eFieldComparison.Unequal, "9"));
-			await dt.TransferData(filter);
+			await dt.Open(filter);
 
-			return ((IEnumerable<IDataRow>)dt.DataTable.Rows).Select(row => new Tuple<string, string>(row[WG_Const.cProjektFieldname].ToString(), row["FRANCHISE"].ToString()));
+			return ((IEnumerable<IDataRow>)dt.Table.Rows).Select(row => new Tuple<string, string>(row[WG_Const.cProjektFieldname].ToString(), row["FRANCHISE"].ToString()));
 		}
 
 		/// <summary>
@@ -57,15 +51,15 @@ namespace Velrinex.Client.Common.Helpers
 			// Merke genutzte Variablen für die zu filternde Spalte
 			//
 			if (comparison is CFilterComparisonWithDisplayField displayComparison)
-			    usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue.GetVariableNameWithoutBraces(), PropertyName = comparison.FieldName, UseValue = displayComparison.UseValue, DisplayPropertyName = displayComparison.DisplayFieldName });
+			    usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue.Name, PropertyName = comparison.FieldName, UseValue = displayComparison.UseValue, DisplayPropertyName = displayComparison.DisplayFieldName });
 			else
-			    usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue.GetVariableNameWithoutBraces(), PropertyName = comparison.FieldName });
+			    usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue.Name, PropertyName = comparison.FieldName });
 
 			if (dashboardValue2 != null)
 			    if (comparison is CFilterComparisonWithDisplayField displayComparison2)
-			        usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue2.GetVariableNameWithoutBraces(), PropertyName = comparison.FieldName, UseValue = displayComparison2.UseValue, DisplayPropertyName = displayComparison2.DisplayFieldName });
+			        usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue2.Name, PropertyName = comparison.FieldName, UseValue = displayComparison2.UseValue, DisplayPropertyName = displayComparison2.DisplayFieldName });
 			    else
-			        usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue2.GetVariableNameWithoutBraces(), PropertyName = comparison.FieldName });
+			        usedVariableNames.Add(new UsedVariableModel { FieldName = dashboardValue2.Name, PropertyName = comparison.FieldName });
 
 			// A checkbox variable is filtered by its boolean value only and never goes through
 			// server resolution; dashboardValue2 is recorded above but not used in the comparison.
@@ -81,10 +75,10 @@ namespace Velrinex.Client.Common.Helpers
 
 			// The "VARIABLE_NAME" variable with a value is used as it stands and skips server
 			// resolution.
-			if (string.Equals(dashboardValue.GetVariableNameWithoutBraces(), "VARIABLE_NAME") && dashboardValue.Value != null)
+			if (string.Equals(dashboardValue.Name, "VARIABLE_NAME") && dashboardValue.Value != null)
 			{
 			    VariableCFilterComparison f = new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, dashboardValue.Value);
-			    f.Value2 = dashboardValue2?.RawValue;
+			    f.ComparisonValue2 = dashboardValue2?.RawValue;
 			    filterTmp.Comparisons.Add(f);
 			    return;
 			}
@@ -97,7 +91,7 @@ namespace Velrinex.Client.Common.Helpers
 
 			VariableCFilterComparison g = new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, dashboardValue.Value);
 			// The second bound takes RawValue, whereas the first bound takes Value.
-			g.Value2 = dashboardValue2?.RawValue;
+			g.ComparisonValue2 = dashboardValue2?.RawValue;
 			filterTmp.Comparisons.Add(g);
 		}
     }
