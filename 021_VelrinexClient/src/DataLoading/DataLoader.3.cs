@@ -31,9 +31,9 @@ namespace DataLoading
                 {
                     BusyIndicator.SetBusy(true);
 
-                    if (input.Text.Trim().Length > 0)
+                    if (input.InputText.Trim().Length > 0)
                     {
-                        tableName = input.Text.Trim();
+                        tableName = input.InputText.Trim();
                     }
                     else
                     {

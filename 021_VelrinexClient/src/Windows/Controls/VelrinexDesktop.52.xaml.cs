@@ -129,7 +129,7 @@ namespace Velrinex.Client.Windows.Controls
 
                             // The dialog's option decides whether the new design is applied right
                             // away. Applying happens after the reload.
-                            if (textInput.IsOptionChecked)
+                            if (textInput.IsChecked)
                             {
                                 ActiveElement.ApplyDesign(false, false);
                             }
@@ -196,7 +196,7 @@ namespace Velrinex.Client.Windows.Controls
                             {
                                 if (await grid.SaveDesign(textInput.InputText.Trim()))
                                 {
-                                    if (textInput.IsOptionChecked)
+                                    if (textInput.IsChecked)
                                     {
                                         grid.ApplyDesign();
                                     }

@@ -141,11 +141,11 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         input.Title = Texts.GetText(EnumTexts.ActionPasswordInputTitle);
 
         // An empty entry is rejected and the dialog stays open with a hint.
-        input.CheckFunction = text => text.Length > 0;
-        input.CheckFailedAction = () => input.InfoMessage(Texts.GetText(EnumTexts.InputEmpty));
+        input.ValidationCriteria = text => text.Length > 0;
+        input.ValidationFailed = () => input.InfoMessage(Texts.GetText(EnumTexts.InputEmpty));
 
         if (input.ShowDialog() == true)
-            return new Tuple<bool, string>(true, input.Text);
+            return new Tuple<bool, string>(true, input.InputText);
 
         // On cancel the result is false with empty text.
         return new Tuple<bool, string>(false, string.Empty);

@@ -39,9 +39,9 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
             // leaves it on.
             BusyIndicator.IsBusy = true;
             // Names are trimmed, so " A " and "A" look up and store the same filter.
-            if (input.Text.Trim().Length <= 0)
+            if (input.InputText.Trim().Length <= 0)
                 return (false, null);
-            guid = input.Text.Trim();
+            guid = input.InputText.Trim();
 
             // The lookup matches block, default-filter flag "1" and name, the same values an
             // insert writes, so a filter saved here is found again on the next save.

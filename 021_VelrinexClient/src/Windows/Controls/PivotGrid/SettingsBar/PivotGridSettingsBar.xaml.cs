@@ -97,13 +97,13 @@ public partial class PivotGridSettingsBar : UserControl
         textInput.ShowDialog();
 
         // A closed dialog, Cancel or a blank or whitespace-only name all count as not saved.
-        if (!textInput.DialogResult.HasValue || !textInput.DialogResult.Value || textInput.Text.Trim().Length == 0)
+        if (!textInput.DialogResult.HasValue || !textInput.DialogResult.Value || textInput.InputText.Trim().Length == 0)
         {
             DialogHelper.Show(Texts.DesignNotSaved, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             return;
         }
 
-        currentDesign.Name = textInput.Text.Trim();
+        currentDesign.Name = textInput.InputText.Trim();
 
         // The selection list is refreshed only when the save reports success, but the new design
         // becomes current either way.
