@@ -158,6 +158,11 @@ namespace DevExpress.Xpf.RichEdit
             {
                 InsertText(position, PlainTextOfRtf(rtfText));
             }
+
+            public void InsertHtmlText(DocumentPosition position, string htmlText)
+            {
+                InsertText(position, PlainTextOfHtml(htmlText));
+            }
         }
     }
 

@@ -543,7 +543,7 @@ namespace Velrinex.Client.Windows.Controls
             // term.
             assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, unassignedFilter));
             assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, UserFieldName, eFieldComparison.Equal, (object)this.Connector.GetActiveUserData().GUID));
-            assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, GroupFieldName, eFieldComparison.Equal, (object)this.Connector.CurrentGroup.RecordGuid));
+            assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, GroupFieldName, eFieldComparison.Equal, (object)this.Connector.GetActiveUserData().ActiveClientGroup));
 
             textFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(assignmentFilter));
 
@@ -805,6 +805,92 @@ namespace Velrinex.Client.Windows.Controls
                 new SelectAllCommand((IRichEditControl)this.richEditControl).Execute();
                 e.Handled = true;
             }
+        }
+
+        /// <summary>
+        /// Gets or sets whether the editor's text was changed since it was loaded or last reset.
+        /// </summary>
+        public bool IsModified
+        {
+            get
+            {
+                return this.richEditControl.Modified;
+            }
+            set
+            {
+                this.richEditControl.Modified = value;
+            }
+        }
+
+        /// <summary>
+        /// Shows or hides the text-module menu above the editor.
+        /// </summary>
+        public bool ShowHeader
+        {
+            get
+            {
+                return this.MenuMain.Visibility == Visibility.Visible;
+            }
+            set
+            {
+                this.MenuMain.Visibility = value ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
+
+        /// <summary>
+        /// Gets whether the text holds no line break.
+        /// </summary>
+        public bool IsSingleLine
+        {
+            get
+            {
+                return this.richEditControl.Text.IndexOfAny(new[] { '\r', '\n' }) < 0;
+            }
+        }
+
+        /// <summary>
+        /// Gets whether the caret stands after the last character.
+        /// </summary>
+        public bool IsCaretAtEnd
+        {
+            get
+            {
+                return this.richEditControl.Document.CaretPosition.ToInt() >= this.richEditControl.Text.Length;
+            }
+        }
+
+        /// <summary>
+        /// The file the document was last saved to as HTML; setting it saves the document there.
+        /// </summary>
+        public string HTMLFileName
+        {
+            get
+            {
+                return this.htmlFileName;
+            }
+            set
+            {
+                this.htmlFileName = value;
+                this.SaveHTML(value);
+            }
+        }
+
+        private string htmlFileName = string.Empty;
+
+        /// <summary>
+        /// Opens an RTF file. Before the editor is loaded its text is held and applied in
+        /// RichEditControl_Loaded, as RtfText does.
+        /// </summary>
+        /// <param name="fileName">Name of the file.</param>
+        public void Open(string fileName)
+        {
+            if (this.richEditControl != null && this.richEditControl.IsLoaded)
+            {
+                this.richEditControl.LoadDocument(fileName, DocumentFormat.Rtf);
+                return;
+            }
+
+            this.RtfText = System.IO.File.ReadAllText(fileName);
         }
     }
 }

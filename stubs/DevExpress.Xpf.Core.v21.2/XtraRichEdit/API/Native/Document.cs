@@ -15,6 +15,9 @@ namespace DevExpress.XtraRichEdit.API.Native
 
         /// <summary>Inserts the text of the RTF at the position.</summary>
         void InsertRtfText(DocumentPosition position, string rtfText);
+
+        /// <summary>Inserts the text of the HTML at the position.</summary>
+        void InsertHtmlText(DocumentPosition position, string htmlText);
     }
 
     /// <summary>A position in the document's text (the number of characters before it).</summary>
