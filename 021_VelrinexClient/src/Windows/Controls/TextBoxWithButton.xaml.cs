@@ -42,6 +42,29 @@ namespace Velrinex.Client.Windows.Controls
         public bool IsReadOnly { get => this.TextBoxInput.IsReadOnly; set => this.TextBoxInput.IsReadOnly = value; }
         public int MaxLength { get => TextBoxInput.MaxLength; set => TextBoxInput.MaxLength = value; }
         public Style Style { get => TextBoxInput.Style; set => TextBoxInput.Style = value; }
+
+        string styleKey;
+        /// <summary>
+        /// The key of the application resource that styles the text box (e.g. the file or directory
+        /// box styles of the detail view).
+        /// </summary>
+        public string StyleKey { get => styleKey; set
+            { styleKey = value;
+                Style = (Style)Application.Current.Resources[value];
+            } }
+
+        bool hideButton;
+        /// <summary>
+        /// Hides the button and the icon for good: no text change shows the icon again.
+        /// </summary>
+        public bool HideButton { get => hideButton; set
+            { hideButton = value;
+                if (value)
+                {
+                    Button.Visibility = Visibility.Collapsed;
+                    ButtonNew.Visibility = Visibility.Collapsed;
+                }
+            } }
         public TextBoxWithButton()
         {
             InitializeComponent();
@@ -91,7 +114,9 @@ namespace Velrinex.Client.Windows.Controls
             TextChangedEventHandler? textChangedEventHandler = TextChanged;
             // Subscribers see the change before the icon visibility is updated.
             textChangedEventHandler?.Invoke(sender, e);
-            if (IsButtonAlwayVisible)
+            if (HideButton)
+                ButtonNew.Visibility = Visibility.Collapsed;
+            else if (IsButtonAlwayVisible)
                 ButtonNew.Visibility = Visibility.Visible;
             else
             {

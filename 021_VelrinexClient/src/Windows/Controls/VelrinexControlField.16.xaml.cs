@@ -52,7 +52,7 @@ namespace Velrinex.Client.Windows.Controls
                         SelectionBoxControl.InputField.TabIndex = TabIndex;
                     break;
                 case VelrinexComboBox:
-                    ComboBoxValue.TextBoxInput.TabIndex = TabIndex;
+                    ComboBoxValue.GetTextBox().TabIndex = TabIndex;
                     break;
                 case CheckBox:
                     break;

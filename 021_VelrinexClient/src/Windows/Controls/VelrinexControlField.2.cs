@@ -65,7 +65,7 @@ namespace Velrinex.Client.Windows.Controls
                     case eControlType.File:
                         return textBoxWithButton.Text;
                     case eControlType.Picture:
-                        return imageViewer.ImageData;
+                        return imageViewer.Base64;
                     case eControlType.Time:
                         // A time that cannot be parsed is logged and read as null instead of
                         // throwing. For example "7:30" parses to 07:30:00 and comes back as the
@@ -183,7 +183,7 @@ namespace Velrinex.Client.Windows.Controls
                             Text = newValue.ToString();
                             break;
                         case eControlType.Picture:
-                            imageViewer.ImageData = newValue;
+                            imageViewer.Base64 = newValue;
                             break;
                         case eControlType.Time:
                             try

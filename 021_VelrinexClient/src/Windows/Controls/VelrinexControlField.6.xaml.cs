@@ -59,9 +59,9 @@ namespace Velrinex.Client.Windows.Controls
             phoneBox.GotFocus += TextBoxValue_GotFocus;
             phoneBox.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
             phoneBox.KeyDown += OnEditorKeyDown;
-            phoneBox.TextBoxGotFocus += OnTextBoxFocusChanged;
-            phoneBox.TextBoxLostFocus += OnTextBoxFocusChanged;
-            phoneBox.MakeCall += OnEditorClicked;
+            phoneBox.MouseDoubleClick += OnTextBoxFocusChanged;
+            phoneBox.GotKeyboardFocus += OnTextBoxFocusChanged;
+            phoneBox.PreviewMouseLeftButtonDown += OnEditorClicked;
             // The phone box becomes the only child of InputField, replacing any earlier input.
             InputField.Child = phoneBox;
             phoneBox.ButtonPhoneClick += PhoneBox_ButtonPhoneClick;

@@ -121,7 +121,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Editable, so free text is allowed besides the value provider's items.
             VelrinexComboBox comboBox = new VelrinexComboBox();
-            comboBox.IsEditable = true;
+            comboBox.Editable = true;
             comboBox.DataContext = DataContext;
             comboBox.ItemsSource = ValueProvider.Items;
             comboBox.Style = (Style)Application.Current.Resources["BasisVelrinexControleField"];
@@ -133,9 +133,9 @@ namespace Velrinex.Client.Windows.Controls
                 ComboBoxValue.GotFocus += TextBoxValue_GotFocus;
                 ComboBoxValue.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
                 ComboBoxValue.SelectionChanged += ComboBoxValue_SelectionChanged;
-                ComboBoxValue.InnerMouseDoubleClick += OnTextBoxFocusChanged;
-                ComboBoxValue.InnerGotKeyboardFocus += OnTextBoxFocusChanged;
-                ComboBoxValue.InnerPreviewMouseLeftButtonDown += OnEditorClicked;
+                ComboBoxValue.MouseDoubleClick += OnTextBoxFocusChanged;
+                ComboBoxValue.GotKeyboardFocus += OnTextBoxFocusChanged;
+                ComboBoxValue.PreviewMouseLeftButtonDown += OnEditorClicked;
             }
 
             ComboBoxValue.BorderThickness = new System.Windows.Thickness(0);
@@ -184,9 +184,9 @@ namespace Velrinex.Client.Windows.Controls
             tb.GotFocus += TextBoxValue_GotFocus;
             tb.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
             tb.KeyDown += OnEditorKeyDown;
-            tb.InnerMouseDoubleClick += OnTextBoxFocusChanged;
-            tb.InnerGotKeyboardFocus += OnTextBoxFocusChanged;
-            tb.InnerPreviewMouseLeftButtonDown += OnEditorClicked;
+            tb.MouseDoubleClick += OnTextBoxFocusChanged;
+            tb.GotKeyboardFocus += OnTextBoxFocusChanged;
+            tb.PreviewMouseLeftButtonDown += OnEditorClicked;
 
             InputField.Child = tb;
             tb.FontFamily = SystemFonts.MessageFontFamily;
