@@ -23,6 +23,11 @@ public class ExchangeMessage {
 
 	public string Subject { get; set; }
 
+	/// <summary>
+	/// The sender's address; empty leaves the sender to the mail server (the account's own address).
+	/// </summary>
+	public string From { get; set; }
+
 	public string Body { get; set; }
 
 	public string BodyPlain { get; set; }

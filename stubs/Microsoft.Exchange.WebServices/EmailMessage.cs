@@ -61,6 +61,9 @@ namespace Microsoft.Exchange.WebServices.Data
 
         public string Subject { get; set; }
 
+        /// <summary>The sender's address; empty leaves the sender to the mail server (the account).</summary>
+        public string From { get; set; }
+
         public MessageBody Body { get; set; }
 
         public EmailAddressCollection ToRecipients { get; } = new EmailAddressCollection();
@@ -112,6 +115,8 @@ namespace Microsoft.Exchange.WebServices.Data
         byte[] ToMime()
         {
             var mime = new MimeMessage { Subject = Subject ?? string.Empty };
+            if (!string.IsNullOrEmpty(From))
+                mime.From.Add(MailboxAddress.Parse(From));
             mime.To.AddRange(ToRecipients.Select(MailboxAddress.Parse));
             mime.Cc.AddRange(CcRecipients.Select(MailboxAddress.Parse));
             mime.Bcc.AddRange(BccRecipients.Select(MailboxAddress.Parse));

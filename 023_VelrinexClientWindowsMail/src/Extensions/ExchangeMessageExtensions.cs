@@ -7,6 +7,7 @@ public static class ExchangeMessageExtensions {
 	public static EmailMessage ToEmailMessage(this ExchangeMessage exchangeMessage) {
 		var email = new EmailMessage(exchangeMessage.Connection.Service);
 		email.Subject = exchangeMessage.Subject;
+		email.From = exchangeMessage.From;
 		// An empty or null HTML body falls back to BodyPlain, so plain text is sent only when no
 		// HTML is given.
 		email.Body = new MessageBody(string.IsNullOrEmpty(exchangeMessage.Body) ? exchangeMessage.BodyPlain : exchangeMessage.Body);

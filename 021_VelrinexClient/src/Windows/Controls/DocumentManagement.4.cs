@@ -17,7 +17,7 @@ using System.Threading.Tasks;
 
 namespace Velrinex.Client.Windows.Controls
 {
-    public static class DocumentManagement
+    public abstract partial class DocumentManagement
     {
         private const string FileNameColumnSuffix = "<FileNameColumnSuffix>";
         private const string FilePathColumnSuffix = "<FilePathColumnSuffix>";
@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
             // literal; a null id yields an empty literal, not an error. The file-name condition
             // comes from cDbExtension.GetQueryStatement.
             await serverConnectorDataTable.LoadDataAsync("DocumentId = '" + recordGuid?.Replace("'", "''") + "'" + " AND " + cDbExtension.GetQueryStatement("fName", fileName) + "");
-            return serverConnectorDataTable.Count > 0 ? true : false;
+            return serverConnectorDataTable.RowCount > 0 ? true : false;
         }
         public static async Task SaveChildImageAsync(VelrinexDesktop saw, IServerConnector connector, cChildDatabaseObject childDatabaseObject, string recordGuid, string fileName)
         {

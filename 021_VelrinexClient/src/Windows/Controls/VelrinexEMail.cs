@@ -175,6 +175,15 @@ namespace Velrinex.Client.Windows.Controls
             set { TextBoxSubject.Text = value; }
         }
 
+        /// <summary>
+        /// The sender's address: the e-mail address of the client's mail account, the one the SMTP
+        /// send (EMail.SendMailSMTP) sends from.
+        /// </summary>
+        public string From
+        {
+            get { return activeClientInfo.EMail; }
+        }
+
         public object FromEMailGUID
         {
             get { return fromEmailGuid; }
