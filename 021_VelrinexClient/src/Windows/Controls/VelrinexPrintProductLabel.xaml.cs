@@ -167,7 +167,7 @@ namespace Velrinex.Client.Windows.Controls
                 this.SelectedGUIDS.AddRange(ProductSelection.SelectedGuids);
                 ProductSelection.Clear();
 
-                cFields availableFields = await this.Connector.GetAvailableFields(this.ActiveObjectName);
+                cFields availableFields = await this.Connector.GetObjectFields(this.ActiveObjectName);
 
                 foreach (string guid in this.SelectedGUIDS)
                 {
@@ -231,34 +231,34 @@ namespace Velrinex.Client.Windows.Controls
                             // For example, 2.5 becomes 2 because Math.Round rounds halves to even,
                             // and 3.5 becomes 4. A null or non-numeric value throws, and the catch
                             // below ends the whole load.
-                            epp.Quantity = Convert.ToInt32(Math.Round(Convert.ToDouble(sdt.Item("f8c6b7a9d0e14f2a3b4c5d6e7f809102")), 0));
+                            epp.Value = Convert.ToInt32(Math.Round(Convert.ToDouble(sdt.Item("f8c6b7a9d0e14f2a3b4c5d6e7f809102")), 0));
                         }
                         else if (isSubFieldsAvailable)
                         {
-                            epp.Quantity = Convert.ToInt32(Math.Round(Convert.ToDouble(sdt.Item("09d7c8b0e1f24a3b4c5d6e7f80910213")), 0));
+                            epp.Value = Convert.ToInt32(Math.Round(Convert.ToDouble(sdt.Item("09d7c8b0e1f24a3b4c5d6e7f80910213")), 0));
                         }
                         else
                         {
-                            epp.Quantity = isPrintLabels ? Convert.ToInt32(Math.Round(Convert.ToDouble(sdt.Item("ea5b19f6d28146096a48da17f6e3d265")), 0)) : 1;
+                            epp.Value = isPrintLabels ? Convert.ToInt32(Math.Round(Convert.ToDouble(sdt.Item("ea5b19f6d28146096a48da17f6e3d265")), 0)) : 1;
                         }
 
                         if (availableFields.ContainsKey("73e4a28f6b1a4f92f3d1c3a08f7c6bfe"))
                         {
-                            epp.Label = sdt.Item("73e4a28f6b1a4f92f3d1c3a08f7c6bfe").ToString();
+                            epp.Color = sdt.Item("73e4a28f6b1a4f92f3d1c3a08f7c6bfe").ToString();
                         }
 
                         if (availableFields.ContainsKey("84f5b3907c2b40a304e2d4b1908d7c0f"))
                         {
-                            epp.LabelSub = sdt.Item("84f5b3907c2b40a304e2d4b1908d7c0f").ToString();
+                            epp.Size = sdt.Item("84f5b3907c2b40a304e2d4b1908d7c0f").ToString();
                         }
 
                         if (isPrintLabels)
                         {
-                            epp.Title = string.Concat(sdt.Item("c839f7d4b06f44e74826b8f5d4c1b043").ToString(), "fb6c2a07e39247107b59eb28a7f4e376", sdt.Item("d94a08e5c17045f85937c906e5d2c154").ToString());
+                            epp.Infotext = string.Concat(sdt.Item("c839f7d4b06f44e74826b8f5d4c1b043").ToString(), "fb6c2a07e39247107b59eb28a7f4e376", sdt.Item("d94a08e5c17045f85937c906e5d2c154").ToString());
                         }
                         else
                         {
-                            epp.Title = string.Concat(sdt.Item("9506c4a18d3c41b415f3e5c2a19e8d10").ToString(), "fb6c2a07e39247107b59eb28a7f4e376", sdt.Item("a617d5b29e4d42c52604f6d3b2af9e21").ToString());
+                            epp.Infotext = string.Concat(sdt.Item("9506c4a18d3c41b415f3e5c2a19e8d10").ToString(), "fb6c2a07e39247107b59eb28a7f4e376", sdt.Item("a617d5b29e4d42c52604f6d3b2af9e21").ToString());
                         }
 
                         epp.Margin = new Thickness(10, 3, 0, 0);
@@ -287,7 +287,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch(Exception ex)
             {
-                VelrinexExceptionHandler.Handle(ex, VelrinexLogger.Default, true, this, global::Common.Logging.LogLevel.Error, "0c7d3b18f4a348218c6afc39b805f487");
+                this.LogException(ex, null, true, global::Common.Logging.LogLevel.Error, "0c7d3b18f4a348218c6afc39b805f487");
             }
         }
 
@@ -340,10 +340,10 @@ namespace Velrinex.Client.Windows.Controls
                 // in Start is a VelrinexPrintProductLabelProduct.
                 List<VelrinexListLabel.LabelQuantity> quantities = StackPanelEntries.Children.Cast<VelrinexPrintProductLabelProduct>().Select(epp => new VelrinexListLabel.LabelQuantity()
                 {
-                    Aufschrift = Convert.ToString(epp.Definition),
-                    Quantity = epp.Quantity,
-                    Label = epp.Label,
-                    LabelSub = epp.LabelSub
+                    GUID = Convert.ToString(epp.Definition),
+                    Quantity = epp.Value,
+                    Color = epp.Color,
+                    Size = epp.Size
                 }).ToList();
 
                 VelrinexListLabel mll = new VelrinexListLabel(this.Connector);

@@ -24,6 +24,17 @@ namespace Velrinex.Client.Windows.Controls
             set { _size = value; }
         }
 
+        /// <summary>
+        /// The record the label is printed for (its GUID), handed to the label print as the
+        /// quantity's GUID.
+        /// </summary>
+        private string _definition;
+        public string Definition
+        {
+            get { return _definition; }
+            set { _definition = value; }
+        }
+
         public int Value
         {
             get 
