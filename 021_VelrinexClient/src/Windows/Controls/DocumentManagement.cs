@@ -104,14 +104,6 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        /// <summary>
-        /// By default the server cache is preferred and the caller decides on no external process.
-        /// </summary>
-        public static async Task<String> OpenDocument(IServerConnector connector, VelrinexDesktop saw, String objectName, String guid)
-        {
-            return await OpenDocument(connector, saw, objectName, guid, OpenDocumentDownloadType.ServerCachePreferred, false);
-        }
-
         public static async Task<String> OpenDocumentBase64(IServerConnector connector, String objectName, String guid)
         {
             // Without a desktop instance, this always forces the external-process path and the

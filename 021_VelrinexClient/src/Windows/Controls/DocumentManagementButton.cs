@@ -4,7 +4,6 @@ namespace Velrinex.Client.Windows.Controls
 
 	using Velrinex.Client.Common.DataLayer.ServerClasses;
 	using Velrinex.Client.Common.ServerConnector;
-	using Velrinex.Client.Windows.ControlsV2.FormFields;
 	using Velrinex.Database;
 	using Velrinex.Types;
 	using System;
@@ -39,7 +38,7 @@ namespace Velrinex.Client.Windows.Controls
 
 			// Only the first row's link is followed; if no row matches or the link field is empty,
 			// the method returns null without a second query.
-			if (dataTable.Data.Rows.Count > 0)
+			if (dataTable.RowCount > 0)
 			{
 				cField linkField = dataTable.Fields[LinkFieldName];
 				if (linkField != null && linkField.ValueString != string.Empty)
@@ -77,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls
 			, bool compressed, string boxGuid)
 		{
 			// Both trailing flags are always passed as false by this overload.
-			await SendDocument(saw, connector, objectName, fileName
+			await SaveDocument(saw, connector, objectName, fileName
 			, compressed, boxGuid
 			, false, false);
 		}
