@@ -2,11 +2,8 @@
 
 using System.Windows;
 
-using DevExpress.Data.Mask;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Helpers;
-using DevExpress.Xpf.Editors.Validation;
 
 using System;
 using System.Security.Cryptography;
@@ -21,7 +18,6 @@ using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Parsing;
-using Velrinex.Client.Common.Security;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Basics;
@@ -30,7 +26,6 @@ using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.ControlsV2;
 
-using Velrinex.Database.Client;
 
 
 namespace Velrinex.Client.Windows.Controls
@@ -56,7 +51,7 @@ namespace Velrinex.Client.Windows.Controls
 			// Convenience overload: always uses DownloadAndOpen, passes null for the next argument
 			// and false for the last flag, so callers cannot change those values here. To get
 			// another download behaviour, use the overload that takes a download type.
-			return await OpenDocumentWithMail(saw, filename, mailFrom, mailTo, mailCc, mailBcc, value, compressed, OpenDocumentDownloadType.DownloadAndOpen, null, false);
+			return await OpenDocument(saw, filename, mailFrom, mailTo, mailCc, mailBcc, value, compressed, OpenDocumentDownloadType.DownloadAndOpen, null, false);
 		}
 
 		/// <summary>
@@ -77,7 +72,7 @@ namespace Velrinex.Client.Windows.Controls
 			// The caller picks the download type, but the trailing arguments are still fixed to
 			// null and false, the same as in the shorter overload. If the defaults of the full
 			// routine change, both overloads must be updated so they stay in step.
-			return await OpenDocumentWithMail(saw, filename, mailFrom, mailTo, mailCc, mailBcc, value, compressed, downloadType, null, false);
+			return await OpenDocument(saw, filename, mailFrom, mailTo, mailCc, mailBcc, value, compressed, downloadType, null, false);
 		}
 	}
 

@@ -58,16 +58,16 @@ namespace Velrinex.Client.Windows.Controls
             if (autoSaveOption == true)
             {
                 ServerConnectorDataTable dataTable = new ServerConnectorDataTable(connector, myObjInfo.TableName, myObjInfo.RecordPrimaryKeyColumn);
-                // AutoSave is set before AddNewAsync so the new row is handled in auto-save mode
+                // AutoSave is set before AddNew so the new row is handled in auto-save mode
                 // from the moment it is added.
                 dataTable.AutoSave = true;
-                await dataTable.AddNewAsync();
+                await dataTable.AddNew();
                 // Column names are the table name plus a fixed suffix; the name column gets only
                 // the last path segment, e.g. "C:\docs\a.pdf" becomes "a.pdf", while the next line
                 // stores the full path.
-                await dataTable.SetValueAsync(dataTable.TableName + FileNameColumnSuffix, Path.GetFileName(fileName));
-                await dataTable.SetValueAsync(dataTable.TableName + FilePathColumnSuffix, fileName);
-                await dataTable.SaveAsync();
+                await dataTable.SetFieldValue(dataTable.ObjectName + FileNameColumnSuffix, Path.GetFileName(fileName));
+                await dataTable.SetFieldValue(dataTable.ObjectName + FilePathColumnSuffix, fileName);
+                await dataTable.Update();
             }
             else
             {

@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
-using Velrinex.Client.Common.DebugWindow;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.DataLayer;

@@ -3,7 +3,6 @@ using DevExpress.Xpf.PivotGrid;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Controls.Sql;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using System.Threading.Tasks;
 using Common.Logging;
-using Velrinex.Client.Common.IO;
 
 namespace Velrinex.Client.Windows.Controls
 {
