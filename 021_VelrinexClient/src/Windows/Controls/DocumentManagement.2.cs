@@ -36,14 +36,14 @@ namespace Velrinex.Client.Windows.Controls
                     // on non-string values and cannot throw on text like "yes".
                     if (!(value is string) && Convert.ToBoolean(value))
                     {
-                        OpenFile(x[0]["str_155636"].asString);
+                        Velrinex.Client.Common.Helpers.DocumentManager.OpenFile(x[0]["str_155636"].asString);
                     }
                     else if (x[0].ContainsKey("str_17640")
                         && x[0]["str_17640"].asString == Environment.MachineName
                         && x[0]["str_17524"].asString == connector.Settings.UserName
                         && File.Exists(x[0]["str_17552"].asString))
                     {
-                        OpenFile(x[0]["str_17552"].asString);
+                        Velrinex.Client.Common.Helpers.DocumentManager.OpenFile(x[0]["str_17552"].asString);
                     }
                     else
                     {

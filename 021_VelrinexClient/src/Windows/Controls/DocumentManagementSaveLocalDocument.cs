@@ -15,13 +15,13 @@ namespace Velrinex.Client.Windows.Controls
             OpenDocumentDownloadType downloadType, StringCollection fileCollection,
             string mailFrom, string mailTo, string mailCc, string mailBcc, bool forceExternalProcess = false)
         {
-            var temporaryDirectory = PathService.GetTempPath();
+            var temporaryDirectory = Path.GetTempPath();
 
             // Opened and clipboard files go to a separate Documents subfolder of the temp path;
             // the other modes use the temp root.
             if (downloadType == OpenDocumentDownloadType.DownloadAndOpen ||
                 downloadType == OpenDocumentDownloadType.DownloadAndCopyToClipboard)
-                temporaryDirectory = Path.Combine(PathService.GetTempPath(), "Documents");
+                temporaryDirectory = Path.Combine(Path.GetTempPath(), "Documents");
 
             // DBNull means the document has no stored content; this throws instead of returning a
             // path.
@@ -41,7 +41,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             else
             {
-                data = ByteCompression.Decompress(Encoding.Latin1.GetBytes(content));
+                data = Velrinex.Types.CompressMethods.DecompressByte(Encoding.Latin1.GetBytes(content));
             }
 
             Directory.CreateDirectory(temporaryDirectory);
@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
 
                         try
                         {
-                            API.OpenFile(filenameWithPath);
+                            Velrinex.Client.Common.Helpers.DocumentManager.OpenFile(filenameWithPath);
                             return filenameWithPath;
                         }
                         catch (Exception ex)
@@ -105,7 +105,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     if (forceExternalProcess)
                     {
-                        API.OpenFile(filenameWithPath);
+                        Velrinex.Client.Common.Helpers.DocumentManager.OpenFile(filenameWithPath);
                         break;
                     }
 
@@ -132,7 +132,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     else
                     {
-                        API.OpenFile(filenameWithPath);
+                        Velrinex.Client.Common.Helpers.DocumentManager.OpenFile(filenameWithPath);
                     }
 
                     break;
@@ -163,7 +163,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     if (forceExternalProcess)
                     {
-                        API.OpenFile(filenameWithPath);
+                        Velrinex.Client.Common.Helpers.DocumentManager.OpenFile(filenameWithPath);
                         break;
                     }
 
