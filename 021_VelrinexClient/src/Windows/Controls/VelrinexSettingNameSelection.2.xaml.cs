@@ -1,4 +1,3 @@
-using Velrinex.Client.Controls.Dashboard.Elements;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Controls.Dashboard.Models;
 using System;

@@ -2,8 +2,6 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;
 using Velrinex.Client.Controls.Dashboard.Converters;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Windows.Basics.Commands;
-using Velrinex.Client.Windows.Basics.Controls.Management;
 using Velrinex.Client.Windows.Basics.Helpers;
 using Velrinex.Client.Windows.Controls;
 using System;

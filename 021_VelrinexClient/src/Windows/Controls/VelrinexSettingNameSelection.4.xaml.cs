@@ -1,6 +1,4 @@
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Database;
-using Velrinex.Client.LogicData;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

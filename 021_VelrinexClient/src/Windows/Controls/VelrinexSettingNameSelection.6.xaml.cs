@@ -1,7 +1,5 @@
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Windows.Basics.Classes;
 using Velrinex.Client.Windows.Controls;
-using Velrinex.Client.Windows.Basics.Views;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Types;
 using Velrinex.Database;

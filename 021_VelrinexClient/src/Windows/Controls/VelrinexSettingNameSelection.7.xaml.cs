@@ -1,4 +1,3 @@
-using Velrinex.Client.Common.DataLayer.DashboardSetting.NameProvider;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Models;
 using System;

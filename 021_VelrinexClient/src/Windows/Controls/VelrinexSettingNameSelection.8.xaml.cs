@@ -1,13 +1,8 @@
 using Common.WPF.Helpers.HelperClasses;
 using DevExpress.Mvvm;
-using Velrinex.Basics;
-using Velrinex.Client.Common.DataLayer.ServerClasses.TagSearch;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Windows.Controls.Dialogs;
-using Velrinex.Client.Windows.Controls.Enums;
-using Velrinex.Client.Windows.Controls.Events.EventArgs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,15 +6,9 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Models;
-using Velrinex.Client.Controls.Dashboard.Replacements;
-using Velrinex.Client.Controls.Workflows.Classes;
-using Velrinex.Client.Controls.Workflows.CommonData;
-using Velrinex.Client.Controls.Workflows.Enumerables;
-using Velrinex.Client.Controls.Workflows.Objects;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Windows.Controls;
 using RelayCommand = Velrinex.Client.Common.Utils.Commands.RelayCommand;
-using Velrinex.Client.Windows.ControlsV2.Dashboards;
 
 namespace Velrinex.Client.Windows.Controls {
 	public partial class VelrinexSettingNameSelection : UserControl {
