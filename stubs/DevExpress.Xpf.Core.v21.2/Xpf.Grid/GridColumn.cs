@@ -11,6 +11,9 @@ namespace DevExpress.Xpf.Grid
 
         public ColumnSortOrder SortOrder { get; set; }
 
+        /// <summary>How the column's values are grouped (by value, date parts, first letter ...).</summary>
+        public DevExpress.XtraGrid.ColumnGroupInterval GroupInterval { get; set; }
+
         /// <summary>The editor settings in force: the given ones, else plain text settings.</summary>
         public BaseEditSettings ActualEditSettings => EditSettings ??= new TextEditSettings();
     }

@@ -19,11 +19,11 @@ namespace Velrinex.Client.Windows.Controls
     {
         public static cFieldNames GetGridFields(IServerConnector connector, string databaseObjectName, string setting, ref CGridColumnDefinitions gridColumnDefinitions)
         {
-            JsonElement element = new JsonElement(setting);
+            JToken element = JToken.Parse(setting);
             return GetGridFields(connector, databaseObjectName, element, ref gridColumnDefinitions);
         }
 
-        public static cFieldNames GetGridFields(IServerConnector connector, string databaseObjectName, JsonElement element, ref CGridColumnDefinitions gridColumnDefinitions)
+        public static cFieldNames GetGridFields(IServerConnector connector, string databaseObjectName, JToken element, ref CGridColumnDefinitions gridColumnDefinitions)
         {
             cFieldNames result = null;
             // The out value is reset before anything is read, so a caller never keeps definitions
@@ -38,7 +38,7 @@ namespace Velrinex.Client.Windows.Controls
             // below run against the same object name.
             MarshalFieldNames(connector, databaseObjectName, element);
 
-            foreach (JsonElement col in element["Grid"])
+            foreach (JToken col in element["Grid"])
             {
                 // The lists are created on the first column only, so an empty "Grid" array leaves
                 // both null, the same as a missing "Grid".
@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls
                     // The width is read from the "Visible" entry; the value "auto" means autosize,
                     // and any other value must convert to a number or the column is dropped from
                     // the definitions while its name stays in the field list.
-                    string width = col["Visible"];
+                    string width = (string)col["Visible"];
                     if (width == "auto")
                     {
                         gridColumnDefinitions.Add(new GridColumn { FieldName = name, Width = double.NaN /* i.e. autosize */ });
@@ -91,7 +91,7 @@ namespace Velrinex.Client.Windows.Controls
                     // A bad width is logged and shown to the user, then the loop moves on to the
                     // next column instead of stopping.
                     ErrorLogger.Log("Error reading column width", exception, "ApplicationSettings.GetGridFields");
-                    string width = col["Visible"];
+                    string width = (string)col["Visible"];
                     VelrinexMessageBox.Show("Error marshalling " + width + Environment.NewLine + exception.Message + Environment.NewLine + exception.StackTrace, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 }
             }
@@ -108,14 +108,14 @@ namespace Velrinex.Client.Windows.Controls
         {
             cFieldNames result = null;
             gridColumnDefinitions = null;
-            JsonElement element = new JsonElement(setting);
+            JToken element = JToken.Parse(setting);
 
             if (element["Grid"] == null)
             {
                 return null;
             }
 
-            foreach (JsonElement col in element["Grid"])
+            foreach (JToken col in element["Grid"])
             {
                 if (result == null)
                 {
@@ -145,7 +145,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // "auto" gives a NaN width for autosize; a non-numeric value throws and that
                     // column gets no definition.
-                    string width = col["Visible"];
+                    string width = (string)col["Visible"];
                     if (width == "auto")
                     {
                         gridColumnDefinitions.Add(new GridColumn { FieldName = name, Width = double.NaN /* i.e. autosize */ });
@@ -158,7 +158,7 @@ namespace Velrinex.Client.Windows.Controls
                 catch (Exception exception)
                 {
                     ErrorLogger.Log("Error reading column width", exception, "ApplicationSettings.GetGridFieldsAsync");
-                    string width = col["Visible"];
+                    string width = (string)col["Visible"];
                     VelrinexMessageBox.Show("Error marshalling " + width + Environment.NewLine + exception.Message + Environment.NewLine + exception.StackTrace, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 }
             }
@@ -174,14 +174,14 @@ namespace Velrinex.Client.Windows.Controls
         {
             cFieldNames result = null;
             gridColumnDefinitions = null;
-            JsonElement element = new JsonElement(setting);
+            JToken element = JToken.Parse(setting);
 
             if (element["Grid"] == null)
             {
                 return null;
             }
 
-            foreach (JsonElement col in element["Grid"])
+            foreach (JToken col in element["Grid"])
             {
                 if (result == null)
                 {
@@ -204,7 +204,7 @@ namespace Velrinex.Client.Windows.Controls
                 result.Add(name);
                 try
                 {
-                    string width = col["Visible"];
+                    string width = (string)col["Visible"];
                     if (width == "auto")
                     {
                         gridColumnDefinitions.Add(new GridColumn { FieldName = name, Width = double.NaN /* i.e. autosize */ });
@@ -217,7 +217,7 @@ namespace Velrinex.Client.Windows.Controls
                 catch (Exception exception)
                 {
                     ErrorLogger.Log("Error reading BI column width", exception, "ApplicationSettings.GetGridFieldsBI");
-                    string width = col["Visible"];
+                    string width = (string)col["Visible"];
                     VelrinexMessageBox.Show("Error marshalling " + width + Environment.NewLine + exception.Message + Environment.NewLine + exception.StackTrace, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 }
             }
@@ -230,7 +230,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public static List<GridSortInfo> GetGridSortFields(IServerConnector connector, string databaseObjectName, string setting)
         {
-            JsonElement element = new JsonElement(setting);
+            JToken element = JToken.Parse(setting);
             return GetGridSortFields(connector, databaseObjectName, element);
         }
 
@@ -238,14 +238,14 @@ namespace Velrinex.Client.Windows.Controls
         /// Returns null when "Sort" is missing and also when it is empty, since the list is only
         /// created for the first item.
         /// </summary>
-        public static List<GridSortInfo> GetGridSortFields(IServerConnector connector, string databaseObjectName, JsonElement element)
+        public static List<GridSortInfo> GetGridSortFields(IServerConnector connector, string databaseObjectName, JToken element)
         {
             List<GridSortInfo> gridSortInfos = null;
             if (element["Sort"] == null)
             {
                 return null;
             }
-            foreach (JsonElement item in element["Sort"])
+            foreach (JToken item in element["Sort"])
             {
                 if (gridSortInfos == null)
                 {
@@ -259,8 +259,8 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     GridSortInfo sortInfo = new GridSortInfo()
                     {
-                        FieldName = item["Name"],
-                        SortOrder = item["Direction"] == "ASC" ? ListSortDirection.Ascending : ListSortDirection.Descending
+                        FieldName = (string)item["Name"],
+                        SortOrder = (string)item["Direction"] == "ASC" ? ListSortDirection.Ascending : ListSortDirection.Descending
                     };
                     gridSortInfos.Add(sortInfo);
                 }
@@ -268,8 +268,8 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     GridSortInfo sortInfo = new GridSortInfo()
                     {
-                        FieldName = item["GroupByBox"],
-                        SortOrder = item["Direction"] == "Ascending" ? ListSortDirection.Ascending : ListSortDirection.Descending
+                        FieldName = (string)item["GroupByBox"],
+                        SortOrder = (string)item["Direction"] == "Ascending" ? ListSortDirection.Ascending : ListSortDirection.Descending
                     };
                     gridSortInfos.Add(sortInfo);
                 }
@@ -285,12 +285,12 @@ namespace Velrinex.Client.Windows.Controls
         public static List<GridColumn> GetGridGroupByFields(IServerConnector connector, string databaseObjectName, string setting)
         {
             List<GridColumn> gridGroupByFields = null;
-            JsonElement element = new JsonElement(setting);
+            JToken element = JToken.Parse(setting);
             if (element["GridGroupBy"] == null)
             {
                 return null;
             }
-            foreach (JsonElement item in element["GridGroupBy"])
+            foreach (JToken item in element["GridGroupBy"])
             {
                 if (gridGroupByFields == null)
                 {
@@ -300,7 +300,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     GridColumn fieldName = new GridColumn()
                     {
-                        FieldName = item["GroupByBox"]
+                        FieldName = (string)item["GroupByBox"]
                     };
 
                     gridGroupByFields.Add(fieldName);
@@ -346,7 +346,7 @@ namespace Velrinex.Client.Windows.Controls
                     // interval.
                     GridColumn fieldName = new GridColumn()
                     {
-                        FieldName = item["Name"]
+                        FieldName = (string)item["Name"]
                     };
                     gridGroupByFields.Add(fieldName);
                 }
@@ -359,10 +359,10 @@ namespace Velrinex.Client.Windows.Controls
         /// Collects every column name in the "Grid" array, "KeyField" included, with "GroupByBox"
         /// taking precedence over "Name".
         /// </summary>
-        private static void MarshalFieldNames(IServerConnector connector, string databaseObjectName, JsonElement element)
+        private static void MarshalFieldNames(IServerConnector connector, string databaseObjectName, JToken element)
         {
             List<string> fieldNames = new List<string>();
-            foreach (JsonElement col in element["Grid"])
+            foreach (JToken col in element["Grid"])
             {
                 string name = col["GroupByBox"] != null ? (string)col["GroupByBox"] : (string)col["Name"];
                 fieldNames.Add(name);
