@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
 
          VelrinexObject genericobject = new VelrinexObject(model.ObjectTypeName, model.ObjectTypeName, model.ObjectTypeName, false);
 
-         genericobject.setFilter(filter);
+         genericobject.Filter = filter;
 
          VelrinexGrid control = await desktop.ShowObjectBrowser(genericobject, true, true, null, null, null, false, false, null);
          // New rows in the grid cannot set the link field themselves, so it stays tied to this
