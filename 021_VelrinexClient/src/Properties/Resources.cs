@@ -88,5 +88,10 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string ActiveDirectoryUserMapping => ResourceManager.GetString("ActiveDirectoryUserMapping");
         internal static string CalendarDeleteQuestion => ResourceManager.GetString("CalendarDeleteQuestion");
         internal static string CalendarDeleteError => ResourceManager.GetString("CalendarDeleteError");
+        internal static string SaveAsXPS => ResourceManager.GetString("SaveAsXPS");
+        internal static string SaveAsPDF => ResourceManager.GetString("SaveAsPDF");
+        internal static string SaveAsUnsavePDF => ResourceManager.GetString("SaveAsUnsavePDF");
+        internal static string Fehler => ResourceManager.GetString("Fehler");
+        internal static string ErrorSaveNewEMail => ResourceManager.GetString("ErrorSaveNewEMail");
     }
 }
