@@ -93,5 +93,6 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string SaveAsUnsavePDF => ResourceManager.GetString("SaveAsUnsavePDF");
         internal static string Fehler => ResourceManager.GetString("Fehler");
         internal static string ErrorSaveNewEMail => ResourceManager.GetString("ErrorSaveNewEMail");
+        internal static string NoDataAvailable => ResourceManager.GetString("NoDataAvailable");
     }
 }
