@@ -17,7 +17,7 @@ using System.Threading.Tasks;
 
 namespace Velrinex.Client.Windows.Controls
 {
-    public static class DocumentManagement
+    public abstract partial class DocumentManagement
     {
         private const string FileNameColumnSuffix = "<FileNameColumnSuffix>";
         private const string FilePathColumnSuffix = "<FilePathColumnSuffix>";
@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
             // literal; a null id yields an empty literal, not an error. The file-name condition
             // comes from cDbExtension.GetQueryStatement.
             await serverConnectorDataTable.LoadDataAsync("DocumentId = '" + recordGuid?.Replace("'", "''") + "'" + " AND " + cDbExtension.GetQueryStatement("fName", fileName) + "");
-            return serverConnectorDataTable.Count > 0 ? true : false;
+            return serverConnectorDataTable.RowCount > 0 ? true : false;
         }
         public static async Task SaveChildImageAsync(VelrinexDesktop saw, IServerConnector connector, cChildDatabaseObject childDatabaseObject, string recordGuid, string fileName)
         {
@@ -58,16 +58,16 @@ namespace Velrinex.Client.Windows.Controls
             if (autoSaveOption == true)
             {
                 ServerConnectorDataTable dataTable = new ServerConnectorDataTable(connector, myObjInfo.TableName, myObjInfo.RecordPrimaryKeyColumn);
-                // AutoSave is set before AddNewAsync so the new row is handled in auto-save mode
+                // AutoSave is set before AddNew so the new row is handled in auto-save mode
                 // from the moment it is added.
                 dataTable.AutoSave = true;
-                await dataTable.AddNewAsync();
+                await dataTable.AddNew();
                 // Column names are the table name plus a fixed suffix; the name column gets only
                 // the last path segment, e.g. "C:\docs\a.pdf" becomes "a.pdf", while the next line
                 // stores the full path.
-                await dataTable.SetValueAsync(dataTable.TableName + FileNameColumnSuffix, Path.GetFileName(fileName));
-                await dataTable.SetValueAsync(dataTable.TableName + FilePathColumnSuffix, fileName);
-                await dataTable.SaveAsync();
+                await dataTable.SetFieldValue(dataTable.ObjectName + FileNameColumnSuffix, Path.GetFileName(fileName));
+                await dataTable.SetFieldValue(dataTable.ObjectName + FilePathColumnSuffix, fileName);
+                await dataTable.Update();
             }
             else
             {

@@ -3,7 +3,6 @@ using DevExpress.Xpf.PivotGrid;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Controls.Sql;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
@@ -102,14 +101,6 @@ namespace Velrinex.Client.Windows.Controls
                 FileStream fileStream = File.Open(fileName, FileMode.Open);
                 await SaveDocumentChildObject(saw, connector, parentGuid, parentFieldName, Path.GetFileName(fileName), databaseObjectName, Byte1CompressionPassword, fileStream, compressed, isEmbedded, openNewTab, saveOption);
             }
-        }
-
-        /// <summary>
-        /// By default the server cache is preferred and the caller decides on no external process.
-        /// </summary>
-        public static async Task<String> OpenDocument(IServerConnector connector, VelrinexDesktop saw, String objectName, String guid)
-        {
-            return await OpenDocument(connector, saw, objectName, guid, OpenDocumentDownloadType.ServerCachePreferred, false);
         }
 
         public static async Task<String> OpenDocumentBase64(IServerConnector connector, String objectName, String guid)
