@@ -24,6 +24,9 @@ namespace DevExpress.Xpf.Bars
 
         public object Content { get; set; }
 
+        /// <summary>Whether the item is shown in its menus and bars.</summary>
+        public bool IsVisible { get; set; } = true;
+
         public object Hint { get; set; }
 
         public ICommand Command { get; set; }

@@ -112,6 +112,11 @@ namespace DevExpress.Xpf.Grid
             FocusedRowHandle = 0;
         }
 
+        /// <summary>Brings the row into view; the stand-in draws no rows, so nothing scrolls.</summary>
+        public void ScrollIntoView(int rowHandle)
+        {
+        }
+
         /// <summary>Closes the active cell editor, if any.</summary>
         public void HideEditor()
         {

@@ -4,8 +4,10 @@ using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using DevExpress.Xpf.Bars;
 
 namespace DevExpress.Xpf.PivotGrid
 {
@@ -23,6 +25,18 @@ namespace DevExpress.Xpf.PivotGrid
         }
 
         public event EventHandler<PivotFieldAreaChangingEventArgs> FieldAreaChanging;
+
+        /// <summary>Raised after a field has moved to another area.</summary>
+        public event PivotFieldEventHandler FieldAreaChanged;
+
+        /// <summary>Raised before a context menu opens; the stand-in opens no menus and never raises it.</summary>
+        public event PopupMenuShowingEventHandler PopupMenuShowing;
+
+        /// <summary>The format rules of the grid's cells, in their order.</summary>
+        public FormatConditionCollection FormatConditions { get; } = new FormatConditionCollection();
+
+        /// <summary>The items added to a field header's context menu.</summary>
+        public BarManagerActionCollection FieldHeaderMenuCustomizations { get; } = new BarManagerActionCollection();
 
         public GrandTotalsPosition GrandTotalsPosition { get; set; }
 
@@ -217,6 +231,53 @@ namespace DevExpress.Xpf.PivotGrid
         /// <summary>The stand-in keeps no layout: nothing is written to the stream.</summary>
         public void SaveLayoutToStream(Stream stream)
         {
+        }
+
+        /// <summary>The stand-in lays out no cells: no file is written.</summary>
+        public void ExportToXlsx(string filePath)
+        {
+        }
+
+        /// <summary>The stand-in lays out no cells: no file is written.</summary>
+        public void ExportToPdf(string filePath)
+        {
+        }
+
+        /// <summary>The stand-in lays out no cells: no file is written.</summary>
+        public void ExportToCsv(string filePath)
+        {
+        }
+
+        /// <summary>The stand-in lays out no cells: no file is written.</summary>
+        public void ExportToHtml(string filePath)
+        {
+        }
+
+        /// <summary>The stand-in computes no cells from DataSource, so there is nothing to compute again.</summary>
+        public void RefreshData()
+        {
+        }
+
+        /// <summary>As RefreshData; the returned task is already complete.</summary>
+        public Task ReloadDataAsync()
+        {
+            RefreshData();
+            return Task.CompletedTask;
+        }
+
+        /// <summary>The stand-in keeps no layout: the stream is not read.</summary>
+        public void RestoreLayoutFromStream(Stream stream)
+        {
+        }
+
+        /// <summary>The stand-in shows no dialogs: the field's expression is left as it is.</summary>
+        public void ShowUnboundExpressionEditor(PivotGridField field)
+        {
+        }
+
+        internal void OnFieldAreaChanged(PivotGridField field)
+        {
+            FieldAreaChanged?.Invoke(this, new PivotFieldEventArgs(field));
         }
 
         internal bool OnFieldAreaChanging(PivotGridField field, FieldArea newArea)

@@ -1,5 +1,6 @@
 // Stand-in for the WPF control suite's pivot grid (see DevExpress.Xpf.Core.v21.2.csproj): a field of
-// the grid; a change of its area is first offered to the owning grid's FieldAreaChanging handlers.
+// the grid; a change of its area is first offered to the owning grid's FieldAreaChanging handlers,
+// and once made, reported to its FieldAreaChanged handlers.
 // The other settings are kept as given; the stand-in groups, sums and draws nothing.
 using System.Windows;
 
@@ -35,6 +36,7 @@ namespace DevExpress.Xpf.PivotGrid
                 }
 
                 area = value;
+                Owner?.OnFieldAreaChanged(this);
             }
         }
 

@@ -11,7 +11,6 @@ using Velrinex.Client.Common.Parsing.ConcreteParsers.PivotGridLayoutSettings;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Controls.Classes;
 using Newtonsoft.Json;
-using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 
 namespace Velrinex.Client.Windows.Controls.PivotGrid

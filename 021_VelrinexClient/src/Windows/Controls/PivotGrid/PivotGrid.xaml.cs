@@ -18,7 +18,6 @@ using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Microsoft.Win32;
 using Velrinex.Forms;
-using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Windows.Basics;
@@ -105,6 +104,18 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
             set => SetValue(SettingsVisibleProperty, value);
         }
 
+        public static readonly DependencyProperty IsChartVisibleProperty = DependencyPropertyHelper.Register<bool, PivotGrid>();
+
+        /// <summary>
+        /// True while the tile shows its chart instead of the pivot table; the view hides the pivot
+        /// control then.
+        /// </summary>
+        public bool IsChartVisible
+        {
+            get => (bool)GetValue(IsChartVisibleProperty);
+            set => SetValue(IsChartVisibleProperty, value);
+        }
+
         public ObservableCollection<PivotGridField> Fields => PivotGridControl.Fields;
 
         public object DataSource
@@ -132,7 +143,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
             // Only GridRoot gets this control as its DataContext, so its bindings resolve against
             // the properties here and not against the control's own inherited context.
             this.GridRoot.DataContext = this;
-            this.PivotGridSettingsBar.UiContainer = this;
+            this.PivotGridSettingsBar.PivotGrid = this;
             this.PivotGridControl.PopupMenuShowing += OnPopupMenuShowing;
             // Registered once per instance; the handler is called whenever this PivotGridControl
             // is serialized.
@@ -195,6 +206,14 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
                 FieldArea.RowArea) return true;
 
             return gridColumn.AreaIndex != this.PivotGridControl.GetFieldCountByArea(FieldArea.RowArea) - 1;
+        }
+
+        /// <summary>
+        /// Shows the settings panel when hidden and hides it when shown (the panel's minimize button).
+        /// </summary>
+        public void ToggleSettingBar()
+        {
+            this.SettingsVisible = !this.SettingsVisible;
         }
 
         /// <summary>

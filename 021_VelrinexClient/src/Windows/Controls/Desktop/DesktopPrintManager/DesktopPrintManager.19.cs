@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using Microsoft.Win32;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
@@ -273,12 +274,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             string previewFile;
                             if (this.ActiveGrid != null)
                             {
-                                // Report grids preview from their own data source and current row.
-                                // Other grids pass the selection together with the grid's sort
-                                // order.
+                                // Report grids preview from their own data table. Other grids pass
+                                // the selection together with the grid's sort order.
                                 if (this.ActiveGrid.GridType == GridType.Report)
                                 {
-                                    previewFile = await printLabel.CreateReportPreview(objectName, guid, this.ActiveGrid.DataSource, true, false, bLabel, this.ActiveGrid.DataSource.CurrentRow, settingPairs);
+                                    previewFile = await printLabel.ExportXPSBI(objectName, guid, this.ActiveGrid.ConnectorDataTable, true, false, bLabel, null, new Dictionary<string, object>(), settingPairs);
                                 }
                                 else
                                 {
@@ -384,6 +384,15 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The name a record's printed document goes by when it is mailed (the attachment's name and
+        /// the mail's subject): the object's singular caption followed by the record's key.
+        /// </summary>
+        private Task<string> GetDocumentName(string objectName, string recordGuid)
+        {
+            return Task.FromResult(this.Connector.GetDatabaseObjectCaptionSingular(objectName) + " " + recordGuid);
         }
     }
 }

@@ -27,13 +27,13 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             try
             {
                 var mainWindow = this._parent.ParentWindow;
-                var offlineViewer = new VelrinexXPSViewer(this._parent, this.CommandQueue, objectName, printGuid, selectedGuids, listUniqueFieldValues, orderBy);
+                var offlineViewer = new VelrinexXPSViewer(this._parent, this.Connector, objectName, printGuid, selectedGuids, listUniqueFieldValues, orderBy);
                 // Only an exact VelrinexBI parent window is passed on; a subclass of it gets null
                 // because of the exact type comparison.
-                offlineViewer.SetParentBI(this._parent.ParentWindow != null && mainWindow.GetType() == typeof(VelrinexBI) ? (VelrinexBI)mainWindow : null);
+                offlineViewer.BusinessIntelligence = this._parent.ParentWindow != null && mainWindow.GetType() == typeof(VelrinexBI) ? (VelrinexBI)mainWindow : null;
 
-                offlineViewer.SetFileName(fileName);
-                offlineViewer.SetUniqueFieldValues(listUniqueFieldValues);
+                offlineViewer.FileName = fileName;
+                offlineViewer.ListUniqueFieldValues = listUniqueFieldValues;
 
                 // Focus is set only after the viewer has been shown, since focusing a control that
                 // is not yet displayed has no visible effect.
@@ -45,11 +45,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             {
                 // Every error is shown to the user; only a server reinitialize error is also
                 // written to the log.
-                this.ShowError(ex, "");
+                ClientMethods.ShowException(this, ex, "");
 
                 if (ex is ServerExceptionReinitialize)
                 {
-                    Logger.Log(ex, null, false, null, LogLevel.Error, "");
+                    this.LogError(ex, "");
                 }
             }
 

@@ -20,7 +20,7 @@ public partial class PivotGridSettingsBar : UserControl
     public static readonly DependencyProperty PivotGridProperty = DependencyProperty.Register(nameof(PivotGrid), typeof(PivotGrid), typeof(PivotGridSettingsBar));
     public IServerConnector Connector => PivotGrid.Connector;
     public string ReportName => PivotGrid.ReportName;
-    public string ReportGuid => PivotGrid.ReportGUID;
+    public string ReportGuid => PivotGrid.ReportGuid;
     public string ReportTypeName => PivotGrid.ReportTypeName;
     public PivotGrid PivotGrid
     {
