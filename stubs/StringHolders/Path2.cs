@@ -5,6 +5,8 @@ using System.Threading.Tasks;
 public static class Path2
 {
     public static readonly object Seventh = null;
+    public static readonly object Seventeenth = null;
 
     public static Task<dynamic> anLZAN2gR(params object[] args) => Task.FromResult<dynamic>(null);
+    public static Task<dynamic> Invoke(params object[] args) => Task.FromResult<dynamic>(null);
 }

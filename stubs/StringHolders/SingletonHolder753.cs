@@ -5,4 +5,5 @@ public static class SingletonHolder753
     public static readonly object Slot298 = null;
 
     public static dynamic anLZAN2gR(params object[] args) => null;
+    public static dynamic Invoke(params object[] args) => null;
 }
