@@ -179,7 +179,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
             extension.RefreshAction = RefreshLayout;
             extension.TypeName = "Neue DataGridView";
             extension.HybridMode = true;
-            extension.Description = "Pivot-Tabelle".Translate();
+            extension.Description = Program.Localized("Pivot-Tabelle");
 
             return extension;
         }
@@ -201,12 +201,12 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
                 return;
 
             this.PopupMenu = new Velrinex.Forms.VelrinexPopupMenu();
-            this.PopupMenu.AddGroup("Export", "Pivot-Tabelle".Translate());
+            this.PopupMenu.AddGroup("Export", Program.Localized("Pivot-Tabelle"));
             // Groups[0] is the group added just above, so this call must stay after
             // AddTitleMenu.
-            this.PopupMenu.Additem(this.PopupMenu.Groups[0], "Excel", "Als Excel-Datei exportieren ...".Translate(), null);
-            this.PopupMenu.Additem(this.PopupMenu.Groups[0], "Html", "Als HTML-Datei exportieren ...".Translate(), null);
-            this.PopupMenu.Additem(this.PopupMenu.Groups[0], "Print", "Drucken ...".Translate(), null);
+            this.PopupMenu.Additem(this.PopupMenu.Groups[0], "Excel", Program.Localized("Als Excel-Datei exportieren ..."), null);
+            this.PopupMenu.Additem(this.PopupMenu.Groups[0], "Html", Program.Localized("Als HTML-Datei exportieren ..."), null);
+            this.PopupMenu.Additem(this.PopupMenu.Groups[0], "Print", Program.Localized("Drucken ..."), null);
             this.PopupMenu.DoMethod += this.HandlePopupMenuAction;
         }
 

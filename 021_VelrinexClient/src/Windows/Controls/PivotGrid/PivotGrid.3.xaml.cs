@@ -41,14 +41,14 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
                     string xml = reader.ReadToEnd();
 
                     // Parse the table layout settings
-                    PivotGridLayoutSettingsXml xmlSettings = new(XElement.Parse(xml));
+                    PivotGridLayoutSettingsXml xmlSettings = new(xml);
 
                     // With no format conditions, the count check is skipped and the formatting in
                     // the saved layout is left unchanged.
                     if (formatConditions != null && formatConditions.Any())
                     {
                         // Get the count of the format conditions in the settings xml document
-                        int? iCountXml = xmlSettings.Content.FormatStyleConditions?.Count;
+                        int? iCountXml = xmlSettings.FormatConditions?.Count;
                         // Get the count of the format conditions in the plugin settings
                         int iCountPlugin = formatConditions.Count;
 
@@ -106,7 +106,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
                     Dictionary<string, double> dicCustomTopals = PivotGridControl.Fields.ToDictionary(field => field.Name, field => field.Width);
                     // Stores each field's width keyed by field name, for example {"Region":120.0};
                     // ToDictionary throws if two fields share a name.
-                    xmlSettings.CustomTotals = JsonConvert.SerializeObject(dicCustomTopals);
+                    xmlSettings.ColumnWidthsString = JsonConvert.SerializeObject(dicCustomTopals);
 
                     // The returned text includes both the updated conditions and the widths.
                     return xmlSettings.ToString();

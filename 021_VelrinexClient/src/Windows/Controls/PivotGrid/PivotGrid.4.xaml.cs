@@ -49,9 +49,9 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
                     // Format conditions are applied from the saved XML before the layout itself is
                     // restored.
                     var layoutSettings = new PivotGridLayoutSettingsXml(layoutSettingsOriginal);
-                    layoutSettings.GetFormatConditions().ForEach(ApplyFormatCondition);
+                    layoutSettings.FormatConditions.List.ForEach(ApplyFormatCondition);
 
-                    writer.Write(layoutSettings.Element.ToString());
+                    writer.Write(layoutSettings.RootXml.ToString());
                     writer.Flush();
                     stream.Position = 0;
                     this.PivotGridControl.RestoreLayoutFromStream(stream);
@@ -59,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
                     // The original text is parsed a second time after the restore to read its
                     // format conditions and saved widths.
                     var settings = new PivotGridLayoutSettingsXml(layoutSettingsOriginal);
-                    var conditions = settings.GetFormatConditions();
+                    var conditions = settings.FormatConditions;
 
                     // Saved conditions and restored grid conditions are paired by position, so the
                     // icon pass runs only when both counts match; otherwise the restored
@@ -72,7 +72,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
 
                         foreach (var gridExpressionFormatCondition in conditions)
                         {
-                            var formatXml = gridExpressionFormatCondition.GetFormat();
+                            var formatXml = gridExpressionFormatCondition.Format;
 
                             // Conditions without a format, or whose icon name has no local image,
                             // are kept unchanged.
@@ -117,7 +117,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
 
                     // FormatValues holds a JSON object of field name to width, for example
                     // {"Amount": 120.0}.
-                    var jsonSettings = settings.FormatValues;
+                    var jsonSettings = settings.ColumnWidthsString;
 
                     if (!string.IsNullOrEmpty(jsonSettings))
                     {

@@ -1,6 +1,7 @@
 using DevExpress.Mvvm;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Models;
+using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
 using Velrinex.Types;
@@ -29,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.Repor
         {
             // Only default values listed for the DATE field type are offered; an empty list leaves
             // AvailableDateDefaultValues empty.
-            var dateType = eFieldType.Date.GetVariableFieldDataTypeModels();
+            var dateType = DefaultVariableValues.GetAvailableDefaultValuesForField(eFieldType.Date);
             var availableDefaultValues = DefaultVariableValues.AllDefaultValues;
             var availableDateDefaultValues = new List<Tuple<DefaultVariableValueWrapper, string>>();
             dateType.ForEach(defaultValue =>
@@ -37,7 +38,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.Repor
                     // Every entry in AllDefaultValues whose default value equals the date default
                     // is kept, so duplicates yield repeated pairs in that order.
                     IEnumerable<DashboardVariableModel> relatedDashboardVariables = availableDefaultValues.Where(variableModel => variableModel.DefaultValue == defaultValue);
-                    relatedDashboardVariables.ForEach(variableModel => availableDateDefaultValues.Add(new Tuple<DefaultVariableValueWrapper, string>(variableModel.DefaultValue, variableModel.ListName)));
+                    relatedDashboardVariables.ForEach(variableModel => availableDateDefaultValues.Add(new Tuple<DefaultVariableValueWrapper, string>(variableModel.DefaultValue, variableModel.LocalizedCaption)));
                 }
             );
             // The list is built once here; later changes go through the property so bound views
