@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using Velrinex.Client.Windows.Controls.DefaultControls.Viewmodels;
 
 namespace Velrinex.Client.Windows.Controls.DefaultControls
 {

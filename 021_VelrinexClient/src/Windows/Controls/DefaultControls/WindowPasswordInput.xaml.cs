@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using Velrinex.Client.Windows.Controls.DefaultControls.Viewmodels;
 using System.Windows.Controls;
 
 namespace Velrinex.Client.Windows.Controls.DefaultControls
