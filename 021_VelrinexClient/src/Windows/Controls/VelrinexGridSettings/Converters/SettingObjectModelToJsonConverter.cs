@@ -12,7 +12,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexGridSettings.Converters
     {
       // Any value that is not a SettingObjectModel fails this cast.
       SettingObjectModel settings = (SettingObjectModel)value;
-      writer.WriteValue(settings.Json);
+      writer.WriteValue(settings.Value);
     }
 
     public override object? ReadJson(JsonReader reader, Type objectType, object? existingValue, JsonSerializer serializer)
@@ -21,7 +21,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexGridSettings.Converters
       if (string.IsNullOrEmpty(Convert.ToString(reader.Value)))
         return null;
       SettingObjectModel target = new SettingObjectModel();
-      target.Json = Convert.ToString(reader.Value);
+      target.Value = Convert.ToString(reader.Value);
       return target;
     }
 
