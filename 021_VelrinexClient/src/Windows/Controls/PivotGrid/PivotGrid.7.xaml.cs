@@ -70,7 +70,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
                             // and display folder.
                             if (cField.Value.Type == eFieldType.Date)
                             {
-                                PivotFields.Add(new PivotGridField(cField.Key, FieldArea.ColumnArea)
+                                Fields.Add(new PivotGridField(cField.Key, FieldArea.ColumnArea)
                                 {
                                     Caption = caption + NameLookup.GetString(212766),
                                     DisplayFolder = NameLookup.GetString(212780),
@@ -80,7 +80,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
                                     AllowFilter = true,
                                     AllowSort = true
                                 });
-                                PivotFields.Add(new PivotGridField(cField.Key, FieldArea.ColumnArea)
+                                Fields.Add(new PivotGridField(cField.Key, FieldArea.ColumnArea)
                                 {
                                     Caption = caption + NameLookup.GetString(212792),
                                     DisplayFolder = NameLookup.GetString(212812),
@@ -90,7 +90,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
                                     AllowFilter = true,
                                     AllowSort = true
                                 });
-                                PivotFields.Add(new PivotGridField(cField.Key, FieldArea.ColumnArea)
+                                Fields.Add(new PivotGridField(cField.Key, FieldArea.ColumnArea)
                                 {
                                     Caption = caption + NameLookup.GetString(212830),
                                     DisplayFolder = NameLookup.GetString(212846),
@@ -123,7 +123,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
                                     AllowFilter = true,
                                     AllowSort = true
                                 };
-                                PivotFields.Add(pivotField);
+                                Fields.Add(pivotField);
                                 continue;
                             }
 
@@ -139,7 +139,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
                                 area = FieldArea.FilterArea;
                             }
 
-                            PivotFields.Add(new PivotGridField()
+                            Fields.Add(new PivotGridField()
                             {
                                 FieldName = cField.Key,
                                 Area = area,
