@@ -482,38 +482,38 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                 {
                     items.Add(new ContextMenuItemModel(this.OpenRecord, element)
                     {
-                        Title = "Open"
+                        Text = "Open"
                     });
 
                     items.Add(new ContextMenuItemModel(this.OpenParent, element)
                     {
-                        Title = "Go to"
+                        Text = "Go to"
                     });
 
                     items.Add(new ContextMenuItemModel(this.Delete, element)
                     {
-                        Title = "Delete"
+                        Text = "Delete"
                     });
                 }
 
                 // Child-specific entries come after the built-in Open, Go to and Delete entries.
-                if (element.ChildrenItems != null)
+                if (element.GetContextMenuItems() != null)
                 {
-                    items.AddRange(element.ChildrenItems);
+                    items.AddRange(element.GetContextMenuItems());
                 }
 
                 ContextMenuOpenedEventArgs args = new ContextMenuOpenedEventArgs()
                 {
-                    Source = element
+                    TreeViewItem = element
                 };
 
-                // The server may append entries through args.Items. This call is awaited, so the
-                // menu only opens after the server has answered.
+                // The server may append entries through args.ContextMenuElements. This call is
+                // awaited, so the menu only opens after the server has answered.
                 await this.Connector.RaiseClientEventAsync(this, args, "TreeViewContextMenuOpening");
 
-                if (args.Items != null && args.Items.Any())
+                if (args.ContextMenuElements != null && args.ContextMenuElements.Any())
                 {
-                    items.AddRange(args.Items);
+                    items.AddRange(args.ContextMenuElements);
                 }
 
                 TreeViewContextMenu menuTree = new TreeViewContextMenu();
@@ -561,7 +561,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
 
             if (item != null)
             {
-                item.Execute();
+                item.Callback();
             }
             else
             {
@@ -609,7 +609,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                         // loaded items.
                         List<RecordTreeViewItemViewModel> result = await Task.Run(
                             () => this.actualTreeViewItems.AsParallel()
-                                .Where(item => item.Header.ToString().Contains(Convert.ToString(e.NewValue)))
+                                .Where(item => item.Caption.ToString().Contains(Convert.ToString(e.NewValue)))
                                 .ToList());
                         rootItems.AddRange(result);
                     }
