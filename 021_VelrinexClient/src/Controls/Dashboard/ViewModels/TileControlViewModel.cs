@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.Utility;
@@ -152,6 +153,116 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
         private void ExecuteEdit()
         {
             TileViewModel.EditTile();
+        }
+        #endregion
+
+        #region Layout state
+
+        private global::Velrinex.Client.Controls.Dashboard.Wrappers.TileSizeWrapper _Size;
+        private double _LineHeight;
+        private bool _IsExpanded;
+        private bool _ItemIsMoveable;
+        private bool _AllowGroupHeaderEditing;
+        private bool _IsSelected;
+
+        /// <summary>
+        /// The size the tile takes in the layout; the layout takes it from the tile view model.
+        /// </summary>
+        public global::Velrinex.Client.Controls.Dashboard.Wrappers.TileSizeWrapper Size
+        {
+            get => _Size;
+            set
+            {
+                _Size = value;
+                OnPropertyChanged(nameof(Size));
+            }
+        }
+
+        /// <summary>
+        /// The height of the row this tile starts; handed on to the next tile when a row start is
+        /// removed.
+        /// </summary>
+        public double LineHeight
+        {
+            get => _LineHeight;
+            set
+            {
+                _LineHeight = value;
+                OnPropertyChanged(nameof(LineHeight));
+            }
+        }
+
+        public bool IsExpanded
+        {
+            get => _IsExpanded;
+            set
+            {
+                _IsExpanded = value;
+                OnPropertyChanged(nameof(IsExpanded));
+            }
+        }
+
+        /// <summary>
+        /// Whether the tile may be moved in the layout; the layout sets it from its AllowItemMoving.
+        /// </summary>
+        public bool ItemIsMoveable
+        {
+            get => _ItemIsMoveable;
+            set
+            {
+                _ItemIsMoveable = value;
+                OnPropertyChanged(nameof(ItemIsMoveable));
+            }
+        }
+
+        public bool AllowGroupHeaderEditing
+        {
+            get => _AllowGroupHeaderEditing;
+            set
+            {
+                _AllowGroupHeaderEditing = value;
+                OnPropertyChanged(nameof(AllowGroupHeaderEditing));
+            }
+        }
+
+        public bool IsSelected
+        {
+            get => _IsSelected;
+            set
+            {
+                _IsSelected = value;
+                OnPropertyChanged(nameof(IsSelected));
+            }
+        }
+
+        /// <summary>
+        /// True while the tile is being edited in the settings bar; such a tile is not written into
+        /// the dashboard's tile list yet.
+        /// </summary>
+        public bool IsInEditMode()
+        {
+            return TileViewModel != null && TileViewModel.IsEditing;
+        }
+
+        /// <summary>
+        /// True when the tile's view model uses the given dashboard variable.
+        /// </summary>
+        public bool UsesVariable(DashboardVariables.DashboardVariableWithValueViewModel variable)
+        {
+            if (variable == null || TileViewModel?.UsedVariables == null)
+                return false;
+
+            return TileViewModel.UsedVariables.Any(u => u.VariableName == variable.Name);
+        }
+
+        /// <summary>
+        /// Loads the data of a tile that queries the server again; other tiles have nothing to
+        /// reload.
+        /// </summary>
+        public async System.Threading.Tasks.Task ReloadTileAsync(bool force)
+        {
+            if (TileViewModel is Tiles.QueryableTileViewModel queryableTile)
+                await queryableTile.LoadData(force);
         }
         #endregion
     }

@@ -121,7 +121,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             if (modifiedArgs?.ChangedVariable != null)
             {
                 tiles.Where(t => t.UsesVariable(modifiedArgs.ChangedVariable))
-                    .Select(t => t.ViewModel)
+                    .Select(t => t.TileViewModel)
                     .OfType<QueryableTileViewModel>()
                     .ForEach(m => m.RefreshDataRequested = true);
             }

@@ -38,7 +38,7 @@ public partial class TileLayoutControlViewModel : ModelBase
 		// skipped.
 		foreach (RefreshableTileViewModel tile in tiles.Select(DelegateCache.Instance2.SelectTileBaseModel).OfType<RefreshableTileViewModel>())
 		{
-			tile.DeactivateTimer();
+			tile.DisableTimer();
 		}
 	}
 

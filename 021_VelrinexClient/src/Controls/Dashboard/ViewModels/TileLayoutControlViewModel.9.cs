@@ -65,7 +65,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 sw.Start();
                 // Clearing the model first keeps a previous dashboard from being used while the
                 // new one loads.
-                DashboardModel = null;
+                currentDashboard = null;
                 try
                 {
                     if (DashboardLayoutLoading != null)

@@ -211,9 +211,12 @@ public partial class TileLayoutControlViewModel : ModelBase
         get => dashboardTitle;
     }
 
+    /// <summary>
+    /// Names the dashboard to show: the dashboard stored under that name is loaded and applied.
+    /// </summary>
     public async Task SetDashboardName(string? value)
     {
-        dashboardTitle = value;
+        await UpdateDashboardTitle(value);
     }
 
     public ObservableCollection<TileControlViewModel> Tiles

@@ -29,6 +29,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         private System.Timers.Timer timer;
         private bool disposed;
         private bool configLoaded;
+        private Task tileLoadingTask;
 
         /// <summary>
         /// resets the tile load error flag
@@ -285,8 +286,19 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             // Timer ticks and RestartRefresh call this without forcing a reload, so the cached
             // configuration is reused.
             await this.LoadConfigAsync(refreshConfig);
-            await this.LoadData(false);
+            var loadingTask = this.LoadData(false);
+            this.tileLoadingTask = loadingTask;
+            await loadingTask;
             this.RefreshDataCompleted?.Invoke();
+        }
+
+        /// <summary>
+        /// The data load of the tile's last refresh; a completed task when it has not refreshed
+        /// yet.
+        /// </summary>
+        public Task GetTileLoadingTask()
+        {
+            return this.tileLoadingTask ?? Task.CompletedTask;
         }
     }
 }
