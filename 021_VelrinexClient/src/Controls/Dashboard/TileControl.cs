@@ -190,7 +190,7 @@ namespace Velrinex.Client.Controls.Dashboard
       // without a refresh.
       if (!(args.NewValue is RefreshableTileViewModel viewModel)) return;
 
-      viewModel.RefreshCommand.TryExecute(false);
+      viewModel.RefreshCommand.Execute(false);
     }
 
     private void OnLoaded(object s, EventArgs a)

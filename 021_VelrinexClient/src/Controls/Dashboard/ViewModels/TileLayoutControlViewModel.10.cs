@@ -69,7 +69,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     excludedNames.RemoveAt(excludedNames.Count - 1);
                 }
 
-                await LoadDashboard(previous);
+                await SetDashboardName(previous);
             }
         }
     }

@@ -62,6 +62,6 @@ public class DashboardViewModel : TileViewModelBase
         // The callback is raised before the open starts, and the GUID, not the checked Value, is
         // what gets opened.
         this.LayoutControl.DashboardNavigationTileClicked?.Invoke();
-        await this.TileModel.OpenDashboardAsync(this.TileModel.SelectedDashboard.GUID);
+        await this.LayoutControl.SetDashboardName(this.TileModel.SelectedDashboard.GUID);
     }
 }

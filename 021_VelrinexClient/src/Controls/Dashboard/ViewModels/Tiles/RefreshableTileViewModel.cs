@@ -6,6 +6,7 @@ using System.Timers;
 
 using Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
 
@@ -30,6 +31,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         private bool disposed;
         private bool configLoaded;
         private Task tileLoadingTask;
+        private RelayCommand refreshCommand;
 
         /// <summary>
         /// resets the tile load error flag
@@ -290,6 +292,24 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             this.tileLoadingTask = loadingTask;
             await loadingTask;
             this.RefreshDataCompleted?.Invoke();
+        }
+
+        /// <summary>
+        /// Refreshes the tile's data now; the parameter tells whether the configuration is loaded
+        /// again as well. Errors are handled like those of a timer refresh.
+        /// </summary>
+        public RelayCommand RefreshCommand => this.refreshCommand ?? (this.refreshCommand = new RelayCommand(this.ExecuteRefresh, null));
+
+        private async void ExecuteRefresh(object refreshConfig)
+        {
+            try
+            {
+                await this.RefreshData(refreshConfig is bool reload && reload);
+            }
+            catch (Exception exc)
+            {
+                this.HandleTileException(exc);
+            }
         }
 
         /// <summary>

@@ -44,5 +44,14 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         public DatabaseObjectModel SelectedDatabaseObject { get => TileModel.SelectedDatabaseObject; set { TileModel.SelectedDatabaseObject = value; OnPropertyChanged(); } }
 
         public IServerConnector Connector { get => _connector; set { _connector = value; OnPropertyChanged(); } }
+
+        /// <summary>
+        /// Called when the tile's fields have changed: the view reads every setting of the tile
+        /// again.
+        /// </summary>
+        public void RefreshFields()
+        {
+            FirePropertyChangedOnAllProperties();
+        }
     }
 }

@@ -428,4 +428,19 @@ public class ListSettingsViewModel : ModelBase
 	public ListSettingsViewModel() : base() { }
 
 	#endregion MethodConstructors
+
+	private bool _editMode;
+
+	/// <summary>
+	/// True when the settings of a tile that is stored already are edited.
+	/// </summary>
+	public bool EditMode
+	{
+		get => _editMode;
+		set
+		{
+			_editMode = value;
+			OnPropertyChanged(nameof(EditMode));
+		}
+	}
 }

@@ -489,7 +489,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 			// FilterViewModel returns null for non-queryable tiles, in which case this line
 			// dereferences null.
 			FilterViewModel.SelectedDatabaseObject = _databaseObjectSettings.SelectedDatabaseObject;
-			OrderBySettingsViewModel.DatabaseObject = _databaseObjectSettings.DatabaseObject;
+			OrderBySettingsViewModel.DatabaseObject = _databaseObjectSettings.SelectedDatabaseObject;
 		}
 
 		/// <summary>

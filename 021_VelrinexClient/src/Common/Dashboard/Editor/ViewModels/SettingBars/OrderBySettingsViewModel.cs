@@ -44,5 +44,19 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             OnPropertyChanged(nameof(SelectedTileFields));
         }
+
+        /// <summary>
+        /// The database object the sort fields come from: the tile's selected database object.
+        /// Setting it tells the view to read the sort fields again.
+        /// </summary>
+        public DatabaseObjectModel DatabaseObject
+        {
+            get => TileModel.SelectedDatabaseObject;
+            set
+            {
+                TileModel.SelectedDatabaseObject = value;
+                RaiseChangeNotification();
+            }
+        }
     }
 }

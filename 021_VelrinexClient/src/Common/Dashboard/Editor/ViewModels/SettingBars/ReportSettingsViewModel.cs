@@ -29,6 +29,7 @@ using Velrinex.Client.Controls.Dashboard.Utility;
 using Velrinex.Client.Controls.Dashboard.Utility.Helpers;
 using Velrinex.Database;
 using Newtonsoft.Json;
+using RelayCommand = Velrinex.Client.Common.Utility.RelayCommand;
 
 namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 {
@@ -475,6 +476,21 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             };
 
             fields.Add(column);
+        }
+
+        private bool _editMode;
+
+        /// <summary>
+        /// True when the settings of a report that is stored already are edited.
+        /// </summary>
+        public bool EditMode
+        {
+            get => _editMode;
+            set
+            {
+                _editMode = value;
+                OnPropertyChanged(nameof(EditMode));
+            }
         }
     }
 }

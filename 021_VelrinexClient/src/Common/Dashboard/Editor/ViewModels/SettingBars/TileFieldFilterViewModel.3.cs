@@ -43,7 +43,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         var variable = fieldViewModel.DashboardVariable as DashboardVariableViewModel;
                         // A variable tree row is built only for a selection box variable; any
                         // other variable, or none, leaves the row as it is.
-                        if (variable == null || variable.VariableModel.Type != ControlType.SelectionBox)
+                        if (variable == null || variable.VariableModel.ControlType != ControlType.SelectionBox)
                         {
                             return;
                         }
@@ -96,7 +96,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     if (fieldViewModel != null)
                     {
                         var variable = fieldViewModel.DashboardVariable as DashboardVariableViewModel;
-                        if (variable?.ControlType == null || variable.VariableModel.Type != ControlType.SelectionBox)
+                        if (variable?.ControlType == null || variable.VariableModel.ControlType != ControlType.SelectionBox)
                         {
                             return;
                         }

@@ -308,4 +308,64 @@ public partial class TileFieldFilterViewModel : ModelBase
     {
         OnPropertyChanged();
     }
+
+    private bool _editMode;
+
+    /// <summary>
+    /// True when the filter of a tile that is stored already is edited.
+    /// </summary>
+    public bool EditMode
+    {
+        get => _editMode;
+        set
+        {
+            _editMode = value;
+            OnPropertyChanged(nameof(EditMode));
+        }
+    }
+
+    private bool _canConvertToLua;
+
+    /// <summary>
+    /// Whether the filter may be turned into a Lua script.
+    /// </summary>
+    public bool CanConvertToLua
+    {
+        get => _canConvertToLua;
+        set
+        {
+            _canConvertToLua = value;
+            OnPropertyChanged(nameof(CanConvertToLua));
+        }
+    }
+
+    private bool _settingMode;
+
+    /// <summary>
+    /// True when the filter is edited as a setting of another editor (e.g. a KPI threshold).
+    /// </summary>
+    public bool SettingMode
+    {
+        get => _settingMode;
+        set
+        {
+            _settingMode = value;
+            OnPropertyChanged(nameof(SettingMode));
+        }
+    }
+
+    private bool _allowDynamicValues;
+
+    /// <summary>
+    /// Whether dashboard variables may stand as values in the filter.
+    /// </summary>
+    public bool AllowDynamicValues
+    {
+        get => _allowDynamicValues;
+        set
+        {
+            _allowDynamicValues = value;
+            OnPropertyChanged(nameof(AllowDynamicValues));
+        }
+    }
 }
