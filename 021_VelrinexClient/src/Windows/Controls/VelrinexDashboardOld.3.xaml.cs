@@ -56,7 +56,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                LoggingHelper.LogException(this, ex, "Error while saving design!");
+                this.LogException(ex, "Error while saving design!");
                 VelrinexMessageBox.Show(Translation.ErrorWhileSavingDesign + ex.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             }
         }

@@ -235,6 +235,31 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             }
         }
 
+        private object _LayoutData;
+
+        /// <summary>
+        /// The tile's place in the view's layout, kept so a rebuilt view shows the tile where it
+        /// was.
+        /// </summary>
+        public object LayoutData
+        {
+            get => _LayoutData;
+            set
+            {
+                _LayoutData = value;
+                OnPropertyChanged(nameof(LayoutData));
+            }
+        }
+
+        /// <summary>
+        /// Takes over a layout and whether the dashboard is being designed.
+        /// </summary>
+        public void ApplyLayout(object layoutData, bool designMode)
+        {
+            LayoutData = layoutData;
+            DesignMode = designMode;
+        }
+
         /// <summary>
         /// True while the tile is being edited in the settings bar; such a tile is not written into
         /// the dashboard's tile list yet.

@@ -60,7 +60,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
                     var usedVariablesToDelete = from tile in e.OldItems.Cast<TileControlViewModel>()
                                                 from usedVariable in tile.TileViewModel.UsedVariables
-                                                where HasUsedVariable(usedVariable)
+                                                where HasUsedVariable(new TileVariablePair<TileControlViewModel, UsedVariableModel>(tile, usedVariable))
                                                 select usedVariable;
 
                     // Only variables for which HasUsedVariable is true are removed, matched by

@@ -106,7 +106,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     break;
 
                 default:
-                    ViewModelType.LogMessage($"Unhandled NotifyCollectionChangedEventArgs.Action {e.Action}");
+                    ViewModelType.LogWarning($"Unhandled NotifyCollectionChangedEventArgs.Action {e.Action}");
                     break;
             }
         }
@@ -175,7 +175,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             if (viewModel == null)
                 return false;
 
-            return viewModel.Title.ToLower().Contains(search)
+            return viewModel.TileCaption.ToLower().Contains(search)
                    || viewModel.Subtitle.ToLower().Contains(search)
                    || viewModel.Description.ToLower().Contains(search);
         }

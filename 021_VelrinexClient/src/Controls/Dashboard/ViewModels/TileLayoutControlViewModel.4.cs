@@ -83,14 +83,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             // only if filterText is already lower case. ToLower uses the current culture, and a
             // null TileName, Title or Description throws.
             return temp.TileName.ToLower().Contains(filterText)
-                || temp.Title.ToLower().Contains(filterText)
+                || temp.TileCaption.ToLower().Contains(filterText)
                 || temp.Description.ToLower().Contains(filterText);
         }
 
         private bool IsRefreshable(TileControlViewModel t)
         {
             // While disconnected, every tile passes this filter.
-            if (!Connector.IsConnected)
+            if (Connector.IsOffline)
             {
                 return true;
             }

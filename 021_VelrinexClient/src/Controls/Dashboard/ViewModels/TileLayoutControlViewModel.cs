@@ -262,6 +262,21 @@ public partial class TileLayoutControlViewModel : ModelBase
         }
     }
 
+    private bool hasDisplayedVariables;
+
+    /// <summary>
+    /// True while at least one variable is shown above the tiles.
+    /// </summary>
+    public bool HasDisplayedVariables
+    {
+        get => hasDisplayedVariables;
+        set
+        {
+            hasDisplayedVariables = value;
+            this.OnPropertyChanged(nameof(HasDisplayedVariables));
+        }
+    }
+
     #endregion
 
     /// <summary>

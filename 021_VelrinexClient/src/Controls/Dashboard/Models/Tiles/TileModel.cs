@@ -141,6 +141,13 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
             }
         }
 
+        /// <summary>
+        /// True for a tile that loads its data from the server, so the layout loads (and
+        /// refreshes) its data.
+        /// </summary>
+        [JsonIgnore]
+        public bool IsRefreshable => this is QueryableTileModel;
+
         [JsonProperty("OL")]
         public bool Offline
         {

@@ -44,7 +44,7 @@ public partial class ReportViewModel : ModelBase
         }
         catch (Exception ex)
         {
-            LogHelper.Log(this, ex, ex.Message, true, LogLevel.Error, "Für VarA");
+            this.Log(ex, ex.Message, true, LogLevel.Error, "Für VarA");
         }
     }
     /// <summary>

@@ -157,7 +157,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             catch (Exception ex)
             {
                 string message = Environment.NewLine + GetType().Name + " - " + ex.Message;
-                Log.LogException1(this, ex, message, true, LogLevel.Error, "Error in lock_loadDataThread");
+                this.LogException(ex, message, true, LogLevel.Error, "Error in lock_loadDataThread");
                 return false;
             }
         }

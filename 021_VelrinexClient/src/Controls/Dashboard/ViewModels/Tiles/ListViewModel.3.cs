@@ -40,7 +40,7 @@ public partial class ListViewModel : RefreshableTileViewModel
         catch (Exception ddd)
         {
             // Errors are logged at Error level and also shown to the user.
-            this.LogThis(ddd, ddd.Message, showMsg: true, logLevel: global::Common.Logging.LogLevel.Error, "Refresh list tile");
+            this.Log(ddd, ddd.Message, true, global::Common.Logging.LogLevel.Error, "Refresh list tile");
         }
     }
 }

@@ -47,6 +47,39 @@ public abstract class QueryableTileViewModel : TileViewModelBase
     }
     public IServerConnector Connector => Parent!.Connector;
 
+    private bool refreshDataRequested;
+
+    /// <summary>
+    /// Set when a dashboard variable the tile uses has changed: the tile loads its data again,
+    /// and the flag drops back once that load has ended.
+    /// </summary>
+    public bool RefreshDataRequested
+    {
+        get => refreshDataRequested;
+        set
+        {
+            refreshDataRequested = value;
+            if (value)
+                _ = ReloadRequestedDataAsync();
+        }
+    }
+
+    private async Task ReloadRequestedDataAsync()
+    {
+        try
+        {
+            await LoadData(true);
+        }
+        catch (Exception ex)
+        {
+            this.Log(ex, ex.Message, true, LogLevel.Error);
+        }
+        finally
+        {
+            refreshDataRequested = false;
+        }
+    }
+
     public DatabaseObjectModel? SelectedDatabaseObject
     {
         get => TileModel!.SelectedDatabaseObject;

@@ -346,7 +346,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             }
             catch (Exception e)
             {
-                this.LogMessageToSupport(e, e.Message, true, LogLevel.Error, "");
+                this.LogException(e, e.Message, true, LogLevel.Error, "");
             }
 
             return null;
@@ -458,7 +458,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             }
             catch (Exception e)
             {
-                this.LogMessageToSupport(e, e.Message, true, LogLevel.Error, "");
+                this.LogException(e, e.Message, true, LogLevel.Error, "");
             }
         }
 

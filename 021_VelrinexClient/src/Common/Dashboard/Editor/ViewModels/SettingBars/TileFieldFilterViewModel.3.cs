@@ -156,7 +156,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             catch (Exception ex)
             {
                 // Failures from loading or swapping are logged at error level, not rethrown.
-                Log(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, "");
+                this.Log(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, "");
             }
         }
     }
