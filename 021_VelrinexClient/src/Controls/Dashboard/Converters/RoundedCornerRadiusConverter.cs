@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
+using Velrinex.Client.Windows.Basics;
 
 namespace Velrinex.Client.Controls.Dashboard.Converters;
 
@@ -24,7 +25,7 @@ public class RoundedCornerRadiusConverter : IValueConverter
 		// The settings value is read on every call, so a changed setting shows only when the
 		// binding re-evaluates. All four corners get the same radius, and the bound value and
 		// parameter are ignored.
-		return new CornerRadius(Client.Properties.Settings.Default.RoundedCornerValue, Client.Properties.Settings.Default.RoundedCornerValue, Client.Properties.Settings.Default.RoundedCornerValue, Client.Properties.Settings.Default.RoundedCornerValue);
+		return new CornerRadius((int)LocalSettings.Instance.Settings.CornerRoundingRuntime, (int)LocalSettings.Instance.Settings.CornerRoundingRuntime, (int)LocalSettings.Instance.Settings.CornerRoundingRuntime, (int)LocalSettings.Instance.Settings.CornerRoundingRuntime);
 	}
 
 	/// <summary>

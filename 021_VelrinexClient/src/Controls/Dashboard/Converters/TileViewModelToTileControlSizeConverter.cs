@@ -19,15 +19,15 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
             TileViewModelBase tileViewModelBase = value as TileViewModelBase;
             if (tileViewModelBase != null)
             {
-                DashboardOrientationWrapper orientation = tileViewModelBase.ContainerModel.Configuration.Orientation;
+                DashboardOrientationWrapper orientation = tileViewModelBase.LayoutControl?.DashboardModel?.DashboardOrientation;
                 // A container without an orientation is treated as VerticalWrapped.
                 if (orientation == null)
-                    orientation = new DashboardOrientationWrapper(DashboardOrientation.VerticalWrapped);
+                    orientation = DashboardOrientation.VerticalWrapped;
                 // In any other orientation the tile keeps the class for its own size, obtained
                 // from TileSizeToSizeConverter. In VerticalWrapped every tile is forced to
                 // ExtraLarge.
                 if ((DashboardOrientation)(EnumerableWrapper<DashboardOrientation>)orientation != DashboardOrientation.VerticalWrapped)
-                    return (object)(DevExpress.Xpf.LayoutControl.TileSize)new TileSizeToSizeConverter().Convert((object)tileViewModelBase.Size, typeof(DevExpress.Xpf.LayoutControl.TileSize), (object)null, (CultureInfo)null);
+                    return (object)(DevExpress.Xpf.LayoutControl.TileSize)new TileSizeToSizeConverter().Convert((object)tileViewModelBase.TileSize, typeof(DevExpress.Xpf.LayoutControl.TileSize), (object)null, (CultureInfo)null);
                 return (object)DevExpress.Xpf.LayoutControl.TileSize.ExtraLarge;
             }
             return (object)null;

@@ -53,7 +53,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility {
         }
 
         public void AddRequest(T value) {
-            Mx.DebugTrace(this, "");
+            this.LogDebug("");
             lock (SearchTimerUpdateLocker) {
                 LastSearchValue=value;
                 // Stop then Start restarts the interval, so delivery happens waitMillis after the
@@ -72,7 +72,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility {
         }
 
         private void SearchTimer_Elapsed(object sender, ElapsedEventArgs e) {
-            Mx.DebugTrace(this, "");
+            this.LogDebug("");
             Velrinex.Client.Common.Utility.UIThread.Invoke(() => {
                 lock(SearchTimerUpdateLocker) {
                     SearchTimer.Stop();
@@ -87,7 +87,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility {
                         return;
                     fn(this, ea);
                 }
-            }, waitResult: false);
+            });
         }
 
     }
