@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using DevExpress.Mvvm;
 using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
@@ -28,45 +29,45 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             {
                 // A name already in the list is skipped; this also ends recursion when two filters
                 // name each other's variables once either is loaded.
-                if (_loadedDashboardVariables.Any(x => x.variableName == variableName))
+                if (Variables.Any(x => x.Name == variableName))
                 {
                     return;
                 }
 
-                var variable = await DatabaseWrapperRepository.getDashboardVariable(Dashboard, variableName, "");
+                var variable = await DashboardVariableModel.GetVariableByName(Connector, variableName, SingletonHolder635.anLZAN2gR(21458, SingletonHolder635.SharedInstance1));
                 if (variable == null)
                 {
                     return;
                 }
 
-                if (variable.filter != null)
+                if (variable.SelectionBoxFilter != null)
                 {
-                    var allVariables = await GetAllVariables();
+                    var allVariables = await DashboardVariableModel.GetAllVariables(Connector, SingletonHolder635.anLZAN2gR(21458, SingletonHolder635.SharedInstance1));
                     // The filter is resolved against every known variable and the ones loaded so
                     // far, and the result gives the variables it depends on.
-                    var filterWrapper = await FilterService.PrepareFinalFilterWithVariables(variable.filter, allVariables.ToList(), _loadedDashboardVariables.Select(x => x.dashboardVariable).ToList(), Dashboard);
-                    var usedVariableList = filterWrapper.VariablesWrapper;
+                    var filterWrapper = await DatabaseHelper.GetFinalFilterWithVariables(variable.SelectionBoxFilter, allVariables.ToList(), Variables.Select(x => x.VariableModel).ToList(), Connector);
+                    var usedVariableList = filterWrapper.UsedVariables;
                     foreach (var usedVariable in usedVariableList)
                     {
                         // Dependencies are added with no value, and each one can bring in its own
                         // filter dependencies.
-                        await addVariable(usedVariable.parsingId, null);
+                        await addVariable(usedVariable.VariableName, null);
                     }
                 }
 
                 var variableWithValueParametersWrapper = new VariableWithValueParametersWrapper();
                 // A null value leaves the wrapper's default in place.
                 if (value != null) variableWithValueParametersWrapper.Value = value;
-                var variableWithValue = new DashboardVariableWithValueModel(variable, variableWithValueParametersWrapper);
+                var variableWithValue = variable.WithValue(variableWithValueParametersWrapper);
 
                 if (variableWithValue != null)
                 {
-                    var dashboardVariablesList = _loadedDashboardVariables;
+                    var dashboardVariablesList = Variables;
                     VariableViewModelParametersWrapper parameters = new VariableViewModelParametersWrapper()
                     {
                         VariableWithValueModel = variableWithValue,
-                        dashboard = Dashboard,
-                        selectedTile = SelectedTile,
+                        Desktop = ParentObject,
+                        Connector = Connector,
                     };
                     var newItem = new DashboardVariableWithValueViewModel(parameters);
                     // The item is added to the live collection, not a copy.

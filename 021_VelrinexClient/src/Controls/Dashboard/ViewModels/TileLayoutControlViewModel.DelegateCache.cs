@@ -19,6 +19,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             {
                 return tile.TileViewModel;
             }
+
+            /// <summary>
+            /// The variable (with its value) a dashboard variable view model shows.
+            /// </summary>
+            public Models.VariableModels.DashboardVariableWithValueModel ToVariableModel(DashboardVariables.DashboardVariableWithValueViewModel variable)
+            {
+                return variable.VariableModel;
+            }
         }
     }
 }

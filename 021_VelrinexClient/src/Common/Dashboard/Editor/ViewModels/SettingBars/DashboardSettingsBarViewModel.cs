@@ -334,6 +334,23 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         private RelayCommand changeLayout;
         private RelayCommand addVariableToLayout;
         private RelayCommand closeCommand;
-      
+
+        /// <summary>
+        /// Back to the starting state of the constructor, with no editor open in the menu: used
+        /// when the settings panel is closed or editing starts afresh.
+        /// </summary>
+        public void Reset()
+        {
+            this.MenuContent=null;
+            this.SaveDesignAsDefaultVisible=false;
+            this.NewVariableButtonVisible=true;
+            this.NewTileButtonVisible=true;
+            this.NewDashboardButtonVisible=true;
+            this.CreateReportVisible=true;
+            this.SaveButtonVisible=true;
+            this.DynamicMenuContentVisible=true;
+            this.BackToMainMenuButtonVisible=false;
+            this.DefaultMenuVisible=true;
+        }
     }
 }

@@ -4,8 +4,10 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.Wrappers;
 using Velrinex.Client.Controls.Dashboard.Extensions;
+using Velrinex.Client.Controls.Dashboard.Factory;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Controls.Dashboard.Models.Tiles;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Client.Controls.Dashboard.Utility;
@@ -69,7 +71,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         #region AvailableOrientations
         public IEnumerable<DashboardOrientationWrapper> AvailableOrientations
         {
-            get { return DashboardOrientationWrapper.GetAvailableOrientations(); }
+            get { return DashboardOrientationWrapper.GetAvailableDashboardOrientations(); }
         }
         #endregion
 
@@ -168,10 +170,10 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         #region DashboardCaption
         public string DashboardCaption 
         {
-            get { return DashboardModel.Caption; }
+            get { return DashboardModel.DashboardCaption; }
             set
             {
-                DashboardModel.Caption = value;
+                DashboardModel.DashboardCaption = value;
                 OnPropertyChanged();
                 // Compares with the current name, so setting the caption back to the name leaves
                 // the flag unchanged rather than clearing it.
@@ -184,10 +186,10 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         #region DashboardOrientation
         public DashboardOrientationWrapper DashboardOrientation 
         {
-            get { return DashboardModel.Orientation; }
+            get { return DashboardModel.DashboardOrientation; }
             set
             {
-                DashboardModel.Orientation = value;
+                DashboardModel.DashboardOrientation = value;
                 OnPropertyChanged();
             }
         }
@@ -208,10 +210,10 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 
             // Runs after the field is set, so this reads the new layout; a null layout assigned
             // first would throw here.
-            this.ActualTileLayout.ActualTileLayout.Clear();
-            this.ActualTileLayout.ActualTileLayout.AddRange(this.Tiles);
-            this.ActualTileLayout.DashboardVariables.Clear();
-            this.ActualTileLayout.DashboardVariables.AddRange(this.DashboardVariables);
+            this.ActualTileLayout.Tiles.Clear();
+            this.ActualTileLayout.Tiles.AddRange(this.Tiles);
+            this.ActualTileLayout.Variables.Clear();
+            this.ActualTileLayout.Variables.AddRange(this.DashboardVariables);
         }
         #endregion
 
@@ -237,13 +239,13 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 
                 // ToList starts every variable load at once before any is awaited; each loaded
                 // model only receives its saved value here and is not added to DashboardVariables.
-                var variables = DashboardModel.Variables.Select(CreateVariable).ToList();
+                var variables = DashboardModel.VariableNamesWithValues.Select(CreateVariable).ToList();
                 foreach (var variable in variables)
                 {
                     var variableModel = await variable.Item1;
                     // The variable's field type is cast to eFieldType so the saved raw value can
                     // be applied with the matching type.
-                    variableModel.SetValueParameters(new VariableWithValueParametersWrapper
+                    variableModel.WithValue(new VariableWithValueParametersWrapper
                     {
                         FieldType = (eFieldType)variableModel.FieldType,
                         Value = variable.Item2
@@ -260,13 +262,13 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         #region CreateTile
         private async Task<TileControlViewModel> CreateTile(string tileName, string group, bool groupBreak = false)
         {
-            var model = await Connector.LoadTileModeliAsync(tileName);
+            var model = await TileModel.GetTileByName(Connector, tileName);
 
             // Needs ParentObject, ActualTileLayout and Connector to be set before the dashboard
             // model is assigned.
-            var tile = await TileViewModelBase.CreateTileViewModelAsync(model, ParentObject, ActualTileLayout, true);
+            var tile = await TileViewModelFactory.GetTileViewModel(model, ParentObject, ActualTileLayout, true);
 
-            return new TileControlViewModel { GroupHeader = group, GroupBreak = groupBreak, TileName = tileName, TileModel = tile };
+            return new TileControlViewModel { GroupHeader = group, IsFlowBreak = groupBreak, TileName = tileName, TileViewModel = tile };
         }
         #endregion
 
@@ -280,8 +282,8 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             // Variables are replaced only when the collection exists; tiles are always rebuilt, so
             // an empty panel saves an empty tile list.
             if (DashboardVariables != null)
-                DashboardModel.Variables = DashboardVariables
-                    .Select(item => new VariableNameWithValueModel { VariableName = item.Name, Value = item.ActualValue })
+                DashboardModel.VariableNamesWithValues = DashboardVariables
+                    .Select(item => new VariableNameWithValueModel { VariableName = item.Name, Value = item.Value })
                     .ToList();
 
             DashboardModel.TileNames = new List<Tuple<string, string, bool>>();
@@ -289,7 +291,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 foreach (var tile in Tiles)
                     DashboardModel.TileNames.Add(!string.IsNullOrEmpty(tile.GroupHeader)
                         ? new Tuple<string, string, bool>(tile.TileName, tile.GroupHeader, true)
-                        : new Tuple<string, string, bool>(tile.TileName, tile.GroupHeader, tile.GroupBreak));
+                        : new Tuple<string, string, bool>(tile.TileName, tile.GroupHeader, tile.IsFlowBreak));
 
             return await DashboardModel.WriteToDatabase(cServerConnector);
         }
@@ -300,7 +302,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             // The load is started here but not awaited; the saved value is carried alongside it so
             // it can be applied once the model arrives.
-            return new Tuple<Task<DashboardVariableModel>, object>(Connector.LoadDigitalVariableAsync(v.VariableName), v.Value);
+            return new Tuple<Task<DashboardVariableModel>, object>(DashboardVariableModel.GetVariableByName(Connector, v.VariableName), v.Value);
         }
         #endregion
 
