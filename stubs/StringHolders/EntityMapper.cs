@@ -3,6 +3,7 @@
 public static class EntityMapper
 {
     public static readonly object Slot02 = null;
+    public static readonly object Handler = null;
 
     public static dynamic Invoke(params object[] args) => null;
 }

@@ -42,7 +42,7 @@ namespace Velrinex.Client.Controls.Dashboard.Tiles
             if (this.RowIndex == 0)
             {
                 // Prepare Data
-                DataTable dt = this.ViewModel.ChartData as DataTable;
+                DataTable dt = this.ViewModel.DataSource as DataTable;
 
                 if (dt != null)
                 {

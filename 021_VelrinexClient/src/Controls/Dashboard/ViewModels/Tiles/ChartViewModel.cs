@@ -1,4 +1,6 @@
 using Velrinex.Client.Common;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
@@ -51,6 +53,17 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             }
         }
 
+        /// <summary>
+        /// The chart's records made from the data the tile has loaded; none before the first load.
+        /// </summary>
+        protected IEnumerable<ChartRecordViewModel> GetChartRecords(Func<object, IEnumerable<ChartRecordViewModel>> convert)
+        {
+            if (DataSource == null)
+                return Enumerable.Empty<ChartRecordViewModel>();
+
+            return convert(DataSource);
+        }
+
         public new ChartModel TileModel
         {
             get
@@ -98,12 +111,12 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
             try
             {
-                var serverConnector = dataViewModel.ServerConnectior;
+                var serverConnector = dataViewModel.Connector;
 
                 if (TileModel.SelectedDatabaseFields == null || !TileModel.SelectedDatabaseFields.Any())
                     return null;
 
-                if (TileModel.BM == null || serverConnector == null)
+                if (TileModel.SelectedDatabaseObject == null || serverConnector == null)
                     return null;
 
                 // A chart needs both an argument field and a value field; without either, no query
@@ -114,24 +127,24 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 if (!TileModel.SelectedDatabaseFields.Any(x => x.ChartOption?.Type == ChartAxis.VALUE_DATA_MEMBER))
                     return null;
 
-                var bmModel = TileModel.BM;
-                var topRows = TileModel.TopRows;
-                var variablesWithValue = dataViewModel.DashboardVariablesWithValue;
-                var tileFilter = TileModel.Filters;
-                var dashboardVariables = await dataViewModel.GetDashboardVariables();
+                var bmModel = TileModel.SelectedDatabaseObject;
+                var topRows = TileModel.MaxRecords;
+                var variablesWithValue = dataViewModel.DashboardVariables;
+                var tileFilter = TileModel.Filter;
+                var dashboardVariables = await dataViewModel.GetAllVariables();
 
                 // Merges the tile's own filter with the dashboard variables and their current
                 // values into one filter for the query.
-                var variables = await FilterModelUnwrapper.GetFilterWithVariables(
-                    dashboardVariables.Select(av => av.DashboardVariableModel).ToList(),
-                    variablesWithValue.Select(dv => dv.DashboardVariableWithValueModel).ToList(),
+                var variables = await DatabaseHelper.GetFinalFilterWithVariables(
                     tileFilter,
+                    dashboardVariables.Select(av => av.VariableModel).ToList(),
+                    variablesWithValue.Select(dv => dv.VariableModel).ToList(),
                     serverConnector);
 
                 var filter = variables.Filter;
 
                 // The wrapper is bound to the UI, so it is updated on the UI thread.
-                UIThread.Invoke(() => dataViewModel.UsedVariablesModelWrapper.AddRange(variables.UsedVariables), false);
+                UIThread.Invoke(() => dataViewModel.UsedVariables.AddRange(variables.UsedVariables), false);
 
                 cFieldNames cFieldNames = new cFieldNames();
                 cAggregateFields aggregateFields = new cAggregateFields();
@@ -141,7 +154,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 // with no role is left out of the query, even if it is in TileFieldsToUse.
                 foreach (var tile in TileModel.SelectedDatabaseFields)
                 {
-                    if ((tile.ChartOption != null && tile.ChartOption.Type != ChartAxis.NONE)
+                    if ((tile.ChartOption != null && tile.ChartOption.Type != ChartAxis.NON)
                         || (tile.Aggregation != null && tile.Aggregation.Type != Aggregation.NON)
                         || (tile.OrderBy != null && tile.OrderBy.Type != OrderBy.NON))
                     {
@@ -186,26 +199,26 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                     }
                 }
 
-                var data = new ServerConnectorDataTable(serverConnector, bmModel.Table, cFieldNames);
+                var data = new ServerConnectorDataTable(serverConnector, bmModel.Name, cFieldNames);
                 // TopRows is set before LoadData so the row limit is part of this query.
-                data.TopRows = topRows;
+                data.MaxRecords = topRows;
 
-                await data.LoadData(filter, aggregateFields, orderby, null);
+                await data.Open(filter, aggregateFields, orderby, null);
 
                 // Bound properties change on the UI thread. If several fields share an axis role,
                 // only the first of each is used.
                 UIThread.Invoke(() =>
                 {
-                    DataSource = data.Data;
-                    ArgumentDataMember = TileModel?.TileFieldsToUse.Where(x => x.ChartAxisValues?.Type == ChartAxis.ARGUMENT_DATA_MEMBER)?.FirstOrDefault()?.Name;
-                    ValueDataMember = TileModel?.TileFieldsToUse.Where(x => x.ChartAxisValues?.Type == ChartAxis.VALUE_DATA_MEMBER)?.FirstOrDefault()?.Name;
+                    DataSource = data.Table;
+                    ArgumentDataMember = TileModel?.SelectedDatabaseFields.Where(x => x.ChartOption?.Type == ChartAxis.ARGUMENT_DATA_MEMBER)?.FirstOrDefault()?.FieldName;
+                    ValueDataMember = TileModel?.SelectedDatabaseFields.Where(x => x.ChartOption?.Type == ChartAxis.VALUE_DATA_MEMBER)?.FirstOrDefault()?.FieldName;
                 }, false);
 
-                result = data.Data;
+                result = data.Table;
             }
             catch (Exception ex)
             {
-                this.Log(ex, Localization.GettingChartData + dataViewModel.Name + ": " + ex.Message, true, LogLevel.Error, LogFileConstants.CLIENT);
+                this.Log(ex, dataViewModel.TileCaption + ": " + ex.Message, true, LogLevel.Error);
                 result = null;
             }
             return result;

@@ -41,7 +41,7 @@ public class FunnelChartViewModel : ChartViewModel
             base.TileModel = value;
             // The chart title depends on the model, so bindings are told to refresh it when the
             // model changes.
-            this.OnPropertyChanged(nameof(ChartTitle));
+            this.OnPropertyChanged(nameof(TileCaption));
         }
     }
 
@@ -58,12 +58,12 @@ public class FunnelChartViewModel : ChartViewModel
             double value;
             // Rows whose value does not parse as a number, or is zero or negative, are skipped;
             // for example "12.5" is kept and "-3", "0" or "n/a" are dropped.
-            if (double.TryParse(dr[this.ValueField].ToString(), out value) && value > 0)
+            if (double.TryParse(dr[this.ValueDataMember].ToString(), out value) && value > 0)
                 {
                     res.Add( new ChartRecordViewModel
                     {
-                       Label = dr[this.LabelField].ToString(),
-                        Value = value
+                       ArgumentMember = dr[this.ArgumentDataMember].ToString(),
+                        ValueMember = value
                     });
                 }
         }

@@ -32,9 +32,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 // are not seen.
                 if (_argumentDataMember is null)
                 {
-                    var stf = this.PivotRowFields.Where(stf => stf.ChartAxis != null && stf.ChartAxis.Type == ChartAxis.ARGUMENT_DATA_MEMBER).FirstOr(null);
+                    var stf = this.TileModel.SelectedDatabaseFields.Where(stf => stf.ChartOption != null && stf.ChartOption.Type == ChartAxis.ARGUMENT_DATA_MEMBER).FirstOr(null);
                     if (stf is not null)
-                        _argumentDataMember = stf.Name;
+                        _argumentDataMember = stf.FieldName;
                 }
                 return _argumentDataMember;
             }
@@ -46,9 +46,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             {
                 if (_valueDataMember is null)
                 {
-                    var stf = this.PivotRowFields.Where(stf => stf.ChartAxis != null && stf.ChartAxis.Type == ChartAxis.VALUE_DATA_MEMBER).FirstOr(null);
+                    var stf = this.TileModel.SelectedDatabaseFields.Where(stf => stf.ChartOption != null && stf.ChartOption.Type == ChartAxis.VALUE_DATA_MEMBER).FirstOr(null);
                     if (stf is not null)
-                        _valueDataMember = stf.Name;
+                        _valueDataMember = stf.FieldName;
                 }
                 return _valueDataMember;
             }
@@ -60,6 +60,6 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         /// Each enumeration rebuilds points from the current rows. The cast to double requires the
         /// value column to hold a double; other numeric types fail the unbox.
         /// </summary>
-        public IEnumerable<SeriesPoint> Points => this.ResultDataTable.Rows.Cast<IDataRow>().Select(a => new SeriesPoint(a[this.ArgumentDataMember].ToString(), (double)a[this.ValueDataMember]));
+        public IEnumerable<SeriesPoint> Points => ((IDataTable)this.DataSource).Rows.Cast<IDataRow>().Select(a => new SeriesPoint(a[this.ArgumentDataMember].ToString(), (double)a[this.ValueDataMember]));
     }
 }
