@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Common.Logging;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
@@ -138,24 +139,24 @@ public abstract class QueryableTileViewModel : TileViewModelBase
 
     private async Task OpenModuleAsync()
     {
-        var variables = (await GetAllRelevantVariables()).Select(v => v.Model as DashboardVariableModel);
-        var values = RelevantVariables.Select(dv => dv.Model as DashboardVariableWithValueModel);
+        var variables = (await GetAllVariables()).Select(v => v.VariableModel);
+        var values = DashboardVariables.Select(dv => dv.VariableModel);
 
-        var filterLoaded = await LoadFilter(variables, values, TileModel!.Filter, Connector);
+        var filterLoaded = await DatabaseHelper.GetFinalFilterWithVariables(TileModel!.Filter, variables, values, Connector);
 
         // Locals passed by ref must be initialized first; GetModuleInfo fills them.
         var name = string.Empty;
         var caption = string.Empty;
         var table = string.Empty;
         var key = string.Empty;
-        GetModuleInfo(Connector, SelectedDatabaseObject!.module, ref name, ref caption, ref table, ref key);
+        GetModuleInfo(Connector, SelectedDatabaseObject!.Name, ref name, ref caption, ref table, ref key);
 
         // When the root object is not a VelrinexDesktop, nothing opens and no error is logged.
-        if ((await Parent!.GetRootObject(null)) as VelrinexDesktop is not { } desktop) return;
+        if (Parent as VelrinexDesktop is not { } desktop) return;
 
-        var velrinexObject = new VelrinexObject(SelectedDatabaseObject!.module, SelectedDatabaseObject.module, TileCaption, false);
+        var velrinexObject = new VelrinexObject(SelectedDatabaseObject!.Name, SelectedDatabaseObject.Name, TileCaption, false);
         // The module opens with the tile's loaded filter applied.
-        velrinexObject.Filter = filterLoaded.DialogFilter;
+        velrinexObject.Filter = filterLoaded.Filter;
 
         await desktop.ShowNormal(velrinexObject, true, false, null, null, null, false, false, null);
     }
