@@ -211,9 +211,12 @@ public partial class TileLayoutControlViewModel : ModelBase
         get => dashboardTitle;
     }
 
+    /// <summary>
+    /// Names the dashboard to show: the dashboard stored under that name is loaded and applied.
+    /// </summary>
     public async Task SetDashboardName(string? value)
     {
-        dashboardTitle = value;
+        await UpdateDashboardTitle(value);
     }
 
     public ObservableCollection<TileControlViewModel> Tiles
@@ -256,6 +259,21 @@ public partial class TileLayoutControlViewModel : ModelBase
         {
             visibleVariables = value;
             this.OnPropertyChanged(nameof(DisplayedVariables));
+        }
+    }
+
+    private bool hasDisplayedVariables;
+
+    /// <summary>
+    /// True while at least one variable is shown above the tiles.
+    /// </summary>
+    public bool HasDisplayedVariables
+    {
+        get => hasDisplayedVariables;
+        set
+        {
+            hasDisplayedVariables = value;
+            this.OnPropertyChanged(nameof(HasDisplayedVariables));
         }
     }
 

@@ -6,6 +6,7 @@ using System.Timers;
 
 using Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
 
@@ -29,6 +30,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         private System.Timers.Timer timer;
         private bool disposed;
         private bool configLoaded;
+        private Task tileLoadingTask;
+        private RelayCommand refreshCommand;
 
         /// <summary>
         /// resets the tile load error flag
@@ -285,8 +288,37 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             // Timer ticks and RestartRefresh call this without forcing a reload, so the cached
             // configuration is reused.
             await this.LoadConfigAsync(refreshConfig);
-            await this.LoadData(false);
+            var loadingTask = this.LoadData(false);
+            this.tileLoadingTask = loadingTask;
+            await loadingTask;
             this.RefreshDataCompleted?.Invoke();
+        }
+
+        /// <summary>
+        /// Refreshes the tile's data now; the parameter tells whether the configuration is loaded
+        /// again as well. Errors are handled like those of a timer refresh.
+        /// </summary>
+        public RelayCommand RefreshCommand => this.refreshCommand ?? (this.refreshCommand = new RelayCommand(this.ExecuteRefresh, null));
+
+        private async void ExecuteRefresh(object refreshConfig)
+        {
+            try
+            {
+                await this.RefreshData(refreshConfig is bool reload && reload);
+            }
+            catch (Exception exc)
+            {
+                this.HandleTileException(exc);
+            }
+        }
+
+        /// <summary>
+        /// The data load of the tile's last refresh; a completed task when it has not refreshed
+        /// yet.
+        /// </summary>
+        public Task GetTileLoadingTask()
+        {
+            return this.tileLoadingTask ?? Task.CompletedTask;
         }
     }
 }

@@ -43,7 +43,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         var variable = fieldViewModel.DashboardVariable as DashboardVariableViewModel;
                         // A variable tree row is built only for a selection box variable; any
                         // other variable, or none, leaves the row as it is.
-                        if (variable == null || variable.VariableModel.Type != ControlType.SelectionBox)
+                        if (variable == null || variable.VariableModel.ControlType != ControlType.SelectionBox)
                         {
                             return;
                         }
@@ -96,7 +96,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     if (fieldViewModel != null)
                     {
                         var variable = fieldViewModel.DashboardVariable as DashboardVariableViewModel;
-                        if (variable?.ControlType == null || variable.VariableModel.Type != ControlType.SelectionBox)
+                        if (variable?.ControlType == null || variable.VariableModel.ControlType != ControlType.SelectionBox)
                         {
                             return;
                         }
@@ -156,7 +156,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             catch (Exception ex)
             {
                 // Failures from loading or swapping are logged at error level, not rethrown.
-                Log(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, "");
+                this.Log(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, "");
             }
         }
     }
