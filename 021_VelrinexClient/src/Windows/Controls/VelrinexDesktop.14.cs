@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
 			context.Stopwatch = new Stopwatch();
 			try
 			{
-				if (IsLocked)
+				if (InputLocked())
 				{
 					this.LogInfo("Desktop is locked", null, nameof(ForwardClick));
 				}
@@ -79,7 +79,7 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			try
 			{
-				if (IsLocked)
+				if (InputLocked())
 				{
 					this.LogInfo("Desktop is locked", null, nameof(RefreshClick));
 				}

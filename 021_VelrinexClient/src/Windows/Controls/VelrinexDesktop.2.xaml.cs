@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
         /// <returns>Desktop is locked, App should currently not/cannot be accessed</returns>
         public static bool IsDesktopLocked(VelrinexDesktop desktop) {
             // A null desktop counts as unlocked.
-            if (desktop != null) { return desktop.IsLocked; }
+            if (desktop != null) { return desktop.InputLocked(); }
             return false;
         }
         /// <summary>

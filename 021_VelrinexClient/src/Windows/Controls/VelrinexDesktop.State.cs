@@ -102,8 +102,28 @@ namespace Velrinex.Client.Windows.Controls
         private Task CallWithLockIfFree(Func<Task> funcDoWhenUnlocked, bool showSpinningWheel)
         {
             return showSpinningWheel
-                ? CallWithLockIfFree(this, funcDoWhenUnlocked)
+                ? CallWithSpinningWheelIfFree(funcDoWhenUnlocked)
                 : CallWithLockIfFree(this, funcDoWhenUnlocked, () => { });
+        }
+
+        /// <summary>
+        /// The spinning wheel (the busy layer) as the lock: while it is up the call is dropped, else the
+        /// wheel is shown for the time of the work.
+        /// </summary>
+        private async Task CallWithSpinningWheelIfFree(Func<Task> funcDoWhenUnlocked)
+        {
+            if (busyIndicator.IsBusy)
+                return;
+
+            StartSpinningWheel();
+            try
+            {
+                await funcDoWhenUnlocked();
+            }
+            finally
+            {
+                StopSpinningWheel();
+            }
         }
     }
 }
