@@ -73,7 +73,9 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
             // forward, home, close-tab and refresh buttons are hidden only after loading succeeds.
             await this.SetMainContent(this.DesktopMenu);
 
-            this.DesktopMenu.loadDesktop();
+            // The menu's groups and tiles are built from the server's table groups (ShowMenu), its task
+            // refresh started and the organizer loaded.
+            await this.DesktopMenu.LoadAsync();
 
             #region Button Backgrounds
             this.ButtonBackV2.Visibility = Visibility.Collapsed;
