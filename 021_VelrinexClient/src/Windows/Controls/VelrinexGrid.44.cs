@@ -22,14 +22,16 @@ namespace Velrinex.Client.Windows.Controls {
   /// </summary>
   public partial class VelrinexGrid : System.Windows.Controls.UserControl, IDatabaseObjectContainer, IDesktop {
     /// <summary>
-    /// Releases the previous table before replacing it. The handler fires only after SetItemSource
-    /// has finished, so listeners see the grid already showing the new table. If SetItemSource
-    /// throws, the new wrapper is still stored and the event is skipped.
+    /// Releases the previous table before replacing it. The handler fires only after the table is
+    /// bound, so listeners see the grid already showing the new table. If binding throws, the new
+    /// wrapper is still stored and the event is skipped.
     /// </summary>
     private async Task SetConnectorDataTable(ServerConnectorDataTable dt, bool setFieldNames = true) {
       this.connectorDataTable2?.Table?.Dispose();
       this.connectorDataTable2 = dt;
-      await this.SetItemSource(this.connectorDataTable2.Table, setFieldNames);
+      // The rows are bound through DetailItemSource; the columns come from the table when asked.
+      this.gridDataControl1.AutoPopulateColumns = setFieldNames;
+      this.DetailItemSource = this.connectorDataTable2.Table?.DefaultView;
       this.setConnectorDataTableHandler?.Invoke(this, new GridSetConnectorDataTableEventArgs(dt));
     }
     /// <summary>

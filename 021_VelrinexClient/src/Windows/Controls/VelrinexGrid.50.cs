@@ -363,5 +363,74 @@ namespace Velrinex.Client.Windows.Controls
 				this.Log(string.Format(LoadEndMessage, objectName), null, LogCategory);
 			}
 		}
+
+		/// <summary>
+		/// Creates the grid from the given datatable (this function will be startet async).
+		/// </summary>
+		/// <param name="parameters">Parameters to use.</param>
+		/// <param name="setColumns">If columns should be set.</param>
+		/// <exception cref="Exception">Known exceptions are handled.</exception>
+		private async Task LoadTableData(GridLoadContext parameters, bool setColumns = true)
+		{
+			// The grid and the parameters must both be present, otherwise nothing is loaded.
+			if (ConnectorDataTable == null || parameters == null)
+			{
+				return;
+			}
+
+			try
+			{
+				// The records are read through the grid's server connector table, which is filled
+				// in place: the quick-search text goes as a fulltext filter, otherwise the
+				// structured filter of the load; a record the grid was opened from restricts the
+				// rows to its children.
+				if (parameters.MaxRecords > 0)
+				{
+					ConnectorDataTable.MaxRecords = parameters.MaxRecords;
+				}
+				if (!string.IsNullOrEmpty(parameters.FilterText))
+				{
+					await ConnectorDataTable.Open(parameters.FilterText, true, FromRecord);
+				}
+				else
+				{
+					await ConnectorDataTable.Open(parameters.Filter, FromRecord);
+				}
+
+				//filterText could be set in query parameters
+				if (!string.IsNullOrEmpty(ConnectorDataTable.FilterText))
+				{
+					// Filter text from the loaded data overwrites the current text only when it is
+					// not empty, so an existing filter stays in place otherwise.
+					OriginalFiltertext = ConnectorDataTable.FilterText;
+				}
+
+				// The grid shows the loaded rows through DetailItemSource, which rebinds the grid
+				// even to the same table; the columns are rebuilt for them when asked.
+				gridDataControl1.AutoPopulateColumns = setColumns;
+				DetailItemSource = ConnectorDataTable.Table?.DefaultView;
+
+				// The last focused cell belongs to the old data, so it is reset, and the displayed
+				// columns are marked for an update.
+				compressedDataLastFocusedCell = null;
+				updateDisplayedColumns = true;
+
+				if (ItemDescription != null && ItemDescription.DataContext != null && ItemDescription.DataContext is DescriptionTextModel)
+				{
+					DescriptionTextModel uc = (DescriptionTextModel)ItemDescription.DataContext;
+					// The table Tag is cast to string here; if it holds another type, the cast
+					// throws and the exception is logged below.
+					uc.Filter((string)ConnectorDataTable.Tag);
+				}
+
+				SetPrintButtonEnableDisable();
+			}
+			catch (Exception ex)
+			{
+				// Errors are logged and not rethrown, so the grid keeps whatever state it reached
+				// before the error.
+				this.LogError(ex, "LoadTableData");
+			}
+		}
 	}
 }

@@ -247,47 +247,6 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// Saves the current layout under SettingName, then records it as the last saved layout.
-        /// Both early returns leave LastSavedLayout unchanged.
-        /// </summary>
-        public void SaveSetting()
-        {
-            // The ConnectorDataTable property is read once into a local so that the null check and the
-            // Connector read use the same instance.
-            ServerConnectorDataTable dataTable = ConnectorDataTable;
-            IServerConnector dataConnector = dataTable != null ? dataTable.Connector : null;
-            // Without a data table or connector there is no server to save to, so the method does
-            // nothing.
-            if (dataConnector == null)
-            {
-                return;
-            }
-
-            // A data-bound grid is never saved. No server call is made and LastSavedLayout is not
-            // touched.
-            if (isDataBound)
-            {
-                return;
-            }
-
-            string strLayout = GetLayoutXml();
-            ConnectorDataTable.Connector.SaveDatabaseObjectDesignSetting(ConnectorDataTable.ObjectName, true, true, DesignTypeName, strLayout, string.Empty);
-
-            // The local layout cache is updated only when the grid type is below GridType.Element
-            // or above GridType.BI. Types inside that range are saved to the server only. This
-            // comparison depends on the numeric order of the GridType enum, so reordering or
-            // inserting members shifts which types reach the cache.
-            if (currentGridType < GridType.Element || currentGridType > GridType.BI)
-            {
-                Desktop.LayoutCache.SetLayout(ConnectorDataTable.ObjectName, strLayout);
-            }
-
-            // The save is started, not awaited: LastSavedLayout takes the new layout at once, and
-            // a failing save on the server does not restore the previous value.
-            LastSavedLayout = strLayout;
-        }
-
-        /// <summary>
         /// Saves the layout under one of two fixed selection keys instead of SettingName. The local
         /// layout cache is never updated here.
         /// </summary>
