@@ -77,48 +77,6 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         return Tuple.Create(true, fieldNames);
     }
 
-    private bool IsMouseOverRow(MouseEventArgs e)
-    {
-        var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
-        return gridDataControl1.GetRow(rowHandle) != null;
-    }
-
-    /// <summary>
-    /// Arms a drag only when the left button goes down over a data row. The press position is kept
-    /// in screen-independent element coordinates (relative to null).
-    /// </summary>
-    private void OnGridMouseDown(object sender, MouseButtonEventArgs e)
-    {
-        if (e.LeftButton != MouseButtonState.Pressed)
-            return;
-        dragStartPoint = e.GetPosition(null);
-        dragArmed = IsMouseOverRow(e);
-    }
-
-    private void OnGridMouseMove(object sender, MouseEventArgs e)
-    {
-        // IsDragSuppressed blocks drag starts without changing the armed state.
-        if (IsDragSuppressed)
-            return;
-        Point pos = e.GetPosition(null);
-        // A drag starts only after movement beyond the system minimum drag distance on either
-        // axis, while the button is still held over a row.
-        if (dragArmed && AllowRowDrag && e.LeftButton == MouseButtonState.Pressed && IsMouseOverRow(e) &&
-            (Math.Abs(pos.X - dragStartPoint.X) > SystemParameters.MinimumHorizontalDragDistance ||
-             Math.Abs(pos.Y - dragStartPoint.Y) > SystemParameters.MinimumVerticalDragDistance))
-        {
-            var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
-            // Disarming before DoDragDrop prevents a second drag during the same press, because
-            // DoDragDrop blocks until the drop ends.
-            dragArmed = false;
-            DragDrop.DoDragDrop(gridDataControl1, GetRowPK(rowHandle), DragDropEffects.Move);
-        }
-
-        // The start point is reset on every move, so the threshold is measured against the
-        // previous move event and not the original press.
-        dragStartPoint = e.GetPosition(null);
-    }
-
     /// <summary>
     /// Translates a row guid into a grid row handle through its list index. An unknown guid passes
     /// -1 to the grid.

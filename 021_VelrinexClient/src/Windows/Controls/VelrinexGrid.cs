@@ -22,6 +22,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using System.Threading.Tasks;
@@ -854,6 +855,42 @@ namespace Velrinex.Client.Windows.Controls
         {
             return ApplyFilterAsync(GridListFilter);
         }
+
+        /// <summary>While true, moving the mouse over the grid starts no row drag (OnGridMouseMove).</summary>
+        public bool IsDragSuppressed { get; set; }
+
+        /// <summary>Whether a row of the grid may be dragged out of it (OnGridMouseMove).</summary>
+        public bool AllowRowDrag { get; set; }
+
+        /// <summary>
+        /// The key of the row under rowHandle that a row drag carries: the record's GUID, as
+        /// GetGuidFromActiveRecord reads it for the focused row.
+        /// </summary>
+        private object GetRowPK(int rowHandle)
+        {
+            return gridDataControl1.GetCellValue(rowHandle, "GUID");
+        }
+
+        /// <summary>
+        /// The extension script of the list (a desktop extension run for the listed object);
+        /// empty when the list has none. LoadData runs the extension load when it is set.
+        /// </summary>
+        public string ExtensionScript { get; set; } = string.Empty;
+
+        /// <summary>Whether the listed object's extension is run by the desktop before the load (LoadData).</summary>
+        public bool HasExtension { get; set; }
+
+        /// <summary>
+        /// Whether the grid shows a record that is not saved yet (a detail grid of a new record
+        /// loads without the row limit, see LoadData).
+        /// </summary>
+        public bool IsNewRecord { get; set; }
+
+        /// <summary>
+        /// Whether the quick filter of a load is kept for the next load of the list (LoadData keeps
+        /// its allowed comparisons in LastQuickFilter).
+        /// </summary>
+        public bool KeepQuickFilter { get; set; }
         #endregion
 
         /// <summary>
@@ -922,5 +959,48 @@ namespace Velrinex.Client.Windows.Controls
             // a failing save on the server does not restore the previous value.
             LastSavedLayout = strLayout;
         }
+
+
+    private bool IsMouseOverRow(MouseEventArgs e)
+    {
+        var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
+        return gridDataControl1.GetRow(rowHandle) != null;
+    }
+
+    /// <summary>
+    /// Arms a drag only when the left button goes down over a data row. The press position is kept
+    /// in screen-independent element coordinates (relative to null).
+    /// </summary>
+    private void OnGridMouseDown(object sender, MouseButtonEventArgs e)
+    {
+        if (e.LeftButton != MouseButtonState.Pressed)
+            return;
+        dragStartPoint = e.GetPosition(null);
+        dragArmed = IsMouseOverRow(e);
+    }
+
+    private void OnGridMouseMove(object sender, MouseEventArgs e)
+    {
+        // IsDragSuppressed blocks drag starts without changing the armed state.
+        if (IsDragSuppressed)
+            return;
+        Point pos = e.GetPosition(null);
+        // A drag starts only after movement beyond the system minimum drag distance on either
+        // axis, while the button is still held over a row.
+        if (dragArmed && AllowRowDrag && e.LeftButton == MouseButtonState.Pressed && IsMouseOverRow(e) &&
+            (Math.Abs(pos.X - dragStartPoint.X) > SystemParameters.MinimumHorizontalDragDistance ||
+             Math.Abs(pos.Y - dragStartPoint.Y) > SystemParameters.MinimumVerticalDragDistance))
+        {
+            var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
+            // Disarming before DoDragDrop prevents a second drag during the same press, because
+            // DoDragDrop blocks until the drop ends.
+            dragArmed = false;
+            DragDrop.DoDragDrop(gridDataControl1, GetRowPK(rowHandle), DragDropEffects.Move);
+        }
+
+        // The start point is reset on every move, so the threshold is measured against the
+        // previous move event and not the original press.
+        dragStartPoint = e.GetPosition(null);
+    }
     }
 }

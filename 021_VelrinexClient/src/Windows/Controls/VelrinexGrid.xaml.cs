@@ -335,7 +335,7 @@ namespace Velrinex.Client.Windows.Controls
         public void AfterDetailSaved(bool newRecord)
         {
             if (newRecord)
-                RefreshGrid();
+                _ = StartReloadHandlingAsync(true);
         }
     }
 }
