@@ -199,76 +199,11 @@ namespace Velrinex.Client.Windows.Controls
 			}
 		}
 
-		public GridHierarchyType GridHierarchyType
-        {
-			get
-            {
-				return this.hierarchyType;
-			}
-            set
-            {
-				// A grid without details can only be Flat, whatever value is requested.
-				if (this.HasDetails == false)
-					value = GridHierarchyType.Flat;
-
-				this.hierarchyType = value;
-
-				if (value == GridHierarchyType.Flat && this.Grid != null)
-				{
-					this.Grid.View = this.myTableView;
-					(this.TableView as DevExpress.Xpf.Grid.TableView).AllowMasterDetail = false;
-				}
-
-				// This path uses Grid without a null check, unlike the Flat branch above.
-				if (value != GridHierarchyType.MasterDetail)
-					return;
-
-				this.isRecordLocked = true;
-				// Each handler is detached before it is attached, so repeated MasterDetail
-				// assignments leave exactly one subscription.
-				this.Grid.MasterRowExpanded -= new DevExpress.Xpf.Grid.RowEventHandler(this.Grid_MasterRowExpanded);
-				this.Grid.MasterRowExpanded += new DevExpress.Xpf.Grid.RowEventHandler(this.Grid_MasterRowExpanded);
-				this.Grid.MasterRowCollapsed -= new DevExpress.Xpf.Grid.RowEventHandler(this.Grid_MasterRowCollapsed);
-				this.Grid.MasterRowCollapsed += new DevExpress.Xpf.Grid.RowEventHandler(this.Grid_MasterRowCollapsed);
-			}
-		}
-
 		public void ClearExpandedMasterRows()
 		{
 			this.ExpandedMasterKeys.Clear();
 			// This runs after Clear, so the logged count is always 0.
 			this.Log($"ClearExpandedMasterRows called for {this.Name}, Rows {this.ExpandedMasterKeys.Count}", null);
-		}
-
-		/// <summary>
-		/// A collapse reloads the whole list. An expand only records the row key.
-		/// </summary>
-		private async void Grid_MasterRowCollapsed(object sender, DevExpress.Xpf.Grid.RowEventArgs e)
-		{
-			await this.GridListFilterChanged();
-		}
-
-		private void Grid_MasterRowExpanded(object sender, DevExpress.Xpf.Grid.RowEventArgs e)
-		{
-			try
-			{
-				if(e.Row is System.Data.DataRowView dataRowView)
-                {
-					string id = dataRowView["uid__"].ToString();
-					
-					// Keys are taken from uid__ and stored once, even if the same row expands
-					// again.
-					if (this.ExpandedMasterKeys.Contains(id) == false)
-                    {
-						this.ExpandedMasterKeys.Add(id);
-						this.Log($"Grid_MasterRowExpanded active, added Rows {id} for {this.Name}, Rows {this.ExpandedMasterKeys.Count}", null);
-					}
-				}
-			}
-			catch (Exception e1)
-			{
-				this.LogException(e1);
-			}
 		}
 
 		public async Task UpdateList(IEnumerable<DashboardVariableModel> allObjectVariables = null, cFilter forcedFilter = null, bool updateVariablesOnUi = false)

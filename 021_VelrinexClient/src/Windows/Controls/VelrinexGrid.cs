@@ -961,46 +961,111 @@ namespace Velrinex.Client.Windows.Controls
         }
 
 
-    private bool IsMouseOverRow(MouseEventArgs e)
-    {
-        var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
-        return gridDataControl1.GetRow(rowHandle) != null;
-    }
-
-    /// <summary>
-    /// Arms a drag only when the left button goes down over a data row. The press position is kept
-    /// in screen-independent element coordinates (relative to null).
-    /// </summary>
-    private void OnGridMouseDown(object sender, MouseButtonEventArgs e)
-    {
-        if (e.LeftButton != MouseButtonState.Pressed)
-            return;
-        dragStartPoint = e.GetPosition(null);
-        dragArmed = IsMouseOverRow(e);
-    }
-
-    private void OnGridMouseMove(object sender, MouseEventArgs e)
-    {
-        // IsDragSuppressed blocks drag starts without changing the armed state.
-        if (IsDragSuppressed)
-            return;
-        Point pos = e.GetPosition(null);
-        // A drag starts only after movement beyond the system minimum drag distance on either
-        // axis, while the button is still held over a row.
-        if (dragArmed && AllowRowDrag && e.LeftButton == MouseButtonState.Pressed && IsMouseOverRow(e) &&
-            (Math.Abs(pos.X - dragStartPoint.X) > SystemParameters.MinimumHorizontalDragDistance ||
-             Math.Abs(pos.Y - dragStartPoint.Y) > SystemParameters.MinimumVerticalDragDistance))
+        private bool IsMouseOverRow(MouseEventArgs e)
         {
             var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
-            // Disarming before DoDragDrop prevents a second drag during the same press, because
-            // DoDragDrop blocks until the drop ends.
-            dragArmed = false;
-            DragDrop.DoDragDrop(gridDataControl1, GetRowPK(rowHandle), DragDropEffects.Move);
+            return gridDataControl1.GetRow(rowHandle) != null;
         }
 
-        // The start point is reset on every move, so the threshold is measured against the
-        // previous move event and not the original press.
-        dragStartPoint = e.GetPosition(null);
-    }
+        /// <summary>
+        /// Arms a drag only when the left button goes down over a data row. The press position is kept
+        /// in screen-independent element coordinates (relative to null).
+        /// </summary>
+        private void OnGridMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (e.LeftButton != MouseButtonState.Pressed)
+                return;
+            dragStartPoint = e.GetPosition(null);
+            dragArmed = IsMouseOverRow(e);
+        }
+
+        private void OnGridMouseMove(object sender, MouseEventArgs e)
+        {
+            // IsDragSuppressed blocks drag starts without changing the armed state.
+            if (IsDragSuppressed)
+                return;
+            Point pos = e.GetPosition(null);
+            // A drag starts only after movement beyond the system minimum drag distance on either
+            // axis, while the button is still held over a row.
+            if (dragArmed && AllowRowDrag && e.LeftButton == MouseButtonState.Pressed && IsMouseOverRow(e) &&
+                (Math.Abs(pos.X - dragStartPoint.X) > SystemParameters.MinimumHorizontalDragDistance ||
+                 Math.Abs(pos.Y - dragStartPoint.Y) > SystemParameters.MinimumVerticalDragDistance))
+            {
+                var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
+                // Disarming before DoDragDrop prevents a second drag during the same press, because
+                // DoDragDrop blocks until the drop ends.
+                dragArmed = false;
+                DragDrop.DoDragDrop(gridDataControl1, GetRowPK(rowHandle), DragDropEffects.Move);
+            }
+
+            // The start point is reset on every move, so the threshold is measured against the
+            // previous move event and not the original press.
+            dragStartPoint = e.GetPosition(null);
+        }
+
+        public GridHierarchyType GridHierarchyType
+        {
+            get
+            {
+                return this.hierarchyType;
+            }
+            set
+            {
+                // A grid without details can only be Flat, whatever value is requested.
+                if (this.HasDetails == false)
+                    value = GridHierarchyType.Flat;
+
+                this.hierarchyType = value;
+
+                if (value == GridHierarchyType.Flat && this.Grid != null)
+                {
+                    this.Grid.View = this.myTableView;
+                    (this.TableView as DevExpress.Xpf.Grid.TableView).AllowMasterDetail = false;
+                }
+
+                // This path uses Grid without a null check, unlike the Flat branch above.
+                if (value != GridHierarchyType.MasterDetail)
+                    return;
+
+                this.isRecordLocked = true;
+                // Each handler is detached before it is attached, so repeated MasterDetail
+                // assignments leave exactly one subscription.
+                this.Grid.MasterRowExpanded -= new DevExpress.Xpf.Grid.RowEventHandler(this.Grid_MasterRowExpanded);
+                this.Grid.MasterRowExpanded += new DevExpress.Xpf.Grid.RowEventHandler(this.Grid_MasterRowExpanded);
+                this.Grid.MasterRowCollapsed -= new DevExpress.Xpf.Grid.RowEventHandler(this.Grid_MasterRowCollapsed);
+                this.Grid.MasterRowCollapsed += new DevExpress.Xpf.Grid.RowEventHandler(this.Grid_MasterRowCollapsed);
+            }
+        }
+
+        /// <summary>
+        /// A collapse reloads the whole list. An expand only records the row key.
+        /// </summary>
+        private async void Grid_MasterRowCollapsed(object sender, DevExpress.Xpf.Grid.RowEventArgs e)
+        {
+            await this.GridListFilterChanged();
+        }
+
+        private void Grid_MasterRowExpanded(object sender, DevExpress.Xpf.Grid.RowEventArgs e)
+        {
+            try
+            {
+                if(e.Row is System.Data.DataRowView dataRowView)
+                {
+                    string id = dataRowView["uid__"].ToString();
+
+                    // Keys are taken from uid__ and stored once, even if the same row expands
+                    // again.
+                    if (this.ExpandedMasterKeys.Contains(id) == false)
+                    {
+                        this.ExpandedMasterKeys.Add(id);
+                        this.Log($"Grid_MasterRowExpanded active, added Rows {id} for {this.Name}, Rows {this.ExpandedMasterKeys.Count}", null);
+                    }
+                }
+            }
+            catch (Exception e1)
+            {
+                this.LogException(e1);
+            }
+        }
     }
 }
