@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // BindEvents must run after InitializeComponent, because the named elements it hooks
             // exist only from that point.
-            BindEvents();
+            RegisterGridHandlers();
 
             TableView tableView = gridDataControl1.View as TableView;
             if (tableView != null)

@@ -122,12 +122,15 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 						PrepareColumns();
 
 						try {
-							await SetItemSource(ConnectorDataTable.Table, setColumns);
+							// The rows are bound through DetailItemSource; the columns come from the table when asked.
+							gridDataControl1.AutoPopulateColumns = setColumns;
+							DetailItemSource = ConnectorDataTable.Table?.DefaultView;
 						}
 						catch (Exception e) {
 							this.LogError(e, "Grid");
 							gridDataControl1.Columns.Clear();
-							await SetItemSource(ConnectorDataTable.Table, setColumns);
+							gridDataControl1.AutoPopulateColumns = setColumns;
+							DetailItemSource = ConnectorDataTable.Table?.DefaultView;
 						}
 
 						if (!(gridDataControl1.View is TreeListView))

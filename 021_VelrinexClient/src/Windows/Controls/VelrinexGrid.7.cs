@@ -292,13 +292,6 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// Runs when the grid has been loaded.
-        /// </summary>
-        private async void HandleGridLoaded(object? s, EventArgs? e)
-        {
-        }
-
-        /// <summary>
         /// Refreshes grid after loading object from thread
         /// </summary>
         private async Task RefreshGridAfterLoadingFromThread(GridLoadContext parameters)

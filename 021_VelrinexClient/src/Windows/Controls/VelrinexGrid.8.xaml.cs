@@ -197,30 +197,6 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        public List<string> GetSelectedGUIDS()
-        {
-            List<string> guids = new List<string>();
-            if (this.TableView == null)
-                return guids;
-
-            // With no rows selected, the focused row's GUID is used instead, and an empty GUID
-            // adds nothing to the list.
-            if (this.TableView.SelectedRows != null && this.TableView.SelectedRows.Count == 0)
-            {
-                string guid = this.GetFocusedGUID(true);
-                if (guid.Length > 0)
-                    guids.Add(guid);
-            }
-            else
-            {
-                // Detached rows are skipped because they no longer belong to a table. Each
-                // remaining row must have a string in its "GUID" column, or the cast throws.
-                guids.AddRange(this.TableView.SelectedRows.OfType<DataRowView>().Select(d => (DataRowView)d).Where(d => d.Row.RowState != System.Data.DataRowState.Detached).Select(d => (string)d["GUID"]));
-            }
-
-            return guids;
-        }
-
         public List<UniqueFieldValues> GetSelectedUniqueFieldValues()
         {
             List<UniqueFieldValues> uniqueValues = new List<UniqueFieldValues>();

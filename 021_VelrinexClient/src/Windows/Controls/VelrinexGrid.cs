@@ -20,6 +20,7 @@ using Velrinex.Types;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -1066,6 +1067,37 @@ namespace Velrinex.Client.Windows.Controls
             {
                 this.LogException(e1);
             }
+        }
+
+        /// <summary>
+        /// Runs when the grid has been loaded.
+        /// </summary>
+        private async void HandleGridLoaded(object? s, EventArgs? e)
+        {
+        }
+
+        public List<string> GetSelectedGUIDS()
+        {
+            List<string> guids = new List<string>();
+            if (this.TableView == null)
+                return guids;
+
+            // With no rows selected, the focused row's GUID is used instead, and an empty GUID
+            // adds nothing to the list.
+            if (this.TableView.SelectedRows != null && this.TableView.SelectedRows.Count == 0)
+            {
+                string guid = this.GetGuidFromActiveRecord(true);
+                if (guid.Length > 0)
+                    guids.Add(guid);
+            }
+            else
+            {
+                // Detached rows are skipped because they no longer belong to a table. Each
+                // remaining row must have a string in its "GUID" column, or the cast throws.
+                guids.AddRange(this.TableView.SelectedRows.OfType<DataRowView>().Select(d => (DataRowView)d).Where(d => d.Row.RowState != System.Data.DataRowState.Detached).Select(d => (string)d["GUID"]));
+            }
+
+            return guids;
         }
     }
 }
