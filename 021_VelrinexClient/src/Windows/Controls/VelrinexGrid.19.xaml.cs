@@ -104,25 +104,6 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
         this.DesktopManager.IsSettingsVisible = false;
     }
 
-    private void OnGridLoaded2(object sender, RoutedEventArgs e)
-    {
-        FillMenu();
-        // Handled stops the Loaded event from routing further once the menu is filled.
-        e.Handled = true;
-    }
-
-    private void OnSettingsOpened(object sender, RoutedEventArgs e)
-    {
-        // The arrow cursor overrides any busy cursor while the settings pane is open;
-        // OnSettingsDismissed clears the override again.
-        Mouse.OverrideCursor = Cursors.Arrow;
-    }
-
-    private void OnSettingsDismissed(object sender, RoutedEventArgs e)
-    {
-        Mouse.OverrideCursor = null;
-    }
-
     [AsyncStateMachine(typeof(TreeListLoadStateMachine))]
     private Task LoadTreeListAsync()
     {

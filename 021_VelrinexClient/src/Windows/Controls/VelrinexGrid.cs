@@ -1099,5 +1099,24 @@ namespace Velrinex.Client.Windows.Controls
 
             return guids;
         }
+
+        private void OnGridLoaded2(object sender, RoutedEventArgs e)
+        {
+            FillMenu();
+            // Handled stops the Loaded event from routing further once the menu is filled.
+            e.Handled = true;
+        }
+
+        private void OnSettingsOpened(object sender, RoutedEventArgs e)
+        {
+            // The arrow cursor overrides any busy cursor while the settings pane is open;
+            // OnSettingsDismissed clears the override again.
+            Mouse.OverrideCursor = Cursors.Arrow;
+        }
+
+        private void OnSettingsDismissed(object sender, RoutedEventArgs e)
+        {
+            Mouse.OverrideCursor = null;
+        }
     }
 }
