@@ -37,8 +37,8 @@ namespace Velrinex.Client.Windows.Controls
             LabelInfo.Text = string.Format("{0}", message);
             if (highlighted)
             {
-                GridInfo.Background = biowxorkhd;
-                LabelInfo.Background = biowxorkhd;
+                GridInfo.Background = highlightBrush;
+                LabelInfo.Background = highlightBrush;
                 LabelInfo.Foreground = Brushes.Black;
             }
             else
@@ -59,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             TextBlockGridInfo.Text = text;
             TextBlockGridInfo.Background = Brushes.Transparent;
-            if (GridType == GridType.Main)
+            if (GridType == GridType.Normal)
             {
                 GrdGridInfo.Background = Brushes.Transparent;
             }

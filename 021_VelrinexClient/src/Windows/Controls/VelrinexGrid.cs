@@ -1118,5 +1118,46 @@ namespace Velrinex.Client.Windows.Controls
         {
             Mouse.OverrideCursor = null;
         }
+
+        /// <summary>
+        /// Brings the list's status up to date after a load (LoadData, the cached refresh): the row
+        /// loaded only to detect a further page is dropped and HasNextPage is set (UpdatePageButtons).
+        /// </summary>
+        private void UpdateStatus()
+        {
+            if (ConnectorDataTable?.Table == null)
+            {
+                return;
+            }
+
+            UpdatePageButtons();
+        }
+
+        /// <summary>
+        /// Removes the extra row that was loaded to detect a further page and marks that a next page exists.
+        /// </summary>
+        private void UpdatePageButtons()
+        {
+            // The page is loaded with one row more than PageSize, so a count of exactly PageSize +
+            // 1 means a further page exists. With PageSize 50, a RecordCount of 51 goes on; 50 or
+            // 30 leaves the table as it is.
+            if (ConnectorDataTable.RowCount != GetPageSize() + 1)
+            {
+                return;
+            }
+
+            // This guards the removal, so a table that already holds PageSize rows or fewer keeps
+            // every row. Calling this a second time on the same data never drops a real record.
+            if (ConnectorDataTable.Table.Rows.Count <= GetPageSize())
+            {
+                return;
+            }
+
+            // The last row is the extra one loaded only to detect the next page, so it is removed
+            // before it is shown. HasNextPage is only set to true here and is never reset to false
+            // in this method.
+            ConnectorDataTable.Table.Rows.RemoveAt(ConnectorDataTable.Table.Rows.Count - 1);
+            HasNextPage = true;
+        }
     }
 }
