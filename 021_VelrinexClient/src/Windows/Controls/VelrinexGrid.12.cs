@@ -57,7 +57,7 @@ public partial class VelrinexGrid : IDesktopUserControlWithSettings
         {
             foreach (var column in this)
             {
-                column.DisposeWorker();
+                column.Dispose();
             }
             Clear();
         }
