@@ -292,112 +292,11 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// Runs when the grid has been loaded.
-        /// </summary>
-        private async void HandleGridLoaded(object? s, EventArgs? e)
-        {
-        }
-
-        /// <summary>
         /// Refreshes grid after loading object from thread
         /// </summary>
         private async Task RefreshGridAfterLoadingFromThread(GridLoadContext parameters)
         {
             await LoadTableData(parameters);
-        }
-
-        /// <summary>
-        /// Creates the grid from the given datatable (this function will be startet async).
-        /// </summary>
-        /// <param name="parameters">Parameters to use.</param>
-        /// <param name="setColumns">If columns should be set.</param>
-        /// <exception cref="Exception">Known exceptions are handled.</exception>
-        private async Task LoadTableData(GridLoadContext parameters, bool setColumns = true)
-        {
-            // The grid and the parameters must both be present, otherwise nothing is loaded.
-            if (ConnectorDataTable == null || parameters == null)
-            {
-                return;
-            }
-
-            try
-            {
-                // The records are read through the grid's server connector table, which is filled
-                // in place: the quick-search text goes as a fulltext filter, otherwise the
-                // structured filter of the load; a record the grid was opened from restricts the
-                // rows to its children.
-                if (parameters.MaxRecords > 0)
-                {
-                    ConnectorDataTable.MaxRecords = parameters.MaxRecords;
-                }
-                if (!string.IsNullOrEmpty(parameters.FilterText))
-                {
-                    await ConnectorDataTable.Open(parameters.FilterText, true, FromRecord);
-                }
-                else
-                {
-                    await ConnectorDataTable.Open(parameters.Filter, FromRecord);
-                }
-
-                //filterText could be set in query parameters
-                if (!string.IsNullOrEmpty(ConnectorDataTable.FilterText))
-                {
-                    // Filter text from the loaded data overwrites the current text only when it is
-                    // not empty, so an existing filter stays in place otherwise.
-                    OriginalFiltertext = ConnectorDataTable.FilterText;
-                }
-
-                // The grid shows the loaded rows; the columns are rebuilt for them when asked.
-                await SetItemSource(ConnectorDataTable.Table, setColumns);
-
-                // The last focused cell belongs to the old data, so it is reset, and the displayed
-                // columns are marked for an update.
-                compressedDataLastFocusedCell = null;
-                updateDisplayedColumns = true;
-
-                if (ItemDescription != null && ItemDescription.DataContext != null && ItemDescription.DataContext is DescriptionTextModel)
-                {
-                    DescriptionTextModel uc = (DescriptionTextModel)ItemDescription.DataContext;
-                    // The table Tag is cast to string here; if it holds another type, the cast
-                    // throws and the exception is logged below.
-                    uc.Filter((string)ConnectorDataTable.Tag);
-                }
-
-                SetPrintButtonEnableDisable();
-            }
-            catch (Exception ex)
-            {
-                // Errors are logged and not rethrown, so the grid keeps whatever state it reached
-                // before the error.
-                this.LogError(ex, "LoadTableData");
-            }
-        }
-
-        /// <summary>
-        /// Removes the extra row that was loaded to detect a further page and marks that a next page exists.
-        /// </summary>
-        private void UpdatePageButtons()
-        {
-            // The page is loaded with one row more than PageSize, so a count of exactly PageSize +
-            // 1 means a further page exists. With PageSize 50, a RecordCount of 51 goes on; 50 or
-            // 30 leaves the table as it is.
-            if (ConnectorDataTable.RowCount != GetPageSize() + 1)
-            {
-                return;
-            }
-
-            // This guards the removal, so a table that already holds PageSize rows or fewer keeps
-            // every row. Calling this a second time on the same data never drops a real record.
-            if (ConnectorDataTable.Table.Rows.Count <= GetPageSize())
-            {
-                return;
-            }
-
-            // The last row is the extra one loaded only to detect the next page, so it is removed
-            // before it is shown. HasNextPage is only set to true here and is never reset to false
-            // in this method.
-            ConnectorDataTable.Table.Rows.RemoveAt(ConnectorDataTable.Table.Rows.Count - 1);
-            HasNextPage = true;
         }
     }
 }

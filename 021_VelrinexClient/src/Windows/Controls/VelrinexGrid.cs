@@ -20,8 +20,10 @@ using Velrinex.Types;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using System.Threading.Tasks;
@@ -706,7 +708,7 @@ namespace Velrinex.Client.Windows.Controls
         private const string TableLogPrefix = "Loading the records of the list ";
         private const string TableLogSuffix = "";
         private const string FilterErrorText = "The dashboard filter could not be read: ";
-        private const string LoadDataMethodName = nameof(LoadGridDataAsync);
+        private const string LoadDataMethodName = "LoadGridDataAsync";
         private const string LoadDataStartLogText = "Loading the grid data of the design ";
         private const string LoadDataEndLogText = "The grid data is loaded for the design ";
         private const string LogTextSuffix = "";
@@ -845,6 +847,51 @@ namespace Velrinex.Client.Windows.Controls
         /// row and a click on the info label reset it to -1.
         /// </summary>
         public int GridInteractionCounter { get; set; }
+
+        /// <summary>
+        /// Runs when GridListFilter changes (GridListFilterChangedEh): the grid's records are read
+        /// again with the new filter, the columns stay as they are.
+        /// </summary>
+        private Task GridListFilterChanged()
+        {
+            return ApplyFilterAsync(GridListFilter);
+        }
+
+        /// <summary>While true, moving the mouse over the grid starts no row drag (OnGridMouseMove).</summary>
+        public bool IsDragSuppressed { get; set; }
+
+        /// <summary>Whether a row of the grid may be dragged out of it (OnGridMouseMove).</summary>
+        public bool AllowRowDrag { get; set; }
+
+        /// <summary>
+        /// The key of the row under rowHandle that a row drag carries: the record's GUID, as
+        /// GetGuidFromActiveRecord reads it for the focused row.
+        /// </summary>
+        private object GetRowPK(int rowHandle)
+        {
+            return gridDataControl1.GetCellValue(rowHandle, "GUID");
+        }
+
+        /// <summary>
+        /// The extension script of the list (a desktop extension run for the listed object);
+        /// empty when the list has none. LoadData runs the extension load when it is set.
+        /// </summary>
+        public string ExtensionScript { get; set; } = string.Empty;
+
+        /// <summary>Whether the listed object's extension is run by the desktop before the load (LoadData).</summary>
+        public bool HasExtension { get; set; }
+
+        /// <summary>
+        /// Whether the grid shows a record that is not saved yet (a detail grid of a new record
+        /// loads without the row limit, see LoadData).
+        /// </summary>
+        public bool IsNewRecord { get; set; }
+
+        /// <summary>
+        /// Whether the quick filter of a load is kept for the next load of the list (LoadData keeps
+        /// its allowed comparisons in LastQuickFilter).
+        /// </summary>
+        public bool KeepQuickFilter { get; set; }
         #endregion
 
         /// <summary>
@@ -871,6 +918,246 @@ namespace Velrinex.Client.Windows.Controls
             public bool HasPendingLoad;
             public bool HasPendingSave;
             public bool HasPendingRefresh;
+        }
+
+        /// <summary>
+        /// Saves the current layout under SettingName, then records it as the last saved layout.
+        /// Both early returns leave LastSavedLayout unchanged.
+        /// </summary>
+        public void SaveSetting()
+        {
+            // The ConnectorDataTable property is read once into a local so that the null check and the
+            // Connector read use the same instance.
+            ServerConnectorDataTable dataTable = ConnectorDataTable;
+            IServerConnector dataConnector = dataTable != null ? dataTable.Connector : null;
+            // Without a data table or connector there is no server to save to, so the method does
+            // nothing.
+            if (dataConnector == null)
+            {
+                return;
+            }
+
+            // A data-bound grid is never saved. No server call is made and LastSavedLayout is not
+            // touched.
+            if (isDataBound)
+            {
+                return;
+            }
+
+            string strLayout = GetLayoutXml();
+            ConnectorDataTable.Connector.SaveDatabaseObjectDesignSetting(ConnectorDataTable.ObjectName, true, true, DesignTypeName, strLayout, string.Empty);
+
+            // The local layout cache is updated only when the grid type is below GridType.Element
+            // or above GridType.BI. Types inside that range are saved to the server only. This
+            // comparison depends on the numeric order of the GridType enum, so reordering or
+            // inserting members shifts which types reach the cache.
+            if (currentGridType < GridType.Element || currentGridType > GridType.BI)
+            {
+                Desktop.LayoutCache.SetLayout(ConnectorDataTable.ObjectName, strLayout);
+            }
+
+            // The save is started, not awaited: LastSavedLayout takes the new layout at once, and
+            // a failing save on the server does not restore the previous value.
+            LastSavedLayout = strLayout;
+        }
+
+
+        private bool IsMouseOverRow(MouseEventArgs e)
+        {
+            var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
+            return gridDataControl1.GetRow(rowHandle) != null;
+        }
+
+        /// <summary>
+        /// Arms a drag only when the left button goes down over a data row. The press position is kept
+        /// in screen-independent element coordinates (relative to null).
+        /// </summary>
+        private void OnGridMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (e.LeftButton != MouseButtonState.Pressed)
+                return;
+            dragStartPoint = e.GetPosition(null);
+            dragArmed = IsMouseOverRow(e);
+        }
+
+        private void OnGridMouseMove(object sender, MouseEventArgs e)
+        {
+            // IsDragSuppressed blocks drag starts without changing the armed state.
+            if (IsDragSuppressed)
+                return;
+            Point pos = e.GetPosition(null);
+            // A drag starts only after movement beyond the system minimum drag distance on either
+            // axis, while the button is still held over a row.
+            if (dragArmed && AllowRowDrag && e.LeftButton == MouseButtonState.Pressed && IsMouseOverRow(e) &&
+                (Math.Abs(pos.X - dragStartPoint.X) > SystemParameters.MinimumHorizontalDragDistance ||
+                 Math.Abs(pos.Y - dragStartPoint.Y) > SystemParameters.MinimumVerticalDragDistance))
+            {
+                var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
+                // Disarming before DoDragDrop prevents a second drag during the same press, because
+                // DoDragDrop blocks until the drop ends.
+                dragArmed = false;
+                DragDrop.DoDragDrop(gridDataControl1, GetRowPK(rowHandle), DragDropEffects.Move);
+            }
+
+            // The start point is reset on every move, so the threshold is measured against the
+            // previous move event and not the original press.
+            dragStartPoint = e.GetPosition(null);
+        }
+
+        public GridHierarchyType GridHierarchyType
+        {
+            get
+            {
+                return this.hierarchyType;
+            }
+            set
+            {
+                // A grid without details can only be Flat, whatever value is requested.
+                if (this.HasDetails == false)
+                    value = GridHierarchyType.Flat;
+
+                this.hierarchyType = value;
+
+                if (value == GridHierarchyType.Flat && this.Grid != null)
+                {
+                    this.Grid.View = this.myTableView;
+                    (this.TableView as DevExpress.Xpf.Grid.TableView).AllowMasterDetail = false;
+                }
+
+                // This path uses Grid without a null check, unlike the Flat branch above.
+                if (value != GridHierarchyType.MasterDetail)
+                    return;
+
+                this.isRecordLocked = true;
+                // Each handler is detached before it is attached, so repeated MasterDetail
+                // assignments leave exactly one subscription.
+                this.Grid.MasterRowExpanded -= new DevExpress.Xpf.Grid.RowEventHandler(this.Grid_MasterRowExpanded);
+                this.Grid.MasterRowExpanded += new DevExpress.Xpf.Grid.RowEventHandler(this.Grid_MasterRowExpanded);
+                this.Grid.MasterRowCollapsed -= new DevExpress.Xpf.Grid.RowEventHandler(this.Grid_MasterRowCollapsed);
+                this.Grid.MasterRowCollapsed += new DevExpress.Xpf.Grid.RowEventHandler(this.Grid_MasterRowCollapsed);
+            }
+        }
+
+        /// <summary>
+        /// A collapse reloads the whole list. An expand only records the row key.
+        /// </summary>
+        private async void Grid_MasterRowCollapsed(object sender, DevExpress.Xpf.Grid.RowEventArgs e)
+        {
+            await this.GridListFilterChanged();
+        }
+
+        private void Grid_MasterRowExpanded(object sender, DevExpress.Xpf.Grid.RowEventArgs e)
+        {
+            try
+            {
+                if(e.Row is System.Data.DataRowView dataRowView)
+                {
+                    string id = dataRowView["uid__"].ToString();
+
+                    // Keys are taken from uid__ and stored once, even if the same row expands
+                    // again.
+                    if (this.ExpandedMasterKeys.Contains(id) == false)
+                    {
+                        this.ExpandedMasterKeys.Add(id);
+                        this.Log($"Grid_MasterRowExpanded active, added Rows {id} for {this.Name}, Rows {this.ExpandedMasterKeys.Count}", null);
+                    }
+                }
+            }
+            catch (Exception e1)
+            {
+                this.LogException(e1);
+            }
+        }
+
+        /// <summary>
+        /// Runs when the grid has been loaded.
+        /// </summary>
+        private async void HandleGridLoaded(object? s, EventArgs? e)
+        {
+        }
+
+        public List<string> GetSelectedGUIDS()
+        {
+            List<string> guids = new List<string>();
+            if (this.TableView == null)
+                return guids;
+
+            // With no rows selected, the focused row's GUID is used instead, and an empty GUID
+            // adds nothing to the list.
+            if (this.TableView.SelectedRows != null && this.TableView.SelectedRows.Count == 0)
+            {
+                string guid = this.GetGuidFromActiveRecord(true);
+                if (guid.Length > 0)
+                    guids.Add(guid);
+            }
+            else
+            {
+                // Detached rows are skipped because they no longer belong to a table. Each
+                // remaining row must have a string in its "GUID" column, or the cast throws.
+                guids.AddRange(this.TableView.SelectedRows.OfType<DataRowView>().Select(d => (DataRowView)d).Where(d => d.Row.RowState != System.Data.DataRowState.Detached).Select(d => (string)d["GUID"]));
+            }
+
+            return guids;
+        }
+
+        private void OnGridLoaded2(object sender, RoutedEventArgs e)
+        {
+            FillMenu();
+            // Handled stops the Loaded event from routing further once the menu is filled.
+            e.Handled = true;
+        }
+
+        private void OnSettingsOpened(object sender, RoutedEventArgs e)
+        {
+            // The arrow cursor overrides any busy cursor while the settings pane is open;
+            // OnSettingsDismissed clears the override again.
+            Mouse.OverrideCursor = Cursors.Arrow;
+        }
+
+        private void OnSettingsDismissed(object sender, RoutedEventArgs e)
+        {
+            Mouse.OverrideCursor = null;
+        }
+
+        /// <summary>
+        /// Brings the list's status up to date after a load (LoadData, the cached refresh): the row
+        /// loaded only to detect a further page is dropped and HasNextPage is set (UpdatePageButtons).
+        /// </summary>
+        private void UpdateStatus()
+        {
+            if (ConnectorDataTable?.Table == null)
+            {
+                return;
+            }
+
+            UpdatePageButtons();
+        }
+
+        /// <summary>
+        /// Removes the extra row that was loaded to detect a further page and marks that a next page exists.
+        /// </summary>
+        private void UpdatePageButtons()
+        {
+            // The page is loaded with one row more than PageSize, so a count of exactly PageSize +
+            // 1 means a further page exists. With PageSize 50, a RecordCount of 51 goes on; 50 or
+            // 30 leaves the table as it is.
+            if (ConnectorDataTable.RowCount != GetPageSize() + 1)
+            {
+                return;
+            }
+
+            // This guards the removal, so a table that already holds PageSize rows or fewer keeps
+            // every row. Calling this a second time on the same data never drops a real record.
+            if (ConnectorDataTable.Table.Rows.Count <= GetPageSize())
+            {
+                return;
+            }
+
+            // The last row is the extra one loaded only to detect the next page, so it is removed
+            // before it is shown. HasNextPage is only set to true here and is never reset to false
+            // in this method.
+            ConnectorDataTable.Table.Rows.RemoveAt(ConnectorDataTable.Table.Rows.Count - 1);
+            HasNextPage = true;
         }
     }
 }
