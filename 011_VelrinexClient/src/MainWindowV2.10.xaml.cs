@@ -56,7 +56,7 @@ namespace Velrinex.Client
 				return;
 			}
 			Velrinex.Client.Common.Utils.Types.Language language = GetSelectedLanguage();
-			Velrinex.Client.AddRemote.ServerConnector.Instance.Settings.Language = language;
+			Velrinex.Client.Windows.Basics.Texts.Texts.Language = language;
 			ViewModel.Globals.LanguageName = language.ToString();
 			RefreshLocalization();
 		}
@@ -122,6 +122,25 @@ namespace Velrinex.Client
 			OnMainGridLoaded(this, new System.Windows.RoutedEventArgs());
 		}
 
+		/// <summary>
+		/// Handles the Loaded event of the main grid: the dock layout becomes the main grid's only
+		/// child (clearing first, so it stays the only child even if Loaded fires more than once).
+		/// </summary>
+		private void OnMainGridLoaded(object sender, System.Windows.RoutedEventArgs e)
+		{
+			GridMain.Children.Clear();
+			GridMain.Children.Add(dockControl.DockLayoutManager);
+		}
+
+		/// <summary>
+		/// The background is the default one while no menu background colour is chosen (0); the
+		/// info text is then written black, else white.
+		/// </summary>
+		private bool IsDefaultBackgroundColor()
+		{
+			return Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.MenuBackgroundColor == 0;
+		}
+
 		protected virtual void OnBackgroundChanged(System.Windows.RoutedEventArgs e)
 		{
 			System.Windows.RoutedEventHandler handler = backgroundChangedHandler;
@@ -143,20 +162,6 @@ namespace Velrinex.Client
 				return languages[0];
 			}
 			return languages[ComboBoxLanguage.SelectedIndex];
-		}
-
-		public bool LogViewerEnabled
-		{
-			get
-			{
-				// The log viewer is on when either this switch is passed or the saved setting is
-				// set. The switch is matched without regard to case.
-				if (System.Linq.Enumerable.Any(System.Environment.GetCommandLineArgs(), a => a.ToLower() == "--log_viewer"))
-				{
-					return true;
-				}
-				return Velrinex.Client.AddRemote.DockManagerView.Instance.Settings.LogViewerEnabled;
-			}
 		}
 
 		public bool HideCaretEnabled
@@ -184,6 +189,11 @@ namespace Velrinex.Client
 				return System.Linq.Enumerable.Any(System.Environment.GetCommandLineArgs(), a => a.ToLower() == "--use_local_plugins");
 			}
 		}
+
+		/// <summary>
+		/// Whether the tab control offers its context menu; DisableTabControlMenu turns it off.
+		/// </summary>
+		public bool TabControlContextMenuEnabled { get; set; } = true;
 
 		void DisableTabControlMenu(object sender, System.Windows.RoutedEventArgs e)
 		{
@@ -216,28 +226,13 @@ namespace Velrinex.Client
 			AdjustLoginMargin(-e.HorizontalChange);
 		}
 
-		public double TabWidth
-		{
-			get
-			{
-				return Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.TabWidth;
-			}
-			set
-			{
-				Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.TabWidth = value;
-				Velrinex.Client.AddRemote.DockManagerView.Instance.ApplyTabWidth();
-				// Listeners receive the name "ChangeTabWidth", not "TabWidth".
-				RaisePropertyChanged("ChangeTabWidth");
-			}
-		}
-
 		private void OnLoginTextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
 		{
 			if (loginWindow == null)
 			{
 				return;
 			}
-			loginWindow.FolderNameText_TextChanged(sender, e);
+			loginWindow.ComboBoxServer_TextChanged(sender, e);
 		}
 	}
 }

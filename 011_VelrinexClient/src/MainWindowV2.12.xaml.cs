@@ -92,19 +92,6 @@ namespace Velrinex.Client
         }
 
         /// <summary>
-        /// Handles the Loaded event of the main grid.
-        /// </summary>
-        /// <param name="sender">The source of the event.</param>
-        /// <param name="e">The <see cref="RoutedEventArgs" /> instance containing the event data.</param>
-        private void OnMainGridLoaded(object sender, RoutedEventArgs e)
-        {
-            // Clearing first ensures the layout manager is the grid's only child, even if Loaded
-            // fires more than once.
-            GridMain.Children.Clear();
-            GridMain.Children.Add(dockControl.DockLayoutManager);
-        }
-
-        /// <summary>
         /// Hides the window and pauses the dashboard when it is shown.
         /// </summary>
         private void ShowIfReady()
@@ -122,16 +109,6 @@ namespace Velrinex.Client
             // Despite the name, this shows the window and resumes the dashboard.
             Visibility = Visibility.Visible;
             if (isDashboardVisible) ResumeDashboard();
-        }
-
-        /// <summary>
-        /// Determines whether the setting belongs to the logged in user.
-        /// </summary>
-        /// <param name="setting">The setting.</param>
-        private bool IsSettingMatchingLogin(SettingXml setting)
-        {
-            // Ordinal, case-sensitive comparison; two nulls count as a match.
-            return string.Equals(setting.SettingsName, LoginInfoHandler.Selected.LoginInfoDisplayedName);
         }
 
         /// <summary>
@@ -202,6 +179,35 @@ namespace Velrinex.Client
             catch (Exception exc)
             {
                 SearchFormCommunicatorException(this, exc, "Error while loading panels");
+            }
+        }
+
+        public bool LogViewerEnabled
+        {
+            get
+            {
+                // The log viewer is on when either this switch is passed or the saved setting is
+                // set. The switch is matched without regard to case.
+                if (System.Linq.Enumerable.Any(System.Environment.GetCommandLineArgs(), a => a.ToLower() == "--log_viewer"))
+                {
+                    return true;
+                }
+                return Velrinex.Client.AddRemote.DockManagerView.Instance.Settings.LogViewerEnabled;
+            }
+        }
+
+        public double TabWidth
+        {
+            get
+            {
+                return Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.TabWidth;
+            }
+            set
+            {
+                Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.TabWidth = value;
+                Velrinex.Client.AddRemote.DockManagerView.Instance.ApplyTabWidth();
+                // Listeners receive the name "ChangeTabWidth", not "TabWidth".
+                RaisePropertyChanged("ChangeTabWidth");
             }
         }
     }

@@ -53,7 +53,7 @@ namespace Velrinex.Client
                 VelrinexMessageBox.Show(this, StringResources.GetString(18700, StringResources.Slot1), no, StringResources.GetString(18672, StringResources.Slot1));
                 // The error is shown first, then the session is closed out because the network is
                 // unavailable.
-                this.DoLogOff(true);
+                await this.Logoff(true);
             }
             catch (Exception e)
             {
@@ -75,12 +75,24 @@ namespace Velrinex.Client
             // raise closing, docking and activation events to this window.
             this.dockControl.DockLayoutManager.DockItemClosing += this.DockingManager_OnDockItemClosing;
             this.dockControl.DockLayoutManager.DockOperationStarting += this.OnStartingDockDragAction;
-            this.dockControl.DockLayoutManager.DockItemActivated += this.DeferWatcher_ItemActivated;
+            this.dockControl.DockLayoutManager.DockItemActivated += this.OnDockItemActivated;
             DevExpress.Xpf.Core.ThemeManager.SetTheme(this.dockControl.DockLayoutManager, DevExpress.Xpf.Core.Theme.FindTheme(StringResources.GetString(404, StringResources.Slot1)));
 
             // The first panel opens undocked (bShowMenu false), in no given group, with
             // activateTab true.
             await this.ShowControl(allowHide, false, null, true);
+        }
+
+        /// <summary>
+        /// Activations of items other than document panels are ignored; the activated panel's
+        /// desktop becomes the active desktop (null when the panel holds something else).
+        /// </summary>
+        private void OnDockItemActivated(object sender, DevExpress.Xpf.Docking.Base.DockItemActivatedEventArgs e)
+        {
+            if (e.Item is DocumentPanel panel)
+            {
+                this.ActiveDesktop = panel.Content as VelrinexDesktop;
+            }
         }
 
         /// <summary>

@@ -14,6 +14,16 @@ namespace Velrinex.Client
     public partial class MainWindowV2 : Window, IMainWindowV2
     {
         /// <summary>
+        /// Opens a new closable tab with a desktop (with the menu when asked) and returns that
+        /// desktop; the edit options are not used by this window.
+        /// </summary>
+        public async Task<VelrinexDesktop> CreateNewTabAndDesktop(bool bShowMenu = false, Velrinex.Client.Common.DataLayer.EditOptions editOptions = null)
+        {
+            DocumentPanel panel = await this.ShowControl(true, bShowMenu);
+            return panel?.Content as VelrinexDesktop;
+        }
+
+        /// <summary>
         /// Async void handler: e.Cancel is only read synchronously by the docking manager, so a
         /// cancel set after the first await may arrive after the close has already been decided.
         /// </summary>

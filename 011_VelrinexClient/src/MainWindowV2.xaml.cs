@@ -160,7 +160,7 @@ namespace Velrinex.Client
             if (!this.Active)
                 return;
 
-            Brush atype = Theming.Theming.TextBoxCaretActive;
+            Brush atype = CaretBrushHostname;
 
             // Replacing the implicit styles keyed by type affects every PasswordBox and TextBox
             // under this window that has no explicit style, and drops any earlier implicit style
@@ -211,7 +211,7 @@ namespace Velrinex.Client
                     this.isFullscreenMode = value;
                     // The desktop is told about the mode change before the content moves, so it
                     // sees the new mode even if a later step throws and is caught below.
-                    this.ActiveDesktop.FullscreenMode = value;
+                    this.ActiveDesktop.FullScreen = value;
 
                     if (value)
                     {

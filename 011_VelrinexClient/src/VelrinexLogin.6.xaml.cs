@@ -103,16 +103,6 @@ namespace Velrinex.Client
 			button.Content = Properties.Resources.Login2;
 		}
 
-		/// <summary>
-		/// Keeps the server, port and user of the settings panel (with the chosen language) as the
-		/// selected saved login; the password is not kept (see SaveLastLogin).
-		/// </summary>
-		internal void SaveSettings()
-		{
-			this.SaveLastLogin(this.mainWindow.SelectedServer, this.mainWindow.TextBoxPort.Text,
-				this.mainWindow.GetSelectedLanguage().LanguageCode, this.mainWindow.TextBoxUsernameSettings.Text);
-		}
-
 		#endregion
 
 		#region events

@@ -15,11 +15,6 @@ namespace Velrinex.Client
 {
     public partial class VelrinexLogin : UserControl
     {
-        #region private Delegates
-
-        private delegate void DispatcherCallback();
-
-        #endregion
         #region private Methods
 
         private async System.Threading.Tasks.Task DoLogin(Velrinex.Client.Version_2.Login.AuthInfo authInfo, string server, int port, Guid? clientGuid)

@@ -195,6 +195,18 @@ namespace Velrinex.Client
             RegisterAssemblyTypes(typeof(VelrinexControlField).Assembly);
         }
 
+        private delegate void DispatcherCallback();
+
+        /// <summary>
+        /// Keeps the server, port and user of the settings panel (with the chosen language) as the
+        /// selected saved login; the password is not kept (see SaveLastLogin).
+        /// </summary>
+        internal void SaveSettings()
+        {
+            this.SaveLastLogin(this.mainWindow.SelectedServer, this.mainWindow.TextBoxPort.Text,
+                this.mainWindow.GetSelectedLanguage().LanguageCode, this.mainWindow.TextBoxUsernameSettings.Text);
+        }
+
         private static void InvokeOnDispatcher(Dispatcher dispatcher, DispatcherPriority priority, DispatcherCallback callback)
         {
             dispatcher.Invoke(priority, callback);

@@ -299,4 +299,13 @@ public partial class VelrinexDesktop :
         await SetMainContent(container);
         return container;
     }
+
+    /// <summary>
+    /// Makes this desktop the one the user works in (the main window's active desktop): it takes
+    /// the keyboard focus.
+    /// </summary>
+    public void Activate()
+    {
+        Focus();
+    }
 }
