@@ -292,6 +292,15 @@ namespace Velrinex.Client
             dockLayoutManager.DockController.Float(tab);
         }
 
+        /// <summary>
+        /// Activates the shared documents group (the tab view) and returns it.
+        /// </summary>
+        public DocumentGroup ActivateDocumentGroup()
+        {
+            dockLayoutManager.DockController.Activate(documentsGroup);
+            return documentsGroup;
+        }
+
         public void Activate(DocumentPanel panel)
         {
             dockLayoutManager.DockController.Activate(panel);

@@ -8,6 +8,7 @@ using Velrinex.Client.Version_2.Login.CredentialManager;
 using System.ComponentModel;
 using System.Windows.Controls;
 using Velrinex.Client.Common.Lua;
+using Velrinex.Client.Windows.Lua;
 using Velrinex.Client.Common.Login;
 using Velrinex.Client.Common.Localization;
 using System.Windows;

@@ -210,5 +210,15 @@ namespace Velrinex.Client
                 RaisePropertyChanged("ChangeTabWidth");
             }
         }
+
+        private void ShowPluginPanel(string path, UIElement page)
+        {
+            // Pages that implement IPluginObject are opened through the plugin manager. Any other
+            // page becomes a tab identified by its path.
+            if (page is IPluginObject plugin)
+                DesktopPluginManager.OpenPlugin(plugin, path);
+            else
+                dockControl.ActivateDocumentGroup().AddItemTab(path);
+        }
     }
 }

@@ -18,8 +18,8 @@ namespace Velrinex.Client {
     public async Task ChangeClientSettings() {
       this.GridSettings.Visibility = Visibility.Collapsed;
       this.IsEnabled = true;
-      var changeClientSettings = new ChangeClientSettings(this.BranchComboBoxEdit, this.DesktopSettingsContentPresenter);
-      await changeClientSettings.InitializeAsync();
+      var changeClientSettings = new ChangeClientSettings(this.Connector, this.ActiveDesktop);
+      await changeClientSettings.LoadData();
       this.DesktopSettingsContentPresenter.Content = changeClientSettings;
     }
 
@@ -36,7 +36,7 @@ namespace Velrinex.Client {
       // onward. The remainder is the number of extra tabs shown in the question, e.g. five items
       // report three tabs.
       if (this.dockControl.Items.Count > 2) {
-        var message = string.Format(UILocalization.QuestionCloseOpenTabs, (object)(this.dockControl.Items.Count - 2));
+        var message = string.Format(Properties.Resources.QuestionCloseOpenTabs, (object)(this.dockControl.Items.Count - 2));
         closeAll = MessageBoxPresenter.Show(message, DialogButtons.YesNo, null, MessageBoxImage.None, null, null, null, null, null, false) == MessageBoxResult.Yes;
       }
 

@@ -50,10 +50,10 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
     {
         GridSettings.Visibility = Visibility.Collapsed;
         IsServerSettingsOpen = true;
-        // The control is placed in the presenter only after InitializeAsync completes, while the
+        // The control is placed in the presenter only after LoadServerSettings completes, while the
         // grid settings stay hidden.
         var serverSettingsControl = new ServerSettingsControl(Connector, ActiveDesktop);
-        await serverSettingsControl.InitializeAsync();
+        await serverSettingsControl.LoadServerSettings();
         DesktopSettingsContentPresenter.Content = serverSettingsControl;
     }
 
@@ -73,4 +73,9 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
             await reloadTask;
         }
     }
+
+    /// <summary>
+    /// Whether the server settings are shown in the settings presenter (set when they are opened).
+    /// </summary>
+    internal bool IsServerSettingsOpen { get; set; }
 }

@@ -27,6 +27,21 @@ namespace Velrinex.Client;
 /// </summary>
 public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChanged
 {
+    private ClientPluginLoader pluginLoader;
+
+    internal string GetLoadedAssemblies()
+    {
+        // An empty string means no plugin loader has been set yet.
+        if (pluginLoader != null)
+        {
+            return pluginLoader.LoadedAssemblies;
+        }
+        else
+        {
+            return String.Empty;
+        }
+    }
+
     private async Task LoadPlugins()
     {
         var stopwatch = new Stopwatch();

@@ -78,7 +78,7 @@ namespace Velrinex.Client
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, null, false, null, LogLevel.Error, StringResources.GetString(8238, StringResources.Slot1));
+                VelrinexMessageBox.Show(this, StringResources.GetString(8238, StringResources.Slot1), ex, null);
                 this.LogError(ex, StringResources.GetString(8238, StringResources.Slot1));
             }
 

@@ -12,6 +12,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.Login.Desktop;
+using Velrinex.Client.Common.Parsing.ConcreteParsers.ClientSettingsXml.Settings;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.ServerConnector.ServiceClient;
 using Velrinex.Client.Common.Utils;

@@ -68,16 +68,6 @@ namespace Velrinex.Client
          dockControl.ActivateDocumentGroup();
       }
 
-      private void ShowPluginPanel(string path, UIElement page)
-      {
-         // Pages that implement IPluginObject are opened through the plugin manager. Any other
-         // page becomes a tab identified by its path.
-         if (page is IPluginObject plugin)
-            DesktopPluginManager.OpenPlugin(plugin, path);
-         else
-            dockControl.ActivateDocumentGroup().AddItemTab(path);
-      }
-
       private async void OnStartApp(object sender, StartAppEventArgs e)
       {
          var overviewClientAction = PlatformService.ClientActionFactory.ServerOpenTaskAction(1);
@@ -111,7 +101,7 @@ namespace Velrinex.Client
          languages = new List<Language>();
          languages.Add(LanguageHelper.English);
          languages.Add(LanguageHelper.German);
-         languages.Add(Language.SPANISH);
+         languages.Add(LanguageHelper.Spanish);
          languages.Add(LanguageHelper.Dutch);
 
          // The test language is offered only in a test environment, and test translations are

@@ -114,8 +114,6 @@ namespace Velrinex.Client
 
         private VelrinexDesktop activeDesktop;
 
-        private ClientPluginLoader pluginLoader;
-
         private NetworkErrorHandler networkErrorHandler;
 
         private bool contentLoaded;
@@ -280,19 +278,6 @@ namespace Velrinex.Client
             }
         }
 
-        internal string GetLoadedAssemblies()
-        {
-            // An empty string means no plugin loader has been set yet.
-            if (pluginLoader != null)
-            {
-                return pluginLoader.LoadedAssemblies;
-            }
-            else
-            {
-                return String.Empty;
-            }
-        }
-
         private async void OpenUriAsync(string uri)
         {
             // When a WPF application exists, navigation is marshalled onto its dispatcher thread
@@ -399,6 +384,70 @@ namespace Velrinex.Client
                 }
                 while (propertyChangedEventHandler != propertyChangedEventHandler2);
             }
+        }
+
+        /// <summary>
+        /// Minimize Window.
+        /// </summary>
+        public void MinimizeWindow()
+        {
+            this.WindowState = WindowState.Minimized;
+        }
+
+        /// <summary>
+        /// Normalize Window to the last saved window bounds
+        /// </summary>
+        public void NormalizeWindow()
+        {
+            this.WindowState = WindowState.Normal;
+
+            // Without saved bounds the window only leaves the maximized state and keeps whatever
+            // position and size WPF gives it.
+            if (Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.NormalizedWindowSettings == null)
+            {
+                return;
+            }
+
+            this.Left = Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.NormalizedWindowSettings.Left;
+            this.Top = Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.NormalizedWindowSettings.Top;
+            this.Height = Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.NormalizedWindowSettings.Height;
+            this.Width = Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.NormalizedWindowSettings.Width;
+        }
+
+        /// <summary>
+        /// Maximize Window to Fill entire available screen.
+        /// </summary>
+        /// <param name="startup">Indicates startup when true</param>
+        public void MaximizeWindow(bool startup = false)
+        {
+            // At startup RestoreBounds does not yet hold bounds the user chose, so saving them is
+            // skipped.
+            if (!startup)
+            {
+                // RestoreBounds is read before the state changes, so the saved values are the
+                // normal bounds, not the maximized ones.
+                var resolution = new Velrinex.Client.Windows.Basics.NormalizedWindowSettings
+                {
+                    Left = this.RestoreBounds.Left,
+                    Top = this.RestoreBounds.Top,
+                    Height = this.RestoreBounds.Height,
+                    Width = this.RestoreBounds.Width,
+                };
+
+                Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.NormalizedWindowSettings = resolution;
+            }
+
+            this.WindowState = WindowState.Maximized;
+
+            // The window is sized to the working area of the screen holding its handle, which
+            // leaves the taskbar uncovered on multi-monitor setups.
+            System.Windows.Forms.Screen scr = System.Windows.Forms.Screen.FromHandle(new System.Windows.Interop.WindowInteropHelper(this).Handle);
+
+            System.Drawing.Rectangle workingArea = scr.WorkingArea;
+            this.Top = workingArea.Top;
+            this.Left = workingArea.Left;
+            this.Height = workingArea.Height;
+            this.Width = workingArea.Width;
         }
     }
 }

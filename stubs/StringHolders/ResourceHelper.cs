@@ -5,4 +5,6 @@ using System.Globalization;
 public static class ResourceHelper
 {
     public static string ReadResourceString(int id) => id.ToString(CultureInfo.InvariantCulture);
+
+    public static object GetResource(string name) => null;
 }

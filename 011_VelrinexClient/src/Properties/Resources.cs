@@ -30,6 +30,7 @@ namespace Velrinex.Client.Properties
         internal static string CopyDocumentSettingsFinished => ResourceManager.GetString("CopyDocumentSettingsFinished", Culture);
         internal static string CopyDocumentSettingsProgress => ResourceManager.GetString("CopyDocumentSettingsProgress", Culture);
         internal static string CopyDocumentSettingsTitle => ResourceManager.GetString("CopyDocumentSettingsTitle", Culture);
+        internal static string QuestionCloseOpenTabs => ResourceManager.GetString("QuestionCloseOpenTabs", Culture);
         internal static string Exception => ResourceManager.GetString("Exception", Culture);
         internal static string DefaultServerName => ResourceManager.GetString("DefaultServerName", Culture);
         internal static string DesktopCaptionDashboard => ResourceManager.GetString("DesktopCaptionDashboard", Culture);

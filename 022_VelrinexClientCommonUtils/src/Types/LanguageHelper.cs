@@ -29,6 +29,7 @@ namespace Velrinex.Client.Common.Utils.Types
         public static Language Russian { get; private set; }
         public static Language Polish { get; private set; }
         public static Language Klingon { get; private set; }
+        public static Language Spanish { get; private set; }
         
         static LanguageHelper()
         {
@@ -39,6 +40,7 @@ namespace Velrinex.Client.Common.Utils.Types
             French = new Language(new Guid("327EEBC1-6B81-4E0E-9FF4-444AD46C9BE0"), "français", "fr-FR", "French", "fr-FR");
             Hungarian = new Language(new Guid("D0A7CC19-0E5E-4FBE-8B65-3DBA4015E47D"), "magyar", "hu-HU", "Hungarian");
             Russian = new Language(new Guid("E742AD8F-A701-48FE-9065-32B65B6571B7"), "русский", "ru-RU", "Russian", "en-US");
+            Spanish = new Language(new Guid("84105403-5708-421C-AA72-3C1DDE9642B9"), "español", "es-ES", "Spanish", "es-ES");
             Klingon = new Language(new Guid("125C321C-0E40-C370-9AEE-CD4C381A8052"), "tlhIngan Hol", "tlh-KL", "tlhIngan Hol");
 
             Polish = new Language(new Guid("9BC0948B-8784-4861-971B-9191C31A9CEA"), "polski", "pl-PL", "Polish");

@@ -308,4 +308,12 @@ public partial class VelrinexDesktop :
     {
         Focus();
     }
+
+    /// <summary>
+    /// Reads the data the desktop shows again from the server (the main window's reload).
+    /// </summary>
+    public Task ReloadAsync()
+    {
+        return ReloadData();
+    }
 }
