@@ -58,8 +58,5 @@ namespace Velrinex.Client {
             this.PreviewKeyDown += HandleShortcutKeyDown;
             this.PreviewKeyUp += HandleTreeKeyDown;
         }
-        private void OnTimerElapsed(object sender, ElapsedEventArgs e) {
-            this.CheckConnection();
-        }
     }
 }

@@ -195,5 +195,10 @@ namespace Velrinex.Client {
             // The result is null if the template has no TextBlock named WelcomeText.
             statusTextBlock = this.GetTemplateChild("WelcomeText") as TextBlock;
         }
+
+        private void OnTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
+        {
+            this.CheckConnection();
+        }
     }
 }
