@@ -8,6 +8,7 @@ using Velrinex.Client.Version_2.Login.CredentialManager;
 using System.ComponentModel;
 using System.Windows.Controls;
 using Velrinex.Client.Common.Lua;
+using Velrinex.Client.Windows.Lua;
 using Velrinex.Client.Common.Login;
 using Velrinex.Client.Common.Localization;
 using System.Windows;
@@ -56,9 +57,6 @@ namespace Velrinex.Client {
         private void RegisterKeyHandlers() {
             this.PreviewKeyDown += HandleShortcutKeyDown;
             this.PreviewKeyUp += HandleTreeKeyDown;
-        }
-        private void OnTimerElapsed(object sender, ElapsedEventArgs e) {
-            this.CheckConnection();
         }
     }
 }

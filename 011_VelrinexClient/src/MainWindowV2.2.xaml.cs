@@ -188,76 +188,17 @@ namespace Velrinex.Client {
         }
 
         /// <summary>
-        /// Minimize Window.
-        /// </summary>
-        public void MinimizeWindow()
-        {
-            this.WindowState = WindowState.Minimized;
-        }
-
-        /// <summary>
-        /// Normalize Window to the last saved window bounds
-        /// </summary>
-        public void NormalizeWindow()
-        {
-            this.WindowState = WindowState.Normal;
-
-            // Without saved bounds the window only leaves the maximized state and keeps whatever
-            // position and size WPF gives it.
-            if (LocalSettings.Instance.Settings.NormalizedWindowSettings == null)
-            {
-                return;
-            }
-
-            this.Left = LocalSettings.Instance.Settings.NormalizedWindowSettings.Left;
-            this.Top = LocalSettings.Instance.Settings.NormalizedWindowSettings.Top;
-            this.Height = LocalSettings.Instance.Settings.NormalizedWindowSettings.Height;
-            this.Width = LocalSettings.Instance.Settings.NormalizedWindowSettings.Width;
-        }
-
-        /// <summary>
-        /// Maximize Window to Fill entire available screen.
-        /// </summary>
-        /// <param name="startup">Indicates startup when true</param>
-        public void MaximizeWindow(bool startup = false)
-        {
-            // At startup RestoreBounds does not yet hold bounds the user chose, so saving them is
-            // skipped.
-            if (!startup)
-            {
-                // RestoreBounds is read before the state changes, so the saved values are the
-                // normal bounds, not the maximized ones.
-                var resolution = new Velrinex.Client.Windows.Basics.NormalizedWindowSettings
-                {
-                    Left = this.RestoreBounds.Left,
-                    Top = this.RestoreBounds.Top,
-                    Height = this.RestoreBounds.Height,
-                    Width = this.RestoreBounds.Width,
-                };
-
-                LocalSettings.Instance.Settings.NormalizedWindowSettings = resolution;
-            }
-
-            this.WindowState = WindowState.Maximized;
-
-            // The window is sized to the working area of the screen holding its handle, which
-            // leaves the taskbar uncovered on multi-monitor setups.
-            Screen scr = Screen.FromHandle(new System.Windows.Interop.WindowInteropHelper(this).Handle);
-
-            Rectangle workingArea = scr.WorkingArea;
-            this.Top = workingArea.Top;
-            this.Left = workingArea.Left;
-            this.Height = workingArea.Height;
-            this.Width = workingArea.Width;
-        }
-
-        /// <summary>
         /// Called when [apply template].
         /// </summary>
         public override void OnApplyTemplate()
         {
             // The result is null if the template has no TextBlock named WelcomeText.
             statusTextBlock = this.GetTemplateChild("WelcomeText") as TextBlock;
+        }
+
+        private void OnTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
+        {
+            this.CheckConnection();
         }
     }
 }

@@ -114,8 +114,6 @@ namespace Velrinex.Client
 
         private VelrinexDesktop activeDesktop;
 
-        private ClientPluginLoader pluginLoader;
-
         private NetworkErrorHandler networkErrorHandler;
 
         private bool contentLoaded;
@@ -160,7 +158,7 @@ namespace Velrinex.Client
             if (!this.Active)
                 return;
 
-            Brush atype = Theming.Theming.TextBoxCaretActive;
+            Brush atype = CaretBrushHostname;
 
             // Replacing the implicit styles keyed by type affects every PasswordBox and TextBox
             // under this window that has no explicit style, and drops any earlier implicit style
@@ -211,7 +209,7 @@ namespace Velrinex.Client
                     this.isFullscreenMode = value;
                     // The desktop is told about the mode change before the content moves, so it
                     // sees the new mode even if a later step throws and is caught below.
-                    this.ActiveDesktop.FullscreenMode = value;
+                    this.ActiveDesktop.FullScreen = value;
 
                     if (value)
                     {
@@ -277,19 +275,6 @@ namespace Velrinex.Client
                     // partly moved.
                     VelrinexMessageBox.Show(this, "DockControlExceptions", ex, "");
                 }
-            }
-        }
-
-        internal string GetLoadedAssemblies()
-        {
-            // An empty string means no plugin loader has been set yet.
-            if (pluginLoader != null)
-            {
-                return pluginLoader.LoadedAssemblies;
-            }
-            else
-            {
-                return String.Empty;
             }
         }
 
@@ -399,6 +384,70 @@ namespace Velrinex.Client
                 }
                 while (propertyChangedEventHandler != propertyChangedEventHandler2);
             }
+        }
+
+        /// <summary>
+        /// Minimize Window.
+        /// </summary>
+        public void MinimizeWindow()
+        {
+            this.WindowState = WindowState.Minimized;
+        }
+
+        /// <summary>
+        /// Normalize Window to the last saved window bounds
+        /// </summary>
+        public void NormalizeWindow()
+        {
+            this.WindowState = WindowState.Normal;
+
+            // Without saved bounds the window only leaves the maximized state and keeps whatever
+            // position and size WPF gives it.
+            if (Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.NormalizedWindowSettings == null)
+            {
+                return;
+            }
+
+            this.Left = Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.NormalizedWindowSettings.Left;
+            this.Top = Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.NormalizedWindowSettings.Top;
+            this.Height = Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.NormalizedWindowSettings.Height;
+            this.Width = Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.NormalizedWindowSettings.Width;
+        }
+
+        /// <summary>
+        /// Maximize Window to Fill entire available screen.
+        /// </summary>
+        /// <param name="startup">Indicates startup when true</param>
+        public void MaximizeWindow(bool startup = false)
+        {
+            // At startup RestoreBounds does not yet hold bounds the user chose, so saving them is
+            // skipped.
+            if (!startup)
+            {
+                // RestoreBounds is read before the state changes, so the saved values are the
+                // normal bounds, not the maximized ones.
+                var resolution = new Velrinex.Client.Windows.Basics.NormalizedWindowSettings
+                {
+                    Left = this.RestoreBounds.Left,
+                    Top = this.RestoreBounds.Top,
+                    Height = this.RestoreBounds.Height,
+                    Width = this.RestoreBounds.Width,
+                };
+
+                Velrinex.Client.Windows.Basics.LocalSettings.Instance.Settings.NormalizedWindowSettings = resolution;
+            }
+
+            this.WindowState = WindowState.Maximized;
+
+            // The window is sized to the working area of the screen holding its handle, which
+            // leaves the taskbar uncovered on multi-monitor setups.
+            System.Windows.Forms.Screen scr = System.Windows.Forms.Screen.FromHandle(new System.Windows.Interop.WindowInteropHelper(this).Handle);
+
+            System.Drawing.Rectangle workingArea = scr.WorkingArea;
+            this.Top = workingArea.Top;
+            this.Left = workingArea.Left;
+            this.Height = workingArea.Height;
+            this.Width = workingArea.Width;
         }
     }
 }

@@ -299,4 +299,21 @@ public partial class VelrinexDesktop :
         await SetMainContent(container);
         return container;
     }
+
+    /// <summary>
+    /// Makes this desktop the one the user works in (the main window's active desktop): it takes
+    /// the keyboard focus.
+    /// </summary>
+    public void Activate()
+    {
+        Focus();
+    }
+
+    /// <summary>
+    /// Reads the data the desktop shows again from the server (the main window's reload).
+    /// </summary>
+    public Task ReloadAsync()
+    {
+        return ReloadData();
+    }
 }
