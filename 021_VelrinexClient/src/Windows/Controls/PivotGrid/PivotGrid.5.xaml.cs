@@ -143,23 +143,5 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
                             return false;
                         }
         }
-
-
-        private class ColumnDefinition2
-        {
-            public string Name { get; set; }
-
-            public int Width { get; set; }
-
-            public string FormatString { get; set; }
-
-
-            public ColumnDefinition2(string name, int width, string formatString)
-            {
-                this.Name = name;
-                this.Width = width;
-                this.FormatString = formatString;
-            }
-        }
     }
 }

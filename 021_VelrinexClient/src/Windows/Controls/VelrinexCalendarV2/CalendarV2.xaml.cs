@@ -446,7 +446,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
 
             try
             {
-                await ViewModel.Reload(null, null);
+                await ViewModel.LoadAppointmentsAsync(null, null);
             }
             catch (Exception exception)
             {

@@ -174,7 +174,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 		{
 		}
 
-		private async Task LoadAppointmentsAsync(DateTime? loadStart = null, DateTime? loadEnd = null)
+		internal async Task LoadAppointmentsAsync(DateTime? loadStart = null, DateTime? loadEnd = null)
 		{
 			// A null bound falls back to 50 days either side of StartDate.
 			var loadFrom = loadStart ?? this.StartDate.AddDays(-50);
