@@ -146,7 +146,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
                 if (AttachedObjectName.Trim() != string.Empty && e.Appointment.Id == null)
                 {
                     detailViewEx.SetAttachedObject(AttachedObjectName, AttachedRecordGuid);
-                    await detailViewEx.Save(false);
+                    await detailViewEx.SaveChangesAsync(false);
 
                     var objectLink = new VelrinexDesktop.EventCreateObjectLink(AttachedObjectName, AttachedRecordGuid, detailViewEx, TableName);
                     await Connector.SendEvent(this, objectLink, ObjectLinkEventName);
