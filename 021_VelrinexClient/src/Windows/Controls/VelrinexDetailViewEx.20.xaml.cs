@@ -173,6 +173,23 @@ namespace Velrinex.Client.Windows.Controls
 
             public object? NewValue { get; set; }
 
+            /// <summary>
+            /// Handled lets a handler tell the code that raised the event that it has already dealt
+            /// with the new value.
+            /// </summary>
+            public bool Handled { get => handled; set => handled = value; }
+
+            /// <summary>
+            /// Only stores the arguments. Nothing is checked, so any of them, including newValue,
+            /// can be null.
+            /// </summary>
+            public EventAfterSetFieldValueInRecord(VelrinexDesktop desktop, ServerConnectorDataTable connectorDataTable, cField field, object newValue)
+            {
+                this.Desktop = desktop;
+                this.ConnectorDataTable = connectorDataTable;
+                this.Field = field;
+                this.NewValue = newValue;
+            }
         }
 
         #endregion
