@@ -78,6 +78,29 @@ namespace Velrinex.Client.Windows.Controls
             return await CreateControlFieldAsync(field.Value);
         }
 
+        /// <summary>
+        /// Puts a new control for the record field into the active layout group (the form
+        /// designer's field list places a field this way): the control is built and wired as
+        /// InitForm builds the controls of a stored design, named after the field, taken into the
+        /// view's active controls and shows the field's value.
+        /// </summary>
+        public async Task<VelrinexControlField> CreateControlFieldAsync(cField field)
+        {
+            var cell = new VelrinexControlField(this.Desktop, this.ConnectorDataTable.Connector);
+            cell.Name = this.GetNewFieldControlName(field);
+            cell.Fieldname = field.Name;
+            cell.Tag = this;
+
+            this.WireControlFieldEvents(cell);
+            this.AddControlInActiveLayoutGroup(cell);
+            this.RegisterName(cell.Name, cell);
+            this.RefreshControls();
+
+            await cell.SetField(field);
+            cell.GotFocus += this.OnFieldActivated;
+            return cell;
+        }
+
         #endregion Methods
     }
 }
