@@ -331,7 +331,7 @@ namespace Velrinex.Client.Windows.Controls
         /// <summary>
         /// A field shown again takes focus as its tab stop setting says.
         /// </summary>
-        private bool CanFocus => TabStop;
+        private bool CanFocus => IsTabStop;
 
         /// <summary>
         /// Puts the caption back to the width last configured for it (the one set before the
