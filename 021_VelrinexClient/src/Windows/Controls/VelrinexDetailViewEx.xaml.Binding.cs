@@ -75,7 +75,7 @@ public partial class VelrinexDetailViewEx
 
                 if (control && e.Key == Key.S && this.DesignMode)
                 {
-                    this.SaveDesign();
+                    this.SaveDesign(this.SelectedDesignName);
                     e.Handled = true;
                 }
 
@@ -107,7 +107,7 @@ public partial class VelrinexDetailViewEx
                             {
                                 this.EditorHost.CloseEditor(true);
                             }
-                            await this.CancelEditAsync();
+                            await this.CancelEditAsync(this.DesignMode);
                             e.Handled = true;
                         }
                         else if (key == Key.PageUp)
