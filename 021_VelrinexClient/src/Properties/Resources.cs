@@ -36,6 +36,10 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string NoRecipients => ResourceManager.GetString("NoRecipients");
         internal static string SendWithoutSubjectQuestion => ResourceManager.GetString("SendWithoutSubjectQuestion");
         internal static string PdfFileFilter => ResourceManager.GetString("PdfFileFilter");
+        internal static string FileFilter => ResourceManager.GetString("FileFilter");
+        internal static string SaveFileTitle => ResourceManager.GetString("SaveFileTitle");
+        internal static string ErrorWhenSaving => ResourceManager.GetString("ErrorWhenSaving");
+        internal static string FtpUploadErrorMessage => ResourceManager.GetString("FtpUploadErrorMessage");
         internal static string PdfFileNamePart => ResourceManager.GetString("PdfFileNamePart");
         internal static string GroupsSearch => ResourceManager.GetString("GroupsSearch");
         internal static string GroupsAppointments => ResourceManager.GetString("GroupsAppointments");

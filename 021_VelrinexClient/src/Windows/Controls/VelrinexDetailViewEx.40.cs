@@ -56,7 +56,7 @@ public partial class VelrinexDetailViewEx
                 saved = true;
             }
             else if (VelrinexMessageBox.Show(
-                         string.Format(Properties.Resources.OverwriteDesignQuestion, name),
+                         string.Format(Properties.Resources.DesignOverwriteQuestion, name),
                          MessageBoxButton.YesNo,
                          MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
             {
@@ -84,7 +84,7 @@ public partial class VelrinexDetailViewEx
             ErrorLogger.Log(this, e, NameLookup.GetString(192820, NameLookup.ResourceSet));
 
             VelrinexMessageBox.Show(
-                string.Format(Properties.Resources.SaveDesignError, e.Message),
+                string.Format(Properties.Resources.DesignSaveFailed, e.Message),
                 MessageBoxButton.OK,
                 MessageBoxImage.Information, null, true);
         }
