@@ -21,6 +21,12 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 {
     public partial class DesktopPrintManager
     {
+        public async Task<bool> PrintSavedDesignReport(string guid, string reportName, Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnectorDataTable reportTable, bool secureExport)
+        {
+            // The boolean result of the PDF export is passed back to the caller.
+            return await SendReport(guid, reportName, reportTable, secureExport);
+        }
+
         /// <summary>
         /// Returns true only when the user picked a file and rendering reported success; a
         /// cancelled dialog, an empty file name or a caught exception all return false.

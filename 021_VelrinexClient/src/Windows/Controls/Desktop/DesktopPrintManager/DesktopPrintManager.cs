@@ -241,12 +241,6 @@ public partial class DesktopPrintManager
         await PrintDirect(null, guid, printType, bLabel, objectName, listUniqueFieldValues );
     }
 
-    public async Task<bool> PrintSavedDesignReport(string guid, string reportName, Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnectorDataTable reportTable, bool secureExport)
-    {
-        // The boolean result of the PDF export is passed back to the caller.
-        return await SendReport(guid, reportName, reportTable, secureExport);
-    }
-
     public async Task PrintSavedDesignAsync(string guid, PrintType printType, bool bLabel, bool encryptFile, string objectName, List<Velrinex.Client.Common.Utils.Types.UniqueFieldValues> listUniqueFieldValues, bool showPrintDialog)
     {
         await PrintDirect(null, guid, printType, bLabel, objectName,  listUniqueFieldValues, showPrintDialog );
