@@ -52,6 +52,11 @@ namespace Velrinex.Client.Common.ServerConnector
 
       public bool NewPrintJobAfterEveryRecord { get; set; }
       public string Value { get; set; }
+
+      /// <summary>
+      /// The parameters stored with a print design (the print manager keeps them with its cached setting).
+      /// </summary>
+      public object Parameters { get; set; }
     }
 
     public class AfterDatabaseObjectChangedEventArgs : EventArgs, IAfterDatabaseObjectChangedEventArgs

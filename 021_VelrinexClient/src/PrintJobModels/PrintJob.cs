@@ -103,6 +103,25 @@ namespace PrintJobModels
 
         #endregion
 
+        #region Parameters
+
+        /// <summary>
+        /// The design's parameters as the print setting stores them (its translation field).
+        /// </summary>
+        public object Parameters { get; set; }
+
+        /// <summary>
+        /// The print setting's journey field, as stored.
+        /// </summary>
+        public object PrintJourney { get; set; }
+
+        /// <summary>
+        /// The print setting's parameter field, resolved by the connector.
+        /// </summary>
+        public object Parameter { get; set; }
+
+        #endregion
+
         #region FileName
 
         /// <summary>

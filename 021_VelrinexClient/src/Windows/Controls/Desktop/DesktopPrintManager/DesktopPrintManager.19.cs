@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using Microsoft.Win32;
@@ -298,14 +299,14 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                             // opened.
                             if (previewFile != string.Empty)
                             {
-                                var listErrorCheckOutFailed = this._parent.LockedObjectNames;
-                                var acquiredLocks = this._parent.LockedEntries;
+                                // The viewer is handed the keys of the previewed records.
+                                var selectedGuids = listUniqueFieldValues.Select(x => x[0].Value.ToString()).ToList();
                                 // Detail views and desktops without a grid give the viewer no sort
                                 // order.
-                                cOrderBy viewerOrderBy = (this.ActiveGrid == null || Velrinex.Client.Windows.ControlsV2.Extensions.GetParentMyDesktop(this._parent) is VelrinexDetailViewEx)
+                                cOrderBy viewerOrderBy = (this.ActiveGrid == null || this._parent.ActiveDetailViewEx != null)
                                                              ? null
                                                              : this.ActiveGrid.GetActiveGridOrderBy();
-                                await this.ShowPrintViewer(previewFile, objectName, guid, listErrorCheckOutFailed, acquiredLocks, viewerOrderBy);
+                                await this.PrintAsync(objectName, previewFile, guid, selectedGuids, listUniqueFieldValues, viewerOrderBy);
                             }
                         }
                         else
@@ -375,7 +376,8 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
                             // The search view is refreshed after every direct print, including a
                             // cancelled one, so that changes from OnPrinted become visible.
-                            this._parent.SearchView.Refresh();
+                            if (this.ActiveGrid != null)
+                                await this.ActiveGrid.RefreshAsync(true);
                         }
                     }
                     finally
@@ -396,6 +398,15 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
         }
 
         /// <summary>
+        /// OnPrinted: tells the plugins which records of the object were printed; Print refreshes
+        /// the list afterwards so that what they changed becomes visible.
+        /// </summary>
+        public async Task SetPrinted(string objectName, List<UniqueFieldValues> listUniqueFieldValues)
+        {
+            await this.Connector.DoPluginEvent(this, Tuple.Create(objectName, listUniqueFieldValues), "OnPrinted");
+        }
+
+        /// <summary>
         /// Loads the print design for a record (by guid) or creates one for an object type, writes
         /// its design text to the given file and returns the setting, with the busy indicator on
         /// meanwhile.
@@ -408,11 +419,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             {
                 _parent.ShowLoadingInTab();
 
-                // An empty guid means no stored design exists, so a new setting is built from the
-                // object name instead.
+                // An empty guid means no stored design is chosen, so the object's own design
+                // setting is loaded instead.
                 if (guid.Length == 0)
                 {
-                    result = await DocumentPrinter.CreateDesignSettingAsync(Connector, objectName, true, true, ObjectDesignings);
+                    result = await Connector.GetDatabaseObjectDesignSetting(objectName, true, true, DatabaseNames.Designs);
                 }
                 else
                 {

@@ -26,18 +26,18 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
         {
             try
             {
-                var mainWindow = this._parent.ParentWindow;
+                FrameworkElement mainWindow = Window.GetWindow(this._parent);
                 var offlineViewer = new VelrinexXPSViewer(this._parent, this.Connector, objectName, printGuid, selectedGuids, listUniqueFieldValues, orderBy);
                 // Only an exact VelrinexBI parent window is passed on; a subclass of it gets null
                 // because of the exact type comparison.
-                offlineViewer.BusinessIntelligence = this._parent.ParentWindow != null && mainWindow.GetType() == typeof(VelrinexBI) ? (VelrinexBI)mainWindow : null;
+                offlineViewer.BusinessIntelligence = mainWindow != null && mainWindow.GetType() == typeof(VelrinexBI) ? (VelrinexBI)mainWindow : null;
 
                 offlineViewer.FileName = fileName;
                 offlineViewer.ListUniqueFieldValues = listUniqueFieldValues;
 
                 // Focus is set only after the viewer has been shown, since focusing a control that
                 // is not yet displayed has no visible effect.
-                await this._parent.ShowAsync(offlineViewer, "", null, true);
+                await this._parent.SetMainContent(offlineViewer, true);
                 offlineViewer.Focus();
                 return offlineViewer;
             }

@@ -104,5 +104,19 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             await templateValuesLoader(aliasItems, properties, replacements);
             return replacements;
         }
+
+        /// <summary>
+        /// Takes the dashboard variables the design names: each one becomes a replacement without a
+        /// value of its own (as the design template's dashboard arguments do), which the label then
+        /// fills from the design; the properties list is left as it is.
+        /// </summary>
+        private Task templateValuesLoader(List<string> aliasItems, List<Tuple<string, string>> properties, List<Tuple<string, string>> replacements)
+        {
+            foreach (var alias in aliasItems)
+            {
+                replacements.Add(new Tuple<string, string>(alias, null));
+            }
+            return Task.CompletedTask;
+        }
     }
 }

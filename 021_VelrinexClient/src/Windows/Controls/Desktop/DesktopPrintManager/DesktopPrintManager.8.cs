@@ -30,15 +30,12 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             // The loop only acts on the first match; later duplicates are left untouched.
             foreach (var l_Element in l_Elements)
             {
-                // The order is raised before BringToFront so the item's stored order agrees with
-                // its new top position.
-                _parent.GetDesktopItem(l_Element).Order = _parent.NextOrder;
-                _parent.BringToFront(l_Element);
-                await _parent.ShowItemAsync(l_Element, false);
+                // The open view is shown again as the desktop's content.
+                await _parent.SetMainContent(l_Element);
                 return l_Element as VelrinexEMail;
             }
 
-            await _parent.OpenEMailAsync(eMail, caption, null, true);
+            await _parent.SetMainContent(eMail);
             return eMail;
         }
     }

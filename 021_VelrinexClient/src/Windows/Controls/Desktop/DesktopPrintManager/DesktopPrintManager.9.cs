@@ -13,7 +13,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
         /// <summary>
         /// The print settings loaded so far, one entry per design guid.
         /// </summary>
-        private static readonly PrintSelection.PrintJobList Store = new PrintSelection.PrintJobList();
+        internal static readonly PrintSelection.PrintJobList Store = new PrintSelection.PrintJobList();
 
         /// <summary>
         /// Returns the layout for guid, either from the in-memory Store (when refresh is false) or
@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                 setting.Value = dataTable.Fields["Report"].ValueString;
                 // Parameters is taken from the Translation field, not from Parameter. The
                 // Parameter field goes into the Store entry below.
-                setting.Parameters = dataTable.Fields["Translation"].ValueObject;
+                setting.Parameters = dataTable.Fields["Translation"].Value;
 
                 var lPrintSetting = Store.FindByGuid(guid);
                 if (lPrintSetting == null)

@@ -37,8 +37,8 @@ public partial class DesktopPrintManager
     /// ActiveXPSViewer and ActiveLLViewer read the same parent property. Each cast gives null when
     /// the active viewer is of the other type, so at most one of the two is non-null.
     /// </summary>
-    public VelrinexXPSViewer ActiveXPSViewer => _parent.ActiveXPSViewer as VelrinexXPSViewer;
-    public VelrinexLLViewer ActiveLLViewer => _parent.ActiveXPSViewer as VelrinexLLViewer;
+    public VelrinexXPSViewer ActiveXPSViewer => _parent.MainContent as VelrinexXPSViewer;
+    public VelrinexLLViewer ActiveLLViewer => _parent.MainContent as VelrinexLLViewer;
     private string lastGuid;
 
     private Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector Connector => _parent.Connector;
@@ -156,7 +156,7 @@ public partial class DesktopPrintManager
         // menu holds just the GENERAL entry.
         if (fromMouse)
         {
-            foreach (ServerConnectorDataRow odr in await Globals.Enumerations.GetHistoryObjectDesigns(Connector.BaseObjectName))
+            foreach (Velrinex.Client.Common.DataLayer.IDataRow odr in await Globals.Enumerations.GetHistoryObjectDesigns(Connector, Connector.GetDatabaseObjectBaseName(_parent.GetActiveObjectName(true))))
             {
 
                 DevExpress.Xpf.Bars.BarButtonItem design = new()
@@ -248,7 +248,11 @@ public partial class DesktopPrintManager
 
     public async Task SendMail(string objectName, List<string> guids, string subject, string body, string plainBody, List<Windows.Basics.Mail.MailAttachment> attachments)
     {
-        await _parent.EMail.SendMail(objectName, guids, subject, body, plainBody, attachments);
+        // One mail per record: the mail is stored with the record it was sent for.
+        foreach (string guid in guids)
+        {
+            await (EMail ??= new Windows.Basics.Mail.EMail()).SendMail(Connector, objectName, guid, subject, body, plainBody, true, attachments, true);
+        }
     }
 
     public async Task<bool> SendMail(string objectName, List<VelrinexMailReceipent> receipentsTo, List<VelrinexMailReceipent> receipentsCc, List<VelrinexMailReceipent> receipentsBcc, string subject, string body, string plainBody, List<Windows.Basics.Mail.MailAttachment> attachments)
