@@ -71,7 +71,7 @@ public partial class DesktopPrintManager
     /// </summary>
     private Task PrintDirect(Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnectorDataTable table, string guid, PrintType printType, bool bLabel, string objectName = null, List<Velrinex.Client.Common.Utils.Types.UniqueFieldValues> listUniqueFieldValues = null, bool showPrintDialog = true)
     {
-        objectName ??= table?.ObjectName ?? _parent.GetActiveObjectName(true);
+        objectName ??= table?.ObjectName ?? _parent.GetActiveObjectName();
         listUniqueFieldValues ??= _parent.GetSelectedUniqueFieldValues();
         // Print goes on by itself (async void) and reports its own failures.
         Print(objectName, guid, listUniqueFieldValues, showPrintDialog, false, bLabel, printType);
@@ -103,7 +103,7 @@ public partial class DesktopPrintManager
             {
                 throw new Exception("Environment failure!");
             }
-            return "Velrinex_Entity: '" + _parent.GetActiveObjectName(true);
+            return "Velrinex_Entity: '" + _parent.GetActiveObjectName();
         }
 
         // This is reached when no grid is being dragged and no BI view is active.
@@ -124,7 +124,7 @@ public partial class DesktopPrintManager
         {
             throw new Exception("Environment failure!");
         }
-        return "Reporthistory_" + _parent.GetActiveObjectName(true);
+        return "Reporthistory_" + _parent.GetActiveObjectName();
         
     }
 
@@ -156,7 +156,7 @@ public partial class DesktopPrintManager
         // menu holds just the GENERAL entry.
         if (fromMouse)
         {
-            foreach (Velrinex.Client.Common.DataLayer.IDataRow odr in await Globals.Enumerations.GetHistoryObjectDesigns(Connector, Connector.GetDatabaseObjectBaseName(_parent.GetActiveObjectName(true))))
+            foreach (Velrinex.Client.Common.DataLayer.IDataRow odr in await Globals.Enumerations.GetHistoryObjectDesigns(Connector, Connector.GetDatabaseObjectBaseName(_parent.GetActiveObjectName())))
             {
 
                 DevExpress.Xpf.Bars.BarButtonItem design = new()
