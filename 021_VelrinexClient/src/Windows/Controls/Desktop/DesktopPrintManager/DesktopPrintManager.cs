@@ -37,8 +37,8 @@ public partial class DesktopPrintManager
     /// ActiveXPSViewer and ActiveLLViewer read the same parent property. Each cast gives null when
     /// the active viewer is of the other type, so at most one of the two is non-null.
     /// </summary>
-    public VelrinexXPSViewer ActiveXPSViewer => _parent.ActiveXPSViewer as VelrinexXPSViewer;
-    public VelrinexLLViewer ActiveLLViewer => _parent.ActiveXPSViewer as VelrinexLLViewer;
+    public VelrinexXPSViewer ActiveXPSViewer => _parent.MainContent as VelrinexXPSViewer;
+    public VelrinexLLViewer ActiveLLViewer => _parent.MainContent as VelrinexLLViewer;
     private string lastGuid;
 
     private Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector Connector => _parent.Connector;
@@ -71,7 +71,7 @@ public partial class DesktopPrintManager
     /// </summary>
     private Task PrintDirect(Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnectorDataTable table, string guid, PrintType printType, bool bLabel, string objectName = null, List<Velrinex.Client.Common.Utils.Types.UniqueFieldValues> listUniqueFieldValues = null, bool showPrintDialog = true)
     {
-        objectName ??= table?.ObjectName ?? _parent.GetActiveObjectName(true);
+        objectName ??= table?.ObjectName ?? _parent.GetActiveObjectName();
         listUniqueFieldValues ??= _parent.GetSelectedUniqueFieldValues();
         // Print goes on by itself (async void) and reports its own failures.
         Print(objectName, guid, listUniqueFieldValues, showPrintDialog, false, bLabel, printType);
@@ -103,7 +103,7 @@ public partial class DesktopPrintManager
             {
                 throw new Exception("Environment failure!");
             }
-            return "Velrinex_Entity: '" + _parent.GetActiveObjectName(true);
+            return "Velrinex_Entity: '" + _parent.GetActiveObjectName();
         }
 
         // This is reached when no grid is being dragged and no BI view is active.
@@ -124,7 +124,7 @@ public partial class DesktopPrintManager
         {
             throw new Exception("Environment failure!");
         }
-        return "Reporthistory_" + _parent.GetActiveObjectName(true);
+        return "Reporthistory_" + _parent.GetActiveObjectName();
         
     }
 
@@ -156,7 +156,7 @@ public partial class DesktopPrintManager
         // menu holds just the GENERAL entry.
         if (fromMouse)
         {
-            foreach (ServerConnectorDataRow odr in await Globals.Enumerations.GetHistoryObjectDesigns(Connector.BaseObjectName))
+            foreach (Velrinex.Client.Common.DataLayer.IDataRow odr in await Globals.Enumerations.GetHistoryObjectDesigns(Connector, Connector.GetDatabaseObjectBaseName(_parent.GetActiveObjectName())))
             {
 
                 DevExpress.Xpf.Bars.BarButtonItem design = new()
@@ -241,12 +241,6 @@ public partial class DesktopPrintManager
         await PrintDirect(null, guid, printType, bLabel, objectName, listUniqueFieldValues );
     }
 
-    public async Task<bool> PrintSavedDesignReport(string guid, string reportName, Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnectorDataTable reportTable, bool secureExport)
-    {
-        // The boolean result of the PDF export is passed back to the caller.
-        return await SendReport(guid, reportName, reportTable, secureExport);
-    }
-
     public async Task PrintSavedDesignAsync(string guid, PrintType printType, bool bLabel, bool encryptFile, string objectName, List<Velrinex.Client.Common.Utils.Types.UniqueFieldValues> listUniqueFieldValues, bool showPrintDialog)
     {
         await PrintDirect(null, guid, printType, bLabel, objectName,  listUniqueFieldValues, showPrintDialog );
@@ -254,7 +248,11 @@ public partial class DesktopPrintManager
 
     public async Task SendMail(string objectName, List<string> guids, string subject, string body, string plainBody, List<Windows.Basics.Mail.MailAttachment> attachments)
     {
-        await _parent.EMail.SendMail(objectName, guids, subject, body, plainBody, attachments);
+        // One mail per record: the mail is stored with the record it was sent for.
+        foreach (string guid in guids)
+        {
+            await (EMail ??= new Windows.Basics.Mail.EMail()).SendMail(Connector, objectName, guid, subject, body, plainBody, true, attachments, true);
+        }
     }
 
     public async Task<bool> SendMail(string objectName, List<VelrinexMailReceipent> receipentsTo, List<VelrinexMailReceipent> receipentsCc, List<VelrinexMailReceipent> receipentsBcc, string subject, string body, string plainBody, List<Windows.Basics.Mail.MailAttachment> attachments)
