@@ -85,7 +85,7 @@ namespace Velrinex.Client.Windows.Controls
         public VelrinexDashboard(VelrinexDesktop desktop, IServerConnector connector)
         {
             // Desktop has to be set before ActualTileLayout is assigned below, because the
-            // ActualTileLayout change callback subscribes to Desktop.RefreshClick as soon as the
+            // ActualTileLayout change callback subscribes to Desktop.RefreshButtonClicked as soon as the
             // new layout arrives.
             Desktop = desktop;
             Connector = connector;
@@ -174,7 +174,7 @@ namespace Velrinex.Client.Windows.Controls
             // reacts to the desktop refresh button and the indicator.
             if (e.OldValue is TileLayoutControlViewModel oldTileLayout)
             {
-                Desktop.RefreshClick -= ActualTileLayoutRefresh;
+                Desktop.RefreshButtonClicked -= ActualTileLayoutRefresh;
                 oldTileLayout.RefreshStarted -= TileLayoutRefreshStarted;
                 oldTileLayout.RefreshFinished -= TileLayoutRefreshFinished;
             }
@@ -183,7 +183,7 @@ namespace Velrinex.Client.Windows.Controls
             // callback runs.
             if (e.NewValue is TileLayoutControlViewModel)
             {
-                Desktop.RefreshClick += ActualTileLayoutRefresh;
+                Desktop.RefreshButtonClicked += ActualTileLayoutRefresh;
                 ActualTileLayout.RefreshStarted += TileLayoutRefreshStarted;
                 ActualTileLayout.RefreshFinished += TileLayoutRefreshFinished;
             }
@@ -199,7 +199,7 @@ namespace Velrinex.Client.Windows.Controls
                 // calls made during it. For example, 120 before and 134 after logs 14 calls.
                 int serverCalls = ServerConnector.serverCalls;
                 stopWatch.Start();
-                Desktop.SetBusy();
+                Desktop.StartSpinningWheel();
 
                 // Holding either Ctrl key asks the layout for a forced reload through
                 // ReloadTilesAsync(true). Otherwise the default refresh runs.
@@ -221,20 +221,20 @@ namespace Velrinex.Client.Windows.Controls
             }
             finally
             {
-                // The busy message is cleared in finally, so it goes away after both a successful
+                // The spinning wheel is stopped in finally, so it goes away after both a successful
                 // and a failed refresh.
-                Desktop.BusyMessage = null;
+                Desktop.StopSpinningWheel();
             }
         }
 
         private void TileLayoutRefreshStarted(object sender, RoutedEventArgs e)
         {
-            Desktop.ShowRefreshIndicator();
+            Desktop.StartSpinningWheel();
         }
 
         private void TileLayoutRefreshFinished(object sender, RoutedEventArgs e)
         {
-            Desktop.HideRefreshIndicator();
+            Desktop.StopSpinningWheel();
         }
 
         private async Task FilterTextPropertyChanged(DependencyPropertyChangedEventArgs e)

@@ -41,7 +41,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             }
 
             tiles.RemoveAll(t => t.Guid == guid);
-            TileLayout.RemoveAll(t => t.Guid == guid);
+            Tiles.RemoveAll(t => t.Guid == guid);
 
             RenumberLayout();
 
@@ -49,11 +49,6 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             {
                 await AddTile();
             }
-        }
-
-        async Task<IEnumerable<DashboardVariableModel>> LoadVariables()
-        {
-            return await Connector.GetAsync<IEnumerable<DashboardVariableModel>>("");
         }
 
         public async Task GoBack()

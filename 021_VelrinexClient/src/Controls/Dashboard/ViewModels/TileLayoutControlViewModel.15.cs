@@ -14,46 +14,55 @@ public partial class TileLayoutControlViewModel : ModelBase
 {
     #region Methods
     
-    private async Task UpdateDashboardTitle(string value)
+    // Moved here from pieces .9 and .10 (needed pieces): written against the other version's loading
+    // (InitBeforeLoadModelAsync, IsDashboardModelLoaded, LoadModelAsync, EnsureCache, IServerConnector.GetAsync); nothing calls them.
+    public async Task LoadAsync()
     {
-        // Equal titles skip both the notification and the reload.
-        if (dashboardTitle == value) return;
-        dashboardTitle = value;
-        OnPropertyChanged("DashboardTitle");
-
+        this.Log("Start loading TileLayout");
         try
         {
-            // Load:
-            DashboardModel? dashboard = DashboardName == "Default"
-                ? await DashboardModel.GetDefaultDashboardModelForUser(Connector)
-                : await DashboardModel.LoadDashboard(Connector, DashboardName);
-            // The default loader may return null; for the default key a second lookup by key is
-            // tried before giving up.
-            if (dashboard == null && DashboardName == "Default")
-                dashboard = await DashboardModel.LoadDashboard(Connector, DashboardName);
-            // No dashboard found by either path leaves the current one applied and the new title
-            // already set.
-            if (dashboard == null) return;
-
-            // Apply:
-            if (DashboardName == "Default")
-                dashboard.DashboardName = "Default";
-            await ApplyDashboard(dashboard);
+            var sw = new Stopwatch();
+            sw.Start();
+            // Clearing the model first keeps a previous dashboard from being used while the
+            // new one loads.
+            currentDashboard = null;
+            try
+            {
+                if (DashboardLayoutLoading != null)
+                {
+                    DashboardLayoutLoading();
+                }
+                await InitBeforeLoadModelAsync(false);
+            }
+            finally
+            {
+                if (DashboardLayoutLoaded != null)
+                {
+                    DashboardLayoutLoaded();
+                }
+            }
+            // LoadModelAsync is skipped when the init step has already loaded the model.
+            if (!IsDashboardModelLoaded)
+            {
+                await LoadModelAsync(false);
+            }
+            EnsureCache();
+            if (DashboardModelLoaded != null)
+            {
+                DashboardModelLoaded();
+            }
+            sw.Stop();
+            this.Log($"Loading of TileLayout took {sw.ElapsedMilliseconds}ms");
         }
-        catch (Exception ex)
+        catch (Exception e)
         {
-            this.LogException(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, "UpdateDashboardTitle");
+            this.Log(e, e.Message, true, LogLevel.Error);
         }
     }
-    
-    /// <summary>
-    /// Puts a loaded dashboard in place (variables, filter) and rebuilds its tiles with their
-    /// data.
-    /// </summary>
-    private async Task ApplyDashboard(DashboardModel dashboard)
+
+    async Task<IEnumerable<DashboardVariableModel>> LoadVariables()
     {
-        await SetDashboardModel(dashboard);
-        await ReloadLayout(true);
+        return await Connector.GetAsync<IEnumerable<DashboardVariableModel>>("");
     }
 
     protected override async void OnPropertyChanged(PropertyChangedEventArgs e)

@@ -55,49 +55,5 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             }
             return result;
         }
-
-        public async Task LoadAsync()
-        {
-            this.Log("Start loading TileLayout");
-            try
-            {
-                var sw = new Stopwatch();
-                sw.Start();
-                // Clearing the model first keeps a previous dashboard from being used while the
-                // new one loads.
-                currentDashboard = null;
-                try
-                {
-                    if (DashboardLayoutLoading != null)
-                    {
-                        DashboardLayoutLoading();
-                    }
-                    await InitBeforeLoadModelAsync(false);
-                }
-                finally
-                {
-                    if (DashboardLayoutLoaded != null)
-                    {
-                        DashboardLayoutLoaded();
-                    }
-                }
-                // LoadModelAsync is skipped when the init step has already loaded the model.
-                if (!IsDashboardModelLoaded)
-                {
-                    await LoadModelAsync(false);
-                }
-                EnsureCache();
-                if (DashboardModelLoaded != null)
-                {
-                    DashboardModelLoaded();
-                }
-                sw.Stop();
-                this.Log($"Loading of TileLayout took {sw.ElapsedMilliseconds}ms");
-            }
-            catch (Exception e)
-            {
-                this.Log(e, e.Message, true, LogLevel.Error);
-            }
-        }
     }
 }

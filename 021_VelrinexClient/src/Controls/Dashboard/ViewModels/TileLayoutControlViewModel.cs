@@ -219,6 +219,48 @@ public partial class TileLayoutControlViewModel : ModelBase
         await UpdateDashboardTitle(value);
     }
 
+    private async Task UpdateDashboardTitle(string value)
+    {
+        // Equal titles skip both the notification and the reload.
+        if (dashboardTitle == value) return;
+        dashboardTitle = value;
+        OnPropertyChanged("DashboardTitle");
+
+        try
+        {
+            // Load:
+            DashboardModel? dashboard = DashboardName == "Default"
+                ? await DashboardModel.GetDefaultDashboardModelForUser(Connector)
+                : await DashboardModel.LoadDashboard(Connector, DashboardName);
+            // The default loader may return null; for the default key a second lookup by key is
+            // tried before giving up.
+            if (dashboard == null && DashboardName == "Default")
+                dashboard = await DashboardModel.LoadDashboard(Connector, DashboardName);
+            // No dashboard found by either path leaves the current one applied and the new title
+            // already set.
+            if (dashboard == null) return;
+
+            // Apply:
+            if (DashboardName == "Default")
+                dashboard.DashboardName = "Default";
+            await ApplyDashboard(dashboard);
+        }
+        catch (Exception ex)
+        {
+            this.LogException(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, "UpdateDashboardTitle");
+        }
+    }
+    
+    /// <summary>
+    /// Puts a loaded dashboard in place (variables, filter) and rebuilds its tiles with their
+    /// data.
+    /// </summary>
+    private async Task ApplyDashboard(DashboardModel dashboard)
+    {
+        await SetDashboardModel(dashboard);
+        await ReloadLayout(true);
+    }
+
     public ObservableCollection<TileControlViewModel> Tiles
     {
         get
@@ -402,6 +444,36 @@ public partial class TileLayoutControlViewModel : ModelBase
     }
 
     #endregion
+
+    /// <summary>
+    /// True once the tiles of the dashboard have been built: the loading flag of ReloadLayout is
+    /// disposed (set to true) at the end of its tile loop. Tiles added before that come from the
+    /// stored dashboard and are not saved again.
+    /// </summary>
+    private bool IsLoaded => loadingFlag != null && loadingFlag.Value;
+
+    /// <summary>
+    /// A tile's group and row start are part of the stored dashboard (AddTile writes them with
+    /// the tile name), so a change of either on a loaded layout saves the dashboard again.
+    /// </summary>
+    private async void TileControlViewModelOnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+    {
+        if (!IsLoaded || isReloading)
+            return;
+
+        if (e.PropertyName != nameof(TileControlViewModel.GroupHeader)
+            && e.PropertyName != nameof(TileControlViewModel.IsFlowBreak))
+            return;
+
+        try
+        {
+            await AddTile();
+        }
+        catch (Exception ex)
+        {
+            this.LogException(ex, ex.Message, true, global::Common.Logging.LogLevel.Error, nameof(TileControlViewModelOnPropertyChanged));
+        }
+    }
 
     #region EventFromTile
 

@@ -158,6 +158,6 @@ public abstract class QueryableTileViewModel : TileViewModelBase
         // The module opens with the tile's loaded filter applied.
         velrinexObject.Filter = filterLoaded.Filter;
 
-        await desktop.ShowNormal(velrinexObject, true, false, null, null, null, false, false, null);
+        await desktop.ShowObjectGridAsync(velrinexObject, true, false, null, null, null, false, false, null);
     }
 }
