@@ -27,12 +27,6 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 			LogWriter.LogWarning(this, $"End ReloadTilesAsync. Calculation time: {stopWatch.ElapsedMilliseconds}ms", null, "ReloadTilesAsync");
 		}
 
-		public async Task SaveTilesAsync()
-		{
-			// Only tile names are saved here, not their definitions.
-			await tiles.Select((TileControlViewModel t) => t.TileName).SaveManagedTilesAsync(this.Connector);
-		}
-
 		public async Task SaveTileAsync(TileModel tile)
 		{
 			await tile.WriteToDatabase(this.Connector);

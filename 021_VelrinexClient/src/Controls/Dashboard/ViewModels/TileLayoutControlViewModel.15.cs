@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows;
@@ -6,6 +9,8 @@ using Newtonsoft.Json;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
+using Common.Logging;
 using Velrinex.Types;
 
 namespace Velrinex.Client.Controls.Dashboard.ViewModels;
@@ -63,6 +68,14 @@ public partial class TileLayoutControlViewModel : ModelBase
     async Task<IEnumerable<DashboardVariableModel>> LoadVariables()
     {
         return await Connector.GetAsync<IEnumerable<DashboardVariableModel>>("");
+    }
+
+    // Moved here from piece .11 (a needed piece): written against IEnumerable<string>.SaveManagedTilesAsync, which stands
+    // nowhere; nothing calls it (AddTile saves the tile names with the dashboard).
+    public async Task SaveTilesAsync()
+    {
+        // Only tile names are saved here, not their definitions.
+        await tiles.Select((TileControlViewModel t) => t.TileName).SaveManagedTilesAsync(this.Connector);
     }
 
     protected override async void OnPropertyChanged(PropertyChangedEventArgs e)
