@@ -13,6 +13,9 @@ namespace DevExpress.Xpf.Grid
     {
         public const int NewItemRowHandle = int.MinValue;
 
+        /// <summary>The suite's global switch that lets grids measure with unbounded size; the stand-in only keeps it.</summary>
+        public static bool AllowInfiniteGridSize { get; set; }
+
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
             nameof(ItemsSource), typeof(object), typeof(DataControlBase), new PropertyMetadata(null));
 

@@ -42,7 +42,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
                 return;
             }
 
-            vm.NotifyPreviewChanged();
+            vm.RefreshTabWidth();
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
                 return;
             }
 
-            vm.NotifyEditorChanged();
+            vm.RefreshBackgroundPicture();
         }
 
 
@@ -70,7 +70,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
                 return;
             }
 
-            vm.NotifyChangeIntervalChanged();
+            vm.RefreshChangeInterval();
         }
 
         #endregion

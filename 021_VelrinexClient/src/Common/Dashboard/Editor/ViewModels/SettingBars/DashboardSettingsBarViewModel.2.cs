@@ -179,34 +179,6 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         }
         #endregion
         #region Public
-        public void RefreshBackgroundPicture()
-        {
-            // The as-cast yields null both when Desktop is null and when it is another desktop
-            // type. In either case the refresh is skipped rather than throwing.
-            VelrinexDesktop desktop = ParentObject as VelrinexDesktop;
-            if (desktop == null)
-                return;
-            desktop.RefreshBackgroundPicture();
-        }
-
-        public void RefreshChangeInterval()
-        {
-            // Same guard as RefreshBackgroundPicture, so the call is a no-op outside a
-            // VelrinexDesktop.
-            VelrinexDesktop desktop = ParentObject as VelrinexDesktop;
-            if (desktop == null)
-                return;
-            desktop.RefreshChangeInterval();
-        }
-
-        public void RefreshTabWidth()
-        {
-            // Same guard again. Callers need no null check of their own.
-            VelrinexDesktop desktop = ParentObject as VelrinexDesktop;
-            if (desktop == null)
-                return;
-            desktop.RefreshTabWidth();
-        }
         #endregion
         #endregion
     }

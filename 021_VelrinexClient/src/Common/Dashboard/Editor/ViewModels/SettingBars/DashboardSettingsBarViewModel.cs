@@ -352,5 +352,37 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             this.BackToMainMenuButtonVisible=false;
             this.DefaultMenuVisible=true;
         }
+
+        // Moved here from piece .2 (an other piece): the settings bar page (DashboardSettingsBar) calls them. The desktop raises
+        // BackgroundPictureChanged in RefreshBackgroundPictures, BackgroundChangeIntervalChanged in RaisePendingAction and
+        // TabWidthChanged in RaiseDismissed.
+        public void RefreshBackgroundPicture()
+        {
+            // The as-cast yields null both when Desktop is null and when it is another desktop
+            // type. In either case the refresh is skipped rather than throwing.
+            VelrinexDesktop desktop = ParentObject as VelrinexDesktop;
+            if (desktop == null)
+                return;
+            desktop.RefreshBackgroundPictures();
+        }
+
+        public void RefreshChangeInterval()
+        {
+            // Same guard as RefreshBackgroundPicture, so the call is a no-op outside a
+            // VelrinexDesktop.
+            VelrinexDesktop desktop = ParentObject as VelrinexDesktop;
+            if (desktop == null)
+                return;
+            desktop.RaisePendingAction();
+        }
+
+        public void RefreshTabWidth()
+        {
+            // Same guard again. Callers need no null check of their own.
+            VelrinexDesktop desktop = ParentObject as VelrinexDesktop;
+            if (desktop == null)
+                return;
+            desktop.RaiseDismissed();
+        }
     }
 }
