@@ -57,37 +57,6 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         }
 
         /// <summary>
-        /// Unsubscribe from the old layout before subscribing the new one so a replaced view model
-        /// no longer routes double-clicks here and the new one never gets a second OnTileEdit
-        /// handler.
-        /// </summary>
-        void AttachTileEditHandlers(TileLayoutControlViewModel? oldViewModel, TileLayoutControlViewModel? newViewModel)
-        {
-            if (oldViewModel is not null)
-                oldViewModel.TileEdit -= new RoutedEventHandler(OnTileEdit);
-            if (newViewModel is not null)
-                newViewModel.TileEdit += new RoutedEventHandler(OnTileEdit);
-        }
-
-        /// <summary>
-        /// Bound to TileEdit; the catch keeps a null OriginalSource from escaping the async
-        /// void handler.
-        /// </summary>
-        async void OnTileEdit(object sender, RoutedEventArgs e)
-        {
-            try
-            {
-                System.Diagnostics.Debug.WriteLine(e.OriginalSource.GetType().FullName);
-            }
-            catch (Exception ex)
-            {
-                SystemAPI.MessageBoxError();
-            }
-        }
-
-
-
-        /// <summary>
         /// Resets the selected design and opens the dashboard editor
         /// </summary>
         async Task OpenSettingEditorAsync(SettingObjectModel settingObjectModel)

@@ -1,3 +1,6 @@
+using System;
+using System.Windows;
+
 using DevExpress.Utils;
 
 using Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;
@@ -351,6 +354,36 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             this.DynamicMenuContentVisible=true;
             this.BackToMainMenuButtonVisible=false;
             this.DefaultMenuVisible=true;
+        }
+
+        // Moved here from piece .3 (an other piece): the ActualTileLayoutViewModel setter calls AttachTileEditHandlers.
+        /// <summary>
+        /// Unsubscribe from the old layout before subscribing the new one so a replaced view model
+        /// no longer routes double-clicks here and the new one never gets a second OnTileEdit
+        /// handler.
+        /// </summary>
+        void AttachTileEditHandlers(TileLayoutControlViewModel? oldViewModel, TileLayoutControlViewModel? newViewModel)
+        {
+            if (oldViewModel is not null)
+                oldViewModel.TileEdit -= new RoutedEventHandler(OnTileEdit);
+            if (newViewModel is not null)
+                newViewModel.TileEdit += new RoutedEventHandler(OnTileEdit);
+        }
+
+        /// <summary>
+        /// Bound to TileEdit; the catch keeps a null OriginalSource from escaping the async
+        /// void handler.
+        /// </summary>
+        async void OnTileEdit(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                System.Diagnostics.Debug.WriteLine(e.OriginalSource.GetType().FullName);
+            }
+            catch (Exception ex)
+            {
+                SystemAPI.MessageBoxError();
+            }
         }
 
         // Moved here from piece .2 (an other piece): the settings bar page (DashboardSettingsBar) calls them. The desktop raises
