@@ -1,3 +1,6 @@
+using System;
+using System.Windows;
+
 using DevExpress.Utils;
 
 using Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;
@@ -351,6 +354,68 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             this.DynamicMenuContentVisible=true;
             this.BackToMainMenuButtonVisible=false;
             this.DefaultMenuVisible=true;
+        }
+
+        // Moved here from piece .3 (an other piece): the ActualTileLayoutViewModel setter calls AttachTileEditHandlers.
+        /// <summary>
+        /// Unsubscribe from the old layout before subscribing the new one so a replaced view model
+        /// no longer routes double-clicks here and the new one never gets a second OnTileEdit
+        /// handler.
+        /// </summary>
+        void AttachTileEditHandlers(TileLayoutControlViewModel? oldViewModel, TileLayoutControlViewModel? newViewModel)
+        {
+            if (oldViewModel is not null)
+                oldViewModel.TileEdit -= new RoutedEventHandler(OnTileEdit);
+            if (newViewModel is not null)
+                newViewModel.TileEdit += new RoutedEventHandler(OnTileEdit);
+        }
+
+        /// <summary>
+        /// Bound to TileEdit; the catch keeps a null OriginalSource from escaping the async
+        /// void handler.
+        /// </summary>
+        async void OnTileEdit(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                System.Diagnostics.Debug.WriteLine(e.OriginalSource.GetType().FullName);
+            }
+            catch (Exception ex)
+            {
+                SystemAPI.MessageBoxError();
+            }
+        }
+
+        // Moved here from piece .2 (an other piece): the settings bar page (DashboardSettingsBar) calls them. The desktop raises
+        // BackgroundPictureChanged in RefreshBackgroundPictures, BackgroundChangeIntervalChanged in RaisePendingAction and
+        // TabWidthChanged in RaiseDismissed.
+        public void RefreshBackgroundPicture()
+        {
+            // The as-cast yields null both when Desktop is null and when it is another desktop
+            // type. In either case the refresh is skipped rather than throwing.
+            VelrinexDesktop desktop = ParentObject as VelrinexDesktop;
+            if (desktop == null)
+                return;
+            desktop.RefreshBackgroundPictures();
+        }
+
+        public void RefreshChangeInterval()
+        {
+            // Same guard as RefreshBackgroundPicture, so the call is a no-op outside a
+            // VelrinexDesktop.
+            VelrinexDesktop desktop = ParentObject as VelrinexDesktop;
+            if (desktop == null)
+                return;
+            desktop.RaisePendingAction();
+        }
+
+        public void RefreshTabWidth()
+        {
+            // Same guard again. Callers need no null check of their own.
+            VelrinexDesktop desktop = ParentObject as VelrinexDesktop;
+            if (desktop == null)
+                return;
+            desktop.RaiseDismissed();
         }
     }
 }
