@@ -88,34 +88,6 @@ public partial class VelrinexSelectionbox :UserControl, IDisposable
     }
     #endregion
 
-    #region Input state
-    // State the key and filter handlers keep while the user works in the box.
-
-    /// <summary>Set when the last step of the selection came from the keyboard.</summary>
-    private bool IsKeyboardInput { get; set; }
-
-    /// <summary>Set while Enter or Tab writes the chosen value.</summary>
-    private bool IsCommitting { get; set; }
-
-    /// <summary>Set while the user is typing in the filter box.</summary>
-    private bool IsTyping { get; set; }
-
-    /// <summary>Whether the filter box has the keyboard focus.</summary>
-    private bool IsFilterFocused { get; set; }
-
-    /// <summary>Set when the filter list has been opened.</summary>
-    private bool IsFilterOpen { get; set; }
-
-    /// <summary>Set when the arrow keys moved in the list, so Enter commits the focused row even with an empty filter.</summary>
-    private bool isKeyNavigation;
-
-    /// <summary>Caret position put back into the filter box after the list was filtered.</summary>
-    private int _caret;
-
-    /// <summary>Set once _caret holds the position to put back.</summary>
-    private bool _caretCalculated;
-    #endregion
-
     private async Task CommitFilterText()
     {
         // Runs only when the user changed the filter. Emptied text while a selection exists clears

@@ -131,7 +131,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private void PrepareStaticValuesFilter()
         {
-            string tableName = _ConnectorDataTable.TableName;
+            string tableName = ConnectorDataTable.TableName;
             // Only tables built from a static value list are handled here. Every other table
             // leaves the content and grid filter unchanged.
             if (!tableName.Contains(DataLayer.mdStaticSQLValuesSelection.SqlTableName))
