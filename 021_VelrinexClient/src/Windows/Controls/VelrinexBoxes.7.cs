@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 var filter = new cFilter()
                 {
-                    new cFilterComparison("bguid", Velrinex.Types.eFieldComparison.equal, BoxGUID)
+                    new cFilterComparison("bguid", Velrinex.Types.eFieldComparison.Equal, BoxGUID)
                 };
 
                 var order = new cOrderBy()
