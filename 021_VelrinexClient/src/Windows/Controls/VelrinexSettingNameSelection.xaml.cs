@@ -8,7 +8,6 @@ using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Windows.Controls;
-using RelayCommand = Velrinex.Client.Common.Utils.Commands.RelayCommand;
 
 namespace Velrinex.Client.Windows.Controls {
 	public partial class VelrinexSettingNameSelection : UserControl {
