@@ -7,6 +7,7 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
@@ -46,16 +47,16 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
 
 			if (isNewTab)
 			{
-				await that.ShowUIElementInTab(result as UIElement, caption, null, true);
+				await that.CreateNewElement(result as UIElement, caption, null, true);
 			}
 
 			if (result is IDesktopUserControl desktopUserControl)
 			{
-				desktopUserControl.Activate();
+				desktopUserControl.Focus();
 			}
 			else if (result is IDesktopUserControlV2 desktopUserControlV2)
 			{
-				desktopUserControlV2.Activate();
+				desktopUserControlV2.Focus();
 			}
 
 			if (isNewTab)
@@ -67,7 +68,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
 				{
 					that.BreadCrumb.TagList.Add(new TagViewModel()
 					{
-						ViewModelTag = that.activeTabItem,
+						Identifier = that._backAndForwardIndex,
 						Caption = caption
 					});
 				}
@@ -78,12 +79,12 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
 		catch (Exception e)
 		{
 			var message = $"{that.GetType().Name}.ShowIPluginObjectInTab => Exception while creating user control clone";
-			that.ShowError(e, message);
-			// Only ServerExceptionReinitialize is also written to the crash log; every failure is
+			ClientMethods.ShowException(that, e, message);
+			// Only ServerExceptionReinitialize is also written to the log; every failure is
 			// shown and returns null.
 			if (e is ServerExceptionReinitialize)
 			{
-				CrashLogService.AddExceptionToCrashLog(e, null, false, null, LogLevel.Error, message);
+				that.Log(e, message, false, LogLevel.Error);
 			}
 			return null;
 		}
@@ -96,14 +97,14 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
 		var headerName = Properties.Resources.ActiveDirectoryUserMapping;
 		var tabItemHeaderEventArgs = new TabItemHeaderEventArgs
 		{
-			HeaderName = headerName
+			Header = headerName
 		};
 		// The header event is raised before the tab exists, and loading starts only after the
 		// control is in its tab.
-		RaiseTabItemHeaderChanged(tabItemHeaderEventArgs);
+		SetTabItemHeader(tabItemHeaderEventArgs);
 		var userMappingControl = new UserMappingControl(this);
-		await ShowUIElementInTab(userMappingControl, headerName, null, true);
-		await userMappingControl.LoadAsync(Connector, adSettings);
+		await CreateNewElement(userMappingControl, headerName, null, true);
+		await userMappingControl.ShowAsync(Connector, adSettings);
 		userMappingControl.Focus();
 	}
 }
