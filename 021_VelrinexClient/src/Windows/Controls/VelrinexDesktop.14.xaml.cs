@@ -342,7 +342,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Menu states are updated before the refresh buttons, so both reflect the newly
                 // active control.
-                UpdateMenuStates();
+                UpdateMenuVisibility();
 
                 UpdateRefreshButtonVisibility();
             }

@@ -79,7 +79,7 @@ namespace Velrinex.Client.Windows.Controls
 			// The monitor is a shared instance, so repeated calls add the same container to the
 			// breadcrumb again.
 			LuaContainer.LuaContainer luaContainer = await LuaContainer.LuaContainer.SharedInstance();
-			BreadCrumbAddObject(luaContainer, "Lua", "Lua Monitor-Container");
+			await CreateNewElement(luaContainer, "Lua Monitor-Container", null);
 			return luaContainer;
 		}
 
@@ -194,7 +194,7 @@ namespace Velrinex.Client.Windows.Controls
 				if (t is VelrinexDetailViewEx desktop) breadcrumb.SetBreadCrumbToObject(desktop);
 			}
 
-			var detailView = new VelrinexDetailViewEx(@object, forceCreateNew);
+			var detailView = CreateDetailView(@object);
 
 			// The view must finish loading before embedding, parent records, design and docking
 			// layout are applied to it.
@@ -205,9 +205,8 @@ namespace Velrinex.Client.Windows.Controls
 			detailView.SetDesign(design);
 			detailView.LoadDockingLayout();
 
-			// The breadcrumb entry uses the object's translated plural name and singular name as
-			// its two labels.
-			BreadCrumbAddObject(detailView, @object.GetTranslation("PluralName"), @object.GetTranslation("Name"));
+			// The view is shown in a new breadcrumb entry under the object's caption.
+			await CreateNewElement(detailView, @object.Caption, @object);
 
 			// Any open detail view gives a level to return to, so the back button is shown.
 			ShowBackButton();

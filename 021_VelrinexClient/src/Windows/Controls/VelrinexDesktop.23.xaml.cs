@@ -63,7 +63,7 @@ namespace Velrinex.Client.Windows.Controls
                         DashboardVariables.Clear();
                     }
 
-                    await UpdateButtonsAsync(false);
+                    await LoadVisibleButtonsAndExtensions(element);
                 }
 
                 if (desktopElement?.DesktopExtensions != null && desktopElement.DesktopExtensions.Any())
@@ -73,7 +73,7 @@ namespace Velrinex.Client.Windows.Controls
             if (_changedHandler != null)
             {
                 _changedHandler.Invoke(this, EventArgs.Empty);
-                await PluginConnector.InvokeEventAsync(this, this, "");
+                await Connector.DoPluginEvent(this, this, "");
             }
 
             if (IsFilterBarVisible)
@@ -214,13 +214,13 @@ namespace Velrinex.Client.Windows.Controls
             RefreshBreadCrumbTitle();
 
             var menuCount = GridDesktop.Children.OfType<DesktopMenu>().Count();
-            // UpdateMenuState runs only when this is the only DesktopMenu open and the start menu
-            // is not shown.
-            if (MainContent is DesktopMenu && menuCount == 1 && !IsStartMenuShown)
-                UpdateMenuState();
+            // UpdateMenuVisibility runs only when this is the only DesktopMenu open and it is not
+            // the start menu.
+            if (MainContent is DesktopMenu && menuCount == 1 && !(MainContent as DesktopMenu).IsStartDesktopMenu)
+                UpdateMenuVisibility();
 
             UpdateTitle();
-            await UpdateToolbarAsync();
+            RefreshActionButton();
 
             (MainContent as HierarchicalObjectManager)?.LoadAsync();
 

@@ -271,7 +271,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
         // both take the collapse path.
         if (this.MainContent is VelrinexGrid || this.MainContent is VelrinexDetailViewEx)
         {
-            IEnumerable<VelrinexCommand> commands = ButtonBarStatic.Children.OfType<VelrinexCommand>();
+            IEnumerable<VelrinexCommand> commands = ButtonBarStatic.Items.OfType<VelrinexCommand>();
 
             // Only commands whose Text starts with "!" are collapsed while a grid or detail view
             // is shown; commands without that prefix keep their visibility.
@@ -285,7 +285,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
             return;
         }
 
-        IEnumerable<VelrinexCommand> largeButtons = ButtonBarStatic.Children.OfType<VelrinexCommand>();
+        IEnumerable<VelrinexCommand> largeButtons = ButtonBarStatic.Items.OfType<VelrinexCommand>();
 
         // The check here needs "!!", so a command starting with a single "!" that was collapsed
         // above stays collapsed after the grid or detail view is replaced by other content.

@@ -36,18 +36,16 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// Nothing is navigated when no form is created for the requested type and id.
+        /// The record a detail view asks for is opened in a further detail view on this desktop.
         /// </summary>
         private async void MyDetailView_ShowDetailView(object sender, DetailViewEventArgs e)
         {
-            DesktopForm? desktopForm = FormDetailView.Create(e.Type, e.Id, e.CallForm, e.AllowEdit);
-            if (desktopForm != null)
-                await MyNavigateService.NavigateOrCreate(desktopForm);
+            await ShowDetailAsync(e.Object, e.ParentGUID, e.ParentGUIDFieldName, sender, forceCreateNew: e.ForceCreateNew);
         }
 
         private async void MyDetailView_CloseMe(object sender, CloseMeEventArgs e)
         {
-            await MyNavigateService.CloseForm(this, e.Type, e.Id);
+            await CloseElement(sender as UIElement, false, e.JumpToParentTab);
         }
 
         public void FireChangeEmbeddedControl(FrameworkElement control)
@@ -147,7 +145,7 @@ namespace Velrinex.Client.Windows.Controls
         }
         private async void MyGrid_NewDetailRecord(object sender, GridDetailObjectEventArgs e)
         {
-            await MyNavigateService.NavigateOrCreateUserToUserControl(this);
+            await ShowDetails(sender, e);
         }
 
         private async void MyGrid_ShowDetailRecord(object sender, GridDetailObjectEventArgs e)
@@ -311,7 +309,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Only a DesktopMenu content has its selection cleared; any other content is left
             // unchanged.
-            if (this.Content is not DesktopMenu)
+            if (this.Content is not Velrinex.Client.Windows.Controls.DesktopMenu)
                 return;
 
             this.SetValue(DesktopMenu.IsSelectedProperty, false);

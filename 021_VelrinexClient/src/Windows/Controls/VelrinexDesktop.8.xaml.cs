@@ -67,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls
                     return;
                 }
 
-                if (SearchBox is not null && Content is not DesktopMenu)
+                if (SearchBox is not null && Content is not Velrinex.Client.Windows.Controls.DesktopMenu)
                 {
                     var searchState = GetSearchState(Content);
                     // Saved search text and selection are put back only once the view has loaded

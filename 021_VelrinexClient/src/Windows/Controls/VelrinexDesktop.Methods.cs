@@ -14,11 +14,9 @@ public partial class VelrinexDesktop
         // dashboards are never shown. Returns null when none is open.
         foreach (VelrinexDashboardOld dashboard in GridDesktop.Children.OfType<VelrinexDashboardOld>())
         {
-            // The view is attached to Content before ShowObject and the awaited ShowAndSelect, so
-            // the item is hooked to the desktop before it is shown.
-            MainWindow.AttachView(MainWindow.GetObjectView(this, dashboard), Content);
-            MainWindow.ShowObject(this, dashboard);
-            await MainWindow.ShowAndSelect(this, dashboard, false);
+            // The desktop is brought to the front before the item is shown on it.
+            MainWindow.GoToDesktop(this);
+            await ShowElementAsync(dashboard, true, false);
             return dashboard;
         }
         return null;
@@ -34,9 +32,8 @@ public partial class VelrinexDesktop
             {
                 continue;
             }
-            MainWindow.AttachView(MainWindow.GetObjectView(this, menu), Content);
-            MainWindow.ShowObject(this, menu);
-            await MainWindow.ShowAndSelect(this, menu, false);
+            MainWindow.GoToDesktop(this);
+            await ShowElementAsync(menu, true, false);
             return menu;
         }
         return null;
@@ -46,9 +43,8 @@ public partial class VelrinexDesktop
     {
         foreach (VelrinexLLViewer workspace in GridDesktop.Children.OfType<VelrinexLLViewer>())
         {
-            MainWindow.AttachView(MainWindow.GetObjectView(this, workspace), Content);
-            MainWindow.ShowObject(this, workspace);
-            await MainWindow.ShowAndSelect(this, workspace, false);
+            MainWindow.GoToDesktop(this);
+            await ShowElementAsync(workspace, true, false);
             return workspace;
         }
         return null;
