@@ -103,7 +103,7 @@ namespace Velrinex.Client.Windows.Controls
             var desktopElement = GetDesktopElement(element);
             // Without a parent element the breadcrumb's TabControl, if it has one, becomes the
             // place to go back to; otherwise this stays null.
-            UIElement newElement = BreadCrumb.Parent is not TabControl? null: BreadCrumb.Parent as TabControl;
+            UIElement newElement = (BreadCrumb.Parent is not TabControl) ? null : BreadCrumb.Parent as TabControl;
             // An element that is not in the map has no parent entry, so the TabControl fallback
             // above stays in place.
             if (desktopElement != null && jumpToParentTab)

@@ -92,13 +92,13 @@ namespace Velrinex.Client.Windows.Controls
         {
             if (cacheActiveElement != false)
             {
-                var act = System.Windows.Input.FocusManager.GetFocusedElement(DesktopMenu.DetailView) as System.Windows.UIElement;
+                var act = System.Windows.Input.FocusManager.GetFocusedElement(DesktopMenu) as System.Windows.UIElement;
                 if (act != null)
                 {
                     if (elementMap.ContainsKey(act))
                     {
                         if (elementMap[act] is DesktopGroup)
-                            System.Windows.Input.FocusManager.SetFocusedElement(DesktopMenu.DetailView, null);
+                            System.Windows.Input.FocusManager.SetFocusedElement(DesktopMenu, null);
                     }
                 }
             }

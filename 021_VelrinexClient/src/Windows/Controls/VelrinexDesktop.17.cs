@@ -43,7 +43,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Passing null as the replacement means nothing takes the removed element's place.
             // refreshNewElement is false because there is no new element to refresh.
-            return await RemoveElementInternalAsync(element, null, true, dontCloseTab, jumpToParentTab, false);
+            return await CloseElement(element, null, true, dontCloseTab, jumpToParentTab, false);
         }
 
         public void SwitchElementToPrevious(UIElement element)
@@ -101,7 +101,7 @@ namespace Velrinex.Client.Windows.Controls
 
         public async Task<bool> RemoveElementAsync(UIElement element, UIElement newElement, bool dontCloseTab = false, bool jumpToParentTab = false, bool refreshNewElement = true)
         {
-            return await RemoveElementInternalAsync(element, newElement, true, dontCloseTab, jumpToParentTab, refreshNewElement);
+            return await CloseElement(element, newElement, true, dontCloseTab, jumpToParentTab, refreshNewElement);
         }
 
         public bool AddElement(UIElement uiElement, bool activateElement, bool dontCloseTab, bool jumpToParent, bool refreshNewElement = true)

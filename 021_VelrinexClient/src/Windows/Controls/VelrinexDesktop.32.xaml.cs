@@ -42,13 +42,13 @@ namespace Velrinex.Client.Windows.Controls
                 // A detail view whose breadcrumb entry is the root belongs to the parent desktop,
                 // so the parent closes itself. False tells the caller this desktop did no closing
                 // of its own.
-                await parentDesktop.CloseCurrentAsync();
+                await parentDesktop.CloseActualTab(true, false);
                 return false;
             }
 
             try
             {
-                bool canClose = await CanCloseElementAsync(desktopElement);
+                bool canClose = await PrepareClose(desktopElement);
                 if (!canClose)
                 {
                     Trace(201010);
@@ -101,7 +101,7 @@ namespace Velrinex.Client.Windows.Controls
                     else
                     {
                         Trace(200662);
-                        RemoveFromContent(uiElement);
+                        GridDesktop.Children.Remove(uiElement);
                         Trace(200702);
 
                         if (uiElement is IDisposable disposable)
@@ -131,7 +131,7 @@ namespace Velrinex.Client.Windows.Controls
                     if (parentDesktop != null && BackAndForwardIndex <= -1 && newElement is VelrinexDetailViewEx)
                         newElement = null;
 
-                    await ActivateNextElementAsync(uiElement, newElement, refreshNewElement);
+                    await SetNewActiveElement(uiElement, newElement, refreshNewElement);
                 }
 
                 // The cached slot is released before the counter drops, so it is still indexed by
@@ -148,10 +148,10 @@ namespace Velrinex.Client.Windows.Controls
                 // A grid reached from a closed detail view is refreshed so it shows edits made in
                 // that view, unless SkipGridRefresh is set.
                 if (uiElement is VelrinexDetailViewEx && newElement is VelrinexGrid && !SkipGridRefresh)
-                    await RefreshElementAsync(newElement, null);
+                    await ((VelrinexGrid)newElement).RefreshAsync(false);
 
                 Trace(200972);
-                await RefreshBreadCrumbAsync();
+                RefreshBreadCrumbTitle();
 
                 Trace(201010);
                 return canClose;

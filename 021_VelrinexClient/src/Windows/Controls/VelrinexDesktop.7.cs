@@ -204,9 +204,10 @@ namespace Velrinex.Client.Windows.Controls
 
         public async Task Filter()
         {
-            // Filtering runs on a thread-pool thread so the UI thread stays free while the current
-            // form is filtered.
-            await Task.Run(MyNavigateService.FilterCurrentForm);
+            // The list shown reads its records again with its current filter and quick-search text.
+            VelrinexGrid grid = ActiveGrid;
+            if (grid != null)
+                await grid.ApplyFilterAsync(grid.CurrentFilter, grid.OriginalFiltertext, false, false);
         }
 
         private async void TimerRefreshGrid_Tick(object? sender, EventArgs e)
@@ -269,7 +270,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 else if(DoTextChanged)
                 {
-                    await MyNavigateService.SetSearchText("");
+                    ActiveGrid?.SetFilterText(string.Empty);
                     DoTextChanged = false;
                     await Filter();
                     return;
