@@ -108,7 +108,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public async Task ShowUserMappingUI(ActiveDirectorySettings adSettings)
         {
-            await App.Instance.ShowUserMappingUI(this, adSettings);
+            await OpenServerSettingsAdUserMapping(adSettings);
         }
 
         private async Task<object> ProcessPluginObjectAsync(IPluginObject userControl)

@@ -130,11 +130,11 @@ namespace Velrinex.Client.Windows.Controls
 
         public void AddBreadCrumbItem(string itemName, string guid)
         {
-            // Every entry takes the current breadcrumbCounter value, which this method never
+            // Every entry takes the current _backAndForwardIndex value, which this method never
             // advances.
             BreadCrumb.TagList.Add(new TagDetailViewModel()
             {
-                Identifier = breadcrumbCounter,
+                Identifier = _backAndForwardIndex,
                 Caption = itemName,
                 StoredGuid = guid
             });
@@ -149,7 +149,7 @@ namespace Velrinex.Client.Windows.Controls
             // The visual tree is searched twice, and a view with no detail view ignores the call.
             if (this.FindVisualChildren<VelrinexDetailViewEx>().FirstOrDefault() != null)
             {
-                this.FindVisualChildren<VelrinexDetailViewEx>().FirstOrDefault().SetCorrectActiveControl(element);
+                this.FindVisualChildren<VelrinexDetailViewEx>().FirstOrDefault().ActiveControl = element;
             }
         }
 

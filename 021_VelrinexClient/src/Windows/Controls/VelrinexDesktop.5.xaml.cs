@@ -4,6 +4,7 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.Helpers;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Controls.DefaultControls;
@@ -34,11 +35,11 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
 
         // The first focusable child found in the detail view restores its own focus; if none
         // exists, the detail view itself takes focus.
-        IFocusableElement? lastFocusedElement = contentPlaceHolder.FindVisualTreeChild<IFocusableElement>();
+        IFocusableElement? lastFocusedElement = contentPlaceHolder.FindVisualChildren<DependencyObject>().OfType<IFocusableElement>().FirstOrDefault();
 
         if (lastFocusedElement is not null)
         {
-            lastFocusedElement.RestoreFocus();
+            lastFocusedElement.Focus();
         }
         else
         {
@@ -128,7 +129,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
         if (userControlWithDesignerSettings is not null)
         {
             // call a method in the child if it exists to configure the settings view.
-            userControlWithDesignerSettings.OnShowSettings();
+            userControlWithDesignerSettings.ShowSettings();
         }
 
         // hide other controls
@@ -184,21 +185,9 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
     /// will be canceled and the dashbboard will not be configured.</returns>
     public async Task<bool> DoBeforeShowList(object sender, string objectName)
     {
-        if (VelrinexDesktopUtils.CurrentWpfPlugin != null)
-        {
-            bool result = VelrinexDesktopUtils.CurrentWpfPlugin.PluginController.HasPlugin(VelrinexPluginEventType.ShowDefaultDataTable);
-
-            if (result)
-            {
-                // The plugin's result is returned as is: false cancels the default dashboard.
-                // ConfigureAwait(false) means the caller may resume off the UI thread.
-                return await VelrinexDesktopUtils.CurrentWpfPlugin.PluginController.DoBeforeShowDefaultDataTable(this, objectName).ConfigureAwait(false);
-            }
-        }
-
-        // With no current plugin, or one that does not handle ShowDefaultDataTable, the default
-        // list is always shown.
-        return true;
+        // The plugins get the EventBeforeShowList of the object; one that sets Handled cancels
+        // the default list. With no plugin handling it, the default list is always shown.
+        return !await RaiseEventBeforeShowList(objectName);
     }
 
     /// <summary>

@@ -106,7 +106,7 @@ namespace Velrinex.Client.Windows.Controls
             // StartApp event would keep the panel alive and keep calling it.
             ButtonBarStatic.StartApp -= OnStartAppRequested;
 
-            eventBindingRegister.RemoveEventHandlers();
+            eventBindingRegister.RemoveAllHandlers();
         }
         public void ShowFullTextFilter(VelrinexGrid grid, bool value)
         {

@@ -89,7 +89,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     catch (Exception ex)
                     {
-                        this.ShowExceptionMessage(ex, 76298.GetLanguageText(), MessageBoxImage.Hand);
+                        ClientMethods.ShowException(this, ex, NameLookup.Get(76298));
                         doit = false;
                     }
                     if (doit)
@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Errors from the delete itself reach this handler and are shown twice: once as an
                 // exception and once as a failure message with its text.
-                this.ShowExceptionMessage(ex, 76298.GetLanguageText(), MessageBoxImage.Hand);
+                ClientMethods.ShowException(this, ex, NameLookup.Get(76298));
                 VelrinexMessageBox.Show(string.Format(Properties.Resources.DeleteDesignFailed, ex.Message), MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             }
 
@@ -134,15 +134,15 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
-                this.ShowExceptionMessage(ex, 41397.GetLanguageText(), MessageBoxImage.Hand);
+                ClientMethods.ShowException(this, ex, NameLookup.Get(41397));
             }
         }
 
         public void UpdateCachedDetailGridDesignInDetailView(string gridName, string objectName, string designValue, string designName, string designGuid = null)
         {
-            if (DetailViewExControl == null)
+            if (ActiveDetailViewEx == null)
                 return;
-            DetailViewExControl.UpdateCachedDetailGridDesign(gridName, objectName, designValue, designName, designGuid);
+            ActiveDetailViewEx.UpdateCachedDetailGridDesign(gridName, objectName, designValue, designName, designGuid);
         }
 
         public void ClearSearchBoxText(bool disableRefresh = false)
@@ -194,7 +194,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception exception)
             {
-                ParentWindow?.ShowExceptionMessage(exception, 111324.GetLanguageText(), MessageBoxImage.Hand);
+                ClientMethods.ShowException(this, exception, NameLookup.Get(111324));
             }
         }
 
@@ -206,7 +206,7 @@ namespace Velrinex.Client.Windows.Controls
                 this.LogWarning("No bread crumb items available.", null, "RefreshBreadCrumbTitle");
                 return;
             }
-            string buttonContent = Controls_Buttons.GetContentOfButtonClose(this);
+            string buttonContent = GetTabHeaderCaption();
             // A null content leaves the current title as it is; only the last breadcrumb item is
             // renamed.
             if (buttonContent != null)
@@ -216,12 +216,12 @@ namespace Velrinex.Client.Windows.Controls
         #region implementation of "IParent"
 
         /// <summary>
-        /// jumpToParentTab and closeAllElements are not passed on; the tab is always closed through
-        /// the shared helper with refreshParentData and true.
+        /// jumpToParentTab and closeAllElements are not passed on; the shown element is always closed
+        /// with a jump to its parent, which is refreshed when refreshParentData is set.
         /// </summary>
         public async Task<bool> CloseActualTab(bool jumpToParentTab, bool closeAllElements, bool refreshParentData = false)
         {
-            return await this.BasicCloseTabView(refreshParentData, true);
+            return await this.CloseElement(MainContent, null, false, true, refreshParentData);
         }
         #endregion
 

@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private async void BackOnDesktop(object sender, DesktopMenuClickEventArgs e)
         {
-            await CloseActiveObject();
+            await CloseElement(MainContent);
             MainToolbox.SelectBackOnDesktop();
         }
 
@@ -130,7 +130,7 @@ namespace Velrinex.Client.Windows.Controls
                 return;
             }
 
-            await CloseActiveObject();
+            await CloseElement(MainContent);
         }
 
         /// <summary>
