@@ -43,7 +43,7 @@ namespace Velrinex.Client.Windows.Controls
 				}
 				else
 				{
-					await RunWithSpinningWheel(context.RunRefreshAsync, true);
+					await CallWithLockIfFree(context.RunRefreshAsync, true);
 				}
 			}
 			catch (Exception ex)
@@ -71,7 +71,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			else
 			{
-				await CloseAsync();
+				await CloseActualTab(true, false);
 			}
 		}
 
@@ -86,7 +86,7 @@ namespace Velrinex.Client.Windows.Controls
 				else
 				{
 					// Same lock guard as ForwardClick. Refresh runs only while unlocked.
-					await RunWithSpinningWheel(ReadStreamAsync, true);
+					await CallWithLockIfFree(ReadStreamAsync, true);
 				}
 			}
 			catch (Exception ex)
@@ -120,7 +120,7 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				// Failures from either action are logged and not rethrown, so awaiting callers
 				// never see them.
-				Log.I(ex);
+				this.LogException(ex, null, false, LogLevel.Info);
 			}
 		}
 

@@ -63,7 +63,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
         if (detailView is null)
             return;
 
-        detailView.Activate();
+        detailView.Focus();
     }
 
     #endregion

@@ -30,12 +30,12 @@ public partial class VelrinexDesktop : UserControl , IWpfParent, IParent, IDispo
 				// The active item is hidden before the selection moves, so the old item is gone
 				// before the new group shows.
 				await DesktopHideActiveItem();
-				if (desktopGroupBar.SelectedGroupItem != null)
+				if (DesktopMenu.SelectedItem != null)
 				{
-					desktopGroupBar.SelectedGroupItem.IsSelected = false;
+					DesktopMenu.SelectedItem.IsSelected = false;
 				}
-				desktopGroupBar.Select(dgi);
-				desktopGroupBar.ScrollToContent(dgi.Content);
+				DesktopMenu.SelectedItem = dgi;
+				dgi.BringIntoView();
 				dgi.IsSelected = true;
 			}
 		}

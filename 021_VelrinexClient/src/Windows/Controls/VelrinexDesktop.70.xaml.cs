@@ -46,7 +46,9 @@ namespace Velrinex.Client.Windows.Controls
             if (control is VelrinexGrid grid && grid.GridType == GridType.DropDown)
                 return;
 
-            await control.ReloadAsync();
+            // A list reads its records again; the other settings controls keep what they show.
+            if (control is VelrinexGrid listGrid)
+                await listGrid.RefreshAsync(false);
         }
 
         bool Resetting = false;
@@ -66,7 +68,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Selection stays locked only for the duration of each refresh.
                 isSelectionLocked = true;
-                await grid.RefreshAsync(null, null, false);
+                await grid.RefreshAsync(false, null, false);
                 isSelectionLocked = false;
             }
 
