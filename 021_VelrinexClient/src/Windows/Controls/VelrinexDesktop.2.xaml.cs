@@ -30,30 +30,30 @@ namespace Velrinex.Client.Windows.Controls
             // are shown but not kept.
             if (StartVelrinexAppSettings.IsAppEnabled(ActionsAppConstants.SettingName)) {
                 var actionsApp = new VelrinexApp();
-                actionsApp.StartDlls = ActionsAppConstants.Path;
-                actionsApp.StartCommand = ActionsAppConstants.CommandClassName;
-                actionsApp.CommandToDisplays = ActionsAppConstants.DisplayByteStrings;
+                actionsApp.Path = ActionsAppConstants.Path;
+                actionsApp.Name = ActionsAppConstants.CommandClassName;
+                actionsApp.Header = ActionsAppConstants.DisplayByteStrings;
                 ActionsApp = actionsApp;
-                ButtonBarStatic.ShowAppOf(ActionsApp);
+                ButtonBarStatic.Add(ActionsApp);
             }
             if (logViewerEnabled) {
                 var logApp = new VelrinexApp();
-                logApp.StartDlls = LogViewerAppConstants.Path;
-                logApp.StartCommand = LogViewerAppConstants.CommandClassName;
-                logApp.CommandToDisplays = LogViewerAppConstants.DisplayByteStrings;
-                ButtonBarStatic.ShowAppOf(logApp);
+                logApp.Path = LogViewerAppConstants.Path;
+                logApp.Name = LogViewerAppConstants.CommandClassName;
+                logApp.Header = LogViewerAppConstants.DisplayByteStrings;
+                ButtonBarStatic.Add(logApp);
             }
             var loginApp = new VelrinexApp();
-            loginApp.StartDlls = LoginAppConstants.Path;
-            loginApp.StartCommand = LoginAppConstants.CommandClassName;
-            loginApp.CommandToDisplays = LoginAppConstants.DisplayByteStrings;
-            ButtonBarStatic.ShowAppOf(loginApp);
+            loginApp.Path = LoginAppConstants.Path;
+            loginApp.Name = LoginAppConstants.CommandClassName;
+            loginApp.Header = LoginAppConstants.DisplayByteStrings;
+            ButtonBarStatic.Add(loginApp);
 
             var recentApp = new VelrinexApp();
-            recentApp.StartDlls = StartVelrinexAppSettings.RecentAppDll;
-            recentApp.StartCommand = StartVelrinexAppSettings.StartCommand;
-            recentApp.CommandToDisplays = StartVelrinexAppSettings.LoadByteStrings;
-            ButtonBarStatic.ShowAppOf(recentApp);
+            recentApp.Path = StartVelrinexAppSettings.RecentAppDll;
+            recentApp.Name = StartVelrinexAppSettings.StartCommand;
+            recentApp.Header = StartVelrinexAppSettings.LoadByteStrings;
+            ButtonBarStatic.Add(recentApp);
         }
 
         private void OnStartAppRequested(object sender, StartAppEventArgs e) {

@@ -196,8 +196,8 @@ namespace Velrinex.Client.Windows.Controls
                 else
                     ApplyFilter(SearchFilter, SearchFilter.FilterText);
 
-                if (!string.IsNullOrEmpty(SearchFilter.OriginalFiltertext))
-                    SearchBox.Text = SearchFilter.OriginalFiltertext;
+                if (!string.IsNullOrEmpty(activeGrid.OriginalFiltertext))
+                    SearchBox.Text = activeGrid.OriginalFiltertext;
             }
 
             // History is pushed only after the view and its filters are set up, so the entry

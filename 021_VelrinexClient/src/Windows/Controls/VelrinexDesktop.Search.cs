@@ -1,10 +1,16 @@
 using System.Threading.Tasks;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace Velrinex.Client.Windows.Controls
 {
     public partial class VelrinexDesktop
     {
+        /// <summary>
+        /// True while the desktop's search bar (the V2 search box panel) is shown.
+        /// </summary>
+        private bool IsFilterBarVisible => StackPanelSearchBoxV2.Visibility == Visibility.Visible;
+
         /// <summary>
         /// The quick search of the desktop's search boxes (TextBoxSearch_TextChanged): the list
         /// shown on the desktop reads its records again with its current filter and the typed
