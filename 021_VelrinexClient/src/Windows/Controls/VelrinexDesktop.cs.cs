@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
 				if (grid != null) {
 					// An explicit grid header text takes precedence over the table caption.
 					result = grid.TabHeaderText ??
-						this.Connector.GetDatabaseObjectCaptionPlural(grid.CurrentObject.ObjectType);
+						this.Connector.GetDatabaseObjectCaptionPlural(grid.ObjectName);
 				} else if (this.MainContent is Velrinex.Client.Windows.Controls.VelrinexCalendarV2.CalendarV2) {
 					result = Velrinex.Client.Windows.Controls.VelrinexCalendarV2.CalendarV2.TabCaption;
 				} else {

@@ -445,6 +445,12 @@ namespace Velrinex.Client.Windows.Controls
         {
             SetActiveGuid(e.NewValue);
         }
+
+        /// <summary>
+        /// Whether the view shows a record of a hierarchy (the desktop then takes the view's tab
+        /// caption as its title and counts it as a hierarchy container).
+        /// </summary>
+        public bool IsHierarchical { get; set; }
     }
 
     /// <summary>

@@ -872,5 +872,11 @@ namespace Velrinex.Client.Windows.Controls
             public bool HasPendingSave;
             public bool HasPendingRefresh;
         }
+
+        /// <summary>
+        /// The grid that shows this list's data when that is not this grid itself; the desktop's
+        /// ActiveGrid and ActiveElement prefer it. Null while the list shows its data itself.
+        /// </summary>
+        public VelrinexGrid DataControl { get; set; }
     }
 }
