@@ -81,7 +81,7 @@ namespace Velrinex.Client.Windows.Controls {
             }
             catch (Exception ex) {
                 // Failures are both logged and shown to the user; the method never rethrows.
-                ClassHelper.AnzeigeMeldung(this, ex, "SystemInit");
+                ClientMethods.ShowException(this, ex, null, true, global::Common.Logging.LogLevel.Error, "SystemInit");
                 VelrinexMessageBox.Show(string.Format(Properties.Resources.ResetLoginError, ex.Message),
                                    MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             }

@@ -174,15 +174,15 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
         var mail = this.MainContent as VelrinexEMail;
         if (mail != null)
         {
-            mail.GiveFocus();
+            mail.Focus();
             return;
         }
 
         var child = this.MainContent as VelrinexDetailViewEx;
         if (child != null)
-            child.GiveFocus();
+            child.Focus();
         else
-            this.SearchPanel.Focus();
+            this.FocusTextBoxSearchV2();
     }
 
     [UsedByPlugins]
