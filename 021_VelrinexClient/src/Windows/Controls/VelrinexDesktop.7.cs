@@ -313,7 +313,7 @@ namespace Velrinex.Client.Windows.Controls
             if (this.Content is not Velrinex.Client.Windows.Controls.DesktopMenu)
                 return;
 
-            this.SetValue(DesktopMenu.IsSelectedProperty, false);
+            ((Velrinex.Client.Windows.Controls.DesktopMenu)this.Content).SelectedItem = null;
         }
     }
 }
