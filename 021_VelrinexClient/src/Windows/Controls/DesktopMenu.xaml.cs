@@ -668,5 +668,11 @@ namespace Velrinex.Client.Windows.Controls
                 return;
             }
         }
+
+        /// <summary>
+        /// True while the menu is taken out of the desktop's layout (collapsed); a menu that is only
+        /// behind the element the desktop shows (hidden) still counts as shown (GetDesktopMenu).
+        /// </summary>
+        public bool IsHidden => Visibility == Visibility.Collapsed;
     }
 }
