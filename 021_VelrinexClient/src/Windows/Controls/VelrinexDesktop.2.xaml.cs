@@ -140,7 +140,7 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
         void OnAppsCollectionChanged(object a, System.Collections.Specialized.NotifyCollectionChangedEventArgs b) {
-            RefreshApps();
+            RefreshActionButton();
         }
     }
 }
