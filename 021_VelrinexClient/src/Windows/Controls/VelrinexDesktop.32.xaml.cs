@@ -67,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     Trace(200562);
                     SearchBox.Text = string.Empty;
-                    if (closeDesktopHandler != null && !dontCloseTab && !IsEmbedded)
+                    if (closeDesktopHandler != null && !dontCloseTab && this.CheckDesktopUserControlEmbedded() != true)
                         closeDesktopHandler(this, new CloseDesktopEventArgs(this, jumpToParent));
                 }
                 else if (uiElement != null)
