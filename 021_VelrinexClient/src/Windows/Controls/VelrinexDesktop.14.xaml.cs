@@ -108,7 +108,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public async Task ShowUserMappingUI(ActiveDirectorySettings adSettings)
         {
-            await App.Instance.ShowUserMappingUI(this, adSettings);
+            await OpenServerSettingsAdUserMapping(adSettings);
         }
 
         private async Task<object> ProcessPluginObjectAsync(IPluginObject userControl)
@@ -342,7 +342,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Menu states are updated before the refresh buttons, so both reflect the newly
                 // active control.
-                UpdateMenuStates();
+                UpdateMenuVisibility();
 
                 UpdateRefreshButtonVisibility();
             }

@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private async void BackOnDesktop(object sender, DesktopMenuClickEventArgs e)
         {
-            await CloseActiveObject();
+            await CloseElement(MainContent);
             MainToolbox.SelectBackOnDesktop();
         }
 
@@ -67,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls
                     return;
                 }
 
-                if (SearchBox is not null && Content is not DesktopMenu)
+                if (SearchBox is not null && Content is not Velrinex.Client.Windows.Controls.DesktopMenu)
                 {
                     var searchState = GetSearchState(Content);
                     // Saved search text and selection are put back only once the view has loaded
@@ -130,7 +130,7 @@ namespace Velrinex.Client.Windows.Controls
                 return;
             }
 
-            await CloseActiveObject();
+            await CloseElement(MainContent);
         }
 
         /// <summary>

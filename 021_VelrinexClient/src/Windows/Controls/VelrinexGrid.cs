@@ -1159,5 +1159,11 @@ namespace Velrinex.Client.Windows.Controls
             ConnectorDataTable.Table.Rows.RemoveAt(ConnectorDataTable.Table.Rows.Count - 1);
             HasNextPage = true;
         }
+
+        /// <summary>
+        /// The grid that shows this list's data when that is not this grid itself; the desktop's
+        /// ActiveGrid and ActiveElement prefer it. Null while the list shows its data itself.
+        /// </summary>
+        public VelrinexGrid DataControl { get; set; }
     }
 }
