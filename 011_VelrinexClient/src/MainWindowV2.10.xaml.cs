@@ -57,8 +57,8 @@ namespace Velrinex.Client
 			}
 			Velrinex.Client.Common.Utils.Types.Language language = GetSelectedLanguage();
 			Velrinex.Client.Windows.Basics.Texts.Texts.Language = language;
-			ViewModel.Globals.LanguageName = language.ToString();
-			RefreshLocalization();
+			Velrinex.Client.Common.Localization.ClientResources.Culture = language.GetCulture();
+			loginWindow?.ApplyLanguage();
 		}
 
 		private void ApplyAuthenticationSelection(object sender, System.Windows.RoutedEventArgs e)

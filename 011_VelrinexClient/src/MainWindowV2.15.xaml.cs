@@ -67,7 +67,7 @@ namespace Velrinex.Client {
         var detailView = (panel.Content is VelrinexDesktop desktop ? desktop.MainContent : null) as VelrinexDetailViewEx;
         // The first view that refuses stops the loop, so later views are not asked and closing is
         // cancelled.
-        if (detailView != null && !await detailView.CanCloseAsync()) {
+        if (detailView != null && !await detailView.Close()) {
           handled = false;
           break;
         }

@@ -234,8 +234,8 @@ namespace Velrinex.Client
         public void UpdateWindowButtonsState(WindowButtonsUpdateParams windowButtonsUpdateParams)
         {
             var windowButtons =
-                Window.Template
-                    .FindName("WindowHead", Window) as WindowButtons;
+                Template
+                    .FindName("WindowHead", this) as WindowButtons;
 
             if (windowButtons != null)
             {

@@ -170,7 +170,7 @@ namespace Velrinex.Client
         /// <summary>
         /// Shows the login view's texts in the culture chosen for the client.
         /// </summary>
-        private void ApplyLanguage()
+        internal void ApplyLanguage()
         {
             Properties.Resources.Culture = ClientResources.Culture;
             ButtonLogin.Content = Properties.Resources.Login;
