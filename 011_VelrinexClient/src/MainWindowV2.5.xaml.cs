@@ -200,7 +200,7 @@ namespace Velrinex.Client
             }
             catch (Exception ex)
             {
-                MessageBoxResult result = System.Windows.MessageBox.Show(this, $"Ohhh! I have closed just \n\n\t{ex.LongDescription()}\n\n. Do you really want to logout?", "some weired critical error...", MessageBoxButton.YesNoCancel, MessageBoxImage.Warning);
+                MessageBoxResult result = System.Windows.MessageBox.Show(this, $"Ohhh! I have closed just \n\n\t{ex}\n\n. Do you really want to logout?", "some weired critical error...", MessageBoxButton.YesNoCancel, MessageBoxImage.Warning);
                 switch (result)
                 {
                     case MessageBoxResult.Yes:
@@ -266,7 +266,7 @@ namespace Velrinex.Client
         #region Force GC
         private void ForceGC()
         {
-            this.Dispatcher.BeginInvoke(new Action(CollectGarbageSafely));
+            this.Dispatcher.BeginInvoke(new Action(Velrinex.Client.Windows.Controls.Helpers.GCHelper.RequestGCCollect));
         }
         #endregion
 

@@ -66,7 +66,7 @@ namespace Velrinex.Client
 
                     if (isDashboardVisible)
                     {
-                        @object.DesktopMenu?.OpenDashboard();
+                        _ = @object.ShowDashboard();
                         @object.DesktopMenu?.LoadAsync();
                     }
                 }
