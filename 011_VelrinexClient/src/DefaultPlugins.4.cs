@@ -63,7 +63,7 @@ namespace Velrinex.Client
                     return;
                 }
 
-                await _mgCurrentGrid.RefreshAsync();
+                await _mgCurrentGrid.RefreshAsync(true);
             }
             catch(Exception ex)
             {
@@ -112,7 +112,7 @@ namespace Velrinex.Client
                     return;
                 }
 
-                await _mgCurrentGrid.RefreshAsync();
+                await _mgCurrentGrid.RefreshAsync(true);
             }
             catch (Exception ex)
             {
