@@ -60,92 +60,12 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         }
     }
 
-    /// <summary>
-    /// Loescht einen abgelegen Default-Value.
-    /// </summary>
-    async Task DeleteDefaultValue()
-    {
-        // The database call runs on the thread pool and both awaits drop the context, so code
-        // after the await here may not be on the UI thread.
-        var task = Task.Run(async () =>
-        {
-            // The cached username is passed for both user arguments, so the stored default is per
-            // user and object owner.
-            await cDatabase.DefaultValues.DeleteDefaultValue(this.GenObject.Owner, MainWindow.CacheUsername, MainWindow.CacheUsername, this.GenObject.Identifier).ConfigureAwait(false);
-        });
-        await task.ConfigureAwait(false);
-    }
-
-    /// <summary>
-    /// Speichert für den aktuellen Objekttypen ein Identifier Feld.
-    /// </summary>
-    async Task SaveDefaultValue()
-    {
-        var task = Task.Run(async () =>
-        {
-            // Stores the current object's identifier under the key "Identifier" for this owner and
-            // user; DeleteDefaultValue removes it with the same owner and user pair.
-            await cDatabase.DefaultValues.SetDefaultValue(this.GenObject.Owner, MainWindow.CacheUsername, MainWindow.CacheUsername, "Identifier", this.GenObject.Identifier).ConfigureAwait(false);
-        });
-        await task.ConfigureAwait(false);
-    }
-
     public void SelectAllActiveControl()
     {
         // Does nothing when the active content is not a field control.
         VelrinexControlField mcF = currentContent as VelrinexControlField;
         if (mcF == null) return;
         mcF.SelectAll();
-    }
-
-    private void BuildFieldCollection()
-    {
-        var fields = new cFields();
-        // Fields whose key contains "PDF_" anywhere are left out of the collection.
-        foreach (var x in GenObject.Fields)
-            if (x.Key.IndexOf("PDF_", StringComparison.Ordinal) < 0)
-                fields.Add(x.Key, new cField(x.Key, (object)x.Value));
-    }
-
-    /// <summary>
-    /// Handler wird aufgerufen wenn das Detailview sich verändert hat.
-    /// </summary>
-    /// <param name="fieldName"></param>
-    /// <param name="value"></param>
-    private async Task UpdateFieldValueAsync(string fieldName, object value)
-    {
-        try
-        {
-            // The field and value are only applied inside the callback, after the type
-            // subscription request has answered.
-            await cTypes.RequestForResponse(this, new Velrinex.Client.Windows.Helpers.TypesSubscribeParameter()
-            {
-                FieldName = fieldName,
-                Type = this.Type,
-                Value = value
-            }, async () =>
-            {
-                await PropertyChangedEventFunc(currentContent, fieldName, value);
-                await ProcessingInstructions();
-            });
-        }
-        catch (Exception ex)
-        {
-            // Failures are logged, not rethrown, so the caller never sees them.
-            this.LogException(ex, "47966");
-        }
-    }
-
-    /// <summary>
-    /// Fills a cField with values out of the internal field dictionary.
-    /// </summary>
-    /// <param name="field">Field for wit value should be asked.</param>
-    private async Task ApplyFieldAsync(cField field)
-    {
-        await Task.Run(() =>
- {
-     this.AddField(field);
- });
     }
 
     public async Task RefreshDataAfterSetFieldValue()
@@ -205,23 +125,4 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         }
     }
 
-    /// <summary>
-    /// Diese Funktion ruft die entsprechende Funktion innerhalb der MeasurementsApplication auf.
-    /// </summary>
-    private async void SelectionDetailViewSelectionChanged(SettingObjectModel setting)
-    {
-        await MessageCommand.Create(MessageCommands.SelectObjectByType, this.cKeyField.UniqueValue, (setting.Tag as TagObjectModel).DevExpressRibbonDeterminator).RunAsync<string>(null).ConfigureAwait(false);
-    }
-
-    private void UpdateToolbarPlacement(DependencyPropertyChangedEventArgs arg)
-    {
-        // The formatting buttons get their icons only when the old value was true.
-        if ((bool)arg.OldValue)
-        {
-            QueryCommands.SetValue(this, bGrowFont, (GridMainNew.Resources["ctlGrowFont"] as Canvas));
-            QueryCommands.SetValue(this, bReduceFont, (GridMainNew.Resources["ctlReduceFont"] as Canvas));
-            QueryCommands.SetValue(this, bFontColor, (GridMainNew.Resources["ctlFontColor"] as Canvas));
-            QueryCommands.SetValue(this, bFillColor, (GridMainNew.Resources["ctlFillColor"] as Canvas));
-        }
-    }
 }

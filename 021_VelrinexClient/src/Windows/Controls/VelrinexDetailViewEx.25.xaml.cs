@@ -10,6 +10,14 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Database;
 using Newtonsoft.Json;
+using System.Linq;
+using System.Text;
+using System.Windows.Input;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Basics.Texts;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Client.Windows.Helpers;
+using Velrinex.Types;
 
 namespace Velrinex.Client.Windows.Controls;
 
@@ -86,4 +94,115 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 		});
 		return passwordInput.ShowDialog() == true;
 	}
+
+
+    private void InitializeButtons(FrameworkElement? element = null)
+    {
+        // Both the panel and the view models are cleared first, so calling this again does not
+        // duplicate buttons.
+        StackPanelButtons.Children.Clear();
+        ClearButtonViewModels(Entries);
+
+        // Buttons appear in this order, which does not follow the numbering of the text entries.
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction01), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction02), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction03), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction04), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction08), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction06), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction07), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction05), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction09), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction11), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction12), element);
+        AddToolButton("", Texts.GetText(EnumTexts.DetailViewAction10), element);
+    }
+
+    private void ApplyButtonText(VelrinexButton button)
+    {
+        var text = string.Empty;
+        var accessText = button.Content as AccessText;
+
+        if (accessText != null && accessText.Text.Contains(""))
+            text = accessText.Text;
+        else if (button.Content != null && button.Content.ToString().Contains(""))
+            text = button.Content.ToString();
+
+        RegisterAccessKey(button, text);
+    }
+
+    private void ApplySpinningWheelText(SpinningWheelButton button)
+    {
+        RegisterAccessKey(button, button.Content.ToString());
+    }
+
+    private void RegisterAccessKey(Control control, string text)
+    {
+        if (string.IsNullOrEmpty(text))
+            return;
+
+        var index = text.IndexOf("", StringComparison.Ordinal);
+
+        if (index + 1 >= text.Length)
+            return;
+
+        var key = text[index + 1];
+
+        // The first control registered for a letter keeps it, and later buttons with the same
+        // letter get no shortcut.
+        if (controlsByKey.ContainsKey(key))
+            return;
+
+        controlsByKey.Add(key, control);
+        // Removing the handler before adding it keeps it attached once, however many keys are
+        // registered.
+        KeyDown -= OnAccessKeyPressed;
+        KeyDown += OnAccessKeyPressed;
+    }
+
+    private void OnAccessKeyPressed(object sender, KeyEventArgs e)
+    {
+        // Keys act as shortcuts only while either Alt key is held. With Alt down, WPF reports the
+        // key in SystemKey, not in Key.
+        if (!Keyboard.IsKeyDown(Key.LeftAlt) && !Keyboard.IsKeyDown(Key.RightAlt))
+            return;
+
+        foreach (var pair in controlsByKey.Where(pair => pair.Key == GetCharFromKey(e.SystemKey)))
+            ButtonClicked(pair.Value, new RoutedEventArgs());
+    }
+
+    public static char GetCharFromKey(Key key)
+    {
+        // A space is returned when no character maps.
+        var ch = ' ';
+
+        var virtualKey = KeyInterop.VirtualKeyFromKey(key);
+        // GetKeyboardState fills one byte per virtual key, 256 in all, so modifier state is
+        // included in the translation.
+        var keyboardState = new byte[256];
+        GetKeyboardState(keyboardState);
+
+        var scanCode = MapVirtualKey((uint)virtualKey, MapType.MAPVK_VK_TO_VSC);
+        var stringBuilder = new StringBuilder(2);
+
+        // ToUnicode returns -1 for a dead key, 0 when no character maps, and otherwise the number
+        // of characters written. Only the first character is used.
+        var result = ToUnicode((uint)virtualKey, scanCode, keyboardState, stringBuilder, stringBuilder.Capacity, 0);
+
+        switch (result)
+        {
+            case -1:
+                break;
+            case 0:
+                break;
+            case 1:
+                ch = stringBuilder[0];
+                break;
+            default:
+                ch = stringBuilder[0];
+                break;
+        }
+
+        return ch;
+    }
 }

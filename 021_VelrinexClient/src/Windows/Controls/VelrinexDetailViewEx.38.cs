@@ -6,6 +6,44 @@ using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.DataLayer.Json;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Database;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Types;
+using Velrinex.Client.Windows.Controls.Classes;
+using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Windows.Basics;
+using DevExpress.Xpf.LayoutControl;
+using DevExpress.XtraPrinting;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Timers;
+using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.Logging;
+using Velrinex.Client.Common.Parsing;
+using Velrinex.Client.Windows.Controls;
+using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Client.Windows.Helpers;
+using Newtonsoft.Json;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.Ribbon;
+using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Windows.Controls.Helpers;
+using System.Collections.Concurrent;
+using System.ComponentModel;
+using System.Linq;
+using System.Xml;
+using ActiproSoftware.Windows.Controls.SyntaxEditor;
+using DevExpress.Xpf.Editors;
+using DevExpress.Xpf.Editors.Settings;
+using Velrinex.Client.Common.Json;
+using Velrinex.Client.Windows.Controls.DefaultControls;
+using System.Collections.Generic;
+using System.Data;
+using System.Windows.Media;
+using System.Windows.Threading;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -60,5 +98,609 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         #endregion
+
+        private Control CreateDetailControl(string title, cChildDatabaseObject cdo)
+        {
+            // A table name that becomes empty after text substitution marks the root record, which
+            // is shown as a property grid instead of a detail grid.
+            bool IsRootTable = string.Equals(Desktop.ApplyTextToText(cdo.DatabaseObjectName), "", StringComparison.OrdinalIgnoreCase);
+
+            if (IsRootTable)
+            {
+                VelrinexPropertyGrid mpg = new VelrinexPropertyGrid(this.Desktop, this.VelrinexObject, cdo);
+                mpg.Width = 2000;
+                mpg.Title = title;
+                mpg.GotFocus += Grid_GotFocus;
+                mpg.ChildDatabaseObject = cdo;
+
+                controls.Add(mpg);
+
+                return mpg;
+            }
+
+            VelrinexGrid mg = new VelrinexGrid(Desktop);
+            mg.Width = 2000;
+            mg.Title = title;
+            mg.GridType = GridType.Detail;
+            mg.ChildDatabaseObject = cdo;
+            // Detail grids start hidden.
+            mg.Visibility = Visibility.Hidden;
+
+            ApplyGridSettings(mg);
+
+            mg.GotFocus += Grid_GotFocus;
+            mg.ShowDetailRecord += RaiseDetailViewEvent;
+            mg.NewDetailRecord += RaiseDetailViewRequested;
+            mg.AfterDeleteRows += Grid_AfterDeleteRows;
+            mg.CloseMe += Grid_CloseMe;
+            mg.AfterRefresh += Grid_AfterRefresh;
+            mg.AfterRefreshGrid += Grid_AfterRefreshGrid;
+            mg.LayoutRefreshed += OnLayoutRefreshed;
+            mg.RequestSaveFormular += GridOnRequestSaveFormular;
+
+            // Every created control is kept in controls, whatever its kind.
+            controls.Add(mg);
+
+            return mg;
+        }
+
+        private void ApplyGridSettings(VelrinexGrid mg)
+        {
+            bool hasFocus = false;
+            // The show-all key is the object name joined to the grid title, so the Title must be
+            // set before this is called.
+            String key = this.ObjectName + "" + mg.Title;
+
+            if (childGridShowAll.ContainsKey(key)) { hasFocus = true; }
+            mg.SetShowAll(hasFocus, false);
+        }
+
+        private void SetLayoutProperty(string name, object value)
+        {
+            layoutControl.SetPropertyValue(name, value);
+        }
+
+        /// <summary>
+        /// Runs the save on a thread-pool thread; ChangeLocked is set before and cleared after
+        /// SaveCopyFieldsFromControls, so change handling stays suppressed only while the copy
+        /// fields are saved.
+        /// </summary>
+        private async void GridOnRequestSaveFormular(object sender, EventArgs eventArgs)
+        {
+            await Task.Run(() =>
+            {
+                this.ChangeLocked = true;
+                this.SaveCopyFieldsFromControls(true);
+                this.ChangeLocked = false;
+            });
+        }
+
+        private async void Grid_AfterRefreshGrid(object sender, EventArgs e)
+        {
+            VelrinexGrid mg = sender as VelrinexGrid;
+
+            bool hasFocus = false;
+            // This key joins the object name to the filter name, unlike the title-based key used
+            // when the grid is created.
+            String key = this.VelrinexObject.Name + mg.Filter.Name;
+
+            // Grids listed in childGridShowAll are marked focused in the layout after every
+            // refresh; all others are unfocused.
+            if (childGridShowAll.ContainsKey(key)) { hasFocus = true; }
+            LayoutControl.SetFocused(mg, hasFocus);
+        }
+
+        private void OnLayoutRefreshed(object sender, EventArgs e)
+        {
+            RefreshVerboseFieldNames();
+        }
+        
+        public void AddFilterSetProduct(cChildDatabaseObject cdo, cFilter filter)
+        {
+            // Only the category set of a product gets the extra comparison, which limits the
+            // filter to rows whose set:FKCategoryID matches.
+            if (string.Equals(Desktop.ApplyTextToText(cdo.SetParentName), "Product", StringComparison.OrdinalIgnoreCase)
+                && string.Equals(cdo.Name, "[set:parCategory]", StringComparison.OrdinalIgnoreCase))
+            {
+                // The comparison is added with a null value.
+                filter.ComparisonsRootGroup.Add(new cFilterComparison("set:FKCategoryID", eFieldComparison.Equal, null));
+            }
+        }
+
+    
+        public async Task ShowGridData(Control grid, bool refreshData = true)
+        {
+            // Awaits an empty task started through Task.Factory before the grid is cast and shown.
+            Task task = Task.Factory.StartNew(() => { });
+
+            if (task != null)
+            {
+                await task;
+            }
+
+            VelrinexGrid mg = grid as VelrinexGrid;
+            // Controls that are not VelrinexGrid, such as property grids, are left as they are.
+            if (mg != null)
+            {
+                await ShowGridDataInternal(mg, refreshData);
+            }
+        }
+
+        private async Task ShowGridDataInternal(VelrinexGrid grid, bool bForce)
+        {
+        }
+
+        private void RaiseDetailViewRequested(object sender, GridDetailObjectEventArgs args)
+        {
+            VelrinexGrid grid = (VelrinexGrid)sender;
+            // Builds the new related record from the grid's title, parent object and detail view,
+            // using the row passed in the event.
+            VelrinexObject mdoFocusedObject = new VelrinexObject(grid.Title, grid.VelrinexObject, grid.Title, grid.ConnectedDetailView,
+                true, args.Row);
+
+            // Copies the handler to a local first, so the null check and the call use the same
+            // delegate.
+            DetailViewEventHandler handler = detailViewHandler;
+
+            if (handler != null)
+            {
+                handler(this, new DetailViewEventArgs(mdoFocusedObject, 
+                    true,
+                    this.DesignSettings.GetLayoutItemData(grid.ChildDatabaseObject.CaptionSingular).Title,
+                    grid.ChildDatabaseObject.Name));
+            }
+        }
+
+
+		#region Events
+
+		#region EventHandler
+
+		private async void Grid_AfterDeleteRows(object sender, EventArgs e)
+		{
+			// Set before the reload so the refresh can finish once row loading ends after the
+			// delete.
+			EndRefreshOnEndLoadingRows = true;
+			await SaveInternalAsync(false);
+		}
+
+		private async void Grid_AfterRefresh(object sender, GridAfterRefreshEventArgs e)
+		{
+			EditGrid?.RemoveFilterEditPopup();
+			EditGrid?.RemoveColumnMenuPopup();
+		}
+
+		private async void Grid_CloseMe(object sender, EventArgs e)
+		{
+			await Save();
+		}
+
+		private async void Grid_GotFocus(object sender, RoutedEventArgs e)
+		{
+			var grid = (VelrinexGrid)sender;
+			// Without an active module there is nothing to pass on, so the grid focus change is
+			// ignored.
+			if (grid.ActiveModule == null)
+			{
+				return;
+			}
+
+			ActiveModuleHelper.SetActiveModule(EditGrid, grid.ActiveModule);
+		}
+
+		#endregion EventHandler
+
+		#endregion Events
+
+		#region Methods
+
+		#region Methods.Private
+
+		private void RaiseDetailViewEvent(object sender, GridDetailObjectEventArgs e)
+		{
+			var grid = (VelrinexGrid)sender;
+
+			var eventArgs = new DetailViewEventArgs(
+				new VelrinexObject(grid.SessionID, grid.View.TableName, grid.SessionID, grid.View.Definition, true, e.Data), false,
+				VelrinexView.Tables[grid.CurrentRow.TableName].TableName, grid.CurrentRow.IsGroupRowExpanded)
+			{
+				IsRecordRow = e.IsRecordRow,
+				DetailLevel = e.DetailLevel
+			};
+
+			// Record rows forward the grid's own record object; other rows get a new object built
+			// from the row data together with the current row's table and expand state.
+			if (e.IsRecordRow)
+			{
+				var args = new DetailViewEventArgs(e.RecordObject, false, false);
+				args.IsRecordRow = e.IsRecordRow;
+				args.DetailLevel = e.DetailLevel;
+				detailViewHandler?.Invoke(this, args);
+				return;
+			}
+
+			detailViewHandler?.Invoke(this, eventArgs);
+		}
+
+		#endregion Methods.Private
+
+		#region Methods.Public
+
+		private async Task<bool> SaveInternalAsync(bool showData)
+		{
+			// Waits in 100 ms steps until the grid exists and is loaded; if it never loads, this
+			// loop never ends.
+			while (EditGrid?.IsLoaded != true)
+			{
+				await Task.Delay(100);
+			}
+
+			Debug.Print($"Enter showgriddata {EditGrid.View.TableName}");
+
+			EditGrid.LoadVelrinexGrid(new VelrinexObject(EditGrid.SessionID, VelrinexView.TableDefinition), this.IsFocused,
+				showData, true, false, OrderObjects, ScrollDown, TreeLevel);
+			EditGrid.Filter.Query = Filter;
+			EditGrid.ApplyFilter();
+			// The handler is added on every call, so each save adds another subscription and
+			// listeners can receive the same detail object more than once.
+			EditGrid.DetailObjectAvailable += RaiseDetailViewEvent;
+			return true;
+		}
+
+		private void UploadFileToFtp(string ftpUrl, string filePath, string username, string password)
+		{
+			// Abrufen des vollständigen Ziel-Ftp-Pfades
+			var destinationFtpPath = ftpUrl + "/" + Path.GetFileName(filePath);
+
+			// Erstellen einer FTP-Anfrage
+			var request = (FtpWebRequest)WebRequest.Create(destinationFtpPath);
+			request.Method = WebRequestMethods.Ftp.UploadFile;
+
+			// Anmeldeinformationen setzen
+			request.Credentials = new NetworkCredential(username, password);
+
+			// Bestimmen Sie die Anwendungs-Protokolleinstellungen
+			request.EnableSsl = true; // Aktivieren Sie den TLS/SSL-Support
+			request.UsePassive = true; // Verwenden Sie den Passiv-Modus
+			request.KeepAlive = false; // Deaktivieren Sie den Keep-Alive-Modus (nur für Ftp)
+
+			// The whole file is read into memory before the request stream is opened, so the
+			// upload size equals the file length at this point.
+			var fileStream = File.OpenRead(filePath);
+			var data = new byte[fileStream.Length];
+			fileStream.Read(data, 0, data.Length);
+			fileStream.Close();
+
+			using (var responseStream = request.GetRequestStream())
+			{
+				// Senden Sie die Datei an den Zielserver
+				responseStream.Write(data, 0, data.Length);
+				responseStream.Close();
+			}
+		}
+
+		private void ConfigureFtpRequest(string ftpUrl, string username, string password)
+		{
+			// Erstellung einer FTP-Anfrage
+			var request = (FtpWebRequest)WebRequest.Create(ftpUrl);
+			request.Method = WebRequestMethods.Ftp.UploadFile;
+
+			// Anmeldeinformationen setzen
+			request.Credentials = new NetworkCredential(username, password);
+
+			// Bestimmen Sie die Anwendungs-Protokolleinstellungen
+			request.EnableSsl = true; // Aktivieren Sie den TLS/SSL-Support
+			request.UsePassive = true; // Verwenden Sie den Passiv-Modus
+			request.KeepAlive = false; // Deaktivieren Sie den Keep-Alive-Modus (nur für Ftp)
+		}
+
+		private void SaveBase64StringOnFtp(string ftpServer, string username, string password, string base64, string fileName)
+		{
+			// The temp file is named only by fileName, so a call with the same name overwrites an
+			// existing file of that name in the temp folder, and it is deleted afterwards either
+			// way.
+			var tempFilePath = Path.Combine(Path.GetTempPath(), fileName);
+			File.WriteAllBytes(tempFilePath, Convert.FromBase64String(base64));
+			try
+			{
+				UploadFileToFtp(ftpServer, tempFilePath, username, password);
+			}
+			catch (Exception ex)
+			{
+				ClientMethods.ShowException(this, ex, "Fehler beim Hochladen: ", false, global::Common.Logging.LogLevel.Warn);
+				VelrinexDialog.ShowDialog(string.Format(Properties.Resources.FtpUploadErrorMessage, fileName, ex.Message), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+			}
+			// Upload errors are caught and shown above, so this delete runs after both success and
+			// failure; an exception thrown while writing the file skips it.
+			File.Delete(tempFilePath);
+		}
+
+		private void SaveTextStringOnFtp(string ftpServer, string username, string password, string text, string fileName)
+		{
+			var tempFilePath = Path.Combine(Path.GetTempPath(), fileName);
+			// Text is written as UTF-8, so the uploaded bytes are the UTF-8 form of the string
+			// rather than the form the server would choose.
+			File.WriteAllText(tempFilePath, text, Encoding.UTF8);
+			try
+			{
+				UploadFileToFtp(ftpServer, tempFilePath, username, password);
+			}
+			catch (Exception ex)
+			{
+				ClientMethods.ShowException(this, ex, "Fehler beim Hochladen: ", false, global::Common.Logging.LogLevel.Warn);
+				VelrinexDialog.ShowDialog(string.Format(Properties.Resources.FtpUploadErrorMessage, fileName, ex.Message), DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+			}
+			File.Delete(tempFilePath);
+		}
+
+		public async Task<bool> Save(bool showData = false)
+		{
+			if (EditGrid == null)
+			{
+				return false;
+			}
+
+			// Changes are saved and the filter is applied before reloading, so the reload shows
+			// the stored state under the current filter.
+			EditGrid.SaveAllChanges();
+			EditGrid.ApplyFilter();
+			await SaveInternalAsync(showData);
+			// Blocks until the batch commit finishes, so Save only returns true after the batched
+			// statements have been committed.
+			EditGrid.Result?.StatementBatchUpdateService?.Commit().GetAwaiter().GetResult();
+			return true;
+		}
+
+		private static string SanitizeString(object? obj)
+		{
+			return (obj as string).Decrypt(Constants.VelrinexResourceFilePassword).Decrypt(Constants.VelrinexResourceFilePassword);
+		}
+
+		#endregion Methods.Public
+
+		#endregion Methods
+
+    /// <summary>
+    /// Loescht einen abgelegen Default-Value.
+    /// </summary>
+    async Task DeleteDefaultValue()
+    {
+        // The database call runs on the thread pool and both awaits drop the context, so code
+        // after the await here may not be on the UI thread.
+        var task = Task.Run(async () =>
+        {
+            // The cached username is passed for both user arguments, so the stored default is per
+            // user and object owner.
+            await cDatabase.DefaultValues.DeleteDefaultValue(this.GenObject.Owner, MainWindow.CacheUsername, MainWindow.CacheUsername, this.GenObject.Identifier).ConfigureAwait(false);
+        });
+        await task.ConfigureAwait(false);
+    }
+
+    /// <summary>
+    /// Speichert für den aktuellen Objekttypen ein Identifier Feld.
+    /// </summary>
+    async Task SaveDefaultValue()
+    {
+        var task = Task.Run(async () =>
+        {
+            // Stores the current object's identifier under the key "Identifier" for this owner and
+            // user; DeleteDefaultValue removes it with the same owner and user pair.
+            await cDatabase.DefaultValues.SetDefaultValue(this.GenObject.Owner, MainWindow.CacheUsername, MainWindow.CacheUsername, "Identifier", this.GenObject.Identifier).ConfigureAwait(false);
+        });
+        await task.ConfigureAwait(false);
+    }
+
+    private void BuildFieldCollection()
+    {
+        var fields = new cFields();
+        // Fields whose key contains "PDF_" anywhere are left out of the collection.
+        foreach (var x in GenObject.Fields)
+            if (x.Key.IndexOf("PDF_", StringComparison.Ordinal) < 0)
+                fields.Add(x.Key, new cField(x.Key, (object)x.Value));
+    }
+
+    /// <summary>
+    /// Handler wird aufgerufen wenn das Detailview sich verändert hat.
+    /// </summary>
+    /// <param name="fieldName"></param>
+    /// <param name="value"></param>
+    private async Task UpdateFieldValueAsync(string fieldName, object value)
+    {
+        try
+        {
+            // The field and value are only applied inside the callback, after the type
+            // subscription request has answered.
+            await cTypes.RequestForResponse(this, new Velrinex.Client.Windows.Helpers.TypesSubscribeParameter()
+            {
+                FieldName = fieldName,
+                Type = this.Type,
+                Value = value
+            }, async () =>
+            {
+                await PropertyChangedEventFunc(currentContent, fieldName, value);
+                await ProcessingInstructions();
+            });
+        }
+        catch (Exception ex)
+        {
+            // Failures are logged, not rethrown, so the caller never sees them.
+            this.LogException(ex, "47966");
+        }
+    }
+
+    /// <summary>
+    /// Fills a cField with values out of the internal field dictionary.
+    /// </summary>
+    /// <param name="field">Field for wit value should be asked.</param>
+    private async Task ApplyFieldAsync(cField field)
+    {
+        await Task.Run(() =>
+ {
+     this.AddField(field);
+ });
+    }
+
+    /// <summary>
+    /// Diese Funktion ruft die entsprechende Funktion innerhalb der MeasurementsApplication auf.
+    /// </summary>
+    private async void SelectionDetailViewSelectionChanged(SettingObjectModel setting)
+    {
+        await MessageCommand.Create(MessageCommands.SelectObjectByType, this.cKeyField.UniqueValue, (setting.Tag as TagObjectModel).DevExpressRibbonDeterminator).RunAsync<string>(null).ConfigureAwait(false);
+    }
+
+    private void UpdateToolbarPlacement(DependencyPropertyChangedEventArgs arg)
+    {
+        // The formatting buttons get their icons only when the old value was true.
+        if ((bool)arg.OldValue)
+        {
+            QueryCommands.SetValue(this, bGrowFont, (GridMainNew.Resources["ctlGrowFont"] as Canvas));
+            QueryCommands.SetValue(this, bReduceFont, (GridMainNew.Resources["ctlReduceFont"] as Canvas));
+            QueryCommands.SetValue(this, bFontColor, (GridMainNew.Resources["ctlFontColor"] as Canvas));
+            QueryCommands.SetValue(this, bFillColor, (GridMainNew.Resources["ctlFillColor"] as Canvas));
+        }
+    }
+
+
+        // Binds only the first definition; once vBjJKIntru is set, later calls do nothing.
+        private async Task BindElementAsync(IJsonElement definition, cChildDatabaseObject cdo)
+        {
+            if (currentField == null)
+            {
+                currentField = definition.CreateVelrinexControlField(cdo, this.FindParent<IDetailViewControl>());
+
+                // Extensions are generated before the detail view is initialized with the control,
+                // and the view takes the control's name.
+                await GenerateExtensions(currentField, container.DataRow, cdo);                
+
+                detailView.InitializeControl(currentField);
+
+                detailView.Name = currentField.Name;
+            }
+        }
+
+        // Each entry under "Controls" is read in order: a "DBColumnName" item sets the current
+        // field, and the "Visibility" items after it apply to that field until the next name
+        // appears.
+        private void LoadVisibleButtons(string settingsJson)
+        {
+            // recentKeys is rebuilt from scratch, so it ends up listing only the fields marked
+            // visible in this settings string; missing or empty "Controls" leaves it empty.
+            recentKeys.Clear();
+            var settings = new Velrinex.Client.Common.Json.JsonElement(settingsJson);
+            if (!settings.Values.ContainsKey("Controls"))
+                return;
+            var ret = settings.Values["Controls"].Elements;
+            if (ret == null)
+                return;
+            if (ret.Any())
+            {
+                string fieldName = string.Empty;
+                var converter = new DevExpress.Xpf.Core.BoolToVisibilityConverter();
+                foreach (var item in ret)
+                {
+                    if (item.Name == "DBColumnName")
+                    {
+                        fieldName = item.AsString();
+                        continue;
+                    }
+
+                    if (item.Name != "Visibility")
+                        continue;
+
+                    var visible = (Visibility)converter.Convert(item.Value, typeof(Visibility), null, null);
+                    // A visibility that comes before any field name has nothing to apply to and is
+                    // skipped.
+                    if (string.IsNullOrEmpty(fieldName))
+                        continue;
+
+                    if (visible == Visibility.Visible)
+                        recentKeys.Add(fieldName);
+
+                    // Only user controls that implement IVelrinexControl with a matching ControlID
+                    // are affected; fields with no such control still count toward recentKeys.
+                    var usc = this.FindVisualChildren<UserControl>().FirstOrDefault(x => x is IVelrinexControl control && control.ControlID == fieldName);
+                    if (usc == null)
+                        continue;
+
+                    // A null value stores IsActive = null, leaving the field's visibility
+                    // undecided instead of forcing it shown or hidden.
+                    if (item.Value == null)
+                    {
+                        if (!Entries.Any(x => x.Button is IVelrinexControl control && control.ControlID == fieldName))
+                        {
+                            Entries.Add(new DesktopExtensionItem { Button = usc, Visible = null });
+                        }
+                        else
+                        {
+                            Entries.First(x => x.Button is IVelrinexControl control && control.ControlID == fieldName).Visible = null;
+                        }
+                    }
+                    else if (!Entries.Any(x => x.Button is IVelrinexControl control && control.ControlID == fieldName))
+                    {
+                        Entries.Add(new DesktopExtensionItem { Button = usc, Visible = visible == Visibility.Visible });
+                    }
+                    else
+                    {
+                        var entry = Entries.First(x => x.Button is IVelrinexControl control && control.ControlID == fieldName);
+                        usc.Visibility = visible;
+                        entry.Visible = visible == Visibility.Visible;
+                    }
+                }
+            }
+        }
+        // notActive = true keeps the generated setting's current IsActive instead of copying this
+        // view's.
+        public async Task LoadLuaExtensionsAsync(bool notActive = false)
+        {
+
+            if (CurrentBusinessObj == null)
+                return;
+
+            var setting = LuaExtensionController.GenerateUserExtension(CurrentBusinessObj, CurrentBusinessObj.DataRow, CreateDetailView(CurrentAppBusinessObject, null, CurrentBusinessObj));
+
+            // IsActive is read on the UI thread; when called from another thread the copy is
+            // marshalled through the dispatcher and awaited.
+            if (!Dispatcher.CheckAccess())
+                await Dispatcher.BeginInvoke(() =>
+                {
+                    if (!notActive)
+                        setting.IsActive = this.IsActive;
+                   System.Threading.SynchronizationContext.SetSynchronizationContext(System.Windows.Threading.DispatcherSynchronizationContext.Current);
+                });
+            else
+            {
+                if (!notActive)
+                    setting.IsActive = this.IsActive;
+              
+            }
+
+
+            // Without a "DataLayer.CalculatedBalance" extension, a NetAmount of exactly 0 triggers
+            // a layout pass, always on the UI thread; non-decimal or missing values are ignored.
+            if (setting.Extensions.FirstOrDefault(x=> x.LuaExtensionName == "DataLayer.CalculatedBalance") == null)
+            {
+                var dt = CurrentBusinessObj.DataTable;
+                var co = dt.FindColumn("NetAmount");
+                if (co != null && CurrentBusinessObj.DataRow[co] is decimal)
+                {
+                    if ((decimal)CurrentBusinessObj.DataRow[co] == (decimal)0)
+                    {
+                        if (Dispatcher.CheckAccess())
+                        {
+                            UpdateLayout();
+                        }
+                        else
+                        {
+                                // This dispatch is not awaited, so the method can return before
+                                // the layout update runs.
+                                Dispatcher.BeginInvoke(() =>
+                            {
+                                UpdateLayout();
+                            });
+                        }
+                    }
+                }
+            }
+        }
     }
 }
