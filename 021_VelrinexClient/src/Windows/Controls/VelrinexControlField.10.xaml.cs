@@ -17,66 +17,6 @@ namespace Velrinex.Client.Windows.Controls
 {
     public partial class VelrinexControlField : UserControl, IFormDesignerControl, IFormDesignerControlWithFont, IDisposable, ITransversableElement, IFocusableElement
     {
-        async Task LoadFieldAsync(cField field)
-        {
-            // An empty ApplicationIdle dispatch is awaited so that pending layout and template
-            // work finish before the control is changed. If the dispatcher shuts down first, the
-            // operation is cancelled, and that is ignored.
-            var dispatcherOp = Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ApplicationIdle, new Action(() => { }));
-            if (dispatcherOp != null)
-            {
-                try
-                {
-                    await dispatcherOp;
-                }
-                catch (TaskCanceledException)
-                {
-                    // It's ok to ignore this exception.
-                }
-            }
-            // The field is stored before the BIT branch, because the checkbox set-up reads from
-            // it.
-            this.dataField = field;
-            if (textBox != null)
-            {
-                if (field.Type == eFieldType.Boolean)
-                {
-                    RowDefinition rd = CheckboxRow;
-                    GridLength rh = rd.Height;
-                    FrameworkElementFactory panelFactory = new FrameworkElementFactory(typeof(VirtualizingStackPanel));
-                    panelFactory.SetValue(VirtualizingStackPanel.ScrollUnitProperty, ScrollUnit.Pixel);
-
-                    cField valueField = new cField();
-
-                    // The caption without spaces becomes the value field's name, and the checkbox
-                    // row's current height is passed along.
-                    valueField.Init(field.Caption.Replace(" ", ""), eFieldType.Integer, true, false, (int)rh.Value);
-                    ValueSelectTemplate<int> vixEdit = new ValueSelectTemplate<int>();
-                    // The checkbox starts checked only when the text is exactly "1". Any other
-                    // text, including "true", starts it unchecked.
-                    vixEdit.Init(null, valueField, new List<int> { 0, 1 }, new List<string> { "False", "True" }, true, valueAsObject: textBox.Text.Equals("1"));
-                    vixEdit.Name = "CheckboxLegacyField";
-                    vixEdit.Margin = margin;
-
-                    ControlTemplate template = new ControlTemplate(typeof(ContentPresenter));
-                    template.VisualTree = panelFactory;
-                    ItemsPanelTemplate = template;
-
-                    var list = new List<IXPFComponent> { vixEdit };
-                    AddListVariableToContainingPanel(list);
-                    MainContainer.Children.Add(vixEdit);
-                    // The checkbox takes the text box's grid cell before the text box is removed.
-                    Grid.SetRow(vixEdit, Grid.GetRow(textBox));
-                    Grid.SetColumn(vixEdit, Grid.GetColumn(textBox));
-                    MainContainer.Children.Remove(textBox);
-                    // With textBox null, the other members skip text handling, and GetSolvedValue
-                    // returns Value instead.
-                    textBox = null;
-                    isInitialized = FormulaHandler.Instance.RegisterFormulaCompatibleComponent(this);
-                }
-            }
-            isInitialized = FormulaHandler.Instance.RegisterFormulaCompatibleComponent(this);
-        }
         private void OnRoutedEvent(object sender, RoutedEventArgs e)
         {
             RaiseTextChanged(e);

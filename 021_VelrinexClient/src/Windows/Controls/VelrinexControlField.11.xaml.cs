@@ -147,25 +147,6 @@ namespace Velrinex.Client.Windows.Controls
     }
 
 
-    private void ApplyKeyHandlingResult(DefaultControls.KeyHandlingResult result, KeyEventArgs e)
-    {
-      // Cancelling the key event and updating the validation indicator are independent; the
-      // indicator only changes when ValidationChanged is set.
-      e.Handled = result.CancelKeyEvent;
-
-      if (result.ValidationChanged)
-      {
-        if (result.ValueIsInvalid)
-        {
-          ValidationIndicator.ShowError();
-        }
-        else
-        {
-          ValidationIndicator.HideError();
-        }
-      }
-    }
-
     public async Task StartInsertTextModule()
     {
       await InsertTextModule(Config.ServerConnector, null);

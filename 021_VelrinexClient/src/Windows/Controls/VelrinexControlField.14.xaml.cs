@@ -17,37 +17,6 @@ public partial class VelrinexControlField : IFormDesignerControl, IFormDesignerC
         await (ControlFieldValidate?.Invoke(cf) ?? Task.CompletedTask);
     }
 
-    /// <summary>
-    /// As an async void event handler, any exception escaping here could not be awaited by the
-    /// caller, so the whole body is wrapped and failures are logged instead.
-    /// </summary>
-    private async void ButtonPhone_OnClick(object sender, RoutedEventArgs e)
-    {
-        try
-        {
-            if (dataField == null)
-                return;
-
-            var e2 = new EventBeforePhoneCall(dataField.Name, dataField.Attributes.XmlNode, dataField.EntityTypeId, Text, ControlFieldManager.CurrentUser);
-            await EventDispatcher.RaiseAsync(this, e2, "STRING_184004");
-            // A listener that takes over supplies its own number; a blank or whitespace-only
-            // number means no call is placed.
-            if (e2.InhibitFurtherProcessing)
-            {
-                if (e2.PhoneNumber.Trim() != string.Empty)
-                    dataField.PhoneHandler.Call(e2.PhoneNumber, true);
-            }
-            else
-            {
-                await dataField.PhoneHandler.CallAsync(dataField.Attributes.XmlNode, dataField.EntityTypeId, Value, true);
-            }
-        }
-        catch (Exception ex)
-        {
-            this.Log(ex, null, true, LogLevel.Error, "STRING_184038");
-        }
-    }
-
     private async void Refresh()
     {
         try

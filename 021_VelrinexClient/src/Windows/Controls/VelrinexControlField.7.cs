@@ -8,6 +8,24 @@ using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Forms;
 using Velrinex.Types;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows.Documents;
+using System.Windows.Media;
+using Velrinex.Database;
+using Mail = System.Net.Mail;
+using WinColor = System.Windows.Media.Color;
+using Common.Logging;
+using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Common.Utils.Helpers;
+using ActiproSoftware.Text;
+using Velrinex.Client.Windows.Controls;
+using Newtonsoft.Json;
+using System.Linq;
+using System.Net.Mail;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Windows.Input;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -16,5 +34,199 @@ namespace Velrinex.Client.Windows.Controls
     /// </summary>
     public partial class VelrinexControlField : UserControl, IFormDesignerControl, IFormDesignerControlWithFont, IDisposable, ITransversableElement, IFocusableElement
     {
+
+        async Task LoadFieldAsync(cField field)
+        {
+            // An empty ApplicationIdle dispatch is awaited so that pending layout and template
+            // work finish before the control is changed. If the dispatcher shuts down first, the
+            // operation is cancelled, and that is ignored.
+            var dispatcherOp = Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ApplicationIdle, new Action(() => { }));
+            if (dispatcherOp != null)
+            {
+                try
+                {
+                    await dispatcherOp;
+                }
+                catch (TaskCanceledException)
+                {
+                    // It's ok to ignore this exception.
+                }
+            }
+            // The field is stored before the BIT branch, because the checkbox set-up reads from
+            // it.
+            this.dataField = field;
+            if (textBox != null)
+            {
+                if (field.Type == eFieldType.Boolean)
+                {
+                    RowDefinition rd = CheckboxRow;
+                    GridLength rh = rd.Height;
+                    FrameworkElementFactory panelFactory = new FrameworkElementFactory(typeof(VirtualizingStackPanel));
+                    panelFactory.SetValue(VirtualizingStackPanel.ScrollUnitProperty, ScrollUnit.Pixel);
+
+                    cField valueField = new cField();
+
+                    // The caption without spaces becomes the value field's name, and the checkbox
+                    // row's current height is passed along.
+                    valueField.Init(field.Caption.Replace(" ", ""), eFieldType.Integer, true, false, (int)rh.Value);
+                    ValueSelectTemplate<int> vixEdit = new ValueSelectTemplate<int>();
+                    // The checkbox starts checked only when the text is exactly "1". Any other
+                    // text, including "true", starts it unchecked.
+                    vixEdit.Init(null, valueField, new List<int> { 0, 1 }, new List<string> { "False", "True" }, true, valueAsObject: textBox.Text.Equals("1"));
+                    vixEdit.Name = "CheckboxLegacyField";
+                    vixEdit.Margin = margin;
+
+                    ControlTemplate template = new ControlTemplate(typeof(ContentPresenter));
+                    template.VisualTree = panelFactory;
+                    ItemsPanelTemplate = template;
+
+                    var list = new List<IXPFComponent> { vixEdit };
+                    AddListVariableToContainingPanel(list);
+                    MainContainer.Children.Add(vixEdit);
+                    // The checkbox takes the text box's grid cell before the text box is removed.
+                    Grid.SetRow(vixEdit, Grid.GetRow(textBox));
+                    Grid.SetColumn(vixEdit, Grid.GetColumn(textBox));
+                    MainContainer.Children.Remove(textBox);
+                    // With textBox null, the other members skip text handling, and GetSolvedValue
+                    // returns Value instead.
+                    textBox = null;
+                    isInitialized = FormulaHandler.Instance.RegisterFormulaCompatibleComponent(this);
+                }
+            }
+            isInitialized = FormulaHandler.Instance.RegisterFormulaCompatibleComponent(this);
+        }
+
+    /// <summary>
+    /// As an async void event handler, any exception escaping here could not be awaited by the
+    /// caller, so the whole body is wrapped and failures are logged instead.
+    /// </summary>
+    private async void ButtonPhone_OnClick(object sender, RoutedEventArgs e)
+    {
+        try
+        {
+            if (dataField == null)
+                return;
+
+            var e2 = new EventBeforePhoneCall(dataField.Name, dataField.Attributes.XmlNode, dataField.EntityTypeId, Text, ControlFieldManager.CurrentUser);
+            await EventDispatcher.RaiseAsync(this, e2, "STRING_184004");
+            // A listener that takes over supplies its own number; a blank or whitespace-only
+            // number means no call is placed.
+            if (e2.InhibitFurtherProcessing)
+            {
+                if (e2.PhoneNumber.Trim() != string.Empty)
+                    dataField.PhoneHandler.Call(e2.PhoneNumber, true);
+            }
+            else
+            {
+                await dataField.PhoneHandler.CallAsync(dataField.Attributes.XmlNode, dataField.EntityTypeId, Value, true);
+            }
+        }
+        catch (Exception ex)
+        {
+            this.Log(ex, null, true, LogLevel.Error, "STRING_184038");
+        }
+    }
+
+
+        public void SetRequired()
+        {
+            // Hidden first so that every early return below leaves the required marker collapsed.
+            GridRequired.Visibility = Visibility.Collapsed;
+
+            bool required = false;
+
+            // Only a name with the separator after position 0 counts as a sub-field and takes its
+            // Required flag from the parent field. A separator at position 0, or none at all,
+            // falls back to the field's own flag.
+            if (dataField.Name.IndexOf(NameLookup.Get(5342), StringComparison.Ordinal) > 0)
+            {
+                // A failed parent lookup is logged and leaves required false, so no marker is
+                // shown.
+                try
+                {
+                    string parentName = dataField.Name.Substring(0, dataField.Name.IndexOf(NameLookup.Get(5342), StringComparison.Ordinal));
+
+                    if (!this.ExcludedFields.Contains(parentName) && this.ParentForm != null)
+                    {
+                        required = this.ParentForm.ConnectorDataTable.Fields[parentName].Required;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Shared.LogError(this, ex, NameLookup.Get(51652));
+                }
+            }
+            else
+            {
+                required = dataField.Required;
+            }
+
+            // Each check from here on hides the marker when the field cannot be left empty in
+            // practice: it is read-only, has a non-DBNull default, has list items, or is a
+            // division.
+            if (!required)
+                return;
+
+            if (this.IsReadonly)
+                return;
+
+            if (dataField.DefaultValue != null && !(dataField.DefaultValue is DBNull))
+                return;
+
+            if (dataField.ListItems.Count != 0)
+                return;
+
+            if (this.FormField.Type == eFieldType.Division)
+                return;
+
+            // A linked selection box that already holds a non-empty value counts as filled.
+            VelrinexControlField linkedField = this.ParentForm?.ActiveControls.FirstOrDefault(IsSameField);
+
+            string value = null;
+
+            if (linkedField != null)
+            {
+                VelrinexSelectionbox selection_box = linkedField.LinkedSelectionBox;
+
+                if (selection_box != null)
+                {
+                    value = selection_box.Value;
+                }
+            }
+
+            if (!string.IsNullOrEmpty(value))
+                return;
+
+            // Items in this control's own selection box also suppress the marker.
+            if (this.SelectionBox != null && this.SelectionBox.Source.Items.Count != 0)
+                return;
+
+            // The marker only appears when the control sits inside a parent form.
+            if (this.ParentForm != null)
+            {
+                GridRequired.Visibility = Visibility.Visible;
+            }
+        }
+
+
+    private void ApplyKeyHandlingResult(DefaultControls.KeyHandlingResult result, KeyEventArgs e)
+    {
+      // Cancelling the key event and updating the validation indicator are independent; the
+      // indicator only changes when ValidationChanged is set.
+      e.Handled = result.CancelKeyEvent;
+
+      if (result.ValidationChanged)
+      {
+        if (result.ValueIsInvalid)
+        {
+          ValidationIndicator.ShowError();
+        }
+        else
+        {
+          ValidationIndicator.HideError();
+        }
+      }
+    }
+
     }
 }

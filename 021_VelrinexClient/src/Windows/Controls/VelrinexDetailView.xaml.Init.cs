@@ -110,18 +110,6 @@ namespace Velrinex.Client.Windows.Controls
             EndDesignMode();
         }
 
-        private void ConfigureFormDesigner(FrameworkElement uiElement)
-        {
-            var iFormBase = uiElement as IFormDesignerControl;
-            // Default designer properties are added only when the control has none, so existing
-            // designer settings are never overwritten.
-            if (iFormBase != null && iFormBase.DesignerProperties.Count == 0)
-            {
-                iFormBase.DesignerProperties.Add(new FormDesignerControlProperty("DesignerProperty", "DesignerValue"));
-                iFormBase.ApplyDesignerProperties();
-            }
-        }
-
         public async Task<bool> SaveDesign(string name, bool saveButtons, bool requestSaveFromDetailGrid = false)
         {
             ClearControls();

@@ -135,19 +135,4 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
     private async Task<object> GetFieldValue(cFieldNames fn, string field, string objectName, cFilter filter) =>
         await Database.GetFieldValueAsync(fn, field, objectName, filter);
 
-    private Tuple<bool, string> ShowTextInputDialog()
-    {
-        var input = new WindowTextInput(string.Empty, Texts.GetText(EnumTexts.ActionPasswordInput), string.Empty, Visibility.Collapsed, null, false);
-        input.Title = Texts.GetText(EnumTexts.ActionPasswordInputTitle);
-
-        // An empty entry is rejected and the dialog stays open with a hint.
-        input.ValidationCriteria = text => text.Length > 0;
-        input.ValidationFailed = () => input.InfoMessage(Texts.GetText(EnumTexts.InputEmpty));
-
-        if (input.ShowDialog() == true)
-            return new Tuple<bool, string>(true, input.InputText);
-
-        // On cancel the result is false with empty text.
-        return new Tuple<bool, string>(false, string.Empty);
-    }
 }

@@ -118,17 +118,6 @@ namespace Velrinex.Client.Windows.Controls
             set { goBackFlag = value; }
         }
 
-        public async Task ValidateActiveControl()
-        {
-            MainView.Validate();
-            // With no result rows (a null container makes the check false) the active row is
-            // re-activated so the user lands back on it.
-            if (GoBackJumpToTheRow && ActivePageContainer?.TotalResultRowCount <= 0)
-            {
-                ActivePageContainer.ActiveRowObject?.Activate();
-            }
-        }
-
         private async void Button_Click(object sender, RoutedEventArgs e)
         {
             bool res = await ButtonClicked(sender);

@@ -121,48 +121,6 @@ namespace Velrinex.Client.Windows.Controls
             return fieldControlName;
         }
 
-        public async Task<VelrinexControlField> CreateFieldControl(cField field)
-        {
-            // The name is reserved before any await, yet nothing registers it here. Two calls made
-            // before either control is named can get the same name.
-            string fieldControlName = GetNewFieldControlName(field);
-            VelrinexObjectView objectView = (VelrinexObjectView)CreateObjectView(field.RelatedTypeOfThisField.Value);
-            objectView.ParentDbObject = ParentDbObject;
-            objectView.ParentFieldCondition = ParentFieldCondition;
-            if (!string.IsNullOrEmpty(ObjectViewStyleName))
-            {
-                objectView.ObjectViewStyleName = ObjectViewStyleName;
-            }
-
-            objectView.AllowLike = AllowLike;
-            objectView.SetShrinkWithShell(new GroupingParameter()
-            {
-                PropertyName = nameof(cAssociation.ChildStyle),
-                Value = EnumAssociationChildStyle.Plus
-            }, false);
-            objectView.ToolBarMode = ToolBarMode.OneTableOneForm;
-
-            VelrinexControlField fieldContainer = new VelrinexControlField(field.Name, fieldControlName);
-            fieldContainer.Content2 = objectView;
-            fieldContainer.ObjectView = objectView;
-            AddExtensionSupportTo(fieldContainer);
-            // The XAML-defined requests finish before Field is set on the container.
-            await objectView.ExecuteDatabaseRequestsDefinedInXaml();
-            fieldContainer.Field = field;
-
-            // Fields listed in FieldsWithLabel get their own label elsewhere, so the container's
-            // caption is hidden and cleared.
-            if (this.FieldsWithLabel.Contains(field.Name))
-            {
-                fieldContainer.ShowCaptionLabel = false;
-                fieldContainer.Caption = null;
-            }
-
-            Client.Windows.Helpers.LayoutControlHelpers.Add(fieldContainer, fieldContainer.ContentPanel);
-
-            return fieldContainer;
-        }
-
         #endregion
     }
 }

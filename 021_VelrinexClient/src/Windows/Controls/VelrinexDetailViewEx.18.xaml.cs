@@ -68,16 +68,6 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         mcF.SelectAll();
     }
 
-    public async Task RefreshDataAfterSetFieldValue()
-    {
-        if (currentContent is not VelrinexControlField mcf) return;
-        // Nothing happens unless a field control is active; every relation configured for
-        // auto-refresh on that field's key is refreshed one after another.
-        ConcurrentBag<RefreshParentConfiguration> config = new(await cDatabase.GetCurrentRelationsForAutoRefresh(mcf.MemberStorageForControl.Key).ConfigureAwait(false));
-        foreach (var i in config)
-            await RefreshAfterValueChanging($"Updating {i} due to changing {mcf.MemberStorageForControl.Key}.", i).ConfigureAwait(false);
-    }
-
     /// <summary>
     /// Wird verwendet um das zugrundeliegende Control sollte setfocus auf ein Feld angefordert werden.
     /// </summary>

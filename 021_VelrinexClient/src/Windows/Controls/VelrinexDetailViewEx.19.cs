@@ -40,20 +40,5 @@ namespace Velrinex.Client.Windows.Controls
 
         #endregion
 
-        private async Task LoadAndAddPage(object sender)
-        {
-            // Throws if the sender is not a ListBox or its selected item is not a string/object
-            // pair.
-            KeyValuePair<string, object> page = (KeyValuePair<string, object>)((ListBox)sender).SelectedItem;
-
-            var control = this.PreLoadFolder((cChildDatabaseObject)page.Value);
-
-            // The control is marked loaded before it is added to the view, and the page list is
-            // refreshed only after the add.
-            await this.SetIsLoaded((Control)control, true);
-
-            this.AddPage((UIElement)control);
-            this.UpdatePages();
-        }
     }
 }

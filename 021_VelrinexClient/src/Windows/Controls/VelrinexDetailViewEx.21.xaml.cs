@@ -21,40 +21,6 @@ public partial class VelrinexDetailViewEx
 
     public partial class CSelectedControls : List<UIElement>
     {
-        public void SetSelectedControls(VelrinexDetailViewEx edv,
-            DevExpress.Xpf.LayoutControl.LayoutControl lcDetail)
-        {
-            // Clears first so a selection that no longer exists, or a null controller, leaves the
-            // list empty rather than stale.
-            Clear();
-
-            var controller =
-                lcDetail
-                    .Controller;
-
-            var selectedElements =
-                controller?
-                    .CustomizationController?
-                    .SelectedElements;
-
-            // Either the controller or its customization controller may be missing outside
-            // customization mode; bail out before dereferencing them below.
-            if (selectedElements == null)
-            {
-                return;
-            }
-
-            // Only field controls are tracked; other selected layout items such as groups are
-            // ignored.
-            foreach (var i in
-                     lcDetail.Controller.CustomizationController.SelectedElements
-                    .OfType<VelrinexControlField>())
-            {
-                edv.SetControlSelected(i);
-                Add(i);
-            }
-        }
-
         public void SetFontName(string group, string fontName)
         {
             // Selected controls that do not implement the font interface are skipped silently.

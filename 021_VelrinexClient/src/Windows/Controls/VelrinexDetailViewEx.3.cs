@@ -228,21 +228,6 @@ namespace Velrinex.Client.Windows.Controls
         #endregion
 
         #region Breadcrumb
-        private void UpdateBreadCrumb()
-        {
-            string LabelName = BreadCrumb.LabelText;
-
-            TagViewModel tag = BreadCrumb.BreadCrumb.LastTag;
-
-            if (tag != null)
-            {
-                BreadCrumb.BreadCrumb.Items.Remove(tag);
-
-                tag.Content = LabelName;
-
-                BreadCrumb.BreadCrumb.Items.Add(tag);
-            }
-        }
         #endregion
     }
 }

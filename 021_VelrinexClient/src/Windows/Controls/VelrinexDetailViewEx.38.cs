@@ -44,6 +44,42 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Media;
 using System.Windows.Threading;
+using Microsoft.Win32;
+using Velrinex.Client.Common.Utils.Helpers;
+using Newtonsoft.Json.Linq;
+using System.Diagnostics.CodeAnalysis;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Text.Json.Serialization;
+using System.Windows.Resources;
+using System.Xml.Serialization;
+using System.Xml.XPath;
+using System.Windows.Input;
+using System.Windows.Markup;
+using Velrinex.Client.Common.DesktopExtensions;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer;
+using Velrinex.Client.Common.ServerConnector.Helpers;
+using static Velrinex.Client.Common.Utils.Utils;
+using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
+using System.Reflection;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
+using Velrinex.Client.Windows.Basics.Texts;
+using System.Globalization;
+using Velrinex.Forms;
+using Log = Velrinex.Client.Common.Logging.Log;
+using Database;
+using Velrinex.Client.Common;
+using Common.Utils;
+using Client.Common.DataLayer;
+using DevExpress.Xpf.Bars;
+using System.Windows.Media.Imaging;
+using System.Collections;
+using System.Collections.ObjectModel;
+using Button = System.Windows.Controls.Button;
+using System.Windows.Controls.Primitives;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -702,5 +738,484 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
         }
+
+    /// <summary>
+    /// Always returns false.
+    /// </summary>
+    private async Task<bool> CanCloseAsync()
+    {
+      MessageBoxHandler.ShowMessage(base.Window, "hier das alte Bild " + GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.ImageSmallBase64);
+      MessageBoxHandler.ShowMessage(base.Window, "noch unverändertes JSON: \n" + GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.DataItemObject.GetObject().ToString());
+      GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.ImageSmallBase64 = "#ffeeaa";
+      GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.DataItemObject = HelperStatics.StringToJson("{\"key\": \"value\"}");
+      MessageBoxHandler.ShowMessage(base.Window, "neues JSON: \n" + GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.DataItemObject.GetObject().ToString());
+      MessageBoxHandler.ShowMessage(base.Window, "neues Bild " + GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.ImageSmallBase64);
+      var result = false;
+      return result;
+    }
+
+
+    /// <summary>
+    /// Exceptions are logged in the catch below and not rethrown, because one escaping an async
+    /// void handler could not be caught by any caller.
+    /// </summary>
+    async void DetailView_PreviewKeyDown(object sender, KeyEventArgs e)
+    {
+        try
+        {
+            EventBeforeKeyDown eventBeforeKeyDown = new EventBeforeKeyDown(this, e);
+            // A key already handled by a child is never passed to the plugins or to any of the
+            // handling below.
+            if (e.Handled == false)
+            {
+                await this.LinkedToComponent.Plugins.RaiseKeyEventAsync(this, eventBeforeKeyDown, BeforeKeyDownActionName);
+                // The plugins decide whether the form handles the key at all; once they mark it
+                // handled, every later stage is skipped.
+                e.Handled = eventBeforeKeyDown.Handled;
+            }
+
+            if (e.Handled == false)
+            {
+                // These flags test for a modifier being present, so other modifiers may also be
+                // held. The Keyboard.Modifiers checks further down test for exact equality.
+                bool shift = (Keyboard.Modifiers & ModifierKeys.Shift) != 0;
+                bool alt = (Keyboard.Modifiers & ModifierKeys.Alt) != 0;
+                bool control = (Keyboard.Modifiers & ModifierKeys.Control) != 0;
+
+                if (shift && alt && control)
+                {
+                    Key key = e.Key;
+                    if (key == Key.D)
+                    {
+                        await await this.Dispatcher.InvokeAsync(() => this.UpdateViewAsync());
+                        e.Handled = true;
+                    }
+                    else if (key == Key.S)
+                    {
+                        // These branches leave the Control checks below still running. In design
+                        // mode, Shift+Alt+Ctrl+S therefore runs InitializeAsync2 and then
+                        // SaveDesign as well.
+                        await await this.Dispatcher.InvokeAsync(() => this.InitializeAsync2());
+                        e.Handled = true;
+                    }
+                }
+
+                if (control && e.Key == Key.V && this.DesignMode)
+                {
+                    await await this.Dispatcher.InvokeAsync(() => this.SaveChangesAsync());
+                    e.Handled = true;
+                }
+
+                if (control && e.Key == Key.L && this.DesignMode)
+                {
+                    this.LockSelectedControls();
+                    e.Handled = true;
+                }
+
+                if (control && e.Key == Key.C && this.DesignMode)
+                {
+                    this.CopySelectedControls();
+                    e.Handled = true;
+                }
+
+                if (control && e.Key == Key.S && this.DesignMode)
+                {
+                    this.SaveDesign(this.SelectedDesignName);
+                    e.Handled = true;
+                }
+
+                if (e.Handled == false)
+                {
+                    // Only plain Ctrl pages through records. Ctrl combined with Shift or Alt falls
+                    // through to the focus handling below.
+                    if (Keyboard.Modifiers == ModifierKeys.Control)
+                    {
+                        // This is null when focus is not on a VelrinexControlField, and
+                        // MoveRecordAsync receives it as is.
+                        VelrinexControlField? controlField = FocusManager.GetFocusedElement(this) as VelrinexControlField;
+                        Key key = e.Key;
+                        if (key == Key.PageUp)
+                        {
+                            await this.MoveRecordAsync(false, e, controlField);
+                        }
+                        else if (key == Key.PageDown)
+                        {
+                            await this.MoveRecordAsync(true, e, controlField);
+                        }
+                    }
+                    else if (Keyboard.Modifiers == ModifierKeys.None)
+                    {
+                        Key key = e.Key;
+                        if (key == Key.Escape)
+                        {
+                            if (this.EditorHost != null)
+                            {
+                                this.EditorHost.CloseEditor(true);
+                            }
+                            await this.CancelEditAsync(this.DesignMode);
+                            e.Handled = true;
+                        }
+                        else if (key == Key.PageUp)
+                        {
+                            if (FocusManager.GetFocusedElement(this) is VelrinexControlField)
+                            {
+                                // PageUp and PageDown scroll five lines, and only while a field
+                                // has focus. Otherwise the key passes on to the focused control.
+                                for (int j = 0; j < 5; j++)
+                                {
+                                    this.ScrollLineUp();
+                                }
+                                e.Handled = true;
+                            }
+                        }
+                        else if (key == Key.PageDown)
+                        {
+                            if (FocusManager.GetFocusedElement(this) is VelrinexControlField)
+                            {
+                                for (int k = 0; k < 5; k++)
+                                {
+                                    this.ScrollLineDown();
+                                }
+                                e.Handled = true;
+                            }
+                        }
+                        else if (key == Key.Delete)
+                        {
+                            // Outside layout customization, Delete is left for the focused control
+                            // and the after-key plugins.
+                            if (this.layoutControl.IsCustomization)
+                            {
+                                if (this.layoutControl.HasSelectedItems())
+                                {
+                                    this.DeleteSelectedControls();
+                                    e.Handled = true;
+                                }
+                                else
+                                {
+                                    // This returns early, so a Delete in customization with
+                                    // nothing selected never reaches the after-key plugins.
+                                    return;
+                                }
+                            }
+                        }
+                    }
+                }
+
+                if (e.Handled == false)
+                {
+                    // This is reached only when nothing above handled the key. Enter and arrow
+                    // keys on a tab header move focus into the form's controls.
+                    if (Keyboard.FocusedElement is DXTabItem)
+                    {
+                        if (Keyboard.Modifiers == ModifierKeys.None)
+                        {
+                            Key key = e.Key;
+                            if (key == Key.Enter || key == Key.Down)
+                            {
+                                this.FocusNextControl(false);
+                                e.Handled = true;
+                            }
+                            else if (key == Key.Up)
+                            {
+                                this.FocusPreviousControl();
+                                e.Handled = true;
+                            }
+                            else if (key == Key.Insert)
+                            {
+                                var grid = this.DetailGrid;
+                                if (grid != null)
+                                {
+                                    // The grid is captured once, so a later change to DetailGrid
+                                    // does not affect the refresh in progress.
+                                    await await this.Dispatcher.InvokeAsync(() => grid.RefreshDataAsync());
+                                    e.Handled = true;
+                                }
+                            }
+                        }
+                        else if (Keyboard.Modifiers == ModifierKeys.Shift && e.Key == Key.Enter)
+                        {
+                            this.FocusPreviousControl();
+                            e.Handled = true;
+                        }
+                    }
+                    else if (Keyboard.FocusedElement is Button)
+                    {
+                        if (Keyboard.Modifiers == ModifierKeys.None)
+                        {
+                            Key key = e.Key;
+                            // On a button, Tab and Down move to the next control and Shift+Tab
+                            // moves back, so this form's own order replaces WPF's tab order.
+                            if (key == Key.Tab || key == Key.Down)
+                            {
+                                this.FocusNextControl(false);
+                                e.Handled = true;
+                            }
+                            else if (key == Key.Up)
+                            {
+                                this.FocusPreviousControl();
+                                e.Handled = true;
+                            }
+                        }
+                        else if (Keyboard.Modifiers == ModifierKeys.Shift && e.Key == Key.Tab)
+                        {
+                            this.FocusPreviousControl();
+                            e.Handled = true;
+                        }
+                    }
+                }
+            }
+
+            // The after-key plugins see only keys that neither the before-key plugins nor the form
+            // handled.
+            if (e.Handled == false)
+            {
+                EventAfterKeyDown eventAfterKeyDown = new EventAfterKeyDown(this, e);
+                await this.LinkedToComponent.Plugins.RaiseKeyEventAsync(this, eventAfterKeyDown, AfterKeyDownActionName);
+            }
+        }
+        catch (Exception ex)
+        {
+            Velrinex.Client.Windows.Basics.ClientMethods.ShowException(this, ex, null, true, global::Common.Logging.LogLevel.Error, "Problem mit den Delegates");
+        }
+    }
+
+        public async Task<VelrinexControlField> CreateFieldControl(cField field)
+        {
+            // The name is reserved before any await, yet nothing registers it here. Two calls made
+            // before either control is named can get the same name.
+            string fieldControlName = GetNewFieldControlName(field);
+            VelrinexObjectView objectView = (VelrinexObjectView)CreateObjectView(field.RelatedTypeOfThisField.Value);
+            objectView.ParentDbObject = ParentDbObject;
+            objectView.ParentFieldCondition = ParentFieldCondition;
+            if (!string.IsNullOrEmpty(ObjectViewStyleName))
+            {
+                objectView.ObjectViewStyleName = ObjectViewStyleName;
+            }
+
+            objectView.AllowLike = AllowLike;
+            objectView.SetShrinkWithShell(new GroupingParameter()
+            {
+                PropertyName = nameof(cAssociation.ChildStyle),
+                Value = EnumAssociationChildStyle.Plus
+            }, false);
+            objectView.ToolBarMode = ToolBarMode.OneTableOneForm;
+
+            VelrinexControlField fieldContainer = new VelrinexControlField(field.Name, fieldControlName);
+            fieldContainer.Content2 = objectView;
+            fieldContainer.ObjectView = objectView;
+            AddExtensionSupportTo(fieldContainer);
+            // The XAML-defined requests finish before Field is set on the container.
+            await objectView.ExecuteDatabaseRequestsDefinedInXaml();
+            fieldContainer.Field = field;
+
+            // Fields listed in FieldsWithLabel get their own label elsewhere, so the container's
+            // caption is hidden and cleared.
+            if (this.FieldsWithLabel.Contains(field.Name))
+            {
+                fieldContainer.ShowCaptionLabel = false;
+                fieldContainer.Caption = null;
+            }
+
+            Client.Windows.Helpers.LayoutControlHelpers.Add(fieldContainer, fieldContainer.ContentPanel);
+
+            return fieldContainer;
+        }
+
+
+        /// <summary>
+        /// Defaults the save default design setting.
+        /// </summary>
+        /// <param name="useCurrentSettings">if set to <c>true</c> [use current settings].</param>
+        /// <param name="useLastSavedDesign">if set to <c>true</c> [use last saved design].</param>
+        public void SaveDefaultDesignSetting(bool useCurrentSettings = false, bool useLastSavedDesign = false)
+        {
+            // Start from the stored caption. A non-empty last saved design takes priority;
+            // otherwise, unless useCurrentSettings is set, the live layout is serialized.
+            string designXml = this.caption;
+            if (useLastSavedDesign && this.lastSavedDesign != string.Empty)
+            {
+                designXml = this.lastSavedDesign;
+            }
+            else if (!useCurrentSettings)
+            {
+                designXml = this.GetLayoutAsXML(true, true);
+            }
+
+            WriteDefaultDesignToCas(this.GetProperties().DefaultDesignCategoryCaId, this.GetProperties().DefaultDesignSettingCaId, true, true, GeneralConstants.HH(), designXml, string.Empty);
+
+            // The stored caption is replaced only when it was not the source, so with
+            // useCurrentSettings it stays as it was.
+            if (!useCurrentSettings)
+            {
+                this.caption = designXml;
+            }
+
+            // Tool buttons are saved after the layout write, using a snapshot list of the ribbon's
+            // current buttons.
+            this.DesignRibbon.SaveToolButtons(this.DesignRibbon.ViewModel.ToolButtons.ToList<ToolButtonViewModel>());
+        }
+
+
+        private void UpdateBreadCrumb()
+        {
+            string LabelName = BreadCrumb.LabelText;
+
+            TagViewModel tag = BreadCrumb.BreadCrumb.LastTag;
+
+            if (tag != null)
+            {
+                BreadCrumb.BreadCrumb.Items.Remove(tag);
+
+                tag.Content = LabelName;
+
+                BreadCrumb.BreadCrumb.Items.Add(tag);
+            }
+        }
+
+    public async Task RefreshDataAfterSetFieldValue()
+    {
+        if (currentContent is not VelrinexControlField mcf) return;
+        // Nothing happens unless a field control is active; every relation configured for
+        // auto-refresh on that field's key is refreshed one after another.
+        ConcurrentBag<RefreshParentConfiguration> config = new(await cDatabase.GetCurrentRelationsForAutoRefresh(mcf.MemberStorageForControl.Key).ConfigureAwait(false));
+        foreach (var i in config)
+            await RefreshAfterValueChanging($"Updating {i} due to changing {mcf.MemberStorageForControl.Key}.", i).ConfigureAwait(false);
+    }
+
+
+	/// <summary>
+	/// When b is true the PNofifyOnChangeds set is applied, otherwise PSetProperties, in list
+	/// order.
+	/// </summary>
+	private void DisableAllControlFields(VelrinexControlField a, bool b)
+	{
+		if (b)
+		{
+			foreach (VelrinexControlField.CSetProperty pNofifyOnChanged in a.PNofifyOnChangeds)
+			{
+				a.SetProperty(pNofifyOnChanged);
+			}
+		}
+		else
+		{
+			foreach (VelrinexControlField.CSetProperty item in a.PSetProperties)
+			{
+				a.SetProperty(item);
+			}
+		}
+	}
+
+	private async Task RefreshEditInternal()
+	{
+		await EditInternal(myControl, removeEditFlag: false);
+		await ApplyUserSettings(ActiveGUID, LoadUserSettings(), myControl);
+	}
+
+
+        private async Task LoadAndAddPage(object sender)
+        {
+            // Throws if the sender is not a ListBox or its selected item is not a string/object
+            // pair.
+            KeyValuePair<string, object> page = (KeyValuePair<string, object>)((ListBox)sender).SelectedItem;
+
+            var control = this.PreLoadFolder((cChildDatabaseObject)page.Value);
+
+            // The control is marked loaded before it is added to the view, and the page list is
+            // refreshed only after the add.
+            await this.SetIsLoaded((Control)control, true);
+
+            this.AddPage((UIElement)control);
+            this.UpdatePages();
+        }
+
+    private Tuple<bool, string> ShowTextInputDialog()
+    {
+        var input = new WindowTextInput(string.Empty, Texts.GetText(EnumTexts.ActionPasswordInput), string.Empty, Visibility.Collapsed, null, false);
+        input.Title = Texts.GetText(EnumTexts.ActionPasswordInputTitle);
+
+        // An empty entry is rejected and the dialog stays open with a hint.
+        input.ValidationCriteria = text => text.Length > 0;
+        input.ValidationFailed = () => input.InfoMessage(Texts.GetText(EnumTexts.InputEmpty));
+
+        if (input.ShowDialog() == true)
+            return new Tuple<bool, string>(true, input.InputText);
+
+        // On cancel the result is false with empty text.
+        return new Tuple<bool, string>(false, string.Empty);
+    }
+
+        public void SetSelectedControls(VelrinexDetailViewEx edv,
+            DevExpress.Xpf.LayoutControl.LayoutControl lcDetail)
+        {
+            // Clears first so a selection that no longer exists, or a null controller, leaves the
+            // list empty rather than stale.
+            Clear();
+
+            var controller =
+                lcDetail
+                    .Controller;
+
+            var selectedElements =
+                controller?
+                    .CustomizationController?
+                    .SelectedElements;
+
+            // Either the controller or its customization controller may be missing outside
+            // customization mode; bail out before dereferencing them below.
+            if (selectedElements == null)
+            {
+                return;
+            }
+
+            // Only field controls are tracked; other selected layout items such as groups are
+            // ignored.
+            foreach (var i in
+                     lcDetail.Controller.CustomizationController.SelectedElements
+                    .OfType<VelrinexControlField>())
+            {
+                edv.SetControlSelected(i);
+                Add(i);
+            }
+        }
+
+
+    private async Task SwitchControlHashcodeAsync(VelrinexControlField controlField)
+    {
+        try
+        {
+            Switch_ControlHashcode_on_ControlField(controlField);
+        }
+        catch (Exception exception)
+        {
+            // Errors are logged and swallowed so the caller's task never faults.
+            Log.ExceptionF(this, Log.CallerInfo(), exception.Message);
+        }
+    }
+
+
+        private void ConfigureFormDesigner(FrameworkElement uiElement)
+        {
+            var iFormBase = uiElement as IFormDesignerControl;
+            // Default designer properties are added only when the control has none, so existing
+            // designer settings are never overwritten.
+            if (iFormBase != null && iFormBase.DesignerProperties.Count == 0)
+            {
+                iFormBase.DesignerProperties.Add(new FormDesignerControlProperty("DesignerProperty", "DesignerValue"));
+                iFormBase.ApplyDesignerProperties();
+            }
+        }
+
+
+        public async Task ValidateActiveControl()
+        {
+            MainView.Validate();
+            // With no result rows (a null container makes the check false) the active row is
+            // re-activated so the user lands back on it.
+            if (GoBackJumpToTheRow && ActivePageContainer?.TotalResultRowCount <= 0)
+            {
+                ActivePageContainer.ActiveRowObject?.Activate();
+            }
+        }
+
     }
 }

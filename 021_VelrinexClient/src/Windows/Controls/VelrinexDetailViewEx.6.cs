@@ -97,21 +97,6 @@ namespace Velrinex.Client.Windows.Controls {
     }
 
     /// <summary>
-    /// Always returns false.
-    /// </summary>
-    private async Task<bool> CanCloseAsync()
-    {
-      MessageBoxHandler.ShowMessage(base.Window, "hier das alte Bild " + GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.ImageSmallBase64);
-      MessageBoxHandler.ShowMessage(base.Window, "noch unverändertes JSON: \n" + GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.DataItemObject.GetObject().ToString());
-      GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.ImageSmallBase64 = "#ffeeaa";
-      GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.DataItemObject = HelperStatics.StringToJson("{\"key\": \"value\"}");
-      MessageBoxHandler.ShowMessage(base.Window, "neues JSON: \n" + GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.DataItemObject.GetObject().ToString());
-      MessageBoxHandler.ShowMessage(base.Window, "neues Bild " + GlobalDataInstance.Instance.CurrentSelectedListResultItemBinding.ImageSmallBase64);
-      var result = false;
-      return result;
-    }
-
-    /// <summary>
     /// Joins prefix, the "%l%" marker and suffix, then trims outer whitespace. For example, prefix
     /// "a " and suffix " b" give "a %l% b". The fallback is returned only when the trimmed text
     /// equals the empty string.

@@ -57,28 +57,6 @@ public partial class VelrinexDetailViewEx : IDatabaseObjectContainer, IDesktopUs
 		return false;
 	}
 
-	/// <summary>
-	/// When b is true the PNofifyOnChangeds set is applied, otherwise PSetProperties, in list
-	/// order.
-	/// </summary>
-	private void DisableAllControlFields(VelrinexControlField a, bool b)
-	{
-		if (b)
-		{
-			foreach (VelrinexControlField.CSetProperty pNofifyOnChanged in a.PNofifyOnChangeds)
-			{
-				a.SetProperty(pNofifyOnChanged);
-			}
-		}
-		else
-		{
-			foreach (VelrinexControlField.CSetProperty item in a.PSetProperties)
-			{
-				a.SetProperty(item);
-			}
-		}
-	}
-
 	public async Task<string> Show(string activeGuid)
 	{
 		return await Show(activeGuid, null, updateActiveControls: false);
@@ -105,12 +83,6 @@ public partial class VelrinexDetailViewEx : IDatabaseObjectContainer, IDesktopUs
 	public void Reset()
 	{
 		lastRecordId = null;
-	}
-
-	private async Task RefreshEditInternal()
-	{
-		await EditInternal(myControl, removeEditFlag: false);
-		await ApplyUserSettings(ActiveGUID, LoadUserSettings(), myControl);
 	}
 
 	private async Task EditInternal(System.Windows.Controls.Control myControl)

@@ -180,19 +180,6 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         field.IsTabStop = true;
     }
 
-    private async Task SwitchControlHashcodeAsync(VelrinexControlField controlField)
-    {
-        try
-        {
-            Switch_ControlHashcode_on_ControlField(controlField);
-        }
-        catch (Exception exception)
-        {
-            // Errors are logged and swallowed so the caller's task never faults.
-            Log.ExceptionF(this, Log.CallerInfo(), exception.Message);
-        }
-    }
-
     private void UpdateControlVisibility(Control control)
     {
         // In layout customization every button is shown, whatever its enabled state.

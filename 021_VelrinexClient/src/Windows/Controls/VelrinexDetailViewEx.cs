@@ -109,39 +109,6 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// Defaults the save default design setting.
-        /// </summary>
-        /// <param name="useCurrentSettings">if set to <c>true</c> [use current settings].</param>
-        /// <param name="useLastSavedDesign">if set to <c>true</c> [use last saved design].</param>
-        public void SaveDefaultDesignSetting(bool useCurrentSettings = false, bool useLastSavedDesign = false)
-        {
-            // Start from the stored caption. A non-empty last saved design takes priority;
-            // otherwise, unless useCurrentSettings is set, the live layout is serialized.
-            string designXml = this.caption;
-            if (useLastSavedDesign && this.lastSavedDesign != string.Empty)
-            {
-                designXml = this.lastSavedDesign;
-            }
-            else if (!useCurrentSettings)
-            {
-                designXml = this.GetLayoutAsXML(true, true);
-            }
-
-            WriteDefaultDesignToCas(this.GetProperties().DefaultDesignCategoryCaId, this.GetProperties().DefaultDesignSettingCaId, true, true, GeneralConstants.HH(), designXml, string.Empty);
-
-            // The stored caption is replaced only when it was not the source, so with
-            // useCurrentSettings it stays as it was.
-            if (!useCurrentSettings)
-            {
-                this.caption = designXml;
-            }
-
-            // Tool buttons are saved after the layout write, using a snapshot list of the ribbon's
-            // current buttons.
-            this.DesignRibbon.SaveToolButtons(this.DesignRibbon.ViewModel.ToolButtons.ToList<ToolButtonViewModel>());
-        }
-
-        /// <summary>
         /// Sets the BBI image with the default brush.
         /// </summary>
         /// <param name="bbi">The BBI.</param>
