@@ -445,6 +445,45 @@ namespace Velrinex.Client.Windows.Controls
         {
             SetActiveGuid(e.NewValue);
         }
+
+        #region Members the desktop calls
+
+        /// <summary>
+        /// Whether the shown record has changes that are not saved yet.
+        /// </summary>
+        public bool IsDirty => isDirty;
+
+        /// <summary>
+        /// Sets or clears the changed state of the shown row; the desktop clears it once it has
+        /// reselected the row in the parent grid.
+        /// </summary>
+        public void SetRowChanged(bool changed)
+        {
+            isDirty = changed;
+        }
+
+        /// <summary>
+        /// The key by which a grid reselects the shown row: the active record's GUID.
+        /// </summary>
+        public string RowTag => ActiveGUID;
+
+        /// <summary>
+        /// Marks the view as shown inside another control rather than on its own desktop tab.
+        /// </summary>
+        public void SetEmbedded(bool embedded)
+        {
+            IsEmbedded = embedded;
+        }
+
+        /// <summary>
+        /// Gives the keyboard focus to the view (its active field, else the layout).
+        /// </summary>
+        public void GiveFocus()
+        {
+            Focus();
+        }
+
+        #endregion
     }
 
     /// <summary>
