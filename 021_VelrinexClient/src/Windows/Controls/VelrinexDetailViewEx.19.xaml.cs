@@ -200,11 +200,11 @@ namespace Velrinex.Client.Windows.Controls
             var retVal = await FetchObjectDataTableAsync(connector, objectName, guid);
             // An empty result gives "" rather than null, so callers have to test for an empty
             // string, not for null.
-            if (retVal.Count <= 0) return "";
+            if (retVal.RowCount <= 0) return "";
             // The first row's CustomDesign column is cast straight to a byte array. A DBNull or
             // any other column type throws here, and this method has no catch block, so the
             // exception reaches the awaiting caller.
-            var bytes = (byte[])retVal[0]["CustomDesign"];
+            var bytes = (byte[])retVal.Rows[0]["CustomDesign"];
             
             // The stored design is read as UTF-8 text. Bytes that are not valid UTF-8 become
             // replacement characters instead of raising an error.
@@ -221,8 +221,8 @@ namespace Velrinex.Client.Windows.Controls
             try
             {
                 var retVal = await FetchObjectDataTableAsync(connector, objectName, guid);
-                if (retVal.Count <= 0) return new SettingObjectModel();
-                var bytes = (byte[])retVal[0]["CustomDesign"];
+                if (retVal.RowCount <= 0) return new SettingObjectModel();
+                var bytes = (byte[])retVal.Rows[0]["CustomDesign"];
                 var myString = Encoding.UTF8.GetString(bytes);
                 var settings = JsonHelper.aaaZJSui74Rvfys8L6d<SettingObjectModel>(myString);
                 // The deserializer may return null, for example for JSON text "null", and that
@@ -253,10 +253,10 @@ namespace Velrinex.Client.Windows.Controls
 
                 var retVal =
                     await connector.ExecuteAsync("LoadDesignOfDetailGridByGuid.sql", parameters);
-                if (retVal.Count <= 0) return new SettingObjectModel();
+                if (retVal.RowCount <= 0) return new SettingObjectModel();
 
 
-                var bytes = (byte[])retVal[0]["CustomDesign"];
+                var bytes = (byte[])retVal.Rows[0]["CustomDesign"];
 
                 var myString = Encoding.UTF8.GetString(bytes);
                 var settings = uH4wekZsFTuAbJpKDJSD.anLZAN2gR<SettingObjectModel>(myString);
@@ -276,8 +276,8 @@ namespace Velrinex.Client.Windows.Controls
         public static async Task<string> LoadDesignFromDatabaseAsync(IServerConnector connector, string objectName, string guid)
         {
             var retVal = await FetchObjectDataTableAsync(connector, objectName, guid);
-            if (retVal.Count <= 0) return "";
-            var bytes = (byte[])retVal[0]["CustomDesign"];
+            if (retVal.RowCount <= 0) return "";
+            var bytes = (byte[])retVal.Rows[0]["CustomDesign"];
             
             var myString = Encoding.UTF8.GetString(bytes);
             return myString;
@@ -290,8 +290,8 @@ namespace Velrinex.Client.Windows.Controls
         public static async Task<SettingObjectModel> LoadDesignSettingObjectFromDatabaseAsync(IServerConnector connector, string objectName, string guid)
         {
             var retVal = await FetchObjectDataTableAsync(connector, objectName, guid);
-            if (retVal.Count <= 0) return new SettingObjectModel();
-            var bytes = (byte[])retVal[0]["CustomDesign"];
+            if (retVal.RowCount <= 0) return new SettingObjectModel();
+            var bytes = (byte[])retVal.Rows[0]["CustomDesign"];
             
             var myString = Encoding.UTF8.GetString(bytes);
             var settings = JsonHelper.aaaZJSui74Rvfys8L6d<SettingObjectModel>(myString);
@@ -311,8 +311,8 @@ namespace Velrinex.Client.Windows.Controls
             try
             {
                 var retVal = await FetchObjectDataTableAsync(connector, objectName, string.Empty, typeName:"DetailView4");
-                if (retVal.Count <= 0) return new SettingObjectModel();
-                var bytes = (byte[])retVal[0]["CustomDesign"];
+                if (retVal.RowCount <= 0) return new SettingObjectModel();
+                var bytes = (byte[])retVal.Rows[0]["CustomDesign"];
                 var myString = Encoding.UTF8.GetString(bytes);
                 var settings = JsonHelper.aaaZJSui74Rvfys8L6d<SettingObjectModel>(myString);
                 return settings ?? new SettingObjectModel();

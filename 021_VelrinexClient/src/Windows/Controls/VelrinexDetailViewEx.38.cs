@@ -1217,5 +1217,55 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
+
+    private void SelectionBoxButton_Click(object sender, RoutedEventArgs e)
+    {
+        // wenn zufällig das kleine Icon für "Liste ohne Spalten" im Filter bestätigt (=Enter) wird
+        // kommt hierher ein Objekt vom Type VelrinexControlField vorbei.
+        // dies ist hier NICHT gewünscht!
+        // daher der filter auf SelectionBoxAdorner
+        if (sender is not SelectionBoxAdorner selectionBoxAdorner)
+            return;
+
+        // Suche den Button im Ausgangscontrol
+        var button = (System.Windows.Controls.Button)e.OriginalSource;
+        this.ClickButton(selectionBoxAdorner.SelectionBox, button.Tag, false);
+    }
+
+        /// <summary>
+        /// Adds one tool button at the end of StackPanelButtons; its right-click menu holds one
+        /// item that collapses the visible tool button control.
+        /// </summary>
+        private void AddToolButton(string contextMenuActionUserHtmlPage, string header, FrameworkElement appendToControl)
+        {
+            var html = contextMenuActionUserHtmlPage;
+
+            ContextMenu menu = new ContextMenu();
+            var menuItem = new MenuItem();
+            menuItem.Header = "action: " + header;
+
+            var menubutton = new VelrinexButton();
+            menubutton.Margin = new Thickness(2);
+            menubutton.Foreground = (Brush)new BrushConverter().ConvertFromString("#000000");
+            menubutton.HelpText = html;
+            AccessText textBlock = new AccessText();
+            textBlock.Text = header;
+            menubutton.Content = textBlock;
+
+            menubutton.ToolTip = contextMenuActionUserHtmlPage;
+            // Width 30 is fixed; MaxWidth 130 only caps it if Width is later cleared.
+            menubutton.Width = 30;
+            menubutton.MaxWidth = 130;
+            menubutton.Padding = new Thickness(0);
+
+            menubutton.Click += Button_Click;
+            StackPanelButtons.Children.Add(menubutton);
+
+            menuItem.ToolTip = menubutton.ToolTip;
+            menuItem.Click += new RoutedEventHandler(OnMenuItemClicked);
+            menu.Items.Add(menuItem);
+            menubutton.ContextMenu = menu;
+        }
+
     }
 }

@@ -200,17 +200,4 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         }
     }
 
-    private void SelectionBoxButton_Click(object sender, RoutedEventArgs e)
-    {
-        // wenn zufällig das kleine Icon für "Liste ohne Spalten" im Filter bestätigt (=Enter) wird
-        // kommt hierher ein Objekt vom Type VelrinexControlField vorbei.
-        // dies ist hier NICHT gewünscht!
-        // daher der filter auf SelectionBoxAdorner
-        if (sender is not SelectionBoxAdorner selectionBoxAdorner)
-            return;
-
-        // Suche den Button im Ausgangscontrol
-        var button = (System.Windows.Controls.Button)e.OriginalSource;
-        this.ClickButton(selectionBoxAdorner.SelectionBox, button.Tag, false);
-    }
 }
