@@ -128,52 +128,6 @@ namespace Velrinex.Client.Windows.Controls
             );
         }
 
-        private void ImportFile()
-        {
-            OpenFileDialog openFileDialog = new OpenFileDialog();
-            openFileDialog.Title = openFileDialog.DefaultExt = "Bitte Datei wählen";
-            openFileDialog.Filter = Properties.Resources.FileFilter;
-            openFileDialog.FileOk += InsertFileDlg_FileOk;
-            openFileDialog.ShowDialog();
-        }
-
-        private async void InsertFileDlg_FileOk(object sender, CancelEventArgs e)
-        {
-            string fileName = (sender as OpenFileDialog).FileName;
-            await InsertFileIntoTextentry(fileName);
-        }
-
-        private void ExportFile()
-        {
-            SaveFileDialog saveFileDialog = new SaveFileDialog();
-            saveFileDialog.Title = Properties.Resources.SaveFileTitle;
-            saveFileDialog.FileName = Path.Combine(ExportDirectory, ConnectorDataTable.ObjectName) + "Bitte Datei wählen";
-            saveFileDialog.DefaultExt = "Bitte Datei wählen";
-            saveFileDialog.Filter = Properties.Resources.FileFilter;
-            saveFileDialog.FileOk += SaveFileDlg_FileOk;
-            saveFileDialog.ShowDialog();
-        }
-
-        private void SaveFileDlg_FileOk(object sender, CancelEventArgs e)
-        {
-            try
-            {
-                string fileName = (sender as SaveFileDialog)?.FileName;
-                if (fileName != null && fileName.Length > 0)
-                {
-                    var textStream = GetTextEntryAsText(false, true);
-                    StreamWriter fs = new StreamWriter(fileName);
-                    fs.Write(textStream);
-                    fs.Close();
-                }
-            }
-            catch (Exception exc)
-            {
-                UIHelper.HandleException(this, exc, "Textdatei konnte NICHT gespeichert werden!");
-                VelrinexMessageBox.Show(Properties.Resources.ErrorWhenSaving + exc.Message, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
-            }
-        }
-
         private void ShowInfo()
         {
             File.PrintFile("Textdatei", GetTextEntryAsText(false, false));
