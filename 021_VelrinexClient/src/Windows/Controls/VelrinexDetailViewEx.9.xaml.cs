@@ -180,19 +180,6 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         field.IsTabStop = true;
     }
 
-    private async Task SwitchControlHashcodeAsync(VelrinexControlField controlField)
-    {
-        try
-        {
-            Switch_ControlHashcode_on_ControlField(controlField);
-        }
-        catch (Exception exception)
-        {
-            // Errors are logged and swallowed so the caller's task never faults.
-            Log.ExceptionF(this, Log.CallerInfo(), exception.Message);
-        }
-    }
-
     private void UpdateControlVisibility(Control control)
     {
         // In layout customization every button is shown, whatever its enabled state.
@@ -213,17 +200,4 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         }
     }
 
-    private void SelectionBoxButton_Click(object sender, RoutedEventArgs e)
-    {
-        // wenn zufällig das kleine Icon für "Liste ohne Spalten" im Filter bestätigt (=Enter) wird
-        // kommt hierher ein Objekt vom Type VelrinexControlField vorbei.
-        // dies ist hier NICHT gewünscht!
-        // daher der filter auf SelectionBoxAdorner
-        if (sender is not SelectionBoxAdorner selectionBoxAdorner)
-            return;
-
-        // Suche den Button im Ausgangscontrol
-        var button = (System.Windows.Controls.Button)e.OriginalSource;
-        this.ClickButton(selectionBoxAdorner.SelectionBox, button.Tag, false);
-    }
 }
