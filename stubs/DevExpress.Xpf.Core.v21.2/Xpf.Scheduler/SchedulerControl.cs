@@ -25,6 +25,8 @@ namespace DevExpress.Xpf.Scheduler
 
         public SchedulerViewBase ActiveView { get; }
 
+        public SchedulerGroupType GroupType { get; set; }
+
         public event AppointmentDragEventHandler StartAppointmentDrag;
 
         public event AppointmentViewInfoCustomizingEventHandler AppointmentViewInfoCustomizing;

@@ -170,6 +170,35 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 		{
 		}
 
+		/// <summary>
+		/// A changed appointment writes its start, end and resource back to the stored record
+		/// (AppointmentModel.Edit); an appointment without Id (not stored yet) writes nothing.
+		/// </summary>
+		internal async Task SaveAppointment(Appointment appointment)
+		{
+			await CreateAppointmentModel(appointment).Edit(this.Connector);
+		}
+
+		/// <summary>
+		/// A dragged appointment keeps its record; the new start, end and resource are written to
+		/// it the same way as a change.
+		/// </summary>
+		internal async Task MoveAppointment(Appointment appointment)
+		{
+			await CreateAppointmentModel(appointment).Edit(this.Connector);
+		}
+
+		private static AppointmentModel CreateAppointmentModel(Appointment appointment)
+		{
+			return new AppointmentModel
+			{
+				Id = Convert.ToString(appointment.Id),
+				StartTime = appointment.Start,
+				EndTime = appointment.End,
+				ResourceId = Convert.ToString(appointment.ResourceId)
+			};
+		}
+
 		private async Task InitializeAsync()
 		{
 		}
@@ -184,7 +213,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 			// since that collection is bound to the scheduler.
 			await Task.Run(async () =>
 			{
-				var enumerable = this.SelectedUsers.GetEnumerator();
+				var enumerable = ((System.Collections.IEnumerable)this.SelectedUsers).GetEnumerator();
 				var selectedUsers = new List<object?>();
 				var pendingSelectedUsers = true;
 				// Each selected item is cast to UserViewModel, so any other item type throws here.
@@ -212,7 +241,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 					loadFrom,
 					loadTill);
 
-				VelrinexWindow.CallOnUiThread(
+				this.InvokeIfRequired(
 					() =>
 					{
 						// New appointments are added to whatever is already loaded; reloading the
@@ -222,8 +251,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 						{
 							this.Appointments.Add(appointment);
 						}
-					},
-					this);
+					});
 			});
 		}
 
@@ -330,14 +358,68 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 		{
 			// Users are matched by full name, so two users with the same name both count as
 			// selected.
-			return string.Equals(user.FullName, this.Connector.CurrentUser.FullName);
+			return string.Equals(user.FullName, UserModel.GetActiveUser(this.Connector).Name);
 		}
 
 		private UserViewModel? FindUser(IJsonElement jsonResponse)
 		{
 			// long.Parse throws when user_id is missing or not numeric; the first user whose Id
 			// matches wins, and null is returned when none matches.
-			return this.Users.FirstOrDefault(user => user.Id == long.Parse(s: jsonResponse.GetKeyValue(key: "user_id")));
+			return this.AvailableUsers.FirstOrDefault(user => user.Id == long.Parse(s: jsonResponse.GetStringProperty(name: "user_id")));
+		}
+
+		/// <summary>
+		/// The scheduler the view model drives; null until a view hands it over, and then the
+		/// load window falls back to the widest range (see StartDateChanged).
+		/// </summary>
+		internal global::DevExpress.Xpf.Scheduler.SchedulerControl? SchedulerControl { get; set; }
+
+		private static void OnViewModelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			if (d is CalendarViewModel viewModel)
+			{
+				viewModel.ConnectorChanged();
+			}
+		}
+
+		private static async void OnStatusChangedAsync(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			if (d is CalendarViewModel viewModel)
+			{
+				await viewModel.StartDateChanged();
+			}
+		}
+
+		private static async void OnSelectionChangedAsync(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			if (d is CalendarViewModel viewModel)
+			{
+				await viewModel.SelectedGroupingChanged(e);
+			}
+		}
+
+		private static async void OnDataChangedAsync(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			if (d is CalendarViewModel viewModel)
+			{
+				await viewModel.VisibleResourcesChanged(e);
+			}
+		}
+
+		private static async void SelectedUsersChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			if (d is CalendarViewModel viewModel)
+			{
+				await viewModel.SelectedUsersChanged(e);
+			}
+		}
+
+		private static async void SelectedViewChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			if (d is CalendarViewModel viewModel)
+			{
+				await viewModel.SelectedViewChanged(e);
+			}
 		}
 	}
 }

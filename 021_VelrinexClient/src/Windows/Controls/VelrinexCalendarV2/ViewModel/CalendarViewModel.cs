@@ -51,9 +51,9 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
             SelectedAppointments = new ObservableCollection<DevExpress.XtraScheduler.Appointment>();
             DaySettings = new DaySettingsViewModel();
             WorkWeekSettings = new WorkWeekSettingsViewModel();
-            AvailableGroupings = EntryPoint.EP_GetGroupings();
+            AvailableGroupings = GroupWrapper.GetAvailableGroups();
             SelectedGrouping = new GroupWrapper();
-            AvailableViews = EntryPoint.EP_GetViews().ToList();
+            AvailableViews = ViewWrapper.GetAvailableViews().ToList();
 
             // View and ParentView must be non-null by this point, or these subscriptions throw
             // inside the constructor.
