@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Extensions;
 using Velrinex.Client.Windows.Controls.ChangeClientSettings.ViewModels;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
@@ -108,7 +109,7 @@ public partial class ChangeClientSettings : UserControl
                 var excludeFilter = new cFilter();
                 // This collects the ids of clients already assigned to the current application.
                 // They are excluded from the list through a NOT IN condition.
-                var id = ((IEnumerable<IDataRow>)assignedTable.Rows).Select(row => row["clients_id"].ToString()).ToInFilterValue(Connector);
+                var id = ((IEnumerable<IDataRow>)assignedTable.Rows).Select(row => row["clients_id"].ToString()).ToInOperator(Connector);
                 excludeFilter.Comparisons.Add(new cFilterComparison("id", eFieldComparison.NotIn, id));
                 filter.Comparisons.Add(new cFilterComparison(excludeFilter));
             }
@@ -165,7 +166,7 @@ public partial class ChangeClientSettings : UserControl
         if (assignedTable.RowCount > 0)
         {
             var excludeFilter = new cFilter();
-            var id = ((IEnumerable<IDataRow>)assignedTable.Rows).Select(row => row["clients_id"].ToString()).ToInFilterValue(Connector);
+            var id = ((IEnumerable<IDataRow>)assignedTable.Rows).Select(row => row["clients_id"].ToString()).ToInOperator(Connector);
             excludeFilter.Comparisons.Add(new cFilterComparison("id", eFieldComparison.NotIn, id));
             filter.Comparisons.Add(new cFilterComparison(excludeFilter));
         }

@@ -117,6 +117,15 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
             ViewModel.EndDate = e.Interval.End;
         }
 
+        /// <summary>
+        /// Opens the record form for an appointment the calendar hands over itself
+        /// (JournalCalendarHelper.AddNew), as the scheduler's edit form request does.
+        /// </summary>
+        internal void ShowAppointmentForm(object sender, EditAppointmentFormEventArgs e)
+        {
+            SchedulerControlOnEditAppointmentFormShowing(sender, e);
+        }
+
         private async void SchedulerControlOnEditAppointmentFormShowing(object sender,
             EditAppointmentFormEventArgs e)
         {
@@ -127,11 +136,11 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
                 // own dialog next to the record form.
                 e.Cancel = true;
 
-                string caption = Desktop.Connector.GetTranslation(TableName);
+                string caption = Desktop.Connector.GetDatabaseObjectCaptionSingular(TableName);
                 // A new appointment has no Id, so the record form opens with an empty id.
                 string appointmentId = e.Appointment?.Id == null ? string.Empty : e.Appointment.Id.ToString();
 
-                VelrinexDetailViewEx detailViewEx = await Desktop.GetDetailViewAsync(
+                VelrinexDetailViewEx detailViewEx = await Desktop.ShowDetailAsync(
                     new VelrinexObject(TableName, TableName, caption, true, appointmentId), false, false);
 
                 // If the detail view cannot be created, nothing is shown and the built-in form
@@ -149,24 +158,24 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
                     await detailViewEx.Save(false);
 
                     var objectLink = new VelrinexDesktop.EventCreateObjectLink(AttachedObjectName, AttachedRecordGuid, detailViewEx, TableName);
-                    await Connector.SendEvent(this, objectLink, ObjectLinkEventName);
+                    await Connector.DoPluginEvent(this, objectLink, ObjectLinkEventName);
                 }
 
                 // EmptyResourceId.Id marks the "no resource" lane, so it is never written into the
                 // record.
                 if (e.Appointment.ResourceId != null && !Equals(e.Appointment.ResourceId, EmptyResourceId.Id))
-                    await detailViewEx.SetValueAsync(ResourceFieldName, e.Appointment.ResourceId);
+                    await detailViewEx.SetFieldValueAsync(ResourceFieldName, e.Appointment.ResourceId);
 
                 // Existing appointments are reloaded before Start and End are written. Reloading
                 // afterwards would overwrite the times just taken from the scheduler with the
                 // stored ones.
                 if (e.Appointment.Id != null)
-                    detailViewEx.Reload();
+                    await detailViewEx.RefreshAsync();
 
                 // Start and End always come from the scheduler's appointment, so a dragged or
                 // resized range wins over the stored values.
-                await detailViewEx.Row.SetValueAsync(StartFieldName, e.Appointment.Start);
-                await detailViewEx.Row.SetValueAsync(EndFieldName, e.Appointment.End);
+                await detailViewEx.SetFieldValueAsync(StartFieldName, e.Appointment.Start);
+                await detailViewEx.SetFieldValueAsync(EndFieldName, e.Appointment.End);
                 await detailViewEx.ShowAsync(false, true);
             }
             catch (Exception exception)

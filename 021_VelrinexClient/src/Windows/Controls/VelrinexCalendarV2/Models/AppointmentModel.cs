@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Extensions;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Database;
 using Velrinex.Types;
@@ -50,7 +51,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
             var filter = new cFilter();
 
             // Empty or null user ids are dropped before the list is joined into the In comparison.
-            filter.Comparisons.Add(new cFilterComparison("user_id", eFieldComparison.In, userIds.Where(u => !string.IsNullOrEmpty(u)).Join(connector)));
+            filter.Comparisons.Add(new cFilterComparison("user_id", eFieldComparison.In, userIds.Where(u => !string.IsNullOrEmpty(u)).ToInOperator(connector)));
 
             var spanningStartFilter = new cFilter();
 
@@ -128,7 +129,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
             // Unlike GetAppointmentsForUsers, user ids are passed in unfiltered here. Only
             // appointments lying wholly inside the range are loaded, so ones that overlap an edge
             // of the range are left out.
-            filter.Comparisons.Add(new cFilterComparison("user_id", eFieldComparison.In, userIds.Join(connector)));
+            filter.Comparisons.Add(new cFilterComparison("user_id", eFieldComparison.In, userIds.ToInOperator(connector)));
             filter.Comparisons.Add(new cFilterComparison("start_datetime", eFieldComparison.GreaterEqual, startDate));
             filter.Comparisons.Add(new cFilterComparison("end_datetime", eFieldComparison.LessEqual, endDate));
 
@@ -140,8 +141,8 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
             .Select(row => new AppointmentModel
             {
                 Id = row.Field<string>("id"),
-                Private = string.Equals(connector.Session.UserName, row.Field<string>("created_by"), StringComparison.OrdinalIgnoreCase)
-                    || string.Equals(connector.Session.UserName, row.Field<string>("assigned_to"), StringComparison.OrdinalIgnoreCase)
+                Private = string.Equals(connector.LoginData?.Username, row.Field<string>("created_by"), StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(connector.LoginData?.Username, row.Field<string>("assigned_to"), StringComparison.OrdinalIgnoreCase)
                     || row.Field<bool>("private"),
                 StartTime = row.Field<DateTime>("start_datetime"),
                 EndTime = row.Field<DateTime>("end_datetime"),
@@ -172,10 +173,10 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
             var eventBeforeSave = new EventBeforeSaveRecord(table);
 
             // The before-save event runs on the loaded table before the row count is checked, so
-            // handlers can see a table with no rows. Cancel stops the save.
-            await VelrinexDetailViewEx.RaiseEvent(connector, this, eventBeforeSave, "BeforeSaveRecord");
+            // handlers can see a table with no rows. Handled stops the save.
+            await connector.DoPluginEvent(this, eventBeforeSave, "BeforeSaveRecord");
 
-            if (eventBeforeSave.Cancel)
+            if (eventBeforeSave.Handled)
                 return;
 
             if (table.Rows.Count <= 0)
@@ -194,7 +195,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
             // The after-save event is raised only once Save has completed.
             var eventAfterSave = new EventAfterSaveRecord(table);
 
-            await VelrinexDetailViewEx.RaiseEvent(connector, this, eventAfterSave, "AfterSaveRecord");
+            await connector.DoPluginEvent(this, eventAfterSave, "AfterSaveRecord");
         }
 
         /// <summary>
@@ -230,9 +231,9 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
             // the source row before the new one is added.
             var eventBeforeSave = new EventBeforeSaveRecord(table);
 
-            await VelrinexDetailViewEx.RaiseEvent(connector, this, eventBeforeSave, "BeforeSaveRecord");
+            await connector.DoPluginEvent(this, eventBeforeSave, "BeforeSaveRecord");
 
-            if (eventBeforeSave.Cancel)
+            if (eventBeforeSave.Handled)
                 return;
 
             await table.AddNew();
@@ -253,7 +254,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
 
             var eventAfterSave = new EventAfterSaveRecord(table);
 
-            await VelrinexDetailViewEx.RaiseEvent(connector, this, eventAfterSave, "AfterSaveRecord");
+            await connector.DoPluginEvent(this, eventAfterSave, "AfterSaveRecord");
         }
     }
 }

@@ -171,8 +171,8 @@ public partial class HierarchicalObjectManager : UserControl, IPluginObject, IDe
 		// made by a restore. The tree items are cloned so that a later reload of the tree does not
 		// change what this entry restores.
 		var model = new VentureManagementHistoryModel();
-		model.DetailContent = RightSideController;
-		model.RecordItems = CloneExtensions.CloneAll<RecordTreeViewItemViewModel>( HierarchicalTreeView.TreeViewItems ).ToList();
+		model.RightSideControl = RightSideController;
+		model.TreeViewRootItems = CloneExtensions.CloneAll<RecordTreeViewItemViewModel>( HierarchicalTreeView.TreeViewRootItems ).ToList();
 		model.SelectedRecord = HierarchicalTreeView.SelectedRecord;
 		_databaseObjectManagerRefreshHistoryManager.Push( model );
 
@@ -320,11 +320,11 @@ public partial class HierarchicalObjectManager : UserControl, IPluginObject, IDe
 	/// is set last, so that the selection refers to the restored items.
 	/// </summary>
 	void RestoreHistory( VentureManagementHistoryModel history ) {
-		RightSideController = history.DetailContent;
+		RightSideController = history.RightSideControl;
 
-		this.HierarchicalTreeView.TreeViewItems.Clear();
+		this.HierarchicalTreeView.TreeViewRootItems.Clear();
 
-		ObservableCollectionExtensions.AddRange( this.HierarchicalTreeView.TreeViewItems, history.RecordItems );
+		ObservableCollectionExtensions.AddRange( this.HierarchicalTreeView.TreeViewRootItems, history.TreeViewRootItems );
 
 		this.HierarchicalTreeView.SelectedRecord = history.SelectedRecord;
 	}

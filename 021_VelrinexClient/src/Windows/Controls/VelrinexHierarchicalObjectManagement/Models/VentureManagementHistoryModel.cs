@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
+using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Interfaces;
 using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.ViewModels;
 
 namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Models
@@ -40,6 +41,11 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                 }
             }
         }
+
+        /// <summary>
+        /// The tree item selected when the step was saved; a restore selects it again.
+        /// </summary>
+        public ISelectedTreeViewItem SelectedRecord { get; set; }
 
         public string TreeViewSearchText
         {

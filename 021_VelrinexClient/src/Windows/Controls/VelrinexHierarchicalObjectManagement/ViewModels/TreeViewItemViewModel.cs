@@ -11,7 +11,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
     /// Base tree node: expanding it also expands every ancestor, and a lazily loaded node holds one
     /// shared placeholder child until it is first expanded.
     /// </summary>
-    public abstract class TreeViewItemViewModel : ModelBase, ITreeViewItemViewModel
+    public abstract class TreeViewItemViewModel : ModelBase, ITreeViewItemViewModel, ICloneable
     {
         private readonly bool                                      lazyLoadChildren;
         private readonly ObservableCollection<TreeViewItemViewModel> children;
