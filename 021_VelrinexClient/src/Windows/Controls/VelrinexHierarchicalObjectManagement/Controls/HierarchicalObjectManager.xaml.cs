@@ -13,6 +13,7 @@ using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.HistoryManager;
 using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Interfaces;
+using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Extensions;
 using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Models;
 using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.ViewModels;
 using Velrinex.Database;
@@ -83,8 +84,8 @@ public partial class HierarchicalObjectManager : UserControl, IPluginObject, IDe
 		// buttons never call this control twice.
 		if ( e.OldValue is VelrinexDesktop oldValue ) {
 			oldValue.DetailViewOpened -= DesktopOnDetailViewOpened;
-			oldValue.BackButtonClicked -= Back;
-			oldValue.ForwardButtonClicked -= Forward;
+			oldValue.GoBackEmbedded -= Back;
+			oldValue.GoForwardEmbedded -= Forward;
 
 			oldValue.RefreshButtonClicked -= DesktopOnRefreshButtonClicked;
 		}
@@ -96,8 +97,8 @@ public partial class HierarchicalObjectManager : UserControl, IPluginObject, IDe
 		}
 
 		value.DetailViewOpened += DesktopOnDetailViewOpened;
-		value.BackButtonClicked += Back;
-		value.ForwardButtonClicked += Forward;
+		value.GoBackEmbedded += Back;
+		value.GoForwardEmbedded += Forward;
 
 		value.RefreshButtonClicked += DesktopOnRefreshButtonClicked;
 
@@ -214,7 +215,7 @@ public partial class HierarchicalObjectManager : UserControl, IPluginObject, IDe
 		// A detail view opens only when the new selection is a record and differs from the
 		// previous one. Reselecting an equal record does nothing.
 		if ( selectedRecord != null && ( oldRecord == null || !oldRecord.Equals( selectedRecord ) ) ) {
-			RightSideController = await selectedRecord.OpenDetailViewAsync( Connector, Desktop, this, this );
+			RightSideController = await selectedRecord.CreateControl( Connector, Desktop, this, this );
 
 			return;
 		}
@@ -225,7 +226,7 @@ public partial class HierarchicalObjectManager : UserControl, IPluginObject, IDe
 			return;
 		}
 
-		RightSideController = await childObjectModel.OpenGridAsync( Connector, Desktop );
+		RightSideController = await childObjectModel.CreateControl( Connector, Desktop );
 	}
 
 	void DetailViewOnCloseMe( object sender, CloseMeEventArgs closeMeEventArgs ) {
@@ -254,12 +255,12 @@ public partial class HierarchicalObjectManager : UserControl, IPluginObject, IDe
 			return;
 		}
 
-		grid.Reload( true );
+		grid.Refresh( true );
 	}
 
 	async void DetailViewOnAfterRecordSaved( object sender, RoutedEventArgs routedEventArgs ) {
 		try {
-			await HierarchicalTreeView.ReloadAsync();
+			await HierarchicalTreeView.RefreshActualTreeViewItem();
 		} catch ( Exception exception ) {
 			this.LogError( exception, "HierarchicalObjectManager, DetailViewOnAfterRecordSaved" );
 		}
