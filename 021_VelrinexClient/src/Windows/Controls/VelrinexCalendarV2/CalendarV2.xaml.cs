@@ -176,7 +176,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
                 // resized range wins over the stored values.
                 await detailViewEx.SetFieldValueAsync(StartFieldName, e.Appointment.Start);
                 await detailViewEx.SetFieldValueAsync(EndFieldName, e.Appointment.End);
-                await detailViewEx.ShowAsync(false, true);
+                await detailViewEx.ShowData(false, true);
             }
             catch (Exception exception)
             {
