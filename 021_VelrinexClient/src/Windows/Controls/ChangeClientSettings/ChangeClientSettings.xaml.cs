@@ -125,17 +125,17 @@ public partial class ChangeClientSettings : UserControl
             {
                 Clients.Add(new ViewModels.Client()
                 {
-                    Address = ChangeClientSettings.GetClientAdressText(clientRow["name_0"].ToString(), clientRow["name_1"].ToString(), string.Empty, string.Empty, string.Empty),
-                    ClientInfoTag = new ClientInfoTag() { Type = 1.ToString(), Id = clientRow["id"].ToString() },
-                    Id = clientRow["id"].ToString()
+                    Name = ChangeClientSettings.GetClientAdressText(clientRow["name_0"].ToString(), clientRow["name_1"].ToString(), string.Empty, string.Empty, string.Empty),
+                    ClientInfoTag = new ClientInfoTag() { Type = 1, GUID = clientRow["id"].ToString() },
+                    Guid = clientRow["id"].ToString()
                 });
             }
-            // The selection is a new object that carries only an Id, not an instance taken from
-            // Clients, so any matching must be done by Id. When the application has no ClientId
+            // The selection is a new object that carries only a Guid, not an instance taken from
+            // Clients, so any matching must be done by Guid. When the application has no ClientId
             // (null or empty), the code of the connector's current client is used instead.
             SelectedClient = string.IsNullOrEmpty(Connector.Application.ClientId)
-                ? new ViewModels.Client() { Id = Connector.CurrentClient.Code }
-                : new ViewModels.Client() { Id = Connector.Application.ClientId };
+                ? new ViewModels.Client() { Guid = Connector.CurrentClient.Code }
+                : new ViewModels.Client() { Guid = Connector.Application.ClientId };
         }
         catch (Exception)
         {
@@ -181,14 +181,14 @@ public partial class ChangeClientSettings : UserControl
         {
             Clients.Add(new ViewModels.Client()
             {
-                Address = ChangeClientSettings.GetClientAdressText(row["name_0"].ToString(), row["name_1"].ToString(), string.Empty, string.Empty, string.Empty),
-                ClientInfoTag = new ClientInfoTag() { Type = 1.ToString(), Id = row["id"].ToString() },
-                Id = row["id"].ToString()
+                Name = ChangeClientSettings.GetClientAdressText(row["name_0"].ToString(), row["name_1"].ToString(), string.Empty, string.Empty, string.Empty),
+                ClientInfoTag = new ClientInfoTag() { Type = 1, GUID = row["id"].ToString() },
+                Guid = row["id"].ToString()
             });
         }
         SelectedClient = string.IsNullOrEmpty(Connector.Application.ClientId)
-            ? new ViewModels.Client() { Id = Connector.CurrentClient.Code }
-            : new ViewModels.Client() { Id = Connector.Application.ClientId };
+            ? new ViewModels.Client() { Guid = Connector.CurrentClient.Code }
+            : new ViewModels.Client() { Guid = Connector.Application.ClientId };
     }
 
     /// <summary>
@@ -244,7 +244,7 @@ public partial class ChangeClientSettings : UserControl
         // A selection that is not a ViewModels.Client, including null, saves nothing.
         if (client != null)
         {
-            await this.desktop.ChangeClient(client.Id, Connector);
+            await this.desktop.ChangeClient(client.Guid, Connector);
         }
     }
 
