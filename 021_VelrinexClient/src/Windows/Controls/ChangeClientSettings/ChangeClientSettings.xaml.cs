@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Extensions;
 using Velrinex.Client.Windows.Controls.ChangeClientSettings.ViewModels;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
@@ -108,7 +109,7 @@ public partial class ChangeClientSettings : UserControl
                 var excludeFilter = new cFilter();
                 // This collects the ids of clients already assigned to the current application.
                 // They are excluded from the list through a NOT IN condition.
-                var id = ((IEnumerable<IDataRow>)assignedTable.Rows).Select(row => row["clients_id"].ToString()).ToInFilterValue(Connector);
+                var id = ((IEnumerable<IDataRow>)assignedTable.Rows).Select(row => row["clients_id"].ToString()).ToInOperator(Connector);
                 excludeFilter.Comparisons.Add(new cFilterComparison("id", eFieldComparison.NotIn, id));
                 filter.Comparisons.Add(new cFilterComparison(excludeFilter));
             }
@@ -124,17 +125,17 @@ public partial class ChangeClientSettings : UserControl
             {
                 Clients.Add(new ViewModels.Client()
                 {
-                    Address = ChangeClientSettings.GetClientAdressText(clientRow["name_0"].ToString(), clientRow["name_1"].ToString(), string.Empty, string.Empty, string.Empty),
-                    ClientInfoTag = new ClientInfoTag() { Type = 1.ToString(), Id = clientRow["id"].ToString() },
-                    Id = clientRow["id"].ToString()
+                    Name = ChangeClientSettings.GetClientAdressText(clientRow["name_0"].ToString(), clientRow["name_1"].ToString(), string.Empty, string.Empty, string.Empty),
+                    ClientInfoTag = new ClientInfoTag() { Type = 1, GUID = clientRow["id"].ToString() },
+                    Guid = clientRow["id"].ToString()
                 });
             }
-            // The selection is a new object that carries only an Id, not an instance taken from
-            // Clients, so any matching must be done by Id. When the application has no ClientId
+            // The selection is a new object that carries only a Guid, not an instance taken from
+            // Clients, so any matching must be done by Guid. When the application has no ClientId
             // (null or empty), the code of the connector's current client is used instead.
             SelectedClient = string.IsNullOrEmpty(Connector.Application.ClientId)
-                ? new ViewModels.Client() { Id = Connector.CurrentClient.Code }
-                : new ViewModels.Client() { Id = Connector.Application.ClientId };
+                ? new ViewModels.Client() { Guid = Connector.CurrentClient.Code }
+                : new ViewModels.Client() { Guid = Connector.Application.ClientId };
         }
         catch (Exception)
         {
@@ -165,7 +166,7 @@ public partial class ChangeClientSettings : UserControl
         if (assignedTable.RowCount > 0)
         {
             var excludeFilter = new cFilter();
-            var id = ((IEnumerable<IDataRow>)assignedTable.Rows).Select(row => row["clients_id"].ToString()).ToInFilterValue(Connector);
+            var id = ((IEnumerable<IDataRow>)assignedTable.Rows).Select(row => row["clients_id"].ToString()).ToInOperator(Connector);
             excludeFilter.Comparisons.Add(new cFilterComparison("id", eFieldComparison.NotIn, id));
             filter.Comparisons.Add(new cFilterComparison(excludeFilter));
         }
@@ -180,14 +181,14 @@ public partial class ChangeClientSettings : UserControl
         {
             Clients.Add(new ViewModels.Client()
             {
-                Address = ChangeClientSettings.GetClientAdressText(row["name_0"].ToString(), row["name_1"].ToString(), string.Empty, string.Empty, string.Empty),
-                ClientInfoTag = new ClientInfoTag() { Type = 1.ToString(), Id = row["id"].ToString() },
-                Id = row["id"].ToString()
+                Name = ChangeClientSettings.GetClientAdressText(row["name_0"].ToString(), row["name_1"].ToString(), string.Empty, string.Empty, string.Empty),
+                ClientInfoTag = new ClientInfoTag() { Type = 1, GUID = row["id"].ToString() },
+                Guid = row["id"].ToString()
             });
         }
         SelectedClient = string.IsNullOrEmpty(Connector.Application.ClientId)
-            ? new ViewModels.Client() { Id = Connector.CurrentClient.Code }
-            : new ViewModels.Client() { Id = Connector.Application.ClientId };
+            ? new ViewModels.Client() { Guid = Connector.CurrentClient.Code }
+            : new ViewModels.Client() { Guid = Connector.Application.ClientId };
     }
 
     /// <summary>
@@ -243,7 +244,7 @@ public partial class ChangeClientSettings : UserControl
         // A selection that is not a ViewModels.Client, including null, saves nothing.
         if (client != null)
         {
-            await this.desktop.ChangeClient(client.Id, Connector);
+            await this.desktop.ChangeClient(client.Guid, Connector);
         }
     }
 
