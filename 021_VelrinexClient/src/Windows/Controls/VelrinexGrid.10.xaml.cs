@@ -45,11 +45,11 @@ namespace Velrinex.Client.Windows.Controls
         /// <param name="bSetFieldNames"></param>
         public async Task GetSetting(IServerConnector connector, string objectName, bool bSetFieldNames)
         {            
-            var data = await connector.Settings.Gridview.GetSettings(objectName);
+            var data = await connector.GetDatabaseObjectDesignSetting(objectName, true, true, DesignTypeName);
             // bericht ID setzen
             data.reportIdentifier = data.datenbankObjectIdentifier;
 
-            var sLayout = data.data?.Layout;
+            var sLayout = data?.Value;
             // An empty or missing layout string leaves the current grid layout unchanged.
             // Otherwise the stored text is turned into UTF-8 bytes and restored as a layout
             // stream.
@@ -101,12 +101,12 @@ namespace Velrinex.Client.Windows.Controls
         /// <param name="objectName"></param>
         private async Task LoadObjectSettingsAsync(IServerConnector connector, string objectName)
         {
-            var data = await connector.Settings.Gridview.GetSettings(objectName);
+            var data = await connector.GetDatabaseObjectDesignSetting(objectName, true, true, DesignTypeName);
 
             // bericht ID setzen
             data.reportIdentifier = data.datenbankObjectIdentifier;
 
-            var sLayout = data.data?.Layout;
+            var sLayout = data?.Value;
             if (sLayout != null && sLayout != "")
                 this.gridDataControl1.RestoreLayoutFromStream(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(sLayout)));
 

@@ -191,6 +191,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 		await Task.Delay(300);
 		this.GridInteractionCounter = -1;
 		await FocusCellEditor();
+		// The row under the double click is opened as a record.
+		await OpenRecordAsync(GetGuidFromActiveRecord());
 	}
 
 	private async void LabelInfo_MouseDown(object sender, MouseButtonEventArgs e)

@@ -1,3 +1,4 @@
+using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
@@ -962,6 +963,27 @@ namespace Velrinex.Client.Windows.Controls
         }
 
 
+        /// <summary>
+        /// After a click on the grid's view, keyboard focus goes back to the view, so typing lands in
+        /// the grid's cells (the first row's filter field).
+        /// </summary>
+        private Task FocusCellEditor()
+        {
+            gridDataControl1.View?.Focus();
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Scrolls the focused row into view and brings the grid into view inside its container (the
+        /// detail view calls this for the first grid of a group).
+        /// </summary>
+        public void BringDataIntoView()
+        {
+            if (gridDataControl1.View != null)
+                gridDataControl1.View.ScrollIntoView(gridDataControl1.View.FocusedRowHandle);
+            BringIntoView();
+        }
+
         private bool IsMouseOverRow(MouseEventArgs e)
         {
             var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
@@ -1158,6 +1180,70 @@ namespace Velrinex.Client.Windows.Controls
             // in this method.
             ConnectorDataTable.Table.Rows.RemoveAt(ConnectorDataTable.Table.Rows.Count - 1);
             HasNextPage = true;
+        }
+
+        /// <summary>
+        /// Returns false for a null guid or when the record cannot be opened; otherwise true, even
+        /// when the before-show event cancels the display.
+        /// </summary>
+        public async Task<bool> OpenRecordAsync(string guid)
+        {
+            if (guid == null)
+            {
+                return false;
+            }
+
+            // A row count of zero or less for the guid is treated as not openable, and the same
+            // message as in EditSelectedAsync is shown.
+            if (!InstanceHolder45.Invoke(this, InstanceHolder45.Slot06) || RowCountReader.Invoke(guid, RowCountReader.Default) <= 0)
+            {
+                InstanceHolder722.Invoke(Holder041.Invoke(Holder041.Slot10), DialogButtons.Ok, null, null, null, null, null, InstanceHolder722.Instance);
+                return false;
+            }
+
+            // The handler is copied to a local so that it cannot become null between the check and
+            // the call.
+            GridDoubleClickEventHandler clickHandler = doubleClickHandler;
+            if (clickHandler != null)
+            {
+                clickHandler(this, new GridClickEventArgs(guid));
+            }
+
+            // Without a detail handler, only the double-click event is raised and nothing more is
+            // shown.
+            if (showDetailRecordHandler == null)
+            {
+                return true;
+            }
+
+            if (InstanceHolder45.Invoke(this, InstanceHolder45.Slot04))
+            {
+                EventBeforeShowObject beforeShowArgs = new EventBeforeShowObject(this, guid);
+                await SingletonHolder075.Invoke(ConnectorAccessor2.Invoke(recordTable, ConnectorAccessor2.Default), this, beforeShowArgs, NameLookup.Invoke(187562, NameLookup.Default), SingletonHolder075.SharedInstance1);
+                // When the before-show args report cancellation, no detail view is raised.
+                if (InstanceHolder45.Invoke(beforeShowArgs, InstanceHolder45.Slot05))
+                {
+                    return true;
+                }
+
+                VelrinexObject record = new VelrinexObject(
+                    SingletonHolder563.Invoke(recordTable, SingletonHolder563.Slot220),
+                    SingletonHolder563.Invoke(recordTable, SingletonHolder563.Slot220),
+                    SingletonHolder563.Invoke(recordTable, SingletonHolder563.Slot220),
+                    StateMachine2.Invoke(recordTable, StateMachine2.Primary),
+                    true,
+                    guid);
+                ShowDetailRecordEventHandler detailHandler = showDetailRecordHandler;
+                GridDetailObjectEventArgs detailArgs = new GridDetailObjectEventArgs(record, guid, InstanceHolder93.Invoke(this, InstanceHolder93.Instance19), false);
+                SingletonHolder144.Invoke(detailArgs, isRecordLocked, SingletonHolder144.Instance11);
+                detailHandler(this, detailArgs);
+                return true;
+            }
+
+            // When the check at 88 fails, the record is opened through this call instead of the
+            // detail event.
+            await SingletonHolder424.Invoke(InstanceHolder167.Invoke(this, InstanceHolder167.Instance04), SingletonHolder563.Invoke(recordTable, SingletonHolder563.Slot220), guid, true, SingletonHolder424.Instance2);
+            return true;
         }
     }
 }
