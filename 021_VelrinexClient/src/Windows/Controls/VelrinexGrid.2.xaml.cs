@@ -224,11 +224,11 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// Delegates to AddNewItemAsync and returns its result.
+        /// Delegates to ProcessAddNew and returns its result.
         /// </summary>
         public async System.Threading.Tasks.Task<bool> AddNew()
         {
-            return await this.AddNewItemAsync();
+            return await this.ProcessAddNew();
         }
         public bool CanAddNew => true;
         public bool CanDelete => true;

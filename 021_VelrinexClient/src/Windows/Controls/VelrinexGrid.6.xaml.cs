@@ -191,6 +191,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 		await Task.Delay(300);
 		this.GridInteractionCounter = -1;
 		await FocusCellEditor();
+		UcMouseDoubleClick?.Invoke(this, EventArgs.Empty);
 		// The row under the double click is opened as a record.
 		await OpenRecordAsync(GetGuidFromActiveRecord());
 	}

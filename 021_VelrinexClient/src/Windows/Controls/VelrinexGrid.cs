@@ -181,6 +181,7 @@ namespace Velrinex.Client.Windows.Controls
                 // change.
                 grid.gridDataControl1.ItemsSource = null;
                 grid.gridDataControl1.ItemsSource = e.NewValue;
+                grid.DataSourceChanged?.Invoke(grid, EventArgs.Empty);
             }
             catch (Exception ex)
             {
@@ -984,6 +985,35 @@ namespace Velrinex.Client.Windows.Controls
             BringIntoView();
         }
 
+        /// <summary>Raised after the grid's records were bound anew (DetailItemSource set).</summary>
+        public event EventHandler DataSourceChanged;
+
+        /// <summary>Raised when a row of the grid's view was double-clicked.</summary>
+        public event EventHandler UcMouseDoubleClick;
+
+        /// <summary>
+        /// Called by the desktop before it removes the grid: the grid lets go of its records and the
+        /// data table is released, as Dispose does, while the control itself stays.
+        /// </summary>
+        public Task CloseDataSource()
+        {
+            gridDataControl1.ItemsSource = null;
+            if (ConnectorDataTable != null)
+            {
+                ConnectorDataTable.Dispose();
+                ConnectorDataTable = null;
+            }
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Makes the filter the grid's quick filter; the load that follows applies it to the records.
+        /// </summary>
+        private void SetQuickFilter(cFilter filter)
+        {
+            quickFilter = filter;
+        }
+
         private bool IsMouseOverRow(MouseEventArgs e)
         {
             var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
@@ -1243,6 +1273,37 @@ namespace Velrinex.Client.Windows.Controls
             // When the check at 88 fails, the record is opened through this call instead of the
             // detail event.
             await SingletonHolder424.Invoke(InstanceHolder167.Invoke(this, InstanceHolder167.Instance04), SingletonHolder563.Invoke(recordTable, SingletonHolder563.Slot220), guid, true, SingletonHolder424.Instance2);
+            return true;
+        }
+
+        /// <summary>
+        /// Every path returns true, including when adding is disallowed, not permitted or
+        /// cancelled, so callers cannot tell whether a record was added.
+        /// </summary>
+        async Task<bool> ProcessAddNew()
+        {
+            if (!this.CanAddNew)
+                return true;
+
+            if (!this.Connector.GetDatabaseObjectAllowAddNew(this.ObjectName))
+                return true;
+
+            // With no handler registered, the before-add event is never raised and nothing is
+            // built.
+            if (this.newDetailRecordHandler != null)
+            {
+                var args = new EventBeforeAddNew(this);
+                // The event is awaited before checking Handled, so a handler can veto the add.
+                await this.Connector.DoPluginEvent(this, args, "EVENT_PLACEHOLDER");
+
+                if (args.Handled)
+                    return true;
+
+                // Table name is passed twice, once per matching constructor parameter.
+                var obj = new VelrinexObject(this.ParentObjectName, this.ObjectName, this.ObjectName, this.ConnectorDataTable.FieldNames, true, string.Empty);
+                this.newDetailRecordHandler(this, new GridDetailObjectEventArgs(obj, string.Empty, false, false));
+            }
+
             return true;
         }
     }
