@@ -1,6 +1,7 @@
 // Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): the actions that
-// customize a menu (remove an item by name, insert an item link at a position) and the list that
-// keeps them. The callers only build such lists; nothing here changes a menu.
+// customize a menu (remove an item by name, set a property of an item, insert an item link at a
+// position) and the list that keeps them. The callers only build such lists; nothing here changes
+// a menu.
 using System.Collections.ObjectModel;
 using System.Windows;
 
@@ -14,6 +15,16 @@ namespace DevExpress.Xpf.Bars
     public class RemoveAction : IBarManagerControllerAction
     {
         public string ItemName { get; set; }
+    }
+
+    /// <summary>Sets a property of the menu item with the given name to a value.</summary>
+    public class UpdateBarItemAction : IBarManagerControllerAction
+    {
+        public string ElementName { get; set; }
+
+        public DependencyProperty Property { get; set; }
+
+        public object Value { get; set; }
     }
 
     /// <summary>Inserts an item link at the given position of a menu.</summary>

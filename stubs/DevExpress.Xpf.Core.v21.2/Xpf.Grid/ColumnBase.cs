@@ -32,6 +32,9 @@ namespace DevExpress.Xpf.Grid
 
         public DefaultBoolean AllowSorting { get; set; }
 
+        /// <summary>The binding that gives the column's cell values (instead of FieldName).</summary>
+        public System.Windows.Data.BindingBase Binding { get; set; }
+
         public BaseEditSettings EditSettings { get; set; }
 
         public DataTemplate CellTemplate { get; set; }

@@ -1,5 +1,5 @@
 // Stand-in for the WPF control suite (see DevExpress.Xpf.Core.v21.2.csproj): a context menu of the
-// grid about to open; Customizations are the items added to it.
+// grid about to open; Customizations are the items and actions added to it, Items the items it holds.
 using System.Windows;
 
 namespace DevExpress.Xpf.Grid
@@ -8,7 +8,10 @@ namespace DevExpress.Xpf.Grid
     {
         public GridMenuType MenuType { get; set; }
 
-        public System.Collections.ObjectModel.ObservableCollection<DevExpress.Xpf.Bars.BarItem> Customizations { get; } = new System.Collections.ObjectModel.ObservableCollection<DevExpress.Xpf.Bars.BarItem>();
+        public DevExpress.Xpf.Bars.BarManagerActionCollection Customizations { get; } = new DevExpress.Xpf.Bars.BarManagerActionCollection();
+
+        /// <summary>The items the menu holds (its own and the added ones).</summary>
+        public System.Collections.Generic.IList<DevExpress.Xpf.Bars.BarItem> Items { get; } = new System.Collections.Generic.List<DevExpress.Xpf.Bars.BarItem>();
 
         public GridMenuInfo MenuInfo { get; set; }
     }

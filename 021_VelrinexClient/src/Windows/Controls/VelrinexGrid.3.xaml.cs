@@ -114,10 +114,10 @@ namespace Velrinex.Client.Windows.Controls
                     }
                 }
 
-                ClearDictionary(_Attributes);
+                _Attributes.Clear();
 
-                // Binding, edit settings and cell template are dropped per column before
-                // ClearColumns and before ItemsSource is set to null.
+                // Binding, edit settings and cell template are dropped per column before the
+                // columns are cleared and before ItemsSource is set to null.
                 if (gridDataControl1 != null && gridDataControl1.Columns != null)
                 {
                     foreach (var column in gridDataControl1.Columns)
@@ -139,7 +139,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     if (gridDataControl1.Columns != null)
                     {
-                        ClearColumns(gridDataControl1.Columns);
+                        gridDataControl1.Columns.Clear();
                     }
                     gridDataControl1.ItemsSource = null;
                     gridDataControl1 = null;
@@ -173,7 +173,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     if (dataTable.Table != null)
                     {
-                        ClearRows(dataTable.Table.Rows);
+                        dataTable.Table.Rows.Clear();
                         dataTable.Table.Dispose();
                     }
                     dataTable.Dispose();
@@ -212,7 +212,7 @@ namespace Velrinex.Client.Windows.Controls
                 ScriptName.SetName(this, string.Empty);
                 // eventBindings is cleared and nulled without a null check, so a null here ends up
                 // in the outer catch and leaves disposed false.
-                eventBindings.Clear();
+                eventBindings.RemoveAllHandlers();
                 eventBindings = null;
                 disposed = true;
             }

@@ -1056,6 +1056,12 @@ namespace Velrinex.Client.Windows.Controls
             dragStartPoint = e.GetPosition(null);
         }
 
+        /// <summary>
+        /// Whether the grid's database object has child objects that can be shown as details of a
+        /// row (read from the data table's child database objects).
+        /// </summary>
+        public bool HasDetails => ConnectorDataTable?.ChildDatabaseObjects != null && ConnectorDataTable.ChildDatabaseObjects.Count > 0;
+
         public GridHierarchyType GridHierarchyType
         {
             get
