@@ -61,7 +61,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 
 	private async void TimerRefreshGrid_Tick(object sender, System.EventArgs e)
 	{
-		await Grid_Refresh();
+		await StartReloadHandlingAsync(true);
 	}
 
 	/// <summary>
@@ -112,7 +112,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 			// without notice.
 			if (file.ToLower().EndsWith(".png"))
 			{
-				byte[] content = await File.ReadAllBytesAsync(file);
+				byte[] content = await System.IO.File.ReadAllBytesAsync(file);
 				cObject obj = new cObject(this.database, this.subTypeInfo);
 				obj.createDocument(null, file, content);
 				continue;
@@ -142,7 +142,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 				{
 					pdf_obj = new cObject(this.database, this.subTypeInfo);
 				}
-				byte[] data = await File.ReadAllBytesAsync(file);
+				byte[] data = await System.IO.File.ReadAllBytesAsync(file);
 				await pdf_obj.InsertPDFDocumentObjectAsync(data);
 			}
 			finally
