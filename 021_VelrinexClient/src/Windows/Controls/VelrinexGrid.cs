@@ -230,6 +230,8 @@ namespace Velrinex.Client.Windows.Controls
         private CGridColumnDefinitions columnDefinitions;
         private bool hasLoaded;
         private bool isFilterOpen;
+        /// <summary>Set by the filtered settings load: clear the filter when no saved filter is selected.</summary>
+        private bool clearFilterIfNoFilterIsSelected;
         internal int pageIndex;
         public cFilter LastQuickFilter;
         private Guid designGuid;
