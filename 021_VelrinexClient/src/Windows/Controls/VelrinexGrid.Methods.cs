@@ -78,7 +78,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // Key fields are appended even past that limit, and only if they are not already
             // present, so they never appear twice.
-            foreach (KeyValuePair<string, cField> keyValuePair in allFields.Where(r => r.Value.IsKey))
+            foreach (KeyValuePair<string, cField> keyValuePair in allFields.Where(r => r.Value.UniqueIndexField))
             {
                 if (!fieldNames.Exists(keyValuePair.Key))
                     ((List<string>)fieldNames).Add(keyValuePair.Key);

@@ -208,7 +208,7 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
             var fields = await this.Connector.GetObjectFields(tableName, false);
             foreach (var keyValuePair in fields)
             {
-                if (keyValuePair.Value.IsPrimaryKey)
+                if (keyValuePair.Value.UniqueIndexField)
                 {
                     // Only primary-key columns and columns whose names begin with "value" are
                     // requested. Columns are added on every load without clearing first, so
