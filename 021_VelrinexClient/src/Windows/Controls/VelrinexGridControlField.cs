@@ -78,6 +78,9 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
 
     private ServerConnectorDataTable DataTable { get; set; }
 
+    /// <summary>The text typed into the field, kept while the list is filtered by it.</summary>
+    private string FilterText { get; set; }
+
 
     #region TextProperty
 
@@ -157,6 +160,25 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
         this.OpenPopupGrid();
     }
 
+    /// <summary>
+    /// Opens the list with all records (select button, F3), as the drop-down button does when the
+    /// list is closed.
+    /// </summary>
+    private async void OpenPopupGrid()
+    {
+        try
+        {
+            if (this._filteringIsActive) return;
+            this._filteringIsActive = true;
+            await this.LoadFromRecordTableForFiltering();
+            await this.StartFiltering(true, this.DataTable);
+        }
+        catch (Exception ex)
+        {
+            this.Log(ex, MethodBase.GetCurrentMethod(), true, LogLevel.Error, "OpenPopupGrid");
+        }
+    }
+
     private void FocusAndSelectAll()
     {
         this.EditText.Focus();
@@ -202,7 +224,7 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
             if (rightValue == null) return;
 
             var table = new ServerConnectorDataTable(this.Connector, tableName);
-            table.SetFieldNames(new cFieldNames());
+            table.FieldNames = new cFieldNames();
             this.DataTable = table;
 
             var fields = await this.Connector.GetObjectFields(tableName, false);
@@ -255,7 +277,7 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
         // found.
         var field = fields[tableName];
 
-        return field != null ? field.DatabaseName : string.Empty;
+        return field != null ? field.LinkDatabaseObject : string.Empty;
     }
 
     private void EditText_KeyDown(object sender, KeyEventArgs e)
