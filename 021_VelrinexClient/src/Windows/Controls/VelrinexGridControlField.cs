@@ -104,7 +104,7 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
     {
         try
         {
-            string columnName = this.ColumnName;
+            string columnName = this.Field.Name;
             var tb = EditText;
             // The stored value is an identifier; the parent grid maps it to the text the user
             // sees.
