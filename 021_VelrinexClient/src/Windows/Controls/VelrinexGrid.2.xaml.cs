@@ -122,7 +122,7 @@ namespace Velrinex.Client.Windows.Controls
             this.gridDataControl1.AddHandler(DevExpress.Xpf.Core.Serialization.DXSerializer.DeserializePropertyEvent, new DevExpress.Xpf.Core.Serialization.XtraPropertyInfoEventHandler(this.OnDeserializeProperty));
             this.gridDataControl1.AddHandler(DevExpress.Xpf.Core.Serialization.DXSerializer.AllowPropertyEvent, new DevExpress.Xpf.Core.Serialization.AllowPropertyEventHandler(this.AllowSerializedProperty));
 
-            LabelFulltextHint.Content = LanguageService.Instance.GetValue(Basics.Texts.EnumTexts.typehelp);
+            LabelFulltextHint.Content = Basics.Texts.Texts.GetText(Basics.Texts.EnumTexts.typehelp);
 
             // Access-key underscores are removed from the localized "close" text, so they do not
             // appear literally in the button content.
