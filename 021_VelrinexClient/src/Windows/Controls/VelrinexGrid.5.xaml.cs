@@ -149,7 +149,7 @@ namespace Velrinex.Client.Windows.Controls
                 // ErrorTable property. If that property is missing or null, the caller gets an
                 // empty string.
                 if (gridDataControl1.View.HasValidationError)
-                    return gridDataControl1.View.CurrentItem?.GetType().GetProperty("ErrorTable")?.GetValue(gridDataControl1.View.CurrentItem)?.ToString() ?? string.Empty;
+                    return gridDataControl1.CurrentItem?.GetType().GetProperty("ErrorTable")?.GetValue(gridDataControl1.CurrentItem)?.ToString() ?? string.Empty;
             }
             catch (Exception ex)
             {
