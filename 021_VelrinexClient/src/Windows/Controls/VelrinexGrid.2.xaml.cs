@@ -122,7 +122,7 @@ namespace Velrinex.Client.Windows.Controls
             this.gridDataControl1.AddHandler(DevExpress.Xpf.Core.Serialization.DXSerializer.DeserializePropertyEvent, new DevExpress.Xpf.Core.Serialization.XtraPropertyInfoEventHandler(this.OnDeserializeProperty));
             this.gridDataControl1.AddHandler(DevExpress.Xpf.Core.Serialization.DXSerializer.AllowPropertyEvent, new DevExpress.Xpf.Core.Serialization.AllowPropertyEventHandler(this.AllowSerializedProperty));
 
-            LabelFulltextHint.Content = LanguageService.Instance.GetValue(Basics.Texts.EnumTexts.typehelp);
+            LabelFulltextHint.Content = Basics.Texts.Texts.GetText(Basics.Texts.EnumTexts.typehelp);
 
             // Access-key underscores are removed from the localized "close" text, so they do not
             // appear literally in the button content.
@@ -224,11 +224,11 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// Delegates to AddNewItemAsync and returns its result.
+        /// Delegates to ProcessAddNew and returns its result.
         /// </summary>
         public async System.Threading.Tasks.Task<bool> AddNew()
         {
-            return await this.AddNewItemAsync();
+            return await this.ProcessAddNew();
         }
         public bool CanAddNew => true;
         public bool CanDelete => true;

@@ -61,7 +61,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 
 	private async void TimerRefreshGrid_Tick(object sender, System.EventArgs e)
 	{
-		await Grid_Refresh();
+		await StartReloadHandlingAsync(true);
 	}
 
 	/// <summary>
@@ -112,7 +112,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 			// without notice.
 			if (file.ToLower().EndsWith(".png"))
 			{
-				byte[] content = await File.ReadAllBytesAsync(file);
+				byte[] content = await System.IO.File.ReadAllBytesAsync(file);
 				cObject obj = new cObject(this.database, this.subTypeInfo);
 				obj.createDocument(null, file, content);
 				continue;
@@ -142,7 +142,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 				{
 					pdf_obj = new cObject(this.database, this.subTypeInfo);
 				}
-				byte[] data = await File.ReadAllBytesAsync(file);
+				byte[] data = await System.IO.File.ReadAllBytesAsync(file);
 				await pdf_obj.InsertPDFDocumentObjectAsync(data);
 			}
 			finally
@@ -191,6 +191,9 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 		await Task.Delay(300);
 		this.GridInteractionCounter = -1;
 		await FocusCellEditor();
+		UcMouseDoubleClick?.Invoke(this, EventArgs.Empty);
+		// The row under the double click is opened as a record.
+		await OpenRecordAsync(GetGuidFromActiveRecord());
 	}
 
 	private async void LabelInfo_MouseDown(object sender, MouseButtonEventArgs e)

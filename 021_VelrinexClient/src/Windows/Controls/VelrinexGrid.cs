@@ -1,3 +1,4 @@
+using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
@@ -180,6 +181,7 @@ namespace Velrinex.Client.Windows.Controls
                 // change.
                 grid.gridDataControl1.ItemsSource = null;
                 grid.gridDataControl1.ItemsSource = e.NewValue;
+                grid.DataSourceChanged?.Invoke(grid, EventArgs.Empty);
             }
             catch (Exception ex)
             {
@@ -228,6 +230,8 @@ namespace Velrinex.Client.Windows.Controls
         private CGridColumnDefinitions columnDefinitions;
         private bool hasLoaded;
         private bool isFilterOpen;
+        /// <summary>Set by the filtered settings load: clear the filter when no saved filter is selected.</summary>
+        private bool clearFilterIfNoFilterIsSelected;
         internal int pageIndex;
         public cFilter LastQuickFilter;
         private Guid designGuid;
@@ -962,6 +966,56 @@ namespace Velrinex.Client.Windows.Controls
         }
 
 
+        /// <summary>
+        /// After a click on the grid's view, keyboard focus goes back to the view, so typing lands in
+        /// the grid's cells (the first row's filter field).
+        /// </summary>
+        private Task FocusCellEditor()
+        {
+            gridDataControl1.View?.Focus();
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Scrolls the focused row into view and brings the grid into view inside its container (the
+        /// detail view calls this for the first grid of a group).
+        /// </summary>
+        public void BringDataIntoView()
+        {
+            if (gridDataControl1.View != null)
+                gridDataControl1.View.ScrollIntoView(gridDataControl1.View.FocusedRowHandle);
+            BringIntoView();
+        }
+
+        /// <summary>Raised after the grid's records were bound anew (DetailItemSource set).</summary>
+        public event EventHandler DataSourceChanged;
+
+        /// <summary>Raised when a row of the grid's view was double-clicked.</summary>
+        public event EventHandler UcMouseDoubleClick;
+
+        /// <summary>
+        /// Called by the desktop before it removes the grid: the grid lets go of its records and the
+        /// data table is released, as Dispose does, while the control itself stays.
+        /// </summary>
+        public Task CloseDataSource()
+        {
+            gridDataControl1.ItemsSource = null;
+            if (ConnectorDataTable != null)
+            {
+                ConnectorDataTable.Dispose();
+                ConnectorDataTable = null;
+            }
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Makes the filter the grid's quick filter; the load that follows applies it to the records.
+        /// </summary>
+        private void SetQuickFilter(cFilter filter)
+        {
+            quickFilter = filter;
+        }
+
         private bool IsMouseOverRow(MouseEventArgs e)
         {
             var rowHandle = gridDataControl1.View.GetRowHandleByMouseEventArgs(e);
@@ -1003,6 +1057,12 @@ namespace Velrinex.Client.Windows.Controls
             // previous move event and not the original press.
             dragStartPoint = e.GetPosition(null);
         }
+
+        /// <summary>
+        /// Whether the grid's database object has child objects that can be shown as details of a
+        /// row (read from the data table's child database objects).
+        /// </summary>
+        public bool HasDetails => ConnectorDataTable?.ChildDatabaseObjects != null && ConnectorDataTable.ChildDatabaseObjects.Count > 0;
 
         public GridHierarchyType GridHierarchyType
         {
@@ -1165,5 +1225,100 @@ namespace Velrinex.Client.Windows.Controls
         /// ActiveGrid and ActiveElement prefer it. Null while the list shows its data itself.
         /// </summary>
         public VelrinexGrid DataControl { get; set; }
+
+        /// <summary>
+        /// Returns false for a null guid or when the record cannot be opened; otherwise true, even
+        /// when the before-show event cancels the display.
+        /// </summary>
+        public async Task<bool> OpenRecordAsync(string guid)
+        {
+            if (guid == null)
+            {
+                return false;
+            }
+
+            // A row count of zero or less for the guid is treated as not openable, and the same
+            // message as in EditSelectedAsync is shown.
+            if (!InstanceHolder45.Invoke(this, InstanceHolder45.Slot06) || RowCountReader.Invoke(guid, RowCountReader.Default) <= 0)
+            {
+                InstanceHolder722.Invoke(Holder041.Invoke(Holder041.Slot10), DialogButtons.Ok, null, null, null, null, null, InstanceHolder722.Instance);
+                return false;
+            }
+
+            // The handler is copied to a local so that it cannot become null between the check and
+            // the call.
+            GridDoubleClickEventHandler clickHandler = doubleClickHandler;
+            if (clickHandler != null)
+            {
+                clickHandler(this, new GridClickEventArgs(guid));
+            }
+
+            // Without a detail handler, only the double-click event is raised and nothing more is
+            // shown.
+            if (showDetailRecordHandler == null)
+            {
+                return true;
+            }
+
+            if (InstanceHolder45.Invoke(this, InstanceHolder45.Slot04))
+            {
+                EventBeforeShowObject beforeShowArgs = new EventBeforeShowObject(this, guid);
+                await SingletonHolder075.Invoke(ConnectorAccessor2.Invoke(recordTable, ConnectorAccessor2.Default), this, beforeShowArgs, NameLookup.Invoke(187562, NameLookup.Default), SingletonHolder075.SharedInstance1);
+                // When the before-show args report cancellation, no detail view is raised.
+                if (InstanceHolder45.Invoke(beforeShowArgs, InstanceHolder45.Slot05))
+                {
+                    return true;
+                }
+
+                VelrinexObject record = new VelrinexObject(
+                    SingletonHolder563.Invoke(recordTable, SingletonHolder563.Slot220),
+                    SingletonHolder563.Invoke(recordTable, SingletonHolder563.Slot220),
+                    SingletonHolder563.Invoke(recordTable, SingletonHolder563.Slot220),
+                    StateMachine2.Invoke(recordTable, StateMachine2.Primary),
+                    true,
+                    guid);
+                ShowDetailRecordEventHandler detailHandler = showDetailRecordHandler;
+                GridDetailObjectEventArgs detailArgs = new GridDetailObjectEventArgs(record, guid, InstanceHolder93.Invoke(this, InstanceHolder93.Instance19), false);
+                SingletonHolder144.Invoke(detailArgs, isRecordLocked, SingletonHolder144.Instance11);
+                detailHandler(this, detailArgs);
+                return true;
+            }
+
+            // When the check at 88 fails, the record is opened through this call instead of the
+            // detail event.
+            await SingletonHolder424.Invoke(InstanceHolder167.Invoke(this, InstanceHolder167.Instance04), SingletonHolder563.Invoke(recordTable, SingletonHolder563.Slot220), guid, true, SingletonHolder424.Instance2);
+            return true;
+        }
+
+        /// <summary>
+        /// Every path returns true, including when adding is disallowed, not permitted or
+        /// cancelled, so callers cannot tell whether a record was added.
+        /// </summary>
+        async Task<bool> ProcessAddNew()
+        {
+            if (!this.CanAddNew)
+                return true;
+
+            if (!this.Connector.GetDatabaseObjectAllowAddNew(this.ObjectName))
+                return true;
+
+            // With no handler registered, the before-add event is never raised and nothing is
+            // built.
+            if (this.newDetailRecordHandler != null)
+            {
+                var args = new EventBeforeAddNew(this);
+                // The event is awaited before checking Handled, so a handler can veto the add.
+                await this.Connector.DoPluginEvent(this, args, "EVENT_PLACEHOLDER");
+
+                if (args.Handled)
+                    return true;
+
+                // Table name is passed twice, once per matching constructor parameter.
+                var obj = new VelrinexObject(this.ParentObjectName, this.ObjectName, this.ObjectName, this.ConnectorDataTable.FieldNames, true, string.Empty);
+                this.newDetailRecordHandler(this, new GridDetailObjectEventArgs(obj, string.Empty, false, false));
+            }
+
+            return true;
+        }
     }
 }
