@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
                             {
                                 // The current item must implement IEditableObject. Otherwise the
                                 // cast throws, and the catch below shows the status message.
-                                var documentModel = ((IEditableObject)ConnectorDataTable.CurrentItem);
+                                var documentModel = ((IEditableObject)Grid.CurrentItem);
                                 documentModel.EndEdit();
                                 documentModel.BeginEdit();
                                 fieldIndex = 0;
@@ -165,7 +165,7 @@ namespace Velrinex.Client.Windows.Controls
                             {
                                 // The same wrap rule as in cell paste: once the visible columns
                                 // are filled, the current item is committed and a new edit begins.
-                                var documentModel = ((IEditableObject)ConnectorDataTable.CurrentItem);
+                                var documentModel = ((IEditableObject)Grid.CurrentItem);
                                 documentModel.EndEdit();
                                 documentModel.BeginEdit();
                                 fieldIndex = 0;
