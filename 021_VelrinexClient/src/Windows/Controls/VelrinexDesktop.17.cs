@@ -59,9 +59,9 @@ namespace Velrinex.Client.Windows.Controls
         public async Task<bool> SwitchElementToPreviousAsync(UIElement element)
         {
             // Unlike the synchronous overloads, the async ones look up the owning tab through
-            // GetTabItem and return false when it finds none, rather than walking the parent
+            // GetTabItemFromChildElement and return false when it finds none, rather than walking the parent
             // chain.
-            var tab = GetTabItem(this);
+            var tab = BreadCrumb.GetTabItemFromChildElement(this);
             if (tab is null) return false;
             return await ((TabItem) tab).SwitchElementToPreviousAsync(this, element);
         }
@@ -79,7 +79,7 @@ namespace Velrinex.Client.Windows.Controls
 
         public async Task<bool> SwitchElementsAsync(UIElement element, UIElement newElement)
         {
-            var tab = GetTabItem(this);
+            var tab = BreadCrumb.GetTabItemFromChildElement(this);
             if (tab is null) return false;
             return await ((TabItem) tab).SwitchElementsAsync(this, element, newElement);
         }
@@ -124,7 +124,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             // The target tab is resolved from this desktop, not from the selection. Returns false
             // when the desktop is not inside a tab.
-            var tab = GetTabItem(this);
+            var tab = BreadCrumb.GetTabItemFromChildElement(this);
             if (tab is null) return false;
             return await ((TabItem) tab).AddElementAsync(this, uiElement, newElement, activateElement, dontCloseTab,
                 jumpToParent, refreshNewElement);

@@ -177,10 +177,6 @@ namespace Velrinex.Client.Windows.Controls
             if (activeGrid != null)
             {
                 ButtonCloseDesktopTab.Visibility = Visibility.Visible;
-                // The filter state is cleared first and then set again for this grid, so a filter
-                // from the previous view is not left shown as active.
-                SearchFilter.IsFilterActive = false;
-
                 // An empty ObjectName marks a grid that has not been initialized yet; it has to be
                 // initialized before its layout is loaded.
                 if (activeGrid.ObjectName == string.Empty)
@@ -189,12 +185,8 @@ namespace Velrinex.Client.Windows.Controls
                 await LoadLayout(activeGrid);
                 await UpdateDebugInformationAsync(null, false);
 
-                // A saved filter that is already active on the grid is only flagged; otherwise the
-                // current filter text is applied again.
-                if ((MainContent as VelrinexGrid).ViewModel.ActiveFilter != null && SearchFilter.HasSavedFilter)
-                    SearchFilter.IsFilterActive = true;
-                else
-                    ApplyFilter(SearchFilter, SearchFilter.FilterText);
+                // The grid reads its records again with its current filter and quick-search text.
+                await Filter();
 
                 if (!string.IsNullOrEmpty(activeGrid.OriginalFiltertext))
                     SearchBox.Text = activeGrid.OriginalFiltertext;
