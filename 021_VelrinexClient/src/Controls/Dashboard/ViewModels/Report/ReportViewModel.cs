@@ -379,7 +379,7 @@ public partial class ReportViewModel : ModelBase
 
         if (this.FilledReportVariables != null)
         {
-            returnValue.AddRange(this.FilledReportVariables.Where(x => !this.IsFilledValue(x.Value)).Select(x => x.Caption));
+            returnValue.AddRange(this.FilledReportVariables.Where(x => !this.IsFilledValue(x.Value)).Select(x => x.Name));
         }
 
         return returnValue;

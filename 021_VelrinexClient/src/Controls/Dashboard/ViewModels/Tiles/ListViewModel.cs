@@ -111,12 +111,12 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         public ListModel TileModel
         {
-            // The model is the DataContext; any other DataContext type makes this null, and
+            // The model is the base tile's model; any other model type makes this null, and
             // members reading TileModel with "?." then return null or false.
-            get => DataContext as ListModel;
+            get => base.TileModel as ListModel;
             set
             {
-                DataContext = value;
+                base.TileModel = value;
                 OnPropertyChanged();
             }
         }
@@ -166,13 +166,13 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
             // A view with no handler, or one that leaves LayoutSettings empty, never clears the
             // stored layout.
-            if (string.IsNullOrEmpty(settings.LayoutSettings))
+            if (string.IsNullOrEmpty(settings.Layout))
                 return false;
 
-            if (TileModel.LayoutSettings == settings.LayoutSettings)
+            if (TileModel.LayoutSettings == settings.Layout)
                 return false;
 
-            TileModel.LayoutSettings = settings.LayoutSettings;
+            TileModel.LayoutSettings = settings.Layout;
 
             return true;
         }

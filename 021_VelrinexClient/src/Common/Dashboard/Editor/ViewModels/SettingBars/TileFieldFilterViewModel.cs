@@ -150,7 +150,7 @@ public partial class TileFieldFilterViewModel : ModelBase
         // The guid is parsed only when EnableOnlyDefaultVariables is true, and then it is passed
         // as the scope. Otherwise null is passed. new Guid throws if DatabaseObjectGuid is null or
         // not a valid guid string.
-        return await VariableService.GetAllVariables(Connector, EnableOnlyDefaultVariables ? new Guid(DatabaseObjectGuid) : null);
+        return await DashboardVariableModel.GetAllVariables(Connector, EnableOnlyDefaultVariables ? new Guid(DatabaseObjectGuid).ToString() : null);
     }
     
     /// <summary>
@@ -275,7 +275,7 @@ public partial class TileFieldFilterViewModel : ModelBase
     {
         // The whole tree is converted first. The subfilter rows are then pointed at the current
         // database object.
-        var filter = new TreeViewGroupToCFilterConverter(this.TreeViewRows).Convert();
+        var filter = new TreeViewGroupToCFilterConverter(this.TreeViewRows).Filter;
         foreach (var row in this.TreeViewRows.OfType<TreeViewSubfilterViewModel>())
         {
             row.SelectedDatabaseObject = _selectedDatabaseObject;
