@@ -87,7 +87,7 @@ namespace Velrinex.Client.Windows.Controls
 		return tbCustomerGroups.IsChecked == true;
 	}
 
-	private async Task RefreshDataAsync() {
+	internal async Task RefreshDataAsync() {
 		try {
 			if (!UserHelper.HasCurrentRegularUserToolPermission("Dashboards_General")) return;
 

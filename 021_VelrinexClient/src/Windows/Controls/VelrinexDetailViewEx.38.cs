@@ -243,7 +243,7 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-    
+
         public async Task ShowGridData(Control grid, bool refreshData = true)
         {
             // Awaits an empty task started through Task.Factory before the grid is cast and shown.
@@ -1314,5 +1314,112 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
+
+        // moved unchanged from VelrinexDetailView.xaml.Init.cs: written against the other version
+        // (GetSettingsAsJson, LayoutWriteType, FormDesignerSaving, DetailGridSettingObjectManager stand nowhere);
+        // nothing of the needed pieces calls them
+        /// <summary>
+        /// Liefert aktuelle Setting zurück.
+        /// </summary>
+        [Obsolete("This function is not used anywhere and it might be removed in a later version.")]
+        public string GetCurrentSetting(bool saveButtons)
+        {
+            return GetSettingsAsJson(saveButtons, false, LayoutWriteType.DesignModeSave);
+
+        }
+
+        public void SetCurrentSetting(bool setButtons)
+        {
+            // Caches the current layout JSON in caption, which GetCurrentSetting() then returns.
+            caption = GetSettingsAsJson(setButtons, false, LayoutWriteType.DesignModeSave);
+        }
+
+        public async Task<bool> SaveDesign(string name, bool saveButtons, bool requestSaveFromDetailGrid = false)
+        {
+            ClearControls();
+            await LoadLua("VelrinexDetailView");
+
+            if (FormDesignerSaving != null)
+            {
+                // The saving handler runs on a thread-pool task, so handlers must not touch UI
+                // objects without dispatching back to the UI thread.
+                await Task.Factory.StartNew(() => FormDesignerSaving((LayoutControl)GetContainer(), GetCurrentFormID(), name));
+            }
+
+            this.layoutControl.RunConditionalFormattingRulesForForms();
+
+            // Conditional formatting rules run first so the saved JSON reflects their current
+            // results.
+            bool saveOk = layoutControl.SaveInDataBase(GetSettingsAsJson(saveButtons, false, LayoutWriteType.DesignModeSave));
+
+            string realObjectName = null;
+            // Runs when a detail-grid save is requested and no detail-grid object model exists for
+            // the current form ID, or when no name is given. realObjectName is only filled by the
+            // lookup, so it stays null if the lookup is skipped because requestSaveFromDetailGrid
+            // is false.
+            if ((requestSaveFromDetailGrid && DetailGridSettingObjectManager.GetObjectModelByIdForDetailGrids(this, GetCurrentFormID(), out realObjectName) == null) || name == null)
+            {
+                // On server version 2 the form ID names the detail object. Otherwise the real
+                // object name from the lookup is used, and the full type name of this view when
+                // that is empty.
+                string detailObjectName = SimpleVelrinexRESTWrapper.Instance().VelrinexVersion == 2 ? GetCurrentFormID() : (string.IsNullOrEmpty(realObjectName) ? this.GetType().FullName : realObjectName);
+
+                var detailObject = GridSettingObjectManager.GetObjectModelByDetailObjectName(this, detailObjectName, false);
+
+                string jsonDetailGrid;
+                if (detailObject is null)
+                {
+                    // Splits the layout control's Tag on '=' and takes the second part, so the Tag
+                    // must contain '='. A Tag without one throws here.
+                    jsonDetailGrid = GridSettingObjectManager.GetDefaultSettingAsJSON(detailObjectName, name,
+                        (int)ObjectType.DetailView, layoutControl.Tag.ToString().Split('=')[1], GetSettingAsJSON(saveButtons), true);
+                }
+                else
+                {
+                    jsonDetailGrid = detailObject.SettingObject.ToString();
+                }
+
+                // Only a non-empty JSON object whose "Result" is "false" aborts the save with
+                // false. The layout has already been written to the database by this point, so
+                // aborting does not undo that write.
+                if (jsonDetailGrid != "false" && !string.IsNullOrEmpty(jsonDetailGrid) &&
+                    Newtonsoft.Json.Linq.JObject.Parse(jsonDetailGrid)["Result"].ToString() == "false")
+                    return false;
+            }
+
+            if (saveOk)
+            {
+                // After a successful save the layout control is rebuilt from scratch. The Lua
+                // scripts are reloaded only when a saving handler is attached.
+                InitializeLayoutControl();
+                if (FormDesignerSaving != null)
+                {
+                    await LoadLua("VelrinexDetailView");
+                    await LoadLua($"VelrinexDetailView_{GetCurrentFormID()}");
+                }
+
+
+                ProgramInformation.Instance.LogHint($"Layout für Detailview '{layoutControl.Tag}' {(name != "Username" ? $"als '{name}'" : "")} gespeichert.", MessageType.Normal, this);
+
+                return saveOk;
+            }
+            // This message reports a failed load even though the save failed.
+            ProgramInformation.Instance.LogHint($"Layout für Detailview {layoutControl.Tag} konnte nicht geladen werden!", MessageType.Error, this);
+            return saveOk;
+        }
+
+
+        private Velrinex.Client.Common.Models.Grid.DetailGridSettingObjectModel CheckForCompareExtObjectModelAndDetailGridSettingObjectModelByRealName(string realName, string nameWithExt)
+        {
+            var realObj = DetailGridSettingObjectManager.GetObjectModelByRealName(this, realName, nameWithExt);
+            if (realObj == null)
+                return null;
+
+            // A model with neither an additional nor a real object name counts as no match.
+            if (string.IsNullOrEmpty(realObj.AdditionalObjectName) && string.IsNullOrEmpty(realObj.RealObjectName))
+                return null;
+
+            return realObj;
+        }
     }
 }

@@ -145,7 +145,8 @@ namespace Velrinex.Client.Windows.Controls
 								else
 								{
 									await controlField.SetField(field);
-									controlField.DetailViewGuid = field.Guid;
+									// (the other version also wrote field.Guid into controlField.DetailViewGuid here; cField
+									// carries no Guid in this version and nothing reads DetailViewGuid)
 								}
 							}
 						}
@@ -252,7 +253,8 @@ namespace Velrinex.Client.Windows.Controls
 								else
 								{
 									await controlField.SetField(field);
-									controlField.DetailViewGuid = field.Guid;
+									// (the other version also wrote field.Guid into controlField.DetailViewGuid here; cField
+									// carries no Guid in this version and nothing reads DetailViewGuid)
 									// Only controls bound to an existing record subscribe to
 									// window-state requests.
 									controlField.WindowStateChangeRequested += OnWindowStateChangeRequested;
