@@ -114,17 +114,15 @@ namespace Velrinex.Client.Windows.Controls
                 ConnectorDataTable?.Dispose();
                 ConnectorDataTable = null;
                 Connector = null;
-                VelrinexFormControl = null;
+                // (the other version also cleared VelrinexFormControl, DocumentationBrowser,
+                // ParentWindow and AttachmentsControl here; this version has none of them)
 
                 currentField = null;
                 previousFocusedField = null;
                 desktopMenu = null;
 
-                DocumentationBrowser = null;
                 this.DataContext = null;
-                ParentWindow = null;
                 base.Content = null;
-                AttachmentsControl = null;
 
                 selectionAdorner?.Dispose();
 
@@ -155,7 +153,8 @@ namespace Velrinex.Client.Windows.Controls
             if (firstTimer != null)
             {
                 firstTimer.Stop();
-                firstTimer.Tick -= FirstTimer_Tick;
+                // (no Tick handler to remove: FirstTimer_Tick and CloseTimer_Tick stand nowhere, and
+                // only the other version .42 starts firstTimer and closeTimer)
                 firstTimer = null;
             }
             if (focusTimer != null)
@@ -167,7 +166,6 @@ namespace Velrinex.Client.Windows.Controls
             if (closeTimer != null)
             {
                 closeTimer.Stop();
-                closeTimer.Tick -= CloseTimer_Tick;
                 closeTimer = null;
             }
         }
@@ -201,14 +199,10 @@ namespace Velrinex.Client.Windows.Controls
 
         async Task ILuaExtensionContainerCore.Refresh(bool forceRefresh)
         {
-            // The plugin refresh action runs on a thread-pool thread rather than the calling
-            // thread.
-            await Task.Run(() => Desktop.GetValueOf<PluginActionController>(nameof(PluginActionController))
-                .OnCoreAction(new Velrinex.Client.Common.Lua.Extensions.PluginAction()
-                {
-                    CoreDependingAction = Velrinex.Client.Common.ClientServerMessages.PluginCoreDependingAction.Refresh,
-                    Control = this,
-                }));
+            // The other version sent a Refresh core action to its PluginActionController (which,
+            // with Lua.Extensions.PluginAction and ClientServerMessages, stands nowhere); the
+            // view's own RefreshAsync reloads the record with its children and attached objects.
+            await RefreshAsync();
         }
 
         /// <summary>
