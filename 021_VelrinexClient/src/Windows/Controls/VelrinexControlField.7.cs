@@ -228,5 +228,46 @@ namespace Velrinex.Client.Windows.Controls
       }
     }
 
+    
+        // moved unchanged from VelrinexControlField.7.xaml.cs and .8.xaml.cs: written against the other
+        // version (RTFBox.CreateRTFContent, cField.Reference_DisplayFieldName stand nowhere); no piece calls them
+        public void CreateRTFBoxRTFContent()
+        {
+            RTFBox rTFBox = rtfBox;
+            if (rTFBox == null)
+            {
+                return;
+            }
+
+            rTFBox.CreateRTFContent();
+        }
+    private void InitializeSelectionBox() {
+        SelectionBoxValue = new VelrinexSelectionbox
+        {
+            Keyboard_EnableTabAndUpDownNavigations = true,
+        };
+
+        SelectionBoxValue.ValueChanged += SelectionBoxValue_ValueChanged;
+        SelectionBoxValue.LostFocus += TextBoxValue_LostFocus;
+        SelectionBoxValue.GotFocus += TextBoxValue_GotFocus;
+        SelectionBoxValue.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
+        SelectionBoxValue.DataContext = dataField;
+        SelectionBoxValue.Tag = Name;
+        SelectionBoxValue.Loaded += OnControlLoaded;
+        SelectionBoxValue.OpenRecordInDetailViewClick += HandleOpenRecordInDetailView;
+        SelectionBoxValue.Connector = serverConnector;
+        SelectionBoxValue.Background = Brushes.Transparent;
+        SelectionBoxValue.GotKeyboardFocus += OnTextBoxFocusChanged;
+        SelectionBoxValue.PreviewMouseLeftButtonDown += OnTextBoxFocusChanged;
+        SelectionBoxValue.MouseDoubleClick += OnEditorClicked;
+        // Opening the lookup popup raises this field to z-index 1 so the popup draws above
+        // neighbouring fields in the same panel; closing it drops the field back to 0.
+        SelectionBoxValue.RequestSendToTop += OnSelectionDismissed;
+        SelectionBoxValue.RequestSendToBottom += OnValueCommitted;
+
+        InputField.Child = SelectionBoxValue;
+        SelectionBoxValue.FontFamily = SystemFonts.MessageFontFamily;
+        SelectionBoxValue.DisplayFieldName = dataField.Reference_DisplayFieldName;
+    }
     }
 }

@@ -16,16 +16,6 @@ namespace Velrinex.Client.Windows.Controls
 {
     public partial class VelrinexControlField : UserControl, IFormDesignerControl, IFormDesignerControlWithFont
     {
-        public void CreateRTFBoxRTFContent()
-        {
-            RTFBox rTFBox = rtfBox;
-            if (rTFBox == null)
-            {
-                return;
-            }
-
-            rTFBox.CreateRTFContent();
-        }
 
         private void ShowDetailView(string viewName)
         {

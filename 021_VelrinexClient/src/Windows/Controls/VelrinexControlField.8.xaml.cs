@@ -82,34 +82,6 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
             e.Handled = true;
         }
     }
-    private void InitializeSelectionBox() {
-        SelectionBoxValue = new VelrinexSelectionbox
-        {
-            Keyboard_EnableTabAndUpDownNavigations = true,
-        };
-
-        SelectionBoxValue.ValueChanged += SelectionBoxValue_ValueChanged;
-        SelectionBoxValue.LostFocus += TextBoxValue_LostFocus;
-        SelectionBoxValue.GotFocus += TextBoxValue_GotFocus;
-        SelectionBoxValue.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
-        SelectionBoxValue.DataContext = dataField;
-        SelectionBoxValue.Tag = Name;
-        SelectionBoxValue.Loaded += OnControlLoaded;
-        SelectionBoxValue.OpenRecordInDetailViewClick += HandleOpenRecordInDetailView;
-        SelectionBoxValue.Connector = serverConnector;
-        SelectionBoxValue.Background = Brushes.Transparent;
-        SelectionBoxValue.GotKeyboardFocus += OnTextBoxFocusChanged;
-        SelectionBoxValue.PreviewMouseLeftButtonDown += OnTextBoxFocusChanged;
-        SelectionBoxValue.MouseDoubleClick += OnEditorClicked;
-        // Opening the lookup popup raises this field to z-index 1 so the popup draws above
-        // neighbouring fields in the same panel; closing it drops the field back to 0.
-        SelectionBoxValue.RequestSendToTop += OnSelectionDismissed;
-        SelectionBoxValue.RequestSendToBottom += OnValueCommitted;
-
-        InputField.Child = SelectionBoxValue;
-        SelectionBoxValue.FontFamily = SystemFonts.MessageFontFamily;
-        SelectionBoxValue.DisplayFieldName = dataField.Reference_DisplayFieldName;
-    }
     private void OnValueCommitted(object sender, EventArgs e) {
         Panel.SetZIndex(this, 0);
     }
