@@ -108,32 +108,6 @@ namespace Velrinex.Client.Windows.Controls
 		}
 
 
-		public async Task SetIsDocumentOnItems()
-		{
-			IServerConnector serverConnector = this.Connector;
-			ServerDataCache tables = ServerDataCacheManager.GetCache(serverConnector);
-
-			IEnumerable<TableGroup> foundTables = tables.TableGroups.Where(entry => entry.Name == "Tabellen");
-			// A missing "NewsJTV" or "Tabellen" table skips only the rest of this group, and the
-			// group has already been added by then.
-			foreach (TableGroup tableGroup in foundTables)
-			{
-
-				this.AddSearchGroup(tableGroup.Name, tableGroup.Caption);
-				var table = tables.Tables.FirstOrDefault(tab => tab.Name == "NewsJTV");
-				if (table == null) continue;
-				VelrinexObject newsMo = new VelrinexObject(table.AccessID, table.NewsNr, $@"News_Nr_of_{tableGroup.Name}Nr");
-				
-				table = tables.Tables.FirstOrDefault(tab => tab.Name == "Tabellen");
-				if (table == null) continue;
-				VelrinexObject tableMunObjekt = new VelrinexObject(table.AccessID, table.NewsNr);
-				// One info entry is shown per row of the "Tabellen" object, each keyed by the
-				// row's Nr and the news number.
-				foreach (var tableMunObjektEntry in tableMunObjekt)
-					this.ShowObjectInfo(newsMo, $@"ADLGItemname={tableMunObjektEntry.Caption} ({tableMunObjektEntry.Nr})&Silent&Control|ReplaceCreateDataset|QP_SetIsDocument&ADLGItemname=Beschreibung&ADLGItemLines=5&ADLGItemRequired=1&ADLGItemName_type=TrueMemo&F068_1|Neuigkeit", $@"ADLGItemname=IsDocument&ADLGItemType=YesNo&ADLGItemValue=1&Silent&Control|ReplaceCreateDataset|QP_SetIsDocument&ADLGItemname={tableGroup.NewsNumberName}&ADLGItemValue={tableMunObjektEntry.Nr}&ADLGItemname=news_nr_of_Tabellennr&ADLGItemValue={newsMo.NewsNr}&F043_1|{tableGroup.NewsNumberName}|{tableGroup.NewsNumberName} = {tableMunObjektEntry.Nr} UND News_Nr_of_Tabellennr = {newsMo.NewsNr}");
-			}
-		}
-
 		public void AddSearchGroup(string name, string caption)
 		{
 			DesktopGroup Group;

@@ -80,24 +80,6 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         [UsedByPlugins]
-        public async Task ShowStart()
-        {
-            SlideHelper slideHelper = new SlideHelper(CogkTj6osK);
-            await slideHelper.AnimateToRight();
-        }
-
-        public async Task ShowStart(bool doClose)
-        {
-            SlideHelper slideHelper = new SlideHelper(CogkTj6osK);
-            await slideHelper.AnimateToRight();
-
-            if (doClose)
-            {
-                await Dispatcher.Invoke(async () => await CloseAnyHowElement(CogkTj6osK));
-            }
-        }
-
-        [UsedByPlugins]
         public async Task<bool> CloseElement(UIElement element, bool dontCloseTab = false, bool jumpToParentTab = true)
         {
             var desktopElement = GetDesktopElement(element);
@@ -204,45 +186,9 @@ namespace Velrinex.Client.Windows.Controls
             return stringBuilder.ToString();
         }
 
-        public async Task<VelrinexGrid> ShowObjectGridWithDataTable(ServerConnectorDataTable dataTable, ReportViewModel reportViewModel, string caption)
-        {
-            var gridControl = new VelrinexGrid();
-            gridControl.VelrinexDesktop = this;
-            // The grid's binding is set from the data table before the report is applied, so that
-            // step can already work with the bound data.
-            gridControl.BindingSqlExtended = dataTable.EEw2XDkchi7;
-
-            await gridControl.zjZs6buDKcW8(reportViewModel);
-
-            // The grid is added to the breadcrumb only after it has been configured, so it is
-            // never shown half set up.
-            await CreateNewElement(gridControl, caption, gridControl);
-
-            return gridControl;
-        }
-
         internal async Task CreateNewElement(UIElement element, string header, object elementObject, bool cacheActiveElement = true)
         {
             await BreadCrumb.CreateNewElement(element, header, elementObject, cacheActiveElement);
-        }
-
-        private async void ScheduleElementRefresh(UIElement element)
-        {
-            var parentElement = GetDesktopElement(element);
-
-            // The indexer throws for an element that is not in the map, while the lookup above
-            // returns null.
-            DesktopElement desktopElement = elementMap[element];
-
-            desktopElement.e9eipJw0so = (bool)OYjoA6lUfv.e9cehWwBhA(desktopElement) || parentElement != null && (bool)OYjoA6lUfv.e9cehWwBhA(parentElement);
-        }
-
-        internal async Task ShowElement(UIElement element, bool cacheActiveElement = false)
-        {
-            if (BreadCrumb.GetHeaderPanelFromHierarchy(element) is VelrinexTabItem tabItem)
-            {
-                await SaveTabPage(tabItem);
-            }
         }
 
         [UsedByPlugins]

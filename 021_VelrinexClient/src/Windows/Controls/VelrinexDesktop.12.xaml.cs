@@ -8,78 +8,6 @@ namespace Velrinex.Client.Windows.Controls
     public partial class VelrinexDesktop : UserControl, Desktop.IWpfParent, IParent, System.IDisposable,
         Velrinex.Client.Windows.Basics.ISpinningWheelContainer
     {
-        private void RebuildDesktopView()
-        {
-            // A grid hosted inside a LuaContainer counts as the active grid too, so both cases get
-            // the same toolbar handling.
-            var ege = MainContent as VelrinexGrid;
-            if (ege == null && MainContent is LuaContainer.LuaContainer)
-                ege = ((LuaContainer.LuaContainer)MainContent).Content as VelrinexGrid;
-
-            if (ege != null &&
-                ege.CurrentCell != null)
-            {
-                var setting = new Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel();
-                setting.ResultParameter = ege.CurrentCell;
-
-                ege.Set(setting, "GenAppLink", false);
-            }
-
-            // Grid commands are only switched on here and never off in this method; an empty grid
-            // leaves their previous state.
-            if (ege != null && ege.View != null && ege.View.HasRows)
-            {
-                DesktopToolbar.GridCommands.ExportEnabled = true;
-                DesktopToolbar.GridCommands.PrintEnabled = true;
-                DesktopToolbar.GridCommands.FilterEnabled = true;
-                DesktopToolbar.GridCommands.ColumnChooserEnabled = true;
-                DesktopToolbar.DetailCommands.SaveEnabled = false;
-                DesktopToolbar.DetailCommands.DeleteEnabled = false;
-            }
-
-            DesktopToolbar.DetailCommands.IsDetailView = MainContent is VelrinexDetailViewEx;
-
-            var container = MainContent as LuaContainer.LuaContainer;
-            if (MainContent is Velrinex.Client.Common.ServerConnector.IDatabaseObjectContainer ||
-                container?.Object is Velrinex.Client.Common.ServerConnector.IDatabaseObjectContainer)
-            {
-                UpdateLayout();
-
-                if (DashboardVariables != null && MainContent is VelrinexGrid && DashboardVariables.Count > 0)
-                    DesktopToolbar.VariableCommands.IsEnabled = true;
-            }
-
-            // Group commands apply only while the menu is active and has a selected group item.
-            var fFirstLevel = MainContent is DesktopMenu && DesktopMenu?.SelectedItem != null;
-            DesktopToolbar.GroupCommands.GroupSelected = fFirstLevel;
-
-            if (fFirstLevel)
-            {
-                var isObject = DesktopMenu?.SelectedItem.Tag is VelrinexObject;
-                DesktopToolbar.GroupCommands.ObjectSelected = isObject;
-
-                if (isObject)
-                {
-                    var obj = (VelrinexObject)DesktopMenu.SelectedItem.Tag;
-                    DesktopToolbar.GroupCommands.EditEnabled = obj.CanEdit;
-                    UpdateLayout();
-                }
-            }
-
-            if (Connector != null)
-            {
-                var caption = Connector.GetDisplayName(DesktopName);
-                DesktopToolbar.DetailCommands.Caption = caption;
-            }
-
-            var bEMail = MainContent as VelrinexEMail;
-            DesktopToolbar.DetailCommands.SendEnabled = bEMail != null && bEMail.CanSend;
-        }
-
-        public async System.Threading.Tasks.Task ShowWorkMenu()
-        {
-            this.DesktopMenu.DetailView.ShowWorkMenu();
-        }
 
         public bool DontRefreshVariables
         {
@@ -120,21 +48,6 @@ namespace Velrinex.Client.Windows.Controls
 
             GridDesktop.Children.Add(
                 element);
-        }
-
-        private void UpdateAppLinkVisibility()
-        {
-            var found = false;
-
-            // The link area shows only when every extra element is a grid or detail view. With no
-            // extra elements both sides are 0, so it is shown.
-            if (ExtraElements.Count(n => n is VelrinexDetailViewEx) +
-                ExtraElements.Count(n => n is VelrinexGrid) +
-                ExtraElements.Count(n => n is VelrinexDetailView) ==
-                this.ExtraElements.Count)
-                found = true;
-
-            gridGenAppLink.Visibility = found ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
         }
 
         private void DetachAllElements()

@@ -95,17 +95,6 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// Collapsed also removes the search box from layout, not just from view, while the
-        /// background brush marks the state.
-        /// </summary>
-        public void FilteringTextboxEnable(bool enable)
-        {
-            var primBrush = enable ? SearchFieldActiveBrush : _searchFontColorBrush;
-            GridSearchField.Background = primBrush;
-            SearchBox.Visibility = enable ? Visibility.Visible : Visibility.Collapsed;
-        }
-
-        /// <summary>
         /// Hands the current extensions to the active tab's element, then empties the shared list
         /// for the next tab. Does nothing when no desktop element is active.
         /// </summary>

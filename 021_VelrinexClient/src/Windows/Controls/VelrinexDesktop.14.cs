@@ -27,38 +27,6 @@ namespace Velrinex.Client.Windows.Controls
 	/// </summary>
 	public partial class VelrinexDesktop : UserControl, Controls.Desktop.IWpfParent, Velrinex.Client.Controls.Dashboard.Interfaces.IParent, IDisposable, ISpinningWheelContainer
 	{
-		/// <summary>
-		/// Async void handler: every exception is caught below, so none reaches the dispatcher.
-		/// </summary>
-		private async void ForwardClick()
-		{
-			var context = new DesktopRunContext();
-			context.Owner = this;
-			context.Stopwatch = new Stopwatch();
-			try
-			{
-				if (InputLocked())
-				{
-					this.LogInfo("Desktop is locked", null, nameof(ForwardClick));
-				}
-				else
-				{
-					await CallWithLockIfFree(context.RunRefreshAsync, true);
-				}
-			}
-			catch (Exception ex)
-			{
-				context.Stopwatch.Stop();
-				this.LogException(ex, null, true, LogLevel.Error, nameof(ForwardClick));
-			}
-			finally
-			{
-				// This runs on the locked path too, so a "refreshed" debug line is written even
-				// when no refresh ran.
-				context.Stopwatch.Stop();
-				this.LogDebug($"Desktop refreshed in {context.Stopwatch.ElapsedMilliseconds}ms", null, nameof(ForwardClick));
-			}
-		}
 
 		private async void CloseDesktopFrame(object sender, RoutedEventArgs e)
 		{
@@ -72,26 +40,6 @@ namespace Velrinex.Client.Windows.Controls
 			else
 			{
 				await CloseActualTab(true, false);
-			}
-		}
-
-		private async void RefreshClick()
-		{
-			try
-			{
-				if (InputLocked())
-				{
-					this.LogInfo("Desktop is locked", null, nameof(RefreshClick));
-				}
-				else
-				{
-					// Same lock guard as ForwardClick. Refresh runs only while unlocked.
-					await CallWithLockIfFree(ReadStreamAsync, true);
-				}
-			}
-			catch (Exception ex)
-			{
-				this.LogException(ex, null, true, LogLevel.Error, nameof(RefreshClick));
 			}
 		}
 

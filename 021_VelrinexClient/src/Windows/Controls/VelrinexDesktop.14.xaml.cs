@@ -111,21 +111,6 @@ namespace Velrinex.Client.Windows.Controls
             await OpenServerSettingsAdUserMapping(adSettings);
         }
 
-        private async Task<object> ProcessPluginObjectAsync(IPluginObject userControl)
-        {
-            // Create default header
-            DevExpress.Xpf.LayoutControl.LayoutGroup group = new DevExpress.Xpf.LayoutControl.LayoutGroup() { View = DevExpress.Xpf.LayoutControl.GroupBoxView.Default, Header = userControl.Caption, };
-            // The label is null so only the plugin control appears inside the group, under the
-            // group header that shows the plugin caption.
-            group.AddChild(new DevExpress.Xpf.LayoutControl.LayoutItem() { Child = userControl.Control, Label = null });
-            // The border is hidden so the group shows the plugin caption as a header without a
-            // frame around the control.
-            group.ShowBorder = false;
-            LayoutControl vcForm = new LayoutControl();
-            vcForm.AddChild(group);
-            return vcForm;
-        }
-
         /// <summary>
         /// Shows the user control.
         /// </summary>

@@ -23,39 +23,6 @@ namespace Velrinex.Client.Windows.Controls
             } 
         }
 
-        public void CreateApps(bool logViewerEnabled) {
-            // Adds a handler on every call, so calling this twice starts each requested app twice.
-            ButtonBarStatic.StartApp += new VelrinexButtonBar.StartAppHandler(OnStartAppRequested);
-            // Only the actions app is stored in ActionsApp. The log viewer, login and recent apps
-            // are shown but not kept.
-            if (StartVelrinexAppSettings.IsAppEnabled(ActionsAppConstants.SettingName)) {
-                var actionsApp = new VelrinexApp();
-                actionsApp.Path = ActionsAppConstants.Path;
-                actionsApp.Name = ActionsAppConstants.CommandClassName;
-                actionsApp.Header = ActionsAppConstants.DisplayByteStrings;
-                ActionsApp = actionsApp;
-                ButtonBarStatic.Add(ActionsApp);
-            }
-            if (logViewerEnabled) {
-                var logApp = new VelrinexApp();
-                logApp.Path = LogViewerAppConstants.Path;
-                logApp.Name = LogViewerAppConstants.CommandClassName;
-                logApp.Header = LogViewerAppConstants.DisplayByteStrings;
-                ButtonBarStatic.Add(logApp);
-            }
-            var loginApp = new VelrinexApp();
-            loginApp.Path = LoginAppConstants.Path;
-            loginApp.Name = LoginAppConstants.CommandClassName;
-            loginApp.Header = LoginAppConstants.DisplayByteStrings;
-            ButtonBarStatic.Add(loginApp);
-
-            var recentApp = new VelrinexApp();
-            recentApp.Path = StartVelrinexAppSettings.RecentAppDll;
-            recentApp.Name = StartVelrinexAppSettings.StartCommand;
-            recentApp.Header = StartVelrinexAppSettings.LoadByteStrings;
-            ButtonBarStatic.Add(recentApp);
-        }
-
         private void OnStartAppRequested(object sender, StartAppEventArgs e) {
             // Requests are dropped while no StartAppAction is set.
             if (StartAppAction == null) { return; }
@@ -76,20 +43,6 @@ namespace Velrinex.Client.Windows.Controls
             this.LogDebug($"MainDesktop.ReleaseInputLock: {loadLock.CurrentCount}", null, nameof(InputLockRelease));
         }
 
-        static async Task DesktopResumeAsync(object a) {
-            var desktop = (VelrinexDesktop) a;
-            // Completes at once, so the method runs synchronously up to its first real delay.
-            await Task.FromResult(0);
-            desktop.Dispatcher.Invoke(() => { desktop.LockBorder.Visibility = System.Windows.Visibility.Visible; });
-            // Polls IsLocked every SpinningWheelConstants.UpdateTimeInMs and keeps the lock border
-            // shown until the desktop unlocks. Each UI change goes through Dispatcher.Invoke
-            // because this loop may run off the UI thread.
-            while(IsDesktopLocked(desktop)){
-                desktop.Dispatcher.Invoke(() => { desktop.LockBorder.Visibility = System.Windows.Visibility.Visible; });
-                await Task.Delay(SpinningWheelConstants.UpdateTimeInMs);
-            }
-            desktop.Dispatcher.Invoke(() => { desktop.LockBorder.Visibility = System.Windows.Visibility.Collapsed; });
-        }
         static void ReleaseResource(object a) {
             if (a == null) { return; }
             ((VelrinexDesktop) a).InputLockRelease();

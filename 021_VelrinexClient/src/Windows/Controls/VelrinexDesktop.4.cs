@@ -28,59 +28,6 @@ using Newtonsoft.Json.Linq;
 
 public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
 {
-    [UsedByPlugins]
-    public List<string> GetSelectedGUIDSWithDetail()
-    {
-        var ret = new List<string>();
-        if (this.MainContent == null)
-            return ret;
-
-        // Order matters: viewer types return their own detailed list directly, before the box,
-        // grid and detail checks below.
-        if (this.MainContent is VelrinexLLViewer viewer)
-            return viewer.GetSelectedGUIDsWithDetail();
-
-        if (this.MainContent is VelrinexXPSViewer mxv)
-            return mxv.GetSelectedGUIDsWithDetail();
-        if (this.MainContent is VelrinexBoxes)
-            ret = ((VelrinexBoxes)this.MainContent).GetSelectedGUIDS();
-        else if (this.MainContent is VelrinexGrid)
-            ret = ((VelrinexGrid)this.MainContent).GetSelectedGUIDS();
-        else if (this.MainContent is VelrinexDetailViewEx)
-        {
-            // A detail view with a grid in the second split panel reports the grid's selection;
-            // otherwise it reports its single object.
-            if (this.splitContainerControl.Panel2.Content is VelrinexGrid)
-                ret = (this.splitContainerControl.Panel2.Content as VelrinexGrid).GetSelectedGUIDS();
-            else
-                ret.Add(((VelrinexDetailViewEx)this.MainContent).ActiveGUID);
-        }
-        else if (this.DesktopMenu?.DesktopContentElements?.CurrElement?.UIElement is VelrinexObject)
-        {
-            var obj = this.DesktopMenu.DesktopContentElements.CurrElement
-                .UIElement as VelrinexObject;
-            ret.Add(obj!.GUID);
-        }
-
-        // Empty when the content is none of the handled types and no object is the current menu
-        // element.
-        return ret;
-    }
-
-    public void GetInputText(string textInputMethod, string caption, string defaultText,
-        string captionOk, string captionCancel)
-    {
-        this.RowTextInput.Height = new GridLength(80);
-        this.GridTextInput.Visibility = Visibility.Visible;
-        this.TextBoxInputCaption.Content = caption;
-        this.TextBoxInput.Text = defaultText;
-
-        // Without inputBox the panel still opens, but nothing takes focus.
-        if (this.inputBox == null)
-            return;
-
-        this.inputBox.Focus();
-    }
 
     [UsedByPlugins]
     public async Task ShowEMail(
@@ -285,37 +232,5 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
                 }
             });
         });
-    }
-    public void LoadVisibleButtons(string currSettings, string objectName = null)
-    {
-        // Null or empty settings leave every button as it is.
-        if (string.IsNullOrEmpty(currSettings))
-            return;
-
-        this.LogDebug("", null, "");
-        var listDesign = new ListDesignJson(currSettings);
-        var visibleHandler = new BoolToVisibilityConverter();
-        foreach (var visibleIcon in listDesign.VisibleIcons)
-        {
-
-            var findIcon = this.IconsVisibility.ToolButtons.FirstOrDefault(x => x.Caption == visibleIcon.Name);
-            if (findIcon == null)
-            {
-                // Unlike the registry path, a caption with no matching button is logged before it
-                // is skipped.
-                this.LogWarning("" + visibleIcon.Name + "", null, "");
-                continue;
-            }
-
-            // Visibility is applied even when no help caption follows. The model is replaced only
-            // when there is help text.
-            findIcon.Visible = (Visibility)visibleHandler.ConvertBack(visibleIcon.IsVisible, typeof(Visibility), null, null);
-            if (string.IsNullOrEmpty(visibleIcon.HelpCaption))
-                continue;
-
-            var findModel = new SettingObjectModel();
-            findModel.HelpCaption = visibleIcon.HelpCaption;
-            findIcon.Model = findModel;
-        }
     }
 }

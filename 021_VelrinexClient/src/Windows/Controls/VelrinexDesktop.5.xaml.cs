@@ -156,27 +156,6 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
     }
 
     /// <summary>
-    /// is raised when a key is pressed, currently only the keyboard shortcuts are implemented to show to
-    /// show the action menu by using shift A or to show a dialog with all shortcut actions by using the f1 key
-    /// </summary>
-    private async void Desktop_KeyDown(object sender, KeyEventArgs e)
-    {
-        // KeyDown and PreviewKeyDown both route to the same handler, so a key that is not marked
-        // handled in the preview pass reaches it twice.
-        await NodeEditorControl.HandleKeyDown(e);
-    }
-
-    /// <summary>
-    /// Opens the actions menu, this method is not invoked by a keyboard shortcut, the event has to be raised
-    /// manually by a method.
-    /// </summary>
-    /// <returns></returns>
-    public async Task OpenActionsMenu()
-    {
-        await DesktopMenu.OpenActionsMenu(this);
-    }
-
-    /// <summary>
     /// Is called before a "list" is loaded, this method could be intercepted by plugins to show a different UI
     /// for standard lists, such as the calendar.
     /// </summary>
@@ -191,14 +170,6 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
     }
 
     /// <summary>
-    /// is raised when the preview key down is invoked.
-    /// </summary>
-    private async void VelrinexDesktop_PreviewKeyDown(object sender, KeyEventArgs e)
-    {
-        await NodeEditorControl.HandleKeyDown(e);
-    }
-
-    /// <summary>
     /// if somewhere on the ui is clicked the main idea is to set keyboard focus to the last focused
     /// data grid.
     /// </summary>
@@ -208,26 +179,6 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
         {
             // Only a grid as content gets focus on a mouse press; other content is left alone.
             dataTable.Focus();
-        }
-    }
-
-    /// <summary>
-    /// is raised when the refresh button is clicked.
-    /// </summary>
-    private async void ButtonRefresh_Click(object sender, RoutedEventArgs e)
-    {
-        if (changeClientHandler is not null)
-        {
-            // The null check above is repeated by the null-conditional call; handlers run before
-            // the node editor's refresh.
-            changeClientHandler?.Invoke(this, EventArgs.Empty);
-        }
-
-        // Back, refresh and the timer work are handed to the enclosing node editor; without one,
-        // the click does nothing beyond the client-change notice.
-        if (this.FindVisualParent<NodeEditorControl>() is not null and var nodeEditorControl)
-        {
-            await nodeEditorControl.OnButtonRefresh();
         }
     }
 
@@ -299,15 +250,4 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
         InvalidateVisual();
     }
 
-    /// <summary>
-    /// tries to dispose the current client, this is important since many plugins can be loaded and therefore
-    /// there could be a limited amount of clients to be created without memory exceptions.
-    /// </summary>
-    /// <returns>a task that can be awaited to determine if the dialog was canceled or not</returns>
-    public async Task<bool> TryDispose()
-    {
-        // The node editor decides whether disposal goes ahead; false means it was cancelled, for
-        // example from a dialog.
-        return await NodeEditorControl.TryDispose();
-    }
 }

@@ -108,17 +108,6 @@ namespace Velrinex.Client.Windows.Controls
 
             eventBindingRegister.RemoveAllHandlers();
         }
-        public void ShowFullTextFilter(VelrinexGrid grid, bool value)
-        {
-            ToolSearch.SetFullTextFilter(this, value);
-
-            if (value == true)
-            {
-                SearchBox.Focus();
-            }
-
-            grid.FullTextSearchShow = value;
-        }
 
         public void ShowFilterType(bool value)
         {
@@ -159,26 +148,6 @@ namespace Velrinex.Client.Windows.Controls
         public void ShowButtonChangeFilterType(bool value)
         {
             ButtonChangeFilterType.Visibility = value ? Visibility.Visible : Visibility.Collapsed;
-        }
-
-        /// <summary>
-        /// Klappt die SearchBox auf oder setzt nur den Filtertyp zurück
-        /// </summary>
-        /// <param name="a"></param>
-        private void SetSearchBoxExpanded(bool a)
-        {
-            if (a)
-            {
-                RowSearchBox.Height = GridLength.Auto;
-                RowSearchBox.MinHeight = 44;
-            }
-
-            ToolSearch.SetFilterType(this, a);
-
-            if (ActiveGrid != null)
-                ActiveGrid.FullTextSearchShow = a;
-
-            UpdateLayout();
         }
 
         private void CollapseSearchBox()

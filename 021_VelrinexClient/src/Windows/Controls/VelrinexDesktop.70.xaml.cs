@@ -52,37 +52,6 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         bool Resetting = false;
-        private async void Dashboard_ResetRequested(SearchWaiter<VelrinexGrid>.RoutedEventArgsWithNewValue<VelrinexGrid> e)
-        {
-            // Resetting stays true only while the variables reset, so the search below runs after
-            // the flag is cleared.
-            Resetting = true;
-            await VariableList.ResetToDefaultAsync();
-            Resetting = false;
-            await Dashboard_SearchRequested(e);
-        }
 
-        private async Task Dashboard_SearchRequested(SearchWaiter<VelrinexGrid>.RoutedEventArgsWithNewValue<VelrinexGrid> e)
-        {
-            if (Content is VelrinexGrid grid)
-            {
-                // Selection stays locked only for the duration of each refresh.
-                isSelectionLocked = true;
-                await grid.RefreshAsync(false, null, false);
-                isSelectionLocked = false;
-            }
-
-            // The second refresh needs a first variable holding a grid and an open detail view.
-            if (!VariableList.Any())
-                return;
-            if (VariableList.First().Value == null)
-                return;
-            if (!(Content is VelrinexDetailViewEx))
-                return;
-
-            isSelectionLocked = true;
-            await VariableList.First().Value.RefreshAsync(null, null, false);
-            isSelectionLocked = false;
-        }
     }
 }

@@ -44,24 +44,6 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// itemTag is dynamic, so ObjectName and GUID are resolved at run time; a null tag or a
-        /// missing member throws then.
-        /// </summary>
-        public async Task DoDetailMethod(dynamic? itemTag, bool fromMouse)
-        {
-            var container = await ObjectController.DoObjectMethod(this, itemTag.ObjectName, Constants.DETAIL_ACTION_ID, true, itemTag.GUID);
-
-            var object_ = container.DynamicObject;
-        }
-
-        internal async Task DoKeyEnter(System.Windows.Input.KeyEventArgs e)
-        {
-            var container = await ObjectController.DoObjectMethod(this, Constants.DATABASE_ERROR_OBJECT_NAME, Constants.DETAIL_ACTION_ID, true, e.DoGetStringData("GUID"));
-
-            var object_ = (ErrorLogDetailViewModel)container.DynamicObject;
-        }
-
-        /// <summary>
         /// Replaces the separated word around the caret with value, then moves the caret after it.
         /// </summary>
         private void HighlightMatches(string value)
@@ -112,61 +94,11 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        public async Task DoObject(string objectName, string guid, bool closeParent)
-        {
-            var object_ = await ObjectController.DoObjectsMethod(this, objectName, Constants.DETAIL_ACTION_ID, true, new List<string> { guid });
-
-            // Walks up the whole parent chain and closes the current popup of every popup parent's
-            // desktop, not only the nearest one.
-            if (closeParent)
-            {
-                var parent = parentNoWpf;
-
-                while (parent != null)
-                {
-                    if (parent.IsPopup)
-                    {
-                        if (parent is IParentWpf wpf && wpf.GetParentWpf is VelrinexDesktop desktop)
-                        {
-                            await desktop.CloseActualPopup();
-                        }
-                    }
-
-                    parent = parent.parentNoWpf;
-                }
-            }
-        }
-
-        [UsedByPlugins]
-        public void AddActionMenuMethodGroup(string name, string caption)
-        {
-            zxrit2FOK9.DoAddMenuGroup(name, caption);
-        }
-
 
         [UsedByPlugins]
         public void ShowActionMenuMethod(string groupName, string name, string caption, string tag)
         {
             zxrit2FOK9.DoAddMenuItem(zxrit2FOK9.DoFindMenu(groupName), name, caption, tag);
-        }
-
-        public async Task ShowObjectMethods(string objectName, UIElement placementTarget, bool fromMouse,
-            bool fromInsert)
-        {
-            // Not called from a detail view.
-            await ShowObjectMethods(objectName, placementTarget, fromMouse, fromInsert, false);
-        }
-
-        public async Task ShowObjectMethods(string objectName, UIElement placementTarget, bool fromMouse, bool fromInsert,
-            bool fromDetailView)
-        {
-            await ObjectController.ShowObjectMethods(this, objectName, placementTarget, fromMouse, fromInsert, fromDetailView);
-        }
-
-        private async Task TransferPositions(string databaseObjectName)
-        {
-            // Runs the desktop object's edit action with the database object name as its only id.
-            await ObjectController.DoObjectMethod(this, Constants.DESKTOP_OBJECT_NAME, Constants.EDIT_ACTION_ID, true, new List<string> { databaseObjectName });
         }
 
         /// <summary>

@@ -32,22 +32,6 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        public async Task OpenNavPoints(string[] navPoints)
-        {
-            // Navigation points are passed to the restarted instance before this one exits.
-            App.Restart(navPoints);
-            await UiExceptionCatcher.ApplicationExit();
-        }
-
-        public async Task InvokeObject(object cObj, bool newWindow = true, bool appLink = false) =>
-            await ObjectInvoker.Invoke(cObj, null, newWindow, appLink);
-
-        private async void BackOnDesktop(object sender, DesktopMenuClickEventArgs e)
-        {
-            await CloseElement(MainContent);
-            MainToolbox.SelectBackOnDesktop();
-        }
-
         /// <summary>
         /// Does nothing until the control is loaded or while it is hidden. The focusing flag is
         /// cleared for the duration and set back in the finally block, on every exit path.

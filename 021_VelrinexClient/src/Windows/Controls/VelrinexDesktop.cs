@@ -153,37 +153,6 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// Sets the basic btn properties
-        /// </summary>
-        /// <param name="viewModel"></param>
-        /// <param name="Clicked"></param>
-        private void AddExtensionButton(ToolButtonViewModel viewModel, Action Clicked)
-        {
-            // The button's own action runs instead of an extension when the view model has no
-            // name, belongs to no known extension model, or no ILuaExtensionContainer ancestor is
-            // found.
-            if (viewModel.Name == null
-                || extensionModels.All(i => i.Button != viewModel)
-                || this.GetParentOfType<ILuaExtensionContainer>() is not ILuaExtensionContainer parent)
-            {
-                Clicked.Invoke();
-                return;
-            }
-
-            // The check above guarantees a match, so First cannot throw here; if several models
-            // share the button, the first one wins.
-            DesktopExtensionModel extension = extensionModels.First(i => i.Button == viewModel);
-
-            var vm = new DesktopExtensionViewModel(extension);
-            // Callbacks are bound to the container before the click is raised, so the scripted
-            // action can reach it.
-            vm.SetupLuaCallbacksFor(parent, extension);
-
-            // Clicked is not invoked on this path; the extension's action replaces it.
-            vm.ClickAction.Invoke();
-        }
-
-        /// <summary>
         /// Runs the action of the desktop extension clicked in the header's extension bar; an
         /// extension without an action only logs a warning.
         /// </summary>
