@@ -674,5 +674,15 @@ namespace Velrinex.Client.Windows.Controls
         /// behind the element the desktop shows (hidden) still counts as shown (GetDesktopMenu).
         /// </summary>
         public bool IsHidden => Visibility == Visibility.Collapsed;
+
+        /// <summary>
+        /// Files dropped on a tile are taken by the tile itself (DesktopGroupItem.OnDrop, which marks
+        /// the drop handled once its files are stored); a drop anywhere else on the menu has no target, so
+        /// its route ends here without effect.
+        /// </summary>
+        private void PbiDesktopMenu_Drop(object sender, DragEventArgs e)
+        {
+            e.Handled = true;
+        }
     }
 }

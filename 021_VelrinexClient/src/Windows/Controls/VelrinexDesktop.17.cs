@@ -46,21 +46,6 @@ namespace Velrinex.Client.Windows.Controls
             return await CloseElement(element, null, true, dontCloseTab, jumpToParentTab, false);
         }
 
-        /// <summary>
-        /// The same upward walk as the single-element overload. newElement is handed to the tab
-        /// together with the element being removed.
-        /// </summary>
-        public bool RemoveElement(UIElement element, UIElement newElement, bool dontCloseTab = false, bool jumpToParentTab = false, bool refreshNewElement = true)
-        {
-            var p = TabControl.Parent;
-            while (p != null && !(p is TabControl))
-            {
-                p = ((FrameworkElement) p).Parent;
-            }
-
-            return ((TabItem) p).RemoveElement(this, element, newElement, dontCloseTab, jumpToParentTab, refreshNewElement);
-        }
-
         public async Task<bool> RemoveElementAsync(UIElement element, UIElement newElement, bool dontCloseTab = false, bool jumpToParentTab = false, bool refreshNewElement = true)
         {
             return await CloseElement(element, newElement, true, dontCloseTab, jumpToParentTab, refreshNewElement);

@@ -1115,5 +1115,20 @@ namespace Velrinex.Client.Windows.Controls
 
             ((TabItem)p).ActivateElement(this, element);
         }
+
+        /// <summary>
+        /// The same upward walk as the single-element overload. newElement is handed to the tab
+        /// together with the element being removed.
+        /// </summary>
+        public bool RemoveElement(UIElement element, UIElement newElement, bool dontCloseTab = false, bool jumpToParentTab = false, bool refreshNewElement = true)
+        {
+            var p = TabControl.Parent;
+            while (p != null && !(p is TabControl))
+            {
+                p = ((FrameworkElement) p).Parent;
+            }
+
+            return ((TabItem) p).RemoveElement(this, element, newElement, dontCloseTab, jumpToParentTab, refreshNewElement);
+        }
 	}
 }
