@@ -36,10 +36,6 @@ namespace Velrinex.Client.Windows.Controls
     /// </summary>
     public partial class VelrinexDesktop : UserControl, Desktop.IWpfParent, IParent, IDisposable, ISpinningWheelContainer
     {
-        public async Task Search()
-        {
-            YVCv0tJgyQH.AEGBNNIPgv68< VelrinexTabItem>(Qhz4oH7icz, tabItem => (bool)v9OssTBiUR.UrGCsPCyVp(tabItem));
-        }
 
         /// <summary>
         /// Closes all elements after client changed with all unsaved changes
@@ -85,7 +81,7 @@ namespace Velrinex.Client.Windows.Controls
             var desktopElement = GetDesktopElement(element);
             // Without a parent element the breadcrumb's TabControl, if it has one, becomes the
             // place to go back to; otherwise this stays null.
-            UIElement newElement = (BreadCrumb.Parent is not TabControl) ? null : BreadCrumb.Parent as TabControl;
+            UIElement newElement = (BreadCrumb.Parent is not System.Windows.Controls.TabControl) ? null : BreadCrumb.Parent as System.Windows.Controls.TabControl;
             // An element that is not in the map has no parent entry, so the TabControl fallback
             // above stays in place.
             if (desktopElement != null && jumpToParentTab)

@@ -182,14 +182,6 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
         }
     }
 
-    private async Task InitializeAsync2()
-    {
-        if (this.FindVisualParent<NodeEditorControl>() is not null and var nodeEditorControl)
-        {
-            await nodeEditorControl.OnScheduledTaskTimerElapsed();
-        }
-    }
-
     private void OnPlaceholderClick(object sender, RoutedEventArgs e)
     {
     }

@@ -53,14 +53,14 @@ namespace Velrinex.Client.Windows.Controls
 
                 if (SearchBox is not null && Content is not Velrinex.Client.Windows.Controls.DesktopMenu)
                 {
-                    var searchState = GetSearchState(Content);
+                    var searchState = GetDesktopElement(Content as UIElement);
                     // Saved search text and selection are put back only once the view has loaded
                     // or when no active element exists.
                     if (searchState is not null && (hasViewLoaded || ActiveElement is null))
                     {
                         SearchBox.Text = searchState.SearchText;
-                        SearchBox.SelectionStart = searchState.SelectionStart;
-                        SearchBox.SelectionLength = searchState.SelectionLength;
+                        SearchBox.SelectionStart = searchState.SearchTextSelectionStart;
+                        SearchBox.SelectionLength = searchState.SearchTextSelectionLength;
                     }
 
                     // A pending focus target takes precedence over the search box. A text box
@@ -84,7 +84,7 @@ namespace Velrinex.Client.Windows.Controls
                 // 0 and length 5.
                 if (SearchBox is not null && Content is VelrinexDashboard dashboardControl)
                 {
-                    SearchBox.Text = dashboardControl.SearchText;
+                    SearchBox.Text = dashboardControl.FilterText;
                     SearchBox.SelectionStart = 0;
                     SearchBox.SelectionLength = SearchBox.Text.Length;
                 }
@@ -93,11 +93,6 @@ namespace Velrinex.Client.Windows.Controls
             {
                 focusing = true;
             }
-        }
-
-        public async Task AddNew()
-        {
-            await Edit(EditOptionsHelper.EditOptionsNew);
         }
 
         public async Task DeleteAsync()
@@ -124,21 +119,6 @@ namespace Velrinex.Client.Windows.Controls
         private bool IsActiveObjectDocumentObject =>
             string.Equals(GetActiveObjectName(), "DocumentID", StringComparison.OrdinalIgnoreCase) ||
             string.Equals(Connector.GetDatabaseObjectBaseName(GetActiveObjectName()), "DocumentID", StringComparison.OrdinalIgnoreCase);
-
-        public async Task Edit(EditOptions editOptions = null)
-        {
-            // Options are prepared before the access check, so the check sees the final inline
-            // setting.
-            editOptions = await PrepareEdit(editOptions, IsActiveObjectDocumentObject);
-            ApplyForceInline(editOptions);
-            // Only an explicit false stops editing.
-            if (await CheckAccess(AccessFunction.UI, null, AccessRight.Edit, editOptions) == false)
-            {
-                return;
-            }
-
-            await ObjectInvoker.Invoke(null, editOptions);
-        }
 
         [UsedByPlugins]
         public string GetActiveObjectName()

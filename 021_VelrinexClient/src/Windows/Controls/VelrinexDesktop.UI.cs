@@ -1130,5 +1130,38 @@ namespace Velrinex.Client.Windows.Controls
 
             return ((TabItem) p).RemoveElement(this, element, newElement, dontCloseTab, jumpToParentTab, refreshNewElement);
         }
+
+        public async Task Search()
+        {
+            YVCv0tJgyQH.AEGBNNIPgv68< VelrinexTabItem>(Qhz4oH7icz, tabItem => (bool)v9OssTBiUR.UrGCsPCyVp(tabItem));
+        }
+
+        public async Task AddNew()
+        {
+            await Edit(EditOptionsHelper.EditOptionsNew);
+        }
+
+        public async Task Edit(EditOptions editOptions = null)
+        {
+            // Options are prepared before the access check, so the check sees the final inline
+            // setting.
+            editOptions = await PrepareEdit(editOptions, IsActiveObjectDocumentObject);
+            ApplyForceInline(editOptions);
+            // Only an explicit false stops editing.
+            if (await CheckAccess(AccessFunction.UI, null, AccessRight.Edit, editOptions) == false)
+            {
+                return;
+            }
+
+            await ObjectInvoker.Invoke(null, editOptions);
+        }
+
+    private async Task InitializeAsync2()
+    {
+        if (this.FindVisualParent<NodeEditorControl>() is not null and var nodeEditorControl)
+        {
+            await nodeEditorControl.OnScheduledTaskTimerElapsed();
+        }
+    }
 	}
 }
