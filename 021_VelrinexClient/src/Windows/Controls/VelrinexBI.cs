@@ -298,5 +298,10 @@ namespace Velrinex.Client.Windows.Controls
             // members such as ActiveBIObject.
             pivotGrid.DataContext = this;
         }
+
+        /// <summary>
+        /// The list the view shows; the desktop reads it as its active grid (ActiveGrid).
+        /// </summary>
+        internal VelrinexGrid grid => dataGrid;
     }
 }
