@@ -188,6 +188,14 @@ namespace Velrinex.Client.Windows.Controls
         /// The multi selection.
         /// </summary>
         MultiSelection,
+
+        /// <summary>
+        /// A grid shown as an element of a dashboard. Its layout is saved on the server only, like
+        /// BI (VelrinexGrid.SaveSetting keeps the local layout cache for the types outside
+        /// Element..BI), so it stands right before BI.
+        /// </summary>
+        Element,
+
         /// <summary>
         /// The BI
         /// </summary>

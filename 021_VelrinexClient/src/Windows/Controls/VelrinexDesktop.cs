@@ -361,5 +361,10 @@ namespace Velrinex.Client.Windows.Controls
             await this.ShowElementAsync(grid, true, false);
             return true;
         }
+
+        /// <summary>
+        /// The layouts the desktop's lists saved last, by object name (VelrinexGrid.SaveSetting).
+        /// </summary>
+        public GridLayoutCache LayoutCache { get; } = new GridLayoutCache();
     }
 }
