@@ -11,46 +11,11 @@ using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
 
-
 namespace Velrinex.Client.Windows.Controls
 {
     public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IFocusableElement,
         IDesktopUserControlWithSettings ,IReportUIGrid
     {
-        /// <summary>
-        /// Clears the stored view layout for the current data object in the server data cache, then
-        /// resets the grid view.
-        /// </summary>
-        public void ClearCurrentSetting()
-        {
-            // The property is read once into a local, so the null check and the ObjectID lookups
-            // all use the same object.
-            DataBaseObject dataBaseObject = this.DataBaseObject;
-
-            if (dataBaseObject != null)
-            {
-                ServerDataCache serverDataCache = this.ServerConnector.DataCache;
-
-                CObjectSetting oDocs = null;
-                // CheckCache fills oDocs through the ref argument. oDocs is only read when
-                // CheckCache returns true, so a data object with no cache entry leaves the cache
-                // untouched.
-                if (serverDataCache.CacheManager.CheckCache(dataBaseObject.ObjectID, ref oDocs))
-                {
-                    // The entry is kept and only its stored layout is emptied. Setting an empty
-                    // string rather than null keeps later readers of Settings working with a
-                    // non-null string.
-                    oDocs.Settings = string.Empty;
-                    // The cleared entry is written back under the same ObjectID, so the next
-                    // lookup for this data object finds no stored layout.
-                    serverDataCache.CacheManager.UpdateCache(dataBaseObject.ObjectID, oDocs);
-                }
-            }
-
-            // The view is reset even when there is no data object or no cache entry, so calling
-            // this always leaves the grid in its default layout.
-            this.ResetView("");
-        }
 
         /// <summary>
         /// Returns the active settings profile, falling back to DefaultSettingsProfile when the
@@ -315,15 +280,6 @@ namespace Velrinex.Client.Windows.Controls
             // Anything the handler sets on the event arguments after that point happens after the
             // grid has already acted on the event.
             await ShowingEditorHandler.OnShowingEditorAsync(this, showingEditorEventArgs);
-        }
-        
-        /// <summary>
-        /// Passes both row and cell editor-opening arguments (the base type) to the field editor
-        /// handler.
-        /// </summary>
-        private async Task HandleShowingEditorAsync(ShowingEditorEventArgsBase showingEditorEventArgs)
-        {
-            await EditorFieldHandler.OnShowingEditorAsync(this, showingEditorEventArgs);
         }
 
         private void OnFirstLoaded(object sender, RoutedEventArgs e)

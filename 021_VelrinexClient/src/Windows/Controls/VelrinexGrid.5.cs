@@ -100,32 +100,6 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			return this.gridDataControl1.GetFocusedRow();
 		}
-		public UniqueFieldValues GetUniqueFieldValuesFromActiveRecord()
-		{
-			UniqueFieldValues uniqueFieldValues;
-			try
-			{
-				// Returns null when there are no rows; otherwise one value per primary key, in the
-				// order getPrimaryKeys returns them.
-				if (this.ConnectorDataTable.Table.Rows.Count > 0)
-				{
-					UniqueFieldValues uniqueFieldValues2 = new UniqueFieldValues();
-					uniqueFieldValues2.AddRange(from pk in this.getDatabaseObjectContainerImpl().getPrimaryKeys()
-												select this.BuildUniqueValue(pk));
-					uniqueFieldValues = uniqueFieldValues2;
-				}
-				else
-				{
-					uniqueFieldValues = null;
-				}
-			}
-			catch (Exception exceptionMessage)
-			{
-				this.LogException(exceptionMessage, StaticResources.getTranslationForTerm(55483), true);
-				uniqueFieldValues = null;
-			}
-			return uniqueFieldValues;
-		}
 		public object GetFieldValueFromActiveRecord(string fieldName)
 		{
 			object result;

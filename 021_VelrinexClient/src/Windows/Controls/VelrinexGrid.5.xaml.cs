@@ -91,14 +91,6 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        ///     Ereignishandler, der ausgelöst wird wenn eine Zeile hinzugefügt wurde.
-        /// </summary>
-        private async void OnInitNewRow()
-        {
-            await _controlScripts.TriggerRowAdded(Grid.View.FocusedRowHandle);
-        }
-
-        /// <summary>
         ///     Ereignishandler, der ausgelöst wird wenn das Hinzufügen einer neuen Zeile abgebrochen wurde.
         /// </summary>
         /// <param name="sender">Muss angegeben werden - Objekt welches das Ereignis erhoben hat.</param>
@@ -108,76 +100,6 @@ namespace Velrinex.Client.Windows.Controls
             await _controlScripts.TriggerRowCanceled(Grid.View.FocusedRowHandle);
         }
 
-        /// <summary>
-        ///     Ausgabe eines FieldValue mit dem Wert aus dem übergebenen Parameter rowHandle.
-        /// </summary>
-        /// <param name="rowHandle">Muss angegeben werden - Nummer des aktuellen Datensatzes</param>
-        /// <returns>Als Rückgabewert wird das Label des FieldValue zurückgeliefert</returns>
-        private async Task<string> ShowFieldValues(int rowHandle)
-        {
-            await _controlScripts.TriggerFieldValueChanged(rowHandle);
-            return await GetFieldLabel();
-        }
-
-        /// <inheritdoc />
-        public async Task<string> SetFieldValueWithValidate(string fieldName, object value)
-        {
-            var val = await SetFieldValue(fieldName, value);
-            // A non-empty result from SetFieldValue is an error text and is returned before any
-            // table validation runs.
-            if (!string.IsNullOrEmpty(val)) return val;
-            return await ValidateTableView() ? ControlConstants.ControlValueAccepted : ControlConstants.UnableToSetFieldValue;
-        }
-
-        /// <inheritdoc />
-        public async Task<string> SetFieldValue(string fieldName, object value, int? listIndex = null)
-        {
-            // When an integer is written into a column that is sorted ascending or descending, the
-            // value becomes 0. Any other sort state keeps the given integer.
-            if (value is int intVal && Grid.Columns[fieldName]?.SortOrder is { } sortOrder)
-            {
-                if (sortOrder.ToString() is "Ascending" or "Descending")
-                    value = 0;
-            }
-            try
-            {
-                // The open editor is cancelled before the write, so a pending edit cannot override
-                // the new value.
-                await gridDataControl1.View.CancelEditorAsync();
-                await Task.Run(() => ControlHelpers.SetFieldValue(Grid, fieldName, value, listIndex));
-                // On a validation error the caller receives the text of the current item's
-                // ErrorTable property. If that property is missing or null, the caller gets an
-                // empty string.
-                if (gridDataControl1.View.HasValidationError)
-                    return gridDataControl1.CurrentItem?.GetType().GetProperty("ErrorTable")?.GetValue(gridDataControl1.CurrentItem)?.ToString() ?? string.Empty;
-            }
-            catch (Exception ex)
-            {
-                this.LogError($"Fehler in {GetType().FullName}.SetFieldValue: {ex.Message}");
-                return ex.Message;
-            }
-            // An empty string means the value was accepted. Callers test for this with
-            // IsNullOrEmpty.
-            return string.Empty;
-        }
-
-        /// <inheritdoc />
-        public async Task<string> ResetFieldValue(int? listIndex = null)
-        {
-            try
-            {
-                // Resetting writes 0 into the primary key field. When no label comes back
-                // afterwards, ToDefault is returned instead of an empty string.
-                await SetFieldValue(Datasource.PrimaryKey, 0, listIndex);
-                var fieldLabel = await GetFieldLabel();
-                return string.IsNullOrEmpty(fieldLabel) ? ControlConstants.ToDefault : fieldLabel;
-            }
-            catch (Exception ex)
-            {
-                this.LogError("Fehler in VelrinexGrid.ResetValueControl: ", ex);
-                return ex.Message;
-            }
-        }
         #endregion
 
         #region Function

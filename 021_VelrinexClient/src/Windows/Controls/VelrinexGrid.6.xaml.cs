@@ -58,7 +58,6 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 		InitializeRefreshTimer();
 	}
 
-
 	private async void TimerRefreshGrid_Tick(object sender, System.EventArgs e)
 	{
 		await StartReloadHandlingAsync(true);
@@ -103,53 +102,6 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 	}
 	private void ReservedHook()
 	{
-	}
-	public async Task CreateDocuments(StringCollection files, bool deleteFiles)
-	{
-		foreach (var file in files)
-		{
-			// The extension check ignores case; files that are neither PNG nor PDF are skipped
-			// without notice.
-			if (file.ToLower().EndsWith(".png"))
-			{
-				byte[] content = await System.IO.File.ReadAllBytesAsync(file);
-				cObject obj = new cObject(this.database, this.subTypeInfo);
-				obj.createDocument(null, file, content);
-				continue;
-			}
-			if (!file.ToLower().EndsWith(".pdf"))
-				continue;
-			cObject temp_object = null;
-			if (CToDesktopCommunicator.currentProject is IProjectForm cform)
-			{
-				cObject val = cform.VelrinexProject.dbObject;
-				if (val != null)
-				{
-					// The PDF is attached to a clone of the current project record, so the form's
-					// own object is not changed.
-					temp_object = val.Clone();
-				}
-			}
-			// The previous cursor is restored in finally, so a failed read or insert does not
-			// leave the wait cursor showing.
-			Cursor cursor = Cursor;
-			try
-			{
-				Cursor = Cursors.Wait;
-				// Without a current project record, a new object of this grid's subtype receives
-				// the PDF.
-				if (!(temp_object is cObject pdf_obj))
-				{
-					pdf_obj = new cObject(this.database, this.subTypeInfo);
-				}
-				byte[] data = await System.IO.File.ReadAllBytesAsync(file);
-				await pdf_obj.InsertPDFDocumentObjectAsync(data);
-			}
-			finally
-			{
-				Cursor = cursor;
-			}
-		}
 	}
 
 	private void Grid_DragEnter(object sender, DragEventArgs e)

@@ -271,15 +271,6 @@ namespace Velrinex.Client.Windows.Controls
             Grid.View.UnselectAll();
         }
 
-        private async Task PositionsMove(int moveDifference)
-        {
-            await Task.Run(delegate
-            {
-                Logger1.Instance.LogHelper.LogInformationMessage("Grids", this);
-                throw new NotSupportedException();
-            });
-        }
-
         [SuppressMessage("ReSharper", "UnusedParameter.Local")]
         private async void Grid_PreviewKeyDown(object sender, KeyEventArgs e)
         {

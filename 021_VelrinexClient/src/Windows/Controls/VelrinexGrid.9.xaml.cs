@@ -254,5 +254,357 @@ namespace Velrinex.Client.Windows.Controls
             return null;
         }
 
+        /// <summary>
+        ///     update a grid entry.
+        /// </summary>
+        /// <param name="fieldName">Name of the field.</param>
+        /// <param name="value">The value.</param>
+        /// <param name="listIndex">a specific entry if applicable.</param>
+        /// <returns>The local identifier, if applicable.</returns>
+        private async Task<string> UpdateAsync(string fieldName, object value, int? listIndex)
+        {
+            string objectName = this.ObjectName;
+
+            bool valueIsChanged = value !=
+                                  this.gridDataControl1.View.GetCellValue(
+                                      this.gridDataControl1.View.GetRowHandleByListIndex(listIndex.ToString()), fieldName);
+
+            try
+            {
+                // An unchanged value returns an empty string without any server call.
+                if (!valueIsChanged)
+                    return string.Empty;
+
+                var newValue = await this.serverConnector.GetFieldAsync(objectName, fieldName);
+
+                // A missing field, or one without a value, raises onError and returns an empty
+                // string, so nothing is saved.
+                if (newValue == null)
+                {
+                    this.WriteButtonEvent(this, string.Empty, VelrinexButtonEvents.onError);
+                    return string.Empty;
+                }
+
+                if (newValue.Value == null)
+                {
+                    this.WriteButtonEvent(this, string.Empty, VelrinexButtonEvents.onError);
+                    return string.Empty;
+                }
+
+                long id;
+                // The value is written only when a list id exists; the refresh and save below run
+                // either way.
+                if (this.HasListId())
+                {
+                    long.TryParse(this.currentRecord.Id, out id);
+                    this.SetFieldValueByObjectIndex(objectName, fieldName, value, id);
+                }
+
+                await this.currentRecord.RefreshAsync(false);
+
+                return await newValue.Value.SaveAsync();
+            }
+            catch (Exception exception)
+            {
+                // Any failure is reported as a lost server connection and returns an empty string
+                // instead of a local id.
+                await this.WriteSystemEventAsync(string.Empty, cEventCodeHelper.NoServerConnection);
+                this.SendException(exception, cVelrinexUserHelper.LogToDB, cDebugLogSeverity.Error);
+                return string.Empty;
+            }
+        }
+
+	private bool MatchesSortField(GridSortInfo sorti)
+	{
+		return ConnectorDataTable!.ViewSorting.Contains(sorti.FieldName);
+	}
+
+	private bool IsSortField(GridSortInfo sorti)
+	{
+		return ConnectorDataTable!.ViewSorting.Contains(sorti.FieldName);
+	}
+
+	private bool MatchesFilterComparison(cFilterComparison arg)
+	{
+		// Ordinal comparison; operator names differing only in case do not match.
+		return string.Equals(arg.Comparison, SelectedOperator.Name);
+	}
+
+	private bool IsFilterOperatorValid(cFilterComparison arg)
+	{
+		return arg.Comparison == SelectedOperatorName;
+	}
+
+	private bool isOrderBy(KeyValuePair<string, cField> keyval)
+	{
+		// True only when no grid column for this field is both placed in the view (VisibleIndex
+		// not -1) and offered in the column chooser; hidden or chooser-excluded columns still
+		// count as absent.
+		return !gridDataControl1.Columns.Any(col =>
+			                                     ((GridColumn)col).FieldName == keyval.Value.Id &&
+			                                     col.VisibleIndex != -1 &&
+			                                     ((GridColumn)col).ShowInColumnChooser);
+	}
+
+	private bool AllVariablesMatch(DashboardVariableWithValueViewModel variable)
+	{
+		// Despite the name, this is true when the variable is not yet wrapped in filterVariables;
+		// an empty list gives true.
+		return filterVariables.All(wrapper => !Equals(wrapper.Variable, variable));
+	}
+
+	private bool IsChildObjectVisible(KeyValuePair<string, cChildDatabaseObject> source)
+	{
+		return source.Value.Name == SelectedChildName;
+	}
+
+	private bool IsFieldVisible(KeyValuePair<string, cField> source)
+	{
+		return source.Value.Id == FocusedColumnInfo.FieldId;
+	}
+
+	private bool IsColumnNotYetDisplayed(GridColumn column)
+	{
+		// A column bound to a known data field is already displayed; only unbound columns without
+		// an expression count as new.
+		if (ConnectorDataTable!.Fields.Any(a => a.Value.Id == column.FieldName))
+			return false;
+
+		return string.IsNullOrEmpty(column.UnboundExpression);
+	}
+
+	private bool IsColumnVisible(GridColumn column)
+	{
+		return ConnectorDataTable!.Fields.GetFieldById(column.FieldName).Visible;
+	}
+
+	private bool IsTopLevelField(GridColumn column)
+	{
+		return GetColumnPath(column.FieldName, '.') == 0;
+	}
+
+	private bool IsNestedField(GridColumn column)
+	{
+		// Any result of 1 or more from GetColumnPath on '.' counts as nested, while exactly 0 is
+		// top level, so the two checks are not each other's negation for negative results.
+		return GetColumnPath(column.FieldName, '.') >= 1;
+	}
+
+	private bool HasMappedColumn(GridColumn column)
+	{
+		return secondaryDataTable!.Fields.GetFieldById(column.FieldName) != null;
+	}
+
+	private bool IsMappedColumn(GridColumn column)
+	{
+		return secondaryDataTable!.Fields.GetFieldById(column.FieldName) != null;
+	}
+
+        /// <summary>
+        /// Clears the stored view layout for the current data object in the server data cache, then
+        /// resets the grid view.
+        /// </summary>
+        public void ClearCurrentSetting()
+        {
+            // The property is read once into a local, so the null check and the ObjectID lookups
+            // all use the same object.
+            DataBaseObject dataBaseObject = this.DataBaseObject;
+
+            if (dataBaseObject != null)
+            {
+                ServerDataCache serverDataCache = this.ServerConnector.DataCache;
+
+                CObjectSetting oDocs = null;
+                // CheckCache fills oDocs through the ref argument. oDocs is only read when
+                // CheckCache returns true, so a data object with no cache entry leaves the cache
+                // untouched.
+                if (serverDataCache.CacheManager.CheckCache(dataBaseObject.ObjectID, ref oDocs))
+                {
+                    // The entry is kept and only its stored layout is emptied. Setting an empty
+                    // string rather than null keeps later readers of Settings working with a
+                    // non-null string.
+                    oDocs.Settings = string.Empty;
+                    // The cleared entry is written back under the same ObjectID, so the next
+                    // lookup for this data object finds no stored layout.
+                    serverDataCache.CacheManager.UpdateCache(dataBaseObject.ObjectID, oDocs);
+                }
+            }
+
+            // The view is reset even when there is no data object or no cache entry, so calling
+            // this always leaves the grid in its default layout.
+            this.ResetView("");
+        }
+
+        /// <summary>
+        /// Passes both row and cell editor-opening arguments (the base type) to the field editor
+        /// handler.
+        /// </summary>
+        private async Task HandleShowingEditorAsync(ShowingEditorEventArgsBase showingEditorEventArgs)
+        {
+            await EditorFieldHandler.OnShowingEditorAsync(this, showingEditorEventArgs);
+        }
+
+		public UniqueFieldValues GetUniqueFieldValuesFromActiveRecord()
+		{
+			UniqueFieldValues uniqueFieldValues;
+			try
+			{
+				// Returns null when there are no rows; otherwise one value per primary key, in the
+				// order getPrimaryKeys returns them.
+				if (this.ConnectorDataTable.Table.Rows.Count > 0)
+				{
+					UniqueFieldValues uniqueFieldValues2 = new UniqueFieldValues();
+					uniqueFieldValues2.AddRange(from pk in this.getDatabaseObjectContainerImpl().getPrimaryKeys()
+												select this.BuildUniqueValue(pk));
+					uniqueFieldValues = uniqueFieldValues2;
+				}
+				else
+				{
+					uniqueFieldValues = null;
+				}
+			}
+			catch (Exception exceptionMessage)
+			{
+				this.LogException(exceptionMessage, StaticResources.getTranslationForTerm(55483), true);
+				uniqueFieldValues = null;
+			}
+			return uniqueFieldValues;
+		}
+
+        /// <summary>
+        ///     Ereignishandler, der ausgelöst wird wenn eine Zeile hinzugefügt wurde.
+        /// </summary>
+        private async void OnInitNewRow()
+        {
+            await _controlScripts.TriggerRowAdded(Grid.View.FocusedRowHandle);
+        }
+
+        /// <summary>
+        ///     Ausgabe eines FieldValue mit dem Wert aus dem übergebenen Parameter rowHandle.
+        /// </summary>
+        /// <param name="rowHandle">Muss angegeben werden - Nummer des aktuellen Datensatzes</param>
+        /// <returns>Als Rückgabewert wird das Label des FieldValue zurückgeliefert</returns>
+        private async Task<string> ShowFieldValues(int rowHandle)
+        {
+            await _controlScripts.TriggerFieldValueChanged(rowHandle);
+            return await GetFieldLabel();
+        }
+
+        /// <inheritdoc />
+        public async Task<string> SetFieldValueWithValidate(string fieldName, object value)
+        {
+            var val = await SetFieldValue(fieldName, value);
+            // A non-empty result from SetFieldValue is an error text and is returned before any
+            // table validation runs.
+            if (!string.IsNullOrEmpty(val)) return val;
+            return await ValidateTableView() ? ControlConstants.ControlValueAccepted : ControlConstants.UnableToSetFieldValue;
+        }
+
+        /// <inheritdoc />
+        public async Task<string> SetFieldValue(string fieldName, object value, int? listIndex = null)
+        {
+            // When an integer is written into a column that is sorted ascending or descending, the
+            // value becomes 0. Any other sort state keeps the given integer.
+            if (value is int intVal && Grid.Columns[fieldName]?.SortOrder is { } sortOrder)
+            {
+                if (sortOrder.ToString() is "Ascending" or "Descending")
+                    value = 0;
+            }
+            try
+            {
+                // The open editor is cancelled before the write, so a pending edit cannot override
+                // the new value.
+                await gridDataControl1.View.CancelEditorAsync();
+                await Task.Run(() => ControlHelpers.SetFieldValue(Grid, fieldName, value, listIndex));
+                // On a validation error the caller receives the text of the current item's
+                // ErrorTable property. If that property is missing or null, the caller gets an
+                // empty string.
+                if (gridDataControl1.View.HasValidationError)
+                    return gridDataControl1.CurrentItem?.GetType().GetProperty("ErrorTable")?.GetValue(gridDataControl1.CurrentItem)?.ToString() ?? string.Empty;
+            }
+            catch (Exception ex)
+            {
+                this.LogError($"Fehler in {GetType().FullName}.SetFieldValue: {ex.Message}");
+                return ex.Message;
+            }
+            // An empty string means the value was accepted. Callers test for this with
+            // IsNullOrEmpty.
+            return string.Empty;
+        }
+
+        /// <inheritdoc />
+        public async Task<string> ResetFieldValue(int? listIndex = null)
+        {
+            try
+            {
+                // Resetting writes 0 into the primary key field. When no label comes back
+                // afterwards, ToDefault is returned instead of an empty string.
+                await SetFieldValue(Datasource.PrimaryKey, 0, listIndex);
+                var fieldLabel = await GetFieldLabel();
+                return string.IsNullOrEmpty(fieldLabel) ? ControlConstants.ToDefault : fieldLabel;
+            }
+            catch (Exception ex)
+            {
+                this.LogError("Fehler in VelrinexGrid.ResetValueControl: ", ex);
+                return ex.Message;
+            }
+        }
+
+        private async Task PositionsMove(int moveDifference)
+        {
+            await Task.Run(delegate
+            {
+                Logger1.Instance.LogHelper.LogInformationMessage("Grids", this);
+                throw new NotSupportedException();
+            });
+        }
+
+	public async Task CreateDocuments(StringCollection files, bool deleteFiles)
+	{
+		foreach (var file in files)
+		{
+			// The extension check ignores case; files that are neither PNG nor PDF are skipped
+			// without notice.
+			if (file.ToLower().EndsWith(".png"))
+			{
+				byte[] content = await System.IO.File.ReadAllBytesAsync(file);
+				cObject obj = new cObject(this.database, this.subTypeInfo);
+				obj.createDocument(null, file, content);
+				continue;
+			}
+			if (!file.ToLower().EndsWith(".pdf"))
+				continue;
+			cObject temp_object = null;
+			if (CToDesktopCommunicator.currentProject is IProjectForm cform)
+			{
+				cObject val = cform.VelrinexProject.dbObject;
+				if (val != null)
+				{
+					// The PDF is attached to a clone of the current project record, so the form's
+					// own object is not changed.
+					temp_object = val.Clone();
+				}
+			}
+			// The previous cursor is restored in finally, so a failed read or insert does not
+			// leave the wait cursor showing.
+			Cursor cursor = Cursor;
+			try
+			{
+				Cursor = Cursors.Wait;
+				// Without a current project record, a new object of this grid's subtype receives
+				// the PDF.
+				if (!(temp_object is cObject pdf_obj))
+				{
+					pdf_obj = new cObject(this.database, this.subTypeInfo);
+				}
+				byte[] data = await System.IO.File.ReadAllBytesAsync(file);
+				await pdf_obj.InsertPDFDocumentObjectAsync(data);
+			}
+			finally
+			{
+				Cursor = cursor;
+			}
+		}
+	}
     }
 }
