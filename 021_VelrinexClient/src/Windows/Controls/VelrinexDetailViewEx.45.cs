@@ -412,5 +412,51 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			return Task.CompletedTask;
 		}
+
+		private async Task<cFieldNames> GetFieldNames(cFieldNames fieldNames)
+		{
+			// Without control fields the incoming list is returned unchanged and the server is never
+			// called.
+			if (ActiveControls == null)
+				return fieldNames;
+			cFields fields = await Connector.GetObjectFields(ObjectName);
+			List<string> referencedTypes = new List<string>();
+			foreach (VelrinexControlField field in ActiveControls)
+			{
+				// A position of zero or less covers both plain names and names that start with a dot.
+				// Neither refers to a related type.
+				int pos = field.Fieldname.IndexOf(".", StringComparison.Ordinal);
+				if (pos <= 0)
+					continue;
+				string fieldName = field.Fieldname.Substring(0, pos);
+				if (!fields.ContainsKey(fieldName))
+					continue;
+				string typeName = fields[fieldName].LinkDatabaseObject;
+				if (!string.IsNullOrEmpty(typeName))
+					referencedTypes.Add(typeName);
+			}
+			// Loads every referenced type in one batch before the visibility checks below, so dotted
+			// paths such as "Customer.Name" can be resolved on the related type. The list may hold the
+			// same type more than once.
+			foreach (string typeName in referencedTypes)
+				await Connector.GetObjectFields(typeName);
+			foreach (VelrinexControlField field in ActiveControls)
+			{
+				// Names already in the list are skipped, so nothing is added twice and no extra server
+				// call is made. The passed list is changed in place and then returned.
+				if (fieldNames.Contains(field.Fieldname))
+					continue;
+				int pos = field.Fieldname.IndexOf(".", StringComparison.Ordinal);
+				// A dotted field whose part before the dot is not a field of this type is dropped
+				// without asking the server. Plain field names without a dot always go on to the
+				// visibility check.
+				if (pos > 0 && !fields.ContainsKey(field.Fieldname.Substring(0, pos)))
+					continue;
+				bool isVisible = (await Connector.GetFieldInDatabaseObject(ObjectName, field.Fieldname))?.ControlVisible == true;
+				if (isVisible)
+					fieldNames.Add(field.Fieldname);
+			}
+			return fieldNames;
+		}
 	}
 }

@@ -391,6 +391,21 @@ namespace Velrinex.Client.Windows.Controls
         #endregion
 
         /// <summary>
+        /// Builds the view from its page (VelrinexDetailViewEx.xaml) with empty lookup tables; the
+        /// constructor below binds it to a record.
+        /// </summary>
+        public VelrinexDetailViewEx()
+        {
+            extensionViewModels = new Dictionary<object, List<DesktopExtensionViewModel>>();
+            dashboardVariablesByControl = new Dictionary<object, List<DashboardVariableWithValueViewModel>>();
+            controlsByKey = new Dictionary<char, Control>();
+            childGridShowAll = new Dictionary<string, bool>();
+            recentKeys = new List<string>();
+            buttons = new List<VelrinexButton>();
+            InitializeComponent();
+        }
+
+        /// <summary>
         /// Opens the view on one record of a database object: the data table is bound to the
         /// object, and the record's key becomes the active key that LoadObjectAsync loads (an
         /// empty key loads a new record).
