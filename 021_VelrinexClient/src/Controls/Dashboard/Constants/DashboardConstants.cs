@@ -122,6 +122,11 @@ namespace Velrinex.Client.Controls.Dashboard
         /// {0}: the tile's name and the error.
         /// </summary>
         internal static string ErrorWhileExecutingActionScript => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardTile_ActionScriptError");
+
+        /// <summary>
+        /// Header of the tab with a tile's additional settings.
+        /// </summary>
+        internal static string AdditionalSettingsHeader => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardTile_AdditionalSettingsHeader");
     }
 
     /// <summary>

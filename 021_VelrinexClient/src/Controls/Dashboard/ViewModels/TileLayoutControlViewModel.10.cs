@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.Models;
+using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 
@@ -49,6 +50,17 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
             {
                 await AddTile();
             }
+        }
+
+        /// <summary>
+        /// After a removal, the shown tiles follow the order of the remaining tiles again (that
+        /// order is the one AddTile stores).
+        /// </summary>
+        private void RenumberLayout()
+        {
+            var shown = tiles.Where(t => Tiles.Contains(t)).ToList();
+            Tiles.Clear();
+            Tiles.AddRange(shown);
         }
 
         public async Task GoBack()

@@ -94,5 +94,59 @@ public partial class TileLayoutControlViewModel : ModelBase
         await UpdateTiles();
     }
     
+    // Moved here from the needed piece TileLayoutControlViewModel.cs: written against the other version's dashboard model
+    // (DashboardModel.Model/DashboardFilter, DashboardJsonSource, DashboardModelJson, FilterTextFormulaParser, LoadVariables(variables, bool),
+    // Layout, ClipboardModel, DashboardLayoutControls); nothing of the needed pieces calls GetAllVariables, and the needed piece's
+    // SetDashboardModel takes the stored model (its variables and tiles are built by ReloadLayout).
+    public async Task<IEnumerable<Models.VariableModels.DashboardVariableModel>> GetAllVariables()
+    {
+        var selectedRows = await this.Layout.GetAllSelectedRows(CancellationToken.None);
+
+        // if selectes have variable selections the variables
+        // will create an adjusted filter text with those filters
+        var allOverruledVariables = ClipboardModel.GetAllOverruledVariables(this.DashboardLayoutControls, selectedRows);
+
+        var variables = this.Variables.Items.Select(x=> x.Model.Property.VariableModel);
+
+        return variables;
+    }
+
+    public async Task SetDashboardModel(DashboardModel? value)
+    {
+        currentDashboard = value;
+
+        if (currentDashboard != null && currentDashboard.Model != null)
+        {
+            this.DashboardJsonSource = DashboardModelJson.FromModel(currentDashboard.Model);
+
+            var variables = currentDashboard.Model.DashboardVariables;
+            await this.LoadVariables(variables, false);
+
+            // work with the filter
+            var filterTextModel = currentDashboard.DashboardFilter;
+            var variableData = new Dictionary<string, string>
+            {
+                {
+                    "@SelectedRows",
+                    ""
+                }
+            };
+            this.FilterText = FilterTextFormulaParser.ParseText(filterTextModel?.GetFilter() ?? "",
+                this.Variables.ToList(), variableData);
+        }
+        else
+        {
+            this.DashboardJsonSource = null;
+        }
+
+        // set rights for tiles
+        foreach (var tileControlViewModel in this.Tiles)
+        {
+            tileControlViewModel.ItemIsMoveable = this.AllowItemMoving;
+        }
+
+        this.DashboardModelLoaded?.Invoke();
+    }
+
     #endregion
 }

@@ -144,19 +144,6 @@ public partial class TileLayoutControlViewModel : ModelBase
         }
     }
 
-    public async Task<IEnumerable<Models.VariableModels.DashboardVariableModel>> GetAllVariables()
-    {
-        var selectedRows = await this.Layout.GetAllSelectedRows(CancellationToken.None);
-
-        // if selectes have variable selections the variables
-        // will create an adjusted filter text with those filters
-        var allOverruledVariables = ClipboardModel.GetAllOverruledVariables(this.DashboardLayoutControls, selectedRows);
-
-        var variables = this.Variables.Items.Select(x=> x.Model.Property.VariableModel);
-
-        return variables;
-    }
-
     public IServerConnector Connector
     {
         get => serverConnector;
@@ -169,33 +156,14 @@ public partial class TileLayoutControlViewModel : ModelBase
 
     public DashboardModel DashboardModel => currentDashboard;
 
-    public async Task SetDashboardModel(DashboardModel? value)
+    /// <summary>
+    /// Takes over a loaded dashboard. Its variables (VariableNamesWithValues) and tiles (TileNames)
+    /// are built by ReloadLayout, which ApplyDashboard runs next.
+    /// </summary>
+    public Task SetDashboardModel(DashboardModel? value)
     {
         currentDashboard = value;
-
-        if (currentDashboard != null && currentDashboard.Model != null)
-        {
-            this.DashboardJsonSource = DashboardModelJson.FromModel(currentDashboard.Model);
-
-            var variables = currentDashboard.Model.DashboardVariables;
-            await this.LoadVariables(variables, false);
-
-            // work with the filter
-            var filterTextModel = currentDashboard.DashboardFilter;
-            var variableData = new Dictionary<string, string>
-            {
-                {
-                    "@SelectedRows",
-                    ""
-                }
-            };
-            this.FilterText = FilterTextFormulaParser.ParseText(filterTextModel?.GetFilter() ?? "",
-                this.Variables.ToList(), variableData);
-        }
-        else
-        {
-            this.DashboardJsonSource = null;
-        }
+        this.OnPropertyChanged(nameof(DashboardModel));
 
         // set rights for tiles
         foreach (var tileControlViewModel in this.Tiles)
@@ -204,6 +172,7 @@ public partial class TileLayoutControlViewModel : ModelBase
         }
 
         this.DashboardModelLoaded?.Invoke();
+        return Task.CompletedTask;
     }
 
     public string DashboardName

@@ -137,6 +137,19 @@ public abstract class QueryableTileViewModel : TileViewModelBase
         }
     }
 
+    /// <summary>
+    /// Fills the module's name, plural caption, base table and key (its guid) for a database
+    /// object, as the connector knows them.
+    /// </summary>
+    private static void GetModuleInfo(IServerConnector connector, string databaseObjectName, ref string name, ref string caption,
+        ref string table, ref string key)
+    {
+        name = databaseObjectName;
+        caption = connector.GetDatabaseObjectCaptionPlural(databaseObjectName);
+        table = connector.GetDatabaseObjectBaseName(databaseObjectName);
+        key = connector.GetDatabaseObjectGUID(databaseObjectName);
+    }
+
     private async Task OpenModuleAsync()
     {
         var variables = (await GetAllVariables()).Select(v => v.VariableModel);

@@ -132,6 +132,42 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         #endregion
 
+        #region Subtitle and Description
+
+        private string _subtitle = string.Empty;
+
+        /// <summary>
+        /// A second line of text for the tile; the layout's search matches it together with the
+        /// caption. No stored tile setting holds it, so it is empty unless a tile sets it.
+        /// </summary>
+        public string Subtitle
+        {
+            get => _subtitle;
+            set
+            {
+                _subtitle = value ?? string.Empty;
+                OnPropertyChanged();
+            }
+        }
+
+        private string _description = string.Empty;
+
+        /// <summary>
+        /// A longer text about the tile; the layout's search matches it together with the
+        /// caption. No stored tile setting holds it, so it is empty unless a tile sets it.
+        /// </summary>
+        public string Description
+        {
+            get => _description;
+            set
+            {
+                _description = value ?? string.Empty;
+                OnPropertyChanged();
+            }
+        }
+
+        #endregion
+
         #region DisplayedCaption
 
         /// <summary>

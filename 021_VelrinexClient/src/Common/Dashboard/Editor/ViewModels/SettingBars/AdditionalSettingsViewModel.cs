@@ -46,6 +46,11 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         public IServerConnector Connector { get => _connector; set { _connector = value; OnPropertyChanged(); } }
 
         /// <summary>
+        /// The header of the tab that shows these settings; the tile settings bar finds the tab by it.
+        /// </summary>
+        public string WindowName => DashboardTexts.AdditionalSettingsHeader;
+
+        /// <summary>
         /// Called when the tile's fields have changed: the view reads every setting of the tile
         /// again.
         /// </summary>

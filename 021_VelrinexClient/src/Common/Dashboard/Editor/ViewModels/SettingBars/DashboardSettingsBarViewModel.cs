@@ -382,7 +382,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             }
             catch (Exception ex)
             {
-                SystemAPI.MessageBoxError();
+                VelrinexMessageBox.Show(null, ex.Message, ex, nameof(OnTileEdit));
             }
         }
 
