@@ -1,6 +1,7 @@
 namespace Velrinex.Client.Common.ServerConnector
 {
     using System.Collections.Generic;
+    using System.Linq;
     using Velrinex.Client.Common.DataLayer.ServerClasses;
 
     /// <summary>
@@ -143,6 +144,21 @@ namespace Velrinex.Client.Common.ServerConnector
             set
             {
                 this._employeePosition = value;
+            }
+        }
+
+        public string Department { get; set; }
+
+        public string Initials { get; set; }
+
+        /// <summary>
+        /// First and last name joined by a space; an empty part leaves no extra space.
+        /// </summary>
+        public string FullName
+        {
+            get
+            {
+                return string.Join(" ", new[] { this._firstName, this._lastName }.Where(part => !string.IsNullOrEmpty(part)));
             }
         }
 

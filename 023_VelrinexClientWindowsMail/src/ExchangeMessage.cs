@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using MimeKit;
 
 namespace Velrinex.Client.Windows.Mail;
 
@@ -34,4 +38,27 @@ public class ExchangeMessage {
 
 	public ExchangeServerConnection Connection { get; }
 	public List<string> Attachments { get; set; }
+
+	/// <summary>
+	/// Keeps a copy of the message as an e-mail file (.eml) in the given folder (the user's send
+	/// folder), named after the time it is stored and the subject.
+	/// </summary>
+	public void CopyToFolder(string folder) {
+		var mime = new MimeMessage { Subject = Subject ?? string.Empty };
+		if (!string.IsNullOrEmpty(From)) {
+			mime.From.Add(MailboxAddress.Parse(From));
+		}
+		mime.To.AddRange(Recipients.Select(MailboxAddress.Parse));
+		mime.Cc.AddRange(Cc.Select(MailboxAddress.Parse));
+		mime.Bcc.AddRange(Bcc.Select(MailboxAddress.Parse));
+		var body = new BodyBuilder { HtmlBody = string.IsNullOrEmpty(Body) ? null : Body, TextBody = string.IsNullOrEmpty(Body) ? BodyPlain : null };
+		foreach (string attachment in Attachments) {
+			body.Attachments.Add(attachment);
+		}
+		mime.Body = body.ToMessageBody();
+
+		string name = string.Concat((Subject ?? string.Empty).Split(Path.GetInvalidFileNameChars()));
+		Directory.CreateDirectory(folder);
+		mime.WriteTo(Path.Combine(folder, $"{DateTime.Now:yyyyMMdd_HHmmss} {name}".Trim() + ".eml"));
+	}
 }

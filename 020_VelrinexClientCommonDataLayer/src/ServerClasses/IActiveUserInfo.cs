@@ -20,6 +20,12 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         string EMail { get; set; }
         string Fax { get; set; }
         string EmployeePosition { get; set; }
+        string Department { get; set; }
+        string Initials { get; set; }
+        /// <summary>
+        /// First and last name, as the mail template's user placeholder shows them.
+        /// </summary>
+        string FullName { get; }
         string SkypeID { get; set; }
         /// <summary>
         /// Typed as object so that no replication can be held as an empty value.

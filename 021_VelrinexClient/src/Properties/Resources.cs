@@ -102,5 +102,10 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string Fehler => ResourceManager.GetString("Fehler");
         internal static string ErrorSaveNewEMail => ResourceManager.GetString("ErrorSaveNewEMail");
         internal static string NoDataAvailable => ResourceManager.GetString("NoDataAvailable");
+        internal static string AllFilesFilter => ResourceManager.GetString("AllFilesFilter");
+        internal static string SelectFileTitle => ResourceManager.GetString("SelectFileTitle");
+        internal static string ErrorOpeningFile => ResourceManager.GetString("ErrorOpeningFile");
+        internal static string AttachmentsCaption => ResourceManager.GetString("AttachmentsCaption");
+        internal static string DeleteTemporaryFiles => ResourceManager.GetString("DeleteTemporaryFiles");
     }
 }

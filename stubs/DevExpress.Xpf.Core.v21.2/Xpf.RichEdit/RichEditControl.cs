@@ -59,6 +59,12 @@ namespace DevExpress.Xpf.RichEdit
         /// <summary>Raised before the editor's context menu opens (the stand-in opens none).</summary>
         public event PopupMenuShowingEventHandler PopupMenuShowing;
 
+        /// <summary>Brings the editor into view (the stand-in lays out no text to scroll).</summary>
+        public void ScrollToCaret()
+        {
+            BringIntoView();
+        }
+
         public void LoadDocument(string fileName, DocumentFormat format)
         {
             string content = File.ReadAllText(fileName);
@@ -143,7 +149,13 @@ namespace DevExpress.Xpf.RichEdit
                 }
             }
 
-            public DocumentPosition CaretPosition => new DocumentPosition(Math.Min(caret, owner.Text.Length));
+            public DocumentPosition CaretPosition
+            {
+                get => new DocumentPosition(Math.Min(caret, owner.Text.Length));
+                set => caret = Math.Min(value?.Offset ?? 0, owner.Text.Length);
+            }
+
+            public DocumentRange Range => new DocumentRange(new DocumentPosition(0), new DocumentPosition(owner.Text.Length));
 
             public CharacterProperties DefaultCharacterProperties { get; } = new CharacterProperties();
 

@@ -301,7 +301,7 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			else if (this.FileName.ToLower().EndsWith(NameLookup.GetString(168990)))
 			{
-				await MailClient.OpenMessageFileAsync(this.mail.Connector, this.FileName, string.Empty, string.Empty, string.Empty, string.Empty);
+				await this.mail.Desktop.OpenEMailAsync(this.FileName, string.Empty, string.Empty, string.Empty, string.Empty);
 			}
 			else if (this.DocumentGUID == string.Empty)
 			{

@@ -892,5 +892,39 @@ namespace Velrinex.Client.Windows.Controls
 
             this.RtfText = System.IO.File.ReadAllText(fileName);
         }
+
+        /// <summary>
+        /// Puts the caret at the start of the document and brings it into view.
+        /// </summary>
+        public void ScrollToStart()
+        {
+            this.richEditControl.Document.CaretPosition = this.richEditControl.Document.Range.Start;
+            this.richEditControl.ScrollToCaret();
+        }
+
+        /// <summary>
+        /// Hands text that was set before the editor was loaded (held for RichEditControl_Loaded)
+        /// to the editor, so that HtmlText and RtfText read it also from an editor that was never
+        /// shown, as when a mail is sent without being displayed. A pending text module stays
+        /// pending.
+        /// </summary>
+        public void ApplyChanges()
+        {
+            if (this.richEditControl.IsLoaded || !this.firstLoad)
+                return;
+
+            if (this.m_strHtmlText != string.Empty)
+                this.richEditControl.HtmlText = this.m_strHtmlText;
+            else if (this.m_strRtfText1 != string.Empty)
+            {
+                if (this.IsRTF(this.m_strRtfText1))
+                    this.richEditControl.RtfText = this.m_strRtfText1;
+                else
+                    this.richEditControl.Text = this.m_strRtfText1;
+                this.m_strRtfText1 = string.Empty;
+            }
+            // The held text is in the editor now, so a later first load does not insert it again.
+            this.firstLoad = false;
+        }
     }
 }

@@ -361,5 +361,16 @@ namespace Velrinex.Client.Windows.Controls
             await this.ShowElementAsync(grid, true, false);
             return true;
         }
+
+        /// <summary>
+        /// Opens a saved e-mail file (.eml) read-only in a mail view on the desktop (VelrinexEMail.StartShow),
+        /// as the mail view does for an attached e-mail.
+        /// </summary>
+        public async System.Threading.Tasks.Task OpenEMailAsync(string fileName, string mailFrom, string mailTo, string mailCc, string mailBcc)
+        {
+            var mail = new VelrinexEMail(false);
+            mail.StartShow(this, fileName, mailFrom, mailTo, mailCc, mailBcc);
+            await this.SetMainContent(mail);
+        }
     }
 }

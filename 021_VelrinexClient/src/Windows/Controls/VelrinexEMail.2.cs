@@ -94,7 +94,7 @@ public partial class VelrinexEMail
             Desktop = saw;
             IsEditable = false;
             ClearAttachments();
-            ServerConnector = saw.ServerConnector;
+            Connector = saw.Connector;
 
             var builder = new MailBuilder();
             System.IO.StreamReader file = new(fileName);
@@ -127,7 +127,7 @@ public partial class VelrinexEMail
             EmailAdressesBCC = GetMailAdressesFromMailAdresses(mailClient.Bcc);
 
             // A message without a Date header falls back to the current local time.
-            _eMailConverterToOpen = mailClient.Date != null ? mailClient.Date.Value : DateTime.Now;
+            MailDate = mailClient.Date != null ? mailClient.Date.Value : DateTime.Now;
 
             // An empty body ends here, after the headers and addresses are filled, so neither the
             // temp file nor the attachment list is produced for such a message.
@@ -179,5 +179,44 @@ public partial class VelrinexEMail
     public string GetRTF()
     {
         return bodyBox.GetRTF();
+    }
+
+    /// <summary>
+    /// Whether the subject and the body can be edited; a message that is only shown (StartShow)
+    /// is not. The body takes the value only once it has been built (InitializeRtfBox).
+    /// </summary>
+    public bool IsEditable
+    {
+        get { return !TextBoxSubject.IsReadOnly; }
+        set
+        {
+            TextBoxSubject.IsReadOnly = !value;
+            if (bodyBox != null)
+                bodyBox.IsReadOnly = !value;
+        }
+    }
+
+    private void DragEnterRTF(object sender, DragEventArgs e)
+    {
+        // Only file-drop data is offered Copy, as in OnDragOver.
+        var data = e.Data as DataObject;
+        dragActive = data != null && data.ContainsFileDropList();
+        if (dragActive)
+            e.Effects = DragDropEffects.Copy;
+        e.Handled = true;
+    }
+
+    /// <summary>
+    /// The shown message's body as an RTF document: the inline images are saved to the temp
+    /// attachment folder (SaveInlineImages), the links and images written out (RenderBody), and
+    /// the result converted by the suite's document server.
+    /// </summary>
+    private string GetRtfContent(IMail mail, string body)
+    {
+        using (var server = new DevExpress.XtraRichEdit.RichEditDocumentServer())
+        {
+            server.HtmlText = RenderBody(SaveInlineImages(mail, body));
+            return server.RtfText;
+        }
     }
 }

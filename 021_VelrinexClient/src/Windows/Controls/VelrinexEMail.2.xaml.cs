@@ -19,7 +19,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public void Start(VelrinexDesktop desktop, string objectName, List<string> guids, Common.DataLayer.ServerClasses.IServerConnector connector, EMail eMail)
         {
-            using (Trace.StartMethodTrace("metObjectName : " + objectName + "; metConnector.Name : " + connector?.Name))
+            using (Trace.StartMethodTrace("metObjectName : " + objectName + "; metConnector.Name : " + connector?.BaseUrl))
             {
                 SaveNames = true;
                 // Loading flag stays set until the finally block, so it is cleared even when setup

@@ -94,7 +94,7 @@ namespace Velrinex.Client.Windows.Controls
             // Each collected text is also removed wherever else it appears in the body.
             a = aList.Aggregate(a, (a1, a2) => a1.Replace(a2, string.Empty));
 
-            var d = MailSignature.GetText();
+            var d = GetSignatureText();
 
             // A blank template still gets a body made of the prefix and the signature.
             if (a.Trim().Length == 0)

@@ -16,7 +16,7 @@ namespace Velrinex.Client.Windows.Controls
             if (this.TMP)
             {
                 // Any answer but Yes leaves the temporary files and keeps the host open.
-                if (VelrinexMessageBox.Show(Translation.DeleteTemporaryFiles, MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
+                if (VelrinexMessageBox.Show(Properties.Resources.DeleteTemporaryFiles, MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) != MessageBoxResult.Yes)
                 {
                     return;
                 }
@@ -59,11 +59,6 @@ namespace Velrinex.Client.Windows.Controls
             await Desktop.CloseElement(this, false, true);
         }
 
-        private async void AttachDesktopObject(DesktopDoObject Item)
-        {
-            await AddAttachmentAsync(Item.Name, Item.Content);
-        }
-
         protected override async void OnPreviewKeyDown(KeyEventArgs Args)
         {
             // A key a child already handled must not also close or send.
@@ -96,6 +91,22 @@ namespace Velrinex.Client.Windows.Controls
                     Args.Handled = true;
                 }
             }
+        }
+
+        /// <summary>
+        /// Whether the view works on files in a temporary folder (TMPPath), which closing offers
+        /// to delete.
+        /// </summary>
+        public bool TMP { get; set; }
+
+        public string TMPPath { get; set; }
+
+        /// <summary>
+        /// Ctrl+T: puts the caret into the body text.
+        /// </summary>
+        private void MoveCaret()
+        {
+            bodyBox?.Focus();
         }
     }
 }

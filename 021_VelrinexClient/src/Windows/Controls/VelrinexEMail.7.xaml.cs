@@ -42,6 +42,10 @@ namespace Velrinex.Client.Windows.Controls
             // once the close step has completed.
             this.UserControl_QuickAccess(e);
         }
-    }
 
+        private async void AttachDesktopObject(DesktopDoObject Item)
+        {
+            await AddAttachmentAsync(Item.Name, Item.Content);
+        }
+    }
 }

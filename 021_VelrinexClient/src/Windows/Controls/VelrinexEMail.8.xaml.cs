@@ -123,5 +123,16 @@ namespace Velrinex.Client.Windows.Controls
                 await Desktop.CloseElement(this, false, true);
             }
         }
+
+        private Window ownerWindow;
+
+        /// <summary>
+        /// The window the view belongs to while it sends without being displayed (SendMailAsync
+        /// with display false).
+        /// </summary>
+        private void SetOwner(Window owner)
+        {
+            ownerWindow = owner;
+        }
     }
 }

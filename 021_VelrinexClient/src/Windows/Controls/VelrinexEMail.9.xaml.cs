@@ -43,7 +43,7 @@ namespace Velrinex.Client.Windows.Controls
             // Attachments are matched by the file name that CreateEMailAttachment derives. If
             // several share that name, each one is saved and opened in turn.
             var attachments = this.mailClient.Attachments
-                .Select(mime => new { mime, attachment = this.CreateEMailAttachment(mime) })
+                .Select(mime => new { mime, attachment = this.CreateAttachment(mime) })
                 .Where(obj => obj.attachment.FileName == fileName)
                 .Select(obj => obj.mime);
 
@@ -86,7 +86,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Mail files open in the program's own mail view instead of an external
                         // application.
-                        await this.Owner.OpenEMailAsync(fileName, string.Empty, string.Empty, string.Empty, string.Empty);
+                        await this.Desktop.OpenEMailAsync(fileName, string.Empty, string.Empty, string.Empty, string.Empty);
                     }
                     else
                     {

@@ -1,5 +1,5 @@
 // Stand-in for the WPF control suite's rich text engine (see DevExpress.Xpf.Core.v21.2.csproj): the
-// document of a rich text editor as plain text: its text, the caret position, text inserted at a
+// document of a rich text editor as plain text: its text, the caret position, its range, text inserted at a
 // position and the default character properties.
 namespace DevExpress.XtraRichEdit.API.Native
 {
@@ -7,7 +7,10 @@ namespace DevExpress.XtraRichEdit.API.Native
     {
         string Text { get; set; }
 
-        DocumentPosition CaretPosition { get; }
+        DocumentPosition CaretPosition { get; set; }
+
+        /// <summary>The whole document, from its first to its last position.</summary>
+        DocumentRange Range { get; }
 
         CharacterProperties DefaultCharacterProperties { get; }
 
@@ -18,6 +21,20 @@ namespace DevExpress.XtraRichEdit.API.Native
 
         /// <summary>Inserts the text of the HTML at the position.</summary>
         void InsertHtmlText(DocumentPosition position, string htmlText);
+    }
+
+    /// <summary>A stretch of the document's text between two positions.</summary>
+    public class DocumentRange
+    {
+        public DocumentRange(DocumentPosition start, DocumentPosition end)
+        {
+            Start = start;
+            End = end;
+        }
+
+        public DocumentPosition Start { get; }
+
+        public DocumentPosition End { get; }
     }
 
     /// <summary>A position in the document's text (the number of characters before it).</summary>
