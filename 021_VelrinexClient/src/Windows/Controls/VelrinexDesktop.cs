@@ -335,5 +335,16 @@ namespace Velrinex.Client.Windows.Controls
         /// The layouts the desktop's lists saved last, by object name (VelrinexGrid.SaveSetting).
         /// </summary>
         public GridLayoutCache LayoutCache { get; } = new GridLayoutCache();
+
+        /// <summary>
+        /// Opens a saved e-mail file (.eml) read-only in a mail view on the desktop (VelrinexEMail.StartShow),
+        /// as the mail view does for an attached e-mail.
+        /// </summary>
+        public async System.Threading.Tasks.Task OpenEMailAsync(string fileName, string mailFrom, string mailTo, string mailCc, string mailBcc)
+        {
+            var mail = new VelrinexEMail(false);
+            mail.StartShow(this, fileName, mailFrom, mailTo, mailCc, mailBcc);
+            await this.SetMainContent(mail);
+        }
     }
 }
