@@ -7,8 +7,16 @@ namespace Velrinex.Client.Common.Basics
     {
         /// <summary>
         /// GUID of the database object "ObjectRoot", the root object that every document object
-        /// hangs below (see DatabaseObjectModel.IsDocument).
+        /// hangs below (see DatabaseObjectModel.IsDocument). The GUID is the database's own: it is
+        /// asked from the connector by the object's name each time, an empty string while no object of that name
+        /// is known.
         /// </summary>
-        public const string OBJECT_ROOT = "0b7e3c2a-5d41-4f8e-9a6c-1e2f3d4c5b6a";
+        public static string OBJECT_ROOT
+        {
+            get
+            {
+                return Velrinex.Client.Common.ServerConnector.ServerConnector.CurrentConnector.GetDatabaseObjectGUID("ObjectRoot");
+            }
+        }
     }
 }

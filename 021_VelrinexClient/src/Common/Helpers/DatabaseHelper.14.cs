@@ -78,21 +78,5 @@ namespace Velrinex.Client.Common.Helpers
             // shared connector is passed with false as the last argument.
             return await GetSettingsListDesign(ServerConnectorManager.Connector, databaseName, listDesignName, false);
         }
-
-        /// <summary>
-        /// returns the filter derived from the original filter including the value(s) of the dashboards variables
-        /// </summary>
-        /// <param name="originalFilter"></param>
-        /// <param name="allVariables"></param>
-        /// <param name="dashboardVariables"></param>
-        /// <param name="connector"></param>
-        /// <returns></returns>
-        public static async Task<FinalFilterWithVariablesModel> GetFinalFilterWithVariables(cFilter originalFilter,
-            IEnumerable<DashboardVariableModel> allVariables, IEnumerable<DashboardVariableWithValueModel> dashboardVariables, IServerConnector connector)
-        {
-            // This only forwards the call, so the filter merged with the variable values comes
-            // entirely from CurveFittingHelper.
-            return await CurveFittingHelper.GetFinalFilterWithVariables(originalFilter, allVariables, dashboardVariables, connector);
-        }
     }
 }
