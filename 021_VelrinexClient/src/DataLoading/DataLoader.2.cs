@@ -23,13 +23,17 @@ namespace DataLoading
             fields.Add("field4").Value = null;
             fields.Add("field5").Value = null;
 
-            // The update targets only records matched by the current selection filter, so the grid
-            // refresh and reload must follow it to show the cleared values.
-            await Connector.UpdateFieldsAsync(mainWindow.TableName, mainWindow.GetSelectionFilter(null), fields);
+            // The update targets only the selected records of the window's current object, so the
+            // grid refresh and reload must follow it to show the cleared values.
+            string objectName = mainWindow.GetActiveObjectName();
+            foreach (string guid in mainWindow.GetSelectedGUIDSWithDetail())
+            {
+                await Connector.EditUpdateRecord(objectName, guid, fields);
+            }
 
-            VelrinexGrid grid = mainWindow.Grid;
+            VelrinexGrid grid = mainWindow.ActiveGrid;
             // A missing grid is skipped rather than failing before the reload.
-            await (grid?.RefreshAsync() ?? Task.CompletedTask);
+            await (grid?.Refresh() ?? Task.CompletedTask);
 
             await mainWindow.ReloadAsync();
         }

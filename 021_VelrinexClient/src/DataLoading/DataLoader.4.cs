@@ -7,6 +7,7 @@ using Velrinex.Types;
 using System;
 using System.Collections.Specialized;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 
@@ -38,8 +39,8 @@ namespace DataLoading
     /// </summary>
     private async Task<string> CheckOutDocument(string guid, string objectName)
     {
-      string resolvedGuid = string.IsNullOrEmpty(guid) ? mainWindow.GetSelectedGuid(null) : guid;
-      string resolvedObjectName = Properties.Resources.DocumentObjectName;
+      string resolvedGuid = string.IsNullOrEmpty(guid) ? mainWindow.GetSelectedGUIDSWithDetail().FirstOrDefault() : guid;
+      string resolvedObjectName = Velrinex.Client.Windows.Controls.Properties.Resources.DocumentObjectName;
       ResolveDocumentNames(ref resolvedGuid, ref resolvedObjectName);
 
       // The checkout record is loaded with the caller's objectName, not resolvedObjectName, so the
@@ -55,7 +56,7 @@ namespace DataLoading
       // Defaults to Yes so that an unchanged document goes straight to the checkout path without
       // asking.
       MessageBoxResult result = MessageBoxResult.Yes;
-      if (IsDocumentChanged(dataTable.Name))
+      if (IsDocumentChanged(dataTable.ObjectName))
       {
         result = Velrinex.Client.VelrinexMessageBox.Show(Velrinex.Client.Windows.Controls.Properties.Resources.DocumentChangedQuestion, DialogButtons.YesNo, string.Empty, MessageBoxImage.Question, null, null,
           Velrinex.Client.Windows.Controls.Properties.Resources.DocumentChangedYes, Velrinex.Client.Windows.Controls.Properties.Resources.DocumentChangedNo, null, false);
@@ -99,12 +100,12 @@ namespace DataLoading
         fields[cCheckOutDateField].Value = DateTime.Now;
         // An empty objectName falls back to the window's current object when the record is
         // updated.
-        await Connector.EditUpdateRecord(string.IsNullOrEmpty(objectName) ? mainWindow.CurrentObjectName : objectName, resolvedGuid, fields);
+        await Connector.EditUpdateRecord(string.IsNullOrEmpty(objectName) ? mainWindow.GetActiveObjectName() : objectName, resolvedGuid, fields);
 
         // When no grid is active, a completed task is awaited in its place so the main window
         // still refreshes.
-        await (mainWindow.ActiveGrid?.RefreshDataAsync() ?? Task.CompletedTask);
-        await mainWindow.RefreshAsync();
+        await (mainWindow.ActiveGrid?.Refresh() ?? Task.CompletedTask);
+        await mainWindow.ReloadAsync();
         return localPath;
       }
 
@@ -133,7 +134,7 @@ namespace DataLoading
           Convert.ToString(serverTable.Fields[cDocumentField4].Value),
           version,
           serverTable.Fields[cDocumentField5].Value,
-          Convert.ToInt64(serverTable.Fields[cDocumentField6].Value),
+          Convert.ToBoolean(serverTable.Fields[cDocumentField6].Value),
           DocumentManagement.OpenDocumentDownloadType.CheckOutAndOpen, new StringCollection(), false);
 
         // When the document is already checked out, it is opened without changing the checkout
@@ -149,10 +150,10 @@ namespace DataLoading
         fields[cCheckOutObjectField].Value = resolvedObjectName;
         fields[cCheckedOutField].Value = true;
         fields[cCheckOutDateField].Value = DateTime.Now;
-        await Connector.EditUpdateRecord(string.IsNullOrEmpty(objectName) ? mainWindow.CurrentObjectName : objectName, resolvedGuid, fields);
+        await Connector.EditUpdateRecord(string.IsNullOrEmpty(objectName) ? mainWindow.GetActiveObjectName() : objectName, resolvedGuid, fields);
 
-        await (mainWindow.ActiveGrid?.RefreshDataAsync() ?? Task.CompletedTask);
-        await mainWindow.RefreshAsync();
+        await (mainWindow.ActiveGrid?.Refresh() ?? Task.CompletedTask);
+        await mainWindow.ReloadAsync();
         return localPath;
       }
 

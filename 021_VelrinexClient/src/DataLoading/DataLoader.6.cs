@@ -25,7 +25,7 @@ namespace DataLoading
             }
             else
             {
-                objectClass = this.mainWindow.GetCurrentObjectClass();
+                objectClass = this.mainWindow.GetActiveObjectName();
             }
 
             List<string> guids = this.FindGridGuids();

@@ -16,7 +16,7 @@ namespace DataLoading
 
         private IServerConnector Connector
         {
-            get { return this.mainWindow.ServerConnector; }
+            get { return this.mainWindow.Connector; }
         }
 
         public DataLoader(VelrinexDesktop desktop)
@@ -63,19 +63,19 @@ namespace DataLoading
         {
             List<string> guids = null;
 
-            var detailView = this.mainWindow.ActiveContent as VelrinexDetailViewEx;
+            var detailView = this.mainWindow.MainContent as VelrinexDetailViewEx;
             // A detail view whose content is not a VelrinexGrid is treated the same as no detail
             // view.
             var grid = (detailView == null ? null : detailView.Content) as VelrinexGrid;
 
             if (grid != null)
             {
-                guids = grid.GetSelectedGuids();
+                guids = grid.GetSelectedGUIDS();
             }
 
             if (guids == null)
             {
-                guids = this.mainWindow.GetGuidsFromEditControlliesOrActiveSelection();
+                guids = this.mainWindow.GetSelectedGUIDSWithDetail();
             }
 
             return guids;
@@ -117,12 +117,12 @@ namespace DataLoading
         /// </summary>
         private void ResolveDocumentNames(ref string documentGuid, ref string objectName)
         {
-            if (this.mainWindow.ActiveDetailView != null)
+            if (this.mainWindow.ActiveDetailViewEx != null)
             {
                 // The type check ignores case, so any casing of the name matches.
-                if (string.Equals(this.Connector.GetObjectType(this.mainWindow.ActiveDetailView.SelectedObject.Objectname), "", StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(this.Connector.GetObjectType(this.mainWindow.GetActiveObjectName()), "", StringComparison.OrdinalIgnoreCase))
                 {
-                    List<string> guids = this.mainWindow.ActiveGrid.GetSelectedGuids();
+                    List<string> guids = this.mainWindow.ActiveGrid.GetSelectedGUIDS();
 
                     // With an empty selection the incoming guid is kept, but the object name is
                     // still cleared.
@@ -136,7 +136,7 @@ namespace DataLoading
             }
             else if (this.mainWindow.ActiveGrid != null)
             {
-                if (string.Equals(this.mainWindow.ActiveGrid.VelrinexObject.Objectname, "", StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(this.mainWindow.ActiveGrid.ObjectName, "", StringComparison.OrdinalIgnoreCase))
                 {
                     objectName = string.Empty;
                 }
@@ -165,6 +165,12 @@ namespace DataLoading
         public partial Task<String> OpenDocument(DocumentManagement.OpenDocumentDownloadType downloadType, Boolean forceExternalProcess, String objName, String guid)
         {
             return this.OpenOrDownloadDocument(objName, guid, downloadType, forceExternalProcess);
+        }
+
+        private partial Task<string> OpenObjectDocument(string objectName, string guid)
+        {
+            // The object's document is opened for editing, as OpenDocument(false, ...) does.
+            return this.OpenDocument(false, objectName, guid);
         }
 
         private partial Task<ServerConnectorDataTable> LoadDocumentTable(string documentGUID, string objName)

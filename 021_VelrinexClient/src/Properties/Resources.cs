@@ -65,6 +65,7 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string CancelEditQuestion => ResourceManager.GetString("CancelEditQuestion");
         internal static string DocumentNotChanged => ResourceManager.GetString("DocumentNotChanged");
         internal static string DocumentNotFound => ResourceManager.GetString("DocumentNotFound");
+        internal static string DocumentObjectName => ResourceManager.GetString("DocumentObjectName");
         internal static string CreateFilterErr => ResourceManager.GetString("CreateFilterErr");
         internal static string DeleteRecordsQuestion => ResourceManager.GetString("DeleteRecordsQuestion");
         internal static string DeleteRecordsFailed => ResourceManager.GetString("DeleteRecordsFailed");
