@@ -63,5 +63,15 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 throw new ServerException(reply, ServerException.ServerErrorCode.NA);
             return reply;
         }
+
+        /// <summary>
+        /// The parameter field of a print setting as the print manager keeps it with the design:
+        /// an empty field (DBNull) gives null, any other value is kept as the server stored it;
+        /// the design is printed by the server, which fills its parameters there.
+        /// </summary>
+        public static object ResolveParameters(this IServerConnector connector, object parameter)
+        {
+            return parameter == DBNull.Value ? null : parameter;
+        }
     }
 }

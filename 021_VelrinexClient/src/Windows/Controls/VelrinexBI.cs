@@ -298,5 +298,14 @@ namespace Velrinex.Client.Windows.Controls
             // members such as ActiveBIObject.
             pivotGrid.DataContext = this;
         }
+
+        /// <summary>
+        /// The data the report's grid holds (its connector table), for the print manager to export
+        /// the report from; null before the grid is built.
+        /// </summary>
+        public ServerConnectorDataTable GetDataTable()
+        {
+            return dataGrid?.ConnectorDataTable;
+        }
     }
 }

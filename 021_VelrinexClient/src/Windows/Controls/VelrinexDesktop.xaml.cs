@@ -10,6 +10,7 @@ using System.Windows.Media.Imaging;
 using DataLoading;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
@@ -315,5 +316,21 @@ public partial class VelrinexDesktop :
     public Task ReloadAsync()
     {
         return ReloadData();
+    }
+
+    /// <summary>
+    /// The selected records as key-value sets, for the print manager: a database object selector
+    /// gives its own sets; any other content its selected GUIDs (GetSelectedGUIDSWithDetail), each
+    /// as a set of the one field "GUID".
+    /// </summary>
+    public List<UniqueFieldValues> GetSelectedUniqueFieldValues()
+    {
+        if (this.MainContent is DatabaseObjectSelector.DatabaseObjectSelector selector)
+            return selector.SelectedUniqueFieldValues;
+
+        var retVal = new List<UniqueFieldValues>();
+        foreach (string guid in GetSelectedGUIDSWithDetail())
+            retVal.Add(new UniqueFieldValues { new UniqueFieldValue { FieldName = "GUID", Value = guid } });
+        return retVal;
     }
 }

@@ -337,5 +337,19 @@ namespace Velrinex.Client.Windows.Controls
             if (newRecord)
                 _ = StartReloadHandlingAsync(true);
         }
+
+        /// <summary>
+        /// The grid's current sort as an order, for the print manager: each sort entry that
+        /// MatchesSortField accepts, in the grid's order; an empty order without a grid.
+        /// </summary>
+        public cOrderBy GetActiveGridOrderBy()
+        {
+            cOrderBy orderBy = new cOrderBy();
+            if (Grid == null)
+                return orderBy;
+            foreach (var entry in Grid.SortInfo.Where(MatchesSortField))
+                orderBy.OrderByFields.Add(new cOrderByField(entry.FieldName, entry.SortOrder == System.ComponentModel.ListSortDirection.Ascending));
+            return orderBy;
+        }
     }
 }

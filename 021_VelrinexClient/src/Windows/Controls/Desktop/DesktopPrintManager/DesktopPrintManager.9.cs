@@ -3,6 +3,7 @@ using System.Text;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Basics.Printing;
 using Velrinex.Database;
 using Velrinex.Types;
 
