@@ -381,5 +381,11 @@ namespace Velrinex.Client.Windows.Lua {
             grid.SetGridViewModel(vComm);
             return grid;
         }
+
+        /// <summary>
+        /// Turns a value a script hands over into the text shown for it; the main window's UI
+        /// handler creator sets it.
+        /// </summary>
+        public Func<object, string> ValueFromJson { get; set; }
     }
 }

@@ -98,15 +98,16 @@ namespace Velrinex.Client
 
 			try
 			{
-				// If the first command call throws, a notice box is shown and the same command is
-				// sent again with the value 1.
+				// The login counts as completed on the connector's login data (which the server
+				// interface starts with LoginCompleted false). If the first call throws, a notice
+				// box is shown and the mark is set again.
 				int startupState = 1;
-				ViewModel.CommandInvoker.ExecuteCommand("MarkStartupComplete", startupState);
+				Connector.LoginData.LoginCompleted = startupState == 1;
 			}
 			catch (System.Exception)
 			{
 				VelrinexMessageBox.Show(this, "Logindaten werden im Klartext in einer Datei (unverschlüsselt) gespeichert.", null, "Sicherheitshinweis");
-				ViewModel.CommandInvoker.ExecuteCommand("MarkStartupComplete", 1);
+				Connector.LoginData.LoginCompleted = true;
 			}
 
 			ShowDesktopAfterLogin();

@@ -52,7 +52,8 @@ namespace Velrinex.Client {
             return uiHandler;
         }
         private void OnLuaPrint(object data) {
-            this.ShowMessage(ClientJsonHandler.ValueFrom(data), null, AlertVm.LuaAlert);
+            // A script's print shows like its alerts (UserInterfaceHandler.Alert): a plain message box.
+            VelrinexMessageBox.Show(ClientJsonHandler.ValueFrom(data));
         }
         private void RegisterKeyHandlers() {
             this.PreviewKeyDown += HandleShortcutKeyDown;

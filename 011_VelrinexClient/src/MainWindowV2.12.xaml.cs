@@ -139,49 +139,6 @@ namespace Velrinex.Client
             Activate();
         }
 
-        /// <summary>
-        /// Processes the timer.
-        /// </summary>
-        /// <param name="source">The source.</param>
-        /// <param name="e">The <see cref="ElapsedEventArgs" /> instance containing the event data.</param>
-        private void OnRefreshTimerElapsed(object source, ElapsedEventArgs e)
-        {
-            KillWaitHandle();
-        }
-
-        private void RebuildDesktopPanels()
-        {
-            try
-            {
-                // Clear the cached client first, then reset every docked desktop, the dashboard's
-                // client and the menu, so no panel keeps the previous client.
-                activeClientInfo = null;
-
-                // Panels whose content is not a VelrinexDesktop are skipped.
-                foreach (var velrinexView in dockControl.Items.OfType<DocumentPanel>()
-                             .Select(itm => itm.Content as VelrinexDesktop).Where(x_obj => x_obj != null))
-                {
-                    velrinexView.Reset();
-                }
-
-                var dashboardSource = (dashboard.DockHost.DocumentPanel?.Content as VelrinexDesktop)?.MainContent;
-                if (dashboardSource is VelrinexDashboard dashboardView)
-                {
-                    dashboardView.ViewModel.ClientInfo = null;
-                }
-
-                var menuSource = desktopMenu.DockHost.DocumentPanel?.Content;
-                if (menuSource is VelrinexDesktop smenu && smenu.DesktopMenu != null)
-                {
-                    (smenu.DesktopMenu as DesktopMenu).Refresh();
-                }
-            }
-            catch (Exception exc)
-            {
-                SearchFormCommunicatorException(this, exc, "Error while loading panels");
-            }
-        }
-
         public bool LogViewerEnabled
         {
             get

@@ -46,7 +46,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
         }
     }
 
-    private async Task ShowServerSettingsAsync()
+    internal async Task ShowServerSettingsAsync()
     {
         GridSettings.Visibility = Visibility.Collapsed;
         IsServerSettingsOpen = true;

@@ -146,5 +146,47 @@ namespace Velrinex.Client
 			}
 			this.LogInfo("Abmelden beendet", null, "mwv2.do.log.10341");
 		}
+
+		internal async Task ChangeClient()
+		{
+			// reset login
+			VelrinexServiceHelpers.VelrinexServices.Instance.ResetLogin();
+		}
+
+		internal async Task ShowServerSettings()
+		{
+#if RELEASE
+			bool showServerPreferences = false;
+#else
+			bool showServerPreferences = true;
+#endif
+
+			Window host;
+
+			RibbonTabActions ribbonManager = (RibbonTabActions) DataContext;
+			if (ribbonManager != null && ribbonManager.ActiveView != null)
+			{
+				host = ribbonManager.ActiveView as Window;
+			}
+			else
+			{
+				host = this;
+			}
+
+			Velrinex.Client.Windows.Dialogs.ServerSettings dialog = new Velrinex.Client.Windows.Dialogs.ServerSettings();
+			dialog.Owner = host;
+			dialog.ShowServerPreferences = showServerPreferences;
+
+			var result = dialog.ShowDialog();
+
+			if (result.HasValue && result.Value == true)
+			{
+				await Task.Run(() =>
+				{
+					// reset login
+					VelrinexServiceHelpers.VelrinexServices.Instance.ResetLogin();
+				});
+			}
+		}
 	}
 }

@@ -96,49 +96,6 @@ namespace Velrinex.Client
             this.Log("Detaching the tab control header finished", null, "MainWindowV2");
         }
 
-        internal async Task ChangeClient()
-        {
-            // reset login
-            VelrinexServiceHelpers.VelrinexServices.Instance.ResetLogin();
-        }
-
-        internal async Task ShowServerSettings()
-        {
-#if RELEASE
-            bool showServerPreferences = false;
-#else
-            bool showServerPreferences = true;
-#endif
-
-            Window host;
-
-            RibbonTabActions ribbonManager = (RibbonTabActions) DataContext;
-            if (ribbonManager != null && ribbonManager.ActiveView != null)
-            {
-                host = ribbonManager.ActiveView as Window;
-            }
-            else
-            {
-                host = this;
-            }
-
-            Velrinex.Client.Windows.Dialogs.ServerSettings dialog = new Velrinex.Client.Windows.Dialogs.ServerSettings();
-            dialog.Owner = host;
-            dialog.ShowServerPreferences = showServerPreferences;
-
-            var result = dialog.ShowDialog();
-
-            if (result.HasValue && result.Value == true)
-            {
-                await Task.Run(() =>
-                {
-                    // reset login
-                    VelrinexServiceHelpers.VelrinexServices.Instance.ResetLogin();
-                });
-            }
-        }
-
-
         private void WindowClosing()
         {
             if (closingStarted) { return; }
@@ -220,6 +177,12 @@ namespace Velrinex.Client
         }
 
         #region Window Buttons Update
+
+        /// <summary>
+        /// Whether the window shows the dark theme App registers ("CustomThemeDark"); the window
+        /// buttons take their dark styles then.
+        /// </summary>
+        public bool IsDarkTheme => DevExpress.Xpf.Core.ThemeManager.GetThemeName(this) == "CustomThemeDark";
 
         public void OnActiveElementChanged(VelrinexDesktop desktop)
         {

@@ -154,6 +154,64 @@ namespace Velrinex.Client
 
 
         /// <summary>
+        /// Processes the timer.
+        /// </summary>
+        /// <param name="source">The source.</param>
+        /// <param name="e">The <see cref="System.Timers.ElapsedEventArgs" /> instance containing the event data.</param>
+        private void OnRefreshTimerElapsed(object source, System.Timers.ElapsedEventArgs e)
+        {
+            KillWaitHandle();
+        }
+
+        /// <summary>
+        /// Ends the waiting state however deeply the busy states are nested: the count goes back
+        /// to 0 and the wait dialog is hidden. The refresh timer calls it from a pool thread, so the
+        /// dialog is hidden on the window's thread.
+        /// </summary>
+        private void KillWaitHandle()
+        {
+            lock (syncLock)
+            {
+                busyCount = 0;
+            }
+
+            if (this.waitDialog != null)
+            {
+                this.Dispatcher.Invoke(new Action(this.CloseWaitDialog));
+            }
+        }
+
+        /// <summary>
+        /// The desktop asks to be shown (its DoShowThread): its tab is brought to the front.
+        /// </summary>
+        private void OnShowThread(object sender, RoutedEventArgs e)
+        {
+            if (sender is VelrinexDesktop desktop && desktop.DocumentPanel != null)
+            {
+                this.GoToDesktop(desktop);
+            }
+        }
+
+        /// <summary>
+        /// The desktop's content changed (its LockScreen): the caption of the selected tab is set
+        /// again for a menu or dashboard desktop, as CreateDesktopOnTab sets it; other contents keep
+        /// their caption. The layout is refreshed whether or not the sender was a desktop.
+        /// </summary>
+        private void OnDesktopChanged(object sender, EventArgs e)
+        {
+            VelrinexDesktop desktop = sender as VelrinexDesktop;
+            if (desktop != null && dockControl.SelectedTab != null)
+            {
+                if (desktop.Content is VelrinexDashboard || desktop.IsDashboardTheRootElement)
+                    dockControl.SelectedTab.Caption = Properties.Resources.DesktopCaptionDashboard;
+                else if (desktop.Content is DesktopMenu)
+                    dockControl.SelectedTab.Caption = Properties.Resources.DesktopCaptionMenu;
+            }
+
+            UpdateLayout();
+        }
+
+        /// <summary>
         /// Busy states nest: the indicator appears only on the transition from 0 to 1, so each
         /// acquire must be matched by exactly one release.
         /// </summary>

@@ -107,6 +107,40 @@ namespace Velrinex.Client {
             Dispatcher.Invoke(new Action(RebuildDesktopPanels));
         }
 
+        private void RebuildDesktopPanels()
+        {
+            try
+            {
+                // Clear the cached client first, then read every docked desktop again, set the
+                // dashboard up on the connector again and load the menu again, so no panel keeps
+                // the previous client.
+                activeClientInfo = null;
+
+                // Panels whose content is not a VelrinexDesktop are skipped.
+                foreach (var velrinexView in dockControl.Items.OfType<DocumentPanel>()
+                             .Select(itm => itm.Content as VelrinexDesktop).Where(x_obj => x_obj != null))
+                {
+                    _ = velrinexView.ReloadAsync();
+                }
+
+                var dashboardSource = (dashboard.Desktop.DocumentPanel?.Content as VelrinexDesktop)?.MainContent;
+                if (dashboardSource is VelrinexDashboard dashboardView)
+                {
+                    dashboardView.Init(Connector);
+                }
+
+                var menuSource = desktopMenu.Desktop.DocumentPanel?.Content;
+                if (menuSource is VelrinexDesktop smenu && smenu.DesktopMenu != null)
+                {
+                    _ = (smenu.DesktopMenu as DesktopMenu).LoadAsync();
+                }
+            }
+            catch (Exception exc)
+            {
+                this.LogError(exc, "Error while loading panels");
+            }
+        }
+
         private async void HandleCloseDesktop(object sender, CloseDesktopEventArgs args) {
             // The returned task is not awaited, so a close refused by the content's validator or
             // an exception from it is not observed here; if no panel holds args.Client, null is

@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Threading;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Docking.Base;
 using System.Windows;
@@ -44,6 +48,55 @@ namespace Velrinex.Client
             }
 
             await UpdateDockLayoutAsync();
+        }
+    
+        /// <summary>
+        /// Lays the window out again once the dock operation is through (the dispatcher runs it
+        /// after the operation, at Render priority).
+        /// </summary>
+        private async Task UpdateDockLayoutAsync()
+        {
+            await Dispatcher.InvokeAsync(UpdateLayout, DispatcherPriority.Render);
+        }
+
+        /// <summary>
+        /// A floating group is docked onto a target: each of its document panels is docked into
+        /// the target's group (the documents group when the target has none).
+        /// </summary>
+        private void DockFloatGroup(FloatGroup group, LayoutGroup target)
+        {
+            BaseLayoutItem dockTarget = (BaseLayoutItem)target ?? dockControl.ActivateDocumentGroup();
+            foreach (DocumentPanel panel in GetDocumentPanels(group).ToList())
+            {
+                dockControl.Dock(panel, dockTarget);
+            }
+        }
+
+        /// <summary>
+        /// The document panels of a floating group get their tab header, as the window's own tabs
+        /// have it (AddTabHeaders: closable, title kept).
+        /// </summary>
+        private void AttachFloatGroupHeader(FloatGroup group)
+        {
+            foreach (DocumentPanel panel in GetDocumentPanels(group))
+            {
+                AddTabHeaders(panel.Content, null);
+            }
+        }
+
+        /// <summary>
+        /// The document panels in a group and in the groups it holds.
+        /// </summary>
+        private static IEnumerable<DocumentPanel> GetDocumentPanels(LayoutGroup group)
+        {
+            foreach (BaseLayoutItem item in group.Items)
+            {
+                if (item is DocumentPanel panel)
+                    yield return panel;
+                else if (item is LayoutGroup inner)
+                    foreach (DocumentPanel innerPanel in GetDocumentPanels(inner))
+                        yield return innerPanel;
+            }
         }
     }
 }

@@ -165,46 +165,30 @@ namespace Velrinex.Client
                 await this.InputLockWait();
 
                 var parentWindow = this.oParentWindow as MainWindowV2;
+                var connector = parentWindow.Connector;
 
+                // The info box shows the client version, the server's address and port, the
+                // server's version and the signed-in user. No licence server is reachable, so no
+                // product or licence details (number, licensee, model, licence information) are
+                // shown.
                 var slices = new InfoBoxViewModel
                 {
                     ClientVersion = Assembly.GetEntryAssembly().GetName().Version.ToString(),
-                    ProductName = parentWindow.ProductName,
-                    LicenseNumber = parentWindow.Server.License.Number,
-                    Licensee = parentWindow.Server.License.Licensee,
+                    ServerUrl = connector?.LoginData?.Server,
+                    Port = connector?.LoginData?.Port,
                 };
 
-                // Server version, licence details and user data are only filled in when connected;
-                // otherwise the info box shows just the client version, product name and licence
-                // number and licensee.
-                if (parentWindow.Server.IsConnected)
+                // Server version and user data are only filled in when connected; otherwise the
+                // info box shows just the client version and the server's address.
+                if (connector != null && connector.IsLoggedIn)
                 {
-                    var cache = parentWindow.Server.DataCache;
+                    slices.ServerVersion = await connector.GetServerVersion();
 
-                    if (cache.ServerVersion != null)
-                    {
-                        slices.ServerVersion = cache.ServerVersion.ToString();
-                    }
+                    var user = connector.GetActiveUserData();
 
-                    if (cache.LicenseInformations != null)
-                    {
-                        var msg = string.Empty;
-
-                        // Builds one line per entry, each ending in a newline, e.g. two entries
-                        // give "A: x\nB: y\n".
-                        foreach (var info in cache.LicenseInformations)
-                        {
-                            msg += $"{info.Item1}: {VersionFormatter.Instance.Format(info.Item2)}{Environment.NewLine}";
-                        }
-
-                        slices.LicenseInformations = msg;
-                    }
-
-                    var user = parentWindow.Server.ActiveUser;
-
-                    slices.LicenseModel = parentWindow.Server.License.Model;
-                    slices.UserName = user.Name;
-                    slices.UserLogin = user.Login;
+                    slices.FirstName = user?.FirstName;
+                    slices.LastName = user?.LastName;
+                    slices.UserName = connector.LoginData.Username;
                 }
 
                 new InfoBox(slices).Show();
@@ -260,7 +244,7 @@ namespace Velrinex.Client
 
                 await this.InputLockWait();
 
-                await (this.oParentWindow as MainWindowV2).ChangeClient();
+                await (this.oParentWindow as MainWindowV2).ChangeClientSettings();
             }
             catch (Exception ex)
             {
@@ -287,7 +271,7 @@ namespace Velrinex.Client
 
                 var desktop = await (this.oParentWindow as MainWindowV2).CreateNewTabAndDesktop(false, null);
 
-                await UserAccountSettingsControl.CreateAsync(desktop, null, true, null);
+                await desktop.ShowUserAccountSettings(null, true, null);
             }
             catch (Exception ex)
             {
@@ -348,7 +332,7 @@ namespace Velrinex.Client
 
                 await this.InputLockWait();
 
-                await (this.oParentWindow as MainWindowV2).ShowServerSettings();
+                await (this.oParentWindow as MainWindowV2).ShowServerSettingsAsync();
             }
             catch (Exception ex)
             {
@@ -399,7 +383,7 @@ namespace Velrinex.Client
         /// </summary>
         public void UpdateUIState(WindowButtonsUpdateParams updateParams)
         {
-            var serverAdminModuleFeature = this.mainwindow.Server.DoesFeatureExist(Features.SERVERADMIN);
+            var serverAdminModuleFeature = LicenseModules.IsModuleLicensed("SERVERADMIN");
 
             if (updateParams.EnableChangeClientButton.HasValue)
             {
@@ -441,7 +425,7 @@ namespace Velrinex.Client
                 return;
             }
 
-            this.SettingsButton.Visibility = desktop.AllowsSettings ? Visibility.Visible : Visibility.Collapsed;
+            this.SettingsButton.Visibility = desktop.HasDesignSettings() ? Visibility.Visible : Visibility.Collapsed;
         }
     }
 }

@@ -18,5 +18,9 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         string Username { get; set; }
         string Password { get; set; }
         string Language { get; set; }
+        /// <summary>
+        /// Set once the login has completed (the main window marks it after the login).
+        /// </summary>
+        bool LoginCompleted { get; set; }
     }
 }

@@ -25,6 +25,9 @@ namespace DevExpress.Xpf.Docking
 
         /// <summary>The group that holds the item (set when a group's Items change).</summary>
         public LayoutGroup OwnerGroup { get; internal set; }
+
+        /// <summary>The group that holds the item, as the suite names it.</summary>
+        public new LayoutGroup Parent => OwnerGroup;
     }
 
     /// <summary>A docked panel that shows one content.</summary>

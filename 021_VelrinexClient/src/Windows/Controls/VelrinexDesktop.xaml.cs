@@ -316,4 +316,20 @@ public partial class VelrinexDesktop :
     {
         return ReloadData();
     }
+
+    /// <summary>
+    /// F12 in the main window on a list or detail view: the record selected in the desktop's list
+    /// opens in a detail view, as a list's ShowDetailRecord opens it; nothing opens while no
+    /// record is selected.
+    /// </summary>
+    public async void ShowSelectedDetails()
+    {
+        VelrinexGrid grid = ActiveGrid;
+        string guid = grid?.SelectedGuids == null ? null : System.Linq.Enumerable.FirstOrDefault(grid.SelectedGuids);
+        if (string.IsNullOrEmpty(guid))
+            return;
+
+        string objectName = grid.ObjectName;
+        await ShowDetails(grid, new GridDetailObjectEventArgs(new VelrinexObject(objectName, objectName, objectName, false), guid, false, false));
+    }
 }
