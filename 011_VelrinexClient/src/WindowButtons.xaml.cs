@@ -1,7 +1,5 @@
 using Common.Logging;
 using Velrinex.Client.Windows.Controls.Version_2.InfoBox;
-using Velrinex.Client.Windows.Controls.Version_2.UserSettings;
-using Velrinex.Types;
 using System;
 using System.Reflection;
 using System.Threading;
