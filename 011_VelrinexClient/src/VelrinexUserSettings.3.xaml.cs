@@ -93,26 +93,14 @@ namespace Velrinex.Client
             }
         }
 
-        private async void OnSetValuesOtherUserClick(object sender, System.Windows.RoutedEventArgs e)
-        {
-            this.ShowLoading();
-
-            // The continuation runs whether DoOtherUser completes, faults or is cancelled, so the
-            // loading indicator is hidden in every case; it is not scheduled on the dispatcher.
-            await OtherUserSettingsHelper.DoOtherUser(XI8OQjVACE, this.Dispatcher)
-                .ContinueWith(x =>
-                {
-                    this.HideLoading();
-                });
-        }
-
         private void ViewModelPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            // XI8OQjVACE is refreshed only when the server connection changes, so the apply step
+            // The kept database model is refreshed when the view model reports a change of its
+            // tile (which it also reports when its server connection changes), so the apply step
             // uses the current database model.
-            if (e?.PropertyName == ServerConnectionController.PROPERTY_ServerConnection)
+            if (e?.PropertyName == nameof(DatabaseObjectSettingsViewModel.TileModel))
             {
-                XI8OQjVACE = (DatabaseObjectModel)settingsViewModel.DatabaseObjectModel;
+                _databaseObjectModel = settingsViewModel.SelectedDatabaseObject;
             }
         }
     }

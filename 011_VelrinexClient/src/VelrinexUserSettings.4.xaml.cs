@@ -38,5 +38,18 @@ namespace Velrinex.Client
                 VelrinexLogger.Log(ex, null, false, null, LogLevel.Error, "Applying the default settings failed.");
             }
         }
+
+        private async void OnSetValuesOtherUserClick(object sender, System.Windows.RoutedEventArgs e)
+        {
+            this.ShowLoading();
+
+            // The continuation runs whether DoOtherUser completes, faults or is cancelled, so the
+            // loading indicator is hidden in every case; it is not scheduled on the dispatcher.
+            await OtherUserSettingsHelper.DoOtherUser(XI8OQjVACE, this.Dispatcher)
+                .ContinueWith(x =>
+                {
+                    this.HideLoading();
+                });
+        }
     }
 }

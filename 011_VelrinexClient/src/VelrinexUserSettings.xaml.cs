@@ -34,15 +34,15 @@ namespace Velrinex.Client
                 if (settingsViewModel == null)
                 {
                     // Created on first read so the view model exists before bindings use it; the
-                    // handler is attached only here, so it is attached once per instance.
+                    // handler is attached only here, so it is attached once per instance. The
+                    // tile (a bar chart) comes first: the selected database object is kept on it.
                     settingsViewModel = new DatabaseObjectSettingsViewModel
                     {
-                        DatabaseObjectModel = _databaseObjectModel,
-                        BarChartModel = new BarChartModel()
+                        TileModel = new BarChartModel(),
+                        SelectedDatabaseObject = _databaseObjectModel
                     };
-                    // SettingsViewModel_PropertyChanged is not shown; this subscription keeps the
-                    // handler alive as long as the view model lives.
-                    settingsViewModel.PropertyChanged += SettingsViewModel_PropertyChanged;
+                    // This subscription keeps the handler alive as long as the view model lives.
+                    settingsViewModel.PropertyChanged += ViewModelPropertyChanged;
                 }
                 return settingsViewModel;
             }
@@ -59,7 +59,7 @@ namespace Velrinex.Client
             allUsers = new List<SelectedUserItem>();
             InitializeComponent();
             DataContext = this;
-            ((INotifyCollectionChanged) ListBoxRoles.SelectedItems).CollectionChanged += ListBoxRoles_CollectionChanged;
+            ((INotifyCollectionChanged) ListBoxRoles.SelectedItems).CollectionChanged += ListBoxRoles_ItemsSourceChanged;
             // RoleNames reads this collection back through ItemsSource; replacing ItemsSource with
             // another type makes RoleNames return null.
             ListBoxRoles.ItemsSource = new ObservableCollection<string>();
