@@ -114,5 +114,9 @@ public enum EnumTexts
 	ToolBoxes = 97,
 	ToolAttachDocument = 98,
 	ShowInNewTab = 99,
-	ShowInNewWindow = 100
+	ShowInNewWindow = 100,
+	/// <summary>
+	/// The hint in a list's full-text search box (VelrinexGrid).
+	/// </summary>
+	typehelp = 101
 }

@@ -218,6 +218,8 @@ namespace Velrinex.Client.Windows.Basics.Texts
                     return "Show in new tab";
                 case EnumTexts.ShowInNewWindow:
                     return "Show in new window";
+                case EnumTexts.typehelp:
+                    return "Type to search";
                 case EnumTexts.ToolBuildSolution:
                     return "Build Solution";
                 case EnumTexts.ToolNoTabStop:

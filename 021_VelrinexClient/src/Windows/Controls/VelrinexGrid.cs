@@ -1320,5 +1320,91 @@ namespace Velrinex.Client.Windows.Controls
 
             return true;
         }
+
+        /// <summary>
+        /// A change of the bound rows (rows added or removed in the table the grid shows) marks the
+        /// displayed columns for an update, as a new load does (LoadTableData).
+        /// </summary>
+        private void OnItemsCollectionChanged(object? sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            updateDisplayedColumns = true;
+        }
+
+        /// <summary>
+        /// Deletes the record of the active row through the grid's table (Delete). False when the
+        /// grid has no table or no active record, or when the table does not delete it.
+        /// </summary>
+        private async Task<bool> DeleteObject()
+        {
+            string guid = GetGuidFromActiveRecord();
+            if (ConnectorDataTable == null || string.IsNullOrEmpty(guid))
+            {
+                return false;
+            }
+
+            return await ConnectorDataTable.Delete(guid);
+        }
+
+        /// <summary>
+        /// Reloads the report data the grid shows: the list's records are read again (RefreshAsync).
+        /// </summary>
+        public Task UpdateReportData()
+        {
+            return RefreshAsync(true);
+        }
+
+        /// <summary>
+        /// True while the program runs under a debugger (development); the grid's state text then
+        /// says so (DescribeState).
+        /// </summary>
+        private bool IsInDevelopmentMode => System.Diagnostics.Debugger.IsAttached;
+
+        /// <summary>
+        /// Builds the grid's view on demand (InitializeComponent builds it only once).
+        /// </summary>
+        private void ManualInit()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// The text a linked column shows for a record: for a column "Link.Field" the record
+        /// <paramref name="id"/> (its GUID) of the object the link field points to is read and the
+        /// value of its field returned; empty when the link or the record is not found. A column
+        /// without a link shows the id itself.
+        /// </summary>
+        public async Task<string> GetDisplayTextById(string columnName, object id)
+        {
+            if (ConnectorDataTable == null || string.IsNullOrEmpty(columnName) || id == null)
+            {
+                return string.Empty;
+            }
+
+            int dot = columnName.LastIndexOf('.');
+            if (dot < 0)
+            {
+                return id.ToString() ?? string.Empty;
+            }
+
+            cFields fields = await Connector.GetObjectFields(ObjectName);
+            cField? linkField = fields?[columnName.Substring(0, dot)];
+            if (linkField == null || string.IsNullOrEmpty(linkField.LinkDatabaseObject))
+            {
+                return string.Empty;
+            }
+
+            string fieldName = columnName.Substring(dot + 1);
+            var table = new ServerConnectorDataTable(Connector, linkField.LinkDatabaseObject, new cFieldNames { fieldName });
+            var filter = new cFilter();
+            filter.Comparisons.Add(new cFilterComparison("GUID", eFieldComparison.Equal, id.ToString()));
+            await table.Open(filter);
+
+            if (table.RowCount == 0 || !table.Fields.ContainsKey(fieldName))
+            {
+                return string.Empty;
+            }
+
+            return table.Fields[fieldName].ValueString;
+        }
     }
 }

@@ -50,7 +50,7 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
             // Set before the text is written so the resulting text-change handler treats it as a
             // pick from the grid rather than typing and does not reopen the filtered popup.
             CurrentlySettingFromGrid = true;
-            await desktop.RunInNewThread(async () =>
+            await VelrinexDesktop.CallWithLockWait(desktop, async () =>
             {
                 await this.SetValue(e.RecordGUID);
                 if (this._myPopup != null)
@@ -122,7 +122,7 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
     protected override async Task SetValueFromActiveRow()
     {
         // The active row's value is resolved to display text before it is shown.
-        var newGid = this.ActiveRow.GetValue(true);
+        var newGid = this.PopupGrid.GetGuidFromActiveRecord(true);
         await this.SetValue(newGid);
     }
 
