@@ -17,19 +17,6 @@ namespace Velrinex.Client.Windows.Controls
         IDesktopUserControlWithSettings ,IReportUIGrid
     {
 
-        /// <summary>
-        /// Returns the active settings profile, falling back to DefaultSettingsProfile when the
-        /// profile is an empty string.
-        /// </summary>
-        public string GetCurrentSetting()
-        {
-            // The comparison is against string.Empty only. A null SettingsProfile is not equal to
-            // it, so null is returned rather than the default profile.
-            if (this.SettingsProfile != string.Empty)
-                return this.SettingsProfile;
-            return this.DefaultSettingsProfile;
-        }
-
         public event AfterSelectRowEventHandler AfterSelectRow
         {
             add

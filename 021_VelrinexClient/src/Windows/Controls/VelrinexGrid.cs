@@ -1406,5 +1406,16 @@ namespace Velrinex.Client.Windows.Controls
 
             return table.Fields[fieldName].ValueString;
         }
+
+        /// <summary>
+        /// Opens the settings pane beside the list: the pane and its splitter are shown (closing
+        /// collapses both again).
+        /// </summary>
+        public Task ShowSettings()
+        {
+            grdSettings.Visibility = Visibility.Visible;
+            SettingsGridSplitter.Visibility = Visibility.Visible;
+            return Task.CompletedTask;
+        }
     }
 }
