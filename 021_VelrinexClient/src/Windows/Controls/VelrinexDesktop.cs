@@ -366,5 +366,13 @@ namespace Velrinex.Client.Windows.Controls
         /// The layouts the desktop's lists saved last, by object name (VelrinexGrid.SaveSetting).
         /// </summary>
         public GridLayoutCache LayoutCache { get; } = new GridLayoutCache();
+
+        private DesktopObjectCache? objectCache;
+
+        /// <summary>
+        /// Reads the definitions of the objects the desktop's lists load ahead of the load
+        /// (VelrinexGrid.LoadData).
+        /// </summary>
+        public DesktopObjectCache ObjectCache => objectCache ??= new DesktopObjectCache(this);
     }
 }
