@@ -176,7 +176,7 @@ namespace Velrinex.Client.Windows.Controls
 										try
 										{
 											filterText = string.Empty;
-											filter = new Json().Deserialize<cFilter>(dashboardVariables.Elements[FilterVariableKey].ToString());
+											filter = new Json().GetFilterFromJSonDefinition(dashboardVariables.Elements[FilterVariableKey].ToString());
 											this.SetQuickFilter(filter);
 											this.Desktop.IsFilterPanelOpen = false;
 											this.Desktop.ApplyGridFilter(this, false);
