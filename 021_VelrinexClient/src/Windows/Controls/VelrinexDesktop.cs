@@ -346,5 +346,13 @@ namespace Velrinex.Client.Windows.Controls
             mail.StartShow(this, fileName, mailFrom, mailTo, mailCc, mailBcc);
             await this.SetMainContent(mail);
         }
+
+        private DesktopObjectCache? objectCache;
+
+        /// <summary>
+        /// Reads the definitions of the objects the desktop's lists load ahead of the load
+        /// (VelrinexGrid.LoadData).
+        /// </summary>
+        public DesktopObjectCache ObjectCache => objectCache ??= new DesktopObjectCache(this);
     }
 }
