@@ -204,6 +204,11 @@ namespace Velrinex.Database
         public bool Events { get; set; } = false;
         public bool ExistsInDatabase { get; set; } = true;
         public bool FilterField { get; set; } = false;
+        /// <summary>
+        /// The key of the field's definition record, where the server gives one; a field control
+        /// takes it as the key of the detail view it opens.
+        /// </summary>
+        public string? Guid { get; set; } = null;
         public bool IsIndexed { get; set; } = false;
         public short Length { get; set; } = 0;
         public string? LinkDatabaseObject { get; set; } = null;

@@ -248,6 +248,18 @@ namespace Velrinex.Client.Common.ServerConnector
             await SetFieldValue(parentFieldName, parentFieldGuid, setControlState);
         }
 
+        /// <summary>
+        /// Readies the table for a detail view (its design type and setting) once a new record was
+        /// started and its rows cleared: the table stays active and in AddNew mode, with the new
+        /// record's fields kept for the view's controls.
+        /// </summary>
+        public Task InitializeAsync(string detailType, string detailSettings, bool setControlState)
+        {
+            IsActive = true;
+            EditMode = eDataSetEditMode.AddNew;
+            return Task.CompletedTask;
+        }
+
         #endregion AddNew
 
         #region Delete

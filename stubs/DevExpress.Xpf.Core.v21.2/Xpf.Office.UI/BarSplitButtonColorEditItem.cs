@@ -4,7 +4,7 @@ using DevExpress.Xpf.Bars;
 
 namespace DevExpress.Xpf.Office.UI
 {
-    public class BarSplitButtonColorEditItem : BarItem
+    public class BarSplitButtonColorEditItem : BarSplitButtonItem
     {
     }
 }

@@ -56,7 +56,7 @@ namespace Velrinex.Client.Windows.Controls
                     // MailAddress throws a FormatException on malformed text. When the text
                     // parses, a length difference means the normalized address differs from what
                     // was typed, for example because of surrounding whitespace or a display name.
-                    if (new Mail.MailAddress(await OnValueRequested()).ToString().Length != textBox.Text.Length)
+                    if (new System.Net.Mail.MailAddress(await OnValueRequested()).ToString().Length != textBox.Text.Length)
                     {
                         // Waiting for idle lets the text box template be applied, so its "Bd" part
                         // can be found.
@@ -81,28 +81,6 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
         }
-        public void SolveTextBoxValue()
-        {
-            if (MainContainer == null)
-            {
-                return;
-            }
-            if (textBox == null)
-            {
-                return;
-            }
-            // Double fields are reformatted to the field's decimals with the group separator, so
-            // the stored Value is a formatted string.
-            if (dataField.Type == eFieldType.Double)
-            {
-                Value = ConvertDoubleToFieldValue(ExpressionSolver.ConvertTextToFieldValue(textBox.Text, Field.Type, ControlType), dataField.DecimalPlaces, true);
-            }
-            else
-            {
-                Value = ExpressionSolver.ConvertTextToFieldValue(textBox.Text, Field.Type, ControlType);
-            }
-        }
-
         public object GetSolvedValue()
         {
             if (textBox == null)
@@ -165,46 +143,35 @@ namespace Velrinex.Client.Windows.Controls
             number = Convert.ToDouble(value);
             return number.ToString("N0");
         }
-        public async Task<bool> Validate()
+
+        /// <summary>
+        /// The text the field's editor holds, as the e-mail check reads it when the editor loses
+        /// the focus.
+        /// </summary>
+        private Task<string> OnValueRequested()
         {
-            // Auto-increment fields, fields with a default value and nullable fields always pass,
-            // and no border change is made for them.
-            if (dataField.autoinc || dataField.defaultValue.Length > 0 || dataField.isNullable)
+            return Task.FromResult(textBox?.Text ?? string.Empty);
+        }
+
+        /// <summary>
+        /// Lets the border of the control's template ("Bd") flicker red for the given time; the
+        /// caller sets the border it keeps afterwards.
+        /// </summary>
+        private async Task AnimateRedErrorFlickerOnControlBorder(Control control, int milliseconds)
+        {
+            if (control.Template?.FindName("Bd", control) is not Border border)
             {
-                return true;
+                return;
             }
-            // The idle wait below happens after validation, so the template border is available
-            // when it is restyled.
-            bool validated = await dataField.Validate(textBox.Text);
-            var dispatcherOp = Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ApplicationIdle, new Action(() => { }));
-            if (dispatcherOp != null)
+            var red = new System.Windows.Media.SolidColorBrush(WinColor.FromRgb(255, 0, 0));
+            var original = border.BorderBrush;
+            const int interval = 250;
+            for (int elapsed = 0; elapsed < milliseconds; elapsed += interval)
             {
-                try
-                {
-                    await dispatcherOp;
-                }
-                catch (TaskCanceledException)
-                {
-                    // It's ok to ignore this exception.
-                }
+                border.BorderBrush = (elapsed / interval) % 2 == 0 ? red : original;
+                await Task.Delay(interval);
             }
-            if (validated == false)
-            {
-                Border border = (Border)textBox.Template.FindName("Bd", textBox);
-                AnimateRedErrorFlickerOnControlBorder(this.textBox, 2250);
-                // The failing field keeps a red 2-pixel border until it validates again.
-                border.BorderBrush = new System.Windows.Media.SolidColorBrush(Color.FromRgb(255, 0, 0)); ;
-                border.BorderThickness = new Thickness(2);
-            }
-            else
-            {
-                // A passing field gets the default gray 1-pixel border back, which clears any
-                // earlier red.
-                Border border = (Border)textBox.Template.FindName("Bd", textBox);
-                border.BorderBrush = new System.Windows.Media.SolidColorBrush(Color.FromRgb(0xAB, 0xAD, 0xB3)); ;
-                border.BorderThickness = new Thickness(1);
-            }
-            return validated;
+            border.BorderBrush = original;
         }
     }
 }

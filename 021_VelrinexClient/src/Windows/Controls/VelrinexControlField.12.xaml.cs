@@ -53,58 +53,9 @@ namespace Velrinex.Client.Windows.Controls
             else if (this.dateTimePicker != null) this.dateTimePicker.Focus();
         }
 
-        private static bool HasMatchingProperty(List<CSetProperty> properties, object propertyName)
-        {
-            // Returns true only when an entry for the name exists and its Value is
-            // set; if several entries share the name, only the first one found decides.
-            return properties.Exists(x => x.Name.Equals(propertyName)) && (bool)properties.Find(x => x.Name.Equals(propertyName)).Value;
-        }
 
-        private FontFamily GetFontFamily()
-        {
-            bool UseSemiboldFont = string.Equals(this.Label_FontName, "Segoe UI Semibold");
-            bool UseRegularFont = string.Equals(this.Label_FontName, "Segoe UI");
 
-            // Transversable fields take their font from the input font name, all others from the
-            // caption font name.
-            if (this.IsTransversable)
-            {
-                UseSemiboldFont = string.Equals(this.Inputfield_FontName, "Segoe UI Semibold");
-                UseRegularFont = string.Equals(this.Inputfield_FontName, "Segoe UI");
-            }
 
-            // Only the two exact names are recognised: "Segoe UI Semibold" gives Backup, "Segoe
-            // UI" gives Secondary, and any other name, including null, gives Primary.
-            if (UseSemiboldFont)
-            {
-                return UseRegularFont ? FieldFonts.Tertiary : FieldFonts.Backup;
-            }
-
-            return UseRegularFont ? FieldFonts.Secondary : FieldFonts.Primary;
-        }
-
-        internal bool HasValueChanged()
-        {
-            // A null original and a DBNull current value, or the reverse, count as unchanged, so a
-            // database null round-tripping as a CLR null does not mark the field dirty.
-            object OriginalValue = this.ValueSource.OriginalValue;
-            object CurrentValue = this.Value;
-
-            if (OriginalValue != null && object.Equals(OriginalValue, CurrentValue))
-                return false;
-            if (OriginalValue == null && CurrentValue == DBNull.Value)
-                return false;
-            if (OriginalValue == DBNull.Value && CurrentValue == null)
-                return false;
-            return true;
-        }
-
-        private bool IsSameField(VelrinexControlField other)
-        {
-            // Compares the other control's element name with this control's data field name, not
-            // with the other's data field.
-            return string.Equals(other.Name, dataField.Name);
-        }
 
         /// <summary>
         /// Set once the field's parts are built, so InitializeComponent builds them only once.

@@ -152,6 +152,12 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public List<CSetProperty> DesignModeCache => SetProperties2 ?? (SetProperties2 = new List<CSetProperty>());
 
+        /// <summary>
+        /// The key of the detail view that the field opens, taken from the field's definition when
+        /// the view binds the field.
+        /// </summary>
+        public string? DetailViewGuid { get; set; }
+
         public ControlFieldTextHelper? TextHelper
         {
             get => textHelper;

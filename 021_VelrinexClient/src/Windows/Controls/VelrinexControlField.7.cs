@@ -269,5 +269,144 @@ namespace Velrinex.Client.Windows.Controls
         SelectionBoxValue.FontFamily = SystemFonts.MessageFontFamily;
         SelectionBoxValue.DisplayFieldName = dataField.Reference_DisplayFieldName;
     }
+
+        public void SolveTextBoxValue()
+        {
+            if (MainContainer == null)
+            {
+                return;
+            }
+            if (textBox == null)
+            {
+                return;
+            }
+            // Double fields are reformatted to the field's decimals with the group separator, so
+            // the stored Value is a formatted string.
+            if (dataField.Type == eFieldType.Double)
+            {
+                Value = ConvertDoubleToFieldValue(ExpressionSolver.ConvertTextToFieldValue(textBox.Text, Field.Type, ControlType), dataField.DecimalPlaces, true);
+            }
+            else
+            {
+                Value = ExpressionSolver.ConvertTextToFieldValue(textBox.Text, Field.Type, ControlType);
+            }
+        }
+
+        public async Task<bool> Validate()
+        {
+            // Auto-increment fields, fields with a default value and nullable fields always pass,
+            // and no border change is made for them.
+            if (dataField.autoinc || dataField.defaultValue.Length > 0 || dataField.isNullable)
+            {
+                return true;
+            }
+            // The idle wait below happens after validation, so the template border is available
+            // when it is restyled.
+            bool validated = await dataField.Validate(textBox.Text);
+            var dispatcherOp = Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ApplicationIdle, new Action(() => { }));
+            if (dispatcherOp != null)
+            {
+                try
+                {
+                    await dispatcherOp;
+                }
+                catch (TaskCanceledException)
+                {
+                    // It's ok to ignore this exception.
+                }
+            }
+            if (validated == false)
+            {
+                Border border = (Border)textBox.Template.FindName("Bd", textBox);
+                AnimateRedErrorFlickerOnControlBorder(this.textBox, 2250);
+                // The failing field keeps a red 2-pixel border until it validates again.
+                border.BorderBrush = new System.Windows.Media.SolidColorBrush(Color.FromRgb(255, 0, 0)); ;
+                border.BorderThickness = new Thickness(2);
+            }
+            else
+            {
+                // A passing field gets the default gray 1-pixel border back, which clears any
+                // earlier red.
+                Border border = (Border)textBox.Template.FindName("Bd", textBox);
+                border.BorderBrush = new System.Windows.Media.SolidColorBrush(Color.FromRgb(0xAB, 0xAD, 0xB3)); ;
+                border.BorderThickness = new Thickness(1);
+            }
+            return validated;
+        }
+
+        private static bool HasMatchingProperty(List<CSetProperty> properties, object propertyName)
+        {
+            // Returns true only when an entry for the name exists and its Value is
+            // set; if several entries share the name, only the first one found decides.
+            return properties.Exists(x => x.Name.Equals(propertyName)) && (bool)properties.Find(x => x.Name.Equals(propertyName)).Value;
+        }
+        private FontFamily GetFontFamily()
+        {
+            bool UseSemiboldFont = string.Equals(this.Label_FontName, "Segoe UI Semibold");
+            bool UseRegularFont = string.Equals(this.Label_FontName, "Segoe UI");
+
+            // Transversable fields take their font from the input font name, all others from the
+            // caption font name.
+            if (this.IsTransversable)
+            {
+                UseSemiboldFont = string.Equals(this.Inputfield_FontName, "Segoe UI Semibold");
+                UseRegularFont = string.Equals(this.Inputfield_FontName, "Segoe UI");
+            }
+
+            // Only the two exact names are recognised: "Segoe UI Semibold" gives Backup, "Segoe
+            // UI" gives Secondary, and any other name, including null, gives Primary.
+            if (UseSemiboldFont)
+            {
+                return UseRegularFont ? FieldFonts.Tertiary : FieldFonts.Backup;
+            }
+
+            return UseRegularFont ? FieldFonts.Secondary : FieldFonts.Primary;
+        }
+        internal bool HasValueChanged()
+        {
+            // A null original and a DBNull current value, or the reverse, count as unchanged, so a
+            // database null round-tripping as a CLR null does not mark the field dirty.
+            object OriginalValue = this.ValueSource.OriginalValue;
+            object CurrentValue = this.Value;
+
+            if (OriginalValue != null && object.Equals(OriginalValue, CurrentValue))
+                return false;
+            if (OriginalValue == null && CurrentValue == DBNull.Value)
+                return false;
+            if (OriginalValue == DBNull.Value && CurrentValue == null)
+                return false;
+            return true;
+        }
+        private bool IsSameField(VelrinexControlField other)
+        {
+            // Compares the other control's element name with this control's data field name, not
+            // with the other's data field.
+            return string.Equals(other.Name, dataField.Name);
+        }
+    public bool FontBold
+    {
+        get
+        {
+            // Both SemiBold and Bold count as bold.
+            if (this.FontFamily.ToString() == VelrinexFonts.SemiBold.ToString())
+                return true;
+            return this.FontFamily.ToString() == VelrinexFonts.Bold.ToString();
+        }
+        set 
+        {
+            // Bold is expressed by swapping font families rather than FontWeight. Medium maps to
+            // Bold and any other family to SemiBold; clearing maps Bold back to Medium and
+            // anything else to Regular. So Medium, set bold then cleared, returns to Medium, while
+            // a custom family ends up as Regular.
+            if (value)
+            {
+                this.FontFamily = this.FontFamily.ToString() == VelrinexFonts.Medium.ToString() ? VelrinexFonts.Bold : VelrinexFonts.SemiBold;
+            }
+            else
+            {
+                this.FontFamily = this.FontFamily.ToString() == VelrinexFonts.Bold.ToString() ? VelrinexFonts.Medium : VelrinexFonts.Regular;
+            }
+        }
+    }
     }
 }

@@ -139,29 +139,4 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         }
     }
 
-    public bool FontBold
-    {
-        get
-        {
-            // Both SemiBold and Bold count as bold.
-            if (this.FontFamily.ToString() == VelrinexFonts.SemiBold.ToString())
-                return true;
-            return this.FontFamily.ToString() == VelrinexFonts.Bold.ToString();
-        }
-        set 
-        {
-            // Bold is expressed by swapping font families rather than FontWeight. Medium maps to
-            // Bold and any other family to SemiBold; clearing maps Bold back to Medium and
-            // anything else to Regular. So Medium, set bold then cleared, returns to Medium, while
-            // a custom family ends up as Regular.
-            if (value)
-            {
-                this.FontFamily = this.FontFamily.ToString() == VelrinexFonts.Medium.ToString() ? VelrinexFonts.Bold : VelrinexFonts.SemiBold;
-            }
-            else
-            {
-                this.FontFamily = this.FontFamily.ToString() == VelrinexFonts.Bold.ToString() ? VelrinexFonts.Medium : VelrinexFonts.Regular;
-            }
-        }
-    }
 }

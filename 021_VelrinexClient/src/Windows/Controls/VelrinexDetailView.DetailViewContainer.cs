@@ -68,12 +68,6 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        Task IDesktopUserControlWithSettings.ShowSettings()
-        {
-            DesktopMenu.CheckTabForms(this, true);
-            return Task.CompletedTask;
-        }
-
         public bool Disposing => isDisposing;
 
         public void Dispose()

@@ -71,10 +71,10 @@ namespace Velrinex.Client.Windows.Controls
                 GridMain.Background = Brushes.Transparent;
             }
 
-            AssignCanvasGlyph(bGrowFont, GridMainNew.Resources["iFontSizeGrow"] as Canvas);
-            AssignCanvasGlyph(bReduceFont, GridMainNew.Resources["iFontSizeReduce"] as Canvas);
-            AssignCanvasGlyph(bFontColor, GridMainNew.Resources["iFontStyle"] as Canvas);
-            AssignCanvasGlyph(bFillColor, GridMainNew.Resources["iCellFormat"] as Canvas);
+            SetButtonBarItemImage(bGrowFont, GridMainNew.Resources["iFontSizeGrow"] as Canvas);
+            SetButtonBarItemImage(bReduceFont, GridMainNew.Resources["iFontSizeReduce"] as Canvas);
+            SetButtonBarItemImage(bFontColor, GridMainNew.Resources["iFontStyle"] as Canvas);
+            SetButtonBarItemImage(bFillColor, GridMainNew.Resources["iCellFormat"] as Canvas);
         }
 
         /// <summary>

@@ -23,43 +23,6 @@ using System.Xml;
 
 public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer
 {
-    private string GetLayoutXml(bool runWithLuaExecution)
-    {
-        // Lua hooks never run in the designer, and only when the caller asks for them.
-        if (runWithLuaExecution && !DesignerProperties.GetIsInDesignMode(this))
-        {
-            ExecuteLayoutChangedLua();
-        }
-
-        // The XML is captured between the changed and restored Lua hooks, so the written layout
-        // reflects what the changed hook set up before the restored hook runs.
-        var ms = new MemoryStream();
-        var xw = XmlWriter.Create(ms);
-        layoutControl.WriteToXML(xw);
-        xw.Flush();
-        if (runWithLuaExecution && !DesignerProperties.GetIsInDesignMode(this))
-        {
-            ExecuteLayoutRestoredLua();
-        }
-
-        // The writer has left the stream at its end; rewinding is needed or ReadToEnd returns
-        // nothing.
-        ms.Seek(0, SeekOrigin.Begin);
-        return new StreamReader(ms, Encoding.UTF8).ReadToEnd();
-    }
-
-    private void RestoreLayout(string layout)
-    {
-        // The layout string is re-encoded as UTF-8 to match the encoding GetLayoutXml reads it
-        // back with.
-        using (var ms = new MemoryStream(new UTF8Encoding().GetBytes(layout)))
-        {
-            ms.Seek(0, SeekOrigin.Begin);
-            using (var xr = XmlReader.Create(ms))
-                layoutControl.ReadFromXML(xr);
-        }
-    }
-
     public void SelectAllActiveControl()
     {
         // Does nothing when the active content is not a field control.
@@ -76,12 +39,12 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
     {
         // Every control bound to the field name gets focus in turn; a failure on one is logged and
         // the rest are still tried.
-        foreach (var i in ActiveControls.Where(x => x.MemberStorageForControl.Key == fieldName))
+        foreach (var i in ActiveControls.Where(x => x.Fieldname == fieldName))
         {
             try
             {
                 this.currentField = i;
-                i.SetFocusOnValueControl();
+                i.Focus();
             }
             catch (Exception ex)
             {

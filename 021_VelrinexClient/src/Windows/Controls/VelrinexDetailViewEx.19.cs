@@ -40,5 +40,54 @@ namespace Velrinex.Client.Windows.Controls
 
         #endregion
 
-    }
+    
+
+        private async void ButtonClose_Click(object sender, RoutedEventArgs e)
+        {
+            this.FloatCustomLayoutMenu.IsOpen = false;
+        }
+
+        private void OnLayoutSelectionChanged2(object? sender, DevExpress.Xpf.LayoutControl.LayoutControlSelectionChangedEventArgs e)
+        {
+            SingletonHolder042.anLZAN2gR(StaticSelfHolder38.anLZAN2gR(this, StaticSelfHolder38.Instance01), SingletonHolder042.Instance16);
+
+            // Returning here skips the closing SingletonHolder042 call below, so the Instance16
+            // call above is left without its Instance17 counterpart when the selection is empty.
+            if (ElementCount(CollectionCaster.anLZAN2gR(e, CollectionCaster.fM1ZJIGe5r5)) == 0)
+                return;
+
+            // The selection is copied into a list so the same snapshot feeds both calls below.
+            // Element 0 is handed over on its own, so this block needs at least one element.
+            renderedElements = ((IEnumerable<FrameworkElement>)CollectionCaster.anLZAN2gR(e, CollectionCaster.fM1ZJIGe5r5)).ToList();
+            if (renderedElements != null && renderedElements.Count > 0)
+            {
+                InstanceHolder145.anLZAN2gR(StaticSelfHolder38.anLZAN2gR(this, StaticSelfHolder38.Instance01), renderedElements, InstanceHolder145.Slot01);
+                SelfInstanceHolderCc.anLZAN2gR(StaticSelfHolder38.anLZAN2gR(this, StaticSelfHolder38.Instance01), renderedElements[0], SelfInstanceHolderCc.SGjZJjSPiL3);
+            }
+
+            SingletonHolder042.anLZAN2gR(StaticSelfHolder38.anLZAN2gR(this, StaticSelfHolder38.Instance01), SingletonHolder042.Instance17);
+        }
+
+        /// <summary>
+        /// This parses the incoming setting, switches into design mode and then returns the setting
+        /// serialized back to JSON. The updateActiveControls flag is not read.
+        /// </summary>
+        public async Task<string> ShowAsync(
+            string activeGuid, string currentSetting, bool updateActiveControls=false )
+        {
+            var currentSettingObject = await rW8AsRZaPGtbFYKukeKx.ipeZJuAnOuK(currentSetting);
+           
+
+            await this.ActivateDesignMode();
+
+            var json = j5lVRGZKwiGIDBvJtwhk.ToJson(currentSettingObject);
+            return json;
+        }
+
+        Task IDesktopUserControlWithSettings.ShowSettings()
+        {
+            DesktopMenu.CheckTabForms(this, true);
+            return Task.CompletedTask;
+        }
+}
 }

@@ -19,6 +19,7 @@ namespace Velrinex.Client.Windows.Controls
     using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
     using Velrinex.Client.Common.ServerConnector;
     using Velrinex.Client.Windows.Basics;
+    using Velrinex.Client.Windows.Basics.Helpers;
     using Velrinex.Client.Windows.Helpers;
     using DevExpress.Xpf.Core;
     using DevExpress.Xpf.LayoutControl;
@@ -126,11 +127,10 @@ namespace Velrinex.Client.Windows.Controls
 
         public async Task<bool> AddNew()
         {
-            var item = new Station();
             // The new record is added to the server first and is deleted again if it is never
-            // saved; Item is switched only after the add completes.
-            await Item.AddAsync(item, editMode: eDataSetEditMode.AddNew);
-            Item = item;
+            // saved; the active key is switched only after the add completes.
+            await ConnectorDataTable.AddNew();
+            SetActiveGuid(ConnectorDataTable.CurrentGuid);
             return true;
         }
 
@@ -177,7 +177,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private void UpdateLayoutGroups()
         {
-            foreach (var group in this.GetFamilyObjectsRecursive<LayoutGroup>())
+            foreach (var group in this.FindVisualChildren<LayoutGroup>())
             {
                 // The untranslated header is kept in Tag so ApplyGroupFilter can restore it;
                 // calling this twice would store the translated text instead.
@@ -190,7 +190,7 @@ namespace Velrinex.Client.Windows.Controls
         private void ApplyGroupFilter()
         {
             // Only nested groups are restored; top-level groups keep their translated header.
-            foreach (var group in this.GetFamilyObjectsRecursive<LayoutGroup>().Where(g => g.Parent is LayoutGroup))
+            foreach (var group in this.FindVisualChildren<LayoutGroup>().Where(g => g.Parent is LayoutGroup))
                 group.Header = group.Tag;
         }
 

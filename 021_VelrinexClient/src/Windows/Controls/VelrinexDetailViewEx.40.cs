@@ -1,6 +1,12 @@
 using System;
+using System.ComponentModel;
+using System.IO;
+using System.Text;
+using System.Xml;
 using System.Threading.Tasks;
 using System.Windows;
+using System.Windows.Media;
+using DevExpress.Xpf.Bars;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.ServerConnector;
@@ -93,4 +99,89 @@ public partial class VelrinexDetailViewEx
     }
 
     #endregion
+
+    private string GetLayoutXml(bool runWithLuaExecution)
+    {
+        // Lua hooks never run in the designer, and only when the caller asks for them.
+        if (runWithLuaExecution && !DesignerProperties.GetIsInDesignMode(this))
+        {
+            ExecuteLayoutChangedLua();
+        }
+
+        // The XML is captured between the changed and restored Lua hooks, so the written layout
+        // reflects what the changed hook set up before the restored hook runs.
+        var ms = new MemoryStream();
+        var xw = XmlWriter.Create(ms);
+        layoutControl.WriteToXML(xw);
+        xw.Flush();
+        if (runWithLuaExecution && !DesignerProperties.GetIsInDesignMode(this))
+        {
+            ExecuteLayoutRestoredLua();
+        }
+
+        // The writer has left the stream at its end; rewinding is needed or ReadToEnd returns
+        // nothing.
+        ms.Seek(0, SeekOrigin.Begin);
+        return new StreamReader(ms, Encoding.UTF8).ReadToEnd();
+    }
+
+    private void RestoreLayout(string layout)
+    {
+        // The layout string is re-encoded as UTF-8 to match the encoding GetLayoutXml reads it
+        // back with.
+        using (var ms = new MemoryStream(new UTF8Encoding().GetBytes(layout)))
+        {
+            ms.Seek(0, SeekOrigin.Begin);
+            using (var xr = XmlReader.Create(ms))
+                layoutControl.ReadFromXML(xr);
+        }
+    }
+
+        /// <summary>
+        /// Sets the BBI image with the default brush.
+        /// </summary>
+        /// <param name="bbi">The BBI.</param>
+        /// <param name="path">The path.</param>
+        private void SetButtonBarItemImage(BarButtonItem bbi, string path)
+        {
+            // Light grey fill used when no brush is given.
+            SetButtonBarItemImage(bbi, path, new SolidColorBrush((Color)ColorConverter.ConvertFromString("#d9d9d9")));
+        }
+
+        /// <summary>
+        /// Sets the BBI image.
+        /// </summary>
+        /// <param name="bbi">The BBI.</param>
+        /// <param name="path">The path.</param>
+        /// <param name="brush">The brush.</param>
+        private void SetButtonBarItemImage(BarItem bbi, string path, Brush brush)
+        {
+            // Geometry.Parse throws on malformed path markup. The failure is reported and shown in
+            // the status bar, and the button keeps its previous image.
+            try
+            {
+                var drawingImg = new DrawingImage();
+                // Thin black outline around the filled path, so the icon stays visible on light
+                // backgrounds.
+                var drawing = new GeometryDrawing
+                {
+                    Brush = brush,
+                    Pen = new Pen(Brushes.Black, 0.5)
+                };
+                var geometry = Geometry.Parse(path);
+                drawing.Geometry = geometry;
+                drawingImg.Drawing = drawing;
+
+                // The same image goes into all three properties, so small, large and plain image
+                // slots show one icon.
+                bbi.SetValue(BarItem.GlyphProperty, drawingImg);
+                bbi.SetValue(BarItem.LargeGlyphProperty, drawingImg);
+                bbi.SetValue(BarItem.ImageProperty, drawingImg);
+            }
+            catch (Exception ex)
+            {
+                this.CommandBase_ExceptionOccured(ex, "Exception in SetButtonBarItemImage()");
+                ShowStatusbarError(ex.Message);
+            }
+        }
 }

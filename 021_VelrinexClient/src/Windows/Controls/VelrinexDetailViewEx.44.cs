@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System.Windows.Controls;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Database;
 
@@ -63,6 +64,15 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 ClientMethods.ShowException(this, ex, string.Format(CultureInfo.InvariantCulture, NameLookup.GetString(11786, NameLookup.ResourceSet), field.Name), true, global::Common.Logging.LogLevel.Error, NameLookup.GetString(221548, NameLookup.ResourceSet));
             }
+        }
+
+        /// <summary>
+        /// A new value in a uniquely indexed field can make the cached lookups of the connector
+        /// stale, so its cache is emptied before the value is written.
+        /// </summary>
+        private void ClearCache()
+        {
+            ServerDataCacheManager.GetCacheManager(Connector).Clear();
         }
 
         /// <summary>

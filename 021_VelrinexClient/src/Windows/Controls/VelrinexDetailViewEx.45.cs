@@ -123,7 +123,7 @@ namespace Velrinex.Client.Windows.Controls
 						await ConnectorDataTable.AddNew();
 					}
 					ConnectorDataTable.Rows.Clear();
-					await ConnectorDataTable.InitializeAsync(DetailType, DetailSettings, true);
+					await ConnectorDataTable.InitializeAsync(DetailType, CurrentSetting, true);
 					ConnectorDataTable.Mode = 0;
 					GetAttachmentObjects().Clear();
 					if (designLoaded)
@@ -333,6 +333,12 @@ namespace Velrinex.Client.Windows.Controls
 		/// default design); the desktop compares it to tell a switch of setting.
 		/// </summary>
 		public string CurrentSetting { get; private set; }
+
+		/// <summary>
+		/// The design type of the view's forms: the type under which LoadDefaultDesign fetches the
+		/// object's default design.
+		/// </summary>
+		public string DetailType => "DetailView4";
 
 		private void ApplySetting(string setting)
 		{

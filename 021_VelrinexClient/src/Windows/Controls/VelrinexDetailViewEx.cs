@@ -109,54 +109,6 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// Sets the BBI image with the default brush.
-        /// </summary>
-        /// <param name="bbi">The BBI.</param>
-        /// <param name="path">The path.</param>
-        private void SetButtonBarItemImage(BarButtonItem bbi, string path)
-        {
-            // Light grey fill used when no brush is given.
-            SetButtonBarItemImage(bbi, path, new SolidColorBrush((Color)ColorConverter.ConvertFromString("#d9d9d9")));
-        }
-
-        /// <summary>
-        /// Sets the BBI image.
-        /// </summary>
-        /// <param name="bbi">The BBI.</param>
-        /// <param name="path">The path.</param>
-        /// <param name="brush">The brush.</param>
-        private void SetButtonBarItemImage(BarItem bbi, string path, Brush brush)
-        {
-            // Geometry.Parse throws on malformed path markup. The failure is reported and shown in
-            // the status bar, and the button keeps its previous image.
-            try
-            {
-                var drawingImg = new DrawingImage();
-                // Thin black outline around the filled path, so the icon stays visible on light
-                // backgrounds.
-                var drawing = new GeometryDrawing
-                {
-                    Brush = brush,
-                    Pen = new Pen(Brushes.Black, 0.5)
-                };
-                var geometry = Geometry.Parse(path);
-                drawing.Geometry = geometry;
-                drawingImg.Drawing = drawing;
-
-                // The same image goes into all three properties, so small, large and plain image
-                // slots show one icon.
-                bbi.SetValue(BarItem.GlyphProperty, drawingImg);
-                bbi.SetValue(BarItem.LargeGlyphProperty, drawingImg);
-                bbi.SetValue(BarItem.ImageProperty, drawingImg);
-            }
-            catch (Exception ex)
-            {
-                this.CommandBase_ExceptionOccured(ex, "Exception in SetButtonBarItemImage()");
-                ShowStatusbarError(ex.Message);
-            }
-        }
-
-        /// <summary>
         /// Sets the button bar item image.
         /// </summary>
         /// <param name="bbi">The BBI.</param>
@@ -165,8 +117,8 @@ namespace Velrinex.Client.Windows.Controls
         {
             // The canvas is rendered twice, at 40 and at 100 pixels, giving separate small and
             // large glyphs.
-            bbi.SetValue(BarButtonItem.GlyphProperty, this.getImage(c, 40, 40));
-            bbi.SetValue(BarButtonItem.LargeGlyphProperty, this.getImage(c, 100, 100));
+            bbi.SetValue(BarButtonItem.GlyphProperty, this.ConvertToBitmapSource(c, 40, 40));
+            bbi.SetValue(BarButtonItem.LargeGlyphProperty, this.ConvertToBitmapSource(c, 100, 100));
         }
     }
 }
