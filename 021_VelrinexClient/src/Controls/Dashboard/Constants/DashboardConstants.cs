@@ -124,6 +124,11 @@ namespace Velrinex.Client.Controls.Dashboard
         internal static string ErrorWhileExecutingActionScript => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardTile_ActionScriptError");
 
         /// <summary>
+        /// {0}: the tile's caption and the error of its KPI script.
+        /// </summary>
+        internal static string KpiScriptError => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardTile_KpiScriptError");
+
+        /// <summary>
         /// Header of the tab with a tile's additional settings.
         /// </summary>
         internal static string AdditionalSettingsHeader => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardTile_AdditionalSettingsHeader");

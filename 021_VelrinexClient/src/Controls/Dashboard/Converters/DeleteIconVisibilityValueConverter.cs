@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows;
-using static Utils;
+using static Velrinex.Client.Common.Utils.Utils;
 using System.Windows.Data;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Models;

@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using static Utils;
+using static Velrinex.Client.Common.Utils.Utils;
 using System.Windows;
 using System.Windows.Data;
 using Velrinex.Client.Controls.Dashboard.Enumerables;

@@ -42,6 +42,12 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
 
         #endregion
 
+        /// <summary>
+        /// False for the white placeholder a KPI tile shows while it has no difference to compare
+        /// (not saved with the threshold).
+        /// </summary>
+        public bool IsVisible { get; set; } = true;
+
         #region Contructors
         
         public ThresholdModel()

@@ -7,6 +7,7 @@ using Common.Logging;
 using Velrinex.Client.Common;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.ServerConnector;
@@ -81,7 +82,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         public string BenchmarkTitle
         {
-            get => Localizer.Current.Translate(TileModel.BenchmarkTitle);
+            get => TileModel.BenchmarkTitle.Loc();
             set
             {
                 TileModel.BenchmarkTitle = value;
@@ -134,7 +135,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         public string MainTitle
         {
-            get => Localizer.Current.Translate(TileModel.MainTitle);
+            get => TileModel.MainTitle.Loc();
             set
             {
                 TileModel.MainTitle = value;
@@ -175,10 +176,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         public KpiModel TileModel
         {
-            get => Model as KpiModel;
+            get => base.TileModel as KpiModel;
             set
             {
-                Model = value;
+                base.TileModel = value;
                 OnPropertyChanged(nameof(TileModel));
             }
         }
@@ -313,7 +314,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             var isMainValueNumeric = double.TryParse(MainValue.ToString(), out var mainValue);
             if (double.IsNaN(CalculatedDifference))
             {
-                var hasNoBenchmark = TileModel != null && (KpiTileSource)TileModel.BenchmarkSource == KpiTileSource.None;
+                var hasNoBenchmark = TileModel != null && (KpiTileSource)TileModel.BenchmarkValueSource == KpiTileSource.None;
                 // When there is a difference to show, or no numeric main value to fall back on,
                 // the tile is reset to a white, hidden threshold instead of keeping the colour
                 // from the last load.
@@ -382,7 +383,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             // No threshold matched, so the default tile colour is used on a white background.
             ActualThreshold = new ThresholdModel
             {
-                Color = DefaultTileColor,
+                Color = TileModel.BackgroundColor,
                 BackgroundColor = (ColorWrapper)TileColor.White
             };
         }
@@ -429,13 +430,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             }
 
             var dashboardVariables = DashboardVariables;
+            var allVariables = (await GetAllVariables()).Select(av => av.VariableModel).ToList();
             var dataTable = new ServerConnectorDataTable(connector)
             {
-                Parameters = connector.PrepareSqlStatement(ref sqlText, await connector.GetDashBoardVariables(GVariableSourceNames.Def), dashboardVariables.Select(dv => dv.VariableModel), null)
+                DynamicQueryParameters = DatabaseHelper.GetSqlVariables(connector, ref sqlText, allVariables, dashboardVariables.Select(dv => dv.VariableModel), null)
             };
-            // The variable list is fetched again here; sqlText has already been rewritten by
-            // PrepareSqlStatement through ref.
-            var usedVariables = sqlText.GetUsedVariablesOfScript(await connector.GetDashBoardVariables(GVariableSourceNames.Def));
+            // The variables are looked up in sqlText after GetSqlVariables has rewritten it
+            // through ref.
+            var usedVariables = DatabaseHelper.GetSqlUsedVariableModels(sqlText, allVariables);
             UIThread.Invoke(() =>
             {
                 UsedVariables.AddRange(usedVariables);
@@ -460,13 +462,13 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             ILuaEngine luaEngine = null;
             try
             {
-                luaEngine = LuaEngineFactory.CreateLuaEngine(connector, Language, LuaScriptContext);
-                var luaResult = await luaEngine.Execute(LuaScriptPreprocessor.Instance.Prepare(luaScript), "{60CFDA37-339F-41A6-B819-0D98BAE90C4D}", true);
+                luaEngine = LuaFactory.Create(connector, LayoutControl, TileModel.TileName);
+                var luaResult = await luaEngine.Execute(DashboardTexts.ActionScriptPrefix + luaScript, "{60CFDA37-339F-41A6-B819-0D98BAE90C4D}", true);
                 returnValue = luaResult[0];
             }
             catch (Exception ex)
             {
-                var message = string.Format(KpiTileResources.LuaErrorFormat, string.Concat(TileCaption, ": ", ex.Message));
+                var message = string.Format(DashboardTexts.KpiScriptError, string.Concat(TileCaption, ": ", ex.Message));
                 this.LogException(ex, message, true, LogLevel.Error, "ExecuteLuaScript");
             }
             finally
@@ -492,8 +494,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             // This clears variables already gathered for the main value when the benchmark is also
             // a table aggregate. LoadData clears the list at the start of each load anyway.
             UsedVariables.Clear();
-            var variables = await connector.GetDashBoardVariables(GVariableSourceNames.Def);
-            var finalFilter = await variables.CreateFilterWithVariableList(DashboardVariables.Select(dv => dv.VariableModel).ToList(), filter, connector);
+            var variables = (await GetAllVariables()).Select(av => av.VariableModel).ToList();
+            var finalFilter = await DatabaseHelper.GetFinalFilterWithVariables(filter, variables, DashboardVariables.Select(dv => dv.VariableModel).ToList(), connector);
             UIThread.Invoke(() =>
             {
                 UsedVariables.AddRange(finalFilter.UsedVariables);
@@ -502,7 +504,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             {
                 new cAggregateField
                 {
-                    AggregateFunction = aggregation.DatabaseValue,
+                    Aggregate = aggregation.ToEFieldAggregate(),
                     FieldName = selectedField.Name
                 }
             };
@@ -526,51 +528,47 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 return true;
             }
 
-            // The token is captured before loading. Only the load that is still current schedules
-            // the next auto-refresh, which prevents duplicate schedules when loads overlap.
-            var refreshToken = RefreshToken;
             try
             {
                 UsedVariables.Clear();
                 switch (TileModel.MainValueSource.Type)
                 {
                     case KpiTileSource.Sql:
-                        await SetMainValue(ExecuteSqlScript(Connector, TileModel.MainValueSqlStatement));
+                        await SetMainValue(ExecuteSqlScript(Connector, TileModel.MainSql));
                         break;
                     case KpiTileSource.Lua:
-                        await SetMainValue(Task.FromResult(await ExecuteLuaScript(Connector, TileModel.MainValueLuaHandle)));
+                        await SetMainValue(Task.FromResult(await ExecuteLuaScript(Connector, TileModel.MainLua)));
                         break;
                     case KpiTileSource.DatabaseObject:
-                        await SetMainValue(ExecuteDatabaseObjectScript(Connector, TileModel.MainValueDatabaseObject, TileModel.MainValueDatabaseObjectField, TileModel.MainValueFilter, TileModel.MainValueAggregation));
+                        await SetMainValue(ExecuteDatabaseObjectScript(Connector, TileModel.MainValueSelectedDatabaseObject, TileModel.MainValueSelectedField, TileModel.MainValueFilter, TileModel.MainValueAggregation));
                         break;
                 }
 
                 // The benchmark is loaded after the main value; the difference is complete once
                 // both setters have run.
-                switch (TileModel.BenchmarkSource.Type)
+                switch (TileModel.BenchmarkValueSource.Type)
                 {
                     case KpiTileSource.Sql:
-                        await SetBenchmarkValue(ExecuteSqlScript(Connector, TileModel.BenchmarkSqlStatement));
+                        await SetBenchmarkValue(ExecuteSqlScript(Connector, TileModel.BenchmarkSql));
                         break;
                     case KpiTileSource.Lua:
-                        await SetBenchmarkValue(Task.FromResult(await ExecuteLuaScript(Connector, TileModel.BenchmarkLuaHandle)));
+                        await SetBenchmarkValue(Task.FromResult(await ExecuteLuaScript(Connector, TileModel.BenchmarkLua)));
                         break;
                     case KpiTileSource.DatabaseObject:
-                        await SetBenchmarkValue(ExecuteDatabaseObjectScript(Connector, TileModel.BenchmarkDatabaseObject, TileModel.BenchmarkDatabaseObjectField, TileModel.BenchmarkFilter, TileModel.BenchmarkAggregation));
+                        await SetBenchmarkValue(ExecuteDatabaseObjectScript(Connector, TileModel.BenchmarkValueSelectedDatabaseObject, TileModel.BenchmarkValueSelectedField, TileModel.BenchmarkValueFilter, TileModel.BenchmarkValueAggregation));
                         break;
                 }
 
-                OnDataLoaded();
+                ResetTileLoadErrorFlag();
             }
             catch (Exception ex)
             {
-                OnLoadingException(ex);
+                HandleTileException(ex);
             }
 
-            if (refreshToken != null && RefreshToken == refreshToken && IsAutoRefreshEnabled)
-            {
-                RefreshScheduler.Instance.ScheduleNextRefresh();
-            }
+            // The next auto-refresh comes from the tile's timer; EnableTimer leaves a running
+            // timer as it is.
+            EnableTimer();
 
             return true;
         }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using Velrinex.Client.Common.Dashboard.BusinessLogicLayer.Models.TreeViewModels;
 using Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Controls.Dashboard.Models;
@@ -61,6 +62,54 @@ public partial class TileFieldFilterViewModel : ModelBase
         ApplyFilter();
     }
 
+    /// <summary>
+    /// Adds a field row: into the selected group, or right after a selected field (in that
+    /// field's group).
+    /// </summary>
+    private void NewFieldItemClicked()
+    {
+        InsertRowForSelection(new TreeViewFieldViewModel { RowModel = new TreeViewFieldModel() });
+    }
+
+    /// <summary>
+    /// Adds a subfilter row (a date variable's saved filter): into the selected group, or right
+    /// after a selected field (in that field's group).
+    /// </summary>
+    private void NewSubfilterClicked()
+    {
+        InsertRowForSelection(new TreeViewSubfilterViewModel { RowModel = new TreeViewSubfilterModel() });
+    }
+
+    private void InsertRowForSelection(TreeViewFieldViewModel newRow)
+    {
+        string parentId = null;
+        int index = -1;
+        if (CurrentSelectedItem is TreeViewGroupViewModel rowGr)
+        {
+            // A new child goes after the group's last row, so it shows at the group's end.
+            parentId = rowGr.Id;
+            var lastChild = TreeViewRows.LastOrDefault(row => row.ParentId == rowGr.Id);
+            index = TreeViewRows.IndexOf(lastChild ?? (TreeViewRowViewModel)rowGr) + 1;
+        }
+        else if (CurrentSelectedItem is TreeViewFieldWithoutValueViewModel row)
+        {
+            parentId = row.ParentId;
+            index = TreeViewRows.IndexOf(row) + 1;
+        }
+
+        // Without a selected row nothing is added.
+        if (index > 0)
+        {
+            newRow.RowModel.Id = Guid.NewGuid().ToString();
+            newRow.RowModel.ParentId = parentId;
+            newRow.Connector = Connector;
+            newRow.SelectedDatabaseObject = SelectedDatabaseObject;
+            newRow.LocalVariables = LocalVariables;
+            TreeViewRows.Insert(index, newRow);
+        }
+        ApplyFilter();
+    }
+
     private void RemoveSelectedGroup()
     {
         TreeViewGroupViewModel rowGr = CurrentSelectedItem as TreeViewGroupViewModel;
@@ -94,8 +143,8 @@ public partial class TileFieldFilterViewModel : ModelBase
     private IEnumerable<TreeViewFieldViewModel> GetSubfieldsOfGroup(TreeViewGroupViewModel group)
     {
         List<TreeViewFieldViewModel> res = new List<TreeViewFieldViewModel>();
-        // Children are matched by reference to the Parent object, not by ParentId.
-        foreach (TreeViewRowViewModel item in TreeViewRows.Where(row => row.Parent == group))
+        // Children are matched by their ParentId, the parent's Id.
+        foreach (TreeViewRowViewModel item in TreeViewRows.Where(row => row.ParentId == group.Id))
         {
             if (item is TreeViewGroupViewModel gr)
             {
@@ -196,17 +245,5 @@ public partial class TileFieldFilterViewModel : ModelBase
             return true;
         }
         return !EnableOnlyDefaultVariables;
-    }
-
-    private TileFieldViewModel CreateTileFieldViewModel(TileFieldModel filter)
-    {
-        // This uses the panel's current Connector and FieldName, so the result depends on their
-        // values at call time.
-        return filter.ToViewModel<TileFieldViewModel>(Connector, FieldName);
-    }
-
-    private TileFieldViewModel MakeTileFieldViewModel(TileFieldModel model)
-    {
-        return model.ToViewModel<TileFieldViewModel>(Connector, FieldName);
     }
 }

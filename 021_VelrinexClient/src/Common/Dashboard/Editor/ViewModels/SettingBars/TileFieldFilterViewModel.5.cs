@@ -79,5 +79,19 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 this.Log(ex, ex.Message, true, global::Common.Logging.LogLevel.Error);
             }
         }
+
+        // Moved here from piece .2 (a needed piece): only this piece calls them; written against TileFieldModel.ToViewModel and
+        // FieldName, which stand nowhere.
+        private TileFieldViewModel CreateTileFieldViewModel(TileFieldModel filter)
+        {
+            // This uses the panel's current Connector and FieldName, so the result depends on their
+            // values at call time.
+            return filter.ToViewModel<TileFieldViewModel>(Connector, FieldName);
+        }
+
+        private TileFieldViewModel MakeTileFieldViewModel(TileFieldModel model)
+        {
+            return model.ToViewModel<TileFieldViewModel>(Connector, FieldName);
+        }
     }
 }
