@@ -21,11 +21,11 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
         public TileFieldFilterViewModel ViewModel => this.DataContext as TileFieldFilterViewModel;
 
         // We only can do this here, bc the xaml binding settings are no Coll based, somehow Collection<Type> not working? might be the BarManager
-        private readonly List<int> FilterTreeColumnSizes;
+        private readonly List<double> FilterTreeColumnSizes;
 
         public TileFieldFilter()
         {
-            this.FilterTreeColumnSizes = new List<int>();
+            this.FilterTreeColumnSizes = new List<double>();
 
             this.InitializeComponent();
 
@@ -83,7 +83,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
 
         private void FilterTreeElementChanged(object o, EditValueChangedEventArgs e)
         {
-            this.ViewModel.CollectText();
+            this.ViewModel.ApplyFilter();
         }
 
         private void DatabaseObjectFieldsTreeViewControlSelectionBox_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -92,7 +92,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
             if (e.PropertyName != "SelectedItem")
                 return;
 
-            this.ViewModel.CollectText();
+            this.ViewModel.ApplyFilter();
         }
     }
 }

@@ -5,6 +5,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar.AppearanceSettings
     using System.Windows;
     using Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars;
     using Velrinex.Client.Common.Logging;
+    using Velrinex.Client.Windows.Logging;
     using String = System.String;
 
     /// <summary>
@@ -26,7 +27,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar.AppearanceSettings
         public AppearanceSettings()
         {
             // The logger is set up before InitializeComponent loads the XAML.
-            Logger.InitializeLogger();
+            LogDesktop.Initialize();
             this.InitializeComponent();
         }
     }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Database;
@@ -56,11 +57,11 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
 			var sqlText = this._sqlText;
 
 			var resultDataTable = new ServerConnectorDataTable(connector);
-			// ReplaceVariables rewrites sqlText through ref, so the executed text below must be
-			// this local, not _sqlText; the returned parameters must be set before Execute_Query
+			// GetSqlVariables rewrites sqlText through ref, so the executed text below must be
+			// this local, not _sqlText; the returned parameters must be set before OpenSQL
 			// runs.
-			resultDataTable.Parameters = connector.ReplaceVariables(ref sqlText, this.AllVariables, this.DashboardVariables, this.LocalVariables);
-			await resultDataTable.Execute_Query(sqlText);
+			resultDataTable.DynamicQueryParameters = DatabaseHelper.GetSqlVariables(connector, ref sqlText, this.AllVariables, this.DashboardVariables, this.LocalVariables);
+			await resultDataTable.OpenSQL(sqlText);
 			// Field names are taken in the dictionary's enumeration order, so their order follows
 			// Fields rather than any sorting.
 			this.FieldNames = resultDataTable.Fields.Select(f => f.Key).ToList();

@@ -202,7 +202,7 @@ public class KpiSettingsViewModel : ModelBase
         set
         {
             _connector = value;
-            MemberChanged();
+            OnPropertyChanged();
         }
     }
 
