@@ -1,5 +1,6 @@
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Controls.Dashboard.Models;
+using Velrinex.Client.Windows.Basics;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -18,7 +19,7 @@ namespace Velrinex.Client.Windows.Controls
     /// </summary>
     public partial class VelrinexSettingNameSelection : UserControl
     {
-        public delegate void ItemSelectionChangedDelegate(string newSelectionObject);
+        public delegate void ItemSelectionChangedDelegate(SettingObjectModel setting);
 
         public event ItemSelectionChangedDelegate ItemSelectionChanged
         {
@@ -56,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private void OnItemMouseDown(object sender, MouseButtonEventArgs e)
         {
-            this.ConfirmedSetting = this.SelectedSetting;
+            this.ConfirmedSetting = this.SelectedItem;
         }
 
         private void OnItemMouseMove(object sender, MouseEventArgs e)
@@ -82,24 +83,6 @@ namespace Velrinex.Client.Windows.Controls
         {
         }
 
-        /// <summary>
-        /// Changes made while loading, or to a null name, are ignored so the identifiers are not
-        /// re-queried.
-        /// </summary>
-        private void DatabaseObjectNameChanged()
-        {
-            if (this.IsLoading)
-            {
-                return;
-            }
-            if (this.DatabaseObjectName == null)
-            {
-                return;
-            }
-
-            this.SettingsIdentifier = ExtendedDataAccessFactory.GetUserSettingsIdentifiers(this.DatabaseObjectName, this.SettingCategory);
-        }
-
         public async Task RefreshData(bool force = false)
         {
             await this.LoadData(force);
@@ -108,12 +91,12 @@ namespace Velrinex.Client.Windows.Controls
         /// <summary>
         /// Rebuilds DataSource from settingObjects and restores the previous selection by display
         /// name. The name is read before the Clear, because clearing the bound list can reset
-        /// SelectedSetting.
+        /// SelectedItem.
         /// </summary>
         private void RebuildItems()
         {
             string selectedName = null;
-            if (this.SelectedSetting is SettingObjectModel selectedItem)
+            if (this.SelectedItem is SettingObjectModel selectedItem)
             {
                 selectedName = selectedItem.Caption;
             }
@@ -132,7 +115,7 @@ namespace Velrinex.Client.Windows.Controls
                 this.DataSource.AddRange(
                     this.settingObjects
                         .Where(x => x.Caption.Contains(this.FilterText))
-                        .OrderBy(x => x.SettingDisplayName));
+                        .OrderBy(x => x.Caption));
             }
 
             // The selection is restored only when filterText equals SettingName, when something
@@ -153,15 +136,15 @@ namespace Velrinex.Client.Windows.Controls
 
             // Single throws if two loaded entries share this display name. Display names must
             // therefore be unique in settingObjects.
-            this.SelectedSetting = this.settingObjects.Single(x => x.Caption == selectedName);
+            this.SelectedItem = this.settingObjects.Single(x => x.Caption == selectedName);
         }
 
         private async void EditDeleteItem_PreviewMouseUp(object sender, MouseButtonEventArgs e)
         {
             // Deletion goes ahead only after an explicit Yes. Any other answer leaves everything
             // unchanged.
-            if (new VelrinexMessageWindow().ShowMessageBox("Möchten Sie die Speicherdatei löschen?", "Bericht löschen",
-                    MessageBoxButton.YesNo, MessageBoxImage.Information) != Models.MessageBoxResult.Yes)
+            if (VelrinexMessageBox.Show(Window.GetWindow(this), "Möchten Sie die Speicherdatei löschen?", "Bericht löschen",
+                    MessageBoxButton.YesNo, MessageBoxImage.Information) != MessageBoxResult.Yes)
             {
                 return;
             }
@@ -211,7 +194,7 @@ namespace Velrinex.Client.Windows.Controls
 
             cbox.Tag = null;
 
-            setting.SettingDisplayName = newDisplayName;
+            setting.Caption = newDisplayName;
 
             this.ComboBoxSettingName.Text = newDisplayName;
         }
@@ -219,6 +202,17 @@ namespace Velrinex.Client.Windows.Controls
         private async void ButtonSetVisibilty_PreviewMouseUp(object sender, MouseButtonEventArgs e)
         {
         }
+
+        /// <summary>
+        /// The setting the user last pressed in the list (OnItemMouseDown).
+        /// </summary>
+        public object ConfirmedSetting { get; private set; }
+
+        /// <summary>
+        /// The name of the setting the host has loaded; RebuildItems restores the selection only
+        /// while the filter text equals it.
+        /// </summary>
+        public string SettingName { get; set; }
         #endregion
     }
 }

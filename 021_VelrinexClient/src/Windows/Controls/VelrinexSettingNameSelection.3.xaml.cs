@@ -16,34 +16,6 @@ namespace Velrinex.Client.Windows.Controls
     /// </summary>
     public partial class VelrinexSettingNameSelection : UserControl
     { 
-        private void MenuItem_Click(object sender, RoutedEventArgs e)
-        {
-            var menuItem = sender as MenuItem;
-            // The menu item's header text is the new visibility value stored in "hidden"; a
-            // non-string header yields null.
-            var selectedVal = menuItem?.Header != null ? menuItem.Header as string : null;
-
-            var updateVisbilitySettingCl = new Database.cFields();
-            updateVisbilitySettingCl.Set("hidden", selectedVal);
-
-            try
-            {
-                var currentItem = ListBoxSettings.SelectedItem as SettingObjectModel;
-                // Without a selection nothing is stored, though the field set above is already
-                // built.
-                if (currentItem == null) return;
-
-                // The server is updated before the model, so a failed update leaves the list
-                // showing the previous visibility.
-                this.DataConnector.UpdateRecord("SETTING_TABLE", currentItem.GUID, updateVisbilitySettingCl);
-                currentItem.Hidden = selectedVal;
-            }
-            catch(Exception ex)
-            {
-                this.HandleCaughtException(ex, "Error while changing the setting visibility");
-            }
-        }
-
         private void ButtonEdit_PreviewMouseUp(object sender, MouseButtonEventArgs e)
         {
             this.LogTrace("ButtonEdit_PreviewMouseUp", null, "Edit button clicked");
@@ -55,9 +27,9 @@ namespace Velrinex.Client.Windows.Controls
 
             // The command is checked with a null parameter but executed with the selection; the
             // handler delegate runs regardless of the command.
-            if (ItemEditCommand != null && ItemEditCommand.CanExecute(null))
+            if (OpenEditorCommand != null && OpenEditorCommand.CanExecute(null))
             {
-                ItemEditCommand.Execute(selectedSetting);
+                OpenEditorCommand.Execute(selectedSetting);
             }
             EditSelectionHandler?.Invoke(selectedSetting);
            
@@ -94,11 +66,6 @@ namespace Velrinex.Client.Windows.Controls
                 ItemSelectedCommand.Execute(clickedItem.DataContext);
             }
             TileSelectionHandler?.Invoke(clickedItem.DataContext as SettingObjectModel);
-        }
-
-        private async void LoadSettingsAsync()
-        {
-            await ReloadSettingsAsync(true);
         }
     }
 }

@@ -108,5 +108,79 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
+		/// <summary>
+		/// Localized title for the current Type; returns null for any SettingType not listed here,
+		/// so a new setting kind needs its own branch or the title stays empty.
+		/// </summary>
+		private string TypeName {
+			get {
+				{
+					var b = Type;
+					if (b == SettingType.TILES) return Strings.FormsBasedBoard_BoardType_TILES;
+					if (b == SettingType.DASHBOARDS) return Strings.Dashboard_Tab_Title_Presets;
+					if (b == SettingType.VARIABLES) return Strings.Dashboard_Tab_Title_Variables;
+					if (b == SettingType.GRID) return Strings.Dashboard_Tab_Title_GridView;
+					if (b == SettingType.DETAILVIEW) return Strings.Dashboard_Tab_Title_DetailView;
+					if (b == SettingType.FILTERS) return Strings.Dashboard_Tab_Title_Filters;
+					if (b == SettingType.DESKTOP_EXTENSIONS) return Strings.Dashboard_Tab_DesktopExtensions;
+					if (b == SettingType.REPORTS) return Strings.Dashboard_Tab_Title_Reports;
+					if (b == SettingType.PIVOTGRID) return Strings.Dashboard_Tab_Title_PivotGrid;
+					if (b == SettingType.EXPRESSION_FIELDS) return Strings.Dashboard_Tab_Title_Expression_Fields;
+					if (b == SettingType.SUMMARY_EXTENSIONS) return Strings.Dashboard_Tab_Title_SummaryExtensions;
+					return null;
+				}
+			}
+		}
+
+        /// <summary>
+        /// Changes made while loading, or to a null name, are ignored so the identifiers are not
+        /// re-queried.
+        /// </summary>
+        private void DatabaseObjectNameChanged()
+        {
+            if (this.IsLoading)
+            {
+                return;
+            }
+            if (this.DatabaseObjectName == null)
+            {
+                return;
+            }
+
+            this.SettingsIdentifier = ExtendedDataAccessFactory.GetUserSettingsIdentifiers(this.DatabaseObjectName, this.SettingCategory);
+        }
+
+        private void MenuItem_Click(object sender, RoutedEventArgs e)
+        {
+            var menuItem = sender as MenuItem;
+            // The menu item's header text is the new visibility value stored in "hidden"; a
+            // non-string header yields null.
+            var selectedVal = menuItem?.Header != null ? menuItem.Header as string : null;
+
+            var updateVisbilitySettingCl = new Database.cFields();
+            updateVisbilitySettingCl.Set("hidden", selectedVal);
+
+            try
+            {
+                var currentItem = ListBoxSettings.SelectedItem as SettingObjectModel;
+                // Without a selection nothing is stored, though the field set above is already
+                // built.
+                if (currentItem == null) return;
+
+                // The server is updated before the model, so a failed update leaves the list
+                // showing the previous visibility.
+                this.DataConnector.UpdateRecord("SETTING_TABLE", currentItem.GUID, updateVisbilitySettingCl);
+                currentItem.Hidden = selectedVal;
+            }
+            catch(Exception ex)
+            {
+                this.HandleCaughtException(ex, "Error while changing the setting visibility");
+            }
+        }
+
+        private async void LoadSettingsAsync()
+        {
+            await ReloadSettingsAsync(true);
+        }
     }
 }

@@ -205,29 +205,5 @@ namespace Velrinex.Client.Windows.Controls {
 		private RoutedEventHandler itemDeletedHandler;
 
 		#endregion
-
-		/// <summary>
-		/// Localized title for the current Type; returns null for any SettingType not listed here,
-		/// so a new setting kind needs its own branch or the title stays empty.
-		/// </summary>
-		private string TypeName {
-			get {
-				{
-					var b = Type;
-					if (b == SettingType.TILES) return Strings.FormsBasedBoard_BoardType_TILES;
-					if (b == SettingType.DASHBOARDS) return Strings.Dashboard_Tab_Title_Presets;
-					if (b == SettingType.VARIABLES) return Strings.Dashboard_Tab_Title_Variables;
-					if (b == SettingType.GRID) return Strings.Dashboard_Tab_Title_GridView;
-					if (b == SettingType.DETAILVIEW) return Strings.Dashboard_Tab_Title_DetailView;
-					if (b == SettingType.FILTERS) return Strings.Dashboard_Tab_Title_Filters;
-					if (b == SettingType.DESKTOP_EXTENSIONS) return Strings.Dashboard_Tab_DesktopExtensions;
-					if (b == SettingType.REPORTS) return Strings.Dashboard_Tab_Title_Reports;
-					if (b == SettingType.PIVOTGRID) return Strings.Dashboard_Tab_Title_PivotGrid;
-					if (b == SettingType.EXPRESSION_FIELDS) return Strings.Dashboard_Tab_Title_Expression_Fields;
-					if (b == SettingType.SUMMARY_EXTENSIONS) return Strings.Dashboard_Tab_Title_SummaryExtensions;
-					return null;
-				}
-			}
-		}
 	}
 }
