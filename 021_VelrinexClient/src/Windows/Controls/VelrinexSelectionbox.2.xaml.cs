@@ -240,14 +240,6 @@ namespace Velrinex.Client.Windows.Controls
         #endregion
         #endregion
 
-        /// <summary>
-        /// Drops the captured text and then waits for the detail view's selection step.
-        /// </summary>
-        public async Task ClearTypingState()
-		{
-            SelectedText = null;
-			await VelrinexDetailViewEx.OnAsyncSel();
-        }
 
         /// <summary>
         /// Takes the current filter text as the selection before the same step.
@@ -259,34 +251,6 @@ namespace Velrinex.Client.Windows.Controls
 		}
 
 		#region Toolbar
-		private void UpdateFilterButtonVisibility(bool visible)
-		{
-            // The named parts do not exist until the XAML has been loaded, so nothing is changed
-            // before then.
-            if (FilterButton == null)
-                return;
-
-            // Read-only boxes hide both buttons even when visible is true.
-            if (!visible || IsReadOnly)
-			{
-                FilterButtonNew.Visibility = Visibility.Collapsed;
-                FilterButton.Visibility = Visibility.Collapsed;
-                return;
-			}
-
-            FilterButtonNew.Visibility = Visibility.Visible;
-			if (VelrinexDetailViewEx.IsThisOwnerFocused(this))
-			{
-                // When this box's owner has focus, the button is placed 11 units from the left of
-                // its canvas.
-                Canvas.SetLeft(FilterButtonNew, 11d);
-				PathButton.Data = Geometry.Parse("");
-			}
-			else
-			{
-				PathButton.Data = Geometry.Parse("");
-            }
-        }
 		#endregion
 	}
 }

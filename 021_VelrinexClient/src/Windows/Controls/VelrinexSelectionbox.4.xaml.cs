@@ -84,40 +84,6 @@ namespace Velrinex.Client.Windows.Controls
 
         }
 
-        private async Task HandleFilteringExtended(InputEventArgs e)
-        {
-            await SetExtended();
-            var keyList = new List<Key>() { Key.PageUp, Key.PageDown, Key.OemCloseBrackets, Key.U, Key.S, Key.B };
-            if (e is KeyEventArgs k)
-            {
-                // The drop-down opens only for Ctrl plus exactly one of the listed keys. Any other
-                // modifier combination, such as Ctrl+Shift, does not match.
-                if (keyList.Contains(k.Key) && k.KeyboardDevice.Modifiers == ModifierKeys.Control) // Search
-                {
-                    // Without loaded data there is nothing to show, so the key is ignored.
-                    if (this.Data != null)
-                    {
-                        void action()
-                        {
-                            this.IsDropDownOpen = true;
-                            // Text is selected both before and after focusing, so it ends up
-                            // selected after focus moves to the box.
-                            FiltertextBox.SelectAll();
-                            FiltertextBox.Focusable = true;
-                            FiltertextBox.Focus();
-                            FiltertextBox.SelectAll();
-                        }
-                        // Posting to a dispatcher that is shutting down would not run, so the
-                        // action is skipped.
-                        if (!Dispatcher.HasShutdownStarted)
-                        {
-                            await this.Dispatcher.BeginInvoke(new Action(action));
-                        }
-                    }
-                }
-
-            }
-        }
 
         /// <summary>
         /// Returns true for keys that edit the filter text: letters, digits, numpad digits, OEM
@@ -205,11 +171,6 @@ namespace Velrinex.Client.Windows.Controls
             // stands now.
             filterChanged = true;
             SelectedText = FiltertextBox.Text;
-        }
-
-        private void RefreshDetailView(bool force = false)
-        {
-            detailView?.Refresh(force);
         }
 
         public void Focus()

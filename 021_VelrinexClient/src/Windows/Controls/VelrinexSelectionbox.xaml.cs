@@ -129,46 +129,6 @@ namespace Velrinex.Client.Windows.Controls
             set { isInitializing = value; }
         }
 
-        private void PrepareStaticValuesFilter()
-        {
-            string tableName = ConnectorDataTable.TableName;
-            // Only tables built from a static value list are handled here. Every other table
-            // leaves the content and grid filter unchanged.
-            if (!tableName.Contains(DataLayer.mdStaticSQLValuesSelection.SqlTableName))
-            {
-                return;
-            }
-            // The field name is the table-name prefix before the first ordinal match of the
-            // static-values marker. For a table named "Status" followed by the marker, the field
-            // name is "Status". If the marker starts the name, the field name is empty.
-            string fieldName = tableName.Substring(0, tableName.IndexOf(DataLayer.mdStaticSQLValuesSelection.SqlTableName, StringComparison.Ordinal));
-
-            cField field;
-            // Column metadata comes from the bound data table when one is set, otherwise from
-            // Metadata. Only the Metadata path returns early when no columns exist.
-            if (ConnectorDataTable != null)
-            {
-                field = ((SafeDictionary<string, cField>)ConnectorDataTable.Metadata.Columns)[fieldName];
-            }
-            else
-            {
-                if (Metadata.Columns == null)
-                {
-                    return;
-                }
-                field = ((SafeDictionary<string, cField>)Metadata.Columns)[fieldName];
-            }
-
-            // Filtering on static values runs against the field caption, not the stored value, so
-            // both the combo content and the grid criteria use the caption.
-            string fieldCaption = field.Caption;
-            this.PrepareComboBoxContent(fieldCaption);
-            var ctrl = ContentGrid;
-            if (ctrl != null)
-            {
-                ctrl.SetFilterCriteria(fieldCaption);
-            }
-        }
 
         public bool IsFiltering
         {
