@@ -90,6 +90,13 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models
         [JsonIgnore]
 		public string? LocalizedCaption => Program.Localized(this.Caption);
 
+        /// <summary>
+        /// The tool button that stands for this extension on the desktop (VelrinexDesktop.AddExtensionButton finds the
+        /// extension of a clicked button by it). Not saved with the extension.
+        /// </summary>
+        [JsonIgnore]
+        public Velrinex.Client.Windows.Controls.ToolButtonViewModel? Button { get; set; }
+
         #endregion
 
 		public DesktopExtensionModel()

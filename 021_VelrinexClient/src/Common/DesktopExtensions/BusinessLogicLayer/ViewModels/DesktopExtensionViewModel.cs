@@ -7,7 +7,7 @@ using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
 
 namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels
 {
-  public class DesktopExtensionViewModel : ViewModelBase
+  public partial class DesktopExtensionViewModel : ViewModelBase
   {
     #region Fields
 
@@ -18,6 +18,14 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels
     private Action _clickAction;
 
     #endregion
+
+    /// <summary>
+    /// A view model for the given extension; its wrappers read and write the model.
+    /// </summary>
+    public DesktopExtensionViewModel(DesktopExtensionModel model)
+    {
+      _model = model;
+    }
 
     #region Properties
 
