@@ -27,6 +27,14 @@ namespace DevExpress.XtraScheduler
 
         /// <summary>Values of the mapped custom fields by name; a name never set gives null.</summary>
         public CustomFieldCollection CustomFields { get; } = new CustomFieldCollection();
+
+        /// <summary>
+        /// Removes the appointment from the storage that holds it, which raises the storage's
+        /// AppointmentsDeleted; the stand-in's storage holds no appointments, so nothing is removed.
+        /// </summary>
+        public void Delete()
+        {
+        }
     }
 
     public class CustomFieldCollection

@@ -128,19 +128,6 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        public void AttachObject(string databaseObjectName, string recordGuid)
-        {
-            // With no edit in progress the record already exists, so the link goes to the server
-            // at once. Otherwise it is queued in the attachment objects until the record is saved.
-            if (ConnectorDataTable.EditMode == eDataSetEditMode.None)
-            {
-                Connector.AddNewAttachment(ConnectorDataTable.ObjectName, ActiveGUID, Connector.GetDatabaseObjectGUID(databaseObjectName), recordGuid);
-                return;
-            }
-
-            GetAttachmentObjects().Add(new AttachmentObject { DatabaseObjectName = databaseObjectName, RecordGUID = recordGuid });
-        }
-
         public void ClearAttachments()
         {
             GetAttachmentObjects().Clear();

@@ -154,7 +154,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
                 // first so the record exists before the link event is sent.
                 if (AttachedObjectName.Trim() != string.Empty && e.Appointment.Id == null)
                 {
-                    detailViewEx.SetAttachedObject(AttachedObjectName, AttachedRecordGuid);
+                    detailViewEx.AttachObject(AttachedObjectName, AttachedRecordGuid);
                     await detailViewEx.SaveChangesAsync(false);
 
                     var objectLink = new VelrinexDesktop.EventCreateObjectLink(AttachedObjectName, AttachedRecordGuid, detailViewEx, TableName);
@@ -438,7 +438,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
 
         public Task<bool> Delete()
         {
-            return Task.FromResult(ViewModel.Delete());
+            return Task.FromResult(ViewModel.ProcessAppointments());
         }
 
         public async Task Refresh()
@@ -472,7 +472,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
 
         public bool DeleteAsync()
         {
-            return ViewModel.Delete();
+            return ViewModel.ProcessAppointments();
         }
 
         public bool DesignMode => _designMode;

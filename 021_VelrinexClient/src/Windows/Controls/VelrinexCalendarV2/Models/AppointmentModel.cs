@@ -96,7 +96,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
             return table.Rows
                 .Select(row => new AppointmentModel
                 {
-                    Subject = table.GetDisplayText(row.Field<string>("subject"), false),
+                    Subject = table.RtfToText(row.Field<string>("subject"), false),
                     ResourceId = row.Field<string>("user_id"),
                     Location = row.Field<string>("location"),
                     Id = row.Field<string>("id"),
@@ -147,7 +147,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Models
                 StartTime = row.Field<DateTime>("start_datetime"),
                 EndTime = row.Field<DateTime>("end_datetime"),
                 Description = row.Field<string>("description"),
-                Subject = table.GetDisplayText(row.Field<string>("subject"), false),
+                Subject = table.RtfToText(row.Field<string>("subject"), false),
                 ResourceId = row.Field<string>("user_id"),
                 Color = row.Field<string>("color")
             }).ToList();

@@ -19,9 +19,11 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 	{
 		internal bool ProcessAppointments()
 		{
-			// Snapshot with ToList first, since each Delete may remove the appointment from
-			// Appointments and would otherwise change the collection while it is being enumerated.
-			foreach (var appointment in this.Appointments.ToList())
+			// Deletes the appointments selected in the scheduler; the view's storage handler asks
+			// and deletes their records. Snapshot with ToList first, since each Delete may remove
+			// the appointment from SelectedAppointments and would otherwise change the collection
+			// while it is being enumerated.
+			foreach (var appointment in this.SelectedAppointments.ToList())
 			{
 				appointment.Delete();
 			}

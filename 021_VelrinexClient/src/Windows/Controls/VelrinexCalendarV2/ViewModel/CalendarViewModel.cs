@@ -39,6 +39,14 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
         private DateTime latestDate = DateTime.MinValue;
         private bool hasPendingChanges;
 
+        /// <summary>
+        /// The calendar view the model serves and the view that holds it: the constructor
+        /// subscribes to the view's Loaded and the holder's Unloaded.
+        /// </summary>
+        public FrameworkElement View { get; set; }
+
+        public FrameworkElement ParentView { get; set; }
+
         public CalendarViewModel()
         {
             // This runs first and differs from the default DateTime.MinValue, so
