@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
@@ -11,11 +12,14 @@ namespace Velrinex.Client.Windows.Controls
     /// </summary>
     public class DesktopObjectCache
     {
-        private readonly VelrinexDesktop desktop;
+        private readonly Func<IServerConnector> getConnector;
 
-        public DesktopObjectCache(VelrinexDesktop desktop)
+        /// <summary>
+        /// <paramref name="getConnector"/> gives the desktop's connector at the time of a preload.
+        /// </summary>
+        public DesktopObjectCache(Func<IServerConnector> getConnector)
         {
-            this.desktop = desktop;
+            this.getConnector = getConnector;
         }
 
         /// <summary>
@@ -25,7 +29,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public async Task PreloadAsync(string objectName, bool onlyRemote, List<string>? childObjectNames)
         {
-            IServerConnector connector = desktop.Connector;
+            IServerConnector connector = getConnector();
             if (connector == null || string.IsNullOrEmpty(objectName))
             {
                 return;

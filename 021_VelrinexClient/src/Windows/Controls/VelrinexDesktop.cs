@@ -373,6 +373,6 @@ namespace Velrinex.Client.Windows.Controls
         /// Reads the definitions of the objects the desktop's lists load ahead of the load
         /// (VelrinexGrid.LoadData).
         /// </summary>
-        public DesktopObjectCache ObjectCache => objectCache ??= new DesktopObjectCache(this);
+        public DesktopObjectCache ObjectCache => objectCache ??= new DesktopObjectCache(() => this.Connector);
     }
 }

@@ -90,10 +90,8 @@ namespace Velrinex.Client.Windows.Controls
             for (int rowIndex = 0; rowIndex < gridDataControl1.VisibleRowCount; rowIndex++)
             {
                 int rowHandle = Grid.GetRowHandleByVisibleIndex(rowIndex);
-                // The key is read from grd.Rows by visible position while the handle comes from
-                // Grid; the two must refer to the same row ordering for the right row to be
-                // selected.
-                string rowKey = gridDataControl1.Rows[rowIndex]["ROW_ID"].ToString();
+                // The key is read from the row the handle names, so key and selected row agree.
+                string rowKey = gridDataControl1.GetCellValue(rowHandle, "ROW_ID").ToString();
                 if (rowKey != guid)
                 {
                     continue;
@@ -134,7 +132,7 @@ namespace Velrinex.Client.Windows.Controls
             await Grid.Dispatcher.InvokeAsync(() =>
             {
 
-                if (((ItemsControl)gridDataControl1.View).Items.Count > 0)
+                if (gridDataControl1.VisibleRowCount > 0)
                 {
                     Grid.View.FocusedRowHandle = 0;
                 }

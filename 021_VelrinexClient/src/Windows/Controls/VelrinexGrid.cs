@@ -1417,5 +1417,11 @@ namespace Velrinex.Client.Windows.Controls
             SettingsGridSplitter.Visibility = Visibility.Visible;
             return Task.CompletedTask;
         }
+
+        /// <summary>
+        /// The border an editable detail list shows while it has the focus (Grid_GotFocus), the
+        /// system's active border, as the lost focus goes back to the inactive one.
+        /// </summary>
+        private static Brush FocusedBorderBrush => SystemColors.ActiveBorderBrush;
     }
 }
