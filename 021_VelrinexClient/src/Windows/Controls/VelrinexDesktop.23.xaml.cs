@@ -191,7 +191,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // A saved filter that is already active on the grid is only flagged; otherwise the
                 // current filter text is applied again.
-                if ((MainContent as VelrinexGrid).ViewModel.ActiveFilter != null && SearchFilter.HasSavedFilter)
+                if ((MainContent as VelrinexGrid).CurrentFilter != null && SearchFilter.HasSavedFilter)
                     SearchFilter.IsFilterActive = true;
                 else
                     ApplyFilter(SearchFilter, SearchFilter.FilterText);

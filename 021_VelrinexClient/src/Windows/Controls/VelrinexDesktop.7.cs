@@ -155,22 +155,22 @@ namespace Velrinex.Client.Windows.Controls
 
         private void OnViewLoaded(object sender, RoutedEventArgs e)
         {
-            // The handler only acts on the load of View itself.
-            if (!Equals(sender, View))
+            // The handler only acts on the load of the list shown.
+            if (!Equals(sender, ActiveGrid))
                 return;
 
             PrepareView();
 
-            ServerConnectorDataTable? dataTable = View.DataTable;
+            ServerConnectorDataTable? dataTable = ActiveGrid.ConnectorDataTable;
             cFilter? filter = dataTable?.Filter;
             if (filter == null)
                 return;
 
-            // A locked view keeps its current filter.
-            if (View.IsLocked)
+            // While a load holds the desktop, the list keeps its current filter.
+            if (InputLocked())
                 return;
 
-            ApplyFilter(View, View.DataTable.ActiveFilter);
+            ApplyFilter(ActiveGrid, filter);
 
             // The search is set up only on the first load, and only when the search box is still
             // empty.
@@ -212,26 +212,22 @@ namespace Velrinex.Client.Windows.Controls
 
         private async void TimerRefreshGrid_Tick(object? sender, EventArgs e)
         {
-            // Refreshes are skipped while a list change is being handled, and also while there is
-            // no current form or it is locked.
+            // Refreshes are skipped while a list change is being handled, and also while the
+            // desktop shows nothing or a load holds it.
             if (dealingWithListChange)
                 return;
-            MyGrid myGrid;
-            if (MyNavigateService.CurrentForm == null)
+            VelrinexGrid myGrid;
+            if (MainContent == null)
                 return;
-            if (MyNavigateService.CurrentForm.IsLocked)
+            if (InputLocked())
                 return;
 
-            // The grid inside the focused content is preferred; otherwise the first grid of the
-            // active layout panel is used.
-            if (MyNavigateService.CurrentForm.FocussedContent != null)
-                myGrid = GridHelper.GetFirstGridOrDefault((WpfTemplateHelper.GetFirstDependencyObjectOrDefault(MyNavigateService.CurrentForm.FocussedContent) as FrameworkElement)!);
-            else
-                myGrid = GridHelper.GetFirstGridOrDefault(MyDockManager.ActiveLayoutPanel);
+            // The list shown, or the active list of the detail view shown (ActiveGrid).
+            myGrid = ActiveGrid;
 
             //use background thread to refresh grid
             if (myGrid != null)
-                Task.Run(myGrid.RefreshData);
+                await myGrid.RefreshMultithreaded(false);
         }
 
         public void SetTextBoxSearchV2Text(string text)

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 
@@ -104,6 +105,157 @@ namespace Velrinex.Client.Windows.Controls
             return showSpinningWheel
                 ? CallWithSpinningWheelIfFree(funcDoWhenUnlocked)
                 : CallWithLockIfFree(this, funcDoWhenUnlocked, () => { });
+        }
+
+        /// <summary>
+        /// What the desktop reports on the view it shows: the content shown and, while an e-mail is
+        /// shown, the account it is written from (ShowElementAsync sets both).
+        /// </summary>
+        public DesktopViewModel ViewModel { get; } = new DesktopViewModel();
+
+        /// <summary>
+        /// When set, a view shown on the desktop that takes a search starts with an empty search box
+        /// (ShowElementAsync); off by default, so the search text stays from view to view.
+        /// </summary>
+        public bool ResetSearchOnChange { get; set; }
+
+        /// <summary>
+        /// Set while the desktop handles a change of its list; the refresh timer skips its ticks
+        /// meanwhile.
+        /// </summary>
+        private bool dealingWithListChange;
+
+        /// <summary>
+        /// When set, a list reached by closing a detail view is shown as it is, without reading its
+        /// records again (CloseSelectedTab); off by default.
+        /// </summary>
+        public bool SkipGridRefresh { get; set; }
+
+        /// <summary>
+        /// A closed object selector leaves the desktop's view: the selectors among the desktop's
+        /// views are hidden.
+        /// </summary>
+        private void HideDatabaseObjectSelector()
+        {
+            foreach (var selector in GridDesktop.Children.OfType<DatabaseObjectSelector.DatabaseObjectSelector>())
+                selector.Visibility = Visibility.Collapsed;
+        }
+
+        private DesktopSearchFilter searchFilter;
+
+        /// <summary>
+        /// The filter state of the desktop's search bar for the list shown.
+        /// </summary>
+        private DesktopSearchFilter SearchFilter => searchFilter ??= new DesktopSearchFilter(this);
+
+        /// <summary>
+        /// The search bar's text is applied to the list shown: the list reads its records again with
+        /// its current filter and the text as quick-search text. The filter counts as active while
+        /// there is a text. Nothing is read while no list is shown.
+        /// </summary>
+        private async void ApplyFilter(DesktopSearchFilter filter, string filterText)
+        {
+            filter.IsFilterActive = !string.IsNullOrEmpty(filterText);
+
+            VelrinexGrid grid = ActiveGrid;
+            if (grid != null)
+                await grid.ApplyFilterAsync(grid.CurrentFilter, filterText, false, false);
+        }
+
+        /// <summary>
+        /// A loaded list reads its records again with the filter given (OnViewLoaded: the filter of
+        /// its table).
+        /// </summary>
+        private async void ApplyFilter(VelrinexGrid grid, Velrinex.Database.cFilter filter)
+        {
+            await grid.ApplyFilterAsync(filter);
+        }
+
+        /// <summary>
+        /// Fits the desktop's buttons to the list that has loaded (OnViewLoaded): the action button
+        /// and the refresh button follow the list shown.
+        /// </summary>
+        private void PrepareView()
+        {
+            RefreshActionButton();
+            UpdateRefreshButtonVisibility();
+        }
+
+        /// <summary>
+        /// Sets up the search for the first list loaded while the search box is empty: the box shows
+        /// the list's quick-search text.
+        /// </summary>
+        private void InitializeSearch()
+        {
+            VelrinexGrid grid = ActiveGrid;
+            if (grid != null && !string.IsNullOrEmpty(grid.OriginalFiltertext))
+                SearchBox.Text = grid.OriginalFiltertext;
+        }
+
+        /// <summary>
+        /// The info bar shows the debug text given (red on request); with no text, as when a new view
+        /// is shown, the bar is hidden.
+        /// </summary>
+        private Task UpdateDebugInformationAsync(string text, bool useRed)
+        {
+            if (string.IsNullOrEmpty(text))
+                HideInfo();
+            else
+                ShowInfo(text, useRed);
+
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// What the desktop reports on the view it shows (its ViewModel).
+        /// </summary>
+        public class DesktopViewModel
+        {
+            /// <summary>
+            /// The content shown on the desktop.
+            /// </summary>
+            public ActiveContentState ActiveContent { get; } = new ActiveContentState();
+
+            /// <summary>
+            /// The mail state: the account of the e-mail shown last.
+            /// </summary>
+            public MailStateInfo MailState { get; } = new MailStateInfo();
+        }
+
+        /// <summary>
+        /// The content shown on the desktop (MainContent, as ShowElementAsync sets it).
+        /// </summary>
+        public class ActiveContentState
+        {
+            public UIElement Content { get; set; }
+        }
+
+        /// <summary>
+        /// The account the e-mail shown on the desktop is written from.
+        /// </summary>
+        public class MailStateInfo
+        {
+            public Velrinex.Client.Common.DataLayer.ServerClasses.IActiveClientInfo Account { get; set; }
+        }
+
+        /// <summary>
+        /// The filter state of the desktop's search bar: whether a filter is active on the list
+        /// shown, whether the list has a filter saved under a name selected, and the search text.
+        /// </summary>
+        private class DesktopSearchFilter
+        {
+            private readonly VelrinexDesktop desktop;
+
+            public DesktopSearchFilter(VelrinexDesktop desktop)
+            {
+                this.desktop = desktop;
+            }
+
+            public bool IsFilterActive { get; set; }
+
+            public bool HasSavedFilter => desktop.ActiveGrid?.SelectedFilterName != null;
+
+            public string FilterText => desktop.SearchBox.Text;
         }
 
         /// <summary>

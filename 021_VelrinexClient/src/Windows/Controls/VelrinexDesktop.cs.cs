@@ -15,7 +15,7 @@ namespace Velrinex.Client.Windows.Controls
 			string result;
 			VelrinexDetailViewEx detailView = this.ActiveDetailViewEx;
 			if (detailView != null) {
-				var fields = (Velrinex.Types.SafeDictionary<string, Velrinex.Database.cField>) detailView.CurrentObject.Fields;
+				var fields = (Velrinex.Types.SafeDictionary<string, Velrinex.Database.cField>) detailView.ConnectorDataTable.Fields;
 
 				result = string.Empty;
 				// The first key present wins, even when its string is empty; later keys are then
@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
 				// The placeholder is replaced with the still-empty result, so it is removed from
 				// the object caption.
 				if (result == string.Empty) {
-					result = this.Connector.GetDatabaseObjectCaptionSingular(detailView.CurrentObject.ObjectType)
+					result = this.Connector.GetDatabaseObjectCaptionSingular(detailView.ConnectorDataTable.ObjectName)
 						.Replace("CaptionPlaceholder", result);
 				}
 			} else {

@@ -490,6 +490,12 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         #endregion
+
+        /// <summary>
+        /// The desktop's refresh button is offered for a detail view that shows a record, i.e. has
+        /// its record table (RefreshAsync reads the record again).
+        /// </summary>
+        public bool CanRefresh => ConnectorDataTable != null;
     }
 
     /// <summary>

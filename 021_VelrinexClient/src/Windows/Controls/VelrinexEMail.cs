@@ -350,5 +350,14 @@ namespace Velrinex.Client.Windows.Controls
         {
             OnKeyDown(e);
         }
+
+        /// <summary>
+        /// The client account the mail is written from (the active client's data, as the form
+        /// loads it); the desktop keeps it as its mail state while the mail is shown.
+        /// </summary>
+        public IActiveClientInfo Account
+        {
+            get { return activeClientInfo; }
+        }
     }
 }

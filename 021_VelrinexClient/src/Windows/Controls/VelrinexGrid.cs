@@ -1320,5 +1320,26 @@ namespace Velrinex.Client.Windows.Controls
 
             return true;
         }
+
+        /// <summary>
+        /// Initializes a grid that the desktop shows before it was filled (its ObjectName is still
+        /// empty): the user's settings of the grid's object are loaded (LoadSettingsAsync), so that its
+        /// layout can be loaded after.
+        /// </summary>
+        public Task InitializeAsync()
+        {
+            return LoadSettingsAsync();
+        }
+
+        /// <summary>
+        /// The grid's child grids (the detail lists it holds); null once the grid is disposed.
+        /// </summary>
+        public List<VelrinexGrid> Children => childGrids;
+
+        /// <summary>
+        /// The desktop's refresh button is offered for a list that LoadData reads again: one with a
+        /// table that is no report list and not disposed.
+        /// </summary>
+        public bool CanRefresh => ConnectorDataTable != null && GridType != GridType.Report && !disposed;
     }
 }
