@@ -66,28 +66,6 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        internal async Task LoadSettingsAsync(string dbObjectName, string currentSetting)
-        {
-            await Task.Run(() =>
-            {
-                // Waits half a second so uploads that finish quickly never show the loading
-                // indicator.
-                Thread.Sleep(500);
-
-                if (!ApplicationHelper.Instance.Navigation.UploadFinished(currentSetting))
-                {
-                    // ShowLoadingInTab touches visual children, so it is marshalled to the UI
-                    // thread from this background task.
-                    System.Windows.Application.Current.Dispatcher.Invoke((Action)delegate
-                    {
-                        this.ShowLoadingInTab();
-                    });
-
-                    ApplicationHelper.Instance.Navigation.UploadFinished(dbObjectName, currentSetting);
-                }
-            });
-        }
-
         public void CollapseLoadingInTab(UIElement activeElement = null)
         {
             lock (SpinningWheelLock)
@@ -153,28 +131,5 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        public async Task NewMail(string mailAdress)
-        {
-            // A null address raises the plain request, and any other address raises it with
-            // RoutedEventArgsMail carrying that address.
-            if (mailAdress == null)
-            {
-                RoutedEventHandler handler = this.MailFormOpenRequest;
-
-                if (handler != null)
-                {
-                    handler(this, new RoutedEventArgs());
-                }
-            }
-            else
-            {
-                RoutedEventHandler handler = this.MailFormOpenRequest;
-
-                if (handler != null)
-                {
-                    handler(this, new RoutedEventArgsMail(mailAdress));
-                }
-            }
-        }
     }
 }

@@ -68,20 +68,6 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
 
     #endregion
 
-    private void SendEMail()
-    {
-        // Only a desktop whose Content is a VelrinexEMail can send; the as-cast yields null for
-        // any other content or for no content.
-        var detailView = (Content as VelrinexEMail);
-        // Returning here makes the call a silent no-op, so callers get no signal that nothing was
-        // sent.
-        if (detailView is null)
-            return;
-
-        // The desktop passes itself along with the mail view.
-        Sender.Send(detailView, this);
-    }
-
     #region BreadCrumb
 
     private bool IsSelectedTag(TagViewModel carrier)

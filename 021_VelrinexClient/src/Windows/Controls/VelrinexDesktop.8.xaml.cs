@@ -125,5 +125,119 @@ namespace Velrinex.Client.Windows.Controls
         {
             return GetActiveObjectName(false);
         }
+
+        /// <summary>
+        /// Returnes the object name of the currently selected object.
+        /// </summary>
+        /// <returns>The object name of the currently selected object.</returns>
+        [UsedByPlugins]
+        public string GetActiveObjectName(bool returnMainObjectInDetailViewOP)
+        {
+            if (this.MainContent == null)
+                return string.Empty;
+
+            if (this.MainContent is VelrinexEMail)
+                return string.Empty;
+
+            if (this.MainContent is DatabaseObjectSelector.DatabaseObjectSelector)
+            {
+                var selector = (DatabaseObjectSelector.DatabaseObjectSelector) this.MainContent;
+                return selector.ObjectName;
+            }
+
+            if (this.MainContent is VelrinexCalendarV2.CalendarV2)
+                return "Calendar";
+
+            if (this.MainContent is VelrinexBoxes)
+                return "Box";
+
+            VelrinexDashboardOld DashBoard = this.MainContent as VelrinexDashboardOld;
+            if (DashBoard != null)
+                return this.DatabaseLayer.GetDashboardObjectName(DashBoard.DashboardName);
+
+            VelrinexLLViewer llViewer = this.MainContent as VelrinexLLViewer;
+            if (llViewer != null)
+                return llViewer.ObjectName;
+
+            VelrinexXPSViewer xpsViewer = this.MainContent as VelrinexXPSViewer;
+            if (xpsViewer != null)
+                return xpsViewer.ObjectName;
+
+            VelrinexGrid velrinexGrid = this.MainContent as VelrinexGrid;
+            if (velrinexGrid != null)
+            {
+                if (velrinexGrid.ObjectName == null)
+                    return string.Empty;
+
+                return velrinexGrid.ObjectName;
+            }
+
+            VelrinexDetailViewEx velrinexDetailView = this.MainContent as VelrinexDetailViewEx;
+            // Embedded detail views are skipped here and fall through to the later checks, which
+            // usually end in an empty string.
+            if (velrinexDetailView != null && !velrinexDetailView.IsEmbedded)
+            {
+                // Inside a detail view the name comes from the sub-grid currently selected in
+                // DetailView, not from the root control, so a selected child grid reports the
+                // child object.
+                VelrinexGrid currentGrid = this.ActiveDetailViewEx.ActiveControl as VelrinexGrid;
+
+                if (currentGrid == null)
+                    return velrinexDetailView.ConnectorDataTable?.ObjectName;
+
+                // A selected grid without an object falls back to its parent object's name, or
+                // an empty string when there is none.
+                if (currentGrid.ObjectName == null)
+                    return currentGrid.ParentObjectName ?? string.Empty;
+
+                return currentGrid.ObjectName;
+            }
+
+			//ruft Hauptobjekt des ESS wenn aktiv ab
+			LuaContainer.LuaContainer luaContainer = this.MainContent as LuaContainer.LuaContainer;
+
+            if (luaContainer != null)
+            {
+                VelrinexGrid luaContainerGrid = luaContainer.Content as VelrinexGrid;
+
+                // Unlike the plain grid branch, this reads the object name without a null check.
+                if (luaContainerGrid != null)                    
+                    return luaContainerGrid.ObjectName;
+
+                VelrinexDetailViewEx luaContainerDetailViewEx = luaContainer.Content as VelrinexDetailViewEx;
+
+                if (luaContainerDetailViewEx != null)
+                    return luaContainerDetailViewEx.ConnectorDataTable?.ObjectName;
+
+                return string.Empty;
+            }
+
+            DesktopMenu menu = this.MainContent as DesktopMenu;
+
+            if (menu != null)
+            {
+                VelrinexObject menuRoot = menu.SelectedItem?.Tag as VelrinexObject;
+
+                if (menuRoot != null)
+                    return menuRoot.ObjectName;
+
+                return string.Empty;
+            }
+
+            VelrinexBI bi = this.MainContent as VelrinexBI;
+
+            if (bi != null)
+            {
+                var activeSubObject = bi.ActiveBIObject;
+
+                if (activeSubObject != null)
+                {
+                    // The cast throws if the selected BI item is not a VelrinexBIObject.
+                    return ((VelrinexBIObject) activeSubObject).ObjectName;
+                }
+            }
+
+            return string.Empty;
+        }
     }
 }

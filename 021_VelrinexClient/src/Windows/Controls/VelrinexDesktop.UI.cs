@@ -1163,5 +1163,102 @@ namespace Velrinex.Client.Windows.Controls
             await nodeEditorControl.OnScheduledTaskTimerElapsed();
         }
     }
+
+    private void SendEMail()
+    {
+        // Only a desktop whose Content is a VelrinexEMail can send; the as-cast yields null for
+        // any other content or for no content.
+        var detailView = (Content as VelrinexEMail);
+        // Returning here makes the call a silent no-op, so callers get no signal that nothing was
+        // sent.
+        if (detailView is null)
+            return;
+
+        // The desktop passes itself along with the mail view.
+        Sender.Send(detailView, this);
+    }
+
+		/// <summary>
+		/// With no toggler present, full-text filtering is reported as active. The setter then
+		/// applies nothing to the toggler, yet still resizes the search row and refreshes the
+		/// layout.
+		/// </summary>
+		public bool IsFullTextFilter
+		{
+			get
+			{
+				if (this.TransformationToggler == null)
+				{
+					return true;
+				}
+				else
+					return this.TransformationToggler.IsFullTextActive;
+			}
+			set
+			{
+				if (this.TransformationToggler != null) 
+				{
+					this.ApplyFullTextFilter(this.TransformationToggler, value);
+				}
+
+				// Only true changes the row height. Setting false leaves the row at Auto with a
+				// minimum of 44, and the layout update that follows is expected to handle the
+				// collapsed case.
+				if (value == true)
+				{
+					this.RowSearchBox.Height = GridLength.Auto;
+					this.RowSearchBox.MinHeight = 44;
+				}
+
+				this.UpdateSearchLayout();
+
+			}
+		}
+
+        internal async Task LoadSettingsAsync(string dbObjectName, string currentSetting)
+        {
+            await Task.Run(() =>
+            {
+                // Waits half a second so uploads that finish quickly never show the loading
+                // indicator.
+                Thread.Sleep(500);
+
+                if (!ApplicationHelper.Instance.Navigation.UploadFinished(currentSetting))
+                {
+                    // ShowLoadingInTab touches visual children, so it is marshalled to the UI
+                    // thread from this background task.
+                    System.Windows.Application.Current.Dispatcher.Invoke((Action)delegate
+                    {
+                        this.ShowLoadingInTab();
+                    });
+
+                    ApplicationHelper.Instance.Navigation.UploadFinished(dbObjectName, currentSetting);
+                }
+            });
+        }
+
+        public async Task NewMail(string mailAdress)
+        {
+            // A null address raises the plain request, and any other address raises it with
+            // RoutedEventArgsMail carrying that address.
+            if (mailAdress == null)
+            {
+                RoutedEventHandler handler = this.MailFormOpenRequest;
+
+                if (handler != null)
+                {
+                    handler(this, new RoutedEventArgs());
+                }
+            }
+            else
+            {
+                RoutedEventHandler handler = this.MailFormOpenRequest;
+
+                if (handler != null)
+                {
+                    handler(this, new RoutedEventArgsMail(mailAdress));
+                }
+            }
+        }
 	}
 }

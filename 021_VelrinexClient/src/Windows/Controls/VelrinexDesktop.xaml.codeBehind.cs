@@ -346,43 +346,6 @@ namespace Velrinex.Client.Windows.Controls
 			return null;
 		}
 
-		/// <summary>
-		/// With no toggler present, full-text filtering is reported as active. The setter then
-		/// applies nothing to the toggler, yet still resizes the search row and refreshes the
-		/// layout.
-		/// </summary>
-		public bool IsFullTextFilter
-		{
-			get
-			{
-				if (this.TransformationToggler == null)
-				{
-					return true;
-				}
-				else
-					return this.TransformationToggler.IsFullTextActive;
-			}
-			set
-			{
-				if (this.TransformationToggler != null) 
-				{
-					this.ApplyFullTextFilter(this.TransformationToggler, value);
-				}
-
-				// Only true changes the row height. Setting false leaves the row at Auto with a
-				// minimum of 44, and the layout update that follows is expected to handle the
-				// collapsed case.
-				if (value == true)
-				{
-					this.RowSearchBox.Height = GridLength.Auto;
-					this.RowSearchBox.MinHeight = 44;
-				}
-
-				this.UpdateSearchLayout();
-
-			}
-		}
-
 		public ObservableCollection<DesktopExtensionViewModel> DesktopExtensions
 		{
 			get
