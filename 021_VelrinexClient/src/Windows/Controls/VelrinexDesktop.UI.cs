@@ -1260,5 +1260,17 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
         }
+
+        private string ResolveObjectName(VelrinexObject @object)
+        {
+            string tmp = "";
+            string tmp_intro = "";
+            string tmp_object_text = "";
+            string tmp_short_user_full = "";
+            // Only the first out value is used as the object name; the intro, object text and
+            // short user values are read and dropped.
+            Connector.GetVelrinexObjectTypeFields(@object.Name, out tmp, out tmp_intro, out tmp_object_text, out tmp_short_user_full);
+            return tmp;
+        }
 	}
 }

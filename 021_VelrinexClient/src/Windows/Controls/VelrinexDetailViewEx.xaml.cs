@@ -496,6 +496,25 @@ namespace Velrinex.Client.Windows.Controls
         /// its record table (RefreshAsync reads the record again).
         /// </summary>
         public bool CanRefresh => ConnectorDataTable != null;
+
+        /// <summary>
+        /// The view takes the parent record it was opened from (ParentGUID, ParentGUIDFieldName).
+        /// </summary>
+        public void ShowParentRecords(string parentGuid, string parentGuidFieldName)
+        {
+            ParentGUID = parentGuid;
+            ParentGUIDFieldName = parentGuidFieldName;
+        }
+
+        /// <summary>
+        /// A design chosen for the view is laid out (CreateLayoutFromJSONSetting with its value); with
+        /// none, the view keeps the design it loaded.
+        /// </summary>
+        public async void SetDesign(Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel design)
+        {
+            if (design != null && !string.IsNullOrEmpty(design.Value))
+                await CreateLayoutFromJSONSetting(design.Value);
+        }
     }
 
     /// <summary>
