@@ -28,21 +28,21 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Only the first non-null editor in this order receives focus, so the order sets which
             // editor wins when more than one exists.
-            if (this.SelectionEditor != null)
+            if (this.SelectionBoxValue != null)
             {
                 // Selecting all before focusing lets the first keystroke replace the whole value.
-                this.SelectionEditor.SelectAll();
-                this.SelectionEditor.Focus();
+                this.SelectionBoxValue.SelectAll();
+                this.SelectionBoxValue.Focus();
             }
             else if (this.checkBox != null) this.checkBox.Focus();
             else if (this.passwordBox != null) this.passwordBox.Focus();
             else if (this.rtfBox != null) this.rtfBox.Focus();
             else if (this.textBoxWithButton != null) this.textBoxWithButton.Focus();
             else if (this.phoneBox != null) this.phoneBox.Focus();
-            else if (this.ValueEditor != null)
+            else if (this.ComboBoxValue != null)
             {
-                this.ValueEditor.SelectAll();
-                this.ValueEditor.Focus();
+                this.ComboBoxValue.SelectAll();
+                this.ComboBoxValue.Focus();
             }
             else if (this.textBox != null)
             {

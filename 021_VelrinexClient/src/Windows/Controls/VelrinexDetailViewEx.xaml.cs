@@ -504,6 +504,22 @@ namespace Velrinex.Client.Windows.Controls
             Focus();
         }
 
+        /// <summary>
+        /// Whether the desktop offers its refresh button: a stored record that is not being edited
+        /// can be loaded again.
+        /// </summary>
+        public bool CanRefresh => ConnectorDataTable != null && !string.IsNullOrEmpty(ActiveGUID) && EditMode == eDataSetEditMode.None;
+
+        /// <summary>
+        /// Takes the link to the parent record (its key and the field of this record that holds
+        /// it), given when the view is opened from a parent's child list.
+        /// </summary>
+        public void ShowParentRecords(string parentGuid, string parentGuidFieldName)
+        {
+            ParentGUID = parentGuid;
+            ParentGUIDFieldName = parentGuidFieldName;
+        }
+
         #endregion
     }
 
