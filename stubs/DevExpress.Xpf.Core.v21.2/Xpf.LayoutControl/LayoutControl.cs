@@ -30,6 +30,22 @@ namespace DevExpress.Xpf.LayoutControl
         public LayoutControlController Controller { get; } = new LayoutControlController();
 
         /// <summary>
+        /// The text under which an item is listed while the layout is customized.
+        /// </summary>
+        public static readonly DependencyProperty CustomizationLabelProperty = DependencyProperty.RegisterAttached(
+            "CustomizationLabel", typeof(object), typeof(LayoutControl), new PropertyMetadata(null));
+
+        public static void SetCustomizationLabel(DependencyObject element, object value)
+        {
+            element.SetValue(CustomizationLabelProperty, value);
+        }
+
+        public static object GetCustomizationLabel(DependencyObject element)
+        {
+            return element.GetValue(CustomizationLabelProperty);
+        }
+
+        /// <summary>
         /// Writes the layout: the names of the named items in their order.
         /// </summary>
         public void WriteToXML(XmlWriter writer)

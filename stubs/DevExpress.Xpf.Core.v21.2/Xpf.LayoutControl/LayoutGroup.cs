@@ -26,6 +26,11 @@ namespace DevExpress.Xpf.LayoutControl
 
         public event EventHandler<ValueChangedEventArgs<FrameworkElement>> SelectedTabChildChanged;
 
+        /// <summary>
+        /// The style of the group box the group shows as (View GroupBox).
+        /// </summary>
+        public Style GroupBoxStyle { get; set; }
+
         public object Header
         {
             get { return GetValue(HeaderProperty); }

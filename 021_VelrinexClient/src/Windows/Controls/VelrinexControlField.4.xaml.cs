@@ -122,19 +122,5 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        /// <summary>
-        /// Gets the HTML content of the rich text box, or an empty string if there is none.
-        /// </summary>
-        public string HTMLText
-        {
-            get
-            {
-                // Only the RTF editor is read here; for every other type, including HTML, this
-                // returns an empty string.
-                if (rtfBox != null)
-                    return WebBrowserExtensions.GetHTML(rtfBox);
-                return string.Empty;
-            }
-        }
     }
 }

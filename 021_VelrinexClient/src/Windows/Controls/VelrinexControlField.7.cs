@@ -408,5 +408,143 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
     }
+    
+
+        /// <summary>
+        /// Gets the HTML content of the rich text box, or an empty string if there is none.
+        /// </summary>
+        public string HTMLText
+        {
+            get
+            {
+                // Only the RTF editor is read here; for every other type, including HTML, this
+                // returns an empty string.
+                if (rtfBox != null)
+                    return WebBrowserExtensions.GetHTML(rtfBox);
+                return string.Empty;
+            }
+        }
+
+        private void ConfigureControls(bool subscribeEvents)
+        {
+            // Editable, so free text is allowed besides the value provider's items.
+            VelrinexComboBox comboBox = new VelrinexComboBox();
+            comboBox.Editable = true;
+            comboBox.DataContext = DataContext;
+            comboBox.ItemsSource = ValueProvider.Items;
+            comboBox.Style = (Style)Application.Current.Resources["BasisVelrinexControleField"];
+            ComboBoxValue = comboBox;
+            if (subscribeEvents)
+            {
+                ComboBoxValue.TextChanged += OnTextBoxTextChanged;
+                ComboBoxValue.LostFocus += TextBoxValue_LostFocus;
+                ComboBoxValue.GotFocus += TextBoxValue_GotFocus;
+                ComboBoxValue.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
+                ComboBoxValue.SelectionChanged += ComboBoxValue_SelectionChanged;
+                ComboBoxValue.MouseDoubleClick += OnTextBoxFocusChanged;
+                ComboBoxValue.GotKeyboardFocus += OnTextBoxFocusChanged;
+                ComboBoxValue.PreviewMouseLeftButtonDown += OnEditorClicked;
+            }
+
+            ComboBoxValue.BorderThickness = new System.Windows.Thickness(0);
+            ComboBoxValue.BorderBrush = Brushes.Transparent;
+            InputField.Child = ComboBoxValue;
+            ComboBoxValue.MaxLength = dataField.Length;
+            ComboBoxValue.FontFamily = SystemFonts.MessageFontFamily;
+        }
+
+    /// <summary>
+    /// Handles both requests from the lookup box: creating a new referenced record or opening the
+    /// one the field currently points to.
+    /// </summary>
+    private void HandleOpenRecordInDetailView(object sender, VelrinexSelectionbox.OpenRecordInDetailViewEventArgs e) {
+        cField __field = Field;
+        bool RecordOpened = false;
+
+        // A null field value leaves the load key empty instead of failing on ToString.
+        string LoadKeyValue = string.Empty;
+        if (__field.Value != null) {
+            LoadKeyValue = __field.Value.ToString();
+        }
+
+        // The referenced table name is passed both as the object's name and as its table.
+        VelrinexObject velrinexObject = new(__field.LinkDatabaseObject, __field.LinkDatabaseObject, __field.Reference_KeyFieldName, null, true, LoadKeyValue);
+
+        // A create request always returns here; without insert rights on the referenced table
+        // nothing opens and no message is shown.
+        if (e.OpenNewRecord) {
+            if (serverConnector.HasInsertRight(velrinexObject.TableName)) {
+                WriteWindows.OpenRecordInDetailView(Name, velrinexObject, true, e.ValueForCreateNew);
+            }
+            return;
+        }
+
+        object currentValue = __field.Value;
+        // Opening needs a non-empty value; null and an empty string both count as no selection.
+        if (currentValue != null && currentValue.ToString().Length > 0) {
+            WriteWindows.OpenRecordInDetailView(Name, velrinexObject, false, e.ValueForCreateNew);
+            RecordOpened = true;
+        }
+
+        // Reached only when there is nothing to open, so the user is told no record is selected.
+        if (!RecordOpened) {
+            VelrinexMessageBox.Show(LocalizedTexts.Selectionbox_NoRecordSelected, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+        }
     }
+
+        private void OnControlLoaded(object sender, RoutedEventArgs e)
+        {
+            if (this.SelectionBox.IsReadOnly)
+            {
+                this.SelectionBox.Style = SelectionBoxStyles.ReadOnly;
+            }
+        }
+
+        /// <summary>
+        /// Runs on the UI thread. It can only make a collapsed field visible, once the sender has
+        /// an index state that is neither null nor -1. It never hides the field.
+        /// </summary>
+        private async void SelectionBoxValue_ValueChanged(object sender, EventArgs e)
+        {
+            await Dispatcher.InvokeAsync(() =>
+            {
+                VelrinexSelectionbox sender_box = sender as VelrinexSelectionbox;
+
+                if (sender_box == null)
+                    return;
+
+                if (sender_box.IndexState != -1 && sender_box.IndexState != null && this.Visibility == Visibility.Collapsed)
+                {
+                    this.Visibility = Visibility.Visible;
+                }
+
+            });
+        }
+
+        private async void ComboBoxValue_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // The half-second wait lets the drop-down close and the text settle before the
+            // parameter is applied; during it the control stays enabled.
+            await Task.Delay(500);
+            // Disabled for the duration so no further selection starts a second run; the finally
+            // block always re-enables it.
+            this.IsEnabled = false;
+            try
+            {
+                VelrinexDetailViewEx frmVelrinexDetailViewEx = this.GetVisuelleParentFrmVelrinexDetailViewEx() as VelrinexDetailViewEx;
+                // The parameter name is the control name without its "actrlField_" prefix, e.g.
+                // "actrlField_Kunde" gives "Kunde". A missing detail view ends in the catch and is
+                // only logged.
+                frmVelrinexDetailViewEx!.paramSetzen(null, this.Name.Replace("actrlField_", ""), true);
+            }
+            catch (Exception ex)
+            {
+                ClientLogExtensions.LogError(this, ex);
+            }
+            finally
+            {
+                this.IsEnabled = true;
+            }
+        }
+}
 }

@@ -107,60 +107,6 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        private void ConfigureControls(bool subscribeEvents)
-        {
-            // Editable, so free text is allowed besides the value provider's items.
-            VelrinexComboBox comboBox = new VelrinexComboBox();
-            comboBox.Editable = true;
-            comboBox.DataContext = DataContext;
-            comboBox.ItemsSource = ValueProvider.Items;
-            comboBox.Style = (Style)Application.Current.Resources["BasisVelrinexControleField"];
-            ComboBoxValue = comboBox;
-            if (subscribeEvents)
-            {
-                ComboBoxValue.TextChanged += OnTextBoxTextChanged;
-                ComboBoxValue.LostFocus += TextBoxValue_LostFocus;
-                ComboBoxValue.GotFocus += TextBoxValue_GotFocus;
-                ComboBoxValue.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;
-                ComboBoxValue.SelectionChanged += ComboBoxValue_SelectionChanged;
-                ComboBoxValue.MouseDoubleClick += OnTextBoxFocusChanged;
-                ComboBoxValue.GotKeyboardFocus += OnTextBoxFocusChanged;
-                ComboBoxValue.PreviewMouseLeftButtonDown += OnEditorClicked;
-            }
-
-            ComboBoxValue.BorderThickness = new System.Windows.Thickness(0);
-            ComboBoxValue.BorderBrush = Brushes.Transparent;
-            InputField.Child = ComboBoxValue;
-            ComboBoxValue.MaxLength = dataField.Length;
-            ComboBoxValue.FontFamily = SystemFonts.MessageFontFamily;
-        }
-
-        private async void ComboBoxValue_SelectionChanged(object sender, SelectionChangedEventArgs e)
-        {
-            // The half-second wait lets the drop-down close and the text settle before the
-            // parameter is applied; during it the control stays enabled.
-            await Task.Delay(500);
-            // Disabled for the duration so no further selection starts a second run; the finally
-            // block always re-enables it.
-            this.IsEnabled = false;
-            try
-            {
-                VelrinexDetailViewEx frmVelrinexDetailViewEx = this.GetVisuelleParentFrmVelrinexDetailViewEx() as VelrinexDetailViewEx;
-                // The parameter name is the control name without its "actrlField_" prefix, e.g.
-                // "actrlField_Kunde" gives "Kunde". A missing detail view ends in the catch and is
-                // only logged.
-                frmVelrinexDetailViewEx!.paramSetzen(null, this.Name.Replace("actrlField_", ""), true);
-            }
-            catch (Exception ex)
-            {
-                ClientLogExtensions.LogError(this, ex);
-            }
-            finally
-            {
-                this.IsEnabled = true;
-            }
-        }
-
         private void InitializeButtonTextBox()
         {
             TextBoxWithButton tb = new TextBoxWithButton();

@@ -88,42 +88,4 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
     private void OnSelectionDismissed(object sender, EventArgs e) {
         Panel.SetZIndex(this, 1);
     }
-    /// <summary>
-    /// Handles both requests from the lookup box: creating a new referenced record or opening the
-    /// one the field currently points to.
-    /// </summary>
-    private void HandleOpenRecordInDetailView(object sender, VelrinexSelectionbox.OpenRecordInDetailViewEventArgs e) {
-        cField __field = Field;
-        bool RecordOpened = false;
-
-        // A null field value leaves the load key empty instead of failing on ToString.
-        string LoadKeyValue = string.Empty;
-        if (__field.Value != null) {
-            LoadKeyValue = __field.Value.ToString();
-        }
-
-        // The referenced table name is passed both as the object's name and as its table.
-        VelrinexObject velrinexObject = new(__field.LinkDatabaseObject, __field.LinkDatabaseObject, __field.Reference_KeyFieldName, null, true, LoadKeyValue);
-
-        // A create request always returns here; without insert rights on the referenced table
-        // nothing opens and no message is shown.
-        if (e.OpenNewRecord) {
-            if (serverConnector.HasInsertRight(velrinexObject.TableName)) {
-                WriteWindows.OpenRecordInDetailView(Name, velrinexObject, true, e.ValueForCreateNew);
-            }
-            return;
-        }
-
-        object currentValue = __field.Value;
-        // Opening needs a non-empty value; null and an empty string both count as no selection.
-        if (currentValue != null && currentValue.ToString().Length > 0) {
-            WriteWindows.OpenRecordInDetailView(Name, velrinexObject, false, e.ValueForCreateNew);
-            RecordOpened = true;
-        }
-
-        // Reached only when there is nothing to open, so the user is told no record is selected.
-        if (!RecordOpened) {
-            VelrinexMessageBox.Show(LocalizedTexts.Selectionbox_NoRecordSelected, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
-        }
-    }
 }

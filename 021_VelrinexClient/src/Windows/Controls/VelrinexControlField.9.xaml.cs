@@ -18,40 +18,11 @@ namespace Velrinex.Client.Windows.Controls
 {
     public partial class VelrinexControlField : UserControl, IFormDesignerControl, IFormDesignerControlWithFont
     {
-        private void OnControlLoaded(object sender, RoutedEventArgs e)
-        {
-            if (this.SelectionBox.IsReadOnly)
-            {
-                this.SelectionBox.Style = SelectionBoxStyles.ReadOnly;
-            }
-        }
-
         private cField CreateField()
         {
             // The name is cut at the last separator. With no separator, LastIndexOf returns -1 and
             // Substring throws ArgumentOutOfRangeException.
             return this.ParentForm.ConnectorDataTable.Fields[this.FormField.Name.Substring(0, this.FormField.Name.LastIndexOf(NameLookup.Get(5342), StringComparison.Ordinal))];
-        }
-
-        /// <summary>
-        /// Runs on the UI thread. It can only make a collapsed field visible, once the sender has
-        /// an index state that is neither null nor -1. It never hides the field.
-        /// </summary>
-        private async void SelectionBoxValue_ValueChanged(object sender, EventArgs e)
-        {
-            await Dispatcher.InvokeAsync(() =>
-            {
-                VelrinexSelectionbox sender_box = sender as VelrinexSelectionbox;
-
-                if (sender_box == null)
-                    return;
-
-                if (sender_box.IndexState != -1 && sender_box.IndexState != null && this.Visibility == Visibility.Collapsed)
-                {
-                    this.Visibility = Visibility.Visible;
-                }
-
-            });
         }
 
         private void InitializeCheckBox()

@@ -177,22 +177,6 @@ namespace Velrinex.Client.Windows.Controls
         public ILuaFactory LuaFactory => Desktop.LuaFactory;
         public string ObjectName => ConnectorDataTable.ObjectName;
 
-        public bool GridsLoaded
-        {
-            get
-            {
-                // There is no detail control list yet, so the grids count as not loaded.
-                if (DetailControls == null)
-                {
-                    return false;
-                }
-                var grids = DetailControls.Select(x => x as VelrinexGrid).ToList();
-                // True only when every detail control is a VelrinexGrid. An empty list also yields
-                // true, since zero equals zero.
-                return grids.Where(z => z != null).Count() == grids.Count;
-            }
-        }
-
         async Task ILuaExtensionContainerCore.Refresh(bool forceRefresh)
         {
             // The plugin refresh action runs on a thread-pool thread rather than the calling

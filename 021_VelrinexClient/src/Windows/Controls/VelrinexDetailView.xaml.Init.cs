@@ -154,19 +154,6 @@ namespace Velrinex.Client.Windows.Controls
             control.Children.Clear();
         }
 
-        public void ClearControls()
-        {
-            if (layoutControl != null)
-            {
-                ResetParentBackground();
-            }
-
-            ResetBackground();
-            isDirty = false;
-            RecordObject.ParentObject = null;
-            controls.Clear();
-        }
-
         public List<UIElement> GetSelectedControls()
         {
             return layoutControl.Controller.Selection.SelectedItems.OfType<VelrinexControlField>().Cast<UIElement>().ToList();

@@ -125,17 +125,6 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        private async Task SaveAsync2()
-        {
-            MainControlAccessModule.PageRefresh(this);
-        }
-
-        private async Task RefreshAsync2()
-        {
-            MainControlAccessModule.PageRefresh(this);
-
-        }
-
         private async Task Print()
         {
             MainControlAccessModule.DoPreviewOrPrint(this, false);

@@ -48,19 +48,6 @@ namespace Velrinex.Client.Windows.Controls
                     return element.GetSettingsGroupValue(group, "FontItalic", false);
                 }).FirstOrDefault();
             }
-            public bool GetNoTabStop()
-            {
-                // Returns the IsTabStop value of the first designer control, or false when none is
-                // selected, despite the NoTabStop name.
-                return this.OfType<IFormDesignerControl>().Select((IFormDesignerControl element) => element.IsTabStop).FirstOrDefault();
-            }
-            public void SetNoTabStop(bool value)
-            {
-                // The value is written to IsTabStop as given, with no inversion, so callers pass
-                // the tab-stop state itself.
-                foreach (IFormDesignerControl element in this.OfType<IFormDesignerControl>())
-                    element.IsTabStop = value;
-            }
             public void SetVisible(string group, bool value)
             {
                 // Controls without font settings are skipped, so visibility is stored only on

@@ -89,5 +89,21 @@ namespace Velrinex.Client.Windows.Controls
             DesktopMenu.CheckTabForms(this, true);
             return Task.CompletedTask;
         }
+
+        private async void FieldsSearchChanged()
+        {
+            await this.OpenLuaExtensionEditor();
+        }
+
+        private async void ActiveControlChangedSettingsHandler(object? sender, EventArgs? e)
+        {
+            await this.OpenLuaExtensionEditor();
+            return;
+        }
+
+        private async void FieldTreeViewSelectField(object? sender, SelectFieldEventArgs e)
+        {
+            await this.OpenLuaExtensionEditor();
+        }
 }
 }

@@ -26,11 +26,6 @@ namespace Velrinex.Client.Windows.Controls
 
         #region SettingsHandling
 
-        private async void FieldsSearchChanged()
-        {
-            await this.OpenLuaExtensionEditor();
-        }
-
         #endregion
        #region DesignSettingsHandling
 
@@ -61,12 +56,6 @@ namespace Velrinex.Client.Windows.Controls
 
         #region event handling
 
-        private async void ActiveControlChangedSettingsHandler(object? sender, EventArgs? e)
-        {
-            await this.OpenLuaExtensionEditor();
-            return;
-        }
-
         private void ApplySessionStateClicked(object sender, RoutedEventArgs e)
         {
             // Apply stores the value from SessionToken slot 02; Reset stores null in the same
@@ -90,10 +79,6 @@ namespace Velrinex.Client.Windows.Controls
 
         #region field handling
 
-        private async void FieldTreeViewSelectField(object? sender, SelectFieldEventArgs e)
-        {
-            await this.OpenLuaExtensionEditor();
-        }
        
         #endregion
 
@@ -201,39 +186,6 @@ namespace Velrinex.Client.Windows.Controls
                 var settings = JsonHelper.aaaZJSui74Rvfys8L6d<SettingObjectModel>(myString);
                 // The deserializer may return null, for example for JSON text "null", and that
                 // case also falls back to an empty model.
-                return settings ?? new SettingObjectModel();
-            }
-            catch (Exception e)
-            {
-                LogFactory.AA2LCF7tEd().Error(StaticSelfHolder38.anLZAN2gR(StaticSelfHolder38.ZFKZJ6Cx19u), e);
-                return new SettingObjectModel();
-            }
-        }
-
-        /// <summary>
-        /// The detail grid design is looked up by guid alone through its own query, and the text is
-        /// parsed with a different helper than the other loaders.
-        /// </summary>
-        public static async Task<SettingObjectModel> LoadDetailGridDesignSettingObjectModel( IServerConnector connector,  string guid)
-        {
-            try
-            {
-                var parameters =
-                    new Dictionary<string, object>
-                    {
-                        ["objectGuid"] = guid
-                    };
-
-
-                var retVal =
-                    await connector.ExecuteAsync("LoadDesignOfDetailGridByGuid.sql", parameters);
-                if (retVal.RowCount <= 0) return new SettingObjectModel();
-
-
-                var bytes = (byte[])retVal.Rows[0]["CustomDesign"];
-
-                var myString = Encoding.UTF8.GetString(bytes);
-                var settings = uH4wekZsFTuAbJpKDJSD.anLZAN2gR<SettingObjectModel>(myString);
                 return settings ?? new SettingObjectModel();
             }
             catch (Exception e)

@@ -36,43 +36,6 @@ namespace Velrinex.Client.Windows.Controls
     {
         #region Methods
 
-        /// <summary>
-        /// Refreshes the settings panel. With an extension editor shown, the edited extension is
-        /// saved first. Otherwise the desktop and the detail selection are reloaded.
-        /// </summary>
-        private async Task FillData()
-        {
-            this.LogDebug(string.Empty, null, string.Empty);
-
-            if (CcGridSettingsContent.Content is not DesktopExtensionEditor editor)
-            {
-                // The desktop settings are refreshed before the detail selection reloads, so the
-                // detail view reloads against the refreshed settings.
-                await Desktop.RefreshSettingsAsync(true);
-                await SelectionDetailView.ReloadAsync(true);
-                return;
-            }
-
-            // Saving comes before the reload, so the reloaded selection holds the edited extension
-            // rather than the stored one.
-            await editor.DesktopExtension.SaveAsync();
-            await SelectionDesktopExtensions.ReloadAsync(true);
-
-            // The Desktop value is read once and reused for the settings call below.
-            var desktop = Desktop;
-            var desktopExtensionViewModel = new DesktopExtensionViewModel(editor.DesktopExtension.Type);
-            // The view model is loaded from the first key found for the extension's type.
-            desktopExtensionViewModel.Load(FindFirstKey(editor.DesktopExtension.Type));
-            // This call is not awaited. FillData can complete before the main window has finished
-            // loading the settings, and a failure here does not reach the caller.
-            desktop.LoadSettingsModelAsync(desktopExtensionViewModel);
-        }
-
-        private async Task ValidateAsync()
-        {
-            await ValidateCoreAsync();
-        }
-
         private async Task<VelrinexControlField> CreateControlFieldAsync(KeyValuePair<string, cField> field)
         {
             return await CreateControlFieldAsync(field.Value);

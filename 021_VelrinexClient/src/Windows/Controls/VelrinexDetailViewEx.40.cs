@@ -184,4 +184,365 @@ public partial class VelrinexDetailViewEx
                 ShowStatusbarError(ex.Message);
             }
         }
+
+        private async Task SaveAsync2()
+        {
+            MainControlAccessModule.PageRefresh(this);
+        }
+
+        private async Task RefreshAsync2()
+        {
+            MainControlAccessModule.PageRefresh(this);
+
+        }
+
+            public bool GetNoTabStop()
+            {
+                // Returns the IsTabStop value of the first designer control, or false when none is
+                // selected, despite the NoTabStop name.
+                return this.OfType<IFormDesignerControl>().Select((IFormDesignerControl element) => element.IsTabStop).FirstOrDefault();
+            }
+
+            public void SetNoTabStop(bool value)
+            {
+                // The value is written to IsTabStop as given, with no inversion, so callers pass
+                // the tab-stop state itself.
+                foreach (IFormDesignerControl element in this.OfType<IFormDesignerControl>())
+                    element.IsTabStop = value;
+            }
+
+        /// <summary>
+        /// The detail grid design is looked up by guid alone through its own query, and the text is
+        /// parsed with a different helper than the other loaders.
+        /// </summary>
+        public static async Task<SettingObjectModel> LoadDetailGridDesignSettingObjectModel( IServerConnector connector,  string guid)
+        {
+            try
+            {
+                var parameters =
+                    new Dictionary<string, object>
+                    {
+                        ["objectGuid"] = guid
+                    };
+
+
+                var retVal =
+                    await connector.ExecuteAsync("LoadDesignOfDetailGridByGuid.sql", parameters);
+                if (retVal.RowCount <= 0) return new SettingObjectModel();
+
+
+                var bytes = (byte[])retVal.Rows[0]["CustomDesign"];
+
+                var myString = Encoding.UTF8.GetString(bytes);
+                var settings = uH4wekZsFTuAbJpKDJSD.anLZAN2gR<SettingObjectModel>(myString);
+                return settings ?? new SettingObjectModel();
+            }
+            catch (Exception e)
+            {
+                LogFactory.AA2LCF7tEd().Error(StaticSelfHolder38.anLZAN2gR(StaticSelfHolder38.ZFKZJ6Cx19u), e);
+                return new SettingObjectModel();
+            }
+        }
+
+        private DXTabItem GetSelectedTabItem(UIElement element)
+        {
+            if (ContainsElement(element))
+            {
+                // Uses the first DXTabControl among the group's children; a container that is not
+                // a DXTabItem yields null.
+                foreach (var item in FindParent<LayoutGroup>(this, element).Children)
+                {
+                    DXTabControl tabControl = item as DXTabControl;
+                    if (tabControl != null)
+                        return tabControl.SelectedContainer as DXTabItem;
+                }
+            }
+            return null;
+        }
+
+	private string BuildGroupSummary(string request)
+	{
+		// Only direct child groups are rewritten. For a group named G, "&G:0" becomes "&G," for a
+		// group box and "&G:1" for tabs; other views leave the string unchanged.
+		foreach (LayoutGroup item in from a in myControl.Children.OfType<LayoutGroup>()
+			select a)
+		{
+			switch (item.View)
+			{
+			case LayoutGroupView.GroupBox:
+				request = request.Replace("&" + item.Name + ":0", "&" + item.Name + ",");
+				break;
+			case LayoutGroupView.Tabs:
+				request = request.Replace("&" + item.Name + ":0", "&" + item.Name + ":1");
+				break;
+			}
+		}
+		return request;
+	}
+
+        private async Task HandleElementAttachedAsync(UIElement el) {
+            if (el != null) {
+                await Task.Delay(1);
+                el.BringIntoView();
+            }
+        }
+
+        private async Task<cFieldNames> LoadFieldNames(cChildDatabaseObject databaseObject)
+        {
+            // Returns an empty field-name set rather than null when no child object is given.
+            cFieldNames FieldNames = new cFieldNames(this.Desktop);
+            if (databaseObject != null)
+            {
+                FieldNames = await FieldNames.ColumnNamesForCDO(databaseObject);
+            }
+
+            return FieldNames;
+        }
+
+        public bool GridsLoaded
+        {
+            get
+            {
+                // There is no detail control list yet, so the grids count as not loaded.
+                if (DetailControls == null)
+                {
+                    return false;
+                }
+                var grids = DetailControls.Select(x => x as VelrinexGrid).ToList();
+                // True only when every detail control is a VelrinexGrid. An empty list also yields
+                // true, since zero equals zero.
+                return grids.Where(z => z != null).Count() == grids.Count;
+            }
+        }
+
+        public void ClearControls()
+        {
+            if (layoutControl != null)
+            {
+                ResetParentBackground();
+            }
+
+            ResetBackground();
+            isDirty = false;
+            RecordObject.ParentObject = null;
+            controls.Clear();
+        }
+
+        /// <summary>
+        /// Refreshes the settings panel. With an extension editor shown, the edited extension is
+        /// saved first. Otherwise the desktop and the detail selection are reloaded.
+        /// </summary>
+        private async Task FillData()
+        {
+            this.LogDebug(string.Empty, null, string.Empty);
+
+            if (CcGridSettingsContent.Content is not DesktopExtensionEditor editor)
+            {
+                // The desktop settings are refreshed before the detail selection reloads, so the
+                // detail view reloads against the refreshed settings.
+                await Desktop.RefreshSettingsAsync(true);
+                await SelectionDetailView.ReloadAsync(true);
+                return;
+            }
+
+            // Saving comes before the reload, so the reloaded selection holds the edited extension
+            // rather than the stored one.
+            await editor.DesktopExtension.SaveAsync();
+            await SelectionDesktopExtensions.ReloadAsync(true);
+
+            // The Desktop value is read once and reused for the settings call below.
+            var desktop = Desktop;
+            var desktopExtensionViewModel = new DesktopExtensionViewModel(editor.DesktopExtension.Type);
+            // The view model is loaded from the first key found for the extension's type.
+            desktopExtensionViewModel.Load(FindFirstKey(editor.DesktopExtension.Type));
+            // This call is not awaited. FillData can complete before the main window has finished
+            // loading the settings, and a failure here does not reach the caller.
+            desktop.LoadSettingsModelAsync(desktopExtensionViewModel);
+        }
+
+        private async Task ValidateAsync()
+        {
+            await ValidateCoreAsync();
+        }
+
+        private void ApplyItemSettings(UIElement cur)
+        {
+            string name = string.Empty;
+            DependencyObject parent = null;
+
+            IControl c = cur as IControl;
+            if (c != null)
+            {
+                name = c.Control.Name;
+                parent = c.Control.Parent;
+            }
+            else if (cur is UserControl uc)
+            {
+                name = uc.Name;
+                parent = uc.Parent;
+            }
+            else if (cur is IDetailViewDetailControl)
+            {
+                var detailControl = cur as Control;
+
+                if (detailControl != null)
+                {
+                    name = detailControl.Name;
+                }
+
+                var fe = cur as Control;
+
+                if (fe != null)
+                {
+                    parent = fe.Parent;
+                }
+            }
+            else if (cur is Button button)
+            {
+                name = button.Name;
+                parent = button.Parent;
+            }
+
+            if (cur is LayoutGroup group)
+            {
+                for (int rowIndex = group.Children.Count - 1; rowIndex >= 0; rowIndex--)
+                {
+                    UIElement existingElement = group.Children[rowIndex];
+
+                    if (existingElement is FrameworkElement element)
+                    {
+                        ApplyItemSettings(element);
+                    }
+                }
+            }
+
+            if (parent is LayoutControl lc)
+            {
+                if (name != string.Empty)
+                {
+                    UnregisterName(name);
+                }
+
+                lc.Children.Remove(cur);
+                return;
+            }
+
+            if (parent is LayoutGroup lg)
+            {
+                if (name != string.Empty && layoutControl.FindName(name) != null)
+                {
+                    UnregisterName(name);
+                }
+
+                lg.Children.Remove(cur);
+                return;
+            }
+
+            if (name != string.Empty)
+            {
+                UnregisterName(name);
+            }
+        }
+
+        private async Task RunAsync()
+        {
+            await Task.Run(() =>
+            {
+                BackendHelper.BackendQuery("select * from Management.Plugins where Plugin like '%Client_ExtensionLuaExtension%'", 50).Tables[0]?.AsEnumerable().ForEachParallel(row =>
+                 {
+                     var assembly = Assembly.Load(((byte[])row["DLL"]).DecompressToArray());
+
+                     var tmp = assembly.GetTypes().Where(t => t.BaseType == typeof(DetailViewLuaExtension)).ToList();
+
+                     if (tmp.Count == 0)
+                     {
+                         return;
+                     }
+
+                     var obj = Activator.CreateInstance(tmp[0], this);
+
+                     LuaExtensions.Add((DetailViewLuaExtension)obj);
+                 });
+            }
+            );
+        }
+
+        private void ShowInfo()
+        {
+            File.PrintFile("Textdatei", GetTextEntryAsText(false, false));
+        }
+
+	private void ApplyGroupVisibility()
+	{
+		List<string> excludedNames = new List<string>();
+		// Each top-level group is handled once by name; a later group with the same name as one
+		// already seen is skipped and keeps its current visibility.
+		foreach (LayoutGroup item in myControl.Children.OfType<LayoutGroup>().Where((LayoutGroup group) => group != null)
+			.Where(delegate(LayoutGroup a)
+			{
+				foreach (string excludedName in excludedNames)
+				{
+					if (a.Name == excludedName)
+					{
+						return false;
+					}
+				}
+				return true;
+			}))
+		{
+			excludedNames.Add(item.Name);
+			// A group stays visible only if it holds some content, directly or in a nested group.
+			item.Visibility = (HasNestedItems(item) ? Visibility.Visible : Visibility.Collapsed);
+		}
+	}
+
+	/// <summary>
+	/// True if any nested group has content, or if any direct child is something other than a
+	/// LayoutControlItem; a group holding only LayoutControlItems counts as empty.
+	/// </summary>
+	private bool HasNestedItems(LayoutGroup a)
+	{
+		if (a.Children.OfType<LayoutGroup>().Any(HasNestedItems))
+		{
+			return true;
+		}
+		if (a.Children.Cast<object>().Any((object a) => !(a is LayoutControlItem)))
+		{
+			return true;
+		}
+		return false;
+	}
+
+	public async Task<string> Show(string activeGuid)
+	{
+		return await Show(activeGuid, null, updateActiveControls: false);
+	}
+
+	public async Task<string> ShowAsync(string activeGuid)
+	{
+		return await Show(activeGuid, null, updateActiveControls: false);
+	}
+
+	/// <summary>
+	/// currentSetting and updateActiveControls are not read; the result is always an empty string.
+	/// </summary>
+	public async Task<string> Show(string activeGuid, string currentSetting, bool updateActiveControls = false)
+	{
+		await EditInternal(myControl);
+		await ApplyUserSettings(activeGuid, LoadUserSettings(), myControl);
+		// Clearing lastRecordId after settings are applied means the next load is not matched
+		// against a previous record.
+		lastRecordId = default(long?);
+		return "";
+	}
+
+	private async Task EditInternal(System.Windows.Controls.Control myControl)
+	{
+		await EditInternal(myControl, removeEditFlag: true);
+	}
+
+	private async Task EditInternal(System.Windows.Controls.Control myControl, bool removeEditFlag)
+	{
+		ApplyGroupVisibility();
+	}
 }

@@ -57,22 +57,6 @@ namespace Velrinex.Client.Windows.Controls
 
         }
 
-        private DXTabItem GetSelectedTabItem(UIElement element)
-        {
-            if (ContainsElement(element))
-            {
-                // Uses the first DXTabControl among the group's children; a container that is not
-                // a DXTabItem yields null.
-                foreach (var item in FindParent<LayoutGroup>(this, element).Children)
-                {
-                    DXTabControl tabControl = item as DXTabControl;
-                    if (tabControl != null)
-                        return tabControl.SelectedContainer as DXTabItem;
-                }
-            }
-            return null;
-        }
-
         private bool ContainsElement(UIElement element)
         {
             return FindParent<LayoutGroup>(this, element) != null;
@@ -191,6 +175,22 @@ namespace Velrinex.Client.Windows.Controls
             List<LayoutGroup> list = new List<LayoutGroup>();
             GetLayoutGroups(layoutControl, ref list);
             return list;
+        }
+
+        /// <summary>
+        /// Adds the groups under the given group to the list, depth first, each group before the
+        /// groups inside it.
+        /// </summary>
+        private void GetLayoutGroups(LayoutGroup group, ref List<LayoutGroup> list)
+        {
+            foreach (UIElement child in group.Children)
+            {
+                if (child is LayoutGroup childGroup)
+                {
+                    list.Add(childGroup);
+                    GetLayoutGroups(childGroup, ref list);
+                }
+            }
         }
     }
 }

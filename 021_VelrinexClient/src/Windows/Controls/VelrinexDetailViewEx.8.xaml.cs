@@ -79,13 +79,6 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        private async Task HandleElementAttachedAsync(UIElement el) {
-            if (el != null) {
-                await Task.Delay(1);
-                el.BringIntoView();
-            }
-        }
-
         /// <summary>
         /// Counts the Tabs-view groups up the logical parent chain and stops at the first parent
         /// that is not a LayoutGroup. For example, a grid inside tabs inside tabs gives 2, so the

@@ -55,16 +55,5 @@ namespace Velrinex.Client.Windows.Controls
             SetActiveControl(sender);
         }
 
-        private async Task<cFieldNames> LoadFieldNames(cChildDatabaseObject databaseObject)
-        {
-            // Returns an empty field-name set rather than null when no child object is given.
-            cFieldNames FieldNames = new cFieldNames(this.Desktop);
-            if (databaseObject != null)
-            {
-                FieldNames = await FieldNames.ColumnNamesForCDO(databaseObject);
-            }
-
-            return FieldNames;
-        }
     }
 }
