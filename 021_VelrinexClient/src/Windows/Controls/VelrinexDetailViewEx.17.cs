@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
                 // failing.
                 foreach (IFormDesignerControlWithFont element in this.Select(c => { return c as IFormDesignerControlWithFont; }))
                     if (element != null)
-                        element.SaveSettingsGroupValue(group, italic, "FontItalic");
+                        element.SetFontItalic(group, italic);
             }
             public bool GetFontItalic(string group)
             {
@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
                 // returns false, so a mixed selection reports the first control's value.
                 return this.OfType<IFormDesignerControlWithFont>().Select(delegate (IFormDesignerControlWithFont element)
                 {
-                    return element.GetSettingsGroupValue(group, "FontItalic", false);
+                    return element.GetFontItalic(group);
                 }).FirstOrDefault();
             }
             public void SetVisible(string group, bool value)
@@ -53,7 +53,7 @@ namespace Velrinex.Client.Windows.Controls
                 // Controls without font settings are skipped, so visibility is stored only on
                 // IFormDesignerControlWithFont elements.
                 foreach (IFormDesignerControlWithFont element in this.OfType<IFormDesignerControlWithFont>())
-                        element.SaveSettingsGroupValue(group, value, "isVisible");
+                        element.SetVisible(group, value);
             }
             public bool GetVisible(string group)
             {
@@ -61,7 +61,7 @@ namespace Velrinex.Client.Windows.Controls
                 // control is selected.
                 return this.OfType<IFormDesignerControlWithFont>().Select(delegate (IFormDesignerControlWithFont element)
                 {
-                    return element.GetSettingsGroupValue(group, "isVisible", false);
+                    return element.GetVisible(group);
                 }).FirstOrDefault();
             }
         }

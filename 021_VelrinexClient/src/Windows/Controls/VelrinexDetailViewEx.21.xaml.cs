@@ -27,7 +27,7 @@ public partial class VelrinexDetailViewEx
             foreach (var i in
                      this.OfType<IFormDesignerControlWithFont>())
             {
-                i.SetColumnTemplateFontName(group, fontName);
+                i.SetFontName(group, fontName);
             }
         }
 
@@ -44,12 +44,12 @@ public partial class VelrinexDetailViewEx
             {
                 if (firstNotFound)
                 {
-                    fontName = i.GetColumnTemplateFontName(group);
+                    fontName = i.GetFontName(group);
                     firstNotFound = false;
                 }
                 else
                 {
-                    var newFontName = i.GetColumnTemplateFontName(group);
+                    var newFontName = i.GetFontName(group);
 
                     if (fontName != newFontName)
                     {
@@ -68,7 +68,7 @@ public partial class VelrinexDetailViewEx
             foreach (var i in
                      this.OfType<IFormDesignerControlWithFont>())
             {
-                i.SetColumnTemplateFontSize(group, fontSize);
+                i.SetFontSize(group, fontSize);
             }
         }
 
@@ -82,7 +82,7 @@ public partial class VelrinexDetailViewEx
                      this.OfType<IFormDesignerControlWithFont>())
             {
                 var fontSize =
-                    i.GetColumnTemplateFontSize(group);
+                    i.GetFontSize(group);
 
                 if (firstNotFound)
                 {
@@ -108,7 +108,7 @@ public partial class VelrinexDetailViewEx
             foreach (var i in
                      this.OfType<IFormDesignerControlWithFont>())
             {
-                i.SetColumnTemplateFontBold(group, bold);
+                i.SetFontBold(group, bold);
             }
         }
 
@@ -119,7 +119,7 @@ public partial class VelrinexDetailViewEx
             return
                 this
                     .OfType<IFormDesignerControlWithFont>()
-                    .Select(item => item.GetColumnTemplateFontBold(group))
+                    .Select(item => item.GetFontBold(group))
                     .FirstOrDefault();
         }
     }
