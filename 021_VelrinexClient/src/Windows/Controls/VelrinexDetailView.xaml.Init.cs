@@ -91,7 +91,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private void OnDesignerButtonClicked(object sender, RoutedEventArgs e)
         {
-            EndDesignMode();
+            SetDesignMode(false);
         }
 
         private void OnFormLayoutChanged(object sender, EventArgs e)

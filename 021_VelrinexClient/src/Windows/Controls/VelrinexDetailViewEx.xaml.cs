@@ -12,6 +12,7 @@ using Velrinex.Client.Common.Models.Grid;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Database;
@@ -518,6 +519,31 @@ namespace Velrinex.Client.Windows.Controls
         {
             ParentGUID = parentGuid;
             ParentGUIDFieldName = parentGuidFieldName;
+        }
+
+        /// <summary>
+        /// Shows each field control's tooltip text as its tooltip; a control without one keeps
+        /// none.
+        /// </summary>
+        public void ShowToolTips()
+        {
+            foreach (VelrinexControlField controlField in ActiveControls)
+            {
+                if (!string.IsNullOrEmpty(controlField.ToolTipText))
+                    controlField.ToolTip = controlField.ToolTipText;
+            }
+        }
+
+        /// <summary>
+        /// A design chosen by the caller (for example a saved setting) is built on the form in
+        /// place of the one the load applied; without one the form stays as loaded.
+        /// </summary>
+        public async void SetDesign(SettingObjectModel? design)
+        {
+            if (string.IsNullOrEmpty(design?.Value))
+                return;
+            if (await InitForm(design.Value))
+                ApplySetting(design.Value);
         }
 
         #endregion
