@@ -91,7 +91,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private void OnDesignerButtonClicked(object sender, RoutedEventArgs e)
         {
-            EndDesignMode();
+            SetDesignMode(false);
         }
 
         private void OnFormLayoutChanged(object sender, EventArgs e)
@@ -152,19 +152,6 @@ namespace Velrinex.Client.Windows.Controls
             GridForm.Children.Remove(control);
             layoutControl.Children.Clear();
             control.Children.Clear();
-        }
-
-        public void ClearControls()
-        {
-            if (layoutControl != null)
-            {
-                ResetParentBackground();
-            }
-
-            ResetBackground();
-            isDirty = false;
-            RecordObject.ParentObject = null;
-            controls.Clear();
         }
 
         public List<UIElement> GetSelectedControls()

@@ -12,6 +12,7 @@ using Velrinex.Client.Common.Models.Grid;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Database;
@@ -502,6 +503,47 @@ namespace Velrinex.Client.Windows.Controls
         public void GiveFocus()
         {
             Focus();
+        }
+
+        /// <summary>
+        /// Whether the desktop offers its refresh button: a stored record that is not being edited
+        /// can be loaded again.
+        /// </summary>
+        public bool CanRefresh => ConnectorDataTable != null && !string.IsNullOrEmpty(ActiveGUID) && EditMode == eDataSetEditMode.None;
+
+        /// <summary>
+        /// Takes the link to the parent record (its key and the field of this record that holds
+        /// it), given when the view is opened from a parent's child list.
+        /// </summary>
+        public void ShowParentRecords(string parentGuid, string parentGuidFieldName)
+        {
+            ParentGUID = parentGuid;
+            ParentGUIDFieldName = parentGuidFieldName;
+        }
+
+        /// <summary>
+        /// Shows each field control's tooltip text as its tooltip; a control without one keeps
+        /// none.
+        /// </summary>
+        public void ShowToolTips()
+        {
+            foreach (VelrinexControlField controlField in ActiveControls)
+            {
+                if (!string.IsNullOrEmpty(controlField.ToolTipText))
+                    controlField.ToolTip = controlField.ToolTipText;
+            }
+        }
+
+        /// <summary>
+        /// A design chosen by the caller (for example a saved setting) is built on the form in
+        /// place of the one the load applied; without one the form stays as loaded.
+        /// </summary>
+        public async void SetDesign(SettingObjectModel? design)
+        {
+            if (string.IsNullOrEmpty(design?.Value))
+                return;
+            if (await InitForm(design.Value))
+                ApplySetting(design.Value);
         }
 
         #endregion
