@@ -198,9 +198,9 @@ public class ListSettingsViewModel : ModelBase
 			this.tileFieldFilter = new TileFieldFilterViewModel
 			{
 				Connector = this.Connector,
-				DatabaseObject = this.SelectedDatabaseObject,
+				SelectedDatabaseObject = this.SelectedDatabaseObject,
 				Filter = this.TileModel.Filter ?? new cFilter(),
-				CanEdit = this.EditFilter,
+				EditFilter = this.EditFilter,
 				IsEnabled = true,
 			};
 		}
@@ -315,7 +315,7 @@ public class ListSettingsViewModel : ModelBase
 
 			OnPropertyChanged("SelectedDatabaseObject");
 
-			this.TileFieldFilter!.DatabaseObject = value;
+			this.TileFieldFilter!.SelectedDatabaseObject = value;
 			// Changing the database object empties the visible columns. Through CollectionChanged
 			// this also sets TileModel.VisibleColumns to an empty list.
 			this.SelectedTileFields.Clear();

@@ -201,7 +201,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 VariableModel.SelectionBoxFilter = value;
                 // The filter is stored in two places, the model and the child view model, so that
                 // the editor control and the saved variable show the same value.
-                SelectionBoxFilterViewModel.SettingValue = value;
+                SelectionBoxFilterViewModel.Filter = value;
                 OnPropertyChanged();
             }
         }
@@ -216,7 +216,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             get
             {
-                var filterModel = _selectionBoxFilterViewModel ?? new TileFieldFilterViewModel() {Connector = Connector, SettingValue = SelectionBoxFilter, ServerDatabaseObject = SelectedDatabaseObject, AcceptsNull = true, AutoApplying = true, DatabaseObjectGuid = DatabaseObjectGuid };
+                var filterModel = _selectionBoxFilterViewModel ?? new TileFieldFilterViewModel() {Connector = Connector, Filter = SelectionBoxFilter, SelectedDatabaseObject = SelectedDatabaseObject, AcceptsNull = true, AutoApplying = true, DatabaseObjectGuid = DatabaseObjectGuid };
                 _selectionBoxFilterViewModel = filterModel;
                 return filterModel;
                 
@@ -334,7 +334,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 RefreshAdditionalControls();
                 // The filter editor is told about the new object after visibility is recomputed,
                 // so it always works against the object the user picked.
-                SelectionBoxFilterViewModel.ServerDatabaseObject = value;
+                SelectionBoxFilterViewModel.SelectedDatabaseObject = value;
                 OnPropertyChanged();
                 OnPropertyChanged(nameof(SelectedDatabaseObjectName));
             }

@@ -102,12 +102,12 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 _mTileFieldFilter = new TileFieldFilterViewModel
                 {
                     Connector = Connector,
-                    DatabaseObjectModel = SelectedDatabaseObject,
-                    FilterField = ReportModel.Filter ?? new cFilter(),
-                    AllowEdit = EditFilter,
+                    SelectedDatabaseObject = SelectedDatabaseObject,
+                    Filter = ReportModel.Filter ?? new cFilter(),
+                    EditFilter = EditFilter,
                     ReadOnlyCaption = true,
                     FieldValuesReadOnly = true,
-                    AvailableVariables = ReportVariables.ToList()
+                    LocalVariables = ReportVariables.ToList()
                 };
             }
         }
@@ -228,7 +228,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 // Changing the database object invalidates the chosen fields, so the filter is
                 // repointed and the field list emptied, which through the collection handler also
                 // clears ReportModel.Fields.
-                TileFieldFilter.DatabaseObjectModel = value;
+                TileFieldFilter.SelectedDatabaseObject = value;
                 SelectedTileFields.Clear();
             }
         }

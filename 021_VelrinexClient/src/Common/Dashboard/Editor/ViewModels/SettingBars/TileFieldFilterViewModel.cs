@@ -368,4 +368,80 @@ public partial class TileFieldFilterViewModel : ModelBase
             OnPropertyChanged(nameof(AllowDynamicValues));
         }
     }
+
+    private bool _acceptsNull;
+
+    /// <summary>
+    /// Whether a comparison of the filter may be left without a value (e.g. the selection box
+    /// filter of a variable).
+    /// </summary>
+    public bool AcceptsNull
+    {
+        get => _acceptsNull;
+        set
+        {
+            _acceptsNull = value;
+            OnPropertyChanged(nameof(AcceptsNull));
+        }
+    }
+
+    private bool _autoApplying;
+
+    /// <summary>
+    /// Whether the owner takes the filter over on every change instead of on an explicit apply.
+    /// </summary>
+    public bool AutoApplying
+    {
+        get => _autoApplying;
+        set
+        {
+            _autoApplying = value;
+            OnPropertyChanged(nameof(AutoApplying));
+        }
+    }
+
+    private bool _isEnabled = true;
+
+    /// <summary>
+    /// Whether the filter editor can be used at all.
+    /// </summary>
+    public bool IsEnabled
+    {
+        get => _isEnabled;
+        set
+        {
+            _isEnabled = value;
+            OnPropertyChanged(nameof(IsEnabled));
+        }
+    }
+
+    private bool _readOnlyCaption;
+
+    /// <summary>
+    /// Whether the filter's name cannot be edited.
+    /// </summary>
+    public bool ReadOnlyCaption
+    {
+        get => _readOnlyCaption;
+        set
+        {
+            _readOnlyCaption = value;
+            OnPropertyChanged(nameof(ReadOnlyCaption));
+        }
+    }
+
+    private bool _fieldValuesReadOnly;
+
+    /// <summary>
+    /// Whether the comparison values cannot be edited (only fields and criteria).
+    /// </summary>
+    public bool FieldValuesReadOnly
+    {
+        get => _fieldValuesReadOnly;
+        set
+        {
+            _fieldValuesReadOnly = value;
+            OnPropertyChanged(nameof(FieldValuesReadOnly));
+        }
+    }
 }
