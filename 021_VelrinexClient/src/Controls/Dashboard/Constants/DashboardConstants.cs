@@ -128,6 +128,13 @@ namespace Velrinex.Client.Controls.Dashboard
         /// </summary>
         internal static string KpiScriptError => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardTile_KpiScriptError");
 
+        internal static string ExpressionFieldNameMissing => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_ExpressionFieldNameMissing");
+
+        /// <summary>
+        /// {0}: the name of the expression field.
+        /// </summary>
+        internal static string ExpressionFieldOverwrite => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_ExpressionFieldOverwrite");
+
         /// <summary>
         /// Header of the tab with a tile's additional settings.
         /// </summary>

@@ -4,6 +4,7 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.Parsing;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.DataLayer;
@@ -85,7 +86,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
             // An empty name stops the save before any server call, and false tells the caller that
             // nothing was written.
             if (FieldName.Length <= 0) {
-                DialogHelper.ShowDialog(Translations.ExpressionFieldNameMissing, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(DashboardTexts.ExpressionFieldNameMissing, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 return false;
             }
 
@@ -97,7 +98,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
             // filters on the same three columns, so the two must be changed together.
             JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "RDID", eFieldComparison.Equal, "ED_1"));
             JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "RID", eFieldComparison.Equal, FieldName));
-            await WriteJsonRow.GetData(JsonFilter, null);
+            await WriteJsonRow.Open(JsonFilter);
 
             // No matching row means this is a new field, so it is inserted without asking. An
             // existing row is replaced only after the user answers Yes.
@@ -109,8 +110,8 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
                 InsertFields.Add("RID").Value = FieldName;
                 InsertFields.Add("RDID").Value = "ED_1";
                 InsertFields.Add("RowJSON").Value = JsonConvert.SerializeObject(this);
-                await connector.Insert("Data.RowData", InsertFields);
-            } else if (DialogHelper.ShowMessageBox(string.Format(Translations.ExpressionFieldOverwrite, FieldName), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes) {
+                await connector.InsertRecord("Data.RowData", InsertFields);
+            } else if (VelrinexMessageBox.Show(string.Format(DashboardTexts.ExpressionFieldOverwrite, FieldName), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes) {
                 string CurrentJSON = JsonConvert.SerializeObject(this);
                 await WriteJsonRow.Edit();
                 await WriteJsonRow.SetFieldValue("RowJSON", CurrentJSON);
@@ -120,7 +121,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
             // The cache group is keyed by object guid and then field name.
             // GetExpressionFieldByName reads this same group first, so the later read gets this
             // instance without a database query.
-            connector.Cache.InsertOrUpdateToDictionaryGroup<string, string, SummaryExtensionModel>("ExpressionFieldSummaryModel", DatabaseObjectGuid, FieldName, this);
+            ServerDataCacheManager.GetCacheManager(connector).InsertOrUpdateToDictionaryGroup<string, string, SummaryExtensionModel>("ExpressionFieldSummaryModel", DatabaseObjectGuid, FieldName, this);
             return true;
         }
 
@@ -129,14 +130,14 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
         /// object.
         /// </summary>
         public static async Task<SummaryExtensionModel> GetExpressionFieldByName(IServerConnector connector, string name, string databaseObjectGuid) {
-            ConcurrentDictionary<string, SummaryExtensionModel> CachedFields = connector.Cache.GetDictionaryGroup<string, string, SummaryExtensionModel>("ExpressionFieldSummaryModel", databaseObjectGuid);
+            ConcurrentDictionary<string, SummaryExtensionModel> CachedFields = ServerDataCacheManager.GetCacheManager(connector).GetDictionaryGroup<string, string, SummaryExtensionModel>("ExpressionFieldSummaryModel", databaseObjectGuid);
             // A cached hit returns the shared instance itself, so changes made by the caller show
             // up for every later lookup.
             if (CachedFields != null && CachedFields.ContainsKey(name)) return CachedFields[name];
 
             SummaryExtensionModel ReturnValue = null;
             // === Get Values from Database ===
-            ServerConnectorDataTable JsonRow = new(connector, "Data.RowData", new()
+            ServerConnectorDataTable JsonRow = new(connector, "Data.RowData", new cFieldNames()
             {
                 "RowJSON"
             });
@@ -145,7 +146,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
             JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "RDID", eFieldComparison.Equal, "ED_1"));
             JsonFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "RID", eFieldComparison.Equal, name));
 
-            await JsonRow.GetData(JsonFilter, null);
+            await JsonRow.Open(JsonFilter);
             if (JsonRow.RowCount > 0) {
                 ReturnValue = JsonConvert.DeserializeObject<SummaryExtensionModel>(JsonRow.Rows[0]["RowJSON"].ToString());
                 // The guid comes from the lookup argument rather than from the stored JSON, so the
