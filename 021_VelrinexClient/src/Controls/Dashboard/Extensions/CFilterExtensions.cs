@@ -1,6 +1,7 @@
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Controls.Dashboard.Converters;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Windows.Basics;
@@ -81,11 +82,11 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
                 string json = JsonConvert.SerializeObject(wrapper, new CFilterToJsonConverter());
                 fields["BlockFilterData"].Value = json;
 
-                await connector.InsertNewItemAsync("SCDashboardBlockFilters", fields);
+                await connector.InsertRecord("SCDashboardBlockFilters", fields);
             }
             else
             {
-                if (MessageBox.Show(string.Format("Der Filter '{0}' existiert bereits. Sollen die Einstellungen dieses Filters überschrieben werden?", guid), System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Question, null, true) == System.Windows.MessageBoxResult.Yes)
+                if (VelrinexMessageBox.Show(string.Format("Der Filter '{0}' existiert bereits. Sollen die Einstellungen dieses Filters überschrieben werden?", guid), System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Question, null, true) == System.Windows.MessageBoxResult.Yes)
                 {
                     // Only BlockFilterData is rewritten on overwrite; the other columns of the
                     // matched row keep their values.
@@ -98,7 +99,7 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
 
             // The cache is updated even when the user declined to overwrite, so it can differ from
             // the stored row.
-            connector.Cache.InsertOrUpdateToDictionaryGroup<string, string, cFilter>("SCDashboardBlockFilters", databaseObjectGuid, guid, filter);
+            ServerDataCacheManager.GetCacheManager(connector).InsertOrUpdateToDictionaryGroup<string, string, cFilter>("SCDashboardBlockFilters", databaseObjectGuid, guid, filter);
 
             return (true, guid);
         }
