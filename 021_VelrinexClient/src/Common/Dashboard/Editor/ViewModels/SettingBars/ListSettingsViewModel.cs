@@ -17,6 +17,7 @@ using Velrinex.Client.Controls.Dashboard.Utility.Helpers;
 using Velrinex.Client.Controls.Dashboard.ViewModels;
 using Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
+using Velrinex.Client.Controls.Dashboard.Factory;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Database;
 
@@ -93,7 +94,7 @@ public class ListSettingsViewModel : ModelBase
 				{
 					// Lua columns carry only a name, which serves as both the caption and the
 					// field name until the merge below runs.
-					var fields = result.Columns.Select(c => new FieldModel { Header = c.Name, Name = c.Name }).ToList();
+					var fields = result.Columns.Select(c => new FieldModel { Header = c.Caption, Name = c.Caption }).ToList();
 
 					// Fields that the script still returns keep the caption, format, alignment and
 					// width the user set before. The match is by exact, case-sensitive field name.
@@ -102,13 +103,13 @@ public class ListSettingsViewModel : ModelBase
 					{
 						foreach (var field in fields)
 						{
-							var luaField = this.LuaFields.FirstOrDefault(luaf => string.Equals(luaf.Name, field.FieldName));
+							var luaField = this.LuaFields.FirstOrDefault(luaf => string.Equals(luaf.Name, field.Name));
 
 							if (luaField != null)
 							{
-								field.CaptionName = luaField.Header;
-								field.Format = luaField.FormatString;
-								field.Alignment = luaField.Alignment;
+								field.Header = luaField.Header;
+								field.FormatString = luaField.FormatString;
+								field.HorizontalAlignment = luaField.HorizontalAlignment;
 								field.Width = luaField.Width;
 							}
 						}
@@ -159,9 +160,9 @@ public class ListSettingsViewModel : ModelBase
 
 						if (sqlField != null)
 						{
-							field.CaptionName = sqlField.Header;
-							field.Format = sqlField.FormatString;
-							field.Alignment = sqlField.Alignment;
+							field.Header = sqlField.Header;
+							field.FormatString = sqlField.FormatString;
+							field.HorizontalAlignment = sqlField.HorizontalAlignment;
 							field.Width = sqlField.Width;
 						}
 					}
@@ -212,7 +213,7 @@ public class ListSettingsViewModel : ModelBase
 	{
 		get
 		{
-			return ListTileSourceWrapper.ValuesWithoutNone;
+			return ListTileSourceWrapper.GetAllListSourceSettings();
 		}
 	}
 
@@ -273,7 +274,7 @@ public class ListSettingsViewModel : ModelBase
 
 	public IEnumerable<HorizontalAlignmentWrapper> AvailableHorizontalAlignments
 	{
-		get { return HorizontalAlignmentWrapper.Values; }
+		get { return HorizontalAlignmentWrapper.GetAvailableHorizontalAlignments(); }
 	}
 
 	public string? LuaText
@@ -411,7 +412,7 @@ public class ListSettingsViewModel : ModelBase
 
 	private TileFieldViewModel GetConvertedField(TileFieldModel a)
 	{
-		return new TileFieldViewModel(a, this.Connector, this.SelectedDatabaseObject);
+		return TileFieldViewModelFactory.CreateTileFieldViewModel(a, this.Connector, this.SelectedDatabaseObject);
 	}
 
 	private void SelectedTileFields_CollectionChanged(object? s, NotifyCollectionChangedEventArgs a)

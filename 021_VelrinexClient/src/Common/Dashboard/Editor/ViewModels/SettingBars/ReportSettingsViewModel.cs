@@ -27,6 +27,7 @@ using Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.ReportSet
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Client.Controls.Dashboard.Utility;
 using Velrinex.Client.Controls.Dashboard.Utility.Helpers;
+using Velrinex.Client.Controls.Dashboard.Factory;
 using Velrinex.Database;
 using Newtonsoft.Json;
 using RelayCommand = Velrinex.Client.Common.Utility.RelayCommand;
@@ -75,7 +76,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         }
 
         public IEnumerable<ListTileSourceWrapper> AvailableSourceSettingsWithoutNone
-            => Helpers.CreateDataSourcesWithoutNone();
+            => ListTileSourceWrapper.GetAllListSourceSettings();
 
         public IParent ParentObject
         {
@@ -84,7 +85,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         }
 
         public IEnumerable<ReportOutputWrapper> AvailableReportOutputs 
-            => Helpers.CreateReportOutputsWrapper();
+            => ReportOutputWrapper.GetAllReportOutputs();
 
         public ReportModel ReportModel
         {
@@ -114,7 +115,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 
         public object OutputSettings
         {
-            get => ReportModel.OutSettings;
+            get => ReportModel.OutputSettings;
             set
             {
                 // Values that are not an enumerable are ignored; from an enumerable only
@@ -124,7 +125,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     return;
 
                 var reportOutputs = objSource.OfType<ReportOutputWrapper>().ToList();
-                ReportModel.OutSettings = reportOutputs;
+                ReportModel.OutputSettings = reportOutputs;
                 OnPropertyChanged();
             }
         }
@@ -133,7 +134,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             // Created lazily over the current model's Variables; assigning a new ReportModel
             // afterwards does not rebuild this wrapper.
-            get => privReportVariables ??= new MVMCollectionSyncher<VariableModel>(ReportModel.Variables);
+            get => privReportVariables ??= new MVMCollectionSyncher<VariableModel>(ReportModel.ReportVariables);
             set
             {
                 // A null assignment is ignored, so the property never goes back to null once
@@ -157,10 +158,10 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 
         public string SqlText
         {
-            get => ReportModel.SqlQuery;
+            get => ReportModel.SqlText;
             set
             {
-                ReportModel.SqlQuery = value;
+                ReportModel.SqlText = value;
                 OnPropertyChanged();
             }
         }
@@ -186,14 +187,14 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         }
 
         public IEnumerable<HorizontalAlignmentWrapper> AvailableHorizontalAlignments
-            => Helpers.CreateHorizontalAlignments();
+            => HorizontalAlignmentWrapper.GetAvailableHorizontalAlignments();
 
         public string LuaText
         {
-            get => ReportModel.LuaQuery;
+            get => ReportModel.LuaText;
             set
             {
-                ReportModel.LuaQuery = value;
+                ReportModel.LuaText = value;
                 OnPropertyChanged();
             }
         }
@@ -220,10 +221,10 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 
         public DatabaseObjectModel SelectedDatabaseObject
         {
-            get => ReportModel.DatabaseObjectModel;
+            get => ReportModel.SelectedDatabaseObject;
             set
             {
-                ReportModel.DatabaseObjectModel = value;
+                ReportModel.SelectedDatabaseObject = value;
                 OnPropertyChanged();
                 // Changing the database object invalidates the chosen fields, so the filter is
                 // repointed and the field list emptied, which through the collection handler also
@@ -270,7 +271,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     // Fields are wrapped lazily on first access with the connector and database
                     // object current at that moment; later changes to either do not rewrap the
                     // existing entries.
-                    _mSelectedTileFields.AddRange(ReportModel.SelectedDatabaseFields.ToList().Select(m => new TileFieldViewModel(m, Connector, SelectedDatabaseObject)));
+                    _mSelectedTileFields.AddRange(ReportModel.SelectedDatabaseFields.ToList().Select(m => TileFieldViewModelFactory.CreateTileFieldViewModel(m, Connector, SelectedDatabaseObject)));
                 }
                 // Any add, remove or move replaces ReportModel.Fields with a fresh list in
                 // collection order, so the model always mirrors this collection rather than being
@@ -372,7 +373,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 // left unchanged in that case.
                 if(result is null) return;
 
-                var fields = result.Columns.Select(c => new FieldModel {Header = c.Name, Name = c.Name}).ToList();
+                var fields = result.Columns.Select(c => new FieldModel {Header = c.Caption, Name = c.Caption}).ToList();
 
                 // Columns are matched by name to the previous field list so user-edited caption,
                 // format, alignment and width survive a reload. For example, if the earlier list
@@ -386,8 +387,8 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                         var existing = LuaFields.FirstOrDefault(luaf => luaf.Name == field.Name);
                         if (existing is null) continue;
 
-                        field.Caption = existing.Header;
-                        field.Format = existing.Format;
+                        field.Header = existing.Header;
+                        field.FormatString = existing.FormatString;
                         field.HorizontalAlignment = existing.HorizontalAlignment;
                         field.Width = existing.Width;
                     }
@@ -472,7 +473,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             {
                 TileFieldModel = new TileFieldModel(db, SelectedTileFields.Count),
                 Connector = Connector,
-                DatabaseObjectModel = SelectedDatabaseObject
+                BaseDatabaseObjectModel = SelectedDatabaseObject
             };
 
             fields.Add(column);
