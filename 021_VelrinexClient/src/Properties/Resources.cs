@@ -107,5 +107,6 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string ErrorOpeningFile => ResourceManager.GetString("ErrorOpeningFile");
         internal static string AttachmentsCaption => ResourceManager.GetString("AttachmentsCaption");
         internal static string DeleteTemporaryFiles => ResourceManager.GetString("DeleteTemporaryFiles");
+        internal static string ErrorPrinting => ResourceManager.GetString("ErrorPrinting");
     }
 }

@@ -143,7 +143,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // Only Escape closes the panel. This requires Desktop to have been set before any key
             // is pressed.
-            await this.Desktop.CloseUserControl(this, false, true);
+            await this.Desktop.CloseElement(this, false, true);
         }
 
         public async Task Start(string designGuid)
@@ -361,14 +361,14 @@ namespace Velrinex.Client.Windows.Controls
 
                     // The panel also closes after a failed print, so the user has to open it again
                     // to retry.
-                    await this.Desktop.CloseUserControl(this, false, true);
+                    await this.Desktop.CloseElement(this, false, true);
                 }
             }
             catch (Exception ex)
             {
                 this.LogError(ex, "40b17f5c3e8d4c6fc0ae907d5c4f3ecb");
 
-                VelrinexMessageBox.Show(string.Concat(MessageTexts.ErrorPrinting, ex.Message), DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+                VelrinexMessageBox.Show(string.Concat(Properties.Resources.ErrorPrinting, ex.Message), DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             }
         }
 
