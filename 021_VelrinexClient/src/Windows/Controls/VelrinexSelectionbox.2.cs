@@ -28,7 +28,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private async Task Initialize()
         {
-            this.SelectedValue = null;
+            this.Value = null;
             await this.WildcardFilterSearchWithParameters(null, false);
             this.SelectedItem = null;
             this.SetFilterMode(false);

@@ -74,7 +74,7 @@ namespace Velrinex.Client.Windows.Controls {
         }
 
         public void Reset() {
-            SelectedValue = null;
+            Value = null;
             SelectedText = null;
             PendingFilterText = null;
         }
