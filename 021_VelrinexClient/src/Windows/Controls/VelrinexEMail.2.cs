@@ -146,6 +146,8 @@ public partial class VelrinexEMail
                 tw.Write(content);
             }
 
+            // Dispose above released the body box, so it is built again before the file is opened.
+            InitializeRtfBox(Connector);
             bodyBox.Open(displayName);
             bodyBox.IsReadOnly = true;
 
