@@ -139,6 +139,16 @@ namespace Velrinex.Database
             return parentField;
         }
 
+        /// <summary>
+        /// Whether a field picker offers the field name (nested: the name is a field of a linked
+        /// object under a parent field). An empty name and "KeyField", the key column the list
+        /// view adds itself as a hidden first column, are never offered; no other rule is known.
+        /// </summary>
+        public static bool IsSelectableName(string name, bool nested)
+        {
+            return !string.IsNullOrEmpty(name) && name != "KeyField";
+        }
+
         #region code from clRecord
 
         /// <summary>

@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
-using Velrinex.Client.Windows.Controls.FieldRemotes;
 using Velrinex.Client.Windows.Controls.Helpers;
 using Velrinex.Database;
 using Velrinex.Types;
@@ -20,6 +19,8 @@ namespace Velrinex.Client.Windows.Controls
         private VelrinexDetailViewEx _currentMdv;
         private cFields _fields;
         private VelrinexGrid _currentGrid;
+        // The grid or detail view whose fields ShowFields showed last (FilterColumns shows it again).
+        private object _shownFrom;
         private readonly EventBindingRegister _myBindings;
         public CFieldNode ParentFieldNode { get; }
 
@@ -273,7 +274,7 @@ namespace Velrinex.Client.Windows.Controls
 
             foreach (cField f in newlist)
             {
-                if (!f.Name.IsFieldAllowed(true)) continue;
+                if (!cField.IsSelectableName(f.Name, true)) continue;
 
                 // The full name is the prefix path joined by underscores; AddField splits it on
                 // the first underscore to find the parent node, so the nodes for the prefix must
@@ -343,8 +344,18 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
+        /// <summary>
+        /// Shows the fields of the grid or detail view shown last again, limited to those whose
+        /// caption or name holds the search text (the settings bar's field search).
+        /// </summary>
+        public Task FilterColumns(string searchString)
+        {
+            return _shownFrom is null ? Task.CompletedTask : ShowFields(_shownFrom, searchString);
+        }
+
         public async Task ShowFields(object fromObject, string searchString = null)
         {
+            _shownFrom = fromObject;
             // The handler is added on every call, so calling this more than once makes expansions
             // be handled more than once.
             treeViewFields.AddHandler(TreeViewItem.ExpandedEvent, new RoutedEventHandler(ItemExpanded));
@@ -410,7 +421,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 foreach (cField f in list)
                 {
-                    if (!f.Name.IsFieldAllowed(false)) continue;
+                    if (!cField.IsSelectableName(f.Name, false)) continue;
 
                     CFieldNode fieldNode = AddField(f.Name, f.Caption, f);
 
@@ -494,7 +505,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private void Initialize()
         {
-            ParentFieldNode.Refresh();
+            ParentFieldNode.Initialize();
             treeViewFields.ItemsSource = ParentFieldNode.Children;
         }
 
@@ -508,7 +519,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             // This needs a grid; a detail view with a lookup control leaves _currentGrid unset.
-            await _currentGrid.LoadData(true, _currentGrid.GetLayout(true), false, true);
+            await _currentGrid.LoadData(true);
         }
 
         private class FieldSelectionContext

@@ -145,7 +145,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     catch (UnauthorizedAccessException ex)
                     {
-                        _ = MessageBox.Show(this, "#2483+#169018", ex, "Unbehandelte Exception #3466187", MessageBoxButton.OK);
+                        _ = VelrinexMessageBox.Show(Window.GetWindow(this), "#2483+#169018", ex, "Unbehandelte Exception #3466187");
                     }
                 }
             }
@@ -155,7 +155,7 @@ namespace Velrinex.Client.Windows.Controls
             var item = this.TreeViewFields.SelectedItem as SelectionField;
             // Link fields only open a related table and are never reported; a double-click on the
             // placeholder or on empty space is ignored too.
-            if (item is null || item.Field is null || item.Field.FieldType is eFieldType.RecordSetLink)
+            if (item is null || item.Field is null || item.Field.Type is eFieldType.DataTable)
             {
                 return;
             }
@@ -174,7 +174,7 @@ namespace Velrinex.Client.Windows.Controls
             fromObjects ??= new List<string>();
             fromObjects.Add(databaseObjectName);
 
-            var _fields1 = (await this.connector.GetFieldsAsync(databaseObjectName, virtualForce: false));
+            var _fields1 = (await this.connector.GetObjectFields(databaseObjectName));
 
             // Insertion sort by caption, ignoring case: each field goes before the first ordered
             // entry whose caption is greater, so equal captions keep their incoming order.
@@ -210,7 +210,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // The field is cloned because the caption and name are rewritten for nested
                 // levels, and the fetched field must keep its own values.
-                var _fieldCopy = _field.Clone();
+                var _fieldCopy = _field.Copy();
                 if (this._fields is null)
                 {
                     this._fields = new List<SelectionField>();
@@ -227,7 +227,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
 
                 var _selectionField = this.SetField(myFields, _fieldCopy);
-                if (_fieldCopy.RelatedField.Length > 0 && _fieldCopy.ControlType == eControlType.FieldSelection)
+                if (_fieldCopy.LinkDatabaseObject?.Length > 0 && _fieldCopy.ControlType == eControlType.Selectionbox)
                 {
                     // Only root-level fields are added to the tree directly; nested fields reach
                     // the tree through their parent's Fields list via the template binding.
@@ -242,7 +242,7 @@ namespace Velrinex.Client.Windows.Controls
                     _selectionField.Fields = new List<SelectionField>();
                     // The path list is copied so that sibling branches do not see each other's
                     // tables; each child branch extends only its own copy.
-                    this.SetPropertyFields(_selectionField, _selectionField.Fields, _fieldCopy.Name, firstParentCaption, _fieldCopy.RelatedField, fromObjects.ToList());
+                    this.SetPropertyFields(_selectionField, _selectionField.Fields, _fieldCopy.Name, firstParentCaption, _fieldCopy.LinkDatabaseObject, fromObjects.ToList());
                 }
                 else if (parentFieldName.Length == 0)
                 {
