@@ -8,5 +8,16 @@ namespace DevExpress.Xpf.Grid
 
         /// <summary>The state of the row's check box; null while undetermined.</summary>
         public bool? IsChecked { get; set; }
+
+        /// <summary>The handle of the row: its place among all rows of the tree, parents before their children.</summary>
+        public int RowHandle { get; set; }
+
+        /// <summary>The row this row is nested under; null for a top row.</summary>
+        public TreeListNode ParentNode { get; set; }
+
+        /// <summary>The rows nested under this row.</summary>
+        public TreeListNodeCollection Nodes { get; } = new TreeListNodeCollection();
+
+        public bool IsExpanded { get; set; }
     }
 }

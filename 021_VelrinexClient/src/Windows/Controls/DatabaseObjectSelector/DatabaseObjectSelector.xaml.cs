@@ -245,7 +245,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector
                         .Select(childObject => new DatabaseObjectViewModel
                         {
                             Name = childObject.Value.Name,
-                            FullName = childObject.Value.Caption,
+                            Caption = childObject.Value.Caption,
                             DatabaseObject = RestApiHelper.Instance.GetDatabaseObject(childObject.Key),
                             Level = level,
                             Path = string.IsNullOrEmpty(path) ? childObject.Value.Name : $"{path}.{childObject.Value.Name}"
@@ -267,7 +267,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector
                 {
                     fieldVm.Children.Add(new FieldViewModel
                     {
-                        FullName = field.Caption,
+                        Caption = field.Caption,
                         Name = field.Name,
                         Level = level,
                         Path = string.IsNullOrEmpty(path) ? field.Name : $"{path}.{field.Name}"
@@ -280,7 +280,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector
                     fieldVm.Children.Add(new LinkedFieldViewModel
                     {
                         Name = field.LinkedObject,
-                        FullName = field.Caption,
+                        Caption = field.Caption,
                         DatabaseObject = RestApiHelper.Instance.GetDatabaseObject(field.LinkedObject),
                         LinkedFieldName = field.Name,
                         Level = level,
@@ -318,7 +318,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector
 
                     variableViewModel.Children.Add(new VariableViewModel
                     {
-                        FullName = dbVarName,
+                        Caption = dbVarName,
                         Name = dbVarName,
                         Level = level,
                         Path = null,
@@ -360,7 +360,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector
 
                 databaseChildObjects.Children.Add(new FieldViewModel
                 {
-                    FullName = field.Caption,
+                    Caption = field.Caption,
                     Name = field.Name,
                     Level = 0,
                     Path = field.Name,

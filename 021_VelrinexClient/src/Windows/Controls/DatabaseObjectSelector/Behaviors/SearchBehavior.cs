@@ -1,5 +1,6 @@
 namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector.Behaviors
 {
+    using DevExpress.Mvvm.UI.Interactivity;
     using DevExpress.Xpf.Core;
     using DevExpress.Xpf.Grid;
     using System.Windows;
