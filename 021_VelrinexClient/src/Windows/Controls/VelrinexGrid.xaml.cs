@@ -351,5 +351,22 @@ namespace Velrinex.Client.Windows.Controls
                 orderBy.OrderByFields.Add(new cOrderByField(entry.FieldName, entry.SortOrder == System.ComponentModel.ListSortDirection.Ascending));
             return orderBy;
         }
+
+        /// <summary>
+        /// Leaves the grid without a focused row (the invalid row handle), so that the next
+        /// move starts from the first row.
+        /// </summary>
+        public void ClearFocusedRow()
+        {
+            gridDataControl1.View.FocusedRowHandle = DataControlBase.InvalidRowHandle;
+        }
+
+        /// <summary>
+        /// Puts the focus back on the first row, where a freshly loaded grid has it.
+        /// </summary>
+        public void ResetFocus()
+        {
+            gridDataControl1.View.FocusedRowHandle = 0;
+        }
     }
 }

@@ -102,7 +102,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.Repor
                             // suppressed if the value was set without an exception.
                             if (this._myPopup != null && this._myPopup.IsVisible)
                             {
-                                await this._desktop.ExecuteAsync(async () =>
+                                await VelrinexDesktop.CallWithLockWait(this._desktop, async () =>
                                 {
                                     await this.SetValueFromActiveRow();
                                     this._myPopup.IsOpen = false;
@@ -208,7 +208,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.Repor
                 {
                     this.PopupGrid.TableView.SearchString = this.EditText.Text.Trim();
                 }
-                await this.PopupGrid.RefreshData(true, false, false, fromRecord);
+                await this.PopupGrid.LoadNew(true, false, false, fromRecord);
                 this._myPopup.PlacementTarget = this.EditText;
                 if (this.EditText.Text.Trim().Length > 0)
                 {
