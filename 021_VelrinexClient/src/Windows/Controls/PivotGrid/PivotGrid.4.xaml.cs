@@ -188,51 +188,5 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
                 break;
             }
         }
-
-        public IServerConnector Connector
-        {
-            get { return serverConnector; }
-            set { serverConnector = value; }
-        }
-
-        public IEvents Events
-        {
-            get { return pluginEvents; }
-            set { pluginEvents = value; }
-        }
-
-        public bool Default
-        {
-            get { return isDefault; }
-            set { isDefault = value; }
-        }
-
-        public void Init(IServerConnector connector)
-        {
-        }
-
-        public Task DoEvent(IEvent @event)
-        {
-            return Task.CompletedTask;
-        }
-
-        public VelrinexDesktop Desktop
-        {
-            get => this.desktop;
-            set => this.desktop = value;
-        }
-
-        public VelrinexPopupMenu PopupMenu
-        {
-            get => contextMenu;
-            private set => contextMenu = value;
-        }
-
-        public void Focus()
-        {
-            
-        }
-
-        public bool IsCloseable => true;
     }
 }

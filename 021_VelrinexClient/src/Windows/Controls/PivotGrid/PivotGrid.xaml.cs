@@ -47,16 +47,15 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
         public static readonly DependencyProperty DataTableProperty = DependencyPropertyHelper.Register<ServerConnectorDataTable, PivotGrid>(new FrameworkPropertyMetadata(DataTablePropertyChangedCallback));
 
         /// <summary>
-        /// Turns the assigned table into typed rows and hands them to DataSource; a null table, or
-        /// one AsStronglyTyped gives null for, sets DataSource to null.
+        /// Hands the rows of the assigned table (its default view) to DataSource; a null table, or
+        /// one without loaded data, sets DataSource to null.
         /// </summary>
         private static void DataTablePropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (d is PivotGrid pivotGrid)
             {
                 var dataTable = e.NewValue as ServerConnectorDataTable;
-                var dGen = DataLayerFunctionsHelper.AsStronglyTyped(dataTable);
-                pivotGrid.DataSource = dGen?.Rows;
+                pivotGrid.DataSource = dataTable?.Table?.DefaultView;
             }
         }
 
@@ -217,6 +216,17 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
         }
 
         /// <summary>
+        /// Shows the report view model's current table (setting DataTable fills DataSource); without
+        /// a view model nothing changes.
+        /// </summary>
+        public Task UpdateReportData()
+        {
+            if (this.reportModel != null)
+                this.DataTable = this.reportModel.DataTable;
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
         /// Only shows the panel; the returned task is already complete.
         /// </summary>
         public Task ShowSettings()
@@ -257,6 +267,52 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
             grid.EndInit();
             return grid;
         }
+
+        public IServerConnector Connector
+        {
+            get { return serverConnector; }
+            set { serverConnector = value; }
+        }
+
+        public IEvents Events
+        {
+            get { return pluginEvents; }
+            set { pluginEvents = value; }
+        }
+
+        public bool Default
+        {
+            get { return isDefault; }
+            set { isDefault = value; }
+        }
+
+        public void Init(IServerConnector connector)
+        {
+        }
+
+        public Task DoEvent(IEvent @event)
+        {
+            return Task.CompletedTask;
+        }
+
+        public VelrinexDesktop Desktop
+        {
+            get => this.desktop;
+            set => this.desktop = value;
+        }
+
+        public VelrinexPopupMenu PopupMenu
+        {
+            get => contextMenu;
+            private set => contextMenu = value;
+        }
+
+        public void Focus()
+        {
+            
+        }
+
+        public bool IsCloseable => true;
 
         private class ColumnDefinition2
         {
