@@ -95,13 +95,13 @@ namespace Velrinex.Client.Windows.Lua.Controls
         {
             InitializeComponent();
             Focusable = true;
-            GridRootForm.RegisterChildForLua(this);
+            GridRootForm.DataContext = this;
         }
         public LuaForm(Velrinex.Client.Common.Lua.ILuaEngine engine)
         {
             InitializeComponent();
             Focusable = true;
-            GridRootForm.RegisterChildForLua(this);
+            GridRootForm.DataContext = this;
             // An engine that is not a LuaEngine leaves Engine null, and Show then logs an error
             // and does nothing.
             Engine = engine as Velrinex.Client.Windows.Controls.Lua.LuaEngine;

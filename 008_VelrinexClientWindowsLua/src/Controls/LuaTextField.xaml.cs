@@ -182,6 +182,16 @@ namespace Velrinex.Client.Windows.Lua.Controls
         }
 
         bool suppressEnterKey;
+
+        /// <summary>
+        /// What the field does with the values its completed callback returns: a callback that
+        /// returns true keeps the Return key in the field (OnKeyDown marks it handled); any other
+        /// result, or none, lets it pass again.
+        /// </summary>
+        private void HandleCallbackResult(object[] result)
+        {
+            suppressEnterKey = result != null && result.Length > 0 && result[0] is bool suppress && suppress;
+        }
         protected override void OnKeyDown(KeyEventArgs e)
         {
             // Only has an effect while suppressEnterKey is set: Return is marked handled, and

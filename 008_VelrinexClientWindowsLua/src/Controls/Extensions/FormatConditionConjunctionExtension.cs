@@ -16,9 +16,9 @@ namespace Velrinex.Client.Windows.Lua.Controls.Extensions
             // condition fails.
             switch (conjunction)
             {
-                case Velrinex.Client.Common.Lua.ConditionalFormatting.FormatConditionConjunction.And:
+                case Velrinex.Client.Common.Lua.ConditionalFormatting.FormatConditionConjunction.AND:
                     return ControlsV2.Grid.FormatCondition.FormatConditionConjunction.And;
-                case Velrinex.Client.Common.Lua.ConditionalFormatting.FormatConditionConjunction.Or:
+                case Velrinex.Client.Common.Lua.ConditionalFormatting.FormatConditionConjunction.OR:
                     return ControlsV2.Grid.FormatCondition.FormatConditionConjunction.Or;
                 default:
                     throw new ArgumentException("Unknown Type of FormatConditionConjunction.");

@@ -5,6 +5,16 @@ namespace Velrinex.Client.Windows.Lua.Controls.Common.ConditionalFormatting
 {
     public partial class ConditionWithExpression : ConditionBase, IConditionWithExpression
     {
+        /// <summary>
+        /// The argument order of the factory's condition creator
+        /// (LuaFactory.CreateConditionWithExpression); each condition gets a new guid.
+        /// </summary>
+        public ConditionWithExpression(string expression, IStyle style)
+            : base(System.Guid.NewGuid().ToString(), style)
+        {
+            Expression = expression;
+        }
+
         public string Expression { get; protected set; }
 
         public override ControlsV2.Grid.FormatCondition.ConditionBase ToGridCondition()

@@ -8,6 +8,17 @@ namespace Velrinex.Client.Windows.Lua.Controls.Common.ConditionalFormatting
     public partial class EmbeddedCondition : ConditionBase, IEmbeddedCondition
     {
         /// <summary>
+        /// The argument order of the factory's condition creator (LuaFactory.CreateEmbeddedCondition);
+        /// each condition gets a new guid.
+        /// </summary>
+        public EmbeddedCondition(FormatConditionConjunction conjunction, IStyle style, IEnumerable<IConditionBase> conditions = null)
+            : base(System.Guid.NewGuid().ToString(), style)
+        {
+            Conjunction = conjunction;
+            Conditions = conditions;
+        }
+
+        /// <summary>
         /// Copies the sequence into a new list and replaces Conditions rather than mutating it;
         /// Conditions must not be null here.
         /// </summary>

@@ -6,6 +6,18 @@ namespace Velrinex.Client.Windows.Lua.Controls.Common.ConditionalFormatting;
 
 public class SimpleCondition : ConditionBase, ISimpleCondition
 {
+    /// <summary>
+    /// The argument order of the factory's condition creator (LuaFactory.CreateSimpleCondition);
+    /// each condition gets a new guid.
+    /// </summary>
+    public SimpleCondition(string fieldName, FormatConditionOperator operatorParam, string value, IStyle style)
+        : base(System.Guid.NewGuid().ToString(), style)
+    {
+        FieldName = fieldName;
+        Operator = operatorParam;
+        Value = value;
+    }
+
     public string FieldName { get; protected set; }
     public FormatConditionOperator Operator { get; protected set; }
     public string Value { get; protected set; }
@@ -20,6 +32,6 @@ public class SimpleCondition : ConditionBase, ISimpleCondition
             (FormatCondition.FormatConditionOperator) Operator,
             Value,
             (Style as Style).ToGridStyle(),
-            IsDeletable);
+            Guid);
     }
 }

@@ -1,7 +1,6 @@
 using Velrinex.Client.Common.Lua.ConditionalFormatting;
 using Velrinex.Client.Common.Lua.UserInterface;
 using Velrinex.Client.Windows.ControlsV2.Grid;
-using Velrinex.Client.Windows.Lua.Extensions;
 using FormatCondition =  Velrinex.Client.Windows.ControlsV2.Grid.FormatCondition;
 
 namespace Velrinex.Client.Windows.Lua.Controls.Common.ConditionalFormatting;
@@ -12,6 +11,17 @@ namespace Velrinex.Client.Windows.Lua.Controls.Common.ConditionalFormatting;
 /// </summary>
 public class Style : IStyle
 {
+    /// <summary>
+    /// The argument order of the factory's style creator (LuaFactory.CreateStyle).
+    /// </summary>
+    public Style(bool applyToRow, string fieldName, LuaColor foreground, LuaColor background)
+    {
+        ApplyToRow = applyToRow;
+        FieldName = fieldName;
+        Foreground = foreground;
+        Background = background;
+    }
+
     public bool ApplyToRow { get; set; }
     public LuaColor Background { get; set; }
     public string FieldName { get; set; }
@@ -24,8 +34,8 @@ public class Style : IStyle
         FormatCondition.Style result = new FormatCondition.Style
         {
             FieldName = FieldName,
-            Background = Background.ToDrawingColor(),
-            Foreground = Foreground.ToDrawingColor(),
+            Background = LuaColor.ToColor(Background),
+            Foreground = LuaColor.ToColor(Foreground),
             ApplyToRow = ApplyToRow
         };
 
