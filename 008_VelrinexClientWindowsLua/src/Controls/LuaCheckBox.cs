@@ -1,4 +1,3 @@
-using Common.Basics.Lua.UserInterface;
 using Velrinex.Client.Common.Lua.UserInterface;
 using System;
 using System.CodeDom.Compiler;
@@ -117,7 +116,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                     // Changes may arrive before the named CheckBox field is assigned, so they are
                     // skipped until it exists.
                     if (CheckBox != null)
-                        CheckBox.Content = new Common.Basics.Lua.UserInterface.TextBlock(new Common.Basics.Lua.UserInterface.Text(Text), null, Common.Basics.Lua.UserInterface.LazyLoading.Disabled);
+                        CheckBox.Content = new TextBlock { Text = Text };
                     break;
                 case "Value":
                     if (CheckBox != null)

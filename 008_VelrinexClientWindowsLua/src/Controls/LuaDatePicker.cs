@@ -1,7 +1,6 @@
 using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Common.Lua.Common;
 using Velrinex.Client.Common.Lua.UserInterface;
-using Velrinex.Client.Windows.Lua.Common;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -41,7 +40,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             this.Width = 200;
             this.Height = 14;
 
-            this.VisualizeEnabled(this.IsEnabled);
+            this.DatePicker.IsEnabled = this.IsEnabled;
 
             // Bindings inside the grid resolve against this control.
             GridRoot.DataContext = this;
@@ -183,14 +182,14 @@ namespace Velrinex.Client.Windows.Lua.Controls
         {
             // Font size and enabled state are copied onto the inner picker so it stays in step
             // with this control.
-            if (propertyName == nameof(this._FontSize))
+            if (propertyName == nameof(this.FontSize))
             {
                 if (this.DatePicker != null)
                 {
                     this.DatePicker.FontSize = this.FontSize;
                 }
             }
-            else if (propertyName == nameof(this._IsEnabled))
+            else if (propertyName == nameof(this.IsEnabled))
             {
                 if (this.DatePicker != null)
                 {
@@ -199,7 +198,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             }
 
             // This runs for every property, including the two forwarded above.
-            this.StandardOnPropertyChanged(propertyName);
+            base.OnPropertyChanged(propertyName);
         }
     }
 }

@@ -7,8 +7,6 @@ using Velrinex.Client.Common.Lua.Common;
 using Velrinex.Client.Common.Lua.UserInterface;
 using Velrinex.Client.Windows.Controls.Lua;
 using Velrinex.Client.Windows.ControlsV2.Map;
-using Velrinex.Client.Windows.Lua.Common;
-using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.Map;
 
 namespace Velrinex.Client.Windows.Lua.Controls
@@ -41,7 +39,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                 // Every assignment subscribes this control to PositionChanged and to dispatcher
                 // shutdown.
                 _locationService = value;
-                LocationService.PositionChanged += LocationService_OnLocationChanged;
+                LocationService.LocationChanged += LocationService_OnLocationChanged;
                 Dispatcher.ShutdownStarted += Dispatcher_OnShutdownStarted;
             }
         }
@@ -68,7 +66,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                 Latitude = latitude,
                 Longitude = longitude
             };
-            service.AddressForLocation(address).Then(OnAddressFound);
+            service.GetFirstAddressForPositionAsync(address).TaskCompleted += OnAddressFound;
 
             // The local function captures the latitude and longitude of this update. The pin is
             // therefore placed where this fix was taken, whenever the lookup completes. A null or
@@ -83,7 +81,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
         {
             // Measures from the given point to the current-location pin. That pin must exist when
             // this is called.
-            return new GeoPoint(latitude, longitude).DistanceTo(this.MapView.CurrentLocationPin.Location as GeoPoint);
+            return DistanceHelper.Calculate(new GeoPoint(latitude, longitude), this.MapView.CurrentLocationPin.Location as GeoPoint);
         }
 
         public void AttachLocationService(ILuaLocationService luaLocationService)
@@ -113,7 +111,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             }
 
             var wpin = new PinWrapper();
-            wpin.SetSource(MapView.CurrentLocationPin);
+            wpin.Pin = MapView.CurrentLocationPin;
             JumpToPin(wpin, 1);
         }
 
@@ -144,7 +142,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             );
             
             var wpin = new PinWrapper();
-            wpin.SetSource(pin);
+            wpin.Pin = pin;
             return wpin;
         }
 
@@ -164,7 +162,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             );
             
             var wpin = new PinWrapper();
-            wpin.SetSource(pin);
+            wpin.Pin = pin;
             return wpin;
         }
 
@@ -179,7 +177,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             }
 
             var wpin = new PinWrapper();
-            wpin.SetSource(MapView.CurrentLocationPin);
+            wpin.Pin = MapView.CurrentLocationPin;
             return wpin;
         }
 
@@ -196,7 +194,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             );
             
             var wpin = new PinWrapper();
-            wpin.SetSource(pin);
+            wpin.Pin = pin;
             return wpin;
         }
 
@@ -223,7 +221,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             GeoPoint? gp = null;
             if (pin is PinWrapper pw)
             {
-                var coord = pw.Source?.CoordPoint;
+                var coord = pw.Pin?.Location;
                 if (coord != null) gp = coord as GeoPoint;
             }
 
@@ -246,7 +244,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
         /// </summary>
         public void JumpToPosition(double latitude, double longitude, double radiusInMiles)
         {
-            this.MapView.JumpToLocation(latitude, longitude);
+            this.MapView.JumpToPosition(latitude, longitude);
         }
 
         public static LuaMapView CreateMapView(ILuaEngine engine) => new LuaMapView(engine);
@@ -263,7 +261,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
         /// </summary>
         private void Dispatcher_OnShutdownStarted(object? sender, EventArgs e)
         {
-            LocationService.PositionChanged -= LocationService_OnLocationChanged;
+            LocationService.LocationChanged -= LocationService_OnLocationChanged;
         }
         
         /// <summary>

@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
         }
 
         #region PngAsBase64
-        public string PngAsBase64 => SignaturePad.PngAsBase64;
+        public string PngAsBase64 => SignaturePad.GetStrokesBase64();
         #endregion PngAsBase64
 
         #region CaptionText
@@ -42,8 +42,8 @@ namespace Velrinex.Client.Windows.Lua.Controls
         public string ClearText
         {
             // The clear-button label is the inner pad's PengText under a clearer name.
-            get => SignaturePad.PengText;
-            set => SignaturePad.PengText = value;
+            get => SignaturePad.ClearText;
+            set => SignaturePad.ClearText = value;
         }
         #endregion ClearText
 
@@ -51,7 +51,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
         /// <summary>
         /// Read-only and read live from the inner pad, so it always reflects the current signature.
         /// </summary>
-        public bool Filled => SignaturePad.IsFilled;
+        public bool Filled => SignaturePad.Used;
         #endregion Filled
     }
 }

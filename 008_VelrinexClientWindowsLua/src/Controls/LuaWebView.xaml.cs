@@ -1,6 +1,5 @@
 using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Common.Lua.UserInterface;
-using Velrinex.Client.Common.Lua.UserInterface.Events;
 using Velrinex.Client.Windows.Controls.Lua;
 using System;
 using System.Collections.Generic;
@@ -39,7 +38,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             {
                 // The session header is added first, so a custom header with the same name fails
                 // rather than replacing it.
-                cHeaders.Add(this.SessionGuidHeaderName, this.GetEngine().SessionKey.ToString());
+                cHeaders.Add(this.SessionGuidHeaderName, this.Engine.Connector.SessionGUID);
             }
 
             if (customHeaders != null)
@@ -83,7 +82,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                 }
             }
 
-            return WebView.Start(url, cHeaders);
+            return WebView.NavigateToUrl(url, cHeaders);
         }
 
         object IUserInterfaceElement.Tag { get { return base.Tag; } set { base.Tag = value; } }

@@ -7,14 +7,14 @@ namespace Velrinex.Client.Windows.Lua.Controls;
 /// Exposes a map pin to scripts. Pin and Tag can be reassigned, while label, description and
 /// position are read-only and have no setter here.
 /// </summary>
-public class PinWrapper : Common.Lua.UserInterface.IMapPin
+public class PinWrapper : Velrinex.Client.Common.Lua.UserInterface.IMapPin
 {
     #region implementation
 
     private ControlsV2.Map.MapPin _pin;
     private readonly string _description;
     private readonly string _label;
-    private readonly Common.Lua.Common.LuaPosition _position;
+    private readonly Velrinex.Client.Common.Lua.Common.LuaPosition _position;
     private object _tag;
 
     #endregion
@@ -27,7 +27,7 @@ public class PinWrapper : Common.Lua.UserInterface.IMapPin
         set => _pin = value;
     }
 
-    public Common.Lua.Common.LuaPosition Position => _position;
+    public Velrinex.Client.Common.Lua.Common.LuaPosition Position => _position;
 
     public string Label => _label;
 
