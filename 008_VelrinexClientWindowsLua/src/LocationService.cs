@@ -34,8 +34,8 @@ public class LocationService : ILuaLocationService
         this.Engine = (BasicLuaEngine)engine;
         this.InitializeWatcher();
         this.CurrentLocation = this.ReadWatcherLocation();
-        // The PositionChanged handler is removed before the engine's XML load.
-        engine.BeforeXmlIn += new EventHandler(this.DetachWatcher);
+        // The PositionChanged handler is removed when the engine's desktop closes.
+        engine.LuaDesktopClosed += new EventHandler(this.DetachWatcher);
     }
 
     public double DesiredAccuracy
@@ -150,7 +150,7 @@ public class LocationService : ILuaLocationService
             }
             catch (Exception ex)
             {
-                this.WriteError(ex, CommonLocalization.LuaHelperError);
+                this.LogError(ex);
             }
         });
         // Set only after the synchronous Dispatcher.Invoke has returned, so a thread woken in
@@ -221,7 +221,7 @@ public class LocationService : ILuaLocationService
             }
             catch (Exception ex)
             {
-                this.WriteError("Deserialize Json failed\r\n" + ex.Message, null, "DoGetAddresses");
+                this.LogError("Deserialize Json failed\r\n" + ex.Message, null, method: "DoGetAddresses");
                 // On any download or parse error the list is just [""], so callers indexing [0]
                 // get an empty string rather than an exception.
                 list.Add(string.Empty);

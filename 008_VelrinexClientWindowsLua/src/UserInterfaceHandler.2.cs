@@ -54,7 +54,7 @@ namespace Velrinex.Client.Windows.Lua
 		public virtual IImageView CreateImageView(ILuaEngine engine, string base64EncodedString)
 		{
 			var ret = new LuaImageView(engine);
-			ret.Base64 = base64EncodedString;
+			ret.ImageSource = base64EncodedString;
 			return ret;
 		}
 	
@@ -119,8 +119,8 @@ namespace Velrinex.Client.Windows.Lua
 			{
 				ret = new LuaNumberField(engine)
 				{
-					ThousandsSeparators = thousandSeparatorEnabled,
-					NumberType = numberType,
+					ThousandSeparatorEnabled = thousandSeparatorEnabled,
+					LuaNumberType = numberType,
 					DecimalPlaces = decimalPlaces,
 					MaxLength = maxLength,
 				};

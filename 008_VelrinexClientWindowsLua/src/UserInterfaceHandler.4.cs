@@ -219,10 +219,11 @@ namespace Velrinex.Client.Windows.Lua
             // returned.
             Application.Current.Dispatcher.Invoke(() =>
             {
-                result = new LuaRadioComboBox(engine, itemsSource)
+                result = new LuaRadioComboBox(engine)
                 {
+                    ItemsSource = itemsSource,
                     SelectedItem = selectedItem,
-                    NullValue = nullValue
+                    NullText = nullValue
                 };
             });
 

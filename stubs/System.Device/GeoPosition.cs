@@ -3,11 +3,15 @@ namespace System.Device.Location
 {
     public class GeoPosition<T>
     {
+        public GeoPosition()
+        {
+        }
+
         public GeoPosition(T location)
         {
             Location = location;
         }
 
-        public T Location { get; }
+        public T Location { get; set; }
     }
 }

@@ -1,6 +1,5 @@
 using Velrinex.Client.Common.Lua.Common;
 using Velrinex.Client.Common.Lua.UserInterface;
-using Velrinex.Client.Windows.Lua.Helpers;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -34,6 +33,15 @@ namespace Velrinex.Client.Windows.Lua.Controls
         /// Gets or sets the text for the button
         /// </summary>
         /// <value>the text for the button</value>
+        /// <summary>
+        /// The handler's CreateFileOpenDialog builds the control with the engine whose script asked
+        /// for it; the button comes from the XAML.
+        /// </summary>
+        public FileOpenDialog(Velrinex.Client.Common.Lua.ILuaEngine engine) : base(engine)
+        {
+            InitializeComponent();
+        }
+
         public string ButtonText
         {
             // The default text is "..." until a script sets another value.
@@ -100,7 +108,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             // ShowDialog returns a nullable bool, so only an explicit true counts; cancel or
             // closing the dialog gives false and no script runs.
             if (ofd.ShowDialog() == true && FInValueChanged != null)
-                this.FInValueChanged(this, new Velrinex.Client.Common.Lua.Common.FileUploadEventArgs() { FileName = ofd.FileName });
+                this.FInValueChanged(this, new Velrinex.Client.Common.Lua.Common.FileUploadEventArgs() { Path = ofd.FileName });
         }
 
         /// <summary>
@@ -119,7 +127,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                 // Each call adds another handler, so registering the same function twice runs it
                 // twice per selection. The script receives this control and the args holding the
                 // chosen file name.
-                this.FileNameSelected += new FileSelectionEventHandler((o, arguments) => this.Interpreter.InterpreteCode(luaFunctionName, new object[] { this, arguments }));
+                this.FileNameSelected += new FileSelectionEventHandler((o, arguments) => this.Engine.Call(luaFunctionName, new object[] { this, arguments }));
             }
         }
     }

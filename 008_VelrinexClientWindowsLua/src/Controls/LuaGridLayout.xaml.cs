@@ -27,6 +27,16 @@ namespace Velrinex.Client.Windows.Lua.Controls
             this.GridRoot.DataContext = this;
         }
 
+        /// <summary>
+        /// The handler's CreateGridLayout gives the number of rows the script asked for: one row
+        /// definition each, sized to its element, so Add can mark the last row.
+        /// </summary>
+        public LuaGridLayout(Velrinex.Client.Common.Lua.ILuaEngine engine, int rows) : this(engine)
+        {
+            for (int i = 0; i < rows; i++)
+                this.GridRoot.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+        }
+
         public void Add(Velrinex.Client.Common.Lua.UserInterface.IUserInterfaceElement uiElement)
         {
             var item = new ContentPresenter();

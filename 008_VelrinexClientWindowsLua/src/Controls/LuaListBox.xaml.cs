@@ -1,4 +1,3 @@
-using Velrinex.Client.Common.Localization.Extention.Lua;
 using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Common.Lua.Common;
 using Velrinex.Client.Common.Lua.UserInterface;
@@ -58,7 +57,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
       ItemsSource = new ObservableCollection<ListBoxItem>();
 
       InitializeComponent();
-      GridRoot.SetLocalizationBinding(this);
+      GridRoot.DataContext = this;
     }
 
     public void AddItem(string guid, string text)
@@ -67,7 +66,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
 
       var li = new ListBoxItem();
       li.Guid = guid;
-      li.Text = text;
+      li.Title = text;
 
       list.Add(li);
     }
@@ -134,7 +133,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
     public override void AddEvent(string eventName, string luaFunctionName)
     {
       if (eventName.ToLower() == "selected")
-        Selected += (sender, args) => RuntimeEngine.DynamicInvoke(luaFunctionName, this, args.SelectedItem?.Guid);
+        Selected += (sender, args) => Engine.Call(luaFunctionName, this, args.SelectedItem?.Guid);
     }
 
     public override void Focus()
@@ -146,13 +145,13 @@ namespace Velrinex.Client.Windows.Lua.Controls
 
     protected override void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
     {
-      if (propertyName == nameof(Limit))
+      if (propertyName == nameof(BackgroundColor))
       {
-        if (ListBox != null) ListBox.Background = new SolidColorBrush(BackgroundColor);
+        if (ListBox != null) ListBox.Background = LuaColor.ToColor(BackgroundColor);
       }
-      else if (propertyName == nameof(Tag))
+      else if (propertyName == nameof(ForegroundColor))
       {
-        if (ListBox != null) ListBox.Foreground = new SolidColorBrush(ForegroundColor);
+        if (ListBox != null) ListBox.Foreground = LuaColor.ToColor(ForegroundColor);
       }
 
       base.OnPropertyChanged(propertyName);

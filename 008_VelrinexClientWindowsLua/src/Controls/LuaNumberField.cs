@@ -3,6 +3,7 @@ using Velrinex.Client.Common.Lua.Common;
 using Velrinex.Client.Common.Lua.UserInterface;
 using Velrinex.Client.Windows.ControlsV2.TextBox;
 using Velrinex.Client.Windows.ControlsV2.TextBox.Enumerables;
+using Velrinex.Client.Windows.Lua.Controls.Extensions;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -37,7 +38,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             Width = 14;
 
             // Opaque light grey, with all three channels at 240.
-            Background = new SolidColorBrush(Color.FromArgb(255, 240, 240, 240));
+            Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 240, 240, 240));
 
             InitializeComponent();
 
@@ -67,7 +68,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
             // There is no separate storage here: this maps to and from the NumberType dependency
             // property, so both views always agree.
             get { return NumberType.ToLuaNumberType(); }
-            set { NumberType = value.FromLuaNumberType(); }
+            set { NumberType = value.ToNumberType(); }
         }
 
         /// <summary>
@@ -102,7 +103,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                     return;
 
                 object val;
-                if (LuaNumberType == LuaNumberType.Float)
+                if (LuaNumberType == LuaNumberType.FixedPoint)
                     val = Convert.ToDouble(value);
                 else
                     val = value;
@@ -248,7 +249,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
         {
             // This restores the same grey background that the constructor sets, every time the
             // editor gains focus.
-            this.Background = new SolidColorBrush(Color.FromArgb((byte)byte.MaxValue, (byte)240, (byte)240, (byte)240));
+            this.Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb((byte)byte.MaxValue, (byte)240, (byte)240, (byte)240));
             this.OnTextFieldGotFocus(e);
         }
 
@@ -258,6 +259,22 @@ namespace Velrinex.Client.Windows.Lua.Controls
         public override void Focus() => Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action(FocusEditor));
 
         private void FocusEditor() => tbEditor.Focus();
+
+        private LuaColor _borderColor;
+
+        /// <summary>
+        /// The colour of the editor's border, as scripts set it; OnPropertyChanged hands it to the
+        /// editor.
+        /// </summary>
+        public LuaColor BorderColor
+        {
+            get => _borderColor;
+            set
+            {
+                _borderColor = value;
+                OnPropertyChanged();
+            }
+        }
 
         /// <summary>
         /// When property changed
@@ -270,12 +287,12 @@ namespace Velrinex.Client.Windows.Lua.Controls
             if (string.Equals(propertyName, nameof(ForegroundColor)))
             {
                 if (tbEditor != null)
-                    tbEditor.Foreground = new SolidColorBrush(ForegroundColor);
+                    tbEditor.Foreground = LuaColor.ToColor(ForegroundColor);
             }
             else if (string.Equals(propertyName, nameof(BorderColor)))
             {
                 if (tbEditor != null)
-                    tbEditor.BorderBrush = new SolidColorBrush(BorderColor);
+                    tbEditor.BorderBrush = LuaColor.ToColor(BorderColor);
             }
 
             base.OnPropertyChanged(propertyName);

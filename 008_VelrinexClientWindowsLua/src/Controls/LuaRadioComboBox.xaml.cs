@@ -10,9 +10,7 @@ using System.Windows.Media;
 using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Common.Lua.Common;
 using Velrinex.Client.Common.Lua.UserInterface;
-using Velrinex.Client.Lua;
 using Velrinex.Client.Windows.Controls.Lua;
-using Velrinex.Client.Windows.Lua.Properties;
 using NLua;
 
 namespace Velrinex.Client.Windows.Lua.Controls
@@ -54,7 +52,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
 
             ItemsSource = new List<object>();
 
-            Background = new SolidColorBrush(Color.FromArgb(0xff, 0xf0, 0xf0, 0xf0));
+            Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb(0xff, 0xf0, 0xf0, 0xf0));
         }
 
         public event SelectedItemChangedEventHandler SelectedItemChanged;

@@ -56,7 +56,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
         {
             // Same gray as the one LostFocus restores, so the unfocused look matches the starting
             // look.
-            Background = new SolidColorBrush(Color.FromArgb(255, 240, 240, 240));
+            Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 240, 240, 240));
             InitializeComponent();
             FontSize = 14;
             GridRoot.DataContext = this;
@@ -94,12 +94,12 @@ namespace Velrinex.Client.Windows.Lua.Controls
 
         private void TimePicker_GotFocus(object sender, RoutedEventArgs e)
         {
-            Background = new SolidColorBrush(Color.FromArgb(255, 204, 255, 204));
+            Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 204, 255, 204));
         }
 
         private void TimePicker_LostFocus(object sender, RoutedEventArgs e)
         {
-            Background = new SolidColorBrush(Color.FromArgb(255, 240, 240, 240));
+            Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 240, 240, 240));
         }
 
         public override void AddEvent(string eventName, string luaFunctionName)

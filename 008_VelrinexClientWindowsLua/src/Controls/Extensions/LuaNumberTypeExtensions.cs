@@ -13,10 +13,10 @@ namespace Velrinex.Client.Windows.Lua.Controls.Extensions
         {
             switch (numberType)
             {
-                case NumberType.DoubleValue:
-                    return LuaNumberType.DoubleDigit;
-                case NumberType.IntegerValue:
-                    return LuaNumberType.IntegerDigit;
+                case NumberType.FixedPoint:
+                    return LuaNumberType.FixedPoint;
+                case NumberType.Integer:
+                    return LuaNumberType.Decimal;
                 // Unmatched values yield the enum's zero value, whichever member that is, instead
                 // of throwing.
                 default:
@@ -28,10 +28,10 @@ namespace Velrinex.Client.Windows.Lua.Controls.Extensions
         {
             switch (luaNumberType)
             {
-                case LuaNumberType.DoubleDigit:
-                    return NumberType.DoubleValue;
-                case LuaNumberType.IntegerDigit:
-                    return NumberType.IntegerValue;
+                case LuaNumberType.FixedPoint:
+                    return NumberType.FixedPoint;
+                case LuaNumberType.Decimal:
+                    return NumberType.Integer;
                 // Same fallback as above: unknown script kinds become the zero value of
                 // NumberType.
                 default:
