@@ -47,7 +47,7 @@ public partial class LuaSpinningWheelButton : ISpinningWheelButton
         {
             Height = 40;
         }
-        Background = Colour(211, 211, 211);
+        Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(211, 211, 211));
         FontSize = 14;
         // The view-model gets a clone of the background brush rather than the same instance.
         SpinningWheelButtonViewModel.Background = Background.Clone();
@@ -55,11 +55,11 @@ public partial class LuaSpinningWheelButton : ISpinningWheelButton
 
     public void SetTask(string luaFunctionName)
     {
-        var engine = LuaEngine;
+        var engine = Engine;
         // The task runs off the UI thread so the blocking wait below never freezes the window.
         SpinningTask = (_ => Task.Run<object>(() =>
         {
-            var results = engine.Run(luaFunctionName, SpinningWheelButton);
+            var results = engine.Call(luaFunctionName, SpinningWheelButton);
             // A script that returns nothing, or whose first value is not a LuaTask, yields a null
             // result without waiting.
             if (results == null || results.Length == 0)
@@ -71,8 +71,8 @@ public partial class LuaSpinningWheelButton : ISpinningWheelButton
             {
                 return null;
             }
-            result.IsCompleted += Result_IsCompleted;
-            // Blocks this pool thread until the script's task raises IsCompleted; the handler was
+            result.TaskCompleted += Result_IsCompleted;
+            // Blocks this pool thread until the script's task raises TaskCompleted; the handler was
             // attached just before, so a completion after subscribing still releases it.
             _manualResetEvent.WaitOne();
             // Reset immediately so the next run of the task waits again instead of passing
@@ -80,8 +80,8 @@ public partial class LuaSpinningWheelButton : ISpinningWheelButton
             _manualResetEvent.Reset();
             // Unsubscribe so a finished script task no longer signals the shared event during a
             // later run.
-            result.IsCompleted -= Result_IsCompleted;
-            return result.TaskState;
+            result.TaskCompleted -= Result_IsCompleted;
+            return result.Result;
         }));
     }
 
@@ -149,7 +149,7 @@ public partial class LuaSpinningWheelButton : ISpinningWheelButton
         // ignored.
         if (eventName.ToLower() == "completed")
         {
-            Completed += (sender, args) => LuaEngine.Run(luaFunctionName, sender, new SpinningWheelButtonResultEventArgs
+            Completed += (sender, args) => Engine.Call(luaFunctionName, sender, new SpinningWheelButtonResultEventArgs
             {
                 Result = SpinningWheelButtonViewModel.Result
             });
