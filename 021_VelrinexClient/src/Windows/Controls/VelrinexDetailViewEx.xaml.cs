@@ -474,6 +474,24 @@ namespace Velrinex.Client.Windows.Controls
         public string RowTag => ActiveGUID;
 
         /// <summary>
+        /// Sets the row the view shows by its key (RowTag, the active record's GUID).
+        /// </summary>
+        public void SetRowTag(string rowTag)
+        {
+            ActiveGUID = rowTag;
+        }
+
+        /// <summary>
+        /// The desktop shows the view again (OpenNewWindow): with refresh, its record is read again
+        /// (RefreshAsync); keepRow says the view keeps the row it shows (its RowTag was set again).
+        /// </summary>
+        public async Task LoadDetail(bool refresh, bool keepRow)
+        {
+            if (refresh)
+                await RefreshAsync();
+        }
+
+        /// <summary>
         /// Marks the view as shown inside another control rather than on its own desktop tab.
         /// </summary>
         public void SetEmbedded(bool embedded)
@@ -496,6 +514,12 @@ namespace Velrinex.Client.Windows.Controls
         /// its record table (RefreshAsync reads the record again).
         /// </summary>
         public bool CanRefresh => ConnectorDataTable != null;
+
+        /// <summary>
+        /// Whether the view is kept as a cached tab of the desktop; the desktop releases the cached
+        /// slot when such a view's tab closes (CloseSelectedTab). Off unless set.
+        /// </summary>
+        public bool IsCached { get; set; }
 
         /// <summary>
         /// The view takes the parent record it was opened from (ParentGUID, ParentGUIDFieldName).
