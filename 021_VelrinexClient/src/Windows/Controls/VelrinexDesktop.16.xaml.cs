@@ -186,13 +186,8 @@ namespace Velrinex.Client.Windows.Controls
 			// detail view it holds, so the new view is added after it rather than after any deeper
 			// level.
 			if (sender is VelrinexDetailViewEx tab &&
-				breadcrumb.TagList.OfType<BreadCrumbItem>().Any(t => t.CmdParameter is VelrinexDetailViewEx))
-			{
-				var t = breadcrumb.TagList.OfType<BreadCrumbItem>().Where(x => x.CmdParameter is VelrinexDetailViewEx)
-					.Select(x => x.CmdParameter)
-					.FirstOrDefault();
-				if (t is VelrinexDetailViewEx desktop) breadcrumb.SetBreadCrumbToObject(desktop);
-			}
+				ExtraElements.OfType<VelrinexDetailViewEx>().FirstOrDefault() is VelrinexDetailViewEx desktop)
+				breadcrumb.SetBreadCrumbToObject(desktop);
 
 			var detailView = CreateDetailView(@object);
 

@@ -48,6 +48,16 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
+        /// Rewinds the desktop's history to the element: the views and tags after it are dropped and
+        /// the element is the current position again (a view the desktop does not hold changes
+        /// nothing).
+        /// </summary>
+        public static void SetBreadCrumbToObject(this BreadCrumbControl breadCrumb, UIElement element)
+        {
+            FindDesktop(breadCrumb)?.RewindHistoryTo(element);
+        }
+
+        /// <summary>
         /// The tab item that hosts the element; null when the element sits in no tab.
         /// </summary>
         public static TabItem GetTabItemFromChildElement(this BreadCrumbControl breadCrumb, UIElement element)
@@ -113,6 +123,41 @@ namespace Velrinex.Client.Windows.Controls
             await ShowElementAsync(element, true, cacheActiveElement);
 
             BreadCrumb.TagList.Add(new TagViewModel { Identifier = _backAndForwardIndex, Caption = header });
+        }
+
+        /// <summary>
+        /// Drops the views after the element from the history and their tags from the bread crumb
+        /// (the tags stand at the same positions as the views), and makes the element's position
+        /// the current one.
+        /// </summary>
+        internal void RewindHistoryTo(UIElement element)
+        {
+            int index = ExtraElements.IndexOf(element);
+            if (index < 0)
+                return;
+
+            TrimElements(index + 1);
+            while (BreadCrumb.TagList.Count > index + 1)
+                BreadCrumb.TagList.RemoveAt(BreadCrumb.TagList.Count - 1);
+            _backAndForwardIndex = index;
+        }
+
+        /// <summary>
+        /// After an object was attached in the view shown, the desktop goes back one level: the
+        /// history is rewound to the view before it, which is shown again and reads its record
+        /// again. With no level before it nothing changes.
+        /// </summary>
+        private async Task BreadCrumbGoBackOneLevelAfterAttachingObjectProtected(BreadCrumbControl breadCrumb)
+        {
+            int index = ExtraElements.IndexOf(MainContent) - 1;
+            if (index < 0)
+                return;
+
+            UIElement previous = ExtraElements[index];
+            breadCrumb.SetBreadCrumbToObject(previous);
+            await ShowElementAsync(previous, false, false);
+            if (previous is VelrinexDetailViewEx detailView)
+                await detailView.RefreshAsync();
         }
 
         /// <summary>

@@ -182,6 +182,16 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
+        /// The list's data source changed (it loaded again): when it is the list shown, the
+        /// desktop's buttons follow it (PrepareView).
+        /// </summary>
+        private void HandleDesktopLoaded(object sender, EventArgs e)
+        {
+            if (Equals(sender, ActiveGrid))
+                PrepareView();
+        }
+
+        /// <summary>
         /// Sets up the search for the first list loaded while the search box is empty: the box shows
         /// the list's quick-search text.
         /// </summary>

@@ -42,6 +42,7 @@ namespace Velrinex.Client.Windows.Controls
         private DispatcherTimer refreshTimer;
         private DesktopMenu activeMenu;
         private VelrinexGrid DataGrid;
+        private Grid backgroundGrid5;
         private bool focusRequested;
         private ToolButtonsViewModel toolButtons;
         private HierarchicalObjectManager hierarchyManager;

@@ -577,12 +577,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             GetAttachmentObjects().Add(new AttachmentObject { DatabaseObjectName = databaseObjectName, RecordGUID = recordGuid });
-
-        /// <summary>
-        /// The desktop's refresh button is offered for a detail view that shows a record, i.e. has
-        /// its record table (RefreshAsync reads the record again).
-        /// </summary>
-        public bool CanRefresh => ConnectorDataTable != null;
+        }
 
         /// <summary>
         /// Whether the view is kept as a cached tab of the desktop; the desktop releases the cached
@@ -591,22 +586,13 @@ namespace Velrinex.Client.Windows.Controls
         public bool IsCached { get; set; }
 
         /// <summary>
-        /// The view takes the parent record it was opened from (ParentGUID, ParentGUIDFieldName).
+        /// Lays the view out as its stored window layout says (WindowLayout, read by RestoreLayout);
+        /// without one the view keeps the layout it has.
         /// </summary>
-        public void ShowParentRecords(string parentGuid, string parentGuidFieldName)
+        public void LoadDockingLayout()
         {
-            ParentGUID = parentGuid;
-            ParentGUIDFieldName = parentGuidFieldName;
-        }
-
-        /// <summary>
-        /// A design chosen for the view is laid out (CreateLayoutFromJSONSetting with its value); with
-        /// none, the view keeps the design it loaded.
-        /// </summary>
-        public async void SetDesign(Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel design)
-        {
-            if (design != null && !string.IsNullOrEmpty(design.Value))
-                await CreateLayoutFromJSONSetting(design.Value);
+            if (!string.IsNullOrEmpty(WindowLayout))
+                RestoreLayout(WindowLayout);
         }
     }
 
