@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls
 				// Handlers are told before the window closes, so they still see the desktop open.
 				// False is passed as the second event argument.
 				closeDesktopHandler?.Invoke(this, new CloseDesktopEventArgs(this, false));
-				WindowActions.Close();
+				Window.GetWindow(this)?.Close();
 			}
 			else
 			{
@@ -48,11 +48,9 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			try
 			{
-				var desktop = this;
-
-				if (desktop is LuaContainer.LuaContainer)
+				if (Content is LuaContainer.LuaContainer container)
 				{
-					if (!((desktop as LuaContainer.LuaContainer).LuaViewController.Script is ScriptLuaView))
+					if (!(container.Content is Velrinex.Client.Common.Lua.UserInterface.IForm))
 					{
 						await funcDoWhenUnlocked();
 						return;

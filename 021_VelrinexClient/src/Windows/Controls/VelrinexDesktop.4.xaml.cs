@@ -30,15 +30,13 @@ namespace Velrinex.Client.Windows.Controls {
         /// </summary>
         public async Task<IParent> CreateLuaDesktop(string header = null)
         {
-            Velrinex.Client.Windows.Pages.DesktopPage page = await UIHelper.UIHelper.DesktopPage();
-            page.LuaFactory = this.LuaFactory;
-            page.CodeGeneratorTypes = CodeGeneratorTypes;
-            page.Connector = Connector;
+            VelrinexDesktop desktop = new VelrinexDesktop(_mainWindow, null, Connector, false);
+            desktop.LuaFactory = this.LuaFactory;
             if (header != null)
             {
                 BreadCrumb.SetHeader(header);
             }
-            return page;
+            return desktop;
         }
 
 

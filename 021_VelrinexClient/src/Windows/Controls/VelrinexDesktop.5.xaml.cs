@@ -63,10 +63,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
 
     private async void ButtonBackward_Click(object sender, RoutedEventArgs e)
     {
-        if (this.FindVisualParent<NodeEditorControl>() is not null and var nodeEditorControl)
-        {
-            await nodeEditorControl.OnButtonBackward();
-        }
+        await BreadCrumbGoBackOneLevelAfterAttachingObject();
     }
 
     /// <summary>
@@ -207,7 +204,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
 
             // Only commands whose Text starts with "!" are collapsed while a grid or detail view
             // is shown; commands without that prefix keep their visibility.
-            foreach (VelrinexCommand command in commands.Where(c => c.Text.StartsWith("!")))
+            foreach (VelrinexCommand command in commands.Where(c => c.Content is string text && text.StartsWith("!")))
             {
                 command.Visibility = Visibility.Collapsed;
             }
@@ -221,7 +218,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
 
         // The check here needs "!!", so a command starting with a single "!" that was collapsed
         // above stays collapsed after the grid or detail view is replaced by other content.
-        foreach (VelrinexCommand largebutton in largeButtons.Where(c => c.Text.StartsWith("!!")))
+        foreach (VelrinexCommand largebutton in largeButtons.Where(c => c.Content is string text && text.StartsWith("!!")))
         {
             largebutton.Visibility = Visibility.Visible;
         }
