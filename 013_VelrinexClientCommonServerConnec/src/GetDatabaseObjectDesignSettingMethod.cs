@@ -85,6 +85,8 @@ namespace Velrinex.Client.Common.ServerConnector
 		public override IObjectDesignSetting ProcessResult(string returnValue)
 		{
 			ServerConnector.ObjectDesignSetting setting = new ServerConnector.ObjectDesignSetting();
+			// The setting belongs to the object it was asked for.
+			setting.datenbankObjectIdentifier = this.DatabaseObjectName;
 			// An empty reply yields a default setting with no fields filled.
 			if (returnValue.Length > 0)
 			{

@@ -57,6 +57,11 @@ namespace Velrinex.Client.Common.ServerConnector
       /// The parameters stored with a print design (the print manager keeps them with its cached setting).
       /// </summary>
       public object Parameters { get; set; }
+
+      public string reportIdentifier { get; set; }
+      public string datenbankObjectIdentifier { get; set; }
+      public string reportName { get; set; }
+      public ObjectDesignSettingData data { get; set; }
     }
 
     public class AfterDatabaseObjectChangedEventArgs : EventArgs, IAfterDatabaseObjectChangedEventArgs

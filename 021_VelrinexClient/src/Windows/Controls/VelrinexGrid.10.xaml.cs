@@ -27,17 +27,6 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// personenbezogene einstellungen laden
-        /// </summary>
-        public async Task LoadSettingsAsync()
-        {
-            // The settings are fetched only when user settings are switched on. LoadSettings above
-            // fetches them regardless of this switch.
-            if (Types.BasicSettings.LoadUserSettings)
-                await this.LoadObjectSettingsAsync(this.connector, this.objectName);
-        }
-
-        /// <summary>
         /// zu diesem datenbankobject die personnebezogenen daten laden
         /// </summary>
         /// <param name="connector"></param>

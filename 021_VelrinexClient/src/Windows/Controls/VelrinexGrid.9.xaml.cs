@@ -619,5 +619,16 @@ namespace Velrinex.Client.Windows.Controls
                 return this.SettingsProfile;
             return this.DefaultSettingsProfile;
         }
+
+        /// <summary>
+        /// personenbezogene einstellungen laden
+        /// </summary>
+        public async Task LoadSettingsAsync()
+        {
+            // The settings are fetched only when user settings are switched on. LoadSettings above
+            // fetches them regardless of this switch.
+            if (Types.BasicSettings.LoadUserSettings)
+                await this.LoadObjectSettingsAsync(this.connector, this.objectName);
+        }
     }
 }

@@ -896,6 +896,38 @@ namespace Velrinex.Client.Windows.Controls
         /// its allowed comparisons in LastQuickFilter).
         /// </summary>
         public bool KeepQuickFilter { get; set; }
+
+        /// <summary>
+        /// The database object the list shows; a DatabaseTree gives its filter condition to the
+        /// settings load (LoadObjectSettingsAsync). Null for a plain table.
+        /// </summary>
+        private object databaseObject;
+
+        /// <summary>The list's design setting as the settings load read it last (LoadObjectSettingsAsync).</summary>
+        private IObjectDesignSetting _reportContainerTemplate;
+
+        /// <summary>Whether the list's design setting names a report template (GetReportTemplates).</summary>
+        public bool HasReportTemplate { get; private set; }
+
+        /// <summary>
+        /// Looks whether a report template is there for the list: the design setting read last
+        /// names it by its report identifier.
+        /// </summary>
+        private Task GetReportTemplates()
+        {
+            HasReportTemplate = !string.IsNullOrEmpty(_reportContainerTemplate?.reportIdentifier);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Prepares the grid's columns after the settings load: when the field names are set, or
+        /// the restored layout brought no columns, the columns are generated from the table the
+        /// list loads next; otherwise the restored columns stay.
+        /// </summary>
+        private void CreateColumns(bool bSetFieldNames)
+        {
+            gridDataControl1.AutoPopulateColumns = bSetFieldNames || gridDataControl1.Columns.Count == 0;
+        }
         #endregion
 
         /// <summary>
