@@ -29,18 +29,18 @@ namespace Velrinex.Client.Windows.Controls
         {
             bool containsCheckBox = false;
 
-            if (this.newViewItems == null)
+            if (this.columnDefinitions == null)
             {
                 _ = this.WriteSystemEventAsync(string.Empty);
             }
 
             // The configured set is tried only when the view has items; with a null view a system
             // event is written and the default set is built.
-            if (this.newViewItems?.ItemsCount > 0)
+            if (this.columnDefinitions?.Count > 0)
             {
                 try
                 {
-                    fieldNames = cConnectorUtils.GetFieldNames(connector, objectName, this.GetNoOfDetails(), ref this.columnDefinitions);
+                    fieldNames = this.GetActualFieldNames();
 
                     // A non-null result means the configured column set is used; false sends the
                     // code to the default set below.
@@ -50,7 +50,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // On failure the exception is logged and the default set is built instead of
                     // leaving the grid without columns.
-                    this.SendException(exception, cVelrinexUserHelper.LogToDB);
+                    this.LogError(exception, LogCategory);
                     containsCheckBox = false;
                     _ = this.WriteSystemEventAsync(string.Empty);
                 }
@@ -85,7 +85,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             // Time records return here, so they never get the image or check column added below.
-            if (cStringHelper.Compare(objectName, CoreExtensionObjectNames.eTime))
+            if (string.Equals(objectName, CoreExtensionObjectNames.eTime))
             {
                 return new Tuple<bool, cFieldNames>(containsCheckBox, fieldNames);
             }

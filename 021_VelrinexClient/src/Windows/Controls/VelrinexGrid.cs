@@ -1,4 +1,4 @@
-using DevExpress.Xpf.Core;
+﻿using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
@@ -927,6 +927,16 @@ namespace Velrinex.Client.Windows.Controls
         private void CreateColumns(bool bSetFieldNames)
         {
             gridDataControl1.AutoPopulateColumns = bSetFieldNames || gridDataControl1.Columns.Count == 0;
+        }
+
+        /// <summary>
+        /// Writes a system event of the list to the log (GetFieldNamesAsync writes one when the list
+        /// has no column set of its own).
+        /// </summary>
+        private Task WriteSystemEventAsync(string text)
+        {
+            this.LogInfo(text, null, LogCategory);
+            return Task.CompletedTask;
         }
         #endregion
 
