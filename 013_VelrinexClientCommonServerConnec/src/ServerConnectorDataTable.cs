@@ -72,6 +72,12 @@ namespace Velrinex.Client.Common.ServerConnector
         public int Mode { get; set; }
 
         public string FilterText { get; set; }
+
+        /// <summary>
+        /// Free data that the user of the table keeps with it (a list's item description is
+        /// filtered by it).
+        /// </summary>
+        public object Tag { get; set; }
         public string FromFieldName { get; set; }
         public bool GetBlobFieldValue { get; set; }
         public object LastChange { get; private set; }

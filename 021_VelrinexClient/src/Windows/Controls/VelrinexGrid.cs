@@ -487,6 +487,7 @@ namespace Velrinex.Client.Windows.Controls
         internal MyTableView myTableView;
         internal Grid GrdGridInfo;
         internal TextBlock TextBlockGridInfo;
+        internal ContentControl ItemDescription;
         #endregion
         /// <summary>
         /// Shared by all grids: whether a refresh asks for the multithreaded load (see Refresh).
@@ -937,6 +938,16 @@ namespace Velrinex.Client.Windows.Controls
         {
             this.LogInfo(text, null, LogCategory);
             return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Makes a stored layout string ready to be restored (RestoreLayoutAsync): a layout saved
+        /// through GetLayoutXml may start with the byte order mark of its UTF-8 stream, which is
+        /// dropped along with surrounding white space; null gives an empty layout.
+        /// </summary>
+        private static string NormalizeLayout(string layoutString)
+        {
+            return (layoutString ?? string.Empty).TrimStart('\uFEFF').Trim();
         }
         #endregion
 
