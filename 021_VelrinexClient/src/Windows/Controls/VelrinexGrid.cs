@@ -1,4 +1,4 @@
-using DevExpress.Xpf.Core;
+﻿using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
@@ -487,6 +487,7 @@ namespace Velrinex.Client.Windows.Controls
         internal MyTableView myTableView;
         internal Grid GrdGridInfo;
         internal TextBlock TextBlockGridInfo;
+        internal ContentControl ItemDescription;
         #endregion
         /// <summary>
         /// Shared by all grids: whether a refresh asks for the multithreaded load (see Refresh).
@@ -896,6 +897,58 @@ namespace Velrinex.Client.Windows.Controls
         /// its allowed comparisons in LastQuickFilter).
         /// </summary>
         public bool KeepQuickFilter { get; set; }
+
+        /// <summary>
+        /// The database object the list shows; a DatabaseTree gives its filter condition to the
+        /// settings load (LoadObjectSettingsAsync). Null for a plain table.
+        /// </summary>
+        private object databaseObject;
+
+        /// <summary>The list's design setting as the settings load read it last (LoadObjectSettingsAsync).</summary>
+        private IObjectDesignSetting _reportContainerTemplate;
+
+        /// <summary>Whether the list's design setting names a report template (GetReportTemplates).</summary>
+        public bool HasReportTemplate { get; private set; }
+
+        /// <summary>
+        /// Looks whether a report template is there for the list: the design setting read last
+        /// names it by its report identifier.
+        /// </summary>
+        private Task GetReportTemplates()
+        {
+            HasReportTemplate = !string.IsNullOrEmpty(_reportContainerTemplate?.reportIdentifier);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Prepares the grid's columns after the settings load: when the field names are set, or
+        /// the restored layout brought no columns, the columns are generated from the table the
+        /// list loads next; otherwise the restored columns stay.
+        /// </summary>
+        private void CreateColumns(bool bSetFieldNames)
+        {
+            gridDataControl1.AutoPopulateColumns = bSetFieldNames || gridDataControl1.Columns.Count == 0;
+        }
+
+        /// <summary>
+        /// Writes a system event of the list to the log (GetFieldNamesAsync writes one when the list
+        /// has no column set of its own).
+        /// </summary>
+        private Task WriteSystemEventAsync(string text)
+        {
+            this.LogInfo(text, null, LogCategory);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Makes a stored layout string ready to be restored (RestoreLayoutAsync): a layout saved
+        /// through GetLayoutXml may start with the byte order mark of its UTF-8 stream, which is
+        /// dropped along with surrounding white space; null gives an empty layout.
+        /// </summary>
+        private static string NormalizeLayout(string layoutString)
+        {
+            return (layoutString ?? string.Empty).TrimStart('\uFEFF').Trim();
+        }
         #endregion
 
         /// <summary>
