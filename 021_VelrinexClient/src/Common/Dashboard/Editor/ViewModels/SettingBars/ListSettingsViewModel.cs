@@ -50,7 +50,7 @@ public class ListSettingsViewModel : ModelBase
 					// The new field's second argument is the current count, so it becomes the next
 					// position in the list. For example, with 3 fields already selected, the new
 					// field gets 3.
-					this.SelectedTileFields.Add(new TileFieldViewModel { Value = new TileFieldModel((cField)cCommand, this.SelectedTileFields.Count), Connector = this.Connector, DatabaseObject = this.SelectedDatabaseObject });
+					this.SelectedTileFields.Add(new TileFieldViewModel { TileFieldModel = new TileFieldModel((cField)cCommand, this.SelectedTileFields.Count), Connector = this.Connector, BaseDatabaseObjectModel = this.SelectedDatabaseObject });
 				}
 			}, () => true);
 		}
@@ -86,7 +86,7 @@ public class ListSettingsViewModel : ModelBase
 		{
 			// A throwaway list view model is created here only to run the script, and its result
 			// is used only for its columns.
-			if (await this.TileModel.CreateTileViewModel(this.ParentObject, null, true) is ListViewModel tileViewModelBase)
+			if (await TileViewModelFactory.GetTileViewModel(this.TileModel, this.ParentObject, null, true) is ListViewModel tileViewModelBase)
 			{
 				var result = await tileViewModelBase.RunLuaScript<IListData>(this.Connector, this.LuaText!);
 
@@ -146,17 +146,17 @@ public class ListSettingsViewModel : ModelBase
 
 			try
 			{
-				IEnumerable<DashboardVariableModel> variables = await DashboardVariableHelper.GetVariables(this.Connector, "");
+				IEnumerable<DashboardVariableModel> variables = await DashboardVariableModel.GetAllVariables(this.Connector, "");
 				// The column key becomes FieldName, and the server's column name becomes the
 				// default caption.
-				var fields = (await SqlHelper.GetSqlQueryInformations(this.Connector, this.SqlText!, variables, null, null)).Columns.Select(v => new FieldModel { Header = v.Value.Name, Name = v.Key }).ToList();
+				var fields = (await SqlQueryInformations.LoadInformations(this.Connector, this.SqlText!, variables, null, null)).Fields.Select(v => new FieldModel { Header = v.Value.Name, Name = v.Key }).ToList();
 
 				// This keeps earlier user settings per field name in the same way as the Lua path.
 				if (this.SqlFields != null)
 				{
 					foreach (var field in fields)
 					{
-						var sqlField = this.SqlFields.FirstOrDefault(sqlf => string.Equals(sqlf.Name, field.FieldName));
+						var sqlField = this.SqlFields.FirstOrDefault(sqlf => string.Equals(sqlf.Name, field.Name));
 
 						if (sqlField != null)
 						{
@@ -175,7 +175,7 @@ public class ListSettingsViewModel : ModelBase
 			{
 				this.LogException("Could not load Informations with method", ex, nameof(this.LoadSqlInformations));
 				this.SqlIcon = false;
-				MessageBox.ShowNEW(ex.Message, DevExpress.Xpf.Core.DialogButtons.Ok);
+				VelrinexMessageBox.Show(ex.Message, DevExpress.Xpf.Core.DialogButtons.Ok, null, System.Windows.MessageBoxImage.None);
 			}
 		}
 		catch (Exception ex)
@@ -318,14 +318,14 @@ public class ListSettingsViewModel : ModelBase
 
 			this.TileFieldFilter!.SelectedDatabaseObject = value;
 			// Changing the database object empties the visible columns. Through CollectionChanged
-			// this also sets TileModel.VisibleColumns to an empty list.
+			// this also sets TileModel.SelectedDatabaseFields to an empty list.
 			this.SelectedTileFields.Clear();
 		}
 	}
 
 	public IServerConnector? Connector
 	{
-		get { return this.ParentObject.GetServerConnector(); }
+		get { return this.ParentObject.Connector; }
 	}
 
 	public object SelectedField
@@ -342,15 +342,15 @@ public class ListSettingsViewModel : ModelBase
 	{
 		get
 		{
-			// The collection is created lazily from TileModel.VisibleColumns. The handler is
+			// The collection is created lazily from TileModel.SelectedDatabaseFields. The handler is
 			// attached only after the initial AddRange, so filling the collection does not write
 			// back to the model.
 			if (selectedTileFields is null)
 			{
 				selectedTileFields = new ObservableCollection<TileFieldViewModel>();
-				if (this.TileModel.VisibleColumns is not null)
+				if (this.TileModel.SelectedDatabaseFields is not null)
 				{
-					selectedTileFields.AddRange(this.TileModel.VisibleColumns.ToList().Select(this.GetConvertedField));
+					selectedTileFields.AddRange(this.TileModel.SelectedDatabaseFields.ToList().Select(this.GetConvertedField));
 				}
 				selectedTileFields.CollectionChanged += this.SelectedTileFields_CollectionChanged;
 			}
@@ -407,7 +407,7 @@ public class ListSettingsViewModel : ModelBase
 		this.SelectedDatabaseObject = null;
 		this.SqlText = null;
 		this.LuaText = null;
-		this.TileFieldFilter!.Filter.Conditions = null;
+		this.TileFieldFilter!.Filter.Comparisons = null;
 	}
 
 	private TileFieldViewModel GetConvertedField(TileFieldModel a)
@@ -417,9 +417,9 @@ public class ListSettingsViewModel : ModelBase
 
 	private void SelectedTileFields_CollectionChanged(object? s, NotifyCollectionChangedEventArgs a)
 	{
-		// Every add or remove rewrites VisibleColumns in collection order, so the model always
+		// Every add or remove rewrites SelectedDatabaseFields in collection order, so the model always
 		// mirrors the list the user sees.
-		this.TileModel.VisibleColumns = this.SelectedTileFields.Select(s => s.Value).ToList();
+		this.TileModel.SelectedDatabaseFields = this.SelectedTileFields.Select(s => s.TileFieldModel).ToList();
 	}
 
 	#endregion MethodRegion
