@@ -420,11 +420,11 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     // The inner handler reports query problems to the user in a message box; the
                     // outer one only catches failures raised while doing that, since this async
                     // void method has no caller to propagate to.
-                    var variables = await LuaHelper.GetDashboardVariables(Connector, "");
-                    var result = await Velrinex.Client.Controls.Dashboard.Utility.Helpers.LuaHelper.GetSqlInformation(
+                    var variables = await DashboardVariableModel.GetAllVariables(Connector, "");
+                    var result = await SqlQueryInformations.LoadInformations(
                         Connector, SqlText, variables, null, ReportVariables);
 
-                    var fields = result.fields.Select(f => new FieldModel
+                    var fields = result.Fields.Select(f => new FieldModel
                     {
                         Header = f.Value.Caption,
                         Name = f.Key
@@ -440,8 +440,8 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                             var existing = SqlFields.FirstOrDefault(sqlf => sqlf.Name == field.Name);
                             if (existing is null) continue;
 
-                            field.Caption = existing.Header;
-                            field.Format = existing.Format;
+                            field.Header = existing.Header;
+                            field.FormatString = existing.FormatString;
                             field.HorizontalAlignment = existing.HorizontalAlignment;
                             field.Width = existing.Width;
                         }
