@@ -118,13 +118,13 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             get
             {
-                return VariableModel.NewFilters;
+                return VariableModel.SelectedFilters;
             }
             set
             {
                 if (VariableModel != null && value is ICollection c)
                 {
-                    VariableModel.NewFilters = c.OfType<SettingObjectModel>().ToList();
+                    VariableModel.SelectedFilters = c.OfType<SettingObjectModel>().ToList();
                     OnPropertyChanged();
                 }
             }
@@ -326,11 +326,11 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             get
             {
-                return VariableModel.ServerDatabaseObject;
+                return VariableModel.SelectedDatabaseObject;
             }
             set
             {
-                VariableModel.ServerDatabaseObject = value;
+                VariableModel.SelectedDatabaseObject = value;
                 RefreshAdditionalControls();
                 // The filter editor is told about the new object after visibility is recomputed,
                 // so it always works against the object the user picked.
@@ -455,7 +455,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             {
                 Caption = Name;
             }
-            return await VariableModel.WriteVariableInDatabase(Connector);
+            return await VariableModel.WriteToDatabase(Connector);
         }
         #endregion Methods
     }
