@@ -24,7 +24,7 @@ public partial class VelrinexBoxes : UserControl, IDatabaseObjectContainer, IDat
         /// when no Box is active, or several may be active and only the first in panel order is
         /// returned.
         /// </summary>
-        public Box? ActiveBox => this.hostPanel.Children.Cast<Box>().FirstOrDefault(b => b.IsActive);
+        public Box? ActiveBox => this.hostPanel.Children.Cast<Box>().FirstOrDefault(b => b.Active);
 
         /// <summary>
         /// The box is appended last, after existing boxes; active is passed through without
@@ -49,7 +49,7 @@ public partial class VelrinexBoxes : UserControl, IDatabaseObjectContainer, IDat
             // here.
             foreach (var b in this.hostPanel.Children.OfType<Box>())
             {
-                b.IsActive = false;
+                b.Active = false;
             }
         }
 

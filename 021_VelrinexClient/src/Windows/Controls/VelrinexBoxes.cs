@@ -22,9 +22,9 @@ public partial class VelrinexBoxes
             this.desktop = desktop;
             this.connector = connector;
             this.parentPanel = bp;
-            this.BindGuid(guid);
-            this.BindName(name);
-            this.BindActive(active);
+            this.GUID = guid;
+            this.Name = name;
+            this.Active = active;
             this.Width = 120;
             this.Height = 170;
             this.BorderThickness = new Thickness(1);
@@ -207,14 +207,14 @@ public partial class VelrinexBoxes
         void OnBoxMouseUp(object sender, MouseButtonEventArgs e)
         {
             // An already active box neither re-activates nor raises Click again.
-            if (this.IsActive())
+            if (this.Active)
             {
                 return;
             }
 
             // Clearing the panel first and then activating this box keeps at most one box active.
             this.parentPanel.ClearActive();
-            this.BindActive(true);
+            this.Active = true;
             e.Handled = true;
 
             // Read the field once so a concurrent remove between the null check and the call
