@@ -78,6 +78,16 @@ namespace Velrinex.Client.Windows.Controls
         /// <summary>Set when the arrow keys moved in the list, so Enter commits the focused row even with an empty filter.</summary>
         private bool isKeyNavigation;
 
+        /// <summary>
+        /// Whether the filter box holds text; cleared when a typed edit settles on an empty box.
+        /// </summary>
+        private bool hasFilterText;
+
+        /// <summary>
+        /// While set, a settled edit in the filter box does not refilter the list.
+        /// </summary>
+        private bool IsFilterSuppressed { get; set; }
+
         /// <summary>Caret position put back into the filter box after the list was filtered.</summary>
         private int _caret;
 

@@ -236,5 +236,26 @@ namespace Velrinex.Client.Windows.Controls
             // after the reset.
             this.isSearching = this.FiltertextBox.IsKeyboardFocused;
         }
+
+        private async void GridView_EventRecordDoubleClick(object sender, GridClickEventArgs e)
+        {
+            try
+            {
+                var detailView = GetAncestorOfType<VelrinexDetailViewEx>(this);
+                VelrinexDesktop? desk = detailView?.ParentDesktop;
+                // desk is null when no detail view ancestor exists, and the call then throws into
+                // the catch below.
+                await desk.ShowProcessingWindow(async () =>
+                {
+                    var view = GetAncestorOfType<VelrinexDetailViewEx>(this);
+                    if (view?.ParentDesktop is DxDesktop dxdesk)
+                        await dxdesk.InterceptFilteredRecordsGrid_EventRecordDoubleClick(this, e, view.ViewName, Name).ConfigureAwait(false);
+                }, true);
+            }
+            catch (Exception ex)
+            {
+                this.LogException(ex, null, true, global::Common.Logging.LogLevel.Error, nameof(GridView_EventRecordDoubleClick));
+            }
+        }
     }
 }
