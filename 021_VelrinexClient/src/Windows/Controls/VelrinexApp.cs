@@ -62,6 +62,11 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
+        /// Returns or sets the icon of the app (its button's image on the button bar)
+        /// </summary>
+        public ImageSource Icon { get; set; }
+
+        /// <summary>
         /// Returns or set the tooltip of the app
         /// </summary>
         public string ToolTip

@@ -1,5 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
+using Velrinex.Client.Windows.Basics;
+using Velrinex.Forms;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -8,7 +10,7 @@ namespace Velrinex.Client.Windows.Controls
 	/// </summary>
 	public partial class VelrinexButtonBar : UserControl
 	{
-		public delegate void DoMethodHandler(object sender, DoMethodEventArgs e);
+		public delegate void DoMethodHandler(object sender, PopupMenuDoMethodEventArgs e);
 		public delegate void StartAppHandler(object sender, StartAppEventArgs e);
 		public event DoMethodHandler? DoMethod;
 		public event StartAppHandler? StartApp;
@@ -37,9 +39,9 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				ToolTip = app.ToolTip,
 				Header = app.Header,
-				LargeGlyph = app.Icon,
-				App = app.Name,
-				Margin = new Thickness(0, 0, App.Settings.iAppButtonIconSpacing, 0)
+				ImageSource = app.Icon,
+				MethodName = app.Name,
+				Margin = new Thickness(0, 0, LocalSettings.Instance.Settings.ItemSpace, 0)
 			};
 			Command.Click += VelrinexCommand_Click;
 
@@ -57,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls
 				return;
 
 			// Listeners receive the application name that Add stored on the button, not its title.
-			StartApp(sender, new StartAppEventArgs(buttonCmd.App));
+			StartApp(sender, new StartAppEventArgs(buttonCmd.MethodName));
 		}
 
 		/// <summary>

@@ -336,5 +336,11 @@ namespace Velrinex.Client.Windows.Controls
         /// extension's name here and are found again by it.
         /// </summary>
         public string MethodName { get; set; }
+
+        /// <summary>
+        /// The caption of the command (an app's header on the button bar); the page shows the icon
+        /// only, the caption is kept with the command.
+        /// </summary>
+        public string Header { get; set; }
     }
 }
