@@ -141,6 +141,23 @@ public partial class ListLabelViewerControl : UserControl
 		ui.currentZoom = newZoom;
 	}
 
+	/// <summary>
+	/// Whether the user may zoom with Ctrl and the mouse wheel (true by default). Zoom set in code
+	/// is not affected.
+	/// </summary>
+	public bool AllowZooming { get; set; } = true;
+
+	/// <summary>
+	/// Whether the user may move the page with the mouse (true by default); the viewer scrolls
+	/// through its document viewer, the setting is kept for the host.
+	/// </summary>
+	public bool AllowPanning { get; set; } = true;
+
+	/// <summary>
+	/// Whether interactive 3D effects are shown; the viewer draws none, the setting is kept for the host.
+	/// </summary>
+	public bool DisplayIntractive3DEffects { get; set; }
+
 	public double Zoom
 	{
 		get { return (double)GetValue(ZoomProperty); }
@@ -413,7 +430,7 @@ public partial class ListLabelViewerControl : UserControl
 
 	private void docViewer_MouseWheel(object sender, MouseWheelEventArgs e)
 	{
-		if (Keyboard.Modifiers == ModifierKeys.Control)
+		if (AllowZooming && Keyboard.Modifiers == ModifierKeys.Control)
 		{
 			// Steps are additive and unclamped here. The check requires exactly Ctrl, so
 			// Ctrl+Shift with the wheel does not zoom.

@@ -1,5 +1,4 @@
 using evrilix.Reporting.Wpf;
-using Velrinex.Client.Common.DataLayer.MultiLanguage;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Utils.Types;
 using System;
@@ -79,7 +78,7 @@ namespace Velrinex.Client.Windows.Controls
                 // The task is awaited before Handled is set, so the key event returns to its
                 // caller before this line runs and Handled is set too late to stop the key from
                 // routing further.
-                Task<bool> task = LLExtension.Process(desktop, this, false, true);
+                Task<bool> task = desktop.PrintContentInCorrectFormatAsync(this, false, true);
                 await task;
                 e.Handled = true;
             }
