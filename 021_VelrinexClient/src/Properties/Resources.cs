@@ -70,6 +70,7 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string DeleteRecordsFailed => ResourceManager.GetString("DeleteRecordsFailed");
         internal static string DesignOverwriteQuestion => ResourceManager.GetString("DesignOverwriteQuestion");
         internal static string DesignSaveFailed => ResourceManager.GetString("DesignSaveFailed");
+        internal static string DesignLoadFailed => ResourceManager.GetString("DesignLoadFailed");
         internal static string InfoNoRecords => ResourceManager.GetString("InfoNoRecords");
         internal static string InfoReportParametersRequired => ResourceManager.GetString("InfoReportParametersRequired");
         internal static string InfoTruncatedFormat => ResourceManager.GetString("InfoTruncatedFormat");

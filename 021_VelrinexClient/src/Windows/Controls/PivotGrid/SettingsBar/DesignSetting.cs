@@ -3,6 +3,7 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Database;
 using Velrinex.Types;
+using Velrinex.Client.Common.Logging;
 using Newtonsoft.Json;
 using System;
 using System.Runtime.Serialization;
@@ -48,9 +49,9 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
                 filter.Comparisons.Add(cFilterComparison.Parse(setting.ReportName));
                 filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, nameof(setting.Name), eFieldComparison.Equal, setting.Name));
 
-                await entityData.LoadAsync(filter, null);
+                await entityData.Open(filter, null);
 
-                if (entityData.Data.Rows.Count == 0)
+                if (entityData.Rows.Count == 0)
                 {
                     // Only Name and Layout are DataMembers, so the stored JSON holds these two;
                     // the report fields are kept in their own columns instead.
@@ -62,14 +63,14 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
                     fields.Add(nameof(setting.Name)).Value = setting.Name;
                     fields.Add(nameof(setting.Layout)).Value = layout;
 
-                    await connector.InsertAsync(connector.EntityPrefix + connector.MainEntityPrefix, fields);
+                    await connector.InsertRecord(connector.EntityPrefix + connector.MainEntityPrefix, fields);
 
                     return true;
                 }
 
                 // Declining the overwrite still returns true, so callers cannot tell a skipped
                 // save from a written one.
-                if (VelrinexMessageBox.Show(string.Format(Properties.Resources.DesignAlreadyExists, setting.Name), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes)
+                if (VelrinexMessageBox.Show(string.Format(Properties.Resources.DesignOverwriteQuestion, setting.Name), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes)
                 {
                     // The JSON wraps the current Layout, so each save nests the previous Layout
                     // string one level deeper inside the new one.
@@ -77,17 +78,17 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
 
                     // Edit and set act on the row matched by the filter above; the stored GUID,
                     // report name and name are left as they were.
-                    await entityData.EditAsync();
-                    await entityData.SetValueAsync(nameof(setting.Layout), layout);
-                    await entityData.SaveAsync();
+                    await entityData.Edit();
+                    entityData.Fields[nameof(setting.Layout)].Value = layout;
+                    await entityData.Update();
                 }
 
                 return true;
             }
             catch (Exception ex)
             {
-                Windows.Helpers.ErrorReporter.Report(setting, ex, "Fehler beim Speichern des Layouts.");
-                VelrinexMessageBox.Show(string.Format(Properties.Resources.ErrorMessage, ex.Message), MessageBoxButton.OK, MessageBoxImage.Error, null, true);
+                Log.Error(setting, ex, "Fehler beim Speichern des Layouts.");
+                VelrinexMessageBox.Show(string.Format(Properties.Resources.DesignSaveFailed, ex.Message), MessageBoxButton.OK, MessageBoxImage.Error, null, true);
                 return false;
             }
         }
@@ -105,7 +106,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
                 cFilter filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, nameof(T_SYS_Report).ToUpper() + "_GUID", eFieldComparison.Equal, designGuid));
 
-                await entityData.LoadAsync(filter, null);
+                await entityData.Open(filter, null);
 
                 DesignSetting result = null;
 
@@ -121,8 +122,8 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
             }
             catch (Exception ex)
             {
-                Windows.Helpers.ErrorReporter.Report(typeof(DesignSetting), ex, "Fehler beim Load des Layouts.");
-                VelrinexMessageBox.Show(string.Format(Properties.Resources.ErrorMessage, ex.Message), MessageBoxButton.OK, MessageBoxImage.Error, null, true);
+                Log.Error(typeof(DesignSetting), ex, "Fehler beim Load des Layouts.");
+                VelrinexMessageBox.Show(string.Format(Properties.Resources.DesignLoadFailed, ex.Message), MessageBoxButton.OK, MessageBoxImage.Error, null, true);
                 return null;
             }
         }
@@ -149,11 +150,11 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
             // default existed.
             try
             {
-                await entityData.LoadAsync(filter, null);
+                await entityData.Open(filter, null);
             }
             catch (Exception ex)
             {
-                Windows.Helpers.ErrorReporter.Report(typeof(DesignSetting), ex, "Fehler beim Load des Layouts.");
+                Log.Error(typeof(DesignSetting), ex, "Fehler beim Load des Layouts.");
             }
 
             DesignSetting result = null;

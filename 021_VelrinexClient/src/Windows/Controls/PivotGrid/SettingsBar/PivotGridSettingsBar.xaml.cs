@@ -6,6 +6,7 @@ using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels;
 using Velrinex.Client.Controls.Dashboard.SettingsBar;
 using Velrinex.Client.Windows.Controls.Version_2.PivotGrid.SettingsBar.ViewModels;
+using Velrinex.Client.Common.Logging;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -80,7 +81,7 @@ public partial class PivotGridSettingsBar : UserControl
         }
         catch (Exception exception)
         {
-            ExceptionHandler.Handle(this, exception, "[unreadable]");
+            Log.Error(this, exception, "[unreadable]");
         }
 
         var currentDesign = new DesignSetting
@@ -92,14 +93,14 @@ public partial class PivotGridSettingsBar : UserControl
 
         var textInput = new WindowTextInput(Texts.SaveDesignTitle, Texts.SaveDesignLabel, PivotGrid.SelectedDesignSetting?.Name ?? string.Empty, Visibility.Collapsed, null, false)
         {
-            Owner = WindowHelper.MainWindow
+            Owner = Application.Current.MainWindow
         };
         textInput.ShowDialog();
 
         // A closed dialog, Cancel or a blank or whitespace-only name all count as not saved.
         if (!textInput.DialogResult.HasValue || !textInput.DialogResult.Value || textInput.InputText.Trim().Length == 0)
         {
-            DialogHelper.Show(Texts.DesignNotSaved, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            VelrinexMessageBox.Show(Texts.DesignNotSaved, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             return;
         }
 
@@ -134,11 +135,11 @@ public partial class PivotGridSettingsBar : UserControl
 
             await UserSettingsStorage.SaveAsync(PivotGrid.Connector, "[unreadable]", true, true, PivotGrid.ReportTypeName, designContent, string.Empty);
 
-            DialogHelper.Show(Texts.DefaultDesignSaved, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            VelrinexMessageBox.Show(Texts.DefaultDesignSaved, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
         }
         catch (Exception exception)
         {
-            ErrorReporter.Report(typeof(PivotGridSettingsBar), exception, "[unreadable]");
+            Log.Error(typeof(PivotGridSettingsBar), exception, "[unreadable]");
         }
     }
 
@@ -178,7 +179,7 @@ public partial class PivotGridSettingsBar : UserControl
         }
         catch (Exception exception)
         {
-            ExceptionHandler.Handle(this, exception, "[unreadable]");
+            Log.Error(this, exception, "[unreadable]");
         }
     }
 
@@ -210,7 +211,7 @@ public partial class PivotGridSettingsBar : UserControl
         }
         catch (Exception exception)
         {
-            ExceptionHandler.Handle(this, exception, "[unreadable]");
+            Log.Error(this, exception, "[unreadable]");
         }
     }
 
