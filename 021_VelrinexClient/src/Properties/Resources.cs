@@ -71,6 +71,9 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string DesignOverwriteQuestion => ResourceManager.GetString("DesignOverwriteQuestion");
         internal static string DesignSaveFailed => ResourceManager.GetString("DesignSaveFailed");
         internal static string DesignLoadFailed => ResourceManager.GetString("DesignLoadFailed");
+        internal static string DesignNotSaved => ResourceManager.GetString("DesignNotSaved");
+        internal static string DefaultDesignSaved => ResourceManager.GetString("DefaultDesignSaved");
+        internal static string SummaryExtensionSaved => ResourceManager.GetString("SummaryExtensionSaved");
         internal static string InfoNoRecords => ResourceManager.GetString("InfoNoRecords");
         internal static string InfoReportParametersRequired => ResourceManager.GetString("InfoReportParametersRequired");
         internal static string InfoTruncatedFormat => ResourceManager.GetString("InfoTruncatedFormat");

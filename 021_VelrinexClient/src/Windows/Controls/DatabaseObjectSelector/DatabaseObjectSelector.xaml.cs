@@ -282,7 +282,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector
                         Name = field.LinkedObject,
                         Caption = field.Caption,
                         DatabaseObject = RestApiHelper.Instance.GetDatabaseObject(field.LinkedObject),
-                        LinkedFieldName = field.Name,
+                        FieldName = field.Name,
                         Level = level,
                         Path = string.IsNullOrEmpty(path) ? field.Name : $"{path}.{field.Name}"
                     });

@@ -31,6 +31,14 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
         public string TypeName { get; internal set; }
 
         /// <summary>
+        /// The design as the design table stores it: the JSON of its data members (Name and Layout).
+        /// </summary>
+        public string Serialize()
+        {
+            return JsonConvert.SerializeObject(this);
+        }
+
+        /// <summary>
         /// Inserts a new design or, after confirmation, overwrites the layout of the one with the
         /// same name; false only after an error.
         /// </summary>

@@ -32,11 +32,11 @@ public partial class PivotGridSettingsBar : UserControl
 
     public SummaryExtensionViewModel SummaryExtensionViewModel
     {
-        // Created on first access, so FormattingProvider takes whatever PivotGrid is at that time
+        // Created on first access, so the view model takes whatever PivotGrid is at that time
         // and is not updated if PivotGrid changes later.
         get => _summaryExtensionViewModel ??= new SummaryExtensionViewModel
         {
-            FormattingProvider = PivotGrid
+            PivotGrid = PivotGrid
         };
     }
     public PivotGridSettingsBar()
@@ -69,8 +69,8 @@ public partial class PivotGridSettingsBar : UserControl
             {
                 if (await summaryExtensionSettingBar.ViewModel.SaveAsync())
                 {
-                    await SelectionSummaryExtensions.ResetSelectionAsync(true);
-                    VelrinexMessageBox.Show(Texts.SummaryExtensionSaved, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
+                    await SelectionSummaryExtensions.RefreshData(true);
+                    VelrinexMessageBox.Show(Properties.Resources.SummaryExtensionSaved, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
                 }
 
                 // Runs whether or not SaveAsync succeeded, so the editor always closes after a
@@ -86,12 +86,12 @@ public partial class PivotGridSettingsBar : UserControl
 
         var currentDesign = new DesignSetting
         {
-            DatabaseName = PivotGrid.DatabaseName,
+            ReportName = PivotGrid.ReportName,
             ReportGuid = ReportGuid,
             TypeName = PivotGrid.ReportTypeName
         };
 
-        var textInput = new WindowTextInput(Texts.SaveDesignTitle, Texts.SaveDesignLabel, PivotGrid.SelectedDesignSetting?.Name ?? string.Empty, Visibility.Collapsed, null, false)
+        var textInput = new WindowTextInput(Properties.Resources.SaveDesignTitle, Properties.Resources.DesignNameLabel, PivotGrid.SelectedDesignSetting?.Name ?? string.Empty, Visibility.Collapsed, null, false)
         {
             Owner = Application.Current.MainWindow
         };
@@ -100,7 +100,7 @@ public partial class PivotGridSettingsBar : UserControl
         // A closed dialog, Cancel or a blank or whitespace-only name all count as not saved.
         if (!textInput.DialogResult.HasValue || !textInput.DialogResult.Value || textInput.InputText.Trim().Length == 0)
         {
-            VelrinexMessageBox.Show(Texts.DesignNotSaved, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            VelrinexMessageBox.Show(Properties.Resources.DesignNotSaved, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             return;
         }
 
@@ -109,7 +109,7 @@ public partial class PivotGridSettingsBar : UserControl
         // The selection list is refreshed only when the save reports success, but the new design
         // becomes current either way.
         if (await currentDesign.Save(PivotGrid.Connector))
-            await DesignSelection.ResetSelectionAsync(true);
+            await DesignSelection.RefreshData(true);
 
         // Assigned after the save so CurrentDesign carries the name the user entered.
         PivotGrid.SelectedDesignSetting = currentDesign;
@@ -123,7 +123,7 @@ public partial class PivotGridSettingsBar : UserControl
             // so its serialized content becomes the stored default.
             PivotGrid.SelectedDesignSetting = new DesignSetting
             {
-                DatabaseName = PivotGrid.DatabaseName,
+                ReportName = PivotGrid.ReportName,
                 ReportGuid = ReportGuid,
                 TypeName = PivotGrid.ReportTypeName
             };
@@ -135,7 +135,7 @@ public partial class PivotGridSettingsBar : UserControl
 
             await UserSettingsStorage.SaveAsync(PivotGrid.Connector, "[unreadable]", true, true, PivotGrid.ReportTypeName, designContent, string.Empty);
 
-            VelrinexMessageBox.Show(Texts.DefaultDesignSaved, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            VelrinexMessageBox.Show(Properties.Resources.DefaultDesignSaved, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
         }
         catch (Exception exception)
         {
@@ -151,7 +151,7 @@ public partial class PivotGridSettingsBar : UserControl
     {
         // CurrentDesign may be null after loading; then the fields are cleared and the layout is
         // set to null.
-        PivotGrid.SelectedDesignSetting = await DesignSettingRepository.LoadAsync(Connector, ReportGuid, setting.GUID);
+        PivotGrid.SelectedDesignSetting = await DesignSetting.GetDesignByGuid(Connector, ReportGuid, setting.GUID);
 
         // Fields are cleared before the layout is applied so fields from the previous design do
         // not remain.
@@ -196,10 +196,10 @@ public partial class PivotGridSettingsBar : UserControl
                 DataContext = new NewSummaryExtensionSettingBarViewModel
                 {
                     Connector = Connector,
-                    SummaryExtension = setting != null
+                    SummaryExtensionModel = setting != null
                         ? await SummaryExtensionRepository.LoadAsync(Connector, setting.Name, "[unreadable]")
                         : new SummaryExtensionModel(),
-                    FormattingProvider = PivotGrid
+                    PivotGrid = PivotGrid
                 }
             };
 
@@ -217,7 +217,7 @@ public partial class PivotGridSettingsBar : UserControl
 
     private async void BackToMainMenuClicked(object sender, RoutedEventArgs e)
     {
-        await SelectionSummaryExtensions.ResetSelectionAsync(false);
+        await SelectionSummaryExtensions.RefreshData(false);
 
         btnBackToMainMenu.Visibility = Visibility.Collapsed;
         btnNewSummaryExtension.Visibility = Visibility.Visible;
