@@ -133,7 +133,7 @@ public partial class PivotGridSettingsBar : UserControl
             // selected.
             ResetDesignSelection();
 
-            await UserSettingsStorage.SaveAsync(PivotGrid.Connector, "[unreadable]", true, true, PivotGrid.ReportTypeName, designContent, string.Empty);
+            await PivotGrid.Connector.SaveDatabaseObjectDesignSetting("[unreadable]", true, true, PivotGrid.ReportTypeName, designContent, string.Empty);
 
             VelrinexMessageBox.Show(Properties.Resources.DefaultDesignSaved, DevExpress.Xpf.Core.DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
         }
@@ -141,6 +141,14 @@ public partial class PivotGridSettingsBar : UserControl
         {
             Log.Error(typeof(PivotGridSettingsBar), exception, "[unreadable]");
         }
+    }
+
+    /// <summary>
+    /// Clears the design selection, so no named design appears selected.
+    /// </summary>
+    private void ResetDesignSelection()
+    {
+        DesignSelection.SelectedItem = null;
     }
 
     private void DesignSelectionOnItemDeleted(object sender, RoutedEventArgs e)
