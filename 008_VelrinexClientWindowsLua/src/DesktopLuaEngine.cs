@@ -4,6 +4,7 @@ using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.Desktop;
 using Velrinex.Client.Windows.Controls.Lua;
+using Velrinex.Client.Windows.Helpers;
 
 using System;
 using System.Runtime.CompilerServices;
@@ -72,6 +73,16 @@ namespace Velrinex.Client.Windows.Lua
             LuaDesktop!.IsScriptRunning = IsRunning;
             LuaDesktop.CloseDesktop += LuaDesktop_CloseDesktop;
             StartDesktopScript();
+        }
+
+        /// <summary>
+        /// The desktop page the engine was given becomes the page of the script's forms: it shows
+        /// a Lua container, and the script's first form (LuaForm.Show) goes into it.
+        /// </summary>
+        private void StartDesktopScript()
+        {
+            RootLuaObject = LuaDesktop;
+            LuaDesktop!.LoadContainerAsync().ResultOnUi();
         }
 
         private void LuaDesktop_CloseDesktop(object sender, CloseDesktopEventArgs e)

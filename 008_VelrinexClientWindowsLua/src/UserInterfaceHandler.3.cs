@@ -67,8 +67,7 @@ namespace Velrinex.Client.Windows.Lua
         {
             Application.Current.Dispatcher.Invoke(() =>
             {
-                WindowInformation window = new WindowInformation(message);
-                window.Show();
+                MessageBox.Show(message, title, MessageBoxButton.OK, MessageBoxImage.Information);
             });
         }
 
@@ -88,7 +87,7 @@ namespace Velrinex.Client.Windows.Lua
                 return;
             }
 
-            velrinexDesktop.MainWindow.Logoff().ResultOnUi();
+            velrinexDesktop.MainWindow.Logoff().WaitOnUi();
             // Stopping the engine last ends the calling script after logoff.
             luaEngine.Stop();
         }
@@ -149,8 +148,8 @@ namespace Velrinex.Client.Windows.Lua
             }
 
             LuaEngine luaEngine = (LuaEngine)engine;
-            return LuaTask.RunAsLuaTask(DocumentPrinter.Instance.PrintDocument(velrinexDesktop, objectName,
-                documentGuid), luaEngine);
+            return LuaTask.RunAsLuaTask(DocumentManagement.OpenDocument(velrinexDesktop.Connector, velrinexDesktop, objectName,
+                documentGuid, DocumentManagement.OpenDocumentDownloadType.DownloadAndOpen), luaEngine);
         }
 
         public object OpenDocument(ILuaEngine engine, string documentGuid, string objectName)
@@ -161,8 +160,8 @@ namespace Velrinex.Client.Windows.Lua
                 return null;
             }
 
-            return DocumentPrinter.Instance.PrintDocument(velrinexDesktop, objectName,
-                documentGuid).ResultOnUi();
+            return DocumentManagement.OpenDocument(velrinexDesktop.Connector, velrinexDesktop, objectName,
+                documentGuid, DocumentManagement.OpenDocumentDownloadType.DownloadAndOpen).ResultOnUi();
         }
 
         public ILuaTask OpenDocumentAsBase64String(ILuaEngine engine, string documentGuid, string objectName)
@@ -170,7 +169,7 @@ namespace Velrinex.Client.Windows.Lua
             // Unlike OpenDocumentAsync this does not check the desktop window and uses the
             // engine's own DocumentPrinter rather than the shared instance.
             LuaEngine luaEngine = (LuaEngine)engine;
-            return LuaTask.RunAsLuaTask(luaEngine.DocumentPrinter.PrintDocumentAsBase64String(objectName,
+            return LuaTask.RunAsLuaTask(DocumentManagement.OpenDocumentBase64(luaEngine.Connector, objectName,
                 documentGuid), luaEngine);
         }
 
@@ -284,10 +283,10 @@ namespace Velrinex.Client.Windows.Lua
             // the window. ShowDialog requires the calling thread to be the UI thread, as there is
             // no dispatcher hop here.
             WindowTextInput window = new WindowTextInput(title, message, null, Visibility.Collapsed, null, false);
-            window.Owner = WindowHelper.GetMainWindow();
+            window.Owner = Application.Current.MainWindow;
             window.ShowDialog();
             // Read after the modal window has closed.
-            return window.Text;
+            return window.InputText;
         }
 
         public void Prompt(ILuaEngine engine, string title, string message, string callbackFunction)
@@ -304,7 +303,7 @@ namespace Velrinex.Client.Windows.Lua
             // Shown without an owner, unlike the text prompt.
             WindowPasswordInput window = new WindowPasswordInput(title, message);
             window.ShowDialog();
-            return window.Password;
+            return window.InputText;
         }
 
         public void PromptPassword(ILuaEngine engine, string title, string message, string callbackFunction)
@@ -314,6 +313,146 @@ namespace Velrinex.Client.Windows.Lua
 
             // The password is passed to the Lua callback as a plain string.
             engine.Call(callbackFunction, result);
+        }
+
+        /// <summary>
+        /// Finds the engine and the desktop its script works on (the desktop page of its forms,
+        /// else the desktop that started it). Returns returnWhenShowingThis when both are found;
+        /// otherwise the message is logged under the caller's name and the opposite is returned.
+        /// </summary>
+        private bool IsShowingWindow(ILuaEngine engine, out LuaEngine luaEngine, out VelrinexDesktop velrinexDesktop,
+            bool returnWhenShowingThis, string message,
+            [System.Runtime.CompilerServices.CallerMemberName] string callerMemberName = null)
+        {
+            luaEngine = engine as LuaEngine;
+            velrinexDesktop = (luaEngine?.LuaDesktop ?? luaEngine?.Desktop) as VelrinexDesktop;
+
+            if (luaEngine != null && velrinexDesktop != null)
+            {
+                return returnWhenShowingThis;
+            }
+
+            this.LogError($"{callerMemberName}: {message}");
+            return !returnWhenShowingThis;
+        }
+
+        /// <summary>
+        /// Opens the record guid of databaseName in a detail view (VelrinexDesktop.ShowDetailAsync):
+        /// in a new desktop page under the caption when openNewTab is set, else on the script's
+        /// desktop. Returns the detail view, or null when the script has no desktop. The design
+        /// name is not looked up: the view opens with the object's own design.
+        /// </summary>
+        private async System.Threading.Tasks.Task<object> OpenDetailFormInternal(ILuaEngine engine, string databaseName,
+            string guid, string designName, bool openNewTab, string caption)
+        {
+            if (!IsShowingWindow(engine, out LuaEngine _, out VelrinexDesktop velrinexDesktop, returnWhenShowingThis: true,
+                    databaseName))
+            {
+                return null;
+            }
+
+            string header = string.IsNullOrEmpty(caption) ? databaseName : caption;
+            if (openNewTab)
+            {
+                velrinexDesktop = await velrinexDesktop.OpenDesktopPageAsync(header, null);
+            }
+
+            VelrinexObject record = new VelrinexObject(databaseName, databaseName, header, true, guid);
+            return await velrinexDesktop.ShowDetailAsync(record);
+        }
+
+        /// <summary>
+        /// Opens the list of databaseName on the script's desktop (VelrinexDesktop.ShowObjectGridFilterAsync)
+        /// under the caption; a Lua table filter becomes the list's filter (LuaMethods.ProcessFilter),
+        /// any other value leaves the object's own filter. Returns the list, or null when the
+        /// script has no desktop.
+        /// </summary>
+        private async System.Threading.Tasks.Task<object> OpenListInternal(ILuaEngine engine, string databaseName,
+            object filter, string caption)
+        {
+            if (!IsShowingWindow(engine, out LuaEngine _, out VelrinexDesktop velrinexDesktop, returnWhenShowingThis: true,
+                    databaseName))
+            {
+                return null;
+            }
+
+            string header = string.IsNullOrEmpty(caption) ? databaseName : caption;
+            VelrinexObject listObject = new VelrinexObject(databaseName, databaseName, header, false);
+            Velrinex.Database.cFilter listFilter = LuaEngine.IsLuaTable(filter) ? LuaMethods.ProcessFilter(filter) : null;
+            return await velrinexDesktop.ShowObjectGridFilterAsync(listObject, true, listFilter);
+        }
+
+        /// <summary>
+        /// Opens the list of databaseName with the list design listDesignName (read with
+        /// DatabaseHelper.GetDataSetAsync) and the variables of the Lua table (name = value) on the
+        /// script's desktop (VelrinexDesktop.ShowObjectGridAsync), under the caption.
+        /// </summary>
+        private async System.Threading.Tasks.Task<object> OpenListWithDesignInternal(ILuaEngine engine, string databaseName,
+            string listDesignName, object variables, string caption)
+        {
+            if (!IsShowingWindow(engine, out LuaEngine _, out VelrinexDesktop velrinexDesktop, returnWhenShowingThis: true,
+                    databaseName))
+            {
+                return null;
+            }
+
+            string header = string.IsNullOrEmpty(caption) ? databaseName : caption;
+            VelrinexObject listObject = new VelrinexObject(databaseName, databaseName, header, false);
+
+            Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel design = string.IsNullOrEmpty(listDesignName)
+                ? null
+                : await Velrinex.Client.Common.Helpers.DatabaseHelper.GetDataSetAsync(velrinexDesktop.Connector, databaseName, listDesignName);
+
+            System.Collections.Generic.Dictionary<string, object> listVariables = null;
+            if (LuaEngine.IsLuaTable(variables))
+            {
+                Velrinex.Client.Common.Lua.LuaInterfaces.ILuaTable variablesTable = LuaEngine.ConvertToILuaTable(variables);
+                listVariables = new System.Collections.Generic.Dictionary<string, object>();
+                foreach (object key in variablesTable.Keys)
+                {
+                    listVariables[key.ToString()] = variablesTable[key];
+                }
+            }
+
+            return await velrinexDesktop.ShowObjectGridAsync(listObject, true, false, design, header, listVariables);
+        }
+
+        /// <summary>
+        /// With fullscreen set, this drives the desktop's busy indicator (StartSpinningWheel/StopSpinningWheel).
+        /// Otherwise it uses the desktop's own show and collapse methods for the indicator in its tab.
+        /// Show and hide calls should use the same fullscreen value, because the two paths are
+        /// separate.
+        /// </summary>
+        public void ShowLoadingIndicator(ILuaEngine engine, bool show, bool fullscreen = false)
+        {
+            if (!IsShowingWindow(engine, out LuaEngine _, out VelrinexDesktop dashboard, returnWhenShowingThis: true, nameof(ShowLoadingIndicator)))
+            {
+                return;
+            }
+
+            if (show)
+            {
+                if (fullscreen)
+                {
+                    dashboard.StartSpinningWheel();
+                }
+                else
+                {
+                    dashboard.ShowLoadingInTab();
+                }
+            }
+            else
+            {
+                if (fullscreen)
+                {
+                    dashboard.StopSpinningWheel();
+                }
+                else
+                {
+                    // Passes null as the argument to CollapseLoadingInTab.
+                    dashboard.CollapseLoadingInTab(null);
+                }
+            }
         }
     }
 }

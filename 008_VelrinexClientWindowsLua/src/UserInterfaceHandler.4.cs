@@ -10,12 +10,12 @@ using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using System.Windows;
 using Velrinex.Client.Windows.Basics.Printing;
 using Velrinex.Client.Common.Lua.UserInterface;
 using Velrinex.Client.Common.Lua.LuaInterfaces;
-using Velrinex.Client.Common.Lua.Controls;
 using Velrinex.Client.Common.Utils.Types;
 
 namespace Velrinex.Client.Windows.Lua
@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Lua
 
             // The dialog's SelectedValue is shifted down by one before it is returned. For
             // example, a SelectedValue of 3 returns 2.
-            return tmpInput.SelectedValue - 1;
+            return tmpInput.SelectedItemIndex - 1;
         }
 
         #region void StartLoading()
@@ -88,9 +88,9 @@ namespace Velrinex.Client.Windows.Lua
         [Obsolete("This function is obsolete and it will be removed in a future release. Use ShowLoadingIndicator instead.")]
         public void StartLoading()
         {
-            // The loading indicator is shown through the privileged main-window accessor, not by
+            // The loading indicator is shown through the main window's own interface, not by
             // touching the window directly.
-            LuaEngine.PrivilegedAccessProvider.UpdateMainWindow(_ => _.ShowLoadingIndicator());
+            (Application.Current.MainWindow as Velrinex.Client.Windows.Controls.Desktop.IMainWindowV2)?.ShowLoadingWindow();
         }
         #endregion //void StartLoading()
 
@@ -149,18 +149,18 @@ namespace Velrinex.Client.Windows.Lua
         /// </summary>
         public ILuaTask OpenListAsync(ILuaEngine engine, string databaseName, object filter, bool openNewTab, string caption = null)
         {
-            return this.OpenListAsyncInternal(engine, databaseName, filter, caption);
+            return this.OpenListAsync(engine, databaseName, filter, caption);
         }
 
         public ILuaTask OpenListAsync(ILuaEngine engine, string databaseName, string listDesignName, object variables, bool openNewTab, string caption = null)
         {
-            return this.OpenListAsyncInternal(engine, databaseName, listDesignName, variables, caption);
+            return this.OpenListAsync(engine, databaseName, listDesignName, variables, caption);
         }
         #endregion //ILuaTask OpenListAsync(String databaseName, String listDesignName, Object variables, bool openNewTab, string caption = null)
 
         public ILuaTask OpenListAsync(ILuaEngine engine, string databaseName, bool openNewTab, string caption = null)
         {
-            return this.OpenListAsyncInternal(engine, databaseName, caption);
+            return this.OpenListAsync(engine, databaseName, caption);
         }
 
         #endregion //ILuaTask OpenListAsync(String databaseName, Object filter, bool openNewTab, string caption = null)
@@ -172,18 +172,18 @@ namespace Velrinex.Client.Windows.Lua
         /// </summary>
         public object OpenList(ILuaEngine engine, string databaseName, object filter, bool openNewTab, string caption = null)
         {
-            return this.OpenListInternal(engine, databaseName, filter, caption);
+            return this.OpenList(engine, databaseName, filter, caption);
         }
 
         public object OpenList(ILuaEngine engine, string databaseName, string listDesignName, object variables, bool openNewTab, string caption = null)
         {
-            return this.OpenListInternal(engine, databaseName, listDesignName, variables, caption);
+            return this.OpenList(engine, databaseName, listDesignName, variables, caption);
         }
         #endregion //void OpenList(ILuaEngine engine, String databaseName, String listDesignName, Object variables, bool openNewTab, string caption = null)
 
         public object OpenList(ILuaEngine engine, string databaseName, bool openNewTab, string caption = null)
         {
-            return this.OpenListInternal(engine, databaseName, caption);
+            return this.OpenList(engine, databaseName, caption);
         }
         #endregion //void OpenList(ILuaEngine engine, String databaseName, Object filter, bool openNewTab, string caption = null)
 
@@ -279,7 +279,7 @@ namespace Velrinex.Client.Windows.Lua
         /// </param>
         public void Print(ILuaEngine engine, String objectName, String designGuid, Object guids, Boolean bLabel, String printer, String printerSlot, int copyCount, object additionalVariables)
         {
-            // Only a concrete LuaEngine carries the Session that printing needs. For any other
+            // Only a concrete LuaEngine carries the connector that printing needs. For any other
             // engine nothing is printed and no error is raised.
             LuaEngine tmpEngine = engine as LuaEngine;
 
@@ -296,7 +296,7 @@ namespace Velrinex.Client.Windows.Lua
             {
                 ILuaTable tmpAdditionalVariablesLuaTable = LuaEngine.ConvertToILuaTable(additionalVariables);
 
-                if (tmpAdditionalVariablesLuaTable != null && GetCollectionCount(tmpAdditionalVariablesLuaTable.Keys) > 0)
+                if (tmpAdditionalVariablesLuaTable != null && tmpAdditionalVariablesLuaTable.Keys.Count > 0)
                 {
                     // Values that are not tables, or whose first element is not a string, are
                     // skipped without notice.
@@ -352,13 +352,13 @@ namespace Velrinex.Client.Windows.Lua
 
             // Wait blocks until the design has been fetched, so it is in place before List & Label
             // is configured.
-            DesktopPrintManager.GetPrintDesign(designGuid, false, tmpEngine.Session, tmpDesignName).Wait();
+            DesktopPrintManager.GetPrintDesign(designGuid, false, tmpEngine.Connector, tmpDesignName).Wait();
 
-            using (VelrinexListLabel tmpVelrinexListLabel = new VelrinexListLabel(tmpEngine.Session))
+            using (VelrinexListLabel tmpVelrinexListLabel = new VelrinexListLabel(tmpEngine.Connector))
             {
                 // Wait keeps the using block open until configuration has finished, so the List &
                 // Label instance is not disposed while it is still in use.
-                tmpVelrinexListLabel.ConfigureDocument(objectName, designGuid, tmpUniqueFieldValues, null, new cOrderBy(), true, bLabel, true, tmpPrinterSettings, TmpPageSettings, tmpFields, tmpAdditionalVariables, null).Wait();
+                tmpVelrinexListLabel.Print(objectName, designGuid, tmpUniqueFieldValues, null, new cOrderBy(), true, bLabel, true, tmpPrinterSettings, TmpPageSettings, tmpFields, tmpAdditionalVariables, null).Wait();
             }
         }
         #endregion //void Print(ILuaEngine engine, String objectName, String designGuid, Object guids, bool bLabel, String printer, String printerSlot, int copyCount, Object additionalVariables)
@@ -379,10 +379,34 @@ namespace Velrinex.Client.Windows.Lua
         /// <param name="copyCount">Number of copies</param>
         public LuaTask PrintAsync(ILuaEngine engine, string objectName, string designGuid, object guids, bool bLabel, string printer, string printerSlot, int copyCount)
         {
-            // Forwards with null additional variables, the same as the synchronous overload.
-            return this.PrintAsync(engine, objectName, designGuid, guids, bLabel, printer, printerSlot, copyCount, null);
+            // Runs the synchronous Print with null additional variables on a pool thread and hands
+            // the script a task for it.
+            return LuaTask.RunAsLuaTask(Task.Run(() => this.Print(engine, objectName, designGuid, guids, bLabel, printer, printerSlot, copyCount, null)), engine as LuaEngine);
         }
         #endregion //ILuaTask PrintAsync(ILuaEngine engine, String objectName, String designGuid, Object guids, bool bLabel, String printer, String printerSlot, int copyCount)
+
+        /// <summary>
+        /// These are data contract shapes. Each member is serialized under its property name.
+        /// </summary>
+        [DataContract]
+        private class DataItem
+        {
+            [DataMember]
+            public string Label { get => labelValue; set => labelValue = value; } private string labelValue;
+        }
+
+        [DataContract]
+        private class DeserializedPayload
+        {
+            [DataMember]
+            public string Text { get => textValue; set => textValue = value; } private string textValue;
+            [DataMember]
+            public double Amount { get => amountValue; set => amountValue = value; } private double amountValue;
+            [DataMember]
+            public DateTime DateTimeValue { get => timestampValue; set => timestampValue = value; } private DateTime timestampValue;
+            [DataMember]
+            public IEnumerable<DataItem> Items { get => itemList; set => itemList = value; } private IEnumerable<DataItem> itemList;
+        }
     }
     #endregion //class UserInterfaceHandler
 }

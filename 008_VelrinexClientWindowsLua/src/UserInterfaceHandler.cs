@@ -105,12 +105,12 @@ namespace Velrinex.Client.Windows.Lua {
             if ((container == null)) {
                 return;
             }
-            // Containers are cleared on the calling thread before the UI work is queued, not
-            // inside the dispatcher call.
-            desktopEngine.Containers.Clear();
+            // The engine lets go of its form page on the calling thread before the UI work is
+            // queued, not inside the dispatcher call: a later form opens a new page.
+            desktopEngine.RootLuaObject = null;
             this.UIDispatcher.Invoke((Action)(() => {
-                container.Dispose();
-                // A detached container only needs Dispose. An attached one is unhooked from a
+                container.Close();
+                // A detached container only needs Close. An attached one is unhooked from a
                 // ContentControl by clearing Content, or else from a Panel.
                 if ((container.Parent != null)) {
                     ContentControl? parentAsContentControl = (container.Parent as ContentControl);

@@ -349,4 +349,10 @@ public partial class VelrinexDesktop :
         string objectName = grid.ObjectName;
         await ShowDetails(grid, new GridDetailObjectEventArgs(new VelrinexObject(objectName, objectName, objectName, false), guid, false, false));
     }
+
+    /// <summary>
+    /// Whether the Lua script of this desktop page is running; the script's engine
+    /// (DesktopLuaEngine) sets it when it takes the page.
+    /// </summary>
+    public bool IsScriptRunning { get; set; }
 }

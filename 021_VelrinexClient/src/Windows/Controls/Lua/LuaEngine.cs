@@ -727,4 +727,24 @@ public class LuaEngine : ILuaEngine, IDisposable
     }
 
     #endregion
+
+    /// <summary>
+    /// True while a Lua function called through Call is running.
+    /// </summary>
+    public bool IsRunning => _executeCounter > 0;
+
+    /// <summary>
+    /// Ends the script: the engine is disposed, after the running Call returns when one is
+    /// running (as when the desktop closes).
+    /// </summary>
+    public void Stop()
+    {
+        if (_executeCounter > 0)
+        {
+            DoDispose = true;
+            return;
+        }
+
+        Dispose();
+    }
 }
