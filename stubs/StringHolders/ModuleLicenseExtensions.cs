@@ -1,4 +1,5 @@
-// Stand-in for the licence server's module reservation: the product's licence service stands nowhere
+// Stand-in for the licence server's module reservation (not a hidden holder; it shares this project
+// with the other licence and rights stand-ins): the product's licence service stands nowhere
 // in this build, so this stand-in ALWAYS REFUSES (no licence of any module can be reserved). The edit
 // icons gated by it stay collapsed.
 namespace Velrinex.Client.Controls.Dashboard
