@@ -20,18 +20,18 @@ namespace Velrinex.Client.Windows.Lua
 			var _filter = new VelrinexLuaTable(filter as LuaTable);
 			var ret = new LuaGridSelect(engine);
 			ret.InitializeHandler(Database.Velrinex.Client.DatabaseHandlerFactory.CreateHandlerforLua(Database.Velrinex.Client.DatabaseHandlerTypes.DEVEXPRESS));
-			ret.SetDbGridListViewModel(new ControlsV2.Grid.ViewModel.DbGridListViewModel()
+			ret.DbGridListViewModel = new ControlsV2.Grid.ViewModel.DbGridListViewModel()
 			{
-				Filter = _filter.ToFilter(),
-				DataBaseName = databaseName,
-			});
+				Filter = LuaMethods.ProcessConjunctions(Velrinex.Types.eFieldConjunction.AND, _filter),
+				DatabaseObjectName = databaseName,
+			};
 			return ret;
 		}
 	
 		public virtual IGridSelect CreateGridSelect(ILuaEngine engine, string databaseName, object filter, object columnWidths, object fields)
 		{
 			var _fields = new cFieldNames();
-			_fields.AddRange(new VelrinexLuaTable(fields as LuaTable).ToList<string>());
+			_fields.AddRange(LuaMethods.TableToStrings(new VelrinexLuaTable(fields as LuaTable)));
 	
 			int i = 0;
 			// Widths are matched to fields by position, not by name: the i-th entry of
@@ -41,13 +41,13 @@ namespace Velrinex.Client.Windows.Lua
 			var _columnWidths = _fields.ToDictionary(f => f, f => (double)((columnWidths as LuaTable).Values.Cast<object>().ElementAt(i++) as LuaTable)["Width"]);
 			var ret = new LuaGridSelect(engine);
 			ret.InitializeHandler(Database.Velrinex.Client.DatabaseHandlerFactory.CreateHandlerforLua(Database.Velrinex.Client.DatabaseHandlerTypes.DEVEXPRESS));
-			ret.SetDbGridListViewModel(new ControlsV2.Grid.ViewModel.DbGridListViewModel()
+			ret.DbGridListViewModel = new ControlsV2.Grid.ViewModel.DbGridListViewModel()
 			{
-				DataBaseName = databaseName,
-				Filter = filter != null ? new VelrinexLuaTable(filter as LuaTable).ToFilter() : null,
+				DatabaseObjectName = databaseName,
+				Filter = filter != null ? LuaMethods.ProcessConjunctions(Velrinex.Types.eFieldConjunction.AND, new VelrinexLuaTable(filter as LuaTable)) : null,
 				FieldNames = _fields,
 				ColumnsWidth = _columnWidths,
-			});
+			};
 			return ret;
 		}
 	
@@ -179,7 +179,7 @@ namespace Velrinex.Client.Windows.Lua
 		public virtual IGrid CreateStaticGrid(ILuaEngine engine, object columnWidths, object fields, object horizontalAlignments, bool textWrap = false)
 		{
 			var LsFields = new cFieldNames();
-			LsFields.AddRange(new VelrinexLuaTable(fields as LuaTable).ToList<string>());
+			LsFields.AddRange(LuaMethods.TableToStrings(new VelrinexLuaTable(fields as LuaTable)));
 
 			// When no alignments are passed this stays null, and the view model receives null
 			// instead of an empty map.
@@ -190,23 +190,23 @@ namespace Velrinex.Client.Windows.Lua
 			// A field whose alignment text does not parse as a HorizontalAlignment name falls back
 			// to Center, so, for example, a value of "Right" gives Right and "middle" gives
 			// Center.
-			_horizontalAlignments = LsFields.ToDictionary(h => h, h => (Enum.TryParse(new VelrinexLuaTable(horizontalAlignments as LuaTable)[h].ToString(), out HorizontalAlignment _h)? _h : HorizontalAlignment.Center));
+			_horizontalAlignments = LsFields.ToDictionary(h => h, h => (Enum.TryParse((horizontalAlignments as LuaTable)[h].ToString(), out HorizontalAlignment _h)? _h : HorizontalAlignment.Center));
 			}
 
 			int i = 0;
 			// Widths are paired with fields by position, the same way as in the database grid; the
 			// i counter advances once per field, so the field order decides which width each
 			// column gets.
-			var LdFields = LsFields.ToDictionary(f => f, f => (double)(new VelrinexLuaTable(columnWidths as LuaTable).Values.Cast<object>().ElementAt(i++) as VelrinexLuaTable)["Width"]);
+			var LdFields = LsFields.ToDictionary(f => f, f => (double)((columnWidths as LuaTable).Values.Cast<object>().ElementAt(i++) as LuaTable)["Width"]);
 
 			var ret = new LuaGrid(engine, true);
 			ret.TextWrap = textWrap;
-			ret.SetDbGridListViewModel(new ControlsV2.Grid.ViewModel.DbGridListViewModel()
+			ret.DbGridListViewModel = new ControlsV2.Grid.ViewModel.DbGridListViewModel()
 			{
 				ColumnsWidth = LdFields,
 				FieldNames = LsFields,
 				HorizontalAlignments = _horizontalAlignments
-			});
+			};
 			return ret;
 		}
 	
@@ -231,8 +231,9 @@ namespace Velrinex.Client.Windows.Lua
 		[Obsolete("This function is obsolete and it will be removed in a future release. Use ShowLoadingIndicator instead.")]
 		public void EndLoading()
 		{
-			// Passing null with false hides the loading indicator.
-			ControlsV2.Grid.DbGridListBasic.ShowLoadingIndicator(null, false);
+			// The loading indicator StartLoading showed is hidden through the main window's own
+			// interface.
+			(Application.Current.MainWindow as Velrinex.Client.Windows.Controls.Desktop.IMainWindowV2)?.HideLoadingWindow();
 		}
 
 		/// <summary>

@@ -325,7 +325,7 @@ namespace Velrinex.Client.Windows.Lua {
             // by the caller are never read.
             if ((fields != null)) {
                 fields_ = new cFieldNames();
-                fields_.AddRange(new VelrinexLuaTable((fields as NLua.LuaTable)).AsObjectList<string>());
+                fields_.AddRange(LuaMethods.TableToStrings(new VelrinexLuaTable((fields as NLua.LuaTable))));
                 readIndex = 0;
                 // Each field name becomes a dictionary key, so duplicate names in the fields table
                 // make ToDictionary throw ArgumentException.
@@ -358,27 +358,26 @@ namespace Velrinex.Client.Windows.Lua {
             }
             // Create grid
             Velrinex.Client.Windows.Lua.Controls.LuaGrid grid = new Velrinex.Client.Windows.Lua.Controls.LuaGrid(engine, false);
-            grid.SetTextWrap(textWrap);
-            grid.SetVerticalScrollbarVisibility(ScrollBarVisibility.Auto);
+            grid.TextWrap = textWrap;
+            ScrollViewer.SetVerticalScrollBarVisibility(grid, ScrollBarVisibility.Auto);
             // Grids always get an automatic vertical scrollbar and no horizontal one, whatever the
             // caller passes.
-            grid.SetHorizontalScrollbarVisibility(false);
+            ScrollViewer.SetHorizontalScrollBarVisibility(grid, ScrollBarVisibility.Disabled);
 
-            // The filter is always wrapped, so a filter that is not a LuaTable reaches
-            // VelrinexLuaTable as null.
-            VelrinexLuaTable velrinexLuaTable = new VelrinexLuaTable((filter as NLua.LuaTable));
+            // A filter that is not a LuaTable leaves the list unfiltered.
+            NLua.LuaTable filterTable = (filter as NLua.LuaTable);
             DbGridListViewModel hComm = new DbGridListViewModel();
-            hComm.SetDatabase(databaseName);
-            hComm.SetFilter(velrinexLuaTable.AsVelrinexFilterExpression());
-            hComm.SetFieldsNames(fields_);
-            hComm.SetFieldsAndColumnWidths(fieldsAndColumnWidths);
+            hComm.DatabaseObjectName = databaseName;
+            hComm.Filter = (filterTable == null) ? null : LuaMethods.ProcessConjunctions(Velrinex.Types.eFieldConjunction.AND, new VelrinexLuaTable(filterTable));
+            hComm.FieldNames = fields_;
+            hComm.ColumnsWidth = fieldsAndColumnWidths;
             // vComm and hComm refer to the same view model instance, so every setter here
             // configures the one object handed to the grid.
             DbGridListViewModel vComm = hComm;
             // With no order table, null is passed as the order.
-            vComm.SetOrderBy((orderBy == null) ? null : new VelrinexLuaTable((orderBy as NLua.LuaTable)).AsVelrinexOrderBy());
-            hComm.SetFieldsAndHorizontalAlignments(fieldsAndHorizontalAlignments);
-            grid.SetGridViewModel(vComm);
+            vComm.OrderBy = (orderBy == null) ? null : LuaMethods.ProcessOrderBy(new VelrinexLuaTable((orderBy as NLua.LuaTable)));
+            hComm.HorizontalAlignments = fieldsAndHorizontalAlignments;
+            grid.DbGridListViewModel = vComm;
             return grid;
         }
 
