@@ -19,6 +19,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using DevExpress.Xpf.Grid;
+using Velrinex.Client.Windows.Lua.Controls.Converters;
 
 namespace Velrinex.Client.Windows.Lua.Controls
 {
@@ -166,13 +167,13 @@ namespace Velrinex.Client.Windows.Lua.Controls
 
 				if (collection != null)
 				{
-					// Rows are projected in the order of Filter.Definitions, not dictionary order,
+					// Rows are projected in the order of the view model's FieldNames, not dictionary order,
 					// so each value lines up with the column list the grid was given. A row
 					// missing one of those fields makes the indexer throw, as does a row without a
 					// "guid" key.
 					result.AddRange(collection.OfType<Dictionary<string, object>>()
 						.Select(item => item.ToDictionary(pair => pair.Key, pair => pair.Value))
-						.Select(itemTmp => new { itemTmp = itemTmp, rowValues = ((List<string>)this.Filter.Definitions).Select(field => itemTmp[field] == null ? null : itemTmp[field].ToString()) })
+						.Select(itemTmp => new { itemTmp = itemTmp, rowValues = ((List<string>)this.DbGridListViewModel.FieldNames).Select(fieldName => itemTmp[fieldName] == null ? null : itemTmp[fieldName].ToString()) })
 						.Select(t => new ListRow(t.itemTmp["guid"].ToString(), t.rowValues.ToArray())));
 				}
 
@@ -253,7 +254,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
 			if (wrapper == null)
 				return;
 
-			this.DbGridList.FormatConditions.Add(wrapper.Condition);
+			this.DbGridList.FormatConditions.Add(wrapper.ToGridCondition());
 		}
 
 		public void Change(int row, string column, object value)
@@ -280,9 +281,9 @@ namespace Velrinex.Client.Windows.Lua.Controls
 
 		public void RemoveFormatCondition(IConditionBase condition)
 		{
-			// If no condition has a matching signature, Remove receives null and the list is left
+			// If no condition has a matching guid, Remove receives null and the list is left
 			// unchanged.
-			this.DbGridList.FormatConditions.Remove(this.DbGridList.FormatConditions.FirstOrDefault(fc => fc.ConditionSignature == condition.Signature));
+			this.DbGridList.FormatConditions.Remove(this.DbGridList.FormatConditions.FirstOrDefault(fc => fc.Guid == condition.Guid));
 		}
 
 		public event SelectedItemChangedEventHandler SelectedItemChanged;
@@ -438,7 +439,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
 			}
 			catch (Exception ex)
 			{
-				this.LuaLog(ex, "Error on listReportFilter.AddEvent");
+				this.LogError("Error on listReportFilter.AddEvent", ex);
 			}
 		}
 
@@ -464,17 +465,17 @@ namespace Velrinex.Client.Windows.Lua.Controls
 		}
 		public void ExpandGroup(int rowHandle)
 		{
-			this.DbGridList.ExpandGroupLevel(rowHandle);
+			this.DbGridList.ExpandGroup(rowHandle);
 		}
 
 		public void OrderBy(string fieldName, LuaOrder order)
 		{
-			this.DbGridList.OrderBy(fieldName, order.ToListSortOrder());
+			this.DbGridList.SetFieldOrder(fieldName, order.ToColumnSortOrder());
 		}
 
 		public void GroupBy(string fieldName, LuaOrder order)
 		{
-			this.DbGridList.GroupBy(fieldName, order.ToListSortOrder());
+			this.DbGridList.SetGroupBy(fieldName, order.ToColumnSortOrder());
 		}
 
 		public void ClearGrouping()
@@ -483,13 +484,13 @@ namespace Velrinex.Client.Windows.Lua.Controls
 		}
 		public void ClearSorting()
 		{
-			this.DbGridList.ClearSorting();
+			this.DbGridList.ClearOrderBys();
 		}
 		public void SetGroupByAndOrderBy(object groups, object orders, bool expand = false)
 		{
 			// Non-table arguments are passed on as null to VelrinexLuaTable.
-			var lGroups = new VelrinexLuaTable(groups as NLua.LuaTable).ToOrderTuples();
-			var lOrders = new VelrinexLuaTable(orders as NLua.LuaTable).ToOrderTuples();
+			var lGroups = LuaMethods.ProcessGridOrderBy(new VelrinexLuaTable(groups as NLua.LuaTable));
+			var lOrders = LuaMethods.ProcessGridOrderBy(new VelrinexLuaTable(orders as NLua.LuaTable));
 			// Grouping is cleared before sorting is rebuilt. Each group and order is applied in
 			// the order of the table, and RefreshData runs once at the end.
 			this.ClearGrouping();
@@ -524,12 +525,12 @@ namespace Velrinex.Client.Windows.Lua.Controls
 			// Every dictionary row carries a "guid" key, because Remove, SelectedItems and Data
 			// look rows up by it. It is added first only when the definitions do not already list
 			// it.
-			if (!((List<string>)this.Filter.Definitions).Contains("guid"))
+			if (!((List<string>)this.DbGridListViewModel.FieldNames).Contains("guid"))
 			{
 				newRow.Add("guid", (object)row.Guid);
 			}
 
-			foreach (string field in (List<string>)this.Filter.Definitions)
+			foreach (string field in (List<string>)this.DbGridListViewModel.FieldNames)
 			{
 				// row values are consumed in definition order, skipping "guid". With definitions
 				// [name, guid, qty], row[0] goes to name and row[1] goes to qty.
@@ -593,7 +594,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
 		}
 		public async Task ReloadData()
 		{
-			await this.DbGridList.ReloadAsync();
+			await this.DbGridList.ReloadDatabase();
 		}
 		protected override void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
 		{
@@ -602,7 +603,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
 			if (propertyName == nameof(DbGridListViewModel))
 			{
 				if (this.DbGridList != null)
-					this.DbGridList.ViewModel = this.DbGridListViewModel;
+					this.DbGridList.DbGridListViewModel = this.DbGridListViewModel;
 			}
 			else if (propertyName == nameof(Connector))
 			{

@@ -611,6 +611,31 @@ public partial class DbGridList
         GridControl.ClearSorting();
     }
 
+    /// <summary>Shows the rows again after groups and orders were set (LuaGrid.SetGroupByAndOrderBy)</summary>
+    public void RefreshData()
+    {
+        if (!_isInitialized)
+        {
+            return;
+        }
+
+        GridControl.RefreshData();
+    }
+
+    /// <summary>
+    /// A grid whose rows the caller gives (a script's static grid) is never reloaded from the
+    /// database, so its parts are built now, as the first reload would build them.
+    /// </summary>
+    public void SetStaticGrid()
+    {
+        if (!_isInitialized)
+        {
+            InitializeComponent();
+            GridRoot.DataContext = this;
+            _isInitialized = true;
+        }
+    }
+
     /// <summary>Mirrors the format condition collection into the table view</summary>
     private void FormatConditions_CollectionChanged(object c, NotifyCollectionChangedEventArgs d)
     {

@@ -11,5 +11,7 @@ namespace DevExpress.Xpf.Grid
         public ColumnBase Column { get; set; }
 
         public object Value { get; set; }
+
+        public object Row { get; set; }
     }
 }
