@@ -511,6 +511,19 @@ namespace Velrinex.Client.Windows.Controls
                 ContentStackPanel.Children.Remove(item);
         }
 
+        /// <summary>
+        /// Keeps the group's item for the object in the desktop's list of last items (Items), from
+        /// which the menu builds its last-items group again (DesktopMenu.Filter). An object the
+        /// group shows no item for is not kept.
+        /// </summary>
+        public void SaveItem(IServerConnector connector, object @object)
+        {
+            DesktopGroupItem item = ContentStackPanel.Children.OfType<DesktopGroupItem>()
+                .LastOrDefault(i => SelfInstanceHolderY.anLZAN2gR(i, SelfInstanceHolderY.tw7Z83460Fb) == @object);
+            if (item != null && !desktop.Items.Contains(item))
+                desktop.Items.Add(item);
+        }
+
         public DesktopGroupItem MoveDown(DesktopGroupItem activeSelectedItem)
         {
             // A null selection starts the search at the first child. A non-item child resets the

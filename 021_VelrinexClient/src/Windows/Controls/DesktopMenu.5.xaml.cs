@@ -190,5 +190,14 @@ namespace Velrinex.Client.Windows.Controls
 
             organizer.DataContext = GetTasks();
         }
+
+        /// <summary>
+        /// The task list's entries: the organizer's list items, which the load fills with the
+        /// tasks and appointments it reads (AddTask, AddAppointment).
+        /// </summary>
+        private ItemCollection GetTasks()
+        {
+            return organizer.ListBoxTasks.Items;
+        }
     }
 }

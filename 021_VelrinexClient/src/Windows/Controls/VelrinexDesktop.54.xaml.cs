@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task ReloadData(object selectRowTag = null, string objectName = null, cFilter filter = null, string filterText = null, bool multiSelect = false)
         {
-            await SearchAndOpenObject.StartSearchFirst(this, selectRowTag, objectName, filter, filterText, multiSelect, true);
+            await SearchAndOpenObjectAsync(selectRowTag, objectName, filter, filterText, multiSelect, true);
         }
 
         /// <summary>

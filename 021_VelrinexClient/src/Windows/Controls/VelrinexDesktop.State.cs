@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
@@ -175,6 +176,57 @@ namespace Velrinex.Client.Windows.Controls
         /// Fits the desktop's buttons to the list that has loaded (OnViewLoaded): the action button
         /// and the refresh button follow the list shown.
         /// </summary>
+        /// <summary>
+        /// The last items opened on the desktop (the menu's last-items group keeps them here,
+        /// DesktopGroup.SaveItem); the menu's Filter shows them again.
+        /// </summary>
+        public List<object> Items { get; } = new List<object>();
+
+        /// <summary>
+        /// The search that opens an object's list: the list of objectName (the list shown when no
+        /// name is given) is shown, a list not open yet is opened (SetupObjectGridAsync through
+        /// ShowObjectGridFilterAsync); a filter text and a filter given go to it, and with reload it
+        /// reads its rows again with the row selectRowTag selected. multiSelect is only passed on by
+        /// the callers: the desktop's lists choose their own selection mode.
+        /// </summary>
+        private async Task SearchAndOpenObjectAsync(object selectRowTag, string objectName, Velrinex.Database.cFilter filter, string filterText, bool multiSelect, bool reload)
+        {
+            VelrinexGrid grid;
+            if (string.IsNullOrEmpty(objectName))
+                grid = ActiveGrid;
+            else if (await ActivateExistingGridAsync(objectName))
+                grid = MainContent as VelrinexGrid;
+            else
+                grid = await ShowObjectGridFilterAsync(new VelrinexObject(objectName, objectName, objectName, filter), true, filter);
+
+            if (grid == null)
+                return;
+
+            if (filterText != null)
+                grid.SetFilterText(filterText);
+            if (filter != null)
+                grid.SetFilter(filter);
+            if (reload)
+                await grid.RefreshAsync(true, selectRowTag as string, false);
+        }
+
+        /// <summary>
+        /// The GUIDs of the records selected on the desktop: a list's selection (for a detail view
+        /// the selection of the list it shows), else the detail view's own record; empty for any
+        /// other content.
+        /// </summary>
+        public List<string> GetSelectedGUIDSWithDetail()
+        {
+            VelrinexGrid grid = ActiveGrid;
+            if (grid != null)
+                return grid.GetSelectedGUIDS();
+
+            var ret = new List<string>();
+            if (MainContent is VelrinexDetailViewEx detailView && !string.IsNullOrEmpty(detailView.ActiveGUID))
+                ret.Add(detailView.ActiveGUID);
+            return ret;
+        }
+
         private void PrepareView()
         {
             RefreshActionButton();

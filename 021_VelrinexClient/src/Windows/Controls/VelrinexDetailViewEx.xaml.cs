@@ -586,6 +586,12 @@ namespace Velrinex.Client.Windows.Controls
         public bool IsCached { get; set; }
 
         /// <summary>
+        /// The record was changed and its edit has ended (it was saved): the view is dirty and in no
+        /// edit mode any more.
+        /// </summary>
+        public bool IsSaved => IsDirty && EditMode == eDataSetEditMode.None;
+
+        /// <summary>
         /// Lays the view out as its stored window layout says (WindowLayout, read by RestoreLayout);
         /// without one the view keeps the layout it has.
         /// </summary>
