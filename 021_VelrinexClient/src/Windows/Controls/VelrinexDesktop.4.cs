@@ -178,7 +178,7 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
 
                 var exists = false;
 
-                var subkeyUser = currSettings.OpenSubKey("Software\\Velrinex\\" + Client.velrinexClient + "\\VisibleButtons", true);
+                var subkeyUser = currSettings.OpenSubKey("Software\\Velrinex\\" + this.Connector.GetActiveClientData().ShortName + "\\VisibleButtons", true);
                 if (subkeyUser != null)
                 {
                     strSave = subkeyUser.GetValue(this.GetType().FullName + "." + objectName)?.ToString();
@@ -203,7 +203,7 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
                 }
 
                 var listDesign = new ListDesignJson(strSave);
-                var visibleHandler = new BoolToVisibilityConverter();
+                var visibleHandler = new System.Windows.Controls.BooleanToVisibilityConverter();
                 foreach (var visibleIcon in listDesign.VisibleIcons)
                 {
                     // Buttons are matched by Caption against the saved caption. Only the first
@@ -218,7 +218,7 @@ public partial class VelrinexDesktop : IWpfParent, ISpinningWheelContainer
                         case "VelrinexEmailCreation":
                             if (this.CurrentUser.EMailLock)
                             {
-                                findIcon.Visible = (Visibility)visibleHandler.ConvertBack(visibleIcon.IsVisible, typeof(Visibility), null, null);
+                                findIcon.Visible = (Visibility)visibleHandler.Convert(visibleIcon.IsVisible, typeof(Visibility), null, null);
                                 continue;
                             }
                             break;

@@ -153,7 +153,7 @@ namespace Velrinex.Client.Windows.Controls
 
             VelrinexDashboardOld DashBoard = this.MainContent as VelrinexDashboardOld;
             if (DashBoard != null)
-                return this.DatabaseLayer.GetDashboardObjectName(DashBoard.DashboardName);
+                return this.Connector.GetDatabaseObjectNameFromGUID(DashBoard.GetActiveObjectGUID());
 
             VelrinexLLViewer llViewer = this.MainContent as VelrinexLLViewer;
             if (llViewer != null)

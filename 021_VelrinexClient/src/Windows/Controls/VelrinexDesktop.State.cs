@@ -227,6 +227,16 @@ namespace Velrinex.Client.Windows.Controls
             return ret;
         }
 
+        /// <summary>
+        /// A cached detail view's tab closes: the view at that place of the history is no longer
+        /// kept as a cached tab (IsCached).
+        /// </summary>
+        private void ReleaseCachedTab(int index)
+        {
+            if (index >= 0 && index < ExtraElements.Count && ExtraElements[index] is VelrinexDetailViewEx detailView)
+                detailView.IsCached = false;
+        }
+
         private void PrepareView()
         {
             RefreshActionButton();
