@@ -949,6 +949,18 @@ namespace Velrinex.Client.Windows.Controls
         {
             return (layoutString ?? string.Empty).TrimStart('\uFEFF').Trim();
         }
+
+        // State of the list that Dispose lets go of; nothing of the built pieces reads it, so each
+        // is held as the plain object (or handler) Dispose clears.
+        private object EditingItem;
+        private object CurrentServerSetting;
+        private object DetailView;
+        private object FilterExpression;
+        private object DashboardVariables2;
+        private object DataTablesByName;
+        private object GridData;
+        private object AvailableGridTypes;
+        private EventHandler RefreshCompletedHandler;
         #endregion
 
         /// <summary>
