@@ -950,6 +950,15 @@ namespace Velrinex.Client.Windows.Controls
             return (layoutString ?? string.Empty).TrimStart('\uFEFF').Trim();
         }
 
+        /// <summary>
+        /// Whether a sort entry of the grid goes into the order the print manager gets
+        /// (GetActiveGridOrderBy): it names a field that is a column of the grid.
+        /// </summary>
+        private bool MatchesSortField(GridSortInfo entry)
+        {
+            return !string.IsNullOrEmpty(entry.FieldName) && Grid.Columns.Any(c => c.FieldName == entry.FieldName);
+        }
+
         // State of the list that Dispose lets go of; nothing of the built pieces reads it, so each
         // is held as the plain object (or handler) Dispose clears.
         private object EditingItem;
