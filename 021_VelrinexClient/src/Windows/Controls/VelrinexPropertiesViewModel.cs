@@ -43,6 +43,19 @@ namespace Velrinex.Client.Windows.Controls
 
         public IEnumerable<FieldDescription> Descriptions;
 
+        /// <summary>
+        /// The properties of the parent's record parentGuid (of the object parentObjectName), kept in
+        /// the child object's source table; Init loads them.
+        /// </summary>
+        public VelrinexPropertiesViewModel(cChildDatabaseObject databaseObject, IServerConnector connector, string parentObjectName, string parentGuid)
+        {
+            this._mDatabaseObject = databaseObject;
+            this._connector2 = connector;
+            this._parentObjectName = parentObjectName;
+            this._id = parentGuid;
+            this._propertyDescriptor = new PropertyDescriptorCollection(null);
+        }
+
         public ServerConnectorDataTable DescriptionValues
         {
             get { return _descriptionValues; }
@@ -100,7 +113,7 @@ namespace Velrinex.Client.Windows.Controls
             return null;
         }
 
-        public TypeConverter GetConverter()
+        public System.ComponentModel.TypeConverter GetConverter()
         {
             return null;
         }
@@ -475,7 +488,7 @@ namespace Velrinex.Client.Windows.Controls
             // as the editor position, so this order decides where each editor appears in the grid.
             orderBy.Fields.Add(new cOrderByField(F.Position, true));
 
-            List<cField> fields = (await _connector2.GetFieldsAsync(this._mDatabaseObject.SourceTableName, false)).Values.ToList();
+            List<cField> fields = (await _connector2.GetObjectFields(this._mDatabaseObject.DatabaseObjectName)).Values.ToList();
 
             cFieldNames fieldNames3 = new cFieldNames();
             // Every column of the source table is requested, plus the named field columns.
@@ -493,11 +506,11 @@ namespace Velrinex.Client.Windows.Controls
 
             var dataFields =
                 new ServerConnectorDataTable(_connector2,
-                                             this._mDatabaseObject.SourceTableName, fieldNames3);
+                                             this._mDatabaseObject.DatabaseObjectName, fieldNames3);
 
             cFilter filter = new cFilter();
             // Only the rows whose key equals this record's id are loaded.
-            filter.Comparisons.Add(new cFilterComparison(this._mDatabaseObject.SourceTableKeyFieldName, eFieldComparison.Equal, (object)this._id));
+            filter.Comparisons.Add(new cFilterComparison(this._mDatabaseObject.LinkFieldName, eFieldComparison.Equal, (object)this._id));
 
             await dataFields.Request(filter, orderBy, null);
 
@@ -522,7 +535,7 @@ namespace Velrinex.Client.Windows.Controls
                 fieldNames.Add(F.Parent);
                 fieldNames.Add(F.FormView);
 
-                this._descriptionValues = new ServerConnectorDataTable(_connector2, this._mDatabaseObject.SourceTableName, fieldNames);
+                this._descriptionValues = new ServerConnectorDataTable(_connector2, this._mDatabaseObject.DatabaseObjectName, fieldNames);
 
                 // Description values are fetched with a single In filter over all field ids. When
                 // the id list is empty the request is skipped.
@@ -559,7 +572,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     OptionPropertyDescriptor descriptor = new OptionPropertyDescriptor(dataFields.Data[i],
                                                                                        _connector2,
-                                                                                       this._mDatabaseObject.SourceTableName);
+                                                                                       this._mDatabaseObject.DatabaseObjectName);
                     // AddRowProperty is awaited before the descriptor is added. This keeps
                     // Descriptions and the property descriptor collection in the same order and
                     // the same length.
@@ -580,7 +593,7 @@ namespace Velrinex.Client.Windows.Controls
             parameter.Name = F.Fields_Id;
             parameter.Value = _id;
             parameters.Add(parameter);
-            _connector2.ExecuteProcess(this._mDatabaseObject.SourceTableName, A.PrepareFilter, parameters);
+            _connector2.ExecuteProcess(this._mDatabaseObject.DatabaseObjectName, A.PrepareFilter, parameters);
         }
     }
 }
