@@ -229,23 +229,23 @@ namespace Velrinex.Client.Windows.Controls
                         cFilter filter = new cFilter();
                         filter.Comparisons.Add(new cFilterComparison(F.Fields_Id, eFieldComparison.Equal, (object)descriptor.SourceValue));
                         var dataValues = new ServerConnectorDataTable(_connector2, A.SessionValuesOptions);
-                        await dataValues.Request(filter, null);
+                        await dataValues.Open(filter);
                         // Only the first matching row is used. A null Value still yields prefix
                         // plus suffix rather than the default format.
-                        if (dataValues.Data.Count > 0)
+                        if (dataValues.Rows.Count > 0)
                         {
-                            description.DisplayFormat = string.Concat(M.DisplayFormatPrefix,
-                                                                      dataValues.Data[0].Values[F.Value]?.ToString(),
+                            description.Format = string.Concat(M.DisplayFormatPrefix,
+                                                                      dataValues.Rows[0][F.Value]?.ToString(),
                                                                       M.DisplayFormatSuffix);
                         }
                         else
                         {
-                            description.DisplayFormat = M.DefaultDisplayFormat;
+                            description.Format = M.DefaultDisplayFormat;
                         }
                     }
                     else
                     {
-                        description.DisplayFormat = M.DefaultDisplayFormat;
+                        description.Format = M.DefaultDisplayFormat;
                     }
                     break;
                 }
@@ -314,15 +314,15 @@ namespace Velrinex.Client.Windows.Controls
                     var dataValues = new ServerConnectorDataTable(_connector2,
                                                                   _connector2.GetRealTableName(descriptor.SourceTable),
                                                                   fieldNames);
-                    await dataValues.Request(null, null);
+                    await dataValues.Open(null);
 
                     List<OptionValues> list = new List<OptionValues>();
-                    for (int i = 0; i < dataValues.Data.Count; i++)
+                    for (int i = 0; i < dataValues.Rows.Count; i++)
                     {
                         OptionValues optionValue = new OptionValues();
-                        optionValue.Value = dataValues.Data[i].Values[F.Fields_Id].ToString();
-                        optionValue.Description = dataValues.Data[i].Values[descriptor.DisplayField].ToString();
-                        optionValue.ObjectValue = dataValues.Data[i].Values[descriptor.DisplayField].ToString();
+                        optionValue.Value = dataValues.Rows[i][F.Fields_Id].ToString();
+                        optionValue.Name = dataValues.Rows[i][descriptor.DisplayField].ToString();
+                        optionValue.ObjectValue = dataValues.Rows[i][descriptor.DisplayField].ToString();
                         list.Add(optionValue);
                     }
                     // Options are cleared before they are added, so the list holds exactly the
@@ -360,15 +360,15 @@ namespace Velrinex.Client.Windows.Controls
                     parentFilter.Comparisons.Add(new cFilterComparison(F.Parent, eFieldComparison.Equal, (object)descriptor.ParentValue));
                     parentFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, F.Parent, eFieldComparison.IsEmpty, null));
                     filter.Comparisons.Add(new cFilterComparison(parentFilter));
-                    await dataElements.Request(filter, null);
+                    await dataElements.Open(filter);
 
                     List<OptionValues> list = new List<OptionValues>();
-                    for (int i = 0; i < dataElements.Data.Count; i++)
+                    for (int i = 0; i < dataElements.Rows.Count; i++)
                     {
                         OptionValues optionValue = new OptionValues();
-                        optionValue.Value = dataElements.Data[i].Values[F.Fields_Id].ToString();
-                        optionValue.Description = dataElements.Data[i].Values[F.DescriptionField].ToString();
-                        optionValue.ObjectValue = dataElements.Data[i].Values[F.Value].ToString();
+                        optionValue.Value = dataElements.Rows[i][F.Fields_Id].ToString();
+                        optionValue.Name = dataElements.Rows[i][F.DescriptionField].ToString();
+                        optionValue.ObjectValue = dataElements.Rows[i][F.Value].ToString();
                         list.Add(optionValue);
                     }
                     description.Options.Clear();
@@ -430,23 +430,23 @@ namespace Velrinex.Client.Windows.Controls
             // Each field-value row linked to this field produces one bar button. The action
             // collection is created only when at least one such row exists, so a field without
             // linked rows keeps its Actions as constructed.
-            if ((this._fieldValues.Data != null))
+            if ((this._fieldValues.Rows != null))
             {
-                var rows = (from r in this._fieldValues.Data
+                var rows = (from r in this._fieldValues.Rows
                                where
-                                   (string)r.Values[F.SourceFieldId] ==
+                                   (string)r[F.SourceFieldId] ==
                                    descriptor.Id
                                select r);
                 if (rows.Any())
                 {
-                    if (description != null) description.Actions = new ObservableCollection<IBarManagerControllerAction>();
+                    if (description != null) description.MenuCustomizations = new ObservableCollection<IBarManagerControllerAction>();
                 }
                 // The loop runs only when rows exist, which is exactly when Actions has just been
                 // created. Every button shares the same click handler.
                 foreach (var item in rows.Cast<IDataRow>().Select(r => new BarButtonItem()))
                 {
                     item.ItemClick += this.BarButtonItemOnClick;
-                    description?.Actions.Add(item);
+                    description?.MenuCustomizations.Add(item);
                 }
             }
 
@@ -486,7 +486,7 @@ namespace Velrinex.Client.Windows.Controls
             cOrderBy orderBy = new cOrderBy();
             // Rows come back sorted by position, ascending. The loop below passes each row's index
             // as the editor position, so this order decides where each editor appears in the grid.
-            orderBy.Fields.Add(new cOrderByField(F.Position, true));
+            orderBy.OrderByFields.Add(new cOrderByField(F.Position, true));
 
             List<cField> fields = (await _connector2.GetObjectFields(this._mDatabaseObject.DatabaseObjectName)).Values.ToList();
 
@@ -512,10 +512,10 @@ namespace Velrinex.Client.Windows.Controls
             // Only the rows whose key equals this record's id are loaded.
             filter.Comparisons.Add(new cFilterComparison(this._mDatabaseObject.LinkFieldName, eFieldComparison.Equal, (object)this._id));
 
-            await dataFields.Request(filter, orderBy, null);
+            await dataFields.Open(filter, orderBy, null);
 
             // If the record has no field rows, nothing else is requested and the grid stays empty.
-            if (dataFields.Data.Count > 0)
+            if (dataFields.Rows.Count > 0)
             {
                 cFieldNames fieldNames = new cFieldNames();
 
@@ -539,38 +539,38 @@ namespace Velrinex.Client.Windows.Controls
 
                 // Description values are fetched with a single In filter over all field ids. When
                 // the id list is empty the request is skipped.
-                var ids = dataFields.Data.Select(r => r.Values[F.Fields_Id].ToString()).ToFilterValue(_connector2);
+                var ids = dataFields.Rows.Select(r => r[F.Fields_Id].ToString()).ToFilterValue(_connector2);
                 if (!ids.IsEmptyFilterValue(_connector2))
                 {
                     cFilter filter2 = new cFilter();
                     filter2.Comparisons.Add(new cFilterComparison(F.Fields_Id, eFieldComparison.In, ids));
-                    await this._descriptionValues.Request(filter2, null);
+                    await this._descriptionValues.Open(filter2);
                 }
 
                 this._fieldValues = new ServerConnectorDataTable(_connector2, A.SessionValuesFieldValues);
 
                 // Field values (the rows that become action buttons) are fetched with one In
                 // filter over the rows' source field ids. They must be loaded before
-                // AddRowProperty runs, because it reads _fieldValues.Data.
-                var sourceFieldIds = dataFields.Data.Select(r => r.Values[F.SourceFieldId].ToString()).ToFilterValue(_connector2);
+                // AddRowProperty runs, because it reads _fieldValues.Rows.
+                var sourceFieldIds = dataFields.Rows.Select(r => r[F.SourceFieldId].ToString()).ToFilterValue(_connector2);
                 if (!sourceFieldIds.IsEmptyFilterValue(_connector2))
                 {
                     cFilter fieldFilter = new cFilter();
                     fieldFilter.Comparisons.Add(new cFilterComparison(F.FieldValues_Field, eFieldComparison.In, sourceFieldIds));
-                    await this._fieldValues.Request(fieldFilter, null);
+                    await this._fieldValues.Open(fieldFilter);
                 }
 
                 // Rows with an empty data type get no editor. Position is the row index, not a
                 // running count, so a skipped row leaves a gap: with rows 0..2 and row 1 skipped,
                 // the editors get positions 0 and 2.
-                for (int i = 0; i < dataFields.Data.Count; i++)
+                for (int i = 0; i < dataFields.Rows.Count; i++)
                 {
-                    if (string.IsNullOrEmpty(dataFields.Data[i].Values[F.DataType].ToString()))
+                    if (string.IsNullOrEmpty(dataFields.Rows[i][F.DataType].ToString()))
                     {
                         continue;
                     }
 
-                    OptionPropertyDescriptor descriptor = new OptionPropertyDescriptor(dataFields.Data[i],
+                    OptionPropertyDescriptor descriptor = new OptionPropertyDescriptor(dataFields.Rows[i],
                                                                                        _connector2,
                                                                                        this._mDatabaseObject.DatabaseObjectName);
                     // AddRowProperty is awaited before the descriptor is added. This keeps
@@ -593,7 +593,7 @@ namespace Velrinex.Client.Windows.Controls
             parameter.Name = F.Fields_Id;
             parameter.Value = _id;
             parameters.Add(parameter);
-            _connector2.ExecuteProcess(this._mDatabaseObject.DatabaseObjectName, A.PrepareFilter, parameters);
+            _ = _connector2.DoObjectProcess(this._mDatabaseObject.DatabaseObjectName, A.PrepareFilter, parameters);
         }
     }
 }
