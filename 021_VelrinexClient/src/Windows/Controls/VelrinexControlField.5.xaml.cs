@@ -94,7 +94,7 @@ namespace Velrinex.Client.Windows.Controls
             // field; a null value stops here after the binding step.
             if (serverConnector != null && isInitialized && dataField != null)
             {
-                if (IsVelrinexBE) RebindSource();
+                if (IsVelrinexBE) BindToField(Fieldname);
 
                 Refresh();
             }
@@ -195,6 +195,18 @@ namespace Velrinex.Client.Windows.Controls
             // Caption, help and tooltip texts start empty and are applied once together.
             ApplyTexts(Caption, HelpText, ToolTipText);
             ButtonSelectRecord.Click += OnControlLoaded2;
+        }
+
+        /// <summary>
+        /// The select-record button (shown by SetSelectDatabaseObject): opens the list of the
+        /// object to select from on the desktop.
+        /// </summary>
+        private async void OnControlLoaded2(object sender, RoutedEventArgs e)
+        {
+            if (Desktop == null || string.IsNullOrEmpty(SelectDatabaseObjectName))
+                return;
+
+            await Desktop.ShowObjectGridAsync(new VelrinexObject(SelectDatabaseObjectName, SelectDatabaseObjectName, SelectDatabaseObjectName, false), true);
         }
 
         /// <summary>

@@ -12,6 +12,7 @@ using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Types;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Utility;
 using Newtonsoft.Json;
@@ -150,7 +151,10 @@ namespace Velrinex.Client.Windows.Controls
                     ["objectGuid"] = guid
                 };
 
-            var retVal = await connector.ExecuteAsync("LoadDesign.sql", parameters);
+            var queryParameters = new DynamicQueryParameters();
+            queryParameters.AddRange(parameters.Select(p => new DynamicQueryParameter { Name = p.Key, Value = p.Value }));
+            var retVal = new ServerConnectorDataTable(connector);
+            await retVal.OpenSQL("LoadDesign.sql", queryParameters);
             return retVal;
         }
 

@@ -20,6 +20,13 @@ namespace Velrinex.Client.Windows.Controls
     public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDatabaseObjectContainerBase, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer, ILuaExtensionContainerCore
     {
         /// <summary>
+        /// The one designer property of a field control (VelrinexControlField.InitalizeProperties)
+        /// that is a property of the control itself; InitForm writes its stored value onto the
+        /// control, the others are kept in the control's SetProperties.
+        /// </summary>
+        private const string DirectlySetPropertyName = nameof(Tag);
+
+        /// <summary>
         /// Builds the form from a saved JSON layout. Returns false for an unsupported version or
         /// any exception, and true otherwise, including when the definition is null or empty.
         /// </summary>
@@ -97,7 +104,7 @@ namespace Velrinex.Client.Windows.Controls
                                         cell.Name = currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(DesignSettingsControlPropertyConstants.Name)].ToString();
                                         cell.Fieldname = dataField;
                                         cell.Tag = this;
-                                        cell.SetValue(ThemeManager.ThemeNameProperty, FieldThemeName);
+                                        cell.SetValue(ThemeManager.ThemeNameProperty, ApplicationThemeHelper.ApplicationThemeName);
 
                                         this.WireControlFieldEvents(cell);
                                         this.AddControlInActiveLayoutGroup(cell);
@@ -108,29 +115,29 @@ namespace Velrinex.Client.Windows.Controls
                                         this.RegisterName(cell.Name, cell);
 
                                         //Properties
-                                        foreach (var prop in cell.ControlProperties)
+                                        foreach (var prop in cell.Properties)
                                         {
                                             // Only properties that the control lists in
-                                            // ControlProperties and that the layout also supplies
+                                            // Properties and that the layout also supplies
                                             // are taken over. Unknown keys in the layout are
                                             // ignored.
-                                            if (!currentElement.Elements.Exists(DetailViewDesignSettingsHelpers.GetPropertyNameShort(prop.key)))
+                                            if (!currentElement.Elements.Exists(DetailViewDesignSettingsHelpers.GetPropertyNameShort(prop.Name)))
                                                 continue;
 
-                                            PropertyInfo propertyInfo = cell.GetType().GetProperty(prop.key);
+                                            PropertyInfo propertyInfo = cell.GetType().GetProperty(prop.Name);
 
                                             var setProp = new VelrinexControlField.CSetProperty();
-                                            setProp.Name = prop.key;
-                                            setProp.Value = currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(prop.key)].Value;
+                                            setProp.Name = prop.Name;
+                                            setProp.Value = currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(prop.Name)].Value;
 
-                                            cell.AdditionalControlProperties.Add(setProp);
+                                            cell.SetProperties.Add(setProp);
 
                                             // Every property found in the layout is stored in
-                                            // AdditionalControlProperties, but only the one named
+                                            // SetProperties, but only the one named
                                             // by DirectlySetPropertyName is also written straight
                                             // onto the control through reflection.
-                                            if (prop.key == DirectlySetPropertyName)
-                                                propertyInfo.SetValue(cell, currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(prop.key)].Value, null);
+                                            if (prop.Name == DirectlySetPropertyName)
+                                                propertyInfo.SetValue(cell, currentElement.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(prop.Name)].Value, null);
                                         }
 
                                         cell.GotFocus += this.OnFieldActivated;
@@ -229,7 +236,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // This line is reached when the definition is empty and when the layout has no
                 // forms entry, so both cases count as success and still mark the view as changed.
-                this.RefreshLayout();
+                this.layoutControl.UpdateLayout();
                 this.isDirty = true;
                 return true;
             }
