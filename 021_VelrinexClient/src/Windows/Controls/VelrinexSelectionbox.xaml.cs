@@ -289,5 +289,18 @@ namespace Velrinex.Client.Windows.Controls
                 while ((object)current != previous);
             }
         }
+
+        /// <summary>
+        /// After a record of objectName was saved in a detail view opened from the box's field:
+        /// the selected record's display value is read again. A box listing another object is
+        /// left alone.
+        /// </summary>
+        public async System.Threading.Tasks.Task RefreshAsync(string objectName, bool focusNextControl)
+        {
+            if (!string.Equals(objectName, DatabaseObjectName))
+                return;
+
+            await WildcardFilterSearchWithParameters(ValueGuid, focusNextControl);
+        }
     }
 }
