@@ -30,8 +30,8 @@ namespace Velrinex.Client.Windows.Controls
       // also get the highlight and select all.
       if (sender is VelrinexSelectionbox)
       {
-        currentText = ClientMethods.FindVisualChildren<VelrinexSelectionbox>(this).FirstOrDefault().Text;
-        WpfTextBox(ClientMethods.FindVisualChildren<VelrinexSelectionbox>(this).FirstOrDefault().TextBoxInput);
+        currentText = ClientMethods.FindVisualChildren<VelrinexSelectionbox>(this).FirstOrDefault().GetTextBox().Text;
+        WpfTextBox(ClientMethods.FindVisualChildren<VelrinexSelectionbox>(this).FirstOrDefault().GetTextBox());
         ClientMethods.FindVisualChildren<VelrinexSelectionbox>(this).FirstOrDefault().SelectAll();
       }
       else if (sender is PasswordBox)
@@ -57,7 +57,7 @@ namespace Velrinex.Client.Windows.Controls
       }
       else if (sender is VelrinexImageViewer)
       {
-        currentText = imageViewer.Child.Text;
+        currentText = Convert.ToString(imageViewer.Base64);
       }
       else if (sender is VelrinexComboBox comboBox)
       {

@@ -40,7 +40,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
     private async Task MyTextBox_ControlFieldValidate(VelrinexControlField controlField)
     {
-        switch (controlField.WpfControl)
+        switch (controlField.GetInputfield())
         {
             case TextBox myTextBox when myTextBox.Tag is cField field:
                 // A formula is evaluated only if both the field and the control field have a
@@ -86,7 +86,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
                     // replacing it.
                     if (result != string.Empty)
                     {
-                        ((System.Windows.Controls.RichTextBox)controlField.WpfControl).AppendText(result);
+                        ((System.Windows.Controls.RichTextBox)controlField.GetInputfield()).AppendText(result);
                     }
                 }
                 break;
@@ -98,7 +98,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         switch (sender)
         {
             // Langtext
-            case System.Windows.Controls.RichTextBox richTextBox when richTextBox.Tag is VelrinexControlField controlField && controlField.WpfControl is RichTextBoxEx richTextBoxEx:
+            case System.Windows.Controls.RichTextBox richTextBox when richTextBox.Tag is VelrinexControlField controlField && controlField.GetInputfield() is RichTextBoxEx richTextBoxEx:
                 // The rich text branch is checked first and forwards text only when the control is
                 // a RichTextBoxEx.
                 controlField.Text = richTextBoxEx.Text;
