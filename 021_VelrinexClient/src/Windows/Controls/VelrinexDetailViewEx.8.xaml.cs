@@ -111,7 +111,7 @@ namespace Velrinex.Client.Windows.Controls
                             mg.BringDataIntoView();
                         }
                         if (mcv.PropGrid is VelrinexPropertyGrid mp) {
-                            mp.BringDataIntoView();
+                            mp.BringIntoView();
                         }
                     }
                 }
@@ -131,9 +131,9 @@ namespace Velrinex.Client.Windows.Controls
                     if (first is VelrinexGrid firstGrid) {
                         firstGrid.BringDataIntoView();
                     } else if (first is VelrinexPropertyGrid firstProp) {
-                        firstProp.BringDataIntoView();
+                        firstProp.BringIntoView();
                     } else if (first is VelrinexControlField firstField) {
-                        firstField.Bring2View();
+                        firstField.BringIntoView();
                     } else if (first is LayoutGroup lg) {
                         for (var i = 0; i < lg.Children.Count; i++) {
                             if (lg.Children[i] is VelrinexGrid mg) {
@@ -141,11 +141,11 @@ namespace Velrinex.Client.Windows.Controls
                                 break;
                             }
                             if (lg.Children[i] is VelrinexPropertyGrid mp) {
-                                mp.BringDataIntoView();
+                                mp.BringIntoView();
                                 break;
                             }
                             if (lg.Children[i] is VelrinexControlField mcf) {
-                                mcf.Bring2View();
+                                mcf.BringIntoView();
                                 break;
                             }
                         }
