@@ -26,6 +26,11 @@ namespace Velrinex.Client.Windows.Controls
                 
         }
 
+        /// <summary>
+        /// True while the grid in the popup holds keyboard focus (the user types there).
+        /// </summary>
+        public bool KeyboardFocusForText => this.Child != null && this.Child.IsKeyboardFocusWithin;
+
         public void Dispose()
         {
             _grid = null;

@@ -189,7 +189,7 @@ namespace Velrinex.Client.Windows.Controls
                 // reads Connector.IsAdmin, so Connector must then be set.
                 this.SelectionBoxButtonHelper.IsInfoVisible =
                     value &&
-                    (string.IsNullOrEmpty(Field?.FieldInformation) || Connector.IsAdmin || Field.FieldInformation == "cangebis_support")
+                    (string.IsNullOrEmpty(Field?.Description) || Connector.IsAdmin || Field.Description == "cangebis_support")
                     && (string.IsNullOrEmpty(ConnectorDataTable?.ConnectorInformation) || Connector.IsAdmin || ConnectorDataTable.ConnectorInformation == "cangebis_support");
             }
         }
@@ -305,7 +305,7 @@ namespace Velrinex.Client.Windows.Controls
                 // the table should point at the selected record. Assigning null keeps the old
                 // table.
                 if (this.detailView != null)
-                    this.ConnectorDataTable = new ServerConnectorDataTable(this.DetailViewEx.CurrentTableName, this.ValueGuid, this.fieldNames);
+                    this.ConnectorDataTable = new ServerConnectorDataTable(this.DetailViewEx.ConnectorDataTable.ObjectName, this.ValueGuid, this.fieldNames);
             }
         }
         public cField Field { get { return (cField)this.GetValue(FieldProperty); } set { this.SetValue(FieldProperty, value); } }

@@ -600,6 +600,30 @@ namespace Velrinex.Client.Windows.Controls
             if (!string.IsNullOrEmpty(WindowLayout))
                 RestoreLayout(WindowLayout);
         }
+
+        // Members the selection box calls.
+
+        /// <summary>
+        /// Keys that leave a control: Tab and Enter.
+        /// </summary>
+        public static bool IsExitControlButton(System.Windows.Input.Key key)
+        {
+            return key == System.Windows.Input.Key.Tab || key == System.Windows.Input.Key.Enter;
+        }
+
+        /// <summary>
+        /// Puts recordGuid into the record's field (a reference field of a selection box); false
+        /// when the record has no such field.
+        /// </summary>
+        public System.Threading.Tasks.Task<bool> SelectRecordAsync(cField field, string recordGuid, bool markChanged)
+        {
+            cField recordField = ConnectorDataTable?.Fields[field.Name];
+            if (recordField == null)
+                return System.Threading.Tasks.Task.FromResult(false);
+            recordField.Value = recordGuid;
+            recordField.Changed = markChanged;
+            return System.Threading.Tasks.Task.FromResult(true);
+        }
     }
 
     /// <summary>

@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public async Task WildcardFilterSearchWithParameters(string recordGuid = null, bool focusNextControl = false)
         {
-            this.LogInfo("Selecting record " + recordGuid + " in " + (Caption ?? Name));
+            this.LogInfo("Selecting record " + recordGuid + " in " + (Field?.Caption ?? Name));
 
             // isEnabledState stays true for the whole call and is reset only at the end, so an
             // exception in between leaves it true.
@@ -31,30 +31,30 @@ namespace Velrinex.Client.Windows.Controls
             ValueGuid = recordGuid;
 
             OldSelectedItems = new List<string>();
-            // In multiple-selection mode the current RecordGuid is remembered before the new
+            // In multiple-selection mode the current SelectedGuid is remembered before the new
             // selection replaces it.
-            if (AllowMultipleSelection && RecordGuid != null)
+            if (EnableMultiSelectInFilters && SelectedGuid != null)
             {
-                OldSelectedItems.Add(RecordGuid);
+                OldSelectedItems.Add(SelectedGuid);
             }
 
             cFields fields = null;
             if (detailView != null)
             {
-                fields = detailView.ParentConnector.Fields;
+                fields = detailView.ConnectorDataTable.Fields;
             }
-            else if (ParentConnector != null)
+            else if (ConnectorDataTable != null)
             {
-                fields = ParentConnector.Fields;
+                fields = ConnectorDataTable.Fields;
             }
 
             // Lookup order: reference field of the reference field, then the reference field, then
             // the provider itself; each goes through the detail view only.
-            cField field = DataProvider.GetReferenceField(fields);
+            cField field = Field.GetParentField(fields);
             bool recordLoaded = false;
             if (field != null)
             {
-                cField referenceField = field.GetReferenceField(fields);
+                cField referenceField = field.GetParentField(fields);
                 if (referenceField != null)
                 {
                     if (detailView != null)
@@ -69,16 +69,16 @@ namespace Velrinex.Client.Windows.Controls
             }
             else if (detailView != null)
             {
-                recordLoaded = await detailView.SelectRecordAsync(DataProvider, recordGuid, true);
+                recordLoaded = await detailView.SelectRecordAsync(Field, recordGuid, true);
             }
-            else if (ParentConnector != null)
+            else if (ConnectorDataTable != null)
             {
                 // Only the last segment of a dotted DisplayField is queried, so "A.B.C" queries
                 // field "C".
-                string fieldName = DataProvider.DisplayField.Split('.', StringSplitOptions.None).Last();
+                string fieldName = DisplayFieldName.Split('.', StringSplitOptions.None).Last();
                 cFieldNames fieldNames = new cFieldNames();
                 fieldNames.Add(fieldName);
-                ServerConnectorDataTable dataTable = new ServerConnectorDataTable(ParentConnector.ParentServerConnector, ParentConnector.TableSpaceName, fieldNames);
+                ServerConnectorDataTable dataTable = new ServerConnectorDataTable(ConnectorDataTable.Connector, ConnectorDataTable.ObjectName, fieldNames);
 
                 cFilter filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison(RecordGuidFilterFieldName, eFieldComparison.Equal, recordGuid));
@@ -92,14 +92,14 @@ namespace Velrinex.Client.Windows.Controls
                 }
 
                 DashboardVariableWithValueSelectedItemModel selectedItem = new DashboardVariableWithValueSelectedItemModel();
-                selectedItem.RecordGuid = recordGuid;
-                selectedItem.DisplayText = DisplayedText;
-                SelectedItemModel = selectedItem;
-                DashboardVariableSelectedItems = new List<DashboardVariableWithValueSelectedItemModel>();
-                // The list stays empty unless multiple selection is on and RecordGuid is set.
-                if (AllowMultipleSelection && RecordGuid != null)
+                selectedItem.Guid = recordGuid;
+                selectedItem.Name = DisplayedText;
+                SelectedItem = selectedItem;
+                SelectedItems = new List<DashboardVariableWithValueSelectedItemModel>();
+                // The list stays empty unless multiple selection is on and SelectedGuid is set.
+                if (EnableMultiSelectInFilters && SelectedGuid != null)
                 {
-                    DashboardVariableSelectedItems.Add(SelectedItemModel);
+                    SelectedItems.Add(SelectedItem);
                 }
                 recordLoaded = true;
             }
@@ -107,9 +107,9 @@ namespace Velrinex.Client.Windows.Controls
             IsSelectionSet = true;
             if (ReferenceControl != null && ReferenceControl.CanChangeReference(null))
             {
-                // SelectedItemModel is set only in the server-query branch; the other branches use
+                // SelectedItem is set only in the server-query branch; the other branches use
                 // whatever value it already holds.
-                ReferenceControl.SetReference(SelectedItemModel.RecordGuid);
+                ReferenceControl.SetReference(SelectedItem.Guid);
             }
 
             selectionChangedHandler?.Invoke(this, EventArgs.Empty);
@@ -119,7 +119,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (recordLoaded)
             {
-                FiltertextBox.Text = DisplayedText.ToDisplayString();
+                FiltertextBox.Text = DisplayedText ?? string.Empty;
                 PendingFilterText = DisplayedText;
             }
             else
@@ -131,7 +131,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             isLoaded = true;
-            if (!DataProvider.KeepsFocus && focusNextControl)
+            if (!KeepsFocus && focusNextControl)
             {
                 FocusNext(true);
             }
@@ -141,9 +141,9 @@ namespace Velrinex.Client.Windows.Controls
 
             // Clearing is offered only for the matching source type, and only when a record is
             // selected or the filter box is empty.
-            IsClearButtonVisible = !IsReadOnly
-                && DataProvider.SourceType == ClearableSourceType
-                && (RecordGuid != null || FiltertextBox.Text == string.Empty);
+            IsButtonClearVisible = !IsReadOnly
+                && SourceType == ClearableSourceType
+                && (SelectedGuid != null || FiltertextBox.Text == string.Empty);
 
             isEnabledState = false;
         }

@@ -31,7 +31,7 @@ namespace Velrinex.Client.Windows.Controls {
             }
             ContentGrid = new VelrinexGrid(Desktop as VelrinexDesktop);
             popupGrid = new PopupGrid(ContentGrid);
-            ContentGrid.Owner = this;
+            ContentGrid.SelectionBox = this;
             ContentGrid.Focusable = false;
             ContentGrid.GridClick += Grid_GridClick;
             ContentGrid.TableView.GotFocus += OnTextBoxGotFocus;

@@ -57,12 +57,12 @@ namespace Velrinex.Client.Windows.Controls
                 cField subField = null;
                 if (detailView != null)
                 {
-                    f = Field.GetField(detailView.ConnectorDataTable.FieldMapping);
+                    f = Field.GetParentField(detailView.ConnectorDataTable.Fields);
                     if (f != null)
                     {
                         // The mapping is applied a second time to the resolved field. When that
                         // also resolves, its Object is preferred over the first field's.
-                        subField = f.GetField(detailView.ConnectorDataTable.FieldMapping);
+                        subField = f.GetParentField(detailView.ConnectorDataTable.Fields);
                     }
                 }
                 // Without a detail view, f stays null, so resolution falls through to
@@ -77,9 +77,9 @@ namespace Velrinex.Client.Windows.Controls
             string result = Field.LinkDatabaseObject;
             if (result != null)
                 return result;
-            var serverConnectorDataTable = this.GetServerConnectorDataTable();
+            var serverConnectorDataTable = this.ConnectorDataTable;
             if (serverConnectorDataTable != null)
-                return serverConnectorDataTable.Name;
+                return serverConnectorDataTable.ObjectName;
             return null;
 
         }
@@ -207,7 +207,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private async void DoFilter(object stateInfo)
         {
-            this.vReadOnly = false;
+            this.IsReadOnly = false;
             if (this.Dispatcher != null)
             {
                 if (!this.Dispatcher.HasShutdownStarted)

@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Input;
 using Velrinex.Client.Common.Parsing;
 using System;
+using System.Linq;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Types;
@@ -39,11 +40,11 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     if (e.Key == Key.F3 && !this.IsReadOnly)
                     {
-                        if (this.IsFilterMode)
+                        if (this.IsFiltering)
                         {
                             await this.HandleFilterKeyAsync(e);
                         }
-                        else if (!this.IsFilterLocked)
+                        else if (!this.IsFilterSuppressed)
                         {
                             // F3 outside filter mode starts a fresh filter run. The change flag is
                             // reset first so the Enter or Tab branch below does not filter a
@@ -66,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls
                         e.Handled = true;
                         return;
                     }
-                    else if (IsInputKey(e.Key) && !this.IsReadOnly)
+                    else if (IsNavigationKey(e.Key) && !this.IsReadOnly)
                     {
                         this.filterChanged = true;
                         this.SelectedText = this.FiltertextBox.Text;
@@ -88,13 +89,13 @@ namespace Velrinex.Client.Windows.Controls
                     if (this.detailView != null && this.detailView.Client != null)
                     {
                         ServerConnectorDataTable table = null;
-                        if (this.DetailViewEx?.DataTable != null)
+                        if (this.DetailViewEx?.ConnectorDataTable != null)
                         {
                             // Takes the part of the current value before the separator as the
                             // search text. If the separator is absent, IndexOf returns -1 and
                             // Substring throws; the catch below only logs it.
-                            this.DetailViewEx.FilterTable.SearchText = this.SelectedField.ValueAsString.Substring(0, this.SelectedField.ValueAsString.IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal));
-                            table = this.DetailViewEx?.DataTable;
+                            this.DetailViewEx.FilterTable.SearchText = this.Field.ValueString.Substring(0, this.Field.ValueString.IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal));
+                            table = this.DetailViewEx?.ConnectorDataTable;
                         }
 
                         await this.detailView.Client.OpenObject(dataObject, true, false, null, null, null, true, true, table);
@@ -149,7 +150,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         if (this.detailView?.ActiveControl is VelrinexControlField)
                         {
-                            await this.ShowSearchAsync();
+                            this.ShowPopup(this.FiltertextBox);
                         }
 
                         e.Handled = true;
@@ -158,7 +159,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Ctrl+V returns without setting Handled, so the paste reaches the text
                         // box unchanged.
-                        _ = this.FilterText;
+                        _ = this.FiltertextBox.Text;
                         return;
                     }
                 }
@@ -203,21 +204,21 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         case Key.Tab:
                         case Key.Enter:
-                            if (!this.IsSelectionLocked)
+                            if (!this.IsReadOnly)
                             {
                                 this.IsCommitting = true;
                                 this.IsKeyboardInput = true;
 
-                                if (this.IsMultiSelect)
+                                if (this.EnableMultiSelectInFilters)
                                 {
-                                    await this.SelectItemAsync(this.ContentGrid.SelectedItem, true);
+                                    await this.SelectItemAsync(this.ContentGrid.gridDataControl1.SelectedItem, true);
                                 }
                                 else
                                 {
                                     // Without arrow-key navigation and with an empty filter, null
                                     // is passed, so Enter or Tab does not commit the row that
                                     // merely happens to be focused.
-                                    string value = this.isKeyNavigation || !string.IsNullOrEmpty(this.FiltertextBox.Text) ? this.ContentGrid.GetSelectedKey(true) : null;
+                                    string value = this.isKeyNavigation || !string.IsNullOrEmpty(this.FiltertextBox.Text) ? this.ContentGrid.SelectedGuids.FirstOrDefault() : null;
                                     await this.WildcardFilterSearchWithParameters(value, true);
                                 }
 
@@ -239,18 +240,18 @@ namespace Velrinex.Client.Windows.Controls
                         // focused row even when the filter is empty.
                         case Key.Up:
                             this.isKeyNavigation = true;
-                            this.ContentGrid.MoveFocusedRow(-1, false);
+                            this.ContentGrid.MoveUp(false);
                             e.Handled = true;
                             break;
 
                         case Key.Down:
                             this.isKeyNavigation = true;
-                            this.ContentGrid.MoveFocusedRow(1, false);
+                            this.ContentGrid.MoveDown(false);
                             e.Handled = true;
                             break;
                     }
                 }
-                else if (this.IsFilterMode && Keyboard.Modifiers == ModifierKeys.None && (e.Key == Key.Enter || e.Key == Key.Tab) && this.filterChanged)
+                else if (this.IsFiltering && Keyboard.Modifiers == ModifierKeys.None && (e.Key == Key.Enter || e.Key == Key.Tab) && this.filterChanged)
                 {
                     // Whitespace-only filter text counts as empty, so confirming it clears the
                     // value instead of running a filter.

@@ -21,7 +21,7 @@ namespace Velrinex.Client.Windows.Controls
             bool hasSelection = true;
 
             VelrinexGrid gridcontrol = this.ContentGrid;
-            ServerConnectorDataTable datatable = gridcontrol != null ? gridcontrol.Table : null;
+            ServerConnectorDataTable datatable = gridcontrol != null ? gridcontrol.ConnectorDataTable : null;
 
             if (datatable == null)
             {
@@ -65,14 +65,14 @@ namespace Velrinex.Client.Windows.Controls
 
                 if (this.detailView != null)
                 {
-                    string caption = this.Table.GetCaption();
+                    string caption = this.ConnectorDataTable.ObjectName;
                     int index = caption.IndexOf("<unreadable>", StringComparison.Ordinal);
                     // The title keeps the caption up to the marker and is empty when the marker is
                     // missing.
                     this.detailView.Title.Text = index >= 0 ? caption.Substring(0, index) : string.Empty;
                 }
 
-                await this.ContentGrid.LoadDataAsync(true, false, false, this.ContentGrid.FilterCriteria);
+                await this.ContentGrid.LoadData(true, false);
 
                 SetCaretToEnd(FiltertextBox);
             }
@@ -81,24 +81,24 @@ namespace Velrinex.Client.Windows.Controls
             // row.
             if (FiltertextBox.Text.Trim().Length > 0)
             {
-                if (this.ContentGrid.VisibleRowCount > 0)
+                if (this.ContentGrid.gridDataControl1.VisibleRowCount > 0)
                 {
-                    this.ContentGrid.UnselectAll();
+                    this.ContentGrid.ClearSelection();
 
                     if (selectedKey != null)
                     {
-                        this.ContentGrid.SelectByText(selectedKey);
+                        this.ContentGrid.SelectRow(selectedKey);
                         this.DisplayedText = selectedKey;
                     }
                     else
                     {
-                        await this.ContentGrid.SelectFirstRowAsync(false);
+                        this.ContentGrid.MoveFirstRow();
                     }
                 }
             }
             else
             {
-                this.ContentGrid.ResetSelection();
+                this.ContentGrid.ClearSelection();
             }
         }
     }

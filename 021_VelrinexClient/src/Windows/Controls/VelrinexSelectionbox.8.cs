@@ -30,22 +30,22 @@ namespace Velrinex.Client.Windows.Controls
                 // Stays false when no detail view is open yet, so a first open cannot be cancelled
                 // by listeners.
                 bool isCancelled = false;
-                string tableName = this.DefiningTableName;
+                string tableName = this.GetDatabaseObjectName();
                 VelrinexDesktop parentDesktop;
                 if (this.detailView == null)
                 {
-                    parentDesktop = this.GetParentDefiningType<VelrinexDesktop>() as VelrinexDesktop;
+                    parentDesktop = this.Desktop as VelrinexDesktop;
                 }
                 else
                 {
-                    parentDesktop = this.detailView.ParentDesktop;
+                    parentDesktop = this.detailView.Desktop;
 
                     // The value passed is the record field named by the part of
-                    // BoundField.FullName before the first '.'; a FullName without '.' makes
+                    // Field.Name before the first '.'; a name without '.' makes
                     // IndexOf return -1 and Substring throw.
-                    VelrinexDetailViewEx.EventBeforeSelectRecord cancelled = new(this.detailView, this.detailView.CurrentRecord, this.detailView.CurrentRecord.Values[this.BoundField.FullName.Substring(0, this.BoundField.FullName.IndexOf('.'))], this.FiltertextBox.Text);
+                    VelrinexDetailViewEx.EventBeforeSelectRecord cancelled = new(this.detailView, this.detailView.ConnectorDataTable, this.detailView.ConnectorDataTable.Fields[this.Field.Name.Substring(0, this.Field.Name.IndexOf('.'))], this.FiltertextBox.Text);
                     await this.EventContext.EventHandlers.RaiseEventAsync(this, cancelled, NameLookup.GetString(197522));
-                    isCancelled = cancelled.Cancel;
+                    isCancelled = cancelled.Handled;
                 }
 
                 if (!isCancelled)

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
@@ -288,6 +289,139 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 while ((object)current != previous);
             }
+        }
+
+        // Members the other pieces of the box call.
+
+        /// <summary>
+        /// The display text of the chosen record, as the filter box shows it.
+        /// </summary>
+        public string DisplayedText { get; set; }
+
+        /// <summary>
+        /// The server the linked object lives on; empty for the server the client is connected to.
+        /// </summary>
+        public string ServerId { get; set; }
+
+        /// <summary>
+        /// The source type of the box's data; clearing is offered for one type only.
+        /// </summary>
+        public string SourceType { get; set; }
+
+        /// <summary>
+        /// When set, focus stays in the box after a record has been chosen.
+        /// </summary>
+        public bool KeepsFocus { get; set; }
+
+        /// <summary>
+        /// The record attached to the box and its display text; Dispose clears them.
+        /// </summary>
+        public string AttachedValueGuid { get; set; }
+
+        public string AttachedValue { get; set; }
+
+        /// <summary>
+        /// Set once a selection has been applied to the box.
+        /// </summary>
+        public bool IsSelectionSet { get; set; }
+
+        /// <summary>
+        /// When set, choosing opens the detail view of the linked object instead of the dropdown list.
+        /// </summary>
+        public bool IsDetailViewSelection { get; set; }
+
+        /// <summary>
+        /// The records selected before the current selection replaced them (multiple selection).
+        /// </summary>
+        private List<string> OldSelectedItems { get; set; }
+
+        /// <summary>
+        /// 1 while the grid data is being written; the filter waits until it is released.
+        /// </summary>
+        private int x_lock;
+
+        private void SetBusyState(bool busy)
+        {
+            isBusy = busy;
+        }
+
+        private void SetFilterMode(bool filterMode)
+        {
+            IsFiltering = filterMode;
+        }
+
+        /// <summary>
+        /// The selection button lists all records of the linked object.
+        /// </summary>
+        private async void OnSelectionButtonClick(object sender, RoutedEventArgs e)
+        {
+            await ShowAllRecordsAsync();
+        }
+
+        /// <summary>
+        /// F3 in filter mode runs the filter with the typed text.
+        /// </summary>
+        private async Task HandleFilterKeyAsync(KeyEventArgs e)
+        {
+            filterChanged = false;
+            SelectedText = FiltertextBox.Text;
+            await DisplayDetailViewAsync(true, false, false);
+        }
+
+        /// <summary>
+        /// The server id when the box names one, else the object name.
+        /// </summary>
+        private static string GetMundoIdOrServer(string serverId, string objectName)
+        {
+            return string.IsNullOrEmpty(serverId) ? objectName : serverId;
+        }
+
+        /// <summary>
+        /// Adds the grid's selected record to the selected records (multiple selection) and
+        /// applies it.
+        /// </summary>
+        private async Task SelectItemAsync(object item, bool focusNextControl)
+        {
+            string recordGuid = ContentGrid.SelectedGuids.FirstOrDefault();
+            if (SelectedGuids == null)
+                SelectedGuids = new List<string>();
+            if (recordGuid != null && !SelectedGuids.Contains(recordGuid))
+                SelectedGuids.Add(recordGuid);
+            await WildcardFilterSearchWithParameters(recordGuid, focusNextControl);
+        }
+
+        /// <summary>
+        /// Builds the popup grid on first use and loads its data; false when loading fails.
+        /// </summary>
+        private async Task<bool> InitializeTable(bool forceFilter)
+        {
+            SetupPopup();
+            return await LoadGridData(forceFilter);
+        }
+
+        private void RefreshDisplay()
+        {
+            ContentGrid?.gridDataControl1.RefreshData();
+        }
+
+        private static void SetCaretToEnd(TextBox textBox)
+        {
+            textBox.CaretIndex = textBox.Text.Length;
+        }
+
+        /// <summary>
+        /// Reads the chosen record again after a record of objectName has been saved, so the box
+        /// shows its current display text.
+        /// </summary>
+        public async Task RefreshAsync(string objectName, bool focusNextControl)
+        {
+            await WildcardFilterSearchWithParameters(ValueGuid, focusNextControl);
+        }
+
+        private void FocusNext(bool focusNextControl)
+        {
+            if (focusNextControl)
+                FiltertextBox.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
         }
     }
 }
