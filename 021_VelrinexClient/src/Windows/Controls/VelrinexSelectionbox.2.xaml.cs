@@ -240,16 +240,6 @@ namespace Velrinex.Client.Windows.Controls
         #endregion
         #endregion
 
-
-        /// <summary>
-        /// Takes the current filter text as the selection before the same step.
-        /// </summary>
-        public async Task Validate()
-        {
-			SelectedText = FiltertextBox.Text;
-			await VelrinexDetailViewEx.OnAsyncSel();
-		}
-
 		#region Toolbar
 		#endregion
 	}

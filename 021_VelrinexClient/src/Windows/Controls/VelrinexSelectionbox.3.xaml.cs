@@ -19,14 +19,14 @@ namespace Velrinex.Client.Windows.Controls {
 
         /// <summary>
         /// Builds the grid and popup only once; while popupGrid exists, later calls just reapply
-        /// BaseQuery.Query to the existing source, and do nothing if that source is null.
+        /// ListFilter to the grid's table, and do nothing if that table is null.
         /// </summary>
         private void SetupPopup() {
             if (popupGrid != null) {
-                if (ContentGrid.ItemsSource == null)
+                if (ContentGrid.ConnectorDataTable == null)
                     return;
-                if (BaseQuery.Query != null)
-                    ContentGrid.ItemsSource.SetQuery(BaseQuery.Query);
+                if (ListFilter != null)
+                    ContentGrid.CurrentFilter = ListFilter;
                 return;
             }
             ContentGrid = new VelrinexGrid(Desktop as VelrinexDesktop);

@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
                     int index = caption.IndexOf("<unreadable>", StringComparison.Ordinal);
                     // The title keeps the caption up to the marker and is empty when the marker is
                     // missing.
-                    this.detailView.Title.Text = index >= 0 ? caption.Substring(0, index) : string.Empty;
+                    this.detailView.TabCaption = index >= 0 ? caption.Substring(0, index) : string.Empty;
                 }
 
                 await this.ContentGrid.LoadData(true, false);

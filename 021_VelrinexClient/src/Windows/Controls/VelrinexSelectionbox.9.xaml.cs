@@ -257,5 +257,14 @@ namespace Velrinex.Client.Windows.Controls
                 this.LogException(ex, null, true, global::Common.Logging.LogLevel.Error, nameof(GridView_EventRecordDoubleClick));
             }
         }
+
+        /// <summary>
+        /// Takes the current filter text as the selection before the same step.
+        /// </summary>
+        public async Task Validate()
+        {
+			SelectedText = FiltertextBox.Text;
+			await VelrinexDetailViewEx.OnAsyncSel();
+		}
     }
 }
