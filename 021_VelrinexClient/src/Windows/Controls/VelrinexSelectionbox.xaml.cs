@@ -422,15 +422,6 @@ namespace Velrinex.Client.Windows.Controls
             textBox.CaretIndex = textBox.Text.Length;
         }
 
-        /// <summary>
-        /// Reads the chosen record again after a record of objectName has been saved, so the box
-        /// shows its current display text.
-        /// </summary>
-        public async Task RefreshAsync(string objectName, bool focusNextControl)
-        {
-            await WildcardFilterSearchWithParameters(ValueGuid, focusNextControl);
-        }
-
         private void FocusNext(bool focusNextControl)
         {
             if (focusNextControl)
