@@ -4,6 +4,7 @@ using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Database;
+using System.Collections.Generic;
 
 namespace Velrinex.Client.Controls.Dashboard.Models.Wrappers
 {
@@ -20,6 +21,8 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Wrappers
         private VelrinexGrid _grid;
         private DashboardVariableWithValueModel _dashboardVar;
         private bool _multiSelect;
+        private IEnumerable<string> _optionalAssociatedDatabaseObjects;
+        private bool _adaptableWithStandardFilter;
 
         public IParent Desktop
         {
@@ -84,6 +87,30 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Wrappers
             set
             {
                 _multiSelect = value;
+                return;
+            }
+        }
+        /// <summary>
+        /// Names of further database objects the variable may be applied to besides DatabaseObject.
+        /// </summary>
+        public IEnumerable<string> OptionalAssociatedDatabaseObjects
+        {
+            get => _optionalAssociatedDatabaseObjects;
+            set
+            {
+                _optionalAssociatedDatabaseObjects = value;
+                return;
+            }
+        }
+        /// <summary>
+        /// When true, the variable may be combined with the object's standard filter.
+        /// </summary>
+        public bool AdaptableWithStandardFilter
+        {
+            get => _adaptableWithStandardFilter;
+            set
+            {
+                _adaptableWithStandardFilter = value;
                 return;
             }
         }

@@ -257,5 +257,15 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
                 }
             });
         }
+
+        /// <summary>
+        /// The directory a report's script is named under (ReportSettingsViewModel combines it with
+        /// the report caption and hands the path to the Lua engine as its header): the program's
+        /// directory, where LuaUtils also loads the Lua libraries from. No file is read from it.
+        /// </summary>
+        public static string GetScriptDirectory()
+        {
+            return AppContext.BaseDirectory;
+        }
     }
 }

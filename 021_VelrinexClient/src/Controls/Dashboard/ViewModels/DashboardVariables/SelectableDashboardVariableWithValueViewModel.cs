@@ -30,7 +30,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
                 desktop = value;
                 // Setting the desktop raises a change for DashboardAggregatedFiltersList rather
                 // than for Desktop itself, because that list depends on the desktop.
-                OnPropertyChanged(nameof(DashboardAggregatedFiltersList));
+                OnPropertyChanged("DashboardAggregatedFiltersList");
             }
         }
 
@@ -40,7 +40,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
             {
                 // A new connector is built on every read from the current Desktop and
                 // DatabaseObject, so a change to either takes effect on the next read.
-                var serverConnectorDataTable = new ServerConnectorDataTable(Desktop, DatabaseObject);
+                var serverConnectorDataTable = new ServerConnectorDataTable(Desktop.Connector, DatabaseObject);
                 return serverConnectorDataTable;
             }
         }
@@ -137,11 +137,11 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
 
         public async Task<IEnumerable<SettingObjectModel>> GetAvailableFilters()
         {
-            // Fetches all filter settings for DatabaseObject, then keeps only those whose Id
-            // appears in DashboardVariableFiltersList. The result is lazily evaluated, so the list
+            // Fetches all filter settings for DatabaseObject, then keeps only those whose GUID
+            // appears in the variable's SelectedFilters. The result is lazily evaluated, so the list
             // is checked when the caller enumerates it.
             var result = await DatabaseHelper.GetQuickBoxLists(Desktop, DatabaseObject, String.Empty, SettingType.FILTERS, false, false);
-            var results = result.Where(a => DashboardVariableFiltersList.Any(sf=> sf.Id == a.Id));
+            var results = result.Where(a => VariableModel.SelectedFilters.Any(sf=> sf.GUID == a.GUID));
             return results;
         }
 
@@ -160,12 +160,28 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
 
         private string databaseObject;
         private cField displayedField;
+        private IEnumerable<string> optionalObjects;
+        private bool adaptableWithStandardFilter;
+        private string onSelectOfItem;
         private Interfaces.IParent desktop;
 
         public bool EnableMultiSelect
         {
             get { return selectionModeIsMulti; }
             private set { selectionModeIsMulti = value; }
+        }
+
+        /// <summary>
+        /// The guid of the item last selected in the editor, as text (set by SelectionChangedCommand).
+        /// </summary>
+        public string OnSelectOfItem
+        {
+            get { return onSelectOfItem; }
+            set
+            {
+                onSelectOfItem = value;
+                OnPropertyChanged(nameof(OnSelectOfItem));
+            }
         }
 
         private void SelectionChanged(object guid)

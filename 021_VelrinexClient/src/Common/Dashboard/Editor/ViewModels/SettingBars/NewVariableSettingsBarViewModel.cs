@@ -406,8 +406,8 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         /// </summary>
         private async Task GetAvailableFilters()
         {
-            AvailableControlTypes = FieldType.AvailableControlTypes;
-            AvailableDefaultValues = DefaultVariableValueWrapper.GetAvailableDefaultValues((eFieldType)FieldType);
+            AvailableControlTypes = ControlTypeWrapper.AvailableFiledTypes(FieldType);
+            AvailableDefaultValues = DefaultVariableValues.GetAvailableDefaultValuesForField((eFieldType)FieldType);
             // The server call needs a Connector. The fetch starts before any await and without
             // one, so on a filter field type a missing Connector fails inside the task that
             // callers do not await.
