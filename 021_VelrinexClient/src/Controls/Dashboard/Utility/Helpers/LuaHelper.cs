@@ -9,6 +9,7 @@ using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Common.Lua.Common;
 using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Common.Utils.Extensions;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Windows.Controls;
