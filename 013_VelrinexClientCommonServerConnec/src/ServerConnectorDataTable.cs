@@ -89,6 +89,12 @@ namespace Velrinex.Client.Common.ServerConnector
         /// </summary>
         public bool OnlineOnly { get; set; }
         public string ObjectName { get; set; }
+
+        /// <summary>
+        /// The row a paged list starts its next page at; the open-data-set request carries no start
+        /// row, so every open reads from the first row whatever this is set to.
+        /// </summary>
+        public int StartIndex { get; set; }
         public bool OnlyForGettingFields { get; set; }
         public cOrderBy OrderBy { get; set; }
         public int RowCount => Table?.Rows.Count ?? 0;

@@ -20,6 +20,10 @@ namespace Velrinex.Client.Common.DataLayer
         IDataRowCollection Rows { get; }
         string TableName { get; set; }
 
+        /// <summary>
+        /// Takes the rows' changes as the table's current state.
+        /// </summary>
+        void AcceptChanges();
         void Clear();
         void ImportRow(IDataRow row);
         /// <summary>

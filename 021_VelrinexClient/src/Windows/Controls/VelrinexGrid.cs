@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
     public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesktop, IDesktopUserControlWithSettings, ILuaExtensionContainer, ITransversableElement, IFocusableElement, IReportUIGrid
     {
         private bool ignoreSaveColumnState = false;
-        private readonly List<FilterVariableWrapper> filterVariables = new List<FilterVariableWrapper>();
+        private List<FilterVariableWrapper> filterVariables = new List<FilterVariableWrapper>();
         /// <summary>
         /// This flag is static, so a clipboard copy request is shared by all grids rather than held
         /// per instance.
@@ -957,6 +957,46 @@ namespace Velrinex.Client.Windows.Controls
         private bool MatchesSortField(GridSortInfo entry)
         {
             return !string.IsNullOrEmpty(entry.FieldName) && Grid.Columns.Any(c => c.FieldName == entry.FieldName);
+        }
+
+        /// <summary>
+        /// Raised by Dispose before the grid lets go of its state.
+        /// </summary>
+        public event EventHandler Closed;
+
+        protected virtual void OnClosed(EventArgs e)
+        {
+            Closed?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Detaches the handlers the grid attached to its grid control: the mouse handlers of the
+        /// view, the drop handlers and the master row handlers.
+        /// </summary>
+        private void ReleaseGridEvents(GridControl grid)
+        {
+            if (grid.View != null)
+            {
+                grid.View.PreviewMouseDown -= OnGridMouseDown;
+                grid.View.MouseMove -= OnGridMouseMove;
+            }
+            grid.DragEnter -= Grid_DragEnter;
+            grid.Drop -= Grid_Drop;
+            grid.MasterRowExpanded -= new DevExpress.Xpf.Grid.RowEventHandler(Grid_MasterRowExpanded);
+            grid.MasterRowCollapsed -= new DevExpress.Xpf.Grid.RowEventHandler(Grid_MasterRowCollapsed);
+        }
+
+        /// <summary>
+        /// Finds the property notifier that watches a column (see Dispose).
+        /// </summary>
+        private sealed class ColumnMatchContext
+        {
+            public GridColumn Column;
+
+            public bool MatchesColumn(PropertyChangeNotifier notifier)
+            {
+                return notifier.PropertySource == Column;
+            }
         }
 
         // State of the list that Dispose lets go of; nothing of the built pieces reads it, so each
