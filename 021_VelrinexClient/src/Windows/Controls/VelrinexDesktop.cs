@@ -354,5 +354,25 @@ namespace Velrinex.Client.Windows.Controls
         /// (VelrinexGrid.LoadData).
         /// </summary>
         public DesktopObjectCache ObjectCache => objectCache ??= new DesktopObjectCache(() => this.Connector);
+
+        /// <summary>
+        /// Whether the desktop's search panel is shown (a list that takes its filter from the
+        /// dashboard variables closes it, VelrinexGrid.LoadData).
+        /// </summary>
+        public bool IsFilterPanelOpen
+        {
+            get => IsFilterBarVisible;
+            set => StackPanelSearchBoxV2.Visibility = value ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// Reads the rows of a list again: the list given, or the list shown when none is given.
+        /// </summary>
+        public async System.Threading.Tasks.Task RefreshAsync(VelrinexGrid grid, bool forceRefresh)
+        {
+            grid ??= ActiveGrid;
+            if (grid != null)
+                await grid.RefreshAsync(forceRefresh);
+        }
     }
 }

@@ -139,7 +139,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 						if (selectedGuid != string.Empty)
 							SelectRow(selectedGuid);
 
-						UpdateSummaries();
+						UpdateSummaryVisibility();
 
 						afterRefreshEventHandler?.Invoke(this, new GridAfterRefreshEventArgs(false));
 					}

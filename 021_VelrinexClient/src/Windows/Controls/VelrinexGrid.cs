@@ -960,6 +960,23 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
+        /// Prepares the columns before the rows are bound: the columns are generated from the table
+        /// when the grid has none yet (see CreateColumns).
+        /// </summary>
+        private void PrepareColumns()
+        {
+            CreateColumns(false);
+        }
+
+        private void UpdateSummaryVisibility()
+        {
+            DataViewBase view = Grid.View;
+            IEnumerable<GridSummaryItem> items = Grid.TotalSummary.OfType<GridSummaryItem>();
+            // The footer is shown only while at least one total summary item is visible.
+            view.ShowTotalSummary = items.Count(n => n.Visible) > 0;
+        }
+
+        /// <summary>
         /// Raised by Dispose before the grid lets go of its state.
         /// </summary>
         public event EventHandler Closed;
