@@ -977,6 +977,27 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
+        /// Puts back the layout the grid saved last (SaveSetting), after an extension's refresh may
+        /// have rebuilt the columns; without a saved layout the columns stay as they are.
+        /// </summary>
+        private async Task ApplyLayoutAsync()
+        {
+            if (!string.IsNullOrEmpty(LastSavedLayout))
+                await RestoreLayoutAsync(LastSavedLayout);
+        }
+
+        /// <summary>
+        /// The desktop's print button is enabled while the list shows rows (set after each load).
+        /// Without a desktop there is no button.
+        /// </summary>
+        private void SetPrintButtonEnableDisable()
+        {
+            if (Desktop == null)
+                return;
+            Desktop.ToolButtonPrint.IsEnabled = ConnectorDataTable != null && ConnectorDataTable.RowCount > 0;
+        }
+
+        /// <summary>
         /// Raised by Dispose before the grid lets go of its state.
         /// </summary>
         public event EventHandler Closed;
@@ -1556,12 +1577,12 @@ namespace Velrinex.Client.Windows.Controls
         private static Brush FocusedBorderBrush => SystemColors.ActiveBorderBrush;
 
         /// Initializes a grid that the desktop shows before it was filled (its ObjectName is still
-        /// empty): the user's settings of the grid's object are loaded (LoadSettingsAsync), so that its
-        /// layout can be loaded after.
+        /// empty): the user's settings of the grid's object are loaded (LoadFilteredSettingsAsync with
+        /// its defaults), so that its layout can be loaded after.
         /// </summary>
         public Task InitializeAsync()
         {
-            return LoadSettingsAsync();
+            return LoadFilteredSettingsAsync(false, false);
         }
 
         /// <summary>
