@@ -998,6 +998,16 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
+        /// Lets the rows of the grid be focused again (MoveFirstRow): the view moves by cell while
+        /// editing is allowed, by row otherwise.
+        /// </summary>
+        private void GridAllowSelection()
+        {
+            DataViewBase view = gridDataControl1.View;
+            view.NavigationStyle = view.AllowEditing ? GridViewNavigationStyle.Cell : GridViewNavigationStyle.Row;
+        }
+
+        /// <summary>
         /// Raised by Dispose before the grid lets go of its state.
         /// </summary>
         public event EventHandler Closed;
