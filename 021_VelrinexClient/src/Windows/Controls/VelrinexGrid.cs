@@ -1008,6 +1008,16 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
+        /// Whether files or rows may be dropped on the grid (LoadData, which then marks it a document
+        /// grid): a drop adds them to the object's records, so it is allowed where the object allows
+        /// adding new records.
+        /// </summary>
+        private Task<bool> IsDropAllowedAsync(IServerConnector connector, string objectName)
+        {
+            return Task.FromResult(connector.GetDatabaseObjectAllowAddNew(objectName));
+        }
+
+        /// <summary>
         /// Raised by Dispose before the grid lets go of its state.
         /// </summary>
         public event EventHandler Closed;
