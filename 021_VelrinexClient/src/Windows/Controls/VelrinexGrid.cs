@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
     public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesktop, IDesktopUserControlWithSettings, ILuaExtensionContainer, ITransversableElement, IFocusableElement, IReportUIGrid
     {
         private bool ignoreSaveColumnState = false;
-        private readonly List<FilterVariableWrapper> filterVariables = new List<FilterVariableWrapper>();
+        private List<FilterVariableWrapper> filterVariables = new List<FilterVariableWrapper>();
         /// <summary>
         /// This flag is static, so a clipboard copy request is shared by all grids rather than held
         /// per instance.
@@ -959,6 +959,104 @@ namespace Velrinex.Client.Windows.Controls
             return !string.IsNullOrEmpty(entry.FieldName) && Grid.Columns.Any(c => c.FieldName == entry.FieldName);
         }
 
+        /// <summary>
+        /// Prepares the columns before the rows are bound: the columns are generated from the table
+        /// when the grid has none yet (see CreateColumns).
+        /// </summary>
+        private void PrepareColumns()
+        {
+            CreateColumns(false);
+        }
+
+        private void UpdateSummaryVisibility()
+        {
+            DataViewBase view = Grid.View;
+            IEnumerable<GridSummaryItem> items = Grid.TotalSummary.OfType<GridSummaryItem>();
+            // The footer is shown only while at least one total summary item is visible.
+            view.ShowTotalSummary = items.Count(n => n.Visible) > 0;
+        }
+
+        /// <summary>
+        /// Puts back the layout the grid saved last (SaveSetting), after an extension's refresh may
+        /// have rebuilt the columns; without a saved layout the columns stay as they are.
+        /// </summary>
+        private async Task ApplyLayoutAsync()
+        {
+            if (!string.IsNullOrEmpty(LastSavedLayout))
+                await RestoreLayoutAsync(LastSavedLayout);
+        }
+
+        /// <summary>
+        /// The desktop's print button is enabled while the list shows rows (set after each load).
+        /// Without a desktop there is no button.
+        /// </summary>
+        private void SetPrintButtonEnableDisable()
+        {
+            if (Desktop == null)
+                return;
+            Desktop.ToolButtonPrint.IsEnabled = ConnectorDataTable != null && ConnectorDataTable.RowCount > 0;
+        }
+
+        /// <summary>
+        /// Lets the rows of the grid be focused again (MoveFirstRow): the view moves by cell while
+        /// editing is allowed, by row otherwise.
+        /// </summary>
+        private void GridAllowSelection()
+        {
+            DataViewBase view = gridDataControl1.View;
+            view.NavigationStyle = view.AllowEditing ? GridViewNavigationStyle.Cell : GridViewNavigationStyle.Row;
+        }
+
+        /// <summary>
+        /// Whether files or rows may be dropped on the grid (LoadData, which then marks it a document
+        /// grid): a drop adds them to the object's records, so it is allowed where the object allows
+        /// adding new records.
+        /// </summary>
+        private Task<bool> IsDropAllowedAsync(IServerConnector connector, string objectName)
+        {
+            return Task.FromResult(connector.GetDatabaseObjectAllowAddNew(objectName));
+        }
+
+        /// <summary>
+        /// Raised by Dispose before the grid lets go of its state.
+        /// </summary>
+        public event EventHandler Closed;
+
+        protected virtual void OnClosed(EventArgs e)
+        {
+            Closed?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Detaches the handlers the grid attached to its grid control: the mouse handlers of the
+        /// view, the drop handlers and the master row handlers.
+        /// </summary>
+        private void ReleaseGridEvents(GridControl grid)
+        {
+            if (grid.View != null)
+            {
+                grid.View.PreviewMouseDown -= OnGridMouseDown;
+                grid.View.MouseMove -= OnGridMouseMove;
+            }
+            grid.DragEnter -= Grid_DragEnter;
+            grid.Drop -= Grid_Drop;
+            grid.MasterRowExpanded -= new DevExpress.Xpf.Grid.RowEventHandler(Grid_MasterRowExpanded);
+            grid.MasterRowCollapsed -= new DevExpress.Xpf.Grid.RowEventHandler(Grid_MasterRowCollapsed);
+        }
+
+        /// <summary>
+        /// Finds the property notifier that watches a column (see Dispose).
+        /// </summary>
+        private sealed class ColumnMatchContext
+        {
+            public GridColumn Column;
+
+            public bool MatchesColumn(PropertyChangeNotifier notifier)
+            {
+                return notifier.PropertySource == Column;
+            }
+        }
+
         // State of the list that Dispose lets go of; nothing of the built pieces reads it, so each
         // is held as the plain object (or handler) Dispose clears.
         private object EditingItem;
@@ -1499,12 +1597,12 @@ namespace Velrinex.Client.Windows.Controls
         private static Brush FocusedBorderBrush => SystemColors.ActiveBorderBrush;
 
         /// Initializes a grid that the desktop shows before it was filled (its ObjectName is still
-        /// empty): the user's settings of the grid's object are loaded (LoadSettingsAsync), so that its
-        /// layout can be loaded after.
+        /// empty): the user's settings of the grid's object are loaded (LoadFilteredSettingsAsync with
+        /// its defaults), so that its layout can be loaded after.
         /// </summary>
         public Task InitializeAsync()
         {
-            return LoadSettingsAsync();
+            return LoadFilteredSettingsAsync(false, false);
         }
 
         /// <summary>
