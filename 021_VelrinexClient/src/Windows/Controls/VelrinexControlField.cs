@@ -345,6 +345,13 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
     public bool OnlyShow { get; set; }
 
     /// <summary>
+    /// True when the control is a bound editor of a Velrinex detail view: it sits in a detail view
+    /// and edits a record field rather than only showing a value. Only such a control is bound
+    /// again to its field when the field is replaced.
+    /// </summary>
+    public bool IsVelrinexBE => detailView != null && !OnlyShow;
+
+    /// <summary>
     /// Binds the control to the record field fieldName (dataField): an edit, marked by Changed,
     /// is written into the record through the detail view when the editor loses focus. Called
     /// again on every new field, so the handler is attached once only.

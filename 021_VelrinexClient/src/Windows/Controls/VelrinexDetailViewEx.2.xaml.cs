@@ -54,8 +54,8 @@ namespace Velrinex.Client.Windows.Controls
 
                 // A grid that reports its own inner active control is looked through, so callers
                 // get the innermost control rather than the grid.
-                if (currentContent is VelrinexGrid grid && grid.ActiveControl != null)
-                    return grid.ActiveControl;
+                if (currentContent is VelrinexGrid grid && grid.ActiveDetail != null)
+                    return grid.ActiveDetail;
                 return currentContent;
             }
             set
@@ -73,6 +73,26 @@ namespace Velrinex.Client.Windows.Controls
                 // Listeners receive the new control as sender.
                 activeControlChanged?.Invoke(currentContent, new RoutedEventArgs());
             }
+        }
+
+        /// <summary>
+        /// A grid that stops being the view's active control no longer holds an active detail grid,
+        /// so a later look through it does not find the old one.
+        /// </summary>
+        private static void DeactivateGrid(object content)
+        {
+            if (content is VelrinexGrid grid)
+                grid.ActiveDetail = null;
+        }
+
+        /// <summary>
+        /// A detail view placed in this view that stops being the active control gives up its own
+        /// active control too.
+        /// </summary>
+        private static void DeactivateContent(object content)
+        {
+            if (content is VelrinexDetailViewEx innerView)
+                innerView.ActiveControl = null;
         }
 
         public bool DesignChanged { get => designChanged; set => designChanged = value; }

@@ -12,6 +12,7 @@ using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Database;
 using Velrinex.Types;
 
@@ -60,6 +61,28 @@ namespace Velrinex.Client.Windows.Controls
         private bool ContainsElement(UIElement element)
         {
             return FindParent<LayoutGroup>(this, element) != null;
+        }
+
+        /// <summary>
+        /// Moves focus from the active control to the next or previous tab stop of the view's focus
+        /// chain (the NextControl/PreviousControl links of the focusable elements, which skip
+        /// elements without TabStop). When the chain has no further element, force hands the move
+        /// to WPF's own keyboard traversal from the focused element; without it focus stays.
+        /// </summary>
+        private void MoveFocusInDirection(FocusNavigationDirection direction, bool force)
+        {
+            IFocusableElement? target = null;
+            if (ActiveControl is IFocusableElement current)
+                target = direction == FocusNavigationDirection.Previous ? current.PreviousControl : current.NextControl;
+
+            if (target != null)
+            {
+                target.Focus();
+                return;
+            }
+
+            if (force && Keyboard.FocusedElement is UIElement focused)
+                focused.MoveFocus(new TraversalRequest(direction));
         }
 
         private void MoveFocusNext(bool force = false)

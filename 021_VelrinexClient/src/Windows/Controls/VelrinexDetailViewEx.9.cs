@@ -52,7 +52,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private void OnDashboardClicked(object sender, RoutedEventArgs e)
         {
-            SetActiveControl(sender);
+            ActiveControl = sender;
         }
 
     }

@@ -112,7 +112,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
     private void MyTextBox_GotFocus(object sender, RoutedEventArgs e)
     {
         Log.Debug(this, $"{sender}", null);
-        SetActiveControl(sender);
+        ActiveControl = sender;
 
         var controlField = sender as VelrinexControlField;
         cField? field = GetField(controlField);

@@ -45,12 +45,6 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
         }
     }
 
-    public VelrinexGrid? ActiveDetail
-    {
-        get => activeDetailGrid;
-        set => activeDetailGrid = value;
-    }
-
     private List<VelrinexGrid> GetChildGrids()
     {
         return childGrids;

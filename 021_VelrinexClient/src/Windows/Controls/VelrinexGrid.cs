@@ -1517,5 +1517,15 @@ namespace Velrinex.Client.Windows.Controls
         /// table that is no report list and not disposed.
         /// </summary>
         public bool CanRefresh => ConnectorDataTable != null && GridType != GridType.Report && !disposed;
+
+        /// <summary>
+        /// The detail grid inside this grid that is active now; a detail view looks through the
+        /// grid to it when asked for its active control.
+        /// </summary>
+        public VelrinexGrid? ActiveDetail
+        {
+            get => activeDetailGrid;
+            set => activeDetailGrid = value;
+        }
     }
 }
