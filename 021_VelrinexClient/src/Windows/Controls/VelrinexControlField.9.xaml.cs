@@ -51,7 +51,7 @@ namespace Velrinex.Client.Windows.Controls
             checkBox.Margin = new Thickness(0);
 
             // Replaces the label text for check box fields.
-            this.FieldLabel.Text = NameLookup.Get(46658);
+            this.labelCaption.Text = NameLookup.Get(46658);
         }
 
         private async void CheckBoxValue_Unchecked(object sender, RoutedEventArgs e)

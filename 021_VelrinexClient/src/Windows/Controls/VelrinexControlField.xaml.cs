@@ -25,8 +25,8 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
                 return this.textBoxWithButton.IsReadOnly;
             if (this.phoneBox != null)
                 return this.phoneBox.IsReadOnly;
-            if (this.PopupContainerEdit != null)
-                return this.PopupContainerEdit.IsReadOnly;
+            if (this.SelectionBoxValue != null)
+                return this.SelectionBoxValue.IsReadOnly;
             if (this.textBox != null)
                 return this.textBox.IsReadOnly;
             if (this.comboBox != null)
@@ -80,9 +80,9 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
             }
             // The popup editor and the date picker switch state only and keep their current
             // colours.
-            if (this.PopupContainerEdit != null)
+            if (this.SelectionBoxValue != null)
             {
-                this.PopupContainerEdit.IsReadOnly = value;
+                this.SelectionBoxValue.IsReadOnly = value;
                 return;
             }
             if (this.comboBox != null)

@@ -168,7 +168,10 @@ namespace Velrinex.Client.Windows.Controls
             DetailViewSelectionChanged tmp = selectionChangedHandler;
             if (tmp != null)
             {
-                tmp(sender, Parent);
+                // Listeners receive the controls now selected in the layout.
+                CSelectedControls selected = new CSelectedControls();
+                selected.AddRange(GetSelectedControls());
+                tmp(sender, selected);
             }
         }
     }

@@ -29,7 +29,7 @@ public partial class VelrinexDetailViewEx : IDatabaseObjectContainer, IDesktopUs
 		}
 		try
 		{
-			currentField.DesktopFocusElementFirstInTraversalOrder();
+			currentField.Focus();
 		}
 		catch (Exception ex)
 		{
@@ -48,7 +48,7 @@ public partial class VelrinexDetailViewEx : IDatabaseObjectContainer, IDesktopUs
 			// Focus moves to the first element only while it has no content yet.
 			if (currentField.Content == null)
 			{
-				currentField.DesktopFocusElementFirstInTraversalOrder();
+				currentField.Focus();
 			}
 		}
 		catch (Exception ex)
