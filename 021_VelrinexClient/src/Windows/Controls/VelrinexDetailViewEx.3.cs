@@ -50,7 +50,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 if (e.Key == Key.Add || e.Key == Key.OemPlus)
                 {
-                    if (ViewIsInEdit == false)
+                    if (EditMode == eDataSetEditMode.None)
                     {
                         ToggleEditMode();
                     }
@@ -61,7 +61,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 if (e.Key == Key.Subtract || e.Key == Key.OemMinus)
                 {
-                    if (ViewIsInEdit == true)
+                    if (EditMode != eDataSetEditMode.None)
                     {
                         ToggleEditMode();
                     }

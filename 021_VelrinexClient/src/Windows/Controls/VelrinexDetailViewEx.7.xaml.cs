@@ -33,7 +33,7 @@ public partial class VelrinexDetailViewEx : IDatabaseObjectContainer, IDesktopUs
 		}
 		catch (Exception ex)
 		{
-			MClient.Logger.LogError(this, ex, "VelrinexDetailView_LoadedAll");
+			ClientLogExtensions.LogError(this, ex, "VelrinexDetailView_LoadedAll");
 		}
 	}
 
@@ -53,7 +53,7 @@ public partial class VelrinexDetailViewEx : IDatabaseObjectContainer, IDesktopUs
 		}
 		catch (Exception ex)
 		{
-			MClient.Logger.LogError(this, ex, "MyTextBox_Loaded");
+			ClientLogExtensions.LogError(this, ex, "MyTextBox_Loaded");
 		}
 	}
 

@@ -115,7 +115,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         ActiveControl = sender;
 
         var controlField = sender as VelrinexControlField;
-        cField? field = GetField(controlField);
+        cField? field = controlField?.Field;
         string text = string.Empty;
 
         bool IsSelectionReadOnly(VelrinexSelectionbox selectionBox, string value)
