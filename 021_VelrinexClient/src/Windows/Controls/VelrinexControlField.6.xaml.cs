@@ -66,7 +66,7 @@ namespace Velrinex.Client.Windows.Controls
             // The phone box becomes the only child of InputField, replacing any earlier input.
             InputField.Child = phoneBox;
             phoneBox.ButtonPhoneClick += PhoneBox_ButtonPhoneClick;
-            phoneBox.DataContext = dataField.ValueEdit;
+            phoneBox.DataContext = dataField.Value;
         }
 
         private string GetSubstringFromSeparator()

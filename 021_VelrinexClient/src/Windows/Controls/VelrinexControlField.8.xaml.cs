@@ -51,6 +51,12 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
 
         InputField.Child = imageViewer;
     }
+    // A picture loaded, pasted or cleared through the viewer's buttons marks the field changed,
+    // as typing does in a text box.
+    private void ImageViewer_ValueChanged(object sender, EventArgs e) {
+        if (isInitialized)
+            Changed = true;
+    }
     private void InitializePasswordBox() {
         passwordBox = new()
         {
