@@ -29,11 +29,11 @@ public partial class VelrinexDetailViewEx : IDatabaseObjectContainer, IDesktopUs
 		}
 		try
 		{
-			currentField.DesktopFocusElementFirstInTraversalOrder();
+			currentField.Focus();
 		}
 		catch (Exception ex)
 		{
-			MClient.Logger.LogError(this, ex, "VelrinexDetailView_LoadedAll");
+			ClientLogExtensions.LogError(this, ex, "VelrinexDetailView_LoadedAll");
 		}
 	}
 
@@ -48,12 +48,12 @@ public partial class VelrinexDetailViewEx : IDatabaseObjectContainer, IDesktopUs
 			// Focus moves to the first element only while it has no content yet.
 			if (currentField.Content == null)
 			{
-				currentField.DesktopFocusElementFirstInTraversalOrder();
+				currentField.Focus();
 			}
 		}
 		catch (Exception ex)
 		{
-			MClient.Logger.LogError(this, ex, "MyTextBox_Loaded");
+			ClientLogExtensions.LogError(this, ex, "MyTextBox_Loaded");
 		}
 	}
 

@@ -112,10 +112,10 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
     private void MyTextBox_GotFocus(object sender, RoutedEventArgs e)
     {
         Log.Debug(this, $"{sender}", null);
-        SetActiveControl(sender);
+        ActiveControl = sender;
 
         var controlField = sender as VelrinexControlField;
-        cField? field = GetField(controlField);
+        cField? field = controlField?.Field;
         string text = string.Empty;
 
         bool IsSelectionReadOnly(VelrinexSelectionbox selectionBox, string value)
