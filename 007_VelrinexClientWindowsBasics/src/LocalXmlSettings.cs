@@ -27,6 +27,11 @@ namespace Velrinex.Client.Windows.Basics{
 			}
 		}
 
+		/// <summary>
+		/// The password that compressed documents are encrypted with (DocumentManagement).
+		/// </summary>
+		public string DocumentPassword { get; set; }
+
 		private int _iMenuItemSpace = 10;
 		public int ItemSpace
 		{

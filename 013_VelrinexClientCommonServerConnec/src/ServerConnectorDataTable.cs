@@ -402,6 +402,11 @@ namespace Velrinex.Client.Common.ServerConnector
         public bool IsReadOnly => !connector.GetPermissions(ObjectName).HasFlag(Permissions.Edit);
 
         /// <summary>
+        /// Set by a caller that only reads the records it opens (document lookups).
+        /// </summary>
+        public bool ReadOnly { get; set; }
+
+        /// <summary>
         /// Sends the method and takes over the table of the reply. A reply "Exception..." or one
         /// with an "Error" element is thrown as a ServerException; with setChildObjects null the
         /// reply is only checked.

@@ -1,6 +1,8 @@
 using System.IO;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Database;
+using Velrinex.Types;
 
 namespace Velrinex.Client.Common.ServerConnector
 {
@@ -24,6 +26,20 @@ namespace Velrinex.Client.Common.ServerConnector
             await table.AddNew();
             await table.UpdateWithData(fileData);
             return table.CurrentGuid;
+        }
+
+        /// <summary>
+        /// Opens the document record guid of databaseObjectName (DocumentManagement.OpenDocument).
+        /// Its bytes come back as stored: a compressed payload is decrypted with password by the
+        /// caller. Only a check-out opens the record for editing.
+        /// </summary>
+        public static async Task<ServerConnectorDataTable> GetDocument(this IServerConnector connector, string databaseObjectName, string password, string guid, bool checkOut, IServerConnectorDataTable fromRecord)
+        {
+            var filter = new cFilter();
+            filter.Comparisons.Add(new cFilterComparison("GUID", eFieldComparison.Equal, guid));
+            var table = new ServerConnectorDataTable(connector, databaseObjectName) { ReadOnly = !checkOut };
+            await table.Open(filter, fromRecord);
+            return table;
         }
     }
 }

@@ -69,12 +69,7 @@ namespace Velrinex.Client.Windows.Controls {
             detailView.DefineState();
         }
 
-        public enum OpenDocumentDownloadType {
-            DownloadAndOpen = 0,
-            DownloadAndCopyToClipboard = 1,
-            OnlyDownload = 2,
-            CheckOutAndOpen = 3
-        }
+
 
 
     }

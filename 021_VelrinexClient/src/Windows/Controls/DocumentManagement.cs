@@ -250,5 +250,13 @@ namespace Velrinex.Client.Windows.Controls
             // document opens in the program associated with it.
             Process.Start(new ProcessStartInfo(fileName) { UseShellExecute = true });
         }   
+
+        public enum OpenDocumentDownloadType {
+            DownloadAndOpen = 0,
+            DownloadAndCopyToClipboard = 1,
+            OnlyDownload = 2,
+            CheckOutAndOpen = 3,
+            ServerCachePreferred = 4
+        }
     }
 }

@@ -374,5 +374,14 @@ namespace Velrinex.Client.Windows.Controls
             if (grid != null)
                 await grid.RefreshAsync(forceRefresh);
         }
+
+        /// <summary>
+        /// Shows a failure of a document download or upload (DocumentManagement) to the user.
+        /// </summary>
+        public System.Threading.Tasks.Task ShowAlertNotificationAsync(string message)
+        {
+            VelrinexMessageBox.Show(message);
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
     }
 }
