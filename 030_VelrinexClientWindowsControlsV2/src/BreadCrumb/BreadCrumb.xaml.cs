@@ -48,6 +48,11 @@ public partial class BreadCrumb
     public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
 
     /// <summary>
+    ///     Whether the desktop shows its back and forward buttons beside the crumbs (VelrinexDesktop.xaml).
+    /// </summary>
+    public bool ShowNavigationButtons { get; set; }
+
+    /// <summary>
     ///     Property
     /// </summary>
     public TagViewModel SelectedItem

@@ -18,8 +18,8 @@ namespace DevExpress.Xpf.Bars
         public void PerformClick()
         {
             ItemClick?.Invoke(this, new ItemClickEventArgs(this));
-            if (Command != null && Command.CanExecute(null))
-                Command.Execute(null);
+            if (Command != null && Command.CanExecute(CommandParameter))
+                Command.Execute(CommandParameter);
         }
 
         public object Content { get; set; }
@@ -30,6 +30,8 @@ namespace DevExpress.Xpf.Bars
         public object Hint { get; set; }
 
         public ICommand Command { get; set; }
+
+        public object CommandParameter { get; set; }
 
         public BarItemDisplayMode BarItemDisplayMode { get; set; }
 

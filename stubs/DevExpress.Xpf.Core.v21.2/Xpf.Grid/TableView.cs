@@ -4,12 +4,19 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Data;
 using DevExpress.Utils;
+using DevExpress.Xpf.Bars;
 
 namespace DevExpress.Xpf.Grid
 {
     public class TableView : GridViewBase
     {
         public event GridCellValidationEventHandler ValidateCell;
+
+        /// <summary>Raised before a menu of the view is shown; the stand-in shows no menu.</summary>
+        public event GridMenuEventHandler ShowGridMenu;
+
+        /// <summary>The items added to a row cell's context menu.</summary>
+        public ObservableCollection<IBarManagerControllerAction> RowCellMenuCustomizations { get; } = new ObservableCollection<IBarManagerControllerAction>();
 
         public bool ShowGroupFooters { get; set; }
 

@@ -22,6 +22,11 @@ namespace DevExpress.Xpf.Grid
 
         public bool AutoScrollOnSorting { get; set; }
 
+        /// <summary>Whether rows may be dragged; the stand-in starts no drag, so DragRecordOver is not raised.</summary>
+        public bool AllowDragDrop { get; set; }
+
+        public event System.EventHandler<DragRecordOverEventArgs> DragRecordOver;
+
         public new event System.EventHandler<TreeListCellValueChangedEventArgs> CellValueChanged;
 
         public new event System.EventHandler<TreeListShowingEditorEventArgs> ShowingEditor;

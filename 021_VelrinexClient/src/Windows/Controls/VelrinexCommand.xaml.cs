@@ -30,6 +30,10 @@ namespace Velrinex.Client.Windows.Controls
         public static readonly DependencyProperty ForegroundHighlightedProperty = DependencyProperty.Register("ForegroundHighlighted", typeof(Brush), typeof(VelrinexCommand), new PropertyMetadata());
         public static readonly DependencyProperty HighlightBackgroundAutomaticProperty = DependencyProperty.Register("HighlightBackgroundAutomatic", typeof(bool), typeof(VelrinexCommand), new PropertyMetadata());
         public static readonly DependencyProperty VisibilityMouseOverProperty = DependencyProperty.Register("VisibilityMouseOver", typeof(Visibility), typeof(VelrinexCommand), new PropertyMetadata());
+        /// <summary>
+        /// Set by the desktop's back button (VelrinexDesktop.xaml); the command draws no ripple.
+        /// </summary>
+        public bool RippleAcceptsAlways { get; set; }
         public String Path
         {
             get { return (String)GetValue(PathProperty); }
