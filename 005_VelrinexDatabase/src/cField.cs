@@ -9,6 +9,22 @@ namespace Velrinex.Database
     /// </summary>
     public class cField
     {
+        /// <summary>
+        /// Values that the code building a field attaches to it under a key (a report's additional
+        /// fields keep the grid column or filter they stand for under cFields.FCorrespondentColumn).
+        /// </summary>
+        public System.Collections.Generic.Dictionary<string, object> Extensions { get; } = new System.Collections.Generic.Dictionary<string, object>();
+
+        public void Set(string key, object value)
+        {
+            Extensions[key] = value;
+        }
+
+        /// <summary>
+        /// The field's names for the report code (VelrinexBI.GetAdditionalFields).
+        /// </summary>
+        public cFieldExtension MExt => new cFieldExtension(this);
+
         public cField(string name)
         {
             // Changed starts false; only assigning through Value sets it, and the constructor

@@ -7,6 +7,12 @@ namespace Velrinex.Database
     /// </summary>
     public class cFields : SafeDictionary<string, cField?>
     {
+        /// <summary>
+        /// The key under which a report field keeps the grid column or filter it stands for
+        /// (cField.Set).
+        /// </summary>
+        public const string FCorrespondentColumn = "CorrespondentColumn";
+
         public cField? Item(string name)
         {
             cField? f;

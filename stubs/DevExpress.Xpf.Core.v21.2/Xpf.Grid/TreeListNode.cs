@@ -3,6 +3,15 @@ namespace DevExpress.Xpf.Grid
 {
     public class TreeListNode
     {
+        public TreeListNode()
+        {
+        }
+
+        public TreeListNode(object content)
+        {
+            Content = content;
+        }
+
         /// <summary>The data item the row shows.</summary>
         public object Content { get; set; }
 

@@ -13,6 +13,15 @@ namespace DevExpress.Xpf.PivotGrid
 {
     public class PivotGridControl : Control
     {
+        /// <summary>How the grid is laid out on printed pages.</summary>
+        public DevExpress.Xpf.PivotGrid.Printing.PrintLayoutMode PrintLayoutMode { get; set; }
+
+        /// <summary>Whether the filter area's headers are printed.</summary>
+        public bool PrintFilterHeaders { get; set; } = true;
+
+        /// <summary>Whether the data area's headers are printed.</summary>
+        public bool PrintDataHeaders { get; set; } = true;
+
         public PivotGridControl()
         {
             Fields.CollectionChanged += (sender, e) =>

@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
         public cFields ActiveFields
         {
             // Null when no data grid has been assigned.
-            get { return dataGrid?.DataObject.Fields; }
+            get { return dataGrid?.ConnectorDataTable.Fields; }
         }
         public bool IsCloseable => true;
         public VelrinexDesktop Desktop
@@ -210,7 +210,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 new DynamicQueryParameter()
                 {
-                    Parameter = "bianzeigeart_0id", Value = null
+                    Name = "bianzeigeart_0id", Value = null
                 }
             };
 
