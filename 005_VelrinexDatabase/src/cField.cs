@@ -314,6 +314,40 @@ namespace Velrinex.Database
         }
         #endregion
 
+        /// <summary>
+        /// How the field is shown in a list when it is a foreign key (the list view keeps it per
+        /// column with DisplayColumnname and DisplayTablename); null when nothing is set.
+        /// </summary>
+        public string? DisplayType { get; set; } = null;
 
+        /// <summary>The table whose column is shown in place of the key (see DisplayType).</summary>
+        public string? DisplayTablename { get; set; } = null;
+
+        /// <summary>The column of DisplayTablename that is shown in place of the key.</summary>
+        public string? DisplayColumnname { get; set; } = null;
+
+        /// <summary>The kind of foreign key the field is; null when it is none or not known.</summary>
+        public ForeignKeyType? ForeignKeyType { get; set; } = null;
+
+        /// <summary>
+        /// The full .NET type name of the values the field's type stands for (for example
+        /// "System.DateTime" for DateTime and Date); an empty string for types without one.
+        /// </summary>
+        public string DataType => Type switch
+        {
+            eFieldType.GUID => typeof(System.Guid).FullName!,
+            eFieldType.Text or eFieldType.Memo => typeof(string).FullName!,
+            eFieldType.Boolean => typeof(bool).FullName!,
+            eFieldType.DateTime or eFieldType.Date or eFieldType.TIMESTAMP => typeof(DateTime).FullName!,
+            eFieldType.TINYINT => typeof(byte).FullName!,
+            eFieldType.SmallInt => typeof(short).FullName!,
+            eFieldType.Integer or eFieldType.MEDIUMINT => typeof(int).FullName!,
+            eFieldType.Long or eFieldType.AutoInc => typeof(long).FullName!,
+            eFieldType.Double => typeof(double).FullName!,
+            eFieldType.TimeSpan or eFieldType.Time => typeof(TimeSpan).FullName!,
+            eFieldType.DateTimeOffset => typeof(DateTimeOffset).FullName!,
+            eFieldType.Blob or eFieldType.Image => typeof(byte[]).FullName!,
+            _ => string.Empty
+        };
     }
 }

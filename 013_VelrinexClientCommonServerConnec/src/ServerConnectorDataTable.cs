@@ -435,5 +435,10 @@ namespace Velrinex.Client.Common.ServerConnector
                     field.Value.Value = Table.Rows[0][field.Key];
             }
         }
+
+        /// <summary>
+        /// The item (record object) the table's users are working on; the table only keeps it.
+        /// </summary>
+        public object CurrentItem { get; set; }
     }
 }

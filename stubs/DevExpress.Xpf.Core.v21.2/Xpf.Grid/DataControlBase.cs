@@ -107,6 +107,19 @@ namespace DevExpress.Xpf.Grid
                 TypeDescriptor.GetProperties(row)[fieldName]?.SetValue(row, value);
         }
 
+        /// <summary>
+        /// Sets the field of a row given by its handle (an int) or by the row item itself.
+        /// </summary>
+        public void SetCellValue(object row, string fieldName, object value)
+        {
+            if (row is int rowHandle)
+                SetCellValue(rowHandle, fieldName, value);
+            else if (row is DataRowView dataRow)
+                dataRow[fieldName] = value ?? System.DBNull.Value;
+            else if (row != null)
+                TypeDescriptor.GetProperties(row)[fieldName]?.SetValue(row, value);
+        }
+
         public int GetRowHandleByVisibleIndex(int visibleIndex)
         {
             return visibleIndex;

@@ -137,6 +137,20 @@ namespace DevExpress.Xpf.Grid
         {
         }
 
+        /// <summary>
+        /// Puts the new-item row into edit mode when the focus stands on it; true when it did.
+        /// </summary>
+        public bool EditNewItemRow()
+        {
+            if (FocusedRowHandle != DataControlBase.NewItemRowHandle || IsEditing)
+                return false;
+            ActiveEditor = new FrameworkElement();
+            return true;
+        }
+
+        /// <summary>Whether the row for typing column filters is shown; the stand-in only keeps it.</summary>
+        public bool IsFilterRowVisible { get; set; }
+
         public bool ShowSearchPanelCloseButton { get; set; } = true;
 
         public bool ShowFocusedRectangle { get; set; }

@@ -134,6 +134,55 @@ namespace DevExpress.Xpf.Grid
         {
         }
 
+        public static readonly DependencyProperty GridPasteTypeProperty = DependencyProperty.RegisterAttached("GridPasteType", typeof(GridPasteType), typeof(GridControl), new PropertyMetadata(GridPasteType.None));
+
+        public static GridPasteType GetGridPasteType(GridControl grid)
+        {
+            return (GridPasteType)grid.GetValue(GridPasteTypeProperty);
+        }
+
+        public static void SetGridPasteType(GridControl grid, GridPasteType value)
+        {
+            grid.SetValue(GridPasteTypeProperty, value);
+        }
+
+        /// <summary>
+        /// The index in the data source of the row of the first selected cell, or -1 when no cell is
+        /// selected.
+        /// </summary>
+        public int GetSelectedDataSourceRowIndex()
+        {
+            if (View == null || View.SelectedCells.Count == 0)
+                return -1;
+            return GetListIndexByRowHandle(View.SelectedCells[0].RowHandle);
+        }
+
+        public GridDataController DataController => dataController ??= new GridDataController(this);
+
+        private GridDataController dataController;
+
+        /// <summary>The filter editor shown for the grid, if any; the stand-in makes none itself.</summary>
+        public FilterControl FilterControl { get; set; }
+
+        private GridFilterPopupExcelDataControl popupExcelDataControl;
+
+        /// <summary>The data of the grid's spreadsheet-style filter drop-down (one per grid).</summary>
+        public GridFilterPopupExcelDataControl GetPopupExcelDataControl()
+        {
+            return popupExcelDataControl ??= new GridFilterPopupExcelDataControl();
+        }
+
+        /// <summary>The height of the view's table area: read from the view, set as the view's height.</summary>
+        public double TableViewActualHeight
+        {
+            get => View?.ActualHeight ?? 0;
+            set
+            {
+                if (View != null)
+                    View.Height = value;
+            }
+        }
+
         public bool ShowBorder { get; set; } = true;
     }
 }

@@ -26,5 +26,24 @@ namespace Velrinex.Client.Windows.Controls
                 grid.EndDataUpdate();
             }
         }
+
+        /// <summary>
+        /// As above; afterwards the grid's data is refreshed when <paramref name="refreshData"/> is
+        /// true, and the focus goes back to the row it stood on when <paramref name="keepFocusedRow"/>
+        /// is true.
+        /// </summary>
+        public static async Task PerformTaskWithGridCacheDisabled(this GridControl grid, Func<Task> task, bool refreshData, bool keepFocusedRow)
+        {
+            int focusedRowHandle = grid.View?.FocusedRowHandle ?? 0;
+            await grid.PerformTaskWithGridCacheDisabled(task);
+            if (refreshData)
+            {
+                grid.RefreshData();
+            }
+            if (keepFocusedRow && grid.View != null)
+            {
+                grid.View.FocusedRowHandle = focusedRowHandle;
+            }
+        }
     }
 }

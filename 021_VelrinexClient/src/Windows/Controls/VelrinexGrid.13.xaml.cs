@@ -292,13 +292,13 @@ namespace Velrinex.Client.Windows.Controls
                     tableNameRequestString = ColumnsheetConstantString;
                 }
 
-                var table = Table as DataTable;
+                var table = ConnectorDataTable;
                 if (DataContext is EditableObject editableObject1 && table is not null)
                 {
                     if (ColumnsheetPathType == ColumnsheetPathType.Standard)
                     {
                         // Standard example: object type 12 with table "Lines" gives "12-Lines".
-                        tableNameRequestString = $"{editableObject1.ObjectTypeId}-{table.Name}";
+                        tableNameRequestString = $"{editableObject1.ObjectTypeId}-{table.ObjectName}";
                     }
 
                     if (ColumnsheetPathType == ColumnsheetPathType.Custom && DataContext is EditableObject editableObject2 && ColumnsheetCustomPathField is not null)
@@ -370,7 +370,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Fields that are in the table but not in the saved sheet get default
                         // columns. Columns already present are left as they are.
-                        await Task.WhenAll(table.Columns.Where(IsDisplayableField).Select(ProcessFieldAsync));
+                        await Task.WhenAll(table.Fields.Where(IsDisplayableField).Select(ProcessFieldAsync));
                     }
                 }
 
@@ -514,7 +514,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // CreateInstance returns null when the type is not found in that assembly. Such
                 // fields skip the date checks and fall through to the name-based formats.
-                var obj = typeof(Velrinex.Client.Common.Utils.CommonHandlers).Assembly.CreateInstance(field.Value.Value.DataType) ?? default;
+                var obj = typeof(Velrinex.Client.Common.Utils.CommonHandlers).Assembly.CreateInstance(field.Value.DataType) ?? default;
 
                 try
                 {
@@ -538,7 +538,7 @@ namespace Velrinex.Client.Windows.Controls
                         col.DisplayFormat = new Velrinex.Dates.Wtg(1970, 1).GetCultureString();
                         col.ColumnFilterMode = ColumnFilterMode.DistinctValues;
                     }
-                    else if (field.Value.Value.DataType == typeof(DateTime).FullName)
+                    else if (field.Value.DataType == typeof(DateTime).FullName)
                     {
                         col.DisplayFormat = "dd.MM.yyyy HH:mm";
                         col.ColumnFilterMode = ColumnFilterMode.DistinctValues;
@@ -553,7 +553,7 @@ namespace Velrinex.Client.Windows.Controls
                         // Codes, numbers, ordinals and Guids are padded to at least three digits,
                         // for example 7 becomes "007". Other fields are shown grouped with two
                         // decimals, for example 1234567.5 becomes "1 234 567.50".
-                        if (field.Key.ToLower().EndsWith("code") || field.Key.ToLower().EndsWith("nummer") || field.Key.ToLower().EndsWith("ordnungszahl") || field.Value.Value.DataType == typeof(Guid).FullName)
+                        if (field.Key.ToLower().EndsWith("code") || field.Key.ToLower().EndsWith("nummer") || field.Key.ToLower().EndsWith("ordnungszahl") || field.Value.DataType == typeof(Guid).FullName)
                         {
                             col.DisplayFormat = "{0:00#}";
                         }
@@ -687,5 +687,335 @@ namespace Velrinex.Client.Windows.Controls
                     where (item.ShowInColumn == column.FieldName && item.SummaryType == summaryType) || (item.SummaryType == summaryType && string.IsNullOrEmpty(item.ShowInColumn))
                     select item).Count() > 0;
         }
+    
+
+        /// <summary>
+        /// The source the grid's data context comes from: its CurrentItem is the object being
+        /// edited. Key handling waits until it is set.
+        /// </summary>
+        public ServerConnectorDataTable DataContextSource { get; set; }
+
+        private VelrinexDatabase dataSourceDb;
+
+        /// <summary>
+        /// The store of the grid's column sheets and new document objects, on the grid's
+        /// connection; null while the grid has no connection.
+        /// </summary>
+        public VelrinexDatabase DataSourceDb
+        {
+            get
+            {
+                if (dataSourceDb == null && ConnectorDataTable?.Connector != null)
+                {
+                    dataSourceDb = new VelrinexDatabase(ConnectorDataTable.Connector);
+                }
+
+                return dataSourceDb;
+            }
+            set => dataSourceDb = value;
+        }
+
+        /// <summary>The logged-in user of the grid's connection (see CurrentUserInfo).</summary>
+        private CurrentUserInfo CurrentUser => new CurrentUserInfo(ConnectorDataTable?.Connector);
+
+        /// <summary>
+        /// The type of the objects the grid lists: it names the column sheet and decides the key
+        /// column ("Id" for 4, else "EntryId") and whether "SectionId" is added (2 and 3).
+        /// </summary>
+        public int ObjectType { get; set; }
+
+        /// <summary>How the key of the grid's column sheet is made (see SetColumns).</summary>
+        public ColumnsheetPathType ColumnsheetPathType { get; set; } = ColumnsheetPathType.Standard;
+
+        /// <summary>The column sheet's key when ColumnsheetPathType is ConstantString.</summary>
+        public string ColumnsheetConstantString { get; set; }
+
+        /// <summary>
+        /// The field of the edited object whose value is the column sheet's key when
+        /// ColumnsheetPathType is Custom.
+        /// </summary>
+        public string ColumnsheetCustomPathField { get; set; }
+
+        /// <summary>The filter designer that gets the grid's columns (see SetUpFilterDesigner).</summary>
+        public GridFilterDesigner FilterDesigner { get; private set; }
+
+        /// <summary>Cancels the wait after a best fit when SetColumns runs again.</summary>
+        private CancellationTokenSource bestFitCancellation;
+
+        /// <summary>The display settings of foreign key columns, by field name (see InsertDisplayType).</summary>
+        private readonly Dictionary<string, GridColumnDisplayType> columnDisplayTypes = new Dictionary<string, GridColumnDisplayType>();
+
+        /// <summary>
+        /// Creates the filter designer for the grid's filter control, once.
+        /// </summary>
+        private Task SetUpFilterDesigner()
+        {
+            if (FilterDesigner == null)
+            {
+                FilterDesigner = new GridFilterDesigner(Grid.FilterControl);
+            }
+
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Builds the default columns: one for each displayable field of the grid's table.
+        /// </summary>
+        private void SetUpColumns()
+        {
+            if (ConnectorDataTable?.Fields == null)
+            {
+                return;
+            }
+
+            foreach (var field in ConnectorDataTable.Fields.Where(IsDisplayableField).ToList())
+            {
+                _ = ProcessFieldAsync(field);
+            }
+        }
+
+        /// <summary>A field gets a column when it is known and shown in controls.</summary>
+        private static bool IsDisplayableField(KeyValuePair<string, cField> field)
+        {
+            return field.Value != null && field.Value.ControlVisible;
+        }
+
+        /// <summary>The grid's current layout as a column sheet (the layout text).</summary>
+        private string BuildColumnsheet()
+        {
+            return GetLayoutXml();
+        }
+
+        /// <summary>Restores a stored column sheet as the grid's layout.</summary>
+        private Task ApplyColumnsheet(string columnsheet)
+        {
+            return RestoreLayoutAsync(columnsheet);
+        }
+
+        /// <summary>
+        /// Gives each column of a field of the grid's table the field's caption (when the column has
+        /// no header) and makes it read-only when the field is.
+        /// </summary>
+        private Task SetUpColumnSettings()
+        {
+            var fields = ConnectorDataTable?.Fields;
+            if (fields == null)
+            {
+                return Task.CompletedTask;
+            }
+
+            foreach (var column in Grid.Columns)
+            {
+                if (column.FieldName == null || !fields.TryGetValue(column.FieldName, out var field) || field == null)
+                {
+                    continue;
+                }
+
+                if (column.Header == null && !string.IsNullOrEmpty(field.Caption))
+                {
+                    column.Header = field.Caption;
+                }
+
+                if (field.ControlReadOnly)
+                {
+                    column.ReadOnly = true;
+                }
+            }
+
+            return Task.CompletedTask;
+        }
+
+        /// <summary>Marks the grid's columns as loaded once SetColumns has built them.</summary>
+        private void FinishColumnSetup()
+        {
+            isColumnsLoaded = true;
+        }
+
+        /// <summary>
+        /// Keeps how a foreign key column is shown: the column of which table stands in place of
+        /// the key.
+        /// </summary>
+        private void InsertDisplayType(string fieldName, string displayType, string displayColumnname, string displayTablename, ForeignKeyType? foreignKeyType)
+        {
+            columnDisplayTypes[fieldName] = new GridColumnDisplayType(displayType, displayColumnname, displayTablename, foreignKeyType);
+        }
+
+        /// <summary>Saves the filter of the filter control with the grid's layout.</summary>
+        private void tableView_SaveFilterClick(object sender, RoutedEventArgs e)
+        {
+            SaveSetting();
+        }
+
+        /// <summary>Deletes the selected rows (the Delete key).</summary>
+        private async void item_DeleteClick(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                await Delete();
+            }
+            catch (Exception ex)
+            {
+                this.LogError(ex, "item_DeleteClick");
+            }
+        }
+
+        /// <summary>
+        /// Copies the values of the edited object into the new object that replaces it (its own
+        /// EntryId and ObjectTypeId stay).
+        /// </summary>
+        private static void MergeEditableObject(EditableObject source, EditableObject target)
+        {
+            foreach (var value in source.Values)
+            {
+                target[value.Key] = value.Value;
+            }
+        }
     }
+
+    /// <summary>How the key of a grid's column sheet (its saved columns) is made.</summary>
+    public enum ColumnsheetPathType
+    {
+        /// <summary>From the edited object's type and the table name ("12-Lines").</summary>
+        Standard,
+        /// <summary>The grid's ColumnsheetConstantString.</summary>
+        ConstantString,
+        /// <summary>The value of the edited object's ColumnsheetCustomPathField.</summary>
+        Custom
+    }
+
+    /// <summary>A document shown in a grid's data context that saves its own content.</summary>
+    public interface IDocumentObject
+    {
+        void save_content();
+    }
+
+    /// <summary>
+    /// A record object edited in a grid: its values by field name, its entry id (-1 until it is
+    /// stored) and its object type. BeginEdit keeps the values, CancelEdit puts them back.
+    /// </summary>
+    public class EditableObject : IEditableObject
+    {
+        private Dictionary<string, object> backup;
+
+        public int EntryId { get; set; } = -1;
+
+        public int ObjectTypeId { get; set; }
+
+        public Dictionary<string, object> Values { get; } = new Dictionary<string, object>();
+
+        public object this[string fieldName]
+        {
+            get => Values.TryGetValue(fieldName, out var value) ? value : null;
+            set => Values[fieldName] = value;
+        }
+
+        public bool TryGetValue(string fieldName, out object value)
+        {
+            return Values.TryGetValue(fieldName, out value);
+        }
+
+        public void BeginEdit()
+        {
+            backup = new Dictionary<string, object>(Values);
+        }
+
+        public void EndEdit()
+        {
+            backup = null;
+        }
+
+        public void CancelEdit()
+        {
+            if (backup == null)
+            {
+                return;
+            }
+
+            Values.Clear();
+            foreach (var value in backup)
+            {
+                Values[value.Key] = value.Value;
+            }
+
+            backup = null;
+        }
+    }
+
+    /// <summary>
+    /// A grid's store on its server connection: the column sheets (saved columns) are kept as the
+    /// user's design settings of the grid's object, by key; new document objects get the next
+    /// entry id.
+    /// </summary>
+    public class VelrinexDatabase
+    {
+        private readonly Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector connector;
+        private string objectName;
+        private int lastEntryId;
+
+        public VelrinexDatabase(Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector connector)
+        {
+            this.connector = connector;
+        }
+
+        /// <summary>The server and database the connection logs in to ("server:port/database").</summary>
+        public string DatabaseServerConnectionString
+        {
+            get
+            {
+                var loginData = connector?.LoginData;
+                return loginData == null ? string.Empty : $"{loginData.Server}:{loginData.Port}/{loginData.Database}";
+            }
+        }
+
+        /// <summary>The stored column sheet of the grid's object under the key, or null.</summary>
+        public async Task<string> RetrieveColumnsheet(VelrinexGrid grid, string key)
+        {
+            objectName = grid.ObjectName;
+            var setting = await connector.GetDatabaseObjectDesignSetting(objectName, true, true, key);
+            return string.IsNullOrEmpty(setting?.Value) ? null : setting.Value;
+        }
+
+        /// <summary>Stores the column sheet under the key, for the object last asked for.</summary>
+        public Task AddColumnsheet(string key, string columnsheet)
+        {
+            return connector.SaveDatabaseObjectDesignSetting(objectName, true, true, key, columnsheet, string.Empty);
+        }
+
+        /// <summary>A new object of the type with the next entry id.</summary>
+        public object AddNewObjectWithId(bool store, int objectTypeId)
+        {
+            return new EditableObject { EntryId = ++lastEntryId, ObjectTypeId = objectTypeId };
+        }
+    }
+
+    /// <summary>The logged-in user of a connection: CurrentUserEntry is its login data (Username).</summary>
+    public class CurrentUserInfo
+    {
+        private readonly Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector connector;
+
+        public CurrentUserInfo(Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector connector)
+        {
+            this.connector = connector;
+        }
+
+        public Velrinex.Client.Common.DataLayer.ServerClasses.ILoginData CurrentUserEntry => connector?.LoginData ?? new LoginData();
+    }
+
+    /// <summary>
+    /// The filter designer of a grid: the filter control it belongs to and the columns it offers.
+    /// </summary>
+    public class GridFilterDesigner
+    {
+        public GridFilterDesigner(FilterControl filterControl)
+        {
+            FilterControl = filterControl;
+        }
+
+        public FilterControl FilterControl { get; }
+
+        public List<GridColumn> Columns { get; } = new List<GridColumn>();
+    }
+
+    /// <summary>How a foreign key column of a grid is shown (InsertDisplayType).</summary>
+    public sealed record GridColumnDisplayType(string DisplayType, string DisplayColumnname, string DisplayTablename, ForeignKeyType? ForeignKeyType);
 }
