@@ -314,6 +314,9 @@ namespace Velrinex.Database
         }
         #endregion
 
+        /// <summary>Whether the field holds a value (neither null nor a database null).</summary>
+        public bool HasValue => _value != null && _value is not DBNull;
+
         /// <summary>
         /// How the field is shown in a list when it is a foreign key (the list view keeps it per
         /// column with DisplayColumnname and DisplayTablename); null when nothing is set.

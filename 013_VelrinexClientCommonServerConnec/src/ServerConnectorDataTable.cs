@@ -440,5 +440,11 @@ namespace Velrinex.Client.Common.ServerConnector
         /// The item (record object) the table's users are working on; the table only keeps it.
         /// </summary>
         public object CurrentItem { get; set; }
+
+        /// <summary>
+        /// The object whose records are the saved designs of this table's object (a list loads the
+        /// first of them); null when the object has none.
+        /// </summary>
+        public string DesignObjectName { get; set; }
     }
 }

@@ -374,5 +374,25 @@ namespace Velrinex.Client.Windows.Controls
             if (grid != null)
                 await grid.RefreshAsync(forceRefresh);
         }
+
+        /// <summary>
+        /// A list that has taken a filter of its own (the dashboard filter, VelrinexGrid.LoadData)
+        /// reads its records again with it; the search panel is shown when openFilterPanel is true.
+        /// </summary>
+        public void ApplyGridFilter(VelrinexGrid grid, bool openFilterPanel)
+        {
+            IsFilterPanelOpen = openFilterPanel;
+            if (grid != null)
+                ApplyFilter(grid, grid.CurrentFilter);
+        }
+
+        /// <summary>
+        /// Runs the extensions of the listed object for a list before its load
+        /// (VelrinexGrid.LoadData): the object's buttons and extensions are loaded for the list.
+        /// </summary>
+        public System.Threading.Tasks.Task RunExtensionAsync(VelrinexGrid grid, string objectName)
+        {
+            return LoadVisibleButtonsAndExtensions(grid, objectName);
+        }
     }
 }

@@ -185,4 +185,52 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 				isColumnsLoaded = columnsLoaded;
 			}
 		}
+
+		private GridExtensionHandler extensionHandler;
+
+		/// <summary>Runs the listed object's extension around the grid's loads.</summary>
+		private GridExtensionHandler ExtensionHandler => extensionHandler ??= new GridExtensionHandler(this);
+
+		/// <summary>
+		/// A detail grid's master records: the master grid reads its records when it holds none yet.
+		/// </summary>
+		private async Task LoadMasterDataAsync() {
+			if (MasterGrid != null && MasterGrid.ConnectorDataTable != null && MasterGrid.ConnectorDataTable.Table == null)
+				await MasterGrid.LoadData();
+		}
     }
+
+/// <summary>
+/// Runs a grid's extension (the listed object's extension, run by the desktop) around a load:
+/// before the load the handler counts as running, the load runs the extension once (again when
+/// forced), and the grid ends the run when its load is done.
+/// </summary>
+internal sealed class GridExtensionHandler {
+	private readonly VelrinexGrid grid;
+	private bool hasRun;
+
+	public GridExtensionHandler(VelrinexGrid grid) {
+		this.grid = grid;
+	}
+
+	/// <summary>Whether a load of the grid is running with the extension.</summary>
+	public bool IsRunning { get; private set; }
+
+	public Task BeforeLoadAsync(VelrinexGrid loadingGrid, object args) {
+		IsRunning = true;
+		return Task.CompletedTask;
+	}
+
+	public async Task LoadAsync(object args, bool forceRefresh) {
+		if (!grid.HasExtension || string.IsNullOrWhiteSpace(grid.ExtensionScript) || grid.Desktop == null)
+			return;
+		if (hasRun && !forceRefresh)
+			return;
+		hasRun = true;
+		await grid.Desktop.RunExtensionAsync(grid, grid.ObjectName);
+	}
+
+	public void SetRunning(bool running) {
+		IsRunning = running;
+	}
+}

@@ -292,7 +292,7 @@ namespace Velrinex.Client.Windows.Controls
 							if (selectedDesign != null)
 							{
 								this.Log($"{DesignLogPrefix}{selectedDesign.objectName}{DesignLogMiddle}{this.ObjectName}{DesignLogSuffix}", null, LogCategory);
-								await this.LoadDesignDataAsync(selectedDesign.connector, selectedDesign.objectName, selectedDesign.designName, false, this._filter, variables);
+								await this.LoadDesignDataAsync(selectedDesign.connector, selectedDesign.objectName, selectedDesign.Name, false, this._filter, variables);
 							}
 							else
 							{
@@ -430,6 +430,122 @@ namespace Velrinex.Client.Windows.Controls
 				// Errors are logged and not rethrown, so the grid keeps whatever state it reached
 				// before the error.
 				this.LogError(ex, "LoadTableData");
+			}
+		}
+	
+
+		/// <summary>
+		/// The objects whose normal lists take no dashboard filter. The callers name none of them,
+		/// so no object is left out.
+		/// </summary>
+		private const string ExcludedObjectName1 = "";
+		private const string ExcludedObjectName2 = "";
+		private const string ExcludedObjectName3 = "";
+
+		/// <summary>The dashboard variable that holds a list's filter (as a JSON filter definition).</summary>
+		private const string FilterVariableKey = "Filter";
+
+		/// <summary>The columns of a design row: the design's connector, object and name.</summary>
+		private const string ConnectorColumn = "Connector";
+		private const string ObjectNameColumn = "ObjectName";
+		private const string DesignNameColumn = "DesignName";
+
+		/// <summary>
+		/// The grid's dashboard variables as one JSON object, each variable's value under its name.
+		/// </summary>
+		private JsonElement GetDashboardVariables()
+		{
+			var values = new Dictionary<string, object>();
+			foreach (var variable in this.dashboardVariables)
+			{
+				if (!string.IsNullOrEmpty(variable.Name))
+				{
+					values[variable.Name] = variable.Value;
+				}
+			}
+			return new JsonElement(Newtonsoft.Json.JsonConvert.SerializeObject(values));
+		}
+
+		/// <summary>
+		/// The saved filter of a selection list: the default filter of the object's design setting
+		/// (Filtervorgabe), or null when none is saved. A quick-search text the list was opened with
+		/// stays the list's own filter: then no saved filter is taken.
+		/// </summary>
+		private async Task<cFilter> LoadSelectionFilterAsync(Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector connector, string objectName, string filterText)
+		{
+			if (connector == null || !string.IsNullOrEmpty(filterText))
+			{
+				return null;
+			}
+			var setting = await connector.GetDatabaseObjectDesignSetting(objectName, true, true, this.DesignTypeName);
+			string savedFilter = setting?.data?.Filtervorgabe;
+			return string.IsNullOrWhiteSpace(savedFilter) ? null : new cFilter(savedFilter);
+		}
+
+		/// <summary>
+		/// The designs kept for the listed object: the records of the design object, or null when the
+		/// object names none.
+		/// </summary>
+		private async Task<ServerConnectorDataTable> LoadDesignTableAsync(string designObjectName)
+		{
+			if (string.IsNullOrEmpty(designObjectName) || this.ConnectorDataTable?.Connector == null)
+			{
+				return null;
+			}
+			var designTable = new ServerConnectorDataTable(this.ConnectorDataTable.Connector, designObjectName);
+			await designTable.Open((cFilter)null);
+			return designTable;
+		}
+
+		/// <summary>
+		/// Loads a design into the grid: the records of the design's object with the filter, shown
+		/// in the layout saved under the design's name (the object's design setting of that name).
+		/// The design's connector is named in the log; the records are read on the grid's
+		/// connection. The variables are not used by this load.
+		/// </summary>
+		private async Task LoadDesignDataAsync(string designConnector, string designObjectName, string designName, bool setColumns, cFilter filter, Dictionary<string, object> variables)
+		{
+			var connector = this.ConnectorDataTable?.Connector;
+			if (connector == null || string.IsNullOrEmpty(designObjectName))
+			{
+				return;
+			}
+			this.Log($"{DesignLogPrefix}{designName} ({designConnector}){DesignLogMiddle}{this.ObjectName}{DesignLogSuffix}", null, LogCategory);
+			var setting = string.IsNullOrEmpty(designName) ? null : await connector.GetDatabaseObjectDesignSetting(designObjectName, true, true, designName);
+			this.ConnectorDataTable.Dispose();
+			this.ConnectorDataTable = new ServerConnectorDataTable(connector, designObjectName);
+			GridLoadContext context = new GridLoadContext(this);
+			context.Filter = filter;
+			await this.LoadTableData(context, setColumns);
+			if (!string.IsNullOrEmpty(setting?.Value))
+			{
+				await this.RestoreLayoutAsync(setting.Value);
+			}
+		}
+
+		/// <summary>
+		/// The filter comparison tests of the load, kept as one instance (no state of their own).
+		/// </summary>
+		private sealed class DelegateCache
+		{
+			public static readonly DelegateCache SingletonInstance = new DelegateCache();
+
+			/// <summary>
+			/// Whether the comparison is one the default filter name adds: a Contains comparison on
+			/// no field.
+			/// </summary>
+			public bool GetComparisonMatch(cFilterComparison comparison)
+			{
+				return comparison.Comparison == eFieldComparison.Contains && string.IsNullOrEmpty(comparison.FieldName);
+			}
+
+			/// <summary>
+			/// Whether a comparison of a passed filter is kept as the quick filter: all but the
+			/// fulltext comparisons, which the quick-search text gives again.
+			/// </summary>
+			public bool IsAllowedComparison(cFilterComparison comparison)
+			{
+				return comparison.Comparison != eFieldComparison.FullText;
 			}
 		}
 	}

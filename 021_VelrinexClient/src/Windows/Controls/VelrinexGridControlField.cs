@@ -264,6 +264,49 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
         }
     }
 
+    private SqlModifier sqlModifier;
+
+    /// <summary>The query that reads the record table's row for the user's right (see SqlModifier).</summary>
+    private SqlModifier sQLModifier => sqlModifier ??= new SqlModifier(this);
+
+    /// <summary>
+    /// The query of the record table: the columns asked for, the record limit and the table part
+    /// it is for (kept with it; the rows are read from the object the field's DataTable was made
+    /// for). It reads into the field's DataTable, whose fields it gives.
+    /// </summary>
+    private sealed class SqlModifier
+    {
+        private readonly VelrinexGridControlField owner;
+
+        public SqlModifier(VelrinexGridControlField owner)
+        {
+            this.owner = owner;
+        }
+
+        public cFieldNames Columns { get; } = new cFieldNames();
+
+        public int MaxRecords { get; set; }
+
+        public string TableName { get; set; }
+
+        public cFields Fields => owner.DataTable?.Fields ?? new cFields();
+
+        public async Task LoadAsync(cFilter filter, cOrderBy orderBy)
+        {
+            var table = owner.DataTable;
+            if (table == null) return;
+            table.FieldNames = Columns;
+            table.MaxRecords = MaxRecords;
+            await table.Open(filter, orderBy, (IServerConnectorDataTable)null);
+        }
+
+        public void Clear()
+        {
+            Columns.Clear();
+            owner.DataTable?.Clear();
+        }
+    }
+
     private string GetTablePart()
     {
         return Field.Name.Substring(0, Field.Name.LastIndexOf('.'));

@@ -139,5 +139,11 @@ namespace Velrinex.Client.Controls.Dashboard.Models
         }
 
         #endregion
+
+        /// <summary>The object whose records a design setting shows (a list loads the design with it).</summary>
+        public string objectName { get; set; }
+
+        /// <summary>The name of the connector a design setting reads its records through.</summary>
+        public string connector { get; set; }
     }
 }
