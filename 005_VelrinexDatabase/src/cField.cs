@@ -334,7 +334,7 @@ namespace Velrinex.Database
 
         /// <summary>
         /// The full .NET type name of the values the field's type stands for (for example
-        /// "System.DateTime" for DateTime and Date); an empty string for types without one.
+        /// "System.DateTime" for DateTime and Date); "System.Object" for types without a narrower one.
         /// </summary>
         public string DataType => Type switch
         {
@@ -350,7 +350,7 @@ namespace Velrinex.Database
             eFieldType.TimeSpan or eFieldType.Time => typeof(TimeSpan).FullName!,
             eFieldType.DateTimeOffset => typeof(DateTimeOffset).FullName!,
             eFieldType.Blob or eFieldType.Image => typeof(byte[]).FullName!,
-            _ => string.Empty
+            _ => typeof(object).FullName!
         };
     }
 }

@@ -687,7 +687,6 @@ namespace Velrinex.Client.Windows.Controls
                     where (item.ShowInColumn == column.FieldName && item.SummaryType == summaryType) || (item.SummaryType == summaryType && string.IsNullOrEmpty(item.ShowInColumn))
                     select item).Count() > 0;
         }
-    
 
         /// <summary>
         /// The source the grid's data context comes from: its CurrentItem is the object being
