@@ -440,5 +440,16 @@ namespace Velrinex.Client.Common.ServerConnector
                     field.Value.Value = Table.Rows[0][field.Key];
             }
         }
+
+        /// <summary>
+        /// The item (record object) the table's users are working on; the table only keeps it.
+        /// </summary>
+        public object CurrentItem { get; set; }
+
+        /// <summary>
+        /// The object whose records are the saved designs of this table's object (a list loads the
+        /// first of them); null when the object has none.
+        /// </summary>
+        public string DesignObjectName { get; set; }
     }
 }
