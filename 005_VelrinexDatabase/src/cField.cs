@@ -211,6 +211,11 @@ namespace Velrinex.Database
         public bool ControlVisible { get; set; } = true;
         public object? DecimalPlaces { get; set; } = null;
         public string? Description { get; set; } = null;
+        /// <summary>
+        /// The field's validation rule: a formula whose result the form puts into the field when
+        /// its input is checked; null or empty for none.
+        /// </summary>
+        public string? Validierung { get; set; } = null;
         public bool Events { get; set; } = false;
         public bool ExistsInDatabase { get; set; } = true;
         public bool FilterField { get; set; } = false;

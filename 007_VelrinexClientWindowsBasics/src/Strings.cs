@@ -14,5 +14,9 @@ namespace Velrinex.Client.Windows.Basics
         public static string No => Texts.Texts.GetText("Nein", "No");
 
         public static string Details => Texts.Texts.GetText("Details", "Details");
+
+        public static string CreateFollowUpPosition => Texts.Texts.GetText("Neue Folgeposition anlegen", "Create follow-up position");
+
+        public static string AddToDesktop => Texts.Texts.GetText("Zum Desktop hinzufügen", "Add to desktop");
     }
 }

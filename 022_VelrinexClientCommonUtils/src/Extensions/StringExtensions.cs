@@ -40,5 +40,11 @@ namespace Velrinex.Client.Common.Utils.Extensions
             CompareOptions.IgnoreCase) == -1;
 
         public static string NoWhiteSpaces(this string str) => Regex.Replace(str, @"\s+", "");
+
+        /// <summary>
+        /// Keeps only the characters a control name may hold (letters, digits and '_'), e.g.
+        /// "Order-No." gives "OrderNo".
+        /// </summary>
+        public static string RemoveNotAllowedCharacters(this string text) => Regex.Replace(text, @"[^\p{L}\p{Nd}_]", "");
     }
 }

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;
+using System.Windows.Controls;
 using System.Xml;
 
 namespace DevExpress.Xpf.LayoutControl
@@ -43,6 +44,35 @@ namespace DevExpress.Xpf.LayoutControl
         public static object GetCustomizationLabel(DependencyObject element)
         {
             return element.GetValue(CustomizationLabelProperty);
+        }
+
+        /// <summary>
+        /// The first layout item (in the control or its groups) whose label is the title, or null.
+        /// </summary>
+        public LayoutItem LayoutItemFromTitle(string title)
+        {
+            return FindItem(this, item => Equals(item.Label, title));
+        }
+
+        /// <summary>
+        /// Takes the layout item of the title (or name) out of the layout.
+        /// </summary>
+        public void ResetItem(string title)
+        {
+            LayoutItem item = FindItem(this, element => Equals(element.Label, title) || element.Name == title);
+            (item?.Parent as Panel)?.Children.Remove(item);
+        }
+
+        private static LayoutItem FindItem(Panel panel, Func<LayoutItem, bool> match)
+        {
+            foreach (UIElement child in panel.Children)
+            {
+                if (child is LayoutItem item && match(item))
+                    return item;
+                if (child is Panel inner && FindItem(inner, match) is LayoutItem found)
+                    return found;
+            }
+            return null;
         }
 
         /// <summary>

@@ -5,6 +5,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using DevExpress.Xpf.Core;
 
 namespace DevExpress.Xpf.LayoutControl
@@ -30,6 +31,28 @@ namespace DevExpress.Xpf.LayoutControl
         /// The style of the group box the group shows as (View GroupBox).
         /// </summary>
         public Style GroupBoxStyle { get; set; }
+
+        /// <summary>
+        /// When the group shows scroll bars (a group box group).
+        /// </summary>
+        public ScrollBars ScrollBars { get; set; }
+
+        /// <summary>
+        /// When the group scrolls its children vertically.
+        /// </summary>
+        public ScrollBars AllowVerticalScroll { get; set; }
+
+        /// <summary>
+        /// Raised on the second click of a double click with the left button on the group.
+        /// </summary>
+        public event MouseButtonEventHandler MouseDoubleClick;
+
+        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonDown(e);
+            if (e.ClickCount == 2)
+                MouseDoubleClick?.Invoke(this, e);
+        }
 
         public object Header
         {

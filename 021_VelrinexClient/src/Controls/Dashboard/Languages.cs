@@ -50,6 +50,15 @@ namespace Velrinex.Client.Controls.Dashboard
                 }
             }
         }
+
+        /// <summary>
+        /// Texts of the detail view's attachments.
+        /// </summary>
+        public static class TranslationVelrinex
+        {
+            public static string Attachments__Delete => "TranslationVelrinex.Attachments__Delete".Loc();
+            public static string Attachments__Delete_Message => "TranslationVelrinex.Attachments__Delete_Message".Loc();
+        }
     }
 
     public static class LanguagesExtensions

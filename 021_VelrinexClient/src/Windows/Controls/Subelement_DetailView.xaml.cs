@@ -83,11 +83,6 @@ namespace Velrinex.Client.Windows.Controls
             await this.BackToMainMenu(new RoutedEventArgs());
         }
 
-        private bool IsButtonAllowed(VelrinexButton button)
-        {
-            return !this.recentKeys.Contains(button.Name);
-        }
-
         private async void SelectionDesktopExtensionsOnItemSelectionChanged(SettingObjectModel? setting)
         {
             this.DeactivateExtension();

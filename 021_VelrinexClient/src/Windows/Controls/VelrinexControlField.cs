@@ -408,4 +408,60 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
             parent = VisualTreeHelper.GetParent(parent);
         return parent;
     }
+
+    /// <summary>
+    /// The designer properties of the field control (name and group each), read when a saved
+    /// layout is applied.
+    /// </summary>
+    public FormDesignerControlProperties Properties => designerProperties;
+
+    /// <summary>
+    /// The binding of the control's value: along the path "field.Value" from the record's field
+    /// the control shows.
+    /// </summary>
+    public VelrinexControlProperty VelrinexControlProperty => new VelrinexControlProperty { BindingPath = Fieldname + ".Value" };
+
+    /// <summary>
+    /// Whether the detail view sets the control's editable/read-only state from the record (on
+    /// unless a design turns it off).
+    /// </summary>
+    public bool AllowReadOnly { get; set; } = true;
+
+    /// <summary>
+    /// Whether the control shows its label when the detail view shows a record.
+    /// </summary>
+    public bool DefaultShowLabel { get; set; } = true;
+
+    /// <summary>
+    /// The control's validation formula (see cField.Validierung); empty for none.
+    /// </summary>
+    public string Validierung { get; set; } = string.Empty;
+
+    /// <summary>
+    /// The form the control asks for when its value is double-clicked; null for none.
+    /// </summary>
+    public string OnValueDblClickedFormRequest { get; set; }
+
+    /// <summary>
+    /// The list or property grid the control shows in place of a value; null for a plain field.
+    /// </summary>
+    public VelrinexControlView View { get; set; }
+}
+
+/// <summary>
+/// The list (GridControl) or property grid (PropGrid) a field control shows in place of a value.
+/// </summary>
+public class VelrinexControlView
+{
+    public VelrinexGrid GridControl { get; set; }
+
+    public VelrinexPropertyGrid PropGrid { get; set; }
+}
+
+/// <summary>
+/// How a field control's value is bound: the path from the record's field ("field.property").
+/// </summary>
+public class VelrinexControlProperty
+{
+    public string BindingPath { get; set; }
 }

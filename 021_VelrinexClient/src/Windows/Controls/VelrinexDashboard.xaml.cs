@@ -164,5 +164,20 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         #endregion
+
+        /// <summary>
+        /// The dashboard's title (the name of its layout item in a detail view).
+        /// </summary>
+        public string Title { get => DashboardTitle; set => DashboardTitle = value; }
+
+        /// <summary>
+        /// Shows the dashboard's data again (a detail view calls this when it shows a record): the
+        /// pivot grid reads its data source again.
+        /// </summary>
+        internal Task RefreshDataAsync()
+        {
+            this.pivotGridControl1.RefreshData();
+            return Task.CompletedTask;
+        }
     }
 }

@@ -2,9 +2,12 @@ using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Basics;
 using Velrinex.Database;
 using Velrinex.Types;
+using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -105,7 +108,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         // This check runs after the mode switch, so a dataset whose parent table differs from its
         // own table never has Save or Print enabled, whatever the mode.
-        if (Dataset.ParentTableName != Dataset.TableName)
+        if (ParentTableName != ConnectorDataTable.ObjectName)
         {
             ((UIElement)FindName("DataSetButtonSave")).IsEnabled = false;
             ((UIElement)FindName("DataSetButtonPrint")).IsEnabled = false;
@@ -113,7 +116,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         // Likewise overrides the switch: when the parent table equals the table, New is always
         // disabled, even in NoState.
-        if (Dataset.ParentTableName == Dataset.TableName)
+        if (ParentTableName == ConnectorDataTable.ObjectName)
         {
             ((UIElement)FindName("DataSetButtonNew")).IsEnabled = false;
         }
@@ -157,7 +160,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         // Compares the table name itself to this literal; the same text becomes the button's Tag,
         // which the desktop menu item copies.
-        if (string.Equals(Dataset.TableName, "Neue Folgeposition anlegen"))
+        if (string.Equals(ConnectorDataTable.ObjectName, "Neue Folgeposition anlegen"))
         {
             var item = new VelrinexButton();
 
@@ -179,7 +182,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
             // Shows the current record's "Name" field, e.g. "<CreateFollowUpPosition text>
             // (Smith)".
             item.Content = Strings.CreateFollowUpPosition.Trim() + " (" +
-                           CurrentRecord.GetFieldValueAsString("Name") + ")";
+                           Convert.ToString(ConnectorDataTable.Item("Name")) + ")";
 
             item.Click += ButtonCreateLead_Click;
 
@@ -202,7 +205,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         // One button per allowed method; each call appends new buttons and handlers to the panel
         // and to Entries, so repeated calls in NoState add them again.
-        foreach (var button in Dataset.AllowedMethods.Select(CreateWorkflowButton))
+        foreach (var button in ConnectorDataTable.WorkflowStateMethods.Values.Select(CreateWorkflowButton))
         {
             button.BorderBrush = (Brush)new BrushConverter().ConvertFromInvariantString("#FFD7D7D7");
 
@@ -241,6 +244,93 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         {
             button.Opacity = button.IsEnabled ? 1d : 0.5;
         }
+    }
+
+    private ObservableCollection<DesktopExtensionItem> Entries
+    {
+        get { return desktopExtensionItems; }
+        set { desktopExtensionItems = value; }
+    }
+
+    private void OnMenuItemClicked(object sender, RoutedEventArgs e)
+    {
+        var item = sender as MenuItem;
+        // First throws InvalidOperationException when no tool button control is visible, so a
+        // second click after collapsing fails.
+        var current = ToolButtons.First(b => (b as UserControl)?.Visibility == Visibility.Visible);
+        current.Visibility = Visibility.Collapsed;
+    }
+
+    private IEnumerable<UserControl> ToolButtons
+    {
+        get
+        {
+            yield return StackPanelButtonsUserControl;
+        }
+    }
+
+    /// <summary>
+    /// The object of the list the view was opened from: the parent grid's object (the grid works
+    /// on the view's own table), else the view's own object.
+    /// </summary>
+    private string ParentTableName => ParentGrid?.ConnectorDataTable?.ObjectName ?? ConnectorDataTable.ObjectName;
+
+    /// <summary>
+    /// A button of the panel counts while it is enabled.
+    /// </summary>
+    private static bool IsButtonEnabled(VelrinexButton button)
+    {
+        return button.IsEnabled;
+    }
+
+    /// <summary>
+    /// True for a button whose name is not among the recent keys.
+    /// </summary>
+    private bool IsButtonAllowed(VelrinexButton button)
+    {
+        return !this.recentKeys.Contains(button.Name);
+    }
+
+    /// <summary>
+    /// Shows the final IsEnabled state of every button of the panel (a disabled one is dimmed).
+    /// </summary>
+    private void UpdateButtonPanel()
+    {
+        foreach (UIElement element in StackPanelButtons.Children)
+        {
+            UpdateButtonState(element);
+        }
+    }
+
+    /// <summary>
+    /// One button for a workflow transition the server offers for the record: it shows the
+    /// transition's caption and carries the transition in its Tag.
+    /// </summary>
+    private VelrinexButton CreateWorkflowButton(cWorkflowStateMethod workflowStateMethod)
+    {
+        return new VelrinexButton
+        {
+            Margin = new Thickness(2),
+            Height = 30,
+            MinWidth = 130,
+            BorderThickness = new Thickness(1),
+            Content = workflowStateMethod.Caption,
+            ToolTip = workflowStateMethod.NextStep,
+            Tag = workflowStateMethod
+        };
+    }
+
+    /// <summary>
+    /// Moves the shown record on to the next state of the clicked transition on the server, then
+    /// reads the record again.
+    /// </summary>
+    private async void ButtonWorkflowState_Click(object sender, RoutedEventArgs e)
+    {
+        if (sender is not VelrinexButton { Tag: cWorkflowStateMethod workflowStateMethod })
+            return;
+
+        await Connector.DatabaseObjectSetWorkflowState(ConnectorDataTable.ObjectName, workflowStateMethod.NextStep, ActiveGUID, 100d);
+        await LoadObjectAsync(ActiveGUID, CurrentSetting);
     }
 
     #endregion

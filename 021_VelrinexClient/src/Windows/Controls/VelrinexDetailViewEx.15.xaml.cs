@@ -19,12 +19,6 @@ namespace Velrinex.Client.Windows.Controls
 {
     public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings, ILuaExtensionContainer
     {
-        private ObservableCollection<DesktopExtensionItem> Entries
-        {
-            get { return desktopExtensionItems; }
-            set { desktopExtensionItems = value; }
-        }
-
         public void DisableButtons()
         {
             if (buttons == null) buttons = new List<VelrinexButton>();
@@ -55,23 +49,6 @@ namespace Velrinex.Client.Windows.Controls
 
             // Emptying the list makes a repeated call a no-op until the next DisableButtons.
             buttons.Clear();
-        }
-
-        private void OnMenuItemClicked(object sender, RoutedEventArgs e)
-        {
-            var item = sender as MenuItem;
-            // First throws InvalidOperationException when no tool button control is visible, so a
-            // second click after collapsing fails.
-            var current = ToolButtons.First(b => (b as UserControl)?.Visibility == Visibility.Visible);
-            current.Visibility = Visibility.Collapsed;
-        }
-
-        private IEnumerable<UserControl> ToolButtons
-        {
-            get
-            {
-                yield return StackPanelButtonsUserControl;
-            }
         }
 
         /// <summary>

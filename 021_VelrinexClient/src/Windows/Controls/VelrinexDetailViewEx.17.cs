@@ -12,6 +12,7 @@ using System.Windows.Markup;
 using Velrinex.Forms;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Types;
 using DevExpress.Xpf.Ribbon;
 using Velrinex.Client.Windows.Helpers;
@@ -19,6 +20,7 @@ using System.Windows.Threading;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Controls.Dashboard;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -84,6 +86,48 @@ namespace Velrinex.Client.Windows.Controls
             public string ContentValue { get; set; } = null;        
             public string Caption { get; set; } = null;
 
+            /// <summary>
+            /// The scripts of the linked record (see GetAttachmentTexts), kept with the button.
+            /// </summary>
+            public string OpenScriptCode { get; set; } = null;
+            public string LockedScriptCode { get; set; } = null;
+            public string LockedScriptCodeParameters { get; set; } = null;
+
+            /// <summary>
+            /// One attachment of the record: a label with the linked object's caption and the
+            /// record's text (a double click shows its file), and, when it can be removed, a delete
+            /// button.
+            /// </summary>
+            public Attachment(VelrinexDetailViewEx owner, string caption, string databaseObjectName, string linkRecordGuid, string buttonText,
+                string openScriptCode, string lockedScriptCode, string lockedScriptCodeParameters, bool canDelete)
+            {
+                this.owner = owner;
+                Caption = caption;
+                DatabaseObjectName = databaseObjectName;
+                LinkRecordGUID = linkRecordGuid;
+                HeaderContent = caption;
+                ContentValue = buttonText;
+                OpenScriptCode = openScriptCode;
+                LockedScriptCode = lockedScriptCode;
+                LockedScriptCodeParameters = lockedScriptCodeParameters;
+                Margin = new Thickness(2);
+
+                ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+                ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+
+                var l = new Label { Content = string.IsNullOrEmpty(buttonText) ? caption : $"{caption}: {buttonText}" };
+                l.MouseDoubleClick += L_MouseDoubleClick;
+                Children.Add(l);
+
+                if (canDelete)
+                {
+                    var b = new Button { Content = "x", Margin = new Thickness(2, 0, 0, 0) };
+                    b.Click += B_Click;
+                    SetColumn(b, 1);
+                    Children.Add(b);
+                }
+            }
+
             private async void L_MouseDoubleClick(object sender, MouseButtonEventArgs e)
             {
                 // A null path means no local blob storage path; the content is then fetched and
@@ -92,7 +136,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 if (RecordFilePath == null)
                 {
-                    Uri tmp = await owner.D_Database.GetBlobContent(LinkRecordGUID, owner.RecordGUID);
+                    Uri tmp = await owner.D_Database.GetBlobContent(LinkRecordGUID, owner.ActiveGUID);
 
                     RecordFilePath = tmp.LocalPath;
                 }
@@ -121,5 +165,42 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
         #endregion
+
+        /// <summary>
+        /// The view's access to stored files of records: its server connector.
+        /// </summary>
+        private IServerConnector D_Database => Connector;
+
+        /// <summary>
+        /// A message over the view; the answer is the button the user chose.
+        /// </summary>
+        public Task<MessageBoxResult> ShowMessageAsync(string title, string message, MessageBoxButton button = MessageBoxButton.OK)
+        {
+            return Task.FromResult(VelrinexMessageBox.Show(Window.GetWindow(this), message, title, button, MessageBoxImage.None));
+        }
+    }
+
+    /// <summary>
+    /// Stored files (blobs) of records as the detail view's attachments ask for them.
+    /// </summary>
+    internal static class DetailViewBlobExtensions
+    {
+        /// <summary>
+        /// The local path of the record's stored file: the client keeps no local file storage, so
+        /// there is none (null) and the content is asked for instead.
+        /// </summary>
+        internal static Task<string> GetBlobStoragePath(this IServerConnector connector, string recordGuid)
+        {
+            return Task.FromResult<string>(null);
+        }
+
+        /// <summary>
+        /// The stored file of a record: the server connector offers no file download, so this
+        /// refuses.
+        /// </summary>
+        internal static Task<Uri> GetBlobContent(this IServerConnector connector, string recordGuid, string ownerRecordGuid)
+        {
+            throw new NotSupportedException("The server connector offers no download of stored files.");
+        }
     }
 }

@@ -13,6 +13,7 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Common.Utils.Extensions;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
@@ -119,6 +120,14 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             return fieldControlName;
+        }
+
+        /// <summary>
+        /// The layout is measured again, so that an element just added shows.
+        /// </summary>
+        private void Invalidate()
+        {
+            layoutControl.InvalidateMeasure();
         }
 
         #endregion

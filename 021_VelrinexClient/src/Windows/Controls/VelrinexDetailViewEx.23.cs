@@ -249,5 +249,43 @@ namespace Velrinex.Client.Windows.Controls
                 return false;
             }
         }
+
+        /// <summary>
+        /// Builds the list of a child object of the record from its layout entry: a grid of the
+        /// child object's records, named as the entry says, put into the active group of the form.
+        /// ShowData fills it with the child records of the shown record (LoadGridDataAsync).
+        /// </summary>
+        private async Task CreateChildObjectControl(IJsonElement element, cChildDatabaseObject childObject)
+        {
+            var grid = new VelrinexGrid(this.Desktop);
+            grid.IsEmbedded = true;
+            grid.Name = element.Elements[DetailViewDesignSettingsHelpers.GetPropertyNameShort(DesignSettingsControlPropertyConstants.Name)].ToString();
+            grid.ParentObjectName = this.ConnectorDataTable.ObjectName;
+            grid.MasterDataset = this.ConnectorDataTable;
+
+            await grid.fillGrid(this.Connector, childObject.DatabaseObjectName, null, null, GridType.Detail);
+
+            this.AddControlInActiveLayoutGroup(grid);
+            this.RegisterName(grid.Name, grid);
+            this.childObjectsByControl[grid] = childObject;
+            this.controls.Add(grid);
+        }
+
+        /// <summary>
+        /// A version 2 layout kept its field filter as the plain search text of the field list,
+        /// which the field list takes as it is; only surrounding blanks are dropped.
+        /// </summary>
+        private string ConvertFieldNameFilter(string fieldNameFilter)
+        {
+            return fieldNameFilter?.Trim();
+        }
+
+        /// <summary>
+        /// The layout's field filter becomes the filter of the design mode's field list.
+        /// </summary>
+        private void SetFieldNameFilter(string fieldNameFilter)
+        {
+            this.FieldTreeView.FilterText = fieldNameFilter ?? string.Empty;
+        }
     }
 }

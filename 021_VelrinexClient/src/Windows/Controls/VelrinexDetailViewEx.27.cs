@@ -38,7 +38,6 @@ public partial class VelrinexDetailViewEx:UserControl, IDatabaseObjectContainer,
 
     public cDbRecordSourceDefinition RecordSource { get; private set; }
 
-    public string WindowLayout { get; set; }
     Dictionary<string, string> IDesktopUserControlWithSettings.Settings { get; } = new();
 
     public cTimer ResetTimer { get; private set; }

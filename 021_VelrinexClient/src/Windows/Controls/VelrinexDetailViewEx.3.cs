@@ -9,6 +9,7 @@ using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
 using Velrinex.Client.Windows.DataLayer;
 using Velrinex.Client.Windows.Helpers;
+using Velrinex.Types;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -73,6 +74,35 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         #endregion
+
+        /// <summary>
+        /// The + and - keys switch the record into edit mode (+) or end the edit by saving it (-).
+        /// </summary>
+        private async void ToggleEditMode()
+        {
+            if (EditMode == eDataSetEditMode.None)
+                await SetEditModeAsync(true);
+            else
+                await SaveChangesAsync();
+        }
+
+        /// <summary>
+        /// Shows the next ("Next") or the previous ("Prev") record of the parent list: the list moves
+        /// its selection one row and the view loads the record it lands on. A view opened without a
+        /// list stays on its record.
+        /// </summary>
+        private async Task PreviousOrNextDataset(string mode)
+        {
+            if (ParentGrid == null)
+                return;
+
+            if (mode == "Next")
+                ParentGrid.MoveDown(false);
+            else
+                ParentGrid.MoveUp(false);
+
+            await LoadObjectAsync(ParentGrid.GetGuidFromActiveRecord(false), CurrentSetting);
+        }
 
         #region Breadcrumb
         #endregion

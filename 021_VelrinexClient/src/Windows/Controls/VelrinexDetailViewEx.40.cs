@@ -125,18 +125,6 @@ public partial class VelrinexDetailViewEx
         return new StreamReader(ms, Encoding.UTF8).ReadToEnd();
     }
 
-    private void RestoreLayout(string layout)
-    {
-        // The layout string is re-encoded as UTF-8 to match the encoding GetLayoutXml reads it
-        // back with.
-        using (var ms = new MemoryStream(new UTF8Encoding().GetBytes(layout)))
-        {
-            ms.Seek(0, SeekOrigin.Begin);
-            using (var xr = XmlReader.Create(ms))
-                layoutControl.ReadFromXML(xr);
-        }
-    }
-
         /// <summary>
         /// Sets the BBI image with the default brush.
         /// </summary>
@@ -544,5 +532,24 @@ public partial class VelrinexDetailViewEx
 	private async Task EditInternal(System.Windows.Controls.Control myControl, bool removeEditFlag)
 	{
 		ApplyGroupVisibility();
+
+        public async Task ShowDataAsync(bool bWithChildDatabaseObjects)
+        {
+            RunInBackground((parameter) =>
+            {
+                try
+                {
+                    // Loading runs on the UI thread because it updates bound controls.
+                    InvokeOnUiThread(() =>
+                    {
+                        LoadData<object>();
+                    });
+                }
+                catch (Exception e)
+                {
+                    this.LogError(e);
+                }
+            }, null);
+        }
 	}
 }

@@ -12,6 +12,9 @@ using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.DesktopExtensions;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
+using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
+using Velrinex.Client.Common.Models.Grid;
 
 
 using Velrinex.Client.Windows.DataLayer;
@@ -192,7 +195,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // This is the last step, so scripts handling EventLoad see fields, child grids and
             // extensions already refreshed.
-            await this.ConnectorDataTable.LuaExtensions.ExecuteLuaExtension(this, new EventAfterShowData(this), "EventLoad");
+            await this.Connector.DoPluginEvent(this, new EventAfterShowData(this), "EventLoad");
         }
 
         #endregion Interfaces
@@ -226,6 +229,150 @@ namespace Velrinex.Client.Windows.Controls
         private string GetFocusedFieldName()
         {
             return this.currentField?.Fieldname;
+        }
+
+        /// <summary>
+        /// The child objects of the record that the view's child lists show, by list (filled by
+        /// CreateChildObjectControl).
+        /// </summary>
+        private readonly Dictionary<UIElement, cChildDatabaseObject> childObjectsByControl = new Dictionary<UIElement, cChildDatabaseObject>();
+
+        /// <summary>
+        /// The record's state as the record info line shows it; set by whoever knows it (the
+        /// line shows "unknown" without).
+        /// </summary>
+        public string RecordStateText { get; set; }
+
+        /// <summary>
+        /// Before values are shown, the layout is brought up to date, so that the field controls
+        /// InitForm built are in place.
+        /// </summary>
+        private async Task PrepareShowDataAsync()
+        {
+            await this.InitializeLayoutAsync();
+        }
+
+        /// <summary>
+        /// The stored design of a child list of the layout (found by the list's name), or null when
+        /// the list has none.
+        /// </summary>
+        private DetailGridSettingObjectModel? GetControlSetting(UIElement control)
+        {
+            string name = (control as FrameworkElement)?.Name;
+            return this.detailGridSettings.Find(setting => setting.GridName == name);
+        }
+
+        /// <summary>
+        /// Loads a child list with the records of its child object that belong to the shown record:
+        /// the child's link field equals the record's parent field.
+        /// </summary>
+        private async Task LoadGridDataAsync(VelrinexGrid grid, bool forceRefresh)
+        {
+            if (!this.childObjectsByControl.TryGetValue(grid, out cChildDatabaseObject childObject))
+                return;
+
+            cFilter filter = new cFilter();
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, childObject.LinkFieldName, eFieldComparison.Equal,
+                this.ConnectorDataTable.Fields[childObject.ParentFieldName].ValueString));
+            grid.ParentGUID = this.ActiveGUID;
+            grid.SetFilter(filter);
+            await grid.RefreshAsync(forceRefresh);
+        }
+
+        /// <summary>
+        /// A property grid shows the properties of the shown record.
+        /// </summary>
+        private async Task LoadGridDataAsync(VelrinexPropertyGrid propertyGrid, bool forceRefresh)
+        {
+            await propertyGrid.ShowData(this.ActiveGUID);
+        }
+
+        /// <summary>
+        /// The record info line counts as hidden while its row of the view is not shown.
+        /// </summary>
+        private Task<bool> IsRecordInfoHiddenAsync()
+        {
+            return Task.FromResult(this.GridRecordInfo.Visibility != Visibility.Visible);
+        }
+
+        /// <summary>
+        /// A caption given (by a design or the desktop) becomes the caption of the view's tab.
+        /// </summary>
+        private void UpdateCaption(string caption)
+        {
+            if (!string.IsNullOrEmpty(caption))
+                this.TabCaption = caption;
+        }
+
+        /// <summary>
+        /// The italic and visible buttons of the design ribbon show the state of the selected controls.
+        /// </summary>
+        private void RefreshRibbon()
+        {
+            if (this.SelectedControls == null)
+                return;
+
+            this.bItalic.IsChecked = this.SelectedControls.GetFontItalic(string.Empty);
+            this.bVisible.IsChecked = this.SelectedControls.GetVisible(string.Empty);
+        }
+
+        private DetailViewExtensions desktopExtensions;
+
+        /// <summary>
+        /// The desktop extensions (Lua buttons) of the view.
+        /// </summary>
+        private DetailViewExtensions DesktopExtensions => this.desktopExtensions ??= new DetailViewExtensions(this);
+
+        /// <summary>
+        /// The desktop extensions of a detail view: the view's extension models become view models
+        /// (per control of the view), and the ones of the active control are shown on the desktop.
+        /// </summary>
+        private sealed class DetailViewExtensions
+        {
+            private readonly VelrinexDetailViewEx view;
+
+            public DetailViewExtensions(VelrinexDetailViewEx view)
+            {
+                this.view = view;
+            }
+
+            /// <summary>
+            /// Builds the view models of the view's extension models for the control (the view
+            /// itself when none is given); an extension runs its script in the view.
+            /// </summary>
+            public Task LoadAsync(ILuaExtensionContainer container, object? control)
+            {
+                object key = control ?? this.view;
+                var viewModels = new List<DesktopExtensionViewModel>();
+                foreach (DesktopExtensionModel model in this.view.CurrentExtensionModels ?? new List<DesktopExtensionModel>())
+                {
+                    var viewModel = new DesktopExtensionViewModel(model);
+                    viewModel.SetupLuaCallbacksFor(container, model);
+                    viewModels.Add(viewModel);
+                }
+
+                this.view.extensionViewModels[key] = viewModels;
+                return Task.CompletedTask;
+            }
+
+            /// <summary>
+            /// Shows the extensions of the control (the view itself when none is given) on the
+            /// desktop; force shows them even when the desktop shows them already.
+            /// </summary>
+            public Task RefreshAsync(object? control, bool force)
+            {
+                var desktop = this.view.Desktop;
+                if (desktop == null || !this.view.extensionViewModels.TryGetValue(control ?? this.view, out List<DesktopExtensionViewModel> viewModels))
+                    return Task.CompletedTask;
+
+                if (!force && viewModels.All(desktop.DesktopExtensions.Contains))
+                    return Task.CompletedTask;
+
+                desktop.DesktopExtensions.Clear();
+                foreach (DesktopExtensionViewModel viewModel in viewModels)
+                    desktop.DesktopExtensions.Add(viewModel);
+                return Task.CompletedTask;
+            }
         }
     }
 }

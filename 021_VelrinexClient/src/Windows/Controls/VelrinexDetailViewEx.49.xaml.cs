@@ -5,6 +5,8 @@ using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Database;
 using Velrinex.Types;
+using System;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -81,6 +83,21 @@ namespace Velrinex.Client.Windows.Controls
             // The 3-unit margin applies only when at least one button was added, so an empty or
             // hidden panel takes no space.
             wpAttachments.Margin = wpAttachments.Children.Count > 0 ? new Thickness(3) : new Thickness(0);
+        }
+
+        /// <summary>
+        /// The texts of an attachment's button, read from the linked record: its display fields
+        /// (ClientMethods.GetFieldsForShowDetailView) joined by blanks. The linked objects carry no
+        /// scripts of their own, so the script texts stay as given.
+        /// </summary>
+        private void GetAttachmentTexts(ServerConnectorDataTable linkedDataTable, IDataRow row, ref string buttonText, ref string openScriptCode,
+            ref string lockedScriptCode, ref string lockedScriptCodeParameters)
+        {
+            cFieldNames displayFields = Velrinex.Client.Windows.Basics.ClientMethods.GetFieldsForShowDetailView(Connector, linkedDataTable.ObjectName);
+            if (displayFields == null)
+                return;
+
+            buttonText = string.Join(" ", displayFields.Select(fieldName => Convert.ToString(row[fieldName])).Where(text => !string.IsNullOrEmpty(text)));
         }
 
         #endregion

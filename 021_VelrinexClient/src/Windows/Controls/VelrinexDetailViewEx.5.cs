@@ -55,13 +55,13 @@ namespace Velrinex.Client.Windows.Controls
 
             // The field's query is passed as both type and query, with the field text as the key
             // of the linked record.
-            var velrinexObject = new VelrinexObject(field.VelrinexQuery, field.VelrinexQuery, field.Name, null, true, textBoxText);
+            var velrinexObject = new VelrinexObject(field.LinkDatabaseObject, field.LinkDatabaseObject, field.Name, null, true, textBoxText);
 
             if (string.Equals(function, "VelrinexControlFunction.Edit", StringComparison.OrdinalIgnoreCase))
             {
                 // Edit needs open rights on the linked type; without them nothing happens and no
                 // notice is shown.
-                if (!ConnectorDataTable.Connector.CanOpen(velrinexObject.TypeName))
+                if (!ConnectorDataTable.Connector.CanOpen(velrinexObject.ObjectName))
                 {
                     return;
                 }
@@ -97,7 +97,7 @@ namespace Velrinex.Client.Windows.Controls
         }
         public async Task ShowDataAsync()
         {
-            await ShowDataAsync(false);
+            await ShowDataAsync(null, false);
         }
         public async Task ShowData(bool bWithChildDatabaseObjects, bool showAttachedObjects = true)
         {
@@ -106,24 +106,6 @@ namespace Velrinex.Client.Windows.Controls
             pendingLoadCount -= 1 + (bWithChildDatabaseObjects ? 1 : 0);
 
             await ShowData(ConnectorDataTable, bWithChildDatabaseObjects, showNotThisControl != null, showAttachedObjects);
-        }
-        public async Task ShowDataAsync(bool bWithChildDatabaseObjects)
-        {
-            RunInBackground((parameter) =>
-            {
-                try
-                {
-                    // Loading runs on the UI thread because it updates bound controls.
-                    InvokeOnUiThread(() =>
-                    {
-                        LoadData<object>();
-                    });
-                }
-                catch (Exception e)
-                {
-                    this.LogError(e);
-                }
-            }, null);
         }
         #region HelperMethods
         /// <summary>
@@ -282,5 +264,13 @@ namespace Velrinex.Client.Windows.Controls
 
             return true;
         }
+    }
+
+    /// <summary>
+    /// Texts of the detail view's messages.
+    /// </summary>
+    internal static class VelrinexResources
+    {
+        internal static string NotFoundTxt => Properties.Resources.ResourceManager.GetString("NotFoundTxt");
     }
 }

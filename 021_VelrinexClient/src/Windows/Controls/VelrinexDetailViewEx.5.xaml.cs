@@ -11,6 +11,12 @@ namespace Velrinex.Client.Windows.Controls
     {
         private const string FieldGroupSeparator = "FIELD_GROUP_SEPARATOR";
 
+        /// <summary>
+        /// The group of fields (the part of a field name before FieldGroupSeparator) that the view
+        /// shows read-only; empty for none.
+        /// </summary>
+        public string ReadOnlyFieldGroup { get; set; } = string.Empty;
+
         private void ConfigureFieldState(VelrinexControlField controlField, cFieldNames fieldNames)
         {
             if (!controlField.AllowReadOnly)
@@ -26,17 +32,17 @@ namespace Velrinex.Client.Windows.Controls
             // database object's table.
             if (EditMode == eDataSetEditMode.AddNew || EditMode == eDataSetEditMode.Edit)
             {
-                if (!string.Equals(TableName, ConnectorDataTable.ObjectName))
+                if (!string.Equals(ParentTableName, ConnectorDataTable.ObjectName))
                     editable = false;
             }
 
-            if (!editable || controlField.Field.UniqueIndexField || controlField.Field.ControlReadOnly || !controlField.Field.IsWritable)
+            if (!editable || controlField.Field.UniqueIndexField || controlField.Field.ControlReadOnly || controlField.Field.Protected)
             {
                 controlField.IsEditable = false;
                 controlField.IsReadonly = true;
             }
             else if (controlField.ControlType == eControlType.BusinessEntityRelationCompleteControl
-                     && !string.Equals(ConnectorDataTable.ObjectName, controlField.RelationSettings.ObjectName))
+                     && !string.Equals(ConnectorDataTable.ObjectName, controlField.Field.LinkDatabaseObject))
             {
                 controlField.IsEditable = false;
                 controlField.IsReadonly = true;

@@ -44,6 +44,15 @@ namespace Velrinex.Client.Windows.Controls
             Application.Current.Dispatcher.BeginInvoke(new Action(ResetView));
         }
 
+        /// <summary>
+        /// Puts the view back to its start for the user: the keyboard focus goes to the active
+        /// field, else to the layout.
+        /// </summary>
+        private void ResetView()
+        {
+            focus();
+        }
+
         // Prefers the bound field control and falls back to the layout control when no field has
         // been bound.
         private void focus()
@@ -58,7 +67,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // A failing focus is reported but not rethrown, so a control that cannot take
                     // focus does not break the caller.
-                    ex.HandleException(this, "Unknwon.Exception.Caption");
+                    this.LogError(ex, "Unknwon.Exception.Caption", true);
                 }
             }
             else if(layoutControl != null)

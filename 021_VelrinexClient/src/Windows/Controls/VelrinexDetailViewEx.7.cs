@@ -193,6 +193,19 @@ namespace Velrinex.Client.Windows.Controls
 
         }
 
+        /// <summary>
+        /// Names a group of the layout (a new free name "LayoutGroup1", "LayoutGroup2" ... when it
+        /// has none) and registers it under that name.
+        /// </summary>
+        private void AssignGroupName(string name, LayoutGroup group)
+        {
+            if (string.IsNullOrEmpty(name))
+                name = GetNewControlName(nameof(LayoutGroup));
+            group.Name = name;
+            if (layoutControl.FindName(name) == null)
+                RegisterName(name, group);
+        }
+
         private IEnumerable<LayoutGroup> GetLayoutGroups()
         {
             List<LayoutGroup> list = new List<LayoutGroup>();

@@ -70,3 +70,21 @@ public partial class VelrinexDetailViewEx : IDatabaseObjectContainer, IDesktopUs
 		}
 	}
 }
+
+/// <summary>
+/// Forms that a field control asks for (its OnValueDblClickedFormRequest).
+/// </summary>
+internal static class FormUtils
+{
+	/// <summary>
+	/// Shows the form the field asks for; a field that asks for none shows nothing. Forms are not
+	/// kept by name in this client, so a request is only logged.
+	/// </summary>
+	internal static void ShowForm(VelrinexDetailViewEx owner, VelrinexControlField field, string formRequest)
+	{
+		if (string.IsNullOrEmpty(formRequest))
+			return;
+
+		owner.LogDebug($"Form '{formRequest}' asked for by field {field.Fieldname}: no form of that name.", null, "ShowForm");
+	}
+}

@@ -73,6 +73,20 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
+        /// <summary>
+        /// The controls of a group that has just loaded (a tab shown for the first time) show the
+        /// record: field controls are refreshed, child lists load their records.
+        /// </summary>
+        private async Task LoadControls(LayoutGroup group) {
+            foreach (UIElement child in group.Children) {
+                if (child is VelrinexControlField field) {
+                    RefreshField(field);
+                } else if (child is VelrinexGrid grid) {
+                    await LoadGridDataAsync(grid, false);
+                }
+            }
+        }
+
         private void RefreshField(VelrinexControlField field) {
             if (field.IsLoaded) {
                 field.Refresh();

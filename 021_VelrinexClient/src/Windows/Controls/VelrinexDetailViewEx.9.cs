@@ -34,7 +34,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             this.LogDebug(string.Format("", name), null, "");
 
-            VelrinexDashboardOld mdb = new VelrinexDashboardOld(Desktop, ConnectedDetailView, this);
+            VelrinexDashboardOld mdb = new VelrinexDashboardOld(Desktop, Connector, this);
             mdb.Title = name;
 
             // Resets an existing layout item with the same title before adding it again, so a
@@ -48,6 +48,14 @@ namespace Velrinex.Client.Windows.Controls
             controls.Add(mdb);
             return mdb;
 
+        }
+
+        /// <summary>
+        /// Puts the element into the active group of the form as a layout item under the title.
+        /// </summary>
+        private void AddLayoutItem(string title, UIElement element)
+        {
+            AddControlInActiveLayoutGroup(new LayoutItem { Label = title, Content = element });
         }
 
         private void OnDashboardClicked(object sender, RoutedEventArgs e)

@@ -2,6 +2,7 @@ namespace Velrinex.Client.Windows.Controls;
 
 using Log = Velrinex.Client.Common.Logging.Log;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
@@ -122,7 +123,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         {
             // A cleared selection with filter text typed and no validation rule stays editable, so
             // the user can finish entering a new value.
-            if (string.IsNullOrWhiteSpace(selectionBox.Text)
+            if (string.IsNullOrWhiteSpace(selectionBox.DisplayedText)
                 && selectionBox.FiltertextBox.Text != string.Empty
                 && string.IsNullOrWhiteSpace(field?.Validierung))
             {
@@ -169,6 +170,11 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         mySelectionBox.ShowLinkButton = showLinkButton;
         mySelectionBox.IsReadOnly = IsSelectionReadOnly(mySelectionBox, text);
     }
+
+    /// <summary>
+    /// Values of a selection box that stand for "no record": the empty record key.
+    /// </summary>
+    private static readonly HashSet<string> EmptyValueKeys = new HashSet<string> { Guid.Empty.ToString() };
 
     private void WireControlFieldEvents(VelrinexControlField field)
     {

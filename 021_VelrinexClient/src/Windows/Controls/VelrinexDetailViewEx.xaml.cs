@@ -404,6 +404,7 @@ namespace Velrinex.Client.Windows.Controls
             childGridShowAll = new Dictionary<string, bool>();
             recentKeys = new List<string>();
             buttons = new List<VelrinexButton>();
+            controls = new List<Control>();
             InitializeComponent();
         }
 
@@ -600,6 +601,20 @@ namespace Velrinex.Client.Windows.Controls
         {
             if (!string.IsNullOrEmpty(WindowLayout))
                 RestoreLayout(WindowLayout);
+        }
+
+        public string WindowLayout { get; set; }
+
+        private void RestoreLayout(string layout)
+        {
+            // The layout string is re-encoded as UTF-8 to match the encoding GetLayoutXml reads it
+            // back with.
+            using (var ms = new System.IO.MemoryStream(new UTF8Encoding().GetBytes(layout)))
+            {
+                ms.Seek(0, System.IO.SeekOrigin.Begin);
+                using (var xr = System.Xml.XmlReader.Create(ms))
+                    layoutControl.ReadFromXML(xr);
+            }
         }
 
         // Members the selection box calls.

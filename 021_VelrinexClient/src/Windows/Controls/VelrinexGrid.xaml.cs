@@ -368,5 +368,11 @@ namespace Velrinex.Client.Windows.Controls
         {
             gridDataControl1.View.FocusedRowHandle = 0;
         }
+
+        /// <summary>
+        /// The data table of the record whose child records the grid shows (set by the detail view
+        /// that holds the grid as a child list); null for a grid of its own.
+        /// </summary>
+        public ServerConnectorDataTable MasterDataset { get; set; }
     }
 }

@@ -427,5 +427,11 @@ namespace Velrinex.Client.Windows.Controls
             if (focusNextControl)
                 FiltertextBox.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
         }
+
+        /// <summary>
+        /// Whether the box offers its link to the chosen record (set by the detail view while the
+        /// box has the focus).
+        /// </summary>
+        public bool ShowLinkButton { get; set; }
     }
 }
