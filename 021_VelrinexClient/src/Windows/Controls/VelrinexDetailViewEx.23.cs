@@ -263,7 +263,7 @@ namespace Velrinex.Client.Windows.Controls
             grid.ParentObjectName = this.ConnectorDataTable.ObjectName;
             grid.MasterDataset = this.ConnectorDataTable;
 
-            await grid.fillGrid(this.Connector, childObject.DatabaseObjectName, null, null, GridType.Detail);
+            await grid.fillGrid(this.Connector, childObject.DatabaseObjectName, null, string.Empty, GridType.Detail, false, null, this.ConnectorDataTable);
 
             this.AddControlInActiveLayoutGroup(grid);
             this.RegisterName(grid.Name, grid);

@@ -264,16 +264,19 @@ namespace Velrinex.Client.Windows.Controls
 
         /// <summary>
         /// Loads a child list with the records of its child object that belong to the shown record:
-        /// the child's link field equals the record's parent field.
+        /// the child's link field equals the record's parent field (the record's key when the child
+        /// object names no parent field).
         /// </summary>
         private async Task LoadGridDataAsync(VelrinexGrid grid, bool forceRefresh)
         {
             if (!this.childObjectsByControl.TryGetValue(grid, out cChildDatabaseObject childObject))
                 return;
 
+            string parentValue = string.IsNullOrEmpty(childObject.ParentFieldName)
+                ? this.ActiveGUID
+                : this.ConnectorDataTable.Fields[childObject.ParentFieldName].ValueString;
             cFilter filter = new cFilter();
-            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, childObject.LinkFieldName, eFieldComparison.Equal,
-                this.ConnectorDataTable.Fields[childObject.ParentFieldName].ValueString));
+            filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, childObject.LinkFieldName, eFieldComparison.Equal, parentValue));
             grid.ParentGUID = this.ActiveGUID;
             grid.SetFilter(filter);
             await grid.RefreshAsync(forceRefresh);

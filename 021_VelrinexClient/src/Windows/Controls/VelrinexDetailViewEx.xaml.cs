@@ -46,10 +46,14 @@ namespace Velrinex.Client.Windows.Controls
     public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer
     {
         private VelrinexGrid parentGrid2;
-        public static readonly DependencyProperty FieldsSearchProperty;
-        public static readonly DependencyProperty DesignModeRibbonVisibleProperty;
-        private static readonly DependencyProperty ExtensionFocusProperty;
-        private static readonly DependencyProperty DesignModeRibbonModelProperty;
+        public static readonly DependencyProperty FieldsSearchProperty = DependencyProperty.Register(
+            nameof(FieldsSearch), typeof(string), typeof(VelrinexDetailViewEx), new PropertyMetadata(string.Empty));
+        public static readonly DependencyProperty DesignModeRibbonVisibleProperty = DependencyProperty.Register(
+            nameof(DesignModeRibbonVisible), typeof(bool), typeof(VelrinexDetailViewEx), new PropertyMetadata(false));
+        private static readonly DependencyProperty ExtensionFocusProperty = DependencyProperty.Register(
+            nameof(SettingsEnabled), typeof(bool), typeof(VelrinexDetailViewEx), new PropertyMetadata(false, OnSettingsChanged));
+        private static readonly DependencyProperty DesignModeRibbonModelProperty = DependencyProperty.Register(
+            nameof(DesignModeRibbonModel), typeof(DesignModeRibbon), typeof(VelrinexDetailViewEx), new PropertyMetadata(null));
 
         /// <summary>
         /// Extension view models are grouped by the control they belong to, so each control's
