@@ -10,6 +10,7 @@ using DevExpress.Xpf.LayoutControl;
 
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.DesktopExtensions;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
@@ -299,12 +300,17 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// A caption given (by a design or the desktop) becomes the caption of the view's tab.
+        /// The view's caption field holds the design it was loaded with (a JSON layout, empty for
+        /// none); a design that carries a caption gives the view's tab that caption.
         /// </summary>
-        private void UpdateCaption(string caption)
+        private void UpdateCaption(string design)
         {
-            if (!string.IsNullOrEmpty(caption))
-                this.TabCaption = caption;
+            if (string.IsNullOrEmpty(design))
+                return;
+
+            var jsonElement = new JsonElement(design);
+            if (jsonElement.Elements.Exists(JsonConstants.Caption))
+                this.TabCaption = jsonElement.Elements[JsonConstants.Caption].ToString();
         }
 
         /// <summary>
