@@ -44,6 +44,17 @@ namespace Velrinex.Client.Common.Models
         [JsonProperty("N")]
         public string? Name { get => name ?? (name = Connector.GetDatabaseObjectNameFromGUID(guid)); set => name = value; }
         #endregion
+
+        /// <summary>
+        /// For a view object: the table it is assigned to (column "targettable" of the view assignments, read by
+        /// DatabaseObjectsViewControl). Not serialized.
+        /// </summary>
+        public string? TargetTable { get; set; }
+
+        /// <summary>
+        /// For a view object: its definition (column "definition" of the view assignments). Not serialized.
+        /// </summary>
+        public string? Definition { get; set; }
         #endregion
         #region Methods
         public override bool Equals(object? obj)
