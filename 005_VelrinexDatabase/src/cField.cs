@@ -139,6 +139,16 @@ namespace Velrinex.Database
             return parentField;
         }
 
+        /// <summary>
+        /// Whether a field picker offers the field name (nested: the name is a field of a linked
+        /// object under a parent field). An empty name and "KeyField", the key column the list
+        /// view adds itself as a hidden first column, are never offered; no other rule is known.
+        /// </summary>
+        public static bool IsSelectableName(string name, bool nested)
+        {
+            return !string.IsNullOrEmpty(name) && name != "KeyField";
+        }
+
         #region code from clRecord
 
         /// <summary>
@@ -204,6 +214,11 @@ namespace Velrinex.Database
         public bool Events { get; set; } = false;
         public bool ExistsInDatabase { get; set; } = true;
         public bool FilterField { get; set; } = false;
+        /// <summary>
+        /// The key of the field's definition record, where the server gives one; a field control
+        /// takes it as the key of the detail view it opens.
+        /// </summary>
+        public string? Guid { get; set; } = null;
         public bool IsIndexed { get; set; } = false;
         public short Length { get; set; } = 0;
         public string? LinkDatabaseObject { get; set; } = null;

@@ -260,7 +260,7 @@ namespace Velrinex.Client
 
                 await this.InputLockWait();
 
-                await (this.oParentWindow as MainWindowV2).ChangeClient();
+                await (this.oParentWindow as MainWindowV2).ChangeClientSettings();
             }
             catch (Exception ex)
             {
@@ -287,7 +287,7 @@ namespace Velrinex.Client
 
                 var desktop = await (this.oParentWindow as MainWindowV2).CreateNewTabAndDesktop(false, null);
 
-                await UserAccountSettingsControl.CreateAsync(desktop, null, true, null);
+                await desktop.ShowUserAccountSettings(null, true, null);
             }
             catch (Exception ex)
             {
@@ -348,7 +348,7 @@ namespace Velrinex.Client
 
                 await this.InputLockWait();
 
-                await (this.oParentWindow as MainWindowV2).ShowServerSettings();
+                await (this.oParentWindow as MainWindowV2).ShowServerSettingsAsync();
             }
             catch (Exception ex)
             {
@@ -441,7 +441,7 @@ namespace Velrinex.Client
                 return;
             }
 
-            this.SettingsButton.Visibility = desktop.AllowsSettings ? Visibility.Visible : Visibility.Collapsed;
+            this.SettingsButton.Visibility = desktop.HasDesignSettings() ? Visibility.Visible : Visibility.Collapsed;
         }
     }
 }

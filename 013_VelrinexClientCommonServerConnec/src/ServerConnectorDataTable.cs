@@ -72,6 +72,12 @@ namespace Velrinex.Client.Common.ServerConnector
         public int Mode { get; set; }
 
         public string FilterText { get; set; }
+
+        /// <summary>
+        /// Free data that the user of the table keeps with it (a list's item description is
+        /// filtered by it).
+        /// </summary>
+        public object Tag { get; set; }
         public string FromFieldName { get; set; }
         public bool GetBlobFieldValue { get; set; }
         public object LastChange { get; private set; }
@@ -83,6 +89,12 @@ namespace Velrinex.Client.Common.ServerConnector
         /// </summary>
         public bool OnlineOnly { get; set; }
         public string ObjectName { get; set; }
+
+        /// <summary>
+        /// The row a paged list starts its next page at; the open-data-set request carries no start
+        /// row, so every open reads from the first row whatever this is set to.
+        /// </summary>
+        public int StartIndex { get; set; }
         public bool OnlyForGettingFields { get; set; }
         public cOrderBy OrderBy { get; set; }
         public int RowCount => Table?.Rows.Count ?? 0;
@@ -246,6 +258,18 @@ namespace Velrinex.Client.Common.ServerConnector
         {
             await AddNew(setControlState);
             await SetFieldValue(parentFieldName, parentFieldGuid, setControlState);
+        }
+
+        /// <summary>
+        /// Readies the table for a detail view (its design type and setting) once a new record was
+        /// started and its rows cleared: the table stays active and in AddNew mode, with the new
+        /// record's fields kept for the view's controls.
+        /// </summary>
+        public Task InitializeAsync(string detailType, string detailSettings, bool setControlState)
+        {
+            IsActive = true;
+            EditMode = eDataSetEditMode.AddNew;
+            return Task.CompletedTask;
         }
 
         #endregion AddNew

@@ -71,6 +71,10 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string DeleteRecordsFailed => ResourceManager.GetString("DeleteRecordsFailed");
         internal static string DesignOverwriteQuestion => ResourceManager.GetString("DesignOverwriteQuestion");
         internal static string DesignSaveFailed => ResourceManager.GetString("DesignSaveFailed");
+        internal static string DesignLoadFailed => ResourceManager.GetString("DesignLoadFailed");
+        internal static string DesignNotSaved => ResourceManager.GetString("DesignNotSaved");
+        internal static string DefaultDesignSaved => ResourceManager.GetString("DefaultDesignSaved");
+        internal static string SummaryExtensionSaved => ResourceManager.GetString("SummaryExtensionSaved");
         internal static string InfoNoRecords => ResourceManager.GetString("InfoNoRecords");
         internal static string InfoReportParametersRequired => ResourceManager.GetString("InfoReportParametersRequired");
         internal static string InfoTruncatedFormat => ResourceManager.GetString("InfoTruncatedFormat");
@@ -103,5 +107,11 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string Fehler => ResourceManager.GetString("Fehler");
         internal static string ErrorSaveNewEMail => ResourceManager.GetString("ErrorSaveNewEMail");
         internal static string NoDataAvailable => ResourceManager.GetString("NoDataAvailable");
+        internal static string AllFilesFilter => ResourceManager.GetString("AllFilesFilter");
+        internal static string SelectFileTitle => ResourceManager.GetString("SelectFileTitle");
+        internal static string ErrorOpeningFile => ResourceManager.GetString("ErrorOpeningFile");
+        internal static string AttachmentsCaption => ResourceManager.GetString("AttachmentsCaption");
+        internal static string DeleteTemporaryFiles => ResourceManager.GetString("DeleteTemporaryFiles");
+        internal static string ErrorPrinting => ResourceManager.GetString("ErrorPrinting");
     }
 }

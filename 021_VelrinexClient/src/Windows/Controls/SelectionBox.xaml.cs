@@ -78,6 +78,16 @@ namespace Velrinex.Client.Windows.Controls
         /// <summary>Set when the arrow keys moved in the list, so Enter commits the focused row even with an empty filter.</summary>
         private bool isKeyNavigation;
 
+        /// <summary>
+        /// Whether the filter box holds text; cleared when a typed edit settles on an empty box.
+        /// </summary>
+        private bool hasFilterText;
+
+        /// <summary>
+        /// While set, a settled edit in the filter box does not refilter the list.
+        /// </summary>
+        private bool IsFilterSuppressed { get; set; }
+
         /// <summary>Caret position put back into the filter box after the list was filtered.</summary>
         private int _caret;
 
@@ -179,7 +189,7 @@ namespace Velrinex.Client.Windows.Controls
                 // reads Connector.IsAdmin, so Connector must then be set.
                 this.SelectionBoxButtonHelper.IsInfoVisible =
                     value &&
-                    (string.IsNullOrEmpty(Field?.FieldInformation) || Connector.IsAdmin || Field.FieldInformation == "cangebis_support")
+                    (string.IsNullOrEmpty(Field?.Description) || Connector.IsAdmin || Field.Description == "cangebis_support")
                     && (string.IsNullOrEmpty(ConnectorDataTable?.ConnectorInformation) || Connector.IsAdmin || ConnectorDataTable.ConnectorInformation == "cangebis_support");
             }
         }
@@ -295,7 +305,7 @@ namespace Velrinex.Client.Windows.Controls
                 // the table should point at the selected record. Assigning null keeps the old
                 // table.
                 if (this.detailView != null)
-                    this.ConnectorDataTable = new ServerConnectorDataTable(this.DetailViewEx.CurrentTableName, this.ValueGuid, this.fieldNames);
+                    this.ConnectorDataTable = new ServerConnectorDataTable(this.DetailViewEx.ConnectorDataTable.ObjectName, this.ValueGuid, this.fieldNames);
             }
         }
         public cField Field { get { return (cField)this.GetValue(FieldProperty); } set { this.SetValue(FieldProperty, value); } }

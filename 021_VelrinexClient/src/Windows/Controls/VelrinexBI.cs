@@ -298,5 +298,19 @@ namespace Velrinex.Client.Windows.Controls
             // members such as ActiveBIObject.
             pivotGrid.DataContext = this;
         }
+
+        /// <summary>
+        /// The list the view shows; the desktop reads it as its active grid (ActiveGrid).
+        /// </summary>
+        internal VelrinexGrid grid => dataGrid;
+
+        /// <summary>
+        /// The data the report's grid holds (its connector table), for the print manager to export
+        /// the report from; null before the grid is built.
+        /// </summary>
+        public ServerConnectorDataTable GetDataTable()
+        {
+            return dataGrid?.ConnectorDataTable;
+        }
     }
 }

@@ -94,7 +94,7 @@ namespace Velrinex.Client.Windows.Controls
             // field; a null value stops here after the binding step.
             if (serverConnector != null && isInitialized && dataField != null)
             {
-                if (IsVelrinexBE) RebindSource();
+                if (IsVelrinexBE) BindToField(Fieldname);
 
                 Refresh();
             }
@@ -152,6 +152,12 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public List<CSetProperty> DesignModeCache => SetProperties2 ?? (SetProperties2 = new List<CSetProperty>());
 
+        /// <summary>
+        /// The key of the detail view that the field opens, taken from the field's definition when
+        /// the view binds the field.
+        /// </summary>
+        public string? DetailViewGuid { get; set; }
+
         public ControlFieldTextHelper? TextHelper
         {
             get => textHelper;
@@ -189,6 +195,18 @@ namespace Velrinex.Client.Windows.Controls
             // Caption, help and tooltip texts start empty and are applied once together.
             ApplyTexts(Caption, HelpText, ToolTipText);
             ButtonSelectRecord.Click += OnControlLoaded2;
+        }
+
+        /// <summary>
+        /// The select-record button (shown by SetSelectDatabaseObject): opens the list of the
+        /// object to select from on the desktop.
+        /// </summary>
+        private async void OnControlLoaded2(object sender, RoutedEventArgs e)
+        {
+            if (Desktop == null || string.IsNullOrEmpty(SelectDatabaseObjectName))
+                return;
+
+            await Desktop.ShowObjectGridAsync(new VelrinexObject(SelectDatabaseObjectName, SelectDatabaseObjectName, SelectDatabaseObjectName, false), true);
         }
 
         /// <summary>

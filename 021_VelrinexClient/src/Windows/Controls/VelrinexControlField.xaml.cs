@@ -25,8 +25,8 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
                 return this.textBoxWithButton.IsReadOnly;
             if (this.phoneBox != null)
                 return this.phoneBox.IsReadOnly;
-            if (this.PopupContainerEdit != null)
-                return this.PopupContainerEdit.IsReadOnly;
+            if (this.SelectionBoxValue != null)
+                return this.SelectionBoxValue.IsReadOnly;
             if (this.textBox != null)
                 return this.textBox.IsReadOnly;
             if (this.comboBox != null)
@@ -80,9 +80,9 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
             }
             // The popup editor and the date picker switch state only and keep their current
             // colours.
-            if (this.PopupContainerEdit != null)
+            if (this.SelectionBoxValue != null)
             {
-                this.PopupContainerEdit.IsReadOnly = value;
+                this.SelectionBoxValue.IsReadOnly = value;
                 return;
             }
             if (this.comboBox != null)
@@ -139,29 +139,4 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
         }
     }
 
-    public bool FontBold
-    {
-        get
-        {
-            // Both SemiBold and Bold count as bold.
-            if (this.FontFamily.ToString() == VelrinexFonts.SemiBold.ToString())
-                return true;
-            return this.FontFamily.ToString() == VelrinexFonts.Bold.ToString();
-        }
-        set 
-        {
-            // Bold is expressed by swapping font families rather than FontWeight. Medium maps to
-            // Bold and any other family to SemiBold; clearing maps Bold back to Medium and
-            // anything else to Regular. So Medium, set bold then cleared, returns to Medium, while
-            // a custom family ends up as Regular.
-            if (value)
-            {
-                this.FontFamily = this.FontFamily.ToString() == VelrinexFonts.Medium.ToString() ? VelrinexFonts.Bold : VelrinexFonts.SemiBold;
-            }
-            else
-            {
-                this.FontFamily = this.FontFamily.ToString() == VelrinexFonts.Bold.ToString() ? VelrinexFonts.Medium : VelrinexFonts.Regular;
-            }
-        }
-    }
 }

@@ -30,15 +30,13 @@ namespace Velrinex.Client.Windows.Controls {
         /// </summary>
         public async Task<IParent> CreateLuaDesktop(string header = null)
         {
-            Velrinex.Client.Windows.Pages.DesktopPage page = await UIHelper.UIHelper.DesktopPage();
-            page.LuaFactory = this.LuaFactory;
-            page.CodeGeneratorTypes = CodeGeneratorTypes;
-            page.Connector = Connector;
+            VelrinexDesktop desktop = new VelrinexDesktop(_mainWindow, null, Connector, false);
+            desktop.LuaFactory = this.LuaFactory;
             if (header != null)
             {
                 BreadCrumb.SetHeader(header);
             }
-            return page;
+            return desktop;
         }
 
 
@@ -104,109 +102,6 @@ namespace Velrinex.Client.Windows.Controls {
 				} while (prev != System.Threading.Interlocked.CompareExchange(ref changeClientHandler, newDel, prev));
 			}
 		}
-
-        private void CopySelectionToClipboard(object sender, RoutedEventArgs e)
-        {
-            bool startsWithDetailView = false;
-            string paste = "LINK_PREFIX";
-
-            // The client name is optional; without an active client the link goes straight from
-            // the prefix to the server.
-            IActiveClientInfo clientInfo = Connector.GetActiveClientData();
-            if (clientInfo != null)
-            {
-                paste += clientInfo.ShortName + "CLIENT_SEPARATOR";
-            }
-
-            // Ordinal replacement strips both tokens wherever they occur in the URL, not only at
-            // its start or end.
-            string server = Connector.ConnectionInfo.ServerUrl
-                .Replace("REMOVE_TOKEN_1", string.Empty, StringComparison.Ordinal)
-                .Replace("REMOVE_TOKEN_2", string.Empty, StringComparison.Ordinal);
-            paste += server + "SERVER_SEPARATOR";
-            paste += Connector.ConnectionInfo.DatabaseName + "/";
-
-            int nIndex = this.BreadCrumb.TagList.Count;
-
-            // Only the first BreadCrumb.Items.Count extra elements are considered; GetRange throws
-            // if ExtraElements holds fewer than that.
-            List<UIElement> breadcrumberLoaded = this.ExtraElements.GetRange(0, nIndex);
-            // A grid takes priority as the link start, then an app link; only if neither exists
-            // may the path start at a detail view.
-            UIElement topElement = breadcrumberLoaded.LastOrDefault(control => control is VelrinexGrid);
-
-            if (topElement == null)
-            {
-                topElement = breadcrumberLoaded.LastOrDefault(control => control is AppLinkUIElement);
-            }
-
-            if (topElement == null)
-            {
-                // With an empty breadcrumb this index throws; if the first element is not a detail
-                // view no link can be built and nothing is copied.
-                VelrinexDetailViewEx firstDetailView = breadcrumberLoaded[0] as VelrinexDetailViewEx;
-                if (firstDetailView == null)
-                {
-                    return;
-                }
-                topElement = firstDetailView;
-                startsWithDetailView = true;
-            }
-
-            int startIndex = breadcrumberLoaded.LastIndexOf(topElement);
-            // The window is rebuilt from the chosen element up to the breadcrumb end, so earlier
-            // entries before the last grid or app link are left out of the link.
-            breadcrumberLoaded = this.ExtraElements.GetRange(startIndex, nIndex - startIndex);
-
-            int pos = 0;
-            while (pos < breadcrumberLoaded.Count)
-            {
-                if (breadcrumberLoaded[pos] is VelrinexGrid velrinexGrid)
-                {
-                    paste += velrinexGrid.TableView.Name + "/";
-                }
-                else if (breadcrumberLoaded[pos] is VelrinexDetailViewEx muiDetailView)
-                {
-                    // Non-short-circuit OR; both sides are plain bools, so it behaves as ||. Past
-                    // the second element, or when the path starts at a detail view, the view name
-                    // is written before the entity so the link stays unambiguous.
-                    if (pos > 1 | startsWithDetailView)
-                    {
-                        paste += muiDetailView.View.Name + "/" + muiDetailView.RootEntityName + "/";
-                    }
-                    else
-                    {
-                        paste += muiDetailView.RootEntityName + "/";
-                    }
-                }
-                else if (breadcrumberLoaded[pos] is AppLinkUIElement appLinkElement)
-                {
-                    if (String.IsNullOrEmpty(appLinkElement.StoredGuid))
-                    {
-                        paste += appLinkElement.DatabaseObjectName + "/";
-                    }
-                    else if (pos > 1)
-                    {
-                        paste += appLinkElement.DatabaseObjectName + "/" + appLinkElement.StoredGuid + "/";
-                    }
-                    else
-                    {
-                        paste += appLinkElement.StoredGuid + "/";
-                    }
-                }
-                pos++;
-            }
-
-            // Holding exactly Ctrl (no other modifier) copies the raw, unescaped path; any other
-            // modifier state escapes it for use as a URI.
-            if (Keyboard.Modifiers != ModifierKeys.Control)
-            {
-                paste = Uri.EscapeUriString(paste);
-            }
-
-            Clipboard.SetData(DataFormats.Text, paste);
-            VelrinexMessageBox.Show("Der Pfad wurde kopiert.", DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
-        }
 
         private void OnBreadCrumbMouseDown(object sender, MouseButtonEventArgs e)
         {

@@ -32,22 +32,6 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        public async Task OpenNavPoints(string[] navPoints)
-        {
-            // Navigation points are passed to the restarted instance before this one exits.
-            App.Restart(navPoints);
-            await UiExceptionCatcher.ApplicationExit();
-        }
-
-        public async Task InvokeObject(object cObj, bool newWindow = true, bool appLink = false) =>
-            await ObjectInvoker.Invoke(cObj, null, newWindow, appLink);
-
-        private async void BackOnDesktop(object sender, DesktopMenuClickEventArgs e)
-        {
-            await CloseElement(MainContent);
-            MainToolbox.SelectBackOnDesktop();
-        }
-
         /// <summary>
         /// Does nothing until the control is loaded or while it is hidden. The focusing flag is
         /// cleared for the duration and set back in the finally block, on every exit path.
@@ -69,14 +53,14 @@ namespace Velrinex.Client.Windows.Controls
 
                 if (SearchBox is not null && Content is not Velrinex.Client.Windows.Controls.DesktopMenu)
                 {
-                    var searchState = GetSearchState(Content);
+                    var searchState = GetDesktopElement(Content as UIElement);
                     // Saved search text and selection are put back only once the view has loaded
                     // or when no active element exists.
                     if (searchState is not null && (hasViewLoaded || ActiveElement is null))
                     {
                         SearchBox.Text = searchState.SearchText;
-                        SearchBox.SelectionStart = searchState.SelectionStart;
-                        SearchBox.SelectionLength = searchState.SelectionLength;
+                        SearchBox.SelectionStart = searchState.SearchTextSelectionStart;
+                        SearchBox.SelectionLength = searchState.SearchTextSelectionLength;
                     }
 
                     // A pending focus target takes precedence over the search box. A text box
@@ -100,7 +84,7 @@ namespace Velrinex.Client.Windows.Controls
                 // 0 and length 5.
                 if (SearchBox is not null && Content is VelrinexDashboard dashboardControl)
                 {
-                    SearchBox.Text = dashboardControl.SearchText;
+                    SearchBox.Text = dashboardControl.FilterText;
                     SearchBox.SelectionStart = 0;
                     SearchBox.SelectionLength = SearchBox.Text.Length;
                 }
@@ -109,11 +93,6 @@ namespace Velrinex.Client.Windows.Controls
             {
                 focusing = true;
             }
-        }
-
-        public async Task AddNew()
-        {
-            await Edit(EditOptionsHelper.EditOptionsNew);
         }
 
         public async Task DeleteAsync()
@@ -141,25 +120,124 @@ namespace Velrinex.Client.Windows.Controls
             string.Equals(GetActiveObjectName(), "DocumentID", StringComparison.OrdinalIgnoreCase) ||
             string.Equals(Connector.GetDatabaseObjectBaseName(GetActiveObjectName()), "DocumentID", StringComparison.OrdinalIgnoreCase);
 
-        public async Task Edit(EditOptions editOptions = null)
-        {
-            // Options are prepared before the access check, so the check sees the final inline
-            // setting.
-            editOptions = await PrepareEdit(editOptions, IsActiveObjectDocumentObject);
-            ApplyForceInline(editOptions);
-            // Only an explicit false stops editing.
-            if (await CheckAccess(AccessFunction.UI, null, AccessRight.Edit, editOptions) == false)
-            {
-                return;
-            }
-
-            await ObjectInvoker.Invoke(null, editOptions);
-        }
-
         [UsedByPlugins]
         public string GetActiveObjectName()
         {
             return GetActiveObjectName(false);
+        }
+
+        /// <summary>
+        /// Returnes the object name of the currently selected object.
+        /// </summary>
+        /// <returns>The object name of the currently selected object.</returns>
+        [UsedByPlugins]
+        public string GetActiveObjectName(bool returnMainObjectInDetailViewOP)
+        {
+            if (this.MainContent == null)
+                return string.Empty;
+
+            if (this.MainContent is VelrinexEMail)
+                return string.Empty;
+
+            if (this.MainContent is DatabaseObjectSelector.DatabaseObjectSelector)
+            {
+                var selector = (DatabaseObjectSelector.DatabaseObjectSelector) this.MainContent;
+                return selector.ObjectName;
+            }
+
+            if (this.MainContent is VelrinexCalendarV2.CalendarV2)
+                return "Calendar";
+
+            if (this.MainContent is VelrinexBoxes)
+                return "Box";
+
+            VelrinexDashboardOld DashBoard = this.MainContent as VelrinexDashboardOld;
+            if (DashBoard != null)
+                return this.Connector.GetDatabaseObjectNameFromGUID(DashBoard.GetActiveObjectGUID());
+
+            VelrinexLLViewer llViewer = this.MainContent as VelrinexLLViewer;
+            if (llViewer != null)
+                return llViewer.ObjectName;
+
+            VelrinexXPSViewer xpsViewer = this.MainContent as VelrinexXPSViewer;
+            if (xpsViewer != null)
+                return xpsViewer.ObjectName;
+
+            VelrinexGrid velrinexGrid = this.MainContent as VelrinexGrid;
+            if (velrinexGrid != null)
+            {
+                if (velrinexGrid.ObjectName == null)
+                    return string.Empty;
+
+                return velrinexGrid.ObjectName;
+            }
+
+            VelrinexDetailViewEx velrinexDetailView = this.MainContent as VelrinexDetailViewEx;
+            // Embedded detail views are skipped here and fall through to the later checks, which
+            // usually end in an empty string.
+            if (velrinexDetailView != null && !velrinexDetailView.IsEmbedded)
+            {
+                // Inside a detail view the name comes from the sub-grid currently selected in
+                // DetailView, not from the root control, so a selected child grid reports the
+                // child object.
+                VelrinexGrid currentGrid = this.ActiveDetailViewEx.ActiveControl as VelrinexGrid;
+
+                if (currentGrid == null)
+                    return velrinexDetailView.ConnectorDataTable?.ObjectName;
+
+                // A selected grid without an object falls back to its parent object's name, or
+                // an empty string when there is none.
+                if (currentGrid.ObjectName == null)
+                    return currentGrid.ParentObjectName ?? string.Empty;
+
+                return currentGrid.ObjectName;
+            }
+
+			//ruft Hauptobjekt des ESS wenn aktiv ab
+			LuaContainer.LuaContainer luaContainer = this.MainContent as LuaContainer.LuaContainer;
+
+            if (luaContainer != null)
+            {
+                VelrinexGrid luaContainerGrid = luaContainer.Content as VelrinexGrid;
+
+                // Unlike the plain grid branch, this reads the object name without a null check.
+                if (luaContainerGrid != null)                    
+                    return luaContainerGrid.ObjectName;
+
+                VelrinexDetailViewEx luaContainerDetailViewEx = luaContainer.Content as VelrinexDetailViewEx;
+
+                if (luaContainerDetailViewEx != null)
+                    return luaContainerDetailViewEx.ConnectorDataTable?.ObjectName;
+
+                return string.Empty;
+            }
+
+            DesktopMenu menu = this.MainContent as DesktopMenu;
+
+            if (menu != null)
+            {
+                VelrinexObject menuRoot = menu.SelectedItem?.Tag as VelrinexObject;
+
+                if (menuRoot != null)
+                    return menuRoot.ObjectName;
+
+                return string.Empty;
+            }
+
+            VelrinexBI bi = this.MainContent as VelrinexBI;
+
+            if (bi != null)
+            {
+                var activeSubObject = bi.ActiveBIObject;
+
+                if (activeSubObject != null)
+                {
+                    // The cast throws if the selected BI item is not a VelrinexBIObject.
+                    return ((VelrinexBIObject) activeSubObject).ObjectName;
+                }
+            }
+
+            return string.Empty;
         }
     }
 }

@@ -153,37 +153,6 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// Sets the basic btn properties
-        /// </summary>
-        /// <param name="viewModel"></param>
-        /// <param name="Clicked"></param>
-        private void AddExtensionButton(ToolButtonViewModel viewModel, Action Clicked)
-        {
-            // The button's own action runs instead of an extension when the view model has no
-            // name, belongs to no known extension model, or no ILuaExtensionContainer ancestor is
-            // found.
-            if (viewModel.Name == null
-                || extensionModels.All(i => i.Button != viewModel)
-                || this.GetParentOfType<ILuaExtensionContainer>() is not ILuaExtensionContainer parent)
-            {
-                Clicked.Invoke();
-                return;
-            }
-
-            // The check above guarantees a match, so First cannot throw here; if several models
-            // share the button, the first one wins.
-            DesktopExtensionModel extension = extensionModels.First(i => i.Button == viewModel);
-
-            var vm = new DesktopExtensionViewModel(extension);
-            // Callbacks are bound to the container before the click is raised, so the scripted
-            // action can reach it.
-            vm.SetupLuaCallbacksFor(parent, extension);
-
-            // Clicked is not invoked on this path; the extension's action replaces it.
-            vm.ClickAction.Invoke();
-        }
-
-        /// <summary>
         /// Runs the action of the desktop extension clicked in the header's extension bar; an
         /// extension without an action only logs a warning.
         /// </summary>
@@ -360,6 +329,50 @@ namespace Velrinex.Client.Windows.Controls
 
             await this.ShowElementAsync(grid, true, false);
             return true;
+        }
+
+        /// <summary>
+        /// The layouts the desktop's lists saved last, by object name (VelrinexGrid.SaveSetting).
+        /// </summary>
+        public GridLayoutCache LayoutCache { get; } = new GridLayoutCache();
+
+        /// <summary>
+        /// Opens a saved e-mail file (.eml) read-only in a mail view on the desktop (VelrinexEMail.StartShow),
+        /// as the mail view does for an attached e-mail.
+        /// </summary>
+        public async System.Threading.Tasks.Task OpenEMailAsync(string fileName, string mailFrom, string mailTo, string mailCc, string mailBcc)
+        {
+            var mail = new VelrinexEMail(false);
+            mail.StartShow(this, fileName, mailFrom, mailTo, mailCc, mailBcc);
+            await this.SetMainContent(mail);
+        }
+
+        private DesktopObjectCache? objectCache;
+
+        /// <summary>
+        /// Reads the definitions of the objects the desktop's lists load ahead of the load
+        /// (VelrinexGrid.LoadData).
+        /// </summary>
+        public DesktopObjectCache ObjectCache => objectCache ??= new DesktopObjectCache(() => this.Connector);
+
+        /// <summary>
+        /// Whether the desktop's search panel is shown (a list that takes its filter from the
+        /// dashboard variables closes it, VelrinexGrid.LoadData).
+        /// </summary>
+        public bool IsFilterPanelOpen
+        {
+            get => IsFilterBarVisible;
+            set => StackPanelSearchBoxV2.Visibility = value ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// Reads the rows of a list again: the list given, or the list shown when none is given.
+        /// </summary>
+        public async System.Threading.Tasks.Task RefreshAsync(VelrinexGrid grid, bool forceRefresh)
+        {
+            grid ??= ActiveGrid;
+            if (grid != null)
+                await grid.RefreshAsync(forceRefresh);
         }
     }
 }

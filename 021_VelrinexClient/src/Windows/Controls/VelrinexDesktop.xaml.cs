@@ -10,6 +10,7 @@ using System.Windows.Media.Imaging;
 using DataLoading;
 using DevExpress.Xpf.Core;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Utils.Types;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
@@ -316,4 +317,42 @@ public partial class VelrinexDesktop :
     {
         return ReloadData();
     }
+
+    /// <summary>
+    /// The selected records as key-value sets, for the print manager: a database object selector
+    /// gives its own sets; any other content its selected GUIDs (GetSelectedGUIDSWithDetail), each
+    /// as a set of the one field "GUID".
+    /// </summary>
+    public List<UniqueFieldValues> GetSelectedUniqueFieldValues()
+    {
+        if (this.MainContent is DatabaseObjectSelector.DatabaseObjectSelector selector)
+            return selector.SelectedUniqueFieldValues;
+
+        var retVal = new List<UniqueFieldValues>();
+        foreach (string guid in GetSelectedGUIDSWithDetail())
+            retVal.Add(new UniqueFieldValues { new UniqueFieldValue { FieldName = "GUID", Value = guid } });
+        return retVal;
+    }
+
+    /// <summary>
+    /// F12 in the main window on a list or detail view: the record selected in the desktop's list
+    /// opens in a detail view, as a list's ShowDetailRecord opens it; nothing opens while no
+    /// record is selected.
+    /// </summary>
+    public async void ShowSelectedDetails()
+    {
+        VelrinexGrid grid = ActiveGrid;
+        string guid = grid?.SelectedGuids == null ? null : System.Linq.Enumerable.FirstOrDefault(grid.SelectedGuids);
+        if (string.IsNullOrEmpty(guid))
+            return;
+
+        string objectName = grid.ObjectName;
+        await ShowDetails(grid, new GridDetailObjectEventArgs(new VelrinexObject(objectName, objectName, objectName, false), guid, false, false));
+    }
+
+    /// <summary>
+    /// Whether the Lua script of this desktop page is running; the script's engine
+    /// (DesktopLuaEngine) sets it when it takes the page.
+    /// </summary>
+    public bool IsScriptRunning { get; set; }
 }

@@ -68,12 +68,6 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        Task IDesktopUserControlWithSettings.ShowSettings()
-        {
-            DesktopMenu.CheckTabForms(this, true);
-            return Task.CompletedTask;
-        }
-
         public bool Disposing => isDisposing;
 
         public void Dispose()
@@ -182,22 +176,6 @@ namespace Velrinex.Client.Windows.Controls
         IParent ILuaExtensionContainerCore.Desktop => Desktop;
         public ILuaFactory LuaFactory => Desktop.LuaFactory;
         public string ObjectName => ConnectorDataTable.ObjectName;
-
-        public bool GridsLoaded
-        {
-            get
-            {
-                // There is no detail control list yet, so the grids count as not loaded.
-                if (DetailControls == null)
-                {
-                    return false;
-                }
-                var grids = DetailControls.Select(x => x as VelrinexGrid).ToList();
-                // True only when every detail control is a VelrinexGrid. An empty list also yields
-                // true, since zero equals zero.
-                return grids.Where(z => z != null).Count() == grids.Count;
-            }
-        }
 
         async Task ILuaExtensionContainerCore.Refresh(bool forceRefresh)
         {

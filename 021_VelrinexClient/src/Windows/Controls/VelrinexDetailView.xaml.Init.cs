@@ -71,10 +71,10 @@ namespace Velrinex.Client.Windows.Controls
                 GridMain.Background = Brushes.Transparent;
             }
 
-            AssignCanvasGlyph(bGrowFont, GridMainNew.Resources["iFontSizeGrow"] as Canvas);
-            AssignCanvasGlyph(bReduceFont, GridMainNew.Resources["iFontSizeReduce"] as Canvas);
-            AssignCanvasGlyph(bFontColor, GridMainNew.Resources["iFontStyle"] as Canvas);
-            AssignCanvasGlyph(bFillColor, GridMainNew.Resources["iCellFormat"] as Canvas);
+            SetButtonBarItemImage(bGrowFont, GridMainNew.Resources["iFontSizeGrow"] as Canvas);
+            SetButtonBarItemImage(bReduceFont, GridMainNew.Resources["iFontSizeReduce"] as Canvas);
+            SetButtonBarItemImage(bFontColor, GridMainNew.Resources["iFontStyle"] as Canvas);
+            SetButtonBarItemImage(bFillColor, GridMainNew.Resources["iCellFormat"] as Canvas);
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private void OnDesignerButtonClicked(object sender, RoutedEventArgs e)
         {
-            EndDesignMode();
+            SetDesignMode(false);
         }
 
         private void OnFormLayoutChanged(object sender, EventArgs e)
@@ -154,19 +154,6 @@ namespace Velrinex.Client.Windows.Controls
             control.Children.Clear();
         }
 
-        public void ClearControls()
-        {
-            if (layoutControl != null)
-            {
-                ResetParentBackground();
-            }
-
-            ResetBackground();
-            isDirty = false;
-            RecordObject.ParentObject = null;
-            controls.Clear();
-        }
-
         public List<UIElement> GetSelectedControls()
         {
             return layoutControl.Controller.Selection.SelectedItems.OfType<VelrinexControlField>().Cast<UIElement>().ToList();
@@ -181,7 +168,10 @@ namespace Velrinex.Client.Windows.Controls
             DetailViewSelectionChanged tmp = selectionChangedHandler;
             if (tmp != null)
             {
-                tmp(sender, Parent);
+                // Listeners receive the controls now selected in the layout.
+                CSelectedControls selected = new CSelectedControls();
+                selected.AddRange(GetSelectedControls());
+                tmp(sender, selected);
             }
         }
     }

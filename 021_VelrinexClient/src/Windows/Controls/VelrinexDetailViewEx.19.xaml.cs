@@ -12,6 +12,7 @@ using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Types;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Utility;
 using Newtonsoft.Json;
@@ -26,11 +27,6 @@ namespace Velrinex.Client.Windows.Controls
 
         #region SettingsHandling
 
-        private async void FieldsSearchChanged()
-        {
-            await this.OpenLuaExtensionEditor();
-        }
-
         #endregion
        #region DesignSettingsHandling
 
@@ -40,7 +36,7 @@ namespace Velrinex.Client.Windows.Controls
 
         public async Task ShowSettings()
         {
-            this.settingsButton.Enabled = true;
+            this.SettingsEnabled = true;
         }
 
         private void UpdateDesignModeRibbon(object? sender, DependencyPropertyChangedEventArgs e)
@@ -61,12 +57,6 @@ namespace Velrinex.Client.Windows.Controls
 
         #region event handling
 
-        private async void ActiveControlChangedSettingsHandler(object? sender, EventArgs? e)
-        {
-            await this.OpenLuaExtensionEditor();
-            return;
-        }
-
         private void ApplySessionStateClicked(object sender, RoutedEventArgs e)
         {
             // Apply stores the value from SessionToken slot 02; Reset stores null in the same
@@ -79,35 +69,9 @@ namespace Velrinex.Client.Windows.Controls
             StateHolder532.anLZAN2gR(null, StateHolder532.T1LZkNGIQjQ);
         }
 
-        private async void ButtonClose_Click(object sender, RoutedEventArgs e)
-        {
-            this.FloatCustomLayoutMenu.IsOpen = false;
-        }
-
         private async void SwitchToDesignModeClicked(object sender, RoutedEventArgs e)
         {
-            await this.SwitchToDesignMode(true);
-        }
-
-        private void OnLayoutSelectionChanged2(object? sender, DevExpress.Xpf.LayoutControl.LayoutControlSelectionChangedEventArgs e)
-        {
-            SingletonHolder042.anLZAN2gR(StaticSelfHolder38.anLZAN2gR(this, StaticSelfHolder38.Instance01), SingletonHolder042.Instance16);
-
-            // Returning here skips the closing SingletonHolder042 call below, so the Instance16
-            // call above is left without its Instance17 counterpart when the selection is empty.
-            if (ElementCount(CollectionCaster.anLZAN2gR(e, CollectionCaster.fM1ZJIGe5r5)) == 0)
-                return;
-
-            // The selection is copied into a list so the same snapshot feeds both calls below.
-            // Element 0 is handed over on its own, so this block needs at least one element.
-            renderedElements = ((IEnumerable<FrameworkElement>)CollectionCaster.anLZAN2gR(e, CollectionCaster.fM1ZJIGe5r5)).ToList();
-            if (renderedElements != null && renderedElements.Count > 0)
-            {
-                InstanceHolder145.anLZAN2gR(StaticSelfHolder38.anLZAN2gR(this, StaticSelfHolder38.Instance01), renderedElements, InstanceHolder145.Slot01);
-                SelfInstanceHolderCc.anLZAN2gR(StaticSelfHolder38.anLZAN2gR(this, StaticSelfHolder38.Instance01), renderedElements[0], SelfInstanceHolderCc.SGjZJjSPiL3);
-            }
-
-            SingletonHolder042.anLZAN2gR(StaticSelfHolder38.anLZAN2gR(this, StaticSelfHolder38.Instance01), SingletonHolder042.Instance17);
+            await this.SetDesignMode(true);
         }
 
 
@@ -116,10 +80,6 @@ namespace Velrinex.Client.Windows.Controls
 
         #region field handling
 
-        private async void FieldTreeViewSelectField(object? sender, SelectFieldEventArgs e)
-        {
-            await this.OpenLuaExtensionEditor();
-        }
        
         #endregion
 
@@ -191,7 +151,10 @@ namespace Velrinex.Client.Windows.Controls
                     ["objectGuid"] = guid
                 };
 
-            var retVal = await connector.ExecuteAsync("LoadDesign.sql", parameters);
+            var queryParameters = new DynamicQueryParameters();
+            queryParameters.AddRange(parameters.Select(p => new DynamicQueryParameter { Name = p.Key, Value = p.Value }));
+            var retVal = new ServerConnectorDataTable(connector);
+            await retVal.OpenSQL("LoadDesign.sql", queryParameters);
             return retVal;
         }
 
@@ -227,39 +190,6 @@ namespace Velrinex.Client.Windows.Controls
                 var settings = JsonHelper.aaaZJSui74Rvfys8L6d<SettingObjectModel>(myString);
                 // The deserializer may return null, for example for JSON text "null", and that
                 // case also falls back to an empty model.
-                return settings ?? new SettingObjectModel();
-            }
-            catch (Exception e)
-            {
-                LogFactory.AA2LCF7tEd().Error(StaticSelfHolder38.anLZAN2gR(StaticSelfHolder38.ZFKZJ6Cx19u), e);
-                return new SettingObjectModel();
-            }
-        }
-
-        /// <summary>
-        /// The detail grid design is looked up by guid alone through its own query, and the text is
-        /// parsed with a different helper than the other loaders.
-        /// </summary>
-        public static async Task<SettingObjectModel> LoadDetailGridDesignSettingObjectModel( IServerConnector connector,  string guid)
-        {
-            try
-            {
-                var parameters =
-                    new Dictionary<string, object>
-                    {
-                        ["objectGuid"] = guid
-                    };
-
-
-                var retVal =
-                    await connector.ExecuteAsync("LoadDesignOfDetailGridByGuid.sql", parameters);
-                if (retVal.RowCount <= 0) return new SettingObjectModel();
-
-
-                var bytes = (byte[])retVal.Rows[0]["CustomDesign"];
-
-                var myString = Encoding.UTF8.GetString(bytes);
-                var settings = uH4wekZsFTuAbJpKDJSD.anLZAN2gR<SettingObjectModel>(myString);
                 return settings ?? new SettingObjectModel();
             }
             catch (Exception e)
@@ -322,22 +252,6 @@ namespace Velrinex.Client.Windows.Controls
                 LogFactory.AA2LCF7tEd().Error(StaticSelfHolder38.anLZAN2gR(StaticSelfHolder38.ZFKZJ6Cx19u), e);
                 return new SettingObjectModel();
             }
-        }
-
-        /// <summary>
-        /// This parses the incoming setting, switches into design mode and then returns the setting
-        /// serialized back to JSON. The updateActiveControls flag is not read.
-        /// </summary>
-        public async Task<string> ShowAsync(
-            string activeGuid, string currentSetting, bool updateActiveControls=false )
-        {
-            var currentSettingObject = await rW8AsRZaPGtbFYKukeKx.ipeZJuAnOuK(currentSetting);
-           
-
-            await this.ActivateDesignMode();
-
-            var json = j5lVRGZKwiGIDBvJtwhk.ToJson(currentSettingObject);
-            return json;
         }
 
         #endregion

@@ -19,6 +19,7 @@ namespace Velrinex.Client.Windows.Controls
     using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models;
     using Velrinex.Client.Common.ServerConnector;
     using Velrinex.Client.Windows.Basics;
+    using Velrinex.Client.Windows.Basics.Helpers;
     using Velrinex.Client.Windows.Helpers;
     using DevExpress.Xpf.Core;
     using DevExpress.Xpf.LayoutControl;
@@ -53,8 +54,8 @@ namespace Velrinex.Client.Windows.Controls
 
                 // A grid that reports its own inner active control is looked through, so callers
                 // get the innermost control rather than the grid.
-                if (currentContent is VelrinexGrid grid && grid.ActiveControl != null)
-                    return grid.ActiveControl;
+                if (currentContent is VelrinexGrid grid && grid.ActiveDetail != null)
+                    return grid.ActiveDetail;
                 return currentContent;
             }
             set
@@ -72,6 +73,26 @@ namespace Velrinex.Client.Windows.Controls
                 // Listeners receive the new control as sender.
                 activeControlChanged?.Invoke(currentContent, new RoutedEventArgs());
             }
+        }
+
+        /// <summary>
+        /// A grid that stops being the view's active control no longer holds an active detail grid,
+        /// so a later look through it does not find the old one.
+        /// </summary>
+        private static void DeactivateGrid(object content)
+        {
+            if (content is VelrinexGrid grid)
+                grid.ActiveDetail = null;
+        }
+
+        /// <summary>
+        /// A detail view placed in this view that stops being the active control gives up its own
+        /// active control too.
+        /// </summary>
+        private static void DeactivateContent(object content)
+        {
+            if (content is VelrinexDetailViewEx innerView)
+                innerView.ActiveControl = null;
         }
 
         public bool DesignChanged { get => designChanged; set => designChanged = value; }
@@ -126,11 +147,10 @@ namespace Velrinex.Client.Windows.Controls
 
         public async Task<bool> AddNew()
         {
-            var item = new Station();
             // The new record is added to the server first and is deleted again if it is never
-            // saved; Item is switched only after the add completes.
-            await Item.AddAsync(item, editMode: eDataSetEditMode.AddNew);
-            Item = item;
+            // saved; the active key is switched only after the add completes.
+            await ConnectorDataTable.AddNew();
+            SetActiveGuid(ConnectorDataTable.CurrentGuid);
             return true;
         }
 
@@ -177,7 +197,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private void UpdateLayoutGroups()
         {
-            foreach (var group in this.GetFamilyObjectsRecursive<LayoutGroup>())
+            foreach (var group in this.FindVisualChildren<LayoutGroup>())
             {
                 // The untranslated header is kept in Tag so ApplyGroupFilter can restore it;
                 // calling this twice would store the translated text instead.
@@ -190,7 +210,7 @@ namespace Velrinex.Client.Windows.Controls
         private void ApplyGroupFilter()
         {
             // Only nested groups are restored; top-level groups keep their translated header.
-            foreach (var group in this.GetFamilyObjectsRecursive<LayoutGroup>().Where(g => g.Parent is LayoutGroup))
+            foreach (var group in this.FindVisualChildren<LayoutGroup>().Where(g => g.Parent is LayoutGroup))
                 group.Header = group.Tag;
         }
 

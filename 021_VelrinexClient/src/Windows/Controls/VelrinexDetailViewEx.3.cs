@@ -26,113 +26,6 @@ namespace Velrinex.Client.Windows.Controls
 {
     public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDesktopUserControlWithSettings
     {
-        private void ApplyItemSettings(UIElement cur)
-        {
-            string name = string.Empty;
-            DependencyObject parent = null;
-
-            IControl c = cur as IControl;
-            if (c != null)
-            {
-                name = c.Control.Name;
-                parent = c.Control.Parent;
-            }
-            else if (cur is UserControl uc)
-            {
-                name = uc.Name;
-                parent = uc.Parent;
-            }
-            else if (cur is IDetailViewDetailControl)
-            {
-                var detailControl = cur as Control;
-
-                if (detailControl != null)
-                {
-                    name = detailControl.Name;
-                }
-
-                var fe = cur as Control;
-
-                if (fe != null)
-                {
-                    parent = fe.Parent;
-                }
-            }
-            else if (cur is Button button)
-            {
-                name = button.Name;
-                parent = button.Parent;
-            }
-
-            if (cur is LayoutGroup group)
-            {
-                for (int rowIndex = group.Children.Count - 1; rowIndex >= 0; rowIndex--)
-                {
-                    UIElement existingElement = group.Children[rowIndex];
-
-                    if (existingElement is FrameworkElement element)
-                    {
-                        ApplyItemSettings(element);
-                    }
-                }
-            }
-
-            if (parent is LayoutControl lc)
-            {
-                if (name != string.Empty)
-                {
-                    UnregisterName(name);
-                }
-
-                lc.Children.Remove(cur);
-                return;
-            }
-
-            if (parent is LayoutGroup lg)
-            {
-                if (name != string.Empty && layoutControl.FindName(name) != null)
-                {
-                    UnregisterName(name);
-                }
-
-                lg.Children.Remove(cur);
-                return;
-            }
-
-            if (name != string.Empty)
-            {
-                UnregisterName(name);
-            }
-        }
-
-        private async Task RunAsync()
-        {
-            await Task.Run(() =>
-            {
-                BackendHelper.BackendQuery("select * from Management.Plugins where Plugin like '%Client_ExtensionLuaExtension%'", 50).Tables[0]?.AsEnumerable().ForEachParallel(row =>
-                 {
-                     var assembly = Assembly.Load(((byte[])row["DLL"]).DecompressToArray());
-
-                     var tmp = assembly.GetTypes().Where(t => t.BaseType == typeof(DetailViewLuaExtension)).ToList();
-
-                     if (tmp.Count == 0)
-                     {
-                         return;
-                     }
-
-                     var obj = Activator.CreateInstance(tmp[0], this);
-
-                     LuaExtensions.Add((DetailViewLuaExtension)obj);
-                 });
-            }
-            );
-        }
-
-        private void ShowInfo()
-        {
-            File.PrintFile("Textdatei", GetTextEntryAsText(false, false));
-        }
-
         #region Navigation
 
         private async void VelrinexDetailView_PreviewKeyDown(object sender, KeyEventArgs e)
@@ -157,7 +50,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 if (e.Key == Key.Add || e.Key == Key.OemPlus)
                 {
-                    if (ViewIsInEdit == false)
+                    if (EditMode == eDataSetEditMode.None)
                     {
                         ToggleEditMode();
                     }
@@ -168,7 +61,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 if (e.Key == Key.Subtract || e.Key == Key.OemMinus)
                 {
-                    if (ViewIsInEdit == true)
+                    if (EditMode != eDataSetEditMode.None)
                     {
                         ToggleEditMode();
                     }

@@ -12,6 +12,7 @@ using DevExpress.Xpf.LayoutControl;
 using Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Windows.Controls.DefaultControls;
 using Velrinex.Database;
 using Velrinex.Types;
 
@@ -57,25 +58,31 @@ namespace Velrinex.Client.Windows.Controls
 
         }
 
-        private DXTabItem GetSelectedTabItem(UIElement element)
-        {
-            if (ContainsElement(element))
-            {
-                // Uses the first DXTabControl among the group's children; a container that is not
-                // a DXTabItem yields null.
-                foreach (var item in FindParent<LayoutGroup>(this, element).Children)
-                {
-                    DXTabControl tabControl = item as DXTabControl;
-                    if (tabControl != null)
-                        return tabControl.SelectedContainer as DXTabItem;
-                }
-            }
-            return null;
-        }
-
         private bool ContainsElement(UIElement element)
         {
             return FindParent<LayoutGroup>(this, element) != null;
+        }
+
+        /// <summary>
+        /// Moves focus from the active control to the next or previous tab stop of the view's focus
+        /// chain (the NextControl/PreviousControl links of the focusable elements, which skip
+        /// elements without TabStop). When the chain has no further element, force hands the move
+        /// to WPF's own keyboard traversal from the focused element; without it focus stays.
+        /// </summary>
+        private void MoveFocusInDirection(FocusNavigationDirection direction, bool force)
+        {
+            IFocusableElement? target = null;
+            if (ActiveControl is IFocusableElement current)
+                target = direction == FocusNavigationDirection.Previous ? current.PreviousControl : current.NextControl;
+
+            if (target != null)
+            {
+                target.Focus();
+                return;
+            }
+
+            if (force && Keyboard.FocusedElement is UIElement focused)
+                focused.MoveFocus(new TraversalRequest(direction));
         }
 
         private void MoveFocusNext(bool force = false)
@@ -191,6 +198,22 @@ namespace Velrinex.Client.Windows.Controls
             List<LayoutGroup> list = new List<LayoutGroup>();
             GetLayoutGroups(layoutControl, ref list);
             return list;
+        }
+
+        /// <summary>
+        /// Adds the groups under the given group to the list, depth first, each group before the
+        /// groups inside it.
+        /// </summary>
+        private void GetLayoutGroups(LayoutGroup group, ref List<LayoutGroup> list)
+        {
+            foreach (UIElement child in group.Children)
+            {
+                if (child is LayoutGroup childGroup)
+                {
+                    list.Add(childGroup);
+                    GetLayoutGroups(childGroup, ref list);
+                }
+            }
         }
     }
 }

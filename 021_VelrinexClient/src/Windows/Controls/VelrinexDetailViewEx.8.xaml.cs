@@ -79,13 +79,6 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        private async Task HandleElementAttachedAsync(UIElement el) {
-            if (el != null) {
-                await Task.Delay(1);
-                el.BringIntoView();
-            }
-        }
-
         /// <summary>
         /// Counts the Tabs-view groups up the logical parent chain and stops at the first parent
         /// that is not a LayoutGroup. For example, a grid inside tabs inside tabs gives 2, so the
@@ -118,7 +111,7 @@ namespace Velrinex.Client.Windows.Controls
                             mg.BringDataIntoView();
                         }
                         if (mcv.PropGrid is VelrinexPropertyGrid mp) {
-                            mp.BringDataIntoView();
+                            mp.BringIntoView();
                         }
                     }
                 }
@@ -138,9 +131,9 @@ namespace Velrinex.Client.Windows.Controls
                     if (first is VelrinexGrid firstGrid) {
                         firstGrid.BringDataIntoView();
                     } else if (first is VelrinexPropertyGrid firstProp) {
-                        firstProp.BringDataIntoView();
+                        firstProp.BringIntoView();
                     } else if (first is VelrinexControlField firstField) {
-                        firstField.Bring2View();
+                        firstField.BringIntoView();
                     } else if (first is LayoutGroup lg) {
                         for (var i = 0; i < lg.Children.Count; i++) {
                             if (lg.Children[i] is VelrinexGrid mg) {
@@ -148,11 +141,11 @@ namespace Velrinex.Client.Windows.Controls
                                 break;
                             }
                             if (lg.Children[i] is VelrinexPropertyGrid mp) {
-                                mp.BringDataIntoView();
+                                mp.BringIntoView();
                                 break;
                             }
                             if (lg.Children[i] is VelrinexControlField mcf) {
-                                mcf.Bring2View();
+                                mcf.BringIntoView();
                                 break;
                             }
                         }

@@ -52,19 +52,8 @@ namespace Velrinex.Client.Windows.Controls
 
         private void OnDashboardClicked(object sender, RoutedEventArgs e)
         {
-            SetActiveControl(sender);
+            ActiveControl = sender;
         }
 
-        private async Task<cFieldNames> LoadFieldNames(cChildDatabaseObject databaseObject)
-        {
-            // Returns an empty field-name set rather than null when no child object is given.
-            cFieldNames FieldNames = new cFieldNames(this.Desktop);
-            if (databaseObject != null)
-            {
-                FieldNames = await FieldNames.ColumnNamesForCDO(databaseObject);
-            }
-
-            return FieldNames;
-        }
     }
 }

@@ -12,6 +12,7 @@ using Velrinex.Client.Common.Models.Grid;
 using Velrinex.Client.Common.PluginAttribute;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Windows.Controls.Classes;
 using Velrinex.Database;
@@ -26,6 +27,7 @@ using System.Collections.ObjectModel;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -391,6 +393,21 @@ namespace Velrinex.Client.Windows.Controls
         #endregion
 
         /// <summary>
+        /// Builds the view from its page (VelrinexDetailViewEx.xaml) with empty lookup tables; the
+        /// constructor below binds it to a record.
+        /// </summary>
+        public VelrinexDetailViewEx()
+        {
+            extensionViewModels = new Dictionary<object, List<DesktopExtensionViewModel>>();
+            dashboardVariablesByControl = new Dictionary<object, List<DashboardVariableWithValueViewModel>>();
+            controlsByKey = new Dictionary<char, Control>();
+            childGridShowAll = new Dictionary<string, bool>();
+            recentKeys = new List<string>();
+            buttons = new List<VelrinexButton>();
+            InitializeComponent();
+        }
+
+        /// <summary>
         /// Opens the view on one record of a database object: the data table is bound to the
         /// object, and the record's key becomes the active key that LoadObjectAsync loads (an
         /// empty key loads a new record).
@@ -474,6 +491,24 @@ namespace Velrinex.Client.Windows.Controls
         public string RowTag => ActiveGUID;
 
         /// <summary>
+        /// Sets the row the view shows by its key (RowTag, the active record's GUID).
+        /// </summary>
+        public void SetRowTag(string rowTag)
+        {
+            ActiveGUID = rowTag;
+        }
+
+        /// <summary>
+        /// The desktop shows the view again (OpenNewWindow): with refresh, its record is read again
+        /// (RefreshAsync); keepRow says the view keeps the row it shows (its RowTag was set again).
+        /// </summary>
+        public async Task LoadDetail(bool refresh, bool keepRow)
+        {
+            if (refresh)
+                await RefreshAsync();
+        }
+
+        /// <summary>
         /// Marks the view as shown inside another control rather than on its own desktop tab.
         /// </summary>
         public void SetEmbedded(bool embedded)
@@ -489,7 +524,107 @@ namespace Velrinex.Client.Windows.Controls
             Focus();
         }
 
+        /// <summary>
+        /// Whether the desktop offers its refresh button: a stored record that is not being edited
+        /// can be loaded again.
+        /// </summary>
+        public bool CanRefresh => ConnectorDataTable != null && !string.IsNullOrEmpty(ActiveGUID) && EditMode == eDataSetEditMode.None;
+
+        /// <summary>
+        /// Takes the link to the parent record (its key and the field of this record that holds
+        /// it), given when the view is opened from a parent's child list.
+        /// </summary>
+        public void ShowParentRecords(string parentGuid, string parentGuidFieldName)
+        {
+            ParentGUID = parentGuid;
+            ParentGUIDFieldName = parentGuidFieldName;
+        }
+
+        /// <summary>
+        /// Shows each field control's tooltip text as its tooltip; a control without one keeps
+        /// none.
+        /// </summary>
+        public void ShowToolTips()
+        {
+            foreach (VelrinexControlField controlField in ActiveControls)
+            {
+                if (!string.IsNullOrEmpty(controlField.ToolTipText))
+                    controlField.ToolTip = controlField.ToolTipText;
+            }
+        }
+
+        /// <summary>
+        /// A design chosen by the caller (for example a saved setting) is built on the form in
+        /// place of the one the load applied; without one the form stays as loaded.
+        /// </summary>
+        public async void SetDesign(SettingObjectModel? design)
+        {
+            if (string.IsNullOrEmpty(design?.Value))
+                return;
+            if (await InitForm(design.Value))
+                ApplySetting(design.Value);
+        }
+
         #endregion
+
+        public void AttachObject(string databaseObjectName, string recordGuid)
+        {
+            // With no edit in progress the record already exists, so the link goes to the server
+            // at once. Otherwise it is queued in the attachment objects until the record is saved.
+            if (ConnectorDataTable.EditMode == eDataSetEditMode.None)
+            {
+                Connector.AddNewAttachment(ConnectorDataTable.ObjectName, ActiveGUID, Connector.GetDatabaseObjectGUID(databaseObjectName), recordGuid);
+                return;
+            }
+
+            GetAttachmentObjects().Add(new AttachmentObject { DatabaseObjectName = databaseObjectName, RecordGUID = recordGuid });
+        }
+
+        /// <summary>
+        /// Whether the view is kept as a cached tab of the desktop; the desktop releases the cached
+        /// slot when such a view's tab closes (CloseSelectedTab). Off unless set.
+        /// </summary>
+        public bool IsCached { get; set; }
+
+        /// <summary>
+        /// The record was changed and its edit has ended (it was saved): the view is dirty and in no
+        /// edit mode any more.
+        /// </summary>
+        public bool IsSaved => IsDirty && EditMode == eDataSetEditMode.None;
+
+        /// <summary>
+        /// Lays the view out as its stored window layout says (WindowLayout, read by RestoreLayout);
+        /// without one the view keeps the layout it has.
+        /// </summary>
+        public void LoadDockingLayout()
+        {
+            if (!string.IsNullOrEmpty(WindowLayout))
+                RestoreLayout(WindowLayout);
+        }
+
+        // Members the selection box calls.
+
+        /// <summary>
+        /// Keys that leave a control: Tab and Enter.
+        /// </summary>
+        public static bool IsExitControlButton(System.Windows.Input.Key key)
+        {
+            return key == System.Windows.Input.Key.Tab || key == System.Windows.Input.Key.Enter;
+        }
+
+        /// <summary>
+        /// Puts recordGuid into the record's field (a reference field of a selection box); false
+        /// when the record has no such field.
+        /// </summary>
+        public System.Threading.Tasks.Task<bool> SelectRecordAsync(cField field, string recordGuid, bool markChanged)
+        {
+            cField recordField = ConnectorDataTable?.Fields[field.Name];
+            if (recordField == null)
+                return System.Threading.Tasks.Task.FromResult(false);
+            recordField.Value = recordGuid;
+            recordField.Changed = markChanged;
+            return System.Threading.Tasks.Task.FromResult(true);
+        }
     }
 
     /// <summary>

@@ -29,18 +29,18 @@ namespace Velrinex.Client.Windows.Controls
         {
             bool containsCheckBox = false;
 
-            if (this.newViewItems == null)
+            if (this.columnDefinitions == null)
             {
                 _ = this.WriteSystemEventAsync(string.Empty);
             }
 
             // The configured set is tried only when the view has items; with a null view a system
             // event is written and the default set is built.
-            if (this.newViewItems?.ItemsCount > 0)
+            if (this.columnDefinitions?.Count > 0)
             {
                 try
                 {
-                    fieldNames = cConnectorUtils.GetFieldNames(connector, objectName, this.GetNoOfDetails(), ref this.columnDefinitions);
+                    fieldNames = this.GetActualFieldNames();
 
                     // A non-null result means the configured column set is used; false sends the
                     // code to the default set below.
@@ -50,7 +50,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // On failure the exception is logged and the default set is built instead of
                     // leaving the grid without columns.
-                    this.SendException(exception, cVelrinexUserHelper.LogToDB);
+                    this.LogError(exception, LogCategory);
                     containsCheckBox = false;
                     _ = this.WriteSystemEventAsync(string.Empty);
                 }
@@ -85,7 +85,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             // Time records return here, so they never get the image or check column added below.
-            if (cStringHelper.Compare(objectName, CoreExtensionObjectNames.eTime))
+            if (string.Equals(objectName, CoreExtensionObjectNames.eTime))
             {
                 return new Tuple<bool, cFieldNames>(containsCheckBox, fieldNames);
             }
@@ -99,66 +99,6 @@ namespace Velrinex.Client.Windows.Controls
                 ((List<string>)fieldNames).Add(nameof(ICheckedEntity.cvIsChecked));
 
             return new Tuple<bool, cFieldNames>(containsCheckBox, fieldNames);
-        }
-
-        /// <summary>
-        ///     update a grid entry.
-        /// </summary>
-        /// <param name="fieldName">Name of the field.</param>
-        /// <param name="value">The value.</param>
-        /// <param name="listIndex">a specific entry if applicable.</param>
-        /// <returns>The local identifier, if applicable.</returns>
-        private async Task<string> UpdateAsync(string fieldName, object value, int? listIndex)
-        {
-            string objectName = this.ObjectName;
-
-            bool valueIsChanged = value !=
-                                  this.gridDataControl1.View.GetCellValue(
-                                      this.gridDataControl1.View.GetRowHandleByListIndex(listIndex.ToString()), fieldName);
-
-            try
-            {
-                // An unchanged value returns an empty string without any server call.
-                if (!valueIsChanged)
-                    return string.Empty;
-
-                var newValue = await this.serverConnector.GetFieldAsync(objectName, fieldName);
-
-                // A missing field, or one without a value, raises onError and returns an empty
-                // string, so nothing is saved.
-                if (newValue == null)
-                {
-                    this.WriteButtonEvent(this, string.Empty, VelrinexButtonEvents.onError);
-                    return string.Empty;
-                }
-
-                if (newValue.Value == null)
-                {
-                    this.WriteButtonEvent(this, string.Empty, VelrinexButtonEvents.onError);
-                    return string.Empty;
-                }
-
-                long id;
-                // The value is written only when a list id exists; the refresh and save below run
-                // either way.
-                if (this.HasListId())
-                {
-                    long.TryParse(this.currentRecord.Id, out id);
-                    this.SetFieldValueByObjectIndex(objectName, fieldName, value, id);
-                }
-
-                await this.currentRecord.RefreshAsync(false);
-
-                return await newValue.Value.SaveAsync();
-            }
-            catch (Exception exception)
-            {
-                // Any failure is reported as a lost server connection and returns an empty string
-                // instead of a local id.
-                await this.WriteSystemEventAsync(string.Empty, cEventCodeHelper.NoServerConnection);
-                this.SendException(exception, cVelrinexUserHelper.LogToDB, cDebugLogSeverity.Error);
-                return string.Empty;
-            }
         }
     }
 }

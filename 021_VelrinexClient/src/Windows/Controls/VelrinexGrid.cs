@@ -1,4 +1,4 @@
-using DevExpress.Xpf.Core;
+﻿using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
     public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesktop, IDesktopUserControlWithSettings, ILuaExtensionContainer, ITransversableElement, IFocusableElement, IReportUIGrid
     {
         private bool ignoreSaveColumnState = false;
-        private readonly List<FilterVariableWrapper> filterVariables = new List<FilterVariableWrapper>();
+        private List<FilterVariableWrapper> filterVariables = new List<FilterVariableWrapper>();
         /// <summary>
         /// This flag is static, so a clipboard copy request is shared by all grids rather than held
         /// per instance.
@@ -487,6 +487,7 @@ namespace Velrinex.Client.Windows.Controls
         internal MyTableView myTableView;
         internal Grid GrdGridInfo;
         internal TextBlock TextBlockGridInfo;
+        internal ContentControl ItemDescription;
         #endregion
         /// <summary>
         /// Shared by all grids: whether a refresh asks for the multithreaded load (see Refresh).
@@ -896,6 +897,177 @@ namespace Velrinex.Client.Windows.Controls
         /// its allowed comparisons in LastQuickFilter).
         /// </summary>
         public bool KeepQuickFilter { get; set; }
+
+        /// <summary>
+        /// The database object the list shows; a DatabaseTree gives its filter condition to the
+        /// settings load (LoadObjectSettingsAsync). Null for a plain table.
+        /// </summary>
+        private object databaseObject;
+
+        /// <summary>The list's design setting as the settings load read it last (LoadObjectSettingsAsync).</summary>
+        private IObjectDesignSetting _reportContainerTemplate;
+
+        /// <summary>Whether the list's design setting names a report template (GetReportTemplates).</summary>
+        public bool HasReportTemplate { get; private set; }
+
+        /// <summary>
+        /// Looks whether a report template is there for the list: the design setting read last
+        /// names it by its report identifier.
+        /// </summary>
+        private Task GetReportTemplates()
+        {
+            HasReportTemplate = !string.IsNullOrEmpty(_reportContainerTemplate?.reportIdentifier);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Prepares the grid's columns after the settings load: when the field names are set, or
+        /// the restored layout brought no columns, the columns are generated from the table the
+        /// list loads next; otherwise the restored columns stay.
+        /// </summary>
+        private void CreateColumns(bool bSetFieldNames)
+        {
+            gridDataControl1.AutoPopulateColumns = bSetFieldNames || gridDataControl1.Columns.Count == 0;
+        }
+
+        /// <summary>
+        /// Writes a system event of the list to the log (GetFieldNamesAsync writes one when the list
+        /// has no column set of its own).
+        /// </summary>
+        private Task WriteSystemEventAsync(string text)
+        {
+            this.LogInfo(text, null, LogCategory);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Makes a stored layout string ready to be restored (RestoreLayoutAsync): a layout saved
+        /// through GetLayoutXml may start with the byte order mark of its UTF-8 stream, which is
+        /// dropped along with surrounding white space; null gives an empty layout.
+        /// </summary>
+        private static string NormalizeLayout(string layoutString)
+        {
+            return (layoutString ?? string.Empty).TrimStart('\uFEFF').Trim();
+        }
+
+        /// <summary>
+        /// Whether a sort entry of the grid goes into the order the print manager gets
+        /// (GetActiveGridOrderBy): it names a field that is a column of the grid.
+        /// </summary>
+        private bool MatchesSortField(GridSortInfo entry)
+        {
+            return !string.IsNullOrEmpty(entry.FieldName) && Grid.Columns.Any(c => c.FieldName == entry.FieldName);
+        }
+
+        /// <summary>
+        /// Prepares the columns before the rows are bound: the columns are generated from the table
+        /// when the grid has none yet (see CreateColumns).
+        /// </summary>
+        private void PrepareColumns()
+        {
+            CreateColumns(false);
+        }
+
+        private void UpdateSummaryVisibility()
+        {
+            DataViewBase view = Grid.View;
+            IEnumerable<GridSummaryItem> items = Grid.TotalSummary.OfType<GridSummaryItem>();
+            // The footer is shown only while at least one total summary item is visible.
+            view.ShowTotalSummary = items.Count(n => n.Visible) > 0;
+        }
+
+        /// <summary>
+        /// Puts back the layout the grid saved last (SaveSetting), after an extension's refresh may
+        /// have rebuilt the columns; without a saved layout the columns stay as they are.
+        /// </summary>
+        private async Task ApplyLayoutAsync()
+        {
+            if (!string.IsNullOrEmpty(LastSavedLayout))
+                await RestoreLayoutAsync(LastSavedLayout);
+        }
+
+        /// <summary>
+        /// The desktop's print button is enabled while the list shows rows (set after each load).
+        /// Without a desktop there is no button.
+        /// </summary>
+        private void SetPrintButtonEnableDisable()
+        {
+            if (Desktop == null)
+                return;
+            Desktop.ToolButtonPrint.IsEnabled = ConnectorDataTable != null && ConnectorDataTable.RowCount > 0;
+        }
+
+        /// <summary>
+        /// Lets the rows of the grid be focused again (MoveFirstRow): the view moves by cell while
+        /// editing is allowed, by row otherwise.
+        /// </summary>
+        private void GridAllowSelection()
+        {
+            DataViewBase view = gridDataControl1.View;
+            view.NavigationStyle = view.AllowEditing ? GridViewNavigationStyle.Cell : GridViewNavigationStyle.Row;
+        }
+
+        /// <summary>
+        /// Whether files or rows may be dropped on the grid (LoadData, which then marks it a document
+        /// grid): a drop adds them to the object's records, so it is allowed where the object allows
+        /// adding new records.
+        /// </summary>
+        private Task<bool> IsDropAllowedAsync(IServerConnector connector, string objectName)
+        {
+            return Task.FromResult(connector.GetDatabaseObjectAllowAddNew(objectName));
+        }
+
+        /// <summary>
+        /// Raised by Dispose before the grid lets go of its state.
+        /// </summary>
+        public event EventHandler Closed;
+
+        protected virtual void OnClosed(EventArgs e)
+        {
+            Closed?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Detaches the handlers the grid attached to its grid control: the mouse handlers of the
+        /// view, the drop handlers and the master row handlers.
+        /// </summary>
+        private void ReleaseGridEvents(GridControl grid)
+        {
+            if (grid.View != null)
+            {
+                grid.View.PreviewMouseDown -= OnGridMouseDown;
+                grid.View.MouseMove -= OnGridMouseMove;
+            }
+            grid.DragEnter -= Grid_DragEnter;
+            grid.Drop -= Grid_Drop;
+            grid.MasterRowExpanded -= new DevExpress.Xpf.Grid.RowEventHandler(Grid_MasterRowExpanded);
+            grid.MasterRowCollapsed -= new DevExpress.Xpf.Grid.RowEventHandler(Grid_MasterRowCollapsed);
+        }
+
+        /// <summary>
+        /// Finds the property notifier that watches a column (see Dispose).
+        /// </summary>
+        private sealed class ColumnMatchContext
+        {
+            public GridColumn Column;
+
+            public bool MatchesColumn(PropertyChangeNotifier notifier)
+            {
+                return notifier.PropertySource == Column;
+            }
+        }
+
+        // State of the list that Dispose lets go of; nothing of the built pieces reads it, so each
+        // is held as the plain object (or handler) Dispose clears.
+        private object EditingItem;
+        private object CurrentServerSetting;
+        private object DetailView;
+        private object FilterExpression;
+        private object DashboardVariables2;
+        private object DataTablesByName;
+        private object GridData;
+        private object AvailableGridTypes;
+        private EventHandler RefreshCompletedHandler;
         #endregion
 
         /// <summary>
@@ -1319,6 +1491,139 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// A change of the bound rows (rows added or removed in the table the grid shows) marks the
+        /// displayed columns for an update, as a new load does (LoadTableData).
+        /// </summary>
+        private void OnItemsCollectionChanged(object? sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            updateDisplayedColumns = true;
+        }
+
+        /// <summary>
+        /// Deletes the record of the active row through the grid's table (Delete). False when the
+        /// grid has no table or no active record, or when the table does not delete it.
+        /// </summary>
+        private async Task<bool> DeleteObject()
+        {
+            string guid = GetGuidFromActiveRecord();
+            if (ConnectorDataTable == null || string.IsNullOrEmpty(guid))
+            {
+                return false;
+            }
+
+            return await ConnectorDataTable.Delete(guid);
+        }
+
+        /// <summary>
+        /// Reloads the report data the grid shows: the list's records are read again (RefreshAsync).
+        /// </summary>
+        public Task UpdateReportData()
+        {
+            return RefreshAsync(true);
+        }
+
+        /// <summary>
+        /// True while the program runs under a debugger (development); the grid's state text then
+        /// says so (DescribeState).
+        /// </summary>
+        private bool IsInDevelopmentMode => System.Diagnostics.Debugger.IsAttached;
+
+        /// <summary>
+        /// Builds the grid's view on demand (InitializeComponent builds it only once).
+        /// </summary>
+        private void ManualInit()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// The text a linked column shows for a record: for a column "Link.Field" the record
+        /// <paramref name="id"/> (its GUID) of the object the link field points to is read and the
+        /// value of its field returned; empty when the link or the record is not found. A column
+        /// without a link shows the id itself.
+        /// </summary>
+        public async Task<string> GetDisplayTextById(string columnName, object id)
+        {
+            if (ConnectorDataTable == null || string.IsNullOrEmpty(columnName) || id == null)
+            {
+                return string.Empty;
+            }
+
+            int dot = columnName.LastIndexOf('.');
+            if (dot < 0)
+            {
+                return id.ToString() ?? string.Empty;
+            }
+
+            cFields fields = await Connector.GetObjectFields(ObjectName);
+            cField? linkField = fields?[columnName.Substring(0, dot)];
+            if (linkField == null || string.IsNullOrEmpty(linkField.LinkDatabaseObject))
+            {
+                return string.Empty;
+            }
+
+            string fieldName = columnName.Substring(dot + 1);
+            var table = new ServerConnectorDataTable(Connector, linkField.LinkDatabaseObject, new cFieldNames { fieldName });
+            var filter = new cFilter();
+            filter.Comparisons.Add(new cFilterComparison("GUID", eFieldComparison.Equal, id.ToString()));
+            await table.Open(filter);
+
+            if (table.RowCount == 0 || !table.Fields.ContainsKey(fieldName))
+            {
+                return string.Empty;
+            }
+
+            return table.Fields[fieldName].ValueString;
+        }
+
+        /// <summary>
+        /// Opens the settings pane beside the list: the pane and its splitter are shown (closing
+        /// collapses both again).
+        /// </summary>
+        public Task ShowSettings()
+        {
+            grdSettings.Visibility = Visibility.Visible;
+            SettingsGridSplitter.Visibility = Visibility.Visible;
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// The border an editable detail list shows while it has the focus (Grid_GotFocus), the
+        /// system's active border, as the lost focus goes back to the inactive one.
+        /// </summary>
+        private static Brush FocusedBorderBrush => SystemColors.ActiveBorderBrush;
+
+        /// Initializes a grid that the desktop shows before it was filled (its ObjectName is still
+        /// empty): the user's settings of the grid's object are loaded (LoadFilteredSettingsAsync with
+        /// its defaults), so that its layout can be loaded after.
+        /// </summary>
+        public Task InitializeAsync()
+        {
+            return LoadFilteredSettingsAsync(false, false);
+        }
+
+        /// <summary>
+        /// The grid's child grids (the detail lists it holds); null once the grid is disposed.
+        /// </summary>
+        public List<VelrinexGrid> Children => childGrids;
+
+        /// <summary>
+        /// The desktop's refresh button is offered for a list that LoadData reads again: one with a
+        /// table that is no report list and not disposed.
+        /// </summary>
+        public bool CanRefresh => ConnectorDataTable != null && GridType != GridType.Report && !disposed;
+
+        /// <summary>
+        /// The detail grid inside this grid that is active now; a detail view looks through the
+        /// grid to it when asked for its active control.
+        /// </summary>
+        public VelrinexGrid? ActiveDetail
+        {
+            get => activeDetailGrid;
+            set => activeDetailGrid = value;
         }
     }
 }

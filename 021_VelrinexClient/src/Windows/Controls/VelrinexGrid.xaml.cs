@@ -337,5 +337,36 @@ namespace Velrinex.Client.Windows.Controls
             if (newRecord)
                 _ = StartReloadHandlingAsync(true);
         }
+
+        /// <summary>
+        /// The grid's current sort as an order, for the print manager: each sort entry that
+        /// MatchesSortField accepts, in the grid's order; an empty order without a grid.
+        /// </summary>
+        public cOrderBy GetActiveGridOrderBy()
+        {
+            cOrderBy orderBy = new cOrderBy();
+            if (Grid == null)
+                return orderBy;
+            foreach (var entry in Grid.SortInfo.Where(MatchesSortField))
+                orderBy.OrderByFields.Add(new cOrderByField(entry.FieldName, entry.SortOrder == System.ComponentModel.ListSortDirection.Ascending));
+            return orderBy;
+        }
+
+        /// <summary>
+        /// Leaves the grid without a focused row (the invalid row handle), so that the next
+        /// move starts from the first row.
+        /// </summary>
+        public void ClearFocusedRow()
+        {
+            gridDataControl1.View.FocusedRowHandle = DataControlBase.InvalidRowHandle;
+        }
+
+        /// <summary>
+        /// Puts the focus back on the first row, where a freshly loaded grid has it.
+        /// </summary>
+        public void ResetFocus()
+        {
+            gridDataControl1.View.FocusedRowHandle = 0;
+        }
     }
 }

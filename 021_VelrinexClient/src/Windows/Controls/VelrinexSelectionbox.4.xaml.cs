@@ -57,12 +57,12 @@ namespace Velrinex.Client.Windows.Controls
                 cField subField = null;
                 if (detailView != null)
                 {
-                    f = Field.GetField(detailView.ConnectorDataTable.FieldMapping);
+                    f = Field.GetParentField(detailView.ConnectorDataTable.Fields);
                     if (f != null)
                     {
                         // The mapping is applied a second time to the resolved field. When that
                         // also resolves, its Object is preferred over the first field's.
-                        subField = f.GetField(detailView.ConnectorDataTable.FieldMapping);
+                        subField = f.GetParentField(detailView.ConnectorDataTable.Fields);
                     }
                 }
                 // Without a detail view, f stays null, so resolution falls through to
@@ -77,47 +77,13 @@ namespace Velrinex.Client.Windows.Controls
             string result = Field.LinkDatabaseObject;
             if (result != null)
                 return result;
-            var serverConnectorDataTable = this.GetServerConnectorDataTable();
+            var serverConnectorDataTable = this.ConnectorDataTable;
             if (serverConnectorDataTable != null)
-                return serverConnectorDataTable.Name;
+                return serverConnectorDataTable.ObjectName;
             return null;
 
         }
 
-        private async Task HandleFilteringExtended(InputEventArgs e)
-        {
-            await SetExtended();
-            var keyList = new List<Key>() { Key.PageUp, Key.PageDown, Key.OemCloseBrackets, Key.U, Key.S, Key.B };
-            if (e is KeyEventArgs k)
-            {
-                // The drop-down opens only for Ctrl plus exactly one of the listed keys. Any other
-                // modifier combination, such as Ctrl+Shift, does not match.
-                if (keyList.Contains(k.Key) && k.KeyboardDevice.Modifiers == ModifierKeys.Control) // Search
-                {
-                    // Without loaded data there is nothing to show, so the key is ignored.
-                    if (this.Data != null)
-                    {
-                        void action()
-                        {
-                            this.IsDropDownOpen = true;
-                            // Text is selected both before and after focusing, so it ends up
-                            // selected after focus moves to the box.
-                            FiltertextBox.SelectAll();
-                            FiltertextBox.Focusable = true;
-                            FiltertextBox.Focus();
-                            FiltertextBox.SelectAll();
-                        }
-                        // Posting to a dispatcher that is shutting down would not run, so the
-                        // action is skipped.
-                        if (!Dispatcher.HasShutdownStarted)
-                        {
-                            await this.Dispatcher.BeginInvoke(new Action(action));
-                        }
-                    }
-                }
-
-            }
-        }
 
         /// <summary>
         /// Returns true for keys that edit the filter text: letters, digits, numpad digits, OEM
@@ -207,11 +173,6 @@ namespace Velrinex.Client.Windows.Controls
             SelectedText = FiltertextBox.Text;
         }
 
-        private void RefreshDetailView(bool force = false)
-        {
-            detailView?.Refresh(force);
-        }
-
         public void Focus()
         {
             this.FiltertextBox?.Focus() ;
@@ -246,7 +207,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private async void DoFilter(object stateInfo)
         {
-            this.vReadOnly = false;
+            this.IsReadOnly = false;
             if (this.Dispatcher != null)
             {
                 if (!this.Dispatcher.HasShutdownStarted)

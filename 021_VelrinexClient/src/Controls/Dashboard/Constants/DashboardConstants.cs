@@ -122,6 +122,23 @@ namespace Velrinex.Client.Controls.Dashboard
         /// {0}: the tile's name and the error.
         /// </summary>
         internal static string ErrorWhileExecutingActionScript => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardTile_ActionScriptError");
+
+        /// <summary>
+        /// {0}: the tile's caption and the error of its KPI script.
+        /// </summary>
+        internal static string KpiScriptError => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardTile_KpiScriptError");
+
+        internal static string ExpressionFieldNameMissing => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_ExpressionFieldNameMissing");
+
+        /// <summary>
+        /// {0}: the name of the expression field.
+        /// </summary>
+        internal static string ExpressionFieldOverwrite => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_ExpressionFieldOverwrite");
+
+        /// <summary>
+        /// Header of the tab with a tile's additional settings.
+        /// </summary>
+        internal static string AdditionalSettingsHeader => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardTile_AdditionalSettingsHeader");
     }
 
     /// <summary>

@@ -9,6 +9,7 @@ using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Common.Lua.Common;
 using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.Utils;
+using Velrinex.Client.Common.Utils.Extensions;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Windows.Controls;
@@ -256,6 +257,16 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
                     VelrinexMessageBox.Show(string.Format(Strings.ErrorEvaluatingExtensionLuaButtonActionScript, e.Message), DialogButtons.Ok, null, null, null, null, null);
                 }
             });
+        }
+
+        /// <summary>
+        /// The directory a report's script is named under (ReportSettingsViewModel combines it with
+        /// the report caption and hands the path to the Lua engine as its header): the program's
+        /// directory, where LuaUtils also loads the Lua libraries from. No file is read from it.
+        /// </summary>
+        public static string GetScriptDirectory()
+        {
+            return AppContext.BaseDirectory;
         }
     }
 }

@@ -17,6 +17,7 @@ using Velrinex.Client.Controls.Dashboard.Utility.Helpers;
 using Velrinex.Client.Controls.Dashboard.ViewModels;
 using Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
+using Velrinex.Client.Controls.Dashboard.Factory;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Database;
 
@@ -49,7 +50,7 @@ public class ListSettingsViewModel : ModelBase
 					// The new field's second argument is the current count, so it becomes the next
 					// position in the list. For example, with 3 fields already selected, the new
 					// field gets 3.
-					this.SelectedTileFields.Add(new TileFieldViewModel { Value = new TileFieldModel((cField)cCommand, this.SelectedTileFields.Count), Connector = this.Connector, DatabaseObject = this.SelectedDatabaseObject });
+					this.SelectedTileFields.Add(new TileFieldViewModel { TileFieldModel = new TileFieldModel((cField)cCommand, this.SelectedTileFields.Count), Connector = this.Connector, BaseDatabaseObjectModel = this.SelectedDatabaseObject });
 				}
 			}, () => true);
 		}
@@ -85,7 +86,7 @@ public class ListSettingsViewModel : ModelBase
 		{
 			// A throwaway list view model is created here only to run the script, and its result
 			// is used only for its columns.
-			if (await this.TileModel.CreateTileViewModel(this.ParentObject, null, true) is ListViewModel tileViewModelBase)
+			if (await TileViewModelFactory.GetTileViewModel(this.TileModel, this.ParentObject, null, true) is ListViewModel tileViewModelBase)
 			{
 				var result = await tileViewModelBase.RunLuaScript<IListData>(this.Connector, this.LuaText!);
 
@@ -93,7 +94,7 @@ public class ListSettingsViewModel : ModelBase
 				{
 					// Lua columns carry only a name, which serves as both the caption and the
 					// field name until the merge below runs.
-					var fields = result.Columns.Select(c => new FieldModel { Header = c.Name, Name = c.Name }).ToList();
+					var fields = result.Columns.Select(c => new FieldModel { Header = c.Caption, Name = c.Caption }).ToList();
 
 					// Fields that the script still returns keep the caption, format, alignment and
 					// width the user set before. The match is by exact, case-sensitive field name.
@@ -102,13 +103,13 @@ public class ListSettingsViewModel : ModelBase
 					{
 						foreach (var field in fields)
 						{
-							var luaField = this.LuaFields.FirstOrDefault(luaf => string.Equals(luaf.Name, field.FieldName));
+							var luaField = this.LuaFields.FirstOrDefault(luaf => string.Equals(luaf.Name, field.Name));
 
 							if (luaField != null)
 							{
-								field.CaptionName = luaField.Header;
-								field.Format = luaField.FormatString;
-								field.Alignment = luaField.Alignment;
+								field.Header = luaField.Header;
+								field.FormatString = luaField.FormatString;
+								field.HorizontalAlignment = luaField.HorizontalAlignment;
 								field.Width = luaField.Width;
 							}
 						}
@@ -145,23 +146,23 @@ public class ListSettingsViewModel : ModelBase
 
 			try
 			{
-				IEnumerable<DashboardVariableModel> variables = await DashboardVariableHelper.GetVariables(this.Connector, "");
+				IEnumerable<DashboardVariableModel> variables = await DashboardVariableModel.GetAllVariables(this.Connector, "");
 				// The column key becomes FieldName, and the server's column name becomes the
 				// default caption.
-				var fields = (await SqlHelper.GetSqlQueryInformations(this.Connector, this.SqlText!, variables, null, null)).Columns.Select(v => new FieldModel { Header = v.Value.Name, Name = v.Key }).ToList();
+				var fields = (await SqlQueryInformations.LoadInformations(this.Connector, this.SqlText!, variables, null, null)).Fields.Select(v => new FieldModel { Header = v.Value.Name, Name = v.Key }).ToList();
 
 				// This keeps earlier user settings per field name in the same way as the Lua path.
 				if (this.SqlFields != null)
 				{
 					foreach (var field in fields)
 					{
-						var sqlField = this.SqlFields.FirstOrDefault(sqlf => string.Equals(sqlf.Name, field.FieldName));
+						var sqlField = this.SqlFields.FirstOrDefault(sqlf => string.Equals(sqlf.Name, field.Name));
 
 						if (sqlField != null)
 						{
-							field.CaptionName = sqlField.Header;
-							field.Format = sqlField.FormatString;
-							field.Alignment = sqlField.Alignment;
+							field.Header = sqlField.Header;
+							field.FormatString = sqlField.FormatString;
+							field.HorizontalAlignment = sqlField.HorizontalAlignment;
 							field.Width = sqlField.Width;
 						}
 					}
@@ -174,7 +175,7 @@ public class ListSettingsViewModel : ModelBase
 			{
 				this.LogException("Could not load Informations with method", ex, nameof(this.LoadSqlInformations));
 				this.SqlIcon = false;
-				MessageBox.ShowNEW(ex.Message, DevExpress.Xpf.Core.DialogButtons.Ok);
+				VelrinexMessageBox.Show(ex.Message, DevExpress.Xpf.Core.DialogButtons.Ok, null, System.Windows.MessageBoxImage.None);
 			}
 		}
 		catch (Exception ex)
@@ -198,9 +199,9 @@ public class ListSettingsViewModel : ModelBase
 			this.tileFieldFilter = new TileFieldFilterViewModel
 			{
 				Connector = this.Connector,
-				DatabaseObject = this.SelectedDatabaseObject,
+				SelectedDatabaseObject = this.SelectedDatabaseObject,
 				Filter = this.TileModel.Filter ?? new cFilter(),
-				CanEdit = this.EditFilter,
+				EditFilter = this.EditFilter,
 				IsEnabled = true,
 			};
 		}
@@ -212,7 +213,7 @@ public class ListSettingsViewModel : ModelBase
 	{
 		get
 		{
-			return ListTileSourceWrapper.ValuesWithoutNone;
+			return ListTileSourceWrapper.GetAllListSourceSettings();
 		}
 	}
 
@@ -273,7 +274,7 @@ public class ListSettingsViewModel : ModelBase
 
 	public IEnumerable<HorizontalAlignmentWrapper> AvailableHorizontalAlignments
 	{
-		get { return HorizontalAlignmentWrapper.Values; }
+		get { return HorizontalAlignmentWrapper.GetAvailableHorizontalAlignments(); }
 	}
 
 	public string? LuaText
@@ -315,16 +316,16 @@ public class ListSettingsViewModel : ModelBase
 
 			OnPropertyChanged("SelectedDatabaseObject");
 
-			this.TileFieldFilter!.DatabaseObject = value;
+			this.TileFieldFilter!.SelectedDatabaseObject = value;
 			// Changing the database object empties the visible columns. Through CollectionChanged
-			// this also sets TileModel.VisibleColumns to an empty list.
+			// this also sets TileModel.SelectedDatabaseFields to an empty list.
 			this.SelectedTileFields.Clear();
 		}
 	}
 
 	public IServerConnector? Connector
 	{
-		get { return this.ParentObject.GetServerConnector(); }
+		get { return this.ParentObject.Connector; }
 	}
 
 	public object SelectedField
@@ -341,15 +342,15 @@ public class ListSettingsViewModel : ModelBase
 	{
 		get
 		{
-			// The collection is created lazily from TileModel.VisibleColumns. The handler is
+			// The collection is created lazily from TileModel.SelectedDatabaseFields. The handler is
 			// attached only after the initial AddRange, so filling the collection does not write
 			// back to the model.
 			if (selectedTileFields is null)
 			{
 				selectedTileFields = new ObservableCollection<TileFieldViewModel>();
-				if (this.TileModel.VisibleColumns is not null)
+				if (this.TileModel.SelectedDatabaseFields is not null)
 				{
-					selectedTileFields.AddRange(this.TileModel.VisibleColumns.ToList().Select(this.GetConvertedField));
+					selectedTileFields.AddRange(this.TileModel.SelectedDatabaseFields.ToList().Select(this.GetConvertedField));
 				}
 				selectedTileFields.CollectionChanged += this.SelectedTileFields_CollectionChanged;
 			}
@@ -406,19 +407,19 @@ public class ListSettingsViewModel : ModelBase
 		this.SelectedDatabaseObject = null;
 		this.SqlText = null;
 		this.LuaText = null;
-		this.TileFieldFilter!.Filter.Conditions = null;
+		this.TileFieldFilter!.Filter.Comparisons = null;
 	}
 
 	private TileFieldViewModel GetConvertedField(TileFieldModel a)
 	{
-		return new TileFieldViewModel(a, this.Connector, this.SelectedDatabaseObject);
+		return TileFieldViewModelFactory.CreateTileFieldViewModel(a, this.Connector, this.SelectedDatabaseObject);
 	}
 
 	private void SelectedTileFields_CollectionChanged(object? s, NotifyCollectionChangedEventArgs a)
 	{
-		// Every add or remove rewrites VisibleColumns in collection order, so the model always
+		// Every add or remove rewrites SelectedDatabaseFields in collection order, so the model always
 		// mirrors the list the user sees.
-		this.TileModel.VisibleColumns = this.SelectedTileFields.Select(s => s.Value).ToList();
+		this.TileModel.SelectedDatabaseFields = this.SelectedTileFields.Select(s => s.TileFieldModel).ToList();
 	}
 
 	#endregion MethodRegion

@@ -118,13 +118,13 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             get
             {
-                return VariableModel.NewFilters;
+                return VariableModel.SelectedFilters;
             }
             set
             {
                 if (VariableModel != null && value is ICollection c)
                 {
-                    VariableModel.NewFilters = c.OfType<SettingObjectModel>().ToList();
+                    VariableModel.SelectedFilters = c.OfType<SettingObjectModel>().ToList();
                     OnPropertyChanged();
                 }
             }
@@ -201,7 +201,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 VariableModel.SelectionBoxFilter = value;
                 // The filter is stored in two places, the model and the child view model, so that
                 // the editor control and the saved variable show the same value.
-                SelectionBoxFilterViewModel.SettingValue = value;
+                SelectionBoxFilterViewModel.Filter = value;
                 OnPropertyChanged();
             }
         }
@@ -216,7 +216,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             get
             {
-                var filterModel = _selectionBoxFilterViewModel ?? new TileFieldFilterViewModel() {Connector = Connector, SettingValue = SelectionBoxFilter, ServerDatabaseObject = SelectedDatabaseObject, AcceptsNull = true, AutoApplying = true, DatabaseObjectGuid = DatabaseObjectGuid };
+                var filterModel = _selectionBoxFilterViewModel ?? new TileFieldFilterViewModel() {Connector = Connector, Filter = SelectionBoxFilter, SelectedDatabaseObject = SelectedDatabaseObject, AcceptsNull = true, AutoApplying = true, DatabaseObjectGuid = DatabaseObjectGuid };
                 _selectionBoxFilterViewModel = filterModel;
                 return filterModel;
                 
@@ -326,15 +326,15 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             get
             {
-                return VariableModel.ServerDatabaseObject;
+                return VariableModel.SelectedDatabaseObject;
             }
             set
             {
-                VariableModel.ServerDatabaseObject = value;
+                VariableModel.SelectedDatabaseObject = value;
                 RefreshAdditionalControls();
                 // The filter editor is told about the new object after visibility is recomputed,
                 // so it always works against the object the user picked.
-                SelectionBoxFilterViewModel.ServerDatabaseObject = value;
+                SelectionBoxFilterViewModel.SelectedDatabaseObject = value;
                 OnPropertyChanged();
                 OnPropertyChanged(nameof(SelectedDatabaseObjectName));
             }
@@ -406,8 +406,8 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         /// </summary>
         private async Task GetAvailableFilters()
         {
-            AvailableControlTypes = FieldType.AvailableControlTypes;
-            AvailableDefaultValues = DefaultVariableValueWrapper.GetAvailableDefaultValues((eFieldType)FieldType);
+            AvailableControlTypes = ControlTypeWrapper.AvailableFiledTypes(FieldType);
+            AvailableDefaultValues = DefaultVariableValues.GetAvailableDefaultValuesForField((eFieldType)FieldType);
             // The server call needs a Connector. The fetch starts before any await and without
             // one, so on a filter field type a missing Connector fails inside the task that
             // callers do not await.
@@ -455,7 +455,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             {
                 Caption = Name;
             }
-            return await VariableModel.WriteVariableInDatabase(Connector);
+            return await VariableModel.WriteToDatabase(Connector);
         }
         #endregion Methods
     }
