@@ -128,6 +128,11 @@ namespace Velrinex.Client.Controls.Dashboard
         /// </summary>
         internal static string KpiScriptError => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("DashboardTile_KpiScriptError");
 
+        /// <summary>
+        /// Caption of a new expression field.
+        /// </summary>
+        internal static string DefaultExpressionFieldCaption => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_DefaultExpressionFieldCaption");
+
         internal static string ExpressionFieldNameMissing => Velrinex.Client.Windows.Controls.Properties.Resources.ResourceManager.GetString("Dashboard_ExpressionFieldNameMissing");
 
         /// <summary>

@@ -11,6 +11,7 @@ using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Common.Wrappers;
 using Velrinex.Client.Common.Dashboard.BusinessLogicLayer.Wrappers;
+using Velrinex.Client.Controls.Dashboard.Extensions;
 
 namespace Velrinex.Client.Controls.Dashboard.Converters {
     public class TreeViewGroupToCFilterConverter {
@@ -27,12 +28,12 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
             // The rows are copied with ToList because the loop changes fields on the rows it
             // visits.
             foreach (TreeViewFieldWithVarTreeViewViewModel item in lTreeViewRows.OfType<TreeViewFieldWithVarTreeViewViewModel>().ToList()) {
-                var lVariable = item.TreeViewDashboardVariable as DashboardVariableViewModel;
+                var lVariable = item.FieldValue as DashboardVariableViewModel;
                 string lName = null;
                 if (item.OriginalField?.DBLabel != null) {
                     lName = item.OriginalField?.DBLabel;
-                } else if (lVariable?.VariableModel?.FieldMapper != null) {
-                    lName = lVariable.VariableModel.FieldMapper.Label;
+                } else if (lVariable?.VariableModel?.DefaultDisplayField != null) {
+                    lName = lVariable.VariableModel.DefaultDisplayField.Name;
                 }
 
                 // Rows with no name, or named "BrickSize", are skipped and do not advance lPos. So
@@ -41,12 +42,12 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                     var lTfmTreeViewModel = lTreeViewRows[lTreeViewRows.IndexOf(item)] as TreeViewFieldWithVarTreeViewViewModel;
                     if (lTfmTreeViewModel != null) {
                         if (lTfmTreeViewModel.OriginalField.TileField == null) {
-                            // The full name is built as TfmModels.DBLabel + "BrickSize" + name.
+                            // The full name is built as SelectedField.FieldName + "BrickSize" + name.
                             // For example, "T" and "X" give "TBrickSizeX". An existing tile field
                             // only gets its FullName replaced and keeps its position.
-                            lTfmTreeViewModel.OriginalField.TileField = new TileFieldModel(new cField(item.TfmModels.DBLabel + "BrickSize" + lName), lPos);
+                            lTfmTreeViewModel.OriginalField.TileField = new TileFieldModel(new cField(item.SelectedField.FieldName + "BrickSize" + lName), lPos);
                         } else {
-                            lTfmTreeViewModel.OriginalField.FullName = item.TfmModels.DBLabel + "BrickSize" + lName;
+                            lTfmTreeViewModel.OriginalField.FullName = item.SelectedField.FieldName + "BrickSize" + lName;
                         }
                     }
                     ++lPos;
@@ -57,21 +58,21 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
             // from 0 on its own.
             lPos = 0;
             foreach (TreeViewFieldWithValue2ModelWithVarTreeViewViewModel item in lTreeViewRows.OfType<TreeViewFieldWithValue2ModelWithVarTreeViewViewModel>().ToList()) {
-                var lVariable = item.TreeViewDashboardVariable as DashboardVariableViewModel;
+                var lVariable = item.FieldValue as DashboardVariableViewModel;
                 string lName = null;
                 if (item.OriginalField?.DBLabel != null) {
                     lName = item.OriginalField?.DBLabel;
-                } else if (lVariable?.VariableModel?.FieldMapper != null) {
-                    lName = lVariable.VariableModel.FieldMapper.Label;
+                } else if (lVariable?.VariableModel?.DefaultDisplayField != null) {
+                    lName = lVariable.VariableModel.DefaultDisplayField.Name;
                 }
 
                 if (lName != null && lName != "BrickSize") {
                     TreeViewFieldWithValue2ModelWithVarTreeViewViewModel lTfmTreeViewModel = lTreeViewRows[lTreeViewRows.IndexOf(item)] as TreeViewFieldWithValue2ModelWithVarTreeViewViewModel;
                     if (lTfmTreeViewModel != null) {
                         if (lTfmTreeViewModel.OriginalField.TileField == null) {
-                            lTfmTreeViewModel.OriginalField.TileField = new TileFieldModel(new cField(item.TfmModels.DBLabel + "BrickSize" + lName), lPos);
+                            lTfmTreeViewModel.OriginalField.TileField = new TileFieldModel(new cField(item.SelectedField.FieldName + "BrickSize" + lName), lPos);
                         } else {
-                            lTfmTreeViewModel.OriginalField.FullName = item.TfmModels.DBLabel + "BrickSize" + lName;
+                            lTfmTreeViewModel.OriginalField.FullName = item.SelectedField.FieldName + "BrickSize" + lName;
                         }
                     }
                     ++lPos;
@@ -110,7 +111,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                 if (item is TreeViewGroupViewModel) {
                     // A nested group is joined to its siblings with the conjunction of the parent
                     // group, not its own.
-                    filter.FilterCriteria.Add(new cFilterComparison( group.KdFieldConjunction, SetGroup(item as TreeViewGroupViewModel)));
+                    filter.Comparisons.Add(new cFilterComparison( group.SelectedConjunction.ToEFieldConjunction(), SetGroup(item as TreeViewGroupViewModel)));
                     continue;
                 }
 
@@ -118,54 +119,54 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                 if (tfvtvFiltertypeModel3 != null) { 
                     // A subfilter is dropped without notice when it has no FilterVarPar or no
                     // dashboard variable view model.
-                    if (tfvtvFiltertypeModel3.FilterVarPar == null) { continue; }
-                    var varFt = tfvtvFiltertypeModel3.TreeViewDashboardVariable as DashboardVariableViewModel;
+                    if (tfvtvFiltertypeModel3.SelectedDatabaseObject == null) { continue; }
+                    var varFt = tfvtvFiltertypeModel3.Variable as DashboardVariableViewModel;
                     if (varFt == null) { continue; }
-                    filter.FilterCriteria.Add(new CSubfilterComparison(varFt, tfvtvFiltertypeModel3.FilterVarPar.FieldName));
+                    filter.Comparisons.Add(new CSubfilterComparison(varFt, tfvtvFiltertypeModel3.SelectedDatabaseObject.Name));
                     continue;
                 }
 
                 var lTfvtvFt = item as TreeViewFieldWithValue2ModelWithVarTreeViewViewModel;
                 if (lTfvtvFt != null) { 
-                    var           varFt    = lTfvtvFt.TreeViewDashboardVariable as DashboardVariableViewModel;
+                    var           varFt    = lTfvtvFt.FieldValue as DashboardVariableViewModel;
                     // When the row's variable is not a DashboardVariableViewModel, the raw
                     // variable object itself becomes the comparison value.
-                    object        cmpVal   = varFt != null ? varFt.VariableModel : lTfvtvFt.TreeViewDashboardVariable;
-					DashboardVariableViewModel varFt2 = lTfvtvFt.TreeViewDashboardVariable2 as DashboardVariableViewModel;
-                    object        cmpVal2  = varFt2 != null ? varFt2.VariableModel : lTfvtvFt.TreeViewDashboardVariable;
+                    object        cmpVal   = varFt != null ? varFt.VariableModel : lTfvtvFt.FieldValue;
+					DashboardVariableViewModel varFt2 = lTfvtvFt.FieldValue2 as DashboardVariableViewModel;
+                    object        cmpVal2  = varFt2 != null ? varFt2.VariableModel : lTfvtvFt.FieldValue;
                     
                     // A missing Criteria falls back to the default eFieldComparison. The display
                     // field is built from OriginalField.DBLabel and its FieldType cast to
                     // eFieldType.
-                    filter.FilterCriteria.Add(new CFilterComparisonWithDisplayField(lTfvtvFt.TfmModels?.FullName, lTfvtvFt.Criteria?.Type ?? default(eFieldComparison), cmpVal, new cField(lTfvtvFt.OriginalField.DBLabel, (eFieldType)lTfvtvFt.OriginalField.FieldType), lTfvtvFt.FilterVarPar.FieldName, cmpVal2));
+                    filter.Comparisons.Add(new CFilterComparisonWithDisplayField(lTfvtvFt.SelectedField?.FieldName, lTfvtvFt.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), cmpVal, new cField(lTfvtvFt.OriginalField.DBLabel, (eFieldType)lTfvtvFt.OriginalField.FieldType), lTfvtvFt.SelectedObjectModel?.Name, cmpVal2));
                     continue;
                 }
 
                 var lTfvtvFm = item as TreeViewFieldWithValue2ViewModel;
                 if (lTfvtvFm != null) { 
-                    DashboardVariableViewModel varFt1 = lTfvtvFm.TreeViewDashboardVariable as DashboardVariableViewModel;
-                    object     cmpVal   = varFt1 != null ? varFt1.VariableModel : lTfvtvFm.TreeViewDashboardVariable;
-					DashboardVariableViewModel varFt2 = lTfvtvFm.TreeViewDashboardVariable2 as DashboardVariableViewModel;
-                    object     cmpVal2  = varFt2 != null ? varFt2.VariableModel : lTfvtvFm.TreeViewDashboardVariable2;
-                    filter.FilterCriteria.Add(new cFilterComparison(lTfvtvFm.TfmModels?.FullName, lTfvtvFm.Criteria?.Type ?? default(eFieldComparison), cmpVal, cmpVal2));
+                    DashboardVariableViewModel varFt1 = lTfvtvFm.FieldValue as DashboardVariableViewModel;
+                    object     cmpVal   = varFt1 != null ? varFt1.VariableModel : lTfvtvFm.FieldValue;
+					DashboardVariableViewModel varFt2 = lTfvtvFm.FieldValue2 as DashboardVariableViewModel;
+                    object     cmpVal2  = varFt2 != null ? varFt2.VariableModel : lTfvtvFm.FieldValue2;
+                    filter.Comparisons.Add(new cFilterComparison(lTfvtvFm.SelectedField?.FieldName, lTfvtvFm.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), cmpVal, cmpVal2));
                     continue;
                 }
 
                 var lTfvtvFt2 = item as TreeViewFieldWithVarTreeViewViewModel;
                 if (lTfvtvFt2 != null) { 
-                    DashboardVariableViewModel varFt1   = lTfvtvFt2.TreeViewDashboardVariable as DashboardVariableViewModel;
-                    object     cmpVal  = varFt1 != null ? varFt1.VariableModel : lTfvtvFt2.TreeViewDashboardVariable;
+                    DashboardVariableViewModel varFt1   = lTfvtvFt2.FieldValue as DashboardVariableViewModel;
+                    object     cmpVal  = varFt1 != null ? varFt1.VariableModel : lTfvtvFt2.FieldValue;
                     // The database field is null when the original field has no DBLabel.
                     cField     dbField = lTfvtvFt2.OriginalField?.DBLabel != null ? new cField(lTfvtvFt2.OriginalField.DBLabel, (eFieldType)lTfvtvFt2.OriginalField.FieldType) : null;
-                    filter.FilterCriteria.Add(new CFilterComparisonWithDisplayField(group.KdFieldConjunction, lTfvtvFt2.TfmModels?.FullName, lTfvtvFt2.Criteria?.Type ?? default(eFieldComparison), cmpVal, dbField, lTfvtvFt2.FilterVarPar.FieldName));
+                    filter.Comparisons.Add(new CFilterComparisonWithDisplayField(group.SelectedConjunction.ToEFieldConjunction(), lTfvtvFt2.SelectedField?.FieldName, lTfvtvFt2.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), cmpVal, dbField, lTfvtvFt2.SelectedObjectModel?.Name));
                     continue;
                 }
 
                 var tfvtvFiltertypeModel4 = item as TreeViewFieldViewModel;
                 if (tfvtvFiltertypeModel4 != null) { 
-                    var varFt = tfvtvFiltertypeModel4.TreeViewDashboardVariable as DashboardVariableViewModel;
-                    object cmpVal = varFt != null ? varFt.VariableModel : tfvtvFiltertypeModel4.TreeViewDashboardVariable;
-                    filter.FilterCriteria.Add(new cFilterComparison(group.KdFieldConjunction, tfvtvFiltertypeModel4.TfmModels?.FullName, tfvtvFiltertypeModel4.Criteria?.Type ?? default(eFieldComparison), cmpVal));
+                    var varFt = tfvtvFiltertypeModel4.FieldValue as DashboardVariableViewModel;
+                    object cmpVal = varFt != null ? varFt.VariableModel : tfvtvFiltertypeModel4.FieldValue;
+                    filter.Comparisons.Add(new cFilterComparison(group.SelectedConjunction.ToEFieldConjunction(), tfvtvFiltertypeModel4.SelectedField?.FieldName, tfvtvFiltertypeModel4.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), cmpVal));
                     continue;
                 }
 
@@ -173,7 +174,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                 if (tfvtvFiltertypeModel != null) { 
                     // Rows without a value pass an explicit null object, so the comparison has no
                     // value to compare against.
-                    filter.FilterCriteria.Add(new cFilterComparison(group.KdFieldConjunction, tfvtvFiltertypeModel.TfmModels?.FullName, tfvtvFiltertypeModel.Criteria?.Type ?? default(eFieldComparison), (object)null));
+                    filter.Comparisons.Add(new cFilterComparison(group.SelectedConjunction.ToEFieldConjunction(), tfvtvFiltertypeModel.SelectedField?.FieldName, tfvtvFiltertypeModel.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), (object)null));
                 }
             }
             return filter;

@@ -6,11 +6,11 @@ using System.Windows;
 using DevExpress.Data;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Core;
-using MathParser.org.mXparser;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Models;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Cache;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.DataLayer;
@@ -86,7 +86,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels
 		{
 			// The parameterless constructor also runs during JSON deserialization, so the default
 			// caption stays only when the stored settings have no caption key.
-			Caption = Strings.DefaultExpressionFieldCaption;
+			Caption = DashboardTexts.DefaultExpressionFieldCaption;
 		}
 		/// <summary>
 		/// This is a shallow copy: the selected database object is shared with the source instance.
@@ -108,7 +108,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels
 			// the lookup key and of the cache key.
 			if (string.IsNullOrEmpty(FieldName))
 			{
-				VelrinexMessageBox.Show(Strings.ExpressionFieldNameMissing, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+				VelrinexMessageBox.Show(DashboardTexts.ExpressionFieldNameMissing, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 				return false;
 			}
 
@@ -124,7 +124,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels
 			// record is inserted.
 			if (dt.Table.Rows.Count != 0)
 			{
-				if (VelrinexMessageBox.Show(string.Format(Strings.ExpressionFieldOverwriteQuestion, FieldName), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes)
+				if (VelrinexMessageBox.Show(string.Format(DashboardTexts.ExpressionFieldOverwrite, FieldName), MessageBoxButton.YesNo, MessageBoxImage.Question, null, true) == MessageBoxResult.Yes)
 				{
 					// The whole model is stored as JSON in the settings column, and only members
 					// marked with JsonProperty are written.
@@ -151,7 +151,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels
 			// Runs after both the overwrite branch and the insert branch, and also when the user
 			// answers No to overwriting, so the cache then holds this unsaved instance under its
 			// group and name.
-			connector.Cache.InsertOrUpdateToDictionaryGroup<string, string, ExpressionFieldModel>(TableNames.ExpressionFields, DatabaseObjectGuid, FieldName, this);
+			ServerDataCacheManager.GetCacheManager(connector).InsertOrUpdateToDictionaryGroup<string, string, ExpressionFieldModel>(CacheManager.ExpressionFields, DatabaseObjectGuid, FieldName, this);
 			return true;
 		}
 		#endregion
@@ -162,7 +162,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels
 
 			// The cache is grouped by database object guid and keyed by field name. Only a cache
 			// miss goes to the server, and a server hit is not added to the cache here.
-			if (connector.Cache.GetDictionaryGroup<string, string, ExpressionFieldModel>(TableNames.ExpressionFields, databaseObjectGuid) is {} dic && dic.ContainsKey(name))
+			if (ServerDataCacheManager.GetCacheManager(connector).GetDictionaryGroup<string, string, ExpressionFieldModel>(CacheManager.ExpressionFields, databaseObjectGuid) is {} dic && dic.ContainsKey(name))
 			{
 				result =  dic[name];
 			}

@@ -18,8 +18,20 @@ public class TreeViewFieldWithValue2ModelWithVarTreeViewViewModel : TreeViewFiel
         // Cast fails softly: a base row model of another type reads back as null, and later
         // members then throw on it.
         get => base.RowModel as TreeViewFieldWithValue2ModelWithVarTreeView;
-        set => base.RowModel = value;
+        set
+        {
+            base.RowModel = value;
+            this.originalField = null;
+        }
     }
+
+    private TreeViewOriginalField originalField;
+
+    /// <summary>
+    /// The variable display field as the row holds it, made on first read and made anew when the
+    /// row model or the display field is replaced.
+    /// </summary>
+    public TreeViewOriginalField OriginalField => this.originalField ??= new TreeViewOriginalField(this.RowModel?.VariableDisplayField);
 
     public TileFieldViewModel VariableDisplayField
     {
@@ -37,6 +49,7 @@ public class TreeViewFieldWithValue2ModelWithVarTreeViewViewModel : TreeViewFiel
         {
             // Unlike the sibling class, a null value is not ignored here and throws on TileFieldModel.
             this.RowModel.VariableDisplayField = value.TileFieldModel;
+            this.originalField = null;
             this.NotifyModelUpdated();
         }
     }
@@ -79,8 +92,20 @@ public class TreeViewFieldWithVarTreeViewViewModel : TreeViewFieldViewModel
     public TreeViewFieldModelWithVarTreeView RowModel
     {
         get => base.RowModel as TreeViewFieldModelWithVarTreeView;
-        set => base.RowModel = value;
+        set
+        {
+            base.RowModel = value;
+            this.originalField = null;
+        }
     }
+
+    private TreeViewOriginalField originalField;
+
+    /// <summary>
+    /// The variable display field as the row holds it, made on first read and made anew when the
+    /// row model or the display field is replaced.
+    /// </summary>
+    public TreeViewOriginalField OriginalField => this.originalField ??= new TreeViewOriginalField(this.RowModel?.VariableDisplayField);
 
     public TileFieldViewModel VariableDisplayField
     {
@@ -97,6 +122,7 @@ public class TreeViewFieldWithVarTreeViewViewModel : TreeViewFieldViewModel
             // A null assignment leaves the stored field unchanged and raises no update.
             if (value == null) return;
             this.RowModel.VariableDisplayField = value.TileFieldModel;
+            this.originalField = null;
             this.NotifyModelUpdated();
         }
     }

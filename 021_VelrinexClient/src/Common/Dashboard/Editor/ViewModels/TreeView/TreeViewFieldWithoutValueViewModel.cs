@@ -123,6 +123,15 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView
             }
         }
 
+        /// <summary>
+        /// Sets the variable list before the row model is given, so it does not run the refresh
+        /// of AllVariables, which reads the row model.
+        /// </summary>
+        public void Init(IEnumerable<DashboardVariableModel> allVariables)
+        {
+            _allVariables = allVariables;
+        }
+
         protected virtual void SelectedFieldChanged()
         {
             _availableCriterias.Clear();

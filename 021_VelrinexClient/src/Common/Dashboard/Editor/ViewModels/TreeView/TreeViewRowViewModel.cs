@@ -58,6 +58,14 @@ public abstract class TreeViewRowViewModel : ModelBase
     }
 
     /// <summary>
+    /// Takes the stored row model as this row's model; the typed RowModel of each row kind reads it.
+    /// </summary>
+    public void FromModel(TreeViewRowModel model)
+    {
+        this.RowModel = model;
+    }
+
+    /// <summary>
     /// Tells the bound editor that the row model changed through the calling property.
     /// </summary>
     protected void NotifyModelUpdated([CallerMemberName] string propertyName = null)
