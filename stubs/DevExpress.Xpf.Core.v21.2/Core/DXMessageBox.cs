@@ -10,6 +10,11 @@ namespace DevExpress.Xpf.Core
 {
     public static class DXMessageBox
     {
+        public static MessageBoxResult Show(string messageBoxText)
+        {
+            return MessageBox.Show(messageBoxText);
+        }
+
         public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon)
         {
             return MessageBox.Show(messageBoxText, caption, button, icon);

@@ -20,6 +20,15 @@ namespace DevExpress.Xpf.Core
             element.SetValue(ThemeNameProperty, value);
         }
 
+        /// <summary>
+        /// The registered theme of the element's theme name; null when it has none or the name is not registered.
+        /// </summary>
+        public static Theme? GetTheme(DependencyObject element)
+        {
+            string? name = GetThemeName(element);
+            return name == null ? null : Theme.FindTheme(name);
+        }
+
         public static void SetTheme(DependencyObject element, Theme? theme)
         {
             SetThemeName(element, theme?.Name);

@@ -5,6 +5,9 @@ namespace DevExpress.Data
     public enum UnboundColumnType
     {
         Decimal,
-        String
+        String,
+        Integer,
+        Boolean,
+        Object
     }
 }

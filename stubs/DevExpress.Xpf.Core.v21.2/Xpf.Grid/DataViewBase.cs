@@ -85,6 +85,14 @@ namespace DevExpress.Xpf.Grid
         /// <summary>Raised before a column's filter drop-down opens; the stand-in opens none.</summary>
         public event FilterPopupEventHandler ShowFilterPopup;
 
+        /// <summary>Raised when the expression editor of a column has been made; the stand-in makes none.</summary>
+        public event UnboundExpressionEditorEventHandler UnboundExpressionEditorCreated;
+
+        /// <summary>The stand-in shows no dialogs: the column's expression is left as it is.</summary>
+        public void ShowUnboundExpressionEditor(ColumnBase column)
+        {
+        }
+
         public void BeginDataUpdate()
         {
             DataControl?.BeginDataUpdate();

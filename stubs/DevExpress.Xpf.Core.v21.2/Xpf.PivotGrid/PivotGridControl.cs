@@ -29,6 +29,9 @@ namespace DevExpress.Xpf.PivotGrid
         /// <summary>Raised after a field has moved to another area.</summary>
         public event PivotFieldEventHandler FieldAreaChanged;
 
+        /// <summary>Raised after the unbound expression of a field has changed.</summary>
+        public event PivotFieldEventHandler FieldUnboundExpressionChanged;
+
         /// <summary>Raised before a context menu opens; the stand-in opens no menus and never raises it.</summary>
         public event PopupMenuShowingEventHandler PopupMenuShowing;
 
@@ -273,6 +276,11 @@ namespace DevExpress.Xpf.PivotGrid
         /// <summary>The stand-in shows no dialogs: the field's expression is left as it is.</summary>
         public void ShowUnboundExpressionEditor(PivotGridField field)
         {
+        }
+
+        internal void OnFieldUnboundExpressionChanged(PivotGridField field)
+        {
+            FieldUnboundExpressionChanged?.Invoke(this, new PivotFieldEventArgs(field));
         }
 
         internal void OnFieldAreaChanged(PivotGridField field)

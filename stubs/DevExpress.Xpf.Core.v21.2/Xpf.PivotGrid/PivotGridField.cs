@@ -1,6 +1,7 @@
 // Stand-in for the WPF control suite's pivot grid (see DevExpress.Xpf.Core.v21.2.csproj): a field of
 // the grid; a change of its area is first offered to the owning grid's FieldAreaChanging handlers,
-// and once made, reported to its FieldAreaChanged handlers.
+// and once made, reported to its FieldAreaChanged handlers; a change of its unbound expression is
+// reported to the grid's FieldUnboundExpressionChanged handlers.
 // The other settings are kept as given; the stand-in groups, sums and draws nothing.
 using System.Windows;
 
@@ -86,7 +87,17 @@ namespace DevExpress.Xpf.PivotGrid
 
         public FieldTotalsVisibility TotalsVisibility { get; set; }
 
-        public FieldSummaryDisplayType SummaryDisplayType { get; set; }
+        public static readonly DependencyProperty SummaryDisplayTypeProperty = DependencyProperty.Register(
+            nameof(SummaryDisplayType), typeof(FieldSummaryDisplayType), typeof(PivotGridField), new PropertyMetadata(default(FieldSummaryDisplayType)));
+
+        public FieldSummaryDisplayType SummaryDisplayType
+        {
+            get => (FieldSummaryDisplayType)GetValue(SummaryDisplayTypeProperty);
+            set => SetValue(SummaryDisplayTypeProperty, value);
+        }
+
+        /// <summary>Whether the field is offered in the grid's field list.</summary>
+        public bool ShowInCustomizationForm { get; set; }
 
         /// <summary>The format string the field's cells are shown with.</summary>
         public string CellFormat { get; set; }
@@ -94,7 +105,22 @@ namespace DevExpress.Xpf.PivotGrid
         /// <summary>The type of an unbound field's values.</summary>
         public FieldUnboundColumnType UnboundType { get; set; }
 
-        /// <summary>The expression an unbound field's values are computed from.</summary>
-        public string UnboundExpression { get; set; }
+        private string unboundExpression;
+
+        /// <summary>The expression an unbound field's values are computed from; a change is reported to the owning grid's FieldUnboundExpressionChanged handlers.</summary>
+        public string UnboundExpression
+        {
+            get => unboundExpression;
+            set
+            {
+                if (unboundExpression == value)
+                {
+                    return;
+                }
+
+                unboundExpression = value;
+                Owner?.OnFieldUnboundExpressionChanged(this);
+            }
+        }
     }
 }

@@ -220,7 +220,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
             // Relation fields pass even when FieldVisibilityHelper hides them. At nested levels
             // (disableVisibilityLevel) GUID fields are also dropped.
             foreach (cField field in orderedFields.Where(@field => (!disableVisibilityLevel || @field.Name != "GUID")
-                                            && (FieldVisibilityHelper.IsVisible(@field.Name, parentFieldName.Length > 0) || @field.Type == Velrinex.Types.eFieldType.Object)))
+                                            && (cField.IsSelectableName(@field.Name, parentFieldName.Length > 0) || @field.Type == Velrinex.Types.eFieldType.Object)))
             {
                 // A relation also gets a selectable entry of its own, marked " *", with
                 // RelationObject emptied so that the click handlers accept it. Nested PROJEKT
@@ -228,7 +228,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
                 if (field.Type == Velrinex.Types.eFieldType.Object
                     && (field.Name != "PROJEKT" || string.IsNullOrEmpty(parentFieldName)))
                 {
-                    cField plainField = field.Clone();
+                    cField plainField = field.Copy();
                     if (!string.IsNullOrEmpty(parentFieldName))
                     {
                         // Example: firstParentCaption "Customer" and caption "City" give "Customer
@@ -238,28 +238,28 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
                     }
 
                     plainField.LinkDatabaseObject = string.Empty;
-                    SelectionFieldModel plainModel = new SelectionFieldModel(plainField, plainField.Name, plainField.Caption + " *", plainField.ParentField)
+                    SelectionFieldModel plainModel = new SelectionFieldModel(plainField, plainField.Name, plainField.Caption + " *", parentFieldName)
                     {
                         Field = plainField
                     };
                     myFields.Add(plainModel);
                 }
 
-                cField fieldCopy = field.Clone();
+                cField fieldCopy = field.Copy();
                 if (!string.IsNullOrEmpty(parentFieldName))
                 {
                     fieldCopy.Caption = firstParentCaption + " > " + field.Caption;
                     fieldCopy.Name = parentFieldName + "." + field.Name;
                 }
 
-                SelectionFieldModel model = new SelectionFieldModel(fieldCopy, fieldCopy.Name, fieldCopy.Caption, fieldCopy.ParentField)
+                SelectionFieldModel model = new SelectionFieldModel(fieldCopy, fieldCopy.Name, fieldCopy.Caption, parentFieldName)
                 {
                     Field = fieldCopy
                 };
                 myFields.Add(model);
 
                 // Only relations shown as OBJECT_SELECTION get a lazily loaded child list.
-                if (fieldCopy.LinkDatabaseObject.Length <= 0 || fieldCopy.ControlType != Velrinex.Types.eControlType.OBJECT_SELECTION)
+                if (fieldCopy.LinkDatabaseObject.Length <= 0 || fieldCopy.ControlType != Velrinex.Types.eControlType.Selectionbox)
                     continue;
 
                 // The caption prefix is fixed by the top-level relation. Because the parameter
@@ -297,7 +297,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
             }
 
             if (((SelectionFieldModel) this.TreeViewFields.SelectedItem).Field.Type == Velrinex.Types.eFieldType.Object
-                && ((SelectionFieldModel) this.TreeViewFields.SelectedItem).Field.RelationObject != string.Empty)
+                && ((SelectionFieldModel) this.TreeViewFields.SelectedItem).Field.LinkDatabaseObject != string.Empty)
             {
                 return;
             }
@@ -349,6 +349,30 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
             }
 
             this.TreeViewFields.UpdateLayout();
+        }
+
+        private static readonly DependencyProperty ShowDatabaseProperty = DependencyProperty.Register("ShowDatabase", typeof(bool), typeof(DatabaseObjectFieldsTreeViewControl));
+
+        /// <summary>
+        /// Whether the database object itself stands as a node above its fields. The tree lists the
+        /// fields at its top level and has no such node, so the value changes nothing yet.
+        /// </summary>
+        public bool ShowDatabase
+        {
+            get => (bool) GetValue(ShowDatabaseProperty);
+            set => SetValue(ShowDatabaseProperty, value);
+        }
+
+        private static readonly DependencyProperty FolderimageProperty = DependencyProperty.Register("Folderimage", typeof(bool), typeof(DatabaseObjectFieldsTreeViewControl));
+
+        /// <summary>
+        /// Whether relations are shown with a folder image. The item template shows captions only, so
+        /// the value changes nothing yet.
+        /// </summary>
+        public bool Folderimage
+        {
+            get => (bool) GetValue(FolderimageProperty);
+            set => SetValue(FolderimageProperty, value);
         }
 
         private class FieldBuildContext

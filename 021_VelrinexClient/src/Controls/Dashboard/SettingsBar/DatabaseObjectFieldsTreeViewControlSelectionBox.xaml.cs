@@ -132,7 +132,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
                 filterGrid.Connector = this.Connector;
                 filterGrid.ShowDatabase = false;
                 filterGrid.Folderimage = true;
-                filterGrid.SelectedDatabaseObject = this.SelectedDatabaseObject.DatabaseObject;
+                filterGrid.SelectedDatabaseObjectName = this.SelectedDatabaseObject.Name;
 
                 filterGrid.SelectField += new DatabaseObjectFieldsTreeViewControl.SelectFieldEventHandler(OnSelectField);
                 this.MyPopupGrid = new PopupGrid(filterGrid);
@@ -177,7 +177,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
         {
             TileFieldViewModel args = new TileFieldViewModel();
             args.Connector = this.Connector;
-            args.DatabaseObject = this.SelectedDatabaseObject;
+            args.BaseDatabaseObjectModel = this.SelectedDatabaseObject;
             args.TileFieldModel = new TileFieldModel(e.Field, 0);
             this.SelectedField = args;
 

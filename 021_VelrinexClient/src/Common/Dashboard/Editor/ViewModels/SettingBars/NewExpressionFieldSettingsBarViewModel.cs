@@ -59,10 +59,10 @@ public class NewExpressionFieldSettingsBarViewModel : ModelBase
 
     public string Expression
     {
-        get => ExpressionFieldModel.Expression;
+        get => ExpressionFieldModel.UnboundExpression;
         set
         {
-            ExpressionFieldModel.Expression = value;
+            ExpressionFieldModel.UnboundExpression = value;
             OnPropertyChanged(nameof(Expression));
         }
     }
@@ -79,10 +79,10 @@ public class NewExpressionFieldSettingsBarViewModel : ModelBase
 
     public DatabaseObjectModel SelectedDatabaseObject
     {
-        get => ExpressionFieldModel.DatabaseObject;
+        get => ExpressionFieldModel.SelectedDatabaseObject;
         set
         {
-            ExpressionFieldModel.DatabaseObject = value;
+            ExpressionFieldModel.SelectedDatabaseObject = value;
             OnPropertyChanged(nameof(SelectedDatabaseObject));
             OnPropertyChanged(nameof(SelectedDatabaseObjectName));
         }
@@ -101,7 +101,7 @@ public class NewExpressionFieldSettingsBarViewModel : ModelBase
             // data of the previous selection is dropped.
             SelectedDatabaseObject = new DatabaseObjectModel
             {
-                DatabaseObject = value
+                Name = value
             };
 
             OnPropertyChanged(nameof(SelectedDatabaseObjectName));
@@ -158,7 +158,7 @@ public class NewExpressionFieldSettingsBarViewModel : ModelBase
         // must parse as a criteria string or Parse throws.
         Expression = control.Expression;
 
-        var exampleData = _velrinexGrid.GridControl.CurrentItem;
+        var exampleData = _velrinexGrid.Grid.CurrentItem;
 
         // The value type is inferred from a single sample row, the grid's current item; if no row
         // is current, or the formula yields null for that row, the column falls to Object.
@@ -184,7 +184,7 @@ public class NewExpressionFieldSettingsBarViewModel : ModelBase
 
         // Unsubscribe so a later editor opened on this grid does not attach another pair of Loaded
         // handlers; OpenExpressionEditor subscribes again on each call.
-        _velrinexGrid.GridControl.View.UnboundExpressionEditorCreated -= ExpressionEditorSetDataAccessor;
+        _velrinexGrid.Grid.View.UnboundExpressionEditorCreated -= ExpressionEditorSetDataAccessor;
     }
 
     public void OpenExpressionEditor()
@@ -192,20 +192,20 @@ public class NewExpressionFieldSettingsBarViewModel : ModelBase
         // Both names are required because the new column's field name and header come from them.
         if (string.IsNullOrEmpty(FieldName) || string.IsNullOrEmpty(Caption))
         {
-            EDocMessageBox.ShowMessage(WindowLanguage.U59087, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
+            VelrinexMessageBox.Show(WindowLanguage.U59087, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
             return;
         }
 
         // Removes the editable column left by an earlier run for the same field name, so the grid
         // never holds two such columns.
-        VelrinexGrid.GridControl.Columns.RemoveAll(IsExpressionEditorColumn);
+        VelrinexGrid.Grid.Columns.RemoveAll(IsExpressionEditorColumn);
         // CreateColumn returns the existing column when one is cached, so after the first call the
         // field name, header and formula set here stay those of the first call.
         _unboundExpressionEditorColumn = CreateColumn();
-        VelrinexGrid.GridControl.Columns.Add(_unboundExpressionEditorColumn);
+        VelrinexGrid.Grid.Columns.Add(_unboundExpressionEditorColumn);
 
-        _velrinexGrid.GridControl.View.UnboundExpressionEditorCreated += ExpressionEditorSetDataAccessor;
-        VelrinexGrid.GridControl.View.ShowUnboundExpressionEditor(_unboundExpressionEditorColumn);
+        _velrinexGrid.Grid.View.UnboundExpressionEditorCreated += ExpressionEditorSetDataAccessor;
+        VelrinexGrid.Grid.View.ShowUnboundExpressionEditor(_unboundExpressionEditorColumn);
     }
 
     private GridColumn CreateColumn()

@@ -4,7 +4,6 @@ using Common.DataLayer.ServerClasses;
 using Controls.Dashboard.Extensions;
 using Controls.Dashboard.Models.ExpressionFieldModels;
 using DevExpress.Xpf.Core;
-using Helpers.Dashboard;
 using Models;
 using Velrinex.Client.Windows.Controls.PivotGrid;
 using Velrinex.Client.Windows.Controls.PivotGrid.Wrappers;
@@ -59,7 +58,7 @@ public class NewSummaryExtensionSettingBarViewModel : ModelBase
         }
     }
 
-    public IEnumerable<SummaryDisplayTypeWrapper> AvailableSummaryDisplayFields => SummaryDisplayTypeWrapper.Fields;
+    public IEnumerable<SummaryDisplayTypeWrapper> AvailableSummaryDisplayFields => SummaryDisplayTypeWrapper.GetAvailableSummaryDisplayFields();
 
     public SummaryDisplayTypeWrapper SelectedSummaryDisplayField
     {
@@ -115,10 +114,10 @@ public class NewSummaryExtensionSettingBarViewModel : ModelBase
 
     public DatabaseObjectModel SelectedDatabaseObject
     {
-        get { return this.SummaryExtensionModel.DatabaseObject; }
+        get { return this.SummaryExtensionModel.SelectedDatabaseObject; }
         set
         {
-            this.SummaryExtensionModel.DatabaseObject = value;
+            this.SummaryExtensionModel.SelectedDatabaseObject = value;
             OnPropertyChanged(nameof(SelectedDatabaseObject));
             OnPropertyChanged(nameof(SelectedDatabaseObjectName));
         }
@@ -177,15 +176,15 @@ public class NewSummaryExtensionSettingBarViewModel : ModelBase
         // Only a visible field with the generated name is removed; the name here keeps spaces from
         // FieldName while GenerateNewField strips them, so for a name with spaces this matches
         // nothing.
-        this.PivotGrid.DiagramField.RemoveAll(x => x.Name == string.Format("PivotGridFieldNew{0}Field", this.FieldName) && x.Visible);
+        this.PivotGrid.Fields.RemoveAll(x => x.Name == string.Format("PivotGridFieldNew{0}Field", this.FieldName) && x.Visible);
         // GenerateNewField returns the cached tempField once one exists, so later FieldName,
         // Caption or display type edits do not reach the field shown in the editor.
         this.tempField = this.GenerateNewField();
-        this.PivotGrid.DiagramField.Add(this.tempField);
-        this.PivotGrid.ShowExpressionEditor(this.tempField);
+        this.PivotGrid.Fields.Add(this.tempField);
+        this.PivotGrid.PivotGridControl.ShowUnboundExpressionEditor(this.tempField);
         // The field is attached only while the editor is open; edits to its expression come back
         // through OnFieldUnboundExpressionChanged into Expression.
-        this.PivotGrid.DiagramField.Remove(this.tempField);
+        this.PivotGrid.Fields.Remove(this.tempField);
     }
 
     private DevExpress.Xpf.PivotGrid.PivotGridField GenerateNewField()
