@@ -33,4 +33,37 @@ namespace DevExpress.Mvvm
                 execute();
         }
     }
+
+    /// <summary>
+    /// A command whose action takes the command parameter, converted to T (a parameter of another
+    /// type is passed as T's default).
+    /// </summary>
+    public class DelegateCommand<T> : ICommand
+    {
+        private readonly Action<T> execute;
+        private readonly Func<T, bool> canExecute;
+
+        public DelegateCommand(Action<T> execute, Func<T, bool> canExecute = null)
+        {
+            this.execute = execute;
+            this.canExecute = canExecute;
+        }
+
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
+
+        public bool CanExecute(object parameter)
+        {
+            return canExecute == null || canExecute(parameter is T value ? value : default);
+        }
+
+        public void Execute(object parameter)
+        {
+            if (CanExecute(parameter))
+                execute(parameter is T value ? value : default);
+        }
+    }
 }

@@ -4,6 +4,7 @@ namespace DevExpress.Xpf.Grid
 {
     public enum GridMenuType
     {
-        Column
+        Column,
+        RowCell
     }
 }

@@ -7,5 +7,8 @@ namespace DevExpress.Xpf.Grid
         public bool ShowGroupPanel { get; set; }
 
         public GroupSummaryDisplayMode GroupSummaryDisplayMode { get; set; }
+
+        /// <summary>The grid control the view belongs to.</summary>
+        public GridControl Grid => DataControl as GridControl;
     }
 }

@@ -44,6 +44,19 @@ namespace DevExpress.Xpf.Grid
         /// <summary>
         /// Adds a row to the grid's rows (see GridControl.AddNewRow) and focuses it.
         /// </summary>
+        /// <summary>
+        /// Removes the row from the grid's items source when that is a list.
+        /// </summary>
+        public void DeleteRow(int rowHandle)
+        {
+            if (DataControl?.ItemsSource is System.Collections.IList list)
+            {
+                object row = DataControl.GetRow(rowHandle);
+                if (row != null)
+                    list.Remove(row);
+            }
+        }
+
         public void AddNewRow()
         {
             if (DataControl is GridControl grid)

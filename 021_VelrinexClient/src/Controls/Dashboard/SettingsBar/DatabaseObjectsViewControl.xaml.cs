@@ -132,7 +132,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
 			// the same names.
 			ServerConnectorDataTable dataTable = new ServerConnectorDataTable(Connector, "tableviewassignments",
 				new cFieldNames() { "objectname", "targettable", "definition"});
-			await dataTable.LoadAsync(null, null);
+			await dataTable.Open((cFilter)null);
 
 			// The rows are turned into models here, before the dispatcher call, so the UI thread
 			// only has to wrap the finished list.

@@ -29,18 +29,18 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar.FieldsSettings
 
         private void RemoveField()
         {
-            if (ViewModel.SelectedTileField != null)
-                ViewModel.SelectedTileFields.Remove(ViewModel.SelectedTileField);
+            if (ViewModel.SelectedField != null)
+                ViewModel.SelectedTileFields.Remove(ViewModel.SelectedField);
         }
 
         private void FieldSelected(object sender, SelectFieldEventArgs e)
         {
             // Fields are matched by name only, so picking a field already listed adds nothing.
-            if (ViewModel.SelectedTileFields.All(tf => tf.SelectedField.Name != e.objectDefintion.Name))
+            if (ViewModel.SelectedTileFields.All(tf => tf.FieldName != e.Field.Name))
                 ViewModel.SelectedTileFields.Add(new TileFieldViewModel(
-                    new Models.TileFieldModel(e.objectDefintion, ViewModel.SelectedTileFields.Count),
+                    new Models.TileFieldModel(e.Field, ViewModel.SelectedTileFields.Count),
                     ViewModel.Connector,
-                    ViewModel.EditorInfos));
+                    ViewModel.TileModel));
         }
     }
 }

@@ -6,7 +6,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar.ReportSettings
     /// <summary>
     /// Interaktionslogik für ReportSettingsControl.xaml
     /// </summary>
-    public partial class ReportSettingsControl
+    public partial class ReportSettingsControl : UserControl
     {
         public ReportSettingsControl()
         {

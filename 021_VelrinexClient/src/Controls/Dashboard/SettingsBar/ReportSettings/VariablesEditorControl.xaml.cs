@@ -188,6 +188,6 @@ public partial class VariablesEditorControl : UserControl
             return;
         }
 
-        e.Cancel = row.SelectedValueType == null || row.SelectedValueType.Type != eFieldType.Date;
+        e.Cancel = row.FieldType == null || row.FieldType.Type != eFieldType.Date;
     }
 }
