@@ -12,6 +12,12 @@ namespace Velrinex.Database
     {
         public List<cFilterComparison> Comparisons { get; set; }
 
+        /// <summary>
+        /// Marks a filter that is applied as it is; where a filter is picked (a filter variable's
+        /// list of filters) such filters are left out.
+        /// </summary>
+        public bool IsConstant { get; set; }
+
         public cFilter()
         {
             Comparisons = new List<cFilterComparison>();

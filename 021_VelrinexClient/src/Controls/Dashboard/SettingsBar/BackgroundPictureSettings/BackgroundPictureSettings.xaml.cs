@@ -94,7 +94,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar.BackgroundPictureSettin
         private void RemovePictureOnClick(object sender, RoutedEventArgs e)
         {
             // Acts on whichever picture the view model currently holds as selected.
-            this.ViewModel.RemoveSelectedPicture();
+            this.ViewModel.UnregisterFromCollection();
         }
 
         private void UseServerPictureFolderOnClick(object sender, RoutedEventArgs e)

@@ -413,13 +413,13 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             // callers do not await.
             if (FieldType != null && (eFieldType)FieldType == eFieldType.Filter)
             {
-                var connection = Connector.GetDatabaseObjectConnection(DatabaseObjectGuid);
+                var connection = Connector.GetDatabaseObjectNameFromGUID(DatabaseObjectGuid);
                 var settingObjects = await Connector.GetSettingObjectsAsync(connection, "SelectionBoxFilters", SettingType.FILTERS, false, false);
                 // A setting with no ReportModel, or one whose JSON gives no Filter, is kept. Only
                 // filters that deserialize and are marked constant are left out.
                 AvailableFilters = settingObjects.Where(af =>
                 {
-                    var filterWrapper = af.ReportModel == null ? null : JsonConvert.DeserializeObject<FilterWrapper>(af.ReportModel.ToString());
+                    var filterWrapper = af.Value == null ? null : JsonConvert.DeserializeObject<FilterWrapper>(af.Value.ToString());
                     if (filterWrapper?.Filter == null)
                     {
                         return true;
