@@ -117,8 +117,8 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
 
                 var tfvtvFiltertypeModel3 = item as TreeViewSubfilterViewModel;
                 if (tfvtvFiltertypeModel3 != null) { 
-                    // A subfilter is dropped without notice when it has no FilterVarPar or no
-                    // dashboard variable view model.
+                    // A subfilter is dropped without notice when it has no selected database object
+                    // or no dashboard variable view model.
                     if (tfvtvFiltertypeModel3.SelectedDatabaseObject == null) { continue; }
                     var varFt = tfvtvFiltertypeModel3.Variable as DashboardVariableViewModel;
                     if (varFt == null) { continue; }
