@@ -449,5 +449,15 @@ namespace Velrinex.Client
             this.Height = workingArea.Height;
             this.Width = workingArea.Width;
         }
+
+        /// <summary>
+        /// Shows the dashboard (its tab becomes the active one, on the window's thread) and hands
+        /// back the dashboard control.
+        /// </summary>
+        public async Task<VelrinexDashboard> ShowDashboardControl(VelrinexDesktop desktop)
+        {
+            await this.Dispatcher.InvokeAsync(this.GoToDashboard);
+            return this.dashboard;
+        }
     }
 }

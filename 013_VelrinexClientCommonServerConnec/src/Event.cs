@@ -98,5 +98,19 @@ namespace Velrinex.Client.Common.ServerConnector
             get => this._tag;
             set => this._tag = value;
         }
+
+        /// <summary>
+        /// Raised by <see cref="DoOnTheFly"/>.
+        /// </summary>
+        public static event System.EventHandler OnTheFly;
+
+        /// <summary>
+        /// Raises <see cref="OnTheFly"/> at once for the sender, without an event name or
+        /// connector (the desktop menu does so when it is disposed).
+        /// </summary>
+        public static void DoOnTheFly(object sender, System.EventArgs e)
+        {
+            OnTheFly?.Invoke(sender, e ?? System.EventArgs.Empty);
+        }
     }
 }

@@ -387,5 +387,18 @@ namespace Velrinex.Client.Common.ServerConnector
         {
             return row.Table.Columns.Contains("is_superuser") && VelrinexConvert.ToBoolean(row["is_superuser"]);
         }
+
+        /// <summary>
+        /// The type of a database object: the TYPE column of its cached TABLE row, read like the
+        /// combo box type. Empty when the column does not exist or no row has the name.
+        /// </summary>
+        public string GetObjectType(string databaseObjectName)
+        {
+            if (!ServerDataCacheManager.GetCache(this).ObjectFields["TABLE"].ObjectFields.Exists("TYPE"))
+                return string.Empty;
+
+            var row = from r in Databases where r["NAME"].ToString() == databaseObjectName select r["TYPE"].ToString();
+            return row.FirstOrDefault() ?? string.Empty;
+        }
     }
 }

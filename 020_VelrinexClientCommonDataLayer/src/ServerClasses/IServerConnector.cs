@@ -296,5 +296,10 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         /// </summary>
         [UsedByPluginsAttribute]
         Task SwitchClient(string clientGuid, bool updateUsersTable);
+
+        /// <summary>
+        /// The type of a database object (its TYPE column); empty when it has none.
+        /// </summary>
+        string GetObjectType(string databaseObjectName);
     }
 }

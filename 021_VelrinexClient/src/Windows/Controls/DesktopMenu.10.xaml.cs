@@ -71,7 +71,7 @@ namespace Velrinex.Client.Windows.Controls
                         // thread while the requests below are being built.
                         UIThread.Invoke(new Action(this.SetupTaskList), false);
 
-                        List<string> itemNames = this.Connector.Tables.Values
+                        List<string> itemNames = Velrinex.Client.Common.ServerConnector.Cache.ServerDataCacheManager.GetCache(this.Connector).Tables
                             .Select(DataRowSelectors.Instance.SelectTableRow)
                             .Cast<IDataRow>()
                             .Where(DataRowSelectors.Instance.RowIsValid)
@@ -134,7 +134,7 @@ namespace Velrinex.Client.Windows.Controls
                             serverMethods.Add(rowsMethod);
                         }
 
-                        List<string> captions = this.Connector.Tables.Values
+                        List<string> captions = Velrinex.Client.Common.ServerConnector.Cache.ServerDataCacheManager.GetCache(this.Connector).Tables
                             .Select(DataRowSelectors.Instance.SelectFirstRow)
                             .Cast<IDataRow>()
                             .Where(DataRowSelectors.Instance.RowIsVisible)

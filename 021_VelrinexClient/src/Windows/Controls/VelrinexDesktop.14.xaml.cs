@@ -72,7 +72,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     // Returns early when no dashboard panel comes back, so a missing dashboard
                     // only ends the task.
-                    VelrinexDashboard dashboardPanel = await App.Instance.ShowDashboardControl(this);
+                    VelrinexDashboard dashboardPanel = this.MainWindow == null ? null : await this.MainWindow.ShowDashboardControl(this);
                     if (null == dashboardPanel) return;
                 });
             });

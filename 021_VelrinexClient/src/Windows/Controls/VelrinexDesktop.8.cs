@@ -94,6 +94,10 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
+        /// <summary>
+        /// The desktop's action menu, under its hidden name (a stand-in: see DesktopActionMenuHolder).
+        /// </summary>
+        private DesktopActionMenuHolder zxrit2FOK9;
 
         [UsedByPlugins]
         public void ShowActionMenuMethod(string groupName, string name, string caption, string tag)

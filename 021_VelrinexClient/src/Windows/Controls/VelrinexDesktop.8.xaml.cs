@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Controls
             if (MessageBox.Show("Wollen Sie eine weitere Anwendung von Beispielsoft starten?", "Neu starten",
                 MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
-                App.Restart(Array.Empty<string>());
+                System.Diagnostics.Process.Start(Environment.ProcessPath, Array.Empty<string>());
                 await UiExceptionCatcher.ApplicationExit();
             }
         }

@@ -114,7 +114,7 @@ public class DesktopSettingsManager
                 {
                     // Only children of one particular object type get their settings loaded; the
                     // rest are skipped.
-                    if (Connector.GetDatabaseObjectType(childObject.Value.DatabaseObjectName) ==
+                    if (Connector.GetObjectType(childObject.Value.DatabaseObjectName) ==
                         NameLookup.anLZAN2gR(98140, NameLookup.ResourceSet))
                     {
                         await LoadObjectSettings(childObject.Value.DatabaseObjectName);

@@ -26,5 +26,11 @@ namespace Velrinex.Client.Windows.Controls.Desktop
         /// Stores the client identifier in the settings.
         /// </summary>
         void SaveClientToSettings(string clientGuid);
+
+        /// <summary>
+        /// Shows the dashboard for the given desktop and hands back the dashboard control (null
+        /// when there is none).
+        /// </summary>
+        Task<VelrinexDashboard> ShowDashboardControl(VelrinexDesktop desktop);
     }
 }

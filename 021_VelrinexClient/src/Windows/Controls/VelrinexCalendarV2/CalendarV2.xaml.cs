@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
     /// <summary>
     /// Interaction logic for CalendarV2.xaml
     /// </summary>
-    public partial class CalendarV2 : IPluginObject, IDesktopUserControlV2
+    public partial class CalendarV2 : System.Windows.Controls.UserControl, IPluginObject, IDesktopUserControlV2
     {
         private const string LabelFieldName = "Label";
         private const string TableName = "Appointment";

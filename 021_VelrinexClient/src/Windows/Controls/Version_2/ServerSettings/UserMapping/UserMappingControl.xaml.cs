@@ -17,7 +17,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
     /// <summary>
     /// Interaction logic for UserMappingControl.xaml
     /// </summary>
-    public partial class UserMappingControl
+    public partial class UserMappingControl : System.Windows.Controls.UserControl
     {
         private VelrinexDesktop _velrinexDesktop;
 
