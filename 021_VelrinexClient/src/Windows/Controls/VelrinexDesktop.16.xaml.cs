@@ -202,6 +202,7 @@ namespace Velrinex.Client.Windows.Controls
 
 			// The view is shown in a new breadcrumb entry under the object's caption.
 			await CreateNewElement(detailView, @object.Caption, @object);
+			OnDetailViewOpened(detailView);
 
 			// Any open detail view gives a level to return to, so the back button is shown.
 			ShowBackButton();

@@ -368,5 +368,16 @@ namespace Velrinex.Client.Windows.Controls
         {
             gridDataControl1.View.FocusedRowHandle = 0;
         }
+
+        /// <summary>
+        /// The field that ties the rows of an embedded child list to their parent record (the
+        /// hierarchical object manager sets it): rows added here cannot set it themselves.
+        /// </summary>
+        public string NonInsertableFieldName { get; set; }
+
+        /// <summary>
+        /// The parent's value that <see cref="NonInsertableFieldName"/> keeps.
+        /// </summary>
+        public string NonInsertableFieldValue { get; set; }
     }
 }

@@ -246,7 +246,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector
                         {
                             Name = childObject.Value.Name,
                             Caption = childObject.Value.Caption,
-                            DatabaseObject = RestApiHelper.Instance.GetDatabaseObject(childObject.Key),
+                            GUID = RestApiHelper.Instance.GetDatabaseObject(childObject.Key),
                             Level = level,
                             Path = string.IsNullOrEmpty(path) ? childObject.Value.Name : $"{path}.{childObject.Value.Name}"
                         })
@@ -263,7 +263,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector
 
             foreach (var field in fields.Select(kvp => kvp.Value).OrderBy(f => f.Caption))
             {
-                if (string.IsNullOrEmpty(field.LinkedObject))
+                if (string.IsNullOrEmpty(field.LinkDatabaseObject))
                 {
                     fieldVm.Children.Add(new FieldViewModel
                     {
@@ -279,9 +279,9 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector
                     // the linked object's name, and LinkedFieldName keeps the field's own name.
                     fieldVm.Children.Add(new LinkedFieldViewModel
                     {
-                        Name = field.LinkedObject,
+                        Name = field.LinkDatabaseObject,
                         Caption = field.Caption,
-                        DatabaseObject = RestApiHelper.Instance.GetDatabaseObject(field.LinkedObject),
+                        GUID = RestApiHelper.Instance.GetDatabaseObject(field.LinkDatabaseObject),
                         FieldName = field.Name,
                         Level = level,
                         Path = string.IsNullOrEmpty(path) ? field.Name : $"{path}.{field.Name}"

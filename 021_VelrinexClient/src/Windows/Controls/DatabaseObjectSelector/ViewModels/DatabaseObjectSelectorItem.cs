@@ -84,6 +84,21 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector.ViewModels
             }
         }
 
+        /// <summary>
+        /// The kind of node; a preset linked field or variable is marked LinkedField.
+        /// </summary>
+        public BasicItemType Type { get; set; }
+
+        /// <summary>
+        /// How far the node's children are loaded; Processed once they are.
+        /// </summary>
+        public LoadingItemsState LoadingItemsState { get; set; }
+
+        /// <summary>
+        /// False for a preset field, which cannot be unchecked.
+        /// </summary>
+        public bool IsSelectable { get; set; } = true;
+
         protected virtual void ExpandedChanged()
         {
         }
@@ -109,5 +124,23 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector.ViewModels
         private string _name;
         private string _path;
         private int _level;
+    }
+
+    /// <summary>
+    /// The kind of a node of the selection tree.
+    /// </summary>
+    public enum BasicItemType
+    {
+        Item,
+        LinkedField
+    }
+
+    /// <summary>
+    /// How far the children of a node of the selection tree are loaded.
+    /// </summary>
+    public enum LoadingItemsState
+    {
+        NotLoaded,
+        Processed
     }
 }

@@ -20,7 +20,7 @@ public class DatabaseObjectViewModel : DatabaseObjectSelectorItem
     private string guid;
     private readonly ObservableCollection<DatabaseObjectSelectorItem> _children;
 
-    public override string FullName => $"{ParentFullName}.{ShortName}";
+    public override string FullName => Path;
 
     public bool ManualExpand
     {
@@ -56,7 +56,7 @@ public class DatabaseObjectViewModel : DatabaseObjectSelectorItem
         {
             // Blocks until the server answers; children are requested one level deeper than this
             // node.
-            var standardTasks = DatabaseObjectSelectorHelper.GetChildDatabaseObjectsAsync(Name, Level + 1, NodeType, null).ResultOnUi();
+            var standardTasks = DatabaseObjectSelector.GetDatabaseItemsAsync(Name, Level + 1, Path, null).ResultOnUi();
             _children.AddRange(standardTasks);
 
             // Removed after adding, so the collection is never empty while loading.

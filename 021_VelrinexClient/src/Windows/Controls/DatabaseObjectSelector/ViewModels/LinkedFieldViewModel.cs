@@ -65,7 +65,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector.ViewModels
 
                 LoadingItemsState = LoadingItemsState.Processed;
 
-                foreach (DatabaseObjectSelectorItem item in Items)
+                foreach (DatabaseObjectSelectorItem item in Children)
                 {
                     // Pass the path relative to the linked object
                     if (item.SetPredefinedFields(predefinedFields,

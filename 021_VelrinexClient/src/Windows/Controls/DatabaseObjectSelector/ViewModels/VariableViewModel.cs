@@ -10,9 +10,9 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector.ViewModels
 
         public override bool SetPredefinedFields(IEnumerable<string> predefinedFields, string actualPath, ObservableCollection<DatabaseObjectSelectorItem> selectedFields)
         {
-			// Variables match only on VARIABLE_REFERENCE followed by Name; actualPath is ignored,
+			// Variables match only on the dashboard variable prefix followed by Name; actualPath is ignored,
 			// so a variable is matched the same way at any depth.
-			if (predefinedFields.Contains(Velrinex.Types.Query.Feature.Constants.VARIABLE_REFERENCE + Name))
+			if (predefinedFields.Contains(DatabaseObjectSelector.DashboardVariablePrefix + Name))
 			{
 				Type = BasicItemType.LinkedField;
 				_isExpanded = true;

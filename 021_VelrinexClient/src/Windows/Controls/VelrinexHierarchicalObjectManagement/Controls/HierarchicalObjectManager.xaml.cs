@@ -271,7 +271,7 @@ public partial class HierarchicalObjectManager : UserControl, IPluginObject, IDe
 		// The view returned for a new record is hooked to AfterRecordSaved rather than
 		// DetailViewOnAfterRecordSaved. This lets the tree refresh to the saved id instead of
 		// doing a plain reload.
-		var detailView = await Desktop.OpenNewRecord( e.RelatedObject, e.Record, "Neuer Datensatz", this, true, null, false );
+		var detailView = await Desktop.ShowDetailAsync( e.Object, e.RecordGUID, "Neuer Datensatz", this, true, null, false );
 
 		var muni = detailView as VelrinexDetailViewEx;
 

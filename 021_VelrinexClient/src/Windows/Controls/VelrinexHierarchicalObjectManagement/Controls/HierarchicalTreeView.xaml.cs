@@ -271,17 +271,19 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
             {
                 this.SelectedRecord = new SelectedRecordModel()
                 {
-                    Guid = element.RecordId,
-                    Display = element.Name
+                    Guid = element.Guid,
+                    Display = element.Name,
+                    SelectedDatabaseName = element.DatabaseObjectName
                 };
             }
             else if (treeView.SelectedItem is ChildObjectTreeViewItemViewModel childObject)
             {
                 this.SelectedRecord = new SelectedChildObjectModel()
                 {
-                    Guid = childObject.ChildObject,
-                    Display = childObject.ChildObjectDisplay,
-                    Type = childObject.ChildObjectType
+                    ParentGuid = childObject.ParentGuid,
+                    Display = childObject.Caption,
+                    ParentFieldName = childObject.ParentFieldName,
+                    SelectedDatabaseName = childObject.DatabaseObjectName
                 };
             }
         }
@@ -382,10 +384,10 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                 if (element != null)
                 {
                     cFieldNames fieldNames = new cFieldNames();
-                    cFields fieldsToLoad = await this.Connector.GetObjectFields(element.RecordId, false);
+                    cFields fieldsToLoad = await this.Connector.GetObjectFields(element.DatabaseObjectName, false);
                     fieldNames.AddRange(fieldsToLoad.Select(f => f.Value.Name));
 
-                    VelrinexObject data = new VelrinexObject(this, element.RecordId, element.RecordId, fieldNames, true, string.Empty);
+                    VelrinexObject data = new VelrinexObject(element.DatabaseObjectName, element.DatabaseObjectName, element.DatabaseObjectName, fieldNames, true, string.Empty);
                     // The record's short description becomes the caption of the new detail grid.
                     this.AddNewDetailRecord(this, new GridDetailObjectEventArgs(data, element.Name, false, false));
                 }
@@ -403,7 +405,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                     cFields fieldsToLoad = await this.Connector.GetObjectFields(parent.DatabaseObjectName, false);
                     fieldNames.AddRange(fieldsToLoad.Select(f => f.Value.Name));
 
-                    VelrinexObject data = new VelrinexObject(this, parent.DatabaseObjectName, parent.DatabaseObjectName, fieldNames, true, string.Empty);
+                    VelrinexObject data = new VelrinexObject(parent.DatabaseObjectName, parent.DatabaseObjectName, parent.DatabaseObjectName, fieldNames, true, string.Empty);
                     this.AddNewDetailRecord(this, new GridDetailObjectEventArgs(data, string.Empty, false, false));
                 }
             }
@@ -423,15 +425,15 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                 if (element != null)
                 {
                     cFieldNames fieldNames = new cFieldNames();
-                    cFields fieldsToLoad = await this.Connector.GetObjectFields(element.RecordId, false);
+                    cFields fieldsToLoad = await this.Connector.GetObjectFields(element.DatabaseObjectName, false);
                     fieldNames.AddRange(fieldsToLoad.Select(f => f.Value.Name));
 
                     // With a parent, the parent record opens without a field list. Without a
                     // parent, the database object itself opens with the columns loaded for the
                     // record.
                     VelrinexObject data = element.Parent != null
-                        ? new VelrinexObject(this, element.Parent.RecordId, element.Parent.RecordId, (cFieldNames)null, true, string.Empty)
-                        : new VelrinexObject(this, this.DatabaseObjectName, this.DatabaseObjectName, fieldNames, true, string.Empty);
+                        ? new VelrinexObject(element.Parent.DatabaseObjectName, element.Parent.DatabaseObjectName, element.Parent.DatabaseObjectName, (cFieldNames)null, true, string.Empty)
+                        : new VelrinexObject(this.DatabaseObjectName, this.DatabaseObjectName, this.DatabaseObjectName, fieldNames, true, string.Empty);
                     // The parent's RecordGuid is passed as the caption; for a root record it is
                     // null.
                     this.AddNewDetailRecord(this, new GridDetailObjectEventArgs(data, element.Parent?.Guid, false, false));
@@ -450,7 +452,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
 
                     // The grid opens the record that owns the child object, using the child
                     // object's columns.
-                    VelrinexObject data = new VelrinexObject(this, childObject.Parent.RecordId, childObject.Parent.RecordId, fieldNames, true, string.Empty);
+                    VelrinexObject data = new VelrinexObject(childObject.Parent.DatabaseObjectName, childObject.Parent.DatabaseObjectName, childObject.Parent.DatabaseObjectName, fieldNames, true, string.Empty);
                     this.AddNewDetailRecord(this, new GridDetailObjectEventArgs(data, string.Empty, false, false));
                 }
             }
@@ -509,7 +511,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
 
                 // The server may append entries through args.ContextMenuElements. This call is
                 // awaited, so the menu only opens after the server has answered.
-                await this.Connector.RaiseClientEventAsync(this, args, "TreeViewContextMenuOpening");
+                await this.Connector.DoPluginEvent(this, args, "TreeViewContextMenuOpening");
 
                 if (args.ContextMenuElements != null && args.ContextMenuElements.Any())
                 {
@@ -565,7 +567,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
             }
             else
             {
-                await this.Connector.RaiseClientEventAsync(this, e.NewValue, "TreeViewContextMenuItemSelected");
+                await this.Connector.DoPluginEvent(this, e.NewValue, "TreeViewContextMenuItemSelected");
             }
         }
 
@@ -653,7 +655,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
             if (string.IsNullOrEmpty(parentGuid))
             {
                 IEnumerable<RecordTreeViewItemViewModel> query =
-                    await this.Connector.GetTreeViewItemsAsync(this.DatabaseObjectName, true);
+                    await RecordTreeViewItemViewModel.GetRootRecords(this.Connector, this.DatabaseObjectName, true);
 
                 this.actualTreeViewItems = query.ToList();
                 this.TreeViewRootItems.Clear();
@@ -661,12 +663,12 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
             }
             else
             {
-                // The predicate compares each record's RecordShortDescription with the given
-                // value, so the first record whose description equals parentGuid is reloaded. Only
+                // The predicate compares each record's Guid with the given value, so the first
+                // record whose guid equals parentGuid is reloaded. Only
                 // records already present in the loaded tree can be found.
                 ITreeViewItemViewModel item = this.GetItemByGuid(
                     this.actualTreeViewItems,
-                    r => string.Equals(r.RecordShortDescription, Convert.ToString(parentGuid)));
+                    r => string.Equals(r.Guid, Convert.ToString(parentGuid)));
 
                 if (item != null)
                 {

@@ -5,7 +5,6 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Models;
 using Velrinex.Database;
 using Velrinex.Types;
-using Enu = Velrinex.Client.Common.Utils.VelrinexEnumerables;
 
 namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.Extensions
 {
@@ -15,25 +14,25 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
       {
          cFilter filter = new cFilter();
 
-         // Only records whose RemoteField equals the parent's RemoteVaue are shown, so the grid
+         // Only records whose link field equals the parent's guid are shown, so the grid
          // lists just this parent's children.
-         filter.Comparisons.Add(new cFilterComparison(model.RemoteField, eFieldComparison.Equal, model.RemoteVaue));
+         filter.Comparisons.Add(new cFilterComparison(model.ParentFieldName, eFieldComparison.Equal, model.ParentGuid));
 
          var fields = new cFieldNames();
 
          // The lock serializes adds from parallel workers, and field names arrive in no fixed
          // order.
-         Parallel.ForEach((await connector.GetObjectFields(model.ObjectTypeName, false)).Select((f)=>f.Value.Name),(n)=>{ lock (fields) fields.Add(n); });
+         Parallel.ForEach((await connector.GetObjectFields(model.SelectedDatabaseName, false)).Select((f)=>f.Value.Name),(n)=>{ lock (fields) fields.Add(n); });
 
-         VelrinexObject genericobject = new VelrinexObject(model.ObjectTypeName, model.ObjectTypeName, model.ObjectTypeName, false);
+         VelrinexObject genericobject = new VelrinexObject(model.SelectedDatabaseName, model.SelectedDatabaseName, model.SelectedDatabaseName, false);
 
          genericobject.Filter = filter;
 
-         VelrinexGrid control = await desktop.ShowObjectBrowser(genericobject, true, true, null, null, null, false, false, null);
+         VelrinexGrid control = await desktop.ShowObjectGridAsync(genericobject, true, true, null, null, null, false, false, null);
          // New rows in the grid cannot set the link field themselves, so it stays tied to this
          // parent's value.
-         control.NonInsertableFieldName = model.RemoteField;
-         control.NonInsertableFieldValue = model.RemoteVaue;
+         control.NonInsertableFieldName = model.ParentFieldName;
+         control.NonInsertableFieldValue = model.ParentGuid;
          return control;
       }
    }

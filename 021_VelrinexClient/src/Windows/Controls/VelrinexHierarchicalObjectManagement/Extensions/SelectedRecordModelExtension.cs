@@ -12,19 +12,18 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
    {
       public static async Task<VelrinexDetailViewEx> CreateControl(this SelectedRecordModel model, IServerConnector connector, VelrinexDesktop desktop, object fromSender, object fromControl)
       {
-         // The view's title comes from the type's design settings rather than from the record.
-         IObjectDesignSetting setting = await connector.readObjectDesignSettings(model.ObjectTypeName, true, true);
-         var title = setting.Title;
+         // The view's title is the type's caption rather than anything from the record.
+         var title = connector.GetDatabaseObjectCaptionSingular(model.SelectedDatabaseName);
          var fields = new cFieldNames();
-         var orgfields = await connector.readFields(model.ObjectTypeName, false);
+         var orgfields = await connector.GetObjectFields(model.SelectedDatabaseName, false);
          // Adds run in parallel under a lock, so the order of names in fields may differ from the
          // order readFields returned.
          Parallel.ForEach(orgfields.Select((f) => f.Value.Name),(n) => { lock (fields) fields.Add(n); });
 
          // The type name is passed for all three name arguments.
-         VelrinexObject genericobject = new VelrinexObject(model.ObjectTypeName, model.ObjectTypeName, model.ObjectTypeName, fields, true, model.ConnectionName);
+         VelrinexObject genericobject = new VelrinexObject(model.SelectedDatabaseName, model.SelectedDatabaseName, model.SelectedDatabaseName, fields, true, model.Guid);
 
-         var control = await desktop.ShowObject(genericobject, "", "", null, title, true, null, false);
+         var control = await desktop.ShowDetailEx(genericobject, "", "", null, title, true, null, false);
          return control;
       }
 

@@ -21,6 +21,11 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
             }
         }
 
+        /// <summary>
+        /// The text the tree shows for the selection; not part of its identity.
+        /// </summary>
+        public string Display { get; set; }
+
         private string _selectedDatabaseName;
 
         public string SelectedDatabaseName

@@ -33,6 +33,11 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
         /// </summary>
         public string DatabaseObjectName { get { return this._dbOName; } set { this._dbOName = value; } }
 
+        /// <summary>
+        /// The child object's description (its singular caption).
+        /// </summary>
+        public string Description { get; set; }
+
         #endregion
 
         #region Ctor
@@ -59,6 +64,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                 Caption = this.Caption,
                 ParentFieldName = this.ParentFieldName,
                 ParentGuid = this.ParentGuid,
+                Description = this.Description,
             };
 
             // The child nodes are added by reference, so the clone and the original share the same

@@ -113,15 +113,16 @@ public class RecordTreeViewItemViewModel : TreeViewItemViewModel
 		// Child object nodes always come after all child record nodes.
 		loadChildrenList.AddRange(
 			childDatabaseObjects
-			.Where(d => !childRecords.Contains(d.Value.Relationship))
+			.Where(d => !childRecords.Contains(d.Value.LinkFieldName))
 			.Select(cdo =>
 			{
 				ChildObjectTreeViewItemViewModel result = new ChildObjectTreeViewItemViewModel(this, false)
 				{
-					ObjectName = cdo.Value.Name,
-					RelationsString = cdo.Value.Relationship,
-					Caption = Connector.ApplyColumnSpacing(cdo.Value.Relationship),
-					Description = cdo.Value.AutoCaption(),
+					Name = cdo.Value.Name,
+					DatabaseObjectName = cdo.Value.DatabaseObjectName,
+					ParentFieldName = cdo.Value.LinkFieldName,
+					Caption = cdo.Value.CaptionPlural,
+					Description = cdo.Value.CaptionSingular,
 					ParentGuid = Guid
 				};
 				return result;
