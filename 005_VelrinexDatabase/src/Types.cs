@@ -110,6 +110,15 @@ namespace Velrinex.Database
             Filter = filter;
             Conjunction = conjunction;
         }
+
+        /// <summary>
+        /// A comparison read from filter text (the syntax cFilter reads): the text's conditions as
+        /// one nested filter.
+        /// </summary>
+        public static cFilterComparison Parse(string filterText)
+        {
+            return new cFilterComparison(new cFilter(filterText));
+        }
     }
 }
 

@@ -625,6 +625,12 @@ namespace Velrinex.Client.Windows.Controls
             recordField.Changed = markChanged;
             return System.Threading.Tasks.Task.FromResult(true);
         }
+
+        /// <summary>
+        /// True while the desktop shows its loading state over this view (the desktop's
+        /// ShowLoadingInTab and CollapseLoadingInTab set it).
+        /// </summary>
+        public bool MungUI_Loading { get; set; }
     }
 
     /// <summary>

@@ -189,8 +189,8 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
             // The label is chosen from the field's current totals state, so it always names the
             // action the click would take: one text while totals are None, the other otherwise.
             this.btnToggleColumnTotal.Content = gridColumn.TotalsVisibility == FieldTotalsVisibility.None
-                ? LanguageManager.Instance.Translate(LanguageHelperClass.PermissionForReportColumn.SecurityConfidential)
-                : LanguageManager.Instance.Translate(LanguageHelperClass.PermissionForReportColumn.SecurityPublic);
+                ? Program.Localized(LanguageHelperClass.PermissionForReportColumn.SecurityConfidential)
+                : Program.Localized(LanguageHelperClass.PermissionForReportColumn.SecurityPublic);
             // The field travels in Tag so the button's handler knows which field to toggle.
             this.btnToggleColumnTotal.Tag = gridColumn;
         }

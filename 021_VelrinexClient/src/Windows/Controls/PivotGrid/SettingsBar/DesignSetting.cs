@@ -145,7 +145,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
             cFilter filter = new cFilter();
             filter.Comparisons.Add(new cFilterComparison(nameof(Types.T_SYS_Report.GUID), eFieldComparison.Equal, connector.GetEntityGuid(connector.EntityPrefix + connector.MainEntityPrefix)));
             filter.Comparisons.Add(new cFilterComparison("IS_DEFAULT", eFieldComparison.Equal, "1"));
-            filter.Comparisons.Add(new cFilterComparison("USER_GUID", eFieldComparison.Equal, connector.CurrentUser.Guid));
+            filter.Comparisons.Add(new cFilterComparison("USER_GUID", eFieldComparison.Equal, connector.GetActiveUserData().GUID));
             filter.Comparisons.Add(cFilterComparison.Parse(reportName));
 
             cFieldNames fieldNames = new cFieldNames();

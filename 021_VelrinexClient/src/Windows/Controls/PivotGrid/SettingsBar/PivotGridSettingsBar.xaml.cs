@@ -67,7 +67,7 @@ public partial class PivotGridSettingsBar : UserControl
             // design-save prompt.
             if (SettingsMenuPresenter.Content is NewSummaryExtensionSettingBar summaryExtensionSettingBar)
             {
-                if (await summaryExtensionSettingBar.ViewModel.SaveAsync())
+                if (await summaryExtensionSettingBar.ViewModel.WriteToDatabase())
                 {
                     await SelectionSummaryExtensions.RefreshData(true);
                     VelrinexMessageBox.Show(Properties.Resources.SummaryExtensionSaved, MessageBoxButton.OK, MessageBoxImage.Information, null, true);
@@ -205,7 +205,7 @@ public partial class PivotGridSettingsBar : UserControl
                 {
                     Connector = Connector,
                     SummaryExtensionModel = setting != null
-                        ? await SummaryExtensionRepository.LoadAsync(Connector, setting.Name, "[unreadable]")
+                        ? await SummaryExtensionModel.GetExpressionFieldByName(Connector, setting.Name, "[unreadable]")
                         : new SummaryExtensionModel(),
                     PivotGrid = PivotGrid
                 }
