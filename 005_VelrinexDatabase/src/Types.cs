@@ -200,6 +200,11 @@ namespace Velrinex.Database
             get { return fValue; }
             set { fValue = value; }
         }
+
+        /// <summary>
+        /// Whether the parameter may be passed without a value.
+        /// </summary>
+        public bool Nullable { get; set; }
     }
 }
 

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.ServerConnector.Extensions;
+using Velrinex.Client.Common.Utils.Helpers;
 using Velrinex.Client.Windows.Controls;
 using Velrinex.Client.Windows.Controls.PropertyGrid;
 using Velrinex.Client.Windows.Helpers;
@@ -267,7 +268,7 @@ namespace PropertyGridOptions
 
 			var optionTable = new ServerConnectorDataTable(
 				_serverConnector,
-				_serverConnector.GetTableName( _relatedClass ),
+				_serverConnector.GetDatabaseObjectBaseName( _relatedClass ),
 				new Velrinex.Database.cFieldNames { "PositionGuid", _displayFieldName } );
 
 			var optionFilter = new cFilter();
@@ -500,7 +501,7 @@ namespace PropertyGridOptions
 			objRecordGuids.Name = "SelectedRecordGuids";
 			// The selected record GUIDs are sent as one joined string. An empty selection sends an
 			// empty list.
-			objRecordGuids.Value = recordGuids.Select(x => x.GUID).Join();
+			objRecordGuids.Value = recordGuids.Select(x => x.GUID).Join(",");
 			objParams.Add(objRecordGuids);
 
 
@@ -510,7 +511,7 @@ namespace PropertyGridOptions
 			objParamProperty.Value = propertyGuid;
 			objParams.Add(objParamProperty);
 
-			this._serverConnector.AddMultipleValuesToProperty(targetPropertyObjectName, "spAddRemovePropertyValues", objParams);
+			_ = this._serverConnector.DoObjectProcess(targetPropertyObjectName, "spAddRemovePropertyValues", objParams);
 		}
 
         

@@ -12,6 +12,7 @@ using DevExpress.Xpf.PivotGrid;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Extensions;
 using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Windows.Controls.PropertyGrid;
 using Velrinex.Client.Windows.ControlsV2.Annotations;
@@ -312,7 +313,7 @@ namespace Velrinex.Client.Windows.Controls
                     // before the request. No filter and no ordering are passed, so every row of
                     // that table becomes an option, in the order the server returns them.
                     var dataValues = new ServerConnectorDataTable(_connector2,
-                                                                  _connector2.GetRealTableName(descriptor.SourceTable),
+                                                                  _connector2.GetDatabaseObjectBaseName(descriptor.SourceTable),
                                                                   fieldNames);
                     await dataValues.Open(null);
 
@@ -513,6 +514,7 @@ namespace Velrinex.Client.Windows.Controls
             filter.Comparisons.Add(new cFilterComparison(this._mDatabaseObject.LinkFieldName, eFieldComparison.Equal, (object)this._id));
 
             await dataFields.Open(filter, orderBy, null);
+            this.PropertiesTable = dataFields;
 
             // If the record has no field rows, nothing else is requested and the grid stays empty.
             if (dataFields.Rows.Count > 0)
@@ -539,8 +541,8 @@ namespace Velrinex.Client.Windows.Controls
 
                 // Description values are fetched with a single In filter over all field ids. When
                 // the id list is empty the request is skipped.
-                var ids = dataFields.Rows.Select(r => r[F.Fields_Id].ToString()).ToFilterValue(_connector2);
-                if (!ids.IsEmptyFilterValue(_connector2))
+                var ids = dataFields.Rows.Select(r => r[F.Fields_Id].ToString()).ToInOperator(_connector2);
+                if (!ids.IsInFilterEmpty(_connector2))
                 {
                     cFilter filter2 = new cFilter();
                     filter2.Comparisons.Add(new cFilterComparison(F.Fields_Id, eFieldComparison.In, ids));
@@ -552,8 +554,8 @@ namespace Velrinex.Client.Windows.Controls
                 // Field values (the rows that become action buttons) are fetched with one In
                 // filter over the rows' source field ids. They must be loaded before
                 // AddRowProperty runs, because it reads _fieldValues.Rows.
-                var sourceFieldIds = dataFields.Rows.Select(r => r[F.SourceFieldId].ToString()).ToFilterValue(_connector2);
-                if (!sourceFieldIds.IsEmptyFilterValue(_connector2))
+                var sourceFieldIds = dataFields.Rows.Select(r => r[F.SourceFieldId].ToString()).ToInOperator(_connector2);
+                if (!sourceFieldIds.IsInFilterEmpty(_connector2))
                 {
                     cFilter fieldFilter = new cFilter();
                     fieldFilter.Comparisons.Add(new cFilterComparison(F.FieldValues_Field, eFieldComparison.In, sourceFieldIds));
@@ -595,5 +597,10 @@ namespace Velrinex.Client.Windows.Controls
             parameters.Add(parameter);
             _ = _connector2.DoObjectProcess(this._mDatabaseObject.DatabaseObjectName, A.PrepareFilter, parameters);
         }
+
+        /// <summary>
+        /// The record's property rows loaded by Init; the descriptors read their values from them.
+        /// </summary>
+        public ServerConnectorDataTable PropertiesTable { get; private set; }
     }
 }

@@ -274,6 +274,20 @@ namespace Velrinex.Client.Windows.Controls.PropertyGrid
 
 
 		/// <summary>
+		/// A field shown in the group groupName.
+		/// </summary>
+		public FieldDescription(string propertyName, string columnName, string editorDisplayName, string templateName,
+			Type columnType, int id, int parentId, string groupName) : this(propertyName, columnName, editorDisplayName,
+			templateName, columnType, id, parentId)
+		{
+			GroupName = groupName;
+		}
+
+
+		public string GroupName { get; private set; }
+
+
+		/// <summary>
 		/// Lock-free add and remove: a combined delegate is built from the handler list read
 		/// before, and the swap is retried if another thread replaced that list in the meantime.
 		/// </summary>

@@ -85,5 +85,10 @@ namespace Velrinex.Client.Windows.Controls.PropertyGrid
 		public OptionValues()
 		{
 		}
+
+		/// <summary>
+		/// The value an option editor that keeps the object value (not the option's id) stores.
+		/// </summary>
+		public string ObjectValue { get; set; }
 	}
 }
