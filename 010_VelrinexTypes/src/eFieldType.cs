@@ -90,6 +90,10 @@ namespace Velrinex.Types
         /// <summary>
         /// A JSON document (the detail view's default values).
         /// </summary>
-        Json
+        Json,
+        /// <summary>
+        /// A record's numeric id (a report column of whole numbers).
+        /// </summary>
+        RecordId
     }
 }

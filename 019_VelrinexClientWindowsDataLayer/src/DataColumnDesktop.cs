@@ -33,6 +33,7 @@ namespace Velrinex.Client.Windows.DataLayer
         public object BaseObject => _baseObject;
         public string ColumnName { get => _baseObject.ColumnName; set => _baseObject.ColumnName = value; }
         public Type DataType => _baseObject.DataType;
+        public bool ReadOnly { get => _baseObject.ReadOnly; set => _baseObject.ReadOnly = value; }
 
         public IDataColumn CreateInstance()
         {

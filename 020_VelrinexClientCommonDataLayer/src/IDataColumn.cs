@@ -21,6 +21,11 @@ namespace Velrinex.Client.Common.DataLayer
         /// </summary>
         IDataColumn CreateInstance();
         IDataColumn CreateInstance(string name, Type type);
+
+        /// <summary>
+        /// Whether the column's values may no longer be changed.
+        /// </summary>
+        bool ReadOnly { get; set; }
     }
 
     public interface IDBNull : Utils.Types.IDBNullBase

@@ -10,5 +10,6 @@ namespace Velrinex.Client.Common.ServerConnector.Entities
         public bool IsDocumentObject { get; set; }
         public string Name { get; set; }
         public System.DateTime? CreateTime { get; set; }
+        public bool IsEmpty => string.IsNullOrEmpty(this.Name);
     }
 }

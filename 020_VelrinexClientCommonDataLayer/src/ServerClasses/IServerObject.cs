@@ -9,6 +9,11 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
 
         // Name
         string Name { get; set; }
+
+        /// <summary>
+        /// Whether the object is unknown (it has no name).
+        /// </summary>
+        bool IsEmpty { get; }
     }
 
     /// <summary>

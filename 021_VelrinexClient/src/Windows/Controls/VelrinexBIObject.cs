@@ -1,4 +1,3 @@
-using DevExpress.Data.PivotGrid;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.PivotGrid;
 using Velrinex.Client.Common.DataLayer;
@@ -256,7 +255,7 @@ public partial class VelrinexBIObject
 
 		// The loaded non-calculated columns are what Rows.Find matches against below, so rows with
 		// the same source values share one local row.
-		destDt.LoadColumns(columns);
+		destDt.PrimaryKey = columns;
 
 		// Every column is marked read-only.
 		foreach (IDataColumn column in destDt.Columns)
@@ -421,7 +420,7 @@ public partial class VelrinexBIObject
 				DynamicQueryParameter dynamicQueryParameter = null;
 
 				if (DynamicQueryParameters != null)
-					dynamicQueryParameter = DynamicQueryParameters[fc.FieldName];
+					dynamicQueryParameter = DynamicQueryParameters.Item(fc.FieldName);
 
 				if (dynamicQueryParameter != null)
 					dynamicQueryParameter.Value = fc.ComparisonValue;
@@ -532,6 +531,23 @@ public partial class VelrinexBIObject
 		}
 
 		public event RoutedEventHandler Click;
+
+		/// <summary>
+		/// A field of panel showing header; a click makes it the panel's active field, Delete on the
+		/// active field removes it.
+		/// </summary>
+		public RecordField(RecordFieldsPanel recordFieldsPanel, string guid, string fieldValue, string header, bool active)
+		{
+			RecordFieldsPanel = recordFieldsPanel;
+			GUID = guid;
+			FieldValue = fieldValue;
+			Header = header;
+			Focusable = true;
+			Child = new TextBlock { Text = header, Margin = new Thickness(4, 2, 4, 2) };
+			PreviewKeyDown += OnPreviewKeyDown;
+			MouseLeftButtonUp += OnMouseLeftButtonUp;
+			Active = active;
+		}
 
 		private void OnPreviewKeyDown(object sender, KeyEventArgs e)
 		{
@@ -771,7 +787,7 @@ public partial class VelrinexBIObject
 		{
 			// Handles only events raised for this grid instance. Other grids that share the event
 			// source ignore it.
-			if (Equals(e.Sender, this))
+			if (Equals(e.Tag, this))
 			{
 				var fieldNames = new cFieldNames() { FieldName };
 
@@ -780,17 +796,17 @@ public partial class VelrinexBIObject
 				if (FieldName != FieldNameDisplay)
 					fieldNames.Add(FieldNameDisplay);
 
-				var dt = new ServerConnectorDataTable(VelrinexDesktop.CommandHandler, DatabaseObjectName, fieldNames);
+				var dt = new ServerConnectorDataTable(VelrinexDesktop.Connector, DatabaseObjectName, fieldNames);
 
 				var filter = new cFilter();
-				filter.Comparisons.Add(new cFilterComparison("", eFieldComparison.Equal, e.RecordGuid));
+				filter.Comparisons.Add(new cFilterComparison("", eFieldComparison.Equal, e.RecordGUID));
 
 				await dt.Open(filter, null);
 
 				// An option is added only if the record was found. The new option is added as
 				// active.
 				if (dt.RowCount > 0)
-					RecordFieldsPanel.AddOption(e.RecordGuid, Convert.ToString(dt.Item(FieldName)), Convert.ToString(dt.Item(FieldNameDisplay)), true);
+					RecordFieldsPanel.AddOption(e.RecordGUID, Convert.ToString(dt.Item(FieldName)), Convert.ToString(dt.Item(FieldNameDisplay)), true);
 			}
 		}
 

@@ -104,5 +104,21 @@ public partial class VelrinexBoxes : UserControl, IDatabaseObjectContainer, IDat
                 this.boxGuid2 = value;
             }
         }
+
+        /// <summary>
+        /// The tile of panel for the attachments of databaseObjectName: the object's caption and
+        /// the number of attachments; a click makes it the panel's active tile.
+        /// </summary>
+        public Attachment(IServerConnector connector, AttachmentPanel panel, string databaseObjectName, int count, bool active)
+        {
+            this.panel = panel;
+            this.DatabaseObjectName = databaseObjectName;
+            this.Count = count;
+            this.BorderThickness = new Thickness(1);
+            this.Padding = new Thickness(4);
+            this.Child = new TextBlock { Text = string.Format("{0} ({1})", connector.GetDatabaseObjectCaptionPlural(databaseObjectName), count) };
+            this.MouseLeftButtonUp += this.RaiseClick;
+            this.Active = active;
+        }
     }
 }

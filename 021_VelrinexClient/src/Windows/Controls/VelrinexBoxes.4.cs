@@ -89,7 +89,7 @@ namespace Velrinex.Client.Windows.Controls
                     // Only a click on an inactive tile does anything. Clearing the whole panel
                     // first and then activating this tile leaves exactly one active tile;
                     // reversing the order would switch this tile off again.
-                    gTaPIchsBh5.ClearActive();
+                    panel.ClearActive();
 
                     this.Active = true;
 

@@ -39,17 +39,17 @@ namespace Velrinex.Client.Windows.Controls
 
                 var filter = new cFilter()
                 {
-                    new cFilterComparison("bguid", Velrinex.Types.eFieldComparison.Equal, BoxGUID)
+                    Comparisons = { new cFilterComparison("bguid", Velrinex.Types.eFieldComparison.Equal, BoxGUID) }
                 };
 
                 var order = new cOrderBy()
                 {
-                    new cOrderByField("zebid", true)
+                    OrderByFields = { new cOrderByField("zebid", true) }
                 };
 
                 // Filters to rows whose bguid equals BoxGUID, ordered by zebid with the true flag
                 // on cOrderByField; the rows then come back in the order they are added here.
-                await comments.SelectAll(filter, order, null);
+                await comments.Open(filter, order, null);
 
                 foreach (IDataRow row in comments.Rows)
                 {
@@ -165,12 +165,12 @@ namespace Velrinex.Client.Windows.Controls
             public void AddAnnouncement(string text)
             {
                 cFields comment = new cFields();
-                comment.Add("bguid", this.BoxGUID);
-                comment.Add("type", "announcement");
-                comment.Add("text", text);
+                comment.Add("bguid").Value = this.BoxGUID;
+                comment.Add("type").Value = "announcement";
+                comment.Add("text").Value = text;
                 // The insert goes to "mb_comments" with type "announcement", while AddComments
                 // reads from a table named after the panel.
-                this.Connector.Insert("mb_comments", comment);
+                _ = this.Connector.InsertRecord("mb_comments", comment);
                 // Focus moves to the scroll viewer after posting.
                 this.Focus();
             }

@@ -50,11 +50,11 @@ namespace Velrinex.Client.Windows.Controls
                     var sdt = new ServerConnectorDataTable(connector, "User");
                     var filter = new Velrinex.Database.cFilter();
                     filter.Comparisons.Add(new Velrinex.Database.cFilterComparison("GUID", Velrinex.Types.eFieldComparison.Equal, guid));
-                    sdt.FillIDataRowsListData(filter, null).Wait();
-                    if (sdt.DataAdapter.Rows.Count <= 0)
+                    sdt.Open(filter).Wait();
+                    if (sdt.RowCount <= 0)
                         return user;
                     user.GUID = guid;
-                    var row0 = sdt.CurrentRow;
+                    var row0 = sdt.Fields;
                     user.FirstName = row0["<unreadable>"].ToString();
                     user.LastName = row0["<unreadable>"].ToString();
                     var imgData = row0["Image"].Value;

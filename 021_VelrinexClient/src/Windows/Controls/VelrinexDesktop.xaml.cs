@@ -355,4 +355,25 @@ public partial class VelrinexDesktop :
     /// (DesktopLuaEngine) sets it when it takes the page.
     /// </summary>
     public bool IsScriptRunning { get; set; }
+
+    /// <summary>
+    /// The record table a viewer of this desktop files its PDF for, with the archive table the PDF
+    /// goes to (VelrinexXPSViewer); without both the viewer saves through the plain PDF path.
+    /// </summary>
+    public IServerConnectorDataTable ServerConnectorDataTable { get; set; }
+
+    public string ArchiveTableName { get; set; }
+
+    /// <summary>
+    /// Opens the list of objectName for choosing records (several when multiSelect), narrowed by
+    /// filter and filterText; the list carries selectRowTag, so the requester knows the records
+    /// chosen in it as its own.
+    /// </summary>
+    public async Task SelectRecordsAsync(object selectRowTag, string objectName, Velrinex.Database.cFilter filter, string filterText, bool multiSelect)
+    {
+        VelrinexGrid grid = await ShowObjectGridFilterAsync(new VelrinexObject(objectName, objectName, objectName, false), true, filter);
+        if (!string.IsNullOrEmpty(filterText))
+            grid.SetFilterText(filterText);
+        grid.Tag = selectRowTag;
+    }
 }

@@ -78,7 +78,7 @@ namespace Velrinex.Client.Windows.Controls
                 // The task is awaited before Handled is set, so the key event returns to its
                 // caller before this line runs and Handled is set too late to stop the key from
                 // routing further.
-                Task<bool> task = desktop.PrintContentInCorrectFormatAsync(this, false, true);
+                Task<bool> task = desktop.CloseElement(this, false, true);
                 await task;
                 e.Handled = true;
             }

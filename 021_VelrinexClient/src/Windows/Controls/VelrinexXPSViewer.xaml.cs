@@ -186,7 +186,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Escape hands this control back to the desktop. The result of the call is
                         // discarded.
-                        _ = await this.desktop.PrintContentInCorrectFormatAsync(this, false, true);
+                        _ = await this.desktop.CloseElement(this, false, true);
                         keyEventArgs.Handled = true;
                     }
                     else if ((keyEventArgs.Key == Key.Add))
@@ -233,12 +233,12 @@ namespace Velrinex.Client.Windows.Controls
             // path.
             if (dataTable != null && !string.IsNullOrEmpty(archiveTableName))
             {
-                await this.desktop.PrintHelper.SaveContentAsPdfAsync(this.FileName, archiveTableName, dataTable, this.EncryptFile);
+                await this.desktop.PrintManager.SaveContentAsPdfAsync(this.FileName, archiveTableName, dataTable, this.EncryptFile);
             }
             else
             {
                 // This path does not pass EncryptFile.
-                await this.desktop.PrintHelper.PrintContentAsync(this.FileName, Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager.PrintType.PDF, false, true);
+                await this.desktop.PrintManager.PrintContentAsync(this.FileName, Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager.PrintType.PDF, false, true);
             }
         }
 

@@ -278,4 +278,41 @@ public partial class DesktopPrintManager
         return await EMail.SendMail(Connector, fromEMailGuid, isForwarded, receipentsTo, receipentsCc, receipentsBcc, subject, body, plainBody, true, attachments, true, true);
 
     }
+
+    /// <summary>
+    /// The content a viewer shows from fileName (the output of the last print job) in printType:
+    /// the last job is printed again that way. Without an earlier job nothing happens.
+    /// </summary>
+    public Task PrintContentAsync(string fileName, PrintType printType, bool showPrintDialog, bool encryptFile)
+    {
+        if (this.LastPrintJob == null)
+            return Task.CompletedTask;
+
+        this.Print(this.LastPrintJob.ObjectName, this.LastPrintJob.Guid, this.LastPrintJob.UniqueFieldValues, showPrintDialog, encryptFile, false, printType);
+        return Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// Saves the content a viewer shows from fileName (the last print job) as a PDF beside it and
+    /// files it as a record of the archive table archiveTableName for the object of dataTable.
+    /// Without an earlier job, or when the export fails, nothing is filed.
+    /// </summary>
+    public async Task SaveContentAsPdfAsync(string fileName, string archiveTableName, Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnectorDataTable dataTable, bool encryptFile)
+    {
+        if (this.LastPrintJob == null)
+            return;
+
+        string pdfFile = System.IO.Path.ChangeExtension(fileName, ".pdf");
+        using (var label = new Velrinex.Client.Windows.Basics.Printing.VelrinexListLabel(this.Connector))
+        {
+            if (!await label.ExportPDF(this.LastPrintJob.ObjectName, this.LastPrintJob.Guid, this.LastPrintJob.UniqueFieldValues, this.LastPrintJob.OrderBy, encryptFile, false, pdfFile, false))
+                return;
+        }
+
+        var fields = new Velrinex.Database.cFields();
+        fields.Add("ObjectName").Value = dataTable.ObjectName;
+        fields.Add("FileName").Value = System.IO.Path.GetFileName(pdfFile);
+        fields.Add("Content").Value = Convert.ToBase64String(System.IO.File.ReadAllBytes(pdfFile));
+        await this.Connector.InsertRecord(archiveTableName, fields);
+    }
 }
