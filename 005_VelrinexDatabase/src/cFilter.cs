@@ -23,6 +23,18 @@ namespace Velrinex.Database
         }
 
         /// <summary>
+        /// A filter on the field fieldName of the table tableName: with a comparisonValue it starts
+        /// with the comparison fieldName = comparisonValue, else with no comparison (the caller
+        /// adds them).
+        /// </summary>
+        public cFilter(string fieldName, string tableName, object comparisonValue) : this()
+        {
+            DataFieldName = fieldName;
+            if (comparisonValue != null)
+                Comparisons.Add(new cFilterComparison(fieldName, Velrinex.Types.eFieldComparison.Equal, comparisonValue));
+        }
+
+        /// <summary>
         /// The names of the fields the comparisons test, those of nested filters included, each
         /// once, in the order they first appear.
         /// </summary>

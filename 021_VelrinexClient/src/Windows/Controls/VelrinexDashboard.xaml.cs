@@ -11,6 +11,7 @@ using System.Windows.Controls.Primitives;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Helpers;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -84,7 +85,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Read from the connector settings on every access, so it reflects the current
                 // setting, and it throws once Dispose has cleared Connector.
-                return Connector.Settings.Get<int>("<unreadable string 4>");
+                return Convert.ToInt32(Connector.GetGlobalSetting("<unreadable string 4>").ResultOnUi());
             }
         }
 

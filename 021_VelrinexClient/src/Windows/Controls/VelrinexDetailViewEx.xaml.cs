@@ -625,6 +625,13 @@ namespace Velrinex.Client.Windows.Controls
             recordField.Changed = markChanged;
             return System.Threading.Tasks.Task.FromResult(true);
         }
+
+        /// <summary>
+        /// The type of the setting group the detail view's tab control shows; a dashboard of the
+        /// detail view takes its category from its name. Until a group is set it is the detail
+        /// view's own type, which names no category.
+        /// </summary>
+        public Type TabControlSettingGroupType { get; set; } = typeof(VelrinexDetailViewEx);
     }
 
     /// <summary>
