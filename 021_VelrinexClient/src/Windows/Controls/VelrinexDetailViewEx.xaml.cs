@@ -650,6 +650,13 @@ namespace Velrinex.Client.Windows.Controls
         /// ShowLoadingInTab and CollapseLoadingInTab set it).
         /// </summary>
         public bool MungUI_Loading { get; set; }
+
+        /// <summary>
+        /// The type of the setting group the detail view's tab control shows; a dashboard of the
+        /// detail view takes its category from its name. Until a group is set it is the detail
+        /// view's own type, which names no category.
+        /// </summary>
+        public Type TabControlSettingGroupType { get; set; } = typeof(VelrinexDetailViewEx);
     }
 
     /// <summary>
