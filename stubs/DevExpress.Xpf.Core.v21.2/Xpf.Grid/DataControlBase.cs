@@ -17,7 +17,7 @@ namespace DevExpress.Xpf.Grid
         public static bool AllowInfiniteGridSize { get; set; }
 
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
-            nameof(ItemsSource), typeof(object), typeof(DataControlBase), new PropertyMetadata(null));
+            nameof(ItemsSource), typeof(object), typeof(DataControlBase), new PropertyMetadata(null, OnItemsSourceChanged));
 
         public static readonly DependencyProperty ShowLoadingPanelProperty = DependencyProperty.Register(
             "ShowLoadingPanel", typeof(bool), typeof(DataControlBase), new PropertyMetadata(false));
@@ -57,11 +57,42 @@ namespace DevExpress.Xpf.Grid
 
         public MultiSelectMode SelectionMode { get; set; }
 
+        private DevExpress.Data.Filtering.CriteriaOperator filterCriteria;
+        private string filterString;
+
+        /// <summary>Raised after ItemsSource changed, with the old and the new source.</summary>
+        public event ItemsSourceChangedEventHandler ItemsSourceChanged;
+
+        /// <summary>Raised after FilterCriteria or FilterString changed.</summary>
+        public event RoutedEventHandler FilterChanged;
+
         /// <summary>The rows' filter as criteria; the stand-in keeps it and filters no row.</summary>
-        public DevExpress.Data.Filtering.CriteriaOperator FilterCriteria { get; set; }
+        public DevExpress.Data.Filtering.CriteriaOperator FilterCriteria
+        {
+            get { return filterCriteria; }
+            set
+            {
+                filterCriteria = value;
+                FilterChanged?.Invoke(this, new RoutedEventArgs());
+            }
+        }
 
         /// <summary>The rows' filter as text; the stand-in keeps it and filters no row.</summary>
-        public string FilterString { get; set; }
+        public string FilterString
+        {
+            get { return filterString; }
+            set
+            {
+                filterString = value;
+                FilterChanged?.Invoke(this, new RoutedEventArgs());
+            }
+        }
+
+        private static void OnItemsSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            DataControlBase control = (DataControlBase)d;
+            control.ItemsSourceChanged?.Invoke(control, new ItemsSourceChangedEventArgs(e.OldValue, e.NewValue));
+        }
 
         public IList SelectedItems { get; set; } = new ArrayList();
 

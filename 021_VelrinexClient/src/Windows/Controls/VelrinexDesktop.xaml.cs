@@ -355,4 +355,22 @@ public partial class VelrinexDesktop :
     /// (DesktopLuaEngine) sets it when it takes the page.
     /// </summary>
     public bool IsScriptRunning { get; set; }
+
+    /// <summary>
+    /// Runs work on this desktop page with its busy indicator shown; with endBusy the indicator
+    /// is hidden again when the work ends, also when it fails.
+    /// </summary>
+    public async Task RunAsync(Func<Task> work, bool endBusy)
+    {
+        busyIndicator.IsBusy = true;
+        try
+        {
+            await work();
+        }
+        finally
+        {
+            if (endBusy)
+                busyIndicator.IsBusy = false;
+        }
+    }
 }

@@ -43,5 +43,12 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
             TileType = Enumerables.TileType.ObjectInfo;
 
         }
+
+        /// <summary>
+        /// The uuid of what a click on the tile opens instead of the list design's grid; empty
+        /// when the click opens the grid.
+        /// </summary>
+        [JsonProperty("TU")]
+        public string TargetUuid { get; set; }
     }
 }

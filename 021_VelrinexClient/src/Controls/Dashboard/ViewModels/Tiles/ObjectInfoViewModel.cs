@@ -11,6 +11,7 @@ using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
+using Velrinex.Client.Controls.Dashboard.Utility.Helpers;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
@@ -92,18 +93,18 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			get
 			{
 				// Throws if no list design is selected. Check IsListDesign before reading this.
-				return SelectedListDesign.Settings.tile_ObjectInfo.LayoutSettings;
+				return SelectedListDesign.ValueParsed.ListDesign.LayoutSettings;
 			}
 		}
 		public ObjectInfoModel TileModel
 		{
 			get
 			{
-				return base.CurrentTileModel as ObjectInfoModel;
+				return base.TileModel as ObjectInfoModel;
 			}
 			set
 			{
-				base.CurrentTileModel = value;
+				base.TileModel = value;
 				OnPropertyChanged("TileModel");
 			}
 		}
@@ -141,6 +142,11 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 				_fieldNames = value;
 			}
 		}
+		/// <summary>
+		/// Whether argument-axis fields are aggregated too (by their Aggregation setting); off, only
+		/// the value-axis field is.
+		/// </summary>
+		public bool UseArgumentFields { get; set; }
 		public Velrinex.Database.cAggregateFields AggregateFields
 		{
 			get
@@ -182,15 +188,15 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 						// to sum. Without one there is nothing to show, so no request is sent and
 						// Value is left as it was.
 						if (!TileModel.SelectedDatabaseFields.Any()
-							|| string.IsNullOrEmpty(TileModel.DataObject.Uuid)
-							|| ApplicationDatabase == null
+							|| string.IsNullOrEmpty(TileModel.SelectedDatabaseObject?.Name)
+							|| Connector == null
 							|| !TileModel.SelectedDatabaseFields.Any(tfd => tfd.ChartOption != null && tfd.ChartOption.Type == ChartAxis.VALUE_DATA_MEMBER))
 						{
 							return null;
 						}
 					}
 					await LoadConfigAsync(force);
-					var dataTable = new ServerConnectorDataTable(ApplicationDatabase, TileModel.DataObject.Uuid, FieldNames);
+					var dataTable = new ServerConnectorDataTable(Connector, TileModel.SelectedDatabaseObject.Name, FieldNames);
 					// The filter and field lists must be built by LoadConfigAsync before this
 					// line, because the table reads them here.
 					await dataTable.Open(Filter, AggregateFields, null, null);
@@ -242,7 +248,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			else if (dataTable?.Rows?.Count > 0)
 			{
 				var valueTileField = TileModel.SelectedDatabaseFields.Where(tfd => tfd.ChartOption != null && tfd.ChartOption.Type == ChartAxis.VALUE_DATA_MEMBER).FirstOrDefault();
-				var columnName = valueTileField?.ColumnName;
+				var columnName = valueTileField?.FieldName;
 				if (columnName != null)
 				{
 					for (int i = 0; i < dataTable.Rows.Count; i++)
@@ -261,17 +267,17 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
 		protected override async Task DoLoadConfigAsync()
 		{
-			var variables = await GetVariablesAsync();
-			var filterWithUsedVariables = await FilterHelper.GetFinalFilterWithVariablesAsync(
-				variables.Select(av => av.Model),
-				VariablesWithValues.Select(dv => dv.Model),
+			var variables = await GetAllVariables();
+			var filterWithUsedVariables = await DatabaseHelper.GetFinalFilterWithVariables(
 				TileModel.Filter,
-				ApplicationDatabase);
+				variables.Select(av => av.VariableModel),
+				DashboardVariables.Select(dv => dv.VariableModel),
+				Connector);
 			Filter = await ResolveFilterAsync(filterWithUsedVariables);
 			// UsedVariables is changed on the UI thread, probably because the view binds to it.
 			UIThread.Invoke(() =>
 			{
-				UsedVariables.AddRange(filterWithUsedVariables.UsedVariableWrappers);
+				UsedVariables.AddRange(filterWithUsedVariables.UsedVariables);
 			}, false);
 			// Field and aggregate lists are rebuilt on every config load, so values from an
 			// earlier load are not carried over.
@@ -283,7 +289,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 				// is returned under the name "AggregateValue", which ComputeAggregates reads back.
 				if (!AggregateFields.Any())
 				{
-					AggregateFields.Add(new cAggregateField() { Mode = Velrinex.Types.eFieldAggregate.COUNT, name = "AggregateValue" });
+					AggregateFields.Add(new cAggregateField() { Aggregate = Velrinex.Types.eFieldAggregate.COUNT, FieldName = "AggregateValue" });
 					FieldNames.Add("AggregateValue");
 				}
 			}
@@ -291,9 +297,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			{
 				foreach (var tf in TileModel.SelectedDatabaseFields)
 				{
-					if (!FieldNames.Contains(tf.ValueString))
+					if (!FieldNames.Contains(tf.FieldName))
 					{
-						FieldNames.Add(tf.ValueString);
+						FieldNames.Add(tf.FieldName);
 					}
 					if (tf.ChartOption == null)
 					{
@@ -313,19 +319,19 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 					// argument fields use SUM, AVG or COUNT. Other aggregation types add nothing.
 					if (tf.ChartOption.Type == ChartAxis.VALUE_DATA_MEMBER)
 					{
-						AggregateFields.Add(new cAggregateField() { Mode = Velrinex.Types.eFieldAggregate.COUNT, name = tf.ValueString });
+						AggregateFields.Add(new cAggregateField() { Aggregate = Velrinex.Types.eFieldAggregate.COUNT, FieldName = tf.FieldName });
 						continue;
 					}
 					switch (tf.Aggregation.Type)
 					{
 						case Aggregation.SUM:
-							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.SUM);
+							AggregateFields.Add(tf.FieldName, Velrinex.Types.eFieldAggregate.SUM);
 							break;
 						case Aggregation.AVG:
-							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.AVG);
+							AggregateFields.Add(tf.FieldName, Velrinex.Types.eFieldAggregate.AVG);
 							break;
 						case Aggregation.COUNT:
-							AggregateFields.Add(tf.ValueString, Velrinex.Types.eFieldAggregate.COUNT);
+							AggregateFields.Add(tf.FieldName, Velrinex.Types.eFieldAggregate.COUNT);
 							break;
 					}
 				}
@@ -354,8 +360,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 				string objectCaption = null;
 				string objectTable = null;
 				string objectType = null;
-				ApplicationDatabase.GetDataObjectInfo(DataObject.Uuid, ref objectName, ref objectCaption, ref objectTable, ref objectType);
-				if (ApplicationDatabase.CanOpenDataObject(DataObject.Uuid))
+				GetModuleInfo(Connector, SelectedDatabaseObject.Name, ref objectName, ref objectCaption, ref objectTable, ref objectType);
+				if (Connector.GetDatabaseObjectAllowShow(SelectedDatabaseObject.Name))
 				{
 					await OpenDesktopAsync();
 				}
@@ -370,15 +376,15 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 		{
 			// This only works when the tile is hosted on a VelrinexDesktop. Otherwise the click
 			// does nothing.
-			var hostDesktop = HostControl as VelrinexDesktop;
+			var hostDesktop = Parent as VelrinexDesktop;
 			if (hostDesktop == null)
 			{
 				return;
 			}
-			var desktop = await hostDesktop.OpenNewDesktopAsync(null, null);
+			var desktop = await hostDesktop.OpenDesktopPageAsync(null, null);
 			await desktop.RunAsync(async () =>
 			{
-				await desktop.OpenGridAsync(new VelrinexObject(DataObject.Uuid, DataObject.Uuid, Caption, false), true, false, SelectedListDesign, Caption, null, false, false, null);
+				await desktop.ShowObjectGridAsync(new VelrinexObject(SelectedDatabaseObject.Name, SelectedDatabaseObject.Name, TileCaption, false), true, false, SelectedListDesign, TileCaption, null, false, false, null);
 			}, true);
 		}
 
@@ -390,7 +396,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			{
 				return await BuildListDesignFilterAsync();
 			}
-			return filterWithUsedVariables.FilterWithVariable;
+			return filterWithUsedVariables.Filter;
 		}
 		private async Task<cFilter> BuildListDesignFilterAsync()
 		{
@@ -402,16 +408,16 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 				return newFilter;
 			}
 
-			var dataObject = TileModel.DataObject;
+			var dataObject = TileModel.SelectedDatabaseObject;
 			cFilter listDesignFilter = null;
-			var settings = JObject.Parse(SelectedListDesign.SettingsJson);
+			var settings = JObject.Parse(SelectedListDesign.Value);
 			var selectedFilter = GetSelectedFilter(settings);
 			JToken variableValues = null;
 			if (settings["Variables"] != null)
 			{
 				variableValues = settings["Variables"];
 			}
-			var variables = await ApplicationDatabase.GetDashboardVariablesAsync(ApplicationDatabase.GetDashboardUuid(TileModel.DataObject.Uuid));
+			var variables = await DashboardVariableModel.GetAllVariables(Connector);
 			var variablesWithValues = new List<DashboardVariableWithValueModel>();
 			if (variableValues != null)
 			{
@@ -436,21 +442,21 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 					// instead.
 					if (variable.DefaultValue == null || (!string.IsNullOrEmpty(value) && variable.FieldType.Type == eFieldType.Text))
 					{
-						variablesWithValues.Add(variable.ToVariableWithValue(new VariableWithValueParametersWrapper()
+						variablesWithValues.Add(variable.WithValue(new VariableWithValueParametersWrapper()
 						{
 							FieldType = (eFieldType)variable.FieldType,
 							Value = value,
-							DataObjectUuid = dataObject.Uuid
+							SelectedDatabaseObjectName = dataObject.Name
 						}));
 					}
 					else
 					{
-						var converter = new DashboardVariableToDefaultValueConverter(ApplicationDatabase);
-						variablesWithValues.Add(variable.ToVariableWithValue(new VariableWithValueParametersWrapper()
+						var converter = new DashboardVariableToDefaultValueConverter(Connector);
+						variablesWithValues.Add(variable.WithValue(new VariableWithValueParametersWrapper()
 						{
 							FieldType = (eFieldType)variable.FieldType,
 							Value = converter.Convert(variable.DefaultValue, null, null, null),
-							DataObjectUuid = dataObject.Uuid
+							SelectedDatabaseObjectName = dataObject.Name
 						}));
 					}
 				}
@@ -458,7 +464,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
 			if (selectedFilter != null)
 			{
-				var loadedFilter = await ApplicationDatabase.GetFilterAsync(dataObject.Uuid, selectedFilter);
+				var loadedFilter = await Connector.GetFilterAsync(dataObject.Name, selectedFilter);
 				if (loadedFilter != null)
 				{
 					listDesignFilter = loadedFilter;
@@ -468,7 +474,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			if (listDesignFilter != null && listDesignFilter.Comparisons.Count > 0)
 			{
 				var variableList = variables as IList<DashboardVariableModel> ?? variables.ToList();
-				foreach (var usedVariable in listDesignFilter.Comparisons.Select(glf => glf.Variable).OfType<DashboardVariableModel>().ToList())
+				foreach (var usedVariable in listDesignFilter.Comparisons.Select(glf => glf.ComparisonValue).OfType<DashboardVariableModel>().ToList())
 				{
 					var matchingVariable = variableList.FirstOrDefault(av => av.Name == usedVariable.Name);
 					if (matchingVariable == null)
@@ -478,14 +484,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 					// Find the comparison by reference to the parsed variable, then put the
 					// dashboard's own variable in its place so ApplyVariablesWithReturningList can
 					// match it by instance.
-					var comparison = listDesignFilter.Comparisons.FirstOrDefault(c => c.Variable == (object)usedVariable);
-					listDesignFilter.Comparisons[listDesignFilter.Comparisons.IndexOf(comparison)].Variable = matchingVariable;
+					var comparison = listDesignFilter.Comparisons.FirstOrDefault(c => c.ComparisonValue == (object)usedVariable);
+					listDesignFilter.Comparisons[listDesignFilter.Comparisons.IndexOf(comparison)].ComparisonValue = matchingVariable;
 				}
 
-				var filterWithVariables = await FilterHelper.ApplyVariablesWithReturningList(listDesignFilter, variablesWithValues, variableList, ApplicationDatabase);
-				newFilter = filterWithVariables.Item1;
+				var filterWithVariables = await DatabaseHelper.GetFinalFilterWithVariables(listDesignFilter, variableList, variablesWithValues, Connector);
+				newFilter = filterWithVariables.Filter;
 				newFilter = newFilter.Normalize();
-				newFilter = await ApplicationDatabase.PrepareFilterAsync(newFilter, dataObject.Uuid);
+				newFilter = await Connector.PrepareFilterAsync(newFilter, dataObject.Name);
 				// Drop comparisons left with no value after variables are applied, so a blank
 				// variable does not filter on an empty value. Comparisons that test for null or
 				// empty, carry a non-empty subfilter or have a conjunction are kept.
@@ -504,13 +510,13 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 			// so later loads skip the list-design filter.
 			if (!_listDesignLoaded && SelectedListDesign != null)
 			{
-				var dbListDesign = await ApplicationDatabase.GetListDesignAsync(TileModel.DataObject.Uuid, SelectedListDesign.Uuid);
+				var dbListDesign = await Connector.GetListDesignAsync(TileModel.SelectedDatabaseObject.Name, SelectedListDesign.GUID);
 				if (dbListDesign == null)
 				{
 					// Falls back to a name lookup when the saved uuid no longer exists, for
 					// example after the design was recreated.
-					dbListDesign = await ApplicationDatabase.GetListDesignByNameAsync(TileModel.DataObject.Uuid, SelectedListDesign.Name, false);
-					this.LogInfo($"List design '{SelectedListDesign.Name}' of tile '{TileCaption}' with uuid '{SelectedListDesign.Uuid}' not found, found by name: {dbListDesign != null}", null, nameof(LoadSelectedListDesign));
+					dbListDesign = await Connector.GetListDesignByNameAsync(TileModel.SelectedDatabaseObject.Name, SelectedListDesign.Name, false);
+					this.LogInfo($"List design '{SelectedListDesign.Name}' of tile '{TileCaption}' with uuid '{SelectedListDesign.GUID}' not found, found by name: {dbListDesign != null}", null, nameof(LoadSelectedListDesign));
 				}
 				SelectedListDesign = dbListDesign;
 				_listDesignLoaded = true;

@@ -141,7 +141,7 @@ public abstract class QueryableTileViewModel : TileViewModelBase
     /// Fills the module's name, plural caption, base table and key (its guid) for a database
     /// object, as the connector knows them.
     /// </summary>
-    private static void GetModuleInfo(IServerConnector connector, string databaseObjectName, ref string name, ref string caption,
+    protected static void GetModuleInfo(IServerConnector connector, string databaseObjectName, ref string name, ref string caption,
         ref string table, ref string key)
     {
         name = databaseObjectName;
