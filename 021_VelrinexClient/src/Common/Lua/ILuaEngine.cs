@@ -39,4 +39,9 @@ public interface ILuaEngine : IDisposable {
     /// Synchronous, unlike Execute, and returns the script function's results as an array.
     /// </summary>
     object[] Call(string functionName, params object[] args);
+
+    /// <summary>
+    /// Whether the script runs for a user's action and may ask the user (dialogs, message boxes).
+    /// </summary>
+    bool IsInteractive { get; set; }
 }

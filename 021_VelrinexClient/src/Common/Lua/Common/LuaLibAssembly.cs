@@ -82,5 +82,45 @@ namespace Velrinex.Client.Common.Lua.Common
         /// File name of the beta stage's assembly, relative to the application directory
         /// </summary>
         public string BetaAssemblyName { get; set; }
+    
+
+
+        /// <summary>
+        /// The library's ID in the LuaLib table (the name the scripts require it by)
+        /// </summary>
+        public string ID { get; set; }
+
+        /// <summary>
+        /// The library's long name
+        /// </summary>
+        public string LongName { get; set; }
+
+        /// <summary>
+        /// The library's long name with its version
+        /// </summary>
+        public string LongNameExpanded { get; set; }
+
+        public string VersionMajor { get; set; }
+
+        public string VersionMinor { get; set; }
+
+        public string VersionBuild { get; set; }
+
+        public string VersionDistribution { get; set; }
+
+        /// <summary>
+        /// The platform the library's assembly is built for
+        /// </summary>
+        public string Platform { get; set; }
+
+        /// <summary>
+        /// The library's type (release, alpha or beta stage)
+        /// </summary>
+        public string LibraryType { get; set; }
+
+        /// <summary>
+        /// The framework the library's assembly targets
+        /// </summary>
+        public string TargetFramework { get; set; }
     }
 }

@@ -747,4 +747,9 @@ public class LuaEngine : ILuaEngine, IDisposable
 
         Dispose();
     }
+
+    /// <summary>
+    /// Whether the script runs for a user's action and may ask the user (dialogs, message boxes).
+    /// </summary>
+    public bool IsInteractive { get; set; }
 }

@@ -28,5 +28,12 @@ namespace Velrinex.Client.Windows.Controls.Lua
         {
             _extensionContainer.Close();
         }
+    
+
+        public LuaExtensionContainerWrapper(ILuaExtensionContainer extensionContainer)
+        {
+            _extensionContainer = extensionContainer;
+            _luaConnectorTableWrapper = new LuaConnectorDatatableWrapper(extensionContainer);
+        }
     }
 }

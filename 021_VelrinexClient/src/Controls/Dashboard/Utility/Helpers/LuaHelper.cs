@@ -8,6 +8,7 @@ using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Common.Lua.Common;
 using Velrinex.Client.Common.ServerConnector.Cache;
+using Velrinex.Client.Common.ServerConnector.Extensions;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Extensions;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
@@ -46,7 +47,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
                 var values = (await luaEngine.Execute(Encoding.UTF8.GetBytes("return VariableDialog(Variables)"), "LuaScript", true))[0] as ILuaFutureObject;
 
                 if (values != null)
-                    values.WriteCallbackTo(callbackFunc);
+                    values.Complete += callbackFunc;
             }
             catch (Exception e)
             {
@@ -80,7 +81,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
                 libs.AddRange(from Match match in matches
                               let assemblyName = match.Groups["MetaName"].Value
                               let version = Convert.ToInt32(match.Groups["Version"].Value)
-                              let libType = match.Groups["LibType"].Value.StringToLuaLibType()
+                              let libType = match.Groups["LibType"].Value.ToLuaLibType()
                               select new LuaLib { AssemblyName = assemblyName, Version = version, LibType = libType });
             }
 
@@ -103,7 +104,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
                 libs.AddRange(from Match match in matches
                               let assemblyName = match.Groups["MetaName"].Value
                               let version = Convert.ToInt32(match.Groups["Version"].Value)
-                              let libType = match.Groups["LibType"].Value.StringToLuaLibType()
+                              let libType = match.Groups["LibType"].Value.ToLuaLibType()
                               select new LuaLib { AssemblyName = assemblyName, Version = version, LibType = libType });
             }
 
@@ -122,7 +123,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
 
                 // All requested libraries are fetched in one IN query rather than one query per
                 // library.
-                filter.Comparisons.Add(new cFilterComparison("ID", eFieldComparison.In, luaLibs.Select(l => l.ToString()).ToLuaInString(connector)));
+                filter.Comparisons.Add(new cFilterComparison("ID", eFieldComparison.In, luaLibs.Select(l => l.ToString()).ToInOperator(connector)));
 
                 IDataRowCollection rows = await connector.SelectData(
                     "LuaLib",
@@ -147,7 +148,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
                     // The cache key is ID and version joined by a dot; for example, ID "Utils"
                     // with version 3 gives "Utils.3". InsertOrUpdate means preloading the same
                     // library again overwrites the earlier entry instead of failing.
-                    connector.CacheManager.InsertOrUpdateToDictionaryGroup("LuaLibAssemblies", string.Format("{0}.{1}", row["ID"], row["Version"]), new LuaLibAssembly()
+                    ServerDataCacheManager.GetCacheManager(connector).InsertOrUpdateToDictionaryGroup("LuaLibAssemblies", string.Format("{0}.{1}", row["ID"], row["Version"]), new LuaLibAssembly()
                     {
                         VersionMinor = row["VersionMinor"].ToString(),
                         LongNameExpanded = row["LongNameExpanded"].ToString(),
@@ -209,11 +210,11 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
 
                 try
                 {
-                    await RecordSelectionLock.RunAsync(extensionContainer.Parent as VelrinexDesktop, async () =>
+                    await RecordSelectionLock.RunAsync(extensionContainer.Desktop as VelrinexDesktop, async () =>
                     {
                         Log.Info(typeof(LuaHelper), "Extension \"" + extension.Caption + "\" started", null, nameof(CreateClickActionForExtension));
 
-                        luaEngine = extensionContainer.LuaFactory.Create(extensionContainer.Connector, extensionContainer.Parent, extension.Caption);
+                        luaEngine = extensionContainer.LuaFactory.Create(extensionContainer.Connector, extensionContainer.Desktop, extension.Caption);
 
                         if (extensionContainer is VelrinexDetailViewEx detailView)
                         {
@@ -233,19 +234,19 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
                             // The handler removes itself on the first Closed event, so a reused
                             // engine never triggers a second refresh from this click. It is
                             // declared as null first so the lambda can refer to itself.
-                            luaEngine.Closed -= closedHandler;
-                            extensionContainer.RefreshAsync(true);
+                            luaEngine.LuaDesktopClosed -= closedHandler;
+                            extensionContainer.Refresh(true);
                         };
-                        luaEngine.Closed += closedHandler;
+                        luaEngine.LuaDesktopClosed += closedHandler;
 
-                        await luaEngine.Execute(Encoding.UTF8.GetBytes(extension.ButtonAction), "LuaScript", true);
+                        await luaEngine.Execute(Encoding.UTF8.GetBytes(extension.LuaScript), "LuaScript", true);
 
                         // If the script left dialogs open, the refresh is left to the Closed
                         // handler, so the container is not refreshed while the user is still in a
                         // dialog.
-                        if (!luaEngine.HasOpenDialogs)
+                        if (!luaEngine.IsLuaWithForm)
                         {
-                            await extensionContainer.RefreshAsync(true);
+                            await extensionContainer.Refresh(true);
                         }
 
                         Log.Info(typeof(LuaHelper), "Extension \"" + extension.Caption + "\" finished", null, nameof(CreateClickActionForExtension));

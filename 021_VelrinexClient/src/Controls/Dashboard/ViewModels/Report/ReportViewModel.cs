@@ -102,10 +102,10 @@ public partial class ReportViewModel : ModelBase
     /// </summary>
     public IEnumerable<ReportOutputWrapper> OutputSettings
     {
-        get => this.ReportModel.OutputSettingsWrapper;
+        get => this.ReportModel.OutputSettings;
         set
         {
-            this.ReportModel.OutputSettingsWrapper = value;
+            this.ReportModel.OutputSettings = value;
             this.OnPropertyChanged("OutputSettings");
         }
     }
@@ -240,7 +240,7 @@ public partial class ReportViewModel : ModelBase
     }
 
     /// <summary>
-    /// Needs DataTable to be loaded. Report fields whose alias is not in the returned table are
+    /// Needs DataTable to be loaded. Report fields whose name is not in the returned table are
     /// skipped, not treated as errors.
     /// </summary>
     public void ApplyCustomHeaders()
@@ -248,9 +248,9 @@ public partial class ReportViewModel : ModelBase
         if (this.ReportModel.SelectedDatabaseFields == null) return;
         foreach (var fieldDetails in this.ReportModel.SelectedDatabaseFields)
         {
-            var tmpField = this.DataTable.Fields.GetFieldByAlias(fieldDetails.Alias);
+            var tmpField = this.DataTable.Fields.Item(fieldDetails.FieldName);
             if (tmpField != null)
-                tmpField.KopfzeileAlias = fieldDetails.FieldCaption;
+                tmpField.Caption = fieldDetails.FieldCaption;
         }
     }
 
@@ -294,10 +294,7 @@ public partial class ReportViewModel : ModelBase
             var variable = this.FilledReportVariables.SingleOrDefault(x => x.Name == variableValue.Key);
             if (variable != null)
             {
-                // Both the typed value and the object view are written, so either one reads the
-                // new value.
                 variable.Value = variableValue.Value;
-                variable.ValueAsObject = variableValue.Value;
             }
         }
     }
@@ -322,17 +319,16 @@ public partial class ReportViewModel : ModelBase
 
     /// <summary>
     /// The result has one entry per report variable, in the same order. An entry is null when no
-    /// dashboard variable matches both the context variable and the key.
+    /// dashboard variable has the report variable's name.
     /// </summary>
     private IEnumerable<DashboardVariableViewModel> CreateWrappersForVariables(
-        IEnumerable<ReportVariableModel> reportVariables, IEnumerable<DashboardVariableViewModel> dashboardVariables)
+        IEnumerable<VariableModel> reportVariables, IEnumerable<DashboardVariableViewModel> dashboardVariables)
     {
         var returnValue = new List<DashboardVariableViewModel>();
         foreach (var reportVariableModel in reportVariables)
         {
             returnValue.Add(dashboardVariables
-                .FirstOrDefault(v => v.BottomComboKey == reportVariableModel.ContextVariable &&
-                                     v.Key == reportVariableModel.Key));
+                .FirstOrDefault(v => v.Name == reportVariableModel.Name));
         }
 
         return returnValue;

@@ -4,6 +4,7 @@ using Common.Logging;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utility;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
+using Velrinex.Client.Controls.Dashboard.Utility.Helpers;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Windows.Controls;
@@ -122,8 +123,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             try
             {
                 IServerConnector connector = Connector;
-                string personId = TileModel.PersonId;
-                string tableName = TileModel.DataSource.TableName;
+                string personId = TileModel.ObjectGuid;
+                string tableName = TileModel.SelectedDatabaseObject.Name;
 
                 cFieldNames fNames = new cFieldNames();
                 fNames.Add("DocNr");
@@ -178,15 +179,15 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
             // The table's startup values are loaded into the ref locals; only DocNr is used
             // afterwards.
-            viewModel.Connector.LoadStartupData(viewModel.TileModel.DataSource.TableName, ref DocNr, ref Startup, ref KreisSegment, ref LogoName);
+            viewModel.Connector.LoadStartupData(viewModel.TileModel.SelectedDatabaseObject.Name, ref DocNr, ref Startup, ref KreisSegment, ref LogoName);
 
-            VelrinexObject obj = new VelrinexObject(viewModel.TileModel.DataSource.TableName, viewModel.TileModel.DataSource.TableName, DocNr, true, viewModel.TileModel.PersonId);
+            VelrinexObject obj = new VelrinexObject(viewModel.TileModel.SelectedDatabaseObject.Name, viewModel.TileModel.SelectedDatabaseObject.Name, DocNr, true, viewModel.TileModel.ObjectGuid);
             // The record opens only when the DataContext is a VelrinexDesktop; otherwise the click
             // does nothing.
-            VelrinexDesktop parentWindow = viewModel.DataContext as VelrinexDesktop;
+            VelrinexDesktop parentWindow = viewModel.Parent as VelrinexDesktop;
             if (parentWindow != null)
             {
-                await parentWindow.LoadCustomWindows(obj);
+                await parentWindow.ShowDetail(obj);
             }
         }
 

@@ -58,5 +58,10 @@ namespace Velrinex.Client.Common.Dashboard.BusinessLogicLayer.ViewModels.Report
         }
 
         #endregion
+
+        /// <summary>
+        /// Whether the options changed since the report last ran; whoever changes them sets it.
+        /// </summary>
+        public bool IsModified { get; set; }
     }
 }

@@ -1,6 +1,8 @@
 using System.Linq;
 using System.Threading.Tasks;
+using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Database;
@@ -9,12 +11,43 @@ using Velrinex.Types;
 namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
 {
     /// <summary>
-    /// The list designs and filters a tile reads for its database object, and the filter
-    /// clean-ups it runs before a query. A list design or a filter is one of the object's design
+    /// What the dashboard reads through the server connector: rows of an object, the result of
+    /// an SQL text, and for a tile's database object its list designs and filters and the filter
+    /// clean-ups run before a query. A list design or a filter is one of the object's design
     /// settings, stored under the design's guid or name; its value is the JSON text.
     /// </summary>
-    public static class TileDesignExtensions
+    public static class DashboardConnectorExtensions
     {
+        /// <summary>
+        /// The rows of the object with the given fields that pass the filter.
+        /// </summary>
+        public static async Task<IDataRowCollection> SelectData(this IServerConnector connector, string objectName, cFieldNames fieldNames, cFilter filter)
+        {
+            var table = new ServerConnectorDataTable(connector, objectName, fieldNames);
+            await table.Open(filter);
+            return table.Rows;
+        }
+
+        /// <summary>
+        /// The rows the SQL text returns.
+        /// </summary>
+        public static async Task<ServerConnectorDataTable> GetDataTableAsync(this IServerConnector connector, string sqlText)
+        {
+            var table = new ServerConnectorDataTable(connector);
+            await table.OpenSQL(sqlText);
+            return table;
+        }
+
+        /// <summary>
+        /// The values a record window of the table starts with: docNr is the window's caption,
+        /// the table's caption as the connector knows it. The connector holds no start script,
+        /// district segment or logo for a table, so those keep the values passed in.
+        /// </summary>
+        public static void LoadStartupData(this IServerConnector connector, string tableName, ref string docNr, ref string startup, ref string kreisSegment, ref string logoName)
+        {
+            docNr = connector.GetDatabaseObjectCaptionSingular(tableName) ?? docNr;
+        }
+
         /// <summary>
         /// The list design of the database object stored under the guid; null when none is stored.
         /// </summary>
