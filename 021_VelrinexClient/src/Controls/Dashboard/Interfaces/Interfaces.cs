@@ -32,6 +32,23 @@ namespace Velrinex.Client.Controls.Dashboard.Interfaces
     /// <summary>
     /// The TileWithListDesign interface.
     /// </summary>
+    /// <summary>
+    /// A dashboard that stands on its own and can be turned into one whose variables depend on
+    /// its host.
+    /// </summary>
+    public interface IIndependentDashboard
+    {
+        Task<IDependantDashboard> ChangeToDependantDashboard();
+    }
+
+    /// <summary>
+    /// A dashboard whose variables depend on its host.
+    /// </summary>
+    public interface IDependantDashboard : IIndependentDashboard
+    {
+        System.Collections.Generic.IEnumerable<Controls.Dashboard.Models.VariableModels.DashboardVariableModel> DashboardVariables { get; }
+    }
+
     public interface ITileWithListDesign
     {
 

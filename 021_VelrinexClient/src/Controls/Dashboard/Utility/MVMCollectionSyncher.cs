@@ -70,6 +70,11 @@ namespace Velrinex.Client.Controls.Dashboard.Utility
         {
             _Wrapped.CopyTo(array, arrayIndex);
         }
+        /// <summary>
+        /// The element at the index, in the wrapped collection's enumeration order.
+        /// </summary>
+        public T this[int index] => _Wrapped.ElementAt(index);
+
         public int Count
         {
             get { return _Wrapped.Count; }

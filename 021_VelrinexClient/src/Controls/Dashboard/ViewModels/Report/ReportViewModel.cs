@@ -11,6 +11,7 @@ using Velrinex.Client.Controls.Dashboard.Models.ReportModels;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
+using Velrinex.Client.Controls.Dashboard.Utility.Helpers;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Database;
@@ -411,5 +412,25 @@ public partial class ReportViewModel : ModelBase
     {
         if (ControlService.Instance.ExtensionManager.ShowReportfunctionAvailable)
             await ControlService.Instance.ExtensionManager.ShowReport(this.Parent, this.ReportModel, variableModels);
+    }
+
+    /// <summary>
+    /// The values the report's variables hold, by name, and the additional values; a variable's
+    /// own value wins over an additional value of the same name.
+    /// </summary>
+    private static Dictionary<string, object> GetVariableDictionaryForReports(List<VariableModel> variableModels, Dictionary<string, object> additionalVariables)
+    {
+        var values = new Dictionary<string, object>();
+        if (additionalVariables != null)
+        {
+            foreach (var additional in additionalVariables)
+                values[additional.Key] = additional.Value;
+        }
+        if (variableModels != null)
+        {
+            foreach (var variable in variableModels.Where(v => !string.IsNullOrEmpty(v.Name)))
+                values[variable.Name] = variable.Value;
+        }
+        return values;
     }
 }

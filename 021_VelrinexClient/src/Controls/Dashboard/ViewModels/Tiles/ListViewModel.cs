@@ -1,4 +1,5 @@
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Helpers;
 using Velrinex.Client.Common.Grid.ColumnViewModels;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings;
@@ -9,6 +10,7 @@ using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
 using Velrinex.Client.Controls.Dashboard.Models.Wrappers;
 using Velrinex.Client.Controls.Dashboard.Utility;
+using Velrinex.Client.Controls.Dashboard.Utility.Helpers;
 using Velrinex.Client.Controls.Dashboard.Wrappers;
 using Velrinex.Client.Windows.Basics.Utils;
 using System;
@@ -187,7 +189,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             if (connector == null)
                 return null;
 
-            var sqlText = TileModel.GetSqlText(connector);
+            var sqlText = TileModel.SqlText;
 
             var dataTableTask = QueryDataTableAsync(connector, sqlText);
 
@@ -202,7 +204,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         private async Task LoadDataSource(Task<ServerConnectorDataTable> dataTableTask)
         {
-            TileModel.DataTable = await dataTableTask;
+            DataSource = await dataTableTask;
         }
 
         private async Task<ServerConnectorDataTable> QueryDataTableAsync(IServerConnector connector, string sqlText)
@@ -212,16 +214,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         protected async Task<ServerConnectorDataTable> GetDatabaseObjectDataTable(IServerConnector connector, FinalFilterWithVariablesModel filter)
         {
-            var dataTable = await connector.GetDataTableAsync(Fields.tableSpec.scan(),
-                filter.Filter.ToWithVariablesList(),
-                filter.VariablesCollection.ToVariableCollectionWithValues(connector.Application), connector, TextFormat);
+            var dataTable = await connector.GetDataTableAsync(TileModel.SelectedDatabaseObject.Name, Fields.Keys, filter.Filter);
 
             return dataTable;
         }
 
         protected async Task<FinalFilterWithVariablesModel> LoadListDesign(IServerConnector connector)
         {
-            var finalFilter = TileModel.CreateOperatorFilter();
+            var finalFilter = TileModel.Filter;
             return await LoadListDesignSqlPart(connector, finalFilter);
         }
 
@@ -246,7 +246,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         {
             // The cached table is dropped first so stale rows are not shown while the fields and
             // layout are rebuilt.
-            TileModel.DropDataTable();
+            DataSource = null;
 
             // Fields are fetched only once, from the first selected field; later calls keep the
             // existing value.
@@ -267,6 +267,57 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             ClearTileFields();
             CreateTileFields();
             ColumnViewModels = TileFields.Cast<GridColumnViewModel>().ToList();
+        }
+
+        /// <summary>
+        /// The tile's filter with the values the dashboard's variables hold, and the variables it
+        /// uses.
+        /// </summary>
+        private async Task<FinalFilterWithVariablesModel> LoadListDesignSqlPart(IServerConnector connector, cFilter filter)
+        {
+            var variables = (await GetAllVariables()).Select(v => v.VariableModel);
+            var values = DashboardVariables.Select(dv => dv.VariableModel);
+            return await DatabaseHelper.GetFinalFilterWithVariables(filter, variables, values, connector);
+        }
+
+        /// <summary>
+        /// The fields of the database object the tile field belongs to (the tile's object), only
+        /// those the tile selected.
+        /// </summary>
+        private async Task<cFields> GetFieldsAsync(TileFieldModel field)
+        {
+            var objectFields = await Connector.GetObjectFields(TileModel.SelectedDatabaseObject.Name);
+            var fields = new cFields();
+            foreach (var tileField in SelectedDatabaseFields)
+            {
+                if (objectFields.TryGetValue(tileField.FieldName, out var objectField))
+                    fields[tileField.FieldName] = objectField;
+            }
+            return fields;
+        }
+
+        private void ClearTileFields()
+        {
+            TileFields = new List<ListTileColumnViewModel>();
+        }
+
+        /// <summary>
+        /// One column per selected field, in the order of the selection.
+        /// </summary>
+        private void CreateTileFields()
+        {
+            foreach (var tileField in SelectedDatabaseFields)
+            {
+                TileFields.Add(new ListTileColumnViewModel
+                {
+                    FieldName = tileField.FieldName,
+                    DisplayName = string.IsNullOrEmpty(tileField.Text) ? tileField.FieldCaption : tileField.Text,
+                    FieldType = tileField.FieldType,
+                    FormatString = tileField.FormatString,
+                    IsVisible = tileField.Visible,
+                    Width = tileField.Width
+                });
+            }
         }
     }
 }
