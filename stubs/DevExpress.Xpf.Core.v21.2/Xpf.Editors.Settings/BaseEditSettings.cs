@@ -9,5 +9,8 @@ namespace DevExpress.Xpf.Editors.Settings
         public bool AllowNullInput { get; set; }
 
         public string DisplayFormat { get; set; }
+
+        /// <summary>How the column's values sit in their cells; the stand-in only keeps it.</summary>
+        public EditSettingsHorizontalAlignment HorizontalContentAlignment { get; set; }
     }
 }

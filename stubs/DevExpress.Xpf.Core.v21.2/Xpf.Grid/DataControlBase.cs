@@ -213,6 +213,11 @@ namespace DevExpress.Xpf.Grid
             return (int[])handles.ToArray(typeof(int));
         }
 
+        public void UnselectAll()
+        {
+            SelectedItems.Clear();
+        }
+
         public void SelectItem(int rowHandle)
         {
             object row = GetRow(rowHandle);

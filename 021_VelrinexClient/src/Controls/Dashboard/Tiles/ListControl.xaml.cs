@@ -13,8 +13,10 @@ using DevExpress.Xpf.Grid;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings.View;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
+using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.Tiles;
+using Velrinex.Client.Controls.Dashboard.Utility.Helpers;
 using Velrinex.Client.Controls.Dashboard.ViewModels.Tiles;
 using Velrinex.Client.Windows.Helpers;
 using Velrinex.Database;
@@ -91,37 +93,36 @@ namespace Velrinex.Client.Controls.Dashboard.Tiles
         {
             try
             {
-                switch ((ListTileSource)ViewModel.Source)
+                switch ((ListTileSource)ViewModel.ValueSource.Type)
                 {
                     case ListTileSource.DatabaseObject:
                     {
                         // Columns without a matching tile field are not created. Single below
-                        // throws if two fields share the same Wns.
-                        if (ViewModel.TileFields.All(f => f.Wns != e.Column.FieldName))
+                        // throws if two fields share the same field name.
+                        if (ViewModel.TileFields.All(f => f.FieldName != e.Column.FieldName))
                         {
                             e.Cancel = true;
                             return;
                         }
 
                         var tileField = ViewModel.TileFields.Single(
-                            f => f.Wns == e.Column.FieldName);
+                            f => f.FieldName == e.Column.FieldName);
                         var width = tileField.Width;
                         if (width > 0)
                             e.Column.Width = width;
-                        if (!string.IsNullOrEmpty(tileField.DisplayFormat))
-                            e.Column.ActualEditSettings.DisplayFormat = tileField.DisplayFormat;
+                        if (!string.IsNullOrEmpty(tileField.FormatString))
+                            e.Column.ActualEditSettings.DisplayFormat = tileField.FormatString;
 
                         if (ViewModel.SelectedDatabaseFields != null)
                         {
                             var databaseField = ViewModel.SelectedDatabaseFields.SingleOrDefault(
-                                f => f.Key == e.Column.FieldName);
-                            // SingleOrDefault returns a default pair when no key matches, so
-                            // comparing with default detects a missing database field. A duplicate
-                            // key throws.
-                            if (!databaseField.Equals(default(KeyValuePair<string, cField>)))
+                                f => f.FieldName == e.Column.FieldName);
+                            // SingleOrDefault returns null when no field matches, which marks a
+                            // missing database field. A duplicate field throws.
+                            if (databaseField != null)
                             {
-                                e.Column.Header = Translator.Instance.Translate(
-                                    databaseField.Value.Caption);
+                                e.Column.Header = Program.Localized(
+                                    databaseField.FieldCaption);
                                 e.Handled = true;
                             }
                         }
@@ -136,55 +137,55 @@ namespace Velrinex.Client.Controls.Dashboard.Tiles
                     {
                         // A null LuaFields list cancels every column for SQL sources.
                         if (ViewModel.LuaFields == null ||
-                            ViewModel.LuaFields.All(f => f.Wns != e.Column.FieldName))
+                            ViewModel.LuaFields.All(f => f.Name != e.Column.FieldName))
                         {
                             e.Cancel = true;
                             return;
                         }
 
                         var field = ViewModel.LuaFields.Single(
-                            f => f.Wns == e.Column.FieldName);
+                            f => f.Name == e.Column.FieldName);
                         var width = field.Width;
                         if (width > 0)
                             e.Column.Width = width;
-                        if (!string.IsNullOrEmpty(field.DisplayFormat))
-                            e.Column.ActualEditSettings.DisplayFormat = field.DisplayFormat;
+                        if (!string.IsNullOrEmpty(field.FormatString))
+                            e.Column.ActualEditSettings.DisplayFormat = field.FormatString;
 
-                        var variables = await ViewModel.GetDashboardVariablesAsync();
-                        // Alignment is cast numerically, so its values must line up with
-                        // HorizontalAlignment.
+                        var variables = await ViewModel.GetAllVariables();
+                        // The field's alignment is the header's.
                         e.Column.HorizontalHeaderContentAlignment =
-                            (HorizontalAlignment)field.Alignment;
+                            field.HorizontalAlignment.Type;
                         // Variables in the caption are replaced before translation, so translation
                         // sees the final text.
-                        e.Column.Header = Translator.Instance.Translate(
-                            ViewModel.Session.Connector.ReplaceVariables(
-                                variables, ViewModel.Dashboard, null, field.Caption));
+                        e.Column.Header = Program.Localized(
+                            ViewModel.Connector.ReplaceVariables(
+                                variables, ViewModel.DashboardVariables, null, field.Header));
                         e.Handled = true;
                         break;
                     }
                     case ListTileSource.LuaDataTable:
                     {
-                        if (ViewModel.Fields.All(f => f.Wns != e.Column.FieldName))
+                        if (ViewModel.LuaFields == null ||
+                            ViewModel.LuaFields.All(f => f.Name != e.Column.FieldName))
                         {
                             e.Cancel = true;
                             return;
                         }
 
-                        var field = ViewModel.Fields.Single(
-                            f => f.Wns == e.Column.FieldName);
+                        var field = ViewModel.LuaFields.Single(
+                            f => f.Name == e.Column.FieldName);
                         var width = field.Width;
                         if (width > 0)
                             e.Column.Width = width;
-                        if (!string.IsNullOrEmpty(field.DisplayFormat))
-                            e.Column.ActualEditSettings.DisplayFormat = field.DisplayFormat;
+                        if (!string.IsNullOrEmpty(field.FormatString))
+                            e.Column.ActualEditSettings.DisplayFormat = field.FormatString;
 
-                        var variables = await ViewModel.GetDashboardVariablesAsync();
+                        var variables = await ViewModel.GetAllVariables();
                         e.Column.HorizontalHeaderContentAlignment =
-                            (HorizontalAlignment)field.Alignment;
-                        e.Column.Header = Translator.Instance.Translate(
-                            ViewModel.Session.Connector.ReplaceVariables(
-                                variables, ViewModel.Dashboard, null, field.Caption));
+                            field.HorizontalAlignment.Type;
+                        e.Column.Header = Program.Localized(
+                            ViewModel.Connector.ReplaceVariables(
+                                variables, ViewModel.DashboardVariables, null, field.Header));
                         e.Handled = true;
                         break;
                     }
@@ -194,7 +195,7 @@ namespace Velrinex.Client.Controls.Dashboard.Tiles
             {
                 // Any failure while setting up a column is reported, and generation of the other
                 // columns goes on.
-                this.HandleException(ex, "Generating Column");
+                this.LogError("Generating Column", ex, "Generating Column");
             }
         }
 
@@ -249,7 +250,7 @@ namespace Velrinex.Client.Controls.Dashboard.Tiles
                         // Conditions with no icon, or with an icon name unknown to
                         // DrawingImageHelpers, are kept unchanged.
                         if (string.IsNullOrEmpty(conditionXml.Format?.Icon) ||
-                            !DrawingImageHelpers.Images.ContainsKey(conditionXml.Format.IconName))
+                            !DrawingImageHelpers.Images.ContainsKey(conditionXml.Format.Icon))
                         {
                             restored.Add(current[top]);
                         }
@@ -267,7 +268,7 @@ namespace Velrinex.Client.Controls.Dashboard.Tiles
                                 FontStyle = condition.Format.FontStyle,
                                 FontWeight = condition.Format.FontWeight,
                                 Foreground = condition.Format.Foreground,
-                                Icon = DrawingImageHelpers.GetImage(conditionXml.Format.IconName),
+                                Icon = DrawingImageHelpers.FindDrawingImage(conditionXml.Format.Icon),
                                 IconVerticalAlignment = condition.Format.IconVerticalAlignment,
                                 TextDecorations = condition.Format.TextDecorations
                             };
@@ -325,16 +326,16 @@ namespace Velrinex.Client.Controls.Dashboard.Tiles
                 {
                     // An image with no registered name gets no IconName, so that condition is
                     // saved without an icon reference.
-                    var iconName = DrawingImageHelpers.GetName(
+                    var iconName = DrawingImageHelpers.GetDrawingImageName(
                         condition.Format.Icon as DrawingImage);
                     if (!string.IsNullOrEmpty(iconName))
-                        xml.View.FormatConditions[top].Format.IconName = iconName;
+                        xml.View.FormatConditions[top].Format.Icon = iconName;
                 }
 
                 ++top;
             }
 
-            return xml.Element.ToString();
+            return xml.RootXml.ToString();
         }
         #endregion
 
@@ -352,16 +353,16 @@ namespace Velrinex.Client.Controls.Dashboard.Tiles
             {
                 // The loop stops at the first column with no matching field, so later columns keep
                 // their default alignment.
-                if (ViewModel.Fields == null ||
-                    ViewModel.Fields.All(f => f.Wns != column.FieldName))
+                if (ViewModel.LuaFields == null ||
+                    ViewModel.LuaFields.All(f => f.Name != column.FieldName))
                 {
                     e.Handled = true;
                     return;
                 }
 
-                var field = ViewModel.Fields.Single(f => f.Wns == column.FieldName);
+                var field = ViewModel.LuaFields.Single(f => f.Name == column.FieldName);
                 column.ActualEditSettings.HorizontalContentAlignment =
-                    field.Alignment.ToEditSettingsHorizontalAlignment();
+                    field.HorizontalAlignment.ToEditSettingsHorizontalAlignment();
             }
         }
 
@@ -402,16 +403,16 @@ namespace Velrinex.Client.Controls.Dashboard.Tiles
 
         private void SetColumnDisplayFormats()
         {
-            // Only Boolean fields that have a Column get their display format copied to the
-            // matching grid column; columns the grid lacks are skipped.
-            foreach (var col in ViewModel.SelectedDatabaseFields.Values
-                         .Where(f => f.Column != null && f.TypeValue == eFieldType.Boolean))
+            // Only Boolean fields get their display format copied to the matching grid column;
+            // columns the grid lacks are skipped.
+            foreach (var col in ViewModel.SelectedDatabaseFields
+                         .Where(f => f.FieldType == eFieldType.Boolean))
             {
                 var settings = GridControl.Columns.FirstOrDefault(
-                    c => c.FieldName == col.Name)?.EditSettings;
+                    c => c.FieldName == col.FieldName)?.EditSettings;
                 if (settings == null)
                     continue;
-                settings.DisplayFormat = col.DisplayFormat;
+                settings.DisplayFormat = col.FormatString;
             }
         }
         #endregion

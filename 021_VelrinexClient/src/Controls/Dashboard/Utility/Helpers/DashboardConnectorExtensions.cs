@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer;
@@ -26,6 +27,20 @@ namespace Velrinex.Client.Controls.Dashboard.Utility.Helpers
             var table = new ServerConnectorDataTable(connector, objectName, fieldNames);
             await table.Open(filter);
             return table.Rows;
+        }
+
+        /// <summary>
+        /// The records of the object with the given fields that pass the filter.
+        /// </summary>
+        public static async Task<ServerConnectorDataTable> GetDataTableAsync(this IServerConnector connector, string objectName, IEnumerable<string> fieldNames, cFilter filter)
+        {
+            var names = new cFieldNames();
+            foreach (var fieldName in fieldNames)
+                names.Add(fieldName);
+
+            var table = new ServerConnectorDataTable(connector, objectName, names);
+            await table.Open(filter);
+            return table;
         }
 
         /// <summary>
