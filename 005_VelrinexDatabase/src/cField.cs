@@ -315,5 +315,10 @@ namespace Velrinex.Database
         #endregion
 
 
+
+        /// <summary>
+        /// The field's description, or its name when it has none.
+        /// </summary>
+        public string DescriptionOrName => string.IsNullOrEmpty(Description) ? Name : Description;
     }
 }

@@ -9,5 +9,13 @@ namespace Velrinex.Client.Common.Utils
         {
             return text.Replace("\r\n", "<br />").Replace("\n", "<br />");
         }
+
+        /// <summary>
+        /// The text in title case for the current culture: "order date" gives "Order Date".
+        /// </summary>
+        public static string ToTitle(this string text)
+        {
+            return string.IsNullOrEmpty(text) ? text : System.Globalization.CultureInfo.CurrentCulture.TextInfo.ToTitleCase(text);
+        }
     }
 }

@@ -107,5 +107,55 @@ namespace Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings.Column
                 OnPropertyChanged();
             }
         }
+
+        /// <summary>
+        /// A column element built in code, not read from a saved layout.
+        /// </summary>
+        public ColumnXml() : this(new XElement("Column"))
+        {
+        }
+
+        private LayoutSettingsXmlProperty<string> header;
+        private LayoutSettingsXmlProperty<double> fontSize;
+        private LayoutSettingsXmlProperty<int> minWidth;
+
+        /// <summary>
+        /// The column's header text.
+        /// </summary>
+        public string Header
+        {
+            get => (header ??= new LayoutSettingsXmlProperty<string>(RootXml, "Header", DefaultConverters.ConvertStringSafe())).Value;
+            set
+            {
+                (header ??= new LayoutSettingsXmlProperty<string>(RootXml, "Header", DefaultConverters.ConvertStringSafe())).Value = value;
+                OnPropertyChanged();
+            }
+        }
+
+        /// <summary>
+        /// The font size of the column's cells; 0 when none is stored.
+        /// </summary>
+        public double FontSize
+        {
+            get => (fontSize ??= new LayoutSettingsXmlProperty<double>(RootXml, "FontSize", DefaultConverters.ConvertDoubleSafe(0), 0)).Value;
+            set
+            {
+                (fontSize ??= new LayoutSettingsXmlProperty<double>(RootXml, "FontSize", DefaultConverters.ConvertDoubleSafe(0), 0)).Value = value;
+                OnPropertyChanged();
+            }
+        }
+
+        /// <summary>
+        /// The narrowest the column may be; -1 when none is stored, like Width.
+        /// </summary>
+        public int MinWidth
+        {
+            get => (minWidth ??= new LayoutSettingsXmlProperty<int>(RootXml, "MinWidth", DefaultConverters.ConvertIntSafe(-1), -1)).Value;
+            set
+            {
+                (minWidth ??= new LayoutSettingsXmlProperty<int>(RootXml, "MinWidth", DefaultConverters.ConvertIntSafe(-1), -1)).Value = value;
+                OnPropertyChanged();
+            }
+        }
     }
 }

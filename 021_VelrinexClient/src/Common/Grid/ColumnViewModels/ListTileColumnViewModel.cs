@@ -1,4 +1,5 @@
 using Velrinex.Client.Common.Models;
+using Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings.Column;
 
 namespace Velrinex.Client.Common.Grid.ColumnViewModels
 {
@@ -66,5 +67,26 @@ namespace Velrinex.Client.Common.Grid.ColumnViewModels
 			}
 		}
 
-	}
+		public ListTileColumnViewModel()
+		{
+		}
+
+		/// <summary>
+		/// A column as the layout column describes it: its field, header, font size and width (a
+		/// stored width only).
+		/// </summary>
+		public ListTileColumnViewModel(ColumnXml column)
+		{
+			FieldName = column.FieldName;
+			DisplayName = column.Header;
+			FontSize = column.FontSize;
+			if (column.Width >= 0)
+				Width = column.Width;
+		}
+
+		/// <summary>
+		/// The font size of the column's cells.
+		/// </summary>
+		public double FontSize { get; set; }
+    }
 }

@@ -856,7 +856,12 @@ namespace Velrinex.Client.Controls.Dashboard.Enumerables
         /// <summary>
         /// The database object.
         /// </summary>
-        DatabaseObject
+        DatabaseObject,
+
+        /// <summary>
+        /// The XML design of an object.
+        /// </summary>
+        XmlObjectDesign
     }
 
     /// <summary>

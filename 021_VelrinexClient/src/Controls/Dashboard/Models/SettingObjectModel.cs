@@ -139,5 +139,12 @@ namespace Velrinex.Client.Controls.Dashboard.Models
         }
 
         #endregion
+
+        /// <summary>
+        /// The grid columns of the list design's layout; none when the design holds no layout.
+        /// </summary>
+        [JsonIgnore]
+        public System.Collections.Generic.IEnumerable<Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings.Column.ColumnXml> Columns =>
+            ValueParsed.ListDesign.LayoutSettings?.Columns;
     }
 }

@@ -175,5 +175,12 @@ namespace Velrinex.Client.Controls.Dashboard.Models
         }
 
         #endregion
+    
+
+        /// <summary>
+        /// How the field's values sit in their column.
+        /// </summary>
+        [JsonProperty("HA")]
+        public System.Windows.HorizontalAlignment Alignment { get; set; }
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Text;
 using System.Threading.Tasks;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Common.Lua.Common;
@@ -109,5 +111,22 @@ namespace Velrinex.Client.Windows.Controls.Lua
             return ret;
         }
         
+    
+
+        /// <summary>
+        /// Runs the script on this task's engine: the task completes (TaskCompleted) with the
+        /// script's first result, which is returned as T (null when it is no T).
+        /// </summary>
+        public async Task<T?> StartAsync<T>(IServerConnector connector, string luaScript) where T : class
+        {
+            await Run(FirstResultAsync(luaScript));
+            return Result as T;
+        }
+
+        private async Task<object?> FirstResultAsync(string luaScript)
+        {
+            var results = await Engine.Execute(Encoding.UTF8.GetBytes(luaScript), "LuaScript", true);
+            return results != null && results.Length > 0 ? results[0] : null;
+        }
     }
 }

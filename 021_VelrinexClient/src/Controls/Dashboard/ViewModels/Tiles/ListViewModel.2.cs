@@ -18,6 +18,7 @@ using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.Lua;
 using Velrinex.Client.Common.Lua.Common;
+using Velrinex.Client.Windows.Controls.Lua;
 using Velrinex.Client.Common.Parsing;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings.Column;
@@ -31,7 +32,7 @@ using Velrinex.Client.Controls.Dashboard.Models.Tiles;
 using Velrinex.Client.Windows.Basics;
 using Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
-using Velrinex.Client.Common.Utils.StringHelper;
+using static Velrinex.Client.Common.Utils.StringHelper;
 
 namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 {
@@ -51,49 +52,49 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             // tile fields give the set, and a data member listed twice yields a single column.
             var fields = SelectedListDesign != null ?
                 SelectedListDesign.Columns
-                    .OrderBy(x => x.SortOrder)
-                    .Select(x => x.BindingPath) :
-                Model.Fields.Select(x => x.DataMember)
+                    .OrderBy(x => x.VisibleIndex)
+                    .Select(x => x.FieldName) :
+                TileModel.SelectedDatabaseFields.Select(x => x.FieldName)
                     .Distinct();
 
             // Headers start as title-cased binding paths and are replaced by field titles in
             // ApplyListTileSettings.
-            Columns = fields.Select(x => new ListTileColumnViewModel(new ColumnXml(){
-                Header = x.ToTitle(), FontSize = 9, BindingPath = x
+            TileFields = fields.Select(x => new ListTileColumnViewModel(new ColumnXml(){
+                Header = x.ToTitle(), FontSize = 9, FieldName = x
             })).ToList();
         }
 
         private void ApplyListTileSettings()
         {
-            foreach (var column in Columns)
+            foreach (var column in TileFields)
             {
-                var columnXml = SelectedListDesign?.Columns?.FirstOrDefault(x => x.BindingPath == column.BindingPath);
+                var columnXml = SelectedListDesign?.Columns?.FirstOrDefault(x => x.FieldName == column.FieldName);
 
                 // The saved width never drops below the saved minimum; width 40 with minimum 60
                 // gives 60.
                 if (columnXml != null)
                     column.Width = Math.Max(columnXml.Width, columnXml.MinWidth);
 
-                var source = (ListTileSource)DataSource;
+                var source = (ListTileSource)ValueSource.Type;
 
                 if (source == ListTileSource.DatabaseObject)
                 {
                     // A column with no matching tile field ends the whole pass, so columns after
                     // it keep their built defaults.
-                    if (Fields.All(x => x.DataMember != column.BindingPath))
+                    if (TileModel.SelectedDatabaseFields.All(x => x.FieldName != column.FieldName))
                         return;
 
                     // Single throws if two tile fields share this data member, so data members
                     // must be unique within Fields.
-                    var tileField = Fields.Single(x => x.DataMember == column.BindingPath);
+                    var tileField = TileModel.SelectedDatabaseFields.Single(x => x.FieldName == column.FieldName);
 
                     // For database objects the tile field's width overrides the saved layout width
                     // set just above.
                     column.Width = tileField.Width;
-                    column.Header = tileField.Title;
-                    column.Alignment = tileField.Alignment;
-                    column.DisplayFormat = tileField.Format;
-                    column.IsVisible = tileField.IsVisible;
+                    column.DisplayName = tileField.FieldCaption;
+                    column.HorizontalAlignment = tileField.Alignment;
+                    column.FormatString = tileField.FormatString;
+                    column.IsVisible = tileField.Visible;
                     // Database object columns take all their settings from the tile field and skip
                     // the result-field lookup below.
                     continue;
@@ -105,17 +106,17 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 // than by data member.
                 if (source == ListTileSource.XmlObjectDesign || source == ListTileSource.LuaSql)
                 {
-                    if (ResultFields.All(x => x.Name != column.BindingPath))
+                    if (SqlFields.All(x => x.Name != column.FieldName))
                         return;
 
-                    field = ResultFields.Single(x => x.Name == column.BindingPath);
+                    field = SqlFields.Single(x => x.Name == column.FieldName);
                 }
                 else if (source == ListTileSource.LuaDataTable)
                 {
-                    if (DataTableFields.All(x => x.Name != column.BindingPath))
+                    if (LuaFields.All(x => x.Name != column.FieldName))
                         return;
 
-                    field = DataTableFields.Single(x => x.Name == column.BindingPath);
+                    field = LuaFields.Single(x => x.Name == column.FieldName);
                 }
                 else
                 {
@@ -126,8 +127,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
                 // The field width is cast to int, so a fractional width is truncated.
                 column.Width = (int)field.Width;
-                column.Header = field.Title;
-                column.DisplayFormat = field.FormatString;
+                column.DisplayName = field.Header;
+                column.FormatString = field.FormatString;
             }
         }
 
@@ -137,10 +138,10 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             {
                 // A data table exposes its rows directly; any other view model must enumerate as
                 // IDataRow, or the cast fails while the rows are read.
-                if (tvViewModel is IDataTable dataTable)
+                if (DataSource is IDataTable dataTable)
                     return dataTable.Rows;
 
-                return ((IEnumerable)tvViewModel).Cast<IDataRow>();
+                return ((IEnumerable)DataSource).Cast<IDataRow>();
             }
         }
 
@@ -151,15 +152,15 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
             // Reading Result blocks until the load task finishes; columns are appended to the
             // existing list, not replacing it.
-            Columns.AddRange(dataTable.Result.Columns.Select(x => new ListTileColumnViewModel(new ColumnXml() { Header = x.DescriptionOrName.ToTitle(), FontSize = 9, BindingPath = x.Name })));
+            TileFields.AddRange(dataTable.Result.Fields.Values.Select(x => new ListTileColumnViewModel(new ColumnXml() { Header = x.DescriptionOrName.ToTitle(), FontSize = 9, FieldName = x.Name })));
             return;
         }
 
         public async Task<T> RunLuaScript<T>(IServerConnector connector, string luaScript) where T : class
         {
-            var luaTask = new LuaTask();
+            var luaTask = new LuaTask(LuaFactory.Create(connector, Parent, TileCaption));
             // Each call subscribes on a new task, so the handler runs once per script run.
-            luaTask.LuaTaskCompleted += OnLuaTaskCompleted<T>;
+            luaTask.TaskCompleted += OnLuaTaskCompleted<T>;
             return await luaTask.StartAsync<T>(connector, luaScript);
         }
 
@@ -167,7 +168,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         {
             // Only data table results add columns; other result types are ignored.
             if (eventArgs.Result is ServerConnectorDataTable dataTable)
-                LoadValue(dataTable.LoadTask);
+                LoadValue(Task.FromResult(dataTable));
         }
 
         public ListViewModel()
