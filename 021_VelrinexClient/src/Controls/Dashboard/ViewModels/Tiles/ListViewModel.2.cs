@@ -9,6 +9,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using System;
+using Velrinex.Client.Common.Cache;
 using Velrinex.Client.Common.Wrappers;
 using DevExpress.Xpf.Core.Native;
 using System.Windows;
@@ -182,7 +183,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         private async ValueTask<bool> LoadSelectedListDesign()
         {
-            var dashboard = CreatedFromUnion.Value as IDashboardSettings;
+            var dashboard = LayoutControl;
 
             // Tiles created from dashboard settings need no list layout download.
             if (dashboard != null)
@@ -190,7 +191,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
             ListViewModel viewModel = this;
             var download = new LockedFileDownloadController(
-                await new Velrinex.Client.Common.Cache.CacheService(viewModel.DataContext.GetServerConnector()).GetListLayoutCacheFile(viewModel.SelectedListDesign), viewModel.DataContext.GetServerConnector());
+                await new Velrinex.Client.Common.Cache.CacheService(viewModel.Connector).GetListLayoutCacheFile(viewModel.SelectedListDesign), viewModel.Connector);
             // When another process holds the cached layout file, wait for its lock before reading.
             if (download.IsLocked)
             {
