@@ -482,7 +482,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 						continue;
 					}
 					// Find the comparison by reference to the parsed variable, then put the
-					// dashboard's own variable in its place so ApplyVariablesWithReturningList can
+					// dashboard's own variable in its place so GetFinalFilterWithVariables can
 					// match it by instance.
 					var comparison = listDesignFilter.Comparisons.FirstOrDefault(c => c.ComparisonValue == (object)usedVariable);
 					listDesignFilter.Comparisons[listDesignFilter.Comparisons.IndexOf(comparison)].ComparisonValue = matchingVariable;
