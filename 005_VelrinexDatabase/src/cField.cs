@@ -373,5 +373,10 @@ namespace Velrinex.Database
             eFieldType.Blob or eFieldType.Image => typeof(byte[]).FullName!,
             _ => typeof(object).FullName!
         };
+
+        /// <summary>
+        /// The field's description, or its name when it has none.
+        /// </summary>
+        public string DescriptionOrName => string.IsNullOrEmpty(Description) ? Name : Description;
     }
 }

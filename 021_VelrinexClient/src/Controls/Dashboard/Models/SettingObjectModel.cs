@@ -145,5 +145,11 @@ namespace Velrinex.Client.Controls.Dashboard.Models
 
         /// <summary>The name of the connector a design setting reads its records through.</summary>
         public string connector { get; set; }
+        /// <summary>
+        /// The grid columns of the list design's layout; none when the design holds no layout.
+        /// </summary>
+        [JsonIgnore]
+        public System.Collections.Generic.IEnumerable<Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings.Column.ColumnXml> Columns =>
+            ValueParsed.ListDesign.LayoutSettings?.Columns;
     }
 }
