@@ -145,6 +145,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
 
         /// <summary>The name of the connector a design setting reads its records through.</summary>
         public string connector { get; set; }
+
         /// <summary>
         /// The grid columns of the list design's layout; none when the design holds no layout.
         /// </summary>
