@@ -17,6 +17,20 @@ Document(string? objectGUID,string? documentGUID)	{
 														this.CriticalChange=false;
 														this.NoChangeAllowed=false;
 													}
+																		/// <summary>
+																		/// A card whose values are all known: each value
+																		/// goes to the property of the same place.
+																		/// </summary>
+																		public
+Document(string? objectGUID,string? documentGUID,string? documentNumber,int position,bool isOrder,bool criticalChange,bool noChangeAllowed)	{
+														this.ObjectGUID=objectGUID;
+														this.DocumentGUID=documentGUID;
+														this.DocumentNumber=documentNumber;
+														this.Position=position;
+														this.IsOrder=isOrder;
+														this.CriticalChange=criticalChange;
+														this.NoChangeAllowed=noChangeAllowed;
+													}
 																		public
 string? ObjectGUID	{																get;
 													set;

@@ -126,5 +126,20 @@ namespace Velrinex.Client.Common.ServerConnector
         {
             return this.Databases.Where(row => (row["name"] as string) == databaseObjectName).Select(row => row["caption_singular"].ToString())!.FirstOrDefault<string>() ?? string.Empty;
         }
+        /// <summary>
+        /// The database object that the given field of a database object links to, read from the
+        /// object fields cached after sign-in; empty when the object's fields are not cached or the
+        /// field does not exist.
+        /// </summary>
+        public string GetLinkedTableName(string databaseObjectName, string fieldName)
+        {
+            Cache.ServerDataCache cache = Cache.ServerDataCacheManager.GetCache(this);
+            if (cache == null || databaseObjectName == null || !cache.ObjectFields.TryGetValue(databaseObjectName, out var objectFields) || objectFields.ObjectFields == null || !objectFields.ObjectFields.Exists(fieldName))
+            {
+                return string.Empty;
+            }
+
+            return objectFields.ObjectFields.Item(fieldName).LinkDatabaseObject ?? string.Empty;
+        }
     }
 }

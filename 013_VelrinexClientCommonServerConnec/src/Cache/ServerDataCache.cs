@@ -116,6 +116,12 @@ namespace Velrinex.Client.Common.ServerConnector.Cache
         { get { return serverPluginVersions; } set { serverPluginVersions = value; } }
 
         /// <summary>
+        /// The licensed items and their versions, as the main window's info box lists them; null
+        /// while no licence information was received.
+        /// </summary>
+        public List<Tuple<string, Version>> LicenseInformations { get; set; }
+
+        /// <summary>
         /// Fields for each table.
         /// </summary>
         public ConcurrentDictionary<string, Entities.CObjectFields> ObjectFields

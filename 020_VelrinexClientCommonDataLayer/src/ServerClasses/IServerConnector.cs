@@ -296,5 +296,10 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         /// </summary>
         [UsedByPluginsAttribute]
         Task SwitchClient(string clientGuid, bool updateUsersTable);
+        /// <summary>
+        /// The database object that the given field of a database object links to (empty when
+        /// the field is not known).
+        /// </summary>
+        string GetLinkedTableName(string databaseObjectName, string fieldName);
     }
 }

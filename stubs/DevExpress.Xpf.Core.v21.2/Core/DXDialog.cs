@@ -23,7 +23,7 @@ namespace DevExpress.Xpf.Core
                 panel.Children.Add(YesButton);
                 panel.Children.Add(NoButton);
             }
-            else
+            else if (buttons != DialogButtons.None)
             {
                 panel.Children.Add(OkButton);
             }

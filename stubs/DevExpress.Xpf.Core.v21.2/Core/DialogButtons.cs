@@ -7,6 +7,7 @@ namespace DevExpress.Xpf.Core
         Ok,
         OkCancel,
         YesNo,
-        YesNoCancel
+        YesNoCancel,
+        None
     }
 }

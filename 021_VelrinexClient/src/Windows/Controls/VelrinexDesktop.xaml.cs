@@ -355,4 +355,24 @@ public partial class VelrinexDesktop :
     /// (DesktopLuaEngine) sets it when it takes the page.
     /// </summary>
     public bool IsScriptRunning { get; set; }
+
+    /// <summary>
+    /// A page shown on the desktop (e.g. copying document settings) has the desktop's styles and
+    /// template applied again when it takes the desktop.
+    /// </summary>
+    public void ApplyStyles()
+    {
+        ApplyTemplate();
+        InvalidateVisual();
+    }
+
+    /// <summary>
+    /// Measures and arranges the desktop again at once, so a page just placed on it shows in the
+    /// current size.
+    /// </summary>
+    public void RefreshLayout()
+    {
+        InvalidateMeasure();
+        UpdateLayout();
+    }
 }

@@ -625,6 +625,37 @@ namespace Velrinex.Client.Windows.Controls
             recordField.Changed = markChanged;
             return System.Threading.Tasks.Task.FromResult(true);
         }
+
+        /// <summary>
+        /// Refreshes the lists of the view (the calls dialog, plugins): with bRefreshGrids the
+        /// grids on the shown tab (the visible ones) read their data again, force reloads them even
+        /// when unchanged; without it nothing is refreshed.
+        /// </summary>
+        [UsedByPlugins]
+        public async Task Refresh(bool bRefreshGrids, bool force = false)
+        {
+            if (!bRefreshGrids)
+                return;
+
+            var grids = new List<VelrinexGrid>();
+            var pending = new Stack<DependencyObject>();
+            pending.Push(this);
+            while (pending.Count > 0)
+            {
+                DependencyObject element = pending.Pop();
+                if (element is VelrinexGrid grid)
+                {
+                    if (grid.IsVisible)
+                        grids.Add(grid);
+                    continue;
+                }
+                for (int i = 0; i < VisualTreeHelper.GetChildrenCount(element); i++)
+                    pending.Push(VisualTreeHelper.GetChild(element, i));
+            }
+
+            foreach (VelrinexGrid grid in grids)
+                await grid.RefreshAsync(force);
+        }
     }
 
     /// <summary>

@@ -245,5 +245,24 @@ namespace Velrinex.Client.Windows.Controls.Version_2.InfoBox
         private Exception updateCheckException;
 
         #endregion
+
+        /// <summary>
+        /// The product and licence lines and the signed-in login that the window buttons' info
+        /// button sets; like the values above they are read once.
+        /// </summary>
+        public string ProductName { get; set; }
+
+        public string LicenseNumber { get; set; }
+
+        public string Licensee { get; set; }
+
+        public string LicenseModel { get; set; }
+
+        /// <summary>
+        /// One line per licensed item ("name: version").
+        /// </summary>
+        public string LicenseInformations { get; set; }
+
+        public string UserLogin { get; set; }
     }
 }
