@@ -87,6 +87,8 @@ namespace Velrinex.Client.Common.ServerConnector
                     serverDataProvider.PasswordExpirationInDays = new int?(int.Parse(((object)x.Elements.Item("PasswordExpirationIn").Value).ToString()));
             }
 
+            serverDataProvider.Application = new ApplicationInfo { Id = applicationType, ClientId = clientGuid?.ToString() };
+
             serverDataProvider.IsLoggedIn = true;
 
             // Field definitions cached for this session id are cleared before being fetched again,

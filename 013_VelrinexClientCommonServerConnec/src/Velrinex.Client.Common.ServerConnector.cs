@@ -141,5 +141,9 @@ namespace Velrinex.Client.Common.ServerConnector
 
             return objectFields.ObjectFields.Item(fieldName).LinkDatabaseObject ?? string.Empty;
         }
+        /// <summary>
+        /// The application the session is registered as (set by the session registration).
+        /// </summary>
+        public Velrinex.Client.Common.DataLayer.ServerClasses.ApplicationInfo Application { get; private set; } = new Velrinex.Client.Common.DataLayer.ServerClasses.ApplicationInfo();
     }
 }

@@ -301,5 +301,9 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         /// the field is not known).
         /// </summary>
         string GetLinkedTableName(string databaseObjectName, string fieldName);
+        /// <summary>
+        /// The application the session is registered as; empty before the first sign-in.
+        /// </summary>
+        ApplicationInfo Application { get; }
     }
 }

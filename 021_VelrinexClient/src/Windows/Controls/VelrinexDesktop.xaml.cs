@@ -375,4 +375,35 @@ public partial class VelrinexDesktop :
         InvalidateMeasure();
         UpdateLayout();
     }
+
+    /// <summary>
+    /// The client change chosen on the client settings page: the connector switches the session
+    /// to the client (and records it for the user), then the desktop raises DoChangeClient so the
+    /// main window reloads its panels under the new client.
+    /// </summary>
+    public async Task ChangeClient(string clientGuid, IServerConnector connector)
+    {
+        await connector.SwitchClient(clientGuid, true);
+        FireChangeClient();
+    }
+
+    /// <summary>
+    /// Hides the window shown over the desktop (the active window its own window owns); nothing
+    /// happens when none is shown.
+    /// </summary>
+    public void HideCurrentWindow()
+    {
+        Window owner = Window.GetWindow(this);
+        if (owner == null)
+            return;
+
+        foreach (Window window in owner.OwnedWindows)
+        {
+            if (window.IsActive)
+            {
+                window.Hide();
+                return;
+            }
+        }
+    }
 }

@@ -134,7 +134,7 @@ public partial class ChangeClientSettings : UserControl
             // Clients, so any matching must be done by Guid. When the application has no ClientId
             // (null or empty), the code of the connector's current client is used instead.
             SelectedClient = string.IsNullOrEmpty(Connector.Application.ClientId)
-                ? new ViewModels.Client() { Guid = Connector.CurrentClient.Code }
+                ? new ViewModels.Client() { Guid = Connector.GetActiveClientData()?.GUID }
                 : new ViewModels.Client() { Guid = Connector.Application.ClientId };
         }
         catch (Exception)
@@ -187,7 +187,7 @@ public partial class ChangeClientSettings : UserControl
             });
         }
         SelectedClient = string.IsNullOrEmpty(Connector.Application.ClientId)
-            ? new ViewModels.Client() { Guid = Connector.CurrentClient.Code }
+            ? new ViewModels.Client() { Guid = Connector.GetActiveClientData()?.GUID }
             : new ViewModels.Client() { Guid = Connector.Application.ClientId };
     }
 
