@@ -301,5 +301,14 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         /// The type of a database object (its TYPE column); empty when it has none.
         /// </summary>
         string GetObjectType(string databaseObjectName);
+        /// <summary>
+        /// The database object that the given field of a database object links to (empty when
+        /// the field is not known).
+        /// </summary>
+        string GetLinkedTableName(string databaseObjectName, string fieldName);
+        /// <summary>
+        /// The application the session is registered as; empty before the first sign-in.
+        /// </summary>
+        ApplicationInfo Application { get; }
     }
 }
