@@ -435,5 +435,28 @@ namespace Velrinex.Client.Common.ServerConnector
                     field.Value.Value = Table.Rows[0][field.Key];
             }
         }
+
+        /// <summary>
+        /// A table of objectName that stands for the record recordGuid (its Filter selects that
+        /// record's GUID), built without a connector: it names the object and the record for a
+        /// selection box that loads through its detail view. Open and the other server calls need
+        /// a table built with a connector.
+        /// </summary>
+        public ServerConnectorDataTable(string objectName, string recordGuid, cFieldNames fieldNames)
+            : this((IServerConnector)null, objectName, fieldNames)
+        {
+            if (!string.IsNullOrEmpty(recordGuid))
+            {
+                Filter = new cFilter();
+                Filter.Comparisons.Add(new cFilterComparison("GUID", eFieldComparison.Equal, recordGuid));
+            }
+        }
+
+        /// <summary>
+        /// The information text of the object (a selection box shows its info button when this is
+        /// empty or the user may see it); the server's reply carries none, so it is empty unless
+        /// the user of the table sets it.
+        /// </summary>
+        public string ConnectorInformation { get; set; }
     }
 }

@@ -926,5 +926,14 @@ namespace Velrinex.Client.Windows.Controls
             // The held text is in the editor now, so a later first load does not insert it again.
             this.firstLoad = false;
         }
+
+        /// <summary>
+        /// Remembers the box's named text boxes (RememberControl); the rich text itself is not
+        /// remembered.
+        /// </summary>
+        public void LoadSaveRememberControlAndSaveNames()
+        {
+            RememberControl.LoadSave(this);
+        }
     }
 }

@@ -1,4 +1,3 @@
-using Velrinex.Client.Windows.Common;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
@@ -69,7 +68,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             InitializeComponent();
             // This throws an InvalidCastException if the resource exists but is not a Style.
-            TextBoxInput.Style = (Style)Application.Current.Resources[Constants.GlobalTextBoxControlWithBorder];
+            TextBoxInput.Style = (Style)Application.Current.Resources[Tools.GlobalTextBoxControlWithBorder];
             TextBoxInput.VerticalAlignment = VerticalAlignment.Center;
             TextBoxInput.TextChanged += Input_TextInput;
             TextBoxInput.BorderBrush = Brushes.Transparent;

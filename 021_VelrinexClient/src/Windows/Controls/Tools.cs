@@ -23,6 +23,11 @@ namespace Velrinex.Client.Windows.Controls
         public const string GroupTextBackgroundIsNotFilteredColor = "GroupTextBackgroundIsNotFilteredColor";
 
         /// <summary>
+        /// Style of a text box drawn with its border (the text box of TextBoxWithButton).
+        /// </summary>
+        public const string GlobalTextBoxControlWithBorder = "GlobalTextBoxControlWithBorder";
+
+        /// <summary>
         /// The system's double-click time in milliseconds.
         /// </summary>
         public static int DoubleClickTime => System.Windows.Forms.SystemInformation.DoubleClickTime;

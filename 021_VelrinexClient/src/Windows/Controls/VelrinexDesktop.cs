@@ -374,5 +374,21 @@ namespace Velrinex.Client.Windows.Controls
             if (grid != null)
                 await grid.RefreshAsync(forceRefresh);
         }
+
+        /// <summary>
+        /// Shows the list of objectName narrowed to filter for the caller to pick a record from:
+        /// the list keeps the caller as its SelectRowTag and a given filterText as its filter text. The
+        /// list's own selection mode applies; multiSelect changes nothing.
+        /// </summary>
+        public async System.Threading.Tasks.Task ShowSelectionAsync(object selectRowTag, string objectName, Velrinex.Database.cFilter filter, string filterText, bool multiSelect)
+        {
+            var grid = await ShowObjectGridFilterAsync(new VelrinexObject(objectName, objectName, objectName, false), true, filter);
+            if (grid != null)
+            {
+                grid.SelectRowTag = selectRowTag;
+                if (filterText != null)
+                    grid.FilterText = filterText;
+            }
+        }
     }
 }

@@ -359,5 +359,44 @@ namespace Velrinex.Client.Windows.Controls
         {
             get { return activeClientInfo; }
         }
+
+        /// <summary>
+        /// Whether the names of the recipients are remembered for their addresses (Start sets it).
+        /// </summary>
+        public bool SaveNames { get; set; }
+
+        /// <summary>
+        /// Puts the texts remembered for the view's named boxes back and remembers what the user
+        /// types into them (RememberControl).
+        /// </summary>
+        private void LoadSaveRememberControl()
+        {
+            RememberControl.LoadSave(this);
+        }
+
+        /// <summary>
+        /// LoadSaveRememberControl, and the recipients' names of the address boxes (LoadSaveNames).
+        /// The remembered texts are the session's, whichever desktop shows the view.
+        /// </summary>
+        private void LoadSaveRememberControlAndSaveNames(VelrinexDesktop desktop = null)
+        {
+            LoadSaveRememberControl();
+            LoadSaveNames();
+        }
+
+        /// <summary>
+        /// When SaveNames is set, the address boxes that exist so far name their recipients from
+        /// the remembered names and remember the names they hold.
+        /// </summary>
+        private void LoadSaveNames()
+        {
+            if (!SaveNames)
+            {
+                return;
+            }
+            toBox?.LoadSaveRememberControlAndSaveNames();
+            ccBox?.LoadSaveRememberControlAndSaveNames();
+            bccBox?.LoadSaveRememberControlAndSaveNames();
+        }
     }
 }

@@ -673,5 +673,26 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
         }
+
+        /// <summary>
+        /// Remembers the box's named text boxes (RememberControl) and the names of its recipients:
+        /// a recipient without a name gets the one remembered for its address, a named one is
+        /// remembered for its address.
+        /// </summary>
+        public void LoadSaveRememberControlAndSaveNames()
+        {
+            RememberControl.LoadSave(this);
+            foreach (var receipent in Receipents)
+            {
+                if (string.IsNullOrWhiteSpace(receipent.Name))
+                {
+                    receipent.Name = RememberControl.LoadName(receipent.EMail);
+                }
+                else
+                {
+                    RememberControl.SaveName(receipent.EMail, receipent.Name);
+                }
+            }
+        }
     }
 }
