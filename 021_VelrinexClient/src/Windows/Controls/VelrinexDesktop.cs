@@ -376,6 +376,15 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
+        /// Shows a failure of a document download or upload (DocumentManagement) to the user.
+        /// </summary>
+        public System.Threading.Tasks.Task ShowAlertNotificationAsync(string message)
+        {
+            VelrinexMessageBox.Show(message);
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
+        /// <summary>
         /// Shows the list of objectName narrowed to filter for the caller to pick a record from:
         /// the list keeps the caller as its SelectRowTag and a given filterText as its filter text. The
         /// list's own selection mode applies; multiSelect changes nothing.
