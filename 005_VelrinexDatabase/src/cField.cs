@@ -314,6 +314,15 @@ namespace Velrinex.Database
         }
         #endregion
 
+        /// <summary>
+        /// The display format of the field's value (a field control compares it to pick how a
+        /// number is shown); null when the field has none.
+        /// </summary>
+        public string? Format { get; set; } = null;
 
+        /// <summary>
+        /// The input mask of a text field; null or empty gives a plain text box.
+        /// </summary>
+        public string? Mask { get; set; } = null;
     }
 }

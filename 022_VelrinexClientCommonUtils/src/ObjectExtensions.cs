@@ -51,5 +51,30 @@ namespace Velrinex.Client.Common.Utils
         {
             return values != null && values.Contains(value);
         }
+
+        /// <summary>
+        /// The value as a time of day: a TimeSpan as it is, a DateTime's time of day, anything
+        /// else parsed from its text ("07:30" gives 07:30:00); text that is no time throws.
+        /// </summary>
+        public static TimeSpan ToTimeSpan(this object value)
+        {
+            if (value is TimeSpan time)
+            {
+                return time;
+            }
+            if (value is DateTime date)
+            {
+                return date.TimeOfDay;
+            }
+            return TimeSpan.Parse(Convert.ToString(value));
+        }
+
+        /// <summary>
+        /// The time as text the way a time field reads it back ("07:30:00").
+        /// </summary>
+        public static string ToTimeString(this TimeSpan time)
+        {
+            return time.ToString();
+        }
     }
 }

@@ -107,7 +107,7 @@ namespace Velrinex.Client.Windows.Controls
                     case Types.eControlType.File:
                     case Types.eControlType.Value:
                         ConfigureButtonState();
-                        UpdateControlLayout();
+                        UpdateLabelState();
                         break;
                     // Any type not listed falls back to a plain text box, so every type change
                     // ends with some editor present.
@@ -118,7 +118,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // The layout is refreshed after every rebuild so it matches the newly created
                 // editor.
-                UpdateControlLayout();
+                UpdateLabelState();
             }
         }
 

@@ -111,7 +111,7 @@ namespace Velrinex.Client.Windows.Controls
 								break;
 							case Key.Escape:
 								if (syntaxEditor != null)
-									syntaxEditor.ProcessKey(e);
+									syntaxEditor.HandleKeyDown(e);
 								break;
 							case Key.Up:
 								if (selectionBox != null)
@@ -133,7 +133,7 @@ namespace Velrinex.Client.Windows.Controls
 									}
 									else if (syntaxEditor != null)
 									{
-										HandleKeyHandlingResult(syntaxEditor.ProcessKey(e), e);
+										HandleKeyHandlingResult(syntaxEditor.HandleKeyDown(e), e);
 									}
 									else if (rtfBox == null && (textBox == null || textBox.TextWrapping == TextWrapping.NoWrap))
 									{
@@ -153,7 +153,7 @@ namespace Velrinex.Client.Windows.Controls
 								}
 								else if (syntaxEditor != null)
 								{
-									HandleKeyHandlingResult(syntaxEditor.ProcessKey(e), e);
+									HandleKeyHandlingResult(syntaxEditor.HandleKeyDown(e), e);
 								}
 								else if (detailView != null)
 								{

@@ -152,7 +152,7 @@ namespace Velrinex.Client.Windows.Controls
             // notifications for this field.
             if (attachEvents)
             {
-                syntaxEditor.SnapshotChanged += OnEditorSnapshotChanged;
+                syntaxEditor.DocumentTextChanged += OnEditorSnapshotChanged;
                 syntaxEditor.GotFocus += TextBoxValue_GotFocus;
                 syntaxEditor.LostFocus += TextBoxValue_LostFocus;
                 syntaxEditor.PreviewKeyDown += DetailViewLookup_SetDetailField_KeyUp;

@@ -229,6 +229,22 @@ namespace Velrinex.Client.Windows.Controls
     }
 
     
+        // moved unchanged from VelrinexControlField.7.xaml.cs: written against the other version
+        // (VelrinexDetailViewEx.ViewModel stands nowhere); no piece calls it
+        private void ShowDetailView(string viewName)
+        {
+            // Without a detail view as visual parent there is nothing to show, so the call does
+            // nothing.
+            VelrinexDetailViewEx frmVelrinexDetailViewEx = this.GetVisuelleParentFrmVelrinexDetailViewEx() as VelrinexDetailViewEx;
+            if (frmVelrinexDetailViewEx == null)
+            {
+                return;
+            }
+
+            // Surrounding whitespace in the view name is removed before the lookup.
+            frmVelrinexDetailViewEx.ViewModel.ShowDetailView(viewName.Trim());
+        }
+
         // moved unchanged from VelrinexControlField.7.xaml.cs and .8.xaml.cs: written against the other
         // version (RTFBox.CreateRTFContent, cField.Reference_DisplayFieldName stand nowhere); no piece calls them
         public void CreateRTFBoxRTFContent()

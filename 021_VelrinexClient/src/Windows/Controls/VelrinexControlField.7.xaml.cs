@@ -17,20 +17,6 @@ namespace Velrinex.Client.Windows.Controls
     public partial class VelrinexControlField : UserControl, IFormDesignerControl, IFormDesignerControlWithFont
     {
 
-        private void ShowDetailView(string viewName)
-        {
-            // Without a detail view as visual parent there is nothing to show, so the call does
-            // nothing.
-            VelrinexDetailViewEx frmVelrinexDetailViewEx = this.GetVisuelleParentFrmVelrinexDetailViewEx() as VelrinexDetailViewEx;
-            if (frmVelrinexDetailViewEx == null)
-            {
-                return;
-            }
-
-            // Surrounding whitespace in the view name is removed before the lookup.
-            frmVelrinexDetailViewEx.ViewModel.ShowDetailView(viewName.Trim());
-        }
-
         private void InitializeTextBox2(bool subscribeEvents)
         {
             textBox = new TextBox();

@@ -56,12 +56,12 @@ namespace Velrinex.Client.Windows.Controls
 
         private async void CheckBoxValue_Unchecked(object sender, RoutedEventArgs e)
         {
-            await PlaySound(this.FormField.ID, VelrinexPropertyField.eSoundType.FieldValueChanged);
+            await PlaySound(this.FormField.Guid, VelrinexPropertyField.eSoundType.FieldValueChanged);
         }
 
         private async void CheckBoxValue_Checked(object sender, RoutedEventArgs e)
         {
-            await PlaySound(this.FormField.ID, VelrinexPropertyField.eSoundType.FieldValueChanged);
+            await PlaySound(this.FormField.Guid, VelrinexPropertyField.eSoundType.FieldValueChanged);
         }
 
         private void InitializeDateTimePicker()
@@ -81,7 +81,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private async void OnDateTimePickerValueChanged(object sender, EventArgs e)
         {
-            await PlaySound(this.FormField.ID, VelrinexPropertyField.eSoundType.FieldValueChanged);
+            await PlaySound(this.FormField.Guid, VelrinexPropertyField.eSoundType.FieldValueChanged);
         }
 
         /// <summary>

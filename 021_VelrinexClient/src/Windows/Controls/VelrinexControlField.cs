@@ -408,4 +408,131 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
             parent = VisualTreeHelper.GetParent(parent);
         return parent;
     }
+
+    // Members the other pieces of the field call.
+
+    /// <summary>
+    /// The text box of a field that shows record IDs; no editor of this version builds one, so it
+    /// stays null.
+    /// </summary>
+    private TextBox textForIDs;
+
+    /// <summary>
+    /// The spin editor of a Spin field (the suite's numeric edit); no editor of this version
+    /// builds one, so it stays null.
+    /// </summary>
+    private DevExpress.Xpf.Editors.TextEdit NumericEdit;
+
+    /// <summary>
+    /// The related record a ListButtons field stands for; while one is set, the field's value is
+    /// its RelationID instead of the text.
+    /// </summary>
+    private FieldRelation RelationContainer { get; set; }
+
+    /// <summary>
+    /// The list F3 looks the field's value up in; null when the field offers none.
+    /// </summary>
+    private FieldLookupDefinition lookupDefinition;
+
+    /// <summary>
+    /// A related record: its key.
+    /// </summary>
+    public sealed class FieldRelation
+    {
+        public string RelationID { get; set; }
+    }
+
+    /// <summary>
+    /// A text field with an input mask: the plain text box (a WPF text box enforces no mask).
+    /// </summary>
+    private void CreateMaskedTextBox(bool subscribeEvents)
+    {
+        InitializeTextBox2(subscribeEvents);
+    }
+
+    /// <summary>
+    /// A zip code field: the plain text box.
+    /// </summary>
+    private void CreateZipBox()
+    {
+        InitializeTextBox2(true);
+    }
+
+    /// <summary>
+    /// A text field that takes plain, RTF or HTML text (TextAutomatic): the rich text box, which
+    /// tells the kinds apart (RTFBox.SetTextAutomatic).
+    /// </summary>
+    private void CreateAutoTextBox()
+    {
+        InitializeTextBox(true);
+    }
+
+    /// <summary>
+    /// An HTML field: the rich text box; the field's value is its HtmlText.
+    /// </summary>
+    private void CreateHtmlBox()
+    {
+        InitializeTextBox(true);
+    }
+
+    /// <summary>
+    /// A URL field: the text box with a button; the button opens the entered address, as the
+    /// executable-path box runs its file.
+    /// </summary>
+    private void CreateWebLinkBox()
+    {
+        InitializeButtonTextBox();
+        textBoxWithButton.ButtonClick += OnCancelButtonClick;
+    }
+
+    /// <summary>
+    /// Applies what the code editor made of a key: the key is handled when the editor says so,
+    /// and focus moves to the previous or next field of the detail view when the editor hands it
+    /// on.
+    /// </summary>
+    private void HandleKeyHandlingResult(KeyHandlingResult result, System.Windows.Input.KeyEventArgs e)
+    {
+        if (result.Handled)
+            e.Handled = true;
+
+        if (!result.ChangeFocusToOtherControl || detailView == null)
+            return;
+
+        if (result.IsPrevious)
+            detailView.FocusPreviousControl();
+        else
+            detailView.FocusNextControl();
+        e.Handled = true;
+    }
+
+    /// <summary>
+    /// The code editor's text changed: the field counts as changed and its text-changed listeners
+    /// are told, as for the other editors (not while the field is being filled).
+    /// </summary>
+    private void OnSnapshotChanged(ActiproSoftware.Windows.Controls.SyntaxEditor.EditorSnapshotChangedEventArgs e)
+    {
+        if (!isInitialized)
+            return;
+
+        Changed = true;
+        textChangedHandler?.Invoke(this, new TextChangedEventArgs(System.Windows.Controls.Primitives.TextBoxBase.TextChangedEvent, UndoAction.None));
+    }
+
+    /// <summary>
+    /// Plays the sound set for the field (by its key) and occasion in VelrinexPropertyField.SoundFiles;
+    /// a field without one, or a file that is not there, plays nothing.
+    /// </summary>
+    private System.Threading.Tasks.Task PlaySound(string fieldId, VelrinexPropertyField.eSoundType soundType)
+    {
+        if (fieldId == null
+            || !VelrinexPropertyField.SoundFiles.TryGetValue((fieldId, soundType), out var soundFile)
+            || !System.IO.File.Exists(soundFile))
+            return System.Threading.Tasks.Task.CompletedTask;
+
+        return System.Threading.Tasks.Task.Run(() =>
+        {
+            using (var player = new System.Media.SoundPlayer(soundFile))
+                player.PlaySync();
+        });
+    }
 }

@@ -893,5 +893,19 @@ namespace Velrinex.Client.Windows.Controls
         }
         #endregion
 
+        /// <summary>
+        /// How the picker writes its value; Default is the culture's short date and time, as
+        /// ValueToFormatedString gives them for the control type.
+        /// </summary>
+        public DateTimeFormats Format { get; set; } = DateTimeFormats.Default;
+    }
+
+    /// <summary>
+    /// The ways a date/time picker writes its value.
+    /// </summary>
+    public enum DateTimeFormats
+    {
+        /// <summary>The culture's short date and time.</summary>
+        Default
     }
 }

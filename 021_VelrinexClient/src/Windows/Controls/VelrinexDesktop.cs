@@ -399,5 +399,18 @@ namespace Velrinex.Client.Windows.Controls
                     grid.FilterText = filterText;
             }
         }
+
+        /// <summary>
+        /// A selection box that chooses through a view of its object (IsDetailViewSelection):
+        /// shows the list of tableName for the box to pick from, narrowed to filter and to the
+        /// typed filterText, and brings it to the front when setFocus is set. tableRole names the
+        /// table's role for the box; the list is the same for every role.
+        /// </summary>
+        public async System.Threading.Tasks.Task DisplayDetailViewAsync(object sender, string tableName, Velrinex.Database.cFilter filter, string filterText, string tableRole, bool setFocus)
+        {
+            await ShowSelectionAsync(sender, tableName, filter, filterText, false);
+            if (setFocus)
+                ActiveGrid?.Focus();
+        }
     }
 }

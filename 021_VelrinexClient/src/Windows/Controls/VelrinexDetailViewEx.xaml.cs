@@ -625,6 +625,23 @@ namespace Velrinex.Client.Windows.Controls
             recordField.Changed = markChanged;
             return System.Threading.Tasks.Task.FromResult(true);
         }
+
+        private DetailViewLookupHandler lookupHandler;
+
+        /// <summary>
+        /// Opens the lookups (F3) of the view's fields.
+        /// </summary>
+        public DetailViewLookupHandler LookupHandler => lookupHandler ??= new DetailViewLookupHandler(this);
+
+        /// <summary>
+        /// The record selection a view is still applying, which a selection box that loses focus
+        /// waits for. A view applies a chosen record before its SelectRecordAsync returns, so
+        /// nothing is ever pending: the task is complete.
+        /// </summary>
+        public static System.Threading.Tasks.Task OnAsyncSel()
+        {
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
     }
 
     /// <summary>

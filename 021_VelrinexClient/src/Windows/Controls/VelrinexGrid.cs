@@ -1625,5 +1625,25 @@ namespace Velrinex.Client.Windows.Controls
             get => activeDetailGrid;
             set => activeDetailGrid = value;
         }
+
+        /// <summary>
+        /// The display text of each visible row, in order: the row's cell in the first visible
+        /// column (a selection box's list shows its display field there); empty without rows or
+        /// columns.
+        /// </summary>
+        public List<string> Text
+        {
+            get
+            {
+                var texts = new List<string>();
+                var column = TableView?.VisibleColumns.FirstOrDefault();
+                if (gridDataControl1 == null || column == null)
+                    return texts;
+
+                for (int visibleIndex = 0; visibleIndex < gridDataControl1.VisibleRowCount; visibleIndex++)
+                    texts.Add(gridDataControl1.GetCellDisplayText(gridDataControl1.GetRowHandleByVisibleIndex(visibleIndex), column.FieldName));
+                return texts;
+            }
+        }
     }
 }

@@ -174,4 +174,10 @@ public partial class VelrinexImageViewer : UserControl
 
         Clipboard.SetImage(imagesource);
     }
+
+    /// <summary>
+    /// Whether the picture may be opened in a larger viewer from here; a field's viewer turns it
+    /// off. This viewer opens no other viewer, so the setting is only kept.
+    /// </summary>
+    public bool CanOpenViewer { get; set; } = true;
 }

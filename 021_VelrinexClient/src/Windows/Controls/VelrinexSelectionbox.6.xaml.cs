@@ -86,7 +86,7 @@ namespace Velrinex.Client.Windows.Controls
                     // Ctrl+Shift+F3 never gets here, because the modifier check needs Shift alone.
                     VelrinexObject dataObject = new VelrinexObject(this.GetDatabaseObjectName(), this.GetDatabaseObjectName(), GetMundoIdOrServer(this.ServerId, this.GetDatabaseObjectName()), false);
 
-                    if (this.detailView != null && this.detailView.Client != null)
+                    if (this.detailView != null && this.detailView.Desktop != null)
                     {
                         ServerConnectorDataTable table = null;
                         if (this.DetailViewEx?.ConnectorDataTable != null)
@@ -94,11 +94,11 @@ namespace Velrinex.Client.Windows.Controls
                             // Takes the part of the current value before the separator as the
                             // search text. If the separator is absent, IndexOf returns -1 and
                             // Substring throws; the catch below only logs it.
-                            this.DetailViewEx.FilterTable.SearchText = this.Field.ValueString.Substring(0, this.Field.ValueString.IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal));
+                            this.DetailViewEx.ConnectorDataTable.FilterText = this.Field.ValueString.Substring(0, this.Field.ValueString.IndexOf(NameLookup.GetString(5342), StringComparison.Ordinal));
                             table = this.DetailViewEx?.ConnectorDataTable;
                         }
 
-                        await this.detailView.Client.OpenObject(dataObject, true, false, null, null, null, true, true, table);
+                        await this.detailView.Desktop.ShowObjectGridAsync(dataObject, true, false, null, null, null, true, true, table);
                     }
 
                     e.Handled = true;

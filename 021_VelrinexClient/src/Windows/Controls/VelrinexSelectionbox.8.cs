@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
                     // Field.Name before the first '.'; a name without '.' makes
                     // IndexOf return -1 and Substring throw.
                     VelrinexDetailViewEx.EventBeforeSelectRecord cancelled = new(this.detailView, this.detailView.ConnectorDataTable, this.detailView.ConnectorDataTable.Fields[this.Field.Name.Substring(0, this.Field.Name.IndexOf('.'))], this.FiltertextBox.Text);
-                    await this.EventContext.EventHandlers.RaiseEventAsync(this, cancelled, NameLookup.GetString(197522));
+                    await this.Connector.DoPluginEvent(this, cancelled, NameLookup.GetString(197522));
                     isCancelled = cancelled.Handled;
                 }
 

@@ -427,5 +427,67 @@ namespace Velrinex.Client.Windows.Controls
             if (focusNextControl)
                 FiltertextBox.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
         }
+
+        /// <summary>
+        /// Whether the typed text is being searched for right now (Enter then belongs to the box).
+        /// </summary>
+        public bool IsSearching => isSearching;
+
+        /// <summary>
+        /// Takes the record chosen in the open dropdown list as the box's value, so that Tab
+        /// leaving the box keeps it; with closePopup the list closes afterwards. A closed list or
+        /// one without a chosen record changes nothing.
+        /// </summary>
+        public async Task CommitSelection(bool closePopup)
+        {
+            if (!IsDropDownOpen || ContentGrid == null || !ContentGrid.SelectedGuids.Any())
+                return;
+
+            await SelectItemAsync(null, false);
+            if (closePopup)
+                ClosePopup();
+        }
+
+        /// <summary>
+        /// The role of the linked object's table in the view the box opens for choosing
+        /// (IsDetailViewSelection); the desktop receives it with the request. Empty for none.
+        /// </summary>
+        public string TableRole { get; set; } = string.Empty;
+
+        /// <summary>
+        /// A control that refers to the record chosen in this box: after a choice it is given the
+        /// record's key, when it accepts a change. Null when none.
+        /// </summary>
+        public IReferenceControl ReferenceControl { get; set; }
+
+        /// <summary>
+        /// The key (ROW_ID) of the first visible row of the list whose text (VelrinexGrid.Text) is
+        /// text; null when no row has it.
+        /// </summary>
+        private string GetKeyFromText(string text)
+        {
+            int index = ContentGrid.Text.IndexOf(text);
+            if (index < 0)
+                return null;
+
+            var grid = ContentGrid.gridDataControl1;
+            return Convert.ToString(grid.GetCellValue(grid.GetRowHandleByVisibleIndex(index), "ROW_ID"));
+        }
+    }
+
+    /// <summary>
+    /// A control that refers to a record chosen elsewhere (VelrinexSelectionbox.ReferenceControl).
+    /// </summary>
+    public interface IReferenceControl
+    {
+        /// <summary>
+        /// Whether the reference may be changed now (to newReference, when given).
+        /// </summary>
+        bool CanChangeReference(object newReference);
+
+        /// <summary>
+        /// Refers to the record with the key recordGuid.
+        /// </summary>
+        void SetReference(string recordGuid);
     }
 }
