@@ -684,5 +684,15 @@ namespace Velrinex.Client.Windows.Controls
         {
             e.Handled = true;
         }
+
+        /// <summary>
+        /// The names of the tab forms (history, design, Lua, pivot design; see MainForm) checked in
+        /// the menu for a detail view. The menu of this version shows no such check marks, so the
+        /// list is empty.
+        /// </summary>
+        public static List<string> GetCheckedTabFormsNames(VelrinexDetailViewEx detailView)
+        {
+            return new List<string>();
+        }
     }
 }

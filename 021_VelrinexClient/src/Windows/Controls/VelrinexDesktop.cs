@@ -412,5 +412,24 @@ namespace Velrinex.Client.Windows.Controls
             if (setFocus)
                 ActiveGrid?.Focus();
         }
+
+        private readonly Dictionary<string, object> sharedValues = new Dictionary<string, object>();
+
+        /// <summary>
+        /// The desktop's shared object of type T kept under name (such as the plugins' action
+        /// controller); it is made on the first request and the same one is given afterwards.
+        /// </summary>
+        public T GetValueOf<T>(string name) where T : class, new()
+        {
+            lock (sharedValues)
+            {
+                if (!sharedValues.TryGetValue(name, out var value) || value is not T)
+                {
+                    value = new T();
+                    sharedValues[name] = value;
+                }
+                return (T)value;
+            }
+        }
     }
 }

@@ -36,21 +36,21 @@ namespace Velrinex.Client.Windows.Controls
                     // category of a new setting type.
                     if (String.Equals(t, MainForm.CHRONIK, StringComparison.Ordinal))
                     {
-                        s.Category = SettingsConstants.OBJECTDESIGN;
+                        s.Tag = SettingsConstants.OBJECTDESIGN;
                     }
                     else if (String.Equals(t, MainForm.DESIGN, StringComparison.Ordinal))
                     {
-                        s.Category = SettingsConstants.DESIGN;
+                        s.Tag = SettingsConstants.DESIGN;
                     }
                     else if (String.Equals(t, MainForm.LUA, StringComparison.Ordinal))
                     {
-                        s.Category = SettingsConstants.LUA;
+                        s.Tag = SettingsConstants.LUA;
                     }
                     else if (String.Equals(t, MainForm.PIVOTDESIGN, StringComparison.Ordinal))
                     {
-                        s.Category = SettingsConstants.COMPLEXVIEWDESIGN;
+                        s.Tag = SettingsConstants.COMPLEXVIEWDESIGN;
                     }
-                    s.Name = t;
+                    s.Header = t;
                     settings.Add(s);
                 }
 
@@ -58,11 +58,11 @@ namespace Velrinex.Client.Windows.Controls
                 // or more tabs check the second, and no tabs leave nothing checked.
                 if (temp.Count == 1)
                 {
-                    settings[0].IsChecked = true;
+                    settings[0].Default = true;
                 }
                 else if (temp.Count > 1)
                 {
-                    settings[1].IsChecked = true;
+                    settings[1].Default = true;
                 }
                 return settings;
             }
@@ -227,6 +227,44 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 while (current != previous);
             }
+        }
+
+        // The state Dispose lets go of, and the timers' handlers.
+
+        /// <summary>
+        /// The form control that shows the view's fields, while one is shown.
+        /// </summary>
+        public UIElement VelrinexFormControl { get; set; }
+
+        /// <summary>
+        /// The browser that shows the object's documentation, while one is open.
+        /// </summary>
+        public UIElement DocumentationBrowser { get; set; }
+
+        /// <summary>
+        /// The window the view is shown in when it is not on the desktop.
+        /// </summary>
+        public Window ParentWindow { get; set; }
+
+        /// <summary>
+        /// The control that lists the record's attachments, while one is shown.
+        /// </summary>
+        public UIElement AttachmentsControl { get; set; }
+
+        /// <summary>
+        /// The one-shot tick after design mode was switched on: the timer stops itself.
+        /// </summary>
+        private void FirstTimer_Tick(object sender, EventArgs e)
+        {
+            firstTimer?.Stop();
+        }
+
+        /// <summary>
+        /// The one-shot tick after design mode was switched off: the timer stops itself.
+        /// </summary>
+        private void CloseTimer_Tick(object sender, EventArgs e)
+        {
+            closeTimer?.Stop();
         }
     }
 }

@@ -174,5 +174,81 @@ namespace Velrinex.Client.Windows.Controls
                 tmp(sender, selected);
             }
         }
+
+        /// <summary>
+        /// The record the mouse last hovered over on the form; a new layout starts without one.
+        /// </summary>
+        private object FormHoverRecord { get; set; }
+
+        /// <summary>
+        /// Once the layout control is loaded, the colour buttons follow the active control.
+        /// </summary>
+        private void OnLayoutControlLoaded(object sender, RoutedEventArgs e)
+        {
+            AssignFontColorChange();
+        }
+
+        /// <summary>
+        /// The access keys (Alt+letter jumps to a control) are registered anew by the controls
+        /// of the active control's form.
+        /// </summary>
+        private void ClearControlJumplist()
+        {
+            controlsByKey.Clear();
+        }
+
+        /// <summary>
+        /// The id of the form the view shows: the object name of its record, empty before a
+        /// record is loaded.
+        /// </summary>
+        private string GetCurrentFormID()
+        {
+            return ConnectorDataTable?.ObjectName ?? string.Empty;
+        }
+
+        /// <summary>
+        /// Runs the view's Lua script scriptName: the file scriptName.lua in the script directory
+        /// (LuaHelper.GetScriptDirectory), with the desktop's Lua engine. Without the file or a
+        /// desktop nothing runs; a failing script is logged by the engine.
+        /// </summary>
+        private async Task LoadLua(string scriptName)
+        {
+            string file = System.IO.Path.Combine(Velrinex.Client.Controls.Dashboard.Utility.Helpers.LuaHelper.GetScriptDirectory(), scriptName + ".lua");
+            if (Desktop?.LuaFactory == null || !System.IO.File.Exists(file))
+                return;
+
+            await Desktop.LuaFactory.Create(Connector, Desktop, scriptName).Execute(System.IO.File.ReadAllBytes(file), scriptName, true);
+        }
+
+        /// <summary>
+        /// The font and fill colour buttons act only while the active control can take colours
+        /// (a control with font settings, such as a field).
+        /// </summary>
+        private void AssignFontColorChange()
+        {
+            bool canTakeColours = ActiveControl is IFormDesignerControlWithFont;
+            bFontColor.IsEnabled = canTakeColours;
+            bFillColor.IsEnabled = canTakeColours;
+        }
+    }
+
+    /// <summary>
+    /// Connects the form designer with the detail view being designed: the view whose layout
+    /// selection changed last, with its layout control and the element that holds it.
+    /// </summary>
+    public static class DesignConnector
+    {
+        public static DependencyObject ActiveParent { get; private set; }
+
+        public static VelrinexDetailViewEx ActiveDetailView { get; private set; }
+
+        public static LayoutControl ActiveLayoutControl { get; private set; }
+
+        public static void SetActiveDetailView(DependencyObject parent, VelrinexDetailViewEx detailView, LayoutControl layoutControl)
+        {
+            ActiveParent = parent;
+            ActiveDetailView = detailView;
+            ActiveLayoutControl = layoutControl;
+        }
     }
 }
