@@ -296,5 +296,11 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         /// </summary>
         [UsedByPluginsAttribute]
         Task SwitchClient(string clientGuid, bool updateUsersTable);
+
+        /// <summary>
+        /// The kind of connector: the connection to the application server unless an implementer
+        /// says otherwise.
+        /// </summary>
+        ParamTypes ConnectorType => ParamTypes.ClientServer;
     }
 }

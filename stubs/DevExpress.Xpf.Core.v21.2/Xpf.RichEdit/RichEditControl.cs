@@ -82,6 +82,43 @@ namespace DevExpress.Xpf.RichEdit
             }
         }
 
+        /// <summary>
+        /// Loads a file, the format taken from its extension: .rtf, .htm/.html, and the text of
+        /// an OpenDocument or OpenXML word document (.odt, .docx: the text of its main part, tags
+        /// dropped); any other file as plain text.
+        /// </summary>
+        public void LoadDocument(string fileName)
+        {
+            switch (Path.GetExtension(fileName).ToLowerInvariant())
+            {
+                case ".rtf":
+                    LoadDocument(fileName, DocumentFormat.Rtf);
+                    break;
+                case ".htm":
+                case ".html":
+                    LoadDocument(fileName, DocumentFormat.Html);
+                    break;
+                case ".odt":
+                case ".docx":
+                    using (var package = System.IO.Compression.ZipFile.OpenRead(fileName))
+                    {
+                        var part = package.GetEntry("content.xml") ?? package.GetEntry("word/document.xml");
+                        using (var reader = new StreamReader(part.Open(), Encoding.UTF8))
+                            Text = PlainTextOfHtml(reader.ReadToEnd());
+                    }
+                    break;
+                default:
+                    LoadDocument(fileName, DocumentFormat.PlainText);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The document as bytes. The stand-in writes no OpenXML package: it gives the UTF-8 bytes
+        /// of the document's text.
+        /// </summary>
+        public byte[] OpenXmlBytes => Encoding.UTF8.GetBytes(text);
+
         public void SaveDocument(string fileName, DocumentFormat format)
         {
             string content;

@@ -10,6 +10,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
+using DevExpress.Xpf.RichEdit;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.Utils;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -199,7 +202,7 @@ namespace Velrinex.Client.Windows.Controls
           {
             // The remaining bytes are decoded anew on each pass, so the found indexes are taken as
             // byte offsets into contentBytes.
-            string stringContent = StringHelpers.GetString(contentBytes);
+            string stringContent = StringHelper.GetString(contentBytes);
             intPosOpen = stringContent.IndexOf("Modul{{");
             intPosClose = intPosOpen > -1 ? stringContent.IndexOf("}}", intPosOpen) : -1;
 
@@ -226,7 +229,7 @@ namespace Velrinex.Client.Windows.Controls
           if (fieldNames.Count == 0)
           {
             fileDialog.FileName = null;
-            ShowMessage.Show("In der gewaelten Datei wurde kein Feld gefunden, das fuer einen Textbaustein steht. Dateiformat beachten oder mit dem Bot Kontakt aufnehmen.");
+            VelrinexMessageBox.Show("In der gewaelten Datei wurde kein Feld gefunden, das fuer einen Textbaustein steht. Dateiformat beachten oder mit dem Bot Kontakt aufnehmen.");
 
             _openFileDialogCounter = 0;
 
@@ -254,7 +257,7 @@ namespace Velrinex.Client.Windows.Controls
             else
             {
               // Without a third part the field gets a freshly generated id.
-              fieldItem.Guid = StringHelpers.GetNewUniqueId();
+              fieldItem.Guid = StringHelper.GetNewUniqueId();
             }
             fieldItemList.Add(fieldItem);
           }
@@ -276,14 +279,14 @@ namespace Velrinex.Client.Windows.Controls
             // Only the first field's Guid is passed on to the server or local store.
             var fieldItem2 = fieldItemList[0];
 
-            if (connector.GetType() == typeof(ClientServerConnector))
+            if (connector.GetType() == typeof(Common.ServerConnector.ServerConnector))
             {
               this.LogInfo($"Verwende Remote-Server-Textbaustein ...");
 
               // The server path sends the decoded remaining content compressed as Base64 under a
               // new text module id, and inserts the fields only if that call returns true.
-              string encodedText = StringHelpers.LZMACompressStringToBase64(StringHelpers.GetString(contentBytes));
-              string textBausteinGuid = StringHelpers.GetNewUniqueId();
+              string encodedText = StringHelper.LZMACompressStringToBase64(StringHelper.GetString(contentBytes));
+              string textBausteinGuid = StringHelper.GetNewUniqueId();
 
               bool returnValue = await connector.RemoveInternalAsync(typeof(SmartBox).Name + "." + MethodNames.ReplaceDelayedTextBausteinMethodName, true, true, encodedText, textBausteinGuid, fieldItem2.Guid);
 
