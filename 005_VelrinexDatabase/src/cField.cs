@@ -9,6 +9,22 @@ namespace Velrinex.Database
     /// </summary>
     public class cField
     {
+        /// <summary>
+        /// Values that the code building a field attaches to it under a key (a report's additional
+        /// fields keep the grid column or filter they stand for under cFields.FCorrespondentColumn).
+        /// </summary>
+        public System.Collections.Generic.Dictionary<string, object> Extensions { get; } = new System.Collections.Generic.Dictionary<string, object>();
+
+        public void Set(string key, object value)
+        {
+            Extensions[key] = value;
+        }
+
+        /// <summary>
+        /// The field's names for the report code (VelrinexBI.GetAdditionalFields).
+        /// </summary>
+        public cFieldExtension MExt => new cFieldExtension(this);
+
         public cField(string name)
         {
             // Changed starts false; only assigning through Value sets it, and the constructor
@@ -211,6 +227,11 @@ namespace Velrinex.Database
         public bool ControlVisible { get; set; } = true;
         public object? DecimalPlaces { get; set; } = null;
         public string? Description { get; set; } = null;
+        /// <summary>
+        /// The field's validation rule: a formula whose result the form puts into the field when
+        /// its input is checked; null or empty for none.
+        /// </summary>
+        public string? Validierung { get; set; } = null;
         public bool Events { get; set; } = false;
         public bool ExistsInDatabase { get; set; } = true;
         public bool FilterField { get; set; } = false;
@@ -324,5 +345,49 @@ namespace Velrinex.Database
         /// The input mask of a text field; null or empty gives a plain text box.
         /// </summary>
         public string? Mask { get; set; } = null;
+
+        /// <summary>Whether the field holds a value (neither null nor a database null).</summary>
+        public bool HasValue => _value != null && _value is not DBNull;
+
+        /// <summary>
+        /// How the field is shown in a list when it is a foreign key (the list view keeps it per
+        /// column with DisplayColumnname and DisplayTablename); null when nothing is set.
+        /// </summary>
+        public string? DisplayType { get; set; } = null;
+
+        /// <summary>The table whose column is shown in place of the key (see DisplayType).</summary>
+        public string? DisplayTablename { get; set; } = null;
+
+        /// <summary>The column of DisplayTablename that is shown in place of the key.</summary>
+        public string? DisplayColumnname { get; set; } = null;
+
+        /// <summary>The kind of foreign key the field is; null when it is none or not known.</summary>
+        public ForeignKeyType? ForeignKeyType { get; set; } = null;
+
+        /// <summary>
+        /// The full .NET type name of the values the field's type stands for (for example
+        /// "System.DateTime" for DateTime and Date); "System.Object" for types without a narrower one.
+        /// </summary>
+        public string DataType => Type switch
+        {
+            eFieldType.GUID => typeof(System.Guid).FullName!,
+            eFieldType.Text or eFieldType.Memo => typeof(string).FullName!,
+            eFieldType.Boolean => typeof(bool).FullName!,
+            eFieldType.DateTime or eFieldType.Date or eFieldType.TIMESTAMP => typeof(DateTime).FullName!,
+            eFieldType.TINYINT => typeof(byte).FullName!,
+            eFieldType.SmallInt => typeof(short).FullName!,
+            eFieldType.Integer or eFieldType.MEDIUMINT => typeof(int).FullName!,
+            eFieldType.Long or eFieldType.AutoInc => typeof(long).FullName!,
+            eFieldType.Double => typeof(double).FullName!,
+            eFieldType.TimeSpan or eFieldType.Time => typeof(TimeSpan).FullName!,
+            eFieldType.DateTimeOffset => typeof(DateTimeOffset).FullName!,
+            eFieldType.Blob or eFieldType.Image => typeof(byte[]).FullName!,
+            _ => typeof(object).FullName!
+        };
+
+        /// <summary>
+        /// The field's description, or its name when it has none.
+        /// </summary>
+        public string DescriptionOrName => string.IsNullOrEmpty(Description) ? Name : Description;
     }
 }

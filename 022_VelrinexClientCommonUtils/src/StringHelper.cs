@@ -58,5 +58,13 @@ namespace Velrinex.Client.Common.Utils
                 return Convert.ToBase64String(output.ToArray());
             }
         }
+
+        /// <summary>
+        /// The text in title case for the current culture: "order date" gives "Order Date".
+        /// </summary>
+        public static string ToTitle(this string text)
+        {
+            return string.IsNullOrEmpty(text) ? text : System.Globalization.CultureInfo.CurrentCulture.TextInfo.ToTitleCase(text);
+        }
     }
 }

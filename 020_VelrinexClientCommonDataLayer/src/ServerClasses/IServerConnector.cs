@@ -302,5 +302,10 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         /// says otherwise.
         /// </summary>
         ParamTypes ConnectorType => ParamTypes.ClientServer;
+
+        /// <summary>
+        /// The type of a database object (its TYPE column); empty when it has none.
+        /// </summary>
+        string GetObjectType(string databaseObjectName);
     }
 }

@@ -11,6 +11,7 @@ using System.Windows.Controls.Primitives;
 using Velrinex.Client.Common.DataLayer;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Windows.Basics;
+using Velrinex.Client.Windows.Helpers;
 
 namespace Velrinex.Client.Windows.Controls
 {
@@ -84,7 +85,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Read from the connector settings on every access, so it reflects the current
                 // setting, and it throws once Dispose has cleared Connector.
-                return Connector.Settings.Get<int>("<unreadable string 4>");
+                return Convert.ToInt32(Connector.GetGlobalSetting("<unreadable string 4>").ResultOnUi());
             }
         }
 
@@ -164,5 +165,20 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         #endregion
+
+        /// <summary>
+        /// The dashboard's title (the name of its layout item in a detail view).
+        /// </summary>
+        public string Title { get => DashboardTitle; set => DashboardTitle = value; }
+
+        /// <summary>
+        /// Shows the dashboard's data again (a detail view calls this when it shows a record): the
+        /// pivot grid reads its data source again.
+        /// </summary>
+        internal Task RefreshDataAsync()
+        {
+            this.pivotGridControl1.RefreshData();
+            return Task.CompletedTask;
+        }
     }
 }

@@ -46,10 +46,14 @@ namespace Velrinex.Client.Windows.Controls
     public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer
     {
         private VelrinexGrid parentGrid2;
-        public static readonly DependencyProperty FieldsSearchProperty;
-        public static readonly DependencyProperty DesignModeRibbonVisibleProperty;
-        private static readonly DependencyProperty ExtensionFocusProperty;
-        private static readonly DependencyProperty DesignModeRibbonModelProperty;
+        public static readonly DependencyProperty FieldsSearchProperty = DependencyProperty.Register(
+            nameof(FieldsSearch), typeof(string), typeof(VelrinexDetailViewEx), new PropertyMetadata(string.Empty));
+        public static readonly DependencyProperty DesignModeRibbonVisibleProperty = DependencyProperty.Register(
+            nameof(DesignModeRibbonVisible), typeof(bool), typeof(VelrinexDetailViewEx), new PropertyMetadata(false));
+        private static readonly DependencyProperty ExtensionFocusProperty = DependencyProperty.Register(
+            nameof(SettingsEnabled), typeof(bool), typeof(VelrinexDetailViewEx), new PropertyMetadata(false, OnSettingsChanged));
+        private static readonly DependencyProperty DesignModeRibbonModelProperty = DependencyProperty.Register(
+            nameof(DesignModeRibbonModel), typeof(DesignModeRibbon), typeof(VelrinexDetailViewEx), new PropertyMetadata(null));
 
         /// <summary>
         /// Extension view models are grouped by the control they belong to, so each control's
@@ -404,6 +408,7 @@ namespace Velrinex.Client.Windows.Controls
             childGridShowAll = new Dictionary<string, bool>();
             recentKeys = new List<string>();
             buttons = new List<VelrinexButton>();
+            controls = new List<Control>();
             InitializeComponent();
         }
 
@@ -602,6 +607,20 @@ namespace Velrinex.Client.Windows.Controls
                 RestoreLayout(WindowLayout);
         }
 
+        public string WindowLayout { get; set; }
+
+        private void RestoreLayout(string layout)
+        {
+            // The layout string is re-encoded as UTF-8 to match the encoding GetLayoutXml reads it
+            // back with.
+            using (var ms = new System.IO.MemoryStream(new UTF8Encoding().GetBytes(layout)))
+            {
+                ms.Seek(0, System.IO.SeekOrigin.Begin);
+                using (var xr = System.Xml.XmlReader.Create(ms))
+                    layoutControl.ReadFromXML(xr);
+            }
+        }
+
         // Members the selection box calls.
 
         /// <summary>
@@ -642,6 +661,20 @@ namespace Velrinex.Client.Windows.Controls
         {
             return System.Threading.Tasks.Task.CompletedTask;
         }
+
+        /// <summary>
+        /// <summary>
+        /// True while the desktop shows its loading state over this view (the desktop's
+        /// ShowLoadingInTab and CollapseLoadingInTab set it).
+        /// </summary>
+        public bool MungUI_Loading { get; set; }
+
+        /// <summary>
+        /// The type of the setting group the detail view's tab control shows; a dashboard of the
+        /// detail view takes its category from its name. Until a group is set it is the detail
+        /// view's own type, which names no category.
+        /// </summary>
+        public Type TabControlSettingGroupType { get; set; } = typeof(VelrinexDetailViewEx);
     }
 
     /// <summary>

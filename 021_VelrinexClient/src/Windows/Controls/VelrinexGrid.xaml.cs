@@ -368,5 +368,22 @@ namespace Velrinex.Client.Windows.Controls
         {
             gridDataControl1.View.FocusedRowHandle = 0;
         }
+
+        /// <summary>
+        /// The data table of the record whose child records the grid shows (set by the detail view
+        /// that holds the grid as a child list); null for a grid of its own.
+        /// </summary>
+        public ServerConnectorDataTable MasterDataset { get; set; }
+
+        /// <summary>
+        /// The field that ties the rows of an embedded child list to their parent record (the
+        /// hierarchical object manager sets it): rows added here cannot set it themselves.
+        /// </summary>
+        public string NonInsertableFieldName { get; set; }
+
+        /// <summary>
+        /// The parent's value that <see cref="NonInsertableFieldName"/> keeps.
+        /// </summary>
+        public string NonInsertableFieldValue { get; set; }
     }
 }

@@ -473,6 +473,12 @@ namespace Velrinex.Client.Windows.Controls
             var grid = ContentGrid.gridDataControl1;
             return Convert.ToString(grid.GetCellValue(grid.GetRowHandleByVisibleIndex(index), "ROW_ID"));
         }
+
+        /// <summary>
+        /// Whether the box offers its link to the chosen record (set by the detail view while the
+        /// box has the focus).
+        /// </summary>
+        public bool ShowLinkButton { get; set; }
     }
 
     /// <summary>

@@ -139,5 +139,17 @@ namespace Velrinex.Client.Controls.Dashboard.Models
         }
 
         #endregion
+
+        /// <summary>The object whose records a design setting shows (a list loads the design with it).</summary>
+        public string objectName { get; set; }
+
+        /// <summary>The name of the connector a design setting reads its records through.</summary>
+        public string connector { get; set; }
+        /// <summary>
+        /// The grid columns of the list design's layout; none when the design holds no layout.
+        /// </summary>
+        [JsonIgnore]
+        public System.Collections.Generic.IEnumerable<Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings.Column.ColumnXml> Columns =>
+            ValueParsed.ListDesign.LayoutSettings?.Columns;
     }
 }
