@@ -335,6 +335,17 @@ namespace Velrinex.Database
         }
         #endregion
 
+        /// <summary>
+        /// The display format of the field's value (a field control compares it to pick how a
+        /// number is shown); null when the field has none.
+        /// </summary>
+        public string? Format { get; set; } = null;
+
+        /// <summary>
+        /// The input mask of a text field; null or empty gives a plain text box.
+        /// </summary>
+        public string? Mask { get; set; } = null;
+
         /// <summary>Whether the field holds a value (neither null nor a database null).</summary>
         public bool HasValue => _value != null && _value is not DBNull;
 

@@ -298,6 +298,12 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         Task SwitchClient(string clientGuid, bool updateUsersTable);
 
         /// <summary>
+        /// The kind of connector: the connection to the application server unless an implementer
+        /// says otherwise.
+        /// </summary>
+        ParamTypes ConnectorType => ParamTypes.ClientServer;
+
+        /// <summary>
         /// The type of a database object (its TYPE column); empty when it has none.
         /// </summary>
         string GetObjectType(string databaseObjectName);

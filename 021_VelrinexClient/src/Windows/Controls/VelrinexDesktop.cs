@@ -385,6 +385,54 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
+        /// Shows the list of objectName narrowed to filter for the caller to pick a record from:
+        /// the list keeps the caller as its SelectRowTag and a given filterText as its filter text. The
+        /// list's own selection mode applies; multiSelect changes nothing.
+        /// </summary>
+        public async System.Threading.Tasks.Task ShowSelectionAsync(object selectRowTag, string objectName, Velrinex.Database.cFilter filter, string filterText, bool multiSelect)
+        {
+            var grid = await ShowObjectGridFilterAsync(new VelrinexObject(objectName, objectName, objectName, false), true, filter);
+            if (grid != null)
+            {
+                grid.SelectRowTag = selectRowTag;
+                if (filterText != null)
+                    grid.FilterText = filterText;
+            }
+        }
+
+        /// <summary>
+        /// A selection box that chooses through a view of its object (IsDetailViewSelection):
+        /// shows the list of tableName for the box to pick from, narrowed to filter and to the
+        /// typed filterText, and brings it to the front when setFocus is set. tableRole names the
+        /// table's role for the box; the list is the same for every role.
+        /// </summary>
+        public async System.Threading.Tasks.Task DisplayDetailViewAsync(object sender, string tableName, Velrinex.Database.cFilter filter, string filterText, string tableRole, bool setFocus)
+        {
+            await ShowSelectionAsync(sender, tableName, filter, filterText, false);
+            if (setFocus)
+                ActiveGrid?.Focus();
+        }
+
+        private readonly Dictionary<string, object> sharedValues = new Dictionary<string, object>();
+
+        /// <summary>
+        /// The desktop's shared object of type T kept under name (such as the plugins' action
+        /// controller); it is made on the first request and the same one is given afterwards.
+        /// </summary>
+        public T GetValueOf<T>(string name) where T : class, new()
+        {
+            lock (sharedValues)
+            {
+                if (!sharedValues.TryGetValue(name, out var value) || value is not T)
+                {
+                    value = new T();
+                    sharedValues[name] = value;
+                }
+                return (T)value;
+            }
+        }
+
+        /// <summary>
         /// A list that has taken a filter of its own (the dashboard filter, VelrinexGrid.LoadData)
         /// reads its records again with it; the search panel is shown when openFilterPanel is true.
         /// </summary>
