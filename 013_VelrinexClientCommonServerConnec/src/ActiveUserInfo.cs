@@ -349,5 +349,10 @@ namespace Velrinex.Client.Common.ServerConnector
                 this._titleSuffix = value;
             }
         }
+
+        /// <summary>
+        /// The user's e-mail lock; no server reply of this version sets it, so it stays false.
+        /// </summary>
+        public bool EMailLock { get; set; }
     }
 }

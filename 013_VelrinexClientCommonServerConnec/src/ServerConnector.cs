@@ -400,5 +400,11 @@ namespace Velrinex.Client.Common.ServerConnector
             var row = from r in Databases where r["NAME"].ToString() == databaseObjectName select r["TYPE"].ToString();
             return row.FirstOrDefault() ?? string.Empty;
         }
+
+        // The client holds no naming of its own for the design table: both parts are plain
+        // connector values, empty until the login or the caller sets them.
+        public string EntityPrefix { get; set; } = string.Empty;
+
+        public string MainEntityPrefix { get; set; } = string.Empty;
     }
 }

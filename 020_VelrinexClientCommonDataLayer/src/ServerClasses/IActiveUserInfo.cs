@@ -48,5 +48,11 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         /// Database objects that search includes for this user.
         /// </summary>
         List<string> SearchDatabaseObjects { get; }
+
+        /// <summary>
+        /// Set when the user's e-mail creation is locked: the desktop then shows the e-mail button
+        /// exactly as the saved design says.
+        /// </summary>
+        bool EMailLock { get; set; }
     }
 }

@@ -301,5 +301,16 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         /// The type of a database object (its TYPE column); empty when it has none.
         /// </summary>
         string GetObjectType(string databaseObjectName);
+
+        /// <summary>
+        /// The prefix of the server's entity (table) names; joined with MainEntityPrefix it names
+        /// the table that holds the pivot designs.
+        /// </summary>
+        string EntityPrefix { get; set; }
+
+        /// <summary>
+        /// The part of the design table's name that follows EntityPrefix.
+        /// </summary>
+        string MainEntityPrefix { get; set; }
     }
 }

@@ -684,5 +684,16 @@ namespace Velrinex.Client.Windows.Controls
         {
             e.Handled = true;
         }
+
+        /// <summary>
+        /// Fills the menu once the desktop has records to show. The groups and tiles come from the
+        /// server's table list (ShowMenu), not from the rows, and are built only once: a later
+        /// call, appending or not, keeps the groups already there.
+        /// </summary>
+        public void FillMenu(Velrinex.Client.Common.DataLayer.IDataRowCollection rows, bool append)
+        {
+            if (Groups.Count == 0)
+                ShowMenu();
+        }
     }
 }

@@ -73,6 +73,21 @@ namespace Velrinex.Client.Windows.Controls
                 OnPropertyChanged(nameof(SelectedLuaExtension));
             }
         }
+
+        Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel model;
+
+        /// <summary>
+        /// The setting the saved design gives the button (whether its icon is hidden).
+        /// </summary>
+        public Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel Model
+        {
+            get => model;
+            set
+            {
+                model = value;
+                OnPropertyChanged(nameof(Model));
+            }
+        }
     }
 
     

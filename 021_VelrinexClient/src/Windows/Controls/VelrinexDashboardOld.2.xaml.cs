@@ -42,21 +42,6 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        public string GetActiveObjectGUID()
-        {
-            // The order matters only if several buttons are checked; the first checked one wins.
-            // With none checked the result is an empty string.
-            if (tbProducts.IsChecked == true) return Connector.GetObjectGuid("pivot_Products.xml");
-            else if (tbProductGroups.IsChecked == true) return Connector.GetObjectGuid("pivot_ProductGroups.xml");
-            else if (tbPurchaseProducts.IsChecked == true) return Connector.GetObjectGuid("pivot_Products.xml");
-            else if (tbPurchaseProductGroups.IsChecked == true) return Connector.GetObjectGuid("pivot_ProductGroups.xml");
-            else if (tbCustomers.IsChecked == true) return Connector.GetObjectGuid("pivot_Customers.xml");
-            else if (tbCustomerGroups.IsChecked == true) return Connector.GetObjectGuid("pivot_CustomerGroups.xml");
-            else if (tbSuppliers.IsChecked == true) return Connector.GetObjectGuid("pivot_Suppliers.xml");
-            else if (tbSupplierGroups.IsChecked == true) return Connector.GetObjectGuid("pivot_SupplierGroups.xml");
-            else return string.Empty;
-        }
-
         /// <summary>
         /// Must stay in step with GetActiveObjectGUID, which maps the same buttons to the same file
         /// names.

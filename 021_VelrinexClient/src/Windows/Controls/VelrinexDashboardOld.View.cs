@@ -98,5 +98,23 @@ namespace Velrinex.Client.Windows.Controls
         {
             pivotGridControl1.RefreshData();
         }
+
+        /// <summary>
+        /// The GUID of the object the checked category button shows (the desktop asks for its name).
+        /// </summary>
+        public string GetActiveObjectGUID()
+        {
+            // The order matters only if several buttons are checked; the first checked one wins.
+            // With none checked the result is an empty string.
+            if (tbProducts.IsChecked == true) return Connector.GetDatabaseObjectGUID("pivot_Products.xml");
+            else if (tbProductGroups.IsChecked == true) return Connector.GetDatabaseObjectGUID("pivot_ProductGroups.xml");
+            else if (tbPurchaseProducts.IsChecked == true) return Connector.GetDatabaseObjectGUID("pivot_Products.xml");
+            else if (tbPurchaseProductGroups.IsChecked == true) return Connector.GetDatabaseObjectGUID("pivot_ProductGroups.xml");
+            else if (tbCustomers.IsChecked == true) return Connector.GetDatabaseObjectGUID("pivot_Customers.xml");
+            else if (tbCustomerGroups.IsChecked == true) return Connector.GetDatabaseObjectGUID("pivot_CustomerGroups.xml");
+            else if (tbSuppliers.IsChecked == true) return Connector.GetDatabaseObjectGUID("pivot_Suppliers.xml");
+            else if (tbSupplierGroups.IsChecked == true) return Connector.GetDatabaseObjectGUID("pivot_SupplierGroups.xml");
+            else return string.Empty;
+        }
     }
 }

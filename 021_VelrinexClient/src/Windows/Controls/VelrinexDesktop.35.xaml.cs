@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using Microsoft.Win32;
 using Velrinex.Client.Common.Logging;
 using Velrinex.Client.Common.PluginAttribute;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
@@ -63,7 +64,7 @@ namespace Velrinex.Client.Windows.Controls {
                     return;
                 }
 
-                ServerConnectorDataTable dt = new(DataLayer, CurrentUser, new() {
+                ServerConnectorDataTable dt = new(DataLayer, nameof(PwoServerIniValue), new cFieldNames() {
                     nameof(PwoServerIniValue.GuidClient)
                 });
 
@@ -85,6 +86,55 @@ namespace Velrinex.Client.Windows.Controls {
                 VelrinexMessageBox.Show(string.Format(Properties.Resources.ResetLoginError, ex.Message),
                                    MessageBoxButton.OK, MessageBoxImage.Information, null, true);
             }
+        }
+
+        /// <summary>
+        /// The connection the desktop reads and writes its data through.
+        /// </summary>
+        private IServerConnector DataLayer => Connector;
+
+        /// <summary>
+        /// The logged-in user of the desktop's connection; null without a connection.
+        /// </summary>
+        public IActiveUserInfo CurrentUser => Connector?.GetActiveUserData();
+
+        /// <summary>
+        /// The GUID the stored login values are kept under: the given client's, or with null the
+        /// active client of the connection; empty when there is none.
+        /// </summary>
+        private string GetLoginGuid(IActiveClientInfo client)
+        {
+            client ??= Connector?.GetActiveClientData();
+            return client?.GUID ?? string.Empty;
+        }
+    }
+
+    /// <summary>
+    /// A login value the server stores for a client: GuidClient is the client it belongs to.
+    /// The desktop uses the class name as the server object's name; that name is chosen here
+    /// from the class the code names, no other code names the object.
+    /// </summary>
+    internal class PwoServerIniValue
+    {
+        public string GuidClient { get; set; }
+    }
+
+    /// <summary>
+    /// Reads the values of a user that the desktop shows and stores.
+    /// </summary>
+    internal static class ClassHelper
+    {
+        /// <summary>
+        /// The user's short name (Initials) as it is and in lower case (benutzerkuerzel_kl_in,
+        /// read as "klein"), the password of the connection's login data and the user's GUID as
+        /// key value; each is empty when it is not known.
+        /// </summary>
+        public static void GetValues(IServerConnector connector, IActiveUserInfo user, ref string shortNameLowerCase, ref string shortName, ref string password, ref string keyValue)
+        {
+            shortName = user?.Initials ?? string.Empty;
+            shortNameLowerCase = shortName.ToLowerInvariant();
+            password = connector?.LoginData?.Password ?? string.Empty;
+            keyValue = user?.GUID ?? string.Empty;
         }
     }
 }

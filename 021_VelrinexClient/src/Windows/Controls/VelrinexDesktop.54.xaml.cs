@@ -7,6 +7,7 @@ using Velrinex.Types;
 using Velrinex.Client.Windows.ControlsV2.BreadCrumb.ViewModel;
 using System.Windows.Controls;
 using Velrinex.Client.Common.DataLayer;
+using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Database;
 using Velrinex.Client.Common.PluginAttribute;
 using System.Windows;
@@ -111,6 +112,39 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             this.Log("", null, "");
+        }
+
+        /// <summary>
+        /// The records of the list the desktop shows (the active grid's data table); an empty
+        /// table while no list is shown.
+        /// </summary>
+        private IDataTable CurrentTable => ActiveGrid?.ConnectorDataTable?.Table ?? new Velrinex.Client.Windows.DataLayer.DataTableDesktop();
+
+        /// <summary>
+        /// Tells the plugins that the desktop has started (AfterStartApplication), once: the first
+        /// time it shows records. A failing plugin is logged, not shown.
+        /// </summary>
+        private async void StartApplications()
+        {
+            if (this.isInitialized)
+                return;
+
+            try
+            {
+                await this.Connector.DoPluginEvent(this, null, PluginEventsNamesBase.AfterStartApplication);
+            }
+            catch (Exception ex)
+            {
+                this.LogException(ex, category: "Desktop");
+            }
+        }
+
+        /// <summary>
+        /// Lays the desktop out again, so the menu filled before shows at once.
+        /// </summary>
+        private void ValidateForm()
+        {
+            this.UpdateLayout();
         }
     }
 }

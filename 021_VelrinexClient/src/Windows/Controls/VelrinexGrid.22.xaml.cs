@@ -129,6 +129,9 @@ namespace Velrinex.Client.Windows.Controls
                 this.Grid = grid;
             }
 
+            /// <summary>Gives the wrapped DevExpress column, for callers that walk the grid's columns as GridColumn.</summary>
+            public static explicit operator DevExpress.Xpf.Grid.GridColumn(VelrinexGridColumn column) => column.GridColumn;
+
             /// <summary>
             /// Drops both references. Any property access after this throws, because every getter
             /// and setter dereferences GridColumn.

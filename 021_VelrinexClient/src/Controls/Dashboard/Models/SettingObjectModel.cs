@@ -152,5 +152,11 @@ namespace Velrinex.Client.Controls.Dashboard.Models
         [JsonIgnore]
         public System.Collections.Generic.IEnumerable<Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings.Column.ColumnXml> Columns =>
             ValueParsed.ListDesign.LayoutSettings?.Columns;
+
+        /// <summary>
+        /// Set when a tool button's icon is hidden by the saved design (the inverse of its IsVisible flag).
+        /// </summary>
+        [JsonIgnore]
+        public bool iconInVisible { get; set; }
     }
 }

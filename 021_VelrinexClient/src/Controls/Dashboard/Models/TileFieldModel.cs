@@ -182,5 +182,10 @@ namespace Velrinex.Client.Controls.Dashboard.Models
         /// </summary>
         [JsonProperty("HA")]
         public System.Windows.HorizontalAlignment Alignment { get; set; }
+
+        /// <summary>
+        /// The key (GUID) of the record a click on the tile opens; not saved with the tile.
+        /// </summary>
+        public string RecordKey { get; set; }
     }
 }

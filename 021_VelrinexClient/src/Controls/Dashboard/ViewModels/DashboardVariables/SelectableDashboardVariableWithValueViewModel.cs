@@ -1,6 +1,7 @@
 using Velrinex.Client.Common.Json;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Controls.Dashboard.Enumerables;
+using Velrinex.Client.Controls.Dashboard.Extensions;
 using Velrinex.Client.Controls.Dashboard.Interfaces;
 using Velrinex.Client.Controls.Dashboard.Models;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
@@ -140,7 +141,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
             // Fetches all filter settings for DatabaseObject, then keeps only those whose GUID
             // appears in the variable's SelectedFilters. The result is lazily evaluated, so the list
             // is checked when the caller enumerates it.
-            var result = await DatabaseHelper.GetQuickBoxLists(Desktop, DatabaseObject, String.Empty, SettingType.FILTERS, false, false);
+            var result = await Desktop.Connector.GetSettingObjectsAsync(DatabaseObject, String.Empty, SettingType.FILTERS, false, false);
             var results = result.Where(a => VariableModel.SelectedFilters.Any(sf=> sf.GUID == a.GUID));
             return results;
         }

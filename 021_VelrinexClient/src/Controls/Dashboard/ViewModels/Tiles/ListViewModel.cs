@@ -235,11 +235,15 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
             {
                 return;
             }
-            var db = Misc.getDatabaseHub();
-            // The hub is given this tile's server connector before the record is opened through
-            // it.
-            db.Connector = Server.Connector;
-            await DatabaseObjectOpener.OpenDatabaseFormFromObject(db, SelectedDatabaseFields[0].RecordKey);
+            // The record opens as a detail view of the desktop that holds the tile (as the contact
+            // person tile opens its record); under any other parent the click does nothing.
+            if (Parent is not Velrinex.Client.Windows.Controls.VelrinexDesktop desktop)
+            {
+                return;
+            }
+            string objectName = TileModel.SelectedDatabaseObject.Name;
+            string caption = desktop.Connector.GetDatabaseObjectCaptionSingular(objectName);
+            await desktop.ShowDetailAsync(new Velrinex.Client.Windows.Controls.VelrinexObject(objectName, objectName, caption, true, SelectedDatabaseFields[0].RecordKey));
         }
 
         private async Task InitializeAsync()

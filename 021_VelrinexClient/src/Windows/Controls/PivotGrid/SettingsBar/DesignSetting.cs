@@ -48,7 +48,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
 
             try
             {
-                ServerConnectorDataTable entityData = new ServerConnectorDataTable(connector, connector.EntityPrefix + connector.MainEntityPrefix, null);
+                ServerConnectorDataTable entityData = new ServerConnectorDataTable(connector, connector.EntityPrefix + connector.MainEntityPrefix, (cFieldNames)null);
 
                 cFilter filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison(nameof(Types.T_SYS_Report.GUID), eFieldComparison.Equal, setting.ReportGuid));
@@ -109,7 +109,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
         {
             try
             {
-                ServerConnectorDataTable entityData = new ServerConnectorDataTable(connector, connector.EntityPrefix + connector.MainEntityPrefix, null);
+                ServerConnectorDataTable entityData = new ServerConnectorDataTable(connector, connector.EntityPrefix + connector.MainEntityPrefix, (cFieldNames)null);
 
                 cFilter filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, nameof(T_SYS_Report).ToUpper() + "_GUID", eFieldComparison.Equal, designGuid));
@@ -143,7 +143,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
         public static async Task<DesignSetting> GetDefaultDesign(IServerConnector connector, string reportName)
         {
             cFilter filter = new cFilter();
-            filter.Comparisons.Add(new cFilterComparison(nameof(Types.T_SYS_Report.GUID), eFieldComparison.Equal, connector.GetEntityGuid(connector.EntityPrefix + connector.MainEntityPrefix)));
+            filter.Comparisons.Add(new cFilterComparison(nameof(Types.T_SYS_Report.GUID), eFieldComparison.Equal, connector.GetDatabaseObjectGUID(connector.EntityPrefix + connector.MainEntityPrefix)));
             filter.Comparisons.Add(new cFilterComparison("IS_DEFAULT", eFieldComparison.Equal, "1"));
             filter.Comparisons.Add(new cFilterComparison("USER_GUID", eFieldComparison.Equal, connector.GetActiveUserData().GUID));
             filter.Comparisons.Add(cFilterComparison.Parse(reportName));
