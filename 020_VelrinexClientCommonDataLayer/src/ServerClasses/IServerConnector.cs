@@ -316,5 +316,16 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         /// The application the session is registered as; empty before the first sign-in.
         /// </summary>
         ApplicationInfo Application { get; }
+
+        /// <summary>
+        /// The prefix of the server's entity (table) names; joined with MainEntityPrefix it names
+        /// the table that holds the pivot designs.
+        /// </summary>
+        string EntityPrefix { get; set; }
+
+        /// <summary>
+        /// The part of the design table's name that follows EntityPrefix.
+        /// </summary>
+        string MainEntityPrefix { get; set; }
     }
 }
