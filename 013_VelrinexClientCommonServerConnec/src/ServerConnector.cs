@@ -387,5 +387,17 @@ namespace Velrinex.Client.Common.ServerConnector
         {
             return row.Table.Columns.Contains("is_superuser") && VelrinexConvert.ToBoolean(row["is_superuser"]);
         }
+
+        /// <summary>
+        /// The OBJECTTYPE of the first database object row whose NAME matches exactly; empty when
+        /// no row matches or the rows carry no type.
+        /// </summary>
+        public string GetObjectType(string databaseObjectName)
+        {
+            foreach (var current in from r in Databases where r["NAME"].ToString() == databaseObjectName select r)
+                return current.Table.Columns.Contains("OBJECTTYPE") ? current["OBJECTTYPE"].ToString() : string.Empty;
+
+            return string.Empty;
+        }
     }
 }

@@ -59,6 +59,11 @@ namespace Velrinex.Client.Common.ServerConnector
         public bool ExistsLikes { get; set; }
         public int FetchBlockSize { get; set; }
         public cFieldNames FieldNames { get; set; }
+
+        /// <summary>
+        /// An open reads every column of the object, whatever FieldNames holds.
+        /// </summary>
+        public bool LoadAllColumns { get; set; }
         public cFields Fields { get; set; }
         public cFilter Filter { get; set; }
         /// <summary>
@@ -191,7 +196,7 @@ namespace Velrinex.Client.Common.ServerConnector
             Filter = filter;
             AggregateFields = aggregateFields;
             OrderBy = orderBy;
-            JsonMethod method = new Json.Json().GetMethodOpenDataSet(connector.ActiveJSONVersion, ObjectName, FieldNames, aggregateFields, DynamicQueryParameters, Attributes, filter, orderBy,
+            JsonMethod method = new Json.Json().GetMethodOpenDataSet(connector.ActiveJSONVersion, ObjectName, LoadAllColumns ? null : FieldNames, aggregateFields, DynamicQueryParameters, Attributes, filter, orderBy,
                 MaxRecords, FetchBlockSize, GetBlobFieldValue, false, fromRecord?.ObjectName, FromFieldName, fromRecord?.Fields, CheckAttachments, CheckComments, CheckLikes, WithoutAdditonalFilters);
             await Read(method, setChildObjects);
             EditMode = eDataSetEditMode.None;
@@ -209,7 +214,7 @@ namespace Velrinex.Client.Common.ServerConnector
         {
             FilterText = filterText;
             OrderBy = orderBy;
-            JsonMethod method = new Json.Json().GetMethodOpenDataSet(connector.ActiveJSONVersion, ObjectName, FieldNames, AggregateFields, DynamicQueryParameters, Attributes, filterText, filterTextFullText,
+            JsonMethod method = new Json.Json().GetMethodOpenDataSet(connector.ActiveJSONVersion, ObjectName, LoadAllColumns ? null : FieldNames, AggregateFields, DynamicQueryParameters, Attributes, filterText, filterTextFullText,
                 orderBy, MaxRecords, FetchBlockSize, GetBlobFieldValue, setControlState, fromRecord?.ObjectName, FromFieldName, fromRecord?.Fields, CheckAttachments, CheckComments, CheckLikes, WithoutAdditonalFilters);
             await Read(method, true);
             EditMode = eDataSetEditMode.None;

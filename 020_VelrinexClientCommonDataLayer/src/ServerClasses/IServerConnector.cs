@@ -296,5 +296,9 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         /// </summary>
         [UsedByPluginsAttribute]
         Task SwitchClient(string clientGuid, bool updateUsersTable);
-    }
+            /// <summary>
+        /// The type of a database object ("MainObject", ...); empty when the object is unknown.
+        /// </summary>
+        string GetObjectType(string databaseObjectName);
+}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
@@ -106,7 +107,7 @@ namespace DataLoading
             return objectName == "" || objectName == "" || objectName == "";
         }
 
-        private static string GetFieldCaption(cObject record)
+        private static string GetFieldCaption(ServerConnectorDataTable record)
         {
             return ((SafeDictionary<string, cField>)record.Fields)[""].Caption;
         }
@@ -218,6 +219,83 @@ namespace DataLoading
             // An empty guid and object name check out the selected record of the window's current
             // object.
             return this.CheckOutDocument(string.Empty, string.Empty);
+        }
+
+        internal partial Task CheckInDocument()
+        {
+            return this.CheckInDocumentAsync();
+        }
+
+        internal partial Task ShowDocumentHistory()
+        {
+            return this.ShowDocumentHistoryAsync();
+        }
+
+        /// <summary>
+        /// Asks for a comment and checks in the selected documents of the window's current object;
+        /// a closed dialog or an empty comment checks in nothing.
+        /// </summary>
+        private async Task CheckInDocumentAsync()
+        {
+            List<string> guids = this.mainWindow.GetSelectedGUIDSWithDetail();
+            if (guids == null || guids.Count == 0)
+            {
+                return;
+            }
+
+            var textInput = new WindowTextInput(Velrinex.Client.Windows.Controls.Properties.Resources.CheckInCommentTitle, Velrinex.Client.Windows.Controls.Properties.Resources.CheckInCommentLabel, string.Empty, System.Windows.Visibility.Collapsed, null, false);
+            textInput.ShowDialog();
+            if (textInput.DialogResult != true || string.IsNullOrWhiteSpace(textInput.InputText))
+            {
+                return;
+            }
+
+            string objectName = this.mainWindow.GetActiveObjectName();
+            foreach (string guid in guids)
+            {
+                Tuple<bool, string> result = await Velrinex.Client.Common.Helpers.DocumentManager.CheckInDocument(objectName, guid, textInput.InputText.Trim());
+                if (!string.IsNullOrWhiteSpace(result.Item2))
+                {
+                    Velrinex.Client.VelrinexMessageBox.Show(result.Item2, DevExpress.Xpf.Core.DialogButtons.Ok, null, System.Windows.MessageBoxImage.None, null, null, null, null, null, false);
+                }
+            }
+
+            await (this.mainWindow.ActiveGrid?.Refresh() ?? Task.CompletedTask);
+            await this.mainWindow.ReloadAsync();
+        }
+
+        /// <summary>
+        /// Lists the stored versions of the selected document: the server's document table,
+        /// filtered by the key of the document's checkout record.
+        /// </summary>
+        private async Task ShowDocumentHistoryAsync()
+        {
+            string guid = this.mainWindow.GetSelectedGUIDSWithDetail()?.FirstOrDefault();
+            if (string.IsNullOrEmpty(guid))
+            {
+                return;
+            }
+
+            ServerConnectorDataTable dataTable = await this.LoadDocumentTable(guid, this.mainWindow.GetActiveObjectName());
+            if (dataTable.RowCount <= 0)
+            {
+                return;
+            }
+
+            var filter = new cFilter();
+            filter.Comparisons.Add(new cFilterComparison(cDocumentFilterField, eFieldComparison.Equal, Convert.ToString(dataTable.Fields[cDocumentKeyField].Value)));
+            await this.mainWindow.ShowDatabaseObjectAsync(cDocumentTableName, filter);
+        }
+
+        /// <summary>
+        /// The record of the object shown in the active detail view holds edits that are not
+        /// saved yet.
+        /// </summary>
+        private bool IsDocumentChanged(string objectName)
+        {
+            VelrinexDetailViewEx detailView = this.mainWindow.ActiveDetailViewEx;
+            return detailView != null && detailView.IsDirty
+                && string.Equals(this.mainWindow.GetActiveObjectName(), objectName, StringComparison.OrdinalIgnoreCase);
         }
 
         #endregion

@@ -65,6 +65,8 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string CancelEditQuestion => ResourceManager.GetString("CancelEditQuestion");
         internal static string DocumentNotChanged => ResourceManager.GetString("DocumentNotChanged");
         internal static string DocumentNotFound => ResourceManager.GetString("DocumentNotFound");
+        internal static string CheckInCommentTitle => ResourceManager.GetString("CheckInCommentTitle");
+        internal static string CheckInCommentLabel => ResourceManager.GetString("CheckInCommentLabel");
         internal static string DocumentObjectName => ResourceManager.GetString("DocumentObjectName");
         internal static string CreateFilterErr => ResourceManager.GetString("CreateFilterErr");
         internal static string DeleteRecordsQuestion => ResourceManager.GetString("DeleteRecordsQuestion");

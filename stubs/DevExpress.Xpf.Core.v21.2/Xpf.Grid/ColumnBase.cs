@@ -22,7 +22,7 @@ namespace DevExpress.Xpf.Grid
 
         public int VisibleIndex { get; set; }
 
-        public double Width { get; set; }
+        public GridColumnWidth Width { get; set; }
 
         public double MinWidth { get; set; }
 

@@ -53,6 +53,9 @@ namespace DevExpress.Xpf.Grid
 
         public event RowEventHandler MasterRowCollapsed;
 
+        /// <summary>Raised for the text a cell shows; the stand-in draws no cells and does not raise it.</summary>
+        public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
+
         /// <summary>
         /// Adds an empty row to a DataTable source and returns its handle; other sources get none.
         /// </summary>
