@@ -116,6 +116,11 @@ namespace Velrinex.Client.Common.ServerConnector
         /// </summary>
         public bool UseBulkFilter { get; set; }
         public IDataRowCollection Rows => Table?.Rows;
+
+        /// <summary>
+        /// The row a user of the table is working on (a list's row being edited); null when none.
+        /// </summary>
+        public IDataRow CurrentRow { get; set; }
         public IDataTable Table { get; set; }
         public bool WithoutAdditonalFilters { get; set; }
         public cWorkflowStateMethods WorkflowStateMethods { get; set; }

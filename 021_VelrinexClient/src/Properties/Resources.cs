@@ -65,6 +65,7 @@ namespace Velrinex.Client.Windows.Controls.Properties
         internal static string CancelEditQuestion => ResourceManager.GetString("CancelEditQuestion");
         internal static string DocumentNotChanged => ResourceManager.GetString("DocumentNotChanged");
         internal static string DocumentNotFound => ResourceManager.GetString("DocumentNotFound");
+        internal static string CopyToClipBoardError => ResourceManager.GetString("CopyToClipBoardError");
         internal static string CheckInCommentTitle => ResourceManager.GetString("CheckInCommentTitle");
         internal static string CheckInCommentLabel => ResourceManager.GetString("CheckInCommentLabel");
         internal static string DocumentObjectName => ResourceManager.GetString("DocumentObjectName");

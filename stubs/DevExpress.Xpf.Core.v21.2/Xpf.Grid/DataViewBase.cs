@@ -117,6 +117,25 @@ namespace DevExpress.Xpf.Grid
         {
         }
 
+        /// <summary>Opens the editor of the focused cell; the stand-in draws no cells, so no editor opens.</summary>
+        public void ShowEditor()
+        {
+        }
+
+        /// <summary>
+        /// Copies the text of the focused row's visible cells, tab separated, to the clipboard,
+        /// under a line of the column headers when ClipboardCopyWithHeaders is set.
+        /// </summary>
+        public void CopyToClipboard()
+        {
+            var text = new System.Text.StringBuilder();
+            if (ClipboardCopyWithHeaders)
+                text.AppendLine(string.Join("\t", VisibleColumns.Select(column => Convert.ToString(column.HeaderCaption))));
+            if (DataControl != null)
+                text.AppendLine(string.Join("\t", VisibleColumns.Select(column => Convert.ToString(DataControl.GetCellValue(FocusedRowHandle, column.FieldName)))));
+            System.Windows.Clipboard.SetText(text.ToString());
+        }
+
         /// <summary>Closes the active cell editor, if any.</summary>
         public void HideEditor()
         {

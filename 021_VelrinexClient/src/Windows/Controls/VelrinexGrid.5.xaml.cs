@@ -153,4 +153,121 @@ namespace Velrinex.Client.Windows.Controls
 
         #endregion
     }
+
+    public partial class VelrinexGrid
+    {
+        /// <summary>
+        /// The scripts of the grid: each trigger hands the grid's row event to the extensions as a
+        /// plugin event of the grid.
+        /// </summary>
+        private GridControlScripts _controlScripts => this.controlScripts ??= new GridControlScripts(this);
+
+        private GridControlScripts controlScripts;
+
+        private class GridControlScripts
+        {
+            private readonly VelrinexGrid grid;
+
+            public GridControlScripts(VelrinexGrid grid)
+            {
+                this.grid = grid;
+            }
+
+            public Task TriggerSelectionChanged(int rowHandle) => this.Trigger(rowHandle, "SelectionChanged");
+
+            public Task TriggerNewRow(int rowHandle) => this.Trigger(rowHandle, "NewRow");
+
+            public Task TriggerRowCanceled(int rowHandle) => this.Trigger(rowHandle, "RowCanceled");
+
+            public Task TriggerValidate(int rowHandle, GridRowValidationEventArgs e) => this.Trigger(e, "ValidateRow");
+
+            /// <summary>
+            /// A grid without a table (nothing loaded yet) has no connector, so nothing is raised.
+            /// </summary>
+            private Task Trigger(object tag, string name)
+            {
+                var connector = this.grid.ConnectorDataTable?.Connector;
+                return connector == null ? Task.CompletedTask : connector.DoPluginEvent(this.grid, tag, name);
+            }
+        }
+
+        /// <summary>
+        /// The view of a click on a check box cell; once the editor is open, ApplyViewFlag turns
+        /// the check box over, as the click would have.
+        /// </summary>
+        private class HitTestContext
+        {
+            public TableView view;
+
+            public void ApplyViewFlag()
+            {
+                if (this.view?.ActiveEditor is CheckEdit checkEdit)
+                {
+                    checkEdit.IsChecked = !(checkEdit.IsChecked ?? false);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Hands a changed cell value to the extensions as the grid's plugin event; IsBusy stays
+        /// set while they run.
+        /// </summary>
+        private class CellChangeHandler
+        {
+            public CellValueChangedEventArgs CellChangedArgs { get; set; }
+
+            public VelrinexGrid Owner { get; set; }
+
+            /// <summary>
+            /// The list index of the changed row.
+            /// </summary>
+            public int PendingCount { get; set; }
+
+            public bool IsBusy { get; set; }
+
+            public async Task RunChangeHandlerAsync()
+            {
+                var connector = this.Owner.ConnectorDataTable?.Connector;
+                if (connector == null)
+                {
+                    return;
+                }
+
+                this.IsBusy = true;
+                try
+                {
+                    await connector.DoPluginEvent(this.Owner, this.CellChangedArgs, "CellValueChanged");
+                }
+                finally
+                {
+                    this.IsBusy = false;
+                }
+            }
+        }
+
+        private static class ControlHelpers
+        {
+            /// <summary>
+            /// A new row starts on the new item row, with the grid's first visible column focused.
+            /// </summary>
+            public static void CreateNewRow(VelrinexGrid grid)
+            {
+                if (grid.Grid.View.VisibleColumns.Count > 0)
+                {
+                    grid.Grid.View.FocusedColumn = grid.Grid.View.VisibleColumns[0];
+                }
+            }
+        }
+
+        private static class ControlHelpers2
+        {
+            /// <summary>
+            /// The row being edited is committed; false when the view keeps it for an invalid value.
+            /// </summary>
+            public static Task<bool> ValidateTableView(VelrinexGrid grid)
+            {
+                return Task.FromResult(!(grid.Grid.View is TableView view) || view.CommitEditing());
+            }
+        }
+    }
 }

@@ -133,7 +133,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 
 	private async void Grid_Drop(object sender, DragEventArgs e)
 	{
-		await HandleDropAsync(e, false);
+		await HandleDropAsync(e);
 	}
 
 	private async void View_MouseDoubleClick(object sender, MouseButtonEventArgs e)
@@ -226,4 +226,28 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 	/// </summary>
 	public new void Focus() => gridDataControl1.Focus();
 
+	/// <summary>
+	/// The project the grid works in: its query is the grid's current filter.
+	/// </summary>
+	private GridProject CurrentProject => new GridProject(this);
+
+	/// <summary>
+	/// The detail view the grid sits in; null for a grid of the desktop.
+	/// </summary>
+	private VelrinexDetailViewEx ParentProject => DevExpress.Xpf.Core.Native.LayoutHelper.FindParentObject<VelrinexDetailViewEx>(this);
+
+	private class GridProject
+	{
+		private readonly VelrinexGrid grid;
+
+		public GridProject(VelrinexGrid grid)
+		{
+			this.grid = grid;
+		}
+
+		/// <summary>
+		/// The grid's current filter, made empty when the grid has none yet.
+		/// </summary>
+		public cFilter Query => this.grid.CurrentFilter ??= new cFilter();
+	}
 }

@@ -184,7 +184,7 @@ namespace Velrinex.Client.Windows.Controls
             // The text filter is emptied before criteria are set so only the given cFilter stays
             // active; a null filter clears filtering entirely.
             gridDataControl1.FilterString = "";
-            gridDataControl1.FilterCriteria = filter;
+            gridDataControl1.FilterCriteria = filter == null ? null : DevExpress.Data.Filtering.CriteriaOperator.Parse(filter.FilterText);
         }
 
         public void ResetFilter()
@@ -312,6 +312,124 @@ namespace Velrinex.Client.Windows.Controls
             finally
             {
                 LdataChangedOnDispatcher = false;
+            }
+        }
+
+        /// <summary>
+        /// Raised while the grid copies to the clipboard.
+        /// </summary>
+        private bool LdataChangedOnDispatcher;
+
+        /// <summary>
+        /// Enter in the grid ends the entry of a filter.
+        /// </summary>
+        private static bool PreviewKeyDownCheck(KeyEventArgs e)
+        {
+            return e.Key == Key.Enter || e.Key == Key.Return;
+        }
+
+        /// <summary>
+        /// The grid's filter text, empty when the grid is not filtered.
+        /// </summary>
+        private string GetFilterText()
+        {
+            return gridDataControl1.FilterString ?? string.Empty;
+        }
+
+        /// <summary>
+        /// The filter text differs from the one last set (OriginalFiltertext).
+        /// </summary>
+        private bool IsFilterChanged()
+        {
+            return !string.Equals(GetFilterText().Trim(), OriginalFiltertext ?? string.Empty, StringComparison.Ordinal);
+        }
+
+        /// <summary>
+        /// A changed filter leaves no selected rows behind.
+        /// </summary>
+        private void FilterItemChangedHandle()
+        {
+            ClearSelection();
+        }
+
+        /// <summary>
+        /// Reads the grid's rows again with its current filter and the filter text.
+        /// </summary>
+        private Task ProvideGridData(string filterText)
+        {
+            return ApplyFilterAsync(CurrentFilter, filterText, false, false);
+        }
+
+        private static class DxLocalization
+        {
+            /// <summary>
+            /// A filter text in the grid's filter language; the grid's filters are written in it
+            /// already, so the text is passed on trimmed.
+            /// </summary>
+            public static string GetLocalizedEvaluatedString(string filterText)
+            {
+                return (filterText ?? string.Empty).Trim();
+            }
+        }
+
+        private static class DesktopHelpers
+        {
+            /// <summary>
+            /// Logs the error and shows the message to the user.
+            /// </summary>
+            public static void LogException(object sender, Exception ex, string message)
+            {
+                sender.GetType().Log(ex, source: null, showMessage: true, level: LogLevel.Error, category: message);
+            }
+        }
+
+        private static class StaticRessources
+        {
+            public static string CopyToClipBoardError => Properties.Resources.CopyToClipBoardError;
+        }
+    }
+
+    /// <summary>
+    /// Filters the rows of a queryable list by the comparisons of a filter: all of them must hold
+    /// (Equal, Unequal, Contains, BeginsWith, EndsWith on the text of the row's property); the
+    /// other kinds of comparison let every row pass.
+    /// </summary>
+    internal static class QueryableFilterExtensions
+    {
+        public static IQueryable ApplyFilter(this IQueryable source, cFilter filter)
+        {
+            if (filter == null || filter.Comparisons == null || filter.Comparisons.Count == 0)
+            {
+                return source;
+            }
+
+            return source.Cast<object>().Where(row => filter.Comparisons.All(comparison => Matches(row, comparison))).AsQueryable();
+        }
+
+        private static bool Matches(object row, cFilterComparison comparison)
+        {
+            var property = row?.GetType().GetProperty(comparison.FieldName ?? string.Empty);
+            if (property == null)
+            {
+                return true;
+            }
+
+            string value = Convert.ToString(property.GetValue(row)) ?? string.Empty;
+            string compared = Convert.ToString(comparison.ComparisonValue) ?? string.Empty;
+            switch (comparison.Comparison)
+            {
+                case Velrinex.Types.eFieldComparison.Equal:
+                    return string.Equals(value, compared, StringComparison.OrdinalIgnoreCase);
+                case Velrinex.Types.eFieldComparison.Unequal:
+                    return !string.Equals(value, compared, StringComparison.OrdinalIgnoreCase);
+                case Velrinex.Types.eFieldComparison.Contains:
+                    return value.IndexOf(compared, StringComparison.OrdinalIgnoreCase) >= 0;
+                case Velrinex.Types.eFieldComparison.BeginsWith:
+                    return value.StartsWith(compared, StringComparison.OrdinalIgnoreCase);
+                case Velrinex.Types.eFieldComparison.EndsWith:
+                    return value.EndsWith(compared, StringComparison.OrdinalIgnoreCase);
+                default:
+                    return true;
             }
         }
     }
