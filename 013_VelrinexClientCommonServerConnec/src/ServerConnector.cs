@@ -399,5 +399,20 @@ namespace Velrinex.Client.Common.ServerConnector
 
             return string.Empty;
         }
+
+        public async Task<DateTime> GetLastUsageOfControlAsync(string databaseObjectGuid)
+        {
+            object lastChange = await GetLastChangeDatabaseObjectAsync(GetDatabaseObjectNameFromGUID(databaseObjectGuid));
+            return lastChange is DateTime time ? time : new DateTime(0L);
+        }
+
+        public async Task GetControlAsync(IServerConnectorDataTable table)
+        {
+            if (table is ServerConnectorDataTable dataTable)
+            {
+                await dataTable.RefreshAsync();
+                dataTable.Form.Data = dataTable.Table;
+            }
+        }
     }
 }

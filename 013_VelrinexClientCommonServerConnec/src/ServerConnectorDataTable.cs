@@ -118,6 +118,26 @@ namespace Velrinex.Client.Common.ServerConnector
         public IDataRowCollection Rows => Table?.Rows;
 
         /// <summary>
+        /// The GUID of the table's object; empty when the object is unknown.
+        /// </summary>
+        public string ObjectGuid => connector.GetDatabaseObjectGUID(ObjectName);
+
+        /// <summary>
+        /// The field definitions the last read brought; null before the first read.
+        /// </summary>
+        public cFields MetaData => Fields;
+
+        /// <summary>
+        /// The form data of the object (the table as the connector last read it for a control).
+        /// </summary>
+        public DataTableForm Form { get; } = new DataTableForm();
+
+        public class DataTableForm
+        {
+            public object Data { get; set; }
+        }
+
+        /// <summary>
         /// The row a user of the table is working on (a list's row being edited); null when none.
         /// </summary>
         public IDataRow CurrentRow { get; set; }

@@ -300,5 +300,13 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         /// The type of a database object ("MainObject", ...); empty when the object is unknown.
         /// </summary>
         string GetObjectType(string databaseObjectName);
+        /// <summary>
+        /// When the object with this GUID was last changed; tick zero when unknown.
+        /// </summary>
+        Task<DateTime> GetLastUsageOfControlAsync(string databaseObjectGuid);
+        /// <summary>
+        /// Reads the table's rows again, with its field definitions and form data.
+        /// </summary>
+        Task GetControlAsync(IServerConnectorDataTable table);
 }
 }

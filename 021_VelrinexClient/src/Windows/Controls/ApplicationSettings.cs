@@ -370,4 +370,27 @@ namespace Velrinex.Client.Windows.Controls
             IPAddressCache.MarshalValues(connector, databaseObjectName, fieldNames);
         }
     }
+
+    /// <summary>
+    /// The server's check of the field names a saved list layout names.
+    /// </summary>
+    internal static class IPAddressCache
+    {
+        /// <summary>
+        /// True when the object has a field of this name.
+        /// </summary>
+        public static Task<bool> MarshalValuesAsync(IServerConnector connector, string databaseObjectName, string fieldName)
+        {
+            return connector.ExistsFieldInDatabaseObject(databaseObjectName, fieldName);
+        }
+
+        /// <summary>
+        /// Loads the fields of the linked child objects the names point into, before the list is
+        /// built.
+        /// </summary>
+        public static void MarshalValues(IServerConnector connector, string databaseObjectName, List<string> fieldNames)
+        {
+            AsyncHelper.Await(() => connector.PreloadLinkedChildObjectFields(databaseObjectName, fieldNames));
+        }
+    }
 }

@@ -374,5 +374,23 @@ namespace Velrinex.Client.Windows.Controls
             if (grid != null)
                 await grid.RefreshAsync(forceRefresh);
         }
-    }
+
+        /// <summary>
+        /// The group of the logged-in user, as the server reports it.
+        /// </summary>
+        public UserGroupInfo CurrentUserGroup => new UserGroupInfo(this.Connector != null && this.Connector.IsSuperuser());
+
+        public class UserGroupInfo
+        {
+            public UserGroupInfo(bool superAdmin)
+            {
+                this.SuperAdmin = superAdmin;
+            }
+
+            /// <summary>
+            /// The user is a superuser.
+            /// </summary>
+            public bool SuperAdmin { get; }
+        }
+}
 }

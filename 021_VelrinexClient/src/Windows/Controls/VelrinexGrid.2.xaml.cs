@@ -272,4 +272,16 @@ namespace Velrinex.Client.Windows.Controls
             await (gridDataControl1.View as TableView).SetDesignMode(value);
         }
     }
+
+    internal static class TableViewDesignModeExtensions
+    {
+        /// <summary>
+        /// In design mode the view's cells cannot be edited; the columns are laid out instead.
+        /// </summary>
+        public static Task SetDesignMode(this TableView view, bool value)
+        {
+            view.AllowEditing = !value;
+            return Task.CompletedTask;
+        }
+    }
 }

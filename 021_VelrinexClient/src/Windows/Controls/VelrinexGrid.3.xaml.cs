@@ -185,7 +185,6 @@ namespace Velrinex.Client.Windows.Controls
                 FilterExpression = null;
                 DashboardVariables2 = null;
                 DataTablesByName = null;
-                ObjectDescriptor = null;
                 GridData = null;
                 aggregateFields2 = null;
                 queryParameters = null;
@@ -197,9 +196,7 @@ namespace Velrinex.Client.Windows.Controls
                 RefreshCompletedHandler = null;
                 columnDefinitions = null;
                 childGrids = null;
-                CustomizationSettings = null;
                 GridOverGrid = null;
-                GridItem = null;
                 // ReleaseControl takes each field by ref, so it can clear the field itself as well
                 // as release the control.
                 ReleaseControl(ref GridMainNew);
@@ -221,5 +218,13 @@ namespace Velrinex.Client.Windows.Controls
                 ErrorHandler.Handle(this, ex, ex.Message, true, global::Common.Logging.LogLevel.Error, StringResources.Get(18650));
             }
         }
-	}
+
+        /// <summary>
+        /// The grid's scripts are let go with the grid.
+        /// </summary>
+        private void OnUnloadedDomain()
+        {
+            this.controlScripts = null;
+        }
+}
 }

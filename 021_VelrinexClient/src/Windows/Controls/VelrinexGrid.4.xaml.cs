@@ -278,5 +278,21 @@ namespace Velrinex.Client.Windows.Controls
                 this.hasLoaded = true;
             }
         }
-    }
+
+        private static class ShowingEditorHandler
+        {
+            /// <summary>
+            /// No editor opens in a read-only grid or for a user who may not edit it.
+            /// </summary>
+            public static Task OnShowingEditorAsync(VelrinexGrid grid, ShowingEditorEventArgs e)
+            {
+                if (grid.isReadOnly || !grid.CanEdit)
+                {
+                    e.Cancel = true;
+                }
+
+                return Task.CompletedTask;
+            }
+        }
+}
 }

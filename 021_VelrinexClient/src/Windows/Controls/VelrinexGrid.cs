@@ -1625,5 +1625,14 @@ namespace Velrinex.Client.Windows.Controls
             get => activeDetailGrid;
             set => activeDetailGrid = value;
         }
-    }
+
+        /// <summary>
+        /// The grid's menu is filled as it opens (OnGridMenuShowing); the handler is attached once.
+        /// </summary>
+        private void FillMenu()
+        {
+            gridDataControl1.View.GridMenu -= OnGridMenuShowing;
+            gridDataControl1.View.GridMenu += OnGridMenuShowing;
+        }
+}
 }

@@ -368,5 +368,18 @@ namespace Velrinex.Client.Windows.Controls
         {
             gridDataControl1.View.FocusedRowHandle = 0;
         }
-    }
+
+        /// <summary>
+        /// The editor of the grid's report designs: a grid's designs are of the type "Grid".
+        /// </summary>
+        private GridDesignEditor ReportDesignBaseEditor => new GridDesignEditor();
+
+        private class GridDesignEditor
+        {
+            public string getDesignTypeName()
+            {
+                return "Grid";
+            }
+        }
+}
 }
