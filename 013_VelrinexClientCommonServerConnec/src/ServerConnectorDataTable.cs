@@ -128,6 +128,12 @@ namespace Velrinex.Client.Common.ServerConnector
         public cFields MetaData => Fields;
 
         /// <summary>
+        /// The path of the platform the table's data comes from ("platform id/number"); null when
+        /// nobody set it.
+        /// </summary>
+        public string PlatformPath { get; set; }
+
+        /// <summary>
         /// The form data of the object (the table as the connector last read it for a control).
         /// </summary>
         public DataTableForm Form { get; } = new DataTableForm();
@@ -138,9 +144,10 @@ namespace Velrinex.Client.Common.ServerConnector
         }
 
         /// <summary>
-        /// The row a user of the table is working on (a list's row being edited); null when none.
+        /// The fields of the row a user of the table is working on (a list's row being edited);
+        /// null when none.
         /// </summary>
-        public IDataRow CurrentRow { get; set; }
+        public cFields CurrentRow { get; set; }
         public IDataTable Table { get; set; }
         public bool WithoutAdditonalFilters { get; set; }
         public cWorkflowStateMethods WorkflowStateMethods { get; set; }

@@ -58,6 +58,14 @@ namespace Velrinex.Client.Common.Grid
         }
 
         /// <summary>
+        /// A multi selection picks the child records to link, so a double click does not end it.
+        /// </summary>
+        public static bool IsChildSelection(this GridType gridType)
+        {
+            return gridType == GridType.MultiSelection;
+        }
+
+        /// <summary>
         /// True for Normal, Lua, Tile and ObjectInfo, because it compares after the lossy
         /// conversion.
         /// </summary>

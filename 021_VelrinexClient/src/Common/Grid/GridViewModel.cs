@@ -341,7 +341,7 @@ namespace Velrinex.Client.Common.Grid
 		{
 			// With a detail view the selected row is opened there, or a new document is created
 			// when no row is selected; otherwise the selected object itself is opened.
-			if (await DatabaseObjectModel.HasDetailViewAsync())
+			if (await DatabaseObject.HasDetailViewAsync())
 				await OpenDetailView();
 			else
 				await OpenSelectedObject();
@@ -521,7 +521,7 @@ namespace Velrinex.Client.Common.Grid
 
 			// The where clause is written into Filter in place, and then the whole database is
 			// reloaded with it.
-			QueryHelper.CreateWhereClauseForSearch(Filter, searchText, DatabaseObjectModel.SearchColumns);
+			QueryHelper.CreateWhereClauseForSearch(Filter, searchText, DatabaseObject.SearchColumns);
 			await ReloadDatabase();
 		}
 
@@ -596,5 +596,173 @@ namespace Velrinex.Client.Common.Grid
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The grid that shows the model's rows; the grid's container hands its work to it.
+		/// </summary>
+		public Velrinex.Client.Windows.Controls.VelrinexGrid DataLocation { get; set; }
+
+		/// <summary>
+		/// The record of the focused row: its GUID as the key.
+		/// </summary>
+		public (string Key, object Row) CurrentRecord => (this.SelectedGuid, this.SelectedRowPrimary);
+
+		/// <summary>
+		/// Makes the commands that run desktop extensions in this model.
+		/// </summary>
+		public GridDesktopExtensionRunner DesktopExtensionRunner => new GridDesktopExtensionRunner(this);
+
+		public class GridDesktopExtensionRunner
+		{
+			private readonly GridViewModel viewModel;
+
+			public GridDesktopExtensionRunner(GridViewModel viewModel)
+			{
+				this.viewModel = viewModel;
+			}
+
+			/// <summary>
+			/// A command that runs the extension's Lua script with the model as its container.
+			/// </summary>
+			public System.Windows.Input.ICommand CreateCommand(Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.Models.DesktopExtensionModel extension)
+			{
+				return new CommunityToolkit.Mvvm.Input.RelayCommand(Velrinex.Client.Controls.Dashboard.Utility.Helpers.LuaHelper.CreateClickActionForExtension(this.viewModel, extension));
+			}
+		}
+
+		/// <summary>
+		/// The filter name a design gets when it names none; such a name is not kept as the
+		/// model's filter name.
+		/// </summary>
+		private const string DefaultFilterName = "Default";
+
+		/// <summary>
+		/// What the grid keeps for the session only (it is not saved with the design): the filter
+		/// settings in force. Null until set.
+		/// </summary>
+		public GridTransientData? TransientHiddenData { get; set; }
+
+		public class GridTransientData
+		{
+			public GridFilterSettings FilterSettings { get; } = new GridFilterSettings();
+		}
+
+		public class GridFilterSettings
+		{
+			public GridActiveFilter ActiveFilter { get; set; } = new GridActiveFilter();
+		}
+
+		public class GridActiveFilter
+		{
+			public string? Name { get; set; }
+		}
+
+		/// <summary>
+		/// Reads the object's rows again (forced or not, the whole object is read).
+		/// </summary>
+		private Task LoadObjectAsync(bool force)
+		{
+			return ReloadDatabase();
+		}
+
+		/// <summary>
+		/// Opens the record of the selected row: in the grid that shows the model where there is
+		/// one, else for editing.
+		/// </summary>
+		private async Task OpenSelectedObject()
+		{
+			if (DataLocation != null)
+				await DataLocation.OpenRecordAsync(SelectedGuid);
+			else
+				await Edit(null);
+		}
+
+		private Task<bool> OpenSelectedDocument(EditOptions? editOptions)
+		{
+			return Edit(editOptions);
+		}
+
+		private Task<bool> CreateNewDocument()
+		{
+			return AddNew();
+		}
+	}
+
+	public static partial class GridViewModelHelpers
+	{
+		/// <summary>
+		/// Reads the object's field definitions from the server again, then its rows into the
+		/// model's table (ReloadDataTable).
+		/// </summary>
+		public static async Task ReloadOnlyDatabase(GridViewModel viewModel)
+		{
+			await viewModel.Connector.SetDatabaseObjectFieldsAndChilds(viewModel.DatabaseObject.Name);
+			await viewModel.ReloadDataTable();
+		}
+
+		/// <summary>
+		/// A new table of the model's object, read with the model's filter.
+		/// </summary>
+		public static async Task<ServerConnectorDataTable> ReloadOnlyDataTable(GridViewModel viewModel)
+		{
+			var dataTable = new ServerConnectorDataTable(viewModel.Connector, viewModel.DatabaseObject.Name, viewModel.DataTable?.FieldNames);
+			await dataTable.Open(viewModel.Filter);
+			return dataTable;
+		}
+	}
+
+	internal static class WorkspacesHelpers
+	{
+		/// <summary>
+		/// The closed page's object is read again once the dispatcher is free.
+		/// </summary>
+		public static void ScheduleReloadDialog(GridViewModel viewModel)
+		{
+			Application.Current?.Dispatcher.BeginInvoke(new Action(async () => await viewModel.ReloadHandler()));
+		}
+	}
+
+	internal static class QueryHelper
+	{
+		/// <summary>
+		/// Writes the search into the filter in place of an earlier one: a full-text comparison,
+		/// or, where search columns are given, one comparison per column (any may match). An empty
+		/// search text only removes the earlier search.
+		/// </summary>
+		public static void CreateWhereClauseForSearch(cFilter filter, string searchText, IList<string>? searchColumns)
+		{
+			filter.Comparisons.RemoveAll(comparison => comparison.Comparison == eFieldComparison.FullText
+				|| (comparison.Filter != null && comparison.Filter.Comparisons.All(sub => sub.Comparison == eFieldComparison.Contains && sub.Conjunction == eFieldConjunction.OR)));
+			if (string.IsNullOrWhiteSpace(searchText))
+				return;
+
+			if (searchColumns == null || searchColumns.Count == 0)
+			{
+				filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, string.Empty, eFieldComparison.FullText, searchText.Trim()));
+				return;
+			}
+
+			var search = new cFilter();
+			foreach (string column in searchColumns)
+				search.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, column, eFieldComparison.Contains, searchText.Trim()));
+			filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, search));
+		}
+	}
+
+	internal static class Pagex
+	{
+		/// <summary>
+		/// Runs the work with the page's progress indicator; an embedded grid shows none of its
+		/// own (its host shows the progress).
+		/// </summary>
+		public static void ExecuteWithProgress(GridViewModel viewModel, Action action, bool isEmbedded, bool suppressExceptions)
+		{
+			((DatabaseObjectPresenterViewModelBase)viewModel).ExecuteWithProgressIndicator(action, !isEmbedded, suppressExceptions);
+		}
+
+		public static Task ExecuteWithProgress(GridViewModel viewModel, Func<Task> asyncFunc, bool isEmbedded, bool suppressExceptions)
+		{
+			return ((DatabaseObjectPresenterViewModelBase)viewModel).ExecuteWithProgressIndicator(asyncFunc, !isEmbedded, suppressExceptions);
+		}
 	}
 }

@@ -104,6 +104,51 @@ namespace Velrinex.Client.Common.Grid
             }
         }
 
+        /// <summary>
+        /// The selection can only be asked for while the model is not disposed.
+        /// </summary>
+        private void IsPageCheckedOrThrow()
+        {
+            if (disposed)
+            {
+                throw new ObjectDisposedException(GetType().Name);
+            }
+        }
+
+        /// <summary>
+        /// The commands of the selection page.
+        /// </summary>
+        private SelectionForm Form { get; } = new SelectionForm();
+
+        /// <summary>
+        /// A double click on a row hands the choice back: the selected rows' GUIDs for a multi
+        /// selection, else the selected row's GUID.
+        /// </summary>
+        private Task ClickDoubleClickCommandAsync(string command)
+        {
+            if (command == Form.Page.FormPageCommands.DoubleClickRow && SelectedGuid != null)
+            {
+                ResultSelectedDfd.TrySetResult(IsMultiSelection ? SelectedGuids : SelectedGuid);
+            }
+
+            return Task.CompletedTask;
+        }
+
+        private class SelectionForm
+        {
+            public SelectionPage Page { get; } = new SelectionPage();
+        }
+
+        private class SelectionPage
+        {
+            public SelectionPageCommands FormPageCommands { get; } = new SelectionPageCommands();
+        }
+
+        private class SelectionPageCommands
+        {
+            public string DoubleClickRow => nameof(DoubleClickRow);
+        }
+
         /****************************************************** Dispose **************************************************/
 
         private bool disposed = false;

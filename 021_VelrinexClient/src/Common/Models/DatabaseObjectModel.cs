@@ -249,5 +249,19 @@ namespace Velrinex.Client.Common.Models
 
         IServerObject? objectInfo;
         cFields? fieldsWithoutCopy, fields;
+
+        /// <summary>
+        /// The columns a search of the object's lists looks in; null: the server's full-text
+        /// search.
+        /// </summary>
+        public System.Collections.Generic.List<string>? SearchColumns { get; set; }
+
+        /// <summary>
+        /// An object whose records the user may show has a detail view for them.
+        /// </summary>
+        public Task<bool> HasDetailViewAsync()
+        {
+            return Task.FromResult(Name != null && Connector.GetDatabaseObjectAllowShow(Name));
+        }
     }
 }

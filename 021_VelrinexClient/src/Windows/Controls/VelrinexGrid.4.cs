@@ -157,4 +157,13 @@ public partial class VelrinexGrid : IDatabaseObjectContainer, IDesktopUserContro
     public List<string> SelectedGuids => this.GetSelectedGUIDS();
 
     #endregion
+
+    /// <summary>
+    /// Starts reading the grid's rows again (all of them when forceRefresh is set) without waiting
+    /// for the read.
+    /// </summary>
+    public void Parameter(bool forceRefresh)
+    {
+        _ = Refresh(forceRefresh);
+    }
 }

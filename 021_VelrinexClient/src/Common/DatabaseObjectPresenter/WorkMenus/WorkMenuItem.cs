@@ -206,5 +206,10 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
             }
             return false;
         }
+
+        /// <summary>
+        /// The list design's entry of the icon the item stands for; null when none names it.
+        /// </summary>
+        public Newtonsoft.Json.Linq.JContainer LuaButtonJson { get; set; }
     }
 }

@@ -118,4 +118,55 @@ namespace Velrinex.Client.Common.Grid.Instruments {
             throw new UnimplementedException(this, null, thisType.ToSourceCode());
         }
     }
+
+    /// <summary>
+    /// The objects the client's core shares: the connector the client is logged in with.
+    /// </summary>
+    internal static class CoreObjectContainer {
+        public static IServerConnector Connector => Velrinex.Client.Common.ServerConnector.ServerConnector.CurrentConnector;
+    }
+
+    /// <summary>
+    /// The platforms a table's data may come from; a platform path starts with the platform's id.
+    /// </summary>
+    internal sealed class PlatformType {
+        public static readonly PlatformType FullServer = new PlatformType("FullServer");
+
+        private PlatformType(string id) {
+            this.Id = id;
+        }
+
+        public string Id { get; }
+    }
+
+    /// <summary>
+    /// The system roles a rights check asks for.
+    /// </summary>
+    internal sealed class PredefinedSystemRole {
+        public static readonly PredefinedSystemRole OpenApiRole = new PredefinedSystemRole("OpenApi");
+
+        private PredefinedSystemRole(string id) {
+            this.Id = id;
+        }
+
+        public string Id { get; }
+    }
+
+    /// <summary>
+    /// The roles of the current user: the client holds no role data, so the check refuses.
+    /// </summary>
+    internal static class PermissionsManager {
+        public static bool IsCurrentUserInRole(string roleId) {
+            return false;
+        }
+    }
+
+    internal static class TypeSourceCodeExtensions {
+        /// <summary>
+        /// The type's name as the source code writes it.
+        /// </summary>
+        public static string ToSourceCode(this Type type) {
+            return type.FullName;
+        }
+    }
 }

@@ -17,7 +17,7 @@ namespace Velrinex.Client.Common.Grid.Instruments
 
     public class GridWorkMenu : DatabaseObjectPresenterWorkMenuBase
     {
-        public GridViewModel ViewModel => (GridViewModel)this.UntypedViewModel;
+        public GridViewModel ViewModel => (GridViewModel)base.ViewModel;
         
         public GridWorkMenu(GridViewModel gridViewModel) : base(gridViewModel)
         { 
@@ -51,36 +51,36 @@ namespace Velrinex.Client.Common.Grid.Instruments
         private void InitWorkMenuItemsAndLuaExtensions()
         {
             foreach (var vij in this.ViewModel
-                         .DatabaseObject.Json.ListDesigns.VisibleIconJsons)
+                         .Design.ValueParsed.ListDesign.VisibleIcons)
             {
                 // Matching uses the trimmed icon name against the item text, so surrounding spaces
                 // in the list design still match. The log message shows the untrimmed name.
                 var name = vij.Name.Trim();
                 // Only the first item with this text is linked. Later items with the same text
                 // keep their previous values.
-                var wmi = this.WorkMenuItems.FirstOrDefault(item => item.Text == name);
+                var wmi = this.Items.FirstOrDefault(item => item.Name == name);
                 if (wmi == null)
                 {
                     Log.Debug(this, "No work menu item '" + name + "' found for visible icon '" + vij.Name + "'.", null, "Work menu");
                     continue;
                 }
                 
-                wmi.LuaButtonJson = vij.Json;
+                wmi.LuaButtonJson = vij.Root;
                 // An empty icon Text clears any extension on the matched item. An unmatched script
                 // name also leaves it null.
-                var devm = string.IsNullOrEmpty(vij.Text)
+                var devm = string.IsNullOrEmpty(vij.ScriptName)
                     ? null
-                    : this.LuaExtensionViewModelsAll.FirstOrDefault(extension => extension.ScriptName == vij.Text);
-                wmi.LuaExtensionViewModel = devm;
+                    : this.LuaExtensionViewModelsAll.FirstOrDefault(extension => extension.Name == vij.ScriptName);
+                wmi.LuaExtension = devm;
             }
 
             this.LuaButtonViewModels
-                .Select(devm => new WorkMenuItem { LuaExtensionViewModel = devm })
+                .Select(devm => new WorkMenuItem { LuaExtension = devm })
                 .ForEach(this.AddMenuItemSorted);
             
             // Items are added without a per-item change event, so the whole collection is
             // announced once here.
-            this.NotifyPropertyChanged(nameof(this.WorkMenuItems));
+            this.NotifyPropertyChanged(nameof(this.Items));
         }
 
         public List<DesktopExtensionViewModel> LuaExtensionViewModelsAll { get; private set; }
@@ -89,10 +89,10 @@ namespace Velrinex.Client.Common.Grid.Instruments
         {
             try
             {
-                var luaButtonScriptNamesJson = this.ViewModel.DatabaseObject.Json.ListDesigns.VisibleIconJsons
-                    .Select(vij => vij.Text)
+                var luaButtonScriptNamesJson = this.ViewModel.Design.ValueParsed.ListDesign.VisibleIcons
+                    .Select(vij => vij.ScriptName)
                     .Where(scriptName => !string.IsNullOrEmpty(scriptName));
-                var luaButtonScriptNames = this.ViewModel.DatabaseObject.Json.ListDesigns.LuaButtonScriptNames;
+                var luaButtonScriptNames = this.ViewModel.Design.ValueParsed.ListDesign.ObjectDesktopExtensions;
 
                 // Union drops duplicates, so a script named both in LuaButtonScriptNames and by an
                 // icon is requested once. Example: ["A","B"] with icons ["B","C"] gives
@@ -114,12 +114,12 @@ namespace Velrinex.Client.Common.Grid.Instruments
                     if (luaExtensionViewModels != null && luaExtensionViewModels.Any())
                     {
                         await DesktopExtensionScripts.PreloadAsync(
-                            luaExtensionViewModels.Select(devm => devm.Model.ScriptName),
+                            luaExtensionViewModels.Select(devm => devm.Model.Name),
                             DesktopExtensionService.Instance);
                         // Only scripts listed in LuaButtonScriptNames become separate menu
                         // entries. Scripts named only by a visible icon's Text are reachable only
                         // through that icon's existing item.
-                        luaButtonViewModels = luaExtensionViewModels.Where(devm => luaButtonScriptNames.Contains(devm.ScriptName));
+                        luaButtonViewModels = luaExtensionViewModels.Where(devm => luaButtonScriptNames.Contains(devm.Name));
                     }
                 }
 
@@ -137,13 +137,59 @@ namespace Velrinex.Client.Common.Grid.Instruments
         
         private void AddMenuItemSorted(WorkMenuItem wmi)
         {
-            this.WorkMenuItems.Add(wmi);
+            this.Items.Add(wmi);
         }
         private DesktopExtensionViewModel CreateLuaExtensionVm(DesktopExtensionModel vm)
         {
             var devm = new DesktopExtensionViewModel(vm);
             devm.ExecuteCommand = this.ViewModel.DesktopExtensionRunner.CreateCommand(vm);
             return devm;
+        }
+
+        /// <summary>
+        /// Raised when a member of the menu is replaced as a whole (the item list after linking).
+        /// </summary>
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Another row became the primary selection: the items check again whether they can run.
+        /// </summary>
+        public void OnSelectedRowPrimaryChanged()
+        {
+            this.Refresh();
+        }
+
+        private void NotifyPropertyChanged(string propertyName)
+        {
+            this.PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+        }
+    }
+
+    /// <summary>
+    /// The desktop extensions (Lua scripts) the server holds.
+    /// </summary>
+    internal sealed class DesktopExtensionService
+    {
+        public static DesktopExtensionService Instance { get; } = new DesktopExtensionService();
+
+        /// <summary>
+        /// The extensions of these names for the record's object; null when the server has none.
+        /// </summary>
+        public Task<IEnumerable<DesktopExtensionModel>> GetDesktopExtensionsByRecordAsync(IList<string> scriptNames, string databaseObjectGuid)
+        {
+            return DesktopExtensionModel.GetExtensionsByNames(CoreObjectContainer.Connector, scriptNames, databaseObjectGuid);
+        }
+    }
+
+    internal static class DesktopExtensionScripts
+    {
+        /// <summary>
+        /// The extensions' scripts come with the extensions the service read, so nothing is left
+        /// to load before they run.
+        /// </summary>
+        public static Task PreloadAsync(IEnumerable<string> scriptNames, DesktopExtensionService service)
+        {
+            return Task.CompletedTask;
         }
     }
 }

@@ -129,5 +129,10 @@ namespace Velrinex.Client.Common.DesktopExtensions.BusinessLogicLayer.ViewModels
     {
       return $"Name: {Name}, Caption: {Caption}, Path: {Path}, Color: {Model.PathColor}";
     }
+
+    /// <summary>
+    /// The command a menu entry of the extension runs.
+    /// </summary>
+    public System.Windows.Input.ICommand ExecuteCommand { get; set; }
   }
 }
