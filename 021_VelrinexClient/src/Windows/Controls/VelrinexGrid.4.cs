@@ -166,4 +166,114 @@ public partial class VelrinexGrid : IDatabaseObjectContainer, IDesktopUserContro
     {
         _ = Refresh(forceRefresh);
     }
+
+    #region Dashboard variables, saved selection filter, designs, extension
+
+    /// <summary>
+    /// The grid's dashboard variables as one JSON object: each variable's name with its value
+    /// (empty when the grid has none).
+    /// </summary>
+    private Velrinex.Client.Common.Json.JsonElement GetDashboardVariables()
+    {
+        var variables = new Newtonsoft.Json.Linq.JObject();
+        if (dashboardVariables != null)
+        {
+            foreach (var variable in dashboardVariables)
+            {
+                variables[variable.Name] = variable.Value == null ? null : Newtonsoft.Json.Linq.JToken.FromObject(variable.Value);
+            }
+        }
+
+        return new Velrinex.Client.Common.Json.JsonElement(variables.ToString());
+    }
+
+    /// <summary>
+    /// The filter saved for the object's selection lists (its design setting of the type
+    /// "SelectionFilter"); null when none is saved or a search text was typed (it wins).
+    /// </summary>
+    private async Task<cFilter> LoadSelectionFilterAsync(IServerConnector connector, string objectName, string originalFilterText)
+    {
+        if (!string.IsNullOrEmpty(originalFilterText))
+            return null;
+
+        IObjectDesignSetting setting = await connector.GetDatabaseObjectDesignSetting(objectName, true, true, "SelectionFilter");
+        if (string.IsNullOrEmpty(setting?.Value))
+            return null;
+
+        return new Velrinex.Client.Common.Json.Json().GetFilterFromJSonDefinition(setting.Value);
+    }
+
+    /// <summary>
+    /// The stored designs of the grid's object (rows naming connector, object and design); null
+    /// when the object names no design object.
+    /// </summary>
+    private async Task<ServerConnectorDataTable> LoadDesignTableAsync(string designObjectName)
+    {
+        if (string.IsNullOrEmpty(designObjectName))
+            return null;
+
+        var designTable = new ServerConnectorDataTable(Connector, designObjectName);
+        await designTable.Open((cFilter)null);
+        return designTable;
+    }
+
+    /// <summary>
+    /// Shows the data of a design: the design's object, read with the filter, becomes the
+    /// grid's table and the design's name the selected design. The connector a design names is the one
+    /// the grid works with already (the client holds one).
+    /// </summary>
+    private async Task LoadDesignDataAsync(string designConnector, string objectName, string designName, bool setColumns, cFilter filter, Dictionary<string, object> variables)
+    {
+        if (!string.IsNullOrEmpty(designName))
+            SelectedDesignName = designName;
+
+        if (!string.IsNullOrEmpty(objectName) && objectName != ObjectName)
+            ConnectorDataTable = new ServerConnectorDataTable(Connector, objectName, ConnectorDataTable?.FieldNames);
+
+        await ApplyFilterAsync(filter, null, setColumns, false);
+    }
+
+    /// <summary>
+    /// Runs the grid's extension around a load: the extensions hear the grid's plugin events
+    /// before and at the load; Running is set while a load runs.
+    /// </summary>
+    private GridExtensionHandler ExtensionHandler => extensionHandler ??= new GridExtensionHandler(this);
+
+    private GridExtensionHandler extensionHandler;
+
+    private class GridExtensionHandler
+    {
+        private readonly VelrinexGrid grid;
+
+        public GridExtensionHandler(VelrinexGrid grid)
+        {
+            this.grid = grid;
+        }
+
+        public bool Running { get; private set; }
+
+        public void SetRunning(bool running)
+        {
+            Running = running;
+        }
+
+        public Task BeforeLoadAsync(VelrinexGrid sender, object args)
+        {
+            SetRunning(true);
+            return Raise(sender, args, "BeforeLoad");
+        }
+
+        public Task LoadAsync(object args, bool forceRefresh)
+        {
+            return Raise(grid, args ?? forceRefresh, "Load");
+        }
+
+        private static Task Raise(VelrinexGrid sender, object args, string name)
+        {
+            var connector = sender.ConnectorDataTable?.Connector;
+            return connector == null || !sender.HasExtension ? Task.CompletedTask : connector.DoPluginEvent(sender, args, name);
+        }
+    }
+
+    #endregion
 }
