@@ -134,12 +134,6 @@ namespace Velrinex.Client.Common.ServerConnector
         public string PlatformPath { get; set; }
 
         /// <summary>
-        /// The object whose rows hold the stored designs of the table's object (connector, object
-        /// and design name); null when nobody set one.
-        /// </summary>
-        public string DesignObjectName { get; set; }
-
-        /// <summary>
         /// The form data of the object (the table as the connector last read it for a control).
         /// </summary>
         public DataTableForm Form { get; } = new DataTableForm();
