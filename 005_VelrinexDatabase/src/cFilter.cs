@@ -12,6 +12,12 @@ namespace Velrinex.Database
     {
         public List<cFilterComparison> Comparisons { get; set; }
 
+        /// <summary>
+        /// Marks a filter that is applied as it is; where a filter is picked (a filter variable's
+        /// list of filters) such filters are left out.
+        /// </summary>
+        public bool IsConstant { get; set; }
+
         public cFilter()
         {
             Comparisons = new List<cFilterComparison>();
@@ -20,6 +26,18 @@ namespace Velrinex.Database
         public cFilter(params cFilterComparison[] comparisons)
         {
             Comparisons = new List<cFilterComparison>(comparisons);
+        }
+
+        /// <summary>
+        /// A filter on the field fieldName of the table tableName: with a comparisonValue it starts
+        /// with the comparison fieldName = comparisonValue, else with no comparison (the caller
+        /// adds them).
+        /// </summary>
+        public cFilter(string fieldName, string tableName, object comparisonValue) : this()
+        {
+            DataFieldName = fieldName;
+            if (comparisonValue != null)
+                Comparisons.Add(new cFilterComparison(fieldName, Velrinex.Types.eFieldComparison.Equal, comparisonValue));
         }
 
         /// <summary>

@@ -389,15 +389,16 @@ namespace Velrinex.Client.Common.ServerConnector
         }
 
         /// <summary>
-        /// The OBJECTTYPE of the first database object row whose NAME matches exactly; empty when
-        /// no row matches or the rows carry no type.
+        /// The type of a database object: the TYPE column of its cached TABLE row, read like the
+        /// combo box type. Empty when the column does not exist or no row has the name.
         /// </summary>
         public string GetObjectType(string databaseObjectName)
         {
-            foreach (var current in from r in Databases where r["NAME"].ToString() == databaseObjectName select r)
-                return current.Table.Columns.Contains("OBJECTTYPE") ? current["OBJECTTYPE"].ToString() : string.Empty;
+            if (!ServerDataCacheManager.GetCache(this).ObjectFields["TABLE"].ObjectFields.Exists("TYPE"))
+                return string.Empty;
 
-            return string.Empty;
+            var row = from r in Databases where r["NAME"].ToString() == databaseObjectName select r["TYPE"].ToString();
+            return row.FirstOrDefault() ?? string.Empty;
         }
 
         public async Task<DateTime> GetLastUsageOfControlAsync(string databaseObjectGuid)

@@ -439,6 +439,11 @@ namespace Velrinex.Client.Common.ServerConnector
         public bool IsReadOnly => !connector.GetPermissions(ObjectName).HasFlag(Permissions.Edit);
 
         /// <summary>
+        /// Set by a caller that only reads the records it opens (document lookups).
+        /// </summary>
+        public bool ReadOnly { get; set; }
+
+        /// <summary>
         /// Sends the method and takes over the table of the reply. A reply "Exception..." or one
         /// with an "Error" element is thrown as a ServerException; with setChildObjects null the
         /// reply is only checked.
@@ -472,5 +477,16 @@ namespace Velrinex.Client.Common.ServerConnector
                     field.Value.Value = Table.Rows[0][field.Key];
             }
         }
+
+        /// <summary>
+        /// The item (record object) the table's users are working on; the table only keeps it.
+        /// </summary>
+        public object CurrentItem { get; set; }
+
+        /// <summary>
+        /// The object whose records are the saved designs of this table's object (a list loads the
+        /// first of them); null when the object has none.
+        /// </summary>
+        public string DesignObjectName { get; set; }
     }
 }

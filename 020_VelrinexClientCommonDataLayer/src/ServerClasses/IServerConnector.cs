@@ -296,8 +296,9 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         /// </summary>
         [UsedByPluginsAttribute]
         Task SwitchClient(string clientGuid, bool updateUsersTable);
-            /// <summary>
-        /// The type of a database object ("MainObject", ...); empty when the object is unknown.
+
+        /// <summary>
+        /// The type of a database object (its TYPE column); empty when it has none.
         /// </summary>
         string GetObjectType(string databaseObjectName);
         /// <summary>
@@ -308,5 +309,14 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         /// Reads the table's rows again, with its field definitions and form data.
         /// </summary>
         Task GetControlAsync(IServerConnectorDataTable table);
-}
+        /// <summary>
+        /// The database object that the given field of a database object links to (empty when
+        /// the field is not known).
+        /// </summary>
+        string GetLinkedTableName(string databaseObjectName, string fieldName);
+        /// <summary>
+        /// The application the session is registered as; empty before the first sign-in.
+        /// </summary>
+        ApplicationInfo Application { get; }
+    }
 }

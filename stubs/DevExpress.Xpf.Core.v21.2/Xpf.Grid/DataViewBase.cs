@@ -85,6 +85,14 @@ namespace DevExpress.Xpf.Grid
         /// <summary>Raised before a column's filter drop-down opens; the stand-in opens none.</summary>
         public event FilterPopupEventHandler ShowFilterPopup;
 
+        /// <summary>Raised when the expression editor of a column has been made; the stand-in makes none.</summary>
+        public event UnboundExpressionEditorEventHandler UnboundExpressionEditorCreated;
+
+        /// <summary>The stand-in shows no dialogs: the column's expression is left as it is.</summary>
+        public void ShowUnboundExpressionEditor(ColumnBase column)
+        {
+        }
+
         public void BeginDataUpdate()
         {
             DataControl?.BeginDataUpdate();
@@ -155,6 +163,20 @@ namespace DevExpress.Xpf.Grid
         public void BestFitColumns()
         {
         }
+
+        /// <summary>
+        /// Puts the new-item row into edit mode when the focus stands on it; true when it did.
+        /// </summary>
+        public bool EditNewItemRow()
+        {
+            if (FocusedRowHandle != DataControlBase.NewItemRowHandle || IsEditing)
+                return false;
+            ActiveEditor = new FrameworkElement();
+            return true;
+        }
+
+        /// <summary>Whether the row for typing column filters is shown; the stand-in only keeps it.</summary>
+        public bool IsFilterRowVisible { get; set; }
 
         public bool ShowSearchPanelCloseButton { get; set; } = true;
 

@@ -355,4 +355,94 @@ public partial class VelrinexDesktop :
     /// (DesktopLuaEngine) sets it when it takes the page.
     /// </summary>
     public bool IsScriptRunning { get; set; }
+
+    /// <summary>
+    /// The record table a viewer of this desktop files its PDF for, with the archive table the PDF
+    /// goes to (VelrinexXPSViewer); without both the viewer saves through the plain PDF path.
+    /// </summary>
+    public IServerConnectorDataTable ServerConnectorDataTable { get; set; }
+
+    public string ArchiveTableName { get; set; }
+
+    /// <summary>
+    /// Opens the list of objectName for choosing records (several when multiSelect), narrowed by
+    /// filter and filterText; the list carries selectRowTag, so the requester knows the records
+    /// chosen in it as its own.
+    /// </summary>
+    public async Task SelectRecordsAsync(object selectRowTag, string objectName, Velrinex.Database.cFilter filter, string filterText, bool multiSelect)
+    {
+        VelrinexGrid grid = await ShowObjectGridFilterAsync(new VelrinexObject(objectName, objectName, objectName, false), true, filter);
+        if (!string.IsNullOrEmpty(filterText))
+            grid.SetFilterText(filterText);
+        grid.Tag = selectRowTag;
+    }
+
+    /// <summary>
+    /// Runs work on this desktop page with its busy indicator shown; with endBusy the indicator
+    /// is hidden again when the work ends, also when it fails.
+    /// </summary>
+    public async Task RunAsync(Func<Task> work, bool endBusy)
+    {
+        busyIndicator.IsBusy = true;
+        try
+        {
+            await work();
+        }
+        finally
+        {
+            if (endBusy)
+                busyIndicator.IsBusy = false;
+        }
+    }
+
+    /// <summary>
+    /// A page shown on the desktop (e.g. copying document settings) has the desktop's styles and
+    /// template applied again when it takes the desktop.
+    /// </summary>
+    public void ApplyStyles()
+    {
+        ApplyTemplate();
+        InvalidateVisual();
+    }
+
+    /// <summary>
+    /// Measures and arranges the desktop again at once, so a page just placed on it shows in the
+    /// current size.
+    /// </summary>
+    public void RefreshLayout()
+    {
+        InvalidateMeasure();
+        UpdateLayout();
+    }
+
+    /// <summary>
+    /// The client change chosen on the client settings page: the connector switches the session
+    /// to the client (and records it for the user), then the desktop raises DoChangeClient so the
+    /// main window reloads its panels under the new client.
+    /// </summary>
+    public async Task ChangeClient(string clientGuid, IServerConnector connector)
+    {
+        await connector.SwitchClient(clientGuid, true);
+        FireChangeClient();
+    }
+
+    /// <summary>
+    /// Hides the window shown over the desktop (the active window its own window owns); nothing
+    /// happens when none is shown.
+    /// </summary>
+    public void HideCurrentWindow()
+    {
+        Window owner = Window.GetWindow(this);
+        if (owner == null)
+            return;
+
+        foreach (Window window in owner.OwnedWindows)
+        {
+            if (window.IsActive)
+            {
+                window.Hide();
+                return;
+            }
+        }
+    }
 }
