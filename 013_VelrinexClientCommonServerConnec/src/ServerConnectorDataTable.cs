@@ -59,6 +59,11 @@ namespace Velrinex.Client.Common.ServerConnector
         public bool ExistsLikes { get; set; }
         public int FetchBlockSize { get; set; }
         public cFieldNames FieldNames { get; set; }
+
+        /// <summary>
+        /// An open reads every column of the object, whatever FieldNames holds.
+        /// </summary>
+        public bool LoadAllColumns { get; set; }
         public cFields Fields { get; set; }
         public cFilter Filter { get; set; }
         /// <summary>
@@ -111,6 +116,38 @@ namespace Velrinex.Client.Common.ServerConnector
         /// </summary>
         public bool UseBulkFilter { get; set; }
         public IDataRowCollection Rows => Table?.Rows;
+
+        /// <summary>
+        /// The GUID of the table's object; empty when the object is unknown.
+        /// </summary>
+        public string ObjectGuid => connector.GetDatabaseObjectGUID(ObjectName);
+
+        /// <summary>
+        /// The field definitions the last read brought; null before the first read.
+        /// </summary>
+        public cFields MetaData => Fields;
+
+        /// <summary>
+        /// The path of the platform the table's data comes from ("platform id/number"); null when
+        /// nobody set it.
+        /// </summary>
+        public string PlatformPath { get; set; }
+
+        /// <summary>
+        /// The form data of the object (the table as the connector last read it for a control).
+        /// </summary>
+        public DataTableForm Form { get; } = new DataTableForm();
+
+        public class DataTableForm
+        {
+            public object Data { get; set; }
+        }
+
+        /// <summary>
+        /// The fields of the row a user of the table is working on (a list's row being edited);
+        /// null when none.
+        /// </summary>
+        public cFields CurrentRow { get; set; }
         public IDataTable Table { get; set; }
         public bool WithoutAdditonalFilters { get; set; }
         public cWorkflowStateMethods WorkflowStateMethods { get; set; }
@@ -191,7 +228,7 @@ namespace Velrinex.Client.Common.ServerConnector
             Filter = filter;
             AggregateFields = aggregateFields;
             OrderBy = orderBy;
-            JsonMethod method = new Json.Json().GetMethodOpenDataSet(connector.ActiveJSONVersion, ObjectName, FieldNames, aggregateFields, DynamicQueryParameters, Attributes, filter, orderBy,
+            JsonMethod method = new Json.Json().GetMethodOpenDataSet(connector.ActiveJSONVersion, ObjectName, LoadAllColumns ? null : FieldNames, aggregateFields, DynamicQueryParameters, Attributes, filter, orderBy,
                 MaxRecords, FetchBlockSize, GetBlobFieldValue, false, fromRecord?.ObjectName, FromFieldName, fromRecord?.Fields, CheckAttachments, CheckComments, CheckLikes, WithoutAdditonalFilters);
             await Read(method, setChildObjects);
             EditMode = eDataSetEditMode.None;
@@ -209,7 +246,7 @@ namespace Velrinex.Client.Common.ServerConnector
         {
             FilterText = filterText;
             OrderBy = orderBy;
-            JsonMethod method = new Json.Json().GetMethodOpenDataSet(connector.ActiveJSONVersion, ObjectName, FieldNames, AggregateFields, DynamicQueryParameters, Attributes, filterText, filterTextFullText,
+            JsonMethod method = new Json.Json().GetMethodOpenDataSet(connector.ActiveJSONVersion, ObjectName, LoadAllColumns ? null : FieldNames, AggregateFields, DynamicQueryParameters, Attributes, filterText, filterTextFullText,
                 orderBy, MaxRecords, FetchBlockSize, GetBlobFieldValue, setControlState, fromRecord?.ObjectName, FromFieldName, fromRecord?.Fields, CheckAttachments, CheckComments, CheckLikes, WithoutAdditonalFilters);
             await Read(method, true);
             EditMode = eDataSetEditMode.None;

@@ -308,6 +308,14 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         /// </summary>
         string GetObjectType(string databaseObjectName);
         /// <summary>
+        /// When the object with this GUID was last changed; tick zero when unknown.
+        /// </summary>
+        Task<DateTime> GetLastUsageOfControlAsync(string databaseObjectGuid);
+        /// <summary>
+        /// Reads the table's rows again, with its field definitions and form data.
+        /// </summary>
+        Task GetControlAsync(IServerConnectorDataTable table);
+        /// <summary>
         /// The database object that the given field of a database object links to (empty when
         /// the field is not known).
         /// </summary>

@@ -376,6 +376,24 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
+        /// The group of the logged-in user, as the server reports it.
+        /// </summary>
+        public UserGroupInfo CurrentUserGroup => new UserGroupInfo(this.Connector != null && this.Connector.IsSuperuser());
+
+        public class UserGroupInfo
+        {
+            public UserGroupInfo(bool superAdmin)
+            {
+                this.SuperAdmin = superAdmin;
+            }
+
+            /// <summary>
+            /// The user is a superuser.
+            /// </summary>
+            public bool SuperAdmin { get; }
+        }
+
+        /// <summary>
         /// Shows a failure of a document download or upload (DocumentManagement) to the user.
         /// </summary>
         public System.Threading.Tasks.Task ShowAlertNotificationAsync(string message)

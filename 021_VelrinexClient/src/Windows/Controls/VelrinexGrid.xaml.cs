@@ -370,6 +370,19 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
+        /// The editor of the grid's report designs: a grid's designs are of the type "Grid".
+        /// </summary>
+        private GridDesignEditor ReportDesignBaseEditor => new GridDesignEditor();
+
+        private class GridDesignEditor
+        {
+            public string getDesignTypeName()
+            {
+                return "Grid";
+            }
+        }
+
+        /// <summary>
         /// The data table of the record whose child records the grid shows (set by the detail view
         /// that holds the grid as a child list); null for a grid of its own.
         /// </summary>
