@@ -18,6 +18,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
         private RoutedEventHandler _closed;
         private RoutedEventHandler _clicked;
         private RoutedEventHandler _contentPresenterLoaded;
+        private Window _modalWindow;
         /// <summary>
         /// Hides UserControl.Content, so Content here holds the script element and not the visual
         /// content.
@@ -120,6 +121,13 @@ namespace Velrinex.Client.Windows.Lua.Controls
         private void OnContentPresenterLoaded(object sender, RoutedEventArgs e) => _contentPresenterLoaded?.Invoke(this, new RoutedEventArgs());
         public void Close()
         {
+            // A form shown with ShowModal closes its own dialog window, whatever the engine.
+            if (_modalWindow != null)
+            {
+                _closed?.Invoke(this, new RoutedEventArgs());
+                _modalWindow.Close();
+                return;
+            }
             // Only desktop engines can close a form. Other engines log and return before any close
             // handler runs.
             if (DesktopEngine == null)
@@ -222,6 +230,36 @@ namespace Velrinex.Client.Windows.Lua.Controls
                 // more than once.
                 _contentPresenterLoaded += (sender, args) => { Engine.Call(luaFunctionName, new object[] { this }); };
             }
+        }
+
+        /// <summary>
+        /// Puts the element in the form as its content (the grid select's layout).
+        /// </summary>
+        public void Add(IUserInterfaceElement element)
+        {
+            Content = element;
+        }
+
+        /// <summary>
+        /// Shows the form in a dialog window of its own and returns when that window is closed (by
+        /// the user or by Close).
+        /// </summary>
+        public void ShowModal()
+        {
+            _modalWindow = new Window
+            {
+                Content = this,
+                Title = Caption ?? string.Empty,
+                Width = 800,
+                Height = 600,
+                WindowStartupLocation = WindowStartupLocation.CenterScreen,
+            };
+            _modalWindow.Closed += (sender, args) =>
+            {
+                (sender as Window).Content = null;
+                _modalWindow = null;
+            };
+            _modalWindow.ShowDialog();
         }
     }
 }

@@ -4,6 +4,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
     using System.Runtime.CompilerServices;
     using System.Windows;
     using System.Windows.Threading;
+    using Velrinex.Client.Common.Lua;
     using Velrinex.Client.Common.Lua.UserInterface;
     using Velrinex.Client.Common.DataLayer.ServerClasses;
     using Velrinex.Client.Common.Localization;
@@ -21,10 +22,30 @@ namespace Velrinex.Client.Windows.Lua.Controls
         private readonly LuaButton cancelButton;
         private readonly LuaForm form;
 
+        /// <summary>
+        /// Builds the picker's grid, its two buttons and the form that shows them.
+        /// </summary>
+        public LuaGridSelect(ILuaEngine engine) : base(engine)
+        {
+            this.grid = new LuaGrid(engine);
+            this.okButton = new LuaButton(engine);
+            this.cancelButton = new LuaButton(engine);
+            this.form = new LuaForm(engine);
+            this.BuildLayout();
+        }
+
+        /// <summary>
+        /// Hands the grid the data access it reads its records through.
+        /// </summary>
+        public void InitializeHandler(IServerConnector handler)
+        {
+            this.Connector = handler;
+        }
+
         public DbGridListViewModel DbGridListViewModel
         {
-            get { return this.grid.ValueViewModel; }
-            set { this.grid.ValueViewModel = value; }
+            get { return this.grid.DbGridListViewModel; }
+            set { this.grid.DbGridListViewModel = value; }
         }
 
         public IServerConnector Connector
@@ -118,13 +139,13 @@ namespace Velrinex.Client.Windows.Lua.Controls
 
             // The refresh runs only after script handlers have run, so changes they make are
             // picked up; if the host is not a LuaContainer, or is disabled, nothing is refreshed.
-            var lc = this.Container.Owner.Host as LuaContainer;
+            var lc = this.DesktopEngine?.RootLuaObject?.MainContent as LuaContainer;
             if (lc == null)
             {
                 return;
             }
 
-            if (lc.Enabled)
+            if (lc.IsEnabled)
             {
                 lc.Refresh();
             }
@@ -140,13 +161,13 @@ namespace Velrinex.Client.Windows.Lua.Controls
 
             // Same rule as on cancel: handlers first, then refresh the hosting container only when
             // it is a LuaContainer and enabled.
-            var lc = this.Container.Owner.Host as LuaContainer;
+            var lc = this.DesktopEngine?.RootLuaObject?.MainContent as LuaContainer;
             if (lc == null)
             {
                 return;
             }
 
-            if (lc.Enabled)
+            if (lc.IsEnabled)
             {
                 lc.Refresh();
             }
@@ -154,13 +175,13 @@ namespace Velrinex.Client.Windows.Lua.Controls
 
         private void BuildLayout()
         {
-            var sl = new LuaStackLayout(this.Container)
+            var sl = new LuaStackLayout(this.Engine)
                          {
                              HorizontalAlignment = HorizontalAlignment.Stretch,
                              VerticalAlignment = VerticalAlignment.Stretch,
                              StackOrientation = LuaStackOrientation.Vertical,
                          };
-            var sl2 = new LuaStackLayout(this.Container)
+            var sl2 = new LuaStackLayout(this.Engine)
                           {
                               HorizontalAlignment = HorizontalAlignment.Center,
                               VerticalAlignment = VerticalAlignment.Top,
@@ -176,11 +197,11 @@ namespace Velrinex.Client.Windows.Lua.Controls
 
             sl2.Add(this.okButton);
             // Default captions; OkButtonTitle and CancelButtonTitle overwrite them afterwards.
-            this.okButton.Text = Texts.Ok;
+            this.okButton.Text = Velrinex.Client.Windows.Basics.Strings.Ok;
             this.okButton.Click += this.OkButtonClick;
 
             sl2.Add(this.cancelButton);
-            this.cancelButton.Text = Texts.Cancel;
+            this.cancelButton.Text = Velrinex.Client.Windows.Basics.Strings.Cancel;
             this.cancelButton.Click += this.CancelButtonClick;
 
             this.form.Add(sl);

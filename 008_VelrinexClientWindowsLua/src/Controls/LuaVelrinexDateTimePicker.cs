@@ -59,11 +59,11 @@ public partial class LuaVelrinexDateTimePicker : UserInterfaceElement, IDatePick
     {
         get
         {
-            return DatePicker.Value;
+            return DatePicker.SelectedDateTime;
         }
         set
         {
-            DatePicker.Value = value;
+            DatePicker.SelectedDateTime = value;
         }
     }
 
@@ -71,11 +71,11 @@ public partial class LuaVelrinexDateTimePicker : UserInterfaceElement, IDatePick
     {
         get
         {
-            return DatePicker.Value;
+            return DatePicker.SelectedDateTime;
         }
         set
         {
-            DatePicker.Value = value;
+            DatePicker.SelectedDateTime = value;
         }
     }
 
@@ -85,8 +85,8 @@ public partial class LuaVelrinexDateTimePicker : UserInterfaceElement, IDatePick
         {
             // Seconds and the date part are dropped; 14:35:50 comes back as hours 14, minutes 35.
             LuaTime luaTime = new LuaTime();
-            luaTime.hours = DatePicker.Value.Hour;
-            luaTime.minutes = DatePicker.Value.Minute;
+            luaTime.Hour = DatePicker.SelectedDateTime.Hour;
+            luaTime.Minute = DatePicker.SelectedDateTime.Minute;
             return luaTime;
         }
         set
@@ -95,8 +95,8 @@ public partial class LuaVelrinexDateTimePicker : UserInterfaceElement, IDatePick
             // Only the time of day comes from the script; the date is always today's, and seconds
             // are reset to zero. DateTime throws ArgumentOutOfRangeException when hours are
             // outside 0-23 or minutes outside 0-59.
-            DateTime value2 = new DateTime(now.Year, now.Month, now.Day, value.hours, value.minutes, 0);
-            DatePicker.Value = value2;
+            DateTime value2 = new DateTime(now.Year, now.Month, now.Day, value.Hour, value.Minute, 0);
+            DatePicker.SelectedDateTime = value2;
         }
     }
 
@@ -135,18 +135,18 @@ public partial class LuaVelrinexDateTimePicker : UserInterfaceElement, IDatePick
             {
                 // The mode is read each time the event fires, not when the handler is added, so a
                 // later ControlType change alters what the script receives.
-                if (ControlType == eControlType.TimePicker)
+                if (ControlType == eControlType.Time)
                 {
                     // In time mode the script gets only hours and minutes of the old and new
                     // value, so changes to the date part alone still call it, with equal times.
                     base.Engine.Call(luaFunctionName, sender, new Time
                     {
-                        hours = args.OldValue.Hour,
-                        minutes = args.OldValue.Minute
+                        Hour = args.OldValue.Hour,
+                        Minute = args.OldValue.Minute
                     }, new Time
                     {
-                        hours = args.NewValue.Hour,
-                        minutes = args.NewValue.Minute
+                        Hour = args.NewValue.Hour,
+                        Minute = args.NewValue.Minute
                     });
                 }
                 else
@@ -172,14 +172,14 @@ public partial class LuaVelrinexDateTimePicker : UserInterfaceElement, IDatePick
         {
             if (DatePicker != null)
             {
-                DatePicker.Foreground = BrushHelper.ToBrush(base.ForegroundColor);
+                DatePicker.Foreground = LuaColor.ToColor(base.ForegroundColor);
             }
         }
         else if (propertyName == CachedStringResource.ControlTypeCached)
         {
             if (DatePicker != null)
             {
-                DatePicker.Background = BrushHelper.ToBrush(base.BackgroundColor);
+                DatePicker.Background = LuaColor.ToColor(base.BackgroundColor);
             }
         }
         // The base notification runs after the brush is applied, whichever property changed.

@@ -426,5 +426,17 @@ namespace Velrinex.Client.Windows.Lua.Controls
             get => GetValue(TagProperty);
             set => SetValue(TagProperty, value);
         }
+
+        /// <summary>
+        /// Calls a script function registered for an element's event with the given arguments,
+        /// on the element's engine.
+        /// </summary>
+        protected static class LuaEvent
+        {
+            public static object[] Invoke(UserInterfaceElement element, string luaFunctionName, params object[] args)
+            {
+                return element.Engine.Call(luaFunctionName, args);
+            }
+        }
     }
 }

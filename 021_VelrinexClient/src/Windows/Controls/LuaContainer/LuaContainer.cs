@@ -278,5 +278,15 @@ namespace Velrinex.Client.Windows.Controls.LuaContainer
         {
             _ = Desktop?.CloseElement(this);
         }
+
+        /// <summary>
+        /// Lays the shown form out again, so that what a script changed in its elements shows
+        /// (the grid select after its Selected and Cancelled handlers).
+        /// </summary>
+        public void Refresh()
+        {
+            (Content as UIElement)?.InvalidateVisual();
+            UpdateLayout();
+        }
     }
 }
