@@ -140,6 +140,44 @@ namespace Velrinex.Client.Windows.Lua
         }
         #endregion //void SendMail(ILuaEngine engine, Object mailParameters, bool display = true)
 
+        /// <summary>
+        /// Builds the mail from the script's table (To as a text or a table of addresses, Subject,
+        /// Body, AdditionalAttachments with a Path each) and hands it to the mail client the local
+        /// settings name (EMail.SendMailWithEmailClient): with display the client shows it for
+        /// editing, otherwise it sends it. Returns null: the mail client reports no result.
+        /// </summary>
+        private object SendMailInternal(ILuaEngine engine, object mailParameters, bool display)
+        {
+            if (!LuaEngine.IsLuaTable(mailParameters))
+                return null;
+
+            ILuaTable mailTable = LuaEngine.ConvertToILuaTable(mailParameters);
+            object toValue = mailTable["To"];
+            // Several addresses are joined with ';', as a mail client's address line takes them.
+            string to = LuaEngine.IsLuaTable(toValue)
+                ? string.Join(";", LuaEngine.ConvertToILuaTable(toValue).Values.Select(Convert.ToString))
+                : Convert.ToString(toValue);
+            string subject = Convert.ToString(mailTable["Subject"]);
+            string body = Convert.ToString(mailTable["Body"]);
+
+            List<string> files = new List<string>();
+            object attachments = mailTable["AdditionalAttachments"];
+            if (LuaEngine.IsLuaTable(attachments))
+            {
+                foreach (object attachment in LuaEngine.ConvertToILuaTable(attachments).Values)
+                {
+                    if (LuaEngine.IsLuaTable(attachment))
+                        files.Add(Convert.ToString(LuaEngine.ConvertToILuaTable(attachment)["Path"]));
+                }
+            }
+
+            // SendMail runs this on the thread pool; the mail client and its messages need the UI
+            // thread.
+            Application.Current.Dispatcher.Invoke(() =>
+                Velrinex.Client.Windows.Basics.Mail.EMail.SendMailWithEmailClient(subject, body, to, files, false, display));
+            return null;
+        }
+
 
 
         #region ILuaTask OpenListAsync(String databaseName, Object filter, bool openNewTab, string caption = null)
