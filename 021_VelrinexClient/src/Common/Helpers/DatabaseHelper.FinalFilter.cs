@@ -24,5 +24,24 @@ namespace Velrinex.Client.Common.Helpers
             // entirely from CurveFittingHelper.
             return await CurveFittingHelper.GetFinalFilterWithVariables(originalFilter, allVariables, dashboardVariables, connector);
         }
+
+        /// <summary>
+        /// The list design of the object stored under the given name, read the way a list loads its
+        /// design (the object's design setting of that name for the application type and the user);
+        /// null when none is stored.
+        /// </summary>
+        public static async Task<Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel> GetDataSetAsync(IServerConnector connector, string selectedDatabaseObjectName, string selectedListDesignGuid)
+        {
+            IObjectDesignSetting setting = await connector.GetDatabaseObjectDesignSetting(selectedDatabaseObjectName, true, true, selectedListDesignGuid);
+            if (setting == null)
+                return null;
+
+            return new Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel
+            {
+                Name = selectedListDesignGuid,
+                Type = Velrinex.Client.Controls.Dashboard.Enumerables.SettingType.GRID,
+                Value = setting.Value,
+            };
+        }
     }
 }

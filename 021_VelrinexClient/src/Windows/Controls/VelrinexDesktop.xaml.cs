@@ -355,4 +355,16 @@ public partial class VelrinexDesktop :
     /// (DesktopLuaEngine) sets it when it takes the page.
     /// </summary>
     public bool IsScriptRunning { get; set; }
+
+    /// <summary>
+    /// Does a menu method of the desktop by its name (a script's OpenApp): the method name is handed
+    /// to the desktop's app start (StartAppAction, OnStartAppRequested) as the app to start; false
+    /// when no app start is set on the desktop.
+    /// </summary>
+    public System.Threading.Tasks.Task<bool> doPopupMenuMethod(object sender, Velrinex.Forms.PopupMenuDoMethodEventArgs e)
+    {
+        bool started = StartAppAction != null;
+        OnStartAppRequested(sender, new StartAppEventArgs(e.MethodName));
+        return System.Threading.Tasks.Task.FromResult(started);
+    }
 }
