@@ -93,5 +93,25 @@ namespace Velrinex.Client.Common.Helpers
 
             return Regex.Matches(sqlText, @"@(\w+)").Select(m => m.Groups[1].Value).Distinct();
         }
+
+        /// <summary>
+        /// The list design of the object stored under the given name, read the way a list loads its
+        /// design (the object's design setting of that name for the application type and the user);
+        /// null when none is stored.
+        /// </summary>
+        public static async Task<Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel> GetDataSetAsync(IServerConnector connector, string selectedDatabaseObjectName, string selectedListDesignGuid)
+        {
+            IObjectDesignSetting setting = await connector.GetDatabaseObjectDesignSetting(selectedDatabaseObjectName, true, true, selectedListDesignGuid);
+            if (setting == null)
+                return null;
+
+            return new Velrinex.Client.Controls.Dashboard.Models.SettingObjectModel
+            {
+                Name = selectedListDesignGuid,
+                Type = Velrinex.Client.Controls.Dashboard.Enumerables.SettingType.GRID,
+                Value = setting.Value,
+                objectName = selectedDatabaseObjectName,
+            };
+        }
     }
 }
