@@ -208,6 +208,15 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
         }
 
         /// <summary>
+        /// A left click on the pivot grid (the view's PreviewMouseLeftButtonDown) gives it the
+        /// keyboard focus.
+        /// </summary>
+        private void PivotGridControl_OnPreviewMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            this.PivotGridControl.Focus();
+        }
+
+        /// <summary>
         /// Shows the settings panel when hidden and hides it when shown (the panel's minimize button).
         /// </summary>
         public void ToggleSettingBar()
