@@ -38,6 +38,11 @@ namespace Velrinex.Client
                 @object.ServerName = SelectedServer;
                 @object.StartAppAction += OnStartApp;
                 this.SubscribeDesktopEvents(@object);
+                // The telephony integration starts with the desktop on the signed-in connector, as the
+                // default plugins start it for a desktop (DefaultPlugins.3, another version).
+                var telephony = Velrinex.Client.Windows.TelephonyIntegration.TelephonyIntegration.Instance;
+                telephony.Init(Connector);
+                telephony.AfterStartApplication(@object);
 
                 if (Connector.IsLoggedIn)
                 {
