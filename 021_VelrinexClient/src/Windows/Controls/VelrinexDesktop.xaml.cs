@@ -365,17 +365,11 @@ public partial class VelrinexDesktop :
     public string ArchiveTableName { get; set; }
 
     /// <summary>
-    /// Opens the list of objectName for choosing records (several when multiSelect), narrowed by
-    /// filter and filterText; the list carries selectRowTag, so the requester knows the records
-    /// chosen in it as its own.
+    /// Opens the list of objectName for choosing records (the BI report's record fields): the same
+    /// selection list as ShowSelectionAsync.
     /// </summary>
-    public async Task SelectRecordsAsync(object selectRowTag, string objectName, Velrinex.Database.cFilter filter, string filterText, bool multiSelect)
-    {
-        VelrinexGrid grid = await ShowObjectGridFilterAsync(new VelrinexObject(objectName, objectName, objectName, false), true, filter);
-        if (!string.IsNullOrEmpty(filterText))
-            grid.SetFilterText(filterText);
-        grid.Tag = selectRowTag;
-    }
+    public Task SelectRecordsAsync(object selectRowTag, string objectName, Velrinex.Database.cFilter filter, string filterText, bool multiSelect)
+        => ShowSelectionAsync(selectRowTag, objectName, filter, filterText, multiSelect);
 
     /// <summary>
     /// Runs work on this desktop page with its busy indicator shown; with endBusy the indicator
