@@ -120,6 +120,37 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
+        /// <summary>
+        /// One step of a task-returning state machine: starts the work, waits for it once, and ends
+        /// the machine's task with the work's result or exception.
+        /// </summary>
+        private static void AwaitStep<TStateMachine>(ref int state, ref AsyncTaskMethodBuilder builder, ref TaskAwaiter awaiter, Func<Task> work, ref TStateMachine machine)
+            where TStateMachine : IAsyncStateMachine
+        {
+            try
+            {
+                if (state != 0)
+                {
+                    awaiter = work().GetAwaiter();
+                    if (!awaiter.IsCompleted)
+                    {
+                        state = 0;
+                        builder.AwaitUnsafeOnCompleted(ref awaiter, ref machine);
+                        return;
+                    }
+                }
+                state = -2;
+                awaiter.GetResult();
+            }
+            catch (Exception ex)
+            {
+                state = -2;
+                builder.SetException(ex);
+                return;
+            }
+            builder.SetResult();
+        }
+
         private struct EmptyTaskStateMachine : IAsyncStateMachine
         {
             public int state;
@@ -127,31 +158,7 @@ namespace Velrinex.Client.Windows.Controls
             public VelrinexBI Owner;
             private TaskAwaiter awaiter;
 
-            public void MoveNext()
-            {
-                try
-                {
-                    if (state != 0)
-                    {
-                        awaiter = Owner.RunQueryAsync().GetAwaiter();
-                        if (!awaiter.IsCompleted)
-                        {
-                            state = 0;
-                            builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
-                            return;
-                        }
-                    }
-                    state = -2;
-                    awaiter.GetResult();
-                }
-                catch (Exception ex)
-                {
-                    state = -2;
-                    builder.SetException(ex);
-                    return;
-                }
-                builder.SetResult();
-            }
+            public void MoveNext() => AwaitStep(ref state, ref builder, ref awaiter, Owner.RunQueryAsync, ref this);
 
             public void SetStateMachine(IAsyncStateMachine stateMachine) => builder.SetStateMachine(stateMachine);
         }
@@ -231,31 +238,7 @@ namespace Velrinex.Client.Windows.Controls
             public VelrinexBI owner;
             private TaskAwaiter awaiter;
 
-            public void MoveNext()
-            {
-                try
-                {
-                    if (state != 0)
-                    {
-                        awaiter = owner.RunQuery().GetAwaiter();
-                        if (!awaiter.IsCompleted)
-                        {
-                            state = 0;
-                            builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
-                            return;
-                        }
-                    }
-                    state = -2;
-                    awaiter.GetResult();
-                }
-                catch (Exception ex)
-                {
-                    state = -2;
-                    builder.SetException(ex);
-                    return;
-                }
-                builder.SetResult();
-            }
+            public void MoveNext() => AwaitStep(ref state, ref builder, ref awaiter, owner.RunQuery, ref this);
 
             public void SetStateMachine(IAsyncStateMachine stateMachine) => builder.SetStateMachine(stateMachine);
         }
