@@ -21,6 +21,7 @@ namespace Velrinex.Client {
       var changeClientSettings = new ChangeClientSettings(this.Connector, this.ActiveDesktop);
       await changeClientSettings.LoadData();
       this.DesktopSettingsContentPresenter.Content = changeClientSettings;
+      this.SetSettingsPanelVisible(true);
     }
 
     /// <summary>

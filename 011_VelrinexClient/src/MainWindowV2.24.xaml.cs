@@ -55,6 +55,7 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
         var serverSettingsControl = new ServerSettingsControl(Connector, ActiveDesktop);
         await serverSettingsControl.LoadServerSettings();
         DesktopSettingsContentPresenter.Content = serverSettingsControl;
+        SetSettingsPanelVisible(true);
     }
 
     private async void ReloadCurrentDesktop()
