@@ -146,60 +146,6 @@ public partial class VelrinexBI : UserControl, IPluginObject, IPluginObjectBase,
 		return treeListNode;
 	}
 
-	private bool contentLoaded;
-
-	[DebuggerNonUserCode]
-	[GeneratedCode("PresentationBuildTasks", "6.0.10.0")]
-	public void InitializeComponent()
-	{
-		if (!contentLoaded)
-		{
-			contentLoaded = true;
-			Uri resourceLocator = new Uri("/Velrinex.Client.Windows.Controls;component/munixobi.xaml", UriKind.Relative);
-			Application.LoadComponent(this, resourceLocator);
-		}
-	}
-
-	[DebuggerNonUserCode]
-	[GeneratedCode("PresentationBuildTasks", "6.0.10.0")]
-	[EditorBrowsable(EditorBrowsableState.Never)]
-	void IComponentConnector.Connect(int connectionId, object target)
-	{
-		switch (connectionId)
-		{
-		case 1:
-			Reports = (DevExpress.Xpf.Grid.TreeListControl)target;
-			break;
-		case 2:
-			treeListView1 = (TreeListView)target;
-			break;
-		case 3:
-			ButtonList = (System.Windows.Controls.Button)target;
-			break;
-		case 4:
-			ButtonPivotGrid = (System.Windows.Controls.Button)target;
-			break;
-		case 5:
-			ButtonPrint2 = (System.Windows.Controls.Button)target;
-			break;
-		case 6:
-			ButtonPreview2 = (System.Windows.Controls.Button)target;
-			break;
-		case 7:
-			GridContent = (System.Windows.Controls.Grid)target;
-			break;
-		case 8:
-			StackPanelFilterFields = (System.Windows.Controls.StackPanel)target;
-			break;
-		case 9:
-			chart = (DevExpress.Xpf.Charts.ChartControl)target;
-			break;
-		default:
-			contentLoaded = true;
-			break;
-		}
-	}
-
 	private partial struct LoadDataStateMachine : IAsyncStateMachine
 	{
 		public int State;

@@ -31,16 +31,6 @@ namespace Velrinex.Client.Windows.Controls
         private PivotGridControl pivotGrid;
         private LoadingControl.WaitingDialog waitingDialog;
 
-        internal TreeListControl Reports;
-        internal TreeListView treeListView1;
-        internal Button ButtonList;
-        internal Button ButtonPivotGrid;
-        internal Button ButtonPreview2;
-        internal Button ButtonPrint2;
-        internal Grid GridContent;
-        internal StackPanel StackPanelFilterFields;
-        internal ChartControl chart;
-
         public VelrinexBIObjects BIObjects { get; set; }
         public UIElement ActiveControl { get; set; }
         public VelrinexBIObject ActiveBIObject
