@@ -14,8 +14,9 @@ namespace Velrinex.Client.Common.ServerConnector
 {
     /// <summary>
     /// The records of one database object on the server. Every call goes through the connector's
-    /// DoMethod; the reply is a table (fields and rows) that replaces Table and Fields, and the
-    /// values of its first row are copied into Fields.
+    /// DoMethod; the reply is a table (fields and rows) that replaces Table and Fields (Fields that
+    /// already exist are kept, with the reply's definitions), and the values of its first row are
+    /// copied into Fields.
     /// </summary>
     public class ServerConnectorDataTable : IServerConnectorDataTable, IEnumerable<ServerConnectorDataRow>
     {
@@ -464,7 +465,7 @@ namespace Velrinex.Client.Common.ServerConnector
 
             element.CreateDataTable(connector.SessionGUID, ObjectName, Fields, Fields == null);
             Table = element.Table;
-            Fields = element.Fields;
+            Fields = element.Fields ?? Fields;
             Actions = element.Actions;
             WorkflowStateMethods = element.WorkflowStateMethods;
             LastChange = element.LastChange;
