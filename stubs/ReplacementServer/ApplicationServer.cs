@@ -1,6 +1,7 @@
 // Stand-in for the application server (see README.md): runs the calls the client posts, keeping
-// sessions, the actions done on records and the admin settings in memory. A method it does not
-// know gets the reply "Exception: ...", the error path of the client's DoMethod.
+// sessions, the actions done on records, the admin settings and the database objects (the data
+// calls, ApplicationServer.Data.cs) in memory. A method it does not know gets the reply
+// "Exception: ...", the error path of the client's DoMethod.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -11,20 +12,22 @@ using System.Text.Json.Nodes;
 
 namespace ReplacementServer
 {
-    public class ApplicationServer
+    public partial class ApplicationServer
     {
         private static readonly JsonSerializerOptions WriteOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         private readonly ServerSettings settings;
+        private readonly DatabaseFile database;
         private readonly ConcurrentDictionary<Guid, Session> sessions = new ConcurrentDictionary<Guid, Session>();
         // The actions done on each record, keyed "database/object/record guid", oldest first.
         private readonly Dictionary<string, List<ActionEntry>> recordActions = new Dictionary<string, List<ActionEntry>>();
         private readonly object sync = new object();
         private JsonNode adminSettings;
 
-        public ApplicationServer(ServerSettings settings)
+        public ApplicationServer(ServerSettings settings, DatabaseFile database)
         {
             this.settings = settings;
+            this.database = database;
         }
 
         /// <summary>
@@ -56,15 +59,18 @@ namespace ReplacementServer
                 case "UtilesToClient_Manager.UpdateUserAccountSettings":
                     break;
                 default:
+                    if (DataMethods.Contains(method))
+                        break;
                     return Failure("Method '" + method + "' is not supported by this server.");
             }
 
             Session session = null;
             if (!Guid.TryParse(sessionId, out Guid id) || !sessions.TryGetValue(id, out session))
             {
-                // The callers of DatabaseObjectDoAction look for an "Error" element instead.
+                // The callers of DatabaseObjectDoAction and of the data calls look for an "Error"
+                // element instead.
                 string message = "Session '" + sessionId + "' is not registered.";
-                return method == "DatabaseObjectDoAction" ? Error(message) : Failure(message);
+                return method == "DatabaseObjectDoAction" || DataMethods.Contains(method) ? Error(message) : Failure(message);
             }
 
             switch (method)
@@ -80,8 +86,10 @@ namespace ReplacementServer
                     return GetUserMappingData();
                 case "UtilesToClient_Manager.UpdateUserAccountSettings":
                     return UpdateUserAccountSettings(session, data);
-                default:
+                case "SaveAdminSettings":
                     return SaveAdminSettings(data);
+                default:
+                    return RunDataCall(method, data);
             }
         }
 
@@ -284,9 +292,10 @@ namespace ReplacementServer
         }
 
         /// <summary>
-        /// One field of a result table, as the JSON text the client's JsonElement parses again.
+        /// One field of a result table, as the JSON text the client's JsonElement parses again
+        /// (also an object's field as GetObjectFields answers it).
         /// </summary>
-        private static string Field(string name, string caption, string type, string controlType, int length)
+        private static string Field(string name, string caption, string type, string controlType, int length, bool readOnly = true)
         {
             return Json(new JsonObject
             {
@@ -296,12 +305,13 @@ namespace ReplacementServer
                 ["controltype"] = controlType,
                 ["length"] = length,
                 ["required"] = false,
-                ["protected"] = true,
+                ["protected"] = readOnly,
+                ["uniquekey"] = false,
                 ["events"] = false,
                 ["linkdbo"] = string.Empty,
                 ["indexed"] = false,
                 ["visible"] = true,
-                ["readonly"] = true,
+                ["readonly"] = readOnly,
                 ["filter"] = false,
                 ["uniqueindex"] = false,
                 ["existsindatabase"] = true,

@@ -22,11 +22,13 @@ namespace ReplacementServer
                 return 2;
             }
 
-            // appsettings.json is read from beside the program, wherever it is started from.
+            // appsettings.json and database.json are read from beside the program, wherever it is
+            // started from.
             WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
             builder.WebHost.ConfigureKestrel(kestrel => kestrel.Listen(IPAddress.Loopback, port));
 
-            ApplicationServer server = new ApplicationServer(builder.Configuration.Get<ServerSettings>() ?? new ServerSettings());
+            ApplicationServer server = new ApplicationServer(builder.Configuration.Get<ServerSettings>() ?? new ServerSettings(),
+                DatabaseFile.Load(Path.Combine(AppContext.BaseDirectory, "database.json")));
 
             WebApplication app = builder.Build();
             app.MapPost("/SessionData/SessionRunCommand", async (HttpRequest request) =>
