@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -8,6 +9,7 @@ using Velrinex.Client.Common.DataLayer.ServerClasses;
 using Velrinex.Client.Common.ServerConnector;
 using Velrinex.Client.Common.ServerConnector.ServiceClient;
 using Velrinex.Client.Windows.DataLayer;
+using Velrinex.Database;
 using Velrinex.Types;
 using Xunit;
 using DataLayerFactory = Velrinex.Client.Common.DataLayer.Factory;
@@ -129,9 +131,63 @@ namespace Velrinex.Tests.Server
             string reply = await connector.DoMethod(connector.SessionGUID, "BuildSolution", "{}");
 
             Assert.StartsWith("Exception", reply);
-            // A job that reads such a reply as a table reports it as a server error.
-            var table = new ServerConnectorDataTable(connector, "Orders");
-            await Assert.ThrowsAsync<ServerException>(() => table.Open(new Velrinex.Database.cFilter()));
+            // A job that reads such a reply as a table (here a call under a hidden method name)
+            // reports it as a server error.
+            var table = new ServerConnectorDataTable(connector, "Customers");
+            await Assert.ThrowsAsync<ServerException>(() => table.OpenSQL("SELECT 1"));
+        }
+
+        [Fact]
+        public async Task ListAndRecordJobsOnTheServersObjects()
+        {
+            var connector = await LoginAsync();
+            // The fields asked for are the object's fields, as the detail view takes them.
+            var table = new ServerConnectorDataTable(connector, "Customers", new cFieldNames());
+            foreach (var field in await connector.GetObjectFields("Customers"))
+                table.FieldNames.Add(field.Key);
+            Assert.Equal(5, table.FieldNames.Count);
+
+            // A list: the customers in Lyon, the largest revenue first.
+            var lyon = new cFilter();
+            lyon.Comparisons.Add(new cFilterComparison("City", eFieldComparison.Equal, "Lyon"));
+            var byRevenue = new cOrderBy();
+            byRevenue.OrderByFields.Add(new cOrderByField("Revenue", false));
+            await table.Open(lyon, byRevenue, null);
+
+            Assert.Equal(2, table.RowCount);
+            Assert.Equal("Cobalt Works", table.Item("Name"));
+            Assert.Equal("Amber Trading", table.Table.Rows[1]["Name"]);
+
+            // The first record is edited and updated after the Open, and read back by a second Open.
+            string guid = table.CurrentGuid;
+            await table.Edit();
+            await table.SetFieldValue("City", "Nantes");
+            await table.Update();
+            var record = new cFilter();
+            record.Comparisons.Add(new cFilterComparison("GUID", eFieldComparison.Equal, guid));
+            await table.Open(record);
+            Assert.Equal("Nantes", table.Item("City"));
+
+            // The record is new; its next state is the one the server offers.
+            Assert.Equal("Active", table.WorkflowStateMethods.Values.Single().NextStep);
+            await connector.DatabaseObjectSetWorkflowState("Customers", "Active", guid, 100d, "", false);
+            await table.RefreshAsync();
+            Assert.Equal("Active", table.Item("State"));
+
+            await table.Delete(guid);
+            await table.RefreshAsync();
+            Assert.Equal(0, table.RowCount);
+        }
+
+        [Fact]
+        public async Task ObjectTheServerDoesNotHoldIsRefused()
+        {
+            var connector = await LoginAsync();
+            var table = new ServerConnectorDataTable(connector, "Invoices");
+
+            var refused = await Assert.ThrowsAsync<ServerException>(() => table.Open(new cFilter()));
+
+            Assert.Equal("The database object 'Invoices' is not held by this server.", refused.Message);
         }
 
         [Fact]
