@@ -148,8 +148,9 @@ namespace Velrinex.Client.Windows.Controls
         private void RegisterGridHandlers()
         {
             eventBindings.AddHandler<RoutedEventArgs>(this, nameof(Loaded), OnFirstLoaded);
-            eventBindings.AddHandler<System.Collections.Specialized.NotifyCollectionChangedEventArgs>(gridDataControl1.ItemsSource as System.Collections.Specialized.INotifyCollectionChanged, nameof(System.Collections.Specialized.INotifyCollectionChanged.CollectionChanged), OnItemsCollectionChanged);
-            eventBindings.AddHandler<RoutedEventArgs>(GridMainNew, nameof(PreviewMouseDoubleClick), OnGridLoaded);
+            if (gridDataControl1.ItemsSource is System.Collections.Specialized.INotifyCollectionChanged itemsSource)
+                eventBindings.AddHandler<System.Collections.Specialized.NotifyCollectionChangedEventArgs>(itemsSource, nameof(System.Collections.Specialized.INotifyCollectionChanged.CollectionChanged), OnItemsCollectionChanged);
+            eventBindings.AddHandler<RoutedEventArgs>(GridMainNew, nameof(Loaded), OnGridLoaded);
             eventBindings.AddHandler<KeyEventArgs>(this, nameof(PreviewKeyDown), Grid_PreviewKeyDown);
             eventBindings.AddHandler<DevExpress.Xpf.Grid.GridMenuEventArgs>(this.gridDataControl1.View, nameof(TableView.GridMenu), OnGridMenuShowing);
             eventBindings.AddHandler<DevExpress.Xpf.Grid.GridSelectionChangedEventArgs>(gridDataControl1, nameof(GridControl.SelectionChanged), Grid_SelectionChanged);
