@@ -314,6 +314,7 @@ namespace Velrinex.Client.Windows.Controls
             VelrinexObject record = new VelrinexObject(e.Object.Name, e.Object.ObjectName, e.Object.Caption, true, e.RecordGUID);
             VelrinexDetailViewEx detailView = this.CreateDetailView(record);
             this.WireDetailViewEvents(detailView);
+            await detailView.LoadObjectAsync(detailView.ActiveGUID, string.Empty);
             await this.CreateNewElement(detailView, record.Caption, record);
         }
 
