@@ -410,6 +410,7 @@ namespace Velrinex.Client.Windows.Controls
             buttons = new List<VelrinexButton>();
             controls = new List<Control>();
             InitializeComponent();
+            Loaded += OnViewLoaded;
         }
 
         /// <summary>
