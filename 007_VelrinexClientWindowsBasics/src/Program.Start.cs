@@ -1,3 +1,5 @@
+using System.ComponentModel.Design;
+using CommunityToolkit.Mvvm.DependencyInjection;
 using Velrinex.Client.Common.IO;
 using Velrinex.Client.Common.Parsing.Dependencies;
 using Velrinex.Client.Windows.Basics;
@@ -25,6 +27,11 @@ namespace Velrinex.Client
             DataLayerFactory.Create(new DataTableDesktop(), new DataColumnDesktop(), new DBNull());
             ParsingHelpers.Init(text => new ParsedSolidColorBrush(text), xml => new ParsedLinearGradientBrush(xml),
                 (type, parameterTypes) => type.GetConstructor(parameterTypes));
+            // DocumentManager (021) takes its file handler and connector from the toolkit's service
+            // locator; the login adds its connector to the same container.
+            var services = new ServiceContainer();
+            services.AddService(typeof(IFile), IOFactory.CreateFileHandler());
+            Ioc.Default.ConfigureServices(services);
 
             // Both are read on first use; reading them here creates the local settings file on a
             // first start and reports a broken file before any window shows.

@@ -86,6 +86,10 @@ namespace Velrinex.Client
             ServerConnector connector = new ServerConnector();
             connector.BaseUrl = Client_Constants.PROTOCOL + StringResources.GetString(5040) + serverAddress;
             mainWindow.Connector = connector;
+            // Registered for DocumentManager (021), in the container Program.Start handed the toolkit.
+            var services = CommunityToolkit.Mvvm.DependencyInjection.Ioc.Default.GetRequiredService<System.ComponentModel.Design.IServiceContainer>();
+            services.RemoveService(typeof(IServerConnector));
+            services.AddService(typeof(IServerConnector), connector);
             connector.SspiSessionBuilder = new SspiSessionBuilder();
 
             LoginInfo selectedLogin = null;
