@@ -68,7 +68,9 @@ namespace Velrinex.Client
 			{
 				return;
 			}
-			LoginInfoHandler.Selected.AuthenticationType = authMode.Key;
+			// Without a saved login (first start) there is none to keep the mode in yet; the login keeps
+			// it with the login it saves.
+			LoginInfoHandler.Selected?.AuthenticationType = authMode.Key;
 			LoginInfoHandler.PersistData();
 			// Windows AD sign-in takes no typed credentials, so the settings username and password
 			// boxes are turned off for that mode only.

@@ -21,7 +21,9 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
     {
         if (await ConfirmCloseAsync())
         {
-            WindowClosing();
+            // Ends the server session (DeregisterSession) with the window's own closing work; log
+            // off closes the window too.
+            DisconnectServer();
         }
         else
         {

@@ -86,12 +86,12 @@ public partial class MainWindowV2 : Window, IMainWindowV2
 
     /// <summary>
     /// The password was changed: the form gives way to the login view, which signs in again with
-    /// the new password.
+    /// the new password and goes on like any login (to the desktop, or the error it shows).
     /// </summary>
     private async Task InitializeForEnteredPassword(ExpiredPasswordChangeControl expiredPwControl, string password)
     {
         BackToLoginScreen(expiredPwControl);
-        await loginWindow.LoginWithNewPassword(password);
+        await loginWindow.LoginWithPassword(password);
     }
 
     /// <summary>

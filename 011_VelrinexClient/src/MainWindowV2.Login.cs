@@ -114,9 +114,10 @@ public partial class MainWindowV2
     /// <summary>
     /// Signs in on the server at the given address and port: the connector the login view made
     /// (a new one when there is none) gets a REST client for that address, reads the server's
-    /// information and registers a session with the user and password, or with the Windows
-    /// account for Windows sign-in. The signed-in connector stays in Connector. Returns an empty
-    /// text when the login succeeded, else the reason it failed.
+    /// information, registers a session with the user and password, or with the Windows account
+    /// for Windows sign-in, and fills the session's server data cache. The signed-in connector
+    /// stays in Connector. Returns an empty text when the login succeeded, else the reason it
+    /// failed; an expired password also opens the form to change it.
     /// </summary>
     internal async Task<string> DoLogin(string server, int port, Language language, AuthInfo authInfo, Guid? clientGuid)
     {
@@ -154,12 +155,21 @@ public partial class MainWindowV2
                     password, languageCode, "Desktop", clientGuid).ConfigureAwait(true);
             }
 
+            // The session's server data cache (tables, users, the active user and client, texts) is
+            // filled once the session is registered, as the server interface does after
+            // RegisterSession.
+            await new Velrinex.Client.Common.ServerConnector.Cache.ServerDataFetcher(connector).FetchUserInfosIntoCache().ConfigureAwait(true);
+
             Connector = connector;
             return string.Empty;
         }
         catch (Exception ex)
         {
             Velrinex.Client.Common.Logging.Log.Error(this, ex, "Login failed");
+            // A user whose password has expired is signed in only to change it: the form for the new
+            // password is shown over the login view.
+            if (ex is Velrinex.Client.Common.ServerConnector.Exceptions.PasswordExpiredException)
+                await HandleExpiredPassword(authInfo.UserName);
             return ex.Message;
         }
     }

@@ -98,7 +98,7 @@ namespace Velrinex.Client
 
         private int busyCount;
 
-        private static readonly object SyncLock;
+        private static readonly object SyncLock = new object();
 
         private bool hasSavedLayout;
 

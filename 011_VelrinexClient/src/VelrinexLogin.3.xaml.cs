@@ -178,6 +178,8 @@ namespace Velrinex.Client
                     return;
                 }
             }
+            // A session of other credentials on the connector is ended before it signs in again.
+            mainWindow.ResetConnection();
             System.Nullable<Guid> clientGuidLaunch = clientGuid;
 
             // Without a given client, the client stored with the selected login is taken.

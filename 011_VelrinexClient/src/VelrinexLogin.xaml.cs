@@ -199,12 +199,14 @@ namespace Velrinex.Client
 
         /// <summary>
         /// Keeps the server, port and user of the settings panel (with the chosen language) as the
-        /// selected saved login; the password is not kept (see SaveLastLogin).
+        /// selected saved login, which the login button then signs in to; the password is not kept
+        /// (see SaveLastLogin).
         /// </summary>
         internal void SaveSettings()
         {
             this.SaveLastLogin(this.mainWindow.SelectedServer, this.mainWindow.TextBoxPort.Text,
                 this.mainWindow.GetSelectedLanguage().LanguageCode, this.mainWindow.TextBoxUsernameSettings.Text);
+            this.selectedLoginInfo = this.mainWindow.LoginInfoHandler.Selected;
         }
 
         private static void InvokeOnDispatcher(Dispatcher dispatcher, DispatcherPriority priority, DispatcherCallback callback)

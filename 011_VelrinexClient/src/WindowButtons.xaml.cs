@@ -314,9 +314,10 @@ namespace Velrinex.Client
 
                 var parentWindow = this.oParentWindow as MainWindowV2;
 
-                // Super users get the window-level settings; everyone else gets the settings of
-                // the current desktop.
-                if (parentWindow.Connector.IsSuperuser())
+                // Super users, and everyone while the login shows (server, port, language and
+                // sign-in method), get the window-level settings; everyone else gets the settings
+                // of the current desktop.
+                if (parentWindow.IsLogin || parentWindow.Connector.IsSuperuser())
                 {
                     parentWindow.ShowSettings();
                 }

@@ -33,12 +33,16 @@ namespace Velrinex.Client.Common.ServerConnector
 
             serverDataProvider.loginLanguage = language;
 
-            // Keeps the server name from any earlier LoginData, because a new LoginData object
-            // replaces the old one below.
+            // Keeps the server name and port from any earlier LoginData, because a new LoginData
+            // object replaces the old one below.
             string server = string.Empty;
+            string port = string.Empty;
 
             if (serverDataProvider.LoginData != null)
+            {
                 server = serverDataProvider.LoginData.Server;
+                port = serverDataProvider.LoginData.Port;
+            }
 
             LoginData loginData1 = new LoginData();
 
@@ -46,6 +50,7 @@ namespace Velrinex.Client.Common.ServerConnector
             loginData1.Username = serverDataProvider.loginUsername;
             loginData1.Language = serverDataProvider.loginLanguage;
             loginData1.Server = server;
+            loginData1.Port = port;
 
             serverDataProvider.LoginData = loginData1;
             ServerConnector serverConnector = serverDataProvider;

@@ -68,8 +68,9 @@ namespace Velrinex.Tests.Server
 
             Assert.True(connector.IsLoggedIn);
             Assert.True(Guid.TryParse(connector.SessionGUID, out _));
-            // The user name is taken over as the server spells it.
+            // The user name is taken over as the server spells it; server and port stay.
             Assert.Equal("Admin", connector.LoginData.Username);
+            Assert.Equal(server.Port.ToString(), connector.LoginData.Port);
 
             Assert.Equal(string.Empty, await connector.DeregisterSession());
             Assert.False(connector.IsLoggedIn);
