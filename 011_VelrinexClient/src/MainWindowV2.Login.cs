@@ -159,6 +159,9 @@ public partial class MainWindowV2
             // filled once the session is registered, as the server interface does after
             // RegisterSession.
             await new Velrinex.Client.Common.ServerConnector.Cache.ServerDataFetcher(connector).FetchUserInfosIntoCache().ConfigureAwait(true);
+            // The client-wide App translates the server's texts in the login's language through the
+            // signed-in connector.
+            Velrinex.Client.Common.App.App.Init(new Velrinex.Client.Windows.Basics.DesktopClientSettings { UILanguage = language ?? LanguageHelper.DefaultLanguage }, connector);
 
             Connector = connector;
             return string.Empty;

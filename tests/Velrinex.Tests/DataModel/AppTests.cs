@@ -1,15 +1,27 @@
 using System;
 using System.Reflection;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Velrinex.Client.Common.App;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
+using Velrinex.Client.Common.ServerConnector;
+using Velrinex.Client.Common.ServerConnector.Cache;
+using Velrinex.Client.Common.ServerConnector.ServiceClient;
 using Velrinex.Client.Common.Utils.Types;
+using Velrinex.Tests.Server;
 using Xunit;
 
 namespace Velrinex.Tests.DataModel
 {
-    public class AppTests
+    public class AppTests : IClassFixture<ReplacementServerFixture>
     {
+        private readonly ReplacementServerFixture server;
+
+        public AppTests(ReplacementServerFixture server)
+        {
+            this.server = server;
+        }
+
         private class Settings : IClientSettings
         {
             public Language UILanguage { get; set; }
@@ -65,6 +77,31 @@ namespace Velrinex.Tests.DataModel
             finally
             {
                 FakeLocalizerContractResolver.Enabled = false;
+                Velrinex.Client.Common.App.App.Init(null, null);
+            }
+        }
+
+        [Fact]
+        public async Task SignedInConnectorTranslatesFromTheCachesGlobalTexts()
+        {
+            // As the login hands App on (MainWindowV2.DoLogin): the signed-in connector, whose cache
+            // holds the global texts the sign-in fetched, here one German text.
+            var connector = new ServerConnector { LoginData = new LoginData { Server = "127.0.0.1", Port = server.Port.ToString() } };
+            connector.ServiceClient = new RestServiceClient(connector.LoginData.Server, server.Port, false);
+            await connector.GetServerInfo();
+            await connector.Login("Demo", "15:00:00", "Admin", "admin", "en-US", "Desktop", null);
+            ServerDataCacheManager.GetCache(connector).GlobalTexts.AddText(LanguageHelper.German.ServerID.ToString(), "save", "Speichern");
+
+            var app = Velrinex.Client.Common.App.App.Instance;
+            try
+            {
+                // With the debug language a text the cache lacks is marked as missing.
+                Velrinex.Client.Common.App.App.Init(new Settings { UILanguage = LanguageHelper.Klingon }, connector);
+                Assert.Equal("Speichern", app.GetServerLocalizedText("{{save}}"));
+                Assert.Equal("_load", app.GetServerLocalizedText("{{load}}"));
+            }
+            finally
+            {
                 Velrinex.Client.Common.App.App.Init(null, null);
             }
         }
