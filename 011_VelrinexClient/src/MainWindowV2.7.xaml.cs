@@ -53,12 +53,13 @@ namespace Velrinex.Client
                     @object.SetOfflineMode();
                 }
 
-                // Content types other than menu and dashboard leave the caption unchanged.
-                if (@object.Content is DesktopMenu)
+                // What the desktop shows (its MainContent) names the tab; contents other than menu
+                // and dashboard leave the caption unchanged.
+                if (@object.MainContent is DesktopMenu)
                 {
                     panel.Caption = Properties.Resources.DesktopCaptionMenu;
                 }
-                else if (@object.Content is VelrinexDashboard)
+                else if (@object.MainContent is VelrinexDashboard)
                 {
                     panel.Caption = Properties.Resources.DesktopCaptionDashboard;
                 }
@@ -207,9 +208,9 @@ namespace Velrinex.Client
             VelrinexDesktop desktop = sender as VelrinexDesktop;
             if (desktop != null && dockControl.SelectedTab != null)
             {
-                if (desktop.Content is VelrinexDashboard || desktop.IsDashboardTheRootElement)
+                if (desktop.MainContent is VelrinexDashboard || desktop.IsDashboardTheRootElement)
                     dockControl.SelectedTab.Caption = Properties.Resources.DesktopCaptionDashboard;
-                else if (desktop.Content is DesktopMenu)
+                else if (desktop.MainContent is DesktopMenu)
                     dockControl.SelectedTab.Caption = Properties.Resources.DesktopCaptionMenu;
             }
 

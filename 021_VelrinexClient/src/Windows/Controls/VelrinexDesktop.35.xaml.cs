@@ -23,7 +23,7 @@ namespace Velrinex.Client.Windows.Controls {
     /// </summary>
     public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer {
         /// <summary>
-        /// Dispatches on Content: containers only save, a DesktopMenu may reset the stored login,
+        /// Dispatches on MainContent: containers only save, a DesktopMenu may reset the stored login,
         /// and anything else is left alone.
         /// </summary>
         /// <summary>
@@ -35,16 +35,16 @@ namespace Velrinex.Client.Windows.Controls {
         }
 
         private async Task OnDesktopLoaded() {
-            if (Content == null) return;
+            if (MainContent == null) return;
 
-            if (Content is IDatabaseObjectContainer container) {
+            if (MainContent is IDatabaseObjectContainer container) {
                 await container.SaveChangesAsync();
                 return;
             }
 
-            // Everything below casts Content to DesktopMenu, so this check must stay before the
+            // Everything below casts MainContent to DesktopMenu, so this check must stay before the
             // cast.
-            if (!(Content is DesktopMenu)) return;
+            if (!(MainContent is DesktopMenu)) return;
 
             string loginGuid = GetLoginGuid(null);
             // An empty login guid means there are no stored server settings to act on.
@@ -78,7 +78,7 @@ namespace Velrinex.Client.Windows.Controls {
 
                 // Refreshing after the delete keeps the current search text, so the menu reflects
                 // the removed settings.
-                await ((DesktopMenu)Content).FilterAsync(SearchBox.Text, true);
+                await ((DesktopMenu)MainContent).FilterAsync(SearchBox.Text, true);
             }
             catch (Exception ex) {
                 // Failures are both logged and shown to the user; the method never rethrows.
