@@ -78,9 +78,10 @@ namespace Velrinex.Client
             this.dockControl.DockLayoutManager.DockItemActivated += this.OnDockItemActivated;
             DevExpress.Xpf.Core.ThemeManager.SetTheme(this.dockControl.DockLayoutManager, DevExpress.Xpf.Core.Theme.FindTheme(StringResources.GetString(404, StringResources.Slot1)));
 
-            // The first panel opens undocked (bShowMenu false), in no given group, with
+            // The first panel is the start desktop with the menu (bShowMenu true, so its tab is
+            // locked), as the other version's CreateUi opens it; in no given group, with
             // activateTab true.
-            await this.ShowControl(allowHide, false, null, true);
+            await this.ShowControl(allowHide, true, null, true);
         }
 
         /// <summary>

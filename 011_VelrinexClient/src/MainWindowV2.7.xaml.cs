@@ -67,8 +67,10 @@ namespace Velrinex.Client
                 if (bShowMenu)
                 {
                     // Only a desktop created with the menu shown replaces the stored menu
-                    // reference.
+                    // reference, and the window's dashboard belongs to that desktop (the other
+                    // version's CreateUi made it for the first desktop, which it opened with the menu).
                     desktopMenu = @object.DesktopMenu;
+                    dashboard = new VelrinexDashboard(@object, Connector);
 
                     if (isDashboardVisible)
                     {
