@@ -30,12 +30,11 @@ namespace Velrinex.Client.Windows.Controls
 
 		private async void CloseDesktopFrame(object sender, RoutedEventArgs e)
 		{
-			if (Content is LuaContainer.LuaContainer)
+			if (MainContent is LuaContainer.LuaContainer)
 			{
-				// Handlers are told before the window closes, so they still see the desktop open.
-				// False is passed as the second event argument.
+				// A Lua page is a tab of the main window: its handler (the main window) closes the
+				// tab. False is passed as the second event argument.
 				closeDesktopHandler?.Invoke(this, new CloseDesktopEventArgs(this, false));
-				Window.GetWindow(this)?.Close();
 			}
 			else
 			{
@@ -48,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			try
 			{
-				if (Content is LuaContainer.LuaContainer container)
+				if (MainContent is LuaContainer.LuaContainer container)
 				{
 					if (!(container.Content is Velrinex.Client.Common.Lua.UserInterface.IForm))
 					{

@@ -115,7 +115,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // The search text box is shown or hidden only when the requested state differs
                 // from the current grid's state and the content is a VelrinexGrid.
-                if (ActiveGrid.FullTextSearchShow != value && Content is VelrinexGrid)
+                if (ActiveGrid.FullTextSearchShow != value && MainContent is VelrinexGrid)
                 {
                     if (!ActiveGrid.FullTextSearchShow)
                     {

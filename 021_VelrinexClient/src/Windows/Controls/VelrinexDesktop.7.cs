@@ -306,10 +306,10 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Only a DesktopMenu content has its selection cleared; any other content is left
             // unchanged.
-            if (this.Content is not Velrinex.Client.Windows.Controls.DesktopMenu)
+            if (this.MainContent is not Velrinex.Client.Windows.Controls.DesktopMenu)
                 return;
 
-            ((Velrinex.Client.Windows.Controls.DesktopMenu)this.Content).SelectedItem = null;
+            ((Velrinex.Client.Windows.Controls.DesktopMenu)this.MainContent).SelectedItem = null;
         }
     }
 }

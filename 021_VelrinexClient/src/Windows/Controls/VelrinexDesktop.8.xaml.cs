@@ -51,9 +51,9 @@ namespace Velrinex.Client.Windows.Controls
                     return;
                 }
 
-                if (SearchBox is not null && Content is not Velrinex.Client.Windows.Controls.DesktopMenu)
+                if (SearchBox is not null && MainContent is not Velrinex.Client.Windows.Controls.DesktopMenu)
                 {
-                    var searchState = GetDesktopElement(Content as UIElement);
+                    var searchState = GetDesktopElement(MainContent);
                     // Saved search text and selection are put back only once the view has loaded
                     // or when no active element exists.
                     if (searchState is not null && (hasViewLoaded || ActiveElement is null))
@@ -82,7 +82,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 // A dashboard shows its own search text, fully selected. Text length 5 gives start
                 // 0 and length 5.
-                if (SearchBox is not null && Content is VelrinexDashboard dashboardControl)
+                if (SearchBox is not null && MainContent is VelrinexDashboard dashboardControl)
                 {
                     SearchBox.Text = dashboardControl.FilterText;
                     SearchBox.SelectionStart = 0;
