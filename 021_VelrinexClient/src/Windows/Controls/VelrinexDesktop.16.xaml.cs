@@ -190,6 +190,7 @@ namespace Velrinex.Client.Windows.Controls
 				breadcrumb.SetBreadCrumbToObject(desktop);
 
 			var detailView = CreateDetailView(@object);
+			WireDetailViewEvents(detailView);
 
 			// The view must finish loading before embedding, parent records, design and docking
 			// layout are applied to it.
