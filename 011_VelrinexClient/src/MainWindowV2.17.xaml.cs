@@ -48,8 +48,9 @@ namespace Velrinex.Client
                 this.LogDebug("Fixed tab item cannot be closed", null, "CloseTabItem");
                 return false;
             }
-            // Removal happens only after cleanup succeeded and the panel is neither fixed tab.
-            dockControl.DockLayoutManager.LayoutRoot.Items.Remove(panel);
+            // Removal happens only after cleanup succeeded and the panel is neither fixed tab; the
+            // panel goes from the group it was added to (CreateNewTab puts it into a document group).
+            panel?.Parent?.Items.Remove(panel);
             this.LogDebug("Tab item closed", null, "CloseTabItem");
             return true;
         }
