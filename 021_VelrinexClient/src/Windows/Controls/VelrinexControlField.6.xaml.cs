@@ -54,7 +54,7 @@ namespace Velrinex.Client.Windows.Controls
         private void InitializePhoneBox()
         {
             // Zero margin and padding make the phone box fill InputField exactly.
-            phoneBox = new PhoneBox { Style = (Style)Application.Current.Resources["ValueControlStyle"], Margin = new Thickness(0, 0, 0, 0), Padding = new Thickness(0, 0, 0, 0), ButtonPhoneImage = new BitmapImage(new Uri("/Client;component/Resources/PhoneIcons/IconHandset.png", UriKind.Relative)) };
+            phoneBox = new PhoneBox { Style = (Style)Application.Current.Resources["ValueControlStyle"], Margin = new Thickness(0, 0, 0, 0), Padding = new Thickness(0, 0, 0, 0), ButtonPhoneImage = new BitmapImage(new Uri("/Velrinex.Client.Windows.Controls;component/Resources/PhoneIcons/IconHandset.png", UriKind.Relative)) };
             phoneBox.TextChanged += OnTextBoxTextChanged;
             phoneBox.LostFocus += TextBoxValue_LostFocus;
             phoneBox.GotFocus += TextBoxValue_GotFocus;
