@@ -11,7 +11,7 @@ namespace Velrinex.Client.Version_2.Login.CredentialManager {
     /// <summary>
     /// PasswordManagerSettingsDialog
     /// </summary>
-    public class PasswordManagerSettingsDialog : System.Windows.Window, System.ComponentModel.INotifyPropertyChanged, System.Windows.Markup.IComponentConnector {
+    public partial class PasswordManagerSettingsDialog : System.Windows.Window, System.ComponentModel.INotifyPropertyChanged {
         
         private bool _hasChanges;
         
@@ -24,8 +24,6 @@ namespace Velrinex.Client.Version_2.Login.CredentialManager {
         private ObservableCollection<LoginInfo> _loginInfoList;
         
         private LoginInfo _selectedLoginInfo;
-        
-        private bool _contentLoaded;
         
         public event PropertyChangedEventHandler PropertyChanged;
         
@@ -123,51 +121,6 @@ namespace Velrinex.Client.Version_2.Login.CredentialManager {
             _hasChanges = true;
         }
         
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "6.0.10.0")]
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Velrinex.Client.Version_2.Login;component/credentialmanager/passwordmanagersetti" +
-                    "ngsdialog.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\CredentialManager\PasswordManagerSettingsDialog.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "6.0.10.0")]
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            switch (connectionId)
-            {
-            case 1:
-            
-            #line 235 "..\..\..\CredentialManager\PasswordManagerSettingsDialog.xaml"
-            ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.RemovePasswordOrException_Click);
-            
-            #line default
-            #line hidden
-            return;
-            case 2:
-            
-            #line 293 "..\..\..\CredentialManager\PasswordManagerSettingsDialog.xaml"
-            ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.Cancel_Click);
-            
-            #line default
-            #line hidden
-            return;
-            }
-            this._contentLoaded = true;
-        }
     }
 }
 
