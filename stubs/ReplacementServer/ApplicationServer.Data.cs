@@ -9,6 +9,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 
 namespace ReplacementServer
 {
@@ -67,15 +68,31 @@ namespace ReplacementServer
         }
 
         /// <summary>
-        /// The rows of the object ("N") that match the filter entries ("FLS"), in the order of "OB",
-        /// at most "MR" of them (all when 0), with the fields named in "FNS" (all when none).
+        /// The rows of the object ("N") that match the filter entries ("FLS") and the filter text
+        /// ("FTX"), only the children of the record a list is opened from ("FON", "FRF"), in the
+        /// order of "OB", at most "MR" of them (all when 0), with the fields named in "FNS" (all
+        /// when none; a field the object does not hold, as the grid's own columns, comes back empty).
         /// </summary>
         private string OpenDataSet(JsonObject parameters)
         {
             DatabaseObject databaseObject = Held(Text(parameters, "N"));
-            List<FieldSetting> fields = Entries(parameters["FNS"]).Select(e => FieldOf(databaseObject, Text(e, "N"))).ToList();
+            List<FieldSetting> fields = Entries(parameters["FNS"]).Select(e => databaseObject.Field(Text(e, "N")) ?? new FieldSetting { Name = Text(e, "N") }).ToList();
             IEnumerable<string> filters = (parameters["FLS"] as JsonArray ?? new JsonArray()).Select(f => f.GetValue<string>()).ToList();
-            IEnumerable<JsonObject> rows = databaseObject.Rows.Where(row => Matches(databaseObject, row, filters));
+            List<Regex> terms = SearchTerms(Text(parameters, "FTX"));
+            IEnumerable<JsonObject> rows = databaseObject.Rows.Where(row => Matches(databaseObject, row, filters)
+                && (terms.Count == 0 || databaseObject.Fields.Where(f => f.Type == "Text").Any(f => ValueText(row[f.Name]) is string value && terms.Any(t => t.IsMatch(value)))));
+
+            // A list opened from a record holds the rows whose link field (the parent object's child
+            // entry for this object) has the value of the record's field it links to.
+            if (Text(parameters, "FON") is string parentName)
+            {
+                DatabaseObject parent = Held(parentName);
+                ChildSetting child = parent.Children.FirstOrDefault(c => string.Equals(c.Name, databaseObject.Name, StringComparison.OrdinalIgnoreCase))
+                    ?? throw new RefusedException("'" + databaseObject.Name + "' is no child object of '" + parent.Name + "'.");
+                string link = FieldOf(databaseObject, child.FieldName).Name;
+                string key = ValueText(Entries(parameters["FRF"]).FirstOrDefault(f => string.Equals(Text(f, "N"), child.LinkFieldName, StringComparison.OrdinalIgnoreCase))?["V"]);
+                rows = rows.Where(row => CompareValues(ValueText(row[link]), key) == 0);
+            }
 
             IOrderedEnumerable<JsonObject> ordered = null;
             foreach (JsonObject order in Entries(parameters["OB"]))
@@ -196,14 +213,20 @@ namespace ReplacementServer
             return new JsonArray(fields.Select(f => (JsonNode)Field(f.Name, f.Caption, f.Type, f.ControlType, f.Length, false)).ToArray());
         }
 
+        /// <summary>
+        /// The child entries, each key written with what the connector (013 GetObjectFieldsAsync)
+        /// hands on from it to 005's cChildDatabaseObject: "classname" as the singular caption,
+        /// "displaymember" as the plural caption, "valuemember" as the child's object name,
+        /// "fieldname" as the child's link field and "linkfieldname" as the parent's field.
+        /// </summary>
         private static JsonArray Children(DatabaseObject databaseObject)
         {
             return new JsonArray(databaseObject.Children.Select(c => (JsonNode)Json(new JsonObject
             {
                 ["name"] = c.Name,
-                ["classname"] = string.Empty,
-                ["displaymember"] = string.Empty,
-                ["valuemember"] = string.Empty,
+                ["classname"] = c.CaptionSingular,
+                ["displaymember"] = c.CaptionPlural,
+                ["valuemember"] = c.Name,
                 ["fieldname"] = c.FieldName,
                 ["linkfieldname"] = c.LinkFieldName,
                 ["visible"] = true,
@@ -307,6 +330,19 @@ namespace ReplacementServer
                 default:
                     throw new RefusedException("The comparison '" + comparison + "' is not supported by this server.");
             }
+        }
+
+        /// <summary>
+        /// The terms of a filter text as the client's callers write it: the typed text, the typed
+        /// text with "*" after it (the desktop's search) or " OR term OR term"
+        /// (SearchTextFilterComparison). A term stands for a whole value, case ignored, with "%"
+        /// and "*" standing for any text. The full-text flag ("FTXF") changes nothing: a refresh
+        /// sends the same text without it.
+        /// </summary>
+        private static List<Regex> SearchTerms(string filterText)
+        {
+            return (filterText ?? string.Empty).Split(" OR ").Select(t => t.Trim()).Where(t => t.Length > 0)
+                .Select(t => new Regex("^" + Regex.Escape(t).Replace("%", ".*").Replace("\\*", ".*") + "$", RegexOptions.IgnoreCase | RegexOptions.Singleline)).ToList();
         }
 
         /// <summary>

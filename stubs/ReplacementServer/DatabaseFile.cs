@@ -86,7 +86,14 @@ namespace ReplacementServer
 
     public class ChildSetting
     {
+        /// <summary>
+        /// The child's database object.
+        /// </summary>
         public string Name { get; set; } = string.Empty;
+
+        public string CaptionSingular { get; set; } = string.Empty;
+
+        public string CaptionPlural { get; set; } = string.Empty;
 
         public string FieldName { get; set; } = string.Empty;
 

@@ -181,6 +181,39 @@ namespace Velrinex.Tests.Server
         }
 
         [Fact]
+        public async Task SearchTextFindsTheRowsWithAMatchingTextField()
+        {
+            var connector = await LoginAsync();
+            var table = new ServerConnectorDataTable(connector, "Customers");
+
+            // As SearchTextFilterComparison writes it: a bare term is a whole value, "%" any text,
+            // case ignored ("port" is no city; Cobalt Works may be gone after the record test).
+            await table.Open(" OR lee% OR PORTO OR port", true, null);
+
+            Assert.Equal(new object[] { "Birch & Sons", "Delta Foods" }, Enumerable.Range(0, table.RowCount).Select(i => table.Table.Rows[i]["Name"]));
+        }
+
+        [Fact]
+        public async Task ChildListOpenedFromARecordHoldsItsChildren()
+        {
+            var connector = await LoginAsync();
+            var customer = new ServerConnectorDataTable(connector, "Customers");
+            var amber = new cFilter();
+            amber.Comparisons.Add(new cFilterComparison("Name", eFieldComparison.Equal, "Amber Trading"));
+            await customer.Open(amber);
+
+            // The customer's child entry names the object of the list; the grid asks for its own
+            // column too, which comes back empty.
+            var child = (await connector.GetObjectChildDatabaseObjects("Customers")).Item("Contacts");
+            var contacts = new ServerConnectorDataTable(connector, child.DatabaseObjectName, new cFieldNames { "Name", "cvIsChecked" });
+            await contacts.Open(new cFilter(), customer);
+
+            Assert.Equal(1, contacts.RowCount);
+            Assert.Equal("Jeanne Roux", contacts.Item("Name"));
+            Assert.Empty(contacts.Item("cvIsChecked").ToString());
+        }
+
+        [Fact]
         public async Task ObjectTheServerDoesNotHoldIsRefused()
         {
             var connector = await LoginAsync();
