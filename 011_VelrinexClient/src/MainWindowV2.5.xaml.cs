@@ -235,6 +235,7 @@ namespace Velrinex.Client
 
         internal async Task CloseApplication()
         {
+            this.Close();
         }
     }
 }

@@ -126,6 +126,7 @@ namespace Velrinex.Client
         public MainWindowV2()
         {
             InitializeComponent();
+            RegisterKeyHandlers();
             // Network errors of the signed-in connector are answered by this window's dialogs
             // (retry, reconnect, log off); while no session is signed in they are ignored.
             networkErrorHandler = new NetworkErrorHandler(this, Velrinex.Client.Common.ServerConnector.NetworkErrorManager.Instance);

@@ -1,7 +1,8 @@
 // Stand-in for the WPF control suite's combo box editor (see DevExpress.Xpf.Core.v21.2.csproj): a
-// text editor that keeps its items and selection; the selected item is its edit value. It opens no
-// drop-down.
+// text editor that keeps its items and selection; the selected index and the selected item follow
+// each other, and the selected item is its edit value. It opens no drop-down.
 using System.Collections;
+using System.Linq;
 using System.Windows;
 
 namespace DevExpress.Xpf.Editors
@@ -16,7 +17,7 @@ namespace DevExpress.Xpf.Editors
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((ComboBoxEdit)d).OnSelectedItemChanged(e.NewValue)));
 
         public static readonly DependencyProperty SelectedIndexProperty = DependencyProperty.Register(nameof(SelectedIndex), typeof(int), typeof(ComboBoxEdit),
-            new FrameworkPropertyMetadata(-1, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((ComboBoxEdit)d).RaiseEvent(new RoutedEventArgs(SelectedIndexChangedEvent))));
+            new FrameworkPropertyMetadata(-1, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((ComboBoxEdit)d).OnSelectedIndexChanged((int)e.NewValue)));
 
         public static readonly RoutedEvent SelectedIndexChangedEvent = EventManager.RegisterRoutedEvent(nameof(SelectedIndexChanged), RoutingStrategy.Direct, typeof(RoutedEventHandler), typeof(ComboBoxEdit));
 
@@ -56,6 +57,12 @@ namespace DevExpress.Xpf.Editors
         /// <summary>How the items are shown (radio, check or plain list); kept, not drawn.</summary>
         public BaseEditStyleSettings StyleSettings { get; set; }
 
+        private void OnSelectedIndexChanged(int index)
+        {
+            SelectedItem = (ItemsSource as IEnumerable ?? Items).Cast<object>().ElementAtOrDefault(index);
+            RaiseEvent(new RoutedEventArgs(SelectedIndexChangedEvent));
+        }
+
         private void OnSelectedItemChanged(object item)
         {
             var index = -1;
@@ -71,8 +78,8 @@ namespace DevExpress.Xpf.Editors
                 position++;
             }
 
-            SelectedIndex = index;
             EditValue = item;
+            SelectedIndex = index;
         }
     }
 }
