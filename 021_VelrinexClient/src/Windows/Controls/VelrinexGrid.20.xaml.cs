@@ -16,24 +16,11 @@ namespace Velrinex.Client.Windows.Controls
     {
         static VelrinexGrid()
         {
-            // Registered under a name resolved at runtime, unlike the literal names below; a
-            // binding to the Desktop property must match that resolved name.
-            DesktopProperty = DependencyProperty.Register(NameLookup.anLZAN2gR(28974, NameLookup.wD5q1Od01), typeof(VelrinexDesktop), typeof(VelrinexGrid));
-
-            SelectedDatabaseObjectGuidProperty =
-                DependencyProperty.Register("SelectedDatabaseObjectGuid", typeof(string), typeof(VelrinexGrid));
-
             // Stored as CurrentSettingsProperty but registered as "GridListFilter"; bindings and
             // styles must use "GridListFilter". The default cFilter instance is shared by every
             // grid that has not set its own value.
             CurrentSettingsProperty =
                 DependencyProperty.Register("GridListFilter", typeof(cFilter), typeof(VelrinexGrid), new PropertyMetadata(new cFilter(), GridListFilterChangedEh));
-
-            MasterGuidProperty =
-                DependencyProperty.Register("MasterGuid", typeof(object), typeof(VelrinexGrid), new PropertyMetadata(null, MasterGuidChanged));
-
-            MasterGridProperty =
-                DependencyProperty.Register("MasterGrid", typeof(VelrinexGrid), typeof(VelrinexGrid), new PropertyMetadata(null, MasterGridChanged));
 
             DetailItemSourceProperty =
                 DependencyProperty.Register("DetailItemSource", typeof(object), typeof(VelrinexGrid), new PropertyMetadata(null, DetailItemSourceChanged));

@@ -409,6 +409,7 @@ namespace Velrinex.Client.Windows.Controls
 				// even to the same table; the columns are rebuilt for them when asked.
 				gridDataControl1.AutoPopulateColumns = setColumns;
 				DetailItemSource = ConnectorDataTable.Table?.DefaultView;
+				GridMainNew.Visibility = Visibility.Visible;
 
 				// The last focused cell belongs to the old data, so it is reset, and the displayed
 				// columns are marked for an update.

@@ -76,8 +76,7 @@ namespace Velrinex.Client.Windows.Controls
         /// <summary>
         /// Each new value is pushed straight into the grid control as its ItemsSource.
         /// </summary>
-        public static readonly DependencyProperty DetailItemSourceProperty = DependencyProperty.Register(nameof(DetailItemSource), typeof(IEnumerable<object>), typeof(VelrinexGrid),
-                    new UIPropertyMetadata(null, DetailItemSourceChanged));
+        public static readonly DependencyProperty DetailItemSourceProperty;
         #region Lokal
         /// <summary>
         /// Reloads the filter list when the bound filter property changes, through
