@@ -78,12 +78,24 @@ namespace Velrinex.Client.Common.Parsing.Collections
         public bool IsReadOnly => ((IList) List).IsReadOnly;
 
         /// <summary>
-        /// The setter replaces only the list entry; the container node is left unchanged.
+        /// The setter goes through RemoveAt and Insert so overrides update the container node too.
         /// </summary>
         public TContainerWrapper this[int index]
         {
             get => List[index];
-            set => List[index] = value;
+            set
+            {
+                RemoveAt(index);
+                // Insert rejects the position after the last entry, so that one goes through Add.
+                if (index == Count)
+                {
+                    Add(value);
+                }
+                else
+                {
+                    Insert(index, value);
+                }
+            }
         }
 
         public int Count => List.Count;

@@ -4,15 +4,18 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.Brushes;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.ClientSettingsXml;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.ClientSettingsXml.Settings;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.DetailView.Enums;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings;
+using Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings.Column;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings.SortInfo;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.LayoutSettings.View.FormatConditions.Format;
 using Velrinex.Client.Common.Parsing.ConcreteParsers.ListDesigns;
+using Velrinex.Client.Common.Parsing.ConcreteParsers.ListDesigns.Column;
 using Velrinex.Client.Common.Parsing.Dependencies;
 using Velrinex.Client.Common.Parsing.Interfaces;
 using Xunit;
@@ -109,6 +112,11 @@ namespace Velrinex.Tests.Parsing
 
             layout.Columns.Single().Width = 80;
             Assert.Contains("<Property Name=\"Width\">80</Property>", layout.SerializeFast());
+
+            // A column set by index replaces the old one in the XML.
+            layout.Columns[0] = new ColumnXml(XElement.Parse("<Property Name=\"Item1\"><Property Name=\"FieldName\">Note</Property></Property>"));
+            Assert.Contains("<Property Name=\"FieldName\">Note</Property>", layout.SerializeFast());
+            Assert.DoesNotContain("<Property Name=\"Width\">80</Property>", layout.SerializeFast());
         }
 
         [Fact]
@@ -163,6 +171,11 @@ namespace Velrinex.Tests.Parsing
             copy.Columns[0].Width = 99;
             Assert.Equal(80.5, design.Columns[0].Width);
             Assert.Contains("\"Width\":99.0", copy.SerializeFast());
+
+            // A column set by index replaces the old one in the JSON too.
+            design.Columns[1] = new ColumnJson(JObject.Parse(@"{ ""Name"": ""Total"" }"));
+            Assert.Contains("{\"Name\":\"Total\"}]", design.SerializeFast());
+            Assert.DoesNotContain("Note", design.SerializeFast());
         }
 
         [Fact]
