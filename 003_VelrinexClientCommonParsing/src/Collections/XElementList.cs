@@ -38,8 +38,8 @@ namespace Velrinex.Client.Common.Parsing.Collections
 
         public override void Clear()
         {
-            // RemoveAll drops the attributes as well as the child nodes of the container.
-            ContainerNode.RemoveAll();
+            // Only the child elements go; the container's attributes and other nodes stay.
+            ContainerNode.Elements().Remove();
             base.Clear();
         }
 

@@ -117,6 +117,10 @@ namespace Velrinex.Tests.Parsing
             layout.Columns[0] = new ColumnXml(XElement.Parse("<Property Name=\"Item1\"><Property Name=\"FieldName\">Note</Property></Property>"));
             Assert.Contains("<Property Name=\"FieldName\">Note</Property>", layout.SerializeFast());
             Assert.DoesNotContain("<Property Name=\"Width\">80</Property>", layout.SerializeFast());
+
+            // An emptied list keeps its element's name.
+            layout.SortInfo.Clear();
+            Assert.Contains("<Property Name=\"SortInfo\" />", layout.SerializeFast());
         }
 
         [Fact]
