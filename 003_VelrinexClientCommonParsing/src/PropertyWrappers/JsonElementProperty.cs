@@ -25,7 +25,8 @@ namespace Velrinex.Client.Common.Parsing.PropertyWrappers {
 
         /// <summary>
         /// The looked-up property is cached on first access, so a property added to or removed from
-        /// the container later is not seen by this instance.
+        /// the container later by other code is not seen by this instance; RemovePropertyWrapper
+        /// clears the cache.
         /// </summary>
         protected override JContainer PropertyWrapper => (JProperty)(PropertyNative = PropertyNative ?? (JProperty)GetPropertyWrapper());
 
@@ -49,7 +50,7 @@ namespace Velrinex.Client.Common.Parsing.PropertyWrappers {
 
         protected override object GetPropertyWrapperValue() => JsonPropertyWrapper?.Value;
 
-        public override void RemovePropertyWrapper() => PropertyWrapper?.Remove();
+        public override void RemovePropertyWrapper() { PropertyWrapper?.Remove(); PropertyNative = null; }
 
         /// <summary>
         /// Adds the property with an empty object as its placeholder value; Add throws if the name
