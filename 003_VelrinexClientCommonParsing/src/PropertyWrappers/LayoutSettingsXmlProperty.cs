@@ -50,8 +50,8 @@ namespace Velrinex.Client.Common.Parsing.PropertyWrappers {
         protected override bool ContainsProperty() => PropertyWrapper != null;
 
         /// <summary>
-        /// Caches the first match; after RemovePropertyWrapper the cached element is detached but
-        /// still returned, so ContainsProperty stays true.
+        /// Caches the first match; RemovePropertyWrapper clears the cache so the next access
+        /// searches the container again.
         /// </summary>
         protected override XElement PropertyWrapper => (_propertyWrapper = _propertyWrapper ?? GetPropertyWrapper());
 
@@ -66,13 +66,15 @@ namespace Velrinex.Client.Common.Parsing.PropertyWrappers {
         /// </summary>
         protected override object GetPropertyWrapperValue() => PropertyWrapper?.Value;
 
-        public override void RemovePropertyWrapper() => PropertyWrapper?.Remove();
+        public override void RemovePropertyWrapper() {
+            PropertyWrapper?.Remove();
+            _propertyWrapper = null;
+        }
 
         protected override void CreatePropertyWrapperImpl() {
-            // Reuses an existing Property element in the container's namespace if one exists, so
-            // creating a second property can rename the first instead of adding a new element.
-            var propertyWrapper = WrapperContainer.GetOrCreateElement(WrapperContainer.Name.Namespace + Property_TagName).GetOrCreateAttribute(Name_AttributeName);
-            propertyWrapper.Value = PropertyName;
+            // Adds a new Property element in the container's namespace, marked by the identifier
+            // attribute so that it is found by the lookup.
+            WrapperContainer.Add(new XElement(WrapperContainer.Name.Namespace + Property_TagName, new XAttribute(PropertyIdentifierAttributeName, PropertyName)));
         }
 
         protected override void SetPropertyWrapperValueImpl(object value) {

@@ -121,6 +121,11 @@ namespace Velrinex.Tests.Parsing
             // An emptied list keeps its element's name.
             layout.SortInfo.Clear();
             Assert.Contains("<Property Name=\"SortInfo\" />", layout.SerializeFast());
+
+            // A format value added beside others leaves them in place.
+            condition.Format.FontFamily = "Arial";
+            Assert.Contains("<Property Name=\"Background\">#FFFF0000</Property><Property Name=\"TextDecorations\">", layout.SerializeFast());
+            Assert.Contains("<Property Name=\"FontFamily\">Arial</Property>", layout.SerializeFast());
         }
 
         [Fact]
