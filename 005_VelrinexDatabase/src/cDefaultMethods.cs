@@ -1,6 +1,7 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Globalization;
+using System.Text.RegularExpressions;
 
 using Velrinex.Types;
 
@@ -74,9 +75,9 @@ namespace Velrinex.Database
         /// <returns>Ergebnis des Ausdrucks</returns>
         private static object EvaluateExpression(string expr)
         {
-            // The input is spliced verbatim into the body of Answer(), so it must be a complete C#
-            // expression; IsArithmetic is the only gate limiting what gets compiled here.
-            var Code = ExpressionBegin + expr + ExpressionEnd;
+            // The input is spliced into the body of Answer() with its numbers as double literals, so
+            // it must be a complete C# expression; IsArithmetic is the only gate limiting what gets compiled here.
+            var Code = ExpressionBegin + Regex.Replace(expr, @"\d+(\.\d+)?", "$0d") + ExpressionEnd;
             CompilerParameters Options;
 
             CompilerResults Result;
