@@ -144,7 +144,7 @@ namespace Velrinex.Client.Windows.Basics
             }
         }
 
-        private static EventHandlerList GetEventHandlerList(Type t, object c) => (EventHandlerList)t.GetMethod("Events", AllFlags).Invoke(c, new object[0]);
+        private static EventHandlerList GetEventHandlerList(Type t, object c) => (EventHandlerList)t.GetProperty("Events", BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c, null);
 
         private static IEnumerable<EventInfo> GetAllEvents(Type a)
         {
