@@ -1,6 +1,7 @@
 using Velrinex.Client.Common.Logging;
 using System;
 using System.Diagnostics;
+using System.Text;
 
 namespace Velrinex.Client.Windows.Basics.Google
 {
@@ -18,8 +19,7 @@ namespace Velrinex.Client.Windows.Basics.Google
             string ziel = string.Empty;
 
             searchOpinions = searchQuery;
-            // This loop runs outside the try, so a null query throws here. Characters above U+00FF
-            // also make Uri.HexEscape throw, and neither case is logged.
+            // This loop runs outside the try, so a null query throws here and is not logged.
             for (int j = 0; j < searchOpinions.Length; j++)
             {
                 c = searchOpinions[j];
@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Basics.Google
                 }
                 else
                 {
-                    ziel += Uri.HexEscape(c);
+                    ziel += EscapeChar(searchOpinions, ref j);
                 }
             }
 
@@ -60,8 +60,7 @@ namespace Velrinex.Client.Windows.Basics.Google
 
             ziel = string.Empty;
             searchQuery2 = searchQuery;
-            // Uses the same character rules as SearchGoogle, and a null query or a character above
-            // U+00FF also throws before the try.
+            // Uses the same character rules as SearchGoogle, and a null query also throws before the try.
             for (int i = 0; i < searchQuery2.Length; i++)
             {
                 c = searchQuery2[i];
@@ -75,7 +74,7 @@ namespace Velrinex.Client.Windows.Basics.Google
                 }
                 else
                 {
-                    ziel += Uri.HexEscape(c);
+                    ziel += EscapeChar(searchQuery2, ref i);
                 }
             }
 
@@ -89,6 +88,25 @@ namespace Velrinex.Client.Windows.Basics.Google
             {
                 Log.Error(typeof(Google), ex, "Google News search could not be opened");
             }
+        }
+
+        private static string EscapeChar(string text, ref int index)
+        {
+            char c = text[index];
+            if (c <= '\u00FF')
+            {
+                return Uri.HexEscape(c);
+            }
+
+            int length = char.IsHighSurrogate(c) && index + 1 < text.Length && char.IsLowSurrogate(text[index + 1]) ? 2 : 1;
+            string escaped = string.Empty;
+            foreach (byte b in Encoding.UTF8.GetBytes(text.Substring(index, length)))
+            {
+                escaped += "%" + b.ToString("X2");
+            }
+
+            index += length - 1;
+            return escaped;
         }
 
         public static void SearchDestination(string startIsoCode, string pStartAnschrift, string pStartPlz, string pStartOrt, string zielIsoCode, string pZielAnschrift, string pZielPlz, string pZielOrt)
