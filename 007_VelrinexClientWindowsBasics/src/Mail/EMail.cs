@@ -142,9 +142,8 @@ namespace Velrinex.Client.Windows.Basics.Mail
 			else
 			{
 
-				// Without an image list, the HTML view still refers to cid:Part1, but no resource
-				// with that id is attached.
-				string bd = $"{body}.<br /><img src=\"cid:Part1\" />";
+				// Without an image list, the HTML view holds only the body.
+				string bd = body;
 				email.AlternateViews.Add(AlternateView.CreateAlternateViewFromString(bd, null, "text/html"));
 			}
 
@@ -193,9 +192,9 @@ namespace Velrinex.Client.Windows.Basics.Mail
 			//Add receivers
 			if (ToAddress.Length > 0)
 			{
-				// Entries are split on ';' and not trimmed, so "a@x;;b@x" passes an empty address
-				// to Add.
-				string[] addMail = ToAddress.Split(';');
+				// Entries are split on ';' and not trimmed; empty entries such as in "a@x;;b@x"
+				// are skipped.
+				string[] addMail = ToAddress.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 				for (int i = 0; i < addMail.Length; i++)
 				{
 					string address = addMail[i];
@@ -206,7 +205,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
 			//Add CCs
 			if (CC.Length > 0)
 			{
-				string[] addMail = CC.Split(';');
+				string[] addMail = CC.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 				for (int i = 0; i < addMail.Length; i++)
 				{
 					string address = addMail[i];
@@ -217,7 +216,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
 			//Add BCCs
 			if (BCC.Length > 0)
 			{
-				string[] addMail = BCC.Split(';');
+				string[] addMail = BCC.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 				for (int i = 0; i < addMail.Length; i++)
 				{
 					string address = addMail[i];
