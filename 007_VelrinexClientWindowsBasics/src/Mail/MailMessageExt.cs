@@ -20,7 +20,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
                 // FileMode.Create overwrites any existing file of the same name.
                 stream = new FileStream(fileName, FileMode.Create);
 
-                var t = typeof(SmtpClient).Assembly.GetType("System.Net.Mail.Message");
+                var t = typeof(SmtpClient).Assembly.GetType("System.Net.Mail.MailWriter");
 
                 // The internal writer takes the target stream plus a bool flag; false is passed
                 // here.
@@ -79,7 +79,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
             {
                 stream = new FileStream(fileName, FileMode.Create);
 
-                Type t = typeof(SmtpClient).Assembly.GetType("System.Net.Mail.Message");
+                Type t = typeof(SmtpClient).Assembly.GetType("System.Net.Mail.MailWriter");
                 ConstructorInfo ctor = t.GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Stream) }, null);
                 object mailWriter = ctor.Invoke(new object[] { stream });
 
