@@ -376,7 +376,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                                 eFieldType.Double.ToString() == dr.MSQLType
                               )
                             {
-                                ListLabel2.Variables.Add("@" + dr.FieldName, Convert.ToInt32(dr.FieldValue));
+                                ListLabel2.Variables.Add("@" + dr.FieldName, eFieldType.Memo.ToString() == dr.MSQLType ? (object)((Byte[])dr.FieldValue).Length : eFieldType.Double.ToString() == dr.MSQLType ? (object)Convert.ToDouble(dr.FieldValue) : Convert.ToInt32(dr.FieldValue));
                             }
                             else
                             {
@@ -393,10 +393,9 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
 
                     string tempTiffFilename = string.Empty;
-                    // Unlike the PDF paths, this condition is negated: the copy runs only when no
-                    // bundled file exists beside the assembly, so File.Copy then throws and the
-                    // export is logged as failed.
-                    if (!string.IsNullOrEmpty(designFilename) && (!File.Exists(this.GetType().Assembly.Location.Replace("AlnoVan.dll", string.Empty) + fileInfo.Name)))
+                    // As in the PDF paths, the copy runs only when a bundled file exists beside
+                    // the assembly; it then overwrites the chosen design file.
+                    if (!string.IsNullOrEmpty(designFilename) && (File.Exists(this.GetType().Assembly.Location.Replace("AlnoVan.dll", string.Empty) + fileInfo.Name)))
                     {
                         File.Copy(this.GetType().Assembly.Location.Replace("AlnoVan.dll", string.Empty) + fileInfo.Name, designFilename, true);
                         tempTiffFilename = $"{fileInfo.FullName.Replace(fileInfo.Extension, "")}_temp{printDesignGuid}.tiff";
@@ -516,7 +515,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                                 eFieldType.Double.ToString() == dr.MSQLType
                               )
                             {
-                                ListLabel2.Variables.Add("@" + dr.FieldName, Convert.ToInt32(dr.FieldValue));
+                                ListLabel2.Variables.Add("@" + dr.FieldName, eFieldType.Memo.ToString() == dr.MSQLType ? (object)((Byte[])dr.FieldValue).Length : eFieldType.Double.ToString() == dr.MSQLType ? (object)Convert.ToDouble(dr.FieldValue) : Convert.ToInt32(dr.FieldValue));
                             }
                             else
                             {
@@ -532,7 +531,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 {
 
                     string tempTiffFilename = string.Empty;
-                    if (!string.IsNullOrEmpty(designFilename) && (!File.Exists(this.GetType().Assembly.Location.Replace("AlnoVan.dll", string.Empty) + fileInfo.Name)))
+                    if (!string.IsNullOrEmpty(designFilename) && (File.Exists(this.GetType().Assembly.Location.Replace("AlnoVan.dll", string.Empty) + fileInfo.Name)))
                     {
                         File.Copy(this.GetType().Assembly.Location.Replace("AlnoVan.dll", string.Empty) + fileInfo.Name, designFilename, true);
                         tempTiffFilename = $"{fileInfo.FullName.Replace(fileInfo.Extension, "")}_temp{printDesignGuid}.tiff";
@@ -659,7 +658,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                                 eFieldType.Double.ToString() == dr.MSQLType
                               )
                             {
-                                ListLabel2.Variables.Add("@" + dr.FieldName, Convert.ToInt32(dr.FieldValue));
+                                ListLabel2.Variables.Add("@" + dr.FieldName, eFieldType.Memo.ToString() == dr.MSQLType ? (object)((Byte[])dr.FieldValue).Length : eFieldType.Double.ToString() == dr.MSQLType ? (object)Convert.ToDouble(dr.FieldValue) : Convert.ToInt32(dr.FieldValue));
                             }
                             else
                             {
@@ -825,7 +824,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                                 eFieldType.Double.ToString() == dr.MSQLType
                               )
                             {
-                                ListLabel2.Variables.Add("@" + dr.FieldName, Convert.ToInt32(dr.FieldValue));
+                                ListLabel2.Variables.Add("@" + dr.FieldName, eFieldType.Memo.ToString() == dr.MSQLType ? (object)((Byte[])dr.FieldValue).Length : eFieldType.Double.ToString() == dr.MSQLType ? (object)Convert.ToDouble(dr.FieldValue) : Convert.ToInt32(dr.FieldValue));
                             }
                             else
                             {
@@ -995,7 +994,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                                 eFieldType.Double.ToString() == dr.MSQLType
                               )
                             {
-                                ListLabel2.Variables.Add("@" + dr.FieldName, Convert.ToInt32(dr.FieldValue));
+                                ListLabel2.Variables.Add("@" + dr.FieldName, eFieldType.Memo.ToString() == dr.MSQLType ? (object)((Byte[])dr.FieldValue).Length : eFieldType.Double.ToString() == dr.MSQLType ? (object)Convert.ToDouble(dr.FieldValue) : Convert.ToInt32(dr.FieldValue));
                             }
                             else
                             {
