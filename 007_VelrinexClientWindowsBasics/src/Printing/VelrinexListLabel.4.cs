@@ -49,6 +49,7 @@ public partial class VelrinexListLabel : IDisposable
             Handled = false;
             ObjectName = objectName;
             BLabel = blabel;
+            BDesign = bDesign;
             AdditionalFields = additionalFields;
         }
     }
