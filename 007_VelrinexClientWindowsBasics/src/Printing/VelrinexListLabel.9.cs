@@ -79,13 +79,13 @@ namespace Velrinex.Client.Windows.Basics.Printing
             {
                 ListLabel2.SetDataBinding(DataTable, objectName);
                 ExportConfiguration ec = new ExportConfiguration(LlExportTarget.Pdf, pdfFilename, strFileName);
-                ec.ShowResult = EncryptOutput;
+                ec.ShowResult = ShowPreview;
                 string title = serverConnector.GetDatabaseObjectCaptionSingular(objectName);
                 // Quiet mode keeps the export from asking the user for options.
                 ListLabel2.ExportOptions.SetOption(LlExportOption.ExportQuiet, "1");
                 ListLabel2.ExportOptions.SetOption(LlExportOption.PdfAuthor, "Example Software");
                 ListLabel2.ExportOptions.SetOption(LlExportOption.PdfTitle, title);
-                if (ShowPreview)
+                if (EncryptOutput)
                 {
                     ListLabel2.ExportOptions.SetOption(LlExportOption.PdfEncryptionEncryptFile, "1");
                     ListLabel2.ExportOptions.SetOption(LlExportOption.PdfEncryptionEnablePrinting, "1");
