@@ -137,9 +137,8 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
     /// <inheritdoc/>
     public void SetUsedIdentifiers(ReadOnlyCollection<string> identifiers)
     {
-        // Reloads only when nothing was recorded yet or the count differs; a new list of the same
-        // length with other names keeps the old data.
-        if (this.usedIdentifiers.Count == 0 || this.usedIdentifiers.Count != identifiers.ToList().Count)
+        // Reloads when nothing was recorded yet or the list differs in count or names.
+        if (this.usedIdentifiers.Count == 0 || this.usedIdentifiers.Count != identifiers.ToList().Count || this.usedIdentifiers.Except(identifiers).Any())
         {
             this.usedIdentifiers = identifiers.ToList();
             if (this.storedDesign != null)
@@ -206,14 +205,16 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
         }
 
         // The flag is static, so while any provider's Init is running every other instance's Init
-        // returns at once without touching its tables; it is cleared only at the end of a run that
-        // completes.
+        // returns at once without touching its tables; it is cleared at the end of a run that
+        // completes or when a run throws.
         if (DataTableProvider.sendEvent)
         {
             return;
         }
 
         DataTableProvider.sendEvent = true;
+        try
+        {
         tableA.table = null;
         tableA._tables = new List<PrintTable>();
         tableA.relations = new List<PrintTableRelation>();
@@ -237,7 +238,7 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
                 foreach (var uf in tableA.usedIdentifiers.Where(uf => uf.Contains('.')))
                 {
                     var objectName = uf.Substring(0, uf.IndexOf('.'));
-                    if (objectName.Contains(tableA.TableName))
+                    if (objectName == tableA.TableName)
                     {
                         continue;
                     }
@@ -256,7 +257,7 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
 
                 // "Order.Amount" on table Order becomes "Amount" when the table has such a field,
                 // so prefixed and plain names load the same column.
-                foreach (var fieldName in tableA.usedIdentifiers.Where(uf => uf.Contains(tableA.TableName))
+                foreach (var fieldName in tableA.usedIdentifiers.Where(uf => uf.Contains(tableA.TableName) && uf.Contains('.'))
                     .Select(uf => uf.Split('.')[1])
                     .Where(fieldName => fields.Any(t => t.Name == fieldName))
                     .Where(fieldName => !fieldNames.Contains(fieldName)))
@@ -406,10 +407,16 @@ public sealed class DataTableProvider : IDataProvider, ICanHandleUsedIdentifiers
             }
         }
 
-        // Reached only after a full load; an exception earlier leaves the static flag set, and
-        // later Init calls return without loading.
+        // Reached only after a full load; an exception earlier clears the static flag in the
+        // catch below.
         DataTableProvider.sendEvent = false;
         tableA.customOutput = true;
+        }
+        catch
+        {
+            DataTableProvider.sendEvent = false;
+            throw;
+        }
     }
 
     public static void DoEvents()
