@@ -41,8 +41,8 @@ namespace Velrinex.Client.Windows.Lua.Controls
         {
             var item = new ContentPresenter();
             // The row is taken before the increment, so the first element goes to row 0. Remove
-            // and Clear never lower _count, so after three adds and a Clear the next element goes
-            // to row 3.
+            // never lowers _count; Clear resets it, so after three adds and a Clear the next
+            // element goes to row 0.
             item.SetValue(Grid.RowProperty, _count);
             _count++;
             item.Content = uiElement;
@@ -101,6 +101,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
         {
             this.ItemsInner.Clear();
             this.GridRoot.Children.Clear();
+            _count = 0;
         }
 
         object Velrinex.Client.Common.Lua.UserInterface.IUserInterfaceElement.Tag { get => this.Tag; set => this.Tag = value; }
