@@ -148,9 +148,9 @@ namespace Velrinex.Client.Windows.Lua.Controls
 
         public IMapPin AddPin(double latitude, double longitude, string label, string description)
         {
-            // If either coordinate is 100 or more, both are replaced by a fixed default position.
-            // For example, (120, 10) becomes the default, while (45, 10) is kept.
-            if (latitude >= 100 || longitude >= 100)
+            // If latitude is 100 or more, or longitude is above 180, both are replaced by a fixed
+            // default position. For example, (120, 10) becomes the default, while (45, 10) is kept.
+            if (latitude >= 100 || longitude > 180)
             {
                 latitude = 50.08333;
                 longitude = 14.41667;
