@@ -34,8 +34,8 @@ namespace Velrinex.Client.Windows.Lua.Controls
         public LuaNumberField(ILuaEngine engine) : base(engine)
         {
             //set height, must be, default behaviour is NaN which leads to 0 height !
-            Height = 200;
-            Width = 14;
+            Height = 14;
+            Width = 200;
 
             // Opaque light grey, with all three channels at 240.
             Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 240, 240, 240));
@@ -139,10 +139,10 @@ namespace Velrinex.Client.Windows.Lua.Controls
                 case "fieldexit":
                     Completed += (sender, args) =>
                     {
-                        // The script runs later on the UI dispatcher, after the Completed handlers
-                        // have returned, so the handler does not block while the script runs;
-                        // Handled is copied from the wrapper only once the script finishes.
-                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        // The script runs on the UI dispatcher before the Completed handler
+                        // returns, so the handler waits while the script runs;
+                        // Handled is copied from the wrapper once the script finishes.
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             var wrapper = new EventArgsWrapper();
                             Engine.Call(luaFunctionName, sender, wrapper);
