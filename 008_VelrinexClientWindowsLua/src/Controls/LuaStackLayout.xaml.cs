@@ -137,12 +137,12 @@ public partial class LuaStackLayout : UserInterfaceElement, IStackLayout
     }
 
     /// <summary>
-    /// Unlike Add, this is not marshalled, so it must be called on the interface thread. An element
+    /// Like Add, this is marshalled onto the interface thread. An element
     /// not in the list is ignored.
     /// </summary>
     public void Remove(IUserInterfaceElement uiElement)
     {
-        ItemsInner.Remove(uiElement);
+        UIThread.Invoke(() => ItemsInner.Remove(uiElement), false);
     }
 
     public LuaStackOrientation StackOrientation
@@ -152,11 +152,11 @@ public partial class LuaStackLayout : UserInterfaceElement, IStackLayout
     }
 
     /// <summary>
-    /// Clear is also not marshalled, so it must run on the interface thread.
+    /// Clear is also marshalled onto the interface thread.
     /// </summary>
     public void Clear()
     {
-        ItemsInner.Clear();
+        UIThread.Invoke(() => ItemsInner.Clear(), false);
     }
 
     object IUserInterfaceElement.Tag
