@@ -394,15 +394,18 @@ namespace Velrinex.Client.Windows.Lua.Controls
         }
 
         /// <summary>
-        /// Attaches OnSizeChanged on every call without checking _attachedSizeChanged, so each
-        /// engine property change adds another subscription.
+        /// Attaches OnSizeChanged once; _attachedSizeChanged keeps later engine property changes
+        /// from adding another subscription.
         /// </summary>
         void OnEnginePropertyChanged(object sender, RoutedEventArgs args)
         {
             lock (LockObj)
             {
-                _attachedSizeChanged = true;
-                Engine.Form.SizeChanged += OnSizeChanged;
+                if (!_attachedSizeChanged)
+                {
+                    _attachedSizeChanged = true;
+                    Engine.Form.SizeChanged += OnSizeChanged;
+                }
             }
         }
 
