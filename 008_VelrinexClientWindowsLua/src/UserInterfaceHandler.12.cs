@@ -42,7 +42,7 @@ namespace Velrinex.Client.Windows.Lua
 
 			// To must be a nested table. Without one nothing is sent and null is returned, before
 			// Subject and Body are read.
-			Dictionary<object, object> mailValues = mailFields["To"] as Dictionary<object, object>;
+			Dictionary<object, object> mailValues = mailFields.ContainsKey("To") ? mailFields["To"] as Dictionary<object, object> : null;
 			if (mailValues == null)
 				return null;
 
