@@ -55,7 +55,7 @@ public partial class UserInterfaceHandler : IUserInterface
             rbComboBox.SetTextSelector(textSelector);
             rbComboBox.SetSelectedText(defaultValue);
             comboBox = rbComboBox;
-        });
+        }).GetAwaiter().GetResult();
         return comboBox;
     }
 
