@@ -36,12 +36,12 @@ namespace Velrinex.Client.Windows.Lua
     {
         /// <summary>
         /// Opens a report view through the active workspace window; when waitForClose is set, the
-        /// returned task completes only after that view closes. onCloseAction is not passed on
-        /// here.
+        /// returned task completes only after that view closes. onCloseAction is passed on to the
+        /// view.
         /// </summary>
         public async Task ShowReport(string prefix, string objName, bool waitForClose, bool isModal, SettingObjectModel searchObject = null, Action onCloseAction = null, Dictionary<string, object> reportExtensions = null)
         {
-            var viewInstance = await VelrinexWorkspace.GetInstance().ActiveWorkspaceWindow.CreateViewIfNotExists(prefix, objName, isModal, true, searchObject, null, reportExtensions);
+            var viewInstance = await VelrinexWorkspace.GetInstance().ActiveWorkspaceWindow.CreateViewIfNotExists(prefix, objName, isModal, true, searchObject, onCloseAction, reportExtensions);
             // A null view means nothing was opened, so there is nothing to wait for and the method
             // returns at once.
             if (waitForClose && viewInstance != null)
