@@ -79,13 +79,13 @@ namespace Velrinex.Client.Windows.Lua
 
         internal static void ColumnReaders(object numberTable, object alignmentTable, out Func<string, double> readNumber, out Func<string, System.Windows.HorizontalAlignment> readAlignment)
         {
-            // Both readers share this one index, so every call to either advances it; a caller
-            // must alternate or read only one of them, or each will skip entries the other
-            // consumed.
-            int index = 0;
+            // Each reader keeps its own index, so every call advances only that reader and
+            // returns the next entry of its own table.
+            int numberIndex = 0;
+            int alignmentIndex = 0;
 
-            readNumber = field => new VelrinexLuaTable(numberTable as LuaTable).AsEnumerable<double>()[index++];
-            readAlignment = field => new VelrinexLuaTable(alignmentTable as LuaTable).AsEnumerable<System.Windows.HorizontalAlignment>()[index++];
+            readNumber = field => new VelrinexLuaTable(numberTable as LuaTable).AsEnumerable<double>()[numberIndex++];
+            readAlignment = field => new VelrinexLuaTable(alignmentTable as LuaTable).AsEnumerable<System.Windows.HorizontalAlignment>()[alignmentIndex++];
         }
 
         public ILabel Label(string text)
