@@ -80,9 +80,6 @@ namespace Velrinex.Client.Windows.Helpers
             ex.Format(s, 5, false, 43);
             CreateDictionary(s, ex.ToString());
             s.IconSet.Clear();
-            ex.Format(s, 5, false, 43);
-            CreateDictionary(s, ex.ToString());
-            s.IconSet.Clear();
             ex.Format(s, 2, false, 45);
             CreateDictionary(s, ex.ToString());
             s.IconSet.Clear();
