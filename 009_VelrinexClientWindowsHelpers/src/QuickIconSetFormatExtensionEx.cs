@@ -386,7 +386,7 @@ public class QuickIconSetFormatExtensionEx : QuickIconSetFormatExtension {
             threeQuartersGeometry =
                 Geometry.Parse(Properties.Resources.ResourceManager.GetString("encoded-resources/star_three_quarters"));
             fullGeometry =
-                Geometry.Parse(Properties.Resources.ResourceManager.GetString("rating4"));
+                Geometry.Parse(Properties.Resources.ResourceManager.GetString("encoded-resources/star"));
         }
 
         // This flag is never reset. Once the default branch runs, every later element is also
@@ -518,9 +518,9 @@ public class QuickIconSetFormatExtensionEx : QuickIconSetFormatExtension {
         Geometry starStrokeGeometry =
             Geometry.Parse(Properties.Resources.ResourceManager.GetString("encoded-resources/star_stroke"));
 
-        // Order runs from strongest to weakest: stroke-only, partly filled, then fully filled.
+        // Order runs from strongest to weakest: fully filled, partly filled, then stroke-only.
         // Only three geometries exist, so elementCount must not exceed 3.
-        List<Geometry> geometries = new() {starStrokeGeometry, starFillGeometry, fillStarGeometry};
+        List<Geometry> geometries = new() {fillStarGeometry, starFillGeometry, starStrokeGeometry};
 
         Brush gold = GoldBrush;
 
