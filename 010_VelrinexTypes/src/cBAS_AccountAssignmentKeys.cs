@@ -13,11 +13,11 @@ namespace Velrinex.Types
         static cBAS_AccountAssignmentKeys()
         {
             VirtualItems = new List<cBAS_AccountAssignmentKey>();
-            // The registered identifiers differ from the public constants, so
-            // Item(MaterialStockAccount) or Item(ImpersonalAccountPhysicalInventory) finds no
+            // The registered identifiers are the public constants, so
+            // Item(MaterialStockAccount) or Item(ImpersonalAccountPhysicalInventory) finds its
             // entry.
-            VirtualItems.Add(new cBAS_AccountAssignmentKey("e9cad04c-ec37-4369-900a-142345187084", "", ""));
-            VirtualItems.Add(new cBAS_AccountAssignmentKey("fc9af5e4-5dc5-454d-aa59-0619eae84d43", "KBSTAU", ""));
+            VirtualItems.Add(new cBAS_AccountAssignmentKey(MaterialStockAccount, "", ""));
+            VirtualItems.Add(new cBAS_AccountAssignmentKey(ImpersonalAccountPhysicalInventory, "KBSTAU", ""));
         }
 
         public static cBAS_AccountAssignmentKey Item(string Guid)
