@@ -108,9 +108,8 @@ namespace Velrinex.Client
                 // appLink is only set when another copy is running and an argument was given.
                 if (appLink != null)
                 {
-                    // Environment.CommandLine is the whole command line, so this branch only runs
-                    // when it is exactly that word.
-                    if (Environment.CommandLine == "proxy")
+                    // The first argument after the executable path selects the listening mode.
+                    if (e.Args.Length > 0 && e.Args[0] == "proxy")
                     {
                         AppLinkInstance.Listen();
                     }
@@ -181,6 +180,7 @@ namespace Velrinex.Client
             catch (Exception exx)
             {
                 this.LogException(exx, "App.xaml.cs");
+                Shutdown();
             }
         }
 
