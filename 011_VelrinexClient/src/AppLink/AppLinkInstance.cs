@@ -105,8 +105,8 @@ namespace Velrinex.Client.AppLink
 
         private bool SendUriToRunningInstance(string first, string second, string pipeName, string uri)
         {
-            // Ordinal, case-sensitive comparison.
-            if (first == second)
+            // Ordinal, case-sensitive comparison, or the name in second resolves to the IP in first.
+            if (first == second || Dns.GetHostAddresses(second).Any(a => a.ToString() == first))
             {
                 NamedPipe<string>.Send(pipeName, uri);
                 return true;
