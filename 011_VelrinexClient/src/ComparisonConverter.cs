@@ -87,7 +87,7 @@ namespace Velrinex.Client
             if (targetType.IsEnum || (targetType == typeof(string)))
                 return value1.Equals(value2);
             else
-                return value1 == value2;
+                return value1.Equals(value2);
         }
     }
 }
