@@ -21,7 +21,7 @@ namespace Velrinex.Client
                         CustomerPlugins.Instance.BeforePhoneCall(phoneCall);
                         break;
                     }
-                case "Velrinex.Client.Windows.ControlsV2.VelrinexDetailViewEx+EventCreateDetailControl":
+                case "Velrinex.Client.Windows.Controls.VelrinexDetailViewEx+EventCreateDetailControl":
                     {
                         var createDetailControl = Event as VelrinexDetailViewEx.EventCreateDetailControl;
                         if ((createDetailControl != null) && (createDetailControl.DetailView.DefaultAppGuid == "detail-app-guid") && (createDetailControl.FieldName == "child-objects-field"))
@@ -129,6 +129,11 @@ namespace Velrinex.Client
                                     }
                                 case "ShowWorkflow":
                                     {
+                                        if (actionMenuMethod.Desktop.GetSelectedIds().Count() == 0)
+                                        {
+                                            actionMenuMethod.Handled = true;
+                                            break;
+                                        }
                                         var showWorkflow = new VelrinexShowWorkflow();
                                         string firstText = actionMenuMethod.Desktop.AppGuid;
                                         string secondText = actionMenuMethod.Desktop.GetSelectedIds()[0];
