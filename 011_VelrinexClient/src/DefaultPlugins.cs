@@ -43,6 +43,7 @@ public partial class DefaultPlugins : PluginObject
         // The row's detail finishes loading before the handler is attached to the grid's selection
         // event.
         await ShowDetailObject(e.Grid, e.Id);
+        e.Grid.AfterSelectRow -= new AfterSelectRowEventHandler(OnAfterSelectRow);
         e.Grid.AfterSelectRow += new AfterSelectRowEventHandler(OnAfterSelectRow);
     }
 }
