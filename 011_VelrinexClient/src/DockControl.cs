@@ -145,9 +145,9 @@ namespace Velrinex.Client
         }
 
         /// <summary>
-        /// Re-applies a Move of one of the first two tabs once the current change has finished,
-        /// using the same old and new indices. Only Move actions are handled; adds and removes pass
-        /// through untouched.
+        /// Reverts a Move of one of the first two tabs once the current change has finished,
+        /// moving the tab back from the new index to the old one. Only Move actions are handled;
+        /// adds and removes pass through untouched.
         /// </summary>
         void DockLayoutManager_CollectionFilterChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -167,7 +167,7 @@ namespace Velrinex.Client
                 // itself again. It must be reset after the Move, or later moves would be ignored
                 // too.
                 IgnoreRemoveItemsEvent = true;
-                ((ObservableCollection<BaseLayoutItem>)sender).Move(e.OldStartingIndex, e.NewStartingIndex);
+                ((ObservableCollection<BaseLayoutItem>)sender).Move(e.NewStartingIndex, e.OldStartingIndex);
                 IgnoreRemoveItemsEvent = false;
             }), null);
         }
