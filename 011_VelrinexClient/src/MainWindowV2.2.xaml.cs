@@ -82,7 +82,7 @@ namespace Velrinex.Client {
             set
             {
                 FUThma8nuD = value;
-                this.RaisePropertyChanged(ClientResources.ApplicationInterfaceBackgroundTitle);
+                this.RaisePropertyChanged(nameof(BackgroundBrush));
             }
         }
 
