@@ -145,7 +145,7 @@ namespace Velrinex.Client
                     {
                         // The stored currentUri is used unless the comparison with an empty string
                         // holds. In that case the default start page is used.
-                        await StateHolder019.Invoke(this, !AuthModeComparer.Invoke(this.currentUri, string.Empty, AuthModeComparer.Comparison) ? TextSource.Invoke(TextSource.StartPage) : this.currentUri, StateHolder019.Slot03);
+                        await StateHolder019.Invoke(this, AuthModeComparer.Invoke(this.currentUri, string.Empty, AuthModeComparer.Comparison) ? TextSource.Invoke(TextSource.StartPage) : this.currentUri, StateHolder019.Slot03);
                         this.isLoggedIn = false;
                         StartupNotifier.Invoke(StartupNotifier.Slot02);
                     }
