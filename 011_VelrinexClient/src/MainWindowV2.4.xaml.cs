@@ -34,10 +34,9 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
     private void WireSettingsBindings()
     {
         BindingOperations.ClearBinding(TextBoxUsernameSettings, TextBox.TextProperty);
-        BindingOperations.ClearBinding(loginWindow.TextBoxUsername.TextBoxText, TextBox.TextProperty);
         TextBoxUsernameSettings.SetBinding(TextBox.TextProperty,new Binding($"{nameof(LoginInfoHandler)}.{nameof(LoginInfoHandler.Username)}")
         {
-            Source = loginWindow.TextBoxUsername.TextBoxText,
+            Source = this,
             Mode = BindingMode.TwoWay,
             UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged
         });
