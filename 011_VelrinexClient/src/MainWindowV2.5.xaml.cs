@@ -131,7 +131,14 @@ namespace Velrinex.Client
             {
                 if (System.IO.Directory.Exists(directory))
                 {
-                    System.IO.Directory.Delete(directory, true);
+                    try
+                    {
+                        System.IO.Directory.Delete(directory, true);
+                    }
+                    catch (System.IO.IOException ecp)
+                    {
+                        this.Log(ecp, "[App.Window_Closing] Unable to delete temporary directory " + directory, showMessage: false, level: global::Common.Logging.LogLevel.Error, category: default);
+                    }
                 }
             }
         }
