@@ -47,8 +47,10 @@ public partial class MainWindowV2: Window, IMainWindowV2, INotifyPropertyChanged
         if (MDV is null)
             MDV = currentMdv;
         
-        // MDV is dereferenced without a check here, so when there is no parent desktop with an
-        // MDV, a non-null currentMdv must be passed or this throws a NullReferenceException.
+        // Without a parent desktop MDV or a currentMdv there are no fields, so the caption stays
+        // empty.
+        if (MDV is null)
+            return Result;
         if      (MDV!.ViewControl.Fields.ContainsKey(Constants.sessionColumn)) Result = MDV.ViewControl.Fields[Constants.sessionColumn].Value;
         else if (MDV.ViewControl.Fields.ContainsKey(Constants.cCustomerName )) Result = MDV.ViewControl.Fields[Constants.cCustomerName ].Value;
         else if (MDV.ViewControl.Fields.ContainsKey(Constants.cContractName )) Result = MDV.ViewControl.Fields[Constants.cContractName ].Value;
@@ -147,9 +149,8 @@ public partial class MainWindowV2: Window, IMainWindowV2, INotifyPropertyChanged
                 
                 if (LogonInfo.Connection is null)
                 {
-                    // LogonAsync is discarded without awaiting, so SendData may run before the
-                    // logon has completed.
-                    _ = sc.LogonAsync(LogonInfo.UserName, 
+                    // LogonAsync is awaited, so SendData runs after the logon has completed.
+                    await sc.LogonAsync(LogonInfo.UserName, 
                                       LogonInfo.Password, 
                                       LogonInfo.DemoDatabase, 
                                       LogonInfo.NoWhereToConnect, 
@@ -241,7 +242,7 @@ public partial class MainWindowV2: Window, IMainWindowV2, INotifyPropertyChanged
 
         // Only a TabViewModel data context leads to the sub-table or record workspace paths; any
         // other context opens a plain workspace.
-        if (this.DataContext.GetType() == typeof(TabViewModel))
+        if (this.DataContext?.GetType() == typeof(TabViewModel))
         {
             if (WindowHelper.GetParentDesktopWindow(this) is VelrinexDesktop Desktop)
             {
