@@ -60,10 +60,10 @@ namespace Velrinex.Client
                                                     "geschlossen werden? Die Dokumente würden dabei geschlossen werden.",
                                                     DialogButtons.YesNo, null, MessageBoxImage.None, null, null, null, null,
                                                     null, false) == MessageBoxResult.Yes;
-                // Non-short-circuit & means the panels are closed even when the user answered No;
+                // The panels are closed only when the user answered Yes;
                 // the result only decides whether closing the group is cancelled.
                 var disbleEditValidate =
-                    await CloseDocumentPanels(documentGroup.Items.OfType<DocumentPanel>().ToList()) & confirmed;
+                    confirmed && await CloseDocumentPanels(documentGroup.Items.OfType<DocumentPanel>().ToList());
                 e.Cancel = !disbleEditValidate;
             }
 
