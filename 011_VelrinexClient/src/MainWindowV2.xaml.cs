@@ -305,6 +305,7 @@ namespace Velrinex.Client
                 // The uri is read as relative to the application package; LoadComponent throws if
                 // no resource exists at that path.
                 Window window = System.Windows.Application.LoadComponent(new Uri(uri, UriKind.Relative)) as Window;
+                window?.Show();
             }
         }
 
