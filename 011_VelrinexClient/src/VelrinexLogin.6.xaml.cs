@@ -22,8 +22,19 @@ namespace Velrinex.Client
 		{
 			string server = this.selectedLoginInfo?.ServerAddress ?? this.mainWindow.ComboBoxServer.Text;
 			// Int32.Parse throws if the port box is empty or not numeric. This happens before the
-			// try block, so the error is not shown in TextBlockError.
-			var port = Int32.Parse(this.mainWindow.TextBoxPort.Text);
+			// login try block, so the error is caught here and shown in TextBlockError.
+			int port;
+			try
+			{
+				port = Int32.Parse(this.mainWindow.TextBoxPort.Text);
+			}
+			catch (Exception ex)
+			{
+				this.LogError(ex, "Unexpected Login error");
+				this.TextBlockError.Visibility = Visibility.Visible;
+				this.TextBlockError.Text = ex.Message;
+				return;
+			}
 
 			AuthInfo authInfo = new AuthInfo();
 			authInfo.AuthMode = AuthMode.WindowsAuthentication;
