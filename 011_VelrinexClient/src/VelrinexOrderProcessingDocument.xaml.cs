@@ -20,6 +20,7 @@ namespace Velrinex.Client
         private readonly IServerConnector _connector;
         private readonly VelrinexDesktop _desktop;
         private System.Timers.Timer _imageTimer;
+        private volatile bool _heldOpen;
 
         public string DocumentGUID { get; set; }
         public string ObjectDocumentGUID { get; set; }
@@ -118,6 +119,7 @@ namespace Velrinex.Client
             if (e.Handled)
                 return;
 
+            _heldOpen = false;
             _imageTimer.Start();
             e.Handled = true;
         }
@@ -131,12 +133,16 @@ namespace Velrinex.Client
             // second load.
             _imageTimer.Stop();
             e.Handled = true;
-            await StartLoad();
+            bool held = _heldOpen;
+            _heldOpen = false;
+            if (!held)
+                await StartLoad();
         }
 
         private async void OnImageTimerElapsed(object sender, ElapsedEventArgs e)
         {
             _imageTimer.Stop();
+            _heldOpen = true;
             await StartLoad();
         }
 
