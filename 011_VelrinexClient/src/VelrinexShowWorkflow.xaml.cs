@@ -101,6 +101,7 @@ namespace Velrinex.Client
             {
                 Trace.WriteLine($"The table {databaseObjectName} has no field {DatabaseObjectNames.Workflow_WorkflowAttribute}.");
                 await ShowPosition(databaseObjectName, documentPosition, 0);
+                return;
             }
 
             var parameters = new Velrinex.Database.cProcessParameters();
