@@ -97,6 +97,7 @@ namespace Velrinex.Client
 
       public void Init(IServerConnector connector)
       {
+         this._serverConnector = connector;
       }
 
       #endregion
