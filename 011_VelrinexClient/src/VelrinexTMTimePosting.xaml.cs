@@ -298,7 +298,14 @@ namespace Velrinex.Client
             // would drop the selection and hide the check-in panel under the user.
             if (this.GridCheckInOut.Visibility == Visibility.Collapsed)
             {
-                await this.UpdateEmployeeList();
+                try
+                {
+                    await this.UpdateEmployeeList();
+                }
+                catch (Exception ex)
+                {
+                    this.LogException(ex, "Refreshing the employee list failed");
+                }
             }
         }
 
