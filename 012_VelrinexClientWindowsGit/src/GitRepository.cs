@@ -75,7 +75,7 @@ namespace Velrinex.Client.Windows.Git
 
                 // Stages everything under WorkingDirectory, which Connect sets before any of its
                 // own work runs.
-                Commands.Stage(_repository, WorkingDirectory, new StageOptions());
+                Commands.Stage(_repository, "*", new StageOptions());
                 // Author and committer each get their own timestamp, both taken from the local
                 // clock at the moment of committing.
                 _repository.Commit(message, new LibGit2Sharp.Signature(author.Name, author.Email, DateTimeOffset.Now), new LibGit2Sharp.Signature(commiter.Name, commiter.Email, DateTimeOffset.Now));

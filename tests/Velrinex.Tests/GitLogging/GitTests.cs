@@ -48,6 +48,22 @@ namespace Velrinex.Tests.GitLogging
         }
 
         [Fact]
+        public async Task FileCommittedWithAPlainWorkingDirectoryIsInTheHeadCommit()
+        {
+            var source = NewRepository(out var branch);
+            var author = new Signature { Name = "tester", Email = "tester@example.org" };
+
+            using (var repository = await new GitRepositoryFactory().Connect(source, _credentials, source, branch))
+            {
+                File.WriteAllText(Path.Combine(source, "note.txt"), "hello");
+                await repository.Commit("add note", author, author);
+            }
+
+            using var repo = new Repository(source);
+            Assert.NotNull(repo.Head.Tip["note.txt"]);
+        }
+
+        [Fact]
         public async Task ConnectingToAMissingBranchFails()
         {
             var source = NewRepository(out _);
