@@ -234,14 +234,13 @@ namespace Velrinex.Client.Common.ServerConnector.Cache
             GlobalTexts.Clear();
             ActiveClientInfo = null;
             ActiveUserInfo = null;
-            // Tables, UserRoles, Users and TableGroups are cleared without a null check. Clear
-            // therefore throws NullReferenceException if any of them was never assigned, for
-            // example on a freshly constructed cache.
-            Tables.Clear();
-            UserRoles.Clear();
+            // Tables, UserRoles, Users and TableGroups may never have been assigned, for
+            // example on a freshly constructed cache, so they are cleared only when set.
+            Tables?.Clear();
+            UserRoles?.Clear();
             RefreshDesigns = false;
-            Users.Clear();
-            TableGroups.Clear();
+            Users?.Clear();
+            TableGroups?.Clear();
             DesignSettings.Clear();
             ServerObjects.Clear();
             // ObjectSettings and DefaultDashboardJson are reset to null, not to empty objects, so
@@ -252,7 +251,7 @@ namespace Velrinex.Client.Common.ServerConnector.Cache
             // empty list, and the cache gets a fresh one.
             PluginFiles.Clear();
             PluginFiles = new cFieldNames();
-            // Permissions has a public setter and may be set to null, which is why only this
+            // Permissions has a public setter and may be set to null, which is why this
             // member is guarded.
             Permissions?.Clear();
         }
