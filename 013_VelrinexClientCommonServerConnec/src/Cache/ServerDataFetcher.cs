@@ -58,6 +58,8 @@ public class ServerDataFetcher
                 LoadServerVersion(cache)
             );
 
+            await authorizationsTask;
+
             Log.Debug(this, $"FetchUserInfosIntoCache: Time: {stopwatch.ElapsedMilliseconds}");
         }
         finally
@@ -118,6 +120,8 @@ public class ServerDataFetcher
                 LoadServerVersion(cache)
             );
 
+            await authorizationsTask;
+
             Log.Debug(this, $"FetchBasicDataForMobilesIntoCache: Time: {stopwatch.ElapsedMilliseconds}");
         }
         finally
@@ -128,17 +132,17 @@ public class ServerDataFetcher
 
     public GetClientAuthorizationsMethod LoadAuthorizations()
     {
-        // AfterAction starts an async void fill. Authorization.Set may still be running when
-        // ExecuteAsync completes, and its exceptions do not reach this caller.
+        // AfterAction starts the fill and keeps its task. The fetch methods await that task after
+        // ExecuteAsync, so the fill has finished and its exceptions reach their caller.
         return new GetClientAuthorizationsMethod(Authorization.AuthorizationGuids, Authorization.AuthorizationNames)
         {
             AfterAction = list => { FillAuthorizations(list); }
         };
     }
 
-    async void FillAuthorizations(List<string> list)
+    void FillAuthorizations(List<string> list)
     {
-        await Authorization.Set(serverConnector, list);
+        authorizationsTask = Authorization.Set(serverConnector, list);
     }
 
 
@@ -240,8 +244,6 @@ public class ServerDataFetcher
 
     public OpenDataSetMethod LoadClientPlugins(ServerDataCache initialCacheData)
     {
-        cFieldNames pluginFiles = new cFieldNames();
-
         Velrinex.Database.cFilter filter = new cFilter();
         filter.Comparisons.Add(new cFilterComparison(pClientPluginLinks.cUserGUID, eFieldComparison.Equal, initialCacheData.ActiveUserId));
 
@@ -255,9 +257,9 @@ public class ServerDataFetcher
         {
             AfterAction = td =>
             {
-                foreach (var row in td.Table.Rows.Where(r => !pluginFiles.Exists(r[nameof(pClientPluginLinks.cPluginFile)].ToString())))
+                foreach (var row in td.Table.Rows.Where(r => !initialCacheData.PluginFiles.Exists(r[nameof(pClientPluginLinks.cPluginFile)].ToString())))
                 {
-                    pluginFiles.Add(row[nameof(pClientPluginLinks.cPluginFile)].ToString());
+                    initialCacheData.PluginFiles.Add(row[nameof(pClientPluginLinks.cPluginFile)].ToString());
                 }
             }
         };
@@ -666,7 +668,8 @@ public class ServerDataFetcher
         // TableGroups and Tables must already be loaded, or this throws on a null sequence.
         System.Collections.Generic.HashSet<string> dataObjectWhitelist = new System.Collections.Generic.HashSet<string>(
             initialCacheData.TableGroups
-                .Select(t => t.Name)
+                .Select(t => t.Id.ToString()),
+            StringComparer.OrdinalIgnoreCase
         );
 
         // Rows with DBNull in either flag are filtered out before ToBoolean runs, so the
@@ -802,4 +805,6 @@ public class ServerDataFetcher
     }
 
     protected IServerConnector serverConnector;
+
+    private Task authorizationsTask = Task.CompletedTask;
 }
