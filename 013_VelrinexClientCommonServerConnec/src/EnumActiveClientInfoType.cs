@@ -44,8 +44,9 @@ namespace Velrinex.Client.Common.ServerConnector
         /// <returns>True if equal otherwise false.</returns>
         public static bool operator ==(EnumActiveClientInfoType type1, EnumActiveClientInfoType type2)
         {
-            // Either side being null makes the result false, so two null references are also
-            // reported as not equal, and != then reports them as different.
+            // Two null references are equal; otherwise either side being null makes the result
+            // false.
+            if (type1 is null && type2 is null) return true;
             if (type1 is null || type1.Equals(null)) return false;
             if (type2 is null || type2.Equals(null)) return false;
 
@@ -62,7 +63,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// <returns>True if not equal otherwise false.</returns>
         public static bool operator !=(EnumActiveClientInfoType type1, EnumActiveClientInfoType type2)
         {
-            // Defined as the negation of ==, so a null on either side always yields true.
+            // Defined as the negation of ==, so a null on exactly one side yields true.
             return !(type1 == type2);
         }
     }
