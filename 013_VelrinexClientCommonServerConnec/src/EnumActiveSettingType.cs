@@ -47,8 +47,8 @@ namespace Velrinex.Client.Common.ServerConnector
         /// <returns>True if equal otherwise false.</returns>
         public static bool operator ==(EnumActiveSettingType type1, EnumActiveSettingType type2)
         {
-            // Null on either side returns false, including when both are null, so != treats two
-            // nulls as different.
+            // Two nulls are equal; null on only one side returns false.
+            if (type1 is null && type2 is null) return true;
             if (type1 is null || type1.Equals(null)) return false;
             if (type2 is null || type2.Equals(null)) return false;
 
