@@ -78,9 +78,12 @@ namespace Velrinex.Client.Common.ServerConnector
                 }
                 else
                 {
-                    // Unlike the dotted branch, this result is not checked for null before its
-                    // caption and type are read.
+                    // As in the dotted branch, an unknown name returns the field built so far.
                     h = f.Item(fieldName);
+                    if (h == null)
+                    {
+                        return result;
+                    }
 
                     result.Caption = result.Caption.Length > 0
                         ? result.Caption + " - " + h.Caption

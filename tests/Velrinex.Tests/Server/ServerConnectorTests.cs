@@ -147,6 +147,8 @@ namespace Velrinex.Tests.Server
             foreach (var field in await connector.GetObjectFields("Customers"))
                 table.FieldNames.Add(field.Key);
             Assert.Equal(5, table.FieldNames.Count);
+            // A name the object does not hold gives the field built so far, as an unknown link does.
+            Assert.Equal("Fax", (await connector.GetFieldInDatabaseObject("Customers", "Fax", null)).Name);
 
             // A list: the customers in Lyon, the largest revenue first.
             var lyon = new cFilter();
