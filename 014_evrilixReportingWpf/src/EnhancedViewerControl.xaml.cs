@@ -544,7 +544,7 @@ namespace evrilix.Reporting.Wpf
       // The change callback only runs when the value actually changes. Reloading while CurrentPage
       // is already 1 therefore does not go through OnCurrentPageChanged.
       this.CurrentPage = 1;
-      this.DisplayPage(0);
+      this.DisplayPage(1);
       this.Zoom = 1d;
     }
 
