@@ -16,9 +16,10 @@ namespace evrilix.Reporting.Wpf
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             string convert = value.ToString();
-            // The last character is always dropped as the "%"; "150%" gives 1.5, and unparsable
+            // The last character, if any, is always dropped as the "%"; "150%" gives 1.5, and unparsable
             // text falls back to 1.
-            convert = convert.Substring(0, convert.Length - 1);
+            if (convert.Length > 0)
+                convert = convert.Substring(0, convert.Length - 1);
 
             double convertResult = 0;
             try
