@@ -598,9 +598,11 @@ public partial class ListLabelViewerControl : UserControl
 	{
 		if (previewFile != null)
 			previewFile.Close();
+		previewFile = null;
 
 		if (currentDocument != null)
 			currentDocument.Close();
+		currentDocument = null;
 
 		// The previous documents are closed first, so setting an empty or missing file name
 		// unloads the viewer.
