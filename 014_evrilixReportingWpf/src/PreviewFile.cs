@@ -194,7 +194,7 @@ namespace evrilix.Reporting.Wpf
             switch (targetType)
             {
                 case "emf":
-                    targetType = "PICTURE_TIFF";
+                    targetType = "PICTURE_EMF";
                     setPageRange = true;
                     break;
                 case "jpg":
