@@ -68,7 +68,7 @@ namespace Velrinex.Client.Windows.TelephonyIntegration
             {
                 // Neutral cultures have no region, so RegionInfo can throw here; GetDefaultCountry
                 // catches that and falls back.
-                return new RegionInfo(culture.LCID).TwoLetterISORegionName;
+                return new RegionInfo(culture.Name).TwoLetterISORegionName;
             }
 
             return String.Empty;
