@@ -26,6 +26,7 @@ public class TelephonyIntegration
     private readonly TapiLineOwner _tapiLineOwner;
     private readonly TelephonyCallsConnector _telephonyCallsConnector;
     private CallControlView _callControlView;
+    private CancellationTokenSource _hideCallControlCts;
     private SynchronizationContext _syncContext;
     private VelrinexDesktop _desktop;
     private readonly CallsDialog _callsDialog;
@@ -338,6 +339,7 @@ public class TelephonyIntegration
 
     private void ShowCallControl()
     {
+        _hideCallControlCts?.Cancel();
         ExecInUiThreadContext(
             o =>
             {
@@ -352,8 +354,10 @@ public class TelephonyIntegration
         {
             // The window stays visible for ten seconds after hang-up before it is hidden on the UI
             // thread.
-            await Task.Delay(TimeSpan.FromSeconds(10))
-                .ContinueWith(t => ExecInUiThreadContext(o => { _callControlView.Hide(); }));
+            _hideCallControlCts?.Cancel();
+            var cts = _hideCallControlCts = new CancellationTokenSource();
+            await Task.Delay(TimeSpan.FromSeconds(10), cts.Token)
+                .ContinueWith(t => ExecInUiThreadContext(o => { if (!cts.IsCancellationRequested) _callControlView.Hide(); }));
         }
         catch (Exception ex)
         {
