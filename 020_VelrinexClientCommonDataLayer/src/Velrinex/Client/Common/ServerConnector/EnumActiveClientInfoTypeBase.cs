@@ -51,9 +51,9 @@ namespace Velrinex.Client.Common.ServerConnector
         /// <returns>True, when equal, false otherwise</returns>
         public static bool operator ==(EnumActiveClientInfoTypeBase type1, EnumActiveClientInfoTypeBase type2)
         {
-            // Null on either side yields false, so even two null references compare unequal here.
+            // Two null references compare equal; null against a non-null value yields false.
             if ((object)type1 == null || (object)type2 == null)
-                return false;
+                return (object)type1 == (object)type2;
 
             return type1.Value == type2.Value;
         }
@@ -65,7 +65,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// <returns>False, when equal, true otherwise </returns>
         public static bool operator !=(EnumActiveClientInfoTypeBase type1, EnumActiveClientInfoTypeBase type2)
         {
-            // Defined as the negation of ==, so two nulls are reported as different.
+            // Defined as the negation of ==.
             return !(type1 == type2);
         }
 
