@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Velrinex.Client.Common.Dashboard.BusinessLogicLayer.Models.TreeViewModels;
 using Velrinex.Client.Common.Dashboard.Editor.ViewModels.TreeView;
 using Velrinex.Client.Controls.Dashboard.Models.TreeViewModels;
 using Velrinex.Client.Controls.Dashboard.Models.VariableModels;
@@ -51,8 +52,16 @@ namespace Velrinex.Client.Common.Dashboard.Editor.Factory
                 return result;
             }
 
-            // TreeViewSubfilterModel derives from TreeViewFieldModel, so it is caught here and
-            // gets a plain TreeViewFieldViewModel.
+            // TreeViewSubfilterModel derives from TreeViewFieldModel, so it is checked first and
+            // gets its own view model.
+            if (model is TreeViewSubfilterModel subfilterModel)
+            {
+                TreeViewSubfilterViewModel result = new TreeViewSubfilterViewModel();
+                result.Init(allVariables);
+                result.FromModel(subfilterModel);
+                return result;
+            }
+
             if (model is TreeViewFieldModel woValueModel)
             {
                 TreeViewFieldViewModel result = new TreeViewFieldViewModel();
