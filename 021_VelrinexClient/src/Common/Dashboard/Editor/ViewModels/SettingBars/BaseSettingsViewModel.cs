@@ -18,6 +18,7 @@ public class BaseSettingsViewModel : ModelBase
         set
         {
             tileModel = value;
+            captionFoundInSettings = value != null && !string.IsNullOrEmpty(value.Caption) && value.Caption != value.TileName;
             OnPropertyChanged(nameof(TileModel));
             // Changing the tile can change its kind, so visibility and size bindings are refreshed
             // too; name and caption are not.
@@ -47,7 +48,7 @@ public class BaseSettingsViewModel : ModelBase
         {
             TileModel.Caption = value;
             OnPropertyChanged(nameof(Caption));
-            // The flag is only ever set, never cleared, so a caption edited back to equal the name
+            // The flag is cleared only when the tile changes, so a caption edited back to equal the name
             // does not resume following it.
             if (value != TileName) captionFoundInSettings = true;
         }
