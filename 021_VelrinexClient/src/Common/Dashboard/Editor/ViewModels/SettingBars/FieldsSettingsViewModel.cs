@@ -26,6 +26,10 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             set
             {
                 _tileModel = value;
+                if (_selectedTileFields != null) _selectedTileFields.CollectionChanged -= OnCollectionChanged;
+                _selectedTileFields = null;
+                _selectedTileQuery = null;
+                OnPropertyChanged(nameof(SelectedTileFields));
                 // Caches the query so a later scheme change can be compared against it; value must
                 // not be null here.
                 if (value.SelectedDatabaseObject != null) _selectedTileQuery = value.SelectedDatabaseObject.Name;
