@@ -158,8 +158,9 @@ public class NewSummaryExtensionSettingBarViewModel : ModelBase
 
     private void OnFieldUnboundExpressionChanged(object sender, DevExpress.Xpf.PivotGrid.PivotFieldEventArgs e)
     {
-        // Any field's expression change on the grid overwrites this model's Expression, not only
-        // changes made on the temporary field.
+        // Only expression changes made on the temporary field are copied into this model's Expression.
+        if (e.Field != this.tempField)
+            return;
         this.Expression = e.Field.UnboundExpression;
     }
 
@@ -177,8 +178,9 @@ public class NewSummaryExtensionSettingBarViewModel : ModelBase
         // FieldName while GenerateNewField strips them, so for a name with spaces this matches
         // nothing.
         this.PivotGrid.Fields.RemoveAll(x => x.Name == string.Format("PivotGridFieldNew{0}Field", this.FieldName) && x.Visible);
-        // GenerateNewField returns the cached tempField once one exists, so later FieldName,
-        // Caption or display type edits do not reach the field shown in the editor.
+        // The cached tempField is cleared first, so the field shown in the editor reflects the
+        // current FieldName, Caption, display type and expression.
+        this.tempField = null;
         this.tempField = this.GenerateNewField();
         this.PivotGrid.Fields.Add(this.tempField);
         this.PivotGrid.PivotGridControl.ShowUnboundExpressionEditor(this.tempField);
