@@ -40,7 +40,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             // An empty property name notifies WPF that every property changed, so all bindings
             // refresh for the new filter.
             this.OnPropertyChanged("");
-            await this.ApplyFilter();
+            this.ApplyFilter();
         }
     }
 }
