@@ -193,14 +193,13 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
         public RelayCommand CheckOutCommand
             => _checkOutCommand ??= new RelayCommand(CheckOutHandler, CanExecuteCheckOut);
         /// <summary>
-        /// CheckOutImpl returns a Task that is neither awaited nor observed here. The handler
-        /// returns as soon as the task starts, and any exception it throws is not seen by this
-        /// handler.
+        /// The Task returned by CheckOutImpl is awaited. An exception thrown after the first
+        /// await is not returned to the caller; it surfaces on the synchronization context.
         /// </summary>
-        public void CheckOutHandler()
+        public async void CheckOutHandler()
         {
             if (!CanExecuteCheckOut()) return;
-            CheckOutImpl();
+            await CheckOutImpl();
         }
 
         /// <summary>
