@@ -80,15 +80,14 @@ public class ObservableList<T> : INotifyPropertyChanged, INotifyCollectionChange
     }
 
     /// <summary>
-    /// Items without INotifyPropertyChanged, including null values, only produce a warning; a null
-    /// item makes GetType throw.
+    /// Items without INotifyPropertyChanged, including null values, only produce a warning.
     /// </summary>
     private void SubscribeItem(T item)
     {
         if (item is INotifyPropertyChanged notify)
             notify.PropertyChanged += OnItemPropertyChanged;
         else
-            this.NotifyWarning($"Item <{item.GetType().ToString()}> does not support <{nameof(INotifyPropertyChanged)}>");
+            this.NotifyWarning($"Item <{item?.GetType().ToString()}> does not support <{nameof(INotifyPropertyChanged)}>");
     }
 
     private void UnsubscribeItemIfObserved(T item)
@@ -102,7 +101,7 @@ public class ObservableList<T> : INotifyPropertyChanged, INotifyCollectionChange
         if (item is INotifyPropertyChanged notify)
             notify.PropertyChanged -= OnItemPropertyChanged;
         else
-            this.NotifyWarning($"Item <{item.GetType().ToString()}> does not support <{nameof(INotifyPropertyChanged)}>");
+            this.NotifyWarning($"Item <{item?.GetType().ToString()}> does not support <{nameof(INotifyPropertyChanged)}>");
     }
 
     /// <summary>
@@ -154,9 +153,17 @@ public class ObservableList<T> : INotifyPropertyChanged, INotifyCollectionChange
     public T this[int index]
     {
         get => Items[index];
-        // Plain assignment raises no collection event and leaves item subscriptions untouched;
-        // Replace does both.
-        set => Items[index] = value;
+        // Assignment raises a replace event and updates item subscriptions, like Replace.
+        set => SetItem(index, value);
+    }
+
+    private void SetItem(int index, T value)
+    {
+        var oldItem = Items[index];
+        Items[index] = value;
+        UnsubscribeItemIfObserved(oldItem);
+        SubscribeItemIfObserved(value);
+        ObservableCollectionImitator.ItemReplaced(oldItem, value, index);
     }
 
     public int Count => Items.Count;
@@ -193,8 +200,8 @@ public class ObservableList<T> : INotifyPropertyChanged, INotifyCollectionChange
     object IList.this[int index]
     {
         get => Items[index];
-        // Same as the typed indexer: no notification and no subscription change.
-        set => Items[index] = (T)value;
+        // Same as the typed indexer: raises a replace event and updates subscriptions.
+        set => SetItem(index, (T)value);
     }
 
     public int FindIndex(Predicate<T> match)
@@ -279,9 +286,12 @@ public class ObservableList<T> : INotifyPropertyChanged, INotifyCollectionChange
     protected virtual void AddAllImpl(IEnumerable<T> items)
     {
         var copy = items.ToList();
-        // Items added here are never subscribed, even when ObserveItems is true.
-        copy.ForEach(Items.Add);
-        ObservableCollectionImitator.ItemsRemoved(copy);
+        foreach (var item in copy)
+        {
+            Items.Add(item);
+            SubscribeItemIfObserved(item);
+            ObservableCollectionImitator.ItemAdded(item, Items.Count - 1);
+        }
     }
 
     protected virtual void InsertImpl(int index, T item)
