@@ -312,6 +312,7 @@ namespace Velrinex.Client.Common.DetailView
 
             // The cached controls belong to the previous design and are rebuilt on demand.
             this._VelrinexControlFieldDictionary = null; // invalidate
+            this._JsonVelrinexControlFields = null;
         }
 
         private bool RemoveActionButtons( XElementList<LayoutElementXml> childItems )
@@ -413,6 +414,9 @@ namespace Velrinex.Client.Common.DetailView
 
                 this.GridDataRow = new GridDataRow( dataRow );
 
+                // The table is assigned before the task completes, so awaiting callers see it.
+                this.DataTable = connectorDataTable;
+
                 // A second load does not complete the task again; it only logs a warning.
                 if ( !this.DataTableLoadedDfd.TrySetResult( null ) ) {
                     this.LogWarning( "DataTable was already loaded.", null, "DV-10080" );
@@ -422,10 +426,6 @@ namespace Velrinex.Client.Common.DetailView
                 this.LogException( "Loading the data table failed.", ex, "DV-10080" );
                 throw;
             }
-
-            // The table is assigned only after a successful load, since an exception is rethrown
-            // before this line.
-            this.DataTable = connectorDataTable;
         }
 
         private async Task AddDefaultFieldNames( cFieldNames fieldNames )
