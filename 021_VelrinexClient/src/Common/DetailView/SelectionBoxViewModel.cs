@@ -386,7 +386,7 @@ namespace Velrinex.Client.Common.DetailView
                         // The dictionary entry is looked up by the same name that was found in the
                         // database design, so the visibility check applies to that column's own
                         // decorator.
-                        CFieldDecorator column = this.FieldDecorators.Where(tdDic => tdDic.Key == columnHead.Name).First().Value;
+                        CFieldDecorator column = this.FieldDecorators.Where(tdDic => tdDic.Key == columnHead.Name).FirstOrDefault().Value;
                         if (column != null)
                             if (column.ControlVisible)
                                 numVisibleTableColumns = numVisibleTableColumns + 1;
