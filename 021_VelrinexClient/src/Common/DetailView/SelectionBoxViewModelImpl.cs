@@ -29,7 +29,7 @@ public partial class SelectionBoxViewModel : SelectionBoxViewModelBase, ISelecti
         // Captured before any awaits so the fallback below uses the state at the moment Enter was
         // pressed.
         var isGridViewModelSetted = GridViewModel != null;
-        if (!isGridViewModelSetted && FieldDataProvider is not {})
+        if (!isGridViewModelSetted)
         {
             return;
         }
