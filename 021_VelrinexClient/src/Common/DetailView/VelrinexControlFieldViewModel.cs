@@ -40,14 +40,15 @@ namespace Velrinex.Client.Common.DetailView
         #endregion
 
         /// <summary>
-        /// Runs from the constructor as async void, so editability is set only after the detail
-        /// view's data table has finished loading. AllowEditing sets the base state first;
+        /// Runs as async void once the detail view model is assigned, so editability is set only
+        /// after the detail view's data table has finished loading. AllowEditing sets the base state first;
         /// FieldIsEditable overrides it only when it returns a value, since null means "no
         /// override".
         /// </summary>
         private async void Init()
         {
             Action<bool> setEditable = new Action<bool>(SetEditable);
+            if (DetailViewViewModel is null) return;
             await DetailViewViewModel.DataTableLoadedDfd.Task;
             bool? editable = AllowEditing();
             setEditable(editable.Value);
@@ -198,6 +199,7 @@ namespace Velrinex.Client.Common.DetailView
                 if (_DetailViewViewModel == value) return;
                 _DetailViewViewModel = value;
                 OnPropertyChanged(nameof(DetailViewViewModel));
+                Init();
             }
         }
 
