@@ -54,7 +54,7 @@ namespace Velrinex.Client.Common.Grid
 
             try
             {
-                var columnJsons = args.SettingObjectModel.SettingData.ValueJsonList.Into<JsonElementList<ColumnJson>>();
+                var columnJsons = args.SettingObjectModel.SettingData?.ValueJsonList.Into<JsonElementList<ColumnJson>>();
                 columnViewModels = columnJsons?.Select(cj => cj.Into<GridColumnViewModel>()).OrderBy(cVm => cVm.Position).ToList();
 
                 // A JSON list that parses to zero columns is treated like a missing one, so the
