@@ -42,7 +42,16 @@ public class GridDataRow : IDataRow
             DisplayValues.InvalidateAll();
         }
     }
-    public object[] ItemArray { get => Core.ItemArray; set => Core.ItemArray = value; }
+    public object[] ItemArray
+    {
+        get => Core.ItemArray;
+        set
+        {
+            Core.ItemArray = value;
+            ConvertedValues.InvalidateAll();
+            DisplayValues.InvalidateAll();
+        }
+    }
     public IDataTable Table => Core.Table;
     public object BaseDataRow => Core.BaseDataRow;
     public T Field<T>(string name) => Core.Field<T>(name);
@@ -50,7 +59,7 @@ public class GridDataRow : IDataRow
     /// Two wrappers around the same core are equal, and a wrapper also equals a bare IDataRow that
     /// equals its core.
     /// </summary>
-    public override bool Equals(object obj) => obj != null && (ReferenceEquals(this, obj) || (obj is IDataRow dr && Equals(Core, dr)));
+    public override bool Equals(object obj) => obj != null && (ReferenceEquals(this, obj) || (obj is IDataRow dr && Equals(Core, dr is GridDataRow gdr ? gdr.Core : dr)));
     /// <summary>
     /// The hash comes from the core to stay consistent with Equals.
     /// </summary>
