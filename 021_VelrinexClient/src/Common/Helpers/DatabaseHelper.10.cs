@@ -27,7 +27,7 @@ public abstract partial class DatabaseHelper
         var context = new DataSetContext { Kind = type };
         // A missing or empty name maps to the empty string, so the cache key and the DashboardName
         // filter both use "".
-        var widgetName = string.IsNullOrEmpty(databaseObjectName) ? string.Empty : databaseObjectName!;
+        var widgetName = string.IsNullOrEmpty(databaseObjectName) ? string.Empty : connector.ResolveObjectName(databaseObjectName!);
         var settingObjects = new List<SettingObjectModel>();
 
         // Cache entries are grouped per dashboard name and keyed by type name; force skips the
