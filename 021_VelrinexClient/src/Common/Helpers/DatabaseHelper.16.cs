@@ -140,7 +140,11 @@ namespace Velrinex.Client.Common.Helpers
                     } else if(variables.Any(t => t.Name == item.Name))
                     {
                         // take already resolved variable instead, because this should be perfectly fine in this case
-                        defVar = resolvedVarDict[item.Name];
+                        defVar = variables.First(t => t.Name == item.Name);
+                    }
+                    else
+                    {
+                        continue;
                     }
                     // The earlier ContainsKey check means this name is not yet a key.
                     resolvedVarDict.Add(item.Name, defVar);
