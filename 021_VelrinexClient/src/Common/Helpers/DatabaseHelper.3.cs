@@ -112,7 +112,7 @@ namespace Velrinex.Client.Common.Helpers
                     {
                         if (current.IsMultiSelect)
                         {
-                            return DatabaseHelper.ParseMultiSelectVariables(currentText, tileVariables, converter);
+                            return DatabaseHelper.ParseMultiSelectVariables(currentText, new[] { current }, converter);
                         }
 
                         var value = current.Value ?? converter.Convert(current.DefaultValue, null, null, null) ?? string.Empty;
@@ -143,14 +143,14 @@ namespace Velrinex.Client.Common.Helpers
             if (allVariables != null)
             {
 
-                originalText = allVariables.Aggregate(originalText,
-                    (currentText, current) => currentText.Replace($"[[{current.Name}]]", $"{current.DefaultValue}")
-                );
-
                 originalText = allVariables
                     .Where(x => x.Value != null).Aggregate(originalText,
                         (currentText, current) => currentText.Replace($"[[{current.Name}]]", $"{current.Value}")
                     );
+
+                originalText = allVariables.Aggregate(originalText,
+                    (currentText, current) => currentText.Replace($"[[{current.Name}]]", $"{current.DefaultValue}")
+                );
             }
 
             return originalText;
@@ -164,7 +164,11 @@ namespace Velrinex.Client.Common.Helpers
             var lastLoc = new List<int>();
             while ((index = sqlText.IndexOf("[[", index + 1, StringComparison.Ordinal)) != -1)
             {
+                var end = sqlText.IndexOf("]]", index + 2, StringComparison.Ordinal);
+                if (end == -1) break;
                 lastLoc.Add(index);
+                lastLoc.Add(end);
+                index = end;
             }
 
             for (var i = 0; i < lastLoc.Count - 1; i += 2)
@@ -229,7 +233,7 @@ namespace Velrinex.Client.Common.Helpers
             {
                 orderBySqlText = query.Substring(query.IndexOf("ORDER BY", StringComparison.Ordinal) + 9,
                     query.Length - query.IndexOf("ORDER BY", StringComparison.Ordinal) - 9);
-                orderBySqlText = $"{orderBySqlText.Substring(orderBySqlText.IndexOf(" ", StringComparison.Ordinal) + 1)}";
+                orderBySqlText = $"{orderBySqlText.TrimStart()}";
                 query = query.Substring(0, query.IndexOf("ORDER BY", StringComparison.Ordinal));
             }
 
@@ -319,7 +323,9 @@ namespace Velrinex.Client.Common.Helpers
                     SettingId = Convert.ToInt32(row["ID"])
                 };
                     
-                if (row.ContainsKey("DEFAULT_LIST") && (int) row["DEFAULT_LIST"] == 0)
+                if (listDesignName != null
+                    ? row["LISTDESIGNNAME"].ToString() == listDesignName
+                    : row.ContainsKey("DEFAULT_LIST") && (int) row["DEFAULT_LIST"] != 0)
                 {
                     break;
                 }
