@@ -32,9 +32,9 @@ namespace Velrinex.Client.Common.Helpers
             List<FilterVariableWrapper> generatedVariables = new List<FilterVariableWrapper>();
             var newFilter = new cFilter();
 
-            // Only a list is used as given; any other sequence is replaced by an empty list, so
-            // variables with filters are then never found here.
-            IList<DashboardVariableModel> allVariablesList = allVariables as IList<DashboardVariableModel> ?? new List<DashboardVariableModel>();
+            // Only a list is used as given; any other sequence is materialised into a list, and a
+            // null one becomes an empty list.
+            IList<DashboardVariableModel> allVariablesList = allVariables as IList<DashboardVariableModel> ?? allVariables?.ToList() ?? new List<DashboardVariableModel>();
 
             if (filter != null)
             {
