@@ -50,9 +50,9 @@ namespace Velrinex.Client.Common.Helpers
                     continue;
                 }
 
-                // A lookup is made only when the field name is empty or ends with '.'; any other
-                // field name keeps its current variable type.
-                if (!string.Equals(comparison.FieldName.Split('.', StringSplitOptions.None).Last(), ""))
+                // A lookup is made only when the field name is not empty and does not end with '.';
+                // an empty or dot-ending field name keeps its current variable type.
+                if (string.Equals(comparison.FieldName.Split('.', StringSplitOptions.None).Last(), ""))
                 {
                     continue;
                 }
