@@ -141,6 +141,7 @@ namespace Velrinex.Client.Common.Helpers
         {
             var instance = this;
             var alreadyStarted = false;
+            TaskCompletionSource<object> tcs;
 
             // Only the caller that creates the box runs executeFunc. The lock keeps two callers
             // from both seeing null and both running it.
@@ -150,11 +151,12 @@ namespace Velrinex.Client.Common.Helpers
                     instance.excecutionWaitingBox = new TaskCompletionSource<object>();
                 else
                     alreadyStarted = true;
+
+                tcs = instance.excecutionWaitingBox;
             }
 
-            // The box is read after the lock. With autoReset it can be reset to null by the
+            // The box is read inside the lock. With autoReset it can be reset to null by the
             // running caller, so later callers may see a fresh box.
-            var tcs = instance.excecutionWaitingBox;
 
             if (alreadyStarted)
             {
@@ -195,6 +197,8 @@ namespace Velrinex.Client.Common.Helpers
                 // instead of executing again.
                 if (autoReset)
                     instance.excecutionWaitingBox = null;
+
+                tcs.TrySetResult(null);
             }
 
             return true;
