@@ -181,9 +181,9 @@ namespace Velrinex.Client.Common.Login.Desktop
             var actualIsSelected = (object)ActualCopy == loginInfo;
             ClientSettingsXml.ClientSettings.Add(loginInfo.Xml);
             LoginInfoList.Add(loginInfo);
-            // The copy has become a list member, so the cache is dropped before selection moves;
+            // Selection moves to the new entry, so the cache is dropped before selection moves;
             // the next read of ActualCopy copies the newly selected entry.
-            if (actualIsSelected) InvalidateActualCopy();
+            InvalidateActualCopy();
             SelectedIndex = LoginInfoList.Count - 1;
             // Only adding the working copy saves to disk. The other Add overloads leave saving to
             // the caller.
