@@ -25,12 +25,11 @@ namespace Velrinex.Client.Common.Login
         {
             get
             {
-                // Storing the default makes HasUserSpecifiedDisplayedName true afterwards (unless
-                // the default is empty), so later changes to address, port or user no longer
-                // change the name.
+                // The default is returned without being stored, so later changes to address, port
+                // or user still change the name.
                 if (!this.HasUserSpecifiedDisplayedName)
                 {
-                    this._loginInfoDisplayedName = this.GetDefaultDisplayedName();
+                    return this.GetDefaultDisplayedName();
                 }
                 return this._loginInfoDisplayedName;
             }
@@ -180,8 +179,8 @@ namespace Velrinex.Client.Common.Login
             // even when its values match.
             if (obj.GetType() != GetType()) return false;
             LoginInfo other = (LoginInfo)obj;
-            // This compares the raw field, not the property, so a default name that has not been
-            // read yet differs from one already stored. Database, password, language,
+            // This compares the raw field, not the property, so an entry without a set name differs
+            // from one whose name was set to the default text. Database, password, language,
             // authentication type and company are not compared.
             return this._loginInfoDisplayedName == other._loginInfoDisplayedName
                 && this.ServerAddress == other.ServerAddress
