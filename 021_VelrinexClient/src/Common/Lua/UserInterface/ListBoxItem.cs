@@ -23,8 +23,8 @@ public class ListBoxItem : IComparable
 
     public int CompareTo(object? obj)
     {
-        // Only strings are compared; any other object, even a ListBoxItem, returns 0 as if equal.
-        var other = obj as string;
+        // Strings and ListBoxItem titles are compared; any other object returns 0 as if equal.
+        var other = obj is ListBoxItem item ? $"{item.Title}" : obj as string;
         if (other == null)
         {
             return 0;
