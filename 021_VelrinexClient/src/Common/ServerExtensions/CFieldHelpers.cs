@@ -88,7 +88,7 @@ namespace Velrinex.Client.Common.ServerExtensions
             // A name without the separator is its own leaf.
             if (i < 0)
                 return fieldName;
-            int start = i + 1;
+            int start = i + "System.".Length;
             return fieldName.Substring(start, fieldName.Length - start);
         }
 
