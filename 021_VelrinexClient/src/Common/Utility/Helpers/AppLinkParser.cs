@@ -82,12 +82,12 @@ namespace Velrinex.Client.Common.Utility.Helpers
 
             if (string.Equals(view, "editor", StringComparison.OrdinalIgnoreCase))
             {
-                if (segments.Length == 3)
+                if (segments.Length >= 3)
                 {
-                    id = segments[2];
+                    id = string.Join("/", segments, 2, segments.Length - 2);
                 }
             }
-            else if (segments.Length >= 3)
+            else if (segments.Length >= 2)
             {
                 view = "none";
                 // An id may itself contain '/', so everything after "host:port/" is taken as the
