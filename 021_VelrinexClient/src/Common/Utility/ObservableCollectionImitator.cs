@@ -77,10 +77,8 @@ namespace Velrinex.Client.Common.Utility
             // Copying the delegate to a local means a handler unsubscribing on another thread
             // cannot turn it null between the check and the call.
             NotifyCollectionChangedEventHandler? handler = CollectionChanged1;
-            if (handler == null)
-                return;
-
-            handler(Sender, e);
+            if (handler != null)
+                handler(Sender, e);
 
             NotifyCollectionChangedEventHandler? secondHandler = CollectionChanged2;
             if (secondHandler == null)
@@ -143,7 +141,7 @@ namespace Velrinex.Client.Common.Utility
                 return;
             // Listeners read oldIndex as the item's position before the move and newIndex as its
             // position after it.
-            NotifyCollectionChangedEventArgs neu = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Move, item, oldIndex, newIndex);
+            NotifyCollectionChangedEventArgs neu = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Move, item, newIndex, oldIndex);
             OnCollectionChanged(neu);
         }
 
@@ -174,8 +172,8 @@ namespace Velrinex.Client.Common.Utility
             // Both items must stand at the same position; the index, when given, is where the
             // replacement happened.
             NotifyCollectionChangedEventArgs neu = index is null?
-                new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, oldItem, newItem):
-            new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, oldItem, newItem, (int)index);
+                new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, newItem, oldItem):
+            new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, newItem, oldItem, (int)index);
             OnCollectionChanged(neu);
         }
 
@@ -185,8 +183,8 @@ namespace Velrinex.Client.Common.Utility
             if (!IsEnabled)
                 return;
             NotifyCollectionChangedEventArgs neu = startingIndex is null ?
-                new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, oldItems, newItems) :
-            new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, oldItems, newItems, (int)startingIndex);
+                new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, newItems, oldItems) :
+            new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, newItems, oldItems, (int)startingIndex);
             OnCollectionChanged(neu);
         }
 
