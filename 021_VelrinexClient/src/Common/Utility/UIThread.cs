@@ -25,7 +25,14 @@ public abstract class UIThread
     public static void Invoke(Func<Task> func, bool suppressExceptions = false)
     {
         Exception exception = null;
-        InvokeOnDispatcher(new Action(async () => { exception = await TryInvoke(func); }));
+        InvokeOnDispatcher(new Action(() =>
+        {
+            Task<Exception> task = TryInvoke(func);
+            DispatcherFrame frame = new DispatcherFrame();
+            task.ContinueWith(_ => frame.Continue = false, TaskScheduler.Default);
+            Dispatcher.PushFrame(frame);
+            exception = task.Result;
+        }));
 
         ReThrowException(exception, suppressExceptions);
     }
