@@ -30,9 +30,13 @@ namespace Velrinex.Client.Controls.Dashboard.Behaviours {
 
         /// <summary>
         /// Unsubscribes the same three handlers that OnAttached added; a collection hooked in
-        /// View_ItemsSourceChanged stays subscribed.
+        /// View_ItemsSourceChanged is unhooked as well.
         /// </summary>
         protected override void OnDetaching() {
+            var currentCollection = AssociatedObject.DataControl.ItemsSource as INotifyCollectionChanged;
+            if(currentCollection != null) {
+                currentCollection.CollectionChanged -= View_CollectionChanged;
+            }
             AssociatedObject.Loaded -= FocusNullRowBehavior_Loaded;
             AssociatedObject.DataControl.FilterChanged -= FocusNullRowBehavior_FilterChanged;
             AssociatedObject.DataControl.ItemsSourceChanged -= View_ItemsSourceChanged;
