@@ -13,7 +13,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // A path that ends in a separator yields an empty string.
-            return Path.GetFileName(value.ToString());
+            return Path.GetFileName(value?.ToString());
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
