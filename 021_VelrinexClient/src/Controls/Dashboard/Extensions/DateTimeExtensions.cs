@@ -15,12 +15,10 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
         /// <returns>last day of the month</returns>
         public static DateTime EndOfMonth(this DateTime dt)
         {
-            // DaysInMonth handles leap years: for 2024-02-10 this adds 28 days to 1 February and
-            // gives 29 February.
+            // Subtracting one tick from the next month's first day gives the last instant of the
+            // last day, so a filter using it as an upper bound keeps all times of that day.
             DateTime firstDay = dt.StartOfMonth();
-            // The result is midnight at the start of the last day, not its final moment, so a
-            // filter using it as an upper bound excludes later times that day.
-            return firstDay.AddDays(DateTime.DaysInMonth(dt.Year, dt.Month) - 1);
+            return firstDay.AddMonths(1).AddTicks(-1);
         }
 
         /// <summary>
@@ -85,9 +83,8 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
         /// </summary>
         public static DateTime EndOfYear(this DateTime dt)
         {
-            // Subtracting one day from next 1 January gives 31 December at midnight, with no
-            // end-of-day time.
-            DateTime d = dt.StartOfYear().AddYears(1).AddDays(-1);
+            // Subtracting one tick from next 1 January gives the last instant of 31 December.
+            DateTime d = dt.StartOfYear().AddYears(1).AddTicks(-1);
             return d;
         }
 
@@ -112,7 +109,7 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
         }
 
         /// <summary>
-        /// Returns the last day of the quarter of the given date, at midnight like EndOfMonth.
+        /// Returns the last instant of the quarter of the given date, like EndOfMonth.
         /// </summary>
         public static DateTime EndOfQuarter(this DateTime dt)
         {
