@@ -85,7 +85,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.ExpressionFieldModels {
         internal async Task<bool> WriteToDatabase(IServerConnector connector) {
             // An empty name stops the save before any server call, and false tells the caller that
             // nothing was written.
-            if (FieldName.Length <= 0) {
+            if (string.IsNullOrEmpty(FieldName)) {
                 VelrinexMessageBox.Show(DashboardTexts.ExpressionFieldNameMissing, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
                 return false;
             }
