@@ -117,8 +117,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
         #region Methods
 
         /// <summary>
-        /// Equality looks only at Value, while the hash uses GUID, so two equal settings with
-        /// different GUIDs can hash differently.
+        /// Equality and the hash both look only at Value.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -129,8 +128,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models
 
         public override int GetHashCode()
         {
-            // Throws if GUID is still null.
-            return GUID.GetHashCode();
+            return Value?.GetHashCode() ?? 0;
         }
 
         public override string ToString()
