@@ -45,8 +45,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
         public string BenchmarkLua
         {
             get => _benchmarkLua;
-            // Unlike the other settings, this setter raises no property change. A binding does not
-            // refresh when only BenchmarkLua changes.
+            // Like the other settings, this setter raises a property change when BenchmarkLua changes.
             set
             {
                 // Each setter returns early when the value is unchanged. That keeps a change
@@ -55,6 +54,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
                 // whatever equality that type defines.
                 if (_benchmarkLua == value) return;
                 _benchmarkLua = value;
+                OnPropertyChanged();
             }
         }
 
@@ -222,12 +222,12 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
         public string MainSql
         {
             get => _mainSql;
-            // No property change is raised here either, so an edit to MainSql is not announced to
-            // bindings.
+            // A property change is raised here, so an edit to MainSql is announced to bindings.
             set
             {
                 if (_mainSql == value) return;
                 _mainSql = value;
+                OnPropertyChanged();
             }
         }
 
@@ -419,8 +419,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
             if (model is KpiModel kpiModel)
             {
                 // The filter, field and database object references are shared with the source tile
-                // in the same way, and only the reference is assigned. DisplayCalculatedDifference
-                // is not in this list, so a copy always starts with it false.
+                // in the same way, and only the reference is assigned.
                 BenchmarkValueSelectedField = kpiModel.BenchmarkValueSelectedField;
                 MainValueSelectedField = kpiModel.MainValueSelectedField;
                 BenchmarkValueFilter = kpiModel.BenchmarkValueFilter;
@@ -434,6 +433,7 @@ namespace Velrinex.Client.Controls.Dashboard.Models.Tiles
                 BenchmarkValueFormatString = kpiModel.BenchmarkValueFormatString;
                 MainValueFormatString = kpiModel.MainValueFormatString;
                 ReverseCalculation = kpiModel.ReverseCalculation;
+                DisplayCalculatedDifference = kpiModel.DisplayCalculatedDifference;
                 BenchmarkTitle = kpiModel.BenchmarkTitle;
                 MainTitle = kpiModel.MainTitle;
                 // The source's threshold sequence is assigned itself and not copied, so both tiles
