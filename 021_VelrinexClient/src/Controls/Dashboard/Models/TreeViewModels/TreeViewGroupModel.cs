@@ -26,13 +26,17 @@ namespace Velrinex.Client.Controls.Dashboard.Models.TreeViewModels
 
         /// <summary>
         /// This calls the parameterless base, so Id and ParentId are not copied, and a non-group
-        /// source leaves the conjunction unset rather than AND.
+        /// source gets AND as its conjunction.
         /// </summary>
         public TreeViewGroupModel(TreeViewRowModel model) : base()
         {
 			if (model is TreeViewGroupModel tmodel)
 			{
 				SelectedConjunction = tmodel.SelectedConjunction;
+			}
+			else
+			{
+				SelectedConjunction = Operator.AND;
 			}
 		}
     }
