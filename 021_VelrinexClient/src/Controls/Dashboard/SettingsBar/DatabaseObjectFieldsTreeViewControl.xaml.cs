@@ -108,6 +108,8 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
         }
         
         private readonly ObservableCollection<SelectionFieldModel> allFields;
+
+        private int reloadVersion;
         
         public DatabaseObjectFieldsTreeViewControl()
         {
@@ -150,7 +152,7 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
         #nullable disable
 
         /// <summary>
-        /// The list is cleared before the load and filled in place. FilteredFields is replaced only
+        /// The list is cleared before the load and filled in place once the latest load ends. FilteredFields is replaced only
         /// at the end, so the tree stays empty while the server call runs.
         /// </summary>
         private async void ReloadFields(DependencyPropertyChangedEventArgs e)
@@ -164,7 +166,27 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
 
             this.allFields.Clear();
             this.FilteredFields.Clear();
-            await this.LoadFieldsAsync(this.allFields, string.Empty, string.Empty, (string) e.NewValue, null);
+            int version = ++this.reloadVersion;
+            ObservableCollection<SelectionFieldModel> loaded = new ObservableCollection<SelectionFieldModel>();
+            try
+            {
+                await this.LoadFieldsAsync(loaded, string.Empty, string.Empty, (string) e.NewValue, null);
+            }
+            catch (Exception ex)
+            {
+                this.LogWarning("0f1d1180-07f6-4555-abc0-d5c6e5e222fb", ex, "1f430ab8-c386-4ee2-bf26-3476a68d8d88");
+                return;
+            }
+
+            if (version != this.reloadVersion)
+            {
+                return;
+            }
+
+            foreach (SelectionFieldModel loadedField in loaded)
+            {
+                this.allFields.Add(loadedField);
+            }
             // Any FilterText typed before or during the load is not applied until the text changes
             // again.
             this.FilteredFields = new ObservableCollection<SelectionFieldModel>(this.allFields);
