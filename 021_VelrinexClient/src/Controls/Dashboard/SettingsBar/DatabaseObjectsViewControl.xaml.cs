@@ -109,6 +109,10 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
 					await ((DatabaseObjectsViewControl)d).LoadDatabaseObjects();
 				}
 			}
+			catch (Exception)
+			{
+				// A failed load leaves the lists from the last load as they are.
+			}
 			finally
 			{
 				semaphore.Release();
@@ -119,8 +123,11 @@ namespace Velrinex.Client.Controls.Dashboard.SettingsBar
         {
             // Both sides are lowercased, so the match ignores case. For example, "ord" matches
             // "OrderView". An empty filter matches every object.
+            if (AllDatabaseObjects == null)
+                return;
+            string filter = ((string)e.NewValue ?? string.Empty).ToLower();
             FilteredDatabaseObjects = new ObservableCollection<DatabaseObjectModel>(AllDatabaseObjects.Where(o =>
-            o.Name.ToLower().Contains(((string)e.NewValue).ToLower())));
+            o.Name.ToLower().Contains(filter)));
         }
 
         #endregion
