@@ -42,6 +42,15 @@ namespace Velrinex.Client.Controls.Dashboard.Tiles
 
                 index = 0;
             }
+            else
+            {
+                DataTable rows = DataContext as DataTable;
+
+                if (rows != null && index >= rows.Rows.Count)
+                {
+                    index = 0;
+                }
+            }
 
             // Byte arithmetic wraps once 30 + percent * index passes 255.
             byte colorRed = (byte)(30 + percent * index);
