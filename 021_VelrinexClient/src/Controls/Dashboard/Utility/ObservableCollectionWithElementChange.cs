@@ -60,18 +60,21 @@ namespace Velrinex.Client.Controls.Dashboard.Utility
         public ObservableCollectionWithElementChange(IEnumerable<T> enumerable)
         {
             _isActive = true;
-            // Items passed in here are not subscribed, because the handler is attached after
-            // construction; their value changes raise no VariableChanged until they pass through a
-            // later change.
+            // Items passed in here are subscribed directly, because the handler is attached after
+            // construction and does not see them.
             _observableCollection = new ObservableCollection<T>(enumerable);
+            foreach (var item in _observableCollection)
+                item.PropertyChanged += OnObservableCollectionVariableChanged;
             _observableCollection.CollectionChanged += ObservableCollectionOnCollectionChanged;
         }
 
         public ObservableCollectionWithElementChange(List<T> list)
         {
             _isActive = true;
-            // Same as above: items copied from the list are not hooked for VariableChanged.
+            // Same as above: items copied from the list are hooked for VariableChanged directly.
             _observableCollection = new ObservableCollection<T>(list);
+            foreach (var item in _observableCollection)
+                item.PropertyChanged += OnObservableCollectionVariableChanged;
             _observableCollection.CollectionChanged += ObservableCollectionOnCollectionChanged;
         }
 
@@ -153,6 +156,8 @@ namespace Velrinex.Client.Controls.Dashboard.Utility
         //Standart abstract
         public void Clear() 
         {
+            foreach (var item in _observableCollection)
+                item.PropertyChanged -= OnObservableCollectionVariableChanged;
             _observableCollection.Clear();
         }
 
