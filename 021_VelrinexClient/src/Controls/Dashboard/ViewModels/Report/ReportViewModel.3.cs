@@ -179,7 +179,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                         } else
                         {
                             BigInteger nr;
-                            if (BigInteger.TryParse(dVWV.Trim(), out nr))
+                            if (BigInteger.TryParse(dVWV?.Trim(), out nr))
                             {
                                 return new Mutable<string>("" + nr + "");
                             } else
@@ -241,7 +241,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                         } else
                         {
                             BigInteger nr;
-                            if (BigInteger.TryParse(dVWV.Trim(), out nr))
+                            if (BigInteger.TryParse(dVWV?.Trim(), out nr))
                             {
                                 return new Mutable<string>("" + nr + "");
                             } else
