@@ -30,7 +30,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                     new ServerConnectorDataTable(
                         connector,
                         ModelManager.MODEL_DASHBOARDS,
-                        new cFieldNames { ModelManager.FIELD_NAME, ModelManager.FIELD_UID }
+                        new cFieldNames { ModelManager.FIELD_NAME, ModelManager.FIELD_UID, ModelManager.FIELD_JSON }
                         );
                 cFilter settingFilter = new cFilter();
                 settingFilter.Comparisons.Add(new cFilterComparison(ModelManager.FIELD_ID, eFieldComparison.Equal, connector.getId(Report.Dashboard.ID)));
@@ -47,6 +47,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Report
                         Name = row[ModelManager.FIELD_NAME].ToString(),
                         Uid = row[ModelManager.FIELD_UID].ToString(),
                         Key = row[ModelManager.FIELD_UID].ToString(),
+                        Json = row[ModelManager.FIELD_JSON].ToString(),
                         Type = SettingType.GRID,
                     };
                 }
