@@ -313,6 +313,7 @@ public partial class ReportViewModel : ModelBase
                {
                    GenericReportOptions = this.GenericReportOptions,
                    ReportVariables = this.FilledReportVariables,
+                   AdditionalVariables = GetVariableDictionaryForReports(this.FilledReportVariables?.ToList(), this.AdditionalVariables),
                    DataSource = this.DataSource as ServerConnectorDataTable
                });
        });
