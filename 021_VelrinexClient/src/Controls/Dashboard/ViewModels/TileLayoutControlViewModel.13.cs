@@ -87,14 +87,14 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 foreach (var variableNameWithValueModel in editingDashboardAsync.VariableNames)
                 {
                     var flag = new Common.Utils.Helpers.GenericFlag<bool>();
-                    // A name that appears more than once in the dashboard's own list stops
-                    // resolution entirely: its raw value is added unresolved and the break ends
-                    // the loop, so later variables get no parameters.
+                    // A name that appears more than once in the dashboard's own list is not
+                    // resolved: its raw value is added unresolved and the loop moves on to the
+                    // next variable.
                     var flag2 = editingDashboardAsync.VariableNames.Select(q => q.VariableName).Count(q => string.Equals(variableNameWithValueModel.VariableName, q, StringComparison.InvariantCultureIgnoreCase)) > 1;
                     if (flag2)
                     {
                         loadDataSetParameters.Add(new Tuple<string, string, bool>(variableNameWithValueModel.VariableName, variableNameWithValueModel.VariableValue, false));
-                        break;
+                        continue;
                     }
 
                     foreach (var variable in dashboardVariables)
