@@ -51,7 +51,7 @@ public partial class TileLayoutControlViewModel : ModelBase {
             // together, so two overlapping updates cannot both add the same variable after their
             // awaits.
             lock (syncRoot) {
-                if (Variables.All(filterContext.MatchesVariableValue)) {
+                if (!Variables.Any(filterContext.MatchesVariableValue)) {
                     Variables.Add(new DashboardVariableWithValueViewModel(new VariableViewModelParametersWrapper {
                         VariableWithValueModel = variableWithValue,
                         IsVisible = filterContext.UsedVariable.IsVisible,
