@@ -142,6 +142,11 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
                 this.timer = new System.Timers.Timer(this.AppliedRefreshSeconds * 1000);
                 this.timer.Elapsed += this.TimerOnElapsed;
             }
+            else
+            {
+                this.timer.Elapsed -= this.TimerOnElapsed;
+                this.timer.Elapsed += this.TimerOnElapsed;
+            }
 
             this.timer.Enabled = true;
         }
@@ -190,6 +195,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
         {
             // After shutdown starts, the timer is disabled or the first load error is recorded,
             // the timer stops and unsubscribes, so the tile gets no more ticks from this timer.
+            if (this.timer == null)
+                return;
             if (Program.IsShuttingDown || !this.timer.Enabled || this.tileLoadErrorOccurred)
             {
                 this.timer.Stop();
