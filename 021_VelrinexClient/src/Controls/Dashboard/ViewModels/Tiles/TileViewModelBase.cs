@@ -408,9 +408,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 
         public virtual bool IsActionScriptReportsRelated()
         {         
-            // Expects a non-null ActionScript, unlike CanClickTile, which tolerates null. The
+            // Tolerates a null ActionScript, like CanClickTile, and returns false for it. The
             // match is case-sensitive.
-            return this.TileModel.ActionScript.Contains("Reports");
+            return this.TileModel.ActionScript?.Contains("Reports") == true;
         }
         #endregion
 
