@@ -21,7 +21,7 @@ namespace DataLoading
 			CommonSaveFileDialog dialog = new CommonSaveFileDialog();
 			dialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
 			dialog.EnsurePathExists = true;
-			dialog.EnsureFileExists = true;
+			dialog.EnsureFileExists = false;
 
 			foreach (var guid in guids) {
 				string filepath = null;
