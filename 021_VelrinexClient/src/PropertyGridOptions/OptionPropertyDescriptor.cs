@@ -511,7 +511,7 @@ namespace PropertyGridOptions
 			objParamProperty.Value = propertyGuid;
 			objParams.Add(objParamProperty);
 
-			_ = this._serverConnector.DoObjectProcess(targetPropertyObjectName, "spAddRemovePropertyValues", objParams);
+			Task.Run(async () => await this._serverConnector.DoObjectProcess(targetPropertyObjectName, "spAddRemovePropertyValues", objParams)).Wait();
 		}
 
         
@@ -622,9 +622,9 @@ namespace PropertyGridOptions
 				await table.Update();
 			};
 
-			// The save runs without being awaited, so SetValue returns before the server has the
-			// new value, and the grid does not wait for it.
-			saveValue().ConfigureAwait( false );
+			// SetValue blocks until the save finishes, so the server has the new value before the
+			// grid reads it back, and errors reach the caller.
+			Task.Run( async () => await saveValue() ).Wait();
 		}
 
 
