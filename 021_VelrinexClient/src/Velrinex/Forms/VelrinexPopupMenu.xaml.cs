@@ -138,9 +138,9 @@ namespace Velrinex.Forms
 
             if (e.Handled) return;
 
-            // Only the first click of a sequence runs the entry; later clicks of a double-click
-            // are ignored after the menu is hidden.
-            if (e.ClickCount >= 2) return;
+            // A double-click runs the entry; clicks beyond the second of a sequence are ignored
+            // after the menu is hidden.
+            if (e.ClickCount > 2) return;
 
             e.Handled = true;
 
@@ -303,7 +303,7 @@ namespace Velrinex.Forms
             // Group order follows the order in which AddGroup was called.
             foreach (VelrinexPopupMenuGroup epmg in _groups)
             {
-                groupDescription.GroupNames.Add(epmg.Name);
+                groupDescription.GroupNames.Add(epmg);
             }
 
             ICollectionView dataView = new ListCollectionView(_Items);
