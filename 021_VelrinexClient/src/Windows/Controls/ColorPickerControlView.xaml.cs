@@ -14,7 +14,7 @@ namespace Velrinex.Client.Windows.Controls
     public partial class ColorPickerControlView : UserControl, IDisposable
     {
         public static DependencyProperty CurrentColorProperty =
-            DependencyProperty.Register("Color", typeof(SolidColorBrush), typeof(ColorPickerControlView), new PropertyMetadata(new SolidColorBrush(Colors.Yellow)));
+            DependencyProperty.Register("CurrentColor", typeof(SolidColorBrush), typeof(ColorPickerControlView), new PropertyMetadata(new SolidColorBrush(Colors.Yellow)));
 
         public SolidColorBrush CurrentColor
         {
@@ -120,7 +120,8 @@ namespace Velrinex.Client.Windows.Controls
                 SizeToContent = SizeToContent.WidthAndHeight
             };
 
-            getColorWindow.DragMove();
+            if (Mouse.LeftButton == MouseButtonState.Pressed && getColorWindow.IsVisible)
+                getColorWindow.DragMove();
             getColorWindow.KeyUp += KeyIsPressed;
 
             // The window is closed first, so a cancelled dialog still goes away. Only a confirmed
