@@ -105,10 +105,10 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls
 
         private void APPLY_control_type( eControlType t )
         {
-            // A document that already has a language is replaced with null before the new language
-            // is assigned.
+            // A document that already has a language has that language cleared before the new
+            // language is assigned.
             if ( syntaxEditor.Document.Language != null )
-                syntaxEditor.Document = null;
+                syntaxEditor.Document.Language = null;
 
             // Unknown restores the language the editor had at construction instead of loading one.
             if ( t == eControlType.Unknown )
