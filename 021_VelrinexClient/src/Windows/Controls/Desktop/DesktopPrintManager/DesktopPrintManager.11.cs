@@ -37,8 +37,12 @@ public partial class DesktopPrintManager {
         }
         else
         {
-            // With no attachment path only the reference is set, and the recipient is never
-            // assigned on this branch, even when an address was given.
+            // With no attachment path the reference is set, and the recipient when an
+            // address was given.
+            if (mailAdress != string.Empty)
+            {
+                currentMail.To = mailAdress;
+            }
             currentMail.SetReference(objectReference, string.Empty);
             await ShowMailAsync(currentMail);
         }
