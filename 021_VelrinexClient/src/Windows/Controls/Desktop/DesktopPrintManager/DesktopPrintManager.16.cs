@@ -90,7 +90,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                         else if (name == NameLookup.GetString(231602))
                             this.ShowDesignList(true);
                         else if (name == NameLookup.GetString(231628))
-                            await this.ExecuteAsync(PrintType.Delete, true, null);
+                            await this.ExecuteAsync(PrintType.Delete, false, null);
                         else if (name == NameLookup.GetString(231652))
                             await this.ExecuteAsync(PrintType.Delete, true, null);
                         else if (name.Length >= 6 && name.Substring(0, 6) == NameLookup.GetString(231678))
