@@ -172,6 +172,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                 }
                 else
                 {
+                    await SavePrintOutAsPDF(LayoutMainObjectName, PrintDesignNameToPrint, RecordGuid, eMailTempDirectory + System.IO.Path.GetRandomFileName() + ".pdf", false, false);
                     fileName = Directory.GetFiles(eMailTempDirectory).FirstOrDefault();
                 }
               
@@ -221,7 +222,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
             {
                 string definitionName = array[2].ToString();
 
-                var searchControlWrapper = await GetMyPrintEngineSearchControl(report, ObjectName, definitionName, printDesignName, LayoutGuid, recordGuid, dashboardVariables);
+                var searchControlWrapper = await GetMyPrintEngineSearchControl(report, objectName, definitionName, printDesignName, LayoutGuid, recordGuid, dashboardVariables);
 
                 if (searchControlWrapper != null)
                 {
