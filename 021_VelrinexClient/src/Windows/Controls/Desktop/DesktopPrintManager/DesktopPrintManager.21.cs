@@ -25,9 +25,9 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
 
         public async Task LoadLabelByName(string filename, string guid = null)
         {
-            // Read as ASCII, so any byte outside that range in the layout file becomes a
-            // replacement character in the stored text.
-            string text = System.IO.File.ReadAllText(filename, System.Text.Encoding.ASCII);
+            // Read as UTF-8 (a byte order mark, if present, selects the encoding), so non-ASCII
+            // characters in the layout file are kept in the stored text.
+            string text = System.IO.File.ReadAllText(filename, System.Text.Encoding.UTF8);
 
             // Import into an existing label record only; when no record matches the filter,
             // nothing is written and no error is raised.
