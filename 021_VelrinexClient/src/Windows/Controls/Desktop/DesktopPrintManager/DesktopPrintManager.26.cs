@@ -137,11 +137,11 @@ public partial class DesktopPrintManager
             if (printType != PrintType.Delete &&
                 RowCountReader.Invoke(SingletonHolder95.Invoke(designSetting, SingletonHolder95.Instance18), RowCountReader.Length) > 0)
             {
-                // This heading takes its text from a different source than the other headings, but
-                // the entry still goes to group 0, which is the first group and not this new
-                // heading.
+                // This heading takes its text from a different source than the other headings; the
+                // entry goes to the last group, which is this new heading.
                 EMailSender.Invoke(popupMenu, NameLookup.Invoke(232428, NameLookup.ResourceSet), MessageTextLookup.Invoke(MessageTextLookup.Text), EMailSender.MenuGroup);
-                StaticSelfHolder26.Invoke(popupMenu, InstanceHolder686.Invoke(popupMenu, InstanceHolder686.Instance02)[0], string.Empty, StateHolder12.Invoke(StateHolder12.Holder12Slot02), printType, StaticSelfHolder26.Instance01);
+                var groups = InstanceHolder686.Invoke(popupMenu, InstanceHolder686.Instance02);
+                StaticSelfHolder26.Invoke(popupMenu, groups[groups.Count - 1], string.Empty, StateHolder12.Invoke(StateHolder12.Holder12Slot02), printType, StaticSelfHolder26.Instance01);
                 isSettingsReady = true;
             }
 
