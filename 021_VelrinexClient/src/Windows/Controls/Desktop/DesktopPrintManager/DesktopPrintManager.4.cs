@@ -59,7 +59,7 @@ public partial class DesktopPrintManager{
                         array[3] = "%";
                         array[4] = ProjectResourceKeys.ExportDateSeparator;
                         array[5] = "%";
-                        DateTime date = Convert.ToDateTime(serverConnectorDataTable.First<IDataRow>().Value("OBJECT_GUID"));
+                        DateTime date = DateTime.Now;
                         array[6] = date.ToString().Replace("str_79724", "str_5336", StringComparison.Ordinal);
                         fileName = string.Concat(array);
                     }
