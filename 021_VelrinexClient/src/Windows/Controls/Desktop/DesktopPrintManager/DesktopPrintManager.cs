@@ -203,12 +203,12 @@ public partial class DesktopPrintManager
         {
             this.LogError(ex, "Deleting the saved design failed");
             Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(Program.Localized(ex.Message), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information, null, true);
-            // Clearing the flag on failure means the user sees only the error text and not the
+            // Clearing the flag on failure means the user sees the error text followed by the
             // message that follows.
             save = false;
         }
 
-        if (save)
+        if (!save)
         {
             Velrinex.Client.Windows.Basics.ClientMethods.ShowMessageBox(Program.Localized("CANT_DELETE_DESIGN"), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information, null, true);
         }
