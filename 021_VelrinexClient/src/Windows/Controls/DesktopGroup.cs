@@ -504,9 +504,10 @@ namespace Velrinex.Client.Windows.Controls
             // The match compares object references, so every item wrapping the same instance is
             // removed.
             var itemsToRemove = ContentStackPanel.Children.OfType<DesktopGroupItem>()
-                .Where(item => SelfInstanceHolderY.anLZAN2gR(item, SelfInstanceHolderY.tw7Z83460Fb) == @object);
-            // The query is lazy and reads Children while the loop removes from it, so the
-            // collection changes during enumeration.
+                .Where(item => SelfInstanceHolderY.anLZAN2gR(item, SelfInstanceHolderY.tw7Z83460Fb) == @object)
+                .ToList();
+            // The matches are copied to a list first, so the loop can remove them from Children
+            // without enumerating it.
             foreach (var item in itemsToRemove)
                 ContentStackPanel.Children.Remove(item);
         }
