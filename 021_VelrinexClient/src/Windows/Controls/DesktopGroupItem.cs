@@ -388,12 +388,12 @@ namespace Velrinex.Client.Windows.Controls
             clickPending = false;
             // The handler is copied to a local before the null check so an unsubscribe between
             // check and call cannot leave it null.
-            DesktopMenuDoubleClickEventHandler desktopMenuDoubleClickEventHandler = DesktopMenuDoubleClick;
-            if (desktopMenuDoubleClickEventHandler == null)
+            DesktopMenuClickEventHandler desktopMenuClickEventHandler = DesktopMenuClick;
+            if (desktopMenuClickEventHandler == null)
             {
                 return;
             }
-            desktopMenuDoubleClickEventHandler(sender, new DesktopMenuClickEventArgs(clickedTag));
+            desktopMenuClickEventHandler(this, new DesktopMenuClickEventArgs(clickedTag));
         }
 
         private void OnClick(object sender, System.Windows.RoutedEventArgs e)
