@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls
 
 				// Results only apply if the search field still holds this text. A slower, older
 				// search finishing after the user typed more is discarded.
-				if ((this.SearchField.Text == filtertext) && (dsobjects != null))
+				if ((this.SearchField.Text.Trim() == filtertext) && (dsobjects != null))
 					AddDatasourceObjects(dsobjects);
 			}
 			catch (Exception ex)
