@@ -342,7 +342,7 @@ namespace Velrinex.Client.Windows.Controls
 
             private void AppointmentItem_MouseLeave(object sender, MouseEventArgs e)
             {
-                this.Background = System.Windows.Media.Brushes.DimGray;
+                this.Background = System.Windows.Media.Brushes.Transparent;
             }
 
             protected virtual void OnIsDisposing(EventArgs e)
@@ -611,7 +611,7 @@ namespace Velrinex.Client.Windows.Controls
 
             private void TaskItem_MouseLeave(object sender, MouseEventArgs e)
             {
-                this.Background = System.Windows.Media.Brushes.DimGray;
+                this.Background = System.Windows.Media.Brushes.Transparent;
             }
         }
     
