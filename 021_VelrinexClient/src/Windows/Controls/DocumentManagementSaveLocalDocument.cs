@@ -84,10 +84,9 @@ namespace Velrinex.Client.Windows.Controls
                 LogManager.GetLogger(typeof(DocumentManagement)).Error("Exception while preparing the document file", e);
             }
 
-            // FileMode.OpenOrCreate does not truncate; it relies on the earlier delete, and if
-            // that delete failed the new bytes overwrite the start of the old file and any longer
-            // tail of the old file remains.
-            using (FileStream fsWrite = new FileStream(filenameWithPath, FileMode.OpenOrCreate, FileAccess.Write))
+            // FileMode.Create truncates an existing file, so even if the earlier delete failed
+            // no tail of a longer old file remains after the new bytes.
+            using (FileStream fsWrite = new FileStream(filenameWithPath, FileMode.Create, FileAccess.Write))
             {
                 fsWrite.Write(data, 0, data.Length);
                 fsWrite.Flush();
