@@ -203,7 +203,7 @@ namespace Velrinex.Client.Windows.Controls
 
 		/// <summary>
 		/// Attachment backed by an archived document; FileName stays empty, so the button text
-		/// comes from the caption only if the caption is also empty.
+		/// comes from the caption.
 		/// </summary>
 		public EMailAttachment(string documentGuid, string objectName, int size, string realDocument, bool fulltextIndexed, bool revisionSafe, bool compressed, string fileExtension, string file, string name, string documentGroup, string caption, VelrinexEMail fromMail, bool withDelete)
 		{
@@ -252,10 +252,10 @@ namespace Velrinex.Client.Windows.Controls
 			}
 
 			Button attachmentButton = new Button();
-			// The button shows the caption only when it equals the file name; otherwise it shows
-			// just the file part of FileName, so "C:\tmp\a.pdf" with a different caption shows
-			// "a.pdf".
-			attachmentButton.Content = filename == caption ? caption : Path.GetFileName(this.FileName);
+			// The button shows the caption when it equals the file name or the file name is empty;
+			// otherwise it shows just the file part of FileName, so "C:\tmp\a.pdf" with a
+			// different caption shows "a.pdf".
+			attachmentButton.Content = filename == caption || string.IsNullOrEmpty(filename) ? caption : Path.GetFileName(this.FileName);
 			// An empty DocumentGUID marks a file or attachment with no archived document and picks
 			// the first style; any other value picks the archive style.
 			attachmentButton.Style = this.DocumentGUID == string.Empty
