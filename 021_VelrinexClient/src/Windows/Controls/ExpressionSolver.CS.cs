@@ -66,7 +66,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             else
             {
-                erg = Convert.ToInt32(expervalue);
+                erg = Convert.ToInt32(double.Parse(expervalue, CultureInfo.CurrentCulture));
             }
 
             expervalue = erg.ToString();
