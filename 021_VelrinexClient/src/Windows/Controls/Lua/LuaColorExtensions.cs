@@ -14,13 +14,12 @@ namespace Velrinex.Client.Windows.Controls.Lua
 				return null;
 			}
 
-			// Each channel is expected in 0..1 and scaled to a byte, e.g. 0.5 * 255 = 127.5,
-			// truncated to 127.
+			// Each channel is held in 0..255, as LuaColor keeps it, and cast to a byte.
 			return new SolidColorBrush(Color.FromArgb(
-				(byte)(luaColor.A * 255d),
-				(byte)(luaColor.R * 255d),
-				(byte)(luaColor.G * 255d),
-				(byte)(luaColor.B * 255d)));
+				(byte)luaColor.A,
+				(byte)luaColor.R,
+				(byte)luaColor.G,
+				(byte)luaColor.B));
 		}
 
 		public static LuaColor ToLuaColor(this Brush brush)
@@ -32,8 +31,8 @@ namespace Velrinex.Client.Windows.Controls.Lua
 
 			// Only SolidColorBrush is supported; any other brush type throws InvalidCastException.
 			var c = ((SolidColorBrush)brush).Color;
-			// Channels are passed through as raw bytes 0..255, not scaled back to 0..1, and are
-			// passed in R, G, B, A order.
+			// Channels are passed through as bytes 0..255, the range ToSolidColorBrush takes, and
+			// are passed in R, G, B, A order.
 			return new LuaColor(
 				(double)c.R,
 				(double)c.G,
