@@ -45,9 +45,10 @@ namespace Velrinex.Client.Windows.Controls.Lua
             if (data != null && data.Rows.Count>0)
             {
               
-                    // Only the first column of the first row is read; the cast throws if that
-                    // value is not a string, including DBNull.
-                    return (string)data.Rows[0].ItemArray[0];
+                    // Only the first column of the first row is read; DBNull yields null and
+                    // other values are returned as their string form.
+                    var value = data.Rows[0].ItemArray[0];
+                    return value is DBNull ? null : value?.ToString();
                 
 
             }
