@@ -17,8 +17,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
 				var dataTable = new ServerConnectorDataTable(this.owner.serverConnector, this.tableName);
 				await dataTable.InitializeAsync();
 
-				await dataTable.SetValueAsync("", this.fieldKey);
-				await dataTable.SetValueAsync("", this.documentId.ToString());
+				await dataTable.SetValueAsync(this.fieldKey, this.documentId.ToString());
 
 				if (this.table.Values.Count >= 1)
 				{
