@@ -191,7 +191,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
                 {
                     var fieldEntryTable = fieldEntry.ToLuaTable();
                     if (fieldEntryTable.Values.Count >= 1 && fieldEntryTable.Values.Count <= 2)
-                        ret.Add(new Tuple<string, LuaOrder>(fieldEntryTable[0] as string, (LuaOrder)fieldEntryTable[1]));
+                        ret.Add(new Tuple<string, LuaOrder>(fieldEntryTable[1] as string, (LuaOrder)fieldEntryTable[2]));
                 } 
                 else if (orderByList.Values.Count == 2)
                 {
