@@ -144,7 +144,7 @@ namespace Velrinex.Client.Windows.Controls.LuaContainer
         {
             // The current content counts as existing even when the history does not hold it.
             if (!mHistoryManager.Exists(form))
-                return Content.Equals(form);
+                return object.Equals(Content, form);
 
             return true;
         }
