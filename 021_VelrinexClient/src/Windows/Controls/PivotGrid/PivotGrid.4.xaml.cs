@@ -45,6 +45,8 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
                 using (var writer = new StreamWriter(stream))
                 {
                     this.PivotGridControl.BeginUpdate();
+                    try
+                    {
 
                     // Format conditions are applied from the saved XML before the layout itself is
                     // restored.
@@ -159,11 +161,14 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
 
                     this.UpdateFields();
                     this.PivotGridControl.RefreshData();
+                    }
+                    finally
+                    {
+                        // This pairs with BeginUpdate above, so the grid redraws once after all changes.
+                        this.PivotGridControl.EndUpdate();
+                    }
                 }
             }
-
-            // This pairs with BeginUpdate above, so the grid redraws once after all changes.
-            this.PivotGridControl.EndUpdate();
         }
 
         public async Task ChangeSelectedDesignByGuid(string designGuid)
