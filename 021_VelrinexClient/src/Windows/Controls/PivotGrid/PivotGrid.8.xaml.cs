@@ -24,6 +24,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
         private async void Report_RefreshDataMenuItemDoMethod(object sender, Velrinex.Forms.PopupMenuDoMethodEventArgs e)
         {
             string exportFolder = Path.Combine(Path.GetTempPath(), "PivotGridExport");
+            Directory.CreateDirectory(exportFolder);
             // Local time to the second, so two exports within one second share a file name.
             DateTime requestStartTime = DateTime.Now;
             string timestamp = requestStartTime.ToString("yyyyMMdd_HHmmss");
