@@ -52,9 +52,8 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
 
                 cFilter filter = new cFilter();
                 filter.Comparisons.Add(new cFilterComparison(nameof(Types.T_SYS_Report.GUID), eFieldComparison.Equal, setting.ReportGuid));
-                // The report name is parsed as a filter expression, not compared as a plain value,
-                // so it must be valid filter syntax.
-                filter.Comparisons.Add(cFilterComparison.Parse(setting.ReportName));
+                // The report name is compared as a plain value.
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, nameof(setting.ReportName), eFieldComparison.Equal, setting.ReportName));
                 filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, nameof(setting.Name), eFieldComparison.Equal, setting.Name));
 
                 await entityData.Open(filter, null);
@@ -146,7 +145,7 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.SettingsBar
             filter.Comparisons.Add(new cFilterComparison(nameof(Types.T_SYS_Report.GUID), eFieldComparison.Equal, connector.GetDatabaseObjectGUID(connector.EntityPrefix + connector.MainEntityPrefix)));
             filter.Comparisons.Add(new cFilterComparison("IS_DEFAULT", eFieldComparison.Equal, "1"));
             filter.Comparisons.Add(new cFilterComparison("USER_GUID", eFieldComparison.Equal, connector.GetActiveUserData().GUID));
-            filter.Comparisons.Add(cFilterComparison.Parse(reportName));
+            filter.Comparisons.Add(new cFilterComparison(nameof(ReportName), eFieldComparison.Equal, reportName));
 
             cFieldNames fieldNames = new cFieldNames();
             fieldNames.Add("Layout");
