@@ -42,17 +42,17 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid.Wrappers
         {
             FieldSummaryDisplayType.AbsoluteVariation => "Abweichung",
             FieldSummaryDisplayType.Default => "Summe",
-            FieldSummaryDisplayType.Index => "Differenz die Basis",
+            FieldSummaryDisplayType.Index => "Index",
             FieldSummaryDisplayType.PercentOfColumn => "% der Spalen-Gesamtsumme",
             FieldSummaryDisplayType.PercentOfColumnGrandTotal => "% der Spalten-Summe",
             FieldSummaryDisplayType.PercentOfGrandTotal => "% der Gesamtsumme",
             FieldSummaryDisplayType.PercentOfRow => "% der Zeilen-Gesamtsumme",
             FieldSummaryDisplayType.PercentOfRowGrandTotal => "% der Zeilen-Summe",
-            FieldSummaryDisplayType.PercentVariation => "% der Summe",
-            FieldSummaryDisplayType.RankInColumnLargestToSmallest => "Prozentuale Verteilung",
-            FieldSummaryDisplayType.RankInColumnSmallestToLargest => "Berechnung in Spalte",
-            FieldSummaryDisplayType.RankInRowLargestToSmallest => "Berechnung Zeilenweise",
-            FieldSummaryDisplayType.RankInRowSmallestToLargest => "Rang",
+            FieldSummaryDisplayType.PercentVariation => "% Abweichung",
+            FieldSummaryDisplayType.RankInColumnLargestToSmallest => "Rang in Spalte (absteigend)",
+            FieldSummaryDisplayType.RankInColumnSmallestToLargest => "Rang in Spalte (aufsteigend)",
+            FieldSummaryDisplayType.RankInRowLargestToSmallest => "Rang in Zeile (absteigend)",
+            FieldSummaryDisplayType.RankInRowSmallestToLargest => "Rang in Zeile (aufsteigend)",
             _ => string.Empty,
         };
 
