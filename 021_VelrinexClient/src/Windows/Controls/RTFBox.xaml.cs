@@ -275,6 +275,11 @@ namespace Velrinex.Client.Windows.Controls
                     // firstLoad becoming false prevents it being inserted again.
                     this.m_strRtfText1 = string.Empty;
                 }
+                else if (this.insertTextAfterInsertTM != string.Empty)
+                {
+                    document.InsertRtfText(document.CaretPosition, this.insertTextAfterInsertTM);
+                    this.insertTextAfterInsertTM = string.Empty;
+                }
             }
             catch (Exception error)
             {
