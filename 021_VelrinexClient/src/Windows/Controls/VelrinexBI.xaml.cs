@@ -142,9 +142,9 @@ namespace Velrinex.Client.Windows.Controls
                     orderBy = orderBy + "<unreadable>";
             }
 
-            // The cast only succeeds when dt.Table holds a DataView. Setting Sort on the view
+            // A new view is built over dt.Table. Setting Sort on the view
             // leaves the underlying rows in their stored order.
-            DataView view = (DataView)dt.Table;
+            DataView view = new DataView((DataTable)dt.Table);
             view.Sort = orderBy;
 
             // ToTable copies the rows in view order, so the returned table keeps the sort without
