@@ -46,8 +46,9 @@ namespace Velrinex.Client.Windows.Controls
                     menu = await desktop.GetMenu();
                 }
 
-                // The tag is set on every load so the handler can tell which box opened the menu.
-                menu.desktop.tag = this;
+                // The tag is set on every load that returns a menu so the handler can tell which box opened the menu.
+                if (menu != null)
+                    menu.desktop.tag = this;
             }
 
             private void Desktop_DesktopMenuDoObject(object sender, DesktopDoObject e)
