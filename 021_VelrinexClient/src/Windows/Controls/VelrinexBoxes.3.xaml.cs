@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     else
                     if (Grid.GetRow(panel) > level && boxesPanel != null)
-                        boxesPanel.Visibility = Visibility.Collapsed;
+                        panel.Visibility = Visibility.Collapsed;
                 }
 
                 // The first request for a level creates its row panel, and later calls reuse it.
