@@ -128,7 +128,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
                 }
             }
-            public void LikeObject(string databaseObjectName, string recordGuid)
+            public async void LikeObject(string databaseObjectName, string recordGuid)
             {
                 #region Create task
                 System.Threading.Tasks.Task<string> task = connector.CreateNewObject(databaseObjectName, recordGuid);
@@ -138,17 +138,17 @@ namespace Velrinex.Client.Windows.Controls
                 fields["NewsGuid"].Value = NewsGuid;
                 fields["EventType"].Value = "Creation";
                 fields["ObjectName"].Value = connector.GetDatabaseObjectGuid(databaseObjectName);
-                // The field is given the pending task itself, not the string it will produce.
-                fields["ObjectGuid"].Value = task;
+                // The field is given the string the task produces once it completes.
+                fields["ObjectGuid"].Value = await task;
                 #endregion
                 #region Create log event
                 connector.CreateNewRecord("LogEvent", fields);
                 #endregion
-                // Refreshes right after issuing the calls, without waiting for the task to
-                // complete.
+                // Refreshes right after issuing the log event call, once the task has
+                // completed.
                 newsPanel.Refresh();
             }
-            public void CommentObject(string databaseObjectName, string recordGuid, string comment)
+            public async void CommentObject(string databaseObjectName, string recordGuid, string comment)
             {
                 #region Create task
                 System.Threading.Tasks.Task<string> task = connector.CreateNewObject(databaseObjectName, recordGuid, comment);
@@ -158,7 +158,7 @@ namespace Velrinex.Client.Windows.Controls
                 fields["NewsGuid"].Value = NewsGuid;
                 fields["EventType"].Value = "Comment";
                 fields["ObjectName"].Value = connector.GetDatabaseObjectGuid(databaseObjectName);
-                fields["ObjectGuid"].Value = task;
+                fields["ObjectGuid"].Value = await task;
                 #endregion
                 #region Create log event
                 connector.CreateNewRecord("LogEvent", fields);
