@@ -159,8 +159,10 @@ public partial class VelrinexBoxes
                 }
                 else if (data.ContainsText())
                 {
-                    await this.CreateDocuments(data.GetFileDropList(), true);
                     e.Effects = DragDropEffects.Copy;
+                    string textFile = Path.GetTempFileName();
+                    await File.WriteAllTextAsync(textFile, data.GetText());
+                    await this.CreateDocuments(new StringCollection { textFile }, true);
                 }
                 else
                 {
