@@ -359,7 +359,7 @@ public partial class VelrinexBoxes : UserControl, IDatabaseObjectContainer, IDat
 
         // The server reports errors as a JMessage instead of a table; the error is logged and the
         // boxes already shown stay as they are.
-        if (Data.GetType() == typeof(JMessage))
+        if (Data?.GetType() == typeof(JMessage))
         {
             var Msg = (JMessage)Data;
 
@@ -383,12 +383,13 @@ public partial class VelrinexBoxes : UserControl, IDatabaseObjectContainer, IDat
 
             return;
         }
-        else
+        else if (level == 0)
             GridBoxes.Children.Clear();
 
         var i = 0;
 
-        GridBoxes.Children.Clear();
+        if (level == 0)
+            GridBoxes.Children.Clear();
 
         while (i < dtBoxes.Rows.Count)
         {
@@ -437,7 +438,7 @@ public partial class VelrinexBoxes : UserControl, IDatabaseObjectContainer, IDat
         var Data = await Connector.GetAsync(Tnews.sTNews, myFilter);
 
         // An error reply is only logged, and the previous posts stay in the panel.
-        if (Data.GetType() == typeof(JMessage))
+        if (Data?.GetType() == typeof(JMessage))
         {
             var Msg = (JMessage)Data;
 
