@@ -128,7 +128,7 @@ namespace Velrinex.Client.Windows.Controls
 		public static readonly DependencyProperty BorderBrushProperty = DependencyProperty.Register("BorderBrush", typeof(Brush), typeof(VelrinexButton), new PropertyMetadata(Brushes.Transparent));
 		public static readonly DependencyProperty BorderBrushHighlightedProperty = DependencyProperty.Register("BorderBrushHighlighted", typeof(Brush), typeof(VelrinexButton), new PropertyMetadata(Brushes.Transparent));
 		public static readonly DependencyProperty BorderThicknessProperty = DependencyProperty.Register("BorderThickness", typeof(Thickness), typeof(VelrinexButton), new PropertyMetadata(new Thickness(0)));
-		public static readonly DependencyProperty PaddingProperty;
+		public static readonly DependencyProperty PaddingProperty = DependencyProperty.Register("Padding", typeof(Brush), typeof(VelrinexButton));
 		public static readonly DependencyProperty BackgroundProperty = DependencyProperty.Register("Background", typeof(Brush), typeof(VelrinexButton), new PropertyMetadata(Brushes.Transparent));
 		public static readonly DependencyProperty ForegroundProperty = DependencyProperty.Register("Foreground", typeof(Brush), typeof(VelrinexButton), new PropertyMetadata(Brushes.Black));
 		public static readonly DependencyProperty ForegroundHighlightedProperty = DependencyProperty.Register("ForegroundHighlighted", typeof(Brush), typeof(VelrinexButton), new PropertyMetadata(Brushes.Black));
@@ -185,12 +185,15 @@ namespace Velrinex.Client.Windows.Controls
 
 		/// <summary>
 		/// Enter is handled before the parent check, so it clicks the button in any container, and
-		/// it does not mark the event handled.
+		/// it marks the event handled.
 		/// </summary>
 		private void OnPreviewKeyDown(object sender, KeyEventArgs keyEventArgs)
 		{
 			if (keyEventArgs.Key == Key.Enter)
+			{
 				ButtonClick(sender, keyEventArgs);
+				keyEventArgs.Handled = true;
+			}
 
 			// Tab handling only applies when the direct logical parent is a VelrinexDetailViewEx;
 			// inside any other container Tab falls through to normal WPF focus movement.
