@@ -10,10 +10,10 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // Expects text wrapped in one leading and one trailing character, both removed.
-            var appoitmentbody = value.ToString();
-            if (!string.IsNullOrEmpty(value.ToString()))
+            var appoitmentbody = value != null ? value.ToString() : null;
+            if (!string.IsNullOrEmpty(appoitmentbody) && appoitmentbody.Length >= 2)
             {
-                // A single-character string throws here, because the length passed is negative.
+                // Only strings of at least two characters reach here, so the length passed is never negative.
                 return appoitmentbody.Substring(1, appoitmentbody.Length - 1 - 1);
             }
             else
