@@ -33,13 +33,13 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 
                 // --------------- VIEW ------------
 
-                if (viewType.HasValue)
+                if (viewType == SchedulerViewType.Day || viewType == SchedulerViewType.Week || viewType == SchedulerViewType.Month
+                    || viewType == SchedulerViewType.WorkWeek || viewType == SchedulerViewType.Timeline || viewType == SchedulerViewType.Gantt)
                 {
                     jsonWriter.WritePropertyName("view");
 
                     // The stored numbers are not in enum order: WorkWeek is 4 and Timeline is 3.
-                    // Any other view type writes the property name with no value, which leaves the
-                    // JSON writer in an invalid state.
+                    // Any other view type omits "view", as a null viewType does.
                     switch (viewType.Value)
                     {
                         case SchedulerViewType.Day:
