@@ -150,8 +150,8 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
             {
                 var loadedUsers = Settings.GetArrayProperty("Users").Select(this.FindUser).ToList();
 
-                // When WorkingUser is a List, the loaded users are appended to that same instance,
-                // so entries already present can appear twice.
+                // When WorkingUser is a List, the loaded users not already present are appended to
+                // that same instance.
                 List<UserViewModel> unitedUsers = this.WorkingUser as List<UserViewModel>;
 
                 if (unitedUsers == null)
@@ -160,7 +160,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
                 }
                 else
                 {
-                    unitedUsers.AddRange(loadedUsers);
+                    unitedUsers.AddRange(loadedUsers.Where(l => !unitedUsers.Any(u => u.UserServerId == l.UserServerId)).ToList());
                 }
 
                 var currentUserServerId = this.Connection.CurrentUserServerId;
