@@ -140,7 +140,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 			if (e.NewValue == null)
 				return;
 			this.TimeIntervalSelectionStart = this.VisibleTime.Start.Hours;
-			this.TimeIntervalSelectionEnd = this.VisibleTime.End.Hours;
+			this.TimeIntervalSelectionEnd = (int)this.VisibleTime.End.TotalHours;
 		}
 
 		/// <summary>
@@ -151,7 +151,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
 		private void CorrectTimeIntervalSelectionStart(DependencyPropertyChangedEventArgs e)
 		{
 			if (e.NewValue != null)
-				this.VisibleTime = new TimeOfDayInterval(new TimeSpan(0, Convert.ToInt32(this.TimeIntervalSelectionStart), 0, 0), new TimeSpan(0, this.VisibleTime.End.Hours, 0, 0));
+				this.VisibleTime = new TimeOfDayInterval(new TimeSpan(0, Convert.ToInt32(this.TimeIntervalSelectionStart), 0, 0), new TimeSpan(0, (int)this.VisibleTime.End.TotalHours, 0, 0));
 			this.OnSaveSettings(new RoutedEventArgs());
 		}
 
