@@ -57,6 +57,11 @@ namespace Velrinex.Client.Windows.Controls
                         return textBox.Text;
                     case eControlType.Date:
                     case eControlType.DateTime:
+                        // A picker without a date (MinValue, shown empty) reads as null.
+                        if (dateTimePicker.SelectedDateTime.Date == DateTime.MinValue.Date)
+                        {
+                            return null;
+                        }
                         return dateTimePicker.SelectedDateTime;
                     case eControlType.Phonenumber:
                         return phoneBox.Text;
