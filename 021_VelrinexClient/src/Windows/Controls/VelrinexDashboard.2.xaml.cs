@@ -31,7 +31,7 @@ public partial class VelrinexDashboardOld : UserControl, IDisposable
         // are checked, the first match in this order decides.
         if (tbDay.IsChecked == true)
         {
-            retval = DateTime.Now;
+            retval = DateTime.Today;
         }
         else if (tbWeek.IsChecked == true)
         {
