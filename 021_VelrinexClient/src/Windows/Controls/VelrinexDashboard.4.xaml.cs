@@ -25,13 +25,15 @@ namespace Velrinex.Client.Windows.Controls
 				return;
 			}
 
+			bool updateBegun = false;
 			try
 			{
 				SetBusy(true);
 
 				this.pivotGridControl1.DataSource = null;
-				// The grid stays in update mode until the new data source is set.
+				// The grid stays in update mode until the new data source is set or loading fails.
 				this.pivotGridControl1.BeginUpdate();
+				updateBegun = true;
 
 				// Design settings are loaded only when the grid has no fields yet.
 				if (this.pivotGridControl1.Fields.Count == 0)
@@ -254,11 +256,17 @@ namespace Velrinex.Client.Windows.Controls
 
 				this.pivotGridControl1.DataSource = sourceTable.Table;
 				this.pivotGridControl1.EndUpdate();
+				updateBegun = false;
 				UpdateLayout();
 				this.pivotGridControl1.ShowLoadingPanel = false;
 			}
 			catch (Exception ex)
 			{
+				if (updateBegun)
+				{
+					this.pivotGridControl1.EndUpdate();
+					this.pivotGridControl1.ShowLoadingPanel = false;
+				}
 				this.Log(ex, "Erstellung eines Dashboards aus einer Auswertung.");
 				VelrinexMessageBox.Show(Properties.Resources.ErrorMessage + ex.Message, DialogButtons.Ok, null, MessageBoxImage.None, null, null, null, null, null, false);
 			}
