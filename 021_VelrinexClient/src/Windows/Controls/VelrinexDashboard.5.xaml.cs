@@ -153,10 +153,16 @@ namespace Velrinex.Client.Windows.Controls
 
 
         /// <summary>
-        /// Dispose only drops the Events reference.
+        /// Dispose detaches the desktop and layout refresh handlers and drops the Events reference.
         /// </summary>
         public void Dispose()
         {
+            Desktop.RefreshButtonClicked -= ActualTileLayoutRefresh;
+            if (ActualTileLayout != null)
+            {
+                ActualTileLayout.RefreshStarted -= TileLayoutRefreshStarted;
+                ActualTileLayout.RefreshFinished -= TileLayoutRefreshFinished;
+            }
             Events = null;
         }
 
