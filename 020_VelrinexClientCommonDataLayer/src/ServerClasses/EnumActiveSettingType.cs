@@ -55,10 +55,9 @@ namespace Velrinex.Client.Common.DataLayer.ServerClasses
         /// <returns>True, when equal, false otherwise</returns>
         public static bool operator ==(EnumActiveSettingTypeBase type1, EnumActiveSettingTypeBase type2)
         {
-            // Null on either side yields false, so even two nulls compare unequal, unlike Equals
-            // on a non-null receiver.
+            // Two nulls compare equal; null against a non-null value yields false.
             if ((object)type1 == null || (object)type2 == null)
-                return false;
+                return (object)type1 == (object)type2;
 
             return type1.Value == type2.Value;
         }
