@@ -14,6 +14,7 @@ namespace Velrinex.Client.Windows.Controls
         private async void tbDay_ItemClick(object sender, ItemClickEventArgs e)
         {
             tbWeek.IsChecked = false;
+            tbQuarter.IsChecked = false;
             tbMonth.IsChecked = false;
             tbYear.IsChecked = false;
             tbLastMonth.IsChecked = false;
