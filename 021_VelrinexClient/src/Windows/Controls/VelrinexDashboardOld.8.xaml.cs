@@ -21,6 +21,7 @@ namespace Velrinex.Client.Windows.Controls
             if (!this.isInitializing)
                 return;
 
+            bool updateOpen = false;
             try
             {
                 BusyIndicator.IsBusy = true;
@@ -28,6 +29,7 @@ namespace Velrinex.Client.Windows.Controls
                 // data while fields are rebuilt.
                 this.pivotGridControl1.DataSource = null;
                 this.pivotGridControl1.BeginUpdate();
+                updateOpen = true;
                 // Fields are created once, on the first load; later loads reuse them.
                 if (this.pivotGridControl1.Fields.Count == 0)
                     await this.InitializeFieldsAsync();
@@ -229,6 +231,7 @@ namespace Velrinex.Client.Windows.Controls
                 // The source is assigned inside the update block. The field layout is applied
                 // after EndUpdate, once the grid knows the new columns.
                 this.pivotGridControl1.DataSource = primaryTable.Table;
+                updateOpen = false;
                 this.pivotGridControl1.EndUpdate();
                 this.ApplyFieldLayout();
                 this.pivotGridControl1.ShowFilterHeaders = false;
@@ -244,6 +247,8 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // Runs on both success and failure, so the busy indicator never stays on after an
                 // error.
+                if (updateOpen)
+                    this.pivotGridControl1.EndUpdate();
                 BusyIndicator.IsBusy = false;
             }
         }
