@@ -123,6 +123,8 @@ namespace Velrinex.Client.Windows.Controls
 				return;
 
 			var dataLayer = await dataLayerHandler.LoadDataLayerForNormalDashboard(dopasStream.Streams[0], trends2Stream.Streams[0]);
+			pfProduct.DataSource = dataLayer.FactEquipments.Where(pf => pf.FK_Cart_Assortment != null && pf.FK_Cart_Assortment.Lots != 0);
+			pfCustomer.DataSource = dataLayer.FactEquipments;
 			await dataLayerHandler.LoadDataLayerForNormalDashboard(null, trends2Stream.Streams[0]);
 		}
 		finally {
