@@ -724,13 +724,12 @@ namespace Velrinex.Client.Windows.Controls
 
         private TimeSpan? ParseTime(string text)
         {
-            // Empty time text means midnight. This never returns null, so the SetTexts branch in
-            // UpdateTimeFromEditBox is not reached. A failed parse gives MinValue, whose time of
-            // day is also zero.
+            // Empty time text means midnight. A failed parse gives MinValue, which gives no time,
+            // so the SetTexts branch in UpdateTimeFromEditBox restores the text.
             if (text != string.Empty)
             {
                 var time = TryParse(text, ':');
-                return time.TimeOfDay;
+                return time == DateTime.MinValue ? null : time.TimeOfDay;
             }
             return TimeSpan.Zero;
         }
@@ -822,7 +821,7 @@ namespace Velrinex.Client.Windows.Controls
                 if (date == DateTime.MinValue)
                     SetTexts();
                 else
-                    Value = date.Add(_selectedTime);
+                    Value = date.TimeOfDay != TimeSpan.Zero ? date : date.Add(_selectedTime);
             }
 
             this.Foreground = IsReadOnly
