@@ -205,9 +205,9 @@ namespace Velrinex.Client.Windows.Controls
             private void FillListBox()
             {
                 this.cListBox.Items.Clear();
-                double slotsPerHour = timelines[6];
+                double slotsPerHour = timelines[0];
 
-                for (int i = 0; i < 24d * timelines[6]; i++)
+                for (int i = 0; i < 24d * timelines[0]; i++)
                 {
                     string item = ((int)(i / slotsPerHour)).ToString("FORMAT_1")
                         + "SEPARATOR_1"
@@ -240,7 +240,7 @@ namespace Velrinex.Client.Windows.Controls
                 this.IsOpen = true;
 
                 // get the list index of the current time
-                int hour = (int)(prevTime.Hours * timelines[6] + (prevTime.Minutes / (60d / timelines[6])));
+                int hour = (int)(prevTime.Hours * timelines[0] + (prevTime.Minutes / (60d / timelines[0])));
 
                 this.cListBox.SelectedIndex = hour;
                 this.cListBox.ScrollIntoView(this.cListBox.SelectedItem);
