@@ -320,8 +320,9 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 else
                 {
-                    // Only the date part is replaced; the current time part is kept.
-                    this.Value = date.Add(this.mod_SelectedTime);
+                    // Only the date part is replaced and the current time part is kept, unless the
+                    // input carries its own time of day.
+                    this.Value = date.TimeOfDay != TimeSpan.Zero ? date : date.Add(this.mod_SelectedTime);
                 }
             }
 
@@ -334,8 +335,8 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private void TimeTextBox_LostFocus(object sender, RoutedEventArgs e)
         {
-            // TryParseT always returns a value. Empty or unparsable text yields TimeSpan.Zero, so
-            // this branch sets midnight rather than restoring the text.
+            // Empty text yields TimeSpan.Zero, so this branch sets midnight. Unparsable text yields
+            // no value, and the text is restored.
             TimeSpan? time = this.TryParseT(this.TimeTextBox.Text);
             if (time.HasValue)
             {
@@ -745,7 +746,12 @@ namespace Velrinex.Client.Windows.Controls
             {
                 var dt = this.TryParse(input, ':');
                 // Only the time of the parsed DateTime is kept. A failed parse yields MinValue,
-                // whose time of day is zero.
+                // which gives no time.
+                if (dt == DateTime.MinValue)
+                {
+                    return null;
+                }
+
                 return dt.TimeOfDay;
             }
 
