@@ -262,7 +262,7 @@ namespace Velrinex.Client.Windows.Controls
                     }
 
 
-                    foreach (string resourceKey in this.Resources.Keys)
+                    foreach (string resourceKey in this.Resources.Keys.OfType<string>())
                     {
                         if (resourceKey.ToLower().Trim().StartsWith("toolbutton"))
                         {
