@@ -383,9 +383,8 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				List<MListDataElementView>? planningData =
 				await RestClientHelper.Get<List<MListDataElementView>>(MyTabViewModel.VisualConnection.Connection, MListDataElementView.ApiPath, "GetDataForSelectedCampaign", timeout: TimeSpan.FromSeconds(0), getParameter: $"{campaignGuid}");
-				// This returns early only when the list contains a null entry and the fetch also
-				// failed.
-				if (adressRecords.Any(x => x is null) && planningData is null) return;
+				// This returns early when the fetch failed.
+				if (planningData is null) return;
 
 				
 				List<MListDataElementView>? currentData = planningData.Where(x => x.GetType() == typeof(MListDataElementView)).Cast<MListDataElementView>().ToList();
@@ -428,8 +427,8 @@ namespace Velrinex.Client.Windows.Controls
 									break;
 
 								// Only ids the server returned are removed from the list. If a
-								// batch returns none of the requested ids, the same batch is sent
-								// again.
+								// batch returns none of the requested ids, the loop ends after it.
+								int countBeforeBatch = alreadyUsedAdressRecords.Count;
 								alreadyUsedAdressRecords = alreadyUsedAdressRecords.Except(foundElements.Select(x => x.ListDataElement.AdressID).ToList()).ToList();
 
 								List<MListPlanning>? pl = currentData.Where(x => foundElements.Any(y => x.ListDataElement.AdressID == y.ListDataElement.AdressID)).Select(x => x.MListPlanning).ToList();
@@ -446,6 +445,8 @@ namespace Velrinex.Client.Windows.Controls
 								// The reload is started without being awaited, so the loop
 								// continues while it runs.
 								var _ = MyTabViewModel.LoadData(false);
+								if (alreadyUsedAdressRecords.Count == countBeforeBatch)
+									break;
 							}
 						}
 					}
@@ -557,9 +558,10 @@ namespace Velrinex.Client.Windows.Controls
 
 				// An empty string is used when selection colors are hidden or formColors is empty.
 				string? FormColor = (HideSelectionFormColor || !formColors.Any()) ? "" : colorNames.Select(x => !string.IsNullOrEmpty(x) && x.IndexOf("#") > 0 ? x.Remove(x.IndexOf("#")) : x).ToList().Distinct().Max();
-				if (FormColor is not null)
+				if (!string.IsNullOrEmpty(FormColor))
 				{
-					ScColor scFormColor = new ScColor((ScColor)ScColor.FromName(ScColor.FromArgb(255, int.Parse(FormColor.Split(',')[0]), int.Parse(FormColor.Split(',')[1]), int.Parse(FormColor.Split(',')[2]))));
+					Color parsedFormColor = (Color)ColorConverter.ConvertFromString(FormColor);
+					ScColor scFormColor = new ScColor((ScColor)ScColor.FromName(ScColor.FromArgb(255, parsedFormColor.R, parsedFormColor.G, parsedFormColor.B)));
 					variablesCount = (int)MyTabViewModel.GridModel.AddVariablesToGrid(variablesFromGrid, DockPanelVariables, scFormColor).DesiredSize.Height;
 				}
 			}
@@ -578,7 +580,9 @@ namespace Velrinex.Client.Windows.Controls
 			}
 			// DashboardVariables is always set, to an empty collection when no variables were created.
 			DashboardVariables = daVariables?.ToObservableCollectionWithElementChanged() ?? new ObservableCollection<DashboardVariableWithValueViewModel>().ToObservableCollectionWithElementChanged();
+			bool panelShown = DockPanelVariables.Parent == lcVariables;
 			ExtensionMethods.RemoveFromParent(DockPanelVariables);
+			if (panelShown) lcVariables.Children.Add(DockPanelVariables);
 		}
 
 		private async void ExecuteReportButton_Click(object sender, RoutedEventArgs e)
