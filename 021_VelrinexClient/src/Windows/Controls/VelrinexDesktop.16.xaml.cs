@@ -173,8 +173,8 @@ namespace Velrinex.Client.Windows.Controls
 		public async Task<VelrinexDetailViewEx> ShowDetailAsync(VelrinexObject @object, bool isEmbedded = false, bool forceCreateNew = false)
 		{
 			// This overload passes no parent and no sender, so the breadcrumb is not rewound;
-			// isEmbedded is accepted but not forwarded, leaving the detail view non-embedded.
-			return await ShowDetailAsync(@object, "", "", null, forceCreateNew: forceCreateNew);
+			// isEmbedded is passed through to the full overload.
+			return await ShowDetailAsync(@object, "", "", null, isEmbedded: isEmbedded, forceCreateNew: forceCreateNew);
 		}
 
 		public async Task<VelrinexDetailViewEx> ShowDetailAsync(VelrinexObject @object, string parentGuid,
