@@ -102,7 +102,7 @@ namespace Velrinex.Client.Windows.Controls
                                 // Strips the month prefix when the character right after it is the
                                 // separator; Substring throws if the name is shorter than the
                                 // prefix.
-                                if (IOthers.AreTwoStringsEqual(IOthers.Minus, mText.Substring(IOthers.month5.Length)))
+                                if (IOthers.AreTwoStringsEqual(IOthers.Minus, mText.Substring(IOthers.month5.Length, Math.Min(1, mText.Length - IOthers.month5.Length))))
                                 {
                                     // Skips the prefix plus the one separator character, so the
                                     // label shows only the part after it.
