@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls
                 if (search != null)
                 {
                     // A mouse click opens the record in this desktop after an access check; any
-                    // other trigger opens it in a new desktop, where no access check is made.
+                    // other trigger opens it in a new desktop after the same access check.
                     if (fromMouse)
                     {
                         if (Connector.GetDatabaseObjectAllowShow(search.Name))
@@ -81,7 +81,7 @@ namespace Velrinex.Client.Windows.Controls
                         // The menu is hidden whether or not access was granted.
                         HideMenu();
                     }
-                    else
+                    else if (Connector.GetDatabaseObjectAllowShow(search.Name))
                     {
                         // A new desktop can change MenuContent, so the current menu is kept here
                         // and put back once the new desktop has its content.
@@ -99,6 +99,10 @@ namespace Velrinex.Client.Windows.Controls
                         }
 
                         MenuContent = previousContent;
+                    }
+                    else
+                    {
+                        VelrinexMessageBox.Show(Properties.Resources.NoAccessRight);
                     }
                 }
                 else if (itemTag is CallApplication)
