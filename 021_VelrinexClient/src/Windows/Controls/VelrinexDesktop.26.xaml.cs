@@ -49,7 +49,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // The top view is the last entry of ExtraElements.
             int index = ExtraElements.Count - 1;
-            if (index >= 0)
+            if (index > 0)
             {
                 ExtraElements.RemoveAt(index);
                 AppLinkLevel = AppLinkLevel - 1;
@@ -65,7 +65,7 @@ namespace Velrinex.Client.Windows.Controls
                 if (Content is VelrinexDetailViewEx detailView)
                     await detailView.RefreshAsync();
             }
-            // Runs even when the stack was empty and nothing was removed.
+            // Runs even when nothing was removed.
             SetActiveElement(null);
         }
     }
