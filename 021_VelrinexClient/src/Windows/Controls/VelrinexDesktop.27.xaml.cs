@@ -51,13 +51,20 @@ namespace Velrinex.Client.Windows.Controls
             // first and the chosen view itself is never removed.
             for (int index = ExtraElements.Count - 1; index > targetIndex; index--)
             {
-                removed = true;
-                // A detail view can refuse to close; the whole selection then stops, leaving views
-                // already removed gone while the trail and the shown view stay unchanged.
+                // A detail view can refuse to close; the selection then stops at that view, and the
+                // trail is rebuilt for any views already removed.
                 if (ExtraElements[index] is VelrinexDetailViewEx detailView && !await detailView.executeRepeatingPeriod())
                 {
-                    return;
+                    if (!removed)
+                    {
+                        return;
+                    }
+
+                    targetIndex = index;
+                    break;
                 }
+
+                removed = true;
 
                 ExtraElements.RemoveAt(index);
                 childIndex = childIndex - 1;
