@@ -21,8 +21,8 @@ namespace Velrinex.Client.Windows.Controls
         [UsedByPluginsAttribute]
         public async Task<object> OpenDocument(IPluginObject userControl)
         {
-            // With a null control the search is skipped and a new document is created, but the
-            // casts below then run on null.
+            // With a null control the search is skipped and a new document is created without
+            // assigning hash codes or the control API.
             if (userControl != null)
                 foreach (UIElement item in GridDesktop.Children)
                     if (item is VelrinexDetailViewEx)
@@ -44,9 +44,12 @@ namespace Velrinex.Client.Windows.Controls
 
             // nothing found, so create a new document
             VelrinexDetailViewEx documentContent = await CreateAndBindDocument(this, false);
-            ((IPluginObject)userControl).ParentSelectedHashCode = documentContent.selectedHashCode;
-            ((IPluginObject)userControl).ParentBindingHashCode = documentContent.hashCode;
-            ((IVelrinexDependencyObject)userControl).GetControlAPI = Basics.Container.GetControlAPI; // add API for each document userControl
+            if (userControl != null)
+            {
+                ((IPluginObject)userControl).ParentSelectedHashCode = documentContent.selectedHashCode;
+                ((IPluginObject)userControl).ParentBindingHashCode = documentContent.hashCode;
+                ((IVelrinexDependencyObject)userControl).GetControlAPI = Basics.Container.GetControlAPI; // add API for each document userControl
+            }
 
             // Content is set only after the hash codes and the control API are assigned to the
             // control.
