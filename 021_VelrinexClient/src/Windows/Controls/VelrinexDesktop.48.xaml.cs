@@ -43,9 +43,9 @@ namespace Velrinex.Client.Windows.Controls
 
 						if (newSetting == null) return;
 
-						// The view is built on a worker thread while the busy indicator stays up
+						// The view is built on the UI thread while the busy indicator stays up
 						// until the inner delegate finishes.
-						var dv = await Task.Run(() => MainWindow.ControlInitialization.CreateDetailView(e, newSetting));
+						var dv = MainWindow.ControlInitialization.CreateDetailView(e, newSetting);
 						this.LogDebug($"Für den Master {dv.Name} wurden nachfolgende Detailansichten gebunden und eingestellt");
 					}, true);
 				}
