@@ -55,9 +55,11 @@ namespace Velrinex.Client.Windows.Controls
 
             pane.Children.Add(mfs);
             mfs.SetValue(Grid.RowProperty, 1);
-            // The pane goes into PaneSettingTypes, not the PaneDesigner cleared above, and
-            // repeated calls add another pane each time.
-            this.PaneSettingTypes.Children.Add(pane);
+            // The pane replaces whatever PaneDesigner held before, so repeated calls keep one pane;
+            // the column collapsed when the selection was hidden is opened again.
+            this.ColPaneDesigner.Width = GridLength.Auto;
+            this.PaneDesigner.Children.Clear();
+            this.PaneDesigner.Children.Add(pane);
             pane.SetValue(Grid.RowProperty, 1);
 
             mfs.Padding = new Thickness(0);
