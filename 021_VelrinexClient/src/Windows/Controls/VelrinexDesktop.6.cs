@@ -321,7 +321,7 @@ namespace Velrinex.Client.Windows.Controls
 						filterText = filter.getSearchText(forDelete: false).Item1;
 					}
 				}
-				var rows = fromGrid.getGridControl(true).VisibleRowCount;
+				var rows = fromGrid?.getGridControl(true)?.VisibleRowCount;
 				object? row = fromGrid?.getGridControlRowObject(0, 0);
 
 				// For cobjects rows all columns are selected. For other types only the distinct
@@ -373,9 +373,9 @@ namespace Velrinex.Client.Windows.Controls
 					cFilter? newfilter = filter;
 					if (newfilter == null && showGrid.filter != null)
 						newfilter = showGrid.filter;
-					if (newfilter != null)
+					if (newfilter != null && sql != "")
 						cFilter.addandcondition(ref newfilter, "(" + sql + ") and " + newfilter.getFilter(false), null);
-					else
+					else if (newfilter == null)
 						newfilter = new cFilter(sql);
 
 					// The filter must be set before databind so that the reload uses it. Sorting
@@ -383,7 +383,7 @@ namespace Velrinex.Client.Windows.Controls
 					showGrid.setFilter(newfilter, false);
 					await showGrid.databind(null, null);
 
-					await ApplyFilterAsync(newfilter, filterText, multiSelect, fromGrid.actRow, showGrid);
+					await ApplyFilterAsync(newfilter, filterText, multiSelect, fromGrid?.actRow, showGrid);
 				}
 			}
 
@@ -443,19 +443,20 @@ namespace Velrinex.Client.Windows.Controls
 
 			if (!string.IsNullOrEmpty(filterText))
 				filter.setQuickSearchText(filterText, false);
-			// In single-select mode the grid is ordered by its first sort column. First() throws
-			// if the grid has no sort info. In multi-select mode sorting is only added when a sort
+			// In single-select mode the grid is ordered by its first sort column when one exists.
+			// In multi-select mode sorting is only added when a sort
 			// column exists.
 			if (!multiSelect)
 			{
-				filter.addCondition(v.SortInfo.First().FieldName, "ASC", "orderby");
+				if (v != null && v.SortInfo.Count > 0)
+					filter.addCondition(v.SortInfo.First().FieldName, "ASC", "orderby");
 			}
 			else
 			{
 				if (v != null && v.SortInfo.Count > 0)
 					filter.addCondition(v.SortInfo.First().FieldName, "ASC", "orderby");
 			}
-			v.DataSourceRefresh();
+			v?.DataSourceRefresh();
 			return filter;
 		}
 
