@@ -80,9 +80,9 @@ namespace Velrinex.Client.Windows.Controls
                 var flds = await this.Connector.GetFields(objectName, false);
 
                 string fieldName = null;
-                // fieldName is set only when the parent field is exactly "Id" and present in this
-                // object's fields; otherwise it stays null and GetFieldValue receives null.
-                if (c.ParentFieldName == "Id" && flds.ContainsKey(c.ParentFieldName))
+                // fieldName is set only when the parent field is present in this object's fields;
+                // otherwise it stays null and GetFieldValue receives null.
+                if (c.ParentFieldName != null && flds.ContainsKey(c.ParentFieldName))
                 {
                     fieldName = c.ParentFieldName;
                 }
