@@ -228,6 +228,11 @@ public partial
                                                              && (a.DataParameter == baseDesc.DataParameter1 || baseDesc.DataParameter1.IsNullOrEmpty())
                                                     );
 
+        if (cResult == null)
+        {
+            return;
+        }
+
         var r = new DetailPageStruct(this.CurrentContext, cResult, descriptions?.Values?.FirstOrDefault()?.ToSafeString(), this.DataSource.Database, this.Query);
 
         r.SetCaption(db.Description, descriptions?.Values?.FirstOrDefault()?.ToSafeString());
