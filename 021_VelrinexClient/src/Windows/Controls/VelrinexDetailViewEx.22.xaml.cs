@@ -24,7 +24,7 @@ namespace Velrinex.Client.Windows.Controls {
             /// finished.
             /// </summary>
             private async Task LoadContentAsync() {
-                await VelrinexDatabase.DeleteAttachmentAsync(this.owner.Connector, this.owner.CurrentObject.ObjectId, this.OriginSubsystemId);
+                await VelrinexDatabase.DeleteAttachmentAsync(this.owner.Connector, this.ObjectId, this.OriginSubsystemId);
                 await this.owner.RefreshAttachmentsAsync(false);
             }
 
