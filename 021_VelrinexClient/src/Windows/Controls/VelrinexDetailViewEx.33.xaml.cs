@@ -41,7 +41,7 @@ namespace Velrinex.Client.Windows.Controls
             fnset.Add("name");
             ServerConnectorDataTable datasettings = new ServerConnectorDataTable(this.Connector, "velrinex_customsettingname", fnset);
             await datasettings.GetDatasetAsync(filter, null);
-            bool isCustomSettings = string.Equals(password, datasettings.Rows[0]["name"].ToString());
+            bool isCustomSettings = datasettings.Rows.Count > 0 && string.Equals(password, datasettings.Rows[0]["name"].ToString());
             return isCustomSettings;
         }
 
