@@ -30,10 +30,9 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
     {
         try
         {
-            // Only proceeds when the sender is itself the open-file dialog; any other sender ends
-            // the handler silently.
-            var openFileDialog = sender as OpenFileDialog;
-            if (openFileDialog == null) return;
+            // Shows the open-file dialog; cancelling it ends the handler silently.
+            var openFileDialog = new OpenFileDialog();
+            if (openFileDialog.ShowDialog() != true) return;
 
             var filename = openFileDialog.FileName;
             if (filename.Length == 0) return;
