@@ -33,9 +33,8 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
     }
 
     cChildDatabaseObjects childObjects = ConnectorDataTable.ChildDatabaseObjects;
-    // A null collection is not fetched, and HasChildEntries would then fail on its first call.
-    // Only an empty, non-null collection triggers a server fetch.
-    if (childObjects != null && childObjects.Count == 0)
+    // A null or empty collection triggers a server fetch.
+    if (childObjects == null || childObjects.Count == 0)
     {
       ConnectorDataTable.ChildDatabaseObjects = await Connector.GetObjectChildDatabaseObjects(ConnectorDataTable.ObjectName);
       childObjects = ConnectorDataTable.ChildDatabaseObjects;
