@@ -41,8 +41,8 @@ namespace Velrinex.Client.Windows.Controls
                 // below require.
                 await ConnectorDataTable.PopulateChildDataAsync(true, bWithChildDatabaseObjects).ConfigureAwait(true);
 
-                // The excluded control is matched by reference here, but its children are filtered
-                // by type below, so any child of that same type is skipped in every field.
+                // The excluded control is matched by reference here and among the logical
+                // children below, so only that one control is skipped.
                 foreach (var controlField in this.detailViewFields.Where(fld => fld.Control != showNotThisControl))
                 {
                     // Controls marked IUniqueControl keep their own styles, both at field level
@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     // Only direct logical children are styled, not deeper descendants.
                     foreach (var control in LogicalTreeHelper.GetChildren(controlField.Control).
-                        OfType<UIElement>().Where(ch => ch.GetType() != showNotThisControl?.GetType()))
+                        OfType<UIElement>().Where(ch => !ReferenceEquals(ch, showNotThisControl)))
                     {
                         if (control is IUniqueControl)
                             continue;
