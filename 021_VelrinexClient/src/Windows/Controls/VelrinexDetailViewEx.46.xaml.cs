@@ -27,9 +27,11 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
 
         var text = controlField.Value.ToString().Trim();
         await ReadObject(columnName, text);
-        // Single throws unless exactly one field is named after the table part; for "Orders.Id"
+        // The first field named after the table part, if there is one, gets the text; for "Orders.Id"
         // that is a field named "Orders". ReadObject has already set the same value on it.
-        FieldsToShow.Single(a => a.Field == columnName).Value = text;
+        var shownField = FieldsToShow.FirstOrDefault(a => a.Field == columnName);
+        if (shownField != null)
+            shownField.Value = text;
     }
 
     private async Task ReadObject(string fieldName, object value)
