@@ -46,6 +46,13 @@ namespace Velrinex.Client.Windows.Controls
         {
             var field = FindFieldForControl(controlField);
             var handled = false;
+
+            if (field == null)
+            {
+                VelrinexMessageBox.Show(VelrinexResources.NotFoundTxt, MessageBoxButton.OK,
+                    MessageBoxImage.Information, null, true);
+                return;
+            }
             var textBoxText = string.Empty;
 
             if (field.Value != null)
