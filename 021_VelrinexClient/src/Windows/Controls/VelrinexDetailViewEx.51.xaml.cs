@@ -75,9 +75,9 @@ namespace Velrinex.Client.Windows.Controls
                         if (keyValue != null)
                         {
                             // The non-short-circuit | evaluates both operands. The result is true
-                            // when the grid's key matches the control's key, or when a reload is
+                            // when the grid's key differs from the control's key, or when a reload is
                             // forced.
-                            var reload = string.Equals(grid.CurrentKey, CurrentKey) | bForce;
+                            var reload = !string.Equals(grid.CurrentKey, CurrentKey) | bForce;
                             grid.ParentKeyValue = ConnectorDataTable.Fields[grid.DetailSetting.MasterKeyField].ValueString;
                             grid.ParentKeyField = grid.DetailSetting.ForeignKeyField;
                             if (reload) grid.ClearData();
