@@ -59,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls {
       // The field is stored before the overload below runs, so that call can read which control to
       // skip.
       this.showNotThisControl = showNotThisControl;
-      ShowData(bWithChildDatabaseObjects, true);
+      ShowData(bWithChildDatabaseObjects, showAttachedObjects);
 
       // Polls every 100 ms; if HasBackgroundProcesses never turns false, the returned task never
       // completes.
