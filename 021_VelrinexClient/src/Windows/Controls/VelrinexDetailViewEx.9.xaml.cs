@@ -193,7 +193,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         {
             control.Visibility = Visibility.Visible;
         }
-        else if (control.IsEnabled && (buttons == null || buttons.Contains(control)))
+        else if (buttons == null || buttons.Contains(control))
         {
             control.Visibility = Visibility.Visible;
             control.IsEnabled = true;
