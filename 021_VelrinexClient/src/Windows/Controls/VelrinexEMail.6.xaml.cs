@@ -24,7 +24,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     if (!string.IsNullOrEmpty(this.TMPPath))
                     {
-                        Directory.Delete(this.TMPPath);
+                        Directory.Delete(this.TMPPath, true);
                     }
                 }
                 catch (Exception e)
