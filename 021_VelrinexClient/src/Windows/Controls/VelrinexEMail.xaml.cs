@@ -93,6 +93,7 @@ public partial class VelrinexEMail {
 
 			var IndexHrefBegin = body.ToLower().IndexOf("href=", Start + 5, StringComparison.Ordinal);
 			var IndexHrefEnd = IndexHrefBegin < 0 ? -1 : body.IndexOf(" ", IndexHrefBegin + 5, StringComparison.Ordinal);
+			if (IndexHrefBegin >= 0 && IndexHrefBegin < TagEnd && (IndexHrefEnd < 0 || IndexHrefEnd > TagEnd)) { IndexHrefEnd = TagEnd; }
 			if (IndexHrefEnd < 0) {
 				Start = body.ToLower().IndexOf("<a ", Start + 1, StringComparison.Ordinal);
 				continue;
@@ -117,8 +118,8 @@ public partial class VelrinexEMail {
 				continue;
 			}
 
-			body = $"{body[..Start]}<img {body.Substring(Start + "<img".Length, End - "<img".Length - 6)} />{body.Substring(End + 1, body.Length - End - 1)}";
-			Start = body.ToLower().IndexOf("<img", StringComparison.Ordinal);
+			body = $"{body[..Start]}<img {body.Substring(Start + "<img".Length, End - Start - "<img".Length)} />{body.Substring(End + 1, body.Length - End - 1)}";
+			Start = body.ToLower().IndexOf("<img", Start + 1, StringComparison.Ordinal);
 		}
 
 		body = body.Replace("{AttachmentPath}", this.AttachmentPath);
