@@ -47,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
 
             // Only when field names are not being set does a tree's own filter condition override
             // the saved default filter. When they are set, the saved default filter is kept.
-            if (!bSetFieldNames && this.databaseObject is DatabaseTree)
+            if (!bSetFieldNames && this.databaseObject is DatabaseTree && data.data != null)
             {
                 DatabaseTree onTreeElements = (DatabaseTree)this.databaseObject;
                 data.data.Filtervorgabe = onTreeElements.Filterbedingung;
@@ -100,9 +100,9 @@ namespace Velrinex.Client.Windows.Controls
                 this.gridDataControl1.RestoreLayoutFromStream(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(sLayout)));
 
             // Unlike GetSetting, a tree's filter condition always replaces the saved default
-            // filter here. data.data is dereferenced without a null check, so a tree needs
-            // settings data from the server.
-            if (this.databaseObject is DatabaseTree)
+            // filter here. The filter condition is applied only when the server returns
+            // settings data.
+            if (this.databaseObject is DatabaseTree && data.data != null)
             {
                 DatabaseTree onTreeElements = (DatabaseTree)this.databaseObject;
                 data.data.Filtervorgabe = onTreeElements.Filterbedingung;
