@@ -32,7 +32,10 @@ namespace Velrinex.Client.Windows.Controls
 				if (this.Json.Length > 0)
 				{
 					if (JsonHelper.PropertyExists((object)this, JsonProperties.TotalSummaryFontFamily))
-						this.TotalSummaryFontFamily = SystemFonts.MessageFontFamily;
+					{
+						var fontName = JsonHelper.Get<string>((object)this, JsonProperties.TotalSummaryFontFamily);
+						this.TotalSummaryFontFamily = string.IsNullOrEmpty(fontName) ? SystemFonts.MessageFontFamily : new System.Windows.Media.FontFamily(fontName);
+					}
 
 					if (JsonHelper.PropertyExists((object)this, JsonProperties.TotalSummaryFontSize))
 						this.TotalSummaryFontSize = (int)JsonHelper.Get<Int64>((object)this, JsonProperties.TotalSummaryFontSize);
