@@ -124,6 +124,9 @@ namespace Velrinex.Client.Windows.Controls
                     case SummaryItemType.None:
                         writer.WriteValue(NameLookup.GetString(26916));
                         break;
+                    default:
+                        writer.WriteNull();
+                        break;
                 }
                 // DisplayFormat is written after the type, so each summary object always has its
                 // properties in the order field, type, format.
