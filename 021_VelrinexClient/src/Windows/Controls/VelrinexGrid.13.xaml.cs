@@ -176,7 +176,7 @@ namespace Velrinex.Client.Windows.Controls
                             if (!beginEdit)
                             {
                                 rowHandle = Grid.AddNewRow();
-                                beginEdit = false;
+                                beginEdit = true;
                             }
 
                             Grid.SetCellValue(rowHandle, fieldNames[fieldIndex], cell);
