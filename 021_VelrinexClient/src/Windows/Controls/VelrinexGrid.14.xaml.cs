@@ -182,7 +182,8 @@ namespace Velrinex.Client.Windows.Controls
                 // A key is kept only while its row still has at least one child row in the
                 // "Details" relation; rows whose details have all gone are dropped from the set
                 // and collapsed, so they are not re-expanded on the next pass.
-                if (System.Linq.Enumerable.Count<DataRow>((Grid.GetRow(rowHandle) as DataRowView).Row.GetChildRows("Details")) > 0)
+                DataRowView rowView = Grid.GetRow(rowHandle) as DataRowView;
+                if (rowView != null && System.Linq.Enumerable.Count<DataRow>(rowView.Row.GetChildRows("Details")) > 0)
                 {
                     Grid.ExpandMasterRow(rowHandle);
                 }
