@@ -59,10 +59,12 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
         cFilter cfFilter = new();
         cfFilter.Comparisons.Add(new cFilterComparison("OR", eFieldComparison.Equal, Connector.GetLinkKey(UIGrid.DatabaseObject)));
-        // Two equality tests on LinkUID are joined with AND, one against an empty string and one
-        // against name.
-        cfFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "LinkUID", eFieldComparison.Equal, string.Empty));
-        cfFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "LinkUID", eFieldComparison.Equal, name));
+        // Two equality tests on LinkUID are joined with OR in one nested group, one against an
+        // empty string and one against name.
+        cFilter cfLinkFilter = new();
+        cfLinkFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "LinkUID", eFieldComparison.Equal, string.Empty));
+        cfLinkFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "LinkUID", eFieldComparison.Equal, name));
+        cfFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, cfLinkFilter));
 
         // This continuation may not run on the UI thread, so the grid is updated through the
         // dispatcher below.
