@@ -81,7 +81,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
 
-            Regex r = new Regex("([a-zA-Z0-9 .-]+[=]*[@]*[a-zA-Z)(*-+/<>_ ]*[a-zA-Z0-9|.'_ ])*+[)]{0,8}[?].([a-zA-Z0-9:]*[ +-])*[ ]");
+            Regex r = new Regex("(?>([a-zA-Z0-9 .-]+[=]*[@]*[a-zA-Z)(*-+/<>_ ]*[a-zA-Z0-9|.'_ ])*)[)]{0,8}[?].([a-zA-Z0-9:]*[ +-])*[ ]");
 
             // Terms are the non-empty matches of the expression in the filter text. An empty
             // filter gives no terms, so no row can reach type 3 or 4.
@@ -108,11 +108,13 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             double value = 0d;
+            bool bFilterIsNumber = false;
             double parsedValue;
             // If the whole filter text is not a number, value keeps its starting value of 0.
             if (double.TryParse(OriginalFiltertext, out parsedValue))
             {
                 value = parsedValue;
+                bFilterIsNumber = true;
             }
 
             foreach (IDataRow row in tblQueryResults.Rows)
@@ -135,22 +137,22 @@ namespace Velrinex.Client.Windows.Controls
 
                     bool bNumeric = false;
                     bool bHasNumber = false;
-                    int rowNumber = 0;
+                    long rowNumber = 0;
                     eFieldType ft = this.Connection.Fields[strField].Type;
                     if (ft == eFieldType.Integer || ft == eFieldType.Long || ft == eFieldType.Double)
                     {
                         bNumeric = true;
                         if (row[strField] != null && row[strField] != DBNull.Value)
                         {
-                            // Convert.ToInt32 rounds, so a cell of 3.6 is compared as 4. Numeric
+                            // Convert.ToInt64 rounds, so a cell of 3.6 is compared as 4. Numeric
                             // fields can only produce exact matches; prefix, term and pattern
                             // tests apply to text fields only.
-                            rowNumber = Convert.ToInt32(row[strField]);
+                            rowNumber = Convert.ToInt64(row[strField]);
                             bHasNumber = true;
                         }
                     }
 
-                    if (bNumeric && bHasNumber && value == rowNumber)
+                    if (bNumeric && bHasNumber && bFilterIsNumber && value == rowNumber)
                     {
                         strMatchField = strField;
                         matchType = 1;
