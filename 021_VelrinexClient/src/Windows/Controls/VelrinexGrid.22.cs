@@ -32,6 +32,7 @@ namespace Velrinex.Client.Windows.Controls
          // This flag is cleared in the finally block, so it is reset even when loading throws or
          // the early return is taken.
          isApplyingDesign = true;
+         bool columnsUpdating = false;
 
          try
          {
@@ -44,6 +45,7 @@ namespace Velrinex.Client.Windows.Controls
             var serverConnector = ConnectorDataTable.Connector;
 
             BeginUpdateColumns();
+            columnsUpdating = true;
 
             if (hierarchyType == GridHierarchyType.MasterDetail)
             {
@@ -87,10 +89,14 @@ namespace Velrinex.Client.Windows.Controls
                await Refresh(true, string.Empty, true, false);
             }
 
-            EndUpdateColumns();
          }
          finally
          {
+            if (columnsUpdating)
+            {
+               EndUpdateColumns();
+            }
+
             isApplyingDesign = false;
          }
       }
