@@ -16,6 +16,8 @@ namespace Velrinex.Client.Windows.Controls
 {
     public partial class VelrinexGrid : System.Windows.Controls.UserControl, Client.Common.ServerConnector.IDatabaseObjectContainer, IDesktopUserControlWithSettings, Client.Common.DesktopExtensions.BusinessLogicLayer.Interfaces.ILuaExtensionContainer, Client.Windows.Controls.DefaultControls.ITransversableElement, Client.Windows.Controls.DefaultControls.IFocusableElement, Client.Windows.Controls.Classes.IReportUIGrid
     {
+        private readonly HashSet<object> displayTextHookedColumns = new HashSet<object>();
+
         /// <summary>
         /// Both Edit overloads delegate to the internal control, which holds the actual edit logic.
         /// </summary>
@@ -45,21 +47,23 @@ namespace Velrinex.Client.Windows.Controls
                 // editable.
                 column.IsReadOnly = (info.ReadOnly == true);
 
-                // Each call attaches another handler to every column without removing earlier
-                // ones, so repeated refreshes stack handlers that all run for each cell.
+                // The display text handler is attached only once per column, so repeated
+                // refreshes do not stack handlers.
+                if (displayTextHookedColumns.Add(column))
                 column.CustomColumnDisplayText += (t, e) =>
                 {
 
                     decimal number = 0;
 
-                    // A cell that cannot be read as a decimal keeps number at 0, so it shows as a
-                    // formatted zero instead of raising during rendering.
+                    // A cell that cannot be read as a decimal keeps its default display text
+                    // instead of raising during rendering.
                     try
                     {
                         number = this.Value<decimal>(e.RowHandle, e.Column);
                     }
                     catch (Exception h)
                     {
+                        return;
                     }
 
                     e.DisplayText = Velrinex.Client.Common.Utils.Formatter.Format(number);
