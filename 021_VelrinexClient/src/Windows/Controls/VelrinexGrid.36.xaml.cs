@@ -80,10 +80,9 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     if (VariablesControl.Variables.Any(variable => MatchesVariableModel(variable, variableModel)))
                     {
-                        // Single throws when no input or more than one input matches the value,
-                        // even after Any found a model match, because the two checks use different
-                        // predicates.
-                        VariablesControl.Variables.Single(variable => MatchesVariableValue(variable, variableModel)).Context = VariablesControl.Host.Context;
+                        // This takes the first input that matches the model, which Any has just
+                        // confirmed exists, so the lookup uses the same predicate as the check.
+                        VariablesControl.Variables.First(variable => MatchesVariableModel(variable, variableModel)).Context = VariablesControl.Host.Context;
                     }
                     else
                     {
