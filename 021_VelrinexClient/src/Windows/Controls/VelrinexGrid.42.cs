@@ -102,7 +102,7 @@ namespace Velrinex.Client.Windows.Controls
                         // the writer is disposed. The -1 buffer size selects the default size.
                         using (var sw = new System.IO.StreamWriter(ms, null, -1, true))
                         {
-                            foreach (var c in XmlSettings?.Layout.AdditionalLayoutSettings.Columns ?? Array.Empty<LColumnSettings>())
+                            foreach (var c in XmlSettings?.Layout?.AdditionalLayoutSettings.Columns ?? Array.Empty<LColumnSettings>())
                             {
                                 string fieldName = c.Name;
                                 if (FieldList == null)
@@ -116,7 +116,7 @@ namespace Velrinex.Client.Windows.Controls
                                 bool hasField = FieldList.ContainsKey(fieldName);
                                 if (hasField)
                                 {
-                                    sw.Write($"<ColumnSchema FieldName=\"{fieldName}\" Name=\"column{c.Name}\" Header=\"{FieldList[fieldName].Text?.Value}\" />");
+                                    sw.Write($"<ColumnSchema FieldName=\"{fieldName}\" Name=\"column{c.Name}\" Header=\"{System.Security.SecurityElement.Escape(FieldList[fieldName].Text?.Value)}\" />");
                                 }
                                 else
                                 {
@@ -144,7 +144,7 @@ namespace Velrinex.Client.Windows.Controls
                     // When no layout was stored, a new record is created holding both the
                     // generated layout and the settings. Otherwise only AdditionalLayoutSettings
                     // is updated, and the stored Layout stays as it was.
-                    if (XmlSettings.Layout.AdditionalLayoutSettings.Columns != null)
+                    if (XmlSettings.Layout?.AdditionalLayoutSettings.Columns != null)
                     {
                         var jsonLayoutSettings = Newtonsoft.Json.JsonConvert.SerializeObject(XmlSettings.Layout.AdditionalLayoutSettings, Newtonsoft.Json.Formatting.None, new DevExpress.Utils.ProtoJsonConverter());
                         if(currentLayout == null)
@@ -169,7 +169,7 @@ namespace Velrinex.Client.Windows.Controls
                 if (XmlSettings.Layout != null)
                     if (bool.TryParse(XmlSettings.Layout.ListView_AutoWidth, out var lv_autoWidth))
                         Grid.View.AutoWidth = lv_autoWidth;
-                if (XmlSettings.Layout.KeepFocusedRow)
+                if (XmlSettings.Layout?.KeepFocusedRow == true)
                     Grid.View.KeepFocusedRow = true;
                 // A send-table grid always loads the static report. Only other grids consult
                 // AutoUpdate.
