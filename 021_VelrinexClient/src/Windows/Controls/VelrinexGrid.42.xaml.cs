@@ -33,7 +33,6 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private async Task PerformExtensionsShow()
         {
-            NotificationExecutor.Send(this, "MSG_EXTENSIONS_NOT_LOADED", null, "TITLE_EXTENSIONS_NOT_LOADED", NotificationType.Information);
             var mainWindow = GetVelrinexMainWindow();
             if (mainWindow != null)
             {
@@ -73,18 +72,22 @@ namespace Velrinex.Client.Windows.Controls
             {
                 foreach (var model in this.CurrentExtensionModels)
                 {
-                    // The main window is fetched again for each model; unlike the Clear step
-                    // above, no null check guards AddExtension here.
+                    // The main window is fetched again for each model; like the Clear step
+                    // above, AddExtension is skipped when no main window is found.
                     var desktop = GetVelrinexMainWindow();
                     var viewModel = new DesktopExtensionViewModel(model);
                     viewModel.SetInitialized(CreateExtensionContext(model));
-                    desktop.AddExtension(viewModel);
+                    desktop?.AddExtension(viewModel);
                 }
             }
-            if (loadedFromSettings)
+            else
             {
-                // Only runs after loading from settings, and saves the names of everything on the
-                // desktop, not just the models added here.
+                NotificationExecutor.Send(this, "MSG_EXTENSIONS_NOT_LOADED", null, "TITLE_EXTENSIONS_NOT_LOADED", NotificationType.Information);
+            }
+            if (loadedFromSettings && mainWindow != null)
+            {
+                // Only runs after loading from settings with a main window found, and saves the
+                // names of everything on the desktop, not just the models added here.
                 await GetVelrinexMainWindow().Extensions.Select(x => x.Name).SaveActiveExtensions(Model.Connector);
             }
         }
