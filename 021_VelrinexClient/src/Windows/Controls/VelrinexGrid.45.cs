@@ -44,7 +44,11 @@ namespace Velrinex.Client.Windows.Controls
 
             // The old set is cleared before it is replaced, so its tables and relation are
             // released before the shown table is added to a new set.
-            dataSet.Clear();
+            foreach (DataTable table in dataSet.Tables)
+            {
+                if (!ReferenceEquals(table, gridDataControl1.ItemsSource))
+                    table.Clear();
+            }
             dataSet.Relations.Clear();
             dataSet.Tables.Clear();
             dataSet = new DataSet();
