@@ -126,7 +126,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         if (DetailGridSettings != null)
                         {
-                            DetailGridView.applySettings(GridColumns, DetailGridSettings.Columns, DesignLayout, SelectedDesignName, null);
+                            DetailGridView.applySettings(GridColumns, DetailGridSettings.Summaries, DesignLayout, SelectedDesignName, null);
                         }
                     }
                     else
