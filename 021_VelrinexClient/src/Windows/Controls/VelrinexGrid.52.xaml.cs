@@ -42,11 +42,10 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             // While loading, no detail data is fetched; the listener is still notified.
-            if (value)
+            if (value || SelectedItem == null)
                 return;
 
-            // Reached only after loading ends; SelectedItem is dereferenced without a null check
-            // here.
+            // Reached only after loading ends while a row is selected.
             await PlannerDetailLoader(SelectedItem.Connector, SelectedItem.ID);
         }
 
