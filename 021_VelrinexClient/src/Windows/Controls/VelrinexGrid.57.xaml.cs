@@ -1,6 +1,7 @@
 using DevExpress.Xpf.Core;
 using System;
 using System.Collections.Concurrent;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
@@ -45,15 +46,22 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
     }
 
     /// <summary>
-    /// The same async void rule applies here: every failure is caught, logged, shown to the user,
-    /// and the row is marked invalid.
+    /// Every failure is caught, logged and shown to the user, and the row is marked invalid
+    /// before the handler returns to the grid.
     /// </summary>
-    private async void OnValidateRow(object sender, GridRowValidationEventArgs e)
+    private void OnValidateRow(object sender, GridRowValidationEventArgs e)
     {
         LogWriter.Info(this, "", null, "");
         try
         {
-            await ActionQueue.RunAsync(ExportAsync, true);
+            var task = ActionQueue.RunAsync(ExportAsync, true);
+            if (!task.IsCompleted)
+            {
+                var frame = new DispatcherFrame();
+                task.ContinueWith(_ => frame.Continue = false, TaskScheduler.Default);
+                Dispatcher.PushFrame(frame);
+            }
+            task.GetAwaiter().GetResult();
         }
         catch (Exception ex)
         {
