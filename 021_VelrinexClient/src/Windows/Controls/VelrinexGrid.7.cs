@@ -180,10 +180,11 @@ namespace Velrinex.Client.Windows.Controls
                 // this grid.
                 await ConnectorDataTable.LoadDataTable(ref isDesignFixFilterActive, fromRecord);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Failures are swallowed without logging; if the assignment above already ran, the
+                // Failures are logged; if the assignment above already ran, the
                 // grid keeps the new, possibly unloaded, DataTable.
+                new _Logger().LogClientServerException(Screen.FindScreenFromGridWithResult(this), ex);
                 return;
             }
         }
@@ -243,9 +244,10 @@ namespace Velrinex.Client.Windows.Controls
             {
                 await ConnectorDataTable.LoadDataTable(ref isDesignFixFilterActive, fromRecord);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Load failures end the call silently, without logging.
+                // Load failures are logged and end the call.
+                new _Logger().LogClientServerException(Screen.FindScreenFromGridWithResult(this), ex);
                 return;
             }
         }
