@@ -241,12 +241,14 @@ namespace Velrinex.Client.Windows.Controls
 
                 // A failure while reading the columns is logged and does not stop the method, so
                 // Columns_Layout is still written afterwards.
+                var sortedArrayOpen = false;
                 try
                 {
 
                 writer.WritePropertyName("Columns_Sorted");
                 {
                     writer.WriteStartArray();
+                    sortedArrayOpen = true;
 
                     // Only columns with a width above 0 are saved here, which drops columns that
                     // have not been laid out or are collapsed.
@@ -281,11 +283,16 @@ namespace Velrinex.Client.Windows.Controls
                     }
 
                     writer.WriteEndArray();
+                    sortedArrayOpen = false;
                 }
                 }
                 catch (Exception e)
                 {
                     e.LogException(this, "Cols_Sorted");
+                    if (sortedArrayOpen)
+                    {
+                        writer.WriteEndArray();
+                    }
                 }
                 
                 writer.WritePropertyName("Columns_Layout");
