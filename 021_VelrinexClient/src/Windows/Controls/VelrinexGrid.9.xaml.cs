@@ -216,12 +216,11 @@ namespace Velrinex.Client.Windows.Controls
                         {
                             if (this.model != null)
                             {
-                                // Picks entries whose direction is neither Ascending nor
-                                // Descending; only if one exists is the order built by
-                                // getOrderByClause.
+                                // Picks entries whose direction is Ascending or Descending;
+                                // only if one exists is the order built by getOrderByClause.
                                 var query = from x in this.Grid.SortInfo
-                                            where x.SortOrder != ListSortDirection.Ascending &&
-                                                  x.SortOrder != ListSortDirection.Descending
+                                            where x.SortOrder == ListSortDirection.Ascending ||
+                                                  x.SortOrder == ListSortDirection.Descending
                                             select new { x.FieldName, x.SortOrder };
 
                                 if (query.Count() > 0)
