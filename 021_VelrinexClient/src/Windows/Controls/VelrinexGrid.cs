@@ -405,10 +405,10 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Detail grids load 50 rows per page. When ShowAllForDetailGrid is set, the very large
             // page size effectively loads every row in one page. All other grids use 150.
-            if (GridType == GridType.Detail)
-                return 50;
-            else if (ShowAllForDetailGrid)
+            if (ShowAllForDetailGrid)
                 return 999999999;
+            else if (GridType == GridType.Detail)
+                return 50;
             return 150;
         }
         public ServerConnectorDataTable FromRecord { get; set; }
