@@ -215,10 +215,9 @@ public class VelrinexGridControlField : VelrinexGridControlFieldBase
         try
         {
             var tableName = this._myParent.ConnectorDataTable.ObjectName;
-            // The prefix is cut at the first dot, whereas GetTablePart and GetDatabaseObjectName
-            // cut at the last one; for "a.b.c" this gives "a" rather than "a.b". Throws if the
-            // name has no dot.
-            var tablePart = Field.Name.Substring(0, Field.Name.IndexOf(".", StringComparison.Ordinal));
+            // The prefix is cut at the last dot, as in GetTablePart and GetDatabaseObjectName;
+            // for "a.b.c" this gives "a.b". Throws if the name has no dot.
+            var tablePart = GetTablePart();
             var rightValue = this._myParent.ConnectorDataTable.Fields["UserRightIdentifier"].ValueString;
             if (tableName == null) return;
             if (rightValue == null) return;
