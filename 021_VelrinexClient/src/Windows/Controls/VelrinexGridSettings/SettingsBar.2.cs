@@ -26,6 +26,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexGridSettings
         {
             // Items are rebuilt in the order flat, tree, master-detail, so an entry's index
             // depends on which layouts the grid offers.
+            this.lbHierarchy.SelectionChanged -= OnHierarchySelectionChangedAsync; // disable event handler to avoid loop
             this.lbHierarchy.Items.Clear();
             lbDetailObjects.SelectionChanged -= OnDetailSelectionChangedAsync; // disable event handler to avoid loop
 
@@ -81,6 +82,8 @@ namespace Velrinex.Client.Windows.Controls.VelrinexGridSettings
             // The hierarchy selections above run while this handler is not attached, so they do
             // not trigger a layout change.
             this.lbHierarchy.SelectionChanged += OnHierarchySelectionChangedAsync; // turn event handler back on
+            lbDetailObjects.SelectionChanged -= OnDetailSelectionChangedAsync;
+            lbDetailObjects.SelectionChanged += OnDetailSelectionChangedAsync; // turn event handler back on
         }
 
         #endregion
