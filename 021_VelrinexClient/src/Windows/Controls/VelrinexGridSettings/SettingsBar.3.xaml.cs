@@ -73,7 +73,7 @@ public partial class SettingsBar
                                                                                               rootField,
                                                                                               source,
                                                                                               detailObj,
-                                                                                              source));
+                                                                                              objHierarchy));
                                              }
                                          }
 
