@@ -316,13 +316,13 @@ namespace Velrinex.Client.Windows.Controls.VelrinexGridSettings
         private void ExecuteVariableDeleted(object parameter)
         {
             // Only SettingObjectModel parameters cause a removal; any other parameter is ignored.
-            if (parameter is not SettingObjectModel)
+            if (parameter is not SettingObjectModel variable)
             {
                 return;
             }
 
             VelrinexGrid.VelrinexSettings.RemoveFromDictionaryGroup<string, string, List<SettingObjectModel>>(
-                "Variables", "Variable", "Name");
+                "Variables", "Variable", variable.Key);
         }
 
         /// <summary>
@@ -332,8 +332,12 @@ namespace Velrinex.Client.Windows.Controls.VelrinexGridSettings
         {
             // Setting the dependency property to the value it already holds does not raise
             // VelrinexGridChangedCallback again. So calling this from the callback does not
-            // recurse.
-            VelrinexGrid = velrinexGrid;
+            // recurse. A new value raises the callback, which performs the reinitialization.
+            if (VelrinexGrid != velrinexGrid)
+            {
+                VelrinexGrid = velrinexGrid;
+                return;
+            }
 
             await ReinitializeSettingsMenu();
         }
@@ -503,6 +507,10 @@ namespace Velrinex.Client.Windows.Controls.VelrinexGridSettings
 
                 if (VelrinexGrid.Desktop != null)
                 {
+                    // These run for any grid on a desktop, even one with no extensions yet.
+                    btnNewExpressionField.Visibility = Visibility.Hidden;
+                    btnAddNewDesktopExtension.Visibility = Visibility.Visible;
+
                     foreach (string desktopExtension
                              in await VelrinexDesktopSettings.GetGroupLuas(VelrinexGrid.ServerConnector, VelrinexGrid.Desktop))
                     {
@@ -516,11 +524,6 @@ namespace Velrinex.Client.Windows.Controls.VelrinexGridSettings
 
                             AddCommandParameter = VariableDeletedCommand,
                         };
-
-                        // These run only when the desktop returns at least one extension. With
-                        // none, both buttons keep the visibility they had before.
-                        btnNewExpressionField.Visibility = Visibility.Hidden;
-                        btnAddNewDesktopExtension.Visibility = Visibility.Visible;
 
                         availableLuaExtensions.Add(luaModel);
                     }
