@@ -52,7 +52,23 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
                 // never starts a second load.
                 children.Remove(DummyTreeViewItemModel);
                 // Loading is not awaited; the setter returns before the children arrive.
-                _ = this.LoadChildren();
+                _ = this.LoadChildrenOnExpand();
+            }
+        }
+
+        private async Task LoadChildrenOnExpand()
+        {
+            try
+            {
+                await this.LoadChildren();
+            }
+            catch (Exception ex)
+            {
+                this.LogError(ex, "Error when loading the children of a tree view item.");
+                // A failed load puts the placeholder back, so expanding the node again retries it.
+                children.Clear();
+                children.Add(DummyTreeViewItemModel);
+                this.IsExpanded = false;
             }
         }
 
