@@ -49,7 +49,7 @@ public partial class VelrinexImageViewer : UserControl
                 using (MemoryStream ms = new MemoryStream())
                 {
                     enc.Save(ms);
-                    return Convert.ToBase64String(ms.GetBuffer());
+                    return Convert.ToBase64String(ms.ToArray());
                 }
             }
             byte[] content = GetFileContent(imgsrc.UriSource.OriginalString);
