@@ -192,9 +192,7 @@ namespace Velrinex.Client.Windows.Controls
                 SelectedText = null;
             }
 
-			if (PendingFilterText != null)
-				return;
-			if(FiltertextBox.Text == null || FiltertextBox.Text.Length <= 0)
+			if (PendingFilterText != null && (FiltertextBox.Text == null || FiltertextBox.Text.Length <= 0))
 				FiltertextBox.Text = PendingFilterText;
             PendingFilterText = null;
 
