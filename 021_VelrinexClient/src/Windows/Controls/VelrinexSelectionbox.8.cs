@@ -25,6 +25,8 @@ namespace Velrinex.Client.Windows.Controls
         private async Task DisplayDetailViewAsync(bool checkEquality, bool setFocus, bool showAllRecords)
         {
             this.SetBusyState(true);
+            try
+            {
             if (this.IsDetailViewSelection)
             {
                 // Stays false when no detail view is open yet, so a first open cannot be cancelled
@@ -83,12 +85,16 @@ namespace Velrinex.Client.Windows.Controls
                 }
             }
 
+            }
+            finally
+            {
             // Runs on every path, cancelled or not, so the dropdown and filter flags never stay
             // set after one call.
             this.isDropdownOpen = false;
             this.isFilterActive = false;
             this.isSelectionChanged = false;
             this.SetBusyState(false);
+            }
         }
         private async Task ShowAllRecordsAsync()
         {
