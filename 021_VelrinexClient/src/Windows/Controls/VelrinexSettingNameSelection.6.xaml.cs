@@ -54,16 +54,20 @@ namespace Velrinex.Client.Windows.Controls
 
                 if (tmpSetting is not null)
                 {
-                    items = new cFieldNames() { "hlg_select_value" };
+                    items = new cFieldNames() { "name", "hlg_select_value" };
                     var valueDT = new ServerConnectorDataTable(AppParameters.ClientConnector, "hlf_setting", items);
                     await valueDT.GetDataSafeAsync(null, null);
 
-                    // Stays empty when the value query returns no rows, so no entry is ticked by
+                    // Stays empty when no row belongs to the selected setting, so no entry is ticked by
                     // this comparison.
                     string selectvalue = string.Empty;
-                    if (valueDT.Count() > 0)
+                    foreach (var valueRow in valueDT)
                     {
-                        selectvalue = valueDT.CurrentRow["hlg_select_value"].ToString();
+                        if (tmpSetting.Name != null && valueRow["name"].ToString() == tmpSetting.Name.ToString())
+                        {
+                            selectvalue = valueRow["hlg_select_value"].ToString();
+                            break;
+                        }
                     }
 
                     bool found = false;
