@@ -534,6 +534,7 @@ namespace Velrinex.Client.Windows.Controls
 
             this.Loaded+=VelrinexSpreadsheet_Loaded;
             this.Unloaded += VelrinexSpreadsheet_Unloaded;
+            spreadsheetControl1.ContentChanged += (s, args) => biFileSave.IsEnabled = true;
 
         }
 
@@ -567,7 +568,7 @@ namespace Velrinex.Client.Windows.Controls
 
         /// <summary>
         /// Marks the host desktop's document as changed and greys out Save, so repeated clicks do
-        /// not keep raising the dirty state. Nothing in this control enables the button again.
+        /// not keep raising the dirty state. The button is enabled again when the workbook content changes.
         /// desktop is set only by SetDesktopParent, so a click before that call dereferences null
         /// and throws.
         /// </summary>
@@ -576,7 +577,7 @@ namespace Velrinex.Client.Windows.Controls
             // Setting IsDirty on the host is the only effect this control has on persistence;
             // reading the workbook back out is left to whatever reacts to the dirty state.
             this.desktop.IsDirty=true;
-            // Stays disabled for the lifetime of this control instance; Unloaded and Loaded do not
+            // Stays disabled until the workbook content changes again; Unloaded and Loaded do not
             // reset it.
             biFileSave.IsEnabled=false;
         }
