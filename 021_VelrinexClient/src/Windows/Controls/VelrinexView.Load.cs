@@ -93,7 +93,7 @@ namespace Velrinex.Client.Windows.Controls {
 					foreach (FormatConditionBase formatCondition in this.formatConditions) {
 						if (formatCondition is ExpressionConditionBase exp && exp.Format.Icon != null){
 							// Any icon that is not a DrawingImage becomes null here.
-							string iconName = XamlWriter.Save(exp.Format.Icon as DrawingImage);
+							string iconName = exp.Format.Icon is DrawingImage drawingIcon ? XamlWriter.Save(drawingIcon) : null;
 							if (!string.IsNullOrEmpty(iconName)){
 								xml.Grid.FormatConditions[i].Format.Icon = iconName;
 							}
@@ -103,7 +103,7 @@ namespace Velrinex.Client.Windows.Controls {
 							// same order.
 							int j = 0;
 							foreach(var item in im.Format.Elements) {
-								var itemIcon = item.Icon != null ? XamlWriter.Save(item.Icon as DrawingImage) ?? string.Empty : string.Empty;
+								var itemIcon = item.Icon is DrawingImage itemDrawing ? XamlWriter.Save(itemDrawing) ?? string.Empty : string.Empty;
 
 								if(!string.IsNullOrEmpty(itemIcon) && xml.Grid.FormatConditions[i].Format != null) {
 									xml.Grid.FormatConditions[i].Format.StyleElements[j].Icon = itemIcon;
