@@ -123,6 +123,7 @@ namespace Velrinex.Client.Windows.Controls
                             // either delete throws, the rest of the steps are skipped, the error
                             // is logged, and _xpsDoc is still reset.
                             asyncUri = _xpsDoc.Uri;
+                            _xpsDoc.Close();
                             System.IO.File.Delete(asyncUri.LocalPath);
                             System.IO.File.Delete(_fileName);
                             PackageStore.RemovePackage(asyncUri);
@@ -191,16 +192,16 @@ namespace Velrinex.Client.Windows.Controls
                     }
                     else if ((keyEventArgs.Key == Key.Add))
                     {
-                        _docView.Zoom = _docView.Zoom + 0.1;
+                        _docView.IncreaseZoom();
                         keyEventArgs.Handled = true;
                     }
                     else if ((keyEventArgs.Key == Key.Subtract))
                     {
-                        // Stops zooming out at about 0.1. From 0.15 one step goes to 0.05, and
-                        // below 0.1 the key does nothing but is still marked handled.
-                        if (_docView.Zoom > 0.1)
+                        // Stops zooming out at the viewer's minimum zoom. At the minimum the key
+                        // does nothing but is still marked handled.
+                        if (_docView.CanDecreaseZoom)
                         {
-                            _docView.Zoom = _docView.Zoom - 0.1;
+                            _docView.DecreaseZoom();
                         }
 
                         keyEventArgs.Handled = true;
@@ -288,6 +289,7 @@ namespace Velrinex.Client.Windows.Controls
                     try
                     {
                         Uri asyncUri = this._xpsDoc.Uri;
+                        this._xpsDoc.Close();
                         System.IO.File.Delete(asyncUri.LocalPath);
                         // The collections give the GC a chance to release file handles held by the
                         // package before the next delete and after the package is removed.
