@@ -64,6 +64,7 @@ namespace Velrinex.Client.Windows.Controls.Version_2.Dashboard.SettingsBar.Repor
             base.CreatePopupUp();
 
             _myPopup.Focus();
+            _myPopup.PreviewKeyDown -= Grid_PreviewKeyDown;
             _myPopup.PreviewKeyDown += Grid_PreviewKeyDown;
         }
 
