@@ -122,9 +122,10 @@ namespace Velrinex.Client.Windows.Controls.Version_2.LogViewer
             // in the line itself is ignored.
             logItem = new LogItem() {
                 Id = logItemIndex + 1,
-                Level = info.Groups[2].Value,
-                ThreadId = info.Groups[3].Success ? info.Groups[3].Value.Trim(new char[] { '[', ']' }) : null,
-                Message = info.Groups[4].Value
+                TimeStamp = DateTime.TryParse(info.Groups[2].Value, out var timeStamp) ? timeStamp : default(DateTime),
+                Level = info.Groups[3].Value,
+                ThreadId = info.Groups[4].Success ? info.Groups[4].Value.Trim(new char[] { '[', ']' }) : null,
+                Message = info.Groups[5].Value
             };
             return true;
         }
