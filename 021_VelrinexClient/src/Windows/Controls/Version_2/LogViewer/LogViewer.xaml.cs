@@ -57,14 +57,13 @@ namespace Velrinex.Client.Windows.Controls.Version_2.LogViewer
             this.LogViewerViewModel = LogViewerViewModel.Create(this.Dispatcher);
             this.DataContext = this;
 
-            Binding b = new Binding("LogViewerViewModel");
+            Binding b = new Binding("LogViewerViewModel.ScrollToBottom");
             b.Mode = BindingMode.OneWay;
-            // The binding source is the whole view model, so ScrollToBottomChanged fires when the
-            // LogViewerViewModel property notifies a change. A setter that raises no notification
-            // leaves the grid unscrolled.
+            // The binding source is the view model's ScrollToBottom flag, so ScrollToBottomChanged
+            // fires when that flag notifies a change.
             this.SetBinding(ScrollToBottomProperty, b);
-            // Setting a local value here replaces the one-way binding made just above.
-            this.ScrollToBottom = true;
+            // Setting the current value here keeps the one-way binding made just above.
+            this.SetCurrentValue(ScrollToBottomProperty, true);
         }
 
         private void GridControl_MouseDoubleClick(object sender, MouseButtonEventArgs e)
