@@ -256,7 +256,7 @@ public class UserMappingControlViewModel : ViewModelBase
         var items = new List<UserMapping>();
 
         // Schlüssel der bereits zugeordneten AD-Benutzer, diese werden nicht mehr als nicht zugeordnet angezeigt.
-        var mappedAdUserKeys = new HashSet<string>();
+        var mappedAdUserKeys = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         // IDs der bereits zugeordneten DB-Benutzer.
         var mappedDbUserIds = new HashSet<Guid>();
 
@@ -305,8 +305,7 @@ public class UserMappingControlViewModel : ViewModelBase
         // This filters the lists filled in the constructor, so Initialize must run after DbUsers
         // and ADUsers are set.
         this.DbUsers = new ObservableCollection<VelrinexUser>(DbUsers.Where(u => !mappedDbUserIds.Contains(u.Id)));
-        // The key is compared with the default case-sensitive comparer here, while the match above
-        // ignores case.
+        // The key is compared ignoring case here, like the match above.
         this.ADUsers = new ObservableCollection<DomainUserViewModel>(ADUsers.Where(u => !mappedAdUserKeys.Contains(u.Sid)));
 
         // Structure: domain, then lower-case directory group name, then the distinct application
@@ -338,7 +337,7 @@ public class UserMappingControlViewModel : ViewModelBase
 
         foreach (var g in model.DbGroups)
         {
-            if (!_groups.ContainsKey(g.Name))
+            if (!_groups.ContainsKey(g.Name.ToLower()))
                 _groups.Add(g.Name.ToLower(), g);
         }
 
@@ -668,7 +667,7 @@ public class UserMappingControlViewModel : ViewModelBase
             // Automatische Ermittlung der Gruppen.
             foreach (var adGroup in mapping.AdUser.Groups)
             {
-                if (!values.TryGetValue(adGroup.Name, out var groupNames))
+                if (!values.TryGetValue(adGroup.Name.ToLower(), out var groupNames))
                     groupNames = new List<string>();
 
                 foreach (var groupName in groupNames)
