@@ -42,10 +42,14 @@ public partial class WaitDialogBox : Window, IDisposable
                     // 4k monitor einer verwendung
                     var rect = screen.Bounds;
 
-                    this.Left = rect.Left;
-                    this.Top = rect.Top;
-                    this.Width = rect.Width;
-                    this.Height = rect.Height;
+                    var fromDevice = PresentationSource.FromVisual( parent ).CompositionTarget.TransformFromDevice;
+                    var topLeft = fromDevice.Transform( new Point( rect.Left, rect.Top ) );
+                    var bottomRight = fromDevice.Transform( new Point( rect.Right, rect.Bottom ) );
+
+                    this.Left = topLeft.X;
+                    this.Top = topLeft.Y;
+                    this.Width = bottomRight.X - topLeft.X;
+                    this.Height = bottomRight.Y - topLeft.Y;
                 }
                 else
                 {
