@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
+using Velrinex.Client.Common.Utils;
 using Velrinex.Client.Common.Utils.Helpers;
 using Xunit;
 using Timer = Velrinex.Client.Common.Utils.Timer.Timer;
@@ -41,6 +43,22 @@ namespace Velrinex.Tests.Base
 
             Assert.Equal(2, e.Data.Count);
             Assert.Equal(4, e.Data["id"]);
+        }
+
+        [Fact]
+        public void ConcurrentListCanBeChangedWhileItIsEnumerated()
+        {
+            var list = new ConcurrentList<int> { 1, 2, 3 };
+            var seen = new List<int>();
+
+            foreach (var item in list)
+            {
+                seen.Add(item);
+                list.Add(item + 10);
+            }
+
+            Assert.Equal(new[] { 1, 2, 3 }, seen);
+            Assert.Equal(6, list.Count);
         }
     }
 }

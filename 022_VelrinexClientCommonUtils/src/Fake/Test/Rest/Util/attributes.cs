@@ -81,9 +81,9 @@ namespace Velrinex.Client.Common.Utils
         {
             lock (this.ConcurrentListInternalSyncObject)
             {
-                // The lock is held only while the enumerator is created, not while the caller
-                // iterates.
-                return this.ConcurrentListInternalContainer.GetEnumerator();
+                // The lock is held only while a copy of the list is taken. The caller then
+                // iterates over that copy, so later changes to the list do not affect it.
+                return new List<T>(this.ConcurrentListInternalContainer).GetEnumerator();
             }
         }
         /// <summary>
