@@ -208,7 +208,7 @@ namespace Velrinex.Client.Common.Utils.Helpers
     /// <returns>The Monday of the week of <paramref name="date" />.</returns>
     public static DateTime MondayOfThisWeek(this DateTime date)
     {
-      var dayOfWeek = (int) date.DayOfWeek;
+      var dayOfWeek = date.DayOfWeek == DayOfWeek.Sunday ? 7 : (int) date.DayOfWeek;
       // to get Monday as first day of week, we set Monday index to 1
       var addDays = 1 - dayOfWeek;
 
