@@ -25,7 +25,12 @@ namespace Velrinex.Client.Common.Utils.Helpers
                     };
                     // UseShellExecute true lets a document or URL be opened by its associated
                     // program, not only an executable.
-                    process.Start();
+                    if (!process.Start())
+                    {
+                        // The shell handed the request to a program that was already running, so
+                        // there is no new process to wait on.
+                        return 0;
+                    }
                     // Waits with no timeout, so the task completes only once the started program
                     // exits.
                     process.WaitForExit();
