@@ -37,6 +37,10 @@ namespace Velrinex.Client.Windows.IO
                 }
 
                 byte[] imageData = value is byte[] bytes ? bytes : Convert.FromBase64String(value.ToString());
+                if (imageData.Length == 0)
+                {
+                    return null;
+                }
 
                 BitmapImage image = new BitmapImage();
                 image.BeginInit();
