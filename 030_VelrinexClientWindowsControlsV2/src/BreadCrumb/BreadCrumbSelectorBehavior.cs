@@ -76,9 +76,9 @@ namespace Velrinex.Client.Windows.ControlsV2.BreadCrumb
 
                 if (container != null)
                 {
-                    // A container that is not in Items gives -1, and the selection stays as it
-                    // was.
-                    int index = selector.Items.IndexOf(container);
+                    // A container that this selector did not generate gives -1, and the selection
+                    // stays as it was.
+                    int index = selector.ItemContainerGenerator.IndexFromContainer(container);
 
                     if (index >= 0)
                     {                                              
