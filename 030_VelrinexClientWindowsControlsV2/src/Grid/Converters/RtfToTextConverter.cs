@@ -85,9 +85,9 @@ namespace Velrinex.Client.Windows.ControlsV2.Grid.Converters
                         {
                             if (rtf != null && rtf != string.Empty)
                             {
-                                // This path reuses the shared static box, so text loaded by an
-                                // earlier call stays in place unless Load replaces it or the empty
-                                // branch clears it.
+                                // This path reuses the shared static box, so it is cleared before
+                                // each load and text from an earlier call never carries over.
+                                rec.Document.Blocks.Clear();
                                 var tr2 = new TextRange(rec.Document.ContentStart, rec.Document.ContentEnd);
                                 try
                                 {
