@@ -55,10 +55,11 @@ namespace Velrinex.Client.Windows.ControlsV2.Map {
     }
 
     private void LoadSourceHtml(string v) {
-      string directory = Directory.GetCurrentDirectory();
+      string directory = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
       string source = Path.Combine($"{directory}{Path.DirectorySeparatorChar}{v}");
       string html = File.ReadAllText(source);
       this.Log(Cons.M3, 20);
+      this.PageLoadLock.Wait(0);
       this.webview.NavigateToString(html);
     }
 
