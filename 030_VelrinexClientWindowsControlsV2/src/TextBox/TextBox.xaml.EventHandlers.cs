@@ -64,7 +64,8 @@ namespace Velrinex.Client.Windows.ControlsV2.TextBox
                     OnEditValueChanged(new EditValueChangedEventArgs(string.Empty, string.Empty));
             }
 
-            if (e.Key != Key.LeftAlt && e.Key != Key.RightAlt) return;
+            var altKey = e.Key == Key.System ? e.SystemKey : e.Key;
+            if (altKey != Key.LeftAlt && altKey != Key.RightAlt) return;
 
             // Needs at least two digits, so Alt plus a single keypad digit inserts nothing. The
             // number is cast straight to a char, so values above 65535 wrap.
