@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using Velrinex.Client.Common.Logging;
@@ -29,6 +30,12 @@ public partial class WebControl
     /// </summary>
     private SemaphoreSlim _semaphore = new SemaphoreSlim(0, 1);
 
+    /// <summary>
+    ///     Completes once initialization has released the semaphore; navigations requested before
+    ///     then wait on it in turn
+    /// </summary>
+    private Task? _initialized;
+
     public WebControl()
     {
         InitializeComponent();
@@ -44,14 +51,15 @@ public partial class WebControl
 
         try
         {
-            // A count of zero means initialization has not released yet; this blocks the UI thread
-            // until it does.
+            // A count of zero means initialization has not released yet; the navigation is then
+            // repeated on this thread once it does, without blocking.
             if (_semaphore.CurrentCount == 0)
             {
-                _semaphore.WaitAsync().Wait();
                 // Releasing again right away keeps the count at one, so later navigations pass
                 // without waiting.
-                _semaphore.Release();
+                _initialized ??= _semaphore.WaitAsync().ContinueWith(_ => _semaphore.Release());
+                _initialized.ContinueWith(_ => NavigateToUrl(uri, headers), TaskScheduler.FromCurrentSynchronizationContext());
+                return true;
             }
 
             // If the user tries to navigate to another location using this method, prepare for the next messages that hit us:
