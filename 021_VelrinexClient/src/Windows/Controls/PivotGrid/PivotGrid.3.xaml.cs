@@ -71,12 +71,12 @@ namespace Velrinex.Client.Windows.Controls.PivotGrid
                                     // Get the current icon from the fomat configuration
                                     ImageSource? icon = config.Format.Icon;
 
-                                    // A condition without an icon leaves its settings entry as the
-                                    // layout saved it.
-                                    if (icon != null)
+                                    // A condition without a drawing icon leaves its settings entry as
+                                    // the layout saved it.
+                                    if (icon is DrawingImage drawingIcon)
                                     {
                                         // Convert the icon to a string
-                                        string? strXml = XamlWriter.Save(icon as DrawingImage);
+                                        string? strXml = XamlWriter.Save(drawingIcon);
 
                                         // Only a non-empty serialized icon is written into the
                                         // settings.
