@@ -39,7 +39,7 @@ namespace Velrinex.Client
                 @object.StartAppAction += OnStartApp;
                 this.SubscribeDesktopEvents(@object);
                 // The telephony integration starts with the desktop on the signed-in connector, as the
-                // default plugins start it for a desktop (DefaultPlugins.3, another version).
+                // default plugins start it for a desktop (DefaultPlugins.InitializeAndPurchaseOrders.OtherVersion.cs, another version).
                 var telephony = Velrinex.Client.Windows.TelephonyIntegration.TelephonyIntegration.Instance;
                 telephony.Init(Connector);
                 telephony.AfterStartApplication(@object);
