@@ -147,7 +147,7 @@ namespace DataLoading
         #region Implementing parts
 
         // The bodies of OpenDocument(bool, ...) and LoadDocumentTable stand in the state machines of
-        // DataLoader.5.cs; these parts start them the way an async method starts its machine. The
+        // DataLoader.OpenDocumentStateMachines.cs; these parts start them the way an async method starts its machine. The
         // other parts hand the work to the methods of the other pieces that do it under another name.
 
         public partial Task<String> OpenDocument(bool openReadonly, String objectName, String guid)

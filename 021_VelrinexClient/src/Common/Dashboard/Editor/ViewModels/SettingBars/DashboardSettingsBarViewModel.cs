@@ -356,7 +356,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             this.DefaultMenuVisible=true;
         }
 
-        // Moved here from piece .3 (an other piece): the ActualTileLayoutViewModel setter calls AttachTileEditHandlers.
+        // Moved here from the other piece .EditorActions: the ActualTileLayoutViewModel setter calls AttachTileEditHandlers.
         /// <summary>
         /// Unsubscribe from the old layout before subscribing the new one so a replaced view model
         /// no longer routes double-clicks here and the new one never gets a second OnTileEdit
@@ -386,7 +386,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             }
         }
 
-        // Moved here from piece .2 (an other piece): the settings bar page (DashboardSettingsBar) calls them. The desktop raises
+        // Moved here from the other piece .Commands: the settings bar page (DashboardSettingsBar) calls them. The desktop raises
         // BackgroundPictureChanged in RefreshBackgroundPictures, BackgroundChangeIntervalChanged in RaisePendingAction and
         // TabWidthChanged in RaiseDismissed.
         public void RefreshBackgroundPicture()

@@ -7,7 +7,7 @@ using Velrinex.Client.Controls.Dashboard.Wrappers;
 
 namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 {
-    // Moved here from TileFieldFilterViewModel.9.cs (an other version of TileFieldFilterViewModel): the tile settings bar
+    // Moved here from TileFieldFilterViewModel.InitializeAndSetFilter.OtherVersion.cs (an other version of TileFieldFilterViewModel): the tile settings bar
     // (NewTileSettingsBarViewModel) builds it.
     public class WebPortalSettingsViewModel : ModelBase
     {

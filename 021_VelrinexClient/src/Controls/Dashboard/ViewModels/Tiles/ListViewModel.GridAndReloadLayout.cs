@@ -26,7 +26,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
     /// </summary>
     public partial class ListViewModel : RefreshableTileViewModel
     {
-        // RefreshWhole stands in the other piece ListViewModel.10.cs (the fuller copy; nothing calls it).
+        // RefreshWhole stands in the other piece ListViewModel.RefreshWhole.OtherVersion.cs (the fuller copy; nothing calls it).
 
         public delegate void ReloadLayoutEventHandler(object sender, ReloadLayoutEventArgs args);
 

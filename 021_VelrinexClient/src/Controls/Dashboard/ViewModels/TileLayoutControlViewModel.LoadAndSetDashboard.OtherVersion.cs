@@ -19,7 +19,7 @@ public partial class TileLayoutControlViewModel : ModelBase
 {
     #region Methods
     
-    // Moved here from pieces .9 and .10 (needed pieces): written against the other version's loading
+    // Moved here from the needed pieces .FromModel and .RemoveTile: written against the other version's loading
     // (InitBeforeLoadModelAsync, IsDashboardModelLoaded, LoadModelAsync, EnsureCache, IServerConnector.GetAsync); nothing calls them.
     public async Task LoadAsync()
     {
@@ -70,7 +70,7 @@ public partial class TileLayoutControlViewModel : ModelBase
         return await Connector.GetAsync<IEnumerable<DashboardVariableModel>>("");
     }
 
-    // Moved here from piece .11 (a needed piece): written against IEnumerable<string>.SaveManagedTilesAsync, which stands
+    // Moved here from the needed piece .ReloadAndSaveTile: written against IEnumerable<string>.SaveManagedTilesAsync, which stands
     // nowhere; nothing calls it (AddTile saves the tile names with the dashboard).
     public async Task SaveTilesAsync()
     {

@@ -80,7 +80,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
             }
         }
 
-        // Moved here from piece .2 (a needed piece): only this piece calls them; written against TileFieldModel.ToViewModel and
+        // Moved here from the needed piece .TreeRowCommands: only this piece calls them; written against TileFieldModel.ToViewModel and
         // FieldName, which stand nowhere.
         private TileFieldViewModel CreateTileFieldViewModel(TileFieldModel filter)
         {
