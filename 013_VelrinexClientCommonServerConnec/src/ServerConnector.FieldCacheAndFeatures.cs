@@ -41,8 +41,8 @@ namespace Velrinex.Client.Common.ServerConnector
 
         public string SessionGUID
         {
-            get => Kwl8O88Hli;
-            private set => Kwl8O88Hli = value;
+            get => _sessionGuid;
+            private set => _sessionGuid = value;
         }
 
         public async Task SetDatabaseObjectFieldsAndChilds(string databaseObjectName)
@@ -77,8 +77,8 @@ namespace Velrinex.Client.Common.ServerConnector
 
         public bool ShowMessageBoxOnError
         {
-            get => yDX8RxFyV1;
-            set => yDX8RxFyV1 = value;
+            get => _showMessageBoxOnError;
+            set => _showMessageBoxOnError = value;
         }
 
         public bool ShowDebugInformations { get; set; }
@@ -91,24 +91,24 @@ namespace Velrinex.Client.Common.ServerConnector
                 // Subscribers are added without a lock: the combined delegate is only published if
                 // the field still holds the value it was built from, otherwise the loop retries
                 // with the newer value so concurrent adds are not lost.
-                AfterDatabaseObjectChangedEventHandler current = mm98mElS0F, previous;
+                AfterDatabaseObjectChangedEventHandler current = _afterDatabaseObjectChanged, previous;
                 do
                 {
                     previous = current;
                     var combined = (AfterDatabaseObjectChangedEventHandler)Delegate.Combine(previous, value);
-                    current = System.Threading.Interlocked.CompareExchange(ref mm98mElS0F, combined, previous);
+                    current = System.Threading.Interlocked.CompareExchange(ref _afterDatabaseObjectChanged, combined, previous);
                 } while (current != previous);
             }
             remove
             {
                 // Same compare-and-swap retry as in add, so a concurrent add or remove cannot be
                 // overwritten by this removal.
-                AfterDatabaseObjectChangedEventHandler current = mm98mElS0F, previous;
+                AfterDatabaseObjectChangedEventHandler current = _afterDatabaseObjectChanged, previous;
                 do
                 {
                     previous = current;
                     var reduced = (AfterDatabaseObjectChangedEventHandler)Delegate.Remove(previous, value);
-                    current = System.Threading.Interlocked.CompareExchange(ref mm98mElS0F, reduced, previous);
+                    current = System.Threading.Interlocked.CompareExchange(ref _afterDatabaseObjectChanged, reduced, previous);
                 } while (current != previous);
             }
         }
@@ -356,19 +356,19 @@ namespace Velrinex.Client.Common.ServerConnector
             {
                 // The machine name is read once and cut to at most 15 characters; for example, a
                 // 22-character name such as WORKSTATION-ACCOUNTS keeps only WORKSTATION-ACC.
-                if(zBa8I7PxOk == null)
+                if(_deviceName == null)
                 {
-                    zBa8I7PxOk = Environment.MachineName;
-                    zBa8I7PxOk = zBa8I7PxOk.Length <= 15 ? zBa8I7PxOk : zBa8I7PxOk.Substring(0, 15);
+                    _deviceName = Environment.MachineName;
+                    _deviceName = _deviceName.Length <= 15 ? _deviceName : _deviceName.Substring(0, 15);
                 }
 
-                return zBa8I7PxOk;
+                return _deviceName;
             }
             set
             {
-                zBa8I7PxOk = value;
+                _deviceName = value;
                 // Assigned names are cut to the same 15-character limit as the default.
-                zBa8I7PxOk = zBa8I7PxOk.Length <= 15 ? zBa8I7PxOk : zBa8I7PxOk.Substring(0, 15);
+                _deviceName = _deviceName.Length <= 15 ? _deviceName : _deviceName.Substring(0, 15);
             }
         }
     }

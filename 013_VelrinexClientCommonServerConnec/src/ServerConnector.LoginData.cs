@@ -41,7 +41,7 @@ namespace Velrinex.Client.Common.ServerConnector
                     string file;
 
                     file = Velrinex.Client.Common.IO.Factory.CreateDirectoryHandler().GetAppDataVelrinexDirectory() +
-                           BYcAwNvrU2;
+                           LoginDataFileName;
 
                     if (ld.Exists(file))
                         using (var filestream =
@@ -155,11 +155,11 @@ namespace Velrinex.Client.Common.ServerConnector
             {
                 // Offline when it was set explicitly or no network is available. A local-host
                 // setup is never treated as offline.
-                if (cDP80pUXBP || !IsNetworkAvailable)
+                if (_isOffline || !IsNetworkAvailable)
                     return !IsLocalHost;
                 return false;
             }
-            set { cDP80pUXBP = value; }
+            set { _isOffline = value; }
         }
         public IPluginObjects PluginObjects
         {
@@ -201,7 +201,7 @@ namespace Velrinex.Client.Common.ServerConnector
 
                 // Same path that LoadLoginData reads from, so the two stay in step.
                 var file = di.GetAppDataVelrinexDirectory() +
-                           BYcAwNvrU2;
+                           LoginDataFileName;
 
 
                 {

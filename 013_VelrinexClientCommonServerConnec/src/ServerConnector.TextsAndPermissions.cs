@@ -97,19 +97,19 @@ namespace Velrinex.Client.Common.ServerConnector {
 
         public int? PasswordExpirationInDays {
             get {
-                return IXkAzCToMl;
+                return _passwordExpirationInDays;
             }
             private set {
-                IXkAzCToMl = value;
+                _passwordExpirationInDays = value;
             }
         }
 
         public bool IsLoggedIn {
             get {
-                return G8j8STSsMA;
+                return _isLoggedIn;
             }
             private set {
-                G8j8STSsMA = value;
+                _isLoggedIn = value;
             }
         }
 

@@ -129,15 +129,15 @@ namespace Velrinex.Client.Common.ServerConnector
         private Utils.Timer.Timer checkLoginThread;
         private bool checkLoginThreadWorkToDo = true;
         private string LastServerAccessDatabaseName;
-        private AfterDatabaseObjectChangedEventHandler mm98mElS0F = null;
-        private bool cDP80pUXBP;
-        private string Kwl8O88Hli;
-        private bool yDX8RxFyV1;
-        private int? IXkAzCToMl;
-        private bool G8j8STSsMA;
-        private object iwSAQfbTv9;
-        private string zBa8I7PxOk;
-        private static readonly string BYcAwNvrU2 = "LoginData.xml";
+        private AfterDatabaseObjectChangedEventHandler _afterDatabaseObjectChanged = null;
+        private bool _isOffline;
+        private string _sessionGuid;
+        private bool _showMessageBoxOnError;
+        private int? _passwordExpirationInDays;
+        private bool _isLoggedIn;
+        private object _velrinexIQApp;
+        private string _deviceName;
+        private static readonly string LoginDataFileName = "LoginData.xml";
         private string loginDatabase;
         private string loginUsername;
         private string loginLanguage;
@@ -299,7 +299,7 @@ namespace Velrinex.Client.Common.ServerConnector
         {
             // Copying the delegate to a local keeps the null check and the invocation on the same
             // instance even if subscribers change between them.
-            AfterDatabaseObjectChangedEventHandler handler = mm98mElS0F;
+            AfterDatabaseObjectChangedEventHandler handler = _afterDatabaseObjectChanged;
             if (handler == null)
                 return;
             handler(this, new AfterDatabaseObjectChangedEventArgs() { DatabaseObjectName = databaseObjectName });

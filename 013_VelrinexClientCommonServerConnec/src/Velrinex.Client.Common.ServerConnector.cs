@@ -9,12 +9,12 @@ namespace Velrinex.Client.Common.ServerConnector
         {
             get
             {
-                return iwSAQfbTv9;
+                return _velrinexIQApp;
             }
 
             set
             {
-                iwSAQfbTv9 = value;
+                _velrinexIQApp = value;
             }
         }
 
