@@ -34,21 +34,21 @@ namespace Velrinex.Client.Common.ServerConnector {
                 return baseObjectName;
             if (objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3865)) || objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3902)) || objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3941)) || (objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3978)) || objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(4015))) || (objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(4054)) || objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(4093)) || (objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(4130)) || objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(4167)))))
                 return baseObjectName;
-            int num1 = 0;
-            int num2 = 0;
-            // Walks the name up to and including the third underscore; num2 counts characters
-            // consumed, so Substring(0, num2 - 1) drops that underscore. For "a_b_c_d" the loop
-            // stops at index 5 with num2 = 6, giving "a_b_c". With fewer than three underscores
-            // num2 ends at the full length and the last character is cut off instead.
+            int underscores = 0;
+            int consumed = 0;
+            // Walks the name up to and including the third underscore; consumed counts the characters
+            // read, so Substring(0, consumed - 1) drops that underscore. For "a_b_c_d" the loop
+            // stops at index 5 with consumed = 6, giving "a_b_c". With fewer than three underscores
+            // consumed ends at the full length and the last character is cut off instead.
             foreach (char ch in objectName) {
-                ++num2;
+                ++consumed;
                 if ((int) ch == 95) {
-                    ++num1;
-                    if (num1 == 3)
+                    ++underscores;
+                    if (underscores == 3)
                         break;
                 }
             }
-            return objectName.Substring(0, num2 - 1);
+            return objectName.Substring(0, consumed - 1);
         }
 
         public Enum GetPermissions(string databaseObject) {
