@@ -257,7 +257,7 @@ namespace Velrinex.Client
 
         internal void PopulateComboBoxServer()
         {
-            ymZ0BYule7 = false;
+            isServerListReady = false;
 
             mainWindow.ComboBoxServer.Items.Clear();
 
@@ -267,7 +267,7 @@ namespace Velrinex.Client
             mainWindow.ComboBoxServer.Items.Add(DefaultServerEntry);
             mainWindow.ComboBoxServer.DisplayMemberPath = nameof(LoginInfo.LoginInfoDisplayedName);
 
-            ymZ0BYule7 = true;
+            isServerListReady = true;
         }
 
         private object CreateDefaultStore()

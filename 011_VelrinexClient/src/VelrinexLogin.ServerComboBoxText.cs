@@ -62,13 +62,13 @@ namespace Velrinex.Client
         {
             this.UpdateLayout();
 
-            ymZ0BYule7 = false;
+            isServerListReady = false;
 
             this.DataContext = mainWindow.LoginInfoHandler.Selected;
 
             mainWindow.ComboBoxServer.ItemsSource = mainWindow.LoginInfoHandler.LoginInfoList;
 
-            ymZ0BYule7 = true;
+            isServerListReady = true;
 
             if (mainWindow.LoginInfoHandler.ReadData().Count == 0)
             {

@@ -67,7 +67,7 @@ namespace Velrinex.Client
         /// <summary>
         /// False while the server box's list is refilled, true once it stands.
         /// </summary>
-        private bool ymZ0BYule7;
+        private bool isServerListReady;
         #endregion
 
         /// <summary>
