@@ -49,10 +49,10 @@ namespace Velrinex.Client.Windows.Controls
 
             ChildElements.Clear();
 
-            if (zxrit2FOK9 != null)
+            if (actionMenu != null)
             {
-                zxrit2FOK9.Dispose();
-                zxrit2FOK9 = null;
+                actionMenu.Dispose();
+                actionMenu = null;
             }
 
             if (GridDesktop != null)

@@ -95,14 +95,14 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// The desktop's action menu, under its hidden name (a stand-in: see DesktopActionMenuHolder).
+        /// The desktop's action menu (a stand-in: see DesktopActionMenuHolder).
         /// </summary>
-        private DesktopActionMenuHolder zxrit2FOK9;
+        private DesktopActionMenuHolder actionMenu;
 
         [UsedByPlugins]
         public void ShowActionMenuMethod(string groupName, string name, string caption, string tag)
         {
-            zxrit2FOK9.DoAddMenuItem(zxrit2FOK9.DoFindMenu(groupName), name, caption, tag);
+            actionMenu.DoAddMenuItem(actionMenu.DoFindMenu(groupName), name, caption, tag);
         }
 
         /// <summary>

@@ -706,7 +706,7 @@ namespace Velrinex.Client.Windows.Controls
         [UsedByPlugins]
         public void AddActionMenuMethodGroup(string name, string caption)
         {
-            zxrit2FOK9.DoAddMenuGroup(name, caption);
+            actionMenu.DoAddMenuGroup(name, caption);
         }
 
         /// <summary>
