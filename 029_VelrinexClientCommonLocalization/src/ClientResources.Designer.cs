@@ -14,9 +14,6 @@ namespace Velrinex.Client.Common.Localization {
         
         private static global::System.Globalization.CultureInfo resourceCulture;
         
-        // The culture the getters of ClientResources.cs read.
-        private static global::System.Globalization.CultureInfo YLdnws01f => resourceCulture;
-        
         internal ClientResources() {
         }
 

@@ -5,17 +5,17 @@ namespace Velrinex.Client.Common.Localization {
         
         /// <summary>
         /// Every property in this class uses the same pattern. The getter passes its own name as
-        /// the key, together with YLdnws01f, to ResourceManager.GetString and returns the result
-        /// unchanged. Because the getters are static and refer to ResourceManager and YLdnws01f
+        /// the key, together with resourceCulture, to ResourceManager.GetString and returns the result
+        /// unchanged. Because the getters are static and refer to ResourceManager and resourceCulture
         /// unqualified, both must be static members reachable from this class.
         /// </summary>
         public static string Global__mgbThreadAborted_Text {
             get {
                 // The lookup runs on every read and nothing is cached here, so a change to
-                // YLdnws01f shows up on the next read with no reset. No fallback text, trimming or
+                // resourceCulture shows up on the next read with no reset. No fallback text, trimming or
                 // null check is added, so callers receive exactly what GetString yields for this
                 // key.
-                return ResourceManager.GetString("Global__mgbThreadAborted_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__mgbThreadAborted_Text", resourceCulture);
             }
         }
         
@@ -25,49 +25,49 @@ namespace Velrinex.Client.Common.Localization {
                 // including case and the double underscore after "Global". Renaming the property
                 // does not rename the key, so keep the two in step and update the resource file
                 // whenever either changes.
-                return ResourceManager.GetString("Global__mgbUploadInfo_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__mgbUploadInfo_Text", resourceCulture);
             }
         }
         
         public static string Global__miAll_Text {
             get {
-                return ResourceManager.GetString("Global__miAll_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__miAll_Text", resourceCulture);
             }
         }
         
         public static string Global__miDelete_Header {
             get {
-                return ResourceManager.GetString("Global__miDelete_Header", YLdnws01f);
+                return ResourceManager.GetString("Global__miDelete_Header", resourceCulture);
             }
         }
         
         public static string Global__miEdit_Header {
             get {
-                return ResourceManager.GetString("Global__miEdit_Header", YLdnws01f);
+                return ResourceManager.GetString("Global__miEdit_Header", resourceCulture);
             }
         }
         
         public static string Global__miHide_Header {
             get {
-                return ResourceManager.GetString("Global__miHide_Header", YLdnws01f);
+                return ResourceManager.GetString("Global__miHide_Header", resourceCulture);
             }
         }
         
         public static string Global__miNewTop_Header {
             get {
-                return ResourceManager.GetString("Global__miNewTop_Header", YLdnws01f);
+                return ResourceManager.GetString("Global__miNewTop_Header", resourceCulture);
             }
         }
         
         public static string Global__miNewUnder_Header {
             get {
-                return ResourceManager.GetString("Global__miNewUnder_Header", YLdnws01f);
+                return ResourceManager.GetString("Global__miNewUnder_Header", resourceCulture);
             }
         }
         
         public static string Global__miSaveAsPdf_Text {
             get {
-                return ResourceManager.GetString("Global__miSaveAsPdf_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__miSaveAsPdf_Text", resourceCulture);
             }
         }
         
@@ -77,13 +77,13 @@ namespace Velrinex.Client.Common.Localization {
         /// </summary>
         public static string Global__miSaveAsUnsafePdf_Text {
             get {
-                return ResourceManager.GetString("Global__miSaveAsUnsafePdf_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__miSaveAsUnsafePdf_Text", resourceCulture);
             }
         }
         
         public static string Global__miSaveAsXps_Text {
             get {
-                return ResourceManager.GetString("Global__miSaveAsXps_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__miSaveAsXps_Text", resourceCulture);
             }
         }
         
@@ -93,49 +93,49 @@ namespace Velrinex.Client.Common.Localization {
         /// </summary>
         public static string Global__missingWorkflowStateChangeReason_Text {
             get {
-                return ResourceManager.GetString("Global__missingWorkflowStateChangeReason_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__missingWorkflowStateChangeReason_Text", resourceCulture);
             }
         }
         
         public static string Global__msgbSettingsSaved_Text {
             get {
-                return ResourceManager.GetString("Global__msgbSettingsSaved_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__msgbSettingsSaved_Text", resourceCulture);
             }
         }
         
         public static string Global__msgCannotOpenEmailAccount {
             get {
-                return ResourceManager.GetString("Global__msgCannotOpenEmailAccount", YLdnws01f);
+                return ResourceManager.GetString("Global__msgCannotOpenEmailAccount", resourceCulture);
             }
         }
         
         public static string Global__msgConfirmRefresh {
             get {
-                return ResourceManager.GetString("Global__msgConfirmRefresh", YLdnws01f);
+                return ResourceManager.GetString("Global__msgConfirmRefresh", resourceCulture);
             }
         }
         
         public static string Global__msgCreateEventError {
             get {
-                return ResourceManager.GetString("Global__msgCreateEventError", YLdnws01f);
+                return ResourceManager.GetString("Global__msgCreateEventError", resourceCulture);
             }
         }
         
         public static string Global__msgDataTransferError {
             get {
-                return ResourceManager.GetString("Global__msgDataTransferError", YLdnws01f);
+                return ResourceManager.GetString("Global__msgDataTransferError", resourceCulture);
             }
         }
         
         public static string Global__msgDefaultLayoutSaved {
             get {
-                return ResourceManager.GetString("Global__msgDefaultLayoutSaved", YLdnws01f);
+                return ResourceManager.GetString("Global__msgDefaultLayoutSaved", resourceCulture);
             }
         }
         
         public static string Global__msgDeleteCaption {
             get {
-                return ResourceManager.GetString("Global__msgDeleteCaption", YLdnws01f);
+                return ResourceManager.GetString("Global__msgDeleteCaption", resourceCulture);
             }
         }
         
@@ -145,37 +145,37 @@ namespace Velrinex.Client.Common.Localization {
         /// </summary>
         public static string Global__msgDesingStoreError {
             get {
-                return ResourceManager.GetString("Global__msgDesingStoreError", YLdnws01f);
+                return ResourceManager.GetString("Global__msgDesingStoreError", resourceCulture);
             }
         }
         
         public static string Global__msgDocumentLinked {
             get {
-                return ResourceManager.GetString("Global__msgDocumentLinked", YLdnws01f);
+                return ResourceManager.GetString("Global__msgDocumentLinked", resourceCulture);
             }
         }
         
         public static string Global__msgDocumentLinkingError {
             get {
-                return ResourceManager.GetString("Global__msgDocumentLinkingError", YLdnws01f);
+                return ResourceManager.GetString("Global__msgDocumentLinkingError", resourceCulture);
             }
         }
         
         public static string Global__msgDocumentUploadError {
             get {
-                return ResourceManager.GetString("Global__msgDocumentUploadError", YLdnws01f);
+                return ResourceManager.GetString("Global__msgDocumentUploadError", resourceCulture);
             }
         }
         
         public static string Global__msgErrorAtStart {
             get {
-                return ResourceManager.GetString("Global__msgErrorAtStart", YLdnws01f);
+                return ResourceManager.GetString("Global__msgErrorAtStart", resourceCulture);
             }
         }
         
         public static string Global__msgErrorTitle_Text {
             get {
-                return ResourceManager.GetString("Global__msgErrorTitle_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__msgErrorTitle_Text", resourceCulture);
             }
         }
         
@@ -185,43 +185,43 @@ namespace Velrinex.Client.Common.Localization {
         /// </summary>
         public static string Global__msgFieldValueIsNotGuid {
             get {
-                return ResourceManager.GetString("Global__msgFieldValueIsNotGuid", YLdnws01f);
+                return ResourceManager.GetString("Global__msgFieldValueIsNotGuid", resourceCulture);
             }
         }
         
         public static string Global__msgFileNameExists {
             get {
-                return ResourceManager.GetString("Global__msgFileNameExists", YLdnws01f);
+                return ResourceManager.GetString("Global__msgFileNameExists", resourceCulture);
             }
         }
         
         public static string Global__msgFillInNameTextBox {
             get {
-                return ResourceManager.GetString("Global__msgFillInNameTextBox", YLdnws01f);
+                return ResourceManager.GetString("Global__msgFillInNameTextBox", resourceCulture);
             }
         }
         
         public static string Global__msgFunctionUnavailable {
             get {
-                return ResourceManager.GetString("Global__msgFunctionUnavailable", YLdnws01f);
+                return ResourceManager.GetString("Global__msgFunctionUnavailable", resourceCulture);
             }
         }
         
         public static string Global__msgInvalidLuaImport {
             get {
-                return ResourceManager.GetString("Global__msgInvalidLuaImport", YLdnws01f);
+                return ResourceManager.GetString("Global__msgInvalidLuaImport", resourceCulture);
             }
         }
         
         public static string Global__msgInvalidLuaWhenSave {
             get {
-                return ResourceManager.GetString("Global__msgInvalidLuaWhenSave", YLdnws01f);
+                return ResourceManager.GetString("Global__msgInvalidLuaWhenSave", resourceCulture);
             }
         }
         
         public static string Global__msgInvalidPath {
             get {
-                return ResourceManager.GetString("Global__msgInvalidPath", YLdnws01f);
+                return ResourceManager.GetString("Global__msgInvalidPath", resourceCulture);
             }
         }
         
@@ -231,91 +231,91 @@ namespace Velrinex.Client.Common.Localization {
         /// </summary>
         public static string Global__msgMissigNameOrCaption {
             get {
-                return ResourceManager.GetString("Global__msgMissigNameOrCaption", YLdnws01f);
+                return ResourceManager.GetString("Global__msgMissigNameOrCaption", resourceCulture);
             }
         }
         
         public static string colMissingValue {
             get {
-                return ResourceManager.GetString("colMissingValue", YLdnws01f);
+                return ResourceManager.GetString("colMissingValue", resourceCulture);
             }
         }
         
         public static string Global__msgMissingDBGuid {
             get {
-                return ResourceManager.GetString("Global__msgMissingDBGuid", YLdnws01f);
+                return ResourceManager.GetString("Global__msgMissingDBGuid", resourceCulture);
             }
         }
         
         public static string Global__msgMissingDocument {
             get {
-                return ResourceManager.GetString("Global__msgMissingDocument", YLdnws01f);
+                return ResourceManager.GetString("Global__msgMissingDocument", resourceCulture);
             }
         }
         
         public static string Global__msgMissingLUAScript {
             get {
-                return ResourceManager.GetString("Global__msgMissingLUAScript", YLdnws01f);
+                return ResourceManager.GetString("Global__msgMissingLUAScript", resourceCulture);
             }
         }
         
         public static string Global__msgMissingPath {
             get {
-                return ResourceManager.GetString("Global__msgMissingPath", YLdnws01f);
+                return ResourceManager.GetString("Global__msgMissingPath", resourceCulture);
             }
         }
         
         public static string Global__msgNoAccessError {
             get {
-                return ResourceManager.GetString("Global__msgNoAccessError", YLdnws01f);
+                return ResourceManager.GetString("Global__msgNoAccessError", resourceCulture);
             }
         }
         
         public static string Global__msgOperationInProgressTryAgain {
             get {
-                return ResourceManager.GetString("Global__msgOperationInProgressTryAgain", YLdnws01f);
+                return ResourceManager.GetString("Global__msgOperationInProgressTryAgain", resourceCulture);
             }
         }
         
         public static string Global__msgProjectNameExists {
             get {
-                return ResourceManager.GetString("Global__msgProjectNameExists", YLdnws01f);
+                return ResourceManager.GetString("Global__msgProjectNameExists", resourceCulture);
             }
         }
         
         public static string Global__msgRenameError {
             get {
-                return ResourceManager.GetString("Global__msgRenameError", YLdnws01f);
+                return ResourceManager.GetString("Global__msgRenameError", resourceCulture);
             }
         }
         
         public static string Global__msgSalesLoadError {
             get {
-                return ResourceManager.GetString("Global__msgSalesLoadError", YLdnws01f);
+                return ResourceManager.GetString("Global__msgSalesLoadError", resourceCulture);
             }
         }
         
         public static string Global__msgSaveBeforeRename {
             get {
-                return ResourceManager.GetString("Global__msgSaveBeforeRename", YLdnws01f);
+                return ResourceManager.GetString("Global__msgSaveBeforeRename", resourceCulture);
             }
         }
         
         public static string Global__msgShowAttachmentError {
             get {
-                return ResourceManager.GetString("Global__msgShowAttachmentError", YLdnws01f);
+                return ResourceManager.GetString("Global__msgShowAttachmentError", resourceCulture);
             }
         }
         
         public static string Global__msgSlnExists {
             get {
-                return ResourceManager.GetString("Global__msgSlnExists", YLdnws01f);
+                return ResourceManager.GetString("Global__msgSlnExists", resourceCulture);
             }
         }
         
         public static string Global__msgSolutionNotExists {
             get {
-                return ResourceManager.GetString("Global__msgSolutionNotExists", YLdnws01f);
+                return ResourceManager.GetString("Global__msgSolutionNotExists", resourceCulture);
             }
         }
         
@@ -325,61 +325,61 @@ namespace Velrinex.Client.Common.Localization {
         /// </summary>
         public static string Global__msgStdDesingStoreError {
             get {
-                return ResourceManager.GetString("Global__msgStdDesingStoreError", YLdnws01f);
+                return ResourceManager.GetString("Global__msgStdDesingStoreError", resourceCulture);
             }
         }
         
         public static string Global__msgTextModuleInsertError {
             get {
-                return ResourceManager.GetString("Global__msgTextModuleInsertError", YLdnws01f);
+                return ResourceManager.GetString("Global__msgTextModuleInsertError", resourceCulture);
             }
         }
         
         public static string Global__msgUserNotSet {
             get {
-                return ResourceManager.GetString("Global__msgUserNotSet", YLdnws01f);
+                return ResourceManager.GetString("Global__msgUserNotSet", resourceCulture);
             }
         }
         
         public static string Global__velrinexControlField_OpenFileDialog_Title {
             get {
-                return ResourceManager.GetString("Global__velrinexControlField_OpenFileDialog_Title", YLdnws01f);
+                return ResourceManager.GetString("Global__velrinexControlField_OpenFileDialog_Title", resourceCulture);
             }
         }
         
         public static string Global__velrinexDesktop_NewVelrinexGrid_Header {
             get {
-                return ResourceManager.GetString("Global__velrinexDesktop_NewVelrinexGrid_Header", YLdnws01f);
+                return ResourceManager.GetString("Global__velrinexDesktop_NewVelrinexGrid_Header", resourceCulture);
             }
         }
         
         public static string Global__velrinexDetailViewEx_bbiFieldTitle_Content {
             get {
-                return ResourceManager.GetString("Global__velrinexDetailViewEx_bbiFieldTitle_Content", YLdnws01f);
+                return ResourceManager.GetString("Global__velrinexDetailViewEx_bbiFieldTitle_Content", resourceCulture);
             }
         }
         
         public static string Global__velrinexDetailViewEx_bciBold_Content {
             get {
-                return ResourceManager.GetString("Global__velrinexDetailViewEx_bciBold_Content", YLdnws01f);
+                return ResourceManager.GetString("Global__velrinexDetailViewEx_bciBold_Content", resourceCulture);
             }
         }
         
         public static string Global__velrinexDetailViewEx_bciItalic_Content {
             get {
-                return ResourceManager.GetString("Global__velrinexDetailViewEx_bciItalic_Content", YLdnws01f);
+                return ResourceManager.GetString("Global__velrinexDetailViewEx_bciItalic_Content", resourceCulture);
             }
         }
         
         public static string Global__velrinexGrid_btnClose_Content {
             get {
-                return ResourceManager.GetString("Global__velrinexGrid_btnClose_Content", YLdnws01f);
+                return ResourceManager.GetString("Global__velrinexGrid_btnClose_Content", resourceCulture);
             }
         }
         
         public static string Global__velrinexGrid_lblFulltextHint_Content {
             get {
-                return ResourceManager.GetString("Global__velrinexGrid_lblFulltextHint_Content", YLdnws01f);
+                return ResourceManager.GetString("Global__velrinexGrid_lblFulltextHint_Content", resourceCulture);
             }
         }
         
@@ -389,43 +389,43 @@ namespace Velrinex.Client.Common.Localization {
         /// </summary>
         public static string Global__velrinexIQ__btnCancel_Content {
             get {
-                return ResourceManager.GetString("Global__velrinexIQ__btnCancel_Content", YLdnws01f);
+                return ResourceManager.GetString("Global__velrinexIQ__btnCancel_Content", resourceCulture);
             }
         }
         
         public static string Global__velrinexIQ__btnSend_Content {
             get {
-                return ResourceManager.GetString("Global__velrinexIQ__btnSend_Content", YLdnws01f);
+                return ResourceManager.GetString("Global__velrinexIQ__btnSend_Content", resourceCulture);
             }
         }
         
         public static string Global__velrinexIQ__tbFilter_Text {
             get {
-                return ResourceManager.GetString("Global__velrinexIQ__tbFilter_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__velrinexIQ__tbFilter_Text", resourceCulture);
             }
         }
         
         public static string Global__velrinexPropertyGrid_GridColumn_Header {
             get {
-                return ResourceManager.GetString("Global__velrinexPropertyGrid_GridColumn_Header", YLdnws01f);
+                return ResourceManager.GetString("Global__velrinexPropertyGrid_GridColumn_Header", resourceCulture);
             }
         }
         
         public static string Global__NewEmail {
             get {
-                return ResourceManager.GetString("Global__NewEmail", YLdnws01f);
+                return ResourceManager.GetString("Global__NewEmail", resourceCulture);
             }
         }
         
         public static string Global__notImplementedFeatureAlert_Text {
             get {
-                return ResourceManager.GetString("Global__notImplementedFeatureAlert_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__notImplementedFeatureAlert_Text", resourceCulture);
             }
         }
         
         public static string Global__ofdFilterPictures_Text {
             get {
-                return ResourceManager.GetString("Global__ofdFilterPictures_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__ofdFilterPictures_Text", resourceCulture);
             }
         }
         
@@ -436,31 +436,31 @@ namespace Velrinex.Client.Common.Localization {
         /// </summary>
         public static string Global__passwordControlStrength_Moderate_Text {
             get {
-                return ResourceManager.GetString("Global__passwordControlStrength_Moderate_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__passwordControlStrength_Moderate_Text", resourceCulture);
             }
         }
         
         public static string Global__passwordControlStrength_Strong_Text {
             get {
-                return ResourceManager.GetString("Global__passwordControlStrength_Strong_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__passwordControlStrength_Strong_Text", resourceCulture);
             }
         }
         
         public static string Global__passwordControlStrength_VeryStrong_Text {
             get {
-                return ResourceManager.GetString("Global__passwordControlStrength_VeryStrong_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__passwordControlStrength_VeryStrong_Text", resourceCulture);
             }
         }
         
         public static string Global__passwordControlStrength_VeryWeak_Text {
             get {
-                return ResourceManager.GetString("Global__passwordControlStrength_VeryWeak_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__passwordControlStrength_VeryWeak_Text", resourceCulture);
             }
         }
         
         public static string Global__passwordControlStrength_Weak_Text {
             get {
-                return ResourceManager.GetString("Global__passwordControlStrength_Weak_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__passwordControlStrength_Weak_Text", resourceCulture);
             }
         }
         
@@ -470,67 +470,67 @@ namespace Velrinex.Client.Common.Localization {
         /// </summary>
         public static string Global__pfCount_Text {
             get {
-                return ResourceManager.GetString("Global__pfCount_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__pfCount_Text", resourceCulture);
             }
         }
         
         public static string Global__pfEmployee_Text {
             get {
-                return ResourceManager.GetString("Global__pfEmployee_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__pfEmployee_Text", resourceCulture);
             }
         }
         
         public static string Global__pfFirstName_Text {
             get {
-                return ResourceManager.GetString("Global__pfFirstName_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__pfFirstName_Text", resourceCulture);
             }
         }
         
         public static string Global__pfFunnel_Text {
             get {
-                return ResourceManager.GetString("Global__pfFunnel_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__pfFunnel_Text", resourceCulture);
             }
         }
         
         public static string Global__pfLastName_Text {
             get {
-                return ResourceManager.GetString("Global__pfLastName_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__pfLastName_Text", resourceCulture);
             }
         }
         
         public static string Global__pfState_Text {
             get {
-                return ResourceManager.GetString("Global__pfState_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__pfState_Text", resourceCulture);
             }
         }
         
         public static string Global__pfTillDate_Text {
             get {
-                return ResourceManager.GetString("Global__pfTillDate_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__pfTillDate_Text", resourceCulture);
             }
         }
         
         public static string Global__pfValuePercent_Text {
             get {
-                return ResourceManager.GetString("Global__pfValuePercent_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__pfValuePercent_Text", resourceCulture);
             }
         }
         
         public static string Global__pfWorth_Text {
             get {
-                return ResourceManager.GetString("Global__pfWorth_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__pfWorth_Text", resourceCulture);
             }
         }
         
         public static string Global__rbHome_Caption {
             get {
-                return ResourceManager.GetString("Global__rbHome_Caption", YLdnws01f);
+                return ResourceManager.GetString("Global__rbHome_Caption", resourceCulture);
             }
         }
         
         public static string Global__reasonForWorkflowStateChange_Text {
             get {
-                return ResourceManager.GetString("Global__reasonForWorkflowStateChange_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__reasonForWorkflowStateChange_Text", resourceCulture);
             }
         }
         
@@ -541,73 +541,73 @@ namespace Velrinex.Client.Common.Localization {
         /// </summary>
         public static string Global__reportOutputTypes_Excel {
             get {
-                return ResourceManager.GetString("Global__reportOutputTypes_Excel", YLdnws01f);
+                return ResourceManager.GetString("Global__reportOutputTypes_Excel", resourceCulture);
             }
         }
         
         public static string Global__reportOutputTypes_List {
             get {
-                return ResourceManager.GetString("Global__reportOutputTypes_List", YLdnws01f);
+                return ResourceManager.GetString("Global__reportOutputTypes_List", resourceCulture);
             }
         }
         
         public static string Global__reportOutputTypes_PivotGrid {
             get {
-                return ResourceManager.GetString("Global__reportOutputTypes_PivotGrid", YLdnws01f);
+                return ResourceManager.GetString("Global__reportOutputTypes_PivotGrid", resourceCulture);
             }
         }
         
         public static string Global__reportOutputTypes_Preview {
             get {
-                return ResourceManager.GetString("Global__reportOutputTypes_Preview", YLdnws01f);
+                return ResourceManager.GetString("Global__reportOutputTypes_Preview", resourceCulture);
             }
         }
         
         public static string Global__reportOutputTypes_PrintOut {
             get {
-                return ResourceManager.GetString("Global__reportOutputTypes_PrintOut", YLdnws01f);
+                return ResourceManager.GetString("Global__reportOutputTypes_PrintOut", resourceCulture);
             }
         }
         
         public static string Global__rpgFont_Caption {
             get {
-                return ResourceManager.GetString("Global__rpgFont_Caption", YLdnws01f);
+                return ResourceManager.GetString("Global__rpgFont_Caption", resourceCulture);
             }
         }
         
         public static string Global__rpgOptions_Caption {
             get {
-                return ResourceManager.GetString("Global__rpgOptions_Caption", YLdnws01f);
+                return ResourceManager.GetString("Global__rpgOptions_Caption", resourceCulture);
             }
         }
         
         public static string Global__rtfBox_contextMenuRedo_Text {
             get {
-                return ResourceManager.GetString("Global__rtfBox_contextMenuRedo_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__rtfBox_contextMenuRedo_Text", resourceCulture);
             }
         }
         
         public static string Global__rtfBox_contextMenuSelectAll_Text {
             get {
-                return ResourceManager.GetString("Global__rtfBox_contextMenuSelectAll_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__rtfBox_contextMenuSelectAll_Text", resourceCulture);
             }
         }
         
         public static string Global__rtfBox_contextMenuUndo_Text {
             get {
-                return ResourceManager.GetString("Global__rtfBox_contextMenuUndo_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__rtfBox_contextMenuUndo_Text", resourceCulture);
             }
         }
         
         public static string Global__rtfBox_miInsertTextModuleInner_Header {
             get {
-                return ResourceManager.GetString("Global__rtfBox_miInsertTextModuleInner_Header", YLdnws01f);
+                return ResourceManager.GetString("Global__rtfBox_miInsertTextModuleInner_Header", resourceCulture);
             }
         }
         
         public static string Global__rtfBox_miInsertTextModuleOuter_Header {
             get {
-                return ResourceManager.GetString("Global__rtfBox_miInsertTextModuleOuter_Header", YLdnws01f);
+                return ResourceManager.GetString("Global__rtfBox_miInsertTextModuleOuter_Header", resourceCulture);
             }
         }
         
@@ -618,73 +618,73 @@ namespace Velrinex.Client.Common.Localization {
         /// </summary>
         public static string Global__sammDocumentPosWorkflow_Text {
             get {
-                return ResourceManager.GetString("Global__sammDocumentPosWorkflow_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sammDocumentPosWorkflow_Text", resourceCulture);
             }
         }
         
         public static string Global__sammVelrinexBI_Text {
             get {
-                return ResourceManager.GetString("Global__sammVelrinexBI_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sammVelrinexBI_Text", resourceCulture);
             }
         }
         
         public static string Global__sammVelrinexCopyDocumentSettings_Text {
             get {
-                return ResourceManager.GetString("Global__sammVelrinexCopyDocumentSettings_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sammVelrinexCopyDocumentSettings_Text", resourceCulture);
             }
         }
         
         public static string Global__sammVelrinexSynchronization_Text {
             get {
-                return ResourceManager.GetString("Global__sammVelrinexSynchronization_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sammVelrinexSynchronization_Text", resourceCulture);
             }
         }
         
         public static string Global__sammVelrinexUserSettings_Text {
             get {
-                return ResourceManager.GetString("Global__sammVelrinexUserSettings_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sammVelrinexUserSettings_Text", resourceCulture);
             }
         }
         
         public static string Global__sammPivotGrid_Text {
             get {
-                return ResourceManager.GetString("Global__sammPivotGrid_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sammPivotGrid_Text", resourceCulture);
             }
         }
         
         public static string Global__SaveDesign {
             get {
-                return ResourceManager.GetString("Global__SaveDesign", YLdnws01f);
+                return ResourceManager.GetString("Global__SaveDesign", resourceCulture);
             }
         }
         
         public static string Global__selectFieldListTitle_Text {
             get {
-                return ResourceManager.GetString("Global__selectFieldListTitle_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__selectFieldListTitle_Text", resourceCulture);
             }
         }
         
         public static string Global__selectionBox_NoRecordsFoundAlert_Text {
             get {
-                return ResourceManager.GetString("Global__selectionBox_NoRecordsFoundAlert_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__selectionBox_NoRecordsFoundAlert_Text", resourceCulture);
             }
         }
         
         public static string Global__SetAsDefault {
             get {
-                return ResourceManager.GetString("Global__SetAsDefault", YLdnws01f);
+                return ResourceManager.GetString("Global__SetAsDefault", resourceCulture);
             }
         }
         
         public static string Global__sfdSelectDesign_Text {
             get {
-                return ResourceManager.GetString("Global__sfdSelectDesign_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sfdSelectDesign_Text", resourceCulture);
             }
         }
         
         public static string Global__sfvPhoneNumberWillCalled_Text {
             get {
-                return ResourceManager.GetString("Global__sfvPhoneNumberWillCalled_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sfvPhoneNumberWillCalled_Text", resourceCulture);
             }
         }
         
@@ -695,103 +695,103 @@ namespace Velrinex.Client.Common.Localization {
         /// </summary>
         public static string Global__sgtDate_Text {
             get {
-                return ResourceManager.GetString("Global__sgtDate_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sgtDate_Text", resourceCulture);
             }
         }
         
         public static string Global__sgtNone_Text {
             get {
-                return ResourceManager.GetString("Global__sgtNone_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sgtNone_Text", resourceCulture);
             }
         }
         
         public static string Global__sgtResource_Text {
             get {
-                return ResourceManager.GetString("Global__sgtResource_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sgtResource_Text", resourceCulture);
             }
         }
         
         public static string Global__ShowMore {
             get {
-                return ResourceManager.GetString("Global__ShowMore", YLdnws01f);
+                return ResourceManager.GetString("Global__ShowMore", resourceCulture);
             }
         }
         
         public static string Global__signaturePadCaptionText_Text {
             get {
-                return ResourceManager.GetString("Global__signaturePadCaptionText_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__signaturePadCaptionText_Text", resourceCulture);
             }
         }
         
         public static string Global__signaturePadClearText_Text {
             get {
-                return ResourceManager.GetString("Global__signaturePadClearText_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__signaturePadClearText_Text", resourceCulture);
             }
         }
         
         public static string Global__SolutionCreated {
             get {
-                return ResourceManager.GetString("Global__SolutionCreated", YLdnws01f);
+                return ResourceManager.GetString("Global__SolutionCreated", resourceCulture);
             }
         }
         
         public static string Global__SolutionCreateError {
             get {
-                return ResourceManager.GetString("Global__SolutionCreateError", YLdnws01f);
+                return ResourceManager.GetString("Global__SolutionCreateError", resourceCulture);
             }
         }
         
         public static string Global__start_Text {
             get {
-                return ResourceManager.GetString("Global__start_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__start_Text", resourceCulture);
             }
         }
         
         public static string Global__subtablesMenuGroup_Text {
             get {
-                return ResourceManager.GetString("Global__subtablesMenuGroup_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__subtablesMenuGroup_Text", resourceCulture);
             }
         }
         
         public static string Global__sucBIExtended_Text {
             get {
-                return ResourceManager.GetString("Global__sucBIExtended_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sucBIExtended_Text", resourceCulture);
             }
         }
         
         public static string Global__sucCopyDocumentsSettings_Text {
             get {
-                return ResourceManager.GetString("Global__sucCopyDocumentsSettings_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sucCopyDocumentsSettings_Text", resourceCulture);
             }
         }
         
         public static string Global__sucDocumentpositionsWorkflow_Text {
             get {
-                return ResourceManager.GetString("Global__sucDocumentpositionsWorkflow_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sucDocumentpositionsWorkflow_Text", resourceCulture);
             }
         }
         
         public static string Global__sucResourcePlaner_Text {
             get {
-                return ResourceManager.GetString("Global__sucResourcePlaner_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sucResourcePlaner_Text", resourceCulture);
             }
         }
         
         public static string Global__sucSynchronization_Text {
             get {
-                return ResourceManager.GetString("Global__sucSynchronization_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sucSynchronization_Text", resourceCulture);
             }
         }
         
         public static string Global__sucTimeBooking_Text {
             get {
-                return ResourceManager.GetString("Global__sucTimeBooking_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sucTimeBooking_Text", resourceCulture);
             }
         }
         
         public static string Global__sucUserSettings_Text {
             get {
-                return ResourceManager.GetString("Global__sucUserSettings_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__sucUserSettings_Text", resourceCulture);
             }
         }
         
@@ -802,37 +802,37 @@ namespace Velrinex.Client.Common.Localization {
         /// </summary>
         public static string Global__svtDay_Text {
             get {
-                return ResourceManager.GetString("Global__svtDay_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__svtDay_Text", resourceCulture);
             }
         }
         
         public static string Global__svtGantt_Text {
             get {
-                return ResourceManager.GetString("Global__svtGantt_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__svtGantt_Text", resourceCulture);
             }
         }
         
         public static string Global__svtMonth_Text {
             get {
-                return ResourceManager.GetString("Global__svtMonth_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__svtMonth_Text", resourceCulture);
             }
         }
         
         public static string Global__svtTimeline_Text {
             get {
-                return ResourceManager.GetString("Global__svtTimeline_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__svtTimeline_Text", resourceCulture);
             }
         }
         
         public static string Global__svtWeek_Text {
             get {
-                return ResourceManager.GetString("Global__svtWeek_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__svtWeek_Text", resourceCulture);
             }
         }
         
         public static string Global__svtWorkWeek_Text {
             get {
-                return ResourceManager.GetString("Global__svtWorkWeek_Text", YLdnws01f);
+                return ResourceManager.GetString("Global__svtWorkWeek_Text", resourceCulture);
             }
         }
         
@@ -842,31 +842,31 @@ namespace Velrinex.Client.Common.Localization {
         /// </summary>
         public static string Global__tabHeaderBasicSettings {
             get {
-                return ResourceManager.GetString("Global__tabHeaderBasicSettings", YLdnws01f);
+                return ResourceManager.GetString("Global__tabHeaderBasicSettings", resourceCulture);
             }
         }
         
         public static string Global__tabHeaderLuaExtensions {
             get {
-                return ResourceManager.GetString("Global__tabHeaderLuaExtensions", YLdnws01f);
+                return ResourceManager.GetString("Global__tabHeaderLuaExtensions", resourceCulture);
             }
         }
         
         public static string Global__tabHeaderToolbar {
             get {
-                return ResourceManager.GetString("Global__tabHeaderToolbar", YLdnws01f);
+                return ResourceManager.GetString("Global__tabHeaderToolbar", resourceCulture);
             }
         }
         
         public static string Global__tbActions_ToolTip {
             get {
-                return ResourceManager.GetString("Global__tbActions_ToolTip", YLdnws01f);
+                return ResourceManager.GetString("Global__tbActions_ToolTip", resourceCulture);
             }
         }
         
         public static string Global__tbAddNew_ToolTip {
             get {
-                return ResourceManager.GetString("Global__tbAddNew_ToolTip", YLdnws01f);
+                return ResourceManager.GetString("Global__tbAddNew_ToolTip", resourceCulture);
             }
         }
         
@@ -876,7 +876,7 @@ namespace Velrinex.Client.Common.Localization {
         /// </summary>
         public static string Global__tbCancelDocumentEdit_Tooltip {
             get {
-                return ResourceManager.GetString("Global__tbCancelDocumentEdit_Tooltip", YLdnws01f);
+                return ResourceManager.GetString("Global__tbCancelDocumentEdit_Tooltip", resourceCulture);
             }
         }
     }
