@@ -70,11 +70,11 @@ namespace Velrinex.Client.Windows.Basics
                     // A static field's value serves as the key into the object's EventHandlerList,
                     // not as the delegate itself.
                     var f = b.GetValue(obj);
-                    var obj2 = staticEvents[f];
-                    if (obj2 == null)
+                    var eventDelegate = staticEvents[f];
+                    if (eventDelegate == null)
                         continue;
 
-                    var invocationList = obj2.GetInvocationList();
+                    var invocationList = eventDelegate.GetInvocationList();
                     var eventInfo = t.GetEvent(b.Name, AllFlags);
                     var delegates = invocationList.Where(d => eventInfo != null).Where(d => eventInfo != null);
                     foreach (var da in delegates)

@@ -203,9 +203,9 @@ public class LocationService : ILuaLocationService
             webClient.Encoding = System.Text.Encoding.UTF8;
             // ToString uses the current culture, so a comma decimal separator is swapped for the
             // dot the query expects, e.g. "52,5" becomes "52.5".
-            string text = position.Latitude.ToString().Replace(',', '.');
-            string text2 = position.Longitude.ToString().Replace(',', '.');
-            string address = "https://maps.googleapis.com/maps/api/geocode/json?latlng=" + text + ",+" + text2 + "&key=" + this.ApiKey;
+            string latitude = position.Latitude.ToString().Replace(',', '.');
+            string longitude = position.Longitude.ToString().Replace(',', '.');
+            string address = "https://maps.googleapis.com/maps/api/geocode/json?latlng=" + latitude + ",+" + longitude + "&key=" + this.ApiKey;
             try
             {
                 RootObject rootObject = JsonConvert.DeserializeObject<RootObject>(webClient.DownloadString(address));
