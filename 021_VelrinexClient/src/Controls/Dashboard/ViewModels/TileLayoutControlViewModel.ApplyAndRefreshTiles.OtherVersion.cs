@@ -86,12 +86,12 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
                 foreach (var variableNameWithValueModel in editingDashboardAsync.VariableNames)
                 {
-                    var flag = new Common.Utils.Helpers.GenericFlag<bool>();
+                    var found = new Common.Utils.Helpers.GenericFlag<bool>();
                     // A name that appears more than once in the dashboard's own list is not
                     // resolved: its raw value is added unresolved and the loop moves on to the
                     // next variable.
-                    var flag2 = editingDashboardAsync.VariableNames.Select(q => q.VariableName).Count(q => string.Equals(variableNameWithValueModel.VariableName, q, StringComparison.InvariantCultureIgnoreCase)) > 1;
-                    if (flag2)
+                    var isDuplicateName = editingDashboardAsync.VariableNames.Select(q => q.VariableName).Count(q => string.Equals(variableNameWithValueModel.VariableName, q, StringComparison.InvariantCultureIgnoreCase)) > 1;
+                    if (isDuplicateName)
                     {
                         loadDataSetParameters.Add(new Tuple<string, string, bool>(variableNameWithValueModel.VariableName, variableNameWithValueModel.VariableValue, false));
                         continue;
@@ -101,16 +101,16 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     {
                         // Matching ignores case, so "Region" and "region" resolve to the same
                         // definition.
-                        var flag3 = string.Equals(variableNameWithValueModel.VariableName, variable.VariableName, StringComparison.InvariantCultureIgnoreCase);
-                        if (flag3)
+                        var namesMatch = string.Equals(variableNameWithValueModel.VariableName, variable.VariableName, StringComparison.InvariantCultureIgnoreCase);
+                        if (namesMatch)
                         {
-                            flag.Value = true;
+                            found.Value = true;
 
                             var variableAsList = variable.Variable as List<VariableReferenceModel>;
                             // Definitions whose Variable is not a reference list are still counted
                             // as found, so no parameter at all is added for that name.
-                            var flag4 = variableAsList is not null;
-                            if (flag4)
+                            var isReferenceList = variableAsList is not null;
+                            if (isReferenceList)
                             {
                                 // Value resolution order: the entry matching the dashboard's
                                 // value, else the one marked default, else the first entry.
@@ -125,7 +125,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                         }
                     }
 
-                    if (flag.Value)
+                    if (found.Value)
                     {
                         continue;
                     }
@@ -140,8 +140,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 // resolved parameters and then refresh, one after another.
                 foreach (var tileControlViewModel in this.Tiles)
                 {
-                    var flag4 = tileControlViewModel.TileViewModel is LineChartViewModel;
-                    if (flag4)
+                    var isLineChart = tileControlViewModel.TileViewModel is LineChartViewModel;
+                    if (isLineChart)
                     {
                         continue;
                     }

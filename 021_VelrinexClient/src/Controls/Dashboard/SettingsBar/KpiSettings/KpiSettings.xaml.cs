@@ -40,7 +40,7 @@ public partial class KpiSettings
         {
             // Compares against the x:Name of each tab, so renaming a tab or an item's text breaks
             // the match and leaves the selection unchanged.
-            if (value is DXTabItem { Name: var text2 } && tabName == text2)
+            if (value is DXTabItem { Name: var tabItemName } && tabName == tabItemName)
             {
                 this.tabControlDataSource.SelectedItem = value;
                 break;
