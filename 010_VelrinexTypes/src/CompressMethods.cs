@@ -26,12 +26,12 @@ namespace Velrinex.Types
 					deflateStream.Write(buffer, 0, buffer.Length);
 				}
 				memoryStream.Position = 0L;
-				byte[] array = new byte[memoryStream.Length];
-				memoryStream.Read(array, 0, array.Length);
-				byte[] array2 = new byte[array.Length + 4];
-				Buffer.BlockCopy(BitConverter.GetBytes(buffer.Length), 0, array2, 0, 4);
-				Buffer.BlockCopy(array, 0, array2, 4, array.Length);
-				return array2;
+				byte[] compressed = new byte[memoryStream.Length];
+				memoryStream.Read(compressed, 0, compressed.Length);
+				byte[] framed = new byte[compressed.Length + 4];
+				Buffer.BlockCopy(BitConverter.GetBytes(buffer.Length), 0, framed, 0, 4);
+				Buffer.BlockCopy(compressed, 0, framed, 4, compressed.Length);
+				return framed;
 			}
 		}
 
@@ -44,9 +44,9 @@ namespace Velrinex.Types
 			string? result = null;
 			using (MemoryStream memoryStream = new MemoryStream())
 			{
-				int num = BitConverter.ToInt32(gzBuffer, 0);
+				int originalLength = BitConverter.ToInt32(gzBuffer, 0);
 				memoryStream.Write(gzBuffer, 4, gzBuffer.Length - 4);
-				byte[] array = new byte[num];
+				byte[] array = new byte[originalLength];
 				memoryStream.Position = 0L;
 				using (DeflateStream deflateStream = new DeflateStream(memoryStream, CompressionMode.Decompress))
 				{
@@ -75,9 +75,9 @@ namespace Velrinex.Types
 			byte[] result;
 			using (MemoryStream memoryStream = new MemoryStream())
 			{
-				int num = BitConverter.ToInt32(gzBuffer, 0);
+				int originalLength = BitConverter.ToInt32(gzBuffer, 0);
 				memoryStream.Write(gzBuffer, 4, gzBuffer.Length - 4);
-				byte[] array = new byte[num];
+				byte[] array = new byte[originalLength];
 				memoryStream.Position = 0L;
 				using (DeflateStream deflateStream = new DeflateStream(memoryStream, CompressionMode.Decompress))
 				{
