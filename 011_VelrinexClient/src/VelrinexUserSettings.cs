@@ -79,25 +79,25 @@ namespace Velrinex.Client
                 }
                 loadedTable.Fields["Description"].Value = currentRow["Description"];
 
-                bool? b3 = ChkFilterOnly.IsChecked;
-                if (b3 == true)
+                bool? filterOnly = ChkFilterOnly.IsChecked;
+                if (filterOnly == true)
                 {
-                    string str = currentRow["credential"].ToString();
-                    string str1 = loadedTable.Fields["credential"].ToString();
+                    string sourceCredential = currentRow["credential"].ToString();
+                    string targetCredential = loadedTable.Fields["credential"].ToString();
                     // An empty target credential takes the source value unchanged. Otherwise the
                     // two are merged.
-                    if (str1 == string.Empty)
+                    if (targetCredential == string.Empty)
                     {
-                        loadedTable.Fields["credential"].Value = str;
+                        loadedTable.Fields["credential"].Value = sourceCredential;
                         await loadedTable.Update();
                     }
                     else
                     {
-                        var jsonNow = new JsonElement(str);
+                        var jsonNow = new JsonElement(sourceCredential);
                         if (jsonNow.Content.GetProperty("Credentials") == null)
                             continue;
                         cFilter credentials = new Json().ToFilter(jsonNow.Content.GetProperty("Credentials").ToString());
-                        var jsonLog = new JsonElement(str1);
+                        var jsonLog = new JsonElement(targetCredential);
                         loadedTable.Fields["credential"].Value = MergeCredentials(jsonLog, credentials);
                         await loadedTable.Update();
                     }
