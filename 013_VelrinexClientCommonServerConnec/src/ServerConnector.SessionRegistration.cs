@@ -57,8 +57,8 @@ namespace Velrinex.Client.Common.ServerConnector
             // Each call gets a fresh session id, and the cache is keyed by it before the first
             // request goes out.
             Guid guid = Guid.NewGuid();
-            string str1 = guid.ToString();
-            serverConnector.SessionGUID = str1;
+            string sessionGuid = guid.ToString();
+            serverConnector.SessionGUID = sessionGuid;
 
             ServerDataCacheManager.AddSession(serverDataProvider.SessionGUID);
 
