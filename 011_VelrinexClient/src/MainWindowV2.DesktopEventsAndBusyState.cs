@@ -225,13 +225,13 @@ namespace Velrinex.Client
         /// </summary>
         private void AcquireBusyState(object e, RoutedEventArgs i)
         {
-            object obj = syncLock;
-            bool flag = false;
+            object lockObject = syncLock;
+            bool lockTaken = false;
             try
             {
                 // Enter with a flag lets the finally block exit only when the lock was actually
                 // taken.
-                Monitor.Enter(obj, ref flag);
+                Monitor.Enter(lockObject, ref lockTaken);
                 busyCount++;
                 if (busyCount == 1)
                 {
@@ -240,20 +240,20 @@ namespace Velrinex.Client
             }
             finally
             {
-                if (flag)
+                if (lockTaken)
                 {
-                    Monitor.Exit(obj);
+                    Monitor.Exit(lockObject);
                 }
             }
         }
 
         private void ReleaseBusyState(object e, RoutedEventArgs i)
         {
-            object obj = syncLock;
-            bool flag = false;
+            object lockObject = syncLock;
+            bool lockTaken = false;
             try
             {
-                Monitor.Enter(obj, ref flag);
+                Monitor.Enter(lockObject, ref lockTaken);
                 busyCount--;
                 // The indicator is hidden only when the count returns exactly to 0. An extra
                 // release drives it negative, and the indicator then stays up through the next
@@ -265,9 +265,9 @@ namespace Velrinex.Client
             }
             finally
             {
-                if (flag)
+                if (lockTaken)
                 {
-                    Monitor.Exit(obj);
+                    Monitor.Exit(lockObject);
                 }
             }
         }
