@@ -32,7 +32,7 @@ public partial class ServerConnector : IServerConnector, IDisposable
 
     private async Task<string> GetDatabaseObjectNameInternal(string fieldName, string baseDatabaseObject)
     {
-        string text = baseDatabaseObject;
+        string objectName = baseDatabaseObject;
         if (fieldName.Contains(Language.Strings.obj60.Replace(Communication.strArr0[17274])))
         {
             // Splits at the first '.' only, so "a.b.c" resolves "a" here and hands "b.c" on to the
@@ -40,10 +40,10 @@ public partial class ServerConnector : IServerConnector, IDisposable
             string databaseObject = (await this.GetFieldInDatabaseObject(baseDatabaseObject, fieldName.Substring(0, fieldName.IndexOf('.')))).LinkDatabaseObject;
             // Resolution continues against the linked object, so each further segment is looked up
             // one link deeper.
-            text = await this.GetDatabaseObjectName(fieldName.Substring(fieldName.IndexOf('.') + 1, fieldName.Length - (fieldName.IndexOf('.') + 1)), databaseObject);
+            objectName = await this.GetDatabaseObjectName(fieldName.Substring(fieldName.IndexOf('.') + 1, fieldName.Length - (fieldName.IndexOf('.') + 1)), databaseObject);
         }
 
-        return text;
+        return objectName;
     }
 
     private async Task<string> GetDocumentsChildDatabaseObjectInternal(string databaseObjectName)
@@ -64,14 +64,14 @@ public partial class ServerConnector : IServerConnector, IDisposable
                 Velrinex.Database.cChildDatabaseObject val = item.Value;
                 if (val != null)
                 {
-                    string text = val.DatabaseObjectName;
+                    string childName = val.DatabaseObjectName;
                     // A document child with a null name yields an empty string rather than null.
-                    if (text == null)
+                    if (childName == null)
                     {
-                        text = string.Empty;
+                        childName = string.Empty;
                     }
 
-                    returnArgument = text;
+                    returnArgument = childName;
                 }
 
                 // Returns inside the loop, so later document children are never examined.

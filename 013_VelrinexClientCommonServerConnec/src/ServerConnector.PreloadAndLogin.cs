@@ -24,15 +24,15 @@ namespace Velrinex.Client.Common.ServerConnector
             {
                 // Only names of the form "<field><indexid>..." are used. The part before the
                 // marker is the field name; for "Customer<indexid>3" it is "Customer".
-                int num = fieldName.IndexOf("<indexid>", StringComparison.Ordinal);
+                int markerIndex = fieldName.IndexOf("<indexid>", StringComparison.Ordinal);
                 // This also skips a name that starts with the marker, since its field part would
                 // be empty.
-                if (num <= 0)
+                if (markerIndex <= 0)
                 {
                     continue;
                 }
 
-                string name = fieldName.Substring(0, num);
+                string name = fieldName.Substring(0, markerIndex);
                 // A field counts only if it exists on this object and links to an object whose
                 // table is in this connector's cache. Other fields are dropped without error.
                 if (fields.Exists(name) && cache.Tables.Any(table => table.Name == fields.Item(name).LinkDatabaseObject))
