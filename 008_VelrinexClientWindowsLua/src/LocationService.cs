@@ -211,9 +211,9 @@ public class LocationService : ILuaLocationService
                 RootObject rootObject = JsonConvert.DeserializeObject<RootObject>(webClient.DownloadString(address));
                 if (rootObject != null && rootObject.Results.Count > 0)
                 {
-                    // At most five addresses are kept. With eight results, num is 5.
-                    int num = (rootObject.Results.Count > 5) ? 5 : rootObject.Results.Count;
-                    for (int i = 0; i < num; i++)
+                    // At most five addresses are kept. With eight results, count is 5.
+                    int count = (rootObject.Results.Count > 5) ? 5 : rootObject.Results.Count;
+                    for (int i = 0; i < count; i++)
                     {
                         list.Add(rootObject.Results[i].Formatted_address);
                     }
