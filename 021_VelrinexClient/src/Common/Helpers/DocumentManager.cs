@@ -661,22 +661,22 @@ namespace Velrinex.Client.Common.Helpers
         {
             MD5CryptoServiceProvider md5CryptoServiceProvider = new MD5CryptoServiceProvider();
             Stream inputStream = System.IO.File.OpenRead(filePath);
-            string text;
+            string hexHash;
 
             try
             {
                 // ComputeHash reads the stream to its end; a 16-byte MD5 digest becomes 32
                 // lowercase hex characters below.
-                byte[] array = md5CryptoServiceProvider.ComputeHash(inputStream);
-                StringBuilder stringBuilder = new StringBuilder(2 + array.Length * 2);
+                byte[] digest = md5CryptoServiceProvider.ComputeHash(inputStream);
+                StringBuilder stringBuilder = new StringBuilder(2 + digest.Length * 2);
                 
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < digest.Length; i++)
                 {
-                    byte b = array[i];
+                    byte b = digest[i];
                     stringBuilder.Append(b.ToString("x2"));
                 }
 
-                text = stringBuilder.ToString().ToLowerInvariant();
+                hexHash = stringBuilder.ToString().ToLowerInvariant();
             }
             finally
             {
@@ -686,7 +686,7 @@ namespace Velrinex.Client.Common.Helpers
                 }
             }
 
-            return text;
+            return hexHash;
         }
 
 
