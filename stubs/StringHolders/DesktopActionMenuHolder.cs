@@ -1,5 +1,5 @@
-// Stand-in for a hidden call holder (see StringHolders.csproj): the desktop's action menu, held in a
-// field with a hidden name (VelrinexDesktop). The menu work it hides is unknown, so each call does
+// Stand-in for a hidden call holder (see StringHolders.csproj): the desktop's action menu, held in its
+// actionMenu field (VelrinexDesktop). The menu work it hides is unknown, so each call does
 // nothing and a lookup finds nothing.
 public sealed class DesktopActionMenuHolder : System.IDisposable
 {
