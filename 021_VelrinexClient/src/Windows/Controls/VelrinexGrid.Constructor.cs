@@ -61,7 +61,7 @@ namespace Velrinex.Client.Windows.Controls
             CurrentlySavingGuid = string.Empty;
             supportedGridTypes = new List<GridType> { GridType.Normal, GridType.Selection, GridType.MultiSelection, GridType.Detail };
             isLoadingFilters = true;
-            isRowSelected = true;
+            isStartDesktopMenu = true;
             activeSetting = new Velrinex.Client.Common.ServerConnector.ServerConnector.ActiveSetting();
             // This is the light yellow brush used for highlighting.
             highlightBrush = (System.Windows.Media.Brush)new System.Windows.Media.BrushConverter().ConvertFromString("#FFFFE0");

@@ -46,7 +46,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
         set => SetValue(DetailItemSourceProperty, value);
     }
 
-    public bool IsStartDesktopMenu { get => isRowSelected; set => isRowSelected = value; }
+    public bool IsStartDesktopMenu { get => isStartDesktopMenu; set => isStartDesktopMenu = value; }
 
     public VelrinexSelectionbox FilterSelectionBox { get => filterSelectionBox; set => filterSelectionBox = value; }
     public VelrinexSelectionbox SelectionBox { get => designSelectionBox; set => designSelectionBox = value; }
@@ -54,12 +54,12 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
     public string SelectedDatabaseObjectGuid { get => (string)GetValue(SelectedDatabaseObjectGuidProperty); set => SetValue(SelectedDatabaseObjectGuidProperty, value); }
 
     public VelrinexGridColumns Columns { get => columns; set => columns = value; }
-    public string ParentGUID { get => fulltextFilterText; set => fulltextFilterText = value; }
+    public string ParentGUID { get => parentGuid; set => parentGuid = value; }
     public string ParentObjectName { get => detailFilterName; set => detailFilterName = value; }
     public cFilter DefaultFilter { get => defaultFilter; set => defaultFilter = value; }
     public cChildDatabaseObject ChildDatabaseObject { get => childObject; set => childObject = value; }
     public string TabHeaderText { get => activeSettingName; set => activeSettingName = value; }
-    public bool IsEmbedded { get => isChildVisible; set => isChildVisible = value; }
+    public bool IsEmbedded { get => isEmbedded; set => isEmbedded = value; }
     public string DroppedElementOnGuid { get => droppedElementOnGuid; private set => droppedElementOnGuid = value; }
     public int RowCount
     {
@@ -71,8 +71,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
         }
     }
     public bool IsFullTextFilter { get => _IsFullTextFilter; set => _IsFullTextFilter = value; }
-    public object SelectRowTag { get => masterValue; set => masterValue = value; }
-    public bool IsQuickfilter { get => isMasterChanged; set => isMasterChanged = value; }
+    public object SelectRowTag { get => selectRowTag; set => selectRowTag = value; }
+    public bool IsQuickfilter { get => isQuickfilter; set => isQuickfilter = value; }
     public bool CanDoQuickfilter { get => canDoQuickfilter; set => canDoQuickfilter = value; }
     /// <summary>
     /// This pair is a private getter and setter for filterOverride and has no other effect.
@@ -85,7 +85,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
     {
         filterOverride = value;
     }
-    public ServerConnectorDataTable ConnectorDataTable { get => connectorDataTable2; set => connectorDataTable2 = value; }
+    public ServerConnectorDataTable ConnectorDataTable { get => connectorDataTable; set => connectorDataTable = value; }
     public bool TooMuchRecords { get => isFilterApplied; set => isFilterApplied = value; }
     public Dictionary<string, object> Attributes { get => _Attributes; set => _Attributes = value; }
     /// <summary>
@@ -109,7 +109,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
     }
     public IActiveSetting ActiveSetting { get => activeSetting; set => activeSetting = value; }
     public string BIObjectName { get => biObjectName; set => biObjectName = value; }
-    public string ReportObjectName { get => designKey; set => designKey = value; }
+    public string ReportObjectName { get => reportObjectName; set => reportObjectName = value; }
     /// <summary>
     /// Runs from the MasterGrid setter after the new master is stored, so this grid turns into a
     /// detail grid that reuses the master's handlers. A null master returns early and leaves

@@ -27,11 +27,11 @@ namespace Velrinex.Client.Windows.Controls {
     /// wrapper is still stored and the event is skipped.
     /// </summary>
     private async Task SetConnectorDataTable(ServerConnectorDataTable dt, bool setFieldNames = true) {
-      this.connectorDataTable2?.Table?.Dispose();
-      this.connectorDataTable2 = dt;
+      this.connectorDataTable?.Table?.Dispose();
+      this.connectorDataTable = dt;
       // The rows are bound through DetailItemSource; the columns come from the table when asked.
       this.gridDataControl1.AutoPopulateColumns = setFieldNames;
-      this.DetailItemSource = this.connectorDataTable2.Table?.DefaultView;
+      this.DetailItemSource = this.connectorDataTable.Table?.DefaultView;
       this.setConnectorDataTableHandler?.Invoke(this, new GridSetConnectorDataTableEventArgs(dt));
     }
     /// <summary>
