@@ -75,8 +75,8 @@ public partial class VelrinexGrid : IDesktopUserControlWithSettings
 
         public ObjectDescriptor(string objectName, List<string> memberNames)
         {
-            objectName9 = string.Empty;
-            objectName9 = objectName;
+            this.objectName = string.Empty;
+            this.objectName = objectName;
             this.memberNames = memberNames;
         }
         #endregion
@@ -89,7 +89,7 @@ public partial class VelrinexGrid : IDesktopUserControlWithSettings
 
         #region Variables > module variables
 
-        private readonly string objectName9;
+        private readonly string objectName;
         #endregion
         #region
 
@@ -97,7 +97,7 @@ public partial class VelrinexGrid : IDesktopUserControlWithSettings
         {
             get
             {
-                return this.objectName9;
+                return this.objectName;
             }
         }
         #endregion
@@ -118,11 +118,11 @@ public partial class VelrinexGrid : IDesktopUserControlWithSettings
 
         #region Variables > module variables
 
-        private string? guid3;
+        private string? guid;
         #endregion
         #region Variables > module variables
 
-        private string? name6;
+        private string? name;
         #endregion
 
         #endregion
@@ -133,11 +133,11 @@ public partial class VelrinexGrid : IDesktopUserControlWithSettings
         {
             get
             {
-                return this.guid3;
+                return this.guid;
             }
             set
             {
-                this.guid3 = value;
+                this.guid = value;
             }
         }
 
@@ -145,11 +145,11 @@ public partial class VelrinexGrid : IDesktopUserControlWithSettings
         {
             get
             {
-                return this.name6;
+                return this.name;
             }
             set
             {
-                this.name6 = value;
+                this.name = value;
             }
         }
 
