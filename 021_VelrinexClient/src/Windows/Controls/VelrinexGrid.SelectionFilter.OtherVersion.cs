@@ -23,7 +23,7 @@ using Newtonsoft.Json;
 using ComboBox = System.Windows.Controls.ComboBox;
 using DocumentGroup = DevExpress.Xpf.Docking.DocumentGroup;
 using TextBox = System.Windows.Controls.TextBox;
-using fieldUytpe = Velrinex.Types.eFieldType;
+using eFieldType = Velrinex.Types.eFieldType;
 using System;
 using System.Threading.Tasks;
 
@@ -116,9 +116,9 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
             throw new ArgumentNullException(nameof(connector));
 
         // This sentinel is sent as the filter for the grid load. The comparison at the branch
-        // below depends on it coming back unchanged in xx.filterText.
+        // below depends on it coming back unchanged in openedGrid.filterText.
         var FilterText = "xxxxxxx";
-        var xx = await OpenGrid(connector, objectName, new cFilter(FilterText), false);
+        var openedGrid = await OpenGrid(connector, objectName, new cFilter(FilterText), false);
         var hX = 0;
         // Each column in the original options whose Nullable is not true increments hX. hX then
         // serves both as the summary index and as the switch between the unique display value (hX
@@ -130,14 +130,14 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                 var nullFilter = new cFilter(column.Name + " is null");
                 // The total summary value, read as an int with hX as fallback, decides whether the
                 // null filter also gets an "or" branch for "<> value".
-                if (gridDataControl1.GetTotalSummaryValue(xx.cc.GetColumn(column.DisplayName)).ToInt32(hX) > 0)
+                if (gridDataControl1.GetTotalSummaryValue(openedGrid.cc.GetColumn(column.DisplayName)).ToInt32(hX) > 0)
                 {
                     var filterAdd =
                         new cFilter(column.Name + " <> " + gridDataControl1.GetTotalSummaryValue(
-                            xx.cc.GetColumn(column.DisplayName)).ToInt32(hX));
+                            openedGrid.cc.GetColumn(column.DisplayName)).ToInt32(hX));
                     var nullOrChildFilter = new cFilter([column.Name, null, "is", "null", filterAdd.FilterText], "or");
                     nullOrChildFilter.SubfilterCat[0].SubfilterCat[0].DisplayValue = "leer";
-                    nullOrChildFilter.SubfilterCat[1].DisplayValue = gridDataControl1.GetTotalSummaryValue(xx.cc.GetColumn(column.DisplayName)).ToString();
+                    nullOrChildFilter.SubfilterCat[1].DisplayValue = gridDataControl1.GetTotalSummaryValue(openedGrid.cc.GetColumn(column.DisplayName)).ToString();
                     nullOrChildFilter.DisplayFieldName = column.DisplayName;
                     if (filterAdd.FilterText != String.Empty)
                         nullFilter.AddFilter(nullOrChildFilter, "and");
@@ -158,10 +158,10 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         // The sentinel text passed to OpenGrid is compared with the returned filter text to choose
         // between the two column passes below. Each pass resolves column names differently, by
         // DisplayName or by FieldName.
-        if (xx.filterText == FilterText)
+        if (openedGrid.filterText == FilterText)
             for (var i = 0; i < gridDataControl1.Columns.Count - 0; i++)
             {
-                var childFilter = gridDataControl1.GetDistinctColumnValues(xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString()));
+                var childFilter = gridDataControl1.GetDistinctColumnValues(openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString()));
 
                 if (childFilter.Count > 0)
                 {
@@ -170,8 +170,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                     // one range or unique filter. Smaller sets, and all Date columns, produce one
                     // Equal or Between filter per distinct value, joined by "or".
                     if ((childFilter.Count > 50) &&
-                        (xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())) !=
-                         fieldUytpe.Date))
+                        (openedGrid.cc.GetFieldType(openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())) !=
+                         eFieldType.Date))
                     {
                         var minFilter = "";
                         var maxFilter = "";
@@ -179,9 +179,9 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         var stringValue = gridDataControl1.GetCellValue(0,
                             gridDataControl1.Columns[i].HeaderCaption?.ToString())?.ToString();
                         uniqueFilter.DisplayValue = stringValue != string.Empty ? stringValue?.Trim() : "";
-                        uniqueFilter.DataValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(), 0);
-                        uniqueFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
-                        uniqueFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                        uniqueFilter.DataValue = GetMQLString(openedGrid.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(), 0);
+                        uniqueFilter.DataFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                        uniqueFilter.DisplayFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                         uniqueFilter.FilterType = cFilter.filterType.Equal;
                         uniqueFilter.CreateFilterText();
                         foreach (var child in childFilter)
@@ -204,14 +204,14 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                     ((child.ToInt64(0) > 0) && (maxFilter == String.Empty)))
                                 {
                                     var filter = new cFilter();
-                                    filter.DataValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(),
+                                    filter.DataValue = GetMQLString(openedGrid.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(),
                                         0)!;
                                     minFilter = gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].HeaderCaption?.ToString())
                                         ?.ToString()!;
                                     maxFilter = gridDataControl1.GetCellValue(0, gridDataControl1.Columns[i].HeaderCaption?.ToString())
                                         ?.ToString()!;
-                                    filter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
-                                    filter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                                    filter.DataFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                                    filter.DisplayFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                                     filter.FilterType = cFilter.filterType.Equal;
                                     filter.CreateFilterText();
                                     mainFilter.AddFilter(filter, "or");
@@ -226,21 +226,21 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             }
                         }
 
-                        if (xx.cc.GetFieldType(gridDataControl1.Columns[i].FieldName) ==
-                            fieldUytpe.TimeSpan)
+                        if (openedGrid.cc.GetFieldType(gridDataControl1.Columns[i].FieldName) ==
+                            eFieldType.TimeSpan)
                         {
                             maxFilter = GetTimeSpanValue(maxFilter, 0).ToString();
                             minFilter = GetTimeSpanValue(minFilter, 0).ToString();
                         }
-                        else if (xx.cc.GetFieldType(gridDataControl1.Columns[i].FieldName) ==
-                                 fieldUytpe.Double)
+                        else if (openedGrid.cc.GetFieldType(gridDataControl1.Columns[i].FieldName) ==
+                                 eFieldType.Double)
                         {
                             maxFilter = GetDoubleValue(maxFilter, 0.0).ToString(CultureInfo.CurrentCulture);
                             minFilter = GetDoubleValue(minFilter, 0.0).ToString(CultureInfo.CurrentCulture);
                         }
 
-                        else if (xx.cc.GetFieldType(gridDataControl1.Columns[i].FieldName) ==
-                                 fieldUytpe.Long)
+                        else if (openedGrid.cc.GetFieldType(gridDataControl1.Columns[i].FieldName) ==
+                                 eFieldType.Long)
                         {
                             maxFilter = GetLongValue(maxFilter, 0).ToString();
                             minFilter = GetLongValue(minFilter, 0).ToString();
@@ -251,10 +251,10 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         // The range value is minFilter followed by the grid's Range group summary
                         // for this column. Boolean text is then mapped to "1" and "0".
                         rangeFilter.DataValue = minFilter + gridDataControl1.GetGroupSummaryValue(null, new[]
-                            { xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString()), PropertyCollector.GetBracketFree(cSummaryItem.aggregationType.Range.ToString()) }, 0);
+                            { openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString()), PropertyCollector.GetBracketFree(cSummaryItem.aggregationType.Range.ToString()) }, 0);
                         rangeFilter.DataValue = (rangeFilter.DataValue.ToString() ?? "").Replace("True", "1");
                         rangeFilter.DataValue = (rangeFilter.DataValue.ToString() ?? "").Replace("False", "0");
-                        rangeFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                        rangeFilter.DataFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
 
                         var formattedFilterValue =
                             gridDataControl1.GetCellDisplayText(gridDataControl1.GetRowHandleByListIndex(0),
@@ -297,16 +297,16 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         // When both bounds are empty, the first value of the column under the
                         // loaded filter becomes the lower bound.
                         if ((minFilter == String.Empty) && (maxFilter == String.Empty))
-                            minFilter = xx.cc.GetFirstValue(xx.filter, xx.cc.GetColumn(gridDataControl1.Columns[i].FieldName))!;
+                            minFilter = openedGrid.cc.GetFirstValue(openedGrid.filter, openedGrid.cc.GetColumn(gridDataControl1.Columns[i].FieldName))!;
                         var result2 = minFilter + "# " + maxFilter;
                         var xy = ((string?)(hX == 0 ? uniqueFilter.DisplayValue : result2))! +
                                  (subStringFilter ? " ~ " + subStringValue : String.Empty);
                         rangeFilter.DisplayValue = xy;
                         rangeFilter.DisplayFieldName = rangeFilter.DataFieldName;
-                        mainFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                        mainFilter.DisplayFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                         if (
-                            xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())) ==
-                            fieldUytpe.Double)
+                            openedGrid.cc.GetFieldType(openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())) ==
+                            eFieldType.Double)
                         {
                             // Double bounds are round-tripped through CurrentCulture so that the
                             // Between text uses the user's number format. Non-numeric text throws
@@ -317,8 +317,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
                         var doubleFilter = new cFilter();
                         doubleFilter.DisplayValue = (string?)result2;
-                        doubleFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
-                        doubleFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                        doubleFilter.DataFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                        doubleFilter.DisplayFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                         doubleFilter.FilterType = cFilter.filterType.Between;
                         doubleFilter.DataValue = minFilter + " # " + maxFilter;
 
@@ -330,10 +330,10 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         {
                             // The trailing "|| true" makes this condition always true, so this
                             // pass always adds the range filter.
-                            if ((xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())) ==
-                                 fieldUytpe.Memo) ||
-                                (xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())) ==
-                                 fieldUytpe.Text) ||
+                            if ((openedGrid.cc.GetFieldType(openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())) ==
+                                 eFieldType.Memo) ||
+                                (openedGrid.cc.GetFieldType(openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())) ==
+                                 eFieldType.Text) ||
                                 true)
                                 mainFilter.AddFilter(rangeFilter, "or");
                             else
@@ -349,7 +349,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         foreach (var child in childFilter)
                         {
                             var childStringValue =
-                                GetMQLString(xx.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(), child.ToString() ?? "-1");
+                                GetMQLString(openedGrid.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(), child.ToString() ?? "-1");
 
                             // A DBNull value clears the string and sets isFieldWithValueNull. The
                             // empty string then ends the value loop at the break below.
@@ -367,7 +367,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             {
                                 childStringValue = ((DateTime)child).ToString(CultureInfo.CurrentCulture);
                                 childFilter2.DataValue = childStringValue;
-                                childFilter2.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                                childFilter2.DataFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                                 childFilter2.DisplayValue = childStringValue;
                                 childFilter2.DisplayFieldName = childFilter2.DataFieldName;
                                 childFilter2.FilterType = cFilter.filterType.Between;
@@ -383,7 +383,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                     childStringValue =
                                         (bool)child ? ((int)MQLDataFormat.format.True).ToString() : ((int)MQLDataFormat.format.False).ToString();
                                 else
-                                    childStringValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(), child.ToString() ?? "-1");
+                                    childStringValue = GetMQLString(openedGrid.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(), child.ToString() ?? "-1");
 
                                 // Values with no MQL string representation are skipped and produce
                                 // no filter.
@@ -391,7 +391,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                     continue;
 
                                 childFilter2.DataValue = childStringValue;
-                                childFilter2.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                                childFilter2.DataFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                                 childFilter2.DisplayValue = childFilter2.DataValue.ToString();
                                 childFilter2.DisplayFieldName = childFilter2.DataFieldName;
                                 childFilter2.FilterType = cFilter.filterType.Equal;
@@ -425,10 +425,10 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                 {
                     var mainFilter = new cFilter();
                     var fieldName = gridDataControl1.Columns[i].FieldName;
-                    var fieldType = xx.cc.GetFieldType(fieldName);
+                    var fieldType = openedGrid.cc.GetFieldType(fieldName);
                     cQ.F("laksguol");
                     if ((distinctFilterData.Count > 50) &&
-                        (fieldType != fieldUytpe.Date))
+                        (fieldType != eFieldType.Date))
                     {
                         cQ.F("983qzrgzuse");
                         var minFilter = "";
@@ -436,9 +436,9 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         var uniqueFilter = new cFilter();
                         var stringValue = gridDataControl1.GetCellValue(0, fieldName)?.ToString();
                         uniqueFilter.DisplayValue = stringValue != string.Empty ? stringValue?.Trim() : "";
-                        uniqueFilter.DataValue = GetMQLString(xx.cc, fieldName, 0);
+                        uniqueFilter.DataValue = GetMQLString(openedGrid.cc, fieldName, 0);
                         uniqueFilter.DataFieldName = fieldName;
-                        uniqueFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                        uniqueFilter.DisplayFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                         uniqueFilter.FilterType = cFilter.filterType.Equal;
                         uniqueFilter.CreateFilterText();
                         foreach (var child in distinctFilterData)
@@ -463,11 +463,11 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                 {
                                     cQ.F("ast4w8ghjz9fdg8jzhf");
                                     var filter = new cFilter();
-                                    filter.DataValue = GetMQLString(xx.cc, fieldName, 0)!;
+                                    filter.DataValue = GetMQLString(openedGrid.cc, fieldName, 0)!;
                                     minFilter = gridDataControl1.GetCellValue(0, fieldName)?.ToString()!;
                                     maxFilter = gridDataControl1.GetCellValue(0, fieldName)?.ToString()!;
-                                    filter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
-                                    filter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                                    filter.DataFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                                    filter.DisplayFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                                     filter.FilterType = cFilter.filterType.Equal;
                                     filter.CreateFilterText();
                                     mainFilter.AddFilter(filter, "or");
@@ -483,20 +483,20 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         }
 
                         cQ.FG(() => $"983qzruyjgvmznhiuxzsohi fieldName: {fieldName} fieldType: {fieldType}", 20);
-                        if (fieldUytpe.TimeSpan == fieldType)
+                        if (eFieldType.TimeSpan == fieldType)
                         {
                             cQ.F("9aogtvgdfdgo");
                             maxFilter = GetTimeSpanValue(maxFilter, 0).ToString();
                             minFilter = GetTimeSpanValue(minFilter, 0).ToString();
                         }
-                        else if (fieldUytpe.Integer == fieldType)
+                        else if (eFieldType.Integer == fieldType)
                         {
                             cQ.FG(() => $"983qzruyjgvmznhiuxzsohi maxFilter:{maxFilter} minFilter:{minFilter}", 30);
                             maxFilter = GetDoubleValue(maxFilter, 0.0).ToString(CultureInfo.CurrentCulture);
                             minFilter = GetDoubleValue(minFilter, 0.0).ToString(CultureInfo.CurrentCulture);
                             cQ.F("9aogtvgdfdgo45a");
                         }
-                        else if (fieldUytpe.Long == fieldType)
+                        else if (eFieldType.Long == fieldType)
                         {
                             cQ.F("9aogtvgdfdgo45abblde");
                             maxFilter = GetLongValue(maxFilter, 0).ToString();
@@ -516,25 +516,25 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         {
                             minFilter,
                             PropertyCollector.GetBracketFree(cSummaryItem.summaryItemTypes.Range.ToString()!),
-                            xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())
+                            openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())
                         });
                         var displayValueResult = GetGroupSummaryValue(new[]
                         {
                             cQ.VS(minFilter, 0),
                             PropertyCollector.GetBracketFree(cSummaryItem.summaryItemTypes.Range.ToString()!),
-                            xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())
+                            openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())
                         });
                         cQ.F(minFilter + " a:" + dataValueResult + "b:" + displayValueResult);
                         // For DateTimeOffset fields, the lookup result supplies both bounds:
                         // element 0 becomes the minimum and the default element becomes the
                         // maximum.
-                        if (fieldUytpe.DateTimeOffset == fieldType)
+                        if (eFieldType.DateTimeOffset == fieldType)
                         {
                             var doubleValueDisplay = GetGroupSummaryValue(new[]
                             {
                                     minFilter,
-                                    fieldUytpe.DateTimeOffset.ToString()!,
-                                    xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())
+                                    eFieldType.DateTimeOffset.ToString()!,
+                                    openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())
                             });
                             rangeFilter.DataValue = doubleValueDisplay;
                             minFilter = doubleValueDisplay.VAsString(0);
@@ -546,13 +546,13 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
                         // Only Bool fields get the True/False to MQL code replacement in this
                         // pass. The cast assumes DataValue holds a string.
-                        if (fieldUytpe.Boolean == fieldType)
+                        if (eFieldType.Boolean == fieldType)
                         {
                             rangeFilter.DataValue = ((string)rangeFilter.DataValue).Replace("True", ((int) MQLDataFormat.format.True).ToString());
                             rangeFilter.DataValue = ((string)rangeFilter.DataValue).Replace("False", ((int)MQLDataFormat.format.False).ToString());
                         }
 
-                        rangeFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                        rangeFilter.DataFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
 
                         var formattedFilterValue = gridDataControl1.GetCellDisplayText
                         (gridDataControl1.GetRowHandleByListIndex(0), fieldName)?.ToString();
@@ -585,17 +585,17 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         }
 
                         if ((minFilter == String.Empty) && (maxFilter == String.Empty))
-                            minFilter = xx.cc.GetFirstValue(xx.filter, xx.cc.GetColumn(gridDataControl1.Columns[i].FieldName))!;
+                            minFilter = openedGrid.cc.GetFirstValue(openedGrid.filter, openedGrid.cc.GetColumn(gridDataControl1.Columns[i].FieldName))!;
 
                         cQ.F($"min: {minFilter}  max:{maxFilter} displayvalueresult: {displayValueResult}");
                         var xy = (hX == 0 ? uniqueFilter.DisplayValue : displayValueResult) +
                                  (subStringFilter ? " ~ " + subStringValue : String.Empty);
                         rangeFilter.DisplayValue = xy;
                         rangeFilter.DisplayFieldName = rangeFilter.DataFieldName;
-                        mainFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                        mainFilter.DisplayFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                         // The field type is looked up again by column name here, while fieldType
                         // above was read by FieldName.
-                        if (fieldUytpe.Double == xx.cc.GetFieldType(xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())))
+                        if (eFieldType.Double == openedGrid.cc.GetFieldType(openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString())))
                         {
                             cQ.F("9c34ucnr89cn3pcrnqpcgn");
                             minFilter = double.Parse(minFilter, CultureInfo.CurrentCulture)
@@ -606,8 +606,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
 
                         var doubleFilter = new cFilter();
                         doubleFilter.DisplayValue = displayValueResult;
-                        doubleFilter.DataFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
-                        doubleFilter.DisplayFieldName = xx.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                        doubleFilter.DataFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                        doubleFilter.DisplayFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                         doubleFilter.FilterType = cFilter.filterType.Between;
                         doubleFilter.DataValue = minFilter + " # " + maxFilter;
                         cQ.F($"t:{distinctFilterData.Count}");
@@ -618,8 +618,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             // This condition picks the range filter for non-text fields and the
                             // Between filter for String and Text fields. The trailing "&& true"
                             // does not change the result.
-                            if (fieldType != fieldUytpe.Memo &&
-                                fieldType != fieldUytpe.Text &&
+                            if (fieldType != eFieldType.Memo &&
+                                fieldType != eFieldType.Text &&
                                 true)
                             {
                                 rangeFilter.CreateFilterText();
@@ -640,7 +640,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             // Each distinct value becomes one "or" branch. The rules match the
                             // first pass: DBNull ends the loop, DateTime becomes a Between filter,
                             // and bool becomes a numeric code.
-                            var childFilterStringValue = GetMQLString(xx.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(), childFilterValue.ToString() ?? "-1");
+                            var childFilterStringValue = GetMQLString(openedGrid.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(), childFilterValue.ToString() ?? "-1");
 
                             if(childFilterValue is DBNull)
                             {
@@ -653,7 +653,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                             {
                                 childFilterStringValue = ((DateTime)childFilterValue).ToString(CultureInfo.CurrentCulture);
                                 childFilter.DataValue = childFilterStringValue;
-                                childFilter.DataFieldName = xx.cc.GetColumn(fieldName);
+                                childFilter.DataFieldName = openedGrid.cc.GetColumn(fieldName);
                                 childFilter.DisplayValue = childFilterStringValue;
                                 childFilter.DisplayFieldName = childFilter.DataFieldName;
                                 childFilter.FilterType = cFilter.filterType.Between;
@@ -669,14 +669,14 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                         (bool)childFilterValue ? ((int)MQLDataFormat.format.True).ToString() : ((int)MQLDataFormat.format.False).ToString();
                                 else
                                     childFilterStringValue =
-                                        GetMQLString(xx.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(), childFilterValue.ToString() ?? "-1");
+                                        GetMQLString(openedGrid.cc, gridDataControl1.Columns[i].HeaderCaption?.ToString(), childFilterValue.ToString() ?? "-1");
 
                                 cQ.F($"childFilterStringValue: {childFilterStringValue}");
                                 if (childFilterStringValue == null)
                                     continue;
 
                                 childFilter.DataValue = childFilterStringValue;
-                                childFilter.DataFieldName = xx.cc.GetColumn(fieldName);
+                                childFilter.DataFieldName = openedGrid.cc.GetColumn(fieldName);
                                 childFilter.DisplayValue = childFilter.DataValue.ToString();
                                 childFilter.DisplayFieldName = childFilter.DataFieldName;
                                 childFilter.FilterType = cFilter.filterType.Equal;
