@@ -148,7 +148,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private async Task<bool> ValidateTableView()
         {
-            return await ControlHelpers2.ValidateTableView(this);
+            return await ValidationHelpers.ValidateTableView(this);
         }
 
         #endregion
@@ -259,7 +259,7 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        private static class ControlHelpers2
+        private static class ValidationHelpers
         {
             /// <summary>
             /// The row being edited is committed; false when the view keeps it for an invalid value.

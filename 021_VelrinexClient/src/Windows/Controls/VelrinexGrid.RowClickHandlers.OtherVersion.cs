@@ -72,7 +72,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 
     private sealed partial class CopyOperation
     {
-        public VelrinexGrid Grid9;
+        public VelrinexGrid Grid;
         public DragEventArgs DragArgs;
     }
 }
