@@ -16,18 +16,18 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         internal class DesktopLayoutHost
         {
-            private string objectName6;
+            private string objectName;
             private string value;
 
             public string ObjectName
             {
                 get
                 {
-                    return objectName6;
+                    return objectName;
                 }
                 set
                 {
-                    objectName6 = value;
+                    objectName = value;
                 }
             }
 
@@ -84,20 +84,20 @@ namespace Velrinex.Client.Windows.Controls
         [UsedByPlugins]
         public partial class EventDoActionMenuMethod
         {
-            private string name3;
+            private string name;
             private object tag;
-            private VelrinexDesktop desktop8;
+            private VelrinexDesktop desktop;
             private bool handled;
 
             public string Name
             {
                 get
                 {
-                    return name3;
+                    return name;
                 }
                 set
                 {
-                    name3 = value;
+                    name = value;
                 }
             }
 
@@ -117,11 +117,11 @@ namespace Velrinex.Client.Windows.Controls
             {
                 get
                 {
-                    return desktop8;
+                    return desktop;
                 }
                 set
                 {
-                    desktop8 = value;
+                    desktop = value;
                 }
             }
 
@@ -140,19 +140,19 @@ namespace Velrinex.Client.Windows.Controls
 
         public class EventBeforeKeyDown
         {
-            private VelrinexDesktop desktop3;
-            private KeyEventArgs keyEventArgs3;
+            private VelrinexDesktop desktop;
+            private KeyEventArgs keyEventArgs;
             private bool handled;
 
             public VelrinexDesktop Desktop
             {
                 get
                 {
-                    return desktop3;
+                    return desktop;
                 }
                 set
                 {
-                    desktop3 = value;
+                    desktop = value;
                 }
             }
 
@@ -160,11 +160,11 @@ namespace Velrinex.Client.Windows.Controls
             {
                 get
                 {
-                    return keyEventArgs3;
+                    return keyEventArgs;
                 }
                 set
                 {
-                    keyEventArgs3 = value;
+                    keyEventArgs = value;
                 }
             }
 
@@ -200,19 +200,19 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public class EventAfterKeyDown
         {
-            private VelrinexDesktop desktop2;
-            private KeyEventArgs keyEventArgs2;
+            private VelrinexDesktop desktop;
+            private KeyEventArgs keyEventArgs;
             private bool handled;
 
             public VelrinexDesktop Desktop
             {
                 get
                 {
-                    return desktop2;
+                    return desktop;
                 }
                 set
                 {
-                    desktop2 = value;
+                    desktop = value;
                 }
             }
 
@@ -220,11 +220,11 @@ namespace Velrinex.Client.Windows.Controls
             {
                 get
                 {
-                    return keyEventArgs2;
+                    return keyEventArgs;
                 }
                 set
                 {
-                    keyEventArgs2 = value;
+                    keyEventArgs = value;
                 }
             }
 
@@ -247,19 +247,19 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public class EventBeforeShowList
         {
-            private VelrinexDesktop desktop7;
-            private string objectName4;
+            private VelrinexDesktop desktop;
+            private string objectName;
             private bool handled;
 
             public VelrinexDesktop Desktop
             {
                 get
                 {
-                    return desktop7;
+                    return desktop;
                 }
                 set
                 {
-                    desktop7 = value;
+                    desktop = value;
                 }
             }
 
@@ -267,11 +267,11 @@ namespace Velrinex.Client.Windows.Controls
             {
                 get
                 {
-                    return objectName4;
+                    return objectName;
                 }
                 set
                 {
-                    objectName4 = value;
+                    objectName = value;
                 }
             }
 
@@ -302,18 +302,18 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public class EventBeforeSendDocumentAsEMail
         {
-            private VelrinexDesktop desktop6;
+            private VelrinexDesktop desktop;
             private bool handled;
 
             public VelrinexDesktop Desktop
             {
                 get
                 {
-                    return desktop6;
+                    return desktop;
                 }
                 set
                 {
-                    desktop6 = value;
+                    desktop = value;
                 }
             }
 
@@ -344,20 +344,20 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public class EventBeforePhoneCall
         {
-            private VelrinexDesktop desktop4;
+            private VelrinexDesktop desktop;
             private bool handled;
-            private string objectName2;
+            private string objectName;
             private string objectGuid;
 
             public VelrinexDesktop Desktop
             {
                 get
                 {
-                    return desktop4;
+                    return desktop;
                 }
                 set
                 {
-                    desktop4 = value;
+                    desktop = value;
                 }
             }
 
@@ -377,11 +377,11 @@ namespace Velrinex.Client.Windows.Controls
             {
                 get
                 {
-                    return objectName2;
+                    return objectName;
                 }
                 set
                 {
-                    objectName2 = value;
+                    objectName = value;
                 }
             }
 

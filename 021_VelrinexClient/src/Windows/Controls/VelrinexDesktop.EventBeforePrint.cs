@@ -36,7 +36,7 @@ namespace Velrinex.Client.Windows.Controls
 			/// The desktop that raised the event, so a handler can reach it while taking over the
 			/// print.
 			/// </summary>
-			private VelrinexDesktop desktop5;
+			private VelrinexDesktop desktop;
 
 			/// <summary>
 			/// Starts false in the constructor; a handler sets it to true to take over printing of
@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
 			/// </summary>
 			private bool handled;
 
-			private string objectName3;
+			private string objectName;
 
 			private string printDesignGuid;
 
@@ -69,11 +69,11 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				get
 				{
-					return desktop5;
+					return desktop;
 				}
 				set
 				{
-					desktop5 = value;
+					desktop = value;
 				}
 			}
 
@@ -93,11 +93,11 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				get
 				{
-					return objectName3;
+					return objectName;
 				}
 				set
 				{
-					objectName3 = value;
+					objectName = value;
 				}
 			}
 
