@@ -24,7 +24,7 @@ namespace Velrinex.Client.Windows.Controls
     {
         #region Class-private methods
 
-        private sealed partial class DetailLoader2
+        private sealed partial class DetailLoader
         {
             internal async Task LoadDetailAsync()
             {
@@ -90,8 +90,8 @@ namespace Velrinex.Client.Windows.Controls
 
         private sealed class PopupMenuContext
         {
-            public VelrinexDesktop desktop12;
-            public object sender2;
+            public VelrinexDesktop desktop;
+            public object sender;
             public PopupMenuDoMethodEventArgs menuArgs;
 
             /// <summary>
@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
             /// </summary>
             internal async Task HandlePopupMenuAsync()
             {
-                await desktop12.PopupMenuOnGridDoUserAction(sender2, menuArgs);
+                await desktop.PopupMenuOnGridDoUserAction(sender, menuArgs);
             }
         }
 
@@ -108,7 +108,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             public DesktopGroupItem groupItem;
             public DesktopMenu menu;
-            public VelrinexDesktop desktop13;
+            public VelrinexDesktop desktop;
         }
         #endregion
     }

@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Controls
                // attached either way.
                if (result.HasItems)
                {
-                  eventBindingRegister.AddHandler<DesktopMenuClickEventArgs>(result, "<string 201282>", OnDesktopMenuClick2);
+                  eventBindingRegister.AddHandler<DesktopMenuClickEventArgs>(result, "<string 201282>", OnDesktopMenuClick);
                   eventBindingRegister.AddHandler<DesktopMenuClickEventArgs>(result, "<string 201334>", Menu_OnClick);
                }
 

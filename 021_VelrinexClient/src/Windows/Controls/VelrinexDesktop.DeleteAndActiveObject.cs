@@ -20,7 +20,7 @@ namespace Velrinex.Client.Windows.Controls
     /// </summary>
     public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDisposable, ISpinningWheelContainer
     {
-        private async void OnDesktopMenuClick2(object sender, DesktopMenuClickEventArgs e)
+        private async void OnDesktopMenuClick(object sender, DesktopMenuClickEventArgs e)
         {
             // Declining leaves the running application untouched. Accepting restarts with no
             // arguments and then exits this instance.

@@ -63,7 +63,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, Velrinex.Client.
 
             // Both click handlers go through eventBindingRegister, which keeps the subscriptions
             // registered for this control.
-            this.eventBindingRegister.AddHandler<DesktopMenuClickEventArgs>(this.DesktopMenu, NameLookup.GetString(201282, NameLookup.ResourceSet), new System.Action<object, DesktopMenuClickEventArgs>(this.OnDesktopMenuClick2));
+            this.eventBindingRegister.AddHandler<DesktopMenuClickEventArgs>(this.DesktopMenu, NameLookup.GetString(201282, NameLookup.ResourceSet), new System.Action<object, DesktopMenuClickEventArgs>(this.OnDesktopMenuClick));
 
             this.eventBindingRegister.AddHandler<DesktopMenuClickEventArgs>(this.DesktopMenu, NameLookup.GetString(201334, NameLookup.ResourceSet), new System.Action<object, DesktopMenuClickEventArgs>(this.Menu_OnClick));
 
