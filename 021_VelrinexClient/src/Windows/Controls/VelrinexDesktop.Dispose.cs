@@ -100,7 +100,7 @@ namespace Velrinex.Client.Windows.Controls
             PaneSettingTypes = null;
             PaneDesigner = null;
 
-            backgroundGrid5 = null;
+            backgroundGrid = null;
 
             // ButtonBarStatic is static and outlives this panel. Without this removal, its
             // StartApp event would keep the panel alive and keep calling it.

@@ -69,17 +69,17 @@ namespace Velrinex.Client.Windows.Controls
                     inputBox.LostFocus += OnRefreshRequested;
                 }
             }
-            if (ButtonClose2 == null)
+            if (clearButton == null)
             {
-                ButtonClose2 = TextBoxInput.Template.FindName("ButtonClear", TextBoxInput) as Button;
-                if (ButtonClose2 != null)
-                    ButtonClose2.Click += OnUnloadRefresh;
+                clearButton = TextBoxInput.Template.FindName("ButtonClear", TextBoxInput) as Button;
+                if (clearButton != null)
+                    clearButton.Click += OnUnloadRefresh;
             }
-            if (ButtonForward2 == null)
+            if (quickButton == null)
             {
-                ButtonForward2 = TextBoxInput.Template.FindName("ButtonQuick", TextBoxInput) as Button;
-                if (ButtonForward2 != null)
-                    ButtonForward2.Click += OnRefreshNeeded;
+                quickButton = TextBoxInput.Template.FindName("ButtonQuick", TextBoxInput) as Button;
+                if (quickButton != null)
+                    quickButton.Click += OnRefreshNeeded;
             }
         }
 

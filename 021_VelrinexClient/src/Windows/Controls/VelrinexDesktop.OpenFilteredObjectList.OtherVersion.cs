@@ -22,7 +22,7 @@ namespace Velrinex.Client.Windows.Controls
         /// Opens a list view for the record type, or reuses the open one, then pushes the filter
         /// text into both search boxes. Any exception is reported through Error and not rethrown.
         /// </summary>
-        private async Task asynForMyObject(VelrinexObject @object, string filtertext, bool bOpen)
+        private async Task OpenFilteredObjectListAsync(VelrinexObject @object, string filtertext, bool bOpen)
         {
             try
             {

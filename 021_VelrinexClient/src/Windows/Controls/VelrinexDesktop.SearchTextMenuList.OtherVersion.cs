@@ -25,7 +25,7 @@ namespace Velrinex.Client.Windows.Controls
 		/// <summary>
 		/// Pass the search text on to the active dashboard, grid or menu.
 		/// </summary>
-		private async void TextBoxSearchOnOnTextChangedEvent(object sender, RoutedEventArgs e)
+		private async void TextBoxSearchOnTextChangedEvent(object sender, RoutedEventArgs e)
 		{
 			try
 			{

@@ -35,14 +35,14 @@ namespace Velrinex.Client.Windows.Controls
         private bool isInitialized;
         private int _backAndForwardIndex;
         private bool isBusy;
-        private Button ButtonForward2;
+        private Button quickButton;
         private Velrinex.Forms.VelrinexPopupMenu _headerContextMenu;
-        private Button ButtonClose2;
+        private Button clearButton;
         private TextBox inputBox;
         private DispatcherTimer refreshTimer;
         private DesktopMenu activeMenu;
         private VelrinexGrid DataGrid;
-        private Grid backgroundGrid5;
+        private Grid backgroundGrid;
         private bool focusRequested;
         private ToolButtonsViewModel toolButtons;
         private HierarchicalObjectManager hierarchyManager;
