@@ -49,7 +49,7 @@ namespace Velrinex.Client.Windows.Controls
         public partial class EventBeforeSelectRecord
         {
             private VelrinexDetailViewEx detailView;
-            private cField field3;
+            private cField field;
             private ServerConnectorDataTable connectorDataTable;
             private Boolean handled;
             private string filterText;

@@ -75,7 +75,7 @@ namespace Velrinex.Client.Windows.Controls
         /// This does nothing without a repository context. Otherwise it stops closeTimer, allows
         /// double clicks again and runs the pending extension on the current row.
         /// </summary>
-        private void _extensionClickTimoutTimer_Tick(object sender, EventArgs e)
+        private void _extensionClickTimeoutTimer_Tick(object sender, EventArgs e)
         {
             if (this.EntityFrameworkRepositoryContext == null)
                 return;
@@ -220,7 +220,7 @@ namespace Velrinex.Client.Windows.Controls
 			return true;
 		}
         #endregion
-        #region metohds
+        #region methods
         public static MessageBoxResult ShowSaveDialog(string saveQuestion)
         {
             MessageBoxResult result;

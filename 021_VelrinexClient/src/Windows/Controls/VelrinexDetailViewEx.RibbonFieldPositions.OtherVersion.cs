@@ -27,7 +27,7 @@ namespace Velrinex.Client.Windows.Controls
                     {
                         // Each call subtracts 2 units, for example a width of 120 becomes 118.
                         field.InputFieldWidth = field.InputFieldWidth - 2d;
-                        this.SetFieldValue2(field, field.InputFieldWidth, "");
+                        this.SetFieldValue(field, field.InputFieldWidth, "");
                         // The width editor shows the field's input width as a decimal once each
                         // field has been processed.
                         this.UpdateWidthEditor(Convert.ToDecimal(field.InputFieldWidth));
@@ -54,7 +54,7 @@ namespace Velrinex.Client.Windows.Controls
                         // Every selected field gets the same CurrentWidth rather than a width
                         // relative to its own.
                         field.InputFieldWidth = this.CurrentWidth;
-                        this.SetFieldValue2(field, this.CurrentWidth, "");
+                        this.SetFieldValue(field, this.CurrentWidth, "");
                     }
                     if (this.RibbonEditPart.Type == EditPart.Title || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {

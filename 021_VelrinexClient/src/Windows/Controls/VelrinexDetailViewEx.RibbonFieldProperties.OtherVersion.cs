@@ -82,7 +82,7 @@ namespace Velrinex.Client.Windows.Controls
                 return Task.CompletedTask;
             }
 
-            private void SetFieldValue2(VelrinexControlField velrinexControlField, object propertyValue, string propertyName)
+            private void SetFieldValue(VelrinexControlField velrinexControlField, object propertyValue, string propertyName)
             {
                 if (velrinexControlField == null)
                     return;

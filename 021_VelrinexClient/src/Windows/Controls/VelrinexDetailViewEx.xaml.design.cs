@@ -77,7 +77,7 @@ namespace Velrinex.Client.Windows.Controls
                     if (this.RibbonEditPart.Type == EditPart.InputField || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
                         field.Inputfield_Visible = this.RibbonVisible;
-                        this.SetFieldValue2(field, field.Inputfield_Visible, "");
+                        this.SetFieldValue(field, field.Inputfield_Visible, "");
                     }
                     if (this.RibbonEditPart.Type == EditPart.Title || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
@@ -101,7 +101,7 @@ namespace Velrinex.Client.Windows.Controls
                     if (this.RibbonEditPart.Type == EditPart.InputField || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
                         field.Inputfield_FontBold = this.RibbonFontBold;
-                        this.SetFieldValue2(field, field.Inputfield_FontBold, "");
+                        this.SetFieldValue(field, field.Inputfield_FontBold, "");
                     }
                     if (this.RibbonEditPart.Type == EditPart.Title || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
@@ -126,7 +126,7 @@ namespace Velrinex.Client.Windows.Controls
                     if (this.RibbonEditPart.Type == EditPart.InputField || this.RibbonEditPart.Type == EditPart.WholeControl)
                     {
                         field.InputFieldLeft = field.InputFieldLeft + 2;
-                        this.SetFieldValue2(field, field.InputFieldLeft, "");
+                        this.SetFieldValue(field, field.InputFieldLeft, "");
                         this.PositionText = field.InputFieldLeft.ToString();
                     }
                     if (this.RibbonEditPart.Type == EditPart.Title || this.RibbonEditPart.Type == EditPart.WholeControl)
