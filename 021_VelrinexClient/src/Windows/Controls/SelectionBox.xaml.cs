@@ -97,9 +97,9 @@ namespace Velrinex.Client.Windows.Controls
 
         private RoutedEventHandler clickHandler;
         private RoutedEventHandler keyDownHandler;
-        private RoutedEventHandler focusChangedHandler;
-        private RoutedEventHandler lostFocusHandler;
-        private EventHandler closedHandler;
+        private RoutedEventHandler gotKeyboardFocusHandler;
+        private RoutedEventHandler previewMouseLeftButtonDownHandler;
+        private EventHandler requestSendToTopHandler;
         private EventHandler openedHandler;
         private DelayHelper DebounceHelper;
         private string previousText;

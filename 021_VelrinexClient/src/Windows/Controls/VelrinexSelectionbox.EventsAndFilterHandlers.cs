@@ -24,13 +24,13 @@ namespace Velrinex.Client.Windows.Controls
 				// Lock-free add: the new delegate list is swapped in only if the field still holds
 				// the value read. If another thread changed it in between, the loop retries with
 				// the newer list, so no subscriber is lost.
-				RoutedEventHandler current = focusChangedHandler;
+				RoutedEventHandler current = gotKeyboardFocusHandler;
 				RoutedEventHandler previous;
 				do
 				{
 					previous = current;
 					RoutedEventHandler combined = (RoutedEventHandler)Delegate.Combine(previous, value);
-					current = Interlocked.CompareExchange(ref focusChangedHandler, combined, previous);
+					current = Interlocked.CompareExchange(ref gotKeyboardFocusHandler, combined, previous);
 				}
 				while (current != previous);
 			}
@@ -38,13 +38,13 @@ namespace Velrinex.Client.Windows.Controls
 			{
 				// Same retry loop for removal. Removing a handler that was never added leaves the
 				// list unchanged, and removing the last one leaves the field null.
-				RoutedEventHandler current = focusChangedHandler;
+				RoutedEventHandler current = gotKeyboardFocusHandler;
 				RoutedEventHandler previous;
 				do
 				{
 					previous = current;
 					RoutedEventHandler reduced = (RoutedEventHandler)Delegate.Remove(previous, value);
-					current = Interlocked.CompareExchange(ref focusChangedHandler, reduced, previous);
+					current = Interlocked.CompareExchange(ref gotKeyboardFocusHandler, reduced, previous);
 				}
 				while (current != previous);
 			}
@@ -54,25 +54,25 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			add
 			{
-				RoutedEventHandler current = lostFocusHandler;
+				RoutedEventHandler current = previewMouseLeftButtonDownHandler;
 				RoutedEventHandler previous;
 				do
 				{
 					previous = current;
 					RoutedEventHandler combined = (RoutedEventHandler)Delegate.Combine(previous, value);
-					current = Interlocked.CompareExchange(ref lostFocusHandler, combined, previous);
+					current = Interlocked.CompareExchange(ref previewMouseLeftButtonDownHandler, combined, previous);
 				}
 				while (current != previous);
 			}
 			remove
 			{
-				RoutedEventHandler current = lostFocusHandler;
+				RoutedEventHandler current = previewMouseLeftButtonDownHandler;
 				RoutedEventHandler previous;
 				do
 				{
 					previous = current;
 					RoutedEventHandler reduced = (RoutedEventHandler)Delegate.Remove(previous, value);
-					current = Interlocked.CompareExchange(ref lostFocusHandler, reduced, previous);
+					current = Interlocked.CompareExchange(ref previewMouseLeftButtonDownHandler, reduced, previous);
 				}
 				while (current != previous);
 			}
@@ -82,25 +82,25 @@ namespace Velrinex.Client.Windows.Controls
 		{
 			add
 			{
-				EventHandler current = closedHandler;
+				EventHandler current = requestSendToTopHandler;
 				EventHandler previous;
 				do
 				{
 					previous = current;
 					EventHandler combined = (EventHandler)Delegate.Combine(previous, value);
-					current = Interlocked.CompareExchange(ref closedHandler, combined, previous);
+					current = Interlocked.CompareExchange(ref requestSendToTopHandler, combined, previous);
 				}
 				while (current != previous);
 			}
 			remove
 			{
-				EventHandler current = closedHandler;
+				EventHandler current = requestSendToTopHandler;
 				EventHandler previous;
 				do
 				{
 					previous = current;
 					EventHandler reduced = (EventHandler)Delegate.Remove(previous, value);
-					current = Interlocked.CompareExchange(ref closedHandler, reduced, previous);
+					current = Interlocked.CompareExchange(ref requestSendToTopHandler, reduced, previous);
 				}
 				while (current != previous);
 			}
@@ -147,7 +147,7 @@ namespace Velrinex.Client.Windows.Controls
 				return;
 			if (popupGrid == null || !popupGrid.KeyboardFocusForText)
 			{
-				closedHandler?.Invoke(this, EventArgs.Empty);
+				requestSendToTopHandler?.Invoke(this, EventArgs.Empty);
 				this.Focus();
 			}
 			base.OnMouseEnter(e);
@@ -214,7 +214,7 @@ namespace Velrinex.Client.Windows.Controls
             PendingFilterText = FiltertextBox.Text;
             if (popupGrid == null || !popupGrid.KeyboardFocusForText)
             {
-                closedHandler?.Invoke(this, EventArgs.Empty);
+                requestSendToTopHandler?.Invoke(this, EventArgs.Empty);
                 this.Focus();
             }
             FiltertextBox.Cursor = Cursors.IBeam;

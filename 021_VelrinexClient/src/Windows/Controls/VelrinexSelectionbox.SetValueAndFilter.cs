@@ -251,9 +251,9 @@ namespace Velrinex.Client.Windows.Controls
 
         private void OnFocusChanged(object sender, KeyboardFocusChangedEventArgs e)
         {
-            if (this.focusChangedHandler != null)
+            if (this.gotKeyboardFocusHandler != null)
             {
-                this.focusChangedHandler(sender, e);
+                this.gotKeyboardFocusHandler(sender, e);
             }
         }
 
@@ -267,9 +267,9 @@ namespace Velrinex.Client.Windows.Controls
 
         private void OnMouseUp(object sender, MouseButtonEventArgs e)
         {
-            if (this.lostFocusHandler != null)
+            if (this.previewMouseLeftButtonDownHandler != null)
             {
-                this.lostFocusHandler(sender, e);
+                this.previewMouseLeftButtonDownHandler(sender, e);
             }
         }
 
