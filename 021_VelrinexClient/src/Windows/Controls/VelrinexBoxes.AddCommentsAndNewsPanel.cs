@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
             private readonly VelrinexTextBoxWatermark Watermark;
             private readonly StackPanel ItemsPanel;
             private readonly Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector connector;
-            private string boxGuid4;
+            private string boxGuid;
 
             private Velrinex.Client.Common.DataLayer.ServerClasses.IServerConnector Connector
             {
@@ -80,12 +80,12 @@ namespace Velrinex.Client.Windows.Controls
             {
                 get
                 {
-                    return this.boxGuid4;
+                    return this.boxGuid;
                 }
 
                 set
                 {
-                    this.boxGuid4 = value;
+                    this.boxGuid = value;
                 }
             }
 

@@ -252,7 +252,7 @@ namespace Velrinex.Client.Windows.Controls
             /// <summary>
             /// News: Die GUID der Box
             /// </summary>
-            private string boxGuid3;
+            private string boxGuid;
 
             /// <summary>
             /// News: Der Timestamp
@@ -303,11 +303,11 @@ namespace Velrinex.Client.Windows.Controls
             {
                 get
                 {
-                    return boxGuid3;
+                    return boxGuid;
                 }
                 set
                 {
-                    boxGuid3 = value;
+                    boxGuid = value;
                 }
             }
 

@@ -66,7 +66,7 @@ public partial class VelrinexBoxes : UserControl, IDatabaseObjectContainer, IDat
         private readonly AttachmentPanel panel;
         private string databaseObjectName;
         private int count;
-        private string boxGuid2;
+        private string boxGuid;
         private RoutedEventHandler clickHandler;
 
         public string DatabaseObjectName
@@ -97,11 +97,11 @@ public partial class VelrinexBoxes : UserControl, IDatabaseObjectContainer, IDat
         {
             get
             {
-                return this.boxGuid2;
+                return this.boxGuid;
             }
             set
             {
-                this.boxGuid2 = value;
+                this.boxGuid = value;
             }
         }
 
