@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.Controls
         public bool IsCloseable => true;
 
         public IServerConnector Connector { get => serverConnector; set => serverConnector = value; }
-        public bool Default { get => eventsAttached; set => eventsAttached = value; }
+        public bool Default { get => isDefault; set => isDefault = value; }
 
         /// <summary>
         /// Only drops references to the data context, events and desktop.

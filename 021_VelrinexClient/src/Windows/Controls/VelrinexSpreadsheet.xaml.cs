@@ -39,7 +39,7 @@ namespace Velrinex.Client.Windows.Controls
         IServerConnector? serverConnector;
         static VelrinexSpreadsheet? instance;
         IEvents? events;
-        bool eventsAttached = false;
+        bool isDefault = false;
 
         internal Grid GridMain;
         internal Canvas CanvasInsertCellsCommandGroup;
@@ -625,7 +625,7 @@ namespace Velrinex.Client.Windows.Controls
             // The server connector and its Events come from the desktop passed in. A connector
             // that returns null makes the next line throw before instance is assigned.
             serverConnector = desktop.GetServerConnector();
-            // Kept in events, but eventsAttached stays false and no handlers are registered
+            // Kept in events; no handlers are registered
             // anywhere in this class.
             events = serverConnector.Events;
 
