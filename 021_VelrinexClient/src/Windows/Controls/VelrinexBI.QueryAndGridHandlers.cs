@@ -42,15 +42,15 @@ public partial class VelrinexBI : UserControl, IPluginObject, IPluginObjectBase,
 			fields.Add(field.MExt.FSource, field);
 		}
 
-		cField field2;
+		cField filterField;
 		foreach (VelrinexBIObject.CFilterField xControl in StackPanelFilterFields.GetChildrenOfType<VelrinexBIObject.CFilterField>())
 		{
-			field2 = new cField(xControl.MExt.FFilter!.DisplayName, xControl.MExt.FFilter!.FieldType);
-			field2.Set(cFields.FCorrespondentColumn, xControl.XControl);
-			fields.Add(field2.MExt.FSource, field2);
-			field2 = new cField(xControl.MExt.FFilter!.DisplayName, eFieldType.Text);
-			field2.Set(cFields.FCorrespondentColumn, xControl.MExt.FFilter);
-			fields.Add(field2.MExt.FSource, field2);
+			filterField = new cField(xControl.MExt.FFilter!.DisplayName, xControl.MExt.FFilter!.FieldType);
+			filterField.Set(cFields.FCorrespondentColumn, xControl.XControl);
+			fields.Add(filterField.MExt.FSource, filterField);
+			filterField = new cField(xControl.MExt.FFilter!.DisplayName, eFieldType.Text);
+			filterField.Set(cFields.FCorrespondentColumn, xControl.MExt.FFilter);
+			fields.Add(filterField.MExt.FSource, filterField);
 		}
 
 		return fields;
