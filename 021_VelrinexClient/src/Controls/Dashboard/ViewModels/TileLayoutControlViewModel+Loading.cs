@@ -92,7 +92,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                         await addVariable(variable.VariableName, variable.Value);
                 }
 
-                // Returning here still runs the finally block, but it skips RefreshTiles2 and the
+                // Returning here still runs the finally block, but it skips CopyViewLayoutToTiles and the
                 // timing log. The finished handler is raised so that callers waiting on it still
                 // get the signal.
                 if (DashboardModel?.TileNames == null || DashboardModel.TileNames.Count == 0)
@@ -105,7 +105,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
 
                 // The loading flag lasts for tile creation and the optional data load only. It is
-                // disposed before RefreshTiles2 runs.
+                // disposed before CopyViewLayoutToTiles runs.
                 using (loadingFlag = new GenericFlag<bool>(false, true))
                 {
                     int tileCount = DashboardModel.TileNames.Count;
@@ -172,8 +172,8 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                 $"{SingletonHolder635.anLZAN2gR(77040, SingletonHolder635.SharedInstance1)}{tiles.Count}{SingletonHolder635.anLZAN2gR(175696, SingletonHolder635.SharedInstance1)}",
                 null, SingletonHolder635.anLZAN2gR(175234, SingletonHolder635.SharedInstance1));
 
-            // RefreshTiles2 runs whether or not tile data was loaded above.
-            RefreshTiles2();
+            // CopyViewLayoutToTiles runs whether or not tile data was loaded above.
+            CopyViewLayoutToTiles();
 
             ReloadLayoutFinished?.Invoke(this, new RoutedEventArgs());
 

@@ -37,7 +37,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     // Data is loaded only after the tile is in the tile list, and the layout is
                     // refreshed last so it reflects both.
                     await LoadTileDataAsync(tile.ControlProperties.Filter);
-                    RefreshTiles2();
+                    CopyViewLayoutToTiles();
                 }
             }
             catch (Exception ex)

@@ -134,7 +134,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
         {
             // Layout is copied back before the view may be rebuilt, so a rebuild keeps positions
             // and expanded state.
-            RefreshTiles2();
+            CopyViewLayoutToTiles();
 
             // check if the search text was changed
             if (string.Equals(FilterText, filterText, StringComparison.CurrentCultureIgnoreCase))
@@ -149,7 +149,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
         #endregion Event Listeners
 
-        private void RefreshTiles2()
+        private void CopyViewLayoutToTiles()
         {
             foreach (var viewTile in Tiles)
             {
