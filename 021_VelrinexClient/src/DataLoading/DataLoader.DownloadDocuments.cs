@@ -17,7 +17,7 @@ namespace DataLoading
         /// Cancelling the dialog ends the whole run, so later documents are skipped; a failure on
         /// one document is logged and the loop moves on.
         /// </summary>
-        private async Task DownloadOpenOpenDocumentsAsync(List<string> guids) {
+        private async Task DownloadOpenDocumentsAsync(List<string> guids) {
 			CommonSaveFileDialog dialog = new CommonSaveFileDialog();
 			dialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
 			dialog.EnsurePathExists = true;
@@ -56,7 +56,7 @@ namespace DataLoading
 			}
         }
 
-		private async Task DownloadOpenOpenDocumentsToFilesystemAsync(List<string> guids) {
+		private async Task DownloadOpenDocumentsToFilesystemAsync(List<string> guids) {
 			string folder = SingletonHolder36.anLZAN2gR(SingletonHolder36.dNchn5OgPUT);
 			if (folder == null) {
 				return;

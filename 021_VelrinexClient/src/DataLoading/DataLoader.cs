@@ -188,12 +188,12 @@ namespace DataLoading
 
         private partial Task SaveAsToFolder(List<string> guids)
         {
-            return this.DownloadOpenOpenDocumentsToFilesystemAsync(guids);
+            return this.DownloadOpenDocumentsToFilesystemAsync(guids);
         }
 
         private partial Task SaveAsIndividual(List<string> guids)
         {
-            return this.DownloadOpenOpenDocumentsAsync(guids);
+            return this.DownloadOpenDocumentsAsync(guids);
         }
 
         internal partial Task CancelDocumentEdit()
