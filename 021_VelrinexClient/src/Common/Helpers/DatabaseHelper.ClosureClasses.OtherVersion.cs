@@ -103,7 +103,7 @@ namespace Velrinex.Client.Common.Helpers {
         }
 
         private sealed class DesignByGuidMethodContext {
-            public IServerConnector Connector2;
+            public IServerConnector Connector;
             public string SettingsKey;
             public string SettingName;
             public OpenDataSetMethodWithResult<SettingObjectModel> SettingsResult;
@@ -131,7 +131,7 @@ namespace Velrinex.Client.Common.Helpers {
                 }
                 // The cache entry is written even when no row matched, so a later lookup for the
                 // same key and name gets the cached null instead of querying the table again.
-                SingletonHolder322.Invoke(Connector2, SingletonHolder322.Instance1).InsertOrUpdateToDictionaryGroup<string, string, SettingObjectModel>(SingletonHolder635.Invoke(17164, SingletonHolder635.SharedInstance1), SettingsKey, SettingName, setting);
+                SingletonHolder322.Invoke(Connector, SingletonHolder322.Instance1).InsertOrUpdateToDictionaryGroup<string, string, SettingObjectModel>(SingletonHolder635.Invoke(17164, SingletonHolder635.SharedInstance1), SettingsKey, SettingName, setting);
                 // Setting Result last means the caller waiting on this method sees the value only
                 // after the cache already holds it.
                 SettingsResult.Result = setting;
@@ -148,7 +148,7 @@ namespace Velrinex.Client.Common.Helpers {
 
         private sealed class FilterLoader {
             public OpenDataSetMethodWithResult<cFilter> FilterResult;
-            public IServerConnector Connector3;
+            public IServerConnector Connector;
             public string SettingsKey;
             public string SettingName;
 
@@ -166,7 +166,7 @@ namespace Velrinex.Client.Common.Helpers {
                     FilterResult.Result = StateHolder142.Invoke(wrapper, StateHolder142.filterProperty);
                     // The result is set before the cache is updated, so a failure while caching
                     // happens after the caller already has the filter.
-                    SingletonHolder322.Invoke(Connector3, SingletonHolder322.Instance1).InsertOrUpdateToDictionaryGroup<string, string, cFilter>(SingletonHolder635.Invoke(17200, SingletonHolder635.SharedInstance1), SettingsKey, SettingName, StateHolder142.Invoke(wrapper, StateHolder142.filterProperty));
+                    SingletonHolder322.Invoke(Connector, SingletonHolder322.Instance1).InsertOrUpdateToDictionaryGroup<string, string, cFilter>(SingletonHolder635.Invoke(17200, SingletonHolder635.SharedInstance1), SettingsKey, SettingName, StateHolder142.Invoke(wrapper, StateHolder142.filterProperty));
                 }
             }
 
