@@ -128,7 +128,7 @@ namespace Velrinex.Client.Windows.Basics.Mail {
     /// <summary>
     /// This collects image sources from an HTML body. Plain-text bodies always give an empty list.
     /// </summary>
-    private List<string> ExtractMailAddresses(string body, bool isHtml) {
+    private List<string> ExtractImageSources(string body, bool isHtml) {
       var fileNames = new List<string>();
       if (isHtml) {
         var startPos = body.IndexOf("src=\"file:///", StringComparison.Ordinal);
@@ -168,7 +168,7 @@ namespace Velrinex.Client.Windows.Basics.Mail {
       // because cleaning could change the src markers.
       string body1 = this.ClearBody(connector, body);
       string plainBody1 = this.ClearBody(connector, plainBody);
-      List<string> filenames = this.ExtractMailAddresses(body, isHtml);
+      List<string> filenames = this.ExtractImageSources(body, isHtml);
       // If the working directory looks like a local network share, the mail is built here with its
       // file contents attached. Otherwise it goes to the server as a queued job that carries only
       // file names.

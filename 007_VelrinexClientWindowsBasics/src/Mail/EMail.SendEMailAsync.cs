@@ -41,7 +41,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
                 // IActiveClientInfo, and that failure is handled by the catch below.
                 IActiveClientInfo activeClient = connector.GetActiveClientData();
 
-                List<string> rec = ExtractMailAddresses( body,isHtml);
+                List<string> rec = ExtractImageSources( body,isHtml);
 
                 MailMessage mailmsg = await  SendMailSMTP(activeClient.EMail, MailAdress, string.Empty, string.Empty, subject, body,plainBody, rec, isHtml,attachments, activeClient.Server, activeClient.Port, activeClient.SSL, activeClient.Username, activeClient.Password, createDocument);
 

@@ -95,7 +95,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
 
                 IActiveClientInfo clientInfo = connector.GetActiveClientData();
 
-                List<string> bodyLines = ExtractMailAddresses(body, isHtml);
+                List<string> bodyLines = ExtractImageSources(body, isHtml);
 
                 await SendMailSMTP(
                         clientInfo.EMail,
