@@ -12,12 +12,12 @@ namespace Velrinex.Client.Windows.Basics.Printing
     public partial class VelrinexListLabel : IDisposable
     {
         /// <summary>
-        /// Passes every argument to StartInterface unchanged and adds null as the final argument;
+        /// Passes every argument to ExportPDF unchanged and adds null as the final argument;
         /// the awaited result is returned as is.
         /// </summary>
-        private async Task<bool> Print(string objectName, string designGuid, List<UniqueFieldValues> list, cOrderBy cOrderBy, bool p3, bool p4, string pdfFilename, bool bLabel)
+        private async Task<bool> Print(string objectName, string designGuid, List<UniqueFieldValues> list, cOrderBy cOrderBy, bool showResult, bool p4, string pdfFilename, bool bLabel)
         {
-            return await ExportPDF(objectName, designGuid, list, cOrderBy, p3, p4, pdfFilename, bLabel, null);
+            return await ExportPDF(objectName, designGuid, list, cOrderBy, showResult, p4, pdfFilename, bLabel, null);
         }
     }
 }

@@ -21,9 +21,9 @@ namespace Velrinex.Client.Windows.Basics.Printing {
         waitingDialog = new WaitingDialog();
         waitingDialog.Show();
 
-        string CachedObjectName = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, bLabel);
-        string CachedPrintDesignGuid = serverConnector.GetDatabaseObjectCaptionSingular(objectName);
-        string CachedLabelText = ClientMethods.GetVelrinexTempDirectory();
+        string pathDataFile = GetDefaultDesignFileNameWithCheck(objectName, printDesignGuid, bLabel);
+        string printTitle = serverConnector.GetDatabaseObjectCaptionSingular(objectName);
+        string tempPath = ClientMethods.GetVelrinexTempDirectory();
 
         DataTableProvider DataProvider = new DataTableProvider(objectName, serverConnector, ListLabel2, (IServerConnectorDataTable)table, ListLabelStoredDesigns.StoredDesigns.Item(printDesignGuid), false, null, dashBoardVariables) {
           ForLable = bLabel,
@@ -105,13 +105,13 @@ namespace Velrinex.Client.Windows.Basics.Printing {
 
         // The printer is written into the project file given by GetProjectFileName before
         // printing, with the same label or list project type used for Print.
-        ListLabel2.Core.LlSetPrinterInPrinterFile(bLabel ? LlProject.Label : LlProject.List, CachedObjectName, printerSettings, pageSettings);
+        ListLabel2.Core.LlSetPrinterInPrinterFile(bLabel ? LlProject.Label : LlProject.List, pathDataFile, printerSettings, pageSettings);
         ListLabel2.Core.LlSetOption(LlOption.NoPrintJobSupervision, 0);
         ListLabel2.Core.LlSetOption(LlOption.NoFileVersionUpgradeWarning, 0);
 
         // The title comes from GetPrintTitle and the last argument is the temp path from
         // PrintFolders.
-        ListLabel2.Print(bLabel ? LlProject.Label : LlProject.List, CachedObjectName, false, LlPrintMode.Normal, LlBoxType.EmptyWait, CachedPrintDesignGuid, showPrinterDialog, CachedLabelText);
+        ListLabel2.Print(bLabel ? LlProject.Label : LlProject.List, pathDataFile, false, LlPrintMode.Normal, LlBoxType.EmptyWait, printTitle, showPrinterDialog, tempPath);
       } catch (Exception ex) {
         this.LogError(ex, nameof(PrintAsync));
         // A user abort is only logged once through the plain log call; every other error gets a
