@@ -93,7 +93,7 @@ namespace Velrinex.Client
             return null;
         }
 
-        private void OnWindowLoaded(object e, RoutedEventArgs i)
+        private void OnWindowLoaded(object sender, RoutedEventArgs e)
         {
             this.Info(StringResources.GetString(8278, StringResources.Slot1));
         }
@@ -118,7 +118,7 @@ namespace Velrinex.Client
         /// Restarts or stops the refresh timer whenever the desktop saves its layout, using the
         /// current unused-minute count as the interval.
         /// </summary>
-        private void ManageRefreshTimer(object e, RoutedEventArgs i)
+        private void ManageRefreshTimer(object sender, RoutedEventArgs e)
         {
             if (this.refreshTimer != null)
             {
@@ -223,7 +223,7 @@ namespace Velrinex.Client
         /// Busy states nest: the indicator appears only on the transition from 0 to 1, so each
         /// acquire must be matched by exactly one release.
         /// </summary>
-        private void AcquireBusyState(object e, RoutedEventArgs i)
+        private void AcquireBusyState(object sender, RoutedEventArgs e)
         {
             object lockObject = syncLock;
             bool lockTaken = false;
@@ -247,7 +247,7 @@ namespace Velrinex.Client
             }
         }
 
-        private void ReleaseBusyState(object e, RoutedEventArgs i)
+        private void ReleaseBusyState(object sender, RoutedEventArgs e)
         {
             object lockObject = syncLock;
             bool lockTaken = false;

@@ -16,10 +16,10 @@ namespace Velrinex.Client {
     /// </summary>
     public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChanged {
 
-        private void AddTabHeaders(object e, RoutedEventArgs i) {
+        private void AddTabHeaders(object sender, RoutedEventArgs e) {
             // SingleOrDefault throws if more than one document panel hosts the same content; no
             // match means the sender is not a tab and nothing changes.
-            DocumentPanel o = dockControl.Items.OfType<DocumentPanel>().SingleOrDefault((eTab) => eTab.Content == e);
+            DocumentPanel o = dockControl.Items.OfType<DocumentPanel>().SingleOrDefault((eTab) => eTab.Content == sender);
             if (o == null) {
                 return;
             }
@@ -34,8 +34,8 @@ namespace Velrinex.Client {
                 }
             }
         }
-        private void RemoveTabHeaders(object e, RoutedEventArgs i) {
-            DocumentPanel o = dockControl.Items.OfType<DocumentPanel>().SingleOrDefault((eTab) => eTab.Content == e);
+        private void RemoveTabHeaders(object sender, RoutedEventArgs e) {
+            DocumentPanel o = dockControl.Items.OfType<DocumentPanel>().SingleOrDefault((eTab) => eTab.Content == sender);
             if (o == null) {
                 return;
             }
@@ -49,7 +49,7 @@ namespace Velrinex.Client {
             }
         }
 
-        private void OnRootClosed(object e, RoutedEventArgs i) {
+        private void OnRootClosed(object sender, RoutedEventArgs e) {
             SetSettingsPanelVisible(false);
         }
 
@@ -72,12 +72,12 @@ namespace Velrinex.Client {
             SettingsGridSplitter.Visibility = Visibility.Visible;
         }
 
-        private void OnCloseRequested(object e, RoutedEventArgs i) {
+        private void OnCloseRequested(object sender, RoutedEventArgs e) {
             Close();
         }
 
-        private void OnTabItemHeaderClicked(object e, TabItemHeaderEventArgs i) {
-            ActiveDesktop.DocumentPanel.Caption = i.Header;
+        private void OnTabItemHeaderClicked(object sender, TabItemHeaderEventArgs e) {
+            ActiveDesktop.DocumentPanel.Caption = e.Header;
         }
 
         public void GoToDashboard() {
