@@ -75,8 +75,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                 if (value is JObject jobject)
                 {
                     var valueSubfilter = filterItem.Value<string>("ValueSubfilter");
-                    var subfilterValue = jobject as JObject;
-                    value = new DashboardVariableViewModel() { VariableModel = new DashboardVariableModel() { Name = (subfilterValue as JToken).Value<string>("VariableName") } };
+                    value = new DashboardVariableViewModel() { VariableModel = new DashboardVariableModel() { Name = jobject.Value<string>("VariableName") } };
                     filter.Comparisons.Add(new CSubfilterComparison(value, valueSubfilter));
                     continue;
                 }
@@ -86,7 +85,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                 var valueLeft = filterItem.Value<object>("ValueLeft");
                 if (valueLeft is JObject valueLeftSubfilter)
                 {
-                    valueLeft = new DashboardVariableModel() { Name = (valueLeftSubfilter as JToken).Value<string>("VariableName") };
+                    valueLeft = new DashboardVariableModel() { Name = valueLeftSubfilter.Value<string>("VariableName") };
                 }
                 else
                 {
@@ -98,15 +97,15 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                 // here.
                 if (valueRight is JObject valueRightSubfilter)
                 {
-                    valueRight = new DashboardVariableModel() { Name = (valueRightSubfilter as JToken).Value<string>("VariableName") };
+                    valueRight = new DashboardVariableModel() { Name = valueRightSubfilter.Value<string>("VariableName") };
                 }
 
                 var comparisonFieldLeft = filterItem.Value<JObject>("KeyLeft");
                 if (comparisonFieldLeft is not null)
                 {
-                    var strName = (comparisonFieldLeft as JToken).Value<string>("strName");
-                    var eType = (eFieldType)(comparisonFieldLeft as JToken).Value<int>("DataType");
-                    var controlType = (eControlType)(comparisonFieldLeft as JToken).Value<int>("ControlType");
+                    var strName = comparisonFieldLeft.Value<string>("strName");
+                    var eType = (eFieldType)comparisonFieldLeft.Value<int>("DataType");
+                    var controlType = (eControlType)comparisonFieldLeft.Value<int>("ControlType");
                     // When there is no right value, the constructor that takes the conjunction is
                     // used. When there is one, the constructor without a conjunction is used, so
                     // the stored "ControlConjunction" is dropped.
@@ -114,11 +113,11 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                     {
                         // The display field is rebuilt with its three flags set to false. The flag
                         // values are not written out, so they cannot be restored.
-                        filter.Comparisons.Add(new CFilterComparisonWithDisplayField((Velrinex.Types.eFieldConjunction)conjunction, key, (Velrinex.Types.eFieldComparison)comparisonType, valueLeft, new cField(strName, eType, controlType, false, false, false), (comparisonFieldLeft as JToken).Value<string>("strLabel")));
+                        filter.Comparisons.Add(new CFilterComparisonWithDisplayField((Velrinex.Types.eFieldConjunction)conjunction, key, (Velrinex.Types.eFieldComparison)comparisonType, valueLeft, new cField(strName, eType, controlType, false, false, false), comparisonFieldLeft.Value<string>("strLabel")));
                     }
                     else
                     {
-                        filter.Comparisons.Add(new CFilterComparisonWithDisplayField(key, (Velrinex.Types.eFieldComparison)comparisonType, valueLeft, new cField(strName, eType, controlType, false, false, false), (comparisonFieldLeft as JToken).Value<string>("strLabel"), null));
+                        filter.Comparisons.Add(new CFilterComparisonWithDisplayField(key, (Velrinex.Types.eFieldComparison)comparisonType, valueLeft, new cField(strName, eType, controlType, false, false, false), comparisonFieldLeft.Value<string>("strLabel"), null));
                     }
                 }
                 else

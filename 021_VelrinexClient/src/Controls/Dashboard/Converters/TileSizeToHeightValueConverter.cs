@@ -17,19 +17,19 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
             TileSizeWrapper tileSizeWrapper = value as TileSizeWrapper;
             // A value that is not a TileSizeWrapper falls back to a single row height.
             if (tileSizeWrapper == null)
-                return (object)120.0;
+                return 120.0;
             switch (tileSizeWrapper.Type)
             {
                 case Velrinex.Client.Controls.Dashboard.Enumerables.TileSize.Size1x1:
-                    return (object)120.0;
+                    return 120.0;
                 case Velrinex.Client.Controls.Dashboard.Enumerables.TileSize.Size2x1:
-                    return (object)120.0;
+                    return 120.0;
                 case Velrinex.Client.Controls.Dashboard.Enumerables.TileSize.Size2x2:
                     // Two rows and the gap between them: with ItemSpace 10 this gives 240 + 10 =
                     // 250.
                     return 240.0 + 1.0 * DashboardSettings.Current.TileLayout.ItemSpace;
                 case Velrinex.Client.Controls.Dashboard.Enumerables.TileSize.Size3x1:
-                    return (object)120.0;
+                    return 120.0;
                 case Velrinex.Client.Controls.Dashboard.Enumerables.TileSize.Size3x2:
                     return 240.0 + 1.0 * DashboardSettings.Current.TileLayout.ItemSpace;
                 case Velrinex.Client.Controls.Dashboard.Enumerables.TileSize.Size3x3:
@@ -46,7 +46,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                 default:
                     break;
             }
-            return (object)120.0;
+            return 120.0;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotImplementedException();

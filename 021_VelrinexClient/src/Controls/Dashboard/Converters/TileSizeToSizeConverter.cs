@@ -16,29 +16,29 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
         {
             // A non-wrapper value or an unlisted size yields null, not a default size.
             if (!(value is TileSizeWrapper tileSizeWrapper))
-                return (object)null;
+                return null;
             switch (tileSizeWrapper.Type)
             {
                 case TileSize.Size1x1:
-                    return (object)DevExpress.Xpf.LayoutControl.TileSize.Small;
+                    return DevExpress.Xpf.LayoutControl.TileSize.Small;
                 case TileSize.Size2x1:
-                    return (object)DevExpress.Xpf.LayoutControl.TileSize.Large;
+                    return DevExpress.Xpf.LayoutControl.TileSize.Large;
                 case TileSize.Size2x2:
-                    return (object)DevExpress.Xpf.LayoutControl.TileSize.Large;
+                    return DevExpress.Xpf.LayoutControl.TileSize.Large;
                 case TileSize.Size3x1:
-                    return (object)DevExpress.Xpf.LayoutControl.TileSize.ExtraLarge;
+                    return DevExpress.Xpf.LayoutControl.TileSize.ExtraLarge;
                 case TileSize.Size3x2:
-                    return (object)DevExpress.Xpf.LayoutControl.TileSize.ExtraLarge;
+                    return DevExpress.Xpf.LayoutControl.TileSize.ExtraLarge;
                 case TileSize.Size3x3:
-                    return (object)DevExpress.Xpf.LayoutControl.TileSize.ExtraLarge;
+                    return DevExpress.Xpf.LayoutControl.TileSize.ExtraLarge;
                 case TileSize.Size4x3:
-                    return (object)DevExpress.Xpf.LayoutControl.TileSize.ExtraLarge;
+                    return DevExpress.Xpf.LayoutControl.TileSize.ExtraLarge;
                 case TileSize.Size5x3:
-                    return (object)DevExpress.Xpf.LayoutControl.TileSize.ExtraLarge;
+                    return DevExpress.Xpf.LayoutControl.TileSize.ExtraLarge;
                 case TileSize.Size05x05:
-                    return (object)DevExpress.Xpf.LayoutControl.TileSize.ExtraSmall;
+                    return DevExpress.Xpf.LayoutControl.TileSize.ExtraSmall;
                 default:
-                    return (object)null;
+                    return null;
             }
         }
 

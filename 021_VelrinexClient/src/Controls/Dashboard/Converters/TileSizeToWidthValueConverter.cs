@@ -19,11 +19,11 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
             // A missing wrapper gives a fixed 250. An unlisted size falls through to the
             // two-column width instead, which depends on ItemSpace.
             if (tileSizeWrapper == null)
-                return (object)250.0;
+                return 250.0;
             switch (tileSizeWrapper.Type)
             {
                 case Velrinex.Client.Controls.Dashboard.Enumerables.TileSize.Size1x1:
-                    return (object)120.0;
+                    return 120.0;
                 case Velrinex.Client.Controls.Dashboard.Enumerables.TileSize.Size2x1:
                     return 240.0 + 1.0 * DashboardSettings.Current.TileLayout.ItemSpace;
                 case Velrinex.Client.Controls.Dashboard.Enumerables.TileSize.Size2x2:

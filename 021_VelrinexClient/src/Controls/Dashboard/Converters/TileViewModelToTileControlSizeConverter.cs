@@ -26,11 +26,11 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
                 // In any other orientation the tile keeps the class for its own size, obtained
                 // from TileSizeToSizeConverter. In VerticalWrapped every tile is forced to
                 // ExtraLarge.
-                if ((DashboardOrientation)(EnumerableWrapper<DashboardOrientation>)orientation != DashboardOrientation.VerticalWrapped)
-                    return (object)(DevExpress.Xpf.LayoutControl.TileSize)new TileSizeToSizeConverter().Convert((object)tileViewModelBase.TileSize, typeof(DevExpress.Xpf.LayoutControl.TileSize), (object)null, (CultureInfo)null);
-                return (object)DevExpress.Xpf.LayoutControl.TileSize.ExtraLarge;
+                if ((DashboardOrientation)orientation != DashboardOrientation.VerticalWrapped)
+                    return (DevExpress.Xpf.LayoutControl.TileSize)new TileSizeToSizeConverter().Convert(tileViewModelBase.TileSize, typeof(DevExpress.Xpf.LayoutControl.TileSize), (object)null, (CultureInfo)null);
+                return DevExpress.Xpf.LayoutControl.TileSize.ExtraLarge;
             }
-            return (object)null;
+            return null;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotImplementedException();

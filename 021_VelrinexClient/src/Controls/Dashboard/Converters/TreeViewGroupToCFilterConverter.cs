@@ -120,7 +120,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                     // A subfilter is dropped without notice when it has no selected database object
                     // or no dashboard variable view model.
                     if (tfvtvFiltertypeModel3.SelectedDatabaseObject == null) { continue; }
-                    var varFt = tfvtvFiltertypeModel3.Variable as DashboardVariableViewModel;
+                    var varFt = tfvtvFiltertypeModel3.Variable;
                     if (varFt == null) { continue; }
                     filter.Comparisons.Add(new CSubfilterComparison(varFt, tfvtvFiltertypeModel3.SelectedDatabaseObject.Name));
                     continue;
@@ -138,7 +138,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                     // A missing Criteria falls back to the default eFieldComparison. The display
                     // field is built from OriginalField.DBLabel and its FieldType cast to
                     // eFieldType.
-                    filter.Comparisons.Add(new CFilterComparisonWithDisplayField(lTfvtvFt.SelectedField?.FieldName, lTfvtvFt.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), cmpVal, new cField(lTfvtvFt.OriginalField.DBLabel, (eFieldType)lTfvtvFt.OriginalField.FieldType), lTfvtvFt.SelectedObjectModel?.Name, cmpVal2));
+                    filter.Comparisons.Add(new CFilterComparisonWithDisplayField(lTfvtvFt.SelectedField?.FieldName, lTfvtvFt.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), cmpVal, new cField(lTfvtvFt.OriginalField.DBLabel, lTfvtvFt.OriginalField.FieldType), lTfvtvFt.SelectedObjectModel?.Name, cmpVal2));
                     continue;
                 }
 
@@ -157,7 +157,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                     DashboardVariableViewModel varFt1   = lTfvtvFt2.FieldValue as DashboardVariableViewModel;
                     object     cmpVal  = varFt1 != null ? varFt1.VariableModel : lTfvtvFt2.FieldValue;
                     // The database field is null when the original field has no DBLabel.
-                    cField     dbField = lTfvtvFt2.OriginalField?.DBLabel != null ? new cField(lTfvtvFt2.OriginalField.DBLabel, (eFieldType)lTfvtvFt2.OriginalField.FieldType) : null;
+                    cField     dbField = lTfvtvFt2.OriginalField?.DBLabel != null ? new cField(lTfvtvFt2.OriginalField.DBLabel, lTfvtvFt2.OriginalField.FieldType) : null;
                     filter.Comparisons.Add(new CFilterComparisonWithDisplayField(group.SelectedConjunction.ToEFieldConjunction(), lTfvtvFt2.SelectedField?.FieldName, lTfvtvFt2.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), cmpVal, dbField, lTfvtvFt2.SelectedObjectModel?.Name));
                     continue;
                 }

@@ -19,30 +19,30 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
             // A missing parameter or a value that is not a ListTileSourceWrapper always hides the
             // field.
             if (tileSourceWrapper == null || parameter is null)
-                return (object)Visibility.Collapsed;
+                return Visibility.Collapsed;
             // The parameter is matched by exact, case-sensitive string comparison against
             // "Database", "Api" and "Object"; any other text hides the field.
             string str = parameter.ToString();
             if (str == "Database")
             {
                 if (tileSourceWrapper.Type == ListTileSource.Sql)
-                    return (object)Visibility.Visible;
-                return (object)Visibility.Collapsed;
+                    return Visibility.Visible;
+                return Visibility.Collapsed;
             }
             if (str == "Api")
             {
                 // The "Api" group covers two sources, LuaSql and LuaDataTable.
                 if (tileSourceWrapper.Type == ListTileSource.LuaSql)
-                    return (object)Visibility.Visible;
+                    return Visibility.Visible;
                 if (tileSourceWrapper.Type == ListTileSource.LuaDataTable)
-                    return (object)Visibility.Visible;
-                return (object)Visibility.Collapsed;
+                    return Visibility.Visible;
+                return Visibility.Collapsed;
             }
             if (!(str == "Object"))
-                return (object)Visibility.Collapsed;
+                return Visibility.Collapsed;
             if (tileSourceWrapper.Type == ListTileSource.DatabaseObject)
-                return (object)Visibility.Visible;
-            return (object)Visibility.Collapsed;
+                return Visibility.Visible;
+            return Visibility.Collapsed;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotImplementedException();
