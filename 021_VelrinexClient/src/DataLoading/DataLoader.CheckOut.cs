@@ -127,7 +127,7 @@ namespace DataLoading
           version = Convert.ToString(serverTable.Fields[cDocumentVersionField].Value);
         }
 
-        localPath = await DocumentManagement.OpenDocument((VelrinexDesktop)mainWindow,
+        localPath = await DocumentManagement.OpenDocument(mainWindow,
           Convert.ToString(serverTable.Fields[cDocumentField1].Value),
           Convert.ToString(serverTable.Fields[cDocumentField2].Value),
           Convert.ToString(serverTable.Fields[cDocumentField3].Value),

@@ -45,7 +45,7 @@ namespace DataLoading
                 StringCollection paths = new StringCollection();
                 foreach (var g in guids)
                 {
-                    await DocumentManagement.OpenDocument(this.Connector, (VelrinexDesktop)this.mainWindow, objectClass, g, downloadType, paths, false);
+                    await DocumentManagement.OpenDocument(this.Connector, this.mainWindow, objectClass, g, downloadType, paths, false);
                 }
                 // Runs once after all downloads, so the clipboard gets the files of every marked
                 // document together.
@@ -56,7 +56,7 @@ namespace DataLoading
             {
                 // Only the first marked document is opened here; several documents are handled
                 // only by the clipboard path.
-                var ret = await DocumentManagement.OpenDocument(this.Connector, (VelrinexDesktop)this.mainWindow, objectClass, guids[0], downloadType, forceExternalProcess);
+                var ret = await DocumentManagement.OpenDocument(this.Connector, this.mainWindow, objectClass, guids[0], downloadType, forceExternalProcess);
                 return ret;
             }
         }

@@ -88,7 +88,7 @@ namespace DataLoading
         private static string PickSaveFolder()
         {
             var dlg = new Microsoft.WindowsAPICodePack.Dialogs.CommonOpenFileDialog();
-            dlg.DefaultDirectory = (string)System.Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+            dlg.DefaultDirectory = System.Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             dlg.IsFolderPicker = true;
             // Only an existing folder can be confirmed, so callers do not need to create it.
             dlg.EnsurePathExists = true;

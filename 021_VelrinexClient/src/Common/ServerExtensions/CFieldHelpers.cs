@@ -21,7 +21,7 @@ namespace Velrinex.Client.Common.ServerExtensions
         /// </summary>
         public static IEnumerable<CFieldDecorator> GetParentFields(this CFieldDecorator field, IReadOnlyDictionary<string, CFieldDecorator> fields, bool rootLast = true)
         {
-            return GetParentFields(field.Name, (IReadOnlyDictionary<string, CFieldDecorator>)fields, rootLast);
+            return GetParentFields(field.Name, fields, rootLast);
         }
         /// <summary>
         /// The object is cast to string, so anything else throws. A null dictionary yields an empty

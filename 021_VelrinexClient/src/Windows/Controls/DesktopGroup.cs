@@ -177,7 +177,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             if (filterTimer == null)
                 return;
-            ((IDisposable) filterTimer).Dispose();
+            filterTimer.Dispose();
             filterTimer = null;
         }
 
@@ -860,7 +860,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             if (this.filterTimer != null)
             {
-                ((IDisposable)this.filterTimer).Dispose();
+                this.filterTimer.Dispose();
                 this.filterTimer = null;
             }
 
@@ -879,7 +879,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             if (this.filterTimer != null)
             {
-                ((IDisposable)this.filterTimer).Dispose();
+                this.filterTimer.Dispose();
                 this.filterTimer = null;
             }
 

@@ -545,7 +545,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     // The panel width is recalculated from the placed groups before the explicit
                     // Arrange, so the arrange uses the new width.
-                    Dispatcher.Invoke(() => groupPanel.Width = ((DragWrapPanel)groupPanel).CalculateDimensions());
+                    Dispatcher.Invoke(() => groupPanel.Width = groupPanel.CalculateDimensions());
                     Dispatcher.Invoke(() => groupPanel.Arrange(new Rect(0, 0, groupPanel.Width, groupPanel.ActualHeight)));
 
                     // This assignment runs on the pool thread, unlike the other IsEnabled changes,

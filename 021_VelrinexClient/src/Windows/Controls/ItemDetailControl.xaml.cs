@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
             base.Init(connector);
             // Registers for the "new_items" event once base setup is done; DoEvent matches that
             // name ignoring case.
-            this.Events.Add(new Event(connector, (IPluginObject)this, "new_items"));
+            this.Events.Add(new Event(connector, this, "new_items"));
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Velrinex.Client.Windows.Controls
 
         public IEnumerable ItemsSource
         {
-            get => (IEnumerable)this.listBox.ItemsSource;
+            get => this.listBox.ItemsSource;
             set => this.listBox.ItemsSource = value;
         }
 

@@ -174,7 +174,7 @@ namespace Velrinex.Client.Windows.Controls
             TextChangedEventHandler textChangedEventHandler = this.TextChangedEventHandler;
             if (textChangedEventHandler == null)
                 return;
-            textChangedEventHandler((object)this, new TextChangedEventArgs(RTFBox.TextChangedEvent, UndoAction.None));
+            textChangedEventHandler(this, new TextChangedEventArgs(RTFBox.TextChangedEvent, UndoAction.None));
         }
 
         /// <summary>
@@ -535,8 +535,8 @@ namespace Velrinex.Client.Windows.Controls
             // An empty editor offers modules flagged for new text (false); otherwise those for
             // existing text (true).
             textFilter.Comparisons.Add(this.richEditControl.Text == string.Empty
-                ? new Velrinex.Database.cFilterComparison(ExistingTextFieldName, eFieldComparison.Equal, (object)false)
-                : new Velrinex.Database.cFilterComparison(ExistingTextFieldName, eFieldComparison.Equal, (object)true));
+                ? new Velrinex.Database.cFilterComparison(ExistingTextFieldName, eFieldComparison.Equal, false)
+                : new Velrinex.Database.cFilterComparison(ExistingTextFieldName, eFieldComparison.Equal, true));
 
             Velrinex.Database.cFilter unassignedFilter = new Velrinex.Database.cFilter();
             unassignedFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(GroupFieldName, eFieldComparison.IsEmpty, (object)null));
@@ -547,8 +547,8 @@ namespace Velrinex.Client.Windows.Controls
             // or to the current group. The inner filter joins the two IsNull checks as one OR
             // term.
             assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, unassignedFilter));
-            assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, UserFieldName, eFieldComparison.Equal, (object)this.Connector.GetActiveUserData().GUID));
-            assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, GroupFieldName, eFieldComparison.Equal, (object)this.Connector.GetActiveUserData().ActiveClientGroup));
+            assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, UserFieldName, eFieldComparison.Equal, this.Connector.GetActiveUserData().GUID));
+            assignmentFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(eFieldConjunction.OR, GroupFieldName, eFieldComparison.Equal, this.Connector.GetActiveUserData().ActiveClientGroup));
 
             textFilter.Comparisons.Add(new Velrinex.Database.cFilterComparison(assignmentFilter));
 
@@ -568,7 +568,7 @@ namespace Velrinex.Client.Windows.Controls
 			try
 			{
                 Velrinex.Database.cFilter filter = new Velrinex.Database.cFilter();
-				filter.Comparisons.Add(new Velrinex.Database.cFilterComparison("RecordGuid", eFieldComparison.Equal, (object)recordGuid));
+				filter.Comparisons.Add(new Velrinex.Database.cFilterComparison("RecordGuid", eFieldComparison.Equal, recordGuid));
 
 			    ServerConnectorDataTable serverConnectorDataTable = new ServerConnectorDataTable(connector, "MUN_TextbausteinViewEx");
 

@@ -44,7 +44,7 @@ namespace Velrinex.Client.Windows.Controls
                     return null;
                 if (treeListView1.SelectedRows.Count <= 0)
                     return null;
-                return (VelrinexBIObject)((ReportObject)(this.treeListView1.SelectedRows[0])).Executor;
+                return ((ReportObject)(this.treeListView1.SelectedRows[0])).Executor;
             }
         }
         public cFields ActiveFields
@@ -92,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
                         if(treeListView1.SelectedRows[0] != null)
                             if (((ReportObject)this.treeListView1.SelectedRows[0]).Executor is VelrinexBIObject)
                             {
-                                VelrinexBIObject biobject = (VelrinexBIObject)((ReportObject)this.treeListView1.SelectedRows[0]).Executor;
+                                VelrinexBIObject biobject = ((ReportObject)this.treeListView1.SelectedRows[0]).Executor;
                                 // A pivot report clears ActiveControl first, so the fallback to
                                 // GridContent below does not keep a previous control when the
                                 // pivot is shown.
@@ -231,7 +231,7 @@ namespace Velrinex.Client.Windows.Controls
 
                         if (((ReportObject)e.NewRow).Executor is VelrinexBIObject)
                         {
-                            VelrinexBIObject biobject = (VelrinexBIObject)((ReportObject)e.NewRow).Executor;
+                            VelrinexBIObject biobject = ((ReportObject)e.NewRow).Executor;
 
                             if (biobject.Loaded == false)
                                 waitfor = biobject.Execute();

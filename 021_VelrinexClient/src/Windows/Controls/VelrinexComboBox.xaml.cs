@@ -576,7 +576,7 @@ namespace Velrinex.Client.Windows.Controls
                 filter = new cFilter();
                 // In editable mode the server filters on the trimmed typed text with a Like
                 // comparison (Contains, as the Lua bridge maps "Like"); the text is passed as it stands.
-                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, keyColumn, eFieldComparison.Contains, (object)filterText));
+                filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, keyColumn, eFieldComparison.Contains, filterText));
             }
 
             ServerConnectorDataTable table = new ServerConnectorDataTable(Connector, DatabaseObjectName);

@@ -354,7 +354,7 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     base.OnDateTimeChanged();
                     if (dateChangedHandler == null) return;
-                    ((RoutedEventHandler)dateChangedHandler)((object)this, new RoutedEventArgs());
+                    ((RoutedEventHandler)dateChangedHandler)(this, new RoutedEventArgs());
                 }
 
                 protected override void OnClearButtonClick(object sender, RoutedEventArgs e)
@@ -364,7 +364,7 @@ namespace Velrinex.Client.Windows.Controls
                     // passes that on to the owner.
                     this.DateTime = DateTime.MinValue;
                     if (clearClickHandler == null) return;
-                    ((RoutedEventHandler)clearClickHandler)((object)this, new RoutedEventArgs());
+                    ((RoutedEventHandler)clearClickHandler)(this, new RoutedEventArgs());
                 }
             }
         }

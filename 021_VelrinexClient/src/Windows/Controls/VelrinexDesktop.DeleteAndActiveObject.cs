@@ -232,8 +232,7 @@ namespace Velrinex.Client.Windows.Controls
 
                 if (activeSubObject != null)
                 {
-                    // The cast throws if the selected BI item is not a VelrinexBIObject.
-                    return ((VelrinexBIObject) activeSubObject).ObjectName;
+                    return activeSubObject.ObjectName;
                 }
             }
 

@@ -96,7 +96,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // fortschritt is scaled to a 0–20 range: fortschritt 10 shows 50%, 20 shows 100%.
                 // The integer division truncates, so 3 shows 15% and 1 shows 5%.
-                busyIndicator.BusyContent = $"{text} ({(int)(fortschritt * 100 / 20)}%)";
+                busyIndicator.BusyContent = $"{text} ({fortschritt * 100 / 20}%)";
             });
         }
 

@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
             // element of any other type leaves oldDetailView null.
             if (newDetailView != null)
             {
-                VelrinexGrid parentGrid = newDetailView.ParentGrid as VelrinexGrid;
+                VelrinexGrid parentGrid = newDetailView.ParentGrid;
                 // A dirty old detail view has its row reselected in the new view's parent grid,
                 // then its row-changed flag is cleared so the change is acted on only once.
                 if (parentGrid != null && oldDetailView != null && oldDetailView.IsDirty)
@@ -92,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
                 // With zero rows, none of them is touched.
                 if (this.CurrentTable.Rows.Count > 0)
                 {
-                    DesktopMenu desktop_menu = this.DesktopMenu as DesktopMenu;
+                    DesktopMenu desktop_menu = this.DesktopMenu;
                     if (desktop_menu != null)
                         desktop_menu.FillMenu(this.CurrentTable.Rows, false);
 

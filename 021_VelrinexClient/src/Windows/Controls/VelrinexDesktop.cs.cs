@@ -127,7 +127,7 @@ namespace Velrinex.Client.Windows.Controls
 
 				VelrinexBI velrinexBI = this.MainContent as VelrinexBI;
 				if (velrinexBI != null) {
-					return velrinexBI.grid as VelrinexGrid;
+					return velrinexBI.grid;
 				}
 
 				var lContainer = this.MainContent as Velrinex.Client.Windows.Controls.LuaContainer.LuaContainer;

@@ -257,7 +257,7 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         var item = sender as MenuItem;
         // First throws InvalidOperationException when no tool button control is visible, so a
         // second click after collapsing fails.
-        var current = ToolButtons.First(b => (b as UserControl)?.Visibility == Visibility.Visible);
+        var current = ToolButtons.First(b => b?.Visibility == Visibility.Visible);
         current.Visibility = Visibility.Collapsed;
     }
 

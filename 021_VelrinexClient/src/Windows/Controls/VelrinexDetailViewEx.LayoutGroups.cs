@@ -64,7 +64,7 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         private async void Lg_Loaded(object sender, RoutedEventArgs e) {
-            var click = this as VelrinexDetailViewEx;
+            var click = this;
             if (click is VelrinexDetailViewEx) {
                 // The short delay lets the loaded group finish layout before its controls are
                 // loaded.

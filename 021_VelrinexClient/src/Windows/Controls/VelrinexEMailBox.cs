@@ -438,7 +438,7 @@ namespace Velrinex.Client.Windows.Controls
                             // address, are skipped. The query is lazy and reads the items live, so
                             // rows added in the loop below also count, removing duplicates within
                             // this result too.
-                            var newRows = ((IEnumerable<IDataRow>)dataTable.Rows)
+                            var newRows = dataTable.Rows
                                 .Select(row => new
                                 {
                                     row,

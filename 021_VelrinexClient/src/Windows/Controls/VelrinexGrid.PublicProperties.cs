@@ -96,7 +96,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
     /// <summary>
     /// Also null when the view is not a TreeListView.
     /// </summary>
-    public DevExpress.Xpf.Grid.TreeListView TreeListView => (Grid == null ? null : Grid.View as DevExpress.Xpf.Grid.TreeListView) as DevExpress.Xpf.Grid.TreeListView;
+    public DevExpress.Xpf.Grid.TreeListView TreeListView => Grid == null ? null : Grid.View as DevExpress.Xpf.Grid.TreeListView;
     private DevExpress.Xpf.Grid.DataViewBase GetGridView()
     {
         return gridDataControl1.View;

@@ -567,7 +567,7 @@ namespace Velrinex.Client.Windows.Controls
                     // fields still get their columns.
                     Grid.Columns.Add(col);
 
-                    InsertDisplayType(field.Key, field.Value.DisplayType, field.Value.DisplayColumnname, field.Value.DisplayTablename, (ForeignKeyType?)field.Value.ForeignKeyType);
+                    InsertDisplayType(field.Key, field.Value.DisplayType, field.Value.DisplayColumnname, field.Value.DisplayTablename, field.Value.ForeignKeyType);
                 }
                 catch
                 {

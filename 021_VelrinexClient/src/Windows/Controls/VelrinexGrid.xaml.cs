@@ -65,7 +65,7 @@ namespace Velrinex.Client.Windows.Controls
                 // When TreeListView is not a TreeListView, the columns of TableView are copied
                 // into a new list. The result is null if neither view matches, so callers must
                 // check for null.
-                var treeListView = this.TreeListView as TreeListView;
+                var treeListView = this.TreeListView;
                 if (treeListView == null)
                 {
                     var tableView = this.TableView as TableView;

@@ -147,7 +147,7 @@ public partial class VelrinexImageViewer : UserControl
         ImageViewer.Source = null;
         if (ValueChanged == null)
             return;
-        this.ValueChanged((object)this, EventArgs.Empty);
+        this.ValueChanged(this, EventArgs.Empty);
     }
 
     private void InsertPicture_Click(object sender, RoutedEventArgs e)

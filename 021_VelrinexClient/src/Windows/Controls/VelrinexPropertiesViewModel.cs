@@ -228,7 +228,7 @@ namespace Velrinex.Client.Windows.Controls
                     if (descriptor.SourceValue != string.Empty)
                     {
                         cFilter filter = new cFilter();
-                        filter.Comparisons.Add(new cFilterComparison(F.Fields_Id, eFieldComparison.Equal, (object)descriptor.SourceValue));
+                        filter.Comparisons.Add(new cFilterComparison(F.Fields_Id, eFieldComparison.Equal, descriptor.SourceValue));
                         var dataValues = new ServerConnectorDataTable(_connector2, A.SessionValuesOptions);
                         await dataValues.Open(filter);
                         // Only the first matching row is used. A null Value still yields prefix
@@ -356,9 +356,9 @@ namespace Velrinex.Client.Windows.Controls
                     // a nested group that matches rows whose Parent equals the descriptor's parent
                     // value, or whose Parent is null. The Or is nested inside its own filter, so
                     // it widens only the Parent test and not the field-id condition.
-                    filter.Comparisons.Add(new cFilterComparison(F.SourceFieldId, eFieldComparison.Equal, (object)descriptor.Id));
+                    filter.Comparisons.Add(new cFilterComparison(F.SourceFieldId, eFieldComparison.Equal, descriptor.Id));
                     cFilter parentFilter = new cFilter();
-                    parentFilter.Comparisons.Add(new cFilterComparison(F.Parent, eFieldComparison.Equal, (object)descriptor.ParentValue));
+                    parentFilter.Comparisons.Add(new cFilterComparison(F.Parent, eFieldComparison.Equal, descriptor.ParentValue));
                     parentFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, F.Parent, eFieldComparison.IsEmpty, null));
                     filter.Comparisons.Add(new cFilterComparison(parentFilter));
                     await dataElements.Open(filter);
@@ -511,7 +511,7 @@ namespace Velrinex.Client.Windows.Controls
 
             cFilter filter = new cFilter();
             // Only the rows whose key equals this record's id are loaded.
-            filter.Comparisons.Add(new cFilterComparison(this._mDatabaseObject.LinkFieldName, eFieldComparison.Equal, (object)this._id));
+            filter.Comparisons.Add(new cFilterComparison(this._mDatabaseObject.LinkFieldName, eFieldComparison.Equal, this._id));
 
             await dataFields.Open(filter, orderBy, null);
             this.PropertiesTable = dataFields;

@@ -160,7 +160,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private void ButtonRename_PreviewMouseUp(object sender, MouseButtonEventArgs e)
         {
-            var cbox = this.ComboBoxSettingName as ComboBox;
+            var cbox = this.ComboBoxSettingName;
             cbox.IsEditable = !cbox.IsEditable;
             if (cbox.IsEditable)
             {

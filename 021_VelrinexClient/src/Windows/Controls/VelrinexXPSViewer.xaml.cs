@@ -177,7 +177,7 @@ namespace Velrinex.Client.Windows.Controls
 
             KeyDown += async (a, b) =>
             {
-                KeyEventArgs keyEventArgs = (KeyEventArgs)b;
+                KeyEventArgs keyEventArgs = b;
 
                 // Shortcuts only apply with no modifier keys held, which leaves Ctrl and Shift
                 // combinations to the DocumentViewer.

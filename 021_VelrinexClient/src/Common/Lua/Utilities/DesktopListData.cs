@@ -49,7 +49,7 @@ namespace Velrinex.Client.Common.Lua.Utilities
             // Row values are matched to columns by position through the incrementing index, so the
             // row must hold at least as many values as there are columns. Captions become keys, so
             // two columns with the same caption make ToDictionary throw.
-            newExpandedObject.AddRange(Columns.Select(c => c.Caption).ToDictionary(fieldName => fieldName, fieldName => (object)row[columnIndex++]));
+            newExpandedObject.AddRange(Columns.Select(c => c.Caption).ToDictionary(fieldName => fieldName, fieldName => row[columnIndex++]));
             Rows.Add(newExpandedObject);
         }
 

@@ -217,7 +217,7 @@ namespace Velrinex.Client.Controls.Dashboard.Utility
 
         public override int GetHashCode()
         {
-            return ((IEnumerable)_observableCollection).GetHashCode();
+            return _observableCollection.GetHashCode();
         }
 
         #endregion

@@ -55,7 +55,7 @@ public partial class ChangeClientSettings : UserControl
 
     public object SelectedClient
     {
-        get { return (object)GetValue(SelectedClientProperty); }
+        get { return GetValue(SelectedClientProperty); }
         set
         {
             SetValue(SelectedClientProperty, value);
@@ -109,7 +109,7 @@ public partial class ChangeClientSettings : UserControl
                 var excludeFilter = new cFilter();
                 // This collects the ids of clients already assigned to the current application.
                 // They are excluded from the list through a NOT IN condition.
-                var id = ((IEnumerable<IDataRow>)assignedTable.Rows).Select(row => row["clients_id"].ToString()).ToInOperator(Connector);
+                var id = assignedTable.Rows.Select(row => row["clients_id"].ToString()).ToInOperator(Connector);
                 excludeFilter.Comparisons.Add(new cFilterComparison("id", eFieldComparison.NotIn, id));
                 filter.Comparisons.Add(new cFilterComparison(excludeFilter));
             }
@@ -166,7 +166,7 @@ public partial class ChangeClientSettings : UserControl
         if (assignedTable.RowCount > 0)
         {
             var excludeFilter = new cFilter();
-            var id = ((IEnumerable<IDataRow>)assignedTable.Rows).Select(row => row["clients_id"].ToString()).ToInOperator(Connector);
+            var id = assignedTable.Rows.Select(row => row["clients_id"].ToString()).ToInOperator(Connector);
             excludeFilter.Comparisons.Add(new cFilterComparison("id", eFieldComparison.NotIn, id));
             filter.Comparisons.Add(new cFilterComparison(excludeFilter));
         }

@@ -48,7 +48,7 @@ namespace Velrinex.Client.Windows.Controls.DefaultControls
         {
             // Callers read SelectedItemIndex after ShowDialog returns; it is -1 when nothing is
             // selected.
-            SelectedItemIndex = (int)this.lvItems.SelectedIndex;
+            SelectedItemIndex = this.lvItems.SelectedIndex;
             DialogResult = true;
         }
 

@@ -227,7 +227,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
                 else if (fieldEntry is String)
                 {
                     // A bare field name is sorted descending.
-                    ret.OrderByFields.Add(new cOrderByField(fieldEntry as String, (bool)true));
+                    ret.OrderByFields.Add(new cOrderByField(fieldEntry as String, true));
                 }
             }
             return ret;

@@ -217,7 +217,7 @@ namespace Velrinex.Client.Windows.Controls.Desktop.DesktopPrintManager
                                 var fieldNames = new cFieldNames { "", "" };
                                 var dataTable = new ServerConnectorDataTable(this.Connector, this.LastPrintJob.ObjectName, fieldNames);
                                 var filter = new cFilter();
-                                filter.Comparisons.Add(new cFilterComparison("", eFieldComparison.Equal, (object)this.LastPrintJob.UniqueFieldValues[0][0].Value.ToString()));
+                                filter.Comparisons.Add(new cFilterComparison("", eFieldComparison.Equal, this.LastPrintJob.UniqueFieldValues[0][0].Value.ToString()));
                                 await dataTable.Open(filter, null);
                                 // If the record is no longer found, the default file name is kept
                                 // rather than reading a row that does not exist.

@@ -181,7 +181,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.ViewModel
         /// </summary>
         private object SelectedUsers
         {
-            get { return (object)GetValue(SelectedUsersProperty); }
+            get { return GetValue(SelectedUsersProperty); }
             set
             {
                 SetValue(SelectedUsersProperty, value);

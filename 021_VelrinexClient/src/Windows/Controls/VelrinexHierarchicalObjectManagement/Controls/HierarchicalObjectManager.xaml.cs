@@ -273,7 +273,7 @@ public partial class HierarchicalObjectManager : UserControl, IPluginObject, IDe
 		// doing a plain reload.
 		var detailView = await Desktop.ShowDetailAsync( e.Object, e.RecordGUID, "Neuer Datensatz", this, true, null, false );
 
-		var muni = detailView as VelrinexDetailViewEx;
+		var muni = detailView;
 
 		if ( muni != null ) {
 			muni.AfterRecordSaved += AfterRecordSaved;

@@ -109,7 +109,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
         {
             get
             {
-                return (object)this.GetValue(SelectedContextMenuItemProperty);
+                return this.GetValue(SelectedContextMenuItemProperty);
             }
 
             set

@@ -69,7 +69,7 @@ public class NewExpressionFieldSettingsBarViewModel : ModelBase
 
     public IServerConnector Connector
     {
-        get => (IServerConnector)_connector;
+        get => _connector;
         set
         {
             _connector = value;

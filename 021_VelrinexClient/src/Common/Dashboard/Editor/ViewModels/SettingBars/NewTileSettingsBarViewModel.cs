@@ -441,7 +441,7 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
 		{
 			// The cached settings sections are not rebuilt here and keep pointing at the previous
 			// tile instance.
-			TileModel = TileModelFactory.CreateTileModel((TileType)(EnumerableWrapper<TileType>)TileModel.TileType, TileModel);
+			TileModel = TileModelFactory.CreateTileModel((TileType)TileModel.TileType, TileModel);
 			SelectedTypesVisible();
 		}
 

@@ -89,7 +89,7 @@ public partial class TileFieldFilterViewModel : ModelBase
             // A new child goes after the group's last row, so it shows at the group's end.
             parentId = rowGr.Id;
             var lastChild = TreeViewRows.LastOrDefault(row => row.ParentId == rowGr.Id);
-            index = TreeViewRows.IndexOf(lastChild ?? (TreeViewRowViewModel)rowGr) + 1;
+            index = TreeViewRows.IndexOf(lastChild ?? rowGr) + 1;
         }
         else if (CurrentSelectedItem is TreeViewFieldWithoutValueViewModel row)
         {
