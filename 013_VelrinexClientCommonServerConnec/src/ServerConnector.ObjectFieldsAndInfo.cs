@@ -83,7 +83,7 @@ namespace Velrinex.Client.Common.ServerConnector
 
             await this.SetDatabaseObjectFieldsAndChildsNotInList(objectNameList);
 
-            return ((IEnumerable<IServerObject>)ServerDataCacheManager.GetCache(this).ServerObjects).Where(p => objectNameList.Contains(p.Name));
+            return ServerDataCacheManager.GetCache(this).ServerObjects.Where(p => objectNameList.Contains(p.Name));
         }
     }
 }

@@ -108,7 +108,7 @@ namespace Velrinex.Client.Common.ServerConnector
             }
             else
             {
-                Log.Info((object)serverDataProvider, "Login", (Exception)null, "Based on Veltrano");
+                Log.Info(serverDataProvider, "Login", (Exception)null, "Based on Veltrano");
             }
 
         }
@@ -132,7 +132,7 @@ namespace Velrinex.Client.Common.ServerConnector
             catch (Exception ex)
             {
 
-                Log.Error((object)serverDataProvider, ex, "SaveAdminSettings error");
+                Log.Error(serverDataProvider, ex, "SaveAdminSettings error");
 
                 // The error is logged and then rethrown with its original stack, so callers still
                 // see the failure.
@@ -170,7 +170,7 @@ namespace Velrinex.Client.Common.ServerConnector
                         // The flag records that the server accepted at least one round. Without
                         // it, a handshake that ended without an "ok" would still go on to log in.
                         sspiSessionEstablished = true;
-                        return (byte[])numArray;
+                        return numArray;
                     case "error":
                         throw new Exception(jsonElement.Elements.Item("error_message").Value.ToString());
                 }

@@ -21,7 +21,7 @@ namespace Velrinex.Client.Common.ServerConnector {
         public async Task<string> GetParentDatabaseObjectFromObjectName(
           string objectName,
           string baseObjectName) {
-            ServerDataCache cache = ServerDataCacheManager.GetCache((IServerConnector) this);
+            ServerDataCache cache = ServerDataCacheManager.GetCache(this);
             // Suffix checks run before the cache lookup, so names ending in these suffixes resolve
             // without touching the object cache.
             if (objectName.EndsWith(PWAh8tWVbEsjk04leO.pnbTRnsfmXwoJ8nmPa.OhHKqZTm7V(3509)))
@@ -54,14 +54,14 @@ namespace Velrinex.Client.Common.ServerConnector {
         public Enum GetPermissions(string databaseObject) {
             // Indexes the cached permissions directly, so an unknown object name is handled by the
             // indexer itself.
-            return (Enum) ServerDataCacheManager.GetCache((IServerConnector) this).Permissions[databaseObject];
+            return ServerDataCacheManager.GetCache(this).Permissions[databaseObject];
         }
 
         /// <summary>
         /// found reports whether the text exists in the global texts cache for that language.
         /// </summary>
         public string GetText(string languageGuid, string name, out bool found) {
-            return ServerDataCacheManager.GetCache((IServerConnector) this).GlobalTexts.GetText(languageGuid, name, out found);
+            return ServerDataCacheManager.GetCache(this).GlobalTexts.GetText(languageGuid, name, out found);
         }
 
         public string GetText(string languageGuid, string name) {
@@ -74,7 +74,7 @@ namespace Velrinex.Client.Common.ServerConnector {
         /// case-sensitive.
         /// </summary>
         public IBitmapImage GetUserImage(string userGuid) {
-            User user = ServerDataCacheManager.GetCache((IServerConnector) this).Users.Find(item => item.GUID == userGuid);
+            User user = ServerDataCacheManager.GetCache(this).Users.Find(item => item.GUID == userGuid);
             if (user == null)
                 return null;
             return user.Image;
@@ -82,7 +82,7 @@ namespace Velrinex.Client.Common.ServerConnector {
 
         public bool IsAdmin {
             get {
-                return ServerDataCacheManager.GetCache((IServerConnector) this).IsAdmin;
+                return ServerDataCacheManager.GetCache(this).IsAdmin;
             }
         }
 
@@ -91,7 +91,7 @@ namespace Velrinex.Client.Common.ServerConnector {
         /// </summary>
         public System.Threading.Tasks.Task<bool> IsAdminAsync {
             get {
-                return Task.FromResult<bool>(ServerDataCacheManager.GetCache((IServerConnector) this).IsAdmin);
+                return Task.FromResult<bool>(ServerDataCacheManager.GetCache(this).IsAdmin);
             }
         }
 

@@ -73,12 +73,12 @@ namespace Velrinex.Client.Common.ServerConnector
         public bool GetDatabaseObjectAllowDelete(string databaseObjectName)
         {
             // An unknown name gives false, the default of bool.
-            return this.Databases.Where(row => (row["name"] as string) == databaseObjectName).Select(row => Velrinex.Types.VelrinexConvert.ToBoolean((object)row["allow_delete"])).FirstOrDefault<bool>();
+            return this.Databases.Where(row => (row["name"] as string) == databaseObjectName).Select(row => Velrinex.Types.VelrinexConvert.ToBoolean(row["allow_delete"])).FirstOrDefault<bool>();
         }
 
         public bool GetDatabaseObjectAllowEdit(string databaseObjectName)
         {
-            return this.Databases.Where(row => (row["name"] as string) == databaseObjectName).Select(row => Velrinex.Types.VelrinexConvert.ToBoolean((object)row["allow_edit"])).FirstOrDefault<bool>();
+            return this.Databases.Where(row => (row["name"] as string) == databaseObjectName).Select(row => Velrinex.Types.VelrinexConvert.ToBoolean(row["allow_edit"])).FirstOrDefault<bool>();
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace Velrinex.Client.Common.ServerConnector
 
             // The cast to bool? lets a missing row give null, which then falls back to IsAdmin
             // instead of false. A found row with false still wins over IsAdmin.
-            return this.Databases.Where(row => (row["name"] as string) == databaseObjectName).Select(row => (bool?)Velrinex.Types.VelrinexConvert.ToBoolean((object)row["allow_show"])).FirstOrDefault<bool?>() ?? IsAdmin;
+            return this.Databases.Where(row => (row["name"] as string) == databaseObjectName).Select(row => (bool?)Velrinex.Types.VelrinexConvert.ToBoolean(row["allow_show"])).FirstOrDefault<bool?>() ?? IsAdmin;
         }
 
         public bool GetDatabaseObjectAllowShowGUID(string guid)
@@ -106,7 +106,7 @@ namespace Velrinex.Client.Common.ServerConnector
 
             // Matches on guid_for_edit rather than name. With no matching row the result falls
             // back to IsAdmin.
-            return this.Databases.Where(row => (row["guid_for_edit"] as string) == guid).Select(row => (bool?)Velrinex.Types.VelrinexConvert.ToBoolean((object)row["allow_show"])).FirstOrDefault<bool?>() ?? IsAdmin;
+            return this.Databases.Where(row => (row["guid_for_edit"] as string) == guid).Select(row => (bool?)Velrinex.Types.VelrinexConvert.ToBoolean(row["allow_show"])).FirstOrDefault<bool?>() ?? IsAdmin;
         }
 
         public string GetDatabaseObjectBaseName(string databaseObjectName)
