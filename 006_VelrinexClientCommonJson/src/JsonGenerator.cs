@@ -284,7 +284,7 @@ namespace Velrinex.Client.Common.Json
                         // Only the exact two-character pair CR LF is replaced, by the literal text
                         // chr(10); a lone \n or \r passes through unchanged. Example: "a\r\nb"
                         // becomes "achr(10)b".
-                        value = Regex.Replace(newValue, newline, a => (a as Match).Value == newline ? $"chr(10)" : a.Value);
+                        value = Regex.Replace(newValue, newline, a => a.Value == newline ? $"chr(10)" : a.Value);
                     }
                 }
 

@@ -10,7 +10,7 @@ namespace Velrinex.Client.Windows.Lua
     {
         protected BasicLuaEngine(LuaFactory luaFactory, IWpfParent?     desktop       = null,
                                                         String          desktopHeader = "")
-                : base(luaFactory, (IParent?)desktop, desktopHeader)
+                : base(luaFactory, desktop, desktopHeader)
         {
         }
 

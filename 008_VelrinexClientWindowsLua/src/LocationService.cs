@@ -84,7 +84,7 @@ public class LocationService : ILuaLocationService
         {
             return this.GetCachedAddresses();
         });
-        return LuaTask.RunAsLuaTask<List<string>>(job, (LuaEngine)this.Engine);
+        return LuaTask.RunAsLuaTask<List<string>>(job, this.Engine);
     }
 
     /// <summary>
@@ -96,7 +96,7 @@ public class LocationService : ILuaLocationService
         {
             return this.GetFirstCachedAddress();
         });
-        return LuaTask.RunAsLuaTask<string>(job, (LuaEngine)this.Engine);
+        return LuaTask.RunAsLuaTask<string>(job, this.Engine);
     }
 
     public ILuaTask GetFirstAddressForPositionAsync(LuaPosition position)
@@ -107,7 +107,7 @@ public class LocationService : ILuaLocationService
             this.Addresses = this.DoGetAddresses(position);
             return this.Addresses[0];
         });
-        return LuaTask.RunAsLuaTask<string>(job, (LuaEngine)this.Engine);
+        return LuaTask.RunAsLuaTask<string>(job, this.Engine);
     }
 
     public ILuaTask GetPositionAsync(int timeout)
@@ -122,7 +122,7 @@ public class LocationService : ILuaLocationService
             luaPosition.Longitude = geoPoint.Longitude;
             return luaPosition;
         });
-        return LuaTask.RunAsLuaTask<LuaPosition>(job, (LuaEngine)this.Engine);
+        return LuaTask.RunAsLuaTask<LuaPosition>(job, this.Engine);
     }
 
     public void WatcherPositionChanged(object sender, GeoPositionChangedEventArgs<GeoCoordinate> e)

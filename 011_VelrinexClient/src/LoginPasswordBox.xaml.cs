@@ -10,13 +10,13 @@ public partial class LoginPasswordBox : UserControl {
 									   
 	public string Password
 	{
-		get { return (string)TextBoxText.Password; }
+		get { return TextBoxText.Password; }
 		set { TextBoxText.Password = value; }
 	}
 
 	public SecureString SecurePassword
 	{
-		get { return (SecureString)TextBoxText.SecurePassword; }
+		get { return TextBoxText.SecurePassword; }
 	}
 
 	public object Value {

@@ -37,7 +37,7 @@ namespace Velrinex.Client {
       // onward. The remainder is the number of extra tabs shown in the question, e.g. five items
       // report three tabs.
       if (this.dockControl.Items.Count > 2) {
-        var message = string.Format(Properties.Resources.QuestionCloseOpenTabs, (object)(this.dockControl.Items.Count - 2));
+        var message = string.Format(Properties.Resources.QuestionCloseOpenTabs, this.dockControl.Items.Count - 2);
         closeAll = MessageBoxPresenter.Show(message, DialogButtons.YesNo, null, MessageBoxImage.None, null, null, null, null, null, false) == MessageBoxResult.Yes;
       }
 

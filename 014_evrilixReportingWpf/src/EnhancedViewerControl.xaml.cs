@@ -144,7 +144,7 @@ namespace evrilix.Reporting.Wpf
 
     public static readonly DependencyProperty CurrentPageProperty =
         DependencyProperty.Register("CurrentPage", typeof(int), typeof(EnhancedViewerControl),
-        new FrameworkPropertyMetadata((int)0, FrameworkPropertyMetadataOptions.AffectsRender,
+        new FrameworkPropertyMetadata(0, FrameworkPropertyMetadataOptions.AffectsRender,
             new PropertyChangedCallback(OnCurrentPageChanged)
         ));
 
@@ -189,7 +189,7 @@ namespace evrilix.Reporting.Wpf
 
     public static readonly DependencyProperty ShowThumbnailsProperty =
         DependencyProperty.Register("ShowThumbnails", typeof(bool), typeof(EnhancedViewerControl),
-        new FrameworkPropertyMetadata((bool)true, FrameworkPropertyMetadataOptions.AffectsRender,
+        new FrameworkPropertyMetadata(true, FrameworkPropertyMetadataOptions.AffectsRender,
             new PropertyChangedCallback(OnShowThumbnailsChanged)
         ));
 
@@ -212,7 +212,7 @@ namespace evrilix.Reporting.Wpf
 
     public static readonly DependencyProperty ShowToolBarProperty =
         DependencyProperty.Register("ShowToolBar", typeof(bool), typeof(EnhancedViewerControl),
-        new FrameworkPropertyMetadata((bool)true, FrameworkPropertyMetadataOptions.AffectsRender,
+        new FrameworkPropertyMetadata(true, FrameworkPropertyMetadataOptions.AffectsRender,
             new PropertyChangedCallback(OnShowToolbarChanged)
         ));
 

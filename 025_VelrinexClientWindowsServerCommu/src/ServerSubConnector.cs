@@ -158,7 +158,7 @@ namespace Velrinex.Client.Windows.ServerCommunicator
                         // Frame layout is one method-id byte, a little-endian Int32 payload
                         // length, then the UTF-8 bytes. For "{}" that is 1 + 4 + 2 = 7 bytes.
                         writer.Write(methodId);
-                        writer.Write((int)binarydata.Length);
+                        writer.Write(binarydata.Length);
                         writer.Write(binarydata, 0, binarydata.Length);
                         writer.Flush();
                         outStream.Flush();

@@ -28,7 +28,7 @@ namespace Velrinex.Client.Common.Parsing.PropertyWrappers {
         /// the container later by other code is not seen by this instance; RemovePropertyWrapper
         /// clears the cache.
         /// </summary>
-        protected override JContainer PropertyWrapper => (JProperty)(PropertyNative = PropertyNative ?? (JProperty)GetPropertyWrapper());
+        protected override JContainer PropertyWrapper => PropertyNative = PropertyNative ?? GetPropertyWrapper();
 
         #endregion public properties
 

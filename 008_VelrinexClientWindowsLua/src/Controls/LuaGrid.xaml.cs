@@ -36,7 +36,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
 			get
 			{
 				var result = new List<ListRow>();
-				var selectedItem = DbGridList.SelectedItems as IList;
+				var selectedItem = DbGridList.SelectedItems;
 				if (selectedItem == null)
 					return result;
 
@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
 
 		public object ItemsSource
 		{
-			get { return (object) GetValue(ItemsSourceProperty); }
+			get { return GetValue(ItemsSourceProperty); }
 			private set { SetValue(ItemsSourceProperty, value); }
 		}
 
@@ -117,7 +117,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
 
 		public object SelectedDataRowView
 		{
-			get { return (object) GetValue(SelectedDataRowViewProperty); }
+			get { return GetValue(SelectedDataRowViewProperty); }
 			set { SetValue(SelectedDataRowViewProperty, value); }
 		}
 

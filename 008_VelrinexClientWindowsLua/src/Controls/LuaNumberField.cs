@@ -94,7 +94,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
         /// </summary>
         public object Value
         {
-            get { return (object)GetValue(ValueProperty); }
+            get { return GetValue(ValueProperty); }
             set
             {
                 // Returns early when the same object is assigned again, so no Value setter or
@@ -249,7 +249,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
         {
             // This restores the same grey background that the constructor sets, every time the
             // editor gains focus.
-            this.Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb((byte)byte.MaxValue, (byte)240, (byte)240, (byte)240));
+            this.Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb(byte.MaxValue, (byte)240, (byte)240, (byte)240));
             this.OnTextFieldGotFocus(e);
         }
 

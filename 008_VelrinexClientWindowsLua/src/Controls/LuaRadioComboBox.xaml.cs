@@ -82,7 +82,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                 if (luaTable != null)
                 {
                     var table = new VelrinexLuaTable(luaTable);
-                    SetValue(ItemsSourceProperty, ((IEnumerable<object>)table.Values).ToList());
+                    SetValue(ItemsSourceProperty, table.Values.ToList());
                     return;
                 }
 

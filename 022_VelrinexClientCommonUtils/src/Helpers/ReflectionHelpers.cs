@@ -33,7 +33,7 @@ namespace Velrinex.Client.Common.Utils.Helpers
       // A missing property becomes a logged MissingMemberException, so callers never get null back
       // from this method.
       if (property == null)
-        throw Log.Error(_classType, (Exception) new MissingMemberException(string.Format("Property '{0}' could not be resolved in '{1}'", (object) propertyName, (object) type)), nameof (GetPropertyInfo));
+        throw Log.Error(_classType, (Exception) new MissingMemberException(string.Format("Property '{0}' could not be resolved in '{1}'", propertyName, type)), nameof (GetPropertyInfo));
       return property;
     }
 
@@ -93,7 +93,7 @@ namespace Velrinex.Client.Common.Utils.Helpers
     {
       if (interfaceFilter != null)
         interfaces = interfaces.Where(interfaceFilter);
-      IList<Type> source = interfaces as IList<Type> ?? (IList<Type>) interfaces.ToList();
+      IList<Type> source = interfaces as IList<Type> ?? interfaces.ToList();
       // Example: from IList<int>, ICollection<int> and IEnumerable<int>, only IList<int> is kept,
       // because each of the others appears among its inherited interfaces.
       var list = source.Where(typeOuter => !source.Any(typeInner => CollectionHelpers.Contains(typeInner.GetInterfaces(), typeOuter))).ToList();

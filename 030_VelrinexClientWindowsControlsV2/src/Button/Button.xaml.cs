@@ -131,7 +131,7 @@ namespace Velrinex.Client.Windows.ControlsV2.Button
 
         public object Content
         {
-            get { return (object)GetValue(ContentProperty); }
+            get { return GetValue(ContentProperty); }
             set { SetValue(ContentProperty, value); }
         }
 
