@@ -56,8 +56,7 @@ namespace DataLoading
             {
                 // Only the first marked document is opened here; several documents are handled
                 // only by the clipboard path.
-                var ret = await DocumentManagement.OpenDocument(this.Connector, this.mainWindow, objectClass, guids[0], downloadType, forceExternalProcess);
-                return ret;
+                return await DocumentManagement.OpenDocument(this.Connector, this.mainWindow, objectClass, guids[0], downloadType, forceExternalProcess);
             }
         }
 

@@ -72,8 +72,7 @@ public class DatabaseObjectPresenterDocumentManager
     {
         get
         {
-            var citem = CheckedOutDocuments.FirstOrDefault(a => a.Guid == SelectedGuid);
-            return citem;
+            return CheckedOutDocuments.FirstOrDefault(a => a.Guid == SelectedGuid);
         }
     }
 

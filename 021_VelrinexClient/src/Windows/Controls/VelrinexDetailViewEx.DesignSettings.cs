@@ -171,8 +171,7 @@ namespace Velrinex.Client.Windows.Controls
             
             // The stored design is read as UTF-8 text. Bytes that are not valid UTF-8 become
             // replacement characters instead of raising an error.
-            var myString = Encoding.UTF8.GetString(bytes);
-            return myString;
+            return Encoding.UTF8.GetString(bytes);
         }
       
         /// <summary>
@@ -209,8 +208,7 @@ namespace Velrinex.Client.Windows.Controls
             if (retVal.RowCount <= 0) return "";
             var bytes = (byte[])retVal.Rows[0]["CustomDesign"];
             
-            var myString = Encoding.UTF8.GetString(bytes);
-            return myString;
+            return Encoding.UTF8.GetString(bytes);
         }
 
         /// <summary>

@@ -115,8 +115,7 @@ namespace Velrinex.Client.Windows.Controls
 
         private string GetBodyText()
         {
-            var t = this.bodyBox.HtmlText;
-            return t;
+            return this.bodyBox.HtmlText;
         }
 
         private string ExtractBody(bool enrich)

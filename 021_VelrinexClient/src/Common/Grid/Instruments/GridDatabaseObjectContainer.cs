@@ -56,8 +56,7 @@ namespace Velrinex.Client.Common.Grid.Instruments {
         }
 
         public async Task<bool> Close() {
-            var result = await this.GridViewModel.DataLocation.Close();
-            return result;
+            return await this.GridViewModel.DataLocation.Close();
         }
 
         /// <summary>
@@ -65,8 +64,7 @@ namespace Velrinex.Client.Common.Grid.Instruments {
         /// </summary>
         public async Task<bool> Delete() {
             if (this.CanDelete) {
-                var result = await this.GridViewModel.DataLocation.Delete();
-                return result;
+                return await this.GridViewModel.DataLocation.Delete();
             }
 
             return false;
@@ -74,8 +72,7 @@ namespace Velrinex.Client.Common.Grid.Instruments {
 
         public async Task<bool> AddNew() {
             if (this.CanAddNew) {
-                var result = await this.GridViewModel.DataLocation.AddNew();
-                return result;
+                return await this.GridViewModel.DataLocation.AddNew();
             }
 
             return false;
@@ -87,8 +84,7 @@ namespace Velrinex.Client.Common.Grid.Instruments {
         /// </summary>
         public async Task<bool> Edit(EditOptions editOptions = null) {
             if (this.CanEdit) {
-                var result = await this.GridViewModel.DataLocation.Edit(editOptions);
-                return result;
+                return await this.GridViewModel.DataLocation.Edit(editOptions);
             }
 
             return false;

@@ -302,8 +302,7 @@ namespace Velrinex.Client.Common.Grid.Utilities
 		{
 			// Uses the field's decimal count, or 2 when there is none, so 3 decimals gives "F3"
 			// and 1.5 shows as "1.500".
-			string retVal = "F" + (gridColumn.Field?.DecimalPlaces ?? 2);
-			return retVal;
+			return "F" + (gridColumn.Field?.DecimalPlaces ?? 2);
 		}
 
 		public static string GetIntegerFormatter(IGridFieldDataProvider? gridColumn)

@@ -84,8 +84,7 @@ namespace Velrinex.Client.Controls.Dashboard.Extensions
         public static DateTime EndOfYear(this DateTime dt)
         {
             // Subtracting one tick from next 1 January gives the last instant of 31 December.
-            DateTime d = dt.StartOfYear().AddYears(1).AddTicks(-1);
-            return d;
+            return dt.StartOfYear().AddYears(1).AddTicks(-1);
         }
 
         /// <summary>

@@ -218,8 +218,7 @@ namespace Velrinex.Client.Windows.Controls.LuaEditor
                 range = editorSnapshotChangedEventArgs.ChangedSnapshotRange;
                 word = snapshot.GetWordText(range.StartOffset - 1 - d.Length);
             }
-            var output = d;
-            return output;
+            return d;
         }
 
         /// <summary>

@@ -41,8 +41,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
             {
                 // A new connector is built on every read from the current Desktop and
                 // DatabaseObject, so a change to either takes effect on the next read.
-                var serverConnectorDataTable = new ServerConnectorDataTable(Desktop.Connector, DatabaseObject);
-                return serverConnectorDataTable;
+                return new ServerConnectorDataTable(Desktop.Connector, DatabaseObject);
             }
         }
 
@@ -142,8 +141,7 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.DashboardVariables
             // appears in the variable's SelectedFilters. The result is lazily evaluated, so the list
             // is checked when the caller enumerates it.
             var result = await Desktop.Connector.GetSettingObjectsAsync(DatabaseObject, String.Empty, SettingType.FILTERS, false, false);
-            var results = result.Where(a => VariableModel.SelectedFilters.Any(sf=> sf.GUID == a.GUID));
-            return results;
+            return result.Where(a => VariableModel.SelectedFilters.Any(sf=> sf.GUID == a.GUID));
         }
 
         public SelectableDashboardVariableWithValueViewModel() : base() {}

@@ -42,8 +42,7 @@ namespace Velrinex.Client.Windows.Controls.ChangeClientSettings.ViewModels
         /// </summary>
         public override int GetHashCode()
         {
-            var hashCode = Guid?.GetHashCode() ?? 0;
-            return hashCode;
+            return Guid?.GetHashCode() ?? 0;
         }
         #endregion // Overrides
     }

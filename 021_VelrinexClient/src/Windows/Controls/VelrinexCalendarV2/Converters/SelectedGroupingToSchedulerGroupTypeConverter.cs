@@ -11,8 +11,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // Anything other than a GroupWrapper, including null, gives a null group type.
-            var groupType = value is GroupWrapper wrapper ? (SchedulerGroupType?)wrapper.Type : null;
-            return groupType;
+            return value is GroupWrapper wrapper ? (SchedulerGroupType?)wrapper.Type : null;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -11,8 +11,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // Anything other than a ViewWrapper, including null, gives a null view type.
-            var viewType = value is ViewWrapper wrapper ? (SchedulerViewType?)wrapper.Type : null;
-            return viewType;
+            return value is ViewWrapper wrapper ? (SchedulerViewType?)wrapper.Type : null;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

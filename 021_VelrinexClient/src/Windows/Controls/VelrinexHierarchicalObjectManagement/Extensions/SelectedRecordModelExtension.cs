@@ -23,8 +23,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexHierarchicalObjectManagement.
          // The type name is passed for all three name arguments.
          VelrinexObject genericobject = new VelrinexObject(model.SelectedDatabaseName, model.SelectedDatabaseName, model.SelectedDatabaseName, fields, true, model.Guid);
 
-         var control = await desktop.ShowDetailEx(genericobject, "", "", null, title, true, null, false);
-         return control;
+         return await desktop.ShowDetailEx(genericobject, "", "", null, title, true, null, false);
       }
 
    }
