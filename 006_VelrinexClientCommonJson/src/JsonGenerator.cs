@@ -147,8 +147,7 @@ namespace Velrinex.Client.Common.Json
                 writer.WriteEndObject();
             }
 
-            var methodText = sw.ToString();
-            return methodText;
+            return sw.ToString();
         }
 
         /// <summary>
@@ -166,8 +165,7 @@ namespace Velrinex.Client.Common.Json
                 writer.WriteEndObject();
             }
 
-            var methodText = sw.ToString();
-            return methodText;
+            return sw.ToString();
         }
         /// <summary>
         /// Serialises an aggregate setting as a field name plus the aggregate code.
@@ -218,8 +216,7 @@ namespace Velrinex.Client.Common.Json
                 writer.WriteEndObject();
             }
 
-            var methodText = sw.ToString();
-            return methodText;
+            return sw.ToString();
         }
 
         /// <summary>
@@ -252,8 +249,7 @@ namespace Velrinex.Client.Common.Json
                 writer.WriteEndObject();
             }
 
-            var methodText = sw.ToString();
-            return methodText;
+            return sw.ToString();
         }
 
         /// <summary>
@@ -328,8 +324,7 @@ namespace Velrinex.Client.Common.Json
                 writer.WriteEndObject();
             }
 
-            var methodText = sw.ToString();
-            return methodText;
+            return sw.ToString();
         }
 
         /// <summary>
@@ -354,8 +349,7 @@ namespace Velrinex.Client.Common.Json
                 writer.WriteEndObject();
             }
 
-            var methodText = sw.ToString();
-            return methodText;
+            return sw.ToString();
         }
     }
 }

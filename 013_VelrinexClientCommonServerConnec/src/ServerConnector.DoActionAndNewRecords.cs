@@ -179,8 +179,7 @@ namespace Velrinex.Client.Common.ServerConnector
         /// <param name="guid">The GUID-string of the record.</param>
         public async Task<IServerConnectorDataTable> GetNew(string name, string guid)
         {
-            var s = await CopyRecord(name, guid, null);
-            return s;
+            return await CopyRecord(name, guid, null);
         }
     }
 }

@@ -71,8 +71,7 @@ internal class CallsDialog
 			};
 
 		// ShowDetail returns a task that has to be awaited again to get the view itself.
-		var retVal = (VelrinexDetailViewEx)await (Task<object>)(await desktop.OpenDesktopPageAsync("Anruf", null)).ShowDetail(newObj);
-		return retVal;
+		return (VelrinexDetailViewEx)await (await desktop.OpenDesktopPageAsync("Anruf", null)).ShowDetail(newObj);
 	}
 
 	private void BringToFront(VelrinexDetailViewEx view, string id)

@@ -282,8 +282,7 @@ public class TelephonyIntegration
     private string CastToVelrinexCallId(object o)
     {
         // The state arrives as a one-element object array built by ShowJournalEntry.
-        var result = (o as object[])[0] as string;
-        return result;
+        return (o as object[])[0] as string;
     }
 
     private void _callControlView_OnCallDrop(string number) => _nTapi.CallDrop(number);

@@ -83,8 +83,7 @@ namespace Velrinex.Client.Common.ServerConnector.ServiceClient
 
                 // Only the request is covered by the token; reading the body has no time limit
                 // here.
-                string result = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-                return result;
+                return await response.Content.ReadAsStringAsync().ConfigureAwait(false);
             }
         }
 

@@ -26,8 +26,7 @@ namespace Velrinex.DataBinding
             // Columns are built before the row, because the constructor only stores the list it is
             // given.
             List<PrintColumn> columns = await Printfields(dr, dataTable, tableName, provider, connector, usedFields, selectedFields);
-            var result = new PrintRow(dr, tableName, provider, columns);
-            return result;
+            return new PrintRow(dr, tableName, provider, columns);
         }
 
         public static async Task<PrintRow> GetPrintRow(IServerConnector connector, string tableName, DataTableProvider provider, IEnumerable<string> selectedFields = null)
