@@ -13,8 +13,8 @@ namespace Velrinex.Forms
 
         private readonly ContextMenu Menu;
 
-        private readonly ArrayList Groups1;
-        public ArrayList Groups => this.Groups1;
+        private readonly ArrayList groups;
+        public ArrayList Groups => this.groups;
 
         public event RoutedEventHandler MenuItemClick;
 
@@ -40,7 +40,7 @@ namespace Velrinex.Forms
         {
             MenuItems = new ArrayList();
             Menu = new ContextMenu();
-            Groups1 = new ArrayList();
+            groups = new ArrayList();
         }
 
         public void AddGroup(string name, string header)

@@ -6,29 +6,29 @@ namespace Velrinex.Forms
     /// </summary>
     public class VelrinexMenuGroup
     {
-        private string Header1;
+        private string header;
         public string Header
         {
             get
             {
-                return this.Header1;
+                return this.header;
             }
             set
             {
-                this.Header1 = value;
+                this.header = value;
             }
         }
 
-        private string Name1;
+        private string name;
         public string Name
         {
             get
             {
-                return this.Name1;
+                return this.name;
             }
             set
             {
-                this.Name1 = value;
+                this.name = value;
             }
         }
     }

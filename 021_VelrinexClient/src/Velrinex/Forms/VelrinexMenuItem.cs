@@ -4,16 +4,16 @@ namespace Velrinex.Forms
 {
     public class VelrinexMenuItem : MenuItem
     {
-        private VelrinexMenuGroup Group1;
+        private VelrinexMenuGroup group;
         public VelrinexMenuGroup Group
         {
             get
             {
-                return this.Group1;
+                return this.group;
             }
             set
             {
-                this.Group1 = value;
+                this.group = value;
             }
         }
 
