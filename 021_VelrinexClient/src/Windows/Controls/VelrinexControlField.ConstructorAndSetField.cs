@@ -150,7 +150,7 @@ namespace Velrinex.Client.Windows.Controls
         /// <summary>
         /// The list is created on first read, so callers never get null.
         /// </summary>
-        public List<CSetProperty> DesignModeCache => SetProperties2 ?? (SetProperties2 = new List<CSetProperty>());
+        public List<CSetProperty> DesignModeCache => designModeCache ?? (designModeCache = new List<CSetProperty>());
 
         /// <summary>
         /// The key of the detail view that the field opens, taken from the field's definition when
@@ -194,14 +194,14 @@ namespace Velrinex.Client.Windows.Controls
             ToolTipText = string.Empty;
             // Caption, help and tooltip texts start empty and are applied once together.
             ApplyTexts(Caption, HelpText, ToolTipText);
-            ButtonSelectRecord.Click += OnControlLoaded2;
+            ButtonSelectRecord.Click += OnSelectRecordClick;
         }
 
         /// <summary>
         /// The select-record button (shown by SetSelectDatabaseObject): opens the list of the
         /// object to select from on the desktop.
         /// </summary>
-        private async void OnControlLoaded2(object sender, RoutedEventArgs e)
+        private async void OnSelectRecordClick(object sender, RoutedEventArgs e)
         {
             if (Desktop == null || string.IsNullOrEmpty(SelectDatabaseObjectName))
                 return;

@@ -99,8 +99,8 @@ namespace Velrinex.Client.Windows.Controls
             // Dispose releases only the references held here; the editors are released by
             // ClearControlReferences on unload.
             SetCurrentValue(TagProperty, string.Empty);
-            SetProperties2?.Clear();
-            SetProperties2 = null;
+            designModeCache?.Clear();
+            designModeCache = null;
             serverConnector = null;
             PrimaryFocusable = null;
             SecondaryFocusable = null;

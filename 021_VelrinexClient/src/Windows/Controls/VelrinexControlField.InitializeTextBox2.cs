@@ -17,7 +17,7 @@ namespace Velrinex.Client.Windows.Controls
     public partial class VelrinexControlField : UserControl, IFormDesignerControl, IFormDesignerControlWithFont
     {
 
-        private void InitializeTextBox2(bool subscribeEvents)
+        private void InitializeTextBox(bool subscribeEvents)
         {
             textBox = new TextBox();
             textBox.Foreground = (Brush)(new BrushConverter()).ConvertFromString("#FFA5A57E");

@@ -52,7 +52,7 @@ namespace Velrinex.Client.Windows.Controls
                         // FieldDefinition must be set before choosing Text, since its Mask decides
                         // between a plain and a masked text box.
                         if (string.IsNullOrEmpty(dataField.Mask))
-                            InitializeTextBox2(true);
+                            InitializeTextBox(true);
                         else
                             CreateMaskedTextBox(true);
                         break;
@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Controls
                     // Phone gets a plain text box, while PhoneList, Email and EmailList below
                     // share the phone box.
                     case Types.eControlType.Phonenumber:
-                        InitializeTextBox2(true);
+                        InitializeTextBox(true);
                         break;
                     case Types.eControlType.PhoneList:
                     case Types.eControlType.EMail:
@@ -87,7 +87,7 @@ namespace Velrinex.Client.Windows.Controls
                         break;
                     case Types.eControlType.Currency:
                     case Types.eControlType.Number:
-                        InitializeTextBox2(true);
+                        InitializeTextBox(true);
                         break;
                     case Types.eControlType.TextAutomatic:
                         CreateAutoTextBox();
@@ -99,7 +99,7 @@ namespace Velrinex.Client.Windows.Controls
                         CreateWebLinkBox();
                         break;
                     case Types.eControlType.RTF:
-                        InitializeTextBox(true);
+                        InitializeRtfBox(true);
                         break;
                     case Types.eControlType.Picture:
                         InitializeImageViewer();
@@ -112,7 +112,7 @@ namespace Velrinex.Client.Windows.Controls
                     // Any type not listed falls back to a plain text box, so every type change
                     // ends with some editor present.
                     default:
-                        InitializeTextBox2(true);
+                        InitializeTextBox(true);
                         break;
                 }
 

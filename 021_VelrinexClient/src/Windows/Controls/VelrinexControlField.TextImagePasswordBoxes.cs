@@ -18,7 +18,7 @@ namespace Velrinex.Client.Windows.Controls;
 /// </summary>
 public partial class VelrinexControlField : UserControl, IFormDesignerControl, IFormDesignerControlWithFont, IDisposable, ITransversableElement, IFocusableElement {
 
-    private void InitializeTextBox(bool attachEvents) {
+    private void InitializeRtfBox(bool attachEvents) {
         // The last argument is true only when the control has no Name.
         rtfBox = new(Desktop, serverConnector, ParentForm, Name == null);
 

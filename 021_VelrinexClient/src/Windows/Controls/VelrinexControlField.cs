@@ -67,7 +67,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
 
     private string labelText;
 
-    private List<CSetProperty> SetProperties2;
+    private List<CSetProperty> designModeCache;
 
     private VelrinexComboBox comboBox;
 
@@ -447,7 +447,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
     /// </summary>
     private void CreateMaskedTextBox(bool subscribeEvents)
     {
-        InitializeTextBox2(subscribeEvents);
+        InitializeTextBox(subscribeEvents);
     }
 
     /// <summary>
@@ -455,7 +455,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
     /// </summary>
     private void CreateZipBox()
     {
-        InitializeTextBox2(true);
+        InitializeTextBox(true);
     }
 
     /// <summary>
@@ -464,7 +464,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
     /// </summary>
     private void CreateAutoTextBox()
     {
-        InitializeTextBox(true);
+        InitializeRtfBox(true);
     }
 
     /// <summary>
@@ -472,7 +472,7 @@ public partial class VelrinexControlField : UserControl, IFormDesignerControl, I
     /// </summary>
     private void CreateHtmlBox()
     {
-        InitializeTextBox(true);
+        InitializeRtfBox(true);
     }
 
     /// <summary>
