@@ -856,7 +856,7 @@ namespace Velrinex.Client.Windows.Controls
         /// Dispatcher re-entry point for DoFilter. It disposes the timer again in case a tick raced
         /// in, then runs the procedure when on the UI thread.
         /// </summary>
-        private void DoFilter2()
+        private void DoFilterOnUiThread()
         {
             if (this.filterTimer != null)
             {
@@ -867,12 +867,12 @@ namespace Velrinex.Client.Windows.Controls
             if (this.Dispatcher.CheckAccess())
                 FilterIntelliseneProcedure();
             else
-                InstanceHolder302.anLZAN2gR(this.Dispatcher, DispatcherPriority.Background, new DoFilterAction(DoFilter2), InstanceHolder302.Instance);
+                InstanceHolder302.anLZAN2gR(this.Dispatcher, DispatcherPriority.Background, new DoFilterAction(DoFilterOnUiThread), InstanceHolder302.Instance);
         }
 
         /// <summary>
         /// Timer callback, running on a thread-pool thread. It stops the timer before anything
-        /// else, then runs the filter on the UI thread, posting through DoFilter2 when called from
+        /// else, then runs the filter on the UI thread, posting through DoFilterOnUiThread when called from
         /// another thread.
         /// </summary>
         private void DoFilter(object stateInfo)
@@ -886,7 +886,7 @@ namespace Velrinex.Client.Windows.Controls
             if (this.Dispatcher.CheckAccess())
                 FilterIntelliseneProcedure();
             else
-                InstanceHolder302.anLZAN2gR(this.Dispatcher, DispatcherPriority.Background, new DoFilterAction(DoFilter2), InstanceHolder302.Instance);
+                InstanceHolder302.anLZAN2gR(this.Dispatcher, DispatcherPriority.Background, new DoFilterAction(DoFilterOnUiThread), InstanceHolder302.Instance);
         }
 
         private bool MatchesFilter(DesktopGroupItem searchItem, string filtertext)

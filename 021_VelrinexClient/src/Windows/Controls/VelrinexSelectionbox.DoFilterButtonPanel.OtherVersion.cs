@@ -33,8 +33,8 @@ namespace Velrinex.Client.Windows.Controls
                 else if (ContentGrid != null)
                 {
                     // Invoke blocks this thread at Background priority, after input and render
-                    // work, until DoFilter2 reaches its first await.
-                    ContentGrid.Dispatcher.Invoke(DispatcherPriority.Background, new FilterCallback(DoFilter2));
+                    // work, until DoFilterOnUiThread reaches its first await.
+                    ContentGrid.Dispatcher.Invoke(DispatcherPriority.Background, new FilterCallback(DoFilterOnUiThread));
                 }
             }
             catch(Exception e)
@@ -47,7 +47,7 @@ namespace Velrinex.Client.Windows.Controls
         /// Target of the marshalled call. Unlike DoFilter, it refreshes without checking popup
         /// visibility.
         /// </summary>
-        private async void DoFilter2()
+        private async void DoFilterOnUiThread()
         {
             try
             {
@@ -60,7 +60,7 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 else
                 {
-                    ContentGrid.Dispatcher.Invoke(DispatcherPriority.Background, new FilterCallback(DoFilter2));
+                    ContentGrid.Dispatcher.Invoke(DispatcherPriority.Background, new FilterCallback(DoFilterOnUiThread));
                 }
             }
             catch (Exception e)
