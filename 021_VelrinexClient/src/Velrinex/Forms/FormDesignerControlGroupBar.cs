@@ -67,7 +67,7 @@ namespace Velrinex.Forms
         private readonly Client.Common.DataLayer.ServerClasses.IServerConnector ServerConnector;
 
         readonly VelrinexDetailViewEx HostingControl;
-        readonly TreeView treeView1;
+        readonly TreeView fieldTree;
         readonly ListBox listBox;
 
         readonly List<FormDesignerTool> DesignerControls;
@@ -103,14 +103,14 @@ namespace Velrinex.Forms
             Children.Add(label);
             Grid.SetRow(label, 0);
 
-            treeView1 = new TreeView();
-            treeView1.FontSize = 12;
-            treeView1.ItemTemplate = (DataTemplate)Application.Current.Resources[SingletonHolder635.anLZAN2gR(4894, SingletonHolder635.SharedInstance1)];
-            Children.Add(treeView1);
-            treeView1.Padding = new Thickness(0);
-            treeView1.Margin = new Thickness(3, 0, 1, 0);
-            Grid.SetRow(treeView1, 1);
-            treeView1.AddHandler(TreeViewItem.ExpandedEvent, new RoutedEventHandler(ItemExpanded));
+            fieldTree = new TreeView();
+            fieldTree.FontSize = 12;
+            fieldTree.ItemTemplate = (DataTemplate)Application.Current.Resources[SingletonHolder635.anLZAN2gR(4894, SingletonHolder635.SharedInstance1)];
+            Children.Add(fieldTree);
+            fieldTree.Padding = new Thickness(0);
+            fieldTree.Margin = new Thickness(3, 0, 1, 0);
+            Grid.SetRow(fieldTree, 1);
+            fieldTree.AddHandler(TreeViewItem.ExpandedEvent, new RoutedEventHandler(ItemExpanded));
 
             // Blocks the constructor until the server answers.
             cChildDatabaseObjects childObjects = AsyncHelper.Await(async () => await connector.GetObjectChildDatabaseObjects(objectName));
@@ -153,12 +153,12 @@ namespace Velrinex.Forms
             // _fields is still null here, so the tree stays in direct Items mode. The Items.Add
             // calls in SindDarStellbar rely on that, because WPF rejects Items changes while
             // ItemsSource is set.
-            treeView1.ItemsSource = _fields;
+            fieldTree.ItemsSource = _fields;
             // Not awaited: the constructor returns before the fields arrive, and root entries
             // appear as the load completes.
             _ = SindDarStellbar(null, _fields, string.Empty, string.Empty, objectName, null);
 
-            treeView1.MouseDoubleClick += ListFields_MouseDoubleClick;
+            fieldTree.MouseDoubleClick += ListFields_MouseDoubleClick;
         }
 
         /// <summary>
@@ -200,9 +200,9 @@ namespace Velrinex.Forms
 
         async void ListFields_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            if (treeView1.SelectedItem != null)
+            if (fieldTree.SelectedItem != null)
             {
-                FormDesignerField item = (FormDesignerField)treeView1.SelectedItem;
+                FormDesignerField item = (FormDesignerField)fieldTree.SelectedItem;
 
                 // Fields whose type is None are not placed on the form.
                 if (item.Field.Type != eFieldType.Invalid)
@@ -225,11 +225,11 @@ namespace Velrinex.Forms
 
 
         /// <summary>
-        /// item2 must be a cField, otherwise the cast throws.
+        /// item must be a cField, otherwise the cast throws.
         /// </summary>
-        private static FormDesignerField NeuerEintrag(ICollection<FormDesignerField> listItems, object item2)
+        private static FormDesignerField NeuerEintrag(ICollection<FormDesignerField> listItems, object item)
         {
-            cField field = (cField)item2;
+            cField field = (cField)item;
             FormDesignerField newItem = new FormDesignerField(field, field.Name, field.Caption, field.Description);
             listItems.Add(newItem);
             return newItem;
@@ -327,18 +327,18 @@ namespace Velrinex.Forms
             // Insertion sort by caption, case-insensitive. A field is placed before the first
             // entry that sorts after it, so equal captions keep their server order. The cost is
             // quadratic in the field count.
-            foreach (KeyValuePair<string, cField> item2 in fields)
+            foreach (KeyValuePair<string, cField> entry in fields)
             {
                 bool eintrag = false;
 
 
                 int index = 0;
                 // Sortieren
-                foreach (var item5 in sortedFields)
+                foreach (var sortedField in sortedFields)
                 {
-                    if (String.Compare(item2.Value.Caption, item5.Caption, StringComparison.OrdinalIgnoreCase) < 0)
+                    if (String.Compare(entry.Value.Caption, sortedField.Caption, StringComparison.OrdinalIgnoreCase) < 0)
                     {
-                        sortedFields.Insert(index, item2.Value);
+                        sortedFields.Insert(index, entry.Value);
                         eintrag = true;
                         break;
                     }
@@ -347,16 +347,16 @@ namespace Velrinex.Forms
 
                 if (!eintrag)
                 {
-                    sortedFields.Add(item2.Value);
+                    sortedFields.Add(entry.Value);
                 }
             }
 
-            foreach (var item2 in sortedFields)
+            foreach (var serverField in sortedFields)
             {
-                if (!item2.Name.IsDarstellbar(parentFieldName.Length > 0))
+                if (!serverField.Name.IsDarstellbar(parentFieldName.Length > 0))
                     continue;
 
-                cField field = item2.Copy();
+                cField field = serverField.Copy();
 
                 // On the root call myFields is null. The first displayable field creates _fields
                 // and uses it as the root list. If no field is displayable, _fields stays null.
@@ -371,11 +371,11 @@ namespace Velrinex.Forms
                 // segment per level, e.g. parent path, separator, own name.
                 if (parentFieldName.Length > 0)
                 {
-                    field.Caption = firstParentCaption + SingletonHolder635.anLZAN2gR(5330, SingletonHolder635.SharedInstance1) + item2.Caption;
-                    field.Name = parentFieldName + SingletonHolder635.anLZAN2gR(5342, SingletonHolder635.SharedInstance1) + item2.Name;
+                    field.Caption = firstParentCaption + SingletonHolder635.anLZAN2gR(5330, SingletonHolder635.SharedInstance1) + serverField.Caption;
+                    field.Name = parentFieldName + SingletonHolder635.anLZAN2gR(5342, SingletonHolder635.SharedInstance1) + serverField.Name;
                 }
 
-                FormDesignerField item3 = NeuerEintrag(myFields, field);
+                FormDesignerField designerField = NeuerEintrag(myFields, field);
 
                 if (field.LinkDatabaseObject.Length > 0 && field.ControlType == eControlType.Selectionbox)
                 {
@@ -383,22 +383,22 @@ namespace Velrinex.Forms
                     // through their parent's Children list.
                     if (parentFieldName.Length == 0)
                     {
-                        treeView1.Items.Add(item3);
+                        fieldTree.Items.Add(designerField);
                         // Set only at root level, so every descendant of this branch is prefixed
                         // with this top-level caption, however deep it is.
                         firstParentCaption = field.Caption;
                     }
 
-                    item3.Fields = new List<FormDesignerField>();
+                    designerField.Fields = new List<FormDesignerField>();
                     // Each branch gets its own copy of the path, so sibling branches don't see
                     // each other's tables in the cycle guard.
                     List<string> objects = fromObjects.ToList();
 
-                    NeuerPlatzhalter(item3, item3.Fields, field.Name, firstParentCaption, field.LinkDatabaseObject, objects);
+                    NeuerPlatzhalter(designerField, designerField.Fields, field.Name, firstParentCaption, field.LinkDatabaseObject, objects);
                 }
                 else if (parentFieldName.Length == 0)
                 {
-                    treeView1.Items.Add(item3);
+                    fieldTree.Items.Add(designerField);
                 }
             }
         }
