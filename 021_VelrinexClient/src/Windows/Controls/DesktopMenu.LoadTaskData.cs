@@ -105,9 +105,9 @@ namespace Velrinex.Client.Windows.Controls
                             // to 00:00 on the 12th.
                             F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210732), eFieldComparison.Greater, DateTime.Now.AddHours(-2)));
                             F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210746), eFieldComparison.Less, DateTime.Today.AddDays(2)));
-                            cOrderBy o7 = new cOrderBy();
-                            o7.OrderByFields.Add(new cOrderByField(NameLookup.Get(210732), true));
-                            OpenDataSetMethod itemMethod = new OpenDataSetMethod(context.ItemName, this.Connector.SessionGUID, a, F, o7);
+                            cOrderBy orderBy = new cOrderBy();
+                            orderBy.OrderByFields.Add(new cOrderByField(NameLookup.Get(210732), true));
+                            OpenDataSetMethod itemMethod = new OpenDataSetMethod(context.ItemName, this.Connector.SessionGUID, a, F, orderBy);
                             itemMethod.AfterAction = context.BuildItems;
                             serverMethods.Add(itemMethod);
 
@@ -124,12 +124,12 @@ namespace Velrinex.Client.Windows.Controls
                             F.Comparisons.Add(new cFilterComparison(NameLookup.Get(160706), eFieldComparison.Equal, this.Connector.GetActiveUserData().GUID));
                             F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210798), eFieldComparison.Greater, DateTime.Now.AddHours(-2)));
                             F.Comparisons.Add(new cFilterComparison(NameLookup.Get(210836), eFieldComparison.Less, DateTime.Today.AddDays(2)));
-                            o7 = new cOrderBy();
-                            o7.OrderByFields.Add(new cOrderByField(NameLookup.Get(210798), true));
+                            orderBy = new cOrderBy();
+                            orderBy.OrderByFields.Add(new cOrderByField(NameLookup.Get(210798), true));
                             // This request always goes to the same fixed table, while the one
                             // above goes to the item's own table. It is still queued once per item
                             // name.
-                            OpenDataSetMethod rowsMethod = new OpenDataSetMethod(NameLookup.Get(211746), this.Connector.SessionGUID, a, F, o7);
+                            OpenDataSetMethod rowsMethod = new OpenDataSetMethod(NameLookup.Get(211746), this.Connector.SessionGUID, a, F, orderBy);
                             rowsMethod.AfterAction = context.LoadRows;
                             serverMethods.Add(rowsMethod);
                         }

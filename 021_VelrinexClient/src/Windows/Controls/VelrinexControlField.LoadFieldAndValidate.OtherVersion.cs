@@ -107,14 +107,14 @@ namespace Velrinex.Client.Windows.Controls
             if (dataField == null)
                 return;
 
-            var e2 = new EventBeforePhoneCall(dataField.Name, dataField.Attributes.XmlNode, dataField.EntityTypeId, Text, ControlFieldManager.CurrentUser);
-            await EventDispatcher.RaiseAsync(this, e2, "STRING_184004");
+            var beforePhoneCall = new EventBeforePhoneCall(dataField.Name, dataField.Attributes.XmlNode, dataField.EntityTypeId, Text, ControlFieldManager.CurrentUser);
+            await EventDispatcher.RaiseAsync(this, beforePhoneCall, "STRING_184004");
             // A listener that takes over supplies its own number; a blank or whitespace-only
             // number means no call is placed.
-            if (e2.InhibitFurtherProcessing)
+            if (beforePhoneCall.InhibitFurtherProcessing)
             {
-                if (e2.PhoneNumber.Trim() != string.Empty)
-                    dataField.PhoneHandler.Call(e2.PhoneNumber, true);
+                if (beforePhoneCall.PhoneNumber.Trim() != string.Empty)
+                    dataField.PhoneHandler.Call(beforePhoneCall.PhoneNumber, true);
             }
             else
             {

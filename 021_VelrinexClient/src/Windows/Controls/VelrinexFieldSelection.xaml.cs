@@ -189,19 +189,19 @@ namespace Velrinex.Client.Windows.Controls
                     .FirstOrDefault();
             }
 
-            CFieldNode fieldNode1 = new CFieldNode();
-            fieldNode1.FieldName = xFieldName;
-            fieldNode1.Name = xName;
-            fieldNode1.Caption = xCaption;
-            fieldNode1.Tag = xTag;
+            CFieldNode childNode = new CFieldNode();
+            childNode.FieldName = xFieldName;
+            childNode.Name = xName;
+            childNode.Caption = xCaption;
+            childNode.Tag = xTag;
 
             // Every node is watched so that ticking or clearing it updates the grid's field list;
             // the handler is released through the register on Dispose.
-            _myBindings.AddHandler<PropertyChangedEventArgs>(fieldNode1, NameLookup.Get(107186), FieldNodePropertyChanged);
+            _myBindings.AddHandler<PropertyChangedEventArgs>(childNode, NameLookup.Get(107186), FieldNodePropertyChanged);
 
-            fieldNode.Children.Add(fieldNode1);
+            fieldNode.Children.Add(childNode);
 
-            return fieldNode1;
+            return childNode;
         }
 
         public CFieldNode AddField(string xName, string xCaption, object xTag)

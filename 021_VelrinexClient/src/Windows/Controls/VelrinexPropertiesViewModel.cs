@@ -491,23 +491,23 @@ namespace Velrinex.Client.Windows.Controls
 
             List<cField> fields = (await _connector2.GetObjectFields(this._mDatabaseObject.DatabaseObjectName)).Values.ToList();
 
-            cFieldNames fieldNames3 = new cFieldNames();
+            cFieldNames requestedColumns = new cFieldNames();
             // Every column of the source table is requested, plus the named field columns.
             // Requesting a name twice is left to cFieldNames.
-            fieldNames3.AddRange(fields.Select(f => f.Name));
-            fieldNames3.Add(F.Name);
-            fieldNames3.Add(F.Label);
-            fieldNames3.Add(F.DataType);
-            fieldNames3.Add(F.Size);
-            fieldNames3.Add(F.GroupValues);
-            fieldNames3.Add(F.Values);
-            fieldNames3.Add(F.Source);
-            fieldNames3.Add(F.SourceTable);
-            fieldNames3.Add(F.SourceField);
+            requestedColumns.AddRange(fields.Select(f => f.Name));
+            requestedColumns.Add(F.Name);
+            requestedColumns.Add(F.Label);
+            requestedColumns.Add(F.DataType);
+            requestedColumns.Add(F.Size);
+            requestedColumns.Add(F.GroupValues);
+            requestedColumns.Add(F.Values);
+            requestedColumns.Add(F.Source);
+            requestedColumns.Add(F.SourceTable);
+            requestedColumns.Add(F.SourceField);
 
             var dataFields =
                 new ServerConnectorDataTable(_connector2,
-                                             this._mDatabaseObject.DatabaseObjectName, fieldNames3);
+                                             this._mDatabaseObject.DatabaseObjectName, requestedColumns);
 
             cFilter filter = new cFilter();
             // Only the rows whose key equals this record's id are loaded.
