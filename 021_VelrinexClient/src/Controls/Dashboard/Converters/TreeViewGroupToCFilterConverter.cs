@@ -115,14 +115,14 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                     continue;
                 }
 
-                var tfvtvFiltertypeModel3 = item as TreeViewSubfilterViewModel;
-                if (tfvtvFiltertypeModel3 != null) { 
+                var subfilterModel = item as TreeViewSubfilterViewModel;
+                if (subfilterModel != null) { 
                     // A subfilter is dropped without notice when it has no selected database object
                     // or no dashboard variable view model.
-                    if (tfvtvFiltertypeModel3.SelectedDatabaseObject == null) { continue; }
-                    var varFt = tfvtvFiltertypeModel3.Variable;
+                    if (subfilterModel.SelectedDatabaseObject == null) { continue; }
+                    var varFt = subfilterModel.Variable;
                     if (varFt == null) { continue; }
-                    filter.Comparisons.Add(new CSubfilterComparison(varFt, tfvtvFiltertypeModel3.SelectedDatabaseObject.Name));
+                    filter.Comparisons.Add(new CSubfilterComparison(varFt, subfilterModel.SelectedDatabaseObject.Name));
                     continue;
                 }
 
@@ -152,21 +152,21 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                     continue;
                 }
 
-                var lTfvtvFt2 = item as TreeViewFieldWithVarTreeViewViewModel;
-                if (lTfvtvFt2 != null) { 
-                    DashboardVariableViewModel varFt1   = lTfvtvFt2.FieldValue as DashboardVariableViewModel;
-                    object     cmpVal  = varFt1 != null ? varFt1.VariableModel : lTfvtvFt2.FieldValue;
+                var varFieldModel = item as TreeViewFieldWithVarTreeViewViewModel;
+                if (varFieldModel != null) { 
+                    DashboardVariableViewModel varFt   = varFieldModel.FieldValue as DashboardVariableViewModel;
+                    object     cmpVal  = varFt != null ? varFt.VariableModel : varFieldModel.FieldValue;
                     // The database field is null when the original field has no DBLabel.
-                    cField     dbField = lTfvtvFt2.OriginalField?.DBLabel != null ? new cField(lTfvtvFt2.OriginalField.DBLabel, lTfvtvFt2.OriginalField.FieldType) : null;
-                    filter.Comparisons.Add(new CFilterComparisonWithDisplayField(group.SelectedConjunction.ToEFieldConjunction(), lTfvtvFt2.SelectedField?.FieldName, lTfvtvFt2.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), cmpVal, dbField, lTfvtvFt2.SelectedObjectModel?.Name));
+                    cField     dbField = varFieldModel.OriginalField?.DBLabel != null ? new cField(varFieldModel.OriginalField.DBLabel, varFieldModel.OriginalField.FieldType) : null;
+                    filter.Comparisons.Add(new CFilterComparisonWithDisplayField(group.SelectedConjunction.ToEFieldConjunction(), varFieldModel.SelectedField?.FieldName, varFieldModel.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), cmpVal, dbField, varFieldModel.SelectedObjectModel?.Name));
                     continue;
                 }
 
-                var tfvtvFiltertypeModel4 = item as TreeViewFieldViewModel;
-                if (tfvtvFiltertypeModel4 != null) { 
-                    var varFt = tfvtvFiltertypeModel4.FieldValue as DashboardVariableViewModel;
-                    object cmpVal = varFt != null ? varFt.VariableModel : tfvtvFiltertypeModel4.FieldValue;
-                    filter.Comparisons.Add(new cFilterComparison(group.SelectedConjunction.ToEFieldConjunction(), tfvtvFiltertypeModel4.SelectedField?.FieldName, tfvtvFiltertypeModel4.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), cmpVal));
+                var fieldModel = item as TreeViewFieldViewModel;
+                if (fieldModel != null) { 
+                    var varFt = fieldModel.FieldValue as DashboardVariableViewModel;
+                    object cmpVal = varFt != null ? varFt.VariableModel : fieldModel.FieldValue;
+                    filter.Comparisons.Add(new cFilterComparison(group.SelectedConjunction.ToEFieldConjunction(), fieldModel.SelectedField?.FieldName, fieldModel.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), cmpVal));
                     continue;
                 }
 
