@@ -84,14 +84,14 @@ namespace Velrinex.Client.Common.Helpers
 
             // Stays null when the comparison has no second value, so the added comparison then
             // carries only one variable.
-            DashboardVariableWithValueModel val2 = null;
+            DashboardVariableWithValueModel secondVariable = null;
             if (comparison.ComparisonValue2 is not null)
             {
-                val2 = await GetDashboardVariableWithValueModelAsync(comparison, comparison.ComparisonValue2, dashboardVariableModels, connector, usedVariableNames, filterTmp);
+                secondVariable = await GetDashboardVariableWithValueModelAsync(comparison, comparison.ComparisonValue2, dashboardVariableModels, connector, usedVariableNames, filterTmp);
             }
 
             var filterElement = new VariableCFilterComparison(comparison.Conjunction, comparison.FieldName, comparison.Comparison, val);
-            filterElement.SecondVariable = val2;
+            filterElement.SecondVariable = secondVariable;
             filterTmp.Comparisons.Add(filterElement);
         }
         #endregion

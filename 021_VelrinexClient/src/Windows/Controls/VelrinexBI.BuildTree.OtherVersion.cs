@@ -39,13 +39,13 @@ namespace Velrinex.Client.Windows.Controls
             TreeListNode parentNode = AddNode(val);
             foreach (var currentItem in TreeObjects)
             {
-                ReportObject val1 = new ReportObject();
+                ReportObject groupReport = new ReportObject();
 
-                val1.Name = currentItem.Maintain;
-                val1.Executor = currentItem;
-                val1.ReportID = string.Empty;
+                groupReport.Name = currentItem.Maintain;
+                groupReport.Executor = currentItem;
+                groupReport.ReportID = string.Empty;
 
-                TreeListNode rootNode = AddNode(parentNode, val1);
+                TreeListNode rootNode = AddNode(parentNode, groupReport);
 
                 ServerConnectorDataTable dataTable = null;
 
@@ -67,15 +67,15 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     foreach (var KontierungszielZeile in dataTable.Rows)
                     {
-                        ReportObject val2 = new ReportObject();
+                        ReportObject queryReport = new ReportObject();
 
-                        val2.Name = Convert.ToString(KontierungszielZeile["ItemName"]);
-                        val2.Executor = currentItem;
+                        queryReport.Name = Convert.ToString(KontierungszielZeile["ItemName"]);
+                        queryReport.Executor = currentItem;
                         // Query nodes keep the row Id as a string in ReportID, while group nodes
                         // carry an empty ReportID.
-                        val2.ReportID = Convert.ToString(KontierungszielZeile["Id"]);
+                        queryReport.ReportID = Convert.ToString(KontierungszielZeile["Id"]);
 
-                        AddNode(rootNode, val2);
+                        AddNode(rootNode, queryReport);
                     }
                 }
             }

@@ -21,13 +21,13 @@ namespace Velrinex.Client.Windows.Controls
             // log entry.
             if (FieldDataAdresse is not null)
             {
-                var Filter2 = new cFilter();
-                Filter2.Comparisons.Add(new cFilterComparison("XFELD", eFieldComparison.IsEmpty, null));
-                Filter2.Comparisons.Add(new cFilterComparison("VIRTUALDELETE", eFieldComparison.IsEmpty, null));
+                var nestedFilter = new cFilter();
+                nestedFilter.Comparisons.Add(new cFilterComparison("XFELD", eFieldComparison.IsEmpty, null));
+                nestedFilter.Comparisons.Add(new cFilterComparison("VIRTUALDELETE", eFieldComparison.IsEmpty, null));
                 cFilter Filter = new();
                 // The nested filter requires both XFELD and VIRTUALDELETE to be null, and it is
                 // joined with And to the equality checks below on the same two columns.
-                Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, Filter2));
+                Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, nestedFilter));
                 Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "VIRTUALDELETE", eFieldComparison.Equal, Connector.User.Identifier));
                 Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "XFELD", eFieldComparison.Equal, Connector.Session.Identifier));
                 // Records from ASSETDOWNLOADS are loaded through the data source with this control
