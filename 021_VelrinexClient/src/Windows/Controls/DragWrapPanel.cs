@@ -103,12 +103,12 @@ public class DragWrapPanel : WrapPanel
         return element;
     }
 
-    private void DragWrapPanel_MouseMove(object a, MouseEventArgs b)
+    private void DragWrapPanel_MouseMove(object s, MouseEventArgs e)
     {
         // The hand cursor only updates while no drag popup exists.
         if (_popup == null)
         {
-            this.Cursor = EnshureAllowedClickDrag(b.Source as FrameworkElement) ? Cursors.Hand : null;
+            this.Cursor = EnshureAllowedClickDrag(e.Source as FrameworkElement) ? Cursors.Hand : null;
         }
 
         if (!_isDragging) return;
@@ -116,14 +116,14 @@ public class DragWrapPanel : WrapPanel
 
         // Skips repositioning while the pointer is still over the dragged tile itself, so the
         // popup stays put until the cursor reaches another tile.
-        if (FindItemRepresentation(b.Source as FrameworkElement) == _dragged) return;
+        if (FindItemRepresentation(e.Source as FrameworkElement) == _dragged) return;
 
         var position = PointToScreen(Mouse.GetPosition(this));
         _popup.HorizontalOffset = position.X - _mouseStart.X;
         _popup.VerticalOffset = position.Y - _mouseStart.Y;
         _popup.IsOpen = true;
 
-        MoveDraggedItem(b);
+        MoveDraggedItem(e);
 
         // The snapshot is retaken after the move so the popup matches the tile's current rendered
         // size; the extra 2 matches the image margin.
@@ -132,9 +132,9 @@ public class DragWrapPanel : WrapPanel
         _popup.Width = _dragged.RenderSize.Width + 2;
     }
 
-    private void MoveDraggedItem(System.EventArgs a)
+    private void MoveDraggedItem(System.EventArgs e)
     {
-        var target = HitTestElement(a as MouseEventArgs);
+        var target = HitTestElement(e as MouseEventArgs);
         target = FindItemRepresentation(target);
 
         if (target == null) return;

@@ -76,7 +76,7 @@ namespace Velrinex.Client.Windows.Controls
             /// Adds the comment box in row 5 of the content grid; the box focuses itself once
             /// loaded, which triggers the expand handler.
             /// </summary>
-            private void BuildSearchBox(object a, RoutedEventArgs b)
+            private void BuildSearchBox(object sender, RoutedEventArgs e)
             {
                 searchBox = new TextBox
                 {

@@ -47,15 +47,15 @@ public partial class PivotGridSettingsBar : UserControl
         GridRoot.DataContext = this;
     }
 
-    private void MinimizeClick(object a, RoutedEventArgs b)
+    private void MinimizeClick(object sender, RoutedEventArgs e)
     {
         PivotGrid.ToggleSettingBar();
     }
 
-    private void DialogBox_MouseEnter(object a, MouseEventArgs b)
+    private void DialogBox_MouseEnter(object sender, MouseEventArgs e)
         => Mouse.OverrideCursor = Cursors.Hand;
 
-    private void DialogBox_MouseLeave(object a, MouseEventArgs b)
+    private void DialogBox_MouseLeave(object sender, MouseEventArgs e)
         => Mouse.OverrideCursor = null;
 
     private async void BtnSaveOnClick(object sender, RoutedEventArgs e)
