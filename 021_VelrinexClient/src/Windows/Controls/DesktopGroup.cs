@@ -753,7 +753,7 @@ namespace Velrinex.Client.Windows.Controls
         {
             try
             {
-                // This runs on a background thread started from FilterIntelliseneProcedure. It
+                // This runs on a background thread started from FilterIntellisenseProcedure. It
                 // asks the server for words matching the current filter text, and any failure,
                 // including one thrown when Result is read, is only logged.
                 Task<List<string>> searchWordsTask = K8ZetsZ8MPnygIWBb5wW.anLZAN2gR(
@@ -776,7 +776,7 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        private void FilterIntelliseneProcedure()
+        private void FilterIntellisenseProcedure()
         {
             try
             {
@@ -865,7 +865,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             if (this.Dispatcher.CheckAccess())
-                FilterIntelliseneProcedure();
+                FilterIntellisenseProcedure();
             else
                 InstanceHolder302.anLZAN2gR(this.Dispatcher, DispatcherPriority.Background, new DoFilterAction(DoFilterOnUiThread), InstanceHolder302.Instance);
         }
@@ -884,7 +884,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             if (this.Dispatcher.CheckAccess())
-                FilterIntelliseneProcedure();
+                FilterIntellisenseProcedure();
             else
                 InstanceHolder302.anLZAN2gR(this.Dispatcher, DispatcherPriority.Background, new DoFilterAction(DoFilterOnUiThread), InstanceHolder302.Instance);
         }

@@ -48,7 +48,7 @@ public class DragWrapPanel : WrapPanel
         if (source == null) return;
         // Only presses on the content of an IDragWrapPanel child start a drag; any other source is
         // ignored.
-        if (!EnshureAllowedClickDrag(source)) return;
+        if (!IsClickDragAllowed(source)) return;
 
         var dragged = FindItemRepresentation(source);
 
@@ -91,7 +91,7 @@ public class DragWrapPanel : WrapPanel
         _popup = null;
     }
 
-    private bool EnshureAllowedClickDrag(FrameworkElement fe)
+    private bool IsClickDragAllowed(FrameworkElement fe)
     {
         return Children.OfType<IDragWrapPanel>().Any(control => control.Element == fe);
     }
@@ -108,7 +108,7 @@ public class DragWrapPanel : WrapPanel
         // The hand cursor only updates while no drag popup exists.
         if (_popup == null)
         {
-            this.Cursor = EnshureAllowedClickDrag(e.Source as FrameworkElement) ? Cursors.Hand : null;
+            this.Cursor = IsClickDragAllowed(e.Source as FrameworkElement) ? Cursors.Hand : null;
         }
 
         if (!_isDragging) return;
