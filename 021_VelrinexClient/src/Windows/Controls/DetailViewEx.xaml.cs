@@ -37,8 +37,8 @@ namespace Velrinex.Client.Windows.Controls
             }
             public IServerConnector Connector
             {
-                get => this.connector8;
-                set => this.connector8 = value;
+                get => this.connector;
+                set => this.connector = value;
             }
 
             #region visual properties
@@ -264,7 +264,7 @@ namespace Velrinex.Client.Windows.Controls
             #endregion
             #region private member
             private ServerConnectorDataTable DesignModeConnectorDataTable;
-            private IServerConnector connector8;
+            private IServerConnector connector;
             private IEnumerable<FrameworkElement> selectedElements;
             /// <summary>
             /// These font command fields are declared here, but their properties are defined in

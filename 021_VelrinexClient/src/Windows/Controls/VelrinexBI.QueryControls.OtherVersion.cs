@@ -55,16 +55,16 @@ namespace Velrinex.Client.Windows.Controls
 				// because this branch continues before the Hidden check.
 				if (field.UseDynSQL)
 				{
-					VelrinexBIObject.RecordFieldsGrid hThisContol = new VelrinexBIObject.RecordFieldsGrid(Controller, field.FieldName, field.Caption, field.Description, field.SqlField, field.DetailViewGuid);
+					VelrinexBIObject.RecordFieldsGrid hThisControl = new VelrinexBIObject.RecordFieldsGrid(Controller, field.FieldName, field.Caption, field.Description, field.SqlField, field.DetailViewGuid);
 					// The row is picked by Order as a child index; an Order above the computed
 					// maximum cannot occur, but a negative one would throw here.
 					WrapPanel hWrap = StackPanelFilterFields.Children[field.Order] as WrapPanel;
 					if (hWrap != null)
 					{
-						hWrap.Children.Add(hThisContol);
+						hWrap.Children.Add(hThisControl);
 					}
-					hThisContol.FilterField = field;
-					hThisContol.Margin = new Thickness(3);
+					hThisControl.FilterField = field;
+					hThisControl.Margin = new Thickness(3);
 					continue;
 				}
 				if (field.Hidden)

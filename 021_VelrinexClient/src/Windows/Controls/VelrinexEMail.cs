@@ -118,14 +118,14 @@ namespace Velrinex.Client.Windows.Controls
             }
         }
 
-        private VelrinexDesktop desktop23;
+        private VelrinexDesktop desktop;
         
         public VelrinexDesktop Desktop
         {
-            get { return desktop23; }
+            get { return desktop; }
             set
             {
-                desktop23 = value;
+                desktop = value;
             }
         }
 

@@ -86,14 +86,14 @@ public partial class ReportViewModel : ModelBase
         }
     }
 
-    private IServerConnector connector5;
+    private IServerConnector connector;
 
     public IServerConnector Connector
     {
-        get => this.connector5;
+        get => this.connector;
         set
         {
-            this.connector5 = value;
+            this.connector = value;
         }
     }
 
