@@ -81,7 +81,7 @@ public static partial class GridViewModelHelpers
     public static async Task RefreshListDesign(GridViewModel gvm,
                                                SettingObjectModel listDesign)
     {
-        CancellationTokenSource cancTokenSource3 = null;
+        CancellationTokenSource tokenSourceToDispose = null;
         try
         {
             DashboardVariableModel variable =
@@ -107,7 +107,7 @@ public static partial class GridViewModelHelpers
             // The callback passed to SetTimeOut can run after the finally block has disposed this
             // source, so its token must not be relied on once this method returns.
             var cancTokenSource = new CancellationTokenSource();
-            cancTokenSource3 = cancTokenSource;
+            tokenSourceToDispose = cancTokenSource;
             // A missing, zero or negative delay disables the refresh.
             if (refreshDelay != null && refreshDelay > 0)
                 SetTimeOut<int>(gvm, cancTokenSource, refreshDelay, async message =>
@@ -135,7 +135,7 @@ public static partial class GridViewModelHelpers
         }
         finally
         {
-            cancTokenSource3?.Dispose();
+            tokenSourceToDispose?.Dispose();
         }
     }
 }

@@ -275,15 +275,15 @@ namespace Velrinex.Client.Windows.Controls
                     else if (isUpdating)
                     {
                         List<DesktopGroup> groups = new();
-                        List<DesktopGroupItem> test1 = new();
-                        List<DesktopGroupItem> test2 = new();
-                        List<DesktopGroupItem> test3 = new();
+                        List<DesktopGroupItem> intellisenseItems = new();
+                        List<DesktopGroupItem> additionalItems = new();
+                        List<DesktopGroupItem> tokenItems = new();
                         Dispatcher.Invoke(() =>
                         {
                             // The three out lists carry the items for the Intellisense,
                             // Additionals and Tokens groups in that order; the returned list
                             // supplies any existing groups with those names.
-                            groups = desktop.RequestIntellisenseResults(filtertext, filter, out test1, out test2, out test3);
+                            groups = desktop.RequestIntellisenseResults(filtertext, filter, out intellisenseItems, out additionalItems, out tokenItems);
                         });
 
                         // This flag only says whether the returned group list is non-empty, not
@@ -310,7 +310,7 @@ namespace Velrinex.Client.Windows.Controls
                             else
                                 UIThread.Invoke(() => grpInt.Children.Clear());
 
-                            foreach (var item in test1)
+                            foreach (var item in intellisenseItems)
                             {
                                 UIThread.Invoke(() => grpInt.Children.Add(item));
                                 item.Visibility = Visibility.Visible;
@@ -342,7 +342,7 @@ namespace Velrinex.Client.Windows.Controls
                                 else
                                     UIThread.Invoke(() => grpInt.Children.Clear());
 
-                                foreach (var item in test2)
+                                foreach (var item in additionalItems)
                                 {
                                     UIThread.Invoke(() => grpInt.Children.Add(item));
                                     item.Visibility = Visibility.Visible;
@@ -378,7 +378,7 @@ namespace Velrinex.Client.Windows.Controls
                                 else
                                     UIThread.Invoke(() => grpInt.Children.Clear());
 
-                                foreach (var item in test3)
+                                foreach (var item in tokenItems)
                                 {
                                     UIThread.Invoke(() => grpInt.Children.Add(item));
                                     item.Visibility = Visibility.Visible;

@@ -138,12 +138,12 @@ namespace Velrinex.Client.Windows.Controls
             // A new list always starts with this hint entry ahead of the checked fields.
             list.Add("Wieder auf ein Objekt klicken für Felder.");
 
-            IEnumerator<CFieldNode> cn1 = ParentFieldNode.Children.Cast<CFieldNode>().GetEnumerator();
+            IEnumerator<CFieldNode> childEnumerator = ParentFieldNode.Children.Cast<CFieldNode>().GetEnumerator();
             try
             {
-                while (cn1.MoveNext())
+                while (childEnumerator.MoveNext())
                 {
-                    CFieldNode node = cn1.Current;
+                    CFieldNode node = childEnumerator.Current;
 
                     if (node.HasChildren)
                     {
@@ -156,7 +156,7 @@ namespace Velrinex.Client.Windows.Controls
             }
             finally
             {
-                cn1.Dispose();
+                childEnumerator.Dispose();
             }
 
             return list;

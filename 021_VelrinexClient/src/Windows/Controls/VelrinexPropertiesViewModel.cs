@@ -544,9 +544,9 @@ namespace Velrinex.Client.Windows.Controls
                 var ids = dataFields.Rows.Select(r => r[F.Fields_Id].ToString()).ToInOperator(_connector2);
                 if (!ids.IsInFilterEmpty(_connector2))
                 {
-                    cFilter filter2 = new cFilter();
-                    filter2.Comparisons.Add(new cFilterComparison(F.Fields_Id, eFieldComparison.In, ids));
-                    await this._descriptionValues.Open(filter2);
+                    cFilter idFilter = new cFilter();
+                    idFilter.Comparisons.Add(new cFilterComparison(F.Fields_Id, eFieldComparison.In, ids));
+                    await this._descriptionValues.Open(idFilter);
                 }
 
                 this._fieldValues = new ServerConnectorDataTable(_connector2, A.SessionValuesFieldValues);
