@@ -36,9 +36,7 @@ namespace Velrinex.Client.Windows.Controls
                 filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, STRINGS.KNZ_DAD_LOCAL_NAME, eFieldComparison.Equal, STRINGS.CL_STYLING_APP_ID));
                 filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, STRINGS.KNZ_DAD_PROJECT, eFieldComparison.Equal, name));
 
-                Task tskF1 = dt.FillAsync(filter, null);
-
-                await tskF1;
+                await dt.FillAsync(filter, null);
 
                 // Only an empty result triggers creation, so an existing project is never silently
                 // overwritten.
@@ -55,9 +53,7 @@ namespace Velrinex.Client.Windows.Controls
 
                     // Only the table's current row is acted on, even if the filter matched
                     // several.
-                    Task<string> tskF2 = Dal.ExecActionAsync(STRINGS.KNZ_DAD_DASHBOARD, dt.CurrentRow[STRINGS.KNZ_DAD_ID].ToString(), fields);
-
-                    await tskF2;
+                    await Dal.ExecActionAsync(STRINGS.KNZ_DAD_DASHBOARD, dt.CurrentRow[STRINGS.KNZ_DAD_ID].ToString(), fields);
 
                     result = true;
                 }

@@ -421,7 +421,7 @@ namespace Velrinex.Client.Windows.Controls
                                 this.listBox.Items.Add(receipent);
                             }
 
-                            var columns2 = new cFieldNames
+                            var secondSourceColumns = new cFieldNames
                             {
                                 NameLookup.Get(17076),
                                 NameLookup.Get(176398),
@@ -430,7 +430,7 @@ namespace Velrinex.Client.Windows.Controls
                             };
                             // The second source reuses the same filter, so both sources must have
                             // the filtered columns.
-                            dataTable = new ServerConnectorDataTable(this.connector, NameLookup.Get(8800), columns2);
+                            dataTable = new ServerConnectorDataTable(this.connector, NameLookup.Get(8800), secondSourceColumns);
                             dataTable.MaxRecords = 5;
                             await dataTable.Open(filter, null);
 

@@ -13,9 +13,9 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             double size;
-            if(values[0] is double double1)
+            if(values[0] is double sizeValue)
             {
-                size = (double)double1;
+                size = sizeValue;
             }
             else
             {
@@ -24,9 +24,9 @@ namespace Velrinex.Client.Controls.Dashboard.Converters
             }
 
             double scale;
-            if (values[1] is double double2)
+            if (values[1] is double scaleValue)
             {
-                scale = (double) double2;
+                scale = scaleValue;
             }
             else
             {

@@ -396,10 +396,10 @@ public class LuaEngine : ILuaEngine, IDisposable
         {
             Or o = new Or(null);
             And a = new And(null);
-            var l1 = o.Content;
-            var l2 = a.Content;
+            var orContent = o.Content;
+            var andContent = a.Content;
 
-            if (l1.Equals(l2))
+            if (orContent.Equals(andContent))
             {
                 DBProvider.SetData("test", "test", "test");
             }

@@ -305,12 +305,12 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
         {
             get
             {
-                var db0 = SelectedDatabaseObject;
-                if (db0 == null)
+                var databaseObject = SelectedDatabaseObject;
+                if (databaseObject == null)
                 {
                     return null;
                 }
-                return db0.Name;
+                return databaseObject.Name;
             }
             set
             {
