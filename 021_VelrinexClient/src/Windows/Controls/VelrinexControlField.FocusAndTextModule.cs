@@ -277,7 +277,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             // Only the first field's Guid is passed on to the server or local store.
-            var fieldItem2 = fieldItemList[0];
+            var firstFieldItem = fieldItemList[0];
 
             if (connector.GetType() == typeof(Common.ServerConnector.ServerConnector))
             {
@@ -288,7 +288,7 @@ namespace Velrinex.Client.Windows.Controls
               string encodedText = StringHelper.LZMACompressStringToBase64(StringHelper.GetString(contentBytes));
               string textBausteinGuid = StringHelper.GetNewUniqueId();
 
-              bool returnValue = await connector.RemoveInternalAsync(typeof(SmartBox).Name + "." + MethodNames.ReplaceDelayedTextBausteinMethodName, true, true, encodedText, textBausteinGuid, fieldItem2.Guid);
+              bool returnValue = await connector.RemoveInternalAsync(typeof(SmartBox).Name + "." + MethodNames.ReplaceDelayedTextBausteinMethodName, true, true, encodedText, textBausteinGuid, firstFieldItem.Guid);
 
               if (returnValue == false)
               {
@@ -306,7 +306,7 @@ namespace Velrinex.Client.Windows.Controls
               this.LogInfo($"Verwende lokale Textbausteinverwaltung ...");
 
               // The local path passes the remaining content bytes directly, with no compression.
-              await connector.TextbausteinInsertAsync(recordGuid, fieldItemList, contentBytes, fieldItem2.Guid);
+              await connector.TextbausteinInsertAsync(recordGuid, fieldItemList, contentBytes, firstFieldItem.Guid);
             }
           }
           _openFileDialogCounter = 0;

@@ -72,17 +72,17 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
 
         public async Task RefreshTilesAsync(bool loadTileData)
         {
-            OpenDataSetMethodWithResult<IEnumerable<TileModel>> openDataSetMethodWithResult = __Context.Server.OpenDataSetWithResult<IEnumerable<TileModel>>;
-            OpenDataSetMethodWithResult<List<DashboardVariableModel>> openDataSetMethodWithResult2 = __Context.Server.OpenDataSetWithResult<List<DashboardVariableModel>>;
+            OpenDataSetMethodWithResult<IEnumerable<TileModel>> openTileDataSet = __Context.Server.OpenDataSetWithResult<IEnumerable<TileModel>>;
+            OpenDataSetMethodWithResult<List<DashboardVariableModel>> openVariableDataSet = __Context.Server.OpenDataSetWithResult<List<DashboardVariableModel>>;
 
             var editingDashboardAsync = await dashboardManager.GetEditingDashboardAsync();
             if (editingDashboardAsync != null)
             {
                 var loadDataSetParameters = new List<Tuple<string, string, bool>>();
 
-                var dashboardTiles = (await openDataSetMethodWithResult(TileModel.GetTilesForDashboardSql(DashboardId))).ToList();
+                var dashboardTiles = (await openTileDataSet(TileModel.GetTilesForDashboardSql(DashboardId))).ToList();
 
-                var dashboardVariables = (await openDataSetMethodWithResult2(VariableModel.GetVarialbesForDashBoardSql(DashboardId))).ToList();
+                var dashboardVariables = (await openVariableDataSet(VariableModel.GetVarialbesForDashBoardSql(DashboardId))).ToList();
 
                 foreach (var variableNameWithValueModel in editingDashboardAsync.VariableNames)
                 {
@@ -147,9 +147,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     }
                     // Null when the content is not a list; the null is passed on to
                     // LoadTileDataAsync.
-                    var tileControlViewModel2 = (tileControlViewModel.TileViewModel as ListViewModel);
+                    var listViewModel = (tileControlViewModel.TileViewModel as ListViewModel);
 
-                    await ((tileControlViewModel as TileControlViewModel)!).LoadTileDataAsync(tileControlViewModel2, loadTileData, false, loadDataSetParameters);
+                    await ((tileControlViewModel as TileControlViewModel)!).LoadTileDataAsync(listViewModel, loadTileData, false, loadDataSetParameters);
 
                     await tileControlViewModel.RefreshAsync();
                 }

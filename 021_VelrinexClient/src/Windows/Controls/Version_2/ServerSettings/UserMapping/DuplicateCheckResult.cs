@@ -28,16 +28,16 @@ namespace Velrinex.Client.Windows.Controls.Version_2.ServerSettings.UserMapping
                             //Do nothing
                             break;
                         case DuplicateResolutions.Rename:
-                            UserMapping.ViewModels.UserMapping map1 = new ViewModels.UserMapping(MappingType.Import);
-                            map1.DbUser = i.VelrinexUser;
-                            map1.AdUser = i.AdUser;
-                            mapping = map1;
+                            UserMapping.ViewModels.UserMapping importMapping = new ViewModels.UserMapping(MappingType.Import);
+                            importMapping.DbUser = i.VelrinexUser;
+                            importMapping.AdUser = i.AdUser;
+                            mapping = importMapping;
                             break;
                         case DuplicateResolutions.MapToExisting:
-                            UserMapping.ViewModels.UserMapping map2 = new ViewModels.UserMapping(MappingType.NewMapping);
-                            map2.DbUser = i.VelrinexUser;
-                            map2.AdUser = i.AdUser;
-                            mapping = map2;
+                            UserMapping.ViewModels.UserMapping newMapping = new ViewModels.UserMapping(MappingType.NewMapping);
+                            newMapping.DbUser = i.VelrinexUser;
+                            newMapping.AdUser = i.AdUser;
+                            mapping = newMapping;
                             break;
                         default:
                             throw new ArgumentException("invalid enum");
