@@ -93,20 +93,20 @@ namespace Velrinex.Client.Windows.Controls
             {
                 //schreibe das Filterfeld in die Konfiguration
                 if (item is WrapPanel)
-                    foreach (var item1 in (item as WrapPanel).Children)
+                    foreach (var filterControl in (item as WrapPanel).Children)
                     {
-                        if (item1 is VelrinexControlField)
+                        if (filterControl is VelrinexControlField)
                         {
-                            var columnControlField = item1 as VelrinexControlField;
+                            var columnControlField = filterControl as VelrinexControlField;
                             // Only fields whose Tag holds a CFilterField receive a value, and the
                             // rest are skipped.
                             VelrinexBIObject.CFilterField filterfield = columnControlField.Tag as VelrinexBIObject.CFilterField;
                             if (filterfield != null)
                                 filterfield.Value = columnControlField.Value;
                         }
-                        else if (item1 is RecordFieldsGrid)
+                        else if (filterControl is RecordFieldsGrid)
                         {
-                            var datalistfield = item1 as RecordFieldsGrid;
+                            var datalistfield = filterControl as RecordFieldsGrid;
                             // An operator value of 0 clears the criterium to null, and any other
                             // operator takes the selected value.
                             datalistfield.Criterium.Value = datalistfield.Operator == 0 ? null : datalistfield.SelectedValue;

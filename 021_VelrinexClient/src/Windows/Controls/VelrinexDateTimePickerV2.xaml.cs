@@ -552,12 +552,11 @@ namespace Velrinex.Client.Windows.Controls
 
                     case eControlType.DateTime:
                         d = this.SelectedDateTime;
-                        string s1 = d.ToShortDateString();
-                        string s2 = Environment.NewLine;
+                        string datePart = d.ToShortDateString();
                         d = this.SelectedDateTime;
                         // In date-and-time mode, date and time are split by a line break. Example:
                         // "05.06.2024" + NewLine + "14:30".
-                        ret = string.Concat(s1, s2, d.ToShortTimeString());
+                        ret = string.Concat(datePart, Environment.NewLine, d.ToShortTimeString());
                         break;
                 }
             }
