@@ -250,7 +250,7 @@ namespace Velrinex.Client.Windows.Controls
 			this.Attributes[SelectedKeyParameterName] = table.Attributes[SelectedKeyParameterName];
 
 			table.Attributes[LoadFlagParameterName] = true;
-			table.AggregateFields = this.aggregateFields2;
+			table.AggregateFields = this.aggregateFields;
 			table.DynamicQueryParameters = this.queryParameters;
 
 			if (this.IsFilteredBySelection)

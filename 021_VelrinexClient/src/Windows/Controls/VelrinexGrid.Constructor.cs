@@ -48,7 +48,7 @@ namespace Velrinex.Client.Windows.Controls
             isRefreshing = true;
             _FulltextSearchType = string.Empty;
             _IsFullTextFilter = true;
-            filterText2 = string.Empty;
+            loadedFilterText = string.Empty;
             isDirty = true;
             isInitializing = true;
             isSelectionChanged = true;

@@ -79,11 +79,11 @@ namespace Velrinex.Client.Windows.Controls
                     refreshTimer = null;
                 }
 
-                if (refreshTimer2 != null)
+                if (gridLoadedTimer != null)
                 {
-                    refreshTimer2.Stop();
-                    refreshTimer2.Tick -= HandleGridLoaded;
-                    refreshTimer2 = null;
+                    gridLoadedTimer.Stop();
+                    gridLoadedTimer.Tick -= HandleGridLoaded;
+                    gridLoadedTimer = null;
                 }
 
                 // Grid events are released before columns, bindings and ItemsSource are torn down,
@@ -183,10 +183,10 @@ namespace Velrinex.Client.Windows.Controls
 
                 SearchText = null;
                 FilterExpression = null;
-                DashboardVariables2 = null;
+                DashboardVariables = null;
                 DataTablesByName = null;
                 GridData = null;
-                aggregateFields2 = null;
+                aggregateFields = null;
                 queryParameters = null;
                 AvailableGridTypes = null;
                 DetailGrid = null;

@@ -143,7 +143,7 @@ namespace Velrinex.Client.Windows.Controls
 
             grdSettings = new System.Windows.Controls.Grid();
             ButtonClose = new Button();
-            ButtonClose.Click += OnGridLoaded2;
+            ButtonClose.Click += OnButtonCloseClick;
             ButtonClose.MouseEnter += OnSettingsOpened;
             ButtonClose.MouseLeave += OnSettingsDismissed;
             CcSettingsBar = new ContentControl();

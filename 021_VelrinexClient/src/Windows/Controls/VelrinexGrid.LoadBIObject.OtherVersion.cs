@@ -31,7 +31,7 @@ namespace Velrinex.Client.Windows.Controls
                 // Keeps the table from before this load.
                 PreviousDataTable = OriginalDataTable;
 
-                aggregateFields2 = aggregateFields;
+                this.aggregateFields = aggregateFields;
                 queryParameters = dynamicQueryParameters;
                 _filter = filter;
 
@@ -70,7 +70,7 @@ namespace Velrinex.Client.Windows.Controls
                     // A remembered quick filter takes the place of free-text search, so the filter
                     // text is null on this path.
                     loadContext.FilterText = null;
-                    filterText2 = loadContext.FilterText;
+                    loadedFilterText = loadContext.FilterText;
                     quickFilter = loadContext.Filter;
                 }
                 else
@@ -79,7 +79,7 @@ namespace Velrinex.Client.Windows.Controls
                     // search text.
                     loadContext.Filter = filter;
                     loadContext.FilterText = string.Empty;
-                    filterText2 = string.Empty;
+                    loadedFilterText = string.Empty;
                     quickFilter = filter;
                 }
 

@@ -147,7 +147,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 						var context = new GridLoadContext(this);
 						context.Filter = ConnectorDataTable.Filter;
 						context.FilterText = ConnectorDataTable.FilterText;
-						filterText2 = ConnectorDataTable.FilterText;
+						loadedFilterText = ConnectorDataTable.FilterText;
 						quickFilter = ConnectorDataTable.Filter;
 						context.Append = false;
 						context.SelectedGuid = selectedGuid;

@@ -259,7 +259,7 @@ namespace Velrinex.Client.Windows.Controls
 								}
 								loadContext.FilterText = null;
 							}
-							this.filterText2 = loadContext.FilterText;
+							this.loadedFilterText = loadContext.FilterText;
 							this.quickFilter = loadContext.Filter;
 							loadContext.LoadColumns = true;
 							loadContext.LoadRows = true;

@@ -20,7 +20,7 @@ namespace Velrinex.Client.Windows.Controls
         private async void OnPreviewMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             var handlers = new GridInputHandlers();
-            handlers.Grid8 = this;
+            handlers.Grid = this;
             this.DebugLog(string.Format("OnPreviewMouseDoubleClick: {0}", Name));
 
             try

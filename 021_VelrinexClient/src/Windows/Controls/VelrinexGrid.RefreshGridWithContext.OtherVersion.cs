@@ -32,7 +32,7 @@ namespace Velrinex.Client.Windows.Controls
             {
                 // A request whose filter no longer matches is dropped without clearing the dirty
                 // flag, so a later matching refresh still reloads.
-                if (parameters.QuickFilter == quickFilter && parameters.FilterText == filterText2)
+                if (parameters.QuickFilter == quickFilter && parameters.FilterText == loadedFilterText)
                 {
                     if (isDirty)
                     {

@@ -20,8 +20,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
     {
         internal async Task LogAndRefreshAsync()
         {
-            Grid8.WriteLog("", null, "");
-            await Grid8.RefreshAsync();
+            Grid.WriteLog("", null, "");
+            await Grid.RefreshAsync();
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
         /// </summary>
         internal async Task HandleRowClickAsync()
         {
-            String data = Grid8.GetFocusedRowId(true);
+            String data = Grid.GetFocusedRowId(true);
             // A focused row with an empty id is treated as no row, so nothing is applied and
             // nothing is reported.
             if (data.Length <= 0)
@@ -40,15 +40,15 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 
             if (HasPendingLoad)
             {
-                await Grid8.ApplyChangesAsync(new GridChangeOptions(false, false));
+                await Grid.ApplyChangesAsync(new GridChangeOptions(false, false));
             }
             else if (HasPendingSave)
             {
-                await Grid8.ApplyChangesAsync(new GridChangeOptions(false, true));
+                await Grid.ApplyChangesAsync(new GridChangeOptions(false, true));
             }
             else if (HasPendingRefresh)
             {
-                await Grid8.ApplyChangesAsync(new GridChangeOptions(null, false));
+                await Grid.ApplyChangesAsync(new GridChangeOptions(null, false));
             }
             else
             {
@@ -57,7 +57,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
                 bool modifierPressed = Keyboard.Modifiers == ModifierKeys.Control || Keyboard.Modifiers == ModifierKeys.Shift;
                 // In a multi-select linked view, a Ctrl or Shift click only extends the selection,
                 // so listeners are not told about it.
-                if (modifierPressed && Grid8.LinkedView != null && Grid8.LinkedView.IsMultiSelect)
+                if (modifierPressed && Grid.LinkedView != null && Grid.LinkedView.IsMultiSelect)
                 {
                     return;
                 }
@@ -65,7 +65,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
                 GridClickEventArgs gceA = new GridClickEventArgs(data);
                 // Invoke is called without a null check, so this expects at least one RowClicked
                 // handler to be attached.
-                Grid8.RowClicked.Invoke(Grid8, gceA);
+                Grid.RowClicked.Invoke(Grid, gceA);
             }
         }
     }

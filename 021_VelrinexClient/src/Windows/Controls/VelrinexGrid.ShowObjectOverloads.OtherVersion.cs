@@ -235,7 +235,7 @@ namespace Velrinex.Client.Windows.Controls
             this.fieldNames = fieldNames;
             this.filter = filter;
             this.objectName = objectName;
-            this.aggregateFields2 = aggregateFields;
+            this.aggregateFields = aggregateFields;
             this.queryParameters = dynamicQueryParameters;
             this.biObject = biObject;
 

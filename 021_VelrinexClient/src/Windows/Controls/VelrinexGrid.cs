@@ -199,7 +199,7 @@ namespace Velrinex.Client.Windows.Controls
         private readonly VelrinexGrid.CustomizationSettings stateContainer;
         #endregion
         #region properties
-        private Velrinex.Database.cAggregateFields aggregateFields2 = null;
+        private Velrinex.Database.cAggregateFields aggregateFields = null;
         public Dictionary<string, object> _Attributes = new Dictionary<string, object>();
         private bool isLoadingData;
         private bool isRefreshing;
@@ -213,7 +213,7 @@ namespace Velrinex.Client.Windows.Controls
         public bool _IsFullTextFilter;
         private object selectedRecord = new object();
         private cFilter quickFilter;
-        private string filterText2;
+        private string loadedFilterText;
         private Dictionary<string, object> detailSettings;
         private bool isFirstLoad;
         private bool isDataBound;
@@ -242,7 +242,7 @@ namespace Velrinex.Client.Windows.Controls
         private bool dragArmed;
         private Point dragStartPoint = new Point(0, 0);
         internal bool isDragging;
-        private DispatcherTimer refreshTimer2;
+        private DispatcherTimer gridLoadedTimer;
         private DispatcherTimer refreshTimer;
         private List<FormatConditionBase> formatConditions;
         private int pendingRefreshCount;
@@ -1062,7 +1062,7 @@ namespace Velrinex.Client.Windows.Controls
         private object CurrentServerSetting;
         private object DetailView;
         private object FilterExpression;
-        private object DashboardVariables2;
+        private object DashboardVariables;
         private object DataTablesByName;
         private object GridData;
         private object AvailableGridTypes;
@@ -1089,7 +1089,7 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         private sealed partial class GridInputHandlers
         {
-            public VelrinexGrid Grid8;
+            public VelrinexGrid Grid;
             public bool HasPendingLoad;
             public bool HasPendingSave;
             public bool HasPendingRefresh;
@@ -1331,10 +1331,10 @@ namespace Velrinex.Client.Windows.Controls
             return guids;
         }
 
-        private void OnGridLoaded2(object sender, RoutedEventArgs e)
+        private void OnButtonCloseClick(object sender, RoutedEventArgs e)
         {
             FillMenu();
-            // Handled stops the Loaded event from routing further once the menu is filled.
+            // Handled stops the Click event from routing further once the menu is filled.
             e.Handled = true;
         }
 
