@@ -168,8 +168,8 @@ namespace Velrinex.Client.Windows.Controls
 
         public IServerConnector Connector
         {
-            get => connector7;
-            set => connector7 = value;
+            get => serverConnector;
+            set => serverConnector = value;
         }
 
         IServerConnectorDataTable ILuaExtensionContainer.ConnectorDataTable => ConnectorDataTable;

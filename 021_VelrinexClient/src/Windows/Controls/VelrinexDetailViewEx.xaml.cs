@@ -45,7 +45,7 @@ namespace Velrinex.Client.Windows.Controls
 {
     public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContainer, IDisposable, IDesktopUserControlWithSettings, ILuaExtensionContainer
     {
-        private VelrinexGrid parentGrid2;
+        private VelrinexGrid parentGrid;
         public static readonly DependencyProperty FieldsSearchProperty = DependencyProperty.Register(
             nameof(FieldsSearch), typeof(string), typeof(VelrinexDetailViewEx), new PropertyMetadata(string.Empty));
         public static readonly DependencyProperty DesignModeRibbonVisibleProperty = DependencyProperty.Register(
@@ -126,7 +126,7 @@ namespace Velrinex.Client.Windows.Controls
         private List<DetailGridSettingObjectModel> detailGridSettings = new List<DetailGridSettingObjectModel>();
         private bool isReadOnly;
         private bool isDisposing;
-        private IServerConnector connector7;
+        private IServerConnector serverConnector;
         private EventHandler activeControlChanged;
         private EventHandler closeHandler;
         private CloseMeEventHandler closeMeHandler;
@@ -332,16 +332,16 @@ namespace Velrinex.Client.Windows.Controls
 
         public VelrinexGrid ParentGrid
         {
-            get { return parentGrid2; }
+            get { return parentGrid; }
             set
             {
                 // The field is assigned before the null check, so passing null clears the link
                 // without touching the previous grid.
-                parentGrid2 = value;
+                parentGrid = value;
                 // A new parent grid gets this control's data table handed over at once, so both
                 // work on the same table; the table present at this moment is the one shared.
                 if (value != null)
-                    parentGrid2.ConnectorDataTable = ConnectorDataTable;
+                    parentGrid.ConnectorDataTable = ConnectorDataTable;
             }
         }
 
