@@ -29,7 +29,7 @@ namespace Velrinex.Client.Windows.Controls
             internal async Task LoadDetailAsync()
             {
                 // Only records being created or edited get their own detail desktop; a null record
-                // or any other edit mode opens the view on Desktop4 itself.
+                // or any other edit mode opens the view on Desktop itself.
                 if ((DetailArgs.MyRecord != null) &&
                     ((DetailArgs.MyRecord.EditMode == EditModes.New) ||
                      (DetailArgs.MyRecord.EditMode == EditModes.Edit)))
@@ -41,26 +41,26 @@ namespace Velrinex.Client.Windows.Controls
                     if (Detail is VelrinexGrid grid)
                         value = grid.SelectedRecord[DetailArgs.GuiCommand.IdField];
 
-                    var desktop = await Desktop4.CreateDetailDesktopAsync(value, DetailArgs.MyRecord);
+                    var desktop = await Desktop.CreateDetailDesktopAsync(value, DetailArgs.MyRecord);
 
                     await desktop.OpenDetailViewAsync(DetailArgs.GuiCommand, DetailArgs.IsActive,
                         DetailArgs.DbActionFlag);
 
-                    // Only new records link back to Desktop4 as parent; edited records open
+                    // Only new records link back to Desktop as parent; edited records open
                     // without that link.
                     if ((DetailArgs.MyRecord != null) &&
                         (DetailArgs.MyRecord.EditMode == EditModes.New))
-                        desktop.SetParentDesktop(Desktop4);
+                        desktop.SetParentDesktop(Desktop);
                 }
                 else
                 {
-                    VelrinexDetailViewEx fmDetailView = await Desktop4.OpenDetailViewAsync(DetailArgs.GuiCommand,
+                    VelrinexDetailViewEx fmDetailView = await Desktop.OpenDetailViewAsync(DetailArgs.GuiCommand,
                         DetailArgs.IsActive, DetailArgs.DbActionFlag);
 
                     // Listeners hear about the view only when it opens active; views opened
                     // inactive raise no event.
                     if (DetailArgs.IsActive)
-                        Desktop4.embeddedControlChanged?.Invoke(fmDetailView, new RoutedEventArgs());
+                        Desktop.embeddedControlChanged?.Invoke(fmDetailView, new RoutedEventArgs());
                 }
             }
         }

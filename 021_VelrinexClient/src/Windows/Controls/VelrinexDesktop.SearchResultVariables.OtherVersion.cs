@@ -37,7 +37,7 @@ public partial class VelrinexDesktop : UserControl, IWpfParent, IParent, IDispos
 		// Captures this desktop and the event args so that LoadSearchAsync can run under the
 		// spinning wheel.
 		var scope = new DesktopClosure();
-		scope.Desktop5 = this;
+		scope.Desktop = this;
 		scope.SearchArgs = e;
 		this.LogDebug("Search started", null, nameof(OnSearchResultChanged));
 		// Async void handler: an exception that escaped would crash the UI dispatcher, so
