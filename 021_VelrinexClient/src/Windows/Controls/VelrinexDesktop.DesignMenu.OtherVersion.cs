@@ -172,11 +172,11 @@ namespace Velrinex.Client.Windows.Controls
                 // when focus or a click moves elsewhere.
                 popupMenu.StaysOpen = false;
             }
-            catch (Exception e2)
+            catch (Exception ex)
             {
                 // Any failure in the queries or in building the menu is reported here, and no menu
                 // is shown.
-                ExceptionMessage.Handle(this, e2, NameLookup.Get(207088));
+                ExceptionMessage.Handle(this, ex, NameLookup.Get(207088));
             }
         }
     }

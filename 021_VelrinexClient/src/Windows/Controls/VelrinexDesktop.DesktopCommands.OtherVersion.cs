@@ -280,38 +280,38 @@ public partial
     public void ExportExcel()
     {
         // The grid methods below do nothing when the active control is not a VelrinexGrid.
-        var g2 = this.GetActiveControl<VelrinexGrid>();
+        var grid = this.GetActiveControl<VelrinexGrid>();
 
-        if (g2 is null)
+        if (grid is null)
         {
             return;
         }
 
-        g2.ExportAllToExcelDialog();
+        grid.ExportAllToExcelDialog();
     }
 
     public void CopyToClipboard()
     {
-        var g2 = this.GetActiveControl<VelrinexGrid>();
+        var grid = this.GetActiveControl<VelrinexGrid>();
 
-        if (g2 is null)
+        if (grid is null)
         {
             return;
         }
         
-        g2.CopyToClipboard();
+        grid.CopyToClipboard();
     }
 
     public void SelectAll()
     {
-        var g2 = this.GetActiveControl<VelrinexGrid>();
+        var grid = this.GetActiveControl<VelrinexGrid>();
 
-        if (g2 is null)
+        if (grid is null)
         {
             return;
         }
         
-        g2.SelectAll();
+        grid.SelectAll();
     }
 
     public async Task CreateObjectLink(string toDatabaseObjectName)

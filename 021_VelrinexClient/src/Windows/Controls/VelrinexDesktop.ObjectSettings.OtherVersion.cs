@@ -71,8 +71,7 @@ namespace Velrinex.Client.Windows.Controls
                 // The stored XML is always treated as a grid layout here, whatever kind of view it
                 // was saved from.
                 design.Type = SettingType.GRID;
-                var tag2 = await loadObjectSettings(new VelrinexObject(objectName, objectName, caption, true, guid), parentGuid, parentGuidFieldName, this, false, design, false) as VelrinexDetailViewEx;
-                return tag2;
+                return await loadObjectSettings(new VelrinexObject(objectName, objectName, caption, true, guid), parentGuid, parentGuidFieldName, this, false, design, false) as VelrinexDetailViewEx;
             }
             else
             {

@@ -84,11 +84,11 @@ namespace Velrinex.Client.Windows.Controls
 
                     if (detailViewEx == null)
                     {
-                        VelrinexDetailViewEx detailViewEx2 = this.FindVisualChildren<VelrinexDetailViewEx>().FirstOrDefault();
+                        VelrinexDetailViewEx firstDetailView = this.FindVisualChildren<VelrinexDetailViewEx>().FirstOrDefault();
 
-                        if (detailViewEx2 != null)
+                        if (firstDetailView != null)
                         {
-                            detailViewEx2.MungUI_Loading = false;
+                            firstDetailView.MungUI_Loading = false;
                         }
                     }
                     else

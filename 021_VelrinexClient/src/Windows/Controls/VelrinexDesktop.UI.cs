@@ -34,8 +34,8 @@ namespace Velrinex.Client.Windows.Controls
 				stopwatch.Stop();
 				// serverCalls is a shared static counter, so this difference also counts calls
 				// made by any other work that ran during the await, not just ShowDetails.
-				var numberOfServerCalls2 = Velrinex.Client.Common.ServerConnector.ServerConnector.serverCalls - numberOfServerCalls;
-				this.Log($"Details UI: {numberOfServerCalls2} in {stopwatch.ElapsedMilliseconds}", null, "Load details");
+				var serverCallsDuringLoad = Velrinex.Client.Common.ServerConnector.ServerConnector.serverCalls - numberOfServerCalls;
+				this.Log($"Details UI: {serverCallsDuringLoad} in {stopwatch.ElapsedMilliseconds}", null, "Load details");
 			}
 			catch (Exception ex)
 			{
