@@ -452,10 +452,10 @@ namespace Velrinex.Client.Windows.Controls
 				// order getPrimaryKeys returns them.
 				if (this.ConnectorDataTable.Table.Rows.Count > 0)
 				{
-					UniqueFieldValues uniqueFieldValues2 = new UniqueFieldValues();
-					uniqueFieldValues2.AddRange(from pk in this.getDatabaseObjectContainerImpl().getPrimaryKeys()
+					UniqueFieldValues primaryKeyValues = new UniqueFieldValues();
+					primaryKeyValues.AddRange(from pk in this.getDatabaseObjectContainerImpl().getPrimaryKeys()
 												select this.BuildUniqueValue(pk));
-					uniqueFieldValues = uniqueFieldValues2;
+					uniqueFieldValues = primaryKeyValues;
 				}
 				else
 				{

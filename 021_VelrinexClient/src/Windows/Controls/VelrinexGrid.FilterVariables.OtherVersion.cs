@@ -150,12 +150,12 @@ namespace Velrinex.Client.Windows.Controls
                     return false;
                 }
 
-                var fi2 = DashboardVariableParser.ParseFilter(valueText);
+                var parsedFilter = DashboardVariableParser.ParseFilter(valueText);
 
                 // True means a filter variable with the parsed name already exists and nothing is
                 // added.
                 if (dashboardVariables.ToList().Any(dd =>
-                        dd.Variable.Kind == eVariableKind.FilterVariable && dd.Name.Value == fi2.Name))
+                        dd.Variable.Kind == eVariableKind.FilterVariable && dd.Name.Value == parsedFilter.Name))
                 {
                     result = true;
                 }

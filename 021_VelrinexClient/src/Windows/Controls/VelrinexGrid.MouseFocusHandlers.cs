@@ -125,9 +125,9 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 			// effect for unsupported data.
 			e.Handled = true;
 		}
-		catch (Exception e2)
+		catch (Exception ex)
 		{
-			typeof(VelrinexGrid).Log(e2, source: null, showMessage: true, level: global::Common.Logging.LogLevel.Error, category: "Fehler beim auswerten des DragEnter Events!");
+			typeof(VelrinexGrid).Log(ex, source: null, showMessage: true, level: global::Common.Logging.LogLevel.Error, category: "Fehler beim auswerten des DragEnter Events!");
 		}
 	}
 
@@ -178,9 +178,9 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 			if (ParentProject != null)
 				e.Handled = true;
 		}
-		catch (Exception e2)
+		catch (Exception ex)
 		{
-			typeof(VelrinexGrid).Log(e2, source: null, showMessage: true, level: global::Common.Logging.LogLevel.Error, category: "Fehler beim anzeigen des PDF-Vorschaubildes!");
+			typeof(VelrinexGrid).Log(ex, source: null, showMessage: true, level: global::Common.Logging.LogLevel.Error, category: "Fehler beim anzeigen des PDF-Vorschaubildes!");
 		}
 	}
 	/* <summary>
@@ -204,9 +204,9 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
 				routedEventHandler(this, e);
 			}
 		}
-		catch (Exception e2)
+		catch (Exception ex)
 		{
-			typeof(VelrinexGrid).Log(e2, source: null, showMessage: true, level: global::Common.Logging.LogLevel.Error, category: "Fehler beim ausblenden des Vorschaubildes!");
+			typeof(VelrinexGrid).Log(ex, source: null, showMessage: true, level: global::Common.Logging.LogLevel.Error, category: "Fehler beim ausblenden des Vorschaubildes!");
 		}
 	}
 	/* <summary>

@@ -298,8 +298,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         // loaded filter becomes the lower bound.
                         if ((minFilter == String.Empty) && (maxFilter == String.Empty))
                             minFilter = openedGrid.cc.GetFirstValue(openedGrid.filter, openedGrid.cc.GetColumn(gridDataControl1.Columns[i].FieldName))!;
-                        var result2 = minFilter + "# " + maxFilter;
-                        var xy = ((string?)(hX == 0 ? uniqueFilter.DisplayValue : result2))! +
+                        var rangeText = minFilter + "# " + maxFilter;
+                        var xy = ((string?)(hX == 0 ? uniqueFilter.DisplayValue : rangeText))! +
                                  (subStringFilter ? " ~ " + subStringValue : String.Empty);
                         rangeFilter.DisplayValue = xy;
                         rangeFilter.DisplayFieldName = rangeFilter.DataFieldName;
@@ -316,7 +316,7 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                         }
 
                         var doubleFilter = new cFilter();
-                        doubleFilter.DisplayValue = (string?)result2;
+                        doubleFilter.DisplayValue = rangeText;
                         doubleFilter.DataFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                         doubleFilter.DisplayFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
                         doubleFilter.FilterType = cFilter.filterType.Between;
@@ -359,19 +359,19 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                 isFieldWithValueNull = true;
                             }
 
-                            var childFilter2 = new cFilter();
+                            var valueFilter = new cFilter();
                             // A DateTime becomes a Between filter that runs from its
                             // invariant-culture text to the same instant with milliseconds, so the
                             // exact timestamp is matched.
                             if (child is DateTime)
                             {
                                 childStringValue = ((DateTime)child).ToString(CultureInfo.CurrentCulture);
-                                childFilter2.DataValue = childStringValue;
-                                childFilter2.DataFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
-                                childFilter2.DisplayValue = childStringValue;
-                                childFilter2.DisplayFieldName = childFilter2.DataFieldName;
-                                childFilter2.FilterType = cFilter.filterType.Between;
-                                childFilter2.DataValue = ((DateTime)child).ToString(CultureInfo.InvariantCulture) + " # " +
+                                valueFilter.DataValue = childStringValue;
+                                valueFilter.DataFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                                valueFilter.DisplayValue = childStringValue;
+                                valueFilter.DisplayFieldName = valueFilter.DataFieldName;
+                                valueFilter.FilterType = cFilter.filterType.Between;
+                                valueFilter.DataValue = ((DateTime)child).ToString(CultureInfo.InvariantCulture) + " # " +
                                                     ((DateTime)child).ToString("yyyy-MM-dd HH:mm:ss:fff",
                                                         CultureInfo.InvariantCulture);
                             }
@@ -390,20 +390,20 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                                 if (childStringValue == null)
                                     continue;
 
-                                childFilter2.DataValue = childStringValue;
-                                childFilter2.DataFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
-                                childFilter2.DisplayValue = childFilter2.DataValue.ToString();
-                                childFilter2.DisplayFieldName = childFilter2.DataFieldName;
-                                childFilter2.FilterType = cFilter.filterType.Equal;
+                                valueFilter.DataValue = childStringValue;
+                                valueFilter.DataFieldName = openedGrid.cc.GetColumn(gridDataControl1.Columns[i].HeaderCaption?.ToString());
+                                valueFilter.DisplayValue = valueFilter.DataValue.ToString();
+                                valueFilter.DisplayFieldName = valueFilter.DataFieldName;
+                                valueFilter.FilterType = cFilter.filterType.Equal;
                             }
 
-                            childFilter2.CreateFilterText();
+                            valueFilter.CreateFilterText();
                             if (childStringValue == null)
                                 continue;
                             // An empty value string stops the loop. Values after it in the
                             // distinct list are not added.
                             if (childStringValue != String.Empty)
-                                mainFilter.AddFilter(childFilter2, "or");
+                                mainFilter.AddFilter(valueFilter, "or");
                             else
                                 break;
                         }
@@ -942,8 +942,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         {
             // HandleFilterText splits the name into a filter and an object name. The schema lookup
             // below still uses the unsplit name.
-            var newFilter = HandleFilterText(databaseObjectName, out var databaseObjectName2);
-            this.databaseObjectName = databaseObjectName2;
+            var newFilter = HandleFilterText(databaseObjectName, out var splitObjectName);
+            this.databaseObjectName = splitObjectName;
             FilterText = newFilter;
             connector.ServerSchema.RefreshData();
             ConnectorDataTable = connector.ServerSchema.GetDatabaseObject(databaseObjectName)!;

@@ -150,16 +150,16 @@ namespace Velrinex.Client.Windows.Controls
                 // branch below clears the columns again and reloads them with a filter.
                 this.TryLoadGridDesigns(null);
 
-                DevExpress.Xpf.Editors.Settings.TextEditSettings edit1 = new DevExpress.Xpf.Editors.Settings.TextEditSettings();
-                DevExpress.Xpf.Grid.GridColumn gc1 = new DevExpress.Xpf.Grid.GridColumn();
-                gc1.ShowEditorButtons = DefaultBoolean.False;
-                gc1.ShowEditorButtonsMode = ShowEditorButtonsMode.ShowForFocusedRow;
-                gc1.EditSettings = edit1;
+                DevExpress.Xpf.Editors.Settings.TextEditSettings deleteEditSettings = new DevExpress.Xpf.Editors.Settings.TextEditSettings();
+                DevExpress.Xpf.Grid.GridColumn deleteColumn = new DevExpress.Xpf.Grid.GridColumn();
+                deleteColumn.ShowEditorButtons = DefaultBoolean.False;
+                deleteColumn.ShowEditorButtonsMode = ShowEditorButtonsMode.ShowForFocusedRow;
+                deleteColumn.EditSettings = deleteEditSettings;
 
-                gc1.Header = "Löschen";
-                gc1.Width = 100;
-                gc1.UnboundType = UnboundColumnType.Decimal;
-                gc1.UnboundDataType = typeof(System.String);
+                deleteColumn.Header = "Löschen";
+                deleteColumn.Width = 100;
+                deleteColumn.UnboundType = UnboundColumnType.Decimal;
+                deleteColumn.UnboundDataType = typeof(System.String);
 
                 AggregateSummaryItem summary = new AggregateSummaryItem();
                 summary.SummaryType = SummaryItemType.Sum;
@@ -167,7 +167,7 @@ namespace Velrinex.Client.Windows.Controls
                 summary.DisplayFormat = "n2";
                 this.Summaries.Add(summary);
                 // The delete column goes in at index 0, ahead of every designed column.
-                this.Grid.Columns.Insert(0, gc1);
+                this.Grid.Columns.Insert(0, deleteColumn);
 
                 if (bSetColumns)
                 {
@@ -469,31 +469,31 @@ namespace Velrinex.Client.Windows.Controls
         {
             add
             {
-                EventHandler<EventArgs> handler2;
+                EventHandler<EventArgs> expected;
                 EventHandler<EventArgs> handler = this.contentChangedHandler;
                 do
                 {
-                    handler2 = handler;
-                    EventHandler<EventArgs> handler3 = (EventHandler<EventArgs>)Delegate.Combine(handler2, value);
-                    // CompareExchange returns the value it found; if that differs from handler2,
+                    expected = handler;
+                    EventHandler<EventArgs> updated = (EventHandler<EventArgs>)Delegate.Combine(expected, value);
+                    // CompareExchange returns the value it found; if that differs from expected,
                     // another thread won the race and the loop runs again with the newer delegate.
-                    handler = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref this.contentChangedHandler, handler3, handler2);
+                    handler = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref this.contentChangedHandler, updated, expected);
                 }
-                while (handler != handler2);
+                while (handler != expected);
             }
             remove
             {
-                EventHandler<EventArgs> handler2;
+                EventHandler<EventArgs> expected;
                 EventHandler<EventArgs> handler = this.contentChangedHandler;
                 do
                 {
-                    handler2 = handler;
+                    expected = handler;
                     // Delegate.Remove on a handler that was never added returns the list
                     // unchanged, so the swap still succeeds and the loop ends.
-                    EventHandler<EventArgs> handler3 = (EventHandler<EventArgs>)Delegate.Remove(handler2, value);
-                    handler = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref this.contentChangedHandler, handler3, handler2);
+                    EventHandler<EventArgs> updated = (EventHandler<EventArgs>)Delegate.Remove(expected, value);
+                    handler = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref this.contentChangedHandler, updated, expected);
                 }
-                while (handler != handler2);
+                while (handler != expected);
             }
         }
 

@@ -120,10 +120,10 @@ namespace Velrinex.Client.Windows.Controls
 				DashboardVariableModel dashboardVariable = (from a in Tools.GetAllObjectVariables(this, false) where a.Filter == null select a).FirstOrDefault();
 				if(dashboardVariable == null)
 					return;
-				DashboardVariableModel dashboardVariable2 = new DashboardVariableModel();
+				DashboardVariableModel annexVariable = new DashboardVariableModel();
 				cFilter cFilter = new cFilter();
 				cFilter.Comparisons.Add(new cFilterComparison("uid__", eFieldComparison.Equal, _AnnexTypeLinker.AnnexIdToAnnexObject[setting.AnnexType as dynamic][setting.AnnexId as dynamic]));
-				dashboardVariable2.SelectionBoxFilter = cFilter;
+				annexVariable.SelectionBoxFilter = cFilter;
 				if (typeName == typeof(Velrinex.Client.Common.Config.POCOs.Client.ClientDesktop).FullName)
 					typeName = typeof(Velrinex.Client.Common.ServerConnector.DatabaseObjects.Client.ClientDesktop).FullName;
 
@@ -135,13 +135,12 @@ namespace Velrinex.Client.Windows.Controls
 
 				string variablePrefix = typeName.ToLower().Substring(typeName.LastIndexOf('.')+1);
 
-				dashboardVariable2.VariablePrefix = variablePrefix;
-				dashboardVariable2.DatabaseTable = "1578cc89-bb7f-4087-a41c-262881f5330e";
-				DashboardVariableModel dashboardVariable3 = dashboardVariable;
-				dashboardVariable3.GetType().GetProperty("ContentInDbObject").SetValue(dashboardVariable2, (DashboardVariableContentFromDbObjectModel)dashboardVariable.GetType().GetProperty("ContentInDbObject").GetValue(dashboardVariable));
+				annexVariable.VariablePrefix = variablePrefix;
+				annexVariable.DatabaseTable = "1578cc89-bb7f-4087-a41c-262881f5330e";
+				dashboardVariable.GetType().GetProperty("ContentInDbObject").SetValue(annexVariable, (DashboardVariableContentFromDbObjectModel)dashboardVariable.GetType().GetProperty("ContentInDbObject").GetValue(dashboardVariable));
 				this.filterTextUsedInVariable = true;
 				await this.GridListFilterChanged(true);
-				this.FilterText = dashboardVariable2.SelectionBoxFilter.ToString();
+				this.FilterText = annexVariable.SelectionBoxFilter.ToString();
 				this.filterTextUsedInVariable = false;
 			}
 		}
@@ -228,10 +227,10 @@ namespace Velrinex.Client.Windows.Controls
 					return;
 				try
 				{
-					bool flag = false;
+					bool filterWasForced = false;
 					if (this.FilterText != null)
 					{
-						cFilter cFilter1;
+						cFilter loadedFilter;
 						// FilterText JSON is parsed only when no filter was forced. The flag tells
 						// AddFiltersFromFilterXml that the filter came from the caller.
 						if (forcedFilter == null)
@@ -239,17 +238,16 @@ namespace Velrinex.Client.Windows.Controls
 							string s = this.FilterText;
 							JsonSerializerSettings settings = new JsonSerializerSettings();
 							settings.Converters.Add((JsonConverter)new JsonReadOnlyDictionaryConverter());
-							cFilter1 = JsonConvert.DeserializeObject<cFilter>(s, settings);
+							loadedFilter = JsonConvert.DeserializeObject<cFilter>(s, settings);
 						}
 						else
 						{
-							cFilter1 = forcedFilter;
-							flag = true;
+							loadedFilter = forcedFilter;
+							filterWasForced = true;
 						}
-						cFilter cFilter2 = cFilter1;
 						if (forcedFilter == null)
-							forcedFilter = cFilter2;
-						if (cFilter2 != null)
+							forcedFilter = loadedFilter;
+						if (loadedFilter != null)
 						{
 							cFilterComparison nullable;
 							if (allObjectVariables != null)
@@ -262,36 +260,35 @@ namespace Velrinex.Client.Windows.Controls
 								// again, so they do not appear twice.
 								source.AsParallel<DashboardVariableModel>().Where(func).ForAll<DashboardVariableModel>((Action<DashboardVariableModel>)(x=>
 								{
-									IEnumerable<cFilterComparison> fCs1 = null;
+									IEnumerable<cFilterComparison> fCs = null;
 									IEnumerable<DashboardVariableModel> dbVariables = allObjectVariables;
-									IEnumerable<cFilterComparison> cfcs1 = null;
+									IEnumerable<cFilterComparison> cfcs = null;
 									IEnumerable<cFilterComparison> onlyApplyValuesWithTags = null;
 									cFilterComparison nullable1 = null;
 									bool flag1 = false;
 									bool doNotUseCacheForFilterComparison = false;
-									IEnumerable<cFilterComparison> fcs1 = withDbFilter.GetFCS( fCs1, dbVariables, cfcs1, onlyApplyValuesWithTags, nullable1, flag1, doNotUseCacheForFilterComparison);
+									IEnumerable<cFilterComparison> variableComparisons = withDbFilter.GetFCS( fCs, dbVariables, cfcs, onlyApplyValuesWithTags, nullable1, flag1, doNotUseCacheForFilterComparison);
 
-									foreach (cFilterComparison filterComparison in fcs1)
+									foreach (cFilterComparison filterComparison in variableComparisons)
 									{
-										if (cFilter2.Comparisons.Contains(filterComparison))
-											cFilter2.Comparisons.Remove(filterComparison);
+										if (loadedFilter.Comparisons.Contains(filterComparison))
+											loadedFilter.Comparisons.Remove(filterComparison);
 									}
 								}));
 							}
-							cFilter cFilter3 = cFilter2;
-							IEnumerable<cFilterComparison> fCs2;
+							IEnumerable<cFilterComparison> objectVariableComparisons;
 							if (allObjectVariables != null)
-								fCs2 = this.DatabaseObjectGetAllObjectVariables(allObjectVariables);
+								objectVariableComparisons = this.DatabaseObjectGetAllObjectVariables(allObjectVariables);
 							else
-								fCs2 = (IEnumerable<cFilterComparison>)null;
+								objectVariableComparisons = null;
 							nullable = null;
-							withDbFilter.AddFiltersFromFilterXml(cFilter3, (IEnumerable<cFilterComparison>)fCs2, nullable, flag);
+							withDbFilter.AddFiltersFromFilterXml(loadedFilter, objectVariableComparisons, nullable, filterWasForced);
 							// The list is copied so entries can be removed while iterating. Ignore
 							// placeholders such as those from BuildFilter never reach the query.
-							foreach (cFilterComparison filterComparison in cFilter2.Comparisons.OfType<cFilterComparison>().ToList())
+							foreach (cFilterComparison filterComparison in loadedFilter.Comparisons.OfType<cFilterComparison>().ToList())
 							{
 								if (filterComparison.Comparison == eFieldComparison.Ignore)
-									cFilter2.Comparisons.Remove(filterComparison);
+									loadedFilter.Comparisons.Remove(filterComparison);
 							}
 							database = this.Database;
 							if (database != null)
@@ -304,20 +301,20 @@ namespace Velrinex.Client.Windows.Controls
 									cFilterComparison areaFilter = dbTable.SelectMetaData.areaFilter;
 									if (areaFilter != null)
 									{
-										cFilter2.Comparisons.Add(areaFilter);
+										loadedFilter.Comparisons.Add(areaFilter);
 									}
 								}
 							}
 							// A non-empty filter is nested under a new AND root. An empty one
 							// becomes null, which means no filtering.
-							if (cFilter2.Comparisons.Count > 0)
+							if (loadedFilter.Comparisons.Count > 0)
 							{
-								cFilter forcedFilter1 = new cFilter()
+								cFilter rootFilter = new cFilter()
 								{
 									Operator = eFilterOperator.AND
 								};
-								forcedFilter1.Comparisons.Add((CObject)cFilter2);
-								forcedFilter = forcedFilter1;
+								rootFilter.Comparisons.Add((CObject)loadedFilter);
+								forcedFilter = rootFilter;
 							}
 							else
 								forcedFilter = (cFilter)null;
@@ -354,8 +351,8 @@ namespace Velrinex.Client.Windows.Controls
 						}
 					}
 					// When no UI update is requested, null is passed rather than false.
-					bool? nullable2 = updateVariablesOnUi ? new bool?(true) : new bool?();
-					Tools.UpdateVariablesForGridInUi(allObjectVariables, nullable2);
+					bool? updateOnUi = updateVariablesOnUi ? new bool?(true) : new bool?();
+					Tools.UpdateVariablesForGridInUi(allObjectVariables, updateOnUi);
 
 					// With no filter, the database filter and its cache are cleared. Otherwise an
 					// AND-wrapped copy is kept in OldDbFilter.

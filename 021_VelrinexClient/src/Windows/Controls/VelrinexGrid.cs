@@ -443,12 +443,12 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     return;
                 }
-                VelrinexDetailViewEx detailView1 = desktop.ActiveDetailViewEx;
-                if (detailView1 == null)
+                VelrinexDetailViewEx activeDetailView = desktop.ActiveDetailViewEx;
+                if (activeDetailView == null)
                 {
                     return;
                 }
-                detailView1.SetChildGridShowAllRecords(Title);
+                activeDetailView.SetChildGridShowAllRecords(Title);
             }
         }
         public bool FirstDetailGrid { get; set; }
@@ -1294,9 +1294,9 @@ namespace Velrinex.Client.Windows.Controls
                     }
                 }
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                this.LogException(e1);
+                this.LogException(ex);
             }
         }
 
