@@ -79,8 +79,8 @@ namespace Velrinex.Client.Windows.Controls
             skipUpdate = true;
           }
 
-          var filter5 = new cFilter();
-          filter5.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), Velrinex.Types.eFieldComparison.Equal, this.ActiveGUID));
+          var activeRecordFilter = new cFilter();
+          activeRecordFilter.Comparisons.Add(new cFilterComparison(NameLookup.GetString(17076), Velrinex.Types.eFieldComparison.Equal, this.ActiveGUID));
           // Position is set before loading. With a single-record filter, the one match becomes the
           // current row.
           this.ConnectorDataTable.Mode = 1;
@@ -88,7 +88,7 @@ namespace Velrinex.Client.Windows.Controls
           {
             await this.ResetValuesAsync();
             this.ConnectorDataTable.IsActive = true;
-            await connectorTable.Open(filter5);
+            await connectorTable.Open(activeRecordFilter);
           }
           catch (Exception e)
           {
@@ -152,7 +152,7 @@ namespace Velrinex.Client.Windows.Controls
             this.ConnectorDataTable.IsActive = true;
             // The retry passes false where the first attempt passed true. Any exception from this
             // second load leaves the method; the finally block still clears the busy indicator.
-            await this.ConnectorDataTable.Open(filter5);
+            await this.ConnectorDataTable.Open(activeRecordFilter);
           }
 
           if (hasActiveControl)

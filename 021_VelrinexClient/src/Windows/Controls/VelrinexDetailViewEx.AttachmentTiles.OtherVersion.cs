@@ -43,12 +43,12 @@ namespace Velrinex.Client.Windows.Controls
                         filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "IdRow", eFieldComparison.Equal,
                             dr["RowId"].ToString()));
 
-                        ServerConnectorDataTable dt2 = new ServerConnectorDataTable(Application, tableName, new cFieldOrder(Application, tableName));
-                        await dt2.Open(filter, null);
+                        ServerConnectorDataTable recordTable = new ServerConnectorDataTable(Application, tableName, new cFieldOrder(Application, tableName));
+                        await recordTable.Open(filter, null);
 
                         // A link whose target row no longer loads adds no tile, and the loop moves
                         // on to the next link.
-                        if (dt2.Table.Rows.Count <= 0)
+                        if (recordTable.Table.Rows.Count <= 0)
                         {
                             continue;
                         }
@@ -62,7 +62,7 @@ namespace Velrinex.Client.Windows.Controls
 
                         // Only the first loaded row is read, because the filter matches on a
                         // single IdRow.
-                        GetAttachmentFileInfo(dt2, dt2.Table.Rows[0], ref file, ref relativePath, ref contentType, ref checksum);
+                        GetAttachmentFileInfo(recordTable, recordTable.Table.Rows[0], ref file, ref relativePath, ref contentType, ref checksum);
 
                         Attachment at = new Attachment(this, this.Application.GetApplicationForTable(tableName), tableName,
                             dr["RowId"].ToString(), file, relativePath, contentType, checksum, true);
@@ -80,11 +80,11 @@ namespace Velrinex.Client.Windows.Controls
                         filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "IdRow", eFieldComparison.Equal,
                             attachmentObject.RecordGUID));
 
-                        ServerConnectorDataTable dt2 = new ServerConnectorDataTable(Application, attachmentObject.DatabaseObjectName,
+                        ServerConnectorDataTable recordTable = new ServerConnectorDataTable(Application, attachmentObject.DatabaseObjectName,
                             new cFieldOrder(Application, attachmentObject.DatabaseObjectName));
-                        await dt2.Open(filter, null);
+                        await recordTable.Open(filter, null);
 
-                        if (dt2.Table.Rows.Count <= 0)
+                        if (recordTable.Table.Rows.Count <= 0)
                         {
                             continue;
                         }
@@ -94,11 +94,11 @@ namespace Velrinex.Client.Windows.Controls
                         string contentType = string.Empty;
                         string checksum = string.Empty;
 
-                        GetAttachmentFileInfo(dt2, dt2.Table.Rows[0], ref file, ref relativePath, ref contentType, ref checksum);
+                        GetAttachmentFileInfo(recordTable, recordTable.Table.Rows[0], ref file, ref relativePath, ref contentType, ref checksum);
 
-                        Attachment at2 = new Attachment(this, this.Application.GetApplicationForTable(attachmentObject.DatabaseObjectName),
+                        Attachment at = new Attachment(this, this.Application.GetApplicationForTable(attachmentObject.DatabaseObjectName),
                             attachmentObject.DatabaseObjectName, attachmentObject.RecordGUID, file, relativePath, contentType, checksum, true);
-                        this.wpAttachments.Children.Add(at2);
+                        this.wpAttachments.Children.Add(at);
                     }
                 }
             }

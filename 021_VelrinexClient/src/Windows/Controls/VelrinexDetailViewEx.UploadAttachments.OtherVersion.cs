@@ -26,14 +26,14 @@ namespace Velrinex.Client.Windows.Controls
         {
             // Key, path and content are read once before any await, so every attachment goes to
             // the same entry even if these properties change meanwhile.
-            var connector9 = this.GetServerConnector();
+            var connector = this.GetServerConnector();
             var entryKey = EntryKey;
             var entryPath = EntryFolder.Path;
             var entryContent = EntryContent;
 
             foreach (var attachmentObject in attachmentObjects)
             {
-                await connector9.UploadFileAsync(entryPath, entryContent, connector9.GetContentType(attachmentObject.FileName), attachmentObject.FilePath);
+                await connector.UploadFileAsync(entryPath, entryContent, connector.GetContentType(attachmentObject.FileName), attachmentObject.FilePath);
             }
 
             // Cleared only after all uploads succeed; if one throws, the list keeps every
@@ -42,7 +42,7 @@ namespace Velrinex.Client.Windows.Controls
 
             if (EntryKey != string.Empty)
             {
-                await connector9.UploadFileAsync("entry", entryKey, connector9.GetContentType(entryPath), EntryContent);
+                await connector.UploadFileAsync("entry", entryKey, connector.GetContentType(entryPath), EntryContent);
 
                 var fields = new cFields();
                 fields.Add("name").Value = EntryKey;
@@ -50,7 +50,7 @@ namespace Velrinex.Client.Windows.Controls
                 fields.Add("contenttype").Value = this.GetServerConnector().GetContentType(EntryFolder.Path);
                 fields.Add("content").Value = EntryContent;
 
-                await connector9.ExecSqlAsync("FindFiles", fields);
+                await connector.ExecSqlAsync("FindFiles", fields);
 
                 UploadFileName = string.Empty;
             }
