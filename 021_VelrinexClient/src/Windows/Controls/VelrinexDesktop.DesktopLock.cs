@@ -43,9 +43,9 @@ namespace Velrinex.Client.Windows.Controls
             this.LogDebug($"MainDesktop.ReleaseInputLock: {loadLock.CurrentCount}", null, nameof(InputLockRelease));
         }
 
-        static void ReleaseResource(object a) {
-            if (a == null) { return; }
-            ((VelrinexDesktop) a).InputLockRelease();
+        static void ReleaseResource(object state) {
+            if (state == null) { return; }
+            ((VelrinexDesktop) state).InputLockRelease();
         }
         /// <summary>
         /// Check for a lock of the whole Desktop
@@ -92,7 +92,7 @@ namespace Velrinex.Client.Windows.Controls
                 funcDoWhenLocked();
             }
         }
-        void OnAppsCollectionChanged(object a, System.Collections.Specialized.NotifyCollectionChangedEventArgs b) {
+        void OnAppsCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e) {
             RefreshActionButton();
         }
     }

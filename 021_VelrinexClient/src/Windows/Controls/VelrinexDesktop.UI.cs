@@ -248,8 +248,8 @@ namespace Velrinex.Client.Windows.Controls
             ButtonBarStatic.Add(recentApp);
         }
 
-        static async Task DesktopResumeAsync(object a) {
-            var desktop = (VelrinexDesktop) a;
+        static async Task DesktopResumeAsync(object state) {
+            var desktop = (VelrinexDesktop) state;
             // Completes at once, so the method runs synchronously up to its first real delay.
             await Task.FromResult(0);
             desktop.Dispatcher.Invoke(() => { desktop.LockBorder.Visibility = System.Windows.Visibility.Visible; });
@@ -1156,7 +1156,7 @@ namespace Velrinex.Client.Windows.Controls
             await ObjectInvoker.Invoke(null, editOptions);
         }
 
-    private async Task InitializeAsync2()
+    private async Task RunNodeEditorScheduledTaskAsync()
     {
         if (this.FindVisualParent<NodeEditorControl>() is not null and var nodeEditorControl)
         {

@@ -105,17 +105,17 @@ public partial class VelrinexDetailViewEx
         /// Static property-changed callback: the sender is cast to the ribbon so the change reaches
         /// the instance.
         /// </summary>
-        private static void OnFontFamilyChanged(object item, DependencyPropertyChangedEventArgs a)
+        private static void OnFontFamilyChanged(object item, DependencyPropertyChangedEventArgs e)
         {
             ((DesignModeRibbon)item).ApplyFieldWidth();
         }
 
-        private static void OnFontWeightChanged(object item, DependencyPropertyChangedEventArgs a)
+        private static void OnFontWeightChanged(object item, DependencyPropertyChangedEventArgs e)
         {
             ((DesignModeRibbon)item).Refresh();
         }
 
-        private static void OnFontStyleChanged(object item, DependencyPropertyChangedEventArgs a)
+        private static void OnFontStyleChanged(object item, DependencyPropertyChangedEventArgs e)
         {
             ((DesignModeRibbon)item).ApplyFontStyle();
         }
