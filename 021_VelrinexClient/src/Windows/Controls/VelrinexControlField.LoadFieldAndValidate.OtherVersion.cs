@@ -229,7 +229,7 @@ namespace Velrinex.Client.Windows.Controls
     }
 
     
-        // moved unchanged from VelrinexControlField.InitializeTextBox2.cs: written against the other version
+        // moved unchanged from VelrinexControlField.TextBoxSetup.cs: written against the other version
         // (VelrinexDetailViewEx.ViewModel stands nowhere); no piece calls it
         private void ShowDetailView(string viewName)
         {
@@ -245,7 +245,7 @@ namespace Velrinex.Client.Windows.Controls
             frmVelrinexDetailViewEx.ViewModel.ShowDetailView(viewName.Trim());
         }
 
-        // moved unchanged from VelrinexControlField.InitializeTextBox2.cs and .TextImagePasswordBoxes.cs: written against the other
+        // moved unchanged from VelrinexControlField.TextBoxSetup.cs and .TextImagePasswordBoxes.cs: written against the other
         // version (RTFBox.CreateRTFContent, cField.Reference_DisplayFieldName stand nowhere); no piece calls them
         public void CreateRTFBoxRTFContent()
         {
