@@ -55,7 +55,7 @@ namespace Velrinex.Client.Windows.Basics
         /// Adding or removing a path raises a change notice for the whole BackgroundPaths property,
         /// so bindings refresh.
         /// </summary>
-        private void BackgroundPaths_CollectionChanged(object s, System.Collections.Specialized.NotifyCollectionChangedEventArgs a)
+        private void BackgroundPaths_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
             => OnPropertyChanged(nameof(BackgroundPaths));
 
         /// <summary>

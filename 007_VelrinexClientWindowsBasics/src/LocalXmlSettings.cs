@@ -175,7 +175,7 @@ namespace Velrinex.Client.Windows.Basics{
 		#endregion
 
 		#region Settings for BaseBackground
-		private void DrawBackgroundSettings_PropertyChanged(object sender, PropertyChangedEventArgs i)
+		private void DrawBackgroundSettings_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			this.AddOrChange("BackgroundSettings", this._oDrawBackgroundSettings);
 		}

@@ -234,7 +234,7 @@ public class LocationService : ILuaLocationService
         }
     }
 
-    private void DetachWatcher(object s, EventArgs c)
+    private void DetachWatcher(object sender, EventArgs e)
     {
         this.Watcher.PositionChanged -= this.WatcherPositionChanged;
     }

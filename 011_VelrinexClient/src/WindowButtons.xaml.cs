@@ -361,7 +361,7 @@ namespace Velrinex.Client
             }
         }
 
-        private void MinimizeButtonClick(object e, System.Windows.RoutedEventArgs i)
+        private void MinimizeButtonClick(object sender, System.Windows.RoutedEventArgs e)
         {
             var par = this.oParentWindow as MainWindowV2;
 
@@ -373,7 +373,7 @@ namespace Velrinex.Client
             par.MinimizeWindow();
         }
 
-        private void MaximizeButtonClick(object e, System.Windows.RoutedEventArgs i)
+        private void MaximizeButtonClick(object sender, System.Windows.RoutedEventArgs e)
         {
             var par = this.oParentWindow as MainWindowV2;
 

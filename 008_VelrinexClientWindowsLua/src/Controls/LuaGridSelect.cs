@@ -242,14 +242,14 @@ namespace Velrinex.Client.Windows.Lua.Controls
             this.grid.Focus(); 
         }
 
-        private void OkButtonClick(object c, RoutedEventArgs d)
+        private void OkButtonClick(object sender, RoutedEventArgs e)
         {
-            this.OnSelected(d);
+            this.OnSelected(e);
         }
 
-        private void CancelButtonClick(object c, RoutedEventArgs d)
+        private void CancelButtonClick(object sender, RoutedEventArgs e)
         {
-            this.OnCanceled(d);
+            this.OnCanceled(e);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Velrinex.Client.Windows.ControlsV2.BreadCrumb
           "SelectItemOnMouseUp",
           typeof(bool),
           typeof(BreadCrumbSelectorBehavior),
-          new PropertyMetadata(false, OnAdMember));
+          new PropertyMetadata(false, OnSelectItemOnMouseUpChanged));
 
         public static void SetSelectItemOnMouseUp(DependencyObject element, bool value)
         {
@@ -30,7 +30,7 @@ namespace Velrinex.Client.Windows.ControlsV2.BreadCrumb
             return (bool)element.GetValue(SelectItemOnMouseUpProperty);
         }
 
-        private static void OnAdMember(object d, DependencyPropertyChangedEventArgs e)
+        private static void OnSelectItemOnMouseUpChanged(object d, DependencyPropertyChangedEventArgs e)
         {
             var uie = d as Selector;
 

@@ -637,28 +637,28 @@ public partial class DbGridList
     }
 
     /// <summary>Mirrors the format condition collection into the table view</summary>
-    private void FormatConditions_CollectionChanged(object c, NotifyCollectionChangedEventArgs d)
+    private void FormatConditions_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
     {
-        if (d.NewItems != null)
+        if (e.NewItems != null)
         {
             // Conditions are matched by Guid, so a condition already shown in the table view is
             // not added a second time.
-            foreach (var condition in d.NewItems.Cast<ConditionBase>().Where(condition => TableView.FormatConditions.OfType<DevExpressFormatConditionWithGuid>().All(fc => fc.Guid != condition.Guid)))
+            foreach (var condition in e.NewItems.Cast<ConditionBase>().Where(condition => TableView.FormatConditions.OfType<DevExpressFormatConditionWithGuid>().All(fc => fc.Guid != condition.Guid)))
             {
                 TableView.FormatConditions.Add((FormatConditionBase)condition.ToGridFormatCondition());
             }
         }
 
-        if (d.OldItems != null)
+        if (e.OldItems != null)
         {
-            foreach (var itemToDelete in d.OldItems.Cast<ConditionBase>().Select(condition => TableView.FormatConditions.OfType<DevExpressFormatConditionWithGuid>().SingleOrDefault(fc => fc.Guid == condition.Guid)).Where(itemToDelete => itemToDelete != null))
+            foreach (var itemToDelete in e.OldItems.Cast<ConditionBase>().Select(condition => TableView.FormatConditions.OfType<DevExpressFormatConditionWithGuid>().SingleOrDefault(fc => fc.Guid == condition.Guid)).Where(itemToDelete => itemToDelete != null))
             {
                 TableView.FormatConditions.Remove(itemToDelete);
             }
         }
 
         // A Reset carries no old items, so the view's conditions are cleared wholesale here.
-        if (d.Action == NotifyCollectionChangedAction.Reset)
+        if (e.Action == NotifyCollectionChangedAction.Reset)
         {
             TableView.FormatConditions.Clear();
         }
