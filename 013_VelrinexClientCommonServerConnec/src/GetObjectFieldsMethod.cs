@@ -141,17 +141,17 @@ namespace Velrinex.Client.Common.ServerConnector
 
           if (element.Elements.Exists(Const.cActions) && element.Elements[Const.cActions].Value == null)
           {
-            var elements1 = element.Elements[Const.cActions].Elements;
-            foreach (var element1 in elements1)
+            var actionElements = element.Elements[Const.cActions].Elements;
+            foreach (var actionElement in actionElements)
             {
               // Actions is also created lazily and stays null when no actions are present.
               if (actions == null)
                 actions = new cActions();
-              element1.ReadToken(element1.Value.ToString());
-              var name = element1.Elements[Const.cName].Value.ToString();
-              var caption = element1.Elements[Const.cCaption].Value.ToString();
-              var inDialog = VelrinexConvert.ToBoolean(element1.Elements[Const.cInDialog].Value);
-              var inRow = VelrinexConvert.ToBoolean(element1.Elements[Const.cInRow].Value);
+              actionElement.ReadToken(actionElement.Value.ToString());
+              var name = actionElement.Elements[Const.cName].Value.ToString();
+              var caption = actionElement.Elements[Const.cCaption].Value.ToString();
+              var inDialog = VelrinexConvert.ToBoolean(actionElement.Elements[Const.cInDialog].Value);
+              var inRow = VelrinexConvert.ToBoolean(actionElement.Elements[Const.cInRow].Value);
               actions.Add(name, new cAction(String.Empty, name, caption, inDialog, inRow));
             }
           }

@@ -38,14 +38,14 @@ namespace Velrinex.Client.Common.ServerConnector
                     }
                     else if (jeR.Elements.Exists(JSONObject.RESULTDATAELEMENTNAME) && jeR.Elements.Item(JSONObject.RESULTDATAELEMENTNAME).Value == null)
                     {
-                        foreach (IJsonElement je2 in jeR.Elements.Item(JSONObject.RESULTDATAELEMENTNAME).Elements)
+                        foreach (IJsonElement actionElement in jeR.Elements.Item(JSONObject.RESULTDATAELEMENTNAME).Elements)
                         {
                             // Each child holds its content as a raw token that must be parsed
                             // before its named sub-elements can be read.
-                            je2.ReadToken(je2.Value.ToString());
+                            actionElement.ReadToken(actionElement.Value.ToString());
                             // The action name serves both as the collection key and as the
                             // action's own name.
-                            a.Add(je2.Elements.Item(JSONObject.RESULTDATAELEMENTACTIONSNAMENAME).Value.ToString(), new cAction(je2.Elements.Item(JSONObject.RESULTDATAELEMENTACTIONSTEXTNAME).Value.ToString(), je2.Elements.Item(JSONObject.RESULTDATAELEMENTACTIONSNAMENAME).Value.ToString(), je2.Elements.Item(JSONObject.RESULTDATAELEMENTACTIONSMAINNAME).Value.ToString(), true, false));
+                            a.Add(actionElement.Elements.Item(JSONObject.RESULTDATAELEMENTACTIONSNAMENAME).Value.ToString(), new cAction(actionElement.Elements.Item(JSONObject.RESULTDATAELEMENTACTIONSTEXTNAME).Value.ToString(), actionElement.Elements.Item(JSONObject.RESULTDATAELEMENTACTIONSNAMENAME).Value.ToString(), actionElement.Elements.Item(JSONObject.RESULTDATAELEMENTACTIONSMAINNAME).Value.ToString(), true, false));
                         }
                     }
                 }

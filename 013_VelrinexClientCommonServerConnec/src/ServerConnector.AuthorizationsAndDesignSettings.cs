@@ -114,14 +114,14 @@ namespace Velrinex.Client.Common.ServerConnector
 
 						typeFilter.Comparisons.Add(new cFilterComparison("TypeGUID", eFieldComparison.Equal, typeGuid));
 
-						ServerConnectorDataTable dataTable2 = new ServerConnectorDataTable(this, DataTableTypes.DataTableNames.DesignTypes, new cFieldNames() { "DesignSettings", "NewPrintJobAfterEveryRecord" });
+						ServerConnectorDataTable designTypeTable = new ServerConnectorDataTable(this, DataTableTypes.DataTableNames.DesignTypes, new cFieldNames() { "DesignSettings", "NewPrintJobAfterEveryRecord" });
 
-						await dataTable2.Open(typeFilter, null);
+						await designTypeTable.Open(typeFilter, null);
 
-						if (dataTable2.RowCount > 0)
+						if (designTypeTable.RowCount > 0)
 						{
-							value = dataTable2.Rows[0].Field<string>("DesignSettings");
-							newPrintJobAfterEveryRecord = dataTable2.Rows[0].Field<bool>("NewPrintJobAfterEveryRecord");
+							value = designTypeTable.Rows[0].Field<string>("DesignSettings");
+							newPrintJobAfterEveryRecord = designTypeTable.Rows[0].Field<bool>("NewPrintJobAfterEveryRecord");
 						}
 					}
 

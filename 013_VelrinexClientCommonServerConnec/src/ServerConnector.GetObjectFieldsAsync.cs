@@ -60,13 +60,13 @@ namespace Velrinex.Client.Common.ServerConnector
             // Walks each per-object entry under the data node. Each entry yields one CObjectFields
             // that is written into the shared cache, so a request for N names produces at most N
             // cache entries.
-            IEnumerator<IJsonElement> enumerator1 = ((IEnumerable<IJsonElement>)json.Elements.Item(Constants.JSON_PARAM_DATA).Elements).GetEnumerator();
+            IEnumerator<IJsonElement> objectEnumerator = ((IEnumerable<IJsonElement>)json.Elements.Item(Constants.JSON_PARAM_DATA).Elements).GetEnumerator();
 
             try
             {
-                while (enumerator1.MoveNext())
+                while (objectEnumerator.MoveNext())
                 {
-                    IJsonElement objectElement = (IJsonElement)enumerator1.Current;
+                    IJsonElement objectElement = (IJsonElement)objectEnumerator.Current;
 
                     // Each element is re-parsed from its own raw value before its children are
                     // read. Without this step, Elements on the entry would not expose the named
@@ -80,13 +80,13 @@ namespace Velrinex.Client.Common.ServerConnector
                     /* FIELDS ***************************************** BEGIN */
                     if (objectElement.Elements.Exists(Constants.JSON_PARAM_FIELDS))
                     {
-                        IEnumerator<IJsonElement> enumerator2 = ((IEnumerable<IJsonElement>)objectElement.Elements.Item(Constants.JSON_PARAM_FIELDS).Elements).GetEnumerator();
+                        IEnumerator<IJsonElement> fieldEnumerator = ((IEnumerable<IJsonElement>)objectElement.Elements.Item(Constants.JSON_PARAM_FIELDS).Elements).GetEnumerator();
 
                         try
                         {
-                            while (enumerator2.MoveNext())
+                            while (fieldEnumerator.MoveNext())
                             {
-                                IJsonElement fieldElement = (IJsonElement)enumerator2.Current;
+                                IJsonElement fieldElement = (IJsonElement)fieldEnumerator.Current;
 
                                 fieldElement.ReadToken(fieldElement.Value.ToString());
 
@@ -155,7 +155,7 @@ namespace Velrinex.Client.Common.ServerConnector
                         }
                         finally
                         {
-                            enumerator2.Dispose();
+                            fieldEnumerator.Dispose();
                         }
                     }
                     /* FIELDS ***************************************** END */
@@ -165,13 +165,13 @@ namespace Velrinex.Client.Common.ServerConnector
                     if (objectElement.Elements.Exists(Constants.JSON_PARAM_CHILDDATABASEOBJECTS)
                         && objectElement.Elements.Item(Constants.JSON_PARAM_CHILDDATABASEOBJECTS).Value == null)
                     {
-                        IEnumerator<IJsonElement> enumerator3 = ((IEnumerable<IJsonElement>)objectElement.Elements.Item(Constants.JSON_PARAM_CHILDDATABASEOBJECTS).Elements).GetEnumerator();
+                        IEnumerator<IJsonElement> childEnumerator = ((IEnumerable<IJsonElement>)objectElement.Elements.Item(Constants.JSON_PARAM_CHILDDATABASEOBJECTS).Elements).GetEnumerator();
 
                         try
                         {
-                            while (enumerator3.MoveNext())
+                            while (childEnumerator.MoveNext())
                             {
-                                IJsonElement childElement = (IJsonElement)enumerator3.Current;
+                                IJsonElement childElement = (IJsonElement)childEnumerator.Current;
 
                                 // The collection is created lazily on the first child. An empty
                                 // list therefore leaves it null, the same as a missing one, and
@@ -213,7 +213,7 @@ namespace Velrinex.Client.Common.ServerConnector
                         }
                         finally
                         {
-                            enumerator3.Dispose();
+                            childEnumerator.Dispose();
                         }
                     }
                     /* CHILD DATABASEOBJECTS ************************** END */
@@ -223,13 +223,13 @@ namespace Velrinex.Client.Common.ServerConnector
                     if (objectElement.Elements.Exists(Constants.JSON_PARAM_ACTIONS)
                         && objectElement.Elements.Item(Constants.JSON_PARAM_ACTIONS).Value == null)
                     {
-                        IEnumerator<IJsonElement> enumerator4 = ((IEnumerable<IJsonElement>)objectElement.Elements.Item(Constants.JSON_PARAM_ACTIONS).Elements).GetEnumerator();
+                        IEnumerator<IJsonElement> actionEnumerator = ((IEnumerable<IJsonElement>)objectElement.Elements.Item(Constants.JSON_PARAM_ACTIONS).Elements).GetEnumerator();
 
                         try
                         {
-                            while (enumerator4.MoveNext())
+                            while (actionEnumerator.MoveNext())
                             {
-                                IJsonElement actionElement = (IJsonElement)enumerator4.Current;
+                                IJsonElement actionElement = (IJsonElement)actionEnumerator.Current;
 
                                 if (actions == null)
                                     actions = new cActions();
@@ -248,7 +248,7 @@ namespace Velrinex.Client.Common.ServerConnector
                         }
                         finally
                         {
-                            enumerator4.Dispose();
+                            actionEnumerator.Dispose();
                         }
                     }
                     /* ACTIONS **************************************** END */
@@ -276,7 +276,7 @@ namespace Velrinex.Client.Common.ServerConnector
             }
             finally
             {
-                enumerator1.Dispose();
+                objectEnumerator.Dispose();
             }
         }
         #endregion Private methods

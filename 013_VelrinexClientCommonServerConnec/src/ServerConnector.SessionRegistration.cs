@@ -44,15 +44,15 @@ namespace Velrinex.Client.Common.ServerConnector
                 port = serverDataProvider.LoginData.Port;
             }
 
-            LoginData loginData1 = new LoginData();
+            LoginData loginData = new LoginData();
 
-            loginData1.Database = serverDataProvider.loginDatabase;
-            loginData1.Username = serverDataProvider.loginUsername;
-            loginData1.Language = serverDataProvider.loginLanguage;
-            loginData1.Server = server;
-            loginData1.Port = port;
+            loginData.Database = serverDataProvider.loginDatabase;
+            loginData.Username = serverDataProvider.loginUsername;
+            loginData.Language = serverDataProvider.loginLanguage;
+            loginData.Server = server;
+            loginData.Port = port;
 
-            serverDataProvider.LoginData = loginData1;
+            serverDataProvider.LoginData = loginData;
             ServerConnector serverConnector = serverDataProvider;
             // Each call gets a fresh session id, and the cache is keyed by it before the first
             // request goes out.

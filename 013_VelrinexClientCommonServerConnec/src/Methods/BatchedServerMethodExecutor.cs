@@ -44,9 +44,9 @@ namespace Velrinex.Client.Common.ServerConnector.Methods
                 string result = await serverConnector.DoMethod(serverConnector.SessionGUID, jsonBatch.Name, jsonBatch.Data);
                 // The reply's "Methods" array is expected in the same order as the calls were
                 // sent.
-                var res1 = JObject.Parse(result)["Methods"].Children().AsJEnumerable();
+                var replies = JObject.Parse(result)["Methods"].Children().AsJEnumerable();
                 List<string> responses = new List<string>();
-                foreach (var x in res1)
+                foreach (var x in replies)
                 {
                     responses.Add(x.ToString());
                 }
