@@ -32,11 +32,11 @@ namespace Velrinex.Client.Common.Json
 				{
 					writer.WritePropertyName(Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(742));
 					writer.WriteStartArray();
-					foreach (JsonFilter filter2 in filter.Filters)
+					foreach (JsonFilter childFilter in filter.Filters)
 					{
 						// Each child is written as a complete JSON string value, not as a nested
 						// object, so readers must parse every array item a second time.
-						writer.WriteValue(this.GetJSONFilterDefinition(version, filter2));
+						writer.WriteValue(this.GetJSONFilterDefinition(version, childFilter));
 					}
 					writer.WriteEnd();
 				}
@@ -171,7 +171,7 @@ namespace Velrinex.Client.Common.Json
 				{
 					while (enumerator.MoveNext())
 					{
-						JsonElement jsonElement2 = (JsonElement)enumerator.Current;
+						JsonElement childElement = (JsonElement)enumerator.Current;
 						if (cFilter == null)
 						{
 							cFilter = new cFilter();
@@ -179,11 +179,11 @@ namespace Velrinex.Client.Common.Json
 						// Each array item is itself a JSON text, because the writer stores nested
 						// filters as string values, so it must be parsed before its properties can
 						// be read.
-						jsonElement2.ReadToken((string)jsonElement2.Value);
+						childElement.ReadToken((string)childElement.Value);
 						eFieldConjunction comparison;
 						// Any conjunction text other than the one matched here becomes Or,
 						// including an unexpected or misspelled value.
-						if (jsonElement2.Elements.Item(Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(734)).Value.ToString() == Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(830))
+						if (childElement.Elements.Item(Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(734)).Value.ToString() == Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(830))
 						{
 							comparison = eFieldConjunction.AND;
 						}
@@ -193,14 +193,14 @@ namespace Velrinex.Client.Common.Json
 						}
 						// The recursion returns null when the item has no nested filter array,
 						// which marks it as a leaf comparison rather than a group.
-						cFilter cFilter2 = this.GetFilterFromJSonDefinition(jsonElement2);
-						if (cFilter2 != null)
+						cFilter childFilter = this.GetFilterFromJSonDefinition(childElement);
+						if (childFilter != null)
 						{
-							cFilter.Comparisons.Add(new cFilterComparison(comparison, cFilter2));
+							cFilter.Comparisons.Add(new cFilterComparison(comparison, childFilter));
 						}
 						else
 						{
-							cFilter.Comparisons.Add(new cFilterComparison(comparison, jsonElement2.Elements.Item(Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(718)).Value.ToString(), new TypeConverter().GetFieldComparison(jsonElement2.Elements.Item(Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(752)).Value.ToString()), jsonElement2.Elements.Item(Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(762)).Value));
+							cFilter.Comparisons.Add(new cFilterComparison(comparison, childElement.Elements.Item(Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(718)).Value.ToString(), new TypeConverter().GetFieldComparison(childElement.Elements.Item(Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(752)).Value.ToString()), childElement.Elements.Item(Gd0kbWx9GqqDF3aiR9.IopnZBXr9M7NVGgmHT.CPUjQTU8f1(762)).Value));
 						}
 					}
 				}
@@ -223,9 +223,9 @@ namespace Velrinex.Client.Common.Json
 				// CreateFilters adds nothing.
 				if (value != null)
 				{
-					foreach (JsonFilter filter2 in value)
+					foreach (JsonFilter jsonFilter in value)
 					{
-						jsonWriter.WriteValue(this.GetJSONFilterDefinition(version, filter2));
+						jsonWriter.WriteValue(this.GetJSONFilterDefinition(version, jsonFilter));
 					}
 				}
 				jsonWriter.WriteEnd();

@@ -75,12 +75,12 @@ namespace Velrinex.Client.Common.Json
 					jsonWriter.WriteStartArray();
 					if (attributes != null)
 					{
-						foreach (KeyValuePair<string, object> keyValuePair2 in attributes)
+						foreach (KeyValuePair<string, object> attribute in attributes)
 						{
 							// Key and value are combined by GetAttributeJson into one array
 							// element, so the key order follows the dictionary's enumeration
 							// order.
-							jsonWriter.WriteValue(this.WriteNameValueParameter(version, keyValuePair2.Key, keyValuePair2.Value));
+							jsonWriter.WriteValue(this.WriteNameValueParameter(version, attribute.Key, attribute.Value));
 						}
 					}
 					jsonWriter.WriteEnd();
@@ -121,9 +121,9 @@ namespace Velrinex.Client.Common.Json
 					jsonWriter.WriteStartArray();
 					if (attributes != null)
 					{
-						foreach (KeyValuePair<string, object> keyValuePair2 in attributes)
+						foreach (KeyValuePair<string, object> attribute in attributes)
 						{
-							jsonWriter.WriteValue(this.WriteNameValueParameter(version, keyValuePair2.Key, keyValuePair2.Value));
+							jsonWriter.WriteValue(this.WriteNameValueParameter(version, attribute.Key, attribute.Value));
 						}
 					}
 					jsonWriter.WriteEnd();
@@ -325,9 +325,9 @@ namespace Velrinex.Client.Common.Json
 				// equal length or matching order between the two.
 				jsonWriter.WritePropertyName(StringResources.Table.Get(1352));
 				jsonWriter.WriteStartArray();
-				foreach (string value2 in authorizationNames)
+				foreach (string authorizationName in authorizationNames)
 				{
-					jsonWriter.WriteValue(value2);
+					jsonWriter.WriteValue(authorizationName);
 				}
 				jsonWriter.WriteEnd();
 				jsonWriter.WriteEndObject();
