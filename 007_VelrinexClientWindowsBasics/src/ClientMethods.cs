@@ -542,25 +542,25 @@ namespace Velrinex.Client.Windows.Basics
         public static System.Windows.MessageBoxResult ShowMessageBox(string messageBoxText, MessageBoxButton button,
             MessageBoxImage image = MessageBoxImage.None, string title = null, bool possiblyContainsErrorMessage = true)
         {
-            string messageBoxText1;
-            string messageBoxText2;
+            string mainText;
+            string additionalText;
             // With "---" in the text, the part after the first separator becomes the main text and
             // the part before it becomes the additional text. For example, "Detail---Main" shows
             // "Main" with "Detail" as additional text. Anything after a second "---" is dropped.
             if (possiblyContainsErrorMessage && messageBoxText.Contains("---"))
             {
                 string[] txts = messageBoxText.Split(new[] { "---" }, StringSplitOptions.None);
-                messageBoxText1 = txts[1];
-                messageBoxText2 = txts[0];
+                mainText = txts[1];
+                additionalText = txts[0];
 
             }
             else
             {
-                messageBoxText1 = messageBoxText;
-                messageBoxText2 = string.Empty;
+                mainText = messageBoxText;
+                additionalText = string.Empty;
             }
 
-            return ShowMessageBox(messageBoxText1, button.ToDialogButton(), messageBoxText2, image, null, null, null, null, title, false);
+            return ShowMessageBox(mainText, button.ToDialogButton(), additionalText, image, null, null, null, null, title, false);
         }
 
         // Benutze das jetzt !!!

@@ -53,17 +53,17 @@ namespace Velrinex.Client.Windows.Basics.Google
 
         public static void SearchGoogleNews(string searchQuery)
         {
-            string searchQuery2;
+            string query;
             string ziel;
             char c;
             string arg;
 
             ziel = string.Empty;
-            searchQuery2 = searchQuery;
+            query = searchQuery;
             // Uses the same character rules as SearchGoogle, and a null query also throws before the try.
-            for (int i = 0; i < searchQuery2.Length; i++)
+            for (int i = 0; i < query.Length; i++)
             {
-                c = searchQuery2[i];
+                c = query[i];
                 if (char.IsLetterOrDigit(c))
                 {
                     ziel += c.ToString();
@@ -74,7 +74,7 @@ namespace Velrinex.Client.Windows.Basics.Google
                 }
                 else
                 {
-                    ziel += EscapeChar(searchQuery2, ref i);
+                    ziel += EscapeChar(query, ref i);
                 }
             }
 

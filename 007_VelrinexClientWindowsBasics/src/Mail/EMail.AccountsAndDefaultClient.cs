@@ -12,7 +12,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
 
 		public class EMailAccount
 		{
-			private string guid2;
+			private string guid;
 			private string userName;
 			private string clientName;
 			private Limilabs.Client.IMAP.Imap imap;
@@ -23,8 +23,8 @@ namespace Velrinex.Client.Windows.Basics.Mail
 
 			public string GUID
 			{
-				get { return guid2; }
-				set { guid2 = value; }
+				get { return guid; }
+				set { guid = value; }
 			}
 			public string UserName
 			{
@@ -91,7 +91,7 @@ namespace Velrinex.Client.Windows.Basics.Mail
 		/// </summary>
 		public class EMailFolder
 		{
-			private string guid3 = "";
+			private string guid = "";
 			private string name = "";
 			private string parent = "";
 			private string _FolderParentName = "";
@@ -100,8 +100,8 @@ namespace Velrinex.Client.Windows.Basics.Mail
 
 			public string GUID
 			{
-				get { return guid3; }
-				set { guid3 = value; }
+				get { return guid; }
+				set { guid = value; }
 			}
 			public string Name
 			{

@@ -166,8 +166,8 @@ namespace Velrinex.Client.Windows.Basics.Mail {
     public async Task<bool> SendMail(IServerConnector connector, string objectName, string guid, string subject, string body, string plainBody, bool isHtml, List<MailAttachment> attachments, bool showError, bool createDocument) {
       // Both bodies are cleaned before use. Image sources are still read from the raw body,
       // because cleaning could change the src markers.
-      string body1 = this.ClearBody(connector, body);
-      string plainBody1 = this.ClearBody(connector, plainBody);
+      string cleanBody = this.ClearBody(connector, body);
+      string cleanPlainBody = this.ClearBody(connector, plainBody);
       List<string> filenames = this.ExtractImageSources(body, isHtml);
       // If the working directory looks like a local network share, the mail is built here with its
       // file contents attached. Otherwise it goes to the server as a queued job that carries only
@@ -192,9 +192,9 @@ namespace Velrinex.Client.Windows.Basics.Mail {
 
         EMailXmlJson objEMailXmlJson = new EMailXmlJson();
         objEMailXmlJson.Subject = subject;
-        objEMailXmlJson.Body = body1;
+        objEMailXmlJson.Body = cleanBody;
         objEMailXmlJson.MailFrom = connector.GetActiveClientData().EMail;
-        objEMailXmlJson.AlternateView = plainBody1;
+        objEMailXmlJson.AlternateView = cleanPlainBody;
         if (showError) {
           // "1" asks the transport to report errors. If it is not set, the field keeps its
           // default.
@@ -236,12 +236,12 @@ namespace Velrinex.Client.Windows.Basics.Mail {
           var mailJson = new EMailJson() {
             Mails = mailList,
             Subject = subject,
-            Body = WebUtility.HtmlEncode(body1),
+            Body = WebUtility.HtmlEncode(cleanBody),
             Attachments = files,
             Silent = 0,
             SaveEMail = createDocument,
             Async = 1,
-            AlternateViews = new List <EMailView>(){ new EMailView() { MimeType = "text/plain", Content = WebUtility.HtmlEncode(plainBody1) } },
+            AlternateViews = new List <EMailView>(){ new EMailView() { MimeType = "text/plain", Content = WebUtility.HtmlEncode(cleanPlainBody) } },
             AttachActive = false,
             ReportIDGUID = reportIdGuid
           };
@@ -261,8 +261,8 @@ namespace Velrinex.Client.Windows.Basics.Mail {
     public async Task<bool> SendMail(IServerConnector connector, object fromEMailGuid, bool isForwarded, List<VelrinexMailReceipent> receipentsTo, List<VelrinexMailReceipent> receipentsCc, List<VelrinexMailReceipent> receipentsBcc, string subject, string body, string plainBody, bool isHtml, List<MailAttachment> attachments, bool showError, bool createDocument) {
       try {
         var reportIdGuid = Guid.NewGuid().ToString();
-        var body1 = ClearBody(connector, body);
-        var plainBody1 = ClearBody(connector, plainBody);
+        var cleanBody = ClearBody(connector, body);
+        var cleanPlainBody = ClearBody(connector, plainBody);
         var jsonEmails = new List<VelrinexMailReceipent>();
         foreach (var receipent in receipentsTo) {
           // Only recipients missing an address or a guid are looked up. The lookup can fill in
@@ -296,13 +296,13 @@ namespace Velrinex.Client.Windows.Basics.Mail {
           Account = !connector.IsLocalHost ? " AND Username = '" + connector.LoginData.Username?.Replace("'", "''") + "'" : "WHERE Username('" + connector.LoginData.Username?.Replace("'", "''") + "')",
           Mails = jsonEmails,
           Subject = subject,
-          Body = WebUtility.HtmlEncode(body1),
+          Body = WebUtility.HtmlEncode(cleanBody),
           ObjectName = "",
           ObjectGUID = "",
           Attachments = files,
           Silent = 0,
           Async = 1,
-          AlternateViews = new List<EMailView>() { new EMailView() { MimeType = "text/plain", Content = WebUtility.HtmlEncode(plainBody1) } },
+          AlternateViews = new List<EMailView>() { new EMailView() { MimeType = "text/plain", Content = WebUtility.HtmlEncode(cleanPlainBody) } },
           AttachActive = false,
           ReportIDGUID = reportIdGuid
         };

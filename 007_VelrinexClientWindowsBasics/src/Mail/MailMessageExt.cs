@@ -44,9 +44,9 @@ namespace Velrinex.Client.Windows.Basics.Mail
                         getSendMethod.Invoke(message, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { mailWriter, true }, null);
                         
                     }
-                    catch(Exception ex1)
+                    catch(Exception retryException)
                     {
-                        Velrinex.Client.Common.Logging.Log.Error(typeof(MailMessageExt), ex1);
+                        Velrinex.Client.Common.Logging.Log.Error(typeof(MailMessageExt), retryException);
                         // Only reached when both Send forms failed; the original exceptions are
                         // logged, not attached to this one.
                         throw new Exception("Fehler beim Stream versenden");

@@ -11,20 +11,20 @@ public partial class VelrinexListLabel : IDisposable
     {
         public bool BLabel
         {
-            get => bFirst2;
-            set => bFirst2 = value;
+            get => bLabel;
+            set => bLabel = value;
         }
 
         public bool BDesign
         {
-            get => bLabel2;
-            set => bLabel2 = value;
+            get => bDesign;
+            set => bDesign = value;
         }
 
         public cFields AdditionalFields
         {
-            get => additionalFields2;
-            set => additionalFields2 = value;
+            get => additionalFields;
+            set => additionalFields = value;
         }
 
         public bool Handled
@@ -38,8 +38,8 @@ public partial class VelrinexListLabel : IDisposable
         /// </summary>
         public List<LabelQuantity> LabelQuantities
         {
-            get => labelQuantities2;
-            set => labelQuantities2 = value;
+            get => labelQuantities;
+            set => labelQuantities = value;
         }
 
         public EventListLabelGetAdditionalFields(string objectName, bool blabel, bool bDesign, cFields additionalFields)

@@ -54,8 +54,8 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 foreach (var currentLabelQuantity in labelQuantities)
                 {
                     var filterTable = new ServerConnectorDataTable(serverConnector, objectName, fieldNames);
-                    var filter2 = new cFilter();
-                    filter2.Comparisons.Add(new cFilterComparison(PrimaryKeyFieldName, Velrinex.Types.eFieldComparison.Equal, currentLabelQuantity.GUID));
+                    var recordFilter = new cFilter();
+                    recordFilter.Comparisons.Add(new cFilterComparison(PrimaryKeyFieldName, Velrinex.Types.eFieldComparison.Equal, currentLabelQuantity.GUID));
 
                     // Only the label object gets texts saved. A null text also counts as given,
                     // since only the empty string is compared.
@@ -69,7 +69,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                         await serverConnector.EditUpdateRecord(LabelObjectName, currentLabelQuantity.GUID, textFields);
                     }
 
-                    await filterTable.Open(filter2, null);
+                    await filterTable.Open(recordFilter, null);
 
                     // Each record is repeated once per wanted label. A quantity of zero or less
                     // adds no rows.

@@ -756,17 +756,17 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
         public partial class EventListLabelGetAdditionalFields
         {
-            private string objectName2;
-            private bool bFirst2;
-            private bool bLabel2;
-            private cFields additionalFields2;
+            private string objectName;
+            private bool bLabel;
+            private bool bDesign;
+            private cFields additionalFields;
             private bool handledFlag;
-            private List<LabelQuantity> labelQuantities2;
+            private List<LabelQuantity> labelQuantities;
 
             public string ObjectName
             {
-                get => objectName2;
-                set => objectName2 = value;
+                get => objectName;
+                set => objectName = value;
             }
         }
     }

@@ -58,12 +58,12 @@ public partial class VelrinexListLabel : IDisposable
             // The data must be loaded before SetDataSource, because the designer reads the field
             // structure from the provider.
             await dataTableProvider.Init();
-            Velrinex.Database.cFields cFields1 = new Velrinex.Database.cFields();
-            EventListLabelGetAdditionalFields event1 = new EventListLabelGetAdditionalFields(p, bLabel, true, cFields1);
-            await this.serverConnector.DoPluginEvent(this, event1, "GetAdditionalFields");
+            Velrinex.Database.cFields additionalFields = new Velrinex.Database.cFields();
+            EventListLabelGetAdditionalFields additionalFieldsEvent = new EventListLabelGetAdditionalFields(p, bLabel, true, additionalFields);
+            await this.serverConnector.DoPluginEvent(this, additionalFieldsEvent, "GetAdditionalFields");
             // Each additional field is added as a variable of its own type so that the designer
             // offers typed formulas; unknown types fall back to the string value.
-            foreach (KeyValuePair<string, Velrinex.Database.cField> field in cFields1)
+            foreach (KeyValuePair<string, Velrinex.Database.cField> field in additionalFields)
             {
               switch (field.Value.Type)
               {

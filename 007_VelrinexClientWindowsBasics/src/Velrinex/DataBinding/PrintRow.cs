@@ -98,18 +98,18 @@ namespace Velrinex.DataBinding
                 {
                     continue;
                 }
-                string wholeNamespace2;
+                string wholeNamespace;
                 if (InstanceHolder102.yFdJ8mObn(ns, InstanceHolder102.SharedInstance205))
                 {
-                    wholeNamespace2 = pair.Value.Name;
+                    wholeNamespace = pair.Value.Name;
                 }
                 else
                 {
-                    wholeNamespace2 = $"{ns}.{pair.Value.Name}";
+                    wholeNamespace = $"{ns}.{pair.Value.Name}";
                 }
                 // The recursion uses the field name as the relative path and the full dotted path
                 // for matching selections. The depth limit comes from usedFields.
-                await Printfields(sourceRow, columns, f, tableName.Split('.').Length - 1, pair.Value.Name, connector, usedFields, provider, selectedFields, wholeNamespace2);
+                await Printfields(sourceRow, columns, f, tableName.Split('.').Length - 1, pair.Value.Name, connector, usedFields, provider, selectedFields, wholeNamespace);
             }
 
             return columns;
