@@ -185,7 +185,7 @@ namespace Velrinex.Client.Windows.Lua
             // is; a string is treated as a list design name.
             if (!(filter is string))
             {
-                var task2 = System.Threading.Tasks.Task.Run(async () =>
+                var task = System.Threading.Tasks.Task.Run(async () =>
                 {
                     return await Application.Current?.Dispatcher?.Invoke(() =>
                     {
@@ -193,7 +193,7 @@ namespace Velrinex.Client.Windows.Lua
                     });
                 });
                 LuaEngine luaEngine = (LuaEngine)engine;
-                return LuaTask.RunAsLuaTask(task2, luaEngine);
+                return LuaTask.RunAsLuaTask(task, luaEngine);
             }
             // Resolves to the (engine, databaseName, listDesignName, variables, caption) overload
             // with variables omitted, so the caption argument is not forwarded.

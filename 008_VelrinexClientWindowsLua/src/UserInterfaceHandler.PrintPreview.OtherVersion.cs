@@ -146,10 +146,10 @@ namespace Velrinex.Client.Windows.Lua
                 return ret;                
             });
 
-            var ret1 = new LuaTask(engine as LuaEngine);
-            _ = ret1.Run(returnTask).ConfigureAwait(false);
+            var luaTask = new LuaTask(engine as LuaEngine);
+            _ = luaTask.Run(returnTask).ConfigureAwait(false);
 
-            return ret1;
+            return luaTask;
         }
 
         /// <summary>

@@ -57,32 +57,32 @@ namespace Velrinex.Client.Windows.Lua.Controls
             add
             {
                 var h = this.FInValueChanged;
-                var h2 = default(FileSelectionEventHandler);
+                var previous = default(FileSelectionEventHandler);
                 do
                 {
-                    h2 = h;
-                    var h3 = (FileSelectionEventHandler)System.Delegate.Combine(h2, value);
+                    previous = h;
+                    var updated = (FileSelectionEventHandler)System.Delegate.Combine(previous, value);
                     // Retry until no other thread replaced the handler list between the read and
-                    // the swap; CompareExchange returns the value it found, so a mismatch with h2
+                    // the swap; CompareExchange returns the value it found, so a mismatch with previous
                     // means a concurrent add or remove happened and Combine must be redone on the
                     // newer list.
-                    h = System.Threading.Interlocked.CompareExchange(ref this.FInValueChanged, h3, h2);
+                    h = System.Threading.Interlocked.CompareExchange(ref this.FInValueChanged, updated, previous);
                 }
-                while (h != h2);
+                while (h != previous);
             }
             remove
             {
                 var h = this.FInValueChanged;
-                var h2 = default(FileSelectionEventHandler);
+                var previous = default(FileSelectionEventHandler);
                 do
                 {
-                    h2 = h;
-                    var h3 = (FileSelectionEventHandler)System.Delegate.Remove(h2, value);
+                    previous = h;
+                    var updated = (FileSelectionEventHandler)System.Delegate.Remove(previous, value);
                     // Same lock-free retry as add; removing a handler that was never added leaves
                     // the list unchanged, so the loop still ends after one pass.
-                    h = System.Threading.Interlocked.CompareExchange(ref this.FInValueChanged, h3, h2);
+                    h = System.Threading.Interlocked.CompareExchange(ref this.FInValueChanged, updated, previous);
                 }
-                while (h != h2);
+                while (h != previous);
             }
 
         }

@@ -181,7 +181,7 @@ namespace Velrinex.Client.Windows.Lua.Controls
                              VerticalAlignment = VerticalAlignment.Stretch,
                              StackOrientation = LuaStackOrientation.Vertical,
                          };
-            var sl2 = new LuaStackLayout(this.Engine)
+            var buttonRow = new LuaStackLayout(this.Engine)
                           {
                               HorizontalAlignment = HorizontalAlignment.Center,
                               VerticalAlignment = VerticalAlignment.Top,
@@ -189,18 +189,18 @@ namespace Velrinex.Client.Windows.Lua.Controls
                           };
             // The button row is added before the grid, so it appears above the records in the
             // vertical stack.
-            sl.Add(sl2);
+            sl.Add(buttonRow);
             this.grid.HorizontalAlignment = HorizontalAlignment.Stretch;
             this.grid.VerticalAlignment = VerticalAlignment.Stretch;
 
             sl.Add(this.grid);
 
-            sl2.Add(this.okButton);
+            buttonRow.Add(this.okButton);
             // Default captions; OkButtonTitle and CancelButtonTitle overwrite them afterwards.
             this.okButton.Text = Velrinex.Client.Windows.Basics.Strings.Ok;
             this.okButton.Click += this.OkButtonClick;
 
-            sl2.Add(this.cancelButton);
+            buttonRow.Add(this.cancelButton);
             this.cancelButton.Text = Velrinex.Client.Windows.Basics.Strings.Cancel;
             this.cancelButton.Click += this.CancelButtonClick;
 

@@ -52,10 +52,10 @@ namespace Velrinex.Client.Windows.Lua.Controls
             // Event names are matched case-insensitively; an unknown name is silently ignored.
             // Each call adds another handler, so registering the same name twice runs the script
             // function twice.
-            string event1 = eventName.ToLower();
-            if (event1 == "onenterpress")
+            string convertedEventName = eventName.ToLower();
+            if (convertedEventName == "onenterpress")
                 this.EnterPress += (sender, args) => this.Engine.Call(luaFunctionName, new object[] { sender });
-            else if (event1 == "oncompleted")
+            else if (convertedEventName == "oncompleted")
                 this.Completed += (sender, args) => Application.Current.Dispatcher.Invoke((Action)(() =>
                 {
                     EventArgsWrapper eventArgsWrapper = new EventArgsWrapper();
@@ -63,11 +63,11 @@ namespace Velrinex.Client.Windows.Lua.Controls
                     this.HandleCallbackResult(result);
                     args.Handled = eventArgsWrapper.Handled;
                 }));
-            else if (event1 == "onvaluechanged")
+            else if (convertedEventName == "onvaluechanged")
                 this.EditValueChanged += (sender, args) => this.Engine.Call(luaFunctionName, new object[] { sender, args.NewValue, args.OldValue });
-            else if (event1 == "ongotfocus")
+            else if (convertedEventName == "ongotfocus")
                 this.TextFieldGotFocus += (sender, args) => this.Engine.Call(luaFunctionName, new object[] { sender });
-            else if (event1 == "onlostfocus")
+            else if (convertedEventName == "onlostfocus")
                 this.TextFieldLostFocus += (sender, args) => this.Engine.Call(luaFunctionName, new object[] { sender });
         }
         #endregion

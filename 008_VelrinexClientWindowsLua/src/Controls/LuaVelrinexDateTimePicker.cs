@@ -95,8 +95,8 @@ public partial class LuaVelrinexDateTimePicker : UserInterfaceElement, IDatePick
             // Only the time of day comes from the script; the date is always today's, and seconds
             // are reset to zero. DateTime throws ArgumentOutOfRangeException when hours are
             // outside 0-23 or minutes outside 0-59.
-            DateTime value2 = new DateTime(now.Year, now.Month, now.Day, value.Hour, value.Minute, 0);
-            DatePicker.SelectedDateTime = value2;
+            DateTime todayAtTime = new DateTime(now.Year, now.Month, now.Day, value.Hour, value.Minute, 0);
+            DatePicker.SelectedDateTime = todayAtTime;
         }
     }
 
