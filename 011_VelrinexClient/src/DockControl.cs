@@ -42,30 +42,30 @@ namespace Velrinex.Client
             // These RemoveActions strip the built-in float, dock, hide and auto-hide entries from
             // the default context menus. The custom entries added in the menu handler replace
             // them.
-            BarManagerActionCollection actions2 = dockLayoutManager.ContextMenuCustomizations;
+            BarManagerActionCollection contextMenuActions = dockLayoutManager.ContextMenuCustomizations;
             RemoveAction removeActionFromBarManager = new RemoveAction();
             removeActionFromBarManager.ItemName = "miFloatToBarManager";
-            actions2.Add(removeActionFromBarManager);
+            contextMenuActions.Add(removeActionFromBarManager);
 
             RemoveAction RemoveFloatWindow = new RemoveAction();
             RemoveFloatWindow.ItemName = "miFloatWindow";
-            actions2.Add(RemoveFloatWindow);
+            contextMenuActions.Add(RemoveFloatWindow);
 
             RemoveAction RemoveDock = new RemoveAction();
             RemoveDock.ItemName = "miDock";
-            actions2.Add(RemoveDock);
+            contextMenuActions.Add(RemoveDock);
 
             RemoveAction RemoveFloat = new RemoveAction();
             RemoveFloat.ItemName = "miFloat";
-            actions2.Add(RemoveFloat);
+            contextMenuActions.Add(RemoveFloat);
 
             RemoveAction HideAction = new RemoveAction();
             HideAction.ItemName = "miHidePanel";
-            actions2.Add(HideAction);
+            contextMenuActions.Add(HideAction);
 
             RemoveAction ShowAutoHideAction = new RemoveAction();
             ShowAutoHideAction.ItemName = "miAutoHidePanel";
-            actions2.Add(ShowAutoHideAction);
+            contextMenuActions.Add(ShowAutoHideAction);
 
             // Floating documents stay inside the document host, and float windows may move freely
             // over the desktop.

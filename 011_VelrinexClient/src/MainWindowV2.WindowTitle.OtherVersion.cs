@@ -56,7 +56,7 @@ namespace Velrinex.Client
 					VelrinexMessageBox.Show(this, LocalizationMain.ServerIsUnreachableNoConnectionInformationsAvailable, e, LocalizationMain.ExceptionPositionInControl + @": MainWindowV2(168)");
 
 					// ClientNotSetException is rethrown after the dialog so the outer handler
-					// stops refreshTimer2; any other failure just drops the mapping.
+					// stops titleRefreshTimer; any other failure just drops the mapping.
 					throw;
 				}
 				catch (Exception e)
@@ -97,7 +97,7 @@ namespace Velrinex.Client
 			catch (ClientNotSetException)
 			{
 				// Stops the refresh timer so the title is not retried while no client is set.
-				this.refreshTimer2.Stop();
+				this.titleRefreshTimer.Stop();
 
 				throw;
 			}

@@ -58,7 +58,7 @@ namespace Velrinex.Client
 
         private readonly object instanceLock;
 
-        private DispatcherTimer refreshTimer2;
+        private DispatcherTimer titleRefreshTimer;
 
         private List<Velrinex.Client.Common.Utils.Types.Language> languages;
 
@@ -168,9 +168,9 @@ namespace Velrinex.Client
             tstyle.Setters.Add(new Setter(PasswordBox.CaretBrushProperty, atype));
             this.Resources[typeof(PasswordBox)] = tstyle;
 
-            System.Windows.Style tstyle2 = new System.Windows.Style(typeof(TextBox));
-            tstyle2.Setters.Add(new Setter(TextBoxBase.CaretBrushProperty, atype));
-            this.Resources[typeof(TextBox)] = tstyle2;
+            System.Windows.Style textBoxStyle = new System.Windows.Style(typeof(TextBox));
+            textBoxStyle.Setters.Add(new Setter(TextBoxBase.CaretBrushProperty, atype));
+            this.Resources[typeof(TextBox)] = textBoxStyle;
         }
 
         public IServerConnector Connector
@@ -335,26 +335,26 @@ namespace Velrinex.Client
                 // CompareExchange returns the newer value and the combine is retried on it, so no
                 // subscription is lost without taking a lock.
                 RoutedEventHandler routedEventHandler = this.backgroundChangedHandler;
-                RoutedEventHandler routedEventHandler2;
+                RoutedEventHandler previous;
                 do
                 {
-                    routedEventHandler2 = routedEventHandler;
-                    RoutedEventHandler value2 = (RoutedEventHandler)Delegate.Combine(routedEventHandler2, value);
-                    routedEventHandler = Interlocked.CompareExchange(ref this.backgroundChangedHandler, value2, routedEventHandler2);
+                    previous = routedEventHandler;
+                    RoutedEventHandler updated = (RoutedEventHandler)Delegate.Combine(previous, value);
+                    routedEventHandler = Interlocked.CompareExchange(ref this.backgroundChangedHandler, updated, previous);
                 }
-                while (routedEventHandler != routedEventHandler2);
+                while (routedEventHandler != previous);
             }
             remove
             {
                 RoutedEventHandler routedEventHandler = this.backgroundChangedHandler;
-                RoutedEventHandler routedEventHandler2;
+                RoutedEventHandler previous;
                 do
                 {
-                    routedEventHandler2 = routedEventHandler;
-                    RoutedEventHandler value2 = (RoutedEventHandler)Delegate.Remove(routedEventHandler2, value);
-                    routedEventHandler = Interlocked.CompareExchange(ref this.backgroundChangedHandler, value2, routedEventHandler2);
+                    previous = routedEventHandler;
+                    RoutedEventHandler updated = (RoutedEventHandler)Delegate.Remove(previous, value);
+                    routedEventHandler = Interlocked.CompareExchange(ref this.backgroundChangedHandler, updated, previous);
                 }
-                while (routedEventHandler != routedEventHandler2);
+                while (routedEventHandler != previous);
             }
         }
 
@@ -365,26 +365,26 @@ namespace Velrinex.Client
                 // Same lock-free retry loop as for BackgroundChanged; the loop ends only once the
                 // field still held the value that was combined.
                 PropertyChangedEventHandler propertyChangedEventHandler = this.propertyChanged;
-                PropertyChangedEventHandler propertyChangedEventHandler2;
+                PropertyChangedEventHandler previous;
                 do
                 {
-                    propertyChangedEventHandler2 = propertyChangedEventHandler;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(propertyChangedEventHandler2, value);
-                    propertyChangedEventHandler = Interlocked.CompareExchange(ref this.propertyChanged, value2, propertyChangedEventHandler2);
+                    previous = propertyChangedEventHandler;
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
+                    propertyChangedEventHandler = Interlocked.CompareExchange(ref this.propertyChanged, updated, previous);
                 }
-                while (propertyChangedEventHandler != propertyChangedEventHandler2);
+                while (propertyChangedEventHandler != previous);
             }
             remove
             {
                 PropertyChangedEventHandler propertyChangedEventHandler = this.propertyChanged;
-                PropertyChangedEventHandler propertyChangedEventHandler2;
+                PropertyChangedEventHandler previous;
                 do
                 {
-                    propertyChangedEventHandler2 = propertyChangedEventHandler;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(propertyChangedEventHandler2, value);
-                    propertyChangedEventHandler = Interlocked.CompareExchange(ref this.propertyChanged, value2, propertyChangedEventHandler2);
+                    previous = propertyChangedEventHandler;
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
+                    propertyChangedEventHandler = Interlocked.CompareExchange(ref this.propertyChanged, updated, previous);
                 }
-                while (propertyChangedEventHandler != propertyChangedEventHandler2);
+                while (propertyChangedEventHandler != previous);
             }
         }
 

@@ -56,14 +56,14 @@ namespace Velrinex.Client
                 if (currentUserId != null && ownerId != currentUserId)
                     continue;
 
-                var f1 = new cFilter();
-                f1.Comparisons.Add(new cFilterComparison("UserSecurityObjectId", eFieldComparison.Equal, currentRow["UserSecurityObjectId"]));
-                f1.Comparisons.Add(new cFilterComparison("ObjectClassDefinition", eFieldComparison.Equal, currentRow["ObjectClassDefinition"]));
-                f1.Comparisons.Add(new cFilterComparison("UserObjectId", eFieldComparison.Equal, item.GUID));
-                f1.Comparisons.Add(new cFilterComparison("SettingKey", eFieldComparison.Equal, currentRow["SettingKey"]));
+                var targetFilter = new cFilter();
+                targetFilter.Comparisons.Add(new cFilterComparison("UserSecurityObjectId", eFieldComparison.Equal, currentRow["UserSecurityObjectId"]));
+                targetFilter.Comparisons.Add(new cFilterComparison("ObjectClassDefinition", eFieldComparison.Equal, currentRow["ObjectClassDefinition"]));
+                targetFilter.Comparisons.Add(new cFilterComparison("UserObjectId", eFieldComparison.Equal, item.GUID));
+                targetFilter.Comparisons.Add(new cFilterComparison("SettingKey", eFieldComparison.Equal, currentRow["SettingKey"]));
                 // The four fields together pick the target user's copy of this entry. It is edited
                 // if it exists and added otherwise.
-                await loadedTable.Open(f1, null);
+                await loadedTable.Open(targetFilter, null);
 
                 if (loadedTable.RowCount > 0)
                 {

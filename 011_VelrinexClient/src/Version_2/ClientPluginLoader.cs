@@ -585,12 +585,12 @@ namespace Velrinex.Client.Version_2
 
         private void DownloadPluginCompatibilityFromServer(string storageEndpoint, WebClient wc, DownloadFile dlFile)
         {
-            Uri uri1 = new Uri(storageEndpoint + dlFile.CompatibilityFilename);
+            Uri compatibilityUri = new Uri(storageEndpoint + dlFile.CompatibilityFilename);
 
             try
             {
                 string clientVersion = GetClientVersion();
-                string compatibilityXml = wc.DownloadString(uri1);
+                string compatibilityXml = wc.DownloadString(compatibilityUri);
 
                 dlFile.Version = ParseCompatibilityXml(compatibilityXml, dlFile.FileName, clientVersion);
             }
@@ -598,7 +598,7 @@ namespace Velrinex.Client.Version_2
             {
                 dlFile.Version = 0;
 
-                string _err = "Die Kompatibilitätsdatei ist nicht vorhanden: " + uri1?.ToString();
+                string _err = "Die Kompatibilitätsdatei ist nicht vorhanden: " + compatibilityUri?.ToString();
                 WebException webException = e as WebException;
 
                 if (webException?.Response is HttpWebResponse response && response.StatusCode == HttpStatusCode.NotFound)
