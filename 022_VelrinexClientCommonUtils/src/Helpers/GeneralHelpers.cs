@@ -315,11 +315,11 @@ namespace Velrinex.Client.Common.Utils.Helpers
     {
       var expando    = new ExpandoObject();
       // Adding through the collection interface makes each pair a dynamic member of the expando.
-      var dictionary1 = expando as ICollection<KeyValuePair<string, object>>;
+      var expandoPairs = expando as ICollection<KeyValuePair<string, object>>;
 
       foreach ( var item in dictionary )
       {
-        dictionary1.Add(item);
+        expandoPairs.Add(item);
       }
 
       return expando;

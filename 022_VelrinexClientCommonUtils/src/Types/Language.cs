@@ -79,13 +79,13 @@ namespace Velrinex.Client.Common.Utils.Types
             // affect it.
             if (this.culture == null)
             {
-                var formatInfo1 = CultureInfo.CurrentCulture.DateTimeFormat;
-                var formatInfo2 = CultureInfo.CurrentCulture.NumberFormat;
+                var dateTimeFormat = CultureInfo.CurrentCulture.DateTimeFormat;
+                var numberFormat = CultureInfo.CurrentCulture.NumberFormat;
 
                 // The culture takes its name from LanguageCode, but its date and number formats
                 // come from the current culture at first call; an unknown code throws
                 // CultureNotFoundException.
-                this.culture = new CultureInfo(this.LanguageCode) { DateTimeFormat = formatInfo1, NumberFormat = formatInfo2 };
+                this.culture = new CultureInfo(this.LanguageCode) { DateTimeFormat = dateTimeFormat, NumberFormat = numberFormat };
             }
                 
             return this.culture;

@@ -88,7 +88,7 @@ namespace Velrinex.Client.Windows.ControlsV2.Grid.Converters
                                 // This path reuses the shared static box, so it is cleared before
                                 // each load and text from an earlier call never carries over.
                                 rec.Document.Blocks.Clear();
-                                var tr2 = new TextRange(rec.Document.ContentStart, rec.Document.ContentEnd);
+                                var documentRange = new TextRange(rec.Document.ContentStart, rec.Document.ContentEnd);
                                 try
                                 {
                                     using var memoryStream = new MemoryStream();
@@ -96,7 +96,7 @@ namespace Velrinex.Client.Windows.ControlsV2.Grid.Converters
                                     streamWriter.Write(rtf);
                                     streamWriter.Flush();
                                     memoryStream.Seek(0, SeekOrigin.Begin);
-                                    tr2.Load(memoryStream, DataFormats.Rtf);
+                                    documentRange.Load(memoryStream, DataFormats.Rtf);
                                 }
                                 catch (Exception ex)
                                 {
