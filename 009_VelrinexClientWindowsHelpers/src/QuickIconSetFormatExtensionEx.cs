@@ -866,7 +866,6 @@ public class QuickIconSetFormatExtensionEx : QuickIconSetFormatExtension {
         transformCol.Add(new RotateTransform(angle));
         transformGroup.Children = transformCol;
         drawingGrp.Transform = tgroup;
-        DrawingGroup drawingGrp2 = drawingGroup;
         DrawingCollection childs = new();
         // Children paint in order, so u, v and w are underlays and the main drawing is painted
         // last, on top.
@@ -874,7 +873,7 @@ public class QuickIconSetFormatExtensionEx : QuickIconSetFormatExtension {
         childs.Add(v);
         childs.Add(w);
         childs.Add((Drawing) drawing);
-        drawingGrp2.Children = childs;
+        drawingGroup.Children = childs;
         drawingImage.Drawing = drawingGroup;
         return img;
     }

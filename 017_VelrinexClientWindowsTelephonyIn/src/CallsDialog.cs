@@ -32,13 +32,13 @@ internal class CallsDialog
 	private string GetCaptionSingular()
 	{
 		string captionSingular = string.Empty;
-		string dummy = string.Empty;
-		string dummy1 = string.Empty;
-		string dummy2 = string.Empty;
+		string captionPlural = string.Empty;
+		string groupName = string.Empty;
+		string groupCaption = string.Empty;
 
 		// Only the singular caption is used; the other three out values are thrown away.
-		_connector.GetDatabaseObjectProperties(DatabaseObjectName, ref captionSingular, ref dummy, ref dummy1,
-			ref dummy2);
+		_connector.GetDatabaseObjectProperties(DatabaseObjectName, ref captionSingular, ref captionPlural, ref groupName,
+			ref groupCaption);
 		return captionSingular;
 	}
 
