@@ -91,7 +91,7 @@ namespace Velrinex.Client.Windows.Basics.Mail {
     /// Send mail to custom address defined by guid/objectname in defined fieldname
     /// </summary>
     public async Task SetMailAdress(IServerConnector connector, string objectName, string guid, string fieldName) {
-      DataJb rt0 = new();
+      DataJb jobData = new();
       var mf = new VelrinexField(objectName, fieldName);
       // The job is sent only when the object really has the field. If it does not, the call does
       // nothing and reports nothing.
@@ -307,7 +307,7 @@ namespace Velrinex.Client.Windows.Basics.Mail {
           ReportIDGUID = reportIdGuid
         };
 
-        var isSendSuccesfull = connector.GetData<BooleanResult>(PerformMethod.POST, connector.BaseUrl, "/api/Mail/PerformAsyncMail", mailJson);
+        var isSendSuccessful = connector.GetData<BooleanResult>(PerformMethod.POST, connector.BaseUrl, "/api/Mail/PerformAsyncMail", mailJson);
       } catch (Exception ex) {
         this.LogError(ex, "E-Mail Transport Service");
         return false;
