@@ -355,7 +355,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
         public async Task Print(string objectName, string printDesignGuid, List<UniqueFieldValues> listUniqueFieldValues, cFilter? filter, cOrderBy? orderBy, bool bFirst, bool bLabel, bool showPrinterDialog, PrinterSettings printerSettings, PageSettings? pageSettings, cFields? additionalFields, Dictionary<string, object> additionalVariables, IEnumerable<Tuple<string, string>>? dashBoardVariables)
         {
-            await Print(objectName, printDesignGuid, listUniqueFieldValues, orderBy, bFirst,
+            await Print(objectName, printDesignGuid, listUniqueFieldValues, filter, orderBy, bFirst,
                 bLabel, showPrinterDialog, printerSettings, pageSettings, additionalFields, dashBoardVariables);
         }
 
