@@ -126,7 +126,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
                 serverConnector ??= ConnectorProvider.GetConnector();
 
-                var reportTable = await serverConnector.GetObjectsAsync(ConnectorProvider.Environment, objectName, false, null);
+                var reportTable = await serverConnector.GetObjectsAsync(ConnectorProvider.Environment, objectName, false, filter);
 
                 ReportDataProvider dataprovider = new ReportDataProvider(objectName, reportTable, false, null);
 
