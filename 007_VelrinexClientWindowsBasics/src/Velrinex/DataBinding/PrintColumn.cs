@@ -248,13 +248,12 @@ public class PrintColumn : ITableColumn
 				case eFieldType.Double:
 					return 0;
 
-				// With no value and no design mode, date and time fields still print the current
-				// time, not an empty string.
+				// With no value and no design mode, date and time fields print an empty string.
 				case eFieldType.DateTime:
-					return DateTime.Now.ToString(CultureInfo.CurrentCulture);
+					return string.Empty;
 
 				case eFieldType.Time:
-					return DateTime.Now.TimeOfDay.ToString("c", CultureInfo.CurrentCulture);
+					return string.Empty;
 
 				case eFieldType.Image:
 					return new Bitmap(100, 100);
