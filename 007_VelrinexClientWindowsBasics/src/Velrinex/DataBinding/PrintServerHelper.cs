@@ -82,7 +82,7 @@ namespace Velrinex.DataBinding
     public static string TranslateTextMarkers(string text, IServerConnectorDataTable dt, string mainTableName, string recordGUID)
     {
       var result = text;
-      Database.cFieldNames names = null;
+      Database.cFieldNames names = dt.FieldNames;
       string propertyToTranslate = string.Empty;
       string translatedName = null;
 
@@ -114,7 +114,7 @@ namespace Velrinex.DataBinding
         if (propertyToTranslate == string.Empty)
           continue;
 
-        if (dt.Fields[propertyToTranslate] == null)
+        if (dt.Fields.Item(propertyToTranslate) == null)
           continue;
 
         // The scan stops at the first marker that has no table prefix or names this table.
@@ -127,7 +127,7 @@ namespace Velrinex.DataBinding
       {
         var value = match.Value.Replace("#" + Communication.cProperties.MarkerTranslateText + "(", string.Empty).Replace(")", string.Empty);
         var propertyNameToTranslate = value.Split('|')[0];
-        var targetProperty = value.Split('|')[1];
+        var targetProperty = value.Split('|').ElementAtOrDefault(1);
       }
 
       return result;
