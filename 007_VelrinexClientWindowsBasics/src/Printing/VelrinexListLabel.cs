@@ -301,8 +301,8 @@ namespace Velrinex.Client.Windows.Basics.Printing
 
         /// <summary>
         /// Exports to PDF and shows the result. With secureExport the file is encrypted; the owner
-        /// password is always the report name and the user password is empty, so the file opens
-        /// without a password.
+        /// password is a new random one that nobody is told and the user password is empty, so the
+        /// file opens without a password.
         /// </summary>
         public bool ExportPdfReport(IServerConnectorDataTable reportTable, string objectName, string reportName, string designGuid,
             string pdfFilename, bool secureExport, cFields additionalFields = null, IEnumerable<Tuple<string,string>> dashBoardVariables = null)
@@ -338,7 +338,7 @@ namespace Velrinex.Client.Windows.Basics.Printing
                 }
                 ListLabel2.ExportOptions.SetOption(LlExportOption.ExportShowResult, bool.TrueString);
                 ListLabel2.ExportOptions.SetOption(LlExportOption.PdfUserPassword, "");
-                ListLabel2.ExportOptions.SetOption(LlExportOption.PdfOwnerPassword, reportName);
+                ListLabel2.ExportOptions.SetOption(LlExportOption.PdfOwnerPassword, Guid.NewGuid().ToString("N"));
                 this.ListLabel2.Export(exportConfiguration);
             }
             catch (Exception ex)
