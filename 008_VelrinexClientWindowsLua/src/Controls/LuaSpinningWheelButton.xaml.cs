@@ -73,8 +73,12 @@ public partial class LuaSpinningWheelButton : ISpinningWheelButton
             }
             result.TaskCompleted += Result_IsCompleted;
             // Blocks this pool thread until the script's task raises TaskCompleted; the handler was
-            // attached just before, so a completion after subscribing still releases it.
-            _manualResetEvent.WaitOne();
+            // attached just before, so a completion after subscribing still releases it, and a task
+            // that had already completed (Complete is set before the event) is not waited on.
+            if (!result.Complete)
+            {
+                _manualResetEvent.WaitOne();
+            }
             // Reset immediately so the next run of the task waits again instead of passing
             // straight through a still-set event.
             _manualResetEvent.Reset();
