@@ -168,14 +168,14 @@ public partial class LuaVelrinexDateTimePicker : UserInterfaceElement, IDatePick
 
     protected override void OnPropertyChanged([CallerMemberName] string? propertyName = null)
     {
-        if (propertyName == CachedStringResource.UIElementTag)
+        if (propertyName == nameof(ForegroundColor))
         {
             if (DatePicker != null)
             {
                 DatePicker.Foreground = LuaColor.ToColor(base.ForegroundColor);
             }
         }
-        else if (propertyName == CachedStringResource.ControlTypeCached)
+        else if (propertyName == nameof(BackgroundColor))
         {
             if (DatePicker != null)
             {
