@@ -159,9 +159,9 @@ namespace Velrinex.Client.Windows.Lua
         /// </summary>
         public async Task PrintPreview(ILuaEngine engine, string objectName, string designGuid, object guids, bool bLabel)
         {
-            // Uses the default canReturnNullReference, so success here depends only on the engine
-            // type.
-            if (!TryResolveTargets(engine, out var luaEngine, out var dashboard))
+            // Passes false so that a missing desktop stops the preview here, because the job below
+            // uses dashboard.
+            if (!TryResolveTargets(engine, out var luaEngine, out var dashboard, false))
             {
                 return;
             }
@@ -202,7 +202,7 @@ namespace Velrinex.Client.Windows.Lua
         /// </summary>
         public async Task PrintPreview(ILuaEngine engine, string objectName, string designGuid, object guids, bool bLabel, object additionalVariables)
         {
-            if (!TryResolveTargets(engine, out var luaEngine, out var dashboard))
+            if (!TryResolveTargets(engine, out var luaEngine, out var dashboard, false))
             {
                 return;
             }
@@ -291,7 +291,7 @@ namespace Velrinex.Client.Windows.Lua
         /// </summary>
         private async Task<object> OpenDetailFormUI(ILuaEngine engine, string databaseName, string guid, string designName = "", bool openInNewTab = true, string caption = null)
         {
-            if (TryResolveTargets(engine, out var luaEngine, out var dashboard))
+            if (TryResolveTargets(engine, out var luaEngine, out var dashboard, false))
             {
                 string googleResult = null;
 
@@ -323,7 +323,7 @@ namespace Velrinex.Client.Windows.Lua
         /// </summary>
         private async Task<object> OpenListUI(ILuaEngine engine, string databaseName, object filter = null, string caption = null)
         {
-            if (TryResolveTargets(engine, out var luaEngine, out var dashboard))
+            if (TryResolveTargets(engine, out var luaEngine, out var dashboard, false))
             {
                 string googleResult = null;
 
@@ -367,7 +367,7 @@ namespace Velrinex.Client.Windows.Lua
         /// </summary>
         private async Task<object> OpenListUI(ILuaEngine engine, string databaseName, string listDesignName, object variables, string caption = null)
         {
-            if (TryResolveTargets(engine, out var luaEngine, out var dashboard))
+            if (TryResolveTargets(engine, out var luaEngine, out var dashboard, false))
             {
                 string googleResult = null;
 
