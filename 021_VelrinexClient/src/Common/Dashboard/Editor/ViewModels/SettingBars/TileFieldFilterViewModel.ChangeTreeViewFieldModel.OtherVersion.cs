@@ -37,8 +37,10 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                 if (withoutValue.RowModel.GetType() == typeof(TreeViewFieldWithValue2Model))
                 {
                     var fieldViewModel = sender as TreeViewFieldViewModel;
+                    // A row already in the two-value form may become a variable tree row; a row of
+                    // any other form falls through and is rebuilt in the two-value form below.
                     if (fieldViewModel != null
-                        && withoutValue.RowModel.GetType() == typeof(TreeViewFieldWithValue2ModelWithVarTreeView))
+                        && fieldViewModel.GetType() == typeof(TreeViewFieldWithValue2ViewModel))
                     {
                         var variable = fieldViewModel.DashboardVariable as DashboardVariableViewModel;
                         // A variable tree row is built only for a selection box variable; any
