@@ -238,18 +238,20 @@ namespace Velrinex.Client.Common.Dashboard.Editor.ViewModels.SettingBars
                     Tiles.Add(await CreateTile(item.Item1, item.Item2, item.Item3));
 
                 // ToList starts every variable load at once before any is awaited; each loaded
-                // model only receives its saved value here and is not added to DashboardVariables.
+                // model receives its saved value and is added to DashboardVariables in saved order.
                 var variables = DashboardModel.VariableNamesWithValues.Select(CreateVariable).ToList();
                 foreach (var variable in variables)
                 {
                     var variableModel = await variable.Item1;
                     // The variable's field type is cast to eFieldType so the saved raw value can
                     // be applied with the matching type.
-                    variableModel.WithValue(new VariableWithValueParametersWrapper
+                    var variableWithValue = variableModel.WithValue(new VariableWithValueParametersWrapper
                     {
                         FieldType = (eFieldType)variableModel.FieldType,
                         Value = variable.Item2
                     });
+                    DashboardVariables.Add(DashboardVariableWithValueViewModel.GetVariableViewModel(
+                        new VariableViewModelParametersWrapper { VariableWithValueModel = variableWithValue, Connector = Connector }));
                 }
             }
             catch (System.Exception e)
