@@ -59,6 +59,22 @@ namespace Velrinex.Client.Common.Helpers
             return sqlText;
         }
 
+        /// <summary>
+        /// A text value takes the place of [[name]] (or of '[[name]]') as a query parameter, so it
+        /// never becomes SQL text; an empty value or a value of another type is written as before.
+        /// </summary>
+        private static string ReplaceVariableWithParameter(string sqlText, string name, object value, DynamicQueryParameters parameters)
+        {
+            if (!(value is string text) || text.Length == 0 || !sqlText.Contains($"[[{name}]]"))
+            {
+                return sqlText.Replace($"[[{name}]]", $"{value}");
+            }
+
+            var parameterName = $"VARIABLEVALUE{parameters.Count}";
+            parameters.Add(new DynamicQueryParameter { Name = parameterName, Value = text });
+            return sqlText.Replace($"'[[{name}]]'", $"@{parameterName}").Replace($"[[{name}]]", $"@{parameterName}");
+        }
+
         private static string NormalizeText(string text)
         {
             string result = text;
@@ -96,7 +112,7 @@ namespace Velrinex.Client.Common.Helpers
             return parameter;
         }
 
-        public static string ResolveVariablesInString(IServerConnector connector, IEnumerable<DashboardVariableViewModel> allVariables, IEnumerable<DashboardVariableWithValueViewModel> dashboardVariables, IEnumerable<VariableModel> tileVariables, string originalText)
+        public static string ResolveVariablesInString(IServerConnector connector, IEnumerable<DashboardVariableViewModel> allVariables, IEnumerable<DashboardVariableWithValueViewModel> dashboardVariables, IEnumerable<VariableModel> tileVariables, string originalText, DynamicQueryParameters parameters)
         {
             if (string.IsNullOrEmpty(originalText))
             {
@@ -117,6 +133,11 @@ namespace Velrinex.Client.Common.Helpers
 
                         var value = current.Value ?? converter.Convert(current.DefaultValue, null, null, null) ?? string.Empty;
 
+                        if (value is string)
+                        {
+                            return DatabaseHelper.ReplaceVariableWithParameter(currentText, current.Name, value, parameters);
+                        }
+
                         if (value is DateTime dateTimeValue)
                         {
                             value = dateTimeValue.ToString("yyyy-MM-dd");
@@ -136,7 +157,7 @@ namespace Velrinex.Client.Common.Helpers
             {
                 originalText = dashboardVariables
                     .Where(x => x.Value != null).Aggregate(originalText,
-                        (currentText, current) => currentText.Replace($"[[{current.Name}]]", $"{current.Value}")
+                        (currentText, current) => DatabaseHelper.ReplaceVariableWithParameter(currentText, current.Name, current.Value, parameters)
                     );
             }
 
@@ -145,7 +166,7 @@ namespace Velrinex.Client.Common.Helpers
 
                 originalText = allVariables
                     .Where(x => x.Value != null).Aggregate(originalText,
-                        (currentText, current) => currentText.Replace($"[[{current.Name}]]", $"{current.Value}")
+                        (currentText, current) => DatabaseHelper.ReplaceVariableWithParameter(currentText, current.Name, current.Value, parameters)
                     );
 
                 originalText = allVariables.Aggregate(originalText,
@@ -239,10 +260,11 @@ namespace Velrinex.Client.Common.Helpers
 
 
 
+            var queryParameters = new DynamicQueryParameters();
             var resolvedVariables = DatabaseHelper.ResolveVariablesInString(viewModel.Connector,
                 viewModel.TileModel.SelectableVariables?.Select(x => x.Variable),
                 viewModel.FilterViewModel.DashboardVariableViewModels,
-                viewModel.TileModel.SelectableVariables?.Select(x => x.Variable), query);
+                viewModel.TileModel.SelectableVariables?.Select(x => x.Variable), query, queryParameters);
             
             if (viewModel.TileModel.IncludeGridAdvancedFilterString)
             {
@@ -276,12 +298,11 @@ namespace Velrinex.Client.Common.Helpers
                     resolvedVariables = resolvedVariables.Replace($"[[DA{Constants.FILTERNAME}ADV_0:]]", string.Empty);
                 }
 
-                var queryParameters = new DynamicQueryParameters();
                 if (!string.IsNullOrEmpty(orderBySqlText))
                 {
-                    queryParameters = BuildQueryParameters(
+                    queryParameters.AddRange(BuildQueryParameters(
                         viewModel.TileModel.SelectableVariables?.Select(x => x.Variable),
-                        DatabaseHelper.GetVariablesFromSqlString(orderBySqlText), variableConverter);
+                        DatabaseHelper.GetVariablesFromSqlString(orderBySqlText), variableConverter));
                     resolvedVariables = $"{resolvedVariables} ORDER BY {orderBySqlText}";
                 }
 
