@@ -19,12 +19,12 @@ namespace Velrinex.Types
         static cDEV_LuaAssemblyStates()
         {
             // Entries repeat the GUIDs of S, A and B literally, so changing a constant requires
-            // changing its entry too. The A entry has an empty first label.
+            // changing its entry too.
             _items
                 = new List<cDEV_LuaAssemblyState>
                 {
                     new cDEV_LuaAssemblyState("fe242287-a135-47b2-9647-87b02763be9c", "S" ,"S"),
-                    new cDEV_LuaAssemblyState("3f039bac-bfe5-4632-a9c3-1c452fd485f8", "", "A"),
+                    new cDEV_LuaAssemblyState("3f039bac-bfe5-4632-a9c3-1c452fd485f8", "A", "A"),
                     new cDEV_LuaAssemblyState("ebf55bae-7fb1-4464-81ac-060fcf49ed49", "B" ,"B")
                 };
         }

@@ -65,6 +65,12 @@ namespace Velrinex.Tests.DataModel
         }
 
         [Fact]
+        public void ScriptAssemblyStatesCarryTheirCodes()
+        {
+            Assert.Equal(cDEV_LuaAssemblyStates.A, cDEV_LuaAssemblyStates.Items.Single(s => s.Code == "A").GUID);
+        }
+
+        [Fact]
         public void DatabaseNullAndUnknownKeysAreRecognised()
         {
             Assert.True(DBNull.Value.IsDbNull());
