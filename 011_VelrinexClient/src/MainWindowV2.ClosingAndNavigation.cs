@@ -19,15 +19,15 @@ public partial class MainWindowV2 : Window, IMainWindowV2, INotifyPropertyChange
 {
     private async void MainWindowV2_Closing(object sender, CancelEventArgs e)
     {
+        // The window reads e.Cancel when the handler returns, before the check below has its
+        // answer, so closing is cancelled here; a confirmed close ends the program in
+        // DisconnectServer.
+        e.Cancel = true;
         if (await ConfirmCloseAsync())
         {
             // Ends the server session (DeregisterSession) with the window's own closing work; log
             // off closes the window too.
             DisconnectServer();
-        }
-        else
-        {
-            e.Cancel = true;
         }
     }
 
