@@ -26,6 +26,8 @@ namespace Velrinex.Client
         /// <summary>
         /// Async void handler: e.Cancel is only read synchronously by the docking manager, so a
         /// cancel set after the first await may arrive after the close has already been decided.
+        /// A desktop's panel is therefore kept open before the await and removed by CloseTabItem
+        /// once the desktop may close.
         /// </summary>
         private async void DockingManager_OnDockItemClosing(object sender, ItemCancelEventArgs e)
         {
@@ -35,11 +37,8 @@ namespace Velrinex.Client
             {
                 if (documentPanel.Content is VelrinexDesktop desktop)
                 {
-                    if (!await desktop.DesktopCanBeClosed())
-                    {
-                        e.Cancel = true;
-                    }
-                    else
+                    e.Cancel = true;
+                    if (await desktop.DesktopCanBeClosed())
                     {
                         // Content is detached before the desktop closes so the panel no longer
                         // references it while it shuts down.
