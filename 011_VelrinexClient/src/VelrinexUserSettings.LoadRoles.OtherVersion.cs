@@ -61,7 +61,7 @@ namespace Velrinex.Client
 				// Reassigns filter and fieldNames, which is safe because the user query above has
 				// already run.
 				filter = new cFilter();
-				filter.Comparisons.Add( new cFilterComparison( DataFieldNames.UserId, eFieldComparison.Contains, user.UserId ) );
+				filter.Comparisons.Add( new cFilterComparison( DataFieldNames.UserId, eFieldComparison.Equal, user.UserId ) );
 
 				fieldNames = new cFieldNames
 				{
