@@ -77,7 +77,7 @@ namespace Velrinex.Client.Common.ServerConnector
             string applicationType,
             Guid? clientGuid)
         {
-            await RegisterSessionInternal(database, automaticLogoffAfter, username, password, language, applicationType, false, clientGuid, null);
+            await RegisterSessionInternal(database, automaticLogoffAfter, username, password, language, applicationType, false, null, clientGuid);
         }
     }
 }

@@ -90,6 +90,20 @@ namespace Velrinex.Tests.Server
         }
 
         [Fact]
+        public async Task LoginSspiRegistersTheSessionUnderTheClientGiven()
+        {
+            var connector = Connect("127.0.0.1", server.Port);
+            Guid client = Guid.NewGuid();
+            await connector.GetServerInfo();
+
+            await connector.LoginSspi("Demo", "15:00:00", "Admin", "admin", "en-US", "Desktop", client);
+
+            Assert.Equal(client.ToString(), connector.Application.ClientId);
+            // A switch without a client leaves the session's client as registered.
+            Assert.Contains(client.ToString(), await connector.DoMethod(connector.SessionGUID, "SwitchCompanyClient", "{}"));
+        }
+
+        [Fact]
         public async Task RecordActionReturnsTheRecordsLifeCycle()
         {
             var connector = await LoginAsync();
