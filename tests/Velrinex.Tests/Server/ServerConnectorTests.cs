@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using Velrinex.Client.Common.DataLayer.ServerClasses;
@@ -15,6 +16,7 @@ using Xunit;
 using DataLayerFactory = Velrinex.Client.Common.DataLayer.Factory;
 using DBNull = Velrinex.Client.Windows.DataLayer.DBNull;
 using JsonMessages = Velrinex.Client.Common.Json.Json;
+using ServerInterface = Velrinex.Client.Windows.ServerInterface.ServerInterface;
 
 namespace Velrinex.Tests.Server
 {
@@ -101,6 +103,15 @@ namespace Velrinex.Tests.Server
             Assert.Equal(client.ToString(), connector.Application.ClientId);
             // A switch without a client leaves the session's client as registered.
             Assert.Contains(client.ToString(), await connector.DoMethod(connector.SessionGUID, "SwitchCompanyClient", "{}"));
+        }
+
+        [Fact]
+        public async Task CompanyClientChangeReportsWhetherTheClientChanged()
+        {
+            var connector = DispatchProxy.Create<IServerConnector, SwitchingConnector>();
+
+            Assert.True(await ServerInterface.ChangeCompanyClient(connector, "Second", false));
+            Assert.False(await ServerInterface.ChangeCompanyClient(connector, "Second", false));
         }
 
         [Fact]
@@ -288,6 +299,24 @@ namespace Velrinex.Tests.Server
             finally
             {
                 failing.Stop();
+            }
+        }
+
+        /// <summary>
+        /// A connector whose user works on the client "First" until a switch names another one.
+        /// </summary>
+        public class SwitchingConnector : DispatchProxy
+        {
+            private string client = "First";
+
+            protected override object Invoke(MethodInfo targetMethod, object[] args)
+            {
+                if (targetMethod.Name == nameof(IServerConnector.SwitchClient))
+                {
+                    client = (string)args[0];
+                    return Task.CompletedTask;
+                }
+                return Task.FromResult<IActiveUserInfo>(new ActiveUserInfo { ActiveClient = client });
             }
         }
 

@@ -128,13 +128,13 @@ namespace Velrinex.Client.Windows.ServerInterface
             }
 
             await serverConnector.SwitchClient(clientGuid, updateUsersTable);
+            result = true;
 
             IActiveUserInfo activeUserInfo = await serverConnector.GetActiveUserData(true);
 
             Log.Debug(typeof(ServerInterface), $"CompanyClient has changed: {savedUser.ActiveClient} -> {activeUserInfo.ActiveClient}.");
 
-            // result is never assigned after initialisation, so this returns false on both the
-            // unchanged and the changed path.
+            // True once the switch has gone through; the unchanged path returned false above.
             return result;
         }
 
