@@ -88,7 +88,7 @@ namespace DataLoading
           return localPath;
         }
 
-        localPath = await OpenDocument(DocumentManagement.OpenDocumentDownloadType.CheckOutAndOpen, true, objectName, guid);
+        localPath = await OpenDocument(DocumentManagement.OpenDocumentDownloadType.CheckOutAndOpen, true, objectName, resolvedGuid);
 
         // The checkout is recorded only after the download, so the stored path is the one the
         // download produced.
