@@ -251,7 +251,7 @@ namespace Velrinex.Forms
                 FromObjects = fromObjects
             };
 
-            FormDesignerField placeholder = new FormDesignerField(null, item.Caption + SingletonHolder635.anLZAN2gR(5138, SingletonHolder635.SharedInstance1), SingletonHolder635.anLZAN2gR(5162, SingletonHolder635.SharedInstance1), string.Empty) { Tag = fieldTag };
+            FormDesignerField placeholder = new FormDesignerField(null, SingletonHolder635.anLZAN2gR(5162, SingletonHolder635.SharedInstance1), item.Caption + SingletonHolder635.anLZAN2gR(5138, SingletonHolder635.SharedInstance1), string.Empty) { Tag = fieldTag };
             myFields.Add(placeholder);
         }
 
