@@ -118,7 +118,7 @@ public partial class ChangeClientSettings : UserControl
             var statusFilter = new cFilter();
             statusFilter.Comparisons.Add(new cFilterComparison("clientsapplications_status", eFieldComparison.Equal, "STATUS_1"));
             statusFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "clientsapplications_status", eFieldComparison.Equal, "STATUS_2"));
-            statusFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "clientsapplications_status", eFieldComparison.IsNotEmpty, null));
+            statusFilter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "clientsapplications_status", eFieldComparison.IsEmpty, null));
             filter.Comparisons.Add(new cFilterComparison(statusFilter));
             await clientsTable.Open(filter, orderByClients, null);
             foreach (var clientRow in (IEnumerable<IDataRow>)clientsTable.Rows)
