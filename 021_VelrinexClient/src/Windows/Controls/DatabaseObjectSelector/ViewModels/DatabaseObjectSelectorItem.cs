@@ -59,7 +59,7 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector.ViewModels
                 CheckedChanged();
             }
         }
-        private bool _isChecked;
+        protected bool _isChecked;
         public int Level
         {
             get => _level; 

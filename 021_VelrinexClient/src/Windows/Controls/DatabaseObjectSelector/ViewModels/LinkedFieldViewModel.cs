@@ -47,7 +47,8 @@ namespace Velrinex.Client.Windows.Controls.DatabaseObjectSelector.ViewModels
 			{
 				// The item ends up checked but not selectable, so a preset field cannot be
 				// unchecked.
-				IsChecked = IsSelectable = true;
+				_isChecked = IsSelectable = true;
+				OnPropertyChanged(nameof(IsChecked));
                 IsSelectable = false;
 
 				// The Contains check keeps the item from being added to selectedFields twice.
