@@ -268,11 +268,11 @@ namespace Velrinex.Client.Windows.Controls
         /// </summary>
         public bool IsReadOnly { get => this.FiltertextBox != null && this.FiltertextBox.IsReadOnly; set { if (this.FiltertextBox != null) this.FiltertextBox.IsReadOnly = value; } }
         /// <summary>
-        /// Setting the tab stop also sets IsReadOnly to the same value. A box that takes tab focus
-        /// therefore becomes read-only, and one that does not becomes editable. The getter has no
-        /// null guard, unlike the setter.
+        /// Setting the tab stop also sets IsReadOnly to the opposite value. A box that takes tab
+        /// focus therefore stays editable, and one that does not becomes read-only. The getter has
+        /// no null guard, unlike the setter.
         /// </summary>
-        public bool IsTabStop { get => this.FiltertextBox.IsTabStop; set { if (this.FiltertextBox != null) this.FiltertextBox.IsTabStop = value; IsReadOnly = this.FiltertextBox != null && this.FiltertextBox.IsTabStop; } }
+        public bool IsTabStop { get => this.FiltertextBox.IsTabStop; set { if (this.FiltertextBox != null) this.FiltertextBox.IsTabStop = value; IsReadOnly = this.FiltertextBox != null && !this.FiltertextBox.IsTabStop; } }
 
 
         public int TabIndex { get => this.FiltertextBox.TabIndex; set { if (this.FiltertextBox != null) this.FiltertextBox.TabIndex = value; } }
