@@ -32,10 +32,10 @@ namespace Velrinex.Client.Windows.Controls
                     "change_by"
                 };
 
-                // The table name is built from the panel's Name, so a panel named "Box" reads from
-                // "Box_Comments"; an unset Name gives "_Comments".
+                // The table name is built from the panel's DatabaseObjectName, so a panel for
+                // object "Box" reads from "Box_Comments".
                 ServerConnectorDataTable comments =
-                    new ServerConnectorDataTable(Connector, string.Format("{0}_Comments", Name), fields);
+                    new ServerConnectorDataTable(Connector, string.Format("{0}_Comments", DatabaseObjectName), fields);
 
                 var filter = new cFilter()
                 {
@@ -169,7 +169,7 @@ namespace Velrinex.Client.Windows.Controls
                 comment.Add("type").Value = "announcement";
                 comment.Add("text").Value = text;
                 // The insert goes to "mb_comments" with type "announcement", while AddComments
-                // reads from a table named after the panel.
+                // reads from a table named after the comments panel's database object.
                 _ = this.Connector.InsertRecord("mb_comments", comment);
                 // Focus moves to the scroll viewer after posting.
                 this.Focus();
