@@ -86,6 +86,8 @@ public partial class VelrinexBoxes : UserControl, IDatabaseObjectContainer, IDat
 
         Desktop = desktop;
         Connector = connector;
+        newsPanel = new NewsPanel(connector, selectedGuid);
+        GridMain.Children.Add(newsPanel);
 
         // Attached once for the lifetime of the control and never detached, not even in Dispose.
         KeyDown += OnKeyDown;
