@@ -188,12 +188,10 @@ namespace Velrinex.Client.Common.DatabaseObjectPresenter.WorkMenus
 
         public override bool CanExecuteHistory()
         {
-            AsyncHelper.Await(async () =>
+            return AsyncHelper.Await(async () =>
             {
                 return await ViewModel.DatabaseObject.CanBeEdited();
             });
-
-            return false;
         }
 
         protected override void NewMailImpl()
