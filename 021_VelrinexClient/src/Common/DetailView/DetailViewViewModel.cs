@@ -393,7 +393,7 @@ namespace Velrinex.Client.Common.DetailView
                 // A new record is loaded without a filter; only edit mode restricts the query to
                 // the selected guid.
                 if ( this.EditMode == eDataSetEditMode.Edit ) {
-                    dbObjFilter.Comparisons.Add( new cFilterComparison( "!defaultGroups", eFieldComparison.Equal, this.SelectedGuid ) );
+                    dbObjFilter.Comparisons.Add( new cFilterComparison( "GUID", eFieldComparison.Equal, this.SelectedGuid ) );
                 }
 
                 connectorDataTable = new ServerConnectorDataTable( ApiHelper.Instance, this.DatabaseObject.Name, fieldNames );
