@@ -326,8 +326,7 @@ namespace Velrinex.Client.Common.Grid
 
 		public void DoubleClickHandler()
 		{
-			// Only Lua and ObjectInfo grids react to a double click; every other type returns
-			// here.
+			// Lua and ObjectInfo grids do not react to a double click; they return here.
 			if (!ShouldExecuteDoubleClick) return;
 
 			DoubleClickHandlerImpl();
@@ -546,10 +545,10 @@ namespace Velrinex.Client.Common.Grid
 				{
 					case GridType.Lua:
 					case GridType.ObjectInfo:
-						return true;
+						return false;
 
 					default:
-						return false;
+						return true;
 				}
 			}
 		}
