@@ -459,9 +459,8 @@ namespace Velrinex.Client.Common.Helpers
                 fields[NameDatabaseField.CHECKED_OUT_AT].Value = null;
                 fields[NameDatabaseField.CHECKOUT_COMPUTER_ID].Value = null;
 
-                // The update task is not awaited, so success here and the log entry do not mean
-                // the server update has finished, and its errors are not caught by this block.
-                Connector.EditUpdateRecord(dbObjectName, guid, fields);
+                // Waits for the server update, so its errors are caught by this block.
+                Velrinex.Client.Common.Utils.Helpers.AsyncHelper.Await(() => Connector.EditUpdateRecord(dbObjectName, guid, fields));
 
                 // With no temp path given, TryRemoveFile only logs a failure; the cancel still
                 // succeeds.
