@@ -133,7 +133,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                     // variable object itself becomes the comparison value.
                     object        cmpVal   = varFt != null ? varFt.VariableModel : lTfvtvFt.FieldValue;
 					DashboardVariableViewModel varFt2 = lTfvtvFt.FieldValue2 as DashboardVariableViewModel;
-                    object        cmpVal2  = varFt2 != null ? varFt2.VariableModel : lTfvtvFt.FieldValue;
+                    object        cmpVal2  = varFt2 != null ? varFt2.VariableModel : lTfvtvFt.FieldValue2;
                     
                     // A missing Criteria falls back to the default eFieldComparison. The display
                     // field is built from OriginalField.DBLabel and its FieldType cast to
