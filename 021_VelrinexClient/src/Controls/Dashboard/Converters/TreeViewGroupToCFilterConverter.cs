@@ -122,7 +122,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                     if (subfilterModel.SelectedDatabaseObject == null) { continue; }
                     var varFt = subfilterModel.Variable;
                     if (varFt == null) { continue; }
-                    filter.Comparisons.Add(new CSubfilterComparison(varFt, subfilterModel.SelectedDatabaseObject.Name));
+                    filter.Comparisons.Add(new CSubfilterComparison(varFt, subfilterModel.SelectedDatabaseObject.Name) { Conjunction = group.SelectedConjunction.ToEFieldConjunction() });
                     continue;
                 }
 
@@ -138,7 +138,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                     // A missing Criteria falls back to the default eFieldComparison. The display
                     // field is built from OriginalField.DBLabel and its FieldType cast to
                     // eFieldType.
-                    filter.Comparisons.Add(new CFilterComparisonWithDisplayField(lTfvtvFt.SelectedField?.FieldName, lTfvtvFt.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), cmpVal, new cField(lTfvtvFt.OriginalField.DBLabel, lTfvtvFt.OriginalField.FieldType), lTfvtvFt.SelectedObjectModel?.Name, cmpVal2));
+                    filter.Comparisons.Add(new CFilterComparisonWithDisplayField(lTfvtvFt.SelectedField?.FieldName, lTfvtvFt.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), cmpVal, new cField(lTfvtvFt.OriginalField.DBLabel, lTfvtvFt.OriginalField.FieldType), lTfvtvFt.SelectedObjectModel?.Name, cmpVal2) { Conjunction = group.SelectedConjunction.ToEFieldConjunction() });
                     continue;
                 }
 
@@ -148,7 +148,7 @@ namespace Velrinex.Client.Controls.Dashboard.Converters {
                     object     cmpVal   = varFt1 != null ? varFt1.VariableModel : lTfvtvFm.FieldValue;
 					DashboardVariableViewModel varFt2 = lTfvtvFm.FieldValue2 as DashboardVariableViewModel;
                     object     cmpVal2  = varFt2 != null ? varFt2.VariableModel : lTfvtvFm.FieldValue2;
-                    filter.Comparisons.Add(new cFilterComparison(lTfvtvFm.SelectedField?.FieldName, lTfvtvFm.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), cmpVal, cmpVal2));
+                    filter.Comparisons.Add(new cFilterComparison(lTfvtvFm.SelectedField?.FieldName, lTfvtvFm.Criteria?.Type.ToEFieldComparison() ?? default(eFieldComparison), cmpVal, cmpVal2) { Conjunction = group.SelectedConjunction.ToEFieldConjunction() });
                     continue;
                 }
 
