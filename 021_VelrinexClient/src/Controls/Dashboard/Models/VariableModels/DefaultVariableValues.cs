@@ -47,14 +47,15 @@ namespace Velrinex.Client.Controls.Dashboard.Models.VariableModels
         {
             switch (fieldType)
             {
+                // AutoInc is an integer field and shares the Integer default list.
                 case eFieldType.Integer:
+                case eFieldType.AutoInc:
                     return integerValues;
                 case eFieldType.Boolean:
                     return boolValues;
                 case eFieldType.DateTime:
-                // Date and AutoInc share the DateTime default list.
+                // Date shares the DateTime default list.
                 case eFieldType.Date:
-                case eFieldType.AutoInc:
                     return dateTimeValues;
             }
 
