@@ -53,9 +53,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels
                     .Select(tile => tile.LoadData())
                     .Cast<Task>()
                     .ToList();
-                OnTilesRefreshed();
                 // Failures surface here and are logged below.
                 await Task.WhenAll(refreshTasks);
+                OnTilesRefreshed();
             }
             catch (Exception ex)
             {
