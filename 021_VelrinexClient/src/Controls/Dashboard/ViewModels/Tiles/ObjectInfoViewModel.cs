@@ -315,9 +315,9 @@ namespace Velrinex.Client.Controls.Dashboard.ViewModels.Tiles
 					{
 						continue;
 					}
-					// A value-axis field is always counted, whatever its Aggregation setting. Only
-					// argument fields use SUM, AVG or COUNT. Other aggregation types add nothing.
-					if (tf.ChartOption.Type == ChartAxis.VALUE_DATA_MEMBER)
+					// A value-axis field with no aggregation set is counted; one set to SUM, AVG or
+					// COUNT uses that aggregation, as argument fields do.
+					if (tf.ChartOption.Type == ChartAxis.VALUE_DATA_MEMBER && (tf.Aggregation == null || tf.Aggregation.Type == Aggregation.NON))
 					{
 						AggregateFields.Add(new cAggregateField() { Aggregate = Velrinex.Types.eFieldAggregate.COUNT, FieldName = tf.FieldName });
 						continue;
