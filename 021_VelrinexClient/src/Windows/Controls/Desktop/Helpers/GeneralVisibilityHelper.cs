@@ -78,9 +78,9 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers
                 if (isMenuSelectedObjectItem == value)
                     return;
 
-                // Ignored while nothing is selected, so setting this before IsMenuHaveSelectedItem
-                // silently does nothing; set the outer flag first.
-                if (!IsMenuHaveSelectedItem)
+                // Setting true is ignored while nothing is selected, so setting this before
+                // IsMenuHaveSelectedItem silently does nothing; set the outer flag first.
+                if (value && !IsMenuHaveSelectedItem)
                     return;
 
                 isMenuSelectedObjectItem = value;
@@ -101,9 +101,9 @@ namespace Velrinex.Client.Windows.Controls.Desktop.Helpers
                 if (isMenuSelectedObjectDetailView == value)
                     return;
 
-                // Ignored unless both outer flags are already true, so the three flags must be set
-                // from the outside in.
-                if (!IsMenuSelectedObjectItem || !IsMenuHaveSelectedItem)
+                // Setting true is ignored unless both outer flags are already true, so the three
+                // flags must be set from the outside in.
+                if (value && (!IsMenuSelectedObjectItem || !IsMenuHaveSelectedItem))
                     return;
 
                 isMenuSelectedObjectDetailView = value;
