@@ -43,9 +43,9 @@ namespace Velrinex.Client.Windows.Controls.Lua
             var task = new LuaTask(engine);
             // The server call runs on a worker thread, and its task is exposed to the script
             // through the LuaTask.
-            task.TaskHolder.Task = Task.Run(() =>
+            task.TaskHolder.Task = Task.Run(async () =>
                {
-                   cEntityTable returnValue = dataTable.Load(filter);
+                   await dataTable.Delete(guid);
                });
             return task;
         }
