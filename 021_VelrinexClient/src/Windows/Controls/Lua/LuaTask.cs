@@ -64,7 +64,9 @@ namespace Velrinex.Client.Windows.Controls.Lua
                 this.OnTaskCompleted(new LuaTaskEventArgs() { Succeed = true, Result = this.Result, ExceptionMessage = string.Empty });
 
             }
-            catch (Exception ex)
+            // Only the awaited task's failure is caught: a handler that throws after Complete is
+            // set does not mark the task failed nor raise the event again.
+            catch (Exception ex) when (!Complete)
             {
                 Complete = true;
                 this.Failed = true;
@@ -82,7 +84,7 @@ namespace Velrinex.Client.Windows.Controls.Lua
                 Complete = true;
                 this.OnTaskCompleted(new LuaTaskEventArgs() { Succeed = true, Result = null, ExceptionMessage = string.Empty });
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!Complete)
             {
                 this.LogError(ex, "Error while running Lua task.");
                 // A failure still counts as complete. Failed and ExceptionMessage tell it apart,
