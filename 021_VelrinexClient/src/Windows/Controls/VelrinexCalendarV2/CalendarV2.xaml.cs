@@ -152,7 +152,7 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2
 
                 // Only a new appointment (Id still null) is linked to the open record. It is saved
                 // first so the record exists before the link event is sent.
-                if (AttachedObjectName.Trim() != string.Empty && e.Appointment.Id == null)
+                if (!string.IsNullOrWhiteSpace(AttachedObjectName) && e.Appointment.Id == null)
                 {
                     detailViewEx.AttachObject(AttachedObjectName, AttachedRecordGuid);
                     await detailViewEx.SaveChangesAsync(false);
