@@ -16,8 +16,8 @@ namespace Velrinex.Client.Windows.Controls.VelrinexCalendarV2.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Returns the selected group type unchanged, or null for any other value.
-            return value as SchedulerGroupType?;
+            // The selected group type is wrapped back into a GroupWrapper, or null for any other value.
+            return value is SchedulerGroupType groupType ? (GroupWrapper)groupType : null;
         }
     }
 }
