@@ -200,8 +200,8 @@ namespace Velrinex.Client.Windows.Controls
 
           for (; ; )
           {
-            // The remaining bytes are decoded anew on each pass, so the found indexes are taken as
-            // byte offsets into contentBytes.
+            // The remaining bytes are decoded anew on each pass; the found indexes are character
+            // indexes into that text, not byte offsets into contentBytes.
             string stringContent = StringHelper.GetString(contentBytes);
             intPosOpen = stringContent.IndexOf("Modul{{");
             intPosClose = intPosOpen > -1 ? stringContent.IndexOf("}}", intPosOpen) : -1;
@@ -210,14 +210,16 @@ namespace Velrinex.Client.Windows.Controls
             if (intPosOpen > -1 && intPosClose > -1)
             {
               // The name starts 7 characters after the opening marker, the length of "Modul{{";
-              // for "Modul{{Anrede_Herr}}" at index 10 with "}}" at 29, the name is the 12
+              // for "Modul{{Anrede_Herr}}" at index 10 with "}}" at 28, the name is the 11
               // characters from index 17, "Anrede_Herr".
               fieldName = stringContent.Substring(intPosOpen + 7, intPosClose - intPosOpen - 7);
               fieldNames.Add(fieldName);
-              // Drops everything up to 6 bytes past the closing marker's index, so the next pass
+              // Drops the bytes of everything up to and including the closing "}}", found in the bytes
+              // themselves since a character index is no byte offset, so the next pass
               // searches only the rest and finds each marker once; the loop ends when no complete
               // "Modul{{...}}" pair remains.
-              contentBytes = contentBytes.SkipBytes(intPosClose + 6);
+              int bytePosOpen = contentBytes.AsSpan().IndexOf("Modul{{"u8);
+              contentBytes = contentBytes.SkipBytes(bytePosOpen + contentBytes.AsSpan(bytePosOpen).IndexOf("}}"u8) + 2);
             }
             else
             {
