@@ -25,11 +25,11 @@ namespace Velrinex.Client.Windows.Controls
                 nestedFilter.Comparisons.Add(new cFilterComparison("XFELD", eFieldComparison.IsEmpty, null));
                 nestedFilter.Comparisons.Add(new cFilterComparison("VIRTUALDELETE", eFieldComparison.IsEmpty, null));
                 cFilter Filter = new();
-                // The nested filter requires both XFELD and VIRTUALDELETE to be null, and it is
-                // joined with And to the equality checks below on the same two columns.
+                // A record matches when both XFELD and VIRTUALDELETE are null (the nested filter),
+                // or when one of the two columns holds the identifier checked below.
                 Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, nestedFilter));
-                Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "VIRTUALDELETE", eFieldComparison.Equal, Connector.User.Identifier));
-                Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.AND, "XFELD", eFieldComparison.Equal, Connector.Session.Identifier));
+                Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "VIRTUALDELETE", eFieldComparison.Equal, Connector.User.Identifier));
+                Filter.Comparisons.Add(new cFilterComparison(eFieldConjunction.OR, "XFELD", eFieldComparison.Equal, Connector.Session.Identifier));
                 // Records from ASSETDOWNLOADS are loaded through the data source with this control
                 // passed as the first argument.
                 await FieldDataAdresse.DataSource.LoadAsync(this, "ASSETDOWNLOADS", Filter, null, false);
