@@ -192,7 +192,7 @@ namespace Velrinex.Client.Windows.Controls
                 else if (labelCaption == null)
                     return true;
                 else
-                    return labelCaption.Visibility == Visibility.Visible;
+                    return GridLabel.Visibility == Visibility.Visible;
             }
             set
             {
