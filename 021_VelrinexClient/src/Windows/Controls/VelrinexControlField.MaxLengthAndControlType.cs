@@ -66,10 +66,9 @@ namespace Velrinex.Client.Windows.Controls
                     case Types.eControlType.MonthYear:
                         InitializeButtonTextBox();
                         break;
-                    // Phone gets a plain text box, while PhoneList, Email and EmailList below
-                    // share the phone box.
+                    // Phone, PhoneList, Email and EmailList all get the phone box.
                     case Types.eControlType.Phonenumber:
-                        InitializeTextBox(true);
+                        InitializePhoneBox();
                         break;
                     case Types.eControlType.PhoneList:
                     case Types.eControlType.EMail:
