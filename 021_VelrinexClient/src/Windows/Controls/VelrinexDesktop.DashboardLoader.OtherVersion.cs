@@ -53,7 +53,7 @@ namespace Velrinex.Client.Windows.Controls
                 if (detailContent is VelrinexDashboardOld)
                 {
                     if (selection != string.Empty)
-                        await ((VelrinexDashboardOld)Parent.ActiveDetailViewEx.ActiveControl).ApplyFilterAsync(selection);
+                        await ((VelrinexDashboardOld)detailContent).ApplyFilterAsync(selection);
                     return;
                 }
 
