@@ -151,9 +151,9 @@ namespace Velrinex.Client.Windows.Controls
                 caption = m.Fields["HeaderField5"].ToString();
             }
 
-            // Covers both no matching field and a matching field whose text is empty; the table
-            // caption from the connector then leads the result.
-            if (caption == string.Empty)
+            // A found caption is led by the table caption from the connector; with no matching
+            // field, or one whose text is empty, the caption stays empty.
+            if (caption != string.Empty)
             {
                 caption = Connector.GetDatabaseObjectCaptionPlural(m.ObjectName) + " - " + caption;
             }
