@@ -83,10 +83,13 @@ namespace Velrinex.Client.Windows.Controls
             // can run at the same time.
             if (desktop != null && desktop.loadLock.CurrentCount == 1) {
                 desktop.Dispatcher.Invoke(() => { desktop.ButtonBarStatic.SetAppsEnabled(false); });
-                // If funcDoWhenUnlocked throws, the re-enable below is skipped and the apps stay
-                // disabled.
-                await funcDoWhenUnlocked();
-                desktop.Dispatcher.Invoke(() => { desktop.ButtonBarStatic.SetAppsEnabled(true); });
+                // The apps are enabled again even if funcDoWhenUnlocked throws; the exception
+                // still reaches the caller.
+                try {
+                    await funcDoWhenUnlocked();
+                } finally {
+                    desktop.Dispatcher.Invoke(() => { desktop.ButtonBarStatic.SetAppsEnabled(true); });
+                }
             } else {
                 // Also runs when desktop is null, so a missing desktop is treated as locked.
                 funcDoWhenLocked();
