@@ -37,7 +37,7 @@ namespace Velrinex.Client.Windows.Controls
             }
 
             if (parentDesktop != null && uiElement is VelrinexDetailViewEx && newElement == null
-                && BreadCrumb.TagList[BackAndForwardIndex - 1].IsFirstItem)
+                && BackAndForwardIndex > 0 && BreadCrumb.TagList[BackAndForwardIndex - 1].IsFirstItem)
             {
                 // A detail view whose breadcrumb entry is the root belongs to the parent desktop,
                 // so the parent closes itself. False tells the caller this desktop did no closing
