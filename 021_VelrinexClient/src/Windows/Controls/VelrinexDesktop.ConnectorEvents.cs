@@ -26,7 +26,7 @@ namespace Velrinex.Client.Windows.Controls {
 		public ILuaFactory LuaFactory { get => luaFactory; set => luaFactory = value; }
 
         /// <summary>
-        /// The header, when given, goes to this control's breadcrumb, not to the new page.
+        /// The header, when given, goes to the new page's breadcrumb.
         /// </summary>
         public async Task<IParent> CreateLuaDesktop(string header = null)
         {
@@ -34,7 +34,7 @@ namespace Velrinex.Client.Windows.Controls {
             desktop.LuaFactory = this.LuaFactory;
             if (header != null)
             {
-                BreadCrumb.SetHeader(header);
+                desktop.BreadCrumb.SetHeader(header);
             }
             return desktop;
         }
