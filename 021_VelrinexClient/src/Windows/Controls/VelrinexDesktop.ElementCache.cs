@@ -128,27 +128,27 @@ namespace Velrinex.Client.Windows.Controls
 
             if (m.Fields.ContainsKey("HeaderField1"))
             {
-                caption = m.Fields["HeaderField1"].ToString();
+                caption = m.Fields["HeaderField1"].ValueString;
             }
             else if (m.Fields.ContainsKey("HeaderField2"))
             {
-                caption = m.Fields["HeaderField2"].ToString();
+                caption = m.Fields["HeaderField2"].ValueString;
             }
             else if (m.Fields.ContainsKey("Name"))
             {
-                caption = m.Fields["Name"].ToString();
+                caption = m.Fields["Name"].ValueString;
             }
             else if (m.Fields.ContainsKey("HeaderField3"))
             {
-                caption = m.Fields["HeaderField3"].ToString();
+                caption = m.Fields["HeaderField3"].ValueString;
             }
             else if (m.Fields.ContainsKey("HeaderField4"))
             {
-                caption = m.Fields["HeaderField4"].ToString();
+                caption = m.Fields["HeaderField4"].ValueString;
             }
             else if (m.Fields.ContainsKey("HeaderField5"))
             {
-                caption = m.Fields["HeaderField5"].ToString();
+                caption = m.Fields["HeaderField5"].ValueString;
             }
 
             // A found caption is led by the table caption from the connector; with no matching
