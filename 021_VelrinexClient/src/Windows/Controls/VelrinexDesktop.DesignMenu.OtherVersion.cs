@@ -142,23 +142,20 @@ namespace Velrinex.Client.Windows.Controls
 
                     await dataTable.Open(filter, null);
 
-                    // When no detail views exist, the group and its "new detail view" entry are
-                    // both left out.
-                    if (dataTable.Table.Rows.Count > 0)
+                    // The group and its "new detail view" entry are added even when no detail
+                    // views exist yet, so the first one can be created.
+                    popupMenu.AddGroup(NameLookup.Get(11404), LanguageStringsClient.GKDesignMenuDetailViews);
+
+                    // The detail-view group is always the last one added, whether or not the
+                    // saved group exists, so it is addressed by Groups.Count - 1 rather than a
+                    // fixed index.
+                    List<VelrinexPopupMenuGroup> groups = popupMenu.Groups;
+                    popupMenu.Additem(groups[groups.Count - 1], NameLookup.Get(170948), LanguageStringsClient.GKDesignMenuNewDetailView, NameLookup.Get(11404));
+
+                    foreach (IDataRow row in dataTable.Table.Rows)
                     {
-                        popupMenu.AddGroup(NameLookup.Get(11404), LanguageStringsClient.GKDesignMenuDetailViews);
-
-                        // The detail-view group is always the last one added, whether or not the
-                        // saved group exists, so it is addressed by Groups.Count - 1 rather than a
-                        // fixed index.
-                        List<VelrinexPopupMenuGroup> groups = popupMenu.Groups;
-                        popupMenu.Additem(groups[groups.Count - 1], NameLookup.Get(170948), LanguageStringsClient.GKDesignMenuNewDetailView, NameLookup.Get(11404));
-
-                        foreach (IDataRow row in dataTable.Table.Rows)
-                        {
-                            groups = popupMenu.Groups;
-                            popupMenu.Additem(groups[groups.Count - 1], row[NameLookup.Get(17076)].ToString(), row[NameLookup.Get(6404)].ToString(), NameLookup.Get(11404));
-                        }
+                        groups = popupMenu.Groups;
+                        popupMenu.Additem(groups[groups.Count - 1], row[NameLookup.Get(17076)].ToString(), row[NameLookup.Get(6404)].ToString(), NameLookup.Get(11404));
                     }
                 }
 
