@@ -28,10 +28,9 @@ namespace Velrinex.Client.Windows.Controls {
         /// </summary>
         [UsedByPlugins]
         public async Task<VelrinexDetailViewEx> CreateDetailControlAsync(VelrinexObject @object, Control sender, bool isEmbedded, string parentGuid, string parentGuidFieldName, SettingObjectModel design, bool forceCreateNew = false) {
-            // Only the record and forceCreateNew are forwarded; both string arguments are fixed to
-            // empty and the remaining ones to null or false. When forceCreateNew is true, a fresh
-            // detail view is requested instead of reusing one.
-            var detailView = await ShowDetailAsync(@object, string.Empty, string.Empty, null, false, null, forceCreateNew);
+            // All arguments are forwarded as given. When forceCreateNew is true, a fresh detail
+            // view is requested instead of reusing one.
+            var detailView = await ShowDetailAsync(@object, parentGuid, parentGuidFieldName, sender, isEmbedded, design, forceCreateNew);
 
             // The view is returned as created, so the caller receives the same instance the
             // workspace holds.
