@@ -31,12 +31,12 @@ namespace Velrinex.Client.Windows.Controls
                 {
                     if (clearExistingFilterText)
                         this.FilterTextBox.Text = string.Empty;
-                    // The as-cast yields null when the content is another control, and FromRecord
-                    // is assigned before the null check below.
+                    // The as-cast yields null when the content is another control, so FromRecord
+                    // is assigned only after the null check below.
                     newGrid = this.Content as VelrinexGrid;
-                    newGrid.FromRecord = fromRecord;
                     if (newGrid != null)
                     {
+                        newGrid.FromRecord = fromRecord;
                         // Only a supplied setting re-initialises the reused grid's list; otherwise
                         // the grid keeps its current view and is just refreshed.
                         if (selectedSetting != null)
