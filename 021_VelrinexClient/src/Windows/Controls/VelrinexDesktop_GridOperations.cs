@@ -112,9 +112,9 @@ namespace Velrinex.Client.Windows.Controls
                             && grid.ConnectorDataTable.ObjectName == NameLookup.anLZAN2gR(183942, NameLookup.SharedInstance1))
                         {
                             var firstValue = grid.ConnectorDataTable.Table.Rows.ElementAt(0)[NameLookup.anLZAN2gR(17076, NameLookup.SharedInstance1)].ToString();
-                            // The value is only set when the box text already equals the single
-                            // row's value, so typed text is never replaced by a different value.
-                            if (selectionBox.Value == firstValue)
+                            // The value is set unless the box already holds the single row's
+                            // value, so partly typed text is replaced by it.
+                            if (selectionBox.Value != firstValue)
                                 await selectionBox.WildcardFilterSearchWithParameters(firstValue, setFocus);
 
                             var currentGrid = this.Content as VelrinexGrid;
