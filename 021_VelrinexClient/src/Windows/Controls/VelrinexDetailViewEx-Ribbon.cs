@@ -180,6 +180,8 @@ public partial class VelrinexDetailViewEx
             {
                 control.ShowFullPath = true;
             }
+            foreach (var layout in this.SelectedElements.OfType<DevExpress.Xpf.LayoutControl.LayoutGroup>())
+                EnableFieldsForLayoutGroup(layout);
         }
 
         public void DisableFullPathForFields()
