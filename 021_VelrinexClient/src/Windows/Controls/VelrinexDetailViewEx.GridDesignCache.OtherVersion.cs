@@ -75,7 +75,6 @@ namespace Velrinex.Client.Windows.Controls
                     setting.GUID = designGuid;
                     setting.Type = SettingType.GRID;
                     detailGridSettings.Add(setting);
-                    continue;
                 }
 
                 // A changed design GUID makes the cached name and layout value stale, so both are
