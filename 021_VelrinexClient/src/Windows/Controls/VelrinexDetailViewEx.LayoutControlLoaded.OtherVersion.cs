@@ -41,15 +41,11 @@ namespace Velrinex.Client.Windows.Controls
             }
             catch (Exception ex)
             {
+                // Only a failed load clears the flag, so a later call tries to load again.
+                isFormLoaded = false;
                 ClientLogExtensions.Log(this, ex);
                 DialogManager.ShowMessageDialog(string.Format("Fehler beim laden der Felder. Bitte Logs prüfen\n{0}", ex.Message),
                     DevExpress.Xpf.Core.DialogButtons.Ok);
-            }
-            finally
-            {
-                // Runs on success and failure alike, so the flag is only true while a load is in
-                // progress and a later call loads again.
-                isFormLoaded = false;
             }
 
             // Reached only when LoadLayout threw and the message was shown.
