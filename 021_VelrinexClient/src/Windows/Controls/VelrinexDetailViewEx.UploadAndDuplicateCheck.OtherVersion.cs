@@ -63,8 +63,8 @@ public partial class VelrinexDetailViewEx : UserControl, IDatabaseObjectContaine
         var val = await DbGetValueAsync(fields, "WORKFLOWSTATE", "CUSTOM", cf);
         // A missing or non-string value counts as no duplicate.
         if (val == null || !(val is string)) return false;
-        // Returns true only when the stored WORKFLOWSTATE is null or empty.
-        return string.IsNullOrEmpty(val.ToString());
+        // Returns true only when the stored WORKFLOWSTATE is not empty.
+        return !string.IsNullOrEmpty(val.ToString());
     }
 
     protected async Task<bool> CanExecuteAutoDBActions()
