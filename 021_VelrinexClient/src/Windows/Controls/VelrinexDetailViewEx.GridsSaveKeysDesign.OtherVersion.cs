@@ -197,18 +197,21 @@ namespace Velrinex.Client.Windows.Controls
         }
 
         /// <summary>
-        /// Runs the save on a thread-pool thread; ChangeLocked is set before and cleared after
-        /// SaveCopyFieldsFromControls, so change handling stays suppressed only while the copy
-        /// fields are saved.
+        /// Runs the save on the UI thread, as it reads the controls; ChangeLocked is set before and
+        /// cleared after SaveCopyFieldsFromControls, also when it fails, so change handling stays
+        /// suppressed only while the copy fields are saved.
         /// </summary>
-        private async void GridOnRequestSaveFormular(object sender, EventArgs eventArgs)
+        private void GridOnRequestSaveFormular(object sender, EventArgs eventArgs)
         {
-            await Task.Run(() =>
+            this.ChangeLocked = true;
+            try
             {
-                this.ChangeLocked = true;
                 this.SaveCopyFieldsFromControls(true);
+            }
+            finally
+            {
                 this.ChangeLocked = false;
-            });
+            }
         }
 
         private async void Grid_AfterRefreshGrid(object sender, EventArgs e)
