@@ -26,11 +26,11 @@ namespace Velrinex.Client.Windows.Controls
 
             foreach (var item in Entries)
             {
-                // Every entry's Content has to be a VelrinexButton; any other content makes the
-                // cast null and the Tag check below throws.
+                // An entry whose content is not a VelrinexButton makes the cast null and stays in
+                // the entry list.
                 var velrinexButton = item.Button as VelrinexButton;
-                if (velrinexButton.Tag is cWorkflowStateMethod ||
-                    (velrinexButton.Tag is string tag && tag.Equals("cWorkflowStateMethod", StringComparison.OrdinalIgnoreCase)))
+                if (velrinexButton?.Tag is cWorkflowStateMethod ||
+                    (velrinexButton?.Tag is string tag && tag.Equals("cWorkflowStateMethod", StringComparison.OrdinalIgnoreCase)))
                 {
                     stateButtonItems.Add(item);
                 }
