@@ -23,9 +23,8 @@ namespace Velrinex.Client.Windows.Controls
 	public partial class VelrinexControlField : UserControl, IFormDesignerControl , IFormDesignerControlWithFont, IDisposable, ITransversableElement, IFocusableElement
 	{
 		/// <summary>
-		/// Runs on KeyUp, so the key's default handling in the child editor has already happened;
-		/// setting Handled here only stops further bubbling, and the method returns at the first
-		/// await.
+		/// Runs on PreviewKeyDown, before the child editor's own handling of the key; setting
+		/// Handled here stops that handling, and the method returns at the first await.
 		/// </summary>
 		private async void DetailViewLookup_SetDetailField_KeyUp(object sender, KeyEventArgs e)
 		{
