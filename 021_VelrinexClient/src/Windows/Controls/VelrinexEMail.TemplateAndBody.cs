@@ -175,7 +175,9 @@ namespace Velrinex.Client.Windows.Controls
         GetAttachmentList()
         {
             return this.wpAttachments.Children.OfType<EMailAttachment>().
-                   Select(a => new Basics.Mail.MailAttachment() { FileName = a.FileName, Caption = a.Caption, DocumentGUID = a.DocumentGUID, ObjectName = a.ObjectName }).
+                   Select(a => new Basics.Mail.MailAttachment() { FileName = a.FileName, Caption = a.Caption, DocumentGUID = a.DocumentGUID, ObjectName = a.ObjectName,
+                       Size = a.Size, RealDocument = a.RealDocument, FulltextIndexed = a.FulltextIndexed, RevisionSafe = a.RevisionSafe,
+                       Compressed = a.Compressed, FileExtension = a.FileExtension, File = a.File, Name = a.Name, DocumentGroup = a.DocumentGroup }).
                    ToList();
         }
     }
