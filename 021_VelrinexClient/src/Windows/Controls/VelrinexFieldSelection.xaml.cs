@@ -470,7 +470,9 @@ namespace Velrinex.Client.Windows.Controls
 
             if (fieldNode.IsChecked == true)
             {
-                if (!_currentFields.FieldNames.Contains(fieldNode.FieldName))
+                // A missing field list shows every field of the table, so there is none to add to;
+                // RefreshGrid builds it if the ticked field is new to the table.
+                if (_currentFields.FieldNames != null && !_currentFields.FieldNames.Contains(fieldNode.FieldName))
                 {
                     _currentFields.FieldNames.Add(fieldNode.FieldName);
                     changed = true;
@@ -486,8 +488,8 @@ namespace Velrinex.Client.Windows.Controls
             else
             {
                 // Clearing always counts as a change, even when the field was not in the list, so
-                // the grid reloads anyway.
-                _currentFields.FieldNames.Remove(fieldNode.FieldName);
+                // the grid reloads anyway; a missing list is then built by RefreshGrid.
+                _currentFields.FieldNames?.Remove(fieldNode.FieldName);
                 _currentFields.Fields.Remove(fieldNode.FieldName);
                 changed = true;
             }
