@@ -90,9 +90,9 @@ namespace Velrinex.Client.Windows.Controls
             this.TreeViewFields.AddHandler(TreeViewItem.ExpandedEvent, new RoutedEventHandler(ItemExpanded));
             this.TreeViewFields.ItemsSource = _fields;
 
-            // The load runs on a thread-pool task, so a failure inside it is not reported to the
-            // caller.
-            Task.Run(async () => await this.SetField(null, _fields, string.Empty, string.Empty, forObjectName, null));
+            // The load starts on the UI thread, which adds its items to the tree, and is not
+            // awaited, so a failure inside it is not reported to the caller.
+            _ = this.SetField(null, _fields, string.Empty, string.Empty, forObjectName, null);
         }
 
         public delegate void SelectFieldEventHandler(object sender, SelectFieldEventArgs e);
