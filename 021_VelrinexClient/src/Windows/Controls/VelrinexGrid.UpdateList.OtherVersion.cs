@@ -103,6 +103,8 @@ namespace Velrinex.Client.Windows.Controls
 				dashboardVariableModel.VariablePrefix = variablePrefix;
 				await Task.Delay(300);
 				DashboardVariableModel dashboardVariable = (from a in Tools.GetAllObjectVariables(this, false) where a.Filter == null select a).FirstOrDefault();
+				if(dashboardVariable == null)
+					return;
 				// FilterTextUsedInVariable reads true only while the reload and the FilterText
 				// assignment below run.
 				this.filterTextUsedInVariable = true;
