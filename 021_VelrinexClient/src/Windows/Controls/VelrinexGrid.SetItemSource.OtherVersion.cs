@@ -342,11 +342,6 @@ namespace Velrinex.Client.Windows.Controls
                 }
                 SetColumnDataTableFilters();
 
-                XtraBindingDataController bindingData;
-
-                bindingData = new XtraBindingDataController(Grid.ItemsSource, dt.TableName);
-                bindingData.CreateLocalBinding(Grid.View, null, dt.TableName);
-
                 // "User_Summaries" bind ShowInColumn to the formula's FieldName, while "Summaries"
                 // below bind it to the DataField's name.
                 if (dt.AdditionalData != null && dt.AdditionalData.ContainsKey("User_Summaries"))
@@ -387,8 +382,14 @@ namespace Velrinex.Client.Windows.Controls
                     }
                 }
 
-                // The items source is assigned last, after the columns and summaries are in place.
+                // The items source is assigned after the columns and summaries are in place, and
+                // the binding controller is built on that new source.
                 gridDataControl1.ItemsSource = new ItemsProviderExpander(dt, this.Grid);
+
+                XtraBindingDataController bindingData;
+
+                bindingData = new XtraBindingDataController(Grid.ItemsSource, dt.TableName);
+                bindingData.CreateLocalBinding(Grid.View, null, dt.TableName);
             }
             finally
             {
