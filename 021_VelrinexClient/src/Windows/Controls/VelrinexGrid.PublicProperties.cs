@@ -65,9 +65,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IData
     {
         get
         {
-            // When there is no connector or no IDataTable, this returns 1, not 0. A caller cannot
-            // tell a missing table from a single row.
-            return ConnectorDataTable?.Table is IDataTable dataTable ? GetRowCount(Waypoint.anLZAN2gR(dataTable, Waypoint.Fallback)) : 1;
+            // When there is no connector or no IDataTable, this returns 0.
+            return ConnectorDataTable?.Table is IDataTable dataTable ? GetRowCount(Waypoint.anLZAN2gR(dataTable, Waypoint.Fallback)) : 0;
         }
     }
     public bool IsFullTextFilter { get => _IsFullTextFilter; set => _IsFullTextFilter = value; }
