@@ -277,7 +277,6 @@ public partial class HierarchicalObjectManager : UserControl, IPluginObject, IDe
 
 		if ( muni != null ) {
 			muni.AfterRecordSaved += AfterRecordSaved;
-			muni.CloseMe += DetailViewOnCloseMe;
 		}
 
 		// Setting this also pushes a history entry and shows the view through
