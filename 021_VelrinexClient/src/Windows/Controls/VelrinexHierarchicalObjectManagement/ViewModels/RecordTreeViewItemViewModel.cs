@@ -211,12 +211,13 @@ public class RecordTreeViewItemViewModel : TreeViewItemViewModel
 		clone.Caption = this.Caption;
 		clone.DatabaseObjectName = this.DatabaseObjectName;
 		clone.Guid = this.Guid;
-		clone.IsExpanded = this.IsExpanded;
 		clone.Name = this.Name;
 		// The clone holds the same child node instances as this node, not copies, so a change to a
-		// child shows up under both.
+		// child shows up under both. It is expanded only after they are copied, so an expanded
+		// clone starts no load of its own.
 		clone.Children.Clear();
 		clone.Children.AddRange(this.Children);
+		clone.IsExpanded = this.IsExpanded;
 		clone.IsSelected = this.IsSelected;
 		return clone;
 	}
