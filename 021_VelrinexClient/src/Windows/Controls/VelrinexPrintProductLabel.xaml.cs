@@ -162,9 +162,9 @@ namespace Velrinex.Client.Windows.Controls
                 bool isSubFieldsAvailable = fd.Any(ff => string.Equals(ff.Key, "09d7c8b0e1f24a3b4c5d6e7f80910213", StringComparison.OrdinalIgnoreCase));
 
                 // The shared ProductSelection is copied into this control and then cleared, so the
-                // selection is used by one panel only. Calling Start again appends the current
-                // selection to the GUIDs already held, which can list earlier products again.
-                this.SelectedGUIDS.AddRange(ProductSelection.SelectedGuids);
+                // selection is used by one panel only. Calling Start again replaces the GUIDs
+                // already held with the current selection.
+                this.SelectedGUIDS = new List<string>(ProductSelection.SelectedGuids);
                 ProductSelection.Clear();
 
                 cFields availableFields = await this.Connector.GetObjectFields(this.ActiveObjectName);
