@@ -89,11 +89,11 @@ public partial class VelrinexSelectionbox : UserControl
         }
 
         // The first guid and item become the single selection, so both lists must stay in the same
-        // order.
+        // order. Without a dashboard variables model no item is loaded and none is selected.
         if (recordGuids.Count > 0)
         {
             SelectedGuid = RecordGuids[0];
-            SelectedItem = SelectedItems[0];
+            SelectedItem = SelectedItems.FirstOrDefault();
         }
 
         IsValueSelected = true;
