@@ -414,10 +414,10 @@ namespace Velrinex.Client.Windows.Controls
 
                         if (column != null)
                         {
-                            // Each saved column is moved to its own current VisibleIndex and then
-                            // given its saved visibility. A null result from GetSavedColumns
-                            // leaves the grid as it is.
-                            cHelper.MoveColumn(gridDataControl1, column, column.VisibleIndex, false);
+                            // Each column is moved to its saved VisibleIndex and then given its
+                            // saved visibility. A null result from GetSavedColumns leaves the
+                            // grid as it is.
+                            cHelper.MoveColumn(gridDataControl1, column, savedColumn.VisibleIndex, false);
                             column.Visible = savedColumn.Visible;
                         }
                     }
