@@ -711,8 +711,8 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
         {
             cQ.FG(() => $"select filtertext Filtertext: {result.FilterText}", 50);
             // Filter pairs are regrouped by visible row count: with 6 visible rows, totalCount is
-            // 3, so three groups are built from subfilter indexes 0, 2 and 4 (y = j * 2), and the
-            // first two entries are removed on each pass.
+            // 3, so up to three groups are built, one for each pair of subfilters; each pass takes
+            // the first two entries and then removes them.
             var totalCount = gridDataControl1.VisibleRowCount / 2;
             var totalRowsHandeld = 0;
             if (totalCount > 0)
@@ -721,20 +721,21 @@ public partial class VelrinexGrid : UserControl, IDatabaseObjectContainer, IDesk
                 // below runs on a freshly parsed tree and not on the objects added during the
                 // column loop.
                 result = new cFilter(result.FilterText);
+                totalCount = Math.Min(totalCount, (result.Count + 1) / 2);
                 var myArray = new cFilter[totalCount];
                 for (var j = 0; j < totalCount; j++)
                 {
                     myArray[j] = new cFilter();
-                    var y = j * 2;
+                    // Earlier passes removed their entries, so each pair starts at index 0.
+                    var y = 0;
                     myArray[j].AddFilter(result.SubfilterCat[y], "");
                     totalRowsHandeld++;
-                    // With y = j * 2, this condition holds only when totalCount is less than y +
-                    // 1. For j = 0 it needs totalCount below 1, which the enclosing check already
-                    // rules out, so the first group never takes the second entry.
-                    if (totalCount < ((y) + 1))
+                    // The second entry is taken when there is one; an odd last entry stands alone.
+                    if (result.Count > ((y) + 1))
                         myArray[j].AddFilter(result.SubfilterCat[y + 1], "");
                     result.RemoveFilter(0);
-                    result.RemoveFilter(0);
+                    if (result.Count > 0)
+                        result.RemoveFilter(0);
                 }
 
                 cQ.FG(() => $"select filtertext Filtertext: {result.FilterText}", 60);
