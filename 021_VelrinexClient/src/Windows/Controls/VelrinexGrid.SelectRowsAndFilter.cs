@@ -193,6 +193,13 @@ namespace Velrinex.Client.Windows.Controls
             // runs again.
             _filter = null;
         }
+
+        /// <summary>
+        /// The list the grid was given and the filtered list made from it by SetFilter.
+        /// </summary>
+        private IQueryable unfilteredItemsSource;
+        private IQueryable filteredItemsSource;
+
         [SuppressMessage("ReSharper", "NonAsyncVoidMethod")]
         [SuppressMessage("ReSharper", "UnusedParameter.Local")]
         private async Task SetFilter()
@@ -214,9 +221,13 @@ namespace Velrinex.Client.Windows.Controls
                     Grid.Columns["ROW_CREATED_AT"].ColumnFilterMode = ColumnFilterMode.DisplayText;
                     Grid.Columns["ROW_UPDATED_AT"].ColumnFilterMode = ColumnFilterMode.DisplayText;
 
-                    // Replacing ItemsSource wraps the previous query, so each call stacks another
-                    // filter on top of the last one.
-                    Grid.ItemsSource = ((IQueryable)Grid.ItemsSource).ApplyFilter(_filter);
+                    // The filter is applied to the list the grid was given, not to the one it made
+                    // last time, so a new filter replaces the previous one.
+                    if (!ReferenceEquals(Grid.ItemsSource, filteredItemsSource))
+                    {
+                        unfilteredItemsSource = (IQueryable)Grid.ItemsSource;
+                    }
+                    Grid.ItemsSource = filteredItemsSource = unfilteredItemsSource.ApplyFilter(_filter);
                 }
                 // Refresh runs even when no filter was applied, so a plain call still reloads the
                 // grid from its current source.
